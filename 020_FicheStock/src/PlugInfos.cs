@@ -1,0 +1,42 @@
+namespace FicheStock
+{
+    using ObnoTor;
+    using FicheStock.FichesPhoto;
+    using FicheStock.Masse;
+    using FicheStock.Modele;
+    using FicheStock.TabForms;
+    using IOLicence;
+    using LoadResources;
+    using PlugIns;
+
+    public class PlugInfos : Plugin
+    {
+        protected override string GetName()
+        {
+            // This name labels the plug-in, not a menu. The menu captions come from GetEntries.
+            return "Analyses";
+        }
+
+        protected override PluginEntry[] GetEntries()
+        {
+            // Each prefix ends in "|" to build a menu path. For example, str2 + str3 +
+            // "Modification modèles" places the entry three levels deep. Translation happens
+            // before the separator is appended, so a translated label must not itself contain "|".
+            string str = LoadPack.Translate("&Analyses") + "|";
+            string str2 = LoadPack.Translate("&Base de travail") + "|";
+            string str3 = LoadPack.Translate("&Robots de modification de masse") + "|";
+            // Tab order follows array order, with store, detail, order, receipt, code, transfer,
+            // sale, markdown, store, criteria, sell-through, lots, then analyses. The
+            // customer-order tab comes later because it sits after the model selectors. Every
+            // FSMere tab targets the container named "conteneurTabForm1", so renaming that control
+            // on FSMere drops all of them.
+            PluginEntry[] args = new PluginEntry[] { new PluginMenuEntry("", str + LoadPack.Translate("&Fiche Stock"), "fstock", typeof(FSMere), new CSTRights[] { CSTRights.AccesMenuVirtuel, CSTRights.AccesModele }), new PluginMenuEntry(str + LoadPack.Translate("&Gestionnaire d'analyses"), str + LoadPack.Translate("Editions &photos"), typeof(EditionsPhotoMenu), true, new CSTRights[] { CSTRights.AccesMenuVirtuel }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(GeneralMagasin), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Detail), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Commande), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Reception), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(CodeArticle), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Transfert), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Vente), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(PrixSolde), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Magasin), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Critere), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Ecoulement), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(Lots), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(FicheStock.TabForms.Analyses), new CSTRights[] { CSTRights.ApercuAnalyses }), new PluginSelectModele(LoadPack.Translate("Modification massive des modèles"), typeof(ModificationMassif), new CSTRights[] { CSTRights.AccesModele }), new PluginSelectModele(LoadPack.Translate("Fiche Stock"), typeof(FSMere), new CSTRights[] { CSTRights.AccesMenuVirtuel, CSTRights.AccesModele }), new PluginMenuEntry("", str2 + str3 + LoadPack.Translate("Modification modèles"), "", typeof(ModificationMassif), new CSTRights[] { CSTRights.AccesModele }), new PluginWindowsAddonTab(typeof(FSMere).ToString(), "conteneurTabForm1", "-", typeof(VisioCdesClient), new CSTRights[] { CSTRights.AccesSansRestriction }), new PluginWindowsAddonTab(typeof(ParamModeleModif).ToString(), "vTabControlMain", "-", typeof(TabFormPhoto), new CSTRights[] { CSTRights.AccesSansRestriction }) };
+            return args;
+        }
+
+        protected override int GetPriority()
+        {
+            return 300;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using RepGestionBase.Replication;
+using DalvaFen;
+using RepGestionSQL;
+using GestionBase.ClassWrite.StuctureTable;
+using RepGestionBase;
+using TemplateObjet;
+using Parametre.FiltreParametre;
+using GestionBase.Luncher;
+
+namespace GestionBase.ClassWrite
+{
+    /// <summary>
+    /// Collection of movement lines.
+    /// </summary>
+    public class RLigMvts : TClassWrites<RLigMvt>
+    {
+        #region Constructeurs
+
+        public RLigMvts()
+            : base()
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using RepGestionBase.Replication;
+using DalvaFen;
+using RepGestionSQL;
+using GestionBase.ClassWrite.StuctureTable;
+using RepGestionBase;
+using TemplateObjet;
+using Parametre.FiltreParametre;
+using GestionBase.Luncher;
+
+namespace GestionBase.ClassWrite
+{
+    /// <summary>
+    /// Collection of the colour/size variants of a model.
+    /// </summary>
+    public class TCritMods : TClassWrites<TCritMod>
+    {
+        #region Constructeurs
+
+        public TCritMods()
+            : base()
+        {
+        }
+        #endregion
+    }
+}

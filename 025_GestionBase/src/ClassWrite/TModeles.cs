@@ -1,0 +1,25 @@
+using GestionBase.ClassWrite.StuctureTable;
+using GestionBase.Luncher;
+using Parametre.FiltreParametre;
+using DalvaFen;
+using RepGestionBase;
+using RepGestionBase.Replication;
+using RepGestionSQL;
+using TemplateObjet;
+
+namespace GestionBase.ClassWrite
+{
+    /// <summary>
+    /// Collection of clothing models.
+    /// </summary>
+    public class TModeles : TClassWrites<TModele>
+    {
+        #region Constructeurs
+
+        public TModeles()
+            : base()
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,5 @@
+using GestionBase.ClassWrite.StuctureTable;
+namespace GestionBase.ClassWrite
+{
+    public sealed class TPays : APays { }
+}

@@ -1,0 +1,25 @@
+using RepGestionBase.Replication;
+using DalvaFen;
+using RepGestionSQL;
+using GestionBase.ClassWrite.StuctureTable;
+using RepGestionBase;
+using TemplateObjet;
+using Parametre.FiltreParametre;
+using GestionBase.Luncher;
+
+namespace GestionBase.ClassWrite
+{
+    /// <summary>
+    /// Collection of the theme links of one model.
+    /// </summary>
+    public class TThemeModeles : TClassWrites<TThemeModele>
+    {
+        #region Constructeurs
+
+        public TThemeModeles()
+            : base()
+        {
+        }
+        #endregion
+    }
+}

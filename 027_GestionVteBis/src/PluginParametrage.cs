@@ -1,0 +1,46 @@
+using PlugIns;
+using IOLicence;
+using LoadResources;
+using ObnoTor;
+using GestionVteBis.Cartepaiement;
+using LectureCodeBarres;
+using GestionVteBis.Reservation;
+using GestionVteBis.GeoVentes;
+using System.Windows.Forms;
+
+namespace GestionVteBis
+{
+	/// <summary>Plugin GestionVteBis</summary>
+	public class PluginParametrage : Plugin
+	{
+		protected override string GetName()
+		{
+			return "GestionVteBis";
+		}
+		/// <summary>
+		/// Each menu path is built from "|"-separated translated segments, so the two prepaid-card
+		/// screens share the Ventes and Cartes pre-payées submenus.
+		/// </summary>
+		protected override PluginEntry[] GetEntries()
+		{
+            string _Ventes = LoadPack.Translate("&Ventes") + "|";
+            string _Analyses = LoadPack.Translate("&Analyses") + "|";
+            string _cartePrepaClient = LoadPack.Translate("&Cartes pre-payées") + "|";
+
+            // Each entry pairs a form type with the rights it requires; the geolocation screen
+            // passes only one right, unlike the others.
+            return new PluginEntry[] {new VFormPluginEntry("", _Ventes + _cartePrepaClient+ LoadPack.Translate("Paramètrage des &cartes pre-payées"), "", typeof(TCartePaiement),IOLicence.CSTRights.GST_DBREADACCESS, CSTRights.GST_RIGHTWRITE),
+                                      new VFormPluginEntry("", _Ventes + _cartePrepaClient + LoadPack.Translate("&Liste des cartes pre-payées"), "", typeof(ListCarteInterne),IOLicence.CSTRights.GST_DBREADACCESS, CSTRights.GST_RIGHTWRITE),
+                                      new PluginLectureCode(typeof(PluginCodeCarteInterne)),
+                                      new VFormPluginEntry("", _Ventes + LoadPack.Translate("&Réservations/Devis/Commandes Clients"), "", typeof(ListeReservation),IOLicence.CSTRights.clients, CSTRights.clients_ouverture),
+                                      new VFormPluginEntry("", _Analyses + LoadPack.Translate("Géolocalisation des &ventes"), "", typeof(GeoVentes.GeoVentes),IOLicence.CSTRights.ventes)
+                                      };
+		}
+
+        protected override int GetPriority()
+        {
+            return 5000;
+        }
+
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using MelnoBex;
+using TemplateObjet.ParamsControl;
+using norroZo.Parametre;
+
+namespace Parametrage.Controls
+{
+    /// <summary>
+    /// Editor row for a password; the text is masked but stored and passed on as plain text in
+    /// ParamValue.
+    /// </summary>
+    class CParamPassword : CParam
+    {
+        private VTextBox vTextBox1 = null;
+
+        public CParamPassword(Param definition, MetierParametre MetierParametre, Dictionary<string, CParam> ListDesControlParametre)
+            :base(definition, MetierParametre, ListDesControlParametre)
+        {
+        }
+
+        public override int ConstructControl(Control pParent, VTooltip toolTip, ref int TabIndex, int WhereIAm, EventHandler myEventHandler, bool Right)
+        {
+            // Kept so the base class can restore the rights-based enabled state.
+            _OriginalEnabledFlag = Right;
+
+            //Définition de l'objet
+            this.GeneratedControl = new PanelIndicateur(Definition.SaveMethod, toolTip);
+
+            //Définition des composants visibles
+            vTextBox1 = new VTextBox();
+            VLabel label1 = new VLabel();
+
+            //Definition de la taille du panel generé
+            this.GeneratedControl.Size = new System.Drawing.Size(264, 28);
+
+            // vTextBox1
+            vTextBox1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Right)));
+            vTextBox1.Location = new System.Drawing.Point(104, 0);
+            vTextBox1.Size = new System.Drawing.Size(144, 21);
+            vTextBox1.TabIndex = 0;
+            // Masks the typed characters with the system password character.
+            vTextBox1.UseSystemPasswordChar = true;
+            // ParamValue must be a string or null; any other type throws on the cast.
+            vTextBox1.Text = (string)ParamValue;
+            if (toolTip != null)
+                toolTip.SetToolTip(this.vTextBox1, Definition.Description);
+
+            // label1
+            label1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Left)
+                        | AnchorStyles.Right)));
+            label1.Location = new System.Drawing.Point(0, 4);
+            label1.Size = new System.Drawing.Size(88, 20);
+            label1.TabIndex = 1;
+            label1.Text = Definition.Title;
+            if (toolTip != null)
+                toolTip.SetToolTip(label1, Definition.Description);
+
+            //Controles inscrit dans le parent
+            this.GeneratedControl.Controls.Add(label1);
+            // Label added first; the text box's TabIndex of 0 makes it the first stop within the
+            // panel.
+            this.GeneratedControl.Controls.Add(vTextBox1);
+
+            //Placement dans la fenetre
+            this.GeneratedControl.Location = new System.Drawing.Point(pParent.DisplayRectangle.X + 8, WhereIAm + 8);
+            // Row fills the parent's display width less 8 pixels of margin on each side.
+            this.GeneratedControl.Width = pParent.DisplayRectangle.Width - 16;
+            this.GeneratedControl.Height = 24;
+
+            //Redimensionnable
+            this.GeneratedControl.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right)));
+
+            //Utiliser pour retrouver le control au prochain affichage
+            this.GeneratedControl.Tag = this;
+
+            // On retrouve l'evenement principal des que l'on modifie la valeur
+            this.vTextBox1.TextChanged += new EventHandler(this.vTextBox1_TextChanged);
+            // Added after the internal handler, so ParamValue is current when the caller's handler
+            // runs.
+            if (myEventHandler != null)
+                this.vTextBox1.TextChanged += myEventHandler;
+
+            //Pour desactiver le controle pour cause de non respect des droits
+            this.GeneratedControl.Enabled = Right;
+
+            //Ordre de tabulation
+            this.GeneratedControl.TabIndex = TabIndex++;
+
+            // The return value, 24 + 8 = 32, moves the next row down.
+            pParent.Controls.Add(this.GeneratedControl);
+
+            //Retourner la hauteur du control
+            return GeneratedControl.Height + 8;
+        }
+
+        private void vTextBox1_TextChanged(object sender, EventArgs e)
+        {
+            // Every keystroke rewrites ParamValue, so an unfinished password is stored as it
+            // stands.
+            this.ParamValue = ((VTextBox)sender).Text;
+        }
+
+        public override object  SetParametre
+        {
+            set
+            {
+                // Valid only once the text box exists; the value must be a string or null.
+                this.vTextBox1.Text = (string)value;
+            }
+        }
+    }
+}

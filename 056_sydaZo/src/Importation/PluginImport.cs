@@ -1,0 +1,53 @@
+using PlugIns;
+using PlugIns.HopWindowExtentions;
+using TemplateObjet;
+using TemplateObjet.ParamsControl;
+using RepGestionBase;
+using RepGestionBase.BaseFonctions.Entreprise;
+using RepGestionBase.BaseFonctions.Gestion;
+using RepGestionBase.BaseFonctions.Stock;
+using DalvaFen;
+using DalvaFen.Eans;
+using DalvaFen.RepMemories;
+using RepMetier;
+using IOLicence;
+using LoadResources;
+
+namespace sydaZo.Importation
+{
+    /// <summary>
+    /// Registers the Internet-order import: a scheduled task and the soap-internet SOAP entry that
+    /// the task looks up by that exact name. Both need the Internet site licence option.
+    /// </summary>
+    public class PluginImport : Plugin
+    {
+        protected override string GetName()
+        {
+            return "ImportSOAPInternetSite";
+        }
+
+        protected override IOLicenceOptions[] GetLicenceNeed()
+        {
+            return new IOLicenceOptions[] { IOLicenceOptions.GestionSiteInternet };
+        }
+
+        public override void SetParamsList(ParamsSet Params)
+        {
+            base.SetParamsList(Params);
+
+            Params.AddCategory(new ParamCategory("OptionsVente", "VAD", LoadResources.LoadPack.Translate("Vente à distance")));
+            // Stored in the database and enabled by default.
+            Params.AddParam(new Param("VAD", "AutoGenerateFacture", LoadResources.LoadPack.Translate("Sortir automatiquement une facture lors de l'envoi d'un colis"),
+                ParamType.Bool, true, ParamLocation.BDD, LoadResources.LoadPack.Translate("Génère automatiquement la facture lorsque le colis est prêt à être envoyé.")));
+        }
+
+        protected override PluginEntry[] GetEntries()
+        {
+            return new PluginEntry[] 
+            {
+                new PluginCronTache(LoadResources.LoadPack.Translate("Importation des commandes Internet"), typeof(ImportSOAPInternetSite), "iCatalog.PluginsTacheCron.ArgsImportSOAPInternetSiteConf, iCatalog", LoadResources.LoadPack.Translate("Import - Export")),
+                new PluginSOAP("soap-internet", typeof(SOAPInternetSite))
+            };
+        }
+    }
+}

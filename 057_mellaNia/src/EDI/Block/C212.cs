@@ -1,0 +1,34 @@
+using System;
+using System.Text;
+using TemplateObjet;
+
+namespace mellaNia.EDI.Block
+{
+    internal class C212 : TemplateObjet.ISegment
+	{
+		public string CodeDeLObjet = "";
+		public string TypeDeCodeDeLObjet = "";
+		public string QualifiantDeLaListDeCodes = "";
+		public string OrganismeResponsableDeLaListeDeCodes = "";
+
+		/// <summary>
+		/// Item code of 35 characters, then three 3-character qualifiers. An all-empty element
+		/// trims down to nothing.
+		/// </summary>
+		public string WriteEDI(UNA UNA)
+		{
+			StringBuilder sb = new StringBuilder();
+
+			sb.Append(UNA.Separateur);
+			sb.Append(UNA.FiltreService(CodeDeLObjet, 35));
+			sb.Append(UNA.SerparateurInterne);
+			sb.Append(UNA.FiltreService(TypeDeCodeDeLObjet, 3));
+			sb.Append(UNA.SerparateurInterne);
+			sb.Append(UNA.FiltreService(QualifiantDeLaListDeCodes, 3));
+			sb.Append(UNA.SerparateurInterne);
+			sb.Append(UNA.FiltreService(OrganismeResponsableDeLaListeDeCodes, 3));
+
+			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+		}
+	}
+}

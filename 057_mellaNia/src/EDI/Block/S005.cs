@@ -1,0 +1,27 @@
+using System;
+using System.Text;
+using TemplateObjet;
+
+namespace mellaNia.EDI.Block
+{
+    internal class S005 : TemplateObjet.ISegment
+	{
+		public string MotDePasseOuReferenceDuDestinataire = "";
+		public string QualifiantDuMotDePasseOuReferenceDuDestinataire = "";
+
+		/// <summary>
+		/// Password or reference of 14 characters, then its 2-character qualifier.
+		/// </summary>
+		public string WriteEDI(UNA UNA)
+		{
+			StringBuilder sb = new StringBuilder();
+
+			sb.Append(UNA.Separateur);
+			sb.Append(UNA.FiltreService(MotDePasseOuReferenceDuDestinataire, 14));
+			sb.Append(UNA.SerparateurInterne);
+			sb.Append(UNA.FiltreService(QualifiantDuMotDePasseOuReferenceDuDestinataire, 2));
+
+			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+		}
+	}
+}

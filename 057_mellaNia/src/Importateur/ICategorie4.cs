@@ -1,0 +1,84 @@
+using System.Data.SqlClient ;
+using RepGestionSQL ;
+using RepGestionBase ;
+using GestionBase ;
+using DalvaFen ;
+using RepClient ;
+using LoadResources ;
+using TemplateObjet;
+using TemplateObjet.ParamsControl ;
+using PlugIns ;
+using Parametre ;
+using System.Windows.Forms ;
+
+using ralrifen_Ct = quaveZa;
+namespace mellaNia.Importateur
+{
+	/// <summary>
+	/// Résumé de ICategorie4.
+	/// </summary>
+	public class ICategorie4 : IBaseGeneral
+	{
+		/// <summary>
+		/// Level-4 categories import only a code and a label, so no extra fields are built.
+		/// </summary>
+		public ICategorie4(mellaNia.Utilitaire.IExtracteur IExtracteur, IParamsValues UserParams, mellaNia.Common.OptionImp OptionImp, string No_Param_Referencier)
+			:base(IExtracteur, UserParams, OptionImp, No_Param_Referencier)
+		{
+			//pas de requete personnalisé
+		}
+
+		#region Override
+
+		#region Propriétés
+		public override mellaNia.Common.TImp TypeImport
+		{
+			get
+			{
+				return mellaNia.Common.TImp.Cat4;
+			}
+		}
+		public override string TitreTraitement
+		{
+			get
+			{
+				return LoadPack.Translate("Importation des catégories 4");
+			}
+		}
+		public override string ActionTraitement
+		{
+			get
+			{
+				return LoadPack.Translate("Traitement des catégories 4");
+			}
+		}
+		public override string Table
+		{
+			get
+			{
+				return "categorie4";
+			}
+		}
+		/// <summary>
+		/// The label goes to libelle, the same column name used by the other category levels.
+		/// </summary>
+		public override string Nom
+		{
+			get
+			{
+				return "libelle";
+			}
+		}
+		public override string Code
+		{
+			get
+			{
+				return "code_categorie4";
+			}
+		}
+		#endregion
+
+		#endregion
+
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+namespace RepGestionBase
+{
+    public class BaseApi
+    {
+        public static double Version() { return 1; }
+    }
+}

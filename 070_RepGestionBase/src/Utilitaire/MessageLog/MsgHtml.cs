@@ -1,0 +1,16 @@
+using IOLicence;
+using IOLicence.Tools;
+using LoadResources;
+using DalvaFen.Constantes;
+using DalvaFen.Licence;
+using RepGestionBase.Notifications;
+using RepGestionSQL;
+using TemplateObjet;
+using TemplateObjet.ParamsControl;
+
+
+namespace RepGestionBase.Utilitaire.MessageLog {
+	public abstract class MsgHtml : IMsgHtml {
+		public abstract string ToStringForHtml(IParamsValues UserParam);
+	}
+}

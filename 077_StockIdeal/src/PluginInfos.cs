@@ -1,0 +1,40 @@
+using System;
+using Parametre;
+using PlugIns;
+using ObnoTor;
+using IOLicence;
+using StockIdeal.StockAlerte;
+
+namespace StockIdeal
+{
+    /// <summary>
+    /// Adds the stock alert entries to the host's menus; every entry requires the Articles_Stock
+    /// right.
+    /// </summary>
+    public class PluginInfos : Plugin
+    {
+        protected override String GetName()
+        {
+            return "StockIdeal";
+        }
+        protected override int GetPriority()
+        {
+            // Priority value passed to the plugin host.
+            return 7001;
+        }
+        protected override PluginEntry[] GetEntries()
+        {
+            // The "|" separators build the path of nested menus, so the entries below appear under
+            // Stock > Stock d'alerte.
+            String BaseMenu = LoadResources.LoadPack.Translate("&Stock") + "|" + LoadResources.LoadPack.Translate("Stock d'&alerte") + "|";
+            return new PluginEntry[] { 
+                new PluginMenuSeparator(LoadResources.LoadPack.Translate("&Stock") + "|", new CSTRights[] {CSTRights.Articles_Stock}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("Saisie &manuelle"), "", typeof(SaisieManuelle), new CSTRights[] {CSTRights.Articles_Stock}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Réapprovisionnement"), "", typeof(SaisieReappro), new CSTRights[] {CSTRights.Articles_Stock}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Saisie dynamique"), "", typeof(Alertes), new CSTRights[] {CSTRights.Articles_Stock}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Journal des alertes"), "", typeof(JournalAlertes), new CSTRights[] {CSTRights.Articles_Stock}),
+                new PluginSelectModele(LoadResources.LoadPack.Translate("Saisie manuelle des stocks idéaux"), typeof(SaisieManuelle), new CSTRights[] {CSTRights.Articles_Stock}),
+            };
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using PlugIns;
+using ObnoTor;
+using LoadResources;
+
+namespace Ventes
+{
+	public class PluginParametrage : Plugin
+	{
+		public override void SetParamsList(TemplateObjet.ParamsControl.ParamsSet Params)
+		{
+			base.SetParamsList(Params);
+
+            // Registers the "OptionsCA" category under "OptionsVente"; the three parameters below
+            // attach to it by that key.
+            Params.AddCategory(new TemplateObjet.ParamsControl.ParamCategory("OptionsVente", "OptionsCA", 0, LoadPack.Translate("Analyse C.A."), ""));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATjsVisible", LoadPack.Translate("Toujours visible"), TemplateObjet.ParamsControl.ParamType.Booleen, true, TemplateObjet.ParamsControl.ParamLocation.Individu, LoadPack.Translate("La fenêtre est toujours visible")));
+            // Default refresh of 2000 ms means the analysis window updates every two seconds.
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATime", LoadPack.Translate("Rafraichir tous les "), TemplateObjet.ParamsControl.ParamType.Entier, 2000, TemplateObjet.ParamsControl.ParamLocation.Individu, LoadPack.Translate("Temps entre de analyse (en ms)")));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATransparance", LoadPack.Translate("Transparence"), TemplateObjet.ParamsControl.ParamType.Entier, 80, TemplateObjet.ParamsControl.ParamLocation.Individu, LoadPack.Translate("Transparence de la fenêtre (en pourcentage)")));
+		}
+		
+		public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)
+		{
+			base.ApplyParams(ParamsValues);
+
+            // Each key read here must match a name registered in SetParamsList; a renamed key
+            // there breaks this lookup.
+            Statistiques.AnalyseCA.Delay = ParamsValues.GetInt32("ParamsCATime");
+            Statistiques.AnalyseCA.TjsVisible = ParamsValues.GetBool("ParamsCATjsVisible");
+            Statistiques.AnalyseCA.P100Visible = ParamsValues.GetInt32("ParamsCATransparance");
+            // Config runs only after all three static settings are assigned, so it sees the new
+            // delay, visibility and transparency together rather than a mix of old and new values.
+            Statistiques.AnalyseCA.Config();
+		}
+
+		protected override string GetName()
+		{
+			return "Ventes";
+		}
+
+		protected override PluginEntry[] GetEntries()
+		{
+            // The trailing "|" makes each entry below a submenu item under the translated sales
+            // menu.
+            string V = LoadPack.Translate("&Ventes") + "|";
+
+            return new PluginEntry[]
+			{
+				new VFormPluginEntry("", V + LoadPack.Translate("&Vendre"), "ventes", typeof(AutoVente), IOLicence.CSTRights.RightVente, IOLicence.CSTRights.RightDevis),
+				new VFormPluginEntry("", V + LoadPack.Translate("&Liste des ventes"), "listeventes", typeof(ListeVentes), IOLicence.CSTRights.RightVente, IOLicence.CSTRights.RightDevis),
+                new VFormPluginEntry("", V + LoadPack.Translate("&Analyse du C.A."), "", typeof(Statistiques.AnalyseCA), IOLicence.CSTRights.SpecData),
+			};
+		}
+	}
+}

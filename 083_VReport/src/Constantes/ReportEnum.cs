@@ -1,0 +1,350 @@
+using System.ComponentModel;
+using System;
+using VReport.Configuration;
+
+namespace VReport.Constantes
+{
+    /// <summary>
+    /// Order starts on Sunday, so the underlying values 0 to 6 line up with System.DayOfWeek and a
+    /// cast between them keeps the same day.
+    /// </summary>
+    public enum DaysOfWeeks
+    { 
+        /// <summary>
+        /// Description strings are the labels shown to users, so changing one changes what the
+        /// interface displays, not the stored value.
+        /// </summary>
+        [Description("Dimanche")]
+        Dimanche,
+        [Description("Lundi")]
+        Lundi,
+        [Description("Mardi")]
+        Mardi,
+        [Description("Mercredi")]
+        Mercredi,
+        [Description("Jeudi")]
+        Jeudi,
+        [Description("Vendredi")]
+        Vendredi,
+        [Description("Samedi")]
+        Samedi
+    }
+
+    public enum ElementBorderStyle
+    { 
+        [Description("Aucune")]
+        None,
+        [Description("Légère")]
+        Fine,
+        [Description("Marquée")]
+        Fat,
+        [Description("Double")]
+        Double
+    }
+
+    /// <summary>
+    /// Values are implicit and positional, so inserting a member in the middle shifts every later
+    /// value and breaks any type already stored as a number.
+    /// </summary>
+    public enum ElementFieldType
+    { 
+        [Description("Référence")]
+        Reference,
+        [Description("Texte")]
+        Texte,
+        [Description("Date")]
+        Date,
+        [Description("Monétaire")]
+        Money,
+        [Description("Prix unitaire")]
+        UnitPrice,
+        [Description("Quantité")]
+        Quantity,
+        [Description("Pourcentage")]
+        Percentage,
+        [Description("Multiplicateur")]
+        Multiplic,
+        [Description("Oui/Non")]
+        Bool,
+        [Description("Code Bon")]
+        CodeBon,
+        [Description("Enumération")]
+        Enum,
+        [Description("Semaine")]
+        Semaine,
+        [Description("Quinzaine")]
+        Quinzaine,
+        [Description("Mois")]
+        Mois,
+        [Description("Trimestre")]
+        Trimestre,
+        [Description("Heure")]
+        Heure,
+        [Description("Image")]
+        Image,
+        [Description("Réf. de photo")]
+        RefPhoto
+    }
+
+    /// <summary>
+    /// Values are set to 1 through 12 so a month number from a DateTime maps straight onto this
+    /// enum; no member has the value zero.
+    /// </summary>
+    public enum Months
+    { 
+        [Description("Janvier")]
+        Janvier = 1,
+        [Description("Février")]
+        Fevrier = 2,
+        [Description("Mars")]
+        Mars = 3,
+        [Description("Avril")]
+        Avril = 4,
+        [Description("Mai")]
+        Mai = 5,
+        [Description("Juin")]
+        Juin = 6,
+        [Description("Juillet")]
+        Juillet = 7,
+        [Description("Août")]
+        Aout = 8,
+        [Description("Septembre")]
+        Septembre = 9,
+        [Description("Octobre")]
+        Octobre = 10,
+        [Description("Novembre")]
+        Novembre = 11,
+        [Description("Décembre")]
+        Decembre = 12
+    }
+
+    public enum PositionTotal
+    { 
+        [Description("En haut")]
+        Haut,
+        [Description("En bas")]
+        Bas,
+        [Description("En haut et en bas")]
+        LesDeux
+    }
+
+    public enum ReportLibFormat
+    {
+        [Description("Utiliser un format court, si existant")]
+        Shortest,
+        [Description("Utiliser un format long, si existant")]
+        Longest,
+        [Description("Libellé complet au lieu de oui/non")]
+        Complete
+    }
+
+    /// <summary>
+    /// Combinable bit flags. Each member must hold its own bit, and 0x08 is left unused between
+    /// Filters and NoSort.
+    /// </summary>
+    [Flags]
+    public enum ReportOptions 
+    {
+        [Description("Afficher les légendes des colonnes")]
+        Legends = 0x1,
+        [Description("Afficher la description")]
+        Description = 0x2,
+        [Description("Afficher les filtres s'il y en a")]
+        Filters = 0x04,
+        [Description("Tri désactivé")]
+        NoSort = 0x0010,
+        [Description("Références en majuscules")]
+        UpCaseRef = 0x0020,
+        [Description("Sortie FAX")]
+        Fax = 0x0040,			// Produit une sortie pour Fax
+        [Description("Pas de lignes vides")]
+        ClearEmptyLines = 0x0080,
+        [Description("Pas de ligne de totalisation")]
+        NoMainTotalLine = 0x0100,
+        [Description("Pas de colonne de référence")]
+        NoRefColumn = 0x0200,
+        [Description("Mode paysage")]
+        Landscape = 0x0400,
+        [Description("Légende des tris")]
+        SortLegend = 0x0800,
+        [Description("Pas de sigle sur les colonnes")]
+        NoColumnTotalizationSigle = 0x1000,
+
+        /// <summary>
+        /// The primary chart flags take bits 0x2000, 0x4000 and 0x8000, just above the option bits.
+        /// </summary>
+        PrimaryHistogramme = 0x02000,
+        PrimaryCourbe = 0x04000,
+        PrimaryCamembert = 0x08000,
+        /// <summary>
+        /// Mask covering all three chart kinds. For example, options &amp; PrimaryGraph being
+        /// non-zero means some primary chart kind is set.
+        /// </summary>
+        PrimaryGraph = PrimaryHistogramme | PrimaryCourbe | PrimaryCamembert,
+
+        /// <summary>
+        /// These flags have no Description, so they do not show a user label the way the flags
+        /// above do.
+        /// </summary>
+        Brouillon = 0x010000,
+        NoSpecialFirstPage = 0x020000,
+        SkipPagesHeader = 0x040000
+    };
+
+    /// <summary>
+    /// Flags, so a page can be marked as both Paire and Garde at the same time.
+    /// </summary>
+    [Flags]
+    public enum ReportPageType
+    {
+        Paire = 0x01,
+        Garde = 0x02
+    }
+
+    /// <summary>
+    /// The three boolean arguments of ReportRelativeOpComportement give the behaviour of each
+    /// operation. Members that carry DataSetCalculInfos also name their calculation class and
+    /// whether it works from the grand total or from the parent level.
+    /// </summary>
+    public enum ReportRelativeOp
+    { 
+        [Description("Normale")]
+        [ReportRelativeOpComportement (false, false, false)]
+        Normal,
+
+        /// <summary>
+        /// The relative-only operations have no DataSetCalculInfos, unlike the cumulative and
+        /// deviation ones below.
+        /// </summary>
+        [Description("En relatif du total général")]
+        [ReportRelativeOpComportement(false, true, false)]
+        RelativeFromTotal,
+        
+        [Description("En relatif du niveau supérieur")]
+        [ReportRelativeOpComportement(false, true, false)]
+        RelativeFromLevel,
+        
+        [Description("En relatif du total de colonne")]
+        [ReportRelativeOpComportement(false, true, false)]
+        RelativeFromColumn,
+        
+        [Description("Données cumulées")]
+        [ReportRelativeOpComportement(true, false, false)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumul), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        Cumul,
+        
+        [Description("Données cumulées en relatif du total général")]
+        [ReportRelativeOpComportement(true, true, false)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumulRelFromTotal), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        PercentageCumulFromTotal,
+        
+        /// <summary>
+        /// This uses the same calculation class as Cumul; only the FromLevel method is different.
+        /// </summary>
+        [Description("Données cumulées par niveau")]
+        [ReportRelativeOpComportement(true, false, false)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumul), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        CumulForEachLevel,
+        
+        [Description("Données cumulées en relatif du niveau supérieur")]
+        [ReportRelativeOpComportement(true, true, false)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumulRelFromLevel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        PercentageCumulFromLevel,
+
+        [Description("Ecart avec la moyenne du total général")]
+        [ReportRelativeOpComportement(true, false, true)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        EcartMoyenneFromTotal,
+
+        [Description("Ecart avec la moyenne du niveau supérieur")]
+        [ReportRelativeOpComportement(true, false, true)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        EcartMoyenneFromLevel,
+
+        [Description("% d'écart avec la moyenne du total général")]
+        [ReportRelativeOpComportement(true, true, true)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneRel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        PercentageEcartMoyenneFromTotal,
+
+        [Description("% d'écart avec la moyenne du niveau supérieur")]
+        [ReportRelativeOpComportement(true, true, true)]
+        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneRel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        PercentageEcartMoyenneFromLevel
+    }
+
+    [Flags]
+    public enum ReportRenderMode
+    {
+        Render = 0x01
+    }
+
+    public enum ReportSortOrder
+    { 
+        [Description("Pas de tri")]
+        NotSorted,
+        [Description("Ordre croissant")]
+        Ascending,
+        [Description("Ordre décroissant")]
+        Descending
+    }
+
+    /// <summary>
+    /// Members are positional, so adding one anywhere but the end renumbers everything that
+    /// follows.
+    /// </summary>
+    public enum TextTransformations
+    { 
+        [Description("Aucune")]
+        None,
+        [Description("Majuscules")]
+        Upper,
+        [Description("Minuscules")]
+        Lower,
+        [Description("Capitaliser")]
+        Capitalize,
+        [Description("Capitaliser tout")]
+        CapitalizeAllWords,
+        [Description("Code-barres EAN13")]
+        EAN13,
+        [Description("Prix d'achat codé")]
+        EncodedPrice,
+        [Description("Icônes, si disponibles")]
+        Iconize,
+        [Description("'Oui' coché, 'Non' caché")]
+        IconizeYes,
+        [Description("'Non' marqué, 'Oui' caché")]
+        IconizeNo,
+        [Description("'Oui' coché, 'Non' marqué")]
+        IconizeYesNo
+    }
+
+    public enum TypeMag
+    { 
+        [Description ("Normal")]
+        Normal = 0, 
+        [Description ("Dépôt")]
+        Depot = 1 
+    }
+
+    /// <summary>
+    /// Enumère les opérations possibles par agrégat sur un ensemble de valeurs pour 1 champ
+    /// </summary>
+    public enum VReportAgregatMode
+    { 
+        /// <summary>
+        /// Values are explicit, so members can be reordered without changing the stored numbers.
+        /// </summary>
+        [Description("Donnée invariante")]
+        Invariant = 0, 
+        [Description("Somme")]
+        Sum = 1, 
+        [Description("Maximum")]
+        Maximum = 2, 
+        [Description("Minimum")]
+        Minimum = 3, 
+        [Description("Moyenne arithmétique")]
+        Average = 4, 
+        [Description("Mise en liste")]
+        List = 5
+    }
+}

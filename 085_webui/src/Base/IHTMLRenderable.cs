@@ -1,0 +1,7 @@
+namespace web_ui.Base
+{
+    public interface IHTMLRenderable
+    {
+        void Render(HTMLRenderer HTMLDoc);
+    }
+}

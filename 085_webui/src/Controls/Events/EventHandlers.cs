@@ -1,0 +1,4 @@
+namespace web_ui.Controls.Events
+{
+    public delegate void SelectChangeEventHandler(SelectChangeEventArgs args);
+}

@@ -1,0 +1,22 @@
+using NetworkLayer.Connexion;
+using NetworkLayer.Utilitaires;
+using NetworkLayer.Writing;
+
+using TemplateObjet;
+using TemplateObjet.LogProgress;
+
+using DalvaFen;
+
+using RepGestionBase;
+using RepGestionBase.Replication;
+
+using logger;
+
+using RepGestionSQL;
+
+namespace WebServiceCore.DataAccess
+{
+    internal class DataAccessManager
+    {
+    }
+}
