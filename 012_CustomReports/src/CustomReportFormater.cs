@@ -320,13 +320,13 @@ namespace CustomReports
 				string fontstyle = item.TextStyle.ToString();
 
 				XFontStyle style = XFontStyle.Regular;
-				if ((item.TextStyle & CustomReports.Description.CRTextStyle.Bold) > 0)
+				if ((item.TextStyle & CustomReports.Description.CRFontStyle.Bold) > 0)
 					style |= XFontStyle.Bold;
-				if ((item.TextStyle & CustomReports.Description.CRTextStyle.Underline) > 0)
+				if ((item.TextStyle & CustomReports.Description.CRFontStyle.Underlined) > 0)
 					style |= XFontStyle.Underline;
-				if ((item.TextStyle & CustomReports.Description.CRTextStyle.Italic) > 0)
+				if ((item.TextStyle & CustomReports.Description.CRFontStyle.Italic) > 0)
 					style |= XFontStyle.Italic;
-				if ((item.TextStyle & CustomReports.Description.CRTextStyle.StrikeOut) > 0)
+				if ((item.TextStyle & CustomReports.Description.CRFontStyle.Striked) > 0)
 					style |= XFontStyle.Strikeout;
 
 				// The key uses the enum text, so "Bold, Italic" and "Italic, Bold" flag sets give

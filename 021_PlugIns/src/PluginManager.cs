@@ -436,7 +436,6 @@ namespace PlugIns
 
 
 
-    public delegate void PluginEntryAskNameDelegate(object Sender, out string Name);
 
 
     #endregion

@@ -19,68 +19,6 @@ namespace Objectif
     public partial class SaisieObjectifs : VForm
     {
         /// <summary>
-        /// Titre de la fenêtre.
-        /// </summary>
-        protected virtual string Titre()
-        {
-
-            return null;
-        }
-
-        /// <summary>
-        /// Retourne l'entité en cour (magasin ou vendeur).
-        /// </summary>
-        protected virtual InfosMagasin GetCurrentMagasin()
-        {
-
-            return null;
-        }
-
-        /// <summary>
-        /// Etiquette des étiquettes avant un choix (Magasin : premiercoche).
-        /// </summary>
-        protected virtual string TagLabel()
-        {
-
-            return null;
-        }
-
-        /// <summary>
-        /// Etiquette des étiquettes avant un choix (magasin).
-        /// </summary>
-        protected virtual string TagLabel5()
-        {
-
-            return null;
-        }
-
-        /// <summary>
-        /// Indique si le choix pour une entité est un vendeur.
-        /// </summary>
-        protected virtual bool IsVendeur()
-        {
-
-            return false;
-        }
-
-        /// <summary>
-        /// Met à jours le nom du browse.
-        /// </summary>
-        protected virtual void UpdateBrowseName()
-        {
-
-        }
-
-        /// <summary>
-        /// Retourne le choix en cours.
-        /// </summary>
-        protected virtual string Choix()
-        {
-
-            return null;
-        }
-
-        /// <summary>
         /// Fills one browse row for a working day: current and previous-year target and sales,
         /// their running totals, then the row variations. Rows must be generated in date order
         /// after the totals are reset, because each call adds its day to the running totals.

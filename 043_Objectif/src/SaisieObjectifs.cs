@@ -297,6 +297,9 @@ namespace Objectif
             return "";
         }
 
+        /// <summary>
+        /// Etiquette des étiquettes avant un choix (magasin).
+        /// </summary>
         protected virtual string TagLabel5()
         {
             return "";
@@ -329,38 +332,6 @@ namespace Objectif
         #endregion
 
         #region Chargement objectifs
-
-        /// <summary>
-        /// Loads the current month and, for salesperson targets only, the same period shifted back
-        /// 365 days. The work runs through a Traitment, and the list is rebuilt only when that work
-        /// has finished.
-        /// </summary>
-        public void LoadObjectifs(DateTime baseDate)
-        {
-            // The checkbox is read once here, so the background work uses its state from the
-            // moment loading began.
-            bool tous = vCheckTout.Checked;
-            var tr = new Traitment(LoadPack.Translate("Chargement des objectifs..."));
-            tr.TraitmentProc += (sender, stats) =>
-            {
-                // When "all" is checked, this predicate is always false. Otherwise it is true for
-                // any entity that differs from the current one or that fails to match the store or
-                // salesperson criteria.
-                _CurrentObjectifs.Load(sender, NoEntite => !tous && (NoEntite != _NoEntite || !NoEntite.Like(avMultiMag1.GetCritere("MAGAZIN")) || !NoEntite.Like(avMultiVd1.GetCritere("VENDEUR"))), baseDate);
-                if (IsVendeur())
-                    _AN1Objectifs.Load(sender, NoEntite => !tous && (NoEntite != _NoEntite || !NoEntite.Like(avMultiMag1.GetCritere("MAGAZIN")) || !NoEntite.Like(avMultiVd1.GetCritere("VENDEUR"))), AddDate(baseDate, new TimeSpan(-365, 0, 0, 0, 0)));
-            };
-            // The connections are closed before the list is rebuilt. The list is then rebuilt
-            // without a thread, on this side of the work.
-            tr.TraitmentComplete += (sender, ev) =>
-            {
-                this.Refresh();
-                SGBDM.ListeConnexions.Fermer();
-                this.Refresh();
-                listeObjectif1.GeneListeNonThread();
-            };
-            tr.BeginExecute(this);
-        }
 
         #endregion
 
@@ -483,7 +454,7 @@ namespace Objectif
         /// Retourne la variation
         /// </summary>
         /// <param name="Variation">Si vrai affiche le pourcentage de variation négatif</param>
-        private decimal Variation(decimal Objectif, decimal Realiser, bool Variation)
+        private decimal VariationAn(decimal Objectif, decimal Realiser, bool Variation)
         {
             if (!Variation)
             {
@@ -529,7 +500,7 @@ namespace Objectif
         /// </summary>
         private void _CalculSurLaLigne(BListViewItem Ligne)
         {
-            Ligne.data[bVariation.Index].donnee = Variation(Convert.ToDecimal(((object[])Ligne.data[bObjectif.Index].Donnees)[0]),
+            Ligne.data[bVariation.Index].donnee = VariationAn(Convert.ToDecimal(((object[])Ligne.data[bObjectif.Index].Donnees)[0]),
                                                             Convert.ToDecimal(((object[])Ligne.data[bRealiser.Index].Donnees)[0]),
                                                             vCheckRelatif.Checked);
 
@@ -548,7 +519,7 @@ namespace Objectif
                 Ligne.data[bVariationAAnn_1.Index].donnee = 0;
             }
 
-            Ligne.data[bVariationC.Index].donnee = Variation(Convert.ToDecimal(((object[])Ligne.data[bObjectifC.Index].Donnees)[0]),
+            Ligne.data[bVariationC.Index].donnee = VariationAn(Convert.ToDecimal(((object[])Ligne.data[bObjectifC.Index].Donnees)[0]),
                                                             Convert.ToDecimal(((object[])Ligne.data[bRealiserC.Index].Donnees)[0]),
                                                             vCheckRelatif.Checked);
 
@@ -731,6 +702,9 @@ namespace Objectif
             UpdateBrowseName();
         }
 
+        /// <summary>
+        /// Met à jours le nom du browse.
+        /// </summary>
         protected virtual void UpdateBrowseName()
         { 
         }

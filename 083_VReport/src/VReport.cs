@@ -87,7 +87,7 @@ namespace VReport
         /// <summary>
         /// Returning null makes Build create a DataSet from the report configuration.
         /// </summary>
-        protected virtual DataSet OnBuild(ISqlConnectionsPool SQLLink, ProgressTraitment BuildTraitment, CultureInfo RenderCulture)
+        protected virtual ReportDatas.DataSet OnBuild(ISqlConnectionsPool SQLLink, ProgressTraitment BuildTraitment, CultureInfo RenderCulture)
         {
             return null;
         }
@@ -203,13 +203,13 @@ namespace VReport
             if (Formaters == null || Formaters.Length < 1)
                 Formaters = new VReportFormater[] { CreateDefaultFormater() };
 
-            DataSet ReportDataSet = OnBuild(SQLLink, WorkingTraitment, RenderCulture);
+            ReportDatas.DataSet ReportDataSet = OnBuild(SQLLink, WorkingTraitment, RenderCulture);
 
             // The rendering step counts one unit per formater.
             WorkingTraitment.Stats.ChangeToStep(WorkingTraitment.Stats.CurrentStepIndex + 1, Formaters.Length);
 
             if (ReportDataSet == null)
-                ReportDataSet = new DataSet(WorkingTraitment, SQLLink, this, RenderCulture);
+                ReportDataSet = new ReportDatas.DataSet(WorkingTraitment, SQLLink, this, RenderCulture);
 
             // Consolidation must come before Linearize, and both before any formater renders.
             ReportDataSet.ConsolidateData(WorkingTraitment, UserParams,SQLLink );

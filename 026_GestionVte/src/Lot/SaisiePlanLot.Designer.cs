@@ -1818,103 +1818,391 @@ namespace GestionVte.Lot
         #region Inclus
 
 
+        /// <summary>
+        /// Colonne : nom modèle
+        /// </summary>
         internal Listes.BColumnHeader bModele;
+        /// <summary>
+        /// Liste grille
+        /// </summary>
         private GestionVte.Lot.BrowseAddModele vListModeleLot;
 
+        /// <summary>
+        /// Colonne filtre : niv1
+        /// </summary>
         internal Listes.BColumnHeader bNiv1;
+        /// <summary>
+        /// Colonne filtre : niv2
+        /// </summary>
         internal Listes.BColumnHeader bNiv2;
+        /// <summary>
+        /// Colonne filtre : niv3
+        /// </summary>
         internal Listes.BColumnHeader bNiv3;
+        /// <summary>
+        /// Colonne filtre : niv4
+        /// </summary>
         internal Listes.BColumnHeader bNiv4;
+        /// <summary>
+        /// Colonne : quantité arrondie par modèle
+        /// </summary>
         internal Listes.BColumnHeader bQte;
+        /// <summary>
+        /// Colonne saisie quantité : prix de vente
+        /// </summary>
         internal Listes.BColumnHeader bPv;
+        /// <summary>
+        /// Liste de saisie des quantités
+        /// </summary>
         private BrowseSaisieQte vListeQuantiteLot;
 
+        /// <summary>
+        /// Colonne saisie quantité : quantité de stock
+        /// </summary>
         internal Listes.BColumnHeader bQteStock;
+        /// <summary>
+        /// Colonne saisie quantité : magasin
+        /// </summary>
         internal Listes.BColumnHeader bMag;
+        /// <summary>
+        /// Colonne browse : noms taille
+        /// </summary>
         internal Listes.BColumnHeader bTaille;
+        /// <summary>
+        /// Colonne saisie quantité : pa
+        /// </summary>
         internal Listes.BColumnHeader bPa;
+        /// <summary>
+        /// Colonne saisie quantité : prix de base
+        /// </summary>
         internal Listes.BColumnHeader bP100;
+        /// <summary>
+        /// Colonne saisie quantité : nouveau prix de vente
+        /// </summary>
         internal Listes.BColumnHeader bNewPv;
+        /// <summary>
+        /// Colonne saisie quantité : quantité max
+        /// </summary>
         private Listes.BColumnHeader bQteMax;
+        /// <summary>
+        /// Label generic
+        /// </summary>
         private MelnoBex.VLabel vLabel5;
+        /// <summary>
+        /// Separateur orange
+        /// </summary>
         internal MelnoBex.VSeparator vSeparator1;
+        /// <summary>
+        /// Liste des magasins
+        /// </summary>
         internal AvControl.AvMultiMag avMultiMag1;
+        /// <summary>
+        /// Label generic
+        /// </summary>
         private MelnoBex.VLabel vLabel3;
+        /// <summary>
+        /// Label generic
+        /// </summary>
         private MelnoBex.VLabel vLabel2;
+        /// <summary>
+        /// Date de fin
+        /// </summary>
         private ObnoTor.AvDateNull avDateFin;
+        /// <summary>
+        /// Date de début
+        /// </summary>
         private ObnoTor.AvDateNull avDateDeb;
+        /// <summary>
+        /// Label generic
+        /// </summary>
         private MelnoBex.VLabel vLabel1;
+        /// <summary>
+        /// Champs libellé plan lot
+        /// </summary>
         private LienSGBDM.UIs.SchemaTextBox vLibelle;
+        /// <summary>
+        /// Schéma fichier liste item plan lot
+        /// </summary>
         private LienSGBDM.UIs.FileSchema FilePlan;
+        /// <summary>
+        /// Bouton Annuler
+        /// </summary>
         private MelnoBex.Templates.VButtonTemplate vAnnuler;
+        /// <summary>
+        /// Bouton 'Ok'
+        /// </summary>
         private MelnoBex.Templates.VButtonTemplate vOk;
+        /// <summary>
+        /// Split container >> Modèle lot
+        /// </summary>
         private MelnoBex.VSplitContainer vBlock1;
+        /// <summary>
+        /// Onglet rétractable liste des modèles
+        /// </summary>
         private MelnoBex.VRetractGroup2 vRetractEntete;
+        /// <summary>
+        /// Sauve le plan de lot actif
+        /// </summary>
         private MelnoBex.VButton vSauveEntete;
+        /// <summary>
+        /// Onlget  entëte + arrondi prix
+        /// </summary>
         private MelnoBex.VTabControl vTabEntete;
+        /// <summary>
+        /// Onglet Magasin
+        /// </summary>
         private MelnoBex.VTabPage vTabMagasin;
+        /// <summary>
+        /// Onglet arrondi pour les prix
+        /// </summary>
         private MelnoBex.VTabPage vTabArrondi;
+        /// <summary>
+        /// Control arrondi
+        /// </summary>
         private Parametrage.Controls.ControlArrondi controlArrondi1;
+        /// <summary>
+        /// Séparateur grille 
+        /// </summary>
         internal MelnoBex.VSeparator vSeparator2;
+        /// <summary>
+        /// Split container sépare generation modèle & taille des modèles
+        /// </summary>
         private MelnoBex.VSplitContainer vBlock3;
+        /// <summary>
+        /// Split container >> entete + modif prix
+        /// </summary>
         private MelnoBex.VTabControl vTabSaisie;
+        /// <summary>
+        /// Onglet saisie lot quantité
+        /// </summary>
         private MelnoBex.VTabPage vTabLotQ;
+        /// <summary>
+        /// Split container >> option liste item
+        /// </summary>
         private MelnoBex.VSplitContainer vBlock4;
+        /// <summary>
+        /// Liste recherche critere
+        /// </summary>
         private SelectionUniversel.AvListeRecherCriteres avListeRecherCriteres1;
+        /// <summary>
+        /// Flèche suivante de la saisie TQuis
+        /// </summary>
         private MelnoBex.VButton vQteSui;
+        /// <summary>
+        /// Flèche précédente de la saisie TQuis
+        /// </summary>
         private MelnoBex.VButton vQtePre;
+        /// <summary>
+        /// Saise pour l'arrondi d'une quantité sur l'ensemble des modèles
+        /// </summary>
         private MelnoBex.VNumericUpDown vNumericQte;
+        /// <summary>
+        /// Message liste par modèle
+        /// </summary>
         private MelnoBex.VLabel vLabel6;
+        /// <summary>
+        /// Liste item par modèle
+        /// </summary>
         private BrowseSaisieQte vSaisieLotQuantite;
+        /// <summary>
+        /// Colonne saisie quantité : magasin
+        /// </summary>
         internal Listes.BColumnHeader bMagasinQte;
+        /// <summary>
+        /// Colonne saisie quantité : taille du produit
+        /// </summary>
         internal Listes.BColumnHeader bTailleQte;
+        /// <summary>
+        /// Colonne saisie quantité : pa
+        /// </summary>
         internal Listes.BColumnHeader bPaQte;
+        /// <summary>
+        /// Colonne par modèle : prix de vente
+        /// </summary>
         internal Listes.BColumnHeader bPvQte;
+        /// <summary>
+        /// Colonne par modèle : prix du magasin
+        /// </summary>
         internal Listes.BColumnHeader bP100Qte;
+        /// <summary>
+        /// Colonne par modèle : nouveau prix de vente
+        /// </summary>
         internal Listes.BColumnHeader bNewPvQte;
+        /// <summary>
+        /// Colonne par modèle : quantité max
+        /// </summary>
         internal Listes.BColumnHeader bMaxQteQte;
+        /// <summary>
+        /// Colonne par modèle : qte saisie
+        /// </summary>
         internal Listes.BColumnHeader bQteQte;
+        /// <summary>
+        /// Onglet liste des modèles
+        /// </summary>
         private MelnoBex.VTabPage vTabModele;
+        /// <summary>
+        /// Sépare la liste modèle de la saisie des quantités
+        /// </summary>
         private MelnoBex.VSplitContainer vSplitContainer1;
+        /// <summary>
+        /// Grille de taille
+        /// </summary>
         private AvTextBox.AvRechFile avGrille;
+        /// <summary>
+        /// Label generic
+        /// </summary>
         private MelnoBex.VLabel vLabel15;
+        /// <summary>
+        /// Sélection des critères
+        /// </summary>
         private SelectionUniversel.AvSelectCritere avCritModSelect1;
+        /// <summary>
+        /// Supprime les modèles sélectionés dans la liste grille
+        /// </summary>
         private MelnoBex.VButton vSupModele;
+        /// <summary>
+        /// Ajoute des modèles à la grille
+        /// </summary>
         private MelnoBex.VButton vAddModele;
+        /// <summary>
+        /// Split container >> liste taille
+        /// </summary>
         private System.Windows.Forms.SplitContainer vBlock5;
+        /// <summary>
+        /// Saii du modele par champs
+        /// </summary>
         private GestionVte.Lot.ChampModele champModele1;
+        /// <summary>
+        /// Onglet Liste ensemble du plan (modèle + quantité)
+        /// </summary>
         private MelnoBex.VTabPage vTabEnsemble;
+        /// <summary>
+        /// Saisie promo
+        /// </summary>
         private GestionVte.Lot.GestionPromo.SaisiePormo saisiePormo1;
+        /// <summary>
+        /// Onglet rétractable saisie des critères : modèle + taille
+        /// </summary>
         private MelnoBex.VRetractGroup2 vModeleLot;
+        /// <summary>
+        /// Onglet liste entete + promo
+        /// </summary>
         private MelnoBex.VTabControl vTabListe;
+        /// <summary>
+        /// Onglet entete du plan de lot
+        /// </summary>
         private MelnoBex.VTabPage vTabMPlan;
+        /// <summary>
+        /// Supprimer
+        /// </summary>
         private MelnoBex.Templates.VButtonTemplate vSupp;
+        /// <summary>
+        /// Browse option modèle
+        /// </summary>
         private Browse.Browse bModeleLot;
+        /// <summary>
+        /// Modifier
+        /// </summary>
         private MelnoBex.Templates.VButtonTemplate vModif;
+        /// <summary>
+        /// Colonne browse : CODE MODELE
+        /// </summary>
         private Browse.BrowseColumnHeader b2CodeModele;
+        /// <summary>
+        /// Colonne browse : MARQUE/FOURNISSEUR
+        /// </summary>
         private Browse.BrowseColumnHeader b2Marque;
+        /// <summary>
+        /// Colonne browse : RFS
+        /// </summary>
         private Browse.BrowseColumnHeader b2Rfs;
+        /// <summary>
+        /// Colonne browse : categorie 1
+        /// </summary>
         private Browse.BrowseColumnHeader b2Cat1;
+        /// <summary>
+        /// Colonne browse : categorie 2
+        /// </summary>
         private Browse.BrowseColumnHeader b2Cat2;
+        /// <summary>
+        /// Colonne browse : categorie 3
+        /// </summary>
         private Browse.BrowseColumnHeader b2Cat3;
+        /// <summary>
+        /// Colonne browse : categorie 4
+        /// </summary>
         private Browse.BrowseColumnHeader b2Cat4;
+        /// <summary>
+        /// Colonne browse : niveau 1
+        /// </summary>
         private Browse.BrowseColumnHeader b2Niv1;
+        /// <summary>
+        /// Colonne browse : niveau 2
+        /// </summary>
         private Browse.BrowseColumnHeader b2Niv2;
+        /// <summary>
+        /// Colonne browse : niveau 3
+        /// </summary>
         private Browse.BrowseColumnHeader b2Niv3;
+        /// <summary>
+        /// Colonne browse : niveau 4
+        /// </summary>
         private Browse.BrowseColumnHeader b2Niv4;
+        /// <summary>
+        /// Colonne browse : saison
+        /// </summary>
         private Browse.BrowseColumnHeader b2Saison;
+        /// <summary>
+        /// Colonne browse : collection
+        /// </summary>
         private Browse.BrowseColumnHeader b2Collection;
+        /// <summary>
+        /// Colonne browse : libellé modele
+        /// </summary>
         private Browse.BrowseColumnHeader b2LibelleModele;
+        /// <summary>
+        /// Colonne browse : libellé critere
+        /// </summary>
         private Browse.BrowseColumnHeader b2LibelleCritere;
+        /// <summary>
+        /// Onglet liste des promo
+        /// </summary>
         private MelnoBex.VTabPage vTabPromo;
+        /// <summary>
+        /// supprimer
+        /// </summary>
         private MelnoBex.Templates.VButtonTemplate vSupp2;
+        /// <summary>
+        /// Liste des écharts
+        /// </summary>
         private Browse.Browse bElement;
+        /// <summary>
+        /// Modifier
+        /// </summary>
         private MelnoBex.Templates.VButtonTemplate vModif2;
+        /// <summary>
+        /// Colonne browse : nom echart
+        /// </summary>
         private Browse.BrowseColumnHeader bNameElement;
+        /// <summary>
+        /// Colonne browse : prix reference montant minimum
+        /// </summary>
         private Browse.BrowseColumnHeader bP100Element;
+        /// <summary>
+        /// Colonne saisie quantité : prix de vente plein au barcode
+        /// </summary>
         private Browse.BrowseColumnHeader bPvFixe;
+        /// <summary>
+        /// Schéma fichier modele
+        /// </summary>
         private LienSGBDM.UIs.FileSchema fileModele;
+        /// <summary>
+        /// Schéma fichier critmod
+        /// </summary>
         private LienSGBDM.UIs.FileSchema fileCritmod;
+        /// <summary>
+        /// Passer à l'engagement suivant
+        /// </summary>
         private MelnoBex.VButton vEngSuivant;
         #endregion
     }

@@ -173,10 +173,10 @@ namespace EditionsSpec.Common
 						new CustomReportBlock().SetBackColor(System.Drawing.Color.IndianRed).SetColor(System.Drawing.Color.Black).AddItem(
 							new CRItem().SetPosition(0, 0).SetFontSizeModifier(4).SetDimension(-1, 10).SetFont("times new roman").SetText("Toto").SetAlign(CRTextAlign.BottomRight)
 						).AddItem(
-							new CRItem().SetPosition(0, 30).SetDimension(-1, 10).SetText("pas de magasin ?").SetField(new ConnectorDesc.Field("{9f4a9d72-5a32-42d0-bd90-dbb8f54545a6}", "", "{13f24ae4-f89f-4190-ad40-dc7a1efc9c11}")).SetAlign(CRTextAlign.Left)
+							new CRItem().SetPosition(0, 30).SetDimension(-1, 10).SetText("pas de magasin ?").SetField(new ConnectorDesc.Field("{9f4a9d72-5a32-42d0-bd90-dbb8f54545a6}", "", "{13f24ae4-f89f-4190-ad40-dc7a1efc9c11}")).SetAlign(CRTextAlign.MiddleLeft)
 						),
 						new CustomReportBlock().SetBackColor(System.Drawing.Color.LightBlue).SetColor(System.Drawing.Color.Black).AddItem(
-							new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("pied de page").SetAlign(CRTextAlign.Left)
+							new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("pied de page").SetAlign(CRTextAlign.MiddleLeft)
 						)
 					)
 				).AddGroup(
@@ -187,18 +187,18 @@ namespace EditionsSpec.Common
 					).AddLevel(
 						new CustomReportLevelDesc("sous_famille.no_sous_famille"
 						   , new CustomReportBlock().SetBackColor(System.Drawing.Color.YellowGreen).AddItem(
-								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("RFS !").SetField(new ConnectorDesc.Field("{c89dca8f-b44e-46be-ac46-c83b59352965}", "", "{6a587953-0832-40a8-bf1f-cd2d1f952d24}")).SetAlign(CRTextAlign.Left)
+								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("RFS !").SetField(new ConnectorDesc.Field("{c89dca8f-b44e-46be-ac46-c83b59352965}", "", "{6a587953-0832-40a8-bf1f-cd2d1f952d24}")).SetAlign(CRTextAlign.MiddleLeft)
 							).AddItem(
-								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("Stock !").SetField(new ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}")).SetAlign(CRTextAlign.Left)
+								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("Stock !").SetField(new ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}")).SetAlign(CRTextAlign.MiddleLeft)
 							)
 						   , null
 						)
 					).AddLevel(
 						new CustomReportLevelDesc("libtaille.no_libtaille"
 						   , new CustomReportBlock().SetBackColor(System.Drawing.Color.YellowGreen).AddItem(
-								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("Stock !").SetField(new ConnectorDesc.Field("{dcecab28-3815-4fa6-a0a7-80f4707cdf34}")).SetAlign(CRTextAlign.Left)
+								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("Stock !").SetField(new ConnectorDesc.Field("{dcecab28-3815-4fa6-a0a7-80f4707cdf34}")).SetAlign(CRTextAlign.MiddleLeft)
 							).AddItem(
-								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("Stock !").SetField(new ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}")).SetAlign(CRTextAlign.Left)
+								new CRItem().SetPosition(0, 0).SetDimension(-1, 10).SetText("Stock !").SetField(new ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}")).SetAlign(CRTextAlign.MiddleLeft)
 							)
 						   , null
 						)
