@@ -62,5 +62,5 @@ while True:
     pending += sorted(bad)
     save(kept, pending)
     print(f"excluded {len(bad)} more, {len(set(pending))} not compiling yet", flush=True)
-n = len(first - set(kept) - set(pending))
+n = len([f for f in first - set(kept) - set(pending) if os.path.exists(os.path.join(root, f))])
 print(f"clean: {n} of {len(first)} first-commit files compile, {len(set(kept))} left out for good")
