@@ -22,6 +22,7 @@ using VReport.Etiquette;
 using DesignProgress;
 using VReport;
 using IOLicence.Distribution;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace BaseSetup
 {

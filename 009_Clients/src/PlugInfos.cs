@@ -111,7 +111,7 @@ namespace Clients
             Params.AddCategory(new ParamCategory("", "Client", LoadPack.Translate("Fichier client"), "clients"));
 
             Params.AddParam(new Param("Client", "ParamsCarteDefaut",LoadPack.Translate("Type de carte client à créer par défaut"),
-                                        ParamType.CategoryTree, "", ParamLocation.Write,
+                                        ParamType.ptTypeCarte, "", ParamLocation.User,
                                         LoadPack.Translate("Définit le type de carte de fidélité crée en même temps que chaque client")));
             #endregion
             #region Nouvelle catégorie d'options
@@ -121,42 +121,42 @@ namespace Clients
             #region Paramètres de l'écran de saisie
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "IdentDefaut", LoadPack.Translate("Titre/Identifiant"),
-                                        ParamType.String, "M.", ParamLocation.Write,
+                                        ParamType.String, "M.", ParamLocation.User,
                                         LoadPack.Translate("Indiquez ici le titre par défaut des nouveaux clients")));
 
             // Enum params store the enum value, and ApplyParams casts it back to Sexe, so the
             // default's type must stay the same.
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "SexeDefaut", LoadPack.Translate("Genre d'un client"),
-                                        ParamType.Enum, Sexe.M, ParamLocation.Write,
+                                        ParamType.Enum, Sexe.M, ParamLocation.User,
                                         LoadPack.Translate("Indiquez ici le sexe par défaut des nouveaux clients")));
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsMailing", LoadPack.Translate("Mailing")
-                , ParamType.Bool, true, ParamLocation.Write
+                , ParamType.Bool, true, ParamLocation.User
                 , LoadPack.Translate("Détermine si les clients doivent être inclus dans les mailings par défaut")
                 ));
 
             // The default TypeClient.None means no customer type is preset.
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "TypeClientDefaut", LoadPack.Translate("Type d'un client"),
-                                        ParamType.Enum, TypeClient.None, ParamLocation.Write,
+                                        ParamType.Enum, TypeClient.None, ParamLocation.User,
                                         LoadPack.Translate("Indiquez ici le type par défaut des nouveaux clients")));
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "TypeCompteDefaut",LoadPack.Translate("Type de compte"),
-                                        ParamType.Enum, TypeCompte.Particulier, ParamLocation.Write,
+                                        ParamType.Enum, TypeCompte.Particulier, ParamLocation.User,
                                         LoadPack.Translate("Indiquez ici le type de compte par défaut des nouveaux clients")));
 
             // Stored on disk rather than in the Write location, unlike the entry defaults above,
             // so this value and the next two follow the disk-based setting. The default "299999"
             // is kept as a string, not a number, and is copied unchanged into
             // OptionClient.TypeCode.
-            Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "TypeCodeBarre", LoadPack.Translate("Type de codes barres"), ParamType.String, "299999", ParamLocation.Disk,
+            Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "TypeCodeBarre", LoadPack.Translate("Type de codes barres"), ParamType.String, "299999", ParamLocation.IniFile,
                 LoadPack.Translate("Indiquez ici le type de codes barres sur les cartes de fidélité pré-imprimées")));
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "SaisieCodeBarre", LoadPack.Translate("Autoriser la saisie du code barres"),
-                ParamType.Bool, false, ParamLocation.Disk,
+                ParamType.Bool, false, ParamLocation.IniFile,
                 LoadPack.Translate("Autoriser la saisie du code barres client lors de sa création")));
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ForceCpVille",LoadPack.Translate("Forcer la saisie d'une ville et d'un code postal sur la fiche client")
-                , ParamType.Bool, false, ParamLocation.Disk
+                , ParamType.Bool, false, ParamLocation.IniFile
                 , LoadPack.Translate("Oblige la saisie d'une ville ou d'un code postal lors de la création ou modification d'un client"))
                 );
 

@@ -124,7 +124,7 @@ namespace CustomReports
 			// that GetConfigurationFor reads back.
 			return new Param("misc", GetParamName(reportName), string.Format("Définition de l'édition '{0}'", reportName), ParamType.PTStructuredText,
 				description.ToXml(),
-				ParamLocation.PLUserRegistry, "");
+				ParamLocation.UserOption, "");
 		}
 		#endregion
 

@@ -36,7 +36,7 @@ namespace ExeDirect
                     null,
                     Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(
                         TemplateObjet.ParamsControl.ParamLocation.None |
-                        TemplateObjet.ParamsControl.ParamLocation.Local), "", "");
+                        TemplateObjet.ParamsControl.ParamLocation.IniFile), "", "");
                 Parametre.CurrentUser.Params = mp;
                 // Debug logging is set on the start-up parameters; _LoadParams later replaces them
                 // with the user's profile.
@@ -88,7 +88,7 @@ namespace ExeDirect
                     null,
                     Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(
                         TemplateObjet.ParamsControl.ParamLocation.None |
-                        TemplateObjet.ParamsControl.ParamLocation.Local), "", "");
+                        TemplateObjet.ParamsControl.ParamLocation.IniFile), "", "");
             };
             t.TraitmentComplete += delegate(DesignProgress.Traitment Source, System.Exception Error, ref bool ExceptionHandled)
             {

@@ -10,7 +10,6 @@ using System.IO;
 using System.Reflection;
 using TemplateObjet;
 using TemplateObjet.API;
-using TemplateObjet.API.TreeView;
 using logger;
 using IOLicence;
 using TemplateObjet.ParamsControl;

@@ -1,5 +1,4 @@
 using System;
-using TemplateObjet.API.TreeView;
 using LoadResources;
 using IOLicence;
 

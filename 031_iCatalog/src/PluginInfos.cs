@@ -108,9 +108,9 @@ namespace iCatalog
 			Params.AddParam	(new Param	("OptionsGeneralesSaisies",
 										 "ParamsWebsiteDefaut",
 										 LoadPack.Translate("Site Internet par défaut"),
-										 ParamType.ParamString,
+										 ParamType.String,
 										 "",
-										 ParamLocation.ParamDataBase,
+										 ParamLocation.DataBase,
 										 LoadPack.Translate("Site Internet par défaut")
 										 ));
 
@@ -119,9 +119,9 @@ namespace iCatalog
 			Params.AddParam	(new Param	("OptionsSitesInternet",
 										 "ParamsShowIPSIndicator",
 										 LoadPack.Translate("Indicateur de progression d'envoi"),
-										 ParamType.ParamBool,
+										 ParamType.Bool,
 										 true,
-										 ParamLocation.ParamDataBase,
+										 ParamLocation.DataBase,
 										 LoadPack.Translate("Cochez pour afficher un indicateur de progression de l'envoi sur les sites internet")
 										));
 		}

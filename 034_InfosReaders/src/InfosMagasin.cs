@@ -5,7 +5,7 @@ using System.Data;
 
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
-using TemplateObjet.API.FormatDate;
+using static TemplateObjet.API.FormatDate;
 using DalvaFen;
 using Filters;
 using RepGestionSQL;

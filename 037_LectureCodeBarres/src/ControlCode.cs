@@ -11,6 +11,7 @@ using DalvaFen;
 using QueVeuxTu;
 using LoadResources;
 using QueVeuxTu.DBConfig;
+using API = TemplateObjet.API;
 
 namespace LectureCodeBarres
 {

@@ -20,9 +20,9 @@ namespace LectureCodeBarres
             base.SetParamsList(Params);
             // Check-digit verification is on by default; alphanumeric codes and partial search are
             // off by default.
-            Params.AddParam(new Param("System", "ParamsVerifeCle", LoadPack.Translate("Vérifier la clé des codes barres"), ParamType.Boolean, true, ParamLocation.User, LoadPack.Translate("Vérifie la clé de contôle lors de la lecture d'un code barres"), new object[0]));
-            Params.AddParam(new Param("System", "ParamsVerifeAlpha", LoadPack.Translate("Autorise les codes barres alpha-numériques"), ParamType.Boolean, false, ParamLocation.User, LoadPack.Translate("Autorise les codes barres alpha-numériques lors des ventes"), new object[0]));
-            Params.AddParam(new Param("System", "ParamsCodeBarresparciel", LoadPack.Translate("Recherche de codes barres partiel"), ParamType.Boolean, false, ParamLocation.User, LoadPack.Translate("Recherche de codes barres partiel"), new object[0]));
+            Params.AddParam(new Param("System", "ParamsVerifeCle", LoadPack.Translate("Vérifier la clé des codes barres"), ParamType.Bool, true, ParamLocation.User, LoadPack.Translate("Vérifie la clé de contôle lors de la lecture d'un code barres"), new object[0]));
+            Params.AddParam(new Param("System", "ParamsVerifeAlpha", LoadPack.Translate("Autorise les codes barres alpha-numériques"), ParamType.Bool, false, ParamLocation.User, LoadPack.Translate("Autorise les codes barres alpha-numériques lors des ventes"), new object[0]));
+            Params.AddParam(new Param("System", "ParamsCodeBarresparciel", LoadPack.Translate("Recherche de codes barres partiel"), ParamType.Bool, false, ParamLocation.User, LoadPack.Translate("Recherche de codes barres partiel"), new object[0]));
 
         }
 

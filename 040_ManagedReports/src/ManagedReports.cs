@@ -695,9 +695,9 @@ namespace ManagedReports
             base.SetParamsList(Params);
             Params.AddCategory(new TemplateObjet.ParamsControl.ParamCategory("Theme", "VReport", LoadPack.Translate("Analyses"), ""));
             Params.AddCategory(new TemplateObjet.ParamsControl.ParamCategory("VReport", "VReportO", LoadPack.Translate("Options de dessin"), ""));
-			Params.AddParam(new TemplateObjet.ParamsControl.Param("VReportO", "VReport_Legends", LoadPack.Translate("Légendes des données"), TemplateObjet.ParamsControl.ParamType.PBoolean, true, TemplateObjet.ParamsControl.ParamLocation.UserOption, LoadPack.Translate("Par défaut, édite les légendes des colonnes sur les éditions")));
-			Params.AddParam(new TemplateObjet.ParamsControl.Param("VReportO", "VReport_Filters", LoadPack.Translate("Filtres des données"), TemplateObjet.ParamsControl.ParamType.PBoolean, true, TemplateObjet.ParamsControl.ParamLocation.UserOption, LoadPack.Translate("Par défaut, édite le résumé des filtres des données sur les éditions")));
-			Params.AddParam(new TemplateObjet.ParamsControl.Param("VReportO", "VReport_NoEmptyLines", LoadPack.Translate("Oter les lignes vides des analyses"), TemplateObjet.ParamsControl.ParamType.PBoolean, true, TemplateObjet.ParamsControl.ParamLocation.UserOption, LoadPack.Translate("Par défaut, n'édite pas les lignes entièrement vierges lors des analyses")));
+			Params.AddParam(new TemplateObjet.ParamsControl.Param("VReportO", "VReport_Legends", LoadPack.Translate("Légendes des données"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.UserOption, LoadPack.Translate("Par défaut, édite les légendes des colonnes sur les éditions")));
+			Params.AddParam(new TemplateObjet.ParamsControl.Param("VReportO", "VReport_Filters", LoadPack.Translate("Filtres des données"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.UserOption, LoadPack.Translate("Par défaut, édite le résumé des filtres des données sur les éditions")));
+			Params.AddParam(new TemplateObjet.ParamsControl.Param("VReportO", "VReport_NoEmptyLines", LoadPack.Translate("Oter les lignes vides des analyses"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.UserOption, LoadPack.Translate("Par défaut, n'édite pas les lignes entièrement vierges lors des analyses")));
         }
         /// <summary>
         /// Lors du chargement des entrées de menu standard, celles-ci sont recalculées pour chaque générique

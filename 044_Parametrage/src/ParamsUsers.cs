@@ -14,6 +14,7 @@ using ObnoTor;
 using utilitaires;
 using TemplateObjet;
 using LienSGBDM;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 #endregion
 
@@ -210,7 +211,7 @@ namespace Parametrage
 				else
 				{
                     Locations = new ParamsControl.ParamLocation[1];
-                    Locations[0] = ParamsControl.ParamLocation.REGISTRY;
+                    Locations[0] = ParamsControl.ParamLocation.IniFile;
 
 					// On charge les paramètres selon le filtre.
 					metier = norroZo.Parametre.MetierParametre.LoadFromMagasinProfil(
@@ -350,10 +351,10 @@ namespace Parametrage
 
 			switch (Param.SaveMethod)
 			{
-				case ParamsControl.ParamLocation.DB:
+				case ParamsControl.ParamLocation.DataBase:
 					Right = IOLicence.CSTRights.PARAMS_EDIT_MAGASIN;
 					break;
-				case ParamsControl.ParamLocation.REGISTRY:
+				case ParamsControl.ParamLocation.IniFile:
 
 					switch (Param.Name)
 					{
@@ -375,10 +376,10 @@ namespace Parametrage
 							break;
 					}
 					break;
-				case ParamsControl.ParamLocation.HOST:
+				case ParamsControl.ParamLocation.COMPANY:
 					Right = IOLicence.CSTRights.PARAMS_EDIT_HOST;
 					break;
-				case ParamsControl.ParamLocation.XMLFILE:
+				case ParamsControl.ParamLocation.Xml:
 				case ParamsControl.ParamLocation.XMLIMPORT:
 					// For XML locations the right is granted either by PARAMS_EDIT_HOST or by the
 					// current user not carrying the LOCAL_SUPERVISEUR property; the other
@@ -455,7 +456,7 @@ namespace Parametrage
                 // has height 0 and is not added below.
                 part1.Height = At;
 
-                foreach (ParamsControl.CategoryTreeItem Category in Root.IOrdered)
+                foreach (ParamsControl.CategoryTreeItem Category in Root.Ordered)
                 {
                     VRetractGroup2 group = new VRetractGroup2();
                     group.IsCollapsed = false;

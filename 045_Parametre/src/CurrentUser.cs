@@ -5,6 +5,7 @@ using TemplateObjet;
 using System.Globalization;
 using IOLicence;
 using TemplateObjet.ParamsControl.TypeParametre;
+using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 
 namespace Parametre

@@ -29,9 +29,9 @@ namespace mellaNia
 
             // The numbers 5020, 5030 and 5040 set the order of the three sub-family settings; each
             // one is stored per company.
-            Params.AddParam(new Param("OptionImportation", "ParamsGTSousFamille", 5020, LoadPack.Translate("Grille de taille pour l'importation des sous-familles"), ParamType.GRILLETAILLE, "", ParamLocation.COMPANY, LoadPack.Translate("Grille de taille pour l'importation des sous-familles")));
-            Params.AddParam(new Param("OptionImportation", "ParamsEtipSousFamille", 5030, LoadPack.Translate("Etiquettes pour l'importation des sous-familles"), ParamType.ETIQUETTE, "", ParamLocation.COMPANY, LoadPack.Translate("Etiquettes pour l'importation des sous-familles")));
-            Params.AddParam(new Param("OptionImportation", "ParamsSaisonSousFamille", 5040, LoadPack.Translate("Saison pour l'importation des sous-familles"), ParamType.SAISON, "", ParamLocation.COMPANY, LoadPack.Translate("Saison pour l'importation des sous-familles")));
+            Params.AddParam(new Param("OptionImportation", "ParamsGTSousFamille", 5020, LoadPack.Translate("Grille de taille pour l'importation des sous-familles"), ParamType.ptGrilleTaille, "", ParamLocation.COMPANY, LoadPack.Translate("Grille de taille pour l'importation des sous-familles")));
+            Params.AddParam(new Param("OptionImportation", "ParamsEtipSousFamille", 5030, LoadPack.Translate("Etiquettes pour l'importation des sous-familles"), ParamType.ptEtiquette, "", ParamLocation.COMPANY, LoadPack.Translate("Etiquettes pour l'importation des sous-familles")));
+            Params.AddParam(new Param("OptionImportation", "ParamsSaisonSousFamille", 5040, LoadPack.Translate("Saison pour l'importation des sous-familles"), ParamType.ptSaison, "", ParamLocation.COMPANY, LoadPack.Translate("Saison pour l'importation des sous-familles")));
         }
 
         protected override string GetName()

@@ -17,6 +17,8 @@ using Rensaren.Configuration;
 using Rensaren.Utilitaires;
 using System.Drawing;
 using TemplateObjet.ParamsControl;
+using ParamsControl = TemplateObjet.ParamsControl;
+using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 namespace Rensaren
 {
@@ -198,7 +200,7 @@ namespace Rensaren
         {
             base.SetParamsList (Params);
 
-            Params.AddParam(new ParamsControl.Param("OptionsGenerales", "GeneralEnableNotifyIcon", LoadResources.LoadPack.Translate("Montrer l'icône de notification"), ParamType.Boolean, false, ParamLocation.Global, LoadResources.LoadPack.Translate("Rensaren doit-il apparaître dans la barre des icônes de notifications ?")) );
+            Params.AddParam(new ParamsControl.Param("OptionsGenerales", "GeneralEnableNotifyIcon", LoadResources.LoadPack.Translate("Montrer l'icône de notification"), ParamType.Bool, false, ParamLocation.COMPANY, LoadResources.LoadPack.Translate("Rensaren doit-il apparaître dans la barre des icônes de notifications ?")) );
         }
 
         public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)

@@ -176,7 +176,7 @@ namespace Rensaren
                 PluginMenuEntry.AlterMenuUI(PlugInManager, mainRensaren.MenuItems);
                 PlugInManager.SetParamsList(Parametre.Params.Set);
 
-                norroZo.Parametre.MetierParametre parametres = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.Local }), "", "");
+                norroZo.Parametre.MetierParametre parametres = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.IniFile }), "", "");
                 Parametre.CurrentUser.Params = parametres;
                 parametres.SetValue("ParamsVegaLogsMsg", LogType.Error);
                 UpdateLogsLayer();
@@ -655,7 +655,7 @@ namespace Rensaren
         {
             try
             {
-                Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.Local }), "", "");
+                Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.IniFile }), "", "");
                 Handle_LinkQuality(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
                 Handle_LinkConnection(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
                 Handle_LinkAuthentification(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);

@@ -13,10 +13,10 @@ namespace Ventes
             // Registers the "OptionsCA" category under "OptionsVente"; the three parameters below
             // attach to it by that key.
             Params.AddCategory(new TemplateObjet.ParamsControl.ParamCategory("OptionsVente", "OptionsCA", 0, LoadPack.Translate("Analyse C.A."), ""));
-            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATjsVisible", LoadPack.Translate("Toujours visible"), TemplateObjet.ParamsControl.ParamType.Booleen, true, TemplateObjet.ParamsControl.ParamLocation.Individu, LoadPack.Translate("La fenêtre est toujours visible")));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATjsVisible", LoadPack.Translate("Toujours visible"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.User, LoadPack.Translate("La fenêtre est toujours visible")));
             // Default refresh of 2000 ms means the analysis window updates every two seconds.
-            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATime", LoadPack.Translate("Rafraichir tous les "), TemplateObjet.ParamsControl.ParamType.Entier, 2000, TemplateObjet.ParamsControl.ParamLocation.Individu, LoadPack.Translate("Temps entre de analyse (en ms)")));
-            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATransparance", LoadPack.Translate("Transparence"), TemplateObjet.ParamsControl.ParamType.Entier, 80, TemplateObjet.ParamsControl.ParamLocation.Individu, LoadPack.Translate("Transparence de la fenêtre (en pourcentage)")));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATime", LoadPack.Translate("Rafraichir tous les "), TemplateObjet.ParamsControl.ParamType.Integer, 2000, TemplateObjet.ParamsControl.ParamLocation.User, LoadPack.Translate("Temps entre de analyse (en ms)")));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATransparance", LoadPack.Translate("Transparence"), TemplateObjet.ParamsControl.ParamType.Integer, 80, TemplateObjet.ParamsControl.ParamLocation.User, LoadPack.Translate("Transparence de la fenêtre (en pourcentage)")));
 		}
 		
 		public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)

@@ -21,10 +21,10 @@ namespace VReport
             Params.AddCategory(new ParamCategory("VReport", "VReportO", LoadPack.Translate("Options de dessin"), ""));
             Params.AddParam(new Param("VReportO", "VReport_TextFont", LoadPack.Translate("Police de caractères"), ParamType.Font, new Font("arial", 11f), ParamLocation.User, LoadPack.Translate("Police de caractères utilisée pour le rendu des éditions papier")));
             Params.AddParam(new Param("VReportO", "VReport_TitleFont", LoadPack.Translate("Police du titre"), ParamType.Font, new Font("comic sans ms", 16f, FontStyle.Bold), ParamLocation.User, LoadPack.Translate("Police de caractères utilisée pour le rendu du titre de l'édition")));
-            Params.AddParam(new Param("VReportO", "VReport_UniDateTime", LoadPack.Translate("Indiquer l'heure UTC au lieu de l'heure locale"), ParamType.Boolean, false, ParamLocation.Global, LoadPack.Translate("Indique l'heure UTC pour les dates de générations des analyses, plutôt que l'heure GMT")));
+            Params.AddParam(new Param("VReportO", "VReport_UniDateTime", LoadPack.Translate("Indiquer l'heure UTC au lieu de l'heure locale"), ParamType.Bool, false, ParamLocation.COMPANY, LoadPack.Translate("Indique l'heure UTC pour les dates de générations des analyses, plutôt que l'heure GMT")));
             // Defaults to true. Per its description, when true the header and footer mentions are
             // swapped on even pages.
-            Params.AddParam(new Param("VReportO", "VReport_NoBookFormat", LoadPack.Translate("Format livre (pages paires et impaires inversées)"), ParamType.Boolean, true, ParamLocation.User, LoadPack.Translate("Si vrai, les mentions de haut et bas de pages seront inversées sur les pages paires")));
+            Params.AddParam(new Param("VReportO", "VReport_NoBookFormat", LoadPack.Translate("Format livre (pages paires et impaires inversées)"), ParamType.Bool, true, ParamLocation.User, LoadPack.Translate("Si vrai, les mentions de haut et bas de pages seront inversées sur les pages paires")));
 
             Params.AddCategory(new ParamCategory("VReport", "VReportCD", LoadPack.Translate("Couleurs de dessin"), ""));
             Params.AddParam(new Param("VReportCD", "VReport_PenColorSep", LoadPack.Translate("Couleur séparateur"), ParamType.Color, Color.Gray, ParamLocation.User, LoadPack.Translate("Couleur du séparateur de colonnes/lignes")));

@@ -32,6 +32,7 @@ using RepGestionBase.Replication;
 using AvTextBox.Liens;
 using TemplateObjet;
 using TemplateObjet.API;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace FicheStock.Modele
     {

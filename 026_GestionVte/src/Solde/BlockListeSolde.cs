@@ -12,6 +12,7 @@ using LienSGBDM;
 using GestionVte.Commun;
 using TemplateObjet;
 using DalvaFen;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace GestionVte.Solde
 {

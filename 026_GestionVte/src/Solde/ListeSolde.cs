@@ -6,6 +6,7 @@ using Listes;
 using Templates;
 using TemplateObjet;
 using DalvaFen;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace GestionVte.Solde
 {

@@ -22,6 +22,7 @@ using IOLicence;
 using sydaZo.GestionCdes;
 
 using Clients;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace GestionVteBis.Reservation
 {

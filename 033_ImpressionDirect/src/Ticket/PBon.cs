@@ -22,6 +22,7 @@ using TemplateObjet;
 using DalvaFen;
 using RepClient;
 using logger;
+using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 namespace ImpressionDirect.Ticket
 {

@@ -102,7 +102,7 @@ namespace ImpressionDirect.Ticket
                 WriteLn(OptionVente.Culture.StringLangFormat("V{4}M{0}C{1}D{3} {2:d} {5:t}",
                      OptionVente.Code_Magasin, OptionVente.Caisse,
                      OptionVente.Date_Vte,
-                     Parametre.CurrentUser.Params.PCode(Convert.ToInt64(LigVte.N_Debit)),
+                     ProcedureFormatage.PCode(Parametre.CurrentUser.Params, Convert.ToInt64(LigVte.N_Debit)),
                      LigVte.Vendeur.Code_Vendeur,
                      dh));
 
@@ -114,7 +114,7 @@ namespace ImpressionDirect.Ticket
                     if (LigVte.Carte.Membre != null && LigVte.Carte.Membre.ReadOk())
                     {
                         LMembre mbr = LigVte.Carte.Membre;
-                        string y = mbr.Ident.ToUpper() + " " + Parametre.CurrentUser.Params.PMembre(mbr.Nom, mbr.Prenom);
+                        string y = mbr.Ident.ToUpper() + " " + ProcedureFormatage.PMembre(Parametre.CurrentUser.Params, mbr.Nom, mbr.Prenom);
                         WriteLn(y.Trim());
                     }
 
@@ -449,7 +449,7 @@ namespace ImpressionDirect.Ticket
 
                 if (ParamIDirect.OptionIDirect.EditeTCaissier)
                 {
-                    string st = Parametre.CurrentUser.Params.PVendeur(LigVte.Vendeur.Code_Vendeur, LigVte.Vendeur.Nom, LigVte.Vendeur.Prenom);
+                    string st = ProcedureFormatage.PVendeur(Parametre.CurrentUser.Params, LigVte.Vendeur.Code_Vendeur, LigVte.Vendeur.Nom, LigVte.Vendeur.Prenom);
                     string st1 = LoadPack.StringLangFormat(OptionVente.Culture, "Vous avez été servi par  : ");
 
                     // If the label and the name fit on one line, the name is right-aligned on it.

@@ -76,16 +76,16 @@ namespace Parametrage.Controls
         {
             switch (definition.Type)
             {
-                case ParamType.ptBool: return new CParamBool(definition, MetierParametre, ListDesControlParametre);
-                case ParamType.ptText: return new CParamText(definition, MetierParametre, ListDesControlParametre);
+                case ParamType.Bool: return new CParamBool(definition, MetierParametre, ListDesControlParametre);
+                case ParamType.String: return new CParamText(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptPassword: return new CParamPassword(definition, MetierParametre, ListDesControlParametre); 
-                case ParamType.ptList: return new CParamList(definition, MetierParametre, ListDesControlParametre);
-                case ParamType.ptColor: return new CParamAvCouleurs(definition, MetierParametre, ListDesControlParametre);
-                case ParamType.ptSpinInt: return new CParamSpin(definition, MetierParametre, ListDesControlParametre);
+                case ParamType.Enum: return new CParamList(definition, MetierParametre, ListDesControlParametre);
+                case ParamType.Color: return new CParamAvCouleurs(definition, MetierParametre, ListDesControlParametre);
+                case ParamType.Integer: return new CParamSpin(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptSpinDecimal: return new CParamSpinDecimal(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptDate: return new CParamDate(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptTime: return new CParamTime(definition, MetierParametre, ListDesControlParametre);
-                case ParamType.ptFont: return new CParamAvFont(definition, MetierParametre, ListDesControlParametre);
+                case ParamType.Font: return new CParamAvFont(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptPays: return new CParamPays(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptEtiquette: return new CParamEtiquette(definition, MetierParametre, ListDesControlParametre);
                 case ParamType.ptGrilleTaille: return new CParamGrilleTaille(definition, MetierParametre, ListDesControlParametre);

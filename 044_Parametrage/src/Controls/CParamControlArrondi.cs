@@ -5,6 +5,7 @@ using MelnoBex;
 using AvTextBox;
 using ObnoTor;
 using TemplateObjet.ParamsControl;
+using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 namespace Parametrage.Controls
 {

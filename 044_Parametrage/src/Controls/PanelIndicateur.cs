@@ -29,27 +29,27 @@ namespace Parametrage.Controls
             // no tooltip is set.
             switch (TypeLocation)
             {
-                case ParamLocation.Departement:
+                case ParamLocation.COMPANY:
                     BrushToUse = Brushes.Pink;
                     if (ToolTip != null)
                         ToolTip.SetToolTip(this, LoadResources.LoadPack.Translate("Ce paramétrage concerne tous les utilisateurs de tous les services de réplication"));
                     break;
-                case ParamLocation.PC:
+                case ParamLocation.IniFile:
                     BrushToUse = Brushes.DarkSeaGreen;
                     if (ToolTip != null)
                         ToolTip.SetToolTip(this, LoadResources.LoadPack.Translate("Ce paramétrage concerne cette machine uniquement"));
                     break;
-                case ParamLocation.Utilisateur:
+                case ParamLocation.User:
                     BrushToUse = Brushes.LightSteelBlue;
                     if (ToolTip != null)
                         ToolTip.SetToolTip(this, LoadResources.LoadPack.Translate("Ce paramétrage concerne ce profil d'utilisation uniquement"));
                     break;
-                case ParamLocation.UtilisateurSurPC:
+                case ParamLocation.UserOption:
                     BrushToUse = Brushes.Thistle;
                     if (ToolTip != null)
                         ToolTip.SetToolTip(this, LoadResources.LoadPack.Translate("Ce paramétrage concerne ce profil d'utilisation sur ce service de réplication"));
                     break;
-                case ParamLocation.Groupe:
+                case ParamLocation.DataBase:
                     BrushToUse = Brushes.NavajoWhite;
                     if (ToolTip != null)
                         ToolTip.SetToolTip(this, LoadResources.LoadPack.Translate("Ce paramétrage concerne tous les utilisateurs de votre service de réplication"));

@@ -28,6 +28,7 @@ using MelnoBex.AvComboBoxEnum;
 using MelnoBex.Templates;
 using Parametrage.Properties;
 using System.Linq;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace Parametrage.Replication
 {

@@ -138,8 +138,8 @@ namespace EditionsSpec.Common
 			// The printer switch and printer name are stored in the registry, while the layout
 			// settings below go to the ini file. A setup copied between machines through the ini
 			// file therefore keeps the layout but not the printer choice.
-			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-use-printer", LoadPack.Translate("Sortir les cartes de fidélité sur imprimante Peeble"), ParamType.Bool, false, ParamLocation.Registry, ""));
-			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-printer", LoadPack.Translate("Nom de l'imprimante sur laquelle sortir les cartes"), ParamType.String, "", ParamLocation.Registry, ""));
+			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-use-printer", LoadPack.Translate("Sortir les cartes de fidélité sur imprimante Peeble"), ParamType.Bool, false, ParamLocation.IniFile, ""));
+			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-printer", LoadPack.Translate("Nom de l'imprimante sur laquelle sortir les cartes"), ParamType.String, "", ParamLocation.IniFile, ""));
 			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-use-mm", LoadPack.Translate("Les mesures sont en mm. plutôt qu'en 1/1000 de pouces"), ParamType.Bool, false, ParamLocation.IniFile, ""));
 			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-nom-show", LoadPack.Translate("Afficher nom client"), ParamType.Bool, true, ParamLocation.IniFile, LoadPack.Translate("Afficher le nom du client sur la carte")));
 			Params.AddParam(new Param("Cartes PEEBLE", "cf-peeble-valid-show", LoadPack.Translate("Afficher date de validité"), ParamType.Bool, true, ParamLocation.IniFile, LoadPack.Translate("Afficher la date de validité sur la carte")));

@@ -12,6 +12,7 @@ using RepGestionSQL;
 using TemplateObjet;
 using System.Text;
 using RepGestionBase.Utilitaire;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace sydaZo.GestionCdes
 {

@@ -38,7 +38,7 @@ namespace sydaZo.Importation
             Params.AddCategory(new ParamCategory("OptionsVente", "VAD", LoadResources.LoadPack.Translate("Vente à distance")));
             // Stored in the database and enabled by default.
             Params.AddParam(new Param("VAD", "AutoGenerateFacture", LoadResources.LoadPack.Translate("Sortir automatiquement une facture lors de l'envoi d'un colis"),
-                ParamType.Bool, true, ParamLocation.BDD, LoadResources.LoadPack.Translate("Génère automatiquement la facture lorsque le colis est prêt à être envoyé.")));
+                ParamType.Bool, true, ParamLocation.DataBase, LoadResources.LoadPack.Translate("Génère automatiquement la facture lorsque le colis est prêt à être envoyé.")));
         }
 
         protected override PluginEntry[] GetEntries()

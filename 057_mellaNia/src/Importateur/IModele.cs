@@ -72,6 +72,7 @@ using mellaNia.EDI;
 using mellaNia.Common;
 
 using mellaNia.Utilitaire;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 
 

@@ -15,6 +15,7 @@ using RepGestionSQL;
 using GestionBase.ClassWrite;
 using LoadResources;
 using logger;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace mellaNia.Importateur
 {

@@ -17,6 +17,7 @@ using LoadResources;
 
 using mellaNia.Common;
 using mellaNia.Utilitaire;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace mellaNia.Importateur
 {

@@ -17,6 +17,7 @@ using mellaNia.Common;
 using mellaNia.Utilitaire;
 using PlugIns.Grids;
 using RepClient.Controls;
+using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 namespace mellaNia.Importateur
 {

@@ -27,6 +27,7 @@ using TemplateObjet.ParamsControl;
 using mellaNia.Common;
 using mellaNia.EDI;
 using RepGestionBase.Utilitaire.IImportEDIs;
+using API = TemplateObjet.API;
 
 namespace mellaNia.Utilitaire
 {

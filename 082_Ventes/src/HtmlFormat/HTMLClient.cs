@@ -7,6 +7,7 @@ namespace Ventes.HtmlFormat
     using System.IO;
     using System.Net;
     using TemplateObjet;
+    using API = TemplateObjet.API;
 
     internal class HTMLClient
     {

@@ -94,7 +94,7 @@ namespace web_ui.Controls
     {
       return new TemplateObjet.ParamsControl.Param("misc", "WSELECTIONLISTDESCRIPTION_FORTYPE_" + tableName.ToUpper(), 
         string.Format("Définition de la liste de sélection pour '{0}'", tableName),
-        TemplateObjet.ParamsControl.ParamType.DOC, description.ToXml(), TemplateObjet.ParamsControl.ParamLocation.USERPARAMS);
+        TemplateObjet.ParamsControl.ParamType.PTStructuredText, description.ToXml(), TemplateObjet.ParamsControl.ParamLocation.UserOption);
     }
 
     protected override List<WListColumnHeader> GetVisibleColumns(HTTPContext httpContext)

@@ -13,6 +13,7 @@ using DalvaFen.Constantes;
 using RepGestionSQL;
 
 using logger;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 
 

@@ -68,7 +68,7 @@ namespace norteRo.Metier.BaseSetup
 			_MetierParametre = new norroZo.Parametre.MetierParametre(
 				Licence, Set,
 				new norroZo.Parametre.MetierParametre.ParamLocationParam(
-					ParamLocation.Magasin
+					ParamLocation.DataBase
 				),			// par défaut, nous chargerons le temp magasin... on choisira un autre lieu, avant un Load ou Select
 				"", "",	// Tri propre au type de lieu ... ici il ne sert à rien
 				false	// spécifique? non : base commune

@@ -19,6 +19,7 @@ namespace norteRo.Metier.Mouvement
     using Plugins.Core.Context;
     using RepGestionBase.Replication;
     using DalvaFen.Constantes;
+    using ParamsControl = TemplateObjet.ParamsControl;
 
     public partial class MetierSolde : CMetier, IOptionOArondi
     {
