@@ -41,7 +41,6 @@ using IOLicence.StuctureDB;
 
 
 using SqlPhotosCollection;
-using logger.AvDesignProgress;
 using ralrifen_EditionsSpec;
 using Filters;
 

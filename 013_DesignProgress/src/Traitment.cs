@@ -579,7 +579,7 @@ namespace DesignProgress
 							}
 							catch(Exception err2)
 							{
-								logger.RensarenLogs.logs.AddEntry(logger.LogType.Alert,err2);
+								logger.RensarenLogs.logs.AddEntry(logger.LogType.Warning,err2);
 							}
 						}
 					}
@@ -606,7 +606,7 @@ namespace DesignProgress
 					{
 						// Cancellations are logged as alerts, all other errors as errors.
 						if (Err is TemplateObjet.CancelException)
-							logger.RensarenLogs.logs.AddEntry(logger.LogType.Alert,Err);
+							logger.RensarenLogs.logs.AddEntry(logger.LogType.Warning,Err);
 						else
 							logger.RensarenLogs.logs.AddEntry(logger.LogType.Error,Err);
 					}
@@ -918,7 +918,7 @@ namespace DesignProgress
                 }
                 catch (System.Exception err1)
                 {
-					logger.RensarenLogs.logs.AddEntry(logger.LogType.Alert,new System.Exception(LoadPack.Translate("Impossible de créer la fenêtre de progression"),err1));
+					logger.RensarenLogs.logs.AddEntry(logger.LogType.Warning,new System.Exception(LoadPack.Translate("Impossible de créer la fenêtre de progression"),err1));
 				}
 			}
 			// Shown outside the lock, so CloseProgressWindow is not held up while the window
@@ -930,7 +930,7 @@ namespace DesignProgress
 			}
 			catch (System.Exception err2)
 			{
-				logger.RensarenLogs.logs.AddEntry(logger.LogType.Alert,new System.Exception(LoadPack.Translate("Impossible de créer la fenêtre de progression"),err2));
+				logger.RensarenLogs.logs.AddEntry(logger.LogType.Warning,new System.Exception(LoadPack.Translate("Impossible de créer la fenêtre de progression"),err2));
 			}
 		}
 

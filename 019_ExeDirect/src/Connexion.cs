@@ -40,7 +40,7 @@ namespace ExeDirect
                 Parametre.CurrentUser.Params = mp;
                 // Debug logging is set on the start-up parameters; _LoadParams later replaces them
                 // with the user's profile.
-                mp.SetValue("ParamsVegaLogsMsg", logger.LogType.LOG_DEBUG);
+                mp.SetValue("ParamsVegaLogsMsg", logger.LogType.Debug);
             }
             catch (System.Exception e)
             {
@@ -61,7 +61,7 @@ namespace ExeDirect
                         //sauvegarder les options de confort courantes
                         try { if (Parametre.CurrentUser.ConfortParams != null) Parametre.CurrentUser.ConfortParams.SauveXml(); }
                         catch (Exception e) //s'il y a une erreur, ne rien faire de plus que l'indiquer
-                        { logger.RensarenLogs.logs.AddEntry(logger.LogType.LOG_WARNING, new System.Exception(LoadPack.Translate("Erreur à la sauvegarde des paramètres de confort sur la machine locale !"), e)); }
+                        { logger.RensarenLogs.logs.AddEntry(logger.LogType.Warning, new System.Exception(LoadPack.Translate("Erreur à la sauvegarde des paramètres de confort sur la machine locale !"), e)); }
                         //aller chercher les params de confort
                         try { Parametre.CurrentUser.ConfortParams = new TemplateObjet.UtilisateurParam("netuser-" + Replicateur.CurrentUser.Name); }
                         catch (Exception e) //s'il y a une erreur, considèrer cela comme un échec de connection
@@ -72,7 +72,7 @@ namespace ExeDirect
                     }
                     catch (Exception e)
                     {
-                        logger.RensarenLogs.logs.AddEntry(logger.LogType.LOG_ERROR, e);
+                        logger.RensarenLogs.logs.AddEntry(logger.LogType.Error, e);
                         LienSGBDM.SGBDM.Replicateur.Close();
                     }
                 }
@@ -92,7 +92,7 @@ namespace ExeDirect
             };
             t.TraitmentComplete += delegate(DesignProgress.Traitment Source, System.Exception Error, ref bool ExceptionHandled)
             {
-                if(Error!=null) logger.RensarenLogs.logs.AddEntry(logger.LogType.LOG_WARNING, Error);
+                if(Error!=null) logger.RensarenLogs.logs.AddEntry(logger.LogType.Warning, Error);
                 if (Error!=null && EvEchecConnection != null) EvEchecConnection(this, EventArgs.Empty);
             };
             t.BeginExecute(Parent);

@@ -10,7 +10,6 @@ using LienSGBDM.Objet;
 using RepGestionSQL;
 using DesignProgress;
 using LienSGBDM;
-using LoadResources.API;
 using System.Text.RegularExpressions;
 using LoadResources;
 using norroZo.IMail;

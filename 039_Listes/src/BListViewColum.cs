@@ -13,7 +13,6 @@ using Parametre;
 
 
 using LoadResources;
-using LoadResources.Langues;
 
 using logger;
 
@@ -208,7 +207,7 @@ namespace Listes
 									catch (Exception ex)
 									{
 										Text = LoadResources.LoadPack.Translate("Err.");
-										RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, (int)Errors.SAE_ERR_PROCEDURE));
+										RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, (int)Errors.SAE_ERR_PROCEDURE));
 									}
 								}
 								else
@@ -220,7 +219,7 @@ namespace Listes
 									catch (Exception ex)
 									{
 										Text = LoadResources.LoadPack.Translate("Err.");
-										RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, (int)Errors.SAE_ERR_PROCEDURE));
+										RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, (int)Errors.SAE_ERR_PROCEDURE));
 									}
 								}
 							}

@@ -794,7 +794,7 @@ namespace Listes
 			}
 			catch (Exception e)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(e, 50331650, Name));
+				RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(e, 50331650, Name));
 			}
 		}
 		/// <summary>
@@ -879,7 +879,7 @@ namespace Listes
 			}
 			catch (Exception e)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR,
+				RensarenLogs.logs.AddEntry(LogType.Error,
 					new Exception(LoadPack.Translate("Erreur lors de la regénération du browse"), e));
 			}
 		}
@@ -1242,7 +1242,7 @@ namespace Listes
 					}
 					catch (Exception e)
 					{
-						RensarenLogs.logs.AddEntry(LogType.ERROR, new Exception(LoadPack.Translate("Erreur lors de la regénération du browse"), e));
+						RensarenLogs.logs.AddEntry(LogType.Error, new Exception(LoadPack.Translate("Erreur lors de la regénération du browse"), e));
 					}
 					if(tmp) EditPremiereCase();
 				}
@@ -1272,7 +1272,7 @@ namespace Listes
 			}
 			catch (Exception ex)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 		}
 
@@ -1303,7 +1303,7 @@ namespace Listes
 				}
 				catch (Exception ex)
 				{
-					RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, 33554454));
+					RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, 33554454));
 				}
 			}
 		}
@@ -1351,7 +1351,7 @@ namespace Listes
 							}
 							catch (Exception ex)
 							{
-								RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, 33554454));
+								RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, 33554454));
 							}
 						}
 					}
@@ -1377,7 +1377,7 @@ namespace Listes
 			}
 			catch (Exception ex)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 		}
 		#endregion
@@ -1471,7 +1471,7 @@ namespace Listes
 						catch (Exception ex)
 						{
 							_TempsListeMulti = null;
-							RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, 33554455));
+							RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, 33554455));
 						}
 					}
 					else
@@ -1481,7 +1481,7 @@ namespace Listes
 			catch (Exception ex)
 			{
 				_TempsListeMulti = null;
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 		}
 
@@ -1555,7 +1555,7 @@ namespace Listes
 			catch (Exception ex)
 			{
 				_TempsListeMulti = null;
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 
 		}
@@ -1637,7 +1637,7 @@ namespace Listes
 						catch (Exception ex)
 						{
 							_TempsListeMulti = null;
-							RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, 33554455));
+							RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, 33554455));
 						}
 					}
 					else
@@ -1647,7 +1647,7 @@ namespace Listes
 			catch (Exception ex)
 			{
 				_TempsListeMulti = null;
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 		}
 		private void myBox_ApresParentReactiveClone(object sender, EventArgs e)
@@ -1714,7 +1714,7 @@ namespace Listes
 			catch (Exception ex)
 			{
 				_TempsListeMulti = null;
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 
 		}
@@ -1768,7 +1768,7 @@ namespace Listes
 							}
 							catch (SystemException se)
 							{
-								RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(se, 33554456));
+								RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(se, 33554456));
 							}
 						}
 					}
@@ -1778,7 +1778,7 @@ namespace Listes
 			}
 			catch (Exception ex)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 		}
 
@@ -1857,7 +1857,7 @@ namespace Listes
 			}
 			catch (Exception ex)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR, ex);
+				RensarenLogs.logs.AddEntry(LogType.Error, ex);
 			}
 		}
 
@@ -2133,7 +2133,7 @@ namespace Listes
 				}
 				catch (Exception ex)
 				{
-					RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(ex, 50331650, Name));
+					RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, 50331650, Name));
 				}
 
 				// Clears the requested reference so the next build does not reselect a stale row.
@@ -2159,7 +2159,7 @@ namespace Listes
 			}
 			catch (Exception e)
 			{
-				RensarenLogs.logs.AddEntry(LogType.ERROR, new UEG_Exception(e, 16777345));
+				RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(e, 16777345));
 			}
 		}
 

@@ -150,7 +150,7 @@ namespace Rensaren
                             this.vPictureBoxErr.Image = LoadResources.LoadPack.Images("IconDebug", 48);
                             this.Text = LoadResources.LoadPack.Translate("Message de débogage...");
                             break;
-                        case LogType.Notice:
+                        case LogType.Info:
                             this.vPictureBoxErr.Image = LoadResources.LoadPack.Images("IconNotice", 48);
                             this.Text = LoadResources.LoadPack.Translate("Notification !");
                             break;

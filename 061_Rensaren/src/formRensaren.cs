@@ -732,21 +732,21 @@ namespace Rensaren
 
                 LogType diskLevel = (LogType)Parametre.CurrentUser.Params.GetValue("ParamsVegaLogsDisk");
                 if (diskLevel <= LogType.Debug) RensarenLogs.logs.NewLogDebug += new LogMsgEventHandler(logs_Disk);
-                if (diskLevel <= LogType.Notice) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_Disk);
+                if (diskLevel <= LogType.Info) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_Disk);
                 if (diskLevel <= LogType.Warning) RensarenLogs.logs.NewLogWarning += new LogMsgEventHandler(logs_Disk);
                 if (diskLevel <= LogType.Error) RensarenLogs.logs.NewLogError += new LogMsgEventHandler(logs_Disk);
                 if (diskLevel <= LogType.Critical) RensarenLogs.logs.NewLogCritical += new LogMsgEventHandler(logs_Disk);
 
                 LogType winLevel = (LogType)Parametre.CurrentUser.Params.GetValue("ParamsVegaLogsWin");
                 if (winLevel <= LogType.Debug) RensarenLogs.logs.NewLogDebug += new LogMsgEventHandler(logs_LaunchWinBox);
-                if (winLevel <= LogType.Notice) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchWinBox);
+                if (winLevel <= LogType.Info) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchWinBox);
                 if (winLevel <= LogType.Warning) RensarenLogs.logs.NewLogWarning += new LogMsgEventHandler(logs_LaunchWinBox);
                 if (winLevel <= LogType.Error) RensarenLogs.logs.NewLogError += new LogMsgEventHandler(logs_LaunchWinBox);
                 if (winLevel <= LogType.Critical) RensarenLogs.logs.NewLogCritical += new LogMsgEventHandler(logs_LaunchWinBox);
 
                 LogType msgLevel = (LogType)Parametre.CurrentUser.Params.GetValue("ParamsVegaLogsMsg");
                 if (msgLevel <= LogType.Debug) RensarenLogs.logs.NewLogDebug += new LogMsgEventHandler(logs_LaunchDialogBox);
-                if (msgLevel <= LogType.Notice) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchDialogBox);
+                if (msgLevel <= LogType.Info) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchDialogBox);
                 if (msgLevel <= LogType.Warning) RensarenLogs.logs.NewLogWarning += new LogMsgEventHandler(logs_LaunchDialogBox);
                 if (msgLevel <= LogType.Error) RensarenLogs.logs.NewLogError += new LogMsgEventHandler(logs_LaunchDialogBox);
                 if (msgLevel <= LogType.Critical) RensarenLogs.logs.NewLogCritical += new LogMsgEventHandler(logs_LaunchDialogBox);
@@ -1788,7 +1788,7 @@ namespace Rensaren
                     }
                     else
                     {
-                        logs_DialogBox(new LogEntry(new Exception(reason), DateTime.Now, "", LogType.Notice));
+                        logs_DialogBox(new LogEntry(new Exception(reason), DateTime.Now, "", LogType.Info));
                         vButtonSession_Click(this, EventArgs.Empty);
                     }
                 }

@@ -132,7 +132,7 @@ namespace MisaTia
                                 // The remote configuration's level is overwritten and then
                                 // applied, so debug output appears whatever the loaded
                                 // configuration said.
-                                daemon.Config.RemoteConfiguration.LogLevel=logger.LogType.LTDebug;
+                                daemon.Config.RemoteConfiguration.LogLevel=logger.LogType.Debug;
                                 daemon.SetLogLevel( daemon.Config.RemoteConfiguration.LogLevel );
                                 logger.RensarenLogs.logs.NewLogDebug +=new logger.LogMsgEventHandler(logs_NewLog);
                             }
@@ -240,19 +240,19 @@ namespace MisaTia
                     // set just before.
                     switch(Msg.lType)
                     {
-                        case logger.LogType.LTCritical :
+                        case logger.LogType.Critical :
                             _Console.SetForeGroundColour( RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Red, true );
                             break;
-                        case logger.LogType.LTDebug :
+                        case logger.LogType.Debug :
                             _Console.SetForeGroundColour( RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Cyan, false );
                             break;
-                        case logger.LogType.LTError :
+                        case logger.LogType.Error :
                             _Console.SetForeGroundColour( RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Red, true );
                             break;
-                        case logger.LogType.LTInfo :
+                        case logger.LogType.Info :
                             _Console.SetForeGroundColour( RepDaemon.Utilitaires.AdConsole.AdConsoleColors.White, false );
                             break;
-                        case logger.LogType.LTWarning :
+                        case logger.LogType.Warning :
                             _Console.SetForeGroundColour( RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Yellow, true );
                             break;
                     }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using System.Text;
 
-using logger.Log;
 
 using System.Data.SqlClient;
 

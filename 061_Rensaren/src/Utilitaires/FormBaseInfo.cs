@@ -204,7 +204,7 @@ namespace Rensaren.Utilitaires
             catch (Exception err)
             {
                 // Errors are only logged, so the user gets no message when the search fails.
-                RensarenLogs.logs.AddEntry(LogType.Erreur,err);
+                RensarenLogs.logs.AddEntry(LogType.Error,err);
             }
         }
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DalvaFen.JobProgress;
 using RepGestionSQL;
 using logger;
-using logger.params_erreurs;
 using DalvaFen;
 using TemplateObjet;
 using RepGestionBase.Replication;

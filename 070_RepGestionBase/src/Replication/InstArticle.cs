@@ -7,7 +7,6 @@ using DalvaFen;
 using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.API;
-using logger = LoadResources.logger;
 using TemplateObjet.ParamsControl.TypeParametre;
 
 namespace RepGestionBase.Replication

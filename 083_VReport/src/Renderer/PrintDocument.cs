@@ -264,7 +264,7 @@ namespace VReport.Renderer
 			{
 				// Any failure is logged and stops the print job instead of escaping into the print
 				// controller.
-				RensarenLogs.logs.AddEntry(LogType.SYSTEM,ex);
+				RensarenLogs.logs.AddEntry(LogType.Error,ex);
 				e.HasMorePages = false;
 			}
 		}

@@ -27,7 +27,7 @@ namespace TemplateRecord.Block.Defaut {
 			if (Parent.GetMetier().Metier is norteRo.Metier.IOptionOArondi)
 				base.AddBlockControl(Parent, Control);
 			else
-				throw new logger.UEG_Exception(Logger.CodeErreur.ObjetDoitEtreInterfaceDonnees, new Object[] { "Object metier doit être de d'interface IOptionOArondi" });
+				throw new logger.UEG_Exception(logger.UEG_Exception.CodeErreur.ObjetDoitEtreInterfaceDonnees, new Object[] { "Object metier doit être de d'interface IOptionOArondi" });
 		}
 		
 		/// <summary> 
