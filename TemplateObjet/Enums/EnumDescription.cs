@@ -36,11 +36,11 @@ namespace TemplateObjet
 		}
 
 		/// <summary>
-		/// Retourne la description ([Description]) de Value, ou son nom s'il n'en a pas
+		/// Retourne la description ([Description]) de Value traduite dans la langue de l'interface, ou son nom s'il n'en a pas
 		/// </summary>
 		public static string ReturnDescription(object Value)
 		{
-			return ReturnDescription(CultureInfo.CurrentUICulture, Value);
+			return ReturnDescription(LoadResources.LoadPack.CurrentLangage, Value);
 		}
 
 		/// <summary>
@@ -53,7 +53,7 @@ namespace TemplateObjet
 			DescriptionAttribute Description = ReturnAttribute(typeof(DescriptionAttribute), Value) as DescriptionAttribute;
 			if (Description == null)
 				return Value.ToString();
-			return Description.Description;
+			return LoadResources.LoadPack.Translate(Culture, Description.Description);
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace TemplateObjet
 			DescriptionAttribute Description = ReturnAttribute(typeof(DescriptionAttribute), Value) as DescriptionAttribute;
 			if (Description == null)
 				return "";
-			return Description.Description;
+			return LoadResources.LoadPack.Translate(Culture, Description.Description);
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace TemplateObjet
 			CategoryAttribute Category = ReturnAttribute(typeof(CategoryAttribute), Value) as CategoryAttribute;
 			if (Category == null)
 				return "";
-			return Category.Category;
+			return LoadResources.LoadPack.Translate(Category.Category);
 		}
 
 		/// <summary>

@@ -31,7 +31,7 @@ namespace TemplateObjet
 		/// </summary>
 		/// <param name="SystemAbort">true si l'annulation provient du système</param>
 		public CancelException(bool SystemAbort)
-			: base(SystemAbort ? "L'opération a été annulée par le système" : "L'opération a été annulée suite à une demande de l'utilisateur")
+			: base(SystemAbort ? LoadResources.LoadPack.Translate("L'opération a été annulée par le système") : LoadResources.LoadPack.Translate("L'opération a été annulée suite à une demande de l'utilisateur"))
 		{
 			_SystemAbort = SystemAbort;
 		}

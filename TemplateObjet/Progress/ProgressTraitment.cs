@@ -303,7 +303,7 @@ namespace TemplateObjet
 		public void Register(ProgressTraitment Traitment)
 		{
 			if (Traitment == this || Traitment == null)
-				throw new ArgumentException("Impossible d'enregistrer le traitement fils : il s'agit de lui-même ou d'un traitement non valide !");
+				throw new ArgumentException(LoadResources.LoadPack.Translate("Impossible d'enregistrer le traitement fils : il s'agit de lui-même ou d'un traitement non valide !"));
 			// Un père déjà annulé n'accepte plus de fils
 			this.CancelCheck();
 			lock (_ProtectRegistered)

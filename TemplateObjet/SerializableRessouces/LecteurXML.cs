@@ -104,7 +104,7 @@ namespace TemplateObjet.SerializableRessouces
 					Donnee = (T)Serializer.Deserialize(NodeReader);
 				if (DicDonnee.ContainsKey(Donnee.Name))
 				{
-					_MessageErr = string.Format("La donnée «{0}» de la ressource «{1}» existe déjà, elle est ignorée.", Donnee.Name, NomSource);
+					_MessageErr = LoadResources.LoadPack.StringFormat("La donnée «{0}» de la ressource «{1}» existe déjà, elle est ignorée.", Donnee.Name, NomSource);
 					if (EvDoublon != null)
 						EvDoublon(this, EventArgs.Empty);
 					continue;
