@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Drawing;
 
 using TemplateObjet.API;
-using TemplateObjet.Control;
 using LoadResources;
 
 using Port;

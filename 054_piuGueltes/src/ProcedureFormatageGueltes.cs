@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using RepGestionSQL;
-using TemplateObjet.ObjRequetes;
 using VReport.ReportDatas;
 using VReport.ReportDatas.Fields;
 using VReport.ReportDatas.Fields.Computed;

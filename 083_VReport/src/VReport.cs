@@ -14,7 +14,6 @@ using VReport.Configuration.SurveyDesc;
 using VReport.Constantes;
 using TemplateObjet;
 using LoadResources;
-using TemplateObjet.PlugIns;
 
 namespace VReport
 {

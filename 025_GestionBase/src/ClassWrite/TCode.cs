@@ -3,7 +3,6 @@ using RepGestionBase.Replication;
 using DalvaFen;
 using TemplateObjet.ParamsControl;
 using RepGestionBase;
-using TemplateObjet.GestionFilter;
 using TemplateObjet;
 using RepGestionSQL;
 

@@ -14,7 +14,6 @@ using DalvaFen;
 using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.API;
-using TemplateObjet.ClassTicket;
 using TemplateObjet.ParamsControl;
 #endregion
 

@@ -16,7 +16,6 @@ using GestionBase.API;
 using GestionBase.ClassWrite;
 using TemplateObjet;
 using TemplateObjet.API;
-using TemplateObjet.ClassTicket;
 
 #endregion
 

@@ -8,7 +8,6 @@ using TemplateObjet.ParamsControl;
 using LienSGBDM;
 using System.Windows.Forms;
 using DesignProgress;
-using TemplateObjet.Constantes;
 using DalvaFen;
 using LoadResources;
 using RepMetier.Contexte;

@@ -6,7 +6,6 @@ namespace EditionsSpec.Brouillard {
     using System.Globalization;
     using EditionEVT;
     using TemplateObjet.API;
-    using TemplateObjet.VReport;
     using DalvaFen;
     using LoadResources;
     

@@ -17,7 +17,6 @@ using System.Globalization;
 using VReport.ReportDatas.Actions;
 using NetworkLayer;
 using EditionsSpec.Filtres;
-using TemplateObjet.Controls;
 using VReport.Constantes.Parametres;
 using LoadResources;
 

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 
 using TemplateObjet;
 using TemplateObjet.API;
-using TemplateObjet.Logger;
-using TemplateObjet.DocComponent;
 using TemplateObjet.ParamsControl;
 using VReport;
 using VReport.Constantes;

@@ -58,7 +58,6 @@ using TemplateObjet;
 
 using LoadResources;
 
-using TemplateObjet.Composant;
 
 using RepGestionSQL.SQLObject;
 

@@ -8,8 +8,6 @@ using AvControl;
 using System.Windows.Forms;
 
 using TemplateObjet.API;
-using TemplateObjet.Affichage;
-using TemplateObjet.Utilitaires;
 
 using mellaNia;
 using TemplateObjet;

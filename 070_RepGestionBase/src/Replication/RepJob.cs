@@ -15,7 +15,6 @@ using RepGestionBase.Metier.Utilities;
 using RepGestionBase.Replication.Utilities;
 using RepGestionSQL;
 using TemplateObjet;
-using TemplateObjet.Filters;
 using System.Data;
 using VReport;
 using System.Net.Mail;

@@ -12,10 +12,8 @@ using VReport.Constantes;
 using DynamicCodes;
 using VReport.ReportDatas;
 using System.Drawing;
-using TemplateObjet.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using TemplateObjet.Drawing;
 using VReport.BaseReport;
 using TemplateObjet;
 

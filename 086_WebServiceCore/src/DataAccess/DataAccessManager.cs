@@ -3,7 +3,6 @@ using NetworkLayer.Utilitaires;
 using NetworkLayer.Writing;
 
 using TemplateObjet;
-using TemplateObjet.LogProgress;
 
 using DalvaFen;
 

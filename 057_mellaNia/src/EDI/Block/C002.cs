@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C002 : TemplateObjet.ISegment
+    internal class C002 : ISegment
 	{
 		public string NomDuDocumentOuMessageEnCode = "";
 		public string QualifiantDeLaListeDeCodes = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C058 : TemplateObjet.ISegment
+    internal class C058 : ISegment
 	{
 		public string LigneDuNomEtDeLAdresse0 = "";
 		public string LigneDuNomEtDeLAdresse1 = "";

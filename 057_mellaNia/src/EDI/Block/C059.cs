@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C059 : TemplateObjet.ISegment
+    internal class C059 : ISegment
 	{
 		public string RueEtNumeroOuBoitePostale0 = "";
 		public string RueEtNumeroOuBoitePostale1 = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C080 : TemplateObjet.ISegment
+    internal class C080 : ISegment
 	{
 		public string NomDeLIntervenant0 = "";
 		public string NomDeLIntervenant1 = "";

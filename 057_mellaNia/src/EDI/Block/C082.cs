@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C082 : TemplateObjet.ISegment
+    internal class C082 : ISegment
 	{
 		public string IdentificationDeLintervenant = "";
 		public string QualifiantDeLaListeDeCodes = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C186 : TemplateObjet.ISegment
+    internal class C186 : ISegment
 	{
 		public string QualifiantDeQuantite = "";
 		public string Quantite = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C212 : TemplateObjet.ISegment
+    internal class C212 : ISegment
 	{
 		public string CodeDeLObjet = "";
 		public string TypeDeCodeDeLObjet = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C504 : TemplateObjet.ISegment
+    internal class C504 : ISegment
 	{
 		public string QualifiantDeLUtilisationDeLaMonnaie = "";
 		public string Monnaie = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class C506 : TemplateObjet.ISegment
+    internal class C506 : ISegment
 	{
 		public string QualifiantDeLaReference = "";
 		public string NumeroDeLaReference = "";

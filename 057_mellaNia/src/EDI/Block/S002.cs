@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S002 : TemplateObjet.ISegment
+    internal class S002 : ISegment
     {
         public string IdentificationDeLEmetteur = "";
         public string QualifiantDuCodeIdentificationEmetteur = "";

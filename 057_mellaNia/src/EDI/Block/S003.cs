@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S003 : TemplateObjet.ISegment
+    internal class S003 : ISegment
 	{
 		public string IdentificationDuDestinataire = "";
 		public string QualifiantDuCodeIdentificationDestinataire = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S004 : TemplateObjet.ISegment
+    internal class S004 : ISegment
 	{
 		public string DateDePreparation = "";
 		public string HeureDePreparation = "";

@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S005 : TemplateObjet.ISegment
+    internal class S005 : ISegment
 	{
 		public string MotDePasseOuReferenceDuDestinataire = "";
 		public string QualifiantDuMotDePasseOuReferenceDuDestinataire = "";

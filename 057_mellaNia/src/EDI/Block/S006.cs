@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S006 : TemplateObjet.ISegment
+    internal class S006 : ISegment
 	{
 		public string IdentificationDeLEmetteur = "";
 		public string QualifiantDuCodeDIdentificationEmetteur = "";

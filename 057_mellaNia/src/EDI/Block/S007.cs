@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S007 : TemplateObjet.ISegment
+    internal class S007 : ISegment
 	{
 		public string IdentificationDuDestinataireDeLApplication = "";
 		public string QualifiantDuCodeDIdentificationApplication = "";

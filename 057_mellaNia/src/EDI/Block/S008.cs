@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S008 : TemplateObjet.ISegment
+    internal class S008 : ISegment
 	{
 		public string NumeroDeLaVersionDuMessage = "";
 		public string NumeroDEdition = "";

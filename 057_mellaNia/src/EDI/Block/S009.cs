@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S009 : TemplateObjet.ISegment
+    internal class S009 : ISegment
 {
     public string IdentificationTypeDeMessage = "";
     /// <summary>

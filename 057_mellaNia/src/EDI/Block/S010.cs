@@ -4,7 +4,7 @@ using TemplateObjet;
 
 namespace mellaNia.EDI.Block
 {
-    internal class S010 : TemplateObjet.ISegment
+    internal class S010 : ISegment
 	{
         public string NumerodeSequenceDeTransfertDeMessage = "";
         public string PremierOuDernierTransfert = "";

@@ -2,7 +2,6 @@ using DalvaFen;
 using System.Resources;
 using DalvaFen.Constantes;
 using RepGestionBase.Replication;
-using TemplateObjet.Filters;
 using TemplateObjet;
 using RepGestionSQL;
 using RepGestionBase.Replication.Utilities;

@@ -5,7 +5,6 @@ using System.Text;
 using RepGestionSQL;
 using TemplateObjet;
 using DalvaFen.Rensaren.Instruction.Translation;
-using TemplateObjet.Managed;
 using DalvaFen.Constantes;
 using RepGestionBase.Metier.Utilities;
 using RepClient.Utilitaires;
