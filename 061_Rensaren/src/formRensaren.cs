@@ -176,7 +176,7 @@ namespace Rensaren
                 PluginMenuEntry.AlterMenuUI(PlugInManager, mainRensaren.MenuItems);
                 PlugInManager.SetParamsList(Parametre.Params.Set);
 
-                norroZo.Parametre.MetierParametre parametres = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.Local }), "", "");
+                norroZo.Parametre.MetierParametre parametres = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.IniFile }), "", "");
                 Parametre.CurrentUser.Params = parametres;
                 parametres.SetValue("ParamsVegaLogsMsg", LogType.Error);
                 UpdateLogsLayer();
@@ -655,7 +655,7 @@ namespace Rensaren
         {
             try
             {
-                Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.Local }), "", "");
+                Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.IniFile }), "", "");
                 Handle_LinkQuality(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
                 Handle_LinkConnection(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
                 Handle_LinkAuthentification(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
@@ -732,21 +732,21 @@ namespace Rensaren
 
                 LogType diskLevel = (LogType)Parametre.CurrentUser.Params.GetValue("ParamsVegaLogsDisk");
                 if (diskLevel <= LogType.Debug) RensarenLogs.logs.NewLogDebug += new LogMsgEventHandler(logs_Disk);
-                if (diskLevel <= LogType.Notice) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_Disk);
+                if (diskLevel <= LogType.Info) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_Disk);
                 if (diskLevel <= LogType.Warning) RensarenLogs.logs.NewLogWarning += new LogMsgEventHandler(logs_Disk);
                 if (diskLevel <= LogType.Error) RensarenLogs.logs.NewLogError += new LogMsgEventHandler(logs_Disk);
                 if (diskLevel <= LogType.Critical) RensarenLogs.logs.NewLogCritical += new LogMsgEventHandler(logs_Disk);
 
                 LogType winLevel = (LogType)Parametre.CurrentUser.Params.GetValue("ParamsVegaLogsWin");
                 if (winLevel <= LogType.Debug) RensarenLogs.logs.NewLogDebug += new LogMsgEventHandler(logs_LaunchWinBox);
-                if (winLevel <= LogType.Notice) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchWinBox);
+                if (winLevel <= LogType.Info) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchWinBox);
                 if (winLevel <= LogType.Warning) RensarenLogs.logs.NewLogWarning += new LogMsgEventHandler(logs_LaunchWinBox);
                 if (winLevel <= LogType.Error) RensarenLogs.logs.NewLogError += new LogMsgEventHandler(logs_LaunchWinBox);
                 if (winLevel <= LogType.Critical) RensarenLogs.logs.NewLogCritical += new LogMsgEventHandler(logs_LaunchWinBox);
 
                 LogType msgLevel = (LogType)Parametre.CurrentUser.Params.GetValue("ParamsVegaLogsMsg");
                 if (msgLevel <= LogType.Debug) RensarenLogs.logs.NewLogDebug += new LogMsgEventHandler(logs_LaunchDialogBox);
-                if (msgLevel <= LogType.Notice) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchDialogBox);
+                if (msgLevel <= LogType.Info) RensarenLogs.logs.NewLogNotice += new LogMsgEventHandler(logs_LaunchDialogBox);
                 if (msgLevel <= LogType.Warning) RensarenLogs.logs.NewLogWarning += new LogMsgEventHandler(logs_LaunchDialogBox);
                 if (msgLevel <= LogType.Error) RensarenLogs.logs.NewLogError += new LogMsgEventHandler(logs_LaunchDialogBox);
                 if (msgLevel <= LogType.Critical) RensarenLogs.logs.NewLogCritical += new LogMsgEventHandler(logs_LaunchDialogBox);
@@ -1788,7 +1788,7 @@ namespace Rensaren
                     }
                     else
                     {
-                        logs_DialogBox(new LogEntry(new Exception(reason), DateTime.Now, "", LogType.Notice));
+                        logs_DialogBox(new LogEntry(new Exception(reason), DateTime.Now, "", LogType.Info));
                         vButtonSession_Click(this, EventArgs.Empty);
                     }
                 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using System.Text;
 
-using logger.Log;
 
 using System.Data.SqlClient;
 
@@ -59,7 +58,6 @@ using TemplateObjet;
 
 using LoadResources;
 
-using TemplateObjet.Composant;
 
 using RepGestionSQL.SQLObject;
 
@@ -72,6 +70,7 @@ using mellaNia.EDI;
 using mellaNia.Common;
 
 using mellaNia.Utilitaire;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 
 
