@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using TemplateObjet;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using TemplateObjet.Interfaces;
 using VReport;
 using VReport.ReportDatas;
@@ -111,7 +112,7 @@ namespace BaseSetup
     {
       get
       {
-        return FontDetails.Name + ";" + Convert.ToString(FontDetails.Size, System.Globalization.CultureInfo.InvariantCulture) + ";" + FontDetails.Style.ToString();
+        return FontDetails.FontFamily.Name + ";" + Convert.ToString(FontDetails.Size, System.Globalization.CultureInfo.InvariantCulture) + ";" + FontDetails.Style.ToString();
       }
       set
       {
@@ -234,7 +235,7 @@ namespace BaseSetup
 
             // No separator above the first drawn block, since offset is still zero there.
             if (offset != 0 && DrawBlockSeparators)
-              Graph.DrawLine(dashPen, new Point(0, offset), new Point(GetTotalWidthInPixels(), offset));
+              Graph.DrawLine(dashPen, new XPoint(0, offset), new XPoint(GetTotalWidthInPixels(), offset));
 
             // Each entry here causes its whole Head, Body and Foot trio for that position to be
             // drawn.

@@ -156,7 +156,7 @@ namespace BaseSetup
             this.objectDesigner.Objects.AddRange(this._Ticket.GetAllFields());
             // The XGraphics serves only as a measuring context. The total height depends on the
             // sample data, so _TicketDataSet must already be built.
-            using (var sgff = XGraphics.FromGraphics(this.CreateGraphics(), new XSize()))
+            using (var sgff = XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards))
             {
                 this.objectDesigner.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), (float)this._Ticket.GetTotalHeightInPixel(sgff, this._TicketDataSet));
             }
@@ -207,7 +207,7 @@ namespace BaseSetup
             this.vControlSorter1.ResumeLayout(true);
             // Checking or unchecking a block changes the printed height, so the preview height is
             // recomputed from the sample data.
-            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, (float)this._Ticket.GetTotalHeightInPixel(XGraphics.FromGraphics(this.CreateGraphics(), new XSize()), this._TicketDataSet));
+            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, (float)this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
             this.objectDesigner.Invalidate();
         }
 
@@ -398,7 +398,7 @@ namespace BaseSetup
         private List<TicketPositionKey> ComputeBlocks()
         {
             List<TicketPositionKey> Special = new List<TicketPositionKey>();
-            using (XGraphics sgff = XGraphics.FromGraphics(this.CreateGraphics(), new XSize()))
+            using (XGraphics sgff = XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards))
             {
                 // Rows start one step below the width box and are 27 pixels apart. Each label sits
                 // 4 pixels lower to line up with its 21-high box.
@@ -653,9 +653,9 @@ namespace BaseSetup
             // truncated to a whole number.
             DesignLink link = (DesignLink)((System.Windows.Forms.Control)sender).Tag;
             link.Block.Height = (int)link.HeightControl.Value;
-            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, (float)this._Ticket.GetTotalHeightInPixel(XGraphics.FromGraphics(this.CreateGraphics(), new XSize()), this._TicketDataSet));
+            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, (float)this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
             // All designers share the ticket width, so the head designer's width is reused here.
-            link.Designer.ViewportBounds = new SizeF(this.objectDesignerHead.ViewportBounds.Width, (float)link.Block.GetHeightInPixel(XGraphics.FromGraphics(this.CreateGraphics(), new XSize())));
+            link.Designer.ViewportBounds = new SizeF(this.objectDesignerHead.ViewportBounds.Width, (float)link.Block.GetHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards)));
             this.objectDesigner.Invalidate();
             link.Designer.Invalidate();
         }

@@ -55,7 +55,7 @@ namespace BaseSetup
 
 			// Both colours transparent leaves BrushBack as it was, so no background is drawn
 			// unless a previous render left one set.
-			if (this.BackColor1 != System.Drawing.Color.Transparent || this.BackColor2 != System.Drawing.Color.Transparent)
+			if (this.BackColor1 != XColors.Transparent || this.BackColor2 != XColors.Transparent)
 			{
 				// Equal colours give a solid brush; the gradient only applies when the two ends
 				// differ.
@@ -67,7 +67,7 @@ namespace BaseSetup
 	
 			// Without a fore brush Render skips all text, so fully transparent fore colours hide
 			// the value.
-			if (this.ForeColor1 != System.Drawing.Color.Transparent || this.ForeColor2 != System.Drawing.Color.Transparent)
+			if (this.ForeColor1 != XColors.Transparent || this.ForeColor2 != XColors.Transparent)
 			{
                 if (this.ForeColor1 == this.ForeColor2)
                 {
@@ -79,7 +79,7 @@ namespace BaseSetup
                 }
 			}
 
-			if (this.FrameColor1 != System.Drawing.Color.Transparent || this.FrameColor2 != System.Drawing.Color.Transparent)
+			if (this.FrameColor1 != XColors.Transparent || this.FrameColor2 != XColors.Transparent)
 			{
 				// Only FrameColor1 is used for the pen; FrameColor2 only decides whether a frame
 				// exists.
@@ -89,7 +89,7 @@ namespace BaseSetup
 				PenFrame = null;
 
 
-			this.BrushShadow = new XLinearGradientBrush(RectGradient, System.Drawing.Color.White, System.Drawing.Color.Black,	XLinearGradientMode.Vertical);
+			this.BrushShadow = new XLinearGradientBrush(RectGradient, XColors.White, XColors.Black,	XLinearGradientMode.Vertical);
 
 			TxtAlignement = new XStringFormat();
 			TxtAlignement.Alignment = Alignment;
@@ -293,7 +293,7 @@ namespace BaseSetup
 							// alignment settings.
 							SizeF Taille = DalvaFen.StringSQL.ImgScale(
 													((Image)Value).Size,
-													DrawArea.Size.ToSizeF()
+													new SizeF((float)DrawArea.Width, (float)DrawArea.Height)
 													);
 
 							double ImgX;
@@ -381,13 +381,13 @@ namespace BaseSetup
 				// the normal rendering.
 				if (DesignMode)
 				{
-					XPen TmpLine = new XPen(System.Drawing.Color.Gray, 0.1);
+					XPen TmpLine = new XPen(XColors.Gray, 0.1);
 					TmpLine.DashStyle = XDashStyle.Dot;
 					Graph.DrawRectangle(TmpLine, DrawArea.X, DrawArea.Y, DrawArea.Width, DrawArea.Height);
 
-					XFont TmpFont = new System.Drawing.Font("arial", 3, System.Drawing.FontStyle.Regular, GraphicsUnit.World);
+					XFont TmpFont = new XFont("arial", 3);
 
-					XBrush TmpBrush = new XSolidBrush(System.Drawing.Color.Gray);
+					XBrush TmpBrush = new XSolidBrush(XColors.Gray);
 
 
 

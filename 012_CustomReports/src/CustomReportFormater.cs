@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using LoadResources;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using RepGestionBase;
 using TemplateObjet.ParamsControl;
 using VReport.Formaters;

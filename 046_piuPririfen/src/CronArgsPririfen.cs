@@ -6,7 +6,6 @@ using NetworkLayer.Utilitaires;
 using RepGestionBase.Replication;
 using RepGestionBase.Replication.Common;
 using DalvaFen;
-using ICSharpCode.SharpZipLib.Zip;
 using TemplateObjet.API;
 using RepGestionBase.Utilitaire.Pririfen;
 

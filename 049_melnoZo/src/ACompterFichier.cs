@@ -17,7 +17,6 @@ namespace melnoZo
 
     using GestionCompter;
 
-    using ICSharpCode.SharpZipLib.Zip.Compression;
     using DalvaFen;
 
     /// <summary>

@@ -14,7 +14,6 @@ using System.Text;
 using TemplateObjet;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
-using ICSharpCode.SharpZipLib.Zip;
 using LoadResources;
 using NetworkLayer.Utilitaires;
 using evleNex;

@@ -554,6 +554,7 @@ namespace Rensaren
             bool multiOpen = false;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            VReport.Renderer.PolicesDejaVu.Installe();
             try
             {
                 if (args.Length > 0)

@@ -16,6 +16,7 @@ namespace MisaTia
         {
             // Marks the run as console-launched before any daemon is created.
             RepDaemon.RepDaemon._ExecutingMethod = RepClients.Utilitaires.UpdateParams.ExecutingMethod.Console;
+            VReport.Renderer.PolicesDejaVu.Installe();
             // Default configuration path, used unless a conf= argument overrides it.
             string conf_file = RepDaemon.RepDaemon._ConfPath + "repdconf.xml";
 

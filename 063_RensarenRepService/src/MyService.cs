@@ -21,6 +21,7 @@ namespace RensarenRepService {
         /// Méthode de démarrage du service.
         /// </summary>
         static void Main() {
+            VReport.Renderer.PolicesDejaVu.Installe();
             ServiceBase[] ServicesToRun = new ServiceBase[] { new MyService() };
             ServiceBase.Run(ServicesToRun);
         }

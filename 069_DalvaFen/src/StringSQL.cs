@@ -117,7 +117,7 @@ namespace DalvaFen {
 					// Pooling is off, so every open makes a new server session. Commands get a
 					// 120-second timeout.
 					ConnectionString +=
-						"preloadreader=false;Pooling=false;;CommandTimeout=120;";
+						"Pooling=false;;CommandTimeout=120;";
 					break;
 				default:
 					throw new ArgumentException(
@@ -197,7 +197,7 @@ namespace DalvaFen {
 		/// </summary>
 		public static SqlCommonError GetSqlCommonError(DbException SqlException, out string ErrCode) {
 			if (SqlException is NpgsqlException) {
-				ErrCode = ((NpgsqlException)SqlException).Code;
+				ErrCode = (SqlException as PostgresException)?.SqlState;
 				return GetSqlCommonError(SqlSGBDM.PostgreSQL, ErrCode);
 			} else {
 				throw new NotImplementedException(

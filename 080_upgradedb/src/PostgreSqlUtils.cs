@@ -285,7 +285,7 @@ namespace upgrade_db
     {
       // Connexion à la base de données
       Npgsql.NpgsqlConnectionStringBuilder cs = new Npgsql.NpgsqlConnectionStringBuilder();
-      cs.UserName = User;
+      cs.Username = User;
       cs.Password = Password;
       cs.Host = Host;
       // A port of 0 means the PostgreSQL default port, 5432.
@@ -323,7 +323,7 @@ namespace upgrade_db
           // For a database error the PostgreSQL error code is returned instead of a message. "0"
           // is the only success value.
           if (dbException as Npgsql.NpgsqlException != null)
-            return (dbException as Npgsql.NpgsqlException).Code;
+            return (dbException as Npgsql.PostgresException)?.SqlState;
         }
         else 
           return string.Format("Erreur lors de l'éxécution de la requête '{0}'",Query );

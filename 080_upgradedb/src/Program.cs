@@ -525,7 +525,7 @@ namespace upgrade_db
 		{
 			string[] ret = new string[2] {"", ""};
 			NpgsqlConnectionStringBuilder csb = new NpgsqlConnectionStringBuilder();
-			csb.UserName = User;
+			csb.Username = User;
 			csb.Password = Password;
 			csb.Host = Host;
 			if (Port == 0)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using NetworkLayer.Utilitaires;
-using ICSharpCode.SharpZipLib.GZip;
 
 namespace NetworkLayer.Comm
 {

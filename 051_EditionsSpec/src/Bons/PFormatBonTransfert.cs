@@ -1,5 +1,6 @@
 using System;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.Constantes;
 using VReport.Formaters;
 using VReport.Formaters.PrintableUtils;

@@ -1,4 +1,5 @@
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
 using VReport;
 using VReport.Constantes;

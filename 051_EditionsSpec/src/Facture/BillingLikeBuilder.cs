@@ -174,7 +174,7 @@ namespace EditionsSpec.Facture
                     // is only decoded when data is present.
                     string ILogoData = SqlDataResult.DataReader.GetString(IcpField++);
                     if (ILogoData != "")
-                        Contact.Logo = (XImage)(Image)StringSQL.ImgFromSQL(ILogoData);
+                        Contact.Logo = XImageGdi.FromGdiPlusImage((Image)StringSQL.ImgFromSQL(ILogoData));
 
                     Contacts.Add(Contact.No, Contact);
                 }
@@ -233,7 +233,7 @@ namespace EditionsSpec.Facture
                     Contact.Province = SqlDataResult.DataReader.GetString(IcpField++);
                     string ILogoData = SqlDataResult.DataReader.GetString(IcpField++);
                     if (ILogoData != "")
-                        Contact.Logo = (XImage)(Image)StringSQL.ImgFromSQL(ILogoData);
+                        Contact.Logo = XImageGdi.FromGdiPlusImage((Image)StringSQL.ImgFromSQL(ILogoData));
 
                     Contacts.Add(Contact.No, Contact);
                 }

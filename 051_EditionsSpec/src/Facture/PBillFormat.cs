@@ -5,6 +5,7 @@ using VReport.Formaters;
 using VReport.Formaters.PrintableUtils;
 using VReport.ReportDatas;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.Constantes;
 using Filters;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.Formaters;
 using VReport;
 using VReport.Configuration;

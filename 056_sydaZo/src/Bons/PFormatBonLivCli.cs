@@ -5,6 +5,7 @@ using VReport.Formaters;
 using TemplateObjet;
 using TemplateObjet.API;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using LoadResources;
 using VReport.ReportDatas;
 using sydaZo.GestionCdes;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.ReportDatas;
 using VReport.Formaters.PrintableUtils.P;
 using TemplateObjet.API;

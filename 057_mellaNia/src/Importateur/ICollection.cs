@@ -5,7 +5,6 @@ using RepGestionBase ;
 using RepGestionBase.Replication ;
 using GestionBase ;
 using DalvaFen ;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Collections ;
 using RepClient ;
 using LoadResources ;

@@ -4,7 +4,6 @@ using RepGestionBase ;
 using RepGestionBase.Replication ;
 using GestionBase ;
 using DalvaFen ;
-using ICSharpCode.SharpZipLib.Zip;
 using RepClient ;
 using LoadResources ;
 using TemplateObjet;

@@ -17,7 +17,6 @@ using IOLicence;
 using LoadResources;
 using RepGestionBase.Utilitaire;
 using RepGestionBase;
-using ICSharpCode.SharpZipLib.Zip;
 using GestionBase.ClassWrite;
 
 namespace mellaNia.TacheCron

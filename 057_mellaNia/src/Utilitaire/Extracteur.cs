@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
-using ICSharpCode.SharpZipLib.Zip;
 using logger;
 using GestionBase.ClassWrite;
 using GestionBase.ClassRead;

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Text;
 using System.Reflection;
 
-using ICSharpCode.SharpZipLib.Zip;
 
 using LoadResources;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Xml.Serialization;
 using System.Text;
 
-using ICSharpCode.SharpZipLib.Zip;
 
 using LoadResources;
 

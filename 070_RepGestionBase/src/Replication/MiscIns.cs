@@ -4,7 +4,6 @@ using RepGestionSQL;
 using DalvaFen;
 using System.Data;
 using RepGestionBase.Utilitaire;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
 
 namespace RepGestionBase.Replication

@@ -855,7 +855,7 @@ namespace RepGestionBase.Replication
 							{
 								// 40P01 is the PostgreSQL deadlock_detected code. Any other
 								// database error is rethrown and not retried.
-								if (SQLError.Code == "40P01")
+								if ((SQLError as Npgsql.PostgresException)?.SqlState == "40P01")
 								{
 									// Dead Lock
 									TentativeRecalc = true;

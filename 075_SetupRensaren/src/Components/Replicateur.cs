@@ -166,7 +166,7 @@ namespace SetupRensaren.Components
 					{
 						// PostgreSQL code 42P04 means the database already exists, so the loop
 						// tries the next suffix. Any other SQL error leaves the loop at once.
-						if( connex.Code!="42P04" )
+						if( (connex as PostgresException)?.SqlState!="42P04" )
 							throw connex;
 					}
 				}
@@ -194,7 +194,7 @@ namespace SetupRensaren.Components
 			catch( NpgsqlException plex )
 			{
 				// 42710 = existe déjà
-				if( plex.Code!="42710" )
+				if( (plex as PostgresException)?.SqlState!="42710" )
 					throw new Exception( Utils.StringFormat( "Impossible de créer le langage plpgsql : «{0}», merci de contacter votre administrateur SQL pour lui demander les droits nécessaires.", plex.Message ) ) ;
 			}
 			catch( Exception ex ){
@@ -283,7 +283,7 @@ namespace SetupRensaren.Components
 						// Code 42710 means a role with that name already exists. The loop then
 						// regenerates names with the next suffix and retries. Only the names left
 						// empty on entry are regenerated.
-						if( connex.Code!="42710" )
+						if( (connex as PostgresException)?.SqlState!="42710" )
 							throw connex;
 					}
 				}

@@ -37,7 +37,7 @@ namespace SetupRensaren.Utilitaire {
 				ConnectionString += string.Format("Database={0};", Base);
 			if (Port > 0)
 				ConnectionString += string.Format("Port={0};", Port);
-			ConnectionString += "preloadreader=true;Pooling=false;";
+			ConnectionString += "Pooling=false;";
 			_connectionString = ConnectionString;
 			this.TraitementProc += new TraitementProcEventHandler(_TraitementProc);
 		}

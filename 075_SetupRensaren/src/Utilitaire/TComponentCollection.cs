@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ICSharpCode.SharpZipLib.Zip;
 using System.ServiceProcess;
 
 

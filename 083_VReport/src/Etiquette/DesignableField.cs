@@ -1,5 +1,6 @@
 using System;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using System.Drawing;
 
 using TemplateObjet;
@@ -11,7 +12,7 @@ namespace VReport.Etiquette
         #region Propriété pour la sérialisation XML
         public string Police
         {
-            get { return Font.Name + ";" + Convert.ToString(Font.Size, System.Globalization.CultureInfo.InvariantCulture) + ";" + Font.Style; }
+            get { return Font.FontFamily.Name + ";" + Convert.ToString(Font.Size, System.Globalization.CultureInfo.InvariantCulture) + ";" + Font.Style; }
             set
             {
                 // Expects at least three parts; a shorter string throws on indexing, and a style
@@ -105,27 +106,27 @@ namespace VReport.Etiquette
         [NonSerialized]
         [System.Xml.Serialization.XmlIgnore]
         [NonClone]
-        public XColor ForeColor1 = Color.Black;
+        public XColor ForeColor1 = XColors.Black;
         [NonSerialized]
         [System.Xml.Serialization.XmlIgnore]
         [NonClone]
-        public XColor ForeColor2 = Color.Black;
+        public XColor ForeColor2 = XColors.Black;
         [NonSerialized]
         [System.Xml.Serialization.XmlIgnore]
         [NonClone]
-        public XColor BackColor1 = Color.Transparent;
+        public XColor BackColor1 = XColors.Transparent;
         [NonSerialized]
         [System.Xml.Serialization.XmlIgnore]
         [NonClone]
-        public XColor BackColor2 = Color.Transparent;
+        public XColor BackColor2 = XColors.Transparent;
         [NonSerialized]
         [System.Xml.Serialization.XmlIgnore]
         [NonClone]
-        public XColor FrameColor1 = Color.Black;
+        public XColor FrameColor1 = XColors.Black;
         [NonSerialized]
         [System.Xml.Serialization.XmlIgnore]
         [NonClone]
-        public XColor FrameColor2 = Color.Black;
+        public XColor FrameColor2 = XColors.Black;
         public XLinearGradientMode ForeColorDegradeMode = XLinearGradientMode.BackwardDiagonal;
         public XLinearGradientMode BackColorDegradeMode = XLinearGradientMode.BackwardDiagonal;
         public XLinearGradientMode FrameColorDegradeMode = XLinearGradientMode.BackwardDiagonal;

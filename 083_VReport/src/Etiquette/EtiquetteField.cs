@@ -51,7 +51,7 @@ namespace VReport.Etiquette
             PdfSharp.Drawing.XRect EnglobingRect = new PdfSharp.Drawing.XRect(-FrameOffset, -FrameOffset, Bounds.Width + FrameOffset * 2, Bounds.Height + FrameOffset * 2);
 
             // Utilitaires – BackColor
-            if (BackColor1 != Color.Transparent || BackColor2 != Color.Transparent)
+            if (BackColor1 != XColors.Transparent || BackColor2 != XColors.Transparent)
             {
                 // Equal colours use a solid brush; only differing colours need a gradient.
                 if (BackColor1 == BackColor2)
@@ -60,7 +60,7 @@ namespace VReport.Etiquette
                     BrushBack = new XLinearGradientBrush(EnglobingRect, BackColor1, BackColor2, BackColorDegradeMode);
             }
             // Utilitaires - ForeColor
-            if (ForeColor1 != Color.Transparent || ForeColor2 != Color.Transparent)
+            if (ForeColor1 != XColors.Transparent || ForeColor2 != XColors.Transparent)
             {
                 if (ForeColor1 == ForeColor2)
                     BrushFore = new XSolidBrush(ForeColor1);
@@ -68,7 +68,7 @@ namespace VReport.Etiquette
                     BrushFore = new XLinearGradientBrush(EnglobingRect, ForeColor1, ForeColor2, ForeColorDegradeMode);
             }
             // Utilitaires - FrameColor
-            if (FrameColor1 != Color.Transparent || FrameColor2 != Color.Transparent)
+            if (FrameColor1 != XColors.Transparent || FrameColor2 != XColors.Transparent)
             {
                 // Only FrameColor1 is used for the pen; its width is FrameWidth / 10.
                 PenFrame = new XPen(FrameColor1, FrameOffset);
@@ -77,7 +77,7 @@ namespace VReport.Etiquette
                 PenFrame = null;
 
             // Utilitaires – TextShadow
-            BrushShadow = new XLinearGradientBrush(EnglobingRect, Color.White, Color.Black, XLinearGradientMode.Vertical);
+            BrushShadow = new XLinearGradientBrush(EnglobingRect, XColors.White, XColors.Black, XLinearGradientMode.Vertical);
 
             // Utilitaires - Alignment
             TxtAlignement = new XStringFormat();
@@ -254,7 +254,7 @@ namespace VReport.Etiquette
                     {
                         try
                         {
-                            SizeF Size = DalvaFen.StringSQL.ImgScale(Image.Size, R.Size.ToSizeF());
+                            SizeF Size = DalvaFen.StringSQL.ImgScale(Image.Size, new SizeF((float)R.Width, (float)R.Height));
                             double X1, Y1;
                             switch (this.Alignment)
                             {
@@ -348,7 +348,7 @@ namespace VReport.Etiquette
                     var GrayPen = new PdfSharp.Drawing.XPen(XColor.FromArgb(128, 128, 128), 0.1);
                     GrayPen.DashStyle = PdfSharp.Drawing.XDashStyle.Dot;
                     Graph.DrawRectangle(GrayPen, R.X, R.Y, R.Width, R.Height);
-                    PdfSharp.Drawing.XFont lfont = new System.Drawing.Font("arial", 3, FontStyle.Regular, GraphicsUnit.World);
+                    PdfSharp.Drawing.XFont lfont = new PdfSharp.Drawing.XFont("arial", 3);
                     PdfSharp.Drawing.XBrush lbrush = new XSolidBrush(XColor.FromArgb(128, 128, 128));
                     XSize S = Graph.MeasureString("Wy", lfont);
                     this.DrawString(Graph, Name, lfont, lbrush, new PdfSharp.Drawing.XRect(R.X + S.Width / 3, R.Bottom - S.Height, R.Width - S.Width / 1.5, S.Height), null);

@@ -82,7 +82,7 @@ namespace VReport.Etiquette
             ElementField.Bounds = new RectangleF(new PointF(0, 0), _EtiquetteIntercalaire.EtiquetteSize);
             ElementField.LineAlignment = PdfSharp.Drawing.XLineAlignment.Center;
             ElementField.Alignment = PdfSharp.Drawing.XStringAlignment.Center;
-            ElementField.Font = new PdfSharp.Drawing.XFont("arial", 10, PdfSharp.Drawing.XFontStyle.Bold);
+            ElementField.Font = new PdfSharp.Drawing.XFont("arial", 10, PdfSharp.Drawing.XFontStyleEx.Bold);
             ElementField.FrameWidth = 0.5f;
             ElementField.FieldUID = "{INFOS}";
 

@@ -695,7 +695,7 @@ namespace VReport.Formaters
                         if (MultiSFont == null)
                             MultiSFont = Styles.GetFont(new PFontModifier(Styles.ColumnHeaders.FontModifier.Name,
                                 Styles.ColumnHeaders.FontModifier.VarSize,
-                                Styles.ColumnHeaders.FontModifier.Style | PdfSharp.Drawing.XFontStyle.Strikeout)).Font;
+                                Styles.ColumnHeaders.FontModifier.Style | PdfSharp.Drawing.XFontStyleEx.Strikeout)).Font;
 
                         AdvancedDrawString(Styles, Renderer, Column.Title.Text, MultiSFont, Styles.ColumnHeaders.BrushForeground, Bounds,
                                 Styles.ColumnHeaders.StringFormat);
@@ -726,7 +726,7 @@ namespace VReport.Formaters
                                     NMultiSFont = Styles.GetFont(new PFontModifier(Styles.SubColumnHeaders.FontModifier.Name,
                                         Styles.SubColumnHeaders.FontModifier.VarSize,
                                         Styles.SubColumnHeaders.FontModifier.Style |
-                                        PdfSharp.Drawing.XFontStyle.Strikeout)).Font;
+                                        PdfSharp.Drawing.XFontStyleEx.Strikeout)).Font;
 
                                 AdvancedDrawString(Styles, Renderer, SingleColumn.Title.Text, NMultiSFont,
                                     Styles.SubColumnHeaders.BrushForeground, Bounds,
@@ -834,7 +834,7 @@ namespace VReport.Formaters
 
             //Underfont
             PdfSharp.Drawing.XFont Underfnt = Styles.FontCollection.Get(PrimaryTitle.FontModifier.MergeWith(new PFontModifier(0.5,
-                PdfSharp.Drawing.XFontStyle.Italic)).GetPFont(Styles.TitleFont));
+                PdfSharp.Drawing.XFontStyleEx.Italic)).GetPFont(Styles.TitleFont));
 
             string UserName = LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Par {0}",
                 ReportLocalizedSubName);
@@ -882,7 +882,7 @@ namespace VReport.Formaters
                     if (Ref.Length > 0) Ref = LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Dernière référence : {0}", Ref.Substring(3));
                     //Explication sur la ligne blanche
                     PdfSharp.Drawing.XFont BlackFont = Styles.FontCollection.Get(Styles.ColumnHeaders.FontModifier.MergeWith(new PFontModifier(0.8,
-                (PdfSharp.Drawing.XFontStyle.Italic))).GetPFont(Styles.BaseFont));
+                (PdfSharp.Drawing.XFontStyleEx.Italic))).GetPFont(Styles.BaseFont));
                     PdfSharp.Drawing.XSize BFsz = CorrectSizeWithMultilines(Ref, BlackFont, Styles.Headers.StringFormat, PageBounds.Width, Styles.HConvSpace * 2);
                     if (Evaluate) //Donnée de retour
                     {
@@ -939,14 +939,14 @@ namespace VReport.Formaters
                     PdfSharp.Drawing.XStringFormat Centered=new PdfSharp.Drawing.XStringFormat();
                     Centered.Alignment=PdfSharp.Drawing.XStringAlignment.Center;
                     Centered.LineAlignment=PdfSharp.Drawing.XLineAlignment.Center;
-                    PdfSharp.Drawing.XFont BetaFnt=new PdfSharp.Drawing.XFont("arial",PageBounds.Width*0.8/10,PdfSharp.Drawing.XFontStyle.Bold);
+                    PdfSharp.Drawing.XFont BetaFnt=new PdfSharp.Drawing.XFont("arial",PageBounds.Width*0.8/10,PdfSharp.Drawing.XFontStyleEx.Bold);
                     // The watermark's rotation is confined between this save and the restore.
                     PdfSharp.Drawing.XGraphicsState OldState = Renderer.Save();
                     try
                     {
                         PdfSharp.Drawing.XGraphicsPath GP = new PdfSharp.Drawing.XGraphicsPath();
                         GP.AddString(LoadResources.LoadPack.Translate("BROUILLON"),
-                            new PdfSharp.Drawing.XFontFamily("arial"), PdfSharp.Drawing.XFontStyle.Bold, 48, PageBounds, Centered);
+                            new PdfSharp.Drawing.XFontFamily("arial"), PdfSharp.Drawing.XFontStyleEx.Bold, 48, PageBounds, Centered);
                         // The watermark is rotated along the page diagonal. For bounds of 500 ×
                         // 700, atan2(700, 500) is about 54.5°, so the rotation is -54.5° around
                         // the page centre.
@@ -1074,7 +1074,7 @@ namespace VReport.Formaters
             string List = Filter.List;
 
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
-            PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyle.Bold))).Font;
+            PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
             double CrossSize = CFont.GetHeight(Renderer);
             double CrossIndent = CrossSize / 4;
@@ -1144,7 +1144,7 @@ namespace VReport.Formaters
 
                 PdfSharp.Drawing.XBrush TextBrush = Styles.GetPreferedForeground("VReport_FilterTColor");
                 PdfSharp.Drawing.XFont LSFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(
-                    new PFontModifier(PdfSharp.Drawing.XFontStyle.Bold))).Font;
+                    new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
                 // The rectangle's width is the block height (Position minus start), because it is
                 // drawn rotated by 270° to form a vertical label along the left margin.
@@ -1197,7 +1197,7 @@ namespace VReport.Formaters
 
             //Voir Pour un Context d'impression propre.
             Result.OnPaint(BaseReport.UserParams, new System.Drawing.Rectangle(0, 0, Img.Width, Img.Height), gfx);
-            return PdfSharp.Drawing.XImage.FromGdiPlusImage(Img);
+            return XImageGdi.FromGdiPlusImage(Img);
         }
 
         protected override double RenderGraphique(double Position, PdfSharp.Drawing.XImage Graphique, bool Evaluate)
@@ -1226,7 +1226,7 @@ namespace VReport.Formaters
 
             VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle = Styles.Legend;
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
-            PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyle.Bold))).Font;
+            PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
             double CrosSize = CFont.GetHeight(Renderer);
             double CrosIndent = CrosSize / 4;
@@ -1283,7 +1283,7 @@ namespace VReport.Formaters
                 //Dessin du rectangle.
                 PdfSharp.Drawing.XBrush TextBrush = Styles.GetPreferedForeground("VReport_LegendTColor");
                 PdfSharp.Drawing.XFont LSFont = Styles.GetFont(Styles.Legend.FontModifier.MergeWith(
-                    new PFontModifier(PdfSharp.Drawing.XFontStyle.Bold))).Font;
+                    new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
                 PdfSharp.Drawing.XRect LSBounds = new PdfSharp.Drawing.XRect(PageBounds.X, _StartLegendPosition - Styles.BoundsForRectangle.Height / 2,
                     LSSize, LSFont.GetHeight(Renderer));
@@ -1320,7 +1320,7 @@ namespace VReport.Formaters
 
             VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle = Styles.SortsLegend;
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
-            PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyle.Bold))).Font;
+            PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
             double CrosSize = CFont.GetHeight(Renderer);
             double CrosIndent = CrosSize / 4;
@@ -1370,7 +1370,7 @@ namespace VReport.Formaters
                 //Dessin du rectangle.
                 PdfSharp.Drawing.XBrush TextBrush = Styles.GetPreferedForeground("VReport_SortsLegendTColor");
                 PdfSharp.Drawing.XFont LSFont = Styles.GetFont(Styles.SortsLegend.FontModifier.MergeWith(
-                    new PFontModifier(PdfSharp.Drawing.XFontStyle.Bold))).Font;
+                    new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
                 PdfSharp.Drawing.XRect LSBounds = new PdfSharp.Drawing.XRect(PageBounds.X, _StartSortsPosition - Styles.BoundsForRectangle.Height / 2,
                     LSSize, LSFont.GetHeight(Renderer));
@@ -1577,7 +1577,7 @@ namespace VReport.Formaters
                     AdvancedDrawString(Styles, Renderer, LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture
                         , "Grille de tailles {0}", Survey.Format(Survey.GetGrTaille(Data))),
                         Styles.GetFont(Styles.ColumnHeaders.FontModifier.MergeWith(new PFontModifier(0.8,
-                    (PdfSharp.Drawing.XFontStyle.BoldItalic)))).Font, Styles.ColumnHeaders.BrushForeground,
+                    (PdfSharp.Drawing.XFontStyleEx.BoldItalic)))).Font, Styles.ColumnHeaders.BrushForeground,
                         new PdfSharp.Drawing.XRect(PageBounds.X - Styles.HConvSpace, Position, MC.PosX - PageBounds.X, BSize), Right);
                 }
             }
@@ -1620,7 +1620,7 @@ namespace VReport.Formaters
                 Boundary.X += (Rect.Width - Boundary.Width) / 2;
                 Boundary.Y += (Rect.Height - Boundary.Height) / 2;
 
-                Renderer.DrawImage(Img, Boundary);
+                Renderer.DrawImage(XImageGdi.FromGdiPlusImage(Img), Boundary);
             }
         }
         #endregion

@@ -147,7 +147,6 @@ namespace VReport.Renderer
                         TheDoc.Outlines.Add(this._LastOutlinesByLevel[0]);
                     }
                     XGraphics TheGraphics = XGraphics.FromPdfPage(TheCurrentPage, XGraphicsUnit.Point);
-                    TheGraphics.Graphics.PageUnit = GraphicsUnit.Point;
                     TheGraphics.SmoothingMode = XSmoothingMode.HighQuality;
                     //on trace notre page
                     _Formater.RenderOn(TheGraphics);

@@ -191,7 +191,7 @@ namespace VReport.Renderer
 				XSize size = new XSize(XUnit.FromInch(e.PageBounds.Width/100.0).Point,XUnit.FromInch(e.PageBounds.Height/100.0).Point);
 
 				// Prepare the XGraphics for page
-				XGraphics ctxX = XGraphics.FromGraphics(e.Graphics,size);
+				XGraphics ctxX = PdfPrintController.PageGraphics(_Document,size);
 
 				try
 				{
@@ -282,6 +282,7 @@ namespace VReport.Renderer
 			// Drawing uses absolute page coordinates, and the margins are applied by the formatter
 			// through PageMargins/HardMargins.
 			doc.OriginAtMargins = false;
+			doc.PrintController = new PdfPrintController();
 
 			OnSetDefaultDocumentOptions(doc);
 			_Document = doc;

@@ -4,6 +4,7 @@ using System.Drawing;
 using VReport.Configuration.SurveyDesc;
 using VReport.ReportDatas;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.Formaters;
 using TemplateObjet.ParamsControl;
 using VReport.Formaters.PrintableUtils;

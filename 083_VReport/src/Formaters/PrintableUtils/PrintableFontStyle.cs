@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
 namespace VReport.Formaters.PrintableUtils
 {

@@ -41,7 +41,6 @@ namespace VReport.Formaters.PrintableUtils
 
 			Clone.StringFormat = new XStringFormat();
 			Clone.StringFormat.Alignment = StringFormat.Alignment;
-			Clone.StringFormat.FormatFlags = StringFormat.FormatFlags;
 			Clone.StringFormat.LineAlignment = StringFormat.LineAlignment;
 
 			return Clone;

@@ -4,6 +4,7 @@ using System.Drawing;
 using VReport.Constantes;
 using VReport.Configuration;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using LoadResources;
 using VReport.ReportDatas;
 

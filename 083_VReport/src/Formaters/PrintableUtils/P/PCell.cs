@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using PdfSharp.Drawing;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.Configuration;
 using VReport.Constantes;
 using VReport.Formaters.PrintableUtils.C;
@@ -221,7 +222,7 @@ namespace VReport.Formaters.PrintableUtils.P
 
                     theRect1.X += (rect.Width - theRect1.Width) / 2;
                     theRect1.Y += (rect.Height - theRect1.Height) / 2;
-                    BaseColumn.Schema.Renderer.DrawImage(Result, theRect1);
+                    BaseColumn.Schema.Renderer.DrawImage(XImageGdi.FromGdiPlusImage(Result), theRect1);
                 }
             }
         }
@@ -268,7 +269,7 @@ namespace VReport.Formaters.PrintableUtils.P
 
                     theRect.X += (rect.Width - theRect.Width) / 2;
                     theRect.Y += (rect.Height - theRect.Height) / 2;
-                    BaseColumn.Schema.Renderer.DrawImage(Result, theRect);
+                    BaseColumn.Schema.Renderer.DrawImage(XImageGdi.FromGdiPlusImage(Result), theRect);
                 }
             }
         }
@@ -337,7 +338,7 @@ namespace VReport.Formaters.PrintableUtils.P
                     {
                         // Crossed-out values reuse the same font with the Strikeout flag added,
                         // taken from the cache.
-                        useFont = BaseColumn.Schema.Styles.FontCollection.Get(useFont.Name, useFont.Size, useFont.Style | XFontStyle.Strikeout);
+                        useFont = BaseColumn.Schema.Styles.FontCollection.Get(useFont.FontFamily.Name, useFont.Size, useFont.Style | XFontStyle.Strikeout);
                     }
 
                     PrintableFormater.AdvancedDrawString(BaseColumn.Schema.Styles, BaseColumn.Schema.Renderer, value.Text, useFont,
@@ -385,7 +386,6 @@ namespace VReport.Formaters.PrintableUtils.P
                 // change the shared style.
                 XStringFormat form = new XStringFormat();
                 form.Alignment = style.StringFormat.Alignment;
-                form.FormatFlags = style.StringFormat.FormatFlags;
                 form.LineAlignment = style.StringFormat.LineAlignment;
                 if (Text == null && ReportColumn == null && Data.DetailLevel != 0)
                 {
@@ -411,7 +411,7 @@ namespace VReport.Formaters.PrintableUtils.P
                         useFont = font.Font;
                     if (value.Deleted)
                     {
-                        useFont = BaseColumn.Schema.Styles.FontCollection.Get(useFont.Name, useFont.Size, useFont.Style | XFontStyle.Strikeout);
+                        useFont = BaseColumn.Schema.Styles.FontCollection.Get(useFont.FontFamily.Name, useFont.Size, useFont.Style | XFontStyle.Strikeout);
                     }
                     PrintableFormater.AdvancedDrawString(BaseColumn.Schema.Styles, BaseColumn.Schema.Renderer, value.Text, useFont, style.BrushForeground,
                         RectMinusMarge(rect, styles.HConvSpace, 0), form);
@@ -475,7 +475,7 @@ namespace VReport.Formaters.PrintableUtils.P
                         useFont = font.Font;
                     if (value.Deleted)
                     {
-                        useFont = BaseColumn.Schema.Styles.FontCollection.Get(useFont.Name, useFont.Size, useFont.Style | XFontStyle.Strikeout);
+                        useFont = BaseColumn.Schema.Styles.FontCollection.Get(useFont.FontFamily.Name, useFont.Size, useFont.Style | XFontStyle.Strikeout);
                     }
                     PrintableFormater.AdvancedDrawString(styles, gfx, value.Text, useFont, style.BrushForeground,
                         RectMinusMarge(rect, styles.HConvSpace, 0), style.StringFormat);
