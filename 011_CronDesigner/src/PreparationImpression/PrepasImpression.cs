@@ -384,7 +384,7 @@ namespace CronDesigner.PreparationImpression
                 // This falls back to the 32-bit registry view. If neither key exists, the null key
                 // makes the try below throw, and the path ends up empty.
                 RegistryKey wow = softLMkey.OpenSubKey("Wow6432Node");
-                foxitLMKey = wow.OpenSubKey("Foxit Software", false);
+                foxitLMKey = wow == null ? null : wow.OpenSubKey("Foxit Software", false);
             }
             string path = "";
             try
