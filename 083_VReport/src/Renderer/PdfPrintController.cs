@@ -22,14 +22,20 @@ namespace VReport.Renderer
 
 		/// <summary>
 		/// Contexte de dessin de la page en cours du document. Hors de ce contrôleur (aperçu),
-		/// le contexte ne fait que mesurer : la mise en page se fait, sans dessin.
+		/// la page est mise en forme dans une page PDF de brouillon, jetée ensuite : les pages
+		/// se comptent et s'enchaînent, mais l'aperçu n'en montre pas le dessin.
 		/// </summary>
 		public static XGraphics PageGraphics(System.Drawing.Printing.PrintDocument Document, XSize Size)
 		{
 			PdfPrintController Controller = Document.PrintController as PdfPrintController;
-			if (Controller == null || Controller._Page == null)
-				return XGraphics.CreateMeasureContext(Size, XGraphicsUnit.Point, XPageDirection.Downwards);
-			return XGraphics.FromPdfPage(Controller._Page, XGraphicsUnit.Point);
+			PdfPage Page = Controller == null ? null : Controller._Page;
+			if (Page == null)
+			{
+				Page = new PdfDocument().AddPage();
+				Page.Width = XUnit.FromPoint(Size.Width);
+				Page.Height = XUnit.FromPoint(Size.Height);
+			}
+			return XGraphics.FromPdfPage(Page, XGraphicsUnit.Point);
 		}
 
 		public override void OnStartPrint(System.Drawing.Printing.PrintDocument document, PrintEventArgs e)
