@@ -307,14 +307,10 @@ namespace Listes
         #region HeaderClickEvent
 
         #region Code pour evenement
-        private PHeaderClickColumn HeaderClickColumn = null;
-        private PSelectedIndexChanged SelectedIndexChanged = null;
 
         private EventHandler<System.ComponentModel.CancelEventArgs> ValidationLigneEv = null;
 
-        private PChangeColonneDePlace ChangeColonneDePlace = null;
 
-        private PRechercheChanged RechercheChanged = null;
 
         private PEdit EditClavier  = null;
         private PEdit EditSouris = null;

@@ -836,7 +836,7 @@ namespace Listes
 					{
 						if (Items._ListTree[i].data[Index].Check == CheckState.Checked)
 						{
-							Items._ListTree[i]._Node.NBChildCheck += 2;
+							Items._ListTree[i]._Node._NBChildCheck += 2;
 						}
 					}
 				}

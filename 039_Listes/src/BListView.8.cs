@@ -477,7 +477,7 @@ namespace Listes
                     }
                 }
 
-                if (w != null) w(this, new EventArgsCheckBox(list, CheckColumn));
+                if (CheckBoxPressed != null) CheckBoxPressed(this, new EventArgsCheckBox(list, CheckColumn));
             }
             else
             {
@@ -487,7 +487,7 @@ namespace Listes
                     // every row currently in Items.
                     _Items[i].data[CheckColumn._PosIndex].Tag = CheckState.Checked;
                 }
-                if (w != null) w(this, new EventArgsCheckBox(_Items, CheckColumn));
+                if (CheckBoxPressed != null) CheckBoxPressed(this, new EventArgsCheckBox(_Items, CheckColumn));
             }
             Invalidate();
         }
@@ -508,7 +508,7 @@ namespace Listes
                         list.Add(_Items._ListTree[i]);
                     }
                 }
-                if (w != null) w(this, new EventArgsCheckBox(list, CheckColumn));
+                if (CheckBoxPressed != null) CheckBoxPressed(this, new EventArgsCheckBox(list, CheckColumn));
             }
             else
             {
@@ -516,7 +516,7 @@ namespace Listes
                 {
                     _Items[i].data[CheckColumn._PosIndex].Tag = CheckState.Unchecked;
                 }
-                if (w != null) w(this, new EventArgsCheckBox(_Items, CheckColumn));
+                if (CheckBoxPressed != null) CheckBoxPressed(this, new EventArgsCheckBox(_Items, CheckColumn));
             }
             Invalidate();
         }
@@ -540,7 +540,7 @@ namespace Listes
                         list.Add(_Items._ListTree[i]);
                     }
                 }
-                if (w != null) w(this, new EventArgsCheckBox(list, InvertColumn));
+                if (CheckBoxPressed != null) CheckBoxPressed(this, new EventArgsCheckBox(list, InvertColumn));
             }
             else
             {
@@ -551,7 +551,7 @@ namespace Listes
                     if (etat == CheckState.Unchecked) _Items[i].data[InvertColumn._PosIndex].Tag = CheckState.Checked;
                     else if (etat == CheckState.Checked) _Items[i].data[InvertColumn._PosIndex].Tag = CheckState.Unchecked;
                 }
-                if (w != null) w(this, new EventArgsCheckBox(_Items, InvertColumn));
+                if (CheckBoxPressed != null) CheckBoxPressed(this, new EventArgsCheckBox(_Items, InvertColumn));
             }
             Invalidate();
         }
@@ -896,12 +896,12 @@ namespace Listes
         #region Scroll Methodes
         private void bvScrollBar_VisibleChanged(object sender, EventArgs e)
         {
-            if (u != null) u(this, e);
+            if (InverseSelectSelected != null) InverseSelectSelected(this, e);
         }
 
         private void bhScrollBar_VisibleChanged(object sender, EventArgs e)
         {
-            if (v != null) v(this, e);
+            if (ImpressionDemandee != null) ImpressionDemandee(this, e);
         }
 
         public bool IsHScrollVisible()
@@ -943,9 +943,9 @@ namespace Listes
 					_ListeMultiSelect.Add(Items[i]);
 					bNewSelect = true;
 				}
-                if (bNewSelect) if (r != null) r(this,EventArgs.Empty);
+                if (bNewSelect) if (InverseChecked != null) InverseChecked(this,EventArgs.Empty);
 
-                if (ac != null) ac(this, EventArgs.Empty);
+                if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
 
 				Invalidate();
             }
@@ -991,8 +991,8 @@ namespace Listes
                 {
                     _Selected = -1;
                 }
-                if (bNewSelect) if (r != null) r(this, EventArgs.Empty);
-                if (ac != null) ac(this, EventArgs.Empty);
+                if (bNewSelect) if (InverseChecked != null) InverseChecked(this, EventArgs.Empty);
+                if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
 				Invalidate();
             }
 

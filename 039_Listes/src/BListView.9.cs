@@ -225,8 +225,8 @@ namespace Listes
                     }
 
                     if (l)
-                        if (r != null)
-                            r(this, EventArgs.Empty);
+                        if (InverseChecked != null)
+                            InverseChecked(this, EventArgs.Empty);
 
                     // With no match, the first row is selected. Without MultiSelect, only the
                     // first match is selected and the match list is emptied.
@@ -936,16 +936,16 @@ namespace Listes
                     }
 
                     if (l)
-                        if (q != null)
-                            q(this, EventArgs.Empty);
+                        if (CheckBoxAllUnchecked != null)
+                            CheckBoxAllUnchecked(this, EventArgs.Empty);
                 }
                 else
                 {
                     if (_ListCheck.Count > 0)
                     {
                         _ListCheck.Clear();
-                        if (q != null)
-                            q(this, EventArgs.Empty);
+                        if (CheckBoxAllUnchecked != null)
+                            CheckBoxAllUnchecked(this, EventArgs.Empty);
                     }
                 }
             }
@@ -1012,8 +1012,8 @@ namespace Listes
                 if (_ListeMultiSelect.IndexOf(si) < 0)
                 {
                     _ListeMultiSelect.Add(si);
-                    if (r != null)
-                        r(this, EventArgs.Empty);
+                    if (InverseChecked != null)
+                        InverseChecked(this, EventArgs.Empty);
                 }
                 return _ListeMultiSelect;
             }
@@ -1075,14 +1075,14 @@ namespace Listes
                 if (_ListCheck.ContainsKey(key))
                 {
                     _ListCheck.Remove(key);
-                    if (q != null)
-                        q(this, EventArgs.Empty);
+                    if (CheckBoxAllUnchecked != null)
+                        CheckBoxAllUnchecked(this, EventArgs.Empty);
                 }
                 if (_ListeMultiSelect.IndexOf(Item) >= 0)
                 {
                     _ListeMultiSelect.Remove(Item);
-                    if (r != null)
-                        r(this, EventArgs.Empty);
+                    if (InverseChecked != null)
+                        InverseChecked(this, EventArgs.Empty);
                 }
             }
             finally
@@ -1098,8 +1098,8 @@ namespace Listes
         /// </summary>
         public void OnEvMultiSelectCheckChange()
         {
-            if (q != null)
-                q(this, EventArgs.Empty);
+            if (CheckBoxAllUnchecked != null)
+                CheckBoxAllUnchecked(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -1108,8 +1108,8 @@ namespace Listes
         /// </summary>
         public void OnEvMultiSelectChange()
         {
-            if (r != null)
-                r(this, EventArgs.Empty);
+            if (InverseChecked != null)
+                InverseChecked(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -1124,14 +1124,14 @@ namespace Listes
                 if (_ListCheck.Count > 0)
                 {
                     _ListCheck.Clear();
-                    if (q != null)
-                        q(this, EventArgs.Empty);
+                    if (CheckBoxAllUnchecked != null)
+                        CheckBoxAllUnchecked(this, EventArgs.Empty);
                 }
                 if (_ListeMultiSelect.Count > 0)
                 {
                     _ListeMultiSelect.Clear();
-                    if (r != null)
-                        r(this, EventArgs.Empty);
+                    if (InverseChecked != null)
+                        InverseChecked(this, EventArgs.Empty);
                 }
             }
             finally
@@ -1147,8 +1147,8 @@ namespace Listes
         /// </summary>
         private void bPanel_EvCheckBoxChange(object sender, EventArgsCheckBox e)
         {
-            if (w != null)
-                w(this, e);
+            if (CheckBoxPressed != null)
+                CheckBoxPressed(this, e);
         }
 
         /// <summary>
@@ -1156,8 +1156,8 @@ namespace Listes
         /// </summary>
         private void bPanel_EvTreeCheckBoxChange(object sender, EventArgsCheckBox e)
         {
-            if (z != null)
-                z(this, e);
+            if (CheckBoxRightPressed != null)
+                CheckBoxRightPressed(this, e);
         }
 
         /// <summary>

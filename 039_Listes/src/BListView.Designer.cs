@@ -214,163 +214,144 @@ namespace Listes
 		[Category("BListView.Action"), Description("Retourne ou définit l'événement se produisant après la lecture des options XML du browse"), Browsable(true)]
 		public event EventHandler EventApresLectureXml
 		{
-			add { l += value; }
-			remove { l -= value; }
+			add { TreeClosed += value; }
+			remove { TreeClosed -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Retourne ou définit l'événement se produisant après la restauration des colonnes"), Browsable(true)]
 		public event EventHandler ApresDefautColonne
 		{
-			add { n += value; }
-			remove { n -= value; }
+			add { SelectAllSelected += value; }
+			remove { SelectAllSelected -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit apres la restauration des colonnes"), Browsable(true)]
 		public event EventHandler EvAffichageProgress
 		{
-			add { p += value; }
-			remove { p -= value; }
+			add { AffichageProgress += value; }
+			remove { AffichageProgress -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Ce produit quand la multi selection par coche change"), Browsable(true)]
 		public event EventHandler EvMultiSelectCheckChange
 		{
-			add { q += value; }
-			remove { q -= value; }
+			add { CheckBoxAllUnchecked += value; }
+			remove { CheckBoxAllUnchecked -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Ce produit quand la multi selection par coche change"), Browsable(true)]
 		public event EventHandler EvMultiSelectChange
 		{
-			add { r += value; }
-			remove { r -= value; }
+			add { InverseChecked += value; }
+			remove { InverseChecked -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit apres la restauration des colonnes"), Browsable(true)]
 		public event EventHandler ApresRestaureColonnes
 		{
-			add { t += value; }
-			remove { t -= value; }
+			add { ColonnesRestaurees += value; }
+			remove { ColonnesRestaurees -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit quand la ScrollBar verticale devient visible ou non visible"), Browsable(true)]
 		public event EventHandler ChangeVisibleVScrollbar
 		{
-			add { u += value; }
-			remove { u -= value; }
+			add { InverseSelectSelected += value; }
+			remove { InverseSelectSelected -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit quand la ScrollBar horizontale devient visible ou non visible"), Browsable(true)]
 		public event EventHandler ChangeVisibleHScrollbar
 		{
-			add { v += value; }
-			remove { v -= value; }
+			add { ImpressionDemandee += value; }
+			remove { ImpressionDemandee -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit lors d'un changement de valeur d'un CheckBox avec la souris"), Browsable(true)]
 		public event EventHandler<EventArgsCheckBox>	EvCheckBoxChange
 		{
-			add { w += value; }
-			remove { w -= value; }
+			add { CheckBoxPressed += value; }
+			remove { CheckBoxPressed -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit lors d'un changement de valeur d'un CheckBox dans un arbre"), Browsable(true)]
 		public event EventHandler<EventArgsCheckBox>	EvTreeCheckBoxChange
 		{
-			add { z += value; }
-			remove { z -= value; }
+			add { CheckBoxRightPressed += value; }
+			remove { CheckBoxRightPressed -= value; }
 		}
 
 		[Category("BListView.Action"), Description("Se produit après une modification sur la taille des colonnes +++"), Browsable(true)]
 		public event EventHandler EventResizeColonne
 		{
-			add { aa += value; }
-			remove { aa -= value; }
+			add { ColonnesModifiees += value; }
+			remove { ColonnesModifiees -= value; }
 		}
 		#endregion
 		#region Comportement
 		[Category("BListView.Action"), Description("Se produit quand on clic sur l'entête d'une colonne"), Browsable(true)]
-		public event PHeaderClickColumn HeaderClickColumn
-		{
-			add { ab += value; }
-			remove { ab -= value; }
-		}
+		public event PHeaderClickColumn HeaderClickColumn;
 
 		[Category("BListView.Comportement"), Description("Se produit quand l'index de sélection change"), Browsable(true)]
-		public event PSelectedIndexChanged SelectedIndexChanged
-		{
-			add { ac += value; }
-			remove { ac -= value; }
-		}
+		public event PSelectedIndexChanged SelectedIndexChanged;
 
 		[Category("BListView.Comportement"), Description("Se produit avant que l'index de sélection ne change"), Browsable(true)]
 		public event EventHandler<System.ComponentModel.CancelEventArgs> EvAvantSelectedIndexChanged
 		{
-			add { ad += value; }
-			remove { ad -= value; }
+			add { ValidationLigneEv += value; }
+			remove { ValidationLigneEv -= value; }
 		}
 
 		[Category("BListView.Comportement"), Description("Se produit quand la colonne change d'ordre"), Browsable(true)]
-		public event PChangeColonneDePlace ChangeColonneDePlace
-		{
-			add { ae += value; }
-			remove { ae -= value; }
-		}
+		public event PChangeColonneDePlace ChangeColonneDePlace;
 
 		[Category("BListView.Comportement"), Browsable(true), Description("Se produit quand le champ de recherche change")]
-		public event PRechercheChanged RechercheChanged
-		{
-			add { af += value; }
-			remove { af -= value; }
-		}
+		public event PRechercheChanged RechercheChanged;
 
 		[Category("BListView.Comportement"), Description("Se produit à la demande de colonne à éditer"), Browsable(true)]
 		public event PEdit EvColonneEdit
 		{
-			add { ag += value; }
-			remove { ag -= value; }
+			add { EditClavier += value; }
+			remove { EditClavier -= value; }
 		}
 
 		[Category("BListView.Comportement"), Description("Se produit quand l'EditBox prend le focus"), Browsable(true)]
 		public event PEdit SelectEdit
 		{
-			add { ah += value; }
-			remove { ah -= value; }
+			add { EditSouris += value; }
+			remove { EditSouris -= value; }
 		}
 
 		[Category("BListView.Comportement"), Description("Se produit quand l'EditBox est validé. Doit retourner vrai si la saisie est valide"), Browsable(true)]
 		public event PEdit ValideEdit
 		{
-			add { ai += value; }
-			remove { ai -= value; }
+			add { EditActionnerForceCache += value; }
+			remove { EditActionnerForceCache -= value; }
 		}
 
 		[Category("BListView.Comportement"), Description("Se produit quand l'EditBox est validé et que le champs de saisie est contôlé. Doit retourner vrai si la saisie est valide"), Browsable(true)]
 		public event PEdit ValideChampSaisie
 		{
-			add { aj += value; }
-			remove { aj -= value; }
+			add { EditActionnerForce += value; }
+			remove { EditActionnerForce -= value; }
 		}
 
 		[Category("BListView.Comportement"), Description("Doit retourner vrai si une ligne peut être éditée"), Browsable(true)]
 		public event PEdit CanEditLine
 		{
-			add { ak += value; }
-			remove { ak -= value; }
+			add { EditActionnerForceTotal += value; }
+			remove { EditActionnerForceTotal -= value; }
 		}
 
 		[Category("BListView.Comportement"), Description("Se produit quand le contrôle a trouvé la fenêtre"), Browsable(true)]
 		public event EventHandler FormTrouver
 		{
-			add { al += value; }
-			remove { al -= value; }
+			add { SortColumnAuto += value; }
+			remove { SortColumnAuto -= value; }
 		}
 		#endregion
 		#endregion
         #region Variable
-		private		ImageList		_SmallImageList  = null;
-        internal	ImageList		_HeaderImageList = null;
-        private     int             _TaillePlusHeader= 6; 
         #endregion
 	}
 }

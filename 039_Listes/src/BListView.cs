@@ -673,7 +673,7 @@ namespace Listes
                 _ChampRecherche=value;
                 if(!this.vPanelRecherche.ContainsFocus) this.vPanelRecherche.TextRecherche = _ChampRecherche;
 
-                if (af!=null) af(this,EventArgs.Empty );
+                if (RechercheChanged!=null) RechercheChanged(this,EventArgs.Empty );
             }
         }
 
@@ -697,8 +697,8 @@ namespace Listes
                 if (this._ListeMultiSelect.Count>0) 
                 {
                     this._ListeMultiSelect.Clear();
-                    if (r!=null)
-                        r(this,EventArgs.Empty);
+                    if (InverseChecked!=null)
+                        InverseChecked(this,EventArgs.Empty);
                 }
 
                 SetSelect(value);
@@ -719,7 +719,7 @@ namespace Listes
                 // there was a previous selection, so the first selection from -1 cannot be
                 // cancelled.
                 System.ComponentModel.CancelEventArgs ea= new System.ComponentModel.CancelEventArgs();
-                if (_Selected!=-1 && ad!=null) ad(this,ea);
+                if (_Selected!=-1 && ValidationLigneEv!=null) ValidationLigneEv(this,ea);
                 if (ea.Cancel) 
                 {
                     return;

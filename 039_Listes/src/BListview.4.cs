@@ -811,8 +811,8 @@ namespace Listes
                         _ForceLoadEdit = false;
                         _ControlSaisies[_Columns[_ColSelect]._TypeSaisie].SelectEdit(_Columns[_ColSelect], _Selected);
 
-                        if (ah != null)
-                            ah(this, new EventArgsEdit(EventArgsEdit.SensValidation.Aucun, _ColSelect, _Selected, _ControlSaisies[_Columns[_ColSelect]._TypeSaisie], _Columns[_ColSelect]));
+                        if (EditSouris != null)
+                            EditSouris(this, new EventArgsEdit(EventArgsEdit.SensValidation.Aucun, _ColSelect, _Selected, _ControlSaisies[_Columns[_ColSelect]._TypeSaisie], _Columns[_ColSelect]));
                     }
 
                     // All editors are hidden first, so only the one for this column's input type
