@@ -1075,11 +1075,11 @@ namespace StockIdeal
             this.vRadioButtonForcePrioMag = new MelnoBex.VRadioButton();
             this.vLabelMethCalc = new MelnoBex.VLabel();
             this.avComboBoxEnumTypeCalcPrioReappro = new MelnoBex.AvComboBoxEnum();
-            this.listeAvecBoutonPrioMagsE = new Browse.BrowseMag();
+            this.listeAvecBoutonPrioMagsE = new BrowseMag();
             this.bColMagPrioE = new Listes.BColumnHeader();
-            this.listeAvecBoutonPrioMagsR = new Browse.BrowseMag();
+            this.listeAvecBoutonPrioMagsR = new BrowseMag();
             this.bColMagPrioR = new Listes.BColumnHeader();
-            this.listeAvecBoutonPrioFourn = new Browse.BrowseFourn();
+            this.listeAvecBoutonPrioFourn = new BrowseFourn();
             this.bColFournisseurs = new Listes.BColumnHeader();
             this.vGroupBoxStockSecu.SuspendLayout();
             this.vGroupBoxMethReappro.SuspendLayout();
