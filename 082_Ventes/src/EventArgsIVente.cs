@@ -1,6 +1,5 @@
 using System;
 
-using Browse.Donnees;
 
 namespace Ventes
 {

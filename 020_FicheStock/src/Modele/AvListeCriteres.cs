@@ -7,7 +7,6 @@ using ObnoTor.VirtualForms;
 using TelleLio;
 using AvTextBox;
 using Browse;
-using Browse.BState;
 using GestionBase.Controles;
 using GestionVte;
 using GestionVte.CompteArticle;

@@ -6,7 +6,6 @@ using Listes;
 using Browse;
 using Templates;
 using AvControl;
-using Browse.Forms;
 using IOLicence;
 
 
