@@ -280,8 +280,8 @@ namespace Listes
 
         internal void ListPainted(PaintEventArgs pe)
         {
-            if (am != null)
-                am(this, pe);
+            if (ListViewPainted != null)
+                ListViewPainted(this, pe);
         }
         #endregion
     }

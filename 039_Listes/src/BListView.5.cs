@@ -668,7 +668,7 @@ namespace Listes
             bPanel.ResumeLayout();
             bhScrollBar.ResumeLayout();
             bvScrollBar.ResumeLayout();
-			if (PageListRefreshed != null) PageListRefreshed(this, EventArgs.Empty);
+			if (ColonnesModifiees != null) ColonnesModifiees(this, EventArgs.Empty);
 			SauveBrowse();
 			Invalidate();
 		}
@@ -1096,9 +1096,9 @@ namespace Listes
                     }
                 }
                 _Form.Closed += new System.EventHandler(OldForm_Closed);
-                if (FormChanged != null)
+                if (SortColumnAuto != null)
                 {
-                    FormChanged(this, System.EventArgs.Empty);
+                    SortColumnAuto(this, System.EventArgs.Empty);
                 }
             }
             else

@@ -199,7 +199,7 @@ namespace Listes
                 }
                 this.menuItemActiveSauvTrie.Checked = SauveIcone;
 
-                if (this.Loadbrowse != null) Loadbrowse.Invoke(this, System.EventArgs.Empty);
+                if (this.TreeClosed != null) TreeClosed.Invoke(this, System.EventArgs.Empty);
             }
         }
         virtual protected void SauveBrowse()
@@ -467,7 +467,7 @@ namespace Listes
                                 this._ListCheck.Add(It.data[this.Columns.Count].donnee, false);
                         }
                     }
-                    if (this.MultiSelectChanged != null) this.MultiSelectChanged(this, System.EventArgs.Empty);
+                    if (this.InverseChecked != null) this.InverseChecked(this, System.EventArgs.Empty);
                 }
                 finally
                 {
@@ -508,7 +508,7 @@ namespace Listes
                     }
                     // The event fires only when at least one row was newly checked, so repeated
                     // calls stay silent.
-                    if (this.MultiSelectChanged != null & Change == true) this.MultiSelectChanged(this, System.EventArgs.Empty);
+                    if (this.InverseChecked != null & Change == true) this.InverseChecked(this, System.EventArgs.Empty);
                 }
                 finally
                 {
@@ -542,7 +542,7 @@ namespace Listes
                             }
                         }
                     }
-                    if (this.MultiSelectChanged != null & Change == true) this.MultiSelectChanged(this, System.EventArgs.Empty);
+                    if (this.InverseChecked != null & Change == true) this.InverseChecked(this, System.EventArgs.Empty);
                 }
                 finally
                 {

@@ -458,8 +458,8 @@ namespace Listes
                                         else
                                             _ListCheck.Add(bi.data[Columns.Count].donnee, false);
                                 }
-                                if (CheckListChanged != null)
-                                    CheckListChanged(this , EventArgs.Empty);
+                                if (CheckBoxAllUnchecked != null)
+                                    CheckBoxAllUnchecked(this , EventArgs.Empty);
                             }
                             Invalidate();
                             return true ;
@@ -492,8 +492,8 @@ namespace Listes
                                     }
                                 }
                                 if (Modif)
-                                    if (CheckListChanged != null)
-                                        CheckListChanged(this , EventArgs.Empty);
+                                    if (CheckBoxAllUnchecked != null)
+                                        CheckBoxAllUnchecked(this , EventArgs.Empty);
                             }
                             Invalidate();
                             return true ;
@@ -527,8 +527,8 @@ namespace Listes
                                     }
                                 }
                                 if (Modif)
-                                    if (CheckListChanged != null)
-                                        CheckListChanged(this, EventArgs.Empty);
+                                    if (CheckBoxAllUnchecked != null)
+                                        CheckBoxAllUnchecked(this, EventArgs.Empty);
                             }
                             Invalidate();
                             return true ;
@@ -545,8 +545,8 @@ namespace Listes
                                 if(_ListCheck.Count > 0)
                                 {
                                     _ListCheck.Clear();
-                                    if (CheckListChanged != null)
-                                        CheckListChanged(this , EventArgs.Empty);
+                                    if (CheckBoxAllUnchecked != null)
+                                        CheckBoxAllUnchecked(this , EventArgs.Empty);
                                 }
                             }
                             Invalidate();
@@ -797,7 +797,7 @@ namespace Listes
 
         internal void _EvColonneEdit(object sender, EventArgsEdit e)
         {
-            if (ColonneEdit != null)
+            if (EditClavier != null)
             {
                 // A row outside the items is refused, while a column outside the range is accepted
                 // without asking the handler; with no handler, e.Valide is left unchanged.
@@ -809,7 +809,7 @@ namespace Listes
                         // direction or the editor of the caller's arguments; only Valide is copied
                         // back.
                         EventArgsEdit ea = new EventArgsEdit(EventArgsEdit.SensValidation.Aucun, e.Colonne, e.Ligne, _ControlSaisies[_Columns[e.Colonne]._TypeSaisie], e.Column);
-                        ColonneEdit(this, ea);
+                        EditClavier(this, ea);
                         e.Valide = ea.Valide;
                     }
                     else
@@ -824,16 +824,16 @@ namespace Listes
             // Pages are refreshed before subscribers are told that a column moved, so they see the
             // new layout.
             RefreshPageList() ;
-            if (ColonneDePlace != null)
+            if (ChangeColonneDePlace != null)
             {
-                ColonneDePlace(sender, e);
+                ChangeColonneDePlace(sender, e);
             }
         }
 
         internal void HeaderClick(object sender, int Index)
         {
-            if (_HeaderCliquable && HeaderColClick != null)
-                HeaderColClick(sender, Index);
+            if (_HeaderCliquable && HeaderClickColumn != null)
+                HeaderClickColumn(sender, Index);
         }
 
         #endregion
@@ -873,10 +873,10 @@ namespace Listes
                     if (!CanIEditLine(_ColSelect, _Selected))
                         return false;
                     #region Saisie sans Control Saisie
-                    if(CustomControlSaisie != null)
+                    if(EditActionnerForceCache != null)
                     {
                         EventArgsEdit ea = new EventArgsEdit(SensDeLaValidation, _ColSelect, _Selected, _ControlSaisies[_Columns[_ColSelect]._TypeSaisie], _Columns[_ColSelect]);
-                        CustomControlSaisie(this, ea);
+                        EditActionnerForceCache(this, ea);
 
                         if (!ea.Valide) // Message d'erreurs doit être géré côté dev
                         {
@@ -900,9 +900,9 @@ namespace Listes
                             {
                                 if (_ControlSaisies[_Columns[_ColSelect]._TypeSaisie].ControleValidating())
                                 {
-                                    if (ColonneSaisie != null)
+                                    if (EditActionnerForce != null)
                                     {
-                                        ColonneSaisie(this, ea);
+                                        EditActionnerForce(this, ea);
                                         if (!ea.Valide)
                                         {
                                             // Validation Partie 2 (voir avant)
@@ -930,10 +930,10 @@ namespace Listes
                         ControlSaisie cs = _ControlSaisies[_Columns[_ColSelect]._TypeSaisie];
                         if (cs.ControleValidating())
                         {
-                            if (ColonneSaisie != null)
+                            if (EditActionnerForce != null)
                             {
                                 EventArgsEdit ea = new EventArgsEdit(SensDeLaValidation, _ColSelect, _Selected, cs, _Columns[_ColSelect]);
-                                ColonneSaisie(this, ea);
+                                EditActionnerForce(this, ea);
                                 if (!ea.Valide)// Message d'erreurs doit être géré côté dev
                                 {
                                     if (_ColSelect >= 0 && _ColSelect < _Columns.Count && _Selected >= 0 && _Selected < _Items.Count && CaseEditActivate)
@@ -992,9 +992,9 @@ namespace Listes
             if (!ea.Valide)
                 return false;
 
-            if (ColonneConditionEdit != null)
+            if (EditActionnerForceTotal != null)
             {
-                ColonneConditionEdit(this, ea);
+                EditActionnerForceTotal(this, ea);
                 if (!ea.Valide)
                 {
                     // Test necessaire dans le cas d'une editionbox
@@ -1205,9 +1205,9 @@ namespace Listes
             // After the restore the layout is saved again and PosColChanged fires, so listeners
             // see the restored order.
             SauveBrowse();
-            if (PosColChanged != null)
+            if (SelectAllSelected != null)
             {
-                PosColChanged(this, EventArgs.Empty);
+                SelectAllSelected(this, EventArgs.Empty);
             }
         }
 
