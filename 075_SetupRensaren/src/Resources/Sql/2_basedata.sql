@@ -1,0 +1,19 @@
+-- ---------------------------------------------------------------------------
+-- Données de base d'une base neuve (pas déployées sur un relais)
+-- Numéros internes du site de NUR 0 : compteur << 14, le premier vaut 16384.
+-- ---------------------------------------------------------------------------
+
+INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '', 'FR');
+
+INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, 'EUR');
+
+-- Service de réplication maître de la base (réplicateur d'office)
+INSERT INTO rep_replicateur (no_rep_replicateur, url, port, complete_name, repconf)
+	VALUES (16384, '127.0.0.1', '3000', 'maître', '<RepRemoteConfig />');
+
+-- Profil par défaut : le setup lui donne le login et le mot de passe saisis
+-- (Replicateur.cs, « WHERE no_profil = '16384' »). type_prog 1 = TokenKind.Central.
+INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed,
+		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters)
+	VALUES (16384, 'admin', 'admin', 1, 1, true,
+		'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '');

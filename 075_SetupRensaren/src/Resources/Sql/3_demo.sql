@@ -1,0 +1,29 @@
+-- ---------------------------------------------------------------------------
+-- Données de démonstration : un petit magasin, un profil par type de poste
+-- (IOLicence.TokenKind : 0 caisse, 1 central, 2 gestion, 3 console, 4 showroom,
+-- 5 consultation, 6 négoce ; le central est le profil par défaut 16384).
+-- Aucune licence ni aucun jeton.
+-- ---------------------------------------------------------------------------
+
+INSERT INTO societe (no_societe, nom, adresse1, code_postal, ville, tel1, siret, date_exercice, ordrecheque, no_pays)
+	VALUES (16384, 'société de démonstration', '1 rue de la démonstration', '75001', 'paris', '0100000000',
+		'00000000000000', '2026-01-01', 'société de démonstration', 16384);
+
+INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
+		no_pays, no_monnaies, no_societe, t_nomsociete, t_symbole)
+	VALUES (16384, 1, 'magasin de démonstration', '1 rue de la démonstration', '75001', 'paris', '0100000000',
+		16384, 16384, 16384, 'société de démonstration', '€');
+
+UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 16384;
+
+UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
+
+INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed,
+		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
+	VALUES
+	(32768, 'caisse', 'demo', 0, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
+	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
+	(65536, 'console', 'demo', 3, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
+	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
+	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
+	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
