@@ -241,7 +241,7 @@ CREATE TABLE magasin_groupe
 -- Profils
 -- ---------------------------------------------------------------------------
 
--- type_prog = IOLicence.TokenKind ; work = 1 pour un profil actif ;
+-- type_prog = IOLicence.TokenKind ; work = 1 pour un profil actif ; flag & 1 = profil groupe (InfosProfil) ;
 -- workstrdays « 0,1,… » (0 = dimanche), workstrmonths « 1,2,… »
 CREATE TABLE profil
 (
@@ -259,6 +259,7 @@ CREATE TABLE profil
 	datafilters varchar DEFAULT '',
 	no_magasin int8,
 	no_sequencephoto int8,
+	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_profil)
 );
@@ -397,6 +398,712 @@ CREATE TABLE crontab
 );
 
 -- ---------------------------------------------------------------------------
+-- Journal applicatif (InstInsToLog, Instructions : logapplicatif et détail)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE logapplicatif
+(
+	no_logapplicatif int8 NOT NULL,
+	no_magasin int8,
+	datetime timestamp,
+	date date,
+	caisse int4 DEFAULT 0,
+	type int4 DEFAULT 0,
+	titre varchar(255) DEFAULT '',
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_logapplicatif)
+);
+
+CREATE TABLE detlog
+(
+	no_detlog int8 NOT NULL,
+	no_logapplicatif int8,
+	datetime timestamp,
+	message varchar DEFAULT '',
+	type int4 DEFAULT 0,
+	refsolution int8 DEFAULT 0,
+	typemessage int4 DEFAULT 0,
+	PRIMARY KEY (no_detlog)
+);
+
+-- ---------------------------------------------------------------------------
+-- Catalogue : colonnes des GestionBase.ClassWrite (025) et des lecteurs Infos* (034)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE rayon
+(
+	no_rayon int8 NOT NULL,
+	code_rayon varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_rayon)
+);
+
+CREATE TABLE famille
+(
+	no_famille int8 NOT NULL,
+	no_rayon int8,
+	code_famille varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_famille)
+);
+
+CREATE TABLE saison
+(
+	no_saison int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_saison)
+);
+
+-- InfosCollection : UPPER(date_debut)
+CREATE TABLE collection
+(
+	no_collection int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	date_debut timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_collection)
+);
+
+CREATE TABLE etiquette
+(
+	no_etiquette int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_etiquette)
+);
+
+CREATE TABLE groupe_taille
+(
+	no_groupe_taille int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_groupe_taille)
+);
+
+CREATE TABLE grille_taille
+(
+	no_grille_taille int8 NOT NULL,
+	no_groupe_taille int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_grille_taille)
+);
+
+-- TLibTaille
+CREATE TABLE libtaille
+(
+	no_libtaille int8 NOT NULL,
+	no_grille_taille int8,
+	libelle varchar(64) DEFAULT '',
+	ordre int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_libtaille)
+);
+
+-- LGroupe_Taxe, LTaxe, LTauxTaxe
+CREATE TABLE groupe_taxe
+(
+	no_groupe_taxe int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_groupe_taxe)
+);
+
+CREATE TABLE taxe
+(
+	no_taxe int8 NOT NULL,
+	no_groupe_taxe int8,
+	no_pays int8,
+	ordre varchar(8) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_taxe)
+);
+
+CREATE TABLE tauxtaxe
+(
+	no_tauxtaxe int8 NOT NULL,
+	no_taxe int8,
+	date timestamp,
+	taux numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_tauxtaxe)
+);
+
+CREATE TABLE fournisseur
+(
+	no_fournisseur int8 NOT NULL,
+	nom varchar(128) DEFAULT '',
+	no_pays int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_fournisseur)
+);
+
+CREATE TABLE marque
+(
+	no_marque int8 NOT NULL,
+	no_fournisseur int8,
+	nom varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_marque)
+);
+
+CREATE TABLE sous_famille
+(
+	no_sous_famille int8 NOT NULL,
+	no_famille int8,
+	code_rfs varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	no_etiquette int8,
+	no_grille_taille int8,
+	no_groupe_taxe int8,
+	no_saison int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_sous_famille)
+);
+
+CREATE TABLE categorie1 (no_categorie1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie1));
+CREATE TABLE categorie2 (no_categorie2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie2));
+CREATE TABLE categorie3 (no_categorie3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie3));
+CREATE TABLE categorie4 (no_categorie4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie4));
+CREATE TABLE niveau1 (no_niveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau1));
+CREATE TABLE niveau2 (no_niveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau2));
+CREATE TABLE niveau3 (no_niveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau3));
+CREATE TABLE niveau4 (no_niveau4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau4));
+
+-- SModele / TModele : flag & 15 = type de modèle
+CREATE TABLE modele
+(
+	no_modele int8 NOT NULL,
+	no_sous_famille int8,
+	no_marque int8,
+	no_grille_taille int8,
+	no_groupe_taxe int8,
+	no_etiquette int8,
+	code_modele varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	no_categorie1 int8,
+	no_categorie2 int8,
+	no_categorie3 int8,
+	no_categorie4 int8,
+	flag int4 DEFAULT 0,
+	encombrement int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_modele)
+);
+
+-- ACritmod / TCritMod (coloris du modèle)
+CREATE TABLE critmod
+(
+	no_critmod int8 NOT NULL,
+	no_modele int8,
+	no_collection int8,
+	libelle varchar(128) DEFAULT '',
+	pm boolean DEFAULT false,
+	premiere_date_liv timestamp,
+	derniere_date_liv timestamp,
+	no_saison int8,
+	no_sequencephoto int8,
+	no_niveau1 int8,
+	no_niveau2 int8,
+	no_niveau3 int8,
+	no_niveau4 int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_critmod)
+);
+
+-- Codes barres ; critcode et codecarte sont clés par no_code (TCritCode, TCodeCarte)
+CREATE TABLE code
+(
+	no_code int8 NOT NULL,
+	code varchar(64) DEFAULT '',
+	type int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_code)
+);
+
+CREATE TABLE critcode
+(
+	no_code int8 NOT NULL,
+	no_libtaille int8,
+	no_critmod int8,
+	PRIMARY KEY (no_code)
+);
+
+-- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin
+CREATE TABLE article
+(
+	no_article int8 NOT NULL,
+	no_critmod int8,
+	no_magasin int8,
+	no_libtaille int8,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	premier_pa numeric(15,4) DEFAULT 0,
+	pva numeric(15,4) DEFAULT 0,
+	pvb numeric(15,4) DEFAULT 0,
+	pvc numeric(15,4) DEFAULT 0,
+	pvd numeric(15,4) DEFAULT 0,
+	pve numeric(15,4) DEFAULT 0,
+	pvf numeric(15,4) DEFAULT 0,
+	stock int4 DEFAULT 0,
+	cde int4 DEFAULT 0,
+	std int4 DEFAULT 0,
+	qlv int4 DEFAULT 0,
+	qrc int4 DEFAULT 0,
+	qrd int4 DEFAULT 0,
+	qvt int4 DEFAULT 0,
+	qvs int4 DEFAULT 0,
+	qsm int4 DEFAULT 0,
+	qrev int4 DEFAULT 0,
+	qret int4 DEFAULT 0,
+	premiere_date_vte timestamp,
+	derniere_date_vte timestamp,
+	PRIMARY KEY (no_article)
+);
+
+-- TPaMonnaies
+CREATE TABLE pamonnaies
+(
+	no_pamonnaies int8 NOT NULL,
+	no_article int8,
+	no_monnaies int8,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_pamonnaies)
+);
+
+CREATE TABLE groupetheme
+(
+	no_groupetheme int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	PRIMARY KEY (no_groupetheme)
+);
+
+-- TTheme, TThemeModele (clé no_theme)
+CREATE TABLE theme
+(
+	no_theme int8 NOT NULL,
+	no_groupetheme int8,
+	libelle varchar(128) DEFAULT '',
+	PRIMARY KEY (no_theme)
+);
+
+CREATE TABLE thememodele
+(
+	no_theme int8 NOT NULL,
+	no_modele int8,
+	PRIMARY KEY (no_theme)
+);
+
+-- ---------------------------------------------------------------------------
+-- Clients, cartes, ventes, règlements
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE familleclient
+(
+	no_familleclient int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_familleclient)
+);
+
+-- InfosClient
+CREATE TABLE membre
+(
+	no_membre int8 NOT NULL,
+	no_familleclient int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	ident varchar(64) DEFAULT '',
+	mail varchar(128) DEFAULT '',
+	motdepasse varchar(64) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_membre)
+);
+
+-- TAdresses, InfosAdresse
+CREATE TABLE adresses
+(
+	no_adresses int8 NOT NULL,
+	no_membre int8,
+	libelle varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	raisonsociale varchar(128) DEFAULT '',
+	typeadresse int4 DEFAULT 0,
+	memo varchar DEFAULT '',
+	no_pays int8,
+	tel1 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_adresses)
+);
+
+-- TTypeCarte, TCarteMagasin (clé no_magasin), TSelecteur
+CREATE TABLE typecarte
+(
+	no_typecarte int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	paramobject varchar DEFAULT '',
+	PRIMARY KEY (no_typecarte)
+);
+
+CREATE TABLE cartemagasin
+(
+	no_magasin int8 NOT NULL,
+	no_typecarte int8,
+	PRIMARY KEY (no_magasin)
+);
+
+CREATE TABLE selecteur
+(
+	no_selecteur int8 NOT NULL,
+	no_typecarte int8,
+	libelle varchar(128) DEFAULT '',
+	paramselecteur varchar DEFAULT '',
+	arrondi varchar(64) DEFAULT '',
+	donnee numeric(15,4) DEFAULT 0,
+	type int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_selecteur)
+);
+
+-- TCarte / LCarte
+CREATE TABLE carte
+(
+	no_carte int8 NOT NULL,
+	no_membre int8,
+	no_typecarte int8,
+	date_validite timestamp,
+	n_article int4 DEFAULT 0,
+	vente numeric(15,4) DEFAULT 0,
+	n_passage int4 DEFAULT 0,
+	montant_cadeaux numeric(15,4) DEFAULT 0,
+	total_vente numeric(15,4) DEFAULT 0,
+	total_article int4 DEFAULT 0,
+	total_passage int4 DEFAULT 0,
+	n_point int4 DEFAULT 0,
+	date_passage timestamp,
+	date_emit timestamp,
+	p_rem numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_carte)
+);
+
+CREATE TABLE codecarte
+(
+	no_code int8 NOT NULL,
+	no_carte int8,
+	PRIMARY KEY (no_code)
+);
+
+-- InfosVendeur
+CREATE TABLE vendeur
+(
+	no_vendeur int8 NOT NULL,
+	code_vendeur int4 DEFAULT 0,
+	no_magasin int8,
+	no_code int8,
+	no_pays int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	info varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_vendeur)
+);
+
+-- Session de caisse (Update.EntVte, Add.EntVte) et fonds de caisse par monnaie
+CREATE TABLE entvte
+(
+	no_entvte int8 NOT NULL,
+	no_magasin int8,
+	date_vte date,
+	caisse int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	cloture int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entvte)
+);
+
+CREATE TABLE gestioncaisse
+(
+	no_gestioncaisse int8 NOT NULL,
+	no_entvte int8,
+	no_monnaies int8,
+	fondcaisse numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_gestioncaisse)
+);
+
+-- Ticket ; n_debit = numéro de ticket (compteur << 14 + NUR)
+CREATE TABLE ligvte
+(
+	no_ligvte int8 NOT NULL,
+	no_entvte int8,
+	n_debit int8 DEFAULT 0,
+	no_carte int8,
+	no_vendeur int8,
+	typevente int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_ligvte)
+);
+
+-- TDetVte ; heure lue par UPPER
+CREATE TABLE detvte
+(
+	no_detvte int8 NOT NULL,
+	no_ligvte int8,
+	no_vendeur int8,
+	no_critmod int8,
+	no_article int8,
+	no_sous_famille int8,
+	code varchar(64) DEFAULT '',
+	qt_vte int4 DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pvt numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	remise numeric(15,4) DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	heure timestamp,
+	statutvte int4 DEFAULT 0,
+	defectueux boolean DEFAULT false,
+	pointcadeaux int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_detvte)
+);
+
+-- TReglement : modes de règlement
+CREATE TABLE reglement
+(
+	no_reglement int8 NOT NULL,
+	no_monnaies int8,
+	type_reg varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	libellecourt varchar(32) DEFAULT '',
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_reglement)
+);
+
+-- Bons d'achat (Update.Bon)
+CREATE TABLE bon
+(
+	no_bon int8 NOT NULL,
+	no_membre int8,
+	no_code int8,
+	no_monnaies int8,
+	libelle varchar(128) DEFAULT '',
+	type_bon int4 DEFAULT 0,
+	montant numeric(15,4) DEFAULT 0,
+	date_validite date,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_bon)
+);
+
+-- TModReg : règlements d'un ticket
+CREATE TABLE modreg
+(
+	no_modreg int8 NOT NULL,
+	no_ligvte int8,
+	no_reglement int8,
+	no_bon int8,
+	no_cp_carte int8,
+	date_reg timestamp,
+	date_dif timestamp,
+	transacid varchar(64) DEFAULT '',
+	rg numeric(15,4) DEFAULT 0,
+	valeurdevise numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_modreg)
+);
+
+-- ---------------------------------------------------------------------------
+-- Commandes, mouvements (réceptions), transferts
+-- ---------------------------------------------------------------------------
+
+-- TEntCde, TLigCde, TDetCde
+CREATE TABLE entcde
+(
+	no_entcde int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	no_double_monnaie int8,
+	no_fournisseur int8,
+	no_entech int8,
+	entmulti varchar(64) DEFAULT '',
+	code_ent varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	date_ent timestamp,
+	flag_type int4 DEFAULT 0,
+	multi boolean DEFAULT false,
+	parite numeric(15,4) DEFAULT 0,
+	coef_pa numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	tag varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	patheo_ann numeric(15,4) DEFAULT 0,
+	pvht numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_entcde)
+);
+
+CREATE TABLE ligcde
+(
+	no_ligcde int8 NOT NULL,
+	no_entcde int8,
+	no_critmod int8,
+	date_liv timestamp,
+	code_ligne varchar(64) DEFAULT '',
+	ligmulti varchar(64) DEFAULT '',
+	PRIMARY KEY (no_ligcde)
+);
+
+CREATE TABLE detcde
+(
+	no_detcde int8 NOT NULL,
+	no_ligcde int8,
+	no_article int8,
+	qt_cde int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	qt_ann int4 DEFAULT 0,
+	qtegratuite int4 DEFAULT 0,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pa_hc2 numeric(15,4) DEFAULT 0,
+	pa2 numeric(15,4) DEFAULT 0,
+	pv2 numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_detcde)
+);
+
+-- AEntMvt / TEntMvt / REntMvt (no_invent, date : Add.EntMvt), ligmvt, TDetMvt
+CREATE TABLE entmvt
+(
+	no_entmvt int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	no_entcde int8,
+	no_double_monnaie int8,
+	no_entech int8,
+	no_fournisseur int8,
+	entmulti varchar(64) DEFAULT '',
+	code_ent varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	date_ent timestamp,
+	flag_type int4 DEFAULT 0,
+	frais numeric(15,4) DEFAULT 0,
+	multi boolean DEFAULT false,
+	parite numeric(15,4) DEFAULT 0,
+	coef_pa numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	tag varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pvht numeric(15,4) DEFAULT 0,
+	no_invent int8,
+	date date,
+	PRIMARY KEY (no_entmvt)
+);
+
+CREATE TABLE ligmvt
+(
+	no_ligmvt int8 NOT NULL,
+	no_entmvt int8,
+	no_critmod int8,
+	no_ligcde int8,
+	code_ligne varchar(64) DEFAULT '',
+	PRIMARY KEY (no_ligmvt)
+);
+
+CREATE TABLE detmvt
+(
+	no_detmvt int8 NOT NULL,
+	no_ligmvt int8,
+	no_article int8,
+	qt_liv int4 DEFAULT 0,
+	qtegratuite int4 DEFAULT 0,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pa_hc2 numeric(15,4) DEFAULT 0,
+	pa2 numeric(15,4) DEFAULT 0,
+	pv2 numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_detmvt)
+);
+
+-- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra
+CREATE TABLE enttra
+(
+	no_enttra int8 NOT NULL,
+	no_collection int8,
+	code_ent varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	date_ent timestamp,
+	coef_pa numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	tag varchar(64) DEFAULT '',
+	PRIMARY KEY (no_enttra)
+);
+
+CREATE TABLE ligtra
+(
+	no_ligtra int8 NOT NULL,
+	no_magasinc int8,
+	no_magasind int8,
+	no_enttra int8,
+	no_critmod int8,
+	code_ligne varchar(64) DEFAULT '',
+	date_tra timestamp,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_ligtra)
+);
+
+CREATE TABLE dettra
+(
+	no_dettra int8 NOT NULL,
+	no_ligtra int8,
+	no_articlec int8,
+	no_articled int8,
+	qt_t int4 DEFAULT 0,
+	qt_d int4 DEFAULT 0,
+	qt_a int4 DEFAULT 0,
+	pad numeric(15,4) DEFAULT 0,
+	pvd numeric(15,4) DEFAULT 0,
+	pac numeric(15,4) DEFAULT 0,
+	pvc numeric(15,4) DEFAULT 0,
+	taxed1 numeric(15,4) DEFAULT 0,
+	taxed2 numeric(15,4) DEFAULT 0,
+	taxec1 numeric(15,4) DEFAULT 0,
+	taxec2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_dettra)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -431,3 +1138,104 @@ ALTER TABLE rep_wanted_token ADD FOREIGN KEY (no_rep_replicateur_from) REFERENCE
 ALTER TABLE rep_sync ADD FOREIGN KEY (no_rep_replicateur) REFERENCES rep_replicateur (no_rep_replicateur);
 ALTER TABLE crontab ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil);
 ALTER TABLE crontab ADD FOREIGN KEY (no_rep_replicateur) REFERENCES rep_replicateur (no_rep_replicateur);
+
+ALTER TABLE logapplicatif ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE detlog ADD FOREIGN KEY (no_logapplicatif) REFERENCES logapplicatif (no_logapplicatif);
+ALTER TABLE famille ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon);
+ALTER TABLE grille_taille ADD FOREIGN KEY (no_groupe_taille) REFERENCES groupe_taille (no_groupe_taille);
+ALTER TABLE libtaille ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille);
+ALTER TABLE taxe ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe);
+ALTER TABLE taxe ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays);
+ALTER TABLE tauxtaxe ADD FOREIGN KEY (no_taxe) REFERENCES taxe (no_taxe);
+ALTER TABLE fournisseur ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays);
+ALTER TABLE marque ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur);
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille);
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette);
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille);
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe);
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison);
+ALTER TABLE modele ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille);
+ALTER TABLE modele ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque);
+ALTER TABLE modele ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille);
+ALTER TABLE modele ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe);
+ALTER TABLE modele ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette);
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1);
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2);
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3);
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4);
+ALTER TABLE critmod ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele);
+ALTER TABLE critmod ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE critmod ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison);
+ALTER TABLE critmod ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto);
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1);
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2);
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3);
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4);
+ALTER TABLE critcode ADD FOREIGN KEY (no_code) REFERENCES code (no_code);
+ALTER TABLE critcode ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille);
+ALTER TABLE critcode ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE article ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE article ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille);
+ALTER TABLE pamonnaies ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE pamonnaies ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies);
+ALTER TABLE theme ADD FOREIGN KEY (no_groupetheme) REFERENCES groupetheme (no_groupetheme);
+ALTER TABLE thememodele ADD FOREIGN KEY (no_theme) REFERENCES theme (no_theme);
+ALTER TABLE thememodele ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele);
+ALTER TABLE membre ADD FOREIGN KEY (no_familleclient) REFERENCES familleclient (no_familleclient);
+ALTER TABLE adresses ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre);
+ALTER TABLE adresses ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays);
+ALTER TABLE cartemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE cartemagasin ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte);
+ALTER TABLE selecteur ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte);
+ALTER TABLE carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre);
+ALTER TABLE carte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte);
+ALTER TABLE codecarte ADD FOREIGN KEY (no_code) REFERENCES code (no_code);
+ALTER TABLE codecarte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte);
+ALTER TABLE vendeur ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE vendeur ADD FOREIGN KEY (no_code) REFERENCES code (no_code);
+ALTER TABLE vendeur ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays);
+ALTER TABLE entvte ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE gestioncaisse ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte);
+ALTER TABLE gestioncaisse ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies);
+ALTER TABLE ligvte ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte);
+ALTER TABLE ligvte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte);
+ALTER TABLE ligvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur);
+ALTER TABLE detvte ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte);
+ALTER TABLE detvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur);
+ALTER TABLE detvte ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE detvte ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille);
+ALTER TABLE reglement ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies);
+ALTER TABLE bon ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre);
+ALTER TABLE bon ADD FOREIGN KEY (no_code) REFERENCES code (no_code);
+ALTER TABLE bon ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies);
+ALTER TABLE modreg ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte);
+ALTER TABLE modreg ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement);
+ALTER TABLE modreg ADD FOREIGN KEY (no_bon) REFERENCES bon (no_bon);
+ALTER TABLE entcde ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE entcde ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE entcde ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies);
+ALTER TABLE entcde ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur);
+ALTER TABLE ligcde ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde);
+ALTER TABLE ligcde ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE detcde ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde);
+ALTER TABLE detcde ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE entmvt ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE entmvt ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE entmvt ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde);
+ALTER TABLE entmvt ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies);
+ALTER TABLE entmvt ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur);
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_entmvt) REFERENCES entmvt (no_entmvt);
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde);
+ALTER TABLE detmvt ADD FOREIGN KEY (no_ligmvt) REFERENCES ligmvt (no_ligmvt);
+ALTER TABLE detmvt ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE enttra ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE ligtra ADD FOREIGN KEY (no_magasinc) REFERENCES magasin (no_magasin);
+ALTER TABLE ligtra ADD FOREIGN KEY (no_magasind) REFERENCES magasin (no_magasin);
+ALTER TABLE ligtra ADD FOREIGN KEY (no_enttra) REFERENCES enttra (no_enttra);
+ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra);
+ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article);
+ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article);
