@@ -23,6 +23,21 @@ CREATE FUNCTION upper(date) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sq
 CREATE FUNCTION upper(timestamp) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sql IMMUTABLE;
 CREATE FUNCTION upper(int8) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sql IMMUTABLE;
 
+-- Fonctions de chaînes et de calcul appelées dans le SQL du code :
+-- ADDSTR(a, sép, b) joint a et b par sép, sans sép si l'un est vide (PlancheEtiquettes...) ;
+-- EMPILESTR(a, b) empile a et b sur deux lignes (adresses des éditions) ;
+-- UCFIRST(s) met la première lettre en majuscule ; SDIV(a, b) divise, 0 si b vaut 0.
+CREATE FUNCTION addstr(text, text, text) RETURNS text AS
+	'SELECT CASE WHEN COALESCE($1, '''') = '''' THEN COALESCE($3, '''') WHEN COALESCE($3, '''') = '''' THEN $1 ELSE $1 || $2 || $3 END'
+	LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION addstr(int8, text, text) RETURNS text AS 'SELECT addstr($1::text, $2, $3)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION addstr(text, text, int8) RETURNS text AS 'SELECT addstr($1, $2, $3::text)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION addstr(int8, text, int8) RETURNS text AS 'SELECT addstr($1::text, $2, $3::text)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION empilestr(text, text) RETURNS text AS 'SELECT addstr($1, E''\n'', $2)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION ucfirst(text) RETURNS text AS 'SELECT upper(substr($1, 1, 1)) || substr($1, 2)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION sdiv(numeric, numeric) RETURNS numeric AS
+	'SELECT CASE WHEN COALESCE($2, 0) = 0 THEN 0 ELSE $1 / $2 END' LANGUAGE sql IMMUTABLE;
+
 -- ---------------------------------------------------------------------------
 -- Tables internes du service de réplication
 -- ---------------------------------------------------------------------------
@@ -187,6 +202,7 @@ CREATE TABLE magasin
 	no_double_monnaie int8,
 	no_societe int8,
 	no_sequencephoto int8,
+	nomsociete varchar(128) DEFAULT '',
 	t_nomsociete varchar(128) DEFAULT '',
 	t_symbole varchar(8) DEFAULT '',
 	t_symbole2 varchar(8) DEFAULT '',
@@ -210,14 +226,14 @@ CREATE VIEW _view_magasinc AS
 	SELECT no_magasin AS no_magasinc, code_magasin, code_depot, nom, adresse1, adresse2, adresse3,
 		code_postal, ville, tel1, tel2, tel3, fax, mail1, web1, jourouverture, situationgeo, taille, attrs,
 		no_pays, no_monnaies, no_double_monnaie, no_societe, no_sequencephoto,
-		t_nomsociete, t_symbole, t_symbole2, quarantaine
+		nomsociete, t_nomsociete, t_symbole, t_symbole2, quarantaine
 	FROM magasin;
 
 CREATE VIEW _view_magasind AS
 	SELECT no_magasin AS no_magasind, code_magasin, code_depot, nom, adresse1, adresse2, adresse3,
 		code_postal, ville, tel1, tel2, tel3, fax, mail1, web1, jourouverture, situationgeo, taille, attrs,
 		no_pays, no_monnaies, no_double_monnaie, no_societe, no_sequencephoto,
-		t_nomsociete, t_symbole, t_symbole2, quarantaine
+		nomsociete, t_nomsociete, t_symbole, t_symbole2, quarantaine
 	FROM magasin;
 
 CREATE TABLE groupe_magasins
@@ -444,6 +460,7 @@ CREATE TABLE famille
 	no_famille int8 NOT NULL,
 	no_rayon int8,
 	code_famille varchar(16) DEFAULT '',
+	code_rf varchar(16) DEFAULT '',
 	libelle varchar(128) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_famille)
@@ -661,6 +678,7 @@ CREATE TABLE article
 	qret int4 DEFAULT 0,
 	premiere_date_vte timestamp,
 	derniere_date_vte timestamp,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_article)
 );
 
@@ -703,9 +721,11 @@ CREATE TABLE thememodele
 -- Clients, cartes, ventes, règlements
 -- ---------------------------------------------------------------------------
 
+-- no_adresses : adresse de la famille de clients (InfosAdresse, InsCodeLienClient)
 CREATE TABLE familleclient
 (
 	no_familleclient int8 NOT NULL,
+	no_adresses int8,
 	libelle varchar(128) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_familleclient)
@@ -836,6 +856,7 @@ CREATE TABLE entvte
 	caisse int4 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	cloture int4 DEFAULT 0,
+	ca_reel numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entvte)
 );
@@ -858,6 +879,7 @@ CREATE TABLE ligvte
 	no_carte int8,
 	no_vendeur int8,
 	typevente int4 DEFAULT 0,
+	code_postal varchar(16) DEFAULT '',
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
@@ -882,6 +904,7 @@ CREATE TABLE detvte
 	remise numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
 	heure timestamp,
+	qteres int4 DEFAULT 0,
 	statutvte int4 DEFAULT 0,
 	defectueux boolean DEFAULT false,
 	pointcadeaux int4 DEFAULT 0,
@@ -963,6 +986,10 @@ CREATE TABLE entcde
 	pv numeric(15,4) DEFAULT 0,
 	patheo_ann numeric(15,4) DEFAULT 0,
 	pvht numeric(15,4) DEFAULT 0,
+	qt_cde int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	qt_ann int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entcde)
 );
 
@@ -1022,6 +1049,7 @@ CREATE TABLE entmvt
 	pa numeric(15,4) DEFAULT 0,
 	pv numeric(15,4) DEFAULT 0,
 	pvht numeric(15,4) DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
 	no_invent int8,
 	date date,
 	PRIMARY KEY (no_entmvt)
@@ -1043,6 +1071,7 @@ CREATE TABLE detmvt
 	no_ligmvt int8,
 	no_article int8,
 	qt_liv int4 DEFAULT 0,
+	qt_lcde int4 DEFAULT 0,
 	qtegratuite int4 DEFAULT 0,
 	pa_hc numeric(15,4) DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
@@ -1067,6 +1096,9 @@ CREATE TABLE enttra
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
 	tag varchar(64) DEFAULT '',
+	qt_t int4 DEFAULT 0,
+	qt_d int4 DEFAULT 0,
+	qt_a int4 DEFAULT 0,
 	PRIMARY KEY (no_enttra)
 );
 
@@ -1239,3 +1271,4 @@ ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
 ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra);
 ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article);
 ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article);
+ALTER TABLE familleclient ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses);
