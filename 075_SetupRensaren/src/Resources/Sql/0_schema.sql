@@ -364,7 +364,7 @@ CREATE TABLE rep_token
 (
 	no_rep_token int8 NOT NULL,
 	no_rep_replicateur int8,
-	uid varchar(64) DEFAULT '',
+	uid varchar(255) DEFAULT '',
 	type int4 DEFAULT 0,
 	xml_def varchar DEFAULT '',
 	PRIMARY KEY (no_rep_token)
@@ -1136,6 +1136,131 @@ CREATE TABLE dettra
 );
 
 -- ---------------------------------------------------------------------------
+-- Historique client, comptes clients, parités, fournisseurs, soldes
+-- ---------------------------------------------------------------------------
+
+-- Modèle et coloris dénormalisés pour l'historique client (InstMajClient)
+CREATE TABLE modcrit
+(
+	no_modcrit int8 NOT NULL,
+	no_modele int8,
+	no_critmod int8,
+	code_modele varchar(64) DEFAULT '',
+	libmod varchar(128) DEFAULT '',
+	libcrit varchar(128) DEFAULT '',
+	categorie1 varchar(128) DEFAULT '',
+	categorie2 varchar(128) DEFAULT '',
+	categorie3 varchar(128) DEFAULT '',
+	categorie4 varchar(128) DEFAULT '',
+	niveau1 varchar(128) DEFAULT '',
+	niveau2 varchar(128) DEFAULT '',
+	niveau3 varchar(128) DEFAULT '',
+	niveau4 varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_modcrit)
+);
+
+-- Achats d'un client (Add.Achats, Update.Achats)
+CREATE TABLE achats
+(
+	no_achats int8 NOT NULL,
+	no_membre int8,
+	no_sous_famille int8,
+	no_marque int8,
+	no_magasin int8,
+	no_detvte int8,
+	no_modcrit int8,
+	no_libtaille int8,
+	date_vte timestamp,
+	caisse int4 DEFAULT 0,
+	n_debit int8 DEFAULT 0,
+	qt_vte int4 DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pvt numeric(15,4) DEFAULT 0,
+	libtaille varchar(64) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_achats)
+);
+
+-- Compte client (Add.Compte, Update.Compte)
+CREATE TABLE compte
+(
+	no_compte int8 NOT NULL,
+	no_membre int8,
+	no_magasin int8,
+	no_modreg int8,
+	no_reglement int8,
+	date_vte date,
+	date_dif timestamp,
+	caisse int4 DEFAULT 0,
+	n_debit int8 DEFAULT 0,
+	type_reg varchar(16) DEFAULT '',
+	rg numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_compte)
+);
+
+-- Parité d'une monnaie sur une période (InstArticle)
+CREATE TABLE parites
+(
+	no_parites int8 NOT NULL,
+	no_monnaies int8,
+	date_debut timestamp,
+	date_fin timestamp,
+	parite numeric(15,6) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_parites)
+);
+
+CREATE TABLE lienfourmarque
+(
+	no_lienfourmarque int8 NOT NULL,
+	no_fournisseur int8,
+	no_marque int8,
+	PRIMARY KEY (no_lienfourmarque)
+);
+
+-- Soldes (InsAddSolde : p1..p6 et pvs1..pvs6, MaxP100 = 6)
+CREATE TABLE soldeentete
+(
+	no_soldeentete int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_soldeentete)
+);
+
+CREATE TABLE soldemagasin
+(
+	no_soldemagasin int8 NOT NULL,
+	no_soldeentete int8,
+	no_magasin int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_soldemagasin)
+);
+
+CREATE TABLE soldeprix
+(
+	no_soldeprix int8 NOT NULL,
+	no_soldemagasin int8,
+	no_article int8,
+	p1 numeric(15,4) DEFAULT 0,
+	pvs1 numeric(15,4) DEFAULT 0,
+	p2 numeric(15,4) DEFAULT 0,
+	pvs2 numeric(15,4) DEFAULT 0,
+	p3 numeric(15,4) DEFAULT 0,
+	pvs3 numeric(15,4) DEFAULT 0,
+	p4 numeric(15,4) DEFAULT 0,
+	pvs4 numeric(15,4) DEFAULT 0,
+	p5 numeric(15,4) DEFAULT 0,
+	pvs5 numeric(15,4) DEFAULT 0,
+	p6 numeric(15,4) DEFAULT 0,
+	pvs6 numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_soldeprix)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -1272,3 +1397,23 @@ ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra);
 ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article);
 ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article);
 ALTER TABLE familleclient ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses);
+ALTER TABLE modcrit ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele);
+ALTER TABLE modcrit ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE achats ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre);
+ALTER TABLE achats ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille);
+ALTER TABLE achats ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque);
+ALTER TABLE achats ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE achats ADD FOREIGN KEY (no_detvte) REFERENCES detvte (no_detvte);
+ALTER TABLE achats ADD FOREIGN KEY (no_modcrit) REFERENCES modcrit (no_modcrit);
+ALTER TABLE achats ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille);
+ALTER TABLE compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre);
+ALTER TABLE compte ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE compte ADD FOREIGN KEY (no_modreg) REFERENCES modreg (no_modreg);
+ALTER TABLE compte ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement);
+ALTER TABLE parites ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies);
+ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur);
+ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque);
+ALTER TABLE soldemagasin ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete);
+ALTER TABLE soldemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin);
+ALTER TABLE soldeprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
