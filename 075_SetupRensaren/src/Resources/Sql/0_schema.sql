@@ -1261,6 +1261,181 @@ CREATE TABLE soldeprix
 );
 
 -- ---------------------------------------------------------------------------
+-- Saisies par lecteur de codes barres (073) traitées par le service (070 MAJ*Bar)
+-- et inventaires (035) ; maj = DalvaFen.OuiNon
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE entrecbar
+(
+	no_entrecbar int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	coef_pa numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entrecbar)
+);
+
+CREATE TABLE reccode
+(
+	no_reccode int8 NOT NULL,
+	no_entrecbar int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_reccode)
+);
+
+CREATE TABLE lienrecbar
+(
+	no_lienrecbar int8 NOT NULL,
+	no_entrecbar int8,
+	no_entcde int8,
+	PRIMARY KEY (no_lienrecbar)
+);
+
+CREATE TABLE entprixbar
+(
+	no_entprixbar int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	no_soldeentete int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	ndemarque int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entprixbar)
+);
+
+CREATE TABLE prixcode
+(
+	no_prixcode int8 NOT NULL,
+	no_entprixbar int8,
+	code varchar(64) DEFAULT '',
+	pv numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_prixcode)
+);
+
+CREATE TABLE entmvtbar
+(
+	no_entmvtbar int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entmvtbar)
+);
+
+CREATE TABLE mvtcode
+(
+	no_mvtcode int8 NOT NULL,
+	no_entmvtbar int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_mvtcode)
+);
+
+CREATE TABLE enttrabar
+(
+	no_enttrabar int8 NOT NULL,
+	no_collection int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	coef_pa numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_enttrabar)
+);
+
+CREATE TABLE tracode
+(
+	no_tracode int8 NOT NULL,
+	no_enttrabar int8,
+	no_magasinc int8,
+	no_magasind int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_tracode)
+);
+
+CREATE TABLE lientrabar
+(
+	no_lientrabar int8 NOT NULL,
+	no_enttrabar int8,
+	no_enttra int8,
+	PRIMARY KEY (no_lientrabar)
+);
+
+-- Inventaire : state = InventaireStates, filtre = sélection XML ; date lue en texte
+CREATE TABLE invent
+(
+	no_invent int8 NOT NULL,
+	no_entmvt int8,
+	no_monnaies int8,
+	libelle varchar(128) DEFAULT '',
+	date timestamp,
+	date_derniere_prepa timestamp,
+	percentprepa int4 DEFAULT 0,
+	filtre varchar DEFAULT '',
+	priv int4 DEFAULT 0,
+	state int4 DEFAULT 0,
+	PRIMARY KEY (no_invent)
+);
+
+CREATE TABLE entinvbar
+(
+	no_entinvbar int8 NOT NULL,
+	no_invent int8,
+	no_magasin int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entinvbar)
+);
+
+CREATE TABLE invcode
+(
+	no_invcode int8 NOT NULL,
+	no_entinvbar int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_invcode)
+);
+
+CREATE TABLE invarticle
+(
+	no_invarticle int8 NOT NULL,
+	no_invent int8,
+	no_article int8,
+	qsi int4 DEFAULT 0,
+	qsr int4 DEFAULT 0,
+	qsb int4 DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	decote numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_invarticle)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -1417,3 +1592,29 @@ ALTER TABLE soldemagasin ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
 ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin);
 ALTER TABLE soldeprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE entrecbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE entrecbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE reccode ADD FOREIGN KEY (no_entrecbar) REFERENCES entrecbar (no_entrecbar);
+ALTER TABLE lienrecbar ADD FOREIGN KEY (no_entrecbar) REFERENCES entrecbar (no_entrecbar);
+ALTER TABLE lienrecbar ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde);
+ALTER TABLE entprixbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE entprixbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE entprixbar ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete);
+ALTER TABLE prixcode ADD FOREIGN KEY (no_entprixbar) REFERENCES entprixbar (no_entprixbar);
+ALTER TABLE entmvtbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE entmvtbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE mvtcode ADD FOREIGN KEY (no_entmvtbar) REFERENCES entmvtbar (no_entmvtbar);
+ALTER TABLE enttrabar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection);
+ALTER TABLE tracode ADD FOREIGN KEY (no_enttrabar) REFERENCES enttrabar (no_enttrabar);
+ALTER TABLE tracode ADD FOREIGN KEY (no_magasinc) REFERENCES magasin (no_magasin);
+ALTER TABLE tracode ADD FOREIGN KEY (no_magasind) REFERENCES magasin (no_magasin);
+ALTER TABLE lientrabar ADD FOREIGN KEY (no_enttrabar) REFERENCES enttrabar (no_enttrabar);
+ALTER TABLE lientrabar ADD FOREIGN KEY (no_enttra) REFERENCES enttra (no_enttra);
+ALTER TABLE invent ADD FOREIGN KEY (no_entmvt) REFERENCES entmvt (no_entmvt);
+ALTER TABLE invent ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies);
+ALTER TABLE entinvbar ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent);
+ALTER TABLE entinvbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE invcode ADD FOREIGN KEY (no_entinvbar) REFERENCES entinvbar (no_entinvbar);
+ALTER TABLE invarticle ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent);
+ALTER TABLE invarticle ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE entmvt ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent);
