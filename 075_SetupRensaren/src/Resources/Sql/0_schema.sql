@@ -1436,6 +1436,202 @@ CREATE TABLE invarticle
 );
 
 -- ---------------------------------------------------------------------------
+-- Sites internet (Add.SiteInternet) : catalogue publié par site
+-- (InstPublishCritmod) et commandes clients (InstMajCdeCli, InstAnnulationCdeCli)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE si_site
+(
+	no_si_site int8 NOT NULL,
+	no_vendeur int8,
+	no_profil int8,
+	no_magasin int8,
+	no_typecarte int8,
+	no_si_template int8,
+	no_sequencephoto int8,
+	flags int4 DEFAULT 0,
+	caisse int4 DEFAULT 0,
+	lang_iso varchar(8) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	title varchar(255) DEFAULT '',
+	description varchar DEFAULT '',
+	keywords varchar DEFAULT '',
+	main_domain_name varchar(255) DEFAULT '',
+	stock_differe int4 DEFAULT 0,
+	closed int4 DEFAULT 0,
+	stock_method int4 DEFAULT 0,
+	newproducts_days int4 DEFAULT 0,
+	mails_template varchar DEFAULT '',
+	auth_id varchar(255) DEFAULT '',
+	contact_mail varchar(255) DEFAULT '',
+	payment_config varchar DEFAULT '',
+	params varchar DEFAULT '',
+	ips_sync varchar(64) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_site)
+);
+
+CREATE TABLE si_rayon
+(
+	no_si_rayon int8 NOT NULL,
+	no_rayon int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_rayon)
+);
+CREATE TABLE si_famille
+(
+	no_si_famille int8 NOT NULL,
+	no_famille int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_famille)
+);
+CREATE TABLE si_sous_famille
+(
+	no_si_sous_famille int8 NOT NULL,
+	no_sous_famille int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_sous_famille)
+);
+CREATE TABLE si_marque
+(
+	no_si_marque int8 NOT NULL,
+	no_marque int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_marque)
+);
+CREATE TABLE si_modele
+(
+	no_si_modele int8 NOT NULL,
+	no_modele int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_modele)
+);
+CREATE TABLE si_categorie1
+(
+	no_si_categorie1 int8 NOT NULL,
+	no_categorie1 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie1)
+);
+CREATE TABLE si_categorie2
+(
+	no_si_categorie2 int8 NOT NULL,
+	no_categorie2 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie2)
+);
+CREATE TABLE si_categorie3
+(
+	no_si_categorie3 int8 NOT NULL,
+	no_categorie3 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie3)
+);
+CREATE TABLE si_categorie4
+(
+	no_si_categorie4 int8 NOT NULL,
+	no_categorie4 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie4)
+);
+CREATE TABLE si_theme
+(
+	no_si_theme int8 NOT NULL,
+	no_theme int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_theme)
+);
+
+CREATE TABLE si_critmod
+(
+	no_si_critmod int8 NOT NULL,
+	no_critmod int8,
+	no_si_site int8,
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_critmod)
+);
+
+-- etat = CdeClientState
+CREATE TABLE si_entcdecli
+(
+	no_si_entcdecli int8 NOT NULL,
+	no_si_site int8,
+	no_membre int8,
+	no_magasin int8,
+	no_adresses int8,
+	code_ent varchar(64) DEFAULT '',
+	date_cde timestamp,
+	date_annulation timestamp,
+	etat int4 DEFAULT 0,
+	typecommande int4 DEFAULT 0,
+	texte varchar DEFAULT '',
+	tag varchar(64) DEFAULT '',
+	no_external varchar(64) DEFAULT '',
+	refrelais varchar(64) DEFAULT '',
+	no_si_transporteur int8,
+	no_si_entcde_adr_liv int8,
+	fianet_sac int4 DEFAULT 0,
+	fianet_sac_info varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_entcdecli)
+);
+
+CREATE TABLE si_ligcdecli
+(
+	no_si_ligcdecli int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_critmod int8,
+	codeligne varchar(64) DEFAULT '',
+	PRIMARY KEY (no_si_ligcdecli)
+);
+
+CREATE TABLE si_detcdecli
+(
+	no_si_detcdecli int8 NOT NULL,
+	no_si_ligcdecli int8,
+	no_article int8,
+	qte_cde int4 DEFAULT 0,
+	qte_exp int4 DEFAULT 0,
+	qte_annul int4 DEFAULT 0,
+	pvuttc numeric(15,4) DEFAULT 0,
+	pvuttc_normal numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_si_detcdecli)
+);
+
+-- Add.Si_Reglement
+CREATE TABLE si_reglement
+(
+	no_si_reglement int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_reglement int8,
+	date_regl timestamp,
+	montant numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_si_reglement)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -1618,3 +1814,40 @@ ALTER TABLE invcode ADD FOREIGN KEY (no_entinvbar) REFERENCES entinvbar (no_enti
 ALTER TABLE invarticle ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent);
 ALTER TABLE invarticle ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
 ALTER TABLE entmvt ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent);
+ALTER TABLE si_site ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur);
+ALTER TABLE si_site ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil);
+ALTER TABLE si_site ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE si_site ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte);
+ALTER TABLE si_site ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto);
+ALTER TABLE si_rayon ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon);
+ALTER TABLE si_rayon ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_famille ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille);
+ALTER TABLE si_famille ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_sous_famille ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille);
+ALTER TABLE si_sous_famille ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_marque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque);
+ALTER TABLE si_marque ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_modele ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele);
+ALTER TABLE si_modele ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_categorie1 ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1);
+ALTER TABLE si_categorie1 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_categorie2 ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2);
+ALTER TABLE si_categorie2 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_categorie3 ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3);
+ALTER TABLE si_categorie3 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_categorie4 ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4);
+ALTER TABLE si_categorie4 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_theme ADD FOREIGN KEY (no_theme) REFERENCES theme (no_theme);
+ALTER TABLE si_theme ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_critmod ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE si_critmod ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site);
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre);
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin);
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses);
+ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli);
+ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod);
+ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_si_ligcdecli) REFERENCES si_ligcdecli (no_si_ligcdecli);
+ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_article) REFERENCES article (no_article);
+ALTER TABLE si_reglement ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli);
+ALTER TABLE si_reglement ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement);
