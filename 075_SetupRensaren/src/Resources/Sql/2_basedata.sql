@@ -15,5 +15,5 @@ INSERT INTO rep_replicateur (no_rep_replicateur, url, port, complete_name, repco
 -- (Replicateur.cs, « WHERE no_profil = '16384' »). type_prog 1 = TokenKind.Central.
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed,
 		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters)
-	VALUES (16384, 'admin', 'admin', 1, 1, true,
+	VALUES (16384, 'admin', 'admin', 1, 1, false,
 		'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '');
