@@ -544,14 +544,26 @@ CREATE TABLE tauxtaxe
 	no_tauxtaxe int8 NOT NULL,
 	no_taxe int8,
 	date timestamp,
+	date_debut date,
+	date_fin date,
 	taux numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_tauxtaxe)
 );
 
+-- BonsCommande (051) : adresse et contact du fournisseur
 CREATE TABLE fournisseur
 (
 	no_fournisseur int8 NOT NULL,
 	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail_sc varchar(128) DEFAULT '',
 	no_pays int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_fournisseur)
@@ -731,7 +743,7 @@ CREATE TABLE familleclient
 	PRIMARY KEY (no_familleclient)
 );
 
--- InfosClient
+-- InfosClient ; chef = membre en tête de sa famille (LCartes)
 CREATE TABLE membre
 (
 	no_membre int8 NOT NULL,
@@ -741,6 +753,7 @@ CREATE TABLE membre
 	ident varchar(64) DEFAULT '',
 	mail varchar(128) DEFAULT '',
 	motdepasse varchar(64) DEFAULT '',
+	chef boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_membre)
 );
@@ -814,6 +827,7 @@ CREATE TABLE carte
 	date_emit timestamp,
 	p_rem numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_carte)
 );
 
@@ -867,6 +881,7 @@ CREATE TABLE gestioncaisse
 	no_entvte int8,
 	no_monnaies int8,
 	fondcaisse numeric(15,4) DEFAULT 0,
+	remiseespece numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_gestioncaisse)
 );
 
@@ -938,6 +953,7 @@ CREATE TABLE bon
 	type_bon int4 DEFAULT 0,
 	montant numeric(15,4) DEFAULT 0,
 	date_validite date,
+	no_modreg int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_bon)
 );
@@ -989,6 +1005,7 @@ CREATE TABLE entcde
 	qt_cde int4 DEFAULT 0,
 	qt_liv int4 DEFAULT 0,
 	qt_ann int4 DEFAULT 0,
+	lastmodif timestamp,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entcde)
 );
@@ -1052,6 +1069,7 @@ CREATE TABLE entmvt
 	qt_liv int4 DEFAULT 0,
 	no_invent int8,
 	date date,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1099,6 +1117,7 @@ CREATE TABLE enttra
 	qt_t int4 DEFAULT 0,
 	qt_d int4 DEFAULT 0,
 	qt_a int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_enttra)
 );
 
@@ -1852,3 +1871,4 @@ ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_si_ligcdecli) REFERENCES si_ligcdec
 ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_reglement ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_reglement ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE bon ADD FOREIGN KEY (no_modreg) REFERENCES modreg (no_modreg) DEFERRABLE INITIALLY DEFERRED;
