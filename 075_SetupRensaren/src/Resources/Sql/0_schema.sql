@@ -1651,6 +1651,36 @@ CREATE TABLE si_reglement
 );
 
 -- ---------------------------------------------------------------------------
+-- Comptabilité (MetierCptCompte, journaux 050) : lien = LienCompta, sens = SensCompta
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE cpt_compte
+(
+	no_cpt_compte int8 NOT NULL,
+	compte varchar(32) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	lien int4 DEFAULT 0,
+	sens int4 DEFAULT 0,
+	no_magasin int8,
+	no_societe int8,
+	no_fournisseur int8,
+	no_familleclient int8,
+	no_reglement int8,
+	no_membre int8,
+	no_groupe_taxe int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cpt_compte)
+);
+
+CREATE TABLE cpt_liencomptarfs
+(
+	no_cpt_liencomptarfs int8 NOT NULL,
+	no_cpt_compte int8,
+	no_sous_famille int8,
+	PRIMARY KEY (no_cpt_liencomptarfs)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -1872,3 +1902,12 @@ ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_article) REFERENCES article (no_art
 ALTER TABLE si_reglement ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_reglement ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE bon ADD FOREIGN KEY (no_modreg) REFERENCES modreg (no_modreg) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_familleclient) REFERENCES familleclient (no_familleclient) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_cpt_compte) REFERENCES cpt_compte (no_cpt_compte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
