@@ -1681,6 +1681,62 @@ CREATE TABLE cpt_liencomptarfs
 );
 
 -- ---------------------------------------------------------------------------
+-- Banques (InfosBanque, InfosCompteBancaire) et états (MReportDesigner, WCCTest)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE banque
+(
+	no_banque int8 NOT NULL,
+	no_pays int8,
+	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_banque)
+);
+
+CREATE TABLE comptebanque
+(
+	no_comptebanque int8 NOT NULL,
+	no_banque int8,
+	nom varchar(128) DEFAULT '',
+	domiciliation varchar(128) DEFAULT '',
+	codebanque varchar(16) DEFAULT '',
+	codeguichet varchar(16) DEFAULT '',
+	numerocompte varchar(32) DEFAULT '',
+	clerib varchar(4) DEFAULT '',
+	typebanque int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_comptebanque)
+);
+
+CREATE TABLE mr_report
+(
+	no_mr_report int8 NOT NULL,
+	uid_export varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	loc_path varchar(255) DEFAULT '',
+	xml_def varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_mr_report)
+);
+
+CREATE TABLE mr_filtre
+(
+	no_mr_filtre int8 NOT NULL,
+	no_profil int8,
+	nom varchar(128) DEFAULT '',
+	concerned_tables varchar DEFAULT '',
+	xml_def varchar DEFAULT '',
+	PRIMARY KEY (no_mr_filtre)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -1911,3 +1967,6 @@ ALTER TABLE cpt_compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre)
 ALTER TABLE cpt_compte ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_cpt_compte) REFERENCES cpt_compte (no_cpt_compte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE banque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE comptebanque ADD FOREIGN KEY (no_banque) REFERENCES banque (no_banque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mr_filtre ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
