@@ -8,6 +8,9 @@
 -- quarantaine en int4 (0 = actif), comme les filtres « quarantaine = 0 ».
 -- ---------------------------------------------------------------------------
 
+-- Les scripts sont en UTF-8, quel que soit l'encodage du client psql.
+SET client_encoding = 'UTF8';
+
 -- ARRAY_ACCUM : agrégat appelé par les listes de profils et de diaporamas (086).
 -- (forme PostgreSQL 14 et suivants de array_append)
 CREATE AGGREGATE array_accum (anycompatible)

@@ -3,6 +3,9 @@
 -- Numéros internes du site de NUR 0 : compteur << 14, le premier vaut 16384.
 -- ---------------------------------------------------------------------------
 
+-- Les scripts sont en UTF-8, quel que soit l'encodage du client psql.
+SET client_encoding = 'UTF8';
+
 INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '', 'FR');
 
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, 'EUR');

@@ -5,6 +5,9 @@
 -- Aucune licence ni aucun jeton.
 -- ---------------------------------------------------------------------------
 
+-- Les scripts sont en UTF-8, quel que soit l'encodage du client psql.
+SET client_encoding = 'UTF8';
+
 INSERT INTO societe (no_societe, nom, adresse1, code_postal, ville, tel1, siret, date_exercice, ordrecheque, no_pays)
 	VALUES (16384, 'société de démonstration', '1 rue de la démonstration', '75001', 'paris', '0100000000',
 		'00000000000000', '2026-01-01', 'société de démonstration', 16384);
