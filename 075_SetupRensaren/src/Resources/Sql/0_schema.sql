@@ -1740,6 +1740,65 @@ CREATE TABLE mr_filtre
 );
 
 -- ---------------------------------------------------------------------------
+-- Plans d'achat (060, GenPlan du service) : detplan porte les axes du niveau
+-- de détail choisi (niveaudetail) et les quantités et montants par axe
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE entplan
+(
+	no_entplan int8 NOT NULL,
+	no_collection int8,
+	no_collectionref int8,
+	filtrexml varchar DEFAULT '',
+	niveaudetail int4 DEFAULT 0,
+	niveausaisie int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entplan)
+);
+
+CREATE TABLE detplan
+(
+	no_detplan int8 NOT NULL,
+	no_entplan int8,
+	no_critmod int8,
+	no_modele int8,
+	no_niveau1 int8,
+	no_niveau2 int8,
+	no_niveau3 int8,
+	no_niveau4 int8,
+	no_categorie1 int8,
+	no_categorie2 int8,
+	no_categorie3 int8,
+	no_categorie4 int8,
+	no_marque int8,
+	no_sous_famille int8,
+	no_famille int8,
+	no_rayon int8,
+	no_libtaille int8,
+	qtecde int4 DEFAULT 0,
+	pacde numeric(15,4) DEFAULT 0,
+	qtesai int4 DEFAULT 0,
+	pasai numeric(15,4) DEFAULT 0,
+	qtestodeb int4 DEFAULT 0,
+	pastodeb numeric(15,4) DEFAULT 0,
+	qtestofin int4 DEFAULT 0,
+	pastofin numeric(15,4) DEFAULT 0,
+	qtevte int4 DEFAULT 0,
+	pavte numeric(15,4) DEFAULT 0,
+	qtevts int4 DEFAULT 0,
+	pavts numeric(15,4) DEFAULT 0,
+	qteencours int4 DEFAULT 0,
+	paencours numeric(15,4) DEFAULT 0,
+	qterestcde int4 DEFAULT 0,
+	parestcde numeric(15,4) DEFAULT 0,
+	ca numeric(15,4) DEFAULT 0,
+	remise numeric(15,4) DEFAULT 0,
+	solde numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_detplan)
+);
+
+-- ---------------------------------------------------------------------------
 -- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
@@ -1973,3 +2032,5 @@ ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_
 ALTER TABLE banque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE comptebanque ADD FOREIGN KEY (no_banque) REFERENCES banque (no_banque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mr_filtre ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entplan ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_entplan) REFERENCES entplan (no_entplan) DEFERRABLE INITIALLY DEFERRED;
