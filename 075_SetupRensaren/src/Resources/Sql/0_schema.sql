@@ -2049,3 +2049,4 @@ ALTER TABLE detplan ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (n
 ALTER TABLE detplan ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entplan ADD FOREIGN KEY (no_collectionref) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
