@@ -1,0 +1,2052 @@
+-- ---------------------------------------------------------------------------
+-- Schéma de la base Rensaren (déployé par le setup : 0_ en premier, puis 2…, 3_)
+--
+-- Clés internes no_* en int8 : InstructionInsert calcule les numéros par
+-- « no_x & ~16383 » (compteur << 14 + NUR), la première clé d'un site de NUR 0
+-- vaut donc 16384. La clé d'une table est la première colonne de sa clé primaire
+-- (Instruction.ChampInterne).
+-- quarantaine en int4 (0 = actif), comme les filtres « quarantaine = 0 ».
+-- ---------------------------------------------------------------------------
+
+-- Les scripts sont en UTF-8, quel que soit l'encodage du client psql.
+SET client_encoding = 'UTF8';
+
+-- ARRAY_ACCUM : agrégat appelé par les listes de profils et de diaporamas (086).
+-- (forme PostgreSQL 14 et suivants de array_append)
+CREATE AGGREGATE array_accum (anycompatible)
+(
+	sfunc = array_append,
+	stype = anycompatiblearray,
+	initcond = '{}'
+);
+
+-- UPPER(date), UPPER(timestamp), UPPER(no_*) : le code lit ainsi dates et numéros
+-- en texte (InfosSociete, CronTache, ZCaisse...).
+CREATE FUNCTION upper(date) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION upper(timestamp) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION upper(int8) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sql IMMUTABLE;
+
+-- Fonctions de chaînes et de calcul appelées dans le SQL du code :
+-- ADDSTR(a, sép, b) joint a et b par sép, sans sép si l'un est vide (PlancheEtiquettes...) ;
+-- EMPILESTR(a, b) empile a et b sur deux lignes (adresses des éditions) ;
+-- UCFIRST(s) met la première lettre en majuscule ; SDIV(a, b) divise, 0 si b vaut 0.
+CREATE FUNCTION addstr(text, text, text) RETURNS text AS
+	'SELECT CASE WHEN COALESCE($1, '''') = '''' THEN COALESCE($3, '''') WHEN COALESCE($3, '''') = '''' THEN $1 ELSE $1 || $2 || $3 END'
+	LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION addstr(int8, text, text) RETURNS text AS 'SELECT addstr($1::text, $2, $3)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION addstr(text, text, int8) RETURNS text AS 'SELECT addstr($1, $2, $3::text)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION addstr(int8, text, int8) RETURNS text AS 'SELECT addstr($1::text, $2, $3::text)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION empilestr(text, text) RETURNS text AS 'SELECT addstr($1, E''\n'', $2)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION ucfirst(text) RETURNS text AS 'SELECT upper(substr($1, 1, 1)) || substr($1, 2)' LANGUAGE sql IMMUTABLE;
+CREATE FUNCTION sdiv(numeric, numeric) RETURNS numeric AS
+	'SELECT CASE WHEN COALESCE($2, 0) = 0 THEN 0 ELSE $1 / $2 END' LANGUAGE sql IMMUTABLE;
+
+-- ---------------------------------------------------------------------------
+-- Tables internes du service de réplication
+-- ---------------------------------------------------------------------------
+
+-- SqlConnectionsPool.AssureInternalConfigTableExists (071)
+CREATE TABLE internaldatas
+(
+	data_name varchar(255) NOT NULL,
+	data_value varchar(255) NOT NULL,
+	PRIMARY KEY (data_name)
+);
+
+-- RepJob (070) : une ligne par travail de réplication
+CREATE TABLE operations
+(
+	pk_id int8 NOT NULL,
+	op_id int8 DEFAULT 0,
+	oa int8 DEFAULT 0,
+	priority int4 DEFAULT 0,
+	typeop int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	version float8 DEFAULT 0,
+	typeoperation int4 DEFAULT 0,
+	opsize int4 DEFAULT 0,
+	maj varchar(30),
+	date_insert timestamp,
+	rs int4 DEFAULT 0,
+	no_magasins int8[],
+	instruction varchar DEFAULT '',
+	erreur varchar,
+	PRIMARY KEY (pk_id)
+);
+CREATE INDEX operations_op_id ON operations (op_id);
+
+-- Plus grand numéro interne attribué par table (InstructionInsert, Operation)
+CREATE TABLE maxtable
+(
+	nomtable varchar(64) NOT NULL,
+	max_no_interne int8 DEFAULT 0,
+	PRIMARY KEY (nomtable)
+);
+
+-- Plus grand code barre attribué par type (AutoCodeBarres, Operation)
+CREATE TABLE maxcodebarre
+(
+	type int4 NOT NULL,
+	max_code int8 DEFAULT 0,
+	PRIMARY KEY (type)
+);
+
+-- Correspondance des numéros reçus et des numéros de la base (Instruction._GestionMappage)
+CREATE TABLE mappage
+(
+	nomtable varchar(64) NOT NULL,
+	vno_interne varchar(32) NOT NULL,
+	rno_interne varchar(32) NOT NULL,
+	PRIMARY KEY (nomtable, vno_interne)
+);
+
+-- ---------------------------------------------------------------------------
+-- Pays, monnaies, sociétés, magasins
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE pays
+(
+	no_pays int8 NOT NULL,
+	pays varchar(64) DEFAULT '',
+	province varchar(64) DEFAULT '',
+	codeiso varchar(3) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_pays)
+);
+
+-- InfosMonnaie (034)
+CREATE TABLE monnaies
+(
+	no_monnaies int8 NOT NULL,
+	nom varchar(64) DEFAULT '',
+	symbole varchar(8) DEFAULT '',
+	flag int4 DEFAULT 0,
+	code_int varchar(3) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_monnaies)
+);
+
+CREATE TABLE sequencephoto
+(
+	no_sequencephoto int8 NOT NULL,
+	nom varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_sequencephoto)
+);
+
+-- TPhoto (025) : data = image en Base64
+CREATE TABLE photo
+(
+	no_photo int8 NOT NULL,
+	md5 varchar(32) DEFAULT '',
+	size int4 DEFAULT 0,
+	data varchar DEFAULT '',
+	last_modified timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_photo)
+);
+
+-- TListeSequencePhoto (025) : clé no_photo, lien vers sa séquence
+CREATE TABLE listesequencephoto
+(
+	no_photo int8 NOT NULL,
+	no_sequencephoto int8,
+	index int4 DEFAULT 0,
+	PRIMARY KEY (no_photo)
+);
+
+-- InfosSociete (034), MetierSociete (053)
+CREATE TABLE societe
+(
+	no_societe int8 NOT NULL,
+	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	web1 varchar(128) DEFAULT '',
+	siret varchar(32) DEFAULT '',
+	date_exercice date,
+	ordrecheque varchar(128) DEFAULT '',
+	no_pays int8,
+	no_sequencephoto int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_societe)
+);
+
+-- InfosMagasin (034), MetierMagasin (053) ; code_depot = no_magasin du dépôt
+CREATE TABLE magasin
+(
+	no_magasin int8 NOT NULL,
+	code_magasin int4 DEFAULT 0,
+	code_depot int8,
+	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	tel3 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	web1 varchar(128) DEFAULT '',
+	jourouverture int4 DEFAULT 0,
+	situationgeo int4 DEFAULT 0,
+	taille int4 DEFAULT 0,
+	attrs int4 DEFAULT 0,
+	no_pays int8,
+	no_monnaies int8,
+	no_double_monnaie int8,
+	no_societe int8,
+	no_sequencephoto int8,
+	nomsociete varchar(128) DEFAULT '',
+	t_nomsociete varchar(128) DEFAULT '',
+	t_symbole varchar(8) DEFAULT '',
+	t_symbole2 varchar(8) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_magasin)
+);
+
+-- Logos du magasin (MetierMagasin.magasinphoto)
+CREATE TABLE magasinphoto
+(
+	no_magasinphoto int8 NOT NULL,
+	no_magasin int8,
+	no_sequencephoto int8,
+	type int4 DEFAULT 0,
+	PRIMARY KEY (no_magasinphoto)
+);
+
+-- Magasins vus comme cédant (c) et comme destinataire (d) des transferts :
+-- les colonnes du magasin, no_magasin renommé (InfosMagasin, AvRechFile, ParamMagasinsC)
+CREATE VIEW _view_magasinc AS
+	SELECT no_magasin AS no_magasinc, code_magasin, code_depot, nom, adresse1, adresse2, adresse3,
+		code_postal, ville, tel1, tel2, tel3, fax, mail1, web1, jourouverture, situationgeo, taille, attrs,
+		no_pays, no_monnaies, no_double_monnaie, no_societe, no_sequencephoto,
+		nomsociete, t_nomsociete, t_symbole, t_symbole2, quarantaine
+	FROM magasin;
+
+CREATE VIEW _view_magasind AS
+	SELECT no_magasin AS no_magasind, code_magasin, code_depot, nom, adresse1, adresse2, adresse3,
+		code_postal, ville, tel1, tel2, tel3, fax, mail1, web1, jourouverture, situationgeo, taille, attrs,
+		no_pays, no_monnaies, no_double_monnaie, no_societe, no_sequencephoto,
+		nomsociete, t_nomsociete, t_symbole, t_symbole2, quarantaine
+	FROM magasin;
+
+CREATE TABLE groupe_magasins
+(
+	no_groupe_magasins int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_groupe_magasins)
+);
+
+CREATE TABLE magasin_groupe
+(
+	no_magasin_groupe int8 NOT NULL,
+	no_groupe_magasins int8,
+	no_magasin int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_magasin_groupe)
+);
+
+-- ---------------------------------------------------------------------------
+-- Profils
+-- ---------------------------------------------------------------------------
+
+-- type_prog = IOLicence.TokenKind ; work = 1 pour un profil actif ; flag & 1 = profil groupe (InfosProfil) ;
+-- workstrdays « 0,1,… » (0 = dimanche), workstrmonths « 1,2,… »
+CREATE TABLE profil
+(
+	no_profil int8 NOT NULL,
+	utilisateur varchar(64) DEFAULT '',
+	password varchar(64) DEFAULT '',
+	type_prog int4 DEFAULT 0,
+	work int4 DEFAULT 0,
+	outside_allowed boolean DEFAULT false,
+	workhourstart timestamp,
+	workhourend timestamp,
+	workstrdays varchar(32),
+	workstrmonths varchar(32),
+	rights varchar DEFAULT '',
+	datafilters varchar DEFAULT '',
+	no_magasin int8,
+	no_sequencephoto int8,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_profil)
+);
+
+-- rights = '*' : groupe de diffusion (PMGroupProfil)
+CREATE TABLE groupe_profils
+(
+	no_groupe_profils int8 NOT NULL,
+	groupname varchar(64) DEFAULT '',
+	rights varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_groupe_profils)
+);
+
+CREATE TABLE groupe_profils_composition
+(
+	no_groupe_profils_composition int8 NOT NULL,
+	no_groupe_profils int8,
+	no_profil int8,
+	actif boolean DEFAULT false,
+	PRIMARY KEY (no_groupe_profils_composition)
+);
+
+-- ---------------------------------------------------------------------------
+-- Paramètres (base, magasin, magasin et profil)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE params_base
+(
+	no_params_base int8 NOT NULL,
+	params_key varchar(128) NOT NULL,
+	params_value varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_params_base)
+);
+
+CREATE TABLE params_magasin
+(
+	no_params_magasin int8 NOT NULL,
+	no_magasin int8,
+	params_key varchar(128) NOT NULL,
+	params_value varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_params_magasin)
+);
+
+CREATE TABLE params_magasin_profil
+(
+	no_params_magasin_profil int8 NOT NULL,
+	no_magasin int8,
+	no_profil int8,
+	params_key varchar(128) NOT NULL,
+	params_value varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_params_magasin_profil)
+);
+
+-- ---------------------------------------------------------------------------
+-- Services de réplication, jetons, tâches planifiées
+-- ---------------------------------------------------------------------------
+
+-- repconf / extraconf : XML (RepRemoteConfig) ; port en texte (lu par GetString)
+CREATE TABLE rep_replicateur
+(
+	no_rep_replicateur int8 NOT NULL,
+	url varchar(255) DEFAULT '',
+	port varchar(8),
+	complete_name varchar(128) DEFAULT '',
+	no_replicateur_maitre int8,
+	no_magasin int8,
+	no_groupe_magasins int8,
+	repconf varchar DEFAULT '',
+	extraconf varchar DEFAULT '',
+	action int4 DEFAULT 0,
+	snd_mark_medium timestamp,
+	rcv_mark_medium timestamp,
+	snd_mark_all timestamp,
+	rcv_mark_all timestamp,
+	last_synchro timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_rep_replicateur)
+);
+
+-- GestionBase.Add.Token : type = TokenKind, xml_def = OriginalToken
+CREATE TABLE rep_token
+(
+	no_rep_token int8 NOT NULL,
+	no_rep_replicateur int8,
+	uid varchar(255) DEFAULT '',
+	type int4 DEFAULT 0,
+	xml_def varchar DEFAULT '',
+	PRIMARY KEY (no_rep_token)
+);
+
+-- GestionBase.Add.TokenTransfert
+CREATE TABLE rep_wanted_token
+(
+	no_rep_wanted_token int8 NOT NULL,
+	no_rep_replicateur int8,
+	no_rep_replicateur_from int8,
+	date timestamp,
+	type int4 DEFAULT 0,
+	PRIMARY KEY (no_rep_wanted_token)
+);
+
+-- GenPlan (070)
+CREATE TABLE rep_sync
+(
+	no_rep_sync int8 NOT NULL,
+	no_rep_replicateur int8,
+	date_request timestamp,
+	date_modif timestamp,
+	state int4 DEFAULT 0,
+	PRIMARY KEY (no_rep_sync)
+);
+
+-- CronTache (070), CronTabRecord (011) ; minutes…jos : champs de la crontab en texte
+CREATE TABLE crontab
+(
+	no_crontab int8 NOT NULL,
+	no_profil int8,
+	no_rep_replicateur int8,
+	libelle varchar(128) DEFAULT '',
+	operation varchar(255) DEFAULT '',
+	args varchar DEFAULT '',
+	options int4 DEFAULT 0,
+	minutes varchar(64),
+	heures varchar(64),
+	jom varchar(64),
+	mois varchar(64),
+	annee varchar(64),
+	jos varchar(64),
+	lastexecution timestamp,
+	nextexecution timestamp,
+	PRIMARY KEY (no_crontab)
+);
+
+-- ---------------------------------------------------------------------------
+-- Journal applicatif (InstInsToLog, Instructions : logapplicatif et détail)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE logapplicatif
+(
+	no_logapplicatif int8 NOT NULL,
+	no_magasin int8,
+	datetime timestamp,
+	date date,
+	caisse int4 DEFAULT 0,
+	type int4 DEFAULT 0,
+	titre varchar(255) DEFAULT '',
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_logapplicatif)
+);
+
+CREATE TABLE detlog
+(
+	no_detlog int8 NOT NULL,
+	no_logapplicatif int8,
+	datetime timestamp,
+	message varchar DEFAULT '',
+	type int4 DEFAULT 0,
+	refsolution int8 DEFAULT 0,
+	typemessage int4 DEFAULT 0,
+	PRIMARY KEY (no_detlog)
+);
+
+-- ---------------------------------------------------------------------------
+-- Catalogue : colonnes des GestionBase.ClassWrite (025) et des lecteurs Infos* (034)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE rayon
+(
+	no_rayon int8 NOT NULL,
+	code_rayon varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_rayon)
+);
+
+CREATE TABLE famille
+(
+	no_famille int8 NOT NULL,
+	no_rayon int8,
+	code_famille varchar(16) DEFAULT '',
+	code_rf varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_famille)
+);
+
+CREATE TABLE saison
+(
+	no_saison int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_saison)
+);
+
+-- InfosCollection : UPPER(date_debut)
+CREATE TABLE collection
+(
+	no_collection int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	date_debut timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_collection)
+);
+
+CREATE TABLE etiquette
+(
+	no_etiquette int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_etiquette)
+);
+
+CREATE TABLE groupe_taille
+(
+	no_groupe_taille int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_groupe_taille)
+);
+
+CREATE TABLE grille_taille
+(
+	no_grille_taille int8 NOT NULL,
+	no_groupe_taille int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_grille_taille)
+);
+
+-- TLibTaille
+CREATE TABLE libtaille
+(
+	no_libtaille int8 NOT NULL,
+	no_grille_taille int8,
+	libelle varchar(64) DEFAULT '',
+	ordre int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_libtaille)
+);
+
+-- LGroupe_Taxe, LTaxe, LTauxTaxe
+CREATE TABLE groupe_taxe
+(
+	no_groupe_taxe int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_groupe_taxe)
+);
+
+CREATE TABLE taxe
+(
+	no_taxe int8 NOT NULL,
+	no_groupe_taxe int8,
+	no_pays int8,
+	ordre varchar(8) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_taxe)
+);
+
+CREATE TABLE tauxtaxe
+(
+	no_tauxtaxe int8 NOT NULL,
+	no_taxe int8,
+	date timestamp,
+	date_debut date,
+	date_fin date,
+	taux numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_tauxtaxe)
+);
+
+-- BonsCommande (051) : adresse et contact du fournisseur
+CREATE TABLE fournisseur
+(
+	no_fournisseur int8 NOT NULL,
+	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail_sc varchar(128) DEFAULT '',
+	no_pays int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_fournisseur)
+);
+
+CREATE TABLE marque
+(
+	no_marque int8 NOT NULL,
+	no_fournisseur int8,
+	nom varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_marque)
+);
+
+CREATE TABLE sous_famille
+(
+	no_sous_famille int8 NOT NULL,
+	no_famille int8,
+	code_rfs varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	no_etiquette int8,
+	no_grille_taille int8,
+	no_groupe_taxe int8,
+	no_saison int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_sous_famille)
+);
+
+CREATE TABLE categorie1 (no_categorie1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie1));
+CREATE TABLE categorie2 (no_categorie2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie2));
+CREATE TABLE categorie3 (no_categorie3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie3));
+CREATE TABLE categorie4 (no_categorie4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie4));
+CREATE TABLE niveau1 (no_niveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau1));
+CREATE TABLE niveau2 (no_niveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau2));
+CREATE TABLE niveau3 (no_niveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau3));
+CREATE TABLE niveau4 (no_niveau4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau4));
+
+-- SModele / TModele : flag & 15 = type de modèle
+CREATE TABLE modele
+(
+	no_modele int8 NOT NULL,
+	no_sous_famille int8,
+	no_marque int8,
+	no_grille_taille int8,
+	no_groupe_taxe int8,
+	no_etiquette int8,
+	code_modele varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	no_categorie1 int8,
+	no_categorie2 int8,
+	no_categorie3 int8,
+	no_categorie4 int8,
+	flag int4 DEFAULT 0,
+	encombrement int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_modele)
+);
+
+-- ACritmod / TCritMod (coloris du modèle)
+CREATE TABLE critmod
+(
+	no_critmod int8 NOT NULL,
+	no_modele int8,
+	no_collection int8,
+	libelle varchar(128) DEFAULT '',
+	pm boolean DEFAULT false,
+	premiere_date_liv timestamp,
+	derniere_date_liv timestamp,
+	no_saison int8,
+	no_sequencephoto int8,
+	no_niveau1 int8,
+	no_niveau2 int8,
+	no_niveau3 int8,
+	no_niveau4 int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_critmod)
+);
+
+-- Codes barres ; critcode et codecarte sont clés par no_code (TCritCode, TCodeCarte)
+CREATE TABLE code
+(
+	no_code int8 NOT NULL,
+	code varchar(64) DEFAULT '',
+	type int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_code)
+);
+
+CREATE TABLE critcode
+(
+	no_code int8 NOT NULL,
+	no_libtaille int8,
+	no_critmod int8,
+	PRIMARY KEY (no_code)
+);
+
+-- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin
+CREATE TABLE article
+(
+	no_article int8 NOT NULL,
+	no_critmod int8,
+	no_magasin int8,
+	no_libtaille int8,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	premier_pa numeric(15,4) DEFAULT 0,
+	pva numeric(15,4) DEFAULT 0,
+	pvb numeric(15,4) DEFAULT 0,
+	pvc numeric(15,4) DEFAULT 0,
+	pvd numeric(15,4) DEFAULT 0,
+	pve numeric(15,4) DEFAULT 0,
+	pvf numeric(15,4) DEFAULT 0,
+	stock int4 DEFAULT 0,
+	cde int4 DEFAULT 0,
+	std int4 DEFAULT 0,
+	qlv int4 DEFAULT 0,
+	qrc int4 DEFAULT 0,
+	qrd int4 DEFAULT 0,
+	qvt int4 DEFAULT 0,
+	qvs int4 DEFAULT 0,
+	qsm int4 DEFAULT 0,
+	qrev int4 DEFAULT 0,
+	qret int4 DEFAULT 0,
+	premiere_date_vte timestamp,
+	derniere_date_vte timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_article)
+);
+
+-- TPaMonnaies
+CREATE TABLE pamonnaies
+(
+	no_pamonnaies int8 NOT NULL,
+	no_article int8,
+	no_monnaies int8,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_pamonnaies)
+);
+
+CREATE TABLE groupetheme
+(
+	no_groupetheme int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	PRIMARY KEY (no_groupetheme)
+);
+
+-- TTheme, TThemeModele (clé no_theme)
+CREATE TABLE theme
+(
+	no_theme int8 NOT NULL,
+	no_groupetheme int8,
+	libelle varchar(128) DEFAULT '',
+	PRIMARY KEY (no_theme)
+);
+
+CREATE TABLE thememodele
+(
+	no_theme int8 NOT NULL,
+	no_modele int8,
+	PRIMARY KEY (no_theme)
+);
+
+-- ---------------------------------------------------------------------------
+-- Clients, cartes, ventes, règlements
+-- ---------------------------------------------------------------------------
+
+-- no_adresses : adresse de la famille de clients (InfosAdresse, InsCodeLienClient)
+CREATE TABLE familleclient
+(
+	no_familleclient int8 NOT NULL,
+	no_adresses int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_familleclient)
+);
+
+-- InfosClient ; chef = membre en tête de sa famille (LCartes)
+CREATE TABLE membre
+(
+	no_membre int8 NOT NULL,
+	no_familleclient int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	ident varchar(64) DEFAULT '',
+	mail varchar(128) DEFAULT '',
+	motdepasse varchar(64) DEFAULT '',
+	chef boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_membre)
+);
+
+-- TAdresses, InfosAdresse
+CREATE TABLE adresses
+(
+	no_adresses int8 NOT NULL,
+	no_membre int8,
+	libelle varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	raisonsociale varchar(128) DEFAULT '',
+	typeadresse int4 DEFAULT 0,
+	memo varchar DEFAULT '',
+	no_pays int8,
+	tel1 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_adresses)
+);
+
+-- TTypeCarte, TCarteMagasin (clé no_magasin), TSelecteur
+CREATE TABLE typecarte
+(
+	no_typecarte int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	paramobject varchar DEFAULT '',
+	PRIMARY KEY (no_typecarte)
+);
+
+CREATE TABLE cartemagasin
+(
+	no_magasin int8 NOT NULL,
+	no_typecarte int8,
+	PRIMARY KEY (no_magasin)
+);
+
+CREATE TABLE selecteur
+(
+	no_selecteur int8 NOT NULL,
+	no_typecarte int8,
+	libelle varchar(128) DEFAULT '',
+	paramselecteur varchar DEFAULT '',
+	arrondi varchar(64) DEFAULT '',
+	donnee numeric(15,4) DEFAULT 0,
+	type int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_selecteur)
+);
+
+-- TCarte / LCarte
+CREATE TABLE carte
+(
+	no_carte int8 NOT NULL,
+	no_membre int8,
+	no_typecarte int8,
+	date_validite timestamp,
+	n_article int4 DEFAULT 0,
+	vente numeric(15,4) DEFAULT 0,
+	n_passage int4 DEFAULT 0,
+	montant_cadeaux numeric(15,4) DEFAULT 0,
+	total_vente numeric(15,4) DEFAULT 0,
+	total_article int4 DEFAULT 0,
+	total_passage int4 DEFAULT 0,
+	n_point int4 DEFAULT 0,
+	date_passage timestamp,
+	date_emit timestamp,
+	p_rem numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_carte)
+);
+
+CREATE TABLE codecarte
+(
+	no_code int8 NOT NULL,
+	no_carte int8,
+	PRIMARY KEY (no_code)
+);
+
+-- InfosVendeur
+CREATE TABLE vendeur
+(
+	no_vendeur int8 NOT NULL,
+	code_vendeur int4 DEFAULT 0,
+	no_magasin int8,
+	no_code int8,
+	no_pays int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	info varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_vendeur)
+);
+
+-- Session de caisse (Update.EntVte, Add.EntVte) et fonds de caisse par monnaie
+CREATE TABLE entvte
+(
+	no_entvte int8 NOT NULL,
+	no_magasin int8,
+	date_vte date,
+	caisse int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	cloture int4 DEFAULT 0,
+	ca_reel numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entvte)
+);
+
+CREATE TABLE gestioncaisse
+(
+	no_gestioncaisse int8 NOT NULL,
+	no_entvte int8,
+	no_monnaies int8,
+	fondcaisse numeric(15,4) DEFAULT 0,
+	remiseespece numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_gestioncaisse)
+);
+
+-- Ticket ; n_debit = numéro de ticket (compteur << 14 + NUR)
+CREATE TABLE ligvte
+(
+	no_ligvte int8 NOT NULL,
+	no_entvte int8,
+	n_debit int8 DEFAULT 0,
+	no_carte int8,
+	no_vendeur int8,
+	typevente int4 DEFAULT 0,
+	code_postal varchar(16) DEFAULT '',
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_ligvte)
+);
+
+-- TDetVte ; heure lue par UPPER
+CREATE TABLE detvte
+(
+	no_detvte int8 NOT NULL,
+	no_ligvte int8,
+	no_vendeur int8,
+	no_critmod int8,
+	no_article int8,
+	no_sous_famille int8,
+	code varchar(64) DEFAULT '',
+	qt_vte int4 DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pvt numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	remise numeric(15,4) DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	heure timestamp,
+	qteres int4 DEFAULT 0,
+	statutvte int4 DEFAULT 0,
+	defectueux boolean DEFAULT false,
+	pointcadeaux int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_detvte)
+);
+
+-- TReglement : modes de règlement
+CREATE TABLE reglement
+(
+	no_reglement int8 NOT NULL,
+	no_monnaies int8,
+	type_reg varchar(16) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	libellecourt varchar(32) DEFAULT '',
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_reglement)
+);
+
+-- Bons d'achat (Update.Bon)
+CREATE TABLE bon
+(
+	no_bon int8 NOT NULL,
+	no_membre int8,
+	no_code int8,
+	no_monnaies int8,
+	libelle varchar(128) DEFAULT '',
+	type_bon int4 DEFAULT 0,
+	montant numeric(15,4) DEFAULT 0,
+	date_validite date,
+	no_modreg int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_bon)
+);
+
+-- TModReg : règlements d'un ticket
+CREATE TABLE modreg
+(
+	no_modreg int8 NOT NULL,
+	no_ligvte int8,
+	no_reglement int8,
+	no_bon int8,
+	no_cp_carte int8,
+	date_reg timestamp,
+	date_dif timestamp,
+	transacid varchar(64) DEFAULT '',
+	rg numeric(15,4) DEFAULT 0,
+	valeurdevise numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_modreg)
+);
+
+-- ---------------------------------------------------------------------------
+-- Commandes, mouvements (réceptions), transferts
+-- ---------------------------------------------------------------------------
+
+-- TEntCde, TLigCde, TDetCde
+CREATE TABLE entcde
+(
+	no_entcde int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	no_double_monnaie int8,
+	no_fournisseur int8,
+	no_entech int8,
+	entmulti varchar(64) DEFAULT '',
+	code_ent varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	date_ent timestamp,
+	flag_type int4 DEFAULT 0,
+	multi boolean DEFAULT false,
+	parite numeric(15,4) DEFAULT 0,
+	coef_pa numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	tag varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	patheo_ann numeric(15,4) DEFAULT 0,
+	pvht numeric(15,4) DEFAULT 0,
+	qt_cde int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	qt_ann int4 DEFAULT 0,
+	lastmodif timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entcde)
+);
+
+CREATE TABLE ligcde
+(
+	no_ligcde int8 NOT NULL,
+	no_entcde int8,
+	no_critmod int8,
+	date_liv timestamp,
+	code_ligne varchar(64) DEFAULT '',
+	ligmulti varchar(64) DEFAULT '',
+	PRIMARY KEY (no_ligcde)
+);
+
+CREATE TABLE detcde
+(
+	no_detcde int8 NOT NULL,
+	no_ligcde int8,
+	no_article int8,
+	qt_cde int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	qt_ann int4 DEFAULT 0,
+	qtegratuite int4 DEFAULT 0,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pa_hc2 numeric(15,4) DEFAULT 0,
+	pa2 numeric(15,4) DEFAULT 0,
+	pv2 numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_detcde)
+);
+
+-- AEntMvt / TEntMvt / REntMvt (no_invent, date : Add.EntMvt), ligmvt, TDetMvt
+CREATE TABLE entmvt
+(
+	no_entmvt int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	no_entcde int8,
+	no_double_monnaie int8,
+	no_entech int8,
+	no_fournisseur int8,
+	entmulti varchar(64) DEFAULT '',
+	code_ent varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	date_ent timestamp,
+	flag_type int4 DEFAULT 0,
+	frais numeric(15,4) DEFAULT 0,
+	multi boolean DEFAULT false,
+	parite numeric(15,4) DEFAULT 0,
+	coef_pa numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	tag varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pvht numeric(15,4) DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	no_invent int8,
+	date date,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entmvt)
+);
+
+CREATE TABLE ligmvt
+(
+	no_ligmvt int8 NOT NULL,
+	no_entmvt int8,
+	no_critmod int8,
+	no_ligcde int8,
+	code_ligne varchar(64) DEFAULT '',
+	PRIMARY KEY (no_ligmvt)
+);
+
+CREATE TABLE detmvt
+(
+	no_detmvt int8 NOT NULL,
+	no_ligmvt int8,
+	no_article int8,
+	qt_liv int4 DEFAULT 0,
+	qt_lcde int4 DEFAULT 0,
+	qtegratuite int4 DEFAULT 0,
+	pa_hc numeric(15,4) DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pa_hc2 numeric(15,4) DEFAULT 0,
+	pa2 numeric(15,4) DEFAULT 0,
+	pv2 numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_detmvt)
+);
+
+-- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra
+CREATE TABLE enttra
+(
+	no_enttra int8 NOT NULL,
+	no_collection int8,
+	code_ent varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	date_ent timestamp,
+	coef_pa numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	tag varchar(64) DEFAULT '',
+	qt_t int4 DEFAULT 0,
+	qt_d int4 DEFAULT 0,
+	qt_a int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_enttra)
+);
+
+CREATE TABLE ligtra
+(
+	no_ligtra int8 NOT NULL,
+	no_magasinc int8,
+	no_magasind int8,
+	no_enttra int8,
+	no_critmod int8,
+	code_ligne varchar(64) DEFAULT '',
+	date_tra timestamp,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_ligtra)
+);
+
+CREATE TABLE dettra
+(
+	no_dettra int8 NOT NULL,
+	no_ligtra int8,
+	no_articlec int8,
+	no_articled int8,
+	qt_t int4 DEFAULT 0,
+	qt_d int4 DEFAULT 0,
+	qt_a int4 DEFAULT 0,
+	pad numeric(15,4) DEFAULT 0,
+	pvd numeric(15,4) DEFAULT 0,
+	pac numeric(15,4) DEFAULT 0,
+	pvc numeric(15,4) DEFAULT 0,
+	taxed1 numeric(15,4) DEFAULT 0,
+	taxed2 numeric(15,4) DEFAULT 0,
+	taxec1 numeric(15,4) DEFAULT 0,
+	taxec2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_dettra)
+);
+
+-- ---------------------------------------------------------------------------
+-- Historique client, comptes clients, parités, fournisseurs, soldes
+-- ---------------------------------------------------------------------------
+
+-- Modèle et coloris dénormalisés pour l'historique client (InstMajClient)
+CREATE TABLE modcrit
+(
+	no_modcrit int8 NOT NULL,
+	no_modele int8,
+	no_critmod int8,
+	code_modele varchar(64) DEFAULT '',
+	libmod varchar(128) DEFAULT '',
+	libcrit varchar(128) DEFAULT '',
+	categorie1 varchar(128) DEFAULT '',
+	categorie2 varchar(128) DEFAULT '',
+	categorie3 varchar(128) DEFAULT '',
+	categorie4 varchar(128) DEFAULT '',
+	niveau1 varchar(128) DEFAULT '',
+	niveau2 varchar(128) DEFAULT '',
+	niveau3 varchar(128) DEFAULT '',
+	niveau4 varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_modcrit)
+);
+
+-- Achats d'un client (Add.Achats, Update.Achats)
+CREATE TABLE achats
+(
+	no_achats int8 NOT NULL,
+	no_membre int8,
+	no_sous_famille int8,
+	no_marque int8,
+	no_magasin int8,
+	no_detvte int8,
+	no_modcrit int8,
+	no_libtaille int8,
+	date_vte timestamp,
+	caisse int4 DEFAULT 0,
+	n_debit int8 DEFAULT 0,
+	qt_vte int4 DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	pvt numeric(15,4) DEFAULT 0,
+	libtaille varchar(64) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_achats)
+);
+
+-- Compte client (Add.Compte, Update.Compte)
+CREATE TABLE compte
+(
+	no_compte int8 NOT NULL,
+	no_membre int8,
+	no_magasin int8,
+	no_modreg int8,
+	no_reglement int8,
+	date_vte date,
+	date_dif timestamp,
+	caisse int4 DEFAULT 0,
+	n_debit int8 DEFAULT 0,
+	type_reg varchar(16) DEFAULT '',
+	rg numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_compte)
+);
+
+-- Parité d'une monnaie sur une période (InstArticle)
+CREATE TABLE parites
+(
+	no_parites int8 NOT NULL,
+	no_monnaies int8,
+	date_debut timestamp,
+	date_fin timestamp,
+	parite numeric(15,6) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_parites)
+);
+
+CREATE TABLE lienfourmarque
+(
+	no_lienfourmarque int8 NOT NULL,
+	no_fournisseur int8,
+	no_marque int8,
+	PRIMARY KEY (no_lienfourmarque)
+);
+
+-- Soldes (InsAddSolde : p1..p6 et pvs1..pvs6, MaxP100 = 6)
+CREATE TABLE soldeentete
+(
+	no_soldeentete int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_soldeentete)
+);
+
+CREATE TABLE soldemagasin
+(
+	no_soldemagasin int8 NOT NULL,
+	no_soldeentete int8,
+	no_magasin int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_soldemagasin)
+);
+
+CREATE TABLE soldeprix
+(
+	no_soldeprix int8 NOT NULL,
+	no_soldemagasin int8,
+	no_article int8,
+	p1 numeric(15,4) DEFAULT 0,
+	pvs1 numeric(15,4) DEFAULT 0,
+	p2 numeric(15,4) DEFAULT 0,
+	pvs2 numeric(15,4) DEFAULT 0,
+	p3 numeric(15,4) DEFAULT 0,
+	pvs3 numeric(15,4) DEFAULT 0,
+	p4 numeric(15,4) DEFAULT 0,
+	pvs4 numeric(15,4) DEFAULT 0,
+	p5 numeric(15,4) DEFAULT 0,
+	pvs5 numeric(15,4) DEFAULT 0,
+	p6 numeric(15,4) DEFAULT 0,
+	pvs6 numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_soldeprix)
+);
+
+-- ---------------------------------------------------------------------------
+-- Saisies par lecteur de codes barres (073) traitées par le service (070 MAJ*Bar)
+-- et inventaires (035) ; maj = DalvaFen.OuiNon
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE entrecbar
+(
+	no_entrecbar int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	coef_pa numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entrecbar)
+);
+
+CREATE TABLE reccode
+(
+	no_reccode int8 NOT NULL,
+	no_entrecbar int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	pa numeric(15,4) DEFAULT 0,
+	pv numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_reccode)
+);
+
+CREATE TABLE lienrecbar
+(
+	no_lienrecbar int8 NOT NULL,
+	no_entrecbar int8,
+	no_entcde int8,
+	PRIMARY KEY (no_lienrecbar)
+);
+
+CREATE TABLE entprixbar
+(
+	no_entprixbar int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	no_soldeentete int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	ndemarque int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entprixbar)
+);
+
+CREATE TABLE prixcode
+(
+	no_prixcode int8 NOT NULL,
+	no_entprixbar int8,
+	code varchar(64) DEFAULT '',
+	pv numeric(15,4) DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_prixcode)
+);
+
+CREATE TABLE entmvtbar
+(
+	no_entmvtbar int8 NOT NULL,
+	no_collection int8,
+	no_magasin int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entmvtbar)
+);
+
+CREATE TABLE mvtcode
+(
+	no_mvtcode int8 NOT NULL,
+	no_entmvtbar int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_mvtcode)
+);
+
+CREATE TABLE enttrabar
+(
+	no_enttrabar int8 NOT NULL,
+	no_collection int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	coef_pa numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_enttrabar)
+);
+
+CREATE TABLE tracode
+(
+	no_tracode int8 NOT NULL,
+	no_enttrabar int8,
+	no_magasinc int8,
+	no_magasind int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_tracode)
+);
+
+CREATE TABLE lientrabar
+(
+	no_lientrabar int8 NOT NULL,
+	no_enttrabar int8,
+	no_enttra int8,
+	PRIMARY KEY (no_lientrabar)
+);
+
+-- Inventaire : state = InventaireStates, filtre = sélection XML ; date lue en texte
+CREATE TABLE invent
+(
+	no_invent int8 NOT NULL,
+	no_entmvt int8,
+	no_monnaies int8,
+	libelle varchar(128) DEFAULT '',
+	date timestamp,
+	date_derniere_prepa timestamp,
+	percentprepa int4 DEFAULT 0,
+	filtre varchar DEFAULT '',
+	priv int4 DEFAULT 0,
+	state int4 DEFAULT 0,
+	PRIMARY KEY (no_invent)
+);
+
+CREATE TABLE entinvbar
+(
+	no_entinvbar int8 NOT NULL,
+	no_invent int8,
+	no_magasin int8,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_entinvbar)
+);
+
+CREATE TABLE invcode
+(
+	no_invcode int8 NOT NULL,
+	no_entinvbar int8,
+	code varchar(64) DEFAULT '',
+	qte_d int4 DEFAULT 0,
+	qte_m int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_invcode)
+);
+
+CREATE TABLE invarticle
+(
+	no_invarticle int8 NOT NULL,
+	no_invent int8,
+	no_article int8,
+	qsi int4 DEFAULT 0,
+	qsr int4 DEFAULT 0,
+	qsb int4 DEFAULT 0,
+	pamp numeric(15,4) DEFAULT 0,
+	decote numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_invarticle)
+);
+
+-- ---------------------------------------------------------------------------
+-- Sites internet (Add.SiteInternet) : catalogue publié par site
+-- (InstPublishCritmod) et commandes clients (InstMajCdeCli, InstAnnulationCdeCli)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE si_site
+(
+	no_si_site int8 NOT NULL,
+	no_vendeur int8,
+	no_profil int8,
+	no_magasin int8,
+	no_typecarte int8,
+	no_si_template int8,
+	no_sequencephoto int8,
+	flags int4 DEFAULT 0,
+	caisse int4 DEFAULT 0,
+	lang_iso varchar(8) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	title varchar(255) DEFAULT '',
+	description varchar DEFAULT '',
+	keywords varchar DEFAULT '',
+	main_domain_name varchar(255) DEFAULT '',
+	stock_differe int4 DEFAULT 0,
+	closed int4 DEFAULT 0,
+	stock_method int4 DEFAULT 0,
+	newproducts_days int4 DEFAULT 0,
+	mails_template varchar DEFAULT '',
+	auth_id varchar(255) DEFAULT '',
+	contact_mail varchar(255) DEFAULT '',
+	payment_config varchar DEFAULT '',
+	params varchar DEFAULT '',
+	ips_sync varchar(64) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_site)
+);
+
+CREATE TABLE si_rayon
+(
+	no_si_rayon int8 NOT NULL,
+	no_rayon int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_rayon)
+);
+CREATE TABLE si_famille
+(
+	no_si_famille int8 NOT NULL,
+	no_famille int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_famille)
+);
+CREATE TABLE si_sous_famille
+(
+	no_si_sous_famille int8 NOT NULL,
+	no_sous_famille int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_sous_famille)
+);
+CREATE TABLE si_marque
+(
+	no_si_marque int8 NOT NULL,
+	no_marque int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_marque)
+);
+CREATE TABLE si_modele
+(
+	no_si_modele int8 NOT NULL,
+	no_modele int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_modele)
+);
+CREATE TABLE si_categorie1
+(
+	no_si_categorie1 int8 NOT NULL,
+	no_categorie1 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie1)
+);
+CREATE TABLE si_categorie2
+(
+	no_si_categorie2 int8 NOT NULL,
+	no_categorie2 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie2)
+);
+CREATE TABLE si_categorie3
+(
+	no_si_categorie3 int8 NOT NULL,
+	no_categorie3 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie3)
+);
+CREATE TABLE si_categorie4
+(
+	no_si_categorie4 int8 NOT NULL,
+	no_categorie4 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_categorie4)
+);
+CREATE TABLE si_theme
+(
+	no_si_theme int8 NOT NULL,
+	no_theme int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	PRIMARY KEY (no_si_theme)
+);
+
+CREATE TABLE si_critmod
+(
+	no_si_critmod int8 NOT NULL,
+	no_critmod int8,
+	no_si_site int8,
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_critmod)
+);
+
+-- etat = CdeClientState
+CREATE TABLE si_entcdecli
+(
+	no_si_entcdecli int8 NOT NULL,
+	no_si_site int8,
+	no_membre int8,
+	no_magasin int8,
+	no_adresses int8,
+	code_ent varchar(64) DEFAULT '',
+	date_cde timestamp,
+	date_annulation timestamp,
+	etat int4 DEFAULT 0,
+	typecommande int4 DEFAULT 0,
+	texte varchar DEFAULT '',
+	tag varchar(64) DEFAULT '',
+	no_external varchar(64) DEFAULT '',
+	refrelais varchar(64) DEFAULT '',
+	no_si_transporteur int8,
+	no_si_entcde_adr_liv int8,
+	fianet_sac int4 DEFAULT 0,
+	fianet_sac_info varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_entcdecli)
+);
+
+CREATE TABLE si_ligcdecli
+(
+	no_si_ligcdecli int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_critmod int8,
+	codeligne varchar(64) DEFAULT '',
+	PRIMARY KEY (no_si_ligcdecli)
+);
+
+CREATE TABLE si_detcdecli
+(
+	no_si_detcdecli int8 NOT NULL,
+	no_si_ligcdecli int8,
+	no_article int8,
+	qte_cde int4 DEFAULT 0,
+	qte_exp int4 DEFAULT 0,
+	qte_annul int4 DEFAULT 0,
+	pvuttc numeric(15,4) DEFAULT 0,
+	pvuttc_normal numeric(15,4) DEFAULT 0,
+	taxe1 numeric(15,4) DEFAULT 0,
+	taxe2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_si_detcdecli)
+);
+
+-- Add.Si_Reglement
+CREATE TABLE si_reglement
+(
+	no_si_reglement int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_reglement int8,
+	date_regl timestamp,
+	montant numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_si_reglement)
+);
+
+-- ---------------------------------------------------------------------------
+-- Comptabilité (MetierCptCompte, journaux 050) : lien = LienCompta, sens = SensCompta
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE cpt_compte
+(
+	no_cpt_compte int8 NOT NULL,
+	compte varchar(32) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	lien int4 DEFAULT 0,
+	sens int4 DEFAULT 0,
+	no_magasin int8,
+	no_societe int8,
+	no_fournisseur int8,
+	no_familleclient int8,
+	no_reglement int8,
+	no_membre int8,
+	no_groupe_taxe int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cpt_compte)
+);
+
+CREATE TABLE cpt_liencomptarfs
+(
+	no_cpt_liencomptarfs int8 NOT NULL,
+	no_cpt_compte int8,
+	no_sous_famille int8,
+	PRIMARY KEY (no_cpt_liencomptarfs)
+);
+
+-- ---------------------------------------------------------------------------
+-- Banques (InfosBanque, InfosCompteBancaire) et états (MReportDesigner, WCCTest)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE banque
+(
+	no_banque int8 NOT NULL,
+	no_pays int8,
+	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_banque)
+);
+
+CREATE TABLE comptebanque
+(
+	no_comptebanque int8 NOT NULL,
+	no_banque int8,
+	nom varchar(128) DEFAULT '',
+	domiciliation varchar(128) DEFAULT '',
+	codebanque varchar(16) DEFAULT '',
+	codeguichet varchar(16) DEFAULT '',
+	numerocompte varchar(32) DEFAULT '',
+	clerib varchar(4) DEFAULT '',
+	typebanque int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_comptebanque)
+);
+
+CREATE TABLE mr_report
+(
+	no_mr_report int8 NOT NULL,
+	uid_export varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	loc_path varchar(255) DEFAULT '',
+	xml_def varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_mr_report)
+);
+
+CREATE TABLE mr_filtre
+(
+	no_mr_filtre int8 NOT NULL,
+	no_profil int8,
+	nom varchar(128) DEFAULT '',
+	concerned_tables varchar DEFAULT '',
+	xml_def varchar DEFAULT '',
+	PRIMARY KEY (no_mr_filtre)
+);
+
+-- ---------------------------------------------------------------------------
+-- Plans d'achat (060, GenPlan du service) : detplan porte les axes du niveau
+-- de détail choisi (niveaudetail) et les quantités et montants par axe
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE entplan
+(
+	no_entplan int8 NOT NULL,
+	no_collection int8,
+	no_collectionref int8,
+	filtrexml varchar DEFAULT '',
+	niveaudetail int4 DEFAULT 0,
+	niveausaisie int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entplan)
+);
+
+CREATE TABLE detplan
+(
+	no_detplan int8 NOT NULL,
+	no_entplan int8,
+	no_critmod int8,
+	no_modele int8,
+	no_niveau1 int8,
+	no_niveau2 int8,
+	no_niveau3 int8,
+	no_niveau4 int8,
+	no_categorie1 int8,
+	no_categorie2 int8,
+	no_categorie3 int8,
+	no_categorie4 int8,
+	no_marque int8,
+	no_sous_famille int8,
+	no_famille int8,
+	no_rayon int8,
+	no_libtaille int8,
+	qtecde int4 DEFAULT 0,
+	pacde numeric(15,4) DEFAULT 0,
+	qtesai int4 DEFAULT 0,
+	pasai numeric(15,4) DEFAULT 0,
+	qtestodeb int4 DEFAULT 0,
+	pastodeb numeric(15,4) DEFAULT 0,
+	qtestofin int4 DEFAULT 0,
+	pastofin numeric(15,4) DEFAULT 0,
+	qtevte int4 DEFAULT 0,
+	pavte numeric(15,4) DEFAULT 0,
+	qtevts int4 DEFAULT 0,
+	pavts numeric(15,4) DEFAULT 0,
+	qteencours int4 DEFAULT 0,
+	paencours numeric(15,4) DEFAULT 0,
+	qterestcde int4 DEFAULT 0,
+	parestcde numeric(15,4) DEFAULT 0,
+	ca numeric(15,4) DEFAULT 0,
+	remise numeric(15,4) DEFAULT 0,
+	solde numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_detplan)
+);
+
+-- ---------------------------------------------------------------------------
+-- Clés étrangères : la réplication s'en sert pour les liens (InstInsLien,
+-- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
+-- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
+-- Vérifiées en fin de transaction : l'ordre des instructions d'une opération est libre.
+-- ---------------------------------------------------------------------------
+
+ALTER TABLE listesequencephoto ADD FOREIGN KEY (no_photo) REFERENCES photo (no_photo) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE listesequencephoto ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE societe ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE societe ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasinphoto ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasinphoto ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin_groupe ADD FOREIGN KEY (no_groupe_magasins) REFERENCES groupe_magasins (no_groupe_magasins) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE magasin_groupe ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE profil ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE profil ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE groupe_profils_composition ADD FOREIGN KEY (no_groupe_profils) REFERENCES groupe_profils (no_groupe_profils) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE groupe_profils_composition ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE params_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE params_magasin_profil ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE params_magasin_profil ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_replicateur ADD FOREIGN KEY (no_replicateur_maitre) REFERENCES rep_replicateur (no_rep_replicateur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_replicateur ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_replicateur ADD FOREIGN KEY (no_groupe_magasins) REFERENCES groupe_magasins (no_groupe_magasins) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_token ADD FOREIGN KEY (no_rep_replicateur) REFERENCES rep_replicateur (no_rep_replicateur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_wanted_token ADD FOREIGN KEY (no_rep_replicateur) REFERENCES rep_replicateur (no_rep_replicateur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_wanted_token ADD FOREIGN KEY (no_rep_replicateur_from) REFERENCES rep_replicateur (no_rep_replicateur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE rep_sync ADD FOREIGN KEY (no_rep_replicateur) REFERENCES rep_replicateur (no_rep_replicateur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE crontab ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE crontab ADD FOREIGN KEY (no_rep_replicateur) REFERENCES rep_replicateur (no_rep_replicateur) DEFERRABLE INITIALLY DEFERRED;
+
+ALTER TABLE logapplicatif ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detlog ADD FOREIGN KEY (no_logapplicatif) REFERENCES logapplicatif (no_logapplicatif) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE famille ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE grille_taille ADD FOREIGN KEY (no_groupe_taille) REFERENCES groupe_taille (no_groupe_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE libtaille ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE taxe ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE taxe ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE tauxtaxe ADD FOREIGN KEY (no_taxe) REFERENCES taxe (no_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE fournisseur ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE marque ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE sous_famille ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modele ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critmod ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critcode ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critcode ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE critcode ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE article ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE article ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE pamonnaies ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE pamonnaies ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE theme ADD FOREIGN KEY (no_groupetheme) REFERENCES groupetheme (no_groupetheme) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE thememodele ADD FOREIGN KEY (no_theme) REFERENCES theme (no_theme) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE thememodele ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE membre ADD FOREIGN KEY (no_familleclient) REFERENCES familleclient (no_familleclient) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE adresses ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE adresses ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cartemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cartemagasin ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE selecteur ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE carte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE codecarte ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE codecarte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE vendeur ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE vendeur ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE vendeur ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entvte ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE gestioncaisse ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE gestioncaisse ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvte ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE reglement ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE bon ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE bon ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE bon ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modreg ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modreg ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modreg ADD FOREIGN KEY (no_bon) REFERENCES bon (no_bon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entcde ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entcde ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entcde ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entcde ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligcde ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligcde ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detcde ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detcde ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_entmvt) REFERENCES entmvt (no_entmvt) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detmvt ADD FOREIGN KEY (no_ligmvt) REFERENCES ligmvt (no_ligmvt) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detmvt ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE enttra ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligtra ADD FOREIGN KEY (no_magasinc) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligtra ADD FOREIGN KEY (no_magasind) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligtra ADD FOREIGN KEY (no_enttra) REFERENCES enttra (no_enttra) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE familleclient ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modcrit ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modcrit ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_detvte) REFERENCES detvte (no_detvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_modcrit) REFERENCES modcrit (no_modcrit) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE achats ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE compte ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE compte ADD FOREIGN KEY (no_modreg) REFERENCES modreg (no_modreg) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE compte ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE parites ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE soldemagasin ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE soldemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE soldeprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entrecbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entrecbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE reccode ADD FOREIGN KEY (no_entrecbar) REFERENCES entrecbar (no_entrecbar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lienrecbar ADD FOREIGN KEY (no_entrecbar) REFERENCES entrecbar (no_entrecbar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lienrecbar ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entprixbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entprixbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entprixbar ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE prixcode ADD FOREIGN KEY (no_entprixbar) REFERENCES entprixbar (no_entprixbar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvtbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvtbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtcode ADD FOREIGN KEY (no_entmvtbar) REFERENCES entmvtbar (no_entmvtbar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE enttrabar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE tracode ADD FOREIGN KEY (no_enttrabar) REFERENCES enttrabar (no_enttrabar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE tracode ADD FOREIGN KEY (no_magasinc) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE tracode ADD FOREIGN KEY (no_magasind) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lientrabar ADD FOREIGN KEY (no_enttrabar) REFERENCES enttrabar (no_enttrabar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lientrabar ADD FOREIGN KEY (no_enttra) REFERENCES enttra (no_enttra) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invent ADD FOREIGN KEY (no_entmvt) REFERENCES entmvt (no_entmvt) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invent ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entinvbar ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entinvbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invcode ADD FOREIGN KEY (no_entinvbar) REFERENCES entinvbar (no_entinvbar) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invarticle ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invarticle ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_site ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_site ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_site ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_site ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_site ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_rayon ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_rayon ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_famille ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_famille ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_sous_famille ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_sous_famille ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_marque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_marque ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modele ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modele ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie1 ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie1 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie2 ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie2 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie3 ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie3 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie4 ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie4 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_theme ADD FOREIGN KEY (no_theme) REFERENCES theme (no_theme) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_theme ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_critmod ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_critmod ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_si_ligcdecli) REFERENCES si_ligcdecli (no_si_ligcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_reglement ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_reglement ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE bon ADD FOREIGN KEY (no_modreg) REFERENCES modreg (no_modreg) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_familleclient) REFERENCES familleclient (no_familleclient) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_compte ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_cpt_compte) REFERENCES cpt_compte (no_cpt_compte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE banque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE comptebanque ADD FOREIGN KEY (no_banque) REFERENCES banque (no_banque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mr_filtre ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entplan ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_entplan) REFERENCES entplan (no_entplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entplan ADD FOREIGN KEY (no_collectionref) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
