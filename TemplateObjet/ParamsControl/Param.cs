@@ -17,10 +17,17 @@ namespace TemplateObjet.ParamsControl
         private readonly object _DefaultValue;
         private readonly ParamLocation _SaveMethod;
         private readonly string _Description;
+        private readonly object _Configuration;
 
-        public Param(string Category, string Name, string Title, ParamType Type, object DefaultValue, ParamLocation SaveMethod, string Description = "")
+        /// <summary>
+        /// Configuration : données propres au contrôle de saisie (liste des choix, fonction de
+        /// configuration…).
+        /// </summary>
+        public Param(string Category, string Name, string Title, ParamType Type, object DefaultValue, ParamLocation SaveMethod, string Description = "", object[] Configuration = null)
             : this(Category, Name, 0, Title, Type, DefaultValue, SaveMethod, Description)
-        { }
+        {
+            _Configuration = Configuration;
+        }
 
         /// <summary>
         /// Order classe le paramètre dans sa catégorie (croissant ; à égalité, l'ordre de déclaration).
@@ -51,9 +58,9 @@ namespace TemplateObjet.ParamsControl
         public string Description { get { return _Description; } }
 
         /// <summary>
-        /// Données propres au contrôle de saisie (liste des choix, fonction de configuration…).
+        /// Données propres au contrôle de saisie (liste des choix, fonction de configuration…), ou null.
         /// </summary>
-        public object Configuration { get; set; }
+        public object Configuration { get { return _Configuration; } }
 
         public override string ToString()
         {

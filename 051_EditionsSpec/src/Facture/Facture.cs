@@ -4,6 +4,7 @@ using System.Globalization;
 using PdfSharp.Drawing;
 using TemplateObjet;
 using TemplateObjet.API;
+using TemplateObjet.ParamsControl;
 
 namespace EditionsSpec.Facture
 {
