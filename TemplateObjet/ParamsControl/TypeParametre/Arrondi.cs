@@ -6,7 +6,7 @@ namespace TemplateObjet.ParamsControl.TypeParametre
     /// <summary>
     /// Règle d'arrondi des prix, par tranches de montant (BorneArrondis).
     /// </summary>
-    public class Arrondi
+    public class Arrondi : SerializableXml<Arrondi>
     {
         public List<BorneArrondi> BorneArrondis = new List<BorneArrondi>();
 
