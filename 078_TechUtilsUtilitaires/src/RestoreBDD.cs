@@ -1,6 +1,7 @@
 using System;
 using DalvaFen;
 using RepGestionSQL;
+using TemplateObjet;
 using TechUtils.InterfaceUtiltaires;
 
 namespace TechUtils.Utilitaires

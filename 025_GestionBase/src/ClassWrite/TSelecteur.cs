@@ -111,7 +111,7 @@ namespace GestionBase.ClassWrite
             get
             {
                 if (_Arrondi == null)
-                    _Arrondi = SerializableXml<Arrondi>.LoadFromXML(_C_Arrondi);
+                    _Arrondi = TemplateObjet.SerializableXml<Arrondi>.LoadFromXML(_C_Arrondi);
                 return _Arrondi;
             }
         }
