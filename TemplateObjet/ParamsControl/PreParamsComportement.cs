@@ -6,8 +6,8 @@ namespace TemplateObjet.ParamsControl
     /// <summary>
     /// Comportement de l'application pour l'utilisateur connecté : nombre de décimales, libellés des
     /// niveaux et catégories, valeurs par défaut des fiches, options de génération des codes barres,
-    /// délais de l'interface… Chaque propriété porte la valeur du paramètre de même nom ; un objet
-    /// neuf porte les valeurs par défaut.
+    /// délais de l'interface… Un objet neuf porte les valeurs par défaut ; les modules les règlent
+    /// d'après les paramètres (ApplyParams).
     /// </summary>
     public class PreParamsComportement
     {

@@ -3,8 +3,8 @@ using System.Drawing;
 namespace TemplateObjet.ParamsControl
 {
     /// <summary>
-    /// Thème graphique : couleurs et polices de l'interface et des pages HTML. Chaque propriété
-    /// porte la valeur du paramètre de même nom ; un objet neuf porte les couleurs par défaut.
+    /// Thème graphique : couleurs et polices de l'interface et des pages HTML. Un objet neuf porte
+    /// les couleurs par défaut ; les modules les règlent d'après les paramètres (ApplyParams).
     /// </summary>
     public class PreParamsTheme
     {
