@@ -7,8 +7,9 @@ using System.Runtime.Serialization;
 namespace TemplateObjet
 {
 	/// <summary>
-	/// Marque un champ qui ne doit pas être recopié par le clonage automatique (<see cref="AutoObject.StaticClone(object)"/>)
-	/// ni pris en compte par la comparaison automatique : le clone garde la valeur donnée par son constructeur.
+	/// Marque un champ qui n'est pas copié en profondeur par le clonage automatique (<see cref="AutoObject.StaticClone(object)"/>) :
+	/// le clone partage la même référence (données de référence, ressources graphiques...). Le champ n'est pas pris en compte
+	/// par la comparaison automatique.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
 	public class NonClone : Attribute
@@ -26,8 +27,8 @@ namespace TemplateObjet
 	}
 
 	/// <summary>
-	/// Clonage et comparaison en profondeur par réflexion, champ par champ (champs privés des classes de base compris),
-	/// en ignorant les champs marqués <see cref="NonClone"/>. Sert aussi de classe de base aux objets qui n'ont pas à
+	/// Clonage et comparaison en profondeur par réflexion, champ par champ (champs privés des classes de base compris) ;
+	/// les champs marqués <see cref="NonClone"/> sont partagés par le clone et ignorés par la comparaison. Sert aussi de classe de base aux objets qui n'ont pas à
 	/// écrire leur propre clonage.
 	/// </summary>
 	[Serializable]
@@ -104,7 +105,16 @@ namespace TemplateObjet
 			if (Source is IDictionary && !T.IsValueType)
 				return CloneDictionary(Analyse, (IDictionary)Source, T);
 
-			object Clone = CreateInstance(T);
+			// Les objets du framework qui savent se copier (polices, images...) ne sont pas copiés champ par champ
+			if (Source is ICloneable && !(Source is ICollection) && IsFramework(T))
+			{
+				object Copie = ((ICloneable)Source).Clone();
+				if (!T.IsValueType)
+					Analyse[Source] = Copie;
+				return Copie;
+			}
+
+			object Clone = FormatterServices.GetUninitializedObject(T);
 			if (!T.IsValueType)
 				Analyse[Source] = Clone;
 			CopyFields(Analyse, Source, Clone, T, false);
@@ -156,8 +166,9 @@ namespace TemplateObjet
 				foreach (FieldInfo Field in Current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (Field.IsDefined(typeof(NonClone), true))
-						continue;
-					Field.SetValue(Clone, CloneValue(Analyse, Field.GetValue(Source)));
+						Field.SetValue(Clone, Field.GetValue(Source));
+					else
+						Field.SetValue(Clone, CloneValue(Analyse, Field.GetValue(Source)));
 				}
 			}
 		}
@@ -173,8 +184,14 @@ namespace TemplateObjet
 			return FormatterServices.GetUninitializedObject(T);
 		}
 
+		private static bool IsFramework(Type T)
+		{
+			string Nom = T.Assembly.GetName().Name;
+			return Nom == "mscorlib" || Nom == "System" || Nom.StartsWith("System.");
+		}
+
 		/// <summary>
-		/// Valeurs partagées entre l'original et le clone (non modifiables, ou qui ne se copient pas)
+		/// Valeurs partagées entre l'original et le clone (non modifiables, ou qui ne se copient pas : contrôles, flux...)
 		/// </summary>
 		private static bool IsImmutable(Type T)
 		{
@@ -182,7 +199,8 @@ namespace TemplateObjet
 				|| T == typeof(TimeSpan) || T == typeof(Guid) || T == typeof(DateTimeOffset) || T.IsPointer
 				|| T == typeof(IntPtr) || T == typeof(UIntPtr) || typeof(Delegate).IsAssignableFrom(T)
 				|| typeof(MemberInfo).IsAssignableFrom(T) || T == typeof(System.Reflection.Pointer)
-				|| typeof(System.Globalization.CultureInfo).IsAssignableFrom(T);
+				|| typeof(System.Globalization.CultureInfo).IsAssignableFrom(T)
+				|| (typeof(MarshalByRefObject).IsAssignableFrom(T) && !typeof(ICloneable).IsAssignableFrom(T));
 		}
 		#endregion
 
