@@ -29,9 +29,10 @@ namespace TemplateObjet.API
         }
 
         /// <summary>
-        /// Lit une date saisie. Accepte les formats de la culture courante ("25/12/2024", "25/12"
-        /// pour l'année en cours) et les chiffres seuls : "2512" (jour et mois), "251224" et
-        /// "25122024". Lève une FormatException si la saisie ne se lit pas.
+        /// Lit une date saisie. Accepte les chiffres seuls : "2512" (jour et mois de l'année en
+        /// cours), "251224" et "25122024" ; les formats de la culture courante ; et les nombres
+        /// séparés dans l'ordre jour, mois, année ("25/12", "25-12-24", "25.12.2024").
+        /// Lève une FormatException si la saisie ne se lit pas.
         /// </summary>
         public static DateTime GetDate(string Saisie)
         {
@@ -52,7 +53,25 @@ namespace TemplateObjet.API
             }
             if (DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out result))
                 return result;
-            return DateTime.Parse(s, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces);
+            return JourMoisAnnee(s);
+        }
+
+        /// <summary>
+        /// Date écrite en nombres séparés, dans l'ordre jour, mois, année (année en cours si absente,
+        /// sur deux chiffres ramenée au siècle par le calendrier).
+        /// </summary>
+        private static DateTime JourMoisAnnee(string s)
+        {
+            string[] parts = s.Split(new char[] { '/', '-', '.', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if ((parts.Length != 2 && parts.Length != 3) || !Array.TrueForAll(parts, IsChiffres))
+                throw new FormatException();
+            int annee = DateTime.Today.Year;
+            if (parts.Length == 3)
+            {
+                annee = int.Parse(parts[2]);
+                if (parts[2].Length <= 2) annee = CultureInfo.CurrentCulture.Calendar.ToFourDigitYear(annee);
+            }
+            return new DateTime(annee, int.Parse(parts[1]), int.Parse(parts[0]));
         }
 
         /// <summary>
@@ -116,7 +135,7 @@ namespace TemplateObjet.API
         /// Calcule une date à partir d'un script où &lt;Day&gt; est le jour de Reference,
         /// &lt;EndDay&gt; le dernier jour de son mois, &lt;Month&gt; son mois, &lt;Year&gt; son année et
         /// &lt;YearPlus1&gt; l'année suivante : "&lt;EndDay&gt;/12/&lt;Year&gt;" donne le 31 décembre de
-        /// l'année de Reference. Le résultat est lu par GetDate.
+        /// l'année de Reference. Le résultat est lu dans l'ordre jour, mois, année.
         /// </summary>
         public static DateTime ScriptDate(DateTime Reference, string Script)
         {
@@ -126,11 +145,12 @@ namespace TemplateObjet.API
                 .Replace("<Month>", Reference.Month.ToString("00"))
                 .Replace("<YearPlus1>", (Reference.Year + 1).ToString("0000"))
                 .Replace("<Year>", Reference.Year.ToString("0000"));
-            return GetDate(s);
+            return JourMoisAnnee(s.Trim());
         }
 
         private static bool IsChiffres(string s)
         {
+            if (s.Length == 0) return false;
             foreach (char c in s)
                 if (c < '0' || c > '9') return false;
             return true;

@@ -56,13 +56,21 @@ namespace TemplateObjet.ParamsControl
         }
 
         /// <summary>
-        /// La catégorie de ce nom, ou null.
+        /// Les catégories déclarées, plus une catégorie racine (libellé = nom) pour chaque parent
+        /// nommé mais non déclaré : ("Theme", "VReport", …) range VReport sous une racine "Theme".
         /// </summary>
-        private ParamCategory GetCategory(string Name)
+        private Dictionary<string, ParamCategory> CategoriesAvecParents(out List<ParamCategory> Liste)
         {
-            ParamCategory c;
-            if (Name != null && _CategoriesByName.TryGetValue(Name, out c)) return c;
-            return null;
+            Liste = new List<ParamCategory>(_Categories);
+            Dictionary<string, ParamCategory> parNom = new Dictionary<string, ParamCategory>(_CategoriesByName);
+            foreach (ParamCategory c in _Categories)
+                if (c.ParentName != "" && !parNom.ContainsKey(c.ParentName))
+                {
+                    ParamCategory racine = new ParamCategory("", c.ParentName, c.ParentName, "");
+                    parNom.Add(racine.Name, racine);
+                    Liste.Add(racine);
+                }
+            return parNom;
         }
 
         /// <summary>
@@ -96,30 +104,35 @@ namespace TemplateObjet.ParamsControl
         }
 
         /// <summary>
-        /// Catégorie racine (sans parent connu) de la catégorie du paramètre ; null si le paramètre
-        /// n'est dans aucune catégorie déclarée.
+        /// Catégorie racine de la catégorie du paramètre (une racine nommée comme parent sans être
+        /// déclarée est rendue comme une catégorie de même libellé) ; null si le paramètre n'est dans
+        /// aucune catégorie déclarée.
         /// </summary>
         public ParamCategory GetTopRootCategory(Param Param)
         {
             if (Param == null) return null;
-            ParamCategory cat = GetCategory(Param.Category);
+            List<ParamCategory> liste;
+            Dictionary<string, ParamCategory> parNom = CategoriesAvecParents(out liste);
+            ParamCategory cat;
+            if (!_CategoriesByName.TryGetValue(Param.Category, out cat)) return null;
             HashSet<string> vues = new HashSet<string>();
-            while (cat != null && vues.Add(cat.Name))
-            {
-                ParamCategory parent = GetCategory(cat.ParentName);
-                if (parent == null) break;
+            ParamCategory parent;
+            while (vues.Add(cat.Name) && cat.ParentName != "" && parNom.TryGetValue(cat.ParentName, out parent))
                 cat = parent;
-            }
             return cat;
         }
 
         /// <summary>
-        /// Arbre des catégories : les racines (catégories sans parent connu) et, sous chacune, ses
-        /// sous-catégories et ses paramètres. Un paramètre dont la catégorie n'est pas déclarée est
-        /// rangé dans la catégorie DefaultCategory si elle est déclarée, sinon il est laissé de côté.
+        /// Arbre des catégories : les racines et, sous chacune, ses sous-catégories et ses
+        /// paramètres (classés par ordre croissant). Un parent nommé mais non déclaré devient une
+        /// racine de même libellé. Un paramètre dont la catégorie n'est pas déclarée est rangé dans
+        /// la catégorie DefaultCategory si elle est déclarée, sinon il est laissé de côté.
         /// </summary>
         public CategoryTreeItem[] BuildCategoryTree(string DefaultCategory)
         {
+            List<ParamCategory> categories;
+            Dictionary<string, ParamCategory> parNom = CategoriesAvecParents(out categories);
+
             Dictionary<string, List<Param>> paramsParCategorie = new Dictionary<string, List<Param>>();
             foreach (Param p in Ordered)
             {
@@ -132,19 +145,19 @@ namespace TemplateObjet.ParamsControl
             }
 
             List<CategoryTreeItem> racines = new List<CategoryTreeItem>();
-            foreach (ParamCategory c in _Categories.OrderBy(c => c.Order))
-                if (!_CategoriesByName.ContainsKey(c.ParentName) || c.ParentName == c.Name)
-                    racines.Add(BuildItem(c, paramsParCategorie, new HashSet<string>()));
+            foreach (ParamCategory c in categories.OrderBy(c => c.Order))
+                if (c.ParentName == "" || c.ParentName == c.Name || !parNom.ContainsKey(c.ParentName))
+                    racines.Add(BuildItem(c, categories, paramsParCategorie, new HashSet<string>()));
             return racines.ToArray();
         }
 
-        private CategoryTreeItem BuildItem(ParamCategory Category, Dictionary<string, List<Param>> ParamsParCategorie, HashSet<string> Chemin)
+        private CategoryTreeItem BuildItem(ParamCategory Category, List<ParamCategory> Categories, Dictionary<string, List<Param>> ParamsParCategorie, HashSet<string> Chemin)
         {
             Chemin.Add(Category.Name);
             List<CategoryTreeItem> sous = new List<CategoryTreeItem>();
-            foreach (ParamCategory c in _Categories.OrderBy(c => c.Order))
-                if (c.ParentName == Category.Name && !Chemin.Contains(c.Name))
-                    sous.Add(BuildItem(c, ParamsParCategorie, Chemin));
+            foreach (ParamCategory c in Categories.OrderBy(c => c.Order))
+                if (c.ParentName == Category.Name && c.Name != Category.Name && !Chemin.Contains(c.Name))
+                    sous.Add(BuildItem(c, Categories, ParamsParCategorie, Chemin));
             Chemin.Remove(Category.Name);
 
             List<Param> liste;
