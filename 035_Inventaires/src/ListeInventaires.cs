@@ -392,7 +392,7 @@ namespace Inventaires
 				instrs.Add(GestionBase.Delete.Invent(((object[])e.ChampsDeSelection)[i].ToString(),((object[])e.Quarantaines)[i].ToString()));
 			}
 			if (instrs.Count > 0)
-				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), Constantes.RepPriorities.Standard, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);
+				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), Constantes.RepPriorities.Normal, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);
         }
 
         private void DelInvEnd(RepClient.RepMessage msg)

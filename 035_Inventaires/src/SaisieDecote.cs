@@ -335,7 +335,7 @@ namespace Inventaires
 						// between batches and never splits a batch.
 						Source.CancelCheck();
 						var job = new RepJob(ins) {
-							Priority = RepPriorities.Pri3, 
+							Priority = RepPriorities.RepSchedule, 
 							No_Magasins = new[] {kvp.Key}, 
 							JobType = (Inventaire.Private ? JobTypes.TempInventairePrivate : JobTypes.TempInventaire)
 						};
@@ -355,7 +355,7 @@ namespace Inventaires
 				// job never mixes articles from two stores.
 				if (ins.Count > 0) {
 					var job = new RepJob(ins) {
-						Priority = RepPriorities.Pri3, 
+						Priority = RepPriorities.RepSchedule, 
 						No_Magasins = new[] {kvp.Key}, 
 						JobType = (Inventaire.Private ? JobTypes.TempInventairePrivate : JobTypes.TempInventaire)
 					};

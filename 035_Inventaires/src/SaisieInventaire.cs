@@ -468,7 +468,7 @@ namespace Inventaires
 				RepJob job = new RepJob(GestionBase.Add.EntInvBar(LibelleInvent, No_Invent, No_Magasin, DateTime.Now, "", 0));
 				job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{No_Magasin};
 				// A private inventory is sent only to its store. Otherwise the job is sent to all.
-				if (Inventaire.Private) job.JobType = JobTypes.ToOnlyMag; else job.JobType = JobTypes.ToAll; // inventaire 
+				if (Inventaire.Private) job.JobType = JobTypes.TempInventairePrivate; else job.JobType = JobTypes.TempInventaire; // inventaire 
 				RepMessage msg = SGBDM.SendToReplicateur(OperationTraitment, job);
 				if (msg.AnswerCode != 250)
 					throw new RepException(msg);
@@ -652,7 +652,7 @@ namespace Inventaires
 				if (lstInstr.Value.Count > 0) {
 					RepJob job = new RepJob(lstInstr.Value);
 					job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{lstInstr.Key};
-					if (Inventaire.Private) job.JobType = JobTypes.ToOnlyMag; else job.JobType = JobTypes.ToAll;
+					if (Inventaire.Private) job.JobType = JobTypes.TempInventairePrivate; else job.JobType = JobTypes.TempInventaire;
 					RepMessage msg = SGBDM.SendToReplicateur(Args.SavingTraitment, job);
 					if (msg.AnswerCode != 250)
 						throw new RepException(msg);
@@ -1069,7 +1069,7 @@ namespace Inventaires
 				if (lstInstr.Value.Count > 0) {
 					RepJob job = new RepJob(lstInstr.Value);
 					job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{lstInstr.Key};
-					if (Inventaire.Private) job.JobType = JobTypes.ToOnlyMag; else job.JobType = JobTypes.ToAll;
+					if (Inventaire.Private) job.JobType = JobTypes.TempInventairePrivate; else job.JobType = JobTypes.TempInventaire;
 					RepMessage msg = SGBDM.SendToReplicateur(Reader, job);
 					if ( msg.AnswerCode != 250 )
 						throw new RepGestionBase.RepException( msg );

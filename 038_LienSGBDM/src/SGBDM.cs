@@ -447,8 +447,8 @@ namespace LienSGBDM
 
 		public static RepMessage SendToReplicateur(ProgressTraitment SendTraitment, string NomDeTransaction, Instructions Instructions, params string[] No_Magasins)
 		{
-			// Defaults to HighPriority and JobTypes.Instructions.
-			return SendToReplicateur(SendTraitment, NomDeTransaction, RepPriorities.HighPriority, JobTypes.Instructions, Instructions, No_Magasins);
+			// Defaults to HighPriority and JobTypes.Replication.
+			return SendToReplicateur(SendTraitment, NomDeTransaction, RepPriorities.HighPriority, JobTypes.Replication, Instructions, No_Magasins);
 		}
 
 		public static RepMessage SendToReplicateur(ProgressTraitment SendTraitment, Instructions Instructions, params string[] No_Magasins)

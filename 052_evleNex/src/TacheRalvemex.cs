@@ -384,13 +384,13 @@ namespace evleNex
                             // marks are sent only after the file and its counter are done.
                             if (InsUpdate.Count > 40)
                             {
-                                this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.High);
+                                this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.HighPriority);
                                 InsUpdate.Clear();
                             }
                         }
                         if (InsUpdate.Count > 0)
                         {
-                            this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.High);
+                            this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.HighPriority);
                             InsUpdate.Clear();
                         }
                         #endregion
@@ -618,13 +618,13 @@ namespace evleNex
 
                             if (InsUpdate.Count > 40)
                             {
-                                this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.High);
+                                this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.HighPriority);
                                 InsUpdate.Clear();
                             }
                         }
                         if (InsUpdate.Count > 0)
                         {
-                            this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.High);
+                            this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.HighPriority);
                             InsUpdate.Clear();
                         }
                         #endregion
@@ -874,13 +874,13 @@ namespace evleNex
 
                             if (InsUpdate.Count > 40)
                             {
-                                this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.High);
+                                this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.HighPriority);
                                 InsUpdate.Clear();
                             }
                         }
                         if (InsUpdate.Count > 0)
                         {
-                            this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.High);
+                            this.SendToReplicateur(CronTraitment, InsUpdate, SqlConnection, RepPriorities.HighPriority);
                             InsUpdate.Clear();
                         }
                         #endregion

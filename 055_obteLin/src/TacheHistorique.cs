@@ -614,7 +614,7 @@ namespace obteLin
             Operation Op = new Operation();
             Op.Instructions.Add(Instructions);
             Op.Priority = Constantes.RepPriorities.Normal;
-            Op.JobType = Constantes.JobTypes.Cron;
+            Op.JobType = Constantes.JobTypes.Replication;
             NoReturns Result = Op.TraitementOperation(Source, Environment, SqlConnection);
             return Result;
         }

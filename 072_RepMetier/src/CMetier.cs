@@ -353,7 +353,7 @@ namespace RepMetier
             return _RepPriorities;
         }
 
-        private JobTypes _JobTypes = JobTypes.RepliRelais;
+        private JobTypes _JobTypes = JobTypes.Replication;
         /// <summary>
         /// Indique le type de job de replication à lancer
         /// </summary>
@@ -921,7 +921,7 @@ namespace RepMetier
                 if ((_LogWriter != null) && (_LogWriter.LigneWriters.Count > 0))
                 {
                     ContextTransaction.ContexteMetier.ProgressTraitment.CancelCheck();
-                    ContextTransaction.Ret.Add(ContextTransaction.ContexteMetier.SendToReplicateur(_LogWriter.InstructionsWrite(), RepPriorities.AboveNormal, JobTypes.LogApplicatif, new string[0]));
+                    ContextTransaction.Ret.Add(ContextTransaction.ContexteMetier.SendToReplicateur(_LogWriter.InstructionsWrite(), RepPriorities.HighPriority, JobTypes.LogApplicatif, new string[0]));
                     NoReturn NRLog = ContextTransaction.Ret.ReturnNoReturn("logapplicatif");
                     if (NRLog != null)
                     {

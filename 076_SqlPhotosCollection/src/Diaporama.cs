@@ -850,7 +850,7 @@ namespace SqlPhotosCollection
 			_PhotosSizeMax = 0;
 			_DebLecture = System.DateTime.MinValue;
 			_AutoSauvegarde = true;
-			_RepPriorities = RepPriorities.LocalEtFichier;
+			_RepPriorities = RepPriorities.Local;
 			_OnePictureOnly = false;
 			_MetierSequencePhoto = null;
 			_MetierSequencePhotoEncoursDeLecture = null;

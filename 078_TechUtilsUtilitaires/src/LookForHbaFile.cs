@@ -162,7 +162,7 @@ namespace TechUtils.Utilitaires
                         // below 100. Views are counted too, even though they are skipped.
                         ParentForm.DoProgress(Cpt * 100 / Infos.Count);
                         Cpt++;
-                        if (Info.TypeTable == TypeTable.VIEW) continue;
+                        if (Info.TypeTable == TypeTable.View) continue;
                         Log(string.Format("Fichier en cours : {0}", Info.Table), IUtilitaires.LogType.Infos);
 
                         // Triggers are disabled so that the DELETE and the replayed INSERTs run

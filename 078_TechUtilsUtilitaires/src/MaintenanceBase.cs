@@ -19,7 +19,7 @@ namespace TechUtils.Utilitaires
                 foreach (DalvaFen.InfoTable Table in Schema)
                 {
                     CancelCheck();
-                    if (Table.TypeTable == DalvaFen.TypeTable.TABLE)
+                    if (Table.TypeTable == DalvaFen.TypeTable.Table)
                     {
                         Log(String.Format("Reindexation de la table «{0}»...", Table.Table), IUtilitaires.LogType.Step);
                         System.Data.IDbCommand Cmd = CreateQuery(String.Format("REINDEX TABLE {0}", Table.Table));

@@ -90,7 +90,7 @@ namespace TechUtils.Utilitaires
                         {
                             MaxTry++;
                             string Query = "DROP ";
-                            if (Tbl.TypeTable == TypeTable.TABLE)
+                            if (Tbl.TypeTable == TypeTable.Table)
                                 Query += "TABLE";
                             else
                                 Query += "VIEW";

@@ -102,7 +102,7 @@ namespace TemplateRecord
         protected virtual Constantes.RepPriorities GetOpPriority()
         {
             // Subclasses may lower or raise the priority sent with the deletion instructions.
-            return Constantes.RepPriorities.RepImortant;
+            return Constantes.RepPriorities.HighPriority;
         }
 
         /// <summary>

@@ -270,7 +270,7 @@ namespace Parametrage.Replication
       // so they empty both tables.
       instrs.Add(new InstructionDeleteWithCondition("rep_wanted_token", "True"));
       instrs.Add(new InstructionDeleteWithCondition("rep_token", "True"));
-      SGBDM.SendToReplicateur(this, LoadPack.Translate("Regénération des jetons..."), RepPriorities.Hight, OnEndRegenerateTokens, instrs);
+      SGBDM.SendToReplicateur(this, LoadPack.Translate("Regénération des jetons..."), RepPriorities.HighPriority, OnEndRegenerateTokens, instrs);
     }
 
     private void OnEndRegenerateTokens(RepMessage Msg)
@@ -407,7 +407,7 @@ namespace Parametrage.Replication
               instrs.Add(Add.Token(SGBDM.Replicateur.CurrentService.NoReplicateur, token));
             }
 
-            SGBDM.SendToReplicateur(Source, RepPriorities.Hight, instrs);
+            SGBDM.SendToReplicateur(Source, RepPriorities.HighPriority, instrs);
           }
         }
       }
@@ -616,7 +616,7 @@ namespace Parametrage.Replication
         Traitment evol = new Traitment(LoadPack.Translate("Distribution des jetons"));
         evol.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
         {
-          RepMessage answer = SGBDM.SendToReplicateur(Source, RepPriorities.Hight, instrs);
+          RepMessage answer = SGBDM.SendToReplicateur(Source, RepPriorities.HighPriority, instrs);
           // A reply other than 250 raises an exception inside the task, so it reaches the
           // completion handler as an error.
           if ((int)answer.AnswerCode != 250)

@@ -498,8 +498,8 @@ namespace sydaZo.GestionCdes
 			SaveResults ToSave = Sauvegarde(Context.ProgressTraitment, Context.UserParam, Context.Pool);
 			if (ToSave.Instructions.Count > 0)
 			{
-				Nreturn = Context.SendToReplicateur(ToSave.Instructions, DalvaFen.Constantes.RepPriorities.UIMedium, 
-					DalvaFen.Constantes.JobTypes.MASTER_GLOBAL, null);
+				Nreturn = Context.SendToReplicateur(ToSave.Instructions, DalvaFen.Constantes.RepPriorities.HighPriority, 
+					DalvaFen.Constantes.JobTypes.Replication, null);
 				// Only a new order has no number yet; it takes the internal number returned by
 				// replication for si_entcdecli.
 				if (_NoCdeClient == "")

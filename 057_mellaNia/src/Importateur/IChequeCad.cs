@@ -220,7 +220,7 @@ namespace mellaNia.Importateur
 					// whatever is left is sent after the loop.
 					if (Instructs.Count > 20)
 					{
-						_IExtracteur.SendToReplicateur(Source, Instructs, RepPriorities.Negative);
+						_IExtracteur.SendToReplicateur(Source, Instructs, RepPriorities.LowPriority);
 						Instructs.Clear();
 					}
 					cpt++;

@@ -1025,12 +1025,12 @@ namespace RepGestionBase.Replication
                     break;
                 case TagOperation.ArticleInv:
                     rjJob.No_Magasins = _Operation.No_Magasins;
-                    rjJob.Priority = RepPriorities.RepHaut;
+                    rjJob.Priority = RepPriorities.HighPriority;
                     break;
                 case TagOperation.SoldeGenerationArticle:
                     // For this tag the key is used as the single target store number.
                     rjJob.No_Magasins = new string[] { Key };
-                    rjJob.Priority = RepPriorities.RepBasse;
+                    rjJob.Priority = RepPriorities.LowPriority;
                     break;
                 default:
                     rjJob.No_Magasins = _Operation.No_Magasins;

@@ -129,7 +129,7 @@ namespace RepGestionBase.Replication
 			OuterFromParent = 0x02
 		}
 
-		public RepPriorities Priority = RepPriorities.LOGroup;
+		public RepPriorities Priority = RepPriorities.Normal;
 
 		public JobTypes JobType = JobTypes.Replication;
 		

@@ -44,7 +44,7 @@ namespace RepGestionBase.Utilitaire
 			// Only base tables that carry a quarantine column are kept; every other table is
 			// ignored by the sweep.
 			foreach( InfoTable _in in Schema as InfoTables)
-				if ( _in.Champs.ReturnPos(Balai.Quarantaine) != -1 && _in.TypeTable == TypeTable.Base )
+				if ( _in.Champs.ReturnPos(Balai.Quarantaine) != -1 && _in.TypeTable == TypeTable.Table )
 					_Schema.Add(_in as InfoTable);
 
 			// critmod and modele are removed and added again so that they come last in the list,
@@ -164,7 +164,7 @@ namespace RepGestionBase.Utilitaire
 
 				foreach( DalvaFen.InfoTable _in in _Schema )
 				{
-					if ( _in.Champs.ReturnPos(Balai.Quarantaine) != -1 && _in.TypeTable == TypeTable.Base )
+					if ( _in.Champs.ReturnPos(Balai.Quarantaine) != -1 && _in.TypeTable == TypeTable.Table )
 					{
 						//Critère de sélection
 						string where;

@@ -37,7 +37,7 @@ namespace RepGestionBase.Utilitaire {
 			RepGestionBase.Replication.Operation operation = null;
 
 			string LibelleFichier = "", NoMag = "", CodeMag = "", LibelleInvent = "";
-			DalvaFen.Constantes.JobTypes jobType = DalvaFen.Constantes.JobTypes.MISE_A_JOUR_FICHIER_INVENTAIRE;
+			DalvaFen.Constantes.JobTypes jobType = DalvaFen.Constantes.JobTypes.TempInventaire;
 				
 			//récupération des informations pour générer les logs
 			SQLDirectReader ReaderInventaire = new SQLDirectReader(_SqlConnection, String.Format("SELECT e.libelle, m.no_magasin, m.code_magasin, i.libelle, i.priv FROM entinvbar AS e LEFT JOIN magasin AS m ON (m.no_magasin = e.no_magasin) LEFT JOIN invent AS i ON (i.no_invent = e.no_invent) WHERE e.no_entinvbar = '{0}'", _NoEntInvBar));
@@ -49,7 +49,7 @@ namespace RepGestionBase.Utilitaire {
 					LibelleInvent = SqlDataResult.DataReader.GetString(3);
 					// A non-zero priv flag switches every operation of this run, including the
 					// final log, to the last-inventory job type.
-					if (Convert.ToBoolean(SqlDataResult.DataReader.GetInt32(4))) jobType = DalvaFen.Constantes.JobTypes.MISE_A_JOUR_FICHIER_DERNIER_INVENTAIRE;
+					if (Convert.ToBoolean(SqlDataResult.DataReader.GetInt32(4))) jobType = DalvaFen.Constantes.JobTypes.TempInventairePrivate;
 				} else {
 					throw new Exception(LoadPack.Translate(_SlotCulture, "Le fichier d'inventaire spécifié est introuvable !"));
 				}
@@ -86,7 +86,7 @@ namespace RepGestionBase.Utilitaire {
 							operation = new RepGestionBase.Replication.Operation() {
 								No_Magasins = new string[] { NoMag },
 								JobType = jobType,
-								Priority = RepPriorities.PREraffraichissement_pdt
+								Priority = RepPriorities.INVENTAIRE
 							};
 							operation.Instructions.Add(instructions);
 							operation.TraitementOperation(_MAJTraitment, _Environment, _SqlConnection);
@@ -103,7 +103,7 @@ namespace RepGestionBase.Utilitaire {
 						operation = new RepGestionBase.Replication.Operation() {
 							No_Magasins = new string[] { NoMag },
 							JobType = jobType,
-							Priority = RepPriorities.PREraffraichissement_pdt
+							Priority = RepPriorities.INVENTAIRE
 						};
 						operation.Instructions.Add(instructions);
 						operation.TraitementOperation(_MAJTraitment, _Environment, _SqlConnection);
@@ -127,7 +127,7 @@ namespace RepGestionBase.Utilitaire {
 			operation = new RepGestionBase.Replication.Operation() {
 				No_Magasins = new string[] { NoMag },
 				JobType = jobType,
-				Priority = RepPriorities.PREraffraichissement_pdt
+				Priority = RepPriorities.INVENTAIRE
 			};
 			operation.Instructions.Add(_LogWriter.InstructionsWrite(NoMag));
 			NoReturns rs = null;

@@ -16,7 +16,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
 
-            RepPriorities = DalvaFen.Constantes.RepPriorities.PREVIOUS_PROCESS_EXECUTION_FINISHED; // l'execution des taches du rep JIT sont terminées
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous; // l'execution des taches du rep JIT sont terminées
         }
 
         protected override RepMetier.TClassTable[] NewClass(RepMetier.TClassTable Parent, ContexteCMetier ContexteCMetier)

@@ -28,7 +28,7 @@ namespace norteRo.Metier.BaseSetup
             TransactionClient = false;
             // The public constructor runs outside a client transaction at standard priority, while
             // the internal constructor passes false to the base and reuses the given table.
-            RepPriorities = DalvaFen.Constantes.RepPriorities.Standard;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Normal;
         }
 
         internal MetierContactFournisseur(TClassTable ClassTable, List<PluginMetier> PluginMetiers)

@@ -18,7 +18,7 @@ namespace norteRo.Metier.BaseSetup{
         {
 			// The account is replicated with reference priority.
 			this.TransactionClient = false;
-            this.RepPriorities = DalvaFen.Constantes.RepPriorities.REFERENCE;
+            this.RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
 		}
 
 		protected override TClassTable[] NewClass(TClassTable Parent,CMetier.ContexteCMetier ContexteCMetier)

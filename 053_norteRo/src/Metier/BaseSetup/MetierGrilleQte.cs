@@ -22,7 +22,7 @@ namespace norteRo.Metier.BaseSetup
             : base()
         {
             TransactionClient = false;
-            RepPriorities = RepPriorities.Services;
+            RepPriorities = RepPriorities.Normal;
             _ParamsValues = ParamsValues;
             // Before saving, new size rows are kept only if they carry a non-zero delivery
             // quantity; unused placeholder rows added by GetListeGrilleQtes are dropped so they

@@ -33,7 +33,7 @@ namespace norteRo.Metier.BaseSetup
 			base.SegmentationMagasin = false;
 			#endregion Optimisation Segmentation
 			// Group changes replicate with Critical priority, like stores.
-			base.RepPriorities = DalvaFen.Constantes.RepPriorities.Critical;
+			base.RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
 		}
 		#region Override
 		/// <summary>

@@ -21,7 +21,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierGroupeProfils()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.NoPriorities;
+            RepPriorities = Constantes.RepPriorities.LowPriority;
         }
 
         protected override TClassTable[] NewClass(TClassTable Parent, CMetier.ContexteCMetier ContexteCMetier)

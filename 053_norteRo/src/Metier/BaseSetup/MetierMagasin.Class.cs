@@ -57,7 +57,7 @@ namespace norteRo.Metier.BaseSetup
 			#endregion Optimisation Segmentation
 			// Store changes replicate with Critical priority, the same as store groups; sales
 			// sectors use Normal.
-			base.RepPriorities = DalvaFen.Constantes.RepPriorities.Critical;
+			base.RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
 			base.SegmentationMagasin = false;
 
 			#region Parametre

@@ -24,7 +24,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierMonnaies()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.NON_BLOQUANT;
+            RepPriorities = Constantes.RepPriorities.LowPriority;
         }
 
 

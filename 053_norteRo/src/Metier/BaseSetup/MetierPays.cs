@@ -16,7 +16,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
 
-            RepPriorities = DalvaFen.Constantes.RepPriorities.ORDER_RESERVED;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
         }
 
         protected override RepMetier.TClassTable[] NewClass(RepMetier.TClassTable Parent, ContexteCMetier ContexteCMetier)

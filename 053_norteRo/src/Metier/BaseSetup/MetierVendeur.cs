@@ -23,7 +23,7 @@ namespace norteRo.Metier.BaseSetup
 			// TransactionClient and RepPriorities are set the same way in both constructors, so a
 			// change to one must be copied to the other.
 			TransactionClient = false;
-			RepPriorities = DalvaFen.Constantes.RepPriorities.Superieure;
+			RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
         }
 
 	      /// <summary>
@@ -33,7 +33,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierVendeur(List<RepMetier.PluginMetier> PluginMetiers) : base(PluginMetiers)
         {
 			TransactionClient = false;
-			RepPriorities = DalvaFen.Constantes.RepPriorities.Superieure;
+			RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
         }
 
 		/// <summary>

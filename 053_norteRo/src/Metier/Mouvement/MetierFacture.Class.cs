@@ -39,7 +39,7 @@ namespace norteRo.Metier.Mouvement
 			// Save runs in a client transaction, so the invoice and its link rows are saved
 			// together.
 			TransactionClient = true;
-			RepPriorities = DalvaFen.Constantes.RepPriorities.Priority1;
+			RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
       this.EvAvantSauvegarde += (object sender, ContexteMetierEventArgs e) =>
       {
         // Runs just before saving, so the stored link count only covers links not marked for

@@ -77,7 +77,7 @@ namespace norteRo.Metier.Mouvement
             _ParamsValues = ParamsValues;
             NewMetier();
             TransactionClient = true;
-            RepPriorities = DalvaFen.Constantes.RepPriorities.High;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
             EvApresLoad += delegate(object sender, ContexteMetierForLoadEventArgs e)
                 {
                     #region Stockage dans des membres privé le sous_type et la politique de transfert qui serviront pour les getteurs

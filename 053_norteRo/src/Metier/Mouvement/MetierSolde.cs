@@ -662,7 +662,7 @@ namespace norteRo.Metier.Mouvement
         {
             this._ParamsValues = ParamsValues; 
             this.TransactionClient = true;
-            RepPriorities = DalvaFen.Constantes.RepPriorities.SpecialFacture;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Normal;
             // After load, each saved soldemagasin is attached to its visible store; a store in
             // quarantine is shown unselected. Rows of stores outside the dictionary stay
             // untouched.

@@ -70,7 +70,7 @@ namespace norteRo.Utilitaire.Inventaires
         private void prepa_WriteInstructions(PreparationInventaire Preparation, PreparationInventaire.WriteInstructionsEventArgs Args)
         {
             Operation OP = new Operation();
-            OP.Priority = RepPriorities.SYNCHRO_AVEC_AVANCE;
+            OP.Priority = RepPriorities.INVENTAIRE;
             OP.Instructions.Add(Args.InstructionsToWrite);
 
             // Null or empty store number leaves No_Magasins unset on the operation.
@@ -79,9 +79,9 @@ namespace norteRo.Utilitaire.Inventaires
 
             // Private selects the private job type; otherwise the instructions run as an SQL job.
             if (Args.Private)
-                OP.JobType = JobTypes.JOBTYPE_Private;
+                OP.JobType = JobTypes.TempInventairePrivate;
             else
-                OP.JobType = JobTypes.JOBTYPE_SQL;
+                OP.JobType = JobTypes.TempInventaire;
 
             // The result of processing is handed back to the raiser through the event arguments.
             Args.NoReturns = OP.TraitementOperation(Args.WriteTraitment, this.Environment, Args.SqlConnection);

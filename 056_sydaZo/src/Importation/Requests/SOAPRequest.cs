@@ -73,7 +73,7 @@ namespace sydaZo.Importation.Requests
 
         protected NoReturns TraitmentInstruction(ContexteMetier Context, Instructions Instructions)
         {
-            return Context.SendToReplicateur(Instructions, RepPriorities.Normal, JobTypes.Import);
+            return Context.SendToReplicateur(Instructions, RepPriorities.Normal, JobTypes.Replication);
         }
 
         /// <summary>

@@ -1,0 +1,14 @@
+// Modèle des formules compilées par DynamicMathFormula.CreateDynamicMathFormula :
+// __0__ est le numéro de la formule, __1__ son expression, où var[i] est la i-ème valeur passée.
+using System;
+
+namespace DynamicCodes
+{
+    public class Formule__0__ : DynamicMathFormula
+    {
+        public override object Evaluate(IDynamicCaller Caller, params object[] var)
+        {
+            return __1__;
+        }
+    }
+}
