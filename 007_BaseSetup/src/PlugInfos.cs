@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ObnoTor;
-using Avalon.Windows.Controls;
 using PlugIns;
 using Parametres.Profils;
 using Parametres.Utilisateurs;

@@ -42,7 +42,6 @@ using IOLicence.StuctureDB;
 
 using SqlPhotosCollection;
 using logger.AvDesignProgress;
-using ralrifen_EditionsSpec;
 using Filters;
 
 
@@ -70,8 +69,6 @@ using IOLicence.Ressources;
 using GestionVte.VenteSpec;
 using GestionVte.VenteSpec.Serialize;
 using GestionBase.ARAffecter.StuctureTable;
-using GestionBase.VenteSpec;
-using GestionBase.ClassWrite.SqlSecuriteStructure;
 
 namespace Clients 
 {

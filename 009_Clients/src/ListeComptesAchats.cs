@@ -8,8 +8,6 @@ using Browse;
 using Listes;
 using ObnoTor;
 using Filters;
-using GestionBase.Personnalisation;
-using GestionBase.ClassRead;
 
 using DalvaFen;
 using RepGestionSQL;

@@ -9,7 +9,6 @@ using PlugIns;
 using LoadResources;
 
 using DalvaFen;
-using DalvaFen.LstContext;
 using DalvaFen.Formats;
 
 using LectureCodeBarres;

@@ -20,7 +20,6 @@ using ExtractionWindow;
 using MelnoBex.Templates;
 using MelnoBex.Util;
 using DalvaFen;
-using DalvaFen.GlobalCodes;
 
 using DesignProgress;
 

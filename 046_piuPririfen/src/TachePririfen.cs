@@ -5,7 +5,6 @@ using RepGestionBase.Utilitaire.TacheCron;
 using System.Data;
 using TemplateObjet;
 using TemplateObjet.API;
-using DalvaFen.DataType;
 using RepGestionBase;
 using logger;
 using RepGestionSQL;

@@ -21,7 +21,7 @@ using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.API;
 using TemplateObjet.ParamsControl;
-using Environment = RepGestionBase.Environment;
+using Environment = RepGestionBase.RepEnvironment;
 
 
 namespace evleNex

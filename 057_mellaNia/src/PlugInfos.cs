@@ -6,7 +6,6 @@ using LoadResources;
 using Parametre;
 
 using DalvaFen;
-using DalvaFen.Options;
 using IOLicence;
 using quaveZa;
 using GestionBase;

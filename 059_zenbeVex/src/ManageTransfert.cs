@@ -12,7 +12,6 @@ using RepGestionBase.Replication;
 using DalvaFen;
 using GestionBase;
 using GestionBase.ClassWrite;
-using GestionBase.ClassRead;
 using GestionBase.ClassWrite.StuctureTable;
 using InfosReaders;
 using Filters;

@@ -6,7 +6,6 @@ using InfosCodeReaders = InfosReaders.CodeReaders;
 using InfosTableReaders = InfosReaders.TableReaders;
 using InfosViewReaders = InfosReaders.ViewReaders;
 using RepBase = RepGestionBase;
-using DalvaFen.Windows.Forms;
 
 namespace zenbeVex
 {

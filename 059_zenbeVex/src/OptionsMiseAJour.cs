@@ -3,7 +3,6 @@ using System;
 using DalvaFen;
 using GestionBase;
 using GestionBase.ClassWrite;
-using GestionBase.TypeControl;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
 using LoadResources;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using InfosReaders;
 using RepGestionSQL;
 using GestionBase.ClassWrite;
-using GestionBase.TypeControl;
 using TemplateObjet;
 
 namespace zenbeVex

@@ -7,7 +7,6 @@ using System.Data;
 using RepGestionSQL;
 using logger;
 using DalvaFen;
-using DalvaFen.JobProgress;
 
 using IOLicence;
 using Filters;

@@ -238,7 +238,7 @@ namespace RepMetier
                 _GenericPluginMetier = GenericPluginMetier;
             }
 
-            public override void EvConstruction(object sender, RepGestionBase.TRefTable.EventArgsConstruction e)
+            public override void EvConstruction(object sender, TRefTable.EventArgsConstruction e)
             {
                 _GenericPluginMetier.NewMetier(e.Parent);
             }
@@ -249,7 +249,7 @@ namespace RepMetier
 
     public abstract class TPluginTable
     {
-        public abstract void EvConstruction(object sender, RepGestionBase.TRefTable.EventArgsConstruction e);
+        public abstract void EvConstruction(object sender, TRefTable.EventArgsConstruction e);
         protected TPluginTable() { }
     }
 

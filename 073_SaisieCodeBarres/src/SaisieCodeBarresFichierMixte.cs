@@ -1,5 +1,3 @@
-using GestionBase = RepGestionBase.Settings;
-using Parametre = RepGestionBase.Settings;
 using AvControl;
 using LogApplicatif;
 using RepGestionSQL;

@@ -9,7 +9,6 @@ using DesignProgress;
 using GestionBase;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
-using GestionBase.Tables;
 using GestionVte;
 using GestionVte.ClassWrite;
 using GestionVte.Cartes;

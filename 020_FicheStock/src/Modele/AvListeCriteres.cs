@@ -8,7 +8,6 @@ using TelleLio;
 using AvTextBox;
 using Browse;
 using Browse.BState;
-using GestionBase.Controles;
 using GestionVte;
 using GestionVte.CompteArticle;
 using GraphicObjectDesigner.OutilsPlus;

@@ -6,7 +6,6 @@ using System.Globalization;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using DalvaFen;
-using DalvaFen.Salaries;
 using LoadResources;
 
 namespace Filters.Extractor

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Parametre;
 using TemplateObjet;
 using logger;
-using DalvaFen.Salaries;
 
 namespace Filters.Extractor
 {    

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DalvaFen;
 using RepGestionSQL;
 using RepGestionBase.Replication;
-using RepGestionBase.Reader;
 
 namespace GestionBase.ClassWrite
 {    

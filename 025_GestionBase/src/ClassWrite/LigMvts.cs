@@ -3,7 +3,6 @@ using System;
 using DalvaFen;
 using RepGestionSQL;
 using RepGestionBase.Replication;
-using RepGestionBase.Reader;
 
 namespace GestionBase.ClassWrite
 {
@@ -180,7 +179,7 @@ namespace GestionBase.ClassWrite
         public void SetTaxes(LTaxes Taxes)
         {
             Taxe1 = 1; Taxe2 = 1; ;
-            foreach (RepGestionBase.Reader.LTaxe tx in Taxes)
+            foreach (LTaxe tx in Taxes)
             {
                 switch (tx.TypeTaxe)
                 {

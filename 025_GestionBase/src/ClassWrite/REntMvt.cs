@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DalvaFen;
-using DalvaFen.Outil;
 using RepGestionBase.Replication;
 using RepGestionSQL;
 

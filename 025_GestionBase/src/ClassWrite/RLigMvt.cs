@@ -5,8 +5,6 @@ using RepGestionSQL;
 using GestionBase.ClassWrite.StuctureTable;
 using RepGestionBase;
 using TemplateObjet;
-using Parametre.FiltreParametre;
-using GestionBase.Luncher;
 
 namespace GestionBase.ClassWrite
 {

@@ -7,8 +7,6 @@ using GestionBase.ClassWrite.StuctureTable;
 using RepGestionBase;
 using TemplateObjet;
 using System.Data;
-using Parametre.FiltreParametre;
-using GestionBase.Luncher;
 
 namespace GestionBase.ClassWrite
 {

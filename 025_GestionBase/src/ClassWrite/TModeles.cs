@@ -1,6 +1,4 @@
 using GestionBase.ClassWrite.StuctureTable;
-using GestionBase.Luncher;
-using Parametre.FiltreParametre;
 using DalvaFen;
 using RepGestionBase;
 using RepGestionBase.Replication;

@@ -1,7 +1,6 @@
 using RepGestionSQL;
 using DalvaFen;
 using RepGestionBase.Replication;
-using RepGestionBase.Reader;
 
 namespace GestionBase.ClassWrite
 {

@@ -15,7 +15,6 @@ using RepGestionBase;
 using GestionVte.Lot.ClassWrites;
 using GestionVte.Lot.GestionPromo;
 using TemplateRecord;
-using GestionBase.ClassSelect;
 using GestionBase.ClassWrite;
 using RepMetier.InterfaceBD;
 using RepClient;

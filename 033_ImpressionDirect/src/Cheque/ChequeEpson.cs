@@ -10,7 +10,6 @@ using LoadResources;
 using Parametre;
 using ParamIDirect;
 using GestionBase.ClassWrite;
-using GestionBase.Enumeration;
 using GestionBase.ClassWrite.StuctureTable;
 using RepGestionBase;
 using RepGestionBase.Replication;

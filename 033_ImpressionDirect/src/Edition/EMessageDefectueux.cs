@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using LienSGBDM;
 using LoadResources;
 
-using GestionBase.Enumeration;
 using TemplateObjet.ParamsControl;
 using TemplateObjet.ParamsControl.TypeParametre;
 using RepGestionBase;

@@ -12,7 +12,6 @@ using DalvaFen;
 using RepGestionSQL;
 
 using GestionBase;
-using GestionBase.API;
 using GestionBase.ClassWrite;
 using TemplateObjet;
 using TemplateObjet.API;

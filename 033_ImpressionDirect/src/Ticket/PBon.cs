@@ -9,7 +9,6 @@ using LienSGBDM;
 using LoadResources;
 using Parametre;
 using ParamIDirect;
-using GestionBase.Enumeration;
 using GestionBase.ClassWrite;
 using RepGestionBase;
 using RepGestionBase.iCatalogStructure;

@@ -9,7 +9,7 @@ namespace ManagedReports.Elements
 {
     [System.Xml.Serialization.XmlInclude(typeof(LocalizableString))]
     [Serializable()]
-    public class EMSQLElement : EMElement, Fichiers.IEMExportable
+    public class EMSQLElement : EMElement, IEMExportable
     {
         public EMSQLField SQLField = new EMSQLField();
 
@@ -57,7 +57,7 @@ namespace ManagedReports.Elements
         /// <summary>Renvoit un clone de base depuis l'Xml (interface)</summary>
         /// <param name="Xml">Chaine de données Xml</param>
         /// <returns>Element correspondant</returns>
-        public Fichiers.IEMExportable ImportFromXml(string Xml)
+        public IEMExportable ImportFromXml(string Xml)
         {
             return EMSQLElement.FromXml(Xml);
         }

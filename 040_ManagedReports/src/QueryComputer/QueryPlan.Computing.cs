@@ -404,7 +404,7 @@ namespace ManagedReports.QueryComputer
                 List<string> Tables = new List<string>();
 
                 // Si c'est un champ qui a une portée particulière, alors on force la table de départ
-                if (Field.NeededTables.Length != 0 && (Column.Agregate == Constantes.VReportAgregatMode.YearMonthDay || Column.Agregate == Constantes.VReportAgregatMode.Year || Column.Agregate == Constantes.VReportAgregatMode.YearMonth || Column.Agregate == Constantes.VReportAgregatMode.Hour))
+                if (Field.NeededTables.Length != 0 && (Column.Agregate == VReport.Constantes.VReportAgregatMode.YearMonthDay || Column.Agregate == VReport.Constantes.VReportAgregatMode.Year || Column.Agregate == VReport.Constantes.VReportAgregatMode.YearMonth || Column.Agregate == VReport.Constantes.VReportAgregatMode.Hour))
                 {
                     BaseTableFinder bases = new BaseTableFinder();
                     bases.Add(_Report.DbLinker.BaseSchema, false, Field);
@@ -666,13 +666,13 @@ namespace ManagedReports.QueryComputer
                     string comment = "(-)";
                     switch (query.Relevance)
                     {
-                        case Constantes.DataRelevance.Primary:
+                        case VReport.Constantes.DataRelevance.Primary:
                             comment = "(P)";
                             break;
-                        case Constantes.DataRelevance.Neighbour:
+                        case VReport.Constantes.DataRelevance.Neighbour:
                             comment = "(n)";
                             break;
-                        case Constantes.DataRelevance.Transactional:
+                        case VReport.Constantes.DataRelevance.Transactional:
                             comment = "(t)";
                             break;
                     }
@@ -680,7 +680,7 @@ namespace ManagedReports.QueryComputer
                     debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Requête retenue {0}: {1}", comment, query.Query)));
 
                     // Only primary queries give tables to the filter FROM list, each table once.
-                    if (query.Relevance == Constantes.DataRelevance.Primary)
+                    if (query.Relevance == VReport.Constantes.DataRelevance.Primary)
                         foreach (Filters.Extractor.TableFromQuery tFQ in Filters.FilterComponent.ExtractTablesFromQuery("FROM " + query.FromClause))
                         {
                             if (!Tables.ContainsKey(tFQ.Table))

@@ -1,10 +1,8 @@
 using LoadResources;
 
 using DalvaFen;
-using DalvaFen.Forms;
 
 using RepGestionBase.Designer;
-using RepGestionBase.Filters;
 
 using RepMetier;
 

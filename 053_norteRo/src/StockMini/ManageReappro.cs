@@ -10,11 +10,7 @@ using DalvaFen;
 using RepGestionSQL;
 using RepGestionBase;
 using GestionBase;
-using GestionBase.ClassModele;
-using GestionBase.ClassClient;
 using GestionBase.ClassWrite;
-using GestionBase.PrioDispos;
-using GestionBase.ClassSysteme;
 
 using RepGestionBase.Replication;
 

@@ -5,7 +5,6 @@ using System.Text;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using DalvaFen;
-using DalvaFen.CachesManager;
 using RepGestionBase;
 using RepGestionSQL;
 using RepGestionBase.BaseFonctions;

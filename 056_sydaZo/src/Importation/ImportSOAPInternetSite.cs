@@ -1,6 +1,5 @@
 using System;
 using DalvaFen;
-using DalvaFen.CachesManager;
 using NetworkLayer.Utilitaires;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;

@@ -7,8 +7,6 @@ using RepGestionBase.BaseFonctions.Entreprise;
 using RepGestionBase.BaseFonctions.Gestion;
 using RepGestionBase.BaseFonctions.Stock;
 using DalvaFen;
-using DalvaFen.Eans;
-using DalvaFen.RepMemories;
 using RepMetier;
 using IOLicence;
 using LoadResources;

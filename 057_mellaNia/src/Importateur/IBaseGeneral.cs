@@ -6,7 +6,6 @@ using TemplateObjet;
 using RepGestionSQL;
 using RepGestionBase.Replication;
 using DalvaFen;
-using DalvaFen.SequenceNumber;
 using TemplateObjet.ParamsControl;
 using RepGestionBase;
 using mellaNia.Common;

@@ -17,7 +17,6 @@ using System.IO;
 
 using DalvaFen;
 
-using DalvaFen.Init;
 
 using RepClient;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using DalvaFen;
-using GestionBase.ClassField;
 using RepGestionBase;
 using GestionBase.ClassWrite;
 using RepGestionSQL;

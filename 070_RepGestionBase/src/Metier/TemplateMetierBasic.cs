@@ -2,7 +2,6 @@ using System;
 
 using System.Collections.Generic;
 
-using DalvaFen.JobProgress;
 using RepGestionSQL;
 using logger;
 using logger.params_erreurs;

@@ -6,7 +6,6 @@ using DalvaFen;
 using RepGestionSQL;
 using logger;
 using RepGestionBase.Replication.Utilities;
-using DalvaFen.Utils;
 using TemplateObjet;
 using RepGestionBase;
 using System.Data;

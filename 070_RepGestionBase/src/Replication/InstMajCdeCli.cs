@@ -73,7 +73,7 @@ namespace RepGestionBase.Replication
             return valeur == null ? null : valeur.Replace("'", "''");
         }
 
-        protected internal override void _WriteSql(DalvaFen.Operation Operation, double Version, DataAccess.DataAccessCommandAlias.NoReturns NoReturns)
+        protected internal override void _WriteSql(Operation Operation, double Version, DataAccess.DataAccessCommandAlias.NoReturns NoReturns)
         {
             base._WriteSql(Operation, Version, NoReturns);
 

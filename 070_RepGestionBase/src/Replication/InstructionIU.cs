@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization ;
 using System.ComponentModel;
 using TemplateObjet;
-using RepGestionBase.Filters;
 using RepGestionBase.Allotopo;
 using RepGestionBase.Allotopo.Tools;
 using RepGestionBase.ControlCle;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using GestionBase = RepGestionBase.Settings;
 using DalvaFen;
 using LienSGBDM;
 using RepGestionBase.Replication;

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using MelnoBex;
 using AvControl;
 using GestionBase;
-using GestionBase.DataSetTableAdapters;
 using LoadResources;
 using ProtConcert;
 using RepGestionSQL;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DalvaFen;
 using DalvaFen.Constantes;
-using DalvaFen.OutilDate;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using RepMetier;

@@ -1,7 +1,6 @@
 using System;
 using LoadResources;
 using GestionBase;
-using GestionBase.Mapping;
 using DalvaFen.Constantes;
 using RepMetier;
 

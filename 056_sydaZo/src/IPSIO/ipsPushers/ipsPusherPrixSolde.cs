@@ -3,11 +3,8 @@ using System.Text;
 
 using LoadResources;
 
-using ralrifen_Common;
 
-using ralrifen_DB.SqlExtensions;
 
-using ralrifen_DB.SqlManipulation;
 
 namespace sydaZo.IPSIO.ipsPushers
 {

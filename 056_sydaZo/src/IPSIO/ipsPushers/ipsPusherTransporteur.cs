@@ -1,10 +1,7 @@
 using LoadResources;
 
-using ralrifen_Common;
 
-using ralrifen_DB.SqlExtensions;
 
-using ralrifen_DB.SqlManipulation;
 
 namespace sydaZo.IPSIO.ipsPushers
 {

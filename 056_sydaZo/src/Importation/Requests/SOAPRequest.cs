@@ -3,10 +3,7 @@ using System.Data;
 using System.Text;
 
 using DalvaFen;
-using DalvaFen.BaseListes;
-using DalvaFen.Eans;
 using DalvaFen.Constantes;
-using DalvaFen.CachesManager;
 using RepGestionBase;
 using RepGestionSQL;
 using RepMetier;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Text;
 using RepGestionSQL;
 using TemplateObjet;
-using DalvaFen.Rensaren.Instruction.Translation;
 using TemplateObjet.Managed;
 using DalvaFen.Constantes;
 using RepGestionBase.Metier.Utilities;

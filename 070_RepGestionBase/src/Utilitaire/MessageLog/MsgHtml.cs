@@ -2,7 +2,6 @@ using IOLicence;
 using IOLicence.Tools;
 using LoadResources;
 using DalvaFen.Constantes;
-using DalvaFen.Licence;
 using RepGestionBase.Notifications;
 using RepGestionSQL;
 using TemplateObjet;

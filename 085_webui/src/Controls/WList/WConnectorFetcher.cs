@@ -5,7 +5,6 @@ using System.Globalization;
 using RepGestionBase;
 using DalvaFen;
 using RepMetier;
-using DalvaFen.InfosDbReaders;
 using ManagedReports.Elements;
 using VReport.Constantes;
 using web_ui.Base;
