@@ -128,9 +128,9 @@ namespace BaseSetup
 			// Only taxes that are not in quarantine tick their box, and ticking a box adds the tax
 			// again through the CheckedChanged handler.
 			foreach (MetierGroupeTaxe.Taxe Item in _MetierGroupeTaxe.GetTaxes(_No_Pays)) {
-				if (Item.Quarantaine == TypeQuarantaine.Non && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA)
+				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA)
 					avTva.vCheckBox1.Checked = true;
-				if (Item.Quarantaine == TypeQuarantaine.Non && Item.TypeTaxe == DalvaFen.TypeTaxe.Federale)
+				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.Federale)
 					avFederale.vCheckBox1.Checked = true;
 			}
 		}

@@ -236,11 +236,11 @@ namespace Echeancier
         /// <param name="etatQuarantaine">état de la quarantaine</param>
         public static Instruction DeleteEcheance(string noEcheance, string etatQuarantaine)
         {
-            TypeQuarantaine typeQuarantaine = TypeQuarantaine.Creation;
+            TypeQuarantaine typeQuarantaine = TypeQuarantaine.Quarantaine;
             // Si l'état de quarantaine est egal a 0, c'est une creation
             if (etatQuarantaine != "0")
                 // Sinon c'est une supression
-                typeQuarantaine = TypeQuarantaine.Suppression;
+                typeQuarantaine = TypeQuarantaine.DeQuarantaine;
 
             // Only the exact string "0" gives a creation quarantine. Any other value, including
             // null or an empty string, gives a suppression quarantine on the "ligech" row named by

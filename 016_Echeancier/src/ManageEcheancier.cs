@@ -236,7 +236,7 @@ namespace Echeancier
                 // Instalments whose quarantine is Enabled are excluded, which hides instalments
                 // that were deleted.
                 _Echeances = ManageEcheance.GetEcheancesWithCondition(LoadingTraitment, this,
-                                                                      string.Format("l.quarantaine <> {0} AND l.no_entech = '{1}'", (int)TypeQuarantaine.Enabled, noEcheancierSql, noEcheancierSql));
+                                                                      string.Format("l.quarantaine <> {0} AND l.no_entech = '{1}'", (int)TypeQuarantaine.Quarantaine, noEcheancierSql, noEcheancierSql));
 
                 // infos sur l'entete
 
@@ -553,9 +553,9 @@ namespace Echeancier
         public static RepGestionBase.Replication.Instruction DeleteEcheancier(string noEcheancier, string etatQuarantaine)
         {
             // A state of "0" moves the header into quarantine, and any other state takes it out.
-            TypeQuarantaine tqTo = TypeQuarantaine.Enabled;
+            TypeQuarantaine tqTo = TypeQuarantaine.Quarantaine;
             if (etatQuarantaine != "0")
-                tqTo = TypeQuarantaine.Disabled;
+                tqTo = TypeQuarantaine.DeQuarantaine;
 
             return new InstructionQuarantaine("entech", noEcheancier, tqTo);
         }

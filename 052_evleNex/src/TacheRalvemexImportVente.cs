@@ -556,7 +556,7 @@ namespace evleNex
                                         ligdetvte.No_Sous_Famille   = no_sous_famille;
                                     }
 
-                                    ligdetvte.Quarantaine   = TypeQuarantaine.None;
+                                    ligdetvte.Quarantaine   = TypeQuarantaine.DeQuarantaine;
                                     ligdetvte.Heure         = heure;
                                     ligdetvte.No_Vendeur    = _Configuration.No_Vendeur; 
                                     ligdetvte.PAMP          = pamp;
@@ -589,7 +589,7 @@ namespace evleNex
 
                                     ligdetvte.SetTaxes(gtaxe.Taxes);
 
-                                    ligdetvte.Quarantaine = TypeQuarantaine.None;
+                                    ligdetvte.Quarantaine = TypeQuarantaine.DeQuarantaine;
 
                                     if (create)
                                     {
@@ -666,7 +666,7 @@ namespace evleNex
                                     modReg.Date_Dif     = Date_Dif;
                                     modReg.Rg           = rg;
                                     modReg.ValeurDevise = ValeurDevise;
-                                    modReg.Quarantaine  = TypeQuarantaine.None;
+                                    modReg.Quarantaine  = TypeQuarantaine.DeQuarantaine;
 
                                     // Bon de retour?
                                     if (codebon.PadLeft(13, '0').Substring(0, 3) == _CodeDebBons)
@@ -725,7 +725,7 @@ namespace evleNex
 
                         det.MAJ         = OpMaj.Delete;
                         det.NoMAJ       = false;
-                        det.Quarantaine = TypeQuarantaine.FullDelete;
+                        det.Quarantaine = TypeQuarantaine.Quarantaine;
                         det.QT_Vte      = 0;
                         det.PVT         = 0;
                     }
@@ -737,7 +737,7 @@ namespace evleNex
                     {
                         TModReg reg = ligvte.ModRegs[i];
 
-                        reg.Quarantaine = TypeQuarantaine.FullDelete;
+                        reg.Quarantaine = TypeQuarantaine.Quarantaine;
                         reg.Rg = 0;
                         reg.ValeurDevise = 0;
                     }

@@ -318,10 +318,10 @@ namespace piu_Gueltes
 
         public static Instruction DeletePlanGuelte(string NoPlanGuelte, string EtatQuarantaine)
         {
-            TypeQuarantaine etatQuarantaine = TypeQuarantaine.QUARANTAINE;
+            TypeQuarantaine etatQuarantaine = TypeQuarantaine.Quarantaine;
             // Only "0" puts the plan in quarantine; any other value, null included, restores it to
             // normal.
-            if (EtatQuarantaine != "0") etatQuarantaine = TypeQuarantaine.NORMALE;
+            if (EtatQuarantaine != "0") etatQuarantaine = TypeQuarantaine.DeQuarantaine;
 
             return new InstructionQuarantaine("planguelte", NoPlanGuelte, etatQuarantaine);
         }

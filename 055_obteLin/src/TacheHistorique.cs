@@ -356,7 +356,7 @@ namespace obteLin
                         else if (pair.Value.Date.Date != reelleDate.Date && pair.Value.No_Historique != "" && pair.Value.Quarantaine == 0)
                         {
                             //on met a jour la quarantaine
-                            Instructs.Add(new InstructionQuarantaine("historique", pair.Value.No_Historique, TypeQuarantaine.Quarantine));
+                            Instructs.Add(new InstructionQuarantaine("historique", pair.Value.No_Historique, TypeQuarantaine.Quarantaine));
                             //on ecrit tous les 30
                             if (Instructs.Count > 30)
                             {

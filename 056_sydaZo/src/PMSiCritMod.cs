@@ -88,9 +88,9 @@ namespace sydaZo
                     foreach (TClassTable SiCritMod in (TClassTable)Table.GetTables("si_critmod"))
                     {
                         if (SiCritMod.IsCreation && !SiCritMod.IsModificationChamps)
-                            SiCritMod.LectureON(TypeRW.WRITE);
+                            SiCritMod.LectureON(TypeRW.Ecriture);
                         else
-                            SiCritMod.LectureON(TypeRW.OFF);
+                            SiCritMod.LectureON(TypeRW.Aucun);
                     }
                 }
             };
@@ -102,7 +102,7 @@ namespace sydaZo
                 {
                     foreach (TClassTable SiCritMod in (TClassTable)Table.GetTables("si_critmod"))
                     {
-                        SiCritMod.LectureON(TypeRW.OFF);
+                        SiCritMod.LectureON(TypeRW.Aucun);
                     }
                 }
             };

@@ -146,16 +146,16 @@ namespace sydaZo
                 foreach (TClassTable SiModele in (TClassTable)_Parent.GetTables("si_modele"))
                 {
                     if (SiModele.IsCreation && !SiModele.IsModificationChamps)
-                        SiModele.LectureON(TypeRW.WRITE);
+                        SiModele.LectureON(TypeRW.Ecriture);
                     else
-                        SiModele.LectureON(TypeRW.OFF);
+                        SiModele.LectureON(TypeRW.Aucun);
                 }
             };
             EvApresSauvegarde += delegate(Object sender, ContexteMetierNoReturnsEventArgs e)
             {
                 foreach (TClassTable SiModele in (TClassTable)_Parent.GetTables("si_modele"))
                 {
-                    SiModele.LectureON(TypeRW.OFF);
+                    SiModele.LectureON(TypeRW.Aucun);
                 }
             };
         }
@@ -179,7 +179,7 @@ namespace sydaZo
                 {
                     // "published" is always forced to WRITE on a new row, apart from the defaults
                     // below.
-                    e.Parent.Comportement.Force(TypeRW.WRITE, new String[] { "published" });
+                    e.Parent.Comportement.Force(TypeRW.Ecriture, new String[] { "published" });
                     e.Parent.SetLecture("libelle", "");
                     e.Parent.SetLecture("description", "");
                     e.Parent.SetLecture("home_rating", 0);

@@ -146,7 +146,7 @@ namespace DalvaFen
         public readonly bool            ClePrimaire = false;
         public readonly bool UseCleUnique = false;
         public readonly TypeDeChamps    Type = TypeDeChamps.Inconnue;
-        private TypeRW                  _TypeChamp = TypeRW.ReadWrite;
+        private TypeRW                  _TypeChamp = TypeRW.LectureEcriture;
         public readonly Decimal         Taille = 0;
         public readonly bool            NotNull = false;
         /// <summary>
@@ -183,7 +183,7 @@ namespace DalvaFen
             {
                 IsVarTrigger = Champ.Substring(0, 2).ToLower() == "t_"; // varible trigger :: ne peut être écrire
                 if (IsVarTrigger)
-                    _TypeChamp = TypeRW.Read;
+                    _TypeChamp = TypeRW.Lecture;
             }
 
             // This check is case-sensitive, unlike the switch below, which lowercases the name
@@ -259,7 +259,7 @@ namespace DalvaFen
                 // The mask strips every access flag except Read on "t_" fields, whatever value is
                 // assigned.
                 if (IsVarTrigger)
-                    _TypeChamp = value & TypeRW.Read;
+                    _TypeChamp = value & TypeRW.Lecture;
                 else
                     _TypeChamp = value;
             }

@@ -58,7 +58,7 @@ namespace RepMetier
         /// <summary>
         /// Les droits sur la table
         /// </summary>
-        public DalvaFen.TypeRW TypeRW = DalvaFen.TypeRW.rw;
+        public DalvaFen.TypeRW TypeRW = DalvaFen.TypeRW.LectureEcriture;
 
         internal string _Table = "";
         internal string _Alias = "";
@@ -108,7 +108,7 @@ namespace RepMetier
 
             foreach (var champ in _ChampsStructure.Values)
             {
-                if ((champ.TypeChamp & TypeRW.Read) == TypeRW.Read)
+                if ((champ.TypeChamp & TypeRW.Lecture) == TypeRW.Lecture)
                 {
                     // Select columns are named alias_field. For example, alias "c" and field "nom"
                     // give "c_nom".
@@ -168,7 +168,7 @@ namespace RepMetier
 
             foreach (var champ in _ChampsStructure.Values)
             {
-                if ((champ.TypeChamp & TypeRW.Read) == TypeRW.Read)
+                if ((champ.TypeChamp & TypeRW.Lecture) == TypeRW.Lecture)
                 {
                     string aliasChamps = string.Format("{0}_{1}", _Alias, champ.Champ);
                     Query.AppendFormat("{0}.{1} AS {2}, ", _Alias, champ.Champ, aliasChamps);

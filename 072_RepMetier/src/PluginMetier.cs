@@ -30,7 +30,7 @@ namespace RepMetier
 
         }
 
-        public virtual bool Droit(string Propriete, IOLicence.Rights Rights, IOLicence.IOLicence IOLicence, DalvaFen.TypeRW TypeRW = DalvaFen.TypeRW.rw)
+        public virtual bool Droit(string Propriete, IOLicence.Rights Rights, IOLicence.IOLicence IOLicence, DalvaFen.TypeRW TypeRW = DalvaFen.TypeRW.LectureEcriture)
         {
             return true;
         }

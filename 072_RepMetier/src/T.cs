@@ -75,7 +75,7 @@ namespace RepMetier
     {
       // Tables not flagged for reading are skipped entirely, including their nested reads in
       // LectureMultiple.
-      if ((TypeRW & DalvaFen.TypeRW.Read) != DalvaFen.TypeRW.Read)
+      if ((TypeRW & DalvaFen.TypeRW.Lecture) != DalvaFen.TypeRW.Lecture)
         return;
       ContexteDeLecture.InitRead();
       SQLDirectReader ReaderMetier = new SQLDirectReader(Reader.SQLConnection, _CalculSql(ChampWheres, ContexteDeLecture));
@@ -469,7 +469,7 @@ namespace RepMetier
     {
       // Returns null, not an empty block, when the table is not writable, so callers must check
       // for null.
-      if ((TypeRW & DalvaFen.TypeRW.Write) != DalvaFen.TypeRW.Write)
+      if ((TypeRW & DalvaFen.TypeRW.Ecriture) != DalvaFen.TypeRW.Ecriture)
         return null;
       BlockInstructions BlockInstructions = new BlockInstructions();
       foreach (TClassTable ClassTable in this)

@@ -6,7 +6,7 @@ namespace RepMetier {
 
   public abstract class TRefTable
   {
-    protected internal DalvaFen.TypeRW TypeRW = DalvaFen.TypeRW.ReadWrite;
+    protected internal DalvaFen.TypeRW TypeRW = DalvaFen.TypeRW.LectureEcriture;
     protected internal readonly String Table = "";
     protected internal String Alias = "";
 
@@ -21,7 +21,7 @@ namespace RepMetier {
     /// The alias defaults to the table name, and access defaults to ReadWrite.
     /// </summary>
     public TRefTable(string Table) : this(Table, Table) { }
-    public TRefTable(string Table, string Alias) : this(Table, Alias, DalvaFen.TypeRW.ReadWrite) { }
+    public TRefTable(string Table, string Alias) : this(Table, Alias, DalvaFen.TypeRW.LectureEcriture) { }
     public TRefTable(string Table, DalvaFen.TypeRW TypeRW) : this(Table, Table, TypeRW) { }
 
     public class EventArgsConstruction : EventArgs

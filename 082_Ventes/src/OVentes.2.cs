@@ -195,7 +195,7 @@ namespace Ventes {
 				foreach (TModReg modreg in LigVte.ModRegs) {
 					// Payments in definitive quarantine are skipped for voucher issue and return
 					// dating. The same skip is applied to the lines and to the printing loop.
-					if (modreg.Quarantaine == TypeQuarantaine.AttenteDefinitive) continue;
+					if (modreg.Quarantaine == TypeQuarantaine.Quarantaine) continue;
 					
 					switch (modreg.Reglement.ComportementReglement & AttributComportement.BonAchat) {
 						case ComportementReglement.BonAchat:
@@ -263,7 +263,7 @@ namespace Ventes {
 				bool SoldeFT = false;
 
 				foreach (TDetVte modreg in LigVte.DetVtes) {
-					if (modreg.Quarantaine == TypeQuarantaine.AttenteDefinitive) continue;
+					if (modreg.Quarantaine == TypeQuarantaine.Quarantaine) continue;
 					// A saved price of 0 means there is no reference price, so only a real change
 					// of unit price requires authorization.
 					if (modreg.PV_Sauv != 0 && modreg.PV_Sauv != modreg.PV)
@@ -351,7 +351,7 @@ namespace Ventes {
 					editionCaisse.optionVente.N_Debit = Convert.ToInt64(validationCaisse.ligvte.N_Debit);
 					editionCaisse.optionVente.Code_Vendeur = validationCaisse.ligvte.Vendeur.Code_Vendeur;
 					foreach (TModReg modreg in validationCaisse.ligvte.ModRegs) {
-						if (modreg.Quarantaine == TypeQuarantaine.AttenteDefinitive) continue;
+						if (modreg.Quarantaine == TypeQuarantaine.Quarantaine) continue;
 						// A cash-voucher payment can be printed as a cheque, but only when a
 						// cheque port is configured and the cashier confirms.
 						if ((modreg.Reglement.ComportementReglement & AttributComportement.BonAchat) == ComportementReglement.EspecesBon) {

@@ -48,7 +48,7 @@ namespace Ventes
 								// Only lines still marked Sans_Bonus_Carte and not in Damageable
 								// quarantine are sent for lookup; the same rule is used again when
 								// the results are applied.
-								if (detvte.OptionCarte != TDetVte.TOptionCarte.Sans_Bonus_Carte || detvte.Quarantaine == TypeQuarantaine.Damageable)
+								if (detvte.OptionCarte != TDetVte.TOptionCarte.Sans_Bonus_Carte || detvte.Quarantaine == TypeQuarantaine.Quarantaine)
 								{
 									continue;
 								}
@@ -128,7 +128,7 @@ namespace Ventes
 
             foreach (TDetVte Det in _DebitEncours.DetVtes)
             {
-                if (Det.OptionCarte != TDetVte.TOptionCarte.Sans_Bonus_Carte || Det.Quarantaine == TypeQuarantaine.Damageable)
+                if (Det.OptionCarte != TDetVte.TOptionCarte.Sans_Bonus_Carte || Det.Quarantaine == TypeQuarantaine.Quarantaine)
                 {
                     continue;
                 }
@@ -560,7 +560,7 @@ namespace Ventes
             foreach (TDetVte Det in _DebitEncours.DetVtes)
             {
                 // Lines in Damageable quarantine do not add to the tax refund.
-                if (Det.Quarantaine == TypeQuarantaine.Damageable)
+                if (Det.Quarantaine == TypeQuarantaine.Quarantaine)
                 {
                     continue;
                 }

@@ -415,7 +415,7 @@ namespace Ventes
                 }
                 // The payment is taken out of quarantine in every case once it has been checked
                 // against the new total.
-                modReg.Quarantaine = TypeQuarantaine.Aucune;
+                modReg.Quarantaine = TypeQuarantaine.DeQuarantaine;
             }
 
 
@@ -433,7 +433,7 @@ namespace Ventes
                     _FenetreVente.ListReglement.Invalidate();
                     _ReCalculTotalReg(true);
                 }
-                modReg.Quarantaine = TypeQuarantaine.Aucune;
+                modReg.Quarantaine = TypeQuarantaine.DeQuarantaine;
             }
 
 

@@ -320,10 +320,10 @@ namespace CronDesigner.PreparationImpression
         private void DeleteRestore(bool setInQuarantine)
         {
             int noPrepa;
-            TypeQuarantaine TypeSource = TypeQuarantaine.AucuneQuarantaine;
+            TypeQuarantaine TypeSource = TypeQuarantaine.DeQuarantaine;
 
             if (setInQuarantine)
-                TypeSource = TypeQuarantaine.Supprimer;
+                TypeSource = TypeQuarantaine.Quarantaine;
             Instructions instsQuarantaine = new Instructions();
             List<BListViewItem> select = listeAvecBouton1.GetMultiSelect();
 
@@ -343,7 +343,7 @@ namespace CronDesigner.PreparationImpression
                 noPrepa = Convert.ToInt32(line.data[listeAvecBouton1.Columns.Count + 1].donnee);
                 // Only rows whose current state matches the requested direction are sent. Rows
                 // already quarantined, or already restored, are skipped silently.
-                if ((setInQuarantine && noPrepa == (int)TypeQuarantaine.AucuneQuarantaine) || (!setInQuarantine && (noPrepa == (int)TypeQuarantaine.Supprimer)))
+                if ((setInQuarantine && noPrepa == (int)TypeQuarantaine.DeQuarantaine) || (!setInQuarantine && (noPrepa == (int)TypeQuarantaine.Quarantaine)))
                 {
                     instsQuarantaine.Add(new InstructionQuarantaine("prepaimpression", Convert.ToString(listeAvecBouton1.GetChampDeReference(line)), TypeSource));
                 }
@@ -457,7 +457,7 @@ namespace CronDesigner.PreparationImpression
             {
                 CheckPrepasSelect();
                 // The button mode follows only the focused row, not the whole multi-selection.
-                if (Convert.ToInt32(listeAvecBouton1.Items[listeAvecBouton1.Selected].data[listeAvecBouton1.Columns.Count + 1].donnee) == (int)TypeQuarantaine.Supprimer)
+                if (Convert.ToInt32(listeAvecBouton1.Items[listeAvecBouton1.Selected].data[listeAvecBouton1.Columns.Count + 1].donnee) == (int)TypeQuarantaine.Quarantaine)
                 {
                     if(vButtonDelete.ButtonTemplate != VButtonTemplateType.RestaurerTemplate)
                         vButtonDelete.ButtonTemplate = VButtonTemplateType.RestaurerTemplate;

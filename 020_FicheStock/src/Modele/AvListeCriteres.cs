@@ -260,7 +260,7 @@ namespace FicheStock.Modele
         // lets it pass the collection and season check without further input when those are set.
         _MetierModele.SetCritModCollection(NewMagic,_ParamModeleModif._No_Collection,_ParamModeleModif._CollectionLib);
         _MetierModele.SetCritModSaison(NewMagic,_ParamModeleModif._No_Saison,_ParamModeleModif._SaisonLib);
-        _MetierModele.SetCritModQuarantaine(NewMagic,TypeQuarantaine.NonQuarantaine);
+        _MetierModele.SetCritModQuarantaine(NewMagic,TypeQuarantaine.DeQuarantaine);
         _MetierModele.SetCritModPrixDif(NewMagic,false);
         _MetierModele.SetCritModLibelle(NewMagic,"");
         // All four levels start with the same number and an empty text, so two new lines left
@@ -308,7 +308,7 @@ namespace FicheStock.Modele
           MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.ChampDeReference;
           // _CritmodSelected is updated only for rows not in quarantine. Selecting a quarantined
           // row keeps the previous criterion as the target of BindWithDiaporama.
-          if(CritMod.Quarantaine == TypeQuarantaine.NonQuarantaine)
+          if(CritMod.Quarantaine == TypeQuarantaine.DeQuarantaine)
             {
             vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.ReplicationDelete;
             _CritmodSelected=CritMod;

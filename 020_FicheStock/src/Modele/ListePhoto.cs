@@ -63,7 +63,7 @@ namespace FicheStock.Modele
 						MagicNumber mcod = magic;
 						if (!MetierModele.GetCritModExist(mcod))
 							delList.Add(mcod);
-						else if (MetierModele.GetCritModQuarantaine(mcod) == TypeQuarantaine.Oui)
+						else if (MetierModele.GetCritModQuarantaine(mcod) == TypeQuarantaine.Quarantaine)
 							delList.Add(mcod);
 					}
 					foreach (MagicNumber magic in delList)
@@ -83,7 +83,7 @@ namespace FicheStock.Modele
 						//
 						// Si il y a une sequence en quarantaine, on zappe!
 						//
-						if (crit.Quarantaine == TypeQuarantaine.Oui)
+						if (crit.Quarantaine == TypeQuarantaine.Quarantaine)
 							continue;
 						//
 						// Calcul le nombre de séquence utilisées

@@ -178,7 +178,7 @@ namespace GestionBase.ClassWrite
             else
                 _Return = new Instructions();
 
-            if (MajAuto && Quarantaine == TypeQuarantaine._0)
+            if (MajAuto && Quarantaine == TypeQuarantaine.DeQuarantaine)
             {
                 InstMajDetvte _InsMajTemp = new InstMajDetvte(_I_No_DetVte);
                 _InsMajTemp.Negatif = Negatif;

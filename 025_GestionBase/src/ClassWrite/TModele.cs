@@ -299,7 +299,7 @@ namespace GestionBase.ClassWrite
                 // An unsaved variant in quarantine state Etat6I is never inserted, but a saved one
                 // is still updated.
                 if ((CritMod.IsCreateInstruction() || CritMod._Niveau1._Modifier || CritMod._Niveau2._Modifier || CritMod._Niveau3._Modifier || CritMod._Niveau4._Modifier)
-                    && (CritMod._I_No_CritMod.Length != 0 || CritMod._C_Quarantaine != TypeQuarantaine.Etat6I))
+                    && (CritMod._I_No_CritMod.Length != 0 || CritMod._C_Quarantaine != TypeQuarantaine.Quarantaine))
                 {
                     Instruction inst = null;
                     Fields fields = new Fields();

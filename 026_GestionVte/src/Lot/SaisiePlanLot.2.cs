@@ -117,10 +117,10 @@ namespace GestionVte.Lot
 
 		public static InstructionDelete DeleteLotPlan(string numero, string Quarantaine)
 		{
-			TypeQuarantaine quarantaine = TypeQuarantaine.Supprimer;
+			TypeQuarantaine quarantaine = TypeQuarantaine.Quarantaine;
 			// Any value other than "0" moves the plan to quarantine under the delegating id
 			// instead of deleting it.
-			if (Quarantaine != "0") quarantaine = TypeQuarantaine.Id_Delegant;
+			if (Quarantaine != "0") quarantaine = TypeQuarantaine.DeQuarantaine;
 			return new InstructionQuarantaine("lotplan", numero, quarantaine);
         }
 

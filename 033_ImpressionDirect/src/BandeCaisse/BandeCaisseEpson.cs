@@ -87,7 +87,7 @@ namespace ImpressionDirect.BandeCaisse
                 foreach (TDetVte dv in LigVte.DetVtes)
                 {
                     // SAVED lines are skipped on print and in the total.
-                    if (dv.Quarantaine == TypeQuarantaine.SAVED)
+                    if (dv.Quarantaine == TypeQuarantaine.Quarantaine)
                         continue;                    
 
                      // An extended amount above the line total means a reduction was applied, so
@@ -116,7 +116,7 @@ namespace ImpressionDirect.BandeCaisse
                 // Only the three discount types made TODAY are deducted here and remembered, so
                 // the payment loop below does not list them a second time.
                 TModReg tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RegleRemise);
-                if (tmr != null && tmr.Quarantaine == TypeQuarantaine.TODAY)
+                if (tmr != null && tmr.Quarantaine == TypeQuarantaine.DeQuarantaine)
                 {
                     SommeHt-=tmr.Rg;
 
@@ -125,7 +125,7 @@ namespace ImpressionDirect.BandeCaisse
                 }
 
                 tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RegleRemiseSUP);
-                if (tmr != null && tmr.Quarantaine == TypeQuarantaine.TODAY)
+                if (tmr != null && tmr.Quarantaine == TypeQuarantaine.DeQuarantaine)
                 {
                     SommeHt -= tmr.Rg;
 
@@ -134,7 +134,7 @@ namespace ImpressionDirect.BandeCaisse
                 }
 
                 tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RegleRemiseINF);
-                if (tmr != null && tmr.Quarantaine == TypeQuarantaine.TODAY)
+                if (tmr != null && tmr.Quarantaine == TypeQuarantaine.DeQuarantaine)
                 {
                     SommeHt -= tmr.Rg;
 
@@ -149,7 +149,7 @@ namespace ImpressionDirect.BandeCaisse
                 {
                     foreach (TModReg tmrTmp in LigVte.ModRegs)
                     {
-                        if ((tmrTmp.Reglement.ComportementReglement & (ComportementReglement.CdRemiseTilt | ComportementReglement.VenteARendre)) == ComportementReglement.StockCarteFid && tmrTmp.Quarantaine == TypeQuarantaine.TODAY)
+                        if ((tmrTmp.Reglement.ComportementReglement & (ComportementReglement.CdRemiseTilt | ComportementReglement.VenteARendre)) == ComportementReglement.StockCarteFid && tmrTmp.Quarantaine == TypeQuarantaine.DeQuarantaine)
                         {
                             SommeHt -= tmrTmp.Rg;
 
@@ -164,7 +164,7 @@ namespace ImpressionDirect.BandeCaisse
 
                 foreach (TModReg tmr0 in LigVte.ModRegs)
                 {
-                    if (tmr0.Quarantaine == TypeQuarantaine.SAVED)
+                    if (tmr0.Quarantaine == TypeQuarantaine.Quarantaine)
                         continue;
 
                     // Payments already printed as discounts are skipped. IndexOf compares by

@@ -203,7 +203,7 @@ namespace ImpressionDirect.Facturette
                 {
                     // Lines flagged CARACTERISTIQUE are skipped entirely, so they add nothing to
                     // the total, the item count or the tax.
-                    if (DetVte.Quarantaine == TypeQuarantaine.CARACTERISTIQUE) continue;
+                    if (DetVte.Quarantaine == TypeQuarantaine.Quarantaine) continue;
                     // Only positive quantities count as items, so returns do not lower the item
                     // count.
                     if (DetVte.QT_Vte > 0)
@@ -236,7 +236,7 @@ namespace ImpressionDirect.Facturette
                 // amount), and each one found is subtracted from the total and printed as a
                 // negative line.
                 TModReg ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.CumulEnTete);
-                if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.NORMAL))
+                if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine))
                 {
                     Somme -= OptionVente.ToConvert(ModReg.Rg);
                     WriteSommeFacturetteB(ModReg.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(ModReg.Rg));
@@ -246,7 +246,7 @@ namespace ImpressionDirect.Facturette
                 }
 
                 ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.CumulativeEnPourcent);
-                if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.NORMAL))
+                if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine))
                 {
                     Somme -= OptionVente.ToConvert(ModReg.Rg);
                     WriteSommeFacturetteB(ModReg.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(ModReg.Rg));
@@ -254,7 +254,7 @@ namespace ImpressionDirect.Facturette
                 }
 
                 ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.CumulativeEnMontant);
-                if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.NORMAL))
+                if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine))
                 {
                     Somme -= OptionVente.ToConvert(ModReg.Rg);
                     WriteSommeFacturetteB(ModReg.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(ModReg.Rg));
@@ -269,7 +269,7 @@ namespace ImpressionDirect.Facturette
                     {
                         // The mask test requires TypeRemise and PourCentage to be set and Remise
                         // to be clear.
-                        if ((ModReg2.Reglement.ComportementReglement & (ComportementReglement.Remise | ComportementReglement.PourCentage | ComportementReglement.TypeRemise)) == (ComportementReglement.TypeRemise | ComportementReglement.PourCentage) && ModReg2.Quarantaine == TypeQuarantaine.NORMAL)
+                        if ((ModReg2.Reglement.ComportementReglement & (ComportementReglement.Remise | ComportementReglement.PourCentage | ComportementReglement.TypeRemise)) == (ComportementReglement.TypeRemise | ComportementReglement.PourCentage) && ModReg2.Quarantaine == TypeQuarantaine.DeQuarantaine)
                         {
                             Somme -= OptionVente.ToConvert(ModReg2.Rg);
                             WriteSommeFacturetteB(ModReg2.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(ModReg2.Rg));
@@ -286,7 +286,7 @@ namespace ImpressionDirect.Facturette
 
                 foreach (TModReg RegCDet in LigVte.ModRegs)
                 {
-                    if (RegCDet.Quarantaine == TypeQuarantaine.CARACTERISTIQUE) continue;
+                    if (RegCDet.Quarantaine == TypeQuarantaine.Quarantaine) continue;
                     // Discounts already printed above are left out of the payments.
                     if (ModReglementRemise.IndexOf(RegCDet) >= 0) continue;
 

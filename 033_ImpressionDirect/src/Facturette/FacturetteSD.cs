@@ -138,7 +138,7 @@ namespace ImpressionDirect.Facturette {
                 foreach (GestionBase.ClassWrite.TDetVte DetVte in LigVte.DetVtes) {
                     // Items in quarantine are skipped entirely: they are not counted, printed,
                     // totalled or added to the tax summary.
-                    if ((DetVte.Quarantaine == DalvaFen.TypeQuarantaine.OUI)) {
+                    if ((DetVte.Quarantaine == DalvaFen.TypeQuarantaine.Quarantaine)) {
                         continue;
                     }
                     // Only lines with a positive quantity are counted, so returns do not shorten
@@ -170,21 +170,21 @@ namespace ImpressionDirect.Facturette {
                 // recorded in ListeRemise, so they are left out of the payment-method line.
                 ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Quinto);
                 if (((ModRegRemise != null)
-                            && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.NON)))
+                            && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine)))
                 {
                     tot = (tot - OptionVente.ToConvert(ModRegRemise.Rg));
                     ListeRemise.Add(ModRegRemise);
                 }
                 ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Sexto);
                 if (((ModRegRemise != null)
-                            && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.NON)))
+                            && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine)))
                 {
                     tot = (tot - OptionVente.ToConvert(ModRegRemise.Rg));
                     ListeRemise.Add(ModRegRemise);
                 }
                 ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.GestionIDir);
                 if (((ModRegRemise != null)
-                            && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.NON)))
+                            && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine)))
                 {
                     tot = (tot - OptionVente.ToConvert(ModRegRemise.Rg));
                     ListeRemise.Add(ModRegRemise);
@@ -199,7 +199,7 @@ namespace ImpressionDirect.Facturette {
                         // it is printed as a negative amount.
                         if (((((modreg.Reglement.ComportementReglement & DalvaFen.ComportementReglement.RemisePure)
                                         == DalvaFen.ComportementReglement._Remise)
-                                    && (modreg.Quarantaine == DalvaFen.TypeQuarantaine.NON))))
+                                    && (modreg.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine))))
                         {
                             tot = (tot - OptionVente.ToConvert(modreg.Rg));
                             this.WriteSommeFacturetteB(TemplateObjet.API.FormatString.Style(modreg.Reglement.LibelleCourt), -OptionVente.ToConvert(modreg.Rg));
@@ -216,7 +216,7 @@ namespace ImpressionDirect.Facturette {
                 totmodreg = "";
                 foreach (GestionBase.ClassWrite.TModReg miLoopVariable in LigVte.ModRegs) {
                     miModReg = miLoopVariable;
-                    if ((miModReg.Quarantaine == DalvaFen.TypeQuarantaine.OUI)) {
+                    if ((miModReg.Quarantaine == DalvaFen.TypeQuarantaine.Quarantaine)) {
                         continue;
                     }
                     // ListeRemise.IndexOf compares by reference, so only the exact payment objects

@@ -316,7 +316,7 @@ namespace ImpressionDirect.Ticket
                     // Up to three fixed kinds of discount are each taken off the total before it
                     // is printed, and only while not quarantined.
                     TModReg _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.PermettreRemise);
-                    if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.Normal)
+                    if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.DeQuarantaine)
                     {
                         acc -= OptionVente.ToConvert(_ModRem.Rg);
                         WriteSommeTiketB(_ModRem.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(_ModRem.Rg));
@@ -324,7 +324,7 @@ namespace ImpressionDirect.Ticket
                     }
 
                     _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseAuPaye2);
-                    if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.Normal)
+                    if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.DeQuarantaine)
                     {
                         acc -= OptionVente.ToConvert(_ModRem.Rg);
                         WriteSommeTiketB(_ModRem.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(_ModRem.Rg));
@@ -332,7 +332,7 @@ namespace ImpressionDirect.Ticket
                     }
 
                     _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseFinThématique);
-                    if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.Normal)
+                    if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.DeQuarantaine)
                     {
                         acc -= OptionVente.ToConvert(_ModRem.Rg);
                         WriteSommeTiketB(_ModRem.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(_ModRem.Rg));
@@ -353,7 +353,7 @@ namespace ImpressionDirect.Ticket
                                 ComportementReglement.RemiseEnTicket | ComportementReglement.RemiseEnPourcent |
                                 ComportementReglement.RemiseEnTicketIFacture | ComportementReglement.RemiseEnPourcentIFacture | ComportementReglement.RemiseCartesFid)) == ComportementReglement.RemiseCartesFid)
                             {
-                                if (ModReg.Quarantaine == TypeQuarantaine.Normal)
+                                if (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine)
                                 {
                                     acc -= OptionVente.ToConvert(ModReg.Rg);
                                     WriteSommeTiketB(ModReg.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(ModReg.Rg));

@@ -27,7 +27,7 @@ namespace melnoZo.GestionCompter
                 comptpas.No_Magasin = donnee.Mo_Magasin;
                 comptpas.Passage = donnee.Passage;
                 // Every imported row is written out of quarantine.
-                comptpas.Quarantaine = TypeQuarantaine.NoQuarantaine;
+                comptpas.Quarantaine = TypeQuarantaine.DeQuarantaine;
                 comptpas.Sens = donnee.Sens;
 
                 comptpass.Add(comptpas);

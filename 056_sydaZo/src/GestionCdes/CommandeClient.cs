@@ -2167,7 +2167,7 @@ namespace sydaZo.GestionCdes
 					if (((NewModReg.Reglement.ComportementReglement & ComportementReglement.MasqueEnchargement) == ComportementReglement.Avoirs) && NewModReg.Rg < 0)
 					{
 						TBon NewBonSaved = new TBon();
-						NewBonSaved.Quarantaine = TypeQuarantaine.Aucune;
+						NewBonSaved.Quarantaine = TypeQuarantaine.DeQuarantaine;
 						NewBonSaved.Date_Emis = System.DateTime.Now;
 						// Credit notes expire after the configured number of days, or after one
 						// year when that setting is zero or below.

@@ -409,7 +409,7 @@ namespace sydaZo.GestionFP
                     else
                     {
                         if (PalierInFP.Zombie)
-                            _instructionBase.Instructions.Add(new InstructionQuarantaine("si_det_fports", PalierInFP.NoPalier, TypeQuarantaine.Auto));
+                            _instructionBase.Instructions.Add(new InstructionQuarantaine("si_det_fports", PalierInFP.NoPalier, TypeQuarantaine.Quarantaine));
                         else if (PalierInFP.ValeurOriginal != PalierInFP.Valeur || PalierInFP.MontantPalier != -PalierInFP.MontantPalierOriginal)      // Vu que l'on épargne la valeur key
                             _instructionBase.Instructions.Add(new InstructionUpdate("si_det_fports", new Field("no_si_grille_fports", _No_Grille), new Field("valeurpalier", PalierInFP.MontantPalier), new Field("montantfrais", PalierInFP.Valeur), PalierInFP.NoPalier));
                     }

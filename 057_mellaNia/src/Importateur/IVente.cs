@@ -864,7 +864,7 @@ namespace mellaNia.Importateur
 										NewDetVte.No_Article = Detail.No_Article;
 										NewDetVte.No_Critmod = Detail.No_CritMod;
 									}
-									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.Non;
+									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									NewDetVte.Heure = Detail.Heure;
 									if (Detail.No_Vendeur != "")
 										NewDetVte.No_Vendeur = Detail.No_Vendeur;
@@ -876,7 +876,7 @@ namespace mellaNia.Importateur
 									NewDetVte.TypeVente = DalvaFen.TTypeVente.Defaut;
 									NewDetVte.PVT = Detail.PVT;
 									NewDetVte.SetTaxes(GTaxe.Taxes);
-									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.Non;
+									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									if (this._SansModifStock)
 										NewDetVte.MAJ = DalvaFen.OpMaj.SansChangementStock;
 									if (IsNew)
@@ -942,7 +942,7 @@ namespace mellaNia.Importateur
 									NewReg.Date_Dif = Reg.DateDif;
 									NewReg.Rg = Reg.Rg;
 									NewReg.ValeurDevise = Reg.Devise;
-									NewReg.Quarantaine = DalvaFen.TypeQuarantaine.Non;
+									NewReg.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									if (IsNew)
 									{
 										NewLigVte.ModRegs.Add(NewReg);
@@ -957,7 +957,7 @@ namespace mellaNia.Importateur
 										TDetVte DetVteAjout = NewLigVte.DetVtes[cpt];
 										DetVteAjout.MAJ = DalvaFen.OpMaj.SansChangementStock;
 										DetVteAjout.NoMAJ = false;
-										DetVteAjout.Quarantaine = DalvaFen.TypeQuarantaine.Oui;
+										DetVteAjout.Quarantaine = DalvaFen.TypeQuarantaine.Quarantaine;
 										DetVteAjout.QT_Vte = 0;
 										DetVteAjout.PVT = new decimal(0);
 									}
@@ -967,7 +967,7 @@ namespace mellaNia.Importateur
 									for (int cpt = CountReg; (cpt < NewLigVte.ModRegs.Count); cpt++)
 									{
 										TModReg ModRegAjout = NewLigVte.ModRegs[cpt];
-										ModRegAjout.Quarantaine = DalvaFen.TypeQuarantaine.Oui;
+										ModRegAjout.Quarantaine = DalvaFen.TypeQuarantaine.Quarantaine;
 										ModRegAjout.Rg = new decimal(0);
 										ModRegAjout.ValeurDevise = new decimal(0);
 									}

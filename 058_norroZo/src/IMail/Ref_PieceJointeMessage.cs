@@ -18,8 +18,8 @@ namespace norroZo.IMail
                 new TClassTable(e.Parent, new Ref_PieceJointe());
                 // Every column is first denied, then only the four columns listed below are opened
                 // for reading and writing.
-                e.Parent.Comportement.ForceAll(TypeRW.None);
-                e.Parent.Comportement.Force(TypeRW.Read | TypeRW.Write, "no_piece_jointe_imessage", "no_imessage", "no_piece_jointe",  "nom");
+                e.Parent.Comportement.ForceAll(TypeRW.Aucun);
+                e.Parent.Comportement.Force(TypeRW.Lecture | TypeRW.Ecriture, "no_piece_jointe_imessage", "no_imessage", "no_piece_jointe",  "nom");
             };
             this.EvAddNewClassTable += delegate(object sender, TRefTable.EventArgsAddNewClassTable e)
             {

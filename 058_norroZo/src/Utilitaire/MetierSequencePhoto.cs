@@ -125,7 +125,7 @@ namespace norroZo.Utilitaire
             foreach (TClassTable ligne in _SequencePhoto.GetTables("listesequencephoto").A_Afficher)
             {
                 TClassTable photo = ligne.GetTable("photo");
-                if ((TypeQuarantaine)photo["quarantaine"] == TypeQuarantaine.Aucune)
+                if ((TypeQuarantaine)photo["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     photos.Add(new Photo(ligne));
                 else
                     photo.Delete();
@@ -162,7 +162,7 @@ namespace norroZo.Utilitaire
                     foreach (TClassTable ligne in _SequencePhoto.GetTables("listesequencephoto").A_Afficher)
                     {
                         TClassTable photo = ligne.GetTable("photo");
-                        if ((TypeQuarantaine)photo["quarantaine"] == TypeQuarantaine.Aucune)
+                        if ((TypeQuarantaine)photo["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                             nombre++;
                     }
                     _CacheCountPhoto = nombre;

@@ -206,10 +206,10 @@ namespace Referencier.TableRef
         /// <returns>Retourne l'instruction SQL</returns>
         protected override Instruction InstructionDelete(string reference, string Quarantaine)
         {
-            DalvaFen.TypeQuarantaine typeQuarantaine = DalvaFen.TypeQuarantaine.Aucune;
+            DalvaFen.TypeQuarantaine typeQuarantaine = DalvaFen.TypeQuarantaine.Quarantaine;
             // Only "0" means no quarantine, and any other value forces it.
             if (Quarantaine != "0")
-                typeQuarantaine = DalvaFen.TypeQuarantaine.Force;
+                typeQuarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
             return new InstructionQuarantaine(_DataRef.Table, reference, typeQuarantaine);
         }
 

@@ -10,14 +10,14 @@ namespace RepGestionBase.Replication
 {
     public class InstQuanrantaineWithCondition : InstructionDeleteWithCondition
     {
-        [DefaultValue(TypeQuarantaine.Delete)]
+        [DefaultValue(TypeQuarantaine.Quarantaine)]
         [XmlAttribute("TQuarantaine")]
         public TypeQuarantaine Quarantaine
         {
             get { return _Quarantaine; }
             set { _Quarantaine = value; }
         }
-        protected TypeQuarantaine _Quarantaine = TypeQuarantaine.Delete;
+        protected TypeQuarantaine _Quarantaine = TypeQuarantaine.Quarantaine;
 
         public InstQuanrantaineWithCondition() : base() { }
         public InstQuanrantaineWithCondition(string table, string condition, TypeQuarantaine Quarantaine) : base(table, condition)

@@ -10,14 +10,14 @@ namespace RepGestionBase.Replication
 {
     public class InstructionQuarantaine : InstructionDelete
     {
-        [DefaultValue(TypeQuarantaine.Delete)]
+        [DefaultValue(TypeQuarantaine.Quarantaine)]
         [XmlAttribute("TQuarantaine")]
         public TypeQuarantaine Quarantaine
         {
             get { return _Quarantaine; }
             set { _Quarantaine = value; }
         }
-        protected TypeQuarantaine _Quarantaine = TypeQuarantaine.Delete;
+        protected TypeQuarantaine _Quarantaine = TypeQuarantaine.Quarantaine;
 
         public InstructionQuarantaine() : base() { }
         public InstructionQuarantaine(string table, string Numero, TypeQuarantaine Quarantaine) : base(table, Numero)

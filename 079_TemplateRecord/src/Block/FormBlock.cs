@@ -211,7 +211,7 @@ namespace TemplateRecord.Block
             for (int i = 0; i < reference.Length; i++)
             {
                 Instructions.Add(_Metier.InstructionDelete(Convert.ToString(reference[i]),
-                    Convert.ToString(Quarantaine[i]) == "0" ? TypeQuarantaine.Quarantaine : TypeQuarantaine.StandartQuarantaine));
+                    Convert.ToString(Quarantaine[i]) == "0" ? TypeQuarantaine.Quarantaine : TypeQuarantaine.DeQuarantaine));
             }
 
             // Envoyer Au Replicateur

@@ -124,7 +124,7 @@ namespace Ventes.HtmlFormat
                     // Activation fidélisation.
                     GestionBase.ClassWrite.TModReg tModReg = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.FIDEL);
                     // A quarantined loyalty payment is treated as absent.
-                    if (tModReg != null && tModReg.Quarantaine == DalvaFen.TypeQuarantaine.Oui) tModReg = null;
+                    if (tModReg != null && tModReg.Quarantaine == DalvaFen.TypeQuarantaine.Quarantaine) tModReg = null;
                     bool Err = false;
                     // The card balance plus the points earned by this sale.
                     int Point = Carte.N_Point + LigVte.N_Point;
@@ -164,7 +164,7 @@ namespace Ventes.HtmlFormat
                             {
                                 // Only non-quarantined article selectors count toward the cheapest
                                 // gift.
-                                if (OneCadeau.Quarantaine == DalvaFen.TypeQuarantaine.Non && OneCadeau.Type == DalvaFen.TypeSelecteur.Article)
+                                if (OneCadeau.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine && OneCadeau.Type == DalvaFen.TypeSelecteur.Article)
                                 {
                                     if (OneCadeau.Donnee < Min) Min = OneCadeau.Donnee;
                                 }

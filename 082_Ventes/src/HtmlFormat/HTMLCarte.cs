@@ -173,7 +173,7 @@ namespace Ventes.HtmlFormat
                 // A discount that is still in "NonEmis" quarantine is treated as if none had been
                 // granted, so its row is not shown.
                 GestionBase.ClassWrite.TModReg Reg = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Carte);
-                if (Reg != null && Reg.Quarantaine == DalvaFen.TypeQuarantaine.NonEmis) Reg = null;
+                if (Reg != null && Reg.Quarantaine == DalvaFen.TypeQuarantaine.Quarantaine) Reg = null;
                 if (Reg != null)
                 {
                     HTML.Tr();

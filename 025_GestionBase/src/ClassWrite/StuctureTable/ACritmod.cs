@@ -34,7 +34,7 @@ namespace GestionBase.ClassWrite.StuctureTable
         /// <summary>
         /// A new variant that is in quarantine is never written by SModele.ListCrit.
         /// </summary>
-        internal TypeQuarantaine _C_Quarantaine = TypeQuarantaine.NON;
+        internal TypeQuarantaine _C_Quarantaine = TypeQuarantaine.DeQuarantaine;
 
         /// <summary>
         /// When false, the photo sequence field is left out of the written fields, so the stored

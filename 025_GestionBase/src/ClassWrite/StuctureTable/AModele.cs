@@ -579,7 +579,7 @@ namespace GestionBase.ClassWrite
                 // still in quarantine is skipped, while an existing one is written anyway.
                 if ((W_CritMod.IsCreateInstruction() || W_CritMod._Niveau1._Modifier || W_CritMod._Niveau2._Modifier
                     || W_CritMod._Niveau3._Modifier || W_CritMod._Niveau4._Modifier)
-                    && (W_CritMod._I_No_CritMod.Length != 0 || W_CritMod._C_Quarantaine != TypeQuarantaine.OUI))
+                    && (W_CritMod._I_No_CritMod.Length != 0 || W_CritMod._C_Quarantaine != TypeQuarantaine.Quarantaine))
                 {
                     W_Instruction = null;
                     W_Fields = new Fields();

@@ -38,7 +38,7 @@ namespace GestionVte.Lot.GestionPromo
         /// </summary>
         private void BrowsePromoUnite_ControleLigneParLigne(List<TPromoUnite> Liste, TPromoUnite DonneeDansListe, ref bool AfficherLigne)
         {
-            AfficherLigne = DonneeDansListe.Quarantaine == TypeQuarantaine.Non;
+            AfficherLigne = DonneeDansListe.Quarantaine == TypeQuarantaine.DeQuarantaine;
         }
 
         /// <summary>

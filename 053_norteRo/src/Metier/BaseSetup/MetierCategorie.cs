@@ -198,7 +198,7 @@ namespace norteRo.Metier.BaseSetup
                 EvConstruction += (sender, e) =>
                     {
                         // The quarantine column is read-only through this object.
-                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Read, "quarantaine");
+                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
                     };
             }
         }

@@ -82,7 +82,7 @@ namespace norteRo.Metier.BaseSetup
             {
                 EvConstruction += (sender, e) =>
                 {
-                    e.Parent.Comportement.Force(TypeRW.Read, new string[] { "quarantaine" });
+                    e.Parent.Comportement.Force(TypeRW.Lecture, new string[] { "quarantaine" });
                 };
             }
         }

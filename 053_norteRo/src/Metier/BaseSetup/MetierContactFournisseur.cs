@@ -299,12 +299,12 @@ namespace norteRo.Metier.BaseSetup
             public Ref_Pays()
                 : base("pays")
             {
-                TypeRW = TypeRW.READ;
+                TypeRW = TypeRW.Lecture;
 
                 EvConstruction += (sender, e) =>
                     {
                         //Protège l'écriture dans les champs Id
-                        e.Parent.Comportement.Force(TypeRW.NONE, new string[] { "quarantaine" });
+                        e.Parent.Comportement.Force(TypeRW.Aucun, new string[] { "quarantaine" });
                     };
             }
         }

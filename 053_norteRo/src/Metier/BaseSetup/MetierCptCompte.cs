@@ -513,7 +513,7 @@ namespace norteRo.Metier.BaseSetup{
                     // Every account row gets a child collection of sub-family link rows. The other
                     // methods here reach it through GetTables("cpt_liencomptarfs").
                     TClassTables CptCompta = new TClassTables(e.Parent, new Ref_Cpt_LienComptaRFS());
-                    e.Parent.Comportement.Force(TypeRW.LECTURE, "quarantaine");
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine");
                     // The label starts out as an empty string, which ListCheckData reports as code
                     // 1 until a label is set.
                     e.Parent.SetLecture("libelle", "");

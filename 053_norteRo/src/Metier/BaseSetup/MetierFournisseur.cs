@@ -188,7 +188,7 @@ namespace norteRo.Metier.BaseSetup
         {
             List<ContactFournisseur> Liste = new List<ContactFournisseur>();
             foreach(TClassTable CT in _Fournisseur.GetTables("contactfournisseur").A_Afficher)
-                if ((TypeQuarantaine)CT["quarantaine"] == TypeQuarantaine.Actif)
+                if ((TypeQuarantaine)CT["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     Liste.Add(new ContactFournisseur(CT));
                 else
                     CT.Delete();
@@ -564,7 +564,7 @@ namespace norteRo.Metier.BaseSetup
                     // which AddMarque() uses.
                     new TClassTables(e.Parent, new Ref_LienFourMarqueR());
                     new TClassTables(e.Parent, new Ref_LienFourMarqueW());
-                    e.Parent.Comportement.Force(TypeRW.Write, "quarantaine");
+                    e.Parent.Comportement.Force(TypeRW.Ecriture, "quarantaine");
                     e.Parent.SetLecture("franco", 0.0m);                    
                 };
             }
@@ -589,11 +589,11 @@ namespace norteRo.Metier.BaseSetup
         {
             public Ref_MarqueR() : base("marque", "mar")
             {
-                TypeRW = TypeRW.WriteReadKey;
+                TypeRW = TypeRW.LectureEcriture;
                 EvConstruction += (sender, e) =>
                 {
-                    e.Parent.Comportement.ForceAll(TypeRW.Write);
-                    e.Parent.Comportement.Force(TypeRW.WriteReadKey, "no_marque");
+                    e.Parent.Comportement.ForceAll(TypeRW.Ecriture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_marque");
                 };
             }
         }
@@ -606,7 +606,7 @@ namespace norteRo.Metier.BaseSetup
             public Ref_LienFourMarqueW() : base("lienfourmarque", "lien")
             {
                 TypeInsWrite = TypeInsWrite.SQL;
-                TypeRW = TypeRW.WriteOnly;
+                TypeRW = TypeRW.Ecriture;
                 EvConstruction += (sender, e) => new TClassTable(e.Parent, new Ref_MarqueW());
             }
         }
@@ -618,10 +618,10 @@ namespace norteRo.Metier.BaseSetup
         {
             public Ref_MarqueW() : base("marque")
             {
-                TypeRW = TypeRW.WriteOnly;
+                TypeRW = TypeRW.Ecriture;
                 EvConstruction += (sender, e) =>
                 {                    
-                    e.Parent.Comportement.Force(TypeRW.Write, "quarantaine");
+                    e.Parent.Comportement.Force(TypeRW.Ecriture, "quarantaine");
                 };
             }
         }

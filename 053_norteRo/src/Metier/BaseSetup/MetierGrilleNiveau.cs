@@ -124,7 +124,7 @@ namespace norteRo.Metier.BaseSetup
             foreach (TClassTable LienGrilleNiveau in _GrilleNiveau.GetTables("liengrilleniveau" + _NumeroNiveau.ToString()).A_Afficher)
             {
                 TClassTable CurLienGrilleNiveau = LienGrilleNiveau;
-                if ((TypeQuarantaine)CurLienGrilleNiveau["quarantaine"] == TypeQuarantaine.Origine)
+                if ((TypeQuarantaine)CurLienGrilleNiveau["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     LienGrilleNiveaux.Add(new LienGrilleNiveau(LienGrilleNiveau, _NumeroNiveau));
                 else
                     LienGrilleNiveau.Delete();
@@ -195,7 +195,7 @@ namespace norteRo.Metier.BaseSetup
         {
             foreach (TClassTable LienGrilleNiveau in _GrilleNiveau.GetTables("liengrilleniveau" + _NumeroNiveau.ToString()))
             {
-                if ((TypeQuarantaine)LienGrilleNiveau["quarantaine"] == TypeQuarantaine.Destination)
+                if ((TypeQuarantaine)LienGrilleNiveau["quarantaine"] == TypeQuarantaine.Quarantaine)
                     LienGrilleNiveau["ordre"] = null;
             }
         }
@@ -239,7 +239,7 @@ namespace norteRo.Metier.BaseSetup
             int Ordre = 1;
             foreach (TClassTable LienGrilleNiveau in LienGrilleNiveaux)
             {
-                if ((TypeQuarantaine)LienGrilleNiveau["quarantaine"] == TypeQuarantaine.Destination)
+                if ((TypeQuarantaine)LienGrilleNiveau["quarantaine"] == TypeQuarantaine.Quarantaine)
                     LienGrilleNiveau["ordre"] = null;
                 else
                 {
@@ -282,7 +282,7 @@ namespace norteRo.Metier.BaseSetup
                         // Each grid builds its own link collection, and each link joins its level,
                         // so link rows can read the level label.
                         new TClassTables(e.Parent, new Ref_LienGrilleNiveau(_NumeroNiveau));
-                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Read, "quarantaine");
+                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
                     };
             }
         }
@@ -308,7 +308,7 @@ namespace norteRo.Metier.BaseSetup
             {
                 EvConstruction += (sender, e) =>
                     {
-                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Read, "quarantaine");
+                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
                     };
             }
         }

@@ -242,8 +242,8 @@ namespace norteRo.Metier.BaseSetup
                 EvConstruction += (sender, e) =>
                 {
                     new TListeGrilleQtes(e.Parent);
-                    // Forces the "quarantaine" field to TypeRW.None on every grid record.
-                    e.Parent.Comportement.Force(TypeRW.None, new string[] { "quarantaine" });
+                    // Forces the "quarantaine" field to TypeRW.Aucun on every grid record.
+                    e.Parent.Comportement.Force(TypeRW.Aucun, new string[] { "quarantaine" });
                 };
             }
         }

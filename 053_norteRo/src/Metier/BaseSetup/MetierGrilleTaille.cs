@@ -248,7 +248,7 @@ namespace norteRo.Metier.BaseSetup
             EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
             {
                new TLibTailles(e.Parent);
-               e.Parent.Comportement.Force(TypeRW.Read, new string[] { "quarantaine" });
+               e.Parent.Comportement.Force(TypeRW.Lecture, new string[] { "quarantaine" });
             };
          }
       }
@@ -260,7 +260,7 @@ namespace norteRo.Metier.BaseSetup
          {
             EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
             {
-               e.Parent.Comportement.Force(TypeRW.Read, new string[] { "t_ipsrev" });
+               e.Parent.Comportement.Force(TypeRW.Lecture, new string[] { "t_ipsrev" });
             };
          }
       }

@@ -70,7 +70,7 @@ namespace norteRo.Metier.BaseSetup
 					(sender, e) =>
 					{
 						new RepMetier.TClassTables(e.Parent, new Ref_MagasinGroupe());
-						e.Parent.Comportement.Force(DalvaFen.TypeRW.ReadOnly, "quarantaine");
+						e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
 					};
 			}
 		}
@@ -112,15 +112,15 @@ namespace norteRo.Metier.BaseSetup
 				:
 				base("magasin")
 			{
-				TypeRW = DalvaFen.TypeRW.ReadWrite;
+				TypeRW = DalvaFen.TypeRW.LectureEcriture;
 				base.EvConstruction +=
 					(sender, e) =>
 					{
 
 						// Every linked store column is read-only except no_magasin. The group
 						// cannot edit a store through this link.
-						e.Parent.Comportement.ForceAll(DalvaFen.TypeRW.ReadOnly);
-						e.Parent.Comportement.Force(DalvaFen.TypeRW.ReadWrite, "no_magasin");
+						e.Parent.Comportement.ForceAll(DalvaFen.TypeRW.Lecture);
+						e.Parent.Comportement.Force(DalvaFen.TypeRW.LectureEcriture, "no_magasin");
 					};
 			}
 		}

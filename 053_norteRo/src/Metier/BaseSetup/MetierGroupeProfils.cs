@@ -184,8 +184,8 @@ namespace norteRo.Metier.BaseSetup
                 EvConstruction += (sender, e) =>
                 {
                     new TClassTables(e.Parent, new Ref_GroupeProfilsComposition());
-                    // The "quarantaine" column is forced to TypeRW.None on each loaded group row.
-                    e.Parent.Comportement.Force(DalvaFen.TypeRW.None, "quarantaine");
+                    // The "quarantaine" column is forced to TypeRW.Aucun on each loaded group row.
+                    e.Parent.Comportement.Force(DalvaFen.TypeRW.Aucun, "quarantaine");
                 };
             }
         }
@@ -210,7 +210,7 @@ namespace norteRo.Metier.BaseSetup
                 : base("profil")
             {
                 // The linked profile row is read-only here; this class never writes profiles.
-                TypeRW = DalvaFen.TypeRW.Read;
+                TypeRW = DalvaFen.TypeRW.Lecture;
                 EvConstruction += (sender, e) =>
                 {
                 };

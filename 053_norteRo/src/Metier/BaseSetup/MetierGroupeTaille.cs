@@ -53,7 +53,7 @@ namespace norteRo.Metier.BaseSetup
             EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
             {
                // The quarantaine column is forced to read-only here.
-               e.Parent.Comportement.Force(TypeRW.Read, new string[] { "quarantaine" });
+               e.Parent.Comportement.Force(TypeRW.Lecture, new string[] { "quarantaine" });
             };
          }
       }

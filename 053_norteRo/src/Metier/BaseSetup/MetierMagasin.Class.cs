@@ -130,7 +130,7 @@ namespace norteRo.Metier.BaseSetup
 						new RepMetier.TClassTables(e.Parent, new Ref_MagasinPhoto());
 						// The quarantine column is read-only here, so it cannot be changed through
 						// this object.
-						e.Parent.Comportement.Force(DalvaFen.TypeRW.ReadOnly, "quarantaine");
+						e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
 					};
 			}
 		}
@@ -172,15 +172,15 @@ namespace norteRo.Metier.BaseSetup
 				:
 				base("sequencephoto")
 			{
-				TypeRW = DalvaFen.TypeRW.ReadWrite;
+				TypeRW = DalvaFen.TypeRW.LectureEcriture;
 				base.EvConstruction +=
 					(sender, e) =>
 					{
 
 						// Every sequencephoto column is read-only except its key. Only the link to
 						// the photo can be written from here.
-						e.Parent.Comportement.ForceAll(DalvaFen.TypeRW.ReadOnly);// la sequencePhoto ne peut être que readOnly et n'a pas de procédure write d'instruction
-						e.Parent.Comportement.Force(DalvaFen.TypeRW.ReadWrite, "no_sequencephoto");
+						e.Parent.Comportement.ForceAll(DalvaFen.TypeRW.Lecture);// la sequencePhoto ne peut être que readOnly et n'a pas de procédure write d'instruction
+						e.Parent.Comportement.Force(DalvaFen.TypeRW.LectureEcriture, "no_sequencephoto");
 					};
 			}
 		}

@@ -89,7 +89,7 @@ namespace norteRo.Metier.BaseSetup
             foreach (TClassTable t in ((TClassTable)_Marque.GetTables("contactmarque")).A_Afficher)
             {
                 TClassTable Item = t;
-                if ((TypeQuarantaine)Item["quarantaine"] == TypeQuarantaine.Normal)
+                if ((TypeQuarantaine)Item["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     TabContactMarque.Add(new ContactMarque(t));
                 else
                     t.Delete();
@@ -375,7 +375,7 @@ namespace norteRo.Metier.BaseSetup
                 // This second view, aliased "lien", is read-write and carries a writable supplier.
                 // AddMarque looks it up by "lien" to create the new supplier.
                 new TClassTables(e.Parent, new Ref_LienFourMarqueW());
-                e.Parent.Comportement.Force(TypeRW.WriteOnly, "quarantaine");
+                e.Parent.Comportement.Force(TypeRW.Ecriture, "quarantaine");
             };
             public Ref_Marque()
                 : base("marque")
@@ -410,13 +410,13 @@ namespace norteRo.Metier.BaseSetup
         {
             private static EventHandler<EventArgsConstruction> eg = delegate(object sender, EventArgsConstruction e)
             {
-                e.Parent.Comportement.ForceAll(TypeRW.WriteOnly);
-                e.Parent.Comportement.Force(TypeRW.ReadOnly, "no_fournisseur");                
+                e.Parent.Comportement.ForceAll(TypeRW.Ecriture);
+                e.Parent.Comportement.Force(TypeRW.Lecture, "no_fournisseur");                
             };
             public Ref_FournisseurR()
                 : base("fournisseur", "fou")
             {
-                this.TypeRW = TypeRW.ReadOnly;
+                this.TypeRW = TypeRW.Lecture;
                 this.EvConstruction += eg;
             }
         }
@@ -435,7 +435,7 @@ namespace norteRo.Metier.BaseSetup
                 : base("lienfourmarque", "lien")
             {
                 this.TypeInsWrite = TypeInsWrite.AutoRead;
-                this.TypeRW = TypeRW.ReadWrite;
+                this.TypeRW = TypeRW.LectureEcriture;
                 this.EvConstruction += ei;
             }
         }
@@ -448,12 +448,12 @@ namespace norteRo.Metier.BaseSetup
         {
             private static EventHandler<EventArgsConstruction> ek = delegate(object sender, EventArgsConstruction e)
             {
-                e.Parent.Comportement.Force(TypeRW.WriteOnly, "quarantaine");                
+                e.Parent.Comportement.Force(TypeRW.Ecriture, "quarantaine");                
             };
             public Ref_FournisseurW()
                 : base("fournisseur")
             {
-                this.TypeRW = TypeRW.ReadWrite;
+                this.TypeRW = TypeRW.LectureEcriture;
                 this.EvConstruction += ek;
             }
         }

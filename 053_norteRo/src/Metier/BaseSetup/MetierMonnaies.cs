@@ -56,7 +56,7 @@ namespace norteRo.Metier.BaseSetup
                 base.EvConstruction +=
                     delegate(object sender, TRefTable.EventArgsConstruction e)
                     {
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_SEULE, "quarantaine");
+                        e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine");
                         // A new currency starts with flag 1, so it reads as multi-parity until
                         // that is changed.
                         e.Parent.SetLecture("flag", 1);

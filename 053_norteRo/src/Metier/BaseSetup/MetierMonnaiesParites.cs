@@ -64,7 +64,7 @@ namespace norteRo.Metier.BaseSetup
                         // lets GetMonnaiesNom read it through GetTable("monnaies").
                         new TClassTable(e.Parent, new Ref_Monnaies());
                         // These columns can be read here but never written through this object.
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_SEULE, "quarantaine", "ptr",
+                        e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine", "ptr",
                             "date_debut", "date_fin");
                         // These reads start with flag 1 and parite 1M, so a new row reads as
                         // multi-parity with a neutral rate of 1 rather than 0.
@@ -91,15 +91,15 @@ namespace norteRo.Metier.BaseSetup
             public Ref_Monnaies()
                 : base("monnaies")
             {
-                TypeRW = TypeRW.LECTURE_ECRITURE;
+                TypeRW = TypeRW.LectureEcriture;
                 base.EvConstruction +=
                     delegate(object sender, TRefTable.EventArgsConstruction e)
                     {
                         // Every currency column is locked first, and then only no_monnaies and nom
                         // are reopened; swapping the order would lock those two as well.
-                        e.Parent.Comportement.ForceAll(TypeRW.LECTURE_SEULE);
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_ECRITURE, "no_monnaies");
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_ECRITURE, "nom");
+                        e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                        e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_monnaies");
+                        e.Parent.Comportement.Force(TypeRW.LectureEcriture, "nom");
                     };
             }
         }

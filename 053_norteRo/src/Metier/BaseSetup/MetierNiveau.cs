@@ -86,7 +86,7 @@ namespace norteRo.Metier.BaseSetup
                     {
                         // The quarantine column is forced read-only, so callers can read it but
                         // not set it through this object.
-                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Read, "quarantaine");
+                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
                     };
             }
         }

@@ -81,8 +81,8 @@ namespace norteRo.Metier.BaseSetup
             {
                 EvConstruction += (sender, e) =>
                 {
-                    // The "flag" column is forced to TypeRW.None on each loaded row.
-                    e.Parent.Comportement.Force(DalvaFen.TypeRW.None, "flag");
+                    // The "flag" column is forced to TypeRW.Aucun on each loaded row.
+                    e.Parent.Comportement.Force(DalvaFen.TypeRW.Aucun, "flag");
                 };
             }
         }

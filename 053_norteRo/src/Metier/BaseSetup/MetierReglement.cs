@@ -57,7 +57,7 @@ namespace norteRo.Metier.BaseSetup
                 base.EvConstruction +=
                     delegate(object sender, TRefTable.EventArgsConstruction e)
                     {
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_SEULE, "quarantaine");
+                        e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine");
                     };
             }
         }

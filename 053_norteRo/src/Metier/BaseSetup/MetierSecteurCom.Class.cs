@@ -66,7 +66,7 @@ namespace norteRo.Metier.BaseSetup
 					(sender, e) =>
 					{
 						// The quarantine column is read-only on sectors as well.
-						e.Parent.Comportement.Force(DalvaFen.TypeRW.ReadOnly, "quarantaine");
+						e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
 					};
 			}
 		}

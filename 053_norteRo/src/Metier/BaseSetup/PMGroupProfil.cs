@@ -370,7 +370,7 @@ namespace norteRo.Metier.BaseSetup
 			public Ref_GroupeProfils(string AliasTable)
 				: base("groupe_profils", AliasTable)
 			{
-				TypeRW = DalvaFen.TypeRW.Read;
+				TypeRW = DalvaFen.TypeRW.Lecture;
 				EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
 				{
 

@@ -39,7 +39,7 @@ namespace norteRo.Metier.Mouvement
                        e.Parent.SetLecture("no_categorie3", 16384L);
                        e.Parent.SetLecture("no_categorie4", 16384L);
                        e.Parent.SetLecture("libelle", "");
-                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.ok);
+                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.DeQuarantaine);
                    };
             }
         }
@@ -102,7 +102,7 @@ namespace norteRo.Metier.Mouvement
                 TClassTable theme = lien.GetTable("theme");
                 // A null "quarantaine" would fail this cast, so each theme row is expected to
                 // carry the column.
-                if ((TypeQuarantaine)theme["quarantaine"] == TypeQuarantaine.ok)
+                if ((TypeQuarantaine)theme["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     Themes.Add(new Theme(lien));
                 else
                     lien.Delete();
@@ -336,7 +336,7 @@ namespace norteRo.Metier.Mouvement
                 // The number is nulled before the row is flagged for insert, so the new category
                 // row is created and not matched to a stale number.
                 _Modele["no_categorie" + Numero] = null;
-                elem.LectureON(TypeRW.Ecriture | TypeRW.Ajout);
+                elem.LectureON(TypeRW.Ecriture);
                 elem["libelle"] = Libelle;
                 elem.SetCreation();
             }
@@ -533,7 +533,7 @@ namespace norteRo.Metier.Mouvement
             foreach (TClassTable elem in _Modele.GetTables("critmod").A_Afficher)
             {
                 TClassTable table = elem;
-                if ((TypeQuarantaine)table["quarantaine"] == TypeQuarantaine.ok)
+                if ((TypeQuarantaine)table["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     CritMod.Add(new CritMod(elem));
                 else
                     elem.Delete();
@@ -575,7 +575,7 @@ namespace norteRo.Metier.Mouvement
         {
             object ret = _Modele.GetTables("critmod")[MagicCritmod]["quarantaine"];
             if (ret == null)
-                return TypeQuarantaine.ok;
+                return TypeQuarantaine.DeQuarantaine;
             return (TypeQuarantaine)ret;
         }
 
@@ -603,7 +603,7 @@ namespace norteRo.Metier.Mouvement
             else if (Libelle != "")
             {
                 elem["no_niveau" + Numero] = null;
-                elem.LectureON(TypeRW.Ecriture | TypeRW.Ajout);
+                elem.LectureON(TypeRW.Ecriture);
                 elem["libelle"] = Libelle;
                 elem.SetCreation();
             }
@@ -673,7 +673,7 @@ namespace norteRo.Metier.Mouvement
 
                        e.Parent.SetLecture("libelle", "");
                        e.Parent.SetLecture("pm", false);
-                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.ok);
+                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.DeQuarantaine);
 
                        e.Parent.SetLecture("no_niveau1", 16384L);
                        e.Parent.SetLecture("no_niveau2", 16384L);

@@ -929,7 +929,7 @@ namespace norteRo.Metier.Mouvement
             {
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
-                    new RepMetier.TClassTables(e.Parent, new Ref_MvtLig(TypeRW.Write));
+                    new RepMetier.TClassTables(e.Parent, new Ref_MvtLig(TypeRW.Ecriture));
                     e.Parent["no_collection"] = no_collection;
                     e.Parent.SetLecture("flag", 0);
                     e.Parent.SetLecture("maj", 0);
@@ -998,14 +998,14 @@ namespace norteRo.Metier.Mouvement
             public Ref_Article()
                 : base("article")
             {
-                TypeRW = TypeRW.ReadWrite;
+                TypeRW = TypeRW.LectureEcriture;
 
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
                     new RepMetier.TClassTable(e.Parent, new Ref_LibTaille("libtaille"));
 
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadWrite, "no_article", "no_critmod", "no_libtaille", "no_magasin", "pa", "pa_hc", "stock", "pva", "pvb", "pvc", "pvd", "pve", "pvf", "pamp");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_article", "no_critmod", "no_libtaille", "no_magasin", "pa", "pa_hc", "stock", "pva", "pvb", "pvc", "pvd", "pve", "pvf", "pamp");
 
                 };
             }
@@ -1016,12 +1016,12 @@ namespace norteRo.Metier.Mouvement
             public Ref_LibTaille(string Alias)
                 : base("libtaille", Alias)
             {
-                TypeRW = TypeRW.ReadWrite;
+                TypeRW = TypeRW.LectureEcriture;
 
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadWrite, "no_libtaille", "libelle", "ordre", "no_grille_taille");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_libtaille", "libelle", "ordre", "no_grille_taille");
                 };
             }
 
@@ -1031,7 +1031,7 @@ namespace norteRo.Metier.Mouvement
             public Ref_Critmod()
                 : base("critmod")
             {
-                TypeRW = TypeRW.ReadWrite;
+                TypeRW = TypeRW.LectureEcriture;
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
                     new RepMetier.TClassTables(e.Parent, new Ref_Article());
@@ -1040,8 +1040,8 @@ namespace norteRo.Metier.Mouvement
                     new RepMetier.TClassTable(e.Parent, new Ref_Niveau(3));
                     new RepMetier.TClassTable(e.Parent, new Ref_Niveau(4));
 
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadWrite, "no_critmod", "no_modele", "pm", "no_niveau1", "no_niveau2", "no_niveau3", "no_niveau4");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_critmod", "no_modele", "pm", "no_niveau1", "no_niveau2", "no_niveau3", "no_niveau4");
                 };
             }
         }
@@ -1050,14 +1050,14 @@ namespace norteRo.Metier.Mouvement
             public Ref_Modele()
                 : base("modele")
             {
-                TypeRW = TypeRW.ReadWrite;
+                TypeRW = TypeRW.LectureEcriture;
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
                     new RepMetier.TClassTables(e.Parent, new Ref_Critmod());
                     new RepMetier.TClassTable(e.Parent, new Ref_Grille_taille());
 
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadWrite, "no_modele");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_modele");
                 };
             }
         }
@@ -1066,13 +1066,13 @@ namespace norteRo.Metier.Mouvement
             public Ref_Grille_taille()
                 : base("grille_taille")
             {
-                TypeRW = TypeRW.ReadWrite;
+                TypeRW = TypeRW.LectureEcriture;
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
                     new RepMetier.TClassTables(e.Parent, new Ref_LibTaille("taille"));
 
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadWrite, "no_grille_taille");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_grille_taille");
                 };
             }
         }
@@ -1085,8 +1085,8 @@ namespace norteRo.Metier.Mouvement
                 _X = X;
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadWrite, "no_niveau" + X, "libelle");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_niveau" + X, "libelle");
                 };
             }
         }
@@ -1275,7 +1275,7 @@ namespace norteRo.Metier.Mouvement
                     }
                 // les lignes sont filtrées au niveau du mod, mais pas des magasins détails
                     TClassTables MvtLigs = null;
-                    MvtLigs = new TClassTables(null, new Ref_MvtLig(TypeRW.Full), _ContexteCMetier);
+                    MvtLigs = new TClassTables(null, new Ref_MvtLig(TypeRW.LectureEcriture), _ContexteCMetier);
                     MvtLigs.Read(Contexte, ContexteDeLecture, ChampWhere);
                     foreach (TClassTable MvtLig in MvtLigs)
                     {

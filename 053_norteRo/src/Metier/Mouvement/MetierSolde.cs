@@ -482,8 +482,8 @@ namespace norteRo.Metier.Mouvement
             {
                 EvConstruction += (sender, e) => {
                     new TClassTables(e.Parent, new Ref_SoldeMagasin());
-                    e.Parent.Comportement.Force(TypeRW.Read, "quarantaine");
-                    e.Parent.Comportement.Force(TypeRW.Read, "t_ipsrev");
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine");
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "t_ipsrev");
                     e.Parent.SetLecture("ndemarque", 1);
                     e.Parent.SetLecture("libelle", "");
                     e.Parent.SetLecture("code", "");
@@ -504,8 +504,8 @@ namespace norteRo.Metier.Mouvement
                 : base("soldemagasin")
             {
                 EvConstruction += (sender, e) => {
-                    new TClassTables(e.Parent, new Ref_SoldePrix(TypeRW.Write));
-                    e.Parent.Comportement.Force(TypeRW.Read, "t_ipsrev");
+                    new TClassTables(e.Parent, new Ref_SoldePrix(TypeRW.Ecriture));
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "t_ipsrev");
                 };
             }
         }
@@ -517,7 +517,7 @@ namespace norteRo.Metier.Mouvement
                 this.TypeRW = TypeRW;
                 EvConstruction += (sender, e) =>
                 {
-                    e.Parent.Comportement.Force(TypeRW.Read, "t_ipsrev");
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "t_ipsrev");
                 };
             }
         }
@@ -527,12 +527,12 @@ namespace norteRo.Metier.Mouvement
             public Ref_Article()
                 : base("article")
             {
-                this.TypeRW = DalvaFen.TypeRW.ReadChilds;
+                this.TypeRW = DalvaFen.TypeRW.Lecture;
                 EvConstruction += (sender, e) => {
-                    new TClassTable(e.Parent, new Ref_SoldePrix(TypeRW.ReadChilds));
+                    new TClassTable(e.Parent, new Ref_SoldePrix(TypeRW.Lecture));
                     new TClassTable(e.Parent, new Ref_LibTaille());
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadChilds, "no_article", "no_critmod", "no_libtaille", "no_magasin", "pva");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "no_article", "no_critmod", "no_libtaille", "no_magasin", "pva");
                 };
             }
         }
@@ -542,11 +542,11 @@ namespace norteRo.Metier.Mouvement
             public Ref_LibTaille()
                 : base("libtaille")
             {
-                this.TypeRW = DalvaFen.TypeRW.ReadChilds;
+                this.TypeRW = DalvaFen.TypeRW.Lecture;
                 EvConstruction += (sender, e) =>
                 {
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadChilds, "no_libtaille", "libelle","ordre");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "no_libtaille", "libelle","ordre");
                 };
             }
         }
@@ -556,15 +556,15 @@ namespace norteRo.Metier.Mouvement
             public Ref_Critmod()
                 : base("critmod")
             {
-                this.TypeRW = DalvaFen.TypeRW.ReadChilds;
+                this.TypeRW = DalvaFen.TypeRW.Lecture;
                 EvConstruction += (sender, e) => {
                     new TClassTables(e.Parent, new Ref_Article());
                     new TClassTable(e.Parent, new Ref_Niveau(1));
                     new TClassTable(e.Parent, new Ref_Niveau(2));
                     new TClassTable(e.Parent, new Ref_Niveau(3));
                     new TClassTable(e.Parent, new Ref_Niveau(4));
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadChilds, "no_critmod", "no_modele", "pm", "no_niveau1", "no_niveau2", "no_niveau3", "no_niveau4");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "no_critmod", "no_modele", "pm", "no_niveau1", "no_niveau2", "no_niveau3", "no_niveau4");
                 };
             }
         }
@@ -574,12 +574,12 @@ namespace norteRo.Metier.Mouvement
             public Ref_Modele()
                 : base("modele")
             {
-                this.TypeRW = DalvaFen.TypeRW.ReadChilds;
+                this.TypeRW = DalvaFen.TypeRW.Lecture;
                 EvConstruction += (sender, e) =>
                 {
                     new TClassTables(e.Parent, new Ref_Critmod());
-                    e.Parent.Comportement.ForceAll(TypeRW.Read);
-                    e.Parent.Comportement.Force(TypeRW.ReadChilds, "no_modele");
+                    e.Parent.Comportement.ForceAll(TypeRW.Lecture);
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "no_modele");
                 };
             }
         }

@@ -181,7 +181,7 @@ namespace sydaZo.Importation.Requests
                 if (NoAdresse == no_adresse_famille)
                     throw new SOAPException(LoadPack.Translate("Il est impossible de supprimer les adresses principales des clients !"));
 
-                ins.Add(new InstructionQuarantaine("adresses", NoAdresse, TypeQuarantaine.Plus));
+                ins.Add(new InstructionQuarantaine("adresses", NoAdresse, TypeQuarantaine.Quarantaine));
             }
 
             // traitement des instructions

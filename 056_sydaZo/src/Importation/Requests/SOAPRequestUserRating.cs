@@ -94,7 +94,7 @@ namespace sydaZo.Importation.Requests
 			Instructions ins = new Instructions();
 
 			if (Remove)
-				ins.Add(new InstructionQuarantaine("si_userrating", IdUserRating, TypeQuarantaine.Plus));
+				ins.Add(new InstructionQuarantaine("si_userrating", IdUserRating, TypeQuarantaine.Quarantaine));
 			else
 			{
 				Field[] FieldsToInsert = new Field[] 

@@ -58,14 +58,14 @@ namespace sydaZo.PluginMetier.PluginTable
 					if (Famille.IsCreation && !Famille.IsModificationChamps)
 						Famille.LectureON(TypeRW.Ecriture);
 					else
-						Famille.LectureON(TypeRW.EcritureForce);
+						Famille.LectureON(TypeRW.LectureEcriture);
 				}
 			};
 			// After saving, every record goes back to EcritureForce, so the split made before the
 			// save holds for that one save only.
 			this.EvApresSauvegarde += delegate(object sender, ContexteMetierNoReturnsEventArgs e)
 			{
-				foreach (TClassTable Famille in (TClassTable)this._Parent.GetTables(this._Table)) Famille.LectureON(TypeRW.EcritureForce);
+				foreach (TClassTable Famille in (TClassTable)this._Parent.GetTables(this._Table)) Famille.LectureON(TypeRW.LectureEcriture);
 			};
 		}
 		#endregion

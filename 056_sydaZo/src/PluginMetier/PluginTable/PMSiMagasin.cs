@@ -56,9 +56,9 @@ namespace sydaZo.PluginMetier.PluginTable
 					// Rows created but with no field changed go out in WRITE mode; every other row
 					// is read back automatically.
 					if (Row.IsCreation && !Row.IsModificationChamps)
-						Row.LectureON(DalvaFen.TypeRW.WRITE);
+						Row.LectureON(DalvaFen.TypeRW.Ecriture);
 					else
-						Row.LectureON(DalvaFen.TypeRW.AUTOREAD);
+						Row.LectureON(DalvaFen.TypeRW.Lecture);
 				}
 			};
 			// Apres save
@@ -67,7 +67,7 @@ namespace sydaZo.PluginMetier.PluginTable
 				// After saving, every row returns to AUTOREAD whatever mode the pre-save step
 				// chose.
 				foreach (RepMetier.TClassTable Row in _Parent.GetTables(_Table))
-					Row.LectureON(DalvaFen.TypeRW.AUTOREAD);
+					Row.LectureON(DalvaFen.TypeRW.Lecture);
 			};
 		}
 

@@ -55,9 +55,9 @@ namespace sydaZo.PluginMetier.PluginTable
 					// Created rows with no changed field are saved in WRITE mode, the rest in
 					// AUTOREAD.
 					if (Row.IsCreation && !Row.IsModificationChamps)
-						Row.LectureON(DalvaFen.TypeRW.WRITE);
+						Row.LectureON(DalvaFen.TypeRW.Ecriture);
 					else
-						Row.LectureON(DalvaFen.TypeRW.AUTOREAD);
+						Row.LectureON(DalvaFen.TypeRW.Lecture);
 				}
 			};
 			// Apres save
@@ -65,7 +65,7 @@ namespace sydaZo.PluginMetier.PluginTable
 			{
 				// After saving, all rows go back to AUTOREAD.
 				foreach (RepMetier.TClassTable Row in _Parent.GetTables(_Table))
-					Row.LectureON(DalvaFen.TypeRW.AUTOREAD);
+					Row.LectureON(DalvaFen.TypeRW.Lecture);
 			};
 		}
 
@@ -190,8 +190,8 @@ namespace sydaZo.PluginMetier.PluginTable
 				EvConstruction += delegate(object sender, RepMetier.TRefTable.EventArgsConstruction e)
 				{
 					// published is forced to WRITE and smart_url to READ on every new brand row.
-					e.Parent.Comportement.Force(DalvaFen.TypeRW.WRITE, new string[] { "published" });
-					e.Parent.Comportement.Force(DalvaFen.TypeRW.READ, new string[] { "smart_url" });
+					e.Parent.Comportement.Force(DalvaFen.TypeRW.Ecriture, new string[] { "published" });
+					e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, new string[] { "smart_url" });
 					// Text fields start empty so the string getters and Replace calls find a
 					// value.
 					e.Parent.SetLecture("libelle", "");

@@ -58,8 +58,8 @@ namespace sydaZo.PluginMetier.PluginTable
                     // A record created with no field changed is switched to read-only so the save
                     // writes nothing for it; every other record uses WriteExceptOnCreation.
                     if (CT.IsCreation && !CT.IsModificationChamps) 
-					                    CT.LectureON(TypeRW.Read); 
-					                else CT.LectureON(TypeRW.WriteExceptOnCreation);
+					                    CT.LectureON(TypeRW.Lecture); 
+					                else CT.LectureON(TypeRW.LectureEcriture);
                 }
             };
 
@@ -69,7 +69,7 @@ namespace sydaZo.PluginMetier.PluginTable
                 {
                     // After the save every record goes back to WriteExceptOnCreation, undoing the
                     // read-only mode set for untouched new records before the save.
-                    CT.LectureON(TypeRW.WriteExceptOnCreation);
+                    CT.LectureON(TypeRW.LectureEcriture);
                 }
             };
         }
@@ -288,8 +288,8 @@ namespace sydaZo.PluginMetier.PluginTable
                 {
                     // published is always read-only, and smart_url is written only when the record
                     // is created, so a web address changed later is not saved by an update.
-                    e.Parent.Comportement.Force(TypeRW.Read, "published");
-                    e.Parent.Comportement.Force(TypeRW.WriteOnCreationOnly, "smart_url");
+                    e.Parent.Comportement.Force(TypeRW.Lecture, "published");
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "smart_url");
                     // These default values give the text fields an empty string rather than null,
                     // which the description getter needs before it can split.
                     e.Parent.SetLecture("libelle", "");

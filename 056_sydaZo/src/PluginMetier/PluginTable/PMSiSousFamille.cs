@@ -56,14 +56,14 @@ namespace sydaZo.PluginMetier.PluginTable
 					if (SousFamille.IsCreation && !SousFamille.IsModificationChamps)
 						SousFamille.LectureON(TypeRW.Ecriture);
 					else
-						SousFamille.LectureON(TypeRW.EcritureForce);
+						SousFamille.LectureON(TypeRW.LectureEcriture);
 				}
 			};
 			// After saving, every record goes back to EcritureForce, so the split made before the
 			// save holds for that one save only.
 			this.EvApresSauvegarde += delegate(object sender, ContexteMetierNoReturnsEventArgs e) {
 				foreach (TClassTable PSiSousFamille in (TClassTable)this._Parent.GetTables(this._Table))
-					PSiSousFamille.LectureON(TypeRW.EcritureForce);
+					PSiSousFamille.LectureON(TypeRW.LectureEcriture);
 			};
 		}
 		#endregion

@@ -66,7 +66,7 @@ namespace norroZo.Edition.PluginMetier
                 this.EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
                 {
                     // Takes "quarantaine" out of reading and writing for this table.
-                    e.Parent.Comportement.Force(TypeRW.None, "quarantaine");
+                    e.Parent.Comportement.Force(TypeRW.Aucun, "quarantaine");
                     // New rows start with can = 0, so a right is denied until it is set.
                     e.Parent["can"] = 0;
                 };

@@ -1191,7 +1191,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
             TypeQuarantaine Qu = TypeQuarantaine.Quarantaine;
             // Any value other than "0" asks for quarantine with purge, while "0" keeps a plain
             // quarantine.
-            if (Quarantaine != "0") Qu = TypeQuarantaine.QuarantainePurge;
+            if (Quarantaine != "0") Qu = TypeQuarantaine.DeQuarantaine;
             return new InstructionQuarantaine("crontab", numero, Qu);
         }
 

@@ -135,14 +135,14 @@ namespace GestionVte.Lot.GestionPromo.ClassWrites
         }
 
         /// <summary>
-        /// Any quarantine value other than "0" maps to TypeQuarantaine.Non. Only "0" maps to Oui.
+        /// Any quarantine value other than "0" maps to TypeQuarantaine.DeQuarantaine. Only "0" maps to Oui.
         /// </summary>
         public static InstructionDelete Delete(string numero, string Quarantaine)
         {
-            TypeQuarantaine quarantaine = TypeQuarantaine.Oui;
+            TypeQuarantaine quarantaine = TypeQuarantaine.Quarantaine;
 
             if (Quarantaine != "0")
-                quarantaine = TypeQuarantaine.Non;
+                quarantaine = TypeQuarantaine.DeQuarantaine;
 
             return new InstructionQuarantaine("promogroup", numero, quarantaine);
         }

@@ -395,7 +395,7 @@ namespace GestionVte.Lot.GestionPromo
 
             foreach (TDetVte dv in _LigVte.DetVtes)
             {
-                if (dv.Quarantaine == TypeQuarantaine.Oui)
+                if (dv.Quarantaine == TypeQuarantaine.Quarantaine)
                     continue;
 
                 string ID;
@@ -476,7 +476,7 @@ namespace GestionVte.Lot.GestionPromo
 
                     foreach (TDetVte dv in gv.DetVtes.Keys)
                     {
-                        if (dv.Quarantaine == TypeQuarantaine.Oui)
+                        if (dv.Quarantaine == TypeQuarantaine.Quarantaine)
                             continue;
 
                         if (dv.IsSoldeOrPromo && !Groupe.Solde)
@@ -535,7 +535,7 @@ namespace GestionVte.Lot.GestionPromo
                     int qte = 0;
                     foreach (PossibiliteGroup.Indice Indice in GroupePossible.Value[Unite].Indices)
                     {
-                        if (Indice.DetVte.Quarantaine == TypeQuarantaine.Oui)
+                        if (Indice.DetVte.Quarantaine == TypeQuarantaine.Quarantaine)
                             continue;
                         // Indice.Qte is a sign, so return units (-1) cancel sold units. Two sold
                         // and one returned count as 1.
@@ -651,7 +651,7 @@ namespace GestionVte.Lot.GestionPromo
                 int i = 0;
                 foreach (PossibiliteGroup.Indice indice in gp.Indices)
                 {
-                    if (indice.DetVte.Quarantaine == TypeQuarantaine.Oui)
+                    if (indice.DetVte.Quarantaine == TypeQuarantaine.Quarantaine)
                         continue;
 
                     // Indices are sorted by price, highest first. The first unit with a zero or
@@ -710,14 +710,14 @@ namespace GestionVte.Lot.GestionPromo
             {
                 if (Promos == null || Promos.Count == 0 || quaveZa.ParamVente.OptionVente.Promotion)
                 {
-                    if (RemiseAuto.Quarantaine != TypeQuarantaine.Oui)
+                    if (RemiseAuto.Quarantaine != TypeQuarantaine.Quarantaine)
                     {
                         _LigVte.SuppressionReglement(RemiseAuto);
                     }
                 }
                 else
                 {
-                    RemiseAuto.Quarantaine = TypeQuarantaine.Non;
+                    RemiseAuto.Quarantaine = TypeQuarantaine.DeQuarantaine;
                 }
             }
             else if (!quaveZa.ParamVente.OptionVente.Promotion && Promos != null && Promos.Count != 0)
