@@ -5,6 +5,7 @@ namespace Browse
     using Parametre;
     using TemplateObjet;
     using DalvaFen;
+    using Formats = DalvaFen.Formats;
     using LoadResources;
     using norteRo;
     using norteRo.Metier.Mouvement;

@@ -126,7 +126,7 @@ namespace Clients
             // Enum params store the enum value, and ApplyParams casts it back to Sexe, so the
             // default's type must stay the same.
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "SexeDefaut", LoadPack.Translate("Genre d'un client"),
-                                        ParamType.Enum, Sexe.M, ParamLocation.Write,
+                                        ParamType.Enum, Sexe.HOMME, ParamLocation.Write,
                                         LoadPack.Translate("Indiquez ici le sexe par défaut des nouveaux clients")));
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsMailing", LoadPack.Translate("Mailing")
@@ -140,7 +140,7 @@ namespace Clients
                                         LoadPack.Translate("Indiquez ici le type par défaut des nouveaux clients")));
 
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "TypeCompteDefaut",LoadPack.Translate("Type de compte"),
-                                        ParamType.Enum, TypeCompte.Particulier, ParamLocation.Write,
+                                        ParamType.Enum, TypeCompte.SINGLE, ParamLocation.Write,
                                         LoadPack.Translate("Indiquez ici le type de compte par défaut des nouveaux clients")));
 
             // Stored on disk rather than in the Write location, unlike the entry defaults above,

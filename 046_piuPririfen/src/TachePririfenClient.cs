@@ -245,14 +245,14 @@ namespace piu_Pririfen
 							{
 								case "mr":
 								case "m.":
-									famClient.Membres[0].Sexe = DalvaFen.Sexe.Masculin;
+									famClient.Membres[0].Sexe = DalvaFen.Sexe.HOMME;
 									break;
 								case "mme":
 								case "mell":
-									famClient.Membres[0].Sexe = DalvaFen.Sexe.Feminin;
+									famClient.Membres[0].Sexe = DalvaFen.Sexe.FEMME;
 									break;
 								default:
-									famClient.Membres[0].Sexe = DalvaFen.Sexe.NSP;
+									famClient.Membres[0].Sexe = DalvaFen.Sexe.INCONNU;
 									break;
 							}
 							

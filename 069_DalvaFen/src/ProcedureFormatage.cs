@@ -278,7 +278,7 @@ namespace DalvaFen
 			Formats.TypeMembre type = (Formats.TypeMembre) UserParam.Comportement.TypeMembre;
 			// NomPremom puts the upper-cased last name first; any other type puts the first name
 			// first.
-			if(type==Formats.TypeMembre.NomPremom)
+			if(type==Formats.TypeMembre.Nom_Prenom)
 			{
 				nom = FormatString.StylePrenom((string)Reader[1]);
 				nom = ((string)Reader[0]).Trim().ToUpper()+" "+nom.Trim();

@@ -23,7 +23,7 @@ namespace sydaZo.Importation.Requests
         public string MotDePasse = "";
         public string NoAdresse = "";
         
-        public DalvaFen.Sexe Sexe = DalvaFen.Sexe.Aucun;
+        public DalvaFen.Sexe Sexe = DalvaFen.Sexe.INCONNU;
         public string NoMagasin = null;
         public string SQLDateNaissance = null;
         public bool Newsletter = true;
@@ -183,19 +183,19 @@ namespace sydaZo.Importation.Requests
 
             m.Ident = Ident.ToLower();
 
-            if (Sexe == DalvaFen.Sexe.Aucun)
+            if (Sexe == DalvaFen.Sexe.INCONNU)
             {
                 switch (m.Ident.ToLower())
                 {
                 case "m":
                 case "mr":
-                    m.Sexe = DalvaFen.Sexe.Masculin;
+                    m.Sexe = DalvaFen.Sexe.HOMME;
                     break;
                        
                 case "mme":
                 case "mlle":
                 case "mrs":
-                    m.Sexe = DalvaFen.Sexe.Feminin;
+                    m.Sexe = DalvaFen.Sexe.FEMME;
                     break;
                 }
             }
