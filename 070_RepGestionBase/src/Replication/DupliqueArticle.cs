@@ -30,7 +30,7 @@ namespace RepGestionBase.Replication
 
             NoReturn n = new NoReturn(this, this._Table);
 
-            if (this.TypeInstruction == TypeInstruction.Maitre)
+            if (this.TypeInstruction == TypeInstruction.Replicateur)
             {
                 _ChangeNumeroKey();
             }
@@ -43,7 +43,7 @@ namespace RepGestionBase.Replication
 
 	        // Only a Delta instruction with all-article or all-price generation on creates
 	        // per-store articles; otherwise only the queued child instructions run.
-	        if (this.TypeInstruction == TypeInstruction.Delta)
+	        if (this.TypeInstruction == TypeInstruction.Requete)
 	        {
                 if (Operation._Environment.UserParams.Comportement.GenerationAllArticle || Operation._Environment.UserParams.Comportement.GenerationAllPrix)
                 {
@@ -162,7 +162,7 @@ namespace RepGestionBase.Replication
 
             // After running, the instruction counts as master, so a later replay takes the master
             // path.
-            this.TypeInstruction = TypeInstruction.Maitre;
+            this.TypeInstruction = TypeInstruction.Replicateur;
             NoReturns.Add(n);
         }
 

@@ -154,7 +154,7 @@ namespace RepGestionBase.Replication
             string Requete = "";
             bool InsertionRequise = false;
             try {
-                if (TypeInstruction == DalvaFen.TypeInstruction.Origine) {
+                if (TypeInstruction == DalvaFen.TypeInstruction.Requete) {
                     System.Collections.Generic.List<Field> Chaps = new System.Collections.Generic.List<Field> ();
 
                     foreach (Field F in _Fields) {                        
@@ -229,7 +229,7 @@ namespace RepGestionBase.Replication
 
             // Both writers set TypeInstruction to Replication after writing, whether or not a row
             // was inserted.
-            TypeInstruction = DalvaFen.TypeInstruction.Replication;
+            TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
             NoReturns.Add (Retour);
         }
 
@@ -276,7 +276,7 @@ namespace RepGestionBase.Replication
 
             // An instruction that is already in Replication mode is written by
             // WriteSqlReplicateur, and magic resolution is skipped.
-            if (TypeInstruction == DalvaFen.TypeInstruction.Replication) {
+            if (TypeInstruction == DalvaFen.TypeInstruction.Replicateur) {
                 WriteSqlReplicateur ();
 
             }
@@ -359,7 +359,7 @@ namespace RepGestionBase.Replication
                 _Execute ();
             }
 
-            TypeInstruction = DalvaFen.TypeInstruction.Replication;
+            TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
             NoReturns.Add (Retour);
         }
     }

@@ -59,11 +59,11 @@ namespace RepGestionBase.Replication
         protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)
         {
             _Operation = Operation;
-            if ((this.TypeInstruction == TypeInstruction.Instruction) && (Operation._Environment.UserParams.Comportement.PlanAchatTempReel))
+            if ((this.TypeInstruction == TypeInstruction.Requete) && (Operation._Environment.UserParams.Comportement.PlanAchatTempReel))
             {
                 AddDifferer(TagOperation.PlanAchat, new InstPlantAchat(this.Fields, _NTailles, _TMvt), "", false, 30);
             }
-            this.TypeInstruction = TypeInstruction.Generation;
+            this.TypeInstruction = TypeInstruction.Replicateur;
         }
     }
 #endregion //GenPlan
@@ -154,7 +154,7 @@ namespace RepGestionBase.Replication
             IDbCommand SqlCommand = _Operation._SqlConnection.CreateCommand();
 
             // Acquisition des descriptifs du critmod
-            if (TypeInstruction == TypeInstruction.Instruction)
+            if (TypeInstruction == TypeInstruction.Requete)
             {
                 string SqlCommandText = string.Format("SELECT c.no_niveau1, c.no_niveau2, c.no_niveau3, c.no_niveau4, m.no_categorie1, m.no_categorie2, m.no_categorie3, m.no_categorie4, m.no_marque, m.no_sous_famille, f.no_famille, f.no_rayon "
                    + "FROM critmod AS c "
@@ -374,7 +374,7 @@ namespace RepGestionBase.Replication
                 _Operation._EspaceOperation._Plan = true;
             }
 
-            TypeInstruction = TypeInstruction.Generation;
+            TypeInstruction = TypeInstruction.Replicateur;
 
             NoReturns.Add(NoReturn);
         }
@@ -537,7 +537,7 @@ namespace RepGestionBase.Replication
                 }
             }
 
-            this.TypeInstruction = TypeInstruction.Generation;
+            this.TypeInstruction = TypeInstruction.Replicateur;
             NoReturns.Add(NoReturn);
         }
     }
@@ -624,7 +624,7 @@ namespace RepGestionBase.Replication
                 }
             }
 
-            this.TypeInstruction = TypeInstruction.Generation;
+            this.TypeInstruction = TypeInstruction.Replicateur;
 
             NoReturns.Add(NoReturn);
         }
@@ -695,7 +695,7 @@ namespace RepGestionBase.Replication
 
             _Execute();
 
-            this.TypeInstruction = TypeInstruction.Generation;
+            this.TypeInstruction = TypeInstruction.Replicateur;
             if (Instructions.Count != 0)
             {
                 foreach (Instruction Inst in Instructions)

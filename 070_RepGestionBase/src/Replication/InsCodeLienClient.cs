@@ -27,7 +27,7 @@ namespace RepGestionBase.Replication
         {
             TypeInstruction instruction = TypeInstruction;
             base._WriteSql(Operation, Version,NoReturns);
-            if (instruction == TypeInstruction.Ecriture)
+            if (instruction == TypeInstruction.Replicateur)
             {
                 string champ = Fields.ValeurChamp("No_Carte");
                 string str2 = Fields.ValeurChamp("No_Code");

@@ -82,7 +82,7 @@ namespace RepGestionBase.Replication
         protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)
         {
             _InitEnvironement(Operation);
-            if (TypeInstruction == TypeInstruction.NonReplicateur)
+            if (TypeInstruction == TypeInstruction.Requete)
             {
                 List<Field> modifs = new List<Field>();
                 foreach (Field f in _Fields)

@@ -121,13 +121,13 @@ namespace RepGestionBase.Replication
 
                 // On a master TLR daemon with cascading enabled, a copy of the cancellation is
                 // queued for replication.
-                if (this.TypeInstruction == TypeInstruction.Maitre && this._Operation._Environment.Daemon.IsTLR && this.MAJUpdate)
+                if (this.TypeInstruction == TypeInstruction.Replicateur && this._Operation._Environment.Daemon.IsTLR && this.MAJUpdate)
                 {
                     InstAnnulationCdeCli inst = new InstAnnulationCdeCli(this._No_Ligne);
                     this.AddUpdate(inst);
                 }
                 
-                this.TypeInstruction = TypeInstruction.Maitre;
+                this.TypeInstruction = TypeInstruction.Replicateur;
                 
                 NoReturns.Add(n);
             }
@@ -151,7 +151,7 @@ namespace RepGestionBase.Replication
 
         public void SetReplicateurInstruction()
         {
-            this.TypeInstruction = TypeInstruction.Maitre;
+            this.TypeInstruction = TypeInstruction.Replicateur;
         }
 
         public Instruction GetInstruction()

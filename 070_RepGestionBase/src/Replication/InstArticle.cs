@@ -63,7 +63,7 @@ namespace RepGestionBase.Replication
 
             MagicField no_article_magic = null;
 
-            if (TypeInstruction == TypeInstruction.Update)
+            if (TypeInstruction == TypeInstruction.Replicateur)
             {
                 // On an update, the key is expected to already be a real number, so magic
                 // placeholders are only resolved on inserts.
@@ -115,7 +115,7 @@ namespace RepGestionBase.Replication
             string no_libtaille = _Fields.ValeurChamp("no_libtaille");
 
             // Code generation only happens on inserts. An update never creates codes for a size.
-            if (TypeInstruction == TypeInstruction.Insert)
+            if (TypeInstruction == TypeInstruction.Requete)
             {
                 // _DicCritmod doubles as the marker that the size lists for this model have
                 // already been loaded. All the queries below run once per model per operation,
@@ -366,7 +366,7 @@ namespace RepGestionBase.Replication
             if (_Operation._EspaceOperation._DicExistArt.ContainsKey(ki) == false)
             {
                 //-- INSERT ARTICLE
-                if (TypeInstruction == TypeInstruction.Update)
+                if (TypeInstruction == TypeInstruction.Replicateur)
                 {
                     // On an update, the incoming internal key is kept as the article number.
                     arts.No_Interne = Convert.ToInt64(_Fields.ValeurChamp(_ChampInterne));
@@ -392,12 +392,12 @@ namespace RepGestionBase.Replication
                 // operation reuses this article.
                 _Operation._EspaceOperation._DicExistArt.Add(ki, arts.No_Interne.ToString());
 
-                if (TypeInstruction == TypeInstruction.Insert)
+                if (TypeInstruction == TypeInstruction.Requete)
                     AddDifferer(TagOperation.Solde, new InsAddSolde(no_critmod), no_critmod, true, 30);
             }
             else
             {
-                if (TypeInstruction == TypeInstruction.Update)
+                if (TypeInstruction == TypeInstruction.Replicateur)
                 {
                     string interne = _Fields.ValeurChamp(_ChampInterne);
                     // An incoming update for a size that already has a different article number is
@@ -438,7 +438,7 @@ namespace RepGestionBase.Replication
 
             // The instruction is always marked as an update, whether or not it inserted, so
             // re-running it never inserts again.
-            TypeInstruction = TypeInstruction.Update;
+            TypeInstruction = TypeInstruction.Replicateur;
 
             NoReturns.Add(arts);
         }

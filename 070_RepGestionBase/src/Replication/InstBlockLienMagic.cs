@@ -107,7 +107,7 @@ namespace RepGestionBase.Replication
 
 			try
 			{
-				if (TypeInstruction == DalvaFen.TypeInstruction.NotApplied)
+				if (TypeInstruction == DalvaFen.TypeInstruction.Requete)
 				{
 					foreach(Fields field in _ListFields)
 					{
@@ -177,7 +177,7 @@ namespace RepGestionBase.Replication
 					
 					_Execute(CodeDelete);
 				}
-				if(TypeInstruction == DalvaFen.TypeInstruction.Applied)
+				if(TypeInstruction == DalvaFen.TypeInstruction.Replicateur)
 				{
 					if(_Operation._Environment.Daemon.IsTLR && MAJUpdate)
 					{
@@ -188,7 +188,7 @@ namespace RepGestionBase.Replication
 				}
 			}
             catch (System.Exception e) { throw new logger.UEG_Exception(e, 0, CodeDelete); }
-			TypeInstruction = DalvaFen.TypeInstruction.Applied;
+			TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
 			NoReturns.Add(NoReturnObj);
 		}
 		/// <summary>
@@ -210,7 +210,7 @@ namespace RepGestionBase.Replication
         //interdit le choix des Update en mode diffusion des modification (pour les methodes qui utilisent des remplacements locaux par l'environement)
         public void StopCascade() { MAJUpdate = false; }
         public bool DoCascade() { return MAJUpdate; }
-        public void SetReplicateurInstruction() { TypeInstruction = DalvaFen.TypeInstruction.Applied; }
+        public void SetReplicateurInstruction() { TypeInstruction = DalvaFen.TypeInstruction.Replicateur; }
         public Instruction GetInstruction() { return this; }
         #endregion
 	}

@@ -232,7 +232,7 @@ namespace RepGestionBase.Replication
             }
             // Marked as an update once done, so later checks on TypeInstruction no longer see an
             // insert; _LienCritCode only adds a link while the type is still Insert.
-            base.TypeInstruction = TypeInstruction.Update;
+            base.TypeInstruction = TypeInstruction.Replicateur;
         }
 
         /// <summary>
@@ -242,7 +242,7 @@ namespace RepGestionBase.Replication
         {
             // A link is added only for an insert that carries no child instruction, so a link sent
             // with the instruction is never duplicated.
-            if (base.TypeInstruction == TypeInstruction.Insert && _Instructions.Count == 0)
+            if (base.TypeInstruction == TypeInstruction.Requete && _Instructions.Count == 0)
             {
                 Fields lFields = new Fields();
                 lFields.Add(new Field("no_critmod", _No_CritMod));

@@ -99,7 +99,7 @@ namespace RepGestionBase.Replication
                 _Execute();
                                        
 
-            TypeInstruction = TypeInstruction.TypeSub;
+            TypeInstruction = TypeInstruction.Replicateur;
             if (Instructions.Count != 0)
             {
                 foreach (Instruction instruction in Instructions)

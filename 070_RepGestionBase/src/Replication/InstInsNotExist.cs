@@ -30,7 +30,7 @@ namespace RepGestionBase.Replication
             NoReturn NoReturn = new NoReturn(this, _Table);
             #endregion
 
-            if (TypeInstruction == TypeInstruction.URL)
+            if (TypeInstruction == TypeInstruction.Replicateur)
             {
                 #region URL
                 #region Le numero d'operation doit changer si c'est le cas
@@ -107,7 +107,7 @@ namespace RepGestionBase.Replication
             }
 
             // A later write of this same instruction takes the URL branch.
-            TypeInstruction = TypeInstruction.URL;            
+            TypeInstruction = TypeInstruction.Replicateur;            
             if (this.Instructions.Count != 0)
             {
                 foreach (Instruction instruction in this.Instructions)

@@ -208,7 +208,7 @@ namespace RepGestionBase.Replication
                         insert2._WriteSql(Operation, Version, NoReturns);
                     }
                 }
-                base.TypeInstruction = TypeInstruction.Insert;
+                base.TypeInstruction = TypeInstruction.Requete;
             }
         }
 

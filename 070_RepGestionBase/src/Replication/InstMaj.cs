@@ -85,7 +85,7 @@ namespace RepGestionBase.Replication
                     throw new UEG_Exception(exception, 0x01000033, new object[] { str2 });
                 }
             }
-            TypeInstruction = DalvaFen.TypeInstruction.Ecriture;
+            TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
             NoReturns.Add(NoReturn);
         }
 

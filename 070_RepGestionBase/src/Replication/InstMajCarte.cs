@@ -123,7 +123,7 @@ namespace RepGestionBase.Replication
                 command2.ExecuteNonQuery();
                 // Marked as an insert after running, like the log instruction, while NoReturns
                 // records this card's key.
-                base.TypeInstruction = TypeInstruction.Insert;
+                base.TypeInstruction = TypeInstruction.Requete;
                 NoReturns.Add(returnKey);
             }
             catch (Exception exception)

@@ -195,13 +195,13 @@ namespace RepGestionBase.Replication
 
                 // The purchase plan is adjusted only while the instruction is still an insert, so
                 // it is not applied again once it has become an update.
-                if (genPlan != null && base.TypeInstruction == TypeInstruction.Insert)
+                if (genPlan != null && base.TypeInstruction == TypeInstruction.Requete)
                 {
                     genPlan._WriteSql(Operation, Version, NoReturns);
                 }
 
                 /// <Exclu_> FIN: Traitement principal
-                this.TypeInstruction = DalvaFen.TypeInstruction.Update;
+                this.TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
                 NoReturns.Add(NoReturn);
             }
             catch (Exception Exception)

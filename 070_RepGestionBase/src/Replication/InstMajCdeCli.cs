@@ -219,7 +219,7 @@ namespace RepGestionBase.Replication
                 }
             }
             // The instruction is reported as an update whether or not any quantity was reserved.
-            TypeInstruction = TypeInstruction.Update;
+            TypeInstruction = TypeInstruction.Replicateur;
         }
 
         /// <summary>

@@ -491,7 +491,7 @@ namespace RepGestionBase.Replication
 				Command.CommandText = sql;
 				Command.ExecuteNonQuery();
 
-				TypeInstruction = TypeInstruction.Database;
+				TypeInstruction = TypeInstruction.Replicateur;
 				NoReturns.Add(nr);
 			}
 			catch (Exception ex)

@@ -175,7 +175,7 @@ namespace RepGestionBase.Replication
 					Command.ExecuteNonQuery();
 				}
 
-				TypeInstruction = TypeInstruction.Database;
+				TypeInstruction = TypeInstruction.Replicateur;
 				NoReturns.Add(nr);
 			}
 			catch (Exception ex)

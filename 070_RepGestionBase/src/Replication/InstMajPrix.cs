@@ -61,7 +61,7 @@ namespace RepGestionBase.Replication
                 cmd.CommandText = sql;
                 cmd.ExecuteNonQuery();
 
-                TypeInstruction = TypeInstruction.Ecriture;
+                TypeInstruction = TypeInstruction.Replicateur;
 
                 NoReturns.Add(ret);
             }
@@ -200,7 +200,7 @@ namespace RepGestionBase.Replication
                     cmd.ExecuteNonQuery();
 
                 }
-                TypeInstruction = TypeInstruction.Ecriture;
+                TypeInstruction = TypeInstruction.Replicateur;
 
                 NoReturns.Add(ret);
             }

@@ -71,7 +71,7 @@ namespace RepGestionBase.Replication
 
                 NoReturn n = new NoReturn(this, this._Table);
 
-                if (this.TypeInstruction == TypeInstruction.Maitre)
+                if (this.TypeInstruction == TypeInstruction.Replicateur)
                 {
                     // Translation des numéros interne
                     NoInvent = _ReturnRNoInterne("no_invent", NoInvent, "invent");
@@ -140,7 +140,7 @@ namespace RepGestionBase.Replication
                     }
                 }
 
-                this.TypeInstruction = TypeInstruction.Maitre;
+                this.TypeInstruction = TypeInstruction.Replicateur;
 
                 if (this.Instructions.Count != 0)
                 {

@@ -88,7 +88,7 @@ namespace RepGestionBase.Replication
 
             // The lookup and the ancestor creation happen only for Update. Other types only replay
             // InstrsParent as it was loaded.
-            if (TypeInstruction == TypeInstruction.Update)
+            if (TypeInstruction == TypeInstruction.Replicateur)
             {
                 string no_critmod = _Fields.ValeurChamp("no_critmod");
                 string no_si_site = _Fields.ValeurChamp("no_si_site");

@@ -80,7 +80,7 @@ namespace RepGestionBase.Replication
                 
 
 
-                TypeInstruction = TypeInstruction.Ecriture;
+                TypeInstruction = TypeInstruction.Replicateur;
 
                 if (Instructions.Count != 0)
                 {

@@ -183,7 +183,7 @@ namespace RepGestionBase.Replication
                             cmd.ExecuteNonQuery();
                         }
                         // Operations sur Pamp, Pmp et Niveaux
-                        if (MvtCde != null && this.TypeInstruction == DalvaFen.TypeInstruction.Source) MvtCde._WriteSql(Operation, Version, NoReturns);
+                        if (MvtCde != null && this.TypeInstruction == DalvaFen.TypeInstruction.Requete) MvtCde._WriteSql(Operation, Version, NoReturns);
                         break;
                     case TTypeLigne.Reception:
                         No_Critere = "";
@@ -356,8 +356,8 @@ namespace RepGestionBase.Replication
                         #region Operations sur Pamp, Pmp et Niveaux
                         // The plan is written only for movement types accepted by GetTypeMvt, and
                         // only when this instruction is the source.
-                        if (OperationMvt != null && InstPlantAchat.GetTypeMvt(IdTypeMvt) && this.TypeInstruction == DalvaFen.TypeInstruction.Source) OperationMvt._WriteSql(Operation, Version, NoReturns);
-                        if (OperationCde != null && InstPlantAchat.GetTypeMvt(IdTypeMvt) && this.TypeInstruction == DalvaFen.TypeInstruction.Source) OperationCde._WriteSql(Operation, Version, NoReturns);
+                        if (OperationMvt != null && InstPlantAchat.GetTypeMvt(IdTypeMvt) && this.TypeInstruction == DalvaFen.TypeInstruction.Requete) OperationMvt._WriteSql(Operation, Version, NoReturns);
+                        if (OperationCde != null && InstPlantAchat.GetTypeMvt(IdTypeMvt) && this.TypeInstruction == DalvaFen.TypeInstruction.Requete) OperationCde._WriteSql(Operation, Version, NoReturns);
                         #endregion
                         break;
                     case TTypeLigne.Transfert:
@@ -461,7 +461,7 @@ namespace RepGestionBase.Replication
                         #region MvtTransfert
                         // MvtTraA is created together with MvtTraD, so testing one of them covers
                         // both.
-                        if (MvtTraD != null && this.TypeInstruction == DalvaFen.TypeInstruction.Source)
+                        if (MvtTraD != null && this.TypeInstruction == DalvaFen.TypeInstruction.Requete)
                         {
                             MvtTraD._WriteSql(Operation, Version, NoReturns);
                             MvtTraA._WriteSql(Operation, Version, NoReturns);
@@ -472,14 +472,14 @@ namespace RepGestionBase.Replication
                 }
                 // In TLR mode a deduced instruction queues a copy of itself as an update, unless
                 // StopCascade has cleared MAJUpdate.
-                if (this.TypeInstruction == DalvaFen.TypeInstruction.Deduite && this._Operation._Environment.Daemon.IsTLR && this.MAJUpdate)
+                if (this.TypeInstruction == DalvaFen.TypeInstruction.Replicateur && this._Operation._Environment.Daemon.IsTLR && this.MAJUpdate)
                 {
                     InstSuppMouvement IUpdate = new InstSuppMouvement(this.TypeLigne, this._No_Ligne);
                     this.AddUpdate(IUpdate);
                 }
                 // From here on the instruction counts as deduced, so running it again does not
                 // repeat the source-only plan writes.
-                this.TypeInstruction = DalvaFen.TypeInstruction.Deduite;
+                this.TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
                 NoReturns.Add(n);
             }
             catch (Exception ex)
@@ -513,7 +513,7 @@ namespace RepGestionBase.Replication
 
         public void SetReplicateurInstruction()
         {
-            this.TypeInstruction = DalvaFen.TypeInstruction.Deduite;
+            this.TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
         }
 
         public Instruction GetInstruction()

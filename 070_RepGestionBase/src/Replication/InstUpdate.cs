@@ -94,7 +94,7 @@ namespace RepGestionBase.Replication
             _InitEnvironement(Operation);
             NoReturn ret = new NoReturn(this, _Table);
             _ChangeNumeroKey();
-            if (TypeInstruction == TypeInstruction.Ecriture)
+            if (TypeInstruction == TypeInstruction.Replicateur)
             {
                 _Execute();
 
@@ -122,7 +122,7 @@ namespace RepGestionBase.Replication
                 _Execute();
             }
 
-            TypeInstruction = TypeInstruction.Ecriture;
+            TypeInstruction = TypeInstruction.Replicateur;
 
             if (Instructions.Count != 0)
             {
@@ -151,7 +151,7 @@ namespace RepGestionBase.Replication
         //Passe l'instruction en écriture
         public void SetReplicateurInstruction()
         {
-            TypeInstruction = DalvaFen.TypeInstruction.Ecriture;
+            TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
         }
 
         //retourne l'instruction
@@ -272,7 +272,7 @@ namespace RepGestionBase.Replication
                 }
             }
 
-            TypeInstruction = TypeInstruction.Ecriture;
+            TypeInstruction = TypeInstruction.Replicateur;
 
             NoReturns.Add(ret);
         }
@@ -292,7 +292,7 @@ namespace RepGestionBase.Replication
 
         private void _LienCritCode()
         {
-            if (TypeInstruction == TypeInstruction.Recherche && _Instructions.Count == 0)
+            if (TypeInstruction == TypeInstruction.Requete && _Instructions.Count == 0)
             {
                 Fields list = new Fields();
                 list.Add(new Field("no_critmod", _No_CritMod));
@@ -334,7 +334,7 @@ namespace RepGestionBase.Replication
         protected internal void _BaseWriteSql(Operation Operation, double Version, NoReturns NoReturns)
         {
             NoReturn ret = new NoReturn(this, Table);
-            if (TypeInstruction == TypeInstruction.Ecriture)
+            if (TypeInstruction == TypeInstruction.Replicateur)
             {
                 _ChangeNumeroKey();
                 _Execute();
@@ -375,7 +375,7 @@ namespace RepGestionBase.Replication
                 _Execute();
             }
 
-            TypeInstruction = TypeInstruction.Ecriture;
+            TypeInstruction = TypeInstruction.Replicateur;
             if (Instructions.Count != 0)
             {
                 foreach (Instruction i in Instructions)

@@ -56,7 +56,7 @@ namespace RepGestionBase.Replication
                 _Operation._Environment.Daemon.LocalOldOpsReplicationMap = _RepMapGD;
                 RepGestionSQL.SQLDirectReader d = new RepGestionSQL.SQLDirectReader(_Operation._SqlConnection, "DELETE FROM operations WHERE " + _RepMapGD.GetCleanQuery());
                 d.Execute(_Operation._OperationProgressTraitment);
-                TypeInstruction = DalvaFen.TypeInstruction.Applied;
+                TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
                 foreach (Instruction Instr in Instructions)
                 {
                     Instr._WriteSql(Operation, Version, NoReturns);

@@ -62,7 +62,7 @@ namespace RepGestionBase.Replication
 				com.CommandText = _SqlQuery();
 				com.ExecuteNonQuery();
 
-			   TypeInstruction = DalvaFen.TypeInstruction.Applied;
+			   TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
 				foreach (Instruction Instr in Instructions)
 				{
 					Instr._WriteSql(Operation, Version, NoReturns);

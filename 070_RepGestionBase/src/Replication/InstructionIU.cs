@@ -508,7 +508,7 @@ namespace RepGestionBase.Replication
 		protected virtual void _ChangeNumeroKey()
 		{
 			// A delete has no field values to remap.
-			if (TypeInstruction == TypeInstruction.DEL) return ;
+			if (TypeInstruction == TypeInstruction.Delete) return ;
 			// si une des clés uniques est vide, il faut alors aller la chercher 
 			string value ,valuenewkey ;
 			foreach (Cle _ChampUni in _ChampControl)

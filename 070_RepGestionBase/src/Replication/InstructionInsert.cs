@@ -58,7 +58,7 @@ namespace RepGestionBase.Replication
             foreach (Field item in _Fields)
             {
                 // Pour permetre l'insert dans une table avec une unicité sur une colonne texte
-                if (item as AutoIncrementStringField != null && TypeInstruction == TypeInstruction.NONE)
+                if (item as AutoIncrementStringField != null && TypeInstruction == TypeInstruction.Requete)
                     ((AutoIncrementStringField)item).AssureUnicity(_Operation._OperationProgressTraitment, _Operation._SqlConnection, Table);
 
                 strsql.Append(item.SafeValue(this._Operation._Environment, _Operation._SqlConnection, false));

@@ -47,7 +47,7 @@ namespace RepGestionBase.Replication
                 {
                     _LogInfos(LoadPack.StringFormat("Numéro {1} n'existe pas dans la table {0}. La quarantaine est ignorée", new object[] { _Table, _Numero }));
                 }
-                TypeInstruction = TypeInstruction.Normal;
+                TypeInstruction = TypeInstruction.Replicateur;
                 if (this.Instructions.Count != 0)
                 {
                     foreach (Instruction i1 in this.Instructions)

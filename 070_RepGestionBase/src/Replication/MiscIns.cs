@@ -487,7 +487,7 @@ namespace RepGestionBase.Replication
                 }
                 catch (System.Exception ex)
                 {
-                    if (TypeInstruction == TypeInstruction.DejaMisAJour) return;
+                    if (TypeInstruction == TypeInstruction.Replicateur) return;
                     else throw new System.Exception(LoadResources.LoadPack.Translate("Erreur au chargement des informations relatives au fichier d'inventaire"), ex);
                 }
 
@@ -510,7 +510,7 @@ namespace RepGestionBase.Replication
                     }
 
                     // Set even when nothing was applied, so the line is not reprocessed as new.
-                    TypeInstruction = TypeInstruction.DejaMisAJour;
+                    TypeInstruction = TypeInstruction.Replicateur;
                     NoReturns.Add(NoRetourActu);
                 }
                 catch (System.Exception ex)
@@ -530,7 +530,7 @@ namespace RepGestionBase.Replication
         /// </summary>
         private void AddArticle(Operation Operation, Instruction Inst)
         {
-            if (TypeInstruction == TypeInstruction.NonMisAJour)
+            if (TypeInstruction == TypeInstruction.Requete)
             {
                 AddDifferer(TagOperation.ArticleInv, Inst, "", false, 30);
             }
@@ -592,7 +592,7 @@ namespace RepGestionBase.Replication
 
                 // Only when replaying an instruction already applied, and only on a TLR daemon, is
                 // a copy queued as an update unless cascading was stopped.
-                if (TypeInstruction == TypeInstruction.DejaMisAJour)
+                if (TypeInstruction == TypeInstruction.Replicateur)
                 {
                     if (_Operation._Environment.Daemon.IsTLR && MAJUpdate)
                     {
@@ -602,7 +602,7 @@ namespace RepGestionBase.Replication
                     }
                 }
 
-                TypeInstruction = TypeInstruction.DejaMisAJour;
+                TypeInstruction = TypeInstruction.Replicateur;
                 NoReturns.Add(NoRetourActu);
             }
             catch (System.Exception ex)
@@ -619,7 +619,7 @@ namespace RepGestionBase.Replication
         { return MAJUpdate; }
         public void SetReplicateurInstruction()
         {
-            TypeInstruction = TypeInstruction.DejaMisAJour ;
+            TypeInstruction = TypeInstruction.Replicateur ;
         }
         public Instruction GetInstruction()
         {
@@ -747,7 +747,7 @@ namespace RepGestionBase.Replication
                     throw new logger.UEG_Exception(ex2, 16777285, new object[] { Sql });
                 }
             }
-            TypeInstruction = TypeInstruction.DejaMisAJour;
+            TypeInstruction = TypeInstruction.Replicateur;
             NoReturns.Add(NoRetourActu);
         }
     }
