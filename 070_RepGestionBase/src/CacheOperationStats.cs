@@ -39,7 +39,7 @@ namespace RepGestionBase
                 try
                 {
                     // Recherche du nombre de travaux dans la queue
-                    Rdr = new SQLDirectReader(SqlConnection, "SELECT COUNT(*), SUM(CASE WHEN (flag&" + Convert.ToInt32(OperationFlag.Comme).ToString() + ") <> 0 THEN 1 ELSE 0 END) FROM operations");
+                    Rdr = new SQLDirectReader(SqlConnection, "SELECT COUNT(*), SUM(CASE WHEN (flag&" + Convert.ToInt32(OperationFlag.OpErreur).ToString() + ") <> 0 THEN 1 ELSE 0 END) FROM operations");
                     // The loop reads a single aggregate row, so each field is assigned once; on an
                     // empty table SUM is NULL and GetInt32(1) throws, which the outer catch
                     // absorbs.

@@ -1011,7 +1011,7 @@ namespace RepGestionBase.Replication
         private RepJob RepJobDif(TagOperation TagOperation, Instructions Instructions, string Key)
         {
             RepJob rjJob = new RepJob(Instructions);
-            rjJob.F = OperationFlag.Automatique;
+            rjJob.F = OperationFlag.OFDiffOperation;
 
             switch (TagOperation)
             {

@@ -689,7 +689,7 @@ namespace RepGestionBase.Replication
 										// Operations flagged Diffree are stored for later instead
 										// of being executed now. ForceReload then makes the
 										// service pick them up after the commit.
-										if ((Job.F&DalvaFen.OperationFlag.Diffree)==DalvaFen.OperationFlag.Diffree)
+										if ((Job.F&DalvaFen.OperationFlag.OFDiffOperation)==DalvaFen.OperationFlag.OFDiffOperation)
 										{
 											Job.StoreForLater(OperationTraitment, Environment,SqlTransaction.Connection);
 											ForceReload=true;
@@ -948,11 +948,11 @@ namespace RepGestionBase.Replication
 				// On fait un update de l'operation pour changer son status si et seulement
 				// si c'est la première fois que l'on rejoue l'opération. L'intérêt de différencier
 				// le premier passage : on violerai la contrainte de clé primaire dans la table de backup.
-				else if(OpRet == DalvaFen.OperationFlag.OpenReplay || OpRet == DalvaFen.OperationFlag.ForceCalcReplay)
+				else if(OpRet == DalvaFen.OperationFlag.OpErreur || OpRet == DalvaFen.OperationFlag.OpAttente)
 				{
-					if(OpRet == DalvaFen.OperationFlag.OpenReplay)
+					if(OpRet == DalvaFen.OperationFlag.OpErreur)
 						Environment.Daemon.ALogs.Replace(true, "Repassage de l'opération en erreur {0}", _Job.ToString());
-					else if(OpRet == DalvaFen.OperationFlag.ForceCalcReplay)
+					else if(OpRet == DalvaFen.OperationFlag.OpAttente)
 						Environment.Daemon.ALogs.Replace(true, "Exécution de l'opération différée {0}", _Job.ToString());
 					
 					// Execute les instructions

@@ -40,7 +40,7 @@ namespace RepGestionBase.Replication.Utilities
         public static bool InBaseExists(TemplateObjet.ProgressTraitment CheckTraitment, ReplicationDaemon parentDaemon, System.Data.IDbConnection SqlConnection, DalvaFen.Constantes.RepPriorities Priority, ulong OpId, out OperationFlag FlagOp)
         {
             int nbOp = 0;
-            OperationFlag flag = OperationFlag.None;
+            OperationFlag flag = OperationFlag.OpNull;
 
             SQLDirectReader reader = new SQLDirectReader(SqlConnection, "SELECT COUNT(*), SUM(flag) FROM operations WHERE op_id = " + Convert.ToString(OpId, CultureInfo.InvariantCulture));
             reader.DatasTraitment += (Reader, SqlDataResult) =>
@@ -60,7 +60,7 @@ namespace RepGestionBase.Replication.Utilities
             }
             else
             {
-                FlagOp = OperationFlag.None;
+                FlagOp = OperationFlag.OpNull;
                 RepMap map = parentDaemon.LocalOldOpsReplicationMap;
                 if ((OpId >> 14) < map[Priority, (int)(OpId & 0x3fff)]) { return true; }
                 else return false;
