@@ -41,7 +41,7 @@ namespace PlanAchat
         /// Type d'element de saisie
         /// </summary>
         [CategoryAttribute("BrowseRetract"),
-        System.ComponentModel.DefaultValue(ElementDeSaisie.IndefinitSaisie),
+        System.ComponentModel.DefaultValue(ElementDeSaisie.Aucun),
         DescriptionAttribute("Type d'element de saisie")]
         public ElementDeSaisie ElementDeSaisie
         {
@@ -99,7 +99,7 @@ namespace PlanAchat
         public event EventHandler EvAvantChangeSelection;
         #endregion
 
-        private ElementDeSaisie _ElementDeSaisie = ElementDeSaisie.IndefinitSaisie;
+        private ElementDeSaisie _ElementDeSaisie = ElementDeSaisie.Aucun;
         private bool _Checked = false;
         #region InitializeComponent
         /// <summary>

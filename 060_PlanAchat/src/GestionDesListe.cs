@@ -20,8 +20,8 @@ namespace PlanAchat
         /// </summary>
         private int _SavTaille = 0;
         public List<BrowseRetract> Liste = new List<BrowseRetract>();
-        public ElementDeSaisie NiveauDetail = ElementDeSaisie.IndefinitSaisie;
-        public ElementDeSaisie NiveauSaisie = ElementDeSaisie.IndefinitSaisie;
+        public ElementDeSaisie NiveauDetail = ElementDeSaisie.Aucun;
+        public ElementDeSaisie NiveauSaisie = ElementDeSaisie.Aucun;
         public string FiltreXml = "";
         public bool ActiveMove = true;
 

@@ -210,7 +210,7 @@ namespace PlanAchat
         {
             if (this == Form.ActiveForm)
             {
-                if (this._Gestionliste.NiveauSaisie == ElementDeSaisie.Total)
+                if (this._Gestionliste.NiveauSaisie == ElementDeSaisie.Aucun)
                 {
                     bListDonneeT.AnnuleSaisie();
                     bListDonneeT.Selected = 7;
@@ -237,7 +237,7 @@ namespace PlanAchat
         /// </summary>
         private void _Sauvegarde(bool IsClosed)
         {
-            if (_Gestionliste.NiveauSaisie == ElementDeSaisie.Total)
+            if (_Gestionliste.NiveauSaisie == ElementDeSaisie.Aucun)
             {
                 _FocusSaisie = bListDonneeT.Focused;
             }
@@ -797,7 +797,7 @@ namespace PlanAchat
             finally
             {
                 this._Gestionliste.ActiveMove = true;
-                if (_Gestionliste.NiveauSaisie == ElementDeSaisie.Total)
+                if (_Gestionliste.NiveauSaisie == ElementDeSaisie.Aucun)
                 {
                     this.bListDonneeT.Focus();
                     this.bListDonneeT.EditPremiereCase();
@@ -837,7 +837,7 @@ namespace PlanAchat
             finally
             {
                 this._Gestionliste.ActiveMove = true;
-                if (_Gestionliste.NiveauSaisie == ElementDeSaisie.Total)
+                if (_Gestionliste.NiveauSaisie == ElementDeSaisie.Aucun)
                 {
                     this.bListDonneeT.Focus();
                     this.bListDonneeT.EditPremiereCase();

@@ -279,7 +279,7 @@ namespace RepGestionBase.Replication
                     if (_InfoPlan.No_Collection != this.Fields.ValeurChamp("no_collection")
                     || !_Operation._EspaceOperation._DicCollection.ContainsKey(_InfoPlan.No_Collection)) continue;
 
-                    if ((_TMvt == TypeMouvement.Tra) && ((_InfoPlan.NiveauDetail & ElementDeSaisie.NInterneLieu) != ElementDeSaisie.NInterneLieu))
+                    if ((_TMvt == TypeMouvement.Tra) && ((_InfoPlan.NiveauDetail & ElementDeSaisie.PointDeVente) != ElementDeSaisie.PointDeVente))
                         continue;
 
                     if (_TMvt != TypeMouvement.Cde)
@@ -327,13 +327,13 @@ namespace RepGestionBase.Replication
                         {
                             if ((EDA == 0)
                             || (_InfoPlan.NiveauDetail & EDA) == 0
-                            || EDA == ElementDeSaisie.NInterneTaille) continue;
+                            || EDA == ElementDeSaisie.Taille) continue;
                             string NomChamp = DalvaFen.TagNInterne.Return(_InfoPlan.NiveauDetail & EDA);
                             Condition += string.Format(" AND {0} = '{1}'", NomChamp, Fields.ValeurChamp(NomChamp));
                         }
 
                         // Ecriture dans les plans
-                        if ((_InfoPlan.NiveauDetail & ElementDeSaisie.NInterneTaille) != ElementDeSaisie.NInterneTaille)
+                        if ((_InfoPlan.NiveauDetail & ElementDeSaisie.Taille) != ElementDeSaisie.Taille)
                         {
                             int TmpQte = 0;
                             decimal TmpPA = 0;
@@ -415,7 +415,7 @@ namespace RepGestionBase.Replication
                     {
                         if (EDS == 0
                             || (InfoPlan.NiveauDetail & EDS) == 0
-                            || EDS == ElementDeSaisie.NInterneTaille) continue;
+                            || EDS == ElementDeSaisie.Taille) continue;
 
                         string NomChamp = DalvaFen.TagNInterne.Return(InfoPlan.NiveauDetail & EDS);
 
