@@ -161,7 +161,7 @@ namespace BaseSetup
                         {
                             RepMessage ans = SGBDM.SendToReplicateur(
                                 Source,
-                                Constantes.RepPriorities.LowPriority,
+                                DalvaFen.Constantes.RepPriorities.LowPriority,
                                 instruction
                                 );
                             if (ans.AnswerCode != APISQLCodes.MODIF_DONE)
@@ -237,7 +237,7 @@ namespace BaseSetup
                                 {
                                     RepMessage ans = SGBDM.SendToReplicateur(
                                         Source,
-                                        Constantes.RepPriorities.LowPriority,
+                                        DalvaFen.Constantes.RepPriorities.LowPriority,
                                         instruction
                                         );
                                     if (ans.AnswerCode != APISQLCodes.MODIF_DONE)

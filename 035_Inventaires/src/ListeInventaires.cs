@@ -391,7 +391,7 @@ namespace Inventaires
 				instrs.Add(GestionBase.Delete.Invent(((object[])e.ChampsDeSelection)[i].ToString(),((object[])e.Quarantaines)[i].ToString()));
 			}
 			if (instrs.Count > 0)
-				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), Constantes.RepPriorities.Normal, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);
+				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), DalvaFen.Constantes.RepPriorities.Normal, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);
         }
 
         private void DelInvEnd(RepClient.RepMessage msg)

@@ -613,8 +613,8 @@ namespace obteLin
         {
             Operation Op = new Operation();
             Op.Instructions.Add(Instructions);
-            Op.Priority = Constantes.RepPriorities.Normal;
-            Op.JobType = Constantes.JobTypes.Replication;
+            Op.Priority = DalvaFen.Constantes.RepPriorities.Normal;
+            Op.JobType = DalvaFen.Constantes.JobTypes.Replication;
             NoReturns Result = Op.TraitementOperation(Source, Environment, SqlConnection);
             return Result;
         }

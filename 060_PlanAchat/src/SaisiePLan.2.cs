@@ -539,7 +539,7 @@ namespace PlanAchat
                 InstructionUpdateWithCondition condition = new InstructionUpdateWithCondition("detplan", list3.ToArray(), str, fieldArray);
                 instructions.Add(condition);
             }
-            RepMessage message = SGBDM.SendToReplicateur(Source, Constantes.RepPriorities.RepSchedule, instructions);
+            RepMessage message = SGBDM.SendToReplicateur(Source, DalvaFen.Constantes.RepPriorities.RepSchedule, instructions);
             // Any answer code other than 250 from the replication server is raised as a
             // RepException. This fails the Traitment, so the completion handler skips updating the
             // totals.

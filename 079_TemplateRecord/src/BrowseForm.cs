@@ -99,10 +99,10 @@ namespace TemplateRecord
         /// Retourne la priorité de l'opération
         /// </summary>
         /// <returns></returns>
-        protected virtual Constantes.RepPriorities GetOpPriority()
+        protected virtual DalvaFen.Constantes.RepPriorities GetOpPriority()
         {
             // Subclasses may lower or raise the priority sent with the deletion instructions.
-            return Constantes.RepPriorities.HighPriority;
+            return DalvaFen.Constantes.RepPriorities.HighPriority;
         }
 
         /// <summary>

@@ -483,7 +483,7 @@ namespace Parametrage.Replication
                         tData.Hostname = SqlDataResult.DataReader.GetString(1);
                         tData.Port = Convert.ToUInt16(SqlDataResult.DataReader.GetValue(2));
                         tData.ServiceName = SqlDataResult.DataReader.GetString(4);
-                        tData.Actions = (Constantes.RepActions)SqlDataResult.DataReader.GetInt32(5);
+                        tData.Actions = (DalvaFen.Constantes.RepActions)SqlDataResult.DataReader.GetInt32(5);
                         // Stored marks are converted with ToLocalTime so that they compare with
                         // DateTime.Now in FormatRetard.
                         tData.MediumSndLT = SqlDataResult.DataReader.GetDateTime(6).ToLocalTime();
@@ -637,7 +637,7 @@ namespace Parametrage.Replication
         /// Shows the action description when the row has any bit of the given mask set. Otherwise
         /// the cell stays empty.
         /// </summary>
-        private BListViewModule Iconize(RepBrowseMemData Data, int Style, Constantes.RepActions Action)
+        private BListViewModule Iconize(RepBrowseMemData Data, int Style, DalvaFen.Constantes.RepActions Action)
         {
             BListViewModule LVM = new BListViewModule("");
             if ((Data.Actions & Action) > 0)
@@ -697,10 +697,10 @@ namespace Parametrage.Replication
 
                 Ligne.data = new BListViewModule[]
                 {
-                    this.Iconize(DonneeDansListe, 4, Constantes.RepActions.Verification),
-                    this.Iconize(DonneeDansListe, 6, Constantes.RepActions.Reparation),
-                    this.Iconize(DonneeDansListe, 7, Constantes.RepActions.ReplaceAll),
-                    this.Iconize(DonneeDansListe, 5, Constantes.RepActions.SyncSituation | Constantes.RepActions.BlockSituation),
+                    this.Iconize(DonneeDansListe, 4, DalvaFen.Constantes.RepActions.Verification),
+                    this.Iconize(DonneeDansListe, 6, DalvaFen.Constantes.RepActions.Reparation),
+                    this.Iconize(DonneeDansListe, 7, DalvaFen.Constantes.RepActions.ReplaceAll),
+                    this.Iconize(DonneeDansListe, 5, DalvaFen.Constantes.RepActions.SyncSituation | DalvaFen.Constantes.RepActions.BlockSituation),
                     niControl,
                     new BListViewModule(DonneeDansListe.CompleteName),
                     new BListViewModule(DonneeDansListe.Hostname),

@@ -21,7 +21,7 @@ namespace norteRo.Metier.BaseSetup
             :base(PluginMetiers)
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.Previous;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
         }
 
         /// <summary>

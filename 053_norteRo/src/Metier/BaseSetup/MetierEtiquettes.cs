@@ -29,7 +29,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierEtiquettes()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.HighPriority;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
             // After saving, xml_def is rewritten from the cached definition if GetEtiquettes was
             // called; otherwise a null is replaced by the empty string.
             EvApresSauvegarde +=

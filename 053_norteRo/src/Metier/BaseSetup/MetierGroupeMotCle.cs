@@ -21,14 +21,14 @@ namespace norteRo.Metier.BaseSetup
         public MetierGroupeMotCle()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.Previous;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
         }
 
         public MetierGroupeMotCle(List<PluginMetier> PluginMetiers)
             :base(PluginMetiers)
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.Previous;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
         }
         protected override TClassTable[] NewClass(TClassTable Parent, CMetier.ContexteCMetier ContexteCMetier)
         {

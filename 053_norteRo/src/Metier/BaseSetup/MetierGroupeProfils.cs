@@ -21,7 +21,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierGroupeProfils()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.LowPriority;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.LowPriority;
         }
 
         protected override TClassTable[] NewClass(TClassTable Parent, CMetier.ContexteCMetier ContexteCMetier)

@@ -24,7 +24,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierMonnaies()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.LowPriority;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.LowPriority;
         }
 
 

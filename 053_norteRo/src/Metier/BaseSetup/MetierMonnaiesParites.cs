@@ -26,7 +26,7 @@ namespace norteRo.Metier.BaseSetup
             // The constructor only sets the replication mode and priority; the row itself is built
             // later through NewClass.
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.LowPriority;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.LowPriority;
         }
 
 

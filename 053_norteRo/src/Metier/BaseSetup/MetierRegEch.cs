@@ -20,7 +20,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
             // Unlike MetierGroupeProfils, payment terms use Trans replication priority.
-            RepPriorities = Constantes.RepPriorities.Normal;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Normal;
         }
 
         protected override TClassTable[] NewClass(TClassTable Parent, CMetier.ContexteCMetier ContexteCMetier)

@@ -23,7 +23,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
             // Unlike currencies and parities, payment methods are replicated as BLOQUANT.
-            RepPriorities = Constantes.RepPriorities.HighPriority;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
         }
 
 
@@ -298,7 +298,7 @@ namespace norteRo.Metier.BaseSetup
             // If both lists are empty, nothing is sent to the replicator.
             if (Inst.Count > 0)
             {
-                ContexteMetier.SendToReplicateur(Inst, Constantes.RepPriorities.HighPriority, Constantes.JobTypes.Replication);
+                ContexteMetier.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication);
             }
         }
 

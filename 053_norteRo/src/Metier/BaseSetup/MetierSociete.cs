@@ -25,7 +25,7 @@ namespace norteRo.Metier.BaseSetup
             // Only this business object opens a client transaction, so the log below is queued
             // before the commit inside that same save.
             TransactionClient = true;
-            RepPriorities = Constantes.RepPriorities.LowPriority; ;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.LowPriority; ;
             // This runs only when an existing company row had its cheque payee changed; creating a
             // row never writes a log.
             EvApresSauvegardeAvantCommit +=
@@ -65,7 +65,7 @@ namespace norteRo.Metier.BaseSetup
                       // The log is sent with no priority and in parallel, and its return value is
                       // added to e.NoReturns for the caller.
                       e.NoReturns.Add(e.ContexteMetier.
-                        SendToReplicateur(InsLog, Constantes.RepPriorities.LowPriority, Constantes.JobTypes.Replication));
+                        SendToReplicateur(InsLog, DalvaFen.Constantes.RepPriorities.LowPriority, DalvaFen.Constantes.JobTypes.Replication));
                   }
 
               };

@@ -20,7 +20,7 @@ namespace norteRo.Metier.BaseSetup
             : base(PluginMetiers)
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.Previous;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
         }
         protected override TClassTable[] NewClass(TClassTable Parent, CMetier.ContexteCMetier ContexteCMetier)
         {
