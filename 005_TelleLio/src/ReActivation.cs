@@ -43,7 +43,7 @@ namespace TelleLio
 
 			DalvaFen.OpMaj Maj = (DalvaFen.OpMaj)Convert.ToInt32(Brw.GetCustomData(Args.Ligne, _PosFlag));
 
-			if (Maj == DalvaFen.OpMaj.Suppresion)
+			if (Maj == DalvaFen.OpMaj.Suppression)
 			{
 				// Reactivation is offered only when at most one row is selected. With several
 				// rows, the edit is refused without a prompt.

@@ -947,7 +947,7 @@ namespace Inventaires
 							// only known after the replicator answers, further down.
 							ent.Entmulti = Inventaire.Ajust_NoEntMulti;
 							ent.Flag_Type = TypeMvt.INVENTAIRE_CORRECTION;
-							ent.MAJ = Convert.ToInt32(OpMaj.ADD);
+							ent.MAJ = Convert.ToInt32(OpMaj.NonMisAJour);
 							ent.Multi = true;
 							ent.Date_Ent = Inventaire.Date;
 							ent.No_Collection = Parametre.CurrentUser.Params.Comportement.CollectionDefaut;

@@ -708,7 +708,7 @@ namespace evleNex
 
 
 						        //Requete pour Test complet du transfert
-						        OpMaj op2 = OpMaj.PartielleTraversale;
+						        OpMaj op2 = OpMaj.EnProgression;
 						        RepGestionSQL.SQLDirectReader readerFinTransfert = new RepGestionSQL.SQLDirectReader(SqlConnection,
 						                                                            string.Format(
 						                                                                "SELECT no_enttra, qt_d - qt_a, qt_t FROM enttra WHERE no_enttra = {0}"
@@ -729,7 +729,7 @@ namespace evleNex
 						                    // traversable, sinon il est en cours.
 						                    if (Qte_transfert_realise == Qte_dispo || Qte_transfert_realise != 0)
 						                    {
-						                        if (Qte_transfert_realise == Qte_dispo) op2 = OpMaj.Entier;
+						                        if (Qte_transfert_realise == Qte_dispo) op2 = OpMaj.TraiteCorrectement;
 						                        var miajourtxtra = new InstUpdateNoInterne("enttra",
 						                                                                   new[] {new Field("maj", (int) op2)},
 						                                                                   r_no_enttra);
@@ -744,7 +744,7 @@ namespace evleNex
 						        };
 						        readerFinTransfert.Execute(CronTraitment);
 
-								if (op2 == OpMaj.Entier)
+								if (op2 == OpMaj.TraiteCorrectement)
 									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée", fichier), Typeligne.Information);
 								else
 									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée mais partielle", fichier), Typeligne.Attention);

@@ -723,7 +723,7 @@ namespace evleNex
                     {
                         TDetVte det = ligvte.DetVtes[i];
 
-                        det.MAJ         = OpMaj.Delete;
+                        det.MAJ         = OpMaj.Suppression;
                         det.NoMAJ       = false;
                         det.Quarantaine = TypeQuarantaine.Quarantaine;
                         det.QT_Vte      = 0;

@@ -97,7 +97,7 @@ namespace zenbeVex
              /// <summary> Code de la ligne de transfert</summary>
            public string Code_Ligne = ""; 	
             /// <summary> Statut de la maj de la ligne</summary>
-           public DalvaFen.OpMaj Maj = DalvaFen.OpMaj.mNothing; 	 
+           public DalvaFen.OpMaj Maj = DalvaFen.OpMaj.NonMisAJour; 	 
             /// <summary> Numéro interne de l'en-tête de transfert</summary>
             public string No_EntTra = "";
 
@@ -305,7 +305,7 @@ namespace zenbeVex
         {
             // A line already read from the data layer and already updated is processed. Its
             // quantities can no longer be cancelled.
-            if (Exists && Statut == DalvaFen.OpMaj.mUpdate)
+            if (Exists && Statut == DalvaFen.OpMaj.Modification)
                 throw new Exception(LoadResources.LoadPack.Translate("Il n'est pas possible d'annuler des quantités d'une demande de transfert ou d'une commande interne qui ont déjà été traitées !"));
             // The parent's flag is raised only for the loop. The finally block restores the
             // previous value even if a detail throws.
@@ -331,7 +331,7 @@ namespace zenbeVex
         public void RestaurerQteATransferer()
         {
             // The same rule as for cancelling applies: processed lines cannot be restored.
-            if (Exists && Statut == DalvaFen.OpMaj.mUpdate)
+            if (Exists && Statut == DalvaFen.OpMaj.Modification)
                 throw new Exception(LoadResources.LoadPack.Translate("Il n'est pas possible de restaurer des quantités d'une demande de transfert ou d'une commande interne qui ont déjà été traitées !"));
             bool OldValue = TransfertParent.ModificationAvecAnnulation;
             try
@@ -552,7 +552,7 @@ namespace zenbeVex
                 d.MiseAJour(stocks, args);
             // After an update the line is marked mUpdate. From then on, cancelling and restoring
             // throw for an existing line.
-            _Ligne.Maj = DalvaFen.OpMaj.mUpdate;
+            _Ligne.Maj = DalvaFen.OpMaj.Modification;
         }
         #endregion
 

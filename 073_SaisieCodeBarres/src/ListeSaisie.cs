@@ -2212,7 +2212,7 @@ namespace SaisieCodeBarres
     public class EntSelectedEventArgs
     {
       public string NoEntete = "";
-      public OpMaj EtatMaJ = OpMaj.NonMaj;
+      public OpMaj EtatMaJ = OpMaj.NonMisAJour;
       public bool CloseWindow = true;
     }
   }

@@ -522,7 +522,7 @@ namespace Ventes
                             // without a stock entry. Otherwise the line's own quantity is added
                             // back to the stock left after the sale.
                             int Stock = 1;
-                            if (DetVte.Article.ReadOk() && DetVte.MAJ != OpMaj.Insert && _DicStock.ContainsKey(DetVte.Article.No_Interne))
+                            if (DetVte.Article.ReadOk() && DetVte.MAJ != OpMaj.NonMisAJour && _DicStock.ContainsKey(DetVte.Article.No_Interne))
                             {
                                 Stock = _DicStock[DetVte.Article.No_Interne] + DetVte.QT_Vte;
                             }

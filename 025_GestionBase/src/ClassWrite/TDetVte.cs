@@ -142,7 +142,7 @@ namespace GestionBase.ClassWrite
         /// </summary>
         public override bool IsCreateInstruction()
         {
-            return base.IsCreateInstruction() || MAJ != OpMaj._2;
+            return base.IsCreateInstruction() || MAJ != OpMaj.TraiteCorrectement;
         }
 
 		/// <summary>

@@ -46,10 +46,10 @@ namespace GestionVte.Lot
             if (_EngOk)
             {
                 Instructions instructions = new Instructions();
-                instructions.Add(new InstructionUpdate("lotplan", new Field("maj", OpMaj.Delete), _LotPlan.No_Interne));
+                instructions.Add(new InstructionUpdate("lotplan", new Field("maj", OpMaj.Suppression), _LotPlan.No_Interne));
                 foreach (PEntMvt EntMvt in _EntMvts)
                 {
-                    instructions.Add(new InstructionUpdate("entmvt", new Field("maj", OpMaj.Delete), EntMvt.No_Interne));
+                    instructions.Add(new InstructionUpdate("entmvt", new Field("maj", OpMaj.Suppression), EntMvt.No_Interne));
                 }
                 Traitment Sendtoremote = new Traitment();
                 Sendtoremote.TraitmentProc += new Traitment.TraitmentEventHandler(fin_TraitmentProc);
@@ -259,7 +259,7 @@ namespace GestionVte.Lot
                 _LotPlan.Libelle = libelle;
                 _LotPlan.No_Collection = _No_Collection;
                 _LotPlan.Entmulti = _Entmulti;
-                _LotPlan.Maj = OpMaj.Modif;
+                _LotPlan.Maj = OpMaj.Modification;
                 Instructions instructions = _LotPlan.InstructionWrite();
                 // When the plan itself yields instructions, the promotion group instructions are
                 // nested inside the plan's instruction. Otherwise they go at top level, so the
@@ -382,7 +382,7 @@ namespace GestionVte.Lot
             _LotPlan.Libelle = _Libelle;
             _LotPlan.No_Collection = _No_Collection;
             _LotPlan.Entmulti = _Entmulti;
-            _LotPlan.Maj = OpMaj.Modif;
+            _LotPlan.Maj = OpMaj.Modification;
 
             // The plan builds the batch from the rows, the entered bundles and the movements
             // already known per store.

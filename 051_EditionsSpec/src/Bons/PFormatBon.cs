@@ -32,7 +32,7 @@ namespace EditionsSpec.Bons
     public class PFormatBon : VReport.Formaters.PrintableFormater
     {
         protected Dictionary<String, Object> CurrentEntInfos;
-        private OpMaj _CurrentMaj = OpMaj.MAJ_AJOUT;
+        private OpMaj _CurrentMaj = OpMaj.NonMisAJour;
 
         protected VReport.ReportDatas.DataSetLine _LastTotal = null;
         private VReport.ReportDatas.DataSetLine _PreLastTotal = null;
@@ -348,7 +348,7 @@ namespace EditionsSpec.Bons
             if (CurrentEntInfos.ContainsKey("maj"))
                 _CurrentMaj = (OpMaj)System.Convert.ToInt32(CurrentEntInfos["maj"]);
             else
-                _CurrentMaj = OpMaj.MAJ_AJOUT;
+                _CurrentMaj = OpMaj.NonMisAJour;
 
 			double ret = Position;
 
@@ -386,7 +386,7 @@ namespace EditionsSpec.Bons
 			{
 				// The draft watermark is drawn unless the report prints empty values or the slip
 				// is in validation.
-				if ((Report.Options & ReportOptions.RO_EMPTY_VALUES) == 0 && _CurrentMaj != OpMaj.MAJ_VALIDATION)
+				if ((Report.Options & ReportOptions.RO_EMPTY_VALUES) == 0 && _CurrentMaj != OpMaj.TraiteCorrectement)
 				{
 					XStringFormat StrFmt = new XStringFormat();
 					StrFmt.Alignment = XStringAlignment.Center;

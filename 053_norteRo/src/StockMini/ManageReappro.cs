@@ -913,7 +913,7 @@ namespace norteRo.StockMini
             query.Append("LEFT JOIN enttra AS e ON (e.no_enttra = l.no_enttra) ");
             // flag2 has already been placed in the query text at this point, so changing flag2
             // later does not affect this query.
-            query.AppendFormat("WHERE (e.maj = {0} OR e.maj = {1}) AND flag2 = {2} ", (int)OpMaj.Manquant, 1, (int)flag2);
+            query.AppendFormat("WHERE (e.maj = {0} OR e.maj = {1}) AND flag2 = {2} ", (int)OpMaj.NonMisAJour, 1, (int)flag2);
             query.AppendFormat("AND e.flag IN ({0}) ", StringSQL.GenerationIN(flag));
             // Requires at least one article needing restocking, which ComputeReappro guarantees by
             // returning earlier when there is none.
@@ -1489,7 +1489,7 @@ namespace norteRo.StockMini
                                 new Field("date_ent", DateTime.Now),
                                 new Field("libelle", string.Format("Transferts pour réappro. du {0}", DateTime.Now)),
                                 new Field("coef_pa", 1),
-                                new Field("maj", Convert.ToInt32(OpMaj.Importe)),
+                                new Field("maj", Convert.ToInt32(OpMaj.NonMisAJour)),
                                 new Field("flag", StringSQL.ComputeFlagTra((OpTra)_Args.ModeTransfert, TypeTra.Interne ) ),
                                 new Field("flag2", (int)OpTypeGenerationTra.ReapproSAAlertes)};
 
@@ -1522,11 +1522,11 @@ namespace norteRo.StockMini
 
             foreach (KeyValuePair<CritMagsIndex, _lLigneTransfert> kvpLTr in trans.Lignes)
             {
-                Field FieldMaj = new Field("maj", (int)OpMaj.Manquant);
+                Field FieldMaj = new Field("maj", (int)OpMaj.NonMisAJour);
                 // Mode 0 is direct: lines are marked conforming and qt_t equals qt_d, so the
                 // transfer counts as already done. In other modes lines are marked missing, and
                 // qt_t stays 0.
-                if (_Args.ModeTransfert == 0) FieldMaj = new Field("maj", (int)OpMaj.Conforme);
+                if (_Args.ModeTransfert == 0) FieldMaj = new Field("maj", (int)OpMaj.TraiteCorrectement);
                 Field[] fieldsLine = {
                             new Field("no_magasind", kvpLTr.Key.No_MagE),
                             new Field("no_magasinc", kvpLTr.Key.No_MagR),
@@ -1681,7 +1681,7 @@ namespace norteRo.StockMini
                                      new Field("date_ent", DateTime.Now),
                                      new Field("libelle", string.Format("Commandes pour réappro. du {0}", DateTime.Now)),
                                      new Field("coef_pa", 1),
-									 new Field("maj", Convert.ToInt32(OpMaj.Importe)),
+									 new Field("maj", Convert.ToInt32(OpMaj.NonMisAJour)),
                                      new Field("flag_type", ((int)FlagEntCdes.Simple).ToString() )};
 
                 InstructionInsert InstInsertEntCde = new InstructionInsert(
@@ -1756,7 +1756,7 @@ namespace norteRo.StockMini
 
                 Instructions insts = new Instructions();
                 // The header is set to conforming in the same batch as its first lines.
-                insts.Add(new InstUpdateNoInterne("entcde", new Field("maj", (int)OpMaj.Conforme), entCde.No_Interne));
+                insts.Add(new InstUpdateNoInterne("entcde", new Field("maj", (int)OpMaj.TraiteCorrectement), entCde.No_Interne));
                 foreach (KeyValuePair<string, InstructionInsert> kvpCritmodlC in entCdesParCritmod)
                 {
                     insts.Add(kvpCritmodlC.Value);

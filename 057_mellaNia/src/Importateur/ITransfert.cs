@@ -652,7 +652,7 @@ namespace mellaNia.Importateur
             foreach (TEntTra enttra in enttras.Values)
             {
                 OpMaj majValue;
-                if (enttra.Flag_OpTra == OpTra.Commande) majValue = OpMaj.Normal; else majValue = OpMaj.Controle; 
+                if (enttra.Flag_OpTra == OpTra.Commande) majValue = OpMaj.TraiteCorrectement; else majValue = OpMaj.EnProgression; 
                 InstUpdateNoInterne instUpdate = new InstUpdateNoInterne("enttra", new Field[]{new Field("maj", (int)majValue)}, enttra.No_Interne);
 
                 instructions.Add(instUpdate);

@@ -878,7 +878,7 @@ namespace mellaNia.Importateur
 									NewDetVte.SetTaxes(GTaxe.Taxes);
 									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									if (this._SansModifStock)
-										NewDetVte.MAJ = DalvaFen.OpMaj.SansChangementStock;
+										NewDetVte.MAJ = DalvaFen.OpMaj.TraiteCorrectement;
 									if (IsNew)
 									{
 										NewLigVte.DetVtes.Add(NewDetVte);
@@ -955,7 +955,7 @@ namespace mellaNia.Importateur
 									for (int cpt = CountDetail; (cpt < NewLigVte.DetVtes.Count); cpt++)
 									{
 										TDetVte DetVteAjout = NewLigVte.DetVtes[cpt];
-										DetVteAjout.MAJ = DalvaFen.OpMaj.SansChangementStock;
+										DetVteAjout.MAJ = DalvaFen.OpMaj.TraiteCorrectement;
 										DetVteAjout.NoMAJ = false;
 										DetVteAjout.Quarantaine = DalvaFen.TypeQuarantaine.Quarantaine;
 										DetVteAjout.QT_Vte = 0;

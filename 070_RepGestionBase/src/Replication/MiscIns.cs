@@ -108,7 +108,7 @@ namespace RepGestionBase.Replication
             public string CodeBarres = "";
             public int Qte_D = 0;
             public int Qte_M = 0;
-            public OpMaj EtatMaj = OpMaj.New;
+            public OpMaj EtatMaj = OpMaj.NonMisAJour;
             public bool Quarantaine = false;
         }
 
@@ -496,7 +496,7 @@ namespace RepGestionBase.Replication
                     // The normal case applies only the part not yet applied: with Qte_D = 10 and
                     // Qte_M = 4, it adds 6. A quarantined line reverses what it had added, with
                     // -Qte_M.
-                    if (Args.EtatMaj == OpMaj.New || Args.EtatMaj == OpMaj.PartiallyMaj || ForceReMaj)
+                    if (Args.EtatMaj == OpMaj.NonMisAJour || Args.EtatMaj == OpMaj.EnProgression || ForceReMaj)
                     {
                         if (!Args.Quarantaine)
                         {

@@ -71,7 +71,7 @@ namespace RepGestionBase.Utilitaire {
 					// When forced, every code of the file is resent; otherwise codes already
 					// marked as inventoried are skipped.
 					if (_ForceMaj) readNoInvCode = new SQLDirectReader(_SqlConnection, String.Format("SELECT no_invcode FROM invcode WHERE no_entinvbar = '{0}'", _NoEntInvBar));
-					else readNoInvCode = new SQLDirectReader(_SqlConnection, String.Format("SELECT no_invcode FROM invcode WHERE no_entinvbar = '{0}' AND maj <> '{1}'", _NoEntInvBar, Convert.ToInt32(DalvaFen.OpMaj.INVENTORIED)));
+					else readNoInvCode = new SQLDirectReader(_SqlConnection, String.Format("SELECT no_invcode FROM invcode WHERE no_entinvbar = '{0}' AND maj <> '{1}'", _NoEntInvBar, Convert.ToInt32(DalvaFen.OpMaj.TraiteCorrectement)));
 					readNoInvCode.DatasTraitment += readNoInvCode_DatasTraitment;
 					readNoInvCode.Execute(_MAJTraitment);
 					List<string> lstNoInvCode = (List<string>)readNoInvCode.ContextReturnData;

@@ -139,7 +139,7 @@ namespace RepGestionBase.Utilitaire
                 _Query.Append("LEFT JOIN parites AS par2 ON (mag.no_double_monnaie = par2.no_monnaies AND par2.date_debut < entt.date AND par2.date_fin > entt.date) ");
                 _Query.AppendFormat("WHERE t.no_entrecbar = '{0}' AND t.quarantaine = '{1}'", _NoEntRecBar, (int)TypeEtatTraitement.ETAT_TRAITEMENT_INITIAL);
                 // Without the force flag, only lines still to do or cancelled are read again.
-                if (!_ForceMaj) _Query.AppendFormat("AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)OpMaj.MAJ_AFAIRE, (int)OpMaj.MAJ_ANNULEE);
+                if (!_ForceMaj) _Query.AppendFormat("AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)OpMaj.NonMisAJour, (int)OpMaj.EnProgression);
                 // Rows of one critmod arrive together, with its sizes in order. The grouping into
                 // _Lignes below depends on this order.
                 _Query.Append("ORDER BY cc.no_critmod, cc.no_libtaille");
@@ -467,7 +467,7 @@ namespace RepGestionBase.Utilitaire
                         new Field("date_ent", _EnteteCB.Date),
                         new Field("flag_type", ((int)_EnteteCB.TypeMvt).ToString()),
                         new Field("coef_pa", _EnteteCB.CoefPA),
-                        new Field("maj", Convert.ToInt32(OpMaj.MAJ_TRAITEE)),
+                        new Field("maj", Convert.ToInt32(OpMaj.TraiteCorrectement)),
                         new Field("flag", ((int)_EnteteCB.Type).ToString())
                     };
 

@@ -303,7 +303,7 @@ namespace RepGestionBase.Utilitaire
             // Lines in quarantine are ignored. Unless forced, only lines marked MiseEnInstance or
             // MiseEnRupture are taken.
             SQLQryCodeBarre.AppendFormat("WHERE t.no_entrecbar = '{0}' AND t.quarantaine = '0' ", _NoEntRecBar);
-            if (!_ForceMaj) SQLQryCodeBarre.AppendFormat("AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)OpMaj.MiseEnInstance, (int)OpMaj.MiseEnRupture);
+            if (!_ForceMaj) SQLQryCodeBarre.AppendFormat("AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)OpMaj.NonMisAJour, (int)OpMaj.EnProgression);
             // Sorting by model and size keeps the lines of one barcode together.
             SQLQryCodeBarre.Append("ORDER BY cc.no_critmod, cc.no_libtaille");
 
@@ -594,7 +594,7 @@ namespace RepGestionBase.Utilitaire
                                                       new Field("date_ent", _EnteteCB.Date),
                                                       new Field("flag_type", ((int)_EnteteCB.TypeMvt).ToString()),
                                                       new Field("coef_pa", _EnteteCB.CoefPA),
-                                                      new Field("maj", Convert.ToInt32(OpMaj.EnCreation)),
+                                                      new Field("maj", Convert.ToInt32(OpMaj.NonMisAJour)),
                                                       new Field("flag", ((int)_EnteteCB.Type).ToString()) },
                                                       new AutoCalCul[] {
                                                       new AutoCode("code_ent", "no_collection", ""),
@@ -973,7 +973,7 @@ namespace RepGestionBase.Utilitaire
                 foreach (string code in Codes_Entmvt)
                 {
                     BonLivMAJ.Instructions.Add(new InstUpdateNoInterne("entmvt",
-                                                                       new Field[] { new Field("maj", (int)OpMaj.VraiMouvement) },
+                                                                       new Field[] { new Field("maj", (int)OpMaj.TraiteCorrectement) },
                                                                        code));
                 }
 

@@ -566,7 +566,7 @@ namespace RepGestionBase.Utilitaire
                        new Field("no_fournisseur", t.Key),
                        new Field("libelle", _EnteteCB.Libelle),
                        new Field("date_ent", _EnteteCB.Date),
-                       new Field("maj", Convert.ToInt32(OpMaj.Insert)),
+                       new Field("maj", Convert.ToInt32(OpMaj.NonMisAJour)),
                        new Field("coef_pa", 1),
                        new Field("flag_type", (int)_EnteteCB.TypeMvt) },
                        new AutoCalCul[] {

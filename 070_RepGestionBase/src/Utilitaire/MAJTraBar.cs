@@ -360,7 +360,7 @@ namespace RepGestionBase.Utilitaire
                             // The header starts in error state with an auto-numbered code per
                             // collection. It is switched to its final state only by the last
                             // operation, so an interrupted run stays visible as an error.
-                            InstructionInsert instenttra = new InstructionInsert("enttra", new[] { new Field("no_collection", _EnteteCB.No_Collection), new Field("date_ent", _EnteteCB.Date), new Field("libelle", _EnteteCB.Libelle), new Field("coef_pa", _EnteteCB.CoefPA), new Field("maj", Convert.ToInt32(OpMaj.Erreur)), new Field("flag", StringSQL.ComputeFlagTra(_EnteteCB.Type, TypeTra.EnCours).ToString()) }, new AutoCode[] { new AutoCode("code_ent", "no_collection") });
+                            InstructionInsert instenttra = new InstructionInsert("enttra", new[] { new Field("no_collection", _EnteteCB.No_Collection), new Field("date_ent", _EnteteCB.Date), new Field("libelle", _EnteteCB.Libelle), new Field("coef_pa", _EnteteCB.CoefPA), new Field("maj", Convert.ToInt32(OpMaj.NonMisAJour)), new Field("flag", StringSQL.ComputeFlagTra(_EnteteCB.Type, TypeTra.EnCours).ToString()) }, new AutoCode[] { new AutoCode("code_ent", "no_collection") });
 
                             Operation opMaster = new Operation();
                             opMaster.Instructions.Add(instenttra);

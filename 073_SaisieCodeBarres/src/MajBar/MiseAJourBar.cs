@@ -41,14 +41,14 @@ namespace SaisieCodeBarres.MajBar
                     RensarenLogs.logs.AddError(new Exception(LoadPack.StringFormat("Vous ne pouvez pas mettre à jour ce fichier {0} [{1}] car il est en cours de Rapatriement et il n'est pas complet !",
                         TypeFichier, FormatString.Style(Libelle))));
                     break;
-                case OpMaj.Nothing:
+                case OpMaj.NonMisAJour:
                     execunaffichage = true;
                     force = true;
                     break;
                 // Yes sets force and redoes the whole file. No keeps force false so only the
                 // records in error are sent again.
-                case OpMaj.MaDone:
-                case OpMaj.MaDonePartiel:
+                case OpMaj.TraiteCorrectement:
+                case OpMaj.EnProgression:
                     switch (MessageBox.Show(LoadPack.StringFormat("Ce fichier {0} [{1}] a déjà été mis à jour, partiellement ou totalement.\nEst-ce que le logiciel doit refaire la mise à jour en entier? [OUI]\nOu seulement les enregistrements en erreurs? [NON]",
                         TypeFichier, FormatString.Style(Libelle)),
                         LoadPack.StringFormat("Le fichier {0} a déjà été mis à jour !", TypeFichier),

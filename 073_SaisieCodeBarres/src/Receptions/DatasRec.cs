@@ -115,7 +115,7 @@ namespace SaisieCodeBarres.Receptions
             get { return _MAJ; }
             set { _MAJ = value; }
         }
-        private OpMaj _MAJ = OpMaj.AucuneMAJ;
+        private OpMaj _MAJ = OpMaj.NonMisAJour;
         #endregion
 
         /// <summary>

@@ -413,7 +413,7 @@ namespace SaisieCodeBarres.Receptions
         {
             bool Result = true;
 
-            if ((_DatasRec.MAJ >= OpMaj.Comptabilisee) && _DatasRec.Type != (OpRec)vComboBoxTypeRec.SelectedItem)
+            if ((_DatasRec.MAJ >= OpMaj.EnProgression) && _DatasRec.Type != (OpRec)vComboBoxTypeRec.SelectedItem)
                 Result = MessageBox.Show(FindForm(), LoadPack.Translate("Vous avez changé le type d'un bon qui a précédemment été mis à jour. Souhaitez-vous conserver ce choix et continuer ?"), LoadPack.Translate("Attention"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes;
 
             //Validation de l'intitulé.

@@ -34,7 +34,7 @@ namespace SaisieCodeBarres.Transfert
         private String _Libelle = "";
         private Decimal _Coeff = 1;
 
-        private DalvaFen.OpMaj _MAJ = DalvaFen.OpMaj.Ajout;
+        private DalvaFen.OpMaj _MAJ = DalvaFen.OpMaj.NonMisAJour;
        
         public List<String> _NoEnteteTraSelected = new List<string>();
         public List<String> _OldNoEnteteTraSelected = new List<string>();

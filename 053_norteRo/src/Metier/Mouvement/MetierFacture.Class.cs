@@ -262,7 +262,7 @@ namespace norteRo.Metier.Mouvement
       // Only a movement whose "maj" is Create is accepted; any other update state returns null.
       switch (opmaj)
       {
-        case DalvaFen.OpMaj.Create:
+        case DalvaFen.OpMaj.NonMisAJour:
           {
 
           }
