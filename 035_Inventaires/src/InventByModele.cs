@@ -150,7 +150,7 @@ FROM invarticle AS ia
     LEFT JOIN libtaille AS lt ON (lt.no_libtaille = art.no_libtaille) 
     LEFT JOIN monnaies AS mon ON (mon.no_monnaies = i.no_monnaies) 
 WHERE art.no_critmod = '" + _noCritmod.Replace("'", "''") + @"' 
-AND i.state = '" + System.Convert.ToInt32(InventaireStates.IN_PROGRESS) + "' ";
+AND i.state = '" + System.Convert.ToInt32(InventaireStates.Inventaire) + "' ";
 
             // Without this filter the sums cover every store for the model.
             if (!_AllMag)

@@ -184,13 +184,13 @@ namespace Inventaires
 				// Close, and any other tab has no filter. This must run before GeneListe, which
 				// uses SqlAddWhere.
 				browse1.SqlAddWhere =
-					"i.state = '" + Convert.ToString((int)InventaireStates.Saisie) + "'" +
+					"i.state = '" + Convert.ToString((int)InventaireStates.Inventaire) + "'" +
 					" OR i.state = '" + Convert.ToString((int)InventaireStates.None) + "'";
 			}
 			else if (this.vTabControl1.SelectedTab == this.vTabPageClosed)
 			{
 				browse1.SqlAddWhere =
-					"i.state = '" + Convert.ToString((int)InventaireStates.Close) + "'";
+					"i.state = '" + Convert.ToString((int)InventaireStates.COMMITED) + "'";
 			}
 			else if (this.vTabControl1.SelectedTab == this.vTabPageAll)
 			{

@@ -312,7 +312,7 @@ namespace piu_Pririfen
 								famClient.Membres[0].Cartes[0].CodeCartes[0].Code.Code = infos[1];
 								famClient.Membres[0].Cartes[0].No_TypeCarte = OptionClient.CarteDefaut;
 								famClient.Membres[0].Cartes[0].Date_Emit = DateTime.Now;
-								famClient.Membres[0].TypeMailingMembre = DalvaFen.TypeMailingMembre.PasDeMailing;
+								famClient.Membres[0].TypeMailingMembre = DalvaFen.TypeMailingMembre.DECLINE;
 								famClient.Membres[0].No_SequencePhoto = "%nil%";
 								famClient.Adresses.No_Pays = Environment.UserParams.Comportement.PaysDefaut;
 							}

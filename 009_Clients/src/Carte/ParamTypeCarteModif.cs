@@ -237,7 +237,7 @@ namespace Clients.Carte
     private string _PValeur(IParamsValues UserParam, object[] Reader)
       {
       TypeSelecteur Leny = (TypeSelecteur)Reader[1];
-      if (Leny == TypeSelecteur.tsr_artfamille)
+      if (Leny == TypeSelecteur.Famille)
         return string.Format("{0:p}", (decimal)Reader[0] / 100);
 
       return string.Format("{0:n" + Parametre.CurrentUser.Params.Comportement.TailleDecimal + "}", (decimal)Reader[0]);

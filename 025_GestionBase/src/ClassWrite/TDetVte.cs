@@ -720,7 +720,7 @@ namespace GestionBase.ClassWrite
         [NonWrited]
 		internal LVendeur _Vendeur = new LVendeur();
 
-        internal TTypeVente _TypeVente = TTypeVente._0;
+        internal TTypeVente _TypeVente = TTypeVente.tsVteArticle;
 
         internal decimal _C_Taxe1 = 0;
 

@@ -99,7 +99,7 @@ namespace GestionVteBis.Reservation
 		private string _No_Magasin = "";
 		private DateTime _DateReservation = DateTime.MinValue;
 		private string _No_Membre = "";
-		internal TypeCdeClient _TypeCommande = TypeCdeClient.RESERVATION;
+		internal TypeCdeClient _TypeCommande = TypeCdeClient.Reservation;
 		private int _Pos1 = -1;
 
 		public ListeReservation()
@@ -131,19 +131,19 @@ namespace GestionVteBis.Reservation
 				int typecommande = Reader.GetInt32(_Pos1);
 				switch (((TypeCdeClient)typecommande))
 				{
-					case TypeCdeClient.ONLINE:
+					case TypeCdeClient.CdeInternet:
 						// Appearance 2..5 lines up with bStyle1..bStyle4 (image indexes 0..3), in
 						// the order the four icons are added to imageList1 above. Adding, removing
 						// or reordering an icon shifts every mapping.
 						lvi.data[0].Apparence = 2;
 						break;
-					case TypeCdeClient.RESERVATION:
+					case TypeCdeClient.Reservation:
 						lvi.data[0].Apparence = 3;
 						break;
-					case TypeCdeClient.NEGOCE:
+					case TypeCdeClient.Commande:
 						lvi.data[0].Apparence = 4;
 						break;
-					case TypeCdeClient.DEVIS:
+					case TypeCdeClient.Devis:
 						lvi.data[0].Apparence = 5;
 						break;
 				}

@@ -91,13 +91,13 @@ namespace iCatalog.UserInterface
                                 // Only the first address of each type is used; later duplicates
                                 // are ignored.
                                 foreach (InfosReaders.InfosAdresse Adr in Adresses)
-                                    if (Adr.Type == DalvaFen.TypeAdresses.TypeAdresseFacturation)
+                                    if (Adr.Type == DalvaFen.TypeAdresses.Facturation)
                                     {
                                         CdeClient.SetAdresseFacturation(Adr);
                                         break;
                                     }
                                 foreach (InfosReaders.InfosAdresse Adr in Adresses)
-                                    if (Adr.Type == DalvaFen.TypeAdresses.TypeAdresseLivraison)
+                                    if (Adr.Type == DalvaFen.TypeAdresses.Livraison)
                                     {
                                         CdeClient.SetAdresseLivraison(Adr);
                                         break;

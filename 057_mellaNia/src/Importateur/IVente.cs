@@ -685,7 +685,7 @@ namespace mellaNia.Importateur
 									TCarte Carte = Membre.Cartes[0];
 									Membre.Nom = Debit.Nom.ToLower();
 									Membre.Prenom = Debit.Prenom.ToLower();
-									Membre.TypeMailingMembre = DalvaFen.TypeMailingMembre.Oui;
+									Membre.TypeMailingMembre = DalvaFen.TypeMailingMembre.ACCEPT;
 									Membre.No_SequencePhoto = "%nil%";
 									Famille.No_Magasin = EntVente.No_Magasin;
 									Famille.Date_Create = EntVente.Date_Vte;
@@ -873,7 +873,7 @@ namespace mellaNia.Importateur
 									NewDetVte.PAMP = Detail.Pamp;
 									NewDetVte.PV = Detail.PVU;
 									NewDetVte.QT_Vte = Detail.Qte;
-									NewDetVte.TypeVente = DalvaFen.TTypeVente.Defaut;
+									NewDetVte.TypeVente = DalvaFen.TTypeVente.tsVteArticle;
 									NewDetVte.PVT = Detail.PVT;
 									NewDetVte.SetTaxes(GTaxe.Taxes);
 									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;

@@ -76,7 +76,7 @@ namespace norteRo.Utilitaire.Inventaires
 			this.XMLFilter = "";
 			// A new inventory starts Stopped, not private and unmodified; KeepQty false means
 			// quantities are reset to 0 when it is started.
-			this.State = InventaireStates.Stopped;
+			this.State = InventaireStates.None;
 			this.NoMonnaies = "";
 			this.Ajust_NoEntMulti = "";
 			this.HaveBeenModified = false;

@@ -229,9 +229,9 @@ namespace sydaZo.Importation.Requests
             }
             
             if (Newsletter)
-                m.TypeMailingMembre = TypeMailingMembre.Optin;
+                m.TypeMailingMembre = TypeMailingMembre.ACCEPT;
             else
-                m.TypeMailingMembre = TypeMailingMembre.Optout;
+                m.TypeMailingMembre = TypeMailingMembre.DECLINE;
             
             if (MotDePasse != null && MotDePasse.Trim() != "")
             {

@@ -1,0 +1,91 @@
+using System;
+using System.ComponentModel;
+
+namespace DalvaFen
+{
+    /// <summary>
+    /// Type d'une adresse d'une famille client (adresses.typeadresse)
+    /// </summary>
+    public enum TypeAdresses
+    {
+        [Description("Principale")]
+        Principale = 0,
+        [Description("Facturation")]
+        Facturation = 1,
+        [Description("Livraison")]
+        Livraison = 2,
+        [Description("Autre")]
+        Autre = 3
+    }
+
+    /// <summary>
+    /// Accord d'un membre pour recevoir les mailings
+    /// </summary>
+    public enum TypeMailingMembre
+    {
+        [Description("Non renseigné")]
+        Aucun = 0,
+        [Description("Accepte")]
+        ACCEPT = 1,
+        [Description("Refuse")]
+        DECLINE = 2
+    }
+
+    /// <summary>
+    /// Type d'une ligne de vente
+    /// </summary>
+    public enum TTypeVente
+    {
+        [Description("Vente d'article")]
+        tsVteArticle = 0,
+        [Description("Ticket interne")]
+        TicketInterne = 1
+    }
+
+    /// <summary>
+    /// Nature d'un sélecteur de carte de fidélité (selecteur.type)
+    /// </summary>
+    public enum TypeSelecteur
+    {
+        [Description("Article")]
+        Article = 0,
+        /// <summary>Famille d'articles, la valeur est un pourcentage</summary>
+        [Description("Famille")]
+        Famille = 1,
+        [Description("Cadeaux")]
+        Cadeaux = 2,
+        [Description("Montant cumulé")]
+        Montant_Cumule = 3,
+        [Description("Montant sous condition")]
+        Montant_Condition = 4
+    }
+
+    /// <summary>
+    /// Statut de paiement d'une échéance (ligech.flag)
+    /// </summary>
+    public enum StatutEcheance
+    {
+        [Description("Non payée")]
+        NonPaye = 0
+    }
+
+    /// <summary>
+    /// Etat d'un inventaire (invent.state)
+    /// </summary>
+    public enum InventaireStates
+    {
+        /// <summary>Créé, pas encore préparé</summary>
+        [Description("Nouveau")]
+        None = 0,
+        [Description("En préparation")]
+        Preparation = 1,
+        /// <summary>Préparé : en cours de saisie</summary>
+        [Description("En cours")]
+        Inventaire = 2,
+        [Description("Clôturé")]
+        COMMITED = 3,
+        /// <summary>Préparation en échec</summary>
+        [Description("Non valide")]
+        Non_valide = 4
+    }
+}
