@@ -63,7 +63,7 @@ namespace BaseSetup
 			avFederale.vCheckBox1.CheckedChanged += delegate(object sender, EventArgs e) {
 				if (avFederale.vCheckBox1.Checked) {
 					// Ajouter la taxe.
-					_MagicFederale = _MetierGroupeTaxe.AddTaxe(_No_Pays, TypeTaxe.Federale);
+					_MagicFederale = _MetierGroupeTaxe.AddTaxe(_No_Pays, TypeTaxe.TVA_NF);
 					avFederale.AddList(_MagicFederale, _MetierGroupeTaxe);
 
 				} else {
@@ -130,7 +130,7 @@ namespace BaseSetup
 			foreach (MetierGroupeTaxe.Taxe Item in _MetierGroupeTaxe.GetTaxes(_No_Pays)) {
 				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA)
 					avTva.vCheckBox1.Checked = true;
-				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.Federale)
+				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA_NF)
 					avFederale.vCheckBox1.Checked = true;
 			}
 		}

@@ -1171,7 +1171,7 @@ namespace zenbeVex
                                                     case TypeTaxe.TVA:
                                                         taxe1 = taxe.TauxTaxe.Taux + 1;
                                                         break;
-                                                    case TypeTaxe.ECOTAXE:
+                                                    case TypeTaxe.TVA_NF:
                                                         taxe2 = taxe.TauxTaxe.Taux + 1;
                                                         break;
                                                 }

@@ -88,4 +88,17 @@ namespace DalvaFen
         [Description("Non valide")]
         Non_valide = 4
     }
+
+    /// <summary>
+    /// Rang d'une taxe dans son groupe (taxe.ordre) : la première alimente Taxe1, la seconde Taxe2.
+    /// </summary>
+    public enum TypeTaxe
+    {
+        /// <summary>Première taxe (TVA)</summary>
+        [Description("TVA")]
+        TVA = 1,
+        /// <summary>Seconde taxe (taxe non française : fédérale, écotaxe...)</summary>
+        [Description("Seconde taxe")]
+        TVA_NF = 2
+    }
 }

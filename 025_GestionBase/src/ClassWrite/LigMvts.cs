@@ -186,7 +186,7 @@ namespace GestionBase.ClassWrite
                     case TypeTaxe.TVA:
                         Taxe1 += tx.TauxTaxe.Taux;
                         break;
-                    case TypeTaxe.SM:
+                    case TypeTaxe.TVA_NF:
                         Taxe2 += tx.TauxTaxe.Taux;
                         break;
                 }

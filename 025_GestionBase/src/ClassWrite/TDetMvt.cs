@@ -341,10 +341,10 @@ namespace GestionBase.ClassWrite
             {
                 switch (Taxe.TypeTaxe)
                 {
-                    case TypeTaxe.TTC:
+                    case TypeTaxe.TVA:
                         Taxe1 += Taxe.TauxTaxe.Taux;
                         break;
-                    case TypeTaxe.INT:
+                    case TypeTaxe.TVA_NF:
                         Taxe2 += Taxe.TauxTaxe.Taux;
                         break;
                 }

@@ -280,11 +280,11 @@ namespace GestionBase.ClassWrite
                 _Taxe = _T;
                 switch (_Taxe.TypeTaxe)
                 {
-                    case DalvaFen.TypeTaxe.T1:
+                    case DalvaFen.TypeTaxe.TVA:
                         TaxeD1 += _Taxe.TauxTaxe.Taux;
                     break;
 
-                    case DalvaFen.TypeTaxe.T2:
+                    case DalvaFen.TypeTaxe.TVA_NF:
                         TaxeD2 += _Taxe.TauxTaxe.Taux;
                     break;
                 }
@@ -294,11 +294,11 @@ namespace GestionBase.ClassWrite
                 _Taxe = _T;
                 switch (_Taxe.TypeTaxe)
                 {
-                    case DalvaFen.TypeTaxe.T1:
+                    case DalvaFen.TypeTaxe.TVA:
                         TaxeC1 += _Taxe.TauxTaxe.Taux;
                     break;
                     
-                    case DalvaFen.TypeTaxe.T2:
+                    case DalvaFen.TypeTaxe.TVA_NF:
                         TaxeC2 += _Taxe.TauxTaxe.Taux;
                     break;
                 }

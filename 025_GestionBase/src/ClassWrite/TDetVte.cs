@@ -114,10 +114,10 @@ namespace GestionBase.ClassWrite
             {
                 switch (Taxe.TypeTaxe)
                 {
-                    case TypeTaxe.HT:
+                    case TypeTaxe.TVA:
                         Taxe1 += Taxe.TauxTaxe.Taux;
                         break;
-                    case TypeTaxe.TTC:
+                    case TypeTaxe.TVA_NF:
                         Taxe2 += Taxe.TauxTaxe.Taux;
                         break;
                 }

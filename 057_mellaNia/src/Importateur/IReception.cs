@@ -7,8 +7,6 @@ using DalvaFen;
 using PlugIns;
 using TemplateObjet;
 using Parametre.Langue;
-using TPrint = DalvaFen.Printing;
-using TFPrint = DalvaFen.FilePrinting;
 using RepGestionSQL;
 using RepGestionBase.Replication;
 using GestionBase.ClassWrite;
