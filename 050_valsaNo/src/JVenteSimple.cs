@@ -313,7 +313,7 @@ namespace valsaNo
 			                 "SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_liencomptarfs AS lc  " +
 			                 "LEFT JOIN cpt_compte AS cc1 ON(lc.no_cpt_compte = cc1.no_cpt_compte AND cc1.no_magasin = m.no_magasin AND cc1.sens = {0} AND cc1.quarantaine = 0)  " +
 			                 "WHERE addstr(cc1.compte, '|', cc1.libelle) IS NOT NULL AND lc.no_sous_famille = d.no_sous_famille " +
-			                 "), ", (int)SensCompta.Vente);
+			                 "), ", (int)SensCompta.Credit);
 			// The product account lookup order is: the sub-family account for the store, then the
 			// one for the company, then the generic sale-link account for the store, then the one
 			// for the company, and finally ''. An empty result makes the writers throw.
@@ -321,17 +321,17 @@ namespace valsaNo
 			                 "SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_liencomptarfs AS lc  " +
 			                 "LEFT JOIN cpt_compte AS cc2 ON(lc.no_cpt_compte = cc2.no_cpt_compte AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0)  " +
 			                 "WHERE addstr(cc2.compte, '|', cc2.libelle) IS NOT NULL AND lc.no_sous_famille = d.no_sous_famille " +
-			                 "), ", (int)SensCompta.Vente);
+			                 "), ", (int)SensCompta.Credit);
 			
 			// version 3 encore, remplacement de sous famille par famille dans le cas de liens sur les familles uniquement
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
 			                 "WHERE cc3.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Vente);
+			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
 			                 "WHERE cc4.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Vente);
+			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
 			// The net amount is the line total after discount, rounded to 2 decimals, divided
 			// through SDIV by taxe1, and rounded again. It is summed per tax rate and account.
 			SQL.Append("SUM(ROUND(SDIV(ROUND(d.pvt - d.remise, 2), d.taxe1) :: numeric, 2)), ");
@@ -360,22 +360,22 @@ namespace valsaNo
 			                 "SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_liencomptarfs AS lc  " +
 			                 "LEFT JOIN cpt_compte AS cc1 ON(lc.no_cpt_compte = cc1.no_cpt_compte AND cc1.no_magasin = m.no_magasin AND cc1.sens = {0} AND cc1.quarantaine = 0)  " +
 			                 "WHERE addstr(cc1.compte, '|', cc1.libelle) IS NOT NULL AND lc.no_sous_famille = d.no_sous_famille " +
-			                 "), ", (int)SensCompta.Vente);
+			                 "), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_liencomptarfs AS lc  " +
 			                 "LEFT JOIN cpt_compte AS cc2 ON(lc.no_cpt_compte = cc2.no_cpt_compte AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0)  " +
 			                 "WHERE addstr(cc2.compte, '|', cc2.libelle) IS NOT NULL AND lc.no_sous_famille = d.no_sous_famille " +
-			                 "), ", (int)SensCompta.Vente);
+			                 "), ", (int)SensCompta.Credit);
 			
 			// version 3 encore, remplacement de sous famille par famille dans le cas de liens sur les familles uniquement
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
 			                 "WHERE cc3.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Vente);
+			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
 			                 "WHERE cc4.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkVente, (int)SensCompta.Vente);
+			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
 			
 			// - Deuxième requête : taxes
 			// ---------------------------------
@@ -394,16 +394,16 @@ namespace valsaNo
 			// generic tax-link accounts.
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 " +
-			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc1.no_groupe_taxe AND cc1.no_magasin = m.no_magasin AND cc1.sens = {0} AND cc1.quarantaine = 0), ", (int)SensCompta.Vente);
+			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc1.no_groupe_taxe AND cc1.no_magasin = m.no_magasin AND cc1.sens = {0} AND cc1.quarantaine = 0), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 " +
-			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Vente);
+			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
-			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Vente);
+			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
-			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Vente);
+			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
 			// The tax amount is the rounded gross minus the rounded net. This makes tax plus net
 			// equal the gross exactly for each detail line, with no rounding gap.
 			SQL.Append("SUM(ROUND(d.pvt - d.remise, 2) - ROUND(SDIV(ROUND(d.pvt - d.remise, 2), d.taxe1) :: numeric, 2)), ");
@@ -428,16 +428,16 @@ namespace valsaNo
 				SQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, d.taxe1, ");
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 " +
-			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc1.no_groupe_taxe AND cc1.no_magasin = m.no_magasin AND cc1.sens = {0} AND cc1.quarantaine = 0), ", (int)SensCompta.Vente);
+			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc1.no_groupe_taxe AND cc1.no_magasin = m.no_magasin AND cc1.sens = {0} AND cc1.quarantaine = 0), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 " +
-			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Vente);
+			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
-			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Vente);
+			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
-			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Vente);
+			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
 			
 			// - Troisième requête : règlements
 			// ---------------------------------

@@ -101,4 +101,15 @@ namespace DalvaFen
         [Description("Seconde taxe")]
         TVA_NF = 2
     }
+
+    /// <summary>
+    /// Sens d'un compte comptable (cpt_compte.sens) ; un compte de vente (produit) est au crédit.
+    /// </summary>
+    public enum SensCompta
+    {
+        [Description("Débit")]
+        Debit = 0,
+        [Description("Crédit")]
+        Credit = 1
+    }
 }
