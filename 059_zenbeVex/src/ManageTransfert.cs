@@ -401,7 +401,7 @@ namespace zenbeVex
             // For requests and internal orders, lines already saved count toward stock after
             // transfer. For other kinds, only unsaved lines count, which treats saved lines as
             // already part of QteEnStock.
-            if (_EnteteTra.Flag_OpTra == OpTra.OPTRA_RECEPTION || _EnteteTra.Flag_OpTra == OpTra.OPTRA_COMMANDE)
+            if (_EnteteTra.Flag_OpTra == OpTra.DemandeTransfert || _EnteteTra.Flag_OpTra == OpTra.CommandeTransfert)
             {
                 // Stock after transfer = stock − quantity leaving this store + quantity arriving
                 // at it. Example: 10 − 3 + 5 = 12.
@@ -947,7 +947,7 @@ namespace zenbeVex
             // A header that has never been saved has no number to filter lines on.
             if (_EnteteTra.No_Interne == "")
                 throw new Exception(LoadPack.Translate("Le transfert doit être sauvé avant d'être mis à jour !"));
-            if (_EnteteTra.Flag_OpTra != OpTra.OPTRA_COMMANDE && _EnteteTra.Flag_OpTra != OpTra.OPTRA_RECEPTION)
+            if (_EnteteTra.Flag_OpTra != OpTra.CommandeTransfert && _EnteteTra.Flag_OpTra != OpTra.DemandeTransfert)
                 throw new Exception(LoadPack.Translate("Seules les demandes de transferts et les commandes internes peuvent être mises à jour !"));
 
             List<ManageTransfertLigne> filteredLignes;
@@ -1065,7 +1065,7 @@ namespace zenbeVex
                     transfert._EnteteTra.Coef_Pa = _EnteteTra.Coef_Pa;
                     transfert._EnteteTra.Date_Ent = args.DateNouvelleDemandeTransfert;
                     transfert._EnteteTra.Code_Ent = "";
-                    transfert._EnteteTra.Flag_OpTra = OpTra.OPTRA_RECEPTION;
+                    transfert._EnteteTra.Flag_OpTra = OpTra.DemandeTransfert;
                     transfert._EnteteTra.Flag_TypeTra = _EnteteTra.Flag_TypeTra;
                     transfert._EnteteTra.Libelle = LoadPack.StringFormat("Reliquats du transfert n°{0}", ProcedureFormatage.PCode(this.UserParams, _EnteteTra.Code_Ent));
                     transfert._EnteteTra.No_Collection = _EnteteTra.No_Collection;

@@ -7,9 +7,9 @@ namespace DalvaFen
     /// </summary>
     public class ConvertionMetrique
     {
-        public readonly UniteMettre UniteMettre = UniteMettre.Null;
-        public readonly UnitePoid UnitePoid = UnitePoid.Null;
-        public readonly UniteVolume UniteVolume = UniteVolume.Null;
+        public readonly UniteMettre UniteMettre = UniteMettre.Aucune;
+        public readonly UnitePoid UnitePoid = UnitePoid.Aucune;
+        public readonly UniteVolume UniteVolume = UniteVolume.Aucune;
 
         public ConvertionMetrique(UniteMettre UniteMettre)
         {

@@ -197,7 +197,7 @@ namespace DalvaFen {
 		/// </summary>
 		public static SqlCommonError GetSqlCommonError(DbException SqlException, out string ErrCode) {
 			if (SqlException is NpgsqlException) {
-				ErrCode = ((NpgsqlException)SqlException).Code;
+				ErrCode = (SqlException as PostgresException)?.SqlState;
 				return GetSqlCommonError(SqlSGBDM.PostgreSQL, ErrCode);
 			} else {
 				throw new NotImplementedException(

@@ -38,7 +38,7 @@ namespace mellaNia.Importateur
             public string     MagasinR = "";
             public string     Collection = "";
             public string     TagTra = "";
-            public OpTra      OpTra = OpTra.Commande;
+            public OpTra      OpTra = OpTra.CommandeTransfert;
         }
 
         class structureTaille                 
@@ -68,7 +68,7 @@ namespace mellaNia.Importateur
         private decimal                                   _Coef_Pa = 1;
         private string                                    _No_Marque = "";
         private RModele                                   _RModele = null;
-        private OpTra                                     _OpTra = OpTra.Commande;
+        private OpTra                                     _OpTra = OpTra.CommandeTransfert;
 
 
         public ITransfert(IExtracteur IExtracteur, IParamsValues UserParams, OptionImp OptionImp, string No_Param_Referencier, string No_Collection, string No_Marque, string No_MagasinE, string No_MagasinR, DateTime DateBon, decimal Coef_Pa, OpTra OpTra) : base(IExtracteur, UserParams, OptionImp, No_Param_Referencier, No_Collection, false, "")
@@ -502,7 +502,7 @@ namespace mellaNia.Importateur
                     if (det.ContainsKey(keydet))
                     {
                         det[keydet].Qt_D += taille.Qte;
-                        if (ligne.OpTra == OpTra.Commande) 
+                        if (ligne.OpTra == OpTra.CommandeTransfert) 
                         {
                             det[keydet].Qt_T = det[keydet].Qt_D;
                         }
@@ -583,7 +583,7 @@ namespace mellaNia.Importateur
 
                     ligtra.DetTras.Add(detTra);
 
-                    if (ligne.OpTra == OpTra.Commande) 
+                    if (ligne.OpTra == OpTra.CommandeTransfert) 
                     {
                         detTra.Qt_T = detTra.Qt_D;
                     }
@@ -652,7 +652,7 @@ namespace mellaNia.Importateur
             foreach (TEntTra enttra in enttras.Values)
             {
                 OpMaj majValue;
-                if (enttra.Flag_OpTra == OpTra.Commande) majValue = OpMaj.TraiteCorrectement; else majValue = OpMaj.EnProgression; 
+                if (enttra.Flag_OpTra == OpTra.CommandeTransfert) majValue = OpMaj.TraiteCorrectement; else majValue = OpMaj.EnProgression; 
                 InstUpdateNoInterne instUpdate = new InstUpdateNoInterne("enttra", new Field[]{new Field("maj", (int)majValue)}, enttra.No_Interne);
 
                 instructions.Add(instUpdate);

@@ -230,31 +230,31 @@ namespace norteRo.Metier.Mouvement
         /// </summary>
         private int _GetTailleEnX(string variable, SystemeMetrique SystemeMetrique, ConvertionMetrique UniteType)
         {
-            UniteMettre UniteMettre = UniteMettre.Centimetre;
+            UniteMettre UniteMettre = UniteMettre.cm;
             switch (SystemeMetrique)
             {
                 case SystemeMetrique.Centimetre:
-                    UniteMettre = UniteMettre.Centimetre;
+                    UniteMettre = UniteMettre.cm;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)1);
                 case SystemeMetrique.CentimetreCarre:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)2);
                 case SystemeMetrique.CentimetreCube:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)3);
                 case SystemeMetrique.Poids:
-                    UnitePoid UnitePoid = UnitePoid.Gramme;
+                    UnitePoid UnitePoid = UnitePoid.g;
                     if (UniteType != null && UniteType.UnitePoid != UnitePoid.Aucune)
                         UnitePoid = UniteType.UnitePoid;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UnitePoid);
                 case SystemeMetrique.Volume:
-                    UniteVolume UniteVolume = UniteVolume.Litre;
+                    UniteVolume UniteVolume = UniteVolume.l;
                     if (UniteType != null && UniteType.UniteVolume != UniteVolume.Aucune)
                         UniteVolume = UniteType.UniteVolume;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteVolume);
@@ -413,7 +413,7 @@ namespace norteRo.Metier.Mouvement
         }
         private void _SetTailleEnX(string variable, int TailleEnX, SystemeMetrique SystemeMetrique, ConvertionMetrique UniteType)
         {
-            UniteMettre UniteMettre = UniteMettre.Centimetre;
+            UniteMettre UniteMettre = UniteMettre.cm;
             switch (SystemeMetrique)
             {
                 // "Designe" ignores the given size and always stores 1. A system with no case here
@@ -422,31 +422,31 @@ namespace norteRo.Metier.Mouvement
                     _Modele[variable] = 1;
                     break;
                 case SystemeMetrique.Centimetre:
-                    UniteMettre = UniteMettre.Centimetre;
+                    UniteMettre = UniteMettre.cm;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)1);
                     break;
                 case SystemeMetrique.CentimetreCarre:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)2);
                     break;
                 case SystemeMetrique.CentimetreCube:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)3);
                     break;
                 case SystemeMetrique.Poids:
-                    UnitePoid UnitePoid = UnitePoid.Gramme;
+                    UnitePoid UnitePoid = UnitePoid.g;
                     if (UniteType != null && UniteType.UnitePoid != UnitePoid.Aucune)
                         UnitePoid = UniteType.UnitePoid;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UnitePoid);
                     break;
                 case SystemeMetrique.Volume:
-                    UniteVolume UniteVolume = UniteVolume.Litre;
+                    UniteVolume UniteVolume = UniteVolume.l;
                     if (UniteType != null && UniteType.UniteVolume != UniteVolume.Aucune)
                         UniteVolume = UniteType.UniteVolume;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteVolume);
