@@ -320,22 +320,22 @@ namespace Browse
                     // listed cases leaves FormatChamp as it was before.
                     switch ((Formats.TypeMagasin)Parametre.CurrentUser.Params.Comportement.TypeMagasin)
                     {
-                        case Formats.TypeMagasin.Code: // code seul
+                        case Formats.TypeMagasin.CodeMag: // code seul
                             Column.FormatChamp = Listes.ColumnCasing.Nom;
                             break;
-                        case Formats.TypeMagasin.Nom: // nom
+                        case Formats.TypeMagasin.NomMag_VilleMag: // nom
                             Column.FormatChamp = Listes.ColumnCasing.Nom;
                             break;
-                        case Formats.TypeMagasin.Prenom: // prénom
+                        case Formats.TypeMagasin.NomSoc_VilleMag: // prénom
                             Column.FormatChamp = Listes.ColumnCasing.Nom;
                             break;
-                        case Formats.TypeMagasin.Code_Nom: // code nom
+                        case Formats.TypeMagasin.CodeMag_NomMag: // code nom
                             Column.FormatChamp = Listes.ColumnCasing.Code;
                             break;
-                        case Formats.TypeMagasin.Code_Prenom_Nom: // code prénom nom
+                        case Formats.TypeMagasin.CodeMag_NomMag_VilleMag: // code prénom nom
                             Column.FormatChamp = Listes.ColumnCasing.Code;
                             break;
-                        case Formats.TypeMagasin.Code_Adresse: // code adresse1
+                        case Formats.TypeMagasin.CodeMagVille: // code adresse1
                             Column.FormatChamp = Listes.ColumnCasing.Nom;
                             break;
                     }

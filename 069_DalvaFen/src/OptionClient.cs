@@ -76,4 +76,98 @@ namespace DalvaFen.Formats
         [Description("Prénom Nom")]
         Prenom_Nom = 1
     }
+
+    /// <summary>
+    /// Parties de la désignation d'un modèle (Comportement.TypeModele), combinables
+    /// </summary>
+    [Flags]
+    public enum TypeModele
+    {
+        [Description("Code modèle")]
+        Modele = 0x1,
+        [Description("Libellé modèle")]
+        LibModele = 0x2,
+        [Description("Code modèle et libellé")]
+        ModeleLibModele = Modele | LibModele,
+        [Description("Critères")]
+        Critere = 0x4,
+        [Description("Libellé du critère")]
+        LibCritere = 0x8
+    }
+
+    /// <summary>
+    /// Présentation d'un magasin (Comportement.TypeMagasin)
+    /// </summary>
+    public enum TypeMagasin
+    {
+        [Description("Code")]
+        CodeMag = 0,
+        [Description("Code Nom")]
+        CodeMag_NomMag,
+        [Description("Code Nom Ville")]
+        CodeMag_NomMag_VilleMag,
+        [Description("Code Société Ville")]
+        CodeMag_NomSoc_VilleMag,
+        [Description("Société Ville")]
+        NomSoc_VilleMag,
+        [Description("Nom Ville")]
+        NomMag_VilleMag,
+        [Description("Code Ville")]
+        CodeMagVille
+    }
+
+    /// <summary>
+    /// Présentation d'un vendeur (Comportement.TypeVendeur)
+    /// </summary>
+    public enum TypeVendeur
+    {
+        [Description("Code")]
+        Code = 0,
+        [Description("Code Nom")]
+        Code_Nom,
+        [Description("Code Nom Prénom")]
+        Code_Nom_Prenom,
+        [Description("Code Prénom")]
+        Code_Prenom,
+        [Description("Code Prénom Nom")]
+        Code_Prenom_Nom,
+        [Description("Nom")]
+        Nom,
+        [Description("Nom Prénom")]
+        Nom_Prenom,
+        [Description("Prénom")]
+        Prenom,
+        [Description("Prénom Nom")]
+        Prenom_Nom,
+        [Description("Acronyme")]
+        Acronyme,
+        [Description("Code Prénom Nom Acronyme")]
+        Code_Prenom_Nom_Acro,
+        [Description("Code Acronyme")]
+        Code_Acronyme
+    }
+
+    /// <summary>
+    /// Présentation des jours de la semaine (Comportement.AffJourSemaine)
+    /// </summary>
+    public enum TypeJourSemaine
+    {
+        [Description("Initiale")]
+        UltraCourt = 0,
+        [Description("Abrégé")]
+        Court,
+        [Description("Complet")]
+        Long
+    }
+
+    /// <summary>
+    /// Présentation des numéros de téléphone (Comportement.TypePhone)
+    /// </summary>
+    public enum TypePhone
+    {
+        [Description("Français")]
+        Francais = 0,
+        [Description("International")]
+        International
+    }
 }

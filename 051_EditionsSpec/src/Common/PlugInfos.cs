@@ -101,7 +101,7 @@ namespace EditionsSpec.Common
             Params.AddParam(new Param("Factures", "FacturesC_ttc", LoadPack.Translate("Sortir une facture TTC"), ParamType.Bool, true, ParamLocation.DataBase, LoadPack.Translate("Sortir les factures pour particulier en TTC, y faire figurer la TVA")));
 			// The default is an enum member, so this parameter's allowed values are the members of
 			// TypeModele.
-			Params.AddParam(new Param("Factures", "FacturesC_Design", LoadPack.Translate("Designation des articles"), ParamType.Enum, TypeModele.Aucun_bon_sur_type_d_article, ParamLocation.DataBase, LoadPack.Translate("Format des désignations pour les références articles")));
+			Params.AddParam(new Param("Factures", "FacturesC_Design", LoadPack.Translate("Designation des articles"), ParamType.Enum, TypeModele.ModeleLibModele, ParamLocation.DataBase, LoadPack.Translate("Format des désignations pour les références articles")));
             Params.AddParam(new Param("Factures", "FacturesC_RFS", LoadPack.Translate("Présenter la RFS sur les factures clients"), ParamType.Bool, false, ParamLocation.DataBase, LoadPack.Translate("Ajoute une colonne de rayonnage sur les factures")));
 
 			Params.AddCategory(new ParamCategory("OptionsGenerales", "Bons", LoadPack.Translate("Edition des bons"), ""));

@@ -33,7 +33,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
         /// <summary>
         /// Modèle pour imprimer le type d'article
         /// </summary>
-        public TypeModele DesignationModele = TypeModele.Reference | TypeModele.NomAltern | TypeModele.Nom;
+        public TypeModele DesignationModele = TypeModele.Modele | TypeModele.LibCritere | TypeModele.LibModele;
 
         /// <summary>
         /// Photo des articles sur la facture
