@@ -112,4 +112,31 @@ namespace DalvaFen
         [Description("Crédit")]
         Credit = 1
     }
+
+    /// <summary>
+    /// Grille de tarification (entmvt.tarification : grilles A à F)
+    /// </summary>
+    public enum Tarification
+    {
+        [Description("Aucune")]
+        Aucune = 0,
+        [Description("A")]
+        A = 1,
+        [Description("B")]
+        B = 2,
+        [Description("C")]
+        C = 3,
+        [Description("D")]
+        D = 4,
+        [Description("E")]
+        E = 5,
+        [Description("F")]
+        F = 6,
+        /// <summary>Prix du magasin</summary>
+        [Description("Magasin")]
+        Magasin = 7,
+        /// <summary>Prix selon le pays</summary>
+        [Description("Par pays")]
+        ByPays = 8
+    }
 }

@@ -223,7 +223,7 @@ namespace GestionBase.ClassWrite
                                 ligmvt.Instruction.Instructions.Add(new InstMajPAMP_M(ligmvt.No_Critmod, No_Magasin, Pam.No_Monnaies, Pam.PaModif, Qt));
                             }
                         }
-                        ligmvt.Instruction.Instructions.Add(new InstMajPrix(ligmvt.No_Critmod, No_Magasin, PaHcNonMod, PaNonMod, PvNonMod, Tarification.Pas_change));
+                        ligmvt.Instruction.Instructions.Add(new InstMajPrix(ligmvt.No_Critmod, No_Magasin, PaHcNonMod, PaNonMod, PvNonMod, Tarification.Aucune));
                         ligmvt.Instruction.Instructions.Add(new InstMajPAMP(ligmvt.No_Critmod, No_Magasin, PaNonMod, QtNonMod));
                         if (Pam != null)
                         {

@@ -272,7 +272,7 @@ namespace GestionBase.ClassWrite
                     if (_IsModifcationPrix() == true)
                     {
                         //Mettre a jour le PA_Hc et le PV de l'article
-                        InstMajPrix = new InstMajPrix(_LigMvt.No_Critmod, No_Magasin, New_PA_HC, New_Pa, New_Pv, Tarification.Inconnue);
+                        InstMajPrix = new InstMajPrix(_LigMvt.No_Critmod, No_Magasin, New_PA_HC, New_Pa, New_Pv, Tarification.Aucune);
                         _LigMvt.Instruction.Instructions.Add(InstMajPrix);
 
                         //Ajout instruction en monnaies

@@ -250,7 +250,7 @@ namespace GestionBase.ClassWrite
 
                     if (_QteModif != 0)
                         _Ins.Add(new InstMajPAMP(No_Critmod, No_MagasinC, _PaModif, -_QteModif));
-                    _Ins.Add(new InstMajPrix(No_Critmod, No_MagasinC, PCF, _Pa, _Pv, Tarification.Unique));
+                    _Ins.Add(new InstMajPrix(No_Critmod, No_MagasinC, PCF, _Pa, _Pv, Tarification.Magasin));
                     _Ins.Add(new InstMajPAMP(No_Critmod, No_MagasinC, _Pa, _Qte));
                 }
             }

@@ -798,7 +798,7 @@ namespace RepGestionBase.Utilitaire
                                 pahc,
                                 pa,
                                 pv,
-                                Tarification.LigMvt
+                                Tarification.Magasin
                             );
                             
                             InsIns.Instructions.Add(Maj_Prix);

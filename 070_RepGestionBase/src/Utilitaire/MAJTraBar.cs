@@ -557,7 +557,7 @@ namespace RepGestionBase.Utilitaire
                                             _instructioninsert.Instructions.Add(new InstMajPAMP(itemLigne.Key.No_Critmod, itemLigne.Key.No_MagR, tailleaModif, -tailleaRetirer));
                                         }
 
-                                        _instructioninsert.Instructions.Add(new InstMajPrix(itemLigne.Key.No_Critmod, itemLigne.Key.No_MagR, 0, pac, pvc, Tarification.Aucun));
+                                        _instructioninsert.Instructions.Add(new InstMajPrix(itemLigne.Key.No_Critmod, itemLigne.Key.No_MagR, 0, pac, pvc, Tarification.Aucune));
                                         _instructioninsert.Instructions.Add(new InstMajPAMP(itemLigne.Key.No_Critmod, itemLigne.Key.No_MagR, pac, qte_d));
                                     }
                                 }
