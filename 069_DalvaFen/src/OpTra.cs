@@ -99,4 +99,28 @@ namespace DalvaFen
         [Description("Transfert manuel")]
         TRANSFERTMANUEL
     }
+
+    /// <summary>
+    /// Opération d'un fichier de réception (flag) : réception simple ou réception de commande
+    /// </summary>
+    public enum OpRec
+    {
+        [Description("Aucune")]
+        Aucun = 0,
+        /// <summary>Entrée diverse, mise à jour par MAJRECBAR</summary>
+        [Description("Réception")]
+        Reception = 1,
+        /// <summary>Réception d'une commande, mise à jour par MAJRECCDEBAR</summary>
+        [Description("Réception de commande")]
+        Commande = 2
+    }
+
+    /// <summary>
+    /// Opération d'un fichier de mouvements (flag)
+    /// </summary>
+    public enum OpMvt
+    {
+        [Description("Aucune")]
+        Aucun = 0
+    }
 }

@@ -517,9 +517,9 @@ namespace SaisieCodeBarres
                                 // useRecCde picks order receipt over miscellaneous entry; both
                                 // overloads lead to the same update routine.
                                 if (useRecCde)
-                                    MajReception(OpRec.RecCommande, No_Entete, (OpMaj)flagMaj, "");
+                                    MajReception(OpRec.Commande, No_Entete, (OpMaj)flagMaj, "");
                                 else
-                                    MajReception(OpRec.EntreeDiverse, No_Entete, (OpMaj)flagMaj, "");
+                                    MajReception(OpRec.Reception, No_Entete, (OpMaj)flagMaj, "");
                                 break;
                             case ListeSaisieType.Transfert:
                                 MajTransfert(No_Entete, (OpMaj)flagMaj, "");

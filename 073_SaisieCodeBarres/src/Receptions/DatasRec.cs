@@ -31,7 +31,7 @@ namespace SaisieCodeBarres.Receptions
             get { return _Type; }
             set { _Type = value; }
         }
-        private OpRec _Type = OpRec.Aucunes;
+        private OpRec _Type = OpRec.Aucun;
         #endregion
         
         #region Date

@@ -278,7 +278,7 @@ namespace SaisieCodeBarres.Receptions
                     break;
 
                 case 2:
-                    if (_DatasRec.Type == OpRec.avecCde)
+                    if (_DatasRec.Type == OpRec.Commande)
                         while (SqlDataResult.DataReader.Read())
                         {
                             Reader.CancelCheck();
