@@ -117,7 +117,7 @@ namespace DalvaFen {
 					// Pooling is off, so every open makes a new server session. Commands get a
 					// 120-second timeout.
 					ConnectionString +=
-						"preloadreader=false;Pooling=false;;CommandTimeout=120;";
+						"Pooling=false;;CommandTimeout=120;";
 					break;
 				default:
 					throw new ArgumentException(

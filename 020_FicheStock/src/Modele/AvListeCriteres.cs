@@ -7,7 +7,6 @@ using ObnoTor.VirtualForms;
 using TelleLio;
 using AvTextBox;
 using Browse;
-using Browse.BState;
 using GestionVte;
 using GestionVte.CompteArticle;
 using GraphicObjectDesigner.OutilsPlus;
@@ -31,6 +30,7 @@ using RepGestionBase.Replication;
 using AvTextBox.Liens;
 using TemplateObjet;
 using TemplateObjet.API;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 namespace FicheStock.Modele
     {

@@ -15,7 +15,6 @@ using GestionBase;
 using GestionBase.ClassWrite;
 using TemplateObjet;
 using TemplateObjet.API;
-using TemplateObjet.ClassTicket;
 
 #endregion
 

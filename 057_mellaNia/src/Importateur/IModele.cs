@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using System.Text;
 
-using logger.Log;
 
 using System.Data.SqlClient;
 
@@ -58,7 +57,6 @@ using TemplateObjet;
 
 using LoadResources;
 
-using TemplateObjet.Composant;
 
 using RepGestionSQL.SQLObject;
 
@@ -71,6 +69,7 @@ using mellaNia.EDI;
 using mellaNia.Common;
 
 using mellaNia.Utilitaire;
+using ParamsControl = TemplateObjet.ParamsControl;
 
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
-using ICSharpCode.SharpZipLib.Zip;
 using logger;
 using GestionBase.ClassWrite;
 using IOLicence;
@@ -23,6 +22,7 @@ using TemplateObjet.ParamsControl;
 using mellaNia.Common;
 using mellaNia.EDI;
 using RepGestionBase.Utilitaire.IImportEDIs;
+using API = TemplateObjet.API;
 
 namespace mellaNia.Utilitaire
 {

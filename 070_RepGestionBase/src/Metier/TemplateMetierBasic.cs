@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using RepGestionSQL;
 using logger;
-using logger.params_erreurs;
 using DalvaFen;
 using TemplateObjet;
 using RepGestionBase.Replication;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Text;
 using RepGestionSQL;
 using TemplateObjet;
-using TemplateObjet.Managed;
 using DalvaFen.Constantes;
 using RepGestionBase.Metier.Utilities;
 using RepClient.Utilitaires;
