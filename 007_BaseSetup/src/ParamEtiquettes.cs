@@ -162,7 +162,7 @@ namespace BaseSetup
                         {
                             RepMessage ans = SGBDM.SendToReplicateur(
                                 Source,
-                                Constantes.RepPriorities.NoLimit,
+                                DalvaFen.Constantes.RepPriorities.LowPriority,
                                 instruction
                                 );
                             if (ans.AnswerCode != APISQLCodes.MODIF_DONE)
@@ -238,7 +238,7 @@ namespace BaseSetup
                                 {
                                     RepMessage ans = SGBDM.SendToReplicateur(
                                         Source,
-                                        Constantes.RepPriorities.NoLimit,
+                                        DalvaFen.Constantes.RepPriorities.LowPriority,
                                         instruction
                                         );
                                     if (ans.AnswerCode != APISQLCodes.MODIF_DONE)

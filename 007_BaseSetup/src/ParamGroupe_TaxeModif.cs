@@ -63,7 +63,7 @@ namespace BaseSetup
 			avFederale.vCheckBox1.CheckedChanged += delegate(object sender, EventArgs e) {
 				if (avFederale.vCheckBox1.Checked) {
 					// Ajouter la taxe.
-					_MagicFederale = _MetierGroupeTaxe.AddTaxe(_No_Pays, TypeTaxe.Federale);
+					_MagicFederale = _MetierGroupeTaxe.AddTaxe(_No_Pays, TypeTaxe.TVA_NF);
 					avFederale.AddList(_MagicFederale, _MetierGroupeTaxe);
 
 				} else {
@@ -128,9 +128,9 @@ namespace BaseSetup
 			// Only taxes that are not in quarantine tick their box, and ticking a box adds the tax
 			// again through the CheckedChanged handler.
 			foreach (MetierGroupeTaxe.Taxe Item in _MetierGroupeTaxe.GetTaxes(_No_Pays)) {
-				if (Item.Quarantaine == TypeQuarantaine.Non && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA)
+				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA)
 					avTva.vCheckBox1.Checked = true;
-				if (Item.Quarantaine == TypeQuarantaine.Non && Item.TypeTaxe == DalvaFen.TypeTaxe.Federale)
+				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA_NF)
 					avFederale.vCheckBox1.Checked = true;
 			}
 		}

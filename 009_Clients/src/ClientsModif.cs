@@ -41,7 +41,6 @@ using IOLicence.StuctureDB;
 
 
 using SqlPhotosCollection;
-using ralrifen_EditionsSpec;
 using Filters;
 
 
@@ -69,8 +68,6 @@ using IOLicence.Ressources;
 using GestionVte.VenteSpec;
 using GestionVte.VenteSpec.Serialize;
 using GestionBase.ARAffecter.StuctureTable;
-using GestionBase.VenteSpec;
-using GestionBase.ClassWrite.SqlSecuriteStructure;
 
 namespace Clients 
 {

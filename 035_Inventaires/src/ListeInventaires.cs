@@ -20,7 +20,6 @@ using ExtractionWindow;
 using MelnoBex.Templates;
 using MelnoBex.Util;
 using DalvaFen;
-using DalvaFen.GlobalCodes;
 
 using DesignProgress;
 
@@ -185,13 +184,13 @@ namespace Inventaires
 				// Close, and any other tab has no filter. This must run before GeneListe, which
 				// uses SqlAddWhere.
 				browse1.SqlAddWhere =
-					"i.state = '" + Convert.ToString((int)InventaireStates.Saisie) + "'" +
+					"i.state = '" + Convert.ToString((int)InventaireStates.Inventaire) + "'" +
 					" OR i.state = '" + Convert.ToString((int)InventaireStates.None) + "'";
 			}
 			else if (this.vTabControl1.SelectedTab == this.vTabPageClosed)
 			{
 				browse1.SqlAddWhere =
-					"i.state = '" + Convert.ToString((int)InventaireStates.Close) + "'";
+					"i.state = '" + Convert.ToString((int)InventaireStates.COMMITED) + "'";
 			}
 			else if (this.vTabControl1.SelectedTab == this.vTabPageAll)
 			{
@@ -392,7 +391,7 @@ namespace Inventaires
 				instrs.Add(GestionBase.Delete.Invent(((object[])e.ChampsDeSelection)[i].ToString(),((object[])e.Quarantaines)[i].ToString()));
 			}
 			if (instrs.Count > 0)
-				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), Constantes.RepPriorities.Standard, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);
+				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), DalvaFen.Constantes.RepPriorities.Normal, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);
         }
 
         private void DelInvEnd(RepClient.RepMessage msg)

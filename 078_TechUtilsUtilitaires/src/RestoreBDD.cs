@@ -91,7 +91,7 @@ namespace TechUtils.Utilitaires
                         {
                             MaxTry++;
                             string Query = "DROP ";
-                            if (Tbl.TypeTable == TypeTable.TABLE)
+                            if (Tbl.TypeTable == TypeTable.Table)
                                 Query += "TABLE";
                             else
                                 Query += "VIEW";

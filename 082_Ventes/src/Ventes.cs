@@ -9,7 +9,6 @@ using DesignProgress;
 using GestionBase;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
-using GestionBase.Tables;
 using GestionVte;
 using GestionVte.ClassWrite;
 using GestionVte.Cartes;
@@ -416,7 +415,7 @@ namespace Ventes
                 }
                 // The payment is taken out of quarantine in every case once it has been checked
                 // against the new total.
-                modReg.Quarantaine = TypeQuarantaine.Aucune;
+                modReg.Quarantaine = TypeQuarantaine.DeQuarantaine;
             }
 
 
@@ -434,7 +433,7 @@ namespace Ventes
                     _FenetreVente.ListReglement.Invalidate();
                     _ReCalculTotalReg(true);
                 }
-                modReg.Quarantaine = TypeQuarantaine.Aucune;
+                modReg.Quarantaine = TypeQuarantaine.DeQuarantaine;
             }
 
 
@@ -523,7 +522,7 @@ namespace Ventes
                             // without a stock entry. Otherwise the line's own quantity is added
                             // back to the stock left after the sale.
                             int Stock = 1;
-                            if (DetVte.Article.ReadOk() && DetVte.MAJ != OpMaj.Insert && _DicStock.ContainsKey(DetVte.Article.No_Interne))
+                            if (DetVte.Article.ReadOk() && DetVte.MAJ != OpMaj.NonMisAJour && _DicStock.ContainsKey(DetVte.Article.No_Interne))
                             {
                                 Stock = _DicStock[DetVte.Article.No_Interne] + DetVte.QT_Vte;
                             }

@@ -3,7 +3,6 @@ using System;
 using DalvaFen;
 using RepGestionSQL;
 using RepGestionBase.Replication;
-using RepGestionBase.Reader;
 
 namespace GestionBase.ClassWrite
 {
@@ -180,14 +179,14 @@ namespace GestionBase.ClassWrite
         public void SetTaxes(LTaxes Taxes)
         {
             Taxe1 = 1; Taxe2 = 1; ;
-            foreach (RepGestionBase.Reader.LTaxe tx in Taxes)
+            foreach (LTaxe tx in Taxes)
             {
                 switch (tx.TypeTaxe)
                 {
                     case TypeTaxe.TVA:
                         Taxe1 += tx.TauxTaxe.Taux;
                         break;
-                    case TypeTaxe.SM:
+                    case TypeTaxe.TVA_NF:
                         Taxe2 += tx.TauxTaxe.Taux;
                         break;
                 }

@@ -5,8 +5,6 @@ using RepGestionSQL;
 using GestionBase.ClassWrite.StuctureTable;
 using RepGestionBase;
 using TemplateObjet;
-using Parametre.FiltreParametre;
-using GestionBase.Luncher;
 
 namespace GestionBase.ClassWrite
 {
@@ -343,10 +341,10 @@ namespace GestionBase.ClassWrite
             {
                 switch (Taxe.TypeTaxe)
                 {
-                    case TypeTaxe.TTC:
+                    case TypeTaxe.TVA:
                         Taxe1 += Taxe.TauxTaxe.Taux;
                         break;
-                    case TypeTaxe.INT:
+                    case TypeTaxe.TVA_NF:
                         Taxe2 += Taxe.TauxTaxe.Taux;
                         break;
                 }

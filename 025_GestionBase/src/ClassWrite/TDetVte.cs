@@ -114,10 +114,10 @@ namespace GestionBase.ClassWrite
             {
                 switch (Taxe.TypeTaxe)
                 {
-                    case TypeTaxe.HT:
+                    case TypeTaxe.TVA:
                         Taxe1 += Taxe.TauxTaxe.Taux;
                         break;
-                    case TypeTaxe.TTC:
+                    case TypeTaxe.TVA_NF:
                         Taxe2 += Taxe.TauxTaxe.Taux;
                         break;
                 }
@@ -142,7 +142,7 @@ namespace GestionBase.ClassWrite
         /// </summary>
         public override bool IsCreateInstruction()
         {
-            return base.IsCreateInstruction() || MAJ != OpMaj._2;
+            return base.IsCreateInstruction() || MAJ != OpMaj.TraiteCorrectement;
         }
 
 		/// <summary>
@@ -178,7 +178,7 @@ namespace GestionBase.ClassWrite
             else
                 _Return = new Instructions();
 
-            if (MajAuto && Quarantaine == TypeQuarantaine._0)
+            if (MajAuto && Quarantaine == TypeQuarantaine.DeQuarantaine)
             {
                 InstMajDetvte _InsMajTemp = new InstMajDetvte(_I_No_DetVte);
                 _InsMajTemp.Negatif = Negatif;
@@ -720,7 +720,7 @@ namespace GestionBase.ClassWrite
         [NonWrited]
 		internal LVendeur _Vendeur = new LVendeur();
 
-        internal TTypeVente _TypeVente = TTypeVente._0;
+        internal TTypeVente _TypeVente = TTypeVente.tsVteArticle;
 
         internal decimal _C_Taxe1 = 0;
 

@@ -15,7 +15,6 @@ using RepGestionBase;
 using GestionVte.Lot.ClassWrites;
 using GestionVte.Lot.GestionPromo;
 using TemplateRecord;
-using GestionBase.ClassSelect;
 using GestionBase.ClassWrite;
 using RepMetier.InterfaceBD;
 using RepClient;
@@ -202,7 +201,7 @@ namespace GestionVte.Lot
             this._LotPlan.Entmulti = this._Entmulti;
             // The header's own state is set to no pending operation before its write instructions
             // are built.
-            this._LotPlan.Maj = OpMaj.Aucune;
+            this._LotPlan.Maj = OpMaj.NonMisAJour;
 
             Instructions vInstructions = this._LotPlan.InstructionWrite();
 
@@ -238,7 +237,7 @@ namespace GestionVte.Lot
                 // Any answer other than AnswerOk aborts the procedure; the completion handler then
                 // receives the error and leaves the lists unfiltered and the store selector
                 // enabled.
-                if (vMess.AnswerCode != AnswerCode.AnswerOk)
+                if (vMess.AnswerCode != RepClient.RepProtocol.OK)
                     throw new RepException(vMess);
 
                 NoReturns returns = TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(vMess.StrErr);

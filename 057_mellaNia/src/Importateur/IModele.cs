@@ -16,7 +16,6 @@ using System.IO;
 
 using DalvaFen;
 
-using DalvaFen.Init;
 
 using RepClient;
 

@@ -685,7 +685,7 @@ namespace mellaNia.Importateur
 									TCarte Carte = Membre.Cartes[0];
 									Membre.Nom = Debit.Nom.ToLower();
 									Membre.Prenom = Debit.Prenom.ToLower();
-									Membre.TypeMailingMembre = DalvaFen.TypeMailingMembre.Oui;
+									Membre.TypeMailingMembre = DalvaFen.TypeMailingMembre.ACCEPT;
 									Membre.No_SequencePhoto = "%nil%";
 									Famille.No_Magasin = EntVente.No_Magasin;
 									Famille.Date_Create = EntVente.Date_Vte;
@@ -864,7 +864,7 @@ namespace mellaNia.Importateur
 										NewDetVte.No_Article = Detail.No_Article;
 										NewDetVte.No_Critmod = Detail.No_CritMod;
 									}
-									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.Non;
+									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									NewDetVte.Heure = Detail.Heure;
 									if (Detail.No_Vendeur != "")
 										NewDetVte.No_Vendeur = Detail.No_Vendeur;
@@ -873,12 +873,12 @@ namespace mellaNia.Importateur
 									NewDetVte.PAMP = Detail.Pamp;
 									NewDetVte.PV = Detail.PVU;
 									NewDetVte.QT_Vte = Detail.Qte;
-									NewDetVte.TypeVente = DalvaFen.TTypeVente.Defaut;
+									NewDetVte.TypeVente = DalvaFen.TTypeVente.tsVteArticle;
 									NewDetVte.PVT = Detail.PVT;
 									NewDetVte.SetTaxes(GTaxe.Taxes);
-									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.Non;
+									NewDetVte.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									if (this._SansModifStock)
-										NewDetVte.MAJ = DalvaFen.OpMaj.SansChangementStock;
+										NewDetVte.MAJ = DalvaFen.OpMaj.TraiteCorrectement;
 									if (IsNew)
 									{
 										NewLigVte.DetVtes.Add(NewDetVte);
@@ -942,7 +942,7 @@ namespace mellaNia.Importateur
 									NewReg.Date_Dif = Reg.DateDif;
 									NewReg.Rg = Reg.Rg;
 									NewReg.ValeurDevise = Reg.Devise;
-									NewReg.Quarantaine = DalvaFen.TypeQuarantaine.Non;
+									NewReg.Quarantaine = DalvaFen.TypeQuarantaine.DeQuarantaine;
 									if (IsNew)
 									{
 										NewLigVte.ModRegs.Add(NewReg);
@@ -955,9 +955,9 @@ namespace mellaNia.Importateur
 									for (int cpt = CountDetail; (cpt < NewLigVte.DetVtes.Count); cpt++)
 									{
 										TDetVte DetVteAjout = NewLigVte.DetVtes[cpt];
-										DetVteAjout.MAJ = DalvaFen.OpMaj.SansChangementStock;
+										DetVteAjout.MAJ = DalvaFen.OpMaj.TraiteCorrectement;
 										DetVteAjout.NoMAJ = false;
-										DetVteAjout.Quarantaine = DalvaFen.TypeQuarantaine.Oui;
+										DetVteAjout.Quarantaine = DalvaFen.TypeQuarantaine.Quarantaine;
 										DetVteAjout.QT_Vte = 0;
 										DetVteAjout.PVT = new decimal(0);
 									}
@@ -967,7 +967,7 @@ namespace mellaNia.Importateur
 									for (int cpt = CountReg; (cpt < NewLigVte.ModRegs.Count); cpt++)
 									{
 										TModReg ModRegAjout = NewLigVte.ModRegs[cpt];
-										ModRegAjout.Quarantaine = DalvaFen.TypeQuarantaine.Oui;
+										ModRegAjout.Quarantaine = DalvaFen.TypeQuarantaine.Quarantaine;
 										ModRegAjout.Rg = new decimal(0);
 										ModRegAjout.ValeurDevise = new decimal(0);
 									}

@@ -73,7 +73,7 @@ namespace RepGestionBase.Replication
             return valeur == null ? null : valeur.Replace("'", "''");
         }
 
-        protected internal override void _WriteSql(DalvaFen.Operation Operation, double Version, DataAccess.DataAccessCommandAlias.NoReturns NoReturns)
+        protected internal override void _WriteSql(Operation Operation, double Version, DataAccess.DataAccessCommandAlias.NoReturns NoReturns)
         {
             base._WriteSql(Operation, Version, NoReturns);
 
@@ -219,7 +219,7 @@ namespace RepGestionBase.Replication
                 }
             }
             // The instruction is reported as an update whether or not any quantity was reserved.
-            TypeInstruction = TypeInstruction.Update;
+            TypeInstruction = TypeInstruction.Replicateur;
         }
 
         /// <summary>

@@ -10,14 +10,14 @@ namespace RepGestionBase.Replication
 {
     public class InstructionQuarantaine : InstructionDelete
     {
-        [DefaultValue(TypeQuarantaine.Delete)]
+        [DefaultValue(TypeQuarantaine.Quarantaine)]
         [XmlAttribute("TQuarantaine")]
         public TypeQuarantaine Quarantaine
         {
             get { return _Quarantaine; }
             set { _Quarantaine = value; }
         }
-        protected TypeQuarantaine _Quarantaine = TypeQuarantaine.Delete;
+        protected TypeQuarantaine _Quarantaine = TypeQuarantaine.Quarantaine;
 
         public InstructionQuarantaine() : base() { }
         public InstructionQuarantaine(string table, string Numero, TypeQuarantaine Quarantaine) : base(table, Numero)
@@ -47,7 +47,7 @@ namespace RepGestionBase.Replication
                 {
                     _LogInfos(LoadPack.StringFormat("Numéro {1} n'existe pas dans la table {0}. La quarantaine est ignorée", new object[] { _Table, _Numero }));
                 }
-                TypeInstruction = TypeInstruction.Normal;
+                TypeInstruction = TypeInstruction.Replicateur;
                 if (this.Instructions.Count != 0)
                 {
                     foreach (Instruction i1 in this.Instructions)

@@ -107,7 +107,7 @@ namespace RepGestionBase.Replication
             public string CodeBarres = "";
             public int Qte_D = 0;
             public int Qte_M = 0;
-            public OpMaj EtatMaj = OpMaj.New;
+            public OpMaj EtatMaj = OpMaj.NonMisAJour;
             public bool Quarantaine = false;
         }
 
@@ -486,7 +486,7 @@ namespace RepGestionBase.Replication
                 }
                 catch (System.Exception ex)
                 {
-                    if (TypeInstruction == TypeInstruction.DejaMisAJour) return;
+                    if (TypeInstruction == TypeInstruction.Replicateur) return;
                     else throw new System.Exception(LoadResources.LoadPack.Translate("Erreur au chargement des informations relatives au fichier d'inventaire"), ex);
                 }
 
@@ -495,7 +495,7 @@ namespace RepGestionBase.Replication
                     // The normal case applies only the part not yet applied: with Qte_D = 10 and
                     // Qte_M = 4, it adds 6. A quarantined line reverses what it had added, with
                     // -Qte_M.
-                    if (Args.EtatMaj == OpMaj.New || Args.EtatMaj == OpMaj.PartiallyMaj || ForceReMaj)
+                    if (Args.EtatMaj == OpMaj.NonMisAJour || Args.EtatMaj == OpMaj.EnProgression || ForceReMaj)
                     {
                         if (!Args.Quarantaine)
                         {
@@ -509,7 +509,7 @@ namespace RepGestionBase.Replication
                     }
 
                     // Set even when nothing was applied, so the line is not reprocessed as new.
-                    TypeInstruction = TypeInstruction.DejaMisAJour;
+                    TypeInstruction = TypeInstruction.Replicateur;
                     NoReturns.Add(NoRetourActu);
                 }
                 catch (System.Exception ex)
@@ -529,7 +529,7 @@ namespace RepGestionBase.Replication
         /// </summary>
         private void AddArticle(Operation Operation, Instruction Inst)
         {
-            if (TypeInstruction == TypeInstruction.NonMisAJour)
+            if (TypeInstruction == TypeInstruction.Requete)
             {
                 AddDifferer(TagOperation.ArticleInv, Inst, "", false, 30);
             }
@@ -591,7 +591,7 @@ namespace RepGestionBase.Replication
 
                 // Only when replaying an instruction already applied, and only on a TLR daemon, is
                 // a copy queued as an update unless cascading was stopped.
-                if (TypeInstruction == TypeInstruction.DejaMisAJour)
+                if (TypeInstruction == TypeInstruction.Replicateur)
                 {
                     if (_Operation._Environment.Daemon.IsTLR && MAJUpdate)
                     {
@@ -601,7 +601,7 @@ namespace RepGestionBase.Replication
                     }
                 }
 
-                TypeInstruction = TypeInstruction.DejaMisAJour;
+                TypeInstruction = TypeInstruction.Replicateur;
                 NoReturns.Add(NoRetourActu);
             }
             catch (System.Exception ex)
@@ -618,7 +618,7 @@ namespace RepGestionBase.Replication
         { return MAJUpdate; }
         public void SetReplicateurInstruction()
         {
-            TypeInstruction = TypeInstruction.DejaMisAJour ;
+            TypeInstruction = TypeInstruction.Replicateur ;
         }
         public Instruction GetInstruction()
         {
@@ -746,7 +746,7 @@ namespace RepGestionBase.Replication
                     throw new logger.UEG_Exception(ex2, 16777285, new object[] { Sql });
                 }
             }
-            TypeInstruction = TypeInstruction.DejaMisAJour;
+            TypeInstruction = TypeInstruction.Replicateur;
             NoReturns.Add(NoRetourActu);
         }
     }

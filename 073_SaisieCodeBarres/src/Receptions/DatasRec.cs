@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using GestionBase = RepGestionBase.Settings;
 using DalvaFen;
 using LienSGBDM;
 using RepGestionBase.Replication;
@@ -32,7 +31,7 @@ namespace SaisieCodeBarres.Receptions
             get { return _Type; }
             set { _Type = value; }
         }
-        private OpRec _Type = OpRec.Aucunes;
+        private OpRec _Type = OpRec.Aucun;
         #endregion
         
         #region Date
@@ -116,7 +115,7 @@ namespace SaisieCodeBarres.Receptions
             get { return _MAJ; }
             set { _MAJ = value; }
         }
-        private OpMaj _MAJ = OpMaj.AucuneMAJ;
+        private OpMaj _MAJ = OpMaj.NonMisAJour;
         #endregion
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
 
-            RepPriorities = DalvaFen.Constantes.RepPriorities.PREVIOUS_PROCESS_EXECUTION_FINISHED; // l'execution des taches du rep JIT sont terminées
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous; // l'execution des taches du rep JIT sont terminées
         }
 
         public MetierCollection(List<PluginMetier> PluginMetiers) : base(PluginMetiers)
@@ -75,7 +75,7 @@ namespace norteRo.Metier.BaseSetup
             {
                 EvConstruction += (sender, e) =>
                 {
-                    e.Parent.Comportement.Force(TypeRW.Read, new string[] { "quarantaine" });
+                    e.Parent.Comportement.Force(TypeRW.Lecture, new string[] { "quarantaine" });
                 };
             }
         }

@@ -28,7 +28,7 @@ namespace norteRo.Metier.BaseSetup
             TransactionClient = false;
             // The public constructor runs outside a client transaction at standard priority, while
             // the internal constructor passes false to the base and reuses the given table.
-            RepPriorities = DalvaFen.Constantes.RepPriorities.Standard;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Normal;
         }
 
         internal MetierContactFournisseur(TClassTable ClassTable, List<PluginMetier> PluginMetiers)
@@ -299,12 +299,12 @@ namespace norteRo.Metier.BaseSetup
             public Ref_Pays()
                 : base("pays")
             {
-                TypeRW = TypeRW.READ;
+                TypeRW = TypeRW.Lecture;
 
                 EvConstruction += (sender, e) =>
                     {
                         //Protège l'écriture dans les champs Id
-                        e.Parent.Comportement.Force(TypeRW.NONE, new string[] { "quarantaine" });
+                        e.Parent.Comportement.Force(TypeRW.Aucun, new string[] { "quarantaine" });
                     };
             }
         }

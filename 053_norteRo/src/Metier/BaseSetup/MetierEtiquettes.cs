@@ -29,7 +29,7 @@ namespace norteRo.Metier.BaseSetup
         public MetierEtiquettes()
         {
             TransactionClient = false;
-            RepPriorities = Constantes.RepPriorities.BLOQUANT;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
             // After saving, xml_def is rewritten from the cached definition if GetEtiquettes was
             // called; otherwise a null is replaced by the empty string.
             EvApresSauvegarde +=
@@ -78,7 +78,7 @@ namespace norteRo.Metier.BaseSetup
                 base.EvConstruction +=
                     delegate(object sender, TRefTable.EventArgsConstruction e)
                     {
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_SEULE, "quarantaine");
+                        e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine");
  
                     };
             }

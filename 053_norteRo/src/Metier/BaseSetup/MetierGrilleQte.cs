@@ -22,7 +22,7 @@ namespace norteRo.Metier.BaseSetup
             : base()
         {
             TransactionClient = false;
-            RepPriorities = RepPriorities.Services;
+            RepPriorities = RepPriorities.Normal;
             _ParamsValues = ParamsValues;
             // Before saving, new size rows are kept only if they carry a non-zero delivery
             // quantity; unused placeholder rows added by GetListeGrilleQtes are dropped so they
@@ -242,8 +242,8 @@ namespace norteRo.Metier.BaseSetup
                 EvConstruction += (sender, e) =>
                 {
                     new TListeGrilleQtes(e.Parent);
-                    // Forces the "quarantaine" field to TypeRW.None on every grid record.
-                    e.Parent.Comportement.Force(TypeRW.None, new string[] { "quarantaine" });
+                    // Forces the "quarantaine" field to TypeRW.Aucun on every grid record.
+                    e.Parent.Comportement.Force(TypeRW.Aucun, new string[] { "quarantaine" });
                 };
             }
         }

@@ -16,7 +16,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
 
-            RepPriorities = DalvaFen.Constantes.RepPriorities.ORDER_RESERVED;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Previous;
         }
 
         protected override RepMetier.TClassTable[] NewClass(RepMetier.TClassTable Parent, ContexteCMetier ContexteCMetier)
@@ -67,7 +67,7 @@ namespace norteRo.Metier.BaseSetup
             {
                 EvConstruction += (sender, e) =>
                 {
-                    e.Parent.Comportement.Force(TypeRW.Read, new string[] { "quarantaine" });
+                    e.Parent.Comportement.Force(TypeRW.Lecture, new string[] { "quarantaine" });
                 };
             }
         }

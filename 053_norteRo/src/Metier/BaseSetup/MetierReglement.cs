@@ -23,7 +23,7 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
             // Unlike currencies and parities, payment methods are replicated as BLOQUANT.
-            RepPriorities = Constantes.RepPriorities.BLOQUANT;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
         }
 
 
@@ -57,7 +57,7 @@ namespace norteRo.Metier.BaseSetup
                 base.EvConstruction +=
                     delegate(object sender, TRefTable.EventArgsConstruction e)
                     {
-                        e.Parent.Comportement.Force(TypeRW.LECTURE_SEULE, "quarantaine");
+                        e.Parent.Comportement.Force(TypeRW.Lecture, "quarantaine");
                     };
             }
         }
@@ -298,7 +298,7 @@ namespace norteRo.Metier.BaseSetup
             // If both lists are empty, nothing is sent to the replicator.
             if (Inst.Count > 0)
             {
-                ContexteMetier.SendToReplicateur(Inst, Constantes.RepPriorities.BLOQUANT, Constantes.JobTypes.SEQUENTIEL);
+                ContexteMetier.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using LoadResources;
 using GestionBase;
-using GestionBase.Mapping;
 using DalvaFen.Constantes;
 using RepMetier;
 using RepGestionBase.Replication;
@@ -80,7 +79,7 @@ namespace norteRo.Metier.BaseSetup
                 EvConstruction += (sender, e) =>
                     {
                         // The quarantine column is read-only through this object.
-                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Read, "quarantaine");
+                        e.Parent.Comportement.Force(DalvaFen.TypeRW.Lecture, "quarantaine");
                     };
             }
         }

@@ -39,7 +39,7 @@ namespace norteRo.Metier.Mouvement
 			// Save runs in a client transaction, so the invoice and its link rows are saved
 			// together.
 			TransactionClient = true;
-			RepPriorities = DalvaFen.Constantes.RepPriorities.Priority1;
+			RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
       this.EvAvantSauvegarde += (object sender, ContexteMetierEventArgs e) =>
       {
         // Runs just before saving, so the stored link count only covers links not marked for
@@ -262,7 +262,7 @@ namespace norteRo.Metier.Mouvement
       // Only a movement whose "maj" is Create is accepted; any other update state returns null.
       switch (opmaj)
       {
-        case DalvaFen.OpMaj.Create:
+        case DalvaFen.OpMaj.NonMisAJour:
           {
 
           }

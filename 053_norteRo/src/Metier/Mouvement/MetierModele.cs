@@ -39,7 +39,7 @@ namespace norteRo.Metier.Mouvement
                        e.Parent.SetLecture("no_categorie3", 16384L);
                        e.Parent.SetLecture("no_categorie4", 16384L);
                        e.Parent.SetLecture("libelle", "");
-                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.ok);
+                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.DeQuarantaine);
                    };
             }
         }
@@ -102,7 +102,7 @@ namespace norteRo.Metier.Mouvement
                 TClassTable theme = lien.GetTable("theme");
                 // A null "quarantaine" would fail this cast, so each theme row is expected to
                 // carry the column.
-                if ((TypeQuarantaine)theme["quarantaine"] == TypeQuarantaine.ok)
+                if ((TypeQuarantaine)theme["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     Themes.Add(new Theme(lien));
                 else
                     lien.Delete();
@@ -230,31 +230,31 @@ namespace norteRo.Metier.Mouvement
         /// </summary>
         private int _GetTailleEnX(string variable, SystemeMetrique SystemeMetrique, ConvertionMetrique UniteType)
         {
-            UniteMettre UniteMettre = UniteMettre.Centimetre;
+            UniteMettre UniteMettre = UniteMettre.cm;
             switch (SystemeMetrique)
             {
                 case SystemeMetrique.Centimetre:
-                    UniteMettre = UniteMettre.Centimetre;
+                    UniteMettre = UniteMettre.cm;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)1);
                 case SystemeMetrique.CentimetreCarre:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)2);
                 case SystemeMetrique.CentimetreCube:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)3);
                 case SystemeMetrique.Poids:
-                    UnitePoid UnitePoid = UnitePoid.Gramme;
+                    UnitePoid UnitePoid = UnitePoid.g;
                     if (UniteType != null && UniteType.UnitePoid != UnitePoid.Aucune)
                         UnitePoid = UniteType.UnitePoid;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UnitePoid);
                 case SystemeMetrique.Volume:
-                    UniteVolume UniteVolume = UniteVolume.Litre;
+                    UniteVolume UniteVolume = UniteVolume.l;
                     if (UniteType != null && UniteType.UniteVolume != UniteVolume.Aucune)
                         UniteVolume = UniteType.UniteVolume;
                     return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteVolume);
@@ -336,7 +336,7 @@ namespace norteRo.Metier.Mouvement
                 // The number is nulled before the row is flagged for insert, so the new category
                 // row is created and not matched to a stale number.
                 _Modele["no_categorie" + Numero] = null;
-                elem.LectureON(TypeRW.Ecriture | TypeRW.Ajout);
+                elem.LectureON(TypeRW.Ecriture);
                 elem["libelle"] = Libelle;
                 elem.SetCreation();
             }
@@ -413,7 +413,7 @@ namespace norteRo.Metier.Mouvement
         }
         private void _SetTailleEnX(string variable, int TailleEnX, SystemeMetrique SystemeMetrique, ConvertionMetrique UniteType)
         {
-            UniteMettre UniteMettre = UniteMettre.Centimetre;
+            UniteMettre UniteMettre = UniteMettre.cm;
             switch (SystemeMetrique)
             {
                 // "Designe" ignores the given size and always stores 1. A system with no case here
@@ -422,31 +422,31 @@ namespace norteRo.Metier.Mouvement
                     _Modele[variable] = 1;
                     break;
                 case SystemeMetrique.Centimetre:
-                    UniteMettre = UniteMettre.Centimetre;
+                    UniteMettre = UniteMettre.cm;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)1);
                     break;
                 case SystemeMetrique.CentimetreCarre:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)2);
                     break;
                 case SystemeMetrique.CentimetreCube:
-                    UniteMettre = UniteMettre.Metre;
+                    UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)3);
                     break;
                 case SystemeMetrique.Poids:
-                    UnitePoid UnitePoid = UnitePoid.Gramme;
+                    UnitePoid UnitePoid = UnitePoid.g;
                     if (UniteType != null && UniteType.UnitePoid != UnitePoid.Aucune)
                         UnitePoid = UniteType.UnitePoid;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UnitePoid);
                     break;
                 case SystemeMetrique.Volume:
-                    UniteVolume UniteVolume = UniteVolume.Litre;
+                    UniteVolume UniteVolume = UniteVolume.l;
                     if (UniteType != null && UniteType.UniteVolume != UniteVolume.Aucune)
                         UniteVolume = UniteType.UniteVolume;
                     _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteVolume);
@@ -533,7 +533,7 @@ namespace norteRo.Metier.Mouvement
             foreach (TClassTable elem in _Modele.GetTables("critmod").A_Afficher)
             {
                 TClassTable table = elem;
-                if ((TypeQuarantaine)table["quarantaine"] == TypeQuarantaine.ok)
+                if ((TypeQuarantaine)table["quarantaine"] == TypeQuarantaine.DeQuarantaine)
                     CritMod.Add(new CritMod(elem));
                 else
                     elem.Delete();
@@ -575,7 +575,7 @@ namespace norteRo.Metier.Mouvement
         {
             object ret = _Modele.GetTables("critmod")[MagicCritmod]["quarantaine"];
             if (ret == null)
-                return TypeQuarantaine.ok;
+                return TypeQuarantaine.DeQuarantaine;
             return (TypeQuarantaine)ret;
         }
 
@@ -603,7 +603,7 @@ namespace norteRo.Metier.Mouvement
             else if (Libelle != "")
             {
                 elem["no_niveau" + Numero] = null;
-                elem.LectureON(TypeRW.Ecriture | TypeRW.Ajout);
+                elem.LectureON(TypeRW.Ecriture);
                 elem["libelle"] = Libelle;
                 elem.SetCreation();
             }
@@ -673,7 +673,7 @@ namespace norteRo.Metier.Mouvement
 
                        e.Parent.SetLecture("libelle", "");
                        e.Parent.SetLecture("pm", false);
-                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.ok);
+                       e.Parent.SetLecture("quarantaine", (int)TypeQuarantaine.DeQuarantaine);
 
                        e.Parent.SetLecture("no_niveau1", 16384L);
                        e.Parent.SetLecture("no_niveau2", 16384L);

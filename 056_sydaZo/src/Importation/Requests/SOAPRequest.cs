@@ -3,10 +3,7 @@ using System.Data;
 using System.Text;
 
 using DalvaFen;
-using DalvaFen.BaseListes;
-using DalvaFen.Eans;
 using DalvaFen.Constantes;
-using DalvaFen.CachesManager;
 using RepGestionBase;
 using RepGestionSQL;
 using RepMetier;
@@ -73,7 +70,7 @@ namespace sydaZo.Importation.Requests
 
         protected NoReturns TraitmentInstruction(ContexteMetier Context, Instructions Instructions)
         {
-            return Context.SendToReplicateur(Instructions, RepPriorities.Normal, JobTypes.Import);
+            return Context.SendToReplicateur(Instructions, RepPriorities.Normal, JobTypes.Replication);
         }
 
         /// <summary>
