@@ -7,8 +7,9 @@ namespace TemplateObjet.API
     /// complet et codage pour une police code à barres.
     /// La clé suit la règle GS1 : en partant du chiffre le plus à droite (hors clé), les chiffres sont
     /// pondérés 3, 1, 3, 1… ; la clé complète la somme à la dizaine supérieure. C'est la règle de
-    /// DalvaFen.CodeBars.Cle et de GFiles.GFRecordEan.ComputeEanKey (mêmes résultats sur 12
-    /// chiffres), que cette bibliothèque ne peut pas appeler (elles sont dans Rensaren.Core).
+    /// GFiles.GFRecordEan (CheckKey, ComputeEanKey) et de DalvaFen.CodeBars.Cle (qui diffère pour un
+    /// code commençant par 0), que cette bibliothèque ne peut pas appeler : elles sont dans
+    /// Rensaren.Core.
     /// </summary>
     public static class Ean13
     {
