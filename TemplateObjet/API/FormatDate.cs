@@ -24,8 +24,7 @@ namespace TemplateObjet.API
             Samedi = 32,
             Dimanche = 64,
             Ouvert_Du_Lundi_Au_Samedi = Lundi | Mardi | Mercredi | Jeudi | Vendredi | Samedi,
-            Ouvert_Du_Lundi_Au_Dimanche = Ouvert_Du_Lundi_Au_Samedi | Dimanche,
-            Toujours = Ouvert_Du_Lundi_Au_Dimanche
+            Ouvert_Du_Lundi_Au_Dimanche = Ouvert_Du_Lundi_Au_Samedi | Dimanche
         }
 
         /// <summary>

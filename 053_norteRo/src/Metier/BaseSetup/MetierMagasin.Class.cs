@@ -827,7 +827,7 @@ namespace norteRo.Metier.BaseSetup
 			Metier.SetMagasinNoMagasinDepot(Convert.ToInt64(Contexte.UserParam.Comportement.DepotDefaut));
 
 			//Jour d'ouverture par défaut
-			Metier.SetMagasinJourOuverture(TemplateObjet.API.FormatDate.JourBase.Toujours);
+			Metier.SetMagasinJourOuverture(TemplateObjet.API.FormatDate.JourBase.Ouvert_Du_Lundi_Au_Dimanche);
 
 			#endregion Mettre certaines valeurs par défauts
 
