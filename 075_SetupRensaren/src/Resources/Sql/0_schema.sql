@@ -20,6 +20,12 @@ CREATE AGGREGATE array_accum (anycompatible)
 	initcond = '{}'
 );
 
+-- information_schema._pg_keysequal : lu par le chargement du schéma (069 et 075 Npgsql_Handler) pour
+-- relier une clé étrangère à la clé primaire qu'elle vise ; PostgreSQL 12 et suivants ne l'ont plus.
+-- (le créer demande un superutilisateur)
+CREATE OR REPLACE FUNCTION information_schema._pg_keysequal(smallint[], smallint[]) RETURNS boolean
+	AS 'SELECT $1 operator(pg_catalog.<@) $2 AND $2 operator(pg_catalog.<@) $1' LANGUAGE sql IMMUTABLE;
+
 -- UPPER(date), UPPER(timestamp), UPPER(no_*) : le code lit ainsi dates et numéros
 -- en texte (InfosSociete, CronTache, ZCaisse...).
 CREATE FUNCTION upper(date) RETURNS text AS 'SELECT upper($1::text)' LANGUAGE sql IMMUTABLE;

@@ -355,7 +355,7 @@ namespace norroZo.Parametre
 
             private class TPluginTableParametre : RepMetier.TPluginTable
             {
-                public override void EvConstruction(object sender, RepGestionBase.TRefTable.EventArgsConstruction e) { }
+                public override void EvConstruction(object sender, RepMetier.TRefTable.EventArgsConstruction e) { }
             }
         }
     }

@@ -1,0 +1,23 @@
+#!/usr/bin/env bash
+# Installs PostgreSQL if needed, starts it on 127.0.0.1 and creates the database "rensaren" from the
+# setup's scripts (075_SetupRensaren/src/Resources/Sql, in the setup's order: 0_ first, then 2…, 3_).
+# Connection: Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren
+set -euo pipefail
+cd "$(dirname "$0")/.."
+if ! ls /usr/lib/postgresql/*/bin/postgres >/dev/null 2>&1; then
+  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq postgresql >/dev/null
+fi
+PGV=$(ls /usr/lib/postgresql | sort -V | tail -1)
+[ -d /etc/postgresql/$PGV/main ] || pg_createcluster $PGV main >/dev/null
+echo "listen_addresses = '127.0.0.1'" > /etc/postgresql/$PGV/main/conf.d/listen.conf
+pg_ctlcluster $PGV main status >/dev/null || pg_ctlcluster $PGV main start
+# The scripts create a function in information_schema: the local role is a superuser, as the setup's is.
+runuser -u postgres -- psql -qtAc "SELECT 1 FROM pg_roles WHERE rolname='rensaren'" | grep -q 1 \
+  || runuser -u postgres -- psql -qc "CREATE ROLE rensaren LOGIN PASSWORD 'rensaren'"
+runuser -u postgres -- psql -qc "ALTER ROLE rensaren SUPERUSER"
+runuser -u postgres -- dropdb --if-exists rensaren
+runuser -u postgres -- createdb -O rensaren -E UTF8 -T template0 rensaren
+for f in $(ls 075_SetupRensaren/src/Resources/Sql/*.sql | LC_ALL=C sort); do
+  PGPASSWORD=rensaren psql -h 127.0.0.1 -U rensaren -d rensaren -q -v ON_ERROR_STOP=1 -f "$f"
+done
+echo "database rensaren ready on 127.0.0.1:5432"
