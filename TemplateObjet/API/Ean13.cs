@@ -5,11 +5,8 @@ namespace TemplateObjet.API
     /// <summary>
     /// Codes EAN (EAN-13, EAN-8 et autres longueurs GTIN) : clé de contrôle, vérification, code
     /// complet et codage pour une police code à barres.
-    /// La clé suit la règle GS1 : en partant du chiffre le plus à droite (hors clé), les chiffres sont
-    /// pondérés 3, 1, 3, 1… ; la clé complète la somme à la dizaine supérieure. C'est la règle de
-    /// GFiles.GFRecordEan (CheckKey, ComputeEanKey) et de DalvaFen.CodeBars.Cle (qui diffère pour un
-    /// code commençant par 0), que cette bibliothèque ne peut pas appeler : elles sont dans
-    /// Rensaren.Core.
+    /// La clé est celle de GFiles.GFRecordEan (CheckKey, ComputeEanKey), qui complète un code de moins
+    /// de 13 chiffres par des zéros à gauche : ce fichier est donc compilé dans Rensaren.Core.
     /// </summary>
     public static class Ean13
     {
@@ -22,21 +19,13 @@ namespace TemplateObjet.API
         }
 
         /// <summary>
-        /// Clé de contrôle du code sans clé : CalCulKey("978200588558") donne '3'.
-        /// Renvoie '\0' si le code est vide ou pas numérique.
+        /// Clé de contrôle du code sans clé : CalCulKey("978200588558") donne '5'.
+        /// Renvoie '\0' si le code est vide, pas numérique ou de plus de 12 chiffres.
         /// </summary>
         public static char CalCulKey(string CodeSansCle)
         {
-            if (!Numeric(CodeSansCle)) return '\0';
-            int somme = 0;
-            int poids = 3;
-            for (int i = CodeSansCle.Length - 1; i >= 0; i--)
-            {
-                somme += (CodeSansCle[i] - '0') * poids;
-                poids = 4 - poids;
-            }
-            int cle = (10 - (somme % 10)) % 10;
-            return (char)('0' + cle);
+            if (!Numeric(CodeSansCle) || CodeSansCle.Length > 12) return '\0';
+            return (char)('0' + GFiles.GFRecordEan.ComputeEanKey(CodeSansCle + "0"));
         }
 
         /// <summary>
@@ -45,12 +34,12 @@ namespace TemplateObjet.API
         /// </summary>
         public static bool VerificationKey(string Code)
         {
-            if (Code == null || Code.Length < 2 || !Numeric(Code)) return false;
-            return Code[Code.Length - 1] == CalCulKey(Code.Substring(0, Code.Length - 1));
+            if (Code == null || Code.Length < 2 || Code.Length > 13 || !Numeric(Code)) return false;
+            return GFiles.GFRecordEan.CheckKey(Code);
         }
 
         /// <summary>
-        /// Code complet : le code sans clé suivi de sa clé ("978200588558" donne "9782005885583").
+        /// Code complet : le code sans clé suivi de sa clé ("978200588558" donne "9782005885585").
         /// Renvoie "" si le code n'est pas numérique.
         /// </summary>
         public static string CalculEan(string CodeSansCle)
