@@ -1,0 +1,753 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Text;
+using System.Windows.Forms;
+using Listes;
+using DalvaFen;
+using LienSGBDM;
+using RepGestionSQL;
+using LoadResources;
+
+namespace Browse
+{
+	/// <summary>
+	/// Liste des lignes d'une requête SQL lue par le lien base de données du client.
+	/// La requête est : SELECT (champs des colonnes), SqlChampDeReference, [quarantaine], SqlAddColSelect
+	/// FROM SqlAddTable WHERE SqlAddWhere AND SqlAddWhereAvancer AND (filtre) [GROUP BY] [HAVING] [ORDER BY] [LIMIT].
+	/// Chaque ligne porte les colonnes, puis la référence (Columns.Count), puis la quarantaine si elle est
+	/// gérée, puis les données supplémentaires (à partir de CustomDatasIndex).
+	/// </summary>
+	public class Browse : ListeAvecBouton
+	{
+		internal readonly object _MutexSQL = new object();
+
+		string _SqlAddWhere = "";
+		string _SqlAddWhereAvancer = "";
+		string _SqlAddTable = "";
+		string _SqlAddColSelect = "";
+		string _SqlChampDeReference = "";
+		string _SqlHavingFiltre = "";
+		string _SqlAddOrder = "";
+		string _SqlManualGroupBy = "";
+		string _SQLLien = "";
+		object _ValeurLien = null;
+		bool _LienActif = false;
+		int _SqlLimite = 0;
+		List<BrowseColumnHeader> _ColonnesGT = new List<BrowseColumnHeader>();
+		bool _Loaded = false;
+		ExtractionWindow.FrontEndFilterComponent _CurrentFilter = new ExtractionWindow.FrontEndFilterComponent();
+
+		/// <summary>
+		/// Procédure appelée pour chaque ligne lue (grille de tailles ou format particulier)
+		/// </summary>
+		public PTransformeGT procGT = null;
+		/// <summary>
+		/// Procédure construisant les niveaux de l'arbre à partir des champs de la colonne arbre
+		/// </summary>
+		public TTreeFormat TreeFormat = null;
+
+		public event PEventDataTotal EventDataTotal = null;
+		public event PEventAddColonneTaille AvantAddColonneTaille = null;
+		public event EventHandler Load = null;
+
+		public Browse() : base()
+		{
+			ThreadStart = new ListDelegateOrder(this.Construction);
+		}
+
+		#region Propriétés SQL
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit la condition ajoutée à la requête")]
+		public virtual string SqlAddWhere
+		{
+			get { return _SqlAddWhere; }
+			set { lock (_MutexSQL) _SqlAddWhere = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit la condition avancée ajoutée à la requête")]
+		public string SqlAddWhereAvancer
+		{
+			get { return _SqlAddWhereAvancer; }
+			set { lock (_MutexSQL) _SqlAddWhereAvancer = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit les tables (et jointures) de la requête")]
+		public string SqlAddTable
+		{
+			get { return _SqlAddTable; }
+			set { lock (_MutexSQL) _SqlAddTable = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit les champs lus en plus des colonnes")]
+		public string SqlAddColSelect
+		{
+			get { return _SqlAddColSelect; }
+			set { lock (_MutexSQL) _SqlAddColSelect = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit le champ de référence de chaque ligne")]
+		public virtual string SqlChampDeReference
+		{
+			get { return _SqlChampDeReference; }
+			set { lock (_MutexSQL) _SqlChampDeReference = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit la condition HAVING")]
+		public string SqlHavingFiltre
+		{
+			get { return _SqlHavingFiltre; }
+			set { lock (_MutexSQL) _SqlHavingFiltre = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit l'ordre de la requête")]
+		public string SqlAddOrder
+		{
+			get { return _SqlAddOrder; }
+			set { lock (_MutexSQL) _SqlAddOrder = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit le GROUP BY donné à la main (sinon il est calculé)")]
+		public string SqlManualGroupBy
+		{
+			get { return _SqlManualGroupBy; }
+			set { lock (_MutexSQL) _SqlManualGroupBy = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(false)]
+		public bool SqlUseDistinct { get; set; }
+
+		[Category("Browse.SQL"), DefaultValue(false), Description("Retourne ou définit si la requête est groupée sur les champs non agrégés")]
+		public bool ActiveGroupeBy { get; set; }
+
+		[Category("Browse.SQL"), DefaultValue(0)]
+		public int SqlLimite
+		{
+			get { return _SqlLimite; }
+			set { _SqlLimite = value; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(false), Description("Retourne ou définit si le nombre de lignes est limité à SqlLimite")]
+		public bool ActiveLimite { get; set; }
+
+		[Category("Browse.SQL"), DefaultValue(0), Description("join_collapse_limit donné au planificateur pour la requête (0 : défaut)")]
+		public int Join_collapse_limit { get; set; }
+
+		[Category("Browse.SQL"), DefaultValue(0), Description("from_collapse_limit donné au planificateur pour la requête (0 : défaut)")]
+		public int From_collapse_limit { get; set; }
+		#endregion
+
+		#region Liens
+		/// <summary>
+		/// Champ de cette liste comparé à la référence sélectionnée de la liste qui la pilote
+		/// </summary>
+		[Category("Browse.Lien"), DefaultValue("")]
+		public string SQLLien
+		{
+			get { return _SQLLien; }
+			set { lock (_MutexSQL) _SQLLien = value ?? ""; }
+		}
+
+		/// <summary>
+		/// Liste liée : elle est relue sur la référence sélectionnée ici à chaque changement de sélection
+		/// </summary>
+		[Category("Browse.Lien"), DefaultValue(null)]
+		public Browse BLien { get; set; }
+
+		/// <summary>
+		/// Onglets informés du changement de sélection
+		/// </summary>
+		[Category("Browse.Lien"), DefaultValue(null)]
+		public ObnoTor.FormFlottante.ConteneurTabForm LinkedTabForms { get; set; }
+
+		public override void AnnounceNewSelection()
+		{
+			base.AnnounceNewSelection();
+			if (BLien != null)
+			{
+				lock (BLien._MutexSQL)
+				{
+					BLien._ValeurLien = ChampDeReference;
+					BLien._LienActif = true;
+				}
+				BLien.GeneListe();
+			}
+			if (LinkedTabForms != null)
+				LinkedTabForms.PublishContextChanged(this);
+		}
+		#endregion
+
+		#region Filtres
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public ExtractionWindow.FrontEndFilterComponent CurrentFilter
+		{
+			get { return _CurrentFilter; }
+		}
+
+		public ExtractionWindow.FrontEndFilterComponent GetFilterComponent()
+		{
+			return _CurrentFilter;
+		}
+
+		/// <summary>
+		/// Le filtre n'est pas appliqué à la requête
+		/// </summary>
+		[Category("Browse.Filtre"), DefaultValue(false)]
+		public bool DesActiveFiltre { get; set; }
+
+		/// <summary>
+		/// Le filtre est sauvegardé avec la liste
+		/// </summary>
+		[Category("Browse.Filtre"), DefaultValue(true)]
+		public bool SauveFiltre { get; set; } = true;
+
+		public void SetFilters(string XMLFilter)
+		{
+			_CurrentFilter.XMLFilter = XMLFilter;
+		}
+
+		/// <summary>
+		/// Relit la liste après un changement de filtre
+		/// </summary>
+		public void UpdateForFilter()
+		{
+			GeneListe();
+		}
+
+		/// <summary>
+		/// Arrête la lecture en cours
+		/// </summary>
+		public void CancelRecherche()
+		{
+			_Traitment.Cancel();
+		}
+		#endregion
+
+		#region Grille de tailles
+		/// <summary>
+		/// Crée une colonne par taille (lues dans SqlTableGT) avant de lire les lignes
+		/// </summary>
+		[Category("Browse.GT"), DefaultValue(false)]
+		public bool CreeGT { get; set; }
+		/// <summary>
+		/// Sans procGT, la donnée SqlChampDonneeGT de chaque ligne lue est rangée dans la colonne de sa taille
+		/// (SqlPosGT), les lignes de même référence étant regroupées.
+		/// </summary>
+		[Category("Browse.GT"), DefaultValue(false)]
+		public bool AutoGT { get; set; }
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlTableGT { get; set; } = "";
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlChampGT { get; set; } = "";
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlWhereGT { get; set; } = "";
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlOrderGT { get; set; } = "";
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlNoGT { get; set; } = "";
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlPosGT { get; set; } = "";
+		[Category("Browse.GT"), DefaultValue("")]
+		public string SqlChampDonneeGT { get; set; } = "";
+		/// <summary>
+		/// Format des colonnes de taille
+		/// </summary>
+		[Category("Browse.GT"), DefaultValue(ColumnCasing.Normal)]
+		public ColumnCasing FormatChamp { get; set; } = ColumnCasing.Normal;
+		#endregion
+
+		[Category("Browse"), DefaultValue(true), Description("Retourne ou définit si les titres des colonnes sont traduits")]
+		public bool SupportLocalization { get; set; } = true;
+
+		#region Données supplémentaires
+		/// <summary>
+		/// Index dans data de la première donnée lue par SqlAddColSelect
+		/// </summary>
+		[Browsable(false)]
+		public int CustomDatasIndex
+		{
+			get { return Columns.Count + (_Quarantaine ? 2 : 1); }
+		}
+
+		public object GetCustomData(BListViewItem Item, int Index)
+		{
+			return Item.data[CustomDatasIndex + Index].donnee;
+		}
+
+		public object GetCustomData(int Ligne, int Index)
+		{
+			if (Ligne < 0 || Ligne >= Items.Count) return null;
+			return GetCustomData(Items[Ligne], Index);
+		}
+
+		/// <summary>
+		/// Donnée supplémentaire de la ligne sélectionnée
+		/// </summary>
+		public object GetCustomData(int Index)
+		{
+			return GetCustomData(Selected, Index);
+		}
+
+		public void SetCustomData(BListViewItem Item, int Index, object Valeur)
+		{
+			Item.data[CustomDatasIndex + Index].donnee = Valeur;
+		}
+
+		public void SetCustomData(int Index, int Ligne, object Valeur)
+		{
+			SetCustomData(Items[Ligne], Index, Valeur);
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Donnée supplémentaire de la ligne sélectionnée
+		/// </summary>
+		public void SetCustomData(int Index, object Valeur)
+		{
+			SetCustomData(Index, Selected, Valeur);
+		}
+
+		/// <summary>
+		/// Pour chaque ligne, la donnée supplémentaire Index prend Valeur
+		/// </summary>
+		public void SetCustomData(List<BListViewItem> Lignes, int Index, int Ligne, object Valeur)
+		{
+			foreach (BListViewItem item in Lignes)
+				SetCustomData(item, Index, Valeur);
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Référence de la ligne
+		/// </summary>
+		public object GetNoReference(BListViewItem Item)
+		{
+			return GetChampDeReference(Item);
+		}
+		#endregion
+
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			if (_Loaded) return;
+			_Loaded = true;
+			if (SupportLocalization)
+				foreach (BColumnHeader col in Columns)
+					col.Text = LoadPack.Translate(col.Text);
+			if (Load != null) Load(this, EventArgs.Empty);
+		}
+
+		#region Construction de la requête
+		static string[] Decoupe(string Champs)
+		{
+			List<string> list = new List<string>();
+			if (string.IsNullOrEmpty(Champs) || Champs.Trim() == "") return list.ToArray();
+			int niv = 0, debut = 0;
+			bool guillemet = false;
+			for (int i = 0; i < Champs.Length; i++)
+			{
+				char c = Champs[i];
+				if (c == '\'') guillemet = !guillemet;
+				else if (guillemet) continue;
+				else if (c == '(') niv++;
+				else if (c == ')') niv--;
+				else if (c == ',' && niv == 0)
+				{
+					list.Add(Champs.Substring(debut, i - debut).Trim());
+					debut = i + 1;
+				}
+			}
+			list.Add(Champs.Substring(debut).Trim());
+			return list.ToArray();
+		}
+
+		static bool EstAgregat(string Champ)
+		{
+			string c = Champ.ToLower().Replace(" ", "");
+			foreach (string f in StringSQL.SQLAggregatFunc)
+				if (c.Contains(f.ToLower().Replace(" ", "") + "(")) return true;
+			return false;
+		}
+
+		/// <summary>
+		/// Requête de la liste (sans le filtre), et nombre de champs lus par colonne
+		/// </summary>
+		internal string ConstruitSelect(out List<string> Champs, out int[] ChampsParColonne)
+		{
+			Champs = new List<string>();
+			ChampsParColonne = new int[Columns.Count];
+			for (int i = 0; i < Columns.Count; i++)
+			{
+				BrowseColumnHeader col = Columns[i] as BrowseColumnHeader;
+				if (col == null || col.ChampSQL.Trim() == "") continue;
+				string[] ch = Decoupe(col.ChampSQL);
+				ChampsParColonne[i] = ch.Length;
+				Champs.AddRange(ch);
+			}
+			Champs.Add(_SqlChampDeReference.Trim() == "" ? "NULL" : _SqlChampDeReference);
+			if (_Quarantaine)
+			{
+				string q = _CurrentFilter.ColonneQuarantaine;
+				Champs.Add(string.IsNullOrEmpty(q) ? "'0'" : q);
+			}
+			Champs.AddRange(Decoupe(_SqlAddColSelect));
+
+			StringBuilder sql = new StringBuilder("SELECT ");
+			if (SqlUseDistinct) sql.Append("DISTINCT ");
+			sql.Append(string.Join(", ", Champs.ToArray()));
+			sql.Append(" FROM ").Append(_SqlAddTable);
+			return sql.ToString();
+		}
+
+		/// <summary>
+		/// Requête complète de la liste ; la valeur du lien (s'il y en a un) est le paramètre @lien
+		/// </summary>
+		internal string ConstruitRequete(out int[] ChampsParColonne, out bool AvecLien)
+		{
+			List<string> champs;
+			string select = ConstruitSelect(out champs, out ChampsParColonne);
+			List<string> where = new List<string>();
+			if (_SqlAddWhere.Trim() != "") where.Add("(" + _SqlAddWhere + ")");
+			if (_SqlAddWhereAvancer.Trim() != "") where.Add("(" + _SqlAddWhereAvancer + ")");
+			AvecLien = _LienActif && _SQLLien.Trim() != "";
+			if (AvecLien) where.Add(_SQLLien + " = @lien");
+
+			string having = _SqlHavingFiltre.Trim();
+			if (!DesActiveFiltre)
+			{
+				_CurrentFilter.FilterQuery(select + (where.Count > 0 ? " WHERE " + string.Join(" AND ", where.ToArray()) : ""));
+				string f = _CurrentFilter.SQLFilter;
+				if (!string.IsNullOrEmpty(f) && f.Trim() != "") where.Add(f);
+				string fh = _CurrentFilter.SQLFilterHaving;
+				if (!string.IsNullOrEmpty(fh) && fh.Trim() != "")
+					having = having != "" ? "(" + having + ") AND " + fh : fh;
+			}
+
+			StringBuilder sql = new StringBuilder(select);
+			if (where.Count > 0) sql.Append(" WHERE ").Append(string.Join(" AND ", where.ToArray()));
+			if (_SqlManualGroupBy.Trim() != "")
+				sql.Append(" GROUP BY ").Append(_SqlManualGroupBy);
+			else if (ActiveGroupeBy)
+			{
+				List<string> groupe = new List<string>();
+				foreach (string c in champs)
+					if (!EstAgregat(c) && c != "NULL" && !c.StartsWith("'")) groupe.Add(c);
+				if (groupe.Count > 0) sql.Append(" GROUP BY ").Append(string.Join(", ", groupe.ToArray()));
+			}
+			if (having != "") sql.Append(" HAVING ").Append(having);
+			if (_SqlAddOrder.Trim() != "") sql.Append(" ORDER BY ").Append(_SqlAddOrder);
+			if (ActiveLimite && _SqlLimite > 0) sql.Append(" LIMIT ").Append(_SqlLimite);
+			return sql.ToString();
+		}
+		#endregion
+
+		#region Lecture
+		static IDbCommand Commande(IDbConnection Connexion, string Sql)
+		{
+			IDbCommand cmd = Connexion.CreateCommand();
+			cmd.CommandText = Sql;
+			return cmd;
+		}
+
+		static void AjouteParametre(IDbCommand Cmd, string Nom, object Valeur)
+		{
+			IDbDataParameter p = Cmd.CreateParameter();
+			p.ParameterName = Nom;
+			p.Value = Valeur ?? DBNull.Value;
+			Cmd.Parameters.Add(p);
+		}
+
+		/// <summary>
+		/// Lit les tailles de la grille : (no de grille, libellé, position)
+		/// </summary>
+		List<object[]> LitGT(IDbConnection Connexion)
+		{
+			List<object[]> tailles = new List<object[]>();
+			StringBuilder sql = new StringBuilder("SELECT ");
+			sql.Append(SqlNoGT.Trim() == "" ? "NULL" : SqlNoGT).Append(", ").Append(SqlChampGT).Append(", ");
+			sql.Append(SqlPosGT.Trim() == "" ? "NULL" : SqlPosGT);
+			sql.Append(" FROM ").Append(SqlTableGT);
+			if (SqlWhereGT.Trim() != "") sql.Append(" WHERE ").Append(SqlWhereGT);
+			sql.Append(" GROUP BY 1, 2, 3");
+			if (SqlOrderGT.Trim() != "") sql.Append(" ORDER BY ").Append(SqlOrderGT);
+			using (IDbCommand cmd = Commande(Connexion, sql.ToString()))
+			using (IDataReader r = cmd.ExecuteReader())
+			{
+				while (r.Read())
+					tailles.Add(new object[] { r.IsDBNull(0) ? null : r.GetValue(0), r.IsDBNull(1) ? "" : r.GetValue(1), r.IsDBNull(2) ? null : r.GetValue(2) });
+			}
+			return tailles;
+		}
+
+		/// <summary>
+		/// Remplace les colonnes de taille par celles de la grille lue
+		/// </summary>
+		void PoseColonnesGT(List<object[]> Tailles)
+		{
+			foreach (BrowseColumnHeader col in _ColonnesGT)
+				Columns.Remove(col);
+			_ColonnesGT.Clear();
+			foreach (object[] t in Tailles)
+			{
+				BrowseColumnHeader col = new BrowseColumnHeader();
+				col.Text = Convert.ToString(t[1]);
+				col.Tag = t[2];
+				col.FormatChamp = FormatChamp;
+				col.AutoTotal = true;
+				if (AvantAddColonneTaille != null)
+					AvantAddColonneTaille(this, new BrowseEventColonnneTaille(col));
+				Columns.Add(col);
+				_ColonnesGT.Add(col);
+			}
+		}
+
+		/// <summary>
+		/// Construction des lignes à partir de la requête (appelée par la génération de la liste)
+		/// </summary>
+		private void Construction(ref BListViewItem IndexDeSelection, BListViewItemCollection ItemsTrie)
+		{
+			if (Parametre.Params.DesignMode) return;
+			string requete;
+			int[] champsParColonne;
+			bool avecLien;
+			object valeurLien;
+			lock (_MutexSQL)
+			{
+				if (_SqlAddTable.Trim() == "") return;
+				requete = ConstruitRequete(out champsParColonne, out avecLien);
+				valeurLien = _ValeurLien;
+			}
+			_Noeuds.Clear();
+			BListViewItem selection = null;
+			SQLDirectReader lecteur = new SQLDirectReader(SGBDM.ListeConnexions);
+			lecteur.RawTraitement += delegate(SQLDirectReader Reader)
+			{
+				IDbConnection cnx = Reader.SQLConnection;
+				if (CreeGT && SqlTableGT.Trim() != "" && SqlChampGT.Trim() != "")
+				{
+					List<object[]> tailles = LitGT(cnx);
+					if (InvokeRequired) Invoke(new MethodInvoker(delegate() { PoseColonnesGT(tailles); }));
+					else PoseColonnesGT(tailles);
+					lock (_MutexSQL) requete = ConstruitRequete(out champsParColonne, out avecLien);
+				}
+				if (Join_collapse_limit > 0)
+					using (IDbCommand set = Commande(cnx, "SET join_collapse_limit = " + Join_collapse_limit.ToString()))
+						set.ExecuteNonQuery();
+				if (From_collapse_limit > 0)
+					using (IDbCommand set = Commande(cnx, "SET from_collapse_limit = " + From_collapse_limit.ToString()))
+						set.ExecuteNonQuery();
+				using (IDbCommand cmd = Commande(cnx, requete))
+				{
+					if (avecLien) AjouteParametre(cmd, "@lien", valeurLien);
+					using (IDataReader r = cmd.ExecuteReader())
+						selection = Remplit(r, champsParColonne, ItemsTrie);
+				}
+			};
+			lecteur.Execute(_Traitment);
+			if (selection != null) IndexDeSelection = selection;
+		}
+
+		static object Valeur(IDataReader r, int i)
+		{
+			return r.IsDBNull(i) ? null : r.GetValue(i);
+		}
+
+		/// <summary>
+		/// Range les lignes lues dans Items, calcule le total ; retourne la ligne à sélectionner
+		/// </summary>
+		internal BListViewItem Remplit(IDataReader r, int[] ChampsParColonne, BListViewItemCollection Items)
+		{
+			int nbColonnes = ChampsParColonne.Length;
+			int posRef = 0;
+			foreach (int n in ChampsParColonne) posRef += n;
+			int nbCustom = r.FieldCount - posRef - 1 - (_Quarantaine ? 1 : 0);
+			if (nbCustom < 0) nbCustom = 0;
+			int taille = nbColonnes + 1 + (_Quarantaine ? 1 : 0) + nbCustom;
+			BrowseColumnHeader[] colonnesGT = _ColonnesGT.ToArray();
+			Dictionary<object, BListViewItem> parReference = new Dictionary<object, BListViewItem>();
+			double[] total = new double[nbColonnes];
+			BListViewItem selection = null;
+			int l = 0;
+
+			while (r.Read())
+			{
+				_Traitment.CancelCheck();
+				object reference = Valeur(r, posRef);
+				BListViewItem item = null;
+				bool nouvelle = true;
+				if (AutoGT && procGT == null && reference != null && parReference.TryGetValue(reference, out item))
+					nouvelle = false;
+				else
+					item = new BListViewItem(taille);
+
+				if (nouvelle)
+				{
+					int champ = 0;
+					for (int c = 0; c < nbColonnes; c++)
+					{
+						if (ChampsParColonne[c] == 1)
+							item.data[c].donnee = Valeur(r, champ);
+						else if (ChampsParColonne[c] > 1)
+						{
+							object[] vals = new object[ChampsParColonne[c]];
+							for (int k = 0; k < vals.Length; k++) vals[k] = Valeur(r, champ + k);
+							item.data[c].donnee = vals;
+						}
+						champ += ChampsParColonne[c];
+					}
+					item.data[nbColonnes].donnee = reference;
+					int pos = nbColonnes + 1;
+					if (_Quarantaine)
+					{
+						object q = Valeur(r, posRef + 1);
+						item.data[pos++].donnee = q == null ? "0" : q;
+					}
+					for (int k = 0; k < nbCustom; k++)
+						item.data[pos + k].donnee = Valeur(r, r.FieldCount - nbCustom + k);
+					if (AutoGT && reference != null) parReference[reference] = item;
+
+					if (!AjouteDansArbre(item, Items))
+						Items.Add(item);
+				}
+
+				if (AutoGT && procGT == null && SqlChampDonneeGT.Trim() != "")
+					RangeGT(r, item, colonnesGT);
+
+				if (procGT != null) procGT(r, l, colonnesGT, Items, item);
+				l++;
+
+				if (reference != null && _SelectReference != null && reference.ToString() == _SelectReference.ToString())
+					selection = item;
+			}
+
+			// Les colonnes en quarantaine grisent toute la ligne
+			if (_Quarantaine)
+				foreach (BListViewItem item in Items)
+					if (item.data.Length > nbColonnes + 1 && item.data[nbColonnes + 1].donnee != null && item.data[nbColonnes + 1].donnee.ToString() != "0")
+						for (int k = 0; k < item.data.Length; k++) item.data[k].Apparence = 1;
+
+			if (LigneTotal)
+				CalculeTotal(Items, total);
+			return selection;
+		}
+
+		/// <summary>
+		/// La donnée de taille de la ligne lue va dans la colonne de sa position
+		/// </summary>
+		void RangeGT(IDataReader r, BListViewItem Item, BrowseColumnHeader[] ColonnesGT)
+		{
+			int iDonnee = r.GetOrdinal(SqlChampDonneeGT.Substring(SqlChampDonneeGT.LastIndexOf('.') + 1));
+			int iPos = r.GetOrdinal(SqlPosGT.Substring(SqlPosGT.LastIndexOf('.') + 1));
+			object pos = Valeur(r, iPos);
+			if (pos == null) return;
+			foreach (BrowseColumnHeader col in ColonnesGT)
+			{
+				if (col.Tag != null && col.Tag.ToString() == pos.ToString())
+				{
+					decimal v = Convert.ToDecimal(Valeur(r, iDonnee) ?? 0m);
+					object ancien = Item.data[col.Index].donnee;
+					Item.data[col.Index].donnee = ancien == null ? v : Convert.ToDecimal(ancien) + v;
+					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Avec une colonne arbre et TreeFormat, la ligne est rangée sous ses niveaux (créés une fois)
+		/// </summary>
+		bool AjouteDansArbre(BListViewItem Item, BListViewItemCollection Items)
+		{
+			if (TreeColumn == null) return false;
+			int col = TreeColumn.Index;
+			if (TreeFormat == null)
+			{
+				Items.AddTree(Item, null, true);
+				return true;
+			}
+			object[] champ = Item.data[col].donnee as object[];
+			if (champ == null) champ = new object[] { Item.data[col].donnee };
+			object[] refs, quarantaines;
+			object[] niveaux = TreeFormat(this, champ, out refs, out quarantaines);
+			int dernier = niveaux.Length - 1;
+			while (dernier > 0 && (niveaux[dernier] == null || niveaux[dernier].ToString() == "")) dernier--;
+
+			BListViewItem pere = null;
+			string chemin = "";
+			for (int n = 0; n < dernier; n++)
+			{
+				chemin += "\u0001" + Convert.ToString(refs != null && n < refs.Length ? refs[n] : niveaux[n]);
+				BListViewItem noeud;
+				if (!_Noeuds.TryGetValue(chemin, out noeud))
+				{
+					noeud = new BListViewItem(Item.data.Length);
+					noeud.data[col].donnee = niveaux[n];
+					noeud.data[Columns.Count].donnee = refs != null && n < refs.Length ? refs[n] : null;
+					if (_Quarantaine && quarantaines != null && n < quarantaines.Length)
+						noeud.data[Columns.Count + 1].donnee = quarantaines[n];
+					Items.AddTree(noeud, pere, true);
+					_Noeuds[chemin] = noeud;
+				}
+				pere = noeud;
+			}
+			Item.data[col].donnee = niveaux.Length > 0 ? niveaux[dernier] : null;
+			if (refs != null && dernier < refs.Length && refs[dernier] != null)
+				Item.data[Columns.Count].donnee = refs[dernier];
+			if (_Quarantaine && quarantaines != null && dernier < quarantaines.Length)
+				Item.data[Columns.Count + 1].donnee = quarantaines[dernier];
+			Items.AddTree(Item, pere, true);
+			return true;
+		}
+		Dictionary<string, BListViewItem> _Noeuds = new Dictionary<string, BListViewItem>();
+
+		void CalculeTotal(BListViewItemCollection Items, double[] Total)
+		{
+			for (int c = 0; c < Total.Length; c++)
+			{
+				BColumnHeader col = Columns[c];
+				if (col == null) continue;
+				switch (col.FormatChamp)
+				{
+					case ColumnCasing.Numeric:
+					case ColumnCasing.Entier:
+					case ColumnCasing.Monetaire:
+					case ColumnCasing.Numeric0:
+					case ColumnCasing.Entier0:
+						foreach (BListViewItem item in Items)
+							if (item.data[col.Index].donnee != null && !(item.data[col.Index].donnee is object[]))
+								Total[col.Index] += Convert.ToDouble(item.data[col.Index].donnee);
+						break;
+					case ColumnCasing.ProcMonnaies:
+						foreach (BListViewItem item in Items)
+							if (item.data[col.Index].donnee is object[])
+								AddMonnaies((object[])item.data[col.Index].donnee, col.Index);
+						break;
+				}
+			}
+			if (donneeTotal == null || donneeTotal.data.Length != Columns.Count)
+				InitTotal();
+			for (int c = 0; c < Total.Length; c++)
+			{
+				BColumnHeader col = Columns[c];
+				if (col == null || !col.AutoTotal) continue;
+				switch (col.FormatChamp)
+				{
+					case ColumnCasing.Entier:
+					case ColumnCasing.Entier0:
+						donneeTotal.data[col.Index].Donnee = Convert.ToInt64(Total[col.Index]);
+						break;
+					case ColumnCasing.Numeric:
+					case ColumnCasing.Monetaire:
+					case ColumnCasing.Numeric0:
+						donneeTotal.data[col.Index].Donnee = Total[col.Index];
+						break;
+					case ColumnCasing.ProcMonnaies:
+						donneeTotal.data[col.Index].Donnee = null;
+						break;
+				}
+			}
+			if (EventDataTotal != null)
+				EventDataTotal(this, new EventDataTotalArgs(Total, donneeTotal, Items));
+		}
+		#endregion
+	}
+}
