@@ -32,6 +32,12 @@ namespace IOLicence
         private const int _JoursDeGrace = 15;
 
         /// <summary>
+        /// Date rendue pour une licence sans expiration ; loin de DateTime.MaxValue pour que
+        /// l'appelant puisse encore y ajouter les jours de grâce.
+        /// </summary>
+        private static readonly DateTime _SansExpiration = new DateTime(9999, 1, 1);
+
+        /// <summary>
         /// Clés publiques RSA (format XML) de l'éditeur qui signe les licences. La clé de l'éditeur
         /// ne figure pas dans le code : tant qu'elle n'est pas ajoutée ici, aucune licence n'est
         /// acceptée.
@@ -127,14 +133,14 @@ namespace IOLicence
         }
 
         /// <summary>
-        /// Date d'expiration (option ExpirationDate, format aaaa-mm-jj) ; DateTime.MaxValue pour
+        /// Date d'expiration (option ExpirationDate, format aaaa-mm-jj) ; le 1er janvier 9999 pour
         /// une licence sans expiration.
         /// </summary>
         public DateTime GetExpirationDate()
         {
             string value = GetOption(IOLicenceOptions.ExpirationDate).Trim();
             if (value == "")
-                return DateTime.MaxValue;
+                return _SansExpiration;
             return DateTime.ParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
@@ -144,7 +150,7 @@ namespace IOLicence
         internal bool IsExpired()
         {
             DateTime expiration = GetExpirationDate();
-            return expiration != DateTime.MaxValue && DateTime.Now.Date > expiration.AddDays(_JoursDeGrace);
+            return DateTime.Now.Date.AddDays(-_JoursDeGrace) > expiration;
         }
 
         /// <summary>
