@@ -47,7 +47,7 @@ namespace RensarenRepService {
         /// </summary>
         public MyService() {
             // Spécifie qu'il s'agit d'une création
-            RepDaemon.RepDaemon._ExecutingMethod = UpdateParams.ExecutingMethod.CreateService;
+            RepDaemon.RepDaemon._ExecutingMethod = UpdateParams.ExecutingMethod.Service;
 
             // Initialise les composants
             InitializeComponent();
