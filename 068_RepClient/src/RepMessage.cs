@@ -83,7 +83,7 @@ namespace RepClient
 
          // A single Answer packet is a short reply: its query text without the first character,
          // lowercased, becomes the notice.
-         if ((Packets.Length == 1) && (Packets[0].Type == TALDABEXTypePacket.Answer))
+         if ((Packets.Length == 1) && (Packets[0].Type == TALDABEXTypePacket.Response))
          {
             Notice     = Packets[0].Query.Substring(1).ToLower();
             StrErr     = Packets[0].Data;
@@ -93,7 +93,7 @@ namespace RepClient
             for (int i = 0; i < Packets.Length; i++)
             {
                // One packet flagged SensibleData marks the whole message.
-               if ((Packets[i].Properties & TALDABEXProperties.SensibleData)>0) bSensible = true;
+               if ((Packets[i].Properties & TALDABEXPacketProperties.Crypted)>0) bSensible = true;
                if (i == Packets.Length - 1) StrErr = Packets[i].Data;
             }
          }

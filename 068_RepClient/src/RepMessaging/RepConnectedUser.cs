@@ -23,7 +23,7 @@ namespace RepClient.RepMessaging
       public string        Email = "";
 
       public RepProfilAttribute Properties = 0;
-      public TokenKind     ProfilToken = TokenKind.Undefined;
+      public TokenKind     ProfilToken = default(TokenKind);
       public string        UsedToken = "";
       public string        macHash = "";
       public int           NUR = -1;

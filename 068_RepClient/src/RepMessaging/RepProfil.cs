@@ -13,7 +13,7 @@ namespace RepClient.RepMessaging
       public string        No_Profil = "";
       public string        CompleteName = "";
       public RepProfilAttribute    Properties = 0;
-      public TokenKind     TokenKind = TokenKind.Undefined;
+      public TokenKind     TokenKind = default(TokenKind);
       public bool          HaveToken = true;
       public string         SiteName = "";
       public string        ProfilIcon = "";
