@@ -10,7 +10,6 @@ using RepClient;
 using NetworkLayer;
 using NetworkLayer.Comm;
 using NetworkLayer.Stats;
-using VNotitia;
 using RepGestionBase.Replication;
 using TemplateObjet.ParamsControl;
 using DalvaFen;
@@ -18,7 +17,6 @@ using DalvaFen.Constantes;
 using RepGestionBase.Replication.Utilities;
 using System.Data;
 using TemplateObjet;
-using RepGestionBase.IO;
 
 namespace RepGestionBase
 {
