@@ -6,7 +6,6 @@ using DalvaFen;
 using DalvaFen.Constantes;
 
 using RepGestionSQL;
-using RepClient.Gestion;
 
 namespace RepGestionBase
 {

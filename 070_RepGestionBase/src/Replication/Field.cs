@@ -206,7 +206,7 @@ namespace RepGestionBase.Replication
 		internal System.Collections.Generic.Dictionary<string, long> _MaxCode = new System.Collections.Generic.Dictionary<string, long>();
 		internal RepJob.OperationWay _OpWay = RepJob.OperationWay.Inner;
 		internal bool HaveOperationDelayed = false;
-		internal RepGestionBase.Replication.Utilities.ReplicationTriggers _RepTriggers = null;
+		internal RepGestionBase.ReplicationTriggers _RepTriggers = null;
 		internal CacheOperationStats _Stats = new CacheOperationStats();
 		#region Truc gen supplémentaires
 

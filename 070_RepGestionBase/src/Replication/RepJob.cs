@@ -11,7 +11,6 @@ using RepClient;
 using RepClient.Utilitaires;
 using DalvaFen;
 using DalvaFen.Constantes;
-using RepGestionBase.Metier.Utilities;
 using RepGestionBase.Replication.Utilities;
 using RepGestionSQL;
 using TemplateObjet;

@@ -6,7 +6,6 @@ using RepGestionSQL;
 using TemplateObjet;
 using DalvaFen.Rensaren.Instruction.Translation;
 using DalvaFen.Constantes;
-using RepGestionBase.Metier.Utilities;
 using RepClient.Utilitaires;
 using RepGestionBase.Replication.Utilities;
 
