@@ -66,7 +66,7 @@ namespace Pririfen
                     // Any answer other than Ecrit_Recopie is treated as "already exists". The
                     // voucher is then read back by its code. If that read also fails, the
                     // replicator's error text is raised.
-                    if (ms.AnswerCode != DalvaFen.StructureObjetsReseau.ReturnsTable.Ecrit_Recopie)
+                    if (ms.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     {
                         RepGestionSQL.SQLDirectReader reader = new RepGestionSQL.SQLDirectReader(SGBDM.ListeConnexions);
                         reader.RawTraitement += delegate(RepGestionSQL.SQLDirectReader Reader)

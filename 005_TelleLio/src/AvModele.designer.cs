@@ -1437,7 +1437,7 @@ namespace TelleLio
 			catch(Exception Err){ throw Err; }
 
 			RepMessage rep = SGBDM.SendToReplicateur(Source, instructions);
-			if(rep.AnswerCode != RepCode.Ok)
+			if(rep.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 				throw new RepException(rep);
 		}
 

@@ -95,7 +95,7 @@ namespace TelleLio
 			RepClient.RepMessage Retour = LienSGBDM.SGBDM.SendToReplicateur((TemplateObjet.ProgressTraitment)Source,(RepGestionBase.Replication.Instruction)Instr[0]);
 			// Any answer other than Exec is raised as an exception, so the completion handler gets
 			// an Error and leaves the row unchanged.
-			if (Retour.AnswerCode != (int)RepClient.MsgCode.Exec)
+			if (Retour.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 			{
 				throw new RepGestionBase.RepException(Retour);
 			}

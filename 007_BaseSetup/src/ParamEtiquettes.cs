@@ -165,7 +165,7 @@ namespace BaseSetup
                                 Constantes.RepPriorities.NoLimit,
                                 instruction
                                 );
-                            if (ans.AnswerCode != APISQLCodes.MODIF_DONE)
+                            if (ans.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                 throw new RepException(ans);
                         }
                     }
@@ -241,7 +241,7 @@ namespace BaseSetup
                                         Constantes.RepPriorities.NoLimit,
                                         instruction
                                         );
-                                    if (ans.AnswerCode != APISQLCodes.MODIF_DONE)
+                                    if (ans.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                         throw new RepException(ans);
                                 }
                             }

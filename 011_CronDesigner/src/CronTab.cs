@@ -140,7 +140,7 @@ namespace CronDesigner
                             RepClient.RepMessage request = SGBDM.Replicateur.Send(Source, NetworkLayer.Comm.TALDABEXPacket.BuildQuery("LAUNCHCRON", crontabId));
                             // Any answer other than the expected code throws and stops the loop.
                             // Ids already sent stay scheduled.
-                            if (request.AnswerCode != IOLicence.ErrorCode.INT_DEL_CRON_TACHE_OK)
+                            if (request.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                 throw new RepGestionBase.RepException(request);
                         }
                     };

@@ -1323,7 +1323,7 @@ namespace Echeancier
 
                 // Any answer other than UpdateSuccess throws, so the completion sees an error and
                 // the form stays open.
-                if (Result.AnswerCode != RepGestionBase.RepCommand.Db4oAction.UpdateSuccess)
+                if (Result.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepGestionBase.RepException(Result);
             };
             trt.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)

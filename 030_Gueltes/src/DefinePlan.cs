@@ -352,7 +352,7 @@ namespace Gueltes
             RepClient.RepMessage msgRes = SGBDM.SendToReplicateur(Source, _ManageGuelte.SavePlanGueltes(Source));
             // A reply other than Succes is raised as an exception, so TraitmentComplete gets a
             // non-null Error and the form stays open.
-            if (msgRes.AnswerCode != RepClient.RepMessage.CodeMessage.Succes)
+            if (msgRes.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(msgRes);
         }
         private void saveDatas_TraitmentComplete(DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled)

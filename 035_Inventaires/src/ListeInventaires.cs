@@ -397,7 +397,7 @@ namespace Inventaires
 
         private void DelInvEnd(RepClient.RepMessage msg)
         {
-			if (msg.AnswerCode == RepMessage.Code.Ok)
+			if (msg.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
 			{
 				browse1.GeneListe();
 			}

@@ -340,7 +340,7 @@ namespace Inventaires
 							JobType = (Inventaire.Private ? JobTypes.TempInventairePrivate : JobTypes.TempInventaire)
 						};
 						var resultat = SGBDM.SendToReplicateur(Source, job);
-						if (resultat.AnswerCode != RepAnswerCode.NoError) {
+						if (resultat.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) {
 							// A refused job stops the whole run, but jobs already sent for earlier
 							// batches or stores stay sent.
 							throw new RepException(resultat);
@@ -360,7 +360,7 @@ namespace Inventaires
 						JobType = (Inventaire.Private ? JobTypes.TempInventairePrivate : JobTypes.TempInventaire)
 					};
 					var resultat = SGBDM.SendToReplicateur(Source, job);
-					if (resultat.AnswerCode != RepAnswerCode.NoError) {
+					if (resultat.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) {
 						throw new RepException(resultat);
 					}
 					ins = new Instructions();

@@ -339,7 +339,7 @@ namespace Inventaires
 
 		private void ClotureEnd(RepMessage msg) {
 			// 250 is the success answer code checked after every replicator call in this form.
-			if (msg.AnswerCode == 250)
+			if ((int)msg.AnswerCode == 250)
 			{
 				// OK together with HaveBeenModified tells the caller that the inventory has
 				// changed state.
@@ -470,7 +470,7 @@ namespace Inventaires
 				// A private inventory is sent only to its store. Otherwise the job is sent to all.
 				if (Inventaire.Private) job.JobType = JobTypes.ToOnlyMag; else job.JobType = JobTypes.ToAll; // inventaire 
 				RepMessage msg = SGBDM.SendToReplicateur(OperationTraitment, job);
-				if (msg.AnswerCode != 250)
+				if ((int)msg.AnswerCode != 250)
 					throw new RepException(msg);
 				
 				return TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(msg.StrErr).ReturnNo_Interne("entinvbar");
@@ -654,7 +654,7 @@ namespace Inventaires
 					job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{lstInstr.Key};
 					if (Inventaire.Private) job.JobType = JobTypes.ToOnlyMag; else job.JobType = JobTypes.ToAll;
 					RepMessage msg = SGBDM.SendToReplicateur(Args.SavingTraitment, job);
-					if (msg.AnswerCode != 250)
+					if ((int)msg.AnswerCode != 250)
 						throw new RepException(msg);
 				}
 
@@ -669,7 +669,7 @@ namespace Inventaires
 			// after all the count lines were accepted.
 			foreach(string entinvbar in listeEntInvBar.Values) {
 				RepMessage msg = SGBDM.Replicateur.Send(Args.SavingTraitment, TALDABEXPacket.BuildQuery("TRAITMENT", "MAJINVBAR " + entinvbar + " OFF"));
-				if (msg.AnswerCode != 250)
+				if ((int)msg.AnswerCode != 250)
 					throw new RepException(msg);
 			}
 
@@ -1041,7 +1041,7 @@ namespace Inventaires
 			// Nothing is sent when no header produced instructions.
 			if (ins.Count > 0) {
 				RepMessage msg = SGBDM.SendToReplicateur(Reader, RepPriorities.INVENTAIRE, ins);
-				if ( msg.AnswerCode != 250 ) {
+				if ( (int)msg.AnswerCode != 250 ) {
 					throw new RepGestionBase.RepException( msg );
 				}
 
@@ -1059,7 +1059,7 @@ namespace Inventaires
 					Inventaire.Ajust_NoEntMulti = (string) getMustNoEntMvt.ContextReturnData;
 
 					msg = SGBDM.SendToReplicateur(Reader, RepPriorities.INVENTAIRE, GestionBase.Update.InventChangeEntMvt(modified_EntMvt[0], Inventaire.NoInvent));
-					if ( msg.AnswerCode != 250 )
+					if ( (int)msg.AnswerCode != 250 )
 						throw new RepGestionBase.RepException( msg );
 				}
 			}
@@ -1071,7 +1071,7 @@ namespace Inventaires
 					job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{lstInstr.Key};
 					if (Inventaire.Private) job.JobType = JobTypes.ToOnlyMag; else job.JobType = JobTypes.ToAll;
 					RepMessage msg = SGBDM.SendToReplicateur(Reader, job);
-					if ( msg.AnswerCode != 250 )
+					if ( (int)msg.AnswerCode != 250 )
 						throw new RepGestionBase.RepException( msg );
 				}
 			}

@@ -1,7 +1,6 @@
 using logger;
 using NetworkLayer.Comm;
 using RepClient;
-using RepClient.Config;
 using DalvaFen;
 using RepGestionBase;
 using RepGestionBase.Replication;
@@ -63,7 +62,7 @@ namespace LienSGBDM
 				try
 				{
 					Msg = SGBDM.SendToReplicateur(this.ProgressTraitment, this._NomFile, RepPriorities, JobTypes, Instructions, No_Magasins);
-					if (Msg.AnswerCode != Constantes.RepAnswerCodes.Licence_Ok)
+					if (Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						throw new RepException(Msg);
 
 					this._Compteur++;
@@ -93,7 +92,7 @@ namespace LienSGBDM
 					Job.NomDeTransation = _NomFile;
 					Msg = SGBDM.SendToReplicateur(ProgressTraitment, Job);
 
-					if (Msg.AnswerCode != Constantes.RepAnswerCodes.Licence_Ok)
+					if (Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						throw new RepException(Msg);
 
 					this._Compteur++;
@@ -131,7 +130,7 @@ namespace LienSGBDM
 				try
 				{
 					Query = TALDABEXPacket.BuildQuery("COMMIT", _NomFile);
-					Query.SetEncryption(TALDABEXCrypting.TALDABEX_CRYPTING_NONE);
+					Query.SetEncryption(TALDABEXCrypting.Never);
 
 					Msg = SGBDM.Replicateur.Send(ProgressTraitment, Query);
 				}
@@ -145,7 +144,7 @@ namespace LienSGBDM
 				// A null message skips this check. A failed answer whose text contains the
 				// user-cancel phrase becomes CancelException, so callers can handle cancellation
 				// apart from a replication error.
-				if (Msg != null && Msg.AnswerCode != Constantes.RepAnswerCodes.Licence_Ok)
+				if (Msg != null && Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 					if (Msg.StrErr.IndexOf("Annulation demandée par l'utilisateur") < 0)
 						throw new RepException(Msg);
 					else
@@ -179,10 +178,10 @@ namespace LienSGBDM
 				try
 				{
 					TALDABEXPacket Query = TALDABEXPacket.BuildQuery("ROLLBACK", this._NomFile);
-					Query.SetEncryption(TALDABEXCrypting.TALDABEX_CRYPTING_NONE);
+					Query.SetEncryption(TALDABEXCrypting.Never);
 					RepMessage Msg = SGBDM.Replicateur.Send(ProgressTraitment, Query);
 
-					if (Msg.AnswerCode != Constantes.RepAnswerCodes.Licence_Ok)
+					if (Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						throw new RepException(Msg);
 				}
 				finally
@@ -205,10 +204,10 @@ namespace LienSGBDM
 				try
 				{
 					TALDABEXPacket Query = TALDABEXPacket.BuildQuery("TRANSACTION", "");
-					Query.SetEncryption(TALDABEXCrypting.TALDABEX_CRYPTING_NONE);
+					Query.SetEncryption(TALDABEXCrypting.Never);
 					RepMessage Msg = SGBDM.Replicateur.Send(ProgressTraitment, Query);
 
-					if (Msg.AnswerCode != Constantes.RepAnswerCodes.Licence_Ok)
+					if (Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						throw new RepException(Msg);
 
 					this._Compteur = 0;

@@ -340,7 +340,7 @@ namespace Objectif
             {
                 RepGestionBase.Replication.Instructions instructions = _CurrentObjectifs.Sauvegarde(Source, SGBDM.ListeConnexions);
                 RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                if (retours.AnswerCode != 250)
+                if ((int)retours.AnswerCode != 250)
                     throw new RepGestionBase.RepException(retours);
             });
 
@@ -384,7 +384,7 @@ namespace Objectif
                     if (instructions.Count > 0)
                     {
                         RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                        if (retours.AnswerCode != 250)
+                        if ((int)retours.AnswerCode != 250)
                             throw new RepGestionBase.RepException(retours);
                     }
                 }
@@ -415,7 +415,7 @@ namespace Objectif
                     if (instructions.Count > 0)
                     {
                         RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                        if (retours.AnswerCode != 250)
+                        if ((int)retours.AnswerCode != 250)
                             throw new RepGestionBase.RepException(retours);
                     }
                 }
@@ -541,7 +541,7 @@ namespace Objectif
                     if (instructions.Count > 0)
                     {
                         RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                        if (retours.AnswerCode != 250)
+                        if ((int)retours.AnswerCode != 250)
                             throw new RepGestionBase.RepException(retours);
                     }
                 }

@@ -353,7 +353,7 @@ namespace Objectif
                                    if(instruct.Count>0)
                                    {
                                        RepMessage answ = SGBDM.SendToReplicateur(sender, instruct);
-                                       if (answ.AnswerCode != MessageAnswer.OK)
+                                       if (answ.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                            throw new RepException(answ);
                                    }                                    
                                };

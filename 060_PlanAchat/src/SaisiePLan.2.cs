@@ -543,7 +543,7 @@ namespace PlanAchat
             // Any answer code other than 250 from the replication server is raised as a
             // RepException. This fails the Traitment, so the completion handler skips updating the
             // totals.
-            if (message.AnswerCode != 250)
+            if ((int)message.AnswerCode != 250)
             {
                 throw new RepException(message);
             }

@@ -1008,7 +1008,7 @@ namespace Rensaren
                 // Each string in StringDatas is one RepProfil serialised as XML. One malformed
                 // entry throws, and the catch below rewraps it, so the whole list is dropped and
                 // no partial list is kept.
-                if (answer.AnswerCode == 250)
+                if ((int)answer.AnswerCode == 250)
                 {
                     lock (Profils)
                     {
@@ -1023,7 +1023,7 @@ namespace Rensaren
                 {
                     // A 515 answer is turned into the same error id that the completion handler
                     // treats as a corrupted database, which offers restoration.
-                    if (answer.AnswerCode == 515)
+                    if ((int)answer.AnswerCode == 515)
                         throw new UEG_Exception(33554614);
                     else
                         throw new Exception(answer.StrErr);

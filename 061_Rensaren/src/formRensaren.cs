@@ -77,7 +77,7 @@ namespace Rensaren
         private RepStream.UserParamsChangedEventArgs _Args = null;
         private RepStream _Source = null;
         private Dictionary<string, ProgressAlertWindow> _in_progressw = new Dictionary<string, ProgressAlertWindow>();
-        private RepClient.Constantes.RepLinkStatus _LastLinkStatus = RepClient.Constantes.RepLinkStatus.None;
+        private RepClient.Constantes.RepLinkStatus _LastLinkStatus = 0;
         private string _cacheMagName = "";
         private bool _resizing = false;
 
@@ -656,9 +656,9 @@ namespace Rensaren
             try
             {
                 Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set, new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.IniFile }), "", "");
-                Handle_LinkQuality(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
-                Handle_LinkConnection(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
-                Handle_LinkAuthentification(SGBDM.Replicateur, RepClient.Constantes.RepLinkStatus.None);
+                Handle_LinkQuality(SGBDM.Replicateur, 0);
+                Handle_LinkConnection(SGBDM.Replicateur, 0);
+                Handle_LinkAuthentification(SGBDM.Replicateur, 0);
                 UpdateLogsLayer();
                 RensarenLogs.logs.AddNotice(LoadPack.StringFormat("Démarrage {0} ...", new object[] { LoadPack.ProductName }));
                 try
@@ -867,7 +867,7 @@ namespace Rensaren
             }
 
             RepStream replicateur = SGBDM.Replicateur;
-            if (replicateur != null && (replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentified) > 0)
+            if (replicateur != null && (replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
             {
                 TimeSpan inactivity = utilitaires.ComputerShutterDown.GetUserInactivity();
                 if (!_requestingPING)
@@ -881,7 +881,7 @@ namespace Rensaren
                 }
                 if (Parametre.CurrentUser.Params.Comportement.IdleMaxTime > 0 && inactivity.TotalMinutes >= Parametre.CurrentUser.Params.Comportement.IdleMaxTime && replicateur.ShouldSuspendIdleCheckCounter == 0)
                 {
-                    replicateur.Close(RepClient.Constantes.RepBrokeReason.IdleTimeout);
+                    replicateur.Close(RepClient.Constantes.RepBrokeReason.IdleTime);
                 }
             }
         }
@@ -1447,7 +1447,7 @@ namespace Rensaren
         {
             if (ForceClose)
                 return;
-            if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentified) == 0)
+            if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) == 0)
             {
                 SGBDM.ListeConnexions.CloseConnections();
                 SGBDM.ListeConnexions.DbURL = null;
@@ -1480,11 +1480,11 @@ namespace Rensaren
                 if (Replicateur.ServiceCertificate != null)
                     authentication = LoadPack.StringFormat("\nSite distant authentifié par {0}", new object[] { NetworkLayer.Utilitaires.X509Utils.GetCertIssuerName(Replicateur.ServiceCertificate) });
 
-                if ((Status & RepClient.Constantes.RepLinkStatus.Secured) > 0)
+                if ((Status & RepClient.Constantes.RepLinkStatus.Securized) > 0)
                 {
                     _DiodeRepSecureImg = LoadPack.Images("drpl_onc");
                     DiodeRepSecure.Image = _DiodeRepSecureImg;
-                    if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Suspect) > 0)
+                    if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.HazardousNetwork) > 0)
                         tooltip = LoadPack.Translate("Liaison sécurisée sur réseau suspect" + authentication);
                     else
                         tooltip = LoadPack.Translate("Liaison sécurisée sur réseau sûr" + authentication);
@@ -1493,7 +1493,7 @@ namespace Rensaren
                 {
                     _DiodeRepSecureImg = LoadPack.Images("drpl_on");
                     DiodeRepSecure.Image = _DiodeRepSecureImg;
-                    if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Suspect) > 0)
+                    if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.HazardousNetwork) > 0)
                         tooltip = LoadPack.Translate("Liaison non sécurisée sur réseau suspect" + authentication);
                     else
                         tooltip = LoadPack.Translate("Liaison non sécurisée sur réseau sûr" + authentication);
@@ -1524,7 +1524,7 @@ namespace Rensaren
             RepStream replicateur = SGBDM.Replicateur;
             string productName = LoadPack.ProductName;
             productName += " (DEBUG VERSION)";
-            if (replicateur != null && replicateur.CurrentService != null && (replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentified) > 0)
+            if (replicateur != null && replicateur.CurrentService != null && (replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
             {
                 object[] values = new object[5];
                 values[0] = TemplateObjet.API.FormatString.StylePrenom(replicateur.CurrentUser.Name);
@@ -1606,7 +1606,7 @@ namespace Rensaren
             {
                 SuspendLayout();
                 ResizeWithToolBar();
-                if ((SGBDM.Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentified) > 0)
+                if ((SGBDM.Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
                 {
                     int toolBarSize = Convert.ToInt32(Parametre.CurrentUser.Params.GetValue("ToolBarSize"));
                     foreach (string name in Parametre.CurrentUser.Params.GetString("ToolBarCompo").Split(new char[] { '\n' }))
@@ -1664,7 +1664,7 @@ namespace Rensaren
         {
             if (ForceClose)
                 return;
-            if ((Status & RepClient.Constantes.RepLinkStatus.Authentified) > 0)
+            if ((Status & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
             {
                 string propagation = LoadPack.Translate("En marche");
                 RepClient.RepMessaging.RepState state = Replicateur.ServiceState;
@@ -1714,7 +1714,7 @@ namespace Rensaren
         {
             if (ForceClose)
                 return;
-            if ((Status & RepClient.Constantes.RepLinkStatus.Authentified) > 0 && Replicateur.CurrentToken != null)
+            if ((Status & RepClient.Constantes.RepLinkStatus.Authentificated) > 0 && Replicateur.CurrentToken != null)
             {
                 vGroupConnect.Text = Replicateur.CurrentUser.ProfilToken.ToString();
                 Handle_LinkRepStats(Replicateur, Status);
@@ -1752,7 +1752,7 @@ namespace Rensaren
                 vGroupConnect.Text = LoadPack.Translate("Connexion");
                 ChangedRights(null, null);
                 ApplyOptions();
-                if (Replicateur.BrokeReason != RepClient.Constantes.RepBrokeReason.None)
+                if (Replicateur.BrokeReason != RepClient.Constantes.RepBrokeReason.NotBroken)
                 {
                     string reason = EnumDescription.ReturnDescription(Replicateur.BrokeReason);
                     WindowsManager.Manager.SuspendAllWindows(Replicateur.LastAuthentificatedUser.Name.ToLower());
@@ -1812,7 +1812,7 @@ namespace Rensaren
                     try
                     {
                         SuspendLayout();
-                        if ((changed & RepClient.Constantes.RepLinkStatus.Connected) > 0 || (changed & RepClient.Constantes.RepLinkStatus.Secured) > 0)
+                        if ((changed & RepClient.Constantes.RepLinkStatus.Connected) > 0 || (changed & RepClient.Constantes.RepLinkStatus.Securized) > 0)
                         {
                             Handle_LinkQuality(replicateur, status);
                         }
@@ -1820,7 +1820,7 @@ namespace Rensaren
                         {
                             Handle_LinkConnection(replicateur, status);
                         }
-                        if ((changed & RepClient.Constantes.RepLinkStatus.Authentified) > 0)
+                        if ((changed & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
                         {
                             Handle_LinkAuthentification(replicateur, status);
                         }

@@ -691,7 +691,7 @@ namespace StockIdeal
 			if (listInstruction.Count > 0)
 			{
 				replyMessage = SGBDM.SendToReplicateur(Source, listInstruction);
-				if (replyMessage.AnswerCode != RepMessageType.AS_Operation_SUCCESS)
+				if (replyMessage.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 				{
 					throw new RepException(replyMessage);
 				}
@@ -725,7 +725,7 @@ namespace StockIdeal
 					if (listInstruction.Count > 0)
 					{
 						replyMessage = SGBDM.SendToReplicateur(Source, listInstruction);
-						if (replyMessage.AnswerCode != RepMessageType.AS_Operation_SUCCESS)
+						if (replyMessage.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						{
 							throw new RepException(replyMessage);
 						}

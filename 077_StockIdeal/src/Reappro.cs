@@ -635,7 +635,7 @@ namespace StockIdeal
 
                 // Any answer other than _SUCCES becomes a RepException, which ends the save
                 // procedure.
-                if(_Ans.AnswerCode != RepCode._SUCCES)
+                if(_Ans.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(_Ans);
             }
 
@@ -646,7 +646,7 @@ namespace StockIdeal
             {
                 RepMessage _Ans = SGBDM.SendToReplicateur(SaveTraitment, _Instr);
 
-                if(_Ans.AnswerCode != RepCode._SUCCES)
+                if(_Ans.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(_Ans);
             }
         }

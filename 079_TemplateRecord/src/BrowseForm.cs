@@ -175,7 +175,7 @@ namespace TemplateRecord
             RepMessage status = SGBDM.SendToReplicateur(DeleteTraitment, GetOpPriority(), instructs, No_Magasins);
             // Any answer other than RepOK becomes a RepException raised inside the background
             // task, so it reaches traitment_DeleteComplete as its exception.
-            if (status.AnswerCode != RepMessage.CommandAnswer.RepOK)
+            if (status.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepException(status);
 
         }

@@ -210,7 +210,7 @@ namespace TemplateRecord
             // All deletions and add-on instructions are sent in one message; any answer other than
             // ERR_OK raises a RepException.
             RepClient.RepMessage msg = LienSGBDM.SGBDM.SendToReplicateur(DeleteTraitment, GetOpPriority(), instructions,No_Magasins);
-            if (msg.AnswerCode != RepClient.RepCode.ERR_OK)
+            if (msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(msg);
         }
         #endregion
@@ -310,7 +310,7 @@ namespace TemplateRecord
             {
                 RepGestionBase.Replication.Instructions Instructions = Data as RepGestionBase.Replication.Instructions;
                 RepClient.RepMessage msg = LienSGBDM.SGBDM.SendToReplicateur(WritingTraitment, GetOpPriority(), Instructions, No_Magasins);
-                if (msg.AnswerCode != RepClient.RepCode.ERR_OK)
+                if (msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepGestionBase.RepException(msg);
                 // On success, StrErr carries the XML list of numbers assigned by the replication
                 // server.

@@ -258,7 +258,7 @@ namespace TemplateRecord
 
             // A non-normal answer throws. The flag, _Reference and all events below are then left
             // untouched.
-            if (Repmsg.AnswerCode != AnswerCode.Normal)
+            if (Repmsg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             {
                 throw new RepGestionBase.RepException(Repmsg);
             }
@@ -332,7 +332,7 @@ namespace TemplateRecord
 
             /* envoi au replicateur */
             RepMessage Repmsg = SGBDM.SendToReplicateur(DeleteTraitment, GetOpPriority(), mesInstructions, No_Magasins);
-            if (Repmsg.AnswerCode != AnswerCode.Normal)
+            if (Repmsg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(Repmsg);
         }
 

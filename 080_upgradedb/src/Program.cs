@@ -495,7 +495,7 @@ namespace upgrade_db
 			{
 				st.Open(Source, Host, (int)Port);
 				RepMessage rs = st.Send(Source, TALDABEXPacket.BuildQuery("localresync check"));
-				if (rs.AnswerCode != 250)
+				if ((int)rs.AnswerCode != 250)
 					throw new Exception("Impossible de déclencher la resynchronisation du réplicateur ! " + rs.StrErr);
 			}
 			finally
@@ -588,7 +588,7 @@ namespace upgrade_db
 			{
                 rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, (int)Port);
 				RepMessage rm = rs.Send(new TemplateObjet.ProgressTraitment(), "profiles");
-				if (rm.AnswerCode == 250)
+				if ((int)rm.AnswerCode == 250)
 					return "";
 				else
 					lastError = rm.AnswerCode + " - " + rm.StrErr;
@@ -607,7 +607,7 @@ namespace upgrade_db
                 {
                     rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, (int)Port);
                     RepMessage rm = rs.Send(new TemplateObjet.ProgressTraitment(), "profiles");
-                    if (rm.AnswerCode == 250)
+                    if ((int)rm.AnswerCode == 250)
                         return "";
                     else
                         return rm.AnswerCode + " - " + rm.StrErr;

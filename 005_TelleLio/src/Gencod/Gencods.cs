@@ -62,7 +62,7 @@ namespace TelleLio.Gencod
 					if (Instructions.Count > 0)
 					{
 						RepMessage R = SGBDM.SendToReplicateur(Source, Instructions);
-						if (R.AnswerCode != ValidAnswer.MessageProcessed)
+						if (R.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						{
 							// A rejected message throws, so the completion handler gets an error
 							// and the dialog stays open.

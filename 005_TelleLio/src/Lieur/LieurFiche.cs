@@ -235,7 +235,7 @@ namespace TelleLio.Lieur
         private void cloturer_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
             RepMessage R = SGBDM.SendToReplicateur(Source, TransfertEnCours.Cloturer());
-            if (R.AnswerCode != ValidAnswer.MessageProcessed)
+            if (R.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(R);
         }
         private void cloturer_TraitmentComplete(Traitment Source, Exception Error, ref bool ExceptionHandled)

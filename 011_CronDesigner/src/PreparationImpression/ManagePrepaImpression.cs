@@ -97,7 +97,7 @@ namespace CronDesigner.PreparationImpression
             LogTraitment.TraitmentProc += delegate(DesignProgress.Traitment Source, TemplateObjet.ProgressStats Stats)
                                           {
                                               RepMessage message = SGBDM.SendToReplicateur(Source, logwriter.InstructionsWrite());
-                                              if (message.AnswerCode != AnswerCodes.Success)
+                                              if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                               {
                                                   throw new RepException(message);
                                               }
@@ -129,7 +129,7 @@ namespace CronDesigner.PreparationImpression
             // All lines go to the server in one send after the loop, so a failure loses the whole
             // batch; an empty sequence still sends the writer's instructions with no lines added.
             RepMessage message = SGBDM.SendToReplicateur(LogTraitment, logwriter.InstructionsWrite());
-            if (message.AnswerCode != AnswerCodes.Success)
+            if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             {
                 throw new RepException(message);
             }

@@ -65,7 +65,7 @@ namespace GestionVte.Lot
             RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
             // 250 is the only answer code accepted from the replication server. Any other code
             // raises RepException on the background treatment.
-            if (Message.AnswerCode != 250)
+            if ((int)Message.AnswerCode != 250)
             {
                 throw new RepException(Message);
             }
@@ -302,7 +302,7 @@ namespace GestionVte.Lot
             if (instructions.Count > 0)
             {
                 RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
-                if (Message.AnswerCode != 250)
+                if ((int)Message.AnswerCode != 250)
                 {
                     throw new RepException(Message);
                 }
@@ -390,7 +390,7 @@ namespace GestionVte.Lot
             if (instructions.Count > 0)
             {
                 RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
-                if (Message.AnswerCode != 250)
+                if ((int)Message.AnswerCode != 250)
                 {
                     throw new RepException(Message);
                 }

@@ -238,7 +238,7 @@ namespace GestionVte.Lot
                 // Any answer other than AnswerOk aborts the procedure; the completion handler then
                 // receives the error and leaves the lists unfiltered and the store selector
                 // enabled.
-                if (vMess.AnswerCode != AnswerCode.AnswerOk)
+                if (vMess.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(vMess);
 
                 NoReturns returns = TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(vMess.StrErr);

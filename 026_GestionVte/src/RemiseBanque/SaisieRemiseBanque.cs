@@ -224,7 +224,7 @@ namespace GestionVte.RemiseBanque
                 RepMessage message = SGBDM.SendToReplicateur((ProgressTraitment) Source, instr);
                 // A refused replication throws, so TraitmentComplete receives the error and none
                 // of its success branches run.
-                if (message.AnswerCode != RepMessage.Answer.OK)
+                if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 {
                     throw new RepGestionBase.RepException(message);
                 }

@@ -186,7 +186,7 @@ namespace ImpressionDirect.Ticket
 					RepMessage Retour = SGBDM.SendToReplicateur(Source, instruction);
 					// A refused replication throws after the paper is already printed, and the
 					// close in finally still runs.
-					if (Retour.AnswerCode != RepClient.RepMessage.EnumAnswerCode.ACCEPTED)
+					if (Retour.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						throw new RepException(Retour);
 				}
 			}

@@ -200,7 +200,7 @@ namespace MReportDesigner.Manager
 					RepMessage Answer = SGBDM.SendToReplicateur(Source, instrs);
 					// A non-OK answer is thrown so that TraitmentComplete receives an Error and
 					// does not raise the selection event.
-					if (Answer.AnswerCode != RepAnswerCode.OK)
+					if (Answer.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                         throw new RepException(Answer);
                 }
             };

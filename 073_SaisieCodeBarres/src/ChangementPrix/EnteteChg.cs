@@ -380,7 +380,7 @@ namespace SaisieCodeBarres.ChangementPrix
         {
             // Any non-OK answer from replication is raised as an exception carrying the error
             // string.
-            if (Message.AnswerCode != ANSWERCODE.OK)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, new object[] { Message.StrErr });
         }
 		/// <summary>
@@ -406,7 +406,7 @@ namespace SaisieCodeBarres.ChangementPrix
 			}
 
 			RepMessage Ret= SGBDM.SendToReplicateur((DeleteTraitment), Instructs, No_Magasins);
-			if (Ret.AnswerCode != ANSWERCODE.OK)
+			if (Ret.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 				// Traitement des erreurs
 				throw new RepGestionBase.RepException(Ret);
 		}

@@ -83,7 +83,7 @@ namespace SaisieCodeBarres.ChangementPrix
         /// </summary>
         private void WritingResult(RepMessage Message)
         {
-            if (Message.AnswerCode != RepAnswerCode.Good)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new logger.UEG_Exception(MessageErreurEcriture, new object[] { Message.StrErr });
         }
 
@@ -248,7 +248,7 @@ namespace SaisieCodeBarres.ChangementPrix
         }
         private void ApresSauvegardeCB(RepMessage Message)
         {
-            if (Message.AnswerCode == RepAnswerCode.Good)
+            if (Message.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
             {
                 NoReturns nos = SerializableXml<NoReturns>.LoadFromXML(Message.StrErr);
                 // Only the first save of a new batch adopts the returned "entprixbar" number.

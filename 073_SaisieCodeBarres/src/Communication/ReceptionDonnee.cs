@@ -602,7 +602,7 @@ namespace SaisieCodeBarres.Communication
 			// Any negative answer from the replicator aborts the save. Instructions already sent
 			// are not undone.
 			RepClient.RepMessage Reponse = LienSGBDM.SGBDM.SendToReplicateur(Source, Ins);
-			if (Reponse.AnswerCode != EnumCodeAnswer.Positif)
+			if (Reponse.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 				throw new logger.UEG_Exception(16777339, Reponse.StrErr);
 			// The batch counter and the instruction list are reset only after a positive answer.
 			CptIns = 0;

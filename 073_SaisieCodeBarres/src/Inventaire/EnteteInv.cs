@@ -247,13 +247,13 @@ namespace SaisieCodeBarres.Inventaire
         /// </summary>
         void ApresUpdateCB(RepMessage Message)
         {
-            if (Message.AnswerCode != GenRepMessageReplicationCode.amcQueryInternalSolved)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, Message.StrErr);
         }
 
         void ApresUpdateCBFin(RepMessage Message)
         {
-            if (Message.AnswerCode != GenRepMessageReplicationCode.amcQueryInternalSolved)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, Message.StrErr);
 
             // The owner is read before the window is hidden, so the entry screen gets the same
@@ -306,7 +306,7 @@ namespace SaisieCodeBarres.Inventaire
             // All deletions go as one batch. A refusal throws a RepException, which stops the
             // delete traitment.
             RepMessage resultat = SGBDM.SendToReplicateur(DeleteTraitment, instruction, this.No_Magasins);
-            if (resultat.AnswerCode != GenRepMessageReplicationCode.amcQueryInternalSolved)
+            if (resultat.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepException(resultat);
         }
 

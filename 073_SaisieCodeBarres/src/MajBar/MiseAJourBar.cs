@@ -113,7 +113,7 @@ namespace SaisieCodeBarres.MajBar
 
                 // Any answer other than RC_OK becomes an exception, which the completion handler
                 // receives as Error.
-                if (RepMsg.AnswerCode != RepGestionBase.AnswerCodes.RC_OK)
+                if (RepMsg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(RepMsg);
                 Source.ContextReturnData = RepMsg;
             }
@@ -131,7 +131,7 @@ namespace SaisieCodeBarres.MajBar
             if (Commande != "")
             {
                 RepMessage RepMsg = SGBDM.Replicateur.Send(Source, TALDABEXPacket.BuildQuery("TRAITMENT", Commande));
-                if (RepMsg.AnswerCode != RepGestionBase.AnswerCodes.RC_OK)
+                if (RepMsg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(RepMsg);
                 return RepMsg;
             }

@@ -514,7 +514,7 @@ namespace SaisieCodeBarres.Receptions
 
         void ApresUpdateCB(RepMessage Message)
         {
-            if (Message.AnswerCode != MessageReplicateur.Receive)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception((uint)DelosException.ErreurInterne, Message.StrErr);
         }
 
@@ -524,7 +524,7 @@ namespace SaisieCodeBarres.Receptions
         /// <param name="Message">Message retourné par le replicateur</param>
         void ApresUpdateCBFin(RepMessage Message)
         {
-            if (Message.AnswerCode != MessageReplicateur.Receive)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception((uint)DelosException.ErreurInterne, Message.StrErr);
 
             Form MotherForm = GetWindow().Owner;
@@ -582,7 +582,7 @@ namespace SaisieCodeBarres.Receptions
 
             RepMessage Message = SendToReplicateur(DeleteTraitment, instructions, No_Magasins);
 
-            if (Message.AnswerCode != MessageReplicateur.Receive)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepException(Message);
         }
 

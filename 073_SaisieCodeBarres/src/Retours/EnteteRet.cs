@@ -277,13 +277,13 @@ namespace SaisieCodeBarres.Retours
         {
             // A refused replication is raised as an error, so the load or save does not go on
             // silently.
-            if (Message.AnswerCode != DalvaFen.ReplicateurAnswerCode.Ok)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, Message.StrErr);
         }
 
         private void ApresUpdateCBFin(RepClient.RepMessage Message)
         {
-            if (Message.AnswerCode != DalvaFen.ReplicateurAnswerCode.Ok)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, Message.StrErr);
 
             Form ParentForm = GetWindow().Owner;
@@ -330,7 +330,7 @@ namespace SaisieCodeBarres.Retours
                     (oAddon as IRecordInstructionsPlugin).OnInstructionsDelete(this, DeleteTraitment, reference, instructions);
 
             RepClient.RepMessage m = SGBDM.SendToReplicateur(DeleteTraitment, instructions, No_Magasins);
-            if (m.AnswerCode != DalvaFen.ReplicateurAnswerCode.Ok)
+            if (m.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepException(m);
         }
 

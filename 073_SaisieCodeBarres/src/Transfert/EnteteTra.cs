@@ -509,13 +509,13 @@ namespace SaisieCodeBarres.Transfert
 
         private void ApresUpdateCB(RepClient.RepMessage Message)
         {
-            if (Message.AnswerCode != DalvaFen.AnswerCode.Ok)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, new object[] { Message.StrErr });
         }
 
         private void ApresUpdateCBFin(RepMessage Message)
         {
-            if (Message.AnswerCode != DalvaFen.AnswerCode.Ok)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, new object[] { Message.StrErr });
 
             // This runs only after a successful update; any failure has already thrown above.
@@ -638,7 +638,7 @@ namespace SaisieCodeBarres.Transfert
 
             RepClient.RepMessage Message = SGBDM.SendToReplicateur(DeleteTraitment, insts, No_Magasins);
             // Any reply other than Ok throws, so the delete traitment fails as a whole.
-            if (Message.AnswerCode != DalvaFen.AnswerCode.Ok) throw new RepGestionBase.RepException(Message);
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) throw new RepGestionBase.RepException(Message);
         }
 
         public RepGestionBase.Replication.Instruction InstructionsDelete(string reference, string Quarantaine)

@@ -180,7 +180,7 @@ namespace SaisieCodeBarres.Transfert
         {
             // Failures are raised as RepException instead of returned, so callers never continue
             // after an error.
-            if(Message.AnswerCode != RepAnswerCode.OK)	throw new RepException(Message);
+            if(Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)	throw new RepException(Message);
         }
 
         #region Entete
@@ -407,7 +407,7 @@ namespace SaisieCodeBarres.Transfert
         /// </summary>
         private void ApresSauvegardeCB(RepMessage Message)
         {
-            if (Message.AnswerCode == RepAnswerCode.OK)
+            if (Message.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
             {
                 NoReturns returns = (NoReturns)TemplateObjet.SerializableXml<RepGestionBase.Replication.NoReturns>.LoadFromXML(Message.StrErr);
                 // The first successful save creates the header. Its internal number is read from

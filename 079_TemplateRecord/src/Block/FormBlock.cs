@@ -219,7 +219,7 @@ namespace TemplateRecord.Block
 
             // Any answer code other than 250 throws, which makes Error non-null on completion, so
             // WhenFinishCall is not called.
-            if (ReplicateurAnswer.AnswerCode != 250)
+            if ((int)ReplicateurAnswer.AnswerCode != 250)
                 throw new RepException(ReplicateurAnswer);
         }
         #endregion
