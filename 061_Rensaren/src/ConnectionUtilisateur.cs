@@ -768,7 +768,7 @@ namespace Rensaren
                 lock (Profils)
                 {
                     vListView1.Items.Clear();
-                    foreach (RepMessaging.RepProfil P in Profils)
+                    foreach (RepProfil P in Profils)
                     {
                         // A profile with no number cannot be picked.
                         if (P.No_Profil == "") continue; // Si le profil n'est pas nommé, ne pas l'afficher (impossible à choisir)
@@ -1015,7 +1015,7 @@ namespace Rensaren
                         Profils.Clear();
                         foreach (string strprofil in answer.StringDatas)
                         {
-                            Profils.Add(SerializableXml<RepMessaging.RepProfil>.LoadFromXML(new System.IO.StringReader(strprofil)));
+                            Profils.Add(SerializableXml<RepProfil>.LoadFromXML(new System.IO.StringReader(strprofil)));
                         }
                     }
                 }
