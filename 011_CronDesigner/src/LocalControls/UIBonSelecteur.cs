@@ -10,7 +10,6 @@ using LienSGBDM;
 using AvTextBox;
 using AvControl;
 using RepMetier;
-using RepClient.MetierGestionBon;
 using LoadResources;
 using ObnoTor;
 using DalvaFen;

@@ -15,7 +15,6 @@ using Browse;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using RepGestionSQL;
-using RepClient.Filters;
 using Parametre;
 using DesignProgress;
 using EditionsSpec.TravailPrepare;

@@ -20,9 +20,7 @@ using DalvaFen.Init;
 
 using RepClient;
 
-using RepClient.Init;
 
-using RepClient.Information;
 
 
 

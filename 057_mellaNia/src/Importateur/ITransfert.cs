@@ -16,7 +16,6 @@ using LoadResources;
 using mellaNia.Common;
 using mellaNia.Utilitaire;
 using PlugIns.Grids;
-using RepClient.Controls;
 using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 namespace mellaNia.Importateur

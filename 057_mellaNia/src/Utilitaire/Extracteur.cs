@@ -12,8 +12,6 @@ using IOLicence;
 using LoadResources;
 using quaveZa.Common;
 using RepClient;
-using RepClient.Client.Table;
-using RepClient.Utilitaire;
 using DalvaFen;
 using DalvaFen.Client;
 using DalvaFen.Client.Datas;
