@@ -768,7 +768,7 @@ namespace Rensaren
                 lock (Profils)
                 {
                     vListView1.Items.Clear();
-                    foreach (RepMessaging.RepProfil P in Profils)
+                    foreach (RepProfil P in Profils)
                     {
                         // A profile with no number cannot be picked.
                         if (P.No_Profil == "") continue; // Si le profil n'est pas nommé, ne pas l'afficher (impossible à choisir)
@@ -1008,14 +1008,14 @@ namespace Rensaren
                 // Each string in StringDatas is one RepProfil serialised as XML. One malformed
                 // entry throws, and the catch below rewraps it, so the whole list is dropped and
                 // no partial list is kept.
-                if (answer.AnswerCode == 250)
+                if ((int)answer.AnswerCode == 250)
                 {
                     lock (Profils)
                     {
                         Profils.Clear();
                         foreach (string strprofil in answer.StringDatas)
                         {
-                            Profils.Add(SerializableXml<RepMessaging.RepProfil>.LoadFromXML(new System.IO.StringReader(strprofil)));
+                            Profils.Add(SerializableXml<RepProfil>.LoadFromXML(new System.IO.StringReader(strprofil)));
                         }
                     }
                 }
@@ -1023,7 +1023,7 @@ namespace Rensaren
                 {
                     // A 515 answer is turned into the same error id that the completion handler
                     // treats as a corrupted database, which offers restoration.
-                    if (answer.AnswerCode == 515)
+                    if ((int)answer.AnswerCode == 515)
                         throw new UEG_Exception(33554614);
                     else
                         throw new Exception(answer.StrErr);

@@ -15,6 +15,7 @@ using RepGestionBase;
 using GestionVte.Lot.ClassWrites;
 using GestionVte.Lot.GestionPromo;
 using TemplateRecord;
+using GestionBase.ClassSelect;
 using GestionBase.ClassWrite;
 using RepMetier.InterfaceBD;
 using RepClient;
@@ -201,7 +202,7 @@ namespace GestionVte.Lot
             this._LotPlan.Entmulti = this._Entmulti;
             // The header's own state is set to no pending operation before its write instructions
             // are built.
-            this._LotPlan.Maj = OpMaj.NonMisAJour;
+            this._LotPlan.Maj = OpMaj.Aucune;
 
             Instructions vInstructions = this._LotPlan.InstructionWrite();
 
@@ -237,7 +238,7 @@ namespace GestionVte.Lot
                 // Any answer other than AnswerOk aborts the procedure; the completion handler then
                 // receives the error and leaves the lists unfiltered and the store selector
                 // enabled.
-                if (vMess.AnswerCode != RepClient.RepProtocol.OK)
+                if (vMess.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(vMess);
 
                 NoReturns returns = TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(vMess.StrErr);

@@ -19,9 +19,7 @@ using DalvaFen;
 
 using RepClient;
 
-using RepClient.Init;
 
-using RepClient.Information;
 
 
 

@@ -409,7 +409,7 @@ namespace SaisieCodeBarres.Transfert
             
             // Depends on OpMaj ordering: any state from PreparationEnvoi upward counts as already
             // updated. The default button is No, so pressing Enter cancels the save.
-            if(_DatasTra.MAJ >= OpMaj.EnProgression && _DatasTra.Type != (OpTra)vComboBoxTypeTra.SelectedItem)
+            if(_DatasTra.MAJ >= OpMaj.PreparationEnvoi && _DatasTra.Type != (OpTra)vComboBoxTypeTra.SelectedItem)
             {
                 RetourOK = (MessageBox.Show(FindForm(), 
                     LoadPack.Translate("Vous avez changé le type d'un bon qui a précédemment été mis à jour. Souhaitez-vous conserver ce choix et continuer ?"),
@@ -509,13 +509,13 @@ namespace SaisieCodeBarres.Transfert
 
         private void ApresUpdateCB(RepClient.RepMessage Message)
         {
-            if (Message.AnswerCode != RepClient.RepProtocol.OK)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, new object[] { Message.StrErr });
         }
 
         private void ApresUpdateCBFin(RepMessage Message)
         {
-            if (Message.AnswerCode != RepClient.RepProtocol.OK)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, new object[] { Message.StrErr });
 
             // This runs only after a successful update; any failure has already thrown above.
@@ -638,7 +638,7 @@ namespace SaisieCodeBarres.Transfert
 
             RepClient.RepMessage Message = SGBDM.SendToReplicateur(DeleteTraitment, insts, No_Magasins);
             // Any reply other than Ok throws, so the delete traitment fails as a whole.
-            if (Message.AnswerCode != RepClient.RepProtocol.OK) throw new RepGestionBase.RepException(Message);
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) throw new RepGestionBase.RepException(Message);
         }
 
         public RepGestionBase.Replication.Instruction InstructionsDelete(string reference, string Quarantaine)

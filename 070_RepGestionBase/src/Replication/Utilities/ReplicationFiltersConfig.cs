@@ -5,7 +5,6 @@ using System.Text;
 using RepGestionSQL;
 using TemplateObjet;
 using DalvaFen.Constantes;
-using RepGestionBase.Metier.Utilities;
 using RepClient.Utilitaires;
 using RepGestionBase.Replication.Utilities;
 
