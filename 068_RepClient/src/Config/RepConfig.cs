@@ -128,6 +128,9 @@ namespace RepClient
         /// <summary>Magasin du service</summary>
         public string NoMagasin = "";
 
+        /// <summary>Types de travaux de réplication que reçoit le service</summary>
+        public DalvaFen.Constantes.JobTypes JobType = DalvaFen.Constantes.JobTypes.None;
+
         /// <summary>Le service ne reçoit que les données des magasins de son groupe</summary>
         public bool RepFiltreMagasin = false;
 

@@ -1,0 +1,398 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Threading;
+
+using logger;
+using LoadResources;
+using NetworkLayer.Comm;
+using RepClient;
+using RepClients.Utilitaires;
+using RepGestionBase;
+using RepGestionBase.Replication;
+using TemplateObjet;
+
+namespace RepDaemon
+{
+    /// <summary>
+    /// Service de réplication : une entrée de repdconf.xml. Il charge sa licence et la lie à la
+    /// machine, se relie à sa base PostgreSQL, écoute sur ses adresses et répond aux commandes
+    /// du protocole TALDABEX (hello, serverinfos, profiles, login, ping, bye).
+    /// </summary>
+    public class RepDaemon : ReplicationDaemon
+    {
+        /// <summary>Mode de lancement du programme hôte (console, service...)</summary>
+        public static UpdateParams.ExecutingMethod _ExecutingMethod = UpdateParams.ExecutingMethod.Console;
+
+        /// <summary>Dossier de repdconf.xml, terminé par le séparateur</summary>
+        public static string _ConfPath = (System.Environment.OSVersion.Platform == PlatformID.Unix || System.Environment.OSVersion.Platform == PlatformID.MacOSX)
+            ? "/etc/rensaren/" : @"C:\etc\rensaren\";
+
+        /// <summary>Enregistre d'office le certificat du service parent comme valide</summary>
+        public bool AutoAcceptCertificateValidating = false;
+
+        /// <summary>Le service a été lancé pour chercher et installer une mise à jour</summary>
+        public bool StartByAnUpdate = false;
+
+        /// <summary>Journalise le débogage quelle que soit la configuration</summary>
+        public bool ForceDebug = false;
+
+        /// <summary>Console en couleurs des journaux écrits par AddLogsStreams</summary>
+        public global::RepDaemon.Utilitaires.AdConsole.ExtConsole ExtConsole = null;
+
+        private readonly RepConfigsCollection _Collection;
+        private readonly string _ConfFile;
+        private LogType _LogLevel = LogType.Info;
+        private readonly List<TextWriter> _LogsStreams = new List<TextWriter>();
+        private bool _LicenceValid = false;
+        private readonly ProgressTraitment _GeneralTraitment = new ProgressTraitment();
+        private readonly TemplateObjet.ParamsControl.ParamsSet _ParamsSet = new TemplateObjet.ParamsControl.ParamsSet();
+        private int _HaveChild = -1;
+
+        public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
+            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye() })
+        {
+            _Collection = Collection;
+            _ConfFile = ConfFile;
+            _config = Config;
+            if (_config.RemoteConfiguration == null)
+                _config.RemoteConfiguration = new RepRemoteConfig();
+
+            DaemonStarting += delegate (TALDABEXDaemon Daemon, ref bool bCancel, out IPAddress[] IpListen, out short Port)
+            {
+                IpListen = _config.GetListenAdresses();
+                Port = _config.ListenPort;
+            };
+
+            Logs.NewLogDebug += WriteLogEntry;
+            Logs.NewLogNotice += WriteLogEntry;
+            Logs.NewLogWarning += WriteLogEntry;
+            Logs.NewLogError += WriteLogEntry;
+            Logs.NewLogCritical += WriteLogEntry;
+        }
+
+        public override string ToString()
+        {
+            return _config.ToString();
+        }
+
+        #region Préparation
+        /// <summary>
+        /// Licence valide et attachée à cette machine : sans elle le service répond 506 (non
+        /// installé) et n'ouvre aucune session
+        /// </summary>
+        public bool LicenceValid
+        {
+            get { return _LicenceValid; }
+        }
+
+        /// <summary>
+        /// Prépare le service : niveau de journal, dossier temporaire, licence, base de données
+        /// </summary>
+        public void Prepare()
+        {
+            SetLogLevel(ForceDebug ? LogType.Debug : _config.RemoteConfiguration.LogLevel);
+
+            if (_config.TmpPath != "" && !Directory.Exists(_config.TmpPath))
+                Directory.CreateDirectory(_config.TmpPath);
+
+            try
+            {
+                InitLicence();
+                _LicenceValid = true;
+            }
+            catch (Exception Err)
+            {
+                _LicenceValid = false;
+                AddLogError(Err);
+                AddLogWarning(LoadPack.Translate("Aucune licence valide n'est installée : le service refusera toute connexion d'utilisateur."));
+            }
+
+            SqlPool.DbURL = _config.SQLServerURL;
+        }
+
+        /// <summary>
+        /// Charge la licence et vérifie qu'elle est attachée à cette machine (licence.xml et
+        /// keeper.xml du dossier de licence) et qu'elle n'a pas dépassé son délai de grâce
+        /// </summary>
+        private void InitLicence()
+        {
+            string LicenceFolder = _config.LicencePath;
+            try
+            {
+                Licence.LoadLicenceFromDisk(LicenceFolder + "licence.xml");
+            }
+            catch (Exception ex)
+            { throw new UEG_Exception(ex, 0x0200005F, new object[] { }); }
+
+            try
+            {
+                string LicID = IOLicence.IOLicenceKeeper.GetComputerID();
+                if (LicID == "")
+                    throw new UEG_Exception(0x0200006A, new object[] { });
+
+                IOLicence.IOLicenceKeeper Keeper = IOLicence.IOLicenceKeeper.LoadFromDisk(LicenceFolder + "keeper.xml");
+                if ((Keeper == null) || (Keeper.ComputerID != LicID) || (Keeper.LicenceID != Licence.LicenceID))
+                    throw new Exception(LoadPack.Translate("Err. : la licence n'est pas attachée à cette machine!"));
+                _environment = Keeper;
+            }
+            catch (Exception ex)
+            { throw new UEG_Exception(ex, 0x02000067, new object[] { }); }
+
+            // Les postes préviennent pendant 15 jours après l'expiration, ensuite la licence ne
+            // permet plus d'utiliser le logiciel
+            if (Licence.GetExpirationDate() < DateTime.Now.AddDays(-15))
+                throw new Exception(LoadPack.StringFormat("La licence a expiré le {0}", Licence.GetExpirationDate().ToShortDateString()));
+        }
+
+        /// <summary>
+        /// Enregistre la configuration de la ferme dans son fichier
+        /// </summary>
+        public void SaveConfig()
+        {
+            _Collection.SaveToXmlFile(_ConfFile);
+        }
+        #endregion
+
+        #region Journaux
+        /// <summary>
+        /// Ecrit désormais les journaux du service, à partir de son niveau, dans ce flux
+        /// </summary>
+        public void AddLogsStreams(TextWriter Stream)
+        {
+            lock (_LogsStreams)
+                _LogsStreams.Add(Stream);
+        }
+
+        /// <summary>
+        /// Niveau à partir duquel les journaux sont écrits dans les flux
+        /// </summary>
+        public void SetLogLevel(LogType Level)
+        {
+            _LogLevel = ForceDebug ? LogType.Debug : Level;
+        }
+
+        private void WriteLogEntry(LogEntry Entry)
+        {
+            if (Entry.lType < _LogLevel)
+                return;
+
+            TextWriter[] Streams;
+            lock (_LogsStreams)
+                Streams = _LogsStreams.ToArray();
+
+            foreach (TextWriter Stream in Streams)
+            {
+                lock (Stream)
+                {
+                    // Sur la console en couleurs, le niveau du message donne sa couleur
+                    global::RepDaemon.Utilitaires.AdConsole.ExtConsole Colours = (Stream == Console.Out) ? ExtConsole : null;
+                    if (Colours != null)
+                    {
+                        switch (Entry.lType)
+                        {
+                            case LogType.Critical:
+                            case LogType.Error:
+                                Colours.SetForeGroundColour(global::RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Red, true);
+                                break;
+                            case LogType.Warning:
+                                Colours.SetForeGroundColour(global::RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Yellow, true);
+                                break;
+                            case LogType.Debug:
+                                Colours.SetForeGroundColour(global::RepDaemon.Utilitaires.AdConsole.AdConsoleColors.Cyan, false);
+                                break;
+                            default:
+                                Colours.SetForeGroundColour(global::RepDaemon.Utilitaires.AdConsole.AdConsoleColors.White, false);
+                                break;
+                        }
+                    }
+                    Stream.WriteLine(LoadPack.StringFormat("{0} ({1}) {2} - {3} : {4}", _config.ToString(), Entry.Instance, Entry.Date, Entry.lType.ToString(), Entry.ExMessage));
+                    if (Colours != null)
+                        Colours.SetDefaultForeGroundColour();
+                    Stream.Flush();
+                }
+            }
+        }
+        #endregion
+
+        #region Liaisons
+        public override object CreateSlotContext()
+        {
+            return new RepSession();
+        }
+
+        protected override string TmpDirectory
+        {
+            get
+            {
+                if (_config.TmpPath != "")
+                    return _config.TmpPath;
+                return base.TmpDirectory;
+            }
+        }
+        #endregion
+
+        #region ReplicationDaemon
+        public override string NoReplicateur
+        {
+            get { return _environment != null ? _environment.NUR.ToString() : ""; }
+        }
+
+        public override bool IsTLR
+        {
+            get { return _config.IsMasterRep; }
+        }
+
+        /// <summary>
+        /// Des services de réplication ont ce service pour maître (rep_replicateur)
+        /// </summary>
+        public override bool HaveChild
+        {
+            get
+            {
+                if (_HaveChild < 0 && _environment != null)
+                {
+                    IDbConnection Connection = SqlPool.GetConnection(_GeneralTraitment);
+                    try
+                    {
+                        using (IDbCommand Cmd = Connection.CreateCommand())
+                        {
+                            Cmd.CommandText = "SELECT COUNT(*) FROM rep_replicateur WHERE no_replicateur_maitre = @nur";
+                            IDbDataParameter Param = Cmd.CreateParameter();
+                            Param.ParameterName = "nur";
+                            Param.Value = (long)_environment.NUR;
+                            Cmd.Parameters.Add(Param);
+                            _HaveChild = Convert.ToInt64(Cmd.ExecuteScalar()) > 0 ? 1 : 0;
+                        }
+                    }
+                    finally
+                    {
+                        SqlPool.Close(Connection);
+                    }
+                }
+                return _HaveChild == 1;
+            }
+        }
+
+        public override TemplateObjet.ParamsControl.ParamsSet ParamsSet
+        {
+            get { return _ParamsSet; }
+        }
+
+        public override ProgressTraitment GetGeneralTraitment()
+        {
+            return _GeneralTraitment;
+        }
+
+        public override RepEnvironment CreateEnvironment()
+        {
+            return new RepEnvironment(this, 0, Int32.MaxValue, _config.RemoteConfiguration.NoMagasin, new IOLicence.Rights(true), null);
+        }
+
+        /// <summary>
+        /// Exécute le travail en file sur un thread du service
+        /// </summary>
+        public override void EnqueueWork(ProgressTraitment Traitment, DalvaFen.RepQueuedWork Work)
+        {
+            ThreadPool.QueueUserWorkItem(delegate (object State)
+            {
+                try
+                {
+                    Work.Run(new ProgressTraitment(), this);
+                }
+                catch (Exception Err)
+                {
+                    AddLogError(new Exception(LoadPack.StringFormat("Erreur du travail «{0}»", Work.GetWorkTitle()), Err));
+                }
+            });
+        }
+
+        public override void SignalNewOperations(DalvaFen.Constantes.RepPriorities Priority, RepJob.OperationWay OpWay, int IdSlot)
+        {
+            AddLogDebug(LoadPack.StringFormat("Nouvelles opérations ({0}, {1}) de la liaison {2}", Priority, OpWay, IdSlot));
+        }
+
+        public override void OnNewDelayedOperations()
+        {
+            AddLogDebug(LoadPack.Translate("Nouvelles opérations différées"));
+        }
+
+        public override void RefreshQueueStats()
+        {
+            IDbConnection Connection = SqlPool.GetConnection(_GeneralTraitment);
+            try
+            {
+                RefreshDbStats(_GeneralTraitment, Connection);
+            }
+            finally
+            {
+                SqlPool.Close(Connection);
+            }
+        }
+
+        public override ReplicationTriggers CreateNewTriggersEnv()
+        {
+            return new RepTriggers();
+        }
+
+        /// <summary>
+        /// Envoie une notice aux utilisateurs connectés, sauf à la liaison Exception
+        /// </summary>
+        public override void Notify(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, TALDABEXSlot Exception)
+        {
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Slot != Exception && Session != null && Session.Authentified)
+                    Slot.PlanPacket(TALDABEXPacket.BuildNotice(NoticeMsg, NoticeData));
+            }
+        }
+
+        public override void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, bool ReachDownside, bool ReachUpside, TALDABEXSlot Exception)
+        {
+            Notify(BroadcastTraitment, NoticeMsg, NoticeData, MaskSend, Exception);
+        }
+
+        public override void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, int Percent)
+        {
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Session != null && Session.Authentified)
+                    Slot.PlanPacket(TALDABEXPacket.BuildNotice("PROGRESS", Percent + " " + InProgressTraitment));
+            }
+        }
+
+        public override void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, string NoProfil, int Percent)
+        {
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Session != null && Session.Authentified && Session.User.No_Profil == NoProfil)
+                    Slot.PlanPacket(TALDABEXPacket.BuildNotice("PROGRESS", Percent + " " + InProgressTraitment));
+            }
+        }
+
+        public override void SendIMessage(ProgressTraitment SendTraitment, RepEnvironment RepEnv, IDbConnection SqlConnection, string Expediteur, string[] NosProfilDestinataire, string Destinataires, string Subject, string MessageBody, string TargetDirectory, IEnumerable<RepGestionBase.Utilitaire.IMessage.MetierMsgAttachement> Attachements)
+        {
+            throw new NotSupportedException(LoadPack.Translate("La messagerie interne n'est pas disponible sur ce service."));
+        }
+        #endregion
+
+        /// <summary>
+        /// Déclencheurs d'opérations du service : aucun n'est défini
+        /// </summary>
+        private class RepTriggers : ReplicationTriggers
+        {
+            public override void Commit(ProgressTraitment Traitment, IDbConnection SqlConnection, NoReturns Results)
+            {
+            }
+
+            public override void Register(ProgressTraitment Traitment, IDbConnection SqlConnection, Operation Op)
+            {
+            }
+        }
+    }
+}

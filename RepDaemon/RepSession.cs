@@ -1,0 +1,28 @@
+using System;
+
+using RepClient.RepMessaging;
+
+namespace RepDaemon
+{
+    /// <summary>
+    /// Données de session d'une liaison (contexte du slot) : défi d'authentification remis par
+    /// hello, puis utilisateur authentifié et ses droits après login
+    /// </summary>
+    public class RepSession
+    {
+        /// <summary>Défi remis par hello, à signer par le client pour son login</summary>
+        public string Challenge = "";
+
+        /// <summary>Utilisateur authentifié, null avant le login</summary>
+        public RepConnectedUser User = null;
+
+        /// <summary>Droits effectifs de l'utilisateur : profil ET licence</summary>
+        public IOLicence.Rights Rights = null;
+
+        /// <summary>Vrai après un login accepté</summary>
+        public bool Authentified
+        {
+            get { return User != null; }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using NetworkLayer.Comm;
+using RepClient;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>The replication service started from its repdconf.xml, as MisaTia starts it.</summary>
+    public class RepDaemonTests
+    {
+        private static TALDABEXPacket Ask(TALDABEXClient Client, string Query)
+        {
+            Client.SendMsg(TALDABEXPacket.BuildQuery(Query));
+            TALDABEXPacket Answer;
+            do
+                Answer = Client.WaitNewMsg(5000);
+            while (Answer.iResponse == 200);
+            return Answer;
+        }
+
+        [Fact]
+        public void WithoutLicenceHelloProfilesAndLoginAreRefused()
+        {
+            string Dir = Path.Combine(Path.GetTempPath(), "repd-test-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dir);
+            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
+            Probe.Start();
+            int Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
+            Probe.Stop();
+
+            RepConfigsCollection Conf = new RepConfigsCollection();
+            Conf.RepServices[0].ListenAddress = "127.0.0.1";
+            Conf.RepServices[0].ListenPort = (short)Port;
+            Conf.RepServices[0].LicencePath = Dir + Path.DirectorySeparatorChar;
+            Conf.RepServices[0].TmpPath = Path.Combine(Dir, "tmp");
+            Conf.SaveToXmlFile(Path.Combine(Dir, "repdconf.xml"));
+
+            RepDaemon.RepServicesFarm Farm = new RepDaemon.RepServicesFarm(Path.Combine(Dir, "repdconf.xml"), new logger.VLogger());
+            Farm.Prepare();
+            Thread Runner = new Thread(Farm.Run);
+            Runner.Start();
+            TALDABEXClient Client = new TALDABEXClient();
+            try
+            {
+                for (int i = 0; i < 50 && !Client.IsConnected; i++)
+                {
+                    try { Client.Open("127.0.0.1", Port); }
+                    catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
+                }
+
+                Assert.Equal(506, Ask(Client, "hello 1").iResponse);
+                Assert.Equal(506, Ask(Client, "profiles").iResponse);
+                Assert.Equal(506, Ask(Client, "login admin x").iResponse);
+                Assert.Equal(250, Ask(Client, "ping").iResponse);
+            }
+            finally
+            {
+                Client.Close();
+                Farm.Stop();
+                Runner.Join(10000);
+                Directory.Delete(Dir, true);
+            }
+            Assert.False(Runner.IsAlive);
+        }
+    }
+}
