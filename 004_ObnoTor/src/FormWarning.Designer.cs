@@ -103,7 +103,7 @@ namespace ObnoTor
             // vButtonClose
             // 
             vButtonClose.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            vButtonClose.ButtonTemplate = VButtonTemplateType.AnnulerForm;
+            vButtonClose.ButtonTemplate = VButtonTemplateType.Close;
             vButtonClose.DialogResult = DialogResult.Cancel;
             vButtonClose.IconSize = 32;
             vButtonClose.Image = null;

@@ -186,7 +186,7 @@ namespace AvTextBox
 			// vButtonFermer
 			// 
 			this.vButtonFermer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Quit;
+			this.vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
 			this.vButtonFermer.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButtonFermer.IconSize = 32;
 			this.vButtonFermer.Image = null;

@@ -948,7 +948,7 @@ namespace Clients
             // vButtonCreaC
             // 
             this.vButtonCreaC.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
-            this.vButtonCreaC.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Creer;
+            this.vButtonCreaC.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
             this.vButtonCreaC.IconSize = 32;
             this.vButtonCreaC.Image = null;
             this.vButtonCreaC.ImageAlign = ContentAlignment.MiddleLeft;
@@ -965,7 +965,7 @@ namespace Clients
             // vButtonModC
             // 
             this.vButtonModC.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
-            this.vButtonModC.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modifier;
+            this.vButtonModC.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vButtonModC.IconSize = 32;
             this.vButtonModC.Image = null;
             this.vButtonModC.ImageAlign = ContentAlignment.MiddleLeft;
@@ -982,7 +982,7 @@ namespace Clients
             // vButtonDelC
             // 
             this.vButtonDelC.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
-            this.vButtonDelC.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+            this.vButtonDelC.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonDelC.IconSize = 32;
             this.vButtonDelC.Image = null;
             this.vButtonDelC.ImageAlign = ContentAlignment.MiddleLeft;
@@ -1016,7 +1016,7 @@ namespace Clients
             // vButtonDelA
             // 
             this.vButtonDelA.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
-            this.vButtonDelA.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+            this.vButtonDelA.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonDelA.IconSize = 32;
             this.vButtonDelA.Image = null;
             this.vButtonDelA.ImageAlign = ContentAlignment.MiddleLeft;
@@ -1033,7 +1033,7 @@ namespace Clients
             // vButtonModA
             // 
             this.vButtonModA.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
-            this.vButtonModA.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modifier;
+            this.vButtonModA.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vButtonModA.IconSize = 32;
             this.vButtonModA.Image = null;
             this.vButtonModA.ImageAlign = ContentAlignment.MiddleLeft;
@@ -1050,7 +1050,7 @@ namespace Clients
             // vButtonCreaA
             // 
             this.vButtonCreaA.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
-            this.vButtonCreaA.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Creer;
+            this.vButtonCreaA.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
             this.vButtonCreaA.IconSize = 32;
             this.vButtonCreaA.Image = null;
             this.vButtonCreaA.ImageAlign = ContentAlignment.MiddleLeft;

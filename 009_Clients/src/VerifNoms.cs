@@ -189,7 +189,7 @@ namespace Clients
             // vButtonTemplateSelect
             // 
             this.vButtonTemplateSelect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplateSelect.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vButtonTemplateSelect.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonTemplateSelect.IconSize = 32;
             this.vButtonTemplateSelect.Image = null;
             this.vButtonTemplateSelect.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

@@ -102,7 +102,7 @@ namespace DesignProgress
             // vClose
             // 
             this.vClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Erase;
+            this.vClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
             this.vClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vClose.IconSize = 32;
             this.vClose.Image = null;
@@ -121,7 +121,7 @@ namespace DesignProgress
             // vOk
             // 
             this.vOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Default;
+            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vOk.IconSize = 32;
             this.vOk.Image = null;

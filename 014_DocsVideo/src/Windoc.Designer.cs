@@ -113,7 +113,7 @@ namespace DocsVideo
             // vButtonTemplate1
             // 
             this.vButtonTemplate1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButtonTemplate1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonTemplate1.IconSize = 32;
             this.vButtonTemplate1.Image = null;

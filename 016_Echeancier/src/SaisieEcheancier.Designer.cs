@@ -588,7 +588,7 @@ namespace Echeancier
             // vButtonSupprimerBonRec
             // 
             this.vButtonSupprimerBonRec.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonSupprimerBonRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+            this.vButtonSupprimerBonRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonSupprimerBonRec.Enabled = false;
             this.vButtonSupprimerBonRec.IconSize = 32;
             this.vButtonSupprimerBonRec.Image = null;
@@ -689,7 +689,7 @@ namespace Echeancier
             // vButtonDelCde
             // 
             this.vButtonDelCde.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonDelCde.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+            this.vButtonDelCde.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonDelCde.Enabled = false;
             this.vButtonDelCde.IconSize = 32;
             this.vButtonDelCde.Image = null;

@@ -1079,7 +1079,7 @@ namespace FicheStock
 			// vButton1
 			// 
 			this.vButton1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButton1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.CancelButton;
+			this.vButton1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vButton1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButton1.IconSize = 32;
 			this.vButton1.Image = null;

@@ -96,7 +96,7 @@ namespace FicheStock
             // vModification
             // 
             this.vModification.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vModification.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ModifierTxt;
+            this.vModification.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vModification.IconSize = 32;
             this.vModification.Image = null;
             this.vModification.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -128,7 +128,7 @@ namespace FicheStock
             // vButton1
             // 
             this.vButton1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButton1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+            this.vButton1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButton1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButton1.IconSize = 32;
             this.vButton1.Image = null;

@@ -38,7 +38,7 @@ namespace IMailer
             // vButtonTemplateCancel
             // 
             this.vButtonTemplateCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Quitter;
+            this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
             this.vButtonTemplateCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonTemplateCancel.IconSize = 32;
             this.vButtonTemplateCancel.Image = null;
@@ -57,7 +57,7 @@ namespace IMailer
             // vButtonTemplateOK
             // 
             this.vButtonTemplateOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Valider;
+            this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonTemplateOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vButtonTemplateOK.IconSize = 32;
             this.vButtonTemplateOK.Image = null;

@@ -176,7 +176,7 @@ namespace Inventaires
 			// vButtonTemplateOK
 			// 
 			this.vButtonTemplateOK.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-			this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.BT_VALIDER;
+			this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
 			this.vButtonTemplateOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.vButtonTemplateOK.IconSize = 32;
 			this.vButtonTemplateOK.Image = null;
@@ -195,7 +195,7 @@ namespace Inventaires
 			// vButtonTemplateCancel
 			// 
 			this.vButtonTemplateCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-			this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.BT_ANNULER;
+			this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vButtonTemplateCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButtonTemplateCancel.IconSize = 32;
 			this.vButtonTemplateCancel.Image = null;

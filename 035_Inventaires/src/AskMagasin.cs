@@ -119,7 +119,7 @@ namespace Inventaires
 			// vButtonTemplateCancel
 			// 
 			this.vButtonTemplateCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.BT_ANNULER;
+			vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			vButtonTemplateCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			vButtonTemplateCancel.IconSize = 32;
 			vButtonTemplateCancel.Image = null;
@@ -138,7 +138,7 @@ namespace Inventaires
 			// vButtonTemplateOK
 			// 
 			this.vButtonTemplateOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.BT_VALIDER;
+			vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
 			vButtonTemplateOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			vButtonTemplateOK.IconSize = 32;
 			vButtonTemplateOK.Image = null;

@@ -455,7 +455,7 @@ namespace Inventaires
 			// vButtonTemplateCreate
 			// 
 			this.vButtonTemplateCreate.Anchor = (( System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left));
-			this.vButtonTemplateCreate.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ButtonCreer;
+			this.vButtonTemplateCreate.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
 			this.vButtonTemplateCreate.IconSize = 32;
 			this.vButtonTemplateCreate.Image = null;
 			this.vButtonTemplateCreate.ImageAlign =System.Drawing.ContentAlignment.MiddleLeft;
@@ -472,7 +472,7 @@ namespace Inventaires
 			// vButtonTemplateClose
 			// 
 			this.vButtonTemplateClose.Anchor = (( System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right));
-			this.vButtonTemplateClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ButtonFermer;
+			this.vButtonTemplateClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
 			this.vButtonTemplateClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButtonTemplateClose.IconSize = 32;
 			this.vButtonTemplateClose.Image = null;
@@ -491,7 +491,7 @@ namespace Inventaires
 			// vButtonTemplateModif
 			// 
 			this.vButtonTemplateModif.Anchor = (( System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left));
-			this.vButtonTemplateModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ButtonModifier;
+			this.vButtonTemplateModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
 			this.vButtonTemplateModif.IconSize = 32;
 			this.vButtonTemplateModif.Image = null;
 			this.vButtonTemplateModif.ImageAlign =System.Drawing.ContentAlignment.MiddleLeft;
@@ -508,7 +508,7 @@ namespace Inventaires
 			// vButtonTemplateDel
 			// 
 			this.vButtonTemplateDel.Anchor = (( System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left));
-			this.vButtonTemplateDel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ButtonSupprimer;
+			this.vButtonTemplateDel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
 			this.vButtonTemplateDel.IconSize = 32;
 			this.vButtonTemplateDel.Image = null;
 			this.vButtonTemplateDel.ImageAlign =System.Drawing.ContentAlignment.MiddleLeft;
@@ -553,7 +553,7 @@ namespace Inventaires
 			// vButtonSelect
 			// 
 			this.vButtonSelect.Anchor = (( System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right));
-			this.vButtonSelect.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ButtonOk;
+			this.vButtonSelect.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Select;
 			this.vButtonSelect.IconSize = 32;
 			this.vButtonSelect.Image = null;
 			this.vButtonSelect.ImageAlign =System.Drawing.ContentAlignment.MiddleLeft;

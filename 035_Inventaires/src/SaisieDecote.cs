@@ -141,7 +141,7 @@ namespace Inventaires
 			// vButtonTemplateValid
 			// 
 			this.vButtonTemplateValid.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonTemplateValid.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Valid;
+			this.vButtonTemplateValid.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
 			this.vButtonTemplateValid.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.vButtonTemplateValid.IconSize = 32;
 			this.vButtonTemplateValid.Image = null;

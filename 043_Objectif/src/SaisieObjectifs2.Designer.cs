@@ -134,7 +134,7 @@ namespace Objectif
             // vFermer
             // 
             this.vFermer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Placard;
+            this.vFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vFermer.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vFermer.IconSize = ((uint)(32u));
             this.vFermer.Image = null;
@@ -153,7 +153,7 @@ namespace Objectif
             // vOk
             // 
             this.vOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Standard;
+            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vOk.IconSize = ((uint)(32u));
             this.vOk.Image = null;
@@ -392,7 +392,7 @@ namespace Objectif
             // vApRepoter
             // 
             this.vApRepoter.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vApRepoter.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vApRepoter.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vApRepoter.IconSize = ((uint)(32u));
             this.vApRepoter.Image = null;
             this.vApRepoter.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -600,7 +600,7 @@ namespace Objectif
             // vApSJour
             // 
             this.vApSJour.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vApSJour.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vApSJour.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vApSJour.IconSize = ((uint)(32u));
             this.vApSJour.Image = null;
             this.vApSJour.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -683,7 +683,7 @@ namespace Objectif
             // vDupliquation
             // 
             this.vDupliquation.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vDupliquation.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vDupliquation.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vDupliquation.IconSize = ((uint)(32u));
             this.vDupliquation.Image = null;
             this.vDupliquation.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -724,7 +724,7 @@ namespace Objectif
             // vButtonDVendeur
             // 
             this.vButtonDVendeur.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonDVendeur.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vButtonDVendeur.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonDVendeur.IconSize = ((uint)(32u));
             this.vButtonDVendeur.Image = null;
             this.vButtonDVendeur.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -813,7 +813,7 @@ namespace Objectif
             // vButtonVentilObj
             // 
             this.vButtonVentilObj.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonVentilObj.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vButtonVentilObj.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonVentilObj.IconSize = ((uint)(32u));
             this.vButtonVentilObj.Image = null;
             this.vButtonVentilObj.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

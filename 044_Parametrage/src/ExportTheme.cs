@@ -131,7 +131,7 @@ namespace Parametrage
             // vButtonTemplateOK
             // 
             this.vButtonTemplateOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Validation;
+            this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonTemplateOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vButtonTemplateOK.IconSize = 32;
             this.vButtonTemplateOK.Image = null;

@@ -51,7 +51,7 @@ namespace Parametrage
             this.bColumnHeader1.Width = 130;
 
             this.vButtonTemplateOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplateOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vButtonTemplateOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonTemplateOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vButtonTemplateOk.IconSize = 32;
             this.vButtonTemplateOk.Image = null;

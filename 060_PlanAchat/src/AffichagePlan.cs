@@ -62,7 +62,7 @@ namespace PlanAchat
              // vClose
              // 
              this.vClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-             this.vClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.BoutonCancel;
+             this.vClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
              this.vClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
              this.vClose.ForeColorLabel = System.Drawing.SystemColors.ControlText;
              this.vClose.HotColorLabel = System.Drawing.Color.Empty;

@@ -534,7 +534,7 @@ namespace Rensaren
             this.SuspendLayout();
 
             this.vButtonTemplate1.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButtonTemplate1.DialogResult = DialogResult.Cancel;
             this.vButtonTemplate1.IconSize = 32;
             this.vButtonTemplate1.Image = null;

@@ -1064,7 +1064,7 @@ namespace SaisieCodeBarres
           // vButtonSupprimerInv
           // 
           this.vButtonSupprimerInv.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonSupprimerInv.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheGauche;
+          this.vButtonSupprimerInv.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
           this.vButtonSupprimerInv.IconSize = 32;
           this.vButtonSupprimerInv.Image = null;
           this.vButtonSupprimerInv.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1081,7 +1081,7 @@ namespace SaisieCodeBarres
           // vButtonModifierInv
           // 
           this.vButtonModifierInv.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonModifierInv.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheDroite;
+          this.vButtonModifierInv.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
           this.vButtonModifierInv.IconSize = 32;
           this.vButtonModifierInv.Image = null;
           this.vButtonModifierInv.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1098,7 +1098,7 @@ namespace SaisieCodeBarres
           // vButtonCreerInv
           // 
           this.vButtonCreerInv.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonCreerInv.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Plus;
+          this.vButtonCreerInv.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
           this.vButtonCreerInv.IconSize = 32;
           this.vButtonCreerInv.Image = null;
           this.vButtonCreerInv.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1279,7 +1279,7 @@ namespace SaisieCodeBarres
           // vButtonSupprimerTra
           // 
           this.vButtonSupprimerTra.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonSupprimerTra.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheGauche;
+          this.vButtonSupprimerTra.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
           this.vButtonSupprimerTra.IconSize = 32;
           this.vButtonSupprimerTra.Image = null;
           this.vButtonSupprimerTra.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1296,7 +1296,7 @@ namespace SaisieCodeBarres
           // vButtonModifierTra
           // 
           this.vButtonModifierTra.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonModifierTra.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheDroite;
+          this.vButtonModifierTra.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
           this.vButtonModifierTra.IconSize = 32;
           this.vButtonModifierTra.Image = null;
           this.vButtonModifierTra.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1313,7 +1313,7 @@ namespace SaisieCodeBarres
           // vButtonCreerTra
           // 
           this.vButtonCreerTra.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonCreerTra.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Plus;
+          this.vButtonCreerTra.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
           this.vButtonCreerTra.IconSize = 32;
           this.vButtonCreerTra.Image = null;
           this.vButtonCreerTra.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1473,7 +1473,7 @@ namespace SaisieCodeBarres
           // vButtonSupprimerRec
           // 
           this.vButtonSupprimerRec.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonSupprimerRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheGauche;
+          this.vButtonSupprimerRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
           this.vButtonSupprimerRec.IconSize = 32;
           this.vButtonSupprimerRec.Image = null;
           this.vButtonSupprimerRec.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1490,7 +1490,7 @@ namespace SaisieCodeBarres
           // vButtonModifierRec
           // 
           this.vButtonModifierRec.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonModifierRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheDroite;
+          this.vButtonModifierRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
           this.vButtonModifierRec.IconSize = 32;
           this.vButtonModifierRec.Image = null;
           this.vButtonModifierRec.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1507,7 +1507,7 @@ namespace SaisieCodeBarres
           // vButtonCreerRec
           // 
           this.vButtonCreerRec.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonCreerRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Plus;
+          this.vButtonCreerRec.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
           this.vButtonCreerRec.IconSize = 32;
           this.vButtonCreerRec.Image = null;
           this.vButtonCreerRec.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1683,7 +1683,7 @@ namespace SaisieCodeBarres
           // vButtonSupprimerRet
           // 
           this.vButtonSupprimerRet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonSupprimerRet.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheGauche;
+          this.vButtonSupprimerRet.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
           this.vButtonSupprimerRet.IconSize = 32;
           this.vButtonSupprimerRet.Image = null;
           this.vButtonSupprimerRet.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1700,7 +1700,7 @@ namespace SaisieCodeBarres
           // vButtonModifierRet
           // 
           this.vButtonModifierRet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonModifierRet.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheDroite;
+          this.vButtonModifierRet.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
           this.vButtonModifierRet.IconSize = 32;
           this.vButtonModifierRet.Image = null;
           this.vButtonModifierRet.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1717,7 +1717,7 @@ namespace SaisieCodeBarres
           // vButtonCreerRet
           // 
           this.vButtonCreerRet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonCreerRet.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Plus;
+          this.vButtonCreerRet.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
           this.vButtonCreerRet.IconSize = 32;
           this.vButtonCreerRet.Image = null;
           this.vButtonCreerRet.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1876,7 +1876,7 @@ namespace SaisieCodeBarres
           // vButtonSupprimerPrix
           // 
           this.vButtonSupprimerPrix.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonSupprimerPrix.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheGauche;
+          this.vButtonSupprimerPrix.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
           this.vButtonSupprimerPrix.IconSize = 32;
           this.vButtonSupprimerPrix.Image = null;
           this.vButtonSupprimerPrix.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1893,7 +1893,7 @@ namespace SaisieCodeBarres
           // vButtonModifierPrix
           // 
           this.vButtonModifierPrix.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonModifierPrix.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FlecheDroite;
+          this.vButtonModifierPrix.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
           this.vButtonModifierPrix.IconSize = 32;
           this.vButtonModifierPrix.Image = null;
           this.vButtonModifierPrix.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1910,7 +1910,7 @@ namespace SaisieCodeBarres
           // vButtonCreerPrix
           // 
           this.vButtonCreerPrix.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-          this.vButtonCreerPrix.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Plus;
+          this.vButtonCreerPrix.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
           this.vButtonCreerPrix.IconSize = 32;
           this.vButtonCreerPrix.Image = null;
           this.vButtonCreerPrix.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

@@ -1102,7 +1102,7 @@ namespace StockIdeal
 			// vButtonSaisieAuto
 			// 
 			this.vButtonSaisieAuto.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonSaisieAuto.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ApplicationButton;
+			this.vButtonSaisieAuto.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Apply;
 			this.vButtonSaisieAuto.IconSize = 32;
 			this.vButtonSaisieAuto.Image = null;
 			this.vButtonSaisieAuto.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

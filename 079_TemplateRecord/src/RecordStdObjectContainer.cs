@@ -202,7 +202,7 @@ namespace TemplateRecord
             // vButtonOk
             // 
             this.vButtonOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vButtonOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vButtonOk.IconSize = 32;
             this.vButtonOk.Image = null;

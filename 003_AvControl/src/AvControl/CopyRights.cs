@@ -137,7 +137,7 @@ namespace AvControl
 			// vButtonTemplateCancel
 			// 
 			this.vButtonTemplateCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Quitte;
+			this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vButtonTemplateCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButtonTemplateCancel.IconSize = 32;
 			this.vButtonTemplateCancel.Image = null;

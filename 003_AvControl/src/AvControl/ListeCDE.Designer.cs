@@ -329,7 +329,7 @@ namespace AvControl
             // vButtonTemplate1
             // 
             this.vButtonTemplate1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.EditColor;
+            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Select;
             this.vButtonTemplate1.IconSize = 8;
             this.vButtonTemplate1.Image = null;
             this.vButtonTemplate1.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

@@ -325,7 +325,7 @@ namespace AvControl {
             // vButtonTemplate1
             // 
             this.vButtonTemplate1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OkOnly;
+            this.vButtonTemplate1.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Select;
             this.vButtonTemplate1.IconSize = 8;
             this.vButtonTemplate1.Image = null;
             this.vButtonTemplate1.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -644,7 +644,7 @@ namespace AvControl {
             // vButtonFermer
             // 
             this.vButtonFermer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+            this.vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButtonFermer.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonFermer.IconSize = 32;
             this.vButtonFermer.Image = null;

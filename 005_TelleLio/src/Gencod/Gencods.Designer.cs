@@ -37,7 +37,7 @@ namespace TelleLio.Gencod
 			// vAnnule
 			// 
 			this.vAnnule.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-			this.vAnnule.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Annuler;
+			this.vAnnule.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vAnnule.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vAnnule.IconSize = 32;
 			this.vAnnule.Image = null;
@@ -56,7 +56,7 @@ namespace TelleLio.Gencod
 			// vOk
 			// 
 			this.vOk.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-			this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Valider;
+			this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
 			this.vOk.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.vOk.IconSize = 32;
 			this.vOk.Image = null;

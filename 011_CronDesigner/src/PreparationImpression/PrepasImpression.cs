@@ -312,7 +312,7 @@ namespace CronDesigner.PreparationImpression
         {            
             // The button's template doubles as the mode flag. It is switched between delete and
             // restore when the selection changes.
-            if (vButtonDelete.ButtonTemplate == VButtonTemplateType.SupprimerTemplate)
+            if (vButtonDelete.ButtonTemplate == VButtonTemplateType.Delete)
                 DeleteRestore(true);
             else
                 DeleteRestore(false);
@@ -459,13 +459,13 @@ namespace CronDesigner.PreparationImpression
                 // The button mode follows only the focused row, not the whole multi-selection.
                 if (Convert.ToInt32(listeAvecBouton1.Items[listeAvecBouton1.Selected].data[listeAvecBouton1.Columns.Count + 1].donnee) == (int)TypeQuarantaine.Supprimer)
                 {
-                    if(vButtonDelete.ButtonTemplate != VButtonTemplateType.RestaurerTemplate)
-                        vButtonDelete.ButtonTemplate = VButtonTemplateType.RestaurerTemplate;
+                    if(vButtonDelete.ButtonTemplate != VButtonTemplateType.Restauration)
+                        vButtonDelete.ButtonTemplate = VButtonTemplateType.Restauration;
                 }
                 else
                 {
-                    if(vButtonDelete.ButtonTemplate != VButtonTemplateType.SupprimerTemplate)
-                        vButtonDelete.ButtonTemplate = VButtonTemplateType.SupprimerTemplate;
+                    if(vButtonDelete.ButtonTemplate != VButtonTemplateType.Delete)
+                        vButtonDelete.ButtonTemplate = VButtonTemplateType.Delete;
                 }
             } 
         }
@@ -777,7 +777,7 @@ namespace CronDesigner.PreparationImpression
             // vButtonClose
             // 
             this.vButtonClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.FermerTemplate;
+            this.vButtonClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButtonClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonClose.IconSize = 32;
             this.vButtonClose.Image = null;
@@ -802,7 +802,7 @@ namespace CronDesigner.PreparationImpression
             // vButtonDelete
             // 
             this.vButtonDelete.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonDelete.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.SupprimerTemplate;
+            this.vButtonDelete.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonDelete.IconSize = 32;
             this.vButtonDelete.Image = null;
             this.vButtonDelete.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

@@ -311,12 +311,12 @@ namespace FicheStock.Modele
           // row keeps the previous criterion as the target of BindWithDiaporama.
           if(CritMod.Quarantaine == TypeQuarantaine.NonQuarantaine)
             {
-            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.ReplicationDelete;
+            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.Delete;
             _CritmodSelected=CritMod;
             }
           else
             {
-            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.ReplicationUnDelete;
+            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.Restauration;
             }
 
           }
@@ -575,7 +575,7 @@ namespace FicheStock.Modele
         // vButtonSupprimer
         // 
         this.vButtonSupprimer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-        this.vButtonSupprimer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ReplicationDelete;
+        this.vButtonSupprimer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
         this.vButtonSupprimer.IconSize = 32;
         this.vButtonSupprimer.Image = null;
         this.vButtonSupprimer.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

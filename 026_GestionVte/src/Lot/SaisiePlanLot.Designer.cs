@@ -573,7 +573,7 @@ namespace GestionVte.Lot
             // vAnnuler
             // 
             this.vAnnuler.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ActionCancel;
+            this.vAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vAnnuler.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vAnnuler.IconSize = 32;
             this.vAnnuler.Image = null;
@@ -592,7 +592,7 @@ namespace GestionVte.Lot
             // vOk
             // 
             this.vOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ActionOk;
+            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vOk.IconSize = 32;
             this.vOk.Image = null;
@@ -1320,7 +1320,7 @@ namespace GestionVte.Lot
             // vSupp
             // 
             this.vSupp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vSupp.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ActionDelete;
+            this.vSupp.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vSupp.IconSize = 32;
             this.vSupp.Image = null;
             this.vSupp.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1400,7 +1400,7 @@ namespace GestionVte.Lot
             // vModif
             // 
             this.vModif.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ActionModify;
+            this.vModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vModif.IconSize = 32;
             this.vModif.Image = null;
             this.vModif.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1610,7 +1610,7 @@ namespace GestionVte.Lot
             // vSupp2
             // 
             this.vSupp2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vSupp2.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ActionDelete;
+            this.vSupp2.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vSupp2.IconSize = 32;
             this.vSupp2.Image = null;
             this.vSupp2.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1675,7 +1675,7 @@ namespace GestionVte.Lot
             // vModif2
             // 
             this.vModif2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vModif2.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ActionModify;
+            this.vModif2.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vModif2.IconSize = 32;
             this.vModif2.Image = null;
             this.vModif2.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

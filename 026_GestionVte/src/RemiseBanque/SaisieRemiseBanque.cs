@@ -654,7 +654,7 @@ namespace GestionVte.RemiseBanque
             this.vAnnuler.UseVisualStyleBackColor = true;
             this.vAnnuler.Click += new EventHandler(this.vAnnuler_Click);
             this.vOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.vOk.ButtonTemplate = VButtonTemplateType.Validate;
+            this.vOk.ButtonTemplate = VButtonTemplateType.OK;
             this.vOk.DialogResult = DialogResult.OK;
             this.vOk.IconSize = 0x20;
             this.vOk.Image = null;

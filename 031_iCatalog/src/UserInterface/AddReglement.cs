@@ -293,7 +293,7 @@ namespace iCatalog.UserInterface
             // vButtonAnnuler
             // 
             this.vButtonAnnuler.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Annuler;
+            this.vButtonAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
             this.vButtonAnnuler.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonAnnuler.IconSize = 32;
             this.vButtonAnnuler.Image = null;
@@ -312,7 +312,7 @@ namespace iCatalog.UserInterface
             // vButtonValider
             // 
             this.vButtonValider.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonValider.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Valider;
+            this.vButtonValider.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vButtonValider.IconSize = 32;
             this.vButtonValider.Image = null;

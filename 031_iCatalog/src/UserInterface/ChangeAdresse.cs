@@ -109,7 +109,7 @@ namespace iCatalog.UserInterface
             // vButtonClose
             // 
             this.vButtonClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+            this.vButtonClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButtonClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonClose.IconSize = 32;
             this.vButtonClose.Image = null;
@@ -128,7 +128,7 @@ namespace iCatalog.UserInterface
             // vButtonSelect
             // 
             this.vButtonSelect.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonSelect.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Selectionner;
+            this.vButtonSelect.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Select;
             this.vButtonSelect.IconSize = 32;
             this.vButtonSelect.Image = null;
             this.vButtonSelect.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

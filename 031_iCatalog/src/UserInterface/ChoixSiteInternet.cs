@@ -216,7 +216,7 @@ namespace iCatalog.UserInterface
 			// vButtonValider
 			// 
 			this.vButtonValider.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
-			this.vButtonValider.ButtonTemplate = VButtonTemplateType.Ok;
+			this.vButtonValider.ButtonTemplate = VButtonTemplateType.OK;
 			this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.vButtonValider.IconSize = 32;
 			this.vButtonValider.Image = null;

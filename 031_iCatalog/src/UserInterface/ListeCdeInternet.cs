@@ -926,7 +926,7 @@ namespace iCatalog.UserInterface
             // vButtonTemplateCreer
             // 
             this.vButtonTemplateCreer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonTemplateCreer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Creer;
+            this.vButtonTemplateCreer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Create;
             this.vButtonTemplateCreer.IconSize = 32;
             this.vButtonTemplateCreer.Image = null;
             this.vButtonTemplateCreer.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -1009,7 +1009,7 @@ namespace iCatalog.UserInterface
             // vButtonTemplateClose
             // 
             this.vButtonTemplateClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonTemplateClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+            this.vButtonTemplateClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vButtonTemplateClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vButtonTemplateClose.IconSize = 32;
             this.vButtonTemplateClose.Image = null;

@@ -621,7 +621,7 @@ namespace iCatalog.UserInterface
 			// vButtonAnnuler
 			// 
 			this.vButtonAnnuler.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Annuler;
+			this.vButtonAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vButtonAnnuler.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButtonAnnuler.IconSize = 32;
 			this.vButtonAnnuler.Image = null;
@@ -640,7 +640,7 @@ namespace iCatalog.UserInterface
 			// vButtonValider
 			// 
 			this.vButtonValider.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonValider.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Valider;
+			this.vButtonValider.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
 			this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.vButtonValider.IconSize = 32;
 			this.vButtonValider.Image = null;
@@ -677,7 +677,7 @@ namespace iCatalog.UserInterface
 			// vButtonSupprimer
 			// 
 			this.vButtonSupprimer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonSupprimer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+			this.vButtonSupprimer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
 			this.vButtonSupprimer.Enabled = false;
 			this.vButtonSupprimer.IconSize = 32;
 			this.vButtonSupprimer.Image = null;

@@ -928,7 +928,7 @@ namespace iCatalog.UserInterface
 		    // vButtonFermer
 		    // 
 		    this.vButtonFermer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-		    this.vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.CancelButton;
+		    this.vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 		    this.vButtonFermer.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 		    this.vButtonFermer.IconSize = 32;
 		    this.vButtonFermer.Image = null;

@@ -226,12 +226,12 @@ namespace MReportDesigner.UI
 				vButtonModify.Enabled = true;
 				if(this.CanModify())
 				{
-					vButtonModify.ButtonTemplate = VButtonTemplateType.BtnStandardModif;
+					vButtonModify.ButtonTemplate = VButtonTemplateType.Modify;
 					vButtonDelete.Enabled = true;
 				}
 				else
 				{
-					vButtonModify.ButtonTemplate = VButtonTemplateType.BtnStandardVisu;
+					vButtonModify.ButtonTemplate = VButtonTemplateType.See;
 					vButtonDelete.Enabled = false;
 				}
 			}

@@ -250,7 +250,7 @@ namespace Parametrage.Controls
             // vOk
             // 
             this.vOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vOk.IconSize = 32;
             this.vOk.Image = null;
@@ -269,7 +269,7 @@ namespace Parametrage.Controls
             // vAnnuler
             // 
             this.vAnnuler.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Annuler;
+            this.vAnnuler.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
             this.vAnnuler.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.vAnnuler.IconSize = 32;
             this.vAnnuler.Image = null;

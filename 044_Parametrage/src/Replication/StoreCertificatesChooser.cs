@@ -191,7 +191,7 @@ namespace Parametrage.Replication
 			// vButtonTemplateCancel
 			// 
 			this.vButtonTemplateCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.VCancel;
+			this.vButtonTemplateCancel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vButtonTemplateCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vButtonTemplateCancel.IconSize = 32;
 			this.vButtonTemplateCancel.Image = null;
@@ -210,7 +210,7 @@ namespace Parametrage.Replication
 			// vButtonTemplateValid
 			// 
 			this.vButtonTemplateValid.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vButtonTemplateValid.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.VValid;
+			this.vButtonTemplateValid.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
 			this.vButtonTemplateValid.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.vButtonTemplateValid.IconSize = 32;
 			this.vButtonTemplateValid.Image = null;

@@ -957,7 +957,7 @@ namespace Parametrage.Replication
       // vButtonTemplate2
       // 
       vButtonTemplate2.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-      vButtonTemplate2.ButtonTemplate = VButtonTemplateType.Annuler;
+      vButtonTemplate2.ButtonTemplate = VButtonTemplateType.Cancel;
       vButtonTemplate2.DialogResult = DialogResult.Cancel;
       vButtonTemplate2.IconSize = 32;
       vButtonTemplate2.Image = null;
@@ -976,7 +976,7 @@ namespace Parametrage.Replication
       // vButtonTemplate1
       // 
       vButtonTemplate1.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-      vButtonTemplate1.ButtonTemplate = VButtonTemplateType.Valider;
+      vButtonTemplate1.ButtonTemplate = VButtonTemplateType.OK;
       vButtonTemplate1.DialogResult = DialogResult.OK;
       vButtonTemplate1.IconSize = 32;
       vButtonTemplate1.Image = null;

@@ -183,7 +183,7 @@ namespace SaisieCodeBarres.ChangementPrix
             // vButtonBrowseModif
             // 
             this.vButtonBrowseModif.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonBrowseModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ModifyLittle;
+            this.vButtonBrowseModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vButtonBrowseModif.IconSize = 32;
             this.vButtonBrowseModif.Image = null;
             this.vButtonBrowseModif.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -200,7 +200,7 @@ namespace SaisieCodeBarres.ChangementPrix
             // vButtonBrowseDel
             // 
             this.vButtonBrowseDel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonBrowseDel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.DeleteLittle;
+            this.vButtonBrowseDel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonBrowseDel.IconSize = 32;
             this.vButtonBrowseDel.Image = null;
             this.vButtonBrowseDel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

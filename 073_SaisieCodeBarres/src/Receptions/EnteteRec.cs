@@ -859,7 +859,7 @@ namespace SaisieCodeBarres.Receptions
             // buttonRemoveCde
             // 
             this.buttonRemoveCde.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
-            this.buttonRemoveCde.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+            this.buttonRemoveCde.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.buttonRemoveCde.IconSize = 32;
             this.buttonRemoveCde.Image = null;
             this.buttonRemoveCde.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -877,7 +877,7 @@ namespace SaisieCodeBarres.Receptions
             // buttonAddCde
             // 
             this.buttonAddCde.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            this.buttonAddCde.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ajouter;
+            this.buttonAddCde.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Add;
             this.buttonAddCde.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonAddCde.IconSize = 32;
             this.buttonAddCde.Image = null;

@@ -234,7 +234,7 @@ namespace SaisieCodeBarres.Transfert
             // buttonRemoveTransfert
             // 
             this.buttonRemoveTransfert.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.buttonRemoveTransfert.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Supprimer;
+            this.buttonRemoveTransfert.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.buttonRemoveTransfert.IconSize = 32;
             this.buttonRemoveTransfert.Image = null;
             this.buttonRemoveTransfert.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -252,7 +252,7 @@ namespace SaisieCodeBarres.Transfert
             // buttonAddTransfert
             // 
             this.buttonAddTransfert.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.buttonAddTransfert.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ajouter;
+            this.buttonAddTransfert.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Add;
             this.buttonAddTransfert.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonAddTransfert.IconSize = 32;
             this.buttonAddTransfert.Image = null;

@@ -818,7 +818,7 @@ namespace SaisieCodeBarres.Transfert
             // vButtonBrowseModif
             // 
             this.vButtonBrowseModif.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonBrowseModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ModifyFiltre;
+            this.vButtonBrowseModif.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
             this.vButtonBrowseModif.IconSize = 32;
             this.vButtonBrowseModif.Image = null;
             this.vButtonBrowseModif.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -835,7 +835,7 @@ namespace SaisieCodeBarres.Transfert
             // vButtonBrowseDel
             // 
             this.vButtonBrowseDel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.vButtonBrowseDel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.DeleteFiltre;
+            this.vButtonBrowseDel.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
             this.vButtonBrowseDel.IconSize = 32;
             this.vButtonBrowseDel.Image = null;
             this.vButtonBrowseDel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

@@ -64,7 +64,7 @@ namespace Ventes.Statistiques
 			// vClose
 			// 
 			this.vClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.vClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Fermer;
+			this.vClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
 			this.vClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.vClose.IconSize = 32;
 			this.vClose.Image = null;
