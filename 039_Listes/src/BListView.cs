@@ -11,7 +11,6 @@ using MelnoBex;
 using TemplateObjet;
 using System.Drawing.Drawing2D;
 using VReport;
-using utilitaires.UAlgorithm;
 
 namespace Listes
 {

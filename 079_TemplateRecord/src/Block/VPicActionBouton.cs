@@ -4,7 +4,6 @@ using TemplateObjet;
 using GestionBaseUtilisateurs;
 using utilitaires;
 using LoadResources;
-using utilitaires.Properties;
 
 namespace TemplateRecord.Block
 {
