@@ -12,6 +12,7 @@ namespace MelnoBex
         LightRaise,
         Warn,
         LightDown,
-        XP
+        XP,
+        Double
     }
 }

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace MelnoBex
+{
+    public class VProgressBar : ProgressBar
+    {
+    }
+}
