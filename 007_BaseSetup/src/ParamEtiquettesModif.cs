@@ -606,7 +606,7 @@ namespace BaseSetup
             // 
             this.buttonEtq2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.buttonEtq2.IconSize = 32U;
+            this.buttonEtq2.IconSize = 32;
             this.buttonEtq2.ImageFromIconPack = null;
             this.buttonEtq2.Location = new System.Drawing.Point(106, 19);
             this.buttonEtq2.MultiLineLabel = true;
@@ -621,7 +621,7 @@ namespace BaseSetup
             // buttonEtq1
             // 
             this.buttonEtq1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.buttonEtq1.IconSize = 32U;
+            this.buttonEtq1.IconSize = 32;
             this.buttonEtq1.ImageFromIconPack = null;
             this.buttonEtq1.Location = new System.Drawing.Point(9, 19);
             this.buttonEtq1.MultiLineLabel = true;
@@ -637,7 +637,7 @@ namespace BaseSetup
             // 
             this.buttonEtq3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.buttonEtq3.IconSize = 32U;
+            this.buttonEtq3.IconSize = 32;
             this.buttonEtq3.ImageFromIconPack = null;
             this.buttonEtq3.Location = new System.Drawing.Point(191, 19);
             this.buttonEtq3.MultiLineLabel = true;

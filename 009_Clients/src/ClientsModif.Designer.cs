@@ -929,7 +929,7 @@ namespace Clients
             // vButtonCheckNames
             // 
             this.vButtonCheckNames.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.vButtonCheckNames.IconSize = MelnoBex.DefaultIconSize.NORMAL;
+            this.vButtonCheckNames.IconSize = 32;
             this.vButtonCheckNames.ImageFromIconPack = null;
             this.vButtonCheckNames.Location = new System.Drawing.Point(174, 34);
             this.vButtonCheckNames.MultiLineLabel = true;

@@ -1238,7 +1238,7 @@ namespace Inventaires
 			this.bStyle1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
 			this.bStyle1.ForeColor = System.Drawing.SystemColors.ControlText;
 			this.bStyle1.IconPackImg = null;
-			this.bStyle1.IconSize = IconSize.x32;
+			this.bStyle1.IconSize = 32;
 			this.bStyle1.SelectBackColor = System.Drawing.SystemColors.Highlight;
 			this.bStyle1.SelectFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.bStyle1.SelectForeColor = System.Drawing.SystemColors.ControlText;
@@ -1251,7 +1251,7 @@ namespace Inventaires
 			this.bStyle2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))));
 			this.bStyle2.ForeColor = System.Drawing.SystemColors.ControlText;
 			this.bStyle2.IconPackImg = null;
-			this.bStyle2.IconSize = IconSize.x32;
+			this.bStyle2.IconSize = 32;
 			this.bStyle2.SelectBackColor = System.Drawing.SystemColors.Highlight;
 			this.bStyle2.SelectFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.bStyle2.SelectForeColor = System.Drawing.SystemColors.ControlText;
@@ -1264,7 +1264,7 @@ namespace Inventaires
 			this.bStyle3.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Italic);
 			this.bStyle3.ForeColor = System.Drawing.SystemColors.ControlText;
 			this.bStyle3.IconPackImg = null;
-			this.bStyle3.IconSize = IconSize.x32;
+			this.bStyle3.IconSize = 32;
 			this.bStyle3.SelectBackColor = System.Drawing.SystemColors.Highlight;
 			this.bStyle3.SelectFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.bStyle3.SelectForeColor = System.Drawing.SystemColors.ControlText;
@@ -1274,7 +1274,7 @@ namespace Inventaires
 			this.vButtonTemplateClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.vButtonTemplateClose.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Cancel;
 			this.vButtonTemplateClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.vButtonTemplateClose.IconSize = IconSize.x32;
+			this.vButtonTemplateClose.IconSize = 32;
 			this.vButtonTemplateClose.Image = null;
 			this.vButtonTemplateClose.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.vButtonTemplateClose.ImageFromIconPack = "Fermer";
@@ -1983,7 +1983,7 @@ namespace Inventaires
 			// vButtonPrepa
 			// 
 			this.vButtonPrepa.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonPrepa.IconSize = IconSize.x32;
+			this.vButtonPrepa.IconSize = 32;
 			this.vButtonPrepa.ImageFromIconPack = null;
 			this.vButtonPrepa.Location = new System.Drawing.Point(12, 478);
 			this.vButtonPrepa.MultiLineLabel = true;
@@ -1997,7 +1997,7 @@ namespace Inventaires
 			// vButtonSaisie
 			// 
 			this.vButtonSaisie.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonSaisie.IconSize = IconSize.x32;
+			this.vButtonSaisie.IconSize = 32;
 			this.vButtonSaisie.ImageFromIconPack = null;
 			this.vButtonSaisie.Location = new System.Drawing.Point(146, 478);
 			this.vButtonSaisie.MultiLineLabel = true;
@@ -2011,7 +2011,7 @@ namespace Inventaires
 			// vButtonAjust
 			// 
 			this.vButtonAjust.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonAjust.IconSize = IconSize.x32;
+			this.vButtonAjust.IconSize = 32;
 			this.vButtonAjust.ImageFromIconPack = null;
 			this.vButtonAjust.Location = new System.Drawing.Point(238, 478);
 			this.vButtonAjust.MultiLineLabel = true;
@@ -2025,7 +2025,7 @@ namespace Inventaires
 			// vButtonEditions
 			// 
 			this.vButtonEditions.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonEditions.IconSize = IconSize.x32;
+			this.vButtonEditions.IconSize = 32;
 			this.vButtonEditions.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.vButtonEditions.ImageFromIconPack = "downmenu";
 			this.vButtonEditions.Location = new System.Drawing.Point(544, 478);
@@ -2040,7 +2040,7 @@ namespace Inventaires
 			// vButtonDecote
 			// 
 			this.vButtonDecote.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonDecote.IconSize = IconSize.x32;
+			this.vButtonDecote.IconSize = 32;
 			this.vButtonDecote.ImageFromIconPack = null;
 			this.vButtonDecote.Location = new System.Drawing.Point(346, 478);
 			this.vButtonDecote.MultiLineLabel = true;
@@ -2054,7 +2054,7 @@ namespace Inventaires
 			// vButtonCloture
 			// 
 			this.vButtonCloture.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.vButtonCloture.IconSize = IconSize.x32;
+			this.vButtonCloture.IconSize = 32;
 			this.vButtonCloture.ImageFromIconPack = null;
 			this.vButtonCloture.Location = new System.Drawing.Point(454, 478);
 			this.vButtonCloture.MultiLineLabel = true;

@@ -136,7 +136,7 @@ namespace Objectif
             this.vFermer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
             this.vFermer.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.vFermer.IconSize = ((uint)(32u));
+            this.vFermer.IconSize = 32;
             this.vFermer.Image = null;
             this.vFermer.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vFermer.ImageFromIconPack = "Fermer";
@@ -155,7 +155,7 @@ namespace Objectif
             this.vOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vOk.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.vOk.IconSize = ((uint)(32u));
+            this.vOk.IconSize = 32;
             this.vOk.Image = null;
             this.vOk.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vOk.ImageFromIconPack = "Ok";
@@ -257,7 +257,7 @@ namespace Objectif
             // 
             // vPlusMois
             // 
-            this.vPlusMois.IconSize = ((uint)(32u));
+            this.vPlusMois.IconSize = 32;
             this.vPlusMois.ImageFromIconPack = "sqlpc_slow";
             this.vPlusMois.Location = new System.Drawing.Point(252, 0);
             this.vPlusMois.MultiLineLabel = true;
@@ -271,7 +271,7 @@ namespace Objectif
             // 
             // vMoinsMois
             // 
-            this.vMoinsMois.IconSize = ((uint)(32u));
+            this.vMoinsMois.IconSize = 32;
             this.vMoinsMois.ImageFromIconPack = "sqlpc_fast";
             this.vMoinsMois.Location = new System.Drawing.Point(274, 0);
             this.vMoinsMois.MultiLineLabel = true;
@@ -309,7 +309,7 @@ namespace Objectif
             this.bSamedi.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bSamedi.ForeColor = System.Drawing.Color.Red;
             this.bSamedi.IconPackImg = null;
-            this.bSamedi.IconSize = ((uint)(32u));
+            this.bSamedi.IconSize = 32;
             // 
             // bSamedi.SelectBackColor
             // 
@@ -328,7 +328,7 @@ namespace Objectif
             this.bSeparateur.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bSeparateur.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bSeparateur.IconPackImg = null;
-            this.bSeparateur.IconSize = ((uint)(32u));
+            this.bSeparateur.IconSize = 32;
             // 
             // bSeparateur.SelectBackColor
             // 
@@ -393,7 +393,7 @@ namespace Objectif
             // 
             this.vApRepoter.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vApRepoter.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-            this.vApRepoter.IconSize = ((uint)(32u));
+            this.vApRepoter.IconSize = 32;
             this.vApRepoter.Image = null;
             this.vApRepoter.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vApRepoter.ImageFromIconPack = "Appliquer";
@@ -601,7 +601,7 @@ namespace Objectif
             // 
             this.vApSJour.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vApSJour.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-            this.vApSJour.IconSize = ((uint)(32u));
+            this.vApSJour.IconSize = 32;
             this.vApSJour.Image = null;
             this.vApSJour.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vApSJour.ImageFromIconPack = "Appliquer";
@@ -684,7 +684,7 @@ namespace Objectif
             // 
             this.vDupliquation.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vDupliquation.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-            this.vDupliquation.IconSize = ((uint)(32u));
+            this.vDupliquation.IconSize = 32;
             this.vDupliquation.Image = null;
             this.vDupliquation.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vDupliquation.ImageFromIconPack = "Appliquer";
@@ -725,7 +725,7 @@ namespace Objectif
             // 
             this.vButtonDVendeur.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vButtonDVendeur.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-            this.vButtonDVendeur.IconSize = ((uint)(32u));
+            this.vButtonDVendeur.IconSize = 32;
             this.vButtonDVendeur.Image = null;
             this.vButtonDVendeur.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vButtonDVendeur.ImageFromIconPack = "Appliquer";
@@ -814,7 +814,7 @@ namespace Objectif
             // 
             this.vButtonVentilObj.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vButtonVentilObj.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-            this.vButtonVentilObj.IconSize = ((uint)(32u));
+            this.vButtonVentilObj.IconSize = 32;
             this.vButtonVentilObj.Image = null;
             this.vButtonVentilObj.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vButtonVentilObj.ImageFromIconPack = "Appliquer";

@@ -14,7 +14,6 @@ using Parametrage.Controls;
 using DalvaFen;
 using RepGestionSQL;
 using Templates;
-using Templates.Search;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using TemplateRecord;

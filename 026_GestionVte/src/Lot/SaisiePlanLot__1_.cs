@@ -15,7 +15,6 @@ using RepGestionBase.Requetes;
 using RepGestionSQL;
 using SelectionUniversel.Forms;
 using Templates;
-using Templates.Accessoire;
 using TemplateRecord;
 using TemplateObjet;
 

@@ -24,7 +24,7 @@ using RepGestionBase.Replication;
 using RepGestionSQL;
 using TemplateObjet;
 using MelnoBex;
-using MelnoBex.AvComboBoxEnum;
+using static MelnoBex.AvComboBoxEnum;
 using MelnoBex.Templates;
 using Parametrage.Properties;
 using System.Linq;
