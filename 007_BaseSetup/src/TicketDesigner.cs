@@ -27,7 +27,6 @@ namespace BaseSetup
     using TemplateObjet.Interfaces;
     using MelnoBex;
     using MelnoBex.Templates;
-    using MelnoBex.VReport_Enums;
     using VReport;
     using VReport.Configuration;
     using VReport.Constantes;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using MelnoBex;
-using MelnoBex.Proprietes;
 using System.Text;
 using System.Drawing;
 using System.Diagnostics;

@@ -16,7 +16,6 @@ using RepGestionSQL;
 using SaisieCodeBarres;
 using TemplateObjet;
 using MelnoBex;
-using MelnoBex.AvTable;
 using MelnoBex.Templates;
 
 namespace Inventaires

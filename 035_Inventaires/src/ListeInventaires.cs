@@ -18,7 +18,6 @@ using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using ExtractionWindow;
 using MelnoBex.Templates;
-using MelnoBex.Util;
 using DalvaFen;
 using DalvaFen.GlobalCodes;
 

@@ -18,7 +18,6 @@ using LoadResources.Langues;
 using logger;
 
 using MelnoBex;
-using MelnoBex.COM;
 using AvControl;
 using VReport.ReportTemplate;
 

@@ -3,9 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ObnoTor;
-using MelnoBex.SCA;
 using MelnoBex.Templates;
-using MelnoBex.Templates.Fonts;
 using vfMessageBox = ObnoTor.vfMessageBox;
 using Port.OpenPort;
 

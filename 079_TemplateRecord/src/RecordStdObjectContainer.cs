@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using MelnoBex.Templates;
 using MelnoBex;
-using MelnoBex.Vvb4ToolBarAccess;
 using logger;
 using DesignProgress;
 using LienSGBDM;

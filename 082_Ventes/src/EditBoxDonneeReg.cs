@@ -9,7 +9,6 @@ using DalvaFen;
 
 using TemplateObjet.API;
 using TemplateObjet.ParamsControl;
-using MelnoBex.Browse;
 
 namespace Ventes
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using TemplateObjet.API;
 using TemplateObjet.ParamsControl;
-using MelnoBex.Browse;
 
 namespace Ventes
 {

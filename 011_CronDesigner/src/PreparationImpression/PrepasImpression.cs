@@ -23,7 +23,6 @@ using System.IO;
 using LoadResources;
 using MelnoBex.Templates;
 using ImpressionDirect.ParamIDirect;
-using MelnoBex.Datagrid;
 using Listes;
 using MelnoBex;
 using DalvaFen;

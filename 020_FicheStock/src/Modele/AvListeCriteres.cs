@@ -21,7 +21,6 @@ using DalvaFen;
 using DalvaFen.ProcedureFormatage;
 using Serveur;
 using MelnoBex;
-using MelnoBex.CalDays;
 using MelnoBex.Templates;
 using Vega2012_v02;
 using VReport;

@@ -15,7 +15,6 @@ using AvIcons;
 using RepGestionSQL;
 using Vega;
 using MelnoBex;
-using MelnoBex.Control;
 using AvControl;
 using dalvaFen;
 using InfosReaders;
