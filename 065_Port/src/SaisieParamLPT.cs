@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ObnoTor;
 using MelnoBex.Templates;
-using vfMessageBox = ObnoTor.vfMessageBox;
 using Port.OpenPort;
 
 namespace Port
