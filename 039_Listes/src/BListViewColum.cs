@@ -17,7 +17,6 @@ using LoadResources;
 using logger;
 
 using MelnoBex;
-using MelnoBex.COM;
 using AvControl;
 using VReport.ReportTemplate;
 

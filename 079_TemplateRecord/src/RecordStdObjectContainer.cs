@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using MelnoBex.Templates;
 using MelnoBex;
-using MelnoBex.Vvb4ToolBarAccess;
 using logger;
 using DesignProgress;
 using LienSGBDM;
@@ -202,7 +201,7 @@ namespace TemplateRecord
             // vButtonOk
             // 
             this.vButtonOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.vButtonOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Ok;
+            this.vButtonOk.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
             this.vButtonOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.vButtonOk.IconSize = 32;
             this.vButtonOk.Image = null;

@@ -19,7 +19,6 @@ using DalvaFen;
 using DalvaFen.ProcedureFormatage;
 using Serveur;
 using MelnoBex;
-using MelnoBex.CalDays;
 using MelnoBex.Templates;
 using Vega2012_v02;
 using VReport;
@@ -310,12 +309,12 @@ namespace FicheStock.Modele
           // row keeps the previous criterion as the target of BindWithDiaporama.
           if(CritMod.Quarantaine == TypeQuarantaine.DeQuarantaine)
             {
-            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.ReplicationDelete;
+            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.Delete;
             _CritmodSelected=CritMod;
             }
           else
             {
-            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.ReplicationUnDelete;
+            vButtonSupprimer.ButtonTemplate= MelnoBex.Templates.VButtonTemplateType.Restauration;
             }
 
           }
@@ -574,7 +573,7 @@ namespace FicheStock.Modele
         // vButtonSupprimer
         // 
         this.vButtonSupprimer.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-        this.vButtonSupprimer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.ReplicationDelete;
+        this.vButtonSupprimer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Delete;
         this.vButtonSupprimer.IconSize = 32;
         this.vButtonSupprimer.Image = null;
         this.vButtonSupprimer.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;

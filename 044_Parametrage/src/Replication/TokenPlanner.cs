@@ -24,7 +24,7 @@ using RepGestionBase.Replication;
 using RepGestionSQL;
 using TemplateObjet;
 using MelnoBex;
-using MelnoBex.AvComboBoxEnum;
+using static MelnoBex.AvComboBoxEnum;
 using MelnoBex.Templates;
 using Parametrage.Properties;
 using System.Linq;
@@ -958,7 +958,7 @@ namespace Parametrage.Replication
       // vButtonTemplate2
       // 
       vButtonTemplate2.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-      vButtonTemplate2.ButtonTemplate = VButtonTemplateType.Annuler;
+      vButtonTemplate2.ButtonTemplate = VButtonTemplateType.Cancel;
       vButtonTemplate2.DialogResult = DialogResult.Cancel;
       vButtonTemplate2.IconSize = 32;
       vButtonTemplate2.Image = null;
@@ -977,7 +977,7 @@ namespace Parametrage.Replication
       // vButtonTemplate1
       // 
       vButtonTemplate1.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-      vButtonTemplate1.ButtonTemplate = VButtonTemplateType.Valider;
+      vButtonTemplate1.ButtonTemplate = VButtonTemplateType.OK;
       vButtonTemplate1.DialogResult = DialogResult.OK;
       vButtonTemplate1.IconSize = 32;
       vButtonTemplate1.Image = null;
