@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+using Parametre;
+using TemplateObjet;
+
+namespace MelnoBex
+{
+    public class VRadioButton : RadioButton, IUpdateIU
+    {
+        public virtual void UpdateIU(UserConfort UserConfort)
+        {
+            if (Parametre.Params.DesignMode) return;
+            ForeColor = CurrentUser.Params.Theme.ParamsCouleurText;
+        }
+    }
+}
