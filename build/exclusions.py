@@ -55,6 +55,10 @@ while True:
         else:
             new_errors.append(line)
             newbad.add(rel)
+    if newbad & set(parked):
+        print("\n".join(sorted(set(new_errors))[:40]))
+        print("a listed file is still compiled: is it outside the projects that read build/exclude.txt?")
+        sys.exit(1)
     if new_errors and "--park-new" in sys.argv:
         print("\n".join(sorted(set(new_errors))[:40]))
         parked += sorted(newbad)
