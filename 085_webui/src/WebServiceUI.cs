@@ -1,5 +1,6 @@
 using EmbeddedHttpServer;
 using EmbeddedHttpServer.Core;
+using Constants = EmbeddedHttpServer.Constants;
 
 using RepGestionBase;
 
@@ -106,7 +107,7 @@ namespace web_ui
         public void OnLogoutRequest(HttpResponse Response, ContexteMetier Context, WebServiceSession Session)
         {
             Session.WebService.Logout(Session);
-            Response.ResponseCode = Constants.HttpResponseCode.Redirection;
+            Response.ResponseCode = Constants.HttpResponseCode.Redirect;
             Response.Location = "/";
         }
         public void OnUIRootRequest(HttpResponse Response, ContexteMetier Context, WebServiceSession Session)

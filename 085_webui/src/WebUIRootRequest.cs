@@ -32,7 +32,7 @@ namespace web_ui
 
                 if (response.Session != null)
                 {
-                    response.ResponseCode = Constants.HttpResponseCode.Redirection;
+                    response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Redirect;
 
                     StringBuilder query = new StringBuilder();
                     foreach (KeyValuePair<string, string> pair in response.Request.QueryData)

@@ -127,7 +127,7 @@ namespace WebServiceCore
                 RepServiceConnector repc = _RepServiceConnector;
                 if (repc == null)
                 {
-                    Log(LogLevel.Notice, @"connexion au service de réplication de référence");
+                    Log(LogLevel.INFO, @"connexion au service de réplication de référence");
                     repc = OnNewRepServiceConnector();
                     repc.Connect(_GeneralTraitment);
                     RepServiceConnectInfos rsInfos = repc.GetRepServiceInformation(_GeneralTraitment);

@@ -77,7 +77,7 @@ namespace WebServiceCore.WebCoreComponents
             }
             else
             {
-                response.ResponseCode = HttpResponseCode.NotFound_404;
+                response.ResponseCode = HttpResponseCode.NotFound;
             }
         }
     }

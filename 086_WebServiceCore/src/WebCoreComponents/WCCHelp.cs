@@ -32,7 +32,7 @@ namespace WebServiceCore.WebCoreComponents
         }
         protected override void OnServe(HttpResponse response, RepGestionBase.ContexteMetier context, WebServiceSession session)
         {
-            response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Ok_200;
+            response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.OK;
             response.ContentType = "text/html;charset=utf-8";
             response.Write("<head><title>");
             response.Write("API/Aide");

@@ -47,7 +47,7 @@ namespace WebServiceCore.WebCoreComponents
             response.Session = this._WebService.Login(response.Request.HttpServer, response.Request.QueryData["username"], response.Request.QueryData["password"], false, out error, null);
             if (error != null)
             {
-                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Forbidden_403;
+                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Forbidden;
                 response.Write(error.Translate());
             }
             else

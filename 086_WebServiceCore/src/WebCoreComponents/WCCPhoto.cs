@@ -128,7 +128,7 @@ namespace WebServiceCore.WebCoreComponents
                 
                 if (response.Request.IfModifiedSince == maxAge)
                 {
-                    response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.NotModified_304;
+                    response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.NotModified;
                 }
                 else
                 {
@@ -141,7 +141,7 @@ namespace WebServiceCore.WebCoreComponents
                 }
             }
             else
-                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.NotFound_404;
+                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.NotFound;
         }
     }
 }

@@ -121,28 +121,28 @@ namespace WebServiceCore.WebCoreComponents
             string format = response.Request.QueryData["format"];
             if (format == null || format == "json")
             {
-                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Ok_200;
+                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.OK;
                 response.ContentType = "text/json; charset=utf-8";
                 var s = new JavaScriptSerializer();
                 response.Write(s.Serialize(data));
             }
             else if (format == "xml")
             {
-                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Ok_200;
+                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.OK;
                 response.ContentType = "text/xml; charset=utf-8";
                 var s = new XmlSerializer(data.GetType());
                 s.Serialize(response, data);
             }
             else
             {
-                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.InternalServerError_500;
+                response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.InternalServerError;
                 response.ContentType = "text/plain; charset=utf-8";
                 response.Write(LoadPack.StringFormat("Format de transmission des données non gérée ({0})", format));
             }
         }
         private void DisplayHelp(HttpResponse response)
         {
-            response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.Ok_200;
+            response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.OK;
             response.ContentType = "text/html; charset=utf-8";
             response.Write("<head><title>");
             response.Write("API/Aide [");

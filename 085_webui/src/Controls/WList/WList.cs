@@ -128,7 +128,7 @@ namespace web_ui.Controls.WList
                         // handler. A missing "s" resets to page 0.
                         if (!int.TryParse(pageStr, out page))
                         {
-                            HTMLDoc.Response.ResponseCode = HttpResponseCode.InternalServerError500;
+                            HTMLDoc.Response.ResponseCode = HttpResponseCode.InternalServerError;
                             return;
                         }
                     }

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using EmbeddedHttpServer;
+using EmbeddedHttpServer.Core;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>The embedded HTTP server (018) as the web service runs it, listening on 127.0.0.1 only.</summary>
+    public class HttpServerTests : IDisposable
+    {
+        class TestServer : HttpServer { }
+
+        class SessionData : IHttpSessionData
+        {
+            public string Name;
+            public bool Disposed;
+            public void Dispose() { Disposed = true; }
+        }
+
+        readonly TestServer _Server = new TestServer();
+        readonly int _Port;
+
+        static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public HttpServerTests()
+        {
+            _Port = FreePort();
+            HttpConfig config = new HttpConfig();
+            config.BindTo = new string[] { "127.0.0.1" };
+            config.Port = _Port;
+            config.PortSSL = FreePort();
+            config.MaxConcurrentRequests = 4;
+            _Server.Configuration = config;
+        }
+
+        public void Dispose()
+        {
+            _Server.Stop(true, 5);
+        }
+
+        class Reply
+        {
+            public int Code;
+            public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            public byte[] Body;
+            public string Text { get { return Encoding.UTF8.GetString(Body); } }
+        }
+
+        static string ReadLine(Stream s)
+        {
+            StringBuilder b = new StringBuilder();
+            int c;
+            while ((c = s.ReadByte()) != -1 && c != '\n')
+                if (c != '\r') b.Append((char)c);
+            return b.ToString();
+        }
+
+        static Reply Read(Stream s)
+        {
+            Reply r = new Reply();
+            r.Code = int.Parse(ReadLine(s).Split(' ')[1]);
+            string line;
+            while ((line = ReadLine(s)) != "")
+            {
+                int i = line.IndexOf(':');
+                r.Headers[line.Substring(0, i)] = line.Substring(i + 1).Trim();
+            }
+            r.Body = new byte[int.Parse(r.Headers["Content-Length"])];
+            for (int read = 0; read < r.Body.Length;)
+                read += s.Read(r.Body, read, r.Body.Length - read);
+            return r;
+        }
+
+        Reply Get(string path, string moreHeaders = "")
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", _Port))
+            {
+                Stream s = client.GetStream();
+                byte[] req = Encoding.ASCII.GetBytes("GET " + path + " HTTP/1.1\r\nHost: localhost\r\n" + moreHeaders + "Connection: close\r\n\r\n");
+                s.Write(req, 0, req.Length);
+                return Read(s);
+            }
+        }
+
+        [Fact]
+        public void ServesADynamicResourceWithItsArguments()
+        {
+            _Server.AddResource(new HttpDynamicResource("/hello", r => r.Write("bonjour {0}", r.Request.QueryData["nom"]), "text/plain; charset=utf-8"));
+            _Server.Start();
+
+            Reply reply = Get("/hello?nom=J%C3%A9r%C3%B4me");
+
+            Assert.Equal(200, reply.Code);
+            Assert.Equal("text/plain; charset=utf-8", reply.Headers["Content-Type"]);
+            Assert.Equal("bonjour Jérôme", reply.Text);
+        }
+
+        [Fact]
+        public void UnknownPathGetsTheNotFoundPage()
+        {
+            _Server.Start();
+
+            Reply reply = Get("/nowhere");
+
+            Assert.Equal(404, reply.Code);
+            Assert.Equal("NotFound", reply.Text);
+        }
+
+        [Fact]
+        public void FailingResourceGetsTheExceptionPage()
+        {
+            _Server.AddResource(new HttpDynamicResource("/boom", r => { throw new InvalidOperationException("panne <totale>"); }));
+            _Server.Start();
+
+            Reply reply = Get("/boom");
+
+            Assert.Equal(500, reply.Code);
+            Assert.Contains("<!-- ##!! ERROR !!## -->", reply.Text);
+            Assert.Contains("panne &lt;totale&gt;", reply.Text);
+        }
+
+        [Fact]
+        public void SessionFollowsItsCookieUntilDestroyed()
+        {
+            SessionData data = new SessionData { Name = "caisse 1" };
+            _Server.AddResource(new HttpDynamicResource("/login", r => r.Session = data));
+            _Server.AddResource(new HttpDynamicResource("/who", r =>
+            {
+                SessionData d = r.Session as SessionData;
+                r.Write(d == null ? "personne" : d.Name);
+            }));
+            _Server.Start();
+
+            string cookie = Get("/login").Headers["Set-Cookie"].Split(';')[0];
+
+            Assert.Equal("caisse 1", Get("/who", "Cookie: " + cookie + "\r\n").Text);
+            Assert.Equal("personne", Get("/who").Text);
+
+            _Server.DestroySession(data);
+
+            Assert.True(data.Disposed);
+            Assert.Equal("personne", Get("/who", "Cookie: " + cookie + "\r\n").Text);
+        }
+
+        [Fact]
+        public void TextIsGzippedWhenTheClientAcceptsIt()
+        {
+            string text = new string('a', 2000);
+            _Server.AddResource(new HttpDynamicResource("/long", r => r.Write(text)));
+            _Server.Start();
+
+            Reply reply = Get("/long", "Accept-Encoding: gzip, deflate\r\n");
+
+            Assert.Equal("gzip", reply.Headers["Content-Encoding"]);
+            using (GZipStream zip = new GZipStream(new MemoryStream(reply.Body), CompressionMode.Decompress))
+            using (StreamReader reader = new StreamReader(zip))
+                Assert.Equal(text, reader.ReadToEnd());
+            Assert.Equal(text, Get("/long").Text);
+        }
+
+        [Fact]
+        public void KeepAliveConnectionServesSeveralRequests()
+        {
+            int count = 0;
+            _Server.AddResource(new HttpDynamicResource("/count", r => r.Write((++count).ToString())));
+            _Server.Start();
+
+            using (TcpClient client = new TcpClient("127.0.0.1", _Port))
+            {
+                Stream s = client.GetStream();
+                byte[] req = Encoding.ASCII.GetBytes("GET /count HTTP/1.1\r\nHost: localhost\r\n\r\n");
+                s.Write(req, 0, req.Length);
+                Reply first = Read(s);
+                s.Write(req, 0, req.Length);
+                Reply second = Read(s);
+
+                Assert.Equal("keep-alive", first.Headers["Connection"]);
+                Assert.Equal("1", first.Text);
+                Assert.Equal("2", second.Text);
+            }
+        }
+    }
+}
