@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using EmbeddedHttpServer;
 using EmbeddedHttpServer.Core;
@@ -169,6 +170,34 @@ namespace Rensaren.Tests
             using (StreamReader reader = new StreamReader(zip))
                 Assert.Equal(text, reader.ReadToEnd());
             Assert.Equal(text, Get("/long").Text);
+
+            Reply deflated = Get("/long", "Accept-Encoding: deflate\r\n");
+            Assert.Equal("deflate", deflated.Headers["Content-Encoding"]);
+            Assert.Equal(0x78, deflated.Body[0]);
+            using (DeflateStream zip = new DeflateStream(new MemoryStream(deflated.Body, 2, deflated.Body.Length - 6), CompressionMode.Decompress))
+            using (StreamReader reader = new StreamReader(zip))
+                Assert.Equal(text, reader.ReadToEnd());
+        }
+
+        [Fact]
+        public void ManifestResourcesAreServedThenNotModified()
+        {
+            Assembly core = typeof(HttpServer).Assembly;
+            string name = Array.Find(core.GetManifestResourceNames(), n => n.StartsWith("SetupRensaren.Resources.Sql."));
+            string expected;
+            using (StreamReader reader = new StreamReader(core.GetManifestResourceStream(name)))
+                expected = reader.ReadToEnd();
+            _Server.AddResourcesFromManifest("/sql", "SetupRensaren.Resources.Sql", core);
+            _Server.Start();
+            string path = "/sql/" + name.Substring("SetupRensaren.Resources.Sql.".Length);
+
+            Reply first = Get(path);
+            Reply again = Get(path, "If-Modified-Since: " + first.Headers["Last-Modified"] + "\r\n");
+
+            Assert.Equal(200, first.Code);
+            Assert.Equal(expected, first.Text);
+            Assert.Equal(304, again.Code);
+            Assert.Empty(again.Body);
         }
 
         [Fact]

@@ -274,15 +274,35 @@ namespace EmbeddedHttpServer.Core
 			output.Flush();
 		}
 
+		/// <summary>
+		/// gzip, ou "deflate" au sens HTTP : le format zlib (entête, données deflate, somme Adler-32)
+		/// </summary>
 		static byte[] Compress(byte[] data, HttpCompressionMethod method)
 		{
 			using (MemoryStream compressed = new MemoryStream())
 			{
-				using (Stream zip = method == HttpCompressionMethod.gzip
-					? (Stream)new GZipStream(compressed, CompressionMode.Compress, true)
-					: new DeflateStream(compressed, CompressionMode.Compress, true))
+				if (method == HttpCompressionMethod.gzip)
 				{
-					zip.Write(data, 0, data.Length);
+					using (GZipStream zip = new GZipStream(compressed, CompressionMode.Compress, true))
+						zip.Write(data, 0, data.Length);
+				}
+				else
+				{
+					compressed.WriteByte(0x78);
+					compressed.WriteByte(0x9C);
+					using (DeflateStream zip = new DeflateStream(compressed, CompressionMode.Compress, true))
+						zip.Write(data, 0, data.Length);
+					uint a = 1, b = 0;
+					foreach (byte d in data)
+					{
+						a = (a + d) % 65521;
+						b = (b + a) % 65521;
+					}
+					uint adler = (b << 16) | a;
+					compressed.WriteByte((byte)(adler >> 24));
+					compressed.WriteByte((byte)(adler >> 16));
+					compressed.WriteByte((byte)(adler >> 8));
+					compressed.WriteByte((byte)adler);
 				}
 				return compressed.ToArray();
 			}

@@ -1,6 +1,4 @@
-using NetworkLayer.Connexion;
 using NetworkLayer.Utilitaires;
-using NetworkLayer.Writing;
 
 using TemplateObjet;
 

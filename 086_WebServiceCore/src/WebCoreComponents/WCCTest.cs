@@ -7,7 +7,6 @@ using TemplateObjet;
 using EmbeddedHttpServer.Core;
 
 using ManagedReports;
-using VReport.Colors;
 using WebServiceCore.WebCoreComponents;
 using PlugIns;
 using RepGestionBase;
