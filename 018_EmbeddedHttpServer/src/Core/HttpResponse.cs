@@ -113,7 +113,8 @@ namespace EmbeddedHttpServer.Core
 				}
 				else
 				{
-					if (_HttpSession == null)
+					// A session destroyed meanwhile (for instance by a login that replaces it) is not reused.
+					if (_HttpSession == null || Request.HttpServer.SearchSession(_HttpSession.Id) != _HttpSession)
 					{
 						_HttpSession = Request.HttpServer.CreateNewSession();
 						_SessionChanged = true;
