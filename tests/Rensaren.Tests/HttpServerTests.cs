@@ -110,6 +110,23 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void PostedFormJoinsTheQueryArguments()
+        {
+            _Server.AddResource(new HttpDynamicResource("/core/login", r => r.Write(r.Request.QueryData["username"] + "/" + r.Request.QueryData["password"] + "/" + r.Request.QueryData["format"])));
+            _Server.Start();
+
+            using (TcpClient client = new TcpClient("127.0.0.1", _Port))
+            {
+                Stream s = client.GetStream();
+                string form = "username=caisse&password=p%26ss+1";
+                byte[] req = Encoding.ASCII.GetBytes("POST /core/login?format=json HTTP/1.1\r\nHost: localhost\r\nContent-Type: application/x-www-form-urlencoded\r\nContent-Length: " + form.Length + "\r\nConnection: close\r\n\r\n" + form);
+                s.Write(req, 0, req.Length);
+
+                Assert.Equal("caisse/p&ss 1/json", Read(s).Text);
+            }
+        }
+
+        [Fact]
         public void UnknownPathGetsTheNotFoundPage()
         {
             _Server.Start();
