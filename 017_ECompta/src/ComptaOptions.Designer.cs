@@ -177,7 +177,7 @@ namespace ECompta
             this.avListEnum1.HeaderVisible = false;
             this.avListEnum1.Location = new System.Drawing.Point(0, 0);
             this.avListEnum1.Name = "avListEnum1";
-            this.avListEnum1.SelectedItem = DalvaFen.JournauxCompta.Ventes;
+            this.avListEnum1.SelectedItem = DalvaFen.JournauxCompta.Vente;
             this.avListEnum1.Size = new System.Drawing.Size(263, 101);
             this.avListEnum1.TabIndex = 1;
             this.avListEnum1.TailleHeader = 20;

@@ -946,7 +946,7 @@ namespace Inventaires
 							// The first save has an empty Ajust_NoEntMulti. The group number is
 							// only known after the replicator answers, further down.
 							ent.Entmulti = Inventaire.Ajust_NoEntMulti;
-							ent.Flag_Type = TypeMvt.INVENTAIRE_CORRECTION;
+							ent.Flag_Type = TypeMvt.Inventaire;
 							ent.MAJ = Convert.ToInt32(OpMaj.NonMisAJour);
 							ent.Multi = true;
 							ent.Date_Ent = Inventaire.Date;

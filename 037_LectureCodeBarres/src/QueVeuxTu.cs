@@ -63,7 +63,7 @@ namespace LectureCodeBarres
 
             public string CodeEan = "";
 
-            public TTypeDeCode TypeCode = TTypeDeCode.Code_Barres;
+            public TTypeDeCode TypeCode = TTypeDeCode.EAN13;
 
             public int Stock = 0;
 
@@ -81,7 +81,7 @@ namespace LectureCodeBarres
 
             public string No_Bon = "";
 
-            public TType_Bon Type_Bon = TType_Bon.A_Valoire;
+            public TType_Bon Type_Bon = TType_Bon.Bon_d_achat;
 
             public decimal Montant = 0;
 
@@ -923,7 +923,7 @@ namespace LectureCodeBarres
                             _RetourArticle.Stock = SqlDataResult.DataReader.GetInt32(17);
                             _RetourArticle.Quarantaine = (TypeQuarantaine)SqlDataResult.DataReader.GetInt32(18);
 
-                            if (_RetourArticle.TypeCode == TTypeDeCode.Ean_13 || _RetourArticle.TypeCode == TTypeDeCode.Ean_128)
+                            if (_RetourArticle.TypeCode == TTypeDeCode.EAN13 || _RetourArticle.TypeCode == TTypeDeCode.CODE128)
                                 _RetourArticle.Code = _RetourArticle.CodeEan;
 
                             #endregion

@@ -228,7 +228,7 @@ namespace piu_Pririfen
                         SqlReq.Append("LEFT JOIN reglement AS r ON(r.no_reglement = m.no_reglement) ");
                         SqlReq.Append("LEFT JOIN vendeur AS v  ON(v.no_vendeur = l.no_vendeur) ");
                         SqlReq.Append("LEFT JOIN carte AS ca ON(ca.no_carte = l.no_carte) ");
-                        SqlReq.AppendFormat("LEFT JOIN bon AS b ON(b.no_bon = m.no_bon AND b.type_bon = {0}) ", (int)TypeBon.ObstacleDebit);
+                        SqlReq.AppendFormat("LEFT JOIN bon AS b ON(b.no_bon = m.no_bon AND b.type_bon = {0}) ", (int)DalvaFen.TType_Bon.EnValeur);
                         SqlReq.AppendFormat("LEFT JOIN code AS bc ON(bc.no_code = b.no_code) ", 0);
                         SqlReq.AppendFormat("WHERE e.no_magasin = '{0}' AND e.date_vte <= '{1}' AND e.date_vte >= date '{1}' - interval '{2} day' AND m.quarantaine = 0 ", _EchapperSQL(NoMagasin), DalvaFen.StringSQL.FormatSQLDate(DateCalcul), _Configuration.NbJours);
                         SqlReq.Append(") ");

@@ -25,7 +25,7 @@ namespace valsaNo
 
         protected override JournauxCompta JournauxCompta
         {
-            get { return JournauxCompta.ESPECE; }
+            get { return JournauxCompta.Cash; }
         }
 
         public JEspece(Data Data)

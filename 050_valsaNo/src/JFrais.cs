@@ -16,7 +16,7 @@ namespace valsaNo
         {
             get
             {
-                return JournauxCompta.Client_Frais;
+                return JournauxCompta.Frais;
             }
         }
 

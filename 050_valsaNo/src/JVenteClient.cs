@@ -22,7 +22,7 @@ namespace valsaNo
         {
             get
             {
-                return JournauxCompta.JVenteClient;
+                return JournauxCompta.Vente;
             }
         }
 

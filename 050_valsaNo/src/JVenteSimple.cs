@@ -16,7 +16,7 @@ namespace valsaNo
 		/// <summary>
 		/// Récupère le type de journal.
 		/// </summary>
-		protected override JournauxCompta	JournauxCompta		{get{return JournauxCompta.JournalVente;}}
+		protected override JournauxCompta	JournauxCompta		{get{return JournauxCompta.VenteSimple;}}
 
 		/// <summary>
 		/// Constructeur.
@@ -327,11 +327,11 @@ namespace valsaNo
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
 			                 "WHERE cc3.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
+			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)LienCompta.SousFamille, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
 			                 "WHERE cc4.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
+			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)LienCompta.SousFamille, (int)SensCompta.Credit);
 			// The net amount is the line total after discount, rounded to 2 decimals, divided
 			// through SDIV by taxe1, and rounded again. It is summed per tax rate and account.
 			SQL.Append("SUM(ROUND(SDIV(ROUND(d.pvt - d.remise, 2), d.taxe1) :: numeric, 2)), ");
@@ -371,11 +371,11 @@ namespace valsaNo
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
 			                 "WHERE cc3.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
+			                 "AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)LienCompta.SousFamille, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
 			                 "WHERE cc4.no_cpt_compte IN(SELECT lc2.no_cpt_compte FROM cpt_liencomptarfs AS lc2 WHERE lc2.no_sous_famille IS null) " + 
-			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkVente, (int)SensCompta.Credit);
+			                 "AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)LienCompta.SousFamille, (int)SensCompta.Credit);
 			
 			// - Deuxième requête : taxes
 			// ---------------------------------
@@ -400,10 +400,10 @@ namespace valsaNo
 			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
-			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
+			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)LienCompta.GroupeTaxe, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
-			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
+			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), '')))), ", (int)LienCompta.GroupeTaxe, (int)SensCompta.Credit);
 			// The tax amount is the rounded gross minus the rounded net. This makes tax plus net
 			// equal the gross exactly for each detail line, with no rounding gap.
 			SQL.Append("SUM(ROUND(d.pvt - d.remise, 2) - ROUND(SDIV(ROUND(d.pvt - d.remise, 2), d.taxe1) :: numeric, 2)), ");
@@ -434,10 +434,10 @@ namespace valsaNo
 			                 "WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
-			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
+			                 "WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)LienCompta.GroupeTaxe, (int)SensCompta.Credit);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
-			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkTaxe, (int)SensCompta.Credit);
+			                 "WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)LienCompta.GroupeTaxe, (int)SensCompta.Credit);
 			
 			// - Troisième requête : règlements
 			// ---------------------------------
@@ -460,10 +460,10 @@ namespace valsaNo
 			SQL.Append("WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
-			                 "WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkReglement);
+			                 "WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
-			                 " WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)CategoryCompta.LinkReglement);
+			                 " WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)LienCompta.Reglements);
 			SQL.Append("SUM(mr.rg), ");
 			SQL.Append("e.no_entvte ");
 			SQL.Append("FROM modreg AS mr ");
@@ -504,10 +504,10 @@ namespace valsaNo
 			SQL.Append("WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 " +
-			                 "WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)CategoryCompta.LinkReglement);
+			                 "WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
 			SQL.AppendFormat("COALESCE(( " +
 			                 "SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 " +
-			                 " WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)CategoryCompta.LinkReglement);
+			                 " WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)LienCompta.Reglements);
 			
 			// Fin de requête - Order By
 			if(!_Data.CronArgsCompta.EntVte)

@@ -39,7 +39,7 @@ namespace Port
       option.XmlFilter = Planche.XMLFilter;
       // True only when every bit of CalculOptions.OptionsPages is set in the planche's options. A
       // partial match gives false.
-      option.Intercalaire = (Planche.CalculOptions & CalculOptions.OptionsPages) == CalculOptions.OptionsPages ? true : false;
+      option.Intercalaire = (Planche.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande ? true : false;
       return option;
     }
   }

@@ -232,7 +232,7 @@ namespace Ventes {
 										bon.Type_Bon = TType_Bon.BonConsommation;
 										break;
 									case ComportementReglement.BonAchat:
-										bon.Type_Bon = TType_Bon.Standart;
+										bon.Type_Bon = TType_Bon.Bon_d_achat;
 										break;
 									case ComportementReglement.ChangeBonAchat:
 										bon.Type_Bon = TType_Bon.BonConsommable;

@@ -12,7 +12,7 @@ namespace AvControl
     public partial class AvBonsSelect : VUserControl
     {
 
-        private TypeBon _TypeBon = TypeBon.CDE;
+        private TypeBon _TypeBon = TypeBon.Commande;
         [System.ComponentModel.Description("Obtient ou définit le type des bons géré par cet objet")]
         [System.ComponentModel.Category("Comportement")]
         public TypeBon TypeBon
@@ -239,11 +239,11 @@ namespace AvControl
         {
             switch (_TypeBon)
             {
-                case TypeBon.CDE:
+                case TypeBon.Commande:
                     return new ListeCDE();
-                case TypeBon.REC:
+                case TypeBon.Mouvement:
                     return new ListeREC();
-                case TypeBon.TRA:
+                case TypeBon.Transfert:
                     return new ListeTRA();
                 default:
                     // A TypeBon value without a lookup list stops both lookup buttons.

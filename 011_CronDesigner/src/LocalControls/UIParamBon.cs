@@ -5,7 +5,7 @@ namespace CronDesigner.LocalControls
 {
     public partial class UIParamBon : MelnoBex.VUserControl
     {
-        private TypeBon _typeBon = TypeBon.BonsCommande;
+        private TypeBon _typeBon = TypeBon.Commande;
         private ParamMvtEdition _args = ParamMvtEdition.VM_None;
         /// <summary>
         /// Reading rebuilds the flags from the checkboxes, so the getter always reflects what the
@@ -26,9 +26,9 @@ namespace CronDesigner.LocalControls
                         // Order slips disable the PAMP option; transfer slips disable the
                         // secondary currency option. Disabling leaves the tick and its flag in
                         // place.
-                        case TypeBon.BonsCommande: vCB_PAMP.Enabled = false; break;
-                        case TypeBon.BonsLivraison: break;
-                        case TypeBon.BonsTransfert: vCheckBoxMSec.Enabled = false; break;
+                        case TypeBon.Commande: vCB_PAMP.Enabled = false; break;
+                        case TypeBon.Mouvement: break;
+                        case TypeBon.Transfert: vCheckBoxMSec.Enabled = false; break;
                     }
                 } finally { ResumeLayout(); }
             } }
@@ -52,20 +52,20 @@ namespace CronDesigner.LocalControls
                 // Starts from zero so that unticked boxes drop their flags; only ticked boxes add
                 // bits back.
                 _args = 0;
-                if (vCB_PAHT.Checked) _args |= ParamMvtEdition.VM_ShwPAHT;
-                if (vCB_PAMP.Checked) _args |= ParamMvtEdition.VM_UsePAMp;
-                if (vCB_PAUHT.Checked) _args |= ParamMvtEdition.VM_ShwPAUHT;
-                if (vCB_PVTTC.Checked) _args |= ParamMvtEdition.VM_ShwPVTTC;
-                if (vCB_PVUHT.Checked) _args |= ParamMvtEdition.VM_ShwPVUHT;
-                if (vCB_DateLiv.Checked) _args |= ParamMvtEdition.VM_ShwDL;
-                if (vCB_Mult.Checked) _args |= ParamMvtEdition.VM_ShwMult;
-                if (vCB_LibMod.Checked) _args |= ParamMvtEdition.VM_ShwLibMod;
-                if (vCB_LibCrit.Checked) _args |= ParamMvtEdition.VM_ShwLibCric;
-                if (vCheckBoxFullRFS.Checked) _args |= ParamMvtEdition.VM_FullRFS;
-                if (vCheckBoxMarque.Checked) _args |= ParamMvtEdition.VM_ShwMarque;
-                if (vCheckBoxMSec.Checked) _args |= ParamMvtEdition.VM_MonnaieSec;
-                if (vCheckBoxCategories.Checked) _args |= ParamMvtEdition.VM_ShwCategs;
-                if (vCheckBoxPVS.Checked) _args |= ParamMvtEdition.VM_UsePVS;
+                if (vCB_PAHT.Checked) _args |= ParamMvtEdition.PANHT;
+                if (vCB_PAMP.Checked) _args |= ParamMvtEdition.REPORTER_PAMP_SUR_DETAIL;
+                if (vCB_PAUHT.Checked) _args |= ParamMvtEdition.PAOHT;
+                if (vCB_PVTTC.Checked) _args |= ParamMvtEdition.PVNTTC;
+                if (vCB_PVUHT.Checked) _args |= ParamMvtEdition.PVOHT;
+                if (vCB_DateLiv.Checked) _args |= ParamMvtEdition.DateLiv;
+                if (vCB_Mult.Checked) _args |= ParamMvtEdition.Mult;
+                if (vCB_LibMod.Checked) _args |= ParamMvtEdition.LibMod;
+                if (vCB_LibCrit.Checked) _args |= ParamMvtEdition.LibCrit;
+                if (vCheckBoxFullRFS.Checked) _args |= ParamMvtEdition.FullRFS;
+                if (vCheckBoxMarque.Checked) _args |= ParamMvtEdition.Marque;
+                if (vCheckBoxMSec.Checked) _args |= ParamMvtEdition.SECONDE_UNITE_MONETAIRE;
+                if (vCheckBoxCategories.Checked) _args |= ParamMvtEdition.LibCat;
+                if (vCheckBoxPVS.Checked) _args |= ParamMvtEdition.PVPromoOHT;
             }
             finally { ResumeLayout(); }
         }
@@ -73,20 +73,20 @@ namespace CronDesigner.LocalControls
         void _post()
         {
             // The "> 0" tests assume every flag is a positive bit of the enum.
-            vCB_PAHT.Checked = (_args & ParamMvtEdition.VM_ShwPAHT) > 0;
-            vCB_PAMP.Checked = (_args & ParamMvtEdition.VM_UsePAMp) > 0;
-            vCB_PAUHT.Checked = (_args & ParamMvtEdition.VM_ShwPAUHT) > 0;
-            vCB_PVTTC.Checked = (_args & ParamMvtEdition.VM_ShwPVTTC) > 0;
-            vCB_PVUHT.Checked = (_args & ParamMvtEdition.VM_ShwPVUHT) > 0;
-            vCB_DateLiv.Checked = (_args & ParamMvtEdition.VM_ShwDL) > 0;
-            vCB_Mult.Checked = (_args & ParamMvtEdition.VM_ShwMult) > 0;
-            vCB_LibMod.Checked = (_args & ParamMvtEdition.VM_ShwLibMod) > 0;
-            vCB_LibCrit.Checked = (_args & ParamMvtEdition.VM_ShwLibCric) > 0;
-            vCheckBoxMarque.Checked = (_args & ParamMvtEdition.VM_ShwMarque) > 0;
-            vCheckBoxFullRFS.Checked = (_args & ParamMvtEdition.VM_FullRFS) > 0;
-            vCheckBoxMSec.Checked = (_args & ParamMvtEdition.VM_MonnaieSec) > 0;
-            vCheckBoxCategories.Checked = (_args & ParamMvtEdition.VM_ShwCategs) > 0;
-            vCheckBoxPVS.Checked = (_args & ParamMvtEdition.VM_UsePVS) > 0;
+            vCB_PAHT.Checked = (_args & ParamMvtEdition.PANHT) > 0;
+            vCB_PAMP.Checked = (_args & ParamMvtEdition.REPORTER_PAMP_SUR_DETAIL) > 0;
+            vCB_PAUHT.Checked = (_args & ParamMvtEdition.PAOHT) > 0;
+            vCB_PVTTC.Checked = (_args & ParamMvtEdition.PVNTTC) > 0;
+            vCB_PVUHT.Checked = (_args & ParamMvtEdition.PVOHT) > 0;
+            vCB_DateLiv.Checked = (_args & ParamMvtEdition.DateLiv) > 0;
+            vCB_Mult.Checked = (_args & ParamMvtEdition.Mult) > 0;
+            vCB_LibMod.Checked = (_args & ParamMvtEdition.LibMod) > 0;
+            vCB_LibCrit.Checked = (_args & ParamMvtEdition.LibCrit) > 0;
+            vCheckBoxMarque.Checked = (_args & ParamMvtEdition.Marque) > 0;
+            vCheckBoxFullRFS.Checked = (_args & ParamMvtEdition.FullRFS) > 0;
+            vCheckBoxMSec.Checked = (_args & ParamMvtEdition.SECONDE_UNITE_MONETAIRE) > 0;
+            vCheckBoxCategories.Checked = (_args & ParamMvtEdition.LibCat) > 0;
+            vCheckBoxPVS.Checked = (_args & ParamMvtEdition.PVPromoOHT) > 0;
         }
     }
 }

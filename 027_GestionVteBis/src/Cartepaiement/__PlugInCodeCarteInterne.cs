@@ -113,7 +113,7 @@ namespace GestionVteBis.Cartepaiement
                                     ra.TypeCode = (TTypeDeCode)SqlDataResult.DataReader.GetInt32(15);
                                     ra.CodeEan = SqlDataResult.DataReader.GetString(16);
                                     //Cas des colonnes identifiées par un n°
-                                    if (ra.TypeCode == TTypeDeCode.Colonne || ra.TypeCode == TTypeDeCode.Ean13) ra.Code = ra.CodeEan;
+                                    if (ra.TypeCode == TTypeDeCode.Colonne || ra.TypeCode == TTypeDeCode.EAN13) ra.Code = ra.CodeEan;
 
                                     // The tag carries the full scanned code and the card
                                     // parameter, not the article code, so later steps can tell

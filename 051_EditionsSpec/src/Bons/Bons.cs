@@ -55,7 +55,7 @@ namespace EditionsSpec.Bons
                 if (UserParams.GetBool("BI_PVUHT")) _params |= ParamMvtEdition.PVOHT;
                 if (UserParams.GetBool("BI_PAHT")) _params |= ParamMvtEdition.PANHT;
                 if (UserParams.GetBool("BI_PVTTC")) _params |= ParamMvtEdition.PVNTTC;
-                if (UserParams.GetBool("BI_PAMP")) _params |= ParamMvtEdition.PAMP;
+                if (UserParams.GetBool("BI_PAMP")) _params |= ParamMvtEdition.REPORTER_PAMP_SUR_DETAIL;
                 if (UserParams.GetBool("BI_DateLiv")) _params |= ParamMvtEdition.DateLiv;
                 if (UserParams.GetBool("BI_Mult")) _params |= ParamMvtEdition.Mult;
                 if (UserParams.GetBool("BI_LibMod")) _params |= ParamMvtEdition.LibMod;

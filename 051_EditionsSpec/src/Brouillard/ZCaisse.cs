@@ -1099,13 +1099,13 @@ namespace EditionsSpec.Brouillard
                             // A bon type other than credit note, deposit or advance is dropped.
                             switch ((TType_Bon)SqlDataResult.DataReader.GetInt32(4))
                             {
-                                case TType_Bon.tb_avoir:
+                                case TType_Bon.Avoirs:
                                     pageResult.ListAvoir.Add(em);
                                     break;
-                                case TType_Bon.tb_arrhes:
+                                case TType_Bon.Arrhes:
                                     pageResult.ListArrhes.Add(em);
                                     break;
-                                case TType_Bon.tb_acompte:
+                                case TType_Bon.Acomptes:
                                     pageResult.ListAcompte.Add(em);
                                     break;
                             }

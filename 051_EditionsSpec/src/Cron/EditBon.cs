@@ -42,10 +42,10 @@ namespace EditionsSpec.Cron
                     case TypeBon.Commande:
                         Bon = new BonsCommande(Environment.UserParams, filters, _Configuration.NoCollection, _Configuration.NoBons);
                         break;
-                    case TypeBon.Livraison:
+                    case TypeBon.Mouvement:
                         Bon = new BonsLivraison(Environment.UserParams, filters, _Configuration.NoCollection, _Configuration.NoBons);
                         break;
-                    case TypeBon.TransfertClient:
+                    case TypeBon.Transfert:
                         Bon = new BonsTransfert(Environment.UserParams, filters, _Configuration.NoCollection, _Configuration.NoBons);
                         ((BonsTransfert)Bon).PrixHT = _Configuration.TraPrixHT;
                         ((BonsTransfert)Bon).PrixReception = _Configuration.TraPrixReception;

@@ -502,7 +502,7 @@ namespace EditionsSpec.Etiquettes
                 //
                 // Ajoute ces éléments à l'analyse si active
                 //
-                if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.IntercalaireCommande) == CalculEtqOptions.IntercalaireCommande)
+                if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande)
                 {
                     EMEditionLevel level = new EMEditionLevel("{ETIQ_NO_ENTETE}");
                     report.Parametres.Levels.Add(level);
@@ -628,7 +628,7 @@ namespace EditionsSpec.Etiquettes
                     //
                     // Tri spécial pour la taille des articles
                     //
-                    if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.ArticleOrderedBySize) == CalculEtqOptions.ArticleOrderedBySize)
+                    if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.ArticleOrderedBySize) == PlancheEtiquettesOptions.ArticleOrderedBySize)
                     {
                         // With size sorting on, these fields are left out of the columns and are
                         // not printed as their own column.
@@ -642,7 +642,7 @@ namespace EditionsSpec.Etiquettes
                         }
                     }
                     //  Gestion de P.U.HC/TC
-                    if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.ArticleHTVAInsteadTVA) == CalculEtqOptions.ArticleHTVAInsteadTVA)
+                    if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.ArticleHTVAInsteadTVA) == PlancheEtiquettesOptions.ArticleHTVAInsteadTVA)
                     {
                         // With tax-excluded display, these two price fields are dropped from the
                         // columns.
@@ -653,7 +653,7 @@ namespace EditionsSpec.Etiquettes
                     }
                     else
                     {
-                        if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.ArticleTVAIntercalDoubled) == CalculEtqOptions.ArticleTVAIntercalDoubled)
+                        if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.ArticleTVAIntercalDoubled) == PlancheEtiquettesOptions.ArticleTVAIntercalDoubled)
                         {
                             //
                             // Lorsque l'on demande explicitement le prix TTC sous la forme #txc1_p, on traite différement
@@ -702,7 +702,7 @@ namespace EditionsSpec.Etiquettes
             {
                 // In separator mode the user's stock sort is ignored: records sort by header code,
                 // then line code, then size order (see the SortUID set below).
-                if ((ConfigurationTravail.TypeGeneration == TypePlanche.BL) && ((ConfigurationTravail.CalculOptions & CalculEtqOptions.IntercalaireCommande) == CalculEtqOptions.IntercalaireCommande))
+                if ((ConfigurationTravail.TypeGeneration == TypePlanche.BL) && ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande))
                 {
                     //
                     // Dans ce cas l'utilisateur sort en mode intercalaire
@@ -793,7 +793,7 @@ namespace EditionsSpec.Etiquettes
                 //
                 // Donne les critères de tri à la bdd ! 
                 //
-                if ((ConfigurationTravail.TypeGeneration == TypePlanche.BL) && ((ConfigurationTravail.CalculOptions & CalculEtqOptions.IntercalaireCommande) == CalculEtqOptions.IntercalaireCommande))
+                if ((ConfigurationTravail.TypeGeneration == TypePlanche.BL) && ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande))
                 {
                     report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { 
 						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_ENTETE}", ReportSortOrder.Asc),
@@ -1046,7 +1046,7 @@ namespace EditionsSpec.Etiquettes
             //
             // Configure le mode d'affichage de la bande en fonction de l'état courant
             //
-            if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.MarqueeInSelection) == CalculEtqOptions.MarqueeInSelection)
+            if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.MarqueeInSelection) == PlancheEtiquettesOptions.MarqueeInSelection)
                 result.ShowMarquee = true;
             else
                 result.ShowMarquee = false;
@@ -1057,7 +1057,7 @@ namespace EditionsSpec.Etiquettes
             //
             // Active/désactive les intercalaires...
             //
-            if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.IntercalaireCommande) == CalculEtqOptions.IntercalaireCommande)
+            if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande)
             {
                 result.FormatEtiqIntercalaire += new PlancheEtiquettesDataSet.FormatEtiqIntercalaireEventHandler(result_FormatEtiqIntercalaire);
                 result.ActiveEtiquetteIntercalaire();
@@ -1091,7 +1091,7 @@ namespace EditionsSpec.Etiquettes
             VReport.Etiquette.PlancheEtiquettesDataSet ds = new PlancheEtiquettesDataSet(Traitment, DbLinker, ParentReport, ConfigurationTravail.Etiquette, RenderCulture);
             // With one page per sort group, a new page starts whenever the "{ETIQ_SORT}" value
             // changes.
-            if ((ConfigurationTravail.CalculOptions & CalculEtqOptions.NewPageAfterOrder) == CalculEtqOptions.NewPageAfterOrder)
+            if ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.NewPageAfterOrder) == PlancheEtiquettesOptions.NewPageAfterOrder)
                 ds.PageBreakOn = "{ETIQ_SORT}";
             else
                 ds.PageBreakOn = "";

@@ -1977,7 +1977,7 @@ namespace sydaZo.GestionCdes
 						System.DateTime.Now, Reader);
 					CalcRbRemise = false;
 					break;
-				case TType_Bon.ChqKDo:
+				case TType_Bon.ChequeCadeaux:
 					Reg = TReglement.CreateOnCR(ComportementReglement.Cheque_Kdo, ComportementReglement.Encaissement,
 						System.DateTime.Now, Reader);
 					CalcRbRemise = false;

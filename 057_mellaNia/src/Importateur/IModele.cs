@@ -1366,7 +1366,7 @@ namespace mellaNia.Importateur
 
             {
 
-                TTypeDeCode typecode = TTypeDeCode.Gencod;
+                TTypeDeCode typecode = TTypeDeCode.EAN13;
 
 
 
@@ -2204,7 +2204,7 @@ namespace mellaNia.Importateur
 
 
 
-            TTypeDeCode typecode = TTypeDeCode.Gencod;
+            TTypeDeCode typecode = TTypeDeCode.EAN13;
 
 
 
@@ -2824,7 +2824,7 @@ namespace mellaNia.Importateur
 
 
 
-            TTypeDeCode typecode = TTypeDeCode.Gencod;
+            TTypeDeCode typecode = TTypeDeCode.EAN13;
 
 
 

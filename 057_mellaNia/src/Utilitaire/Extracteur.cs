@@ -12,8 +12,6 @@ using RepClient;
 using RepClient.Client.Table;
 using RepClient.Utilitaire;
 using DalvaFen;
-using DalvaFen.Client;
-using DalvaFen.Client.Datas;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
 using RepGestionSQL;

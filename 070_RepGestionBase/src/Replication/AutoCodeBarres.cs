@@ -17,7 +17,7 @@ namespace RepGestionBase.Replication
             : base(false)
         {   }
 
-        public AutoCodeBarres(string Masque, TTypeDeCode[] typeDeCode)
+        public AutoCodeBarres(string Masque, params TTypeDeCode[] typeDeCode)
             : this()
         {   _ChampAutoCalcul = "code";
             _Masque = Masque;

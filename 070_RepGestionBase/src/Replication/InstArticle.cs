@@ -184,7 +184,7 @@ namespace RepGestionBase.Replication
                     InstructionInsert ins = new InstructionInsert("code", flse);
                     // A reference code (type 0) with a fixed "00" mask. The TTypeDeCode order here
                     // is Reference first, the reverse of the barcode branch.
-                    ins.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres("00<id>______<key>", new TTypeDeCode[] { TTypeDeCode.Reference, TTypeDeCode.GenCod }) });
+                    ins.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres("00<id>______<key>", new TTypeDeCode[] { TTypeDeCode.Reference, TTypeDeCode.EAN13 }) });
 
                     //-- liaison
                     Fields fls = new Fields();
@@ -217,7 +217,7 @@ namespace RepGestionBase.Replication
                         // of the process.
                         if (Operation._Environment.UserParams.Comportement.MaskGencod == "")
                             Operation._Environment.UserParams.Comportement.MaskGencod = "20<id>______<key>";
-                        ins.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres(Operation._Environment.UserParams.Comportement.MaskGencod, new TTypeDeCode[] { TTypeDeCode.GenCod, TTypeDeCode.Reference }) });
+                        ins.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres(Operation._Environment.UserParams.Comportement.MaskGencod, new TTypeDeCode[] { TTypeDeCode.EAN13, TTypeDeCode.Reference }) });
 
                         //-- liaison
                         Fields fls = new Fields();
@@ -322,7 +322,7 @@ namespace RepGestionBase.Replication
                             InstructionInsert ins = new InstructionInsert("code", flse);
                             // The original mask is passed here, not the LIKE pattern, so the
                             // generator still sees <id> and <key>.
-                            ins.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres(element.MaskGencod, new TTypeDeCode[] { TTypeDeCode.GenCod, TTypeDeCode.Reference }) });
+                            ins.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres(element.MaskGencod, new TTypeDeCode[] { TTypeDeCode.EAN13, TTypeDeCode.Reference }) });
 
                             Fields fls = new Fields();
                             fls.Add(new Field("no_critmod", no_critmod));

@@ -114,7 +114,7 @@ namespace RepGestionBase.Replication
                 string Query = string.Format("SELECT cc.no_critmod, cc.no_libtaille, c.no_code " +
                                                 "FROM code AS c " +
                                                     "LEFT JOIN critcode AS cc ON (cc.no_code = c.no_code) " +
-                                                "WHERE c.code = @p0 AND c.type = '{0}'", (int)TTypeDeCode.CodeBarre);
+                                                "WHERE c.code = @p0 AND c.type = '{0}'", (int)TTypeDeCode.EAN13);
                 // Collects every barcode row with this value together with its model/size link;
                 // the count drives which branch runs.
                 List<_ControlCrit> _ControlCrits = new List<_ControlCrit>();
@@ -217,7 +217,7 @@ namespace RepGestionBase.Replication
                 if(No_Code == "")
                 {
                     _LienCritCode();
-                    this.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres("20<id>______<key>", new TTypeDeCode[] { TTypeDeCode.CodeBarre, default(TTypeDeCode) })});
+                    this.AutoCalCuls.AddRange(new AutoCalCul[] { new AutoCodeBarres("20<id>______<key>", new TTypeDeCode[] { TTypeDeCode.EAN13, default(TTypeDeCode) })});
                     base._WriteSql(Operation, Version, NoReturns);
                 }
                 else

@@ -276,7 +276,7 @@ namespace GestionVte.Lot.ClassWrites
                             Ent.No_Collection = No_Collection;
                             Ent.Coef_Pa = 1;
                             Ent.Date_Ent = DateTime.Today.Date;
-                            Ent.Flag_Type = DalvaFen.TypeMvt.StockInitial;
+                            Ent.Flag_Type = DalvaFen.TypeMvt.InvInitial;
                             Ent.Entmulti = Entmulti;
                             Ent.MAJ = (int)-1;
                             Ent.No_Magasin = lSaisieQte.No_Magasin;

@@ -134,7 +134,7 @@ namespace norteRo.Metier.BaseSetup{
 
             // Choosing the conditional link starts from an empty list, which leaves a single null
             // sub-family row.
-            if (LienCompta != DalvaFen.LienCompta.RFS_CONDITIONNELLE)
+            if (LienCompta != DalvaFen.LienCompta.SousFamille)
                 _NullCptLienComptaRFS();
             else
                 SetCptLienComptaRFS(new List<long>());
@@ -187,7 +187,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_magasin"] = null;
             _CptCompte["no_reglement"] = null;
             _CptCompte["no_groupe_taxe"] = null;
-            _CptCompte["lien"] = (int)LienCompta.FOURNISSEUR;
+            _CptCompte["lien"] = (int)LienCompta.Fournisseur;
             _NullCptLienComptaRFS();
         }
         public void SetCptCompteNoFamilleClient(long No_FamilleClient)
@@ -197,7 +197,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_magasin"] = null;
             _CptCompte["no_reglement"] = null;
             _CptCompte["no_groupe_taxe"] = null;
-            _CptCompte["lien"] = (int)LienCompta.FAMILLECLIENT;
+            _CptCompte["lien"] = (int)LienCompta.Client;
             _NullCptLienComptaRFS();
         }
         /// <summary>
@@ -211,7 +211,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_reglement"] = No_Reglement;
             _CptCompte["no_membre"] = null;
             _CptCompte["no_groupe_taxe"] = null;
-            _CptCompte["lien"] = (int)LienCompta.REGLEMENT;
+            _CptCompte["lien"] = (int)LienCompta.Reglements;
             _NullCptLienComptaRFS();
         }
         public void SetCptCompteNoMembre(long No_Membre)
@@ -221,7 +221,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_reglement"] = null;
             _CptCompte["no_membre"] = No_Membre;
             _CptCompte["no_groupe_taxe"] = null;
-            _CptCompte["lien"] = (int)LienCompta.MEMBRE;
+            _CptCompte["lien"] = (int)LienCompta.Membre;
             _NullCptLienComptaRFS();
         }
         public void SetCptCompteNoGroupeTaxe(long No_Groupe_Taxe)
@@ -231,7 +231,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_reglement"] = null;
             _CptCompte["no_membre"] = null;
             _CptCompte["no_groupe_taxe"] = No_Groupe_Taxe;
-            _CptCompte["lien"] = (int)LienCompta.GROUPETAXE;
+            _CptCompte["lien"] = (int)LienCompta.GroupeTaxe;
             _NullCptLienComptaRFS();
         }
         /// <summary>
@@ -245,7 +245,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_reglement"] = null;
             _CptCompte["no_membre"] = null;
             _CptCompte["no_groupe_taxe"] = null;
-            _CptCompte["lien"] = (int)LienCompta.AUCUN;
+            _CptCompte["lien"] = (int)LienCompta.Aucun;
             _NullCptLienComptaRFS();
         }
         private void _NullCptLienComptaRFS()
@@ -281,7 +281,7 @@ namespace norteRo.Metier.BaseSetup{
             _CptCompte["no_membre"] = null;
             _CptCompte["no_groupe_taxe"] = null;
 
-            _CptCompte["lien"] = (int)LienCompta.RFS_CONDITIONNELLE;
+            _CptCompte["lien"] = (int)LienCompta.SousFamille;
 
             // These are read after the five link columns are nulled above. no_magasin was just set
             // to null here, so rows written below always get a null store. Only no_societe carries
@@ -455,33 +455,33 @@ namespace norteRo.Metier.BaseSetup{
                 RetourGlobal.Add(2);
             switch (GetCptCompteLien())
             {
-                case LienCompta.FAMILLECLIENT:
+                case LienCompta.Client:
                     // A null id is not flagged here. Only an id that is explicitly 0 adds code 3.
                     if (GetCptCompteNoFamilleClient() != null && (long)GetCptCompteNoFamilleClient() == 0)
                         RetourGlobal.Add(3);
                     break;
 
-                case LienCompta.FOURNISSEUR:
+                case LienCompta.Fournisseur:
                     if (GetCptCompteNoFournisseur() != null && (long)GetCptCompteNoFournisseur() == 0)
                         RetourGlobal.Add(3);
                     break;
 
-                case LienCompta.MEMBRE:
+                case LienCompta.Membre:
                     if (GetCptCompteNoMembre() != null && (long)GetCptCompteNoMembre() == 0)
                         RetourGlobal.Add(3);
                     break;
 
-                case LienCompta.GROUPETAXE:
+                case LienCompta.GroupeTaxe:
                     if (GetCptCompteNoGroupeTaxe() != null && (long)GetCptCompteNoGroupeTaxe() == 0)
                         RetourGlobal.Add(3);
                     break;
 
-                case LienCompta.REGLEMENT:
+                case LienCompta.Reglements:
                     if (GetCptCompteNoReglement() != null && (long)GetCptCompteNoReglement() == 0)
                         RetourGlobal.Add(3);
                     break;
 
-                case LienCompta.RFS_CONDITIONNELLE:
+                case LienCompta.SousFamille:
                     if (((TClassTables)_CptCompte.GetTables("cpt_liencomptarfs")).Count == 0)
                         RetourGlobal.Add(3);
                     break;

@@ -81,8 +81,8 @@ namespace RepGestionBase.Utilitaire.TacheCron
 
 		#region Attributs Membres serialisables
 		public CronArgsReport ReportOptions = new CronArgsReport();
-        public TypeBon TBon = TypeBon.BonChat;
-        public DalvaFen.ParamMvtEdition Options = ParamMvtEdition.ListCriteria;
+        public TypeBon TBon = TypeBon.Commande;
+        public DalvaFen.ParamMvtEdition Options = ParamMvtEdition.LibCrit;
         public string NoCollection = "";
         public PlageBon[] NoBons = new PlageBon[0];
         public TypeEditionBon TEditionBon = TypeEditionBon.Bon;
