@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>Barcode keys as DalvaFen computes them for labels and scans.</summary>
+    /// <summary>Barcode keys, and the codes of stored movement and order types, as DalvaFen computes them.</summary>
     public class DalvaFenTests
     {
         [Fact]
@@ -13,6 +13,26 @@ namespace Rensaren.Tests
             Assert.True(CodeBars.VerifCle("9782005885585"));
             Assert.False(CodeBars.VerifCle("9782005885583"));
             Assert.Equal('\0', CodeBars.Cle("97820058855X"));
+        }
+
+        [Fact]
+        public void StoredMovementTypeShowsItsCode()
+        {
+            // entmvt.flag_type as read from the database: a reception on order, an inventory
+            // adjustment, a price change (first type past the stock movements).
+            Assert.Equal("LC", ProcedureFormatage.PTypeRec(null, 2));
+            Assert.Equal("AI", ProcedureFormatage.PTypeRec(null, 131));
+            Assert.Equal("CP", ProcedureFormatage.PTypeRec(null, (int)TypeMvt.Channel));
+            // A value the enum does not name is shown as read.
+            Assert.Equal("999", ProcedureFormatage.PTypeRec(null, 999));
+        }
+
+        [Fact]
+        public void StoredOrderTypeShowsItsCode()
+        {
+            // entcde.flag_type 0 is the standard (season) order; the enum value itself is accepted too.
+            Assert.Equal("SCD", ProcedureFormatage.PTypeCde(null, 0));
+            Assert.Equal("RCD", ProcedureFormatage.PTypeCde(null, TypeCde.TypeAchat));
         }
     }
 }
