@@ -17,7 +17,7 @@ using Vega;
 using MelnoBex;
 using MelnoBex.Control;
 using AvControl;
-using dalvaFen;
+using DalvaFen;
 using InfosReaders;
 using AvTextBox;
 using TemplateRecord;
