@@ -192,7 +192,7 @@ namespace GestionBase.ClassWrite
 
             // Only when a card is linked and the payment method's mode bits equal the card
             // behaviour; for any other mode the card is left untouched.
-            if ((_C_No_CP_Carte != "%nil%") && (_C_No_CP_Carte != "") && (((int)Reglement.ComportementReglement & (int)TypesReglement.IsMode) == ComportementCartePaiement))
+            if ((_C_No_CP_Carte != "%nil%") && (_C_No_CP_Carte != "") && (((int)Reglement.ComportementReglement & (int)ComportementReglement.Type_Reglement) == ComportementCartePaiement))
             {
                 // A single-use card is locked in the same batch as the payment, so it cannot pay a
                 // second time.

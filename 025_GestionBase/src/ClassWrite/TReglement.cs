@@ -83,7 +83,7 @@ namespace GestionBase.ClassWrite
             Reg.Monnaies.Parites.Date_Ref = DateParite;
             // Matches on the mode bits only; for example a flag of IsMode-bits plus other bits
             // still matches if its masked part equals CR.
-            Reg.Read(string.Format("reglement.flag & {0} = '{1}'", (int)TypesReglement.IsMode, (int)CR));
+            Reg.Read(string.Format("reglement.flag & {0} = '{1}'", (int)ComportementReglement.Type_Reglement, (int)CR));
             return Reg;
         }
 
@@ -102,7 +102,7 @@ namespace GestionBase.ClassWrite
             Reg.Monnaies.Parites.Date_Ref = DateParite;
             // Second test requires every bit of Autre to be set on top of the mode match; Autre =
             // 0 makes that test always true.
-            Reg.Read(string.Format("reglement.flag & {0} = '{1}' AND reglement.flag & {2} = '{2}'", (int)TypesReglement.IsMode, (int)CR, (int)Autre));
+            Reg.Read(string.Format("reglement.flag & {0} = '{1}' AND reglement.flag & {2} = '{2}'", (int)ComportementReglement.Type_Reglement, (int)CR, (int)Autre));
             return Reg;
         }
     }

@@ -115,7 +115,7 @@ namespace ImpressionDirect.BandeCaisse
 
                 // Only the three discount types made TODAY are deducted here and remembered, so
                 // the payment loop below does not list them a second time.
-                TModReg tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RegleRemise);
+                TModReg tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.Remise);
                 if (tmr != null && tmr.Quarantaine == TypeQuarantaine.DeQuarantaine)
                 {
                     SommeHt-=tmr.Rg;
@@ -124,7 +124,7 @@ namespace ImpressionDirect.BandeCaisse
                     votModReg.Add(tmr);                    
                 }
 
-                tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RegleRemiseSUP);
+                tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.Remisefidelite);
                 if (tmr != null && tmr.Quarantaine == TypeQuarantaine.DeQuarantaine)
                 {
                     SommeHt -= tmr.Rg;
@@ -133,7 +133,7 @@ namespace ImpressionDirect.BandeCaisse
                     votModReg.Add(tmr);                    
                 }
 
-                tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RegleRemiseINF);
+                tmr = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseAuto);
                 if (tmr != null && tmr.Quarantaine == TypeQuarantaine.DeQuarantaine)
                 {
                     SommeHt -= tmr.Rg;

@@ -235,7 +235,7 @@ namespace ImpressionDirect.Facturette
                 // The header discounts are read in a fixed order (cumulative header, percentage,
                 // amount), and each one found is subtracted from the total and printed as a
                 // negative line.
-                TModReg ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.CumulEnTete);
+                TModReg ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.Remise);
                 if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine))
                 {
                     Somme -= OptionVente.ToConvert(ModReg.Rg);
@@ -245,7 +245,7 @@ namespace ImpressionDirect.Facturette
                     ModReglementRemise.Add(ModReg);
                 }
 
-                ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.CumulativeEnPourcent);
+                ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.Remisefidelite);
                 if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine))
                 {
                     Somme -= OptionVente.ToConvert(ModReg.Rg);
@@ -253,7 +253,7 @@ namespace ImpressionDirect.Facturette
                     ModReglementRemise.Add(ModReg);
                 }
 
-                ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.CumulativeEnMontant);
+                ModReg = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseAuto);
                 if ((ModReg != null) && (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine))
                 {
                     Somme -= OptionVente.ToConvert(ModReg.Rg);

@@ -168,21 +168,21 @@ namespace ImpressionDirect.Facturette {
                 ListeRemise = new System.Collections.Generic.List<GestionBase.ClassWrite.TModReg>();
                 // The Quinto, Sexto and GestionIDir discounts are each subtracted once and
                 // recorded in ListeRemise, so they are left out of the payment-method line.
-                ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Quinto);
+                ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Remise);
                 if (((ModRegRemise != null)
                             && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine)))
                 {
                     tot = (tot - OptionVente.ToConvert(ModRegRemise.Rg));
                     ListeRemise.Add(ModRegRemise);
                 }
-                ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Sexto);
+                ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Remisefidelite);
                 if (((ModRegRemise != null)
                             && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine)))
                 {
                     tot = (tot - OptionVente.ToConvert(ModRegRemise.Rg));
                     ListeRemise.Add(ModRegRemise);
                 }
-                ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.GestionIDir);
+                ModRegRemise = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.RemiseAuto);
                 if (((ModRegRemise != null)
                             && (ModRegRemise.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine)))
                 {

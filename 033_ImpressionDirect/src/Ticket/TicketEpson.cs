@@ -315,7 +315,7 @@ namespace ImpressionDirect.Ticket
                     List<TModReg> remise = new List<TModReg>();
                     // Up to three fixed kinds of discount are each taken off the total before it
                     // is printed, and only while not quarantined.
-                    TModReg _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.PermettreRemise);
+                    TModReg _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.Remise);
                     if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.DeQuarantaine)
                     {
                         acc -= OptionVente.ToConvert(_ModRem.Rg);
@@ -323,7 +323,7 @@ namespace ImpressionDirect.Ticket
                         remise.Add(_ModRem);
                     }
 
-                    _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseAuPaye2);
+                    _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.Remisefidelite);
                     if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.DeQuarantaine)
                     {
                         acc -= OptionVente.ToConvert(_ModRem.Rg);
@@ -331,7 +331,7 @@ namespace ImpressionDirect.Ticket
                         remise.Add(_ModRem);
                     }
 
-                    _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseFinThématique);
+                    _ModRem = LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseAuto);
                     if (_ModRem != null && _ModRem.Quarantaine == TypeQuarantaine.DeQuarantaine)
                     {
                         acc -= OptionVente.ToConvert(_ModRem.Rg);
