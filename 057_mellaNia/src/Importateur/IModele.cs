@@ -1364,7 +1364,7 @@ namespace mellaNia.Importateur
 
             {
 
-                TTypeDeCode typecode = TTypeDeCode.Gencod;
+                TTypeDeCode typecode = TTypeDeCode.EAN13;
 
 
 
@@ -2202,7 +2202,7 @@ namespace mellaNia.Importateur
 
 
 
-            TTypeDeCode typecode = TTypeDeCode.Gencod;
+            TTypeDeCode typecode = TTypeDeCode.EAN13;
 
 
 
@@ -2822,7 +2822,7 @@ namespace mellaNia.Importateur
 
 
 
-            TTypeDeCode typecode = TTypeDeCode.Gencod;
+            TTypeDeCode typecode = TTypeDeCode.EAN13;
 
 
 

@@ -10,8 +10,6 @@ using LoadResources;
 using quaveZa.Common;
 using RepClient;
 using DalvaFen;
-using DalvaFen.Client;
-using DalvaFen.Client.Datas;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
 using RepGestionSQL;

@@ -16,7 +16,7 @@ using RepGestionSQL;
 using Vega;
 using MelnoBex;
 using AvControl;
-using dalvaFen;
+using DalvaFen;
 using InfosReaders;
 using AvTextBox;
 using TemplateRecord;
