@@ -6,7 +6,6 @@ using TemplateObjet;
 using RepGestionSQL;
 using System.Text;
 using DalvaFen;
-using RepGestionSQL.Data;
 using RepGestionBase.Replication;
 
 namespace obteLin

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using GestionBase.ClassWrite;
 using DalvaFen;
-using RepGestionBase.Replication.InstArticle;
+using static RepGestionBase.Replication.InstArticle;
 using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.API;
-using zenbeVex.Report;
 
 namespace zenbeVex
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Permissions;
-using InfosCodeReaders = InfosReaders.CodeReaders;
-using InfosTableReaders = InfosReaders.TableReaders;
-using InfosViewReaders = InfosReaders.ViewReaders;
 using RepBase = RepGestionBase;
 
 namespace zenbeVex

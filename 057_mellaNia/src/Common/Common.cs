@@ -1,16 +1,7 @@
 using System;
 using System.Text;
 using System.ComponentModel;
-using Gestion_Clients;
-using RepGestion_Saisie;
-using EntFactory;
-using LesMouchards;
 using System.Windows.Forms;
-using ConsoResult;
-using BaseUtilitaire;
-using BaseEntrainement;
-using GestionSQL;
-using RepGestion_Basic;
 using System.Data.SqlClient;
 
 namespace mellaNia.Common

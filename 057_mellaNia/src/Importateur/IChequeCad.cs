@@ -21,7 +21,6 @@ using RepGestionBase.Utilitaire;
 using GestionBase;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
-using GestionBase.ClassWrite.StuctureTable.UnionTable;
 using RepGestionSQL;
 using System.Drawing;
 

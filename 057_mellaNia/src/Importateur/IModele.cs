@@ -27,11 +27,9 @@ using GestionBase.ClassWrite;
 
 
 
-using GestionNetwork.NetworkWriter;
 
 using RepGestionSQL;
 
-using RepGestionSQL.GestionSQL;
 
 
 
@@ -56,7 +54,6 @@ using TemplateObjet;
 using LoadResources;
 
 
-using RepGestionSQL.SQLObject;
 
 using Parametre;
 

@@ -6,7 +6,6 @@ using System.Text;
 using DalvaFen;
 using PlugIns;
 using TemplateObjet;
-using Parametre.Langue;
 using RepGestionSQL;
 using RepGestionBase.Replication;
 using GestionBase.ClassWrite;

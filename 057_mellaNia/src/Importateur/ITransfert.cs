@@ -14,7 +14,6 @@ using TemplateObjet.ParamsControl;
 using LoadResources;
 using mellaNia.Common;
 using mellaNia.Utilitaire;
-using PlugIns.Grids;
 using TypeParametre = TemplateObjet.ParamsControl.TypeParametre;
 
 namespace mellaNia.Importateur

@@ -7,7 +7,6 @@ using logger;
 using GestionBase.ClassWrite;
 using IOLicence;
 using LoadResources;
-using quaveZa.Common;
 using RepClient;
 using DalvaFen;
 using RepGestionBase.Replication;
@@ -17,7 +16,6 @@ using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using mellaNia.Common;
 using mellaNia.EDI;
-using RepGestionBase.Utilitaire.IImportEDIs;
 using API = TemplateObjet.API;
 
 namespace mellaNia.Utilitaire

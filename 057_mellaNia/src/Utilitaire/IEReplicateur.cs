@@ -11,9 +11,7 @@ using LoadResources;
 using RepGestionSQL;
 using RepGestionBase;
 using RepGestionBase.Utilitaire;
-using RepGestionBase.SimpleOperation;
 
-using RepGestionBase.Common;
 using RepGestionBase.Replication;
 
 using logger;
