@@ -1,6 +1,4 @@
 using NetworkLayer;
-using NetworkLayer.Mails;
-using NetworkLayer.Mails.EmailFormated;
 using DalvaFen;
 using RepGestionBase;
 using RepGestionBase.Replication;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using RepGestionBase.Replication;
-using RepMetier.CMetier;
+using static RepMetier.CMetier;
 using DalvaFen;
 using GestionBase;
 using RepMetier;
@@ -26,7 +26,7 @@ namespace sydaZo
 
         #region Propriétés et accesseurs
 
-        protected override TPluginTable PluginTable
+        protected internal override TPluginTable PluginTable
         {
             get { return _PSiModele; }
         }

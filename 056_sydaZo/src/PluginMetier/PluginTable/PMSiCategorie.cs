@@ -6,7 +6,7 @@ using logger;
 using DalvaFen;
 using RepGestionBase.Replication;
 using RepMetier;
-using RepMetier.CMetier;
+using static RepMetier.CMetier;
 
 namespace sydaZo.PluginMetier.PluginTable
 {
@@ -50,7 +50,7 @@ namespace sydaZo.PluginMetier.PluginTable
       }
     }
 
-    protected override TPluginTable PluginTable { get { return _PSiCategorie; } }
+    protected internal override TPluginTable PluginTable { get { return _PSiCategorie; } }
 
     #endregion
 

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using DalvaFen;
 using RepGestionBase.Replication;
 using RepMetier;
-using RepMetier.CMetier;
+using static RepMetier.CMetier;
 
 namespace sydaZo.PluginMetier.PluginTable
 {
@@ -113,7 +113,7 @@ namespace sydaZo.PluginMetier.PluginTable
 		#endregion
 
 		#region Protected
-		protected override TPluginTable PluginTable { get { return this._PSiFamille; } }
+		protected internal override TPluginTable PluginTable { get { return this._PSiFamille; } }
 		#endregion
 
 		#region GetSiFamille

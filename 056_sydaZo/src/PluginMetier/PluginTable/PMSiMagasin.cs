@@ -71,7 +71,7 @@ namespace sydaZo.PluginMetier.PluginTable
 			};
 		}
 
-		protected override RepMetier.TPluginTable PluginTable { get { return _PSiMagasin; } }
+		protected internal override RepMetier.TPluginTable PluginTable { get { return _PSiMagasin; } }
 
 		public string GetSiMagasinLibelle(GefSiMagasin MagicSiMagasin)
 		{ return (string)_Parent.GetTables(_Table)[MagicSiMagasin]["libelle"]; }

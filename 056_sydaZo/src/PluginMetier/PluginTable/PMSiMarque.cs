@@ -69,7 +69,7 @@ namespace sydaZo.PluginMetier.PluginTable
 			};
 		}
 
-		protected override RepMetier.TPluginTable PluginTable { get { return _PSiMarque; } }
+		protected internal override RepMetier.TPluginTable PluginTable { get { return _PSiMarque; } }
 
 		public string GetSiMarqueSummary(GefSiMarque MagicSiMarque)
 		{ return (string)_Parent.GetTables(_Table)[MagicSiMarque]["summary"]; }

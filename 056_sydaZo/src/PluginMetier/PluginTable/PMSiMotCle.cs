@@ -74,7 +74,7 @@ namespace sydaZo.PluginMetier.PluginTable
             };
         }
 
-        protected override TPluginTable PluginTable
+        protected internal override TPluginTable PluginTable
         {
             get { return _PSiMotCle; }
         }

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using DalvaFen;
 using RepGestionBase.Replication;
 using RepMetier;
-using RepMetier.CMetier;
+using static RepMetier.CMetier;
 
 namespace sydaZo.PluginMetier.PluginTable
 {
@@ -110,7 +110,7 @@ namespace sydaZo.PluginMetier.PluginTable
 		#endregion
 
 		#region Protected
-		protected override TPluginTable PluginTable { get { return this._PSiSousFamille; } }
+		protected internal override TPluginTable PluginTable { get { return this._PSiSousFamille; } }
 		#endregion
 
 		#region GetSiSousFamille
