@@ -490,7 +490,7 @@ namespace evleNex
 						                if (SqlDataResult.DataReader.IsDBNull(3))
 						                {
 						                    _LogWriterAdd(LoadPack.StringFormat("Code barres [{0}] inexistant", donneTraMaj.Code),
-						                                  Typeligne.Attention);
+						                                  Typeligne.Warning);
 						                    continue;
 						                }
 						                else
@@ -572,7 +572,7 @@ namespace evleNex
 						                                                        donneTraMaj.Niveau3.Style(), donneTraMaj.Niveau4.Style()),
 						                            donneTraMaj.Taille.ToUpper(), donneTraMaj.No_MagasinD, donneTraMaj.No_MagasinC,
 						                            iQteAffecte, QteNonAffecte, donneTraMaj.Code.Trim()),
-						                        Typeligne.Attention);
+						                        Typeligne.Warning);
 						                    nbNonAffecte++;
 						                    break;
 						                }
@@ -672,7 +672,7 @@ namespace evleNex
 																donneTraMaj.No_MagasinC, iQte,
 																ProcedureFormatage.PCode(null,
 																													donneTraMaj.QteTransferts[iLigneTransfert].
-																															Code_Ent), donneTraMaj.QteTransferts[iLigneTransfert].No_Collection, donneTraMaj.QteTransferts[iLigneTransfert].QteDemander,donneTraMaj.Code.Trim()), Typeligne.Attention);
+																															Code_Ent), donneTraMaj.QteTransferts[iLigneTransfert].No_Collection, donneTraMaj.QteTransferts[iLigneTransfert].QteDemander,donneTraMaj.Code.Trim()), Typeligne.Warning);
 											}
 
 											// Lines after the current one received nothing. They
@@ -691,7 +691,7 @@ namespace evleNex
 																donneTraMaj.No_MagasinC, 0,
 																ProcedureFormatage.PCode(null,
 																													donneTraMaj.QteTransferts[j].
-																															Code_Ent), donneTraMaj.QteTransferts[j].No_Collection, donneTraMaj.QteTransferts[j].QteDemander), Typeligne.Attention);
+																															Code_Ent), donneTraMaj.QteTransferts[j].No_Collection, donneTraMaj.QteTransferts[j].QteDemander), Typeligne.Warning);
 											}
 						        }
 
@@ -745,7 +745,7 @@ namespace evleNex
 								if (op2 == OpMaj.TraiteCorrectement)
 									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée", fichier), Typeligne.Information);
 								else
-									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée mais partielle", fichier), Typeligne.Attention);
+									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée mais partielle", fichier), Typeligne.Warning);
 
 							}
 						}

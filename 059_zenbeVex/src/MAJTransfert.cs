@@ -56,13 +56,13 @@ namespace zenbeVex
             // The caller passes "" when no request was created, so a null codeEntDT only occurs if
             // a scalar read converted to null.
             if (codeEntCde == null && codeEntDT == null)
-                logWriter.Add(LoadResources.LoadPack.Translate("Toutes les quantités n'ont pas pu être transférées, le transfert de ces dernières a été annulé. Consultez le bon de transfert pour obtenir le détail."), Typeligne.AvecImportanceMajeure);
+                logWriter.Add(LoadResources.LoadPack.Translate("Toutes les quantités n'ont pas pu être transférées, le transfert de ces dernières a été annulé. Consultez le bon de transfert pour obtenir le détail."), Typeligne.Warning);
             else if (codeEntCde == null && codeEntDT != null)
-                logWriter.Add(LoadResources.LoadPack.StringFormat("Toutes les quantités n'ont pas pu être transférées, leur demande de transfert a été reportée dans la demande numéro «{0}». Consultez le bon de transfert pour obtenir le détail.", codeEntDT), Typeligne.AvecImportanceMajeure);
+                logWriter.Add(LoadResources.LoadPack.StringFormat("Toutes les quantités n'ont pas pu être transférées, leur demande de transfert a été reportée dans la demande numéro «{0}». Consultez le bon de transfert pour obtenir le détail.", codeEntDT), Typeligne.Warning);
             else if (codeEntCde != null && codeEntDT != null)
-                logWriter.Add(LoadResources.LoadPack.StringFormat("Toutes les quantités n'ont pas pu être transférées, leur demande de transfert a été reportée dans la demande numéro «{0}» et les bons de commande «{1}» ont été générés. Consultez les bons pour obtenir le détail.", codeEntDT, DalvaFen.StringSQL.GenerationIN(codeEntCde)), Typeligne.AvecImportanceMajeure);
+                logWriter.Add(LoadResources.LoadPack.StringFormat("Toutes les quantités n'ont pas pu être transférées, leur demande de transfert a été reportée dans la demande numéro «{0}» et les bons de commande «{1}» ont été générés. Consultez les bons pour obtenir le détail.", codeEntDT, DalvaFen.StringSQL.GenerationIN(codeEntCde)), Typeligne.Warning);
             else if (codeEntCde != null && codeEntDT == null)
-                logWriter.Add(LoadResources.LoadPack.StringFormat("Toutes les quantités n'ont pas pu être transférées, les bons de commande «{0}» ont été générés. Consultez les bons pour obtenir le détail.", DalvaFen.StringSQL.GenerationIN(codeEntCde)), Typeligne.AvecImportanceMajeure);
+                logWriter.Add(LoadResources.LoadPack.StringFormat("Toutes les quantités n'ont pas pu être transférées, les bons de commande «{0}» ont été générés. Consultez les bons pour obtenir le détail.", DalvaFen.StringSQL.GenerationIN(codeEntCde)), Typeligne.Warning);
         }
 
         protected override void RunInsideLog(LogWriter logWriter)

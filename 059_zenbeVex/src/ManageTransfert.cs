@@ -784,7 +784,7 @@ namespace zenbeVex
                     if (newLigne != null)
                     {
                         if (ligne.bMonnaiesDifferentes)
-                            _LogWriter.Add(LoadPack.StringFormat("Vous avez effectué un transfert entre deux magasins ayant des monnaies différentes : du magasin «{0}» vers «{1}»", ligne.MagE.ToString(this.UserParams), ligne.MagR.ToString(this.UserParams)), Typeligne.ATTENTION);
+                            _LogWriter.Add(LoadPack.StringFormat("Vous avez effectué un transfert entre deux magasins ayant des monnaies différentes : du magasin «{0}» vers «{1}»", ligne.MagE.ToString(this.UserParams), ligne.MagR.ToString(this.UserParams)), Typeligne.Warning);
                         // A header that has not been saved yet gives an empty number here.
                         newLigne.No_EntTra = _EnteteTra.No_Interne;
                         _EnteteTra.LigTras.Add(newLigne);
@@ -958,13 +958,13 @@ namespace zenbeVex
             if (filteredLignes.Count == 0)
             {
                 if (logWriter != null)
-                    logWriter.Add(LoadPack.Translate("Aucune ligne de transfert à mettre à jour !"), Typeligne.ATTENTION);
+                    logWriter.Add(LoadPack.Translate("Aucune ligne de transfert à mettre à jour !"), Typeligne.Warning);
             }
             else
             {
                 if(logWriter != null)
                     foreach (ManageTransfertLigne ligne in filteredLignes)
-                        logWriter.Add(LoadPack.StringFormat("La ligne «{0}» va être mise à jour...", ligne.LibelleCodeLigne), Typeligne.INFORMATION);
+                        logWriter.Add(LoadPack.StringFormat("La ligne «{0}» va être mise à jour...", ligne.LibelleCodeLigne), Typeligne.Information);
 
                 //va chercher les qtes en stocks (avant la maj des articles)
                 Dictionary<string, Int32> QteStockEDic = new Dictionary<string, int>();

@@ -529,7 +529,7 @@ namespace zenbeVex
                     _Detail.PAC = _Detail.Article.PA;
                 }
 
-                logWriter.Add(string.Format("Le prix d'achat de l'article de taille {0} dans le magasin «{1}» a été affecté depuis l'article émetteur.", currTaille, magR.Libelle), RepGestionBase.Utilitaire.Typeligne.INFORMATION);
+                logWriter.Add(string.Format("Le prix d'achat de l'article de taille {0} dans le magasin «{1}» a été affecté depuis l'article émetteur.", currTaille, magR.Libelle), RepGestionBase.Utilitaire.Typeligne.Information);
             }
             else
             {
@@ -543,11 +543,11 @@ namespace zenbeVex
                     _Detail.PAC = _Detail.Article.PA;
                     _Detail.PVC = gp.PVA;
 
-                    logWriter.Add(string.Format("Le prix d'achat de l'article de taille {0} dans le magasin «{1}» a été affecté depuis un article similaire. Il se peut que le prix ne soit pas le bon.", currTaille, magR.Libelle), RepGestionBase.Utilitaire.Typeligne.ATTENTION);
+                    logWriter.Add(string.Format("Le prix d'achat de l'article de taille {0} dans le magasin «{1}» a été affecté depuis un article similaire. Il se peut que le prix ne soit pas le bon.", currTaille, magR.Libelle), RepGestionBase.Utilitaire.Typeligne.Warning);
                 }
                 else
                 {
-                    logWriter.Add(string.Format("Aucun prix n'a pu être trouvé pour l'article de taille {0} dans le magasin «{1}»", currTaille, magR.Libelle), RepGestionBase.Utilitaire.Typeligne.ERREUR);
+                    logWriter.Add(string.Format("Aucun prix n'a pu être trouvé pour l'article de taille {0} dans le magasin «{1}»", currTaille, magR.Libelle), RepGestionBase.Utilitaire.Typeligne.Erreur);
                 }
             }
         }

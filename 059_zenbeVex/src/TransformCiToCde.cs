@@ -331,7 +331,7 @@ namespace zenbeVex
                         }
 
                         logWriter.Add(LoadPack.StringFormat("Ligne «{0}» à destination du magasin [(MAG {1})] convertie.",
-                            DalvaFen.ProcedureFormatage.PCode(Parametre.CurrentUser.Params, Convert.ToInt64(ligne_cli.CodeLigne)), ligne_cli.NoMagasinR), Typeligne.Succes);
+                            DalvaFen.ProcedureFormatage.PCode(Parametre.CurrentUser.Params, Convert.ToInt64(ligne_cli.CodeLigne)), ligne_cli.NoMagasinR), Typeligne.Information);
                     }
                 }
 

@@ -267,7 +267,7 @@ namespace mellaNia.TacheCron
                     }
                     else
                     {
-                        _LogWriter.Add(LoadPack.StringFormat("Le fichier \"{0}\" ne correspond pas au bon format", inf.Name), Typeligne.avertissement);
+                        _LogWriter.Add(LoadPack.StringFormat("Le fichier \"{0}\" ne correspond pas au bon format", inf.Name), Typeligne.Warning);
                         continue;
                     }
                     #endregion
@@ -334,7 +334,7 @@ namespace mellaNia.TacheCron
                     {
                         // Files[0] always exists, since a group is created only when its first
                         // file is added.
-                        _LogWriter.Add(LoadPack.StringFormat("Aucun modèle trouvé pour la photo \"{0}\"", DonnePhoto.Files[0].FileName), Typeligne.avertissement);
+                        _LogWriter.Add(LoadPack.StringFormat("Aucun modèle trouvé pour la photo \"{0}\"", DonnePhoto.Files[0].FileName), Typeligne.Warning);
                     }
                 }
                 #endregion
@@ -389,7 +389,7 @@ namespace mellaNia.TacheCron
 
             // Set after the log is written, so the final error level reflects everything logged
             // during the run.
-            if (this._LogWriter.NiveauErreur != Typeligne.OK) OutArgs.IsError = true;
+            if (this._LogWriter.NiveauErreur != Typeligne.Information) OutArgs.IsError = true;
 
             FilterBalise mbf = new FilterBalise(CronTraitment, SqlConnection, Environment.UserParams, Environment.UserRights, "");
             mbf.HyperLiens = false;
@@ -567,7 +567,7 @@ namespace mellaNia.TacheCron
 
         private void _Message(string Msg)
         {
-            _LogWriter.Add(Msg, Typeligne.info);
+            _LogWriter.Add(Msg, Typeligne.Information);
         }
 
         private static string _SqlLiteral(string Value)
@@ -627,7 +627,7 @@ namespace mellaNia.TacheCron
                 this._LogWriter.Add(e.Message.
                     Replace("\n", "<br/>") + "<br/>" +
                     "<br/><i>" + e.Source.Replace("\n", "<br/>") +
-                    e.StackTrace.Replace("\n", "<br/>") + "</i>", Typeligne.erreur);
+                    e.StackTrace.Replace("\n", "<br/>") + "</i>", Typeligne.Erreur);
                 e = e.InnerException;
             }
         }

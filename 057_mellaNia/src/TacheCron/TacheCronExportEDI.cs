@@ -156,7 +156,7 @@ namespace mellaNia.TacheCron
 
          // Any log level other than NORMAL, including one set by the caught exception, marks the
          // run as failed.
-         if (oParam.IEReplicateur.LogWriter.NiveauErreur != Typeligne.NORMAL) OutArgs.IsError = true;
+         if (oParam.IEReplicateur.LogWriter.NiveauErreur != Typeligne.Information) OutArgs.IsError = true;
 
          //---------------------------------------------------------------
          // Copie du journal HTML sous forme de pièce jointe.

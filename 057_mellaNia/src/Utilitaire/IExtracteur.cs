@@ -146,7 +146,7 @@ namespace mellaNia.Utilitaire
 		/// <param name="Msg"></param>
 		public void Message(string Msg)
 		{
-			LogWriter.Add(Msg,Typeligne.Msg);
+			LogWriter.Add(Msg,Typeligne.Information);
 		}
 		
 		/// <summary>
@@ -157,7 +157,7 @@ namespace mellaNia.Utilitaire
 		{
 			while (e!=null)
 			{
-				this.LogWriter.Add(e.Message.Replace("\n","<br/>") + "<br/><br/><i>" + e.Source.Replace("\n","<br/>") + e.StackTrace.Replace("\n","<br/>") + "</i>", Typeligne.Err);
+				this.LogWriter.Add(e.Message.Replace("\n","<br/>") + "<br/><br/><i>" + e.Source.Replace("\n","<br/>") + e.StackTrace.Replace("\n","<br/>") + "</i>", Typeligne.Erreur);
 				e = e.InnerException;
 			}
 		}
