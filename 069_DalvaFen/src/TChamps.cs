@@ -36,6 +36,14 @@ namespace DalvaFen
             set { List[index] = value; }
         }
 
+        /// <summary>
+        /// L'élément de cette référence (nom de table, de champ...), null s'il n'existe pas
+        /// </summary>
+        public T this[string Reference]
+        {
+            get { return ReturnObject(Reference); }
+        }
+
         public int Add(T value)
         {
             string Ref = value.Reference;

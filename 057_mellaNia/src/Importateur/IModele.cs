@@ -2384,14 +2384,14 @@ namespace mellaNia.Importateur
 
 
 
-                        string grille = SqlDataResult.DataReader.GetString(2);
+                        string no_grille = SqlDataResult.DataReader.GetString(2);
 
 
 
-                        if (listGrille.ContainsKey(grille))
+                        if (listGrille.ContainsKey(no_grille))
                         {
 
-                            currGrille = listGrille[grille];
+                            currGrille = listGrille[no_grille];
 
                         }
                         else
@@ -2399,7 +2399,7 @@ namespace mellaNia.Importateur
 
                             currGrille = new Dictionary<string, _ITaille>();
 
-                            listGrille.Add(grille, currGrille);
+                            listGrille.Add(no_grille, currGrille);
 
                         }
 

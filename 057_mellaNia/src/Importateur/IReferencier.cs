@@ -54,7 +54,7 @@ namespace mellaNia.Importateur
                 // A fresh log is opened in interactive mode or when none exists yet; in batch mode
                 // an existing log is reused, so several files share one log.
                 if (_IExtracteur.Graphique || _IExtracteur.LogWriter == null)
-                    _IExtracteur.LogWriter = new LogWriter(LoadPack.StringFormat("Importation : {0}", TypeImport.ReturnDescription()), TypeLogApplicatif.Importation);
+                    _IExtracteur.LogWriter = new LogWriter(LoadPack.StringFormat("Importation : {0}", EnumDescription.ReturnDescription(TypeImport)), TypeLogApplicatif.Importation);
                 Init(Source);
 
                 // Only in batch mode, a file already processed is skipped and reported rather than

@@ -211,7 +211,7 @@ namespace mellaNia.Importateur
 				{
 					InfoTable InfoVendeur = this._IExtracteur.InfoTables["vendeur"];
 					DescriptionChamp DescriptionCodeVendeur = InfoVendeur.Champs["code_vendeur"];
-					No_Caissier = IExtracteur.DonneeMoiLeNoDe(Source, string.Format(this._RVendeur, _EchapperSQL(this.ALaBonneTaille(InfoChampIntermediate1.Champ, DescriptionCodeVendeur))));
+					No_Caissier = IExtracteur.DonneeMoiLeNoDe(Source, string.Format(_RVendeur, _EchapperSQL(this.ALaBonneTaille(InfoChampIntermediate1.Champ, DescriptionCodeVendeur))));
 					if ((No_Caissier == ""))
 					{
 						MessageErr(LoadResources.LoadPack.StringFormat("Le code vendeur {0} n\'existe pas", this.ALaBonneTaille(InfoChampIntermediate1.Champ, DescriptionCodeVendeur)));
@@ -375,7 +375,7 @@ namespace mellaNia.Importateur
 				{
 					InfoTable InfoVendeur = this._IExtracteur.InfoTables["vendeur"];
 					DescriptionChamp DescriptionCodeVendeur = InfoVendeur.Champs["code_vendeur"];
-					NewDetail.No_Vendeur = IExtracteur.DonneeMoiLeNoDe(Source, string.Format(this._RVendeur, _EchapperSQL(this.ALaBonneTaille(InfoChampSimple.Champ, DescriptionCodeVendeur))));
+					NewDetail.No_Vendeur = IExtracteur.DonneeMoiLeNoDe(Source, string.Format(_RVendeur, _EchapperSQL(this.ALaBonneTaille(InfoChampSimple.Champ, DescriptionCodeVendeur))));
 					if ((NewDetail.No_Vendeur == ""))
 					{
 						MessageErr(LoadResources.LoadPack.StringFormat("Le code vendeur {0} n\'existe pas", this.ALaBonneTaille(InfoChampSimple.Champ, DescriptionCodeVendeur)));
@@ -828,7 +828,7 @@ namespace mellaNia.Importateur
 										{
 											if ((this._InfoImportation[mellaNia.Common.OptionImportion.RFSRensaren].TBool == mellaNia.Common.TBool.False))
 											{
-												Detail.No_Sous_Famille = this.IExtracteur.DonneeMoiLeNoDe(Reader, string.Format(this._RSousFamille, _EchapperSQL(Detail.Sous_Famille), this._No_Param_Referencier));
+												Detail.No_Sous_Famille = this.IExtracteur.DonneeMoiLeNoDe(Reader, string.Format(_RSousFamille, _EchapperSQL(Detail.Sous_Famille), this._No_Param_Referencier));
 											}
 											if ((!this._AModifier(Detail.No_Sous_Famille)))
 											{
