@@ -990,7 +990,7 @@ namespace zenbeVex
 
                 // A follow-up is built only when remaining quantities are requested; otherwise
                 // only the update of this transfer is returned.
-                if ((args.Options & (MiseAJourOptions.CdeReliquat)) > 0)
+                if ((args.Options & (OptionsMiseAJour.GenererDemandeTransfertAvecReliquats)) > 0)
                 {
                     Dictionary<MiseAJourEntCdeKey, InstructionInsert> entcde = new Dictionary<MiseAJourEntCdeKey, InstructionInsert>();
                     Dictionary<MiseAJourLigCdeKey, InstructionInsert> ligcde = new Dictionary<MiseAJourLigCdeKey, InstructionInsert>();
@@ -1003,7 +1003,7 @@ namespace zenbeVex
                     // Maps each brand to the first supplier in the priority list that carries it.
                     // The reader callback also appends suppliers not in that list, after the
                     // priority ones.
-                    if ((args.Options & (MiseAJourOptions.Quand_mem_fourpriorite)) > 0)
+                    if ((args.Options & (OptionsMiseAJour.GenererCommandesFournisseur)) > 0)
                     {
                         priorite_modele = new Dictionary<string, string>();
                         Dictionary<string, List<string>> reliquatsMarqueFournisseurs = new Dictionary<string, List<string>>();
@@ -1089,7 +1089,7 @@ namespace zenbeVex
                                     newDetailToRecv.QteNonTransfereeApresMiseAJour);
                             }
 
-                            if ((args.Options & (MiseAJourOptions.Quand_mem_fourpriorite)) > 0)
+                            if ((args.Options & (OptionsMiseAJour.GenererCommandesFournisseur)) > 0)
                             {
                                 foreach (ManageTransfertDetail detailManageTransfert in ligne)
                                 {
