@@ -6,6 +6,7 @@ using System.Data;
 using InfosReaders;
 using DalvaFen;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 
 #endregion using
 

@@ -4,7 +4,6 @@ using System.Text;
 
 using RepGestionBase.Replication;
 using RepGestionSQL;
-using RepMetier.Views;
 using LoadResources;
 using TemplateObjet;
 using DalvaFen;

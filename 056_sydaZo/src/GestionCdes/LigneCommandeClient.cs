@@ -7,6 +7,7 @@ using System.Collections;
 
 using LoadResources;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using InfosReaders;
 using DalvaFen;
 

@@ -7,14 +7,12 @@ using TemplateObjet.ParamsControl;
 using DalvaFen;
 using RepGestionBase;
 using RepGestionSQL;
-using RepGestionBase.BaseFonctions;
 using RepGestionBase.Utilitaire;
 using RepGestionBase.Utilitaire.TacheCron;
 using RepGestionBase.Replication;
 using RepMetier;
 using IOLicence;
 using PlugIns;
-using PlugIns.HopWindowExtentions;
 using LoadResources;
 
 using sydaZo.GestionCdes;

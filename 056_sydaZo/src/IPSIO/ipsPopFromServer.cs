@@ -7,17 +7,14 @@ using System.Data;
 
 using logger;
 using RepGestionBase;
-using RepGestionBase.Comm;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
 using RepGestionSQL;
-using sydaZo.Exportation;
 using sydaZo.Importation;
 using sydaZo.Importation.Requests;
 using GestionBase.ClassWrite;
 using TravailSetting;
 using InfosReaders;
-using RepGestionSQL.TacheCron;
 using TemplateObjet;
 using LoadResources;
 using NetworkLayer.Utilitaires;

@@ -8,9 +8,7 @@ using RepGestionBase;
 using RepGestionBase.Utilitaire.TacheCron;
 using RepGestionBase.Replication;
 using RepMetier;
-using RepGestionBase.BaseFonctions;
 using PlugIns;
-using PlugIns.HopWindowExtentions;
 using LoadResources;
 using IOLicence;
 

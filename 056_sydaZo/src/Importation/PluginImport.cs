@@ -1,11 +1,7 @@
 using PlugIns;
-using PlugIns.HopWindowExtentions;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using RepGestionBase;
-using RepGestionBase.BaseFonctions.Entreprise;
-using RepGestionBase.BaseFonctions.Gestion;
-using RepGestionBase.BaseFonctions.Stock;
 using DalvaFen;
 using RepMetier;
 using IOLicence;

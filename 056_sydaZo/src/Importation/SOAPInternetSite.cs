@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Text;
 using TemplateObjet;
 using RepGestionBase;
-using RepGestionBase.Comm;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
 using RepGestionSQL;

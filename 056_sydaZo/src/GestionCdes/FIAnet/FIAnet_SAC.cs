@@ -8,23 +8,15 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Globalization;
 
-using GestionArticle;
-using GestionClient;
-using GestionVente;
-using GestionRef;
-using GestionBonCde;
 using TemplateObjet;
-using SousTraitant;
 using Parametrage;
-using GestionStock;
-using GestionEncourFianet;
 
 using DalvaFen;
 
 using GestionBase;
 using RepMetier;
 using RepGestionBase;
-using RepGestionBase.API;
+using TemplateObjet.API;
 using RepGestionBase.Replication;
 using RepGestionSQL;
 using InfosReaders;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RepMetier;
+using static RepMetier.CMetier;
 
 using log = logger;
 using lp = LoadResources.LoadPack;
