@@ -158,7 +158,7 @@ namespace sydaZo.Bons
             double S1;
             // Sender block: shop name, the web site name in lower case, the shop address and
             // phone. Recipient block: customer name, shipping address and email.
-            S1 = HeaderBlocPut(Evaluate, _bons.Magasin.Libelle, "(" + _CurrentColis.Commande.SiteInternet.Libelle.ToLower() + ")\r\n" +
+            S1 = HeaderBlocPut(Evaluate, _bons.Magasin.Libelle, "(" + _CurrentColis.Commande.SiteInternet.Nom.ToLower() + ")\r\n" +
                 GetAddrBlock(_bons.Magasin.Adresse1, _bons.Magasin.Adresse2, _bons.Magasin.Adresse3, _bons.Magasin.CodePostal,
                     _bons.Magasin.Ville), _bons.Magasin.Telephone, PageBounds.Left, PageBounds.Top + Count, W);
 

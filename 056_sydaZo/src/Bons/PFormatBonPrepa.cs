@@ -234,7 +234,7 @@ namespace sydaZo.Bons
 		{
 			StringBuilder sbTexte = new StringBuilder();
 
-			sbTexte.Append(_CurrentCde.SiteInternet.Libelle);
+			sbTexte.Append(_CurrentCde.SiteInternet.Nom);
 
 			// The customer's remark appears only when it is non-empty, on its own line after the
 			// site label.
