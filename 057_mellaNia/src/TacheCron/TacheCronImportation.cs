@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 
 using RepGestionBase.Utilitaire;
 using RepGestionBase.Utilitaire.TacheCron;
+using IMessage = RepGestionBase.Utilitaire.IMessage;
 using logger;
 using LoadResources;
 using NetworkLayer;
