@@ -386,7 +386,7 @@ namespace mellaNia.ExportationEDI
             Query.Append("LEFT JOIN modele AS m ON(c.no_modele = m.no_modele) ");
             Query.Append("LEFT JOIN lienfourmarque AS lfm ON(m.no_marque = lfm.no_marque) ");
             Query.Append("LEFT JOIN critcode AS cc ON(cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille) ");
-            Query.AppendFormat("LEFT JOIN code AS co ON(cc.no_code = co.no_code AND co.type = '{0}') ", (int)CODEBARRE.CODE);
+            Query.AppendFormat("LEFT JOIN code AS co ON(cc.no_code = co.no_code AND co.type = '{0}') ", (int)TTypeDeCode.EAN13);
             string noFournisseur = Convert.ToString(_ParamExportEdi.CronArgsExportEDI.No_Fournisseur).Replace("'", "''");
             // Restricts to non-quarantined models and criteria of the configured stores, supplier
             // and brands.
