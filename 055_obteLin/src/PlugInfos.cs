@@ -18,7 +18,7 @@ namespace obteLin
             // with the scheduled operations right.
             return new PluginEntry[] {
                 new PluginCronTache(LoadPack.Translate("Travaux d'historique"), typeof(TacheHistorique), "Historique.ArgsHistorique, Historique", LoadPack.Translate("Historiques"),
-                CSTRights.HOperationsProgrammees)
+                CSTRights.Admin_Historique)
                 };
         }
     }

@@ -13,7 +13,6 @@ using RepGestionSQL;
 using sydaZo.Importation;
 using sydaZo.Importation.Requests;
 using GestionBase.ClassWrite;
-using TravailSetting;
 using InfosReaders;
 using TemplateObjet;
 using LoadResources;
