@@ -8,12 +8,10 @@ using System.Xml.Serialization;
 using logger;
 using LoadResources;
 using NetworkLayer;
-using NetworkLayer.Config;
 using NetworkLayer.Utilitaires;
 using DalvaFen;
 using RepGestionBase;
 using RepGestionBase.Replication;
-using RepGestionBase.Revision;
 using RepGestionBase.Utilitaire;
 using RepGestionBase.Utilitaire.IMessage;
 using RepGestionBase.Utilitaire.TacheCron;
@@ -492,7 +490,7 @@ namespace evleNex
 						                if (SqlDataResult.DataReader.IsDBNull(3))
 						                {
 						                    _LogWriterAdd(LoadPack.StringFormat("Code barres [{0}] inexistant", donneTraMaj.Code),
-						                                  Typeligne.Attention);
+						                                  Typeligne.Warning);
 						                    continue;
 						                }
 						                else
@@ -574,7 +572,7 @@ namespace evleNex
 						                                                        donneTraMaj.Niveau3.Style(), donneTraMaj.Niveau4.Style()),
 						                            donneTraMaj.Taille.ToUpper(), donneTraMaj.No_MagasinD, donneTraMaj.No_MagasinC,
 						                            iQteAffecte, QteNonAffecte, donneTraMaj.Code.Trim()),
-						                        Typeligne.Attention);
+						                        Typeligne.Warning);
 						                    nbNonAffecte++;
 						                    break;
 						                }
@@ -674,7 +672,7 @@ namespace evleNex
 																donneTraMaj.No_MagasinC, iQte,
 																ProcedureFormatage.PCode(null,
 																													donneTraMaj.QteTransferts[iLigneTransfert].
-																															Code_Ent), donneTraMaj.QteTransferts[iLigneTransfert].No_Collection, donneTraMaj.QteTransferts[iLigneTransfert].QteDemander,donneTraMaj.Code.Trim()), Typeligne.Attention);
+																															Code_Ent), donneTraMaj.QteTransferts[iLigneTransfert].No_Collection, donneTraMaj.QteTransferts[iLigneTransfert].QteDemander,donneTraMaj.Code.Trim()), Typeligne.Warning);
 											}
 
 											// Lines after the current one received nothing. They
@@ -693,7 +691,7 @@ namespace evleNex
 																donneTraMaj.No_MagasinC, 0,
 																ProcedureFormatage.PCode(null,
 																													donneTraMaj.QteTransferts[j].
-																															Code_Ent), donneTraMaj.QteTransferts[j].No_Collection, donneTraMaj.QteTransferts[j].QteDemander), Typeligne.Attention);
+																															Code_Ent), donneTraMaj.QteTransferts[j].No_Collection, donneTraMaj.QteTransferts[j].QteDemander), Typeligne.Warning);
 											}
 						        }
 
@@ -747,7 +745,7 @@ namespace evleNex
 								if (op2 == OpMaj.TraiteCorrectement)
 									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée", fichier), Typeligne.Information);
 								else
-									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée mais partielle", fichier), Typeligne.Attention);
+									_LogWriterAdd(LoadPack.StringFormat("Mise à jour de {0} terminée mais partielle", fichier), Typeligne.Warning);
 
 							}
 						}

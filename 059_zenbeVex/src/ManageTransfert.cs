@@ -784,7 +784,7 @@ namespace zenbeVex
                     if (newLigne != null)
                     {
                         if (ligne.bMonnaiesDifferentes)
-                            _LogWriter.Add(LoadPack.StringFormat("Vous avez effectué un transfert entre deux magasins ayant des monnaies différentes : du magasin «{0}» vers «{1}»", ligne.MagE.ToString(this.UserParams), ligne.MagR.ToString(this.UserParams)), Typeligne.ATTENTION);
+                            _LogWriter.Add(LoadPack.StringFormat("Vous avez effectué un transfert entre deux magasins ayant des monnaies différentes : du magasin «{0}» vers «{1}»", ligne.MagE.ToString(this.UserParams), ligne.MagR.ToString(this.UserParams)), Typeligne.Warning);
                         // A header that has not been saved yet gives an empty number here.
                         newLigne.No_EntTra = _EnteteTra.No_Interne;
                         _EnteteTra.LigTras.Add(newLigne);
@@ -958,13 +958,13 @@ namespace zenbeVex
             if (filteredLignes.Count == 0)
             {
                 if (logWriter != null)
-                    logWriter.Add(LoadPack.Translate("Aucune ligne de transfert à mettre à jour !"), Typeligne.ATTENTION);
+                    logWriter.Add(LoadPack.Translate("Aucune ligne de transfert à mettre à jour !"), Typeligne.Warning);
             }
             else
             {
                 if(logWriter != null)
                     foreach (ManageTransfertLigne ligne in filteredLignes)
-                        logWriter.Add(LoadPack.StringFormat("La ligne «{0}» va être mise à jour...", ligne.LibelleCodeLigne), Typeligne.INFORMATION);
+                        logWriter.Add(LoadPack.StringFormat("La ligne «{0}» va être mise à jour...", ligne.LibelleCodeLigne), Typeligne.Information);
 
                 //va chercher les qtes en stocks (avant la maj des articles)
                 Dictionary<string, Int32> QteStockEDic = new Dictionary<string, int>();
@@ -990,7 +990,7 @@ namespace zenbeVex
 
                 // A follow-up is built only when remaining quantities are requested; otherwise
                 // only the update of this transfer is returned.
-                if ((args.Options & (MiseAJourOptions.CdeReliquat)) > 0)
+                if ((args.Options & (OptionsMiseAJour.GenererDemandeTransfertAvecReliquats)) > 0)
                 {
                     Dictionary<MiseAJourEntCdeKey, InstructionInsert> entcde = new Dictionary<MiseAJourEntCdeKey, InstructionInsert>();
                     Dictionary<MiseAJourLigCdeKey, InstructionInsert> ligcde = new Dictionary<MiseAJourLigCdeKey, InstructionInsert>();
@@ -1003,7 +1003,7 @@ namespace zenbeVex
                     // Maps each brand to the first supplier in the priority list that carries it.
                     // The reader callback also appends suppliers not in that list, after the
                     // priority ones.
-                    if ((args.Options & (MiseAJourOptions.Quand_mem_fourpriorite)) > 0)
+                    if ((args.Options & (OptionsMiseAJour.GenererCommandesFournisseur)) > 0)
                     {
                         priorite_modele = new Dictionary<string, string>();
                         Dictionary<string, List<string>> reliquatsMarqueFournisseurs = new Dictionary<string, List<string>>();
@@ -1089,7 +1089,7 @@ namespace zenbeVex
                                     newDetailToRecv.QteNonTransfereeApresMiseAJour);
                             }
 
-                            if ((args.Options & (MiseAJourOptions.Quand_mem_fourpriorite)) > 0)
+                            if ((args.Options & (OptionsMiseAJour.GenererCommandesFournisseur)) > 0)
                             {
                                 foreach (ManageTransfertDetail detailManageTransfert in ligne)
                                 {

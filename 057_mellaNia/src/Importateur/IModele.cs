@@ -27,11 +27,9 @@ using GestionBase.ClassWrite;
 
 
 
-using GestionNetwork.NetworkWriter;
 
 using RepGestionSQL;
 
-using RepGestionSQL.GestionSQL;
 
 
 
@@ -56,7 +54,6 @@ using TemplateObjet;
 using LoadResources;
 
 
-using RepGestionSQL.SQLObject;
 
 using Parametre;
 
@@ -2387,14 +2384,14 @@ namespace mellaNia.Importateur
 
 
 
-                        string grille = SqlDataResult.DataReader.GetString(2);
+                        string no_grille = SqlDataResult.DataReader.GetString(2);
 
 
 
-                        if (listGrille.ContainsKey(grille))
+                        if (listGrille.ContainsKey(no_grille))
                         {
 
-                            currGrille = listGrille[grille];
+                            currGrille = listGrille[no_grille];
 
                         }
                         else
@@ -2402,7 +2399,7 @@ namespace mellaNia.Importateur
 
                             currGrille = new Dictionary<string, _ITaille>();
 
-                            listGrille.Add(grille, currGrille);
+                            listGrille.Add(no_grille, currGrille);
 
                         }
 

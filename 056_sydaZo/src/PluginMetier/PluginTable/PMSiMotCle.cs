@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RepMetier;
+using static RepMetier.CMetier;
 
 using log = logger;
 using lp = LoadResources.LoadPack;
@@ -74,7 +75,7 @@ namespace sydaZo.PluginMetier.PluginTable
             };
         }
 
-        protected override TPluginTable PluginTable
+        protected internal override TPluginTable PluginTable
         {
             get { return _PSiMotCle; }
         }
