@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using RepGestionSQL;
 using IOLicence;
+using Token = RepClient.RepStream.SessionToken;
 using RepGestionBase;
 using EmbeddedHttpServer;
 using TemplateObjet.ParamsControl;

@@ -2,7 +2,6 @@ using LoadResources;
 
 using DalvaFen;
 
-using RepGestionBase.Designer;
 
 using RepMetier;
 

@@ -4,6 +4,7 @@ using TemplateObjet;
 using DalvaFen.Constantes;
 
 using IOLicence;
+using Token = RepClient.RepStream.SessionToken;
 
 using RepGestionBase.Replication;
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.Text;
 using TemplateObjet;
 using RepMetier;
-using RepMetier.CMetier;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using LoadResources;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using RepGestionSQL;
 
 using IOLicence;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RepMetier;
-using RepMetier.CMetier;
 using RepGestionBase;
 using DalvaFen;
 using DalvaFen.Constantes;

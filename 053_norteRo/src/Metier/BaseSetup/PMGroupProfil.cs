@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using RepMetier;
 
 namespace norteRo.Metier.BaseSetup
@@ -85,7 +86,7 @@ namespace norteRo.Metier.BaseSetup
 		/// <summary>
 		/// Get un Plugin Table.
 		/// </summary>
-		protected override RepMetier.TPluginTable PluginTable
+		protected internal override RepMetier.TPluginTable PluginTable
 		{
 			get { return _PGroupeProfilsComposition; }
 		}

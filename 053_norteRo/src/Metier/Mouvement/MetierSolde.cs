@@ -16,7 +16,6 @@ namespace norteRo.Metier.Mouvement
     using logger;
     using TemplateObjet.ParamsControl.TypeParametre;
     using LoadResources;
-    using Plugins.Core.Context;
     using RepGestionBase.Replication;
     using DalvaFen.Constantes;
     using ParamsControl = TemplateObjet.ParamsControl;

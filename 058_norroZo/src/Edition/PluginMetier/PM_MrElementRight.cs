@@ -88,7 +88,7 @@ namespace norroZo.Edition.PluginMetier
         /// <summary>
         /// Retourne la table representée par le plugin table
         /// </summary>
-        protected override TPluginTable PluginTable
+        protected internal override TPluginTable PluginTable
         {
             get
             {
