@@ -8,15 +8,12 @@ using MelnoBex;
 
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
-using norroZo.DataAccess.Parametre;
-using norroZo.DataAccess;
 
 using Parametre;
 using norroZo.Parametre;
 
 using LoadResources;
 
-using AvControls;
 
 #endregion
 

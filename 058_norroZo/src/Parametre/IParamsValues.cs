@@ -9,8 +9,6 @@ namespace TemplateObjet.ParamsControl
     /// nom, et réglages qui en découlent (comportement, thème, graphiques).
     /// Ce contrat est compilé avec Rensaren.Core et non avec TemplateObjet.dll : il expose la
     /// licence (IOLicence.IOLicence), que TemplateObjet.dll ne peut pas référencer.
-    /// TODO(IOLicence) : ajouter « IOLicence.IOLicence Licence { get; } » quand la classe
-    /// IOLicence.IOLicence existera (DefaultParamsValues et MetierParametre la fournissent).
     /// </summary>
     public interface IParamsValues
     {
@@ -18,6 +16,7 @@ namespace TemplateObjet.ParamsControl
         PreParamsComportement Comportement { get; }
         PreParamsTheme Theme { get; }
         PreParamsGraphs Graphs { get; }
+        IOLicence.IOLicence Licence { get; }
         /// <summary>Mode brouillon : les éditions sont marquées comme telles.</summary>
         bool Drafting { get; set; }
         /// <summary>Date jusqu'à laquelle les valeurs lues restent valables.</summary>

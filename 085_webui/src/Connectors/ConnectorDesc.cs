@@ -11,6 +11,7 @@ using VReport.Configuration;
 using VReport.Constantes;
 
 using ManagedReports.Elements;
+using Elements = ManagedReports.Elements;
 
 using RepGestionBase;
 using RepGestionSQL;

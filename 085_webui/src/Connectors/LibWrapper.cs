@@ -7,7 +7,7 @@ using RepGestionBase;
 using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.API;
-using VReport.Configuration.ElementParameter;
+using static VReport.Configuration.ElementParameter;
 
 namespace web_ui.Connectors
 {

@@ -5,7 +5,6 @@ using System.Text;
 
 using LoadResources;
 using RepMetier;
-using RepGestionSQL.Metier;
 using TemplateObjet.API;
 using ManagedReports.Elements;
 using web_ui.Base;

@@ -5,12 +5,7 @@ using ManagedReports.Elements;
 using EmbeddedHttpServer.Constants;
 using System.Collections.Generic;
 using RepMetier;
-using web_ui.Core.Renderers;
-using web_ui.Core.Components;
-using web_ui.Core.Components.Description;
-using web_ui.Common.Styles;
 
-using web_ui.Html;
 
 namespace web_ui.Controls.WList
 {
