@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Listes;
 using MelnoBex;
-using AvControl.Drawables;
 using LoadResources;
 using PlugIns;
 using logger;

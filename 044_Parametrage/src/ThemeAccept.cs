@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Xml.Schema;
 using ObnoTor;
 using DesignProgress;
-using LienSGBDM.SGBDM;
+using static LienSGBDM.SGBDM;
 using logger;
 using LoadResources;
 using norroZo.Parametre;

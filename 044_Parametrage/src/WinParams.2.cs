@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using LienSGBDM.SGBDM;
+using static LienSGBDM.SGBDM;
 using norroZo.Parametre;
 using PlugIns;
 using TemplateObjet;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using DesignProgress;
-using LienSGBDM.SGBDM;
+using static LienSGBDM.SGBDM;
 using LoadResources;
 using RepMetier;
 using MelnoBex.Templates;

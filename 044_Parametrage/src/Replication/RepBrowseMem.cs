@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using DesignProgress;
 using DalvaFen;
 using LoadResources;
-using RepMetier.Contexte;
 using NetworkLayer.Comm;
 using RepClient.RepMessaging;
 using Browse;
