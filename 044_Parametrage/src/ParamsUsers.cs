@@ -123,7 +123,7 @@ namespace Parametrage
 		{
 			// The link is treated as connected only when the REPLINKED flag is set in the link
 			// state; this decides between server and local loading and whether controls are built.
-			if ( (SGBDM.Replicateur.LinkState & LienSGBDM.SGBDM.LINK_STATE.REPLINKED ) > 0 )
+			if ( (SGBDM.Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated ) > 0 )
 				bConnected = true;
 			else
 				bConnected = false;
@@ -172,7 +172,7 @@ namespace Parametrage
 		/// </summary>
 		public void Chargement(string No_Magasin, string NoProfil, ParamsControl.ParamLocation ParamLocation)
 		{
-			if ( (SGBDM.Replicateur.LinkState & LienSGBDM.SGBDM.LINK_STATE.REPLINKED ) > 0 )
+			if ( (SGBDM.Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated ) > 0 )
 				bConnected = true;
 			else
 				bConnected = false;
@@ -351,7 +351,7 @@ namespace Parametrage
 			switch (Param.SaveMethod)
 			{
 				case ParamsControl.ParamLocation.DataBase:
-					Right = IOLicence.CSTRights.PARAMS_EDIT_MAGASIN;
+					Right = IOLicence.CSTRights.Admin_ParamChange_Site;
 					break;
 				case ParamsControl.ParamLocation.IniFile:
 
@@ -371,19 +371,19 @@ namespace Parametrage
 						case "paramsvegalogswin":
 							return true;
 						default:
-							Right = IOLicence.CSTRights.PARAMS_EDIT_COMM;
+							Right = IOLicence.CSTRights.Admin_ParamChange_Machine;
 							break;
 					}
 					break;
 				case ParamsControl.ParamLocation.COMPANY:
-					Right = IOLicence.CSTRights.PARAMS_EDIT_HOST;
+					Right = IOLicence.CSTRights.Admin_ParamChange_Bdd;
 					break;
 				case ParamsControl.ParamLocation.Xml:
 				case ParamsControl.ParamLocation.XMLIMPORT:
 					// For XML locations the right is granted either by PARAMS_EDIT_HOST or by the
 					// current user not carrying the LOCAL_SUPERVISEUR property; the other
 					// locations check one right at the end.
-					return SGBDM.Replicateur.CurrentRights.ContainsAll( IOLicence.CSTRights.PARAMS_EDIT_HOST ) || (SGBDM.Replicateur.CurrentUser.Properties & IOLicence.CSTLocalUserProperties.LOCAL_SUPERVISEUR) == 0;
+					return SGBDM.Replicateur.CurrentRights.ContainsAll( IOLicence.CSTRights.Admin_ParamChange_Bdd ) || (SGBDM.Replicateur.CurrentUser.Properties & IOLicence.CSTLocalUserProperties.LOCAL_SUPERVISEUR) == 0;
 				default:
 					return true;
 
@@ -885,7 +885,7 @@ namespace Parametrage
 			this.bColumnHeader2.ColForeColor = System.Drawing.Color.Black;
 			this.bColumnHeader2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColumnHeader2.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColumnHeader2.FormatChamp = Listes.ColumnCasing.WordFirstUpperCase;
+			this.bColumnHeader2.FormatChamp = Listes.ColumnCasing.StylePrenom;
 			this.bColumnHeader2.IconPackImg = null;
 			this.bColumnHeader2.ImageIndex = 0;
 			this.bColumnHeader2.ListView = this.listeGroupeParams;

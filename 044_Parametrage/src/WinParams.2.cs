@@ -18,7 +18,7 @@ namespace Parametrage
         {
             // When logged in, loads every location for the current store and profile; otherwise
             // only local parameters, with empty store and profile.
-            if ((Replicateur.LinkState & RepGestionBase.SqlState.Logged) != 0)
+            if ((Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) != 0)
                 this.ParamsUsers.Chargement(Replicateur.CurrentService.NoMagasin, Replicateur.CurrentUser.No_Profil, ParamLocation.All);
             else
                 this.ParamsUsers.Chargement("", "", ParamLocation.RelativeToMe);

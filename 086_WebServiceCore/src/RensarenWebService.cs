@@ -16,6 +16,7 @@ using NetworkLayer;
 using NetworkLayer.Utilitaires;
 
 using IOLicence;
+using Token = RepClient.RepStream.SessionToken;
 
 using PlugIns;
 
@@ -67,14 +68,14 @@ namespace WebServiceCore
             // Chargement des plugins
             if (!Embedded)
             {
-                pm.LookForPlugins(libDir, "piu-*.dll", true);
-                pm.LookForPlugins(libDir, "VReport.dll");
-                pm.LookForPlugins(libDir, "ManagedReports.dll");
-                pm.LookForPlugins(libDir, "RepGestionBase.dll");
+                pm.LookForPlugins(libDir, "piu-*.dll", true, null, false);
+                pm.LookForPlugins(libDir, "VReport.dll", false, null, false);
+                pm.LookForPlugins(libDir, "ManagedReports.dll", false, null, false);
+                pm.LookForPlugins(libDir, "RepGestionBase.dll", false, null, false);
             }
 
-            pm.LookForPlugins(libDir, "web-ui.dll");
-            pm.LookForPlugins(libDir, "wa*.dll");
+            pm.LookForPlugins(libDir, "web-ui.dll", false, null, false);
+            pm.LookForPlugins(libDir, "wa*.dll", false, null, false);
 
             // Initialisation des plugins
             pm.SetParamsList(_ParamsSet);
@@ -220,7 +221,7 @@ namespace WebServiceCore
 
             string no_profil = null;
             string mdp = null;
-            TokenKind tokenKind = TokenKind.RensarenGestion;
+            TokenKind tokenKind = TokenKind.Gestion;
             bool outsideAllowed = false;
             DateTime workHourStart = DateTime.Now;
             DateTime workHourEnd = DateTime.Now;

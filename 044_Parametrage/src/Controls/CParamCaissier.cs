@@ -26,7 +26,7 @@ namespace Parametrage.Controls
             if (AvRechFile != null)
             {
 
-                AvRechFile.TableToUse = AvRechFile.table.Caissiers;
+                AvRechFile.TableToUse = AvRechFile.table.Vendeur;
 
                 AffichageLibelle();
             }

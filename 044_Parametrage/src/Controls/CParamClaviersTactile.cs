@@ -29,7 +29,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.ClavierTactile;
+                AvRechFile.TableToUse = AvRechFile.table.ClaviersTactiles;
 
                 if (ParamValue as String == "")
                 {

@@ -22,7 +22,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.Collections;
+                AvRechFile.TableToUse = AvRechFile.table.Collection;
                 // An empty value selects a fixed choice instead of showing a label; a null value
                 // is not empty and goes to AffichageLibelle.
                 if ((ParamValue as string) == "")

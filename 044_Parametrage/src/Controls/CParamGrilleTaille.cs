@@ -29,7 +29,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.GrilleTaille;
+                AvRechFile.TableToUse = AvRechFile.table.Grille_tailles;
                 if (ParamValue as String == "")
                 {
                     // With no grid stored, the box is prefilled with the lowercased display name

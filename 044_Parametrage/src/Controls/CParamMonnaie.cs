@@ -32,7 +32,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.CURRENCY;
+                AvRechFile.TableToUse = AvRechFile.table.Monnaie;
 
                 // An empty string means no currency is stored yet; a null value fails this test
                 // and goes to AffichageLibelle.

@@ -32,7 +32,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.COUNTRY;
+                AvRechFile.TableToUse = AvRechFile.table.Pays;
 
                 // Empty string means no country stored yet; null does not match and goes to
                 // AffichageLibelle.

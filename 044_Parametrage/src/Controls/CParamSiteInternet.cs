@@ -29,7 +29,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.SiteInternet;
+                AvRechFile.TableToUse = AvRechFile.table.SitesInternet;
 
                 if (ParamValue as String == "")
                 {

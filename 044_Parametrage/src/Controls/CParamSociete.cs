@@ -23,7 +23,7 @@ namespace Parametrage.Controls
             if (AvRechFile != null)
             {
 
-                AvRechFile.TableToUse = AvRechFile.table.Societes;
+                AvRechFile.TableToUse = AvRechFile.table.Société;
 
                 // An empty value selects a fixed choice instead of showing a label; a null value
                 // is not empty and goes to AffichageLibelle.

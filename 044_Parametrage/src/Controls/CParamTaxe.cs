@@ -29,7 +29,7 @@ namespace Parametrage.Controls
         {
             if (AvRechFile != null)
             {
-                AvRechFile.TableToUse = AvRechFile.table.Taxes;
+                AvRechFile.TableToUse = AvRechFile.table.GroupeTaxes;
 
                 if (ParamValue as String == "")
                 {

@@ -208,7 +208,7 @@ namespace Parametrage.Replication
             this.bColumnHeaderLatingPR.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnHeaderLatingPR.Text = "Retard (pr)";
             this.bColumnHeaderLatingPR.Width = 70;
-            this.bColumnHeaderLatingPR.FormatChamp = ColumnCasing.Function;
+            this.bColumnHeaderLatingPR.FormatChamp = ColumnCasing.ProcString;
             this.bColumnHeaderLatingPR.procStyle = FormatageRetard;
 
             this.bColumnHeaderLatingAll.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -221,7 +221,7 @@ namespace Parametrage.Replication
             this.bColumnHeaderLatingAll.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnHeaderLatingAll.Text = "Retard (ts)";
             this.bColumnHeaderLatingAll.Width = 70;
-            this.bColumnHeaderLatingAll.FormatChamp = ColumnCasing.Function;
+            this.bColumnHeaderLatingAll.FormatChamp = ColumnCasing.ProcString;
             this.bColumnHeaderLatingAll.procStyle = FormatageRetard;
 
             this.bColumnHeaderLastSynchro.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -234,7 +234,7 @@ namespace Parametrage.Replication
             this.bColumnHeaderLastSynchro.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnHeaderLastSynchro.Text = "Dernière synchro.";
             this.bColumnHeaderLastSynchro.Width = 70;
-            this.bColumnHeaderLastSynchro.FormatChamp = ColumnCasing.Function;
+            this.bColumnHeaderLastSynchro.FormatChamp = ColumnCasing.ProcString;
             this.bColumnHeaderLastSynchro.procStyle = FormatageRetard;
 
             // The order here sets the column order that Ligne.data in
@@ -265,7 +265,7 @@ namespace Parametrage.Replication
             this.StyleCase.Add(this.bStyleOnline);
             this.StyleCase.Add(this.bStyleSemiOnline);
 
-            AutoFormat.ForceFormat(this.bColumnHeaderMag, FormatHeaderType.ExtFields, new string[] { "mag" });
+            AutoFormat.ForceFormat(this.bColumnHeaderMag, FormatHeaderType.Magasin, new string[] { "mag" });
 
             this.MultiSelect = true;
 
@@ -676,12 +676,12 @@ namespace Parametrage.Replication
                 }
                 else
                 {
-                    if (state.ActionInProgress == RepState.SpecialAction.MDMUpdate)
+                    if (state.ActionInProgress == RepState.SpecialAction.UpdatingBaseFromParent)
                     {
                         niControl.Apparence = 10;
                         niControl.Donnee = LoadPack.Translate("Téléchargement de la base de données");
                     }
-                    else if (state.ActionInProgress == RepState.SpecialAction.BinUpdate)
+                    else if (state.ActionInProgress == RepState.SpecialAction.UpdatingSoftFromParent)
                     {
                         niControl.Apparence = 10;
                         niControl.Donnee = LoadPack.Translate("Mise à jour binaire en cours");

@@ -25,6 +25,7 @@ using RepGestionSQL;
 using TemplateObjet;
 using MelnoBex;
 using static MelnoBex.AvComboBoxEnum;
+using static RepGestionSQL.SQLDirectReader;
 using MelnoBex.Templates;
 using Parametrage.Properties;
 using System.Linq;
@@ -69,7 +70,7 @@ namespace Parametrage.Replication
       listeParJetons.ControlSaisies.Add(servicesList);
       listeParJetons.AppelTraitement += new PAppelTraitement(listeParJeton_AppelTraitement);
       bColumnHeader4.procStyle = FormatServiceColumn;
-      bColumnHeader5.FormatChamp = ColumnCasing.CasingUpperFirst;
+      bColumnHeader5.FormatChamp = ColumnCasing.Style;
       bColumnHeader5.procStyle = FormatServiceName;
 
       // Both lists recompute the per-service counts once loaded, whichever of the two finishes
@@ -91,7 +92,7 @@ namespace Parametrage.Replication
         newColumn.Tag = kind;
         newColumn.Width = 90;
         newColumn.ColonneEdit = true;
-        newColumn.FormatChamp = ColumnCasing.CasingCapital;
+        newColumn.FormatChamp = ColumnCasing.Upper;
         listeParServices.Columns.Add(newColumn);
       }
     }
@@ -114,7 +115,7 @@ namespace Parametrage.Replication
       // The service cell holds an object array whose first element is the ComboBoxFormatter; its
       // label is what gets displayed.
       ComboBoxFormatter value = (ComboBoxFormatter)data[0];
-      return value.Label;
+      return value.Libelle;
     }
 
     private string FormatServiceName(ParamsControl.IParamsValues UserParams, object[] data)
@@ -218,7 +219,7 @@ namespace Parametrage.Replication
           {
             foreach (KeyValuePair<string, ComboBoxFormatter> repService in _Services)
             {
-              if (repService.Value.Label == libService)
+              if (repService.Value.Libelle == libService)
               {
                 servicesList.Add(repService.Value);
               }
@@ -864,7 +865,7 @@ namespace Parametrage.Replication
       bColumnHeader4.ColonneEdit = true;
       bColumnHeader4.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
       bColumnHeader4.ForeColor = SystemColors.ControlText;
-      bColumnHeader4.FormatChamp = ColumnCasing.CasingUpperFirst;
+      bColumnHeader4.FormatChamp = ColumnCasing.Style;
       bColumnHeader4.IconPackImg = null;
       bColumnHeader4.ListView = listeParJetons;
       bColumnHeader4.MargeColumn = new Rectangle(0, 0, 0, 0);

@@ -13,5 +13,6 @@ namespace norteRo.Metier
     public abstract class Ref_Action : TRefTable
     {
         private readonly string _Champ;
+        protected Ref_Action(string Table) : base(Table) { }
     }
 }

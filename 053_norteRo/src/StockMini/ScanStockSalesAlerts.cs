@@ -270,8 +270,8 @@ namespace norteRo.StockMini
                                         mail.AppendLine(LoadPack.Translate("Vous recevez ce message pour vous prévenir que de nouvelles alertes de stock ont étées déclenchées dont voici la liste :"));
                                         foreach (string txt in listeAlertes)
                                             mail.AppendLine(txt);
-                                        mail.AppendLine(LoadPack.StringFormat("Si vous ne souhaitez plus recevoir ce type de message désabonnez vous de la liste '{0}'", EnumDescription.ReturnDescription(TypeInfoSyst.AlarmesStock)));
-                                        mail.SystemSend(context, TypeInfoSyst.AlarmesStock);
+                                        mail.AppendLine(LoadPack.StringFormat("Si vous ne souhaitez plus recevoir ce type de message désabonnez vous de la liste '{0}'", EnumDescription.ReturnDescription(TypeInfoSyst.StockAlerts)));
+                                        mail.SystemSend(context, TypeInfoSyst.StockAlerts);
                                     }
                                 }
                             }

@@ -116,7 +116,7 @@ namespace norroZo.Parametre
             }
             if (confort != null) confort.SauveXml();
             if (Base && instructions.Count > 0)
-                Contexte.SendToReplicateur(instructions, DalvaFen.Constantes.RepPriorities.Normal, DalvaFen.Constantes.JobTypes.Instructions, new string[] { _No_Magasin });
+                Contexte.SendToReplicateur(instructions, DalvaFen.Constantes.RepPriorities.Normal, DalvaFen.Constantes.JobTypes.Replication, new string[] { _No_Magasin });
             _Modifies.Clear();
         }
         #endregion

@@ -734,6 +734,15 @@ namespace web_ui.Controls
         TRI_ELT = new EMSQLElement { Type = ElementFieldType.Numeric, UID = "{WMSL_TRI}" };
       }
 
+      public WManualSelectionList(HTTPContext httpContext, LocalizableString title, bool multiSelection, params Item[] items)
+        : base(httpContext, new MemConnector(httpContext, new ConnectorDesc(null,
+            new ConnectorDesc.Field[] { new ConnectorDesc.Field(customElement: ICON_ELT), new ConnectorDesc.Field(customElement: TITLE_ELT),
+              new ConnectorDesc.Field(customElement: EXPLAIN_ELT, detail: true) },
+            title, null, null, null, new ConnectorDesc.SortingField[] { new ConnectorDesc.SortingField(TRI_ELT, true) })), multiSelection)
+      {
+        Add(items);
+      }
+
       #endregion
 
       #region  methods

@@ -1,5 +1,6 @@
 using System;
 using LoadResources;
+using DalvaFen;
 using GestionBase;
 using DalvaFen.Constantes;
 using RepMetier;

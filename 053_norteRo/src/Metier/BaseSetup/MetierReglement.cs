@@ -122,7 +122,7 @@ namespace norteRo.Metier.BaseSetup
         {
             // Only the bits inside TYPEREGLEMENT_MASQUE are kept, so the behaviour bits such as
             // DEPOT_ESPECE are removed from the result.
-            return (ComportementReglement)(int)_Reglement["flag"] & ComportementReglement.TYPEREGLEMENT_MASQUE;
+            return (ComportementReglement)(int)_Reglement["flag"] & ComportementReglement.Type_Reglement;
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace norteRo.Metier.BaseSetup
             // If both lists are empty, nothing is sent to the replicator.
             if (Inst.Count > 0)
             {
-                ContexteMetier.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication);
+                ContexteMetier.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, (string[])null);
             }
         }
 
