@@ -2,7 +2,6 @@ using LoadResources;
 
 using DalvaFen;
 
-using RepGestionBase.Designer;
 
 using RepMetier;
 
@@ -14,5 +13,6 @@ namespace norteRo.Metier
     public abstract class Ref_Action : TRefTable
     {
         private readonly string _Champ;
+        protected Ref_Action(string Table) : base(Table) { }
     }
 }
