@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Net.Sockets;
 using TemplateObjet;
 using DesignProgress;
-using SGBDM;
+using static LienSGBDM.SGBDM;
 using RepGestionSQL;
 using DalvaFen;
 using LoadResources;
@@ -192,7 +192,7 @@ namespace LienSGBDM
                 SQLReaderResult sqlrr;
                 switch (Query.Type)
                 {
-                    case TypeQuery.Reader:
+                    case TypeQuery.Query:
                         sqlrr = new SQLReaderResult(Query, (object)cmd.ExecuteReader());
                         break;
                     case TypeQuery.NonQuery:

@@ -533,7 +533,7 @@ namespace RepGestionSQL
                     StringSQL.SqlCommonError common = StringSQL.GetSqlCommonError((System.Data.Common.DbException)e);
                     // This one recognized error is swallowed and the query counts as done, so the
                     // remaining queries still run.
-                    if (common == StringSQL.SqlCommonError.ErrAddsTable) return;
+                    if (common == StringSQL.SqlCommonError.RelationAlreadyExist) return;
                 }
 
                 Exception ie = e;

@@ -39,7 +39,7 @@ namespace RepGestionSQL
             switch (Query.Type)
             {
                 // The reader comes from TraitmentQuery, which closes it once the handlers return.
-                case TypeQuery.Query: DataReader = Obj as IDataReader; break;
+                case TypeQuery.Query: DataReader = Obj is IDataReader ? new SQLDataReaderConversion((IDataReader)Obj) : null; break;
                 // A non-query return value must be an int, otherwise the cast throws. Providers
                 // may return -1 for statements that do not count rows.
                 case TypeQuery.NonQuery: SqlNbRowAltered = (int)Obj; break;

@@ -330,7 +330,7 @@ namespace RepGestionSQL
                         try
                         {
                             StringSQL.BaseType BtType = StringSQL.GetConnectionType(_dbUrl);
-                            if (BtType == StringSQL.BaseType.PostgreSQL)
+                            if (BtType == StringSQL.BaseType.PostgreSQL8)
                             {
                                 // c'est un postgreSQL
                                 SGBDM_RecommandedVers = LoadPack.PostgreSQL_Conseillee;
@@ -954,7 +954,7 @@ namespace RepGestionSQL
                     e = e.InnerException;
                     if (e is DbException)
                     {
-                        if (StringSQL.GetSqlCommonError((DbException)e) == StringSQL.SqlCommonError.TABLE_NOT_EXIST)
+                        if (StringSQL.GetSqlCommonError((DbException)e) == StringSQL.SqlCommonError.UndefinedTable)
                         {
                             return false;
                         }

@@ -2,7 +2,7 @@ using System;
 using DalvaFen;
 using System.ComponentModel;
 using Parametre;
-using SGBDM;
+using static LienSGBDM.SGBDM;
 using logger;
 using LoadResources;
 

@@ -1,0 +1,67 @@
+using System;
+using System.Data;
+using System.Globalization;
+
+namespace RepGestionSQL
+{
+    /// <summary>
+    /// Lecteur remis aux traitements par SQLReaderResult : il garde les conversions de l'ancien
+    /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric...) rend
+    /// sa représentation texte, GetString d'un NULL rend null, GetBoolean d'un entier rend vrai
+    /// quand il est non nul. Tout le reste passe tel quel au lecteur du fournisseur.
+    /// </summary>
+    public class SQLDataReaderConversion : IDataReader
+    {
+        readonly IDataReader _Reader;
+
+        public SQLDataReaderConversion(IDataReader Reader)
+        {
+            _Reader = Reader;
+        }
+
+        public string GetString(int i)
+        {
+            object Valeur = _Reader.GetValue(i);
+            if (Valeur == null || Valeur is DBNull) return null;
+            return Valeur as string ?? Convert.ToString(Valeur, CultureInfo.InvariantCulture);
+        }
+
+        public bool GetBoolean(int i)
+        {
+            object Valeur = _Reader.GetValue(i);
+            return Valeur as bool? ?? Convert.ToBoolean(Valeur, CultureInfo.InvariantCulture);
+        }
+
+        public object this[int i] { get { return _Reader[i]; } }
+        public object this[string name] { get { return _Reader[name]; } }
+        public int Depth { get { return _Reader.Depth; } }
+        public bool IsClosed { get { return _Reader.IsClosed; } }
+        public int RecordsAffected { get { return _Reader.RecordsAffected; } }
+        public int FieldCount { get { return _Reader.FieldCount; } }
+        public void Close() { _Reader.Close(); }
+        public void Dispose() { _Reader.Dispose(); }
+        public DataTable GetSchemaTable() { return _Reader.GetSchemaTable(); }
+        public bool NextResult() { return _Reader.NextResult(); }
+        public bool Read() { return _Reader.Read(); }
+        public byte GetByte(int i) { return _Reader.GetByte(i); }
+        public long GetBytes(int i, long fieldOffset, byte[] buffer, int bufferoffset, int length) { return _Reader.GetBytes(i, fieldOffset, buffer, bufferoffset, length); }
+        public char GetChar(int i) { return _Reader.GetChar(i); }
+        public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) { return _Reader.GetChars(i, fieldoffset, buffer, bufferoffset, length); }
+        public IDataReader GetData(int i) { return _Reader.GetData(i); }
+        public string GetDataTypeName(int i) { return _Reader.GetDataTypeName(i); }
+        public DateTime GetDateTime(int i) { return _Reader.GetDateTime(i); }
+        public decimal GetDecimal(int i) { return _Reader.GetDecimal(i); }
+        public double GetDouble(int i) { return _Reader.GetDouble(i); }
+        public Type GetFieldType(int i) { return _Reader.GetFieldType(i); }
+        public float GetFloat(int i) { return _Reader.GetFloat(i); }
+        public Guid GetGuid(int i) { return _Reader.GetGuid(i); }
+        public short GetInt16(int i) { return _Reader.GetInt16(i); }
+        public int GetInt32(int i) { return _Reader.GetInt32(i); }
+        public long GetInt64(int i) { return _Reader.GetInt64(i); }
+        public string GetName(int i) { return _Reader.GetName(i); }
+        public int GetOrdinal(string name) { return _Reader.GetOrdinal(name); }
+        public object GetValue(int i) { return _Reader.GetValue(i); }
+        public int GetValues(object[] values) { return _Reader.GetValues(values); }
+        public bool IsDBNull(int i) { return _Reader.IsDBNull(i); }
+    }
+}
