@@ -7,7 +7,8 @@ namespace RepGestionSQL
     /// <summary>
     /// Lecteur remis aux traitements par SQLReaderResult : il garde les conversions de l'ancien
     /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric...) rend
-    /// sa représentation texte, GetString d'un NULL rend null, GetBoolean d'un entier rend vrai
+    /// sa représentation texte (celle du serveur pour un tableau), GetString d'un NULL rend null,
+    /// GetBoolean d'un entier rend vrai
     /// quand il est non nul. Tout le reste passe tel quel au lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
@@ -23,6 +24,16 @@ namespace RepGestionSQL
         {
             object Valeur = _Reader.GetValue(i);
             if (Valeur == null || Valeur is DBNull) return null;
+            Array Liste = Valeur as Array;
+            if (Liste != null && !(Valeur is byte[]))
+            {
+                // Forme texte du serveur : int2vector et oidvector "2 3", les autres tableaux "{2,3}"
+                string[] Elements = new string[Liste.Length];
+                for (int n = 0; n < Elements.Length; n++)
+                    Elements[n] = Convert.ToString(Liste.GetValue(n), CultureInfo.InvariantCulture);
+                if (_Reader.GetDataTypeName(i).EndsWith("vector")) return string.Join(" ", Elements);
+                return "{" + string.Join(",", Elements) + "}";
+            }
             return Valeur as string ?? Convert.ToString(Valeur, CultureInfo.InvariantCulture);
         }
 

@@ -513,7 +513,7 @@ namespace RepGestionSQL
                 finally
                 {
                     SQLCommand.Parameters.Clear();
-                    SQLCommand.CommandText = null;
+                    SQLCommand.CommandText = "";
                     SQLCommand.Dispose();
                     SQLCommand = null;
                 }

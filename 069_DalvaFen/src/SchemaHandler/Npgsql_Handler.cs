@@ -83,7 +83,7 @@ namespace DalvaFen.SchemaHandler
 
             IDbCommand ComTable = Connection.CreateCommand();
             ComTable.CommandText = "select tablename, tableowner FROM pg_catalog.pg_tables WHERE schemaname = 'public'";
-            IDataReader ReadTable = ComTable.ExecuteReader();
+            IDataReader ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
             InfoTable InfoTable;
             try
             {
@@ -109,7 +109,7 @@ namespace DalvaFen.SchemaHandler
 
             ComTable = Connection.CreateCommand();
             ComTable.CommandText = "SELECT c.relname AS tablename FROM pg_class c LEFT JOIN pg_namespace n ON n.oid = c.relnamespace WHERE c.relkind = 'v'::\"char\" AND n.nspname = 'public' ";
-            ReadTable = ComTable.ExecuteReader();
+            ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
             try
             {
                 while (ReadTable.Read())
@@ -139,7 +139,7 @@ namespace DalvaFen.SchemaHandler
                 "       character_maximum_length, ordinal_position " +
                 "FROM information_schema.columns " +
                 "WHERE table_catalog = current_database() AND table_schema = 'public' ";
-            ReadTable = ComTable.ExecuteReader();
+            ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
             DescriptionChamp InfoChamp;
             try
             {
@@ -201,7 +201,7 @@ namespace DalvaFen.SchemaHandler
                 "LEFT JOIN pg_catalog.pg_class AS r ON (r.oid = c.conrelid) "+
                 "LEFT JOIN pg_namespace n ON n.oid = c.connamespace "+
                 "WHERE c.contype = 'p' AND n.nspname = 'public'";
-            ReadTable = ComTable.ExecuteReader();
+            ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
             try
             {
                 while (ReadTable.Read())
@@ -229,7 +229,7 @@ namespace DalvaFen.SchemaHandler
                 "from information_schema.key_column_usage " +
                 "where constraint_catalog = current_database() AND constraint_schema = 'public' " +
                 "ORDER BY ordinal_position";
-            ReadTable = ComTable.ExecuteReader();
+            ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
 
             _infoKey Key;
             List<int> ListIndex;
@@ -278,7 +278,7 @@ namespace DalvaFen.SchemaHandler
                 "WHERE c.relkind = 'r'::\"char\" AND con.contype = 'f'::\"char\" AND((pkc.contype = ANY (ARRAY['p'::\"char\", 'u'::\"char\"])) OR pkc.contype IS NULL) " +
                 "AND ncon.nspname = 'public' AND npkc.nspname = 'public'";
             
-            ReadTable = ComTable.ExecuteReader();
+            ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
             try
             {
                 while (ReadTable.Read())
@@ -359,7 +359,7 @@ namespace DalvaFen.SchemaHandler
                                "WHERE c.relkind = 'r'::\"char\" AND i.relkind = 'i'::\"char\" and n.nspname = 'public' " +
                                "and x.indisprimary = false";
 
-            ReadTable = ComTable.ExecuteReader();
+            ReadTable = new RepGestionSQL.SQLDataReaderConversion(ComTable.ExecuteReader());
             try
             {
                 Dictionary<String, DescriptionCle> DicCles = new Dictionary<string, DescriptionCle>();

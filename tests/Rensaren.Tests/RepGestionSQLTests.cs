@@ -1,0 +1,126 @@
+using System;
+using System.Data;
+using DalvaFen;
+using logger;
+using NetworkLayer.Utilitaires;
+using RepGestionSQL;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The connection pool and the direct reader against the local database that build/createdb.sh
+    /// creates (127.0.0.1, rensaren/rensaren, demo data: one store, no_magasin 16384).
+    /// </summary>
+    public class RepGestionSQLTests
+    {
+        const string Url = "pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren";
+
+        static SqlConnectionsPool NewPool()
+        {
+            SqlConnectionsPool pool = new SqlConnectionsPool();
+            pool.DbURL = VNWURL.FromString(Url);
+            return pool;
+        }
+
+        [Fact]
+        public void PooledConnectionRunsAQuery()
+        {
+            SqlConnectionsPool pool = NewPool();
+            try
+            {
+                object nb = SQLDirectReader.Scalar(null, pool, "SELECT count(*) FROM magasin");
+
+                Assert.Equal(1L, Convert.ToInt64(nb));
+                // The first connection went through the original-connection checks: the schema
+                // of the base is loaded, and the connection went back to the pool.
+                Assert.True(pool.Connected);
+                Assert.NotNull(pool.BaseSchema);
+                Assert.Equal(StringSQL.BaseType.PostgreSQL8, pool.TypeBase);
+                Assert.Equal(1, pool.NbActiveConnections);
+                Assert.Equal(0, pool.NbUsedConnections);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void ReadsKeepTheOldProviderConversions()
+        {
+            SqlConnectionsPool pool = NewPool();
+            try
+            {
+                // no_magasin is an int8 column: the list of numbers is read with GetString.
+                SQLDirectReader numbers = new SQLDirectReader(pool, "SELECT no_magasin FROM magasin");
+                numbers.DatasTraitment += SQLDirectReader.ReadNoListDataTraitment;
+                numbers.Execute();
+                Assert.Equal(new[] { "16384" }, (string[])numbers.ContextReturnData);
+
+                // A NULL read as a string is null; an int4 read as a boolean is true when not 0.
+                string text = "x";
+                bool yes = false, no = true;
+                SQLDirectReader values = new SQLDirectReader(pool, "SELECT NULL::varchar, 3::int4, 0::int4");
+                values.DatasTraitment += (reader, result) =>
+                {
+                    result.DataReader.Read();
+                    text = result.DataReader.GetString(0);
+                    yes = result.DataReader.GetBoolean(1);
+                    no = result.DataReader.GetBoolean(2);
+                };
+                values.Execute();
+                Assert.Null(text);
+                Assert.True(yes);
+                Assert.False(no);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void SecondCallerWaitsForTheSingleConnection()
+        {
+            SqlConnectionsPool pool = NewPool();
+            try
+            {
+                // One connection by default: a second caller times out until Delock gives it back,
+                // and then gets the same connection.
+                IDbConnection first = pool.GetConnection(null);
+                Assert.Throws<TimeoutException>(() => pool.GetConnection(null, 300));
+
+                pool.Delock(first);
+                IDbConnection again = pool.GetConnection(null, 300);
+                Assert.Same(first, again);
+                pool.Delock(again);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void MissingTableIsToldApartFromAFailedQuery()
+        {
+            SqlConnectionsPool pool = NewPool();
+            IDbConnection cnx = pool.GetConnection(null);
+            try
+            {
+                Assert.True(pool.TestTable(null, cnx, "magasin"));
+                Assert.False(pool.TestTable(null, cnx, "table_absente"));
+
+                // A failing query is reported as a query error that carries the database error.
+                UEG_Exception e = Assert.Throws<UEG_Exception>(() => SQLDirectReader.Scalar(null, cnx, "SELECT colonne_absente FROM magasin"));
+                Assert.Equal(0x0100000F, e.UError.IdErr);
+                Assert.NotNull(UEG_Exception.ContainsDbError(e));
+            }
+            finally
+            {
+                pool.Delock(cnx);
+                pool.CloseConnections();
+            }
+        }
+
+        [Fact]
+        public void PoolWithoutDatabaseRefusesConnections()
+        {
+            SqlConnectionsPool pool = new SqlConnectionsPool();
+            UEG_Exception e = Assert.Throws<UEG_Exception>(() => pool.GetConnection(null));
+            Assert.Equal(UEGError.CANTACCESSBDD, e.UError.IdErr);
+        }
+    }
+}
