@@ -161,7 +161,7 @@ namespace InfosReaders
 			InfosPays NPays = InfosPays.CreateFromDataReader(pays_alias, DataReader);
 			// With a null antiDoubleInstances, the country object read for this row is kept as is.
 			if(antiDoubleInstances != null)
-				NPays = antiDoubleInstances.MakeUnique<InfosPays>(NPays);
+				NPays = antiDoubleInstances.MakeUnique(NPays);
 			Result._Pays = NPays;
 			return Result;
 		}

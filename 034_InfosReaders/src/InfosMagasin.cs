@@ -414,9 +414,9 @@ namespace InfosReaders
 			{
 				// Without antiDoubleInstances, each shop keeps its own country, currency and
 				// company objects.
-				Result._Pays = antiDoubleInstances.MakeUnique<InfosPays>(Result._Pays);
-				Result._Monnaie = antiDoubleInstances.MakeUnique<InfosMonnaie>(Result._Monnaie);
-				Result._Societe = antiDoubleInstances.MakeUnique<InfosSociete>(Result._Societe);
+				Result._Pays = antiDoubleInstances.MakeUnique(Result._Pays);
+				Result._Monnaie = antiDoubleInstances.MakeUnique(Result._Monnaie);
+				Result._Societe = antiDoubleInstances.MakeUnique(Result._Societe);
 			}
 
 			return Result;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Filters.Extractor;
-using Filters.Extractor.Administration;
 using DalvaFen;
 
 namespace InfosReaders

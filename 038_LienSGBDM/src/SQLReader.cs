@@ -264,7 +264,7 @@ namespace LienSGBDM
                 // A cancel error caused by OnCancel is not a failure: the cancel check runs and,
                 // if it does not throw, the query ends without a result.
                 if (ex is DbException)
-                    if (StringSQL.GetSqlCommonError((DbException)ex) == StringSQL.SqlCommonError.OperationCanceled)
+                    if (StringSQL.GetSqlCommonError((DbException)ex) == StringSQL.SqlCommonError.UserCancel)
                     {
                         // annulation de la requete.
                         CancelCheck();

@@ -187,7 +187,7 @@ namespace RepGestionSQL
         /// <summary>
         /// Constructeur pour un serveur sur lequel on ne fera la requete que sur connexion directe
         /// </summary>
-        public SQLDirectReader(IDbConnection SQLLink, SQLQuery[] Queries)
+        public SQLDirectReader(IDbConnection SQLLink, params SQLQuery[] Queries)
         {
             _DirectConnection = SQLLink;
             _Queries = Queries;
@@ -252,7 +252,7 @@ namespace RepGestionSQL
         /// <summary>
         /// Constructeur pour accerder a un serveur soit via la connexion directe soit par le Pooling de connexion automatisé
         /// </summary>
-        public SQLDirectReader(ISqlConnectionsPool SQLLink, SQLQuery[] Queries)
+        public SQLDirectReader(ISqlConnectionsPool SQLLink, params SQLQuery[] Queries)
         {
             _Lieur = SQLLink;
             _Queries = Queries;

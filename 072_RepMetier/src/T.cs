@@ -6,8 +6,6 @@ using logger;
 using RepGestionSQL;
 using RepGestionBase;
 using RepGestionBase.Replication;
-using Datas;
-using RepGestionBase.Select;
 
 namespace RepMetier
 {

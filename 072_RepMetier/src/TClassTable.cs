@@ -226,7 +226,7 @@ namespace RepMetier
                 {
                     foreach (TClassChampStruct TClassChampStruct in this._Comportement._ChampsStructure.Values)
                     {
-                        if ((TClassChampStruct.TypeChamp & TypeChamp.ChampNormal) == TypeChamp.ChampNormal)
+                        if ((TClassChampStruct.TypeChamp & TypeRW.Ecriture) == TypeRW.Ecriture)
                         {
                             if (this._TableDonnee[TClassChampStruct.Champ].IsModification())
                             {
@@ -274,7 +274,7 @@ namespace RepMetier
                 {
                     foreach (TClassChampStruct TClassChampStruct in this._Comportement._ChampsStructure.Values)
                     {
-                        if ((TClassChampStruct.TypeChamp & TypeChamp.ChampNormal) == TypeChamp.ChampNormal)
+                        if ((TClassChampStruct.TypeChamp & TypeRW.Ecriture) == TypeRW.Ecriture)
                         {
                             if (this._TableDonnee[TClassChampStruct.Champ].IsModification())
                             {
@@ -321,7 +321,7 @@ namespace RepMetier
                 {
                     foreach (TClassChampStruct TClassChampStruct in this._Comportement._ChampsStructure.Values)
                     {
-                        if ((TClassChampStruct.TypeChamp & TypeChamp.ChampNormal) == TypeChamp.ChampNormal)
+                        if ((TClassChampStruct.TypeChamp & TypeRW.Ecriture) == TypeRW.Ecriture)
                         {
                             if (this._TableDonnee[TClassChampStruct.Champ].IsModification())
                             {
@@ -1303,7 +1303,7 @@ namespace RepMetier
             {
                 try
                 {
-                    if ((TClassChampStruct.TypeChamp & TypeChamp.ChampNormal) == TypeChamp.ChampNormal)
+                    if ((TClassChampStruct.TypeChamp & TypeRW.Ecriture) == TypeRW.Ecriture)
                     {
                         if (this._TableDonnee[TClassChampStruct.Champ].IsModification(Forceinsert)
                             || TClassChampStruct.UseCleUnique || TClassChampStruct.ClePrimaire)
@@ -1342,15 +1342,15 @@ namespace RepMetier
                                 // a value.
                                 AutoField = new NumField(TClassChampStruct.Champ, "%nil%");
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_Long)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.Int)
                             {
                                 AutoField = new NumField(TClassChampStruct.Champ, _TableDonnee[TClassChampStruct.Champ].Valeur.ToString());
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_Decimal)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.Numeric)
                             {
                                 AutoField = new NumField(TClassChampStruct.Champ, DalvaFen.StringSQL.FormatSQLDecimal((decimal)_TableDonnee[TClassChampStruct.Champ].Valeur));
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_DateTime)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.Date)
                             {
                                 // DateTime.MinValue is treated as an empty date and written as
                                 // "%nil%".
@@ -1359,11 +1359,11 @@ namespace RepMetier
                                 else
                                     AutoField = new NumField(TClassChampStruct.Champ, DalvaFen.StringSQL.FormatSQLDate((DateTime)_TableDonnee[TClassChampStruct.Champ].Valeur));
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_Char)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.String)
                             {
                                 AutoField = new Field(TClassChampStruct.Champ, _TableDonnee[TClassChampStruct.Champ].Valeur.ToString());
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_DateTimeMaj)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.Timestamp)
                             {
                                 AutoField = new NumField(TClassChampStruct.Champ, DalvaFen.StringSQL.FormatSQLDateTime((DateTime)_TableDonnee[TClassChampStruct.Champ].Valeur));
                             }
@@ -1374,11 +1374,11 @@ namespace RepMetier
                                 // reaches them.
                                 AutoField = new NumField(TClassChampStruct.Champ, ((int)_TableDonnee[TClassChampStruct.Champ].Valeur).ToString());
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_Double)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.Double)
                             {
                                 AutoField = new NumField(TClassChampStruct.Champ, DalvaFen.StringSQL.FormatSQLDouble((double)_TableDonnee[TClassChampStruct.Champ].Valeur));
                             }
-                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.TDChamp_Array)
+                            else if (TClassChampStruct.Type == TClassChampStruct.TypeDeChamps.NumericArray)
                             {
                                 AutoField = new NumField(TClassChampStruct.Champ, DalvaFen.StringSQL.FormatSQLNumericArray((Array)_TableDonnee[TClassChampStruct.Champ].Valeur));
                             }
