@@ -7,7 +7,7 @@ namespace RepGestionSQL
     /// <summary>
     /// Lecteur remis aux traitements par SQLReaderResult : il garde les conversions de l'ancien
     /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric...) rend
-    /// sa représentation texte (celle du serveur pour un tableau), GetString d'un NULL rend null,
+    /// sa représentation texte (ToString, celle du serveur pour un tableau), GetString d'un NULL rend null,
     /// GetBoolean d'un entier rend vrai
     /// quand il est non nul. Tout le reste passe tel quel au lecteur du fournisseur.
     /// </summary>
@@ -34,7 +34,9 @@ namespace RepGestionSQL
                 if (_Reader.GetDataTypeName(i).EndsWith("vector")) return string.Join(" ", Elements);
                 return "{" + string.Join(",", Elements) + "}";
             }
-            return Valeur as string ?? Convert.ToString(Valeur, CultureInfo.InvariantCulture);
+            // Comme l'ancien fournisseur : ToString de la valeur, dans la culture courante (une date
+            // relue par StringSQL.FromSQLDateTime, un booléen "True" relu par Convert.ToBoolean)
+            return Valeur as string ?? Convert.ToString(Valeur);
         }
 
         public bool GetBoolean(int i)
