@@ -116,6 +116,70 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ExclusiveAccessHoldsOtherThreadsBack()
+        {
+            SqlConnectionsPool pool = NewPool();
+            pool.MaxConcurrentConnect = 2;
+            try
+            {
+                IDbConnection mine = pool.GetConnection(null);
+                SqlAccessLockContext context = pool.ObtainExclusiveAccess(null, mine, SqlMaintenanceOperation.Maintenance, "");
+                Assert.Equal(SqlMaintenanceOperation.Maintenance, pool.ExclusiveLockReason);
+
+                // Another thread gets no connection while the lock is held, the holder does.
+                Exception other = null;
+                System.Threading.Thread t = new System.Threading.Thread(() =>
+                {
+                    try { pool.GetConnection(null, 300); } catch (Exception e) { other = e; }
+                });
+                t.Start();
+                t.Join();
+                Assert.IsType<TimeoutException>(other);
+                IDbConnection second = pool.GetConnection(null, 300);
+                pool.Delock(second);
+
+                pool.ReleaseExclusiveAccess(context);
+                Assert.Equal(SqlMaintenanceOperation.NonLocked, pool.ExclusiveLockReason);
+                Assert.Throws<Exception>(() => pool.ReleaseExclusiveAccess(context));
+                pool.Delock(mine);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void InternalValueIsInsertedThenUpdated()
+        {
+            SqlConnectionsPool pool = NewPool();
+            IDbConnection cnx = pool.GetConnection(null);
+            // Left in a transaction that is rolled back, so the shared database keeps its values.
+            IDbTransaction tr = cnx.BeginTransaction();
+            try
+            {
+                var type = SqlConnectionsPool.InternalDataTypes.LastSyncBDD;
+                IDbCommand del = cnx.CreateCommand();
+                del.CommandText = "DELETE FROM internaldatas WHERE data_name = 'LAST_SYNC'";
+                del.ExecuteNonQuery();
+
+                // A missing key is inserted with the default and the default is returned.
+                Assert.Equal("a", pool.GetInternalDataValue(null, cnx, type, "a"));
+                Assert.Equal("a", pool.GetInternalDataValue(null, cnx, type, "b"));
+
+                pool.SetInternalDataValue(null, cnx, type, "c");
+                Assert.Equal("c", pool.GetInternalDataValue(null, cnx, type, "d"));
+
+                // The backup date is kept in memory as it is read.
+                pool.SetInternalDataValue(null, cnx, SqlConnectionsPool.InternalDataTypes.LastBackup, "2026-03-04 05:06:07");
+                Assert.Equal(new DateTime(2026, 3, 4, 5, 6, 7), pool.LastBackup);
+            }
+            finally
+            {
+                tr.Rollback();
+                pool.Delock(cnx);
+                pool.CloseConnections();
+            }
+        }
+
+        [Fact]
         public void PoolWithoutDatabaseRefusesConnections()
         {
             SqlConnectionsPool pool = new SqlConnectionsPool();
