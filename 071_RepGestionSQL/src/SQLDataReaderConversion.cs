@@ -6,10 +6,10 @@ namespace RepGestionSQL
 {
     /// <summary>
     /// Lecteur remis aux traitements par SQLReaderResult : il garde les conversions de l'ancien
-    /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric...) rend
-    /// sa représentation texte (ToString, celle du serveur pour un tableau), GetString d'un NULL rend null,
-    /// GetBoolean d'un entier rend vrai
-    /// quand il est non nul. Tout le reste passe tel quel au lecteur du fournisseur.
+    /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric, date...)
+    /// rend son ToString (un tableau, sa forme texte du serveur), GetString d'un NULL rend null,
+    /// GetBoolean d'un entier rend vrai quand il est non nul. Tout le reste passe tel quel au
+    /// lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
     {

@@ -180,6 +180,32 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ReaderOnAnOperationConnectionStaysInItsTransaction()
+        {
+            SqlConnectionsPool pool = NewPool();
+            IDbConnection cnx = pool.GetConnection(null);
+            IDbTransaction tr = cnx.BeginTransaction();
+            try
+            {
+                IDbCommand cmd = cnx.CreateCommand();
+                cmd.CommandText = "CREATE TEMPORARY TABLE essai_direct (n int4) ON COMMIT DROP; INSERT INTO essai_direct VALUES (7)";
+                cmd.ExecuteNonQuery();
+
+                // The wrapper hands out the operation's connection and does not give it back to
+                // the pool, so the reader sees the uncommitted row.
+                SqlDirectConnection direct = new SqlDirectConnection(pool, cnx);
+                Assert.Equal(7, Convert.ToInt32(SQLDirectReader.Scalar(null, direct, "SELECT n FROM essai_direct")));
+                Assert.Equal(1, pool.NbUsedConnections);
+            }
+            finally
+            {
+                tr.Rollback();
+                pool.Delock(cnx);
+                pool.CloseConnections();
+            }
+        }
+
+        [Fact]
         public void PoolWithoutDatabaseRefusesConnections()
         {
             SqlConnectionsPool pool = new SqlConnectionsPool();
