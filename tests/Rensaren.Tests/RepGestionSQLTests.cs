@@ -206,6 +206,46 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void LongKeyListIsSplitIntoSeveralQueriesReadInOneRun()
+        {
+            // 3000 keys make an IN clause past 10,000 characters: the list is cut in batches, and
+            // one reader runs them all, its handler adding every row to the list it is given.
+            var keys = new System.Collections.Generic.List<object>();
+            for (int n = 0; n < 3000; n++) keys.Add(10000 + n * 3);
+            SQLQuery[] queries = SQLQuery.GetQueriesForWhere("SELECT no_magasin FROM magasin WHERE {0}", "no_magasin", keys);
+            Assert.True(queries.Length > 1);
+            Assert.Empty(SQLQuery.GetQueriesForWhere("SELECT 1 WHERE {0}", "x", new object[0]));
+
+            SqlConnectionsPool pool = NewPool();
+            try
+            {
+                SQLDirectReader reader = new SQLDirectReader(pool, queries);
+                reader.DatasTraitment += SQLDirectReader.ReadScalarListStringDataTraitment;
+                var found = new System.Collections.Generic.List<string>();
+                reader.Execute(null, found);
+                Assert.Equal(new[] { "16384" }, found);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void QueryCancelledBeforeExecutionIsSkipped()
+        {
+            SqlConnectionsPool pool = NewPool();
+            try
+            {
+                SQLDirectReader reader = new SQLDirectReader(pool,
+                    new SQLQuery(1, "SELECT 'premiere'"),
+                    new SQLQuery(2, "SELECT * FROM table_absente"));
+                reader.BeforeSQLExecute += (rd, args) => args.CancelExecution = args.Query.UID == 2;
+                reader.DatasTraitment += SQLDirectReader.ReadScalarDataTraitment;
+                reader.Execute();
+                Assert.Equal("premiere", reader.ContextReturnData);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
         public void PoolWithoutDatabaseRefusesConnections()
         {
             SqlConnectionsPool pool = new SqlConnectionsPool();
