@@ -4,6 +4,7 @@ using DalvaFen;
 using logger;
 using NetworkLayer.Utilitaires;
 using RepGestionSQL;
+using TemplateObjet;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -241,6 +242,33 @@ namespace Rensaren.Tests
                 reader.DatasTraitment += SQLDirectReader.ReadScalarDataTraitment;
                 reader.Execute();
                 Assert.Equal("premiere", reader.ContextReturnData);
+            }
+            finally { pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void OriginalConnectionHandlersCanRefuseOrReport()
+        {
+            SqlConnectionsPool pool = NewPool();
+            try
+            {
+                // Refused before the schema is read: the half-opened connection leaves the pool.
+                pool.PrepareOriginalSqlConnection += (p, args) => args.CancelConnection = true;
+                UEG_Exception e = Assert.Throws<UEG_Exception>(() => pool.GetConnection(null));
+                Assert.IsType<CancelException>(e.InnerException);
+                Assert.Equal(0, pool.NbActiveConnections);
+                Assert.False(pool.Connected);
+            }
+            finally { pool.CloseConnections(); }
+
+            pool = NewPool();
+            try
+            {
+                // The handler after the schema load reports back through its arguments.
+                pool.OriginalSqlConnection += (p, args) => args.SGBDM_Can_Be_Updated = true;
+                pool.Delock(pool.GetConnection(null));
+                Assert.True(pool.Connected);
+                Assert.True(pool.Is_SGBDM_Updatable);
             }
             finally { pool.CloseConnections(); }
         }
