@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Net.Sockets;
 using TemplateObjet;
 using DesignProgress;
-using SGBDM;
+using static LienSGBDM.SGBDM;
 using RepGestionSQL;
 using DalvaFen;
 using LoadResources;
@@ -192,7 +192,7 @@ namespace LienSGBDM
                 SQLReaderResult sqlrr;
                 switch (Query.Type)
                 {
-                    case TypeQuery.Reader:
+                    case TypeQuery.Query:
                         sqlrr = new SQLReaderResult(Query, (object)cmd.ExecuteReader());
                         break;
                     case TypeQuery.NonQuery:
@@ -264,7 +264,7 @@ namespace LienSGBDM
                 // A cancel error caused by OnCancel is not a failure: the cancel check runs and,
                 // if it does not throw, the query ends without a result.
                 if (ex is DbException)
-                    if (StringSQL.GetSqlCommonError((DbException)ex) == StringSQL.SqlCommonError.OperationCanceled)
+                    if (StringSQL.GetSqlCommonError((DbException)ex) == StringSQL.SqlCommonError.UserCancel)
                     {
                         // annulation de la requete.
                         CancelCheck();
