@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using RepGestionBase;
 using RepGestionSQL;
 using RepGestionBase.Replication;
-using RepGestionBase.Replication.InstPlantAchat;
+using static RepGestionBase.Replication.InstPlantAchat;
 using DalvaFen;
 
 namespace GestionBase.ClassWrite

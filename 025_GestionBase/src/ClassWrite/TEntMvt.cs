@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DalvaFen;
 using RepGestionBase.Replication;
-using RepGestionBase.Misc;
 
 namespace GestionBase.ClassWrite
 {

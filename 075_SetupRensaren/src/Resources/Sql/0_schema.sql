@@ -763,6 +763,14 @@ CREATE TABLE membre
 	mail varchar(128) DEFAULT '',
 	motdepasse varchar(64) DEFAULT '',
 	chef boolean DEFAULT false,
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	jj1 int4 DEFAULT 0,
+	mm1 int4 DEFAULT 0,
+	jj2 int4 DEFAULT 0,
+	mm2 int4 DEFAULT 0,
+	jj3 int4 DEFAULT 0,
+	mm3 int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_membre)
 );
@@ -963,6 +971,12 @@ CREATE TABLE bon
 	montant numeric(15,4) DEFAULT 0,
 	date_validite date,
 	no_modreg int8,
+	date_emis timestamp,
+	date_retour timestamp,
+	n_retour int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	no_ligvte int8,
+	no_si_entcdecli int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_bon)
 );

@@ -1,0 +1,42 @@
+using System;
+using System.ComponentModel;
+
+namespace DalvaFen
+{
+    /// <summary>
+    /// Statut d'une ligne de vente (detvte.statutvte). Les autres noms sont ceux sous lesquels
+    /// les éditions et la caisse lisent les mêmes valeurs.
+    /// </summary>
+    public enum StatutVte
+    {
+        [Description("Normal")]
+        _0 = 0,
+        [Description("Soldé")]
+        Soldes = 1,
+        [Description("Promotion")]
+        _2 = 2,
+        [Description("Remise")]
+        RemisePs = 3,
+        [Description("Geste commercial")]
+        Genereux = 4,
+        NonDefini = _0,
+        Normal = _0,
+        NonVendu = _0,
+        VENTE = Soldes,
+        sv_Vente = Soldes,
+        Promo = _2,
+        SOLDE = _2,
+        sv_Promo = _2,
+    }
+
+    /// <summary>
+    /// Type d'un modèle : les 4 bits bas de modele.flag.
+    /// </summary>
+    public enum TypeModeles
+    {
+        [Description("Lot")]
+        Lot = 1,
+        [Description("Vaisselle")]
+        Vaisselle = 2,
+    }
+}
