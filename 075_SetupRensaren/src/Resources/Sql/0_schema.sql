@@ -771,6 +771,16 @@ CREATE TABLE membre
 	mm2 int4 DEFAULT 0,
 	jj3 int4 DEFAULT 0,
 	mm3 int4 DEFAULT 0,
+	aa1 int4 DEFAULT 0,
+	aa2 int4 DEFAULT 0,
+	aa3 int4 DEFAULT 0,
+	crit1 int4 DEFAULT 0,
+	crit2 int4 DEFAULT 0,
+	crit3 int4 DEFAULT 0,
+	sexe int4 DEFAULT 0,
+	mailing int4 DEFAULT 0,
+	memo varchar DEFAULT '',
+	no_sequencephoto int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_membre)
 );
@@ -914,6 +924,7 @@ CREATE TABLE ligvte
 	code_postal varchar(16) DEFAULT '',
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_ligvte)
 );
@@ -1103,6 +1114,7 @@ CREATE TABLE ligmvt
 	no_critmod int8,
 	no_ligcde int8,
 	code_ligne varchar(64) DEFAULT '',
+	ligmulti varchar(64) DEFAULT '',
 	PRIMARY KEY (no_ligmvt)
 );
 

@@ -1,0 +1,202 @@
+using System;
+using DalvaFen;
+using RepGestionBase.Replication;
+using RepGestionSQL;
+
+namespace GestionBase.ClassWrite
+{
+    /// <summary>
+    /// Ligne de vente (table ligvte) : un débit de caisse avec ses détails (TDetVtes), ses
+    /// règlements (TModRegs), les bons qu'il émet (TBons), sa carte et son vendeur. Les options de
+    /// mise à jour (TOptionMaj) et l'entête de caisse (TInfoEntete) s'appliquent aux détails à
+    /// l'écriture.
+    /// </summary>
+    public class TLigVte : TClassWrite
+    {
+        /// <summary>
+        /// Caisse où le débit est fait : date de vente, magasin, numéro de caisse, code du magasin
+        /// et profil de l'utilisateur.
+        /// </summary>
+        public class TInfoEntete
+        {
+            public readonly DateTime Date_Vte;
+            public readonly string No_Magasin;
+            public readonly int Caisse;
+            public readonly string Code_Magasin;
+            public readonly string No_Profil;
+
+            public TInfoEntete(DateTime Date_Vte, string No_Magasin, int Caisse, string Code_Magasin, string No_Profil)
+            {
+                this.Date_Vte = Date_Vte;
+                this.No_Magasin = No_Magasin;
+                this.Caisse = Caisse;
+                this.Code_Magasin = Code_Magasin;
+                this.No_Profil = No_Profil;
+            }
+        }
+
+        /// <summary>
+        /// Options de mise à jour du stock par les détails (mise à jour automatique, stock négatif
+        /// permis), de remise et nombre de décimales des montants.
+        /// </summary>
+        public class TOptionMaj
+        {
+            public readonly bool MajAuto;
+            public readonly bool Negatif;
+            public readonly bool RbRemise;
+            public readonly DateTime RbRemiseDate;
+            public readonly int TailleDecimal;
+
+            public TOptionMaj(bool MajAuto, bool Negatif, bool RbRemise, DateTime RbRemiseDate, int TailleDecimal)
+            {
+                this.MajAuto = MajAuto;
+                this.Negatif = Negatif;
+                this.RbRemise = RbRemise;
+                this.RbRemiseDate = RbRemiseDate;
+                this.TailleDecimal = TailleDecimal;
+            }
+        }
+
+        /// <summary>Bit de ligvte.flag : débit en attente (les analyses de C.A. l'écartent).</summary>
+        private const int FlagEnAttente = 1;
+
+        internal string _I_No_LigVte = "";
+        internal string _C_No_EntVte = "%nil%";
+        internal string _C_N_Debit = "";
+        internal string _C_No_Carte = "%nil%";
+        internal string _C_No_Vendeur = "%nil%";
+        internal string _C_Libelle = "";
+        internal int _C_Flag = 0;
+
+        internal TDetVtes _DetVtes = new TDetVtes();
+        internal TModRegs _ModRegs = new TModRegs();
+        internal TBons _Bons = new TBons();
+
+        [NonWrited]
+        internal LCarte _Carte = new LCarte();
+        [NonWrited]
+        internal LVendeur _Vendeur = new LVendeur();
+
+        private readonly TInfoEntete _InfoEntete;
+        private readonly TOptionMaj _OptionMaj;
+        private bool _Promo = false;
+
+        public TLigVte(TInfoEntete InfoEntete, TOptionMaj OptionMaj)
+            : base()
+        {
+            _InfoEntete = InfoEntete;
+            _OptionMaj = OptionMaj;
+        }
+
+        public TDetVtes DetVtes { get { return _DetVtes; } }
+        public TModRegs ModRegs { get { return _ModRegs; } }
+        public TBons Bons { get { return _Bons; } }
+        public LCarte Carte { get { return _Carte; } }
+        public LVendeur Vendeur { get { return _Vendeur; } }
+
+        public string No_EntVte { get { return _C_No_EntVte; } set { if (_C_No_EntVte != value) { _C_No_EntVte = value; _Modifier = true; } } }
+        public string N_Debit { get { return _C_N_Debit; } set { if (_C_N_Debit != value) { _C_N_Debit = value; _Modifier = true; } } }
+        public string No_Vendeur { get { return _C_No_Vendeur; } set { if (_C_No_Vendeur != value) { _C_No_Vendeur = value; _Modifier = true; } } }
+        public string Libelle { get { return _C_Libelle; } set { if (_C_Libelle != value) { _C_Libelle = value; _Modifier = true; } } }
+
+        public bool DebitEnAttente
+        {
+            get { return (_C_Flag & FlagEnAttente) != 0; }
+            set
+            {
+                int Flag = value ? (_C_Flag | FlagEnAttente) : (_C_Flag & ~FlagEnAttente);
+                if (_C_Flag != Flag)
+                {
+                    _C_Flag = Flag;
+                    _Modifier = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Le débit porte une promotion : les détails ayant une remise automatique passent en
+        /// promotion (ou en sortent).
+        /// </summary>
+        public bool Promo
+        {
+            get { return _Promo; }
+            set
+            {
+                _Promo = value;
+                foreach (TDetVte DetVte in _DetVtes)
+                    if (DetVte.RemiseAuto != 0)
+                        DetVte.Promo = value;
+            }
+        }
+
+        /// <summary>
+        /// Lit le débit No_LigVte avec ses détails, règlements, carte et vendeur ; les apostrophes
+        /// du numéro sont doublées. No_Pays est le pays du magasin de la caisse.
+        /// </summary>
+        public static TLigVte CreateOnLigVte(string No_LigVte, string No_Pays, TInfoEntete InfoEntete, TOptionMaj OptionMaj, SQLDirectReader Source)
+        {
+            TLigVte LigVte = new TLigVte(InfoEntete, OptionMaj);
+            LigVte.Traitment = Source;
+            LigVte.Read(string.Format("ligvte.no_ligvte = '{0}'", (No_LigVte ?? "").Replace("'", "''")));
+            return LigVte;
+        }
+
+        public void SetCarte(LCarte Carte)
+        {
+            _Carte = Carte ?? new LCarte();
+            string No_Carte = (Carte == null || Carte.No_Interne.Length == 0) ? "%nil%" : Carte.No_Interne;
+            if (_C_No_Carte != No_Carte)
+            {
+                _C_No_Carte = No_Carte;
+                _Modifier = true;
+            }
+        }
+
+        public void SetVendeur(LVendeur Vendeur)
+        {
+            _Vendeur = Vendeur ?? new LVendeur();
+            No_Vendeur = (Vendeur == null || Vendeur.No_Interne.Length == 0) ? "%nil%" : Vendeur.No_Interne;
+        }
+
+        /// <summary>
+        /// Retire un règlement du débit : un règlement déjà enregistré passe en quarantaine (il
+        /// reste dans la liste et sera écrit ainsi), un règlement nouveau est enlevé de la liste.
+        /// </summary>
+        public void SuppressionReglement(TModReg ModReg)
+        {
+            if (ModReg.No_Interne.Length != 0)
+                ModReg.Quarantaine = TypeQuarantaine.Quarantaine;
+            else
+                _ModRegs.Remove(ModReg);
+        }
+
+        /// <summary>
+        /// Efface les remises automatiques des détails et la promotion du débit.
+        /// </summary>
+        public void ResetRemiseAuto()
+        {
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                DetVte.RemiseAuto = 0;
+                DetVte.Promo = false;
+            }
+            _Promo = false;
+        }
+
+        /// <summary>
+        /// Les détails sont écrits avec les options de mise à jour du stock, les décimales et le
+        /// profil de la caisse.
+        /// </summary>
+        public override Instructions InstructionWrite()
+        {
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                DetVte.MajAuto = _OptionMaj.MajAuto;
+                DetVte.Negatif = _OptionMaj.Negatif;
+                DetVte.Round = _OptionMaj.TailleDecimal;
+                DetVte.No_Profil = _InfoEntete.No_Profil;
+            }
+            return base.InstructionWrite();
+        }
+    }
+}
