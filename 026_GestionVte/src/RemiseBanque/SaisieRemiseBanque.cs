@@ -3,15 +3,11 @@ namespace GestionVte.RemiseBanque
     using AvControl;
     using ObnoTor;
     using DesignProgress;
-    using InfosColonnes;
-    using InfosConfortIni;
     using InfosReaders;
     using LienSGBDM;
     using Listes;
     using LoadResources;
     using Parametre;
-    using PiSdk.AccessWindows;
-    using PiSdk.Metier;
     using RepClient;
     using DalvaFen;
     using RepGestionBase.Replication;

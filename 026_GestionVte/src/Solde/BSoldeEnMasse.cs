@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using MelnoBex;
 using LoadResources;
 using Filters;
-using Filters.Extractor.Filters;
 using LienSGBDM.UIs;
 using norteRo.Metier.Mouvement;
 using TemplateObjet;

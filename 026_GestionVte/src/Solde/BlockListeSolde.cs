@@ -9,7 +9,6 @@ using DesignProgress;
 using LoadResources;
 using RepGestionBase;
 using LienSGBDM;
-using GestionVte.Commun;
 using TemplateObjet;
 using DalvaFen;
 using ParamsControl = TemplateObjet.ParamsControl;

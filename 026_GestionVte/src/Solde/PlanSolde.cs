@@ -4,9 +4,6 @@ using TemplateRecord.Block.BlockParametre;
 using LoadResources;
 using TemplateRecord;
 using norteRo.Metier.Mouvement;
-using TemplateRecord.US;
-using norteRo.Metier.Article;
-using TemplateRecord.Vendeur  ;
 using ImpressionDirect;
 
 namespace GestionVte.Solde

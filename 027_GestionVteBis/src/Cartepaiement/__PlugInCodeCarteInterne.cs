@@ -12,7 +12,7 @@ using RepGestionSQL;
 using RepGestionBase;
 using ObnoTor;
 using System.Windows.Forms;
-using PlugIns.Addons.PluginComportement;
+using static PlugIns.Addons.PluginComportement;
 
 using DesignProgress;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using VentesXML;
 using System.Web;
 
 namespace GestionVteBis.GeoVentes

@@ -1,5 +1,6 @@
 using System;
 using GestionBase.ClassWrite;
+using GestionBase.ClassWrite.StuctureTable;
 using DalvaFen;
 using RepGestionSQL;
 using GestionBase;
