@@ -68,9 +68,10 @@ namespace GestionBase.Carte
 
     /// <summary>
     /// Options communes à tous les types de carte (stockées en XML dans typecarte.paramobject via
-    /// SerialiseurOption).
+    /// SerialiseurOption, avec le type réel de l'option).
     /// </summary>
     [Serializable]
+    [XmlInclude(typeof(TDeclancheur)), XmlInclude(typeof(TFidelite)), XmlInclude(typeof(TPoint)), XmlInclude(typeof(TRemise))]
     public class TOptionCarte
     {
         private TypeCarte _ActionCarte = TypeCarte.Fidelite;
@@ -110,10 +111,9 @@ namespace GestionBase.Carte
 
     /// <summary>
     /// Enveloppe XML des options d'un type de carte : le type réel (fidélité, points, remise) est
-    /// conservé par XmlInclude.
+    /// conservé grâce aux XmlInclude de TOptionCarte.
     /// </summary>
     [Serializable]
-    [XmlInclude(typeof(TDeclancheur)), XmlInclude(typeof(TFidelite)), XmlInclude(typeof(TPoint)), XmlInclude(typeof(TRemise))]
     public class SerialiseurOption : SerializableXml<SerialiseurOption>
     {
         public TOptionCarte OptionCarte = null;
