@@ -819,7 +819,7 @@ namespace GestionBase
         {
             // Quarantaine is ignored; stock lines are removed through InstSuppMouvement of the
             // matching line type.
-            return new InstSuppMouvement(InstSuppMouvement.TTypeLigne.Mouvement, numero);
+            return new InstSuppMouvement(InstSuppMouvement.TTypeLigne.Reception, numero);
         }
 
         /// <summary>

@@ -28,15 +28,4 @@ namespace DalvaFen
         SOLDE = _2,
         sv_Promo = _2,
     }
-
-    /// <summary>
-    /// Type d'un modèle : les 4 bits bas de modele.flag.
-    /// </summary>
-    public enum TypeModeles
-    {
-        [Description("Lot")]
-        Lot = 1,
-        [Description("Vaisselle")]
-        Vaisselle = 2,
-    }
 }

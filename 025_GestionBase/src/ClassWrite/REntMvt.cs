@@ -266,7 +266,7 @@ namespace GestionBase.ClassWrite
                                     new Field("no_collection", No_Collection),
                                     new Field("date", Date_Ent) },
                                 Niveaux,
-                                InstPlantAchat.TypeMouvement.Entree
+                                InstPlantAchat.TypeMouvement.Mvt
                                 ));
                         ligmvt.Instruction.Instructions.Add(new GenPlan
                             (
@@ -276,7 +276,7 @@ namespace GestionBase.ClassWrite
                                     new Field("no_collection", No_Collection),
                                     new Field("date", Date_Ent) },
                                 Niveaux2,
-                                InstPlantAchat.TypeMouvement.Sortie
+                                InstPlantAchat.TypeMouvement.Mvt
                                 ));
                     }
                 }

@@ -25,6 +25,13 @@ namespace GestionBase.ClassWrite
 
         private Instruction _Instruction = null;
 
+        /// <summary>
+        /// Objets présents à la dernière lecture : une liste qui écrit aussi les suppressions
+        /// (TSelecteurs) retrouve ainsi ceux qui l'ont quittée.
+        /// </summary>
+        [NonClone]
+        protected ArrayList _ListeNoInitial = null;
+
         /// <summary>Des objets ont été retirés ou la liste a été remplacée</summary>
         private bool _ListeModifiee = false;
 
@@ -46,6 +53,23 @@ namespace GestionBase.ClassWrite
         {
             InnerList.Remove(ClassWrite);
             _ListeModifiee = true;
+        }
+
+        /// <summary>
+        /// L'objet patron : les listes y posent ce qui vaut pour tous leurs objets (date de
+        /// référence, filtre AddOn) et y lisent la description de leurs objets liés.
+        /// </summary>
+        protected T DonneeDeRef { get { return _Patron; } }
+
+        /// <summary>
+        /// L'objet de la liste dont le numéro interne est No_Interne, ou null.
+        /// </summary>
+        public T RetClassWrite(string No_Interne)
+        {
+            foreach (object ClassWrite in InnerList)
+                if (((T)ClassWrite).No_Interne == No_Interne)
+                    return (T)ClassWrite;
+            return null;
         }
 
         IEnumerator<T> IEnumerable<T>.GetEnumerator()
@@ -221,6 +245,8 @@ namespace GestionBase.ClassWrite
                     Traitment.CancelCheck();
                     _TListSDs[i].ExecuteReader();
                 }
+
+                _ListeNoInitial = new ArrayList(InnerList);
             }
         }
 

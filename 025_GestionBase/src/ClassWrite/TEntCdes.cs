@@ -457,7 +457,7 @@ namespace GestionBase.ClassWrite
                         new Field("no_critmod", lignecde.No_Critmod),
                         new Field("no_collection", this.No_Collection),
                         new Field("date", this.Date_Ent) },
-                        listNiveauTaille, TypeMouvement.Achat);
+                        listNiveauTaille, TypeMouvement.Cde);
                     // A newly inserted model criterion is linked to the plan movement so that it
                     // is written first.
                     if (lignecde._CritMod != null && lignecde._CritMod._Instruction is InstructionInsert)

@@ -225,7 +225,7 @@ namespace GestionBase.ClassWrite
                         new Field("no_critmod", _LigTra.No_Critmod),
                         new Field("no_collection", No_Collection),
                         new Field("date", Date_Ent)
-                    }, MagasinD, InstPlantAchat.TypeMouvement.Ajustement));
+                    }, MagasinD, InstPlantAchat.TypeMouvement.Tra));
 
                     _Instructions.Add(new GenPlan(new Field[]
                     { 
@@ -233,7 +233,7 @@ namespace GestionBase.ClassWrite
                         new Field("no_critmod", _LigTra.No_Critmod),
                         new Field("no_collection", No_Collection),
                         new Field("date", Date_Ent)
-                    }, MagasinC, InstPlantAchat.TypeMouvement.Ajustement));
+                    }, MagasinC, InstPlantAchat.TypeMouvement.Tra));
                 }
             }
 

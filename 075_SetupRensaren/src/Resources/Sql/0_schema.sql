@@ -748,6 +748,11 @@ CREATE TABLE familleclient
 	no_familleclient int8 NOT NULL,
 	no_adresses int8,
 	libelle varchar(128) DEFAULT '',
+	no_magasin int8,
+	no_secteurcom int8,
+	date_create timestamp,
+	tclient int4 DEFAULT 0,
+	tcompte int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_familleclient)
 );
