@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using RepGestionBase;
 using RepGestionSQL;
 using RepGestionBase.Replication;
-using RepGestionBase.Replication.InstPlantAchat;
+using static RepGestionBase.Replication.InstPlantAchat;
 using DalvaFen;
 
 namespace GestionBase.ClassWrite
@@ -457,7 +457,7 @@ namespace GestionBase.ClassWrite
                         new Field("no_critmod", lignecde.No_Critmod),
                         new Field("no_collection", this.No_Collection),
                         new Field("date", this.Date_Ent) },
-                        listNiveauTaille, TypeMouvement.Achat);
+                        listNiveauTaille, TypeMouvement.Cde);
                     // A newly inserted model criterion is linked to the plan movement so that it
                     // is written first.
                     if (lignecde._CritMod != null && lignecde._CritMod._Instruction is InstructionInsert)

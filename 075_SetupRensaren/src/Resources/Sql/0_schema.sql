@@ -748,6 +748,11 @@ CREATE TABLE familleclient
 	no_familleclient int8 NOT NULL,
 	no_adresses int8,
 	libelle varchar(128) DEFAULT '',
+	no_magasin int8,
+	no_secteurcom int8,
+	date_create timestamp,
+	tclient int4 DEFAULT 0,
+	tcompte int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_familleclient)
 );
@@ -763,6 +768,24 @@ CREATE TABLE membre
 	mail varchar(128) DEFAULT '',
 	motdepasse varchar(64) DEFAULT '',
 	chef boolean DEFAULT false,
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	jj1 int4 DEFAULT 0,
+	mm1 int4 DEFAULT 0,
+	jj2 int4 DEFAULT 0,
+	mm2 int4 DEFAULT 0,
+	jj3 int4 DEFAULT 0,
+	mm3 int4 DEFAULT 0,
+	aa1 int4 DEFAULT 0,
+	aa2 int4 DEFAULT 0,
+	aa3 int4 DEFAULT 0,
+	crit1 int4 DEFAULT 0,
+	crit2 int4 DEFAULT 0,
+	crit3 int4 DEFAULT 0,
+	sexe int4 DEFAULT 0,
+	mailing int4 DEFAULT 0,
+	memo varchar DEFAULT '',
+	no_sequencephoto int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_membre)
 );
@@ -906,6 +929,7 @@ CREATE TABLE ligvte
 	code_postal varchar(16) DEFAULT '',
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_ligvte)
 );
@@ -963,6 +987,12 @@ CREATE TABLE bon
 	montant numeric(15,4) DEFAULT 0,
 	date_validite date,
 	no_modreg int8,
+	date_emis timestamp,
+	date_retour timestamp,
+	n_retour int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	no_ligvte int8,
+	no_si_entcdecli int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_bon)
 );
@@ -1089,6 +1119,7 @@ CREATE TABLE ligmvt
 	no_critmod int8,
 	no_ligcde int8,
 	code_ligne varchar(64) DEFAULT '',
+	ligmulti varchar(64) DEFAULT '',
 	PRIMARY KEY (no_ligmvt)
 );
 
