@@ -308,7 +308,7 @@ namespace ObnoTor
                 // field when it is not an IHotModifiableCtrl.
                 switch (this._Mode)
                 {
-                    case VCtrlHotSpotMode.PopClassic:
+                    case VCtrlHotSpotMode.PopAndStay:
                         break;
                     case VCtrlHotSpotMode.PopAndGo:
                         if (this.FormControl is MelnoBex.IHotModifiableCtrl)
@@ -331,7 +331,7 @@ namespace ObnoTor
             this.BindUnBindSpecialControl(this.FormControl, false);
             switch (this._Mode)
             {
-                case VCtrlHotSpotMode.PopClassic:
+                case VCtrlHotSpotMode.PopAndStay:
                     return;
                 case VCtrlHotSpotMode.PopAndGo:
                     if (this.FormControl is MelnoBex.IHotModifiableCtrl)

@@ -9,7 +9,6 @@ using Parametre;
 using logger;
 
 using LoadResources;
-using ObnoTor.GestionTips;
 using MelnoBex;
 
 namespace ObnoTor

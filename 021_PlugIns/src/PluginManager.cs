@@ -347,7 +347,7 @@ namespace PlugIns
     /// Scheduled task entry, shown in a category tree. Its Id is the unique identifier, and Titre
     /// reads and writes the shared title.
     /// </summary>
-    public class PluginCronTache : PluginEntry, ICategorizableItem
+    public class PluginCronTache : PluginEntry, TemplateObjet.Interfaces.ICategorizableItem
     {
 
         public string TacheCronName
