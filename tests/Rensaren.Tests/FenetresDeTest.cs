@@ -1,0 +1,57 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>Tests that open windows run one at a time (they share WindowsManager.Manager and the display).</summary>
+    [CollectionDefinition("Fenêtres", DisableParallelization = true)]
+    public class FenetresCollection
+    {
+    }
+
+    /// <summary>Runs a window test on its own STA thread with its message loop, as the program's UI thread.</summary>
+    internal static class FenetresDeTest
+    {
+        public static void Run(Action Test)
+        {
+            Exception Erreur = null;
+            Thread Fil = new Thread(() =>
+            {
+                try { Test(); }
+                catch (Exception ex) { Erreur = ex; }
+            });
+            Fil.SetApartmentState(ApartmentState.STA);
+            Fil.Start();
+            if (!Fil.Join(60000))
+                throw new TimeoutException("window test did not end");
+            if (Erreur != null)
+                throw new Exception(Erreur.Message, Erreur);
+        }
+
+        /// <summary>Pumps messages until the condition holds (false if it never does in time).</summary>
+        public static bool Pump(Func<bool> Until, int TimeOutMs = 10000)
+        {
+            DateTime Fin = DateTime.Now.AddMilliseconds(TimeOutMs);
+            while (!Until())
+            {
+                if (DateTime.Now > Fin) return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        /// <summary>Pumps messages for a while.</summary>
+        public static void Pump(int DurationMs)
+        {
+            DateTime Fin = DateTime.Now.AddMilliseconds(DurationMs);
+            while (DateTime.Now < Fin)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+    }
+}

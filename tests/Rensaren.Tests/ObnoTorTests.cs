@@ -1,0 +1,256 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using IOLicence;
+using MelnoBex;
+using ObnoTor;
+using ObnoTor.FormFlottante;
+using ObnoTor.HotSpot;
+using Parametre;
+using PlugIns;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>A customer window built of the MelnoBex controls, as the plug-in windows are.</summary>
+    public class FenetreClientDeTest : VForm
+    {
+        public VLabel vLabelNom = new VLabel();
+        public VTextBox vTextBoxNom = new VTextBox();
+        public VCheckBox vCheckBoxActif = new VCheckBox();
+        public VButton vButtonOk = new VButton();
+        public VSplitContainer vSplitContainer = new VSplitContainer();
+        public ConteneurTabForm onglets = new ConteneurTabForm();
+
+        public FenetreClientDeTest()
+        {
+            Text = "Client";
+            ClientSize = new Size(500, 360);
+            vLabelNom.Text = "Nom";
+            vLabelNom.Location = new Point(8, 10);
+            vTextBoxNom.Location = new Point(80, 8);
+            vTextBoxNom.Width = 200;
+            vTextBoxNom.TabIndex = 1;
+            vCheckBoxActif.Text = "Actif";
+            vCheckBoxActif.Location = new Point(300, 8);
+            vButtonOk.Text = "OK";
+            vButtonOk.Location = new Point(400, 8);
+            vSplitContainer.Location = new Point(8, 40);
+            vSplitContainer.Size = new Size(480, 300);
+            onglets.Name = "onglets";
+            onglets.Dock = DockStyle.Fill;
+            vSplitContainer.Panel2.Controls.Add(onglets);
+            Controls.AddRange(new Control[] { vLabelNom, vTextBoxNom, vCheckBoxActif, vButtonOk, vSplitContainer });
+        }
+    }
+
+    /// <summary>A tab that a plug-in adds to the customer window.</summary>
+    public class OngletFideliteDeTest : TabForm
+    {
+        public OngletFideliteDeTest()
+        {
+            Text = "Fidélité";
+        }
+    }
+
+    /// <summary>Plug-in that completes the customer window with a tab.</summary>
+    public class PluginOngletDeTest : Plugin
+    {
+        protected override string GetName() { return "Onglets de test"; }
+        protected override PluginEntry[] GetEntries()
+        {
+            return new PluginEntry[] { new PluginWindowsAddonTab(typeof(FenetreClientDeTest).FullName, "onglets", "Fidélité", typeof(OngletFideliteDeTest), CSTRights.Connected) };
+        }
+    }
+
+    [Collection("Fenêtres")]
+    public class ObnoTorTests
+    {
+        private static VForm FenetrePrincipale()
+        {
+            VForm Main = new VForm();
+            Main.Text = "Rensaren";
+            Main.Menu = new VMainMenu();
+            WindowsManager.Manager.SetMainWindow(Main);
+            Main.Show();
+            return Main;
+        }
+
+        [Fact]
+        public void WindowOfMelnoBexControlsOpensThemedAndLeavesTheManagerOnClose()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                // Shown: the window leaves its transparent start and is owned by the main window.
+                Assert.True(Fenetre.Visible);
+                Assert.Same(Main, Fenetre.Owner);
+                Assert.Same(Fenetre, WindowsManager.Manager.Search(typeof(FenetreClientDeTest)).Single());
+                // The user's theme reached the input controls.
+                Assert.Equal(CurrentUser.Params.Theme.ParamsCouleurSaisie, Fenetre.vTextBoxNom.ForeColor);
+
+                Fenetre.Close();
+                FenetresDeTest.Pump(200);
+                Assert.True(Fenetre.IsDisposed);
+                Assert.Empty(WindowsManager.Manager.Search(typeof(FenetreClientDeTest)));
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void OpeningWithoutDuplicateBringsBackTheOpenWindow()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                Form Premiere = WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest), false);
+                Form Seconde = WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest), false);
+                Assert.Same(Premiere, Seconde);
+                Form Doublon = WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.NotSame(Premiere, Doublon);
+                Assert.Equal(2, WindowsManager.Manager.Search(typeof(FenetreClientDeTest)).Length);
+                ((VForm)Premiere).Kill();
+                ((VForm)Doublon).Kill();
+                FenetresDeTest.Pump(100);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void ControlFermetureCanKeepTheWindowOpenButKillCloses()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                int Demandes = 0;
+                Fenetre.ControlFermeture += (s, e) => { Demandes++; e.Cancel = true; };
+                Fenetre.Close();
+                FenetresDeTest.Pump(100);
+                Assert.Equal(1, Demandes);
+                Assert.False(Fenetre.IsDisposed);
+
+                Fenetre.Kill();
+                FenetresDeTest.Pump(100);
+                Assert.Equal(1, Demandes);
+                Assert.True(Fenetre.IsDisposed);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void OwnedWindowDisablesItsOwnerUntilItCloses()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Mere = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                FenetreClientDeTest Fille = new FenetreClientDeTest();
+                bool Reactive = false;
+                Fille.ApresParentReactive += (s, e) => Reactive = true;
+                Fille.ShowOwned(Mere);
+                Assert.True(FenetresDeTest.Pump(() => Fille.IsShown));
+                Assert.False(Mere.Enabled);
+
+                Fille.Close();
+                FenetresDeTest.Pump(100);
+                Assert.True(Reactive);
+                Assert.True(Mere.Enabled);
+                Mere.Kill();
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void ClosingAWindowClosesTheWindowsItOwns()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Mere = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                FenetreClientDeTest Fille = new FenetreClientDeTest();
+                Fille.Owner = Mere;
+                Fille.Show();
+                Assert.True(FenetresDeTest.Pump(() => Fille.IsShown));
+
+                Mere.Close();
+                FenetresDeTest.Pump(200);
+                Assert.True(Fille.IsDisposed);
+                Assert.True(Mere.IsDisposed);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void PluginTabIsAddedWhenTheWindowOpens()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                Rights Droits = new Rights(false);
+                Droits[CSTRights.Connected] = true;
+                PluginManager.DefaultManager.AddPlugin(new PluginOngletDeTest(), true);
+                PluginManager.DefaultManager.Attrib(new IOLicence.IOLicence(), Droits);
+
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                Assert.IsType<OngletFideliteDeTest>(Fenetre.LoadedAddons.Single());
+                Assert.IsType<OngletFideliteDeTest>(Fenetre.onglets.TabForms[0]);
+                Assert.Equal(1, Fenetre.onglets.TabForms.Count);
+                Fenetre.Kill();
+
+                // Without the right, the window opens without the tab.
+                PluginManager.DefaultManager.Attrib(new IOLicence.IOLicence(), new Rights(false));
+                Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                Assert.Empty(Fenetre.LoadedAddons);
+                Assert.Equal(0, Fenetre.onglets.TabForms.Count);
+                Fenetre.Kill();
+                FenetresDeTest.Pump(100);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void ErrorBalloonOnAFieldClosesOnTheFirstChange()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+
+                VCtrlHotSpot Bulle = new VCtrlHotSpot(Fenetre.vTextBoxNom, "Nom obligatoire", "Saisissez le nom du client.", VCtrlHotSpotMode.PopAndGo);
+                FenetresDeTest.Pump(100);
+                Assert.False(Bulle.Closed);
+                Fenetre.vTextBoxNom.Text = "Durand";
+                Assert.True(Bulle.Closed);
+
+                // PopAndStay: the balloon stays while the field changes, and goes with the window.
+                VCtrlHotSpot Reste = new VCtrlHotSpot(Fenetre.vTextBoxNom, "Nom", "Vérifiez le nom.", VCtrlHotSpotMode.PopAndStay);
+                Fenetre.vTextBoxNom.Text = "Dupont";
+                Assert.False(Reste.Closed);
+                Fenetre.Kill();
+                FenetresDeTest.Pump(100);
+                Assert.True(Reste.Closed);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void AlertWindowClosesItselfAfterItsDelay()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                GeneralAlertWindow Alerte = new GeneralAlertWindow("", "Nouveau message", 1);
+                Assert.True(Alerte.Visible);
+                Assert.True(FenetresDeTest.Pump(() => Alerte.IsDisposed, 5000));
+                Main.Kill();
+            });
+        }
+    }
+}
