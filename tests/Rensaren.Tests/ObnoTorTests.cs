@@ -215,6 +215,36 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void DisconnectionHidesTheWindowsAndTheSameUserGetsThemBack()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Client = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                FenetreClientDeTest Garde = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Garde.MustBeHidden = false;
+                Assert.True(FenetresDeTest.Pump(() => Client.IsShown && Garde.IsShown));
+
+                WindowsManager.Manager.SuspendAllWindows("caisse1");
+                Assert.False(((Form)Client).Visible);
+                Assert.True(((Form)Garde).Visible);
+                WindowsManager.Manager.ResumeAllWindows("caisse1");
+                Assert.True(((Form)Client).Visible);
+                Assert.False(Client.ForceClose);
+
+                // Another user logs in: the hidden windows of the previous one are closed.
+                WindowsManager.Manager.SuspendAllWindows("caisse1");
+                WindowsManager.Manager.ResumeAllWindows("caisse2");
+                FenetresDeTest.Pump(100);
+                Assert.True(Client.IsDisposed);
+                Assert.False(Garde.IsDisposed);
+                Garde.Kill();
+                FenetresDeTest.Pump(100);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
         public void ErrorBalloonOnAFieldClosesOnTheFirstChange()
         {
             FenetresDeTest.Run(() =>

@@ -32,6 +32,19 @@ namespace Rensaren.Tests
         }
     }
 
+    /// <summary>A scheduled task that a plug-in offers to the task scheduler.</summary>
+    public class TacheExportDeTest { }
+
+    /// <summary>A plug-in offering a scheduled task, as the export plug-ins do.</summary>
+    public class PluginExportDeTest : Plugin
+    {
+        protected override string GetName() { return "Export de test"; }
+        protected override PluginEntry[] GetEntries()
+        {
+            return new PluginEntry[] { new PluginCronTache("Export des ventes", typeof(TacheExportDeTest), "", "Import - Export|Ventes", CSTRights.Connected) };
+        }
+    }
+
     /// <summary>A plug-in loaded first (low priority value) whose entry asks to stand after "Ventes|Vendre".</summary>
     public class PluginRetoursDeTest : Plugin
     {
@@ -129,6 +142,26 @@ namespace Rensaren.Tests
                 // A name without '|' goes under "Autres programmes".
                 MenuItem Autres = Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "&Autres programmes");
                 Assert.Equal("Calculette", Autres.MenuItems[0].Text);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void ScheduledTasksOfThePluginsAreListedForTheScheduler()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                PluginManager Manager = new PluginManager();
+                Manager.LookForPlugins(_Dossier, "*.dll", true, null, true, new string[0]);
+
+                PluginCronTache Tache = Manager.CronTasks.Single(t => t.TacheCronObjectType == typeof(TacheExportDeTest));
+                Assert.Same(Tache, Manager.SearchCronTaskByEntryName("Export de test|" + typeof(TacheExportDeTest).FullName));
+                Assert.Equal("Import - Export|Ventes", Tache.CategoryPath);
+                // Never launched from a menu; offered only to users with its right.
+                Assert.False(Tache.IsDirectLaunchable());
+                Assert.True(Tache.IsEnabled(Droits(CSTRights.Connected)));
+                Assert.False(Tache.IsEnabled(Droits()));
                 Main.Kill();
             });
         }
