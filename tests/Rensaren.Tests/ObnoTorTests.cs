@@ -101,6 +101,31 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ThemeChangeReachesTheOpenWindows()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                Color Avant = CurrentUser.Params.Theme.ParamsCouleurSaisie;
+                try
+                {
+                    CurrentUser.Params.Theme.ParamsCouleurSaisie = Color.DarkBlue;
+                    Params.AppliquerTheme();
+                    Assert.Equal(Color.DarkBlue, Fenetre.vTextBoxNom.ForeColor);
+                }
+                finally
+                {
+                    CurrentUser.Params.Theme.ParamsCouleurSaisie = Avant;
+                }
+                Fenetre.Kill();
+                FenetresDeTest.Pump(100);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
         public void OpeningWithoutDuplicateBringsBackTheOpenWindow()
         {
             FenetresDeTest.Run(() =>
