@@ -240,6 +240,35 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TabFloatsInItsOwnWindowAndDocksBackWhenItCloses()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                OngletFideliteDeTest Onglet = new OngletFideliteDeTest();
+                Fenetre.onglets.TabForms.Add(Onglet);
+                Assert.Same(Onglet.TabPageInsert, Onglet.Parent);
+                Assert.Equal(1, Fenetre.onglets.TabPages.Count);
+
+                Onglet.Flottante();
+                Assert.True(Onglet.ModeFenetre);
+                Assert.IsType<VFormFlottante>(Onglet.FindForm());
+                Assert.Equal(0, Fenetre.onglets.TabPages.Count);
+
+                Onglet.CloseFlotante();
+                FenetresDeTest.Pump(100);
+                Assert.False(Onglet.ModeFenetre);
+                Assert.Same(Fenetre, Onglet.FindForm());
+                Assert.Equal(1, Fenetre.onglets.TabPages.Count);
+                Fenetre.Kill();
+                FenetresDeTest.Pump(100);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
         public void DisconnectionHidesTheWindowsAndTheSameUserGetsThemBack()
         {
             FenetresDeTest.Run(() =>
