@@ -271,7 +271,19 @@ namespace PlugIns
             ListCrit, 
             [TypeParamConvertor("Client", "membre", new string[]{@"{b8b91ec6-eebd-4601-833f-88c88be8daa0}"}, @"SelectionUniversel", @"SelectionUniversel.SelectionAction.ClientAction")]
             [Description("Travaux sur liste de clients")]
-            ListClient};
+            ListClient,
+            /// <summary>Paramètre 1 : FilterComponent dont le filtre devient le filtre de base de la liste</summary>
+            FiltreBase,
+            /// <summary>Paramètre 1 : FilterComponent transmis à la fenêtre</summary>
+            FilterComponent,
+            /// <summary>Paramètre 1 : code barre lu</summary>
+            NoCodeBarre,
+            /// <summary>Paramètre 1 : nom du fournisseur internet</summary>
+            FounisseurInternet,
+            /// <summary>Paramètre 1 : FilterComponent sur lequel exécuter l'action</summary>
+            Execute,
+            /// <summary>Paramètre 1 : contexte de la préparation d'inventaire</summary>
+            PI_NOINIT};
         public abstract TypeParam TypeDonnees {get;}
         /// <summary>
         /// Interface standard permettant le contrôleur de filtres d'importer des filtres
