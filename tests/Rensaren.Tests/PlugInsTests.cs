@@ -189,6 +189,10 @@ namespace Rensaren.Tests
                 Vendre.PerformClick();
                 FenetreVenteDeTest Vente = Application.OpenForms.OfType<FenetreVenteDeTest>().Single();
                 Assert.Same(Vendre.Tag, Vente.PluginEntry);
+                Assert.Same(Main, Vente.Owner);
+                // A second click brings the open window back instead of opening another.
+                Vendre.PerformClick();
+                Assert.Same(Vente, Application.OpenForms.OfType<FenetreVenteDeTest>().Single());
                 Retours.PerformClick();
                 Assert.Empty(Application.OpenForms.OfType<FenetreRetoursDeTest>());
 
