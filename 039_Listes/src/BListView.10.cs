@@ -11,7 +11,7 @@ namespace Listes
 	public partial class BListView : Control, IUpdateIU
 	{
 		#region contextmenu
-		public delegate void ContextMenuShowedEventHandler(BListView List, VMenuItemCollection ContextItems);
+		public delegate void ContextMenuShowedEventHandler(BListView List, VMMenuItemCollection ContextItems);
 		protected struct PosCol
 		{
 			public int Order;

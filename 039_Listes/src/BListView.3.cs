@@ -7,7 +7,6 @@ using VReport;
 using MelnoBex;
 using TemplateObjet;
 using RepGestionSQL;
-using UtilitairesProcess;
 
 namespace Listes
 {

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using MelnoBex;
 using TemplateObjet;
 using Parametre;
-using Pannel;
 using LoadResources;
 
 

@@ -2,11 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using ObnoTor.VirtualForms.VForms;
 using ObnoTor.VirtualForms;
 using TemplateObjet;
 using LoadResources;
-using Utilitaires;
 using Parametre;
 
 namespace Listes

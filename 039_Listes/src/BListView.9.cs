@@ -775,7 +775,7 @@ namespace Listes
                                         else
                                             maxCol += 30;
 
-                                    Columns[indCol].Position = Columns[indCol].SauvPosition;
+                                    Columns[indCol].Width = Columns[indCol].SauvWidth;
 
                                     // The width is capped by MaxLargeur. SauvWidth and the saved
                                     // positions only ever grow.

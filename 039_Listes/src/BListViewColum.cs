@@ -18,7 +18,6 @@ using logger;
 
 using MelnoBex;
 using AvControl;
-using VReport.ReportTemplate;
 
 
 namespace Listes

@@ -5,7 +5,6 @@ using ObnoTor;
 using DesignProgress;
 
 using MelnoBex;
-using VReport.ReportTemplate;
 
 namespace Listes
 {

@@ -308,7 +308,7 @@ namespace Listes
 			
 				if(SGBDM.Replicateur.CurrentRights != null)
 				{
-					if (SGBDM.Replicateur.CurrentRights[CSTRights.Admin_Replication])
+					if (SGBDM.Replicateur.CurrentRights[CSTRights.PermitBrowseDataExportation])
 					{
 						// The CSV export entries are placed from menu index 16 onward.
 						int Compteur = 16;

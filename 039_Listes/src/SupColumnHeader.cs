@@ -1,7 +1,6 @@
 namespace Listes {
 using utilitaires;
 using System;
-using TypeControleWinforme;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
