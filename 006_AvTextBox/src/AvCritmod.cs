@@ -346,7 +346,7 @@ namespace AvTextBox
          this.browseColumnHeaderMod12.ColForeColor = System.Drawing.Color.Black;
          this.browseColumnHeaderMod12.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
          this.browseColumnHeaderMod12.ForeColor = System.Drawing.SystemColors.ControlText;
-         this.browseColumnHeaderMod12.FormatChamp = Listes.ColumnCasing.ColumnTextSpecialDate;
+         this.browseColumnHeaderMod12.FormatChamp = Listes.ColumnCasing.Date;
          this.browseColumnHeaderMod12.IconPackImg = null;
          this.browseColumnHeaderMod12.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
          this.browseColumnHeaderMod12.PosIndex = 15;

@@ -205,20 +205,20 @@ namespace AvTextBox
             // Decimal places follow the column format. Balance and solde use 0, monetary and
             // negative quantity formats use the user's decimal setting, and percentage uses 2. Any
             // other format keeps whatever the previous cell left.
-            if (Column.FormatChamp == ColumnCasing.balance
-                || Column.FormatChamp == ColumnCasing.solde)
+            if (Column.FormatChamp == ColumnCasing.Entier
+                || Column.FormatChamp == ColumnCasing.Entier0)
             {
                 _AvNumerique.DecimalPlaces = 0;
             }
             else
-                if ( Column.FormatChamp == ColumnCasing.monetaire
-                    || Column.FormatChamp == ColumnCasing.monetairenegatif
-                    || Column.FormatChamp == ColumnCasing.quantitenegative)
+                if ( Column.FormatChamp == ColumnCasing.Monetaire
+                    || Column.FormatChamp == ColumnCasing.Numeric
+                    || Column.FormatChamp == ColumnCasing.Numeric0)
                 {
                     _AvNumerique.DecimalPlaces = Parametre.CurrentUser.Params.Comportement.TailleDecimal;
                 }
             else
-                if (Column.FormatChamp == ColumnCasing.pourcentage)
+                if (Column.FormatChamp == ColumnCasing.Pourcentage)
                 {
                     _AvNumerique.DecimalPlaces = 2;
                 }

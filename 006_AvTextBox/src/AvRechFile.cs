@@ -330,7 +330,7 @@ namespace AvTextBox
 					// Two fields feed one column, so the size is displayed through PTaille, and
 					// SqlAddOrder sorts by ordre rather than by the label.
 					cBCTaille.ChampSQL = "ordre, libelle";
-					cBCTaille.FormatChamp = Listes.ColumnCasing.DetailTaille;
+					cBCTaille.FormatChamp = Listes.ColumnCasing.StringOrdre;
 					cBCTaille.procStyle = new DalvaFen.ProcedureFormatage.PTransform(ProcedureFormatage.PTaille);
 					this.Columns.Add(cBCTaille);
 					SqlAddTable = "libtaille";

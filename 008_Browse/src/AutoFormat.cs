@@ -152,7 +152,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_ent";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PCode);
                     break;
                 #endregion
@@ -169,7 +169,7 @@ namespace Browse
                             BrowseColumn.ChampSQL = alias[0].Trim() + ".ordre, " + alias[0].Trim() + ".Taille";
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".ordre, " + alias[0].Trim() + ".libelle";
                     }
-                    Column.FormatChamp = Listes.ColumnCasing.Taille;
+                    Column.FormatChamp = Listes.ColumnCasing.StringOrdre;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTaille);
                     break;
                 #endregion
@@ -184,7 +184,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_ligne";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PCode);
                     break;
                 #endregion
@@ -200,7 +200,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".no_si_entcdecli";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PCode);
                     break;
                 #endregion
@@ -212,7 +212,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = ProcedureFormatage.ChampModele(alias[0], alias[1], alias[2], alias[3], alias[4], alias[5]);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PModele);
                     break;
                 #endregion
@@ -233,7 +233,7 @@ namespace Browse
                     PDisplayCritere(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayCritere);
 
-                    Column.FormatChamp = Listes.ColumnCasing.String;
+                    Column.FormatChamp = Listes.ColumnCasing.Normal;
 
                     Column.Text = LoadPack.Translate("Libellés critères");
 
@@ -247,7 +247,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".etat";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
 
                     // If a tooltip already exists, a line break separates the new text from it.
                     // Nothing is appended after that for this type.
@@ -271,7 +271,7 @@ namespace Browse
                     }
 
                     Column.Text = LoadPack.Translate("Familles");
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PFamille);
                     break;
                 #endregion
@@ -287,7 +287,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".libelle";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PLibReglement);
                     break;
                 #endregion
@@ -303,7 +303,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".libellecourt";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PLibReglement);
                     break;
                 #endregion
@@ -321,22 +321,22 @@ namespace Browse
                     switch ((Formats.TypeMagasin)Parametre.CurrentUser.Params.Comportement.TypeMagasin)
                     {
                         case Formats.TypeMagasin.CodeMag: // code seul
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeMagasin.NomMag_VilleMag: // nom
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeMagasin.NomSoc_VilleMag: // prénom
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeMagasin.CodeMag_NomMag: // code nom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeMagasin.CodeMag_NomMag_VilleMag: // code prénom nom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeMagasin.CodeMagVille: // code adresse1
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                     }
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PMagasin);
@@ -355,10 +355,10 @@ namespace Browse
                     switch ((Formats.TypeMembre)Parametre.CurrentUser.Params.Comportement.TypeMembre)
                     {
                         case Formats.TypeMembre.Prenom_Nom: // prénom .a. nom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeMembre.Nom_Prenom: // nom .a. prénom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                     }
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PMembre);
@@ -380,7 +380,7 @@ namespace Browse
                     PDisplayModele(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayModele);
 
-                    Column.FormatChamp = Listes.ColumnCasing.String;
+                    Column.FormatChamp = Listes.ColumnCasing.Normal;
 
                     Column.Text = LoadPack.Translate("Libellés modèles");
                     break;
@@ -397,7 +397,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_modele";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.StringMaj;
+                    Column.FormatChamp = Listes.ColumnCasing.Upper;
 
                     Column.Text = LoadPack.Translate("Modèles");
 
@@ -418,7 +418,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL += string.Format(", {0}.symbole", alias[0].Trim());
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Adresse;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -432,7 +432,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = "SDIV(SUM(COALESCE(" + alias[1] + ",0)*COALESCE(" + alias[0] + ",0)),SUM(COALESCE(" + alias[1] + ",0)))";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nombre;
+                    Column.FormatChamp = Listes.ColumnCasing.Numeric;
                     break;
                 #endregion
 
@@ -446,7 +446,7 @@ namespace Browse
                             BrowseColumn.ChampSQL = "COALESCE(n_debit,0)";
                         else BrowseColumn.ChampSQL = "COALESCE(" + alias[0].Trim() + ".n_debit, 0)";
                     }
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PCode);
                     break;
                 #endregion
@@ -529,7 +529,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".flag";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.POpTra);
 
                     if (Column.InfoToolTip.Length != 0)
@@ -551,7 +551,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".soustype";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(MetierMvt.PSousType);
 
                     if (Column.InfoToolTip.Length != 0)
@@ -576,7 +576,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".pays," + alias[0].Trim() + ".province";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPays);
 
                     Column.Text = LoadPack.Translate("Pays");
@@ -587,7 +587,7 @@ namespace Browse
                 // Prix sets no SQL at all. The caller must already have set ChampSQL, and no alias
                 // is read.
                 case FormatHeaderType.Prix:
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -604,7 +604,7 @@ namespace Browse
                     }
 
                     Column.Text = LoadPack.Translate("Rayons");
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PRayon);
                     break;
                 #endregion
@@ -654,7 +654,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".nom";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PMarque);
 
                     Column.Text = LoadPack.Translate("Marques");
@@ -674,7 +674,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".nom";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PMarque);
 
                     Column.Text = LoadPack.Translate("Fournisseurs");
@@ -686,7 +686,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".sexe";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PSexe);
 
                     if (Column.InfoToolTip.Length != 0)
@@ -712,7 +712,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_rfs," + alias[0].Trim() + ".libelle";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PSousFamille);
 
                     Column.Text = LoadPack.Translate("Sous-familles");
@@ -741,7 +741,7 @@ namespace Browse
                     PDisplayTarificationA(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayTarificationA);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -761,7 +761,7 @@ namespace Browse
                     PDisplayTarificationB(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayTarificationB);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -781,7 +781,7 @@ namespace Browse
                     PDisplayTarificationC(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayTarificationC);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -801,7 +801,7 @@ namespace Browse
                     PDisplayTarificationD(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayTarificationD);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -821,7 +821,7 @@ namespace Browse
                     PDisplayTarificationE(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayTarificationE);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -841,7 +841,7 @@ namespace Browse
                     PDisplayTarificationF(Column, new EventArgs());
                     Column.Comportement += new EventHandler(PDisplayTarificationF);
 
-                    Column.FormatChamp = Listes.ColumnCasing.Nom;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
                 #endregion
@@ -853,7 +853,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".tel1";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTelephone);
                     break;
                 #endregion
@@ -863,7 +863,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".tel2";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTelephone);
                     break;
                 #endregion
@@ -873,7 +873,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".tel3";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTelephone);
                     break;
                 #endregion
@@ -883,7 +883,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".fax";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTelephone);
                     break;
                 #endregion
@@ -913,7 +913,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".flag_type";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTypeCde);
 
                     if (Column.InfoToolTip.Length != 0)
@@ -935,7 +935,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".flag_type";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTypeRec);
 
                     if (Column.InfoToolTip.Length != 0)
@@ -960,7 +960,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL = alias[0].Trim() + ".type_reg," + alias[0].Trim() + ".libelle," + alias[0].Trim() + ".flag";
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PReglement);
                     break;
                 #endregion
@@ -970,7 +970,7 @@ namespace Browse
                     if (__cansq)
                         BrowseColumn.ChampSQL = alias[0].Trim() + ".flag";
 
-                    Column.FormatChamp = Listes.ColumnCasing.Code;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcString;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PTypeTra);
 
                     if (Column.InfoToolTip.Length != 0)
@@ -996,31 +996,31 @@ namespace Browse
                     switch ((Formats.TypeVendeur)Parametre.CurrentUser.Params.Comportement.TypeVendeur)
                     {
                         case Formats.TypeVendeur.Code: // code seul
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Acronyme: // acronyme
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Prenom_Nom: // prénom .a. nom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Nom_Prenom: // nom .a. prénom
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Nom: // nom
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Prenom: // prenom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Code_Prenom_Nom: // code prenom nom
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Code_Prenom_Nom_Acro: // code prenom nom acro
-                            Column.FormatChamp = Listes.ColumnCasing.Code;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                         case Formats.TypeVendeur.Code_Acronyme: // code aro
-                            Column.FormatChamp = Listes.ColumnCasing.Nom;
+                            Column.FormatChamp = Listes.ColumnCasing.ProcString;
                             break;
                     }
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PVendeur);
@@ -1041,7 +1041,7 @@ namespace Browse
                         else BrowseColumn.ChampSQL += string.Format(", {0}.t_symbole", alias[0].Trim());
                     }
 
-                    Column.FormatChamp = Listes.ColumnCasing.Adresse;
+                    Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
             }

@@ -171,17 +171,17 @@ namespace Browse
 						{
 							switch (Columns[i].FormatChamp)
 							{
-								case ColumnCasing.Monnaies:
+								case ColumnCasing.Monetaire:
 								case ColumnCasing.Entier:
-								case ColumnCasing.Reel:
+								case ColumnCasing.Numeric:
 								case ColumnCasing.Pourcentage:
-								case ColumnCasing.Entier64:
+								case ColumnCasing.Entier0:
 									if (Ligne.data[Columns[i].Index].donnee != null)
 									{
 										TotalValeurColonne[(Columns[i]).Index] += Convert.ToDouble(Ligne.data[Columns[i].Index].donnee);
 									}
 									break;
-								case ColumnCasing.MonnaieBis:
+								case ColumnCasing.ProcMonnaies:
 									if (Ligne.data[Columns[i].Index].donnee != null)
 									{
 										// MonnaieBis cells hold an object array that is passed to
@@ -189,9 +189,9 @@ namespace Browse
 										AddMonnaies((object[])Ligne.data[Columns[i].Index].donnee, Columns[i].Index);
 									}
 									break;
-								case ColumnCasing.Sexe:
+								case ColumnCasing.ProcString:
 									break;
-								case ColumnCasing.HHMMSS:
+								case ColumnCasing.Heure:
 									break;
 							}
 						}
@@ -209,24 +209,24 @@ namespace Browse
 								switch (Columns[i].FormatChamp)
 								{
 									case ColumnCasing.Entier:
-									case ColumnCasing.Entier64:
+									case ColumnCasing.Entier0:
 										// Integer columns are summed as doubles and converted back
 										// to Int64 when written.
 										donneeTotal.data[col.Index].Donnee = Convert.ToInt64(TotalValeurColonne[col.Index]);
 										break;
-									case ColumnCasing.Monnaies:
+									case ColumnCasing.Monetaire:
 									case ColumnCasing.Pourcentage:
-									case ColumnCasing.Reel:
+									case ColumnCasing.Numeric:
 										donneeTotal.data[col.Index].Donnee = TotalValeurColonne[col.Index];
 										break;
-									case ColumnCasing.MonnaieBis:
+									case ColumnCasing.ProcMonnaies:
 										// A MonnaieBis total is cleared here rather than set from
 										// the summed value.
 										donneeTotal.data[col.Index].Donnee = null;
 										break;
-									case ColumnCasing.Sexe:
+									case ColumnCasing.ProcString:
 										break;
-									case ColumnCasing.HHMMSS:
+									case ColumnCasing.Heure:
 										break;
 								}
 							}
@@ -325,19 +325,19 @@ namespace Browse
 									{
 										switch (Columns[i].FormatChamp)
 										{
-											case ColumnCasing.Monnaies:
+											case ColumnCasing.Monetaire:
 											case ColumnCasing.Entier:
-                                            case ColumnCasing.Reel:
+                                            case ColumnCasing.Numeric:
                                             case ColumnCasing.Pourcentage:
-											case ColumnCasing.Entier64:
+											case ColumnCasing.Entier0:
 												if (Ligne.data[Columns[i].Index].donnee != null) TotalValeurColonne[(Columns[i]).Index] += Convert.ToDouble(Ligne.data[Columns[i].Index].donnee);
 												break;
-											case ColumnCasing.MonnaieBis:
+											case ColumnCasing.ProcMonnaies:
 												if (Ligne.data[Columns[i].Index].donnee != null) AddMonnaies((object[])Ligne.data[Columns[i].Index].donnee, Columns[i].Index);
 												break;
-											case ColumnCasing.Sexe:
+											case ColumnCasing.ProcString:
 												break;
-											case ColumnCasing.HHMMSS:
+											case ColumnCasing.Heure:
 												break;
 										}
 									}
@@ -357,20 +357,20 @@ namespace Browse
 										switch (Columns[i].FormatChamp)
 										{
 											case ColumnCasing.Entier:
-											case ColumnCasing.Entier64:
+											case ColumnCasing.Entier0:
 												donneeTotal.data[col.Index].Donnee = Convert.ToInt64(TotalValeurColonne[col.Index]);
 												break;
-                                            case ColumnCasing.Monnaies:
+                                            case ColumnCasing.Monetaire:
                                             case ColumnCasing.Pourcentage:
-                                            case ColumnCasing.Reel:
+                                            case ColumnCasing.Numeric:
 												donneeTotal.data[col.Index].Donnee = TotalValeurColonne[col.Index];
 												break;
-											case ColumnCasing.MonnaieBis:
+											case ColumnCasing.ProcMonnaies:
 												donneeTotal.data[col.Index].Donnee = null;
 												break;
-											case ColumnCasing.Sexe:
+											case ColumnCasing.ProcString:
 												break;
-											case ColumnCasing.HHMMSS:
+											case ColumnCasing.Heure:
 												break;
 										}
 									}

@@ -61,7 +61,7 @@ namespace GraphStat
 
                 BColumnHeader Col = new BColumnHeader();
                 Col.Text = LoadResources.LoadPack.Translate("Légendes");
-                Col.FormatChamp = ColumnCasing.FirstUpper;
+                Col.FormatChamp = ColumnCasing.Style;
                 if (tWidth.Length > 0)
                     Col.Width = tWidth[0];
                 else
@@ -70,7 +70,7 @@ namespace GraphStat
 
                 BColumnHeader Col2 = new BColumnHeader();
                 Col2.Text = LoadResources.LoadPack.Translate("Total");
-                Col2.FormatChamp = ColumnCasing.FirstUpper;
+                Col2.FormatChamp = ColumnCasing.Style;
                 if (tWidth.Length > 1)
                     Col2.Width = tWidth[1];
                 else
@@ -85,7 +85,7 @@ namespace GraphStat
 
                     // Mise à right de la colonne
                     Col.ColAlign = System.Drawing.ContentAlignment.MiddleRight;
-                    Col.FormatChamp = ColumnCasing.FirstUpper;
+                    Col.FormatChamp = ColumnCasing.Style;
                     if (tWidth.Length > i + 2)
                         Col.Width = tWidth[i + 2];
                     else

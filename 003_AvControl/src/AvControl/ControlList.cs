@@ -5,7 +5,6 @@ using Listes;
 using MelnoBex;
 using System.Collections;
 using System.Collections.Generic;
-using Utilitaires;
 using Listes.DragDroppers;
 using System.Drawing;
 using LienSGBDM;
@@ -371,7 +370,7 @@ namespace AvControl
             this.bColumnHeader1.ColForeColor = System.Drawing.Color.Black;
             this.bColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnHeader1.FormatChamp = Listes.ColumnCasing.Title;
+            this.bColumnHeader1.FormatChamp = Listes.ColumnCasing.Style;
             this.bColumnHeader1.IconPackImg = null;
             this.bColumnHeader1.ListView = this.bListView1;
             this.bColumnHeader1.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -381,7 +381,7 @@ namespace AvControl
             this.bColumnCdeNoCom.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCdeNoCom.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCdeNoCom.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCdeNoCom.FormatChamp = Listes.ColumnCasing.Number;
+            this.bColumnCdeNoCom.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnCdeNoCom.IconPackImg = null;
             this.bColumnCdeNoCom.ImageIndex = 0;
             this.bColumnCdeNoCom.ListView = this.browseCde;
@@ -455,7 +455,7 @@ namespace AvControl
             this.bColumnCdeQtCom.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCdeQtCom.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCdeQtCom.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCdeQtCom.FormatChamp = Listes.ColumnCasing.Number;
+            this.bColumnCdeQtCom.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnCdeQtCom.IconPackImg = null;
             this.bColumnCdeQtCom.ListView = this.browseCde;
             this.bColumnCdeQtCom.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -471,7 +471,7 @@ namespace AvControl
             this.bColumnCdeQtRest.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCdeQtRest.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCdeQtRest.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCdeQtRest.FormatChamp = Listes.ColumnCasing.Number;
+            this.bColumnCdeQtRest.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnCdeQtRest.IconPackImg = null;
             this.bColumnCdeQtRest.ListView = this.browseCde;
             this.bColumnCdeQtRest.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -487,7 +487,7 @@ namespace AvControl
             this.bColumnCdeQtRec.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCdeQtRec.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCdeQtRec.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCdeQtRec.FormatChamp = Listes.ColumnCasing.Number;
+            this.bColumnCdeQtRec.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnCdeQtRec.IconPackImg = null;
             this.bColumnCdeQtRec.ListView = this.browseCde;
             this.bColumnCdeQtRec.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -503,7 +503,7 @@ namespace AvControl
             this.bColumnCdeQtAnn.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCdeQtAnn.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCdeQtAnn.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCdeQtAnn.FormatChamp = Listes.ColumnCasing.Number;
+            this.bColumnCdeQtAnn.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnCdeQtAnn.IconPackImg = null;
             this.bColumnCdeQtAnn.ListView = this.browseCde;
             this.bColumnCdeQtAnn.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

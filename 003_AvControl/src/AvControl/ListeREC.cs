@@ -361,7 +361,7 @@ namespace AvControl {
             this.bColumnRecDateLiv.ColForeColor = System.Drawing.Color.Black;
             this.bColumnRecDateLiv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecDateLiv.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnRecDateLiv.FormatChamp = Listes.ColumnCasing.FormatDateCourt;
+            this.bColumnRecDateLiv.FormatChamp = Listes.ColumnCasing.Date;
             this.bColumnRecDateLiv.IconPackImg = null;
             this.bColumnRecDateLiv.ImageIndex = 0;
             this.bColumnRecDateLiv.ListView = this.browseRec;
@@ -377,7 +377,7 @@ namespace AvControl {
             this.bColumnRecCodeEnt.ColForeColor = System.Drawing.Color.Black;
             this.bColumnRecCodeEnt.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecCodeEnt.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnRecCodeEnt.FormatChamp = Listes.ColumnCasing.CodeNumSansRef;
+            this.bColumnRecCodeEnt.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColumnRecCodeEnt.IconPackImg = null;
             this.bColumnRecCodeEnt.ImageIndex = 0;
             this.bColumnRecCodeEnt.ListView = this.browseRec;
@@ -407,7 +407,7 @@ namespace AvControl {
             this.bColumnRecCodeEntCde.ColForeColor = System.Drawing.Color.Black;
             this.bColumnRecCodeEntCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecCodeEntCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnRecCodeEntCde.FormatChamp = Listes.ColumnCasing.FormatProdQte6Rtrim;
+            this.bColumnRecCodeEntCde.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnRecCodeEntCde.IconPackImg = null;
             this.bColumnRecCodeEntCde.ListView = this.browseRec;
             this.bColumnRecCodeEntCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -451,7 +451,7 @@ namespace AvControl {
             this.bColumnRecFrais.ColForeColor = System.Drawing.Color.Black;
             this.bColumnRecFrais.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecFrais.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnRecFrais.FormatChamp = Listes.ColumnCasing.FormatMonetaireQte2Dec;
+            this.bColumnRecFrais.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bColumnRecFrais.IconPackImg = null;
             this.bColumnRecFrais.ListView = this.browseRec;
             this.bColumnRecFrais.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -467,7 +467,7 @@ namespace AvControl {
             this.bColumnRecQtLiv.ColForeColor = System.Drawing.Color.Black;
             this.bColumnRecQtLiv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecQtLiv.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnRecQtLiv.FormatChamp = Listes.ColumnCasing.FormatProdQte6Rtrim;
+            this.bColumnRecQtLiv.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnRecQtLiv.IconPackImg = null;
             this.bColumnRecQtLiv.ListView = this.browseRec;
             this.bColumnRecQtLiv.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -497,7 +497,7 @@ namespace AvControl {
             this.bColumnRecCoeff.ColForeColor = System.Drawing.Color.Black;
             this.bColumnRecCoeff.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecCoeff.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnRecCoeff.FormatChamp = Listes.ColumnCasing.FormatProdCoef;
+            this.bColumnRecCoeff.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColumnRecCoeff.IconPackImg = null;
             this.bColumnRecCoeff.ListView = this.browseRec;
             this.bColumnRecCoeff.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -15,7 +15,7 @@ namespace AvControl.GrilleNiveau
 
         [DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
-        public List<Listes.GrilleNiveau> Liste
+        public List<GrilleNiveau> Liste
         {
             get
             {
