@@ -529,7 +529,7 @@ namespace Listes
 
             level.Name[LoadResources.LoadPack.CurrentCulture] = LoadResources.LoadPack.Translate("Numéro de ligne");
             level.Title[LoadResources.LoadPack.CurrentCulture] = LoadResources.LoadPack.Translate("No. Lg.");
-            level.Type = VReport.Constantes.ElementFieldType.Integer;
+            level.Type = VReport.Constantes.ElementFieldType.Quantity;
 
             Rpt.LevelsDesc.Add(level);
 
@@ -560,15 +560,15 @@ namespace Listes
                     case ColumnCasing.DateTime:
                     case ColumnCasing.LocalizedDateTime:
                     case ColumnCasing.Heure:
-                    case ColumnCasing.DateSiFuture: t = VReport.Constantes.ElementFieldType.Text; break;
+                    case ColumnCasing.DateSiFuture: t = VReport.Constantes.ElementFieldType.Texte; break;
                     case ColumnCasing.Entier:
-                    case ColumnCasing.Entier0: t = VReport.Constantes.ElementFieldType.Integer; break;
+                    case ColumnCasing.Entier0: t = VReport.Constantes.ElementFieldType.Quantity; break;
                     case ColumnCasing.Numeric:
-                    case ColumnCasing.Numeric0: t = VReport.Constantes.ElementFieldType.Decimal; break;
-                    case ColumnCasing.Monetaire: t = VReport.Constantes.ElementFieldType.Currency; break;
-                    case ColumnCasing.Pourcentage: t = VReport.Constantes.ElementFieldType.Pourcentage; break;
+                    case ColumnCasing.Numeric0: t = VReport.Constantes.ElementFieldType.Quantity; break;
+                    case ColumnCasing.Monetaire: t = VReport.Constantes.ElementFieldType.Money; break;
+                    case ColumnCasing.Pourcentage: t = VReport.Constantes.ElementFieldType.Percentage; break;
                     case ColumnCasing.Lower:
-                    default: t = VReport.Constantes.ElementFieldType.Text; break;
+                    default: t = VReport.Constantes.ElementFieldType.Texte; break;
                 }
 
                 column = new VReport.Configuration.ColumnParameter();

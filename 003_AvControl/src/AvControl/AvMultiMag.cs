@@ -116,7 +116,7 @@ namespace AvControl
                 this.avTreeSelect1.CalculMax = _CalculMax;
                 if (!Parametre.Params.DesignMode)
                 {
-                    Browse.AutoFormat.ForceFormat(this.browseColumnHeader1, Browse.FormatHeaderType.TexteAuMillieu, "m");
+                    Browse.AutoFormat.ForceFormat(this.browseColumnHeader1, Browse.FormatHeaderType.Magasin, "m");
                     this.browseColumnHeader1.Control.Controls.Add(this.avTreeSelect1);
                     this.Control_Resize(this.browseColumnHeader1, EventArgs.Empty);
                     this.browseColumnHeader1.Control.Resize += new EventHandler(this.Control_Resize);

@@ -101,7 +101,7 @@ namespace AvControl
         // Database-backed formatting and hooks are skipped in the designer.
         if (!Params.DesignMode)
         {
-          Browse.AutoFormat.ForceFormat(this.browseColumnHeader1, FormatHeaderType.EntrepotMag, new string[] { "v" });
+          Browse.AutoFormat.ForceFormat(this.browseColumnHeader1, FormatHeaderType.Vendeur, new string[] { "v" });
           this.Control_Resize(this.browseColumnHeader1, EventArgs.Empty);
           this.browseColumnHeader1.Control.Resize += new EventHandler(this.Control_Resize);
         }

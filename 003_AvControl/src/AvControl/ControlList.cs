@@ -459,7 +459,7 @@ namespace AvControl
             // listDragDropper1
             // 
             this.listDragDropper1.ParentListView = null;
-            this.listDragDropper1.Restriction = Listes.DragDroppers.ListDragDropper.RestrictMode.All;
+            this.listDragDropper1.Restriction = Listes.DragDroppers.ListDragDropper.RestrictMode.AcceptAll;
             this.listDragDropper1.DragDropCompletedSuccessfully += new System.Windows.Forms.DragEventHandler(this.listDragDropper1_DragDropCompletedSuccessfully);
             // 
             // ControlList

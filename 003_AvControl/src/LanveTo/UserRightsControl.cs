@@ -45,7 +45,7 @@ namespace LanveTo
         }
 
 
-        private TokenKind _RestrictToToken = TokenKind.Master;
+        private TokenKind _RestrictToToken = TokenKind.Central;
         public TokenKind RestrictToToken
         {
             get { return _RestrictToToken; }
@@ -92,7 +92,7 @@ namespace LanveTo
             }
 
             public string Title = "";
-            public CSTRights Right = CSTRights.None;
+            public CSTRights Right = CSTRights.NoRightsNeeded;
             public string Category = "";
         }
 
@@ -159,7 +159,7 @@ namespace LanveTo
                             }
                             treeTitem[i] = new BListViewItem(
                                 new BListViewModule(categs[i]),
-                                new BListViewModule(CSTRights.None)
+                                new BListViewModule(CSTRights.NoRightsNeeded)
                             );
                             if (i == 0)
                             {
@@ -403,7 +403,7 @@ namespace LanveTo
             Traitment process = new Traitment(LoadPack.Translate("Chargement des droits"));
             Rights userRights = null;
             Dictionary<string, Rights> groups = new Dictionary<string, Rights>();
-            TokenKind tokenKind = TokenKind.Master;
+            TokenKind tokenKind = TokenKind.Central;
             // Single quotes are doubled so the profile number can sit inside the quoted SQL
             // literal; null becomes an empty string.
             string noProfilSql = (NoProfil ?? "").Replace("'", "''");
@@ -552,7 +552,7 @@ WHERE gp.quarantaine = 0 AND gpc.no_profil = '{0}'", noProfilSql)
                     foreach (CSTRights right in System.Enum.GetValues(typeof(CSTRights))) if (notrights[right])
                         {
                             if (_TokenRights[right] && (isMasterConnection ||
-                                SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Core_Permission2) && SGBDM.Replicateur.CurrentRights.ContainsAll(right)))
+                                SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Admin_ChangeOtherRigths) && SGBDM.Replicateur.CurrentRights.ContainsAll(right)))
                             {
                                 _CurrentRights[right] = true;
                             }
@@ -619,7 +619,7 @@ WHERE gp.quarantaine = 0 AND gpc.no_profil = '{0}'", noProfilSql)
                     // Recherche si le Right courant de la ligne n'est pas interdit par la licence
                     // ou par l'absence d'autorisation partielle du code
                     bool isDisabled = !_TokenRights[currRight] || !isMasterConnection
-                        && (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Core_Permission2) || !SGBDM.Replicateur.CurrentRights.ContainsAll(currRight));
+                        && (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Admin_ChangeOtherRigths) || !SGBDM.Replicateur.CurrentRights.ContainsAll(currRight));
                     // Si non coche grisée
                     if (!isDisabled)
                     {
