@@ -13,9 +13,7 @@ using GestionBase;
 using LoadResources;
 using Parametre;
 using Browse;
-using ListesMotifsMagasin;
 using PlugIns.Addons;
-using ListesMotifsPointage;
 using TemplateObjet;
 using RepGestionSQL;
 

@@ -17,8 +17,6 @@ using ImageList = System.Windows.Forms.ImageList;
 using System.Windows.Forms;
 using MelnoBex;
 using RepClient;
-using ListesMotifsPointage;
-using ListesMotifsMagasin;
 
 namespace TemplateRecord
 {

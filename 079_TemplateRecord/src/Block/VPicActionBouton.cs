@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
 using TemplateObjet;
-using GestionBaseUtilisateurs;
 using utilitaires;
 using LoadResources;
 

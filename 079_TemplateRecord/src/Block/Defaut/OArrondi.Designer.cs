@@ -1,5 +1,4 @@
 using System;
-using LienSGBMD.BD;
 using LienSGBDM.UIs;
 using MelnoBex;
 

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Filters.Extractor;
+using LoadResources;
+using TemplateObjet;
+
+namespace ExtractionWindow
+{
+	/// <summary>
+	/// Edition de la sélection d'un FrontEndFilterComponent : à gauche les catégories que le composant
+	/// sait filtrer, à droite les éléments de la catégorie choisie ; un élément coché est inclus, un
+	/// élément décoché est exclu.
+	/// </summary>
+	public class FiltersControl : UserControl
+	{
+		private FrontEndFilterComponent _ExtractComponent = null;
+		private ListBox _Categories;
+		private CheckedListBox _Elements;
+		private Button _ToutCocher;
+		private Button _ToutDecocher;
+		private bool _Remplissage = false;
+		private Dictionary<SQLExtractedCategory, string> _Cles = new Dictionary<SQLExtractedCategory, string>();
+
+		public FiltersControl()
+		{
+			_Categories = new ListBox();
+			_Categories.Dock = DockStyle.Left;
+			_Categories.Width = 180;
+			_Categories.IntegralHeight = false;
+			_Categories.SelectedIndexChanged += new EventHandler(_Categories_SelectedIndexChanged);
+
+			_Elements = new CheckedListBox();
+			_Elements.Dock = DockStyle.Fill;
+			_Elements.CheckOnClick = true;
+			_Elements.IntegralHeight = false;
+			_Elements.ItemCheck += new ItemCheckEventHandler(_Elements_ItemCheck);
+
+			_ToutCocher = new Button();
+			_ToutCocher.Text = LoadPack.Translate("Tout cocher");
+			_ToutCocher.AutoSize = true;
+			_ToutCocher.Click += delegate(object sender, EventArgs e) { ToutSelectionner(true); };
+			_ToutDecocher = new Button();
+			_ToutDecocher.Text = LoadPack.Translate("Tout décocher");
+			_ToutDecocher.AutoSize = true;
+			_ToutDecocher.Click += delegate(object sender, EventArgs e) { ToutSelectionner(false); };
+
+			FlowLayoutPanel boutons = new FlowLayoutPanel();
+			boutons.Dock = DockStyle.Bottom;
+			boutons.AutoSize = true;
+			boutons.FlowDirection = FlowDirection.RightToLeft;
+			boutons.Controls.Add(_ToutDecocher);
+			boutons.Controls.Add(_ToutCocher);
+
+			Controls.Add(_Elements);
+			Controls.Add(boutons);
+			Controls.Add(_Categories);
+		}
+
+		/// <summary>
+		/// Composant de filtre dont la sélection est éditée.
+		/// </summary>
+		[Category("Filtres"), DefaultValue(null)]
+		public FrontEndFilterComponent ExtractComponent
+		{
+			get { return _ExtractComponent; }
+			set
+			{
+				_ExtractComponent = value;
+				RemplitCategories();
+			}
+		}
+
+		private void RemplitCategories()
+		{
+			_Categories.Items.Clear();
+			_Elements.Items.Clear();
+			_Cles.Clear();
+			if (_ExtractComponent == null || DesignMode) return;
+			List<SQLExtractedCategory> categories = new List<SQLExtractedCategory>();
+			foreach (KeyValuePair<string, SQLExtractedCategory> Pair in _ExtractComponent)
+			{
+				categories.Add(Pair.Value);
+				_Cles[Pair.Value] = Pair.Key;
+			}
+			categories.Sort();
+			_Categories.Items.AddRange(categories.ToArray());
+		}
+
+		private SQLExtractedCategory CategorieCourante
+		{
+			get { return _Categories.SelectedItem as SQLExtractedCategory; }
+		}
+
+		/// <summary>
+		/// Identifiant de la catégorie choisie, tel que le composant l'emploie pour sa sélection.
+		/// </summary>
+		private string IdCourant
+		{
+			get { return _Cles[CategorieCourante]; }
+		}
+
+		private void _Categories_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			_Elements.Items.Clear();
+			SQLExtractedCategory categorie = CategorieCourante;
+			if (categorie == null) return;
+
+			// Les données d'une catégorie sont chargées à la première consultation.
+			categorie.Category.Load(new ProgressTraitment(), _ExtractComponent);
+
+			_Remplissage = true;
+			try
+			{
+				string id = IdCourant;
+				foreach (ExtractItem item in categorie.Category)
+					_Elements.Items.Add(new Element(item, item.GetTitre(categorie.UserParams)), _ExtractComponent[id, item.Identifier]);
+			}
+			finally
+			{
+				_Remplissage = false;
+			}
+		}
+
+		private void _Elements_ItemCheck(object sender, ItemCheckEventArgs e)
+		{
+			if (_Remplissage || CategorieCourante == null) return;
+			Element element = (Element)_Elements.Items[e.Index];
+			_ExtractComponent[IdCourant, element.Item.Identifier] = e.NewValue == CheckState.Checked;
+		}
+
+		private void ToutSelectionner(bool Inclure)
+		{
+			SQLExtractedCategory categorie = CategorieCourante;
+			if (categorie == null) return;
+			if (Inclure)
+				_ExtractComponent.IncludeAll(IdCourant);
+			else
+				_ExtractComponent.ExcludeAll(IdCourant);
+			_Remplissage = true;
+			try
+			{
+				for (int i = 0; i < _Elements.Items.Count; i++)
+					_Elements.SetItemChecked(i, Inclure);
+			}
+			finally
+			{
+				_Remplissage = false;
+			}
+		}
+
+		/// <summary>
+		/// Elément affiché dans la liste : l'élément extrait et son libellé.
+		/// </summary>
+		private class Element
+		{
+			public readonly ExtractItem Item;
+			private readonly string _Titre;
+
+			public Element(ExtractItem Item, string Titre)
+			{
+				this.Item = Item;
+				_Titre = Titre;
+			}
+
+			public override string ToString()
+			{
+				return _Titre;
+			}
+		}
+	}
+}
