@@ -139,7 +139,7 @@ namespace VReport
 								}
 							}
 							else
-								param.Presentation = VReport.Constantes.ReportRelativeOp.Normal;
+								param.Presentation = global::VReport.Constantes.ReportRelativeOp.Normal;
 						}
 					}
 			}

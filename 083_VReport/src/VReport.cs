@@ -10,7 +10,6 @@ using PdfSharp.Drawing;
 using System.Xml.Serialization;
 using System.Globalization;
 using System.ComponentModel;
-using VReport.Configuration.SurveyDesc;
 using VReport.Constantes;
 using TemplateObjet;
 using LoadResources;

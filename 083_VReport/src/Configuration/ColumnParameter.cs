@@ -14,7 +14,6 @@ using VReport.ReportDatas;
 using System.Drawing;
 using System.Linq;
 using System.Xml.Serialization;
-using VReport.BaseReport;
 using TemplateObjet;
 
 namespace VReport.Configuration

@@ -17,7 +17,6 @@ using RepGestionSQL;
 
 using VReport.Constantes;
 using VReport.Utilitaires;
-using VReport.Base;
 using VReport.ReportDatas;
 
 using DataSet = VReport.ReportDatas.DataSet;

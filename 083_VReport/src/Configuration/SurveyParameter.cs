@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using TemplateObjet.ParamsControl;
-using VReport.BaseReport;
 using System.Globalization;
 using VReport.ReportDatas;
 using RepGestionSQL;

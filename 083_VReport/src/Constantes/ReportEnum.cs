@@ -230,12 +230,12 @@ namespace VReport.Constantes
         
         [Description("Données cumulées")]
         [ReportRelativeOpComportement(true, false, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumul), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumul), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         Cumul,
         
         [Description("Données cumulées en relatif du total général")]
         [ReportRelativeOpComportement(true, true, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumulRelFromTotal), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumulRelFromTotal), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         PercentageCumulFromTotal,
         
         /// <summary>
@@ -243,32 +243,32 @@ namespace VReport.Constantes
         /// </summary>
         [Description("Données cumulées par niveau")]
         [ReportRelativeOpComportement(true, false, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumul), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumul), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         CumulForEachLevel,
         
         [Description("Données cumulées en relatif du niveau supérieur")]
         [ReportRelativeOpComportement(true, true, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumulRelFromLevel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumulRelFromLevel), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         PercentageCumulFromLevel,
 
         [Description("Ecart avec la moyenne du total général")]
         [ReportRelativeOpComportement(true, false, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         EcartMoyenneFromTotal,
 
         [Description("Ecart avec la moyenne du niveau supérieur")]
         [ReportRelativeOpComportement(true, false, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         EcartMoyenneFromLevel,
 
         [Description("% d'écart avec la moyenne du total général")]
         [ReportRelativeOpComportement(true, true, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneRel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneRel), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         PercentageEcartMoyenneFromTotal,
 
         [Description("% d'écart avec la moyenne du niveau supérieur")]
         [ReportRelativeOpComportement(true, true, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneRel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneRel), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         PercentageEcartMoyenneFromLevel
     }
 

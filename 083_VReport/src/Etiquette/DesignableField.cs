@@ -89,11 +89,11 @@ namespace VReport.Etiquette
         /// </summary>
         public float FrameWidth = 0;
         public float Orientation = 0;
-        public VReport.Constantes.TextTransformations TextTransformation = VReport.Constantes.TextTransformations.None;
+        public global::VReport.Constantes.TextTransformations TextTransformation = global::VReport.Constantes.TextTransformations.None;
         public EtiquetteMoneyMode Symbole = EtiquetteMoneyMode.None;
         public XStringAlignment Alignment = XStringAlignment.Center;
         public XLineAlignment LineAlignment = XLineAlignment.Center;
-        public VReport.Constantes.ReportLibFormat LibFormat = VReport.Constantes.ReportLibFormat.Longest;
+        public global::VReport.Constantes.ReportLibFormat LibFormat = global::VReport.Constantes.ReportLibFormat.Longest;
         public RectangleF Bounds = new RectangleF();
         /// <summary>
         /// Font and the six colours are not serialized directly; Police and the Color* properties

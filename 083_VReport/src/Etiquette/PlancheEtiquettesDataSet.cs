@@ -192,7 +192,7 @@ namespace VReport.Etiquette
             else
                 SymbMonnaie2 = "";
 
-            foreach (VReport.Configuration.ColumnParameter Column in Report.ColumnsDesc)
+            foreach (global::VReport.Configuration.ColumnParameter Column in Report.ColumnsDesc)
             {
                 if (Column.Type == ElementFieldType.RefPhoto)
                 {

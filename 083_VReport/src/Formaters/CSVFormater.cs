@@ -4,7 +4,6 @@ using System.Text;
 using LoadResources;
 using VReport.Configuration;
 using VReport.Constantes;
-using VReport.Filters;
 using VReport.ReportDatas;
 
 namespace VReport.Formaters

@@ -6,7 +6,7 @@ namespace VReport.Formaters
     /// <summary>
     /// Classe de base pour les formaters imprimable
     /// </summary>
-    public class PrintableFormater : VReportFormater, VReport.Formaters.IPrintableFormater
+    public class PrintableFormater : VReportFormater, global::VReport.Formaters.IPrintableFormater
     {
         #region Declarations
 
@@ -22,7 +22,7 @@ namespace VReport.Formaters
         protected PdfSharp.Drawing.XGraphics Renderer = null;
 
 
-        protected VReport.Formaters.PrintableUtils.P.PSchema ColumnsSchema;
+        protected global::VReport.Formaters.PrintableUtils.P.PSchema ColumnsSchema;
 
         #region Formats/dimensions
 
@@ -33,12 +33,12 @@ namespace VReport.Formaters
         /// <summary>
         /// Marges d'impression des rapports (Utilisables pour l'impressions
         /// </summary>
-        protected VReport.Utilitaires.XMargins _PageMargins = Utilitaires.XMargins.CreateFromSquareMM(10);
+        protected global::VReport.Utilitaires.XMargins _PageMargins = Utilitaires.XMargins.CreateFromSquareMM(10);
         /// <summary>
         /// Marges réelles de l'imprimante (Constatées)
         /// </summary>
-        private VReport.Utilitaires.XMargins _HardMargins = Utilitaires.XMargins.Null;
-        protected VReport.Utilitaires.XMargins _RealPageMargins = Utilitaires.XMargins.CreateFromSquareMM(10);
+        private global::VReport.Utilitaires.XMargins _HardMargins = Utilitaires.XMargins.Null;
+        protected global::VReport.Utilitaires.XMargins _RealPageMargins = Utilitaires.XMargins.CreateFromSquareMM(10);
 
         /// <summary>
         /// Rectangle complet d'impression, utile à l'enfant
@@ -53,7 +53,7 @@ namespace VReport.Formaters
         /// <summary>
         /// Obtient les marges d'impression utilisables
         /// </summary>
-        public VReport.Utilitaires.XMargins PageMargins
+        public global::VReport.Utilitaires.XMargins PageMargins
         {
             get { return _PageMargins; }
             set
@@ -66,7 +66,7 @@ namespace VReport.Formaters
         /// <summary>
         /// Obtient/donne les marges réelles de la page
         /// </summary>
-        public VReport.Utilitaires.XMargins HardMargins
+        public global::VReport.Utilitaires.XMargins HardMargins
         {
             get
             {
@@ -91,17 +91,17 @@ namespace VReport.Formaters
         /// Obtient les marges réelles avec les marges de pages incluses
         /// </summary>
         /// <returns></returns>
-        protected VReport.Utilitaires.XMargins GetRealMargins()
+        protected global::VReport.Utilitaires.XMargins GetRealMargins()
 		{
 			// Left and top subtract the printer's hard margins, while right and bottom add them.
 			// With 10 mm page margins, a hard left margin of 4 gives an effective left margin of
 			// 6, and a hard right margin of 3 gives an effective right margin of 13.
-			VReport.Utilitaires.XMargins Result = new Utilitaires.XMargins(_PageMargins.Left-_HardMargins.Left,_PageMargins.Right+_HardMargins.Right
+			global::VReport.Utilitaires.XMargins Result = new Utilitaires.XMargins(_PageMargins.Left-_HardMargins.Left,_PageMargins.Right+_HardMargins.Right
 				,_PageMargins.Top-_HardMargins.Top,_PageMargins.Bottom+_HardMargins.Bottom);
 			return Result;
 		}
 
-        public VReport.Formaters.PrintableUtils.PrintableFormaterStyles Styles = null;
+        public global::VReport.Formaters.PrintableUtils.PrintableFormaterStyles Styles = null;
         #endregion
 
         #region Features
@@ -150,12 +150,12 @@ namespace VReport.Formaters
                 case "landscape":
                     // A value above zero sets the flag, and zero or below clears it. Unknown
                     // option names are ignored.
-                    if (value > 0) BaseReport.Options |= VReport.Constantes.ReportOptions.Landscape;
-                    else BaseReport.Options &= ~VReport.Constantes.ReportOptions.Landscape;
+                    if (value > 0) BaseReport.Options |= global::VReport.Constantes.ReportOptions.Landscape;
+                    else BaseReport.Options &= ~global::VReport.Constantes.ReportOptions.Landscape;
                     break;
                 case "fax":
-                    if (value > 0) BaseReport.Options |= VReport.Constantes.ReportOptions.Fax;
-                    else BaseReport.Options &= ~VReport.Constantes.ReportOptions.Fax;
+                    if (value > 0) BaseReport.Options |= global::VReport.Constantes.ReportOptions.Fax;
+                    else BaseReport.Options &= ~global::VReport.Constantes.ReportOptions.Fax;
                     break;
             }
         }
@@ -163,13 +163,13 @@ namespace VReport.Formaters
 
         #region Evenements
 		public event RenderNewTotalLineEventHandler RenderNewTotalLine;
-        public delegate void RenderNewTotalLineEventHandler(VReport.Formaters.PrintableFormater Source, VReport.ReportDatas.DataSetLine ResultLine);
+        public delegate void RenderNewTotalLineEventHandler(global::VReport.Formaters.PrintableFormater Source, global::VReport.ReportDatas.DataSetLine ResultLine);
         #endregion
 
         #region Style calculation
         protected virtual void InitBrushesStylesAndColors()
         {
-			Styles= new VReport.Formaters.PrintableUtils.PrintableFormaterStyles(Report);
+			Styles= new global::VReport.Formaters.PrintableUtils.PrintableFormaterStyles(Report);
 		}
 		#endregion
         #endregion
@@ -296,20 +296,20 @@ namespace VReport.Formaters
         /// <returns>Vrai si un ratio a été appliqué</returns>
         protected virtual bool ComputeColumnsSchema()
         {
-            VReport.Formaters.PrintableUtils.C.CSchema Result = new VReport.Formaters.PrintableUtils.C.CSchema(Styles, Renderer
+            global::VReport.Formaters.PrintableUtils.C.CSchema Result = new global::VReport.Formaters.PrintableUtils.C.CSchema(Styles, Renderer
                 , ReportDataSet);
 
-            VReport.Formaters.PrintableUtils.C.CColumn ResizeableColumn = null;
-            if ((Report.Options & VReport.Constantes.ReportOptions.NoRefColumn) == 0)
+            global::VReport.Formaters.PrintableUtils.C.CColumn ResizeableColumn = null;
+            if ((Report.Options & global::VReport.Constantes.ReportOptions.NoRefColumn) == 0)
             {
-                using (VReport.Formaters.PrintableUtils.C.CRefColumn RefColumn = new global::VReport.Formaters.PrintableUtils.C.CRefColumn(Result))
+                using (global::VReport.Formaters.PrintableUtils.C.CRefColumn RefColumn = new global::VReport.Formaters.PrintableUtils.C.CRefColumn(Result))
                 {
                     Result.Columns.Add(RefColumn);
                     ResizeableColumn = RefColumn;
                 }
             }
 
-            VReport.Configuration.ColumnParameter[] ColumnsToCompose = GetColumnsToCompose();
+            global::VReport.Configuration.ColumnParameter[] ColumnsToCompose = GetColumnsToCompose();
 
             ComposeColumnsSchema(Result, ColumnsToCompose);
 
@@ -321,7 +321,7 @@ namespace VReport.Formaters
             RecomputePageBounds(Ratio);
             //Création du PSchema.
 
-            ColumnsSchema = new VReport.Formaters.PrintableUtils.P.PSchema(ReportDataSet, Result, PageBounds);
+            ColumnsSchema = new global::VReport.Formaters.PrintableUtils.P.PSchema(ReportDataSet, Result, PageBounds);
             // The ratio is kept on the schema so that drawing can apply the same scale.
             ColumnsSchema.GRatio = Ratio;
 
@@ -345,7 +345,7 @@ namespace VReport.Formaters
         {
         }
 
-        protected double ComposeResizeableColumn(VReport.Configuration.ColumnParameter[] Columns, VReport.Formaters.PrintableUtils.C.CSchema Schema, VReport.Formaters.PrintableUtils.C.CColumn ResizeableColumn, PdfSharp.Drawing.XRect PageBounds)
+        protected double ComposeResizeableColumn(global::VReport.Configuration.ColumnParameter[] Columns, global::VReport.Formaters.PrintableUtils.C.CSchema Schema, global::VReport.Formaters.PrintableUtils.C.CColumn ResizeableColumn, PdfSharp.Drawing.XRect PageBounds)
         {
             int ResizeColIndex = Report.AutoSizeableColumn;
             
@@ -353,7 +353,7 @@ namespace VReport.Formaters
             if (ResizeableColumn == null && ResizeColIndex<0)
             {
                 int i=0;
-                foreach (VReport.Configuration.ColumnParameter Column in Columns)
+                foreach (global::VReport.Configuration.ColumnParameter Column in Columns)
                 {
                     if (Column.Visible)
                     {
@@ -374,7 +374,7 @@ namespace VReport.Formaters
                     ColumnIdentifier = Columns[ResizeColIndex].UID;
                 else ColumnIdentifier = Columns[ResizeColIndex].DetailsElement.UID;
 
-                foreach(VReport.Formaters.PrintableUtils.C.CColumn Column in Schema.Columns)
+                foreach(global::VReport.Formaters.PrintableUtils.C.CColumn Column in Schema.Columns)
                     if (Column.DataUID == ColumnIdentifier) ResizeableColumn= Column;
             }
             return ExtendToPageBounds(Schema, ResizeableColumn, PageBounds);
@@ -383,7 +383,7 @@ namespace VReport.Formaters
         /// Etend la colonne principale vers la droite de la page
         /// </summary>
         /// <param name="Schema">Schéma courant d'impression</param>
-        protected double ExtendToPageBounds(VReport.Formaters.PrintableUtils.C.CSchema Schema, VReport.Formaters.PrintableUtils.C.CColumn ResizeableColumn, PdfSharp.Drawing.XRect LPageBounds)
+        protected double ExtendToPageBounds(global::VReport.Formaters.PrintableUtils.C.CSchema Schema, global::VReport.Formaters.PrintableUtils.C.CColumn ResizeableColumn, PdfSharp.Drawing.XRect LPageBounds)
         {
 			//Pour audit par exemple : la page est transformé en portrait
 			if (LPageBounds.Width == 0)
@@ -392,7 +392,7 @@ namespace VReport.Formaters
 					, Renderer.PageSize.Width - _RealPageMargins.Width, Renderer.PageSize.Height - _RealPageMargins.Height);
 			}
 			
-			VReport.Formaters.PrintableUtils.P.PSchema PSchema = new VReport.Formaters.PrintableUtils.P.PSchema(ReportDataSet, Schema, PageBounds);
+			global::VReport.Formaters.PrintableUtils.P.PSchema PSchema = new global::VReport.Formaters.PrintableUtils.P.PSchema(ReportDataSet, Schema, PageBounds);
             double ActualSizeX = PSchema.Width;
             double MaxWantedX = LPageBounds.Width;
 
@@ -420,9 +420,9 @@ namespace VReport.Formaters
             }
             return Result;
         }
-		protected void ComposeColumnsSchema(VReport.Formaters.PrintableUtils.C.CSchema SchemaToComplete,VReport.Configuration.ColumnParameter[] Columns)
+		protected void ComposeColumnsSchema(global::VReport.Formaters.PrintableUtils.C.CSchema SchemaToComplete,global::VReport.Configuration.ColumnParameter[] Columns)
 		{
-			VReport.Formaters.PrintableUtils.C.CSchema Schema=SchemaToComplete;
+			global::VReport.Formaters.PrintableUtils.C.CSchema Schema=SchemaToComplete;
 			System.Collections.Generic.Dictionary<string, global::VReport.Formaters.PrintableUtils.C.CMultiColumns> MultiColumns= new System.Collections.Generic.Dictionary<string, global::VReport.Formaters.PrintableUtils.C.CMultiColumns>();
             foreach (global::VReport.Configuration.ColumnParameter Column in Columns)
             {
@@ -520,7 +520,7 @@ namespace VReport.Formaters
 		/// <param name="brush">Brush utiliser pour le dessin</param>
 		/// <param name="bounds">Point (0,0) pour dessiner</param>
 		/// <param name="format">format alignement du texte</param>
-		public static void AdvancedMLDrawString(VReport.Formaters.PrintableUtils.PrintableFormaterStyles Styles, PdfSharp.Drawing.XGraphics Renderer, string txt, PdfSharp.Drawing.XFont font, PdfSharp.Drawing.XBrush brush, PdfSharp.Drawing.XRect bounds, PdfSharp.Drawing.XStringFormat format)
+		public static void AdvancedMLDrawString(global::VReport.Formaters.PrintableUtils.PrintableFormaterStyles Styles, PdfSharp.Drawing.XGraphics Renderer, string txt, PdfSharp.Drawing.XFont font, PdfSharp.Drawing.XBrush brush, PdfSharp.Drawing.XRect bounds, PdfSharp.Drawing.XStringFormat format)
 		{
 			// Null or empty text draws nothing.
 			if(txt==null || txt=="") return;					//Si on a pas de texte à afficher : pas d'affichage
@@ -551,7 +551,7 @@ namespace VReport.Formaters
 		/// <param name="brush">Brush utiliser pour le dessin</param>
 		/// <param name="bounds">Point (0,0) pour dessiner</param>
 		/// <param name="format">format alignement du texte</param>
-		public static void AdvancedDrawString(VReport.Formaters.PrintableUtils.PrintableFormaterStyles Styles, PdfSharp.Drawing.XGraphics Renderer, string txt, PdfSharp.Drawing.XFont font, PdfSharp.Drawing.XBrush brush, PdfSharp.Drawing.XRect bounds, PdfSharp.Drawing.XStringFormat format)
+		public static void AdvancedDrawString(global::VReport.Formaters.PrintableUtils.PrintableFormaterStyles Styles, PdfSharp.Drawing.XGraphics Renderer, string txt, PdfSharp.Drawing.XFont font, PdfSharp.Drawing.XBrush brush, PdfSharp.Drawing.XRect bounds, PdfSharp.Drawing.XStringFormat format)
 		{
 			if(txt==null || txt=="") return;					//Si on a pas de texte à afficher : pas d'affichage
             if (brush==null) brush=Styles.DefaultStyle.BrushForeground;
@@ -582,7 +582,7 @@ namespace VReport.Formaters
 		{
 			return DrawColumnsHeader(Position,ColumnsSchema ,Evaluate);
 		}
-        protected virtual double DrawColumnsHeader(double Position, VReport.Formaters.PrintableUtils.P.PSchema Schema, bool Evaluate)
+        protected virtual double DrawColumnsHeader(double Position, global::VReport.Formaters.PrintableUtils.P.PSchema Schema, bool Evaluate)
         {
             double TotalHeight;
             double HeightMultiCol = 0;
@@ -790,7 +790,7 @@ namespace VReport.Formaters
             double Result = Position;
             //HeaderPrimaryColor Rect.
             PdfSharp.Drawing.XFont WorkFont = Styles.GetFont(Styles.Headers.FontModifier).Font;
-            VReport.Formaters.PrintableUtils.PrintableFormaterStyle PrimaryTitle = Styles.MainTitle;
+            global::VReport.Formaters.PrintableUtils.PrintableFormaterStyle PrimaryTitle = Styles.MainTitle;
             string RepName=ReportLocalizedName.Trim().ToUpper();
             PdfSharp.Drawing.XFont PrimaryTitleFnt = Styles.FontCollection.Get(PrimaryTitle.FontModifier.GetPFont(Styles.TitleFont));
             // The title box is at most 80% of the page width, with 10 of horizontal padding.
@@ -909,9 +909,9 @@ namespace VReport.Formaters
 
             // The special title is used on the first page only, unless NoSpecialFirstPage is set.
             // Other pages get the standard header unless SkipPagesHeader is set.
-            if ((Report.Options & VReport.Constantes.ReportOptions.NoSpecialFirstPage) != VReport.Constantes.ReportOptions.NoSpecialFirstPage && _NoPage < 2)
+            if ((Report.Options & global::VReport.Constantes.ReportOptions.NoSpecialFirstPage) != global::VReport.Constantes.ReportOptions.NoSpecialFirstPage && _NoPage < 2)
                 Position += BeginPageDrawFirstPageHeader(Evaluate, Position);
-            else if (!((Report.Options & VReport.Constantes.ReportOptions.SkipPagesHeader) == VReport.Constantes.ReportOptions.SkipPagesHeader))
+            else if (!((Report.Options & global::VReport.Constantes.ReportOptions.SkipPagesHeader) == global::VReport.Constantes.ReportOptions.SkipPagesHeader))
                 Position += BeginPageDrawHeader(Evaluate, Position);
 
 			Position+=LastRefMessage(Position,Evaluate);
@@ -934,7 +934,7 @@ namespace VReport.Formaters
             {
                 //Ligne sous les entêtes
                 RenderHSep();
-                if(((int)Report.Options & (int)VReport.Constantes.ReportOptions.BetaFlag )>0)
+                if(((int)Report.Options & (int)global::VReport.Constantes.ReportOptions.BetaFlag )>0)
                 {
                     PdfSharp.Drawing.XStringFormat Centered=new PdfSharp.Drawing.XStringFormat();
                     Centered.Alignment=PdfSharp.Drawing.XStringAlignment.Center;
@@ -1065,7 +1065,7 @@ namespace VReport.Formaters
         {
             // When the Filters option is off, filters take no room at all.
             if ((Report.Options & Constantes.ReportOptions.Filters) == 0) return 0;
-            VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle;
+            global::VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle;
             if (MainFilter) InternalStyle = Styles.MainFilters;
             else InternalStyle = Styles.ComparativeFilters;
 
@@ -1129,7 +1129,7 @@ namespace VReport.Formaters
             else
             {
                 //Dessin du rectangle.
-                VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle;
+                global::VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle;
                 String str;
                 if (MainFilter)
                 {
@@ -1177,9 +1177,9 @@ namespace VReport.Formaters
         #endregion
 
         #region Graphs rendering
-        protected override PdfSharp.Drawing.XImage ComputeGraphique(VReport.Graphs.TypeDonnees.Stat Statistique)
+        protected override PdfSharp.Drawing.XImage ComputeGraphique(global::VReport.Graphs.TypeDonnees.Stat Statistique)
         {
-            global::VReport.Graphs.ObjectGraphique.IGraph Result = new VReport.Graphs.ObjectGraphique.HistoLigne(BaseReport.UserParams, Statistique);
+            global::VReport.Graphs.ObjectGraphique.IGraph Result = new global::VReport.Graphs.ObjectGraphique.HistoLigne(BaseReport.UserParams, Statistique);
             // A pie chart is used when neither histogram nor curve is primary, or when no
             // synthetic graph is set, pie is primary and the main total has fewer than 8 children.
             if ((((Report.Options & Constantes.ReportOptions.PrimaryHistogramme) == 0
@@ -1215,7 +1215,7 @@ namespace VReport.Formaters
         #endregion
 
         #region Legend rendering
-        protected override double RenderLegendLine(double Position, VReport.Configuration.VisualElementParameter Element, bool Evaluate)
+        protected override double RenderLegendLine(double Position, global::VReport.Configuration.VisualElementParameter Element, bool Evaluate)
         {
             // When the Legends option is off, legends take no room.
             if ((Report.Options & Constantes.ReportOptions.Legends) == 0) return 0;
@@ -1224,7 +1224,7 @@ namespace VReport.Formaters
             string FieldName = Element.CompleteLocalizedTitle + " : ";
             string Legend = Element.GetCompleteLegend(ReportDataSet.RenderCulture);
 
-            VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle = Styles.Legend;
+            global::VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle = Styles.Legend;
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
             PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
@@ -1318,7 +1318,7 @@ namespace VReport.Formaters
             string FieldName = Element[0] + " : ";
             string Legend = Element[1];
 
-            VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle = Styles.SortsLegend;
+            global::VReport.Formaters.PrintableUtils.PrintableFormaterStyle InternalStyle = Styles.SortsLegend;
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
             PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
@@ -1402,7 +1402,7 @@ namespace VReport.Formaters
             int iSep = 10;
             PdfSharp.Drawing.XFont LSFont = Styles.GetFont(Styles.ColumnHeaders.FontModifier).Font;
             string strValue = LoadResources.LoadPack.Translate(ReportDataSet.RenderCulture, "Fin de l'édition");
-            VReport.Formaters.PrintableUtils.PrintableFormaterStyle BS = Styles.MainTitle;
+            global::VReport.Formaters.PrintableUtils.PrintableFormaterStyle BS = Styles.MainTitle;
 
             PdfSharp.Drawing.XSize MsgSize = Renderer.MeasureString(strValue, LSFont);
             MsgSize.Width += (iSep * 2);
@@ -1451,7 +1451,7 @@ namespace VReport.Formaters
         /// <summary>
         /// Fonction virtuelle : Dessin de la ligne spécifiée à la position actuelle
         /// </summary>
-        protected override double RenderLine(double Position, VReport.ReportDatas.DataSetLine Data, bool Evaluate)
+        protected override double RenderLine(double Position, global::VReport.ReportDatas.DataSetLine Data, bool Evaluate)
         {
             if (!Evaluate)
             {
@@ -1522,10 +1522,10 @@ namespace VReport.Formaters
         /// <param name="Data">Données d'enquéte</param>
         /// <param name="Simulate">Si on simule ou non</param>
         /// <returns>Taille génerée</returns>
-        protected double DrawSurveyGrTaille(double Position, VReport.Configuration.GrTaillesSurveyParameter Survey, VReport.ReportDatas.DataSetLine Data, bool Simulate)
+        protected double DrawSurveyGrTaille(double Position, global::VReport.Configuration.GrTaillesSurveyParameter Survey, global::VReport.ReportDatas.DataSetLine Data, bool Simulate)
         {
             //L'effacement s'occupe de toute la ligne de garniture.
-            VReport.Formaters.PrintableUtils.PrintableFontStyle.FontData LSFnt = Styles.GetFont(Styles.SubColumnHeaders.FontModifier);
+            global::VReport.Formaters.PrintableUtils.PrintableFontStyle.FontData LSFnt = Styles.GetFont(Styles.SubColumnHeaders.FontModifier);
 
             double Result = LSFnt.BaseLineHeight(Renderer) * 1.4 + Styles.VConvSpace * 2;
 
@@ -1537,16 +1537,16 @@ namespace VReport.Formaters
 
                 double BSize = Result - Styles.VConvSpace * 2;
                 Position += Styles.VConvSpace;
-                VReport.Formaters.PrintableUtils.P.PMultiColumns MC = null;
+                global::VReport.Formaters.PrintableUtils.P.PMultiColumns MC = null;
 
-                foreach (VReport.Formaters.PrintableUtils.P.PColumn Column in ColumnsSchema.Columns)
+                foreach (global::VReport.Formaters.PrintableUtils.P.PColumn Column in ColumnsSchema.Columns)
                 {
                     // The grid is drawn only over the multi-column with this fixed UID. If there
                     // is none, only the height is returned.
                     if (Column.DataUID == "{bf3f6e05-8e02-4246-bee7-3e7713b55e17}" &&
-                        Column is VReport.Formaters.PrintableUtils.P.PMultiColumns)
+                        Column is global::VReport.Formaters.PrintableUtils.P.PMultiColumns)
                     {
-                        MC = (Column as VReport.Formaters.PrintableUtils.P.PMultiColumns);
+                        MC = (Column as global::VReport.Formaters.PrintableUtils.P.PMultiColumns);
                         break;
                     }
                 }
@@ -1557,7 +1557,7 @@ namespace VReport.Formaters
                     if (Styles.SubColumnHeaders.BrushBackground != null)
                         Renderer.DrawRectangle(Styles.SubColumnHeaders.BrushBackground, MCBounds);
                     Renderer.DrawRectangle(Styles.PenLight, MCBounds);
-                    foreach (VReport.Formaters.PrintableUtils.P.PSingleColumn Column in MC.Columns)
+                    foreach (global::VReport.Formaters.PrintableUtils.P.PSingleColumn Column in MC.Columns)
                     {
                         string Value = LoadResources.LoadPack.Translate(ReportDataSet.RenderCulture, "Total");
 
@@ -1583,14 +1583,14 @@ namespace VReport.Formaters
             }
             return Result;
         }
-        protected override double OnSurveyAlert(double Position, VReport.Configuration.SurveyParameter Survey, VReport.ReportDatas.DataSetLine Line, bool Simulate)
+        protected override double OnSurveyAlert(double Position, global::VReport.Configuration.SurveyParameter Survey, global::VReport.ReportDatas.DataSetLine Line, bool Simulate)
         {
             double Result = 0;
             if (!Simulate) RenderHSep();
             Result += base.OnSurveyAlert(Position, Survey, Line, Simulate);
             Position += Result;
-            if (Survey is VReport.Configuration.GrTaillesSurveyParameter)
-                Result += DrawSurveyGrTaille(Position, (Survey as VReport.Configuration.GrTaillesSurveyParameter), Line, Simulate);
+            if (Survey is global::VReport.Configuration.GrTaillesSurveyParameter)
+                Result += DrawSurveyGrTaille(Position, (Survey as global::VReport.Configuration.GrTaillesSurveyParameter), Line, Simulate);
 
             // After an alert, a new empty block starts just below it.
             _StartBlockPosition = Position + Result;

@@ -1,7 +1,6 @@
 using System;
 
 using VReport.Utilitaires;
-using VReport.Utilitaires.GestBitmap;
 using VReport.ReportDatas;
 using VReport.Configuration;
 using VReport.Constantes;

@@ -1,6 +1,5 @@
 using System;
 
-using VReport.Tools;
 
 namespace VReport.Formaters
 {

@@ -12,8 +12,6 @@ using System.Xml.XPath;
 using VReport.ReportDatas;
 using VReport.Configuration;
 using VReport.Constantes;
-using VReport.Exceptions.Configuration;
-using VReport.Helpers;
 using VReport.Formaters.PrintableUtils;
 
 using LoadResources;

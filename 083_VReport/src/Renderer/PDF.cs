@@ -7,7 +7,7 @@ namespace VReport.Renderer
     using TemplateObjet.ParamsControl;
     using PdfSharp.Pdf;
     using PdfSharp.Drawing;
-    using VReport.Formaters;
+    using global::VReport.Formaters;
 
     public class PDF : IRenderer
     {
@@ -176,7 +176,7 @@ namespace VReport.Renderer
             }
         }
 
-        private void _Formater_RenderNewTotalLine(PrintableFormater Source, VReport.ReportDatas.DataSetLine ResultLine)
+        private void _Formater_RenderNewTotalLine(PrintableFormater Source, global::VReport.ReportDatas.DataSetLine ResultLine)
         {
             // No bookmark is made for level 0, which is the grand total, or for level _nbLevels +
             // 1, the deepest level.

@@ -1,7 +1,7 @@
 namespace VReport.ReportDatas
 {
     using System;
-    using VReport.Configuration;
+    using global::VReport.Configuration;
 
     /// <summary>
     /// Permet de mesurer l'espace nécessaire pour imprimer les données d'une colonne

@@ -1,12 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using VCommon;
-using VCommon.PlugIns;
-using VCommon.IOData;
-using VCommon.Diagnostics;
 using VReport.Configuration;
-using VReport.ReportDefinition;
 using TemplateObjet;
 
 namespace VReport.ReportDatas {

@@ -1,7 +1,7 @@
 namespace VReport.ReportDatas
 {
     using System.Collections.Generic;
-    using VReport.Configuration;
+    using global::VReport.Configuration;
     using TemplateObjet;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using VReport.Configuration.SurveyDesc;
 using VReport.ReportDatas;
 using PdfSharp.Drawing;
 using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
@@ -11,7 +10,6 @@ using VReport.Formaters.PrintableUtils;
 using VReport.Configuration;
 using LoadResources;
 
-using VReport.Formaters.PrintableUtils.PrintableFontStyle;
 
 
 
@@ -119,7 +117,7 @@ namespace VReport.Utilitaires
 				return Line.Key == null ? "" : Line.Key;
 		}
 
-		void _Formater_BeginRenderEvent(VReport.Formaters.VReportFormater Formater, VReport.Formaters.VReportFormater.BeginRenderEventArgs Args)
+		void _Formater_BeginRenderEvent(global::VReport.Formaters.VReportFormater Formater, global::VReport.Formaters.VReportFormater.BeginRenderEventArgs Args)
 		{
 			int BaseReelPos;
 			int TauxReelPos;

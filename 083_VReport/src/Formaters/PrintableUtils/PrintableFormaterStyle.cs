@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using PdfSharp.Drawing;
 using VReport.Configuration;
-using VReport.Filters;
 using VReport.ReportDatas;
 
 namespace VReport.Formaters.PrintableUtils

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using RepGestionSQL;
 using VReport.Configuration;
 using VReport.ReportDatas;
-using VReport.ObjectModels;
-using VReport.Results;
 using VReport.Constantes;
 using VReport.Utilitaires;
-using VReport.Helpers;
 
 namespace VReport.Formaters.PrintableUtils.C
 {

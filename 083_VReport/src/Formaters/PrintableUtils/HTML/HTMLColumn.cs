@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using VReport.ReportDatas;
 using VReport.Configuration;
-using VReport.ObjectModels;
 using VReport.Constantes;
-using VReport.Helpers;
 using VReport.Utilitaires;
 using LoadResources;
 

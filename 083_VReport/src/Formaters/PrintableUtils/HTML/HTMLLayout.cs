@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using VReport.ReportDatas;
 using VReport.Configuration;
-using VReport.Helpers;
-using VReport.Results;
 using LoadResources;
 namespace VReport.Formaters.PrintableUtils.HTML
 {
