@@ -300,7 +300,7 @@ namespace VReport
 					// With HideEmptyLine, a line is shown only if some visible cell, or one of its
 					// detail cells, holds a non-zero number or a non-blank string. Other types,
 					// such as DateTime or bool, never keep a line visible.
-					if ((Set.Report.Options & ReportOptions.HideEmptyLine) > 0)
+					if ((Set.Report.Options & ReportOptions.ClearEmptyLines) > 0)
 					{
 						object value;
 						foreach (ColumnParameter param in Set._ColumnsDef)

@@ -188,7 +188,13 @@ namespace VReport.Constantes
         /// </summary>
         Brouillon = 0x010000,
         NoSpecialFirstPage = 0x020000,
-        SkipPagesHeader = 0x040000
+        SkipPagesHeader = 0x040000,
+        // Trait de séparation seul entre les lignes du dernier niveau, sans ombrage alterné
+        LotusMode = 0x080000,
+        // La première ligne des données (entêtes de colonnes importées) n'est pas imprimée
+        OmitFirstLine = 0x100000,
+        // La ligne de total général n'entre pas dans la mesure des plus grandes valeurs
+        LevelsOnlyInHierarchicView = 0x200000
     };
 
     /// <summary>
@@ -345,6 +351,8 @@ namespace VReport.Constantes
         [Description("Moyenne arithmétique")]
         Average = 4, 
         [Description("Mise en liste")]
-        List = 5
+        List = 5,
+        [Description("Nombre")]
+        Count = 6
     }
 }

@@ -226,7 +226,7 @@ namespace VReport.Etiquette
                             break;
                     }
 
-                    if (Column.LibFormat == FormatColumns.Money
+                    if (Column.Type == ElementFieldType.Money
                         && Column.MoneyCulture != null)
                     {
                         decimal ValBase = Convert.ToDecimal(Line.ColumnsDatas[Column.DataStockIndex]);

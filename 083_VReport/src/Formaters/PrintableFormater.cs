@@ -934,7 +934,7 @@ namespace VReport.Formaters
             {
                 //Ligne sous les entêtes
                 RenderHSep();
-                if(((int)Report.Options & (int)global::VReport.Constantes.ReportOptions.BetaFlag )>0)
+                if(((int)Report.Options & (int)global::VReport.Constantes.ReportOptions.Brouillon )>0)
                 {
                     PdfSharp.Drawing.XStringFormat Centered=new PdfSharp.Drawing.XStringFormat();
                     Centered.Alignment=PdfSharp.Drawing.XStringAlignment.Center;
@@ -1184,7 +1184,7 @@ namespace VReport.Formaters
             // synthetic graph is set, pie is primary and the main total has fewer than 8 children.
             if ((((Report.Options & Constantes.ReportOptions.PrimaryHistogramme) == 0
                 && (Report.Options & Constantes.ReportOptions.PrimaryCourbe) == 0)
-                || (BaseDataSet.TypeOfSyntheticGraph(Report.Options) == Constantes.ESyntheticGraph.NoGraph
+                || ((Constantes.ESyntheticGraph)BaseDataSet.TypeOfSyntheticGraph(Report.Options) == Constantes.ESyntheticGraph.NoGraph
                     && (Report.Options & Constantes.ReportOptions.PrimaryCamembert) != 0
                     && BaseDataSet.MainTotalLevelLine.Childs.Count < 8)))
                 Result.Camembert = true;

@@ -497,7 +497,7 @@ namespace VReport.Formaters
         {
             return this.RenderCulture;
         }
-        public bool IsLandscape { get { return (this.BaseReport.Options & ReportOptions.LandscapePage) > 0; } }
+        public bool IsLandscape { get { return (this.BaseReport.Options & ReportOptions.Landscape) > 0; } }
         public PrintableString GetCurrentLevel(int Level)
         {
             // Level is 1-based. The value is null until a line of that level has been made
@@ -665,7 +665,7 @@ namespace VReport.Formaters
             double maxSpace = currentPageFreespace;
             // Each section below is a small state machine kept across calls. Its index and
             // _WhatIamDoing survive a page break, so the next page resumes where this one stopped.
-            if (this._WhatIamDoing == WhatIamDoingType.RenderFilters && this.Report.TextualShowedFilters.Count > 0 && (this.Report.Options & ReportOptions.PrintFilters) > 0)
+            if (this._WhatIamDoing == WhatIamDoingType.RenderFilters && this.Report.TextualShowedFilters.Count > 0 && (this.Report.Options & ReportOptions.Filters) > 0)
             {
                 StartRenderFilters(posY, true, Simulate);
                 while (currentPageFreespace > 0)
@@ -712,7 +712,7 @@ namespace VReport.Formaters
             }
             else this._WhatIamDoing = WhatIamDoingType.RenderComparativeFilters;
 
-            if (this._WhatIamDoing == WhatIamDoingType.RenderComparativeFilters && this.Report.TextualShowedComparativeFilters.Count > 0 && (this.Report.Options & ReportOptions.PrintFilters) > 0)
+            if (this._WhatIamDoing == WhatIamDoingType.RenderComparativeFilters && this.Report.TextualShowedComparativeFilters.Count > 0 && (this.Report.Options & ReportOptions.Filters) > 0)
             {
                 StartRenderFilters(posY, false, Simulate);
                 while (currentPageFreespace > 0)
@@ -757,7 +757,7 @@ namespace VReport.Formaters
             }
             else this._WhatIamDoing = WhatIamDoingType.RenderSortsLegend;
 
-            if (this._WhatIamDoing == WhatIamDoingType.RenderSortsLegend && (this.Report.Options & ReportOptions.SortsLegend) > 0)
+            if (this._WhatIamDoing == WhatIamDoingType.RenderSortsLegend && (this.Report.Options & ReportOptions.SortLegend) > 0)
             {
                 StartRenderSortsLegend(posY, Simulate);
                 while (currentPageFreespace > 0)

@@ -10,6 +10,7 @@ using VReport.Formaters.PrintableUtils;
 using VReport.Configuration;
 using LoadResources;
 
+using static VReport.Formaters.PrintableUtils.PrintableFontStyle;
 
 
 

@@ -88,7 +88,7 @@ namespace VReport.Formaters.PrintableUtils
         public XBrush GetPreferedForeground(XBrush Brush)
         {
             // Any set monochrome bit forces pure black text, whatever colour the caller asked for.
-            if ((_Report.Options & ReportOptions.NeedMonochromeRendering) > 0)
+            if ((_Report.Options & ReportOptions.Fax) > 0)
                 return XBrushes.Black;
             return Brush;
         }
@@ -97,14 +97,14 @@ namespace VReport.Formaters.PrintableUtils
         {
             // In monochrome mode a null background means the area is left unfilled rather than
             // painted.
-            if ((_Report.Options & ReportOptions.NeedMonochromeRendering) > 0)
+            if ((_Report.Options & ReportOptions.Fax) > 0)
                 return null;
             return Brush;
         }
 
         public XBrush GetPreferedForeground(string ColorName)
         {
-            if ((_Report.Options & ReportOptions.NeedMonochromeRendering) > 0)
+            if ((_Report.Options & ReportOptions.Fax) > 0)
             {
                 return XBrushes.Black;
             }
@@ -114,7 +114,7 @@ namespace VReport.Formaters.PrintableUtils
 
         public XColor GetPreferedForecolor(string ColorName)
         {
-            if ((_Report.Options & ReportOptions.NeedMonochromeRendering) > 0)
+            if ((_Report.Options & ReportOptions.Fax) > 0)
             {
                 return XColors.Black;
             }
@@ -124,7 +124,7 @@ namespace VReport.Formaters.PrintableUtils
 
         public XBrush GetPreferedBackground(string ColorName)
         {
-            if ((_Report.Options & ReportOptions.NeedMonochromeRendering) > 0)
+            if ((_Report.Options & ReportOptions.Fax) > 0)
             {
                 return null;
             }

@@ -145,7 +145,7 @@ namespace VReport.Formaters.PrintableUtils.P
 
                 // When the report asks for no root totals, the root line shows an empty string
                 // instead of the translated grand-total label.
-                if ((Data.Set.Report.Options & VReportTemplate.RenderingOptions.NoRootTotals) > 0)
+                if ((Data.Set.Report.Options & ReportOptions.NoMainTotalLine) > 0)
                 {
                     IsEAN = false;
                     return new PrintableString("");
