@@ -14,7 +14,7 @@ using VReport.Formaters;
 using VReport.Utilitaires;
 using web_ui;
 using web_ui.Connectors;
-using ManagedReports.Elements.EMElementsRightsCatalog;
+using static ManagedReports.Elements.EMElementsRightsCatalog;
 using System.Xml.Serialization;
 using CustomReports.Description;
 

@@ -27,7 +27,7 @@ using DalvaFen;
 
 using Filters;
 using Filters.Extractor;
-using Filters.Extractor.Filters;
+using static Filters.Extractor.Filters;
 
 using InfosReaders;
 
@@ -42,7 +42,7 @@ using System.Globalization;
 
 using TemplateObjet.API;
 
-using PlugIns.PluginSelectList;
+using static PlugIns.PluginSelectList;
 
 using DataSet = VReport.ReportDatas.DataSet;
 

@@ -11,7 +11,7 @@ using VReport.Constantes;
 using VReport.Formaters;
 using VReport.ReportDatas;
 using Filters;
-using Filters.Extractor.Filters;
+using static Filters.Extractor.Filters;
 using RepGestionBase.Utilitaire.TacheCron;
 
 namespace EditionsSpec.Bons

@@ -5,7 +5,7 @@ using System.Text;
 
 using TemplateObjet;
 
-using RepGestionBase.Utilitaire.TacheCron.CronArgsBrouillard;
+using static RepGestionBase.Utilitaire.TacheCron.CronArgsBrouillard;
 using RepGestionSQL;
 using Filters.Extractor;
 using VReport.Constantes;

@@ -3,21 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using VReport;
-using VReport.Attributes;
 using VReport.Constantes;
 using VReport.Configuration;
 using VReport.Formaters;
 using RepGestionSQL;
 using TemplateObjet;
 using VReport.ReportDatas;
-using VReport.Attributes.Configuration;
 using EditionsSpec.Utils;
 using TemplateObjet.ParamsControl;
 using System.Globalization;
-using VReport.ReportDatas.Actions;
 using NetworkLayer;
-using EditionsSpec.Filtres;
-using VReport.Constantes.Parametres;
 using LoadResources;
 
 namespace EditionsSpec.EditionsPhotos

@@ -2,13 +2,11 @@ using System;
 using System.Drawing;
 using VReport;
 using ReportDatas = VReport.ReportDatas;
-using VReport.Design;
 using P = VReport.Formaters.PrintableUtils.P;
 using C = VReport.Formaters.PrintableUtils.C;
 using VReport.Formaters;
 using VReport.Formaters.PrintableUtils;
 using VReport.Configuration;
-using VReport.Reader;
 using PdfSharp.Drawing;
 using LoadResources;
 

@@ -14,7 +14,6 @@ using VReport;
 using VReport.Configuration;
 using VReport.Constantes;
 using VReport.ReportDatas;
-using VReport.Tabulars;
 using RepGestionBase.Utilitaire.TacheCron;
 using RepGestionSQL;
 using logger;

@@ -21,14 +21,10 @@ using VReport.Configuration;
 using VReport.ReportDatas;
 using VReport.Constantes;
 using VReport.Formaters;
-using VReport.Nodes;
 
-using VReport.FormatsSupports;
-using VReport.FormatsSupports.VReportFormater_HtmlFormater;
-using VReport.FormatsSupports.VReportFormater_XlsFormater;
 
 using Filters;
-using Filters.Extractor.Filters;
+using static Filters.Extractor.Filters;
 
 namespace EditionsSpec.FeuilleJournee
 	{
