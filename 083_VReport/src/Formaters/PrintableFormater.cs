@@ -537,7 +537,7 @@ namespace VReport.Formaters
             if (brush==null) brush=Styles.DefaultStyle.BrushForeground;
 				if (format.LineAlignment==PdfSharp.Drawing.XLineAlignment.Center)
 				{
-					double Height=font.GetHeight(Renderer);
+					double Height=font.GetHeight();
 					PdfSharp.Drawing.XRect MyRect=new PdfSharp.Drawing.XRect(bounds.X,bounds.Y+Height*0/3,bounds.Width,bounds.Height);
 					Formatter.DrawString(txt,font,brush,MyRect,PdfSharp.Drawing.XStringFormats.TopLeft);
 				}
@@ -1076,7 +1076,7 @@ namespace VReport.Formaters
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
             PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
-            double CrossSize = CFont.GetHeight(Renderer);
+            double CrossSize = CFont.GetHeight();
             double CrossIndent = CrossSize / 4;
 
             // Room for a marker of one bold line height plus a quarter indent is kept at the left.
@@ -1149,7 +1149,7 @@ namespace VReport.Formaters
                 // The rectangle's width is the block height (Position minus start), because it is
                 // drawn rotated by 270° to form a vertical label along the left margin.
                 PdfSharp.Drawing.XRect LSBounds = new PdfSharp.Drawing.XRect(PageBounds.X, _StartFilterPosition - Styles.BoundsForRectangle.Height / 2,
-                    Position - _StartFilterPosition, LSFont.GetHeight(Renderer));
+                    Position - _StartFilterPosition, LSFont.GetHeight());
 
                 PdfSharp.Drawing.XStringFormat StringFormat = new PdfSharp.Drawing.XStringFormat();
                 StringFormat.Alignment = PdfSharp.Drawing.XStringAlignment.Center;
@@ -1228,7 +1228,7 @@ namespace VReport.Formaters
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
             PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
-            double CrosSize = CFont.GetHeight(Renderer);
+            double CrosSize = CFont.GetHeight();
             double CrosIndent = CrosSize / 4;
 
             double MaxWidth = PageBounds.Width - CrosSize - CrosIndent;
@@ -1286,7 +1286,7 @@ namespace VReport.Formaters
                     new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
                 PdfSharp.Drawing.XRect LSBounds = new PdfSharp.Drawing.XRect(PageBounds.X, _StartLegendPosition - Styles.BoundsForRectangle.Height / 2,
-                    LSSize, LSFont.GetHeight(Renderer));
+                    LSSize, LSFont.GetHeight());
 
                 PdfSharp.Drawing.XStringFormat StringFormat = new PdfSharp.Drawing.XStringFormat();
                 StringFormat.Alignment = PdfSharp.Drawing.XStringAlignment.Center;
@@ -1322,7 +1322,7 @@ namespace VReport.Formaters
             PdfSharp.Drawing.XFont IFont = Styles.GetFont(InternalStyle.FontModifier).Font;
             PdfSharp.Drawing.XFont CFont = Styles.GetFont(InternalStyle.FontModifier.MergeWith(new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
-            double CrosSize = CFont.GetHeight(Renderer);
+            double CrosSize = CFont.GetHeight();
             double CrosIndent = CrosSize / 4;
 
             double MaxWidth = PageBounds.Width - CrosSize - CrosIndent;
@@ -1373,7 +1373,7 @@ namespace VReport.Formaters
                     new PFontModifier(PdfSharp.Drawing.XFontStyleEx.Bold))).Font;
 
                 PdfSharp.Drawing.XRect LSBounds = new PdfSharp.Drawing.XRect(PageBounds.X, _StartSortsPosition - Styles.BoundsForRectangle.Height / 2,
-                    LSSize, LSFont.GetHeight(Renderer));
+                    LSSize, LSFont.GetHeight());
 
                 PdfSharp.Drawing.XStringFormat StringFormat = new PdfSharp.Drawing.XStringFormat();
                 StringFormat.Alignment = PdfSharp.Drawing.XStringAlignment.Center;

@@ -19,7 +19,7 @@ namespace VReport.Formaters.PrintableUtils
             /// </summary>
             public double BaseLineHeight(XGraphics gfx)
             {
-                if (_BaseLineHeight == 0) _BaseLineHeight = Font.GetHeight(gfx);
+                if (_BaseLineHeight == 0) _BaseLineHeight = Font.GetHeight();
                 return _BaseLineHeight;
             }
             public void ResetBaseLine(){
