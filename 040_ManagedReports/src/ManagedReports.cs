@@ -242,8 +242,8 @@ namespace ManagedReports.Params
         /// <summary>
 		/// La transformation du texte à appliquer lors du dessin, ou non
 		/// </summary>
-        [DefaultValue(TextTransformations.NoTransformation)]
-		public TextTransformations TTransform = TextTransformations.NoTransformation;
+        [DefaultValue(TextTransformations.None)]
+		public TextTransformations TTransform = TextTransformations.None;
         /// <summary>
         /// Format du libellé de l'élément lors de la récupération
         /// </summary>

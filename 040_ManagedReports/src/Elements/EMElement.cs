@@ -32,8 +32,8 @@ namespace ManagedReports.Elements
 		public string QuaRequest = "";
 		[DefaultValue("")]
 		public string EnumCodedType = "";
-		[DefaultValue(ElementFieldType.Text)]
-		public ElementFieldType Type = ElementFieldType.Text;
+		[DefaultValue(ElementFieldType.Texte)]
+		public ElementFieldType Type = ElementFieldType.Texte;
 		public EMSQLQuery[] SQLGetRowLibs = new EMSQLQuery[0];
 		[DefaultValue(Constantes.EMElementUsingMode.All)]
 		public Constantes.EMElementUsingMode PreferedUsing = Constantes.EMElementUsingMode.All;

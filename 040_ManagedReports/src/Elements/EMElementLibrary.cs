@@ -6,6 +6,7 @@ using System.Xml;
 using RepGestionSQL;
 using TemplateObjet;
 using RepGestionBase;
+using DalvaFen;
 using LoadResources;
 using logger;
 using VReport;

@@ -1,8 +1,6 @@
 using System;
 using VReport.Constantes;
-using ManagedReports.Colonnes;
 using LoadResources;
-using ManagedReports.Formating;
 using ManagedReports.Elements;
 
 namespace ManagedReports.Fichiers
