@@ -1,19 +1,12 @@
 using System;
 
-using MReportDesigner.ComponentModel;
-using VReport.Common;
-using VReport.CoreInterface;
 using VReport.Constantes;
-using VReport.Templates;
 using VReport.Configuration;
 using System.Windows.Forms;
 
-using VegaUtilities;
-using VReport.Data;
 using ReportConfig;
 using ManagedReports.Elements;
 using ManagedReports.Params;
-using VReport.StaticTables;
 using System.Drawing;
 
 namespace MReportDesigner.UI.Manager
