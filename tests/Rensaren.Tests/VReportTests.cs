@@ -132,5 +132,24 @@ namespace Rensaren.Tests
             using (PdfDocument Doc = Lire(RendrePdf(Report, out Edition)))
                 Assert.True(Doc.PageCount > 1);
         }
+
+        [Fact]
+        public void SyntheticChartIsDrawnIntoTheAnalysis()
+        {
+            VentesParRayon Sans = new VentesParRayon(Utilisateur(),
+                new object[] { "Chaussures", 3m, 150m }, new object[] { "Maroquinerie", 1m, 80m });
+            VentesParRayon Avec = new VentesParRayon(Utilisateur(),
+                new object[] { "Chaussures", 3m, 150m }, new object[] { "Maroquinerie", 1m, 80m });
+            Avec.Options |= ReportOptions.PrimaryHistogramme;
+
+            IPrintableFormater Edition;
+            byte[] PdfSans = RendrePdf(Sans, out Edition);
+            byte[] PdfAvec = RendrePdf(Avec, out Edition);
+
+            // The chart is embedded as a picture: the document grows by its image.
+            using (PdfDocument Doc = Lire(PdfAvec))
+                Assert.True(Doc.PageCount >= 1);
+            Assert.True(PdfAvec.Length > PdfSans.Length + 1000);
+        }
     }
 }
