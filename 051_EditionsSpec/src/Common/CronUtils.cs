@@ -14,8 +14,6 @@ using EditionsSpec.Bons;
 using DalvaFen;
 using EditionsSpec.Brouillard;
 using InfosReaders;
-using RepGestionBase.WebPage;
-using EditionsSpec.Internal;
 using System.Text;
 using web_ui;
 using EditionsSpec.RemisesBanque;

@@ -4,7 +4,6 @@ using PdfSharp.Drawing;
 using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 using VReport.Formaters;
 using VReport.Formaters.PrintableUtils;
-using RepGestionBase.Formaters;
 using RepGestionBase.Utilitaire;
 using LoadResources;
 using TemplateObjet.API;
