@@ -4,42 +4,36 @@ using LoadResources;
 
 namespace VReport
 {
-    /// <summary>
-    /// Une ligne de filtre affichée dans l'entête d'une édition : la catégorie filtrée et la liste
-    /// textuelle de ce qui est retenu (par exemple "Magasins : Paris, Lyon.").
-    /// Les lignes se trient par catégorie.
-    /// </summary>
-    [Serializable]
-    public class FilterShowData : IComparable<FilterShowData>
-    {
-        /// <summary>Titre de la catégorie filtrée.</summary>
-        public string Category { get; set; }
-        /// <summary>Représentation textuelle des valeurs retenues.</summary>
-        public string List { get; set; }
+	/// <summary>
+	/// Filtre affiché en tête d'édition : une catégorie et la liste textuelle de ses valeurs.
+	/// </summary>
+	[Serializable]
+	public class FilterShowData : IComparable<FilterShowData>
+	{
+		public string Category;
+		public string List;
 
-        public FilterShowData()
-            : this("", "")
-        {
-        }
+		public FilterShowData(string Category, string List)
+		{
+			this.Category = Category;
+			this.List = List;
+		}
 
-        public FilterShowData(string Category, string List)
-        {
-            this.Category = Category;
-            this.List = List;
-        }
+		/// <summary>
+		/// Ligne affichée quand aucun filtre n'est appliqué.
+		/// </summary>
+		public static FilterShowData NoFilter(CultureInfo Culture)
+		{
+			return new FilterShowData(LoadPack.Translate(Culture, "Filtres"), LoadPack.Translate(Culture, "aucun filtre appliqué") + ".");
+		}
 
-        /// <summary>
-        /// Ligne unique affichée quand aucun filtre n'est posé.
-        /// </summary>
-        public static FilterShowData NoFilter(CultureInfo Culture)
-        {
-            return new FilterShowData(LoadPack.Translate(Culture, "Filtres"), LoadPack.Translate(Culture, "aucun filtre") + ".");
-        }
-
-        public int CompareTo(FilterShowData Other)
-        {
-            if (Other == null) return 1;
-            return string.Compare(Category, Other.Category, StringComparison.CurrentCulture);
-        }
-    }
+		// Tri par catégorie, puis par liste
+		public int CompareTo(FilterShowData Other)
+		{
+			if (Other == null) return 1;
+			int Result = string.Compare(Category, Other.Category, StringComparison.CurrentCulture);
+			if (Result == 0) Result = string.Compare(List, Other.List, StringComparison.CurrentCulture);
+			return Result;
+		}
+	}
 }

@@ -188,7 +188,13 @@ namespace VReport.Constantes
         /// </summary>
         Brouillon = 0x010000,
         NoSpecialFirstPage = 0x020000,
-        SkipPagesHeader = 0x040000
+        SkipPagesHeader = 0x040000,
+        // Trait de séparation seul entre les lignes du dernier niveau, sans ombrage alterné
+        LotusMode = 0x080000,
+        // La première ligne des données (entêtes de colonnes importées) n'est pas imprimée
+        OmitFirstLine = 0x100000,
+        // La ligne de total général n'entre pas dans la mesure des plus grandes valeurs
+        LevelsOnlyInHierarchicView = 0x200000
     };
 
     /// <summary>
@@ -230,12 +236,12 @@ namespace VReport.Constantes
         
         [Description("Données cumulées")]
         [ReportRelativeOpComportement(true, false, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumul), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumul), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         Cumul,
         
         [Description("Données cumulées en relatif du total général")]
         [ReportRelativeOpComportement(true, true, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumulRelFromTotal), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumulRelFromTotal), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         PercentageCumulFromTotal,
         
         /// <summary>
@@ -243,32 +249,32 @@ namespace VReport.Constantes
         /// </summary>
         [Description("Données cumulées par niveau")]
         [ReportRelativeOpComportement(true, false, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumul), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumul), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         CumulForEachLevel,
         
         [Description("Données cumulées en relatif du niveau supérieur")]
         [ReportRelativeOpComportement(true, true, false)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculCumulRelFromLevel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculCumulRelFromLevel), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         PercentageCumulFromLevel,
 
         [Description("Ecart avec la moyenne du total général")]
         [ReportRelativeOpComportement(true, false, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         EcartMoyenneFromTotal,
 
         [Description("Ecart avec la moyenne du niveau supérieur")]
         [ReportRelativeOpComportement(true, false, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneAbs), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         EcartMoyenneFromLevel,
 
         [Description("% d'écart avec la moyenne du total général")]
         [ReportRelativeOpComportement(true, true, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneRel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneRel), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromTotal)]
         PercentageEcartMoyenneFromTotal,
 
         [Description("% d'écart avec la moyenne du niveau supérieur")]
         [ReportRelativeOpComportement(true, true, true)]
-        [VReport.ReportDatas.DataSetCalculInfos(typeof(VReport.ReportDatas.DataSetCalculEcartMoyenneRel), VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
+        [global::VReport.ReportDatas.DataSetCalculInfos(typeof(global::VReport.ReportDatas.DataSetCalculEcartMoyenneRel), global::VReport.ReportDatas.DataSetCalculInfosAttribute.DataSetCalculMethod.FromLevel)]
         PercentageEcartMoyenneFromLevel
     }
 
@@ -345,6 +351,8 @@ namespace VReport.Constantes
         [Description("Moyenne arithmétique")]
         Average = 4, 
         [Description("Mise en liste")]
-        List = 5
+        List = 5,
+        [Description("Nombre")]
+        Count = 6
     }
 }

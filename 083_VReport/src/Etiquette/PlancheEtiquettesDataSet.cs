@@ -192,7 +192,7 @@ namespace VReport.Etiquette
             else
                 SymbMonnaie2 = "";
 
-            foreach (VReport.Configuration.ColumnParameter Column in Report.ColumnsDesc)
+            foreach (global::VReport.Configuration.ColumnParameter Column in Report.ColumnsDesc)
             {
                 if (Column.Type == ElementFieldType.RefPhoto)
                 {
@@ -226,7 +226,7 @@ namespace VReport.Etiquette
                             break;
                     }
 
-                    if (Column.LibFormat == FormatColumns.Money
+                    if (Column.Type == ElementFieldType.Money
                         && Column.MoneyCulture != null)
                     {
                         decimal ValBase = Convert.ToDecimal(Line.ColumnsDatas[Column.DataStockIndex]);
