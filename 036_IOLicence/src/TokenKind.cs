@@ -23,5 +23,7 @@ namespace IOLicence
         Consultation,
         [Description("Console de négoce")]
         Negoce,
+        [Description("Sans synchronisation")]
+        NoSync,
     }
 }

@@ -66,7 +66,7 @@ namespace RepGestionBase
 
             bool pm = false;
                         
-            if (TypeInstruction == TypeInstruction.Replicateur)
+            if (TypeInstruction == DalvaFen.TypeInstruction.Replicateur)
             {
                 _ChangeNumeroKey(); 
             }
@@ -235,7 +235,7 @@ namespace RepGestionBase
                     }
                 }
             }
-            TypeInstruction = TypeInstruction.Replicateur;
+            TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
             NoReturns.Add(NoReturn);
         }
     }

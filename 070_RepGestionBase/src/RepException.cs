@@ -29,7 +29,7 @@ namespace RepGestionBase
                     if (err.BaseError)
                     {
                         // If base error don't have sql error code then return only the RawError without Sql error code tag
-                        if (err.BaseTypeError != DalvaFen.StringSQL.SqlCommonError.None)
+                        if (err.BaseTypeError != DalvaFen.StringSQL.SqlCommonError.NotSpecified)
                             return err.BaseStringError;
                         return err.BaseStringRawError;
                     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using TemplateObjet;
 using RepGestionSQL;
-using FilterCol;
 using DalvaFen;
 using NetworkLayer.Comm;
 using logger;

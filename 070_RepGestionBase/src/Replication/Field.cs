@@ -119,7 +119,7 @@ namespace RepGestionBase.Replication
 		/// </summary>
 		/// <returns>Valeur du champ avec ajout de ' si nécessaire</returns>
 		/// <remarks>Méthode toujours redéfinie</remarks>
-		public virtual string SafeValue(RepEnvironment Environment, System.Data.IDbConnection SqlConnection, bool Condition)
+		public virtual string SafeValue(RepEnvironment Environment, System.Data.IDbConnection SqlConnection, bool Condition = false)
 		{
             if (Value == null || Value == "%nil%")
             { if (Condition) return " is null"; else return "null"; }
@@ -184,10 +184,14 @@ namespace RepGestionBase.Replication
 	/// </summary>
 	public class EspaceOperation
 	{
+		/// <summary>
+		/// Bits bas d'un numéro interne qui portent le NUR du réplicateur (14 bits).
+		/// </summary>
+		public const long MASK = 0x3FFF;
 		internal System.Collections.Generic.Dictionary<string, Operation.InfoTableMax> _DicInfoTableMax = new System.Collections.Generic.Dictionary<string, Operation.InfoTableMax>();
 		internal System.Collections.Generic.Dictionary<string, Operation.InfoTableMax> _DicInfoCodeMax = new System.Collections.Generic.Dictionary<string, Operation.InfoTableMax>();
 		internal System.Collections.Generic.Dictionary<uint, Instruction> _DicID = null;
-        internal System.Collections.Generic.Dictionary<uint, AutoExec.AutoCalCul> _DicAutoID = null;
+        internal System.Collections.Generic.Dictionary<uint, AutoCalCul> _DicAutoID = null;
 		internal System.Collections.Generic.Dictionary<string, bool> _DicCountTaille = new System.Collections.Generic.Dictionary<string,bool>();
 		internal System.Collections.Generic.Dictionary<string, bool> _DicCountTailleGencod = new System.Collections.Generic.Dictionary<string, bool>();
 		internal System.Collections.Generic.Dictionary<string, bool> _DicCountTailleScriptGencod = new System.Collections.Generic.Dictionary<string, bool>();
@@ -403,6 +407,14 @@ namespace RepGestionBase.Replication
 	public class Fields : DalvaFen.TChamps<Field>
 	{
 		#region Méthodes
+		/// <summary>
+		/// Ajoute chaque champ du tableau (un champ déjà présent est remplacé)
+		/// </summary>
+		public void Add(Field[] fields)
+		{
+			foreach (Field _Field in fields)
+				Add(_Field);
+		}
 		/// <summary>
 		/// Retourne la valeur d'un champ si existe ou null si n'existe pas
 		/// </summary>

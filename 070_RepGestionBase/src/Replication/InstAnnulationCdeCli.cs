@@ -99,15 +99,15 @@ namespace RepGestionBase.Replication
                 if (SQLList.Count > 0)
                 {
                     if (livraison == true)
-                        SQLList.Add(string.Format("UPDATE si_entcdecli SET etat = {0} WHERE no_si_entcdecli = :no_si_entcdecli", (int)CdeClientState.Acontroler));
+                        SQLList.Add(string.Format("UPDATE si_entcdecli SET etat = {0} WHERE no_si_entcdecli = :no_si_entcdecli", (int)CdeClientState.PartiellementEnvoyee));
                     else
-                        SQLList.Add(string.Format("UPDATE si_entcdecli SET etat = {0} WHERE no_si_entcdecli = :no_si_entcdecli", (int)CdeClientState.Annulees));
+                        SQLList.Add(string.Format("UPDATE si_entcdecli SET etat = {0} WHERE no_si_entcdecli = :no_si_entcdecli", (int)CdeClientState.Annulee));
                 }
                 else
                 {
                     // With no open lines the order is marked cancelled only when it is of the
                     // NonSaisissable type.
-                    SQLList.Add(string.Format("UPDATE si_entcdecli SET etat = {0} WHERE no_si_entcdecli = :no_si_entcdecli AND  typecommande = {1}", (int)CdeClientState.Annulees, (int)Enums.EClientOrderType.NonSaisissable));
+                    SQLList.Add(string.Format("UPDATE si_entcdecli SET etat = {0} WHERE no_si_entcdecli = :no_si_entcdecli AND  typecommande = {1}", (int)CdeClientState.Annulee, (int)TypeCdeClient.CdeInternet));
                 }
 
                 // The same command is reused, so the :no_si_entcdecli parameter stays bound for

@@ -31,9 +31,9 @@ namespace RepGestionBase.Replication
         private bool _GenerationArticle = true;
 
         public InstArticle() : base() { }
-        public InstArticle(Field[] fields) : base("article", fields) { }
+        public InstArticle(params Field[] fields) : base("article", fields) { }
         public InstArticle(Fields fields) : base("article", fields) { }
-        public InstArticle(string[] Keys, Field[] fields) : base("article", Keys, fields) { }
+        public InstArticle(string[] Keys, params Field[] fields) : base("article", Keys, fields) { }
         public InstArticle(string[] Keys, Fields fields) : base("article", Keys, fields) { }
         /// <summary>
         /// Builds the three key fields that _WriteSql later reads back by name. Every field is set
@@ -260,7 +260,7 @@ namespace RepGestionBase.Replication
                                     // and {1} the size, with quotes already doubled. It must
                                     // return a single boolean, because the scalar result is cast
                                     // to bool.
-                                    SQLDirectReader sqldr2 = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.QueryScalar, string.Format(element.Filtre, SqlText(no_critmod), SqlText(no_libtaille)));
+                                    SQLDirectReader sqldr2 = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.Scalar, string.Format(element.Filtre, SqlText(no_critmod), SqlText(no_libtaille)));
                                     sqldr2.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
                                     {
                                         test3 = (bool)SqlDataResult.ScalarResult;
@@ -302,7 +302,7 @@ namespace RepGestionBase.Replication
                             // found.
                             string querysearch = string.Format("SELECT count(*) = 1 FROM code AS c LEFT JOIN critcode AS cc ON(cc.no_code = c.no_code) WHERE cc.no_critmod = '{0}' AND cc.no_libtaille = '{1}' AND c.type = 1 AND trim(both ' ' from code) like '{2}'", SqlText(no_critmod), SqlText(no_libtaille), SqlText(mask));
 
-                            SQLDirectReader sqldr = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.QueryScalar, querysearch);
+                            SQLDirectReader sqldr = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.Scalar, querysearch);
                             sqldr.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
                             {
                                 test2 = (bool)SqlDataResult.ScalarResult;

@@ -4,7 +4,7 @@ namespace RepGestionBase.Replication
 	/// Instruction d'insertion de plusieurs lignes
 	/// </summary>
 	[System.Serializable]
-	public class InstBlockLienMagic : InstructionIU, RepGestionBase.Replication.Utilities.IInstructionCascade
+	public class InstBlockLienMagic : InstructionIU, IInstructionCascade
     {
 		protected System.Collections.Generic.List<Fields> _ListFields = new System.Collections.Generic.List<Fields>();
 		#region Constructeurs

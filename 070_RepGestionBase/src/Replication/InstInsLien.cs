@@ -3,7 +3,6 @@ using System.Data;
 using logger;
 using RepClient;
 using IOLicence;
-using sqlWrapper;
 using DalvaFen;
 using Npgsql;
 

@@ -14,9 +14,9 @@ namespace RepGestionBase.Replication
 
         #region Constructeur
         public InstInsToUpdate() { }
-        public InstInsToUpdate(string table, Field[] fields) : base(table, fields) { }
+        public InstInsToUpdate(string table, params Field[] fields) : base(table, fields) { }
         public InstInsToUpdate(string table, Fields fields) : base(table, fields) { }
-        public InstInsToUpdate(string table, string[] Keys, Field[] fields)
+        public InstInsToUpdate(string table, string[] Keys, params Field[] fields)
             :
             base(table, fields)
         {

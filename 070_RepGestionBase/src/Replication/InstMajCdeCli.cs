@@ -35,7 +35,7 @@ namespace RepGestionBase.Replication
         { }
 
         public InstMajCdeCli(string No_Interne, string No_LigVte)
-            : base("ligvtecdecli", new TableLink.Field[] { new TableLink.Field("no_si_entcdecli", No_Interne), new TableLink.Field("no_ligvte", No_LigVte) })
+            : base("ligvtecdecli", new Field[] { new Field("no_si_entcdecli", No_Interne), new Field("no_ligvte", No_LigVte) })
         {
         }
 
@@ -73,7 +73,7 @@ namespace RepGestionBase.Replication
             return valeur == null ? null : valeur.Replace("'", "''");
         }
 
-        protected internal override void _WriteSql(Operation Operation, double Version, DataAccess.DataAccessCommandAlias.NoReturns NoReturns)
+        protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)
         {
             base._WriteSql(Operation, Version, NoReturns);
 
@@ -196,12 +196,12 @@ namespace RepGestionBase.Replication
                         // flag.
                         if (System.Convert.ToInt64(Cmd.ExecuteScalar()) <= 0)
                         {
-                            cmdexecute = string.Format(cmdexecute, _EchapperSql(no_interne), (int)RepDAO.BonDAO.EtatCommandeCli.CdeComplete);
+                            cmdexecute = string.Format(cmdexecute, _EchapperSql(no_interne), (int)DalvaFen.CdeClientState.AttenteEnvoi);
                             LogMsg = string.Format("Validation complète de la réservation {0}", DalvaFen.ProcedureFormatage.PCode(_Operation._Environment.UserParams, no_interne));
                         }
                         else
                         {
-                            cmdexecute = string.Format(cmdexecute, _EchapperSql(no_interne), (int)RepDAO.BonDAO.EtatCommandeCli.CmdeIncomplete);
+                            cmdexecute = string.Format(cmdexecute, _EchapperSql(no_interne), (int)DalvaFen.CdeClientState.MiseEnAttente);
                             LogMsg = string.Format("Validation partiel de la réservation {0}", DalvaFen.ProcedureFormatage.PCode(_Operation._Environment.UserParams, no_interne));
                         }
                         Cmd.CommandText = cmdexecute;

@@ -6,7 +6,6 @@ using RepGestionSQL;
 using logger;
 using System.Data;
 using TemplateObjet.ParamsControl;
-using RepGestionBase.Mouchard;
 
 namespace RepGestionBase.Replication
 {
@@ -491,7 +490,7 @@ namespace RepGestionBase.Replication
 				Command.CommandText = sql;
 				Command.ExecuteNonQuery();
 
-				TypeInstruction = TypeInstruction.Replicateur;
+				TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
 				NoReturns.Add(nr);
 			}
 			catch (Exception ex)

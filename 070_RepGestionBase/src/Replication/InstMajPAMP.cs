@@ -5,8 +5,6 @@ using System.Data;
 
 using DalvaFen;
 using TemplateObjet.ParamsControl;
-using RepGestionBase.Operations;
-using RepGestionBase.Mouchard;
 
 using logger;
 

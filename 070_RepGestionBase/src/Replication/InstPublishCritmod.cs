@@ -105,7 +105,7 @@ namespace RepGestionBase.Replication
 
                 // Query 0 reads the modèle's hierarchy, brand and categories. Query 1 reads its
                 // themes. readInfos_DatasTraitment tells them apart by UID.
-                SQLDirectReader read = new SQLDirectReader(Operation._SqlConnection, new SQLQuery(0,
+                SQLDirectReader read = new SQLDirectReader(Operation._SqlConnection, new SQLQuery[] { new SQLQuery(0,
                     "SELECT m.no_marque, f.no_rayon,rfs.no_famille,m.no_sous_famille, m.no_modele, m.no_categorie1, m.no_categorie2, m.no_categorie3, m.no_categorie4 " +
                     "FROM critmod AS c " +
                     "LEFT JOIN modele as m ON (m.no_modele = c.no_modele) " +
@@ -117,7 +117,7 @@ namespace RepGestionBase.Replication
                     "FROM critmod AS c " +
                     "LEFT JOIN thememodele AS mt ON (mt.no_modele = c.no_modele) " +
                     "WHERE c.no_critmod = '" + sql_critmod + "'"
-                ));
+                ) });
                 read.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readInfos_DatasTraitment);
 
                 _Data data = new _Data();
@@ -132,7 +132,7 @@ namespace RepGestionBase.Replication
 
                 // UIDs 1 to 10 must match the cases in verifyExists_DatasTraitment. Any row
                 // returned means the entry exists for this site.
-                SQLDirectReader verify = new SQLDirectReader(Operation._SqlConnection, new SQLQuery(1,
+                SQLDirectReader verify = new SQLDirectReader(Operation._SqlConnection, new SQLQuery[] { new SQLQuery(1,
                     String.Format("SELECT no_si_sous_famille FROM si_sous_famille WHERE no_si_site = '{0}' AND no_sous_famille = '{1}'", sql_site, EscapeSql(data.no_sous_famille))
                 ), new SQLQuery(2,
                     String.Format("SELECT no_si_famille FROM si_famille WHERE no_si_site = '{0}' AND no_famille = '{1}'", sql_site, EscapeSql(data.no_famille))
@@ -152,7 +152,7 @@ namespace RepGestionBase.Replication
                     String.Format("SELECT no_si_categorie4 FROM si_categorie4 WHERE no_si_site = '{0}' AND no_categorie4 = '{1}'", sql_site, EscapeSql(data.no_categorie4))
                 ), new SQLQuery(10,
                     String.Format("SELECT no_theme FROM si_theme WHERE no_si_site = '{0}' {1}", sql_site, no_theme_cond)
-                ));
+                ) });
                 verify.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(verifyExists_DatasTraitment);
                 verify.ContextReturnData = data;
                 verify.Execute(Operation._OperationProgressTraitment);

@@ -52,7 +52,7 @@ namespace RepGestionBase.Replication
             {
                 _InitEnvironement(Operation);
                 RepGestionBase.Replication.Utilities.RepMap _RepMapGD = RepGestionBase.Replication.Utilities.RepMap.CreateFromString(_Operation._Environment.Daemon, _RepMap);
-                _Operation._Environment.Daemon.SqlPool.SetInternalDataValue(_Operation._OperationProgressTraitment, _Operation._SqlConnection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.LocalOldOpsReplicationMap, _RepMap);
+                _Operation._Environment.Daemon.SqlPool.SetInternalDataValue(_Operation._OperationProgressTraitment, _Operation._SqlConnection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.CleanRepMap, _RepMap);
                 _Operation._Environment.Daemon.LocalOldOpsReplicationMap = _RepMapGD;
                 RepGestionSQL.SQLDirectReader d = new RepGestionSQL.SQLDirectReader(_Operation._SqlConnection, "DELETE FROM operations WHERE " + _RepMapGD.GetCleanQuery());
                 d.Execute(_Operation._OperationProgressTraitment);

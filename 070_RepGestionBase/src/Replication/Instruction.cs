@@ -109,8 +109,8 @@ namespace RepGestionBase.Replication
         /// <summary>
         /// Securité de l'opération
         /// </summary>
-        [XmlAttribute("Security"), DefaultValue(TALDABEXCrypting.Automatic)]
-        public TALDABEXCrypting Security = TALDABEXCrypting.Automatic;
+        [XmlAttribute("Security"), DefaultValue(TALDABEXCrypting.IfNetworkUnsure)]
+        public TALDABEXCrypting Security = TALDABEXCrypting.IfNetworkUnsure;
 
         /// <summary>
         /// Type de l'instruction
@@ -263,7 +263,7 @@ namespace RepGestionBase.Replication
             {
                 // ForceCrypting is treated as the top level, so the walk stops as soon as it is
                 // seen.
-                if (Security == NetworkLayer.Comm.TALDABEXCrypting.ForceCrypting) return Security;
+                if (Security == NetworkLayer.Comm.TALDABEXCrypting.Always) return Security;
                 NetworkLayer.Comm.TALDABEXCrypting Security2, MaxSecurity = Security;
 
                 foreach (Instruction A in _Instructions)
@@ -272,7 +272,7 @@ namespace RepGestionBase.Replication
                     if (Security2 > MaxSecurity)
                     {
                         MaxSecurity = Security2;
-                        if (MaxSecurity == NetworkLayer.Comm.TALDABEXCrypting.ForceCrypting)
+                        if (MaxSecurity == NetworkLayer.Comm.TALDABEXCrypting.Always)
                             return MaxSecurity;
                     }
                 }
@@ -293,7 +293,7 @@ namespace RepGestionBase.Replication
             {
                 try
                 {
-                    SQLDirectReader Rdr = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.NQ, sql);
+                    SQLDirectReader Rdr = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.NonQuery, sql);
                     Rdr.DatasTraitment += SQLDirectReader.ReadNbModifDataTraitment;
                     Rdr.Execute(_Operation._OperationProgressTraitment);
                     // ReadNbModifDataTraitment leaves the affected-row count in ContextReturnData.

@@ -66,7 +66,7 @@ namespace RepGestionBase.Replication
             }
 
             _Execute();
-            TypeInstruction = TypeInstruction.Delete;
+            TypeInstruction = DalvaFen.TypeInstruction.Delete;
             if (Instructions.Count > 0)
             {
                 foreach (Instruction Instru in Instructions)

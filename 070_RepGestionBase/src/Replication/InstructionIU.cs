@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization ;
 using System.ComponentModel;
 using TemplateObjet;
-using RepGestionBase.Allotopo;
-using RepGestionBase.Allotopo.Tools;
 using RepGestionBase.ControlCle;
 using RepGestionSQL;
 using logger ;
@@ -41,7 +39,7 @@ namespace RepGestionBase.Replication
 		public Fields	 Fields	    { get { return _Fields; }}
 
 		public InstructionIU(){}
-		public InstructionIU(string table, Field[] fields):base(table)
+		public InstructionIU(string table, params Field[] fields):base(table)
 		{
 			if (fields != null)
 				_Fields.Add(fields);

@@ -26,7 +26,7 @@ namespace RepGestionBase.Replication
 
         #region contructeurs
         public InstructionInsert() { }
-        public InstructionInsert(string table, Field[] fields) : base(table, fields) { }
+        public InstructionInsert(string table, params Field[] fields) : base(table, fields) { }
         public InstructionInsert(string table, Fields fields) : base(table, fields) { }
         public InstructionInsert(string table, Field[] fields, params AutoCalCul[] AutoCalCul) : this(table, fields) { _AutoCalCuls.AddRange(AutoCalCul); }
         public InstructionInsert(string table, Fields fields, params AutoCalCul[] AutoCalCul) : this(table, fields) { _AutoCalCuls.AddRange(AutoCalCul); }

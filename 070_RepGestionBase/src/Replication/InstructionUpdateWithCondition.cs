@@ -83,7 +83,7 @@ namespace RepGestionBase.Replication
                 i++;
             }
             _Execute();
-            if (TypeInstruction == TypeInstruction.Replicateur)
+            if (TypeInstruction == DalvaFen.TypeInstruction.Replicateur)
             {
                 if (_Operation._Environment.Daemon.IsTLR && MAJUpdate)
                 {
@@ -103,7 +103,7 @@ namespace RepGestionBase.Replication
                     }
                 }
             }
-            TypeInstruction = TypeInstruction.Replicateur;
+            TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
             if (this.Instructions.Count != 0)
             {
                 foreach (Instruction i1 in this.Instructions)

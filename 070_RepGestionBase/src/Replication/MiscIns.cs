@@ -434,7 +434,7 @@ namespace RepGestionBase.Replication
                     if (-DecoteFinal > QteDejaInv)
                     {
                         DecoteFinal = -QteDejaInv;
-                        Log(Typeligne.Info, Args, LoadResources.LoadPack.StringFormat("Impossible de retrancher la quantité désirée du stock inventorié, retrait de {0} pièces seulement !", DecoteFinal));
+                        Log(Typeligne.Information, Args, LoadResources.LoadPack.StringFormat("Impossible de retrancher la quantité désirée du stock inventorié, retrait de {0} pièces seulement !", DecoteFinal));
                     }
                 }
 

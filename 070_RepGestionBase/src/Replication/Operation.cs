@@ -649,7 +649,7 @@ namespace RepGestionBase.Replication
 				while (TentativeRecalc)
 				{
 					i++;
-					Environment.Daemon.ALogs.ChangeStep("Essai n°{0}",i );
+					Environment.Daemon.ALogs.ChangeStep(string.Format("Essai n°{0}",i ));
 					TentativeRecalc=false;
 					// Gestion de la transaction SQL
 					IDbTransaction SqlTransaction=SqlConnection.BeginTransaction();
@@ -930,7 +930,7 @@ namespace RepGestionBase.Replication
 					for (int i=0;i<Instructions.Count;i++)
 					{
 						Instruction Instruction=Instructions[i];
-						_Environment.Daemon.ALogs.ChangeStep("Ecriture {0}",Instruction.Table);
+						_Environment.Daemon.ALogs.ChangeStep(string.Format("Ecriture {0}",Instruction.Table));
 						Instruction._WriteSql(this,Version,OpContext.Results);
 					}
 					// Sauvegarde l'operation dans la base de donnee pour notifier

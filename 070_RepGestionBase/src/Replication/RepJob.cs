@@ -118,7 +118,7 @@ namespace RepGestionBase.Replication
 		public uint TO = 0;
 		public double V = BaseApi.Version();
 		public ulong OA = 0;
-		public TALDABEXCrypting RS = TALDABEXCrypting.NotDefined;
+		public TALDABEXCrypting RS = TALDABEXCrypting.Never;
 
 		public enum OperationWay : int
 		{
@@ -563,7 +563,7 @@ namespace RepGestionBase.Replication
 
 			ByLineCommand.Append(")");
 
-			SQLDirectReader Sql = new SQLDirectReader(SqlConnection, "", new SQLQuery(0, TypeQuery.ExecuteNonQuery, ByLineCommand.ToString()));
+			SQLDirectReader Sql = new SQLDirectReader(SqlConnection, "", new SQLQuery(0, TypeQuery.NonQuery, ByLineCommand.ToString()));
 			
 			// UT is set after it has been written, so the row holds the previous date and only the
 			// object carries the new one.
@@ -646,12 +646,12 @@ namespace RepGestionBase.Replication
 			if (SqlLink == null)
 			{
 				// Le lecteur SQL doit être géré par le ISqlConnectionPool qui s'occupera désormais de récuper les connections libres/occupées et de les allouer
-				Sql = new SQLDirectReader(Environment.Daemon.SqlPool, "", new SQLQuery(0, TypeQuery.ExecuteNonQuery, ByLineCommand.ToString()));
+				Sql = new SQLDirectReader(Environment.Daemon.SqlPool, "", new SQLQuery(0, TypeQuery.NonQuery, ByLineCommand.ToString()));
 			}
 			else
 			{
 				// On utilise  la même connection, pas de preload par défaut
-				Sql = new SQLDirectReader(SqlLink, "", new SQLQuery(0, TypeQuery.ExecuteNonQuery, ByLineCommand.ToString()));
+				Sql = new SQLDirectReader(SqlLink, "", new SQLQuery(0, TypeQuery.NonQuery, ByLineCommand.ToString()));
 			}
 
 			if (Updated)
@@ -678,7 +678,7 @@ namespace RepGestionBase.Replication
 		/// <param name="Instrs"></param>
 		public static TALDABEXCrypting ComputeSecurity(Instructions Instrs)
 		{
-			TALDABEXCrypting S = TALDABEXCrypting.XmlWithoutCompression;
+			TALDABEXCrypting S = TALDABEXCrypting.Never;
 			if (Instrs != null)
 			{
 				foreach (Instruction I in Instrs)
@@ -688,13 +688,13 @@ namespace RepGestionBase.Replication
 					{
 						S = IS;
 						// DESCrypting is treated as the top level, so the scan stops there.
-						if (S == TALDABEXCrypting.DESCrypting) return S;
+						if (S == TALDABEXCrypting.Always) return S;
 					}
 				}
 			}
 			else
 			{
-				return TALDABEXCrypting.XmlWithoutCompression;
+				return TALDABEXCrypting.Never;
 			}
 			return S;
 		}

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using TemplateObjet;
 using IOLicence;
-using RepGestionBase.Base;
 using RepGestionBase.Replication;
 using RepGestionSQL;
 using LoadResources;

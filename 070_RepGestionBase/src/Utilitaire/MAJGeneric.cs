@@ -88,7 +88,7 @@ namespace RepGestionBase.Utilitaire
         /// </summary>
         public virtual CSTRights[] NeedRights()
         {
-            return new CSTRights[] { CSTRights.IsSlaveMASTER };
+            return new CSTRights[] { CSTRights.NeverAccess };
         }
 
         public virtual string GetTraitmentName()

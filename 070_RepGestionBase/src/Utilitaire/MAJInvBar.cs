@@ -26,7 +26,7 @@ namespace RepGestionBase.Utilitaire {
 			_NoEntInvBar = Convert.ToString(Convert.ToInt64(lstArgs[0]));
 		}
 		public override CSTRights[] NeedRights() {
-			return new CSTRights[] { CSTRights.MAJ_INVBAR };
+			return new CSTRights[] { CSTRights.SaisieParCodeBarre_MiseAJourInv };
 		}
 
 		public override string GetTraitmentName() {

@@ -9,7 +9,7 @@ using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.API;
 using RepGestionBase.Replication;
-using RepGestionBase.Replication.InstPlantAchat;
+using static RepGestionBase.Replication.InstPlantAchat;
 using LoadResources;
 using IOLicence;
 

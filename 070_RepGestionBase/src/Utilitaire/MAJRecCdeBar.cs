@@ -7,18 +7,15 @@ using System.Windows.Forms;
 using TemplateObjet;
 using IOLicence;
 using DalvaFen;
-using IAcces;
 using LoadResources;
 using RepGestionBase.Replication;
 using PlugIns;
 using RepGestionSQL;
-using RepGestionBase.Data;
-using RepGestionBase.Replication.InstPlantAchat;
-using LogUtilities.PlugIns;
+using static RepGestionBase.Replication.InstPlantAchat;
 
 namespace RepGestionBase.Utilitaire
 {
-    public class MAJRecCdeBar : MAJ.MAJGenericPrix
+    public class MAJRecCdeBar : MAJGenericPrix
     {
         private struct EnteteCB
         {
@@ -56,8 +53,8 @@ namespace RepGestionBase.Utilitaire
 
         private Dictionary<string, _EntCde> _EntCdes = new Dictionary<string, _EntCde>();
 
-        private Dictionary<CritTailleIndex, MAJ.MAJGenericPrix.InfoArticle> _InfosArticles = null;
-        private Dictionary<string, List<MAJ.MAJGenericPrix.InfoArticle>> _InfosCritArticles = null;
+        private Dictionary<CritTailleIndex, MAJGenericPrix.InfoArticle> _InfosArticles = null;
+        private Dictionary<string, List<MAJGenericPrix.InfoArticle>> _InfosCritArticles = null;
 
         private class DetReceptionQte
         {
@@ -996,8 +993,8 @@ namespace RepGestionBase.Utilitaire
         /// </summary>
         private void LectureNoArticles(string no_magasin)
         {
-            Dictionary<CritTailleIndex, MAJ.MAJGenericPrix.InfoArticle> infosArticles = new Dictionary<CritTailleIndex, MAJ.MAJGenericPrix.InfoArticle>();
-            Dictionary<string, List<MAJ.MAJGenericPrix.InfoArticle>> infosCritArticles = new Dictionary<string, List<MAJ.MAJGenericPrix.InfoArticle>>();
+            Dictionary<CritTailleIndex, MAJGenericPrix.InfoArticle> infosArticles = new Dictionary<CritTailleIndex, MAJGenericPrix.InfoArticle>();
+            Dictionary<string, List<MAJGenericPrix.InfoArticle>> infosCritArticles = new Dictionary<string, List<MAJGenericPrix.InfoArticle>>();
 
             Dictionary<string, bool> No_Critere_CB = new Dictionary<string, bool>();
             Dictionary<string, bool> LibelleTaille_CB = new Dictionary<string, bool>();
@@ -1033,7 +1030,7 @@ namespace RepGestionBase.Utilitaire
                 {
                     Reader.CancelCheck();
 
-                    MAJ.MAJGenericPrix.InfoArticle Info = new MAJ.MAJGenericPrix.InfoArticle();
+                    MAJGenericPrix.InfoArticle Info = new MAJGenericPrix.InfoArticle();
                     Info.no_article = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("a_no_article"));
                     Info.pa = SqlDataResult.DataReader.GetDecimal(SqlDataResult.DataReader.GetOrdinal("a_pa"));
                     Info.pahc = SqlDataResult.DataReader.GetDecimal(SqlDataResult.DataReader.GetOrdinal("a_pa_hc"));
@@ -1056,7 +1053,7 @@ namespace RepGestionBase.Utilitaire
                         infosArticles.Add(Index, Info);
                         if (!infosCritArticles.ContainsKey(NoCritmod))
                         {
-                            infosCritArticles.Add(NoCritmod, new List<MAJ.MAJGenericPrix.InfoArticle>());
+                            infosCritArticles.Add(NoCritmod, new List<MAJGenericPrix.InfoArticle>());
                         }
                         infosCritArticles[NoCritmod].Add(Info);
                     }
@@ -1075,7 +1072,7 @@ namespace RepGestionBase.Utilitaire
             // cache.
             if (_InfosArticles == null) LectureNoArticles(no_magasin_a_livrer);
 
-            MAJ.MAJGenericPrix.InfoArticle article = null;
+            MAJGenericPrix.InfoArticle article = null;
             Instruction InsertArticle = null;
 
             CritTailleIndex index = new CritTailleIndex(No_Critmod, No_LibTaille);

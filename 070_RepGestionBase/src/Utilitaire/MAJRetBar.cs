@@ -9,7 +9,6 @@ using RepGestionSQL;
 using DalvaFen;
 using TemplateObjet.API;
 using TemplateObjet;
-using IOLicence.FunctionalityG2;
 
 namespace RepGestionBase.Utilitaire
 {
@@ -244,8 +243,8 @@ namespace RepGestionBase.Utilitaire
 
 
             SQLDirectReader reader = new SQLDirectReader(_SqlConnection,
-                  new SQLQuery(1, sb_entcb.ToString(), "Récupération de l'entête de saisie des codes barres"),
-                  new SQLQuery(2, sb_cb.ToString(), "Récupération des codes barres"));
+                  new SQLQuery[] { new SQLQuery(1, sb_entcb.ToString(), "Récupération de l'entête de saisie des codes barres"),
+                  new SQLQuery(2, sb_cb.ToString(), "Récupération des codes barres") });
 
             // Keyed by supplier number. In transfer mode every line goes under the single key
             // "%nil%".

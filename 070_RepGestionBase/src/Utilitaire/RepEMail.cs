@@ -290,7 +290,7 @@ namespace RepGestionBase.Utilitaire
                 {
                     // The pooled connection must be released with Delock in every case, hence the
                     // try/finally.
-                    IDbConnection sql = Parent.SqlPool.GetConnection(WorkingTraitment);
+                    IDbConnection sql = Daemon.SqlPool.GetConnection(WorkingTraitment);
                     try
                     {
                         StringBuilder sb = new StringBuilder();

@@ -5,6 +5,7 @@ using System.Text;
 using RepGestionSQL;
 using TemplateObjet;
 using DalvaFen.Constantes;
+using RepClient;
 using RepClient.Utilitaires;
 using RepGestionBase.Replication.Utilities;
 

@@ -201,7 +201,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
                 // ModeBanque is tested before ModeMonnaie, so a payment with both flags is shown
                 // as a bank payment. Its type token carries the store code, and its currency value
                 // uses the store's "-2" symbol instead of the payment's own currency.
-                if ((Reg.ComportementReglement & ComportementReglement.ModeBanque) != 0)
+                if ((Reg.ComportementReglement & ComportementReglement.SDMonnaies) != 0)
                 {
                     TypeReg = String.Format("[(REG {0}-{1})]", Reg.Type_Reg.ToUpper(), Code_Magasin);
                     NFIMonnaie = (NumberFormatInfo)LoadPack.CurrentCulture.NumberFormat.Clone();
@@ -212,7 +212,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
                 else
                 {
                     TypeReg = String.Format("[(REG {0})]", Reg.Type_Reg.ToUpper());
-                    if ((Reg.ComportementReglement & ComportementReglement.ModeMonnaie) != 0)
+                    if ((Reg.ComportementReglement & ComportementReglement.Devise) != 0)
                     {
                         NFIMonnaie = (NumberFormatInfo)LoadPack.CurrentCulture.NumberFormat.Clone();
                         NFIMonnaie.CurrencySymbol = String.Format("[(SYM {0})]", Reg.Monnaies.ToUpper());
@@ -222,7 +222,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
                 }
                 // The deferral date is added only when the AvecDevis flag is set. It is appended
                 // to the currency text, so it follows the currency value on the line.
-                if ((Reg.ComportementReglement & ComportementReglement.AvecDevis) != 0)
+                if ((Reg.ComportementReglement & ComportementReglement.Date) != 0)
                     Monnaie += string.Format(" {0:d}", Reg.Date_Dif);
                 // The format arguments are out of order on purpose. The amount Rg is {2} and goes
                 // before the currency text {1}, so a line reads type, amount, currency value, then
@@ -311,7 +311,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
 
                 string TypeReg = ""; ;
                 string Monnaie = "";
-                if ((Reg.ComportementReglement & ComportementReglement.ModeBanque) != 0)
+                if ((Reg.ComportementReglement & ComportementReglement.SDMonnaies) != 0)
                 {
                     TypeReg = String.Format("[(REG {0}-{1})]", Reg.Type_Reg.ToUpper(), Code_Magasin);
                     NFIMonnaie = (NumberFormatInfo)LoadPack.CurrentCulture.NumberFormat.Clone();
@@ -322,7 +322,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
                 else
                 {
                     TypeReg = String.Format("[(REG {0})]", Reg.Type_Reg.ToUpper());
-                    if ((Reg.ComportementReglement & ComportementReglement.ModeMonnaie) != 0)
+                    if ((Reg.ComportementReglement & ComportementReglement.Devise) != 0)
                     {
                         NFIMonnaie = (NumberFormatInfo)LoadPack.CurrentCulture.NumberFormat.Clone();
                         NFIMonnaie.CurrencySymbol = String.Format("[(SYM {0})]", Reg.Monnaies.ToUpper());
@@ -330,7 +330,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
                         Monnaie = string.Format(NFIMonnaie, "{0:c}", Reg.ValeurDevise);
                     }
                 }
-                if ((Reg.ComportementReglement & ComportementReglement.AvecDevis) != 0)
+                if ((Reg.ComportementReglement & ComportementReglement.Date) != 0)
                     Monnaie += string.Format(" {0:d}", Reg.Date_Dif);
                 str.AppendLine(string.Format(NFI, "{0} {2:c} {1}{3}<br/>", TypeReg, Monnaie, Reg.Rg, ProfilCourant));
 

@@ -1,8 +1,6 @@
 using IOLicence;
-using IOLicence.Tools;
 using LoadResources;
 using DalvaFen.Constantes;
-using RepGestionBase.Notifications;
 using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using IOLicence;
 using TemplateObjet;
-using RepClientBase.Database;
 using LoadResources;
 using TemplateObjet.ParamsControl;
 using System.Text;
@@ -55,7 +54,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
 	public class MsgLogin : MsgHtml,ICloneable
 	{
 		public string Nom = "";
-		public CSTRights CSTRights = CSTRights.Etendue;
+		public CSTRights CSTRights = CSTRights.Connected;
 		public int CodeMagasin = 0;
 		public DateTime Date = DateTime.MinValue;
 		public int Caisse = 0;
@@ -87,7 +86,7 @@ namespace RepGestionBase.Utilitaire.MessageLog
 
             // With no right, the label reads as a system connection instead of an enum
             // description.
-            if (CSTRights == CSTRights.Aucun)
+            if (CSTRights == CSTRights.NoRightsNeeded)
                 Right = LoadPack.Translate("Connexion au syst\u00e8me");
             else
                 Right = EnumDescription.ReturnDescription(CSTRights);
