@@ -39,7 +39,7 @@ namespace RepGestionBase.Utilitaire
         public override CSTRights[] NeedRights()
         {
             CSTRights[] rights = new CSTRights[1];
-            rights[0] = CSTRights.ComptageMag;
+            rights[0] = CSTRights.SaisieParCodeBarre_MiseAJourChgPrix;
             return rights;
         }
 

@@ -66,7 +66,7 @@ namespace RepGestionBase.Utilitaire
 
         public override CSTRights[] NeedRights()
         {
-            return new CSTRights[] { CSTRights.ImportReceptions };
+            return new CSTRights[] { CSTRights.SaisieParCodeBarre_MiseAJourRec };
         }
 
         public override string GetTraitmentName()
@@ -129,15 +129,15 @@ namespace RepGestionBase.Utilitaire
                 _Query.Append("LEFT JOIN tauxtaxe AS tt1 ON (tt1.no_taxe = tax1.no_taxe AND ");
                 // The rate used is the latest non-quarantined one dated on or before the receipt
                 // date.
-                _Query.AppendFormat("tt1.date IN (SELECT MAX(ttx1.date) FROM tauxtaxe AS ttx1 WHERE ttx1.date <= entt.date AND ttx1.no_taxe = tax1.no_taxe AND ttx1.quarantaine = '{0}')) ", (int)TypeEtatTraitement.ETAT_TRAITEMENT_INITIAL);
+                _Query.AppendFormat("tt1.date IN (SELECT MAX(ttx1.date) FROM tauxtaxe AS ttx1 WHERE ttx1.date <= entt.date AND ttx1.no_taxe = tax1.no_taxe AND ttx1.quarantaine = '{0}')) ", (int)OpMaj.NonMisAJour);
                 _Query.Append("LEFT JOIN taxe AS tax2 ON (mod.no_groupe_taxe = tax2.no_groupe_taxe AND mag.no_pays = tax2.no_pays AND tax2.ordre = 10) ");
                 _Query.Append("LEFT JOIN tauxtaxe AS tt2 ON (tt2.no_taxe = tax2.no_taxe AND ");
-                _Query.AppendFormat("tt2.date IN (SELECT MAX(ttx2.date) FROM tauxtaxe AS ttx2 WHERE ttx2.date <= entt.date AND ttx2.no_taxe = tax2.no_taxe AND ttx2.quarantaine = '{0}')) ", (int)TypeEtatTraitement.ETAT_TRAITEMENT_INITIAL);
+                _Query.AppendFormat("tt2.date IN (SELECT MAX(ttx2.date) FROM tauxtaxe AS ttx2 WHERE ttx2.date <= entt.date AND ttx2.no_taxe = tax2.no_taxe AND ttx2.quarantaine = '{0}')) ", (int)OpMaj.NonMisAJour);
                 // Both parity bounds are strict, so a receipt dated exactly on date_debut or
                 // date_fin matches no parity row.
                 _Query.Append("LEFT JOIN parites AS par1 ON (mag.no_monnaies = par1.no_monnaies AND par1.date_debut < entt.date AND par1.date_fin > entt.date) ");
                 _Query.Append("LEFT JOIN parites AS par2 ON (mag.no_double_monnaie = par2.no_monnaies AND par2.date_debut < entt.date AND par2.date_fin > entt.date) ");
-                _Query.AppendFormat("WHERE t.no_entrecbar = '{0}' AND t.quarantaine = '{1}'", _NoEntRecBar, (int)TypeEtatTraitement.ETAT_TRAITEMENT_INITIAL);
+                _Query.AppendFormat("WHERE t.no_entrecbar = '{0}' AND t.quarantaine = '{1}'", _NoEntRecBar, (int)OpMaj.NonMisAJour);
                 // Without the force flag, only lines still to do or cancelled are read again.
                 if (!_ForceMaj) _Query.AppendFormat("AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)OpMaj.NonMisAJour, (int)OpMaj.EnProgression);
                 // Rows of one critmod arrive together, with its sizes in order. The grouping into

@@ -189,7 +189,7 @@ namespace RepGestionBase.Utilitaire
 
         public override CSTRights[] NeedRights()
         {
-            CSTRights[] Rights = { CSTRights.INVRecImportFileOnOrder };
+            CSTRights[] Rights = { CSTRights.SaisieParCodeBarre_MiseAJourRec };
             return Rights;
         }
 

@@ -71,7 +71,7 @@ namespace RepGestionBase.Utilitaire
         }
         public override IOLicence.CSTRights[] NeedRights()
         {
-            return new CSTRights[] { CSTRights.Void63InvRetFr };
+            return new CSTRights[] { CSTRights.SaisieParCodeBarre_MiseAJourRet };
         }
 
         struct EnteteCB
@@ -222,10 +222,10 @@ namespace RepGestionBase.Utilitaire
             sb_cb.Append("LEFT JOIN tauxtaxe AS tt1 ON (tt1.no_taxe = tax1.no_taxe AND ");
             // For each tax, this takes the most recent rate dated on or before the batch header
             // date, ignoring quarantined rates.
-            sb_cb.AppendFormat("tt1.date IN (SELECT MAX(ttx1.date) FROM tauxtaxe AS ttx1 WHERE ttx1.date <= entt.date AND ttx1.no_taxe = tax1.no_taxe AND ttx1.quarantaine = '{0}')) ", (int)Maj.Off);
+            sb_cb.AppendFormat("tt1.date IN (SELECT MAX(ttx1.date) FROM tauxtaxe AS ttx1 WHERE ttx1.date <= entt.date AND ttx1.no_taxe = tax1.no_taxe AND ttx1.quarantaine = '{0}')) ", (int)OpMaj.NonMisAJour);
             sb_cb.Append("LEFT JOIN taxe AS tax2 ON (mod.no_groupe_taxe = tax2.no_groupe_taxe AND mag.no_pays = tax2.no_pays AND tax2.ordre = 10) ");
             sb_cb.Append("LEFT JOIN tauxtaxe AS tt2 ON (tt2.no_taxe = tax2.no_taxe AND ");
-            sb_cb.AppendFormat("tt2.date IN (SELECT MAX(ttx2.date) FROM tauxtaxe AS ttx2 WHERE ttx2.date <= entt.date AND ttx2.no_taxe = tax2.no_taxe AND ttx2.quarantaine = '{0}')) ", (int)Maj.Off);
+            sb_cb.AppendFormat("tt2.date IN (SELECT MAX(ttx2.date) FROM tauxtaxe AS ttx2 WHERE ttx2.date <= entt.date AND ttx2.no_taxe = tax2.no_taxe AND ttx2.quarantaine = '{0}')) ", (int)OpMaj.NonMisAJour);
             // The bounds are strict on both ends, so a batch dated exactly on a parity start or
             // end date finds no parity row.
             sb_cb.Append("LEFT JOIN parites AS par1 ON (mag.no_monnaies = par1.no_monnaies AND par1.date_debut < entt.date AND par1.date_fin > entt.date) ");
@@ -233,9 +233,9 @@ namespace RepGestionBase.Utilitaire
             // Only barcode lines not in quarantine are read. Unless the forced-update flag is set,
             // lines already marked as done are also left out, so running the batch again only
             // picks up new or modified lines.
-            sb_cb.AppendFormat("WHERE m.no_entmvtbar = '{0}' AND m.quarantaine = '{1}' ", _NoEntRetBar, (int)Maj.Off);
+            sb_cb.AppendFormat("WHERE m.no_entmvtbar = '{0}' AND m.quarantaine = '{1}' ", _NoEntRetBar, (int)OpMaj.NonMisAJour);
             if (!_ForceMaj)
-                sb_cb.AppendFormat("AND ( m.maj = '{0}' OR m.maj = '{1}' ) ", (int)Maj.Off, (int)Maj.Modif);
+                sb_cb.AppendFormat("AND ( m.maj = '{0}' OR m.maj = '{1}' ) ", (int)OpMaj.NonMisAJour, (int)OpMaj.Modification);
             // Rows come sorted by critmod and then by size, so all the sizes of one model arrive
             // together. The per-critmod grouping in the reader relies on this order only for the
             // order of voucher lines; the grouping itself goes through a dictionary.
@@ -619,7 +619,7 @@ namespace RepGestionBase.Utilitaire
 
                             InstructionUpdate instrUpCodeMvt = new InstructionUpdate("mvtcode",
                                     new Field[] {
-                                    new Field("maj", (int)Maj.Done),
+                                    new Field("maj", (int)OpMaj.TraiteCorrectement),
                                     new Field("qte_m", det.Qte_D) },
                                     det.No_MvtCode
                                     );
@@ -691,8 +691,8 @@ namespace RepGestionBase.Utilitaire
 
                     // The voucher and the batch are marked done only after all of their lines.
                     // With several suppliers, the batch is updated once for each voucher.
-                    InstUpdateNoInterne instrUp = new InstUpdateNoInterne("entmvt", new Field[] { new Field("maj", (int)Maj.Done) }, no_entmvt);
-                    InstUpdateNoInterne instrUp2 = new InstUpdateNoInterne("entmvtbar", new Field[] { new Field("maj", (int)Maj.Done) }, _NoEntRetBar);
+                    InstUpdateNoInterne instrUp = new InstUpdateNoInterne("entmvt", new Field[] { new Field("maj", (int)OpMaj.TraiteCorrectement) }, no_entmvt);
+                    InstUpdateNoInterne instrUp2 = new InstUpdateNoInterne("entmvtbar", new Field[] { new Field("maj", (int)OpMaj.TraiteCorrectement) }, _NoEntRetBar);
 
                     operMvt.Instructions.Add(instrUp);
                     operMvt.Instructions.Add(instrUp2);

@@ -46,7 +46,7 @@ namespace RepGestionBase.Utilitaire
 
         public override IOLicence.CSTRights[] NeedRights()
         {
-            return new[] { CSTRights.Reglement_Magasinier_Trabar };
+            return new[] { CSTRights.SaisieParCodeBarre_MiseAJourTra };
         }
         #endregion
 
@@ -222,8 +222,8 @@ namespace RepGestionBase.Utilitaire
                                 int cpt = SqlDataResult.DataReader.GetInt32(SqlDataResult.DataReader.GetOrdinal("cpt"));
                                 if (cpt > 1)
                                 {
-                                    _LogWriter.Add("Code {0} de type doublon du modèle {1} {2} {3} n'est pas supporté par le programme de mise à jour".StringFormat(SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("c_code")).Trim(), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("code_modele")).ToUpper(), new[] { SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv1")), 
-                                                                                                                                                                                                                       SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv2")), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv3")), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv4")) }.SansChaineVide(), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("taille")).ToUpper()), Typeligne.Warning);
+                                    _LogWriter.Add("Code {0} de type doublon du modèle {1} {2} {3} n'est pas supporté par le programme de mise à jour".StringFormat(SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("c_code")).Trim(), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("code_modele")).ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv1")), 
+                                                                                                                                                                                                                       SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv2")), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv3")), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("niv4")) }), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("taille")).ToUpper()), Typeligne.Warning);
                                     continue;//Skip
                                 }
                                 _lLigneTransfert lignetransfert = new _lLigneTransfert();
@@ -736,11 +736,11 @@ namespace RepGestionBase.Utilitaire
                                 // Preparation files only report differences and change no data.
                                 if (Donnetra.QteSaisie != Donnetra.QteTransfert)
                                 {
-                                    _LogWriter.Add("Modele {0} {1} ({2}) transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité saisie de {6}".StringFormat(Donnetra.Code_Modele.ToUpper(), new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }.SansChaineVide(), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, Donnetra.QteTransfert, Donnetra.QteSaisie), Typeligne.Warning);
+                                    _LogWriter.Add("Modele {0} {1} ({2}) transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité saisie de {6}".StringFormat(Donnetra.Code_Modele.ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, Donnetra.QteTransfert, Donnetra.QteSaisie), Typeligne.Warning);
                                 }
                                 else
                                 {
-                                    _LogWriter.Add("Modele {0} {1} ({2}) transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5}".StringFormat(Donnetra.Code_Modele.ToUpper(), new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }.SansChaineVide(), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, Donnetra.QteTransfert, Donnetra.QteSaisie), Typeligne.Information);
+                                    _LogWriter.Add("Modele {0} {1} ({2}) transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5}".StringFormat(Donnetra.Code_Modele.ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, Donnetra.QteTransfert, Donnetra.QteSaisie), Typeligne.Information);
                                 }
                             }
                             _LogWriter.Add("Contrôle terminé".Translate(), Typeligne.Information);
@@ -907,7 +907,7 @@ namespace RepGestionBase.Utilitaire
                                                 qteNonAjour += (Donnetra.QteTransferts[Index].QteDemander - qteNonAjour);
                                                 InstructionUpdate instcode = new InstructionUpdate("dettra", new[] { new Field("qt_t", qteNonAjour + Donnetra.QteTransferts[Index].QteAjour) }, Donnetra.QteTransferts[Index].No_Dettail);
                                                 InstUpdateCode.Add(instcode);
-                                                _LogWriter.Add("Modele {0} {1} ({2}) [{8}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} dans le bon {6} de la collection [(COL {7})]".StringFormat(Donnetra.Code_Modele.ToUpper(), new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }.SansChaineVide(), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, qteNonAjour, ProcedureFormatage.PCode(null, Donnetra.QteTransferts[Index].Code_Ent), Donnetra.QteTransferts[Index].No_Collection, Donnetra.Code.Trim()), Typeligne.Information);
+                                                _LogWriter.Add("Modele {0} {1} ({2}) [{8}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} dans le bon {6} de la collection [(COL {7})]".StringFormat(Donnetra.Code_Modele.ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, qteNonAjour, ProcedureFormatage.PCode(null, Donnetra.QteTransferts[Index].Code_Ent), Donnetra.QteTransferts[Index].No_Collection, Donnetra.Code.Trim()), Typeligne.Information);
                                                 qteNonAjourBar += qteNonAjour;
                                                 qteNonAjour = 0;
                                                 Index++;
@@ -934,7 +934,7 @@ namespace RepGestionBase.Utilitaire
                                         {
                                             qte_non_maj_ligne += Donnetra.QteSaisies[j].QteDemander;
                                         }
-                                        _LogWriter.Add("Modele {0} {1} ({2}) [{7}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité saisie de {6}".StringFormat(Donnetra.Code_Modele.ToUpper(), new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }.SansChaineVide(), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, qteNonAjourBar, qte_non_maj_ligne, Donnetra.Code.Trim()), Typeligne.Warning);
+                                        _LogWriter.Add("Modele {0} {1} ({2}) [{7}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité saisie de {6}".StringFormat(Donnetra.Code_Modele.ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, qteNonAjourBar, qte_non_maj_ligne, Donnetra.Code.Trim()), Typeligne.Warning);
                                         cptMajTransfert++;
                                         break;
                                     }
@@ -963,13 +963,13 @@ namespace RepGestionBase.Utilitaire
                                 {
                                     InstructionUpdate instcode = new InstructionUpdate("dettra", new[] { new Field("qt_t", qteNonAjour + Donnetra.QteTransferts[Index].QteAjour) }, Donnetra.QteTransferts[Index].No_Dettail);
                                     InstUpdateCode.Add(instcode);
-                                    _LogWriter.Add("Modele {0} {1} ({2}) [{8}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité demandée de {8} dans le bon {6} de la collection [(COL {7})]".StringFormat(Donnetra.Code_Modele.ToUpper(), new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }.SansChaineVide(), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, qteNonAjour, ProcedureFormatage.PCode(null, Donnetra.QteTransferts[Index].Code_Ent), Donnetra.QteTransferts[Index].No_Collection, Donnetra.QteTransferts[Index].QteDemander, Donnetra.Code.Trim()), Typeligne.Warning);
+                                    _LogWriter.Add("Modele {0} {1} ({2}) [{8}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité demandée de {8} dans le bon {6} de la collection [(COL {7})]".StringFormat(Donnetra.Code_Modele.ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, qteNonAjour, ProcedureFormatage.PCode(null, Donnetra.QteTransferts[Index].Code_Ent), Donnetra.QteTransferts[Index].No_Collection, Donnetra.QteTransferts[Index].QteDemander, Donnetra.Code.Trim()), Typeligne.Warning);
                                 }
                                 // Transfers after the one in progress received nothing from this
                                 // file and are only reported.
                                 for (int j = Index + 1; j < Donnetra.QteTransferts.Count; j++)
                                 {
-                                    _LogWriter.Add("Modele {0} {1} ({2}) transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité demandée de {8} dans le bon {6} de la collection [(COL {7})]".StringFormat(Donnetra.Code_Modele.ToUpper(), new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }.SansChaineVide(), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, 0, ProcedureFormatage.PCode(null, Donnetra.QteTransferts[j].Code_Ent), Donnetra.QteTransferts[j].No_Collection, Donnetra.QteTransferts[j].QteDemander), Typeligne.Warning);
+                                    _LogWriter.Add("Modele {0} {1} ({2}) transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité demandée de {8} dans le bon {6} de la collection [(COL {7})]".StringFormat(Donnetra.Code_Modele.ToUpper(), TemplateObjet.API.FormatString.SansChaineVide(new[] { FormatString.Style(Donnetra.Niveau1), FormatString.Style(Donnetra.Niveau2), FormatString.Style(Donnetra.Niveau3), FormatString.Style(Donnetra.Niveau4) }), Donnetra.Taille.ToUpper(), Donnetra.No_MagasinD, Donnetra.No_MagasinC, 0, ProcedureFormatage.PCode(null, Donnetra.QteTransferts[j].Code_Ent), Donnetra.QteTransferts[j].No_Collection, Donnetra.QteTransferts[j].QteDemander), Typeligne.Warning);
                                 }
                             }
 
