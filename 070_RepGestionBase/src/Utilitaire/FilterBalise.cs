@@ -73,7 +73,7 @@ namespace RepGestionBase.Utilitaire
         private SQLDirectReader _CreateReader(IDbConnection SQLConnection)
         {
             return new SQLDirectReader(SQLConnection,
-                                       new SQLQuery(1, "SELECT m.code_magasin, m.nom, m.ville, m.t_nomsociete, m.t_symbole, m.t_symbole2, m.no_magasin FROM magasin AS m"),
+                                       new SQLQuery[] { new SQLQuery(1, "SELECT m.code_magasin, m.nom, m.ville, m.t_nomsociete, m.t_symbole, m.t_symbole2, m.no_magasin FROM magasin AS m"),
                                        new SQLQuery(2, "SELECT v.code_vendeur, v.nom, v.prenom FROM vendeur AS v"),
                                        new SQLQuery(3, "SELECT sf.code_rfs, sf.libelle FROM sous_famille AS sf"),
                                        new SQLQuery(4, String.Format("SELECT r.type_reg, r.libelle FROM reglement AS r WHERE r.flag & {0} = 0", 256)),
@@ -82,7 +82,7 @@ namespace RepGestionBase.Utilitaire
                                        new SQLQuery(7, String.Format("SELECT no_collection, libelle FROM collection")),
                                        new SQLQuery(8, String.Format("SELECT no_fournisseur, nom FROM fournisseur")),
                                        new SQLQuery(9, String.Format("SELECT no_marque, nom FROM marque")),
-                                       new SQLQuery(10, String.Format("SELECT no_profil, Utilisateur FROM profil"))
+                                       new SQLQuery(10, String.Format("SELECT no_profil, Utilisateur FROM profil")) }
                                       );
         }
 

@@ -8,7 +8,7 @@ namespace RepGestionBase.Utilitaire
     /// Mise à jour de la journée de vente : structures de l'auto-correction que les InstMajDetvte
     /// remplissent quand un code vendu manque dans le magasin.
     /// </summary>
-    public partial class MAJJournee
+    public class MAJJournee
     {
         /// <summary>
         /// Ce qui reste à corriger : détails de vente à reprendre par magasin, codes à créer,

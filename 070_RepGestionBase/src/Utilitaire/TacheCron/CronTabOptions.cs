@@ -24,9 +24,9 @@ namespace RepGestionBase.Utilitaire.TacheCron
         Immediate = 0x20,
         /// <summary>L'état est signalé au retour en ligne</summary>
         StKnowBackToOnline = 0x40,
-        /// <summary>Tâche interne du réplicateur</summary>
+        /// <summary>Tâche système (purge, mises à jour, maintenance...)</summary>
         SystemTask = 0x80,
-        /// <summary>Tâche créée par un utilisateur pour lui-même</summary>
+        /// <summary>Tâche d'utilisateur</summary>
         UserTask = 0x100,
 
         StGetReportByEmail = SendToProfil,
