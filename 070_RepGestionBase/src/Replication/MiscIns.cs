@@ -309,7 +309,7 @@ namespace RepGestionBase.Replication
                                           " WHERE (c.code = '{0}' AND {1})",
                 SqlEchappement.Texte(Args.CodeBarres.Trim().TrimStart(new char[] { '0' })), ConditionCode.RetourWhereArticle("c"), ConditionCode.RetourWhereArticle("c1"));
 
-            Filters.UserFilterComponent tmpFilters = new Filters.UserFilterComponent(new SqlDirectConnection(_Operation._Environment.Daemon.SqlPool, _Operation._SqlConnection), _Operation._Environment.UserParams);
+            Filters.UserFilterComponent tmpFilters = new Filters.UserFilterComponent(new SqlDirectConnection(_Operation._Environment.Daemon.SqlPool, _Operation._SqlConnection), _Operation._Environment.UserParams, "");
             tmpFilters.AddImpossibleExtraction(new string[] { "Magasin" });
             tmpFilters.FilterQuery(Sql);
             tmpFilters.XMLFilter = Args.Inventaire.XMLFilter;
