@@ -154,11 +154,14 @@ namespace RepGestionBase.Utilitaires
                  new SQLQuery(2, "SET from_collapse_limit = " + Math.Max(8, nbrJoin)),
                  new SQLQuery(3, string.Format(_attr.SqlQuery, safeArgs)));
                 // Copies each row as strings, one array per row, in column order.
-                reader.DatasTraitment += delegate(SQLDirectReader Reader)
+                reader.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
                 {
-                    resultats.lignes.Add(new string[Reader.FieldCount]);
-                    for (int i = 0; i < Reader.FieldCount; i++)
-                        resultats.lignes[resultats.lignes.Count - 1][i] = Reader.Record.GetValue(i).ToString();
+                    while (SqlDataResult.DataReader.Read())
+                    {
+                        resultats.lignes.Add(new string[SqlDataResult.DataReader.FieldCount]);
+                        for (int i = 0; i < SqlDataResult.DataReader.FieldCount; i++)
+                            resultats.lignes[resultats.lignes.Count - 1][i] = SqlDataResult.DataReader.GetValue(i).ToString();
+                    }
                 };
                 //****pour conserver ici une robustesse au niveau planification
                 reader.RawTraitement += delegate(SQLDirectReader Reader)

@@ -32,14 +32,14 @@ namespace RepGestionBase.Utilitaire.TacheCron
                 long s1, s2, e1, e2;
 
                 // Le début de la plage
-                s1 = System.Convert.ToInt64(Start); s2 = s1 & (long)ConstId.CodeMask; s1 = s1 >> (int)ConstId.CodeBits;
+                s1 = System.Convert.ToInt64(Start); s2 = s1 & (long)ConstId.Masque; s1 = s1 >> (int)ConstId.DecalageDroit;
                 // A single number becomes an equality test on both parts instead of a range.
                 if (Start == End)
-                    return "(" + FieldNo + "&" + System.Convert.ToInt32(ConstId.CodeMask) + " = " + s2 + " AND " + FieldNo + ">>" + System.Convert.ToInt32(ConstId.CodeBits) + " = " + s1 + ")";
+                    return "(" + FieldNo + "&" + System.Convert.ToInt32(ConstId.Masque) + " = " + s2 + " AND " + FieldNo + ">>" + System.Convert.ToInt32(ConstId.DecalageDroit) + " = " + s1 + ")";
 
                 // La fin de la plage
-                e1 = System.Convert.ToInt64(End); e2 = e1 & (long)ConstId.CodeMask; e1 = e1 >> (int)ConstId.CodeBits;
-                return "(" + FieldNo + "&" + System.Convert.ToInt32(ConstId.CodeMask) + " = " + s2 + " AND " + FieldNo + ">>" + System.Convert.ToInt32(ConstId.CodeBits) + " >= " + s1 + " AND " + FieldNo + ">>" + System.Convert.ToInt32(ConstId.CodeBits) + " <= " + e1 + ")";
+                e1 = System.Convert.ToInt64(End); e2 = e1 & (long)ConstId.Masque; e1 = e1 >> (int)ConstId.DecalageDroit;
+                return "(" + FieldNo + "&" + System.Convert.ToInt32(ConstId.Masque) + " = " + s2 + " AND " + FieldNo + ">>" + System.Convert.ToInt32(ConstId.DecalageDroit) + " >= " + s1 + " AND " + FieldNo + ">>" + System.Convert.ToInt32(ConstId.DecalageDroit) + " <= " + e1 + ")";
             }
             public PlageBon(string Start, string End)
             {

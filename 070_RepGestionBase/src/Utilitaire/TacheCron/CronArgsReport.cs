@@ -136,16 +136,16 @@ namespace RepGestionBase.Utilitaire.TacheCron
         public void ApplyOptions(VReport.VReport report)
         {
             if (DrawOptionClearEmptyLines)
-                report.Options |= VReport.Constantes.ReportOptions.HideEmptyLines;
+                report.Options |= VReport.Constantes.ReportOptions.ClearEmptyLines;
 
             if (DrawOptionFax)
-                report.Options |= VReport.Constantes.ReportOptions.PrintFax;
+                report.Options |= VReport.Constantes.ReportOptions.Fax;
 
             if (DrawOptionFilters)
-                report.Options |= VReport.Constantes.ReportOptions.PrintCalculus;
+                report.Options |= VReport.Constantes.ReportOptions.Filters;
 
             if (DrawOptionLegends)
-                report.Options |= VReport.Constantes.ReportOptions.PrintLegend;
+                report.Options |= VReport.Constantes.ReportOptions.Legends;
         }
 		#endregion
 	}
