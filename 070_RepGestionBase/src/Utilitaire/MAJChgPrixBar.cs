@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using TemplateObjet;
 using IOLicence;
-using RepGestionBase.Base;
 using RepGestionBase.Replication;
 using RepGestionSQL;
 using LoadResources;
@@ -40,7 +39,7 @@ namespace RepGestionBase.Utilitaire
         public override CSTRights[] NeedRights()
         {
             CSTRights[] rights = new CSTRights[1];
-            rights[0] = CSTRights.ComptageMag;
+            rights[0] = CSTRights.SaisieParCodeBarre_MiseAJourChgPrix;
             return rights;
         }
 
