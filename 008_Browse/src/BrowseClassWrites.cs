@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Listes;
 using logger;
 using GestionBase;
+using ClassWrite = GestionBase.ClassWrite;
 
 namespace Browse
 {

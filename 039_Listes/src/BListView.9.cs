@@ -511,18 +511,19 @@ namespace Listes
 
             // Filters are printed unless the user setting "VReport_Filters" is false. If reading
             // that setting throws, filters stay on.
-            Rpt.Options |= VReport.Constantes.ReportOptions.PrintFilters;
+            Rpt.Options |= VReport.Constantes.ReportOptions.Filters;
 
             try
             {
                 if (!Parametre.CurrentUser.Params.GetBool("VReport_Filters"))
-                    Rpt.Options &= ~VReport.Constantes.ReportOptions.PrintFilters;
+                    Rpt.Options &= ~VReport.Constantes.ReportOptions.Filters;
             }
             catch { }
 
-            Rpt.Options &= ~VReport.Constantes.ReportOptions.AdaptativeColumns;
+            // VReport n'a pas d'option AdaptativeColumns ni AllColumns : les colonnes sont toutes décrites ci-dessous
+            // Rpt.Options &= ~VReport.Constantes.ReportOptions.AdaptativeColumns;
 
-            Rpt.Options |= VReport.Constantes.ReportOptions.AllColumns | VReport.Constantes.ReportOptions.ColumnsTitle;
+            Rpt.Options |= VReport.Constantes.ReportOptions.Legends;
 
 
             VReport.Configuration.LevelParameter level = new VReport.Configuration.LevelParameter();
@@ -541,7 +542,7 @@ namespace Listes
             column.UID = "{QUARANTAINE}";
             column.Title[LoadResources.LoadPack.CurrentCulture] = LoadResources.LoadPack.Translate("Eff.");
             column.Name[LoadResources.LoadPack.CurrentCulture] = LoadResources.LoadPack.Translate("Elément en quarantaine");
-            column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Bool, VReport.Constantes.VReportAgregatMode.Default);
+            column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Bool, VReport.Constantes.VReportAgregatMode.Invariant);
             Rpt.ColumnsDesc.Add(column);
 
             // indCol starts at 1 for the quarantine slot and ends at visible columns + 1. That is
@@ -575,12 +576,12 @@ namespace Listes
 
                 column.Title[LoadResources.LoadPack.CurrentCulture] = colHeader.Text;
                 column.Name[LoadResources.LoadPack.CurrentCulture] = colHeader.Text;
-                column.CreateNoFormulaColumns(t, VReport.Constantes.VReportAgregatMode.Default);
+                column.CreateNoFormulaColumns(t, VReport.Constantes.VReportAgregatMode.Invariant);
                 column.StyleOnCondition.TextStyle = FontStyle.Strikeout;
                 column.StyleCondition.IsActive = true;
                 column.StyleCondition.Operand1 = "{QUARANTAINE}";
                 column.StyleCondition.Operand2 = "true";
-                column.StyleCondition.Operator = VReport.Constantes.ConditionOperator.Equals;
+                column.StyleCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
 
                 Rpt.ColumnsDesc.Add(column);
 

@@ -142,7 +142,7 @@ namespace TemplateRecord
 					// changes; others are ignored.
 					if( _Addons is IPluginSupportMessage )
 						((IPluginSupportMessage)_Addons).GetPluginParentMessage( WritingTraitment ,
-							this, PlugIns.Addons.PluginMessage.ValidateChanges , _Reference );
+							this, PlugIns.Addons.PluginMessage.DataSaved , _Reference );
 				}
 
 				// Set before the events fire so handlers that query ContainHasBeenModified see no

@@ -89,7 +89,7 @@ namespace TemplateRecord
 		public RecordObjectControl()
 		{
 			components = new System.ComponentModel.Container();
-			vToolTip = new MelnoBex.VTooltip(components);
+			vToolTip = new MelnoBex.VTooltip();
 			TableSchema = new LienSGBDM.UIs.FileSchema(components);
 		}
 
@@ -154,7 +154,7 @@ namespace TemplateRecord
 
 		protected virtual DalvaFen.Constantes.RepPriorities GetOpPriority()
 		{
-			return DalvaFen.Constantes.RepPriorities.RepImortant;
+			return DalvaFen.Constantes.RepPriorities.HighPriority;
 		}
 
 		/// <summary>

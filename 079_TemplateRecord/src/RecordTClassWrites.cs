@@ -239,7 +239,7 @@ namespace TemplateRecord
 					{
 						if(_Addons is IPluginSupportMessage)
 							((IPluginSupportMessage)_Addons).GetPluginParentMessage(WritingTraitment,
-								this, PlugIns.Addons.PluginMessage.ValidateChanges , _Reference);
+								this, PlugIns.Addons.PluginMessage.DataSaved , _Reference);
 					}
 
 					// Set before the post-save reading and the events so ContainHasBeenModified

@@ -948,7 +948,7 @@ namespace norteRo.Metier.Mouvement
             public Ref_MvtMagasinLien()
                 : base("mvtmagasinlien")
             {
-                TypeInsWrite = TypeInsWrite.alwaysinsert;
+                TypeInsWrite = TypeInsWrite.Lien;
                 EvConstruction += delegate(object sender, EventArgsConstruction e)
                 {
                     
