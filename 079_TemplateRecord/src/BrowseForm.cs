@@ -6,6 +6,7 @@ using TemplateObjet;
 using Listes;
 using ObnoTor;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using RepClient;
 using logger;
 using LienSGBDM;

@@ -5,6 +5,7 @@ using logger;
 using Parametre;
 using RepGestionSQL;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using TemplateObjet;
 using DesignProgress;
 using PlugIns.Addons;
@@ -284,7 +285,7 @@ namespace TemplateRecord
             foreach (object obj in GetWindow().LoadedAddons)
             {
                 // In creation, add-ons receive the new reference set just above.
-                if (obj is PlugIns.Addons.IPluginSupportMessage) (obj as PlugIns.Addons.IPluginSupportMessage).GetPluginParentMessage(WritingTraitment, this, PlugIns.Addons.PluginMessage.AfterCreateOrUpdate, _Reference);
+                if (obj is PlugIns.Addons.IPluginSupportMessage) (obj as PlugIns.Addons.IPluginSupportMessage).GetPluginParentMessage(WritingTraitment, this, PlugIns.Addons.PluginMessage.DataSaved, _Reference);
             }
 
             // The flag is set before the events, so handlers already see the page as unmodified.
