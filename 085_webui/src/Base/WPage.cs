@@ -199,7 +199,7 @@ namespace web_ui.Base
             var licenceName = "";
             var ws = request.HttpServer as RensarenWebService;
             if (ws != null)
-                licenceName = ws.Licence.GetOption(IOLicenceOptions.COMPANY_NAME);
+                licenceName = ws.Licence.GetOption(IOLicenceOptions.Name);
             p.AppendFormat("  <div id='general-infos'><h1>{0}</h1><h2>{1}</h2></div>",
                 FormatString.Escape(licenceName, false, false, true),
                 FormatString.Escape(LoadPack.StringLangFormat(renderCulture, "{0} version {1}", LoadPack.ProductName, LoadPack.ProductRelease), false, false, true));
