@@ -650,7 +650,7 @@ namespace ManagedReports
                             
                             Alter.DetailsElement = null; // Pas de détail
                             Alter.DataAreDiff = true;
-                            Alter.Type = ElementFieldType.Percent ;
+                            Alter.Type = ElementFieldType.Percentage ;
                             foreach (CultureInfo Culture in LoadPack.NeutralCultures)
                                 Alter.Header[Culture] = LoadPack.Translate (Culture, "Evolutions FC > FP");
                             
@@ -884,7 +884,7 @@ namespace ManagedReports
             // One buffer of NbDataWaited slots is reused for every row. GetValues fills it in
             // place before AddData2 receives it.
             object[] Values = new object [_EditionSet.NbDataWaited];
-            VReport.Constantes.DataRelevance Relevance = VReport.Constantes.DataRelevance.Normal;
+            VReport.Constantes.DataRelevance Relevance = VReport.Constantes.DataRelevance.Primary;
             
             // Only MRSQLSelectQuery carries a relevance. Any other query is recorded as Normal.
             if (ReaderResult.Query is MRSQLSelectQuery)
@@ -1187,7 +1187,7 @@ namespace ManagedReports
                 
                 if  ((_Params.EMOptions & EMEditionOptions.RQ) == 0)
                 {
-                    BasicState.IncludeQuarantineDatas = QuarantineState.Excluded;
+                    BasicState.IncludeQuarantineDatas = QuarantineState.No;
                     BasicState.Invalidate ();
                 }
                 
@@ -1349,7 +1349,7 @@ namespace ManagedReports
                         
                         if  ((_Params.EMOptions & EMEditionOptions.RQ) == 0)
                         {
-                            BasicState.IncludeQuarantineDatas = QuarantineState.Excluded;
+                            BasicState.IncludeQuarantineDatas = QuarantineState.No;
                             BasicState.Invalidate ();
                         }
                         

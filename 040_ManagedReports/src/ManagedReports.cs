@@ -130,7 +130,7 @@ namespace ManagedReports.Params
         /// <summary>
         /// Description du triage
         /// </summary>
-		public VReport.Configuration.DataSetSorter.Descriptor[] SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { new VReport.Configuration.DataSetSorter.Descriptor("", ReportSortOrder.Descendant) };
+		public VReport.Configuration.DataSetSorter.Descriptor[] SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { new VReport.Configuration.DataSetSorter.Descriptor("", ReportSortOrder.Descending) };
         /// <summary>
         /// Date de création de l'édition
         /// </summary>
@@ -341,7 +341,7 @@ namespace ManagedReports.Params
             _Element.EnumType = TemplateElement.EnumType;
             _Element.LibRequest = "";
             // Label and quantity queries are resolved only for text elements.
-            if (this.TemplateElement.Type == ElementFieldType.Text)
+            if (this.TemplateElement.Type == ElementFieldType.Texte)
             {
                 if (UID_LibRetriever != "")
                 {

@@ -48,8 +48,8 @@ namespace ManagedReports.Elements
 				//Pour le moment, ces techniques de traduction sont inutiles, mais peuvent peut-être servir un jour...
 				case VReportAgregatMode.Average: RetStr = LoadPack.StringLangFormat(renderCulture, "Moyenne de {0}", SqlElement.Name.Translate(renderCulture)); break;
 				case VReportAgregatMode.Sum: RetStr = LoadPack.StringLangFormat(renderCulture, "Somme de {0}", SqlElement.Name.Translate(renderCulture)); break;
-				case VReportAgregatMode.Min: RetStr = LoadPack.StringLangFormat(renderCulture, "Minimum de {0}", SqlElement.Name.Translate(renderCulture)); break;
-				case VReportAgregatMode.Max: RetStr = LoadPack.StringLangFormat(renderCulture, "Maximum de {0}", SqlElement.Name.Translate(renderCulture)); break;
+				case VReportAgregatMode.Minimum: RetStr = LoadPack.StringLangFormat(renderCulture, "Minimum de {0}", SqlElement.Name.Translate(renderCulture)); break;
+				case VReportAgregatMode.Maximum: RetStr = LoadPack.StringLangFormat(renderCulture, "Maximum de {0}", SqlElement.Name.Translate(renderCulture)); break;
 				default: RetStr = LoadPack.StringLangFormat(renderCulture, "{0}", SqlElement.Name.Translate(renderCulture)); break;
 			}
 			// The legend is appended in parentheses only when it translates to a non-empty string.

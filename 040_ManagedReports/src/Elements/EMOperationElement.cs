@@ -70,7 +70,7 @@ namespace ManagedReports.Elements
             string IndexStr = index.ToString();
             switch (element.Type)
             {
-                case ElementFieldType.Text:
+                case ElementFieldType.Texte:
                 case ElementFieldType.ForcedText:
                 case ElementFieldType.FilePath:
                     return "texte["+IndexStr+"]";

@@ -48,7 +48,7 @@ namespace ManagedReports.QueryComputer
                 Filters.FilterQuery(query.Query);
                 // Set as soon as any query is filtered with a quarantine state other than all
                 // existing data.
-                HaveQuarantines |= Filters.IncludeQuarantineDatas != global::Filters.Extractor.Filters.QuarantineState.AllExistantDatas;
+                HaveQuarantines |= Filters.IncludeQuarantineDatas != global::Filters.Extractor.Filters.QuarantineState.Yes;
 
                 // An empty SQL filter leaves the clause untouched; Addon wraps both sides in
                 // parentheses so an OR inside either one cannot leak across the AND.
