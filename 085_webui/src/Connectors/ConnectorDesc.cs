@@ -419,8 +419,8 @@ namespace web_ui.Connectors
                     case ElementFieldType.Money:
                         return DataOperation.Sum;
 
-                    case ElementFieldType.Boolean:
-                    case ElementFieldType.Text:
+                    case ElementFieldType.Bool:
+                    case ElementFieldType.Texte:
                         return DataOperation.Unique;
                 }
                 return DataOperation.Unique;

@@ -288,7 +288,7 @@ namespace web_ui.Connectors
                 // A text column with no label query chosen takes the first label query whose text
                 // does not start with "{". Queries starting with "{" are treated as dynamic and
                 // skipped.
-                if (field.Element.Type == VReport.Constantes.ElementFieldType.REPORT_ELEMENT_VARCHAR && string.IsNullOrEmpty(field.LibUID) && field.Element.SQLGetRowLibs.Length > 0)
+                if (field.Element.Type == VReport.Constantes.ElementFieldType.Texte && string.IsNullOrEmpty(field.LibUID) && field.Element.SQLGetRowLibs.Length > 0)
                 {
                     //Recherche du premier libellé non dynamique
                     foreach (ManagedReports.Elements.EMSQLQuery mLib in newData.Element.SQLGetRowLibs)
@@ -636,14 +636,14 @@ namespace web_ui.Connectors
                 {
                     // DispatchFromTotal values are ratios, so they are always shown as
                     // percentages.
-                    outType = VReport.Constantes.ElementFieldType.REPORT_ELEMENT_PERCENT;
+                    outType = VReport.Constantes.ElementFieldType.Percentage;
                 }
 
                
                 string toRet = "";
                 switch (outType)
                 {
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_VARCHAR:
+                    case VReport.Constantes.ElementFieldType.Texte:
                         if (elt != null)
                         {
                             if (this.LibWrapper != null)
@@ -658,7 +658,7 @@ namespace web_ui.Connectors
                                 toRet = this.TransformText("?#" + Convert.ToString(elt));
                         }
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_PHOTO:
+                    case VReport.Constantes.ElementFieldType.RefPhoto:
                         if (elt != null)
                         {
                             toRet = elt.ToString();
@@ -666,7 +666,7 @@ namespace web_ui.Connectors
                               toRet = "<img src='/core/photo?type=small&amp;isDiapo=vrai&amp;id=" + toRet + "' />";
                         }
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_PERCENT:
+                    case VReport.Constantes.ElementFieldType.Percentage:
                         if (elt == null)
                         {
                             if (!this.OriginalDefinition.HideWhenEmpty)
@@ -681,7 +681,7 @@ namespace web_ui.Connectors
                             }
                         }
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_MONETARY:
+                    case VReport.Constantes.ElementFieldType.Money:
                         if (elt == null)
                         {
                             if (!this.OriginalDefinition.HideWhenEmpty)
@@ -742,7 +742,7 @@ namespace web_ui.Connectors
                         else
                             toRet = "";
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_ENUM:
+                    case VReport.Constantes.ElementFieldType.Enum:
                         if ( elt != null )
                         {
                             object enumValue = Enum.Parse(this.Element.EnumType, Convert.ToString(elt));
@@ -762,7 +762,7 @@ namespace web_ui.Connectors
                         else
                             toRet = "";
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_DATE:
+                    case VReport.Constantes.ElementFieldType.Date:
                         if (elt != null)
                         {
                             DateTime date = DateTime.Now;

@@ -151,7 +151,7 @@ namespace web_ui.Connectors
                     return operand1; // c'est obligatoirement les mêmes...
                 switch (type)
                 {
-                    case ElementFieldType.Boolean:
+                    case ElementFieldType.Bool:
                         {
                             var bool1 = Convert.ToBoolean(operand1);
                             var bool2 = Convert.ToBoolean(operand2);
@@ -242,9 +242,9 @@ namespace web_ui.Connectors
             {
                 case VReportAgregatMode.Average:
                     return DataOperation.Avg;
-                case VReportAgregatMode.Max:
+                case VReportAgregatMode.Maximum:
                     return DataOperation.Max;
-                case VReportAgregatMode.Min:
+                case VReportAgregatMode.Minimum:
                     return DataOperation.Min;
                 case VReportAgregatMode.Sum:
                     return DataOperation.Sum;

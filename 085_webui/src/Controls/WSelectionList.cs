@@ -728,9 +728,9 @@ namespace web_ui.Controls
 
       static WManualSelectionList()
       {
-        ICON_ELT = new EMSQLElement { Type = ElementFieldType.ImageFile, UID = "{WMSL_ICON}" };
-        TITLE_ELT = new EMSQLElement { Type = ElementFieldType.Normal, UID = "{WMSL_TITLE}" };
-        EXPLAIN_ELT = new EMSQLElement { Type = ElementFieldType.Normal, UID = "{WMSL_EXPLAIN}" };
+        ICON_ELT = new EMSQLElement { Type = ElementFieldType.Image, UID = "{WMSL_ICON}" };
+        TITLE_ELT = new EMSQLElement { Type = ElementFieldType.Texte, UID = "{WMSL_TITLE}" };
+        EXPLAIN_ELT = new EMSQLElement { Type = ElementFieldType.Texte, UID = "{WMSL_EXPLAIN}" };
         TRI_ELT = new EMSQLElement { Type = ElementFieldType.Numeric, UID = "{WMSL_TRI}" };
       }
 
