@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using NetworkLayer.Comm;
 using RepClient;
 using RepClient.RepMessaging;
@@ -57,6 +62,86 @@ namespace Rensaren.Tests
             logger.UEG_Exception Err = Assert.Throws<logger.UEG_Exception>(() => Msg.GetException());
             Assert.Equal(33554494, Err.UError.IdErr);
             Assert.Equal("Nom d'utilisateur ou mot de passe incorrect", Msg.StrErr);
+        }
+
+        /// <summary>Starts the replication service from a repdconf.xml on 127.0.0.1 (no licence installed), runs Test with its port, stops it.</summary>
+        private static void WithService(Action<int> Test)
+        {
+            string Dir = Path.Combine(Path.GetTempPath(), "repd-client-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dir);
+            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
+            Probe.Start();
+            int Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
+            Probe.Stop();
+
+            RepConfigsCollection Conf = new RepConfigsCollection();
+            Conf.RepServices[0].ListenAddress = "127.0.0.1";
+            Conf.RepServices[0].ListenPort = (short)Port;
+            Conf.RepServices[0].LicencePath = Dir + Path.DirectorySeparatorChar;
+            Conf.RepServices[0].TmpPath = Path.Combine(Dir, "tmp");
+            Conf.SaveToXmlFile(Path.Combine(Dir, "repdconf.xml"));
+
+            RepDaemon.RepServicesFarm Farm = new RepDaemon.RepServicesFarm(Path.Combine(Dir, "repdconf.xml"), new logger.VLogger());
+            Farm.Prepare();
+            Thread Runner = new Thread(Farm.Run);
+            Runner.Start();
+            try
+            {
+                TALDABEXClient Probing = new TALDABEXClient();
+                for (int i = 0; i < 50 && !Probing.IsConnected; i++)
+                {
+                    try { Probing.Open("127.0.0.1", Port); }
+                    catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
+                }
+                Probing.Close();
+                Test(Port);
+            }
+            finally
+            {
+                Farm.Stop();
+                Runner.Join(10000);
+                Directory.Delete(Dir, true);
+            }
+        }
+
+        [Fact]
+        public void OpeningTheServiceWithoutLicenceGivesTheNotInstalledError()
+        {
+            WithService(Port =>
+            {
+                RepStream Stream = new RepStream();
+                logger.UEG_Exception Err = Assert.Throws<logger.UEG_Exception>(() => Stream.Open(null, "127.0.0.1", "admin", "admin", new OpenConfig(), Port));
+                Assert.Equal(33554491, Err.UError.IdErr);
+                Assert.False(Stream.IsConnected);
+                Assert.Null(Stream.CurrentUser);
+            });
+        }
+
+        private class Utilitaire : TechUtils.Utilitaires.IUtilitaires
+        {
+            public Utilitaire(int Port)
+            {
+                Configuration = new RepConfig();
+                Configuration.ListenPort = (short)Port;
+            }
+
+            public override void Run(TemplateObjet.ProgressTraitment Traitment)
+            {
+            }
+        }
+
+        [Fact]
+        public void UtilitiesSeeTheRefusingServiceAsOnline()
+        {
+            int FreePort = 0;
+            WithService(Port =>
+            {
+                FreePort = Port;
+                Utilitaire Util = new Utilitaire(Port);
+                Assert.True(Util.IsRepOnline(null));
+                Assert.Throws<Exception>(() => Util.AssureRepIsNotOnline(null));
+            });
+            Assert.False(new Utilitaire(FreePort).IsRepOnline(null));
         }
     }
 }
