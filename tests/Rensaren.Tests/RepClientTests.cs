@@ -69,10 +69,15 @@ namespace Rensaren.Tests
         {
             string Dir = Path.Combine(Path.GetTempPath(), "repd-client-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dir);
-            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
-            Probe.Start();
-            int Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
-            Probe.Stop();
+            // ListenPort is a short: a free port below 32768
+            int Port = 0;
+            for (int Candidate = 20000 + new Random().Next(10000); Port == 0; Candidate++)
+            {
+                TcpListener Probe = new TcpListener(IPAddress.Loopback, Candidate);
+                try { Probe.Start(); Port = Candidate; }
+                catch (SocketException) { }
+                finally { Probe.Stop(); }
+            }
 
             RepConfigsCollection Conf = new RepConfigsCollection();
             Conf.RepServices[0].ListenAddress = "127.0.0.1";
