@@ -779,7 +779,7 @@ namespace Rensaren
                             string typeProfil = "";
                             switch (P.TokenKind)
                             {
-                                case IOLicence.TokenKind.Consult:
+                                case IOLicence.TokenKind.Consultation:
                                     typeProfil = LoadPack.Translate("Profil de consultation");
                                     // The image indexes match the order in which Initialize adds
                                     // icons: 0 till, 1 central, 2 console, 3 consultation, 4
@@ -787,11 +787,11 @@ namespace Rensaren
                                     // index after it shifts.
                                     nProfil.ImageIndex = 3;
                                     break;
-                                case IOLicence.TokenKind.Admin:
+                                case IOLicence.TokenKind.Central:
                                     typeProfil = LoadPack.Translate("Profil d'administrateur");
                                     nProfil.ImageIndex = 1;
                                     break;
-                                case IOLicence.TokenKind.Complex:
+                                case IOLicence.TokenKind.Gestion:
                                     typeProfil = LoadPack.Translate("Profil de gestion");
                                     nProfil.ImageIndex = 5;
                                     break;

@@ -22,5 +22,10 @@ namespace MelnoBex
             if (_ListeInterne != null)
                 _ListeInterne.SetValue(this, _ListeInterne.GetValue(owner.MenuItems));
         }
+
+        public new VMMenuItem this[int index]
+        {
+            get { return (VMMenuItem)base[index]; }
+        }
     }
 }
