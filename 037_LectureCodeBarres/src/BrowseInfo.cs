@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using QueVeuxTu;
+using static LectureCodeBarres.QueVeuxTu;
 using Listes;
 
 namespace LectureCodeBarres

@@ -8,9 +8,8 @@ using System.ComponentModel;
 using ObnoTor;
 using LienSGBDM.UIs;
 using DalvaFen;
-using QueVeuxTu;
+using static LectureCodeBarres.QueVeuxTu;
 using LoadResources;
-using QueVeuxTu.DBConfig;
 using API = TemplateObjet.API;
 
 namespace LectureCodeBarres

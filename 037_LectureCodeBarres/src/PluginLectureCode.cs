@@ -1,5 +1,4 @@
 using System;
-using PlugIns.PlugInBase;
 using PlugIns;
 using PlugIns.Addons;
 

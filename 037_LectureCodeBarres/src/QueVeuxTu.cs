@@ -11,7 +11,7 @@ using TemplateObjet.API;
 using DalvaFen;
 using RepGestionSQL;
 using PlugIns;
-using PlugIns.Addons.PluginComportement;
+using static PlugIns.Addons.PluginComportement;
 
 namespace LectureCodeBarres
 {
