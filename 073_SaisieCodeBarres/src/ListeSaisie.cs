@@ -23,7 +23,7 @@ using TemplateRecord;
 using RepGestionSQL;
 using RepClient;
 using Parametre;
-using DalvaFen.ProcedureFormatage;
+using static DalvaFen.ProcedureFormatage;
 using DesignProgress;
 using Port;
 using PlugIns;

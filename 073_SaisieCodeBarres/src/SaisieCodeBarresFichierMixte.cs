@@ -1,11 +1,9 @@
 using AvControl;
-using LogApplicatif;
 using RepGestionSQL;
 using DalvaFen;
 using ObnoTor;
 using RepClient;
 using LienSGBDM;
-using SaisieCodeBarres.Saisie;
 using Listes;
 using RepGestionBase.Replication;
 using LectureCodeBarres;

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using ObnoTor;
 using RepClient;
 using GestionBase;
-using LectureCodeBarres.QueVeuxTu;
+using static LectureCodeBarres.QueVeuxTu;
 using LectureCodeBarres;
 using System.Data.SqlClient;
 using LienSGBDM;

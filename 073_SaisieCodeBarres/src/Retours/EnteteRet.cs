@@ -14,7 +14,7 @@ using TemplateRecord;
 using MelnoBex;
 using RepGestionBase;
 using RepGestionBase.Replication;
-using LienSGBDM.SGBDM;
+using static LienSGBDM.SGBDM;
 using RepGestionSQL;
 using Filters;
 using logger;

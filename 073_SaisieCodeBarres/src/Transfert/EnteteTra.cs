@@ -23,7 +23,6 @@ using RepGestionSQL;
 using TemplateRecord;
 using DalvaFen;
 using Parametre;
-using Mouvements.Utilitaires;
 using IOLicence;
 
 namespace SaisieCodeBarres.Transfert

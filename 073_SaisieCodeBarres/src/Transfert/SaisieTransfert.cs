@@ -11,7 +11,7 @@ using GestionBase;
 using IOLicence;
 using LectureCodeBarres;
 using LectureCodeBarres.ControlRecherche;
-using LectureCodeBarres.QueVeuxTu;
+using static LectureCodeBarres.QueVeuxTu;
 using LienSGBDM;
 using LienSGBDM.UIs;
 using Listes;
