@@ -1,4 +1,5 @@
 using AvControl;
+using LogApplicatif;
 using RepGestionSQL;
 using DalvaFen;
 using ObnoTor;

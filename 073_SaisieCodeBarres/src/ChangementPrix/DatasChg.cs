@@ -1,4 +1,5 @@
 using System;
+using CodeBarres.Types;
 using Parametre;
 using RepGestionBase.Replication;
 

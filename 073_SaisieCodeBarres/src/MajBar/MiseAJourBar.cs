@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using DesignProgress;
 using LienSGBDM;
 using LoadResources;
+using LogApplicatif;
 using NetworkLayer.Comm;
 using RepClient;
 using DalvaFen;

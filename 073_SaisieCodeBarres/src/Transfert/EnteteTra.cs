@@ -23,6 +23,7 @@ using RepGestionSQL;
 using TemplateRecord;
 using DalvaFen;
 using Parametre;
+using Mouvements.Utilitaires;
 using IOLicence;
 
 namespace SaisieCodeBarres.Transfert
