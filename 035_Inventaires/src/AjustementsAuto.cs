@@ -4,7 +4,7 @@ using ObnoTor;
 using DesignProgress;
 using ExtractionWindow;
 using Filters;
-using ListeSaisieDirecte;
+using static Inventaires.ListeSaisieDirecte;
 using LienSGBDM;
 using LoadResources;
 using DalvaFen;
@@ -231,7 +231,7 @@ namespace Inventaires
 			// 
 			// frontEndFilterComponent1
 			// 
-			this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.NoInclude;
+			this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
 			this.frontEndFilterComponent1.Name_OwnedFilter = "";
 			this.frontEndFilterComponent1.No_OwnedFilter = "";
 			this.frontEndFilterComponent1.XMLFilter = "";

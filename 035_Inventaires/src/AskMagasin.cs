@@ -5,7 +5,6 @@ using AvTextBox;
 using DesignProgress;
 using FicheStock;
 using IOLicence;
-using ListeSaisieDirecte;
 using Listes;
 using LoadResources;
 using LienSGBDM;

@@ -10,7 +10,7 @@ using RepGestionBase;
 using norteRo;
 using RepGestionBase.Utilitaire.TacheCron;
 using TemplateObjet;
-using Filters.Extractor.Filters;
+using static Filters.Extractor.Filters;
 
 namespace Inventaires
 {
@@ -137,7 +137,7 @@ namespace Inventaires
                     _FilterComponent = (FilterComponent)data;
                     // A filter passed as context is narrowed to quarantined data only before it
                     // reaches the preparation control in Load.
-                    _FilterComponent.IncludeQuarantineDatas = QuarantineState.OnlyQuarantine;
+                    _FilterComponent.IncludeQuarantineDatas = QuarantineState.Only;
                     _FilterComponent.RestrictQuarantines = true;
                 }
             }

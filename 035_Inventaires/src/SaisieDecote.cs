@@ -114,7 +114,7 @@ namespace Inventaires
 			// 
 			// frontEndFilterComponent1
 			// 
-			this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Exclude;
+			this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
 			this.frontEndFilterComponent1.Name_OwnedFilter = "";
 			this.frontEndFilterComponent1.No_OwnedFilter = "";
 			this.frontEndFilterComponent1.XMLFilter = "";
