@@ -251,7 +251,7 @@ namespace TelleLio.Lieur
     /// <summary>
     /// Fiche Lien c'est la fiche linker a un formulaire lieur.
     /// </summary>
-    public abstract class TWriteClassLieurFiche<T> : LieurFiche where T : ClassWrite.ITClassWrite
+    public abstract class TWriteClassLieurFiche<T> : LieurFiche where T : GestionBase.ClassWrite.ITClassWrite
     {
         private int _Index = 0;
 
