@@ -122,7 +122,7 @@ namespace SaisieCodeBarres.ChangementPrix
 
         private void controlCodeBarres_EvRechercheTerminee(object sender, LectureCodeBarres.EventArgsSelect e)
         {
-            if (e.Parametre.TypeInformation == TypeInformation.RetourArticle)
+            if (e.Parametre.TypeInformation == TypeInformation.Article)
             {
                 RetourArticle retour = (RetourArticle)e.Parametre;
                 // The read code is put back into the field only for creations, warehouse codes or

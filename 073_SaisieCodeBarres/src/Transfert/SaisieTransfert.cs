@@ -10,7 +10,6 @@ using DesignProgress;
 using GestionBase;
 using IOLicence;
 using LectureCodeBarres;
-using LectureCodeBarres.ControlRecherche;
 using static LectureCodeBarres.QueVeuxTu;
 using LienSGBDM;
 using LienSGBDM.UIs;
@@ -284,7 +283,7 @@ namespace SaisieCodeBarres.Transfert
         /// </summary>
         private void controlCodeBarres_EvRechercheTerminee(object sender, EventArgsSelect e)
         {
-            if (e.Parametre.TypeInformation == TypeInformation.RetourArticle)
+            if (e.Parametre.TypeInformation == TypeInformation.Article)
             {
                 RetourArticle retour = (RetourArticle)e.Parametre;
                 if (retour.Action == LectureCodeBarres.Actions.TestRecherche || retour.TypeCode == TTypeDeCode.TCB_USER || ParamCodeBarres.OptionCodeBarres.Partiel)
