@@ -328,7 +328,7 @@ namespace Inventaires
 			Instructions ins = new Instructions();
 			foreach (var kvp in ret.NoInvArticleByMags) {
 				foreach (string no_invarticle in kvp.Value) {
-					ins.Add(new InstructionUpdate("InvArticle", new Field("decote", decote), no_invarticle));
+					ins.Add(new InstructionUpdate("InvArticle", new Field[] { new Field("decote", decote) }, no_invarticle));
 					// Si le nombre de propriétés à mettre à jour excèdent le nombre spécifié, on envoi les instructions au réplicateur.
 					if (ins.Count > NbArticlesOnInstructions) {
 						// Cancellation is checked before each send, so a cancel takes effect
