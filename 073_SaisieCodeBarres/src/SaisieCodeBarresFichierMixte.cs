@@ -5,7 +5,6 @@ using DalvaFen;
 using ObnoTor;
 using RepClient;
 using LienSGBDM;
-using SaisieCodeBarres.Saisie;
 using Listes;
 using RepGestionBase.Replication;
 using LectureCodeBarres;
