@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Templates;
 using Browse;
-using DalvaFen.ProcedureFormatage;
 using PlugIns;
 using MelnoBex;
 using LienSGBDM;

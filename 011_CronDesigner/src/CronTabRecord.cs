@@ -7,7 +7,6 @@ namespace CronDesigner
     using IOLicence;
     using Listes;
     using LienSGBDM;
-    using LienSGBDM.SGBDM;
     using LienSGBDM.UIs;
     using logger;
     using LoadResources;

@@ -21,7 +21,6 @@ using EditionsSpec.TravailPrepare;
 using System.IO;
 using LoadResources;
 using MelnoBex.Templates;
-using ImpressionDirect.ParamIDirect;
 using Listes;
 using MelnoBex;
 using DalvaFen;

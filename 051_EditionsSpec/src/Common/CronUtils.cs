@@ -16,7 +16,6 @@ using EditionsSpec.Brouillard;
 using InfosReaders;
 using System.Text;
 using web_ui;
-using EditionsSpec.RemisesBanque;
 using EditionsSpec.RawPrinting;
 using System.Drawing.Printing;
 using System.Drawing;
