@@ -223,7 +223,7 @@ namespace EditionsSpec.Cron
 							{
 								// The set operator joins this block to the next one, so it is
 								// skipped after the last block.
-								TempSql += string.Format(" \n{0} \n", block.Ensemble.ReturnDescription());
+								TempSql += string.Format(" \n{0} \n", EnumDescription.ReturnDescription(block.Ensemble));
 							}
 
 							SqlQuery += TempSql;
