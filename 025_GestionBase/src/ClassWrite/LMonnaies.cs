@@ -31,7 +31,7 @@ namespace GestionBase.ClassWrite
             LMonnaies Monnaies = new LMonnaies();
             Monnaies.Traitment = Source;
             Monnaies.Parites.Date_Ref = DateParite;
-            Monnaies.Read(string.Format("monnaies.no_monnaies = '{0}'", (No_Monnaies ?? "").Replace("'", "''")));
+            Monnaies.Read("monnaies.no_monnaies = CAST(@p0 AS int8)", No_Monnaies ?? "");
             return Monnaies;
         }
 

@@ -18,13 +18,13 @@ namespace GestionBase.ClassWrite
         public string Prenom { get { return _C_Prenom; } }
 
         /// <summary>
-        /// Lit le vendeur No_Vendeur ; les apostrophes du numéro sont doublées.
+        /// Lit le vendeur No_Vendeur.
         /// </summary>
         public static LVendeur CreateOnVendeur(string No_Vendeur, SQLDirectReader Source)
         {
             LVendeur Vendeur = new LVendeur();
             Vendeur.Traitment = Source;
-            Vendeur.Read(string.Format("vendeur.no_vendeur = '{0}'", (No_Vendeur ?? "").Replace("'", "''")));
+            Vendeur.Read("vendeur.no_vendeur = CAST(@p0 AS int8)", No_Vendeur ?? "");
             return Vendeur;
         }
     }

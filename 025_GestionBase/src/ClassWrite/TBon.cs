@@ -73,13 +73,13 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// Lit le bon No_Bon avec son code et sa monnaie ; les apostrophes du numéro sont doublées.
+        /// Lit le bon No_Bon avec son code et sa monnaie.
         /// </summary>
         public static TBon CreateOnBon(string No_Bon, SQLDirectReader Source)
         {
             TBon Bon = new TBon();
             Bon.Traitment = Source;
-            Bon.Read(string.Format("bon.no_bon = '{0}'", (No_Bon ?? "").Replace("'", "''")));
+            Bon.Read("bon.no_bon = CAST(@p0 AS int8)", No_Bon ?? "");
             return Bon;
         }
 

@@ -89,14 +89,13 @@ namespace GestionBase.ClassWrite
         public bool Vendue { get { return _C_Vendue; } set { if (_C_Vendue != value) { _C_Vendue = value; _Modifier = true; } } }
 
         /// <summary>
-        /// Lit la carte No_CP_Carte avec son type et son code ; les apostrophes du numéro sont
-        /// doublées.
+        /// Lit la carte No_CP_Carte avec son type et son code.
         /// </summary>
         public static TCP_Carte CreateCP_Carte(string No_CP_Carte, SQLDirectReader Source)
         {
             TCP_Carte Carte = new TCP_Carte();
             Carte.Traitment = Source;
-            Carte.Read(string.Format("cp_carte.no_cp_carte = '{0}'", (No_CP_Carte ?? "").Replace("'", "''")));
+            Carte.Read("cp_carte.no_cp_carte = CAST(@p0 AS int8)", No_CP_Carte ?? "");
             return Carte;
         }
 

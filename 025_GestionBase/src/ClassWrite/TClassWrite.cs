@@ -74,6 +74,8 @@ namespace GestionBase.ClassWrite
         private string _AddOn = ""; // ShallowCopy
         [NonClone]
         internal SQLDirectReader _Traitment = null;
+        [NonClone]
+        private object[] _Parametres = null; // valeurs @p0, @p1... de _Conditions
 
         [NonClone]
         private Type _Type = null;
@@ -661,9 +663,41 @@ namespace GestionBase.ClassWrite
 
             SQLDirectReader Reader = null;
 
+            if (_Parametres == null)
+            {
             Reader = new SQLDirectReader(Connection, Chaine);
 
             Reader.DatasTraitment += Read_DatasTraitment;
+            }
+            else
+            {
+                // Requête avec ses paramètres : la commande est créée sur la connexion du lecteur.
+                object[] Parametres = _Parametres;
+                Reader = new SQLDirectReader(Connection);
+                Reader.RawTraitement += delegate(SQLDirectReader Lecteur)
+                {
+                    SQLQuery Query = new SQLQuery(0, Chaine);
+                    IDbCommand Command = Lecteur.CreateCommand(Query);
+                    try
+                    {
+                        for (int i = 0; i < Parametres.Length; i++)
+                        {
+                            IDbDataParameter Parameter = Command.CreateParameter();
+                            Parameter.ParameterName = "@p" + i;
+                            Parameter.Value = Parametres[i] ?? DBNull.Value;
+                            Command.Parameters.Add(Parameter);
+                        }
+                        SQLReaderResult Result = new SQLReaderResult(Query, Command.ExecuteReader());
+                        try { Read_DatasTraitment(Lecteur, Result); }
+                        finally { Result.DataReader.Close(); }
+                    }
+                    finally
+                    {
+                        Lecteur.CloseCommand(Command);
+                        Command.Dispose();
+                    }
+                };
+            }
 
             _TListSDs.Clear();
             Reader.Execute(_Traitment);
@@ -704,6 +738,21 @@ namespace GestionBase.ClassWrite
                 _Conditions = Conditions;
             }
             ExecuteReader();
+        }
+
+        /// <summary>
+        /// Lecture dont les valeurs sont passées en paramètres : Conditions les nomme @p0, @p1...
+        /// dans l'ordre de Valeurs.
+        /// </summary>
+        public void Read(string Conditions, params object[] Valeurs)
+        {
+            lock (this)
+            {
+                _Conditions = Conditions;
+                _Parametres = Valeurs;
+                try { ExecuteReader(); }
+                finally { _Parametres = null; }
+            }
         }
 
         public virtual string GetAliasTable()

@@ -56,15 +56,14 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// Lit la famille du membre No_Membre avec son adresse et ses membres ; les apostrophes du
-        /// numéro sont doublées.
+        /// Lit la famille du membre No_Membre avec son adresse et ses membres.
         /// </summary>
         public static TFamilleClient CreateFamilleClientToMembre(string No_Membre, SQLDirectReader Source)
         {
             TFamilleClient Famille = new TFamilleClient();
             Famille.Traitment = Source;
-            Famille.Read(string.Format("familleclient.no_familleclient = (SELECT m.no_familleclient FROM membre AS m WHERE m.no_membre = '{0}')",
-                (No_Membre ?? "").Replace("'", "''")));
+            Famille.Read("familleclient.no_familleclient = (SELECT m.no_familleclient FROM membre AS m WHERE m.no_membre = CAST(@p0 AS int8))",
+                No_Membre ?? "");
             return Famille;
         }
 

@@ -18,13 +18,13 @@ namespace GestionBase.ClassWrite
         public TLibTailles LibTailles { get { return _LibTailles; } }
 
         /// <summary>
-        /// Lit la grille No_Grille_Taille et ses tailles ; les apostrophes du numéro sont doublées.
+        /// Lit la grille No_Grille_Taille et ses tailles.
         /// </summary>
         public static TGrille_Taille CreateGrille_Taille(string No_Grille_Taille, SQLDirectReader Source)
         {
             TGrille_Taille Grille = new TGrille_Taille();
             Grille.Traitment = Source;
-            Grille.Read(string.Format("grille_taille.no_grille_taille = '{0}'", (No_Grille_Taille ?? "").Replace("'", "''")));
+            Grille.Read("grille_taille.no_grille_taille = CAST(@p0 AS int8)", No_Grille_Taille ?? "");
             return Grille;
         }
     }

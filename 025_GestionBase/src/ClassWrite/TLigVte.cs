@@ -130,14 +130,14 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// Lit le débit No_LigVte avec ses détails, règlements, carte et vendeur ; les apostrophes
-        /// du numéro sont doublées. No_Pays est le pays du magasin de la caisse.
+        /// Lit le débit No_LigVte avec ses détails, règlements, carte et vendeur. No_Pays est le
+        /// pays du magasin de la caisse.
         /// </summary>
         public static TLigVte CreateOnLigVte(string No_LigVte, string No_Pays, TInfoEntete InfoEntete, TOptionMaj OptionMaj, SQLDirectReader Source)
         {
             TLigVte LigVte = new TLigVte(InfoEntete, OptionMaj);
             LigVte.Traitment = Source;
-            LigVte.Read(string.Format("ligvte.no_ligvte = '{0}'", (No_LigVte ?? "").Replace("'", "''")));
+            LigVte.Read("ligvte.no_ligvte = CAST(@p0 AS int8)", No_LigVte ?? "");
             return LigVte;
         }
 
