@@ -234,9 +234,9 @@ namespace GestionBase
                 if (no_sequence_photo != 0) no_sequencephoto_s = no_sequence_photo.ToString();
 
               instins.Instructions.Add(
-                    new InstInsLien("listesequencephoto",
+                    new InstInsLien("listesequencephoto", new Field[] {
                         new Field("no_sequencephoto", no_sequencephoto_s),
-                        new Field("Index", Index)
+                        new Field("Index", Index) }
                         )
                     );
 
@@ -557,7 +557,7 @@ namespace GestionBase
                 Ins.Instructions.Add
                 (new InstInsLien(
                     "lienrecbar",
-                    new Field("no_entcde", s)));
+                    new Field[] { new Field("no_entcde", s) }));
             }
 
             return Ins;

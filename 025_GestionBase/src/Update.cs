@@ -70,7 +70,7 @@ namespace GestionBase
         // from one row to all rows of that model.
         InstructionUpdateWithCondition instUpdateNointerne = new InstructionUpdateWithCondition("Critmod",
             new Field[] { new Field("no_sequencephoto", sNoSequencePhoto) }, "no_critmod IN(SELECT no_critmod FROM critmod WHERE no_modele IN(SELECT no_modele FROM critmod WHERE no_critmod = '{0}'))",
-                                                                                       new Field("no_critmod",NoInterne) );
+                                                                                       new Field[] { new Field("no_critmod",NoInterne) } );
         // Erreur is turned off for this instruction.
         instUpdateNointerne.Erreur = false;
         return instUpdateNointerne;

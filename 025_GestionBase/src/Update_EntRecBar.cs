@@ -27,8 +27,8 @@ namespace GestionBase
             // inserted twice.
             foreach (string Cde in CdesLiees)
             {
-                IU.Instructions.Add(new InstInsLien("lienrecbar", new Field("no_entrecbar", no_EntRecBar),
-                                                                  new Field("no_entcde", Cde)));
+                IU.Instructions.Add(new InstInsLien("lienrecbar", new Field[] { new Field("no_entrecbar", no_EntRecBar),
+                                                                  new Field("no_entcde", Cde) }));
             }
             return IU;
         }

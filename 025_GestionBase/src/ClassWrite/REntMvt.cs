@@ -174,7 +174,7 @@ namespace GestionBase.ClassWrite
                         {
                             if (detmvt.No_Article != "")
                             {
-                                InstructionUpdate intructarticle = new InstructionUpdate("article", new Field("pva", detmvt.PV), detmvt.No_Article);
+                                InstructionUpdate intructarticle = new InstructionUpdate("article", new Field[] { new Field("pva", detmvt.PV) }, detmvt.No_Article);
                                 intructarticle.Erreur = false;
                                 ligmvt.Instruction.Instructions.Add(intructarticle);
                             }

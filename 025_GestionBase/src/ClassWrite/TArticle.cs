@@ -57,8 +57,8 @@ namespace GestionBase.ClassWrite
                         new Field("pa", PA.ToString())
                     },
                     "no_magasin = '{0}' AND no_critmod = '{1}'",
-                    new Field("no_magasin", No_Magasin),
-                    new Field("no_critmod", No_Critmod)
+                    new Field[] { new Field("no_magasin", No_Magasin),
+                    new Field("no_critmod", No_Critmod) }
                 )
                 { Erreur = false }
             );

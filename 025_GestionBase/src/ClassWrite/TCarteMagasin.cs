@@ -36,9 +36,9 @@ namespace GestionBase.ClassWrite
         {
             AutoClean();
             Instructions x = new Instructions();
-            x.Add(new InstInsLien(GetNameTable(),
+            x.Add(new InstInsLien(GetNameTable(), new Field[] {
                 new Field("No_TypeCarte", _C_No_TypeCarte),
-                new Field("No_Magasin", _I_No_Magasin)
+                new Field("No_Magasin", _I_No_Magasin) }
                 ));
             return x;
         }

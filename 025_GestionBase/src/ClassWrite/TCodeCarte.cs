@@ -35,7 +35,7 @@ namespace GestionBase.ClassWrite
         public override Instructions InstructionWrite()
         {
             Instructions x = new Instructions();
-            InstInsLien Lien = new InsCodeLienClient(new Field("No_Carte", _C_No_Carte), new Field("No_Code", _I_No_Code));
+            InstInsLien Lien = new InsCodeLienClient(new Field[] { new Field("No_Carte", _C_No_Carte), new Field("No_Code", _I_No_Code) });
             // When the code is not yet stored, the link is attached to the code's own instruction
             // so it runs with the code insert.
             if (_I_No_Code == null || _I_No_Code == "" || _I_No_Code == "%nil%")

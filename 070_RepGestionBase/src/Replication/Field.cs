@@ -410,7 +410,7 @@ namespace RepGestionBase.Replication
 		/// <summary>
 		/// Ajoute chaque champ du tableau (un champ déjà présent est remplacé)
 		/// </summary>
-		public void Add(Field[] fields)
+		public void Add(params Field[] fields)
 		{
 			foreach (Field _Field in fields)
 				Add(_Field);
