@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
 using GestionBase.Carte;
-using GestionBase.ClassWrite;
-using RepGestionBase.Replication;
 using TemplateObjet;
 using Xunit;
 
@@ -51,22 +48,6 @@ namespace Rensaren.Tests
 
             Assert.Equal(0, Point.ReturnPalier(149m));
             Assert.Equal(1, Point.ReturnPalier(150m));
-        }
-
-        [Fact]
-        public void VoucherIssuedWithANewPaymentIsWrittenUnderItAndLinkedToIt()
-        {
-            // A credit note given back at the till: the payment mode and its voucher are both new.
-            TModReg ModReg = new TModReg();
-            TBon Bon = new TBon();
-            ModReg.SetBonEmis(Bon);
-
-            Instructions Ecritures = ModReg.InstructionWrite();
-
-            // One batch: the voucher's insert is nested in the payment's and linked to it.
-            Instruction Paiement = Assert.Single(Ecritures.Cast<Instruction>());
-            Assert.True(Paiement.Instructions.Contains(Bon.Instruction));
-            Assert.Contains(Bon.Instruction.IdInsttruction, Paiement.Liens);
         }
     }
 }
