@@ -413,7 +413,7 @@ namespace RepGestionBase.Replication
 		public void Add(params Field[] fields)
 		{
 			foreach (Field _Field in fields)
-				Add(_Field);
+				base.Add(_Field);
 		}
 		/// <summary>
 		/// Retourne la valeur d'un champ si existe ou null si n'existe pas
