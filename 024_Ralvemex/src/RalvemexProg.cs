@@ -6,7 +6,7 @@ using TemplateObjet.ParamsControl;
 using LectureCodeBarres;
 using Listes;
 using PlugIns;
-using PlugIns.Addons.PluginComportement;
+using static PlugIns.Addons.PluginComportement;
 using System;
 using System.Text;
 using System.Windows.Forms;

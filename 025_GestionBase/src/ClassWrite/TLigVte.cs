@@ -22,10 +22,10 @@ namespace GestionBase.ClassWrite
             public readonly DateTime Date_Vte;
             public readonly string No_Magasin;
             public readonly int Caisse;
-            public readonly string Code_Magasin;
+            public readonly int Code_Magasin;
             public readonly string No_Profil;
 
-            public TInfoEntete(DateTime Date_Vte, string No_Magasin, int Caisse, string Code_Magasin, string No_Profil)
+            public TInfoEntete(DateTime Date_Vte, string No_Magasin, int Caisse, int Code_Magasin, string No_Profil)
             {
                 this.Date_Vte = Date_Vte;
                 this.No_Magasin = No_Magasin;
@@ -87,6 +87,12 @@ namespace GestionBase.ClassWrite
             _InfoEntete = InfoEntete;
             _OptionMaj = OptionMaj;
         }
+
+        /// <summary>
+        /// Le débit relu (CreateOnLigVte) est réécrit : l'état de mise à jour (maj) de ses
+        /// détails est écrit avec eux au lieu d'être laissé tel qu'il est en base.
+        /// </summary>
+        public bool ModificationDebit = false;
 
         public TDetVtes DetVtes { get { return _DetVtes; } }
         public TModRegs ModRegs { get { return _ModRegs; } }
@@ -195,6 +201,8 @@ namespace GestionBase.ClassWrite
                 DetVte.Negatif = _OptionMaj.Negatif;
                 DetVte.Round = _OptionMaj.TailleDecimal;
                 DetVte.No_Profil = _InfoEntete.No_Profil;
+                if (ModificationDebit)
+                    DetVte.NoMAJ = false;
             }
             return base.InstructionWrite();
         }

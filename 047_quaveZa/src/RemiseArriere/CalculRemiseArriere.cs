@@ -65,7 +65,7 @@ namespace quaveZa.RemiseArriere
             }
 
             _LogWriter = new LogWriter(LoadPack.StringFormat("Remises arrières du {0:d} au {1:d}",_DateDeb,_DateFin), TypeLogApplicatif.Calcul);
-            _LogWriter.Add(string.Format("Remise arrière du fournisseur [(FOURN {0})] d'un montant de {1:n2}",_No_Fournisseur, montant), Typeligne.Normal);
+            _LogWriter.Add(string.Format("Remise arrière du fournisseur [(FOURN {0})] d'un montant de {1:n2}",_No_Fournisseur, montant), Typeligne.Information);
 
             try
             {

@@ -971,7 +971,7 @@ namespace mellaNia.Importateur
                 foreach (TEntCde anEntcde in entcdes)
                 {
                     InstUpdateNoInterne updinst = new InstUpdateNoInterne("entcde",
-                        new Field[] { new Field("maj", FieldOperation.Add) }, anEntcde.No_Interne);
+                        new Field[] { new Field("maj", (int)OpMaj.NonMisAJour) }, anEntcde.No_Interne);
                     inst.Add(updinst);
                 }
                 inst.Add(AddControlFile());

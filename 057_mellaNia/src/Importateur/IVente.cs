@@ -1002,15 +1002,15 @@ namespace mellaNia.Importateur
 						ParamsET.CaisseDeb = Caisse.Caisse;
 						ParamsET.CaisseFin = Caisse.Caisse;
 						ParamsET.AllCaisse = false;
-						ParamsET.OptionAuto = ParameCaisse.TOptionAuto.MajParamsDefaut;
+						ParamsET.OptionAuto = ParameCaisse.TOptionAuto.TraAju;
 						ParamsET.No_SousFamille = this._No_Sous_Famille;
 						List<int> MagsTraite = new List<int>();
 						ParamsET.ListMagasinTra = MagsTraite;
 						ParamsET.Retour = true;
 						if (this._ForceMAJ)
-							ParamsET.OptionAuto = ParameCaisse.TOptionAuto.MajParamsDefaut;
+							ParamsET.OptionAuto = ParameCaisse.TOptionAuto.TraAju;
 						else
-							ParamsET.OptionAuto = ParameCaisse.TOptionAuto.SansMAJ;
+							ParamsET.OptionAuto = ParameCaisse.TOptionAuto.Aucun;
 						this._IExtracteur.SendToReplicateur(Reader, "MAJVTE", ParamsET);
 					}
 				}

@@ -23,7 +23,7 @@ namespace RepGestionBase.Replication
         public InstructionUpdateWithCondition() : base() { }
         public InstructionUpdateWithCondition(string table, Field[] modifs) : base(table, modifs,"") { }
         public InstructionUpdateWithCondition(string table, Field[] modifs, string condition) : base(table, modifs,"") { _Condition = condition; }
-        public InstructionUpdateWithCondition(string table, Field[] modifs, string condition, Field[] No_Internes) : base(table, modifs,"") 
+        public InstructionUpdateWithCondition(string table, Field[] modifs, string condition, params Field[] No_Internes) : base(table, modifs,"") 
         { 
             _Condition = condition;
             _INumbers = No_Internes;

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using DalvaFen;
+using TemplateObjet;
 using RepGestionBase.Replication;
 
 namespace RepGestionBase.Utilitaire
@@ -10,6 +13,93 @@ namespace RepGestionBase.Utilitaire
     /// </summary>
     public class MAJJournee
     {
+        private readonly ProgressTraitment _Traitment;
+        private readonly RepEnvironment _Environment;
+        private readonly IDbConnection _SqlConnection;
+        private readonly ParameCaisse _Params;
+
+        public MAJJournee(ProgressTraitment Traitment, RepEnvironment Environment, IDbConnection SqlConnection, ParameCaisse Params)
+        {
+            _Traitment = Traitment;
+            _Environment = Environment;
+            _SqlConnection = SqlConnection;
+            _Params = Params;
+        }
+
+        /// <summary>
+        /// Met à jour le stock des ventes des journées DateDeb..DateFin des magasins ListMagasin
+        /// (caisses CaisseDeb..CaisseFin sauf AllCaisse) : chaque détail de vente encore à mettre
+        /// à jour (ni mis à jour, ni clôturé, hors quarantaine) passe par une InstMajDetvte, dans
+        /// une seule opération. La correction automatique (transferts, ajustements) n'est pas
+        /// faite ici : les détails qui en auraient besoin sont signalés dans le journal.
+        /// </summary>
+        public NoReturns MettreAJour()
+        {
+            List<string> NoDetVtes = new List<string>();
+            List<object> Valeurs = new List<object>();
+            Valeurs.Add(_Params.DateDeb.Date);
+            Valeurs.Add(_Params.DateFin.Date);
+            Valeurs.Add((int)OpMaj.TraiteCorrectement);
+            Valeurs.Add((int)OpMaj.CLOTURE);
+            Valeurs.Add((int)TypeQuarantaine.DeQuarantaine);
+            string Sql = "SELECT d.no_detvte FROM detvte AS d LEFT JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) LEFT JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                "WHERE e.date_vte >= @p0 AND e.date_vte <= @p1 AND d.maj <> @p2 AND d.maj <> @p3 AND d.quarantaine = @p4";
+            if (!_Params.AllCaisse)
+            {
+                Sql += string.Format(" AND e.caisse >= @p{0} AND e.caisse <= @p{1}", Valeurs.Count, Valeurs.Count + 1);
+                Valeurs.Add(_Params.CaisseDeb);
+                Valeurs.Add(_Params.CaisseFin);
+            }
+            if (_Params.ListMagasin != null && _Params.ListMagasin.Count > 0)
+            {
+                List<string> Noms = new List<string>();
+                foreach (string No_Magasin in _Params.ListMagasin)
+                {
+                    Noms.Add("CAST(@p" + Valeurs.Count + " AS int8)");
+                    Valeurs.Add(No_Magasin);
+                }
+                Sql += " AND e.no_magasin IN(" + string.Join(", ", Noms.ToArray()) + ")";
+            }
+            Sql += " ORDER BY e.date_vte, d.no_detvte";
+
+            IDbCommand Command = _SqlConnection.CreateCommand();
+            try
+            {
+                Command.CommandText = Sql;
+                for (int i = 0; i < Valeurs.Count; i++)
+                {
+                    IDbDataParameter Parameter = Command.CreateParameter();
+                    Parameter.ParameterName = "@p" + i;
+                    Parameter.Value = Valeurs[i] ?? DBNull.Value;
+                    Command.Parameters.Add(Parameter);
+                }
+                using (IDataReader Reader = Command.ExecuteReader())
+                {
+                    while (Reader.Read())
+                        NoDetVtes.Add(Convert.ToString(Reader.GetValue(0)));
+                }
+            }
+            finally
+            {
+                Command.Dispose();
+            }
+
+            StuctureCorrection Correction = new StuctureCorrection();
+            Correction.Retour = _Params.Retour;
+            Operation Op = new Operation();
+            foreach (string No_DetVte in NoDetVtes)
+            {
+                InstMajDetvte Inst = new InstMajDetvte(No_DetVte);
+                Inst.Negatif = _Params.NegatifOk;
+                Inst.No_Sous_Famille = _Params.No_SousFamille ?? "";
+                Inst._StuctureCorrection = Correction;
+                Op.Instructions.Add(Inst);
+            }
+            if (Op.Instructions.Count == 0)
+                return new NoReturns();
+            return Op.TraitementOperation(_Traitment, _Environment, _SqlConnection);
+        }
+
         /// <summary>
         /// Ce qui reste à corriger : détails de vente à reprendre par magasin, codes à créer,
         /// stocks à ajuster par article.
