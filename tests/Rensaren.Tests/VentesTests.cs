@@ -1,0 +1,39 @@
+using System;
+using DalvaFen;
+using Ventes;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>Sales (082 Ventes): a customer's account as the till sums it up.</summary>
+    public class VentesTests
+    {
+        [Fact]
+        public void CustomerAccountSumsEachPaymentTypeApart()
+        {
+            DateTime Jour = new DateTime(2026, 12, 14);
+            OComptes Comptes = new OComptes(Jour);
+            // The payment type is read under the Type_Reglement mask, whatever the behaviour bits.
+            Comptes.Add(new OCompte { Rg = 20m, ComportementReglement = ComportementReglement.Avoir | ComportementReglement.Positif });
+            Comptes.Add(new OCompte { Rg = 5m, ComportementReglement = ComportementReglement.Avoir });
+            Comptes.Add(new OCompte { Rg = 15m, ComportementReglement = ComportementReglement.Credit });
+            Comptes.Add(new OCompte { Rg = 30m, ComportementReglement = ComportementReglement.Arrhes });
+            // A dated cheque is counted; only one cashed after the sale day is still due.
+            Comptes.Add(new OCompte { Rg = 50m, ComportementReglement = ComportementReglement.Cheque | ComportementReglement.Date, Date_dif = Jour.AddDays(30) });
+            Comptes.Add(new OCompte { Rg = 40m, ComportementReglement = ComportementReglement.Cheque | ComportementReglement.Date, Date_dif = Jour.AddDays(-1) });
+            // Cash is listed but counted nowhere.
+            Comptes.Add(new OCompte { Rg = 10m, ComportementReglement = ComportementReglement.Espece });
+
+            Assert.Equal(7, Comptes.Count);
+            Assert.Equal(2, Comptes.NBAvoir);
+            Assert.Equal(25m, Comptes.TotalAvoir);
+            Assert.Equal(1, Comptes.NBCredit);
+            Assert.Equal(15m, Comptes.TotalCredit);
+            Assert.Equal(1, Comptes.NBArrhes);
+            Assert.Equal(30m, Comptes.TotalArrhes);
+            Assert.Equal(0, Comptes.NBAcompte);
+            Assert.Equal(2, Comptes.NBChequeDif);
+            Assert.Equal(50m, Comptes.TotalCheDifRestant);
+        }
+    }
+}
