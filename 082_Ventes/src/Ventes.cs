@@ -10,8 +10,6 @@ using GestionBase;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
 using GestionVte;
-using GestionVte.ClassWrite;
-using GestionVte.Cartes;
 using GestionVte.Lot;
 using Clients;
 using IOLicence;
@@ -24,7 +22,6 @@ using RepGestionBase;
 using RepGestionBase.Utilitaire.MessageLog;
 using RepGestionSQL;
 using TemplateObjet;
-using AvTextBox = TelleLio.AvTextBox;
 using VTextBox = MelnoBex.VTextBox;
 #endregion
 

@@ -10,8 +10,6 @@ using System.Windows.Forms;
 using ObnoTor;
 using TelleLio;
 using AvTextBox;
-using ControlBase;
-using GroupMenus;
 using TemplateRecord;
 using Browse;
 using LienSGBDM;
@@ -28,7 +26,6 @@ using VReport;
 using Parametrage;
 using GestionBase.ClassWrite;
 using Listes;
-using FiltersUI;
 
 #region using Directives
 

@@ -71,7 +71,7 @@ namespace GestionVte.Solde
             this.bNPeriode.ColForeColor = System.Drawing.Color.Black;
             this.bNPeriode.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bNPeriode.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bNPeriode.FormatChamp = Listes.ColumnCasing.Majuscule;
+            this.bNPeriode.FormatChamp = Listes.ColumnCasing.Upper;
             this.bNPeriode.IconPackImg = null;
             this.bNPeriode.InfoToolTip = "Numéro de démarque";
             this.bNPeriode.ListView = this;
@@ -90,7 +90,7 @@ namespace GestionVte.Solde
             this.bValeurPeriode.TypeSaisie = 1;
             this.bValeurPeriode.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bValeurPeriode.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bValeurPeriode.FormatChamp = Listes.ColumnCasing.Majuscule;
+            this.bValeurPeriode.FormatChamp = Listes.ColumnCasing.Upper;
             this.bValeurPeriode.IconPackImg = null;
             this.bValeurPeriode.InfoToolTip = "Durée de la démarque en nombre de jours";
             this.bValeurPeriode.ListView = this;

@@ -42,7 +42,7 @@ namespace GestionVteBis.Cartepaiement
             QueVeuxTu.TAction action = _QueVeuxTu.Action;
             // Only a 12-digit numeric code with a valid EAN key, met during a code or simple
             // search, can be an internal card; anything else leaves the search untouched.
-            if (code.Length != 12 || !TemplateObjet.API.FormatString.IsNumeric(code) || !TemplateObjet.API.Ean13.VerificationKey(code) || (action != QueVeuxTu.TAction.ActionRechercheCode && action != QueVeuxTu.TAction.ActionRechercheSimple )) return; 
+            if (code.Length != 12 || !TemplateObjet.API.FormatString.IsNumeric(code) || !TemplateObjet.API.Ean13.VerificationKey(code) || (action != QueVeuxTu.TAction.Article && action != QueVeuxTu.TAction.Indeterminer )) return; 
 
             foreach (QueVeuxTu.ParamPlugRecherche ParamPlug in _QueVeuxTu.ParamsPlug)
             {
@@ -241,11 +241,11 @@ namespace GestionVteBis.Cartepaiement
 
             // Model and level columns are formatted from the table aliases used in the browse
             // query, so the aliases m and n1 to n4 must stay in that query.
-            Browse.AutoFormat.ForceFormat(this.browseColumnHeader2, Browse.FormatHeaderType.modele, new string[] { "m" });
-            Browse.AutoFormat.ForceFormat(this.browseColumnHeader3, Browse.FormatHeaderType.n1, new string[] { "n1" });
-            Browse.AutoFormat.ForceFormat(this.browseColumnHeader4, Browse.FormatHeaderType.n2, new string[] { "n2" });
-            Browse.AutoFormat.ForceFormat(this.browseColumnHeader5, Browse.FormatHeaderType.n3, new string[] { "n3" });
-            Browse.AutoFormat.ForceFormat(this.browseColumnHeader6, Browse.FormatHeaderType.n4, new string[] { "n4" });
+            Browse.AutoFormat.ForceFormat(this.browseColumnHeader2, Browse.FormatHeaderType.Modele, new string[] { "m" });
+            Browse.AutoFormat.ForceFormat(this.browseColumnHeader3, Browse.FormatHeaderType.Niveau1, new string[] { "n1" });
+            Browse.AutoFormat.ForceFormat(this.browseColumnHeader4, Browse.FormatHeaderType.Niveau2, new string[] { "n2" });
+            Browse.AutoFormat.ForceFormat(this.browseColumnHeader5, Browse.FormatHeaderType.Niveau3, new string[] { "n3" });
+            Browse.AutoFormat.ForceFormat(this.browseColumnHeader6, Browse.FormatHeaderType.Niveau4, new string[] { "n4" });
 
         }
 

@@ -20,6 +20,7 @@ using Port;
 using TemplateObjet;
 using TemplateObjet.API;
 using RepGestionSQL;
+using LienSGBDM;
 using DalvaFen;
 using logger;
 
@@ -150,7 +151,7 @@ namespace GestionVteBis.GeoVentes
             {
                 statistiques.Stat.Clear();
 
-                Serie s = new Serie("Ventes", "#0", TypeGraphSerie.barre);
+                Serie s = new Serie("Ventes", "#0", TypeGraphSerie.Histogramme);
                 long c = 0;
 
                 string iName = "";

@@ -14,7 +14,6 @@ using TemplateRecord;
 using TemplateObjet;
 using DalvaFen;
 using LienSGBDM;
-using GestionVte.UI;
 
 using DesignProgress;
 using Parametre;

@@ -179,14 +179,14 @@ namespace Ventes.Statistiques {
 				int tab = (int)((object[])Source.ContextDatas)[3];
 				List<DonneeIndice> listeindice = (List<DonneeIndice>)((ProgressTraitment)Source).ContextReturnData;
 
-				Serie tcompletbrut = new Serie(LoadPack.Translate("Brut\nNombre de débits sans les mouvements de caisse et les débits en attente"), "#0.##", TypeGraphSerie.Columns);
-				Serie tcompletnet = new Serie(LoadPack.Translate("Net\nNombre de débits sans les mouvements de caisse, les débits en attente, les retours et les émissions d'avoir"), "#0.##", TypeGraphSerie.Columns);
-				Serie tcompletpassage = new Serie(LoadPack.Translate("Passage\nNombre d'entrées dans le magasin"), "#0.##", TypeGraphSerie.Columns);
+				Serie tcompletbrut = new Serie(LoadPack.Translate("Brut\nNombre de débits sans les mouvements de caisse et les débits en attente"), "#0.##", TypeGraphSerie.Histogramme);
+				Serie tcompletnet = new Serie(LoadPack.Translate("Net\nNombre de débits sans les mouvements de caisse, les débits en attente, les retours et les émissions d'avoir"), "#0.##", TypeGraphSerie.Histogramme);
+				Serie tcompletpassage = new Serie(LoadPack.Translate("Passage\nNombre d'entrées dans le magasin"), "#0.##", TypeGraphSerie.Histogramme);
 				// Entries are charted but hidden. The indexes tab still needs this series for the
 				// overall total.
 				tcompletpassage.Visible = false;
-				Serie tindicebrut = new Serie(LoadPack.Translate("Indice Brut\nBrut / Passage"), "p", TypeGraphSerie.Lines, 0);
-				Serie tindicenet = new Serie(LoadPack.Translate("Indice Net\nNet / Passage"), "p", TypeGraphSerie.Lines, 0);
+				Serie tindicebrut = new Serie(LoadPack.Translate("Indice Brut\nBrut / Passage"), "p", TypeGraphSerie.Ligne, 0);
+				Serie tindicenet = new Serie(LoadPack.Translate("Indice Net\nNet / Passage"), "p", TypeGraphSerie.Ligne, 0);
 				
 				int posh = -1;
 				string caseformat = "";
@@ -365,9 +365,9 @@ namespace Ventes.Statistiques {
 					format = string.Format(monnaieformat, "#{0:c}", 0m);
 				}
 
-				VReport.Graphs.TypeDonnees.Serie tcompletvente = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("C.A"), format, VReport.Graphs.TypeGraphSerie.Columns);
-				VReport.Graphs.TypeDonnees.Serie tcompletclient = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("Client\nNombre de débits sans les mouvements de caisse et les débits en attente"), "#0.##", VReport.Graphs.TypeGraphSerie.Columns);
-				VReport.Graphs.TypeDonnees.Serie apassage = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("Passage\nNombre d'entrées dans le magasin"), "#0.##", VReport.Graphs.TypeGraphSerie.Columns);
+				VReport.Graphs.TypeDonnees.Serie tcompletvente = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("C.A"), format, VReport.Graphs.TypeGraphSerie.Histogramme);
+				VReport.Graphs.TypeDonnees.Serie tcompletclient = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("Client\nNombre de débits sans les mouvements de caisse et les débits en attente"), "#0.##", VReport.Graphs.TypeGraphSerie.Histogramme);
+				VReport.Graphs.TypeDonnees.Serie apassage = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("Passage\nNombre d'entrées dans le magasin"), "#0.##", VReport.Graphs.TypeGraphSerie.Histogramme);
 				// Entries are kept with the hourly data but hidden on this chart.
 				apassage.Visible = false;
 				int lastlab = -1;

@@ -119,7 +119,7 @@ namespace Ventes.Statistiques
                 string str2;
                 SQLDirectReader reader;
                 // Only PostgreSQL is handled, because the queries use LIMIT and E'' literals.
-                if (SGBDM.ListeConnexions.TypeBase != StringSQL.BaseType.PgSQL)
+                if (SGBDM.ListeConnexions.TypeBase != StringSQL.BaseType.PostgreSQL8)
                 {
                     throw new TypeBaseNonSupporter();
                 }
@@ -210,7 +210,7 @@ namespace Ventes.Statistiques
                 object[] contextReturnDatas;
                 string str2;
                 SQLDirectReader reader;
-                if (SGBDM.ListeConnexions.TypeBase != StringSQL.BaseType.PgSQL)
+                if (SGBDM.ListeConnexions.TypeBase != StringSQL.BaseType.PostgreSQL8)
                 {
                     throw new TypeBaseNonSupporter();
                 }

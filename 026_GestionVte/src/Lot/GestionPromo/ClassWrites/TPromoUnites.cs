@@ -705,7 +705,7 @@ namespace GestionVte.Lot.GestionPromo
             // With no promotion, or when the Promotion option spreads the discount over the lines,
             // an active automatic discount payment is removed. Otherwise a payment in quarantine
             // is reactivated.
-            GestionBase.ClassWrite.TModReg RemiseAuto = _LigVte.ModRegs.RechercherRemise(ComportementReglement.PromotionRemiseAuto);
+            GestionBase.ClassWrite.TModReg RemiseAuto = _LigVte.ModRegs.RechercherRemise(ComportementReglement.RemiseAuto);
             if (RemiseAuto != null)
             {
                 if (Promos == null || Promos.Count == 0 || quaveZa.ParamVente.OptionVente.Promotion)
