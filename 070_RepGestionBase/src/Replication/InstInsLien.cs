@@ -16,7 +16,7 @@ namespace RepGestionBase.Replication
         { 
         }
 
-        public InstInsLien(String table, Field[] fields)
+        public InstInsLien(String table, params Field[] fields)
             : base(table, fields)
         {
         }
