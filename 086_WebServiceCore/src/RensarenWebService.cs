@@ -74,7 +74,7 @@ namespace WebServiceCore
                 pm.LookForPlugins(libDir, "RepGestionBase.dll", false, null, false);
             }
 
-            pm.LookForPlugins(libDir, "web-ui.dll", false, null, false);
+            pm.LookForPlugins(libDir, Path.GetFileName(Assembly.GetExecutingAssembly().Location), false, null, false); // web-ui est compilé dans cet assembly
             pm.LookForPlugins(libDir, "wa*.dll", false, null, false);
 
             // Initialisation des plugins

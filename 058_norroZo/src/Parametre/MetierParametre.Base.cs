@@ -25,23 +25,6 @@ namespace norroZo.Parametre
         {
             return LoadFromMagasinProfil(Contexte, Licence, Set, new ParamLocationParam(ParamLocation.All), No_Magasin, No_Profil);
         }
-
-        /// <summary>
-        /// Service web : paramètres société et magasin (pas de fichier local).
-        /// </summary>
-        public static MetierParametre LoadFromRepMagasin(WebServiceCore.ContexteWebService Contexte, IOLicence.IOLicence Licence, ParamsSet Set, string No_Magasin)
-        {
-            MetierParametre m = new MetierParametre(Licence, Set, new ParamLocationParam(ParamLocation.COMPANY, ParamLocation.DataBase), No_Magasin, "", false);
-            m.LireBase(Contexte);
-            return m;
-        }
-
-        public static MetierParametre LoadFromRepMagasinProfil(WebServiceCore.ContexteWebService Contexte, IOLicence.IOLicence Licence, ParamsSet Set, string No_Magasin, string No_Profil)
-        {
-            MetierParametre m = new MetierParametre(Licence, Set, new ParamLocationParam(ParamLocation.COMPANY, ParamLocation.DataBase, ParamLocation.User), No_Magasin, No_Profil, false);
-            m.LireBase(Contexte);
-            return m;
-        }
         #endregion
 
         #region Base (société, magasin, profil)
