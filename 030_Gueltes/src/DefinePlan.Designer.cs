@@ -177,7 +177,7 @@ namespace Gueltes
             // 
             // frontEndFilterComponent1
             // 
-            this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Exclude;
+            this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
             this.frontEndFilterComponent1.Name_OwnedFilter = "";
             this.frontEndFilterComponent1.No_OwnedFilter = "";
             this.frontEndFilterComponent1.XMLFilter = "";
@@ -329,7 +329,7 @@ namespace Gueltes
             this.bColPaliersGain.ColonneEdit = true;
             this.bColPaliersGain.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColPaliersGain.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColPaliersGain.FormatChamp = Listes.ColumnCasing.Decimal;
+            this.bColPaliersGain.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bColPaliersGain.IconPackImg = null;
             this.bColPaliersGain.ListView = this.listPaliers;
             this.bColPaliersGain.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -32,10 +32,10 @@ namespace Gueltes
 
 			return new PlugIns.PluginEntry[]
 			{
-						new ObnoTor.PluginMenuSeparator(LoadResources.LoadPack.Translate ("&Ventes") + "|", IOLicence.CSTRights.RIGHT_ALWAYS),
-						new ObnoTor.VFormPluginEntry ("",		P0 + LoadResources.LoadPack.Translate ("&Plans de Gueltes"),	"", typeof(ListePlansGueltes), IOLicence.CSTRights.RIGHT_ALWAYS),
-						new PlugIns.PluginSelectModele(LoadResources.LoadPack.Translate ("Plan de gueltes sur modèles"), 	typeof(DefinePlan), IOLicence.CSTRights.RIGHT_ALWAYS),
-			 			new PlugIns.PluginSelectClient(LoadResources.LoadPack.Translate ("Plan de gueltes sur clients"), 	typeof(DefinePlan), IOLicence.CSTRights.RIGHT_ALWAYS),
+						new ObnoTor.PluginMenuSeparator(LoadResources.LoadPack.Translate ("&Ventes") + "|", IOLicence.CSTRights.NoRightsNeeded),
+						new ObnoTor.VFormPluginEntry ("",		P0 + LoadResources.LoadPack.Translate ("&Plans de Gueltes"),	"", typeof(ListePlansGueltes), IOLicence.CSTRights.NoRightsNeeded),
+						new PlugIns.PluginSelectModele(LoadResources.LoadPack.Translate ("Plan de gueltes sur modèles"), 	typeof(DefinePlan), IOLicence.CSTRights.NoRightsNeeded),
+			 			new PlugIns.PluginSelectClient(LoadResources.LoadPack.Translate ("Plan de gueltes sur clients"), 	typeof(DefinePlan), IOLicence.CSTRights.NoRightsNeeded),
 			};
 		}
 	}

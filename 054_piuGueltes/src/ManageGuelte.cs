@@ -783,7 +783,7 @@ namespace piu_Gueltes
             VReport.Configuration.ColumnParameter paramCol = null;
             if (workEnv.Results.Detailed)
             {
-                VReport.Configuration.ColumnParameter paramShow = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{SHOW}", LoadPack.Translate("visible"), "", "", VReport.Constantes.ElementFieldType.ALPHANUM, VReport.Constantes.VReportAgregatMode.NONE);
+                VReport.Configuration.ColumnParameter paramShow = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{SHOW}", LoadPack.Translate("visible"), "", "", VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
                 paramShow.Visible = false;
                 report.ColumnsDesc.Add(paramShow);
 
@@ -792,21 +792,21 @@ namespace piu_Gueltes
                 {
                     case TypeDeclencheur.CAPeriode:
                     case TypeDeclencheur.CAVente:
-                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{BASE}", LoadPack.Translate("C.A. TTC."), LoadPack.Translate("Chiffre d'affaire de la vente"), "", VReport.Constantes.ElementFieldType.MONETARY, VReport.Constantes.VReportAgregatMode.RESULT);
+                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{BASE}", LoadPack.Translate("C.A. TTC."), LoadPack.Translate("Chiffre d'affaire de la vente"), "", VReport.Constantes.ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Sum);
                         break;
 
                     case TypeDeclencheur.NbArtPeriode:
                     case TypeDeclencheur.NbArtVente:
-                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{QTY}", LoadPack.Translate("Qté."), LoadPack.Translate("Nombre de pièces vendues"), "", VReport.Constantes.ElementFieldType.INTEGER, VReport.Constantes.VReportAgregatMode.RESULT);
+                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{QTY}", LoadPack.Translate("Qté."), LoadPack.Translate("Nombre de pièces vendues"), "", VReport.Constantes.ElementFieldType.Quantity, VReport.Constantes.VReportAgregatMode.Sum);
                         break;
 
                     case TypeDeclencheur.PanierMoyen:
-                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{BASE}", LoadPack.Translate("% pm."), LoadPack.Translate("Ecart en % avec le panier moyen"), "", VReport.Constantes.ElementFieldType.PERCENT, VReport.Constantes.VReportAgregatMode.AVERAGE);
+                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{BASE}", LoadPack.Translate("% pm."), LoadPack.Translate("Ecart en % avec le panier moyen"), "", VReport.Constantes.ElementFieldType.Percentage, VReport.Constantes.VReportAgregatMode.Average);
                         break;
 
                     case TypeDeclencheur.PourcentObjVendeur:
                     case TypeDeclencheur.PourcentObjMagasin:
-                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{BASE}", LoadPack.Translate("% obj."), LoadPack.Translate("% atteint de l'objectif"), "", VReport.Constantes.ElementFieldType.PERCENT, VReport.Constantes.VReportAgregatMode.RESULT);
+                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{BASE}", LoadPack.Translate("% obj."), LoadPack.Translate("% atteint de l'objectif"), "", VReport.Constantes.ElementFieldType.Percentage, VReport.Constantes.VReportAgregatMode.Sum);
                         break;
 
                     default:
@@ -823,11 +823,11 @@ namespace piu_Gueltes
                         break;
 
                     case TypeGain.PourcentCA:
-                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GI}", LoadPack.Translate("% C.A. gagné"), "", "", VReport.Constantes.ElementFieldType.PERCENT, VReport.Constantes.VReportAgregatMode.NONE);
+                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GI}", LoadPack.Translate("% C.A. gagné"), "", "", VReport.Constantes.ElementFieldType.Percentage, VReport.Constantes.VReportAgregatMode.Invariant);
                         break;
 
                     case TypeGain.PourcentMarge:
-                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GI}", LoadPack.Translate("% marge gagnée"), "", "", VReport.Constantes.ElementFieldType.PERCENT, VReport.Constantes.VReportAgregatMode.NONE);
+                        paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GI}", LoadPack.Translate("% marge gagnée"), "", "", VReport.Constantes.ElementFieldType.Percentage, VReport.Constantes.VReportAgregatMode.Invariant);
                         break;
 
                     default:
@@ -842,11 +842,11 @@ namespace piu_Gueltes
                 case TypeGain.PourcentCA:
                 case TypeGain.PourcentMarge:
                 case TypeGain.MontantFixe:
-                    paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GAIN}", LoadPack.Translate("Gains (monétaire)"), LoadPack.Translate("Gains numéraires accordés par le plan d'intéressement"), "", VReport.Constantes.ElementFieldType.MONETARY, VReport.Constantes.VReportAgregatMode.RESULT);
+                    paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GAIN}", LoadPack.Translate("Gains (monétaire)"), LoadPack.Translate("Gains numéraires accordés par le plan d'intéressement"), "", VReport.Constantes.ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Sum);
                     break;
 
                 case TypeGain.PointsFixe:
-                    paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GAIN}", LoadPack.Translate("Points gagnés"), LoadPack.Translate("Gains de points accordés par le plan d'intéressement"), "", VReport.Constantes.ElementFieldType.INTEGER, VReport.Constantes.VReportAgregatMode.RESULT);
+                    paramCol = new VReport.Configuration.ColumnParameter(LoadPack.CurrentCulture, parameterIdx++, "{GAIN}", LoadPack.Translate("Points gagnés"), LoadPack.Translate("Gains de points accordés par le plan d'intéressement"), "", VReport.Constantes.ElementFieldType.Quantity, VReport.Constantes.VReportAgregatMode.Sum);
                     break;
 
                 default:
@@ -873,10 +873,10 @@ namespace piu_Gueltes
             report.RefTitle = new LocalizableString();
             report.RefTitle[LoadPack.CurrentCulture] = parameterName;
 
-            VReport.Configuration.LevelParameter paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, 0, "{VENDEUR}", parameterName, LoadPack.Translate("Bénéficiaire de l'intéressement"), "", VReport.Constantes.ElementFieldType.ALPHANUM);
+            VReport.Configuration.LevelParameter paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, 0, "{VENDEUR}", parameterName, LoadPack.Translate("Bénéficiaire de l'intéressement"), "", VReport.Constantes.ElementFieldType.Texte);
             paramLevel.ShowCondition = new VReport.Configuration.ElementCondition();
             paramLevel.ShowCondition.IsActive = true;
-            paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equal;
+            paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
             // The beneficiary level is shown on the condition that the {QTY} column equals 0.
             paramLevel.ShowCondition.Operand1 = "{QTY}";
             paramLevel.ShowCondition.Operand2 = "0";
@@ -885,19 +885,19 @@ namespace piu_Gueltes
 
             if (workEnv.Results.Detailed)
             {
-                paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, 0, "{DATE}", LoadPack.Translate("Date de la vente"), "", "", VReport.Constantes.ElementFieldType.DATE);
+                paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, 0, "{DATE}", LoadPack.Translate("Date de la vente"), "", "", VReport.Constantes.ElementFieldType.Date);
                 paramLevel.ShowCondition = new VReport.Configuration.ElementCondition();
                 paramLevel.ShowCondition.IsActive = true;
-                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equal;
+                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
                 // Date and trigger levels are shown only on rows whose {SHOW} value is "title".
                 paramLevel.ShowCondition.Operand1 = "{SHOW}";
                 paramLevel.ShowCondition.Operand2 = "title";
                 report.LevelsDesc.Add(paramLevel);
 
-                paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, parameterIdx++, "{LIB}", LoadPack.Translate("Déclencheur"), LoadPack.Translate("Vente ayant déclenchée l'intéressement"), "", VReport.Constantes.ElementFieldType.STRING);
+                paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, parameterIdx++, "{LIB}", LoadPack.Translate("Déclencheur"), LoadPack.Translate("Vente ayant déclenchée l'intéressement"), "", VReport.Constantes.ElementFieldType.Texte);
                 paramLevel.ShowCondition = new VReport.Configuration.ElementCondition();
                 paramLevel.ShowCondition.IsActive = true;
-                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equal;
+                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
                 paramLevel.ShowCondition.Operand1 = "{SHOW}";
                 paramLevel.ShowCondition.Operand2 = "title";
                 // The sale reference is split from n_debit. The low 14 bits (mask 16383) give the
@@ -1002,11 +1002,11 @@ namespace piu_Gueltes
 
                 switch (uFilter.RAWFilter.QuarantineMethod)
                 {
-                    case Filters.Extractor.Filters.QuarantineState.NORMALE:
+                    case Filters.Extractor.Filters.QuarantineState.No:
                         query += " AND v.quarantaine = 0";
                         break;
 
-                    case Filters.Extractor.Filters.QuarantineState.QUARANTAINE:
+                    case Filters.Extractor.Filters.QuarantineState.Only:
                         query += " AND v.quarantaine <> 0";
                         break;
                 }

@@ -24,7 +24,7 @@ namespace piu_Gueltes
 				new PluginCronTache(LoadPack.Translate("Résultats des plans d'intéressements"),
 															typeof(CronTaskGueltesResults), "Gueltes.ArgsGueltesResultsConf", 
 															LoadPack.Translate("Editions"),
-															CSTRights.RWR
+															CSTRights.Gueltes
 				)
 			};
 		}

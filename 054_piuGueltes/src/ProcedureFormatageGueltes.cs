@@ -2,11 +2,7 @@ using System;
 using System.Data.SqlClient;
 using RepGestionSQL;
 using VReport.ReportDatas;
-using VReport.ReportDatas.Fields;
-using VReport.ReportDatas.Fields.Computed;
-using VReport.ReportDatas.Fields.DataBase;
 using TemplateObjet.ParamsControl;
-using VReport.Xml;
 
 namespace piu_Gueltes
 {

@@ -33,7 +33,7 @@ namespace zenbeVex
             return new PluginEntry[]
 			{
 				new PluginMAJTraitment("MAJTransfert", typeof(MAJTransfert),                           
-                    new CSTRights[] {CSTRights.AffTra}
+                    new CSTRights[] {CSTRights.Mouvement_Tra}
                 )
 			};
         }
