@@ -11,7 +11,7 @@ using Parametre;
 using LectureCodeBarres;
 using DesignProgress;
 using PlugIns;
-using PlugIns.Addons.PluginComportement;
+using static PlugIns.Addons.PluginComportement;
 using TemplateObjet;
 using TemplateObjet.API;
 

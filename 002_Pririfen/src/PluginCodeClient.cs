@@ -9,12 +9,11 @@ using RepGestionBase.Replication;
 using LectureCodeBarres;
 using DesignProgress;
 using PlugIns;
-using PlugIns.Addons.PluginComportement;
+using static PlugIns.Addons.PluginComportement;
 using TemplateObjet;
 using Clients;
 using ObnoTor;
 using Listes;
-using TemplateRecord.Window;
 using TemplateObjet.API;
 
 

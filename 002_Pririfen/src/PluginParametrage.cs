@@ -1,6 +1,5 @@
 using PlugIns;
-using PlugIns.Addons.PluginComportement;
-using PlugIns.Addons.PluginParametrage;
+using static PlugIns.Addons.PluginComportement;
 using TemplateObjet.ParamsControl;
 using DalvaFen;
 using LectureCodeBarres;
