@@ -4,10 +4,8 @@ using System.Xml.Serialization;
 using NetworkLayer;
 using NetworkLayer.Utilitaires;
 using RepGestionBase.Replication;
-using RepGestionBase.Replication.Common;
 using DalvaFen;
 using TemplateObjet.API;
-using RepGestionBase.Utilitaire.Pririfen;
 
 namespace piu_Pririfen
 {

@@ -1,7 +1,6 @@
 using PlugIns;
 using IOLicence;
 using RepGestionBase.Utilitaire;
-using RepGestionBase.Utilitaire.Pririfen;
 using RepGestionBase.Utilitaire.TacheCron;
 using piu_Pririfen;
 

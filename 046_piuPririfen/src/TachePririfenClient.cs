@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RepGestionBase.Utilitaire.Pririfen;
 using TemplateObjet;
 using File = System.IO.File;
 using System.Data;
@@ -205,7 +204,7 @@ namespace piu_Pririfen
 							// Fields used: 1 card code, 2 title, 3 last name, 4 first name, 5
 							// birth date, 6-9 address, 13 points. A short line throws and ends the
 							// whole run.
-							List<string> infos = LecteurFile.AvSplit(ligne, mellaNia.Common.TSeparateur.pointvirgule);
+							List<string> infos = LecteurFile.AvSplit(ligne, mellaNia.Common.TSeparateur.PointVirgule);
 							
 							// Leading zeros are removed so "000123" matches card code "123".
 							infos[1] = infos[1].Trim().TrimStart('0');
