@@ -1,13 +1,11 @@
 using System.Windows.Forms;
 using ObnoTor;
-using AvIcons;
 using IOLicence;
 using Listes;
 using PlugIns;
 using Parametre;
 using LoadResources;
 using Referencier.Parametrages;
-using Referencier.Importateur;
 using Referencier.EDI;
 using Referencier.TableRef;
 

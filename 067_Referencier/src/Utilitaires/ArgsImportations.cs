@@ -7,7 +7,6 @@ using MelnoBex;
 using Listes;
 using TemplateObjet;
 using TemplateRecord;
-using LogApplicatif;
 using logger;
 
 using LoadResources;

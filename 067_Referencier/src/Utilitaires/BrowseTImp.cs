@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Listes;
 using mellaNia;
-using mellaNia.TacheCron.CronArgsImportation;
+using static mellaNia.TacheCron.CronArgsImportation;
 
 namespace Referencier.Utilitaires
 {
