@@ -1,10 +1,9 @@
 // norroZo.Parametre.MetierParametre, partie base : lecture par les contextes (front-end, service web),
 // sauvegarde (fichier local, options, base par le réplicateur) et plugin du métier magasin.
 // Tables lues (vues dans 070 OptionTra.cs, 055 TacheHistorique.cs, 053 MetierMagasin.Class.cs) :
-//   params_base (params_key, params_value)                         -> ParamLocation.COMPANY
+//   params_base (params_key, params_value, quarantaine)            -> ParamLocation.COMPANY
 //   params_magasin (no_magasin, params_key, params_value, quarantaine) -> ParamLocation.DataBase
 //   params_magasin_profil (no_magasin, no_profil, params_key, params_value, quarantaine) -> ParamLocation.User
-//     (colonne no_profil supposée)
 using System;
 using System.Data;
 using TemplateObjet.ParamsControl;
@@ -34,7 +33,7 @@ namespace norroZo.Parametre
             try
             {
                 if (_Locations.Contains(ParamLocation.COMPANY))
-                    LireTable(cnx, "SELECT params_key, params_value FROM params_base", null, null);
+                    LireTable(cnx, "SELECT params_key, params_value FROM params_base WHERE quarantaine = 0", null, null);
                 if (_Locations.Contains(ParamLocation.DataBase) && _No_Magasin != "")
                     LireTable(cnx, "SELECT params_key, params_value FROM params_magasin WHERE no_magasin = @no_magasin AND quarantaine = 0", _No_Magasin, null);
                 if (_Locations.Contains(ParamLocation.User) && _No_Magasin != "" && _No_Profil != "")
