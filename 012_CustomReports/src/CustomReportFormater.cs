@@ -280,9 +280,9 @@ namespace CustomReports
 			public ResourcesForBlock(CustomReports.Description.CustomReportBlock block)
 			{
 				if (block.BackColor != System.Drawing.Color.Transparent)
-					BackBrush = new XSolidBrush(XColor.FromArgb(block.BackColor));
+					BackBrush = new XSolidBrush(XColor.FromArgb(block.BackColor.ToArgb()));
 				if (block.TextColor != System.Drawing.Color.Transparent)
-					TextBrush = new XSolidBrush(XColor.FromArgb(block.TextColor));
+					TextBrush = new XSolidBrush(XColor.FromArgb(block.TextColor.ToArgb()));
 
 			}
 		}
@@ -300,9 +300,9 @@ namespace CustomReports
 			public ResourcesForItem(CustomReports.Description.CustomReportDesc reportParent, CustomReports.Description.CustomReportBlock blockParent, CustomReports.Description.CRItem item, Dictionary<string, XFont> fontsCatalog, Dictionary<string, XStringFormat> formatCatalog)
 			{
 				if (item.BackColor != System.Drawing.Color.Transparent)
-					BackBrush = new XSolidBrush(XColor.FromArgb(item.BackColor));
+					BackBrush = new XSolidBrush(XColor.FromArgb(item.BackColor.ToArgb()));
 				if (item.TextColor != System.Drawing.Color.Transparent)
-					TextBrush = new XSolidBrush(XColor.FromArgb(item.TextColor));
+					TextBrush = new XSolidBrush(XColor.FromArgb(item.TextColor.ToArgb()));
 
 
 				string fontKey = "";
@@ -406,7 +406,7 @@ namespace CustomReports
 			// Text colour goes item, then block, then black.
 			XBrush brush = resForBlock.TextBrush;
 			if (brush == null)
-				brush = new XSolidBrush(XColor.FromArgb(System.Drawing.Color.Black));
+				brush = new XSolidBrush(XColor.FromArgb(System.Drawing.Color.Black.ToArgb()));
 
 			if (block.Items != null)
 				foreach (CustomReports.Description.CRItem item in block.Items)

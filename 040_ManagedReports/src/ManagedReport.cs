@@ -357,7 +357,7 @@ namespace ManagedReports
             {
                 if (lvl.Compute)
                 {
-                    if (lvl._Element.Type == ElementFieldType.Price || lvl._Element.Type == ElementFieldType.IntegerPrice)
+                    if (lvl._Element.Type == ElementFieldType.Money || lvl._Element.Type == ElementFieldType.UnitPrice)
                         compute = true;
                 }
             }
@@ -366,7 +366,7 @@ namespace ManagedReports
             {
                 if (lvl.Compute)
                 {
-                    if (lvl._Element.Type == ElementFieldType.Price || lvl._Element.Type == ElementFieldType.IntegerPrice)
+                    if (lvl._Element.Type == ElementFieldType.Money || lvl._Element.Type == ElementFieldType.UnitPrice)
                         compute = true;
                 }
             }
@@ -375,7 +375,7 @@ namespace ManagedReports
             {
                 if (lvl.Compute)
                 {
-                    if (lvl._Element.Type == ElementFieldType.Price || lvl._Element.Type == ElementFieldType.IntegerPrice)
+                    if (lvl._Element.Type == ElementFieldType.Money || lvl._Element.Type == ElementFieldType.UnitPrice)
                         compute = true;
                 }
             }
@@ -634,7 +634,7 @@ namespace ManagedReports
                             // value read from the database.
                             Alter.DataAreDiff = true;
                             Alter.ShowOnGraphics = false;
-                            Alter.Type = ElementFieldType.Integer ;
+                            Alter.Type = ElementFieldType.Quantity ;
                             foreach (CultureInfo Culture in LoadPack.NeutralCultures)
                                 Alter.Header[Culture] = LoadPack.Translate (Culture, "Evolutions FC > FP");
                             
@@ -728,7 +728,7 @@ namespace ManagedReports
                     // skipped rather than aborting the precompute.
                     try
                     {
-                        if (Element.TemplateElement.Type == ElementFieldType.Query)
+                        if (Element.TemplateElement.Type == ElementFieldType.Reference)
                             Dbg.AddInner (new QueryPlanDebugger (LoadPack.StringFormat ("Niveau «{0}» : {1}", Element.ToString (), Element._Element.LibRequest)));
                     }
                     catch {}
@@ -738,7 +738,7 @@ namespace ManagedReports
                 {
                     try
                     {
-                        if (Element.TemplateElement.Type == ElementFieldType.Query)
+                        if (Element.TemplateElement.Type == ElementFieldType.Reference)
                             Dbg.AddInner (new QueryPlanDebugger (LoadPack.StringFormat ("Détail «{0}» : {1}", Element.ToString (), Element._Element.LibRequest)));
                     }
                     catch {}
@@ -748,10 +748,10 @@ namespace ManagedReports
                 {
                     try
                     {
-                        if (Element.ColumnsDetail != null && Element.ColumnsDetail.TemplateElement.Type == ElementFieldType.Query)
+                        if (Element.ColumnsDetail != null && Element.ColumnsDetail.TemplateElement.Type == ElementFieldType.Reference)
                             Dbg.AddInner (new QueryPlanDebugger (LoadPack.StringFormat ("Détail «{0} » de colonne «{1}» : {2}", Element.ColumnsDetail.ToString (), Element.ToString (), Element.ColumnsDetail._Element.LibRequest)));
 
-                        if (Element.TemplateElement.Type == ElementFieldType.Query)
+                        if (Element.TemplateElement.Type == ElementFieldType.Reference)
                             Dbg.AddInner (new QueryPlanDebugger (LoadPack.StringFormat ("Colonne «{0}» : {1}", Element.ToString (), Element._Element.LibRequest)));
                     }
                     catch {}

@@ -247,8 +247,8 @@ namespace ManagedReports.Params
         /// <summary>
         /// Format du libellé de l'élément lors de la récupération
         /// </summary>
-        [DefaultValue(ReportLibFormat.NoEnumerations)]
-        public ReportLibFormat LibFormat = ReportLibFormat.NoEnumerations;
+        [DefaultValue(ReportLibFormat.Longest)]
+        public ReportLibFormat LibFormat = ReportLibFormat.Longest;
         /// <summary>
 		/// Condition d'application du style conditionnel à l'élément
 		/// </summary>
@@ -516,8 +516,8 @@ namespace ManagedReports.Params
         /// <summary>
         /// Méthode d'agrégation des données - option rarement utilisée
         /// </summary>
-        [DefaultValue(VReportAgregatMode.Default)]
-		public VReportAgregatMode Agregate = VReportAgregatMode.Default;
+        [DefaultValue(VReportAgregatMode.Sum)]
+		public VReportAgregatMode Agregate = VReportAgregatMode.Sum;
         /// <summary>
         /// Conteneur temporaire utile pour le filtrage en mode comparaison
         /// </summary>
@@ -533,8 +533,8 @@ namespace ManagedReports.Params
         /// </summary>
         [NonSerialized, System.Xml.Serialization.XmlIgnore, TemplateObjet.NonClone]
         public ColumnParameter CompareModeEvolutionPercColumn = null;
-        public EMEditionColumn() { LibFormat = ReportLibFormat.NoEnumerations; }
-        public EMEditionColumn(string UID) : base(UID) { LibFormat = ReportLibFormat.NoEnumerations; }
+        public EMEditionColumn() { LibFormat = ReportLibFormat.Longest; }
+        public EMEditionColumn(string UID) : base(UID) { LibFormat = ReportLibFormat.Longest; }
         public override void ApplyDefaults()
         {
             base.ApplyDefaults();
@@ -571,7 +571,7 @@ namespace ManagedReports.Params
             if (ColumnsDetail != null)
             {
                 // The column detail always uses the normal label format, whatever was saved.
-                ColumnsDetail.LibFormat = ReportLibFormat.Normal;
+                ColumnsDetail.LibFormat = ReportLibFormat.Longest;
                 ColumnsDetail.Initialize(Collection, Rights);
                 _Element.DetailsElement = ColumnsDetail._Element;
                 // The reference is dropped when the detail produced no drawing element.

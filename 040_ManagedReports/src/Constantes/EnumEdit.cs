@@ -32,7 +32,11 @@ namespace ManagedReports.Constantes {
 		/// RQ is the next free bit (256), so it does not overlap any other flag or the PrimaryGraph
 		/// mask.
 		/// </summary>
-		RQ = 256
+		RQ = 256,
+		[Description("Edition détaillée")]
+		Detail = 512,
+		[Description("Colonne de solde")]
+		ColonneSolde = 1024
 	}
 
 	/// <summary>

@@ -71,11 +71,11 @@ namespace ManagedReports.Elements
             switch (element.Type)
             {
                 case ElementFieldType.Texte:
-                case ElementFieldType.ForcedText:
-                case ElementFieldType.FilePath:
+                case ElementFieldType.Reference:
+                case ElementFieldType.Image:
                     return "texte["+IndexStr+"]";
-                case ElementFieldType.Integer:
-                case ElementFieldType.ForcedInteger:
+                case ElementFieldType.Quantity:
+                case ElementFieldType.Enum:
                     return "Convert.ToDecimal(entier["+IndexStr+"])";
                 default:
                     return "nombre["+IndexStr+"]";

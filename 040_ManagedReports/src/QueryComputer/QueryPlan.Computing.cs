@@ -669,10 +669,10 @@ namespace ManagedReports.QueryComputer
                         case VReport.Constantes.DataRelevance.Primary:
                             comment = "(P)";
                             break;
-                        case VReport.Constantes.DataRelevance.Neighbour:
+                        case VReport.Constantes.DataRelevance.PropertiesOnLevel:
                             comment = "(n)";
                             break;
-                        case VReport.Constantes.DataRelevance.Transactional:
+                        case VReport.Constantes.DataRelevance.PropertiesOnTotal:
                             comment = "(t)";
                             break;
                     }

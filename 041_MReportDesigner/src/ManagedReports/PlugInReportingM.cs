@@ -27,7 +27,7 @@ namespace ManagedReports
         protected override IOLicenceOptions[] GetLicenceNeed()
         {
             // The plugin is offered only when the licence carries the avRepMetE option.
-            return new IOLicenceOptions[]{IOLicenceOptions.avRepMetE}; 
+            return new IOLicenceOptions[]{IOLicenceOptions.OptionExportEditionElements}; 
         }
 
         protected override PlugIns.PluginEntry[] GetEntries()
@@ -38,13 +38,13 @@ namespace ManagedReports
             string dstr1 = dstr + LoadResources.LoadPack.Translate("&Eléments d'édition") + "|";
 			return new PlugIns.PluginEntry[]{
                 //Elements
-                new VFormPluginEntry("", dstr1 + LoadResources.LoadPack.Translate("&Briques élémentaires"),"", typeof(MReportDesigner.UI.SQLElementsManager),new CSTRights[]{CSTRights.avRepMetE}),
-                new VFormPluginEntry("", dstr1 + LoadResources.LoadPack.Translate("&Calculs d'édition"),"",typeof(MReportDesigner.UI.OperationElementsManager),new CSTRights[]{CSTRights.avRepMetE}),
+                new VFormPluginEntry("", dstr1 + LoadResources.LoadPack.Translate("&Briques élémentaires"),"", typeof(MReportDesigner.UI.SQLElementsManager),new CSTRights[]{CSTRights.ManagedReport_ManageReportElements}),
+                new VFormPluginEntry("", dstr1 + LoadResources.LoadPack.Translate("&Calculs d'édition"),"",typeof(MReportDesigner.UI.OperationElementsManager),new CSTRights[]{CSTRights.ManagedReport_ManageReportElements}),
 
 
-				new PluginMenuSeparator(dstr,new CSTRights[]{CSTRights.avRepMetE}),
+				new PluginMenuSeparator(dstr,new CSTRights[]{CSTRights.ManagedReport_ManageReportElements}),
 				//Exportation
-				new VFormPluginEntry("", dstr + LoadResources.LoadPack.Translate("&Exporter des éléments"),"", typeof(MReportDesigner.UI.ElementExportForm),new CSTRights[]{CSTRights.avRepMetE}),
+				new VFormPluginEntry("", dstr + LoadResources.LoadPack.Translate("&Exporter des éléments"),"", typeof(MReportDesigner.UI.ElementExportForm),new CSTRights[]{CSTRights.ManagedReport_ManageReportElements}),
 			};
 		}
 	}
@@ -72,7 +72,7 @@ namespace ManagedReports
             string dstr1 = dstr + LoadResources.LoadPack.Translate("&Eléments d'édition") + "|";
             return new PlugIns.PluginEntry[]{                
                 //Importation
-				new VFormPluginEntry("", dstr + LoadResources.LoadPack.Translate("&Importer des éléments"),"", typeof(MReportDesigner.UI.ElementImportForm),new CSTRights[]{CSTRights.avRepMetE}),
+				new VFormPluginEntry("", dstr + LoadResources.LoadPack.Translate("&Importer des éléments"),"", typeof(MReportDesigner.UI.ElementImportForm),new CSTRights[]{CSTRights.ManagedReport_ManageReportElements}),
 			};
         }
     }

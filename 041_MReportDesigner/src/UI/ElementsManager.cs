@@ -111,7 +111,7 @@ namespace MReportDesigner.UI
 			InitializeComponent();
             // This runs after InitializeComponent so that the combo exists and its Enumeration is
             // loaded before an item is chosen. Variante's cast relies on this initial selection.
-            avEnumVariante.SelectedItem = VReportAgregatMode.Est;
+            avEnumVariante.SelectedItem = VReportAgregatMode.Sum;
 
 			// Only a single flag matches a case here. The default combined SQL | Calculs value
 			// falls to the default branch, where no edit form is set and create, modify and delete

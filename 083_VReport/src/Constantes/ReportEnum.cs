@@ -194,7 +194,9 @@ namespace VReport.Constantes
         // La première ligne des données (entêtes de colonnes importées) n'est pas imprimée
         OmitFirstLine = 0x100000,
         // La ligne de total général n'entre pas dans la mesure des plus grandes valeurs
-        LevelsOnlyInHierarchicView = 0x200000
+        LevelsOnlyInHierarchicView = 0x200000,
+        // Pas de colonne de total général
+        DoNotHaveGlobalTotalColumn = 0x400000
     };
 
     /// <summary>
@@ -353,6 +355,14 @@ namespace VReport.Constantes
         [Description("Mise en liste")]
         List = 5,
         [Description("Nombre")]
-        Count = 6
+        Count = 6,
+        [Description("Par année")]
+        Year = 7,
+        [Description("Par mois")]
+        YearMonth = 8,
+        [Description("Par jour")]
+        YearMonthDay = 9,
+        [Description("Par heure")]
+        Hour = 10
     }
 }

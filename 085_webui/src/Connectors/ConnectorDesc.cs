@@ -402,20 +402,20 @@ namespace web_ui.Connectors
             {
                 switch (type)
                 {
-                    case ElementFieldType.Float:
-                    case ElementFieldType.DateTimeOffset:
+                    case ElementFieldType.UnitPrice:
+                    case ElementFieldType.Percentage:
                         return DataOperation.Avg;
 
                     case ElementFieldType.Date:
-                    case ElementFieldType.Time:
-                    case ElementFieldType.Library:
-                    case ElementFieldType.Document:
-                    case ElementFieldType.Week:
-                    case ElementFieldType.Month:
-                    case ElementFieldType.TimeGantt:
+                    case ElementFieldType.Heure:
+                    case ElementFieldType.Reference:
+                    case ElementFieldType.CodeBon:
+                    case ElementFieldType.Semaine:
+                    case ElementFieldType.Mois:
+                    case ElementFieldType.Quinzaine:
                         return DataOperation.Min;
 
-                    case ElementFieldType.Integer:
+                    case ElementFieldType.Quantity:
                     case ElementFieldType.Money:
                         return DataOperation.Sum;
 

@@ -696,8 +696,8 @@ namespace web_ui.Connectors
                             }
                         }
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_FLOAT:
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_DOUBLE:
+                    case VReport.Constantes.ElementFieldType.UnitPrice:
+                    case VReport.Constantes.ElementFieldType.Multiplic:
                         if (elt == null)
                         {
                             if (!this.OriginalDefinition.HideWhenEmpty)
@@ -713,7 +713,7 @@ namespace web_ui.Connectors
                             }
                         }
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_INTEGER:
+                    case VReport.Constantes.ElementFieldType.Quantity:
                         if (elt == null)
                         {
                             if (!this.OriginalDefinition.HideWhenEmpty)
@@ -731,7 +731,7 @@ namespace web_ui.Connectors
                             }
                         }
                         break;
-                    case VReport.Constantes.ElementFieldType.REPORT_ELEMENT_SIRET:
+                    case VReport.Constantes.ElementFieldType.CodeBon:
                         if (elt != null)
                         {
                             long siret = Convert.ToInt64(elt);

@@ -78,11 +78,11 @@ namespace web_ui.Connectors
                                     {
                                         switch (sc.Element.Type)
                                         {
-                                            case ElementFieldType.FDouble:
-                                            case ElementFieldType.FInteger:
-                                            case ElementFieldType.FMemo:
-                                            case ElementFieldType.FMoney:
-                                            case ElementFieldType.FPercentage:
+                                            case ElementFieldType.UnitPrice:
+                                            case ElementFieldType.Quantity:
+                                            case ElementFieldType.Multiplic:
+                                            case ElementFieldType.Money:
+                                            case ElementFieldType.Percentage:
                                                 // Both values are converted to decimal, so these
                                                 // field types compare by magnitude: 9 sorts before
                                                 // 10, where a text compare would put "10" first.

@@ -172,11 +172,11 @@ namespace web_ui.Connectors
                             }
                         }
                         break;
-                    case ElementFieldType.Currency:
-                    case ElementFieldType.Double:
-                    case ElementFieldType.Integer:
-                    case ElementFieldType.Real:
-                    case ElementFieldType.Smallint:
+                    case ElementFieldType.Money:
+                    case ElementFieldType.UnitPrice:
+                    case ElementFieldType.Quantity:
+                    case ElementFieldType.Percentage:
+                    case ElementFieldType.Multiplic:
                         {
                             var dec1 = Convert.ToDecimal(operand1);
                             var dec2 = Convert.ToDecimal(operand2);

@@ -147,7 +147,7 @@ namespace web_ui.Controls
                                             // Image and file values are written raw as markup.
                                             // Other values are escaped.
                                             if (c.FieldDataDefinition.Element.Type == ElementFieldType.Image ||
-                                               c.FieldDataDefinition.Element.Type == ElementFieldType.File)
+                                               c.FieldDataDefinition.Element.Type == ElementFieldType.RefPhoto)
                                             {
                                                 HTMLDoc.Renderer.WriteLine (c.FieldDataDefinition.GetFormatedData(metierE, cur, null));
                                             }

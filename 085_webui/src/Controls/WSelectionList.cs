@@ -731,7 +731,7 @@ namespace web_ui.Controls
         ICON_ELT = new EMSQLElement { Type = ElementFieldType.Image, UID = "{WMSL_ICON}" };
         TITLE_ELT = new EMSQLElement { Type = ElementFieldType.Texte, UID = "{WMSL_TITLE}" };
         EXPLAIN_ELT = new EMSQLElement { Type = ElementFieldType.Texte, UID = "{WMSL_EXPLAIN}" };
-        TRI_ELT = new EMSQLElement { Type = ElementFieldType.Numeric, UID = "{WMSL_TRI}" };
+        TRI_ELT = new EMSQLElement { Type = ElementFieldType.Quantity, UID = "{WMSL_TRI}" };
       }
 
       public WManualSelectionList(HTTPContext httpContext, LocalizableString title, bool multiSelection, params Item[] items)

@@ -79,7 +79,7 @@ namespace MReportDesigner.UI.Manager
             foreach (EMElement e in ElementsCollection)
             {
                 if (e is EMSQLElement
-                    && (e.PreferedUsing == EMElementUsingMode.AsColumn
+                    && (e.PreferedUsing == EMElementUsingMode.Data
                         || e.PreferedUsing == EMElementUsingMode.All))
                     this.vComboBox1.Items.Add(e);
             }
@@ -133,7 +133,7 @@ namespace MReportDesigner.UI.Manager
                 {
                     // Non-image columns are limited to the long and short label formats. Image
                     // columns keep the whole enumeration.
-                    avComboBoxEnumLibFormat.Filter(ReportLibFormat.LongLib, ReportLibFormat.ShortLib);
+                    avComboBoxEnumLibFormat.Filter(ReportLibFormat.Longest, ReportLibFormat.Shortest);
                 }
                 avComboBoxEnumLibFormat.SelectedItem = _Column.LibFormat;
 
@@ -141,7 +141,7 @@ namespace MReportDesigner.UI.Manager
                 this.Text = LoadPack.StringFormat("Propriétés de la colonne «{0}»", _Column.GetTitle().ToString());
 
                 this.vComboBoxLib.Items.Clear();
-                if (_Column.TemplateElement.Type == ElementFieldType.Text
+                if (_Column.TemplateElement.Type == ElementFieldType.Reference
                     && _Column.TemplateElement != null
                     && _Column.TemplateElement.SQLGetRowLibs != null
                     && _Column.TemplateElement.SQLGetRowLibs.Length > 0)
@@ -173,8 +173,8 @@ namespace MReportDesigner.UI.Manager
 
                 // The extra settings button only opens the image height dialog, so it is enabled
                 // only for photo and signature templates.
-                if (_Column.TemplateElement.Type == ElementFieldType.Photo
-                    || _Column.TemplateElement.Type == ElementFieldType.Signature)
+                if (_Column.TemplateElement.Type == ElementFieldType.Image
+                    || _Column.TemplateElement.Type == ElementFieldType.RefPhoto)
                     vButtonMore.Enabled = true;
                 else vButtonMore.Enabled = false;
             }

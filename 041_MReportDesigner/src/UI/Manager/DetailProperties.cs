@@ -65,8 +65,8 @@ namespace MReportDesigner.UI.Manager
 
                 // Only non-Libelle templates narrow the format list to Code and Libelle; Libelle
                 // templates keep every ReportLibFormat value.
-                if (this._Detail.TemplateElement != null && this._Detail.TemplateElement.Type != VReport.Constantes.ElementFieldType.Libelle)
-                    this.avComboBoxEnumLibFormat.Filter(new object[] { VReport.Constantes.ReportLibFormat.Code, VReport.Constantes.ReportLibFormat.Libelle });
+                if (this._Detail.TemplateElement != null && this._Detail.TemplateElement.Type != VReport.Constantes.ElementFieldType.Image)
+                    this.avComboBoxEnumLibFormat.Filter(new object[] { VReport.Constantes.ReportLibFormat.Shortest, VReport.Constantes.ReportLibFormat.Longest });
                 this.avComboBoxEnumLibFormat.SelectedItem = this._Detail.LibFormat;
 
                 this.styleProperties1.Style = this._Detail.NormalStyle;
@@ -82,7 +82,7 @@ namespace MReportDesigner.UI.Manager
 
                 // The Fonction test reads TemplateElement before the null check after it, so that
                 // check never guards this line.
-                if (this._Detail.TemplateElement.Type == VReport.Constantes.ElementFieldType.Fonction && this._Detail.TemplateElement != null && this._Detail.TemplateElement.SQLGetRowLibs != null && this._Detail.TemplateElement.SQLGetRowLibs.Length > 0)
+                if (this._Detail.TemplateElement.Type == VReport.Constantes.ElementFieldType.Reference && this._Detail.TemplateElement != null && this._Detail.TemplateElement.SQLGetRowLibs != null && this._Detail.TemplateElement.SQLGetRowLibs.Length > 0)
                 {
                     int idx = 0;
                     foreach (EMSQLQuery lib in this._Detail.TemplateElement.SQLGetRowLibs)

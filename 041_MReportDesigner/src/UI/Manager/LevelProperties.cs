@@ -76,13 +76,13 @@ namespace MReportDesigner.UI.Manager
                 {
                     // For any element that is not an image, the label format choices are narrowed
                     // to Auto and Document; images keep the full list.
-                    avComboBoxEnumLibFormat.Filter(ReportLibFormat.Auto, ReportLibFormat.Document);
+                    avComboBoxEnumLibFormat.Filter(ReportLibFormat.Shortest, ReportLibFormat.Longest);
                 }
                 avComboBoxEnumLibFormat.SelectedItem = _Level.LibFormat;
 
                 vComboBoxLib.Items.Clear();
 
-                if (_Level.TemplateElement.Type == ElementFieldType.SimpleField && 
+                if (_Level.TemplateElement.Type == ElementFieldType.Reference && 
                     _Level.TemplateElement != null && 
                     _Level.TemplateElement.SQLGetRowLibs != null && 
                     _Level.TemplateElement.SQLGetRowLibs.Length > 0)

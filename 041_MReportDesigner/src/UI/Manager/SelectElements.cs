@@ -59,10 +59,10 @@ namespace MReportDesigner.UI.Manager
                     // otherwise only None, Body and Cell pass. Cell elements are always hidden in
                     // row mode, even with the box unchecked.
                     if (!(vCheckBox1.Checked && (_CollectionAdded.Contains(Element.UID) ||
-                        ((Element.PreferedUsing != EMElementUsingMode.None) &&
+                        ((Element.PreferedUsing != EMElementUsingMode.All) &&
                             (!_WantRow || (Element.PreferedUsing != EMElementUsingMode.Row))
-                            && (_WantRow || ((Element.PreferedUsing != EMElementUsingMode.Body) && (Element.PreferedUsing != EMElementUsingMode.Cell))))))
-                        && (!_WantRow || (_WantRow && (Element.PreferedUsing != EMElementUsingMode.Cell))))
+                            && (_WantRow || ((Element.PreferedUsing != EMElementUsingMode.Data) && (Element.PreferedUsing != EMElementUsingMode.ExclusiveData))))))
+                        && (!_WantRow || (_WantRow && (Element.PreferedUsing != EMElementUsingMode.ExclusiveData))))
                     {
                         BListViewItem NewOne = new BListViewItem(new BListViewModule[] {
                             new BListViewModule("[" + EnumDescription.ReturnDescription(Element.ElementClass) + "]"),
