@@ -14,6 +14,17 @@ namespace RepGestionSQL
     public class SQLSelectQuery : SQLQuery
     {
         /// <summary>
+        /// Identifiants réservés des requêtes particulières
+        /// </summary>
+        public static class SpecialFields
+        {
+            /// <summary>
+            /// Requête construite par ManagedReports, qui place ses titres manquants en '¤'
+            /// </summary>
+            public const int MagicTitlesPolicy = -1;
+        }
+
+        /// <summary>
         /// Liste des fonctions agrégés de la base de données
         /// </summary>
         public static string[] Aggregates = new string[] { 
