@@ -64,7 +64,7 @@ namespace WebServiceCore
         public RensarenWebService(string configPath, bool Embedded = true)
         {
             PluginManager pm = PluginManager.DefaultManager;
-            string libDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase.Replace("file:///", "").Replace('/', Path.DirectorySeparatorChar));
+            string libDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             // Chargement des plugins
             if (!Embedded)
             {
