@@ -15,7 +15,7 @@ using LienSGBDM.UIs.Fields;
 using sydaZo.GestionCdes;
 using sydaZo.GestionFP;
 using DalvaFen;
-using RepGestionBase.Replication.InstArticle;
+using static RepGestionBase.Replication.InstArticle;
 using RepGestionSQL;
 using SqlPhotosCollection;
 using TemplateObjet;
