@@ -12,7 +12,7 @@ namespace norroZo.IMail
             : base("piece_jointe_imessage")
         {
             // Rows are written using the CleType insert mode.
-            this.TypeInsWrite = TypeInsWrite.CleType;
+            this.TypeInsWrite = TypeInsWrite.Lien;
             this.EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
             {
                 new TClassTable(e.Parent, new Ref_PieceJointe());

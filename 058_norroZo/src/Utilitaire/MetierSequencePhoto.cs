@@ -637,7 +637,7 @@ namespace norroZo.Utilitaire
             public Ref_Photo()
                 : base("photo")
             {
-                TypeInsWrite = TypeInsWrite.Insert;
+                TypeInsWrite = TypeInsWrite.Normal;
                 base.EvConstruction += (object sender, TRefTable.EventArgsConstruction e) =>
                 {
                     // last_modified is read-only here.

@@ -62,7 +62,7 @@ namespace norroZo.Edition.PluginMetier
             public Ref_MrElementRight()
                 : base("mr_element_right")
             {
-                this.TypeInsWrite = TypeInsWrite.Standard;
+                this.TypeInsWrite = TypeInsWrite.Normal;
                 this.EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
                 {
                     // Takes "quarantaine" out of reading and writing for this table.
