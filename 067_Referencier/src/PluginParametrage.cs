@@ -6,6 +6,7 @@ using PlugIns;
 using Parametre;
 using LoadResources;
 using Referencier.Parametrages;
+using Referencier.Importateur;
 using Referencier.EDI;
 using Referencier.TableRef;
 
