@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using ObnoTor;
-using AvIcons;
 using IOLicence;
 using Listes;
 using PlugIns;

@@ -64,7 +64,7 @@ namespace WebServiceCore
         public RensarenWebService(string configPath, bool Embedded = true)
         {
             PluginManager pm = PluginManager.DefaultManager;
-            string libDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase.Replace("file:///", "").Replace('/', Path.DirectorySeparatorChar));
+            string libDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
             // Chargement des plugins
             if (!Embedded)
             {
@@ -74,7 +74,7 @@ namespace WebServiceCore
                 pm.LookForPlugins(libDir, "RepGestionBase.dll", false, null, false);
             }
 
-            pm.LookForPlugins(libDir, "web-ui.dll", false, null, false);
+            pm.LookForPlugins(libDir, Path.GetFileName(Assembly.GetExecutingAssembly().Location), false, null, false); // web-ui est compilé dans cet assembly
             pm.LookForPlugins(libDir, "wa*.dll", false, null, false);
 
             // Initialisation des plugins

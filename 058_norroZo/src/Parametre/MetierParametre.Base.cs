@@ -1,10 +1,9 @@
 // norroZo.Parametre.MetierParametre, partie base : lecture par les contextes (front-end, service web),
 // sauvegarde (fichier local, options, base par le réplicateur) et plugin du métier magasin.
 // Tables lues (vues dans 070 OptionTra.cs, 055 TacheHistorique.cs, 053 MetierMagasin.Class.cs) :
-//   params_base (params_key, params_value)                         -> ParamLocation.COMPANY
+//   params_base (params_key, params_value, quarantaine)            -> ParamLocation.COMPANY
 //   params_magasin (no_magasin, params_key, params_value, quarantaine) -> ParamLocation.DataBase
 //   params_magasin_profil (no_magasin, no_profil, params_key, params_value, quarantaine) -> ParamLocation.User
-//     (colonne no_profil supposée)
 using System;
 using System.Data;
 using TemplateObjet.ParamsControl;
@@ -25,23 +24,6 @@ namespace norroZo.Parametre
         {
             return LoadFromMagasinProfil(Contexte, Licence, Set, new ParamLocationParam(ParamLocation.All), No_Magasin, No_Profil);
         }
-
-        /// <summary>
-        /// Service web : paramètres société et magasin (pas de fichier local).
-        /// </summary>
-        public static MetierParametre LoadFromRepMagasin(WebServiceCore.ContexteWebService Contexte, IOLicence.IOLicence Licence, ParamsSet Set, string No_Magasin)
-        {
-            MetierParametre m = new MetierParametre(Licence, Set, new ParamLocationParam(ParamLocation.COMPANY, ParamLocation.DataBase), No_Magasin, "", false);
-            m.LireBase(Contexte);
-            return m;
-        }
-
-        public static MetierParametre LoadFromRepMagasinProfil(WebServiceCore.ContexteWebService Contexte, IOLicence.IOLicence Licence, ParamsSet Set, string No_Magasin, string No_Profil)
-        {
-            MetierParametre m = new MetierParametre(Licence, Set, new ParamLocationParam(ParamLocation.COMPANY, ParamLocation.DataBase, ParamLocation.User), No_Magasin, No_Profil, false);
-            m.LireBase(Contexte);
-            return m;
-        }
         #endregion
 
         #region Base (société, magasin, profil)
@@ -51,7 +33,7 @@ namespace norroZo.Parametre
             try
             {
                 if (_Locations.Contains(ParamLocation.COMPANY))
-                    LireTable(cnx, "SELECT params_key, params_value FROM params_base", null, null);
+                    LireTable(cnx, "SELECT params_key, params_value FROM params_base WHERE quarantaine = 0", null, null);
                 if (_Locations.Contains(ParamLocation.DataBase) && _No_Magasin != "")
                     LireTable(cnx, "SELECT params_key, params_value FROM params_magasin WHERE no_magasin = @no_magasin AND quarantaine = 0", _No_Magasin, null);
                 if (_Locations.Contains(ParamLocation.User) && _No_Magasin != "" && _No_Profil != "")
