@@ -74,9 +74,9 @@ namespace Clients
 		{
 			// Only the query type changes; the argument is the same for both.
 			if (FamilleClient)
-				Query.TypeRequete = LiveQuery.Queries.Achats_Client_Famille;
+				Query.TypeRequete = LiveQuery.Queries.AchatsFamilleClient;
 			else
-				Query.TypeRequete = LiveQuery.Queries.Achats_Client;
+				Query.TypeRequete = LiveQuery.Queries.AchatsMembre;
 			Query.Args = new string[] { Args };
 		}
 

@@ -60,9 +60,9 @@ namespace Clients
 		protected override void FormatQuery(LiveQuery Query, string Args)
 		{
 			if (FamilleClient)
-				Query.TypeRequete = LiveQuery.Queries.Comptes_Client_Famille;
+				Query.TypeRequete = LiveQuery.Queries.ComptesFamilleClient;
 			else
-				Query.TypeRequete = LiveQuery.Queries.Comptes_Client;
+				Query.TypeRequete = LiveQuery.Queries.ComptesMembre;
 			Query.Args = new string[] { Args };
 		}
 
