@@ -63,12 +63,12 @@ namespace EditionsSpec.Bons
         {
             switch (_TypeBon)
             {
-                case CronArgsBon.TypeEditionBon.REALIQUAT: return "d.qt_ann";
-                case CronArgsBon.TypeEditionBon.RELIQUAT : return "d.qt_liv";
+                case CronArgsBon.TypeEditionBon.Annulation: return "d.qt_ann";
+                case CronArgsBon.TypeEditionBon.Reception : return "d.qt_liv";
                 // Remaining quantity, for example ordered 10, cancelled 2, delivered 5 gives 3.
-                case CronArgsBon.TypeEditionBon.RECLIQUAT: return "(d.qt_cde - d.qt_ann - d.qt_liv)";
+                case CronArgsBon.TypeEditionBon.Reliquats: return "(d.qt_cde - d.qt_ann - d.qt_liv)";
                 // Any type not listed falls back to the NORMAL quantity.
-                case CronArgsBon.TypeEditionBon.NORMAL:
+                case CronArgsBon.TypeEditionBon.Bon:
                 default:
                     return "(d.qt_cde - d.qt_ann)";
             }

@@ -134,10 +134,10 @@ namespace EditionsSpec.Bons
         {
             switch (_TypeBon)
             {
-                case CronArgsBon.TypeEditionBon.REALIQUAT: return "d.qt_a";
-                case CronArgsBon.TypeEditionBon.RELIQUAT: return "d.qt_t";
-                case CronArgsBon.TypeEditionBon.RECLIQUAT: return "(d.qt_d - d.qt_t - d.qt_a)";
-                case CronArgsBon.TypeEditionBon.NORMAL:
+                case CronArgsBon.TypeEditionBon.Annulation: return "d.qt_a";
+                case CronArgsBon.TypeEditionBon.Reception: return "d.qt_t";
+                case CronArgsBon.TypeEditionBon.Reliquats: return "(d.qt_d - d.qt_t - d.qt_a)";
+                case CronArgsBon.TypeEditionBon.Bon:
                 default:
                     return "(d.qt_d - d.qt_a)";
             }
@@ -204,7 +204,7 @@ namespace EditionsSpec.Bons
         protected override bool CanShowPA()
         {
             // The transfer proof (RELIQUAT) hides purchase prices unless BTI_PAsurPreuve is set.
-            if (_TypeBon == CronArgsBon.TypeEditionBon.RELIQUAT && ! PrixAchatsSurPreuveTransfert)
+            if (_TypeBon == CronArgsBon.TypeEditionBon.Reception && ! PrixAchatsSurPreuveTransfert)
                   return false;
             return base.CanShowPA();
         }
@@ -254,9 +254,9 @@ namespace EditionsSpec.Bons
             // generic transfer title.
             switch (TypeBon)
             {
-                case CronArgsBon.TypeEditionBon.REALIQUAT: return LoadPack.Translate("Qtés. Annulées du transfert");
-                case CronArgsBon.TypeEditionBon.RELIQUAT: return LoadPack.Translate("Preuve de transfert");
-                case CronArgsBon.TypeEditionBon.RECLIQUAT: return LoadPack.Translate("Reliquats de transfert");
+                case CronArgsBon.TypeEditionBon.Annulation: return LoadPack.Translate("Qtés. Annulées du transfert");
+                case CronArgsBon.TypeEditionBon.Reception: return LoadPack.Translate("Preuve de transfert");
+                case CronArgsBon.TypeEditionBon.Reliquats: return LoadPack.Translate("Reliquats de transfert");
             }
             return name;
         }

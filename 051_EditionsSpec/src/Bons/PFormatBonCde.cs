@@ -83,13 +83,13 @@ namespace EditionsSpec.Bons
                 String TitleEdition;
                 switch(_bons.TypeBon)
                 {
-                    case CronArgsBon.TypeEditionBon.ANNULATION:
+                    case CronArgsBon.TypeEditionBon.Annulation:
                         TitleEdition = LoadPack.Translate("Qtés. Annulées de {0}");
                         break;
-                    case CronArgsBon.TypeEditionBon.RECEPTION:
+                    case CronArgsBon.TypeEditionBon.Reception:
                         TitleEdition = LoadPack.Translate("Réception de {0}");
                         break;
-                    case CronArgsBon.TypeEditionBon.RELIQUAT:
+                    case CronArgsBon.TypeEditionBon.Reliquats:
                         TitleEdition = LoadPack.Translate("Reliquats de {0}");
                         break;
                     default:

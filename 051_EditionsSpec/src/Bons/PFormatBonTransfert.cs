@@ -107,13 +107,13 @@ namespace EditionsSpec.Bons
                 String TitleEdition;
                 switch (_bons.TypeBon)
                 {
-                    case CronArgsBon.TypeEditionBon.ANNULATION:
+                    case CronArgsBon.TypeEditionBon.Annulation:
                         TitleEdition = LoadPack.Translate("Qtés. Annulées du transfert");
                         break;
-                    case CronArgsBon.TypeEditionBon.RECEPTION:
+                    case CronArgsBon.TypeEditionBon.Reception:
                         TitleEdition = LoadPack.Translate("Preuve de transfert");
                         break;
-                    case CronArgsBon.TypeEditionBon.RELIQUAT:
+                    case CronArgsBon.TypeEditionBon.Reliquats:
                         TitleEdition = LoadPack.Translate("Reliquats de transfert");
                         break;
                     default:

@@ -74,7 +74,7 @@ namespace EditionsSpec.Facture
                 string ICustomNom = UserParams.GetString("FacturesC_EmetteurC_RS");
                 if (ICustomNom != "")
                 {
-                    FOptions.Emetteur = CronArgsFactures.FacturesAdrMethods.Custom;
+                    FOptions.Emetteur = CronArgsFactures.FacturesAdrMethods.Autre;
                     FOptions.CustomNom = ICustomNom;
                     FOptions.CustomAdr1 = UserParams.GetString("FacturesC_EmetteurC_ADR1");
                     FOptions.CustomAdr2 = UserParams.GetString("FacturesC_EmetteurC_ADR2");
@@ -90,9 +90,9 @@ namespace EditionsSpec.Facture
                 else
                 {
                     if (UserParams.GetBool("FacturesC_Emetteur"))
-                        FOptions.Emetteur = CronArgsFactures.FacturesAdrMethods.FromSocieteEmetteur;
+                        FOptions.Emetteur = CronArgsFactures.FacturesAdrMethods.SocieteVendeuse;
                     else
-                        FOptions.Emetteur = CronArgsFactures.FacturesAdrMethods.FromMagasinEmetteur;
+                        FOptions.Emetteur = CronArgsFactures.FacturesAdrMethods.MagasinVendeur;
                 }
 
                 FOptions.UseTTC = UserParams.GetBool("FacturesC_ttc");
@@ -407,12 +407,12 @@ namespace EditionsSpec.Facture
             // throw on the first invoice with a non-empty number.
             switch (MethodeSelectionVendeur)
             {
-                case CronArgsFactures.FacturesAdrMethods.FromMagasinLivraison:
-                case CronArgsFactures.FacturesAdrMethods.FromMagasinEmetteur:
+                case CronArgsFactures.FacturesAdrMethods.Magasin:
+                case CronArgsFactures.FacturesAdrMethods.MagasinVendeur:
                     Vendeurs = GetContactMagasins(LoadTraitment, SqlConnection, AllVendeurs.ToArray());
                     break;
-                case CronArgsFactures.FacturesAdrMethods.FromSocieteEmetteur:
-                case CronArgsFactures.FacturesAdrMethods.FromSocieteDelivery:
+                case CronArgsFactures.FacturesAdrMethods.SocieteVendeuse:
+                case CronArgsFactures.FacturesAdrMethods.Societe:
                     Vendeurs = GetContactSocietes(LoadTraitment, SqlConnection, AllVendeurs.ToArray());
                     break;
             }
@@ -450,7 +450,7 @@ namespace EditionsSpec.Facture
                 CronArgsFactures.FacturesAdrMethods MethodeSelectionVendeur = OptionsFactures.Emetteur;
                 switch (MethodeSelectionVendeur)
                 {
-                    case CronArgsFactures.FacturesAdrMethods.Custom:
+                    case CronArgsFactures.FacturesAdrMethods.Autre:
                         {
                             Facture.ContactFacture EmetteurFixe = new Facture.ContactFacture();
                             EmetteurFixe.No = OptionsFactures.CustomNo;
@@ -509,14 +509,14 @@ namespace EditionsSpec.Facture
             // Column indexes restart at 0; they are separate from the two level indexes above.
             IColIndex = 0;
             // Colonne
-            if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.Aucunes)
+            if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
             {
                 ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Picture, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
                 string Int_FixedSize = null;
                 switch (OptionsFactures.TypePhoto)
                 {
-                    case CronArgsFactures.PhotoFacture.LesGrandes: Int_FixedSize = "WWWWWWWW"; break;
-                    case CronArgsFactures.PhotoFacture.Petites: Int_FixedSize = "WWWW"; break;
+                    case CronArgsFactures.PhotoFacture.Max: Int_FixedSize = "WWWWWWWW"; break;
+                    case CronArgsFactures.PhotoFacture.Min: Int_FixedSize = "WWWW"; break;
                 }
                 // The sample strings set the column width: eight W characters for large photos and
                 // four for small ones. Any other photo type leaves the width unfixed.
@@ -571,7 +571,7 @@ namespace EditionsSpec.Facture
                     // The value lists must match the column list, and the photo column exists only
                     // when TypePhoto is not Aucunes. Each call starts with the two level values,
                     // the invoice number and the line position.
-                    if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.Aucunes)
+                    if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
                     {
                         DataReturn.AddData(Fct.NoFacture,
                         IPositionOnBill++,

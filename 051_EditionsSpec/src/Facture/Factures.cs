@@ -794,13 +794,13 @@ namespace EditionsSpec.Facture
 			Dictionary<string, Facture.ContactFacture> Dictionary = null;
 			switch (OptionsFactures.Emetteur)
 			{
-				case CronArgsFactures.FacturesAdrMethods.MagasinDuClient:
-				case CronArgsFactures.FacturesAdrMethods.MagasinV2:
+				case CronArgsFactures.FacturesAdrMethods.MagasinVendeur:
+				case CronArgsFactures.FacturesAdrMethods.Magasin:
 					Dictionary = GetContactMagasins(LoadTraitment, SqlPool, UniqueFournisseur.ToArray());
 					break;
 
-				case CronArgsFactures.FacturesAdrMethods.SocieteDuClient:
-				case CronArgsFactures.FacturesAdrMethods.SocieterV2:
+				case CronArgsFactures.FacturesAdrMethods.SocieteVendeuse:
+				case CronArgsFactures.FacturesAdrMethods.Societe:
 					Dictionary = GetContactSocietes(LoadTraitment, SqlPool, UniqueFournisseur.ToArray());
 					break;
 			}
@@ -831,9 +831,9 @@ namespace EditionsSpec.Facture
 			// empty contact whose number is set per sale later.
 			switch (OptionsFactures.Emetteur)
 			{
-				case CronArgsFactures.FacturesAdrMethods.CommerceV2:
-				case CronArgsFactures.FacturesAdrMethods.MagasinV2:
-				case CronArgsFactures.FacturesAdrMethods.SocieterV2:
+				case CronArgsFactures.FacturesAdrMethods.Autre:
+				case CronArgsFactures.FacturesAdrMethods.Magasin:
+				case CronArgsFactures.FacturesAdrMethods.Societe:
 					contact.No = OptionsFactures.CustomNo;
 					contact.Nom = OptionsFactures.CustomNom;
 					contact.Adresse1 = OptionsFactures.CustomAdr1;
@@ -900,9 +900,9 @@ namespace EditionsSpec.Facture
 				// member code, so the column order of GetFilterQuery must not change.
 				switch (OptionsFactures.Emetteur)
 				{
-					case CronArgsFactures.FacturesAdrMethods.CommerceV2:
-					case CronArgsFactures.FacturesAdrMethods.MagasinV2:
-					case CronArgsFactures.FacturesAdrMethods.SocieterV2:
+					case CronArgsFactures.FacturesAdrMethods.Autre:
+					case CronArgsFactures.FacturesAdrMethods.Magasin:
+					case CronArgsFactures.FacturesAdrMethods.Societe:
 						// With a custom issuer, every invoice shares the same contact object built
 						// once before the loop.
 						Facture.Fournisseur = destinataire;
@@ -910,12 +910,12 @@ namespace EditionsSpec.Facture
 						prop++;
 						break;
 
-					case CronArgsFactures.FacturesAdrMethods.MagasinDuClient:
+					case CronArgsFactures.FacturesAdrMethods.MagasinVendeur:
 						Facture.Fournisseur.No = SqlDataResult.DataReader.GetString(prop++);
 						++prop;
 						break;
 
-					case CronArgsFactures.FacturesAdrMethods.SocieteDuClient:
+					case CronArgsFactures.FacturesAdrMethods.SocieteVendeuse:
 						// The pre-increment skips the shop number and reads the company number.
 						Facture.Fournisseur.No = SqlDataResult.DataReader.GetString(++prop);
 						++prop;
@@ -986,7 +986,7 @@ namespace EditionsSpec.Facture
 				// picks company or shop of the sale.
 				if (Name != "")
 				{
-					Option.Emetteur = CronArgsFactures.FacturesAdrMethods.CommerceV2;
+					Option.Emetteur = CronArgsFactures.FacturesAdrMethods.Autre;
 					Option.CustomNom = Name;
 					Option.CustomAdr1 = UserParams.GetString("FacturesC_EmetteurC_ADR1");
 					Option.CustomAdr2 = UserParams.GetString("FacturesC_EmetteurC_ADR2");
@@ -1002,8 +1002,8 @@ namespace EditionsSpec.Facture
 				else
 				{
 					Option.Emetteur = UserParams.GetBool("FacturesC_Emetteur") ?
-						CronArgsFactures.FacturesAdrMethods.SocieteDuClient :
-						CronArgsFactures.FacturesAdrMethods.MagasinDuClient;
+						CronArgsFactures.FacturesAdrMethods.SocieteVendeuse :
+						CronArgsFactures.FacturesAdrMethods.MagasinVendeur;
 				}
 
 				Option.UseTTC = UserParams.GetBool("FacturesC_ttc");
@@ -1084,14 +1084,14 @@ namespace EditionsSpec.Facture
 			LevelsDesc.Add(new VReport.Configuration.LevelParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("No. Ligne"), "", "", ElementFieldType.DESIGN));
 
 			NbColumn = 0;
-			if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.AUCUNE)
+			if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
 			{
 				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.IMAGE | ElementFieldType.DESIGN, VReportAgregatMode.NONE));
 				string FixedSize = null;
 				switch (OptionsFactures.TypePhoto)
 				{
-					case CronArgsFactures.PhotoFacture.FINE: FixedSize = "WWWWWWWW"; break;
-					case CronArgsFactures.PhotoFacture.MOYENNE: FixedSize = "WWWW"; break;
+					case CronArgsFactures.PhotoFacture.Max: FixedSize = "WWWWWWWW"; break;
+					case CronArgsFactures.PhotoFacture.Min: FixedSize = "WWWW"; break;
 				}
 				// A sample width sets the photo column size; other photo sizes leave it free.
 				ColumnsDesc[ColumnsDesc.Count - 1].FixedSizeTo = FixedSize;
@@ -1133,10 +1133,10 @@ namespace EditionsSpec.Facture
 			// Tri en fonction du critère dévloppé.
 			switch (OptionsFactures.Sorting)
 			{
-				case CronArgsFactures.FacturesSortMethods.Name:
+				case CronArgsFactures.FacturesSortMethods.Nom:
 					ListeFactures.Sort(new SortFactByName());
 					break;
-				case CronArgsFactures.FacturesSortMethods.Code_Postal:
+				case CronArgsFactures.FacturesSortMethods.CodePostaux:
 					ListeFactures.Sort(new SortFactByCodePostal());
 					break;
 				case CronArgsFactures.FacturesSortMethods.Date:
@@ -1179,7 +1179,7 @@ namespace EditionsSpec.Facture
 					List<object> Contenu = new List<object>();
 					Contenu.Add(Facture.NoFacture);
 					Contenu.Add(Line++);
-					if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.AUCUNE)
+					if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
 						Contenu.Add(Det.NoSequencePhoto);
 					Contenu.Add(Det.Ref);
 					if (UserParams.GetBool("FacturesC_RFS"))

@@ -4,9 +4,9 @@ using TemplateObjet.ParamsControl;
 
 namespace EditionsSpec.FactureTraCumulee
 {
-	public enum FactureTraCumuleeTitres { Normal, Variante1, Variante2, Variante3, Variante4 }
-	public enum FactureTraCumuleePrix { PVHT, CessionHT }
-	public enum FactureTraCumuleeTris { Date_Modele, Modele_Date }
+	public enum FactureTraCumuleeTitres { Normal, Variante1, Variante2, Variante3, Variante4, Facture, Avoir }
+	public enum FactureTraCumuleePrix { PVHT, CessionHT, AchatHTMagExpediteur, AchatHTMagDestinataire, VenteHTMagExpediteur, VenteHTMagDestinataire }
+	public enum FactureTraCumuleeTris { Date_Modele, Modele_Date, Bons_transfert, Modele, Marque_Modele, RFS_Modele, Marque_RFS_Modele, RFS_Marque_Modele }
 
 	/// <summary>
 	/// Options for a cumulative invoice of stock transfers, saved and reloaded as XML through
