@@ -140,7 +140,7 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Solde AU
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
 			Column.Type = ElementFieldType.NUMERIC;
@@ -157,7 +157,7 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Débits
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
 			Column.Type = ElementFieldType.NUMERIC;
@@ -169,7 +169,7 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Crédits
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
 			Column.Type = ElementFieldType.NUMERIC;
@@ -181,7 +181,7 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Solde AU
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.UID = "{SOLDE_FINAL}";
 			Column.Order = ColumnOrder++;

@@ -311,7 +311,7 @@ namespace EditionsSpec.Bons
 
             // Column order restarts at 0 because columns are numbered apart from levels.
             Order = 0;
-            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "RFS"), ElementFieldType.Unknown, VReportAgregatMode.None);
+            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "RFS"), ElementFieldType.Unknown, VReportAgregatMode.Invariant);
             Column.UID = "{RFS}";
             Column.ProvideTotal = false;
             ColumnsDesc.Add(Column);
@@ -323,7 +323,7 @@ namespace EditionsSpec.Bons
 
             if ((Params & ParamMvtEdition.Marque) > 0)
             {
-                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Marque"), ElementFieldType.Unknown, VReportAgregatMode.None);
+                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Marque"), ElementFieldType.Unknown, VReportAgregatMode.Invariant);
                 Column.UID = "{MARQUE}";
                 Column.ProvideTotal = false;
                 ColumnsDesc.Add(Column);
@@ -331,7 +331,7 @@ namespace EditionsSpec.Bons
                 query += ", " + GetMarque();
             }
 
-            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Modèle"), ElementFieldType.Unknown, VReportAgregatMode.None);
+            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Modèle"), ElementFieldType.Unknown, VReportAgregatMode.Invariant);
             Column.UID = "{NO_CRITMOD}";
             Column.NormalStyle.TextStyle = FontStyle.Bold;
             Column.ProvideTotal = false;
@@ -365,20 +365,20 @@ namespace EditionsSpec.Bons
 			GetOtherDatas(Culture, ref query, ref Order, ColumnsDesc);
 			// GetOtherDatas runs before this line, so any columns it adds come between the model
 			// column and the quantities.
-			Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Quantités"), ElementFieldType.Float, VReportAgregatMode.Sum);
+			Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Quantités"), ElementFieldType.Quantity, VReportAgregatMode.Sum);
 			ColumnsDesc.Add(Column);
 			// Quantities are broken down by size. Every per-size detail shares this UID, so the
 			// size sub-columns line up across the quantity and price columns.
 			Column.DetailsElement = new DetailParameter();
 			Column.DetailsElement.UID = "{bf3f6e05-8e02-4246-bee7-3e7713b55e17}";
 			Column.DetailsElement.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
-			Column.DetailsElement.Type = ElementFieldType.String;
+			Column.DetailsElement.Type = ElementFieldType.Texte;
 			query += ", "+GetTaille();
 			query += ", "+GetQte();
 
             // Hidden column. Its UID is used below: the per-size price lines only show when this
             // value equals 1.
-            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PM"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PM"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
 			Column.Visible = false;
 			ColumnsDesc.Add(Column);
             query += ", "+GetPM();
@@ -386,7 +386,7 @@ namespace EditionsSpec.Bons
 
 			if ((Params & ParamMvtEdition.PAOHT) > 0 && CanShowPA())
 			{
-				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PAHT\nUnitaire"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PAHT\nUnitaire"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
                
 				ColumnsDesc.Add(Column);
                 Column.ShowLineMultiColumnsCondition.IsActive = true;
@@ -397,16 +397,16 @@ namespace EditionsSpec.Bons
 				Column.DetailsElement = new DetailParameter();
 				Column.DetailsElement.UID = "{bf3f6e05-8e02-4246-bee7-3e7713b55e17}";
 				Column.DetailsElement.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
-				Column.DetailsElement.Type = ElementFieldType.String;
+				Column.DetailsElement.Type = ElementFieldType.Texte;
 				query += ", "+GetTaille();
 				query += ", "+GetPA();
 
-				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PAHT\nUnitaire"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PAHT\nUnitaire"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
 				// The three components match the three expressions appended below, in order:
 				// total, unit price, quantity. The formula gives the quantity-weighted mean unit
 				// price and falls back to the unit price when the quantity is 0 or null. Example:
 				// totals 30 over a quantity of 3 give 10.
-				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.Float) };
+				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Float) };
 				Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
 				Column.Composantes[0].RestrictAgregat();
 				Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;
@@ -422,7 +422,7 @@ namespace EditionsSpec.Bons
 			}
 			if ((Params & ParamMvtEdition.PVOHT) > 0)
 			{
-				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nUnitaire"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nUnitaire"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
 				Column.NormalStyle.TextStyle = FontStyle.Italic;
 				ColumnsDesc.Add(Column);
                 Column.ShowLineMultiColumnsCondition.IsActive = true;
@@ -433,14 +433,14 @@ namespace EditionsSpec.Bons
 				Column.DetailsElement = new DetailParameter();
 				Column.DetailsElement.UID = "{bf3f6e05-8e02-4246-bee7-3e7713b55e17}";
 				Column.DetailsElement.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
-				Column.DetailsElement.Type = ElementFieldType.String;
+				Column.DetailsElement.Type = ElementFieldType.Texte;
 				query += ", "+GetTaille();
 				query += ", "+GetPV();
 
-				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nUnitaire"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nUnitaire"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
 				Column.UID = "{PVU}";
 				Column.NormalStyle.TextStyle = FontStyle.Italic;
-				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.Float) };
+				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Float) };
 				Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
 				Column.Composantes[0].RestrictAgregat();
 				Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;
@@ -456,7 +456,7 @@ namespace EditionsSpec.Bons
 			}
             if ((Params & ParamMvtEdition.PVPromoOHT) > 0)
             {
-                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nPromo"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nPromo"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
                 Column.NormalStyle.TextStyle = FontStyle.Italic;
                 ColumnsDesc.Add(Column);
                 Column.ShowLineMultiColumnsCondition.IsActive = true;
@@ -467,14 +467,14 @@ namespace EditionsSpec.Bons
                 Column.DetailsElement = new DetailParameter();
                 Column.DetailsElement.UID = "{bf3f6e05-8e02-4246-bee7-3e7713b55e17}";
                 Column.DetailsElement.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
-                Column.DetailsElement.Type = ElementFieldType.String;
+                Column.DetailsElement.Type = ElementFieldType.Texte;
                 query += ", " + GetTaille();
                 query += ", " + GetPVS();
 
-                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nPromo"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.TotalMoyen);
+                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nPromo"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
                 Column.UID = "{PVS}";
                 Column.NormalStyle.TextStyle = FontStyle.Italic;
-                Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.Float) };
+                Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Float) };
                 Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
                 Column.Composantes[0].RestrictAgregat();
                 Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;
@@ -492,13 +492,13 @@ namespace EditionsSpec.Bons
             }
 			if ((Params & ParamMvtEdition.PANHT) > 0 && CanShowPA())
 			{
-				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PAHT\nTotal"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.Sum);
+				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PAHT\nTotal"), ElementFieldType.Money, VReportAgregatMode.Sum);
 				ColumnsDesc.Add(Column);
 				query += ", " + GetTPA();
 			}
 			if ((Params & ParamMvtEdition.PVNTTC) > 0)
 			{
-				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nTotal"), ElementFieldType.FloatImmediatStorage, VReportAgregatMode.Sum);
+				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nTotal"), ElementFieldType.Money, VReportAgregatMode.Sum);
 				Column.UID = "{PVTU}";
 				Column.NormalStyle.TextStyle = FontStyle.Italic;
 				ColumnsDesc.Add(Column);
@@ -511,7 +511,7 @@ namespace EditionsSpec.Bons
 				// 2.5. The components follow the four expressions below, in order.
 				Column = new ColumnParameter();
 				Column.Type = ElementFieldType.DerivatedFloat;
-                Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage), new ColumnComposanteParameter(ElementFieldType.FloatImmediatStorage) };
+                Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.Money), new ColumnComposanteParameter(ElementFieldType.Money), new ColumnComposanteParameter(ElementFieldType.Money), new ColumnComposanteParameter(ElementFieldType.Money) };
 				Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
 				Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;
                 Column.Composantes[2].AgregatMode = VReportAgregatMode.Sum;
@@ -582,7 +582,7 @@ namespace EditionsSpec.Bons
 		}
         protected virtual DataSetSorter GetSort()
         {
-            return new DataSetSorter(new DataSetSorter.Descriptor("", ReportSortOrder.Increasing));
+            return new DataSetSorter(new DataSetSorter.Descriptor("", ReportSortOrder.Ascending));
         }
         #region Events
         void Level_GetLibelle(ElementParameter Source, object Data, ref ElementParameter.ElementLib Libelle)

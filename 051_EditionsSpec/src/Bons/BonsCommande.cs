@@ -171,7 +171,7 @@ namespace EditionsSpec.Bons
         /// </summary>
         protected override DataSetSorter GetSort()
         {
-            return new DataSetSorter(new DataSetSorter.Descriptor("{NO_CRITMOD}", VReport.Constantes.ReportSortOrder.ASCENDING));
+            return new DataSetSorter(new DataSetSorter.Descriptor("{NO_CRITMOD}", VReport.Constantes.ReportSortOrder.Ascending));
         }
         #endregion
 
@@ -187,7 +187,7 @@ namespace EditionsSpec.Bons
 
         protected override void FinishCodeLigneLevel(LevelParameter level)
         {
-            level.Type = VReport.Constantes.ElementFieldType.Text;
+            level.Type = VReport.Constantes.ElementFieldType.Texte;
             level.GetLibelle += new ElementParameter.GetLibelleHandler(level_GetLibelle);
         }
 

@@ -161,7 +161,7 @@ namespace EditionsSpec.Bons
         }
         protected override DataSetSorter GetSort()
         {
-            return new DataSetSorter(new DataSetSorter.Descriptor("{NO_CRITMOD}", VReport.Constantes.ReportSortOrder.ASCENDING));
+            return new DataSetSorter(new DataSetSorter.Descriptor("{NO_CRITMOD}", VReport.Constantes.ReportSortOrder.Ascending));
         }
         #endregion
 
@@ -177,7 +177,7 @@ namespace EditionsSpec.Bons
 
         protected override void FinishCodeLigneLevel(LevelParameter level)
         {
-            level.Type = VReport.Constantes.ElementFieldType.Text;
+            level.Type = VReport.Constantes.ElementFieldType.Texte;
             level.GetLibelle += new ElementParameter.GetLibelleHandler(level_GetLibelle);
         }
 

@@ -225,7 +225,7 @@ namespace EditionsSpec.Bons
             string SqlExtraInfo = "";
             if (CanShowPA())
             {
-                ColumnParameter pahttaxe = NewColumn(Culture, ref Order, LoadPack.Translate(Culture, "PAHT Total"), VReport.Constantes.ElementFieldType.Numeric, VReport.Constantes.VReportAgregatMode.Sum);
+                ColumnParameter pahttaxe = NewColumn(Culture, ref Order, LoadPack.Translate(Culture, "PAHT Total"), VReport.Constantes.ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Sum);
                 pahttaxe.UID = "{PAHT_PR_TAXE}";
                 pahttaxe.Visible = false;
                 Edition.ColumnsDesc.Add(pahttaxe);
@@ -233,7 +233,7 @@ namespace EditionsSpec.Bons
                     SqlExtraInfo += ", d.PAC * " + GetQte();
                 else
                     SqlExtraInfo += ", d.PAD * " + GetQte();
-                ColumnParameter taux = NewColumn(Culture, ref Order, LoadPack.Translate(Culture, "Taxe"), VReport.Constantes.ElementFieldType.Numeric, VReport.Constantes.VReportAgregatMode.None);
+                ColumnParameter taux = NewColumn(Culture, ref Order, LoadPack.Translate(Culture, "Taxe"), VReport.Constantes.ElementFieldType.Percentage, VReport.Constantes.VReportAgregatMode.Invariant);
                 taux.UID = "{TAUX_TAXE}";
                 taux.Visible = false;
                 Edition.ColumnsDesc.Add(taux);

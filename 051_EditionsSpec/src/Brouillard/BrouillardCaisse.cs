@@ -347,98 +347,98 @@ namespace EditionsSpec.Brouillard
 
             // Each block of columns starts with a {REF.n} marker; d counts the block's columns and
             // is saved to its _nbCols field before being reset.
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.0}", LoadPack.Translate(RenderCulture, "Total par vendeur"), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.0}", LoadPack.Translate(RenderCulture, "Total par vendeur"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Rep. C.A."), "", "", ElementFieldType.Decimal, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Rep. C.A."), "", "", ElementFieldType.Decimal, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Nb. Tickets."), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Nb. Tickets."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Panier Moyen"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Panier Moyen"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Q. Vts"), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Q. Vts"), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Q. Retour"), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Q. Retour"), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Brut"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Brut"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Solde"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Solde"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remise"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remise"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Net"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Net"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
             _nbColsDetailsVendeur = d;
             d = 0;
 
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.1}", LoadPack.Translate(RenderCulture, "Débit"), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.1}", LoadPack.Translate(RenderCulture, "Débit"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Vd."), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Vd."), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Code"), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Code"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REDIM.1}", LoadPack.Translate(RenderCulture, "Référence"), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REDIM.1}", LoadPack.Translate(RenderCulture, "Référence"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Taille"), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Taille"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Qté."), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Qté."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Brut"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Brut"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Promo/Soldes"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Promo/Soldes"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remises"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remises"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Net"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "C.A. Net"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remise\nCaisse"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remise\nCaisse"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Mouvements\nCaisse"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Mouvements\nCaisse"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Montant"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Montant"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
             _nbColsDetailsBrouillard = d;
             d = 0;
 
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.2}", LoadPack.Translate(RenderCulture, "Z de caisse"), "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.2}", LoadPack.Translate(RenderCulture, "Z de caisse"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "  En +  "), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "  En +  "), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "  En -  "), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "  En -  "), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, ""), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, ""), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Montant"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Montant"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
             _nbColsTotalBrouillard = d;
             d = 0;
 
-            ColumnParameter param2 = new ColumnParameter(RenderCulture, i++, "{REF.3}", LoadPack.Translate(RenderCulture, "Document comptable"), "", "", ElementFieldType.Referent, VReportAgregatMode.NoAgregat);
+            ColumnParameter param2 = new ColumnParameter(RenderCulture, i++, "{REF.3}", LoadPack.Translate(RenderCulture, "Document comptable"), "", "", ElementFieldType.Reference, VReportAgregatMode.Invariant);
             d++;
             ColumnsDesc.Add(param2);
             // Fills the payment labels of the accounting summary from the reglement table.
             param2.LibRequest = "SELECT no_reglement, libelle, libelle FROM reglement";
             param2.TextTransformation = TextTransformations.Texte;
 
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Répartition"), "", "", ElementFieldType.Decimal, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Répartition"), "", "", ElementFieldType.Decimal, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Qté."), "", "", ElementFieldType.Int, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Qté."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Entrées"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Entrées"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Sorties"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Sorties"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Solde"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Solde"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remises en banque"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Remises en banque"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Différence"), "", "", ElementFieldType.Price, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Différence"), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
             // Marks the last column of the accounting block as a difference column.
             ColumnsDesc[ColumnsDesc.Count - 1].DataAreDiff = true;
             d++;
             _nbColsDocComptable = d;
 
             // Closing {REF.X} marker after the last block.
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.X}", "", "", "", ElementFieldType.String, VReportAgregatMode.NoAgregat));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.X}", "", "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
 
             BrouillardDataSet dataset = new BrouillardDataSet(BuildTraitment, SQLLink, this, RenderCulture);
             // One slot per column, sized after every column has been added.

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using RepGestionSQL;
 using System.Globalization;
-using InfosReaders.CalculsInfo;
 using LoadResources;
 using Filters;
 using TemplateObjet;
-using CalculsData;
 using DalvaFen;
 
 namespace EditionsSpec.Brouillard

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using RepGestionSQL;
-using InfosReaders.CalculsInfo;
 using LoadResources;
 using DalvaFen;
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using RepGestionSQL;
-using InfosReaders.CalculsInfo;
 using DalvaFen;
-using CalculsData;
 
 namespace EditionsSpec.Brouillard
 {

@@ -4,7 +4,6 @@ namespace EditionsSpec.Brouillard {
     using VReport;
     using VReport.ReportDatas;
     using System.Globalization;
-    using EditionEVT;
     using TemplateObjet.API;
     using DalvaFen;
     using LoadResources;

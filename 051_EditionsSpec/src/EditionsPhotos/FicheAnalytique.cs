@@ -195,22 +195,22 @@ namespace EditionsSpec.EditionsPhotos
             _ColumnsDescriber.PA
               = EasyCreateColumn(RenderCulture,
                                         "{1dec8db2-a658-4d51-ab9f-78f51f4cec13}",
-                                        VReportAgregatMode.DataMax);
+                                        VReportAgregatMode.Maximum);
 
             _ColumnsDescriber.PV
               = EasyCreateColumn(RenderCulture,
                                         "{9b4351b5-cd33-4393-8609-673e84c6427e}",
-                                        VReportAgregatMode.DataMax);
+                                        VReportAgregatMode.Maximum);
 
             _ColumnsDescriber.PVS
               = EasyCreateColumn(RenderCulture,
                                         "{10ad265d-db62-4938-b0b3-607010c43b9c}",
-                                        VReportAgregatMode.DataMax);
+                                        VReportAgregatMode.Maximum);
 
             // The size grid is a hidden text column with no aggregate. It carries
             // m.no_grille_taille so the formatter can look up labels in GrTailles.
             _ColumnsDescriber.GrTaille = new VReport.Configuration.ColumnParameter();
-            _ColumnsDescriber.GrTaille.CreateNoFormulaColumns(ElementFieldType.Text, VReportAgregatMode.None);
+            _ColumnsDescriber.GrTaille.CreateNoFormulaColumns(ElementFieldType.Texte, VReportAgregatMode.Invariant);
             _ColumnsDescriber.GrTaille.Visible = false;
 
             _ColumnsDescriber.Stocks

@@ -108,7 +108,7 @@ namespace EditionsSpec.EditionsPhotos
 			// This applies to all columns for this line.
 			if(Data.Level == BaseDataSet.Report.LevelsDesc.Count)
 			{
-				ElementFieldType SaveType = ElementFieldType.Normal;
+				ElementFieldType SaveType = ElementFieldType.Texte;
 				int TypeLigne = System.Convert.ToInt32(Data.Key);
 
 				if((TypeLigne & 2) == 2)

@@ -75,22 +75,22 @@ namespace EditionsSpec.EditionsPhotos
 
             // Création des colonnes.
             _ColumnsDescriber.RFS             = this.EasyCreateColumn(RenderCulture, "{c89dca8f-b44e-46be-ac46-c83b59352965}", "{6a587953-0832-40a8-bf1f-cd2d1f952d24}");
-            _ColumnsDescriber.Collection      = this.EasyCreateColumn(RenderCulture, "{a28ab520-f3c7-4cfe-9e05-06479a77083e}", "{5916878b-5593-41d1-9cf5-589133281133}", VReportAgregatMode.Concat);
+            _ColumnsDescriber.Collection      = this.EasyCreateColumn(RenderCulture, "{a28ab520-f3c7-4cfe-9e05-06479a77083e}", "{5916878b-5593-41d1-9cf5-589133281133}", VReportAgregatMode.List);
             _ColumnsDescriber.Marque          = this.EasyCreateColumn(RenderCulture, "{d5ec042c-e1fe-4d17-aa07-f356643aed6d}", "{d0285783-41e2-48af-b597-f87634facd44}");
-            _ColumnsDescriber.Saison          = this.EasyCreateColumn(RenderCulture, "{f0855dea-2e44-484b-a5c3-ac14d38603bd}", "{723d69dd-1ff7-4ec7-a94a-137c2f585647}", VReportAgregatMode.Concat);
+            _ColumnsDescriber.Saison          = this.EasyCreateColumn(RenderCulture, "{f0855dea-2e44-484b-a5c3-ac14d38603bd}", "{723d69dd-1ff7-4ec7-a94a-137c2f585647}", VReportAgregatMode.List);
             _ColumnsDescriber.Categorie1      = this.EasyCreateColumn(RenderCulture, "{c0c10f6e-1cfb-4841-943b-f1aee1d58d55}", "{9e798faf-48c1-4c51-aa79-facd63a094b7}");
             _ColumnsDescriber.Categorie2      = this.EasyCreateColumn(RenderCulture, "{5c7af48a-3dde-4d10-8252-51a26c4c062a}", "{d8db105a-9127-4644-b9f1-95cb375a98c4}");
             _ColumnsDescriber.Categorie3      = this.EasyCreateColumn(RenderCulture, "{fce0c47e-1cfb-4f11-a7d8-d7d0c4240a74}", "{56e1caae-d2b7-4565-8b41-92b6e85d85c6}");
             _ColumnsDescriber.Categorie4      = this.EasyCreateColumn(RenderCulture, "{73495368-4b9f-4765-85ef-7f14b39b47e9}", "{c8e55bb2-9de4-4597-bafa-61c377887193}");
-            _ColumnsDescriber.Criteres        = this.EasyCreateColumn(RenderCulture, "{9a3f05c0-389a-45e6-be45-ca2c9b3f42cf}", "{80963c1c-55ca-4ea0-afb9-40e8de8be9c4}", VReportAgregatMode.Concat);
+            _ColumnsDescriber.Criteres        = this.EasyCreateColumn(RenderCulture, "{9a3f05c0-389a-45e6-be45-ca2c9b3f42cf}", "{80963c1c-55ca-4ea0-afb9-40e8de8be9c4}", VReportAgregatMode.List);
             _ColumnsDescriber.CodeModele      = this.EasyCreateColumn(RenderCulture, "{2d3e92f7-a98b-43f0-ba2a-88ceb3d1d0ef}", "{709f9489-2387-488f-a89c-db3968fb867b}");
             _ColumnsDescriber.LibelleModele   = this.EasyCreateColumn(RenderCulture, "{2d3e92f7-a98b-43f0-ba2a-88ceb3d1d0ef}", "{839b52a3-f601-4232-8675-25fe31f89590}");
-            _ColumnsDescriber.Themes          = this.EasyCreateColumn(RenderCulture, "{2e880bfa-cf3d-41f4-aa75-33b51dd5dfb3}", "{bc43cc34-1842-4a8f-a5e9-7c955c48c186}", VReportAgregatMode.Concat);
+            _ColumnsDescriber.Themes          = this.EasyCreateColumn(RenderCulture, "{2e880bfa-cf3d-41f4-aa75-33b51dd5dfb3}", "{bc43cc34-1842-4a8f-a5e9-7c955c48c186}", VReportAgregatMode.List);
             _ColumnsDescriber.Photo           = this.EasyCreateColumn(RenderCulture, "{f1636086-1128-41be-8211-2c614b4ac796}", (string)null);
             _ColumnsDescriber.PA              = this.EasyCreateColumn(RenderCulture, "{1dec8db2-a658-4d51-ab9f-78f51f4cec13}", VReportAgregatMode.Compute);
             _ColumnsDescriber.PV              = this.EasyCreateColumn(RenderCulture, "{9b4351b5-cd33-4393-8609-673e84c6427e}", VReportAgregatMode.Compute);
             _ColumnsDescriber.PVS             = this.EasyCreateColumn(RenderCulture, "{10ad265d-db62-4938-b0b3-607010c43b9c}", VReportAgregatMode.Compute);
-            _ColumnsDescriber.Taille          = this.EasyCreateColumn(RenderCulture, "{e6aba08d-ab2e-4949-9627-bd06008bd7b5}", "{66503acd-cca1-41a2-9fef-5db2ecf41a03}", VReportAgregatMode.None);
+            _ColumnsDescriber.Taille          = this.EasyCreateColumn(RenderCulture, "{e6aba08d-ab2e-4949-9627-bd06008bd7b5}", "{66503acd-cca1-41a2-9fef-5db2ecf41a03}", VReportAgregatMode.Invariant);
             // Sizes are shown in upper case whatever their stored case.
             _ColumnsDescriber.Taille.TextTransformation = TextTransformations.TEXT_TRANSF_UPPERCASE;
             _ColumnsDescriber.EAN13           = this.EasyCreateColumn(RenderCulture, "{b58fc05d-5cce-4f40-9fa2-76524aaec39c}", VReportAgregatMode.First);

@@ -509,15 +509,15 @@ namespace EditionsSpec.Etiquettes
                     level = new EMEditionLevel("{ETIQ_NO_LIGNE}");
                     report.Parametres.Levels.Add(level);
                     report.Parametres.Columns.Add(new EMEditionColumn("{ETIQ_CODE_ENTETE}"));
-                    report.Parametres.Columns[report.Parametres.Columns.Count - 1].Agregate = VReportAgregatMode.None;
+                    report.Parametres.Columns[report.Parametres.Columns.Count - 1].Agregate = VReportAgregatMode.Invariant;
                     report.Parametres.Columns.Add(new EMEditionColumn("{ETIQ_CODE_LIGNE}"));
-                    report.Parametres.Columns[report.Parametres.Columns.Count - 1].Agregate = VReportAgregatMode.None;
+                    report.Parametres.Columns[report.Parametres.Columns.Count - 1].Agregate = VReportAgregatMode.Invariant;
                 }
                 //
                 // Ajoute la clef des articles sous couvert d'un intercalaire pour les boutiques...
                 //
                 report.Parametres.Columns.Add(new EMEditionColumn("NO_ENTETE"));
-                report.Parametres.Columns[report.Parametres.Columns.Count - 1].Agregate = VReportAgregatMode.None;
+                report.Parametres.Columns[report.Parametres.Columns.Count - 1].Agregate = VReportAgregatMode.Invariant;
             }
             //
             // Ajoute le séparateur
@@ -685,7 +685,7 @@ namespace EditionsSpec.Etiquettes
                     {
                         EMEditionColumn col = new EMEditionColumn(Fld.FieldUID);
                         col.Relevance = DataRelevance.UserDefine;
-                        col.Agregate = VReportAgregatMode.None;
+                        col.Agregate = VReportAgregatMode.Invariant;
                         col.UID_LibRetriever = Fld.FieldUIDLibs;
                         col.LibFormat = Fld.LibFormat;
                         col.TTransform = Fld.TextTransformation;
@@ -724,12 +724,12 @@ namespace EditionsSpec.Etiquettes
                 EMEditionColumn col = new EMEditionColumn("{5f546330-d907-4227-9ba5-1980110f9a88}");  // taille
                 col.UID_LibRetriever = "{22126d71-45fd-4a7b-a175-e45c15d9afc4}";
                 col.Relevance = DataRelevance.UserDefine;
-                col.Agregate = VReportAgregatMode.None;
+                col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
                 col = new EMEditionColumn("{15e2e0de-7562-40b4-a1c2-85ad5ead2109}");  // libellé,référence,code_couleur,libellé couleur
                 col.Relevance = DataRelevance.UserDefine;
                 col.UID_LibRetriever = "{97a8d72b-979b-4cc0-9110-2aa6dafe3b2c}";
-                col.Agregate = VReportAgregatMode.None;
+                col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
             }
             else if (attributes.EtiquetteType == TypeEtiquette.Client)
@@ -770,25 +770,25 @@ namespace EditionsSpec.Etiquettes
                 //
 				EMEditionColumn col = new EMEditionColumn("{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}");    // Titre+nom+prenom+SocInd
                 col.Relevance = DataRelevance.UserDefine;
-                col.Agregate = VReportAgregatMode.None;
+                col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
                 col = new EMEditionColumn("{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}");
                 col.Relevance = DataRelevance.UserDefine;
-                col.Agregate = VReportAgregatMode.None;
+                col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
             }
             if (tri != null)
             {
                 // Ajoute le champs de tri
                 tri.UID = "{ETIQ_SORT}";
-                tri.Type = ElementFieldType.Code;
+                tri.Type = ElementFieldType.CodeBon;
                 EMCollection.Add(tri);
                 //
                 // Ajoute la colonne à la selection
                 //
                 EMEditionColumn col = new EMEditionColumn("{ETIQ_SORT}");
                 col.Relevance = DataRelevance.UserDefine;
-                col.Agregate = VReportAgregatMode.None;
+                col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
                 //
                 // Donne les critères de tri à la bdd ! 

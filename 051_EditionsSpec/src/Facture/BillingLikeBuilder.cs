@@ -503,15 +503,15 @@ namespace EditionsSpec.Facture
 
             // Niveau
             int IColIndex = 0;
-            LevelsDesc.Add(new LevelParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("No."), "", "", ElementFieldType.Text));
-            LevelsDesc.Add(new LevelParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("No. Ligne"), "", "", ElementFieldType.Text));
+            LevelsDesc.Add(new LevelParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("No."), "", "", ElementFieldType.Texte));
+            LevelsDesc.Add(new LevelParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("No. Ligne"), "", "", ElementFieldType.Texte));
 
             // Column indexes restart at 0; they are separate from the two level indexes above.
             IColIndex = 0;
             // Colonne
             if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
             {
-                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Picture, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.Invariant));
                 string Int_FixedSize = null;
                 switch (OptionsFactures.TypePhoto)
                 {
@@ -522,23 +522,23 @@ namespace EditionsSpec.Facture
                 // four for small ones. Any other photo type leaves the width unfixed.
                 ColumnsDesc[ColumnsDesc.Count - 1].FixedSizeTo = Int_FixedSize;
             }
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.Text, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant));
             ColumnsDesc[ColumnsDesc.Count - 1].NormalStyle.TextStyle |= FontStyle.Bold;
             // Designation gets the free width; this is set before the increment so it takes the
             // Designation index.
             AutoSizeableColumn = IColIndex;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.Text, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.Percent, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.Percentage, VReport.Constantes.VReportAgregatMode.Invariant));
             if (OptionsFactures.UseTTC)
-                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.CurrencyWithSupSymbole, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Invariant));
             else
-                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.CurrencyWithSupSymbole, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Invariant));
 
-                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Qté."), "", "", ElementFieldType.Int, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Qté."), "", "", ElementFieldType.Quantity, VReport.Constantes.VReportAgregatMode.Invariant));
             if (OptionsFactures.UseTTC)
-                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Montant TTC."), "", LoadPack.Translate("Montant toutes taxes comprises"), ElementFieldType.CurrencyWithSupSymbole, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Montant TTC."), "", LoadPack.Translate("Montant toutes taxes comprises"), ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Invariant));
             else
-                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Montant HT."), "", LoadPack.Translate("Montant hors taxes"), ElementFieldType.CurrencyWithSupSymbole, VReport.Constantes.VReportAgregatMode.AgregateToPrint));
+                ColumnsDesc.Add(new ColumnParameter(RenderCulture, IColIndex++, "", LoadPack.Translate("Montant HT."), "", LoadPack.Translate("Montant hors taxes"), ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Invariant));
 
             BuildTraitment.Stats.CurrentNbMade++;
             VReport.ReportDatas.DataSet DataReturn = new VReport.ReportDatas.DataSet(BuildTraitment, SQLLink, this, RenderCulture);

@@ -1086,7 +1086,7 @@ namespace EditionsSpec.Facture
 			NbColumn = 0;
 			if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
 			{
-				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.IMAGE | ElementFieldType.DESIGN, VReportAgregatMode.NONE));
+				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Image | ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
 				string FixedSize = null;
 				switch (OptionsFactures.TypePhoto)
 				{
@@ -1096,26 +1096,26 @@ namespace EditionsSpec.Facture
 				// A sample width sets the photo column size; other photo sizes leave it free.
 				ColumnsDesc[ColumnsDesc.Count - 1].FixedSizeTo = FixedSize;
 			}
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.DESIGN, VReportAgregatMode.NONE));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].NormalStyle.TextStyle |= FontStyle.Bold;
 			if (UserParams.GetBool("FacturesC_RFS"))
 			{
-				VReport.Configuration.ColumnParameter Item = new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Rayon"), "", "", ElementFieldType.NONE, VReportAgregatMode.NONE);
+				VReport.Configuration.ColumnParameter Item = new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Rayon"), "", "", ElementFieldType.NONE, VReportAgregatMode.Invariant);
 				Item.LibRequest = "SELECT no_sous_famille::varchar, '', CONCAT(code_rfs::varchar, CONCAT(' - '::varchar, libelle::varchar)::varchar) FROM sous_famille";
 				ColumnsDesc.Add(Item);
 			}
 			// The description column is the one widened to fill the page; it must be set before
 			// NbColumn moves past it.
 			AutoSizeableColumn = NbColumn;
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.DESIGN, VReportAgregatMode.NONE));
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.NUMERIC, VReportAgregatMode.NONE));
-			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
-			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.Percentage, VReportAgregatMode.Invariant));
+			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
+			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].ClearZeros = false;
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Qté."), "", "", ElementFieldType.INTEGRE, VReportAgregatMode.NONE));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Qté."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].ClearZeros = false;
-			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant TTC."), "", LoadPack.Translate("Montant toutes taxes comprises"), ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
-			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant HT."), "", LoadPack.Translate("Montant hors taxes"), ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
+			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant TTC."), "", LoadPack.Translate("Montant toutes taxes comprises"), ElementFieldType.Money, VReportAgregatMode.Invariant));
+			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant HT."), "", LoadPack.Translate("Montant hors taxes"), ElementFieldType.Money, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].ClearZeros = false;
 
 			#endregion

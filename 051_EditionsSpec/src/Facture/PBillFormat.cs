@@ -294,7 +294,7 @@ namespace EditionsSpec.Facture
             string aMonnaieDescription = LoadResources.LoadPack.StringLangFormat(this.ReportDataSet.RenderCulture, _CurrentFacture.FactureMonnaieDescription, TemplateObjet.API.FormatString.Style(_CurrentFacture.MonnaieDeviseLibelle));
             aMonnaieDescription += "\n";
 
-            if (_CurrentFacture.ExiDateShow == Facture.ExiDateVisibility.Yes ||
+            if (_CurrentFacture.ExiDateShow == Facture.ExiDateVisibility.Always ||
                (_CurrentFacture.ExiDateShow == Facture.ExiDateVisibility.IfAmount && _CurrentFacture.NetAPayer > 0) )
             {
                 if (_CurrentFacture.ExiDateTypeName == null || _CurrentFacture.ExiDateTypeName == "")

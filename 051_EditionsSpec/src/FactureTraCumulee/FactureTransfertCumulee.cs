@@ -80,7 +80,7 @@ namespace EditionsSpec.FactureTraCumulee
 
 		private void _Constr_Col_CodeLigne(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
-			this.ColumnsDesc.Add(new ColumnParameter(RenderCulture, Ordre++, "{CODE_LIGNE}", LoadPack.Translate(RenderCulture, "Lg. trsf."), LoadPack.Translate(RenderCulture, "Code de la ligne du bon de transfert"), "", ElementFieldType.Code));
+			this.ColumnsDesc.Add(new ColumnParameter(RenderCulture, Ordre++, "{CODE_LIGNE}", LoadPack.Translate(RenderCulture, "Lg. trsf."), LoadPack.Translate(RenderCulture, "Code de la ligne du bon de transfert"), "", ElementFieldType.CodeBon));
 			sqlQuery.Append("l.code_ligne, ");
 		}
 		private void _Constr_Col_Date(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
@@ -414,12 +414,12 @@ namespace EditionsSpec.FactureTraCumulee
 			string qte, prixüaffichage, prix;
 
 			// 3) Colonnes de l'état «final»
-			cp = new ColumnParameter(RenderCulture, i++, "{TAUX_TAXE}", LoadPack.Translate("Taxes"), "", "", ElementFieldType.Float, VReportAgregatMode.None);
+			cp = new ColumnParameter(RenderCulture, i++, "{TAUX_TAXE}", LoadPack.Translate("Taxes"), "", "", ElementFieldType.Percentage, VReportAgregatMode.Invariant);
 			cp.Visible = false;
 			this.ColumnsDesc.Add(cp);
 			sqlQuery.Append("d.taxed1, ");
 
-			cp = new ColumnParameter(RenderCulture, i++, "{QTY}", LoadPack.Translate(RenderCulture, "Qté."), LoadPack.Translate(RenderCulture, "Quantité"), "", ElementFieldType.Integer, VReportAgregatMode.Sum);
+			cp = new ColumnParameter(RenderCulture, i++, "{QTY}", LoadPack.Translate(RenderCulture, "Qté."), LoadPack.Translate(RenderCulture, "Quantité"), "", ElementFieldType.Quantity, VReportAgregatMode.Sum);
 			this.ColumnsDesc.Add(cp);
 
 			if (this.FactureOptions.DetailTaille)
@@ -431,7 +431,7 @@ namespace EditionsSpec.FactureTraCumulee
 				cp.DetailsElement = new DetailParameter();
 				cp.DetailsElement.UID = "{bf3f6e05-8e02-4246-bee7-3e7713b55e17}";
 				cp.DetailsElement.Title[RenderCulture] = LoadPack.Translate(RenderCulture, "Taille");
-				cp.DetailsElement.Type = ElementFieldType.String;
+				cp.DetailsElement.Type = ElementFieldType.Texte;
 				// The size order is selected before qte, so the QTY column can be split per size
 				// as sub-columns.
 				sqlQuery.Append("lt.ordre, ");
@@ -473,7 +473,7 @@ namespace EditionsSpec.FactureTraCumulee
 			}
 			// Distinct is used for the aggregate, so the unit price is not summed across grouped
 			// lines.
-			cp = new ColumnParameter(RenderCulture, i++, "", prixüaffichage, prixüaffichage, "", ElementFieldType.Decimal, VReportAgregatMode.Distinct);
+			cp = new ColumnParameter(RenderCulture, i++, "", prixüaffichage, prixüaffichage, "", ElementFieldType.Decimal, VReportAgregatMode.Invariant);
 			this.ColumnsDesc.Add(cp);
 			switch (this.FactureOptions.MethodPrix)
 			{

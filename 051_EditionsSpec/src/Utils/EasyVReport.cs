@@ -89,7 +89,7 @@ namespace EditionsSpec.Utils
 
 		protected ColumnParameter EasyCreateColumn (CultureInfo RenderCulture, string ElementUID, string ElementLibUID)
 			{
-			return EasyCreateColumn(RenderCulture, ElementUID, ElementLibUID, VReportAgregatMode.vrAgregatNo);
+			return EasyCreateColumn(RenderCulture, ElementUID, ElementLibUID, VReportAgregatMode.Invariant);
 			}
 
 		protected ColumnParameter EasyCreateColumn(CultureInfo RenderCulture, string ElementUID, VReportAgregatMode Aggregat)
