@@ -63,7 +63,7 @@ namespace solreVo
 
                 //--> Création du rapport d'activité
                 LogWriter journal;
-                Replication.Instructions instructions;
+                Instructions instructions;
                 NoReturns rsNo;
                 string no_log;
 
@@ -76,7 +76,7 @@ namespace solreVo
                 ControlCollection();
 
                 journal = new LogWriter(LoadPack.Translate("Résultat de traitement"), TypeLogApplicatif.InformationPlus);
-                journal.Add(LoadPack.Translate("Rapport des travaux de fin de saisons..."), Typeligne.Text);
+                journal.Add(LoadPack.Translate("Rapport des travaux de fin de saisons..."), Typeligne.Information);
 
                 // The header is replicated first so that its internal number can be read back.
                 // Every later report line is attached to that number through no_log.
@@ -116,7 +116,7 @@ namespace solreVo
                     // phase can produce no instruction at all.
                     List<InstructionsTable> instructionsTable = _CalCulQuarantaine(new SqlDirectConnection(_RepEnvironment.Daemon.SqlPool, SqlConnection), _RepEnvironment.UserParams, phase);
 
-                    Replication.Instructions instructionsQuarantaine = new Replication.Instructions();
+                    Instructions instructionsQuarantaine = new Instructions();
 
                     foreach (InstructionsTable instructionTable in instructionsTable)
                         instructionsQuarantaine.Add(instructionTable.InstructionsWrite(Traitment, SqlConnection));
@@ -419,7 +419,7 @@ namespace solreVo
                         SendToReplicateur(Traitment, instr);
 
                         // --> envoi du journal
-                        instructions = new Replication.Instructions();
+                        instructions = new Instructions();
                         journal.InsertLigne(instructions, no_log);
                         SendToReplicateur(Traitment, instructions);
 
@@ -446,7 +446,7 @@ namespace solreVo
                 }
 
                 if (TexteComDel.Length > 0)
-                    journal.Add(TexteComDel.ToString(), Typeligne.Text);
+                    journal.Add(TexteComDel.ToString(), Typeligne.Information);
 
                 foreach (KeyValuePair<long, SupressionCollection> Item in RecColDel)
                 {
@@ -460,7 +460,7 @@ namespace solreVo
                 }
 
                 if (TexteRecDel.Length > 0)
-                    journal.Add(TexteRecDel.ToString(), Typeligne.Text);
+                    journal.Add(TexteRecDel.ToString(), Typeligne.Information);
 
                 foreach (KeyValuePair<long, SupressionCollection> Item in TraColDel)
                 {
@@ -474,7 +474,7 @@ namespace solreVo
                 }
 
                 if (TexteTraDel.Length > 0)
-                    journal.Add(TexteTraDel.ToString(), Typeligne.Text);
+                    journal.Add(TexteTraDel.ToString(), Typeligne.Information);
 
                 // Count lines are added only for non-zero totals, so an empty season produces just
                 // the header and the collection paragraphs.
@@ -500,7 +500,7 @@ namespace solreVo
                     journal.Add(LoadPack.StringFormat("{0} entrées de comptes clients ont été supprimées.", nb_compte_del.ToString()));
 
                 // --> envoi du rapport
-                instructions = new Replication.Instructions();
+                instructions = new Instructions();
                 // The summary is inserted under the same no_log as the header, so it reads as the
                 // end of one report.
                 journal.InsertLigne(instructions, no_log);
@@ -648,7 +648,7 @@ namespace solreVo
 
                         // Packs
                         Listqueries.Add(new InstructionsTable("si_colis", "date_recu", _WorkDate));
-                        Listqueries.Add(new InstructionsTable("si_entcdecli", string.Format("date_cde < '{0}' AND (si_entcdecli.etat = '{1}' OR si_entcdecli.etat = '{2}')", StringSQL.FormatSQLDateTime(_WorkDate), (int)PackState.CommandeEnttentePremierColis, (int)PackState.CommandeColisManquant)));
+                        Listqueries.Add(new InstructionsTable("si_entcdecli", string.Format("date_cde < '{0}' AND (si_entcdecli.etat = '{1}' OR si_entcdecli.etat = '{2}')", StringSQL.FormatSQLDateTime(_WorkDate), (int)CdeClientState.MiseEnAttente, (int)CdeClientState.PartiellementEnvoyee)));
 
                         // Barres
                         Listqueries.Add(new InstructionsTable("entplan", "no_collection", _DonneeTFS.ListeDesCollection));
@@ -807,7 +807,7 @@ namespace solreVo
                         foreach (DescriptionRelation DR in _RepEnvironment.Daemon.SqlPool.BaseSchema.ReturnObject("critmod").RelationDescendante)
                         {
                             StringBuilder table = new StringBuilder();
-                            if (DR.ForeignTable[0] != '_' && (DR.TypeDelete == ActionRule.ModelOnly || DR.TypeDelete == ActionRule.SetNull))
+                            if (DR.ForeignTable[0] != '_' && (DR.TypeDelete == ActionRule.Restrict || DR.TypeDelete == ActionRule.SetToNull))
                             {
                                 // lotcomposant is never treated as a reference that keeps a
                                 // critmod.
@@ -998,7 +998,7 @@ namespace solreVo
             int i = 0;
             foreach (DescriptionRelation dr in _RepEnvironment.Daemon.SqlPool.BaseSchema.ReturnObject("article").RelationDescendante)
             {
-                if (dr.ForeignTable[0] != '_' && (dr.TypeDelete == ActionRule.ModelOnly || dr.TypeDelete == ActionRule.SetNull))
+                if (dr.ForeignTable[0] != '_' && (dr.TypeDelete == ActionRule.Restrict || dr.TypeDelete == ActionRule.SetToNull))
                 {
                     if (i != 0)
                         query.Append(" UNION ");

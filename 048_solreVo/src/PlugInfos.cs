@@ -19,7 +19,7 @@ namespace solreVo
                                                       typeof(TacheTFS),
                                                       "CleanBase.CleanOptions, CleanBase",
                                                       LoadPack.Translate("Historiques"), 
-                                                      new CSTRights[] { CSTRights.CST_Rights_CleanBase }) };
+                                                      new CSTRights[] { CSTRights.Admin_TFS }) };
       }
    }
 }

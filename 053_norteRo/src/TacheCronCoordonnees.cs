@@ -91,7 +91,7 @@ namespace norteRo
 
             // Removes the trailing ", "; when nothing was located this cuts the end of the header
             // text instead.
-            log.Add(display.Remove(display.Length - 2, 2).ToString(), Typeligne.Normal);
+            log.Add(display.Remove(display.Length - 2, 2).ToString(), Typeligne.Information);
             // The log is written only together with updates; if no town was located, the logged
             // failures are not saved.
             if (listIns.Count > 0)
