@@ -129,7 +129,7 @@ namespace valsaNo
                                 break;
                         }
 
-                        instructions.Add(new InstructionUpdate(t, new Field("compta", true), l[1]));
+                        instructions.Add(new InstructionUpdate(t, new Field[] { new Field("compta", true) }, l[1]));
                     }
                     // Entries are flagged as posted only after the file has been sent. If writing
                     // or sending fails, nothing is flagged, so the same entries are exported again

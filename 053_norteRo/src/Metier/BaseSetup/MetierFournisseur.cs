@@ -477,7 +477,7 @@ namespace norteRo.Metier.BaseSetup
                 // insert into the supplier's no_marque row, identified by its MagicNumber.
                 if (_Fournisseur["no_marque"] == null)
                   _Fournisseur.EvConstructionInstructions += (sender, e) =>                  
-                      e.Instructions.Add(new InsUpdateMagic("fournisseur", ((InstructionIU)CMarque.Instruction).Fields.ReturnObject("no_marque") , _Fournisseur.MagicNumber));
+                      e.Instructions.Add(new InsUpdateMagic("fournisseur", new Field[] { ((InstructionIU)CMarque.Instruction).Fields.ReturnObject("no_marque") }, _Fournisseur.MagicNumber));
             }
         }
 

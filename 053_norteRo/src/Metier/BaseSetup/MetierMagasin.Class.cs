@@ -928,12 +928,12 @@ namespace norteRo.Metier.BaseSetup
 			// Ajout de l'instruction MetierParametre
 			instructions.Add(new RepGestionBase.Replication.InstQuanrantaineWithCondition("params_magasin",
 				"no_magasin = {0}", Quarantaine,
-				new RepGestionBase.Replication.Field("no_magasin", No_Metier)));
+				new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("no_magasin", No_Metier) }));
 
 			// Ajout de l'instruction MetierParametre
 			instructions.Add(new RepGestionBase.Replication.InstQuanrantaineWithCondition("params_magasin_profil",
 				"no_magasin = {0}", Quarantaine,
-				new RepGestionBase.Replication.Field("no_magasin", No_Metier)));
+				new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("no_magasin", No_Metier) }));
 			
 			// On retourne la liste des instructions
 			return instructions;

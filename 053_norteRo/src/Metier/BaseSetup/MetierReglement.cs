@@ -285,13 +285,13 @@ namespace norteRo.Metier.BaseSetup
             Instructions Inst = new Instructions();
             foreach (string No_Reglement in No_Checks)
             {
-                InsUpdateMagic i = new InsUpdateMagic("reglement", new Field("remiseaveugle", "true"),
+                InsUpdateMagic i = new InsUpdateMagic("reglement", new Field[] { new Field("remiseaveugle", "true") },
                    No_Reglement);
                 Inst.Add(i);
             }
             foreach (string No_Reglement in No_NoChecks)
             {
-                InsUpdateMagic i = new InsUpdateMagic("reglement", new Field("remiseaveugle", "false"),
+                InsUpdateMagic i = new InsUpdateMagic("reglement", new Field[] { new Field("remiseaveugle", "false") },
                    No_Reglement);
                 Inst.Add(i);
             }

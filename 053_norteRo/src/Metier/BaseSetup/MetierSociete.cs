@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RepMetier;
 using RepGestionBase;
+using RepGestionBase.Replication;
 using DalvaFen;
 
 
