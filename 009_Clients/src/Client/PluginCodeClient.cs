@@ -5,7 +5,7 @@ using Listes;
 using LoadResources;
 using LectureCodeBarres;
 using PlugIns;
-using PlugIns.Addons.PluginComportement;
+using static PlugIns.Addons.PluginComportement;
 using System.Windows.Forms;
 using TemplateRecord;
 using TemplateObjet.API;
@@ -53,7 +53,7 @@ namespace Client
 						if(VueClients_Recherche_Contener.GetIfRecordValidated() )
 						{
 							QueVeuxTu.RetourClient Retour = new QueVeuxTu.RetourClient();
-							Retour.TypeInformation = QueVeuxTu.TypeInformation.Adherent;
+							Retour.TypeInformation = QueVeuxTu.TypeInformation.Client;
 							Retour.No_Membre = Convert.ToString(VueClients_Recherche_Contener.GetActiveReference());
 							_QueVeuxTu.Informations.Add(Retour);
 
