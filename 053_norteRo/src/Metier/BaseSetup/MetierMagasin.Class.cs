@@ -796,7 +796,7 @@ namespace norteRo.Metier.BaseSetup
 			RepGestionSQL.SQLDirectReader SQLReader
 				=
 				new RepGestionSQL.SQLDirectReader(Contexte.Pool,
-				RepGestionSQL.TypeQuery.SelectScalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
+				RepGestionSQL.TypeQuery.Scalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
 
 			//Ajout du traitement sur d'évènement de reception de données
 			SQLReader.DatasTraitment +=
@@ -890,7 +890,7 @@ namespace norteRo.Metier.BaseSetup
 			RepGestionSQL.SQLDirectReader SQLReader
 				=
 				new RepGestionSQL.SQLDirectReader(Contexte.Pool,
-				RepGestionSQL.TypeQuery.SelectScalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
+				RepGestionSQL.TypeQuery.Scalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
 
 			//Ajout du traitement sur d'évènement de reception de données
 			SQLReader.DatasTraitment +=

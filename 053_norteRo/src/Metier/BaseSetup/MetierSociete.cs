@@ -66,7 +66,7 @@ namespace norteRo.Metier.BaseSetup
                       // The log is sent with no priority and in parallel, and its return value is
                       // added to e.NoReturns for the caller.
                       e.NoReturns.Add(e.ContexteMetier.
-                        SendToReplicateur(InsLog, DalvaFen.Constantes.RepPriorities.LowPriority, DalvaFen.Constantes.JobTypes.Replication));
+                        SendToReplicateur(InsLog, DalvaFen.Constantes.RepPriorities.LowPriority, DalvaFen.Constantes.JobTypes.Replication, new string[0]));
                   }
 
               };
