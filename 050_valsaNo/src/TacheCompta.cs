@@ -33,13 +33,13 @@ namespace valsaNo
                     StreamWriter w = null;
                     // The writer encoding follows Configuration.UTF8. Otherwise the system ANSI
                     // code page from Encoding.Default is used.
-                    if (Configuration.UTF8)
+                    if (_Configuration.UTF8)
                         w = new StreamWriter(flux, false, Encoding.UTF8);
                     else
                         w = new StreamWriter(flux, false, Encoding.Default);
 
                     Data d = new Data();
-                    d.CronArgsCompta = Configuration;
+                    d.CronArgsCompta = _Configuration;
                     d.CronTraitment = CronTraitment;
                     d.Flux = w;
                     d.SqlConnection = SqlConnection;
@@ -62,7 +62,7 @@ namespace valsaNo
                         }
                         ExportJournal j = null;
 
-                        foreach (JournauxCompta jr in Configuration.ListJournaux)
+                        foreach (JournauxCompta jr in _Configuration.ListJournaux)
                         {
                             switch (jr)
                             {
@@ -99,14 +99,14 @@ namespace valsaNo
                     b.AppendLine(LoadPack.Translate("Le robot de tâches automatisées."));
                     b.AppendLine("</p>");
 
-                    String s = Configuration.EmailSubject;
+                    String s = _Configuration.EmailSubject;
                     // An empty subject falls back to the translated default. A null subject is
                     // passed on as it is.
                     if (s == "")
                         s = LoadPack.Translate("Exportation de données de comptabilité terminée");
                     // The attachment is named from the local time, so "Compta-20240131-235959.csv"
                     // is produced when the extension is "csv".
-                    SendFiles(CronTraitment, SqlConnection, Configuration.URL, Configuration.EmailAddress, NoProfil, "", s, b.ToString(), new String[] { flux }, new String[] { String.Format("Compta-{0:yyyyMMdd-HHmmss}.{1}", DateTime.Now, d.CronArgsCompta.Extension) }, false, false);
+                    SendFiles(CronTraitment, SqlConnection, _Configuration.URL, _Configuration.EmailAddress, NoProfil, "", s, b.ToString(), new String[] { flux }, new String[] { String.Format("Compta-{0:yyyyMMdd-HHmmss}.{1}", DateTime.Now, d.CronArgsCompta.Extension) }, false, false);
                     Instructions instructions = new Instructions();
 
                     // Each key is split on '-': the prefix picks the table to flag and the second
