@@ -417,7 +417,7 @@ namespace EditionsSpec.Brouillard
             ColumnsDesc.Add(param2);
             // Fills the payment labels of the accounting summary from the reglement table.
             param2.LibRequest = "SELECT no_reglement, libelle, libelle FROM reglement";
-            param2.TextTransformation = TextTransformations.Texte;
+            param2.TextTransformation = TextTransformations.None;
 
             ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Répartition"), "", "", ElementFieldType.Decimal, VReportAgregatMode.Invariant));
             d++;

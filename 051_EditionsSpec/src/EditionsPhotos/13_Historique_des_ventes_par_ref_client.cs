@@ -66,7 +66,7 @@ namespace EditionsSpec.EditionsPhotos
 			AddColumn(Report, Taille);
 			AddColumn(Report, EAN13);
 			// EAN13 is set to render as text.
-			if(EAN13 != null) EAN13.TextTransformation = TextTransformations.ToString;
+			if(EAN13 != null) EAN13.TextTransformation = TextTransformations.None;
 		}
 	}
 	

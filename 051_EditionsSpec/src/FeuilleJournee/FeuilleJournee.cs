@@ -103,24 +103,24 @@ namespace EditionsSpec.FeuilleJournee
 			int No = 0;
 			// The first two levels both read no_entvte (indexes 0 and 1): the outer one breaks the
 			// page, the inner one carries the totals under it.
-			LevelParameter LevelDesc = new LevelParameter(RenderCulture, No, "{DAY}", LoadPack.Translate("Journée"), "", "", ElementFieldType.vrString);
+			LevelParameter LevelDesc = new LevelParameter(RenderCulture, No, "{DAY}", LoadPack.Translate("Journée"), "", "", ElementFieldType.Texte);
 			LevelDesc.GetLibelle += level_GetLibelle;
 			LevelDesc.BreakPage = true;
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
-			LevelDesc = new LevelParameter(RenderCulture, No, "{DAY}", LoadPack.Translate("Journée"), "", "", ElementFieldType.vrString);
+			LevelDesc = new LevelParameter(RenderCulture, No, "{DAY}", LoadPack.Translate("Journée"), "", "", ElementFieldType.Texte);
 			LevelDesc.GetLibelle += level_GetLibelle;
 			LevelDesc.PositionTotal = PositionTotal.vrTotalBottomOf;
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
-			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DEB}", LoadPack.Translate("Débit"), "", "", ElementFieldType.vrInt64);
+			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DEB}", LoadPack.Translate("Débit"), "", "", ElementFieldType.Reference);
 			LevelDesc.PositionTotal = PositionTotal.vrTotalBottomOf;
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
-			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DET}", LoadPack.Translate("Détail vte."), "", "", ElementFieldType.vrInt64);
+			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DET}", LoadPack.Translate("Détail vte."), "", "", ElementFieldType.Reference);
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
@@ -132,21 +132,21 @@ namespace EditionsSpec.FeuilleJournee
 			_ColumnsDescriber.Marque = EasyCreateColumn(RenderCulture, "{d5ec042c-e1fe-4d17-aa07-f356643aed6d}", "{d0285783-41e2-48af-b597-f87634facd44}");
 			_ColumnsDescriber.RFS = EasyCreateColumn(RenderCulture, "{c89dca8f-b44e-46be-ac46-c83b59352965}", "{a4260d07-9418-4aa1-894c-3604a5bf440d}");
 			_ColumnsDescriber.Critere = EasyCreateColumn(RenderCulture, "{9a3f05c0-389a-45e6-be45-ca2c9b3f42cf}", "{6ea3523a-52cc-419f-9640-221114d3fea5}");
-			_ColumnsDescriber.Taille = EasyCreateColumn(RenderCulture, "{e6aba08d-ab2e-4949-9627-bd06008bd7b5}", "{66503acd-cca1-41a2-9fef-5db2ecf41a03}"); _ColumnsDescriber.Taille.TextTransformation = TextTransformations.vrtStyleCAPS;
-			_ColumnsDescriber.Qte = new ColumnParameter(RenderCulture, No++, "{QTY}", LoadPack.Translate("Qté."), "", "", ElementFieldType.vrInt32, VReportAgregatMode.Sum);
-			_ColumnsDescriber.Qte.CreateNoFormulaColumns(ElementFieldType.vrInt32, VReportAgregatMode.Sum);
-			_ColumnsDescriber.PrixTheorique = new ColumnParameter(RenderCulture, No++, "{PT}", LoadPack.Translate("PVThéo."), "", "", ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.PrixTheorique.CreateNoFormulaColumns(ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.PrixVente = new ColumnParameter(RenderCulture, No++, "{PV}", LoadPack.Translate("PVTTC."), "", "", ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.PrixVente.CreateNoFormulaColumns(ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.Ecart = new ColumnParameter(RenderCulture, No++, "{ECART}", LoadPack.Translate("Ecart"), "", "", ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.Ecart.CreateNoFormulaColumns(ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.NatureVente = new ColumnParameter(RenderCulture, No++, "{NATURE}", LoadPack.Translate("Nature"), "", "", ElementFieldType.vrTinyInt, VReportAgregatMode.Invariant);
-			_ColumnsDescriber.NatureVente.CreateNoFormulaColumns(ElementFieldType.vrTinyInt, VReportAgregatMode.Invariant); _ColumnsDescriber.NatureVente.EnumType = typeof(FeuilleJourneeTypeLigne);
-			_ColumnsDescriber.RemiseCaisse = new ColumnParameter(RenderCulture, No++, "{REM.C.}", LoadPack.Translate("Remise Caisse"), "", "", ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.RemiseCaisse.CreateNoFormulaColumns(ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.MontantReglement = new ColumnParameter(RenderCulture, No++, "{REG}", LoadPack.Translate("Reglement"), "", "", ElementFieldType.vrDouble, VReportAgregatMode.Sum);
-			_ColumnsDescriber.MontantReglement.CreateNoFormulaColumns(ElementFieldType.vrDouble, VReportAgregatMode.Sum);
+			_ColumnsDescriber.Taille = EasyCreateColumn(RenderCulture, "{e6aba08d-ab2e-4949-9627-bd06008bd7b5}", "{66503acd-cca1-41a2-9fef-5db2ecf41a03}"); _ColumnsDescriber.Taille.TextTransformation = TextTransformations.Upper;
+			_ColumnsDescriber.Qte = new ColumnParameter(RenderCulture, No++, "{QTY}", LoadPack.Translate("Qté."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Sum);
+			_ColumnsDescriber.Qte.CreateNoFormulaColumns(ElementFieldType.Quantity, VReportAgregatMode.Sum);
+			_ColumnsDescriber.PrixTheorique = new ColumnParameter(RenderCulture, No++, "{PT}", LoadPack.Translate("PVThéo."), "", "", ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.PrixTheorique.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.PrixVente = new ColumnParameter(RenderCulture, No++, "{PV}", LoadPack.Translate("PVTTC."), "", "", ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.PrixVente.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.Ecart = new ColumnParameter(RenderCulture, No++, "{ECART}", LoadPack.Translate("Ecart"), "", "", ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.Ecart.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.NatureVente = new ColumnParameter(RenderCulture, No++, "{NATURE}", LoadPack.Translate("Nature"), "", "", ElementFieldType.Enum, VReportAgregatMode.Invariant);
+			_ColumnsDescriber.NatureVente.CreateNoFormulaColumns(ElementFieldType.Enum, VReportAgregatMode.Invariant); _ColumnsDescriber.NatureVente.EnumType = typeof(FeuilleJourneeTypeLigne);
+			_ColumnsDescriber.RemiseCaisse = new ColumnParameter(RenderCulture, No++, "{REM.C.}", LoadPack.Translate("Remise Caisse"), "", "", ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.RemiseCaisse.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.MontantReglement = new ColumnParameter(RenderCulture, No++, "{REG}", LoadPack.Translate("Reglement"), "", "", ElementFieldType.Money, VReportAgregatMode.Sum);
+			_ColumnsDescriber.MontantReglement.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			// Fin du remplissage
 
 			_ColumnsDescriber.AddToReport(this);

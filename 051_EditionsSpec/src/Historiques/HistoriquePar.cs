@@ -157,7 +157,7 @@ namespace EditionsSpec.Historiques
 
 			int iIndex = 0;
 			LevelParameter level = this.EasyCreateLevel( RenderCulture, AttChoixPat.UID, AttChoixPat.LibUID );
-			level.TextTransformation = TextTransformations.ToUpperCase;
+			level.TextTransformation = TextTransformations.Upper;
 			level.BreakPage = true;
 			// DataIndex 0, 1 and 2 match the first three slots of each row built by
 			// HistoCalculParDate.GenerateDataSet: the reference, the section, then the detail

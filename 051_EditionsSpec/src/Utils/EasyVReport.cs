@@ -115,7 +115,7 @@ namespace EditionsSpec.Utils
 			ColumnDesc.RenderCulture = RenderCulture;
 			ColumnDesc.Visible = HaveRightsFor(Element.UID);
 
-            if (ColumnDesc.Type == ElementFieldType.vrString && ElementLibUID != null && ElementLibUID != "")
+            if (ColumnDesc.Type == ElementFieldType.Texte && ElementLibUID != null && ElementLibUID != "")
 				ColumnDesc.LibRequest = EasyFindLibRequest(Element, ElementLibUID, true);
 
 			return ColumnDesc;
@@ -137,7 +137,7 @@ namespace EditionsSpec.Utils
 			ColumnDesc.RenderCulture = RenderCulture;
 			ColumnDesc.Visible = HaveRightsFor(Element.UID);
 
-			if (ColumnDesc.Type == ElementFieldType.vrString && ElementLibUID != null && ElementLibUID != "")
+			if (ColumnDesc.Type == ElementFieldType.Texte && ElementLibUID != null && ElementLibUID != "")
 				ColumnDesc.LibRequest = EasyFindLibRequest(Element, ElementLibUID, true);
 
 			return ColumnDesc;
@@ -156,7 +156,7 @@ namespace EditionsSpec.Utils
 			ColumnDesc.Type = Element.Type;
 			ColumnDesc.Visible = HaveRightsFor(Element.UID);
 
-			if (ColumnDesc.Type == ElementFieldType.vrString && ElementLibUID != null && ElementLibUID != "")
+			if (ColumnDesc.Type == ElementFieldType.Texte && ElementLibUID != null && ElementLibUID != "")
 				ColumnDesc.LibRequest = EasyFindLibRequest(Element, ElementLibUID, true);
 
 			return ColumnDesc;
