@@ -118,7 +118,7 @@ namespace EditionsSpec.BalanceClients
 				Level.StyleCondition.IsActive = true;
 				Level.StyleCondition.Operand1 = "{SOLDE_FINAL}";
 				Level.StyleCondition.Operand2 = "0";
-				Level.StyleCondition.Operator = ConditionOperator.IsStrictlyPositif;
+				Level.StyleCondition.Operator = ConditionOperator.Op1HigherThanOp2;
 			}
 			// Hides rows by testing the final balance against zero; with both exclusions only
 			// strictly positive balances stay.
@@ -129,11 +129,11 @@ namespace EditionsSpec.BalanceClients
 				Level.ShowCondition.Operand2 = "0";
 
 				if ((this._Args.Options & (BalanceClientsOptions.ExclureSoldeNul | BalanceClientsOptions.ExclureSoldeCrediteur)) == (BalanceClientsOptions.ExclureSoldeNul | BalanceClientsOptions.ExclureSoldeCrediteur))
-					Level.ShowCondition.Operator = ConditionOperator.IsStrictlyPositif;
+					Level.ShowCondition.Operator = ConditionOperator.Op1HigherThanOp2;
 				else if ((this._Args.Options & BalanceClientsOptions.ExclureSoldeCrediteur) == BalanceClientsOptions.ExclureSoldeCrediteur)
-					Level.ShowCondition.Operator = ConditionOperator.IsPositif;
+					Level.ShowCondition.Operator = ConditionOperator.Op1HigherOrEqualThanOp2;
 				else if ((this._Args.Options & BalanceClientsOptions.ExclureSoldeNul) == BalanceClientsOptions.ExclureSoldeNul)
-					Level.ShowCondition.Operator = ConditionOperator.IsNotEgal;
+					Level.ShowCondition.Operator = ConditionOperator.NotEqual;
 			}
 
 			this.LevelsDesc.Add(Level);

@@ -391,7 +391,7 @@ namespace EditionsSpec.Bons
 				ColumnsDesc.Add(Column);
                 Column.ShowLineMultiColumnsCondition.IsActive = true;
                 Column.ShowLineMultiColumnsCondition.Operand1 = uidPM;
-                Column.ShowLineMultiColumnsCondition.Operator = ConditionOperator.Equal;
+                Column.ShowLineMultiColumnsCondition.Operator = ConditionOperator.Equality;
                 Column.ShowLineMultiColumnsCondition.Operand2 = "1";
 
 				Column.DetailsElement = new DetailParameter();
@@ -427,7 +427,7 @@ namespace EditionsSpec.Bons
 				ColumnsDesc.Add(Column);
                 Column.ShowLineMultiColumnsCondition.IsActive = true;
                 Column.ShowLineMultiColumnsCondition.Operand1 = uidPM;
-                Column.ShowLineMultiColumnsCondition.Operator = ConditionOperator.Equal;
+                Column.ShowLineMultiColumnsCondition.Operator = ConditionOperator.Equality;
                 Column.ShowLineMultiColumnsCondition.Operand2 = "1";
 
 				Column.DetailsElement = new DetailParameter();
@@ -461,7 +461,7 @@ namespace EditionsSpec.Bons
                 ColumnsDesc.Add(Column);
                 Column.ShowLineMultiColumnsCondition.IsActive = true;
                 Column.ShowLineMultiColumnsCondition.Operand1 = uidPM;
-                Column.ShowLineMultiColumnsCondition.Operator = ConditionOperator.Equal;
+                Column.ShowLineMultiColumnsCondition.Operator = ConditionOperator.Equality;
                 Column.ShowLineMultiColumnsCondition.Operand2 = "1";
 
                 Column.DetailsElement = new DetailParameter();
@@ -571,7 +571,7 @@ namespace EditionsSpec.Bons
             {
                 // Quarantined items are included, so the external filter never hides lines of a
                 // requested slip.
-                Filter.RAWFilter.QuarantineMethod = QuarantineState.Include;
+                Filter.RAWFilter.QuarantineMethod = QuarantineState.Yes;
                 Filter.FilterQuery(query);
                 string addon = Filter.SQLFilter;
                 if (addon.Length > 0)

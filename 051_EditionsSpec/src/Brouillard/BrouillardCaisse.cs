@@ -127,7 +127,7 @@ namespace EditionsSpec.Brouillard
             {
                 // Set before the first FilterQuery call, so the quarantine exclusion also applies
                 // to the filters of every later query.
-                Filters.IncludeQuarantineDatas = global::Filters.Extractor.Filters.QuarantineState.Exclude;
+                Filters.IncludeQuarantineDatas = global::Filters.Extractor.Filters.QuarantineState.No;
                 Filters.FilterQuery("FROM " + query9999.FromClause);
                 query9999.FiltersClause = Filters.SQLFilter;
             }

@@ -843,7 +843,7 @@ namespace EditionsSpec.Brouillard
                             PageResult
                                 currresult = Totalisation;
 
-                            var
+                            decimal
                               Montant_Monnaie1 = SqlDataResult.DataReader.GetDecimal(3),
                               Montant_Monnaie2 = SqlDataResult.DataReader.GetDecimal(4);
                             DateTime DateRemise = SqlDataResult.DataReader.GetDateTime(5);

@@ -31,7 +31,7 @@ namespace EditionsSpec.Cron
 				Filters.UserFilterComponent FilterComponent = new Filters.UserFilterComponent(new RepGestionSQL.SqlDirectConnection(Environment.Daemon.SqlPool, SqlConnection), Environment.UserParams, FilterXml);
 
 				EditionsSpec.FactureTraCumulee.FactureTransfertCumulee EditionController = new EditionsSpec.FactureTraCumulee.FactureTransfertCumulee(Environment.UserParams, _Configuration.FacturesOptions, FilterComponent);
-				OutReturnPrintableFormater = EditionController.Build(new RepGestionSQL.SqlDirectConnection(Environment.Daemon.SqlPool, SqlConnection), CronTraitment, System.Globalization.CultureInfo.GetCultureInfoByIetfLanguageTag(_Configuration.ReportOptions.RenderCultureCode));
+				OutReturnPrintableFormater = (VReport.Formaters.PrintableFormater)EditionController.Build(new RepGestionSQL.SqlDirectConnection(Environment.Daemon.SqlPool, SqlConnection), CronTraitment, System.Globalization.CultureInfo.GetCultureInfoByIetfLanguageTag(_Configuration.ReportOptions.RenderCultureCode));
 
 				// On retire certaines options du document actuelles et on applique les options du gestionnaire de cron
 				OutReturnPrintableFormater.BaseReport.Options &= ~(VReport.Constantes.ReportOptions)0xC5;

@@ -1021,7 +1021,7 @@ namespace EditionsSpec.Etiquettes
             //
             // Il faut obligatoirement mettre les données en quarantaine ! 
             //
-            SelectionFilter.IncludeQuarantineDatas = global::Filters.Extractor.Filters.QuarantineState.OnlyValidDatas;
+            SelectionFilter.IncludeQuarantineDatas = global::Filters.Extractor.Filters.QuarantineState.No;
             //
             // Accélerateur de requête
             //

@@ -698,7 +698,7 @@ namespace EditionsSpec.Facture
 			Position += Styles.VConvSpace;	
 
 			double TopBar = Position;
-			TacheCron.CronArgsFactures Options = ((Factures)Report).OptionsFactures;
+			RepGestionBase.Utilitaire.TacheCron.CronArgsFactures Options = ((Factures)Report).OptionsFactures;
 
 			// The totals block aligns its amount column with the table's last column, and its
 			// label column takes 40% of the page width minus that column.

@@ -187,7 +187,7 @@ namespace EditionsSpec.FeuilleJournee
 				{
 				// Quarantine filtering is turned off before the first FilterQuery so the filter
 				// adds no joins of its own on top of the ones above.
-				Filter.IncludeQuarantineDatas = QuarantineState.vrQuarantaineOnlyNoQuarantain; // Enleve données de quarantaine, sinon les filtres ajouteront des jointures supplémentaires (donc annulation des jointures précédentes)
+				Filter.IncludeQuarantineDatas = QuarantineState.No; // Enleve données de quarantaine, sinon les filtres ajouteront des jointures supplémentaires (donc annulation des jointures précédentes)
 				Filter.FilterQuery(QueryBuilder.ToString());
 				if (Filter.SQLFilter != "")
 					{
