@@ -140,10 +140,10 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Solde AU
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateDeb.ToString("d", Culture));
 			Column.Name[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateDeb.ToString("d", Culture));
 			Column.Legend[Culture] = LoadResources.LoadPack.Translate(Culture, "un montant positif indique un solde créditeur, i.e., vous devez de l'argent au client.");
@@ -157,10 +157,10 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Débits
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Débits");
 			Column.Name[Culture] = LoadResources.LoadPack.Translate(Culture, "Débits");
 			Column.Visible = true;
@@ -169,10 +169,10 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Crédits
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Crédits");
 			Column.Name[Culture] = LoadResources.LoadPack.Translate(Culture, "Crédits");
 			Column.Visible = true;
@@ -181,11 +181,11 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Solde AU
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.Sum);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.UID = "{SOLDE_FINAL}";
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateFin.ToString("d", Culture));
 			Column.Name[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateFin.ToString("d", Culture));
 			Column.Legend[Culture] = LoadResources.LoadPack.Translate(Culture, "un montant positif indique un solde créditeur, i.e., vous devez de l'argent au client.");

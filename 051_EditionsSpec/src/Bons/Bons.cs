@@ -510,7 +510,7 @@ namespace EditionsSpec.Bons
 				// null, it falls back to unit sale over unit purchase. Example: 250 / 100 gives
 				// 2.5. The components follow the four expressions below, in order.
 				Column = new ColumnParameter();
-				Column.Type = ElementFieldType.DerivatedFloat;
+				Column.Type = ElementFieldType.Multiplic;
                 Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.Money), new ColumnComposanteParameter(ElementFieldType.Money), new ColumnComposanteParameter(ElementFieldType.Money), new ColumnComposanteParameter(ElementFieldType.Money) };
 				Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
 				Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;

@@ -349,7 +349,7 @@ namespace EditionsSpec.Brouillard
             // is saved to its _nbCols field before being reset.
             ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "{REF.0}", LoadPack.Translate(RenderCulture, "Total par vendeur"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
             d++;
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Rep. C.A."), "", "", ElementFieldType.Decimal, VReportAgregatMode.Invariant));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Rep. C.A."), "", "", ElementFieldType.Percentage, VReportAgregatMode.Invariant));
             d++;
             ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Nb. Tickets."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;
@@ -419,7 +419,7 @@ namespace EditionsSpec.Brouillard
             param2.LibRequest = "SELECT no_reglement, libelle, libelle FROM reglement";
             param2.TextTransformation = TextTransformations.None;
 
-            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Répartition"), "", "", ElementFieldType.Decimal, VReportAgregatMode.Invariant));
+            ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Répartition"), "", "", ElementFieldType.Percentage, VReportAgregatMode.Invariant));
             d++;
             ColumnsDesc.Add(new ColumnParameter(RenderCulture, i++, "", LoadPack.Translate(RenderCulture, "Qté."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
             d++;

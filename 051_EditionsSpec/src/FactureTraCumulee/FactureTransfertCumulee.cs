@@ -473,7 +473,7 @@ namespace EditionsSpec.FactureTraCumulee
 			}
 			// Distinct is used for the aggregate, so the unit price is not summed across grouped
 			// lines.
-			cp = new ColumnParameter(RenderCulture, i++, "", prixüaffichage, prixüaffichage, "", ElementFieldType.Decimal, VReportAgregatMode.Invariant);
+			cp = new ColumnParameter(RenderCulture, i++, "", prixüaffichage, prixüaffichage, "", ElementFieldType.UnitPrice, VReportAgregatMode.Invariant);
 			this.ColumnsDesc.Add(cp);
 			switch (this.FactureOptions.MethodPrix)
 			{
@@ -503,7 +503,7 @@ namespace EditionsSpec.FactureTraCumulee
 			sqlQuery.Append(" AS prix, ");
 
 			cp = new ColumnParameter(RenderCulture, i++, "{PVHT}", LoadPack.Translate(RenderCulture, "Total"), LoadPack.Translate(RenderCulture, "Total de la ligne")
-				, "", ElementFieldType.Decimal
+				, "", ElementFieldType.Money
 				, VReportAgregatMode.Sum);
 			this.ColumnsDesc.Add(cp);
 
