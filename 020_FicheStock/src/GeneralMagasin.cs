@@ -8,12 +8,10 @@ using ObnoTor;
 using AvTextBox;
 using Browse;
 using DesignProgress;
-using LibUTILITAIRES;
 using LienSGBDM;
 using Listes;
 using LoadResources;
 using GestionBase;
-using Outils;
 using Parametre;
 using Port;
 using TemplateObjet;
@@ -22,7 +20,6 @@ using RepClient;
 using DalvaFen;
 using RepGestionBase;
 using RepGestionSQL;
-using GestionStock;
 using MelnoBex;
 
 namespace FicheStock
