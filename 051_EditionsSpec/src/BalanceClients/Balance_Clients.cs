@@ -118,7 +118,7 @@ namespace EditionsSpec.BalanceClients
 				Level.StyleCondition.IsActive = true;
 				Level.StyleCondition.Operand1 = "{SOLDE_FINAL}";
 				Level.StyleCondition.Operand2 = "0";
-				Level.StyleCondition.Operator = ConditionOperator.IsStrictlyPositif;
+				Level.StyleCondition.Operator = ConditionOperator.Op1HigherThanOp2;
 			}
 			// Hides rows by testing the final balance against zero; with both exclusions only
 			// strictly positive balances stay.
@@ -129,21 +129,21 @@ namespace EditionsSpec.BalanceClients
 				Level.ShowCondition.Operand2 = "0";
 
 				if ((this._Args.Options & (BalanceClientsOptions.ExclureSoldeNul | BalanceClientsOptions.ExclureSoldeCrediteur)) == (BalanceClientsOptions.ExclureSoldeNul | BalanceClientsOptions.ExclureSoldeCrediteur))
-					Level.ShowCondition.Operator = ConditionOperator.IsStrictlyPositif;
+					Level.ShowCondition.Operator = ConditionOperator.Op1HigherThanOp2;
 				else if ((this._Args.Options & BalanceClientsOptions.ExclureSoldeCrediteur) == BalanceClientsOptions.ExclureSoldeCrediteur)
-					Level.ShowCondition.Operator = ConditionOperator.IsPositif;
+					Level.ShowCondition.Operator = ConditionOperator.Op1HigherOrEqualThanOp2;
 				else if ((this._Args.Options & BalanceClientsOptions.ExclureSoldeNul) == BalanceClientsOptions.ExclureSoldeNul)
-					Level.ShowCondition.Operator = ConditionOperator.IsNotEgal;
+					Level.ShowCondition.Operator = ConditionOperator.NotEqual;
 			}
 
 			this.LevelsDesc.Add(Level);
 			#endregion
 			#region Solde AU
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateDeb.ToString("d", Culture));
 			Column.Name[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateDeb.ToString("d", Culture));
 			Column.Legend[Culture] = LoadResources.LoadPack.Translate(Culture, "un montant positif indique un solde créditeur, i.e., vous devez de l'argent au client.");
@@ -157,10 +157,10 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Débits
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Débits");
 			Column.Name[Culture] = LoadResources.LoadPack.Translate(Culture, "Débits");
 			Column.Visible = true;
@@ -169,10 +169,10 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Crédits
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Crédits");
 			Column.Name[Culture] = LoadResources.LoadPack.Translate(Culture, "Crédits");
 			Column.Visible = true;
@@ -181,11 +181,11 @@ namespace EditionsSpec.BalanceClients
 			#endregion
 			#region Solde AU
 			Column = new ColumnParameter();
-			Column.CreateNoFormulaColumns(ElementFieldType.NUMERIC, VReportAgregatMode.TOTAL_OR_UNKNOWN);
+			Column.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Sum);
 			//MEMO : les UIDs doivent être stables
 			Column.UID = "{SOLDE_FINAL}";
 			Column.Order = ColumnOrder++;
-			Column.Type = ElementFieldType.NUMERIC;
+			Column.Type = ElementFieldType.Money;
 			Column.Title[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateFin.ToString("d", Culture));
 			Column.Name[Culture] = LoadResources.LoadPack.StringLangFormat(Culture, "Solde au {0}", this._DateFin.ToString("d", Culture));
 			Column.Legend[Culture] = LoadResources.LoadPack.Translate(Culture, "un montant positif indique un solde créditeur, i.e., vous devez de l'argent au client.");

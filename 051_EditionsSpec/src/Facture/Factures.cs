@@ -794,13 +794,13 @@ namespace EditionsSpec.Facture
 			Dictionary<string, Facture.ContactFacture> Dictionary = null;
 			switch (OptionsFactures.Emetteur)
 			{
-				case CronArgsFactures.FacturesAdrMethods.MagasinDuClient:
-				case CronArgsFactures.FacturesAdrMethods.MagasinV2:
+				case CronArgsFactures.FacturesAdrMethods.MagasinVendeur:
+				case CronArgsFactures.FacturesAdrMethods.Magasin:
 					Dictionary = GetContactMagasins(LoadTraitment, SqlPool, UniqueFournisseur.ToArray());
 					break;
 
-				case CronArgsFactures.FacturesAdrMethods.SocieteDuClient:
-				case CronArgsFactures.FacturesAdrMethods.SocieterV2:
+				case CronArgsFactures.FacturesAdrMethods.SocieteVendeuse:
+				case CronArgsFactures.FacturesAdrMethods.Societe:
 					Dictionary = GetContactSocietes(LoadTraitment, SqlPool, UniqueFournisseur.ToArray());
 					break;
 			}
@@ -831,9 +831,9 @@ namespace EditionsSpec.Facture
 			// empty contact whose number is set per sale later.
 			switch (OptionsFactures.Emetteur)
 			{
-				case CronArgsFactures.FacturesAdrMethods.CommerceV2:
-				case CronArgsFactures.FacturesAdrMethods.MagasinV2:
-				case CronArgsFactures.FacturesAdrMethods.SocieterV2:
+				case CronArgsFactures.FacturesAdrMethods.Autre:
+				case CronArgsFactures.FacturesAdrMethods.Magasin:
+				case CronArgsFactures.FacturesAdrMethods.Societe:
 					contact.No = OptionsFactures.CustomNo;
 					contact.Nom = OptionsFactures.CustomNom;
 					contact.Adresse1 = OptionsFactures.CustomAdr1;
@@ -900,9 +900,9 @@ namespace EditionsSpec.Facture
 				// member code, so the column order of GetFilterQuery must not change.
 				switch (OptionsFactures.Emetteur)
 				{
-					case CronArgsFactures.FacturesAdrMethods.CommerceV2:
-					case CronArgsFactures.FacturesAdrMethods.MagasinV2:
-					case CronArgsFactures.FacturesAdrMethods.SocieterV2:
+					case CronArgsFactures.FacturesAdrMethods.Autre:
+					case CronArgsFactures.FacturesAdrMethods.Magasin:
+					case CronArgsFactures.FacturesAdrMethods.Societe:
 						// With a custom issuer, every invoice shares the same contact object built
 						// once before the loop.
 						Facture.Fournisseur = destinataire;
@@ -910,12 +910,12 @@ namespace EditionsSpec.Facture
 						prop++;
 						break;
 
-					case CronArgsFactures.FacturesAdrMethods.MagasinDuClient:
+					case CronArgsFactures.FacturesAdrMethods.MagasinVendeur:
 						Facture.Fournisseur.No = SqlDataResult.DataReader.GetString(prop++);
 						++prop;
 						break;
 
-					case CronArgsFactures.FacturesAdrMethods.SocieteDuClient:
+					case CronArgsFactures.FacturesAdrMethods.SocieteVendeuse:
 						// The pre-increment skips the shop number and reads the company number.
 						Facture.Fournisseur.No = SqlDataResult.DataReader.GetString(++prop);
 						++prop;
@@ -986,7 +986,7 @@ namespace EditionsSpec.Facture
 				// picks company or shop of the sale.
 				if (Name != "")
 				{
-					Option.Emetteur = CronArgsFactures.FacturesAdrMethods.CommerceV2;
+					Option.Emetteur = CronArgsFactures.FacturesAdrMethods.Autre;
 					Option.CustomNom = Name;
 					Option.CustomAdr1 = UserParams.GetString("FacturesC_EmetteurC_ADR1");
 					Option.CustomAdr2 = UserParams.GetString("FacturesC_EmetteurC_ADR2");
@@ -1002,8 +1002,8 @@ namespace EditionsSpec.Facture
 				else
 				{
 					Option.Emetteur = UserParams.GetBool("FacturesC_Emetteur") ?
-						CronArgsFactures.FacturesAdrMethods.SocieteDuClient :
-						CronArgsFactures.FacturesAdrMethods.MagasinDuClient;
+						CronArgsFactures.FacturesAdrMethods.SocieteVendeuse :
+						CronArgsFactures.FacturesAdrMethods.MagasinVendeur;
 				}
 
 				Option.UseTTC = UserParams.GetBool("FacturesC_ttc");
@@ -1084,38 +1084,38 @@ namespace EditionsSpec.Facture
 			LevelsDesc.Add(new VReport.Configuration.LevelParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("No. Ligne"), "", "", ElementFieldType.DESIGN));
 
 			NbColumn = 0;
-			if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.AUCUNE)
+			if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
 			{
-				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.IMAGE | ElementFieldType.DESIGN, VReportAgregatMode.NONE));
+				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Image | ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
 				string FixedSize = null;
 				switch (OptionsFactures.TypePhoto)
 				{
-					case CronArgsFactures.PhotoFacture.FINE: FixedSize = "WWWWWWWW"; break;
-					case CronArgsFactures.PhotoFacture.MOYENNE: FixedSize = "WWWW"; break;
+					case CronArgsFactures.PhotoFacture.Max: FixedSize = "WWWWWWWW"; break;
+					case CronArgsFactures.PhotoFacture.Min: FixedSize = "WWWW"; break;
 				}
 				// A sample width sets the photo column size; other photo sizes leave it free.
 				ColumnsDesc[ColumnsDesc.Count - 1].FixedSizeTo = FixedSize;
 			}
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.DESIGN, VReportAgregatMode.NONE));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].NormalStyle.TextStyle |= FontStyle.Bold;
 			if (UserParams.GetBool("FacturesC_RFS"))
 			{
-				VReport.Configuration.ColumnParameter Item = new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Rayon"), "", "", ElementFieldType.NONE, VReportAgregatMode.NONE);
+				VReport.Configuration.ColumnParameter Item = new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Rayon"), "", "", ElementFieldType.NONE, VReportAgregatMode.Invariant);
 				Item.LibRequest = "SELECT no_sous_famille::varchar, '', CONCAT(code_rfs::varchar, CONCAT(' - '::varchar, libelle::varchar)::varchar) FROM sous_famille";
 				ColumnsDesc.Add(Item);
 			}
 			// The description column is the one widened to fill the page; it must be set before
 			// NbColumn moves past it.
 			AutoSizeableColumn = NbColumn;
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.DESIGN, VReportAgregatMode.NONE));
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.NUMERIC, VReportAgregatMode.NONE));
-			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
-			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.Percentage, VReportAgregatMode.Invariant));
+			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
+			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].ClearZeros = false;
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Qté."), "", "", ElementFieldType.INTEGRE, VReportAgregatMode.NONE));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Qté."), "", "", ElementFieldType.Quantity, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].ClearZeros = false;
-			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant TTC."), "", LoadPack.Translate("Montant toutes taxes comprises"), ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
-			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant HT."), "", LoadPack.Translate("Montant hors taxes"), ElementFieldType.CURRENCY, VReportAgregatMode.NONE));
+			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant TTC."), "", LoadPack.Translate("Montant toutes taxes comprises"), ElementFieldType.Money, VReportAgregatMode.Invariant));
+			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Montant HT."), "", LoadPack.Translate("Montant hors taxes"), ElementFieldType.Money, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].ClearZeros = false;
 
 			#endregion
@@ -1133,10 +1133,10 @@ namespace EditionsSpec.Facture
 			// Tri en fonction du critère dévloppé.
 			switch (OptionsFactures.Sorting)
 			{
-				case CronArgsFactures.FacturesSortMethods.Name:
+				case CronArgsFactures.FacturesSortMethods.Nom:
 					ListeFactures.Sort(new SortFactByName());
 					break;
-				case CronArgsFactures.FacturesSortMethods.Code_Postal:
+				case CronArgsFactures.FacturesSortMethods.CodePostaux:
 					ListeFactures.Sort(new SortFactByCodePostal());
 					break;
 				case CronArgsFactures.FacturesSortMethods.Date:
@@ -1179,7 +1179,7 @@ namespace EditionsSpec.Facture
 					List<object> Contenu = new List<object>();
 					Contenu.Add(Facture.NoFacture);
 					Contenu.Add(Line++);
-					if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.AUCUNE)
+					if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
 						Contenu.Add(Det.NoSequencePhoto);
 					Contenu.Add(Det.Ref);
 					if (UserParams.GetBool("FacturesC_RFS"))

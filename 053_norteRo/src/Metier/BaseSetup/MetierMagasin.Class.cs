@@ -796,7 +796,7 @@ namespace norteRo.Metier.BaseSetup
 			RepGestionSQL.SQLDirectReader SQLReader
 				=
 				new RepGestionSQL.SQLDirectReader(Contexte.Pool,
-				RepGestionSQL.TypeQuery.SelectScalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
+				RepGestionSQL.TypeQuery.Scalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
 
 			//Ajout du traitement sur d'évènement de reception de données
 			SQLReader.DatasTraitment +=
@@ -890,7 +890,7 @@ namespace norteRo.Metier.BaseSetup
 			RepGestionSQL.SQLDirectReader SQLReader
 				=
 				new RepGestionSQL.SQLDirectReader(Contexte.Pool,
-				RepGestionSQL.TypeQuery.SelectScalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
+				RepGestionSQL.TypeQuery.Scalar, "SELECT COALESCE(MAX(code_magasin), 0) FROM magasin");
 
 			//Ajout du traitement sur d'évènement de reception de données
 			SQLReader.DatasTraitment +=
@@ -928,12 +928,12 @@ namespace norteRo.Metier.BaseSetup
 			// Ajout de l'instruction MetierParametre
 			instructions.Add(new RepGestionBase.Replication.InstQuanrantaineWithCondition("params_magasin",
 				"no_magasin = {0}", Quarantaine,
-				new RepGestionBase.Replication.Field("no_magasin", No_Metier)));
+				new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("no_magasin", No_Metier) }));
 
 			// Ajout de l'instruction MetierParametre
 			instructions.Add(new RepGestionBase.Replication.InstQuanrantaineWithCondition("params_magasin_profil",
 				"no_magasin = {0}", Quarantaine,
-				new RepGestionBase.Replication.Field("no_magasin", No_Metier)));
+				new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("no_magasin", No_Metier) }));
 			
 			// On retourne la liste des instructions
 			return instructions;
