@@ -79,7 +79,7 @@ namespace waReports
                 // The two leading nulls keep the label field at index 2 of the array. NOMR_Elem is
                 // both the displayed field and the sort key in the return statement, so the list
                 // is ordered by mr_report.libelle.
-                ConnectorDesc.Field[] field = new ConnectorDesc.Field[] { null, null, new ConnectorDesc.Field(null, "", null, DataOperation.NONE, TextTransformation.NONE, ValueTransformation.NONE, null, null, null, NOMR_Elem, false, true, true, false, 2, 0) };
+                ConnectorDesc.Field[] field = new ConnectorDesc.Field[] { null, null, new ConnectorDesc.Field(null, "", null, DataOperation.None, TextTransformation.None, ValueTransformation.None, null, null, null, NOMR_Elem, false, true, true, false, 2, 0) };
                 return new ConnectorDesc(from, field, title, blockTitle, emptyListMessage, null, new ConnectorDesc.SortingField[] { new ConnectorDesc.SortingField(NOMR_Elem, true) });
             }
 

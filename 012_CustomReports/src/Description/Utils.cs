@@ -43,7 +43,7 @@ namespace CustomReports.Description
 						legacyElement.UID = "{custom-report-entity}";
 						legacyElement.SQLField = new ManagedReports.Elements.EMSQLField(Entity);
 						_EntityField = new ConnectorDesc.Field(null, "", null,
-							DataOperation.Max, TextTransformation.DoNotTouch, ValueTransformation.None, null, null, null, legacyElement
+							DataOperation.Max, TextTransformation.None, ValueTransformation.None, null, null, null, legacyElement
 						);
 					}
 				}
@@ -247,7 +247,7 @@ namespace CustomReports.Description
 						legacyElement.UID = "{custom-report-entity}";
 						legacyElement.SQLField = new ManagedReports.Elements.EMSQLField(Entity);
 						_EntityField = new ConnectorDesc.Field(null, "", null,
-							DataOperation.Max, TextTransformation.DoNotTouch, ValueTransformation.None, null, null, null, legacyElement
+							DataOperation.Max, TextTransformation.None, ValueTransformation.None, null, null, null, legacyElement
 						);
 					}
 				}

@@ -74,7 +74,7 @@ namespace waReports.FicheProduit
 
             // Price-level columns are offered only when the licence option reads exactly "1". Any
             // other value, "0" and null included, leaves the grid with the nine fixed columns.
-            if (httpContext.Session.UserParams.Licence.GetOption(IOLicence.IOLicenceOptions.Tarification) == "1")
+            if (httpContext.Session.UserParams.Licence.GetOption(IOLicence.IOLicenceOptions.OptionMultiTarification) == "1")
             {
                 // The behaviour settings are read once from the user's session, and all five level
                 // checks below use this same object.
@@ -298,7 +298,7 @@ namespace waReports.FicheProduit
                         new web_ui.Connectors.ConnectorDesc.Field("{76b0a593-7488-45f0-b664-c1c3964ee929}", "", null, web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{f963605a-c57f-4639-b1d2-81a885171daa}", "", null, web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{7b42374d-29c6-465b-8c77-9960f0d3653f}", "", "{306f6d62-cb53-4f4d-bc80-d72a7b9ad8c1}", web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.Lowercase, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
-                        new web_ui.Connectors.ConnectorDesc.Field("{6fb488cf-8689-493e-9576-d1826e110612}", "", "{01f8462e-0a99-4f4a-b86d-458b2903d735}", web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.Capitalize, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
+                        new web_ui.Connectors.ConnectorDesc.Field("{6fb488cf-8689-493e-9576-d1826e110612}", "", "{01f8462e-0a99-4f4a-b86d-458b2903d735}", web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.UcFirst, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{7d6c1b8a-365f-44c2-8d30-ae56d0c9b164}", "", null, web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, true, true, true, false, 0, 0)
                     }, new LoadResources.LocalizableString("Détails des ventes"), null, null, new web_ui.Connectors.ConnectorDesc.DetailField("{e6aba08d-ab2e-4949-9627-bd06008bd7b5}", "{66503acd-cca1-41a2-9fef-5db2ecf41a03}"), web_ui.Connectors.ConnectorDesc.SortingField.Many(new string[] { "-{86c0117d-a1d7-4fcb-960f-c174a6b98706}", "{9f4a9d72-5a32-42d0-bd90-dbb8f54545a6}",
                         "{c4a0d0a6-a518-4e7a-8ec3-5a3489f7de9f}", "{76b0a593-7488-45f0-b664-c1c3964ee929}", }), false)), true);
@@ -445,7 +445,7 @@ namespace waReports.FicheProduit
                         new web_ui.Connectors.ConnectorDesc.From("article.no_magasin", "article", "article.no_critmod IN (##FILTRE0##) AND (article.cde <> 0 OR article.std <> 0 OR article.qlv <> 0 OR article.qrc <> 0 OR article.qrd <> 0 OR article.qvt <> 0 OR article.qvs <> 0 OR article.qsm <> 0 OR article.qrev <> 0)"),
                     }, new web_ui.Connectors.ConnectorDesc.Field[] {
                         new web_ui.Connectors.ConnectorDesc.Field("{9f4a9d72-5a32-42d0-bd90-dbb8f54545a6}", "", "{13f24ae4-f89f-4190-ad40-dc7a1efc9c11}", web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
-                        new web_ui.Connectors.ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}", "", null, web_ui.Connectors.DataOperation.Unite, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
+                        new web_ui.Connectors.ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}", "", null, web_ui.Connectors.DataOperation.Unique, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{607b64db-95e3-4b8d-bb0e-1524f862d8a0}", "", null, web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{32577b55-a35b-4ca2-8783-3d6949a3cdaf}", "", null, web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{09a54ffa-e053-4a32-9b59-d722cb39954f}", "", null, web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
@@ -534,7 +534,7 @@ namespace waReports.FicheProduit
             // products, through ##FILTRE0##, which the link below fills. Several stores can be
             // picked and the empty choice is allowed, which fits the IN tests and the braced store
             // clauses in every query.
-            web_ui.Controls.WSelectionList magList = web_ui.Controls.WSelectionList.ForTable(httpContext, "magasin", "SELECT DISTINCT no_magasin FROM article WHERE no_critmod IN (##FILTRE0##)", selectEmpty: true, multiSelection: true);
+            web_ui.Controls.WSelectionList magList = web_ui.Controls.WSelectionList.ForTable(httpContext, "magasin", "SELECT DISTINCT no_magasin FROM article WHERE no_critmod IN (##FILTRE0##)", noneIsAll: true, multiSelection: true);
 
             web_ui.Controls.WTabForms tabForms = new web_ui.Controls.WTabForms(httpContext);
 

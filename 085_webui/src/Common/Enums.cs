@@ -10,7 +10,7 @@ namespace web_ui.Common
 
     public enum TextTransformation
     {
-        DoNotTouch,
+        None,
         Uppercase,
         Lowercase,
         UcFirst,

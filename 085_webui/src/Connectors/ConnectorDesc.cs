@@ -292,9 +292,9 @@ namespace web_ui.Connectors
             /// <summary>
             /// Imposer des mathématiques ou affiche l'élément brut (text)
             /// </summary>
-            [DefaultValue(DataOperation.Undefined)]
+            [DefaultValue(DataOperation.None)]
             [XmlElement("operation")]
-            public DataOperation DataOperation = DataOperation.Undefined;
+            public DataOperation DataOperation = DataOperation.None;
 
             /// <summary>
             /// Transform the text
@@ -531,7 +531,7 @@ namespace web_ui.Connectors
             /// <param name="detail"></param>
             /// <param name="hideWhenEmpty"></param>
             /// <param name="group"></param>
-            public Field(string uid = null, string onRequestId = "", string libuid = null, DataOperation operation = DataOperation.Undefined,
+            public Field(string uid = null, string onRequestId = "", string libuid = null, DataOperation operation = DataOperation.None,
                 TextTransformation transformation = TextTransformation.UcFirst,
                 ValueTransformation valueRecompute = ValueTransformation.None,
                 LocalizableString title = null, LocalizableString name = null, LocalizableString resultRewrite = null,

@@ -2,7 +2,7 @@ namespace web_ui.Connectors
 {
     public enum DataOperation
     {
-        Undefined,
+        None,
 
         Unique,
         Min,

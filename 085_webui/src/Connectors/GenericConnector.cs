@@ -280,7 +280,7 @@ namespace web_ui.Connectors
             if (field.Element != null)
             {              
                 //Wildcard de l'affichage des données
-                if (field.DataOperation == DataOperation.Undefined)
+                if (field.DataOperation == DataOperation.None)
                     field.DataOperation = ConnectorDesc.Field.GetDefaultOperationFor(field.Element.Type);
 
                 #region Recherchedes libellés

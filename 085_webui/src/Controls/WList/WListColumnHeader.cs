@@ -37,7 +37,7 @@ namespace web_ui.Controls.WList
                 FieldDesc = new ConnectorDesc.Field("{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}",
                     "", //Field
                     (string)null, //Detail
-                    DataOperation.Undefined, //Operation
+                    DataOperation.None, //Operation
                     TextTransformation.UcFirst, //Transformation
                     ValueTransformation.None, //ValueTransformation
                     (LocalizableString)null, //Ref
