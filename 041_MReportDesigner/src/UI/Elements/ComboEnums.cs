@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using MelnoBex;
 using RepMetier;
 using ManagedReports;
-using VReport;
+using Constantes = VReport.Constantes;
 
 using RepGestionBase;
 

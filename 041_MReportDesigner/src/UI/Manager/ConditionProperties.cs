@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ManagedReports.Params;
 using MelnoBex;
-using VReport;
+using Constantes = VReport.Constantes;
 using VReport.Configuration;
 
 namespace MReportDesigner.UI.Manager
@@ -295,12 +295,12 @@ namespace MReportDesigner.UI.Manager
                 // presentations, or a percent field type, switches Operand2 to the times-100
                 // display. TemplateElement is non-null here because only columns with a template
                 // are added to the list.
-                if (c.Presentation == Constantes.ReportRelativeOp.PreviousColumnPercent
-                    || c.Presentation == Constantes.ReportRelativeOp.PreviousRowPercent
-                    || c.Presentation == Constantes.ReportRelativeOp.PreviousTotalColumnPercent
-                    || c.Presentation == Constantes.ReportRelativeOp.PreviousTotalStatPercent
-                    || c.Presentation == Constantes.ReportRelativeOp.PreviousTotalRowPercent
-                    || c.TemplateElement.Type == Constantes.ElementFieldType.percent)
+                if (c.Presentation == Constantes.ReportRelativeOp.RelativeFromColumn
+                    || c.Presentation == Constantes.ReportRelativeOp.RelativeFromLevel
+                    || c.Presentation == Constantes.ReportRelativeOp.PercentageCumulFromTotal
+                    || c.Presentation == Constantes.ReportRelativeOp.RelativeFromTotal
+                    || c.Presentation == Constantes.ReportRelativeOp.PercentageCumulFromLevel
+                    || c.TemplateElement.Type == Constantes.ElementFieldType.Percentage)
                     bPerc = true;
             }
             // The text is only reconverted when the mode actually flips, so repeated selection

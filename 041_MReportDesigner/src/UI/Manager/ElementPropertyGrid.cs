@@ -1,4 +1,5 @@
 using System;
+using ManagedReports.Elements;
 using MelnoBex;
 
 namespace MReportDesigner.UI.Manager
@@ -10,6 +11,18 @@ namespace MReportDesigner.UI.Manager
     public class ElementPropertyGrid : VUserControl
     {
         public event EventHandler PropertiesChanged;
+
+        /// <summary>
+        /// Bibliothèque des éléments où le panneau prend ses choix d'éléments
+        /// </summary>
+        protected EMElementLibrary ElementsCollection = null;
+
+        public ElementPropertyGrid() { }
+
+        public ElementPropertyGrid(EMElementLibrary ElementsCollection)
+        {
+            this.ElementsCollection = ElementsCollection;
+        }
 
         /// <summary>
         /// Mises à jour à prévoir ; avec Apply, les valeurs des contrôles sont reportées sur l'élément.
