@@ -1,0 +1,56 @@
+using System.Globalization;
+using System.Reflection;
+using ManagedReports.Elements;
+using ManagedReports.Params;
+using MReportDesigner.UI.Manager;
+using ReportConfig;
+using VReport.Constantes;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// Laying out an analysis (041): the property panel of a column shows the column and reports
+    /// what an edit asks of the preview before writing it back.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class MReportDesignerTests
+    {
+        [Fact]
+        public void ColumnPanelWritesAnAggregateChangeAndAsksForARecompute()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                EMElementLibrary Elements = new EMElementLibrary();
+                EMSQLElement Quantite = new EMSQLElement();
+                Quantite.UID = "{QTE}";
+                Quantite.Title[CultureInfo.CurrentCulture] = "Quantité";
+                Quantite.SQLField.SQLField = "SUM(ligvte.qte)";
+                Quantite.Type = ElementFieldType.Quantity;
+                Elements.Add(Quantite);
+
+                EMEdition Edition = new EMEdition();
+                EMEditionColumn Colonne = new EMEditionColumn("{QTE}");
+                Edition.Columns.Add(Colonne);
+                EMElementsRightsCatalog.EMElementsRights Droits = new EMElementsRightsCatalog().GetRightsForProfil("16384");
+                Colonne.Initialize(Elements, Droits);
+
+                using (ColumnProperties Panneau = new ColumnProperties(Elements, Droits, Edition, Colonne))
+                {
+                    // As opened, the panel shows the column as it is.
+                    Assert.Equal(ReportNeeds.None, Panneau.CheckApply(false));
+
+                    // The user picks another aggregation in the panel's list.
+                    object Liste = typeof(ColumnProperties).GetField("avComboBoxEnum1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Panneau);
+                    ((System.Windows.Forms.ComboBox)Liste).SelectedItem = VReportAgregatMode.Maximum;
+
+                    Assert.Equal(ReportNeeds.NeedRecompute, Panneau.CheckApply(false));
+                    Assert.Equal(VReportAgregatMode.Sum, Colonne.Agregate);
+                    Assert.Equal(ReportNeeds.NeedRecompute, Panneau.CheckApply(true));
+                    Assert.Equal(VReportAgregatMode.Maximum, Colonne.Agregate);
+                    Assert.Equal(ReportNeeds.None, Panneau.CheckApply(false));
+                }
+            });
+        }
+    }
+}
