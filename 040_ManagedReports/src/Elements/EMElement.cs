@@ -19,7 +19,7 @@ namespace ManagedReports.Elements
 	/// Base of the catalogue's report blocks; only EMSQLElement and EMOperationElement are read
 	/// back from the database or from library XML.
 	/// </summary>
-	public abstract class EMElement : IAutoObject, ICloneable, IComparable
+	public abstract partial class EMElement : IAutoObject, ICloneable, IComparable
     {
 		public string UID;
 		[NonSerialized]

@@ -207,7 +207,7 @@ namespace MReportDesigner.UI
 			// current rights include Farm_Manager_Data_Write.
 			if(browse.SelectValide())
 				return Convert.ToInt32(browse.GetCustomData(2)) == 0 && SGBDM.Replicateur.CurrentRights.ContainsAll(
-					CSTRights.Farm_Manager_Data_Write);
+					CSTRights.ManagedReport_ManageReportElements);
 			else
 				return false;
 		}
@@ -347,9 +347,9 @@ namespace MReportDesigner.UI
             this.browse.SqlAddTable = "mr_element AS e";
             this.browse.SqlChampDeReference = "e.no_mr_element";
             this.browse.SupportLocalization = true;
-            this.browse.TailleHeader = 20F;
-            this.browse.Tailleligne = 18F;
-            this.browse.TailleSupHeader = 20F;
+            this.browse.TailleHeader = 20;
+            this.browse.Tailleligne = 18;
+            this.browse.TailleSupHeader = 20;
             this.vToolTip.SetToolTip(this.browse, "");
             this.browse.TypeFormSaisie = "MReportDesigner.UI.SQLElementsModif, MReportDesigner";
             this.browse.SelectedIndexChanged += new Listes.BListView.PSelectedIndexChanged(this.browse_SelectedIndexChanged);
@@ -376,7 +376,7 @@ namespace MReportDesigner.UI
             this.browseColumnHeader1.ColForeColor = System.Drawing.Color.Black;
             this.browseColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.browseColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.browseColumnHeader1.FormatChamp = Listes.ColumnCasing.Majuscule;
+            this.browseColumnHeader1.FormatChamp = Listes.ColumnCasing.Upper;
             this.browseColumnHeader1.IconPackImg = null;
             this.browseColumnHeader1.ListView = this.browse;
             this.browseColumnHeader1.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -405,7 +405,7 @@ namespace MReportDesigner.UI
             this.browseColumnHeader4.ColForeColor = System.Drawing.Color.Black;
             this.browseColumnHeader4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.browseColumnHeader4.ForeColor = System.Drawing.SystemColors.WindowText;
-            this.browseColumnHeader4.FormatChamp = Listes.ColumnCasing.TexteToUid;
+            this.browseColumnHeader4.FormatChamp = Listes.ColumnCasing.Normal;
             this.browseColumnHeader4.IconPackImg = null;
             this.browseColumnHeader4.InfoToolTip = "Numéro d\'identification unique";
             this.browseColumnHeader4.ListView = this.browse;
@@ -455,7 +455,7 @@ namespace MReportDesigner.UI
             this.MinimumSize = new System.Drawing.Size(608, 325);
             this.Name = "ElementsManager";
             this.Picture = "EditionType";
-            this.Rights = IOLicence.CSTRights.Farm_Manager_Data_Write;
+            this.Rights = IOLicence.CSTRights.ManagedReport_ManageReportElements;
             this.Text = "Fenêtre des éléments d\'édition";
             this.vToolTip.SetToolTip(this, "");
             this.Controls.SetChildIndex(this.vSeparator2, 0);
