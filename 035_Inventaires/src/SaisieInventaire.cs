@@ -1353,7 +1353,7 @@ namespace Inventaires
 			this.diaporamaModele1.BackColor = System.Drawing.SystemColors.Window;
 			this.diaporamaModele1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.diaporamaModele1.Location = new System.Drawing.Point(0, 0);
-			this.diaporamaModele1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.NEVER;
+			this.diaporamaModele1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.Never;
 			this.diaporamaModele1.Name = "diaporamaModele1";
 			this.diaporamaModele1.PhotosSizeMax = 0;
 			this.diaporamaModele1.Size = new System.Drawing.Size(190, 226);

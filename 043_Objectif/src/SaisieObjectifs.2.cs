@@ -7,21 +7,17 @@ using Browse;
 using ObnoTor;
 using AvControl;
 using Parametre;
-using Constantes;
 using IOLicence;
 using VReport;
 using IOGraph = VReport.Graphs;
 using VReport.Graphs.TypeDonnees;
 using TemplateObjet.API;
-using DesignURControl;
 using LoadResources;
 using LienSGBDM;
 using RepGestionSQL;
 using DesignProgress;
 using AvTextBox;
 using GraphStat;
-using AvDbGrid;
-using Utils;
 
 namespace Objectif
 {

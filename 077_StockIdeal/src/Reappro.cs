@@ -21,7 +21,7 @@ using LoadResources;
 using Parametre;
 using norteRo.StockMini;
 using Templates;
-using Filters.Extractor.Filters;
+using Filters.Extractor;
 using DesignProgress;
 
 namespace StockIdeal

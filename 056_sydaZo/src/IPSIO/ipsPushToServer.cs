@@ -98,7 +98,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Chargement de la configuration des sites</summary>
 		private void _LoadConfig(ProgressTraitment LoadTraitment) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			LogMe.Enter(true, "Rechargement de la configuration des sites IPS");
 			try {
 				LogMe.ChangeStep("Attente base");
@@ -484,7 +484,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Récupérer la liste des révisions de Site</summary>
 		private void LoadRevisions(ProgressTraitment LoadTraitment, ipsSite Site) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			LogMe.Enter(false, "Chargement des révisions");
 			try {
 				string ErrStr = "";
@@ -548,7 +548,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Envoyer un message ce qu'il faut, vérifier les réponses si besoin</summary>
 		private void _Push(ProgressTraitment PushTraitment, ipsSite Site, PushMessage Message) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			while (true) {
 				PushTraitment.CancelCheck();
 				// Every attempt stops with ResetException once the configuration is stale, so no
@@ -662,7 +662,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Démarrer la synchronisation d'un site</summary>
 		private void _StartSync(ipsSite Site, int TypeSync) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			LogMe.Enter(true, "Démarrage de la synchronisation du site {0}", Site.SiteName);
 			try {
 				ParentDaemon.OptionalBroadCast(_PushTraitment, "IPSNOTICE", string.Format("({0}) START_PUSH {1} ({2})", Site.SiteName, "Synchronisation totale", 0));
@@ -695,7 +695,7 @@ namespace sydaZo.IPSIO {
 		/// finishFullPush.
 		/// </summary>
 		private void _PrepareSync(ipsSite Site, int TypeSync) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			LogMe.Enter(true, "Préparation de la synchronisation du site {0}", Site.SiteName);
 			try {
 				string sType;
@@ -749,7 +749,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Renuméroter les données du pusher pour le site et faire la liste des révisions sur le site à connaître</summary>
 		private ipsRevisionsToDo _TagAngGetNewRevisions(ipsSite Site, ipsPusher Pusher) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			LogMe.Enter(false, "Recherche révisions à envoyer ({0})", Pusher.ID);
 			try {
 				ipsSiteStatus Status = Site.StatusByPusherId[Pusher.ID];
@@ -776,7 +776,7 @@ namespace sydaZo.IPSIO {
 		/// <summary>Envoyer le message passé en attribut sur le site passé en attribut, retourne aussi si quelque chose a été envoyé</summary>
 		private bool _SendMessage(ipsSite site, ipsPusher pusher, PushMessage message) {
 			if (message != null) {
-				ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+				TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 				message.Encode();
 				double ratio = 0;
 				if (message.ContentLength != 0) {
@@ -801,7 +801,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Le boulot, passé en attribut</summary>
 		private void _PushWork(ipsSite[] sites) {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			foreach (ipsSite site in sites) {
 				try {
 					// A site that has failed is skipped until DontSendBefore, which is set 30
@@ -936,7 +936,7 @@ namespace sydaZo.IPSIO {
 
 		/// <summary>Boucle push</summary>
 		private void _PushThread() {
-			ActiveInformationLogger LogMe = ParentDaemon.ALogs;
+			TALDABEXDaemon.ActivityLogs LogMe = ParentDaemon.ALogs;
 			LogMe.Enter(true, "Démarrage de la propagation Service -> Site(s)");
 			try {
 				while (_Started) {

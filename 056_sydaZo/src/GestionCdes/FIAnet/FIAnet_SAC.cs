@@ -51,7 +51,7 @@ namespace sydaZo.GestionCdes.FIAnet
         /// <summary>
         /// Traces d'activité dans le serveur avant master
         /// </summary>
-        public ActiveInformationLogger ALogs = null;
+        public NetworkLayer.Comm.TALDABEXDaemon.ActivityLogs ALogs = null;
 
         private string _FIAnet_SiteId = "";
         private string _FIAnet_Log = "";
@@ -61,7 +61,7 @@ namespace sydaZo.GestionCdes.FIAnet
         readonly object _OneAccessOnly = new object();
 
         public FIAnet_SAC(
-                    ActiveInformationLogger ActiveLogger,
+                    NetworkLayer.Comm.TALDABEXDaemon.ActivityLogs ActiveLogger,
                     string SiteID,
                     string LogName,
                     string Pwd,

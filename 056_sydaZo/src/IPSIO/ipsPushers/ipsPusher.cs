@@ -169,7 +169,7 @@ namespace sydaZo.IPSIO.ipsPushers
         /// </summary>
         public void RenumberRevision(ProgressTraitment SearchTraitment, ReplicationDaemon ParentDaemon, IDbConnection SqlConnection)
         {
-            ActiveInformationLogger aLog = ((TALDABEXDaemon)ParentDaemon).ALogs;
+            TALDABEXDaemon.ActivityLogs aLog = ((TALDABEXDaemon)ParentDaemon).ALogs;
             aLog.Enter(false, "Planification nouvelles révisions pour la table {0}", TableName);
             try
             {
