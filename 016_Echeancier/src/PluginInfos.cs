@@ -27,8 +27,8 @@ namespace Echeancier
             // StockEcheancier right.
             string strStocks = LoadPack.Translate("&Stock") + "|" + LoadPack.Translate("&Livraisons && Ajustements") + "|";
             PluginEntry[] rSorts = new PluginEntry[] {
-                    new VFormPluginEntry(CmdSorts.TitreStocks.ToString(), strStocks + "-", "", null, CSTRights.NONE),
-                    new VFormPluginEntry(CmdSorts.TitreEcheances.ToString(), strStocks + LoadPack.Translate("&Echéanciers fournisseur"), "", typeof(ListeEcheanciers), CSTRights.StockEcheancier)
+                    new VFormPluginEntry(CmdSorts.TitreStocks.ToString(), strStocks + "-", "", null, CSTRights.NoRightsNeeded),
+                    new VFormPluginEntry(CmdSorts.TitreEcheances.ToString(), strStocks + LoadPack.Translate("&Echéanciers fournisseur"), "", typeof(ListeEcheanciers), CSTRights.Echeanciers)
                 };
             return rSorts;
         }

@@ -78,7 +78,7 @@ namespace Inventaires
 			filtersControl1.ExtractComponent = new FrontEndFilterComponent();
 			filtersControl1.ExtractComponent.FilterQuery(_Inventaire.GetFilterQuery());
 			filtersControl1.ExtractComponent.XMLFilter = _Inventaire.XMLFilter;
-			filtersControl1.ExtractComponent.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Active;
+			filtersControl1.ExtractComponent.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Yes;
 
 			filtersControl1.ExtractComponent.RestrictQuarantines = true;
 

@@ -85,7 +85,7 @@ namespace Inventaires
 			SelectWhereCondition();
 
 			//Correspondance des Bouttons d'actions avec les autorisation des utilisateurs
-			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inv_Edition))
+			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inventaire_write))
 			{
 				this.browse1.BCreer          = null;
 				vButtonTemplateCreate.Enabled = false;
@@ -95,7 +95,7 @@ namespace Inventaires
 			}
 
 			// Modifying needs at least one of Inv_Saisie or Inv_Edition.
-			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inv_Saisie, IOLicence.CSTRights.Inv_Edition))
+			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inventaire_saisie, IOLicence.CSTRights.Inventaire_write))
 			{
 				this.browse1.BModifier = null;
 				vButtonTemplateModif.Enabled = false;
@@ -247,7 +247,7 @@ namespace Inventaires
 					// Any other preparation has the Modify button disabled here. Every other state
 					// turns the button back on.
 					bool isInvLock = (Convert.ToInt32(browse1.GetCustomData(browse1.Selected, 2)) == 1 &&
-						LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inv_Edition));
+						LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inventaire_write));
 
 					if (!isInvLock)
 						this.browse1.BModifier.Enabled = false;
@@ -301,7 +301,7 @@ namespace Inventaires
 			if (isInvLock)
 			{
 				RepGestionBase.Utilitaire.MessageLog.MsgLogin MyMsg = new RepGestionBase.Utilitaire.MessageLog.MsgLogin();
-				AvControl.VBVerrou.Autorisation(IOLicence.CSTRights.Inv_Edition, this, MyMsg, new TemplateObjet.TemplateDelegateP<object>(ValideDemandeAutorisationReactive));
+				AvControl.VBVerrou.Autorisation(IOLicence.CSTRights.Inventaire_write, this, MyMsg, new TemplateObjet.TemplateDelegateP<object>(ValideDemandeAutorisationReactive));
 				Args.CanModify = false;
 			}
 		}
@@ -361,7 +361,7 @@ namespace Inventaires
 				// The Preparation window opens for state None, and for any user without Inv_Saisie
 				// whatever the state. Only users with Inv_Saisie reach SaisieInventaire.
 				if (inv.State == InventaireStates.None ||
-					!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inv_Saisie))
+					!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inventaire_saisie))
 				{
 					Preparation prep = new Preparation(inv);
 					prep.ApresParentReactive += new System.EventHandler(prepa_ApresParentReactive);
@@ -819,7 +819,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderPStock.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPStock.FormatChamp = Listes.ColumnCasing.KnowMonetary;
+			this.browseColumnHeaderPStock.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPStock.IconPackImg = null;
 			this.browseColumnHeaderPStock.InfoToolTip = "Valeur du stock";
 			this.browseColumnHeaderPStock.ListView = this.browse1;
@@ -848,7 +848,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderPInventorie.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPInventorie.FormatChamp = Listes.ColumnCasing.KnowMonetary;
+			this.browseColumnHeaderPInventorie.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPInventorie.IconPackImg = null;
 			this.browseColumnHeaderPInventorie.InfoToolTip = "Valeur du stock inventorié";
 			this.browseColumnHeaderPInventorie.ListView = this.browse1;
@@ -877,7 +877,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderPDiff.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPDiff.FormatChamp = Listes.ColumnCasing.KnowMonetary;
+			this.browseColumnHeaderPDiff.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPDiff.IconPackImg = null;
 			this.browseColumnHeaderPDiff.InfoToolTip = "Différence en valeur";
 			this.browseColumnHeaderPDiff.ListView = this.browse1;

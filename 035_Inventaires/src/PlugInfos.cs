@@ -16,9 +16,9 @@ namespace Inventaires
             string stockMenu = LoadResources.LoadPack.Translate("&Stock") + "|";
             return new PlugIns.PluginEntry[]
             {
-                new ObnoTor.VFormPluginEntry(null, stockMenu + LoadResources.LoadPack.Translate("&Inventaires"), null, typeof(ListeInventaires), IOLicence.CSTRights.View),
-                new PlugIns.PluginWindowsAddonTab(typeof(FicheStock.FSMere).ToString(), FicheStock.FSMere.Tab1ControlName, "-", typeof(InventByModele), IOLicence.CSTRights.View),
-                new PlugIns.PluginSelectModele(LoadResources.LoadPack.Translate("Inventaires"), typeof (InventaireDirect), IOLicence.CSTRights.View)
+                new ObnoTor.VFormPluginEntry(null, stockMenu + LoadResources.LoadPack.Translate("&Inventaires"), null, typeof(ListeInventaires), IOLicence.CSTRights.Inventaire_read),
+                new PlugIns.PluginWindowsAddonTab(typeof(FicheStock.FSMere).ToString(), FicheStock.FSMere.Tab1ControlName, "-", typeof(InventByModele), IOLicence.CSTRights.Inventaire_read),
+                new PlugIns.PluginSelectModele(LoadResources.LoadPack.Translate("Inventaires"), typeof (InventaireDirect), IOLicence.CSTRights.Inventaire_read)
             };
         }
 

@@ -21,9 +21,9 @@ namespace Objectif
             // all requiring full access.
             return new PlugIns.PluginEntry[3]
             { 
-                new ObnoTor.PluginMenuSeparator(LoadResources.LoadPack.Translate("&Ventes") + "|", new IOLicence.CSTRights[] { IOLicence.CSTRights.Access_Full }), 
-                new ObnoTor.VFormPluginEntry("", str + LoadResources.LoadPack.Translate("Objectifs &magasin"), "", typeof(SaisieObjectifsMagasin), new IOLicence.CSTRights[] { IOLicence.CSTRights.Access_Full }),
-                new ObnoTor.VFormPluginEntry("", str + LoadResources.LoadPack.Translate("Objectifs &vendeur"), "", typeof(SaisieObjectifsVendeur), new IOLicence.CSTRights[] { IOLicence.CSTRights.Access_Full })
+                new ObnoTor.PluginMenuSeparator(LoadResources.LoadPack.Translate("&Ventes") + "|", new IOLicence.CSTRights[] { IOLicence.CSTRights.Ventes_WriteObjectif }), 
+                new ObnoTor.VFormPluginEntry("", str + LoadResources.LoadPack.Translate("Objectifs &magasin"), "", typeof(SaisieObjectifsMagasin), new IOLicence.CSTRights[] { IOLicence.CSTRights.Ventes_WriteObjectif }),
+                new ObnoTor.VFormPluginEntry("", str + LoadResources.LoadPack.Translate("Objectifs &vendeur"), "", typeof(SaisieObjectifsVendeur), new IOLicence.CSTRights[] { IOLicence.CSTRights.Ventes_WriteObjectif })
             };
         }
     }

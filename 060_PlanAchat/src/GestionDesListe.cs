@@ -198,7 +198,7 @@ namespace PlanAchat
             foreach (BrowseRetract Browse in Liste)
             {
                 // Only visible lists get the filter; hidden ones keep their previous one.
-                if (Browse.Visible) Browse.XMLFilters = FiltreXml;
+                if (Browse.Visible) Browse.SetFilters(FiltreXml);
             }
         }
 

@@ -104,9 +104,9 @@ namespace PlanAchat
 			{
 
 				// On l'efface
-				bFamille.ClearList();
+				bFamille.Items.Clear();
 				// Both lists are cleared because either may be the one shown.
-				subFamilyBrowser.ClearList();
+				subFamilyBrowser.Items.Clear();
 			}
 		}
 		
@@ -137,7 +137,7 @@ namespace PlanAchat
 			{
 
 				// On l'efface
-				subFamilyBrowser.ClearList();
+				subFamilyBrowser.Items.Clear();
 			}
 		}
 

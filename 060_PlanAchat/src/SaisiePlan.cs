@@ -151,19 +151,19 @@ namespace PlanAchat
 
 			#region Format des entetes
 
-			AutoFormat.ForceFormat(cRfs, FormatHeaderType.SousFamille, "sf");
+			AutoFormat.ForceFormat(cRfs, FormatHeaderType.Sous_famille, "sf");
 			AutoFormat.ForceFormat(cFamille, FormatHeaderType.Famille, "f");
 			AutoFormat.ForceFormat(cRayon, FormatHeaderType.Rayon, "r");
 			AutoFormat.ForceFormat(cMarque, FormatHeaderType.Marque, "ma");
 			AutoFormat.ForceFormat(cMagasin, FormatHeaderType.Magasin, "mag");
-			AutoFormat.ForceFormat(cCat1, FormatHeaderType.Cat1, "c1");
-			AutoFormat.ForceFormat(cCat2, FormatHeaderType.Cat2, "c2");
-			AutoFormat.ForceFormat(cCat3, FormatHeaderType.Cat3, "c3");
-			AutoFormat.ForceFormat(cCat4, FormatHeaderType.Cat4, "c4");
-			AutoFormat.ForceFormat(cN1, FormatHeaderType.N1, "n1");
-			AutoFormat.ForceFormat(cN2, FormatHeaderType.N2, "n2");
-			AutoFormat.ForceFormat(cN3, FormatHeaderType.N3, "n3");
-			AutoFormat.ForceFormat(cN4, FormatHeaderType.N4, "n4");
+			AutoFormat.ForceFormat(cCat1, FormatHeaderType.Categorie1, "c1");
+			AutoFormat.ForceFormat(cCat2, FormatHeaderType.Categorie2, "c2");
+			AutoFormat.ForceFormat(cCat3, FormatHeaderType.Categorie3, "c3");
+			AutoFormat.ForceFormat(cCat4, FormatHeaderType.Categorie4, "c4");
+			AutoFormat.ForceFormat(cN1, FormatHeaderType.Niveau1, "n1");
+			AutoFormat.ForceFormat(cN2, FormatHeaderType.Niveau2, "n2");
+			AutoFormat.ForceFormat(cN3, FormatHeaderType.Niveau3, "n3");
+			AutoFormat.ForceFormat(cN4, FormatHeaderType.Niveau4, "n4");
 			#endregion
 			#region Saisie
 			AvRControlNumeriqueString e = new AvRControlNumeriqueString();
@@ -172,8 +172,8 @@ namespace PlanAchat
 			bListDonneeT.ControlSaisies.Add(l);
 			// Without order or sales rights the automatic button stays disabled; entry is checked
 			// again on every selection change.
-			bool rights=SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.MVM_CMD]
-				|| SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.MVM_VTE];
+			bool rights=SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.Mouvement_Commande]
+				|| SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.Ventes_Read];
 			if (!rights)
 				vBAuto.Enabled=false;
 			#endregion
@@ -460,8 +460,8 @@ namespace PlanAchat
 				}
 			}
 
-			bool rights=SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.MVM_CMD]
-				|| SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.MVM_VTE];
+			bool rights=SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.Mouvement_Commande]
+				|| SGBDM.Replicateur.CurrentRights[IOLicence.CSTRights.Ventes_Read];
 
 			// Activation de la saisie
 			_ActiveSaisie=Saisie==_Gestionliste.NiveauSaisie && !SaisieComplete
@@ -555,14 +555,14 @@ namespace PlanAchat
 					try
 					{
 						statGraph1.Stat.Clear();
-						Serie StockDebSerie=new Serie(LoadPack.Translate("Stock début"), "n", TypeGraphSerie.StandardsLarge);
-						Serie CdeSerie=new Serie(LoadPack.Translate("Commandes"), "n", TypeGraphSerie.StandardsLarge);
-						Serie VteSerie=new Serie(LoadPack.Translate("Ventes totales"), "n", TypeGraphSerie.StandardsLarge);
-						Serie VtsSerie=new Serie(LoadPack.Translate("Ventes soldées"), "n", TypeGraphSerie.StandardsLarge);
-						Serie EncoursSerie=new Serie(LoadPack.Translate("Reçus + Transférés"), "n", TypeGraphSerie.StandardsLarge);
-						Serie StockFinSerie=new Serie(LoadPack.Translate("Stock fin"), "n", TypeGraphSerie.StandardsLarge);
-						Serie RelicatSerie=new Serie(LoadPack.Translate("Reliquat de commandes"), "n", TypeGraphSerie.StandardsLarge);
-						Serie RecuSerie=new Serie(LoadPack.Translate("Reçus + Transférés réalisés"), "n", TypeGraphSerie.StandardsLarge);
+						Serie StockDebSerie=new Serie(LoadPack.Translate("Stock début"), "n", TypeGraphSerie.Histogramme);
+						Serie CdeSerie=new Serie(LoadPack.Translate("Commandes"), "n", TypeGraphSerie.Histogramme);
+						Serie VteSerie=new Serie(LoadPack.Translate("Ventes totales"), "n", TypeGraphSerie.Histogramme);
+						Serie VtsSerie=new Serie(LoadPack.Translate("Ventes soldées"), "n", TypeGraphSerie.Histogramme);
+						Serie EncoursSerie=new Serie(LoadPack.Translate("Reçus + Transférés"), "n", TypeGraphSerie.Histogramme);
+						Serie StockFinSerie=new Serie(LoadPack.Translate("Stock fin"), "n", TypeGraphSerie.Histogramme);
+						Serie RelicatSerie=new Serie(LoadPack.Translate("Reliquat de commandes"), "n", TypeGraphSerie.Histogramme);
+						Serie RecuSerie=new Serie(LoadPack.Translate("Reçus + Transférés réalisés"), "n", TypeGraphSerie.Histogramme);
 						int nb=0;
 						foreach(int key in StatList.Keys)
 						{

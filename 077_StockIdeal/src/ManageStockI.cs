@@ -531,7 +531,7 @@ namespace StockIdeal
                     {
                         if (Art.NoArticle != "")
                             Instructs.Add(new InstMajArticle(Art.NoArticle, true,
-                                new Field("qsm", Art.StockIdeal)
+                                new Field[] { new Field("qsm", Art.StockIdeal) }
                             ));
                         else
                         {

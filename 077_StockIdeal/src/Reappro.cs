@@ -1106,7 +1106,7 @@ namespace StockIdeal
             // 
             // frontEndFilterComponent1
             // 
-            this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.ExcludeQuarantine;
+            this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
             this.frontEndFilterComponent1.Name_OwnedFilter = "";
             this.frontEndFilterComponent1.No_OwnedFilter = "";
             this.frontEndFilterComponent1.XMLFilter = "";
