@@ -19,7 +19,7 @@ namespace Inventaires
 		protected override PluginEntry[] GetEntries()
 		{
 			return new PluginEntry[] {
-				new PluginCronTache(LoadPack.Translate("Préparation d'inventaire"), typeof(TacheCronPrepInv), null, LoadPack.Translate("Inventaires"), CSTRights.Inventaire_write)
+				new PluginCronTache(LoadPack.Translate("Préparation d'inventaire"), typeof(TacheCronPrepInv), "Inventaires.InvPreparationCtrl", LoadPack.Translate("Inventaires"), CSTRights.Inventaire_write)
 			};
 		}
 	}
