@@ -584,7 +584,7 @@ namespace SqlPhotosCollection
 			{
 				if (_MetierSequencePhotoEncoursDeLecture.GetSequencePhotoNoSequencePhoto() != 0)
 				{
-					if ((ReadStatus & CMetier.SqlPCState.Reuserable) > 0)
+					if ((ReadStatus & CMetier.SqlPCState.Lue) > 0)
 					{
 						if (_cmpDst_Img != null)
 							PaintImages(e.Graphics);
@@ -988,7 +988,7 @@ namespace SqlPhotosCollection
 			// Advances only when playing, not paused, not dragging out, after the current fade has
 			// finished, when a stored sequence has finished loading, and when there is at least
 			// one photo.
-			if (_bPlay && !_bPause && !_bDragOut && _key_anim_transition >= _key_anim_maxkeys && (((NoDiaporama != 0) && (ReadStatus & CMetier.SqlPCState.Reuserable) > 0) || NoDiaporama == 0L) && Length > 0)
+			if (_bPlay && !_bPause && !_bDragOut && _key_anim_transition >= _key_anim_maxkeys && (((NoDiaporama != 0) && (ReadStatus & CMetier.SqlPCState.Lue) > 0) || NoDiaporama == 0L) && Length > 0)
 			{
 				GoToNextPhoto();
 			}

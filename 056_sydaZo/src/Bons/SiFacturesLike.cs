@@ -60,7 +60,7 @@ namespace sydaZo.Bons
                             facture.FactureTypeName = LoadResources.LoadPack.Translate("Devis n°{0}");
                             facture.ExiDateTypeName = LoadResources.LoadPack.Translate("Le présent devis est valide jusqu'au {0}");
                             facture.FactureMonnaieDescription = LoadResources.LoadPack.Translate("Ce devis est édité en {0}");
-                            facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.OnlyIfVisibleSet;
+                            facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Always;
                             break;
 
                         case DalvaFen.TypeCdeClient.Commande:
@@ -69,14 +69,14 @@ namespace sydaZo.Bons
                         case DalvaFen.TypeCdeClient.Facture:
                             facture.FactureTypeName = LoadResources.LoadPack.Translate("Commande n°{0}");
                             facture.FactureMonnaieDescription = LoadResources.LoadPack.Translate("Cette commande est éditée en {0})");
-                            facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Hidden;
+                            facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Never;
                             break;
 
                         case DalvaFen.TypeCdeClient.Reservation:
                             facture.FactureTypeName = LoadResources.LoadPack.Translate("Réservation n°{0}");
                             facture.FactureMonnaieDescription = LoadResources.LoadPack.Translate("Cette réservation est éditée en {0}");
                             facture.ExiDateTypeName = LoadResources.LoadPack.Translate("Vos articles sont réservés jusqu'au {0}. Après cette date, leur disponibilité n'est plus garantie.");
-                            facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.OnlyIfVisibleSet;
+                            facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Always;
                             break;
                     }
 
@@ -124,7 +124,7 @@ namespace sydaZo.Bons
                     if (exiDate != null && exiDate != "")
                         facture.DateExigible = DalvaFen.StringSQL.FromSQLDateTime(exiDate);
                     else
-                        facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Hidden;
+                        facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Never;
                     facture.InformationsSupplementaires = SqlDataResult.DataReader.GetString(i++);
                     facture.MonnaieDeviseLibelle = facture.MonnaieLibelle;
                     // Add throws on a duplicate key, so each order header must come back at most
