@@ -1,0 +1,11 @@
+namespace Echeancier
+{
+	/// <summary>
+	/// Repères de placement (RefPriority) des entrées de menu du plugin Echeancier.
+	/// </summary>
+	public enum CmdSorts
+	{
+		TitreStocks,
+		TitreEcheances
+	}
+}
