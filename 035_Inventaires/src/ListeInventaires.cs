@@ -75,9 +75,9 @@ namespace Inventaires
 			InitializeComponent();
 
 			browseColumnHeaderState.procStyle = InventaireStatesFormater;
-			AutoFormat.ForceFormat(browseColumnHeaderPDiff, FormatHeaderType.Money, "mon");
-			AutoFormat.ForceFormat(browseColumnHeaderPInventorie, FormatHeaderType.Money, "mon");
-			AutoFormat.ForceFormat(browseColumnHeaderPStock, FormatHeaderType.Money, "mon");
+			AutoFormat.ForceFormat(browseColumnHeaderPDiff, FormatHeaderType.SymboleMonnaies, "mon");
+			AutoFormat.ForceFormat(browseColumnHeaderPInventorie, FormatHeaderType.SymboleMonnaies, "mon");
+			AutoFormat.ForceFormat(browseColumnHeaderPStock, FormatHeaderType.SymboleMonnaies, "mon");
 
 			browseColumnHeaderType.procStyle = FormatInvPriv;
 
@@ -649,7 +649,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderDate.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDate.FormatChamp = Listes.ColumnCasing.MajuscFirstOnly;
+			this.browseColumnHeaderDate.FormatChamp = Listes.ColumnCasing.Style;
 			this.browseColumnHeaderDate.IconPackImg = null;
 			this.browseColumnHeaderDate.ImageIndex = 0;
 			this.browseColumnHeaderDate.InfoToolTip = "Date de l\'inventaire";
@@ -704,7 +704,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderState.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderState.FormatChamp = Listes.ColumnCasing.SpecialManu;
+			this.browseColumnHeaderState.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.browseColumnHeaderState.IconPackImg = null;
 			this.browseColumnHeaderState.ListView = this.browse1;
 			this.browseColumnHeaderState.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -732,7 +732,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderStockOrdi.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderStockOrdi.FormatChamp = Listes.ColumnCasing.ExtensibleSoft;
+			this.browseColumnHeaderStockOrdi.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderStockOrdi.IconPackImg = null;
 			this.browseColumnHeaderStockOrdi.InfoToolTip = "Quantité en stock";
 			this.browseColumnHeaderStockOrdi.ListView = this.browse1;
@@ -761,7 +761,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderStockInvent.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderStockInvent.FormatChamp = Listes.ColumnCasing.ExtensibleSoft;
+			this.browseColumnHeaderStockInvent.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderStockInvent.IconPackImg = null;
 			this.browseColumnHeaderStockInvent.InfoToolTip = "Stock inventorié";
 			this.browseColumnHeaderStockInvent.ListView = this.browse1;
@@ -790,7 +790,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderDiff.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDiff.FormatChamp = Listes.ColumnCasing.ExtensibleSoft;
+			this.browseColumnHeaderDiff.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderDiff.IconPackImg = null;
 			this.browseColumnHeaderDiff.InfoToolTip = "Différence d\'inventaire";
 			this.browseColumnHeaderDiff.ListView = this.browse1;
@@ -923,7 +923,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderType.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderType.FormatChamp = Listes.ColumnCasing.SpecialManu;
+			this.browseColumnHeaderType.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.browseColumnHeaderType.IconPackImg = null;
 			this.browseColumnHeaderType.ListView = this.browse1;
 			this.browseColumnHeaderType.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
