@@ -75,9 +75,9 @@ namespace Inventaires
 			InitializeComponent();
 
 			browseColumnHeaderState.procStyle = InventaireStatesFormater;
-			AutoFormat.ForceFormat(browseColumnHeaderPDiff, FormatHeaderType.Money, "mon");
-			AutoFormat.ForceFormat(browseColumnHeaderPInventorie, FormatHeaderType.Money, "mon");
-			AutoFormat.ForceFormat(browseColumnHeaderPStock, FormatHeaderType.Money, "mon");
+			AutoFormat.ForceFormat(browseColumnHeaderPDiff, FormatHeaderType.SymboleMonnaies, "mon");
+			AutoFormat.ForceFormat(browseColumnHeaderPInventorie, FormatHeaderType.SymboleMonnaies, "mon");
+			AutoFormat.ForceFormat(browseColumnHeaderPStock, FormatHeaderType.SymboleMonnaies, "mon");
 
 			browseColumnHeaderType.procStyle = FormatInvPriv;
 
@@ -85,7 +85,7 @@ namespace Inventaires
 			SelectWhereCondition();
 
 			//Correspondance des Bouttons d'actions avec les autorisation des utilisateurs
-			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inv_Edition))
+			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inventaire_write))
 			{
 				this.browse1.BCreer          = null;
 				vButtonTemplateCreate.Enabled = false;
@@ -95,7 +95,7 @@ namespace Inventaires
 			}
 
 			// Modifying needs at least one of Inv_Saisie or Inv_Edition.
-			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inv_Saisie, IOLicence.CSTRights.Inv_Edition))
+			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inventaire_saisie, IOLicence.CSTRights.Inventaire_write))
 			{
 				this.browse1.BModifier = null;
 				vButtonTemplateModif.Enabled = false;
@@ -247,7 +247,7 @@ namespace Inventaires
 					// Any other preparation has the Modify button disabled here. Every other state
 					// turns the button back on.
 					bool isInvLock = (Convert.ToInt32(browse1.GetCustomData(browse1.Selected, 2)) == 1 &&
-						LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inv_Edition));
+						LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(IOLicence.CSTRights.Inventaire_write));
 
 					if (!isInvLock)
 						this.browse1.BModifier.Enabled = false;
@@ -301,7 +301,7 @@ namespace Inventaires
 			if (isInvLock)
 			{
 				RepGestionBase.Utilitaire.MessageLog.MsgLogin MyMsg = new RepGestionBase.Utilitaire.MessageLog.MsgLogin();
-				AvControl.VBVerrou.Autorisation(IOLicence.CSTRights.Inv_Edition, this, MyMsg, new TemplateObjet.TemplateDelegateP<object>(ValideDemandeAutorisationReactive));
+				AvControl.VBVerrou.Autorisation(IOLicence.CSTRights.Inventaire_write, this, MyMsg, new TemplateObjet.TemplateDelegateP<object>(ValideDemandeAutorisationReactive));
 				Args.CanModify = false;
 			}
 		}
@@ -361,7 +361,7 @@ namespace Inventaires
 				// The Preparation window opens for state None, and for any user without Inv_Saisie
 				// whatever the state. Only users with Inv_Saisie reach SaisieInventaire.
 				if (inv.State == InventaireStates.None ||
-					!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inv_Saisie))
+					!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inventaire_saisie))
 				{
 					Preparation prep = new Preparation(inv);
 					prep.ApresParentReactive += new System.EventHandler(prepa_ApresParentReactive);
@@ -649,7 +649,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderDate.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDate.FormatChamp = Listes.ColumnCasing.MajuscFirstOnly;
+			this.browseColumnHeaderDate.FormatChamp = Listes.ColumnCasing.Style;
 			this.browseColumnHeaderDate.IconPackImg = null;
 			this.browseColumnHeaderDate.ImageIndex = 0;
 			this.browseColumnHeaderDate.InfoToolTip = "Date de l\'inventaire";
@@ -704,7 +704,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderState.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderState.FormatChamp = Listes.ColumnCasing.SpecialManu;
+			this.browseColumnHeaderState.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.browseColumnHeaderState.IconPackImg = null;
 			this.browseColumnHeaderState.ListView = this.browse1;
 			this.browseColumnHeaderState.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -732,7 +732,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderStockOrdi.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderStockOrdi.FormatChamp = Listes.ColumnCasing.ExtensibleSoft;
+			this.browseColumnHeaderStockOrdi.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderStockOrdi.IconPackImg = null;
 			this.browseColumnHeaderStockOrdi.InfoToolTip = "Quantité en stock";
 			this.browseColumnHeaderStockOrdi.ListView = this.browse1;
@@ -761,7 +761,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderStockInvent.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderStockInvent.FormatChamp = Listes.ColumnCasing.ExtensibleSoft;
+			this.browseColumnHeaderStockInvent.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderStockInvent.IconPackImg = null;
 			this.browseColumnHeaderStockInvent.InfoToolTip = "Stock inventorié";
 			this.browseColumnHeaderStockInvent.ListView = this.browse1;
@@ -790,7 +790,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderDiff.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDiff.FormatChamp = Listes.ColumnCasing.ExtensibleSoft;
+			this.browseColumnHeaderDiff.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderDiff.IconPackImg = null;
 			this.browseColumnHeaderDiff.InfoToolTip = "Différence d\'inventaire";
 			this.browseColumnHeaderDiff.ListView = this.browse1;
@@ -819,7 +819,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderPStock.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPStock.FormatChamp = Listes.ColumnCasing.KnowMonetary;
+			this.browseColumnHeaderPStock.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPStock.IconPackImg = null;
 			this.browseColumnHeaderPStock.InfoToolTip = "Valeur du stock";
 			this.browseColumnHeaderPStock.ListView = this.browse1;
@@ -848,7 +848,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderPInventorie.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPInventorie.FormatChamp = Listes.ColumnCasing.KnowMonetary;
+			this.browseColumnHeaderPInventorie.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPInventorie.IconPackImg = null;
 			this.browseColumnHeaderPInventorie.InfoToolTip = "Valeur du stock inventorié";
 			this.browseColumnHeaderPInventorie.ListView = this.browse1;
@@ -877,7 +877,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderPDiff.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPDiff.FormatChamp = Listes.ColumnCasing.KnowMonetary;
+			this.browseColumnHeaderPDiff.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPDiff.IconPackImg = null;
 			this.browseColumnHeaderPDiff.InfoToolTip = "Différence en valeur";
 			this.browseColumnHeaderPDiff.ListView = this.browse1;
@@ -923,7 +923,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderType.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderType.FormatChamp = Listes.ColumnCasing.SpecialManu;
+			this.browseColumnHeaderType.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.browseColumnHeaderType.IconPackImg = null;
 			this.browseColumnHeaderType.ListView = this.browse1;
 			this.browseColumnHeaderType.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
