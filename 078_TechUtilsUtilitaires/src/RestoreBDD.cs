@@ -162,7 +162,7 @@ namespace TechUtils.Utilitaires
                         }
                         CancelCheck();
 
-                        Pool.SetInternalDataValue(RestoreTraitment, SqlConnection, SqlConnectionsPool.InternalDataTypes.InternalDate, DalvaFen.StringSQL.FormatSQLDateTime(DateTime.Now));
+                        Pool.SetInternalDataValue(RestoreTraitment, SqlConnection, SqlConnectionsPool.InternalDataTypes.LastRestore, DalvaFen.StringSQL.FormatSQLDateTime(DateTime.Now));
 
                         Log("Restauration : positionnement des droits utilisateurs...", LogType.Step);
                         try
@@ -183,7 +183,7 @@ namespace TechUtils.Utilitaires
                         Log("Restauration : gravage du NUR dans la base...", LogType.Step);
 
                         if (LicenceEnvironment != null)
-                            Pool.SetInternalDataValue(RestoreTraitment, SqlConnection, SqlConnectionsPool.InternalDataTypes.InternalNUR, LicenceEnvironment.NUR.ToString());
+                            Pool.SetInternalDataValue(RestoreTraitment, SqlConnection, SqlConnectionsPool.InternalDataTypes.BddNUR, LicenceEnvironment.NUR.ToString());
                         else
                             Log("Impossible de trouver le NUR, le gravage dans la base n'a pas eu lieu !", LogType.Infos);
                     }
