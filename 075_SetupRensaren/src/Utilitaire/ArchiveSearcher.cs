@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace SetupRensaren.Utilitaire
+{
+    /// <summary>
+    /// Recherche de l'archive du produit livrée à côté du programme d'installation
+    /// </summary>
+    public static class ArchiveSearcher
+    {
+        /// <summary>
+        /// Nom du fichier de l'archive (ProductName*.zip) du répertoire du programme d'installation ;
+        /// la plus récente s'il y en a plusieurs
+        /// </summary>
+        public static string LookForArchive()
+        {
+            string SetupDir = Path.GetDirectoryName(Application.ExecutablePath);
+            string Found = null;
+            DateTime FoundDate = DateTime.MinValue;
+            foreach (string File in Directory.GetFiles(SetupDir, Application.ProductName + "*.zip"))
+            {
+                DateTime Date = System.IO.File.GetLastWriteTime(File);
+                if (Found == null || Date > FoundDate)
+                {
+                    Found = File;
+                    FoundDate = Date;
+                }
+            }
+            if (Found == null)
+                throw new FileNotFoundException(Utils.StringFormat("Archive d'installation de {0} introuvable dans {1}", Application.ProductName, SetupDir));
+            return Path.GetFileName(Found);
+        }
+    }
+}
