@@ -21,7 +21,7 @@ namespace SetupRensaren
         /// <summary>
         /// Racine du disque qui reçoit les répertoires etc et var du produit
         /// </summary>
-        public string EtcDisk = Path.GetPathRoot(Environment.SystemDirectory);
+        public string EtcDisk = Path.GetPathRoot(Path.GetFullPath(Environment.SystemDirectory + Path.DirectorySeparatorChar));
         /// <summary>
         /// Première version de Windows Vista
         /// </summary>
