@@ -1,5 +1,8 @@
+using System.Linq;
+using Npgsql;
 using SetupRensaren;
 using SetupRensaren.Utilitaire;
+using SetupRensaren.Utilitaire.DalvaFen;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -59,6 +62,25 @@ namespace Rensaren.Tests
                 Assert.Same(Fe1, Sr2.GetNext());
                 Assert.IsType<InstallFinal>(Fe1.GetNext());
             });
+        }
+
+        [Fact]
+        public void SchemaIsReadWithItsRelationsAndSortedParentsFirst()
+        {
+            using (NpgsqlConnection Connexion = new NpgsqlConnection("Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren"))
+            {
+                Connexion.Open();
+                InfoTables Tables = InfoTables.GetShema(Connexion);
+
+                InfoTable Magasin = Tables.ReturnObject("magasin");
+                Assert.Equal(TypeTable.Table, Magasin.TypeTable);
+                Assert.Contains(Magasin.RelationMontante.Cast<DescriptionRelation>(), r => r.ForeignTable == "societe");
+                Assert.Contains(Tables.ReturnObject("societe").RelationDescendante.Cast<DescriptionRelation>(), r => r.ForeignTable == "magasin");
+
+                Tables.Sort();
+                Assert.True(Tables.ReturnPos("pays") < Tables.ReturnPos("societe"));
+                Assert.True(Tables.ReturnPos("societe") < Tables.ReturnPos("magasin"));
+            }
         }
     }
 }

@@ -77,7 +77,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
             // déterminer la liste des tables
             cmdSql = Connection.CreateCommand();
             cmdSql.CommandText = "select tablename, tableowner FROM pg_catalog.pg_tables WHERE schemaname = 'public'";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 while (reader.Read())
@@ -101,7 +101,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
             cmdSql = Connection.CreateCommand();
             cmdSql.CommandText =
                 "SELECT c.relname AS tablename FROM pg_class c LEFT JOIN pg_namespace n ON n.oid = c.relnamespace WHERE c.relkind = 'v'::\"char\" AND n.nspname = 'public' ";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 while (reader.Read())
@@ -125,7 +125,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
             // determiner la liste des champs des tables
             cmdSql = Connection.CreateCommand();
             cmdSql.CommandText = "select table_name, column_name, is_nullable, udt_name, numeric_precision, numeric_scale, character_maximum_length FROM information_schema.columns WHERE table_catalog = current_database() AND table_schema = 'public'";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 while (reader.Read())
@@ -177,7 +177,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
             cmdSql = Connection.CreateCommand();
             // Only the constraint name is recorded here; its columns are added in the next step.
             cmdSql.CommandText = "select c.conname, r.relname FROM pg_catalog.pg_constraint AS c LEFT JOIN pg_catalog.pg_class AS r ON (r.oid = c.conrelid) WHERE c.contype = 'p'";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 while (reader.Read())
@@ -201,7 +201,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
             // Rows come ordered by ordinal_position so each key's column list keeps the declared
             // column order.
             cmdSql.CommandText = "select constraint_name, table_name, column_name from information_schema.key_column_usage where constraint_catalog = current_database() AND constraint_schema = 'public' ORDER BY ordinal_position";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 _infoKey infoKey;
@@ -256,7 +256,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
   WHERE c.relkind = 'r'::""char""
   AND con.contype = 'f'::""char"" AND ((pkc.contype = ANY (ARRAY['p'::""char"", 'u'::""char""])) OR pkc.contype IS NULL)
   AND ncon.nspname = 'public' AND npkc.nspname = 'public'";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 ActionRule OnUpdate;
@@ -329,7 +329,7 @@ namespace SetupRensaren.Utilitaire.SchemaHandler
             cmdSql = Connection.CreateCommand();
             // Primary-key indexes are excluded since they were already handled as ClePrimaire.
             cmdSql.CommandText = "SELECT c.relname AS tablename, i.relname AS indexname, x.indkey, x.indisunique FROM pg_index x JOIN pg_class c ON c.oid = x.indrelid JOIN pg_class i ON i.oid = x.indexrelid LEFT JOIN pg_namespace n ON n.oid = c.relnamespace LEFT JOIN pg_tablespace t ON t.oid = i.reltablespace WHERE c.relkind = 'r'::\"char\" AND i.relkind = 'i'::\"char\" AND n.nspname = 'public' AND x.indisprimary = false";
-            reader = cmdSql.ExecuteReader();
+            reader = new RepGestionSQL.SQLDataReaderConversion(cmdSql.ExecuteReader());
             try
             {
                 DescriptionCle dc;
