@@ -89,7 +89,7 @@ namespace CronDesigner.PreparationImpression
             // application log.
             LogWriter logwriter = new LogWriter(EnumDescription.ReturnDescription(action).Split('=')[0].Trim(), 
                                                 TypeLogApplicatif.ArchiveCron);
-            logwriter.Add(log, Typeligne.normale);
+            logwriter.Add(log, Typeligne.Information);
             DesignProgress.Traitment LogTraitment = new DesignProgress.Traitment();
             // The upload runs inside the progress treatment started below, so this method returns
             // before the log reaches the server; a failed answer surfaces as a RepException thrown
@@ -124,7 +124,7 @@ namespace CronDesigner.PreparationImpression
                                                DateTime.Now.ToShortDateString(),
                                                FormatString.Style(Parametre.CurrentUser.Params.Username),
                                                prepa.nbpages.ToString());
-                logwriter.Add(log, Typeligne.normale);
+                logwriter.Add(log, Typeligne.Information);
             }
             // All lines go to the server in one send after the loop, so a failure loses the whole
             // batch; an empty sequence still sends the writer's instructions with no lines added.
