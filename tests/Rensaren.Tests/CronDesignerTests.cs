@@ -1,4 +1,5 @@
 using CronDesigner.CronTabConfControls;
+using EditionsSpec.FactureTraCumulee;
 using RepGestionBase.Utilitaire.TacheCron;
 using Xunit;
 
@@ -26,6 +27,35 @@ namespace Rensaren.Tests
                     CronArgsMessage Result = CronArgsMessage.LoadFromXML(Conf.SaveToString());
                     Assert.Equal("Inventaire ce soir", Result.Message);
                     Assert.True(Result.SendToAllNetwork);
+                }
+            });
+        }
+    
+        [Fact]
+        public void CumulativeTransferInvoiceTaskKeepsItsOptionsAndOutput()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                CronFactureTraArgs Saved = new CronFactureTraArgs();
+                Saved.FacturesOptions.TotalMarque = true;
+                Saved.FacturesOptions.Tri = FactureTraCumuleeTris.Modele_Date;
+                Saved.FacturesOptions.CodeBons = new CronArgsBon.PlageBon[] { new CronArgsBon.PlageBon("100", "120") };
+                Saved.ReportOptions.FTP_URL.Protocol = "email";
+                Saved.ReportOptions.EmailAddress = "compta@exemple.fr";
+
+                using (ArgsFactureTraConf Control = new ArgsFactureTraConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    CronFactureTraArgs Result = CronFactureTraArgs.LoadFromXML(Conf.SaveToString());
+                    Assert.True(Result.FacturesOptions.TotalMarque);
+                    Assert.Equal(FactureTraCumuleeTris.Modele_Date, Result.FacturesOptions.Tri);
+                    Assert.Equal("120", Assert.Single(Result.FacturesOptions.CodeBons).End);
+                    Assert.Equal("email", Result.ReportOptions.FTP_URL.Protocol);
+                    Assert.Equal("compta@exemple.fr", Result.ReportOptions.EmailAddress);
+                    Assert.Equal("1", Result.ReportOptions.NoDestinataire);
                 }
             });
         }
