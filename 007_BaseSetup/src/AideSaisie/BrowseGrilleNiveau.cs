@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using Listes;
-using norteRo.Metier.BaseSetup.MetierGrilleNiveau;
+using static norteRo.Metier.BaseSetup.MetierGrilleNiveau;
 using IOLicence;
 using LoadResources;
 

@@ -8,9 +8,9 @@ using Listes;
 using RepMetier;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
-using DalvaFen.ProcedureFormatage;
+using static DalvaFen.ProcedureFormatage;
 using ObnoTor.FormFlottante;
-using RepMetier.CMetier;
+using static RepMetier.CMetier;
 using norteRo.Metier.BaseSetup;
 using norroZo;
 

@@ -319,7 +319,8 @@ namespace CronDesigner.LocalControls
             _Value.PageSize = PageSizes[Math.Max(0, vComboBoxPageSize.SelectedIndex)];
             if (vComboBoxFormat.SelectedIndex >= 0)
                 _Value.SpecialFormat = (ReportSpecialFormats)Enum.Parse(typeof(ReportSpecialFormats), (string)vComboBoxFormat.SelectedItem);
-            _Value.RenderCultureCode = vComboBoxCulture.SelectedItem == null ? "" : ((CultureInfo)vComboBoxCulture.SelectedItem).Name;
+            if (vComboBoxCulture.SelectedItem != null)
+                _Value.RenderCultureCode = ((CultureInfo)vComboBoxCulture.SelectedItem).Name;
             if (ReportFilterActived)
                 _Value.Filters = _Filter.XMLFilter;
         }
