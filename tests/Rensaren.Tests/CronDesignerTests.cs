@@ -1,4 +1,5 @@
 using CronDesigner.CronTabConfControls;
+using CronDesigner.PreparationImpression;
 using EditionsSpec.FactureTraCumulee;
 using RepGestionBase.Utilitaire.TacheCron;
 using Xunit;
@@ -58,6 +59,15 @@ namespace Rensaren.Tests
                     Assert.Equal("1", Result.ReportOptions.NoDestinataire);
                 }
             });
+        }
+    
+        [Fact]
+        public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
+        {
+            // The list columns read the stored integer codes of prepaimpression.
+            Assert.Equal("Étiquettes", ManagePrepaImpression.PTypeImpression(null, 0));
+            Assert.Equal("A imprimer", ManagePrepaImpression.PStatutImpression(null, 1));
+            Assert.Equal("", ManagePrepaImpression.PTypeImpression(null, "x"));
         }
     }
 }
