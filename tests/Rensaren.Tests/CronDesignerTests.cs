@@ -1,4 +1,6 @@
 using CronDesigner.CronTabConfControls;
+using CronDesigner.PreparationImpression;
+using EditionsSpec.FactureTraCumulee;
 using RepGestionBase.Utilitaire.TacheCron;
 using Xunit;
 
@@ -28,6 +30,44 @@ namespace Rensaren.Tests
                     Assert.True(Result.SendToAllNetwork);
                 }
             });
+        }
+    
+        [Fact]
+        public void CumulativeTransferInvoiceTaskKeepsItsOptionsAndOutput()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                CronFactureTraArgs Saved = new CronFactureTraArgs();
+                Saved.FacturesOptions.TotalMarque = true;
+                Saved.FacturesOptions.Tri = FactureTraCumuleeTris.Modele_Date;
+                Saved.FacturesOptions.CodeBons = new CronArgsBon.PlageBon[] { new CronArgsBon.PlageBon("100", "120") };
+                Saved.ReportOptions.FTP_URL.Protocol = "email";
+                Saved.ReportOptions.EmailAddress = "compta@exemple.fr";
+
+                using (ArgsFactureTraConf Control = new ArgsFactureTraConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    CronFactureTraArgs Result = CronFactureTraArgs.LoadFromXML(Conf.SaveToString());
+                    Assert.True(Result.FacturesOptions.TotalMarque);
+                    Assert.Equal(FactureTraCumuleeTris.Modele_Date, Result.FacturesOptions.Tri);
+                    Assert.Equal("120", Assert.Single(Result.FacturesOptions.CodeBons).End);
+                    Assert.Equal("email", Result.ReportOptions.FTP_URL.Protocol);
+                    Assert.Equal("compta@exemple.fr", Result.ReportOptions.EmailAddress);
+                    Assert.Equal("1", Result.ReportOptions.NoDestinataire);
+                }
+            });
+        }
+    
+        [Fact]
+        public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
+        {
+            // The list columns read the stored integer codes of prepaimpression.
+            Assert.Equal("Étiquettes", ManagePrepaImpression.PTypeImpression(null, 0));
+            Assert.Equal("A imprimer", ManagePrepaImpression.PStatutImpression(null, 1));
+            Assert.Equal("", ManagePrepaImpression.PTypeImpression(null, "x"));
         }
     }
 }
