@@ -10,7 +10,6 @@ using Parametre;
 using logger;
 using ImpressionDirect;
 using ImpressionDirect.Class;
-using ImpressionDirect.Parametres.Controls;
 
 namespace ImpressionDirect
 {

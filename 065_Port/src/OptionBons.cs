@@ -1,7 +1,5 @@
 using EditionsSpec;
-using EditionsSpec.Bon;
 using EditionsSpec.Etiquettes;
-using GraphLib;
 using DalvaFen;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using EditionsSpec.Carte;
 
 namespace Port
 {

@@ -1,7 +1,5 @@
 using EditionsSpec;
-using EItiquetteSpec;
 using LoadResources;
-using LpSoldeSpec;
 using Port;
 using System;
 using System.Windows.Forms;

@@ -1,8 +1,6 @@
 using EditionsSpec;
-using EItiquetteSpec;
 using GestionBase.ClassWrite;
 using LoadResources;
-using LpSoldeSpec;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -10,7 +8,7 @@ using TemplateObjet;
 using TemplateObjet.ParamsControl;
 using TemplateObjet.ParamsControl.TypeParametre;
 using Port;
-using Port.ParamPort;
+using static Port.ParamPort;
 using Port.Params;
 
 namespace Port

@@ -31,7 +31,7 @@ namespace ImpressionDirect.Afficheur
 		{
 			if (_CptDefilement == 0)
 			{
-				if (_TypeGestionLigne == TypeGestionLigne.UneParUne)
+				if (_TypeGestionLigne == TypeGestionLigne.DBas)
 				{
 					// Affichage 2 Lignes max
 					AfficheurEpson.TextLigne1(FormatString.PadRight(AfficheurUneLigne.Balise(_Lignes[_CptScroll]), AfficheurEpson.TailleX));
@@ -44,7 +44,7 @@ namespace ImpressionDirect.Afficheur
 						AfficheurEpson.TextLigne2(" ".PadRight(AfficheurEpson.TailleX));
 					}
 				}
-				else if (_TypeGestionLigne == TypeGestionLigne.Accumulation)
+				else if (_TypeGestionLigne == TypeGestionLigne.DHaut)
 				{
 					// Affichage 2 Lignes max
 					AfficheurEpson.TextLigne1(FormatString.PadRight(AfficheurUneLigne.Balise(_Lignes[_Lignes.Length - _CptScroll - 1]), AfficheurEpson.TailleX));

@@ -48,13 +48,13 @@ namespace ImpressionDirect.Afficheur
 			string Chaine = "";
 			switch (_TypeAffichage)
 			{
-				case TypeAffichage.Fixe:
+				case TypeAffichage.Gauche:
 					Chaine = FormatString.PadRight(Balise(_Ligne), AfficheurEpson.TailleX);
 					break;
 				case TypeAffichage.Clignotement:
 					Chaine = FormatString.PadRight(Balise(_Ligne), AfficheurEpson.TailleX);
 					break;
-				case TypeAffichage.Central:
+				case TypeAffichage.Centrer:
 					// With a 20-character display and a 6-character line, Centre is 7. The text is
 					// padded left to 13 and then right to 20. Centre is computed from the raw
 					// length, before tags are replaced.
@@ -62,7 +62,7 @@ namespace ImpressionDirect.Afficheur
 					if (Centre < 0) Centre = 0;
 					Chaine = FormatString.PadRight(FormatString.PadLeft(Balise(_Ligne), AfficheurEpson.TailleX - Centre), AfficheurEpson.TailleX);
 					break;
-				case TypeAffichage.DefilementDroite:
+				case TypeAffichage.DDroit:
 					Chaine = FormatString.PadRight(Balise(_Ligne), AfficheurEpson.TailleX);
 					if (_CptChaine >= Chaine.Length) _CptChaine = 0;
 					string NewChaine = Chaine.Substring(_CptChaine);
@@ -77,7 +77,7 @@ namespace ImpressionDirect.Afficheur
 					Chaine = NewChaine;
 					_CptChaine++;
 					break;
-				case TypeAffichage.DefilementGauche:
+				case TypeAffichage.DGauche:
 					Chaine = FormatString.PadRight(Balise(_Ligne), AfficheurEpson.TailleX);
 					if (_CptChaine >= Chaine.Length) _CptChaine = 0;
 					// At offset 0 this takes an empty tail, so the frame starts with a space
@@ -180,7 +180,7 @@ namespace ImpressionDirect.Afficheur
 			}
 
 			_CptDefilement -= Delay;
-			if (_TypeAffichage == TypeAffichage.DefilementDroite || _TypeAffichage == TypeAffichage.DefilementGauche)
+			if (_TypeAffichage == TypeAffichage.DDroit || _TypeAffichage == TypeAffichage.DGauche)
 			{
 				if (_CptDefilement - Delay < -_Defilement)
 					_CptDefilement = 0;

@@ -155,7 +155,7 @@ namespace ImpressionDirect.Afficheur
                                 // _CommandeInterne and forces a reload first.
                                 commandeAffichage = _CommandeInterne.CommandeAffichages[cptCommande];
                                 
-                                if (commandeAffichage.TypeGestionLigne == Parametrage.Controls.Afficheur.TypeGestionLigne.LInverse)
+                                if (commandeAffichage.TypeGestionLigne == Parametrage.Controls.Afficheur.TypeGestionLigne.UneAUne)
                                 {
                                     // With no newline, ligtab has one element and the second line
                                     // stays empty.
@@ -172,7 +172,7 @@ namespace ImpressionDirect.Afficheur
                                 }
                             }
 
-                            if (commandeAffichage.TypeGestionLigne == Parametrage.Controls.Afficheur.TypeGestionLigne.LInverse)
+                            if (commandeAffichage.TypeGestionLigne == Parametrage.Controls.Afficheur.TypeGestionLigne.UneAUne)
                             {
                                 ligne1.Run1(afficheur);
                                 ligne2.Run2(afficheur);

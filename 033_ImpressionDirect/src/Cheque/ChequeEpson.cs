@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using LienSGBDM;
 using LoadResources;
 using Parametre;
-using ParamIDirect;
+using static ImpressionDirect.ParamIDirect;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
 using RepGestionBase;
@@ -17,7 +17,6 @@ using RepClient;
 using Port;
 using sydaZo.GestionCdes;
 
-using RepGestionBase.iCatalogStructure;
 
 using TemplateObjet.API;
 using TemplateObjet.ParamsControl;

@@ -1,4 +1,4 @@
-using ImpressionDirect.ParamIDirect;
+using static ImpressionDirect.ParamIDirect;
 using LoadResources;
 using logger;
 using Port;

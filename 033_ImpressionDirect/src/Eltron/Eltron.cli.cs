@@ -1,5 +1,5 @@
 using EditionsSpec.RawPrinting;
-using ImpressionDirect.ParamIDirect;
+using static ImpressionDirect.ParamIDirect;
 using LienSGBDM;
 using LoadResources;
 using logger;
