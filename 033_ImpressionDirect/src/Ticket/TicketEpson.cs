@@ -22,7 +22,7 @@ namespace ImpressionDirect.Ticket
     /// Prints a sales receipt on a thermal printer using the TEpson command set. Store header data
     /// lives in the static _InfoTicket, so it is shared by every instance.
     /// </summary>
-    public class TicketEpson : CodePos, Port.IEditPort
+    public class TicketEpson : TEpson, Port.IEditPort
     {
         /// <summary>
         /// Holds one line: the store number whose header has already been printed above the cut, or
