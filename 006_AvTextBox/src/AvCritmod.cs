@@ -68,7 +68,7 @@ namespace AvTextBox
 
          // Each forced format uses the "_v" alias, which must match the alias in SqlAddTable or
          // the column settings will not line up with the query.
-         AutoFormat.ForceFormat(browseColumnHeaderMod1, FormatHeaderType.CodeModele, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod1, FormatHeaderType.Code_Modele, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod2, FormatHeaderType.Niveau1, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod3, FormatHeaderType.Niveau2, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod4, FormatHeaderType.Niveau3, "_v");
@@ -81,7 +81,7 @@ namespace AvTextBox
          AutoFormat.ForceFormat(browseColumnHeaderMod16, FormatHeaderType.TexteMinStyleN3, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod11, FormatHeaderType.Saison, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod10, FormatHeaderType.Collection, "_v");
-         AutoFormat.ForceFormat(browseColumnHeaderMod5, FormatHeaderType.SousFamille, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod5, FormatHeaderType.Sous_famille, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod6, FormatHeaderType.Marque, "_v");
          // Header 12, the last delivery date, gets no forced format and keeps its designer
          // settings.

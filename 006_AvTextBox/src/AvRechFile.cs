@@ -236,7 +236,7 @@ namespace AvTextBox
 					this.Champ = "libelle";
 					this.RefInterne = "no_etiquette";
 					this.Table = "etiquette";
-					this.SQLAddCondition = string.Format("AND TypeEtiquette = '{0}'", Convert.ToInt32(TypeEtiquette.Membre).ToString());
+					this.SQLAddCondition = string.Format("AND TypeEtiquette = '{0}'", Convert.ToInt32(TypeEtiquette.Client).ToString());
 					break;
 				case table.Fournisseur:
 					this.BaseModifier = "BaseSetup.ParamFournisseurs,BaseSetup";
@@ -317,7 +317,7 @@ namespace AvTextBox
 					SqlAddTable = "invent";
 					SqlChampDeReference = "no_invent";
 					// Closed inventories are left out of the list.
-					SqlAddWhere = string.Format("state <> {0}", (int)InventaireStatut.Cloture);
+					SqlAddWhere = string.Format("state <> {0}", (int)InventaireStates.COMMITED);
 					BaseModifier = ""; 
 					Champ = "libelle"; 
 					RefInterne = "no_invent";
@@ -534,7 +534,7 @@ namespace AvTextBox
 					break;
 				case table.Reglement:
 					Browse.BrowseColumnHeader cBCReg = new Browse.BrowseColumnHeader();
-					AutoFormat.ForceFormat(cBCReg, Browse.FormatHeaderType.Reglement, "");
+					AutoFormat.ForceFormat(cBCReg, Browse.FormatHeaderType.TypeReglement, "");
 					// Three fields are selected but the formatter comes from the Reglement column
 					// format, which must expect them in this order.
 					Champ = "type_reg, libelle, UPPER(flag)";
@@ -595,7 +595,7 @@ namespace AvTextBox
 					break;
 				case table.Sous_famille:
 					Browse.BrowseColumnHeader cBCSousFamille = new Browse.BrowseColumnHeader();
-					AutoFormat.ForceFormat(cBCSousFamille, Browse.FormatHeaderType.SousFamille, "sf");
+					AutoFormat.ForceFormat(cBCSousFamille, Browse.FormatHeaderType.Sous_famille, "sf");
 					Champ = cBCSousFamille.ChampSQL;
 					ProStyle = cBCSousFamille.procStyle;
 					BaseModifier = "BaseSetup.ParamRFS, BaseSetup";

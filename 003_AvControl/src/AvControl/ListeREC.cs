@@ -2,7 +2,7 @@
 
 using System;
 using Listes;
-using AvBonsSelect;
+using static AvControl.AvBonsSelect;
 using System.Collections.Generic;
     using System.Data;
 using Parametre;
