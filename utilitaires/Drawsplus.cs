@@ -17,7 +17,7 @@ namespace utilitaires
         /// Une valeur négative rapproche du noir (ou du gris pour la saturation), une valeur positive
         /// rapproche du blanc (ou de la couleur pure). Ex : HLS_Transform(c, 0, -100) donne le gris de c.
         /// </summary>
-        public static Color HLS_Transform(Color Couleur, int PourcentLuminance, int PourcentSaturation)
+        public static Color HLS_Transform(this Color Couleur, int PourcentLuminance, int PourcentSaturation)
         {
             double H, L, S;
             RGBToHLS(Couleur, out H, out L, out S);

@@ -518,7 +518,7 @@ namespace TemplateRecord.Block
         /// <summary>
         /// Lien le bouton annule à la fenetre
         /// </summary>
-        public void Lien(RecordMetier.RecordMetier RecordMetier)
+        public void Lien(TemplateRecord.RecordMetier RecordMetier)
         {
             Lien(RecordMetier.GetWindow());
             Lien((IGetMetier)RecordMetier);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ObnoTor;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using LoadResources;
 using LienSGBDM;
 using DesignProgress;
