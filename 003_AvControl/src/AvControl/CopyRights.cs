@@ -44,7 +44,7 @@ namespace AvControl
 			{
 				// Single quotes are doubled so the profile id stays inside the SQL string literal.
 				string profil = Convert.ToString((object)avRechFile1.Choix).Replace("'", "''");
-				LienSGBDM.SQLReader reader = new LienSGBDM.SQLReader(RepGestionSQL.TypeQuery.VALEUR, String.Format("SELECT rights FROM profil WHERE no_profil = '{0}'", profil));
+				LienSGBDM.SQLReader reader = new LienSGBDM.SQLReader(RepGestionSQL.TypeQuery.Scalar, String.Format("SELECT rights FROM profil WHERE no_profil = '{0}'", profil));
 				reader.Title = LoadResources.LoadPack.Translate("Lecture des droits du profil");
 				reader.DatasTraitment += new LienSGBDM.SQLReader.DataTraitmentEventHandler(readRights_DatasTraitment);
 				reader.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(readRights_TraitmentComplete);
@@ -167,7 +167,7 @@ namespace AvControl
 			this.avRechFile1.SqlAddTable = "profil";
 			this.avRechFile1.SqlChampDeReference = "no_profil";
 			this.avRechFile1.TabIndex = 1;
-			this.avRechFile1.TableToUse = AvTextBox.AvRechFile.table.profil;
+			this.avRechFile1.TableToUse = AvTextBox.AvRechFile.table.Profils;
 			this.avRechFile1.Titre = "";
 			this.vToolTip.SetToolTip(this.avRechFile1, "");
 			// 

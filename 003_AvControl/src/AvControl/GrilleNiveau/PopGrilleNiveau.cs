@@ -47,7 +47,7 @@ namespace AvControl.GrilleNiveau
                 // Item column 1 must hold the GrilleNiveau object itself; the cast fails
                 // otherwise. Nothing is raised without a valid selection or a subscriber.
                 if (EvGrilleNiveau != null)
-                    EvGrilleNiveau(this, new EventArgsGrilleNiveau((Listes.GrilleNiveau)browseRechercheRapide1.Items[browseRechercheRapide1.Selected].data[1].donnee));
+                    EvGrilleNiveau(this, new EventArgsGrilleNiveau((GrilleNiveau)browseRechercheRapide1.Items[browseRechercheRapide1.Selected].data[1].donnee));
             }
         }
 
