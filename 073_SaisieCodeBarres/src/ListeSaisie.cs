@@ -817,14 +817,14 @@ namespace SaisieCodeBarres
             {
                 if (!browseRec.SelectValide())
                     return;
-                TypeSaisie = TypeSaisie.Reception;
+                TypeSaisie = TypeSaisie.Livraison;
                 NoEntete = (string)browseRec.ChampDeReference;
             }
             else if (vTabSaisie.SelectedTab == vTabPageRet)
             {
                 if (!browseRet.SelectValide())
                     return;
-                TypeSaisie = TypeSaisie.Retour;
+                TypeSaisie = TypeSaisie.RetourFournisseur;
                 NoEntete = (string)browseRet.ChampDeReference;
             }
             else if (vTabSaisie.SelectedTab == vTabPageTra)
@@ -838,7 +838,7 @@ namespace SaisieCodeBarres
             {
                 if (!browsePrix.SelectValide())
                     return;
-                TypeSaisie = TypeSaisie.Prix;
+                TypeSaisie = TypeSaisie.ChangementPrix;
                 NoEntete = (string)browsePrix.ChampDeReference;
             }
         }

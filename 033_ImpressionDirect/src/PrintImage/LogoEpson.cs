@@ -63,7 +63,7 @@ namespace ImpressionDirect.PrintImage
 					SQLDirectReader Reader = new SQLDirectReader
 						(
 							SGBDM.ListeConnexions,
-							String.Format("SELECT p.data FROM magasinphoto AS mp LEFT JOIN listesequencephoto AS l ON(l.no_sequencephoto = mp.no_sequencephoto AND l.index = 0) LEFT JOIN photo AS p ON(p.no_photo = l.no_photo) WHERE mp.no_magasin ='{0}' AND mp.type = '{1}'", (no_magasin ?? "").Replace("'", "''"), (int)ModeImagePos.TICKET)
+							String.Format("SELECT p.data FROM magasinphoto AS mp LEFT JOIN listesequencephoto AS l ON(l.no_sequencephoto = mp.no_sequencephoto AND l.index = 0) LEFT JOIN photo AS p ON(p.no_photo = l.no_photo) WHERE mp.no_magasin ='{0}' AND mp.type = '{1}'", (no_magasin ?? "").Replace("'", "''"), (int)LogoMagasin.Logo)
 						);
 					Reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.Reader_DatasTraitment);
 					Reader.Execute(CodePos.Source);

@@ -172,27 +172,27 @@ namespace ImpressionDirect.SaisieBar
 				Command(FontAGras);
 				switch(typeSaisie)
 				{
-					case TypeSaisie.INV:
+					case TypeSaisie.Inventaire:
 						WriteLn(LoadPack.Translate("Inventaire"));
 						requ = String.Format("SELECT date, libelle, maj FROM entinvbar WHERE no_entinvbar = '{0}'",
 							ValeurSQL(_Params.No_Entete));
 						break;
-					case TypeSaisie.REC:
+					case TypeSaisie.Livraison:
 						WriteLn(LoadPack.Translate("Réception"));
 						requ = String.Format("SELECT date, libelle, maj FROM entrecbar WHERE no_entrecbar = '{0}'",
 							ValeurSQL(_Params.No_Entete));
 						break;
-					case TypeSaisie.RET:
+					case TypeSaisie.RetourFournisseur:
 						WriteLn(LoadPack.Translate("Retour Fournisseur"));
 						requ = String.Format("SELECT date, libelle, maj FROM entmvtbar WHERE no_entmvtbar = '{0}'",
 							ValeurSQL(_Params.No_Entete));
 						break;
-					case TypeSaisie.TRA:
+					case TypeSaisie.Transfert:
 						WriteLn(LoadPack.Translate("Transfert"));
 						requ = String.Format("SELECT date, libelle, maj FROM enttrabar WHERE no_enttrabar = '{0}'",
 							ValeurSQL(_Params.No_Entete));
 						break;
-					case TypeSaisie.PRIX:
+					case TypeSaisie.ChangementPrix:
 						WriteLn(LoadPack.Translate("Changement de prix"));
 						requ = String.Format("SELECT date, libelle, maj FROM entprixbar WHERE no_entprixbar = '{0}'",
 							ValeurSQL(_Params.No_Entete));
@@ -250,7 +250,7 @@ namespace ImpressionDirect.SaisieBar
 				string requete = "";
 				switch(typeSaisie)
 				{
-					case TypeSaisie.INV:
+					case TypeSaisie.Inventaire:
 							requete = "SELECT " + selectoptionnel
 								+ "c.code, SUM(c.qte_d), " + typeWhere;
 							requete += "FROM invcode AS c LEFT JOIN code ON (c.code = code.code) "
@@ -258,7 +258,7 @@ namespace ImpressionDirect.SaisieBar
 							requete += string.Format(" WHERE " + modeLigne + " AND c.no_entinvbar = '{0}' AND c.quarantaine = 0", ValeurSQL(_Params.No_Entete));
 							requete += " GROUP BY c.code," + typeWhere + orderoptionnel;
 						break;
-					case TypeSaisie.REC:
+					case TypeSaisie.Livraison:
 						// Grouping by pa and pv yields one line per code and price pair, so the
 						// same code can appear twice with different prices.
 						requete = "SELECT "+ selectoptionnel
@@ -269,7 +269,7 @@ namespace ImpressionDirect.SaisieBar
 						requete += string.Format("WHERE " + modeLigne + " AND c.no_entrecbar = '{0}' AND c.quarantaine = 0 ", ValeurSQL(_Params.No_Entete));
 						requete += " GROUP BY c.code, pa, pv," + typeWhere + orderoptionnel;
 						break;
-					case TypeSaisie.RET:
+					case TypeSaisie.RetourFournisseur:
 						requete = "SELECT " + selectoptionnel
 							+ "c.code, SUM(c.qte_d), " + typeWhere
 							+ " FROM mvtcode AS c LEFT JOIN code ON (c.code = code.code) "
@@ -277,7 +277,7 @@ namespace ImpressionDirect.SaisieBar
 						requete += string.Format(" WHERE " + modeLigne + " AND c.no_entmvtbar = '{0}' AND c.quarantaine = 0 ", ValeurSQL(_Params.No_Entete));
 						requete += " GROUP BY c.code," + typeWhere + orderoptionnel;
 						break;
-					case TypeSaisie.TRA:
+					case TypeSaisie.Transfert:
 						requete = "SELECT " + selectoptionnel
 							+ "c.code, SUM(c.qte_d), " + typeWhere
 							+ ", magd.code_magasin, magc.code_magasin "
@@ -289,7 +289,7 @@ namespace ImpressionDirect.SaisieBar
 						requete += " GROUP BY c.code, magd.code_magasin, magc.code_magasin," + typeWhere
 							+ orderoptionnel;
 						break;
-					case TypeSaisie.PRIX:
+					case TypeSaisie.ChangementPrix:
 						// A price change has no quantity, so 0 stands in for it, and only the new
 						// selling price follows.
 						requete = "SELECT " + selectoptionnel
@@ -416,7 +416,7 @@ namespace ImpressionDirect.SaisieBar
 
 				switch(typesaisie)
 				{
-					case TypeSaisie.RET:
+					case TypeSaisie.RetourFournisseur:
 						if(mode == 0)
 							editeEnteteModele();
 
@@ -424,7 +424,7 @@ namespace ImpressionDirect.SaisieBar
 						_WriteLigne(chaine, qte.ToString());
 						break;
 
-					case TypeSaisie.INV:
+					case TypeSaisie.Inventaire:
 						if(mode == 0)
 							editeEnteteModele();
 
@@ -432,7 +432,7 @@ namespace ImpressionDirect.SaisieBar
 						_WriteLigne(chaine, qte.ToString());
 						break;
 
-					case TypeSaisie.REC:
+					case TypeSaisie.Livraison:
 						// montant pa et montant pv
 						montantht = SqlDataResult.DataReader.GetDecimal(nombre);
 						montantttc = SqlDataResult.DataReader.GetDecimal(nombre + 1);
@@ -459,7 +459,7 @@ namespace ImpressionDirect.SaisieBar
 						_WriteLigne(chaine, qte.ToString());
 						break;
 
-					case TypeSaisie.TRA:
+					case TypeSaisie.Transfert:
 						if(mode == 0)
 							editeEnteteModele();
 
@@ -472,7 +472,7 @@ namespace ImpressionDirect.SaisieBar
 
 						_WriteLigne(chaine, qte.ToString());
 						break; 
-					case TypeSaisie.PRIX:
+					case TypeSaisie.ChangementPrix:
 						// Reads the price as Int32, so the price column must hold a whole number.
 						montantremise = SqlDataResult.DataReader.GetInt32(nombre);
 						if(mode == 0)
@@ -487,7 +487,7 @@ namespace ImpressionDirect.SaisieBar
 
 			// The recognised list always gets a total, even at zero. The unknown list gets one
 			// only when its quantities sum to non-zero. Price changes never do.
-			if(typesaisie != TypeSaisie.PRIX && (nbelignes != 0 || mode == 0))
+			if(typesaisie != TypeSaisie.ChangementPrix && (nbelignes != 0 || mode == 0))
 			{
 				Command(SautLigne);
 				// The label fills the Police B width minus the amount column and a space, so the
@@ -543,10 +543,10 @@ namespace ImpressionDirect.SaisieBar
 				case ModesTriAffichageCritere.CodeModele:
 					critere = "ORDER BY modele.code_modele, libtaille.ordre";
 					break;
-				case ModesTriAffichageCritere.CodeMarque:
+				case ModesTriAffichageCritere.Marque:
 					critere = "ORDER BY marque.nom, modele.code_modele, libtaille.ordre";
 					break;
-				case ModesTriAffichageCritere.CodeRayon:
+				case ModesTriAffichageCritere.SousFamille:
 					critere = "ORDER BY sous_famille.code_rfs, modele.code_modele, libtaille.ordre";
 					break;
 			}
@@ -555,16 +555,16 @@ namespace ImpressionDirect.SaisieBar
 			{
 				case ModesAffichageCritere.Aucun:
 					break;
-				case ModesAffichageCritere.DeuxLignes:
+				case ModesAffichageCritere.LesDeux:
 					critere += ", critmod.libelle, niveau1.libelle, niveau2.libelle, niveau3.libelle, niveau4.libelle";
 					break;
-				case ModesAffichageCritere.UneLigne:
+				case ModesAffichageCritere.LibCritOuNiveaux:
 					critere += ", critmod.libelle, niveau1.libelle, niveau2.libelle, niveau3.libelle, niveau4.libelle";
 					break;
-				case ModesAffichageCritere.Critere:
+				case ModesAffichageCritere.LibelleCritere:
 					critere += ", critmod.libelle";
 					break;
-				case ModesAffichageCritere.Niveaux:
+				case ModesAffichageCritere.LibellesDesNiveaux:
 					critere += ", niveau1.libelle, niveau2.libelle, niveau3.libelle, niveau4.libelle";
 					break;
 			}
@@ -608,22 +608,22 @@ namespace ImpressionDirect.SaisieBar
 			{
 				case ModesAffichageCritere.Aucun:
 					break;
-				case ModesAffichageCritere.DeuxLignes:
+				case ModesAffichageCritere.LesDeux:
 					if(_libcrit != string.Empty)
 						libcrit[0] = "  " + FormatString.Style(_libcrit);
 
 					if(libNiv != string.Empty)
 						libcrit[1] = "  " + libNiv;
 					break;
-				case ModesAffichageCritere.Critere:
+				case ModesAffichageCritere.LibelleCritere:
 					if(_libcrit != string.Empty)
 						libcrit[0] = "  " + FormatString.Style(_libcrit);
 					break;
-				case ModesAffichageCritere.Niveaux:
+				case ModesAffichageCritere.LibellesDesNiveaux:
 					if(libNiv != string.Empty)
 						libcrit[0] = "  " + libNiv;
 					break;
-				case ModesAffichageCritere.UneLigne:
+				case ModesAffichageCritere.LibCritOuNiveaux:
 					if(_libcrit != string.Empty)
 						libcrit[0] = "  " + FormatString.Style(_libcrit);
 					else if(libNiv != string.Empty)
