@@ -545,7 +545,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.AvRechFileMagasin.PreActiveRechereche = false;
             this.AvRechFileMagasin.Size = new System.Drawing.Size(160, 21);
             this.AvRechFileMagasin.TabIndex = 10;
-            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.mag;
+            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.AvRechFileMagasin.Titre = "";
             // 
             // AvRechFileCollection
@@ -558,7 +558,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.AvRechFileCollection.PreActiveRechereche = false;
             this.AvRechFileCollection.Size = new System.Drawing.Size(160, 21);
             this.AvRechFileCollection.TabIndex = 3;
-            this.AvRechFileCollection.TableToUse = AvTextBox.AvRechFile.table.col;
+            this.AvRechFileCollection.TableToUse = AvTextBox.AvRechFile.table.Collection;
             this.AvRechFileCollection.Titre = "";
             // 
             // schemaTextBoxLib
@@ -683,7 +683,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.avRechFilePlanSolde.SqlAddTable = "soldeentete";
             this.avRechFilePlanSolde.SqlChampDeReference = "no_soldeentete";
             this.avRechFilePlanSolde.TabIndex = 13;
-            this.avRechFilePlanSolde.TableToUse = AvTextBox.AvRechFile.table.entsolde;
+            this.avRechFilePlanSolde.TableToUse = AvTextBox.AvRechFile.table.PlanSolde;
             this.avRechFilePlanSolde.Titre = "";
             // 
             // EnteteChg

@@ -655,7 +655,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.avRechFilePlanSolde.SqlAddTable = "soldeentete";
             this.avRechFilePlanSolde.SqlChampDeReference = "no_soldeentete";
             this.avRechFilePlanSolde.TabIndex = 13;
-            this.avRechFilePlanSolde.TableToUse = AvTextBox.AvRechFile.table.soldeentete;
+            this.avRechFilePlanSolde.TableToUse = AvTextBox.AvRechFile.table.PlanSolde;
             this.avRechFilePlanSolde.Titre = "";
             this.vToolTip.SetToolTip(this.avRechFilePlanSolde, "");
             // 
@@ -726,7 +726,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.AvRechFileCollection.PreActiveRechereche = false;
             this.AvRechFileCollection.Size = new System.Drawing.Size(164, 21);
             this.AvRechFileCollection.TabIndex = 3;
-            this.AvRechFileCollection.TableToUse = AvTextBox.AvRechFile.table.collection;
+            this.AvRechFileCollection.TableToUse = AvTextBox.AvRechFile.table.Collection;
             this.AvRechFileCollection.Titre = "";
             this.vToolTip.SetToolTip(this.AvRechFileCollection, "");
             // 
@@ -752,7 +752,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.AvRechFileMagasin.PreActiveRechereche = false;
             this.AvRechFileMagasin.Size = new System.Drawing.Size(164, 21);
             this.AvRechFileMagasin.TabIndex = 10;
-            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.magasin;
+            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.AvRechFileMagasin.Titre = "";
             this.vToolTip.SetToolTip(this.AvRechFileMagasin, "");
             // 

@@ -39,10 +39,10 @@ namespace SaisieCodeBarres.ChangementPrix
                 browseCb.SqlAddWhere = string.Format("p.no_entprixbar = '{0}' AND ({1} OR c.type IS NULL) AND p.quarantaine = 0",
                         EchapperSql(datas.Reference), DalvaFen.ConditionCode.RetourWhereArticle("c"));
             this.Shown += new EventHandler(SaisieReception_Shown);
-            Browse.AutoFormat.ForceFormat(bColCodeModele, Browse.FormatHeaderType.CodeModele, "mod");
+            Browse.AutoFormat.ForceFormat(bColCodeModele, Browse.FormatHeaderType.Code_Modele, "mod");
             Browse.AutoFormat.ForceFormat(bColLibModele, Browse.FormatHeaderType.Modele, "mod");
             Browse.AutoFormat.ForceFormat(bColLibCritere, Browse.FormatHeaderType.Critere, "crit");
-            Browse.AutoFormat.ForceFormat(bColRFS, Browse.FormatHeaderType.SousFamille, "rfs");
+            Browse.AutoFormat.ForceFormat(bColRFS, Browse.FormatHeaderType.Sous_famille, "rfs");
             Browse.AutoFormat.ForceFormat(bColMarque, Browse.FormatHeaderType.Marque, "marq");
             Browse.AutoFormat.ForceFormat(bColNiv1, Browse.FormatHeaderType.Niveau1, "n1");
             Browse.AutoFormat.ForceFormat(bColNiv2, Browse.FormatHeaderType.Niveau2, "n2");

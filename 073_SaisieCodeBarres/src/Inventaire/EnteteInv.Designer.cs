@@ -87,7 +87,7 @@ namespace SaisieCodeBarres.Inventaire
             this.AvRechFileMagasin.PreActiveRechereche = false;
             this.AvRechFileMagasin.Size = new System.Drawing.Size(160, 21);
             this.AvRechFileMagasin.TabIndex = 5;
-            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.mag;
+            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.AvRechFileMagasin.Titre = "";
             // 
             // schemaTextBoxLib
