@@ -63,13 +63,13 @@ namespace AvControl
             //
             //Formatage des valeurs entières
             //
-            Browse.AutoFormat.ForceFormat(this.bColumnCdeNoCom, FormatHeaderType.Numerique, "e");
-            Browse.AutoFormat.ForceFormat(this.bColumnCdeType, FormatHeaderType.Type, "e");
+            Browse.AutoFormat.ForceFormat(this.bColumnCdeNoCom, FormatHeaderType.Code_Ent, "e");
+            Browse.AutoFormat.ForceFormat(this.bColumnCdeType, FormatHeaderType.TypeCde, "e");
             Browse.AutoFormat.ForceFormat(this.bColumnCdeMag, FormatHeaderType.Magasin, "m");
-            Browse.AutoFormat.ForceFormat(this.bColumnCdePa, FormatHeaderType.Montant, "m");
-            Browse.AutoFormat.ForceFormat(this.bColumnCdePaRest, FormatHeaderType.Montant, "m");
-            Browse.AutoFormat.ForceFormat(this.bColumnCdePaTheo, FormatHeaderType.Montant, "m");
-            Browse.AutoFormat.ForceFormat(this.bColumnCdePvTheo, FormatHeaderType.Montant, "m");
+            Browse.AutoFormat.ForceFormat(this.bColumnCdePa, FormatHeaderType.Prix, "m");
+            Browse.AutoFormat.ForceFormat(this.bColumnCdePaRest, FormatHeaderType.Prix, "m");
+            Browse.AutoFormat.ForceFormat(this.bColumnCdePaTheo, FormatHeaderType.Prix, "m");
+            Browse.AutoFormat.ForceFormat(this.bColumnCdePvTheo, FormatHeaderType.Prix, "m");
             this.browseCde.CurrentFilter.AddImpossibleExtraction(new string[] { "collection" });
             IOLicence.Rights rt = LienSGBDM.SGBDM.Replicateur.CurrentRights;
             if (!rt.ContainsAll(IOLicence.CSTRights.CST_IF_MULTIDEVISE))

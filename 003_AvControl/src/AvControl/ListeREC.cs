@@ -33,17 +33,17 @@ namespace AvControl {
         public ListeREC() {
             InitializeComponent();
             this.browseRec.procGT = IconMaj;
-            AutoFormat.ForceFormat(bColumnRecCodeEnt, FormatHeaderType.Code, new[] { "e" });
-            AutoFormat.ForceFormat(bColumnRecCodeEntCde, FormatHeaderType.Code, new[] { "ecde" });
-            AutoFormat.ForceFormat(bColumnRecMag, FormatHeaderType.Nom, new[] { "mag" });
-            AutoFormat.ForceFormat(bColumnRecType, FormatHeaderType.CodeValeur, new[] { "e" });
-            AutoFormat.ForceFormat(bColumnRecPa, FormatHeaderType.Monetaire, new[] { "mag" });
-            AutoFormat.ForceFormat(bColumnRecPv, FormatHeaderType.Monetaire, new[] { "mag" });
-            AutoFormat.ForceFormat(bColumnRecFrais, FormatHeaderType.Monetaire, new[] { "mag" });
+            AutoFormat.ForceFormat(bColumnRecCodeEnt, FormatHeaderType.Code_Ent, new[] { "e" });
+            AutoFormat.ForceFormat(bColumnRecCodeEntCde, FormatHeaderType.Code_Ent, new[] { "ecde" });
+            AutoFormat.ForceFormat(bColumnRecMag, FormatHeaderType.Magasin, new[] { "mag" });
+            AutoFormat.ForceFormat(bColumnRecType, FormatHeaderType.TypeRecep, new[] { "e" });
+            AutoFormat.ForceFormat(bColumnRecPa, FormatHeaderType.Prix, new[] { "mag" });
+            AutoFormat.ForceFormat(bColumnRecPv, FormatHeaderType.Prix, new[] { "mag" });
+            AutoFormat.ForceFormat(bColumnRecFrais, FormatHeaderType.Prix, new[] { "mag" });
             browseRec.CurrentFilter.AddImpossibleExtraction(new[] { "collection" }); //Ergo le filtre est deja utilisé 
             var r = LienSGBDM.SGBDM.Replicateur.CurrentRights;
             // Purchase price and coefficient are hidden unless the user holds perm_pv.
-            if (!r.ContainsAll(new[] { CSTRights.perm_pv })) {
+            if (!r.ContainsAll(new[] { CSTRights.PaFicheST })) {
                 bColumnRecPa.NonVisible = true;
                 bColumnRecCoeff.NonVisible = true;
             }
