@@ -361,7 +361,7 @@ namespace Rensaren
                     if (parametres != null && SGBDM.Replicateur.CurrentLicence != null)
                     {
                         IOLicence.IOLicence licence = SGBDM.Replicateur.CurrentLicence;
-                        if (licence.ContainsAll(new IOLicence.IOLicenceOptions[] { IOLicence.IOLicenceOptions.IPS }))
+                        if (licence.ContainsAll(new IOLicence.IOLicenceOptions[] { IOLicence.IOLicenceOptions.OptionSiteInternet }))
                         {
                             if (parametres.GetBool("ParamsShowIPSIndicator"))
                             {

@@ -129,7 +129,7 @@ namespace RepClient
 			Result.Host=ProxyURL;
 			Result.Protocol="pftps";
 			Result.User="proxy"+Licence.LicenceID;
-			Result.Password=Licence.GetOption(IOLicenceOptions.LicenceString);
+			Result.Password=Licence.GetOption(IOLicenceOptions.Passphrase);
 			try
 			{
 				// The existence of this file switches the proxy to plain pftp. A failed check
@@ -217,7 +217,7 @@ namespace RepClient
 								cmd.Append(Convert.ToBase64String(Data,0,DataSize));
 								TALDABEXPacket Cmd=TALDABEXPacket.BuildQuery(cmd.ToString());cmd=null;
 								// The payload is compressed only when UseZipping is set.
-								if (!UseZipping) Cmd.SetZipping(TALDABEXZipping.NoZip);
+								if (!UseZipping) Cmd.SetZipping(TALDABEXZipping.Never);
 								Answer=Replicateur.Send(Traitment,Cmd);
 
 								if (Answer.AnswerCode!=RepProtocol.OK)

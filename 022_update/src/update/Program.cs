@@ -6,7 +6,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.ServiceProcess;
-using RepClient.Utilitaires;
+using RepClients.Utilitaires;
 using IOLicence;
 
 namespace update

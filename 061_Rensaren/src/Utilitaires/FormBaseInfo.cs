@@ -88,7 +88,7 @@ namespace Rensaren.Utilitaires
 					bListView1.Items.AddTree(index, TablItem);
 					// The "Index" node is always added when the table has indexes, but its entries
 					// are listed only for a TListIndex.
-					if (table.Index is TListIndex)
+					if (table.Index is DescriptionCles)
 					{
 						foreach (DescriptionCle Desc in table.Index)
 						{
@@ -263,7 +263,7 @@ namespace Rensaren.Utilitaires
 			this.bColumnHeader1.ColForeColor = System.Drawing.Color.Black;
 			this.bColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColumnHeader1.FormatChamp = Listes.ColumnCasing.PremiereMajuscule;
+			this.bColumnHeader1.FormatChamp = Listes.ColumnCasing.Style;
 			this.bColumnHeader1.IconPackImg = null;
 			this.bColumnHeader1.ListView = this.bListView1;
 			this.bColumnHeader1.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

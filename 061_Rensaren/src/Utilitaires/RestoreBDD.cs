@@ -108,7 +108,7 @@ namespace Rensaren.Utilitaires
 			else
 			{
 				//mdp
-				FormPW formMdp = new FormPW(new MsgLogin() { CSTRights = IOLicence.CSTRights.Administration, Nom = SGBDM.Replicateur.CurrentUser.Name.ToLower() });
+				FormPW formMdp = new FormPW(new MsgLogin() { CSTRights = IOLicence.CSTRights.Admin_RestoreBDD, Nom = SGBDM.Replicateur.CurrentUser.Name.ToLower() });
 				// The chosen path travels on the password form's Tag, so the file restored is the
 				// one validated when OK was pressed.
 				formMdp.Tag = avFichier1.Fichier;
@@ -168,7 +168,7 @@ namespace Rensaren.Utilitaires
                 // The file is uploaded under a "restore-" prefixed name; the same name is sent in
                 // the restore command and used to delete the remote copy on failure, so all three
                 // must match.
-                exchanger.Upload(Source, new RepFileExchange.ExchangeFileName(filename, tempname));
+                exchanger.Upload(Source, new RepFileExchange.ExchangeFileName[] { new RepFileExchange.ExchangeFileName(filename, tempname) });
                 try
                 {
                     // The second step has three units; one is marked done here, before the restore
@@ -179,7 +179,7 @@ namespace Rensaren.Utilitaires
                     RepMessage message = SGBDM.Replicateur.Send(Source, "restore " + tempname);
                     // Only this answer code counts as success; any other answer becomes a
                     // RepException and goes through the cleanup below.
-                    if (message.AnswerCode != avc.w0_ok_mais_restartrequired)
+                    if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OKRestartRequired)
                         throw new RepException(message);
                 }
                 catch (Exception e)

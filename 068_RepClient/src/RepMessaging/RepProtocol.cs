@@ -13,6 +13,8 @@ namespace RepClient.RepMessaging
 
       /// <summary>Commande exécutée</summary>
       OK = 250,
+      /// <summary>Commande exécutée, le service redémarre pour l'appliquer (restauration de la base)</summary>
+      OKRestartRequired = 251,
 
       /// <summary>Commande inconnue</summary>
       UnknowedCmd = 500,
