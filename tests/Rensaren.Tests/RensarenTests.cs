@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MelnoBex;
 using ObnoTor;
 using Rensaren.Utilitaires;
+using LienSGBDM;
+using logger;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -55,6 +58,39 @@ namespace Rensaren.Tests
                 Fenetre.Close();
                 FenetresDeTest.Pump(200);
                 Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void LoginToAServiceWithoutLicenceEndsOnTheNotInstalledErrorAndStaysLoggedOut()
+        {
+            RepClientTests.WithService(Port =>
+            {
+                FenetresDeTest.Run(() =>
+                {
+                    List<LogEntry> Erreurs = new List<LogEntry>();
+                    LogMsgEventHandler Journal = delegate(LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry); };
+                    RensarenLogs.logs.NewLogError += Journal;
+                    VForm Main = new VForm();
+                    try
+                    {
+                        WindowsManager.Manager.SetMainWindow(Main);
+                        Main.Show();
+                        // The login the main window runs for a given host (auto-connect, host= user= pass= after an update).
+                        ConnectionUtilisateur.Connect(Main, "127.0.0.1", Port, "admin", "admin");
+                        Assert.True(FenetresDeTest.Pump(() => { lock (Erreurs) return Erreurs.Count > 0; }, 30000));
+
+                        UEG_Exception Refus = Assert.IsType<UEG_Exception>(Erreurs[0].PertinentException);
+                        Assert.Equal(33554491, Refus.UError.IdErr);
+                        Assert.Equal(0, (int)SGBDM.Replicateur.LinkState & 4);
+                        Assert.Null(SGBDM.Replicateur.CurrentUser);
+                    }
+                    finally
+                    {
+                        RensarenLogs.logs.NewLogError -= Journal;
+                        Main.Kill();
+                    }
+                });
             });
         }
     }

@@ -65,7 +65,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Starts the replication service from a repdconf.xml on 127.0.0.1 (no licence installed), runs Test with its port, stops it.</summary>
-        private static void WithService(Action<int> Test)
+        internal static void WithService(Action<int> Test)
         {
             string Dir = Path.Combine(Path.GetTempPath(), "repd-client-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dir);
