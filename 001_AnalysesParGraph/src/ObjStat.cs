@@ -127,17 +127,17 @@ namespace AnalysesParGraph
       //
       //Filtres
       //
-      this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Off;
+      this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
       this.frontEndFilterComponent1.Name_OwnedFilter = "";
       this.frontEndFilterComponent1.No_OwnedFilter = "";
       this.frontEndFilterComponent1.XMLFilter = "";
       
-      this.frontEndFilterComponent2.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Off;
+      this.frontEndFilterComponent2.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
       this.frontEndFilterComponent2.Name_OwnedFilter = "";
       this.frontEndFilterComponent2.No_OwnedFilter = "";
       this.frontEndFilterComponent2.XMLFilter = "";
       
-      this.frontEndFilterComponent3.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Off;
+      this.frontEndFilterComponent3.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
       this.frontEndFilterComponent3.Name_OwnedFilter = "";
       this.frontEndFilterComponent3.No_OwnedFilter = "";
       this.frontEndFilterComponent3.XMLFilter = "";

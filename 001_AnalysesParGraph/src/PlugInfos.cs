@@ -34,7 +34,7 @@ namespace AnalysesParGraph
       // Admin_Fonctionnelle right.
       return new PluginEntry[1] 
       {
-          new PluginMenuEntry(X+LoadPack.Translate("&Gestionnaire d'analyses"), X+LoadPack.Translate("&Statistiques par graphiques"), "stats", typeof(AnalysesParGraph.StatsWindow), new CSTRights[1] { CSTRights.Admin_Fonctionnelle })
+          new PluginMenuEntry(X+LoadPack.Translate("&Gestionnaire d'analyses"), X+LoadPack.Translate("&Statistiques par graphiques"), "stats", typeof(AnalysesParGraph.StatsWindow), new CSTRights[1] { CSTRights.ManagedReport_Graphique })
       };
     }
 

@@ -16,7 +16,7 @@ namespace TelleLio
 	public class ReActivation : Component
 	{
 		private string _Reference = "";
-		private IOLicence.CSTRights _Droit = IOLicence.CSTRights.Drt_Administration;
+		private IOLicence.CSTRights _Droit = IOLicence.CSTRights.Admin_Fantome;
 		private string _Table = "";
 		private string _Champ = "";
 		private DalvaFen.OpMaj _ValeurDuFlag = DalvaFen.OpMaj.Modification;
@@ -172,7 +172,7 @@ namespace TelleLio
 			}
 		}
 
-		[Category("ReActivation"),Description("Droit à contrôler"),DefaultValue(IOLicence.CSTRights.Drt_Administration)]
+		[Category("ReActivation"),Description("Droit à contrôler"),DefaultValue(IOLicence.CSTRights.Admin_Fantome)]
 		public IOLicence.CSTRights Droit
 		{
 			get

@@ -117,7 +117,7 @@ namespace AnalysesParGraph.Frequentation
         // Only the data from the read is used. On error the chart is left unchanged.
         Dictionary<int, decimal> resultats = (Dictionary<int, decimal>)Source.ContextReturnData;
 
-        Serie serie = new Serie(LoadPack.Translate("Freq."), "#0.##", TypeGraphSerie.Standard);
+        Serie serie = new Serie(LoadPack.Translate("Freq."), "#0.##", TypeGraphSerie.Histogramme);
         List<int> sort = new List<int>();
         foreach (int mois in resultats.Keys)
           sort.Add(mois);

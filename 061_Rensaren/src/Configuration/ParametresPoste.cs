@@ -34,7 +34,7 @@ namespace Rensaren.Configuration
 
             Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsJournaux", LoadPack.Translate("Journaux"), ""));
             Params.AddParam(new Param("OptionsJournaux", "ParamsVegaLogsDisk", LoadPack.Translate("Niveau du journal sur disque"), ParamType.Enum, LogType.Warning, ParamLocation.IniFile, LoadPack.Translate("Niveau à partir duquel les événements sont écrits dans le journal sur disque")));
-            Params.AddParam(new Param("OptionsJournaux", "ParamsVegaLogsWin", LoadPack.Translate("Niveau de la fenêtre des journaux"), ParamType.Enum, LogType.Warning, ParamLocation.IniFile, LoadPack.Translate("Niveau à partir duquel les événements sont montrés dans la fenêtre des journaux")));
+            Params.AddParam(new Param("OptionsJournaux", "ParamsVegaLogsWin", LoadPack.Translate("Niveau de la fenêtre des journaux"), ParamType.Enum, LogType.Error, ParamLocation.IniFile, LoadPack.Translate("Niveau à partir duquel les événements sont montrés dans la fenêtre des journaux")));
             Params.AddParam(new Param("OptionsJournaux", "ParamsVegaLogsMsg", LoadPack.Translate("Niveau des messages"), ParamType.Enum, LogType.Error, ParamLocation.IniFile, LoadPack.Translate("Niveau à partir duquel les événements sont signalés par un message")));
         }
 
