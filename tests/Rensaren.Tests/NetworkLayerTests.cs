@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using NetworkLayer.Comm;
+using NetworkLayer.Utilitaires.MailClients;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -81,6 +85,60 @@ namespace Rensaren.Tests
             {
                 Client.Close();
                 Daemon.Stop();
+            }
+        }
+
+        [Fact]
+        public void Pop3ClientListsReadsAQuotedPrintableMailAndDeletesIt()
+        {
+            TcpListener Listener = new TcpListener(IPAddress.Loopback, 0);
+            Listener.Start();
+            List<string> Commandes = new List<string>();
+            Thread Serveur = new Thread(() =>
+            {
+                using (TcpClient Client = Listener.AcceptTcpClient())
+                {
+                    StreamReader In = new StreamReader(Client.GetStream());
+                    StreamWriter Out = new StreamWriter(Client.GetStream()) { NewLine = "\r\n", AutoFlush = true };
+                    Out.WriteLine("+OK POP3 ready");
+                    string Ligne;
+                    while ((Ligne = In.ReadLine()) != null)
+                    {
+                        Commandes.Add(Ligne);
+                        if (Ligne == "LIST")
+                            Out.Write("+OK 1 messages\r\n1 120\r\n.\r\n");
+                        else if (Ligne == "RETR 1")
+                            Out.Write("+OK\r\nSubject: Commande 42\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=C3=A9 cr=C3=A8me\r\n.\r\n");
+                        else
+                            Out.WriteLine("+OK");
+                        if (Ligne == "QUIT") break;
+                    }
+                }
+            });
+            Serveur.Start();
+            try
+            {
+                TemplateObjet.ProgressTraitment Traitment = new TemplateObjet.ProgressTraitment();
+                Pop3MailClient Client = new Pop3MailClient();
+                Client.Connect(Traitment, "127.0.0.1", (ushort)((IPEndPoint)Listener.LocalEndpoint).Port, "caisse", "secret");
+
+                Mail[] Mails = Client.ListMails(Traitment);
+                Assert.Single(Mails);
+                Assert.Equal(120, Mails[0].Size);
+
+                Client.RetrieveMail(Traitment, Mails[0]);
+                Assert.True(Mails[0].Retrieved);
+                Assert.Equal("Commande 42", Mails[0].GetHeaderValue("Subject", ""));
+                Assert.Equal("Café crème", Mails[0].MessageBody);
+
+                Client.Delete(Traitment, Mails[0]);
+                Client.Disconnect(Traitment);
+                Assert.True(Serveur.Join(5000));
+                Assert.Equal(new[] { "USER caisse", "PASS secret", "LIST", "RETR 1", "DELE 1", "QUIT" }, Commandes);
+            }
+            finally
+            {
+                Listener.Stop();
             }
         }
     }

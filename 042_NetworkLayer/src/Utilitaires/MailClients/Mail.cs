@@ -50,7 +50,7 @@ namespace NetworkLayer.Utilitaires.MailClients
         internal void AddHeader(string Header)
         {
             _Retrieved = true;
-            _Headers.AppendLine(Header);
+            _Headers.Append(Header).Append("\r\n");
             string t = Header.ToLower();
             if (t.StartsWith("content-type: "))
             {
