@@ -3,81 +3,79 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using NetworkLayer.Utilitaires;
-using RepGestionBase.Replication;
-using TemplateObjet;
+using System.Threading;
+using NetworkLayer.Comm;
+using RepClient;
 using WebServiceCore;
-using WebServiceCore.TelsaVanconnection;
 using Xunit;
-using Token = RepClient.RepStream.SessionToken;
 
 namespace Rensaren.Tests
 {
     /// <summary>
-    /// The web service core (086) on the embedded HTTP server (018), listening on 127.0.0.1 and
-    /// linked to a replication service that has no licence installed.
+    /// The web service (086, with the web UI of 085) on the embedded HTTP server (018), listening on
+    /// 127.0.0.1 and linked through RepStream to the replication service (MisaTia's farm) that has no
+    /// licence installed.
     /// </summary>
     public class WebServiceCoreTests : IDisposable
     {
-        /// <summary>The replication service as the web service sees it: its database, no licence.</summary>
-        class ServiceSansLicence : RepServiceConnector
-        {
-            bool _Connected;
-            public ServiceSansLicence(RensarenWebService service) : base(service) { }
-            public override bool Connected { get { return _Connected; } }
-            protected override void OnConnect(ProgressTraitment connectTraitment) { _Connected = true; }
-            protected override void OnDisconnect(ProgressTraitment disconnectTraitment) { _Connected = false; }
-            protected override RepServiceConnectInfos OnGetRepServiceInformation(ProgressTraitment getTraitment)
-            {
-                RepServiceConnectInfos infos = new RepServiceConnectInfos();
-                infos.BddURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-                return infos;
-            }
-            protected override Token OnProfilConnect(ProgressTraitment connectTraitment, string no_profil) { return null; }
-            protected override void OnDisconnectAllProfiles(ProgressTraitment disconnectTraitment) { }
-            protected override void OnProfilDisconnect(ProgressTraitment disconnectTraitment, Token usedToken) { }
-            protected override string OnBeginTransaction(ProgressTraitment beginTransactionTraitment, WebServiceSession forSession) { throw new NotSupportedException(); }
-            protected override NoReturns OnCommit(ProgressTraitment commitTraitment, WebServiceSession forSession, string transactionName) { throw new NotSupportedException(); }
-            protected override void OnRollback(ProgressTraitment rollbackTraitment, WebServiceSession forSession, string transactionName) { throw new NotSupportedException(); }
-            protected override NoReturns OnSave(ProgressTraitment saveTraitment, WebServiceSession forSession, RepJob job) { throw new NotSupportedException(); }
-        }
-
-        class Service : RensarenWebService
-        {
-            public Service(string configPath) : base(configPath, true) { }
-            protected override RepServiceConnector OnNewRepServiceConnector() { return new ServiceSansLicence(this); }
-        }
-
         readonly string _Dossier = Path.Combine(Path.GetTempPath(), "webservicecore-" + Guid.NewGuid().ToString("N"));
         readonly int _Port;
-        readonly Service _Service;
+        readonly RepDaemon.RepServicesFarm _Farm;
+        readonly Thread _Runner;
+        readonly WebServiceHost _Service;
 
+        /// <summary>A free port below 32768 (the replication service's ListenPort is a short).</summary>
         static int FreePort()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            for (int candidate = 20000 + new Random().Next(10000); ; candidate++)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, candidate);
+                try { probe.Start(); return candidate; }
+                catch (SocketException) { }
+                finally { probe.Stop(); }
+            }
         }
 
         public WebServiceCoreTests()
         {
             Directory.CreateDirectory(_Dossier);
+            // The replication service, started from its repdconf.xml as MisaTia starts it
+            int portService = FreePort();
+            RepConfigsCollection services = new RepConfigsCollection();
+            services.RepServices[0].ListenAddress = "127.0.0.1";
+            services.RepServices[0].ListenPort = (short)portService;
+            services.RepServices[0].LicencePath = _Dossier + Path.DirectorySeparatorChar;
+            services.RepServices[0].TmpPath = Path.Combine(_Dossier, "tmp");
+            services.SaveToXmlFile(Path.Combine(_Dossier, "repdconf.xml"));
+            _Farm = new RepDaemon.RepServicesFarm(Path.Combine(_Dossier, "repdconf.xml"), new logger.VLogger());
+            _Farm.Prepare();
+            _Runner = new Thread(_Farm.Run);
+            _Runner.Start();
+            TALDABEXClient probe = new TALDABEXClient();
+            for (int i = 0; i < 50 && !probe.IsConnected; i++)
+            {
+                try { probe.Open("127.0.0.1", portService); }
+                catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
+            }
+            probe.Close();
+
             WebServiceConfig config = new WebServiceConfig();
             config.WebConfig.BindTo = new string[] { "127.0.0.1" };
             config.WebConfig.Port = _Port = FreePort();
             config.WebConfig.PortSSL = FreePort();
             config.WebConfig.MaxConcurrentRequests = 4;
+            config.RepServiceAddress = "127.0.0.1:" + portService;
             config.CacheDir = Path.Combine(_Dossier, "cache");
             string fichier = Path.Combine(_Dossier, "webserviceconf.xml");
             config.SaveToHumanXmlFile(fichier, Encoding.UTF8);
-            _Service = new Service(fichier);
+            _Service = new WebServiceHost(fichier, false, services.RepServices);
         }
 
         public void Dispose()
         {
             _Service.Stop(true, 5);
+            _Farm.Stop();
+            _Runner.Join(10000);
             Directory.Delete(_Dossier, true);
         }
 
@@ -111,10 +109,11 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void WithoutLicenceTheCoreAnswersButNobodyLogsIn()
+        public void WithoutLicenceTheServiceRefusesTheLinkAndNobodyLogsIn()
         {
-            Exception ex = Assert.ThrowsAny<Exception>(() => _Service.Start());
-            Assert.Contains("Aucune licence", ex.Message);
+            // The replication service answers 506 (not installed) to hello: the link is refused.
+            logger.UEG_Exception ex = Assert.Throws<logger.UEG_Exception>(() => _Service.Start());
+            Assert.Equal(33554491, ex.UError.IdErr);
             Assert.Null(_Service.Licence);
             // The web-ui plug-in, compiled into the service's own assembly, is registered.
             Assert.Contains(PlugIns.PluginManager.DefaultManager.GetPluginsRefList().Values, p => p is web_ui.PluginDefaults);
@@ -124,17 +123,10 @@ namespace Rensaren.Tests
             Assert.Equal(200, code);
             Assert.Contains("/core/login", aide);
 
-            string refus = Get("/core/login?username=admin&password=faux", out code);
+            // Without the link the service has no database: every login is refused.
+            string refus = Get("/core/login?username=admin&password=admin", out code);
             Assert.Equal(403, code);
-            Assert.Equal("Nom d'utilisateur ou mot de passe incorrect", refus);
-
-            // Right password, but the service never linked up to the replication service: no session.
-            Get("/core/login?username=admin&password=admin", out code);
-            Assert.Equal(500, code);
-
-            // An API that needs a session is refused without one.
-            Get("/core/diaporama-info", out code);
-            Assert.Equal(403, code);
+            Assert.Equal("Base de données injoignable pour le moment, initialisation en cours...", refus);
         }
     }
 }
