@@ -178,6 +178,7 @@ namespace MisaTia
                     {
                         conf_file = current_param.Substring( "conf=".Length );
                     }
+                    if(current_param.ToLower().StartsWith( "webservice" )) WebServiceCore.WebServiceHost.StartWith( farm, current_param.Substring( "webservice".Length ).TrimStart( '=' ) );
 
                     // Unpacks the named file and exits without running the farm. The options
                     // handled before it have already been applied.
