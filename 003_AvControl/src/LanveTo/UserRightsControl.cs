@@ -15,6 +15,7 @@ using DesignProgress;
 using RepGestionBase;
 using RepGestionSQL;
 using LoadResources;
+using AvControl;
 
 namespace LanveTo
 {
