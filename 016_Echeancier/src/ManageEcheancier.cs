@@ -50,7 +50,8 @@ namespace Echeancier
         Trente,
         Soixante,
         QuatreVingtDix,
-        CentVingt
+        CentVingt,
+        DatePrecise
     };
 
     public class ManageEcheancier

@@ -57,11 +57,11 @@ namespace Echeancier
             listeEcheances.ThreadStart = new ListeAvecBouton.ListDelegateOrder(this.BuildBrowseEcheances);
 
             AutoFormat.ForceFormat(bColCodeEntete, Browse.FormatHeaderType.IntNoLiaison, "e");
-            AutoFormat.ForceFormat(bColPAHT, Browse.FormatHeaderType.FloatPrix, "mag");
-            AutoFormat.ForceFormat(bColFrais, Browse.FormatHeaderType.FloatPrix, "mag");
+            AutoFormat.ForceFormat(bColPAHT, Browse.FormatHeaderType.Prix, "mag");
+            AutoFormat.ForceFormat(bColFrais, Browse.FormatHeaderType.Prix, "mag");
 
             AutoFormat.ForceFormat(bColCodeEnteteCde, Browse.FormatHeaderType.IntNoLiaison, "e");
-            AutoFormat.ForceFormat(bColPAHTCde, Browse.FormatHeaderType.FloatPrix, "mag");
+            AutoFormat.ForceFormat(bColPAHTCde, Browse.FormatHeaderType.Prix, "mag");
         }
 
         protected override string GetSQLTableName()
@@ -697,7 +697,7 @@ namespace Echeancier
             avComboBoxEnumStatutRegl.Enabled = (_ManageEcheancier.NbPaiements == 1);
 
             // Passage en réception
-            avComboBoxEnumDelaiEcheance.SelectedItem = DelaiPaiement.Reception;
+            avComboBoxEnumDelaiEcheance.SelectedItem = DelaiPaiement.Zero;
 
             // The amount type follows the count: 2 gives halves, 3 gives thirds, 4 gives quarters.
             // A single payment keeps the current type.
@@ -1041,7 +1041,7 @@ namespace Echeancier
                         browseBonsCde,
                         LoadPack.Translate(@"Des bons de commande n'appartiennent pas au même fournisseur"),
                         LoadPack.Translate(@"Parmi les bons de commande, certains ne correspondent pas au fournisseur choisi pour cet échéancier."),
-                        VCtrlHotSpotMode.Background
+                        VCtrlHotSpotMode.PopAndStay
                     );
                     ok = false;
                 }
@@ -1053,7 +1053,7 @@ namespace Echeancier
                         browseBonsCde,
                         LoadPack.Translate(@"Des bons de commande appartiennent déjà à un échéancier"),
                         LoadPack.Translate(@"Parmi les bons de commande sélectionnés, certains sont renseignés comme appartenant à un autre échéancier."),
-                        VCtrlHotSpotMode.Background
+                        VCtrlHotSpotMode.PopAndStay
                     );
                     ok = false;
                 }
@@ -1067,7 +1067,7 @@ namespace Echeancier
                             browseBonsCde,
                             LoadPack.Translate(@"Des bons de commande n'appartiennent pas à la même société"),
                             LoadPack.Translate(@"Parmi les bons de commande sélectionnés, certains ne correspondent pas à la société choisie pour cet échéancier."),
-                            VCtrlHotSpotMode.Background
+                            VCtrlHotSpotMode.PopAndStay
                         );
                         ok = false;
                     }
@@ -1081,7 +1081,7 @@ namespace Echeancier
                             browseBonsCde,
                             LoadPack.Translate(@"Des bons de commande n'appartiennent pas au même magasin"),
                             LoadPack.Translate(@"Parmi les bons de commande sélectionnés, certains ne correspondent pas au magasin choisi pour cet échéancier."),
-                            VCtrlHotSpotMode.Background
+                            VCtrlHotSpotMode.PopAndStay
                         );
                         ok = false;
                     }
