@@ -19,6 +19,8 @@ namespace CronDesigner.LocalControls
         private CronArgsReport _Value = new CronArgsReport();
         private readonly FrontEndFilterComponent _Filter = new FrontEndFilterComponent();
         private string _NoProfil = "";
+        private bool _SaisieFilename = true;
+        private bool _ReportFilterActived = false;
 
         private MelnoBex.VRadioButton vRadioIMsg;
         private MelnoBex.VRadioButton vRadioEMail;
@@ -175,9 +177,10 @@ namespace CronDesigner.LocalControls
         /// </summary>
         public bool SaisieFilename
         {
-            get { return vTextBoxFilename.Enabled; }
+            get { return _SaisieFilename; }
             set
             {
+                _SaisieFilename = value;
                 vTextBoxFilename.Enabled = value;
                 vLabelFilename.Enabled = value;
             }
@@ -197,8 +200,12 @@ namespace CronDesigner.LocalControls
         /// </summary>
         public bool ReportFilterActived
         {
-            get { return filtersControl.Visible; }
-            set { filtersControl.Visible = value; }
+            get { return _ReportFilterActived; }
+            set
+            {
+                _ReportFilterActived = value;
+                filtersControl.Visible = value;
+            }
         }
 
         /// <summary>
