@@ -32,6 +32,15 @@ namespace SetupRensaren
             panelLeft.Controls.AddRange(new Control[] { labelNom, textBoxNom, labelSociete, textBoxSociete });
         }
 
+        /// <summary>
+        /// Page ouverte par la page précédente hors des étapes du composant : on y revient sans
+        /// changer d'étape.
+        /// </summary>
+        public override SetupElement GetPrevious(bool Lookup)
+        {
+            return _ParentElement;
+        }
+
         public override SetupElement GetNext()
         {
             if (textBoxNom.Text.Trim() == "")

@@ -58,6 +58,15 @@ namespace SetupRensaren
         }
 
         /// <summary>
+        /// Page ouverte par la page précédente hors des étapes du composant : on y revient sans
+        /// changer d'étape.
+        /// </summary>
+        public override SetupElement GetPrevious(bool Lookup)
+        {
+            return _ParentElement;
+        }
+
+        /// <summary>
         /// Une base existante doit être choisie ; le nom vide demande la création d'une nouvelle base
         /// </summary>
         public override SetupElement GetNext()
