@@ -9,6 +9,7 @@ using TemplateObjet.ParamsControl;
 using RepGestionBase.Utilitaire.TacheCron;
 using Listes;
 using DesignProgress;
+using static DalvaFen.ProcedureFormatage;
 using TemplateObjet;
 using System.Windows.Forms;
 
@@ -44,7 +45,7 @@ namespace CronDesigner
 
             // Non-admin tokens get the checkbox hidden and unchecked, so RefreshFilter always
             // appends the options filter for them.
-            if (SGBDM.Replicateur.CurrentToken.OriginalToken.Kind != IOLicence.TokenKind.ADMIN)
+            if (SGBDM.Replicateur.CurrentToken.OriginalToken.Kind != IOLicence.TokenKind.Central)
             {
                 this.vCheckBoxShowAll.Checked = false;
                 this.vCheckBoxShowAll.Visible = false;
