@@ -65,10 +65,21 @@ namespace GestionBase.ClassWrite
 
         public override string SqlJoin(string TableLien, string No_Lien, ref int Cpt)
         {
-            string Date = StringSQL.FormatSQLDateTime(_Date_Ref);
-            AddOn = string.Format("{0}.no_monnaies = {1}.no_monnaies AND {1}.date_debut <= '{2}' AND ({1}.date_fin IS NULL OR {1}.date_fin >= '{2}')",
-                TableLien, GetAliasTable(), Date);
+            AddOn = string.Format("{0}.no_monnaies = {1}.no_monnaies AND {1}.date_debut <= {2} AND ({1}.date_fin IS NULL OR {1}.date_fin >= {2})",
+                TableLien, GetAliasTable(), NomParametreDate());
             return base.SqlJoin(TableLien, No_Lien, ref Cpt);
+        }
+
+        /// <summary>La date de référence passe en paramètre de la requête qui porte la jointure.</summary>
+        protected override void AjouteParametresJointure(System.Collections.Generic.Dictionary<string, object> Parametres)
+        {
+            Parametres[NomParametreDate()] = _Date_Ref;
+            base.AjouteParametresJointure(Parametres);
+        }
+
+        private string NomParametreDate()
+        {
+            return "@" + GetAliasTable() + "_date_ref";
         }
     }
 }

@@ -663,41 +663,7 @@ namespace GestionBase.ClassWrite
 
             SQLDirectReader Reader = null;
 
-            if (_Parametres == null)
-            {
-            Reader = new SQLDirectReader(Connection, Chaine);
-
-            Reader.DatasTraitment += Read_DatasTraitment;
-            }
-            else
-            {
-                // Requête avec ses paramètres : la commande est créée sur la connexion du lecteur.
-                object[] Parametres = _Parametres;
-                Reader = new SQLDirectReader(Connection);
-                Reader.RawTraitement += delegate(SQLDirectReader Lecteur)
-                {
-                    SQLQuery Query = new SQLQuery(0, Chaine);
-                    IDbCommand Command = Lecteur.CreateCommand(Query);
-                    try
-                    {
-                        for (int i = 0; i < Parametres.Length; i++)
-                        {
-                            IDbDataParameter Parameter = Command.CreateParameter();
-                            Parameter.ParameterName = "@p" + i;
-                            Parameter.Value = Parametres[i] ?? DBNull.Value;
-                            Command.Parameters.Add(Parameter);
-                        }
-                        SQLReaderResult Result = new SQLReaderResult(Query, Command.ExecuteReader());
-                        try { Read_DatasTraitment(Lecteur, Result); }
-                        finally { Result.DataReader.Close(); }
-                    }
-                    finally
-                    {
-                        Lecteur.CloseCommand(Command);
-                        Command.Dispose();
-                    }
-                };
-            }
+            Reader = CreeLecteur(Connection, Chaine, _Parametres, ParametresJointure(), Read_DatasTraitment);
 
             _TListSDs.Clear();
             Reader.Execute(_Traitment);
@@ -753,6 +719,78 @@ namespace GestionBase.ClassWrite
                 try { ExecuteReader(); }
                 finally { _Parametres = null; }
             }
+        }
+
+        /// <summary>
+        /// Valeurs des paramètres nommés que les jointures des objets liés (non listes) mettent
+        /// dans la requête (voir AjouteParametresJointure).
+        /// </summary>
+        internal Dictionary<string, object> ParametresJointure()
+        {
+            Dictionary<string, object> Parametres = new Dictionary<string, object>();
+            foreach (ITClassWrite i in _ListClass)
+            {
+                if (i is ITClassWrites || !(i is TClassWrite))
+                    continue;
+                ((TClassWrite)i).AjouteParametresJointure(Parametres);
+            }
+            return Parametres;
+        }
+
+        /// <summary>
+        /// Ajoute les paramètres nommés de la jointure de l'objet (SqlJoin) puis ceux de ses objets liés.
+        /// </summary>
+        protected virtual void AjouteParametresJointure(Dictionary<string, object> Parametres)
+        {
+            foreach (KeyValuePair<string, object> Parametre in ParametresJointure())
+                Parametres[Parametre.Key] = Parametre.Value;
+        }
+
+        /// <summary>
+        /// Lecteur de la requête Chaine ; avec des valeurs (@p0, @p1... de Parametres, paramètres
+        /// nommés des jointures), la commande est créée sur la connexion du lecteur et les reçoit.
+        /// </summary>
+        internal static SQLDirectReader CreeLecteur(IDbConnection Connection, string Chaine, object[] Parametres, Dictionary<string, object> Jointure, SQLDirectReader.DataTraitmentEventHandler Traitement)
+        {
+            SQLDirectReader Reader = null;
+
+            if (Parametres == null && Jointure.Count == 0)
+            {
+                Reader = new SQLDirectReader(Connection, Chaine);
+                Reader.DatasTraitment += Traitement;
+                return Reader;
+            }
+
+            Reader = new SQLDirectReader(Connection);
+            Reader.RawTraitement += delegate(SQLDirectReader Lecteur)
+            {
+                SQLQuery Query = new SQLQuery(0, Chaine);
+                IDbCommand Command = Lecteur.CreateCommand(Query);
+                try
+                {
+                    for (int i = 0; Parametres != null && i < Parametres.Length; i++)
+                        AjouteParametre(Command, "@p" + i, Parametres[i]);
+                    foreach (KeyValuePair<string, object> Parametre in Jointure)
+                        AjouteParametre(Command, Parametre.Key, Parametre.Value);
+                    SQLReaderResult Result = new SQLReaderResult(Query, Command.ExecuteReader());
+                    try { Traitement(Lecteur, Result); }
+                    finally { Result.DataReader.Close(); }
+                }
+                finally
+                {
+                    Lecteur.CloseCommand(Command);
+                    Command.Dispose();
+                }
+            };
+            return Reader;
+        }
+
+        private static void AjouteParametre(IDbCommand Command, string Nom, object Valeur)
+        {
+            IDbDataParameter Parameter = Command.CreateParameter();
+            Parameter.ParameterName = Nom;
+            Parameter.Value = Valeur ?? DBNull.Value;
+            Command.Parameters.Add(Parameter);
         }
 
         public virtual string GetAliasTable()

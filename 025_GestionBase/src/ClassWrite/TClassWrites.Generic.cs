@@ -231,8 +231,7 @@ namespace GestionBase.ClassWrite
                 if (AddOn != "")
                     Chaine += string.Format(" AND ({0})", AddOn);
 
-                SQLDirectReader Reader = new SQLDirectReader(Connection, Chaine);
-                Reader.DatasTraitment += _Read_DatasTraitment;
+                SQLDirectReader Reader = TClassWrite.CreeLecteur(Connection, Chaine, null, _Patron.ParametresJointure(), _Read_DatasTraitment);
 
                 _TListSDs.Clear();
                 Reader.Execute(Traitment);

@@ -171,7 +171,7 @@ namespace mellaNia.ExportationEDI
             }
         }
 
-        public void RechercheInformation()
+        public virtual void RechercheInformation()
         {
             List<object[]> listDonnee = new List<Object[]>();
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Data;
+using RepGestionSQL;
 using TemplateObjet;
 using DalvaFen;
 using mellaNia.EDI.Block;
@@ -191,6 +193,58 @@ namespace mellaNia.ExportationEDI
             }
         }
 
+        /// <summary>
+        /// Lit les lignes de Query en lui passant ses valeurs (période, type de code, magasins,
+        /// fournisseur, marques) comme paramètres de la commande.
+        /// </summary>
+        public override void RechercheInformation()
+        {
+            List<object[]> listDonnee = new List<object[]>();
+
+            SQLDirectReader SQLReader = new SQLDirectReader(_ParamExportEdi.SqlConnection);
+            SQLReader.RawTraitement += delegate(SQLDirectReader Lecteur)
+            {
+                IDbCommand Command = Lecteur.CreateCommand(Query());
+                try
+                {
+                    AjouteParametre(Command, "@type_code", (int)TTypeDeCode.EAN13);
+                    AjouteParametre(Command, "@debut", _Date.AddDays(-_ParamExportEdi.CronArgsExportEDI.XJouDebut).Date);
+                    AjouteParametre(Command, "@fin", _Date.Date);
+                    AjouteParametre(Command, "@magasins", _Magasin.ToArray());
+                    AjouteParametre(Command, "@fournisseur", Convert.ToString(_ParamExportEdi.CronArgsExportEDI.No_Fournisseur));
+                    AjouteParametre(Command, "@marques", _Marque.ToArray());
+                    using (IDataReader DataReader = Command.ExecuteReader())
+                    {
+                        while (DataReader.Read())
+                        {
+                            Lecteur.CancelCheck();
+
+                            object[] values = new object[DataReader.FieldCount];
+                            DataReader.GetValues(values);
+                            listDonnee.Add(values);
+                        }
+                    }
+                }
+                finally
+                {
+                    Lecteur.CloseCommand(Command);
+                    Command.Dispose();
+                }
+            };
+
+            SQLReader.Execute(_ParamExportEdi.CronTraitment);
+
+            Enregistrement(_ParamExportEdi.CronTraitment, listDonnee);
+        }
+
+        private static void AjouteParametre(IDbCommand Command, string Nom, object Valeur)
+        {
+            IDbDataParameter Parameter = Command.CreateParameter();
+            Parameter.ParameterName = Nom;
+            Parameter.Value = Valeur;
+            Command.Parameters.Add(Parameter);
+        }
+
         protected override string Query()
         {
             StringBuilder Query = new StringBuilder();
@@ -204,10 +258,9 @@ namespace mellaNia.ExportationEDI
             Query.Append("LEFT JOIN modele AS m ON(c.no_modele = m.no_modele) ");
             Query.Append("LEFT JOIN lienfourmarque AS lfm ON(m.no_marque = lfm.no_marque) ");
             Query.Append("LEFT JOIN critcode AS cc ON(cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille) ");
-            Query.AppendFormat("LEFT JOIN code AS co ON(cc.no_code = co.no_code AND co.type = '{0}') ", (int)TTypeDeCode.EAN13);
-            string noFournisseur = Convert.ToString(_ParamExportEdi.CronArgsExportEDI.No_Fournisseur).Replace("'", "''");
-            Query.AppendFormat("WHERE d.quarantaine = 0 AND e.date_vte >= '{0}' AND e.date_vte <= '{1}' ", StringSQL.FormatSQLDate(_Date.AddDays(-_ParamExportEdi.CronArgsExportEDI.XJouDebut)), StringSQL.FormatSQLDate(_Date));
-            Query.AppendFormat("AND a.no_magasin IN({0}) AND lfm.no_fournisseur = '{1}' AND m.no_marque IN({2}) ", StringSQL.GenerationIN(_Magasin), noFournisseur, StringSQL.GenerationIN(_Marque));
+            Query.Append("LEFT JOIN code AS co ON(cc.no_code = co.no_code AND co.type = @type_code) ");
+            Query.Append("WHERE d.quarantaine = 0 AND e.date_vte >= CAST(@debut AS date) AND e.date_vte <= CAST(@fin AS date) ");
+            Query.Append("AND a.no_magasin = ANY(CAST(@magasins AS int8[])) AND lfm.no_fournisseur = CAST(@fournisseur AS int8) AND m.no_marque = ANY(CAST(@marques AS int8[])) ");
             Query.Append("GROUP BY m.code_modele, a.no_article, a.no_magasin, m.no_marque ");
             Query.Append("HAVING MAX(co.code) is not null ");
             // Trié par magasin puis marque : un message par couple.
