@@ -20,8 +20,21 @@ namespace GestionBase.ClassWrite
         internal int _C_MM2 = 0;
         internal int _C_JJ3 = 0;
         internal int _C_MM3 = 0;
+        internal string _C_Mail = "";
+        internal int _C_AA1 = 0;
+        internal int _C_AA2 = 0;
+        internal int _C_AA3 = 0;
+        // Critères lus en texte (colonnes numériques) pour l'affichage.
+        internal string _C_Crit1 = "";
+        internal string _C_Crit2 = "";
+        internal string _C_Crit3 = "";
+        internal int _C_Sexe = 0;
+        internal string _C_Memo = "";
 
         internal LFamilleClient _FamilleClient = new LFamilleClient();
+
+        [NonWrited]
+        internal TSequencePhoto _SequencePhoto = new TSequencePhoto();
 
         public string Nom { get { return _C_Nom; } }
         public string Prenom { get { return _C_Prenom; } }
@@ -34,7 +47,18 @@ namespace GestionBase.ClassWrite
         public int MM2 { get { return _C_MM2; } }
         public int JJ3 { get { return _C_JJ3; } }
         public int MM3 { get { return _C_MM3; } }
+        public string Mail { get { return _C_Mail; } }
+        public int AA1 { get { return _C_AA1; } }
+        public int AA2 { get { return _C_AA2; } }
+        public int AA3 { get { return _C_AA3; } }
+        public string Crit1 { get { return _C_Crit1; } }
+        public string Crit2 { get { return _C_Crit2; } }
+        public string Crit3 { get { return _C_Crit3; } }
+        public DalvaFen.Sexe Sexe { get { return (DalvaFen.Sexe)_C_Sexe; } }
+        public string Memo { get { return _C_Memo; } }
         public LFamilleClient FamilleClient { get { return _FamilleClient; } }
+        /// <summary>Photos du membre (sequencephoto de no_sequencephoto).</summary>
+        public TSequencePhoto SequencePhoto { get { return _SequencePhoto; } }
     }
 
     /// <summary>
@@ -43,10 +67,12 @@ namespace GestionBase.ClassWrite
     public class LFamilleClient : TClassWrite
     {
         internal string _I_No_FamilleClient = "";
+        internal DateTime _C_Date_Create = DateTime.MinValue;
 
         [NonWrited]
         internal TAdresses _Adresses = new TAdresses();
 
         public TAdresses Adresses { get { return _Adresses; } }
+        public DateTime Date_Create { get { return _C_Date_Create; } }
     }
 }
