@@ -35,7 +35,7 @@ namespace Ventes
 
 			// Until a caller assigns Donnee, the field behaves as a free-text reason with an empty
 			// value.
-			_Donnee[1] = ComportementReglement.Motif ; 
+			_Donnee[1] = ComportementReglement.FraisCaisse ; 
 			_Donnee[0]="" ;
 		}
         
@@ -61,31 +61,31 @@ namespace Ventes
             string sMessage							= "";
 
             ComportementReglement comportementReglement =(ComportementReglement)_Donnee[1] ;
-            if ((comportementReglement & ComportementReglement.DateRemiseBanque) == ComportementReglement.DateRemiseBanque)
+            if ((comportementReglement & ComportementReglement.Date) == ComportementReglement.Date)
             {
                 sMessage = LoadResources.LoadPack.Translate("Entrer la date de remise en banque");
             }
             else 
             {
-                if ((comportementReglement & ComportementReglement.AchatDevise) != ComportementReglement.Generique )
+                if ((comportementReglement & ComportementReglement.Devise) != ComportementReglement.Normal )
                 {
                     sMessage = LoadResources.LoadPack.Translate("Entrer le montant du réglement dans la devise");
                 }
                 else
                 {
-                    if ((comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.RemPourcent)
+                    if ((comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Remise)
                     {
                         sMessage = LoadResources.LoadPack.Translate("Entrer le pourcentage de remise");
                     }
                     else
                     {
-                        if ((comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Motif)
+                        if ((comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.FraisCaisse)
                         {
                             sMessage = LoadResources.LoadPack.Translate("Entrer le motif des frais de caisse");
                         }
                         else
                         {
-                            if ((comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Recharge)
+                            if ((comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ReChargeCarte)
                             {
                                 sMessage = LoadResources.LoadPack.Translate("Entrer le codes barres de la carte à recharger");
                             }
@@ -120,27 +120,27 @@ namespace Ventes
 			object			Data=Reader[0] ;
 			ComportementReglement		Vat=(ComportementReglement)Reader[1] ;
 
-            if ((Vat & ComportementReglement.DateRemiseBanque) == ComportementReglement.DateRemiseBanque)
+            if ((Vat & ComportementReglement.Date) == ComportementReglement.Date)
                 return (Listes.BListView.ReturnDate(Data)) ;
 
-            if ((Vat & ComportementReglement.AchatDevise) != 0)
+            if ((Vat & ComportementReglement.Devise) != 0)
                 return (Listes.BListView.ReturnDouble0(Data)) ;
 
             // The "p" format multiplies by 100, so a stored 0.15 shows as 15 % in the culture's
             // percent layout.
-            if ((Vat & ComportementReglement.MasqueType) == ComportementReglement.RemPourcent)
+            if ((Vat & ComportementReglement.Type_Reglement) == ComportementReglement.Remise)
                 return ((string.Format("{0:p}", Data))) ;
 
-            if ((Vat & ComportementReglement.MasqueType) == ComportementReglement.Motif)
+            if ((Vat & ComportementReglement.Type_Reglement) == ComportementReglement.FraisCaisse)
                 return (Data.ToString()) ;
 
-            if ((Vat & ComportementReglement.MasqueType) == ComportementReglement.Recharge
-                || (Vat & ComportementReglement.MasqueType) == ComportementReglement.Cb
-                || (Vat & ComportementReglement.MasqueType) == ComportementReglement.Rooms
-                || (Vat & ComportementReglement.MasqueType) == ComportementReglement.Virement
-                || (Vat & ComportementReglement.MasqueType) == ComportementReglement.ABireon
-                || (Vat & ComportementReglement.MasqueType) == ComportementReglement.ARireon
-                || (Vat & ComportementReglement.MasqueType) == ComportementReglement.Cheque)
+            if ((Vat & ComportementReglement.Type_Reglement) == ComportementReglement.ReChargeCarte
+                || (Vat & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit
+                || (Vat & ComportementReglement.Type_Reglement) == ComportementReglement.Rooms
+                || (Vat & ComportementReglement.Type_Reglement) == ComportementReglement.Virement
+                || (Vat & ComportementReglement.Type_Reglement) == ComportementReglement.ABireon
+                || (Vat & ComportementReglement.Type_Reglement) == ComportementReglement.ARireon
+                || (Vat & ComportementReglement.Type_Reglement) == ComportementReglement.Cheque)
                 return (FormatString.FormatageCodeBarre(Data.ToString())) ;
 
             return "" ;
@@ -158,13 +158,13 @@ namespace Ventes
             {
                 ComportementReglement comportementReglement = (ComportementReglement)_Donnee[1];
 
-                if ((comportementReglement & ComportementReglement.DateRemiseBanque) == ComportementReglement.DateRemiseBanque)
+                if ((comportementReglement & ComportementReglement.Date) == ComportementReglement.Date)
                 {
                     _Donnee[0] = FormatDate.GetDate(Text);
                     return true;
                 }
 
-                if ((comportementReglement & ComportementReglement.AchatDevise) != ComportementReglement.Generique)
+                if ((comportementReglement & ComportementReglement.Devise) != ComportementReglement.Normal)
                 {
                     // Group separators are removed and '.' is mapped to the culture decimal
                     // separator, so "1 234.5" under a comma-decimal culture becomes "1234,5",
@@ -175,7 +175,7 @@ namespace Ventes
                     return true;
                 }
 
-                if ((comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.RemPourcent)
+                if ((comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Remise)
                 {
                     Text = Text.Replace(NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator, "").Trim() ;
                     Text = Text.Replace(".", NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
@@ -185,18 +185,18 @@ namespace Ventes
                     _Donnee[0] = Convert.ToDecimal(Text, NumberFormatInfo.CurrentInfo) / 100;
                     return true;
                 }
-                if ((comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Motif)
+                if ((comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.FraisCaisse)
                 {
                     _Donnee[0] = Text;
                     return true;
                 }
-                if ((comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Recharge
-                    || (comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Cb
-                    || (comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Rooms
-                    || (comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Virement
-                    || (comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.ABireon
-                    || (comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.ARireon
-                    || (comportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Cheque)
+                if ((comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ReChargeCarte
+                    || (comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit
+                    || (comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Rooms
+                    || (comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Virement
+                    || (comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ABireon
+                    || (comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ARireon
+                    || (comportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Cheque)
                 {
                     _Donnee[0] = FormatString.SuppressionEspace(Text);
                     return true;
@@ -227,23 +227,23 @@ namespace Ventes
 		{
 			ComportementReglement ComportementReglement=(ComportementReglement)(_Donnee[1]) ;
 
-            if ((ComportementReglement & ComportementReglement.DateRemiseBanque) == ComportementReglement.DateRemiseBanque)
+            if ((ComportementReglement & ComportementReglement.Date) == ComportementReglement.Date)
 				_Donnee[0] = DateTime.MinValue ;
 
-            if ((ComportementReglement & ComportementReglement.AchatDevise) != 0)
+            if ((ComportementReglement & ComportementReglement.Devise) != 0)
 				_Donnee[0] = 0 ;
             
-            if ((ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.RemPourcent)
+            if ((ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Remise)
                 _Donnee[0] = 1;
 
-            if ((ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Motif
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Recharge
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Cb
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Rooms
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Virement
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.ABireon
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.ARireon
-                || (ComportementReglement & ComportementReglement.MasqueType) == ComportementReglement.Cheque)
+            if ((ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.FraisCaisse
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ReChargeCarte
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Rooms
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Virement
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ABireon
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.ARireon
+                || (ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Cheque)
                 _Donnee[0] = "";
 		}
     }

@@ -122,7 +122,7 @@ namespace Ventes.HtmlFormat
                 {
                     //------------------------------------------
                     // Activation fidélisation.
-                    GestionBase.ClassWrite.TModReg tModReg = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.FIDEL);
+                    GestionBase.ClassWrite.TModReg tModReg = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Remisefidelite);
                     // A quarantined loyalty payment is treated as absent.
                     if (tModReg != null && tModReg.Quarantaine == DalvaFen.TypeQuarantaine.Quarantaine) tModReg = null;
                     bool Err = false;
@@ -164,7 +164,7 @@ namespace Ventes.HtmlFormat
                             {
                                 // Only non-quarantined article selectors count toward the cheapest
                                 // gift.
-                                if (OneCadeau.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine && OneCadeau.Type == DalvaFen.TypeSelecteur.Article)
+                                if ((DalvaFen.TypeQuarantaine)OneCadeau.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine && OneCadeau.Type == DalvaFen.TypeSelecteur.Article)
                                 {
                                     if (OneCadeau.Donnee < Min) Min = OneCadeau.Donnee;
                                 }

@@ -172,7 +172,7 @@ namespace Ventes.HtmlFormat
                 #region Remise
                 // A discount that is still in "NonEmis" quarantine is treated as if none had been
                 // granted, so its row is not shown.
-                GestionBase.ClassWrite.TModReg Reg = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Carte);
+                GestionBase.ClassWrite.TModReg Reg = LigVte.ModRegs.RechercherRemise(DalvaFen.ComportementReglement.Remisefidelite);
                 if (Reg != null && Reg.Quarantaine == DalvaFen.TypeQuarantaine.Quarantaine) Reg = null;
                 if (Reg != null)
                 {
