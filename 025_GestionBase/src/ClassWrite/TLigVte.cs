@@ -11,7 +11,7 @@ namespace GestionBase.ClassWrite
     /// mise à jour (TOptionMaj) et l'entête de caisse (TInfoEntete) s'appliquent aux détails à
     /// l'écriture.
     /// </summary>
-    public class TLigVte : TClassWrite
+    public partial class TLigVte : TClassWrite
     {
         /// <summary>
         /// Caisse où le débit est fait : date de vente, magasin, numéro de caisse, code du magasin

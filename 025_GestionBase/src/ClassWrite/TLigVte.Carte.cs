@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using DalvaFen;
+using GestionBase.Carte;
+
+namespace GestionBase.ClassWrite
+{
+    /// <summary>
+    /// Avantages de la carte sur le débit : compteurs ajoutés à la carte à l'enregistrement
+    /// (articles, passage, montant, points), points cadeaux gagnés, cadeaux pris et message.
+    /// </summary>
+    public partial class TLigVte
+    {
+        /// <summary>
+        /// Un cadeau pris sur le débit : Qte fois Point points ; un article (No_Article) ou un bon
+        /// de Montant (sans article).
+        /// </summary>
+        [Serializable]
+        public class TInfoCadeaux
+        {
+            public string No_Article = "";
+            public decimal Montant = 0;
+            public int Point = 0;
+            public int Qte = 0;
+        }
+
+        /// <summary>Articles du débit comptés pour la carte.</summary>
+        public int N_Article = 0;
+        /// <summary>Passage compté pour la carte (1 quand le débit compte des articles).</summary>
+        public int N_Passage = 0;
+        /// <summary>Montant du débit compté pour la carte.</summary>
+        public decimal Vente = 0;
+        /// <summary>Montant des cadeaux des détails.</summary>
+        public decimal MontantCadeaux = 0;
+        /// <summary>Points gagnés par le débit (carte à points).</summary>
+        public int N_Point = 0;
+        /// <summary>Points cadeaux du palier atteint par la carte avec ce débit (carte de fidélité).</summary>
+        public int FPoint = 0;
+        /// <summary>Message de la carte quand son avantage est d'éditer un message.</summary>
+        public string Message = "";
+        /// <summary>Les compteurs de la carte repartent de zéro : un palier est atteint et l'option le demande.</summary>
+        public bool FlagReset = false;
+        /// <summary>Débit venu d'une commande internet.</summary>
+        public bool VenteInternet = false;
+        /// <summary>État du débit avant sa modification (null pour un nouveau débit).</summary>
+        public TLigVte LigVteAvant = null;
+
+        private Dictionary<string, TInfoCadeaux> _ListCadeaux = new Dictionary<string, TInfoCadeaux>();
+
+        /// <summary>Cadeaux pris sur le débit.</summary>
+        public Dictionary<string, TInfoCadeaux> ListCadeaux { get { return _ListCadeaux; } }
+
+        /// <summary>Le débit prend au moins un article en cadeau.</summary>
+        public bool Cadeaux
+        {
+            get
+            {
+                foreach (TInfoCadeaux Info in _ListCadeaux.Values)
+                    if (Info.No_Article != "" && Info.Qte != 0) return true;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Calcule les avantages de la carte sur le débit : les détails hors quarantaine qui ne sont
+        /// pas exclus du bonus donnent les articles, le montant et les cadeaux ; une carte à points
+        /// gagne les points du palier atteint par le débit, une carte de fidélité les points cadeaux
+        /// du palier atteint par ses compteurs avec ce débit. Une carte absente ou non valide pour le
+        /// magasin à la date annule les avantages.
+        /// </summary>
+        public void CalCulCarte(LCarte Carte, string No_Magasin, DateTime Date_Vte, TReglement ReglementRF, int TailleDecimal)
+        {
+            RemiseAZeroCarte();
+            if (Carte == null || Carte.TypeCarte == null || Carte.TypeCarte.OptionCarte == null || !Carte.IsValide(No_Magasin, Date_Vte))
+                return;
+
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                if (DetVte.Quarantaine == TypeQuarantaine.Quarantaine || DetVte.OptionCarte == TDetVte.TOptionCarte.Non)
+                    continue;
+                N_Article += DetVte.QT_Vte;
+                Vente += DetVte.PVT;
+                MontantCadeaux += DetVte.MontantCadeaux;
+            }
+            Vente = Math.Round(Vente, TailleDecimal);
+            if (N_Article != 0) N_Passage = 1;
+
+            TOptionCarte Option = Carte.TypeCarte.OptionCarte;
+            if (Option is TPoint)
+            {
+                TPoint Point = (TPoint)Option;
+                decimal Ref = ReferenceDeclancheur(Point.Declancheur, N_Article, N_Passage, Vente);
+                int Palier = Point.ReturnPalier(Ref);
+                if (Palier >= 0)
+                {
+                    decimal Points = Point.Paliers[Palier][1];
+                    // Répété : le palier compte autant de fois que son seuil est atteint.
+                    if (Point.Repeat && Point.Paliers[Palier][0] > 0)
+                        Points *= Math.Floor(Ref / Point.Paliers[Palier][0]);
+                    N_Point = (int)Points;
+                    FlagReset = Point.Reset;
+                }
+            }
+            else if (Option is TFidelite)
+            {
+                TFidelite Fidelite = (TFidelite)Option;
+                decimal Ref = ReferenceDeclancheur(Fidelite.Declancheur, Carte.N_Article + N_Article, Carte.N_Passage + N_Passage, Carte.Vente + Vente);
+                int Palier = Fidelite.ReturnPalier(Ref);
+                if (Palier >= 0)
+                {
+                    if (Palier < Fidelite.PointCadeaux.Count)
+                        FPoint = (int)Fidelite.PointCadeaux[Palier];
+                    if (Fidelite.Avantage == Avantage.TypeMessage)
+                        Message = Fidelite.MessageTicket;
+                    FlagReset = Fidelite.Reset;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Valeur comparée aux seuils des paliers selon le déclencheur : le nombre d'articles pour
+        /// les déclencheurs en nombre ou quantité, le nombre de passages pour le ticket simple, le
+        /// montant sinon ; aucun déclencheur ne compte rien.
+        /// </summary>
+        private static decimal ReferenceDeclancheur(Declancheur Declancheur, int N_Article, int N_Passage, decimal Vente)
+        {
+            switch (Declancheur)
+            {
+                case Declancheur.Aucun: return -1;
+                case Declancheur.TicketSimple: return N_Passage;
+                case Declancheur.TicketMaxiNombre:
+                case Declancheur.ArticleQte: return N_Article;
+                default: return Vente;
+            }
+        }
+
+        /// <summary>
+        /// Retire du débit les avantages de la carte : compteurs, points, message et cadeaux.
+        /// </summary>
+        public void AnnuleBonnusCarte()
+        {
+            RemiseAZeroCarte();
+            _ListCadeaux.Clear();
+        }
+
+        /// <summary>Compteurs, points et message remis à zéro avant un calcul ; les cadeaux pris restent.</summary>
+        private void RemiseAZeroCarte()
+        {
+            N_Article = 0;
+            N_Passage = 0;
+            Vente = 0;
+            MontantCadeaux = 0;
+            N_Point = 0;
+            FPoint = 0;
+            Message = "";
+            FlagReset = false;
+        }
+    }
+}
