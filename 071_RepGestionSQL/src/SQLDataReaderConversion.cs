@@ -8,7 +8,8 @@ namespace RepGestionSQL
     /// Lecteur remis aux traitements par SQLReaderResult : il garde les conversions de l'ancien
     /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric, date...)
     /// rend son ToString (un tableau, sa forme texte du serveur), GetString d'un NULL rend null,
-    /// GetBoolean d'un entier rend vrai quand il est non nul. Tout le reste passe tel quel au
+    /// GetBoolean d'un entier rend vrai quand il est non nul, GetInt32 et GetDecimal convertissent
+    /// un texte ou un autre type numérique. Tout le reste passe tel quel au
     /// lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
@@ -63,13 +64,24 @@ namespace RepGestionSQL
         public IDataReader GetData(int i) { return _Reader.GetData(i); }
         public string GetDataTypeName(int i) { return _Reader.GetDataTypeName(i); }
         public DateTime GetDateTime(int i) { return _Reader.GetDateTime(i); }
-        public decimal GetDecimal(int i) { return _Reader.GetDecimal(i); }
+        public decimal GetDecimal(int i)
+        {
+            // Un entier (int4, int8) est lu en décimal comme par l'ancien fournisseur.
+            object Valeur = _Reader.GetValue(i);
+            return Valeur as decimal? ?? Convert.ToDecimal(Valeur, CultureInfo.InvariantCulture);
+        }
         public double GetDouble(int i) { return _Reader.GetDouble(i); }
         public Type GetFieldType(int i) { return _Reader.GetFieldType(i); }
         public float GetFloat(int i) { return _Reader.GetFloat(i); }
         public Guid GetGuid(int i) { return _Reader.GetGuid(i); }
         public short GetInt16(int i) { return _Reader.GetInt16(i); }
-        public int GetInt32(int i) { return _Reader.GetInt32(i); }
+        public int GetInt32(int i)
+        {
+            // Comme l'ancien fournisseur : un texte du serveur (SHOW geqo_threshold) ou un autre
+            // entier est converti.
+            object Valeur = _Reader.GetValue(i);
+            return Valeur as int? ?? Convert.ToInt32(Valeur, CultureInfo.InvariantCulture);
+        }
         public long GetInt64(int i) { return _Reader.GetInt64(i); }
         public string GetName(int i) { return _Reader.GetName(i); }
         public int GetOrdinal(string name) { return _Reader.GetOrdinal(name); }

@@ -4,6 +4,7 @@ using DalvaFen;
 using GestionBase.Carte;
 using GestionBase.ClassWrite;
 using RepGestionBase.Replication;
+using RepGestionSQL;
 using TemplateObjet;
 using Xunit;
 
@@ -55,6 +56,73 @@ namespace Rensaren.Tests
 
             Assert.Equal(0, Point.ReturnPalier(149m));
             Assert.Equal(1, Point.ReturnPalier(150m));
+        }
+
+        [Fact]
+        public void PointsCardEarnsThePointsOfTheTierTheSaleReaches()
+        {
+            // A points card type of the store (50 -> 1 point, 150 -> 4 points, per ticket) read
+            // from the base with its card and member, as the till reads the customer's card.
+            TPoint Point = new TPoint { NbPalier = 2, Declancheur = Declancheur.ITicket };
+            Point.Paliers.Add(new List<decimal> { 50m, 1m });
+            Point.Paliers.Add(new List<decimal> { 150m, 4m });
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            SQLDirectReader Ecriture = new SQLDirectReader(Pool,
+                "DELETE FROM carte WHERE no_carte = 990001; DELETE FROM cartemagasin WHERE no_typecarte = 990001; DELETE FROM typecarte WHERE no_typecarte = 990001; "
+                + "DELETE FROM membre WHERE no_membre = 990001; DELETE FROM familleclient WHERE no_familleclient = 990001; DELETE FROM adresses WHERE no_adresses = 990001;");
+            try
+            {
+                Ecriture.Execute();
+                SQLDirectReader Insertion = new SQLDirectReader(Pool);
+                Insertion.RawTraitement += delegate(SQLDirectReader Lecteur)
+                {
+                    System.Data.IDbCommand Command = Lecteur.CreateCommand("INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (990001, 'points', @p0); "
+                        + "INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (16384, 990001); "
+                        + "INSERT INTO adresses (no_adresses, no_membre, no_pays) VALUES (990001, 990001, 16384); "
+                        + "INSERT INTO familleclient (no_familleclient, no_adresses, no_magasin) VALUES (990001, 990001, 16384); "
+                        + "INSERT INTO membre (no_membre, no_familleclient, nom) VALUES (990001, 990001, 'client'); "
+                        + "INSERT INTO carte (no_carte, no_membre, no_typecarte, n_point) VALUES (990001, 990001, 990001, 7)");
+                    System.Data.IDbDataParameter Xml = Command.CreateParameter();
+                    Xml.ParameterName = "@p0";
+                    Xml.Value = new SerialiseurOption(Point).ToXml();
+                    Command.Parameters.Add(Xml);
+                    Command.ExecuteNonQuery();
+                    Command.Dispose();
+                };
+                Insertion.Execute();
+
+                LCarte Carte = new LCarte();
+                SQLDirectReader Lecture = new SQLDirectReader(Pool);
+                Lecture.RawTraitement += delegate(SQLDirectReader Lecteur)
+                {
+                    Carte.Traitment = Lecteur;
+                    Carte.Read("carte.no_carte = CAST(@p0 AS int8)", "990001");
+                };
+                Lecture.Execute();
+                Assert.Equal(7, Carte.N_Point);
+
+                TLigVte LigVte = new TLigVte(new TLigVte.TInfoEntete(new DateTime(2026, 12, 14), "16384", 2, 1, ""), new TLigVte.TOptionMaj(false, false, false, DateTime.MinValue, 2));
+                LigVte.DetVtes.Add(new TDetVte { Code = "3012345678901", QT_Vte = 2, PV = 60m, PVT = 120m, Quarantaine = TypeQuarantaine.DeQuarantaine });
+                LigVte.SetCarte(Carte);
+                LigVte.CalCulCarte(Carte, "16384", new DateTime(2026, 12, 14), null, 2);
+                Assert.Equal(1, LigVte.N_Point);
+                Assert.Equal(2, LigVte.N_Article);
+                Assert.Equal(120m, LigVte.Vente);
+
+                // A second article takes the sale over the next tier; a store that does not take
+                // the card gets no advantage.
+                LigVte.DetVtes.Add(new TDetVte { Code = "3012345678902", QT_Vte = 1, PV = 40m, PVT = 40m, Quarantaine = TypeQuarantaine.DeQuarantaine });
+                LigVte.CalCulCarte(Carte, "16384", new DateTime(2026, 12, 14), null, 2);
+                Assert.Equal(4, LigVte.N_Point);
+                LigVte.CalCulCarte(Carte, "99", new DateTime(2026, 12, 14), null, 2);
+                Assert.Equal(0, LigVte.N_Point);
+            }
+            finally
+            {
+                Ecriture.Execute();
+                Pool.CloseConnections();
+            }
         }
 
         static List<InstMajDetvte> MisesAJour(Instructions Liste)
