@@ -125,6 +125,37 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void PaymentIsReadWithTheCurrencyParityInForceOnTheSaleDate()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            SQLDirectReader Nettoyage = new SQLDirectReader(Pool, "DELETE FROM reglement WHERE no_reglement = 990001; DELETE FROM parites WHERE no_parites IN (990001, 990002);");
+            try
+            {
+                Nettoyage.Execute();
+                new SQLDirectReader(Pool, "INSERT INTO reglement (no_reglement, no_monnaies, type_reg) VALUES (990001, 16384, 'ESP'); "
+                    + "INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite) VALUES (990001, 16384, '2026-01-01', '2026-06-30 23:59:59', 1.1), (990002, 16384, '2026-07-01', NULL, 1.2);").Execute();
+
+                TReglement Hiver = null, Printemps = null;
+                SQLDirectReader Lecture = new SQLDirectReader(Pool);
+                Lecture.RawTraitement += delegate(SQLDirectReader Lecteur)
+                {
+                    Hiver = TReglement.CreateOnReglement("990001", new DateTime(2026, 12, 14), Lecteur);
+                    Printemps = TReglement.CreateOnReglement("990001", new DateTime(2026, 3, 1), Lecteur);
+                };
+                Lecture.Execute();
+
+                Assert.Equal(1.2m, Hiver.Monnaies.Parites.Parite);
+                Assert.Equal(1.1m, Printemps.Monnaies.Parites.Parite);
+            }
+            finally
+            {
+                Nettoyage.Execute();
+                Pool.CloseConnections();
+            }
+        }
+
         static List<InstMajDetvte> MisesAJour(Instructions Liste)
         {
             List<InstMajDetvte> Trouvees = new List<InstMajDetvte>();
