@@ -41,7 +41,7 @@ namespace Ralvemex
             // through untouched.
             if (sEAN.Length == 12
                 && (sEAN.Substring(0, 2) == "99" && FormatString.IsNumeric(sEAN) && Ean13.VerificationKey(sEAN))
-                && (Action == QueVeuxTu.TAction.Ajouter || Action == QueVeuxTu.TAction.Rechercher)
+                && (Action == QueVeuxTu.TAction.Article || Action == QueVeuxTu.TAction.Indeterminer)
             )
             {
                 ClientsModif vClientsModif = new ClientsModif();
@@ -74,7 +74,7 @@ namespace Ralvemex
             if (Template.GetIfRecordValidated())
             {
                 QueVeuxTu.RetourClient Client = new QueVeuxTu.RetourClient();
-                Client.TypeInformation = QueVeuxTu.TypeInformation.Optique;
+                Client.TypeInformation = QueVeuxTu.TypeInformation.Client;
                 // The saved record's reference is handed back as the member number of an Optique
                 // client result.
                 Client.No_Membre = Convert.ToString(Template.GetActiveReference());
