@@ -1,11 +1,13 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using DalvaFen;
 using Ventes;
 using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>Sales (082 Ventes): a customer's account as the till sums it up.</summary>
+    /// <summary>Sales (082 Ventes): a customer's account as the till sums it up; the payment data typed in the sale grid.</summary>
     public class VentesTests
     {
         [Fact]
@@ -34,6 +36,33 @@ namespace Rensaren.Tests
             Assert.Equal(0, Comptes.NBAcompte);
             Assert.Equal(2, Comptes.NBChequeDif);
             Assert.Equal(50m, Comptes.TotalCheDifRestant);
+        }
+
+        [Fact]
+        public void PaymentDataEditorReadsTheValueItsPaymentTypeAsks()
+        {
+            EditBoxDonneeReg Edit = new EditBoxDonneeReg();
+            Control Saisie = Edit.Controls.OfType<TextBox>().First();
+
+            // A till discount is typed as a percentage and kept as a rate.
+            Edit.Donnee = new object[] { 1m, ComportementReglement.Remise | ComportementReglement.Positif };
+            Saisie.Text = "15 %";
+            Assert.True(Edit.OnValidating());
+            Assert.Equal(0.15m, ((object[])Edit.Donnee)[0]);
+
+            // A card payment keeps the number typed, without its spaces.
+            Edit.Donnee = new object[] { "", ComportementReglement.CarteCredit };
+            Saisie.Text = "4970 1234 5678";
+            Assert.True(Edit.OnValidating());
+            Assert.Equal("497012345678", ((object[])Edit.Donnee)[0]);
+
+            // Text that is no rate is refused, unless it is the word that abandons the line.
+            Edit.Donnee = new object[] { 1m, ComportementReglement.Remise };
+            Saisie.Text = "x";
+            Assert.False(Edit.OnValidating());
+            Saisie.Text = OVentes.Abandon.ToLower();
+            Assert.True(Edit.OnValidating());
+            Assert.Equal(OVentes.Abandon.ToLower(), ((object[])Edit.Donnee)[0]);
         }
     }
 }
