@@ -33,7 +33,7 @@ namespace Ventes
                 // The product lists are only looked up when the card type has a product filter or
                 // is a loyalty card granting its advantage per code. Every other card applies to
                 // all eligible lines directly.
-                if (type.OptionCarte.Filtre || ((type.OptionCarte as TFidelite) != null && (type.OptionCarte as TFidelite).Avantage == Avantage.Avantage_Code))
+                if (type.OptionCarte.Filtre || ((type.OptionCarte as TFidelite) != null && (type.OptionCarte as TFidelite).Avantage == Avantage.SelonArticle))
                 {
 						string querie = "";
 						string SqlFilter = "";
@@ -48,7 +48,7 @@ namespace Ventes
 								// Only lines still marked Sans_Bonus_Carte and not in Damageable
 								// quarantine are sent for lookup; the same rule is used again when
 								// the results are applied.
-								if (detvte.OptionCarte != TDetVte.TOptionCarte.Sans_Bonus_Carte || detvte.Quarantaine == TypeQuarantaine.Quarantaine)
+								if (detvte.OptionCarte != TDetVte.TOptionCarte.Inconnue || detvte.Quarantaine == TypeQuarantaine.Quarantaine)
 								{
 									continue;
 								}
@@ -128,13 +128,13 @@ namespace Ventes
 
             foreach (TDetVte Det in _DebitEncours.DetVtes)
             {
-                if (Det.OptionCarte != TDetVte.TOptionCarte.Sans_Bonus_Carte || Det.Quarantaine == TypeQuarantaine.Quarantaine)
+                if (Det.OptionCarte != TDetVte.TOptionCarte.Inconnue || Det.Quarantaine == TypeQuarantaine.Quarantaine)
                 {
                     continue;
                 }
                 TypeSA Donnee = null;
 					 bool ValideCad = true;
-                if (type.OptionCarte.Filtre || ((type.OptionCarte as TFidelite) != null && (type.OptionCarte as TFidelite).Avantage == Avantage.Avantage_Code))
+                if (type.OptionCarte.Filtre || ((type.OptionCarte as TFidelite) != null && (type.OptionCarte as TFidelite).Avantage == Avantage.SelonArticle))
                 {
                     // A line whose code exists but whose article cannot be read only keeps the
                     // bonus when the card option ArtErr allows it.
@@ -170,7 +170,7 @@ namespace Ventes
 
 					 if (ValideCad)
 					 {
-						 Det.OptionCarte = TDetVte.TOptionCarte.Promotion_Carte;
+						 Det.OptionCarte = TDetVte.TOptionCarte.Oui;
 						 if (Donnee != null)
 						 {
 							 // A type of -1 means the gift amount comes directly from the lookup
@@ -209,7 +209,7 @@ namespace Ventes
 					 {
 						 // Lines that fail the checks are marked Hors_Bonus_Carte, so later passes
 						 // skip them because they are no longer Sans_Bonus_Carte.
-						 Det.OptionCarte = TDetVte.TOptionCarte.Hors_Bonus_Carte;
+						 Det.OptionCarte = TDetVte.TOptionCarte.Non;
 						 Det.MontantCadeaux = 0;
 						 Det.TypeMC = -1;
 					 }

@@ -650,7 +650,7 @@ namespace Ventes
                         }
                         else if (col == _FenetreVente.Defectueux)
                         {
-                            DetVte.Defectueux = (CarteDefaut)((object[])TextSaisie)[0] == CarteDefaut.Defectueux;
+                            DetVte.Defectueux = (CarteDefaut)((object[])TextSaisie)[0] == CarteDefaut.Oui;
                             // A newly defective line without a message prompts for one.
                             if (DetVte.MessageDefectueux == "")
                                 GestionVente.MessageDefectueux.Appel(DetVte, _FenetreVente.GetForm());
@@ -715,11 +715,11 @@ namespace Ventes
             }
             if (DetVte.Defectueux)
             {
-                liste.Items[Ligne].data[9].donnee = new object[] { CarteDefaut.Defectueux };
+                liste.Items[Ligne].data[9].donnee = new object[] { CarteDefaut.Oui };
             }
             else
             {
-                liste.Items[Ligne].data[9].donnee = new object[] { CarteDefaut.Valable };
+                liste.Items[Ligne].data[9].donnee = new object[] { CarteDefaut.Non };
             }
 
             liste.ControlSaisies[colonne.TypeSaisie].Donnee = liste.Items[Ligne].data[colonne.Index].donnee;
