@@ -134,7 +134,7 @@ namespace Ventes.Statistiques
 			this.bLArticle.Location = new System.Drawing.Point(0, 0);
 			this.bLArticle.MonoLecture = true;
 			this.bLArticle.Name = "bLArticle";
-			this.bLArticle.PosLigneTotal = Listes.PosTaille.Premier;
+			this.bLArticle.PosLigneTotal = Listes.PosTaille.Haut;
 			this.bLArticle.SelectNiveauTree = 0;
 			this.bLArticle.Size = new System.Drawing.Size(454, 147);
 			this.bLArticle.SupHeaderVisible = true;
@@ -152,7 +152,7 @@ namespace Ventes.Statistiques
 			this.bTypeA.ColForeColor = System.Drawing.Color.Black;
 			this.bTypeA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bTypeA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bTypeA.FormatChamp = Listes.ColumnCasing.NONE;
+			this.bTypeA.FormatChamp = Listes.ColumnCasing.Normal;
 			this.bTypeA.IconPackImg = null;
 			this.bTypeA.ListView = this.bLArticle;
 			this.bTypeA.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -167,7 +167,7 @@ namespace Ventes.Statistiques
 			this.bCaPA.ColForeColor = System.Drawing.Color.Black;
 			this.bCaPA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bCaPA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bCaPA.FormatChamp = Listes.ColumnCasing.CURRENCY;
+			this.bCaPA.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bCaPA.IconPackImg = null;
 			this.bCaPA.Lieur = 1;
 			this.bCaPA.ListView = this.bLArticle;
@@ -185,7 +185,7 @@ namespace Ventes.Statistiques
 			this.bCaMA.ColForeColor = System.Drawing.Color.Black;
 			this.bCaMA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bCaMA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bCaMA.FormatChamp = Listes.ColumnCasing.CURRENCY;
+			this.bCaMA.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bCaMA.IconPackImg = null;
 			this.bCaMA.Lieur = 1;
 			this.bCaMA.ListView = this.bLArticle;
@@ -203,7 +203,7 @@ namespace Ventes.Statistiques
 			this.bCaSA.ColForeColor = System.Drawing.Color.Black;
 			this.bCaSA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bCaSA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bCaSA.FormatChamp = Listes.ColumnCasing.CURRENCY;
+			this.bCaSA.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bCaSA.IconPackImg = null;
 			this.bCaSA.Lieur = 1;
 			this.bCaSA.ListView = this.bLArticle;
@@ -221,7 +221,7 @@ namespace Ventes.Statistiques
 			this.bPiecePA.ColForeColor = System.Drawing.Color.Black;
 			this.bPiecePA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bPiecePA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bPiecePA.FormatChamp = Listes.ColumnCasing.NUMBER;
+			this.bPiecePA.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bPiecePA.IconPackImg = null;
 			this.bPiecePA.Lieur = 2;
 			this.bPiecePA.ListView = this.bLArticle;
@@ -239,7 +239,7 @@ namespace Ventes.Statistiques
 			this.bPieceMA.ColForeColor = System.Drawing.Color.Black;
 			this.bPieceMA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bPieceMA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bPieceMA.FormatChamp = Listes.ColumnCasing.NUMBER;
+			this.bPieceMA.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bPieceMA.IconPackImg = null;
 			this.bPieceMA.Lieur = 2;
 			this.bPieceMA.ListView = this.bLArticle;
@@ -257,7 +257,7 @@ namespace Ventes.Statistiques
 			this.bPieceSA.ColForeColor = System.Drawing.Color.Black;
 			this.bPieceSA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bPieceSA.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bPieceSA.FormatChamp = Listes.ColumnCasing.NUMBER;
+			this.bPieceSA.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bPieceSA.IconPackImg = null;
 			this.bPieceSA.Lieur = 2;
 			this.bPieceSA.ListView = this.bLArticle;
@@ -340,7 +340,7 @@ namespace Ventes.Statistiques
 			this.bReglement.ColForeColor = System.Drawing.Color.Black;
 			this.bReglement.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bReglement.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bReglement.FormatChamp = Listes.ColumnCasing.NONE;
+			this.bReglement.FormatChamp = Listes.ColumnCasing.Normal;
 			this.bReglement.IconPackImg = null;
 			this.bReglement.ListView = this.bLReglement;
 			this.bReglement.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -355,7 +355,7 @@ namespace Ventes.Statistiques
 			this.bQteP.ColForeColor = System.Drawing.Color.Black;
 			this.bQteP.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bQteP.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bQteP.FormatChamp = Listes.ColumnCasing.NUMBER;
+			this.bQteP.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bQteP.IconPackImg = null;
 			this.bQteP.Lieur = 1;
 			this.bQteP.ListView = this.bLReglement;
@@ -374,7 +374,7 @@ namespace Ventes.Statistiques
 			this.bQteM.ColForeColor = System.Drawing.Color.Black;
 			this.bQteM.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bQteM.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bQteM.FormatChamp = Listes.ColumnCasing.NUMBER;
+			this.bQteM.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bQteM.IconPackImg = null;
 			this.bQteM.Lieur = 1;
 			this.bQteM.ListView = this.bLReglement;
@@ -393,7 +393,7 @@ namespace Ventes.Statistiques
 			this.bMontantP.ColForeColor = System.Drawing.Color.Black;
 			this.bMontantP.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bMontantP.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bMontantP.FormatChamp = Listes.ColumnCasing.CURRENCY;
+			this.bMontantP.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bMontantP.IconPackImg = null;
 			this.bMontantP.Lieur = 2;
 			this.bMontantP.ListView = this.bLReglement;
@@ -411,7 +411,7 @@ namespace Ventes.Statistiques
 			this.bMontantM.ColForeColor = System.Drawing.Color.Black;
 			this.bMontantM.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bMontantM.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bMontantM.FormatChamp = Listes.ColumnCasing.CURRENCY;
+			this.bMontantM.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bMontantM.IconPackImg = null;
 			this.bMontantM.Lieur = 2;
 			this.bMontantM.ListView = this.bLReglement;
@@ -429,7 +429,7 @@ namespace Ventes.Statistiques
 			this.bMontantS.ColForeColor = System.Drawing.Color.Black;
 			this.bMontantS.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bMontantS.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bMontantS.FormatChamp = Listes.ColumnCasing.CURRENCY;
+			this.bMontantS.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bMontantS.IconPackImg = null;
 			this.bMontantS.Lieur = 2;
 			this.bMontantS.ListView = this.bLReglement;

@@ -62,12 +62,12 @@ namespace Ventes.Statistiques
 			blockDePassage1.Lecture();
 			// The currency columns use the formatting outside the module, with no fixed symbol,
 			// since each cell carries its own.
-			AutoFormat.ForceFormat(this.bCaMA, FormatHeaderType.HorsModuleCurrency, "");
-			AutoFormat.ForceFormat(this.bCaPA, FormatHeaderType.HorsModuleCurrency, "");
-			AutoFormat.ForceFormat(this.bCaSA, FormatHeaderType.HorsModuleCurrency, "");
-			AutoFormat.ForceFormat(this.bMontantM, FormatHeaderType.HorsModuleCurrency, "");
-			AutoFormat.ForceFormat(this.bMontantP, FormatHeaderType.HorsModuleCurrency, "");
-			AutoFormat.ForceFormat(this.bMontantS, FormatHeaderType.HorsModuleCurrency, "");
+			AutoFormat.ForceFormat(this.bCaMA, FormatHeaderType.SymboleMonnaies, "");
+			AutoFormat.ForceFormat(this.bCaPA, FormatHeaderType.SymboleMonnaies, "");
+			AutoFormat.ForceFormat(this.bCaSA, FormatHeaderType.SymboleMonnaies, "");
+			AutoFormat.ForceFormat(this.bMontantM, FormatHeaderType.SymboleMonnaies, "");
+			AutoFormat.ForceFormat(this.bMontantP, FormatHeaderType.SymboleMonnaies, "");
+			AutoFormat.ForceFormat(this.bMontantS, FormatHeaderType.SymboleMonnaies, "");
 		}
 
 
@@ -160,11 +160,11 @@ namespace Ventes.Statistiques
 			// only for sales on or after the activation date, and only when the
 			// percentage-of-turnover rule is on.
 			commande.AppendFormat("WHERE l.no_entvte IN({0}) AND (r.flag & {1} = {2} OR r.flag & {1} = {3} OR r.flag & {1} = {4} OR (r.flag & {1} = {5} AND e.date_vte >= '{6}' AND {7})) ", IN,
-				(int)(ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type),
-				(int)(ComportementReglement.CTRL_Remise), 
-				(int)(ComportementReglement.CTRL_RemiseAvoir), 
-				(int)(ComportementReglement.CTRL_RemiseAnonyme), 
-				(int)(ComportementReglement.CTRL_BonKdo), 
+				(int)(ComportementReglement.Type_Reglement),
+				(int)(ComportementReglement.Remise), 
+				(int)(ComportementReglement.Remisefidelite), 
+				(int)(ComportementReglement.RemiseAuto), 
+				(int)(ComportementReglement.BonCadeaux), 
 				StringSQL.FormatSQLDate(Parametre.CurrentUser.Params.Comportement.DateDActivation), 
 				Parametre.CurrentUser.Params.Comportement.RbRemise);//Regle de pourcentage sur le C.A
 			commande.Append("GROUP BY mon.symbole ");
@@ -195,8 +195,8 @@ namespace Ventes.Statistiques
 			readregle.Append("LEFT JOIN reglement AS r ON(mr.no_reglement = r.no_reglement) ");
 			// Every payment kind except cash is read here. Cash comes from the second block of the
 			// UNION.
-			readregle.AppendFormat("WHERE l.no_entvte IN({0}) AND r.flag & {1} != {2} ", IN, (int)(ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type),
-				(int)ComportementReglement.CTRL_Especes);
+			readregle.AppendFormat("WHERE l.no_entvte IN({0}) AND r.flag & {1} != {2} ", IN, (int)(ComportementReglement.Type_Reglement),
+				(int)ComportementReglement.Espece);
 			readregle.Append("GROUP BY r.flag, r.libelle, mon.symbole ");
 
 			readregle.Append("UNION ");
@@ -208,7 +208,7 @@ namespace Ventes.Statistiques
 			readregle.Append("COALESCE(SUM(rges), 0), ");
 			// The libelle is a literal, so any quote in the translated label is doubled to keep
 			// the SQL valid.
-			readregle.AppendFormat("{0}, '{1}', ", (int)ComportementReglement.CTRL_Especes, 
+			readregle.AppendFormat("{0}, '{1}', ", (int)ComportementReglement.Espece, 
 				(LoadPack.Translate("Espèces") ?? "").Replace("'", "''"));
 			readregle.Append("sym, MIN(date), MAX(datem) ");
 			readregle.Append("FROM (");
@@ -223,8 +223,8 @@ namespace Ventes.Statistiques
             readregle.Append("LEFT JOIN monnaies AS mon ON(mon.no_monnaies = m.no_monnaies) ");
 			readregle.Append("LEFT JOIN reglement AS r ON(mr.no_reglement = r.no_reglement) ");
 			readregle.AppendFormat("WHERE l.no_entvte IN({0}) AND r.flag & {1} = {2} ", IN, 
-				(int)(ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type), 
-				(int)ComportementReglement.CTRL_Especes);
+				(int)(ComportementReglement.Type_Reglement), 
+				(int)ComportementReglement.Espece);
 			readregle.Append("GROUP BY mr.no_ligvte, mon.symbole ");
 			readregle.Append(") AS rs ");
 			// The outer query then rolls those per-line nets up by currency symbol, so cash comes
@@ -276,14 +276,14 @@ namespace Ventes.Statistiques
 				// is checked against.
 				DateTime dateMin = SqlDataResult.DataReader.GetDateTime(9);
 				DateTime dateMax = SqlDataResult.DataReader.GetDateTime(10);
-				switch(flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type))
+				switch(flag & (ComportementReglement.Type_Reglement))
 				{
 					// Discount-type payments are left out of the payment list because the article
 					// list already shows them under discounts.
-					case ComportementReglement.CTRL_Remise:
-					case ComportementReglement.CTRL_RemiseAvoir:
-					case ComportementReglement.CTRL_RemiseAnonyme: continue;
-					case ComportementReglement.CTRL_BonKdo:
+					case ComportementReglement.Remise:
+					case ComportementReglement.Remisefidelite:
+					case ComportementReglement.RemiseAuto: continue;
+					case ComportementReglement.BonCadeaux:
 						if(Parametre.CurrentUser.Params.Comportement.RbRemise == true)//Regle de pourcentage sur le C.A
 						{
 							// A selection that spans several days with the activation date between
@@ -302,7 +302,7 @@ namespace Ventes.Statistiques
 				Listes.BListViewItem ligne = null;
 				// Every credit-note flag, whatever its label, accumulates into the single "Avoirs"
 				// row.
-				if((flag & ComportementReglement.CTRL_Avoir) == ComportementReglement.CTRL_Avoir)
+				if((flag & ComportementReglement.Avoir) == ComportementReglement.Avoir)
 				{
 					if(ligne_avoirG == null)
 					{
@@ -311,7 +311,7 @@ namespace Ventes.Statistiques
 					}
 					ligne = ligne_avoirG;
 				}
-				else if((flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type)) == ComportementReglement.CTRL_Arrhes)
+				else if((flag & (ComportementReglement.Type_Reglement)) == ComportementReglement.Arrhes)
 				{
 					if(ligne_arrhes == null)
 					{
@@ -320,7 +320,7 @@ namespace Ventes.Statistiques
 					}
 					ligne = ligne_arrhes;
 				}
-				else if((flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type)) == ComportementReglement.CTRL_Acompte)
+				else if((flag & (ComportementReglement.Type_Reglement)) == ComportementReglement.Acompte)
 				{
 					if(ligne_acompte == null)
 					{
@@ -329,7 +329,7 @@ namespace Ventes.Statistiques
 					}
 					ligne = ligne_acompte;
 				}
-				else if((flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type)) == ComportementReglement.CTRL_Credit)
+				else if((flag & (ComportementReglement.Type_Reglement)) == ComportementReglement.Credit)
 				{
 					if(ligne_credit == null)
 					{
@@ -338,7 +338,7 @@ namespace Ventes.Statistiques
 					}
 					ligne = ligne_credit;
 				}
-				else if((flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type)) == ComportementReglement.CTRL_SimpleKdo)
+				else if((flag & (ComportementReglement.Type_Reglement)) == ComportementReglement.ChequeCadeaux)
 				{
 					if(ligne_chadeau == null)
 					{
@@ -347,7 +347,7 @@ namespace Ventes.Statistiques
 					}
 					ligne = ligne_chadeau;
 				}
-				else if((flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type)) == ComportementReglement.CTRL_BonKdo)
+				else if((flag & (ComportementReglement.Type_Reglement)) == ComportementReglement.BonCadeaux)
 				{
 					if(ligne_bocadeau == null)
 					{
@@ -356,7 +356,7 @@ namespace Ventes.Statistiques
 					}
 					ligne = ligne_bocadeau;
 				}
-				else if((flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type)) == ComportementReglement.CTRL_Anonyme)
+				else if((flag & (ComportementReglement.Type_Reglement)) == ComportementReglement.FraisCaisse)
 				{
 					// Anonymous kinds get one row per query row, titled by their own label, and go
 					// into the second group.
@@ -373,10 +373,10 @@ namespace Ventes.Statistiques
 				// The add step accumulates, because one display row can receive several query
 				// rows, such as several credit-note labels.
 				_add(ligne, SqlDataResult.DataReader);
-				switch(flag & (ComportementReglement.CTRL_Simple | ComportementReglement.CTRL_Type))
+				switch(flag & (ComportementReglement.Type_Reglement))
 				{
-					case ComportementReglement.CTRL_Especes: ligne_avoir = ligne;break;
-					case ComportementReglement.CTRL_Anonyme: ligne_etrang = ligne;break;
+					case ComportementReglement.Espece: ligne_avoir = ligne;break;
+					case ComportementReglement.FraisCaisse: ligne_etrang = ligne;break;
 				}
 			}
 			// The anonymous-kind line is folded into the cash line with in and out swapped. Its
