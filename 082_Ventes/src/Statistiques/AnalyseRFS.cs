@@ -33,7 +33,7 @@ namespace Ventes.Statistiques
             // AnalyseRFS_Load asks it to read the selection immediately.
             blockDePassage1.ParameCaisse = ParameCaisse;
             //Forçage de l'affichage automatique du format pour les headers
-            bHeaderSF1.ForceFormat(Browse.FormatHeaderType.SousFamille, "sf");
+            bHeaderSF1.ForceFormat(Browse.FormatHeaderType.Sous_famille, "sf");
             // Each procStyle is set after ForceFormat. This keeps the custom label formatter in
             // place whatever format ForceFormat applies.
             bHeaderSF1.procStyle = _TransformRFS;
@@ -710,7 +710,7 @@ namespace Ventes.Statistiques
             this.bHeaderR2.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderR2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderR2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderR2.FormatChamp = Listes.ColumnCasing.MontantTTC;
+            this.bHeaderR2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bHeaderR2.IconPackImg = null;
             this.bHeaderR2.ListView = this.browseR;
             this.bHeaderR2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -744,7 +744,7 @@ namespace Ventes.Statistiques
             this.bHeaderR4.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderR4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderR4.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderR4.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderR4.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderR4.IconPackImg = null;
             this.bHeaderR4.ListView = this.browseR;
             this.bHeaderR4.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -776,7 +776,7 @@ namespace Ventes.Statistiques
             this.bHeaderR9.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderR9.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderR9.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderR9.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderR9.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderR9.IconPackImg = null;
             this.bHeaderR9.InfoToolTip = "Quantités/Clients";
             this.bHeaderR9.ListView = this.browseR;
@@ -793,7 +793,7 @@ namespace Ventes.Statistiques
             this.bHeaderR6.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderR6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderR6.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderR6.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderR6.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderR6.IconPackImg = null;
             this.bHeaderR6.ListView = this.browseR;
             this.bHeaderR6.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -809,7 +809,7 @@ namespace Ventes.Statistiques
             this.bHeaderR7.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderR7.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderR7.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderR7.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderR7.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderR7.IconPackImg = null;
             this.bHeaderR7.ListView = this.browseR;
             this.bHeaderR7.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -842,7 +842,7 @@ namespace Ventes.Statistiques
             this.bHeaderR10.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderR10.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderR10.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderR10.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderR10.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderR10.IconPackImg = null;
             this.bHeaderR10.ListView = this.browseR;
             this.bHeaderR10.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -943,7 +943,7 @@ namespace Ventes.Statistiques
             this.bHeaderF2.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderF2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderF2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderF2.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderF2.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderF2.IconPackImg = null;
             this.bHeaderF2.ListView = this.browseF;
             this.bHeaderF2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -977,7 +977,7 @@ namespace Ventes.Statistiques
             this.bHeaderF4.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderF4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderF4.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderF4.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderF4.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderF4.IconPackImg = null;
             this.bHeaderF4.ListView = this.browseF;
             this.bHeaderF4.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1009,7 +1009,7 @@ namespace Ventes.Statistiques
             this.bHeaderF9.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderF9.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderF9.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderF9.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderF9.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderF9.IconPackImg = null;
             this.bHeaderF9.InfoToolTip = "Quantités/Clients";
             this.bHeaderF9.ListView = this.browseF;
@@ -1026,7 +1026,7 @@ namespace Ventes.Statistiques
             this.bHeaderF6.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderF6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderF6.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderF6.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderF6.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderF6.IconPackImg = null;
             this.bHeaderF6.ListView = this.browseF;
             this.bHeaderF6.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1042,7 +1042,7 @@ namespace Ventes.Statistiques
             this.bHeaderF7.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderF7.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderF7.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderF7.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderF7.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderF7.IconPackImg = null;
             this.bHeaderF7.ListView = this.browseF;
             this.bHeaderF7.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1075,7 +1075,7 @@ namespace Ventes.Statistiques
             this.bHeaderF10.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderF10.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderF10.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderF10.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderF10.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderF10.IconPackImg = null;
             this.bHeaderF10.ListView = this.browseF;
             this.bHeaderF10.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1176,7 +1176,7 @@ namespace Ventes.Statistiques
             this.bHeaderSF2.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderSF2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderSF2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderSF2.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderSF2.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderSF2.IconPackImg = null;
             this.bHeaderSF2.ListView = this.browseSF;
             this.bHeaderSF2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1210,7 +1210,7 @@ namespace Ventes.Statistiques
             this.bHeaderSF4.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderSF4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderSF4.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderSF4.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderSF4.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderSF4.IconPackImg = null;
             this.bHeaderSF4.ListView = this.browseSF;
             this.bHeaderSF4.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1242,7 +1242,7 @@ namespace Ventes.Statistiques
             this.bHeaderSF9.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderSF9.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderSF9.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderSF9.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderSF9.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderSF9.IconPackImg = null;
             this.bHeaderSF9.InfoToolTip = "Quantités/Clients";
             this.bHeaderSF9.ListView = this.browseSF;
@@ -1259,7 +1259,7 @@ namespace Ventes.Statistiques
             this.bHeaderSF6.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderSF6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderSF6.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderSF6.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderSF6.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderSF6.IconPackImg = null;
             this.bHeaderSF6.ListView = this.browseSF;
             this.bHeaderSF6.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1275,7 +1275,7 @@ namespace Ventes.Statistiques
             this.bHeaderSF7.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderSF7.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderSF7.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderSF7.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderSF7.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderSF7.IconPackImg = null;
             this.bHeaderSF7.ListView = this.browseSF;
             this.bHeaderSF7.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1308,7 +1308,7 @@ namespace Ventes.Statistiques
             this.bHeaderSF10.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderSF10.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderSF10.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderSF10.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderSF10.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderSF10.IconPackImg = null;
             this.bHeaderSF10.ListView = this.browseSF;
             this.bHeaderSF10.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1409,7 +1409,7 @@ namespace Ventes.Statistiques
             this.bHeaderV2.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderV2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderV2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderV2.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderV2.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderV2.IconPackImg = null;
             this.bHeaderV2.ListView = this.browseV;
             this.bHeaderV2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1443,7 +1443,7 @@ namespace Ventes.Statistiques
             this.bHeaderV4.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderV4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderV4.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderV4.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderV4.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderV4.IconPackImg = null;
             this.bHeaderV4.ListView = this.browseV;
             this.bHeaderV4.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1475,7 +1475,7 @@ namespace Ventes.Statistiques
             this.bHeaderV9.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderV9.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderV9.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderV9.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderV9.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderV9.IconPackImg = null;
             this.bHeaderV9.InfoToolTip = "Quantités/Clients";
             this.bHeaderV9.ListView = this.browseV;
@@ -1492,7 +1492,7 @@ namespace Ventes.Statistiques
             this.bHeaderV6.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderV6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderV6.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderV6.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderV6.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderV6.IconPackImg = null;
             this.bHeaderV6.ListView = this.browseV;
             this.bHeaderV6.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1508,7 +1508,7 @@ namespace Ventes.Statistiques
             this.bHeaderV7.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderV7.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderV7.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderV7.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderV7.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderV7.IconPackImg = null;
             this.bHeaderV7.ListView = this.browseV;
             this.bHeaderV7.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1541,7 +1541,7 @@ namespace Ventes.Statistiques
             this.bHeaderV10.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderV10.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderV10.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderV10.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderV10.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderV10.IconPackImg = null;
             this.bHeaderV10.ListView = this.browseV;
             this.bHeaderV10.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1642,7 +1642,7 @@ namespace Ventes.Statistiques
             this.bHeaderM2.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderM2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderM2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderM2.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderM2.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderM2.IconPackImg = null;
             this.bHeaderM2.ListView = this.browseM;
             this.bHeaderM2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1676,7 +1676,7 @@ namespace Ventes.Statistiques
             this.bHeaderM4.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderM4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderM4.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderM4.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderM4.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderM4.IconPackImg = null;
             this.bHeaderM4.ListView = this.browseM;
             this.bHeaderM4.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1708,7 +1708,7 @@ namespace Ventes.Statistiques
             this.bHeaderM9.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderM9.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderM9.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderM9.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderM9.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderM9.IconPackImg = null;
             this.bHeaderM9.InfoToolTip = "Quantités/Clients";
             this.bHeaderM9.ListView = this.browseM;
@@ -1725,7 +1725,7 @@ namespace Ventes.Statistiques
             this.bHeaderM6.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderM6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderM6.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderM6.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderM6.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderM6.IconPackImg = null;
             this.bHeaderM6.ListView = this.browseM;
             this.bHeaderM6.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1741,7 +1741,7 @@ namespace Ventes.Statistiques
             this.bHeaderM7.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderM7.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderM7.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderM7.FormatChamp = Listes.ColumnCasing.NombreSimpleEntier;
+            this.bHeaderM7.FormatChamp = Listes.ColumnCasing.Entier;
             this.bHeaderM7.IconPackImg = null;
             this.bHeaderM7.ListView = this.browseM;
             this.bHeaderM7.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1774,7 +1774,7 @@ namespace Ventes.Statistiques
             this.bHeaderM10.ColForeColor = System.Drawing.Color.Black;
             this.bHeaderM10.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bHeaderM10.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bHeaderM10.FormatChamp = Listes.ColumnCasing.Casse3;
+            this.bHeaderM10.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bHeaderM10.IconPackImg = null;
             this.bHeaderM10.ListView = this.browseM;
             this.bHeaderM10.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
