@@ -58,51 +58,67 @@ namespace Rensaren.Tests
             Assert.Equal(1, Point.ReturnPalier(150m));
         }
 
+        const string Base = "pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren";
+        const string Nettoyage = "DELETE FROM carte WHERE no_carte = 990001; DELETE FROM cartemagasin WHERE no_typecarte = 990001; DELETE FROM typecarte WHERE no_typecarte = 990001; "
+            + "DELETE FROM membre WHERE no_membre = 990001; DELETE FROM familleclient WHERE no_familleclient = 990001; DELETE FROM adresses WHERE no_adresses = 990001; "
+            + "DELETE FROM sous_famille WHERE no_sous_famille = 990001;";
+
+        /// <summary>
+        /// A card of a type with these options, taken by the store, with its member, read from the
+        /// base as the till reads the customer's card.
+        /// </summary>
+        static LCarte CarteLue(SqlConnectionsPool Pool, TOptionCarte Option)
+        {
+            new SQLDirectReader(Pool, Nettoyage).Execute();
+            SQLDirectReader Insertion = new SQLDirectReader(Pool);
+            Insertion.RawTraitement += delegate(SQLDirectReader Lecteur)
+            {
+                System.Data.IDbCommand Command = Lecteur.CreateCommand("INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (990001, 'carte', @p0); "
+                    + "INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (16384, 990001); "
+                    + "INSERT INTO adresses (no_adresses, no_membre, no_pays) VALUES (990001, 990001, 16384); "
+                    + "INSERT INTO familleclient (no_familleclient, no_adresses, no_magasin) VALUES (990001, 990001, 16384); "
+                    + "INSERT INTO membre (no_membre, no_familleclient, nom) VALUES (990001, 990001, 'client'); "
+                    + "INSERT INTO carte (no_carte, no_membre, no_typecarte, n_point) VALUES (990001, 990001, 990001, 7)");
+                System.Data.IDbDataParameter Xml = Command.CreateParameter();
+                Xml.ParameterName = "@p0";
+                Xml.Value = new SerialiseurOption(Option).ToXml();
+                Command.Parameters.Add(Xml);
+                Command.ExecuteNonQuery();
+                Command.Dispose();
+            };
+            Insertion.Execute();
+
+            LCarte Carte = new LCarte();
+            SQLDirectReader Lecture = new SQLDirectReader(Pool);
+            Lecture.RawTraitement += delegate(SQLDirectReader Lecteur)
+            {
+                Carte.Traitment = Lecteur;
+                Carte.Read("carte.no_carte = CAST(@p0 AS int8)", "990001");
+            };
+            Lecture.Execute();
+            return Carte;
+        }
+
+        static TLigVte Debit()
+        {
+            return new TLigVte(new TLigVte.TInfoEntete(new DateTime(2026, 12, 14), "16384", 2, 1, ""), new TLigVte.TOptionMaj(false, false, false, DateTime.MinValue, 2));
+        }
+
         [Fact]
         public void PointsCardEarnsThePointsOfTheTierTheSaleReaches()
         {
-            // A points card type of the store (50 -> 1 point, 150 -> 4 points, per ticket) read
-            // from the base with its card and member, as the till reads the customer's card.
+            // 50 -> 1 point, 150 -> 4 points, per ticket.
             TPoint Point = new TPoint { NbPalier = 2, Declancheur = Declancheur.ITicket };
             Point.Paliers.Add(new List<decimal> { 50m, 1m });
             Point.Paliers.Add(new List<decimal> { 150m, 4m });
             SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            SQLDirectReader Ecriture = new SQLDirectReader(Pool,
-                "DELETE FROM carte WHERE no_carte = 990001; DELETE FROM cartemagasin WHERE no_typecarte = 990001; DELETE FROM typecarte WHERE no_typecarte = 990001; "
-                + "DELETE FROM membre WHERE no_membre = 990001; DELETE FROM familleclient WHERE no_familleclient = 990001; DELETE FROM adresses WHERE no_adresses = 990001;");
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Base);
             try
             {
-                Ecriture.Execute();
-                SQLDirectReader Insertion = new SQLDirectReader(Pool);
-                Insertion.RawTraitement += delegate(SQLDirectReader Lecteur)
-                {
-                    System.Data.IDbCommand Command = Lecteur.CreateCommand("INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (990001, 'points', @p0); "
-                        + "INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (16384, 990001); "
-                        + "INSERT INTO adresses (no_adresses, no_membre, no_pays) VALUES (990001, 990001, 16384); "
-                        + "INSERT INTO familleclient (no_familleclient, no_adresses, no_magasin) VALUES (990001, 990001, 16384); "
-                        + "INSERT INTO membre (no_membre, no_familleclient, nom) VALUES (990001, 990001, 'client'); "
-                        + "INSERT INTO carte (no_carte, no_membre, no_typecarte, n_point) VALUES (990001, 990001, 990001, 7)");
-                    System.Data.IDbDataParameter Xml = Command.CreateParameter();
-                    Xml.ParameterName = "@p0";
-                    Xml.Value = new SerialiseurOption(Point).ToXml();
-                    Command.Parameters.Add(Xml);
-                    Command.ExecuteNonQuery();
-                    Command.Dispose();
-                };
-                Insertion.Execute();
-
-                LCarte Carte = new LCarte();
-                SQLDirectReader Lecture = new SQLDirectReader(Pool);
-                Lecture.RawTraitement += delegate(SQLDirectReader Lecteur)
-                {
-                    Carte.Traitment = Lecteur;
-                    Carte.Read("carte.no_carte = CAST(@p0 AS int8)", "990001");
-                };
-                Lecture.Execute();
+                LCarte Carte = CarteLue(Pool, Point);
                 Assert.Equal(7, Carte.N_Point);
 
-                TLigVte LigVte = new TLigVte(new TLigVte.TInfoEntete(new DateTime(2026, 12, 14), "16384", 2, 1, ""), new TLigVte.TOptionMaj(false, false, false, DateTime.MinValue, 2));
+                TLigVte LigVte = Debit();
                 LigVte.DetVtes.Add(new TDetVte { Code = "3012345678901", QT_Vte = 2, PV = 60m, PVT = 120m, Quarantaine = TypeQuarantaine.DeQuarantaine });
                 LigVte.SetCarte(Carte);
                 LigVte.CalCulCarte(Carte, "16384", new DateTime(2026, 12, 14), null, 2);
@@ -120,7 +136,42 @@ namespace Rensaren.Tests
             }
             finally
             {
-                Ecriture.Execute();
+                new SQLDirectReader(Pool, Nettoyage).Execute();
+                Pool.CloseConnections();
+            }
+        }
+
+        [Fact]
+        public void LoyaltyCardPerArticleCountsOnlyTheLinesOfKnownSubFamilies()
+        {
+            // A sale line control as the web orders and the imported sales run it before the
+            // card calculation: a line whose sub-family is not in the base takes no bonus.
+            TFidelite Fidelite = new TFidelite { NbPalier = 1, Declancheur = Declancheur.ITicket, Avantage = Avantage.SelonArticle };
+            Fidelite.Paliers.Add(20m);
+            Fidelite.PointCadeaux.Add(3m);
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Base);
+            try
+            {
+                LCarte Carte = CarteLue(Pool, Fidelite);
+                new SQLDirectReader(Pool, "INSERT INTO sous_famille (no_sous_famille, libelle) VALUES (990001, 'rfs')").Execute();
+
+                TLigVte LigVte = Debit();
+                TDetVte Connue = new TDetVte { No_Sous_Famille = "990001", QT_Vte = 1, PV = 30m, PVT = 30m, Quarantaine = TypeQuarantaine.DeQuarantaine };
+                TDetVte Inconnue = new TDetVte { No_Sous_Famille = "990002", QT_Vte = 1, PV = 50m, PVT = 50m, Quarantaine = TypeQuarantaine.DeQuarantaine };
+                LigVte.DetVtes.Add(Connue);
+                LigVte.DetVtes.Add(Inconnue);
+                LigVte.ListeControleCarte(null, Pool, Parametre.CurrentUser.Params, Carte, "16384", new DateTime(2026, 12, 14));
+                LigVte.CalCulCarte(Carte, "16384", new DateTime(2026, 12, 14), null, 2);
+
+                Assert.Equal(TDetVte.TOptionCarte.Oui, Connue.OptionCarte);
+                Assert.Equal(TDetVte.TOptionCarte.Non, Inconnue.OptionCarte);
+                Assert.Equal(30m, LigVte.Vente);
+                Assert.Equal(3, LigVte.FPoint);
+            }
+            finally
+            {
+                new SQLDirectReader(Pool, Nettoyage).Execute();
                 Pool.CloseConnections();
             }
         }

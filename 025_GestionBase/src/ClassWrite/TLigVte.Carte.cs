@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using DalvaFen;
 using GestionBase.Carte;
+using RepGestionSQL;
+using TemplateObjet;
+using TemplateObjet.ParamsControl;
 
 namespace GestionBase.ClassWrite
 {
@@ -115,6 +119,117 @@ namespace GestionBase.ClassWrite
                     FlagReset = Fidelite.Reset;
                 }
             }
+        }
+
+        /// <summary>
+        /// Décide pour chaque détail encore non décidé (hors quarantaine) s'il prend le bonus de la
+        /// carte, comme la caisse : quand le type de carte filtre les produits (ou donne son
+        /// avantage selon les articles), un détail dont le code n'est pas parmi les codes de ses
+        /// modèles retenus par le filtre, ou sans code dont la sous-famille n'est pas retenue, est
+        /// hors bonus ; un code dont l'article n'est pas lu est hors bonus sauf si l'option ArtErr
+        /// le permet. Une carte absente ou non valide annule les avantages.
+        /// </summary>
+        public void ListeControleCarte(ProgressTraitment Traitment, ISqlConnectionsPool SqlPool, IParamsValues UserParams, LCarte Carte, string No_Magasin, DateTime Date_Vte)
+        {
+            if (Carte == null || Carte.TypeCarte == null || Carte.TypeCarte.OptionCarte == null || !Carte.IsValide(No_Magasin, Date_Vte))
+            {
+                AnnuleBonnusCarte();
+                return;
+            }
+            TOptionCarte Option = Carte.TypeCarte.OptionCarte;
+            bool SelonArticle = Option is TFidelite && ((TFidelite)Option).Avantage == Avantage.SelonArticle;
+            if (!Option.Filtre && !SelonArticle)
+                return;
+
+            List<string> Critmods = new List<string>();
+            List<string> SousFamilles = new List<string>();
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                if (DetVte.OptionCarte != TDetVte.TOptionCarte.Inconnue || DetVte.Quarantaine == TypeQuarantaine.Quarantaine)
+                    continue;
+                if (DetVte.No_Critmod != "" && DetVte.No_Critmod != "%nil%")
+                    Critmods.Add(DetVte.No_Critmod);
+                if ((DetVte.Code == null || DetVte.Code == "" || DetVte.Code == "%nil%") && DetVte.No_Sous_Famille != "%nil%")
+                    SousFamilles.Add(DetVte.No_Sous_Famille);
+            }
+
+            List<string> ListeCode = null, ListeSFam = null;
+            if (Critmods.Count > 0)
+                ListeCode = ListeFiltree(Traitment, SqlPool, UserParams, Option,
+                    "SELECT co.code FROM code AS co LEFT JOIN critcode AS cc ON(co.no_code = cc.no_code) LEFT JOIN critmod AS c ON(c.no_critmod = cc.no_critmod) LEFT JOIN modele AS m ON(m.no_modele = c.no_modele) WHERE cc.no_critmod = ANY(CAST(@p0 AS int8[]))",
+                    Critmods, true);
+            if (SousFamilles.Count > 0)
+                ListeSFam = ListeFiltree(Traitment, SqlPool, UserParams, Option,
+                    "SELECT sf.no_sous_famille FROM sous_famille AS sf WHERE sf.no_sous_famille = ANY(CAST(@p0 AS int8[]))",
+                    SousFamilles, false);
+
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                if (DetVte.OptionCarte != TDetVte.TOptionCarte.Inconnue || DetVte.Quarantaine == TypeQuarantaine.Quarantaine)
+                    continue;
+                bool Valide = true;
+                if (DetVte.Code != "" && DetVte.Code != "%nil%" && !DetVte.Article.ReadOk())
+                {
+                    if (!Option.ArtErr) Valide = false;
+                }
+                else if (DetVte.Code != "" && DetVte.Code != "%nil%")
+                {
+                    if (ListeCode != null && ListeCode.IndexOf(DetVte.Code.TrimStart('0').Trim()) < 0)
+                        Valide = false;
+                }
+                else if (ListeSFam != null && ListeSFam.IndexOf(DetVte.No_Sous_Famille) < 0)
+                    Valide = false;
+
+                DetVte.OptionCarte = Valide ? TDetVte.TOptionCarte.Oui : TDetVte.TOptionCarte.Non;
+                DetVte.MontantCadeaux = 0;
+                DetVte.TypeMC = -1;
+            }
+        }
+
+        /// <summary>
+        /// Première colonne de Query (ses numéros en @p0) restreinte par le filtre de produits du
+        /// type de carte ; les codes sont rendus sans leurs zéros de tête.
+        /// </summary>
+        private static List<string> ListeFiltree(ProgressTraitment Traitment, ISqlConnectionsPool SqlPool, IParamsValues UserParams, TOptionCarte Option, string Query, List<string> Numeros, bool Codes)
+        {
+            if (Option.Filtre)
+            {
+                Filters.UserFilterComponent Filtre = new Filters.UserFilterComponent(SqlPool, UserParams, "");
+                Filtre.XMLFilter = Option.DonneeFiltre;
+                Filtre.FilterQuery(Query);
+                if (Filtre.SQLFilter != "")
+                    Query = Query + " AND " + Filtre.SQLFilter;
+            }
+
+            List<string> Liste = new List<string>();
+            SQLDirectReader Reader = new SQLDirectReader(SqlPool);
+            Reader.RawTraitement += delegate(SQLDirectReader Lecteur)
+            {
+                IDbCommand Command = Lecteur.CreateCommand(Query);
+                try
+                {
+                    IDbDataParameter Parameter = Command.CreateParameter();
+                    Parameter.ParameterName = "@p0";
+                    Parameter.Value = Numeros.ToArray();
+                    Command.Parameters.Add(Parameter);
+                    using (IDataReader DataReader = Command.ExecuteReader())
+                    {
+                        while (DataReader.Read())
+                        {
+                            Lecteur.CancelCheck();
+                            string Valeur = Convert.ToString(DataReader.GetValue(0));
+                            Liste.Add(Codes ? Valeur.TrimStart('0').Trim() : Valeur);
+                        }
+                    }
+                }
+                finally
+                {
+                    Lecteur.CloseCommand(Command);
+                    Command.Dispose();
+                }
+            };
+            Reader.Execute(Traitment);
+            return Liste;
         }
 
         /// <summary>
