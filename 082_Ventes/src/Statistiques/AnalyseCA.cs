@@ -8,7 +8,6 @@ using MelnoBex;
 using AvControl;
 using GestionBase;
 using LoadResources;
-using ProtConcert;
 using RepGestionSQL;
 using TemplateRecord;
 using TemplateObjet;
