@@ -208,8 +208,8 @@ namespace mellaNia.ExportationEDI
                 try
                 {
                     AjouteParametre(Command, "@type_code", (int)TTypeDeCode.EAN13);
-                    AjouteParametre(Command, "@debut", _Date.AddDays(-_ParamExportEdi.CronArgsExportEDI.XJouDebut).Date);
-                    AjouteParametre(Command, "@fin", _Date.Date);
+                    AjouteParametre(Command, "@debut", StringSQL.FormatSQLDate(_Date.AddDays(-_ParamExportEdi.CronArgsExportEDI.XJouDebut)));
+                    AjouteParametre(Command, "@fin", StringSQL.FormatSQLDate(_Date));
                     AjouteParametre(Command, "@magasins", _Magasin.ToArray());
                     AjouteParametre(Command, "@fournisseur", Convert.ToString(_ParamExportEdi.CronArgsExportEDI.No_Fournisseur));
                     AjouteParametre(Command, "@marques", _Marque.ToArray());
