@@ -893,6 +893,25 @@ CREATE TABLE vendeur
 	PRIMARY KEY (no_vendeur)
 );
 
+-- Objectifs de chiffre d'affaires par magasin et par vendeur (ManageObjectifs, 043)
+CREATE TABLE objectif
+(
+	no_objectif int8 NOT NULL,
+	no_magasin int8,
+	date_vte date,
+	ca_prev numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_objectif)
+);
+
+CREATE TABLE objectifs_vendeur
+(
+	no_objectifs_vendeur int8 NOT NULL,
+	no_vendeur int8,
+	date_vte date,
+	ca_prev numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_objectifs_vendeur)
+);
+
 -- Session de caisse (Update.EntVte, Add.EntVte) et fonds de caisse par monnaie
 CREATE TABLE entvte
 (
@@ -1530,6 +1549,19 @@ CREATE TABLE si_site
 	PRIMARY KEY (no_si_site)
 );
 
+-- InfosTransporteur (034), colis et commandes des sites (056)
+CREATE TABLE si_transporteur
+(
+	no_si_transporteur int8 NOT NULL,
+	no_si_site int8,
+	no_sous_famille int8,
+	nom varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	type_transporteur int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_transporteur)
+);
+
 CREATE TABLE si_rayon
 (
 	no_si_rayon int8 NOT NULL,
@@ -1774,6 +1806,32 @@ CREATE TABLE mr_filtre
 	concerned_tables varchar DEFAULT '',
 	xml_def varchar DEFAULT '',
 	PRIMARY KEY (no_mr_filtre)
+);
+
+-- Éléments d'analyse (EMElementLibrary, ElementsManager) : type_element 0 = SQL, 1 = calcul ;
+-- original <> 0 = élément livré, non modifiable
+CREATE TABLE mr_element
+(
+	no_mr_element int8 NOT NULL,
+	uid varchar(64) DEFAULT '',
+	type_element int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	loc_titre varchar(128) DEFAULT '',
+	loc_legend varchar DEFAULT '',
+	xml_def varchar DEFAULT '',
+	original int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_mr_element)
+);
+
+-- Droits des profils sur les éléments (EMElementsRightsCatalog, PM_MrElementRight) : can > 0 = autorisé
+CREATE TABLE mr_element_right
+(
+	no_mr_element_right int8 NOT NULL,
+	no_profil int8,
+	no_mr_element int8,
+	can int4 DEFAULT 0,
+	PRIMARY KEY (no_mr_element_right)
 );
 
 -- ---------------------------------------------------------------------------

@@ -1,0 +1,41 @@
+using System;
+using Filters;
+using NetworkLayer.Utilitaires;
+using RepGestionSQL;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// A filter panel (023) on a query of the local database (build/createdb.sh: one store 16384 of
+    /// the demo company 16384 in country 16384): the built-in categories are loaded as the program
+    /// does at start-up, then a selection becomes the SQL condition of the query.
+    /// </summary>
+    public class FiltersTests : IDisposable
+    {
+        readonly SqlConnectionsPool _Pool = new SqlConnectionsPool();
+
+        public FiltersTests()
+        {
+            _Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            FilterComponent.ReconstructBuildinCategories();
+        }
+
+        public void Dispose()
+        {
+            _Pool.CloseConnections();
+        }
+
+        [Fact]
+        public void CategorySelectionFiltersTheQuery()
+        {
+            FilterComponent filter = new UserFilterComponent(_Pool, null, "");
+            filter.FilterQuery("SELECT COUNT(*) FROM magasin AS m");
+            filter.ExcludeAll("Societe");
+            filter.Include("Societe", "16384");
+            string where = filter.SQLFilter;
+            Assert.Contains("m.no_societe IN ('16384')", where);
+            Assert.Equal(1L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin AS m WHERE " + where)));
+        }
+    }
+}
