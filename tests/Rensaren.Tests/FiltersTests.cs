@@ -37,5 +37,21 @@ namespace Rensaren.Tests
             Assert.Contains("m.no_societe IN ('16384')", where);
             Assert.Equal(1L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin AS m WHERE " + where)));
         }
+
+        [Fact]
+        public void TillReportFilterOfStoresDaysAndTills()
+        {
+            // The Z report (051 ZCaisse): stores, a range of days and tills 1 to 2, applied to its
+            // store query joined to the till sessions; each category takes the first table of the
+            // query that has its column.
+            FilterComponent filter = FilterComponent.CreateForEntvte(_Pool, null, new DateTime(2026, 12, 1), new DateTime(2026, 12, 14), false, 1, 2, new[] { "16384" });
+            const string Query = "SELECT m.nom FROM magasin AS m LEFT JOIN entvte AS e ON (e.no_magasin = m.no_magasin) ";
+            filter.FilterQuery(Query);
+            string where = filter.SQLFilter;
+            Assert.Contains("m.no_magasin IN ('16384')", where);
+            Assert.Contains("e.date_vte>='2026-12-01 00:00:00'", where);
+            Assert.Contains("e.caisse IN ('1','2')", where);
+            Assert.Equal(0L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM (" + Query + "WHERE " + where + ") AS z")));
+        }
     }
 }
