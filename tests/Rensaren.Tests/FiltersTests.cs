@@ -1,7 +1,10 @@
 using System;
+using System.Globalization;
 using Filters;
 using NetworkLayer.Utilitaires;
 using RepGestionSQL;
+using TemplateObjet;
+using VReport;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -52,6 +55,20 @@ namespace Rensaren.Tests
             Assert.Contains("e.date_vte>='2026-12-01 00:00:00'", where);
             Assert.Contains("e.caisse IN ('1','2')", where);
             Assert.Equal(0L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM (" + Query + "WHERE " + where + ") AS z")));
+        }
+
+        [Fact]
+        public void ReportHeaderNamesTheChosenItemsReadFromTheBase()
+        {
+            // The filter lines printed at the head of a report (VReport): the category reads its
+            // items from the base to turn the chosen numbers into names.
+            FilterComponent filter = new UserFilterComponent(_Pool, null, "");
+            filter.FilterQuery("SELECT e.no_entvte FROM entvte AS e");
+            filter.ExcludeAll("Magasin");
+            filter.Include("Magasin", "16384");
+            FilterShowData[] lines = filter.GetTextualFilters(new ProgressTraitment(), CultureInfo.GetCultureInfo("fr-FR"));
+            FilterShowData magasins = Assert.Single(lines, l => l.Category == "Magasins");
+            Assert.Equal("que les éléments suivants : magasin de démonstration.", magasins.List);
         }
     }
 }
