@@ -1790,7 +1790,9 @@ CREATE TABLE comptebanque
 CREATE TABLE mr_report
 (
 	no_mr_report int8 NOT NULL,
+	no_profil int8,
 	uid_export varchar(64) DEFAULT '',
+	options int4 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	loc_path varchar(255) DEFAULT '',
 	xml_def varchar DEFAULT '',
@@ -1805,6 +1807,7 @@ CREATE TABLE mr_filtre
 	nom varchar(128) DEFAULT '',
 	concerned_tables varchar DEFAULT '',
 	xml_def varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_mr_filtre)
 );
 
