@@ -326,7 +326,7 @@ namespace LoadResources
         {
             if (string.IsNullOrEmpty(name))
                 return null;
-            Stream stream = FindResource(name, new string[] { ".ico" });
+            Stream stream = FindResource(_IconPackAssembly, name, new string[] { ".ico" });
             if (stream != null)
             {
                 using (stream)
@@ -395,17 +395,19 @@ namespace LoadResources
 
         private static Image FindImage(string name)
         {
-            Stream stream = FindResource(name, _ImageExtensions);
+            Stream stream = FindResource(_IconPackAssembly, name, _ImageExtensions)
+                ?? FindResource(typeof(LoadPack).Assembly, name, _ImageExtensions);
             if (stream == null)
                 return null;
+            // Read into memory so that the image keeps all its frames (an animation such as "working").
+            MemoryStream memory = new MemoryStream();
             using (stream)
-            using (Image image = Image.FromStream(stream))
-                return new Bitmap(image);
+                stream.CopyTo(memory);
+            return Image.FromStream(memory);
         }
 
-        private static Stream FindResource(string name, string[] extensions)
+        private static Stream FindResource(Assembly pack, string name, string[] extensions)
         {
-            Assembly pack = _IconPackAssembly;
             if (pack == null)
                 return null;
             foreach (string resource in pack.GetManifestResourceNames())

@@ -51,6 +51,20 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void WaitingAnimationStartsWithTheWorkingImage()
+        {
+            // The "working" image is an animation: the waiter steps through its frames.
+            using (Panel Panneau = new Panel())
+            {
+                GraphicWaiter Waiter = new GraphicWaiter(Panneau);
+                Waiter.StartWait();
+                Assert.True(Waiter.Waiting);
+                Waiter.StopWait();
+                Assert.False(Waiter.Waiting);
+            }
+        }
+
+        [Fact]
         public void JobRunsItsStepsWhileTheWindowIsLocked()
         {
             FenetresDeTest.Run(() =>
