@@ -122,7 +122,7 @@ namespace BaseSetup
                 Replication.Instructions replicationInstructions = Replication.Instructions.LoadFromXML(insLoader);
                 if (replicationInstructions != null)
                 {
-                    if (!(SGBDM.Replicateur.CurrentLicence).ContainsAll(IOLicenceOptions.Etiquette_Base))
+                    if (!(SGBDM.Replicateur.CurrentLicence).ContainsAll(IOLicenceOptions.OptionCreateEtiquette))
                         throw new Exception("Vous n'avez pas l'autorisation de lire ce type de fichier !");
 
                     //Version archaïque
@@ -188,7 +188,7 @@ namespace BaseSetup
                     DistributionFile<EtiquettesExportFormat> DistributionFile = DistributionFile<EtiquettesExportFormat>.ImportFromStdAuthArchiveXml(distFileStream);
 
                     // --------- Test de signature du fichier ------------------
-                    string OptVAL = (SGBDM.Replicateur.CurrentLicence).GetOption(IOLicenceOptions.Etiquette_Base);
+                    string OptVAL = (SGBDM.Replicateur.CurrentLicence).GetOption(IOLicenceOptions.OptionCreateEtiquette);
                     if (OptVAL != "2")//Pour ce test on considère que S = Fichier jamais crypté si DM = Tout
                     {
                         if (!DistributionFile.IsAuthentified)

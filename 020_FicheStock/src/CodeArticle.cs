@@ -190,7 +190,7 @@ namespace FicheStock
 
                 // The licence check can only hide more columns. It never shows back the ones
                 // hidden by missing rights.
-                if (!SGBDM.Replicateur.CurrentLicence.HaveOption(IOLicenceOptions.Branche5Prix))
+                if (!SGBDM.Replicateur.CurrentLicence.HaveOption(IOLicenceOptions.OptionMultiTarification))
                 {
                     bPVB.NonVisible = true;
                     bPVC.NonVisible = true;

@@ -31,7 +31,7 @@ namespace iCatalog
 		protected override IOLicenceOptions[] GetLicenceNeed()
 		{
 			// The plugin's entries are only offered when the management licence option is present.
-			return new IOLicenceOptions[] { IOLicenceOptions.lo_Management };
+			return new IOLicenceOptions[] { IOLicenceOptions.OptionSiteInternet };
 		}
 		#endregion
 

@@ -72,6 +72,14 @@ namespace IOLicence
         OptionMultiTarification,
         [Description("Option iRensaren Store")]
         OptionIRensarenStore,
+        [Description("Création d'analyses logicielles")]
+        CreationAnalyseLogicielle,
+        [Description("Soumission des commandes internet au contrôle FIA-NET (SAC)")]
+        soumissionSAC,
+        [Description("Importations automatiques par tâches planifiées")]
+        cronAuto,
+        [Description("Modification des commandes importées du site internet")]
+        BO_modifier_CDE,
     }
 
     /// <summary>

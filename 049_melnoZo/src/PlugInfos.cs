@@ -34,7 +34,7 @@ namespace melnoZo
 
         protected override IOLicenceOptions[] GetLicenceNeed()
         {
-            return new IOLicenceOptions[] { IOLicenceOptions.importations };
+            return new IOLicenceOptions[] { IOLicenceOptions.PluginDataImport };
         }
 
         protected override PluginEntry[] GetEntries()

@@ -41,7 +41,7 @@ namespace mellaNia
 
         protected override IOLicenceOptions[] GetLicenceNeed()
         {
-            return new IOLicenceOptions[] { IOLicenceOptions.OPTIONS_IMPORTEXPORT };
+            return new IOLicenceOptions[] { IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport };
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace ManagedReports
         protected override IOLicenceOptions[] GetLicenceNeed()
         {
             // The plugin is offered only when the licence carries the avRepMetE option.
-            return new IOLicenceOptions[]{IOLicenceOptions.avRepMetE}; 
+            return new IOLicenceOptions[]{IOLicenceOptions.OptionExportEditionElements}; 
         }
 
         protected override PlugIns.PluginEntry[] GetEntries()

@@ -13,7 +13,7 @@ namespace EditionsSpec.Common
 		/// <summary>
 		/// The plugin is only offered when the licence grants the data export cron option.
 		/// </summary>
-		protected override IOLicenceOptions[] GetLicenceNeed()	{ return new IOLicenceOptions[] {IOLicenceOptions.CronTacheDataExport}; }
+		protected override IOLicenceOptions[] GetLicenceNeed()	{ return new IOLicenceOptions[] {IOLicenceOptions.PluginDataExport}; }
 		
 		/// <summary>
 		/// Each entry registers one scheduled task type with its configuration control; both share

@@ -22,7 +22,7 @@ namespace sydaZo.Importation
 
         protected override IOLicenceOptions[] GetLicenceNeed()
         {
-            return new IOLicenceOptions[] { IOLicenceOptions.GestionSiteInternet };
+            return new IOLicenceOptions[] { IOLicenceOptions.OptionSiteInternet };
         }
 
         public override void SetParamsList(ParamsSet Params)

@@ -39,7 +39,7 @@ namespace mellaNia.Importateur
 		{
 			// The licence is checked at construction, so without the option no importer object can
 			// exist.
-			if (!UserParams.Licence.HaveOption(IOLicenceOptions.OptionInventaire))
+			if (!UserParams.Licence.HaveOption(IOLicenceOptions.OptionImportInvent))
 			{
 				throw new InvalidOperationException(LoadPack.Translate("L'importation d'inventaires est disponible sur option, si vous souhaitez utiliser ce module contactez votre revendeur."));
 			}

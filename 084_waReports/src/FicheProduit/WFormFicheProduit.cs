@@ -74,7 +74,7 @@ namespace waReports.FicheProduit
 
             // Price-level columns are offered only when the licence option reads exactly "1". Any
             // other value, "0" and null included, leaves the grid with the nine fixed columns.
-            if (httpContext.Session.UserParams.Licence.GetOption(IOLicence.IOLicenceOptions.Tarification) == "1")
+            if (httpContext.Session.UserParams.Licence.GetOption(IOLicence.IOLicenceOptions.OptionMultiTarification) == "1")
             {
                 // The behaviour settings are read once from the user's session, and all five level
                 // checks below use this same object.
