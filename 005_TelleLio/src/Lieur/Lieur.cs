@@ -41,7 +41,7 @@ namespace TelleLio.Lieur
             // Appends to any existing tooltip rather than replacing it.
             _Liste.Columns[Index].InfoToolTip += " " + LoadPack.Translate("CTRL + Clic pour suivre");
             // No casing is applied so the address is passed to the mail client exactly as stored.
-            _Liste.Columns[Index].FormatChamp = ColumnCasing.None;
+            _Liste.Columns[Index].FormatChamp = ColumnCasing.Normal;
 
             BStyle s = new BStyle();
             s.ForeColor = Color.Blue;

@@ -361,8 +361,8 @@ namespace TelleLio.Lieur
             // state. The stock sheet items stay visible for every profile.
             switch (SGBDM.Replicateur.CurrentUser.ProfilToken)
             {
-                case IOLicence.TokenKind.k_TokenRO:
-                case IOLicence.TokenKind.k_TokenACH:
+                case IOLicence.TokenKind.Consultation:
+                case IOLicence.TokenKind.Negoce:
                     {
                         _MGencods.Visible = false;
                         _StockIdeaux.Visible = false;
