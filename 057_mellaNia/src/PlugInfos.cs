@@ -41,7 +41,7 @@ namespace mellaNia
 
         protected override IOLicenceOptions[] GetLicenceNeed()
         {
-            return new IOLicenceOptions[] { IOLicenceOptions.PluginDataImport };
+            return new IOLicenceOptions[] { IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport };
         }
 
         /// <summary>
@@ -55,17 +55,17 @@ namespace mellaNia
                 new PluginCronTache( LoadPack.Translate("Importations") ,
                                 typeof(mellaNia.TacheCron.TacheCronImportation) , 
                                 "Referencier.Utilitaires.ArgsImportations, Referencier", LoadPack.Translate("Import - Export"), 
-                                CSTRights.Ref_Importation, CSTRights.Ref_Read),
+                                CSTRights.RIGHT_IMPORT, CSTRights.RIGHT_ACCESS),
 
                 new PluginCronTache( LoadPack.Translate("Exportation EDI") ,
                                 typeof(mellaNia.TacheCron.TacheCronExportEDI ) , 
                                 "Referencier.Utilitaires.ArgsExportationEDI, Referencier", LoadPack.Translate("Import - Export"), 
-                                CSTRights.DataExport, CSTRights.Ref_Read),
+                                CSTRights.RIGHT_EXPORT, CSTRights.RIGHT_ACCESS),
 
                 new PluginCronTache( LoadPack.Translate("Importation de photos"),
                                 typeof(mellaNia.TacheCron.TacheCronPhotoParDossier),
                                 "Referencier.Utilitaires.ArgsPhotoParDossier, Referencier", LoadPack.Translate("Import - Export"), 
-                                CSTRights.Ref_Importation, CSTRights.Ref_Read),
+                                CSTRights.RIGHT_IMPORT, CSTRights.RIGHT_ACCESS),
 			};
 			return pe;
         }
