@@ -55,17 +55,17 @@ namespace mellaNia
                 new PluginCronTache( LoadPack.Translate("Importations") ,
                                 typeof(mellaNia.TacheCron.TacheCronImportation) , 
                                 "Referencier.Utilitaires.ArgsImportations, Referencier", LoadPack.Translate("Import - Export"), 
-                                CSTRights.RIGHT_IMPORT, CSTRights.RIGHT_ACCESS),
+                                CSTRights.Ref_Importation, CSTRights.Ref_Read),
 
                 new PluginCronTache( LoadPack.Translate("Exportation EDI") ,
                                 typeof(mellaNia.TacheCron.TacheCronExportEDI ) , 
                                 "Referencier.Utilitaires.ArgsExportationEDI, Referencier", LoadPack.Translate("Import - Export"), 
-                                CSTRights.RIGHT_EXPORT, CSTRights.RIGHT_ACCESS),
+                                CSTRights.DataExport, CSTRights.Ref_Read),
 
                 new PluginCronTache( LoadPack.Translate("Importation de photos"),
                                 typeof(mellaNia.TacheCron.TacheCronPhotoParDossier),
                                 "Referencier.Utilitaires.ArgsPhotoParDossier, Referencier", LoadPack.Translate("Import - Export"), 
-                                CSTRights.RIGHT_IMPORT, CSTRights.RIGHT_ACCESS),
+                                CSTRights.Ref_Importation, CSTRights.Ref_Read),
 			};
 			return pe;
         }
