@@ -9,6 +9,7 @@ using LoadResources;
 using NetworkLayer.Comm;
 using NetworkLayer.Utilitaires;
 using RepClient.RepMessaging;
+using RepGestionBase.Utilitaire.TacheCron;
 
 namespace RepDaemon
 {
@@ -359,6 +360,72 @@ namespace RepDaemon
             RepQuery.Daemon(slot).MainStats.LoginError.Collect(1);
             RepQuery.Daemon(slot).AddLogWarning(LoadPack.StringFormat("Connexion refusée depuis {0} : {1}", slot.RemoteName, Reason));
             return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, Reason);
+        }
+    }
+
+    /// <summary>
+    /// launchcron &lt;no_crontab&gt; | launchcron new &lt;CronTacheLaunchArgs en XML&gt; : lance la tâche
+    /// enregistrée, ou une tâche ponctuelle du profil connecté, sans attendre son heure. =506 sans
+    /// licence valide ; =530 sans utilisateur authentifié ; =502 si la tâche ou son plugin est
+    /// introuvable ; =250 dès que la tâche est lancée sur le service (CronTache.Run vérifie alors
+    /// la licence et les droits de l'utilisateur et envoie son compte rendu).
+    /// </summary>
+    public class QueryLaunchCron : RepQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "launchcron";
+        }
+
+        public override TALDABEXPacket ExecuteQuery(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, object[] args)
+        {
+            TALDABEXPacket Refused = CheckLicence(slot, ReceivedPacket);
+            if (Refused != null)
+                return Refused;
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            RepSession Session = RepQuery.Session(slot);
+            if (!Session.Authentified)
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Authentification requise"));
+
+            CronTache Tache;
+            string Data = ReceivedPacket.Data.Trim();
+            try
+            {
+                if (Data.ToLower().StartsWith("new "))
+                {
+                    CronTacheLaunchArgs LaunchArgs = CronTacheLaunchArgs.LoadFromXMLWithError(Data.Substring(4));
+                    Tache = CronTache.CreateFromOperation(LaunchArgs.PluginName + "|" + LaunchArgs.EntryName);
+                    Tache.Libelle = LaunchArgs.Libelle;
+                    Tache.Flags = LaunchArgs.Flags;
+                    Tache.Config = LaunchArgs.ConfigurationString;
+                    Tache.NoProfil = Session.User.No_Profil;
+                    Tache.NoReplicateur = Daemon.NoReplicateur;
+                }
+                else
+                {
+                    IDbConnection Connection = Daemon.SqlPool.GetConnection(Daemon.GetGeneralTraitment());
+                    try
+                    {
+                        CronTache[] Taches = CronTache.LoadFromNo(Daemon.GetGeneralTraitment(), Connection, Data);
+                        if (Taches.Length == 0)
+                            throw new ArgumentException(LoadPack.StringFormat("La tâche {0} ou son plugin est introuvable sur ce service", Data));
+                        Tache = Taches[0];
+                    }
+                    finally
+                    {
+                        Daemon.SqlPool.Close(Connection);
+                    }
+                }
+            }
+            catch (Exception Err)
+            {
+                Daemon.AddLogWarning(Err.Message);
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.BadArgs, Err.Message);
+            }
+
+            Daemon.RunCronTache(Tache, Session.Rights);
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, LoadPack.StringFormat("La tâche «{0}» est lancée", Tache.Libelle));
         }
     }
 

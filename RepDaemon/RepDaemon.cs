@@ -12,6 +12,7 @@ using RepClient;
 using RepClients.Utilitaires;
 using RepGestionBase;
 using RepGestionBase.Replication;
+using RepGestionBase.Utilitaire.TacheCron;
 using TemplateObjet;
 
 namespace RepDaemon
@@ -50,9 +51,11 @@ namespace RepDaemon
         private readonly ProgressTraitment _GeneralTraitment = new ProgressTraitment();
         private readonly TemplateObjet.ParamsControl.ParamsSet _ParamsSet = new TemplateObjet.ParamsControl.ParamsSet();
         private int _HaveChild = -1;
+        private Timer _CronTimer = null;
+        private DateTime _LastCronCheck;
 
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
-            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye() })
+            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;
@@ -64,6 +67,21 @@ namespace RepDaemon
             {
                 IpListen = _config.GetListenAdresses();
                 Port = _config.ListenPort;
+            };
+
+            // Le planificateur ne tourne que tant que le service écoute avec une licence valide
+            DaemonStarted += delegate (TALDABEXDaemon Daemon)
+            {
+                if (!_LicenceValid)
+                    return;
+                _LastCronCheck = DateTime.Now.AddSeconds(-DateTime.Now.Second);
+                _CronTimer = new Timer(CronCheck, null, (60 - DateTime.Now.Second) * 1000, 60000);
+            };
+            DaemonStopped += delegate (TALDABEXDaemon Daemon)
+            {
+                if (_CronTimer != null)
+                    _CronTimer.Dispose();
+                _CronTimer = null;
             };
 
             Logs.NewLogDebug += WriteLogEntry;
@@ -153,6 +171,114 @@ namespace RepDaemon
         public void SaveConfig()
         {
             _Collection.SaveToXmlFile(_ConfFile);
+        }
+        #endregion
+
+        #region Tâches planifiées
+        /// <summary>
+        /// Chaque minute : lance les tâches de ce service (crontab.no_rep_replicateur) dont une
+        /// exécution tombe depuis la vérification précédente, avec les droits de leur profil
+        /// </summary>
+        private void CronCheck(object State)
+        {
+            DateTime Now = DateTime.Now;
+            DateTime Start = _LastCronCheck;
+            _LastCronCheck = Now;
+            try
+            {
+                List<string> Nos = new List<string>();
+                CronTache[] Taches = new CronTache[0];
+                IDbConnection Connection = SqlPool.GetConnection(_GeneralTraitment);
+                try
+                {
+                    using (IDbCommand Cmd = Connection.CreateCommand())
+                    {
+                        Cmd.CommandText = "SELECT no_crontab FROM crontab WHERE no_rep_replicateur = @nur";
+                        IDbDataParameter Param = Cmd.CreateParameter();
+                        Param.ParameterName = "nur";
+                        Param.Value = (long)_environment.NUR;
+                        Cmd.Parameters.Add(Param);
+                        using (IDataReader Reader = Cmd.ExecuteReader())
+                            while (Reader.Read())
+                                Nos.Add(Convert.ToString(Reader.GetValue(0)));
+                    }
+                    if (Nos.Count > 0)
+                        Taches = CronTache.LoadFromNo(_GeneralTraitment, Connection, Nos.ToArray());
+                }
+                finally
+                {
+                    SqlPool.Close(Connection);
+                }
+
+                foreach (CronTache Tache in Taches)
+                    if (Tache.NeedExecute(Start, Now))
+                        RunCronTache(Tache, ProfilRights(Tache.NoProfil));
+            }
+            catch (Exception Err)
+            {
+                AddLogError(new Exception(LoadPack.Translate("Erreur du planificateur de tâches"), Err));
+            }
+        }
+
+        /// <summary>
+        /// Droits d'un profil : les siens ET ceux que la licence accorde à son type de poste
+        /// (aucun droit pour un profil inconnu)
+        /// </summary>
+        private IOLicence.Rights ProfilRights(string NoProfil)
+        {
+            IOLicence.Rights Rights = new IOLicence.Rights(false);
+            IDbConnection Connection = SqlPool.GetConnection(_GeneralTraitment);
+            try
+            {
+                using (IDbCommand Cmd = Connection.CreateCommand())
+                {
+                    Cmd.CommandText = "SELECT rights, type_prog FROM profil WHERE no_profil = @no_profil";
+                    IDbDataParameter Param = Cmd.CreateParameter();
+                    Param.ParameterName = "no_profil";
+                    Param.Value = Convert.ToInt64(NoProfil);
+                    Cmd.Parameters.Add(Param);
+                    using (IDataReader Reader = Cmd.ExecuteReader())
+                        while (Reader.Read())
+                        {
+                            Rights = IOLicence.Rights.FromString(Reader.IsDBNull(0) ? "" : Convert.ToString(Reader.GetValue(0)), false);
+                            Rights.LogicalAnd(IOLicence.OriginalToken.GetMasterRights(Licence, (IOLicence.TokenKind)Convert.ToInt32(Reader.GetValue(1))));
+                        }
+                }
+            }
+            finally
+            {
+                SqlPool.Close(Connection);
+            }
+            return Rights;
+        }
+
+        /// <summary>
+        /// Exécute la tâche sur un thread du service, avec les droits donnés : CronTache.Run
+        /// vérifie la licence et les droits (CanExecute), enregistre la prochaine exécution et
+        /// envoie le compte rendu
+        /// </summary>
+        public void RunCronTache(CronTache Tache, IOLicence.Rights Rights)
+        {
+            ThreadPool.QueueUserWorkItem(delegate (object State)
+            {
+                ProgressTraitment Traitment = new ProgressTraitment();
+                try
+                {
+                    IDbConnection Connection = SqlPool.GetConnection(Traitment);
+                    try
+                    {
+                        Tache.Run(Traitment, new RepEnvironment(this, 0, Int32.MaxValue, _config.RemoteConfiguration.NoMagasin, Rights, null), Connection, ToString());
+                    }
+                    finally
+                    {
+                        SqlPool.Close(Connection);
+                    }
+                }
+                catch (Exception Err)
+                {
+                    AddLogError(new Exception(LoadPack.StringFormat("Erreur de la tâche «{0}»", Tache.Libelle), Err));
+                }
+            });
         }
         #endregion
 

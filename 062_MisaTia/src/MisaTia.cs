@@ -55,6 +55,12 @@ namespace MisaTia
 
             try
             {
+                // Plugins du dossier du programme et catégories de filtres intégrées, comme au poste client
+                string plugins_path = AppDomain.CurrentDomain.BaseDirectory;
+                PlugIns.PluginManager.DefaultManager.LookForPlugins(plugins_path, "*.exe", true, null, true, new string[0]);
+                PlugIns.PluginManager.DefaultManager.LookForPlugins(plugins_path, "*.dll", false, null, true, new string[] { System.IO.Path.Combine(plugins_path, "wa") });
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                PlugIns.PluginManager.DefaultManager.InitPlugins();
                 farm.Prepare();
             }
             catch(Exception e)

@@ -103,6 +103,12 @@ namespace RensarenRepService {
                     // The farm starts on its own thread after a 3 second wait, so OnStart returns
                     // at once, before any server is prepared or running.
                     Thread.Sleep(3000);
+                    // Plugins du dossier du programme et catégories de filtres intégrées, comme au poste client
+                    string plugins_path = System.AppDomain.CurrentDomain.BaseDirectory;
+                    PlugIns.PluginManager.DefaultManager.LookForPlugins(plugins_path, "*.exe", true, null, true, new string[0]);
+                    PlugIns.PluginManager.DefaultManager.LookForPlugins(plugins_path, "*.dll", false, null, true, new string[] { System.IO.Path.Combine(plugins_path, "wa") });
+                    Filters.FilterComponent.ReconstructBuildinCategories();
+                    PlugIns.PluginManager.DefaultManager.InitPlugins();
                     _ServicesFarm.Prepare();
                     // Handlers are attached after Prepare and before Run, so the service stops if
                     // a daemon stops while the farm runs.

@@ -22,7 +22,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void WithoutLicenceHelloProfilesAndLoginAreRefused()
+        public void WithoutLicenceHelloProfilesLoginAndLaunchcronAreRefused()
         {
             string Dir = Path.Combine(Path.GetTempPath(), "repd-test-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dir);
@@ -54,6 +54,8 @@ namespace Rensaren.Tests
                 Assert.Equal(506, Ask(Client, "hello 1").iResponse);
                 Assert.Equal(506, Ask(Client, "profiles").iResponse);
                 Assert.Equal(506, Ask(Client, "login admin x").iResponse);
+                // A scheduled task launched on demand (011 "Run" button) is refused the same way
+                Assert.Equal(506, Ask(Client, "LAUNCHCRON 1").iResponse);
                 Assert.Equal(250, Ask(Client, "ping").iResponse);
             }
             finally

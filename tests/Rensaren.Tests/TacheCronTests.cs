@@ -1,7 +1,9 @@
 using System;
+using System.Data;
 using System.IO;
 using logger;
 using NetworkLayer.Utilitaires;
+using RepGestionBase;
 using RepGestionBase.Utilitaire.TacheCron;
 using TemplateObjet;
 using Xunit;
@@ -58,6 +60,27 @@ namespace Rensaren.Tests
         {
             CronTache tache = Tache("5 25 * 13 * *");
             Assert.Equal("5 0 * 1 * *", tache.GetDateString());
+        }
+
+        private class TacheDeTest : CronTache
+        {
+            public bool Executee = false;
+            protected override void Run(ProgressTraitment CronTraitment, IDbConnection SqlConnection, CronTacheRunOutArgs OutArgs)
+            {
+                Executee = true;
+            }
+        }
+
+        [Fact]
+        public void TaskWhosePluginIsNotLoadedOnTheServiceDoesNotRun()
+        {
+            TacheDeTest tache = new TacheDeTest { PluginEntryName = "Absent|Absent.Tache", Flags = CronTabOptions.None, Libelle = "essai" };
+            RepEnvironment Env = new RepEnvironment(null, 0, int.MaxValue, "0", new IOLicence.Rights(true), null);
+
+            string Result = tache.Run(new ProgressTraitment(), Env, null, "service");
+
+            Assert.False(tache.Executee);
+            Assert.Contains("Absent|Absent.Tache", Result);
         }
 
         [Fact]
