@@ -419,6 +419,7 @@ CREATE TABLE crontab
 	jos varchar(64),
 	lastexecution timestamp,
 	nextexecution timestamp,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_crontab)
 );
 
