@@ -5,7 +5,6 @@ using MelnoBex;
 using System.Text;
 using System.Drawing;
 using System.Diagnostics;
-using LienSGBDM.Objet;
 using RepGestionSQL;
 using DesignProgress;
 using LienSGBDM;
@@ -142,9 +141,9 @@ namespace IMailer
                 // profile, not by _Directory. A message in the trash goes back to INBOX, and any
                 // other message goes to the trash.
                 if (Email.GetCurrentDirectory(SGBDM.Replicateur.CurrentUser.No_Profil ) == "TRASH")
-                    Email.MoveTo(ContextB, "INBOX", _Directory);
+                    Email.MoveTo(ContextB, _Directory, "INBOX");
                 else
-                    Email.MoveTo(ContextB, "TRASH", _Directory);
+                    Email.MoveTo(ContextB, _Directory, "TRASH");
             });
             // The launcher is notified even if the move raised an error.
             T.TraitmentComplete+=new Traitment.TraitmentCompleteEventHandler(delegate(Traitment Source, Exception Error, ref bool ExceptionHandled) {

@@ -692,7 +692,7 @@ namespace IMailer
 
         private void RefreshStatus()
         {
-            PJProgression ProgressionGestion = TemplateRecord.MsgReceiptBox.AttachmentStatusPoller.Progression;
+            PJProgression ProgressionGestion = MsgReceiptBox.AttachmentStatusPoller.Progression;
 
             if (ProgressionGestion == null)
                 return;

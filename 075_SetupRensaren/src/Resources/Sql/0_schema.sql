@@ -309,6 +309,63 @@ CREATE TABLE groupe_profils_composition
 );
 
 -- ---------------------------------------------------------------------------
+-- Messagerie interne (058 norroZo.IMail.MetierMsg)
+-- ---------------------------------------------------------------------------
+
+-- corps = HTML ; destinataires = noms des destinataires séparés par « ; » ; date_envoi en UTC
+CREATE TABLE imessage
+(
+	no_imessage int8 NOT NULL,
+	expediteur varchar(128) DEFAULT '',
+	sujet varchar(255) DEFAULT '',
+	corps text DEFAULT '',
+	destinataires text DEFAULT '',
+	date_envoi timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_imessage)
+);
+
+-- Le message dans les boîtes d'un profil : repertoire INBOX, ANNOUNCE, SENT, TRASH ou un dossier de l'utilisateur ; lu = 1 une fois lu
+CREATE TABLE imessage_profil
+(
+	no_imessage_profil int8 NOT NULL,
+	no_imessage int8,
+	no_profil int8,
+	repertoire varchar(64) DEFAULT 'INBOX',
+	lu int4 DEFAULT 0,
+	PRIMARY KEY (no_imessage_profil)
+);
+
+-- Pièces jointes : le fichier en total_block blocs Base64 (piece_jointe_data, ordre 0 à total_block - 1)
+CREATE TABLE piece_jointe
+(
+	no_piece_jointe int8 NOT NULL,
+	nom varchar(255) DEFAULT '',
+	taille int4 DEFAULT 0,
+	total_block int4 DEFAULT 0,
+	PRIMARY KEY (no_piece_jointe)
+);
+
+CREATE TABLE piece_jointe_data
+(
+	no_piece_jointe_data int8 NOT NULL,
+	no_piece_jointe int8,
+	ordre int4 DEFAULT 0,
+	data text DEFAULT '',
+	PRIMARY KEY (no_piece_jointe_data)
+);
+
+-- Ref_PieceJointeMessage (058)
+CREATE TABLE piece_jointe_imessage
+(
+	no_piece_jointe_imessage int8 NOT NULL,
+	no_imessage int8,
+	no_piece_jointe int8,
+	nom varchar(255) DEFAULT '',
+	PRIMARY KEY (no_piece_jointe_imessage)
+);
+
+-- ---------------------------------------------------------------------------
 -- Paramètres (base, magasin, magasin et profil)
 -- ---------------------------------------------------------------------------
 

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Text;
+using NetworkLayer.Utilitaires;
+using norroZo.IMail;
+using RepGestionBase;
+using RepGestionBase.Replication;
+using RepGestionBase.Utilitaire.IMessage;
+using RepGestionSQL;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// Internal messages (058 norroZo.IMail.MetierMsg, read by 032 IMailer, sent by 056 orders and
+    /// 053 stock alerts) on the local database (build/createdb.sh): a message as the replicator
+    /// stores it is read from a receipt box; sending hands its rows to the replicator.
+    /// </summary>
+    public class IMailTests : IDisposable
+    {
+        /// <summary>The front-end context: reads through the pool, keeps what is sent to the replicator.</summary>
+        class Contexte : ContexteMetier
+        {
+            public readonly List<Instructions> Envois = new List<Instructions>();
+            public Contexte(ISqlConnectionsPool Pool) : base(new ProgressTraitment(), Pool, Parametre.CurrentUser.Params, null, "", 0, null, "") { }
+            public override NoReturns SendToReplicateur(RepJob Job) { throw new NotSupportedException(); }
+            public override NoReturns SendToReplicateur(Instructions Instructions, DalvaFen.Constantes.RepPriorities RepPriorities, DalvaFen.Constantes.JobTypes JobTypes, string[] No_Magasins) { Envois.Add(Instructions); return null; }
+            public override void EnqueueWork(DalvaFen.RepQueuedWork Work) { throw new NotSupportedException(); }
+            public override void Transaction() { }
+            public override NoReturns Commit() { throw new NotSupportedException(); }
+            public override void RollBack() { }
+            public override void AddLogWarning(string Msg) { }
+            public override void AddLogWarning(Exception Exception) { }
+            public override void AddLogDebug(string Msg) { }
+            public override void AddLogCritical(Exception Exception) { }
+            public override void AddLogError(Exception Exception) { }
+        }
+
+        const long No = 990000100L;
+        const string Nettoyage = "DELETE FROM piece_jointe_imessage WHERE no_imessage = @n + 11; DELETE FROM piece_jointe_data WHERE no_piece_jointe = @n + 31; " +
+            "DELETE FROM piece_jointe WHERE no_piece_jointe = @n + 31; DELETE FROM imessage_profil WHERE no_imessage = @n + 11; DELETE FROM imessage WHERE no_imessage = @n + 11; " +
+            "DELETE FROM groupe_profils_composition WHERE no_groupe_profils = @n + 61; DELETE FROM groupe_profils WHERE no_groupe_profils = @n + 61; DELETE FROM profil WHERE no_profil IN (@n + 1, @n + 2);";
+        readonly SqlConnectionsPool _Pool = new SqlConnectionsPool();
+        readonly Contexte _Contexte;
+
+        public IMailTests()
+        {
+            _Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            _Contexte = new Contexte(_Pool);
+            Executer(Nettoyage +
+                "INSERT INTO profil (no_profil, utilisateur) VALUES (@n + 1, 'martine'), (@n + 2, 'paul');" +
+                "INSERT INTO imessage (no_imessage, expediteur, sujet, corps, destinataires, date_envoi) VALUES (@n + 11, 'Boutique en ligne', 'Commande affectée', '<p>Bonjour,</p>', 'martine ; paul', '2026-12-01 09:30:00');" +
+                "INSERT INTO imessage_profil (no_imessage_profil, no_imessage, no_profil, repertoire, lu) VALUES (@n + 21, @n + 11, @n + 1, 'INBOX', 0), (@n + 22, @n + 11, @n + 2, 'TRASH', 1);" +
+                "INSERT INTO piece_jointe (no_piece_jointe, nom, taille, total_block) VALUES (@n + 31, 'bon.pdf', 6, 2);" +
+                "INSERT INTO piece_jointe_data (no_piece_jointe_data, no_piece_jointe, ordre, data) VALUES (@n + 42, @n + 31, 1, 'ZGVm'), (@n + 41, @n + 31, 0, 'YWJj');" +
+                "INSERT INTO piece_jointe_imessage (no_piece_jointe_imessage, no_imessage, no_piece_jointe, nom) VALUES (@n + 51, @n + 11, @n + 31, 'Bon de préparation.pdf');" +
+                "INSERT INTO groupe_profils (no_groupe_profils, groupname, rights) VALUES (@n + 61, 'stockalerts', '*');" +
+                "INSERT INTO groupe_profils_composition (no_groupe_profils_composition, no_groupe_profils, no_profil, actif) VALUES (@n + 71, @n + 61, @n + 1, true), (@n + 72, @n + 61, @n + 2, false);");
+        }
+
+        public void Dispose()
+        {
+            Executer(Nettoyage);
+            _Pool.CloseConnections();
+        }
+
+        void Executer(string Sql)
+        {
+            IDbConnection cnx = _Pool.GetConnection(null);
+            try
+            {
+                using (IDbCommand cmd = cnx.CreateCommand())
+                {
+                    cmd.CommandText = Sql;
+                    IDbDataParameter n = cmd.CreateParameter();
+                    n.ParameterName = "@n";
+                    n.Value = No;
+                    cmd.Parameters.Add(n);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            finally
+            {
+                _Pool.Delock(cnx);
+            }
+        }
+
+        [Fact]
+        public void MessageIsReadFromTheReceiptBoxAndMarkedReadOnce()
+        {
+            MetierMsg Msg = new MetierMsg();
+            Msg.Load(_Contexte, (No + 21).ToString());
+
+            Assert.Equal("Commande affectée", Msg.Subject);
+            Assert.Equal("Boutique en ligne", Msg.SenderName);
+            Assert.Equal("<p>Bonjour,</p>", Msg.HTMLMessageBody);
+            Assert.Equal(new[] { "martine", "paul" }, Msg.GetDestinataires());
+            Assert.Equal(new DateTime(2026, 12, 1, 9, 30, 0, DateTimeKind.Utc), Msg.DateSent.ToUniversalTime());
+            Assert.Equal("INBOX", Msg.GetCurrentDirectory((No + 1).ToString()));
+            Assert.Equal("TRASH", Msg.GetCurrentDirectory((No + 2).ToString()));
+
+            Assert.True(Msg.HavePJ);
+            MetierMsgAttachement Pj = Assert.Single(Msg.Attachments);
+            Assert.Equal("Bon de préparation.pdf", Pj.Name);
+            string Fichier = Path.GetTempFileName();
+            try
+            {
+                MetierMsg.DownloadAttachment(_Contexte, Pj, Fichier);
+                Assert.Equal("abcdef", File.ReadAllText(Fichier));
+            }
+            finally
+            {
+                File.Delete(Fichier);
+            }
+
+            Assert.True(Msg.MarkReaded(_Contexte));
+            Assert.False(Msg.MarkReaded(_Contexte));
+            InstructionUpdate Lu = (InstructionUpdate)Assert.Single(Assert.Single(_Contexte.Envois));
+            Assert.Equal("imessage_profil", Lu.Table);
+            Assert.Equal("1", Lu.Fields.ValeurChamp("lu"));
+        }
+
+        [Fact]
+        public void SendingPutsTheMessageInEachRecipientsInboxWithItsAttachmentInBlocks()
+        {
+            MetierMsg Msg = new MetierMsg("Boutique en ligne", "Commande affectée");
+            Msg.AddDestinataireNos(new string[] { (No + 1).ToString(), (No + 2).ToString() });
+            Msg.AddAttachment(new MetierMsgAttachement[] { MetierMsgAttachement.CreateFromBytes(Encoding.ASCII.GetBytes("abc"), "bon.pdf") });
+            Msg.AppendLine("Bonjour,");
+
+            Msg.Send(_Contexte);
+
+            Instructions Envoi = Assert.Single(_Contexte.Envois);
+            InstructionInsert Pj = (InstructionInsert)Envoi[0], Message = (InstructionInsert)Envoi[1];
+            Assert.Equal("piece_jointe", Pj.Table);
+            Assert.Equal("1", Pj.Fields.ValeurChamp("total_block"));
+            Assert.Equal("YWJj", ((InstructionInsert)Assert.Single(Pj.Instructions)).Fields.ValeurChamp("data"));
+
+            Assert.Equal("imessage", Message.Table);
+            Assert.Equal("martine ; paul", Message.Fields.ValeurChamp("destinataires"));
+            Assert.Equal("Bonjour,<br/>", Message.Fields.ValeurChamp("corps"));
+            Assert.Equal(3, Message.Instructions.Count);
+            Assert.Equal((No + 2).ToString(), ((InstructionInsert)Message.Instructions[1]).Fields.ValeurChamp("no_profil"));
+            Assert.Equal("INBOX", ((InstructionInsert)Message.Instructions[1]).Fields.ValeurChamp("repertoire"));
+            Assert.Equal("piece_jointe_imessage", Message.Instructions[2].Table);
+            Assert.Contains(Message.Instructions[2].IdInsttruction, Pj.Liens);
+        }
+
+        [Fact]
+        public void SystemMessageGoesOnlyToTheActiveMembersOfItsDiffusionList()
+        {
+            MetierMsg Msg = new MetierMsg("Rensaren", "Alertes de stock");
+            Msg.SystemSend(_Contexte, TypeInfoSyst.StockAlerts);
+
+            InstructionInsert Message = (InstructionInsert)Assert.Single(Assert.Single(_Contexte.Envois));
+            Assert.Equal("martine", Message.Fields.ValeurChamp("destinataires"));
+            Assert.Equal((No + 1).ToString(), ((InstructionInsert)Assert.Single(Message.Instructions)).Fields.ValeurChamp("no_profil"));
+        }
+    }
+}
