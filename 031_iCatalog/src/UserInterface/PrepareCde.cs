@@ -224,11 +224,11 @@ namespace iCatalog.UserInterface
 
 					// A settled or cancelled order is read-only. Payments stay open only while a
 					// balance remains.
-					if (this._CdeClient.Etat == DalvaFen.CdeClientState.Soldee || this._CdeClient.Etat == DalvaFen.CdeClientState.Annulee) {
+					if (this._CdeClient.Etat == DalvaFen.CdeClientState.Finie || this._CdeClient.Etat == DalvaFen.CdeClientState.Annulee) {
 						this.vButtonModifCde.Enabled = false;
 						this.vGroupBoxReglements.Enabled = this._CdeClient.ResteAPayer != 0;
 						this.vButtonAnnulationTotale.Enabled = false;
-						if (this._CdeClient.Etat == DalvaFen.CdeClientState.Soldee || this._CdeClient.Etat == DalvaFen.CdeClientState.Annulee) {
+						if (this._CdeClient.Etat == DalvaFen.CdeClientState.Finie || this._CdeClient.Etat == DalvaFen.CdeClientState.Annulee) {
 							this.vButtonChgAdresse.Enabled = false;
 							this.vButtonCreerColis.Enabled = false;
 						}

@@ -559,7 +559,7 @@ namespace sydaZo.GestionCdes
 				(_CurrentData.CdeClient == TypeCdeClient.CdeInternet) &&
 				(SiteInternet.ExtendedConfig.FIAnet_Id != "") &&
 				(_CurrentData.FIAnetSAC == FIAnet_SAC.CtrlState.Aucun) &&
-				((Etat == CdeClientState.Facture) || (Etat == CdeClientState.Reglee))
+				((Etat == CdeClientState.Facture) || (Etat == CdeClientState.PaiementComplet))
 			   )
 			   {
 				_CurrentData.FIAnetSAC = FIAnet_SAC.CtrlState.Demande;
@@ -632,7 +632,7 @@ namespace sydaZo.GestionCdes
 			// An order still in basket, cancelled or partly paid does not notify its preparer at
 			// creation.
 			if ((_CurrentData.EtatCde != CdeClientState.EnCrationPanier)
-				&& (_CurrentData.EtatCde != CdeClientState.Annule) && (_CurrentData.EtatCde != CdeClientState.ReglementPartiel))
+				&& (_CurrentData.EtatCde != CdeClientState.Annulee) && (_CurrentData.EtatCde != CdeClientState.PaiementPartiel))
 			{
 				MetierMsg Msg = _AffecteMsg(SaveTraitment,UserParams,SqlPool);
 				if (Msg != null) Ret.IMsgToSend.Add(Msg);
@@ -705,8 +705,8 @@ namespace sydaZo.GestionCdes
 			{
 				// No change mail is sent for a basket or a cancelled order, before or after the
 				// change.
-				if ((_OriginData.EtatCde != DalvaFen.CdeClientState.Annule) &&
-					(_CurrentData.EtatCde != DalvaFen.CdeClientState.Annule) && 
+				if ((_OriginData.EtatCde != DalvaFen.CdeClientState.Annulee) &&
+					(_CurrentData.EtatCde != DalvaFen.CdeClientState.Annulee) && 
 					(_OriginData.EtatCde != DalvaFen.CdeClientState.EnCrationPanier) && 
 					(_CurrentData.EtatCde != DalvaFen.CdeClientState.EnCrationPanier))
 				{
@@ -739,8 +739,8 @@ namespace sydaZo.GestionCdes
 			// The preparer is told only when the profil changed and the order is in an active
 			// state.
 			if (_CurrentData.NoProfil != _OriginData.NoProfil
-				&& ((_CurrentData.EtatCde != CdeClientState.EnCrationPanier) && (_CurrentData.EtatCde != CdeClientState.Annule)
-				&& (_CurrentData.EtatCde != CdeClientState.ReglementPartiel)))
+				&& ((_CurrentData.EtatCde != CdeClientState.EnCrationPanier) && (_CurrentData.EtatCde != CdeClientState.Annulee)
+				&& (_CurrentData.EtatCde != CdeClientState.PaiementPartiel)))
 			{
 				MetierMsg Msg = _AffecteMsg(SaveTraitment,UserParams,SqlPool);
 				if (Msg != null) Ret.IMsgToSend.Add(Msg);
@@ -849,7 +849,7 @@ namespace sydaZo.GestionCdes
 		public void AddColis(Colis colis)
 		{
 			// Adding a parcel moves the order to Expedition unless it is already past it.
-			ChangeEtatCde(CdeClientState.Expedition);
+			ChangeEtatCde(CdeClientState.AttenteEnvoi);
 			_Colis.Add(colis);
 		}
 
@@ -874,7 +874,7 @@ namespace sydaZo.GestionCdes
 					{
 						_ColisToDelete.Add(curColis);
 						_Colis.Remove(curColis);
-						ChangeEtatCde(CdeClientState.DbtPartiel);
+						ChangeEtatCde(CdeClientState.PartiellementEnvoyee);
 					}
 				}
 				else
@@ -982,9 +982,9 @@ namespace sydaZo.GestionCdes
 		{
 			Colis.ConfirmationEnvoi();
 			if (PlusRienALivrer())
-				ChangeEtatCde(CdeClientState.Soldee);
+				ChangeEtatCde(CdeClientState.Finie);
 			else
-				ChangeEtatCde(CdeClientState.DbtPartiel);
+				ChangeEtatCde(CdeClientState.PartiellementEnvoyee);
 		}
 			
 		/// <summary>
@@ -1151,7 +1151,7 @@ namespace sydaZo.GestionCdes
 		{
 			if (this.Etat == CdeClientState.EnCrationPanier)
 			{
-				this.ChangeEtatCde(CdeClientState.Confirmee);
+				this.ChangeEtatCde(CdeClientState.AttentePaiement);
 				SendMail(TypeMailSiteInternet.ConfirmationCde);
 			}
 		}
@@ -1258,16 +1258,16 @@ namespace sydaZo.GestionCdes
 			IDbConnection SqlConnection, IParamsValues UserParams)
 		{
 			// Orders already in partial debit, settled or cancelled cannot be cancelled.
-			if (this.Etat == CdeClientState.DbtPartiel
-				|| this.Etat == CdeClientState.Soldee
-				|| this.Etat == CdeClientState.Annule)
+			if (this.Etat == CdeClientState.PartiellementEnvoyee
+				|| this.Etat == CdeClientState.Finie
+				|| this.Etat == CdeClientState.Annulee)
 				throw new Exception(LoadPack.Translate("Impossible d'annuler cette commande : elle a déjà commencée à être traitée !"));
 
 			// Shipping costs are dropped before the lines are cancelled.
 			_CurrentData.TotalFraisDePortTTC = (decimal)0;
 			foreach (KeyValuePair<string, LigneCommandeClient> Pos in _LignesCommande)
 				Pos.Value.Annulation();
-			ChangeEtatCde(DalvaFen.CdeClientState.Annule);
+			ChangeEtatCde(DalvaFen.CdeClientState.Annulee);
 			SendMail(sydaZo.Parametrage.TypeMailSiteInternet.AnnulationCde);
 			Invalidate();
 		}
@@ -1618,10 +1618,10 @@ namespace sydaZo.GestionCdes
 			// set, and Facture may go back only from Expedition or EnPreparation. Any other
 			// backward move is silently ignored, so callers cannot rely on the state having
 			// changed.
-			if (etatCde < Etat && etatCde != CdeClientState.DbtPartiel)
+			if (etatCde < Etat && etatCde != CdeClientState.PartiellementEnvoyee)
 			{
 				if (etatCde != CdeClientState.Facture ||
-					(Etat != CdeClientState.Expedition && Etat != CdeClientState.EnPreparation))
+					(Etat != CdeClientState.AttenteEnvoi && Etat != CdeClientState.EnPreparation))
 					return;
 			}
 			this._CurrentData.EtatCde = etatCde;
@@ -1778,7 +1778,7 @@ namespace sydaZo.GestionCdes
 
 		public bool IsModifiable
 		{
-			get { return Etat != CdeClientState.Annule && Etat != CdeClientState.Soldee; }
+			get { return Etat != CdeClientState.Annulee && Etat != CdeClientState.Finie; }
 		}
 
 		/// <summary>
@@ -1924,7 +1924,7 @@ namespace sydaZo.GestionCdes
 				{
 					OptionsFactures =
 					{
-						TypePhoto = RepGestionBase.Utilitaire.TacheCron.CronArgsFactures.PhotoFacture.Hide,
+						TypePhoto = RepGestionBase.Utilitaire.TacheCron.CronArgsFactures.PhotoFacture.None,
 						Traduire = false, SeulementClientAvecAchat = false, SeulementFactureAvecSoldeNonNul = false
 					}
 				};
@@ -2041,12 +2041,12 @@ namespace sydaZo.GestionCdes
 			// this payment.
 			if (ResteAPayer != (Decimal)0)
 			{
-				ChangeEtatCde(CdeClientState.ReglementPartiel);
+				ChangeEtatCde(CdeClientState.PaiementPartiel);
 				if (ResteAPayer >= 0) SendMail(sydaZo.Parametrage.TypeMailSiteInternet.ConfirmationPaiement);
 			}
 			else
 			{
-				ChangeEtatCde(CdeClientState.Reglee);
+				ChangeEtatCde(CdeClientState.PaiementComplet);
 				SendMail(sydaZo.Parametrage.TypeMailSiteInternet.EnPreparation);
 				// Clearing the original profil makes the next save see a profil change and send
 				// the assignment message to the preparer.

@@ -110,7 +110,7 @@ namespace sydaZo.GestionCdes
         // returned.
         _HasBeenModified = true;
         Replication.InstructionInsert instLigne = new Replication.InstructionInsert("si_ligcdecli"
-          , new Replication.Field("no_si_entcdecli", _CommandeClient.NoCde), new Replication.Field("no_critmod", _InfosProduit.NoCritmod)
+          , new Replication.Field[] { new Replication.Field("no_si_entcdecli", _CommandeClient.NoCde), new Replication.Field("no_critmod", _InfosProduit.NoCritmod) }
           , new Replication.AutoMulti("codeligne"));
 
         foreach (DetailLigneCommandeClient detail in _DetailsCommande.Values)
@@ -131,7 +131,7 @@ namespace sydaZo.GestionCdes
         }
       else
         {
-        Replication.InstructionUpdate instLigne = new Replication.InstructionUpdate("si_ligcdecli", new Replication.Field("no_si_entcdecli", _CommandeClient.NoCde), _NoLigne);
+        Replication.InstructionUpdate instLigne = new Replication.InstructionUpdate("si_ligcdecli", new Replication.Field[] { new Replication.Field("no_si_entcdecli", _CommandeClient.NoCde) }, _NoLigne);
         foreach (DetailLigneCommandeClient detail in _DetailsCommande.Values)
           {
           DetailLigneCommandeClient detailCommande = detail;

@@ -392,7 +392,7 @@ namespace sydaZo.GestionFP
             if (_No_Grille == "")
                 _instructionBase = new InstructionInsert("si_grille_fports", new Field("no_pays", _NoPays), new Field("no_si_transporteur", _NoTransporteur), new Field("typepalier", Convert.ToInt32(_MethodeGestionPanier)));
             else
-                _instructionBase = new InstructionUpdate("si_grille_fports", new Field("no_pays", _NoPays), new Field("no_si_transporteur", _NoTransporteur), new Field("typepalier", Convert.ToInt32(_MethodeGestionPanier)), _No_Grille);
+                _instructionBase = new InstructionUpdate("si_grille_fports", new Field[] { new Field("no_pays", _NoPays), new Field("no_si_transporteur", _NoTransporteur), new Field("typepalier", Convert.ToInt32(_MethodeGestionPanier)) }, _No_Grille);
 
             // Sauvegarde des enfants
             // _PaliersTries est une version triée de _Paliers, pour n'itérer que sur l'une des deux tables
@@ -409,7 +409,7 @@ namespace sydaZo.GestionFP
                         if (PalierInFP.Zombie)
                             _instructionBase.Instructions.Add(new InstructionQuarantaine("si_det_fports", PalierInFP.NoPalier, TypeQuarantaine.Quarantaine));
                         else if (PalierInFP.ValeurOriginal != PalierInFP.Valeur || PalierInFP.MontantPalier != -PalierInFP.MontantPalierOriginal)      // Vu que l'on épargne la valeur key
-                            _instructionBase.Instructions.Add(new InstructionUpdate("si_det_fports", new Field("no_si_grille_fports", _No_Grille), new Field("valeurpalier", PalierInFP.MontantPalier), new Field("montantfrais", PalierInFP.Valeur), PalierInFP.NoPalier));
+                            _instructionBase.Instructions.Add(new InstructionUpdate("si_det_fports", new Field[] { new Field("no_si_grille_fports", _No_Grille), new Field("valeurpalier", PalierInFP.MontantPalier), new Field("montantfrais", PalierInFP.Valeur) }, PalierInFP.NoPalier));
                     }
             }
             return _instructionBase;

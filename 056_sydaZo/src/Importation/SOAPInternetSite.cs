@@ -5,6 +5,7 @@ using TemplateObjet;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
+using TacheCron = RepGestionBase.Utilitaire.TacheCron;
 using RepGestionSQL;
 using DalvaFen;
 using PlugIns;

@@ -61,7 +61,7 @@ namespace sydaZo.Importation.Requests
 
         protected NoReturns TraitmentInstruction(ContexteMetier Context, Instructions Instructions)
         {
-            return Context.SendToReplicateur(Instructions, RepPriorities.Normal, JobTypes.Replication);
+            return Context.SendToReplicateur(Instructions, RepPriorities.Normal, JobTypes.Replication, null);
         }
 
         /// <summary>

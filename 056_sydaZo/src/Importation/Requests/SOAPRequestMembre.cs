@@ -3,6 +3,7 @@ using System.Text;
 using System.Xml.Serialization;
 using RepGestionBase;
 using RepGestionBase.Utilitaire;
+using TacheCron = RepGestionBase.Utilitaire.TacheCron;
 using RepGestionBase.Replication;
 using RepGestionSQL;
 using DalvaFen;
