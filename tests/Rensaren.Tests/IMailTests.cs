@@ -150,6 +150,22 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void MovingToTheBoxTypedInTheMoveWindowUpdatesEachMessageOfTheBox()
+        {
+            using (IMailer.MoveMsgTo Fenetre = new IMailer.MoveMsgTo(new string[0]))
+            {
+                Assert.Equal("TRASH", Fenetre.TranslateBox(" corbeille "));
+                Assert.Equal("Clients 2026", Fenetre.TranslateBox("Clients 2026 "));
+                MetierMsg.MultiMove(_Contexte, "INBOX", Fenetre.TranslateBox("Boîte de réception"), new string[] { (No + 21).ToString() });
+                MetierMsg.MultiMove(_Contexte, "INBOX", Fenetre.TranslateBox("Corbeille"), new string[] { (No + 21).ToString(), (No + 22).ToString() });
+            }
+
+            InstructionUpdate Deplace = (InstructionUpdate)Assert.Single(_Contexte.Envois)[1];
+            Assert.Equal("imessage_profil", Deplace.Table);
+            Assert.Equal("TRASH", Deplace.Fields.ValeurChamp("repertoire"));
+        }
+
+        [Fact]
         public void SystemMessageGoesOnlyToTheActiveMembersOfItsDiffusionList()
         {
             MetierMsg Msg = new MetierMsg("Rensaren", "Alertes de stock");

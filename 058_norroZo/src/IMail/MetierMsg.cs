@@ -296,6 +296,12 @@ namespace norroZo.IMail
             // celui du message à ses filles
             foreach (MetierMsgAttachement Attachment in _Attachments)
             {
+                // Une pièce jointe déjà en base (message réexpédié) n'est que liée
+                if (Attachment.NoAttachment != "")
+                {
+                    InstrMsg.Instructions.Add(new InstructionInsert("piece_jointe_imessage", new Field("no_piece_jointe", Attachment.NoAttachment), new Field("nom", Attachment.Name)));
+                    continue;
+                }
                 InstructionInsert InstrLien = new InstructionInsert("piece_jointe_imessage", new Field("nom", Attachment.Name));
                 InstrMsg.Instructions.Add(InstrLien);
                 InstructionInsert InstrPJ = new InstructionInsert("piece_jointe", new Field("nom", Attachment.Name), new Field("taille", Attachment.Size));
