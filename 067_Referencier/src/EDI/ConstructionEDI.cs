@@ -552,7 +552,7 @@ namespace Referencier.EDI
                         colonne.Tag = null;
                         colonne.Width = 90;
                         colonne.Text = LoadResources.LoadPack.StringFormat("Position : {0}",i+1);
-                        colonne.FormatChamp = Listes.ColumnCasing.NoChange;
+                        colonne.FormatChamp = Listes.ColumnCasing.Normal;
 
                         ListView.Columns.Add(colonne);
                         // A remembered width replaces the default of 90 for the same position.
