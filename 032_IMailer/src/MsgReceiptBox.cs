@@ -37,7 +37,7 @@ namespace IMailer
 
 			_Boites.Dock = DockStyle.Left;
 			_Boites.Width = 180;
-			_Boites.SelectedIndexChanged += delegate { ChargeMessages(); };
+			_Boites.SelectedIndexChanged += delegate { ChargeMessages(true); };
 
 			_Messages.Dock = DockStyle.Top;
 			_Messages.Height = 250;
@@ -54,8 +54,8 @@ namespace IMailer
 			};
 
 			_Lecteur.Dock = DockStyle.Fill;
-			// Lu, déplacé ou supprimé : la liste est relue
-			_Lecteur.OnMsgModification = delegate(object sender, norroZo.IMail.MetierMsg e) { ChargeMessages(); };
+			// Lu, déplacé ou supprimé : la liste est relue, le message lu reste affiché
+			_Lecteur.OnMsgModification = delegate(object sender, norroZo.IMail.MetierMsg e) { ChargeMessages(false); };
 
 			Controls.Add(_Lecteur);
 			Controls.Add(_Messages);
@@ -101,7 +101,7 @@ namespace IMailer
 			_Boites.SelectedIndex = Math.Max(0, _Repertoires.IndexOf(Courant));
 		}
 
-		void ChargeMessages()
+		void ChargeMessages(bool ViderLecteur)
 		{
 			_Messages.BeginUpdate();
 			_Messages.Items.Clear();
@@ -117,7 +117,7 @@ namespace IMailer
 				_Messages.Items.Add(Item);
 			});
 			_Messages.EndUpdate();
-			_Lecteur.NoMessage();
+			if (ViderLecteur) _Lecteur.NoMessage();
 		}
 
 		void Deplacer()
@@ -128,7 +128,7 @@ namespace IMailer
 			MoveMsgTo mvto = new MoveMsgTo(NoMails);
 			mvto.CurrentFolder = Repertoire;
 			foreach (string Rep in _Repertoires) mvto.PrepareBox(NomBoite(Rep));
-			mvto.FormClosed += delegate { ChargeBoites(); ChargeMessages(); };
+			mvto.FormClosed += delegate { ChargeBoites(); ChargeMessages(true); };
 			mvto.ShowOwned(this);
 		}
 
