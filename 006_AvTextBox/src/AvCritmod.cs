@@ -75,10 +75,10 @@ namespace AvTextBox
          // The level 4 header is browseColumnHeaderMod9, not Mod5; the header numbers do not
          // follow the level order.
          AutoFormat.ForceFormat(browseColumnHeaderMod9, FormatHeaderType.Niveau4, "_v");
-         AutoFormat.ForceFormat(browseColumnHeaderMod13, FormatHeaderType.TexteMinStyleTGE, "_v");
-         AutoFormat.ForceFormat(browseColumnHeaderMod14, FormatHeaderType.TexteMinStyleCouture, "_v");
-         AutoFormat.ForceFormat(browseColumnHeaderMod15, FormatHeaderType.TexteMinStyleParfums, "_v");
-         AutoFormat.ForceFormat(browseColumnHeaderMod16, FormatHeaderType.TexteMinStyleN3, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod13, FormatHeaderType.Categorie1, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod14, FormatHeaderType.Categorie2, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod15, FormatHeaderType.Categorie3, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod16, FormatHeaderType.Categorie4, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod11, FormatHeaderType.Saison, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod10, FormatHeaderType.Collection, "_v");
          AutoFormat.ForceFormat(browseColumnHeaderMod5, FormatHeaderType.Sous_famille, "_v");
@@ -86,7 +86,7 @@ namespace AvTextBox
          // Header 12, the last delivery date, gets no forced format and keeps its designer
          // settings.
          AutoFormat.ForceFormat(browseColumnHeaderMod8, FormatHeaderType.Critere, "_v");
-         AutoFormat.ForceFormat(browseColumnHeaderMod7, FormatHeaderType.Libelle, "_v");
+         AutoFormat.ForceFormat(browseColumnHeaderMod7, FormatHeaderType.Modele, "_v");
       }
 
       #region Code généré par le Concepteur de composants

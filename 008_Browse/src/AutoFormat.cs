@@ -1044,6 +1044,18 @@ namespace Browse
                     Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
+
+                // Numéro (entier) du document lié, lu dans "code_entete" sous l'alias.
+                case FormatHeaderType.IntNoLiaison:
+                    if (__cansq)
+                    {
+                        if (alias[0].Length == 0)
+                            BrowseColumn.ChampSQL = "code_entete";
+                        else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_entete";
+                    }
+
+                    Column.FormatChamp = Listes.ColumnCasing.Entier;
+                    break;
             }
         }
         #endregion

@@ -15,7 +15,7 @@ namespace Browse
 	/// <summary>
 	/// Liste des lignes d'une requête SQL lue par le lien base de données du client.
 	/// La requête est : SELECT (champs des colonnes), SqlChampDeReference, [quarantaine], SqlAddColSelect
-	/// FROM SqlAddTable WHERE SqlAddWhere AND SqlAddWhereAvancer AND (filtre) [GROUP BY] [HAVING] [ORDER BY] [LIMIT].
+	/// FROM SqlAddTable [SqlAddLibre] WHERE SqlAddWhere AND SqlAddWhereAvancer AND (filtre) [GROUP BY] [HAVING] [ORDER BY] [LIMIT].
 	/// Chaque ligne porte les colonnes, puis la référence (Columns.Count), puis la quarantaine si elle est
 	/// gérée, puis les données supplémentaires (à partir de CustomDatasIndex).
 	/// </summary>
@@ -31,6 +31,7 @@ namespace Browse
 		string _SqlHavingFiltre = "";
 		string _SqlAddOrder = "";
 		string _SqlManualGroupBy = "";
+		string _SqlAddLibre = "";
 		string _SQLLien = "";
 		object _ValeurLien = null;
 		bool _LienActif = false;
@@ -119,6 +120,30 @@ namespace Browse
 
 		[Category("Browse.SQL"), DefaultValue(false), Description("Retourne ou définit si la requête est groupée sur les champs non agrégés")]
 		public bool ActiveGroupeBy { get; set; }
+
+		[Category("Browse.SQL"), DefaultValue(""), Description("Retourne ou définit une commande SQL libre après les jointures")]
+		public string SqlAddLibre
+		{
+			get { return _SqlAddLibre; }
+			set { lock (_MutexSQL) _SqlAddLibre = value ?? ""; }
+		}
+
+		[Category("Browse.SQL"), DefaultValue(0), Description("Retourne ou définit le nombre de lignes maximum affichées dans la liste (0 : sans maximum)")]
+		public int Pmax { get; set; }
+
+		[Category("Browse"), DefaultValue(false), Description("Retourne ou définit si le mode de recherche à l'aide du clavier est actif")]
+		public bool ActiveRecherche { get; set; }
+
+		/// <summary>
+		/// Avec ActiveRecherche, la frappe au clavier cherche dans la première colonne quand aucune
+		/// colonne de recherche n'est définie.
+		/// </summary>
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			if (ActiveRecherche && ColonnesRecherche.Count == 0 && Columns.Count > 0)
+				ColonnesRecherche.Add(new ORecherche(Columns[0], true));
+			base.OnKeyPress(e);
+		}
 
 		[Category("Browse.SQL"), DefaultValue(0)]
 		public int SqlLimite
@@ -396,6 +421,7 @@ namespace Browse
 			if (SqlUseDistinct) sql.Append("DISTINCT ");
 			sql.Append(string.Join(", ", Champs.ToArray()));
 			sql.Append(" FROM ").Append(_SqlAddTable);
+			if (_SqlAddLibre.Trim() != "") sql.Append(" ").Append(_SqlAddLibre);
 			return sql.ToString();
 		}
 
@@ -568,6 +594,10 @@ namespace Browse
 			double[] total = new double[nbColonnes];
 			BListViewItem selection = null;
 			int l = 0;
+			int nbLignes = 0;
+			bool[] procedures = new bool[nbColonnes];
+			for (int c = 0; c < nbColonnes && c < Columns.Count; c++)
+				procedures[c] = Columns[c].procStyle != null;
 
 			while (r.Read())
 			{
@@ -582,10 +612,15 @@ namespace Browse
 
 				if (nouvelle)
 				{
+					if (Pmax > 0 && nbLignes >= Pmax) break;
+					nbLignes++;
 					int champ = 0;
 					for (int c = 0; c < nbColonnes; c++)
 					{
-						if (ChampsParColonne[c] == 1)
+						// Une colonne à procédure de formatage garde ses champs en tableau, même seul
+						if (ChampsParColonne[c] == 1 && procedures[c])
+							item.data[c].donnee = new object[] { Valeur(r, champ) };
+						else if (ChampsParColonne[c] == 1)
 							item.data[c].donnee = Valeur(r, champ);
 						else if (ChampsParColonne[c] > 1)
 						{

@@ -51,10 +51,18 @@ namespace Browse
 			base()
 		{
 		}
+
+		/// <summary>
+		/// Force le formatage de la colonne (voir AutoFormat.ForceFormat).
+		/// </summary>
+		public void ForceFormat(FormatHeaderType HType, params string[] alias)
+		{
+			AutoFormat.ForceFormat(this, HType, alias);
+		}
 	}
 
 	/// <summary>
-	/// The values are explicit and continuous from 0 to 53.
+	/// The values are explicit and continuous from 0 to 54.
 	/// </summary>
 	public enum FormatHeaderType
 	{
@@ -111,7 +119,8 @@ namespace Browse
         AddSymboleMonnaies=50,
         SymboleMonnaies=51,
         Fournisseur=52,
-        UTypeMvt=53
+        UTypeMvt=53,
+        IntNoLiaison=54
 	}
 
 	public class BrowseColumnHeaderCollection : Listes.ListColumnHeader

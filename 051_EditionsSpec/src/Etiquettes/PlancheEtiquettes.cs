@@ -32,11 +32,11 @@ namespace EditionsSpec.Etiquettes
     {
         public enum TypePlanche
         {
-            [PlancheAttribute(TypeEtiquette.Stock, "custom_no_art", "article.stock")]
+            [PlancheAttribute(TypeEtiquette.Article, "custom_no_art", "article.stock")]
             Article,
-            [PlancheAttribute(TypeEtiquette.Stock, "", "")]
+            [PlancheAttribute(TypeEtiquette.Article, "", "")]
             BL,
-            [PlancheAttribute(TypeEtiquette.Stock, "EntSol", "(SELECT ___art.stock FROM article AS ___art WHERE ___art.no_article = soldeprix.no_article)", "soldeprix.no_soldemagasin", "soldeprix")]
+            [PlancheAttribute(TypeEtiquette.Article, "EntSol", "(SELECT ___art.stock FROM article AS ___art WHERE ___art.no_article = soldeprix.no_article)", "soldeprix.no_soldemagasin", "soldeprix")]
             Solde,
             [PlancheAttribute(TypeEtiquette.Client, "Client", "'1'")]
             Client,
@@ -698,7 +698,7 @@ namespace EditionsSpec.Etiquettes
             // Gestion du tri
             //
             ManagedReports.Elements.EMSQLElement tri = null;
-            if (attributes.EtiquetteType == TypeEtiquette.Stock)
+            if (attributes.EtiquetteType == TypeEtiquette.Article)
             {
                 // In separator mode the user's stock sort is ignored: records sort by header code,
                 // then line code, then size order (see the SortUID set below).

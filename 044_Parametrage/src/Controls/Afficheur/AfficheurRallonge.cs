@@ -19,7 +19,9 @@ namespace Parametrage.Controls.Afficheur
         [Description("Défilement vers la droite")]
         DDroit,
         [Description("Défilement vers la gauche")]
-        DGauche
+        DGauche,
+        [Description("Clignotement")]
+        Clignotement
     }
 
 
