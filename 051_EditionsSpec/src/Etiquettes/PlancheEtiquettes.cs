@@ -796,14 +796,14 @@ namespace EditionsSpec.Etiquettes
                 if ((ConfigurationTravail.TypeGeneration == TypePlanche.BL) && ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande))
                 {
                     report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { 
-						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_ENTETE}", ReportSortOrder.Asc),
-						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_LIGNE}", ReportSortOrder.Asc),
-						new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Asc) 
+						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_ENTETE}", ReportSortOrder.Ascending),
+						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_LIGNE}", ReportSortOrder.Ascending),
+						new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Ascending) 
 					};
                 }
                 else
                 {
-                    report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Asc) };
+                    report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Ascending) };
                 }
             }
             //
@@ -827,10 +827,10 @@ namespace EditionsSpec.Etiquettes
                 //
                 Filters.ExcludeAll("Date.SoldeDeb");
                 Filters.ExcludeAll("Date.SoldeFin");
-                Filters.GetRawDateFilter("Date.SoldeDeb").DateMode = FilterDateData.Explicite;
+                Filters.GetRawDateFilter("Date.SoldeDeb").DateMode = FilterDateData.Personalized;
                 Filters.GetRawDateFilter("Date.SoldeDeb").FirstDate = DateTime.MinValue;
                 Filters.GetRawDateFilter("Date.SoldeDeb").LastDate = DateTime.Now;
-                Filters.GetRawDateFilter("Date.SoldeFin").DateMode = FilterDateData.Explicite;
+                Filters.GetRawDateFilter("Date.SoldeFin").DateMode = FilterDateData.Personalized;
                 Filters.GetRawDateFilter("Date.SoldeFin").FirstDate = DateTime.Now;
                 Filters.GetRawDateFilter("Date.SoldeFin").LastDate = new DateTime(DateTime.MaxValue.Year, 1, 1);
             }
