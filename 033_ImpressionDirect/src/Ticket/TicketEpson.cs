@@ -14,6 +14,7 @@ using LoadResources;
 using LienSGBDM;
 using DalvaFen;
 using System.Collections.Generic;
+using System.Linq;
 
 
 namespace ImpressionDirect.Ticket
