@@ -32,11 +32,11 @@ namespace EditionsSpec.Etiquettes
     {
         public enum TypePlanche
         {
-            [PlancheAttribute(TypeEtiquette.Stock, "custom_no_art", "article.stock")]
+            [PlancheAttribute(TypeEtiquette.Article, "custom_no_art", "article.stock")]
             Article,
-            [PlancheAttribute(TypeEtiquette.Stock, "", "")]
+            [PlancheAttribute(TypeEtiquette.Article, "", "")]
             BL,
-            [PlancheAttribute(TypeEtiquette.Stock, "EntSol", "(SELECT ___art.stock FROM article AS ___art WHERE ___art.no_article = soldeprix.no_article)", "soldeprix.no_soldemagasin", "soldeprix")]
+            [PlancheAttribute(TypeEtiquette.Article, "EntSol", "(SELECT ___art.stock FROM article AS ___art WHERE ___art.no_article = soldeprix.no_article)", "soldeprix.no_soldemagasin", "soldeprix")]
             Solde,
             [PlancheAttribute(TypeEtiquette.Client, "Client", "'1'")]
             Client,
@@ -698,7 +698,7 @@ namespace EditionsSpec.Etiquettes
             // Gestion du tri
             //
             ManagedReports.Elements.EMSQLElement tri = null;
-            if (attributes.EtiquetteType == TypeEtiquette.Stock)
+            if (attributes.EtiquetteType == TypeEtiquette.Article)
             {
                 // In separator mode the user's stock sort is ignored: records sort by header code,
                 // then line code, then size order (see the SortUID set below).
@@ -796,14 +796,14 @@ namespace EditionsSpec.Etiquettes
                 if ((ConfigurationTravail.TypeGeneration == TypePlanche.BL) && ((ConfigurationTravail.CalculOptions & PlancheEtiquettesOptions.IntercalaireCommande) == PlancheEtiquettesOptions.IntercalaireCommande))
                 {
                     report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { 
-						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_ENTETE}", ReportSortOrder.Asc),
-						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_LIGNE}", ReportSortOrder.Asc),
-						new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Asc) 
+						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_ENTETE}", ReportSortOrder.Ascending),
+						new VReport.Configuration.DataSetSorter.Descriptor("{ETIQ_CODE_LIGNE}", ReportSortOrder.Ascending),
+						new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Ascending) 
 					};
                 }
                 else
                 {
-                    report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Asc) };
+                    report.Parametres.SortUID = new VReport.Configuration.DataSetSorter.Descriptor[] { new VReport.Configuration.DataSetSorter.Descriptor(col.UID_Element, ReportSortOrder.Ascending) };
                 }
             }
             //
@@ -827,10 +827,10 @@ namespace EditionsSpec.Etiquettes
                 //
                 Filters.ExcludeAll("Date.SoldeDeb");
                 Filters.ExcludeAll("Date.SoldeFin");
-                Filters.GetRawDateFilter("Date.SoldeDeb").DateMode = FilterDateData.Explicite;
+                Filters.GetRawDateFilter("Date.SoldeDeb").DateMode = FilterDateData.Personalized;
                 Filters.GetRawDateFilter("Date.SoldeDeb").FirstDate = DateTime.MinValue;
                 Filters.GetRawDateFilter("Date.SoldeDeb").LastDate = DateTime.Now;
-                Filters.GetRawDateFilter("Date.SoldeFin").DateMode = FilterDateData.Explicite;
+                Filters.GetRawDateFilter("Date.SoldeFin").DateMode = FilterDateData.Personalized;
                 Filters.GetRawDateFilter("Date.SoldeFin").FirstDate = DateTime.Now;
                 Filters.GetRawDateFilter("Date.SoldeFin").LastDate = new DateTime(DateTime.MaxValue.Year, 1, 1);
             }
