@@ -1682,7 +1682,7 @@ namespace norteRo.StockMini
                                      new Field("libelle", string.Format("Commandes pour réappro. du {0}", DateTime.Now)),
                                      new Field("coef_pa", 1),
 									 new Field("maj", Convert.ToInt32(OpMaj.NonMisAJour)),
-                                     new Field("flag_type", ((int)FlagEntCdes.Simple).ToString() )};
+                                     new Field("flag_type", ((int)TypeCde.TypeStandard).ToString() )};
 
                 InstructionInsert InstInsertEntCde = new InstructionInsert(
                     tableRepEntCde,

@@ -526,7 +526,7 @@ namespace norteRo.Metier.BaseSetup{
                 : base("cpt_liencomptarfs")
             {
                 // Sub-family link rows are written using the UPDATELAST mode.
-                TypeInsWrite = RepMetier.TypeInsWrite.UPDATELAST;
+                TypeInsWrite = RepMetier.TypeInsWrite.Lien;
                 EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
                 {
                 };

@@ -577,7 +577,7 @@ namespace norteRo.Metier.BaseSetup
         {
             public Ref_LienFourMarqueR() : base("lienfourmarque")
             {
-                TypeInsWrite = TypeInsWrite.SQL;
+                TypeInsWrite = TypeInsWrite.Lien;
                 EvConstruction += (sender, e) => new TClassTable(e.Parent, new Ref_MarqueR());
             }
         }
@@ -605,7 +605,7 @@ namespace norteRo.Metier.BaseSetup
         {
             public Ref_LienFourMarqueW() : base("lienfourmarque", "lien")
             {
-                TypeInsWrite = TypeInsWrite.SQL;
+                TypeInsWrite = TypeInsWrite.Lien;
                 TypeRW = TypeRW.Ecriture;
                 EvConstruction += (sender, e) => new TClassTable(e.Parent, new Ref_MarqueW());
             }

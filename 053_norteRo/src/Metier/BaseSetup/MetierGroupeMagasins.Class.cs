@@ -89,7 +89,7 @@ namespace norteRo.Metier.BaseSetup
 				base("magasin_groupe")
 			{
 				// Member rows use ReplaceWhenModify as their write mode.
-				TypeInsWrite = RepMetier.TypeInsWrite.ReplaceWhenModify;
+				TypeInsWrite = RepMetier.TypeInsWrite.Lien;
 				base.EvConstruction +=
 					(sender, e) =>
 					{

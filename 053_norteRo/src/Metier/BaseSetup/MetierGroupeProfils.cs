@@ -197,7 +197,7 @@ namespace norteRo.Metier.BaseSetup
                 : base("groupe_profils_composition")
             {
                 // Composition rows are built with TypeInsWrite.ProtectInsert.
-                TypeInsWrite = TypeInsWrite.ProtectInsert;
+                TypeInsWrite = TypeInsWrite.Lien;
                 EvConstruction += (sender, e) =>
                 {
                     new TClassTable(e.Parent, new Ref_Profil());

@@ -149,7 +149,7 @@ namespace norteRo.Metier.BaseSetup
 			{
 				// Photo rows use ReplaceWhenModify as their write mode, unlike the store row
 				// itself.
-				TypeInsWrite = RepMetier.TypeInsWrite.ReplaceWhenModify;
+				TypeInsWrite = RepMetier.TypeInsWrite.Lien;
 				base.EvConstruction +=
 					(sender, e) =>
 					{
@@ -217,7 +217,7 @@ namespace norteRo.Metier.BaseSetup
 				RepMetier.TypeInsWrite TypeInsWrite = base.TypeInsWrite;
 				switch (TypeInsWrite)
 				{
-					case RepMetier.TypeInsWrite.DefaultMagicKeyMerge:
+					case RepMetier.TypeInsWrite.Normal:
 						{
 							//
 							if (base.IsCreation)

@@ -397,7 +397,7 @@ namespace norteRo.Metier.BaseSetup
             public Ref_LienFourMarqueR()
                 : base("lienfourmarque")
             {
-                this.TypeInsWrite = TypeInsWrite.AutoRead;
+                this.TypeInsWrite = TypeInsWrite.Lien;
                 this.EvConstruction += ee;
             }
         }
@@ -434,7 +434,7 @@ namespace norteRo.Metier.BaseSetup
             public Ref_LienFourMarqueW()
                 : base("lienfourmarque", "lien")
             {
-                this.TypeInsWrite = TypeInsWrite.AutoRead;
+                this.TypeInsWrite = TypeInsWrite.Lien;
                 this.TypeRW = TypeRW.LectureEcriture;
                 this.EvConstruction += ei;
             }

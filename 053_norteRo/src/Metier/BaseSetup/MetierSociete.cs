@@ -56,8 +56,8 @@ namespace norteRo.Metier.BaseSetup
                       InstInsToLog Log = new InstInsToLog(DateTime.Today, e.ContexteMetier.RepNoMagasin,
                           e.ContexteMetier.RepCaisse, RepGestionBase.Utilitaire.TypeLogApplicatif.LOG_APPLICATIF_BDD, new Field[] 
                           {new Field("Datetime", StringSQL.FormatSQLDateTime(DateTime.UtcNow)),
-                          new Field("type", RepGestionBase.Replication.LogApplicatif.LogApplicatif.LOG_TYPE_METIER.ToString()),
-                          new Field("TypeMessage", RepGestionBase.Replication.LogApplicatif.LogApplicatif.LOG_TYPE_TYPEMESSAGE_INFO.ToString()),
+                          new Field("type", ((int)RepGestionBase.Utilitaire.Typeligne.Information).ToString()),
+                          new Field("TypeMessage", ((int)RepGestionBase.Utilitaire.TypeMessage.String).ToString()),
                           new Field("Message", Message)});
 
                       Instructions InsLog = new Instructions();

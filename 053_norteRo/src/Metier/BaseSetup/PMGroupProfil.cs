@@ -356,7 +356,7 @@ namespace norteRo.Metier.BaseSetup
 			{ 
 				// Composition rows are written by this plugin, while the joined group table is set
 				// to read-only below.
-				TypeInsWrite = RepMetier.TypeInsWrite.Write;
+				TypeInsWrite = RepMetier.TypeInsWrite.Lien;
 				EvConstruction += delegate(object sender, TRefTable.EventArgsConstruction e)
 				{
 					RepMetier.TClassTable TGroupeProfils = new TClassTable(e.Parent, new Ref_GroupeProfils(GetAliasGroupe(Alias)));

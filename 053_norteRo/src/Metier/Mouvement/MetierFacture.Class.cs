@@ -460,7 +460,7 @@ namespace norteRo.Metier.Mouvement
       {
         // Written as replace or insert, so saving a link row for a key that already exists
         // overwrites it instead of adding a second one.
-        TypeInsWrite = TypeInsWrite.ReplaceOrInsert;
+        TypeInsWrite = TypeInsWrite.InsertToUpdate;
         EvConstruction += (object sender, EventArgsConstruction e) =>
         {
         };
@@ -478,7 +478,7 @@ namespace norteRo.Metier.Mouvement
       public Ref_MvtMagasinFacture() : base(DatabaseTablesDef.Tables.mvtmagasinfacture)
       {
         // Same replace or insert rule as for sale line links.
-        TypeInsWrite = TypeInsWrite.ReplaceOrInsert;
+        TypeInsWrite = TypeInsWrite.InsertToUpdate;
         EvConstruction += (object sender, EventArgsConstruction e) =>
         {
         };

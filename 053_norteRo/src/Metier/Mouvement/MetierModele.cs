@@ -51,7 +51,7 @@ namespace norteRo.Metier.Mouvement
             {
                 // Category rows may only be inserted from here, never updated, and their
                 // quarantine state stays read-only.
-                this.TypeInsWrite = TypeInsWrite.Ajout;
+                this.TypeInsWrite = TypeInsWrite.Normal;
                 this.EvConstruction += (sender, e) =>
                     {
                         // The table's own number column defaults to 16384, matching the default
@@ -71,7 +71,7 @@ namespace norteRo.Metier.Mouvement
             {
                 // Link rows may be both inserted and updated, unlike the category and level rows,
                 // which only allow inserts.
-                this.TypeInsWrite = TypeInsWrite.AjoutEtModif;
+                this.TypeInsWrite = TypeInsWrite.Lien;
                 this.EvConstruction += (sender, e) =>
                 {
                     new TClassTable(e.Parent, new Ref_Theme(TypeRW.Ecriture));
@@ -687,7 +687,7 @@ namespace norteRo.Metier.Mouvement
             public Ref_Niveau(byte no)
                 : base("niveau" + no)
             {
-                this.TypeInsWrite = TypeInsWrite.Ajout;
+                this.TypeInsWrite = TypeInsWrite.Normal;
                 this.EvConstruction += (sender, e) =>
                 {
                     e.Parent.SetLecture(e.Parent.Comportement.NomNo_Interne, 16384L);
