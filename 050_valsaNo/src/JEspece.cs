@@ -70,8 +70,8 @@ namespace valsaNo
             // error instead of writing a line.
             SB.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE mr.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             SB.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)LienCompta.Reglements);
             SB.Append("SUM(mr.rg), ");
             SB.Append("e.no_entvte,'' ");
             SB.Append("FROM modreg AS mr ");
@@ -90,7 +90,7 @@ namespace valsaNo
                 SB.Append("AND e.compta = false ");
             // Only sale lines of typevente 0 are counted.
             SB.Append("AND l.typevente = 0 ");  // N'envoit que les montants ventes
-            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)FlagReglement.ESPECE);
+            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)ComportementReglement.Espece);
             if (!_Data.CronArgsCompta.EntVte)
                 SB.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, l.n_debit, e.no_entvte, ");
             else
@@ -99,8 +99,8 @@ namespace valsaNo
             // copies together.
             SB.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE mr.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             SB.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)LienCompta.Reglements);
 
             /* RÉCUPÉRATION DES MONTANTS TOTAUX ESPÈCES */
             
@@ -119,8 +119,8 @@ namespace valsaNo
             SB.AppendFormat("{0}, ", long.MaxValue);
             // Totals are booked only on the generic cash account (store, then company), never on a
             // payment-mode account.
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')), ", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')), ", (int)LienCompta.Reglements);
             SB.Append("SUM(mr.rg), ");
             SB.Append("e.no_entvte,'' ");
             SB.Append("FROM modreg AS mr ");
@@ -136,10 +136,10 @@ namespace valsaNo
             else
                 SB.Append("AND e.compta = false ");
             SB.Append("AND l.typevente = 0 ");  // N'envoit que les montants ventes
-            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)FlagReglement.ESPECE);
+            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)ComportementReglement.Espece);
             SB.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))", (int)LienCompta.Reglements);
 
             /* RÉCUPÉRATION DES MONTANTS FRAIS DE CAISSE */
 
@@ -159,8 +159,8 @@ namespace valsaNo
                 SB.Append("0, ");
             SB.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE mr.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             SB.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)LienCompta.Reglements);
             SB.Append("SUM(mr.rg), ");
             SB.Append("e.no_entvte, ");
             // The line label is grouped on, so each distinct expense label of a day gives its own
@@ -180,15 +180,15 @@ namespace valsaNo
                 SB.Append("AND e.compta = false ");
             // Till expenses are selected by the expense flag and, unlike cash takings, are not
             // restricted to typevente 0.
-            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)FlagReglement.FRAIS_CAISSE);
+            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)ComportementReglement.FraisCaisse);
             if (!_Data.CronArgsCompta.EntVte)
                 SB.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, l.n_debit, e.no_entvte, l.libelle, ");
             else
                 SB.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, l.libelle, ");
             SB.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE mr.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             SB.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)LienCompta.Reglements);
 
             /* RÉCUPÉRATION DES MONTANTS REMISE EN BANQUE ESPÈCES */
             
@@ -205,8 +205,8 @@ namespace valsaNo
             SB.AppendFormat("{0}, ", long.MaxValue);
             SB.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE r.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             SB.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE r.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')))), ", (int)LienCompta.Reglements);
             // Deposits come from gestioncaisse in the store's currency only, not from payment
             // lines.
             SB.Append("SUM(gc.remiseespece), ");
@@ -228,8 +228,8 @@ namespace valsaNo
             SB.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, ");
             SB.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE r.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             SB.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE r.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)LienCompta.Reglements);
             // Days with no deposit, or deposits summing to zero, produce no line.
             SB.Append(" HAVING SUM(gc.remiseespece) <> 0");
 
@@ -246,8 +246,8 @@ namespace valsaNo
             SB.Append("m.code_magasin, ");
             SB.Append("e.caisse, ");
             SB.AppendFormat("{0}, ", long.MaxValue);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')), ", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), '')), ", (int)LienCompta.Reglements);
             // The daily expense total adds, per sale header, the till-expense payment amounts and
             // the cash deposit amounts gathered by the inner query below.
             SB.Append("SUM(depence.rg), ");
@@ -272,7 +272,7 @@ namespace valsaNo
                 SB.AppendFormat("AND e.date_vte >= '{0}' AND e.date_vte <= '{1}' ", StringSQL.FormatSQLDate(_Data.CronArgsCompta.DateDeb), StringSQL.FormatSQLDate(_Data.CronArgsCompta.DateFin));
             else
                 SB.Append("AND e.compta = false ");
-            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)FlagReglement.FRAIS_CAISSE);
+            SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)ComportementReglement.FraisCaisse);
 
             // Jonction
             SB.Append(" UNION ");
@@ -283,7 +283,7 @@ namespace valsaNo
             SB.Append("FROM entvte AS e ");
             SB.Append("LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin) ");
             SB.Append("LEFT JOIN gestioncaisse AS gc ON(e.no_entvte = gc.no_entvte AND gc.no_monnaies = m.no_monnaies) ");
-            SB.AppendFormat("LEFT JOIN reglement AS r ON(r.flag & {0} = {1}) ", MasqueFlagReglement, (int)FlagReglement.ESPECE);
+            SB.AppendFormat("LEFT JOIN reglement AS r ON(r.flag & {0} = {1}) ", MasqueFlagReglement, (int)ComportementReglement.Espece);
             SB.Append("WHERE e.quarantaine = 0 AND e.cloture ");
             SB.AppendFormat("AND e.no_magasin IN({0}) ", StringSQL.GenerationIN(_Data.CronArgsCompta.ListeMagasin));
 
@@ -304,8 +304,8 @@ namespace valsaNo
             else
                 SB.Append("AND e.compta = false ");
             SB.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, ");
-            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)ComptesLiens.REGLEMENT_ESPECE);
-            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))", (int)ComptesLiens.REGLEMENT_ESPECE);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);
+            SB.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4  WHERE cc4.no_reglement IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))", (int)LienCompta.Reglements);
             // A day whose expenses and deposits sum to zero produces no line.
             SB.Append(" HAVING SUM(depence.rg) <> 0");
             

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using NetworkLayer.Utilitaires;
+using norteRo.Metier.BaseSetup;
+using RepGestionBase;
+using RepGestionBase.Replication;
+using RepGestionSQL;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// Business objects of 053 norteRo read from the local database (build/createdb.sh) and saved
+    /// as the client saves them: the instructions go to the replicator, here kept by the context.
+    /// </summary>
+    public class NorteRoTests : IDisposable
+    {
+        /// <summary>The front-end context: reads through the pool, keeps what is sent to replication.</summary>
+        class Contexte : ContexteMetier
+        {
+            public readonly List<Instruction> Envoyees = new List<Instruction>();
+            public Contexte(ISqlConnectionsPool Pool) : base(new ProgressTraitment(), Pool, Parametre.CurrentUser.Params, null, "", 0, null, "") { }
+            public override NoReturns SendToReplicateur(RepJob Job) { throw new NotSupportedException(); }
+            public override NoReturns SendToReplicateur(Instructions Instructions, DalvaFen.Constantes.RepPriorities RepPriorities, DalvaFen.Constantes.JobTypes JobTypes, string[] No_Magasins)
+            {
+                foreach (Instruction I in Instructions) Envoyees.Add(I);
+                return new NoReturns();
+            }
+            public override void EnqueueWork(DalvaFen.RepQueuedWork Work) { throw new NotSupportedException(); }
+            public override void Transaction() { }
+            public override NoReturns Commit() { return new NoReturns(); }
+            public override void RollBack() { }
+            public override void AddLogWarning(string Msg) { }
+            public override void AddLogWarning(Exception Exception) { }
+            public override void AddLogDebug(string Msg) { }
+            public override void AddLogCritical(Exception Exception) { }
+            public override void AddLogError(Exception Exception) { }
+        }
+
+        const long No = 990000101L;
+        readonly SqlConnectionsPool _Pool = new SqlConnectionsPool();
+
+        public NorteRoTests()
+        {
+            _Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            Executer(Nettoyage +
+                "INSERT INTO sous_famille (no_sous_famille, libelle) VALUES (@n + 1, 'robes'), (@n + 2, 'jupes');" +
+                "INSERT INTO cpt_compte (no_cpt_compte, compte, libelle, lien, sens, no_societe) VALUES (@n, '707100', 'Ventes robes', 6, 1, (SELECT MIN(no_societe) FROM societe));" +
+                "INSERT INTO cpt_liencomptarfs (no_cpt_liencomptarfs, no_cpt_compte, no_sous_famille) VALUES (@n + 10, @n, @n + 1);");
+        }
+
+        const string Nettoyage = "DELETE FROM cpt_liencomptarfs WHERE no_cpt_compte = @n; DELETE FROM cpt_compte WHERE no_cpt_compte = @n; DELETE FROM sous_famille WHERE no_sous_famille IN (@n + 1, @n + 2);";
+
+        public void Dispose()
+        {
+            Executer(Nettoyage);
+            _Pool.CloseConnections();
+        }
+
+        void Executer(string Sql)
+        {
+            IDbConnection cnx = _Pool.GetConnection(null);
+            try
+            {
+                using (IDbCommand cmd = cnx.CreateCommand())
+                {
+                    cmd.CommandText = Sql;
+                    IDbDataParameter n = cmd.CreateParameter();
+                    n.ParameterName = "@n";
+                    n.Value = No;
+                    cmd.Parameters.Add(n);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            finally
+            {
+                _Pool.Delock(cnx);
+            }
+        }
+
+        [Fact]
+        public void AccountMovedToAnotherSubFamilyReplacesItsLinkRow()
+        {
+            Contexte Ctx = new Contexte(_Pool);
+            MetierCptCompte Compte = MetierCptCompte.LoadFromCptCompte(Ctx, No.ToString());
+            Assert.Equal("707100", Compte.GetCptCompteCompte());
+            Assert.Equal(new List<long> { No + 1 }, Compte.GetSousFamille());
+
+            Compte.SetCptLienComptaRFS(new List<long> { No + 2 });
+            Compte.Sauvegarde(Ctx);
+
+            // The link rows are written as links: the old row is deleted by its number, the new
+            // one inserted for the account.
+            Instruction Suppression = Assert.Single(Ctx.Envoyees, i => i is InstructionDelete);
+            Assert.Equal("cpt_liencomptarfs", Suppression.Table);
+            Instruction Ajout = Assert.Single(Ctx.Envoyees, i => i is InsInsertMagic);
+            Assert.Equal("cpt_liencomptarfs", Ajout.Table);
+            Assert.Equal((No + 2).ToString(), ((InsInsertMagic)Ajout).Fields.ValeurChamp("no_sous_famille"));
+        }
+    }
+}
