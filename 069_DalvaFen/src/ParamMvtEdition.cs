@@ -66,6 +66,9 @@ namespace DalvaFen
         DISTINCT_ENT = 1 << 17,
         /// <summary>Les bons passent par la préparation : dates de livraison prévues</summary>
         [Description("Passer par la préparation")]
-        PASSER_PAR_LA_PREPARATION = 1 << 18
+        PASSER_PAR_LA_PREPARATION = 1 << 18,
+        /// <summary>Bon d'une société : l'en-tête présente la société au lieu du magasin</summary>
+        [Description("Bon de société")]
+        BON_SOCIETE = 1 << 19
     }
 }

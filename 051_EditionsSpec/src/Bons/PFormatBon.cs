@@ -232,7 +232,7 @@ namespace EditionsSpec.Bons
             double ret = 0;
 
             String sTitle1;
-            if (( _bons.Params & TypeBonFlags.BON_SOCIETE ) == 0)
+            if (( _bons.Params & ParamMvtEdition.BON_SOCIETE ) == 0)
                 sTitle1 = LoadPack.Translate("Magasin:");
             else
                 sTitle1 = LoadPack.Translate("Société:");
@@ -259,7 +259,7 @@ namespace EditionsSpec.Bons
             ret += FHSize.Height + Styles.VConvSpace;
             
             double MagBlock;
-            if (( _bons.Params & TypeBonFlags.BON_SOCIETE ) == 0)
+            if (( _bons.Params & ParamMvtEdition.BON_SOCIETE ) == 0)
             {
                 MagBlock = HeaderBlocPut(Evaluate, FormatMag("mag1").ToUpper(), GetAddrBlock("mag1"), GetTelBlock("mag1"), PageBounds.Left, PageBounds.Top + ret, BlockSize);
             }

@@ -53,7 +53,7 @@ namespace EditionsSpec.Bons
             double ret = 0;
             String sTitle1, sTitle2;
 
-            if ((_bons.Params & TypeBonFlags.BON_SOCIETE) == 0)
+            if ((_bons.Params & ParamMvtEdition.BON_SOCIETE) == 0)
             {
                 sTitle1 = LoadPack.Translate("Magasin émetteur:");
                 sTitle2 = LoadPack.Translate("Magasin récepteur:");
@@ -84,7 +84,7 @@ namespace EditionsSpec.Bons
             ret += fSize.Height + fSize.Height / 4;
             
             double MagD, MagC;
-            if ((_bons.Params & TypeBonFlags.BON_SOCIETE) == 0)
+            if ((_bons.Params & ParamMvtEdition.BON_SOCIETE) == 0)
             {
                 MagD = HeaderBlocPut(Evaluate, FormatMag("magd"), GetAddrBlock("magd"), GetTelBlock("magd"), PageBounds.Left, PageBounds.Top + ret, BlockSize);
                 MagC = HeaderBlocPut(Evaluate, FormatMag("magc"), GetAddrBlock("magc"), GetTelBlock("magc"), PageBounds.Right - BlockSize, PageBounds.Top + ret, BlockSize);

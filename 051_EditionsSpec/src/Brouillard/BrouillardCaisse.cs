@@ -35,7 +35,7 @@ namespace EditionsSpec.Brouillard
         /// <summary>
         /// By default the report shows the ticket detail and the register pages.
         /// </summary>
-        private BrouillardOptions _BrouillardOptions = (BrouillardOptions.Brouillard | BrouillardOptions.Caisses);
+        private BrouillardOptions _BrouillardOptions = (BrouillardOptions.Details | BrouillardOptions.ZA4);
 
         #endregion
         //***************************************************************************
@@ -136,7 +136,7 @@ namespace EditionsSpec.Brouillard
             SQLSelectQuery query;
 
             //Détail du vendeur
-            if ((_BrouillardOptions & BrouillardOptions.DetailVendeur) > 0)
+            if ((_BrouillardOptions & BrouillardOptions.Vendeurs) > 0)
             {
                 query = new SQLSelectQuery((int)PK_Requetes.DetailVendeur);
                 query.AddSelectField("UPPER(e.date_vte)");
@@ -163,7 +163,7 @@ namespace EditionsSpec.Brouillard
             }
 
             //Détail des brouillards caissiers
-            if ((_BrouillardOptions & BrouillardOptions.Caisses) > 0)
+            if ((_BrouillardOptions & BrouillardOptions.ZA4) > 0)
             {
                 query = new SQLSelectQuery((int)PK_Requetes.NumeroBrouillards);
                 query.AddSelectField("UPPER(e.date_vte)");
@@ -180,7 +180,7 @@ namespace EditionsSpec.Brouillard
             }
 
             //Détail des brouillards
-            if ((_BrouillardOptions & BrouillardOptions.Brouillard) > 0)
+            if ((_BrouillardOptions & BrouillardOptions.Details) > 0)
             {
 
                 query = new SQLSelectQuery((int)PK_Requetes.InfoBrouillard);
@@ -254,7 +254,7 @@ namespace EditionsSpec.Brouillard
             }
 
             //Détail des caisses
-            if ((_BrouillardOptions & BrouillardOptions.DetailCaissier) > 0)
+            if ((_BrouillardOptions & BrouillardOptions.Comptable) > 0)
             {
                 query = new SQLSelectQuery((int)PK_Requetes.DocumentComptable1);
                 query.AddSelectField("UPPER(e.date_vte)");
@@ -458,9 +458,9 @@ namespace EditionsSpec.Brouillard
 
             // The Z-register totals are loaded before the main queries run, and only when the
             // Caisses option is set.
-            if ((_BrouillardOptions & BrouillardOptions.Caisses) > 0)
+            if ((_BrouillardOptions & BrouillardOptions.ZA4) > 0)
             {
-                dataset.Z = new ZCaisse(UserParams, RenderCulture, Filters, true, (_BrouillardOptions & BrouillardOptions.ZCaisse) > 0, (_BrouillardOptions & BrouillardOptions.CorrectionZCaisse) > 0);
+                dataset.Z = new ZCaisse(UserParams, RenderCulture, Filters, true, (_BrouillardOptions & BrouillardOptions.RemiseBanque) > 0, (_BrouillardOptions & BrouillardOptions.Bons) > 0);
                 dataset.Z.Load(BuildTraitment, SQLLink);
 
             }

@@ -7,6 +7,7 @@ using LoadResources;
 using Filters;
 using TemplateObjet;
 using DalvaFen;
+using static RepGestionBase.Utilitaire.TacheCron.CronArgsBrouillard;
 
 namespace EditionsSpec.Brouillard
 {
@@ -83,7 +84,7 @@ namespace EditionsSpec.Brouillard
         protected void LinearizeDetailComptable(PageResult pr, List<VReport.ReportDatas.DataSetLine> List, List<KeyValuePair<int, DetailsComptables>> Details)
         {
             // Store totals are only written when grouping the accounting by store is on.
-            if ((((BrouillardCaisse)this.Report).BrouillardOptions & BrouillardOptions.GroupComptableMagasin) == BrouillardOptions.GroupComptableMagasin)
+            if ((((BrouillardCaisse)this.Report).BrouillardOptions & BrouillardOptions.GroupCaisseOnComptable) == BrouillardOptions.GroupCaisseOnComptable)
             {
                 DetailsComptables Total = new DetailsComptables();
 
@@ -123,8 +124,8 @@ namespace EditionsSpec.Brouillard
             List<VReport.ReportDatas.DataSetLine> List = new List<VReport.ReportDatas.DataSetLine>();
             // Store grouping needs both options set; the pages then skip their own accounting
             // block (last argument) since it is written per store here.
-            bool TriParMagasin = (((BrouillardCaisse)this.Report).BrouillardOptions & BrouillardOptions.GroupByMagasin) == BrouillardOptions.GroupByMagasin &&
-                (((BrouillardCaisse)this.Report).BrouillardOptions & BrouillardOptions.GroupComptableMagasin) == BrouillardOptions.GroupComptableMagasin;
+            bool TriParMagasin = (((BrouillardCaisse)this.Report).BrouillardOptions & BrouillardOptions.GroupCaisseOnComptable) == BrouillardOptions.GroupCaisseOnComptable &&
+                (((BrouillardCaisse)this.Report).BrouillardOptions & BrouillardOptions.GroupCaisseOnComptable) == BrouillardOptions.GroupCaisseOnComptable;
             List<KeyValuePair<int, DetailsComptables>> GroupMagasin = new List<KeyValuePair<int, DetailsComptables>>();
             PageResult PRMagasin = null;
             // BrouillardDatas is sorted by key, so the pages of one day and store follow each

@@ -3,6 +3,7 @@ namespace EditionsSpec.Brouillard {
     using System.Collections.Generic;
     using VReport;
     using VReport.ReportDatas;
+    using static RepGestionBase.Utilitaire.TacheCron.CronArgsBrouillard;
     using System.Globalization;
     using TemplateObjet.API;
     using DalvaFen;
@@ -418,7 +419,7 @@ namespace EditionsSpec.Brouillard {
             }
 
             // The cast assumes Set.Report is a BrouillardCaisse.
-            if (addComptable && (((BrouillardCaisse)Set.Report).BrouillardOptions & BrouillardOptions.WithCodeComptable) == BrouillardOptions.WithCodeComptable)
+            if (addComptable && (((BrouillardCaisse)Set.Report).BrouillardOptions & BrouillardOptions.Comptable) == BrouillardOptions.Comptable)
                 LinearizeDetailComptable(Set, Lines, DocumentComptable);
         }
     }
