@@ -204,7 +204,7 @@ namespace GestionVteBis
 
         protected override void FormatQuery(RepGestionBase.Utilitaires.LiveQuery Query, string Args)
         {
-            Query.TypeRequete = LiveQuery.Queries.ListeStockReturn;
+            Query.TypeRequete = LiveQuery.Queries.StockCdeCritMod;
             Query.Args = new string[] { Args };
         }
 
