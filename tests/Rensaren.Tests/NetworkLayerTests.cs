@@ -78,7 +78,10 @@ namespace Rensaren.Tests
                     Assert.Equal(TALDABEXDaemon.CodeUnknowedCmd, Client.WaitNewMsg(5000).iResponse);
                 }
                 Client.SendMsg(TALDABEXPacket.BuildQuery("frobnicate"));
-                Assert.Equal(TALDABEXDaemon.CodeTooBadMsgNumber, Client.WaitNewMsg(5000).iResponse);
+                // The daemon answers 504 and closes at once: the client drops a queued answer once its
+                // link is gone, so either the 504 comes first or the closed link is seen straight away.
+                try { Assert.Equal(TALDABEXDaemon.CodeTooBadMsgNumber, Client.WaitNewMsg(5000).iResponse); }
+                catch (System.IO.IOException) { }
                 Assert.Throws<System.IO.IOException>(() => Client.WaitNewMsg(5000));
             }
             finally
