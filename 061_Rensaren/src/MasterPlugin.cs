@@ -158,36 +158,36 @@ namespace Rensaren
             // The trailing "|" separates the menu group from the item label.
             string cSysGroup = LoadResources.LoadPack.Translate("S&ystème") + "|";
 
-            VFormPluginEntry entryFen = new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Fenêtres actives"), "", typeof(FenetreActive), CSTRights.IgnoreRight);
+            VFormPluginEntry entryFen = new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Fenêtres actives"), "", typeof(FenetreActive), CSTRights.NoRightsNeeded);
             entryFen.EvCreationMenuItem += new EventHandler(FenetreActive.EvCreationMenuItem);
 
-            _MailPluginEntry = new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Ma messagerie"), "mail", typeof(IMailer.MsgReceiptBox), CSTRights.RightDebutagePlus);
+            _MailPluginEntry = new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Ma messagerie"), "mail", typeof(IMailer.MsgReceiptBox), CSTRights.Connected);
 
             // Array of 20 with 19 initialisers: the last slot stays null.
             PlugIns.PluginEntry[] entries = new PlugIns.PluginEntry[20] 
                 {
                     entryFen,
-                    new PluginMenuSeparator(cSysGroup, CSTRights.IgnoreRight),
+                    new PluginMenuSeparator(cSysGroup, CSTRights.NoRightsNeeded),
                     _MailPluginEntry,
-                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Mes tâches &automatisées..."), "", typeof(CronDesigner.UserCronTab), CSTRights.RightOwnTask,CSTRights.RightSystemTask),
-                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Changer mon mot de passe"), "", typeof(BaseSetup.Profils.ChangePassword), CSTRights.RightDebutagePlus),
-                    new PluginMenuSeparator("", cSysGroup, CSTRights.RightDebutagePlus),
-                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Paramétrages"), "", typeof(Parametrage.WinParams), CSTRights.RightDebutagePlus), 
-                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Schéma de la réplication"), "", typeof(VisualRepConf), new CSTRights[] {CSTRights.Administration_Rensaren, CSTRights.Configuration_Replication}), 
-                    new PluginMenuSeparator("", cSysGroup, CSTRights.Connecter_Utilisateurs),
-                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &groupes d'utilisateurs"),"",typeof(BaseSetup.ParamGroupeProfils),CSTRights.Administration_BaseTravail_GroupesUtilisateurs),
-                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &utilisateurs"), "", typeof(BaseSetup.ParamProfils), CSTRights.Connecter_Utilisateurs),
-                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &tâches automatisées..."), "", typeof(CronDesigner.GeneralCronTab), CSTRights.Connecter_Utilisateurs),  
-                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des listes système"), "", typeof(BaseSetup.Profils.ParamGroupeProfilsSystem), CSTRights.Connecter_Utilisateurs),  
-                    new PluginMenuSeparator("", cSysGroup, CSTRights.Operations_Rensaren_HorsConnexion),                                
-                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Journaux du système"),"journal_appli",typeof(LogApplicatif.ListeLog),CSTRights.Operations_Rensaren_HorsConnexion),
-                    new PluginMenuSeparator("", cSysGroup, CSTRights.RightDebutagePlus),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Mes tâches &automatisées..."), "", typeof(CronDesigner.UserCronTab), CSTRights.Admin_TacheCron_Write,CSTRights.Admin_TacheCron_Read),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Changer mon mot de passe"), "", typeof(BaseSetup.Profils.ChangePassword), CSTRights.Connected),
+                    new PluginMenuSeparator("", cSysGroup, CSTRights.Connected),
+                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Paramétrages"), "", typeof(Parametrage.WinParams), CSTRights.Connected), 
+                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Schéma de la réplication"), "", typeof(VisualRepConf), new CSTRights[] {CSTRights.Admin_ViewRep, CSTRights.Admin_ConfigRep}), 
+                    new PluginMenuSeparator("", cSysGroup, CSTRights.Admin_ChangeProfils),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &groupes d'utilisateurs"),"",typeof(BaseSetup.ParamGroupeProfils),CSTRights.GroupeDroits),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &utilisateurs"), "", typeof(BaseSetup.ParamProfils), CSTRights.Admin_ChangeProfils),
+                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &tâches automatisées..."), "", typeof(CronDesigner.GeneralCronTab), CSTRights.Admin_ChangeProfils),  
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des listes système"), "", typeof(BaseSetup.Profils.ParamGroupeProfilsSystem), CSTRights.Admin_ChangeProfils),  
+                    new PluginMenuSeparator("", cSysGroup, CSTRights.LogApplicatif_Read),                                
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Journaux du système"),"journal_appli",typeof(LogApplicatif.ListeLog),CSTRights.LogApplicatif_Read),
+                    new PluginMenuSeparator("", cSysGroup, CSTRights.Connected),
                     
                 	new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Se &connecter..."), typeof(ConnectionUtilisateur), false), 
-                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Se &déconnecter..."), typeof(DecoClass),false,CSTRights.RightDebutagePlus), 
+                    new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Se &déconnecter..."), typeof(DecoClass),false,CSTRights.Connected), 
                     new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Quitter"),typeof(QuitClass), false),
 
-                    new PluginWindowsAddonTab("BaseSetup.ParamProfilsModif", "vContainer", "-", typeof(CronDesigner.CronTabUserList), CSTRights.RightDebutagePlus )
+                    new PluginWindowsAddonTab("BaseSetup.ParamProfilsModif", "vContainer", "-", typeof(CronDesigner.CronTabUserList), CSTRights.Connected )
 
                 };
 
