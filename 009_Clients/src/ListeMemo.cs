@@ -77,7 +77,7 @@ namespace Clients
                 if(_First)vTextBox1.Lines = Memo.Split('\n');
                 // Runs after the type branches so that missing update rights override the ReadOnly
                 // = false set for edit screens.
-                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.SHOWZOOM_UPDATERECORD))
+                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Client_WriteMemo))
                     vTextBox1.ReadOnly = true;
 
                 // Once cleared, ReturnControl is allowed to write the text back.

@@ -39,54 +39,54 @@ namespace Clients
             // slot fill all 32, and any slot left unfilled would be returned as null.
             PluginEntry[] Ent = new PluginEntry[32];
             #region Extension de menu : Clients
-            Ent[0] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Fiche clients"), "clients", typeof(ListeClients), CSTRights.ModuleClients_Ecriture, CSTRights.ModuleClients_Lecture);
-            Ent[1] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Edition des factures"), "", typeof(Factures.Factures), CSTRights.ModuleClients_EditFactures);
-            Ent[2] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Balance clients"), "", typeof(BalanceClients), CSTRights.ModuleClients_BalanceClients);
+            Ent[0] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Fiche clients"), "clients", typeof(ListeClients), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
+            Ent[1] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Edition des factures"), "", typeof(Factures.Factures), CSTRights.Client_Factures);
+            Ent[2] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Balance clients"), "", typeof(BalanceClients), CSTRights.Client_Balance);
             #endregion
             #region Extensions d'onglet : Onglets de listes
             // Entries 3 to 10 add tabs to the customer list's "conteneurTabForm" container.
             // Entries 11 to 25 add the same kinds of tabs to the "vTabFormConteneur" container of
             // the customer and member records. A tab added to one group usually needs a matching
             // entry in the other.
-            Ent[3] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeMembres), CSTRights.Clients_Fiche_Ecriture, CSTRights.Clients_Fiche_Lecture);
+            Ent[3] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeMembres), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
             Ent[4] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeComptesAchats), CSTRights.Clients_Comptes_IncompletToutSession, CSTRights.Clients_Comptes_IncompletSessionEnCours);
-            Ent[5] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeCartes), CSTRights.Clients_Cartes_Lecture, CSTRights.Clients_Cartes_Ecriture);
-            Ent[6] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeCarteInterne), CSTRights.Clients_ChequeInterne_Lecture,CSTRights.Clients_ChequeInterne_Ecriture); 
-            Ent[7] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeMemo), CSTRights.Clients_Memo);
-            Ent[8] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeAdresses), CSTRights.Clients_Fiche_Ecriture, CSTRights.Clients_Fiche_Lecture);
-            Ent[9] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeBons), CSTRights.Clients_Bons_Ecriture, CSTRights.Clients_Bons_Lecture);
+            Ent[5] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeCartes), CSTRights.Client_ReadCarte, CSTRights.Client_WriteCarte);
+            Ent[6] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeCarteInterne), CSTRights.Params_ReadCartePaie,CSTRights.Params_WriteCartePaie); 
+            Ent[7] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeMemo), CSTRights.Client_ReadMemo);
+            Ent[8] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeAdresses), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
+            Ent[9] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeBons), CSTRights.Bons_Write, CSTRights.Bons_Read);
             Ent[10] = new PluginWindowsAddonTab(typeof(ListeClients).ToString(), "conteneurTabForm", "-", typeof(ListeFactures), CSTRights.Clients_Comptes_IncompletSessionEnCours);
             #endregion
             #region Extensions d'onglet : Onglets de fiches
             // The member record (MembreModif, from 19) gets no ListeMembres tab, unlike the
             // customer record.
-            Ent[11] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeMembres), CSTRights.Clients_Fiche_Ecriture, CSTRights.Clients_Fiche_Lecture);
+            Ent[11] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeMembres), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
             // This account tab lists more rights than the list-screen version at 44, including
             // write and internal access.
-            Ent[12] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeComptesAchats), CSTRights.Clients_Comptes_IncompletSessionEnCours, CSTRights.Clients_Comptes_IncompletToutSession, CSTRights.Clients_Comptes_Ecriture, CSTRights.Clients_Comptes_Accesinterne);
-            Ent[13] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCartes), CSTRights.Clients_Cartes_Lecture, CSTRights.Clients_Cartes_Ecriture);
-            Ent[14] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCarteInterne), CSTRights.Clients_ChequeInterne_Lecture,CSTRights.Clients_ChequeInterne_Ecriture); 
-            Ent[15] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeMemo), CSTRights.Clients_Memo);
-            Ent[16] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeAdresses), CSTRights.Clients_Fiche_Ecriture, CSTRights.Clients_Fiche_Lecture);
-            Ent[17] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeBons), CSTRights.Clients_Bons_Ecriture, CSTRights.Clients_Bons_Lecture);
+            Ent[12] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeComptesAchats), CSTRights.Clients_Comptes_IncompletSessionEnCours, CSTRights.Clients_Comptes_IncompletToutSession, CSTRights.Client_WriteCompte, CSTRights.Clients_Comptes_Accesinterne);
+            Ent[13] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCartes), CSTRights.Client_ReadCarte, CSTRights.Client_WriteCarte);
+            Ent[14] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCarteInterne), CSTRights.Params_ReadCartePaie,CSTRights.Params_WriteCartePaie); 
+            Ent[15] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeMemo), CSTRights.Client_ReadMemo);
+            Ent[16] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeAdresses), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
+            Ent[17] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeBons), CSTRights.Bons_Write, CSTRights.Bons_Read);
             Ent[18] = new PluginWindowsAddonTab(typeof(ClientsModif).ToString(), "vTabFormConteneur", "-", typeof(ListeFactures), CSTRights.Clients_Comptes_IncompletSessionEnCours);
             Ent[19] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeComptesAchats), CSTRights.Clients_Comptes_IncompletSessionEnCours, CSTRights.Clients_Comptes_IncompletToutSession);
-            Ent[20] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCartes), CSTRights.Clients_Cartes_Lecture, CSTRights.Clients_Cartes_Ecriture);
-            Ent[21] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCarteInterne), CSTRights.Clients_ChequeInterne_Lecture,CSTRights.Clients_ChequeInterne_Ecriture); 
-            Ent[22] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeMemo), CSTRights.Clients_Memo);
-            Ent[23] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeAdresses), CSTRights.Clients_Fiche_Ecriture, CSTRights.Clients_Fiche_Lecture);
-            Ent[24] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeBons), CSTRights.Clients_Bons_Ecriture, CSTRights.Clients_Bons_Lecture);
+            Ent[20] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCartes), CSTRights.Client_ReadCarte, CSTRights.Client_WriteCarte);
+            Ent[21] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeCarteInterne), CSTRights.Params_ReadCartePaie,CSTRights.Params_WriteCartePaie); 
+            Ent[22] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeMemo), CSTRights.Client_ReadMemo);
+            Ent[23] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeAdresses), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
+            Ent[24] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeBons), CSTRights.Bons_Write, CSTRights.Bons_Read);
             Ent[25] = new PluginWindowsAddonTab(typeof(MembreModif).ToString(), "vTabFormConteneur", "-", typeof(ListeFactures), CSTRights.Clients_Comptes_IncompletSessionEnCours);
             #endregion
             #region Extension de menu : Carte et cheque d'achat
             // The nested "|" puts these entries one level deeper, under the loyalty submenu.
-            Ent[26] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("F&idélisation|&Type des cartes"), "", typeof(Clients.Carte.ParamTypeCarte), CSTRights.Clients_ParamsType_Ecriture);
-            Ent[27] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("F&idélisation|&Chèques cadeaux en automatique"), "", typeof(Clients.Carte.ChAuto), CSTRights.Clients_ParamsCHACCount);
-            Ent[28] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("F&idélisation|&Liste des cartes"), "", typeof(AllCartes), CSTRights.Clients_Cartes_Lecture, CSTRights.Clients_Cartes_Ecriture);
+            Ent[26] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("F&idélisation|&Type des cartes"), "", typeof(Clients.Carte.ParamTypeCarte), CSTRights.Client_ParametrageCarte);
+            Ent[27] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("F&idélisation|&Chèques cadeaux en automatique"), "", typeof(Clients.Carte.ChAuto), CSTRights.Client_ChequeAuto);
+            Ent[28] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("F&idélisation|&Liste des cartes"), "", typeof(AllCartes), CSTRights.Client_ReadCarte, CSTRights.Client_WriteCarte);
             #endregion
             #region Extension de menu : Menu de selection
-            Ent[29] = new PluginSelectClient(LoadPack.Translate("Fiche clients"), typeof(ListeClients), CSTRights.ModuleClients_Ecriture, CSTRights.ModuleClients_Lecture);
-            Ent[30] = new PluginSelectClient(LoadPack.Translate("Modification massive des clients"), typeof(Clients.Masse.ModificationMassif), CSTRights.ModuleClients_Ecriture, CSTRights.ModuleClients_Lecture);
+            Ent[29] = new PluginSelectClient(LoadPack.Translate("Fiche clients"), typeof(ListeClients), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
+            Ent[30] = new PluginSelectClient(LoadPack.Translate("Modification massive des clients"), typeof(Clients.Masse.ModificationMassif), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
             #endregion
             #region Extension de menu : Lecteur de code-barres - Sélection Client
             // Uses the last slot rather than a fixed index, so the barcode-scan hook stays at the

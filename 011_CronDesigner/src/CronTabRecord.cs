@@ -159,7 +159,7 @@ namespace CronDesigner
             this.vRadioRegulier.Checked = true;
             // Only a super administrator can choose another owner. Other users always save jobs
             // under their own profile.
-            if (Replicateur.CurrentUser.ProfilToken != TokenKind.SuperAdministrator)
+            if (Replicateur.CurrentUser.ProfilToken != TokenKind.Central)
             {
                 this.vEditUtilisateur.Enabled = false;
             }

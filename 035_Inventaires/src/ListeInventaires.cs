@@ -103,7 +103,7 @@ namespace Inventaires
 
 			browse1.ApresConstructionListe += new EventBrowse(browse1_ApresConstructionListe);
 
-			if(!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Inv_ViewValue))
+			if(!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.PaFicheST))
 			{
 				browseColumnHeaderPStock.NonVisible = true;
 				browseColumnHeaderPInventorie.NonVisible = true;

@@ -2173,5 +2173,37 @@ namespace IOLicence
         [Description("Consultation des référenciers")]
         Ref_Read = 223,
         #endregion
+        #region Compléments
+        /// <summary>
+        /// Autorisation de changer les paramétrages propres à un utilisateur
+        /// </summary>
+        [Category("Administration\\Paramétrage")]
+        [Description("Pouvoir changer les paramétrages d'un utilisateur")]
+        PARAMS_EDIT_USER = 340,
+        /// <summary>
+        /// Autorisation de gérer les filtres et de travailler sur les listes ou filtres de modèles et de clients
+        /// </summary>
+        [Category("Analyses")]
+        [Description("Gestion des filtres et travaux sur listes ou filtres")]
+        ChangeZooms = 341,
+        /// <summary>
+        /// Autorisation de consulter les comptes et achats clients de la session en cours
+        /// </summary>
+        [Category("Fichier client")]
+        [Description("Consultation des comptes et achats clients de la session en cours")]
+        Clients_Comptes_IncompletSessionEnCours = 342,
+        /// <summary>
+        /// Autorisation de consulter les comptes et achats clients de toutes les sessions
+        /// </summary>
+        [Category("Fichier client")]
+        [Description("Consultation des comptes et achats clients de toutes les sessions")]
+        Clients_Comptes_IncompletToutSession = 343,
+        /// <summary>
+        /// Autorisation d'accéder aux comptes internes des clients
+        /// </summary>
+        [Category("Fichier client")]
+        [Description("Accès aux comptes internes des clients")]
+        Clients_Comptes_Accesinterne = 344,
+        #endregion
     }
 }

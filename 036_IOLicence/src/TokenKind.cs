@@ -25,5 +25,9 @@ namespace IOLicence
         Negoce,
         [Description("Sans synchronisation")]
         NoSync,
+        [Description("Service de réplication")]
+        SERVICE,
+        [Description("Platine")]
+        PLATINE,
     }
 }

@@ -383,7 +383,7 @@ namespace Parametrage
 					// For XML locations the right is granted either by PARAMS_EDIT_HOST or by the
 					// current user not carrying the LOCAL_SUPERVISEUR property; the other
 					// locations check one right at the end.
-					return SGBDM.Replicateur.CurrentRights.ContainsAll( IOLicence.CSTRights.Admin_ParamChange_Bdd ) || (SGBDM.Replicateur.CurrentUser.Properties & IOLicence.CSTLocalUserProperties.LOCAL_SUPERVISEUR) == 0;
+					return SGBDM.Replicateur.CurrentRights.ContainsAll( IOLicence.CSTRights.Admin_ParamChange_Bdd ) || (SGBDM.Replicateur.CurrentUser.Properties & RepClient.RepMessaging.RepProfilAttribute.LocalProfil) == 0;
 				default:
 					return true;
 

@@ -29,13 +29,13 @@ namespace piu_Pririfen
 
 			PluginEntry[] vEntries = new PluginEntry[] {
 				new PluginCronTache(LoadResources.LoadPack.Translate("Pririfen exportation"), typeof(TachePririfen), "Pririfen.ArgsPririfen, Pririfen", LoadResources.LoadPack.Translate("Import - Export"),
-				    CSTRights.CSTIE.Administrateur, CSTRights.CSTIE.Exportation),
+				    CSTRights.DataExport),
 				
 				new PluginCronTache(LoadResources.LoadPack.Translate("Pririfen importation client"), typeof(TachePririfenClient), "Pririfen.ArgsPririfenClient, Pririfen", LoadResources.LoadPack.Translate("Import - Export"),
-				    CSTRights.CSTIE.Administrateur, CSTRights.CSTIE.Exportation),
+				    CSTRights.DataExport),
 				
 				new PluginCronTache(LoadResources.LoadPack.Translate("Importation Vente JL"), typeof(TacheVte), "Pririfen.ArgsVte, Pririfen", LoadResources.LoadPack.Translate("Import - Export"),
-				    CSTRights.CSTIE.Administrateur, CSTRights.CSTIE.Exportation)
+				    CSTRights.DataExport)
 			};
 
 			return vEntries;

@@ -31,7 +31,7 @@ namespace valsaNo
                 typeof(TacheCompta),
                 "ECompta.ComptaOptions, ECompta",
                 LoadPack.Translate("Import - Export"),
-                CSTRights.ACT_Menu_Comptabilite),
+                CSTRights.DataExport),
 };
 		}
 	}   

@@ -292,15 +292,15 @@ namespace SaisieCodeBarres
             if (_BrowseSelected == null)
                 _BrowseSelected = browseInv;
             // Tester la licence et supprimer les form non autorisée
-            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.BARRES_INVENTAIRE))
+            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.SaisieParCodeBarre_Inventaire))
                 vTabSaisie.TabPages.Remove(vTabPageInv);
-            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.BARRES_PRIX))
+            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.SaisieParCodeBarre_ChangementPrix))
             vTabSaisie.TabPages.Remove(vTabPageChg);
-            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.BARRES_RECEPTION))
+            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.SaisieParCodeBarre_Reception))
                 vTabSaisie.TabPages.Remove(vTabPageRec);
-            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.BARRES_RETOUR))
+            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.SaisieParCodeBarre_RetourFournisseur))
                 vTabSaisie.TabPages.Remove(vTabPageRet);
-            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.BARRES_TRANSFERT))
+            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAtLeastOne(CSTRights.SaisieParCodeBarre_Transfert))
                 vTabSaisie.TabPages.Remove(vTabPageTra);
             }
             finally

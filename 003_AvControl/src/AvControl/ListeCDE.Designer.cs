@@ -72,7 +72,7 @@ namespace AvControl
             Browse.AutoFormat.ForceFormat(this.bColumnCdePvTheo, FormatHeaderType.Prix, "m");
             this.browseCde.CurrentFilter.AddImpossibleExtraction(new string[] { "collection" });
             IOLicence.Rights rt = LienSGBDM.SGBDM.Replicateur.CurrentRights;
-            if (!rt.ContainsAll(IOLicence.CSTRights.CST_IF_MULTIDEVISE))
+            if (!rt.ContainsAll(IOLicence.CSTRights.PaFicheST))
             {
                 this.bColumnCdePa.NonVisible = true;
                 this.bColumnCdePaRest.NonVisible = true;

@@ -439,7 +439,7 @@ namespace ImpressionDirect.SaisieBar
 
 						// The purchase amount is shown only when it is non-zero and the user holds
 						// the split HT/TTC right. A zero amount leaves the column blank.
-						if(montantht != 0 && _Params.UserRights.ContainsAll(CSTRights.Stock_Rayon_Reception_Separer_HT_TTC))
+						if(montantht != 0 && _Params.UserRights.ContainsAll(CSTRights.PaFicheST))
 							montantdisplayht = FormatMonnaie(montantht);
 						else
 							montantdisplayht = "";
