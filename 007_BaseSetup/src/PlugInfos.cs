@@ -117,13 +117,13 @@ namespace BaseSetup
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Sociétés"),                   "", typeof(ParamSocietes), (CSTRights)Droits.ENTITES_ListeSociete,                 (CSTRights)Droits.ENTITES_FicheSociete),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Magasins"),                   "", typeof(ParamMagasins), (CSTRights)Droits.ENTITES_ListeMagasin,                 (CSTRights)Droits.ENTITES_FicheMagasin),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Groupes de magasins"),        "", typeof(ParamGroupesMagasins), (CSTRights)Droits.ENTITES_LISTE_GROUPES_MAGASINS, (CSTRights)Droits.ENTITES_LISTE_GROUPES_MAGASINS),
-              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.Nothing),
+              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Fournisseurs"),               "", typeof(ParamFournisseurs), (CSTRights)Droits.ENTITES_ListeFournisseur,         (CSTRights)Droits.ENTITES_FicheFournisseur),
-              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.Nothing),
+              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("Contacts des &fournisseurs"),  "", typeof(ParamContactFourn), (CSTRights)Droits.ENTITES_ListeContactFournisseur, (CSTRights)Droits.ENTITES_FicheContactFournisseur),
-              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.Nothing),
+              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Vendeurs"),                   "", typeof(ParamVendeurs), (CSTRights)Droits.ENTITES_ListeVendeur,                 (CSTRights)Droits.ENTITES_FicheVendeur),
-              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.Nothing),
+              new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Banque"),                     "", typeof(ParamBanque), (CSTRights)Droits.BASEREG_ListeBanque,               (CSTRights)Droits.BASEREG_FicheBanque),
               new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Comptes Bancaires"),          "", typeof(ParamCompteBanque), (CSTRights)Droits.BASEREG_ListeCompteBancaire, (CSTRights)Droits.BASEREG_FicheCompteBancaire),
               
@@ -151,19 +151,19 @@ namespace BaseSetup
               catNiv[10],
               catNiv[11],
               
-              new PluginMenuSeparator        ("", sMasterName, CSTRights.Nothing),
+              new PluginMenuSeparator        ("", sMasterName, CSTRights.NoRightsNeeded),
               new VFormPluginEntry("", sMasterName            + LoadResources.LoadPack.Translate("&Etiquettes"),                 "", typeof(ParamEtiquettes),       (CSTRights)Droits.DIV_ListeEtiquette,                 (CSTRights)Droits.DIV_FicheEtiquette),
               new VFormPluginEntry("", sMasterName            + LoadResources.LoadPack.Translate("&Tickets"),                    "", typeof(TicketDesigner),                         (CSTRights)Droits.DIV_ListeEtiquette,                 (CSTRights)Droits.DIV_FicheEtiquette),
-              new PluginMenuSeparator        ("", sMasterName, CSTRights.Nothing),
+              new PluginMenuSeparator        ("", sMasterName, CSTRights.NoRightsNeeded),
               // Onglets des Fournisseurs
-              new PluginWindowsAddonTab      (typeof(ParamFournisseursModif).ToString(),"vTabFormConteneur", "-", typeof(GestionContacts), 	CSTRights.Nothing ),
-              new PluginWindowsAddonTab      (typeof(ParamFournisseursModif).ToString(),"vTabFormConteneur", "-", typeof(GestionMarques), 		CSTRights.Nothing ),
+              new PluginWindowsAddonTab      (typeof(ParamFournisseursModif).ToString(),"vTabFormConteneur", "-", typeof(GestionContacts), 	CSTRights.NoRightsNeeded ),
+              new PluginWindowsAddonTab      (typeof(ParamFournisseursModif).ToString(),"vTabFormConteneur", "-", typeof(GestionMarques), 		CSTRights.NoRightsNeeded ),
               // Onglets du profil
-              new PluginWindowsAddonTab      (typeof(ParamProfilsModif).ToString(),"vContainer", "-", typeof(BaseSetup.Profils.VTabPageGroupes), 											CSTRights.Nothing ),
-              new PluginWindowsAddonTab      (typeof(ParamProfilsModif).ToString(),"vContainer", "-", typeof(BaseSetup.Profils.VTabPageListesDiffusion), 								CSTRights.Nothing ),
+              new PluginWindowsAddonTab      (typeof(ParamProfilsModif).ToString(),"vContainer", "-", typeof(BaseSetup.Profils.VTabPageGroupes), 											CSTRights.NoRightsNeeded ),
+              new PluginWindowsAddonTab      (typeof(ParamProfilsModif).ToString(),"vContainer", "-", typeof(BaseSetup.Profils.VTabPageListesDiffusion), 								CSTRights.NoRightsNeeded ),
               // Onglets des Marques
-              new PluginWindowsAddonTab      (typeof(ParamMarquesModif).ToString(),"vTabFormConteneur", "-", typeof(GestionContacts), 	            CSTRights.Nothing ),
-              new PluginWindowsAddonTab      (typeof(ParamMarquesModif).ToString(),"vTabFormConteneur", "-", typeof(GestionFournisseurs),   	CSTRights.Nothing )
+              new PluginWindowsAddonTab      (typeof(ParamMarquesModif).ToString(),"vTabFormConteneur", "-", typeof(GestionContacts), 	            CSTRights.NoRightsNeeded ),
+              new PluginWindowsAddonTab      (typeof(ParamMarquesModif).ToString(),"vTabFormConteneur", "-", typeof(GestionFournisseurs),   	CSTRights.NoRightsNeeded )
             };
             
             // Entries are returned in declaration order, and that order sets the position of items

@@ -771,7 +771,7 @@ namespace Clients
             this.browseComptes.Location = new Point(0, 28);
             this.browseComptes.Metro = false;
             this.browseComptes.Name = "browseComptes";
-            this.browseComptes.Rights = IOLicence.CSTRights.ComptesClient;
+            this.browseComptes.Rights = IOLicence.CSTRights.Client_ReadCompte;
             this.browseComptes.SelectNiveauTree = 0;
             this.browseComptes.Size = new Size(336, 167);
             this.browseComptes.SqlAddColSelect = "m.no_membre, m.nom, m.prenom, c.no_modreg";
@@ -866,7 +866,7 @@ namespace Clients
             this.browseAchats.Location = new Point(3, 28);
             this.browseAchats.Metro = false;
             this.browseAchats.Name = "browseAchats";
-            this.browseAchats.Rights = IOLicence.CSTRights.AchatsClient;
+            this.browseAchats.Rights = IOLicence.CSTRights.Client_ReadAchats;
             this.browseAchats.SelectNiveauTree = 0;
             this.browseAchats.Size = new Size(354, 197);
             this.browseAchats.SqlAddColSelect = "mem.no_membre, mem.nom, mem.prenom, a.no_detvte, mod.no_critmod";
@@ -1188,7 +1188,7 @@ namespace Clients
             this.browseComptesDist.Location = new Point(0, 28);
             this.browseComptesDist.Metro = false;
             this.browseComptesDist.Name = "browseComptesDist";
-            this.browseComptesDist.Rights = IOLicence.CSTRights.ComptesClient;
+            this.browseComptesDist.Rights = IOLicence.CSTRights.Client_ReadCompte;
             this.browseComptesDist.SelectNiveauTree = 0;
             this.browseComptesDist.Size = new Size(336, 167);
             this.browseComptesDist.TabIndex = 1;
@@ -1260,7 +1260,7 @@ namespace Clients
             this.browseAchatsDist.Location = new Point(3, 28);
             this.browseAchatsDist.Metro = false;
             this.browseAchatsDist.Name = "browseAchatsDist";
-            this.browseAchatsDist.Rights = IOLicence.CSTRights.AchatsClient;
+            this.browseAchatsDist.Rights = IOLicence.CSTRights.Client_ReadAchats;
             this.browseAchatsDist.SelectNiveauTree = 0;
             this.browseAchatsDist.Size = new Size(354, 197);
             this.browseAchatsDist.TabIndex = 1;

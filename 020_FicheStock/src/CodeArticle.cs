@@ -175,7 +175,7 @@ namespace FicheStock
 
                 // Without the right to see purchase prices, the purchase columns and the secondary
                 // sale prices B to F are hidden as well.
-                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(new CSTRights[] { CSTRights.ShowPrixAchat }))
+                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(new CSTRights[] { CSTRights.PaFicheST }))
                 {
                     bPA.NonVisible = true;
                     bPAMP.NonVisible = true;
@@ -457,8 +457,8 @@ namespace FicheStock
             {
                 // Without the label right, printing goes through an authorization prompt.
                 // _AutorisationEffectuee opens the editor only once access is granted.
-                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(new CSTRights[] {CSTRights.PrevEtiquettes}))
-                    VBVerrou.Autorisation(CSTRights.PrevEtiquettes, this.FindForm(), new MessageLog.MsgLogin(), _AutorisationEffectuee, new object[0]);
+                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(new CSTRights[] {CSTRights.AllowEtiquette}))
+                    VBVerrou.Autorisation(CSTRights.AllowEtiquette, this.FindForm(), new MessageLog.MsgLogin(), _AutorisationEffectuee, new object[0]);
                 else
                     DisplayEditEtiquettes();
             }
@@ -486,7 +486,7 @@ namespace FicheStock
             {
                 // The currency columns follow the same purchase-price right as the main purchase
                 // columns, even when the user ticks the box.
-                if (SGBDM.Replicateur.CurrentRights.ContainsAll(new CSTRights[] { CSTRights.ShowPrixAchat }))
+                if (SGBDM.Replicateur.CurrentRights.ContainsAll(new CSTRights[] { CSTRights.PaFicheST }))
                 {
                     // en affichage tous les prix
                     bPa2.NonVisible = false;

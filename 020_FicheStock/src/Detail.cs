@@ -126,7 +126,7 @@ namespace FicheStock
                 if (!_AllMag) _No_Magasin = InpMag.Choix;
 
                 // Licence
-                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.PXAchatUnitaire))
+                if (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.PaFicheST))
                 {
                     bPa.NonVisible = true;
                     bPamp.NonVisible = true;

@@ -221,7 +221,7 @@ ORDER BY lt.ordre");
 
                 // Read once per result set; decides both whether value lines exist and whether
                 // their cells are filled, so both uses must stay in step.
-                bool DisplayValuesDeep = SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.DISPLAY_INVENTORY_PRICE_BYMODEL);
+                bool DisplayValuesDeep = SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.PaFicheST);
                 while (SqlDataResult.DataReader.Read())
                 {
                     Reader.CancelCheck();

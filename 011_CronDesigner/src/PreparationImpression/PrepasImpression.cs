@@ -74,7 +74,7 @@ namespace CronDesigner.PreparationImpression
             else
                 _Rights = true;
 
-            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.PrepaImpression_Imprimer))
+            if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.PrepaImpression_Impression))
             {
                 vButtonImprimer.Enabled = false;
             }
