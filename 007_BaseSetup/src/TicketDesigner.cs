@@ -801,7 +801,7 @@ namespace BaseSetup
                     ManagedReports.Elements.EMElement element = this._PossibleElements[field.Position][field.FieldUID];
                     EMEditionColumn column = new EMEditionColumn(field.FieldUID);
                     column.Relevance = DataRelevance.ValueAfterAgregat;
-                    column.Agregate = VReportAgregatMode.None;
+                    column.Agregate = VReportAgregatMode.Invariant;
                     column.UID_LibRetriever = field.FieldUIDLibs;
                     column.LibFormat = field.LibFormat;
                     column.TTransform = field.TextTransformation;

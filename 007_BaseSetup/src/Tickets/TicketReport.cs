@@ -157,7 +157,7 @@ namespace BaseSetup.Tickets
             NoDetvteElement.SQLField = new EMSQLField();
             NoDetvteElement.SQLField.SQLField = "detvte.no_detvte";
             NoDetvteElement.UID = "{NO_DETVTE}";
-            NoDetvteElement.Type = ElementFieldType.Num;
+            NoDetvteElement.Type = ElementFieldType.Reference;
             this.EMCollection.Add(NoDetvteElement);
             // The detail number column is always first and marked irrelevant; it backs the single
             // grouping level, so each detail row is one group.

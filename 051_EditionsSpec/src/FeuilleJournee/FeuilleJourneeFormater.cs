@@ -178,7 +178,7 @@ namespace EditionsSpec.FeuilleJournee
             // 0.64, then 0.576.
             VConvSize *= 0.8;
             
-            PdfSharp.Drawing.XFont IDJourneFont = Styles.FontCollection.Get(ExtraTitleStyle.FontModifier.MergeWith(new PFontModifier(size_factor: VConvSize, style_modifier: PdfSharp.Drawing.XFontStyleEx.Bold)).GetPFont(Styles.TitleFont));
+            PdfSharp.Drawing.XFont IDJourneFont = Styles.FontCollection.Get(ExtraTitleStyle.FontModifier.MergeWith(new PFontModifier(VConvSize, PdfSharp.Drawing.XFontStyleEx.Bold)).GetPFont(Styles.TitleFont));
             string Etablissement;
 
             if (_CurrentJournee.Magasin != null)
@@ -190,14 +190,14 @@ namespace EditionsSpec.FeuilleJournee
             }
 
             VConvSize *= 0.8;
-            IDJourneFont = Styles.FontCollection.Get(ExtraTitleStyle.FontModifier.MergeWith(new PFontModifier(size_factor: VConvSize, style_modifier: PdfSharp.Drawing.XFontStyleEx.Bold)).GetPFont(Styles.TitleFont));
+            IDJourneFont = Styles.FontCollection.Get(ExtraTitleStyle.FontModifier.MergeWith(new PFontModifier(VConvSize, PdfSharp.Drawing.XFontStyleEx.Bold)).GetPFont(Styles.TitleFont));
             Etablissement = LoadResources.LoadPack.StringLangFormat(RenderCulture, "{0}, caisse {1}", _CurrentJournee.Date.ToString("D", RenderCulture), _CurrentJournee.NoCaisse);
             ExtraTitleSize = Renderer.MeasureString(Etablissement, IDJourneFont);
             if (!Evaluate) AdvancedDrawString(Styles, Renderer, Etablissement, IDJourneFont, ExtraTitleStyle.BrushForeground, new PdfSharp.Drawing.XRect(PageBounds.Left, Position, PageBounds.Width, ExtraTitleSize.Height), _FormatNormal);
             Position += ExtraTitleSize.Height;
 
             VConvSize *= 0.9;
-            IDJourneFont = Styles.FontCollection.Get(ExtraTitleStyle.FontModifier.MergeWith(new PFontModifier(size_factor: VConvSize, style_modifier: PdfSharp.Drawing.XFontStyleEx.Bold)).GetPFont(Styles.TitleFont));
+            IDJourneFont = Styles.FontCollection.Get(ExtraTitleStyle.FontModifier.MergeWith(new PFontModifier(VConvSize, PdfSharp.Drawing.XFontStyleEx.Bold)).GetPFont(Styles.TitleFont));
 
             if (_CurrentJournee.Magasin != null)
             {

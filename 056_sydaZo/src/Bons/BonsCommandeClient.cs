@@ -143,7 +143,7 @@ namespace sydaZo.Bons
       Level = new VReport.Configuration.LevelParameter();
       Level.UID = "{NO_BON}";
       Level.Order = Order++;
-      Level.Type = VReport.Constantes.ElementFieldType.eInt32;
+      Level.Type = VReport.Constantes.ElementFieldType.CodeBon;
       Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Bon");
       Level.ProvideTotal = true;
       this.LevelsDesc.Add(Level);
@@ -151,7 +151,7 @@ namespace sydaZo.Bons
       Level = new VReport.Configuration.LevelParameter();
       Level.UID = "{NOCRITMOD}";
       Level.Order = Order++;
-      Level.Type = VReport.Constantes.ElementFieldType.eString;
+      Level.Type = VReport.Constantes.ElementFieldType.Texte;
       Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Produit");
       Level.ProvideTotal = false;
       this.LevelsDesc.Add(Level);
@@ -159,7 +159,7 @@ namespace sydaZo.Bons
       Level = new VReport.Configuration.LevelParameter();
       Level.UID = "{TAILLE}";
       Level.Order = Order++;
-      Level.Type = VReport.Constantes.ElementFieldType.eString;
+      Level.Type = VReport.Constantes.ElementFieldType.Texte;
       Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Article");
       Level.ProvideTotal = true;
       this.LevelsDesc.Add(Level);
@@ -168,7 +168,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{PHOTO}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eImage, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Photo");
@@ -177,7 +177,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{CODE_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eString, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Référence");
@@ -188,7 +188,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{DESC_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eUniCode, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Description");
@@ -212,7 +212,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{TAILLE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eString, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
@@ -222,7 +222,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eDouble, VReport.Constantes.VReportAgregatMode.eSum);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Quantity, VReport.Constantes.VReportAgregatMode.Sum);
       Column.Order = Order++;
       Column.ClearZeros = true;
       // Gross ordered quantity; the cancelled part is shown in the next column, not subtracted
@@ -233,7 +233,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eDouble, VReport.Constantes.VReportAgregatMode.eSum);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Quantity, VReport.Constantes.VReportAgregatMode.Sum);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Qté. annulée");
@@ -242,7 +242,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eMoney, VReport.Constantes.VReportAgregatMode.eSum);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Sum);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "P.V.U. TTC");
@@ -251,7 +251,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eMoney, VReport.Constantes.VReportAgregatMode.eSum);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Money, VReport.Constantes.VReportAgregatMode.Sum);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "P.V. total");

@@ -152,7 +152,7 @@ namespace sydaZo.Bons
             L = new LevelParameter();
             L.UID = "{NO_BON}";
             L.Order = pos++;
-            L.Type = ElementFieldType.Code;
+            L.Type = ElementFieldType.CodeBon;
             L.Title[Culture] = LoadPack.Translate(Culture, "Bon");
             // The parcel level total supplies the TOTAUX DU BON line drawn at the end of each
             // note.
@@ -162,7 +162,7 @@ namespace sydaZo.Bons
             L = new LevelParameter();
             L.UID = "{NOCRITMOD}";
             L.Order = pos++;
-            L.Type = ElementFieldType.String;
+            L.Type = ElementFieldType.Texte;
             L.Title[Culture] = LoadPack.Translate(Culture, "Produit");
             L.ProvideTotal = false;
             LevelsDesc.Add(L);
@@ -171,7 +171,7 @@ namespace sydaZo.Bons
             L = new LevelParameter();
             L.UID = "{NOLIGNE}";
             L.Order = pos++;
-            L.Type = ElementFieldType.String;
+            L.Type = ElementFieldType.Texte;
             L.Title[Culture] = LoadPack.Translate(Culture, "Article");
             L.ProvideTotal = true;
             LevelsDesc.Add(L);
@@ -181,7 +181,7 @@ namespace sydaZo.Bons
             // construct the main description column
             C = new ColumnParameter();
             C.UID = "{CODE_MODELE}";
-            C.CreateNoFormulaColumns(ElementFieldType.String, VReportAgregatMode.Groupable);
+            C.CreateNoFormulaColumns(ElementFieldType.Texte, VReportAgregatMode.Invariant);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "Référence");
             C.TextTransformation = TextTransformations.Upper;
@@ -191,7 +191,7 @@ namespace sydaZo.Bons
 
             C = new ColumnParameter();
             C.UID = "{DESC_MODELE}";
-            C.CreateNoFormulaColumns(ElementFieldType.String, VReportAgregatMode.Groupable);
+            C.CreateNoFormulaColumns(ElementFieldType.Texte, VReportAgregatMode.Invariant);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "Description");
             C.TextTransformation = TextTransformations.MixedByWords;
@@ -204,7 +204,7 @@ namespace sydaZo.Bons
             // construct the size column
             C = new ColumnParameter();
             C.UID = "{TAILLE}";
-            C.CreateNoFormulaColumns(ElementFieldType.String, VReportAgregatMode.Groupable);
+            C.CreateNoFormulaColumns(ElementFieldType.Texte, VReportAgregatMode.Invariant);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "Taille");
             C.TextTransformation = TextTransformations.Upper;
@@ -216,7 +216,7 @@ namespace sydaZo.Bons
             C = new ColumnParameter();
             // Delivered quantities sum into the parcel and article totals; the unit price below is
             // Groupable, so it is not summed.
-            C.CreateNoFormulaColumns(ElementFieldType.Number, VReportAgregatMode.Sum);
+            C.CreateNoFormulaColumns(ElementFieldType.Quantity, VReportAgregatMode.Sum);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "Qté Livrée.");
 
@@ -227,7 +227,7 @@ namespace sydaZo.Bons
 
             // column for quantity left to deliver
             C = new ColumnParameter();
-            C.CreateNoFormulaColumns(ElementFieldType.Number, VReportAgregatMode.Sum);
+            C.CreateNoFormulaColumns(ElementFieldType.Quantity, VReportAgregatMode.Sum);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "Reste à Livrer");
 
@@ -238,7 +238,7 @@ namespace sydaZo.Bons
 
             // Column For PU TTC
             C = new ColumnParameter();
-            C.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Groupable);
+            C.CreateNoFormulaColumns(ElementFieldType.Money, VReportAgregatMode.Invariant);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "P.V.U. TTC");
 

@@ -146,7 +146,7 @@ namespace sydaZo.Bons
       Level = new VReport.Configuration.LevelParameter();
       Level.UID = "{NO_BON}";
       Level.Order = Order++;
-      Level.Type = VReport.Constantes.ElementFieldType.eInt32;
+      Level.Type = VReport.Constantes.ElementFieldType.CodeBon;
       Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Bon");
       Level.ProvideTotal = true;
       this.LevelsDesc.Add(Level);
@@ -154,7 +154,7 @@ namespace sydaZo.Bons
       Level = new VReport.Configuration.LevelParameter();
       Level.UID = "{NOCRITMOD}";
       Level.Order = Order++;
-      Level.Type = VReport.Constantes.ElementFieldType.eString;
+      Level.Type = VReport.Constantes.ElementFieldType.Texte;
       Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Produit");
       Level.ProvideTotal = false;
       this.LevelsDesc.Add(Level);
@@ -162,7 +162,7 @@ namespace sydaZo.Bons
       Level = new VReport.Configuration.LevelParameter();
       Level.UID = "{TAILLE}";
       Level.Order = Order++;
-      Level.Type = VReport.Constantes.ElementFieldType.eString;
+      Level.Type = VReport.Constantes.ElementFieldType.Texte;
       Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Article");
       Level.ProvideTotal = true;
       this.LevelsDesc.Add(Level);
@@ -171,7 +171,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{PHOTO}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eImage, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Photo");
@@ -180,7 +180,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{CODE_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eString, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Référence");
@@ -191,7 +191,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{DESC_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eUniCode, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Description");
@@ -216,7 +216,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{TAILLE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eString, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
@@ -226,7 +226,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eDouble, VReport.Constantes.VReportAgregatMode.eSum);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Quantity, VReport.Constantes.VReportAgregatMode.Sum);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Qté. à préparer");
@@ -235,7 +235,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.eString, VReport.Constantes.VReportAgregatMode.eFirst);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "-");

@@ -60,7 +60,7 @@ namespace VReport.Configuration
 		/// Constructeur
 		/// </summary>
 		/// <param name="SortDescriptors"></param>
-		public DataSetSorter(Descriptor[] SortDescriptors)
+		public DataSetSorter(params Descriptor[] SortDescriptors)
 		{
 			ToSort.AddRange(SortDescriptors);
 		} 

@@ -196,7 +196,11 @@ namespace VReport.Constantes
         // La ligne de total général n'entre pas dans la mesure des plus grandes valeurs
         LevelsOnlyInHierarchicView = 0x200000,
         // Pas de colonne de total général
-        DoNotHaveGlobalTotalColumn = 0x400000
+        DoNotHaveGlobalTotalColumn = 0x400000,
+        // Affichage des totaux et des sous-totaux de niveaux, décimales étendues (rapports de gueltes)
+        AfficheTotal = 0x800000,
+        AfficheSousTotaux = 0x1000000,
+        ExtendedDouble = 0x2000000
     };
 
     /// <summary>
@@ -363,6 +367,8 @@ namespace VReport.Constantes
         [Description("Par jour")]
         YearMonthDay = 9,
         [Description("Par heure")]
-        Hour = 10
+        Hour = 10,
+        [Description("Première valeur")]
+        First = 11
     }
 }
