@@ -242,12 +242,20 @@ namespace TemplateRecord
 		/// </summary>
 		public virtual VForm CreateRecordWindow(Form Parent)
 		{
-			RecordStdObjectContainer window = new RecordStdObjectContainer(this);
+			RecordObjectContainer window = GetNewRecordWindow();
 			window.Owner = Parent;
 			window.Shown += new EventHandler(Window_Shown);
 			window.FormClosing += new FormClosingEventHandler(Window_FormClosing);
 			_Window = window;
 			return window;
+		}
+
+		/// <summary>
+		/// Fenêtre neuve qui contiendra la fiche ; la fenêtre standard par défaut
+		/// </summary>
+		public virtual RecordObjectContainer GetNewRecordWindow()
+		{
+			return new RecordStdObjectContainer(this);
 		}
 
 		void Window_Shown(object sender, EventArgs e)

@@ -246,7 +246,7 @@ namespace MReportDesigner.Manager
             sb.Append(StringSQL.LangTransformField(LoadPack.CurrentCulture, "libelle"));
             Queries = new SQLQuery[]
 				{
-					new SQLQuery(SQLGeneriqueQuery.SELECT,sb.ToString(),
+					new SQLQuery(0,sb.ToString(),
 						 LoadPack.Translate("Chargement de la liste des analyses"),
 						 LoadPack.Translate("Le programme recherche les analyses installées sur votre système, et vos analyses personnelles...") )
 				};
@@ -257,10 +257,10 @@ namespace MReportDesigner.Manager
             bool licenseAutorisationCreation = SGBDM.Replicateur.CurrentLicence.HaveOption(IOLicence.IOLicenceOptions.CreationAnalyseLogicielle);
             // The "new analysis" entry needs the design right, the licence option and
             // CanCreate(true), all read when LoadAnalyses runs.
-            if (CurrentRights.ContainsAll(IOLicence.CSTRights.ReportDesigner_ModifDef) && licenseAutorisationCreation!=false && _CanCreate)
+            if (CurrentRights.ContainsAll(IOLicence.CSTRights.ManagedReport_Manage) && licenseAutorisationCreation!=false && _CanCreate)
 			{
 				Items.Add(new Edition("", "EditionType48", "new", LoadPack.Translate("Nouvelle analyse"),
-					CurrentRights.ContainsAll(IOLicence.CSTRights.ReportDesigner_ModifDef) && licenseAutorisationCreation == true, "", EMEditionOptions.Original));
+					CurrentRights.ContainsAll(IOLicence.CSTRights.ManagedReport_Manage) && licenseAutorisationCreation == true, "", EMEditionOptions.Original));
             }
 
             Traitment Trait = new Traitment(LoadPack.Translate("Chargement des analyses..."));
