@@ -3,7 +3,6 @@ using ManagedReports;
 using VReport;
 using ManagedReports.Elements;
 using System.Drawing.Design;
-using ManagedReports.Design;
 using VReport.Configuration;
 using System.Xml.Serialization;
 

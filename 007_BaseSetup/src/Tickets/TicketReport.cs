@@ -162,7 +162,7 @@ namespace BaseSetup.Tickets
             // The detail number column is always first and marked irrelevant; it backs the single
             // grouping level, so each detail row is one group.
             EMEditionColumn NoDetvteColumn = new EMEditionColumn("{NO_DETVTE}");
-            NoDetvteColumn.Relevance = DataRelevance.Irrelevant;
+            NoDetvteColumn.Relevance = DataRelevance.PropertiesOnLevel;
             report.Parametres.Columns.Add(NoDetvteColumn);
 
             report.Parametres.Columns.AddRange(this._Columns);
