@@ -61,6 +61,41 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>
+        /// Brand of each department, merged with the given mode.
+        /// </summary>
+        private class MarquesParRayon : VReport.VReport
+        {
+            private readonly object[][] _Lignes;
+
+            public MarquesParRayon(IParamsValues UserParams, VReportAgregatMode Mode, params object[][] Lignes)
+                : base(UserParams)
+            {
+                _Lignes = Lignes;
+                SetName(Fr, "Marques par rayon");
+                LevelsDesc.Add(new LevelParameter(Fr, 0, "RAY", "Rayon", "Rayon", "", ElementFieldType.Texte));
+                ColumnsDesc.Add(new ColumnParameter(Fr, 1, "MARQUE", "Marque", "Marque", "", ElementFieldType.Texte, Mode));
+                ColumnsDesc.Add(new ColumnParameter(Fr, 2, "QTE", "Quantité", "Quantité", "", ElementFieldType.Quantity, VReportAgregatMode.Sum));
+            }
+
+            protected override VReport.ReportDatas.DataSet OnBuild(RepGestionSQL.ISqlConnectionsPool SQLLink, ProgressTraitment BuildTraitment, CultureInfo RenderCulture)
+            {
+                VReport.ReportDatas.DataSet Set = new VReport.ReportDatas.DataSet(BuildTraitment, SQLLink, this, RenderCulture);
+                foreach (object[] Ligne in _Lignes) Set.AddData(Ligne);
+                return Set;
+            }
+        }
+
+        private static VReport.ReportDatas.DataSetLine LigneDuRayon(VReport.VReport Report, string Rayon)
+        {
+            ProgressTraitment Traitment = new ProgressTraitment();
+            Report.OnCreateTraitment(Traitment);
+            VReportFormater Formater = Report.Build(null, Traitment, Fr);
+            foreach (VReport.ReportDatas.DataSetLine Ligne in Formater.BaseDataSet.MainTotalLevelLine.Childs)
+                if (Rayon.Equals(Ligne.Key)) return Ligne;
+            return null;
+        }
+
         private static byte[] RendrePdf(VReport.VReport Report, out IPrintableFormater Edition)
         {
             ProgressTraitment Traitment = new ProgressTraitment();
@@ -150,6 +185,24 @@ namespace Rensaren.Tests
             using (PdfDocument Doc = Lire(PdfAvec))
                 Assert.True(Doc.PageCount >= 1);
             Assert.True(PdfAvec.Length > PdfSans.Length + 1000);
+        }
+
+        [Fact]
+        public void TextColumnOfAGroupShowsADashWhenItsRowsDiffer()
+        {
+            // 056 Bons ask their text columns for the first value: the engine keeps text columns
+            // invariant, so a department with two brands shows "-" and its quantities still add up.
+            VReport.VReport Report = new MarquesParRayon(Utilisateur(), VReportAgregatMode.Invariant,
+                new object[] { "Chaussures", "Arche", 3m },
+                new object[] { "Chaussures", "Mephisto", 2m },
+                new object[] { "Maroquinerie", "Lancel", 1m });
+
+            VReport.ReportDatas.DataSetLine Chaussures = LigneDuRayon(Report, "Chaussures");
+            VReport.ReportDatas.DataSetLine Maroquinerie = LigneDuRayon(Report, "Maroquinerie");
+
+            Assert.Equal("-", Chaussures.ColumnsDatas[0]);
+            Assert.Equal(5m, Chaussures.ColumnsDatas[1]);
+            Assert.Equal("Lancel", Maroquinerie.ColumnsDatas[0]);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace EditionsSpec.EditionsPhotos
               = EasyCreateColumn(RenderCulture,
                                         "{a28ab520-f3c7-4cfe-9e05-06479a77083e}",
                                         "{5916878b-5593-41d1-9cf5-589133281133}",
-                                        VReportAgregatMode.First);
+                                        VReportAgregatMode.Invariant);
 
             _ColumnsDescriber.Marque
               = EasyCreateColumn(RenderCulture,
@@ -143,7 +143,7 @@ namespace EditionsSpec.EditionsPhotos
               = EasyCreateColumn(RenderCulture,
                                         "{f0855dea-2e44-484b-a5c3-ac14d38603bd}",
                                         "{723d69dd-1ff7-4ec7-a94a-137c2f585647}",
-                                        VReportAgregatMode.First);
+                                        VReportAgregatMode.Invariant);
 
             _ColumnsDescriber.Categorie1
               = EasyCreateColumn(RenderCulture,
@@ -169,7 +169,7 @@ namespace EditionsSpec.EditionsPhotos
               = EasyCreateColumn(RenderCulture,
                                         "{9a3f05c0-389a-45e6-be45-ca2c9b3f42cf}",
                                         "{80963c1c-55ca-4ea0-afb9-40e8de8be9c4}",
-                                        VReportAgregatMode.First);
+                                        VReportAgregatMode.Invariant);
 
             _ColumnsDescriber.CodeModele
               = EasyCreateColumn(RenderCulture,
@@ -185,7 +185,7 @@ namespace EditionsSpec.EditionsPhotos
               = EasyCreateColumn(RenderCulture,
                                         "{2e880bfa-cf3d-41f4-aa75-33b51dd5dfb3}",
                                         "{bc43cc34-1842-4a8f-a5e9-7c955c48c186}",
-                                        VReportAgregatMode.First);
+                                        VReportAgregatMode.Invariant);
 
             _ColumnsDescriber.Photo
               = EasyCreateColumn(RenderCulture,

@@ -93,7 +93,7 @@ namespace EditionsSpec.EditionsPhotos
             _ColumnsDescriber.Taille          = this.EasyCreateColumn(RenderCulture, "{e6aba08d-ab2e-4949-9627-bd06008bd7b5}", "{66503acd-cca1-41a2-9fef-5db2ecf41a03}", VReportAgregatMode.Invariant);
             // Sizes are shown in upper case whatever their stored case.
             _ColumnsDescriber.Taille.TextTransformation = TextTransformations.Upper;
-            _ColumnsDescriber.EAN13           = this.EasyCreateColumn(RenderCulture, "{b58fc05d-5cce-4f40-9fa2-76524aaec39c}", VReportAgregatMode.First);
+            _ColumnsDescriber.EAN13           = this.EasyCreateColumn(RenderCulture, "{b58fc05d-5cce-4f40-9fa2-76524aaec39c}", VReportAgregatMode.Invariant);
             _ColumnsDescriber.AddToReport(this);            
             
             // Tri

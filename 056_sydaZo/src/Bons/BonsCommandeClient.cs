@@ -168,7 +168,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{PHOTO}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Photo");
@@ -177,7 +177,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{CODE_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Référence");
@@ -188,7 +188,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{DESC_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Description");
@@ -212,7 +212,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{TAILLE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");

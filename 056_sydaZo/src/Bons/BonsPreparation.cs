@@ -171,7 +171,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{PHOTO}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Image, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Photo");
@@ -180,7 +180,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{CODE_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Référence");
@@ -191,7 +191,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{DESC_MODELE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Description");
@@ -216,7 +216,7 @@ namespace sydaZo.Bons
 
       Column = new VReport.Configuration.ColumnParameter();
       Column.UID = "{TAILLE}";
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
@@ -235,7 +235,7 @@ namespace sydaZo.Bons
       this.ColumnsDesc.Add(Column);
 
       Column = new VReport.Configuration.ColumnParameter();
-      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.First);
+      Column.CreateNoFormulaColumns(VReport.Constantes.ElementFieldType.Texte, VReport.Constantes.VReportAgregatMode.Invariant);
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "-");

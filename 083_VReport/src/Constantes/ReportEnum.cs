@@ -367,8 +367,6 @@ namespace VReport.Constantes
         [Description("Par jour")]
         YearMonthDay = 9,
         [Description("Par heure")]
-        Hour = 10,
-        [Description("Première valeur")]
-        First = 11
+        Hour = 10
     }
 }
