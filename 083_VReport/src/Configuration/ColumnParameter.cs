@@ -168,7 +168,7 @@ namespace VReport.Configuration
         /// <param name="Legend">Légende de la colonne (utilisé pour la globalisation)</param>
         /// <param name="DataType">Type de données correspond</param>
         /// <param name="Agregat">Mode d'aggr&gat à appliquer aux données de type Quantité ou Money</param>
-        public ColumnParameter(CultureInfo Culture, int Order, string UID, string Title, string Name, string Legend, ElementFieldType DataType, VReportAgregatMode Agregat)
+        public ColumnParameter(CultureInfo Culture, int Order, string UID, string Title, string Name, string Legend, ElementFieldType DataType = ElementFieldType.Reference, VReportAgregatMode Agregat = VReportAgregatMode.Invariant)
             : base(Culture, Order, UID, Title, Name, Legend, DataType)
         {
             // Builds the single default composante before the format is chosen, so Type is already

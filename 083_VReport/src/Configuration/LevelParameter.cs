@@ -51,7 +51,7 @@ namespace VReport.Configuration
         /// <param name="Name">le nom du niveau</param>
         /// <param name="Legend">la légende du nioveau</param>
         /// <param name="DataType">Type de données</param>
-        public LevelParameter(System.Globalization.CultureInfo Culture, int Order, string UID, string Title, string Name, string Legend, Constantes.ElementFieldType DataType)
+        public LevelParameter(System.Globalization.CultureInfo Culture, int Order, string UID, string Title, string Name, string Legend = "", Constantes.ElementFieldType DataType = Constantes.ElementFieldType.Reference)
             : base(Culture, Order, UID, Title, Name, Legend, DataType) { }
 		/// <summary>
 		/// Constructeur de la classe de niveau

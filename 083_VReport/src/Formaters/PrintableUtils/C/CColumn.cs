@@ -116,6 +116,17 @@ namespace VReport.Formaters.PrintableUtils.C
             TitleFont = Schema.Styles.GetFont(Schema.Styles.ColumnHeaders.FontModifier).Font;
         }
 
+        /// <summary>
+        /// Colonne simple d'une colonne d'édition, avec sa cellule (d'une valeur de détail, si donnée)
+        /// </summary>
+        public CSingleColumn(CSchema Schema, PrintableConditionStyle Style, ColumnParameter Column, ColumnParameter.ExtendedInfo DetailInfo)
+            : this(Schema, Column.UID)
+        {
+            Title = new PrintableString(Column.CompleteLocalizedTitle);
+            MultiTitle = Column.Header[Schema.Set.RenderCulture];
+            Cells.Add(new CCell(this, Style, Column, DetailInfo, null));
+        }
+
         public override double NbLines { get { return Cells.Count; } }
 
         public override double MinHeightMultiply
