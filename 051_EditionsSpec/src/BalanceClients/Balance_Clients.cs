@@ -87,7 +87,7 @@ namespace EditionsSpec.BalanceClients
 			#region NIVEAU UNIQUE
 			Level = new LevelParameter();
 			Level.Order = LevelOrder++;
-			Level.Type = ElementFieldType.BASESQL;
+			Level.Type = ElementFieldType.Reference;
 			Level.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Client");
 			Level.Name[Culture] = LoadResources.LoadPack.Translate(Culture, "Client");
 			Level.LibRequest = this._Args.ClientsLib;

@@ -255,7 +255,7 @@ namespace EditionsSpec.Bons
             LastParameter = new LevelParameter();
             LastParameter.UID = "{NO_MONNAIE}";
             LastParameter.Order = Order ++;
-            LastParameter.Type = ElementFieldType.Unknown;
+            LastParameter.Type = ElementFieldType.Reference;
             LastParameter.Title[Culture] = "";
             LastParameter.ProvideTotal = false;
             LastParameter.Visible = false;
@@ -267,7 +267,7 @@ namespace EditionsSpec.Bons
             LastParameter = new LevelParameter();
             LastParameter.UID = "{NO_BON}";
             LastParameter.Order = Order ++;
-            LastParameter.Type = ElementFieldType.Unknown;
+            LastParameter.Type = ElementFieldType.CodeBon;
             LastParameter.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Bon");
             LastParameter.ProvideTotal = true;
             LastParameter.GetLibelle += new ElementParameter.GetLibelleHandler(Level_GetLibelle);
@@ -281,7 +281,7 @@ namespace EditionsSpec.Bons
 
             LastParameter = new LevelParameter();
             LastParameter.Order = Order++;
-            LastParameter.Type = ElementFieldType.Unknown;
+            LastParameter.Type = ElementFieldType.Texte;
             LastParameter.Title[Culture] = "";
             LastParameter.GetLibelle += new ElementParameter.GetLibelleHandler(levelCodeProd_GetLibelle);
             LastParameter.SortDescription = GetSort();
@@ -311,7 +311,7 @@ namespace EditionsSpec.Bons
 
             // Column order restarts at 0 because columns are numbered apart from levels.
             Order = 0;
-            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "RFS"), ElementFieldType.Unknown, VReportAgregatMode.Invariant);
+            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "RFS"), ElementFieldType.Reference, VReportAgregatMode.Invariant);
             Column.UID = "{RFS}";
             Column.ProvideTotal = false;
             ColumnsDesc.Add(Column);
@@ -323,7 +323,7 @@ namespace EditionsSpec.Bons
 
             if ((Params & ParamMvtEdition.Marque) > 0)
             {
-                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Marque"), ElementFieldType.Unknown, VReportAgregatMode.Invariant);
+                Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Marque"), ElementFieldType.Reference, VReportAgregatMode.Invariant);
                 Column.UID = "{MARQUE}";
                 Column.ProvideTotal = false;
                 ColumnsDesc.Add(Column);
@@ -331,7 +331,7 @@ namespace EditionsSpec.Bons
                 query += ", " + GetMarque();
             }
 
-            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Modèle"), ElementFieldType.Unknown, VReportAgregatMode.Invariant);
+            Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "Modèle"), ElementFieldType.Reference, VReportAgregatMode.Invariant);
             Column.UID = "{NO_CRITMOD}";
             Column.NormalStyle.TextStyle = FontStyle.Bold;
             Column.ProvideTotal = false;

@@ -1080,13 +1080,13 @@ namespace EditionsSpec.Facture
 			RefTitle[RenderCulture] = LoadPack.Translate(RenderCulture, "Lg.");
 
 			int NbColumn = 0;
-			LevelsDesc.Add(new VReport.Configuration.LevelParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("No. Facture"), "", "", ElementFieldType.DESIGN));
-			LevelsDesc.Add(new VReport.Configuration.LevelParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("No. Ligne"), "", "", ElementFieldType.DESIGN));
+			LevelsDesc.Add(new VReport.Configuration.LevelParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("No. Facture"), "", "", ElementFieldType.CodeBon));
+			LevelsDesc.Add(new VReport.Configuration.LevelParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("No. Ligne"), "", "", ElementFieldType.Texte));
 
 			NbColumn = 0;
 			if (OptionsFactures.TypePhoto != CronArgsFactures.PhotoFacture.None)
 			{
-				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Image | ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
+				ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Photo"), "", "", ElementFieldType.Image, VReportAgregatMode.Invariant));
 				string FixedSize = null;
 				switch (OptionsFactures.TypePhoto)
 				{
@@ -1096,18 +1096,18 @@ namespace EditionsSpec.Facture
 				// A sample width sets the photo column size; other photo sizes leave it free.
 				ColumnsDesc[ColumnsDesc.Count - 1].FixedSizeTo = FixedSize;
 			}
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Réf."), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
 			ColumnsDesc[ColumnsDesc.Count - 1].NormalStyle.TextStyle |= FontStyle.Bold;
 			if (UserParams.GetBool("FacturesC_RFS"))
 			{
-				VReport.Configuration.ColumnParameter Item = new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Rayon"), "", "", ElementFieldType.NONE, VReportAgregatMode.Invariant);
+				VReport.Configuration.ColumnParameter Item = new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Rayon"), "", "", ElementFieldType.Reference, VReportAgregatMode.Invariant);
 				Item.LibRequest = "SELECT no_sous_famille::varchar, '', CONCAT(code_rfs::varchar, CONCAT(' - '::varchar, libelle::varchar)::varchar) FROM sous_famille";
 				ColumnsDesc.Add(Item);
 			}
 			// The description column is the one widened to fill the page; it must be set before
 			// NbColumn moves past it.
 			AutoSizeableColumn = NbColumn;
-			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.DESIGN, VReportAgregatMode.Invariant));
+			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("Désignation"), "", "", ElementFieldType.Texte, VReportAgregatMode.Invariant));
 			ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("%TVA"), "", LoadPack.Translate("Taux de TVA appliqué à cet article"), ElementFieldType.Percentage, VReportAgregatMode.Invariant));
 			if (OptionsFactures.UseTTC) ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.TTC."), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));
 			else ColumnsDesc.Add(new VReport.Configuration.ColumnParameter(RenderCulture, NbColumn++, "", LoadPack.Translate("P.U.HT."), "", "", ElementFieldType.Money, VReportAgregatMode.Invariant));

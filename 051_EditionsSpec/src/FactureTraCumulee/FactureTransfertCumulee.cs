@@ -125,17 +125,17 @@ namespace EditionsSpec.FactureTraCumulee
 		}
 		private void _Constr_Lvl_Modele(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Modèle"), LoadPack.Translate(RenderCulture, "Modèle"), "", ElementFieldType.Auto, this._GetLibCodeModele()));
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Modèle"), LoadPack.Translate(RenderCulture, "Modèle"), "", ElementFieldType.Reference, this._GetLibCodeModele()));
 			sqlQuery.Append("c.no_critmod, ");
 		}
 		private void _Constr_Lvl_Marque(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Marque"), LoadPack.Translate(RenderCulture, "Marque du modèle"), "", ElementFieldType.Auto, "SELECT no_marque, nom, UCFirst(nom) FROM marque"));
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Marque"), LoadPack.Translate(RenderCulture, "Marque du modèle"), "", ElementFieldType.Reference, "SELECT no_marque, nom, UCFirst(nom) FROM marque"));
 			sqlQuery.Append("m.no_marque, ");
 		}
 		private void _Constr_Lvl_EntLig(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
-			LevelParameter lp = new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Bon"), "", "", ElementFieldType.Auto
+			LevelParameter lp = new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Bon"), "", "", ElementFieldType.Reference
 				, "SELECT l.no_ligtra, '', e.code_ent FROM ligtra AS l LEFT JOIN enttra AS e ON (e.no_enttra = l.no_enttra)");
 			lp.GetLibelle += this.CodeEntCodeLigne_GetLibelle;
 			this.LevelsDesc.Add(lp);
@@ -148,7 +148,7 @@ namespace EditionsSpec.FactureTraCumulee
 		}
 		private void _Constr_Lvl_Rayon(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Rayon"), LoadPack.Translate(RenderCulture, "Rayon"), "", ElementFieldType.Auto
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "Rayon"), LoadPack.Translate(RenderCulture, "Rayon"), "", ElementFieldType.Reference
 				, "SELECT rfs.no_sous_famille, r.code_rayon, ADDSTR(UPPER(r.code_rayon), '-', UCFirst(r.libelle)) "
 				+ "FROM sous_famille AS rfs "
 				+ "LEFT JOIN famille AS f ON (f.no_famille = rfs.no_famille) "
@@ -157,14 +157,14 @@ namespace EditionsSpec.FactureTraCumulee
 		}
 		private void _Constr_Lvl_RFS(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "RFS"), LoadPack.Translate(RenderCulture, "Code RFS"), "", ElementFieldType.Auto
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "RFS"), LoadPack.Translate(RenderCulture, "Code RFS"), "", ElementFieldType.Reference
 				, "SELECT no_sous_famille, code_rfs, ADDSTR(UPPER(code_rfs), '-', UCFirst(libelle)) FROM sous_famille"));
 			sqlQuery.Append("m.no_sous_famille, ");
 		}
 		private void _Constr_Col_RFS(CultureInfo RenderCulture, StringBuilder sqlQuery, ref int Ordre)
 		{
 			ColumnParameter md = new ColumnParameter(RenderCulture, Ordre++, "", LoadPack.Translate(RenderCulture, "RFS"), LoadPack.Translate(RenderCulture, "Sous-famille du modèle"), "",
-				ElementFieldType.Auto);
+				ElementFieldType.Reference);
 			md.LibRequest = "SELECT no_sous_famille, code_rfs, UPPER(code_rfs) FROM sous_famille";
 			this.ColumnsDesc.Add(md);
 			sqlQuery.Append("m.no_sous_famille, ");
@@ -208,17 +208,17 @@ namespace EditionsSpec.FactureTraCumulee
 			}
 
 			// Niveau magasin expéditeur (unique)
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, i++, "{FACTURE_EXP}", "entitéExp", "", "", ElementFieldType.Auto));
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, i++, "{FACTURE_EXP}", "entitéExp", "", "", ElementFieldType.Reference));
 			this.LevelsDesc[this.LevelsDesc.Count - 1].ProvideTotal = false;
 			this.LevelsDesc[this.LevelsDesc.Count - 1].LibRequest = ImportSql;
 			
 			// Niveau magasin destinataire (unique)
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, i++, "{FACTURE_DST}", "entitéDst", "", "", ElementFieldType.Auto));
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, i++, "{FACTURE_DST}", "entitéDst", "", "", ElementFieldType.Reference));
 			this.LevelsDesc[this.LevelsDesc.Count - 1].ProvideTotal = false;
 			this.LevelsDesc[this.LevelsDesc.Count - 1].LibRequest = ImportSql;
 
 			// Niveaux monnaie (unique)
-			this.LevelsDesc.Add(new LevelParameter(RenderCulture, i++, "{FACTURE_MON}", "monnaie", "", "", ElementFieldType.Auto, "SELECT no_monnaies, nom, UCFirst(nom) FROM monnaies"));
+			this.LevelsDesc.Add(new LevelParameter(RenderCulture, i++, "{FACTURE_MON}", "monnaie", "", "", ElementFieldType.Reference, "SELECT no_monnaies, nom, UCFirst(nom) FROM monnaies"));
 			// The currency level breaks the page, so each sender, recipient and currency
 			// combination starts on its own page. These three SELECT items must stay first and in
 			// this order, because levels and SQL columns are matched by position.

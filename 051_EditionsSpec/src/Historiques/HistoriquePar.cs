@@ -210,10 +210,10 @@ namespace EditionsSpec.Historiques
 					FormatString.Style( _DateRef.AddMonths( -iCurMonth ).ToString( "MMM", RenderCulture ) ),
 					FormatString.Style( _DateRef.AddMonths( -iCurMonth ).ToString( "MMM", RenderCulture ) ),
 					"",
-					ElementFieldType.Auto, VReportAgregatMode.Sum
+					ElementFieldType.Quantity, VReportAgregatMode.Sum
 					);
 
-				columnCur.CreateNoFormulaColumns( ElementFieldType.Auto, VReportAgregatMode.Sum );
+				columnCur.CreateNoFormulaColumns( ElementFieldType.Quantity, VReportAgregatMode.Sum );
 				ColumnsDesc.Add( columnCur );
 			}
 			
