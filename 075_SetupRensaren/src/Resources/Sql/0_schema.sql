@@ -309,6 +309,63 @@ CREATE TABLE groupe_profils_composition
 );
 
 -- ---------------------------------------------------------------------------
+-- Messagerie interne (058 norroZo.IMail.MetierMsg)
+-- ---------------------------------------------------------------------------
+
+-- corps = HTML ; destinataires = noms des destinataires séparés par « ; » ; date_envoi en UTC
+CREATE TABLE imessage
+(
+	no_imessage int8 NOT NULL,
+	expediteur varchar(128) DEFAULT '',
+	sujet varchar(255) DEFAULT '',
+	corps text DEFAULT '',
+	destinataires text DEFAULT '',
+	date_envoi timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_imessage)
+);
+
+-- Le message dans les boîtes d'un profil : repertoire INBOX, ANNOUNCE, SENT, TRASH ou un dossier de l'utilisateur ; lu = 1 une fois lu
+CREATE TABLE imessage_profil
+(
+	no_imessage_profil int8 NOT NULL,
+	no_imessage int8,
+	no_profil int8,
+	repertoire varchar(64) DEFAULT 'INBOX',
+	lu int4 DEFAULT 0,
+	PRIMARY KEY (no_imessage_profil)
+);
+
+-- Pièces jointes : le fichier en total_block blocs Base64 (piece_jointe_data, ordre 0 à total_block - 1)
+CREATE TABLE piece_jointe
+(
+	no_piece_jointe int8 NOT NULL,
+	nom varchar(255) DEFAULT '',
+	taille int4 DEFAULT 0,
+	total_block int4 DEFAULT 0,
+	PRIMARY KEY (no_piece_jointe)
+);
+
+CREATE TABLE piece_jointe_data
+(
+	no_piece_jointe_data int8 NOT NULL,
+	no_piece_jointe int8,
+	ordre int4 DEFAULT 0,
+	data text DEFAULT '',
+	PRIMARY KEY (no_piece_jointe_data)
+);
+
+-- Ref_PieceJointeMessage (058)
+CREATE TABLE piece_jointe_imessage
+(
+	no_piece_jointe_imessage int8 NOT NULL,
+	no_imessage int8,
+	no_piece_jointe int8,
+	nom varchar(255) DEFAULT '',
+	PRIMARY KEY (no_piece_jointe_imessage)
+);
+
+-- ---------------------------------------------------------------------------
 -- Paramètres (base, magasin, magasin et profil)
 -- ---------------------------------------------------------------------------
 
@@ -419,6 +476,7 @@ CREATE TABLE crontab
 	jos varchar(64),
 	lastexecution timestamp,
 	nextexecution timestamp,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_crontab)
 );
 
@@ -891,6 +949,25 @@ CREATE TABLE vendeur
 	info varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_vendeur)
+);
+
+-- Objectifs de chiffre d'affaires par magasin et par vendeur (ManageObjectifs, 043)
+CREATE TABLE objectif
+(
+	no_objectif int8 NOT NULL,
+	no_magasin int8,
+	date_vte date,
+	ca_prev numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_objectif)
+);
+
+CREATE TABLE objectifs_vendeur
+(
+	no_objectifs_vendeur int8 NOT NULL,
+	no_vendeur int8,
+	date_vte date,
+	ca_prev numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_objectifs_vendeur)
 );
 
 -- Session de caisse (Update.EntVte, Add.EntVte) et fonds de caisse par monnaie
@@ -1530,6 +1607,19 @@ CREATE TABLE si_site
 	PRIMARY KEY (no_si_site)
 );
 
+-- InfosTransporteur (034), colis et commandes des sites (056)
+CREATE TABLE si_transporteur
+(
+	no_si_transporteur int8 NOT NULL,
+	no_si_site int8,
+	no_sous_famille int8,
+	nom varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	type_transporteur int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_transporteur)
+);
+
 CREATE TABLE si_rayon
 (
 	no_si_rayon int8 NOT NULL,
@@ -1758,7 +1848,9 @@ CREATE TABLE comptebanque
 CREATE TABLE mr_report
 (
 	no_mr_report int8 NOT NULL,
+	no_profil int8,
 	uid_export varchar(64) DEFAULT '',
+	options int4 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	loc_path varchar(255) DEFAULT '',
 	xml_def varchar DEFAULT '',
@@ -1773,7 +1865,34 @@ CREATE TABLE mr_filtre
 	nom varchar(128) DEFAULT '',
 	concerned_tables varchar DEFAULT '',
 	xml_def varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_mr_filtre)
+);
+
+-- Éléments d'analyse (EMElementLibrary, ElementsManager) : type_element 0 = SQL, 1 = calcul ;
+-- original <> 0 = élément livré, non modifiable
+CREATE TABLE mr_element
+(
+	no_mr_element int8 NOT NULL,
+	uid varchar(64) DEFAULT '',
+	type_element int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	loc_titre varchar(128) DEFAULT '',
+	loc_legend varchar DEFAULT '',
+	xml_def varchar DEFAULT '',
+	original int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_mr_element)
+);
+
+-- Droits des profils sur les éléments (EMElementsRightsCatalog, PM_MrElementRight) : can > 0 = autorisé
+CREATE TABLE mr_element_right
+(
+	no_mr_element_right int8 NOT NULL,
+	no_profil int8,
+	no_mr_element int8,
+	can int4 DEFAULT 0,
+	PRIMARY KEY (no_mr_element_right)
 );
 
 -- ---------------------------------------------------------------------------
