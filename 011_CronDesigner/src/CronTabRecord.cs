@@ -7,6 +7,7 @@ namespace CronDesigner
     using IOLicence;
     using Listes;
     using LienSGBDM;
+    using static LienSGBDM.SGBDM;
     using LienSGBDM.UIs;
     using logger;
     using LoadResources;
@@ -159,7 +160,7 @@ namespace CronDesigner
             this.vRadioRegulier.Checked = true;
             // Only a super administrator can choose another owner. Other users always save jobs
             // under their own profile.
-            if (Replicateur.CurrentUser.ProfilToken != TokenKind.SuperAdministrator)
+            if (Replicateur.CurrentUser.ProfilToken != TokenKind.Central)
             {
                 this.vEditUtilisateur.Enabled = false;
             }
@@ -508,7 +509,7 @@ namespace CronDesigner
             this.vEditUtilisateur.SqlAddTable = "profil";
             this.vEditUtilisateur.SqlChampDeReference = "no_profil";
             this.vEditUtilisateur.TabIndex = 13;
-            this.vEditUtilisateur.TableToUse = AvRechFile.table.profil;
+            this.vEditUtilisateur.TableToUse = AvRechFile.table.Profils;
             this.vEditUtilisateur.Titre = "";
             this.vCheckBoxWEB.BackColor = SystemColors.Control;
             this.vCheckBoxWEB.ImageFromIconPack = null;
@@ -530,7 +531,7 @@ namespace CronDesigner
             this.vEditReplicateur.SqlAddTable = "rep_replicateur";
             this.vEditReplicateur.SqlChampDeReference = "no_rep_replicateur";
             this.vEditReplicateur.TabIndex = 12;
-            this.vEditReplicateur.TableToUse = AvRechFile.table.rep_replicateur;
+            this.vEditReplicateur.TableToUse = AvRechFile.table.Replicateurs;
             this.vEditReplicateur.Titre = "";
             this.vCheckBoxSOE.AutoSize = true;
             this.vCheckBoxSOE.BackColor = SystemColors.Control;
