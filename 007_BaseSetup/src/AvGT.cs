@@ -285,7 +285,7 @@ namespace BaseSetup
             this.avRechFile1.Name = "avRechFile1";
             this.avRechFile1.Size = new Size(116, 21);
             this.avRechFile1.TabIndex = 5;
-            this.avRechFile1.TableToUse = AvRechFile.table.grille_taille;
+            this.avRechFile1.TableToUse = AvRechFile.table.Grille_tailles;
             this.avRechFile1.Titre = "";
             this.avRechFile1.DataValidated += new EventHandler(this.avRechFile1_DataValidated_1);
             // 

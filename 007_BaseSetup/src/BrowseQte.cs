@@ -33,7 +33,7 @@ namespace BaseSetup
 
                     ch.AutoTrie = false;
                     ch.ColonneEdit = true;
-                    ch.FormatChamp = ColumnCasing.Number;
+                    ch.FormatChamp = ColumnCasing.Entier;
                     ch.TypeSaisie = 1;
                     ch.Cacher();
 

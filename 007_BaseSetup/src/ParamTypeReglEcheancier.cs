@@ -34,7 +34,7 @@ namespace BaseSetup
             // Runs after InitializeComponent because the column header must already exist; the r
             // matches the regech alias used in the browse SQL.
             BrowseOutil.ForceFormat(this.browseColumnHeader1, 
-                FormatHeaderType.e_Lower, new string[] { "r" });
+                FormatHeaderType.LibelleReglement, new string[] { "r" });
         }
 
         /// <summary>

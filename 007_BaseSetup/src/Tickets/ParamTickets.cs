@@ -13,7 +13,7 @@ namespace BaseSetup.Tickets
 
       // Formats the store column with the "m" table alias so it matches the joined magasin table
       // in the list query.
-      Browse.AutoFormat.ForceFormat(this.browseColumnHeaderMagasins, Browse.FormatHeaderType.IsVquantity, "m");
+      Browse.AutoFormat.ForceFormat(this.browseColumnHeaderMagasins, Browse.FormatHeaderType.Magasin, "m");
     }
 
     #endregion
