@@ -223,7 +223,7 @@ namespace BaseSetup
             this.MinimumSize = new System.Drawing.Size(529, 325);
             this.Name = "ParamCategorie";
             this.Picture = "paramCategorie";
-            this.Rights = ((IOLicence.CSTRights)((IOLicence.CSTRights.CREATE | IOLicence.CSTRights.READ)));
+            this.Rights = IOLicence.CSTRights.Params_WriteCategorie;
             this.Text = "Fenêtre des catégories";
             this.vToolTip.SetToolTip(this, "");
             ((System.ComponentModel.ISupportInitialize)(this.vPictureBox)).EndInit();

@@ -243,7 +243,7 @@ namespace BaseSetup
             this.Intro = "Les modes de réglement permettent à vos clients de régler leurs achats de diverses manières.";
             this.Name = "ParamModeRegl";
             this.Picture = "paramModReg";
-            this.Rights = CSTRights.ParamModesReglement;
+            this.Rights = CSTRights.Params_WriteReglement;
             this.Text = "Fenêtre des modes de réglement";
             this.vToolTip.SetToolTip(this, "");
             ((System.ComponentModel.ISupportInitialize)(this.vPictureBox)).EndInit();

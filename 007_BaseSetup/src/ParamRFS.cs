@@ -443,7 +443,7 @@ namespace BaseSetup
 			this.Intro = "Cette fenêtre vous permet d\'éditer vos rayons / familles / sous-familles.";
 			this.Name = "ParamRFS";
 			this.Picture = "paramRFS";
-			this.Rights = ((IOLicence.CSTRights)((IOLicence.CSTRights.Read | IOLicence.CSTRights.Toolbox)));
+			this.Rights = IOLicence.CSTRights.Params_WriteRFS;
 			this.Text = "Fenêtre des sous-familles";
 			this.vToolTip.SetToolTip(this, "");
             this.Controls.SetChildIndex(this.vButtonDelete, 0);

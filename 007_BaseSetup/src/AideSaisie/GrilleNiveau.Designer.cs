@@ -71,11 +71,7 @@ namespace BaseSetup.AideSaisie
 			// 
 			this.browse.Columns.AddRange(new Listes.BColumnHeader[] {
             this.browseColumnHeader1});
-			this.browse.Rights = ((IOLicence.CSTRights)((((((IOLicence.CSTRights.Lecture | IOLicence.CSTRights.Creation)
-						| IOLicence.CSTRights.Modification)
-						| IOLicence.CSTRights.Suppression)
-						| IOLicence.CSTRights.Ligne)
-						| IOLicence.CSTRights.ImportContextuel)));
+			this.browse.Rights = IOLicence.CSTRights.Params_WriteGrilleNiveau;
 			this.browse.TailleHeader = 20;
 			this.browse.Tailleligne = 18;
 			this.browse.TailleSupHeader = 20;
