@@ -259,11 +259,11 @@ namespace BaseSetup
 			switch ((LienCompte)avNiveaux.SelectedItem)
 			{
 				case LienCompte.Societe:
-					avRechNiveaux.TableToUse = AvTextBox.AvRechFile.table.SOCIETES;
+					avRechNiveaux.TableToUse = AvTextBox.AvRechFile.table.Société;
 					vLNiveau.Text = LoadResources.LoadPack.Translate("Société");
 					break;
 				case LienCompte.Magasin:
-					avRechNiveaux.TableToUse = AvTextBox.AvRechFile.table.BOUTIQUES;
+					avRechNiveaux.TableToUse = AvTextBox.AvRechFile.table.Magasin;
 					vLNiveau.Text = LoadResources.LoadPack.Translate("Magasin");
 					break;
 			}
@@ -288,7 +288,7 @@ namespace BaseSetup
 			switch ((LienCompta)avLien.SelectedItem)
 			{
 				case LienCompta.Client:
-					avLieur.TableToUse = AvTextBox.AvRechFile.table.FAMILLES_CLIENT;
+					avLieur.TableToUse = AvTextBox.AvRechFile.table.FamilleClient;
 					// Customer-family, member and payment links force the direction to debit and
 					// lock it; supplier forces credit. Only tax-group and sub-family links leave
 					// the direction editable.
@@ -296,21 +296,21 @@ namespace BaseSetup
 					avSens.SelectedItem = SensCompta.Debit;
 					break;
 				case LienCompta.Fournisseur:
-					avLieur.TableToUse = AvTextBox.AvRechFile.table.FOURNISSEURS;
+					avLieur.TableToUse = AvTextBox.AvRechFile.table.Fournisseur;
 					avSens.Enabled = false;
 					avSens.SelectedItem = SensCompta.Credit;
 					break;
 				case LienCompta.Membre:
-					avLieur.TableToUse = AvRechFile.table.MEMBRES;
+					avLieur.TableToUse = AvRechFile.table.Membre;
 					avSens.Enabled = false;
 					avSens.SelectedItem = SensCompta.Debit;
 					break;
 				case LienCompta.GroupeTaxe:
-					avLieur.TableToUse = AvTextBox.AvRechFile.table.TAXES;
+					avLieur.TableToUse = AvTextBox.AvRechFile.table.GroupeTaxes;
 					avSens.Enabled = true;
 					break;
 				case LienCompta.Reglements:
-					avLieur.TableToUse = AvTextBox.AvRechFile.table.REGLEMENTS;
+					avLieur.TableToUse = AvTextBox.AvRechFile.table.Reglement;
 					avSens.Enabled = false;
 					avSens.SelectedItem = SensCompta.Debit;
 					break;
@@ -537,7 +537,7 @@ namespace BaseSetup
 			this.avRechNiveaux.PreActiveRechereche = false;
 			this.avRechNiveaux.Size = new System.Drawing.Size(241, 21);
 			this.avRechNiveaux.TabIndex = 5;
-			this.avRechNiveaux.TableToUse = AvTextBox.AvRechFile.table.SOCIETES;
+			this.avRechNiveaux.TableToUse = AvTextBox.AvRechFile.table.Société;
 			this.avRechNiveaux.Titre = "";
 			// 
 			// vLNiveau

@@ -224,7 +224,7 @@ namespace BaseSetup
             this.avRechercheMonnaie.SqlAddTable = "monnaies";
             this.avRechercheMonnaie.SqlChampDeReference = "no_monnaies";
             this.avRechercheMonnaie.TabIndex = 1;
-            this.avRechercheMonnaie.TableToUse = AvTextBox.AvRechFile.table.monnaies;
+            this.avRechercheMonnaie.TableToUse = AvTextBox.AvRechFile.table.Monnaie;
             this.avRechercheMonnaie.Titre = "Monnaies";
             this.avRechercheMonnaie.AvValidated += new System.EventHandler(this.avRechercheMonnaie_AvValidated);
             this.avRechercheMonnaie.DataChanged += new System.EventHandler(this.avRechercheMonnaie_DataChanged);

@@ -36,7 +36,7 @@ namespace BaseSetup.Profils
 
             // The group name column is rendered through FormatListeSysteme, so each row shows the
             // description of the matching IMail.TypeInfoSyst value instead of the stored name.
-            browseColumnHeaderGroupName.FormatChamp = Listes.ColumnCasing.FirstWordCap;
+            browseColumnHeaderGroupName.FormatChamp = Listes.ColumnCasing.ProcString;
             browseColumnHeaderGroupName.procStyle = new PTransform(FormatListeSysteme);
             browseListes.ApresConstructionListe += new EventBrowse(browseGroups_ApresConstructionListe);
 
@@ -57,7 +57,7 @@ namespace BaseSetup.Profils
         {
             // The first cell must parse, case-insensitively, as a TypeInfoSyst name; any other
             // group name makes Enum.Parse throw while the row is formatted.
-            return (string)EnumDescription.ReturnDescription(Enum.Parse(typeof (IMail.TypeInfoSyst), ((string) data[0]), true));
+            return (string)EnumDescription.ReturnDescription(Enum.Parse(typeof (norroZo.IMail.TypeInfoSyst), ((string) data[0]), true));
         }
 
         /// <summary>
