@@ -31,7 +31,7 @@ namespace BaseSetup.AideSaisie
             // listDragDropper1
             // 
             this.listDragDropper1.ParentListView = this.browseGrilleNiveau;
-            this.listDragDropper1.Restriction = Listes.DragDroppers.ListDragDropper.RestrictMode.Vertical;
+            this.listDragDropper1.Restriction = Listes.DragDroppers.ListDragDropper.RestrictMode.AcceptOnlyFromThis;
             this.listDragDropper1.EvAvantSwap += new System.EventHandler<Listes.DragDroppers.SwapEventArgs>(this.listDragDropper1_EvAvantSwap);
             // 
             // browseGrilleNiveau

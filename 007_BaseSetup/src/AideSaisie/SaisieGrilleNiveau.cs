@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using ObnoTor.Saisie;
 using TemplateRecord;
 using LoadResources;
 using Listes.DragDroppers;
 using Parametre;
 using TemplateObjet;
-using Declarations;
-using Avertissements;
 using RepMetier;
 using AvTextBox;
 using MelnoBex;
@@ -39,27 +36,27 @@ namespace BaseSetup.AideSaisie
                 switch (_Grille)
                 {
                     case GrilleNiveau.TypeGrille.Niveau1:
-                        avRechFile1.TableToUse = AvRechFile.table.gammeniveau1;
-                        vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau1;
-                        browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau1;
+                        avRechFile1.TableToUse = AvRechFile.table.GrilleNiveau1;
+                        vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau1;
+                        browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau1;
                         _NumeroNiveau = 1;
                         break;
                     case GrilleNiveau.TypeGrille.Niveau2:
-                        avRechFile1.TableToUse = AvRechFile.table.gammeniveau2;
-                        vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau2;
-                        browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau2;
+                        avRechFile1.TableToUse = AvRechFile.table.GrilleNiveau2;
+                        vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau2;
+                        browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau2;
                         _NumeroNiveau = 2;
                         break;
                     case GrilleNiveau.TypeGrille.Niveau3:
-                        avRechFile1.TableToUse = AvRechFile.table.gammeniveau3;
-                        vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau3;
-                        browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau3;
+                        avRechFile1.TableToUse = AvRechFile.table.GrilleNiveau3;
+                        vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau3;
+                        browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau3;
                         _NumeroNiveau = 3;
                         break;
                     case GrilleNiveau.TypeGrille.Niveau4:
-                        avRechFile1.TableToUse = AvRechFile.table.gammeniveau4;
-                        vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau4;
-                        browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau4;
+                        avRechFile1.TableToUse = AvRechFile.table.GrilleNiveau4;
+                        vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau4;
+                        browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau4;
                         _NumeroNiveau = 4;
                         break;
                     
@@ -110,16 +107,16 @@ namespace BaseSetup.AideSaisie
             switch (_Grille)
             {
                 case GrilleNiveau.TypeGrille.Niveau1:
-                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau1);
+                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau1);
 
                 case GrilleNiveau.TypeGrille.Niveau2:
-                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau2);
+                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau2);
 
                 case GrilleNiveau.TypeGrille.Niveau3:
-                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau3);
+                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau3);
 
                 case GrilleNiveau.TypeGrille.Niveau4:
-                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau4);
+                    return LoadPack.StringFormat("Création d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau4);
 
                 default:
                     return "";
@@ -131,16 +128,16 @@ namespace BaseSetup.AideSaisie
             switch (_Grille)
             {
                 case GrilleNiveau.TypeGrille.Niveau1:
-                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau1);
+                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau1);
 
                 case GrilleNiveau.TypeGrille.Niveau2:
-                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau2);
+                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau2);
 
                 case GrilleNiveau.TypeGrille.Niveau3:
-                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau3);
+                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau3);
 
                 case GrilleNiveau.TypeGrille.Niveau4:
-                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.Parametre.CurrentUser.Params.Comportement.Niveau4);
+                    return LoadPack.StringFormat("Modification d'une grille de \"{0}\"", Parametre.CurrentUser.Params.Comportement.Niveau4);
 
                 default:
                     return "";
@@ -154,7 +151,7 @@ namespace BaseSetup.AideSaisie
         /// </summary>
         public override void UpdateIU(UserConfort UserConfort)
         {
-            if (Parametre.Parametre.Params.DesignMode)
+            if (Parametre.Params.DesignMode)
                 return;
 
             base.UpdateIU(UserConfort);
@@ -162,20 +159,20 @@ namespace BaseSetup.AideSaisie
             switch (_Grille)
             {
                 case GrilleNiveau.TypeGrille.Niveau1:
-                    vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau1;
-                    browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau1;
+                    vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau1;
+                    browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau1;
                     break;
                 case GrilleNiveau.TypeGrille.Niveau2:
-                    vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau2;
-                    browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau2;
+                    vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau2;
+                    browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau2;
                     break;
                 case GrilleNiveau.TypeGrille.Niveau3:
-                    vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau3;
-                    browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau3;
+                    vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau3;
+                    browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau3;
                     break;
                 case GrilleNiveau.TypeGrille.Niveau4:
-                    vLNiveaux.Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau4;
-                    browseGrilleNiveau.Columns[0].Text = Parametre.Parametre.CurrentUser.Params.Comportement.Niveau4;
+                    vLNiveaux.Text = Parametre.CurrentUser.Params.Comportement.Niveau4;
+                    browseGrilleNiveau.Columns[0].Text = Parametre.CurrentUser.Params.Comportement.Niveau4;
                     break;
             }
         }
