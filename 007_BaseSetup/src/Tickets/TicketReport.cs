@@ -157,12 +157,12 @@ namespace BaseSetup.Tickets
             NoDetvteElement.SQLField = new EMSQLField();
             NoDetvteElement.SQLField.SQLField = "detvte.no_detvte";
             NoDetvteElement.UID = "{NO_DETVTE}";
-            NoDetvteElement.Type = ElementFieldType.Num;
+            NoDetvteElement.Type = ElementFieldType.Reference;
             this.EMCollection.Add(NoDetvteElement);
             // The detail number column is always first and marked irrelevant; it backs the single
             // grouping level, so each detail row is one group.
             EMEditionColumn NoDetvteColumn = new EMEditionColumn("{NO_DETVTE}");
-            NoDetvteColumn.Relevance = DataRelevance.Irrelevant;
+            NoDetvteColumn.Relevance = DataRelevance.PropertiesOnLevel;
             report.Parametres.Columns.Add(NoDetvteColumn);
 
             report.Parametres.Columns.AddRange(this._Columns);
