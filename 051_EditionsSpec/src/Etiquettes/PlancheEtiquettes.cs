@@ -367,7 +367,7 @@ namespace EditionsSpec.Etiquettes
             fld.SQLField = new EMSQLField();
             fld.SQLField.SQLField = attributes.EtiquetteAttributes.SQLField;
             fld.UID = "{ETIQ_NO_OBJECT}";
-            fld.Type = ElementFieldType.Libre;
+            fld.Type = ElementFieldType.Reference;
             // Added on every call without a prior check, unlike the other fields below.
             EMCollection.Add(fld);
             //
@@ -425,7 +425,7 @@ namespace EditionsSpec.Etiquettes
                     fld.SQLField = new EMSQLField();
                     fld.SQLField.SQLField = attributes.No_Addon;
                     fld.UID = v;
-                    fld.Type = ElementFieldType.Libre;
+                    fld.Type = ElementFieldType.Reference;
                     EMCollection.Add(fld);
                 }
                 // The extra key becomes a grouping level ahead of the separator level added below,
@@ -489,9 +489,9 @@ namespace EditionsSpec.Etiquettes
                     default: throw new NotSupportedException();
                 }
                 noBon.UID = "{ETIQ_NO_ENTETE}";
-                noBon.Type = ElementFieldType.Libre;
+                noBon.Type = ElementFieldType.Reference;
                 NoLigne.UID = "{ETIQ_NO_LIGNE}";
-                NoLigne.Type = ElementFieldType.Libre;
+                NoLigne.Type = ElementFieldType.Reference;
                 //
                 // Ajoute les colonnes à l'édition
                 //
@@ -684,7 +684,7 @@ namespace EditionsSpec.Etiquettes
                     if (!Fldsorted)
                     {
                         EMEditionColumn col = new EMEditionColumn(Fld.FieldUID);
-                        col.Relevance = DataRelevance.UserDefine;
+                        col.Relevance = DataRelevance.Primary;
                         col.Agregate = VReportAgregatMode.Invariant;
                         col.UID_LibRetriever = Fld.FieldUIDLibs;
                         col.LibFormat = Fld.LibFormat;
@@ -723,11 +723,11 @@ namespace EditionsSpec.Etiquettes
                 //
                 EMEditionColumn col = new EMEditionColumn("{5f546330-d907-4227-9ba5-1980110f9a88}");  // taille
                 col.UID_LibRetriever = "{22126d71-45fd-4a7b-a175-e45c15d9afc4}";
-                col.Relevance = DataRelevance.UserDefine;
+                col.Relevance = DataRelevance.Primary;
                 col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
                 col = new EMEditionColumn("{15e2e0de-7562-40b4-a1c2-85ad5ead2109}");  // libellé,référence,code_couleur,libellé couleur
-                col.Relevance = DataRelevance.UserDefine;
+                col.Relevance = DataRelevance.Primary;
                 col.UID_LibRetriever = "{97a8d72b-979b-4cc0-9110-2aa6dafe3b2c}";
                 col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
@@ -769,11 +769,11 @@ namespace EditionsSpec.Etiquettes
                 // Ajoute le libellé pour permettre le tri...
                 //
 				EMEditionColumn col = new EMEditionColumn("{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}");    // Titre+nom+prenom+SocInd
-                col.Relevance = DataRelevance.UserDefine;
+                col.Relevance = DataRelevance.Primary;
                 col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
                 col = new EMEditionColumn("{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}");
-                col.Relevance = DataRelevance.UserDefine;
+                col.Relevance = DataRelevance.Primary;
                 col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
             }
@@ -787,7 +787,7 @@ namespace EditionsSpec.Etiquettes
                 // Ajoute la colonne à la selection
                 //
                 EMEditionColumn col = new EMEditionColumn("{ETIQ_SORT}");
-                col.Relevance = DataRelevance.UserDefine;
+                col.Relevance = DataRelevance.Primary;
                 col.Agregate = VReportAgregatMode.Invariant;
                 report.Parametres.Columns.Add(col);
                 //

@@ -49,6 +49,10 @@ namespace VReport.Etiquette
         [Description("Symb. Monnaie principale")]
         Principal, 
         [Description("Symb. Monnaie secondaire")]
-        Secondaire
+        Secondaire,
+        [Description("Pas de symbole sur le HT, symbole sur le TTC")]
+        NoSignToHTSingToTTC,
+        [Description("Pas de symbole sur le TTC, symbole sur le HT")]
+        NoSignToTTCSignToHT
     }
 }
