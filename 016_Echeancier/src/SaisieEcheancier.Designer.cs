@@ -108,7 +108,7 @@ namespace Echeancier
             this.avRechFileFournisseur.PreActiveRechereche = false;
             this.avRechFileFournisseur.Size = new System.Drawing.Size(183, 21);
             this.avRechFileFournisseur.TabIndex = 1;
-            this.avRechFileFournisseur.TableToUse = AvTextBox.AvRechFile.table.fournisseur;
+            this.avRechFileFournisseur.TableToUse = AvTextBox.AvRechFile.table.Fournisseur;
             this.avRechFileFournisseur.Titre = "";
             this.avRechFileFournisseur.DataValidated += new System.EventHandler(this.avRechFileFournisseur_DataValidated);
             // 
@@ -122,7 +122,7 @@ namespace Echeancier
             this.avRechFileSociete.PreActiveRechereche = false;
             this.avRechFileSociete.Size = new System.Drawing.Size(183, 21);
             this.avRechFileSociete.TabIndex = 3;
-            this.avRechFileSociete.TableToUse = AvTextBox.AvRechFile.table.societe;
+            this.avRechFileSociete.TableToUse = AvTextBox.AvRechFile.table.Société;
             this.avRechFileSociete.Titre = "";
             this.avRechFileSociete.DataValidated += new System.EventHandler(this.avRechFileSociete_DataValidated);
             // 
@@ -137,7 +137,7 @@ namespace Echeancier
             this.avRechFileMagasin.PreActiveRechereche = false;
             this.avRechFileMagasin.Size = new System.Drawing.Size(183, 21);
             this.avRechFileMagasin.TabIndex = 5;
-            this.avRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.magasin;
+            this.avRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avRechFileMagasin.Titre = "";
             this.avRechFileMagasin.DataValidated += new System.EventHandler(this.avRechFileMagasin_DataValidated);
             // 
@@ -911,7 +911,7 @@ namespace Echeancier
             this.avRechFileTypeReglEcheancier.PreActiveRechereche = false;
             this.avRechFileTypeReglEcheancier.Size = new System.Drawing.Size(235, 21);
             this.avRechFileTypeReglEcheancier.TabIndex = 16;
-            this.avRechFileTypeReglEcheancier.TableToUse = AvTextBox.AvRechFile.table.typeregl;
+            this.avRechFileTypeReglEcheancier.TableToUse = AvTextBox.AvRechFile.table.TypeReglementEcheancier;
             this.avRechFileTypeReglEcheancier.Titre = "";
             this.avRechFileTypeReglEcheancier.DataValidated += new System.EventHandler(this.avRechFileTypeReglEcheancier_DataValidated);
             // 

@@ -265,7 +265,7 @@ namespace Objectif
                 this.avMagasin.Visible = false;
                 this.avVendeur.Visible = true;
                 this.vTabControl1.TabPages.Remove(this.vTabMagasin);
-                this.avRechFileObjCopie.TableToUse = AvTextBox.AvRechFile.table.vendeur;
+                this.avRechFileObjCopie.TableToUse = AvTextBox.AvRechFile.table.Vendeur;
             }
             else
             {
@@ -273,7 +273,7 @@ namespace Objectif
                 this.avVendeur.Visible = false;
                 this.vTabControl1.TabPages.Remove(this.vTabDispatchMags);
                 this.vTabControl1.TabPages.Remove(this.vTabVendeur);
-                this.avRechFileObjCopie.TableToUse = AvTextBox.AvRechFile.table.magasin;
+                this.avRechFileObjCopie.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             }
         }
 

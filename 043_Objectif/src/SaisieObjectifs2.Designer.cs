@@ -553,7 +553,7 @@ namespace Objectif
             this.avRechFileObjCopie.Name = "avRechFileObjCopie";
             this.avRechFileObjCopie.PreActiveRechereche = false;
             this.avRechFileObjCopie.Size = new System.Drawing.Size(181, 21);
-            this.avRechFileObjCopie.TableToUse = AvTextBox.AvRechFile.table.magasin;
+            this.avRechFileObjCopie.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avRechFileObjCopie.TabIndex = 3;
             this.avRechFileObjCopie.Titre = "";
             this.vToolTip.SetToolTip(this.avRechFileObjCopie, "Choisit le magasin");

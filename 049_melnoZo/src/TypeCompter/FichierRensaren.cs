@@ -25,7 +25,7 @@ namespace melnoZo.TypeCompter
             while (!_File.EndOfStream)
             {
                 string Li = _File.ReadLine();
-                var a=LecteurFile.AvSplit(Li, TSeparateur.SeparateurPointVirgule);
+                var a=LecteurFile.AvSplit(Li, TSeparateur.PointVirgule);
                 var date=a[0];
                 var Heure=a[1];
                 var ID=a[2];

@@ -28,7 +28,7 @@ namespace melnoZo.TypeCompter
             while (!_File.EndOfStream)
             {
                 string Li = _File.ReadLine();
-                var a = LecteurFile.AvSplit(Li, TSeparateur.SeparateurVirgule);
+                var a = LecteurFile.AvSplit(Li, TSeparateur.Virgule);
                 if (a[0].ToLower() == "date")
                 {
                     OK = true;
