@@ -247,14 +247,14 @@ namespace Objectif
                 this.vTabControl1.Enabled = false;
                 bObjectif.ColonneEdit = false;
             }
-            AutoFormat.ForceFormat(this.bObjectif, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bOjectifAnn_1, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bRaliserAnn_1, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bRealiser, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bObjectifC, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bOjectifAnn_1C, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bRaliserAnn_1C, FormatHeaderType.Monnaie, "");
-            AutoFormat.ForceFormat(this.bRealiserC, FormatHeaderType.Monnaie, "");
+            AutoFormat.ForceFormat(this.bObjectif, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bOjectifAnn_1, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bRaliserAnn_1, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bRealiser, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bObjectifC, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bOjectifAnn_1C, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bRaliserAnn_1C, FormatHeaderType.Prix, "");
+            AutoFormat.ForceFormat(this.bRealiserC, FormatHeaderType.Prix, "");
             this.Text = Titre();
             this.vTagLabel.Text = TagLabel();
             this.vLabel5.Text = TagLabel5();

@@ -1093,7 +1093,7 @@ namespace Objectif
             this.bJour.ColForeColor = System.Drawing.Color.Black;
             this.bJour.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJour.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJour.FormatChamp = Listes.ColumnCasing.MajLettre;
+            this.bJour.FormatChamp = Listes.ColumnCasing.Style;
             this.bJour.IconPackImg = null;
             this.bJour.ListView = this.listeObjectif1;
             this.bJour.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1112,7 +1112,7 @@ namespace Objectif
             this.bObjectif.ColonneEdit = true;
             this.bObjectif.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bObjectif.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bObjectif.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bObjectif.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bObjectif.IconPackImg = null;
             this.bObjectif.ListView = this.listeObjectif1;
             this.bObjectif.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1131,7 +1131,7 @@ namespace Objectif
             this.bRealiser.ColForeColor = System.Drawing.Color.Black;
             this.bRealiser.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bRealiser.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bRealiser.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bRealiser.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bRealiser.IconPackImg = null;
             this.bRealiser.ListView = this.listeObjectif1;
             this.bRealiser.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1149,7 +1149,7 @@ namespace Objectif
             this.bVariation.ColForeColor = System.Drawing.Color.Black;
             this.bVariation.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bVariation.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bVariation.FormatChamp = Listes.ColumnCasing.FormatPharmaciePourcentage;
+            this.bVariation.FormatChamp = Listes.ColumnCasing.Pourcentage;
             this.bVariation.IconPackImg = null;
             this.bVariation.ListView = this.listeObjectif1;
             this.bVariation.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1166,7 +1166,7 @@ namespace Objectif
             this.bJour2.ColForeColor = System.Drawing.Color.Black;
             this.bJour2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJour2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJour2.FormatChamp = Listes.ColumnCasing.MajLettre;
+            this.bJour2.FormatChamp = Listes.ColumnCasing.Style;
             this.bJour2.IconPackImg = null;
             this.bJour2.ListView = this.listeObjectif1;
             this.bJour2.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1184,7 +1184,7 @@ namespace Objectif
             this.bOjectifAnn_1.ColForeColor = System.Drawing.Color.Black;
             this.bOjectifAnn_1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bOjectifAnn_1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bOjectifAnn_1.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bOjectifAnn_1.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bOjectifAnn_1.IconPackImg = null;
             this.bOjectifAnn_1.InfoToolTip = "La totalisation se fait sur le mois entier et non sur la sélection ci-dessus";
             this.bOjectifAnn_1.ListView = this.listeObjectif1;
@@ -1203,7 +1203,7 @@ namespace Objectif
             this.bRaliserAnn_1.ColForeColor = System.Drawing.Color.Black;
             this.bRaliserAnn_1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bRaliserAnn_1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bRaliserAnn_1.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bRaliserAnn_1.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bRaliserAnn_1.IconPackImg = null;
             this.bRaliserAnn_1.InfoToolTip = "La totalisation des réalisations se fait sur le mois entier et non sur la sélecti" +
                 "on ci-dessus";
@@ -1223,7 +1223,7 @@ namespace Objectif
             this.bVariationAnn_1.ColForeColor = System.Drawing.Color.Black;
             this.bVariationAnn_1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bVariationAnn_1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bVariationAnn_1.FormatChamp = Listes.ColumnCasing.FormatPharmaciePourcentage;
+            this.bVariationAnn_1.FormatChamp = Listes.ColumnCasing.Pourcentage;
             this.bVariationAnn_1.IconPackImg = null;
             this.bVariationAnn_1.ListView = this.listeObjectif1;
             this.bVariationAnn_1.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1241,7 +1241,7 @@ namespace Objectif
             this.bVariationAAnn_1.ColForeColor = System.Drawing.Color.Black;
             this.bVariationAAnn_1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bVariationAAnn_1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bVariationAAnn_1.FormatChamp = Listes.ColumnCasing.FormatPharmaciePourcentage;
+            this.bVariationAAnn_1.FormatChamp = Listes.ColumnCasing.Pourcentage;
             this.bVariationAAnn_1.IconPackImg = null;
             this.bVariationAAnn_1.ListView = this.listeObjectif1;
             this.bVariationAAnn_1.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1258,7 +1258,7 @@ namespace Objectif
             this.bJourC.ColForeColor = System.Drawing.Color.Black;
             this.bJourC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJourC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJourC.FormatChamp = Listes.ColumnCasing.MajLettre;
+            this.bJourC.FormatChamp = Listes.ColumnCasing.Style;
             this.bJourC.IconPackImg = null;
             this.bJourC.Lieur = 1;
             this.bJourC.ListView = this.listeObjectif1;
@@ -1277,7 +1277,7 @@ namespace Objectif
             this.bObjectifC.ColForeColor = System.Drawing.Color.Black;
             this.bObjectifC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bObjectifC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bObjectifC.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bObjectifC.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bObjectifC.IconPackImg = null;
             this.bObjectifC.Lieur = 1;
             this.bObjectifC.ListView = this.listeObjectif1;
@@ -1296,7 +1296,7 @@ namespace Objectif
             this.bRealiserC.ColForeColor = System.Drawing.Color.Black;
             this.bRealiserC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bRealiserC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bRealiserC.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bRealiserC.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bRealiserC.IconPackImg = null;
             this.bRealiserC.Lieur = 1;
             this.bRealiserC.ListView = this.listeObjectif1;
@@ -1315,7 +1315,7 @@ namespace Objectif
             this.bVariationC.ColForeColor = System.Drawing.Color.Black;
             this.bVariationC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bVariationC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bVariationC.FormatChamp = Listes.ColumnCasing.FormatPharmaciePourcentage;
+            this.bVariationC.FormatChamp = Listes.ColumnCasing.Pourcentage;
             this.bVariationC.IconPackImg = null;
             this.bVariationC.Lieur = 1;
             this.bVariationC.ListView = this.listeObjectif1;
@@ -1333,7 +1333,7 @@ namespace Objectif
             this.bJour2C.ColForeColor = System.Drawing.Color.Black;
             this.bJour2C.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJour2C.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJour2C.FormatChamp = Listes.ColumnCasing.MajLettre;
+            this.bJour2C.FormatChamp = Listes.ColumnCasing.Style;
             this.bJour2C.IconPackImg = null;
             this.bJour2C.Lieur = 1;
             this.bJour2C.ListView = this.listeObjectif1;
@@ -1352,7 +1352,7 @@ namespace Objectif
             this.bOjectifAnn_1C.ColForeColor = System.Drawing.Color.Black;
             this.bOjectifAnn_1C.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bOjectifAnn_1C.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bOjectifAnn_1C.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bOjectifAnn_1C.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bOjectifAnn_1C.IconPackImg = null;
             this.bOjectifAnn_1C.InfoToolTip = "La totalisation se fait sur le mois entier et non sur la sélection ci-dessus";
             this.bOjectifAnn_1C.Lieur = 1;
@@ -1372,7 +1372,7 @@ namespace Objectif
             this.bRaliserAnn_1C.ColForeColor = System.Drawing.Color.Black;
             this.bRaliserAnn_1C.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bRaliserAnn_1C.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bRaliserAnn_1C.FormatChamp = Listes.ColumnCasing.FormatMonetaire;
+            this.bRaliserAnn_1C.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bRaliserAnn_1C.IconPackImg = null;
             this.bRaliserAnn_1C.InfoToolTip = "La totalisation des réalisations se fait sur le mois entier et non sur la sélecti" +
                 "on ci-dessus";
@@ -1393,7 +1393,7 @@ namespace Objectif
             this.bVariationAnn_1C.ColForeColor = System.Drawing.Color.Black;
             this.bVariationAnn_1C.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bVariationAnn_1C.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bVariationAnn_1C.FormatChamp = Listes.ColumnCasing.FormatPharmaciePourcentage;
+            this.bVariationAnn_1C.FormatChamp = Listes.ColumnCasing.Pourcentage;
             this.bVariationAnn_1C.IconPackImg = null;
             this.bVariationAnn_1C.Lieur = 1;
             this.bVariationAnn_1C.ListView = this.listeObjectif1;
@@ -1412,7 +1412,7 @@ namespace Objectif
             this.bVariationAAnn_1C.ColForeColor = System.Drawing.Color.Black;
             this.bVariationAAnn_1C.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bVariationAAnn_1C.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bVariationAAnn_1C.FormatChamp = Listes.ColumnCasing.FormatPharmaciePourcentage;
+            this.bVariationAAnn_1C.FormatChamp = Listes.ColumnCasing.Pourcentage;
             this.bVariationAAnn_1C.IconPackImg = null;
             this.bVariationAAnn_1C.Lieur = 1;
             this.bVariationAAnn_1C.ListView = this.listeObjectif1;
