@@ -41,7 +41,7 @@ namespace Rensaren.Tests
                     new MetierParametre.ParamLocationParam(ParamLocation.User, ParamLocation.COMPANY), "", ""), Etiquette, "'1'")
             {
                 _Lignes = Lignes;
-                LevelsDesc.Add(new LevelParameter(Fr, 0, "{ETIQ_NO_OBJECT}", "Article", "Article", "", ElementFieldType.Reference));
+                LevelsDesc.Add(new LevelParameter(Fr, 0, "{ETIQ_NO_OBJECT}", "Article", "Article", "", ElementFieldType.Texte));
                 ColumnsDesc.Add(new ColumnParameter(Fr, 1, "{ETIQ_QTE_ETIQUETTE}", "Quantité", "Quantité", "", ElementFieldType.Quantity, VReportAgregatMode.Sum));
                 ColumnParameter Designation = new ColumnParameter(Fr, 2, "{DESIGNATION}", "Désignation", "Désignation", "", ElementFieldType.Texte, VReportAgregatMode.Invariant);
                 Designation.Tag = Etiquette.Fields[0];

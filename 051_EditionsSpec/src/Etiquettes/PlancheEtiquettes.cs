@@ -367,7 +367,7 @@ namespace EditionsSpec.Etiquettes
             fld.SQLField = new EMSQLField();
             fld.SQLField.SQLField = attributes.EtiquetteAttributes.SQLField;
             fld.UID = "{ETIQ_NO_OBJECT}";
-            fld.Type = ElementFieldType.Reference;
+            fld.Type = ElementFieldType.Texte;
             // Added on every call without a prior check, unlike the other fields below.
             EMCollection.Add(fld);
             //
@@ -425,7 +425,7 @@ namespace EditionsSpec.Etiquettes
                     fld.SQLField = new EMSQLField();
                     fld.SQLField.SQLField = attributes.No_Addon;
                     fld.UID = v;
-                    fld.Type = ElementFieldType.Reference;
+                    fld.Type = ElementFieldType.Texte;
                     EMCollection.Add(fld);
                 }
                 // The extra key becomes a grouping level ahead of the separator level added below,
@@ -489,9 +489,9 @@ namespace EditionsSpec.Etiquettes
                     default: throw new NotSupportedException();
                 }
                 noBon.UID = "{ETIQ_NO_ENTETE}";
-                noBon.Type = ElementFieldType.Reference;
+                noBon.Type = ElementFieldType.Texte;
                 NoLigne.UID = "{ETIQ_NO_LIGNE}";
-                NoLigne.Type = ElementFieldType.Reference;
+                NoLigne.Type = ElementFieldType.Texte;
                 //
                 // Ajoute les colonnes à l'édition
                 //
