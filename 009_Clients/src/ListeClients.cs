@@ -85,10 +85,10 @@ namespace Clients
 				filter.AddImpossibleExtraction( new String[] { "magasin" } );
 			}
 
-			Browse.AutoFormat.ForceFormat( browseColumnHeader10, Browse.FormatHeaderType.Telephone, new String[] { "ad" } );
+			Browse.AutoFormat.ForceFormat( browseColumnHeader10, Browse.FormatHeaderType.Telephone1, new String[] { "ad" } );
 			Browse.AutoFormat.ForceFormat( browseColumnHeader11, Browse.FormatHeaderType.Fax, new String[] { "ad" } );
-			Browse.AutoFormat.ForceFormat( browseColumnHeader12, Browse.FormatHeaderType.Telephone, new String[] { "m" } );
-			Browse.AutoFormat.ForceFormat( browseColumnHeader13, Browse.FormatHeaderType.TelephonePortable, new String[] { "m" } );
+			Browse.AutoFormat.ForceFormat( browseColumnHeader12, Browse.FormatHeaderType.Telephone1, new String[] { "m" } );
+			Browse.AutoFormat.ForceFormat( browseColumnHeader13, Browse.FormatHeaderType.Telephone2, new String[] { "m" } );
 			Browse.AutoFormat.ForceFormat( browseColumnHeader25, Browse.FormatHeaderType.Sexe, new String[] { "m" } );
 
 			browseColumnHeader33.procStyle = PTransform;

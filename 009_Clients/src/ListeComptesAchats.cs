@@ -18,7 +18,7 @@ using DesignProgress;
 
 namespace Clients
 {
-    public class ListeComptesAchats : FormFlottante.TabForm
+    public class ListeComptesAchats : ObnoTor.FormFlottante.TabForm
     {
         private string _No_Membre = "";
         private string _Nom = "";
