@@ -317,7 +317,7 @@ namespace Clients {
 			this.browseColumnHeader2.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader2.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader2.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader2.FormatChamp = Listes.ColumnCasing.UpperCase;
+			this.browseColumnHeader2.FormatChamp = Listes.ColumnCasing.Upper;
 			this.browseColumnHeader2.IconPackImg = null;
 			this.browseColumnHeader2.ImageIndex = 0;
 			this.browseColumnHeader2.ListView = this.browse1;
@@ -333,7 +333,7 @@ namespace Clients {
 			this.browseColumnHeader3.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader3.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader3.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader3.FormatChamp = Listes.ColumnCasing.Capitalise;
+			this.browseColumnHeader3.FormatChamp = Listes.ColumnCasing.Style;
 			this.browseColumnHeader3.IconPackImg = null;
 			this.browseColumnHeader3.ImageIndex = 0;
 			this.browseColumnHeader3.ListView = this.browse1;
@@ -408,7 +408,7 @@ namespace Clients {
 			this.browseColumnHeader8.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader8.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader8.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader8.FormatChamp = Listes.ColumnCasing.Capitalise;
+			this.browseColumnHeader8.FormatChamp = Listes.ColumnCasing.Style;
 			this.browseColumnHeader8.IconPackImg = null;
 			this.browseColumnHeader8.ListView = this.browse1;
 			this.browseColumnHeader8.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
