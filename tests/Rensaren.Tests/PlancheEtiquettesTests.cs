@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System;
 using EditionsSpec.Etiquettes;
+using EditionsSpec.TravailPrepare;
 using norroZo.Parametre;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
@@ -110,6 +112,28 @@ namespace Rensaren.Tests
             Planche.ConfigurationTravail.DecalageLine = 8;
             using (PdfDocument Doc = Imprimer(Planche))
                 Assert.Equal(2, Doc.PageCount);
+        }
+        [Fact]
+        public void LabelRollJobCountsItsLabelsAndSizesPagesToTheRoll()
+        {
+            // The prepared job for a two-across roll: 3 labels to print, the article without
+            // quantity gives none.
+            PlancheArticles Planche = new PlancheArticles(Etiquette6030(),
+                new object[] { 101L, 3m, "Escarpin cuir noir 38" },
+                new object[] { 102L, 0m, "Sac bandoulière" });
+
+            int NbEtq, NbIntercal;
+            TravailImpressionPreparee Travail = Planche.GetTravailPrepare(new ProgressTraitment(), null, out NbEtq, out NbIntercal, TypeFormatPlanche.ListingDouble);
+
+            Assert.Equal(3, NbEtq);
+            Assert.Equal(0, NbIntercal);
+            using (PdfDocument Doc = PdfReader.Open(new MemoryStream(Convert.FromBase64String(Travail.b64PDF)), PdfDocumentOpenMode.Import))
+            {
+                // One label high, two labels plus 3 mm each wide: 2 labels on the first page, 1 on the second.
+                Assert.Equal(2, Doc.PageCount);
+                Assert.Equal(126, Doc.Pages[0].Width.Millimeter, 1);
+                Assert.Equal(30, Doc.Pages[0].Height.Millimeter, 1);
+            }
         }
     }
 }

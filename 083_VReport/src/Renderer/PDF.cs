@@ -127,6 +127,10 @@ namespace VReport.Renderer
                     if (SaveTraitment != null) SaveTraitment.CancelCheck();
                     TheCurrentPage = TheDoc.AddPage();
                     this._CurrentRenderingPage = TheCurrentPage;
+                    if (_Formater.GetReportOption("landscape") > 0)
+                        TheCurrentPage.Orientation = PdfSharp.PageOrientation.Landscape;
+                    else
+                        TheCurrentPage.Orientation = PdfSharp.PageOrientation.Portrait;
                     if (this.PageType == PdfSharp.PageSize.Undefined)
                     {
                         TheCurrentPage.Width = PageWidth;
@@ -134,10 +138,6 @@ namespace VReport.Renderer
                     }
                     else
                         TheCurrentPage.Size = this.PageType;
-                    if (_Formater.GetReportOption("landscape") > 0)
-                        TheCurrentPage.Orientation = PdfSharp.PageOrientation.Landscape;
-                    else
-                        TheCurrentPage.Orientation = PdfSharp.PageOrientation.Portrait;
                     // The grand total bookmark is created only once, on the first page, and all
                     // level 1 bookmarks hang under it.
                     if (this._LastOutlinesByLevel != null && this._LastOutlinesByLevel[0] == null)
