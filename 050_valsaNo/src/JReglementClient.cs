@@ -65,23 +65,23 @@ namespace valsaNo
             // Possibilité d'inclure les FCJ dans l'export
             if (!_Data.CronArgsCompta.IncludeFCJRegl)
                 sbSQL.Append("AND l.typevente = 0 ");
-            // The flags are masked with Avoir and compared against three excluded values: REmb,
-            // the EnAcompte|Point|Virement combination, and PayExt|Tpe. These payments never reach
+            // The flags are masked with Type_Reglement and compared against three excluded values:
+            // Remise, Remisefidelite and RemiseAuto (the discounts). These payments never reach
             // the journal.
-            sbSQL.AppendFormat("AND r.flag & {0} != {1} AND r.flag & {0} != {2} AND r.flag & {0} != {3}", (int)Reglement.TRegType.Avoir, (int)Reglement.TRegType.REmb, (int)Reglement.TRegFlags.EnAcompte | (int)Reglement.TRegFlags.Point | (int)Reglement.TRegFlags.Virement, (int)Reglement.TRegFlags.PayExt | (int)Reglement.TRegFlags.Tpe);
+            sbSQL.AppendFormat("AND r.flag & {0} != {1} AND r.flag & {0} != {2} AND r.flag & {0} != {3}", (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.Remise, (int)ComportementReglement.Remisefidelite, (int)ComportementReglement.RemiseAuto);
             // When RbRemise is on, sales dated from the activation date onward also drop payments
-            // whose masked type is RAvoir|REmb. Earlier sales keep them.
+            // whose masked type is BonCadeaux. Earlier sales keep them.
             if (_Data.UserParam.Comportement.RbRemise)
-                sbSQL.AppendFormat(" AND (e.date_vte < '{0}' OR r.flag & {1} != {2})", StringSQL.FormatSQLDate(_Data.UserParam.Comportement.DateDActivation.Date), (int)Reglement.TRegType.Avoir, (int)Reglement.TRegType.RAvoir | (int)Reglement.TRegType.REmb);
+                sbSQL.AppendFormat(" AND (e.date_vte < '{0}' OR r.flag & {1} != {2})", StringSQL.FormatSQLDate(_Data.UserParam.Comportement.DateDActivation.Date), (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.BonCadeaux);
             sbSQL.Append(" ");
             if (!_Data.CronArgsCompta.EntVte)
                 sbSQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, l.n_debit, e.no_entvte, ");
             else
                 sbSQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, ");
-            // When the flags masked with Avoir equal CarteVal, rows share key 0 and merge into one
+            // When the flags masked with Type_Reglement equal Espece, rows share key 0 and merge into one
             // sum per group. Every other payment row stays a separate line through its own
             // no_modreg.
-            sbSQL.AppendFormat("CASE WHEN r.flag & {0} != {1} THEN mr.no_modreg ELSE 0 END, ", (int)Reglement.TRegType.Avoir, (int)Reglement.TRegFlags.CarteVal);
+            sbSQL.AppendFormat("CASE WHEN r.flag & {0} != {1} THEN mr.no_modreg ELSE 0 END, ", (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.Espece);
             // This must repeat the select's account expression exactly. Otherwise the grouping
             // would not match the selected column.
             sbSQL.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE me.no_membre = cc1.no_membre AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
@@ -123,15 +123,15 @@ namespace valsaNo
             // Possibilité d'inclure les FCJ dans l'export
             if (!_Data.CronArgsCompta.IncludeFCJRegl)
                 sbSQL.Append("AND l.typevente = 0 ");
-            sbSQL.AppendFormat("AND r.flag & {0} != {1} AND r.flag & {0} != {2} AND r.flag & {0} != {3}", (int)Reglement.TRegType.Avoir, (int)Reglement.TRegType.REmb, (int)Reglement.TRegFlags.EnAcompte | (int)Reglement.TRegFlags.Point | (int)Reglement.TRegFlags.Virement, (int)Reglement.TRegFlags.PayExt | (int)Reglement.TRegFlags.Tpe);
+            sbSQL.AppendFormat("AND r.flag & {0} != {1} AND r.flag & {0} != {2} AND r.flag & {0} != {3}", (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.Remise, (int)ComportementReglement.Remisefidelite, (int)ComportementReglement.RemiseAuto);
             if (_Data.UserParam.Comportement.RbRemise)
-                sbSQL.AppendFormat(" AND (e.date_vte < '{0}' OR r.flag & {1} != {2})", StringSQL.FormatSQLDate(_Data.UserParam.Comportement.DateDActivation.Date), (int)Reglement.TRegType.Avoir, (int)Reglement.TRegType.RAvoir | (int)Reglement.TRegType.REmb);
+                sbSQL.AppendFormat(" AND (e.date_vte < '{0}' OR r.flag & {1} != {2})", StringSQL.FormatSQLDate(_Data.UserParam.Comportement.DateDActivation.Date), (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.BonCadeaux);
             sbSQL.Append(" ");
             if (!_Data.CronArgsCompta.EntVte)
                 sbSQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, l.n_debit, e.no_entvte, ");
             else
                 sbSQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, ");
-            sbSQL.AppendFormat("CASE WHEN r.flag & {0} != {1} THEN mr.no_modreg ELSE 0 END, ", (int)Reglement.TRegType.Avoir, (int)Reglement.TRegFlags.CarteVal);
+            sbSQL.AppendFormat("CASE WHEN r.flag & {0} != {1} THEN mr.no_modreg ELSE 0 END, ", (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.Espece);
             sbSQL.Append("COALESCE((SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 WHERE mr.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");
             sbSQL.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE mr.no_reglement = cc2.no_reglement AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
             sbSQL.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_reglement IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Reglements);

@@ -480,12 +480,12 @@ namespace valsaNo
 			// Unless IncludeFCJRegl is set, only payments on lines with typevente 0 are kept.
 			if(!_Data.CronArgsCompta.IncludeFCJRegl)
 				SQL.Append("AND l.typevente = 0 ");
-			// Payment modes whose masked flag is PVN, DevAvoir or FactureRem are excluded.
-			SQL.AppendFormat("AND r.flag & {0} != {1} AND r.flag & {0} != {2} AND r.flag & {0} != {3}", (long)FlagInfo.FlagReglement.Mask, (int)FlagInfo.FlagReglement.PVN, (int)FlagInfo.FlagReglement.DevAvoir, (int)FlagInfo.FlagReglement.FactureRem);
+			// Payment modes whose masked flag is Remise, Remisefidelite or RemiseAuto are excluded.
+			SQL.AppendFormat("AND r.flag & {0} != {1} AND r.flag & {0} != {2} AND r.flag & {0} != {3}", (long)ComportementReglement.Type_Reglement, (int)ComportementReglement.Remise, (int)ComportementReglement.Remisefidelite, (int)ComportementReglement.RemiseAuto);
 			// When RbRemise is on, sales from the activation date onward drop payments whose
-			// masked flag equals the sum of the Assurance, RbRemise and CodePromo flags.
+			// masked flag equals BonCadeaux.
 			if(_Data.UserParam.Comportement.RbRemise)
-				SQL.AppendFormat(" AND (e.date_vte < '{0}' OR r.flag & {1} != {2})", StringSQL.FormatSQLDate(_Data.UserParam.Comportement.DateDActivation.Date), (long)FlagInfo.FlagReglement.Mask, (int)FlagInfo.FlagReglement.Assurance + (int)FlagInfo.FlagReglement.RbRemise + (int)FlagInfo.FlagReglement.CodePromo);
+				SQL.AppendFormat(" AND (e.date_vte < '{0}' OR r.flag & {1} != {2})", StringSQL.FormatSQLDate(_Data.UserParam.Comportement.DateDActivation.Date), (long)ComportementReglement.Type_Reglement, (int)ComportementReglement.BonCadeaux);
 			
 			// Pour avoir une ligne par règlement
 			SQL.Append(" ");
@@ -493,9 +493,9 @@ namespace valsaNo
 				SQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, l.n_debit, e.no_entvte, ");
 			else
 				SQL.Append("GROUP BY e.date_vte, m.code_magasin, e.caisse, e.no_entvte, ");
-			// Payments that are not Document get one row each by grouping on no_modreg. Document
+			// Payments that are not Espece get one row each by grouping on no_modreg. Espece
 			// payments share the key 0 and are summed per account.
-			SQL.AppendFormat("CASE WHEN r.flag & {0} != {1} THEN mr.no_modreg ELSE 0 END, ", (int)FlagInfo.FlagReglement.Mask, (int)FlagInfo.FlagReglement.Document);
+			SQL.AppendFormat("CASE WHEN r.flag & {0} != {1} THEN mr.no_modreg ELSE 0 END, ", (int)ComportementReglement.Type_Reglement, (int)ComportementReglement.Espece);
 			SQL.Append("COALESCE(( ");
 			SQL.Append("SELECT addstr(cc1.compte, '|', cc1.libelle) FROM cpt_compte AS cc1 ");
 			SQL.Append("WHERE mr.no_reglement = cc1.no_reglement AND cc1.no_magasin = m.no_magasin AND cc1.quarantaine = 0), ");

@@ -36,6 +36,16 @@ namespace RepGestionBase
             this.SendIMessage(SendTraitment, RepEnv, SqlConnection, Expediteur, new string[] { NoProfilDestinataire }, "", Subject, MessageBody, "", null);
         }
         /// <summary>
+        /// Demande une resynchronisation générale : l'opération vide rep_sync puis y inscrit une
+        /// demande pour chaque réplicateur actif (InstGeneralResync avec DoSync).
+        /// </summary>
+        public NoReturns GeneralResync(ProgressTraitment Traitment, RepEnvironment RepEnv, IDbConnection SqlConnection)
+        {
+            Operation Opr = new Operation();
+            Opr.Instructions.Add(new InstGeneralResync(true));
+            return Opr.TraitementOperation(Traitment, RepEnv, SqlConnection);
+        }
+        /// <summary>
         /// Set once in the constructor to the number of RepPriorities values; it bounds
         /// _OAValidities and the priorities accepted when loading the arrival cache.
         /// </summary>

@@ -149,7 +149,7 @@ namespace ImpressionDirect.BandeCaisse
                 {
                     foreach (TModReg tmrTmp in LigVte.ModRegs)
                     {
-                        if ((tmrTmp.Reglement.ComportementReglement & (ComportementReglement.CdRemiseTilt | ComportementReglement.VenteARendre)) == ComportementReglement.StockCarteFid && tmrTmp.Quarantaine == TypeQuarantaine.DeQuarantaine)
+                        if ((tmrTmp.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux && tmrTmp.Quarantaine == TypeQuarantaine.DeQuarantaine)
                         {
                             SommeHt -= tmrTmp.Rg;
 
@@ -174,13 +174,13 @@ namespace ImpressionDirect.BandeCaisse
                         WriteSommeBandeCaisseB(TemplateObjet.API.FormatString.Style(tmr0.Reglement.LibelleCourt), tmr0.Rg);
 
                         // Deferred cheques also show their deferred date.
-                        if ((tmr0.Reglement.ComportementReglement & ComportementReglement.TmCheqDif) != 0)
+                        if ((tmr0.Reglement.ComportementReglement & ComportementReglement.Date) != 0)
                         {
                             WriteDecaleBandeCaisseB(string.Format("{0:d}", tmr0.Date_Dif));
                         }
 
                         if ((tmr0.Reglement.ComportementReglement &
-                            (ComportementReglement.CdAvoir | ComportementReglement.TModifjour)) == ComportementReglement.CdAvoir)
+                            ComportementReglement.Type_Reglement) == ComportementReglement.Avoir)
                         {
                             WriteDecaleBandeCaisseB(LigVte.Libelle);
                         }

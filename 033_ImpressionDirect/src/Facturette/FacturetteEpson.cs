@@ -261,15 +261,15 @@ namespace ImpressionDirect.Facturette
                     ModReglementRemise.Add(ModReg);
                 }
                 
-                // Percentage discounts of type TypeRemise apply only when the option is on and the
+                // Gift-voucher payments count as discounts only when the option is on and the
                 // sale date is on or after the activation date; the time of day is ignored.
                 if (Parametre.CurrentUser.Params.Comportement.RbRemise && Parametre.CurrentUser.Params.Comportement.DateDActivation.Date <= OptionVente.Date_Vte.Date)
                 {
                     foreach (TModReg ModReg2 in LigVte.ModRegs)
                     {
-                        // The mask test requires TypeRemise and PourCentage to be set and Remise
-                        // to be clear.
-                        if ((ModReg2.Reglement.ComportementReglement & (ComportementReglement.Remise | ComportementReglement.PourCentage | ComportementReglement.TypeRemise)) == (ComportementReglement.TypeRemise | ComportementReglement.PourCentage) && ModReg2.Quarantaine == TypeQuarantaine.DeQuarantaine)
+                        // Only payments whose type (Type_Reglement bits) is BonCadeaux count as
+                        // discounts here.
+                        if ((ModReg2.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux && ModReg2.Quarantaine == TypeQuarantaine.DeQuarantaine)
                         {
                             Somme -= OptionVente.ToConvert(ModReg2.Rg);
                             WriteSommeFacturetteB(ModReg2.Reglement.LibelleCourt.Style(), -OptionVente.ToConvert(ModReg2.Rg));
@@ -291,14 +291,13 @@ namespace ImpressionDirect.Facturette
                     if (ModReglementRemise.IndexOf(RegCDet) >= 0) continue;
 
                     // The label may contain a {0} placeholder, which is replaced with the
-                    // secondary currency name. Payments flagged CumulEnAval show the secondary
+                    // secondary currency name. Payments flagged SDMonnaies show the secondary
                     // currency symbol, and all others show the payment's own currency symbol.
                     WriteModReg(string.Format(RegCDet.Reglement.LibelleCourt.Style(), OptionVente.NomMonnaies2),
-                        RegCDet.Date_Dif, RegCDet.ValeurDevise, ((RegCDet.Reglement.ComportementReglement & ComportementReglement.CumulEnAval) != 0 ? OptionVente.SymboleMonnaies2 : RegCDet.Reglement.Monnaies.Symbole), OptionVente.ToConvert(RegCDet.Rg), OptionVente.Culture);
+                        RegCDet.Date_Dif, RegCDet.ValeurDevise, ((RegCDet.Reglement.ComportementReglement & ComportementReglement.SDMonnaies) != 0 ? OptionVente.SymboleMonnaies2 : RegCDet.Reglement.Monnaies.Symbole), OptionVente.ToConvert(RegCDet.Rg), OptionVente.Culture);
 
-                    // The sale label is printed under the payment only when NumeroUniqueCredit is
-                    // set and both Credit and ChequeCadeau are clear.
-                    if ((RegCDet.Reglement.ComportementReglement & (ComportementReglement.Credit | ComportementReglement.NumeroUniqueCredit | ComportementReglement.ChequeCadeau)) == ComportementReglement.NumeroUniqueCredit)
+                    // The sale label is printed under the payment only when its type is Avoir.
+                    if ((RegCDet.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Avoir)
                         WriteDecaleFacturette(LigVte.Libelle);
                 }
                 WriteLn(LoadResources.LoadPack.StringLangFormat(OptionVente.Culture, "Nombre d'articles : {0}", NombreArticle));

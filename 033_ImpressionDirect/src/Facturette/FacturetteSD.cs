@@ -195,10 +195,10 @@ namespace ImpressionDirect.Facturette {
                             && (Parametre.CurrentUser.Params.Comportement.DateDActivation.Date <= OptionVente.Date_Vte.Date)))
                 {
                     foreach (GestionBase.ClassWrite.TModReg modreg in LigVte.ModRegs) {
-                        // A payment counts as a discount when its RemisePure bits equal _Remise;
+                        // A payment counts as a discount when its Type_Reglement bits equal BonCadeaux;
                         // it is printed as a negative amount.
-                        if (((((modreg.Reglement.ComportementReglement & DalvaFen.ComportementReglement.RemisePure)
-                                        == DalvaFen.ComportementReglement._Remise)
+                        if (((((modreg.Reglement.ComportementReglement & DalvaFen.ComportementReglement.Type_Reglement)
+                                        == DalvaFen.ComportementReglement.BonCadeaux)
                                     && (modreg.Quarantaine == DalvaFen.TypeQuarantaine.DeQuarantaine))))
                         {
                             tot = (tot - OptionVente.ToConvert(modreg.Rg));

@@ -347,12 +347,9 @@ namespace ImpressionDirect.Ticket
                     {
                         foreach (TModReg ModReg in LigVte.ModRegs)
                         {
-                            // Masking against the discount flags and comparing to RemiseCartesFid
-                            // keeps only settlements where, among these flags, RemiseCartesFid
-                            // alone is set.
-                            if ((ModReg.Reglement.ComportementReglement & (
-                                ComportementReglement.RemiseEnTicket | ComportementReglement.RemiseEnPourcent |
-                                ComportementReglement.RemiseEnTicketIFacture | ComportementReglement.RemiseEnPourcentIFacture | ComportementReglement.RemiseCartesFid)) == ComportementReglement.RemiseCartesFid)
+                            // Masking with Type_Reglement and comparing to BonCadeaux keeps only
+                            // gift-voucher settlements.
+                            if ((ModReg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux)
                             {
                                 if (ModReg.Quarantaine == TypeQuarantaine.DeQuarantaine)
                                 {
@@ -378,19 +375,15 @@ namespace ImpressionDirect.Ticket
                         if (remise.IndexOf(ModReg) < 0)
                         {
                             // The label may hold {0}, which is filled with the second currency's
-                            // name. Settlements flagged RendreDevise2 show the second currency's
+                            // name. Settlements flagged SDMonnaies show the second currency's
                             // symbol.
                             WriteModReg(string.Format(ModReg.Reglement.LibelleCourt.Style(), OptionVente.NomMonnaies2), ModReg.Date_Dif,
                                 ModReg.ValeurDevise,
-                                (ModReg.Reglement.ComportementReglement & ComportementReglement.RendreDevise2) != 0 ?
+                                (ModReg.Reglement.ComportementReglement & ComportementReglement.SDMonnaies) != 0 ?
                                 OptionVente.SymboleMonnaies2 : ModReg.Reglement.Monnaies.Symbole, OptionVente.ToConvert(ModReg.Rg));
 
-                            // Only the RemiseEnTicket flag alone among the discount flags adds the
-                            // sale label under the payment.
-                            if ((ModReg.Reglement.ComportementReglement & (ComportementReglement.RemiseEnTicket |
-                                ComportementReglement.RemiseEnPourcent |
-                                ComportementReglement.RemiseEnTicketIFacture |
-                                ComportementReglement.RemiseEnPourcentIFacture)) == ComportementReglement.RemiseEnTicket)
+                            // Only an Avoir settlement adds the sale label under the payment.
+                            if ((ModReg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Avoir)
                             {
                                 WriteDecaleTiketB(LigVte.Libelle);
                             }
