@@ -520,6 +520,13 @@ namespace RepGestionBase
 
         public abstract void Notify(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, TALDABEXSlot Exception);
         public abstract void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, bool ReachDownside, bool ReachUpside, TALDABEXSlot Exception);
+        /// <summary>
+        /// Notice facultative pour les seules sessions démon de ce serveur, ni vers le bas ni vers le haut.
+        /// </summary>
+        public void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData)
+        {
+            OptionalBroadCast(BroadcastTraitment, NoticeMsg, NoticeData, DalvaFen.Utilitaires.SessionType.Daemon, false, false, null);
+        }
         public abstract void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, int Percent);
         public abstract void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, string NoProfil, int Percent);
         public abstract ProgressTraitment GetGeneralTraitment();

@@ -189,7 +189,7 @@ namespace sydaZo.GestionCdes
 			TypeCdeClient TypeCdeClient, string No_Magasin, string No_Membre,
 			string No_Adresses, System.DateTime Date_Cde, string Texte, DateTime Date_Annulation, string No_Profil)
 		{
-			this._CurrentData.EtatCde = CdeClientState.EnCrationPanier;
+			this._CurrentData.EtatCde = CdeClientState.Nouvelle;
 			this._CurrentData.NoSite = "%nil%";
 			if (No_Profil != null && No_Profil != "")
 				this._CurrentData.NoProfil = No_Profil;
@@ -559,7 +559,7 @@ namespace sydaZo.GestionCdes
 				(_CurrentData.CdeClient == TypeCdeClient.CdeInternet) &&
 				(SiteInternet.ExtendedConfig.FIAnet_Id != "") &&
 				(_CurrentData.FIAnetSAC == FIAnet_SAC.CtrlState.Aucun) &&
-				((Etat == CdeClientState.Facture) || (Etat == CdeClientState.PaiementComplet))
+				(Etat == CdeClientState.PaiementComplet)
 			   )
 			   {
 				_CurrentData.FIAnetSAC = FIAnet_SAC.CtrlState.Demande;
@@ -631,7 +631,7 @@ namespace sydaZo.GestionCdes
 			SaveResults Ret = new SaveResults();
 			// An order still in basket, cancelled or partly paid does not notify its preparer at
 			// creation.
-			if ((_CurrentData.EtatCde != CdeClientState.EnCrationPanier)
+			if ((_CurrentData.EtatCde != CdeClientState.Nouvelle)
 				&& (_CurrentData.EtatCde != CdeClientState.Annulee) && (_CurrentData.EtatCde != CdeClientState.PaiementPartiel))
 			{
 				MetierMsg Msg = _AffecteMsg(SaveTraitment,UserParams,SqlPool);
@@ -707,8 +707,8 @@ namespace sydaZo.GestionCdes
 				// change.
 				if ((_OriginData.EtatCde != DalvaFen.CdeClientState.Annulee) &&
 					(_CurrentData.EtatCde != DalvaFen.CdeClientState.Annulee) && 
-					(_OriginData.EtatCde != DalvaFen.CdeClientState.EnCrationPanier) && 
-					(_CurrentData.EtatCde != DalvaFen.CdeClientState.EnCrationPanier))
+					(_OriginData.EtatCde != DalvaFen.CdeClientState.Nouvelle) && 
+					(_CurrentData.EtatCde != DalvaFen.CdeClientState.Nouvelle))
 				{
 					SendMail(sydaZo.Parametrage.TypeMailSiteInternet.ModificationCde);
 				}
@@ -739,7 +739,7 @@ namespace sydaZo.GestionCdes
 			// The preparer is told only when the profil changed and the order is in an active
 			// state.
 			if (_CurrentData.NoProfil != _OriginData.NoProfil
-				&& ((_CurrentData.EtatCde != CdeClientState.EnCrationPanier) && (_CurrentData.EtatCde != CdeClientState.Annulee)
+				&& ((_CurrentData.EtatCde != CdeClientState.Nouvelle) && (_CurrentData.EtatCde != CdeClientState.Annulee)
 				&& (_CurrentData.EtatCde != CdeClientState.PaiementPartiel)))
 			{
 				MetierMsg Msg = _AffecteMsg(SaveTraitment,UserParams,SqlPool);
@@ -1149,7 +1149,7 @@ namespace sydaZo.GestionCdes
 		/// </summary>
 		public void Confirme()
 		{
-			if (this.Etat == CdeClientState.EnCrationPanier)
+			if (this.Etat == CdeClientState.Nouvelle)
 			{
 				this.ChangeEtatCde(CdeClientState.AttentePaiement);
 				SendMail(TypeMailSiteInternet.ConfirmationCde);
@@ -1620,7 +1620,7 @@ namespace sydaZo.GestionCdes
 			// changed.
 			if (etatCde < Etat && etatCde != CdeClientState.PartiellementEnvoyee)
 			{
-				if (etatCde != CdeClientState.Facture ||
+				if (etatCde != CdeClientState.PaiementComplet ||
 					(Etat != CdeClientState.AttenteEnvoi && Etat != CdeClientState.EnPreparation))
 					return;
 			}
@@ -1965,11 +1965,11 @@ namespace sydaZo.GestionCdes
 						System.DateTime.Now, Reader);
 					break;
 				case TType_Bon.Carte_Fidelite:
-					Reg = TReglement.CreateOnCR(ComportementReglement.Bon_Cadeaux, ComportementReglement.Encaissement,
+					Reg = TReglement.CreateOnCR(ComportementReglement.BonCadeaux, ComportementReglement.Encaissement,
 						System.DateTime.Now, Reader);
 					break;
 				case TType_Bon.Avoirs:
-					Reg = TReglement.CreateOnCR(ComportementReglement.Avoirs, ComportementReglement.Encaissement,
+					Reg = TReglement.CreateOnCR(ComportementReglement.Avoir, ComportementReglement.Encaissement,
 						System.DateTime.Now, Reader);
 					break;
 				case TType_Bon.Tickets_Restos:
@@ -1978,7 +1978,7 @@ namespace sydaZo.GestionCdes
 					CalcRbRemise = false;
 					break;
 				case TType_Bon.ChequeCadeaux:
-					Reg = TReglement.CreateOnCR(ComportementReglement.Cheque_Kdo, ComportementReglement.Encaissement,
+					Reg = TReglement.CreateOnCR(ComportementReglement.ChequeCadeaux, ComportementReglement.Encaissement,
 						System.DateTime.Now, Reader);
 					CalcRbRemise = false;
 					break;
@@ -2164,7 +2164,7 @@ namespace sydaZo.GestionCdes
 						nouveaucredit += CurReg.Montant;
 					// A negative payment of credit-note type also issues a new credit note for the
 					// refunded amount.
-					if (((NewModReg.Reglement.ComportementReglement & ComportementReglement.MasqueEnchargement) == ComportementReglement.Avoirs) && NewModReg.Rg < 0)
+					if (((NewModReg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Avoir) && NewModReg.Rg < 0)
 					{
 						TBon NewBonSaved = new TBon();
 						NewBonSaved.Quarantaine = TypeQuarantaine.DeQuarantaine;
@@ -2223,7 +2223,7 @@ namespace sydaZo.GestionCdes
 			this._Exists = false;
 			_ExternalNoCdeClient = ExternalNoCdeClient;
 			this._CurrentData.Code_Ent = 0;
-			this._CurrentData.EtatCde = CdeClientState.EnCrationPanier;
+			this._CurrentData.EtatCde = CdeClientState.Nouvelle;
 			this._CurrentData.CdeClient = TypeClient;
 			_DateCde = DateCde;
 			this._CurrentData.Date_Annulation = DateAnnulation;
@@ -2244,7 +2244,7 @@ namespace sydaZo.GestionCdes
 		/// </summary>
 		private class EnteteCde
 		{
-			public DalvaFen.CdeClientState EtatCde = DalvaFen.CdeClientState.EnCrationPanier;
+			public DalvaFen.CdeClientState EtatCde = DalvaFen.CdeClientState.Nouvelle;
 			/// <summary>
 			/// Starts invalid so the first read of a total computes it.
 			/// </summary>
