@@ -84,6 +84,17 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
+        /// Lit le bon dont le code (code barres d'un bon) est Code.
+        /// </summary>
+        public static TBon CreateOnCode(string Code, SQLDirectReader Source)
+        {
+            TBon Bon = new TBon();
+            Bon.Traitment = Source;
+            Bon.Read(string.Format("bon.no_code IN(SELECT c.no_code FROM code AS c WHERE c.code = @p0 AND ({0}))", DalvaFen.ConditionCode.RetourWhereBon("c")), Code ?? "");
+            return Bon;
+        }
+
+        /// <summary>
         /// Un nouveau code est écrit d'abord ; son instruction transmet le numéro du code créé au
         /// bon (lien), comme TCodeCarte le fait pour une carte.
         /// </summary>

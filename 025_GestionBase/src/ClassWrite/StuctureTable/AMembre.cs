@@ -15,6 +15,7 @@ namespace GestionBase.ClassWrite.StuctureTable
         internal string _C_Prenom = "";
         internal string _C_Ident = "";
         internal string _C_Mail = "";
+        internal string _C_MotDePasse = "";
         internal string _C_Tel1 = "";
         internal string _C_Tel2 = "";
         internal string _C_Memo = "";
@@ -318,6 +319,38 @@ namespace GestionBase.ClassWrite.StuctureTable
                     _Modifier = true;
                 }
             }
+        }
+
+        public string MotDePasse
+        {
+            get { return _C_MotDePasse; }
+            set
+            {
+                if (_C_MotDePasse != value)
+                {
+                    _C_MotDePasse = value;
+                    _Modifier = true;
+                }
+            }
+        }
+
+        private bool _ModifMotDePasse = false;
+
+        /// <summary>
+        /// Le mot de passe n'est écrit que si ce drapeau est levé : une autre écriture du membre
+        /// laisse en base celui qui s'y trouve.
+        /// </summary>
+        public bool ModifMotDePasse
+        {
+            get { return _ModifMotDePasse; }
+            set { _ModifMotDePasse = value; }
+        }
+
+        public override void AutoFields(RepGestionBase.Replication.Fields fields)
+        {
+            base.AutoFields(fields);
+            if (!_ModifMotDePasse)
+                fields.Remove(fields.ReturnObject("motdepasse"));
         }
 
         public TypeMailingMembre TypeMailingMembre
