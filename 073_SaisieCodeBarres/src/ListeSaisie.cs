@@ -108,7 +108,7 @@ namespace SaisieCodeBarres
 			InitializeComponent();
             CheckImpressionDirecte();
 
-            /// Gestion des icones dans les listes, pour savoir si les enregistrements sont <seealso cref="DalvaFen.UpdateMsg"/>
+            /// Gestion des icones dans les listes, pour savoir si les enregistrements sont <seealso cref="DalvaFen.OpMaj"/>
             imageList1.Images.Add(LoadPack.Images("NullIcon", 32));
             imageList1.Images.Add(LoadPack.Images("MiseJourErr", 32));
             imageList1.Images.Add(LoadPack.Images("MiseJourOK", 32));
@@ -187,10 +187,10 @@ namespace SaisieCodeBarres
             BListViewItem it = items[items.Count - 1];
             switch (Reader.GetInt32(0))/*Colonne fictive maj est en 0.*/
             {
-                case (int)UpdateMsg.Erreurs:
+                case (int)OpMaj.EnProgression:
                     it.data[0].Apparence = MskLabel.DEFAULT_ERROR;
                     break;
-                case (int)UpdateMsg.Ok:
+                case (int)OpMaj.TraiteCorrectement:
                     it.data[0].Apparence = MskLabel.DEFAULT_SUCCESS;
                     break;
                 default:

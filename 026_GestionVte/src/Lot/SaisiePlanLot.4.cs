@@ -200,7 +200,7 @@ namespace GestionVte.Lot
             this._LotPlan.Entmulti = this._Entmulti;
             // The header's own state is set to no pending operation before its write instructions
             // are built.
-            this._LotPlan.Maj = OpMaj.Aucune;
+            this._LotPlan.Maj = OpMaj.NonMisAJour;
 
             Instructions vInstructions = this._LotPlan.InstructionWrite();
 

@@ -407,9 +407,9 @@ namespace SaisieCodeBarres.Transfert
         {
             bool RetourOK = true;
             
-            // Depends on OpMaj ordering: any state from PreparationEnvoi upward counts as already
+            // Depends on OpMaj ordering: any state from EnProgression upward counts as already
             // updated. The default button is No, so pressing Enter cancels the save.
-            if(_DatasTra.MAJ >= OpMaj.PreparationEnvoi && _DatasTra.Type != (OpTra)vComboBoxTypeTra.SelectedItem)
+            if(_DatasTra.MAJ >= OpMaj.EnProgression && _DatasTra.Type != (OpTra)vComboBoxTypeTra.SelectedItem)
             {
                 RetourOK = (MessageBox.Show(FindForm(), 
                     LoadPack.Translate("Vous avez changé le type d'un bon qui a précédemment été mis à jour. Souhaitez-vous conserver ce choix et continuer ?"),
