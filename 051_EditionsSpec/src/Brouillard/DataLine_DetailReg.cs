@@ -19,14 +19,14 @@ namespace EditionsSpec.Brouillard
 
         /// <summary>
         /// Only discount-type payments feed the discount column, negated so that they show as a
-        /// reduction; the prize-contest type counts only when RbRemise is set.
+        /// reduction; gift vouchers (BonCadeaux) count only when RbRemise is set.
         /// </summary>
         public decimal GetRemise(bool RbRemise)
         {
-            if ((Flags & ComportementReglement.TypeMask) == ComportementReglement.RemiseBijouterie
-                || (Flags & ComportementReglement.TypeMask) == ComportementReglement.Chiffon
-                || (Flags & ComportementReglement.TypeMask) == ComportementReglement.ReductionFidelite
-                || ((Flags & ComportementReglement.TypeMask) == ComportementReglement.ConcoursPrix && RbRemise)
+            if ((Flags & ComportementReglement.Type_Reglement) == ComportementReglement.Remise
+                || (Flags & ComportementReglement.Type_Reglement) == ComportementReglement.Remisefidelite
+                || (Flags & ComportementReglement.Type_Reglement) == ComportementReglement.RemiseAuto
+                || ((Flags & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux && RbRemise)
                 )
                 return -Montant;
             return 0;
@@ -36,8 +36,8 @@ namespace EditionsSpec.Brouillard
         {
             get
             {
-                // Only change given back counts as a cash movement; every other type gives 0 here.
-                if ((Flags & ComportementReglement.TypeMask) == ComportementReglement.RendueMonnaie)
+                // Only cash (Espece) counts as a cash movement; every other type gives 0 here.
+                if ((Flags & ComportementReglement.Type_Reglement) == ComportementReglement.Espece)
                     return Montant;
                 else
                     return 0;

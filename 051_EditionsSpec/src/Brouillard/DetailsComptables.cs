@@ -88,7 +88,7 @@ namespace EditionsSpec.Brouillard
             get
             {
                 return (this.Comportement & ComportementReglement.CAPositif) != ComportementReglement.CAPositif
-                    && !((Comportement & ComportementReglement.TypeMask) == ComportementReglement.RendueMonnaie);
+                    && !((Comportement & ComportementReglement.Type_Reglement) == ComportementReglement.Espece);
             }
         }
 

@@ -310,7 +310,7 @@ namespace EditionsSpec.Brouillard
 
                 foreach (var reg in Reglements.Values)
                 {
-                    if ((reg.Flag & ComportementReglement.c_mask) == ComportementReglement.c_especes)
+                    if ((reg.Flag & ComportementReglement.Type_Reglement) == ComportementReglement.Espece)
                     {
                         totalEspece += reg.Montant;
                         reg.Montant += totalFraisDeCaisse;
@@ -421,7 +421,7 @@ namespace EditionsSpec.Brouillard
                 // Sale lines paid even in part with till fees are left out of the count. The mask
                 // also takes in the gift card gain bit, so the test keeps only the pure till fee
                 // kind.
-                PSqlQuery[i].WhereClause = $"COALESCE( (SELECT BOOL_OR(COALESCE(r.flag & {(int)(ComportementReglement.c_mask|ComportementReglement.c_gain_cartecadeau)}  = '{(int)ComportementReglement.c_frais_caisse}', false)) FROM modreg AS mr LEFT JOIN reglement AS r ON(r.no_reglement = mr.no_reglement) WHERE  mr.no_ligvte = l.no_ligvte), false) = false";
+                PSqlQuery[i].WhereClause = $"COALESCE( (SELECT BOOL_OR(COALESCE(r.flag & {(int)ComportementReglement.Type_Reglement}  = '{(int)ComportementReglement.FraisCaisse}', false)) FROM modreg AS mr LEFT JOIN reglement AS r ON(r.no_reglement = mr.no_reglement) WHERE  mr.no_ligvte = l.no_ligvte), false) = false";
 
                 Filter.PreciseTableToUse("magasin", "entvte");
                 Filter.FilterQuery(PSqlQuery[i].Query);
@@ -877,7 +877,7 @@ namespace EditionsSpec.Brouillard
                                 currresult.fontCaisse = SqlDataResult.DataReader.GetDecimal(9);
                                 currresult.remiseBanque = SqlDataResult.DataReader.GetDecimal(10);
 
-                                if((Flag & ComportementReglement.c_mask) == ComportementReglement.c_remise_electronique &&
+                                if((Flag & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux &&
                                     UserParams.Comportement.RbRemise == true)
                                 {
                                     // gain is false only when the activation date falls strictly
@@ -895,14 +895,14 @@ namespace EditionsSpec.Brouillard
                                 }
 
                                 // Virtual payments are read but add nothing to any total.
-                                if ((Flag & ComportementReglement.c_virtuel) != 0)
+                                if ((Flag & ComportementReglement.Virtuel) != 0)
                                 {
                                     //Pas de traitement
                                 }
-                                else if ((Flag & ComportementReglement.c_mask) == ComportementReglement.c_gain_id ||
-                                    (Flag & ComportementReglement.c_mask) == ComportementReglement.c_gain_cartecadeau ||
-                                    (Flag & ComportementReglement.c_mask) == ComportementReglement.c_remise_caisse ||
-                                    ((Flag & ComportementReglement.c_mask) == ComportementReglement.c_remise_electronique
+                                else if ((Flag & ComportementReglement.Type_Reglement) == ComportementReglement.RemiseAuto ||
+                                    (Flag & ComportementReglement.Type_Reglement) == ComportementReglement.Remisefidelite ||
+                                    (Flag & ComportementReglement.Type_Reglement) == ComportementReglement.Remise ||
+                                    ((Flag & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux
                                         && UserParams.Comportement.RbRemise == true &&
                                     UserParams.Comportement.DateDActivation.Date <= DateDeb.Date))
                                 {
@@ -921,15 +921,15 @@ namespace EditionsSpec.Brouillard
                                 {
                                     // Till fees are kept apart here and only folded into the cash
                                     // payment lines by Totalize once all rows are read.
-                                    if ((Flag & ComportementReglement.c_mask) ==
-                                        ComportementReglement.c_frais_caisse)
+                                    if ((Flag & ComportementReglement.Type_Reglement) ==
+                                        ComportementReglement.FraisCaisse)
                                     {
                                         currresult.totalFraisDeCaisse += Montant_Monnaie1;
                                     }
                                     else
                                     {
                                         // Agrege les regs du meme type
-                                        if ((Flag & ComportementReglement.c_ajoutmonnaies) != 0)
+                                        if ((Flag & ComportementReglement.SDMonnaies) != 0)
                                         {
                                             if (!currresult.Reglements.ContainsKey(no_reglement + '-' + InfoMag.NomMonnaies2))
                                             {
@@ -951,7 +951,7 @@ namespace EditionsSpec.Brouillard
                                         }
 
                                         // Permet de traiter les espèce pour la monnaie principale et l'autre monnaie si importé
-                                        InfoReglement infoReglerment = currresult.Reglements[no_reglement + (((Flag & ComportementReglement.c_ajoutmonnaies) != 0) ? ("-" + InfoMag.NomMonnaies2) : "")];
+                                        InfoReglement infoReglerment = currresult.Reglements[no_reglement + (((Flag & ComportementReglement.SDMonnaies) != 0) ? ("-" + InfoMag.NomMonnaies2) : "")];
 
                                         infoReglerment.Montant += Montant_Monnaie1;
                                         infoReglerment.Devise += Montant_Monnaie2;
@@ -959,7 +959,7 @@ namespace EditionsSpec.Brouillard
                                         // Pour calculer les totaux des especes deja pris en compte par la compta
                                         // Uniquement si les no_ligvte sont identique, sinon c'est un nouveau paiment et donc on initialise avec le montant minimaux comme maximum de gestion caisse
                                         if (currresult.oldno_ligvte == no_ligvte
-                                            && (Flag & ComportementReglement.c_mask) == ComportementReglement.c_especes)
+                                            && (Flag & ComportementReglement.Type_Reglement) == ComportementReglement.Espece)
                                         {
                                             // The line's previous contribution is removed before
                                             // the new balance is counted again, so a sale line
@@ -987,12 +987,12 @@ namespace EditionsSpec.Brouillard
                                         currresult.oldno_ligvte = no_ligvte;
 
                                         // mettre en memoire les cartes et les cheques
-                                        if ((Flag & ComportementReglement.c_mask) == ComportementReglement.c_carte)
+                                        if ((Flag & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit)
                                         {
                                             currresult.listeCarte.Add(new InfoRemiseBanque(Montant_Monnaie1, Montant_Monnaie2,
                                             DateRemise, InfoMag.Symbole2));
                                         }
-                                        else if ((Flag & ComportementReglement.c_mask) == ComportementReglement.c_cheque)
+                                        else if ((Flag & ComportementReglement.Type_Reglement) == ComportementReglement.Cheque)
                                         {
                                             currresult.listeCheque.Add(new InfoRemiseBanque(Montant_Monnaie1, Montant_Monnaie2,
                                             DateRemise, InfoMag.Symbole2));
