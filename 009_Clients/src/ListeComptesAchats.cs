@@ -210,12 +210,12 @@ namespace Clients
                 // a quick button until a case is added here.
                 switch((ComportementReglement)(type & 133693440))
                 {
-                    case ComportementReglement.AVOIR: listeretour[0].Add(SqlDataResult.DataReader.GetString(0)); break;
-                    case ComportementReglement.CREDIT: listeretour[1].Add(SqlDataResult.DataReader.GetString(0)); break;
-                    case ComportementReglement.ACOMPTE: listeretour[2].Add(SqlDataResult.DataReader.GetString(0)); break;
-                    case ComportementReglement.ARRHES: listeretour[3].Add(SqlDataResult.DataReader.GetString(0)); break;
-                    case ComportementReglement.BON: listeretour[4].Add(SqlDataResult.DataReader.GetString(0)); break;
-                    case ComportementReglement.CdÉ: listeretour[5].Add(SqlDataResult.DataReader.GetString(0)); break;
+                    case ComportementReglement.Avoir: listeretour[0].Add(SqlDataResult.DataReader.GetString(0)); break;
+                    case ComportementReglement.Credit: listeretour[1].Add(SqlDataResult.DataReader.GetString(0)); break;
+                    case ComportementReglement.Acompte: listeretour[2].Add(SqlDataResult.DataReader.GetString(0)); break;
+                    case ComportementReglement.Arrhes: listeretour[3].Add(SqlDataResult.DataReader.GetString(0)); break;
+                    case ComportementReglement.BonCadeaux: listeretour[4].Add(SqlDataResult.DataReader.GetString(0)); break;
+                    case ComportementReglement.ChequeCadeaux: listeretour[5].Add(SqlDataResult.DataReader.GetString(0)); break;
                 }
             }
 
