@@ -54,4 +54,16 @@ namespace DalvaFen
         [Description("Sous-famille")]
         SousFamille = 6
     }
+
+    /// <summary>
+    /// Niveau auquel un compte comptable s'applique : toute la société (cpt_compte.no_societe) ou
+    /// un seul magasin (cpt_compte.no_magasin). Choisi dans la fiche du compte, non stocké.
+    /// </summary>
+    public enum LienCompte
+    {
+        [Description("Société")]
+        Societe = 0,
+        [Description("Magasin")]
+        Magasin = 1
+    }
 }
