@@ -36,6 +36,16 @@ namespace RepGestionBase
             this.SendIMessage(SendTraitment, RepEnv, SqlConnection, Expediteur, new string[] { NoProfilDestinataire }, "", Subject, MessageBody, "", null);
         }
         /// <summary>
+        /// Demande une resynchronisation générale : l'opération vide rep_sync puis y inscrit une
+        /// demande pour chaque réplicateur actif (InstGeneralResync avec DoSync).
+        /// </summary>
+        public NoReturns GeneralResync(ProgressTraitment Traitment, RepEnvironment RepEnv, IDbConnection SqlConnection)
+        {
+            Operation Opr = new Operation();
+            Opr.Instructions.Add(new InstGeneralResync(true));
+            return Opr.TraitementOperation(Traitment, RepEnv, SqlConnection);
+        }
+        /// <summary>
         /// Set once in the constructor to the number of RepPriorities values; it bounds
         /// _OAValidities and the priorities accepted when loading the arrival cache.
         /// </summary>
@@ -510,6 +520,13 @@ namespace RepGestionBase
 
         public abstract void Notify(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, TALDABEXSlot Exception);
         public abstract void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, bool ReachDownside, bool ReachUpside, TALDABEXSlot Exception);
+        /// <summary>
+        /// Notice facultative pour les seules sessions démon de ce serveur, ni vers le bas ni vers le haut.
+        /// </summary>
+        public void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData)
+        {
+            OptionalBroadCast(BroadcastTraitment, NoticeMsg, NoticeData, DalvaFen.Utilitaires.SessionType.Daemon, false, false, null);
+        }
         public abstract void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, int Percent);
         public abstract void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, string NoProfil, int Percent);
         public abstract ProgressTraitment GetGeneralTraitment();
