@@ -1007,6 +1007,7 @@ CREATE TABLE ligvte
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
+	no_facture int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_ligvte)
 );
@@ -1089,6 +1090,44 @@ CREATE TABLE modreg
 	valeurdevise numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_modreg)
+);
+
+-- Factures : BillMaker (051 : date_facture, code_ent, tickets par ligvte.no_facture) et
+-- MetierFacture (053 : un seul destinataire, société, magasin, famille ou membre ; nolien = nombre
+-- de liens, codefacture et annee par AutoCode), liens ligvtefacture et mvtmagasinfacture
+CREATE TABLE facture
+(
+	no_facture int8 NOT NULL,
+	code_ent int8 DEFAULT 0,
+	date_facture timestamp,
+	date timestamp,
+	annee int8 DEFAULT 0,
+	codefacture int8 DEFAULT 0,
+	nolien int4 DEFAULT 0,
+	t_nolien int4 DEFAULT 0,
+	no_societe int8,
+	no_magasin int8,
+	no_familleclient int8,
+	no_membre int8,
+	PRIMARY KEY (no_facture)
+);
+
+CREATE TABLE ligvtefacture
+(
+	no_ligvtefacture int8 NOT NULL,
+	no_facture int8,
+	no_ligvte int8,
+	no_magasin int8,
+	PRIMARY KEY (no_ligvtefacture)
+);
+
+CREATE TABLE mvtmagasinfacture
+(
+	no_mvtmagasinfacture int8 NOT NULL,
+	no_facture int8,
+	no_mvtmagasin int8,
+	no_magasin int8,
+	PRIMARY KEY (no_mvtmagasinfacture)
 );
 
 -- ---------------------------------------------------------------------------
@@ -1219,7 +1258,7 @@ CREATE TABLE detmvt
 	PRIMARY KEY (no_detmvt)
 );
 
--- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra
+-- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra ; flag2 = OpTypeGenerationTra (ManageReappro)
 CREATE TABLE enttra
 (
 	no_enttra int8 NOT NULL,
@@ -1234,6 +1273,7 @@ CREATE TABLE enttra
 	qt_t int4 DEFAULT 0,
 	qt_d int4 DEFAULT 0,
 	qt_a int4 DEFAULT 0,
+	flag2 int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_enttra)
 );
@@ -1802,11 +1842,15 @@ CREATE TABLE cpt_compte
 	PRIMARY KEY (no_cpt_compte)
 );
 
+-- Sous-familles d'un compte conditionnel : sens, magasin et société suivent ceux du compte
 CREATE TABLE cpt_liencomptarfs
 (
 	no_cpt_liencomptarfs int8 NOT NULL,
 	no_cpt_compte int8,
 	no_sous_famille int8,
+	sens int4 DEFAULT 0,
+	no_magasin int8,
+	no_societe int8,
 	PRIMARY KEY (no_cpt_liencomptarfs)
 );
 
@@ -2053,6 +2097,7 @@ ALTER TABLE gestioncaisse ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_
 ALTER TABLE ligvte ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligvte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvte ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
@@ -2065,6 +2110,15 @@ ALTER TABLE bon ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) 
 ALTER TABLE modreg ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modreg ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modreg ADD FOREIGN KEY (no_bon) REFERENCES bon (no_bon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_familleclient) REFERENCES familleclient (no_familleclient) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
@@ -2185,6 +2239,8 @@ ALTER TABLE cpt_compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre)
 ALTER TABLE cpt_compte ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_cpt_compte) REFERENCES cpt_compte (no_cpt_compte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE banque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE comptebanque ADD FOREIGN KEY (no_banque) REFERENCES banque (no_banque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mr_filtre ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
