@@ -727,7 +727,8 @@ CREATE TABLE critcode
 	PRIMARY KEY (no_code)
 );
 
--- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin
+-- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin ;
+-- qtraem / qtrarep : quantités des mouvements entre magasins (MetierMvt) côté émetteur / récepteur
 CREATE TABLE article
 (
 	no_article int8 NOT NULL,
@@ -755,6 +756,8 @@ CREATE TABLE article
 	qsm int4 DEFAULT 0,
 	qrev int4 DEFAULT 0,
 	qret int4 DEFAULT 0,
+	qtraem int4 DEFAULT 0,
+	qtrarep int4 DEFAULT 0,
 	premiere_date_vte timestamp,
 	derniere_date_vte timestamp,
 	quarantaine int4 DEFAULT 0,
@@ -1311,6 +1314,85 @@ CREATE TABLE dettra
 	PRIMARY KEY (no_dettra)
 );
 
+-- Mouvements universels (MetierMvt, 053) : un entête, un mouvement par magasin (typeent = TypeRealMvt,
+-- soustype = TypeUniversalMvt, no_magasinlien = magasin de l'autre côté), lignes par coloris, détails
+-- par article ; mvtmagasinlien relie le mouvement émetteur (ref) au récepteur (vers)
+CREATE TABLE mvtent
+(
+	no_mvtent int8 NOT NULL,
+	no_collection int8,
+	no_fournisseur int8,
+	no_membre int8,
+	libelle varchar(128) DEFAULT '',
+	textinfo varchar DEFAULT '',
+	frais numeric(15,4) DEFAULT 0,
+	coef_pa numeric(15,4) DEFAULT 1,
+	parite numeric(15,6) DEFAULT 1,
+	multi boolean DEFAULT false,
+	tarification int4 DEFAULT 0,
+	politique int4 DEFAULT 0,
+	PRIMARY KEY (no_mvtent)
+);
+
+CREATE TABLE mvtmagasin
+(
+	no_mvtmagasin int8 NOT NULL,
+	no_mvtent int8,
+	no_collection int8,
+	no_magasin int8,
+	no_magasinlien int8,
+	code_ent int8 DEFAULT 0,
+	typeent int4 DEFAULT 0,
+	soustype int4 DEFAULT 0,
+	datevaleur timestamp,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	annulation boolean DEFAULT false,
+	anciencode varchar(64) DEFAULT '',
+	tag varchar(64) DEFAULT '',
+	sens int4 DEFAULT 0,
+	action boolean DEFAULT false,
+	PRIMARY KEY (no_mvtmagasin)
+);
+
+CREATE TABLE mvtmagasinlien
+(
+	no_mvtmagasinref int8 NOT NULL,
+	no_mvtmagasinvers int8 NOT NULL,
+	PRIMARY KEY (no_mvtmagasinref, no_mvtmagasinvers)
+);
+
+CREATE TABLE mvtlig
+(
+	no_mvtlig int8 NOT NULL,
+	no_mvtmagasin int8,
+	no_critmod int8,
+	code_ligne int8 DEFAULT 0,
+	ligmulti int8 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_mvtlig)
+);
+
+CREATE TABLE mvtdet
+(
+	no_mvtdet int8 NOT NULL,
+	no_mvtlig int8,
+	no_article int8,
+	qt_cde int4 DEFAULT 0,
+	qt_mvt int4 DEFAULT 0,
+	qt_mvtcde int4 DEFAULT 0,
+	qtegratuite int4 DEFAULT 0,
+	pcf numeric(15,4) DEFAULT 0,
+	paht numeric(15,4) DEFAULT 0,
+	pvttc numeric(15,4) DEFAULT 0,
+	pcf2 numeric(15,4) DEFAULT 0,
+	paht2 numeric(15,4) DEFAULT 0,
+	pvttc2 numeric(15,4) DEFAULT 0,
+	pvht2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_mvtdet)
+);
+
 -- ---------------------------------------------------------------------------
 -- Historique client, comptes clients, parités, fournisseurs, soldes
 -- ---------------------------------------------------------------------------
@@ -1394,6 +1476,60 @@ CREATE TABLE lienfourmarque
 	no_fournisseur int8,
 	no_marque int8,
 	PRIMARY KEY (no_lienfourmarque)
+);
+
+-- Réapprovisionnement (053 StockMini) : priorités des fournisseurs et des magasins par profil
+-- (flag des magasins : 1 = émetteur actif, 2 = récepteur actif), code de réappro par coloris
+CREATE TABLE priofournisseur
+(
+	no_priofournisseur int8 NOT NULL,
+	no_profil int8,
+	no_fournisseur int8,
+	priorite int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_priofournisseur)
+);
+
+CREATE TABLE priomagasin
+(
+	no_priomagasin int8 NOT NULL,
+	no_profil int8,
+	no_magasin int8,
+	prioemetteur int4 DEFAULT 0,
+	priorecepteur int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_priomagasin)
+);
+
+CREATE TABLE prioreappro
+(
+	no_critmod int8 NOT NULL,
+	code_reappro varchar(64) DEFAULT '',
+	PRIMARY KEY (no_critmod)
+);
+
+-- Alertes de stock (ScanStockSalesAlerts) : filtre et valeur en XML, date + nb_jours = fin (0 = sans fin)
+CREATE TABLE alerte
+(
+	no_alerte int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	filtre varchar DEFAULT '',
+	nb_jours int4 DEFAULT 0,
+	type_alerte int4 DEFAULT 0,
+	valeur varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_alerte)
+);
+
+CREATE TABLE alerte_article
+(
+	no_alerte_article int8 NOT NULL,
+	no_alerte int8,
+	no_article int8,
+	enalerte boolean DEFAULT false,
+	date_debut timestamp,
+	PRIMARY KEY (no_alerte_article)
 );
 
 -- Soldes (InsAddSolde : p1..p6 et pvs1..pvs6, MaxP100 = 6)
@@ -2119,6 +2255,7 @@ ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligv
 ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_mvtmagasin) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
@@ -2145,6 +2282,19 @@ ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) 
 ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtent ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtent ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtent ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_mvtent) REFERENCES mvtent (no_mvtent) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_magasinlien) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinlien ADD FOREIGN KEY (no_mvtmagasinref) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinlien ADD FOREIGN KEY (no_mvtmagasinvers) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtlig ADD FOREIGN KEY (no_mvtmagasin) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtlig ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtdet ADD FOREIGN KEY (no_mvtlig) REFERENCES mvtlig (no_mvtlig) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtdet ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE familleclient ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modcrit ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modcrit ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
@@ -2162,6 +2312,13 @@ ALTER TABLE compte ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_regle
 ALTER TABLE parites ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priofournisseur ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priofournisseur ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priomagasin ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priomagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE prioreappro ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE alerte_article ADD FOREIGN KEY (no_alerte) REFERENCES alerte (no_alerte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE alerte_article ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin) DEFERRABLE INITIALLY DEFERRED;
