@@ -120,6 +120,22 @@ CREATE TABLE pays
 	PRIMARY KEY (no_pays)
 );
 
+-- Villes par code postal (MetierCodePostal, GeoVentes, TacheCronCoordonnees) : bureau '1' = bureau
+-- distributeur, lat / lng remplies par géocodage
+CREATE TABLE code_postal
+(
+	no_code_postal int8 NOT NULL,
+	no_pays int8,
+	code_poste varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	lieudit varchar(64) DEFAULT '',
+	bureau varchar(1) DEFAULT '0',
+	lat numeric(10,6),
+	lng numeric(10,6),
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_code_postal)
+);
+
 -- InfosMonnaie (034)
 CREATE TABLE monnaies
 (
@@ -587,6 +603,25 @@ CREATE TABLE libtaille
 	PRIMARY KEY (no_libtaille)
 );
 
+-- Grilles de quantités d'un groupe de tailles (MetierGrilleQte) : qt_liv par ordre de taille
+CREATE TABLE grille_qte
+(
+	no_grille_qte int8 NOT NULL,
+	no_groupe_taille int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_grille_qte)
+);
+
+CREATE TABLE liste_grille_qte
+(
+	no_liste_grille_qte int8 NOT NULL,
+	no_grille_qte int8,
+	ordre int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	PRIMARY KEY (no_liste_grille_qte)
+);
+
 -- LGroupe_Taxe, LTaxe, LTauxTaxe
 CREATE TABLE groupe_taxe
 (
@@ -645,6 +680,51 @@ CREATE TABLE marque
 	PRIMARY KEY (no_marque)
 );
 
+-- Contacts des fournisseurs et des marques (MetierContactFournisseur, MetierContactMarque)
+CREATE TABLE contactfournisseur
+(
+	no_contactfournisseur int8 NOT NULL,
+	no_fournisseur int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	tel3 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	mail2 varchar(128) DEFAULT '',
+	no_pays int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_contactfournisseur)
+);
+
+CREATE TABLE contactmarque
+(
+	no_contactmarque int8 NOT NULL,
+	no_marque int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	tel3 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	mail2 varchar(128) DEFAULT '',
+	no_pays int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_contactmarque)
+);
+
 CREATE TABLE sous_famille
 (
 	no_sous_famille int8 NOT NULL,
@@ -667,6 +747,16 @@ CREATE TABLE niveau1 (no_niveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '',
 CREATE TABLE niveau2 (no_niveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau2));
 CREATE TABLE niveau3 (no_niveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau3));
 CREATE TABLE niveau4 (no_niveau4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau4));
+
+-- Grilles de niveaux (MetierGrilleNiveau, AvGrilleNiveau) : les niveaux d'une grille dans l'ordre
+CREATE TABLE grilleniveau1 (no_grilleniveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau1));
+CREATE TABLE grilleniveau2 (no_grilleniveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau2));
+CREATE TABLE grilleniveau3 (no_grilleniveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau3));
+CREATE TABLE grilleniveau4 (no_grilleniveau4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau4));
+CREATE TABLE liengrilleniveau1 (no_liengrilleniveau1 int8 NOT NULL, no_grilleniveau1 int8, no_niveau1 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau1));
+CREATE TABLE liengrilleniveau2 (no_liengrilleniveau2 int8 NOT NULL, no_grilleniveau2 int8, no_niveau2 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau2));
+CREATE TABLE liengrilleniveau3 (no_liengrilleniveau3 int8 NOT NULL, no_grilleniveau3 int8, no_niveau3 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau3));
+CREATE TABLE liengrilleniveau4 (no_liengrilleniveau4 int8 NOT NULL, no_grilleniveau4 int8, no_niveau4 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau4));
 
 -- SModele / TModele : flag & 15 = type de modèle
 CREATE TABLE modele
@@ -954,6 +1044,16 @@ CREATE TABLE vendeur
 	PRIMARY KEY (no_vendeur)
 );
 
+-- Secteurs commerciaux d'un vendeur (MetierSecteurCom)
+CREATE TABLE secteurcom
+(
+	no_secteurcom int8 NOT NULL,
+	no_vendeur int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_secteurcom)
+);
+
 -- Objectifs de chiffre d'affaires par magasin et par vendeur (ManageObjectifs, 043)
 CREATE TABLE objectif
 (
@@ -1176,6 +1276,8 @@ CREATE TABLE ligcde
 	date_liv timestamp,
 	code_ligne varchar(64) DEFAULT '',
 	ligmulti varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
+	patheo_ann numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_ligcde)
 );
 
@@ -1239,6 +1341,7 @@ CREATE TABLE ligmvt
 	no_ligcde int8,
 	code_ligne varchar(64) DEFAULT '',
 	ligmulti varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_ligmvt)
 );
 
@@ -1259,6 +1362,47 @@ CREATE TABLE detmvt
 	taxe1 numeric(15,4) DEFAULT 0,
 	taxe2 numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_detmvt)
+);
+
+-- Échéanciers fournisseurs (016) : une facture (entech) réglée en échéances (ligech, flag = statut,
+-- par type de règlement regech) ; entcde / entmvt.no_entech rattachent commandes et réceptions
+CREATE TABLE regech
+(
+	no_regech int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_regech)
+);
+
+CREATE TABLE entech
+(
+	no_entech int8 NOT NULL,
+	no_fournisseur int8,
+	no_magasin int8,
+	no_societe int8,
+	facture varchar(64) DEFAULT '',
+	date_facture timestamp,
+	montant numeric(15,4) DEFAULT 0,
+	montantttc numeric(15,4) DEFAULT 0,
+	frais numeric(15,4) DEFAULT 0,
+	avoir numeric(15,4) DEFAULT 0,
+	tva boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entech)
+);
+
+CREATE TABLE ligech
+(
+	no_ligech int8 NOT NULL,
+	no_entech int8,
+	no_regech int8,
+	date_ech timestamp,
+	somme numeric(15,4) DEFAULT 0,
+	pourcentage numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_ligech)
 );
 
 -- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra ; flag2 = OpTypeGenerationTra (ManageReappro)
@@ -1990,6 +2134,19 @@ CREATE TABLE cpt_liencomptarfs
 	PRIMARY KEY (no_cpt_liencomptarfs)
 );
 
+-- Journaux comptables (MetierCptJournal) : type = JournauxCompta, caisse -1 = toutes
+CREATE TABLE cpt_journal
+(
+	no_cpt_journal int8 NOT NULL,
+	codejournal varchar(32) DEFAULT '',
+	type int4 DEFAULT 0,
+	caisse int4 DEFAULT -1,
+	no_magasin int8,
+	no_societe int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cpt_journal)
+);
+
 -- ---------------------------------------------------------------------------
 -- Banques (InfosBanque, InfosCompteBancaire) et états (MReportDesigner, WCCTest)
 -- ---------------------------------------------------------------------------
@@ -2419,3 +2576,28 @@ ALTER TABLE detplan ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille)
 ALTER TABLE detplan ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entplan ADD FOREIGN KEY (no_collectionref) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE code_postal ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE grille_qte ADD FOREIGN KEY (no_groupe_taille) REFERENCES groupe_taille (no_groupe_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liste_grille_qte ADD FOREIGN KEY (no_grille_qte) REFERENCES grille_qte (no_grille_qte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactfournisseur ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactfournisseur ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactmarque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactmarque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau1 ADD FOREIGN KEY (no_grilleniveau1) REFERENCES grilleniveau1 (no_grilleniveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau1 ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau2 ADD FOREIGN KEY (no_grilleniveau2) REFERENCES grilleniveau2 (no_grilleniveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau2 ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau3 ADD FOREIGN KEY (no_grilleniveau3) REFERENCES grilleniveau3 (no_grilleniveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau3 ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau4 ADD FOREIGN KEY (no_grilleniveau4) REFERENCES grilleniveau4 (no_grilleniveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau4 ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE secteurcom ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entech ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entech ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entech ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligech ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligech ADD FOREIGN KEY (no_regech) REFERENCES regech (no_regech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entcde ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_journal ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_journal ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
