@@ -381,6 +381,18 @@ CREATE TABLE piece_jointe_imessage
 	PRIMARY KEY (no_piece_jointe_imessage)
 );
 
+-- Listes de diffusion d'un profil (Add.ListeDiffusion) : destinataires en texte, shared = partagée
+CREATE TABLE listediffusion
+(
+	no_listediffusion int8 NOT NULL,
+	no_profil int8,
+	libelle varchar(128) DEFAULT '',
+	destinataires varchar DEFAULT '',
+	shared boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_listediffusion)
+);
+
 -- ---------------------------------------------------------------------------
 -- Paramètres (base, magasin, magasin et profil)
 -- ---------------------------------------------------------------------------
@@ -494,6 +506,73 @@ CREATE TABLE crontab
 	nextexecution timestamp,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_crontab)
+);
+
+-- Compteurs de passage (049 CompterPassage, 082 AnalyseCaTrancheHoraire) : une lecture par magasin,
+-- machine, capteur, date et heure ; sens 2 = sortie
+CREATE TABLE compterpassage
+(
+	no_compterpassage int8 NOT NULL,
+	no_magasin int8,
+	idmachine int4 DEFAULT 0,
+	idcapteur int4 DEFAULT 0,
+	sens int4 DEFAULT 0,
+	date date,
+	heure timestamp,
+	passage int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_compterpassage)
+);
+
+-- Historique mensuel par modèle et magasin (055 TacheHistorique) : v_ ventes, r_ réceptions, s_ stock
+CREATE TABLE historique
+(
+	no_historique int8 NOT NULL,
+	no_modele int8,
+	no_categorie1 int8,
+	no_categorie2 int8,
+	no_categorie3 int8,
+	no_categorie4 int8,
+	no_sous_famille int8,
+	no_marque int8,
+	no_magasin int8,
+	date timestamp,
+	code_modele varchar(64) DEFAULT '',
+	qt_vte int4 DEFAULT 0,
+	qt_vts int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	qt_st int4 DEFAULT 0,
+	v_pa numeric(15,4) DEFAULT 0,
+	v_pv_t numeric(15,4) DEFAULT 0,
+	v_pv_r numeric(15,4) DEFAULT 0,
+	r_pa numeric(15,4) DEFAULT 0,
+	r_pv numeric(15,4) DEFAULT 0,
+	s_pa numeric(15,4) DEFAULT 0,
+	s_pv numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_historique)
+);
+
+-- Vidéos d'aide (014 Windoc) par catégorie ; keywords « ,mot1,mot2, »
+CREATE TABLE video_category
+(
+	no_video_category int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	PRIMARY KEY (no_video_category)
+);
+
+CREATE TABLE video
+(
+	no_video int8 NOT NULL,
+	no_video_category int8,
+	filename varchar(255) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	datecreation timestamp,
+	duree int4 DEFAULT 0,
+	niveau int4 DEFAULT 0,
+	keywords varchar DEFAULT '',
+	PRIMARY KEY (no_video)
 );
 
 -- ---------------------------------------------------------------------------
@@ -885,8 +964,8 @@ CREATE TABLE theme
 CREATE TABLE thememodele
 (
 	no_theme int8 NOT NULL,
-	no_modele int8,
-	PRIMARY KEY (no_theme)
+	no_modele int8 NOT NULL,
+	PRIMARY KEY (no_theme, no_modele)
 );
 
 -- ---------------------------------------------------------------------------
@@ -1019,6 +1098,54 @@ CREATE TABLE codecarte
 	no_code int8 NOT NULL,
 	no_carte int8,
 	PRIMARY KEY (no_code)
+);
+
+-- Cartes prépayées (TCP_Param, TCP_Carte, QueVeuxTu) : paramobject = OptionCP en XML, cp_magasin =
+-- magasins où la carte vaut ; verrou posé au règlement (TModReg)
+CREATE TABLE cp_param
+(
+	no_cp_param int8 NOT NULL,
+	paramobject varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cp_param)
+);
+
+CREATE TABLE cp_magasin
+(
+	no_cp_param int8 NOT NULL,
+	no_magasin int8 NOT NULL,
+	PRIMARY KEY (no_cp_param, no_magasin)
+);
+
+CREATE TABLE cp_carte
+(
+	no_cp_carte int8 NOT NULL,
+	no_cp_param int8,
+	no_membre int8,
+	no_code int8,
+	code varchar(64) DEFAULT '',
+	valeur numeric(15,4) DEFAULT 0,
+	date_validite timestamp,
+	date_depart timestamp,
+	vendue boolean DEFAULT false,
+	verrou boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cp_carte)
+);
+
+-- Mots de recherche des clients et des coloris (QueVeuxTu : une ligne par mot)
+CREATE TABLE re_client
+(
+	no_membre int8 NOT NULL,
+	champ varchar(128) NOT NULL,
+	PRIMARY KEY (no_membre, champ)
+);
+
+CREATE TABLE re_critmod
+(
+	no_critmod int8 NOT NULL,
+	champ varchar(128) NOT NULL,
+	PRIMARY KEY (no_critmod, champ)
 );
 
 -- InfosVendeur
@@ -1716,6 +1843,80 @@ CREATE TABLE soldeprix
 	PRIMARY KEY (no_soldeprix)
 );
 
+-- Lots et promotions (026 : TLotPlan, TLot, TLotPrix, TLotComposant, TPromoGroup, TPromoUnite) :
+-- un plan daté pour des magasins (lotplanmagasin, clé no_magasin), ses lots par coloris, leur prix
+-- par article et leurs composants ; ses groupes de promotion et leurs unités (filtre XML d'articles)
+CREATE TABLE lotplan
+(
+	no_lotplan int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	datedebut timestamp,
+	datefin timestamp,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_lotplan)
+);
+
+CREATE TABLE lotplanmagasin
+(
+	no_magasin int8 NOT NULL,
+	no_lotplan int8 NOT NULL,
+	PRIMARY KEY (no_magasin, no_lotplan)
+);
+
+CREATE TABLE lot
+(
+	no_lot int8 NOT NULL,
+	no_lotplan int8,
+	no_critmod int8,
+	qte int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_lot)
+);
+
+CREATE TABLE lotprix
+(
+	no_lotprix int8 NOT NULL,
+	no_lot int8,
+	no_article int8,
+	pv numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_lotprix)
+);
+
+CREATE TABLE lotcomposant
+(
+	no_lotcomposant int8 NOT NULL,
+	no_lotprix int8,
+	no_critmod int8,
+	no_libtaille int8,
+	qte int4 DEFAULT 0,
+	PRIMARY KEY (no_lotcomposant)
+);
+
+CREATE TABLE promogroup
+(
+	no_promogroup int8 NOT NULL,
+	no_lotplan int8,
+	libelle varchar(128) DEFAULT '',
+	pourcentage numeric(15,4) DEFAULT 0,
+	vterfs boolean DEFAULT true,
+	solde boolean DEFAULT false,
+	isfixe boolean DEFAULT false,
+	pvfixe numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_promogroup)
+);
+
+CREATE TABLE promounite
+(
+	no_promounite int8 NOT NULL,
+	no_promogroup int8,
+	qte int4 DEFAULT 1,
+	filtrexml varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_promounite)
+);
+
 -- ---------------------------------------------------------------------------
 -- Saisies par lecteur de codes barres (073) traitées par le service (070 MAJ*Bar)
 -- et inventaires (035) ; maj = DalvaFen.OuiNon
@@ -2021,6 +2222,54 @@ CREATE TABLE si_categorie4
 	description varchar DEFAULT '',
 	PRIMARY KEY (no_si_categorie4)
 );
+CREATE TABLE si_niveau1
+(
+	no_si_niveau1 int8 NOT NULL,
+	no_niveau1 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau1)
+);
+CREATE TABLE si_niveau2
+(
+	no_si_niveau2 int8 NOT NULL,
+	no_niveau2 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau2)
+);
+CREATE TABLE si_niveau3
+(
+	no_si_niveau3 int8 NOT NULL,
+	no_niveau3 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau3)
+);
+CREATE TABLE si_niveau4
+(
+	no_si_niveau4 int8 NOT NULL,
+	no_niveau4 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau4)
+);
 CREATE TABLE si_theme
 (
 	no_si_theme int8 NOT NULL,
@@ -2098,6 +2347,55 @@ CREATE TABLE si_reglement
 	date_regl timestamp,
 	montant numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_si_reglement)
+);
+
+-- Règlements d'une commande du site (InfosCdeCliReglement) ; prisencompte = 1 une fois compté
+CREATE TABLE si_modreg
+(
+	no_si_modreg int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_reglement int8,
+	no_bon int8,
+	date_reg timestamp,
+	transacid varchar(64) DEFAULT '',
+	rg numeric(15,4) DEFAULT 0,
+	valeurdevise numeric(15,4) DEFAULT 0,
+	prisencompte int4 DEFAULT 0,
+	PRIMARY KEY (no_si_modreg)
+);
+
+-- Tickets d'une commande du site (InstMajCdeCli)
+CREATE TABLE ligvtecdecli
+(
+	no_si_entcdecli int8 NOT NULL,
+	no_ligvte int8 NOT NULL,
+	PRIMARY KEY (no_si_entcdecli, no_ligvte)
+);
+
+-- Add.SiTemplate, Add.CommentUser (note et avis d'un client sur un modèle)
+CREATE TABLE si_template
+(
+	no_si_template int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	domain_name varchar(255) DEFAULT '',
+	path varchar(255) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_template)
+);
+
+CREATE TABLE si_userrating
+(
+	no_si_userrating int8 NOT NULL,
+	no_si_site int8,
+	no_modele int8,
+	no_membre int8,
+	date_rating timestamp,
+	rate int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	avis varchar DEFAULT '',
+	published int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_userrating)
 );
 
 -- ---------------------------------------------------------------------------
@@ -2180,6 +2478,18 @@ CREATE TABLE comptebanque
 	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_comptebanque)
+);
+
+-- Remises en banque (InfosRemiseEnBanque) sur un compte bancaire
+CREATE TABLE entremisebanque
+(
+	no_entremisebanque int8 NOT NULL,
+	no_comptebanque int8,
+	date timestamp,
+	code_remise varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entremisebanque)
 );
 
 CREATE TABLE mr_report
@@ -2601,3 +2911,49 @@ ALTER TABLE entcde ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEF
 ALTER TABLE entmvt ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_journal ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_journal ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotplanmagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotplanmagasin ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lot ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lot ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotprix ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lotprix) REFERENCES lotprix (no_lotprix) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE promogroup ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE promounite ADD FOREIGN KEY (no_promogroup) REFERENCES promogroup (no_promogroup) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau1 ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau1 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau2 ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau2 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau3 ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau3 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau4 ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau4 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE listediffusion ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE compterpassage ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE video ADD FOREIGN KEY (no_video_category) REFERENCES video_category (no_video_category) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_magasin ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_carte ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_carte ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE re_client ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE re_critmod ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modreg ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modreg ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modreg ADD FOREIGN KEY (no_bon) REFERENCES bon (no_bon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtecdecli ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtecdecli ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_userrating ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_userrating ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_userrating ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entremisebanque ADD FOREIGN KEY (no_comptebanque) REFERENCES comptebanque (no_comptebanque) DEFERRABLE INITIALLY DEFERRED;
