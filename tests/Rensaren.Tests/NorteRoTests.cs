@@ -99,5 +99,34 @@ namespace Rensaren.Tests
             Assert.Equal("cpt_liencomptarfs", Ajout.Table);
             Assert.Equal((No + 2).ToString(), ((InsInsertMagic)Ajout).Fields.ValeurChamp("no_sous_famille"));
         }
+
+        [Fact]
+        public void BrandListsItsSuppliersAndLinksAnAddedOne()
+        {
+            const string Marques = "DELETE FROM lienfourmarque WHERE no_marque = @n + 20; DELETE FROM marque WHERE no_marque = @n + 20; DELETE FROM fournisseur WHERE no_fournisseur IN (@n + 21, @n + 22);";
+            Executer(Marques +
+                "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n + 21, 'tissages du nord'), (@n + 22, 'filatures du sud');" +
+                "INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (@n + 20, @n + 21, 'nordique', (SELECT MIN(no_pays) FROM pays));" +
+                "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n + 23, @n + 21, @n + 20);");
+            try
+            {
+                Contexte Ctx = new Contexte(_Pool);
+                MetierMarque Marque = MetierMarque.LoadFromMarque(Ctx, (No + 20).ToString(), null);
+                Assert.Equal("nordique", Marque.GetMarqueNom());
+                Assert.Equal(new List<string> { (No + 21).ToString() }, Marque.GetFournisseur());
+
+                Marque.AddFournisseur(No + 22);
+                Marque.Sauvegarde(Ctx, false);
+
+                // The added supplier is linked to the brand as a new link row.
+                Assert.Contains(Ctx.Envoyees, i => i is InsInsertMagic && i.Table == "lienfourmarque"
+                    && ((InsInsertMagic)i).Fields.ValeurChamp("no_fournisseur") == (No + 22).ToString()
+                    && ((InsInsertMagic)i).Fields.ValeurChamp("no_marque") == (No + 20).ToString());
+            }
+            finally
+            {
+                Executer(Marques);
+            }
+        }
     }
 }

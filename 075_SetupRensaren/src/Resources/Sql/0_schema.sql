@@ -732,7 +732,8 @@ CREATE TABLE tauxtaxe
 	PRIMARY KEY (no_tauxtaxe)
 );
 
--- BonsCommande (051) : adresse et contact du fournisseur
+-- BonsCommande (051) : adresse et contact du fournisseur ; MetierFournisseur, MetierMarque (053) :
+-- mails sc / sl / su, franco et multiple de commande
 CREATE TABLE fournisseur
 (
 	no_fournisseur int8 NOT NULL,
@@ -743,8 +744,16 @@ CREATE TABLE fournisseur
 	code_postal varchar(16) DEFAULT '',
 	ville varchar(64) DEFAULT '',
 	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
 	fax varchar(32) DEFAULT '',
 	mail_sc varchar(128) DEFAULT '',
+	mail_sl varchar(128) DEFAULT '',
+	mail_su varchar(128) DEFAULT '',
+	code_client varchar(64) DEFAULT '',
+	code_compta varchar(64) DEFAULT '',
+	franco numeric(15,4) DEFAULT 0,
+	mult numeric(15,4) DEFAULT 1,
+	no_marque int8,
 	no_pays int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_fournisseur)
@@ -755,6 +764,18 @@ CREATE TABLE marque
 	no_marque int8 NOT NULL,
 	no_fournisseur int8,
 	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail_sc varchar(128) DEFAULT '',
+	mail_sl varchar(128) DEFAULT '',
+	mail_su varchar(128) DEFAULT '',
+	no_pays int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_marque)
 );
@@ -2957,3 +2978,4 @@ ALTER TABLE si_userrating ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si
 ALTER TABLE si_userrating ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_userrating ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entremisebanque ADD FOREIGN KEY (no_comptebanque) REFERENCES comptebanque (no_comptebanque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE marque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
