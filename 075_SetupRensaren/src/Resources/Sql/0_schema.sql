@@ -2420,6 +2420,48 @@ CREATE TABLE si_userrating
 );
 
 -- ---------------------------------------------------------------------------
+-- Importations des fournisseurs (057 mellaNia) : un paramétrage par fournisseur (donneexml =
+-- OptionImp), codes du fournisseur liés aux fiches de la base (ref_*), fichiers déjà importés
+-- (filecontrol), numéros des échanges EDI (refedi)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE param_referencier
+(
+	no_param_referencier int8 NOT NULL,
+	no_fournisseur int8,
+	libelle varchar(128) DEFAULT '',
+	donneexml varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_param_referencier)
+);
+
+CREATE TABLE ref_magasin (no_ref_magasin int8 NOT NULL, no_magasin int8, no_param_referencier int8, code_magasin varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_magasin));
+CREATE TABLE ref_collection (no_ref_collection int8 NOT NULL, no_collection int8, no_param_referencier int8, code_collection varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_collection));
+CREATE TABLE ref_saison (no_ref_saison int8 NOT NULL, no_saison int8, no_param_referencier int8, code_saison varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_saison));
+CREATE TABLE ref_marque (no_ref_marque int8 NOT NULL, no_marque int8, no_param_referencier int8, code_marque varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_marque));
+CREATE TABLE ref_famille (no_ref_famille int8 NOT NULL, no_famille int8, no_param_referencier int8, code_famille varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_famille));
+CREATE TABLE ref_sous_famille (no_ref_sous_famille int8 NOT NULL, no_sous_famille int8, no_param_referencier int8, code_sous_famille varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_sous_famille));
+CREATE TABLE ref_categorie1 (no_ref_categorie1 int8 NOT NULL, no_categorie1 int8, no_param_referencier int8, code_categorie1 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie1));
+CREATE TABLE ref_categorie2 (no_ref_categorie2 int8 NOT NULL, no_categorie2 int8, no_param_referencier int8, code_categorie2 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie2));
+CREATE TABLE ref_categorie3 (no_ref_categorie3 int8 NOT NULL, no_categorie3 int8, no_param_referencier int8, code_categorie3 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie3));
+CREATE TABLE ref_categorie4 (no_ref_categorie4 int8 NOT NULL, no_categorie4 int8, no_param_referencier int8, code_categorie4 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie4));
+
+CREATE TABLE filecontrol
+(
+	no_filecontrol int8 NOT NULL,
+	md5 varchar(32) DEFAULT '',
+	size int8 DEFAULT 0,
+	type int4 DEFAULT 0,
+	PRIMARY KEY (no_filecontrol)
+);
+
+CREATE TABLE refedi
+(
+	no_refedi int8 NOT NULL,
+	PRIMARY KEY (no_refedi)
+);
+
+-- ---------------------------------------------------------------------------
 -- Comptabilité (MetierCptCompte, journaux 050) : lien = LienCompta, sens = SensCompta
 -- ---------------------------------------------------------------------------
 
@@ -2979,3 +3021,24 @@ ALTER TABLE si_userrating ADD FOREIGN KEY (no_modele) REFERENCES modele (no_mode
 ALTER TABLE si_userrating ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entremisebanque ADD FOREIGN KEY (no_comptebanque) REFERENCES comptebanque (no_comptebanque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE marque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE param_referencier ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_magasin ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_collection ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_collection ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_saison ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_saison ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_marque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_marque ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_famille ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_famille ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_sous_famille ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_sous_famille ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie1 ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie1 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie2 ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie2 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie3 ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie3 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie4 ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie4 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
