@@ -2115,7 +2115,8 @@ CREATE TABLE invarticle
 
 -- ---------------------------------------------------------------------------
 -- Sites internet (Add.SiteInternet) : catalogue publié par site
--- (InstPublishCritmod) et commandes clients (InstMajCdeCli, InstAnnulationCdeCli)
+-- (InstPublishCritmod ; plugins PMSi* de 056 : summary, smart_url, published, ordre)
+-- et commandes clients (InstMajCdeCli, InstAnnulationCdeCli)
 -- ---------------------------------------------------------------------------
 
 CREATE TABLE si_site
@@ -2169,6 +2170,11 @@ CREATE TABLE si_rayon
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	ordre int4 DEFAULT 0,
 	PRIMARY KEY (no_si_rayon)
 );
 CREATE TABLE si_famille
@@ -2178,6 +2184,11 @@ CREATE TABLE si_famille
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	ordre int4 DEFAULT 0,
 	PRIMARY KEY (no_si_famille)
 );
 CREATE TABLE si_sous_famille
@@ -2187,6 +2198,11 @@ CREATE TABLE si_sous_famille
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	ordre int4 DEFAULT 0,
 	PRIMARY KEY (no_si_sous_famille)
 );
 CREATE TABLE si_marque
@@ -2196,7 +2212,24 @@ CREATE TABLE si_marque
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	description2 varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_marque)
+);
+-- PMSiMagasin : fiche du magasin publiée sur un site
+CREATE TABLE si_magasin
+(
+	no_si_magasin int8 NOT NULL,
+	no_magasin int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	PRIMARY KEY (no_si_magasin)
 );
 CREATE TABLE si_modele
 (
@@ -2205,6 +2238,10 @@ CREATE TABLE si_modele
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	published int4 DEFAULT 0,
+	home_rating int4 DEFAULT 0,
+	user_rating int4 DEFAULT 0,
 	PRIMARY KEY (no_si_modele)
 );
 CREATE TABLE si_categorie1
@@ -2214,6 +2251,10 @@ CREATE TABLE si_categorie1
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie1)
 );
 CREATE TABLE si_categorie2
@@ -2223,6 +2264,10 @@ CREATE TABLE si_categorie2
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie2)
 );
 CREATE TABLE si_categorie3
@@ -2232,6 +2277,10 @@ CREATE TABLE si_categorie3
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie3)
 );
 CREATE TABLE si_categorie4
@@ -2241,6 +2290,10 @@ CREATE TABLE si_categorie4
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie4)
 );
 CREATE TABLE si_niveau1
@@ -2298,6 +2351,10 @@ CREATE TABLE si_theme
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_theme)
 );
 
@@ -2307,6 +2364,12 @@ CREATE TABLE si_critmod
 	no_critmod int8,
 	no_si_site int8,
 	published int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	flags int4 DEFAULT 0,
+	new_until timestamp,
+	date_first_publish timestamp,
 	PRIMARY KEY (no_si_critmod)
 );
 
@@ -3042,3 +3105,15 @@ ALTER TABLE ref_categorie3 ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3
 ALTER TABLE ref_categorie3 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ref_categorie4 ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ref_categorie4 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_rayon ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_famille ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_sous_famille ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_marque ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie1 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie2 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie3 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie4 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_theme ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_magasin ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_magasin ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
