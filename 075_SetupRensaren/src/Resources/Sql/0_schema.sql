@@ -196,6 +196,9 @@ CREATE TABLE societe
 	ordrecheque varchar(128) DEFAULT '',
 	no_pays int8,
 	no_sequencephoto int8,
+	code_ape varchar(16) DEFAULT '',
+	code_naf varchar(16) DEFAULT '',
+	tva_intra varchar(32) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_societe)
 );
@@ -650,6 +653,11 @@ CREATE TABLE etiquette
 (
 	no_etiquette int8 NOT NULL,
 	libelle varchar(128) DEFAULT '',
+	typeetiquette int4 DEFAULT 0,
+	reduction numeric(15,4) DEFAULT 0,
+	debut_edition numeric(15,4) DEFAULT 0,
+	decalage numeric(15,4) DEFAULT 0,
+	xml_def varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_etiquette)
 );
@@ -835,14 +843,17 @@ CREATE TABLE sous_famille
 	no_grille_taille int8,
 	no_groupe_taxe int8,
 	no_saison int8,
+	code_sous_famille varchar(2) DEFAULT '',
+	no_gamme_prix int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_sous_famille)
 );
 
-CREATE TABLE categorie1 (no_categorie1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie1));
-CREATE TABLE categorie2 (no_categorie2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie2));
-CREATE TABLE categorie3 (no_categorie3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie3));
-CREATE TABLE categorie4 (no_categorie4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie4));
+-- MetierCategorie : taxe, saison, étiquette, gamme de prix et grille proposées par défaut
+CREATE TABLE categorie1 (no_categorie1 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie1));
+CREATE TABLE categorie2 (no_categorie2 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie2));
+CREATE TABLE categorie3 (no_categorie3 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie3));
+CREATE TABLE categorie4 (no_categorie4 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie4));
 CREATE TABLE niveau1 (no_niveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau1));
 CREATE TABLE niveau2 (no_niveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau2));
 CREATE TABLE niveau3 (no_niveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau3));
@@ -875,6 +886,10 @@ CREATE TABLE modele
 	no_categorie4 int8,
 	flag int4 DEFAULT 0,
 	encombrement int4 DEFAULT 0,
+	codedouane varchar(32) DEFAULT '',
+	poids int4 DEFAULT 0,
+	volume int4[],
+	unite int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_modele)
 );
@@ -935,6 +950,7 @@ CREATE TABLE article
 	pvd numeric(15,4) DEFAULT 0,
 	pve numeric(15,4) DEFAULT 0,
 	pvf numeric(15,4) DEFAULT 0,
+	pcf numeric(15,4) DEFAULT 0,
 	stock int4 DEFAULT 0,
 	cde int4 DEFAULT 0,
 	std int4 DEFAULT 0,
@@ -1412,6 +1428,7 @@ CREATE TABLE entcde
 	qt_liv int4 DEFAULT 0,
 	qt_ann int4 DEFAULT 0,
 	lastmodif timestamp,
+	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entcde)
 );
@@ -1477,6 +1494,7 @@ CREATE TABLE entmvt
 	qt_liv int4 DEFAULT 0,
 	no_invent int8,
 	date date,
+	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entmvt)
 );
@@ -1569,6 +1587,7 @@ CREATE TABLE enttra
 	qt_d int4 DEFAULT 0,
 	qt_a int4 DEFAULT 0,
 	flag2 int4 DEFAULT 0,
+	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_enttra)
 );
@@ -1759,6 +1778,7 @@ CREATE TABLE parites
 	date_fin timestamp,
 	parite numeric(15,6) DEFAULT 0,
 	flag int4 DEFAULT 0,
+	date_validite timestamp,
 	PRIMARY KEY (no_parites)
 );
 
@@ -1829,6 +1849,21 @@ CREATE TABLE soldeentete
 (
 	no_soldeentete int8 NOT NULL,
 	libelle varchar(128) DEFAULT '',
+	code varchar(64) DEFAULT '',
+	promotion boolean DEFAULT false,
+	magasin boolean DEFAULT true,
+	internet boolean DEFAULT true,
+	ndemarque int4 DEFAULT 1,
+	alldate boolean DEFAULT true,
+	periode1 int4 DEFAULT 0,
+	periode2 int4 DEFAULT 0,
+	periode3 int4 DEFAULT 0,
+	periode4 int4 DEFAULT 0,
+	periode5 int4 DEFAULT 0,
+	periode6 int4 DEFAULT 0,
+	date_debut timestamp,
+	date_fin timestamp,
+	typearrondi varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_soldeentete)
 );
@@ -1838,6 +1873,13 @@ CREATE TABLE soldemagasin
 	no_soldemagasin int8 NOT NULL,
 	no_soldeentete int8,
 	no_magasin int8,
+	date1 timestamp,
+	date2 timestamp,
+	date3 timestamp,
+	date4 timestamp,
+	date5 timestamp,
+	date6 timestamp,
+	date_fin timestamp,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_soldemagasin)
 );
@@ -3117,3 +3159,19 @@ ALTER TABLE si_theme ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto
 ALTER TABLE si_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_magasin ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_magasin ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
