@@ -979,6 +979,7 @@ CREATE TABLE pamonnaies
 	pa_hc numeric(15,4) DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
+	pampok boolean DEFAULT false,
 	PRIMARY KEY (no_pamonnaies)
 );
 
@@ -1296,6 +1297,7 @@ CREATE TABLE detvte
 	taxe2 numeric(15,4) DEFAULT 0,
 	remise numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
+	date_vte date,
 	heure timestamp,
 	qteres int4 DEFAULT 0,
 	statutvte int4 DEFAULT 0,
@@ -1527,6 +1529,7 @@ CREATE TABLE detmvt
 	pv2 numeric(15,4) DEFAULT 0,
 	taxe1 numeric(15,4) DEFAULT 0,
 	taxe2 numeric(15,4) DEFAULT 0,
+	flag_type int4 DEFAULT 0,
 	PRIMARY KEY (no_detmvt)
 );
 
@@ -1950,6 +1953,7 @@ CREATE TABLE lotcomposant
 (
 	no_lotcomposant int8 NOT NULL,
 	no_lotprix int8,
+	no_lot int8,
 	no_critmod int8,
 	no_libtaille int8,
 	qte int4 DEFAULT 0,
@@ -2008,6 +2012,7 @@ CREATE TABLE reccode
 	pa numeric(15,4) DEFAULT 0,
 	pv numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_reccode)
 );
@@ -2487,6 +2492,7 @@ CREATE TABLE si_modreg
 	rg numeric(15,4) DEFAULT 0,
 	valeurdevise numeric(15,4) DEFAULT 0,
 	prisencompte int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_si_modreg)
 );
 
@@ -3175,3 +3181,4 @@ ALTER TABLE categorie4 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
