@@ -120,6 +120,22 @@ CREATE TABLE pays
 	PRIMARY KEY (no_pays)
 );
 
+-- Villes par code postal (MetierCodePostal, GeoVentes, TacheCronCoordonnees) : bureau '1' = bureau
+-- distributeur, lat / lng remplies par géocodage
+CREATE TABLE code_postal
+(
+	no_code_postal int8 NOT NULL,
+	no_pays int8,
+	code_poste varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	lieudit varchar(64) DEFAULT '',
+	bureau varchar(1) DEFAULT '0',
+	lat numeric(10,6),
+	lng numeric(10,6),
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_code_postal)
+);
+
 -- InfosMonnaie (034)
 CREATE TABLE monnaies
 (
@@ -180,6 +196,9 @@ CREATE TABLE societe
 	ordrecheque varchar(128) DEFAULT '',
 	no_pays int8,
 	no_sequencephoto int8,
+	code_ape varchar(16) DEFAULT '',
+	code_naf varchar(16) DEFAULT '',
+	tva_intra varchar(32) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_societe)
 );
@@ -365,6 +384,18 @@ CREATE TABLE piece_jointe_imessage
 	PRIMARY KEY (no_piece_jointe_imessage)
 );
 
+-- Listes de diffusion d'un profil (Add.ListeDiffusion) : destinataires en texte, shared = partagée
+CREATE TABLE listediffusion
+(
+	no_listediffusion int8 NOT NULL,
+	no_profil int8,
+	libelle varchar(128) DEFAULT '',
+	destinataires varchar DEFAULT '',
+	shared boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_listediffusion)
+);
+
 -- ---------------------------------------------------------------------------
 -- Paramètres (base, magasin, magasin et profil)
 -- ---------------------------------------------------------------------------
@@ -480,6 +511,73 @@ CREATE TABLE crontab
 	PRIMARY KEY (no_crontab)
 );
 
+-- Compteurs de passage (049 CompterPassage, 082 AnalyseCaTrancheHoraire) : une lecture par magasin,
+-- machine, capteur, date et heure ; sens 2 = sortie
+CREATE TABLE compterpassage
+(
+	no_compterpassage int8 NOT NULL,
+	no_magasin int8,
+	idmachine int4 DEFAULT 0,
+	idcapteur int4 DEFAULT 0,
+	sens int4 DEFAULT 0,
+	date date,
+	heure timestamp,
+	passage int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_compterpassage)
+);
+
+-- Historique mensuel par modèle et magasin (055 TacheHistorique) : v_ ventes, r_ réceptions, s_ stock
+CREATE TABLE historique
+(
+	no_historique int8 NOT NULL,
+	no_modele int8,
+	no_categorie1 int8,
+	no_categorie2 int8,
+	no_categorie3 int8,
+	no_categorie4 int8,
+	no_sous_famille int8,
+	no_marque int8,
+	no_magasin int8,
+	date timestamp,
+	code_modele varchar(64) DEFAULT '',
+	qt_vte int4 DEFAULT 0,
+	qt_vts int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	qt_st int4 DEFAULT 0,
+	v_pa numeric(15,4) DEFAULT 0,
+	v_pv_t numeric(15,4) DEFAULT 0,
+	v_pv_r numeric(15,4) DEFAULT 0,
+	r_pa numeric(15,4) DEFAULT 0,
+	r_pv numeric(15,4) DEFAULT 0,
+	s_pa numeric(15,4) DEFAULT 0,
+	s_pv numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_historique)
+);
+
+-- Vidéos d'aide (014 Windoc) par catégorie ; keywords « ,mot1,mot2, »
+CREATE TABLE video_category
+(
+	no_video_category int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	PRIMARY KEY (no_video_category)
+);
+
+CREATE TABLE video
+(
+	no_video int8 NOT NULL,
+	no_video_category int8,
+	filename varchar(255) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	datecreation timestamp,
+	duree int4 DEFAULT 0,
+	niveau int4 DEFAULT 0,
+	keywords varchar DEFAULT '',
+	PRIMARY KEY (no_video)
+);
+
 -- ---------------------------------------------------------------------------
 -- Journal applicatif (InstInsToLog, Instructions : logapplicatif et détail)
 -- ---------------------------------------------------------------------------
@@ -555,6 +653,11 @@ CREATE TABLE etiquette
 (
 	no_etiquette int8 NOT NULL,
 	libelle varchar(128) DEFAULT '',
+	typeetiquette int4 DEFAULT 0,
+	reduction numeric(15,4) DEFAULT 0,
+	debut_edition numeric(15,4) DEFAULT 0,
+	decalage numeric(15,4) DEFAULT 0,
+	xml_def varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_etiquette)
 );
@@ -585,6 +688,25 @@ CREATE TABLE libtaille
 	ordre int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_libtaille)
+);
+
+-- Grilles de quantités d'un groupe de tailles (MetierGrilleQte) : qt_liv par ordre de taille
+CREATE TABLE grille_qte
+(
+	no_grille_qte int8 NOT NULL,
+	no_groupe_taille int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_grille_qte)
+);
+
+CREATE TABLE liste_grille_qte
+(
+	no_liste_grille_qte int8 NOT NULL,
+	no_grille_qte int8,
+	ordre int4 DEFAULT 0,
+	qt_liv int4 DEFAULT 0,
+	PRIMARY KEY (no_liste_grille_qte)
 );
 
 -- LGroupe_Taxe, LTaxe, LTauxTaxe
@@ -618,7 +740,8 @@ CREATE TABLE tauxtaxe
 	PRIMARY KEY (no_tauxtaxe)
 );
 
--- BonsCommande (051) : adresse et contact du fournisseur
+-- BonsCommande (051) : adresse et contact du fournisseur ; MetierFournisseur, MetierMarque (053) :
+-- mails sc / sl / su, franco et multiple de commande
 CREATE TABLE fournisseur
 (
 	no_fournisseur int8 NOT NULL,
@@ -629,8 +752,16 @@ CREATE TABLE fournisseur
 	code_postal varchar(16) DEFAULT '',
 	ville varchar(64) DEFAULT '',
 	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
 	fax varchar(32) DEFAULT '',
 	mail_sc varchar(128) DEFAULT '',
+	mail_sl varchar(128) DEFAULT '',
+	mail_su varchar(128) DEFAULT '',
+	code_client varchar(64) DEFAULT '',
+	code_compta varchar(64) DEFAULT '',
+	franco numeric(15,4) DEFAULT 0,
+	mult numeric(15,4) DEFAULT 1,
+	no_marque int8,
 	no_pays int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_fournisseur)
@@ -641,8 +772,65 @@ CREATE TABLE marque
 	no_marque int8 NOT NULL,
 	no_fournisseur int8,
 	nom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail_sc varchar(128) DEFAULT '',
+	mail_sl varchar(128) DEFAULT '',
+	mail_su varchar(128) DEFAULT '',
+	no_pays int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_marque)
+);
+
+-- Contacts des fournisseurs et des marques (MetierContactFournisseur, MetierContactMarque)
+CREATE TABLE contactfournisseur
+(
+	no_contactfournisseur int8 NOT NULL,
+	no_fournisseur int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	tel3 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	mail2 varchar(128) DEFAULT '',
+	no_pays int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_contactfournisseur)
+);
+
+CREATE TABLE contactmarque
+(
+	no_contactmarque int8 NOT NULL,
+	no_marque int8,
+	nom varchar(128) DEFAULT '',
+	prenom varchar(128) DEFAULT '',
+	adresse1 varchar(128) DEFAULT '',
+	adresse2 varchar(128) DEFAULT '',
+	adresse3 varchar(128) DEFAULT '',
+	code_postal varchar(16) DEFAULT '',
+	ville varchar(64) DEFAULT '',
+	tel1 varchar(32) DEFAULT '',
+	tel2 varchar(32) DEFAULT '',
+	tel3 varchar(32) DEFAULT '',
+	fax varchar(32) DEFAULT '',
+	mail1 varchar(128) DEFAULT '',
+	mail2 varchar(128) DEFAULT '',
+	no_pays int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_contactmarque)
 );
 
 CREATE TABLE sous_famille
@@ -655,18 +843,31 @@ CREATE TABLE sous_famille
 	no_grille_taille int8,
 	no_groupe_taxe int8,
 	no_saison int8,
+	code_sous_famille varchar(2) DEFAULT '',
+	no_gamme_prix int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_sous_famille)
 );
 
-CREATE TABLE categorie1 (no_categorie1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie1));
-CREATE TABLE categorie2 (no_categorie2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie2));
-CREATE TABLE categorie3 (no_categorie3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie3));
-CREATE TABLE categorie4 (no_categorie4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie4));
+-- MetierCategorie : taxe, saison, étiquette, gamme de prix et grille proposées par défaut
+CREATE TABLE categorie1 (no_categorie1 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie1));
+CREATE TABLE categorie2 (no_categorie2 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie2));
+CREATE TABLE categorie3 (no_categorie3 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie3));
+CREATE TABLE categorie4 (no_categorie4 int8 NOT NULL, libelle varchar(128) DEFAULT '', no_groupe_taxe int8, no_saison int8, no_etiquette int8, no_gamme_prix int8, no_grille_taille int8, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_categorie4));
 CREATE TABLE niveau1 (no_niveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau1));
 CREATE TABLE niveau2 (no_niveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau2));
 CREATE TABLE niveau3 (no_niveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau3));
 CREATE TABLE niveau4 (no_niveau4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_niveau4));
+
+-- Grilles de niveaux (MetierGrilleNiveau, AvGrilleNiveau) : les niveaux d'une grille dans l'ordre
+CREATE TABLE grilleniveau1 (no_grilleniveau1 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau1));
+CREATE TABLE grilleniveau2 (no_grilleniveau2 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau2));
+CREATE TABLE grilleniveau3 (no_grilleniveau3 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau3));
+CREATE TABLE grilleniveau4 (no_grilleniveau4 int8 NOT NULL, libelle varchar(128) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_grilleniveau4));
+CREATE TABLE liengrilleniveau1 (no_liengrilleniveau1 int8 NOT NULL, no_grilleniveau1 int8, no_niveau1 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau1));
+CREATE TABLE liengrilleniveau2 (no_liengrilleniveau2 int8 NOT NULL, no_grilleniveau2 int8, no_niveau2 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau2));
+CREATE TABLE liengrilleniveau3 (no_liengrilleniveau3 int8 NOT NULL, no_grilleniveau3 int8, no_niveau3 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau3));
+CREATE TABLE liengrilleniveau4 (no_liengrilleniveau4 int8 NOT NULL, no_grilleniveau4 int8, no_niveau4 int8, ordre int4 DEFAULT 0, quarantaine int4 DEFAULT 0, PRIMARY KEY (no_liengrilleniveau4));
 
 -- SModele / TModele : flag & 15 = type de modèle
 CREATE TABLE modele
@@ -685,6 +886,10 @@ CREATE TABLE modele
 	no_categorie4 int8,
 	flag int4 DEFAULT 0,
 	encombrement int4 DEFAULT 0,
+	codedouane varchar(32) DEFAULT '',
+	poids int4 DEFAULT 0,
+	volume int4[],
+	unite int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_modele)
 );
@@ -727,7 +932,8 @@ CREATE TABLE critcode
 	PRIMARY KEY (no_code)
 );
 
--- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin
+-- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin ;
+-- qtraem / qtrarep : quantités des mouvements entre magasins (MetierMvt) côté émetteur / récepteur
 CREATE TABLE article
 (
 	no_article int8 NOT NULL,
@@ -744,6 +950,7 @@ CREATE TABLE article
 	pvd numeric(15,4) DEFAULT 0,
 	pve numeric(15,4) DEFAULT 0,
 	pvf numeric(15,4) DEFAULT 0,
+	pcf numeric(15,4) DEFAULT 0,
 	stock int4 DEFAULT 0,
 	cde int4 DEFAULT 0,
 	std int4 DEFAULT 0,
@@ -755,6 +962,8 @@ CREATE TABLE article
 	qsm int4 DEFAULT 0,
 	qrev int4 DEFAULT 0,
 	qret int4 DEFAULT 0,
+	qtraem int4 DEFAULT 0,
+	qtrarep int4 DEFAULT 0,
 	premiere_date_vte timestamp,
 	derniere_date_vte timestamp,
 	quarantaine int4 DEFAULT 0,
@@ -770,6 +979,7 @@ CREATE TABLE pamonnaies
 	pa_hc numeric(15,4) DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
+	pampok boolean DEFAULT false,
 	PRIMARY KEY (no_pamonnaies)
 );
 
@@ -792,8 +1002,8 @@ CREATE TABLE theme
 CREATE TABLE thememodele
 (
 	no_theme int8 NOT NULL,
-	no_modele int8,
-	PRIMARY KEY (no_theme)
+	no_modele int8 NOT NULL,
+	PRIMARY KEY (no_theme, no_modele)
 );
 
 -- ---------------------------------------------------------------------------
@@ -928,6 +1138,54 @@ CREATE TABLE codecarte
 	PRIMARY KEY (no_code)
 );
 
+-- Cartes prépayées (TCP_Param, TCP_Carte, QueVeuxTu) : paramobject = OptionCP en XML, cp_magasin =
+-- magasins où la carte vaut ; verrou posé au règlement (TModReg)
+CREATE TABLE cp_param
+(
+	no_cp_param int8 NOT NULL,
+	paramobject varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cp_param)
+);
+
+CREATE TABLE cp_magasin
+(
+	no_cp_param int8 NOT NULL,
+	no_magasin int8 NOT NULL,
+	PRIMARY KEY (no_cp_param, no_magasin)
+);
+
+CREATE TABLE cp_carte
+(
+	no_cp_carte int8 NOT NULL,
+	no_cp_param int8,
+	no_membre int8,
+	no_code int8,
+	code varchar(64) DEFAULT '',
+	valeur numeric(15,4) DEFAULT 0,
+	date_validite timestamp,
+	date_depart timestamp,
+	vendue boolean DEFAULT false,
+	verrou boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cp_carte)
+);
+
+-- Mots de recherche des clients et des coloris (QueVeuxTu : une ligne par mot)
+CREATE TABLE re_client
+(
+	no_membre int8 NOT NULL,
+	champ varchar(128) NOT NULL,
+	PRIMARY KEY (no_membre, champ)
+);
+
+CREATE TABLE re_critmod
+(
+	no_critmod int8 NOT NULL,
+	champ varchar(128) NOT NULL,
+	PRIMARY KEY (no_critmod, champ)
+);
+
 -- InfosVendeur
 CREATE TABLE vendeur
 (
@@ -949,6 +1207,16 @@ CREATE TABLE vendeur
 	info varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_vendeur)
+);
+
+-- Secteurs commerciaux d'un vendeur (MetierSecteurCom)
+CREATE TABLE secteurcom
+(
+	no_secteurcom int8 NOT NULL,
+	no_vendeur int8,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_secteurcom)
 );
 
 -- Objectifs de chiffre d'affaires par magasin et par vendeur (ManageObjectifs, 043)
@@ -1007,6 +1275,7 @@ CREATE TABLE ligvte
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
+	no_facture int8,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_ligvte)
 );
@@ -1028,6 +1297,7 @@ CREATE TABLE detvte
 	taxe2 numeric(15,4) DEFAULT 0,
 	remise numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
+	date_vte date,
 	heure timestamp,
 	qteres int4 DEFAULT 0,
 	statutvte int4 DEFAULT 0,
@@ -1091,6 +1361,44 @@ CREATE TABLE modreg
 	PRIMARY KEY (no_modreg)
 );
 
+-- Factures : BillMaker (051 : date_facture, code_ent, tickets par ligvte.no_facture) et
+-- MetierFacture (053 : un seul destinataire, société, magasin, famille ou membre ; nolien = nombre
+-- de liens, codefacture et annee par AutoCode), liens ligvtefacture et mvtmagasinfacture
+CREATE TABLE facture
+(
+	no_facture int8 NOT NULL,
+	code_ent int8 DEFAULT 0,
+	date_facture timestamp,
+	date timestamp,
+	annee int8 DEFAULT 0,
+	codefacture int8 DEFAULT 0,
+	nolien int4 DEFAULT 0,
+	t_nolien int4 DEFAULT 0,
+	no_societe int8,
+	no_magasin int8,
+	no_familleclient int8,
+	no_membre int8,
+	PRIMARY KEY (no_facture)
+);
+
+CREATE TABLE ligvtefacture
+(
+	no_ligvtefacture int8 NOT NULL,
+	no_facture int8,
+	no_ligvte int8,
+	no_magasin int8,
+	PRIMARY KEY (no_ligvtefacture)
+);
+
+CREATE TABLE mvtmagasinfacture
+(
+	no_mvtmagasinfacture int8 NOT NULL,
+	no_facture int8,
+	no_mvtmagasin int8,
+	no_magasin int8,
+	PRIMARY KEY (no_mvtmagasinfacture)
+);
+
 -- ---------------------------------------------------------------------------
 -- Commandes, mouvements (réceptions), transferts
 -- ---------------------------------------------------------------------------
@@ -1122,6 +1430,7 @@ CREATE TABLE entcde
 	qt_liv int4 DEFAULT 0,
 	qt_ann int4 DEFAULT 0,
 	lastmodif timestamp,
+	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entcde)
 );
@@ -1134,6 +1443,8 @@ CREATE TABLE ligcde
 	date_liv timestamp,
 	code_ligne varchar(64) DEFAULT '',
 	ligmulti varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
+	patheo_ann numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_ligcde)
 );
 
@@ -1185,6 +1496,7 @@ CREATE TABLE entmvt
 	qt_liv int4 DEFAULT 0,
 	no_invent int8,
 	date date,
+	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entmvt)
 );
@@ -1197,6 +1509,7 @@ CREATE TABLE ligmvt
 	no_ligcde int8,
 	code_ligne varchar(64) DEFAULT '',
 	ligmulti varchar(64) DEFAULT '',
+	pa numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_ligmvt)
 );
 
@@ -1216,10 +1529,52 @@ CREATE TABLE detmvt
 	pv2 numeric(15,4) DEFAULT 0,
 	taxe1 numeric(15,4) DEFAULT 0,
 	taxe2 numeric(15,4) DEFAULT 0,
+	flag_type int4 DEFAULT 0,
 	PRIMARY KEY (no_detmvt)
 );
 
--- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra
+-- Échéanciers fournisseurs (016) : une facture (entech) réglée en échéances (ligech, flag = statut,
+-- par type de règlement regech) ; entcde / entmvt.no_entech rattachent commandes et réceptions
+CREATE TABLE regech
+(
+	no_regech int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_regech)
+);
+
+CREATE TABLE entech
+(
+	no_entech int8 NOT NULL,
+	no_fournisseur int8,
+	no_magasin int8,
+	no_societe int8,
+	facture varchar(64) DEFAULT '',
+	date_facture timestamp,
+	montant numeric(15,4) DEFAULT 0,
+	montantttc numeric(15,4) DEFAULT 0,
+	frais numeric(15,4) DEFAULT 0,
+	avoir numeric(15,4) DEFAULT 0,
+	tva boolean DEFAULT false,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entech)
+);
+
+CREATE TABLE ligech
+(
+	no_ligech int8 NOT NULL,
+	no_entech int8,
+	no_regech int8,
+	date_ech timestamp,
+	somme numeric(15,4) DEFAULT 0,
+	pourcentage numeric(15,4) DEFAULT 0,
+	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_ligech)
+);
+
+-- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra ; flag2 = OpTypeGenerationTra (ManageReappro)
 CREATE TABLE enttra
 (
 	no_enttra int8 NOT NULL,
@@ -1234,6 +1589,8 @@ CREATE TABLE enttra
 	qt_t int4 DEFAULT 0,
 	qt_d int4 DEFAULT 0,
 	qt_a int4 DEFAULT 0,
+	flag2 int4 DEFAULT 0,
+	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_enttra)
 );
@@ -1269,6 +1626,85 @@ CREATE TABLE dettra
 	taxec1 numeric(15,4) DEFAULT 0,
 	taxec2 numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_dettra)
+);
+
+-- Mouvements universels (MetierMvt, 053) : un entête, un mouvement par magasin (typeent = TypeRealMvt,
+-- soustype = TypeUniversalMvt, no_magasinlien = magasin de l'autre côté), lignes par coloris, détails
+-- par article ; mvtmagasinlien relie le mouvement émetteur (ref) au récepteur (vers)
+CREATE TABLE mvtent
+(
+	no_mvtent int8 NOT NULL,
+	no_collection int8,
+	no_fournisseur int8,
+	no_membre int8,
+	libelle varchar(128) DEFAULT '',
+	textinfo varchar DEFAULT '',
+	frais numeric(15,4) DEFAULT 0,
+	coef_pa numeric(15,4) DEFAULT 1,
+	parite numeric(15,6) DEFAULT 1,
+	multi boolean DEFAULT false,
+	tarification int4 DEFAULT 0,
+	politique int4 DEFAULT 0,
+	PRIMARY KEY (no_mvtent)
+);
+
+CREATE TABLE mvtmagasin
+(
+	no_mvtmagasin int8 NOT NULL,
+	no_mvtent int8,
+	no_collection int8,
+	no_magasin int8,
+	no_magasinlien int8,
+	code_ent int8 DEFAULT 0,
+	typeent int4 DEFAULT 0,
+	soustype int4 DEFAULT 0,
+	datevaleur timestamp,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	annulation boolean DEFAULT false,
+	anciencode varchar(64) DEFAULT '',
+	tag varchar(64) DEFAULT '',
+	sens int4 DEFAULT 0,
+	action boolean DEFAULT false,
+	PRIMARY KEY (no_mvtmagasin)
+);
+
+CREATE TABLE mvtmagasinlien
+(
+	no_mvtmagasinref int8 NOT NULL,
+	no_mvtmagasinvers int8 NOT NULL,
+	PRIMARY KEY (no_mvtmagasinref, no_mvtmagasinvers)
+);
+
+CREATE TABLE mvtlig
+(
+	no_mvtlig int8 NOT NULL,
+	no_mvtmagasin int8,
+	no_critmod int8,
+	code_ligne int8 DEFAULT 0,
+	ligmulti int8 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
+	PRIMARY KEY (no_mvtlig)
+);
+
+CREATE TABLE mvtdet
+(
+	no_mvtdet int8 NOT NULL,
+	no_mvtlig int8,
+	no_article int8,
+	qt_cde int4 DEFAULT 0,
+	qt_mvt int4 DEFAULT 0,
+	qt_mvtcde int4 DEFAULT 0,
+	qtegratuite int4 DEFAULT 0,
+	pcf numeric(15,4) DEFAULT 0,
+	paht numeric(15,4) DEFAULT 0,
+	pvttc numeric(15,4) DEFAULT 0,
+	pcf2 numeric(15,4) DEFAULT 0,
+	paht2 numeric(15,4) DEFAULT 0,
+	pvttc2 numeric(15,4) DEFAULT 0,
+	pvht2 numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_mvtdet)
 );
 
 -- ---------------------------------------------------------------------------
@@ -1345,6 +1781,7 @@ CREATE TABLE parites
 	date_fin timestamp,
 	parite numeric(15,6) DEFAULT 0,
 	flag int4 DEFAULT 0,
+	date_validite timestamp,
 	PRIMARY KEY (no_parites)
 );
 
@@ -1356,11 +1793,80 @@ CREATE TABLE lienfourmarque
 	PRIMARY KEY (no_lienfourmarque)
 );
 
+-- Réapprovisionnement (053 StockMini) : priorités des fournisseurs et des magasins par profil
+-- (flag des magasins : 1 = émetteur actif, 2 = récepteur actif), code de réappro par coloris
+CREATE TABLE priofournisseur
+(
+	no_priofournisseur int8 NOT NULL,
+	no_profil int8,
+	no_fournisseur int8,
+	priorite int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_priofournisseur)
+);
+
+CREATE TABLE priomagasin
+(
+	no_priomagasin int8 NOT NULL,
+	no_profil int8,
+	no_magasin int8,
+	prioemetteur int4 DEFAULT 0,
+	priorecepteur int4 DEFAULT 0,
+	flag int4 DEFAULT 0,
+	PRIMARY KEY (no_priomagasin)
+);
+
+CREATE TABLE prioreappro
+(
+	no_critmod int8 NOT NULL,
+	code_reappro varchar(64) DEFAULT '',
+	PRIMARY KEY (no_critmod)
+);
+
+-- Alertes de stock (ScanStockSalesAlerts) : filtre et valeur en XML, date + nb_jours = fin (0 = sans fin)
+CREATE TABLE alerte
+(
+	no_alerte int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	date date,
+	filtre varchar DEFAULT '',
+	nb_jours int4 DEFAULT 0,
+	type_alerte int4 DEFAULT 0,
+	valeur varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_alerte)
+);
+
+CREATE TABLE alerte_article
+(
+	no_alerte_article int8 NOT NULL,
+	no_alerte int8,
+	no_article int8,
+	enalerte boolean DEFAULT false,
+	date_debut timestamp,
+	PRIMARY KEY (no_alerte_article)
+);
+
 -- Soldes (InsAddSolde : p1..p6 et pvs1..pvs6, MaxP100 = 6)
 CREATE TABLE soldeentete
 (
 	no_soldeentete int8 NOT NULL,
 	libelle varchar(128) DEFAULT '',
+	code varchar(64) DEFAULT '',
+	promotion boolean DEFAULT false,
+	magasin boolean DEFAULT true,
+	internet boolean DEFAULT true,
+	ndemarque int4 DEFAULT 1,
+	alldate boolean DEFAULT true,
+	periode1 int4 DEFAULT 0,
+	periode2 int4 DEFAULT 0,
+	periode3 int4 DEFAULT 0,
+	periode4 int4 DEFAULT 0,
+	periode5 int4 DEFAULT 0,
+	periode6 int4 DEFAULT 0,
+	date_debut timestamp,
+	date_fin timestamp,
+	typearrondi varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_soldeentete)
 );
@@ -1370,6 +1876,13 @@ CREATE TABLE soldemagasin
 	no_soldemagasin int8 NOT NULL,
 	no_soldeentete int8,
 	no_magasin int8,
+	date1 timestamp,
+	date2 timestamp,
+	date3 timestamp,
+	date4 timestamp,
+	date5 timestamp,
+	date6 timestamp,
+	date_fin timestamp,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_soldemagasin)
 );
@@ -1394,6 +1907,81 @@ CREATE TABLE soldeprix
 	maj int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_soldeprix)
+);
+
+-- Lots et promotions (026 : TLotPlan, TLot, TLotPrix, TLotComposant, TPromoGroup, TPromoUnite) :
+-- un plan daté pour des magasins (lotplanmagasin, clé no_magasin), ses lots par coloris, leur prix
+-- par article et leurs composants ; ses groupes de promotion et leurs unités (filtre XML d'articles)
+CREATE TABLE lotplan
+(
+	no_lotplan int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	datedebut timestamp,
+	datefin timestamp,
+	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_lotplan)
+);
+
+CREATE TABLE lotplanmagasin
+(
+	no_magasin int8 NOT NULL,
+	no_lotplan int8 NOT NULL,
+	PRIMARY KEY (no_magasin, no_lotplan)
+);
+
+CREATE TABLE lot
+(
+	no_lot int8 NOT NULL,
+	no_lotplan int8,
+	no_critmod int8,
+	qte int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_lot)
+);
+
+CREATE TABLE lotprix
+(
+	no_lotprix int8 NOT NULL,
+	no_lot int8,
+	no_article int8,
+	pv numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_lotprix)
+);
+
+CREATE TABLE lotcomposant
+(
+	no_lotcomposant int8 NOT NULL,
+	no_lotprix int8,
+	no_lot int8,
+	no_critmod int8,
+	no_libtaille int8,
+	qte int4 DEFAULT 0,
+	PRIMARY KEY (no_lotcomposant)
+);
+
+CREATE TABLE promogroup
+(
+	no_promogroup int8 NOT NULL,
+	no_lotplan int8,
+	libelle varchar(128) DEFAULT '',
+	pourcentage numeric(15,4) DEFAULT 0,
+	vterfs boolean DEFAULT true,
+	solde boolean DEFAULT false,
+	isfixe boolean DEFAULT false,
+	pvfixe numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_promogroup)
+);
+
+CREATE TABLE promounite
+(
+	no_promounite int8 NOT NULL,
+	no_promogroup int8,
+	qte int4 DEFAULT 1,
+	filtrexml varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_promounite)
 );
 
 -- ---------------------------------------------------------------------------
@@ -1424,6 +2012,7 @@ CREATE TABLE reccode
 	pa numeric(15,4) DEFAULT 0,
 	pv numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
+	maj int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_reccode)
 );
@@ -1573,7 +2162,8 @@ CREATE TABLE invarticle
 
 -- ---------------------------------------------------------------------------
 -- Sites internet (Add.SiteInternet) : catalogue publié par site
--- (InstPublishCritmod) et commandes clients (InstMajCdeCli, InstAnnulationCdeCli)
+-- (InstPublishCritmod ; plugins PMSi* de 056 : summary, smart_url, published, ordre)
+-- et commandes clients (InstMajCdeCli, InstAnnulationCdeCli)
 -- ---------------------------------------------------------------------------
 
 CREATE TABLE si_site
@@ -1627,6 +2217,11 @@ CREATE TABLE si_rayon
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	ordre int4 DEFAULT 0,
 	PRIMARY KEY (no_si_rayon)
 );
 CREATE TABLE si_famille
@@ -1636,6 +2231,11 @@ CREATE TABLE si_famille
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	ordre int4 DEFAULT 0,
 	PRIMARY KEY (no_si_famille)
 );
 CREATE TABLE si_sous_famille
@@ -1645,6 +2245,11 @@ CREATE TABLE si_sous_famille
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	ordre int4 DEFAULT 0,
 	PRIMARY KEY (no_si_sous_famille)
 );
 CREATE TABLE si_marque
@@ -1654,7 +2259,24 @@ CREATE TABLE si_marque
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	description2 varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_marque)
+);
+-- PMSiMagasin : fiche du magasin publiée sur un site
+CREATE TABLE si_magasin
+(
+	no_si_magasin int8 NOT NULL,
+	no_magasin int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
+	PRIMARY KEY (no_si_magasin)
 );
 CREATE TABLE si_modele
 (
@@ -1663,6 +2285,10 @@ CREATE TABLE si_modele
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	published int4 DEFAULT 0,
+	home_rating int4 DEFAULT 0,
+	user_rating int4 DEFAULT 0,
 	PRIMARY KEY (no_si_modele)
 );
 CREATE TABLE si_categorie1
@@ -1672,6 +2298,10 @@ CREATE TABLE si_categorie1
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie1)
 );
 CREATE TABLE si_categorie2
@@ -1681,6 +2311,10 @@ CREATE TABLE si_categorie2
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie2)
 );
 CREATE TABLE si_categorie3
@@ -1690,6 +2324,10 @@ CREATE TABLE si_categorie3
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie3)
 );
 CREATE TABLE si_categorie4
@@ -1699,7 +2337,59 @@ CREATE TABLE si_categorie4
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_categorie4)
+);
+CREATE TABLE si_niveau1
+(
+	no_si_niveau1 int8 NOT NULL,
+	no_niveau1 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau1)
+);
+CREATE TABLE si_niveau2
+(
+	no_si_niveau2 int8 NOT NULL,
+	no_niveau2 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau2)
+);
+CREATE TABLE si_niveau3
+(
+	no_si_niveau3 int8 NOT NULL,
+	no_niveau3 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau3)
+);
+CREATE TABLE si_niveau4
+(
+	no_si_niveau4 int8 NOT NULL,
+	no_niveau4 int8,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	PRIMARY KEY (no_si_niveau4)
 );
 CREATE TABLE si_theme
 (
@@ -1708,6 +2398,10 @@ CREATE TABLE si_theme
 	no_si_site int8,
 	libelle varchar(128) DEFAULT '',
 	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	smart_url varchar(255) DEFAULT '',
+	published int4 DEFAULT 0,
+	no_sequencephoto int8,
 	PRIMARY KEY (no_si_theme)
 );
 
@@ -1717,6 +2411,12 @@ CREATE TABLE si_critmod
 	no_critmod int8,
 	no_si_site int8,
 	published int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	description varchar DEFAULT '',
+	summary varchar DEFAULT '',
+	flags int4 DEFAULT 0,
+	new_until timestamp,
+	date_first_publish timestamp,
 	PRIMARY KEY (no_si_critmod)
 );
 
@@ -1780,6 +2480,98 @@ CREATE TABLE si_reglement
 	PRIMARY KEY (no_si_reglement)
 );
 
+-- Règlements d'une commande du site (InfosCdeCliReglement) ; prisencompte = 1 une fois compté
+CREATE TABLE si_modreg
+(
+	no_si_modreg int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_reglement int8,
+	no_bon int8,
+	date_reg timestamp,
+	transacid varchar(64) DEFAULT '',
+	rg numeric(15,4) DEFAULT 0,
+	valeurdevise numeric(15,4) DEFAULT 0,
+	prisencompte int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_modreg)
+);
+
+-- Tickets d'une commande du site (InstMajCdeCli)
+CREATE TABLE ligvtecdecli
+(
+	no_si_entcdecli int8 NOT NULL,
+	no_ligvte int8 NOT NULL,
+	PRIMARY KEY (no_si_entcdecli, no_ligvte)
+);
+
+-- Add.SiTemplate, Add.CommentUser (note et avis d'un client sur un modèle)
+CREATE TABLE si_template
+(
+	no_si_template int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	domain_name varchar(255) DEFAULT '',
+	path varchar(255) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_template)
+);
+
+CREATE TABLE si_userrating
+(
+	no_si_userrating int8 NOT NULL,
+	no_si_site int8,
+	no_modele int8,
+	no_membre int8,
+	date_rating timestamp,
+	rate int4 DEFAULT 0,
+	libelle varchar(128) DEFAULT '',
+	avis varchar DEFAULT '',
+	published int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_userrating)
+);
+
+-- ---------------------------------------------------------------------------
+-- Importations des fournisseurs (057 mellaNia) : un paramétrage par fournisseur (donneexml =
+-- OptionImp), codes du fournisseur liés aux fiches de la base (ref_*), fichiers déjà importés
+-- (filecontrol), numéros des échanges EDI (refedi)
+-- ---------------------------------------------------------------------------
+
+CREATE TABLE param_referencier
+(
+	no_param_referencier int8 NOT NULL,
+	no_fournisseur int8,
+	libelle varchar(128) DEFAULT '',
+	donneexml varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_param_referencier)
+);
+
+CREATE TABLE ref_magasin (no_ref_magasin int8 NOT NULL, no_magasin int8, no_param_referencier int8, code_magasin varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_magasin));
+CREATE TABLE ref_collection (no_ref_collection int8 NOT NULL, no_collection int8, no_param_referencier int8, code_collection varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_collection));
+CREATE TABLE ref_saison (no_ref_saison int8 NOT NULL, no_saison int8, no_param_referencier int8, code_saison varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_saison));
+CREATE TABLE ref_marque (no_ref_marque int8 NOT NULL, no_marque int8, no_param_referencier int8, code_marque varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_marque));
+CREATE TABLE ref_famille (no_ref_famille int8 NOT NULL, no_famille int8, no_param_referencier int8, code_famille varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_famille));
+CREATE TABLE ref_sous_famille (no_ref_sous_famille int8 NOT NULL, no_sous_famille int8, no_param_referencier int8, code_sous_famille varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_sous_famille));
+CREATE TABLE ref_categorie1 (no_ref_categorie1 int8 NOT NULL, no_categorie1 int8, no_param_referencier int8, code_categorie1 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie1));
+CREATE TABLE ref_categorie2 (no_ref_categorie2 int8 NOT NULL, no_categorie2 int8, no_param_referencier int8, code_categorie2 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie2));
+CREATE TABLE ref_categorie3 (no_ref_categorie3 int8 NOT NULL, no_categorie3 int8, no_param_referencier int8, code_categorie3 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie3));
+CREATE TABLE ref_categorie4 (no_ref_categorie4 int8 NOT NULL, no_categorie4 int8, no_param_referencier int8, code_categorie4 varchar(64) DEFAULT '', quarantaine int4 DEFAULT 0, PRIMARY KEY (no_ref_categorie4));
+
+CREATE TABLE filecontrol
+(
+	no_filecontrol int8 NOT NULL,
+	md5 varchar(32) DEFAULT '',
+	size int8 DEFAULT 0,
+	type int4 DEFAULT 0,
+	PRIMARY KEY (no_filecontrol)
+);
+
+CREATE TABLE refedi
+(
+	no_refedi int8 NOT NULL,
+	PRIMARY KEY (no_refedi)
+);
+
 -- ---------------------------------------------------------------------------
 -- Comptabilité (MetierCptCompte, journaux 050) : lien = LienCompta, sens = SensCompta
 -- ---------------------------------------------------------------------------
@@ -1802,12 +2594,29 @@ CREATE TABLE cpt_compte
 	PRIMARY KEY (no_cpt_compte)
 );
 
+-- Sous-familles d'un compte conditionnel : sens, magasin et société suivent ceux du compte
 CREATE TABLE cpt_liencomptarfs
 (
 	no_cpt_liencomptarfs int8 NOT NULL,
 	no_cpt_compte int8,
 	no_sous_famille int8,
+	sens int4 DEFAULT 0,
+	no_magasin int8,
+	no_societe int8,
 	PRIMARY KEY (no_cpt_liencomptarfs)
+);
+
+-- Journaux comptables (MetierCptJournal) : type = JournauxCompta, caisse -1 = toutes
+CREATE TABLE cpt_journal
+(
+	no_cpt_journal int8 NOT NULL,
+	codejournal varchar(32) DEFAULT '',
+	type int4 DEFAULT 0,
+	caisse int4 DEFAULT -1,
+	no_magasin int8,
+	no_societe int8,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_cpt_journal)
 );
 
 -- ---------------------------------------------------------------------------
@@ -1843,6 +2652,18 @@ CREATE TABLE comptebanque
 	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_comptebanque)
+);
+
+-- Remises en banque (InfosRemiseEnBanque) sur un compte bancaire
+CREATE TABLE entremisebanque
+(
+	no_entremisebanque int8 NOT NULL,
+	no_comptebanque int8,
+	date timestamp,
+	code_remise varchar(64) DEFAULT '',
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_entremisebanque)
 );
 
 CREATE TABLE mr_report
@@ -2053,6 +2874,7 @@ ALTER TABLE gestioncaisse ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_
 ALTER TABLE ligvte ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligvte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvte ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
@@ -2065,6 +2887,16 @@ ALTER TABLE bon ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) 
 ALTER TABLE modreg ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modreg ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modreg ADD FOREIGN KEY (no_bon) REFERENCES bon (no_bon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_familleclient) REFERENCES familleclient (no_familleclient) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE facture ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtefacture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinfacture ADD FOREIGN KEY (no_mvtmagasin) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
@@ -2091,6 +2923,19 @@ ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) 
 ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtent ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtent ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtent ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_mvtent) REFERENCES mvtent (no_mvtent) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_magasinlien) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinlien ADD FOREIGN KEY (no_mvtmagasinref) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtmagasinlien ADD FOREIGN KEY (no_mvtmagasinvers) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtlig ADD FOREIGN KEY (no_mvtmagasin) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtlig ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtdet ADD FOREIGN KEY (no_mvtlig) REFERENCES mvtlig (no_mvtlig) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtdet ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE familleclient ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modcrit ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modcrit ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
@@ -2108,6 +2953,13 @@ ALTER TABLE compte ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_regle
 ALTER TABLE parites ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lienfourmarque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priofournisseur ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priofournisseur ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priomagasin ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE priomagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE prioreappro ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE alerte_article ADD FOREIGN KEY (no_alerte) REFERENCES alerte (no_alerte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE alerte_article ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin) DEFERRABLE INITIALLY DEFERRED;
@@ -2185,6 +3037,8 @@ ALTER TABLE cpt_compte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre)
 ALTER TABLE cpt_compte ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_cpt_compte) REFERENCES cpt_compte (no_cpt_compte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_liencomptarfs ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE banque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE comptebanque ADD FOREIGN KEY (no_banque) REFERENCES banque (no_banque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mr_filtre ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
@@ -2206,3 +3060,125 @@ ALTER TABLE detplan ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille)
 ALTER TABLE detplan ADD FOREIGN KEY (no_rayon) REFERENCES rayon (no_rayon) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entplan ADD FOREIGN KEY (no_collectionref) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE code_postal ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE grille_qte ADD FOREIGN KEY (no_groupe_taille) REFERENCES groupe_taille (no_groupe_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liste_grille_qte ADD FOREIGN KEY (no_grille_qte) REFERENCES grille_qte (no_grille_qte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactfournisseur ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactfournisseur ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactmarque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE contactmarque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau1 ADD FOREIGN KEY (no_grilleniveau1) REFERENCES grilleniveau1 (no_grilleniveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau1 ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau2 ADD FOREIGN KEY (no_grilleniveau2) REFERENCES grilleniveau2 (no_grilleniveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau2 ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau3 ADD FOREIGN KEY (no_grilleniveau3) REFERENCES grilleniveau3 (no_grilleniveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau3 ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau4 ADD FOREIGN KEY (no_grilleniveau4) REFERENCES grilleniveau4 (no_grilleniveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE liengrilleniveau4 ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE secteurcom ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entech ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entech ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entech ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligech ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligech ADD FOREIGN KEY (no_regech) REFERENCES regech (no_regech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entcde ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entmvt ADD FOREIGN KEY (no_entech) REFERENCES entech (no_entech) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_journal ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cpt_journal ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotplanmagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotplanmagasin ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lot ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lot ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotprix ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lotprix) REFERENCES lotprix (no_lotprix) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE promogroup ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE promounite ADD FOREIGN KEY (no_promogroup) REFERENCES promogroup (no_promogroup) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau1 ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau1 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau2 ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau2 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau3 ADD FOREIGN KEY (no_niveau3) REFERENCES niveau3 (no_niveau3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau3 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau4 ADD FOREIGN KEY (no_niveau4) REFERENCES niveau4 (no_niveau4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_niveau4 ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE listediffusion ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE compterpassage ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE historique ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE video ADD FOREIGN KEY (no_video_category) REFERENCES video_category (no_video_category) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_magasin ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_carte ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_carte ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE re_client ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE re_critmod ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modreg ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modreg ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_modreg ADD FOREIGN KEY (no_bon) REFERENCES bon (no_bon) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtecdecli ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligvtecdecli ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_userrating ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_userrating ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_userrating ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE entremisebanque ADD FOREIGN KEY (no_comptebanque) REFERENCES comptebanque (no_comptebanque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE marque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE param_referencier ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_magasin ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_collection ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_collection ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_saison ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_saison ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_marque ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_marque ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_famille ADD FOREIGN KEY (no_famille) REFERENCES famille (no_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_famille ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_sous_famille ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_sous_famille ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie1 ADD FOREIGN KEY (no_categorie1) REFERENCES categorie1 (no_categorie1) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie1 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie2 ADD FOREIGN KEY (no_categorie2) REFERENCES categorie2 (no_categorie2) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie2 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie3 ADD FOREIGN KEY (no_categorie3) REFERENCES categorie3 (no_categorie3) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie3 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie4 ADD FOREIGN KEY (no_categorie4) REFERENCES categorie4 (no_categorie4) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ref_categorie4 ADD FOREIGN KEY (no_param_referencier) REFERENCES param_referencier (no_param_referencier) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_rayon ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_famille ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_sous_famille ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_marque ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie1 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie2 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie3 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_categorie4 ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_theme ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_magasin ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_site) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_magasin ADD FOREIGN KEY (no_sequencephoto) REFERENCES sequencephoto (no_sequencephoto) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie1 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie2 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie3 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_groupe_taxe) REFERENCES groupe_taxe (no_groupe_taxe) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE categorie4 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
