@@ -127,17 +127,19 @@ namespace VReport.Renderer
                     if (SaveTraitment != null) SaveTraitment.CancelCheck();
                     TheCurrentPage = TheDoc.AddPage();
                     this._CurrentRenderingPage = TheCurrentPage;
+                    if (this.PageType != PdfSharp.PageSize.Undefined)
+                        TheCurrentPage.Size = this.PageType;
                     if (_Formater.GetReportOption("landscape") > 0)
                         TheCurrentPage.Orientation = PdfSharp.PageOrientation.Landscape;
                     else
                         TheCurrentPage.Orientation = PdfSharp.PageOrientation.Portrait;
+                    // PDFsharp 6 turns the page when the orientation is set: a page of its own size
+                    // takes that size afterwards, as it is given.
                     if (this.PageType == PdfSharp.PageSize.Undefined)
                     {
                         TheCurrentPage.Width = PageWidth;
                         TheCurrentPage.Height = PageHeight;
                     }
-                    else
-                        TheCurrentPage.Size = this.PageType;
                     // The grand total bookmark is created only once, on the first page, and all
                     // level 1 bookmarks hang under it.
                     if (this._LastOutlinesByLevel != null && this._LastOutlinesByLevel[0] == null)
