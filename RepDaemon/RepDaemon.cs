@@ -129,6 +129,9 @@ namespace RepDaemon
             }
 
             SqlPool.DbURL = _config.SQLServerURL;
+            // Sessions et tâches gardent chacune leur connexion pendant que le service lit la
+            // base pour lui-même (HaveChild, numéros d'opérations) : pas de limite de connexions
+            SqlPool.MaxConcurrentConnect = 0;
         }
 
         /// <summary>
@@ -501,9 +504,23 @@ namespace RepDaemon
             }
         }
 
+        /// <summary>
+        /// Message interne (comptes rendus de tâches, erreurs de la passerelle de courriel) écrit
+        /// comme norroZo.IMail.MetierMsg l'écrit, par la connexion du service : dans le dossier
+        /// TargetDirectory de chaque profil destinataire, à défaut dans sa boîte de réception.
+        /// Les noms des destinataires sont relus de leurs profils ; les pièces jointes absentes
+        /// (null) sont sautées
+        /// </summary>
         public override void SendIMessage(ProgressTraitment SendTraitment, RepEnvironment RepEnv, IDbConnection SqlConnection, string Expediteur, string[] NosProfilDestinataire, string Destinataires, string Subject, string MessageBody, string TargetDirectory, IEnumerable<RepGestionBase.Utilitaire.IMessage.MetierMsgAttachement> Attachements)
         {
-            throw new NotSupportedException(LoadPack.Translate("La messagerie interne n'est pas disponible sur ce service."));
+            norroZo.IMail.MetierMsg Msg = new norroZo.IMail.MetierMsg(Expediteur, Subject);
+            Msg.Append(MessageBody);
+            Msg.AddDestinataireNos(NosProfilDestinataire);
+            if (Attachements != null)
+                foreach (RepGestionBase.Utilitaire.IMessage.MetierMsgAttachement Attachement in Attachements)
+                    if (Attachement != null)
+                        Msg.AddAttachment(new RepGestionBase.Utilitaire.IMessage.MetierMsgAttachement[] { Attachement });
+            Msg.Send(new ContexteReplicateur(SendTraitment, RepEnv, SqlConnection), string.IsNullOrEmpty(TargetDirectory) ? "INBOX" : TargetDirectory);
         }
         #endregion
 

@@ -270,6 +270,14 @@ namespace norroZo.IMail
         /// </summary>
         public void Send(ContexteMetier Context)
         {
+            Send(Context, "INBOX");
+        }
+
+        /// <summary>
+        /// Envoie le message dans le répertoire Repertoire (INBOX ou dossier) de chaque destinataire
+        /// </summary>
+        public void Send(ContexteMetier Context, string Repertoire)
+        {
             _Destinataires.Clear();
             IDbConnection cnx = Context.Pool.GetConnection(Context.ProgressTraitment);
             try
@@ -291,7 +299,7 @@ namespace norroZo.IMail
             InstructionInsert InstrMsg = new InstructionInsert("imessage", new Field("expediteur", _Expediteur), new Field("sujet", _Sujet),
                 new Field("corps", _Corps.ToString()), new Field("destinataires", string.Join(" ; ", _Destinataires.ToArray())), new Field("date_envoi", _DateEnvoi));
             foreach (string No in _NoDestinataires)
-                InstrMsg.Instructions.Add(new InstructionInsert("imessage_profil", new Field("no_profil", No), new Field("repertoire", "INBOX"), new Field("lu", 0)));
+                InstrMsg.Instructions.Add(new InstructionInsert("imessage_profil", new Field("no_profil", No), new Field("repertoire", Repertoire), new Field("lu", 0)));
             // Chaque pièce jointe est écrite avant le message : son numéro passe au lien par Liens,
             // celui du message à ses filles
             foreach (MetierMsgAttachement Attachment in _Attachments)
