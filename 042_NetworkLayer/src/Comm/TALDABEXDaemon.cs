@@ -587,11 +587,11 @@ namespace NetworkLayer.Comm
             /// <summary>
             /// Change l'étape du traitement courant
             /// </summary>
-            public void ChangeStep(string Step)
+            public void ChangeStep(string Step, params object[] Args)
             {
                 Stack<Activity> Stack = Activities;
                 if (Stack.Count > 0)
-                    Stack.Peek().Step = LoadPack.Translate(Step);
+                    Stack.Peek().Step = Format(Step, Args);
             }
 
             /// <summary>
