@@ -61,15 +61,15 @@ namespace Referencier.Objects
         {
             switch (TypeParam)
             {
-                case mellaNia.Common.TypeParam.Numeric: return 1;
-                case mellaNia.Common.TypeParam.Texte: return 2;
-                case mellaNia.Common.TypeParam.Consigne: return 3;
+                case mellaNia.Common.TypeParam.Entier: return 1;
+                case mellaNia.Common.TypeParam.String: return 2;
+                case mellaNia.Common.TypeParam.Boolean: return 3;
                 case mellaNia.Common.TypeParam.Separateur: return 4;
-                case mellaNia.Common.TypeParam.Fichier: return 5;
+                case mellaNia.Common.TypeParam.Bouton: return 5;
                 case mellaNia.Common.TypeParam.Encoding: return 6;
-                case mellaNia.Common.TypeParam.TypeDate: return 7;
+                case mellaNia.Common.TypeParam.Date: return 7;
                 case mellaNia.Common.TypeParam.NormeEDI: return 8;
-                case mellaNia.Common.TypeParam.TypeDocumentEDI: return 9;
+                case mellaNia.Common.TypeParam.ChequeCad: return 9;
                 default: return 0;
             }
         }
