@@ -61,23 +61,7 @@ namespace Rensaren.Tests
 
         void Executer(string Sql)
         {
-            IDbConnection cnx = _Pool.GetConnection(null);
-            try
-            {
-                using (IDbCommand cmd = cnx.CreateCommand())
-                {
-                    cmd.CommandText = Sql;
-                    IDbDataParameter n = cmd.CreateParameter();
-                    n.ParameterName = "@n";
-                    n.Value = No;
-                    cmd.Parameters.Add(n);
-                    cmd.ExecuteNonQuery();
-                }
-            }
-            finally
-            {
-                _Pool.Delock(cnx);
-            }
+            BaseLocale.Executer(_Pool, Sql, "@n", No);
         }
 
         [Fact]

@@ -63,27 +63,7 @@ namespace Rensaren.Tests
 
         void Executer(string Sql, string Image)
         {
-            IDbConnection cnx = _Pool.GetConnection(null);
-            try
-            {
-                using (IDbCommand cmd = cnx.CreateCommand())
-                {
-                    cmd.CommandText = Sql;
-                    IDbDataParameter s = cmd.CreateParameter();
-                    s.ParameterName = "@s";
-                    s.Value = NoSequence;
-                    cmd.Parameters.Add(s);
-                    IDbDataParameter i = cmd.CreateParameter();
-                    i.ParameterName = "@i";
-                    i.Value = Image;
-                    cmd.Parameters.Add(i);
-                    cmd.ExecuteNonQuery();
-                }
-            }
-            finally
-            {
-                _Pool.Delock(cnx);
-            }
+            BaseLocale.Executer(_Pool, Sql, "@s", NoSequence, "@i", Image);
         }
 
         [Fact]
