@@ -548,14 +548,14 @@ namespace EditionsSpec.Facture
 					{
 						prop += ProcedureFormatage.NbSqlField_Modele;
 						Designation = SqlDataResult.DataReader.GetString(prop);
-						ObjetDesc = ProcedureFormatage.PSousFamille(UserParams, ProcedureFormatage.ExtractObjects(SqlDataReader: SqlDataResult.DataReader, startIndex: prop, InseredFieldCount: ProcedureFormatage.NbSqlField_RFS));
+						ObjetDesc = ProcedureFormatage.PSousFamille(UserParams, ProcedureFormatage.ExtractObjects(dr: SqlDataResult.DataReader, index: prop, nb: ProcedureFormatage.NbSqlField_RFS));
 						// The extra 1 skips the size label column, so that in both branches prop
 						// ends on the unit price.
 						prop += ProcedureFormatage.NbSqlField_RFS + 1;
 					}
 					else
 					{
-						ObjetDesc = ProcedureFormatage.FormatModele(OptionsFactures.DesignationModele, true, ProcedureFormatage.ExtractObjects(SqlDataReader: SqlDataResult.DataReader, startIndex: prop, InseredFieldCount: ProcedureFormatage.NbSqlField_Modele));
+						ObjetDesc = ProcedureFormatage.FormatModele(OptionsFactures.DesignationModele, true, ProcedureFormatage.ExtractObjects(dr: SqlDataResult.DataReader, index: prop, nb: ProcedureFormatage.NbSqlField_Modele));
 						prop += ProcedureFormatage.NbSqlField_Modele;
 						prop += ProcedureFormatage.NbSqlField_RFS;
 						string oldObjDesc = ObjetDesc;

@@ -491,7 +491,7 @@ namespace VReport.Formaters
 			return Brush;
 		}
 
-		protected PdfSharp.Drawing.XSize CorrectSizeWithMultilines(string Text,PdfSharp.Drawing.XFont UsedFont,PdfSharp.Drawing.XStringFormat Format,double MaxWidth,double HMargin)
+		protected PdfSharp.Drawing.XSize CorrectSizeWithMultilines(string Text,PdfSharp.Drawing.XFont UsedFont,PdfSharp.Drawing.XStringFormat Format,double MaxWidth,double HMargin=-1)
 		{
 			PdfSharp.Drawing.XSize Result=Renderer.MeasureString(Text,UsedFont,Format);
 			if (Result.Width>=MaxWidth)
