@@ -220,7 +220,7 @@ namespace ECompta
         private void avComboBoxEnum1_SelectedIndexChanged(object sender, EventArgs e)
         {
             // EXPERT forces eight digits, day then month then four-digit year, with no separators.
-            if ((FormatCompta)avComboBoxEnum1.SelectedItem == FormatCompta.EXPERT)
+            if ((FormatCompta)avComboBoxEnum1.SelectedItem == FormatCompta.EBP)
             {
                 vTextBox1.Text = "ddMMyyyy";
             }
