@@ -65,7 +65,7 @@ namespace EditionsSpec.EditionsPhotos
 							if(Style.BrushBackground != null) MyRenderer.DrawRectangle(Style.BrushBackground, TheRect);
 							XStringFormat TheFormat = new XStringFormat();
 							TheFormat.Alignment = XStringAlignment.Far;
-							// TheFormat.FormatFlags = Style.StringFormat.FormatFlags; (PDFsharp 6 : XStringFormat ne porte plus que Alignment et LineAlignment, posés ici)
+							TheFormat.FormatFlags = Style.StringFormat.FormatFlags;
 							TheFormat.LineAlignment = XLineAlignment.Center;
 							AdvancedDrawString(Args.Cell.BaseColumn.Schema.Styles, Args.Cell.BaseColumn.Schema.Renderer, MText, FD.Font, Style.BrushForeground, PCell.RectMinusMarge(TheRect, Styles.HConvSpace, 0d), TheFormat);
 						}
