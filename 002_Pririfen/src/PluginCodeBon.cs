@@ -36,7 +36,7 @@ namespace Pririfen
             // Handles only a 15-character code made of "RB" in any case followed by 13 digits that
             // pass the EAN-13 check, and only when the requested action is Global or None. Any
             // other code falls through untouched, so another plugin can claim it.
-            if (code.Length == 15 && code.Substring(0,2).ToUpper()=="RB" && FormatString.IsNumeric(code.Substring(2, 13)) && Ean13.VerificationKey(code.Substring(2, 13)) && (actionvote == QueVeuxTu.TAction.Global || actionvote == QueVeuxTu.TAction.None))
+            if (code.Length == 15 && code.Substring(0,2).ToUpper()=="RB" && FormatString.IsNumeric(code.Substring(2, 13)) && Ean13.VerificationKey(code.Substring(2, 13)) && (actionvote == QueVeuxTu.TAction.Indeterminer || actionvote == QueVeuxTu.TAction.Indeterminer))
             {
                 Traitment traitbon = new Traitment();
                 string no_bon="";
