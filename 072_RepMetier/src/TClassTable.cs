@@ -891,7 +891,10 @@ namespace RepMetier
                     return;
                 }
                 //si la clé existe deja on associé la class memoire de celle-ci
-                if (DicClassTable.ContainsKey(ID))
+                // A row of a list is not the parent's own child: it is read in full even when the
+                // same row was loaded under another alias (MetierMarque's "lien" beside "lienfourmarque").
+                bool Liste = _Parent != null && (_Parent._DicTable == null || !_Parent._DicTable.ContainsValue(this));
+                if (DicClassTable.ContainsKey(ID) && !Liste)
                 {
                     // A row already loaded is not read again: the parent's link number and the
                     // child entry are pointed at the existing data.
@@ -911,7 +914,8 @@ namespace RepMetier
                     }
                     return;
                 }
-                DicClassTable.Add(ID, this);
+                if (!DicClassTable.ContainsKey(ID))
+                    DicClassTable.Add(ID, this);
             }
             else
             {

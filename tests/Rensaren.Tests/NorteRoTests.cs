@@ -122,6 +122,9 @@ namespace Rensaren.Tests
                 Assert.Contains(Ctx.Envoyees, i => i is InsInsertMagic && i.Table == "lienfourmarque"
                     && ((InsInsertMagic)i).Fields.ValeurChamp("no_fournisseur") == (No + 22).ToString()
                     && ((InsInsertMagic)i).Fields.ValeurChamp("no_marque") == (No + 20).ToString());
+                // Nothing else is written: no supplier, no second link.
+                Assert.DoesNotContain(Ctx.Envoyees, i => i.Table == "fournisseur");
+                Assert.Single(Ctx.Envoyees, i => i.Table == "lienfourmarque");
             }
             finally
             {

@@ -105,7 +105,7 @@ namespace norteRo.Metier.BaseSetup
         {
             if (No_Gramme_Prix != null && !(No_Gramme_Prix is long))
                 throw new UEG_Exception(0x10000A2, new object[] { LoadPack.Translate("La valeur de No_Gramme_Prix ne peut être qu'un long ou null") }); ;
-            _Categorie["no_gramme_prix"] = No_Gramme_Prix;
+            _Categorie["no_gamme_prix"] = No_Gramme_Prix;
         }
 
         public void SetCategorieNoGrilleTaille(object No_Grille_Taille)
@@ -135,7 +135,7 @@ namespace norteRo.Metier.BaseSetup
 
         public bool IsGrammePrix()
         {
-            return _Categorie["no_gramme_prix"] != null;
+            return _Categorie["no_gamme_prix"] != null;
         }
 
         public bool IsGrilleTaille()

@@ -71,9 +71,9 @@ namespace norteRo.Metier.BaseSetup
         public void SetSousFamilleNoSaison(long No_Saison) { _SousFamille["no_saison"] = (object)No_Saison; }
         public void SetSousFamilleNoEtiquette(long No_Etiquette) { _SousFamille["no_etiquette"] = (object)No_Etiquette; }
         /// <summary>
-        /// Takes an object so it can store a null, and writes the column "no_gramme_prix".
+        /// Takes an object so it can store a null, and writes the column "no_gamme_prix".
         /// </summary>
-        public void SetSousFamilleNoGrammePrix(object No_Gramme_Prix) { _SousFamille["no_gramme_prix"] = No_Gramme_Prix; }
+        public void SetSousFamilleNoGrammePrix(object No_Gramme_Prix) { _SousFamille["no_gamme_prix"] = No_Gramme_Prix; }
         public void SetSousFamilleNoGrilleTaille(long No_Grille_Taille) { _SousFamille["no_grille_taille"] = (object)No_Grille_Taille; }
 
         private void SetTable(string Table, TClassTable ClassTable) { _SousFamille.SetTable(Table, ClassTable); }
