@@ -1,6 +1,6 @@
 using TemplateRecord.Block;
 using TemplateRecord.Block.Defaut ;
-using TemplateRecord.Block.BlockParametre;
+using static TemplateRecord.Block.BlockParametre;
 using LoadResources;
 using TemplateRecord;
 using norteRo.Metier.Mouvement;
