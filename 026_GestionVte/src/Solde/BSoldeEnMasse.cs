@@ -248,7 +248,7 @@ namespace GestionVte.Solde
             // 
             // frontEndFilterComponent1
             // 
-            this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.None;
+            this.frontEndFilterComponent1.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.No;
             this.frontEndFilterComponent1.Name_OwnedFilter = "";
             this.frontEndFilterComponent1.No_OwnedFilter = "";
             this.frontEndFilterComponent1.XMLFilter = "";
