@@ -791,7 +791,7 @@ namespace Clients {
 			this.browseColumnHeader34.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader34.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader34.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader34.FormatChamp = Listes.ColumnCasing.BoolCheckEx;
+			this.browseColumnHeader34.FormatChamp = Listes.ColumnCasing.Boolean;
 			this.browseColumnHeader34.IconPackImg = null;
 			this.browseColumnHeader34.ListView = this.browse1;
 			this.browseColumnHeader34.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
