@@ -47,7 +47,8 @@ namespace SaisieCodeBarres
             Transfert = 2,
             Reception = 4,
           ChangementDePrix = 8,
-          RetourFournisseur = 16
+          RetourFournisseur = 16,
+          All = Inventaire | Transfert | Reception | ChangementDePrix | RetourFournisseur
         }
 
         private Browse.Browse _BrowseSelected;

@@ -2,14 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Port.Objets;
 using LoadResources;
 using Port.Params;
-using Common;
 using LienSGBDM;
 using Parametre;
 using TemplateObjet;
-using ImpressionDirect.ParamIDirect.OptionIDirect;
+using static ImpressionDirect.ParamIDirect;
 using DesignProgress;
 using Port;
 
@@ -79,7 +77,7 @@ namespace SaisieCodeBarres
             TraitmentOuverture.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
             {
                 // Imprimer, pour cela on a besoin de faire le print sur le source
-                PortTicket.PrintSaisieBarre(Source, options);
+                OptionIDirect.PortTicket.PrintSaisieBarre(Source, options);
             };
 
             TraitmentOuverture.BeginExecute(this);

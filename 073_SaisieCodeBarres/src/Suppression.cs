@@ -8,6 +8,7 @@ using Filters;
 using Browse;
 using DalvaFen;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using ObnoTor;
 using LienSGBDM;
 using MelnoBex;

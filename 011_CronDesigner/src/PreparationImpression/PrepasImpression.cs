@@ -25,6 +25,7 @@ using Listes;
 using MelnoBex;
 using DalvaFen;
 using TemplateObjet;
+using static ImpressionDirect.ParamIDirect;
 
 namespace CronDesigner.PreparationImpression
 {

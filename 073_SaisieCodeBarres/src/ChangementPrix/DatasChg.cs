@@ -1,5 +1,4 @@
 using System;
-using CodeBarres.Types;
 using Parametre;
 using RepGestionBase.Replication;
 
