@@ -2,6 +2,11 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ObnoTor;
+using Port;
+using Port.Params;
+using SaisieCodeBarres;
+using TemplateObjet;
+using static ImpressionDirect.ParamIDirect;
 using TelleLio.Gencod;
 using Xunit;
 
@@ -38,6 +43,56 @@ namespace Rensaren.Tests
                 Assert.Equal("", Saisie.Edit.Text);
                 Fenetre.Close();
             });
+        }
+        /// <summary>Ticket port of the test: keeps what the print of a barcode batch sends it.</summary>
+        private class PortTicketDeTest : TOptionLPT
+        {
+            public OptionSaisieBarre Recu;
+            public override void PrintSaisieBarre(ProgressTraitment Source, OptionSaisieBarre Params) { Recu = Params; }
+        }
+
+        [Fact]
+        public void PrintingABatchSendsTheChosenLayoutToTheTicketPortAndKeepsItForNextTime()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                TOptionPort Avant = OptionIDirect.PortTicket;
+                PortTicketDeTest PortTicket = new PortTicketDeTest();
+                OptionIDirect.PortTicket = PortTicket;
+                try
+                {
+                    ParametrageEditionCodesBarres Fenetre = new ParametrageEditionCodesBarres();
+                    Fenetre.No_entete = "TRA0042";
+                    Fenetre.TypeSaisie = TypeSaisie.Transfert;
+                    Fenetre.Show();
+                    Champ<CheckBox>(Fenetre, "vCheckBoxCodeModele").Checked = false;
+                    Champ<CheckBox>(Fenetre, "vCheckBoxLibModele").Checked = false;
+                    Champ<Button>(Fenetre, "vButtonPrint").PerformClick();
+
+                    // The print runs in the background, on the ticket port of the direct-print settings.
+                    Assert.True(FenetresDeTest.Pump(() => PortTicket.Recu != null));
+                    if (!Fenetre.IsDisposed) Fenetre.Close();
+                    Assert.Equal("TRA0042", PortTicket.Recu.No_Entete);
+                    Assert.Equal(TypeSaisie.Transfert, PortTicket.Recu.TypeSaisie);
+                    Assert.False(PortTicket.Recu.OptionsEdition.AfficherCodeModele);
+                    Assert.False(PortTicket.Recu.OptionsEdition.AfficherLibelleModele);
+
+                    // The next window opens with the layout chosen this time.
+                    ParametrageEditionCodesBarres Suivante = new ParametrageEditionCodesBarres();
+                    Assert.False(Champ<CheckBox>(Suivante, "vCheckBoxCodeModele").Checked);
+                    Assert.False(Champ<CheckBox>(Suivante, "vCheckBoxLibModele").Checked);
+                    Suivante.Dispose();
+                }
+                finally
+                {
+                    OptionIDirect.PortTicket = Avant;
+                }
+            });
+        }
+
+        private static T Champ<T>(Form Fenetre, string Nom)
+        {
+            return (T)Fenetre.GetType().GetField(Nom, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fenetre);
         }
     }
 }
