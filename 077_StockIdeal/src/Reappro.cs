@@ -686,12 +686,12 @@ namespace StockIdeal
             // such a setting.
             switch (this._Reappro_args.StockSecuType)
             {
-                case ManageReappro.StockSecu._NonGere:
+                case ManageReappro.StockSecu.Aucun:
                     this.vRadioButtonAucun.Checked = true;
                     this.vNumericUpDownPercent.Enabled = false;
                     this.vNumericUpDownFixe.Enabled = false;
                     break;
-                case ManageReappro.StockSecu._UneValeur:
+                case ManageReappro.StockSecu.Fixe:
                     this.vRadioButtonAucun.Checked = false;
                     this.vRadioButtonFixe.Checked = true;
                     this.vRadioButtonPourcent.Checked = false;
@@ -699,7 +699,7 @@ namespace StockIdeal
                     this.vNumericUpDownPercent.Enabled = false;
                     this.vNumericUpDownFixe.Value = this._Reappro_args.StockSecuValue;
                     break;
-                case ManageReappro.StockSecu._Pourcent:
+                case ManageReappro.StockSecu.Pourcentage:
                     this.vRadioButtonAucun.Checked = false;
                     this.vRadioButtonFixe.Checked = false;
                     this.vRadioButtonPourcent.Checked = true;
@@ -714,17 +714,17 @@ namespace StockIdeal
             // on initialise les checkbox pour le type de transferts.
             switch (this._Reappro_args.MethodeReappro)
             {
-                case ManageReappro.MethReappro._Both:
+                case ManageReappro.MethReappro.Both:
                     this.vCheckBoxTransferts.Checked = true;
                     this.vCheckBoxCommandes.Checked = true;
                     this.listeAvecBoutonPrioFourn.Enabled = true;
                     break;
-                case ManageReappro.MethReappro._Commande:
+                case ManageReappro.MethReappro.Cde:
                     this.vCheckBoxTransferts.Checked = false;
                     this.vCheckBoxCommandes.Checked = true;
                     this.listeAvecBoutonPrioFourn.Enabled = true;
                     break;
-                case ManageReappro.MethReappro._Transfert:
+                case ManageReappro.MethReappro.Tra:
                     this.vCheckBoxTransferts.Checked = true;
                     this.vCheckBoxCommandes.Checked = false;
                     this.listeAvecBoutonPrioFourn.Enabled = false;
@@ -734,13 +734,13 @@ namespace StockIdeal
             // TypePriorite is stored as an int and cast back here. An unknown value throws.
             switch ((TypePrio)this._Reappro_args.TypePriorite)
             {
-                case TypePrio._CalculReappro:
+                case TypePrio.AutoPrio:
                     this.vRadioButtonAutoCalcPrio.Checked = true;
                     break;
-                case TypePrio._Forced:
+                case TypePrio.ForcedPrio:
                     this.vRadioButtonForcePrioMag.Checked = true;
                     break;
-                case TypePrio._LastSaved:
+                case TypePrio.SavedPrio:
                     this.vRadioButtonUseSavedPrio.Checked = true;
                     break;
                 default:
@@ -801,32 +801,32 @@ namespace StockIdeal
                 // value in _Reappro_args are kept.
                 if (vRadioButtonFixe.Checked)
                 {
-                    this._Reappro_args.StockSecuType = ManageReappro.StockSecu._UneValeur;
+                    this._Reappro_args.StockSecuType = ManageReappro.StockSecu.Fixe;
                     this._Reappro_args.StockSecuValue = Convert.ToInt32(this.vNumericUpDownFixe.Value);
                 }
                 else if(vRadioButtonPourcent.Checked)
                 {
-                    this._Reappro_args.StockSecuType = ManageReappro.StockSecu._Pourcent;
+                    this._Reappro_args.StockSecuType = ManageReappro.StockSecu.Pourcentage;
                     this._Reappro_args.StockSecuValue = Convert.ToInt32(vNumericUpDownPercent.Value);
                 }
             }
             else
             {
                 // la marge de sécurité n'est pas gérée.
-                this._Reappro_args.StockSecuType = ManageReappro.StockSecu._NonGere;
+                this._Reappro_args.StockSecuType = ManageReappro.StockSecu.Aucun;
             }
 
             // Méthode de reappro.
             if (this.vCheckBoxTransferts.Checked && this.vCheckBoxCommandes.Checked)
-                this._Reappro_args.MethodeReappro = ManageReappro.MethReappro._Both;
+                this._Reappro_args.MethodeReappro = ManageReappro.MethReappro.Both;
             else
             {
                 // If neither box is ticked, MethodeReappro keeps its previous value. CheckOptions
                 // is what rejects that case.
                 if(this.vCheckBoxTransferts.Checked)
-                    this._Reappro_args.MethodeReappro = ManageReappro.MethReappro._Transfert;
+                    this._Reappro_args.MethodeReappro = ManageReappro.MethReappro.Tra;
                 else if (this.vCheckBoxCommandes.Checked)
-                    this._Reappro_args.MethodeReappro = ManageReappro.MethReappro._Commande;
+                    this._Reappro_args.MethodeReappro = ManageReappro.MethReappro.Cde;
             }
 
             // Writing -1 when the box is unticked keeps the marker that LoadFromString reads as
@@ -860,11 +860,11 @@ namespace StockIdeal
 
             // If no priority radio button is checked, the previous TypePriorite is kept.
             if (this.vRadioButtonAutoCalcPrio.Checked)
-                this._Reappro_args.TypePriorite = (int)TypePrio._CalculReappro;
+                this._Reappro_args.TypePriorite = (int)TypePrio.AutoPrio;
             else if (this.vRadioButtonForcePrioMag.Checked)
-                this._Reappro_args.TypePriorite = (int)TypePrio._Forced;
+                this._Reappro_args.TypePriorite = (int)TypePrio.ForcedPrio;
             else if (this.vRadioButtonUseSavedPrio.Checked)
-                this._Reappro_args.TypePriorite = (int)TypePrio._LastSaved;
+                this._Reappro_args.TypePriorite = (int)TypePrio.SavedPrio;
 
             // retourne les paramètres à sauvegarder.
             return this._Reappro_args.ToXml();
