@@ -9,7 +9,7 @@ using RepMetier;
 using RepGestionSQL;
 using LienSGBDM.UIs;
 using LoadResources;
-using EditionsSpec.Etiquettes.PlancheEtiquettes;
+using static EditionsSpec.Etiquettes.PlancheEtiquettes;
 using DalvaFen;
 using LienSGBDM;
 using RepGestionBase;
