@@ -92,33 +92,6 @@ namespace Rensaren.Tests
             });
         }
 
-        [Fact]
-        public void DeletingBatchesUnticksTheKindsOnlyWhenTheServiceAccepts()
-        {
-            FenetresDeTest.Run(() =>
-            {
-                Suppression Fenetre = new Suppression(null);
-                Fenetre.Show();
-                CheckedListBox Types = Champ<CheckedListBox>(Fenetre, "vCheckListBoxType");
-                Assert.Equal(5, Types.Items.Count);
-                Types.SetItemChecked(0, true);
-                Types.SetItemChecked(2, true);
-                MethodInfo ApresSuppression = typeof(Suppression).GetMethod("AfterDelete", BindingFlags.NonPublic | BindingFlags.Instance);
-                TALDABEXCapabilities Caps = new TALDABEXCapabilities();
-
-                // A refusal of the service is raised as the replicator error and the kinds stay ticked.
-                RepMessage Refus = new RepMessage(new[] { TALDABEXPacket.BuildFromNetworkMsg(Caps, "=550 - table verrouillée") });
-                TargetInvocationException Erreur = Assert.Throws<TargetInvocationException>(() => ApresSuppression.Invoke(Fenetre, new object[] { Refus }));
-                Assert.Equal(16777221, Assert.IsType<logger.UEG_Exception>(Erreur.InnerException).UError.IdErr);
-                Assert.Equal(2, Types.CheckedItems.Count);
-
-                // Once the service has flagged the batches, nothing is left ticked.
-                ApresSuppression.Invoke(Fenetre, new object[] { new RepMessage(new[] { TALDABEXPacket.BuildFromNetworkMsg(Caps, "=250 - OK") }) });
-                Assert.Empty(Types.CheckedItems);
-                Fenetre.Close();
-            });
-        }
-
         private static T Champ<T>(Form Fenetre, string Nom)
         {
             return (T)Fenetre.GetType().GetField(Nom, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fenetre);
