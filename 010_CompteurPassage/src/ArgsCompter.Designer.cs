@@ -114,7 +114,7 @@ namespace CompteurPassage
             this.avRechFile1.PreActiveRechereche = false;
             this.avRechFile1.Size = new System.Drawing.Size(176, 21);
             this.avRechFile1.TabIndex = 1;
-            this.avRechFile1.TableToUse = AvTextBox.AvRechFile.table.Magasins;
+            this.avRechFile1.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avRechFile1.Titre = "";
             // 
             // vLabel2
@@ -279,7 +279,7 @@ namespace CompteurPassage
             this.bColumnHeader1.ColForeColor = System.Drawing.Color.Black;
             this.bColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnHeader1.FormatChamp = Listes.ColumnCasing.Tlibl;
+            this.bColumnHeader1.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColumnHeader1.IconPackImg = null;
             this.bColumnHeader1.ImageIndex = ((short)(0));
             this.bColumnHeader1.ListView = this.browseCapteur1;
@@ -295,7 +295,7 @@ namespace CompteurPassage
             this.bColumnHeader2.ColonneEdit = true;
             this.bColumnHeader2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnHeader2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnHeader2.FormatChamp = Listes.ColumnCasing.Liste;
+            this.bColumnHeader2.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColumnHeader2.IconPackImg = null;
             this.bColumnHeader2.ListView = this.browseCapteur1;
             this.bColumnHeader2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
