@@ -354,18 +354,18 @@ namespace TelleLio
 			//
 			InitializeComponent();
 
-			AutoFormat.ForceFormat(bRFS, FormatHeaderType.ModeleRfs, new string[]{""});
-			AutoFormat.ForceFormat(bCategorie1, FormatHeaderType.ModeleCategorie1, new string[]{""});
-			AutoFormat.ForceFormat(bCategorie2, FormatHeaderType.ModeleCategorie2, new string[]{""});
-			AutoFormat.ForceFormat(bCategorie3, FormatHeaderType.ModeleCategorie3, new string[]{""});
-			AutoFormat.ForceFormat(bCategorie4, FormatHeaderType.ModeleCategorie4, new string[]{""});
-			AutoFormat.ForceFormat(bModLib, FormatHeaderType.ModeleModLibelle, new string[]{""});
-			AutoFormat.ForceFormat(bSaison, FormatHeaderType.ModeleSaison, new string[]{""});
-			AutoFormat.ForceFormat(bNiveau1, FormatHeaderType.ModeleNiveau1, new string[]{""});
-			AutoFormat.ForceFormat(bNiveau2, FormatHeaderType.ModeleNiveau2, new string[]{""});
-			AutoFormat.ForceFormat(bNiveau3, FormatHeaderType.ModeleNiveau3, new string[]{""});
-			AutoFormat.ForceFormat(bNiveau4, FormatHeaderType.ModeleNiveau4, new string[]{""});
-			AutoFormat.ForceFormat(bCritLib, FormatHeaderType.ModeleCritLibelle, new string[]{""});
+			AutoFormat.ForceFormat(bRFS, FormatHeaderType.Sous_famille, new string[]{""});
+			AutoFormat.ForceFormat(bCategorie1, FormatHeaderType.Categorie1, new string[]{""});
+			AutoFormat.ForceFormat(bCategorie2, FormatHeaderType.Categorie2, new string[]{""});
+			AutoFormat.ForceFormat(bCategorie3, FormatHeaderType.Categorie3, new string[]{""});
+			AutoFormat.ForceFormat(bCategorie4, FormatHeaderType.Categorie4, new string[]{""});
+			AutoFormat.ForceFormat(bModLib, FormatHeaderType.Modele, new string[]{""});
+			AutoFormat.ForceFormat(bSaison, FormatHeaderType.Saison, new string[]{""});
+			AutoFormat.ForceFormat(bNiveau1, FormatHeaderType.Niveau1, new string[]{""});
+			AutoFormat.ForceFormat(bNiveau2, FormatHeaderType.Niveau2, new string[]{""});
+			AutoFormat.ForceFormat(bNiveau3, FormatHeaderType.Niveau3, new string[]{""});
+			AutoFormat.ForceFormat(bNiveau4, FormatHeaderType.Niveau4, new string[]{""});
+			AutoFormat.ForceFormat(bCritLib, FormatHeaderType.Critere, new string[]{""});
 			AutoFormat.ForceFormat(bTTaille, FormatHeaderType.Taille, new string[]{"lt"});
 			AutoFormat.ForceFormat(bMagasin, FormatHeaderType.Magasin, new string[]{"mag"});
 			AutoFormat.ForceFormat(bTMagasin, FormatHeaderType.Magasin, new string[]{"mag"});
@@ -375,8 +375,8 @@ namespace TelleLio
 			bpRemise.procStyle = ProcedureFormatage.PPrix;
 
 			
-			bMagasin.FormatChamp = ColumnCasing.Majuscule;
-            bTotal.FormatChamp = ColumnCasing.DecimalNonZero;
+			bMagasin.FormatChamp = ColumnCasing.Upper;
+            bTotal.FormatChamp = ColumnCasing.Numeric;
             bTotal.procStyle = _Transform;
             
             _GenericLieurFiche = new GenericLieurFiche(browseModele);
@@ -660,7 +660,7 @@ namespace TelleLio
 		void browseInfo_AvantAddColonneTaille(object sender, BrowseEventColonnneTaille e)
 		{
 			e.ColonneTaille.ColAlign = ContentAlignment.MiddleRight;
-			e.ColonneTaille.FormatChamp = ColumnCasing.DecimalNonZero;
+			e.ColonneTaille.FormatChamp = ColumnCasing.Numeric;
 			e.ColonneTaille.procStyle = _Transform;
 		}
 		/// <summary>
@@ -1762,7 +1762,7 @@ namespace TelleLio
 			this.bTotal.ColForeColor = System.Drawing.Color.Black;
 			this.bTotal.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bTotal.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bTotal.FormatChamp = Listes.ColumnCasing.Decimal;
+			this.bTotal.FormatChamp = Listes.ColumnCasing.Numeric0;
 			this.bTotal.IconPackImg = null;
 			this.bTotal.ListView = this.browseInfo;
 			this.bTotal.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -2240,7 +2240,7 @@ namespace TelleLio
 			this.bTTaille.ColForeColor = System.Drawing.Color.Black;
 			this.bTTaille.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bTTaille.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bTTaille.FormatChamp = Listes.ColumnCasing.Minuscule;
+			this.bTTaille.FormatChamp = Listes.ColumnCasing.Lower;
 			this.bTTaille.IconPackImg = null;
 			this.bTTaille.ListView = this.browseSaisie;
 			this.bTTaille.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
