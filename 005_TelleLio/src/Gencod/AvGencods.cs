@@ -91,20 +91,20 @@ namespace TelleLio.Gencod
 				{
 					using (IDbCommand Cmd = R.CreateCommand("SELECT m.libelle, c.libelle FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE c.no_critmod = @p0"))
 					{
-						_Parametre(Cmd, _No_CritMod);
+						_Parametre(Cmd, Convert.ToInt64(_No_CritMod));
 						using (IDataReader D = Cmd.ExecuteReader())
 							if (D.Read()) libelle = Convert.ToString(D.GetValue(0)).Trim() + " " + Convert.ToString(D.GetValue(1)).Trim();
 					}
 					using (IDbCommand Cmd = R.CreateCommand("SELECT lt.no_libtaille, lt.libelle, lt.ordre FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) JOIN libtaille lt ON (lt.no_grille_taille = m.no_grille_taille) WHERE c.no_critmod = @p0 AND lt.quarantaine = 0 ORDER BY lt.ordre"))
 					{
-						_Parametre(Cmd, _No_CritMod);
+						_Parametre(Cmd, Convert.ToInt64(_No_CritMod));
 						using (IDataReader D = Cmd.ExecuteReader())
 							while (D.Read())
 								tailles.Add(new TypeGencod { No_LibTaille = Convert.ToString(D.GetValue(0)), LibTaille = Convert.ToString(D.GetValue(1)), Ordre = Convert.ToInt32(D.GetValue(2)) });
 					}
 					using (IDbCommand Cmd = R.CreateCommand("SELECT cc.no_libtaille, co.no_code, co.code FROM critcode cc JOIN code co ON (co.no_code = cc.no_code) WHERE cc.no_critmod = @p0 AND co.quarantaine = 0 ORDER BY co.no_code"))
 					{
-						_Parametre(Cmd, _No_CritMod);
+						_Parametre(Cmd, Convert.ToInt64(_No_CritMod));
 						using (IDataReader D = Cmd.ExecuteReader())
 							while (D.Read())
 							{
@@ -123,6 +123,7 @@ namespace TelleLio.Gencod
 			Trt.BeginExecute(FindForm());
 		}
 
+		// no_critmod est un int8 : la valeur part en nombre, une chaîne ne se compare pas à un bigint.
 		private static void _Parametre(IDbCommand Cmd, object Valeur)
 		{
 			IDbDataParameter P = Cmd.CreateParameter();
