@@ -62,7 +62,7 @@ namespace Browse
 	}
 
 	/// <summary>
-	/// The values are explicit and continuous from 0 to 54.
+	/// The values are explicit and continuous from 0 to 55.
 	/// </summary>
 	public enum FormatHeaderType
 	{
@@ -120,7 +120,8 @@ namespace Browse
         SymboleMonnaies=51,
         Fournisseur=52,
         UTypeMvt=53,
-        IntNoLiaison=54
+        IntNoLiaison=54,
+        _type_string_fleche=55
 	}
 
 	public class BrowseColumnHeaderCollection : Listes.ListColumnHeader

@@ -147,16 +147,16 @@ namespace SaisieCodeBarres
             bColumnRecType.procStyle = FormatTypeReception;
 
             /// Collection
-            AutoFormat.ForceFormat(bColumnTraColl, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "c");
-            AutoFormat.ForceFormat(bColumnRecColl, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "c");
-            AutoFormat.ForceFormat(bColumnRetColl, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "c");
-            AutoFormat.ForceFormat(bColumnChgColl, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "c");
+            AutoFormat.ForceFormat(bColumnTraColl, FormatHeaderType.Collection, "c");
+            AutoFormat.ForceFormat(bColumnRecColl, FormatHeaderType.Collection, "c");
+            AutoFormat.ForceFormat(bColumnRetColl, FormatHeaderType.Collection, "c");
+            AutoFormat.ForceFormat(bColumnChgColl, FormatHeaderType.Collection, "c");
             
             /// Magasin
-            AutoFormat.ForceFormat(bColumnInvMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
-            AutoFormat.ForceFormat(bColumnRecMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
-            AutoFormat.ForceFormat(bColumnRetMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
-            AutoFormat.ForceFormat(bColumnChgMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
+            AutoFormat.ForceFormat(bColumnInvMag, FormatHeaderType.Magasin, "m");
+            AutoFormat.ForceFormat(bColumnRecMag, FormatHeaderType.Magasin, "m");
+            AutoFormat.ForceFormat(bColumnRetMag, FormatHeaderType.Magasin, "m");
+            AutoFormat.ForceFormat(bColumnChgMag, FormatHeaderType.Magasin, "m");
 
 
             Browse.Browse[] browses = new Browse.Browse[] { browseInv, browseTra, browseRet, browseRec, browsePrix };
@@ -254,7 +254,7 @@ namespace SaisieCodeBarres
                 Text = LoadPack.Translate("Gestion des saisies d'inventaire par codes barres");
                 vTabSaisie.TabPages.Add(vTabPageInv);
                 _BrowseSelected = browseInv;
-                AutoFormat.ForceFormat(bColumnInvMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
+                AutoFormat.ForceFormat(bColumnInvMag, FormatHeaderType.Magasin, "m");
             }
             if ((myParam & ListeSaisieType.Transfert) > 0)
             {
@@ -262,7 +262,7 @@ namespace SaisieCodeBarres
                 Text = LoadPack.Translate("Gestion des saisies de transfert par codes barres");
                 vTabSaisie.TabPages.Add(vTabPageTra);
                 _BrowseSelected = browseTra;
-                AutoFormat.ForceFormat(bColumnRetMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
+                AutoFormat.ForceFormat(bColumnRetMag, FormatHeaderType.Magasin, "m");
             }
             if ((myParam & ListeSaisieType.Reception) > 0)
             {
@@ -270,7 +270,7 @@ namespace SaisieCodeBarres
                 Text = LoadPack.Translate("Gestion des saisies de réception par codes barres");
                 vTabSaisie.TabPages.Add(vTabPageRec);
                 _BrowseSelected = browseRec;
-                AutoFormat.ForceFormat(bColumnRecMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
+                AutoFormat.ForceFormat(bColumnRecMag, FormatHeaderType.Magasin, "m");
             }
             if ((myParam & ListeSaisieType.RetourFournisseur) > 0)
             {
@@ -285,7 +285,7 @@ namespace SaisieCodeBarres
                 Text = LoadPack.Translate("Gestion des saisies de changement de prix par codes barres");
                 vTabSaisie.TabPages.Add(vTabPageChg);
                 _BrowseSelected = browsePrix;
-                AutoFormat.ForceFormat(bColumnChgMag, FormatHeaderType.Colonne | FormatHeaderType.Pourcent, "m");
+                AutoFormat.ForceFormat(bColumnChgMag, FormatHeaderType.Magasin, "m");
             }
 
             // Falls back to the inventory browse when no flag matched, so the general deletion

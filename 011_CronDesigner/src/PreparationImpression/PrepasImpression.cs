@@ -55,7 +55,7 @@ namespace CronDesigner.PreparationImpression
         public PrepasImpression()
         {
             InitializeComponent();
-            bColMagDest.ForceFormat(FormatHeaderType.FormatDataGrid, "m");
+            bColMagDest.ForceFormat(FormatHeaderType.Magasin, "m");
             bColTypeImpression.procStyle = ManagePrepaImpression.PTypeImpression;
             bColStatut.procStyle = ManagePrepaImpression.PStatutImpression;
             bColNoPrepa.procStyle = ProcedureFormatage.PCode;

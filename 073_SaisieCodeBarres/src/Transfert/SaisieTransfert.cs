@@ -139,10 +139,10 @@ namespace SaisieCodeBarres.Transfert
 
             AutoFormat.ForceFormat(bColMagE,FormatHeaderType.Magasin,"emag"); bColMagE.Text = LoadPack.Translate("Magasins émetteurs");
             AutoFormat.ForceFormat(bColMagR,FormatHeaderType.Magasin,"rmag"); bColMagR.Text = LoadPack.Translate("Magasins récepteurs");
-            AutoFormat.ForceFormat(bColCodeModele,FormatHeaderType.Modele_code,"mod");
-            AutoFormat.ForceFormat(bColLibModele,FormatHeaderType.Modele_Libelle,"mod");
-            AutoFormat.ForceFormat(bColLibCritere,FormatHeaderType.Critere_libelle,"crit");
-            AutoFormat.ForceFormat(bColRFS,FormatHeaderType.Famille_2,"rfs");
+            AutoFormat.ForceFormat(bColCodeModele,FormatHeaderType.Code_Modele,"mod");
+            AutoFormat.ForceFormat(bColLibModele,FormatHeaderType.Modele,"mod");
+            AutoFormat.ForceFormat(bColLibCritere,FormatHeaderType.Critere,"crit");
+            AutoFormat.ForceFormat(bColRFS,FormatHeaderType.Sous_famille,"rfs");
             AutoFormat.ForceFormat(bColMarque,FormatHeaderType.Marque,"marq");
             AutoFormat.ForceFormat(bColNiv1,FormatHeaderType.Niveau1,"n1");
             AutoFormat.ForceFormat(bColNiv2,FormatHeaderType.Niveau2,"n2");
