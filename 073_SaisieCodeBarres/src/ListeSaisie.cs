@@ -1176,7 +1176,7 @@ namespace SaisieCodeBarres
           this.bColumnInvDate.ColForeColor = System.Drawing.Color.Black;
           this.bColumnInvDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnInvDate.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnInvDate.FormatChamp = Listes.ColumnCasing.FormateDate;
+          this.bColumnInvDate.FormatChamp = Listes.ColumnCasing.Date;
           this.bColumnInvDate.IconPackImg = null;
           this.bColumnInvDate.ListView = this.browseInv;
           this.bColumnInvDate.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1219,7 +1219,7 @@ namespace SaisieCodeBarres
           this.bColumnInvDateInv.ColForeColor = System.Drawing.Color.Black;
           this.bColumnInvDateInv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnInvDateInv.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnInvDateInv.FormatChamp = Listes.ColumnCasing.FormateDate;
+          this.bColumnInvDateInv.FormatChamp = Listes.ColumnCasing.Date;
           this.bColumnInvDateInv.IconPackImg = null;
           this.bColumnInvDateInv.ListView = this.browseInv;
           this.bColumnInvDateInv.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1390,7 +1390,7 @@ namespace SaisieCodeBarres
           this.bColumnTraDate.ColForeColor = System.Drawing.Color.Black;
           this.bColumnTraDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnTraDate.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnTraDate.FormatChamp = Listes.ColumnCasing.FormateDate;
+          this.bColumnTraDate.FormatChamp = Listes.ColumnCasing.Date;
           this.bColumnTraDate.IconPackImg = null;
           this.bColumnTraDate.ListView = this.browseTra;
           this.bColumnTraDate.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1419,7 +1419,7 @@ namespace SaisieCodeBarres
           this.bColumnTraType.ColForeColor = System.Drawing.Color.Black;
           this.bColumnTraType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnTraType.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnTraType.FormatChamp = Listes.ColumnCasing.FormateEnum;
+          this.bColumnTraType.FormatChamp = Listes.ColumnCasing.ProcString;
           this.bColumnTraType.IconPackImg = null;
           this.bColumnTraType.ListView = this.browseTra;
           this.bColumnTraType.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1585,7 +1585,7 @@ namespace SaisieCodeBarres
           this.bColumnRecDate.ColForeColor = System.Drawing.Color.Black;
           this.bColumnRecDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnRecDate.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnRecDate.FormatChamp = Listes.ColumnCasing.FormateDate;
+          this.bColumnRecDate.FormatChamp = Listes.ColumnCasing.Date;
           this.bColumnRecDate.IconPackImg = null;
           this.bColumnRecDate.ImageIndex = 1;
           this.bColumnRecDate.ListView = this.browseRec;
@@ -1629,7 +1629,7 @@ namespace SaisieCodeBarres
           this.bColumnRecType.ColForeColor = System.Drawing.Color.Black;
           this.bColumnRecType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnRecType.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnRecType.FormatChamp = Listes.ColumnCasing.FormateEnum;
+          this.bColumnRecType.FormatChamp = Listes.ColumnCasing.ProcString;
           this.bColumnRecType.IconPackImg = null;
           this.bColumnRecType.ListView = this.browseRec;
           this.bColumnRecType.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1794,7 +1794,7 @@ namespace SaisieCodeBarres
           this.bColumnRetDate.ColForeColor = System.Drawing.Color.Black;
           this.bColumnRetDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnRetDate.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnRetDate.FormatChamp = Listes.ColumnCasing.FormateDate;
+          this.bColumnRetDate.FormatChamp = Listes.ColumnCasing.Date;
           this.bColumnRetDate.IconPackImg = null;
           this.bColumnRetDate.ListView = this.browseRet;
           this.bColumnRetDate.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1987,7 +1987,7 @@ namespace SaisieCodeBarres
           this.bColumnChgDate.ColForeColor = System.Drawing.Color.Black;
           this.bColumnChgDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnChgDate.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnChgDate.FormatChamp = Listes.ColumnCasing.FormateDate;
+          this.bColumnChgDate.FormatChamp = Listes.ColumnCasing.Date;
           this.bColumnChgDate.IconPackImg = null;
           this.bColumnChgDate.ListView = this.browsePrix;
           this.bColumnChgDate.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -2002,7 +2002,7 @@ namespace SaisieCodeBarres
           this.bColumnChgMag.ColForeColor = System.Drawing.Color.Black;
           this.bColumnChgMag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
           this.bColumnChgMag.ForeColor = System.Drawing.SystemColors.ControlText;
-          this.bColumnChgMag.FormatChamp = Listes.ColumnCasing.FormateEnum;
+          this.bColumnChgMag.FormatChamp = Listes.ColumnCasing.ProcString;
           this.bColumnChgMag.IconPackImg = null;
           this.bColumnChgMag.ListView = this.browsePrix;
           this.bColumnChgMag.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

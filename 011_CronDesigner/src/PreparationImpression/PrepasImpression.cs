@@ -601,7 +601,7 @@ namespace CronDesigner.PreparationImpression
             this.bColNoPrepa.ColForeColor = System.Drawing.Color.Black;
             this.bColNoPrepa.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColNoPrepa.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColNoPrepa.FormatChamp = Listes.ColumnCasing.Personnalise;
+            this.bColNoPrepa.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColNoPrepa.IconPackImg = null;
             this.bColNoPrepa.ListView = this.listeAvecBouton1;
             this.bColNoPrepa.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -616,7 +616,7 @@ namespace CronDesigner.PreparationImpression
             this.bColStatut.ColForeColor = System.Drawing.Color.Black;
             this.bColStatut.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColStatut.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColStatut.FormatChamp = Listes.ColumnCasing.Personnalise;
+            this.bColStatut.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColStatut.IconPackImg = null;
             this.bColStatut.ListView = this.listeAvecBouton1;
             this.bColStatut.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -674,7 +674,7 @@ namespace CronDesigner.PreparationImpression
             this.bColTypeImpression.ColForeColor = System.Drawing.Color.Black;
             this.bColTypeImpression.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColTypeImpression.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColTypeImpression.FormatChamp = Listes.ColumnCasing.Personnalise;
+            this.bColTypeImpression.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColTypeImpression.IconPackImg = null;
             this.bColTypeImpression.ListView = this.listeAvecBouton1;
             this.bColTypeImpression.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

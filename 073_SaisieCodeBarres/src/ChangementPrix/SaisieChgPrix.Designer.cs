@@ -131,7 +131,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.controlCodeBarres.TabIndex = 1;
             this.controlCodeBarres.TextInterieur = "Rechercher par codes...";
             this.vToolTip.SetToolTip(this.controlCodeBarres, "");
-            this.controlCodeBarres.TypeRecherche = LectureCodeBarres.TypeRecherche.ParSaisie;
+            this.controlCodeBarres.TypeRecherche = LectureCodeBarres.TypeRecherche.Toute;
             this.controlCodeBarres.EvRechercheTerminee += new System.EventHandler<LectureCodeBarres.EventArgsSelect>(this.controlCodeBarres_EvRechercheTerminee);
             // 
             // fileSchemaCode
@@ -289,7 +289,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.bColCode.ColForeColor = System.Drawing.Color.Black;
             this.bColCode.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCode.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCode.FormatChamp = Listes.ColumnCasing.StringNormal;
+            this.bColCode.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCode.IconPackImg = null;
             this.bColCode.ListView = this.browseCb;
             this.bColCode.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -304,7 +304,7 @@ namespace SaisieCodeBarres.ChangementPrix
             this.bColPV.ColForeColor = System.Drawing.Color.Black;
             this.bColPV.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColPV.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColPV.FormatChamp = Listes.ColumnCasing.StringTime;
+            this.bColPV.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
             this.bColPV.IconPackImg = null;
             this.bColPV.ListView = this.browseCb;
             this.bColPV.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -52,7 +52,7 @@ namespace SaisieCodeBarres.ChangementPrix
             Browse.AutoFormat.ForceFormat(bColCat2, Browse.FormatHeaderType.Categorie2, "c2");
             Browse.AutoFormat.ForceFormat(bColCat3, Browse.FormatHeaderType.Categorie3, "c3");
             Browse.AutoFormat.ForceFormat(bColCat4, Browse.FormatHeaderType.Categorie4, "c4");
-            bColPV.FormatChamp = Listes.ColumnCasing.Prix;
+            bColPV.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
             bColPV.procStyle = new DalvaFen.ProcedureFormatage.PTransform(DalvaFen.ProcedureFormatage.PPrix);
             // Adds the currency symbol as a second value of the price column, which is why the
             // modify handler reads element 0.

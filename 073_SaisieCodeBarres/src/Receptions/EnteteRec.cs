@@ -168,9 +168,9 @@ namespace SaisieCodeBarres.Receptions
             AvRechFileMagasin.Choix = _DatasRec.No_Magasin;
             schemaNumUpDownCoef.Value = _DatasRec.Coeff;
 
-            AutoFormat.ForceFormat(bColumnMag, FormatHeaderType.XCara_M, "m");
-            AutoFormat.ForceFormat(bColumnColl, FormatHeaderType.XCara_C, "c");
-            AutoFormat.ForceFormat(bColumnCodeEnt, FormatHeaderType.XCara_E, "e");
+            AutoFormat.ForceFormat(bColumnMag, FormatHeaderType.Magasin, "m");
+            AutoFormat.ForceFormat(bColumnColl, FormatHeaderType.Collection, "c");
+            AutoFormat.ForceFormat(bColumnCodeEnt, FormatHeaderType.Code_Ent, "e");
         }
 
         protected override string GetSQLTableName()
@@ -948,7 +948,7 @@ namespace SaisieCodeBarres.Receptions
             this.bColumnCodeEnt.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCodeEnt.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCodeEnt.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCodeEnt.FormatChamp = Listes.ColumnCasing.Code;
+            this.bColumnCodeEnt.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColumnCodeEnt.IconPackImg = null;
             this.bColumnCodeEnt.ImageIndex = 0;
             this.bColumnCodeEnt.InfoToolTip = "Code entête";

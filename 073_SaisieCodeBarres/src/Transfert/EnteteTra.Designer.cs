@@ -324,7 +324,7 @@ namespace SaisieCodeBarres.Transfert
             this.bColumnCodeEnt.ColForeColor = System.Drawing.Color.Black;
             this.bColumnCodeEnt.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnCodeEnt.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnCodeEnt.FormatChamp = Listes.ColumnCasing.Code;
+            this.bColumnCodeEnt.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColumnCodeEnt.IconPackImg = null;
             this.bColumnCodeEnt.ImageIndex = 0;
             this.bColumnCodeEnt.InfoToolTip = "Code entête";

@@ -755,7 +755,7 @@ namespace SaisieCodeBarres.Transfert
             this.controlCodeBarres.SupportTransparency = false;
             this.controlCodeBarres.TabIndex = 6;
             this.controlCodeBarres.TextInterieur = "Rechercher par codes...";
-            this.controlCodeBarres.TypeRecherche = LectureCodeBarres.TypeRecherche.TOUS;
+            this.controlCodeBarres.TypeRecherche = LectureCodeBarres.TypeRecherche.Toute;
             this.controlCodeBarres.EvRechercheTerminee += new System.EventHandler<LectureCodeBarres.EventArgsSelect>(this.controlCodeBarres_EvRechercheTerminee);
             // 
             // fileSchemaCode
@@ -925,7 +925,7 @@ namespace SaisieCodeBarres.Transfert
             this.bColCode.ColForeColor = System.Drawing.Color.Black;
             this.bColCode.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCode.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCode.FormatChamp = Listes.ColumnCasing.UpperCase;
+            this.bColCode.FormatChamp = Listes.ColumnCasing.Upper;
             this.bColCode.IconPackImg = null;
             this.bColCode.ListView = this.browseCb;
             this.bColCode.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
