@@ -349,7 +349,7 @@ namespace Clients {
 			this.browseColumnHeader4.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader4.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader4.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader4.FormatChamp = Listes.ColumnCasing.SmallText;
+			this.browseColumnHeader4.FormatChamp = Listes.ColumnCasing.Normal;
 			this.browseColumnHeader4.IconPackImg = null;
 			this.browseColumnHeader4.ListView = this.browse1;
 			this.browseColumnHeader4.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -364,7 +364,7 @@ namespace Clients {
 			this.browseColumnHeader5.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader5.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader5.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader5.FormatChamp = Listes.ColumnCasing.SmallText;
+			this.browseColumnHeader5.FormatChamp = Listes.ColumnCasing.Normal;
 			this.browseColumnHeader5.IconPackImg = null;
 			this.browseColumnHeader5.ListView = this.browse1;
 			this.browseColumnHeader5.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -379,7 +379,7 @@ namespace Clients {
 			this.browseColumnHeader6.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader6.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader6.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader6.FormatChamp = Listes.ColumnCasing.SmallText;
+			this.browseColumnHeader6.FormatChamp = Listes.ColumnCasing.Normal;
 			this.browseColumnHeader6.IconPackImg = null;
 			this.browseColumnHeader6.ListView = this.browse1;
 			this.browseColumnHeader6.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -493,7 +493,7 @@ namespace Clients {
 			this.browseColumnHeaderMail.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderMail.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeaderMail.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderMail.FormatChamp = Listes.ColumnCasing.Inherits;
+			this.browseColumnHeaderMail.FormatChamp = Listes.ColumnCasing.Normal;
 			this.browseColumnHeaderMail.IconPackImg = null;
 			this.browseColumnHeaderMail.ListView = this.browse1;
 			this.browseColumnHeaderMail.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -508,7 +508,7 @@ namespace Clients {
 			this.browseColumnHeader15.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader15.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader15.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader15.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader15.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader15.IconPackImg = null;
 			this.browseColumnHeader15.ListView = this.browse1;
 			this.browseColumnHeader15.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -523,7 +523,7 @@ namespace Clients {
 			this.browseColumnHeader16.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader16.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader16.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader16.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader16.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader16.IconPackImg = null;
 			this.browseColumnHeader16.ListView = this.browse1;
 			this.browseColumnHeader16.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -538,7 +538,7 @@ namespace Clients {
 			this.browseColumnHeader17.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader17.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader17.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader17.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader17.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader17.IconPackImg = null;
 			this.browseColumnHeader17.ListView = this.browse1;
 			this.browseColumnHeader17.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -554,7 +554,7 @@ namespace Clients {
 			this.browseColumnHeader18.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader18.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader18.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader18.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader18.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader18.IconPackImg = null;
 			this.browseColumnHeader18.ListView = this.browse1;
 			this.browseColumnHeader18.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -569,7 +569,7 @@ namespace Clients {
 			this.browseColumnHeader19.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader19.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader19.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader19.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader19.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader19.IconPackImg = null;
 			this.browseColumnHeader19.ListView = this.browse1;
 			this.browseColumnHeader19.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -584,7 +584,7 @@ namespace Clients {
 			this.browseColumnHeader20.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader20.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader20.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader20.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader20.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader20.IconPackImg = null;
 			this.browseColumnHeader20.ListView = this.browse1;
 			this.browseColumnHeader20.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -599,7 +599,7 @@ namespace Clients {
 			this.browseColumnHeader21.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader21.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader21.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader21.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader21.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader21.IconPackImg = null;
 			this.browseColumnHeader21.ListView = this.browse1;
 			this.browseColumnHeader21.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -614,7 +614,7 @@ namespace Clients {
 			this.browseColumnHeader22.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader22.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader22.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader22.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader22.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader22.IconPackImg = null;
 			this.browseColumnHeader22.ListView = this.browse1;
 			this.browseColumnHeader22.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -629,7 +629,7 @@ namespace Clients {
 			this.browseColumnHeader23.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader23.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader23.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader23.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader23.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader23.IconPackImg = null;
 			this.browseColumnHeader23.ListView = this.browse1;
 			this.browseColumnHeader23.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -644,7 +644,7 @@ namespace Clients {
 			this.browseColumnHeader24.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader24.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader24.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader24.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader24.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader24.IconPackImg = null;
 			this.browseColumnHeader24.ListView = this.browse1;
 			this.browseColumnHeader24.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -673,7 +673,7 @@ namespace Clients {
 			this.browseColumnHeader26.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader26.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader26.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader26.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader26.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader26.IconPackImg = null;
 			this.browseColumnHeader26.ListView = this.browse1;
 			this.browseColumnHeader26.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -688,7 +688,7 @@ namespace Clients {
 			this.browseColumnHeader27.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader27.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader27.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader27.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader27.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader27.IconPackImg = null;
 			this.browseColumnHeader27.ListView = this.browse1;
 			this.browseColumnHeader27.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -703,7 +703,7 @@ namespace Clients {
 			this.browseColumnHeader28.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader28.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader28.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader28.FormatChamp = Listes.ColumnCasing.Coalesce;
+			this.browseColumnHeader28.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader28.IconPackImg = null;
 			this.browseColumnHeader28.ListView = this.browse1;
 			this.browseColumnHeader28.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -747,7 +747,7 @@ namespace Clients {
 			this.bTarification.ColForeColor = System.Drawing.Color.Black;
 			this.bTarification.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.bTarification.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bTarification.FormatChamp = Listes.ColumnCasing.Extraction;
+			this.bTarification.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.bTarification.IconPackImg = null;
 			this.bTarification.ListView = this.browse1;
 			this.bTarification.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );
@@ -776,7 +776,7 @@ namespace Clients {
 			this.browseColumnHeader33.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader33.Font = new System.Drawing.Font( "Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ( ( byte )( 0 ) ) );
 			this.browseColumnHeader33.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader33.FormatChamp = Listes.ColumnCasing.NomEAN13;
+			this.browseColumnHeader33.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.browseColumnHeader33.IconPackImg = null;
 			this.browseColumnHeader33.ListView = this.browse1;
 			this.browseColumnHeader33.MargeColumn = new System.Drawing.Rectangle( 0, 0, 0, 0 );

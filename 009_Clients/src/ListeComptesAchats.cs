@@ -61,19 +61,19 @@ namespace Clients
                 this.vButtonModC.Enabled = false;
 
                 //Achats
-                AutoFormat.ForceFormat(bAchatsDistDebit, FormatHeaderType.Achat, "a");
+                AutoFormat.ForceFormat(bAchatsDistDebit, FormatHeaderType.N_Debit, "a");
                 AutoFormat.ForceFormat(bAchatsDistMagasin, FormatHeaderType.Magasin, "m");
                 AutoFormat.ForceFormat(bAchatsDistN1, FormatHeaderType.Niveau1, "mod");
                 AutoFormat.ForceFormat(bAchatsDistN2, FormatHeaderType.Niveau2, "mod");
                 AutoFormat.ForceFormat(bAchatsDistN3, FormatHeaderType.Niveau3, "mod");
                 AutoFormat.ForceFormat(bAchatsDistN4, FormatHeaderType.Niveau4, "mod");
-                AutoFormat.ForceFormat(bAchatsDistLibMod, FormatHeaderType.LibelleModele, "mod");
-                AutoFormat.ForceFormat(bAchatsDistLibCrit, FormatHeaderType.LibelleCritere, "mod");
-                AutoFormat.ForceFormat(bAchatsDistRFS, FormatHeaderType.sousFamille, "sf");
+                AutoFormat.ForceFormat(bAchatsDistLibMod, FormatHeaderType.Modele, "mod");
+                AutoFormat.ForceFormat(bAchatsDistLibCrit, FormatHeaderType.Critere, "mod");
+                AutoFormat.ForceFormat(bAchatsDistRFS, FormatHeaderType.Sous_famille, "sf");
                 
 
-                AutoFormat.ForceFormat(bAchatsDistPvt, FormatHeaderType.Montant, "m");
-                AutoFormat.ForceFormat(bAchatsDistPvu, FormatHeaderType.Montant, "m");
+                AutoFormat.ForceFormat(bAchatsDistPvt, FormatHeaderType.AddSymboleMonnaies, "m");
+                AutoFormat.ForceFormat(bAchatsDistPvu, FormatHeaderType.AddSymboleMonnaies, "m");
 
                 //Comptes
                 browseColumnHeaderCompteDist1.ImageIndex = 1;
@@ -81,9 +81,9 @@ namespace Clients
                 browseColumnHeaderCompteDist3.ImageIndex = 0;
                 browseColumnHeaderCompteDist4.ImageIndex = 0;
 
-                AutoFormat.ForceFormat(browseColumnHeaderCompteDist4, FormatHeaderType.Achat, "c");
+                AutoFormat.ForceFormat(browseColumnHeaderCompteDist4, FormatHeaderType.N_Debit, "c");
                 AutoFormat.ForceFormat(browseColumnHeaderCompteDist9, FormatHeaderType.TypeReglement, "r");
-                AutoFormat.ForceFormat(bCompteDistRg, FormatHeaderType.Montant, "m");
+                AutoFormat.ForceFormat(bCompteDistRg, FormatHeaderType.AddSymboleMonnaies, "m");
                 AutoFormat.ForceFormat(browseColumnHeaderCompteDist2, FormatHeaderType.Magasin, "m");
                 AutoFormat.ForceFormat(bAchatsDistVendeur, FormatHeaderType.Vendeur, "v");
 
@@ -106,15 +106,15 @@ namespace Clients
                 bAchatsCaisse.ImageIndex = 0;
                 bAchatsDebit.ImageIndex = 0;
                 AutoFormat.ForceFormat(bAchatsVendeur, FormatHeaderType.Vendeur, "v");
-                AutoFormat.ForceFormat(bAchatsDebit, FormatHeaderType.Achat, "a");
+                AutoFormat.ForceFormat(bAchatsDebit, FormatHeaderType.N_Debit, "a");
                 AutoFormat.ForceFormat(bAchatsMagasin, FormatHeaderType.Magasin, "m");
                 AutoFormat.ForceFormat(bAchatsN1, FormatHeaderType.Niveau1, "mod");
                 AutoFormat.ForceFormat(bAchatsN2, FormatHeaderType.Niveau2, "mod");
                 AutoFormat.ForceFormat(bAchatsN3, FormatHeaderType.Niveau3, "mod");
                 AutoFormat.ForceFormat(bAchatsN4, FormatHeaderType.Niveau4, "mod");
-                AutoFormat.ForceFormat(bAchatsLibMod, FormatHeaderType.LibelleModele, "mod");
-                AutoFormat.ForceFormat(bAchatsLibCrit, FormatHeaderType.LibelleCritere, "mod");
-                AutoFormat.ForceFormat(bAchatsRFS, FormatHeaderType.sousFamille, "sf");
+                AutoFormat.ForceFormat(bAchatsLibMod, FormatHeaderType.Modele, "mod");
+                AutoFormat.ForceFormat(bAchatsLibCrit, FormatHeaderType.Critere, "mod");
+                AutoFormat.ForceFormat(bAchatsRFS, FormatHeaderType.Sous_famille, "sf");
 
                 // These ChampSQL values repeat the designer settings. They are set again after
                 // ForceFormat, so the mod-level columns keep these expressions.
@@ -137,8 +137,8 @@ namespace Clients
                 // never read the payment table and never get quick buttons.
                 browseComptes.Load += new System.EventHandler(ListeComptesAchats_Load);
 
-                AutoFormat.ForceFormat(bAchatsPvt, FormatHeaderType.Montant, "m");
-                AutoFormat.ForceFormat(bAchatsPvu, FormatHeaderType.Montant, "m");
+                AutoFormat.ForceFormat(bAchatsPvt, FormatHeaderType.AddSymboleMonnaies, "m");
+                AutoFormat.ForceFormat(bAchatsPvu, FormatHeaderType.AddSymboleMonnaies, "m");
 
                 //Comptes
                 browseColumnHeaderCompte1.ImageIndex = 1;
@@ -146,9 +146,9 @@ namespace Clients
                 browseColumnHeaderCompte3.ImageIndex = 0;
                 browseColumnHeaderCompte4.ImageIndex = 0;
 
-                AutoFormat.ForceFormat(browseColumnHeaderCompte4, FormatHeaderType.Achat, "c");
+                AutoFormat.ForceFormat(browseColumnHeaderCompte4, FormatHeaderType.N_Debit, "c");
                 AutoFormat.ForceFormat(browseColumnHeaderCompte9, FormatHeaderType.TypeReglement, "r");
-                AutoFormat.ForceFormat(bCompteRg, FormatHeaderType.Montant, "mag");
+                AutoFormat.ForceFormat(bCompteRg, FormatHeaderType.AddSymboleMonnaies, "mag");
                 AutoFormat.ForceFormat(bMagCompte, FormatHeaderType.Magasin, "mag");
 
                 //Permet de cacher les 2 filtres sur le magasin
@@ -803,7 +803,7 @@ namespace Clients
             InitialiserColonne(this.browseColumnHeaderCompte9, this.browseComptes, "Type de règlement", 65);
             this.bCompteRg.AutoTotal = true;
             this.bCompteRg.ChampSQL = "c.rg";
-            this.bCompteRg.FormatChamp = ColumnCasing.Currency;
+            this.bCompteRg.FormatChamp = ColumnCasing.Monetaire;
             InitialiserColonne(this.bCompteRg, this.browseComptes, "Montant", 65);
             this.bMagCompte.ChampSQL = "mag.nom";
             InitialiserColonne(this.bMagCompte, this.browseComptes, "Magasin", 75);
@@ -813,16 +813,16 @@ namespace Clients
             this.browseColumnHeaderCompte7.FormatChamp = ColumnCasing.Date;
             InitialiserColonne(this.browseColumnHeaderCompte7, this.browseComptes, "Date remise en banque chèque différé", 75);
             this.browseColumnHeaderCompte3.ChampSQL = "c.caisse";
-            this.browseColumnHeaderCompte3.FormatChamp = ColumnCasing.Integer;
+            this.browseColumnHeaderCompte3.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.browseColumnHeaderCompte3, this.browseComptes, "Caisse", 70);
             this.browseColumnHeaderCompte4.ChampSQL = "COALESCE(c.n_debit,0)";
-            this.browseColumnHeaderCompte4.FormatChamp = ColumnCasing.Integer;
+            this.browseColumnHeaderCompte4.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.browseColumnHeaderCompte4, this.browseComptes, "N° du débit", 85);
             this.browseColumnHeaderCompte10.ChampSQL = "m.nom";
             this.browseColumnHeaderCompte10.FormatChamp = ColumnCasing.Upper;
             InitialiserColonne(this.browseColumnHeaderCompte10, this.browseComptes, "Nom", 75);
             this.browseColumnHeaderCompte11.ChampSQL = "m.prenom";
-            this.browseColumnHeaderCompte11.FormatChamp = ColumnCasing.FirstUpper;
+            this.browseColumnHeaderCompte11.FormatChamp = ColumnCasing.Style;
             InitialiserColonne(this.browseColumnHeaderCompte11, this.browseComptes, "Prénom", 75);
             // 
             // browseAchats
@@ -892,14 +892,14 @@ namespace Clients
             InitialiserColonne(this.bAchatsDate, this.browseAchats, "Date de vente", 100);
             this.bAchatsQte.AutoTotal = true;
             this.bAchatsQte.ChampSQL = "a.qt_vte";
-            this.bAchatsQte.FormatChamp = ColumnCasing.Integer;
+            this.bAchatsQte.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.bAchatsQte, this.browseAchats, "Quantité", 65);
             this.bAchatsPvu.ChampSQL = "a.pv";
-            this.bAchatsPvu.FormatChamp = ColumnCasing.Currency;
+            this.bAchatsPvu.FormatChamp = ColumnCasing.Monetaire;
             InitialiserColonne(this.bAchatsPvu, this.browseAchats, "P.V.U.", 50);
             this.bAchatsPvt.AutoTotal = true;
             this.bAchatsPvt.ChampSQL = "a.pvt";
-            this.bAchatsPvt.FormatChamp = ColumnCasing.Currency;
+            this.bAchatsPvt.FormatChamp = ColumnCasing.Monetaire;
             InitialiserColonne(this.bAchatsPvt, this.browseAchats, "P.V.T.", 50);
             this.bAchatsRFS.ChampSQL = "sf.libelle";
             InitialiserColonne(this.bAchatsRFS, this.browseAchats, "Sous-famille", 75);
@@ -928,16 +928,16 @@ namespace Clients
             this.bAchatsMarque.ChampSQL = "mar.nom";
             InitialiserColonne(this.bAchatsMarque, this.browseAchats, "Fournisseur", 75);
             this.bAchatsCaisse.ChampSQL = "a.caisse";
-            this.bAchatsCaisse.FormatChamp = ColumnCasing.Integer;
+            this.bAchatsCaisse.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.bAchatsCaisse, this.browseAchats, "Caisse", 70);
             this.bAchatsDebit.ChampSQL = "COALESCE(a.n_debit, 0)";
-            this.bAchatsDebit.FormatChamp = ColumnCasing.Integer;
+            this.bAchatsDebit.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.bAchatsDebit, this.browseAchats, "N° du débit", 85);
             this.bAchatsNom.ChampSQL = "mem.nom";
             this.bAchatsNom.FormatChamp = ColumnCasing.Upper;
             InitialiserColonne(this.bAchatsNom, this.browseAchats, "Nom", 75);
             this.bAchatsPrenom.ChampSQL = "mem.prenom";
-            this.bAchatsPrenom.FormatChamp = ColumnCasing.FirstUpper;
+            this.bAchatsPrenom.FormatChamp = ColumnCasing.Style;
             InitialiserColonne(this.bAchatsPrenom, this.browseAchats, "Prénom", 75);
             this.browseColumnHeader1.ChampSQL = "MIN(c.code)";
             this.browseColumnHeader1.FormatChamp = ColumnCasing.Normal;
@@ -1210,18 +1210,18 @@ namespace Clients
             InitialiserColonne(this.browseColumnHeaderCompteDist5, this.browseComptesDist, "Code réglement", 48);
             InitialiserColonne(this.browseColumnHeaderCompteDist9, this.browseComptesDist, "Type de règlement", 65);
             this.bCompteDistRg.AutoTotal = true;
-            this.bCompteDistRg.FormatChamp = ColumnCasing.Currency;
+            this.bCompteDistRg.FormatChamp = ColumnCasing.Monetaire;
             InitialiserColonne(this.bCompteDistRg, this.browseComptesDist, "Montant", 65);
             InitialiserColonne(this.browseColumnHeaderCompteDist2, this.browseComptesDist, "Magasin", 75);
             InitialiserColonne(this.browseColumnHeaderCompteDist8, this.browseComptesDist, "Code EAN de retour/émission du bon", 70);
             this.browseColumnHeaderCompteDist7.FormatChamp = ColumnCasing.Date;
             InitialiserColonne(this.browseColumnHeaderCompteDist7, this.browseComptesDist, "Date remise en banque chèque différé", 75);
             InitialiserColonne(this.browseColumnHeaderCompteDist3, this.browseComptesDist, "Caisse", 70);
-            this.browseColumnHeaderCompteDist4.FormatChamp = ColumnCasing.Integer;
+            this.browseColumnHeaderCompteDist4.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.browseColumnHeaderCompteDist4, this.browseComptesDist, "N° du débit", 85);
             this.browseColumnHeaderCompteDist10.FormatChamp = ColumnCasing.Upper;
             InitialiserColonne(this.browseColumnHeaderCompteDist10, this.browseComptesDist, "Nom", 75);
-            this.browseColumnHeaderCompteDist11.FormatChamp = ColumnCasing.FirstUpper;
+            this.browseColumnHeaderCompteDist11.FormatChamp = ColumnCasing.Style;
             InitialiserColonne(this.browseColumnHeaderCompteDist11, this.browseComptesDist, "Prénom", 75);
             // 
             // browseAchatsDist
@@ -1278,7 +1278,7 @@ namespace Clients
             this.bAchatsDistDate.FormatChamp = ColumnCasing.Date;
             InitialiserColonne(this.bAchatsDistDate, this.browseAchatsDist, "Date de vente", 100);
             this.bAchatsDistQte.AutoTotal = true;
-            this.bAchatsDistQte.FormatChamp = ColumnCasing.Integer;
+            this.bAchatsDistQte.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.bAchatsDistQte, this.browseAchatsDist, "Quantité", 65);
             InitialiserColonne(this.bAchatsDistPvu, this.browseAchatsDist, "P.V.U.", 50);
             this.bAchatsDistPvt.AutoTotal = true;
@@ -1298,11 +1298,11 @@ namespace Clients
             InitialiserColonne(this.bAchatsDistLibCrit, this.browseAchatsDist, "Libellé critère", 85);
             InitialiserColonne(this.bAchatsDistMarque, this.browseAchatsDist, "Fournisseur", 75);
             InitialiserColonne(this.bAchatsDistCaisse, this.browseAchatsDist, "Caisse", 70);
-            this.bAchatsDistDebit.FormatChamp = ColumnCasing.Integer;
+            this.bAchatsDistDebit.FormatChamp = ColumnCasing.Entier;
             InitialiserColonne(this.bAchatsDistDebit, this.browseAchatsDist, "N° du débit", 85);
             this.bAchatsDistNom.FormatChamp = ColumnCasing.Upper;
             InitialiserColonne(this.bAchatsDistNom, this.browseAchatsDist, "Nom", 75);
-            this.bAchatsDistPrenom.FormatChamp = ColumnCasing.FirstUpper;
+            this.bAchatsDistPrenom.FormatChamp = ColumnCasing.Style;
             InitialiserColonne(this.bAchatsDistPrenom, this.browseAchatsDist, "Prénom", 75);
             this.bAchatsDistbrowseColumnHeader1.FormatChamp = ColumnCasing.Normal;
             InitialiserColonne(this.bAchatsDistbrowseColumnHeader1, this.browseAchatsDist, "Code", 90);
