@@ -118,26 +118,26 @@ namespace Inventaires
 		{
 			InitializeComponent();
 
-			Browse.AutoFormat.ForceFormat(bRfs, Browse.FormatHeaderType.CODE, "");
-			Browse.AutoFormat.ForceFormat(bSaison, Browse.FormatHeaderType.LIBELLE, "");
-			Browse.AutoFormat.ForceFormat(bNiveau1, Browse.FormatHeaderType.NIVEAU1, "");
-			Browse.AutoFormat.ForceFormat(bNiveau2, Browse.FormatHeaderType.NIVEAU2, "");
-			Browse.AutoFormat.ForceFormat(bNiveau3, Browse.FormatHeaderType.NIVEAU3, "");
-			Browse.AutoFormat.ForceFormat(bNiveau4, Browse.FormatHeaderType.NIVEAU4, "");
-			Browse.AutoFormat.ForceFormat(bCategorie1, Browse.FormatHeaderType.CATEGORIE1, "");
-			Browse.AutoFormat.ForceFormat(bCategorie2, Browse.FormatHeaderType.CATEGORIE2, "");
-			Browse.AutoFormat.ForceFormat(bCategorie3, Browse.FormatHeaderType.CATEGORIE3, "");
-			Browse.AutoFormat.ForceFormat(bCategorie4, Browse.FormatHeaderType.CATEGORIE4, "");
-			Browse.AutoFormat.ForceFormat(bModLib, Browse.FormatHeaderType.MOD_LIBELLE, "");
-			Browse.AutoFormat.ForceFormat(bCritLib, Browse.FormatHeaderType.CRIT_LIBELLE, "");
-			Browse.AutoFormat.ForceFormat(bCollect, Browse.FormatHeaderType.COLL_LIBELLE, "");
-			Browse.AutoFormat.ForceFormat(bMarque, Browse.FormatHeaderType.MAR_NOM, "");
-			Browse.AutoFormat.ForceFormat(bModele, Browse.FormatHeaderType.MODEL, "");
+			Browse.AutoFormat.ForceFormat(bRfs, Browse.FormatHeaderType.Sous_famille, "");
+			Browse.AutoFormat.ForceFormat(bSaison, Browse.FormatHeaderType.Saison, "");
+			Browse.AutoFormat.ForceFormat(bNiveau1, Browse.FormatHeaderType.Niveau1, "");
+			Browse.AutoFormat.ForceFormat(bNiveau2, Browse.FormatHeaderType.Niveau2, "");
+			Browse.AutoFormat.ForceFormat(bNiveau3, Browse.FormatHeaderType.Niveau3, "");
+			Browse.AutoFormat.ForceFormat(bNiveau4, Browse.FormatHeaderType.Niveau4, "");
+			Browse.AutoFormat.ForceFormat(bCategorie1, Browse.FormatHeaderType.Categorie1, "");
+			Browse.AutoFormat.ForceFormat(bCategorie2, Browse.FormatHeaderType.Categorie2, "");
+			Browse.AutoFormat.ForceFormat(bCategorie3, Browse.FormatHeaderType.Categorie3, "");
+			Browse.AutoFormat.ForceFormat(bCategorie4, Browse.FormatHeaderType.Categorie4, "");
+			Browse.AutoFormat.ForceFormat(bModLib, Browse.FormatHeaderType.Modele, "");
+			Browse.AutoFormat.ForceFormat(bCritLib, Browse.FormatHeaderType.Critere, "");
+			Browse.AutoFormat.ForceFormat(bCollect, Browse.FormatHeaderType.Collection, "");
+			Browse.AutoFormat.ForceFormat(bMarque, Browse.FormatHeaderType.Marque, "");
+			Browse.AutoFormat.ForceFormat(bModele, Browse.FormatHeaderType.Code_Modele, "");
 
-			Browse.AutoFormat.ForceFormat(browseColumnHeaderMagasin, Browse.FormatHeaderType.MAGASIN, "mag");
-			Browse.AutoFormat.ForceFormat(browseColumnHeaderPStock, Browse.FormatHeaderType.PRIX5, "mag");
-			Browse.AutoFormat.ForceFormat(browseColumnHeaderPInvent, Browse.FormatHeaderType.PRIX5, "mag");
-			Browse.AutoFormat.ForceFormat(browseColumnHeaderPDiff, Browse.FormatHeaderType.PRIX5, "mag");
+			Browse.AutoFormat.ForceFormat(browseColumnHeaderMagasin, Browse.FormatHeaderType.Magasin, "mag");
+			Browse.AutoFormat.ForceFormat(browseColumnHeaderPStock, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+			Browse.AutoFormat.ForceFormat(browseColumnHeaderPInvent, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+			Browse.AutoFormat.ForceFormat(browseColumnHeaderPDiff, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
 
 			// Users without the COMPTAMAG right never see the value columns.
 			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.COMPTAMAG)) {
