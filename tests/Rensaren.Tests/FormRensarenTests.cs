@@ -19,6 +19,11 @@ namespace Rensaren.Tests
             }
         }
 
+        private static bool DemandeUnDroit(VBaseMenuItem Item)
+        {
+            return Item.PluginEntry.NeededRights.Any(r => r != IOLicence.CSTRights.NoRightsNeeded);
+        }
+
         [Fact]
         public void MainWindowBuildsItsMenusFromThePluginsAndLoggedOutShowsOnlyTheEntriesThatNeedNoRight()
         {
@@ -30,9 +35,9 @@ namespace Rensaren.Tests
                     Assert.True(Main.Started);
                     List<VBaseMenuItem> Items = Entrees(Main.Menu.MenuItems).Where(i => i.PluginEntry != null && i.Text != "-").ToList();
                     // The plug-ins found beside the program fill the menu...
-                    Assert.Contains(Items, i => i.PluginEntry.NeededRights.Length > 0);
+                    Assert.Contains(Items, i => DemandeUnDroit(i));
                     // ...and without a user, an entry asking for a right stays hidden.
-                    foreach (VBaseMenuItem Item in Items.Where(i => i.PluginEntry.NeededRights.Length > 0))
+                    foreach (VBaseMenuItem Item in Items.Where(i => DemandeUnDroit(i)))
                         Assert.False(Item.Visible, Item.Text);
                 }
                 finally
