@@ -25,10 +25,19 @@ namespace BaseSetup
         private BrowseColumnHeader browseColumnHeader1;
 
         public ParamGroupeProfils()
+            : this("Groupe", "g.rights <> '*'", "BaseSetup.ParamGroupeProfilsModif, BaseSetup",
+                "Gestion des groupes d'utilisateurs", "Un groupe d'utilisateurs donne ses droits aux profils qui en font partie.")
+        {
+        }
+
+        /// <summary>
+        /// Liste des groupe_profils retenus par Condition (hors quarantaine), ouverts dans la fiche TypeFormSaisie.
+        /// </summary>
+        protected ParamGroupeProfils(string Colonne, string Condition, string TypeFormSaisie, string Titre, string Intro)
         {
             browseColumnHeader1 = new BrowseColumnHeader();
             browseColumnHeader1.ChampSQL = "g.groupname";
-            browseColumnHeader1.Text = LoadPack.Translate("Groupe");
+            browseColumnHeader1.Text = LoadPack.Translate(Colonne);
             browseColumnHeader1.Width = 250;
             browseColumnHeader1.ListView = this.browse;
             ORecherche orecherche = new ORecherche();
@@ -37,11 +46,11 @@ namespace BaseSetup
             this.browse.ColonnesRecherche.Add(orecherche);
             this.browse.Columns.AddRange(new BColumnHeader[] { browseColumnHeader1 });
             this.browse.SqlAddTable = "groupe_profils AS g";
-            this.browse.SqlAddWhere = "g.rights <> '*' AND g.quarantaine = 0";
+            this.browse.SqlAddWhere = Condition + " AND g.quarantaine = 0";
             this.browse.SqlChampDeReference = "g.no_groupe_profils";
-            this.browse.TypeFormSaisie = "BaseSetup.ParamGroupeProfilsModif, BaseSetup";
-            this.Text = LoadPack.Translate("Gestion des groupes d'utilisateurs");
-            this.Intro = LoadPack.Translate("Un groupe d'utilisateurs donne ses droits aux profils qui en font partie.");
+            this.browse.TypeFormSaisie = TypeFormSaisie;
+            this.Text = LoadPack.Translate(Titre);
+            this.Intro = LoadPack.Translate(Intro);
         }
     }
 
@@ -55,31 +64,43 @@ namespace BaseSetup
         private LienSGBDM.UIs.SchemaTextBox schemaTextBox;
         private LanveTo.UserRightsControl userRightsControl;
 
-        MetierGroupeProfils _MetierGroupeProfils = null;
+        protected MetierGroupeProfils _MetierGroupeProfils = null;
+        private readonly string _TitreCreation, _TitreModification;
 
         public ParamGroupeProfilsModif()
+            : this("Groupe d'utilisateurs", "Création d'un groupe d'utilisateurs", "Modification d'un groupe d'utilisateurs", true)
         {
+        }
+
+        /// <param name="AvecDroits">La fiche porte l'éditeur des droits du groupe</param>
+        protected ParamGroupeProfilsModif(string Titre, string TitreCreation, string TitreModification, bool AvecDroits)
+        {
+            _TitreCreation = TitreCreation;
+            _TitreModification = TitreModification;
             vGroupMain = new VGroupBox();
             vLabelNom = new VLabel();
             schemaTextBox = new LienSGBDM.UIs.SchemaTextBox();
-            userRightsControl = new LanveTo.UserRightsControl();
+            if (AvecDroits) userRightsControl = new LanveTo.UserRightsControl();
             vGroupMain.SuspendLayout();
             SuspendLayout();
             vLabelNom.Text = LoadPack.Translate("Nom");
             vLabelNom.SetBounds(9, 20, 200, 16);
             schemaTextBox.Champs = "groupname";
             schemaTextBox.FileSchema = TableSchema;
-            schemaTextBox.SetBounds(9, 40, 382, 20);
+            schemaTextBox.SetBounds(9, 40, AvecDroits ? 382 : 222, 20);
             schemaTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            userRightsControl.SetBounds(9, 68, 382, 320);
-            userRightsControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             vGroupMain.Controls.Add(vLabelNom);
             vGroupMain.Controls.Add(schemaTextBox);
-            vGroupMain.Controls.Add(userRightsControl);
+            if (AvecDroits)
+            {
+                userRightsControl.SetBounds(9, 68, 382, 320);
+                userRightsControl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                vGroupMain.Controls.Add(userRightsControl);
+            }
             vGroupMain.Dock = DockStyle.Fill;
-            vGroupMain.Text = LoadPack.Translate("Groupe d'utilisateurs");
+            vGroupMain.Text = LoadPack.Translate(Titre);
             Controls.Add(vGroupMain);
-            ClientSize = new System.Drawing.Size(400, 400);
+            ClientSize = AvecDroits ? new System.Drawing.Size(400, 400) : new System.Drawing.Size(237, 69);
             vGroupMain.ResumeLayout(false);
             ResumeLayout(false);
         }
@@ -91,12 +112,12 @@ namespace BaseSetup
 
         protected override string GetTitleOnCreate()
         {
-            return LoadPack.Translate("Création d'un groupe d'utilisateurs");
+            return LoadPack.Translate(_TitreCreation);
         }
 
         protected override string GetTitleOnUpdate()
         {
-            return LoadPack.Translate("Modification d'un groupe d'utilisateurs");
+            return LoadPack.Translate(_TitreModification);
         }
 
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
@@ -115,13 +136,13 @@ namespace BaseSetup
         {
             base.PrepareData();
             _MetierGroupeProfils.SetGroupeProfilsGroupName(schemaTextBox.Text);
-            _MetierGroupeProfils.SetGroupeProfilsRights(userRightsControl.UserRights);
+            if (userRightsControl != null) _MetierGroupeProfils.SetGroupeProfilsRights(userRightsControl.UserRights);
         }
 
         protected override void DataLoaded(object LoadedData)
         {
             schemaTextBox.Text = _MetierGroupeProfils.GetGroupeProfilsGroupName();
-            userRightsControl.UserRights = _MetierGroupeProfils.GetGroupeProfilsRights();
+            if (userRightsControl != null) userRightsControl.UserRights = _MetierGroupeProfils.GetGroupeProfilsRights();
         }
 
         protected override bool CheckData()
