@@ -71,11 +71,6 @@ namespace RensarenRepService {
 
         private void InitializeComponent() {
             // 
-            // serviceController
-            // 
-            this.serviceController = new System.ServiceProcess.ServiceController();
-            this.serviceController.ServiceName = "PolaREP";
-            // 
             // MyService
             // 
             this.CanShutdown = true;

@@ -11,7 +11,7 @@ namespace Rensaren.Tests
     /// <summary>The replication service started from its repdconf.xml, as MisaTia starts it.</summary>
     public class RepDaemonTests
     {
-        private static TALDABEXPacket Ask(TALDABEXClient Client, string Query)
+        internal static TALDABEXPacket Ask(TALDABEXClient Client, string Query)
         {
             Client.SendMsg(TALDABEXPacket.BuildQuery(Query));
             TALDABEXPacket Answer;
@@ -21,14 +21,14 @@ namespace Rensaren.Tests
             return Answer;
         }
 
-        [Fact]
-        public void WithoutLicenceHelloProfilesLoginAndLaunchcronAreRefused()
+        /// <summary>A folder holding a repdconf.xml for one service on a free local port, without a licence.</summary>
+        internal static string WriteConf(out int Port)
         {
             string Dir = Path.Combine(Path.GetTempPath(), "repd-test-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dir);
             TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
             Probe.Start();
-            int Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
+            Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
             Probe.Stop();
 
             RepConfigsCollection Conf = new RepConfigsCollection();
@@ -37,6 +37,14 @@ namespace Rensaren.Tests
             Conf.RepServices[0].LicencePath = Dir + Path.DirectorySeparatorChar;
             Conf.RepServices[0].TmpPath = Path.Combine(Dir, "tmp");
             Conf.SaveToXmlFile(Path.Combine(Dir, "repdconf.xml"));
+            return Dir;
+        }
+
+        [Fact]
+        public void WithoutLicenceHelloProfilesLoginAndLaunchcronAreRefused()
+        {
+            int Port;
+            string Dir = WriteConf(out Port);
 
             RepDaemon.RepServicesFarm Farm = new RepDaemon.RepServicesFarm(Path.Combine(Dir, "repdconf.xml"), new logger.VLogger());
             Farm.Prepare();
