@@ -66,4 +66,23 @@ namespace DalvaFen
         [Description("Magasin")]
         Magasin = 1
     }
+    /// <summary>
+    /// Entêtes de mouvement (entmvt.flag_type) qui portent une facture fournisseur, exportés par le
+    /// journal des factures (JFacture).
+    /// </summary>
+    /// <remarks>
+    /// La valeur est stockée dans la même colonne que TypeMvt et comparée en SQL. Une facture est une
+    /// réception (elle compte dans le stock et porte la collection de l'entête) : ses types restent
+    /// sous 128, hors des types de réception de MetierMvt.TypeUniversalMvt.
+    /// </remarks>
+    public enum TypeFlagEnt
+    {
+        Facture = 20,
+        ImportEdi = 21,
+        Echange = 22,
+        FactureLiee = 23,
+        ImportEdiInt = 24,
+        FactureLieeEchange = 25,
+        TransfertInvIm = 26
+    }
 }

@@ -1246,7 +1246,8 @@ CREATE TABLE entvte
 	date_vte date,
 	caisse int4 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
-	cloture int4 DEFAULT 0,
+	cloture boolean DEFAULT false,
+	compta boolean DEFAULT false,
 	ca_reel numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entvte)
@@ -1497,6 +1498,7 @@ CREATE TABLE entmvt
 	no_invent int8,
 	date date,
 	action boolean DEFAULT false,
+	compta boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entmvt)
 );

@@ -30,3 +30,35 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
 	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
+
+-- Comptabilité (050 Exportation comptabilité) : journaux et comptes de la société, deux modes de
+-- règlement, et une journée de vente clôturée du magasin (caisse 1, le 2026-12-01) : le débit 1
+-- (deux articles, 60 + 40 TTC, payés en espèces) et le débit 2 (un article, 30 TTC, par carte).
+INSERT INTO reglement (no_reglement, libelle, libellecourt, flag)
+	VALUES (1638400, 'espèces', 'esp', 2097152), (1654784, 'carte bancaire', 'cb', 3145728);
+
+INSERT INTO cpt_journal (no_cpt_journal, codejournal, type, caisse, no_societe)
+	VALUES (1638400, 'vt', 0, -1, 16384), (1654784, 'rg', 2, -1, 16384);
+
+INSERT INTO cpt_compte (no_cpt_compte, compte, libelle, lien, sens, no_societe, no_reglement)
+	VALUES (1638400, '411000', 'clients', 1, 0, 16384, NULL),
+	(1654784, '445710', 'tva collectée', 4, 1, 16384, NULL),
+	(1671168, '707000', 'ventes de marchandises', 6, 1, 16384, NULL),
+	(1687552, '530000', 'caisse', 5, 0, 16384, 1638400),
+	(1703936, '511000', 'cartes bancaires', 5, 0, 16384, 1654784);
+
+INSERT INTO cpt_liencomptarfs (no_cpt_liencomptarfs, no_cpt_compte, no_societe) VALUES (1638400, 1671168, 16384);
+
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (1638400, 16384, '2026-12-01', 1, true);
+
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente)
+	VALUES (1638400, 1638400, 1, 0), (1654784, 1638400, 2, 0);
+
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
+	VALUES (1638400, 1638400, 1, 60, 60, 1.2, '2026-12-01'),
+	(1654784, 1638400, 2, 20, 40, 1.2, '2026-12-01'),
+	(1671168, 1654784, 1, 30, 30, 1.2, '2026-12-01');
+
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
+	VALUES (1638400, 1638400, 1638400, '2026-12-01 10:15:00', 100),
+	(1654784, 1654784, 1654784, '2026-12-01 11:40:00', 30);
