@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using IOLicence;
+using LienSGBDM;
+using NetworkLayer.Comm;
+using RepClient;
+using RepClient.Constantes;
+using TemplateObjet;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// Tests that begin behind the licence check. No licence can pass (the publisher's key is not in the
+    /// tree), so the test itself puts the service, and the client's session, in memory in the state a valid
+    /// licence would leave: nothing on disk or in the product does it, a started program still answers 506.
+    /// </summary>
+    internal static class BehindLicence
+    {
+        /// <summary>The replication service of 062_MisaTia/conf/repdconf.xml, on a free port of 127.0.0.1.</summary>
+        internal sealed class Service : IDisposable
+        {
+            public RepDaemon.RepDaemon Daemon;
+            public int Port;
+            internal RepDaemon.RepServicesFarm Farm;
+            internal Thread Runner;
+            internal string Dir;
+
+            /// <summary>Stops the service and removes its folder.</summary>
+            public void Dispose()
+            {
+                if (SGBDM.Replicateur.IsConnected && SGBDM.Replicateur.Port == Port)
+                    SGBDM.Replicateur.Close();
+                Farm.Stop();
+                Runner.Join(10000);
+                Directory.Delete(Dir, true);
+            }
+        }
+
+        private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        private static string Racine([CallerFilePath] string Fichier = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Fichier), "..", ".."));
+        }
+
+        /// <summary>
+        /// Starts the service of 062_MisaTia/conf/repdconf.xml (its database, its settings) on a free port of
+        /// 127.0.0.1, its licence folder and temporary folder in a new folder of its own, then gives it in
+        /// memory a licence attached to this machine: the demo's options (one store, one token of each kind),
+        /// every right for every kind of token, and the given options.
+        /// </summary>
+        public static Service Start(params IOLicenceOptions[] Options)
+        {
+            Service Started = new Service();
+            Started.Dir = Path.Combine(Path.GetTempPath(), "behind-licence-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Started.Dir);
+            // ListenPort is a short: a free port below 32768
+            for (int Candidate = 20000 + new Random().Next(10000); Started.Port == 0; Candidate++)
+            {
+                TcpListener Probe = new TcpListener(IPAddress.Loopback, Candidate);
+                try { Probe.Start(); Started.Port = Candidate; }
+                catch (SocketException) { }
+                finally { Probe.Stop(); }
+            }
+
+            RepConfigsCollection Conf = SerializableXml<RepConfigsCollection>.LoadFromXmlFileWithError(Path.Combine(Racine(), "062_MisaTia", "conf", "repdconf.xml"));
+            Conf.RepServices[0].ListenAddress = "127.0.0.1";
+            Conf.RepServices[0].ListenPort = (short)Started.Port;
+            Conf.RepServices[0].LicencePath = Started.Dir + Path.DirectorySeparatorChar;
+            Conf.RepServices[0].TmpPath = Path.Combine(Started.Dir, "tmp");
+            Conf.SaveToXmlFile(Path.Combine(Started.Dir, "repdconf.xml"));
+            // The licence text serverinfos hands to the clients: none here, Login gives the client its licence in memory
+            File.WriteAllText(Path.Combine(Started.Dir, "licence.xml"), "");
+
+            Started.Farm = new RepDaemon.RepServicesFarm(Path.Combine(Started.Dir, "repdconf.xml"), new logger.VLogger());
+            Started.Farm.Prepare();
+            foreach (RepDaemon.RepDaemon Daemon in Started.Farm)
+                Started.Daemon = Daemon;
+
+            // What RepDaemon.InitLicence leaves once a licence passes
+            Dictionary<IOLicenceOptions, string> Accordees = new Dictionary<IOLicenceOptions, string>();
+            Accordees[IOLicenceOptions.Serial] = "TEST-" + Started.Port;
+            Accordees[IOLicenceOptions.Name] = "société de démonstration";
+            foreach (IOLicenceOptions Nombre in new IOLicenceOptions[] { IOLicenceOptions.NbMagasins, IOLicenceOptions.NbCaisses, IOLicenceOptions.NbPosteGestions, IOLicenceOptions.NbPosteConsultations, IOLicenceOptions.NbShowRooms, IOLicenceOptions.NbConsoles, IOLicenceOptions.NbNegoces })
+                Accordees[Nombre] = "1";
+            foreach (IOLicenceOptions Option in Options)
+                Accordees[Option] = "1";
+            Dictionary<TokenKind, string> Jetons = new Dictionary<TokenKind, string>();
+            foreach (TokenKind Kind in Enum.GetValues(typeof(TokenKind)))
+                Jetons[Kind] = new Rights(true).SaveToString();
+            typeof(IOLicence.IOLicence).GetField("_Options", Prive).SetValue(Started.Daemon.Licence, Accordees);
+            typeof(IOLicence.IOLicence).GetField("_TokenRights", Prive).SetValue(Started.Daemon.Licence, Jetons);
+            object Keeper = Activator.CreateInstance(typeof(IOLicenceKeeper), Prive, null, new object[] { IOLicenceKeeper.GetComputerID(), Started.Daemon.Licence.LicenceID, 0 }, null);
+            typeof(RepGestionBase.ReplicationDaemon).GetField("_environment", Prive).SetValue(Started.Daemon, Keeper);
+            typeof(RepDaemon.RepDaemon).GetField("_LicenceValid", Prive).SetValue(Started.Daemon, true);
+
+            Started.Runner = new Thread(Started.Farm.Run);
+            Started.Runner.Start();
+            TALDABEXClient Probing = new TALDABEXClient();
+            for (int i = 0; i < 50 && !Probing.IsConnected; i++)
+            {
+                try { Probing.Open("127.0.0.1", Started.Port); }
+                catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
+            }
+            Probing.Close();
+            return Started;
+        }
+
+        private static IOLicence.IOLicence _ClientLicence;
+
+        /// <summary>
+        /// Once the stream is authenticated, and before anyone hears of it, its session holds the licence the
+        /// service gave it (the service's own object: no licence text can pass the client's check either).
+        /// </summary>
+        private static void Authentifie(RepStream Stream)
+        {
+            if ((Stream.LinkState & RepLinkStatus.Authentificated) != 0 && Stream.CurrentLicence == null)
+                typeof(RepStream).GetField("_CurrentLicence", Prive).SetValue(Stream, _ClientLicence);
+        }
+
+        /// <summary>
+        /// Logs SGBDM.Replicateur, the client's stream, in to the service with RepStream.Open as the login window
+        /// does; its AfterLogin handlers (SGBDM's database link, formRensaren's if a main window is open) run.
+        /// Throws the login's error when it is refused.
+        /// </summary>
+        public static RepStream Login(Service Started, string User, string Password)
+        {
+            _ClientLicence = Started.Daemon.Licence;
+            FieldInfo Evenement = typeof(RepStream).GetField("LinkStatusChange", Prive);
+            RepClientEventHandler Handler = Authentifie;
+            Delegate Autres = Delegate.Remove((Delegate)Evenement.GetValue(SGBDM.Replicateur), Handler);
+            Evenement.SetValue(SGBDM.Replicateur, Delegate.Combine(Handler, Autres));
+
+            SGBDM.Replicateur.Open(new ProgressTraitment(), "127.0.0.1", User, Password, new OpenConfig(), Started.Port);
+            return SGBDM.Replicateur;
+        }
+    }
+}
