@@ -270,7 +270,7 @@ namespace RepDaemon
                     IDbConnection Connection = SqlPool.GetConnection(Traitment);
                     try
                     {
-                        Tache.Run(Traitment, new RepEnvironment(this, 0, Int32.MaxValue, _config.RemoteConfiguration.NoMagasin, Rights, null), Connection, ToString());
+                        Tache.Run(Traitment, new RepEnvironment(this, 0, Int32.MaxValue, _config.RemoteConfiguration.NoMagasin, Rights, Parametre.CurrentUser.Params), Connection, ToString());
                     }
                     finally
                     {
