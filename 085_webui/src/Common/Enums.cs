@@ -21,5 +21,6 @@ namespace web_ui.Common
     {
         None,
         DispatchFromTotal,
+        Multiply,
     }
 }

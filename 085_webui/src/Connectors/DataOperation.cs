@@ -9,5 +9,6 @@ namespace web_ui.Connectors
         Max,
         Sum,
         Avg,
+        Multiply,
     }
 }
