@@ -15,6 +15,12 @@ pg_ctlcluster $PGV main status >/dev/null || pg_ctlcluster $PGV main start
 runuser -u postgres -- psql -qtAc "SELECT 1 FROM pg_roles WHERE rolname='rensaren'" | grep -q 1 \
   || runuser -u postgres -- psql -qc "CREATE ROLE rensaren LOGIN PASSWORD 'rensaren'"
 runuser -u postgres -- psql -qc "ALTER ROLE rensaren SUPERUSER"
+# The databases the setup creates (075 Replicateur) get its schema from its non-superuser account, as on the
+# PostgreSQL the setup installs: template1 gives back what PostgreSQL 12 and 15 took away from every new database,
+# information_schema._pg_keysequal (the schema loaders call it) and CREATE on the public schema.
+runuser -u postgres -- psql -q -d template1 \
+  -c "CREATE OR REPLACE FUNCTION information_schema._pg_keysequal(smallint[], smallint[]) RETURNS boolean AS 'SELECT \$1 operator(pg_catalog.<@) \$2 AND \$2 operator(pg_catalog.<@) \$1' LANGUAGE sql IMMUTABLE" \
+  -c "GRANT CREATE ON SCHEMA public TO PUBLIC"
 runuser -u postgres -- dropdb --if-exists rensaren
 runuser -u postgres -- createdb -O rensaren -E UTF8 -T template0 rensaren
 for f in $(ls 075_SetupRensaren/src/Resources/Sql/*.sql | LC_ALL=C sort); do

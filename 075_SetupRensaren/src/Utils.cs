@@ -198,10 +198,12 @@ namespace SetupRensaren
         }
 
         /// <summary>
-        /// Supprime le service de réplication des services windows
+        /// Supprime le service de réplication des services windows (hors Windows, aucun n'est inscrit)
         /// </summary>
         public static void UninstallService()
         {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                return;
             ExexcuteCmdAsRoot("sc delete \"" + RepServiceName + "\"");
         }
         #endregion

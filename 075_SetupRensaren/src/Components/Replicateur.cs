@@ -462,8 +462,9 @@ namespace SetupRensaren.Components
 									}
 								};
 								// The psql path assumes PgBinDir has no trailing separator. This
-								// differs from the handling in the configuration below.
-								string util = SetupWindow.Parametres.PgBinDir + Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar + "psql.exe";
+								// differs from the handling in the configuration below. Off Windows
+								// the program has no .exe suffix.
+								string util = SetupWindow.Parametres.PgBinDir + Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar + (Environment.OSVersion.Platform == PlatformID.Unix ? "psql" : "psql.exe");
 
 								try
 								{

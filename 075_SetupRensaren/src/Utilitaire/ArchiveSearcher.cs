@@ -27,8 +27,10 @@ namespace SetupRensaren.Utilitaire
                     FoundDate = Date;
                 }
             }
+            // Sans archive à côté du setup, les composants qui la déploient échouent à l'installation
+            // sur ce nom, les étapes de l'assistant et celles qui n'en ont pas besoin restent possibles.
             if (Found == null)
-                throw new FileNotFoundException(Utils.StringFormat("Archive d'installation de {0} introuvable dans {1}", Application.ProductName, SetupDir));
+                return Application.ProductName + ".zip";
             return Path.GetFileName(Found);
         }
     }
