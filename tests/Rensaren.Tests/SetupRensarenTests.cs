@@ -1,6 +1,10 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Npgsql;
 using SetupRensaren;
+using SetupRensaren.Components;
 using SetupRensaren.Utilitaire;
 using SetupRensaren.Utilitaire.DalvaFen;
 using Xunit;
@@ -80,6 +84,127 @@ namespace Rensaren.Tests
                 Tables.Sort();
                 Assert.True(Tables.ReturnPos("pays") < Tables.ReturnPos("societe"));
                 Assert.True(Tables.ReturnPos("societe") < Tables.ReturnPos("magasin"));
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Controles(Control Parent)
+        {
+            foreach (Control Enfant in Parent.Controls)
+            {
+                yield return Enfant;
+                foreach (Control Petit in Controles(Enfant))
+                    yield return Petit;
+            }
+        }
+
+        [Fact]
+        public void SetupOpensOnTheOperationChoiceThenTheCheckedComponentsGiveTheSteps()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                // As setup.exe starts
+                SetupWindow.Parametres = new ParametresInstallation();
+                SetupWindow Setup = new SetupWindow(new SetupRensaren.Update());
+                Setup.Show();
+                try
+                {
+                    FenetresDeTest.Pump(200);
+                    Assert.True(Setup.Visible);
+                    Assert.IsType<SetupRensaren.Update>(Setup.CurrentElement);
+
+                    Setup.NextScreen();
+                    TypeInstall Type = Assert.IsType<TypeInstall>(Setup.CurrentElement);
+                    CheckedListBox Liste = Controles(Type).OfType<CheckedListBox>().Single();
+                    // The server edition checks its components, not the test database
+                    Assert.Equal(new[] { "POSTGRESQL", "SR", "FE", "PST", "VIDEO" }, Liste.CheckedItems.Cast<TComponent>().Select(c => c.Id).ToArray());
+                    Assert.Contains(Liste.Items.Cast<TComponent>(), c => c.Id == "BDDTEST");
+
+                    // Only the replication service and its test database: its steps follow, in the edition's order
+                    for (int i = 0; i < Liste.Items.Count; i++)
+                        Liste.SetItemChecked(i, new[] { "SR", "BDDTEST" }.Contains(((TComponent)Liste.Items[i]).Id));
+                    Setup.NextScreen();
+                    Assert.IsType<ConfReplicateur>(Setup.CurrentElement);
+                    Assert.Equal(new[] { "SR", "BDDTEST" }, SetupWindow.Parametres.ComponentsToInstall.Select(c => c.Id).ToArray());
+                }
+                finally
+                {
+                    Setup.Close();
+                }
+            });
+        }
+
+        private const string Serveur = "Host=127.0.0.1;Port=5432;Username=rensaren;Password=rensaren;Pooling=false;Database=";
+
+        private static object Valeur(string Base, string Sql)
+        {
+            using (NpgsqlConnection Connexion = new NpgsqlConnection(Serveur + Base))
+            {
+                Connexion.Open();
+                using (NpgsqlCommand Cmd = new NpgsqlCommand(Sql, Connexion))
+                    return Cmd.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void DatabaseStepDeploysTheSchemaWithItsAccountsIntoAnExistingEmptyDatabase()
+        {
+            string Base = "h30_setup_" + Path.GetRandomFileName().Replace(".", "");
+            string InstallPath = Path.Combine(Path.GetTempPath(), Base);
+            Valeur("postgres", "CREATE DATABASE " + Base);
+            try
+            {
+                FenetresDeTest.Run(() =>
+                {
+                    // What the pages leave: a local server reached with its administrator, an existing
+                    // database, accounts to create, the administrator of the deployed base
+                    SetupWindow.Parametres = new ParametresInstallation();
+                    SetupWindow.Parametres.InstallPath = InstallPath;
+                    SetupWindow.Parametres.SGBDM_HOST = "localhost";
+                    SetupWindow.Parametres.SGBDM_PORT = 5432;
+                    SetupWindow.Parametres.BDD_ROOT_Login = "rensaren";
+                    SetupWindow.Parametres.BDD_ROOT_Pass = "rensaren";
+                    SetupWindow.Parametres.BDD_Name = Base;
+                    SetupWindow.Parametres.Login = "gerant";
+                    SetupWindow.Parametres.Passwd = "secret";
+                    new TComponentCollection(new TComponent[] { new Replicateur() }).Install(new TTypeInstall("SR"));
+
+                    SetupWindow Setup = new SetupWindow(new InstallFinal());
+                    Setup.Show();
+                    try
+                    {
+                        FenetresDeTest.Pump(200);
+                        Setup.NextScreen();
+                        Assert.IsType<Progress>(Setup.CurrentElement);
+                        // No certificate: the component stops after the database step, before the
+                        // service's folders and Windows registration
+                        Assert.True(FenetresDeTest.Pump(() => !(Setup.CurrentElement is Progress), 50000));
+                    }
+                    finally
+                    {
+                        Setup.Close();
+                    }
+                });
+
+                string RW = SetupWindow.Parametres.BDD_UserRW, RO = SetupWindow.Parametres.BDD_UserRO;
+                Assert.NotEqual("", RW);
+                Assert.NotEqual(RW, RO);
+                // The read-write account owns the base and the tables it deployed; the read-only one reads them
+                Assert.Equal(RW, Valeur("postgres", "SELECT pg_get_userbyid(datdba) FROM pg_database WHERE datname = '" + Base + "'"));
+                Assert.Equal(RW, Valeur(Base, "SELECT tableowner FROM pg_tables WHERE tablename = 'magasin'"));
+                Assert.Equal(true, Valeur(Base, "SELECT has_table_privilege('" + RO + "', 'profil', 'SELECT')"));
+                Assert.Equal(false, Valeur(Base, "SELECT has_table_privilege('" + RO + "', 'profil', 'INSERT')"));
+                // Base data with the setup's administrator on the default profile, no demo data
+                Assert.Equal("gerant", Valeur(Base, "SELECT utilisateur FROM profil WHERE no_profil = 16384"));
+                Assert.Equal(0L, Valeur(Base, "SELECT count(*) FROM magasin"));
+            }
+            finally
+            {
+                Valeur("postgres", "DROP DATABASE IF EXISTS " + Base + " WITH (FORCE)");
+                foreach (string Compte in new[] { SetupWindow.Parametres.BDD_UserRW, SetupWindow.Parametres.BDD_UserRO })
+                    if (Compte != "")
+                        Valeur("postgres", "DROP ROLE IF EXISTS " + Compte);
+                if (Directory.Exists(InstallPath))
+                    Directory.Delete(InstallPath, true);
             }
         }
     }
