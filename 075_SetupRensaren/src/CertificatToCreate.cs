@@ -1,7 +1,15 @@
 using System;
-using System.Security.Cryptography;
+using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
 
 namespace SetupRensaren
 {
@@ -52,14 +60,27 @@ namespace SetupRensaren
             string Sujet = "CN=" + textBoxNom.Text.Trim().Replace(",", " ");
             if (textBoxSociete.Text.Trim() != "")
                 Sujet += ", O=" + textBoxSociete.Text.Trim().Replace(",", " ");
-            using (RSA Cle = RSA.Create(2048))
+            // BouncyCastle : Mono n'a pas CertificateRequest
+            SecureRandom Alea = new SecureRandom();
+            RsaKeyPairGenerator Generateur = new RsaKeyPairGenerator();
+            Generateur.Init(new KeyGenerationParameters(Alea, 2048));
+            AsymmetricCipherKeyPair Cles = Generateur.GenerateKeyPair();
+            X509V3CertificateGenerator Createur = new X509V3CertificateGenerator();
+            X509Name Nom = new X509Name(Sujet);
+            Createur.SetSerialNumber(BigInteger.ProbablePrime(120, new Random()));
+            Createur.SetIssuerDN(Nom);
+            Createur.SetSubjectDN(Nom);
+            Createur.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            Createur.SetNotAfter(DateTime.UtcNow.AddYears(10));
+            Createur.SetPublicKey(Cles.Public);
+            Org.BouncyCastle.X509.X509Certificate Certificat = Createur.Generate(new Asn1SignatureFactory("SHA256WITHRSA", Cles.Private, Alea));
+            Pkcs12Store Magasin = new Pkcs12StoreBuilder().Build();
+            Magasin.SetKeyEntry("service", new AsymmetricKeyEntry(Cles.Private), new X509CertificateEntry[] { new X509CertificateEntry(Certificat) });
+            using (MemoryStream Pfx = new MemoryStream())
             {
-                CertificateRequest Demande = new CertificateRequest(Sujet, Cle, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                using (X509Certificate2 Certificat = Demande.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(10)))
-                {
-                    // Rechargé pour que la clé privée reste exportable à l'enregistrement du service
-                    SetupWindow.Parametres.Certificate = new X509Certificate2(Certificat.Export(X509ContentType.Pfx), "", X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
-                }
+                Magasin.Save(Pfx, new char[0], Alea);
+                // Clé privée exportable pour l'enregistrement du service
+                SetupWindow.Parametres.Certificate = new X509Certificate2(Pfx.ToArray(), "", X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
             }
             SetupWindow.Parametres.CertificateFilename = "";
             return base.GetNext();

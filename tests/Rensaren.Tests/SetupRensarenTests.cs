@@ -98,7 +98,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void SetupOpensOnTheOperationChoiceThenTheCheckedComponentsGiveTheSteps()
+        public void SetupOpensOnTheOperationChoiceThenWalksTheStepsOfTheCheckedComponentsToTheSummary()
         {
             FenetresDeTest.Run(() =>
             {
@@ -125,6 +125,38 @@ namespace Rensaren.Tests
                     Setup.NextScreen();
                     Assert.IsType<ConfReplicateur>(Setup.CurrentElement);
                     Assert.Equal(new[] { "SR", "BDDTEST" }, SetupWindow.Parametres.ComponentsToInstall.Select(c => c.Id).ToArray());
+
+                    // The service on port 3000 as supervisor, a new certificate in the machine's name
+                    Setup.NextScreen();
+                    Assert.IsType<Certificat>(Setup.CurrentElement);
+                    Setup.NextScreen();
+                    Assert.IsType<CertificatToCreate>(Setup.CurrentElement);
+                    Setup.NextScreen();
+                    Assert.True(SetupWindow.Parametres.Certificate.HasPrivateKey);
+                    Assert.Equal(Environment.MachineName, Utils.GetCertOwnerName(SetupWindow.Parametres.Certificate));
+                    Assert.Equal("3000", SetupWindow.Parametres.Port);
+                    Assert.Equal("", SetupWindow.Parametres.SuperviseurHost);
+
+                    // The local database server with its administrator: its databases are listed
+                    ParamGestionBase Serveur = Assert.IsType<ParamGestionBase>(Setup.CurrentElement);
+                    ((RadioButton)Controles(Serveur).Single(c => c.Name == "radioButtonLocal")).Checked = true;
+                    Controles(Serveur).Single(c => c.Name == "textBoxIdentifiant").Text = "rensaren";
+                    Controles(Serveur).Single(c => c.Name == "textBoxPassword").Text = "rensaren";
+                    Setup.NextScreen();
+                    ParamDataBase Bases = Assert.IsType<ParamDataBase>(Setup.CurrentElement);
+                    Assert.Contains("rensaren", Bases.Databases);
+                    Assert.DoesNotContain("template1", Bases.Databases);
+                    Assert.Equal("localhost", SetupWindow.Parametres.SGBDM_HOST);
+
+                    // A new database with accounts to create, then the summary
+                    Setup.NextScreen();
+                    ParamUserBase Comptes = Assert.IsType<ParamUserBase>(Setup.CurrentElement);
+                    ((RadioButton)Controles(Comptes).Single(c => c.Name == "radioButtonRExistNot")).Checked = true;
+                    ((RadioButton)Controles(Comptes).Single(c => c.Name == "radioButtonRWExistNot")).Checked = true;
+                    Setup.NextScreen();
+                    Assert.IsType<InstallFinal>(Setup.CurrentElement);
+                    Assert.Equal("", SetupWindow.Parametres.BDD_Name);
+                    Assert.Equal("", SetupWindow.Parametres.BDD_UserRW);
                 }
                 finally
                 {
