@@ -142,6 +142,7 @@ namespace Rensaren.Tests
                     ((RadioButton)Controles(Serveur).Single(c => c.Name == "radioButtonLocal")).Checked = true;
                     Controles(Serveur).Single(c => c.Name == "textBoxIdentifiant").Text = "rensaren";
                     Controles(Serveur).Single(c => c.Name == "textBoxPassword").Text = "rensaren";
+                    Controles(Serveur).Single(c => c.Name == "textBoxBDDName").Text = "postgres";
                     Setup.NextScreen();
                     ParamDataBase Bases = Assert.IsType<ParamDataBase>(Setup.CurrentElement);
                     Assert.Contains("rensaren", Bases.Databases);
