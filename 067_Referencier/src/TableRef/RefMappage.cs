@@ -34,7 +34,7 @@ namespace Referencier.TableRef
 		/// <summary>
 		/// Stays invalide until a subclass sets it in SetHandledCategorySpecifics.
 		/// </summary>
-		public AvRechFile.table TableRecherche = AvRechFile.table.invalide;
+		public AvRechFile.table TableRecherche = AvRechFile.table.None;
 		public string Code = "";
 		public string IdTable = "";
 	}
@@ -294,10 +294,10 @@ namespace Referencier.TableRef
 			browse.SqlChampDeReference = "no_ref_categorie1";
 			bChamp.ChampSQL = "r.code_categorie1";
 			// The "c" alias must match the alias of the joined categorie1 table in SqlAddTable.
-			AutoFormat.ForceFormat(bRef, FormatHeaderType.c1, new string[]{"c"});
+			AutoFormat.ForceFormat(bRef, FormatHeaderType.Categorie1, new string[]{"c"});
 			_DataRef.Code = "code_categorie1";
 			_DataRef.Table = "ref_categorie1";
-			_DataRef.TableRecherche = AvRechFile.table.Categorie1;
+			_DataRef.TableRecherche = AvRechFile.table.Catégorie1;
 			_DataRef.IdTable = "no_ref_categorie1";
 		}
 	} // class
@@ -314,10 +314,10 @@ namespace Referencier.TableRef
 				"LEFT JOIN categorie2 AS c ON(r.no_categorie2 = c.no_categorie2)";
 			browse.SqlChampDeReference = "no_ref_categorie2";
 			bChamp.ChampSQL = "r.code_categorie2";
-			AutoFormat.ForceFormat(bRef, FormatHeaderType.c2, new string[]{"c"});
+			AutoFormat.ForceFormat(bRef, FormatHeaderType.Categorie2, new string[]{"c"});
 			_DataRef.Code = "code_categorie2";
 			_DataRef.Table = "ref_categorie2";
-			_DataRef.TableRecherche = AvRechFile.table.Categorie2;
+			_DataRef.TableRecherche = AvRechFile.table.Catégorie2;
 			_DataRef.IdTable = "no_ref_categorie2";
 		}
 	} // class
@@ -334,10 +334,10 @@ namespace Referencier.TableRef
 				"LEFT JOIN categorie3 AS c ON(r.no_categorie3 = c.no_categorie3)";
 			browse.SqlChampDeReference = "no_ref_categorie3";
 			bChamp.ChampSQL = "r.code_categorie3";
-			AutoFormat.ForceFormat(bRef, FormatHeaderType.c3, new string[]{"c"});
+			AutoFormat.ForceFormat(bRef, FormatHeaderType.Categorie3, new string[]{"c"});
 			_DataRef.Code = "code_categorie3";
 			_DataRef.Table = "ref_categorie3";
-			_DataRef.TableRecherche = AvRechFile.table.Categorie3;
+			_DataRef.TableRecherche = AvRechFile.table.Catégorie3;
 			_DataRef.IdTable = "no_ref_categorie3";
 		}
 	} // class
@@ -354,10 +354,10 @@ namespace Referencier.TableRef
 				"LEFT JOIN categorie4 AS c ON(r.no_categorie4 = c.no_categorie4)";
 			browse.SqlChampDeReference = "no_ref_categorie4";
 			bChamp.ChampSQL = "r.code_categorie4";
-			AutoFormat.ForceFormat(bRef, FormatHeaderType.c4, new string[]{"c"});
+			AutoFormat.ForceFormat(bRef, FormatHeaderType.Categorie4, new string[]{"c"});
 			_DataRef.Code = "code_categorie4";
 			_DataRef.Table = "ref_categorie4";
-			_DataRef.TableRecherche = AvRechFile.table.Categorie4;
+			_DataRef.TableRecherche = AvRechFile.table.Catégorie4;
 			_DataRef.IdTable = "no_ref_categorie4";
 		}
 	} // class
@@ -436,10 +436,10 @@ namespace Referencier.TableRef
 				"LEFT JOIN sous_famille AS c ON(r.no_sous_famille = c.no_sous_famille)";
 			browse.SqlChampDeReference = "no_ref_sous_famille";
 			bChamp.ChampSQL = "r.code_sous_famille";
-			AutoFormat.ForceFormat(bRef, FormatHeaderType.Rfs, new string[]{"c"});
+			AutoFormat.ForceFormat(bRef, FormatHeaderType.Sous_famille, new string[]{"c"});
 			_DataRef.Code = "code_sous_famille";
 			_DataRef.Table = "ref_sous_famille";
-			_DataRef.TableRecherche = AvRechFile.table.RFS;
+			_DataRef.TableRecherche = AvRechFile.table.Sous_famille;
 			_DataRef.IdTable = "no_ref_sous_famille";
 		}
 	} // class

@@ -27,7 +27,7 @@ namespace Referencier.TableRef
             AutoFormat.ForceFormat(bRef, FormatHeaderType.Saison, new string[] { "c" });
             _DataRef.Code = "code_saison";
             _DataRef.Table = "ref_saison";
-            _DataRef.TableRecherche = AvRechFile.table.Saisons;
+            _DataRef.TableRecherche = AvRechFile.table.Saison;
             _DataRef.IdTable = "no_ref_saison";
         }
     }

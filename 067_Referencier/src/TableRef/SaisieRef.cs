@@ -45,31 +45,31 @@ namespace Referencier.TableRef
             // Table types not listed keep the label set in the designer.
             switch (_DataRef.TableRecherche)
             {
-                case AvTextBox.AvRechFile.table.Categories1:
+                case AvTextBox.AvRechFile.table.Catégorie1:
                     vLabelRef.Text = TemplateObjet.API.FormatString.Style(Parametre.CurrentUser.Params.Comportement.Categorie1);
                     break;
-                case AvTextBox.AvRechFile.table.Categories2:
+                case AvTextBox.AvRechFile.table.Catégorie2:
                     vLabelRef.Text = TemplateObjet.API.FormatString.Style(Parametre.CurrentUser.Params.Comportement.Categorie2);
                     break;
-                case AvTextBox.AvRechFile.table.Categories3:
+                case AvTextBox.AvRechFile.table.Catégorie3:
                     vLabelRef.Text = TemplateObjet.API.FormatString.Style(Parametre.CurrentUser.Params.Comportement.Categorie3);
                     break;
-                case AvTextBox.AvRechFile.table.Categories4:
+                case AvTextBox.AvRechFile.table.Catégorie4:
                     vLabelRef.Text = TemplateObjet.API.FormatString.Style(Parametre.CurrentUser.Params.Comportement.Categorie4);
                     break;
-                case AvTextBox.AvRechFile.table.Marques:
+                case AvTextBox.AvRechFile.table.Marque:
                     vLabelRef.Text = LoadResources.LoadPack.Translate("Marque");
                     break;
-                case AvTextBox.AvRechFile.table.Collections:
+                case AvTextBox.AvRechFile.table.Collection:
                     vLabelRef.Text = LoadResources.LoadPack.Translate("Collection");
                     break;
-                case AvTextBox.AvRechFile.table.Boutiques:
+                case AvTextBox.AvRechFile.table.Magasin:
                     vLabelRef.Text = LoadResources.LoadPack.Translate("Magasin");
                     break;
-                case AvTextBox.AvRechFile.table.Saisons:
+                case AvTextBox.AvRechFile.table.Saison:
                     vLabelRef.Text = LoadResources.LoadPack.Translate("Saison");
                     break;
-                case AvTextBox.AvRechFile.table.SousFamilles:
+                case AvTextBox.AvRechFile.table.Sous_famille:
                     vLabelRef.Text = LoadResources.LoadPack.Translate("Sous-Famille");
                     break;
             }
@@ -272,7 +272,7 @@ namespace Referencier.TableRef
             this.avReferencier.PreActiveRechereche = false;
             this.avReferencier.Size = new System.Drawing.Size(176, 21);
             this.avReferencier.TabIndex = 1;
-            this.avReferencier.TableToUse = AvTextBox.AvRechFile.table.Param_Referencier;
+            this.avReferencier.TableToUse = AvTextBox.AvRechFile.table.Referencier;
             this.avReferencier.Titre = "";
             // 
             // vLabel3

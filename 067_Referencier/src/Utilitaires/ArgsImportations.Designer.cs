@@ -136,7 +136,7 @@ namespace Referencier.Utilitaires
             this.avRechMonnaies.PreActiveRechereche = false;
             this.avRechMonnaies.Size = new System.Drawing.Size(153, 21);
             this.avRechMonnaies.TabIndex = 19;
-            this.avRechMonnaies.TableToUse = AvTextBox.AvRechFile.table.monnaies;
+            this.avRechMonnaies.TableToUse = AvTextBox.AvRechFile.table.Monnaie;
             this.avRechMonnaies.Titre = "";
             this.vTooltip1.SetToolTip(this.avRechMonnaies, "");
             // 
@@ -271,7 +271,7 @@ namespace Referencier.Utilitaires
             this.avMagasinR.PreActiveRechereche = false;
             this.avMagasinR.Size = new System.Drawing.Size(155, 21);
             this.avMagasinR.TabIndex = 26;
-            this.avMagasinR.TableToUse = AvTextBox.AvRechFile.table.magasin;
+            this.avMagasinR.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avMagasinR.Titre = "";
             this.vTooltip1.SetToolTip(this.avMagasinR, "");
             // 
@@ -286,7 +286,7 @@ namespace Referencier.Utilitaires
             this.avMagasinE.PreActiveRechereche = false;
             this.avMagasinE.Size = new System.Drawing.Size(155, 21);
             this.avMagasinE.TabIndex = 25;
-            this.avMagasinE.TableToUse = AvTextBox.AvRechFile.table.magasin;
+            this.avMagasinE.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avMagasinE.Titre = "";
             this.vTooltip1.SetToolTip(this.avMagasinE, "");
             // 
@@ -396,7 +396,7 @@ namespace Referencier.Utilitaires
             this.avMagasinRec.PreActiveRechereche = false;
             this.avMagasinRec.Size = new System.Drawing.Size(155, 21);
             this.avMagasinRec.TabIndex = 22;
-            this.avMagasinRec.TableToUse = AvTextBox.AvRechFile.table.magasin;
+            this.avMagasinRec.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avMagasinRec.Titre = "";
             this.vTooltip1.SetToolTip(this.avMagasinRec, "");
             // 
@@ -411,7 +411,7 @@ namespace Referencier.Utilitaires
             this.avSaison.PreActiveRechereche = false;
             this.avSaison.Size = new System.Drawing.Size(155, 21);
             this.avSaison.TabIndex = 5;
-            this.avSaison.TableToUse = AvTextBox.AvRechFile.table.saison;
+            this.avSaison.TableToUse = AvTextBox.AvRechFile.table.Saison;
             this.avSaison.Titre = "";
             this.vTooltip1.SetToolTip(this.avSaison, "");
             // 
@@ -479,7 +479,7 @@ namespace Referencier.Utilitaires
             this.avVendeur.PreActiveRechereche = false;
             this.avVendeur.Size = new System.Drawing.Size(155, 21);
             this.avVendeur.TabIndex = 12;
-            this.avVendeur.TableToUse = AvTextBox.AvRechFile.table.vendeur;
+            this.avVendeur.TableToUse = AvTextBox.AvRechFile.table.Vendeur;
             this.avVendeur.Titre = "";
             this.vTooltip1.SetToolTip(this.avVendeur, "");
             // 
@@ -519,7 +519,7 @@ namespace Referencier.Utilitaires
             this.avRechSousFamille.PreActiveRechereche = false;
             this.avRechSousFamille.Size = new System.Drawing.Size(155, 21);
             this.avRechSousFamille.TabIndex = 9;
-            this.avRechSousFamille.TableToUse = AvTextBox.AvRechFile.table.sousfamille;
+            this.avRechSousFamille.TableToUse = AvTextBox.AvRechFile.table.Sous_famille;
             this.avRechSousFamille.Titre = "";
             this.vTooltip1.SetToolTip(this.avRechSousFamille, "");
             // 
@@ -594,7 +594,7 @@ namespace Referencier.Utilitaires
             this.avReferencier.SqlAddTable = "si_site";
             this.avReferencier.SqlChampDeReference = "no_si_site";
             this.avReferencier.TabIndex = 12;
-            this.avReferencier.TableToUse = AvTextBox.AvRechFile.table.param_referencier;
+            this.avReferencier.TableToUse = AvTextBox.AvRechFile.table.Referencier;
             this.avReferencier.Titre = "";
             this.vTooltip1.SetToolTip(this.avReferencier, "");
             this.avReferencier.DataValidated += new System.EventHandler(this.avReferencier_DataValidated);
