@@ -181,12 +181,13 @@ namespace Rensaren.Tests
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            SQLDirectReader Nettoyage = new SQLDirectReader(Pool, "DELETE FROM reglement WHERE no_reglement = 990001; DELETE FROM parites WHERE no_parites IN (990001, 990002);");
+            SQLDirectReader Nettoyage = new SQLDirectReader(Pool, "DELETE FROM reglement WHERE no_reglement = 990001; DELETE FROM parites WHERE no_parites IN (990001, 990002); DELETE FROM monnaies WHERE no_monnaies = 990001;");
             try
             {
                 Nettoyage.Execute();
-                new SQLDirectReader(Pool, "INSERT INTO reglement (no_reglement, no_monnaies, type_reg) VALUES (990001, 16384, 'ESP'); "
-                    + "INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite) VALUES (990001, 16384, '2026-01-01', '2026-06-30 23:59:59', 1.1), (990002, 16384, '2026-07-01', NULL, 1.2);").Execute();
+                // A currency of the test's own, whose parity changes on 2026-07-01
+                new SQLDirectReader(Pool, "INSERT INTO monnaies (no_monnaies, nom) VALUES (990001, 'essai'); INSERT INTO reglement (no_reglement, no_monnaies, type_reg) VALUES (990001, 990001, 'ESP'); "
+                    + "INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite) VALUES (990001, 990001, '2026-01-01', '2026-06-30 23:59:59', 1.1), (990002, 990001, '2026-07-01', NULL, 1.2);").Execute();
 
                 TReglement Hiver = null, Printemps = null;
                 SQLDirectReader Lecture = new SQLDirectReader(Pool);
