@@ -20,10 +20,11 @@ namespace GestionBase.ClassWrite
         public TCode()
             : base()
         {
-            // Barcodes are built from the pattern with the 29 prefix; EAN13 is the default type,
-            // with UPCA and CODE128 also accepted.
-            _AutoCalCul = new AutoCalCul[] { new AutoCodeBarres("29<id>______<key>", TTypeDeCode.EAN13, TTypeDeCode.UPCA, TTypeDeCode.CODE128) };
-            _C_Type = (int)TTypeDeCode.EAN13;
+            // Barcodes are built from the pattern with the 29 prefix; a card code is written as
+            // UPCA, a customer type (ConditionCode.RetourWhereClient); the next one follows the
+            // UPCA, EAN13 and CODE128 codes.
+            _AutoCalCul = new AutoCalCul[] { new AutoCodeBarres("29<id>______<key>", TTypeDeCode.UPCA, TTypeDeCode.EAN13, TTypeDeCode.CODE128) };
+            _C_Type = (int)TTypeDeCode.UPCA;
         }
     }
 }
