@@ -87,11 +87,12 @@ namespace Listes
 		#endregion
 
 		/// <summary>
-		/// Hauteur de la ligne
+		/// Hauteur de la ligne ; celle des lignes de sa liste tant qu'elle n'en a pas reçu (ligne
+		/// construite hors de la liste, puis donnée à Items)
 		/// </summary>
 		public int Height
 		{
-			get { return _Height; }
+			get { return _Height == 0 && ListView != null ? ListView._Tailleligne : _Height; }
 			set { _Height = value; }
 		}
 
