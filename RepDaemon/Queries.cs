@@ -9,7 +9,11 @@ using LoadResources;
 using NetworkLayer.Comm;
 using NetworkLayer.Utilitaires;
 using RepClient.RepMessaging;
+using RepGestionBase;
+using RepGestionBase.Replication;
+using RepGestionBase.Utilitaire;
 using RepGestionBase.Utilitaire.TacheCron;
+using TemplateObjet;
 
 namespace RepDaemon
 {
@@ -460,6 +464,239 @@ namespace RepDaemon
             slot.TrySendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, LoadPack.Translate("Au revoir")));
             slot.Close();
             return null;
+        }
+    }
+
+    /// <summary>
+    /// Base des commandes d'un utilisateur connecté : =506 sans licence valide, comme login ;
+    /// =530 sans utilisateur authentifié ; une erreur du traitement répond =503 avec son texte
+    /// </summary>
+    public abstract class RepSessionQuery : RepQuery
+    {
+        public override TALDABEXPacket ExecuteQuery(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, object[] args)
+        {
+            TALDABEXPacket Refused = CheckLicence(slot, ReceivedPacket);
+            if (Refused != null)
+                return Refused;
+            if (NeedUser && !Session(slot).Authentified)
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Authentification requise"));
+
+            try
+            {
+                return Execute(slot, ReceivedPacket);
+            }
+            catch (Exception Err)
+            {
+                Daemon(slot).AddLogError(Err);
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.UnknowedErr, Err.Message);
+            }
+        }
+
+        /// <summary>La commande demande un utilisateur authentifié</summary>
+        protected virtual bool NeedUser
+        {
+            get { return true; }
+        }
+
+        protected abstract TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket);
+
+        protected static TALDABEXPacket Answer(TALDABEXPacket ReceivedPacket, string Text)
+        {
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, Text);
+        }
+
+        protected static TALDABEXPacket BadArgs(TALDABEXPacket ReceivedPacket, string Text)
+        {
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.BadArgs, Text);
+        }
+
+        /// <summary>
+        /// Environnement des opérations de la liaison : le magasin du service, les droits et les
+        /// paramètres de l'utilisateur (lus en base à la première opération)
+        /// </summary>
+        protected static RepEnvironment Environment(TALDABEXSlot slot)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            RepSession Session = RepQuery.Session(slot);
+            string NoMagasin = Daemon.Config.RemoteConfiguration.NoMagasin;
+            if (Session.UserParams == null && Session.Authentified)
+            {
+                ProgressTraitment Traitment = new ProgressTraitment();
+                IDbConnection Connection = Daemon.SqlPool.GetConnection(Traitment);
+                try
+                {
+                    ContexteReplicateur Contexte = new ContexteReplicateur(Traitment, new RepEnvironment(Daemon, slot.Id, Int32.MaxValue, NoMagasin, Session.Rights, null), Connection);
+                    Session.UserParams = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, Daemon.Licence, Daemon.ParamsSet, NoMagasin, Session.User.No_Profil);
+                }
+                finally
+                {
+                    Daemon.SqlPool.Close(Connection);
+                }
+            }
+            return new RepEnvironment(Daemon, slot.Id, Int32.MaxValue, NoMagasin, Session.Rights, Session.UserParams);
+        }
+
+        /// <summary>Premier mot des données de la commande, et le reste dans Rest</summary>
+        protected static string FirstWord(string Data, out string Rest)
+        {
+            string Trimmed = Data.Trim();
+            int Separator = Trimmed.IndexOf(' ');
+            Rest = Separator < 0 ? "" : Trimmed.Substring(Separator + 1).Trim();
+            return Separator < 0 ? Trimmed : Trimmed.Substring(0, Separator);
+        }
+    }
+
+    /// <summary>
+    /// writebase &lt;RepJob en XML&gt; : toutes les écritures des postes (SGBDM). Hors transaction
+    /// le travail est exécuté (Operation) ; avec un nom de transaction il y est ajouté jusqu'au
+    /// commit. Répond =250 avec les retours (NoReturns en XML) dans le texte.
+    /// </summary>
+    public class QueryWriteBase : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "writebase";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepJob Job = SerializableXml<RepJob>.LoadFromXML(ReceivedPacket.Data);
+            if (Job == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Impossible de déserialiser le travail !"));
+
+            RepEnvironment Env = Environment(slot);
+            NoReturns Results;
+            if (!string.IsNullOrEmpty(Job.NomDeTransation))
+                Results = Operation.AddOperation(Env, Job.NomDeTransation, ReceivedPacket.Data);
+            else
+            {
+                ProgressTraitment Traitment = new ProgressTraitment();
+                IDbConnection Connection = Daemon(slot).SqlPool.GetConnection(Traitment);
+                try
+                {
+                    Results = new Operation(Job).TraitementOperation(Traitment, Env, Connection);
+                }
+                finally
+                {
+                    Daemon(slot).SqlPool.Close(Connection);
+                }
+            }
+            return Answer(ReceivedPacket, Results.ToXml());
+        }
+    }
+
+    /// <summary>
+    /// transaction : ouvre une transaction ; son nom est dans le texte de =250
+    /// </summary>
+    public class QueryTransaction : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "transaction";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            return Answer(ReceivedPacket, Operation.BeginTransaction(Environment(slot)));
+        }
+    }
+
+    /// <summary>
+    /// commit &lt;nom&gt; : exécute les travaux de la transaction dans une seule transaction SQL ;
+    /// pendant l'exécution, les notices «*nom : nombre» donnent le nombre de travaux lus. Répond
+    /// =250 avec les retours (NoReturns en XML) ; =502 pour une transaction inconnue.
+    /// </summary>
+    public class QueryCommit : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "commit";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Name = ReceivedPacket.Data.Trim();
+            RepEnvironment Env = Environment(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            NoReturns Results;
+            IDbConnection Connection = Daemon(slot).SqlPool.GetConnection(Traitment);
+            try
+            {
+                Results = Operation.CommitTransaction(Traitment, Env, Connection, RepJob.OperationWay.Inner, Name, slot);
+            }
+            finally
+            {
+                Daemon(slot).SqlPool.Close(Connection);
+            }
+            if (Results == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("La transaction n'existe pas !"));
+            return Answer(ReceivedPacket, Results.ToXml());
+        }
+    }
+
+    /// <summary>
+    /// rollback &lt;nom&gt; : abandonne la transaction et ses travaux
+    /// </summary>
+    public class QueryRollBack : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "rollback";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            Operation.RollBackTransaction(ReceivedPacket.Data.Trim());
+            return Answer(ReceivedPacket, LoadPack.Translate("Transaction annulée"));
+        }
+    }
+
+    /// <summary>
+    /// traitment &lt;MAJxxx&gt; &lt;arguments&gt; : mise à jour d'un fichier saisi par codes barres
+    /// (MAJGeneric), si les droits de l'utilisateur contiennent ceux qu'elle demande (=530
+    /// sinon). Répond =250 avec ses retours (NoReturns en XML) ; =502 pour un traitement inconnu.
+    /// </summary>
+    public class QueryTraitment : RepSessionQuery
+    {
+        private static readonly Dictionary<string, Type> _Traitements = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "MAJINVBAR", typeof(MAJInvBar) },
+            { "MAJRECBAR", typeof(MAJRecBar) },
+            { "MAJRECCDEBAR", typeof(MAJRecCdeBar) },
+            { "MAJRETBAR", typeof(MAJRetBar) },
+            { "MAJTRABAR", typeof(MAJTraBar) },
+            { "MAJCHGPRIXBAR", typeof(MAJChgPrixBar) },
+        };
+
+        public override string GetQueryCmd()
+        {
+            return "traitment";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Args;
+            string Name = FirstWord(ReceivedPacket.Data, out Args);
+            Type TraitementType;
+            if (!_Traitements.TryGetValue(Name, out TraitementType))
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Traitement {0} inconnu", Name));
+
+            MAJGeneric Traitement = (MAJGeneric)Activator.CreateInstance(TraitementType);
+            if (!Session(slot).Rights.ContainsAll(Traitement.NeedRights()))
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.StringFormat("Vous n'avez pas les droits nécessaires pour «{0}»", Traitement.GetTraitmentName()));
+
+            RepEnvironment Env = Environment(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            IDbConnection Connection = Daemon(slot).SqlPool.GetConnection(Traitment);
+            try
+            {
+                Traitement.InitTraitment(Traitment, Env, Connection, slot.SlotCulture, Args);
+                return Answer(ReceivedPacket, Traitement.Execute().ToXml());
+            }
+            finally
+            {
+                Daemon(slot).SqlPool.Close(Connection);
+            }
         }
     }
 }

@@ -55,7 +55,8 @@ namespace RepDaemon
         private DateTime _LastCronCheck;
 
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
-            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron() })
+            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron(),
+                new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;

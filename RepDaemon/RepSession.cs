@@ -19,6 +19,9 @@ namespace RepDaemon
         /// <summary>Droits effectifs de l'utilisateur : profil ET licence</summary>
         public IOLicence.Rights Rights = null;
 
+        /// <summary>Paramètres de l'utilisateur (société, magasin, profil), lus à sa première opération</summary>
+        public TemplateObjet.ParamsControl.IParamsValues UserParams = null;
+
         /// <summary>Vrai après un login accepté</summary>
         public bool Authentified
         {

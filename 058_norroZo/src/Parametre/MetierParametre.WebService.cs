@@ -1,5 +1,6 @@
 // norroZo.Parametre.MetierParametre, partie service web : lecture par le contexte du service web
-// (WebServiceCore.ContexteWebService, RensarenWebService.GetParams).
+// (WebServiceCore.ContexteWebService, RensarenWebService.GetParams) et par le service de réplication
+// (RepDaemon, paramètres de l'utilisateur d'une liaison).
 using TemplateObjet.ParamsControl;
 
 namespace norroZo.Parametre
@@ -17,7 +18,7 @@ namespace norroZo.Parametre
             return m;
         }
 
-        public static MetierParametre LoadFromRepMagasinProfil(WebServiceCore.ContexteWebService Contexte, IOLicence.IOLicence Licence, ParamsSet Set, string No_Magasin, string No_Profil)
+        public static MetierParametre LoadFromRepMagasinProfil(RepGestionBase.ContexteMetier Contexte, IOLicence.IOLicence Licence, ParamsSet Set, string No_Magasin, string No_Profil)
         {
             MetierParametre m = new MetierParametre(Licence, Set, new ParamLocationParam(ParamLocation.COMPANY, ParamLocation.DataBase, ParamLocation.User), No_Magasin, No_Profil, false);
             m.LireBase(Contexte);
