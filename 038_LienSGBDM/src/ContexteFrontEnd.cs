@@ -137,8 +137,10 @@ namespace LienSGBDM
 				finally
 				{
 					// Always removes the interception, even when Send throws, so later notices for
-					// this name no longer reach this context.
+					// this name no longer reach this context. The transaction ends with its commit,
+					// failed or not, so Transaction can be called again.
 					RepStream.StopInterceptNotice(_NomFile, _NetworkNoticeHandler);
+					_NomFile = "";
 				}
 
 				// A null message skips this check. A failed answer whose text contains the

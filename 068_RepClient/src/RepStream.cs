@@ -347,6 +347,8 @@ namespace RepClient
                _CurrentService = Service;
                _CurrentLicence = Licence;
             }
+            // Le service dit si la liaison est sûre : les paquets «IfNetworkUnsure» (écritures) partent alors en clair
+            EndPointCaps.IsNetworkSure = Service.IsSureNetwork;
             CheckCertificate(Service, Config);
 
             if (User != "")

@@ -10,9 +10,10 @@ INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '',
 
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, 'EUR');
 
--- Service de réplication maître de la base (réplicateur d'office)
+-- Service de réplication maître de la base (réplicateur d'office) ; son numéro est son NUR
+-- (RepDaemon.NoReplicateur), 0 comme le site des numéros ci-dessus
 INSERT INTO rep_replicateur (no_rep_replicateur, url, port, complete_name, repconf)
-	VALUES (16384, '127.0.0.1', '3000', 'maître', '<RepRemoteConfig />');
+	VALUES (0, '127.0.0.1', '3000', 'maître', '<RepRemoteConfig />');
 
 -- Profil par défaut : le setup lui donne le login et le mot de passe saisis
 -- (Replicateur.cs, « WHERE no_profil = '16384' »). type_prog 1 = TokenKind.Central.

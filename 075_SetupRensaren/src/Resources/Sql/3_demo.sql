@@ -17,7 +17,7 @@ INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville
 	VALUES (16384, 1, 'magasin de démonstration', '1 rue de la démonstration', '75001', 'paris', '0100000000',
 		16384, 16384, 16384, 'société de démonstration', '€');
 
-UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 16384;
+UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 0;
 
 UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
 
