@@ -81,5 +81,52 @@ namespace Rensaren.Tests
                 Assert.Equal(0L, Convert.ToInt64(Lire(Service, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Annulee)));
             }
         }
+
+        [Fact]
+        public void MajrecbarMovesTheScannedReceptionIntoAStockEntryForARightfulProfileOnly()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // A reception scanned by bar codes: 5 pieces delivered of one size of one model
+                long N = ((long)new Random().Next(100000, 2000000)) << 14;
+                string Code = "9" + N.ToString().PadLeft(12, '0');
+                BaseLocale.Executer(Service.Daemon.SqlPool,
+                    "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'réception'); " +
+                    "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
+                    "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
+                    "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n, @n, @n); " +
+                    "INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (@n, @n, 'm1', 'modèle'); " +
+                    "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (@n, @n, @n, 'bleu', false); " +
+                    "INSERT INTO libtaille (no_libtaille, libelle) VALUES (@n, 'M'); " +
+                    "INSERT INTO code (no_code, code, type) VALUES (@n, @code, 0); " +
+                    "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@n, @n, @n); " +
+                    "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock) VALUES (@n, @n, 16384, @n, 10, 25, 0); " +
+                    "INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj) VALUES (@n, @n, 16384, 'réception', CURRENT_DATE, 1, 0, 0); " +
+                    "INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj) VALUES (@n, @n, @code, 5, 0, 10, 25, 0); " +
+                    "INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +
+                    "VALUES (@n, @u, 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,230,334', '', 16384)",
+                    "n", N, "code", Code, "u", "recepteur" + N);
+                try
+                {
+                    NetworkLayer.Comm.TALDABEXPacket Majrecbar = NetworkLayer.Comm.TALDABEXPacket.BuildQuery("TRAITMENT", "MAJRECBAR " + N + " OFF");
+
+                    // The demo's gestion profile has not the reception update right (230)
+                    Assert.Equal(530, (int)BehindLicence.Login(Service, "gestion", "demo").Send(new ProgressTraitment(), Majrecbar).AnswerCode);
+                    Assert.Equal(0L, Convert.ToInt64(Lire(Service, "SELECT qte_m FROM reccode WHERE no_reccode = @n", "n", N)));
+
+                    RepClient.RepMessage Answer = BehindLicence.Login(Service, "recepteur" + N, "demo").Send(new ProgressTraitment(), Majrecbar);
+
+                    Assert.True(250 == (int)Answer.AnswerCode, Answer.StrErr);
+                    Assert.NotNull(SerializableXml<NoReturns>.LoadFromXML(Answer.StrErr).ReturnNoReturn("logapplicatif"));
+                    Assert.Equal(5L, Convert.ToInt64(Lire(Service, "SELECT SUM(qt_liv) FROM detmvt WHERE no_article = @n", "n", N)));
+                    Assert.Equal(5L, Convert.ToInt64(Lire(Service, "SELECT qte_m FROM reccode WHERE no_reccode = @n", "n", N)));
+                    Assert.Equal(2L, Convert.ToInt64(Lire(Service, "SELECT maj FROM entrecbar WHERE no_entrecbar = @n", "n", N)));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", N);
+                }
+            }
+        }
     }
 }

@@ -723,7 +723,7 @@ CREATE TABLE taxe
 	no_taxe int8 NOT NULL,
 	no_groupe_taxe int8,
 	no_pays int8,
-	ordre varchar(8) DEFAULT '',
+	ordre int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_taxe)
 );
@@ -943,6 +943,7 @@ CREATE TABLE article
 	pa_hc numeric(15,4) DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
+	pampok boolean DEFAULT false,
 	premier_pa numeric(15,4) DEFAULT 0,
 	pva numeric(15,4) DEFAULT 0,
 	pvb numeric(15,4) DEFAULT 0,
@@ -1412,8 +1413,8 @@ CREATE TABLE entcde
 	no_double_monnaie int8,
 	no_fournisseur int8,
 	no_entech int8,
-	entmulti varchar(64) DEFAULT '',
-	code_ent varchar(64) DEFAULT '',
+	entmulti int8 DEFAULT 0,
+	code_ent int8 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	date_ent timestamp,
 	flag_type int4 DEFAULT 0,
@@ -1441,8 +1442,8 @@ CREATE TABLE ligcde
 	no_entcde int8,
 	no_critmod int8,
 	date_liv timestamp,
-	code_ligne varchar(64) DEFAULT '',
-	ligmulti varchar(64) DEFAULT '',
+	code_ligne int8 DEFAULT 0,
+	ligmulti int8 DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	patheo_ann numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_ligcde)
@@ -1478,8 +1479,8 @@ CREATE TABLE entmvt
 	no_double_monnaie int8,
 	no_entech int8,
 	no_fournisseur int8,
-	entmulti varchar(64) DEFAULT '',
-	code_ent varchar(64) DEFAULT '',
+	entmulti int8 DEFAULT 0,
+	code_ent int8 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	date_ent timestamp,
 	flag_type int4 DEFAULT 0,
@@ -1507,8 +1508,8 @@ CREATE TABLE ligmvt
 	no_entmvt int8,
 	no_critmod int8,
 	no_ligcde int8,
-	code_ligne varchar(64) DEFAULT '',
-	ligmulti varchar(64) DEFAULT '',
+	code_ligne int8 DEFAULT 0,
+	ligmulti int8 DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_ligmvt)
 );
@@ -1579,7 +1580,7 @@ CREATE TABLE enttra
 (
 	no_enttra int8 NOT NULL,
 	no_collection int8,
-	code_ent varchar(64) DEFAULT '',
+	code_ent int8 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	date_ent timestamp,
 	coef_pa numeric(15,4) DEFAULT 0,
@@ -1602,7 +1603,7 @@ CREATE TABLE ligtra
 	no_magasind int8,
 	no_enttra int8,
 	no_critmod int8,
-	code_ligne varchar(64) DEFAULT '',
+	code_ligne int8 DEFAULT 0,
 	date_tra timestamp,
 	maj int4 DEFAULT 0,
 	PRIMARY KEY (no_ligtra)
