@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -697,6 +698,133 @@ namespace RepDaemon
             {
                 Daemon(slot).SqlPool.Close(Connection);
             }
+        }
+    }
+
+    /// <summary>
+    /// file &lt;action&gt; ... : échange de fichiers avec la zone du service (RepFileExchange).
+    /// CREATE &lt;taille&gt; (=250 avec le nom du fichier temporaire), STORE "tmp" &lt;position&gt;
+    /// &lt;md5&gt; &lt;base64&gt; (le bloc est refusé, =502, si son MD5 diffère), FINALIZE "tmp" "nom",
+    /// FINALIZEUNIQUE "tmp" (=250 avec le nom donné), DELETE "nom", SIZE "nom" (=250 avec la
+    /// taille), RETRIEVE "nom" &lt;position&gt; &lt;taille&gt; (=250 avec le bloc en base64, vide à
+    /// la fin), OPEN-DISTANT "nom" : le service n'a pas de superviseur auprès de qui le rapatrier,
+    /// =250 s'il l'a déjà dans sa zone (paquets de mise à jour update/...), =502 sinon
+    /// </summary>
+    public class QueryFile : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "file";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            List<string> Args = Split(ReceivedPacket.Data);
+            string Action = Args.Count > 0 ? Args[0].ToUpperInvariant() : "";
+            switch (Action)
+            {
+                case "CREATE":
+                    {
+                        string Tmp = Daemon.GetNewTmpFilename();
+                        File.WriteAllBytes(Tmp, new byte[0]);
+                        return Answer(ReceivedPacket, Path.GetFileName(Tmp));
+                    }
+                case "STORE":
+                    {
+                        byte[] Data = Convert.FromBase64String(Args[4]);
+                        if (!string.Equals(IOLicence.Md5Hash.HexaHash(Data), Args[3], StringComparison.OrdinalIgnoreCase))
+                            return BadArgs(ReceivedPacket, LoadPack.Translate("Bloc de fichier altéré (MD5)"));
+                        using (FileStream Stream = new FileStream(TmpFile(Daemon, Args[1]), FileMode.Open, FileAccess.Write))
+                        {
+                            Stream.Seek(Convert.ToInt64(Args[2]), SeekOrigin.Begin);
+                            Stream.Write(Data, 0, Data.Length);
+                        }
+                        return Answer(ReceivedPacket, Data.Length.ToString());
+                    }
+                case "FINALIZE":
+                    {
+                        string Target = ZoneFile(Daemon, Args[2]);
+                        Directory.CreateDirectory(Path.GetDirectoryName(Target));
+                        File.Delete(Target);
+                        File.Move(TmpFile(Daemon, Args[1]), Target);
+                        return Answer(ReceivedPacket, Args[2]);
+                    }
+                case "FINALIZEUNIQUE":
+                    {
+                        string Name = Guid.NewGuid().ToString("N");
+                        File.Move(TmpFile(Daemon, Args[1]), ZoneFile(Daemon, Name));
+                        return Answer(ReceivedPacket, Name);
+                    }
+                case "DELETE":
+                    File.Delete(ZoneFile(Daemon, Args[1]));
+                    return Answer(ReceivedPacket, Args[1]);
+                case "SIZE":
+                case "OPEN-DISTANT":
+                    {
+                        FileInfo Info = new FileInfo(ZoneFile(Daemon, Args[1]));
+                        if (!Info.Exists)
+                            return BadArgs(ReceivedPacket, LoadPack.StringFormat("Le fichier «{0}» n'existe pas sur le service", Args[1]));
+                        return Answer(ReceivedPacket, Action == "SIZE" ? Info.Length.ToString() : Args[1]);
+                    }
+                case "RETRIEVE":
+                    using (FileStream Stream = new FileStream(ZoneFile(Daemon, Args[1]), FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        Stream.Seek(Convert.ToInt64(Args[2]), SeekOrigin.Begin);
+                        byte[] Data = new byte[Convert.ToInt32(Args[3])];
+                        int Read = Stream.Read(Data, 0, Data.Length);
+                        return Answer(ReceivedPacket, Convert.ToBase64String(Data, 0, Read));
+                    }
+                default:
+                    return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", Action));
+            }
+        }
+
+        /// <summary>Fichier temporaire donné par CREATE (un nom seul, dans le dossier temporaire du service)</summary>
+        private static string TmpFile(RepDaemon Daemon, string Name)
+        {
+            if (Name != Path.GetFileName(Name))
+                throw new ArgumentException(LoadPack.StringFormat("Nom de fichier temporaire incorrect : {0}", Name));
+            return Path.Combine(Path.GetDirectoryName(Daemon.GetNewTmpFilename()), Name);
+        }
+
+        /// <summary>Fichier de la zone d'échange ; le nom ne peut pas en sortir</summary>
+        private static string ZoneFile(RepDaemon Daemon, string Name)
+        {
+            string Zone = Path.GetFullPath(Daemon.ZoneDirectory);
+            string Full = Path.GetFullPath(Path.Combine(Zone, Name));
+            if (!Full.StartsWith(Zone.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
+                throw new ArgumentException(LoadPack.StringFormat("Nom de fichier incorrect : {0}", Name));
+            return Full;
+        }
+
+        /// <summary>Mots séparés par des espaces, les noms entre guillemets</summary>
+        private static List<string> Split(string Data)
+        {
+            List<string> Words = new List<string>();
+            int i = 0;
+            while (i < Data.Length)
+            {
+                if (Data[i] == ' ')
+                    i++;
+                else if (Data[i] == '"')
+                {
+                    int End = Data.IndexOf('"', i + 1);
+                    if (End < 0)
+                        End = Data.Length;
+                    Words.Add(Data.Substring(i + 1, End - i - 1));
+                    i = End + 1;
+                }
+                else
+                {
+                    int End = Data.IndexOf(' ', i);
+                    if (End < 0)
+                        End = Data.Length;
+                    Words.Add(Data.Substring(i, End - i));
+                    i = End;
+                }
+            }
+            return Words;
         }
     }
 }

@@ -56,7 +56,7 @@ namespace RepDaemon
 
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
             : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron(),
-                new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment() })
+                new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment(), new QueryFile() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;
@@ -351,6 +351,20 @@ namespace RepDaemon
         public override object CreateSlotContext()
         {
             return new RepSession();
+        }
+
+        /// <summary>
+        /// Zone d'échange de fichiers du service (ZonePath, à défaut «zone» de son dossier temporaire)
+        /// </summary>
+        public string ZoneDirectory
+        {
+            get
+            {
+                string Zone = _config.ZonePath != "" ? _config.ZonePath : Path.Combine(TmpDirectory, "zone");
+                if (!Directory.Exists(Zone))
+                    Directory.CreateDirectory(Zone);
+                return Zone;
+            }
         }
 
         protected override string TmpDirectory

@@ -128,5 +128,39 @@ namespace Rensaren.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AFileUploadedInChunksIsStoredInTheZoneAndReadBackWithItsMd5()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                RepClient.RepStream Stream = BehindLicence.Login(Service, "gestion", "demo");
+                byte[] Contenu = new byte[40000];
+                new Random().NextBytes(Contenu);
+                string Local = System.IO.Path.GetTempFileName(), Relu = System.IO.Path.GetTempFileName();
+                try
+                {
+                    System.IO.File.WriteAllBytes(Local, Contenu);
+                    RepClient.RepFileExchange Echange = new RepClient.RepFileExchange(Stream, null);
+
+                    Echange.Upload(new ProgressTraitment(), new[] { new RepClient.RepFileExchange.ExchangeFileName(Local, "pj/essai.bin") });
+                    Echange.Download(new ProgressTraitment(), "pj/essai.bin", Relu, false);
+
+                    string Md5 = IOLicence.Md5Hash.HexaHash(Contenu);
+                    Assert.Equal(Md5, IOLicence.Md5Hash.HexaHash(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Service.Daemon.ZoneDirectory, "pj", "essai.bin"))));
+                    Assert.Equal(Md5, IOLicence.Md5Hash.HexaHash(System.IO.File.ReadAllBytes(Relu)));
+
+                    // A chunk whose MD5 is not its own is refused, and a name may not leave the zone
+                    string Tmp = Stream.Send(new ProgressTraitment(), "FILE CREATE 3").StrErr;
+                    Assert.Equal(502, (int)Stream.Send(new ProgressTraitment(), "FILE STORE \"" + Tmp + "\" 0 " + Md5 + " " + Convert.ToBase64String(new byte[] { 1, 2, 3 })).AnswerCode);
+                    Assert.Equal(503, (int)Stream.Send(new ProgressTraitment(), "FILE SIZE \"../../repdconf.xml\"").AnswerCode);
+                }
+                finally
+                {
+                    System.IO.File.Delete(Local);
+                    System.IO.File.Delete(Relu);
+                }
+            }
+        }
     }
 }
