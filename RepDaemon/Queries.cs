@@ -827,4 +827,230 @@ namespace RepDaemon
             return Words;
         }
     }
+
+    /// <summary>
+    /// livequery &lt;LiveQuery en XML&gt; : la requête calculée sur la base du service ; =250 avec
+    /// ses résultats (LiveResults en XML) dans le texte
+    /// </summary>
+    public class QueryLiveQuery : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "livequery";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepGestionBase.Utilitaires.LiveQuery Query = RepGestionBase.Utilitaires.LiveQuery.LoadFromXML(ReceivedPacket.Data);
+            if (Query == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Requête illisible"));
+            return Answer(ReceivedPacket, Query.ComputeLocally(new ProgressTraitment(), Environment(slot)).ToXml());
+        }
+    }
+
+    /// <summary>
+    /// querycache &lt;tables séparées par des virgules&gt; : trois lignes =200, les tables, la
+    /// dernière modification de l'une d'elles par une opération du service (son démarrage s'il
+    /// n'y en a pas eu depuis) et la dernière restauration de la base ; un cache plus ancien que
+    /// ces dates est à relire
+    /// </summary>
+    public class QueryQueryCache : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "querycache";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            List<string> Tables = new List<string>();
+            foreach (string Table in ReceivedPacket.Data.Split(','))
+                if (Table.Trim() != "")
+                    Tables.Add(Table.Trim());
+
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, string.Join(",", Tables.ToArray())));
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, DalvaFen.StringSQL.FormatSQLDateTime(Daemon.LastChange(Tables))));
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, DalvaFen.StringSQL.FormatSQLDateTime(Daemon.SqlPool.LastRestore)));
+            return Answer(ReceivedPacket, LoadPack.Translate("Dates de modification"));
+        }
+    }
+
+    /// <summary>
+    /// ctrlrep getrepsstatus : l'état du service (RepState) en notice «GREPSTAT», puis =250
+    /// </summary>
+    public class QueryCtrlRep : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "ctrlrep";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            if (ReceivedPacket.Data.Trim().ToUpperInvariant() != "GETREPSSTATUS")
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", ReceivedPacket.Data.Trim()));
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            RepState State = new RepState();
+            State.ServiceID = new RepState.IDReplicateur(Daemon.Config.ListenAddress != "" ? Daemon.Config.ListenAddress : Daemon.Config.HostName, Daemon.Config.ListenPort, (int)Daemon.Environment.NUR);
+            State.RepErrCount = 0;
+            slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", State.ToXml()));
+            return Answer(ReceivedPacket, LoadPack.Translate("Etat des services envoyé"));
+        }
+    }
+
+    /// <summary>
+    /// intercept ON|OFF &lt;notice&gt; : la liaison reçoit (ou ne reçoit plus) les notices
+    /// optionnelles de ce nom (IPSNOTICE des passerelles du site internet...)
+    /// </summary>
+    public class QueryIntercept : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "intercept";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Notice;
+            string Action = FirstWord(ReceivedPacket.Data, out Notice).ToUpperInvariant();
+            if ((Action != "ON" && Action != "OFF") || Notice == "")
+                return BadArgs(ReceivedPacket, LoadPack.Translate("ON ou OFF et le nom de la notice attendus"));
+
+            RepSession Session = RepQuery.Session(slot);
+            lock (Session.Intercepted)
+            {
+                if (Action == "ON")
+                    Session.Intercepted.Add(Notice.ToUpperInvariant());
+                else
+                    Session.Intercepted.Remove(Notice.ToUpperInvariant());
+            }
+            return Answer(ReceivedPacket, Notice);
+        }
+    }
+
+    /// <summary>
+    /// ctrlcopy PJ COPY|PAUSE &lt;no_profil&gt; &lt;no_piece_jointe&gt; : rapatriement d'une pièce jointe
+    /// d'un message de l'utilisateur. Ce service n'a pas de superviseur : =250 si tous les blocs
+    /// de la pièce jointe sont dans sa base, =502 sinon ; PAUSE n'a rien à suspendre
+    /// </summary>
+    public class QueryCtrlCopy : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "ctrlcopy";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string[] Args = ReceivedPacket.Data.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (Args.Length != 4 || Args[0].ToUpperInvariant() != "PJ")
+                return BadArgs(ReceivedPacket, LoadPack.Translate("PJ, l'action, le profil et la pièce jointe attendus"));
+            if (Args[2] != Session(slot).User.No_Profil)
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Pièce jointe d'un autre profil"));
+            if (Args[1].ToUpperInvariant() == "PAUSE")
+                return Answer(ReceivedPacket, Args[3]);
+            if (Args[1].ToUpperInvariant() != "COPY")
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", Args[1]));
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            long Total = -1, Blocks = 0;
+            IDbConnection Connection = Daemon.SqlPool.GetConnection(new ProgressTraitment());
+            try
+            {
+                using (IDbCommand Cmd = Connection.CreateCommand())
+                {
+                    Cmd.CommandText = "SELECT pj.total_block, COUNT(d.no_piece_jointe_data) FROM piece_jointe pj LEFT JOIN piece_jointe_data d ON (d.no_piece_jointe = pj.no_piece_jointe) WHERE pj.no_piece_jointe = @no GROUP BY pj.total_block";
+                    AddParameter(Cmd, "no", Convert.ToInt64(Args[3]));
+                    using (IDataReader Reader = Cmd.ExecuteReader())
+                        while (Reader.Read())
+                        {
+                            Total = Reader.IsDBNull(0) ? 0 : Convert.ToInt64(Reader.GetValue(0));
+                            Blocks = Convert.ToInt64(Reader.GetValue(1));
+                        }
+                }
+            }
+            finally
+            {
+                Daemon.SqlPool.Close(Connection);
+            }
+            if (Total < 0 || Blocks < Total)
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("La pièce jointe {0} n'est pas complète sur ce service, qui n'a pas de superviseur", Args[3]));
+            return Answer(ReceivedPacket, Args[3]);
+        }
+    }
+
+    /// <summary>
+    /// localresync check : demandée par upgradedb après une migration de PostgreSQL
+    /// (internaldatas UPGRADEDB = 1) sur une liaison anonyme ; le service lance alors une
+    /// resynchronisation générale et efface la demande. =250
+    /// </summary>
+    public class QueryLocalResync : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "localresync";
+        }
+
+        protected override bool NeedUser
+        {
+            get { return false; }
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            if (ReceivedPacket.Data.Trim().ToLowerInvariant() != "check")
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", ReceivedPacket.Data.Trim()));
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            IDbConnection Connection = Daemon.SqlPool.GetConnection(Traitment);
+            try
+            {
+                if (Daemon.SqlPool.GetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.UpgradeDb, "0") != "1")
+                    return Answer(ReceivedPacket, LoadPack.Translate("Aucune resynchronisation demandée"));
+                Daemon.GeneralResync(Traitment, Daemon.CreateEnvironment(), Connection);
+                Daemon.SqlPool.SetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.UpgradeDb, "0");
+            }
+            finally
+            {
+                Daemon.SqlPool.Close(Connection);
+            }
+            return Answer(ReceivedPacket, LoadPack.Translate("Resynchronisation générale demandée"));
+        }
+    }
+
+    /// <summary>
+    /// queuework &lt;type&gt; &lt;travail en XML&gt; : le travail (classe dérivée de RepQueuedWork) est
+    /// confié à la file du service, qui l'exécute ; =250 dès qu'il y est
+    /// </summary>
+    public class QueryQueueWork : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "queuework";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Xml;
+            string TypeName = FirstWord(ReceivedPacket.Data, out Xml);
+            Type WorkType = null;
+            foreach (Assembly Loaded in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                WorkType = Loaded.GetType(TypeName, false);
+                if (WorkType != null)
+                    break;
+            }
+            if (WorkType == null || !typeof(DalvaFen.RepQueuedWork).IsAssignableFrom(WorkType) || WorkType.IsAbstract)
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Travail {0} inconnu", TypeName));
+
+            DalvaFen.RepQueuedWork Work;
+            using (StringReader Reader = new StringReader(Xml))
+                Work = (DalvaFen.RepQueuedWork)new System.Xml.Serialization.XmlSerializer(WorkType).Deserialize(Reader);
+            Daemon(slot).EnqueueWork(new ProgressTraitment(), Work);
+            return Answer(ReceivedPacket, Work.GetWorkTitle());
+        }
+    }
 }

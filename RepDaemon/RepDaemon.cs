@@ -53,10 +53,12 @@ namespace RepDaemon
         private int _HaveChild = -1;
         private Timer _CronTimer = null;
         private DateTime _LastCronCheck;
+        private readonly Dictionary<string, DateTime> _TablesChanges = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
 
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
             : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron(),
-                new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment(), new QueryFile() })
+                new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment(), new QueryFile(),
+                new QueryLiveQuery(), new QueryQueryCache(), new QueryCtrlRep(), new QueryIntercept(), new QueryCtrlCopy(), new QueryLocalResync(), new QueryQueueWork() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;
@@ -478,7 +480,7 @@ namespace RepDaemon
 
         public override ReplicationTriggers CreateNewTriggersEnv()
         {
-            return new RepTriggers();
+            return new RepTriggers(this);
         }
 
         /// <summary>
@@ -494,9 +496,38 @@ namespace RepDaemon
             }
         }
 
+        /// <summary>
+        /// Notice optionnelle : seules les liaisons qui l'interceptent (intercept ON) la reçoivent
+        /// </summary>
         public override void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, bool ReachDownside, bool ReachUpside, TALDABEXSlot Exception)
         {
-            Notify(BroadcastTraitment, NoticeMsg, NoticeData, MaskSend, Exception);
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Slot == Exception || Session == null || !Session.Authentified)
+                    continue;
+                lock (Session.Intercepted)
+                    if (!Session.Intercepted.Contains(NoticeMsg.ToUpperInvariant()))
+                        continue;
+                Slot.PlanPacket(TALDABEXPacket.BuildNotice(NoticeMsg, NoticeData));
+            }
+        }
+
+        /// <summary>
+        /// Dernière modification de l'une des tables par une opération du service depuis son
+        /// démarrage (son démarrage s'il n'y en a pas eu)
+        /// </summary>
+        public DateTime LastChange(IEnumerable<string> Tables)
+        {
+            DateTime Last = OnlineSince;
+            lock (_TablesChanges)
+                foreach (string Table in Tables)
+                {
+                    DateTime Change;
+                    if (_TablesChanges.TryGetValue(Table, out Change) && Change > Last)
+                        Last = Change;
+                }
+            return Last;
         }
 
         public override void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, int Percent)
@@ -540,16 +571,40 @@ namespace RepDaemon
         #endregion
 
         /// <summary>
-        /// Déclencheurs d'opérations du service : aucun n'est défini
+        /// Déclencheurs d'opérations du service : les tables écrites par les opérations d'une
+        /// transaction datent, à son commit, leur dernière modification (querycache)
         /// </summary>
         private class RepTriggers : ReplicationTriggers
         {
+            private readonly RepDaemon _Daemon;
+            private readonly List<string> _Tables = new List<string>();
+
+            public RepTriggers(RepDaemon Daemon)
+            {
+                _Daemon = Daemon;
+            }
+
             public override void Commit(ProgressTraitment Traitment, IDbConnection SqlConnection, NoReturns Results)
             {
+                DateTime Now = DateTime.Now;
+                lock (_Daemon._TablesChanges)
+                    foreach (string Table in _Tables)
+                        _Daemon._TablesChanges[Table] = Now;
             }
 
             public override void Register(ProgressTraitment Traitment, IDbConnection SqlConnection, Operation Op)
             {
+                AddTables(Op.Instructions);
+            }
+
+            private void AddTables(Instructions Instrs)
+            {
+                foreach (Instruction Instr in Instrs)
+                {
+                    if (!string.IsNullOrEmpty(Instr.Table))
+                        _Tables.Add(Instr.Table);
+                    AddTables(Instr.Instructions);
+                }
             }
         }
     }

@@ -22,6 +22,9 @@ namespace RepDaemon
         /// <summary>Paramètres de l'utilisateur (société, magasin, profil), lus à sa première opération</summary>
         public TemplateObjet.ParamsControl.IParamsValues UserParams = null;
 
+        /// <summary>Notices optionnelles que la liaison intercepte (intercept ON), en majuscules</summary>
+        public readonly System.Collections.Generic.HashSet<string> Intercepted = new System.Collections.Generic.HashSet<string>();
+
         /// <summary>Vrai après un login accepté</summary>
         public bool Authentified
         {
