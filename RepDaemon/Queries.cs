@@ -1053,4 +1053,36 @@ namespace RepDaemon
             return Answer(ReceivedPacket, Work.GetWorkTitle());
         }
     }
+
+    /// <summary>
+    /// restore &lt;fichier&gt; : restaure la base du service maître depuis une sauvegarde (SQL
+    /// compressé en gzip) déposée dans sa zone par file ; il faut le droit de restaurer la base
+    /// (=530 sinon). =251 : la base est restaurée, les postes doivent se reconnecter
+    /// </summary>
+    public class QueryRestore : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "restore";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            if (!Session(slot).Rights.ContainsAll(IOLicence.CSTRights.Admin_RestoreBDD))
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Vous n'avez pas le droit de restaurer la base de données"));
+            if (!Daemon.IsTLR)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Seul le service maître restaure sa base ; un service secondaire la reçoit de son superviseur"));
+
+            string Name = ReceivedPacket.Data.Trim();
+            string Zone = Path.GetFullPath(Daemon.ZoneDirectory);
+            string Backup = Path.Combine(Zone, Path.GetFileName(Name));
+            if (Name == "" || !File.Exists(Backup))
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Le fichier «{0}» n'existe pas sur le service", Name));
+
+            Daemon.RestoreBase(new ProgressTraitment(), Backup);
+            File.Delete(Backup);
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OKRestartRequired, LoadPack.Translate("Base de données restaurée : reconnectez-vous"));
+        }
+    }
 }

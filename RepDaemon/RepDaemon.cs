@@ -58,7 +58,7 @@ namespace RepDaemon
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
             : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron(),
                 new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment(), new QueryFile(),
-                new QueryLiveQuery(), new QueryQueryCache(), new QueryCtrlRep(), new QueryIntercept(), new QueryCtrlCopy(), new QueryLocalResync(), new QueryQueueWork() })
+                new QueryLiveQuery(), new QueryQueryCache(), new QueryCtrlRep(), new QueryIntercept(), new QueryCtrlCopy(), new QueryLocalResync(), new QueryQueueWork(), new QueryRestore() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;
@@ -376,6 +376,93 @@ namespace RepDaemon
                 if (_config.TmpPath != "")
                     return _config.TmpPath;
                 return base.TmpDirectory;
+            }
+        }
+        #endregion
+
+        #region Restauration
+        /// <summary>
+        /// Restaure la base depuis une sauvegarde (SQL compressé en gzip) : les nouvelles
+        /// opérations attendent ; tables et vues sont supprimées, la sauvegarde est rejouée par
+        /// psql (BddSaveUtilities), les maximums sont vidés, la date de restauration et le NUR
+        /// gravés, la lecture rendue à l'utilisateur en lecture seule ; les numéros en cache du
+        /// service sont ensuite relus de la base restaurée
+        /// </summary>
+        public void RestoreBase(ProgressTraitment Traitment, string Backup)
+        {
+            string Sql = GetNewTmpFilename();
+            using (FileStream Source = File.OpenRead(Backup))
+            using (System.IO.Compression.GZipStream Unzip = new System.IO.Compression.GZipStream(Source, System.IO.Compression.CompressionMode.Decompress))
+            using (FileStream Target = File.Create(Sql))
+                Unzip.CopyTo(Target);
+
+            Operation.BlockAllOpExceptThisThread((int)_environment.NUR, Thread.CurrentThread);
+            IDbConnection Connection = SqlPool.GetConnection(Traitment);
+            try
+            {
+                AddLogWarning(LoadPack.StringFormat("Restauration de la base «{0}» depuis {1}", _config.SQLServerURL.Path, Path.GetFileName(Backup)));
+                for (DalvaFen.InfoTables Tables = DalvaFen.InfoTables.GetShema(Connection); Tables.Count > 0; Tables = DalvaFen.InfoTables.GetShema(Connection))
+                {
+                    int Dropped = 0;
+                    foreach (DalvaFen.InfoTable Table in Tables)
+                    {
+                        try
+                        {
+                            Execute(Connection, "DROP " + (Table.TypeTable == DalvaFen.TypeTable.Table ? "TABLE " : "VIEW ") + Table.Table + " CASCADE");
+                            Dropped++;
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    if (Dropped == 0)
+                        throw new Exception(LoadPack.Translate("Erreur à la restauration : impossible de supprimer le schéma existant"));
+                }
+
+                NetworkLayer.Utilitaires.VNWURL Url = _config.SQLServerURL;
+                System.Diagnostics.ProcessStartInfo Psql = new System.Diagnostics.ProcessStartInfo(_config.BddSaveUtilities + "psql",
+                    "-d \"" + Url.Path + "\" -q -h \"" + Url.Host + "\"" + (Url.Port > 0 ? " -p " + Url.Port : "") + " -f \"" + Sql + "\"");
+                Psql.UseShellExecute = false;
+                Psql.RedirectStandardError = true;
+                Psql.RedirectStandardOutput = true;
+                Psql.EnvironmentVariables["PGUSER"] = Url.User;
+                Psql.EnvironmentVariables["PGPASSWORD"] = Url.Password;
+                using (System.Diagnostics.Process Process = System.Diagnostics.Process.Start(Psql))
+                {
+                    System.Threading.Tasks.Task<string> Output = Process.StandardOutput.ReadToEndAsync();
+                    string Errors = Process.StandardError.ReadToEnd();
+                    Output.Wait();
+                    Process.WaitForExit();
+                    if (Process.ExitCode != 0)
+                        throw new Exception(LoadPack.StringFormat("Le processus de restauration a échoué ({0})!", Errors));
+                }
+
+                Execute(Connection, "DELETE FROM maxtable");
+                Execute(Connection, "DELETE FROM maxcodebarre");
+                SqlPool.SetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.LastRestore, DalvaFen.StringSQL.FormatSQLDateTime(DateTime.Now));
+                SqlPool.SetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.BddNUR, _environment.NUR.ToString());
+                if (_config.SQLServerROURL.User != "" && _config.SQLServerROURL.User != Url.User)
+                    foreach (DalvaFen.InfoTable Table in DalvaFen.InfoTables.GetShema(Connection))
+                        Execute(Connection, "GRANT SELECT ON " + Table.Table + " TO " + _config.SQLServerROURL.User);
+
+                RepGestionBase.Replication.Instructions.AppeleMoiApresRestauration();
+                ResetCacheOperations(Traitment);
+            }
+            finally
+            {
+                SqlPool.Close(Connection);
+                Operation.DeblockAllOp((int)_environment.NUR);
+                File.Delete(Sql);
+            }
+        }
+
+        private static void Execute(IDbConnection Connection, string Sql)
+        {
+            using (IDbCommand Cmd = Connection.CreateCommand())
+            {
+                Cmd.CommandTimeout = 10800;
+                Cmd.CommandText = Sql;
+                Cmd.ExecuteNonQuery();
             }
         }
         #endregion

@@ -22,6 +22,7 @@ namespace RepDaemon
         private readonly List<RepDaemon> _Daemons = new List<RepDaemon>();
         private readonly ManualResetEvent _AllStopped = new ManualResetEvent(true);
         private int _NbRunning = 0;
+        private NewAnnouncer _Announcer = null;
 
         public RepServicesFarm(string ConfFile, VLogger Logs)
         {
@@ -62,11 +63,32 @@ namespace RepDaemon
             lock (_Daemons)
                 Daemons = _Daemons.ToArray();
 
+            // Chaque service démarré s'annonce sur le réseau (UDP, ports 1000 à 1099) : la fenêtre
+            // de connexion des postes le trouve sans que l'on tape son adresse
+            NewAnnouncer Announcer = new NewAnnouncer(_Logs);
+            bool Announced = false;
             foreach (RepDaemon Daemon in Daemons)
             {
                 Daemon.Start();
                 if (Daemon.Online && Interlocked.Increment(ref _NbRunning) == 1)
                     _AllStopped.Reset();
+                if (Daemon.Online)
+                {
+                    Announcer.AddService(Daemon.Licence, Daemon.Config);
+                    Announced = true;
+                }
+            }
+            if (Announced)
+            {
+                try
+                {
+                    Announcer.Start();
+                    _Announcer = Announcer;
+                }
+                catch (Exception Err)
+                {
+                    _Logs.AddWarning(Err);
+                }
             }
 
             _AllStopped.WaitOne();
@@ -77,6 +99,10 @@ namespace RepDaemon
         /// </summary>
         public void Stop()
         {
+            NewAnnouncer Announcer = _Announcer;
+            _Announcer = null;
+            if (Announcer != null)
+                Announcer.Stop();
             foreach (RepDaemon Daemon in this)
             {
                 try

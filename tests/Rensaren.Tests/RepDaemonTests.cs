@@ -22,7 +22,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void WithoutLicenceHelloProfilesLoginAndLaunchcronAreRefused()
+        public void WithoutLicenceEveryCommandButServerinfosAndPingIsRefused()
         {
             string Dir = Path.Combine(Path.GetTempPath(), "repd-test-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dir);
@@ -56,6 +56,13 @@ namespace Rensaren.Tests
                 Assert.Equal(506, Ask(Client, "login admin x").iResponse);
                 // A scheduled task launched on demand (011 "Run" button) is refused the same way
                 Assert.Equal(506, Ask(Client, "LAUNCHCRON 1").iResponse);
+                // And every command of a logged in terminal (writes, transactions, bar code updates,
+                // files, queries, notices, attachments, restore, queued work), or of upgradedb
+                foreach (string Command in new[] { "WRITEBASE <RepJob />", "TRANSACTION", "COMMIT transct-1", "ROLLBACK transct-1",
+                    "TRAITMENT MAJRECBAR 1 OFF", "FILE CREATE 10", "LIVEQUERY <LiveQuery />", "querycache entplan, detplan",
+                    "CTRLREP GETREPSSTATUS", "INTERCEPT ON IPSNOTICE", "CTRLCOPY PJ COPY 1 1", "restore restore-x", "localresync check",
+                    "queuework RepGestionBase.Utilitaire.RepEMail <RepEMail />" })
+                    Assert.Equal(506, Ask(Client, Command).iResponse);
                 Assert.Equal(250, Ask(Client, "ping").iResponse);
             }
             finally
