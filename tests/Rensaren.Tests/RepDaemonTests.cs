@@ -8,7 +8,9 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>The replication service started from its repdconf.xml, as MisaTia starts it.</summary>
+    /// <summary>The replication service started from its repdconf.xml, as MisaTia starts it (alone: its
+    /// announcer answers on the shared UDP ports 1000-1099).</summary>
+    [Collection("Fenêtres")]
     public class RepDaemonTests
     {
         private static TALDABEXPacket Ask(TALDABEXClient Client, string Query)
@@ -21,15 +23,20 @@ namespace Rensaren.Tests
             return Answer;
         }
 
-        [Fact]
-        public void WithoutLicenceEveryCommandButServerinfosAndPingIsRefused()
+        /// <summary>Starts the farm of a repdconf.xml of its own on a free port of 127.0.0.1 (no licence).</summary>
+        private static RepDaemon.RepServicesFarm StartFarm(out int Port, out string Dir, out Thread Runner)
         {
-            string Dir = Path.Combine(Path.GetTempPath(), "repd-test-" + Path.GetRandomFileName());
+            Dir = Path.Combine(Path.GetTempPath(), "repd-test-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dir);
-            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
-            Probe.Start();
-            int Port = ((IPEndPoint)Probe.LocalEndpoint).Port;
-            Probe.Stop();
+            // ListenPort is a short: a free port below 32768
+            Port = 0;
+            for (int Candidate = 20000 + new System.Random().Next(10000); Port == 0; Candidate++)
+            {
+                TcpListener Probe = new TcpListener(IPAddress.Loopback, Candidate);
+                try { Probe.Start(); Port = Candidate; }
+                catch (SocketException) { }
+                finally { Probe.Stop(); }
+            }
 
             RepConfigsCollection Conf = new RepConfigsCollection();
             Conf.RepServices[0].ListenAddress = "127.0.0.1";
@@ -40,8 +47,57 @@ namespace Rensaren.Tests
 
             RepDaemon.RepServicesFarm Farm = new RepDaemon.RepServicesFarm(Path.Combine(Dir, "repdconf.xml"), new logger.VLogger());
             Farm.Prepare();
-            Thread Runner = new Thread(Farm.Run);
+            Runner = new Thread(Farm.Run);
             Runner.Start();
+            return Farm;
+        }
+
+        [Fact]
+        public void TheLoginWindowsAnnouncerFindsTheServiceTheFarmStarted()
+        {
+            int Port;
+            string Dir;
+            Thread Runner;
+            RepDaemon.RepServicesFarm Farm = StartFarm(out Port, out Dir, out Runner);
+            NewAnnouncer Terminal = new NewAnnouncer(new logger.VLogger());
+            try
+            {
+                ManualResetEvent Found = new ManualResetEvent(false);
+                Terminal.ServiceDiscovered += delegate (NewAnnouncer Source, Announce Service)
+                {
+                    if (Service.Port == Port && Service.ServiceIPs == "127.0.0.1")
+                        Found.Set();
+                };
+                // The login window opens once the service is up (the farm announces it when it listens)
+                TALDABEXClient Probing = new TALDABEXClient();
+                for (int i = 0; i < 50 && !Probing.IsConnected; i++)
+                {
+                    try { Probing.Open("127.0.0.1", Port); }
+                    catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
+                }
+                Probing.Close();
+                Thread.Sleep(300);
+
+                Terminal.Start();
+                Terminal.Call();
+                Assert.True(Found.WaitOne(5000));
+            }
+            finally
+            {
+                Terminal.Stop();
+                Farm.Stop();
+                Runner.Join(10000);
+                Directory.Delete(Dir, true);
+            }
+        }
+
+        [Fact]
+        public void WithoutLicenceEveryCommandButServerinfosAndPingIsRefused()
+        {
+            int Port;
+            string Dir;
+            Thread Runner;
+            RepDaemon.RepServicesFarm Farm = StartFarm(out Port, out Dir, out Runner);
             TALDABEXClient Client = new TALDABEXClient();
             try
             {
