@@ -9,6 +9,17 @@ namespace Rensaren.Tests
         /// <summary>Runs Sql with its named parameters, given as name, value pairs.</summary>
         public static void Executer(SqlConnectionsPool Pool, string Sql, params object[] Parametres)
         {
+            Commande(Pool, Sql, Parametres, false);
+        }
+
+        /// <summary>The first value Sql reads, with its named parameters given as name, value pairs.</summary>
+        public static object Lire(SqlConnectionsPool Pool, string Sql, params object[] Parametres)
+        {
+            return Commande(Pool, Sql, Parametres, true);
+        }
+
+        private static object Commande(SqlConnectionsPool Pool, string Sql, object[] Parametres, bool Lecture)
+        {
             IDbConnection cnx = Pool.GetConnection(null);
             try
             {
@@ -22,7 +33,10 @@ namespace Rensaren.Tests
                         p.Value = Parametres[i + 1];
                         cmd.Parameters.Add(p);
                     }
+                    if (Lecture)
+                        return cmd.ExecuteScalar();
                     cmd.ExecuteNonQuery();
+                    return null;
                 }
             }
             finally

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using DalvaFen.Constantes;
 using LienSGBDM;
 using RepGestionBase.Replication;
@@ -17,26 +16,7 @@ namespace Rensaren.Tests
     {
         private static object Lire(BehindLicence.Service Service, string Sql, params object[] Parametres)
         {
-            IDbConnection cnx = Service.Daemon.SqlPool.GetConnection(null);
-            try
-            {
-                using (IDbCommand cmd = cnx.CreateCommand())
-                {
-                    cmd.CommandText = Sql;
-                    for (int i = 0; i < Parametres.Length; i += 2)
-                    {
-                        IDbDataParameter p = cmd.CreateParameter();
-                        p.ParameterName = (string)Parametres[i];
-                        p.Value = Parametres[i + 1];
-                        cmd.Parameters.Add(p);
-                    }
-                    return cmd.ExecuteScalar();
-                }
-            }
-            finally
-            {
-                Service.Daemon.SqlPool.Close(cnx);
-            }
+            return BaseLocale.Lire(Service.Daemon.SqlPool, Sql, Parametres);
         }
 
         private static Instructions Saison(string Libelle)
