@@ -9,10 +9,6 @@ SET client_encoding = 'UTF8';
 INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '', 'FR');
 
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, 'EUR');
--- Sa parité, neutre (1, flag 1 = multiplie) : les prix d'un magasin se calculent par la parité de
--- sa monnaie à la date du mouvement (MAJRecBar, MAJRetBar...)
-INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag)
-	VALUES (16384, 16384, '1900-01-01', '2100-01-01', 1, 1);
 
 -- Service de réplication maître de la base (réplicateur d'office) ; son numéro est son NUR
 -- (RepDaemon.NoReplicateur), 0 comme le site des numéros ci-dessus
