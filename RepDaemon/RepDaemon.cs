@@ -53,9 +53,12 @@ namespace RepDaemon
         private int _HaveChild = -1;
         private Timer _CronTimer = null;
         private DateTime _LastCronCheck;
+        private readonly Dictionary<string, DateTime> _TablesChanges = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
 
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
-            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron() })
+            : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron(),
+                new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment(), new QueryFile(),
+                new QueryLiveQuery(), new QueryQueryCache(), new QueryCtrlRep(), new QueryIntercept(), new QueryCtrlCopy(), new QueryLocalResync(), new QueryQueueWork(), new QueryRestore() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;
@@ -352,6 +355,20 @@ namespace RepDaemon
             return new RepSession();
         }
 
+        /// <summary>
+        /// Zone d'échange de fichiers du service (ZonePath, à défaut «zone» de son dossier temporaire)
+        /// </summary>
+        public string ZoneDirectory
+        {
+            get
+            {
+                string Zone = _config.ZonePath != "" ? _config.ZonePath : Path.Combine(TmpDirectory, "zone");
+                if (!Directory.Exists(Zone))
+                    Directory.CreateDirectory(Zone);
+                return Zone;
+            }
+        }
+
         protected override string TmpDirectory
         {
             get
@@ -359,6 +376,93 @@ namespace RepDaemon
                 if (_config.TmpPath != "")
                     return _config.TmpPath;
                 return base.TmpDirectory;
+            }
+        }
+        #endregion
+
+        #region Restauration
+        /// <summary>
+        /// Restaure la base depuis une sauvegarde (SQL compressé en gzip) : les nouvelles
+        /// opérations attendent ; tables et vues sont supprimées, la sauvegarde est rejouée par
+        /// psql (BddSaveUtilities), les maximums sont vidés, la date de restauration et le NUR
+        /// gravés, la lecture rendue à l'utilisateur en lecture seule ; les numéros en cache du
+        /// service sont ensuite relus de la base restaurée
+        /// </summary>
+        public void RestoreBase(ProgressTraitment Traitment, string Backup)
+        {
+            string Sql = GetNewTmpFilename();
+            using (FileStream Source = File.OpenRead(Backup))
+            using (System.IO.Compression.GZipStream Unzip = new System.IO.Compression.GZipStream(Source, System.IO.Compression.CompressionMode.Decompress))
+            using (FileStream Target = File.Create(Sql))
+                Unzip.CopyTo(Target);
+
+            Operation.BlockAllOpExceptThisThread((int)_environment.NUR, Thread.CurrentThread);
+            IDbConnection Connection = SqlPool.GetConnection(Traitment);
+            try
+            {
+                AddLogWarning(LoadPack.StringFormat("Restauration de la base «{0}» depuis {1}", _config.SQLServerURL.Path, Path.GetFileName(Backup)));
+                for (DalvaFen.InfoTables Tables = DalvaFen.InfoTables.GetShema(Connection); Tables.Count > 0; Tables = DalvaFen.InfoTables.GetShema(Connection))
+                {
+                    int Dropped = 0;
+                    foreach (DalvaFen.InfoTable Table in Tables)
+                    {
+                        try
+                        {
+                            Execute(Connection, "DROP " + (Table.TypeTable == DalvaFen.TypeTable.Table ? "TABLE " : "VIEW ") + Table.Table + " CASCADE");
+                            Dropped++;
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    if (Dropped == 0)
+                        throw new Exception(LoadPack.Translate("Erreur à la restauration : impossible de supprimer le schéma existant"));
+                }
+
+                NetworkLayer.Utilitaires.VNWURL Url = _config.SQLServerURL;
+                System.Diagnostics.ProcessStartInfo Psql = new System.Diagnostics.ProcessStartInfo(_config.BddSaveUtilities + "psql",
+                    "-d \"" + Url.Path + "\" -q -h \"" + Url.Host + "\"" + (Url.Port > 0 ? " -p " + Url.Port : "") + " -f \"" + Sql + "\"");
+                Psql.UseShellExecute = false;
+                Psql.RedirectStandardError = true;
+                Psql.RedirectStandardOutput = true;
+                Psql.EnvironmentVariables["PGUSER"] = Url.User;
+                Psql.EnvironmentVariables["PGPASSWORD"] = Url.Password;
+                using (System.Diagnostics.Process Process = System.Diagnostics.Process.Start(Psql))
+                {
+                    System.Threading.Tasks.Task<string> Output = Process.StandardOutput.ReadToEndAsync();
+                    string Errors = Process.StandardError.ReadToEnd();
+                    Output.Wait();
+                    Process.WaitForExit();
+                    if (Process.ExitCode != 0)
+                        throw new Exception(LoadPack.StringFormat("Le processus de restauration a échoué ({0})!", Errors));
+                }
+
+                Execute(Connection, "DELETE FROM maxtable");
+                Execute(Connection, "DELETE FROM maxcodebarre");
+                SqlPool.SetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.LastRestore, DalvaFen.StringSQL.FormatSQLDateTime(DateTime.Now));
+                SqlPool.SetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.BddNUR, _environment.NUR.ToString());
+                if (_config.SQLServerROURL.User != "" && _config.SQLServerROURL.User != Url.User)
+                    foreach (DalvaFen.InfoTable Table in DalvaFen.InfoTables.GetShema(Connection))
+                        Execute(Connection, "GRANT SELECT ON " + Table.Table + " TO " + _config.SQLServerROURL.User);
+
+                RepGestionBase.Replication.Instructions.AppeleMoiApresRestauration();
+                ResetCacheOperations(Traitment);
+            }
+            finally
+            {
+                SqlPool.Close(Connection);
+                Operation.DeblockAllOp((int)_environment.NUR);
+                File.Delete(Sql);
+            }
+        }
+
+        private static void Execute(IDbConnection Connection, string Sql)
+        {
+            using (IDbCommand Cmd = Connection.CreateCommand())
+            {
+                Cmd.CommandTimeout = 10800;
+                Cmd.CommandText = Sql;
+                Cmd.ExecuteNonQuery();
             }
         }
         #endregion
@@ -463,7 +567,7 @@ namespace RepDaemon
 
         public override ReplicationTriggers CreateNewTriggersEnv()
         {
-            return new RepTriggers();
+            return new RepTriggers(this);
         }
 
         /// <summary>
@@ -479,9 +583,38 @@ namespace RepDaemon
             }
         }
 
+        /// <summary>
+        /// Notice optionnelle : seules les liaisons qui l'interceptent (intercept ON) la reçoivent
+        /// </summary>
         public override void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, bool ReachDownside, bool ReachUpside, TALDABEXSlot Exception)
         {
-            Notify(BroadcastTraitment, NoticeMsg, NoticeData, MaskSend, Exception);
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Slot == Exception || Session == null || !Session.Authentified)
+                    continue;
+                lock (Session.Intercepted)
+                    if (!Session.Intercepted.Contains(NoticeMsg.ToUpperInvariant()))
+                        continue;
+                Slot.PlanPacket(TALDABEXPacket.BuildNotice(NoticeMsg, NoticeData));
+            }
+        }
+
+        /// <summary>
+        /// Dernière modification de l'une des tables par une opération du service depuis son
+        /// démarrage (son démarrage s'il n'y en a pas eu)
+        /// </summary>
+        public DateTime LastChange(IEnumerable<string> Tables)
+        {
+            DateTime Last = OnlineSince;
+            lock (_TablesChanges)
+                foreach (string Table in Tables)
+                {
+                    DateTime Change;
+                    if (_TablesChanges.TryGetValue(Table, out Change) && Change > Last)
+                        Last = Change;
+                }
+            return Last;
         }
 
         public override void PushProgression(ProgressTraitment BroadcastTraitment, string InProgressTraitment, int Percent)
@@ -525,16 +658,40 @@ namespace RepDaemon
         #endregion
 
         /// <summary>
-        /// Déclencheurs d'opérations du service : aucun n'est défini
+        /// Déclencheurs d'opérations du service : les tables écrites par les opérations d'une
+        /// transaction datent, à son commit, leur dernière modification (querycache)
         /// </summary>
         private class RepTriggers : ReplicationTriggers
         {
+            private readonly RepDaemon _Daemon;
+            private readonly List<string> _Tables = new List<string>();
+
+            public RepTriggers(RepDaemon Daemon)
+            {
+                _Daemon = Daemon;
+            }
+
             public override void Commit(ProgressTraitment Traitment, IDbConnection SqlConnection, NoReturns Results)
             {
+                DateTime Now = DateTime.Now;
+                lock (_Daemon._TablesChanges)
+                    foreach (string Table in _Tables)
+                        _Daemon._TablesChanges[Table] = Now;
             }
 
             public override void Register(ProgressTraitment Traitment, IDbConnection SqlConnection, Operation Op)
             {
+                AddTables(Op.Instructions);
+            }
+
+            private void AddTables(Instructions Instrs)
+            {
+                foreach (Instruction Instr in Instrs)
+                {
+                    if (!string.IsNullOrEmpty(Instr.Table))
+                        _Tables.Add(Instr.Table);
+                    AddTables(Instr.Instructions);
+                }
             }
         }
     }

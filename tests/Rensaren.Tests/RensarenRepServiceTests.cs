@@ -6,7 +6,9 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>063: the replication service, created and started as mono-service does it.</summary>
+    /// <summary>063: the replication service, created and started as mono-service does it (alone: its
+    /// farm announces on the shared UDP ports).</summary>
+    [Collection("Fenêtres")]
     public class RensarenRepServiceTests
     {
         [Fact]

@@ -1,0 +1,148 @@
+using System;
+using DalvaFen.Constantes;
+using LienSGBDM;
+using RepGestionBase.Replication;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The service's commands behind the login, sent by the client's own code (ContexteFrontEnd, SGBDM,
+    /// MiseAJourBar, RepFileExchange) to the service on 127.0.0.1; the database is read after.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class RepDaemonCommandsTests
+    {
+        private static object Lire(BehindLicence.Service Service, string Sql, params object[] Parametres)
+        {
+            return BaseLocale.Lire(Service.Daemon.SqlPool, Sql, Parametres);
+        }
+
+        private static Instructions Saison(string Libelle)
+        {
+            Instructions Insert = new Instructions();
+            Insert.Add(new InstructionInsert("saison", new Field("libelle", Libelle)));
+            return Insert;
+        }
+
+        [Fact]
+        public void WritebaseInsertsTheRowAndAnswersItsNumber()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                string Libelle = "saison " + Guid.NewGuid().ToString("N");
+
+                NoReturns Retours = new ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(Saison(Libelle), RepPriorities.Normal, JobTypes.Replication, null);
+
+                Assert.Equal(Convert.ToString(Retours.ListReturn[0].No_Interne), Convert.ToString(Lire(Service, "SELECT no_saison FROM saison WHERE libelle = @l", "l", Libelle)));
+            }
+        }
+
+        [Fact]
+        public void ATransactionWritesOnlyAtItsCommitAndNothingOnRollback()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                string Gardee = "saison " + Guid.NewGuid().ToString("N"), Annulee = "saison " + Guid.NewGuid().ToString("N");
+                ContexteFrontEnd Contexte = new ContexteFrontEnd(new ProgressTraitment());
+
+                Contexte.Transaction();
+                Contexte.SendToReplicateur(Saison(Gardee), RepPriorities.Normal, JobTypes.Replication, null);
+                Assert.Equal(0L, Convert.ToInt64(Lire(Service, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Gardee)));
+                NoReturns Retours = Contexte.Commit();
+                Assert.Equal(Convert.ToString(Retours.ReturnNoReturn("saison").No_Interne), Convert.ToString(Lire(Service, "SELECT no_saison FROM saison WHERE libelle = @l", "l", Gardee)));
+
+                Contexte.Transaction();
+                Contexte.SendToReplicateur(Saison(Annulee), RepPriorities.Normal, JobTypes.Replication, null);
+                Contexte.RollBack();
+                Assert.Equal(0L, Convert.ToInt64(Lire(Service, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Annulee)));
+            }
+        }
+
+        [Fact]
+        public void MajrecbarMovesTheScannedReceptionIntoAStockEntryForARightfulProfileOnly()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // A reception scanned by bar codes: 5 pieces delivered of one size of one model, the
+                // store's currency at parity 1 on its date
+                long N = ((long)new Random().Next(100000, 2000000)) << 14;
+                string Code = "9" + N.ToString().PadLeft(12, '0');
+                BaseLocale.Executer(Service.Daemon.SqlPool,
+                    "INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES (@n, 16384, '1900-01-01', '2100-01-01', 1, 1); " +
+                    "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'réception'); " +
+                    "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
+                    "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
+                    "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n, @n, @n); " +
+                    "INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (@n, @n, 'm1', 'modèle'); " +
+                    "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (@n, @n, @n, 'bleu', false); " +
+                    "INSERT INTO libtaille (no_libtaille, libelle) VALUES (@n, 'M'); " +
+                    "INSERT INTO code (no_code, code, type) VALUES (@n, @code, 0); " +
+                    "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@n, @n, @n); " +
+                    "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock) VALUES (@n, @n, 16384, @n, 10, 25, 0); " +
+                    "INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj) VALUES (@n, @n, 16384, 'réception', CURRENT_DATE, 1, 0, 0); " +
+                    "INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj) VALUES (@n, @n, @code, 5, 0, 10, 25, 0); " +
+                    "INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +
+                    "VALUES (@n, @u, 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,230,334', '', 16384)",
+                    "n", N, "code", Code, "u", "recepteur" + N);
+                try
+                {
+                    NetworkLayer.Comm.TALDABEXPacket Majrecbar = NetworkLayer.Comm.TALDABEXPacket.BuildQuery("TRAITMENT", "MAJRECBAR " + N + " OFF");
+
+                    // The demo's gestion profile has not the reception update right (230)
+                    Assert.Equal(530, (int)BehindLicence.Login(Service, "gestion", "demo").Send(new ProgressTraitment(), Majrecbar).AnswerCode);
+                    Assert.Equal(0L, Convert.ToInt64(Lire(Service, "SELECT qte_m FROM reccode WHERE no_reccode = @n", "n", N)));
+
+                    RepClient.RepMessage Answer = BehindLicence.Login(Service, "recepteur" + N, "demo").Send(new ProgressTraitment(), Majrecbar);
+
+                    Assert.True(250 == (int)Answer.AnswerCode, Answer.StrErr);
+                    Assert.NotNull(SerializableXml<NoReturns>.LoadFromXML(Answer.StrErr).ReturnNoReturn("logapplicatif"));
+                    Assert.Equal(5L, Convert.ToInt64(Lire(Service, "SELECT SUM(qt_liv) FROM detmvt WHERE no_article = @n", "n", N)));
+                    Assert.Equal(5L, Convert.ToInt64(Lire(Service, "SELECT qte_m FROM reccode WHERE no_reccode = @n", "n", N)));
+                    Assert.Equal(2L, Convert.ToInt64(Lire(Service, "SELECT maj FROM entrecbar WHERE no_entrecbar = @n", "n", N)));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM parites WHERE no_parites = @n", "n", N);
+                }
+            }
+        }
+
+        [Fact]
+        public void AFileUploadedInChunksIsStoredInTheZoneAndReadBackWithItsMd5()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                RepClient.RepStream Stream = BehindLicence.Login(Service, "gestion", "demo");
+                byte[] Contenu = new byte[40000];
+                new Random().NextBytes(Contenu);
+                string Local = System.IO.Path.GetTempFileName(), Relu = System.IO.Path.GetTempFileName();
+                try
+                {
+                    System.IO.File.WriteAllBytes(Local, Contenu);
+                    RepClient.RepFileExchange Echange = new RepClient.RepFileExchange(Stream, null);
+
+                    Echange.Upload(new ProgressTraitment(), new[] { new RepClient.RepFileExchange.ExchangeFileName(Local, "pj/essai.bin") });
+                    Echange.Download(new ProgressTraitment(), "pj/essai.bin", Relu, false);
+
+                    string Md5 = IOLicence.Md5Hash.HexaHash(Contenu);
+                    Assert.Equal(Md5, IOLicence.Md5Hash.HexaHash(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Service.Daemon.ZoneDirectory, "pj", "essai.bin"))));
+                    Assert.Equal(Md5, IOLicence.Md5Hash.HexaHash(System.IO.File.ReadAllBytes(Relu)));
+
+                    // A chunk whose MD5 is not its own is refused, and a name may not leave the zone
+                    string Tmp = Stream.Send(new ProgressTraitment(), "FILE CREATE 3").StrErr;
+                    Assert.Equal(502, (int)Stream.Send(new ProgressTraitment(), "FILE STORE \"" + Tmp + "\" 0 " + Md5 + " " + Convert.ToBase64String(new byte[] { 1, 2, 3 })).AnswerCode);
+                    Assert.Equal(503, (int)Stream.Send(new ProgressTraitment(), "FILE SIZE \"../../repdconf.xml\"").AnswerCode);
+                }
+                finally
+                {
+                    System.IO.File.Delete(Local);
+                    System.IO.File.Delete(Relu);
+                }
+            }
+        }
+    }
+}
