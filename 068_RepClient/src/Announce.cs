@@ -248,6 +248,12 @@ namespace RepClient
         private ClosableSocket[] _CurrentSockets = new ClosableSocket[0];
         private int _AnnouncePortBase = 1000;
         private int _AnnouncePortRange = 100;
+        /// <summary>
+        /// Adresses où partent les demandes d'annonce (IPv4, IPv6) : réglages AnnounceBroadcast et
+        /// AnnounceBroadcastV6 du fichier de configuration du programme, sinon tout le réseau local.
+        /// </summary>
+        private static readonly IPAddress _BroadcastV4 = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["AnnounceBroadcast"] ?? "255.255.255.255");
+        private static readonly IPAddress _BroadcastV6 = IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["AnnounceBroadcastV6"] ?? "ff02::1");
 
         public NewAnnouncer(logger.VLogger Logs) : this(Logs, Announce.announce) { }
 
@@ -491,11 +497,11 @@ namespace RepClient
                 if (Family == AddressFamily.InterNetwork)
                 {
                     Sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
-                    Sock.SendTo(Msg, new IPEndPoint(IPAddress.Broadcast, Port));
+                    Sock.SendTo(Msg, new IPEndPoint(_BroadcastV4, Port));
                 }
                 else if (Family == AddressFamily.InterNetworkV6)
                 {
-                    Sock.SendTo(Msg, new IPEndPoint(IPAddress.Parse("ff02::1"), Port));
+                    Sock.SendTo(Msg, new IPEndPoint(_BroadcastV6, Port));
                 }
                 else
                     throw new NotSupportedException(LoadPack.Translate("Ne supporte que les réseaux IPv4 et IPv6"));
@@ -511,9 +517,9 @@ namespace RepClient
             switch (Family)
             {
                 case AddressFamily.InterNetwork:
-                    return IPAddress.Broadcast;
+                    return _BroadcastV4;
                 case AddressFamily.InterNetworkV6:
-                    return IPAddress.Parse("ff02::1");
+                    return _BroadcastV6;
                 default:
                     throw new NotSupportedException(LoadPack.Translate("Ne supporte que les réseaux IPv4 et IPv6"));
             }
