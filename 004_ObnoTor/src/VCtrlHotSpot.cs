@@ -103,6 +103,14 @@ namespace ObnoTor
             this.Init(ControlOnError, Error.Titre, Error.Cause);
         }
 
+        /// <summary>
+        /// A balloon whose title is the message, with no description.
+        /// </summary>
+        public VCtrlHotSpot(System.Windows.Forms.Control ControlOnError, string Message)
+        {
+            this.Init(ControlOnError, Message, "");
+        }
+
         public VCtrlHotSpot(System.Windows.Forms.Control ControlOnError, int NoError)
         {
             UEG_Error Error = new UEG_Error(NoError);
