@@ -215,8 +215,9 @@ namespace RepDaemon
     /// TALDABEXAuthChallengeResponse.GetResponse(HashPassword(mot de passe), défi de hello).
     /// Vérifie le profil (actif, hors quarantaine), le mot de passe, les mois, jours et heures
     /// d'accès et l'accès depuis l'extérieur du réseau ; les droits sont ceux du profil ET ceux
-    /// que la licence accorde à son type de poste. Répond =200 avec RepConnectedUser en XML
-    /// puis =250 ; =530 si refusé ; =506 sans licence valide (aucune session n'est ouverte).
+    /// que la licence accorde à son type de poste, qui prend un jeton libre de son type. Répond
+    /// =200 avec RepConnectedUser en XML, =200 avec le jeton d'origine (rep_token.xml_def) puis
+    /// =250 ; =530 si refusé ; =506 sans licence valide (aucune session n'est ouverte).
     /// </summary>
     public class QueryLogin : RepQuery
     {
@@ -255,6 +256,7 @@ namespace RepDaemon
             DateTime WorkHourStart = DateTime.MinValue, WorkHourEnd = DateTime.MaxValue;
             bool[] WorkMonths = new bool[12];
             bool[] WorkDays = new bool[7];
+            List<string> Tokens = new List<string>();
 
             try
             {
@@ -283,6 +285,16 @@ namespace RepDaemon
                                 NoMagasin = Reader.IsDBNull(9) ? "" : Convert.ToString(Reader.GetValue(9));
                             }
                         }
+                    }
+                    // Jetons du type du profil attribués à ce service (rep_token, importés ou répartis par TokenPlanner)
+                    using (IDbCommand Cmd = Connection.CreateCommand())
+                    {
+                        Cmd.CommandText = "SELECT xml_def FROM rep_token WHERE no_rep_replicateur = @nur AND type = @type";
+                        AddParameter(Cmd, "nur", Convert.ToInt64(Daemon.NoReplicateur));
+                        AddParameter(Cmd, "type", (int)Kind);
+                        using (IDataReader Reader = Cmd.ExecuteReader())
+                            while (Reader.Read())
+                                Tokens.Add(Convert.ToString(Reader.GetValue(0)));
                     }
                 }
                 finally
@@ -326,6 +338,24 @@ namespace RepDaemon
             User.Rights = Rights.SaveToString();
             User.Properties = RepConnectedUser.GetAttributes(Daemon.Config.RemoteConfiguration.NoMagasin, NoMagasin, 0);
 
+            // Le poste prend un jeton non expiré de son type qu'aucune autre session n'utilise
+            IOLicence.OriginalToken Token = null;
+            lock (Daemon)
+            {
+                foreach (string Xml in Tokens)
+                {
+                    IOLicence.OriginalToken Candidate = IOLicence.OriginalToken.LoadFromXml(Xml);
+                    if (Candidate.DateExpire > Now && !TokenInUse(Daemon, Candidate.Uid))
+                    {
+                        Token = Candidate;
+                        break;
+                    }
+                }
+                if (Token == null)
+                    return Refuse(slot, ReceivedPacket, LoadPack.StringFormat("Aucun jeton «{0}» n'est libre sur ce service", TemplateObjet.EnumDescription.ReturnDescription(Kind)));
+                Session.Token = Token;
+            }
+
             Session.Rights = Rights;
             Session.User = User;
             Session.Challenge = "";
@@ -333,7 +363,19 @@ namespace RepDaemon
             Daemon.Information(LoadPack.StringFormat("Utilisateur {0} connecté depuis {1}", User.Name, slot.RemoteName));
 
             slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, User.ToXml()));
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, Token.ToString()));
             return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, LoadPack.StringFormat("Bienvenue {0}", User.Name));
+        }
+
+        private static bool TokenInUse(RepDaemon Daemon, string Uid)
+        {
+            foreach (TALDABEXSlot Slot in Daemon.Slots)
+            {
+                RepSession Other = Slot.ContextData as RepSession;
+                if (Other != null && Other.Token != null && Other.Token.Uid == Uid)
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>

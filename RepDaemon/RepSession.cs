@@ -19,6 +19,9 @@ namespace RepDaemon
         /// <summary>Droits effectifs de l'utilisateur : profil ET licence</summary>
         public IOLicence.Rights Rights = null;
 
+        /// <summary>Jeton de la licence pris par la session (rep_token), null avant le login</summary>
+        public IOLicence.OriginalToken Token = null;
+
         /// <summary>Vrai après un login accepté</summary>
         public bool Authentified
         {

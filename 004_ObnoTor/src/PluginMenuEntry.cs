@@ -454,6 +454,12 @@ namespace ObnoTor
                     {
                         lastSep = t;
                         t.Enabled = true;
+                        // Mono shows every child of a menu item it shows again: the children's check is applied anew
+                        if (!t.Visible && t.MenuItems.Count > 0)
+                        {
+                            t.Visible = true;
+                            SecurityRecurCheckMenuItem(t.MenuItems, UserLicence, UserRights);
+                        }
                         t.Visible = true;
 
                         nbItems++;

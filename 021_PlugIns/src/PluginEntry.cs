@@ -154,11 +154,11 @@ namespace PlugIns
         }
 
         /// <summary>
-        /// A null NeededRights means no restriction. Otherwise one matching right is enough.
+        /// A null or empty NeededRights means no restriction. Otherwise one matching right is enough.
         /// </summary>
         public bool ControlRights(Rights Rights)
         {
-            if (NeededRights == null)
+            if (NeededRights == null || NeededRights.Length == 0)
                 return true;
             if (Rights == null)
                 return false;

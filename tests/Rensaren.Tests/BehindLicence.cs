@@ -31,11 +31,12 @@ namespace Rensaren.Tests
             internal Thread Runner;
             internal string Dir;
 
-            /// <summary>Stops the service and removes its folder.</summary>
+            /// <summary>Stops the service, removes its tokens and its folder.</summary>
             public void Dispose()
             {
                 if (SGBDM.Replicateur.IsConnected && SGBDM.Replicateur.Port == Port)
                     SGBDM.Replicateur.Close();
+                BaseLocale.Executer(Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-" + Port + "-%");
                 Farm.Stop();
                 Runner.Join(10000);
                 Directory.Delete(Dir, true);
@@ -53,7 +54,8 @@ namespace Rensaren.Tests
         /// Starts the service of 062_MisaTia/conf/repdconf.xml (its database, its settings) on a free port of
         /// 127.0.0.1, its licence folder and temporary folder in a new folder of its own, then gives it in
         /// memory a licence attached to this machine: the demo's options (one store, one token of each kind),
-        /// every right for every kind of token, and the given options.
+        /// every right for every kind of token, and the given options; its tokens, one of each kind, are rows
+        /// of rep_token while it runs.
         /// </summary>
         public static Service Start(params IOLicenceOptions[] Options)
         {
@@ -100,6 +102,11 @@ namespace Rensaren.Tests
             typeof(RepGestionBase.ReplicationDaemon).GetField("_environment", Prive).SetValue(Started.Daemon, Keeper);
             typeof(RepDaemon.RepDaemon).GetField("_LicenceValid", Prive).SetValue(Started.Daemon, true);
 
+            // The tokens the licence comes with, one of each kind, given to this service (its NUR)
+            foreach (TokenKind Kind in Enum.GetValues(typeof(TokenKind)))
+                BaseLocale.Executer(Started.Daemon.SqlPool, "INSERT INTO rep_token (no_rep_token, no_rep_replicateur, uid, type, xml_def) SELECT COALESCE(MAX(no_rep_token), 0) + 1, 0, @uid, @type, @xml FROM rep_token",
+                    "uid", "test-" + Started.Port + "-" + (int)Kind, "type", (int)Kind, "xml", "<orgtoken type=\"" + (int)Kind + "\" uid=\"test-" + Started.Port + "-" + (int)Kind + "\" expire=\"" + DateTime.Now.AddDays(1).ToString("s") + "\" />");
+
             Started.Runner = new Thread(Started.Farm.Run);
             Started.Runner.Start();
             TALDABEXClient Probing = new TALDABEXClient();
@@ -132,6 +139,12 @@ namespace Rensaren.Tests
         public static RepStream Login(Service Started, string User, string Password)
         {
             _ClientLicence = Started.Daemon.Licence;
+            // The stream is the process's: the handlers of main windows closed by earlier tests go
+            foreach (FieldInfo Champ in typeof(RepStream).GetFields(Prive))
+                if (typeof(Delegate).IsAssignableFrom(Champ.FieldType) && Champ.GetValue(SGBDM.Replicateur) != null)
+                    foreach (Delegate Abonne in ((Delegate)Champ.GetValue(SGBDM.Replicateur)).GetInvocationList())
+                        if (Abonne.Target is System.Windows.Forms.Control && ((System.Windows.Forms.Control)Abonne.Target).IsDisposed)
+                            Champ.SetValue(SGBDM.Replicateur, Delegate.Remove((Delegate)Champ.GetValue(SGBDM.Replicateur), Abonne));
             FieldInfo Evenement = typeof(RepStream).GetField("LinkStatusChange", Prive);
             RepClientEventHandler Handler = Authentifie;
             Delegate Autres = Delegate.Remove((Delegate)Evenement.GetValue(SGBDM.Replicateur), Handler);

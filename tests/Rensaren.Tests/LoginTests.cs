@@ -1,12 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using IOLicence;
 using LienSGBDM;
+using MelnoBex;
 using RepClient;
 using RepClient.Constantes;
 using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>The login path behind the licence check: the service's login, the client's session.</summary>
+    /// <summary>The login path behind the licence check: the service's login, the client's session, the main window after it.</summary>
     [Collection("Fenêtres")]
     public class LoginTests
     {
@@ -21,10 +26,85 @@ namespace Rensaren.Tests
                 Assert.Equal("gestion", Stream.CurrentUser.Name);
                 Assert.Equal("49152", Stream.CurrentUser.No_Profil);
                 Assert.Equal(TokenKind.Gestion, Stream.CurrentUser.ProfilToken);
-                Assert.True(Stream.CurrentRights.ContainsAll(CSTRights.Connected));
-                Assert.NotNull(Stream.CurrentToken);
-                Assert.NotNull(Stream.CurrentService);
+                // The profile's rights (0,1,2,4,334) AND those the licence gives its kind of token
+                Assert.Equal("0,1,2,4,334", Stream.CurrentRights.SaveToString());
+                Assert.Equal(Stream.CurrentService.NoMagasin, Stream.CurrentToken.NoMagasin);
+                Assert.Equal("16384", Stream.CurrentService.NoMagasin);
                 Assert.Same(Service.Daemon.Licence, Stream.CurrentLicence);
+                // The client reads the database the service gave it
+                Assert.Equal("rensaren", SGBDM.ListeConnexions.DbURL.Path);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedAndLeavesNoSession()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                logger.UEG_Exception Refus = Assert.Throws<logger.UEG_Exception>(() => BehindLicence.Login(Service, "gestion", "pas le bon"));
+
+                Assert.Equal(33554494, Refus.UError.IdErr);
+                Assert.Equal(0, (int)SGBDM.Replicateur.LinkState);
+                Assert.Null(SGBDM.Replicateur.CurrentUser);
+                Assert.False(SGBDM.Replicateur.IsConnected);
+            }
+        }
+
+        private static T Champ<T>(object Objet, string Nom)
+        {
+            return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
+        }
+
+        private static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
+        {
+            foreach (VBaseMenuItem Item in Items)
+            {
+                yield return Item;
+                foreach (VBaseMenuItem Sous in Entrees(Item.MenuItems))
+                    yield return Sous;
+            }
+        }
+
+        [Fact]
+        public void AfterLoginTheMainWindowShowsTheEntriesTheRightsAllowAndSettingsListTheUsersOnes()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                FenetresDeTest.Run(() =>
+                {
+                    formRensaren Main = new formRensaren();
+                    try
+                    {
+                        Main.Show();
+                        BehindLicence.Login(Service, "gestion", "demo");
+                        FenetresDeTest.Pump(500);
+
+                        List<VBaseMenuItem> Items = Entrees(Main.Menu.MenuItems).Where(i => i.PluginEntry != null && i.Text != "-").ToList();
+                        VBaseMenuItem Parametrages = Items.Single(i => i.PluginEntry.CallEntry == typeof(Parametrage.WinParams));
+                        // Connected: the settings; Admin_ChangeProfils: the users; no LogApplicatif_Read: no system logs
+                        Assert.True(Parametrages.Visible);
+                        Assert.True(Items.Single(i => i.PluginEntry.CallEntry == typeof(BaseSetup.ParamProfils)).Visible);
+                        Assert.False(Items.Single(i => i.PluginEntry.CallEntry == typeof(LogApplicatif.ListeLog)).Visible);
+                        foreach (VBaseMenuItem Item in Items.Where(i => i.MenuItems.Count == 0))
+                            Assert.True(Item.Visible == Item.PluginEntry.Control(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights), Item.Text);
+
+                        // Système › Paramétrages
+                        Parametrages.PerformClick();
+                        Parametrage.WinParams Fenetre = null;
+                        Parametrage.ParamsUsers Liste = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                            && (Liste = Champ<Parametrage.ParamsUsers>(Fenetre, "ParamsUsers")).MetierParametre != null));
+                        Assert.Equal("49152", Liste.MetierParametre.No_Profil);
+                        Assert.Equal("16384", Liste.MetierParametre.No_Magasin);
+                        Assert.NotEmpty(Champ<ListView>(Liste, "listViewMainCategory").Items);
+                        Fenetre.Close();
+                    }
+                    finally
+                    {
+                        SGBDM.Replicateur.Close();
+                        Main.Kill();
+                    }
+                });
             }
         }
     }

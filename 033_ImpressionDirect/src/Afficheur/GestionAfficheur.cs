@@ -90,7 +90,7 @@ namespace ImpressionDirect.Afficheur
                     {
                         try
                         {
-                            Port.IPort port = ParamIDirect.OptionIDirect.PortAfficheur.CreatePort();
+                            Port.IPort port = ParamIDirect.OptionIDirect.PortAfficheur == null ? null : ParamIDirect.OptionIDirect.PortAfficheur.CreatePort();
                             if (port != null)
                             {
                                 afficheur = new AfficheurEpson(port, Source);
