@@ -28,6 +28,7 @@ namespace Rensaren.Tests
                 Assert.Equal(TokenKind.Gestion, Stream.CurrentUser.ProfilToken);
                 // The profile's rights (0,1,2,4,334) AND those the licence gives its kind of token
                 Assert.Equal("0,1,2,4,334", Stream.CurrentRights.SaveToString());
+                Assert.Equal(TokenKind.Gestion, Stream.CurrentToken.OriginalToken.Kind);
                 Assert.Equal(Stream.CurrentService.NoMagasin, Stream.CurrentToken.NoMagasin);
                 Assert.Equal("16384", Stream.CurrentService.NoMagasin);
                 Assert.Same(Service.Daemon.Licence, Stream.CurrentLicence);
@@ -50,6 +51,34 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void TheOnlyTokenOfAKindServesOneSessionAtATime()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                RepStream Poste2 = new RepStream();
+
+                // The licence's one management token is taken: a second management station is refused
+                logger.UEG_Exception Refus = Assert.Throws<logger.UEG_Exception>(() => Poste2.Open(null, "127.0.0.1", "gestion", "demo", new OpenConfig(), Service.Port));
+                Assert.Equal(33554494, Refus.UError.IdErr);
+                // another kind has its own token
+                Poste2.Open(null, "127.0.0.1", "caisse", "demo", new OpenConfig(), Service.Port);
+                Assert.Equal(TokenKind.Caisse, Poste2.CurrentToken.OriginalToken.Kind);
+                Poste2.Close();
+
+                // Once the first station leaves, its token serves the next one
+                SGBDM.Replicateur.Close(RepBrokeReason.NotBroken);
+                Assert.True(FenetresDeTest.Pump(() =>
+                {
+                    try { Poste2.Open(null, "127.0.0.1", "gestion", "demo", new OpenConfig(), Service.Port); }
+                    catch (logger.UEG_Exception) { }
+                    return Poste2.CurrentUser != null;
+                }));
+                Poste2.Close();
+            }
+        }
+
         private static T Champ<T>(object Objet, string Nom)
         {
             return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
@@ -68,8 +97,12 @@ namespace Rensaren.Tests
         [Fact]
         public void AfterLoginTheMainWindowShowsTheEntriesTheRightsAllowAndSettingsListTheUsersOnes()
         {
+            const long NoParametre = 999 * 16384L + 33;
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
+                // A setting of the user's own, at the service's store (default: true)
+                BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES (@no, 16384, 49152, 'VReport_NoBookFormat', 'False')", "no", NoParametre);
                 FenetresDeTest.Run(() =>
                 {
                     formRensaren Main = new formRensaren();
@@ -78,6 +111,9 @@ namespace Rensaren.Tests
                         Main.Show();
                         BehindLicence.Login(Service, "gestion", "demo");
                         FenetresDeTest.Pump(500);
+
+                        // AfterLogin loaded the user's settings
+                        Assert.False(Parametre.CurrentUser.Params.GetBool("VReport_NoBookFormat"));
 
                         List<VBaseMenuItem> Items = Entrees(Main.Menu.MenuItems).Where(i => i.PluginEntry != null && i.Text != "-").ToList();
                         VBaseMenuItem Parametrages = Items.Single(i => i.PluginEntry.CallEntry == typeof(Parametrage.WinParams));
@@ -96,6 +132,7 @@ namespace Rensaren.Tests
                             && (Liste = Champ<Parametrage.ParamsUsers>(Fenetre, "ParamsUsers")).MetierParametre != null));
                         Assert.Equal("49152", Liste.MetierParametre.No_Profil);
                         Assert.Equal("16384", Liste.MetierParametre.No_Magasin);
+                        Assert.False(Liste.MetierParametre.GetBool("VReport_NoBookFormat"));
                         Assert.NotEmpty(Champ<ListView>(Liste, "listViewMainCategory").Items);
                         Fenetre.Close();
                     }
@@ -103,6 +140,7 @@ namespace Rensaren.Tests
                     {
                         SGBDM.Replicateur.Close();
                         Main.Kill();
+                        BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
                     }
                 });
             }
