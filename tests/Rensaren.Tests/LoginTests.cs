@@ -105,6 +105,9 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES (@no, 16384, 49152, 'VReport_NoBookFormat', 'False')", "no", NoParametre);
                 FenetresDeTest.Run(() =>
                 {
+                    // What the main window's login and exit change for the whole process
+                    TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                    TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
                     formRensaren Main = new formRensaren();
                     try
                     {
@@ -140,6 +143,8 @@ namespace Rensaren.Tests
                     {
                         SGBDM.Replicateur.Close();
                         Main.Kill();
+                        Parametre.CurrentUser.ConfortParams = Confort;
+                        Parametre.CurrentUser.Params = Parametres;
                         BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
                     }
                 });
