@@ -13,14 +13,14 @@ namespace RepDaemon
         /// <summary>Défi remis par hello, à signer par le client pour son login</summary>
         public string Challenge = "";
 
+        /// <summary>Jeton de la licence pris par la session (rep_token), null avant le login</summary>
+        public IOLicence.OriginalToken Token = null;
+
         /// <summary>Utilisateur authentifié, null avant le login</summary>
         public RepConnectedUser User = null;
 
         /// <summary>Droits effectifs de l'utilisateur : profil ET licence</summary>
         public IOLicence.Rights Rights = null;
-
-        /// <summary>Jeton de la licence pris par la session (rep_token), null avant le login</summary>
-        public IOLicence.OriginalToken Token = null;
 
         /// <summary>Vrai après un login accepté</summary>
         public bool Authentified
