@@ -345,7 +345,7 @@ namespace RepDaemon
                 foreach (string Xml in Tokens)
                 {
                     IOLicence.OriginalToken Candidate = IOLicence.OriginalToken.LoadFromXml(Xml);
-                    if (Candidate.DateExpire > Now && !TokenInUse(Daemon, Candidate.Uid))
+                    if (Candidate.DateExpire > Now && !TokenInUse(slot, Candidate.Uid))
                     {
                         Token = Candidate;
                         break;
@@ -367,12 +367,15 @@ namespace RepDaemon
             return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, LoadPack.StringFormat("Bienvenue {0}", User.Name));
         }
 
-        private static bool TokenInUse(RepDaemon Daemon, string Uid)
+        /// <summary>
+        /// Le jeton est celui d'une autre liaison du service (une session qui se reconnecte rend le sien)
+        /// </summary>
+        private static bool TokenInUse(TALDABEXSlot slot, string Uid)
         {
-            foreach (TALDABEXSlot Slot in Daemon.Slots)
+            foreach (TALDABEXSlot Slot in RepQuery.Daemon(slot).Slots)
             {
                 RepSession Other = Slot.ContextData as RepSession;
-                if (Other != null && Other.Token != null && Other.Token.Uid == Uid)
+                if (Slot != slot && Other != null && Other.Token != null && Other.Token.Uid == Uid)
                     return true;
             }
             return false;
