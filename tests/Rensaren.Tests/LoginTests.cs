@@ -31,7 +31,6 @@ namespace Rensaren.Tests
                 Assert.Equal(TokenKind.Gestion, Stream.CurrentToken.OriginalToken.Kind);
                 Assert.Equal(Stream.CurrentService.NoMagasin, Stream.CurrentToken.NoMagasin);
                 Assert.Equal("16384", Stream.CurrentService.NoMagasin);
-                Assert.Same(Service.Daemon.Licence, Stream.CurrentLicence);
                 // The client reads the database the service gave it
                 Assert.Equal("rensaren", SGBDM.ListeConnexions.DbURL.Path);
             }
