@@ -1,12 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using IOLicence;
 using LienSGBDM;
+using MelnoBex;
 using RepClient;
 using RepClient.Constantes;
 using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>The login path behind the licence check: the service's login, the client's session.</summary>
+    /// <summary>The login path behind the licence check: the service's login, the client's session, the main window after it.</summary>
     [Collection("Fenêtres")]
     public class LoginTests
     {
@@ -21,10 +26,127 @@ namespace Rensaren.Tests
                 Assert.Equal("gestion", Stream.CurrentUser.Name);
                 Assert.Equal("49152", Stream.CurrentUser.No_Profil);
                 Assert.Equal(TokenKind.Gestion, Stream.CurrentUser.ProfilToken);
-                Assert.True(Stream.CurrentRights.ContainsAll(CSTRights.Connected));
-                Assert.NotNull(Stream.CurrentToken);
-                Assert.NotNull(Stream.CurrentService);
-                Assert.Same(Service.Daemon.Licence, Stream.CurrentLicence);
+                // The profile's rights (0,1,2,4,334) AND those the licence gives its kind of token
+                Assert.Equal("0,1,2,4,334", Stream.CurrentRights.SaveToString());
+                Assert.Equal(TokenKind.Gestion, Stream.CurrentToken.OriginalToken.Kind);
+                Assert.Equal(Stream.CurrentService.NoMagasin, Stream.CurrentToken.NoMagasin);
+                Assert.Equal("16384", Stream.CurrentService.NoMagasin);
+                // The client reads the database the service gave it
+                Assert.Equal("rensaren", SGBDM.ListeConnexions.DbURL.Path);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedAndLeavesNoSession()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                logger.UEG_Exception Refus = Assert.Throws<logger.UEG_Exception>(() => BehindLicence.Login(Service, "gestion", "pas le bon"));
+
+                Assert.Equal(33554494, Refus.UError.IdErr);
+                Assert.Equal(0, (int)SGBDM.Replicateur.LinkState);
+                Assert.Null(SGBDM.Replicateur.CurrentUser);
+                Assert.False(SGBDM.Replicateur.IsConnected);
+            }
+        }
+
+        [Fact]
+        public void TheOnlyTokenOfAKindServesOneSessionAtATime()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                RepStream Poste2 = new RepStream();
+
+                // The licence's one management token is taken: a second management station is refused
+                logger.UEG_Exception Refus = Assert.Throws<logger.UEG_Exception>(() => Poste2.Open(null, "127.0.0.1", "gestion", "demo", new OpenConfig(), Service.Port));
+                Assert.Equal(33554494, Refus.UError.IdErr);
+                // another kind has its own token
+                Poste2.Open(null, "127.0.0.1", "caisse", "demo", new OpenConfig(), Service.Port);
+                Assert.Equal(TokenKind.Caisse, Poste2.CurrentToken.OriginalToken.Kind);
+                Poste2.Close();
+
+                // Once the first station leaves, its token serves the next one
+                SGBDM.Replicateur.Close(RepBrokeReason.NotBroken);
+                Assert.True(FenetresDeTest.Pump(() =>
+                {
+                    try { Poste2.Open(null, "127.0.0.1", "gestion", "demo", new OpenConfig(), Service.Port); }
+                    catch (logger.UEG_Exception) { }
+                    return Poste2.CurrentUser != null;
+                }));
+                Poste2.Close();
+            }
+        }
+
+        private static T Champ<T>(object Objet, string Nom)
+        {
+            return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
+        }
+
+        private static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
+        {
+            foreach (VBaseMenuItem Item in Items)
+            {
+                yield return Item;
+                foreach (VBaseMenuItem Sous in Entrees(Item.MenuItems))
+                    yield return Sous;
+            }
+        }
+
+        [Fact]
+        public void AfterLoginTheMainWindowShowsTheEntriesTheRightsAllowAndSettingsListTheUsersOnes()
+        {
+            const long NoParametre = 999 * 16384L + 33;
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // A setting of the user's own, at the service's store (default: true)
+                BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES (@no, 16384, 49152, 'VReport_NoBookFormat', 'False')", "no", NoParametre);
+                FenetresDeTest.Run(() =>
+                {
+                    // What the main window's login and exit change for the whole process
+                    TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                    TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
+                    formRensaren Main = new formRensaren();
+                    try
+                    {
+                        Main.Show();
+                        BehindLicence.Login(Service, "gestion", "demo");
+                        FenetresDeTest.Pump(500);
+
+                        // AfterLogin loaded the user's settings
+                        Assert.False(Parametre.CurrentUser.Params.GetBool("VReport_NoBookFormat"));
+
+                        List<VBaseMenuItem> Items = Entrees(Main.Menu.MenuItems).Where(i => i.PluginEntry != null && i.Text != "-").ToList();
+                        VBaseMenuItem Parametrages = Items.Single(i => i.PluginEntry.CallEntry == typeof(Parametrage.WinParams));
+                        // Connected: the settings; Admin_ChangeProfils: the users; no LogApplicatif_Read: no system logs
+                        Assert.True(Parametrages.Visible);
+                        Assert.True(Items.Single(i => i.PluginEntry.CallEntry == typeof(BaseSetup.ParamProfils)).Visible);
+                        Assert.False(Items.Single(i => i.PluginEntry.CallEntry == typeof(LogApplicatif.ListeLog)).Visible);
+                        foreach (VBaseMenuItem Item in Items.Where(i => i.MenuItems.Count == 0))
+                            Assert.True(Item.Visible == Item.PluginEntry.Control(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights), Item.Text);
+
+                        // Système › Paramétrages
+                        Parametrages.PerformClick();
+                        Parametrage.WinParams Fenetre = null;
+                        Parametrage.ParamsUsers Liste = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                            && (Liste = Champ<Parametrage.ParamsUsers>(Fenetre, "ParamsUsers")).MetierParametre != null));
+                        Assert.Equal("49152", Liste.MetierParametre.No_Profil);
+                        Assert.Equal("16384", Liste.MetierParametre.No_Magasin);
+                        Assert.False(Liste.MetierParametre.GetBool("VReport_NoBookFormat"));
+                        Assert.NotEmpty(Champ<ListView>(Liste, "listViewMainCategory").Items);
+                        Fenetre.Close();
+                    }
+                    finally
+                    {
+                        SGBDM.Replicateur.Close();
+                        Main.Kill();
+                        Parametre.CurrentUser.ConfortParams = Confort;
+                        Parametre.CurrentUser.Params = Parametres;
+                        BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
+                    }
+                });
             }
         }
     }
