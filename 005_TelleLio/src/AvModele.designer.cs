@@ -266,7 +266,7 @@ namespace TelleLio
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Category("AvModele")]
-		public BrowseColumnHeaderCollection ColumnBrowseSaisie
+		public Listes.ListColumnHeader ColumnBrowseSaisie
 		{
 			get { return browseSaisie.Columns; }
 		}

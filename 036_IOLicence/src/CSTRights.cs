@@ -2204,6 +2204,12 @@ namespace IOLicence
         [Category("Fichier client")]
         [Description("Accès aux comptes internes des clients")]
         Clients_Comptes_Accesinterne = 344,
+        /// <summary>
+        /// Autorisation d'administrer les tâches d'importation des compteurs de passages
+        /// </summary>
+        [Category("Administration")]
+        [Description("Administration")]
+        administration = 345,
         #endregion
     }
 }

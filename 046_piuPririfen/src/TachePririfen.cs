@@ -120,8 +120,8 @@ namespace piu_Pririfen
                     Requete.Append("LEFT JOIN marque AS ma ON(ma.no_marque = m.no_marque) ");
                     Requete.Append("LEFT JOIN libtaille AS lt ON(lt.no_libtaille = a.no_libtaille) ");
                     Requete.Append("LEFT JOIN critcode AS cc ON(a.no_critmod = cc.no_critmod AND a.no_libtaille = cc.no_libtaille) ");
-                    Requete.AppendFormat("LEFT JOIN code AS c1 ON(cc.no_code = c1.no_code AND c1.type = '{0}') ", (int)CodeType.EAN);
-                    Requete.AppendFormat("LEFT JOIN code AS c2 ON(cc.no_code = c2.no_code AND c2.type = '{0}') ", (int)CodeType.externe);
+                    Requete.AppendFormat("LEFT JOIN code AS c1 ON(cc.no_code = c1.no_code AND c1.type = '{0}') ", (int)DalvaFen.TTypeDeCode.EAN13);
+                    Requete.AppendFormat("LEFT JOIN code AS c2 ON(cc.no_code = c2.no_code AND c2.type = '{0}') ", (int)DalvaFen.TTypeDeCode.CodeBizarre);
                     Requete.AppendFormat("WHERE a.no_magasin IN({0}) AND m.no_marque IN(SELECT no_marque FROM lienfourmarque WHERE no_fournisseur = '{1}') ",
                         DalvaFen.StringSQL.GenerationIN(_Configuration.ListeMagasin), _EchapperSQL(_Configuration.No_Fournisseur));
                     // lt.ordre is grouped so the ORDER BY can sort sizes by their display order

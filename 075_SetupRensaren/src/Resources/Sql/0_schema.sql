@@ -3182,3 +3182,27 @@ ALTER TABLE categorie4 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison)
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
+
+-- Plans de gueltes (030 ListePlansGueltes / DefinePlan, 054 ManageGuelte)
+CREATE TABLE IF NOT EXISTS planguelte
+(
+	no_planguelte int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	datedebut timestamp,
+	datefin timestamp,
+	filtre text DEFAULT '',
+	typedeclencheur int4 DEFAULT 0,
+	typegain int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_planguelte)
+);
+
+CREATE TABLE IF NOT EXISTS palierguelte
+(
+	no_palierguelte int8 NOT NULL,
+	no_planguelte int8,
+	valeur numeric(15,4) DEFAULT 0,
+	gain numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_palierguelte)
+);

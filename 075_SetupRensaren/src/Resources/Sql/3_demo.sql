@@ -33,3 +33,11 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384);
+
+-- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur la période
+INSERT INTO planguelte (no_planguelte, libelle, datedebut, datefin, filtre, typedeclencheur, typegain)
+	VALUES (16384, 'plan de démonstration', '2026-01-01', '0001-01-01', '', 2, 0)
+	ON CONFLICT DO NOTHING;
+INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
+	VALUES (16384, 16384, 1000, 2)
+	ON CONFLICT DO NOTHING;
