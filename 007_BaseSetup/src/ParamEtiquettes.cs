@@ -23,6 +23,7 @@ using DesignProgress;
 using VReport;
 using IOLicence.Distribution;
 using ParamsControl = TemplateObjet.ParamsControl;
+using Replication = RepGestionBase.Replication;
 
 namespace BaseSetup
 {
@@ -55,7 +56,7 @@ namespace BaseSetup
             InitializeComponent();
             if (this.DesignMode) return;
 
-            if (SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.EtiquetteC))
+            if (SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Designer_Etiquettes))
             {
                 this.vButtonCreate.Enabled = true;
                 this.vButtonExport.Visible = true;
@@ -314,7 +315,7 @@ namespace BaseSetup
                 etqF.Decalage = SqlDataResult.DataReader.GetDouble(SqlDataResult.DataReader.GetOrdinal("decalage"));
                 etqF.TypeEtiquette = SqlDataResult.DataReader.GetInt32(SqlDataResult.DataReader.GetOrdinal("typeetiquette"));
                 etqF.Libelle = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("libelle"));
-                etqF.Format = Etiquettes.LoadFromXML(SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("xml_def")));
+                etqF.Format = VReport.Etiquette.Etiquettes.LoadFromXML(SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("xml_def")));
 
                 DistFile.Data.Liste.Add(etqF);
             }
@@ -353,12 +354,12 @@ namespace BaseSetup
 
         private void vMenuItemEtqArticle_Click(object sender, EventArgs e)
         {
-            LaunchModifWin(new ParamEtiquettesModif(TypeEtiquette.Etq_Article));
+            LaunchModifWin(new ParamEtiquettesModif(TypeEtiquette.Article));
         }
 
         private void vMenuItemEtqClient_Click(object sender, EventArgs e)
         {
-            LaunchModifWin(new ParamEtiquettesModif(TypeEtiquette.Etq_Client));
+            LaunchModifWin(new ParamEtiquettesModif(TypeEtiquette.Client));
         }
 
         private void LaunchModifWin(ParamEtiquettesModif modifCtrl)
@@ -523,7 +524,7 @@ namespace BaseSetup
             this.browseColumnHeader5.ColForeColor = System.Drawing.Color.Black;
             this.browseColumnHeader5.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.browseColumnHeader5.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.browseColumnHeader5.FormatChamp = Listes.ColumnCasing.Custom;
+            this.browseColumnHeader5.FormatChamp = Listes.ColumnCasing.ProcString;
             this.browseColumnHeader5.IconPackImg = null;
             this.browseColumnHeader5.ImageIndex = 1;
             this.browseColumnHeader5.ListView = this.browse;
@@ -644,7 +645,7 @@ namespace BaseSetup
             this.MinimumSize = new System.Drawing.Size(529, 325);
             this.Name = "ParamEtiquettes";
             this.Picture = "paramEtiquette";
-            this.Rights = IOLicence.CSTRights.EtiquetteL;
+            this.Rights = IOLicence.CSTRights.Params_WriteEtiquette;
             this.Text = "Fenêtre des étiquettes";
             this.vToolTip.SetToolTip(this, "");
             this.Controls.SetChildIndex(this.vButtonImport, 0);

@@ -124,14 +124,14 @@ namespace BaseSetup
                 switch (typeEtiquette)
                 {
                     case TypeEtiquette.Client:
-                        _PlancheTypeButton1 = TypePlanche.EtiquetteClient;
-                        _PlancheTypeButton2 = TypePlanche.EtiquetteClientSolde;
-                        _PlancheTypeButton3 = TypePlanche.EtiquetteClientSolde;
+                        _PlancheTypeButton1 = TypePlanche.Client;
+                        _PlancheTypeButton2 = TypePlanche.Client;
+                        _PlancheTypeButton3 = TypePlanche.Client;
                         break;
                     case TypeEtiquette.Article:
-                        _PlancheTypeButton1 = TypePlanche.EtiquetteArticle;
-                        _PlancheTypeButton2 = TypePlanche.EtiquetteArticle;
-                        _PlancheTypeButton3 = TypePlanche.EtiquetteArticleSolde;
+                        _PlancheTypeButton1 = TypePlanche.Article;
+                        _PlancheTypeButton2 = TypePlanche.Article;
+                        _PlancheTypeButton3 = TypePlanche.Solde;
                         break;
                     // An unlisted type leaves the planche fields as they were, which is their
                     // default value on first call.
@@ -365,7 +365,7 @@ namespace BaseSetup
         {
             // This handler is not wired to any button in InitializeComponent. It always opens the
             // item planche on the Normal layout, whatever the label type.
-            Etiquettes.EtiquetteDesigner etiq_designer = new Etiquettes.EtiquetteDesigner(TypePlanche.EtiquetteArticle);
+            Etiquettes.EtiquetteDesigner etiq_designer = new Etiquettes.EtiquetteDesigner(TypePlanche.Article);
             etiq_designer.LoadFormat(_MetierEtiquettes.GetEtiquettes().Normal);
             etiq_designer.ApresParentReactive += new EventHandler(etiq_designer_ApresParentReactive_normal);
             etiq_designer.ShowOwned(FindForm());

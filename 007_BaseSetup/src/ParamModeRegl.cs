@@ -29,8 +29,8 @@ namespace BaseSetup
         {
             InitializeComponent();
             // The label column carries the blind-deposit tick box.
-            this.browseColumnHeader2.ForceFormat(FormatHeaderType.fhtCheck, "r");
-            this.browseColumnHeader3.ForceFormat(FormatHeaderType.fhtRadio, "r");
+            this.browseColumnHeader2.ForceFormat(FormatHeaderType.LibelleReglement, "r");
+            this.browseColumnHeader3.ForceFormat(FormatHeaderType.LibelleCourtReglement, "r");
             this.browse.procGT = this.TransformeGT;
         }
 

@@ -145,7 +145,7 @@ namespace BaseSetup
             this.avRechFileMonnaie.PreActiveRechereche = false;
             this.avRechFileMonnaie.Size = new System.Drawing.Size(145, 21);
             this.avRechFileMonnaie.TabIndex = 7;
-            this.avRechFileMonnaie.TableToUse = AvTextBox.AvRechFile.table.monnaie;
+            this.avRechFileMonnaie.TableToUse = AvTextBox.AvRechFile.table.Monnaie;
             this.avRechFileMonnaie.Titre = "";
             // 
             // vLabelModeRegl

@@ -73,7 +73,7 @@ namespace BaseSetup
             if (vCheckBoxMonnaie.Checked)
             {
                 _MetierReglement.SetReglementNoMonnaies(avRechFileMonnaie.ChoixNo);
-                _MetierReglement.SetReglementComportementReglement( ComportementReglement.Monnaie );
+                _MetierReglement.SetReglementComportementReglement( ComportementReglement.Devise );
             }
             else
             {
@@ -82,7 +82,7 @@ namespace BaseSetup
                 _MetierReglement.SetReglementNoMonnaies(null);
 
                 if( vCarte.Checked)
-                    _MetierReglement.SetReglementComportementReglement(ComportementReglement.Carte);
+                    _MetierReglement.SetReglementComportementReglement(ComportementReglement.CarteCredit);
                 else
                     _MetierReglement.SetReglementComportementReglement(0);
 
@@ -111,7 +111,7 @@ namespace BaseSetup
 
             // The card case is read from the payment type rather than from the behaviour flags,
             // and a card method shows an empty behaviour list.
-            if ((int)_MetierReglement.GetReglementTypeReglement() ==   (int)ComportementReglement.Carte)
+            if ((int)_MetierReglement.GetReglementTypeReglement() ==   (int)ComportementReglement.CarteCredit)
                 vCarte.Checked = true;
             else
             {

@@ -25,7 +25,7 @@ namespace BaseSetup
 			// creation; both runs write the same value.
 			this.browse.EventApresCreation +=new PEventArpreConstructeur(browse_EventApresCreation);
 			// Right-aligns the season column.
-			AutoFormat.ForceFormat(browseColumnHeader2, FormatHeaderType.Right,"s");			
+			AutoFormat.ForceFormat(browseColumnHeader2, FormatHeaderType.Saison,"s");			
 		}
 
 		/// <summary>
@@ -315,7 +315,7 @@ namespace BaseSetup
 			this.browseColumnHeader1.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.browseColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader1.FormatChamp = Listes.ColumnCasing.UCaseFirst;
+			this.browseColumnHeader1.FormatChamp = Listes.ColumnCasing.Style;
 			this.browseColumnHeader1.IconPackImg = null;
 			this.browseColumnHeader1.ListView = this.browse;
 			this.browseColumnHeader1.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -2210,6 +2210,12 @@ namespace IOLicence
         [Category("Administration")]
         [Description("Administration")]
         administration = 345,
+        /// <summary>
+        /// Autorisation de voir et réimprimer les travaux de tous les magasins
+        /// </summary>
+        [Category("Répertoire")]
+        [Description("Accès aux travaux de tous les magasins")]
+        Repertoire_AccesTousMagasins = 346,
         #endregion
     }
 }

@@ -252,7 +252,7 @@ namespace IOLicence
             _TokenRights = tokenRights;
         }
 
-        private static void VerifySignature(byte[] Data, string Signature)
+        internal static void VerifySignature(byte[] Data, string Signature)
         {
             if (Signature == "")
                 throw new Exception(LoadPack.Translate("La licence n'est pas signée !"));

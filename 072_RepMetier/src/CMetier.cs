@@ -54,6 +54,15 @@ namespace RepMetier
             {
                 this.Erreur = Erreur;
             }
+
+            /// <summary>
+            /// Codes d'erreur du contrôle des monnaies et parités (MetierMonnaiesParites.ListCheckData)
+            /// </summary>
+            public enum TypeOfError
+            {
+                NO_MONNAIE = 1,
+                PARITE_NULLE = 2
+            }
         }
 
         public class MetierEventArgs : EventArgs
