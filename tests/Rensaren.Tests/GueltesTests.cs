@@ -25,3 +25,36 @@ namespace Rensaren.Tests
         }
     }
 }
+
+namespace Rensaren.Tests
+{
+    /// <summary>030 Gueltes: the plug-in's menu entry opens the list of incentive plans read from planguelte.</summary>
+    [Collection("Fenêtres")]
+    public class GueltesPlansTests
+    {
+        [Fact]
+        public void MenuEntryOpensThePlansList()
+        {
+            // As the program's start does
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            LienSGBDM.SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            FenetresDeTest.Run(() =>
+            {
+                ObnoTor.VForm Principale = new ObnoTor.VForm();
+                Principale.Menu = new System.Windows.Forms.MainMenu();
+                ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                Principale.Show();
+                PlugIns.PluginEntry Entree = System.Linq.Enumerable.Single(new Gueltes.PluginInfos().PluginEntries, e => e.CallEntry == typeof(Gueltes.ListePlansGueltes));
+                Assert.Equal("&Ventes|&Plans de Gueltes|&Plans de Gueltes", Entree.Name);
+                // What the entry's Launch does once the licence and rights pass
+                Gueltes.ListePlansGueltes Liste = (Gueltes.ListePlansGueltes)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.Browse Plans = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
+                Assert.True(FenetresDeTest.Pump(() => Plans.Items.Count > 0));
+                Assert.Contains(System.Linq.Enumerable.Range(0, Plans.Items.Count), i => System.Convert.ToString(Plans.GetChampDeReference(i)) == "16384");
+                Liste.Close();
+                Principale.Close();
+            });
+        }
+    }
+}
