@@ -343,6 +343,15 @@ namespace Browse
 		}
 
 		/// <summary>
+		/// Référence du noeud père de la ligne sélectionnée d'un arbre, "" sans sélection ou sans père
+		/// </summary>
+		public string GetNodeChampDeReference()
+		{
+			if (!SelectValide() || Items[Selected].Node == null) return "";
+			return Convert.ToString(GetChampDeReference(Items[Selected].Node));
+		}
+
+		/// <summary>
 		/// Référence de la ligne
 		/// </summary>
 		public object GetNoReference(BListViewItem Item)
