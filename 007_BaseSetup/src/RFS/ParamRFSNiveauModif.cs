@@ -35,6 +35,7 @@ namespace BaseSetup
             vGroupMain.Controls.AddRange(new Control[] { LabelCode, vTextBoxCode, LabelLibelle, vTextBoxLibelle });
             Controls.Add(vGroupMain);
             Size = new Size(320, 80);
+            Name = GetType().Name;
         }
 
         /// <summary>Numéro de la ligne éditée, sans la lettre de son niveau</summary>

@@ -3206,3 +3206,15 @@ CREATE TABLE IF NOT EXISTS palierguelte
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_palierguelte)
 );
+
+-- Remise à l'aveugle d'un mode de règlement (007 ParamModeRegl, 053 MetierReglement)
+ALTER TABLE reglement ADD COLUMN IF NOT EXISTS remiseaveugle boolean DEFAULT false;
+
+-- Gammes de prix proposées par les sous-familles (007 ParamRFS)
+CREATE TABLE IF NOT EXISTS gamme_prix
+(
+	no_gamme_prix int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_gamme_prix)
+);
