@@ -36,12 +36,19 @@ namespace Rensaren.Tests
             Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
             Sql("INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +
                 "VALUES (@p0, 'gestionnaire', 'secret', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @p1, '', 16384)", NoProfil, Droits);
+            // As the program's start does
             Filters.FilterComponent.ReconstructBuildinCategories();
+            VReport.Renderer.PolicesDejaVu.Installe();
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
-                    BehindLicence.Login(Service, "gestionnaire", "secret");
+                    RepClient.RepStream Session = BehindLicence.Login(Service, "gestionnaire", "secret");
+                    // The user's settings, as formRensaren.LoadParams reads them after the login
+                    TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
+                    Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.LoadFromAllMagasinProfil(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), Session.CurrentLicence, Parametre.Params.Set, Session.CurrentService.NoMagasin, Session.CurrentUser.No_Profil);
+                    try
+                    {
                     FenetresDeTest.Run(() =>
                     {
                         ObnoTor.VForm Principale = new ObnoTor.VForm();
@@ -50,6 +57,8 @@ namespace Rensaren.Tests
                         try { Test(Principale); }
                         finally { Principale.Close(); }
                     });
+                    }
+                    finally { Parametre.CurrentUser.Params = Avant; }
                 }
             }
             finally
@@ -81,6 +90,48 @@ namespace Rensaren.Tests
                 Fiche.FindForm().Close();
                 Fenetre.Close();
             });
+        }
+
+        [Fact]
+        public void CustomerLabelFormatIsDesignedOnItsRecordWithTheLastCustomerAsExample()
+        {
+            // The designer's default example is the last customer: this one
+            const long No = (1L << 50) + 9;
+            Sql("DELETE FROM membre WHERE no_membre = @p0", No);
+            Sql("INSERT INTO membre (no_membre, nom, prenom) VALUES (@p0, 'dupont', 'jean')", No);
+            try
+            {
+                Connecte(Principale =>
+                {
+                    BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
+                    Liste.Show();
+                    // "Nouvelle étiquette client" of the list's create menu
+                    Liste.GetType().GetMethod("vMenuItemEtqClient_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Liste, new object[] { Liste, EventArgs.Empty });
+                    BaseSetup.ParamEtiquettesModif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamEtiquettesModif", true)).OfType<BaseSetup.ParamEtiquettesModif>().FirstOrDefault()) != null));
+                    ((Button)Fiche.Controls.Find("buttonEtq1", true).Single()).PerformClick();
+                    BaseSetup.Etiquettes.EtiquetteDesigner Designer = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Designer = Application.OpenForms.OfType<BaseSetup.Etiquettes.EtiquetteDesigner>().FirstOrDefault()) != null));
+
+                    // The example of the test preview is the last customer
+                    BaseSetup.Etiquettes.TestSelectors.ITestSelector Essai = Designer.Controls.OfType<BaseSetup.Etiquettes.TestSelectors.Client>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Essai.No_Test == No.ToString()));
+
+                    // A field added and named
+                    Designer.Controls.OfType<Button>().Single(b => b.Text == "Ajouter un champ").PerformClick();
+                    Designer.Controls.OfType<TextBox>().Single().Text = "Adresse";
+
+                    Designer.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                    VReport.Etiquette.EtiquetteField[] Champs = ((norteRo.Metier.BaseSetup.MetierEtiquettes)Fiche.Metier).GetEtiquettes().Normal.Fields;
+                    Assert.Equal("Adresse", Champs.Single().Name);
+                    Fiche.FindForm().Close();
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                Sql("DELETE FROM membre WHERE no_membre = @p0", No);
+            }
         }
     }
 }
