@@ -16,7 +16,7 @@ namespace Rensaren.Tests
         const string Base = "Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren";
         const long NoProfil = 998 * 16384L + 8;
 
-        static void Sql(string Requete, params object[] Valeurs)
+        internal static void Sql(string Requete, params object[] Valeurs)
         {
             using (NpgsqlConnection Connexion = new NpgsqlConnection(Base))
             {
@@ -29,8 +29,8 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>Runs the test logged in under a profile holding every right</summary>
-        static void Connecte(Action<ObnoTor.VForm> Test)
+        /// <summary>Runs the test logged in as "gestionnaire" (password "secret"), a profile holding every right</summary>
+        internal static void Connecte(Action<BehindLicence.Service> Test)
         {
             string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
             Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
@@ -54,7 +54,7 @@ namespace Rensaren.Tests
                         ObnoTor.VForm Principale = new ObnoTor.VForm();
                         ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
-                        try { Test(Principale); }
+                        try { Test(Service); }
                         finally { Principale.Close(); }
                     });
                     }
@@ -70,7 +70,7 @@ namespace Rensaren.Tests
         [Fact]
         public void ClassificationTreeOpensTheRecordOfTheSelectedDepartment()
         {
-            Connecte(Principale =>
+            Connecte(Service =>
             {
                 BaseSetup.ParamRFS Fenetre = new BaseSetup.ParamRFS();
                 Fenetre.Show();
@@ -101,7 +101,7 @@ namespace Rensaren.Tests
             Sql("INSERT INTO membre (no_membre, nom, prenom) VALUES (@p0, 'dupont', 'jean')", No);
             try
             {
-                Connecte(Principale =>
+                Connecte(Service =>
                 {
                     BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
                     Liste.Show();
