@@ -133,5 +133,35 @@ namespace Rensaren.Tests
                 Sql("DELETE FROM membre WHERE no_membre = @p0", No);
             }
         }
+
+        [Fact]
+        public void NewTaxGroupStartsWithTheCountrysVatAndTakesDatedRates()
+        {
+            Connecte(Service =>
+            {
+                // As the taxes list opens a new group for the chosen country
+                BaseSetup.ParamGroupe_TaxeModif Fiche = new BaseSetup.ParamGroupe_TaxeModif();
+                Form Fenetre = Fiche.CreateRecordWindow(null);
+                Fiche.SetBrowseContext("16384");
+                Fiche.LoadData("", false);
+                Fenetre.Show();
+                FenetresDeTest.Pump(200);
+                BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
+                Assert.True(Tva.vCheckBox1.Checked);
+
+                Tva.Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2014, 1, 1);
+                Tva.Controls.OfType<NumericUpDown>().Single().Value = 20m;
+                Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
+
+                norteRo.Metier.BaseSetup.MetierGroupeTaxe Groupe = (norteRo.Metier.BaseSetup.MetierGroupeTaxe)Fiche.Metier;
+                norteRo.Metier.BaseSetup.MetierGroupeTaxe.Taxe Taxe = Groupe.GetTaxes("16384").Single();
+                Assert.Equal(DalvaFen.TypeTaxe.TVA, Taxe.TypeTaxe);
+                norteRo.Metier.BaseSetup.MetierGroupeTaxe.TauxTaxe Taux = Groupe.GetTauxTaxe(Taxe.MagicRef).Single();
+                Assert.Equal(new DateTime(2014, 1, 1), Taux.Date);
+                Assert.Equal(20m, Taux.Taux);
+                Assert.Single(Tva.Controls.OfType<ListBox>().Single().Items);
+                Fenetre.Close();
+            });
+        }
     }
 }

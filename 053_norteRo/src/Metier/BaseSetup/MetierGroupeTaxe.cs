@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using DalvaFen;
+using RepGestionBase;
+using RepMetier;
+using RepGestionBase.Replication;
+
+namespace norteRo.Metier.BaseSetup
+{
+    /// <summary>
+    /// Groupe de taxes (groupe_taxe) avec, par pays, ses taxes (taxe : TVA d'ordre 1, seconde taxe
+    /// d'ordre 10, comme les lisent les calculs de prix) et leurs taux datés (tauxtaxe : un taux
+    /// s'applique à partir de sa date).
+    /// </summary>
+    public class MetierGroupeTaxe : CMetier
+    {
+        private TClassTable _GroupeTaxe = null;
+
+        public MetierGroupeTaxe()
+            : base(null)
+        {
+            TransactionClient = false;
+            RepPriorities = DalvaFen.Constantes.RepPriorities.Normal;
+        }
+
+        protected override TClassTable[] NewClass(TClassTable Parent, ContexteCMetier ContexteCMetier)
+        {
+            _GroupeTaxe = new TClassTable(Parent, new Ref_GroupeTaxe(), ContexteCMetier);
+            return new TClassTable[] { _GroupeTaxe };
+        }
+
+        /// <summary>Ordre en base d'un type de taxe</summary>
+        private static string Ordre(TypeTaxe Type)
+        {
+            return Type == TypeTaxe.TVA_NF ? "10" : "1";
+        }
+
+        private TClassTable Taxes { get { return (TClassTable)_GroupeTaxe.GetTables("taxe"); } }
+
+        private TClassTable TauxDe(MagicNumber Taxe) { return (TClassTable)Taxes[Taxe].GetTables("tauxtaxe"); }
+
+        public string GetGroupeTaxeLibelle() { return (string)_GroupeTaxe["libelle"]; }
+        public void SetGroupeTaxeLibelle(string Libelle) { _GroupeTaxe["libelle"] = Libelle.Trim().ToLower(); }
+
+        /// <summary>Ajoute une taxe du type donné pour le pays ; rend son identifiant</summary>
+        public MagicNumber AddTaxe(string No_Pays, TypeTaxe Type)
+        {
+            TClassTable Taxe = _GroupeTaxe.GetTables("taxe").AddNewClassTable();
+            long Pays;
+            long.TryParse(No_Pays, out Pays);
+            Taxe["no_pays"] = Pays;
+            Taxe["ordre"] = Ordre(Type);
+            return Taxe.MagicNumber;
+        }
+
+        public void DeleteTaxe(MagicNumber Taxe)
+        {
+            Taxes.Delete(Taxe);
+        }
+
+        /// <summary>Taxes du groupe pour le pays</summary>
+        public List<Taxe> GetTaxes(string No_Pays)
+        {
+            List<Taxe> Liste = new List<Taxe>();
+            foreach (TClassTable t in Taxes.A_Afficher)
+                if (Convert.ToString(t["no_pays"]) == No_Pays)
+                    Liste.Add(new Taxe(t));
+            return Liste;
+        }
+
+        /// <summary>Ajoute un taux à la taxe, applicable à partir de Date ; rend son identifiant</summary>
+        public MagicNumber AddTauxTaxe(MagicNumber Taxe, DateTime Date, decimal Taux)
+        {
+            TClassTable Ligne = Taxes[Taxe].GetTables("tauxtaxe").AddNewClassTable();
+            Ligne["date"] = Date.Date;
+            Ligne["date_debut"] = Date.Date;
+            Ligne["taux"] = Taux;
+            return Ligne.MagicNumber;
+        }
+
+        public void DeleteTauxTaxe(MagicNumber Taxe, MagicNumber Taux)
+        {
+            TauxDe(Taxe).Delete(Taux);
+        }
+
+        /// <summary>Taux de la taxe, par date</summary>
+        public List<TauxTaxe> GetTauxTaxe(MagicNumber Taxe)
+        {
+            List<TauxTaxe> Liste = new List<TauxTaxe>();
+            foreach (TClassTable t in TauxDe(Taxe).A_Afficher)
+                if ((TypeQuarantaine)Convert.ToInt32(t["quarantaine"] ?? 0) == TypeQuarantaine.DeQuarantaine)
+                    Liste.Add(new TauxTaxe(t));
+            Liste.Sort(delegate(TauxTaxe a, TauxTaxe b) { return a.Date.CompareTo(b.Date); });
+            return Liste;
+        }
+
+        public static MetierGroupeTaxe LoadFromGroupeTaxe(ContexteMetier Contexte, string No_Groupe_Taxe, string No_Pays)
+        {
+            MetierGroupeTaxe Metier = new MetierGroupeTaxe();
+            long Numero;
+            long.TryParse(No_Groupe_Taxe, out Numero);
+            Metier.Load(Contexte, new ChampWhere("groupe_taxe", string.Format("groupe_taxe.no_groupe_taxe = {0}", Numero)));
+            return Metier;
+        }
+
+        /// <summary>Code 1 : libellé vide</summary>
+        public override List<int> ListCheckData()
+        {
+            List<int> Erreurs = new List<int>();
+            if (GetGroupeTaxeLibelle() == null || GetGroupeTaxeLibelle() == "")
+                Erreurs.Add(1);
+            return Erreurs;
+        }
+
+        /// <summary>Une taxe du groupe</summary>
+        public class Taxe
+        {
+            private readonly TClassTable _Taxe;
+            internal Taxe(TClassTable Taxe) { _Taxe = Taxe; }
+            public MagicNumber MagicRef { get { return _Taxe.MagicNumber; } }
+            public TypeTaxe TypeTaxe { get { return Convert.ToString(_Taxe["ordre"]).Trim() == "10" ? TypeTaxe.TVA_NF : TypeTaxe.TVA; } }
+            public TypeQuarantaine Quarantaine { get { return (TypeQuarantaine)Convert.ToInt32(_Taxe["quarantaine"] ?? 0); } }
+        }
+
+        /// <summary>Un taux daté d'une taxe</summary>
+        public class TauxTaxe
+        {
+            private readonly TClassTable _Taux;
+            internal TauxTaxe(TClassTable Taux) { _Taux = Taux; }
+            public MagicNumber MagicRef { get { return _Taux.MagicNumber; } }
+            public DateTime Date { get { return Convert.ToDateTime(_Taux["date"]); } }
+            public decimal Taux { get { return Convert.ToDecimal(_Taux["taux"]); } }
+        }
+
+        private class Ref_GroupeTaxe : TRefTable
+        {
+            public Ref_GroupeTaxe()
+                : base("groupe_taxe")
+            {
+                EvConstruction += (sender, e) => new TClassTables(e.Parent, new Ref_Taxe());
+            }
+        }
+
+        private class Ref_Taxe : TRefTable
+        {
+            public Ref_Taxe()
+                : base("taxe")
+            {
+                EvConstruction += (sender, e) =>
+                {
+                    new TClassTables(e.Parent, new Ref_TauxTaxe());
+                    e.Parent.SetLecture("quarantaine", (object)0);
+                };
+            }
+        }
+
+        private class Ref_TauxTaxe : TRefTable
+        {
+            public Ref_TauxTaxe()
+                : base("tauxtaxe")
+            {
+                EvConstruction += (sender, e) => e.Parent.SetLecture("quarantaine", (object)0);
+            }
+        }
+    }
+}
