@@ -163,5 +163,20 @@ namespace Rensaren.Tests
                 Fenetre.Close();
             });
         }
+
+        [Fact]
+        public void PreparedPrintsWindowListsThePrintsTheServicePrepared()
+        {
+            // 011: the window of the prints that scheduled tasks prepared on the service
+            Connecte(Service =>
+            {
+                CronDesigner.PreparationImpression.PrepasImpression Fenetre = new CronDesigner.PreparationImpression.PrepasImpression();
+                Fenetre.Show();
+                Browse.Browse Liste = (Browse.Browse)Fenetre.Controls.Find("listeAvecBouton1", true).Single();
+                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0));
+                Assert.Contains(Enumerable.Range(0, Liste.Items.Count), i => Convert.ToString(Liste.GetChampDeReference(i)) == "16384");
+                Fenetre.Close();
+            });
+        }
     }
 }

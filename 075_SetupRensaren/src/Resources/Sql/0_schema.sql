@@ -3218,3 +3218,21 @@ CREATE TABLE IF NOT EXISTS gamme_prix
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_gamme_prix)
 );
+
+-- Impressions préparées par le service (011 PrepasImpression) : statut 0 imprimée, 1 à imprimer
+CREATE TABLE IF NOT EXISTS prepaimpression
+(
+	no_prepaimpression int8 NOT NULL,
+	no_magasin int8,
+	no_etiquette int8,
+	libelle varchar(128) DEFAULT '',
+	statut int4 DEFAULT 1,
+	typeimpression int4 DEFAULT 0,
+	datepreparation timestamp,
+	dateimpression timestamp,
+	nbpages int4 DEFAULT 0,
+	nbetiquettes int4 DEFAULT 0,
+	paramsxml text DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_prepaimpression)
+);

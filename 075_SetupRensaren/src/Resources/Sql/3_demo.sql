@@ -52,3 +52,8 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
 	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false)
 	ON CONFLICT DO NOTHING;
+
+-- Une impression d'étiquettes préparée par le service, à imprimer
+INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, typeimpression, datepreparation, nbpages, nbetiquettes)
+	VALUES (16384, 16384, 'étiquettes de la réception', 1, 0, '2026-01-02 08:00:00', 1, 12)
+	ON CONFLICT DO NOTHING;
