@@ -178,5 +178,36 @@ namespace Rensaren.Tests
                 Fenetre.Close();
             });
         }
+
+        [Fact]
+        public void LabelFormatsFileNotSignedByThePublisherIsNotImported()
+        {
+            // A formats file as the list's export writes it: no publisher signature
+            string Fichier = System.IO.Path.GetTempFileName();
+            IOLicence.Distribution.DistributionFile<VReport.Etiquette.EtiquettesExportFormat> Export = new IOLicence.Distribution.DistributionFile<VReport.Etiquette.EtiquettesExportFormat>();
+            VReport.Etiquette.EtiquetteExportFormat Format = new VReport.Etiquette.EtiquetteExportFormat();
+            Format.Libelle = "importée";
+            Format.Format = new VReport.Etiquette.Etiquettes();
+            Export.Data.Liste.Add(Format);
+            Export.Save(Fichier);
+            try
+            {
+                Connecte(Service =>
+                {
+                    BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
+                    DesignProgress.Traitment Import = new DesignProgress.Traitment();
+                    Import.ContextData = Fichier;
+                    Exception Erreur = Assert.ThrowsAny<Exception>(() => Liste.GetType().GetMethod("importEtiq_TraitmentProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(Liste, new object[] { Import, new TemplateObjet.ProgressStats() }));
+                    Assert.IsType<IOLicence.Distribution.SignatureException>(Erreur.InnerException);
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                System.IO.File.Delete(Fichier);
+                Sql("DELETE FROM etiquette WHERE libelle = 'importée'");
+            }
+        }
     }
 }
