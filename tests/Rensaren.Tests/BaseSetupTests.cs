@@ -117,8 +117,10 @@ namespace Rensaren.Tests
                     BaseSetup.Etiquettes.TestSelectors.ITestSelector Essai = Designer.Controls.OfType<BaseSetup.Etiquettes.TestSelectors.Client>().Single();
                     Assert.True(FenetresDeTest.Pump(() => Essai.No_Test == No.ToString()));
 
-                    // A field added and named
-                    Designer.Controls.OfType<Button>().Single(b => b.Text == "Ajouter un champ").PerformClick();
+                    // A field added and named, once the example is read (the window is busy until then)
+                    Button Ajouter = Designer.Controls.OfType<Button>().Single(b => b.Text == "Ajouter un champ");
+                    Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect));
+                    Ajouter.PerformClick();
                     Designer.Controls.OfType<TextBox>().Single().Text = "Adresse";
 
                     Designer.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
