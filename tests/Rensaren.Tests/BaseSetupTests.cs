@@ -1,0 +1,215 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Npgsql;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 007 BaseSetup, the master data windows as their menu entries open them, behind the login
+    /// (a profile the test gives every right).
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class BaseSetupTests
+    {
+        const string Base = "Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren";
+        const long NoProfil = 998 * 16384L + 8;
+
+        internal static void Sql(string Requete, params object[] Valeurs)
+        {
+            using (NpgsqlConnection Connexion = new NpgsqlConnection(Base))
+            {
+                Connexion.Open();
+                using (NpgsqlCommand Cmd = new NpgsqlCommand(Requete, Connexion))
+                {
+                    for (int i = 0; i < Valeurs.Length; i++) Cmd.Parameters.AddWithValue("p" + i, Valeurs[i]);
+                    Cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>Runs the test logged in as "gestionnaire" (password "secret"), a profile holding every right</summary>
+        internal static void Connecte(Action<BehindLicence.Service> Test)
+        {
+            string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
+            Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
+            Sql("INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +
+                "VALUES (@p0, 'gestionnaire', 'secret', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @p1, '', 16384)", NoProfil, Droits);
+            // As the program's start does
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            VReport.Renderer.PolicesDejaVu.Installe();
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    RepClient.RepStream Session = BehindLicence.Login(Service, "gestionnaire", "secret");
+                    // The user's settings, as formRensaren.LoadParams reads them after the login
+                    TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
+                    Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.LoadFromAllMagasinProfil(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), Session.CurrentLicence, Parametre.Params.Set, Session.CurrentService.NoMagasin, Session.CurrentUser.No_Profil);
+                    try
+                    {
+                    FenetresDeTest.Run(() =>
+                    {
+                        ObnoTor.VForm Principale = new ObnoTor.VForm();
+                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        try { Test(Service); }
+                        finally { Principale.Close(); }
+                    });
+                    }
+                    finally { Parametre.CurrentUser.Params = Avant; }
+                }
+            }
+            finally
+            {
+                Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
+            }
+        }
+
+        [Fact]
+        public void ClassificationTreeOpensTheRecordOfTheSelectedDepartment()
+        {
+            Connecte(Service =>
+            {
+                BaseSetup.ParamRFS Fenetre = new BaseSetup.ParamRFS();
+                Fenetre.Show();
+                Browse.Browse Arbre = (Browse.Browse)Fenetre.Controls.Find("browse", true).Single();
+                Assert.True(FenetresDeTest.Pump(() => Arbre.Items.Count > 0));
+                int Rayon = Enumerable.Range(0, Arbre.Items.Count).Single(i => Convert.ToString(Arbre.GetChampDeReference(i)) == "R16384");
+                Arbre.Selected = Rayon;
+                ((Button)Fenetre.Controls.Find("vButtonModify", true).Single()).PerformClick();
+
+                BaseSetup.ParamRFSRayonModif Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() =>
+                {
+                    Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamRFSRayonModif", true)).OfType<BaseSetup.ParamRFSRayonModif>().FirstOrDefault();
+                    return Fiche != null && Fiche.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<TextBox>()).Any(t => t.Text == "vêtements");
+                }));
+                Assert.Contains(Fiche.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<TextBox>()), t => t.Text == "V");
+                Fiche.FindForm().Close();
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
+        public void CustomerLabelFormatIsDesignedOnItsRecordWithTheLastCustomerAsExample()
+        {
+            // The designer's default example is the last customer: this one
+            const long No = (1L << 50) + 9;
+            Sql("DELETE FROM membre WHERE no_membre = @p0", No);
+            Sql("INSERT INTO membre (no_membre, nom, prenom) VALUES (@p0, 'dupont', 'jean')", No);
+            try
+            {
+                Connecte(Service =>
+                {
+                    BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
+                    Liste.Show();
+                    // "Nouvelle étiquette client" of the list's create menu
+                    Liste.GetType().GetMethod("vMenuItemEtqClient_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Liste, new object[] { Liste, EventArgs.Empty });
+                    BaseSetup.ParamEtiquettesModif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamEtiquettesModif", true)).OfType<BaseSetup.ParamEtiquettesModif>().FirstOrDefault()) != null));
+                    ((Button)Fiche.Controls.Find("buttonEtq1", true).Single()).PerformClick();
+                    BaseSetup.Etiquettes.EtiquetteDesigner Designer = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Designer = Application.OpenForms.OfType<BaseSetup.Etiquettes.EtiquetteDesigner>().FirstOrDefault()) != null));
+
+                    // The example of the test preview is the last customer
+                    BaseSetup.Etiquettes.TestSelectors.ITestSelector Essai = Designer.Controls.OfType<BaseSetup.Etiquettes.TestSelectors.Client>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Essai.No_Test == No.ToString()));
+
+                    // A field added and named, once the example is read (the window is busy until then)
+                    Button Ajouter = Designer.Controls.OfType<Button>().Single(b => b.Text == "Ajouter un champ");
+                    Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect));
+                    Ajouter.PerformClick();
+                    Designer.Controls.OfType<TextBox>().Single().Text = "Adresse";
+
+                    Designer.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                    VReport.Etiquette.EtiquetteField[] Champs = ((norteRo.Metier.BaseSetup.MetierEtiquettes)Fiche.Metier).GetEtiquettes().Normal.Fields;
+                    Assert.Equal("Adresse", Champs.Single().Name);
+                    Fiche.FindForm().Close();
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                Sql("DELETE FROM membre WHERE no_membre = @p0", No);
+            }
+        }
+
+        [Fact]
+        public void NewTaxGroupStartsWithTheCountrysVatAndTakesDatedRates()
+        {
+            Connecte(Service =>
+            {
+                // As the taxes list opens a new group for the chosen country
+                BaseSetup.ParamGroupe_TaxeModif Fiche = new BaseSetup.ParamGroupe_TaxeModif();
+                Form Fenetre = Fiche.CreateRecordWindow(null);
+                Fiche.SetBrowseContext("16384");
+                Fiche.LoadData("", false);
+                Fenetre.Show();
+                FenetresDeTest.Pump(200);
+                BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
+                Assert.True(Tva.vCheckBox1.Checked);
+
+                Tva.Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2014, 1, 1);
+                Tva.Controls.OfType<NumericUpDown>().Single().Value = 20m;
+                Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
+
+                norteRo.Metier.BaseSetup.MetierGroupeTaxe Groupe = (norteRo.Metier.BaseSetup.MetierGroupeTaxe)Fiche.Metier;
+                norteRo.Metier.BaseSetup.MetierGroupeTaxe.Taxe Taxe = Groupe.GetTaxes("16384").Single();
+                Assert.Equal(DalvaFen.TypeTaxe.TVA, Taxe.TypeTaxe);
+                norteRo.Metier.BaseSetup.MetierGroupeTaxe.TauxTaxe Taux = Groupe.GetTauxTaxe(Taxe.MagicRef).Single();
+                Assert.Equal(new DateTime(2014, 1, 1), Taux.Date);
+                Assert.Equal(20m, Taux.Taux);
+                Assert.Single(Tva.Controls.OfType<ListBox>().Single().Items);
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
+        public void PreparedPrintsWindowListsThePrintsTheServicePrepared()
+        {
+            // 011: the window of the prints that scheduled tasks prepared on the service
+            Connecte(Service =>
+            {
+                CronDesigner.PreparationImpression.PrepasImpression Fenetre = new CronDesigner.PreparationImpression.PrepasImpression();
+                Fenetre.Show();
+                Browse.Browse Liste = (Browse.Browse)Fenetre.Controls.Find("listeAvecBouton1", true).Single();
+                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0));
+                Assert.Contains(Enumerable.Range(0, Liste.Items.Count), i => Convert.ToString(Liste.GetChampDeReference(i)) == "16384");
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
+        public void LabelFormatsFileNotSignedByThePublisherIsNotImported()
+        {
+            // A formats file as the list's export writes it: no publisher signature
+            string Fichier = System.IO.Path.GetTempFileName();
+            IOLicence.Distribution.DistributionFile<VReport.Etiquette.EtiquettesExportFormat> Export = new IOLicence.Distribution.DistributionFile<VReport.Etiquette.EtiquettesExportFormat>();
+            VReport.Etiquette.EtiquetteExportFormat Format = new VReport.Etiquette.EtiquetteExportFormat();
+            Format.Libelle = "importée";
+            Format.Format = new VReport.Etiquette.Etiquettes();
+            Export.Data.Liste.Add(Format);
+            Export.Save(Fichier);
+            try
+            {
+                Connecte(Service =>
+                {
+                    BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
+                    DesignProgress.Traitment Import = new DesignProgress.Traitment();
+                    Import.ContextData = Fichier;
+                    Exception Erreur = Assert.ThrowsAny<Exception>(() => Liste.GetType().GetMethod("importEtiq_TraitmentProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(Liste, new object[] { Import, new TemplateObjet.ProgressStats() }));
+                    Assert.IsType<IOLicence.Distribution.SignatureException>(Erreur.InnerException);
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                System.IO.File.Delete(Fichier);
+                Sql("DELETE FROM etiquette WHERE libelle = 'importée'");
+            }
+        }
+    }
+}
