@@ -107,7 +107,7 @@ namespace DalvaFen {
 		[Description("Annulation du débit")] Annulation = 0x08000000,
 		[Description("Fin de la transaction")] Fin = 0x10000000,
 		[Description("Débit en attente")] EnAttente = 0x18000000,
-		[Description("Dépôt d'espèces")] DEPOT_ESPECE = 0x4000
+		[Description("Dépôt d'espèces")] DEPOT_ESPECE = 0x8000
 	}
 
 	#region Constantes
