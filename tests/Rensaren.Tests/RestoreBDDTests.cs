@@ -31,6 +31,9 @@ namespace Rensaren.Tests
             {
                 BaseSetupTests.Connecte(Service =>
                 {
+                    // A second management token: the password check logs in on a link of its own
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO rep_token (no_rep_token, no_rep_replicateur, uid, type, xml_def) SELECT COALESCE(MAX(no_rep_token), 0) + 1, 0, @uid, 2, @xml FROM rep_token",
+                        "uid", "test-" + Service.Port + "-pw", "xml", "<orgtoken type=\"2\" uid=\"test-" + Service.Port + "-pw\" expire=\"" + DateTime.Now.AddDays(1).ToString("s") + "\" />");
                     Rensaren.Utilitaires.RestoreBDD Restauration = new Rensaren.Utilitaires.RestoreBDD();
                     Restauration.Show();
                     FenetresDeTest.Pump(200);
