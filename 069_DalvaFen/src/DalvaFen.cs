@@ -106,7 +106,10 @@ namespace DalvaFen {
 		[Description("Commandes")] Commande = 0x78000000,
 		[Description("Annulation du débit")] Annulation = 0x08000000,
 		[Description("Fin de la transaction")] Fin = 0x10000000,
-		[Description("Débit en attente")] EnAttente = 0x18000000
+		[Description("Débit en attente")] EnAttente = 0x18000000,
+		[Description("Compté dans le C.A.")] CAPositif = 0x1000,
+		[Description("Revente à nouveau pour renverse")] ReventeANPourRenverse = 0x2000,
+		[Description("Rendu monnaie")] eRenduMonnaie = 0x00B00000
 	}
 
 	#region Constantes

@@ -324,7 +324,7 @@ namespace EditionsSpec.BalanceClients
 			this.Options |= ReportOptions.ALLOW_EXCEED_SIZE;
 			this.Options &= ~ReportOptions.ALLOW_TREE_COLLAPSE;
 			this.Options |= ReportOptions.ENABLE_COLLAPSED_TREE;
-			this.Options &= ~ReportOptions.ALLOW_GRAPHICS;
+			this.Options &= ~ReportOptions.PrimaryGraph;
 			this.Options |= ReportOptions.WITHOUT_SUB_TOTAL;
 			this.Options &= ~ReportOptions.PRETTY_OUTPUT;
 

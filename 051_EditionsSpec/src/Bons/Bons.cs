@@ -406,7 +406,7 @@ namespace EditionsSpec.Bons
 				// total, unit price, quantity. The formula gives the quantity-weighted mean unit
 				// price and falls back to the unit price when the quantity is 0 or null. Example:
 				// totals 30 over a quantity of 3 give 10.
-				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Float) };
+				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Quantity) };
 				Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
 				Column.Composantes[0].RestrictAgregat();
 				Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;
@@ -440,7 +440,7 @@ namespace EditionsSpec.Bons
 				Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nUnitaire"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
 				Column.UID = "{PVU}";
 				Column.NormalStyle.TextStyle = FontStyle.Italic;
-				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Float) };
+				Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Quantity) };
 				Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
 				Column.Composantes[0].RestrictAgregat();
 				Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;
@@ -474,7 +474,7 @@ namespace EditionsSpec.Bons
                 Column = NewColumn(Culture, ref Order, LoadResources.LoadPack.Translate(Culture, "PVTTC\nPromo"), ElementFieldType.UnitPrice, VReportAgregatMode.Average);
                 Column.UID = "{PVS}";
                 Column.NormalStyle.TextStyle = FontStyle.Italic;
-                Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Float) };
+                Column.Composantes = new ColumnComposanteParameter[] { new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.UnitPrice), new ColumnComposanteParameter(ElementFieldType.Quantity) };
                 Column.Composantes[0].AgregatMode = VReportAgregatMode.Sum;
                 Column.Composantes[0].RestrictAgregat();
                 Column.Composantes[1].AgregatMode = VReportAgregatMode.Sum;

@@ -335,11 +335,11 @@ namespace EditionsSpec.Brouillard
 
             // Filters, headers, footnotes, first page and page numbers are switched off for this
             // report.
-            Options &= ~ReportOptions.AddFilters;
+            Options &= ~ReportOptions.Filters;
             SetName(LoadPack.StringFormat("Edition des {0}", ToString()));
-            this.Options &= ~ReportOptions.AddHeaders;
+            this.Options |= ReportOptions.SkipPagesHeader;
             this.Options &= ~ReportOptions.AddFootnotes;
-            this.Options &= ~ReportOptions.AddAsFirstPage;
+            this.Options |= ReportOptions.NoSpecialFirstPage;
             this.Options &= ~ReportOptions.AddNumbers;
 
             int i = 0;

@@ -203,7 +203,7 @@ namespace EditionsSpec.Brouillard {
                     // foreign and dual-currency methods are added in the second pass.
                     foreach (ZCaisse.InfoReglement IR in P.Reglements.Values) {
                         ZCaisse.InfoReglement R = IR;
-                        if ((R.Flag & (ZCaisse.InfoReglement.Flags.ETRANGERE | ZCaisse.InfoReglement.Flags.DOUBLE_DEVISE)) == 0) {
+                        if ((R.Flag & (ComportementReglement.Devise | ComportementReglement.SDMonnaies)) == 0) {
                             Lines.Add(AddTotalLine(Set, Key, String.Format(R.Libelle.Style(), R.NomMonnaie2), "", R.EnPlus, R.EnMoins, R.Montant));
                             SommeEspece += R.Montant;
                         }
@@ -214,7 +214,7 @@ namespace EditionsSpec.Brouillard {
                     // SommeEspece, so the second "TOTAL C.A. T.T.C" covers all payment methods.
                     foreach (ZCaisse.InfoReglement IR in P.Reglements.Values) {
                         ZCaisse.InfoReglement R = IR;
-                        if ((R.Flag & (ZCaisse.InfoReglement.Flags.ETRANGERE | ZCaisse.InfoReglement.Flags.DOUBLE_DEVISE)) != 0) {
+                        if ((R.Flag & (ComportementReglement.Devise | ComportementReglement.SDMonnaies)) != 0) {
                             Lines.Add(AddTotalLine(Set, Key, String.Format(R.Libelle.Style(), R.NomMonnaie2), "", R.EnPlus, R.EnMoins, R.Montant));
                             SommeEspece += R.Montant;
                         }
@@ -249,7 +249,7 @@ namespace EditionsSpec.Brouillard {
                                 // Collects foreign-amount takings per currency. These are DEVISE
                                 // methods in the shop's second currency, plus APPOINT methods
                                 // without DEVISE. Methods in the same currency are summed.
-                                if (((R.Flag & ZCaisse.InfoReglement.Flags.DEVISE) != 0 && R.No_Monnaies == magasins[0].No_Double_Monnaie) || ((R.Flag & (ZCaisse.InfoReglement.Flags.APPOINT | ZCaisse.InfoReglement.Flags.DEVISE)) == (ZCaisse.InfoReglement.Flags.APPOINT))) {
+                                if (((R.Flag & ComportementReglement.Devise) != 0 && R.No_Monnaies == magasins[0].No_Double_Monnaie) || ((R.Flag & (ComportementReglement.SDMonnaies | ComportementReglement.Devise)) == (ComportementReglement.SDMonnaies))) {
                                     if (!modesReglDFCaisse.ContainsKey(R.No_Monnaies)) {
                                         modesReglDFCaisse.Add(R.No_Monnaies, R.Devise);
                                     }
@@ -307,7 +307,7 @@ namespace EditionsSpec.Brouillard {
                             SommeEspece = 0;
                             foreach (ZCaisse.InfoReglement IR in P.Reglements.Values) {
                                 ZCaisse.InfoReglement R = IR;
-                                if (((R.Flag & ZCaisse.InfoReglement.Flags.DEVISE) != 0) && R.NomMonnaie2 == Monnaie) {
+                                if (((R.Flag & ComportementReglement.Devise) != 0) && R.NomMonnaie2 == Monnaie) {
                                     Lines.Add(AddTotalLine(Set, Key, String.Format(R.Libelle.Style(), R.NomMonnaie2), "", R.EnPlus, R.EnMoins, R.Devise));
                                     SommeEspece += R.Montant;
                                 }
@@ -321,7 +321,7 @@ namespace EditionsSpec.Brouillard {
                     bool first = false;
                     foreach (ZCaisse.InfoReglement IR in P.Reglements.Values) {
                         ZCaisse.InfoReglement R = IR;
-                        if ((R.Flag & (ZCaisse.InfoReglement.Flags.APPOINT | ZCaisse.InfoReglement.Flags.DEVISE)) == (ZCaisse.InfoReglement.Flags.APPOINT)) {
+                        if ((R.Flag & (ComportementReglement.SDMonnaies | ComportementReglement.Devise)) == (ComportementReglement.SDMonnaies)) {
                             if (!first) {
                                 first = true;
                                 Lines.Add(AddTotalLine(Set, Key, "--", "", 0, 0, 0));

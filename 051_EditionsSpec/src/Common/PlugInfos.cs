@@ -53,13 +53,13 @@ namespace EditionsSpec.Common
                         typeof(EditionsSpec.Cron.EditBalanceClients),
                         "CronDesigner.CronTabConfControls.ArgsBalanceClientsConf",
                         LoadPack.Translate("Editions"),
-                        CSTRights.Stats_Vendeurs),
+                        CSTRights.Client_Balance),
 					new PluginCronTache(
                         LoadPack.Translate("Exportation des photos des modeles"),
                         typeof(EditionsSpec.Cron.ExportPhotosModele),
                         "CronDesigner.CronTabConfControls.ArgsExportPhotosModeleConf",
                         LoadPack.Translate("Import - Export"),
-                        CSTRights.Tables),
+                        CSTRights.Photo_Read),
                 };
         }
 

@@ -69,8 +69,8 @@ namespace EditionsSpec.Cron
 
                 // These options are OR-ed in after the clearing step in the journal branch, so the
                 // clearing cannot remove them.
-                if (_Configuration.ReportOptions.DrawOptionClearEmptyLines) PFormatToFile.BaseReport.Options |= ReportOptions.DrawClearEmptyLines;
-                if (_Configuration.ReportOptions.DrawOptionFax) PFormatToFile.BaseReport.Options |= ReportOptions.DrawOptionFax;
+                if (_Configuration.ReportOptions.DrawOptionClearEmptyLines) PFormatToFile.BaseReport.Options |= ReportOptions.ClearEmptyLines;
+                if (_Configuration.ReportOptions.DrawOptionFax) PFormatToFile.BaseReport.Options |= ReportOptions.Fax;
 			} 
 			catch(Exception ex) {
                 // Any build failure is reported as a calculation error, which keeps it apart from

@@ -65,7 +65,6 @@ namespace EditionsSpec.EditionsPhotos
 							if(Style.BrushBackground != null) MyRenderer.DrawRectangle(Style.BrushBackground, TheRect);
 							XStringFormat TheFormat = new XStringFormat();
 							TheFormat.Alignment = XStringAlignment.Far;
-							TheFormat.FormatFlags = Style.StringFormat.FormatFlags;
 							TheFormat.LineAlignment = XLineAlignment.Center;
 							AdvancedDrawString(Args.Cell.BaseColumn.Schema.Styles, Args.Cell.BaseColumn.Schema.Renderer, MText, FD.Font, Style.BrushForeground, PCell.RectMinusMarge(TheRect, Styles.HConvSpace, 0d), TheFormat);
 						}
@@ -112,9 +111,9 @@ namespace EditionsSpec.EditionsPhotos
 				int TypeLigne = System.Convert.ToInt32(Data.Key);
 
 				if((TypeLigne & 2) == 2)
-					SaveType = ElementFieldType.Numeric;
+					SaveType = ElementFieldType.Quantity;
 				else if((TypeLigne & 4) == 4)
-					SaveType =  ElementFieldType.Dual;
+					SaveType =  ElementFieldType.Money;
 				
 				// Keys from 4000 to 6100 keep the current alternate-row shading. Outside that
 				// range, odd keys (cumul rows) end a shading run.

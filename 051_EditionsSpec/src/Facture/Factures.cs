@@ -673,9 +673,9 @@ namespace EditionsSpec.Facture
 						if (MontantReg != 0)
 						{
 							// == Rabbais
-							if ((Remise & ComportementReglement.REMISE_SUR_REGLEMENT) == ComportementReglement.REMISE_SUR_FACTURE ||
-								(Remise & ComportementReglement.REMISE_SUR_REGLEMENT) == ComportementReglement.REMISE_SUR_FACTURE_AUTO ||
-								(Remise & ComportementReglement.REMISE_SUR_REGLEMENT) == ComportementReglement.PROMOTION_SUR_FACTURE)
+							if ((Remise & ComportementReglement.Type_Reglement) == ComportementReglement.Remise ||
+								(Remise & ComportementReglement.Type_Reglement) == ComportementReglement.RemiseAuto ||
+								(Remise & ComportementReglement.Type_Reglement) == ComportementReglement.Remisefidelite)
 							{
 								if (totalRemisesParFacture.ContainsKey(NoDebit))
 									totalRemisesParFacture[NoDebit] += MontantReg;
@@ -685,12 +685,12 @@ namespace EditionsSpec.Facture
 								continue;
 							}
 							// == Ristournes
-							else if ((Remise & ComportementReglement.REMISE_SUR_REGLEMENT) == ComportementReglement.PROMOTION_SUR_REGLEMENT)
+							else if ((Remise & ComportementReglement.Type_Reglement) == ComportementReglement.ChequeAuto)
 							{
 								// Ignorées
 							}
 							// == Remises et règlements
-							else if (!((Remise & ComportementReglement.REMISE_SUR_REGLEMENT) == ComportementReglement.PAIEMENT &&
+							else if (!((Remise & ComportementReglement.Type_Reglement) == ComportementReglement.BonCadeaux &&
 										UserParams.Comportement.RbRemise && UserParams.Comportement.DateDActivation.Date <= Facture.DateCreation.Date))
 								Facture.Reglements.Add(new Facture.DetailReg(Facture.DateCreation, String.Format(DetailDesc, Facture.Monnaie2ndLibelle), MontantReg));
 						}

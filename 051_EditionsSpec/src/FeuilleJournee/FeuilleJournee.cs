@@ -90,8 +90,8 @@ namespace EditionsSpec.FeuilleJournee
 			{
 			SQLQuery[] Queries = new SQLQuery[5];
 
-			Options |= ReportOptions.vrShowStandardTotals;
-			Options |= ReportOptions.vrRepeatHeadOnEachPage;
+			Options &= ~ReportOptions.NoMainTotalLine;
+			Options &= ~ReportOptions.SkipPagesHeader;
 			Options |= ReportOptions.vrReportHaveHidenColumns;
 			Options &= ~ReportOptions.vrHideHeadTitles; // On le rétablit pour cette édition
 			Options &= ~ReportOptions.vrShowPageNoDecorations;
@@ -111,12 +111,12 @@ namespace EditionsSpec.FeuilleJournee
 
 			LevelDesc = new LevelParameter(RenderCulture, No, "{DAY}", LoadPack.Translate("Journée"), "", "", ElementFieldType.Texte);
 			LevelDesc.GetLibelle += level_GetLibelle;
-			LevelDesc.PositionTotal = PositionTotal.vrTotalBottomOf;
+			LevelDesc.PositionTotal = PositionTotal.Bas;
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
 			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DEB}", LoadPack.Translate("Débit"), "", "", ElementFieldType.Reference);
-			LevelDesc.PositionTotal = PositionTotal.vrTotalBottomOf;
+			LevelDesc.PositionTotal = PositionTotal.Bas;
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 

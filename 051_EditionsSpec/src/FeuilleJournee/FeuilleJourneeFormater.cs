@@ -45,7 +45,7 @@ namespace EditionsSpec.FeuilleJournee
 
 			// In monochrome mode every sale-type and payment colour falls back to the default
 			// foreground.
-			if ((Report.Options & VReport.ReportOption.eMonoColor) != VReport.ReportOption.eMonoColor)
+			if ((Report.Options & VReport.Constantes.ReportOptions.Fax) != VReport.Constantes.ReportOptions.Fax)
 			{
 				_ClrNormal=Styles.DefaultStyle.BrushForeground;
 				_ClrGratuit = PdfSharp.Drawing.XBrushes.DarkGreen;
@@ -337,15 +337,15 @@ namespace EditionsSpec.FeuilleJournee
 			foreach (KeyValuePair<object, FeuilleJourneeJourneeData.Reglement> Regl in _CurrentJournee.Reglements)
 			{
 				FeuilleJournee.ReglementDesc RD = report.GetReglementDesc(Regl.Key);
-                DalvaFen.ComportementReglement Comportement = DalvaFen.ComportementReglement.Unknown;
+                DalvaFen.ComportementReglement Comportement = DalvaFen.ComportementReglement.Normal;
 
                 if (RD != null) Comportement = (DalvaFen.ComportementReglement)RD.Comportement;
 
-				if ((Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eRenduMonnaie)
+				if ((Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.eRenduMonnaie)
 				{
 					TotalRendus += Regl.Value.Amount;
 				}
-				else if ((Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eEspeces)
+				else if ((Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Espece)
 				{
 					TotalDebitsCredits += Regl.Value.Amount;
 				}
@@ -371,7 +371,7 @@ namespace EditionsSpec.FeuilleJournee
                 DalvaFen.ComportementReglement Comportement = RD.Comportement;
 
 				// Change-given methods get no line of their own and never add to either total.
-				if ((Comportement & DalvaFen.ComportementReglement.mskReglement) != DalvaFen.ComportementReglement.eRenduMonnaie )
+				if ((Comportement & DalvaFen.ComportementReglement.Type_Reglement) != DalvaFen.ComportementReglement.eRenduMonnaie )
 				{
                     Position += DrawBlockLine(Position, BlocIndex, Evaluate, RD.Libelle, Qty, Montant);
 
@@ -379,11 +379,11 @@ namespace EditionsSpec.FeuilleJournee
 
                     // Only cheque and cash kinds count as collected. Every other method shows up
                     // only in the payments total.
-                    if ((Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eCheque ||
-                        (Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eCheques ||
-                        (Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eComp_eCheque ||
-                        (Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eEspeces || 
-						(Comportement & DalvaFen.ComportementReglement.mskReglement) == DalvaFen.ComportementReglement.eEspecesDevises)
+                    if ((Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Cheque ||
+                        (Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Cheque ||
+                        (Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Cheque ||
+                        (Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Espece || 
+						(Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Espece)
 						TotalEncaisse += Montant;
 				}
 			}
