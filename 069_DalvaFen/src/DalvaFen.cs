@@ -109,7 +109,10 @@ namespace DalvaFen {
 		[Description("Débit en attente")] EnAttente = 0x18000000,
 		[Description("Compté dans le C.A.")] CAPositif = 0x1000,
 		[Description("Revente à nouveau pour renverse")] ReventeANPourRenverse = 0x2000,
-		[Description("Rendu monnaie")] eRenduMonnaie = 0x00B00000
+		[Description("Rendu monnaie")] eRenduMonnaie = 0x00B00000,
+		[Description("Cartes cadeaux")] Carte_Cadeaux = 0x00B80000,
+		[Description("Tickets restaurant")] Tickets_Restos = 0x00C00000,
+		[Description("Encaissement d'un bon")] Encaissement = 0x4000
 	}
 
 	#region Constantes

@@ -1,4 +1,5 @@
 using System;
+using RepGestionSQL;
 
 namespace GestionBase.ClassWrite
 {
@@ -11,5 +12,17 @@ namespace GestionBase.ClassWrite
         internal string _C_Libelle = "";
 
         public string Libelle { get { return _C_Libelle; } }
+
+        /// <summary>
+        /// Lit la sous-famille No_Sous_Famille, celle d'une ligne de vente du pays No_Pays à la date
+        /// Date_Vte (l'appelant lit lui-même les taux de taxe de ce pays et de cette date).
+        /// </summary>
+        public static VSous_Famille CreateToSousFamille(string No_Sous_Famille, string No_Pays, DateTime Date_Vte, SQLDirectReader Source)
+        {
+            VSous_Famille SFamille = new VSous_Famille();
+            SFamille.Traitment = Source;
+            SFamille.Read("sous_famille.no_sous_famille = CAST(@p0 AS int8)", No_Sous_Famille ?? "");
+            return SFamille;
+        }
     }
 }

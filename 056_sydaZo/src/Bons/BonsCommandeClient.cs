@@ -93,10 +93,10 @@ namespace sydaZo.Bons
       this.SetName(LoadResources.LoadPack.StringFormat("Edition des {0}", this.ToString()));
 
       // Supression des options par défaut
-      this.Options &= ~VReport.Constantes.ReportOptions.LevelTotaux;
+      this.Options &= ~VReport.Constantes.ReportOptions.AfficheTotal;
       this.Options &= ~VReport.Constantes.ReportOptions.ColumnTotals;
-      this.Options &= ~VReport.Constantes.ReportOptions.LevelSousTotauxRows;
-      this.Options &= ~VReport.Constantes.ReportOptions.LevelSousTotaux;
+      this.Options &= ~VReport.Constantes.ReportOptions.AfficheSousTotaux;
+      this.Options &= ~VReport.Constantes.ReportOptions.AfficheSousTotaux;
       this.Options &= ~VReport.Constantes.ReportOptions.Agregat;
 
       // {TAILLE} appears both as a level and as a column, so the same field must be allowed twice.
@@ -181,7 +181,7 @@ namespace sydaZo.Bons
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Référence");
-      Column.TextTransformation = VReport.Constantes.TextTransformations.eUpper;
+      Column.TextTransformation = VReport.Constantes.TextTransformations.Upper;
       Column.NormalStyle.TextStyle = System.Drawing.FontStyle.Bold;
       Column.ProvideTotal = true;
       this.ColumnsDesc.Add(Column);
@@ -192,7 +192,7 @@ namespace sydaZo.Bons
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Description");
-      Column.TextTransformation = VReport.Constantes.TextTransformations.eCapitalize;
+      Column.TextTransformation = VReport.Constantes.TextTransformations.Capitalize;
       Column.ProvideTotal = true;
       // Builds "REF-n1 n2 n3 n4", then the model label and the critmod label, each on its own
       // line.
@@ -216,7 +216,7 @@ namespace sydaZo.Bons
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
-      Column.TextTransformation = VReport.Constantes.TextTransformations.eUpper;
+      Column.TextTransformation = VReport.Constantes.TextTransformations.Upper;
       Column.NormalStyle.TextStyle = System.Drawing.FontStyle.Bold;
       Column.ProvideTotal = true;
       this.ColumnsDesc.Add(Column);

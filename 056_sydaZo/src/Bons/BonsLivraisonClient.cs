@@ -78,13 +78,13 @@ namespace sydaZo.Bons
             // do not create business
             this.Options &= ~ReportOptions.EnableBusiness;
             // do not create histogrammes
-            this.Options &= ~ReportOptions.EnableHistogramme;
+            this.Options &= ~ReportOptions.PrimaryHistogramme;
             // do not evaluate stats
             this.Options &= ~ReportOptions.EnableCalculStats;
             // do not create automatic agregat (sum line)
             this.Options &= ~ReportOptions.EnableAutomaticAgregate;
             // do not create automatic sort, because results are right already sorted in db
-            this.Options |= ReportOptions.NoAutomaticSort;
+            this.Options |= ReportOptions.NoSort;
 
             // construct schema
             ConstructReportSchema(BuildTraitment, RenderCulture);
@@ -194,7 +194,7 @@ namespace sydaZo.Bons
             C.CreateNoFormulaColumns(ElementFieldType.Texte, VReportAgregatMode.Invariant);
             C.Order = pos++; C.ClearZeros = true;
             C.Title[Culture] = LoadPack.Translate(Culture, "Description");
-            C.TextTransformation = TextTransformations.MixedByWords;
+            C.TextTransformation = TextTransformations.CapitalizeAllWords;
             C.ProvideTotal = true;
             // Set to the current count before Add, so it is the index the description column
             // takes.

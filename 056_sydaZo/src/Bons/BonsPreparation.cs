@@ -95,10 +95,10 @@ namespace sydaZo.Bons
       this.SetName(LoadResources.LoadPack.StringFormat("Edition des {0}", this.ToString()));
 
       // Supression des options par défaut
-      this.Options &= ~VReport.Constantes.ReportOptions.LevelTotaux;
+      this.Options &= ~VReport.Constantes.ReportOptions.AfficheTotal;
       this.Options &= ~VReport.Constantes.ReportOptions.ColumnTotals;
-      this.Options &= ~VReport.Constantes.ReportOptions.LevelSousTotauxRows;
-      this.Options &= ~VReport.Constantes.ReportOptions.LevelSousTotaux;
+      this.Options &= ~VReport.Constantes.ReportOptions.AfficheSousTotaux;
+      this.Options &= ~VReport.Constantes.ReportOptions.AfficheSousTotaux;
       this.Options &= ~VReport.Constantes.ReportOptions.Agregat;
 
       // {TAILLE} is both a level and a column UID, so the same field must be allowed twice.
@@ -184,7 +184,7 @@ namespace sydaZo.Bons
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Référence");
-      Column.TextTransformation = VReport.Constantes.TextTransformations.eUpper;
+      Column.TextTransformation = VReport.Constantes.TextTransformations.Upper;
       Column.NormalStyle.TextStyle = System.Drawing.FontStyle.Bold;
       Column.ProvideTotal = true;
       this.ColumnsDesc.Add(Column);
@@ -195,7 +195,7 @@ namespace sydaZo.Bons
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Description");
-      Column.TextTransformation = VReport.Constantes.TextTransformations.eCapitalize;
+      Column.TextTransformation = VReport.Constantes.TextTransformations.Capitalize;
       Column.ProvideTotal = true;
       // Builds "REF-n1 n2 n3 n4", then adds the model label and the critmod label on new lines,
       // giving a three-line description.
@@ -220,7 +220,7 @@ namespace sydaZo.Bons
       Column.Order = Order++;
       Column.ClearZeros = true;
       Column.Title[Culture] = LoadResources.LoadPack.Translate(Culture, "Taille");
-      Column.TextTransformation = VReport.Constantes.TextTransformations.eUpper;
+      Column.TextTransformation = VReport.Constantes.TextTransformations.Upper;
       Column.NormalStyle.TextStyle = System.Drawing.FontStyle.Bold;
       Column.ProvideTotal = true;
       this.ColumnsDesc.Add(Column);

@@ -272,7 +272,17 @@ namespace VReport.Constantes
         vrHideClassicTitles = 0,
         vrHideHeadTitles = 0,
         vrReportHaveHidenColumns = 0,
-        vrShowPageNoDecorations = 0
+        vrShowPageNoDecorations = 0,
+        // Same kind, set or cleared by the customer slips (056) only: no bit either.
+        Agregat = 0,
+        AllowFieldDuplication = 0,
+        ColumnTotals = 0,
+        EnableAutomaticAgregate = 0,
+        EnableBusiness = 0,
+        EnableCalculStats = 0,
+        EnablePrimarySort = 0,
+        NoBeginingSpace = 0,
+        ROP_DONT_REGROUP_SESSIONS_DIRECTLY = 0
     };
 
     /// <summary>
