@@ -154,11 +154,12 @@ namespace PlugIns
         }
 
         /// <summary>
-        /// A null NeededRights means no restriction. Otherwise one matching right is enough.
+        /// A null or empty NeededRights (an entry declared without rights) means no restriction, as
+        /// for the menu without a session. Otherwise one matching right is enough.
         /// </summary>
         public bool ControlRights(Rights Rights)
         {
-            if (NeededRights == null)
+            if (NeededRights == null || NeededRights.Length == 0)
                 return true;
             if (Rights == null)
                 return false;

@@ -39,6 +39,6 @@ namespace sydaZo.Importation
         /// <summary>
         /// Default server address used until the task arguments are configured.
         /// </summary>
-        public VNWURL ServerURL = new VNWURL("localhost", 110);
+        public VNWURL ServerURL = new VNWURL("localhost", 110) { Protocol = "pop3" };
     }
 }

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using IOLicence;
+using NetworkLayer.Utilitaires;
+using PlugIns;
+using RepGestionBase.Utilitaire.TacheCron;
+using RepGestionSQL;
+using sydaZo.Importation;
+using sydaZo.Importation.Requests;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>056 sydaZo: the web shops' orders, customers and parcels.</summary>
+    [Collection("Fenêtres")]
+    public class SydaZoTests
+    {
+        /// <summary>A POP3 mailbox on a free port of 127.0.0.1 holding Mails; the numbers deleted by DELE go to Effaces.</summary>
+        private static TcpListener BoiteMail(string[] Mails, List<int> Effaces)
+        {
+            TcpListener Listener = new TcpListener(IPAddress.Loopback, 0);
+            Listener.Start();
+            new Thread(() =>
+            {
+                using (TcpClient Client = Listener.AcceptTcpClient())
+                {
+                    StreamReader In = new StreamReader(Client.GetStream());
+                    StreamWriter Out = new StreamWriter(Client.GetStream()) { NewLine = "\r\n", AutoFlush = true };
+                    Out.WriteLine("+OK POP3");
+                    string Ligne;
+                    while ((Ligne = In.ReadLine()) != null)
+                    {
+                        if (Ligne == "LIST")
+                            Out.Write("+OK\r\n" + string.Concat(Mails.Select((m, i) => (i + 1) + " " + m.Length + "\r\n")) + ".\r\n");
+                        else if (Ligne.StartsWith("RETR "))
+                            Out.Write("+OK\r\nSubject: soap\r\nContent-Type: text/xml; charset=utf-8\r\n\r\n" + Mails[int.Parse(Ligne.Substring(5)) - 1].Replace("\n.", "\n..") + "\r\n.\r\n");
+                        else
+                        {
+                            if (Ligne.StartsWith("DELE ")) Effaces.Add(int.Parse(Ligne.Substring(5)));
+                            Out.WriteLine("+OK");
+                        }
+                        if (Ligne == "QUIT") break;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            return Listener;
+        }
+
+        private static object Scalaire(SqlConnectionsPool Pool, string Sql, string Valeur)
+        {
+            IDbConnection cnx = Pool.GetConnection(null);
+            try
+            {
+                using (IDbCommand cmd = cnx.CreateCommand())
+                {
+                    cmd.CommandText = Sql;
+                    IDbDataParameter p = cmd.CreateParameter();
+                    p.ParameterName = "@v";
+                    p.Value = Valeur;
+                    cmd.Parameters.Add(p);
+                    return cmd.ExecuteScalar();
+                }
+            }
+            finally { Pool.Delock(cnx); }
+        }
+
+        [Fact]
+        public void InternetOrdersImportTaskHandsTheMailedSoapToTheShopHandler()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
+            {
+                // The server loads its plug-ins from its own folder (MisaTia.Main)
+                PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(PluginImport).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
+                PluginCronTache Entree = PluginManager.DefaultManager.CronTasks.Single(t => t.TacheCronObjectType == typeof(ImportSOAPInternetSite));
+
+                string Mail = "client-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@demonstration.test";
+                SOAPMsg Msg = new SOAPMsg { Requests = new SOAPRequest[] { new SOAPRequestMembre { IdSite = "16384", Ident = "mme", Nom = "Durand", Prenom = "Anne", Mail = Mail, MotDePasse = "secret" } } };
+                List<int> Effaces = new List<int>();
+                TcpListener Boite = BoiteMail(new[] { Msg.ToXml() }, Effaces);
+                try
+                {
+                    CronTache Tache = CronTache.CreateFromOperation(Entree.GetUniqueIdentifier());
+                    Tache.Flags = CronTabOptions.None;
+                    Tache.Config = new ImportSOAPInternetSiteCronArgs { ServerURL = new VNWURL("127.0.0.1", (ushort)((IPEndPoint)Boite.LocalEndpoint).Port) { Protocol = "pop3" } }.ToXml();
+                    IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
+                    string Resultat;
+                    // The service runs its tasks with the rights of their profile (RepDaemon.RunCronTache); the store's
+                    // settings here are the defaults, in the demo country
+                    Parametre.CurrentUser.Params.Comportement.PaysDefaut = "16384";
+                    RepGestionBase.RepEnvironment Env = new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new Rights(true), Parametre.CurrentUser.Params);
+                    try { Resultat = Tache.Run(new ProgressTraitment(), Env, Cnx, "service"); }
+                    finally { Service.Daemon.SqlPool.Delock(Cnx); }
+
+                    Assert.False(Resultat.Contains("Exception"), Resultat);
+                    // The customer the shop sent is created, in the site's store, with the site's card; the mail is then deleted
+                    Assert.Equal(new[] { 1 }, Effaces.ToArray());
+                    Assert.Equal("durand", Scalaire(Service.Daemon.SqlPool, "SELECT nom FROM membre WHERE mail = @v", Mail));
+                    Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT f.no_magasin FROM membre AS m JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) WHERE m.mail = @v", Mail)));
+                    Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT c.no_typecarte FROM membre AS m JOIN carte AS c ON (c.no_membre = m.no_membre) WHERE m.mail = @v", Mail)));
+                }
+                finally { Boite.Stop(); }
+            }
+        }
+    }
+}
