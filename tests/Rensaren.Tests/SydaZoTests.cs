@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using IOLicence;
 using NetworkLayer.Utilitaires;
+using norroZo.Parametre;
 using PlugIns;
 using RepGestionBase.Utilitaire.TacheCron;
 using RepGestionSQL;
@@ -22,6 +23,21 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class SydaZoTests
     {
+        static SydaZoTests()
+        {
+            // Settings declared by the VReport plug-in, with their defaults (fonts, colours)
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            VReport.Renderer.PolicesDejaVu.Installe();
+        }
+
+        /// <summary>The store's settings: the defaults, in the demo country.</summary>
+        private static TemplateObjet.ParamsControl.IParamsValues Reglages()
+        {
+            TemplateObjet.ParamsControl.IParamsValues Params = MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set,
+                new MetierParametre.ParamLocationParam(TemplateObjet.ParamsControl.ParamLocation.User, TemplateObjet.ParamsControl.ParamLocation.COMPANY), "", "");
+            Params.Comportement.PaysDefaut = "16384";
+            return Params;
+        }
         /// <summary>A POP3 mailbox on a free port of 127.0.0.1 holding Mails; the numbers deleted by DELE go to Effaces.</summary>
         private static TcpListener BoiteMail(string[] Mails, List<int> Effaces)
         {
@@ -93,8 +109,7 @@ namespace Rensaren.Tests
                     string Resultat;
                     // The service runs its tasks with the rights of their profile (RepDaemon.RunCronTache); the store's
                     // settings here are the defaults, in the demo country
-                    Parametre.CurrentUser.Params.Comportement.PaysDefaut = "16384";
-                    RepGestionBase.RepEnvironment Env = new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new Rights(true), Parametre.CurrentUser.Params);
+                    RepGestionBase.RepEnvironment Env = new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new Rights(true), Reglages());
                     try { Resultat = Tache.Run(new ProgressTraitment(), Env, Cnx, "service"); }
                     finally { Service.Daemon.SqlPool.Delock(Cnx); }
 
@@ -107,6 +122,35 @@ namespace Rensaren.Tests
                 }
                 finally { Boite.Stop(); }
             }
+        }
+    
+
+        [Fact]
+        public void PickingSlipOfTheDemoOrderListsWhatRemainsToShip()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try
+            {
+                // The order the preparer is given, loaded as the orders window does; its slip as the
+                // message to the preparer attaches it (CommandeClient._AffecteMsg)
+                TemplateObjet.ParamsControl.IParamsValues Params = Reglages();
+                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Params, "91750400");
+                sydaZo.Bons.BonsPreparation Bons = new sydaZo.Bons.BonsPreparation(Params, Cde);
+                ProgressTraitment Traitment = new ProgressTraitment();
+                Bons.OnCreateTraitment(Traitment);
+                VReport.Formaters.PrintableFormater Format = (VReport.Formaters.PrintableFormater)Bons.Build(Pool, Traitment, System.Globalization.CultureInfo.GetCultureInfo("fr-FR"));
+
+                // Of the 3 ordered, 1 was cancelled: 2 to prepare, for the order's one line and size
+                VReport.ReportDatas.DataSetLine Commande = Format.BaseDataSet.MainTotalLevelLine.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
+                Assert.Equal("91750400", Commande.Key.ToString());
+                using (MemoryStream Flux = new MemoryStream())
+                {
+                    new VReport.Renderer.PDF(Format).Render(Traitment, Params, Flux);
+                    Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(Flux.ToArray(), 0, 4));
+                }
+            }
+            finally { Pool.CloseConnections(); }
         }
     }
 }

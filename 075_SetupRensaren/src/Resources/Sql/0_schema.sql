@@ -93,7 +93,7 @@ CREATE TABLE maxtable
 CREATE TABLE maxcodebarre
 (
 	type int4 NOT NULL,
-	max_code int8 DEFAULT 0,
+	max_code varchar(32) DEFAULT '',
 	PRIMARY KEY (type)
 );
 
@@ -2428,7 +2428,7 @@ CREATE TABLE si_entcdecli
 	no_membre int8,
 	no_magasin int8,
 	no_adresses int8,
-	code_ent varchar(64) DEFAULT '',
+	code_ent int8,
 	date_cde timestamp,
 	date_annulation timestamp,
 	etat int4 DEFAULT 0,
@@ -2442,6 +2442,11 @@ CREATE TABLE si_entcdecli
 	fianet_sac int4 DEFAULT 0,
 	fianet_sac_info varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
+	no_profil int8,
+	remise_client numeric(15,4) DEFAULT 0,
+	frais_de_port numeric(15,4) DEFAULT 0,
+	totalttc numeric(15,4) DEFAULT 0,
+	ip varchar(64) DEFAULT '',
 	PRIMARY KEY (no_si_entcdecli)
 );
 
@@ -2451,6 +2456,7 @@ CREATE TABLE si_ligcdecli
 	no_si_entcdecli int8,
 	no_critmod int8,
 	codeligne varchar(64) DEFAULT '',
+	date_pre timestamp,
 	PRIMARY KEY (no_si_ligcdecli)
 );
 
@@ -2466,7 +2472,61 @@ CREATE TABLE si_detcdecli
 	pvuttc_normal numeric(15,4) DEFAULT 0,
 	taxe1 numeric(15,4) DEFAULT 0,
 	taxe2 numeric(15,4) DEFAULT 0,
+	date_pre timestamp,
+	statutvte int4 DEFAULT 0,
 	PRIMARY KEY (no_si_detcdecli)
+);
+
+-- Adresse de livraison d'une commande, colis et leur détail, grilles de frais de port des
+-- transporteurs (056)
+CREATE TABLE si_entcde_adr_liv
+(
+	no_si_entcde_adr_liv int8 NOT NULL,
+	no_adresses int8,
+	PRIMARY KEY (no_si_entcde_adr_liv)
+);
+
+CREATE TABLE si_colis
+(
+	no_si_colis int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_profil int8,
+	no_adresses int8,
+	no_si_transporteur int8,
+	no_ligvte int8,
+	id_colis varchar(64) DEFAULT '',
+	date_envoi timestamp,
+	date_recu timestamp,
+	PRIMARY KEY (no_si_colis)
+);
+
+CREATE TABLE si_colisdet
+(
+	no_si_colisdet int8 NOT NULL,
+	no_si_colis int8,
+	no_si_detcdecli int8,
+	no_profil int8,
+	qte_liv int4 DEFAULT 0,
+	PRIMARY KEY (no_si_colisdet)
+);
+
+CREATE TABLE si_grille_fports
+(
+	no_si_grille_fports int8 NOT NULL,
+	no_si_transporteur int8,
+	no_pays int8,
+	typepalier int4 DEFAULT 0,
+	PRIMARY KEY (no_si_grille_fports)
+);
+
+CREATE TABLE si_det_fports
+(
+	no_si_det_fports int8 NOT NULL,
+	no_si_grille_fports int8,
+	valeurpalier int4 DEFAULT 0,
+	montantfrais numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_det_fports)
 );
 
 -- Add.Si_Reglement

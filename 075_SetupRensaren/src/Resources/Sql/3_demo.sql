@@ -39,3 +39,25 @@ INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') O
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, libelle, title, contact_mail)
 	VALUES (16384, 16384, 16384, 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
 	ON CONFLICT DO NOTHING;
+
+-- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
+-- article (modèle, critère, taille) du magasin, 3 commandés dont 1 annulé.
+INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (91750400, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
+INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, mail, motdepasse, chef)
+	VALUES (91750400, 91750400, 'martin', 'paul', 'm', 'paul.martin@demonstration.test', 'demo', true) ON CONFLICT DO NOTHING;
+INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
+	VALUES (91750400, 91750400, 'adresse principale', '2 rue des clients', '75002', 'paris', 0, 16384) ON CONFLICT DO NOTHING;
+UPDATE familleclient SET no_adresses = 91750400 WHERE no_familleclient = 91750400;
+INSERT INTO modele (no_modele) VALUES (91750400) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO libtaille (no_libtaille) VALUES (91750400) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock)
+	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
+INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (91750400, 16384, 'transporteur de démonstration', '') ON CONFLICT DO NOTHING;
+INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_profil, no_si_transporteur,
+		date_cde, etat, typecommande, totalttc)
+	VALUES (91750400, 16384, 91750400, 16384, 91750400, 91750400, 49152, 91750400, '2026-01-05 10:00:00', 10, 0, 60) ON CONFLICT DO NOTHING;
+INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, pvuttc, pvuttc_normal, taxe1, taxe2)
+	VALUES (91750400, 91750400, 91750400, 3, 1, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
