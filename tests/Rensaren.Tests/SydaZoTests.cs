@@ -144,11 +144,32 @@ namespace Rensaren.Tests
                 // Of the 3 ordered, 1 was cancelled: 2 to prepare, for the order's one line and size
                 VReport.ReportDatas.DataSetLine Commande = Format.BaseDataSet.MainTotalLevelLine.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
                 Assert.Equal("91750400", Commande.Key.ToString());
+                VReport.ReportDatas.DataSetLine Produit = Commande.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
+                VReport.ReportDatas.DataSetLine Taille = Produit.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
+                Assert.Equal(2, Convert.ToInt32(Taille.ColumnsDatas[4]));
                 using (MemoryStream Flux = new MemoryStream())
                 {
                     new VReport.Renderer.PDF(Format).Render(Traitment, Params, Flux);
                     Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(Flux.ToArray(), 0, 4));
                 }
+            }
+            finally { Pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void ShippingFeeOfTheDemoOrderComesFromItsCarriersGridForTheDeliveryCountry()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try
+            {
+                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(), "91750400");
+
+                // 2 articles still to ship: the tier from 1 (5.90), not the one from 3 (free)
+                Assert.Equal(5.90m, Cde.CalculFraisDePort(new ProgressTraitment(), Pool));
+                sydaZo.GestionFP.FraisDePort Grille = sydaZo.GestionFP.FraisDePort.LoadFromBase(new ProgressTraitment(), Pool, "91750400", "16384");
+                Assert.Equal(0m, Grille.GetPalier(3));
+                Assert.Equal(0m, Grille.GetPalier(0));
             }
             finally { Pool.CloseConnections(); }
         }

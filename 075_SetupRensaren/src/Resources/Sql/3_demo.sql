@@ -61,3 +61,11 @@ INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no
 INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, pvuttc, pvuttc_normal, taxe1, taxe2)
 	VALUES (91750400, 91750400, 91750400, 3, 1, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
+
+-- Grille de frais de port du transporteur de démonstration vers la France, à la quantité : 5,90 dès
+-- 1 article, offerts dès 3.
+INSERT INTO si_grille_fports (no_si_grille_fports, no_si_transporteur, no_pays, typepalier) VALUES (91750400, 91750400, 16384, 0) ON CONFLICT DO NOTHING;
+INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, montantfrais) VALUES
+	(91750400, 91750400, 1, 5.90),
+	(91766784, 91750400, 3, 0)
+	ON CONFLICT DO NOTHING;
