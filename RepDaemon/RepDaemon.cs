@@ -52,6 +52,7 @@ namespace RepDaemon
         private readonly TemplateObjet.ParamsControl.ParamsSet _ParamsSet = new TemplateObjet.ParamsControl.ParamsSet();
         private int _HaveChild = -1;
         private Timer _CronTimer = null;
+        private sydaZo.IPSIO.ipsPushToServer _IPS = null;
         private DateTime _LastCronCheck;
 
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
@@ -76,12 +77,22 @@ namespace RepDaemon
                     return;
                 _LastCronCheck = DateTime.Now.AddSeconds(-DateTime.Now.Second);
                 _CronTimer = new Timer(CronCheck, null, (60 - DateTime.Now.Second) * 1000, 60000);
+                // Synchronisation des sites internet (si_site) : envoi vers les sites et réception
+                // de leurs commandes et clients
+                if (Licence.ContainsAll(IOLicence.IOLicenceOptions.OptionSiteInternet))
+                {
+                    _IPS = new sydaZo.IPSIO.ipsPushToServer(this, _GeneralTraitment);
+                    _IPS.Start();
+                }
             };
             DaemonStopped += delegate (TALDABEXDaemon Daemon)
             {
                 if (_CronTimer != null)
                     _CronTimer.Dispose();
                 _CronTimer = null;
+                if (_IPS != null)
+                    _IPS.Stop();
+                _IPS = null;
             };
 
             Logs.NewLogDebug += WriteLogEntry;
@@ -463,7 +474,7 @@ namespace RepDaemon
 
         public override ReplicationTriggers CreateNewTriggersEnv()
         {
-            return new RepTriggers();
+            return new RepTriggers(this);
         }
 
         /// <summary>
@@ -529,12 +540,40 @@ namespace RepDaemon
         /// </summary>
         private class RepTriggers : ReplicationTriggers
         {
+            private readonly RepDaemon _Daemon;
+            private readonly List<string> _Tables = new List<string>();
+
+            public RepTriggers(RepDaemon Daemon)
+            {
+                _Daemon = Daemon;
+            }
+
+            /// <summary>
+            /// Une fois l'opération écrite, les sites internet reprennent les tables qu'elle a
+            /// touchées
+            /// </summary>
             public override void Commit(ProgressTraitment Traitment, IDbConnection SqlConnection, NoReturns Results)
             {
+                sydaZo.IPSIO.ipsPushToServer IPS = _Daemon._IPS;
+                if (IPS != null)
+                    foreach (string Table in _Tables)
+                        IPS.Invalidate(Table);
+                _Tables.Clear();
             }
 
             public override void Register(ProgressTraitment Traitment, IDbConnection SqlConnection, Operation Op)
             {
+                Noter(Op.Instructions);
+            }
+
+            private void Noter(Instructions Instrs)
+            {
+                if (Instrs == null) return;
+                foreach (Instruction Instr in Instrs)
+                {
+                    if (!_Tables.Contains(Instr.Table)) _Tables.Add(Instr.Table);
+                    Noter(Instr.Instructions);
+                }
             }
         }
     }

@@ -173,5 +173,41 @@ namespace Rensaren.Tests
             }
             finally { Pool.CloseConnections(); }
         }
+
+        [Fact]
+        public void ServiceSendsTheCatalogueToItsWebShopAndTakesInTheShopsCustomers()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            string NoSite = (91750400 + new Random().Next(1, 16383)).ToString();
+            string Tel = "06" + new Random().Next(10000000, 99999999);
+            using (sydaZo.IPSIO.IpsSiteStandIn Site = new sydaZo.IPSIO.IpsSiteStandIn("clef-du-site-de-demonstration"))
+            {
+                // A shop of the demo store at the stand-in's address; the demo customer gave it a new phone number
+                BaseLocale.Executer(Pool, "INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, libelle, main_domain_name, auth_id) VALUES (CAST(@n AS int8), 16384, 16384, 16384, 'boutique synchronisée', @d, 'clef-du-site-de-demonstration')",
+                    "@n", NoSite, "@d", "127.0.0.1:" + Site.Port);
+                Site.Queue(new SOAPMsg { Requests = new SOAPRequest[] { new SOAPRequestMembre { NoMembre = "91750400", Ident = "m", Nom = "Martin", Prenom = "Paul", Mail = "paul.martin@demonstration.test", Tel = Tel, MotDePasse = "" } } }.ToXml());
+                try
+                {
+                    using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
+                    {
+                        Func<bool> Envoye = () => Site.Records.Any(r => r.Name == "pays" && r["no_pays"] != null && r["no_pays"].InnerText == "16384");
+                        Func<bool> Recu = () => Tel.Equals(Scalaire(Pool, "SELECT tel1 FROM membre WHERE mail = @v", "paul.martin@demonstration.test"));
+                        for (int i = 0; i < 120 && !(Envoye() && Recu() && Site.Confirmed.Length > 0); i++)
+                            Thread.Sleep(500);
+
+                        // The countries went to the shop; the shop's change came in, and was confirmed to it
+                        Assert.True(Envoye());
+                        Assert.True(Recu());
+                        Assert.Equal(new[] { "1" }, Site.Confirmed);
+                    }
+                }
+                finally
+                {
+                    BaseLocale.Executer(Pool, "DELETE FROM si_site WHERE no_si_site = CAST(@n AS int8)", "@n", NoSite);
+                    Pool.CloseConnections();
+                }
+            }
+        }
     }
 }

@@ -201,7 +201,7 @@ namespace sydaZo.IPSIO {
 									// The second column is the result of the currency comparison;
 									// a store is added to the points of sale only when that value
 									// is 0 or more.
-									if (SqlDataResult.DataReader.GetInt64(1) >= 0) site.NoMagasinsPV += ", " + SqlDataResult.DataReader.GetString(0);
+									if (Convert.ToInt64(SqlDataResult.DataReader.GetValue(1)) >= 0) site.NoMagasinsPV += ", " + SqlDataResult.DataReader.GetString(0);
 								}
 							};
 							Reader.Execute(LoadTraitment);

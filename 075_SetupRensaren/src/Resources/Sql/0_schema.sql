@@ -2192,7 +2192,7 @@ CREATE TABLE si_site
 	contact_mail varchar(255) DEFAULT '',
 	payment_config varchar DEFAULT '',
 	params varchar DEFAULT '',
-	ips_sync varchar(64) DEFAULT '',
+	ips_sync int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_si_site)
 );
@@ -3242,3 +3242,51 @@ ALTER TABLE categorie4 ADD FOREIGN KEY (no_saison) REFERENCES saison (no_saison)
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_etiquette) REFERENCES etiquette (no_etiquette) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE categorie4 ADD FOREIGN KEY (no_grille_taille) REFERENCES grille_taille (no_grille_taille) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
+
+-- Synchronisation des sites internet (056 IPSIO) : redirections et gammes de prix d'un site ; chaque
+-- table envoyée aux sites porte t_ipsrev, le n° de révision sous lequel la ligne part (0 : à
+-- renuméroter, ipsPusher.RenumberRevision), remis à 0 par toute autre mise à jour de la ligne.
+CREATE TABLE IF NOT EXISTS si_alias_redirection
+(
+	no_si_alias_redirection int8 NOT NULL,
+	no_si_site int8,
+	url_source varchar(255) DEFAULT '',
+	url_destination varchar(255) DEFAULT '',
+	date_redirection timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_alias_redirection)
+);
+
+CREATE TABLE IF NOT EXISTS si_gamme_prix
+(
+	no_si_gamme_prix int8 NOT NULL,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	prixmini numeric(15,4) DEFAULT 0,
+	prixmaxi numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_gamme_prix)
+);
+
+CREATE OR REPLACE FUNCTION ips_revision() RETURNS trigger AS $$
+BEGIN
+	IF NEW.t_ipsrev IS NOT DISTINCT FROM OLD.t_ipsrev THEN
+		NEW.t_ipsrev := 0;
+	END IF;
+	RETURN NEW;
+END $$ LANGUAGE plpgsql;
+
+DO $$
+DECLARE t text;
+BEGIN
+	FOREACH t IN ARRAY ARRAY['si_site', 'pays', 'photo', 'sequencephoto', 'si_alias_redirection', 'magasin', 'collection',
+		'categorie1', 'categorie2', 'categorie3', 'categorie4', 'si_gamme_prix', 'rayon', 'famille', 'sous_famille', 'marque',
+		'groupetheme', 'theme', 'modele', 'niveau1', 'niveau2', 'niveau3', 'niveau4', 'critmod', 'grille_taille', 'libtaille',
+		'article', 'membre', 'adresses', 'bon', 'si_transporteur', 'si_entcdecli', 'si_detcdecli', 'si_modreg', 'si_colis',
+		'si_colisdet', 'si_grille_fports', 'si_det_fports', 'si_userrating']
+	LOOP
+		EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS t_ipsrev int8 DEFAULT 0', t);
+		EXECUTE format('DROP TRIGGER IF EXISTS ips_revision ON %I', t);
+		EXECUTE format('CREATE TRIGGER ips_revision BEFORE UPDATE ON %I FOR EACH ROW EXECUTE PROCEDURE ips_revision()', t);
+	END LOOP;
+END $$;
