@@ -191,13 +191,14 @@ namespace Rensaren.Tests
                 {
                     using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
                     {
-                        Func<bool> Envoye = () => Site.Records.Any(r => r.Name == "pays" && r["no_pays"] != null && r["no_pays"].InnerText == "16384");
+                        Func<string, string, string, bool> Envoye = (Nom, Champ, Valeur) => Site.Records.Any(r => r.Name == Nom && r[Champ] != null && r[Champ].InnerText == Valeur);
                         Func<bool> Recu = () => Tel.Equals(Scalaire(Pool, "SELECT tel1 FROM membre WHERE mail = @v", "paul.martin@demonstration.test"));
-                        for (int i = 0; i < 120 && !(Envoye() && Recu() && Site.Confirmed.Length > 0); i++)
+                        for (int i = 0; i < 120 && !(Envoye("client", "no_client", "91750400") && Recu() && Site.Confirmed.Length > 0); i++)
                             Thread.Sleep(500);
 
-                        // The countries went to the shop; the shop's change came in, and was confirmed to it
-                        Assert.True(Envoye());
+                        // The countries and the customers went to the shop; the shop's change came in, and was confirmed to it
+                        Assert.True(Envoye("pays", "no_pays", "16384"));
+                        Assert.True(Envoye("client", "mail", "paul.martin@demonstration.test"));
                         Assert.True(Recu());
                         Assert.Equal(new[] { "1" }, Site.Confirmed);
                     }

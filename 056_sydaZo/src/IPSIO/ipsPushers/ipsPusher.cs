@@ -454,8 +454,10 @@ namespace sydaZo.IPSIO.ipsPushers
                     {
 
                         int i = 0;
-                        // The flag is inverted: a false column means the row is deleted.
-                        primaryKey = !SqlDataResult.DataReader.GetBoolean(i++);
+                        // The flag is inverted: a false column means the row is deleted, and so does a
+                        // null one (a row of a left-joined table, such as its publication, missing).
+                        primaryKey = SqlDataResult.DataReader.IsDBNull(i) || !SqlDataResult.DataReader.GetBoolean(i);
+                        i++;
                         // When selecting by id, a deleted row must not be sent, so the request
                         // fails instead.
                         if (revision == 0 && primaryKey)

@@ -62,8 +62,8 @@ namespace sydaZo.IPSIO.ipsPushers
     protected override void DeleteDetector(StringBuilder StringToComplete, ipsSite Config)
     {
       // A price is live only while the article, and the promotion, are out of quarantine, the
-      // promotion is marked for internet, and the sale price differs from p.pv.
-      StringToComplete.AppendFormat("(a.quarantaine = 0 AND e.internet AND e.quarantaine = 0 AND t.pvs <> p.pv)");
+      // promotion is marked for internet, and the sale price differs from the article's price.
+      StringToComplete.AppendFormat("(a.quarantaine = 0 AND e.internet AND e.quarantaine = 0 AND t.pvs <> a.pva)");
     }
   }
 } // sydaZo.IPSIO.ipsPushers

@@ -2497,6 +2497,7 @@ CREATE TABLE si_colis
 	id_colis varchar(64) DEFAULT '',
 	date_envoi timestamp,
 	date_recu timestamp,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_si_colis)
 );
 
@@ -2516,6 +2517,7 @@ CREATE TABLE si_grille_fports
 	no_si_transporteur int8,
 	no_pays int8,
 	typepalier int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_si_grille_fports)
 );
 
@@ -3290,3 +3292,57 @@ BEGIN
 		EXECUTE format('CREATE TRIGGER ips_revision BEFORE UPDATE ON %I FOR EACH ROW EXECUTE PROCEDURE ips_revision()', t);
 	END LOOP;
 END $$;
+
+-- Les articles donnés et ceux des autres magasins de même critère modèle et de même taille (prix et
+-- stocks d'un article envoyé aux sites, ipsPusherArticle)
+CREATE OR REPLACE FUNCTION articlesconnexes(bigint[]) RETURNS SETOF bigint AS
+	'SELECT a2.no_article FROM article AS a1 JOIN article AS a2 ON (a2.no_critmod = a1.no_critmod AND a2.no_libtaille = a1.no_libtaille) WHERE a1.no_article = ANY($1)'
+	LANGUAGE sql STABLE;
+
+-- Démarques envoyées aux sites (ipsPusherPromos, ipsPusherPrixSolde) et lues par les éditions photos
+-- (051 ReferencierCB, PlancheContact) : leur entête et le prix soldé de chaque article
+CREATE TABLE IF NOT EXISTS entsol
+(
+	no_entsol int8 NOT NULL,
+	no_soldeentete int8,
+	libelle varchar(128) DEFAULT '',
+	code varchar(64) DEFAULT '',
+	promotion boolean DEFAULT false,
+	internet boolean DEFAULT true,
+	date_debut timestamp,
+	date_fin timestamp,
+	quarantaine int4 DEFAULT 0,
+	t_ipsrev int8 DEFAULT 0,
+	PRIMARY KEY (no_entsol)
+);
+
+CREATE TABLE IF NOT EXISTS prix_solde
+(
+	no_prix_solde int8 NOT NULL,
+	no_entsol int8,
+	no_soldemagasin int8,
+	no_article int8,
+	pvs numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	t_ipsrev int8 DEFAULT 0,
+	PRIMARY KEY (no_prix_solde)
+);
+
+DROP TRIGGER IF EXISTS ips_revision ON entsol;
+CREATE TRIGGER ips_revision BEFORE UPDATE ON entsol FOR EACH ROW EXECUTE PROCEDURE ips_revision();
+DROP TRIGGER IF EXISTS ips_revision ON prix_solde;
+CREATE TRIGGER ips_revision BEFORE UPDATE ON prix_solde FOR EACH ROW EXECUTE PROCEDURE ips_revision();
+
+-- Date d'un texte 'aaaa-m-j', nulle s'il ne forme pas une date (31 février...) : dates de naissance
+-- des clients envoyés aux sites (ipsPusherClient)
+CREATE OR REPLACE FUNCTION converttodate(text) RETURNS date AS $$
+BEGIN
+	RETURN $1::date;
+EXCEPTION WHEN others THEN
+	RETURN NULL;
+END $$ LANGUAGE plpgsql IMMUTABLE;
+
+-- Colonnes que lisent les envois des clients, adresses, commandes, colis et grilles (ipsPusher*)
+ALTER TABLE adresses ADD COLUMN IF NOT EXISTS quarantaine int4 DEFAULT 0;
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS flag int4 DEFAULT 0;
+ALTER TABLE si_entcdecli ADD COLUMN IF NOT EXISTS date_cde_year int4 GENERATED ALWAYS AS (CAST(EXTRACT(YEAR FROM date_cde) AS int4)) STORED;
