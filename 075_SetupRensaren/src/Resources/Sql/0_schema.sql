@@ -2455,7 +2455,7 @@ CREATE TABLE si_ligcdecli
 	no_si_ligcdecli int8 NOT NULL,
 	no_si_entcdecli int8,
 	no_critmod int8,
-	codeligne varchar(64) DEFAULT '',
+	codeligne int8,
 	date_pre timestamp,
 	PRIMARY KEY (no_si_ligcdecli)
 );

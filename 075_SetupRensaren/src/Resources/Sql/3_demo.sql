@@ -34,12 +34,13 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384);
 
--- Boutique internet du magasin (056 sydaZo) : sa carte de fidélité, donnée aux clients qu'elle crée, et
--- son modèle de pages. Sans adresse (main_domain_name), le service ne la synchronise pas.
+-- Boutique internet du magasin (056 sydaZo) : sa carte de fidélité, donnée aux clients qu'elle crée, son
+-- modèle de pages, son vendeur et sa caisse (ventes de ses commandes), le profil qui prépare ses commandes. Sans adresse (main_domain_name), le service ne la synchronise pas.
 INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') ON CONFLICT DO NOTHING;
 INSERT INTO si_template (no_si_template, libelle, path) VALUES (16384, 'modèle standard', 'standard') ON CONFLICT DO NOTHING;
-INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, libelle, title, contact_mail)
-	VALUES (16384, 16384, 16384, 16384, 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
+INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom) VALUES (91750400, 90, 16384, 'vente internet') ON CONFLICT DO NOTHING;
+INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, libelle, title, contact_mail)
+	VALUES (16384, 16384, 16384, 16384, 91750400, 9, 49152, 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
 	ON CONFLICT DO NOTHING;
 
 -- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
