@@ -30,6 +30,12 @@ namespace Rensaren.Tests
             VReport.Renderer.PolicesDejaVu.Installe();
         }
 
+        /// <summary>The local database (build/createdb.sh).</summary>
+        private static SqlConnectionsPool Base()
+        {
+            return new SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
+        }
+
         /// <summary>The store's settings: the defaults, in the demo country.</summary>
         private static TemplateObjet.ParamsControl.IParamsValues Reglages()
         {
@@ -38,6 +44,7 @@ namespace Rensaren.Tests
             Params.Comportement.PaysDefaut = "16384";
             return Params;
         }
+
         /// <summary>A POP3 mailbox on a free port of 127.0.0.1 holding Mails; the numbers deleted by DELE go to Effaces.</summary>
         private static TcpListener BoiteMail(string[] Mails, List<int> Effaces)
         {
@@ -123,13 +130,11 @@ namespace Rensaren.Tests
                 finally { Boite.Stop(); }
             }
         }
-    
 
         [Fact]
         public void PickingSlipOfTheDemoOrderListsWhatRemainsToShip()
         {
-            SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            SqlConnectionsPool Pool = Base();
             try
             {
                 // The order the preparer is given, loaded as the orders window does; its slip as the
@@ -159,8 +164,7 @@ namespace Rensaren.Tests
         [Fact]
         public void ShippingFeeOfTheDemoOrderComesFromItsCarriersGridForTheDeliveryCountry()
         {
-            SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            SqlConnectionsPool Pool = Base();
             try
             {
                 sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(), "91750400");
@@ -177,8 +181,7 @@ namespace Rensaren.Tests
         [Fact]
         public void ServiceSendsTheCatalogueToItsWebShopAndTakesInTheShopsCustomers()
         {
-            SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            SqlConnectionsPool Pool = Base();
             string NoSite = (91750400 + new Random().Next(1, 16383)).ToString();
             string Tel = "06" + new Random().Next(10000000, 99999999);
             using (sydaZo.IPSIO.IpsSiteStandIn Site = new sydaZo.IPSIO.IpsSiteStandIn("clef-du-site-de-demonstration"))
