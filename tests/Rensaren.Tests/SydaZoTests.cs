@@ -131,32 +131,48 @@ namespace Rensaren.Tests
             }
         }
 
+        private static VReport.Formaters.PrintableFormater Edition(VReport.VReport Bons, TemplateObjet.ParamsControl.IParamsValues Params, SqlConnectionsPool Pool)
+        {
+            ProgressTraitment Traitment = new ProgressTraitment();
+            Bons.OnCreateTraitment(Traitment);
+            VReport.Formaters.PrintableFormater Format = (VReport.Formaters.PrintableFormater)Bons.Build(Pool, Traitment, System.Globalization.CultureInfo.GetCultureInfo("fr-FR"));
+            using (MemoryStream Flux = new MemoryStream())
+            {
+                new VReport.Renderer.PDF(Format).Render(Traitment, Params, Flux);
+                Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(Flux.ToArray(), 0, 4));
+            }
+            return Format;
+        }
+
+        /// <summary>The single line of each level under the total, down to the detail.</summary>
+        private static VReport.ReportDatas.DataSetLine Detail(VReport.Formaters.PrintableFormater Format, string Bon)
+        {
+            VReport.ReportDatas.DataSetLine Ligne = Format.BaseDataSet.MainTotalLevelLine.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
+            Assert.Equal(Bon, Ligne.Key.ToString());
+            while (Ligne.Childs != null && Ligne.Childs.Count > 0)
+                Ligne = Ligne.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
+            return Ligne;
+        }
+
         [Fact]
-        public void PickingSlipOfTheDemoOrderListsWhatRemainsToShip()
+        public void SlipsOfTheDemoOrderAndItsParcel()
         {
             SqlConnectionsPool Pool = Base();
             try
             {
-                // The order the preparer is given, loaded as the orders window does; its slip as the
-                // message to the preparer attaches it (CommandeClient._AffecteMsg)
+                // The order the preparer is given, loaded as the orders window does; its slips as the
+                // order's messages attach them (CommandeClient._AffecteMsg, sending a parcel)
                 TemplateObjet.ParamsControl.IParamsValues Params = Reglages();
                 sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Params, "91750400");
-                sydaZo.Bons.BonsPreparation Bons = new sydaZo.Bons.BonsPreparation(Params, Cde);
-                ProgressTraitment Traitment = new ProgressTraitment();
-                Bons.OnCreateTraitment(Traitment);
-                VReport.Formaters.PrintableFormater Format = (VReport.Formaters.PrintableFormater)Bons.Build(Pool, Traitment, System.Globalization.CultureInfo.GetCultureInfo("fr-FR"));
 
-                // Of the 3 ordered, 1 was cancelled: 2 to prepare, for the order's one line and size
-                VReport.ReportDatas.DataSetLine Commande = Format.BaseDataSet.MainTotalLevelLine.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
-                Assert.Equal("91750400", Commande.Key.ToString());
-                VReport.ReportDatas.DataSetLine Produit = Commande.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
-                VReport.ReportDatas.DataSetLine Taille = Produit.Childs.Cast<VReport.ReportDatas.DataSetLine>().Single();
-                Assert.Equal(2, Convert.ToInt32(Taille.ColumnsDatas[4]));
-                using (MemoryStream Flux = new MemoryStream())
-                {
-                    new VReport.Renderer.PDF(Format).Render(Traitment, Params, Flux);
-                    Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(Flux.ToArray(), 0, 4));
-                }
+                // Of the 3 ordered, 1 was cancelled: 2 to prepare, at 30
+                Assert.Equal(2, Convert.ToInt32(Detail(Edition(new sydaZo.Bons.BonsPreparation(Params, Cde), Params, Pool), "91750400").ColumnsDatas[4]));
+                Assert.Equal(60m, Convert.ToDecimal(Detail(Edition(new sydaZo.Bons.BonsCommandeClient(Params, Cde), Params, Pool), "91750400").ColumnsDatas.Cast<object>().Last()));
+                // The parcel holds 1 of them: 1 delivered, for 30
+                sydaZo.GestionCdes.Colis Colis = Cde.GetColis().Single();
+                VReport.ReportDatas.DataSetLine Livre = Detail(Edition(new sydaZo.Bons.BonsLivraisonClient(Params, Cde.SiteInternet.Magasin, Colis), Params, Pool), Colis.NoColis);
+                Assert.Equal(1, Convert.ToInt32(Livre.ColumnsDatas[3]));
+                Assert.Equal(30m, Convert.ToDecimal(Livre.ColumnsDatas[6]));
             }
             finally { Pool.CloseConnections(); }
         }

@@ -65,6 +65,11 @@ INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (
 INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, pvuttc, pvuttc_normal, taxe1, taxe2)
 	VALUES (91750400, 91750400, 91750400, 3, 1, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
 
+-- Son colis, préparé et pas encore envoyé : 1 des 2 articles restants (bon de livraison).
+INSERT INTO si_colis (no_si_colis, no_si_entcdecli, no_profil, no_adresses, no_si_transporteur, id_colis)
+	VALUES (91750400, 91750400, 49152, 91750400, 91750400, 'DEMO-1') ON CONFLICT DO NOTHING;
+INSERT INTO si_colisdet (no_si_colisdet, no_si_colis, no_si_detcdecli, no_profil, qte_liv) VALUES (91750400, 91750400, 91750400, 49152, 1) ON CONFLICT DO NOTHING;
+
 -- Grille de frais de port du transporteur de démonstration vers la France, à la quantité : 5,90 dès
 -- 1 article, offerts dès 3.
 INSERT INTO si_grille_fports (no_si_grille_fports, no_si_transporteur, no_pays, typepalier) VALUES (91750400, 91750400, 16384, 0) ON CONFLICT DO NOTHING;
