@@ -104,7 +104,12 @@ namespace Rensaren.Tests
                 PluginCronTache Entree = PluginManager.DefaultManager.CronTasks.Single(t => t.TacheCronObjectType == typeof(ImportSOAPInternetSite));
 
                 string Mail = "client-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@demonstration.test";
-                SOAPMsg Msg = new SOAPMsg { Requests = new SOAPRequest[] { new SOAPRequestMembre { IdSite = "16384", Ident = "mme", Nom = "Durand", Prenom = "Anne", Mail = Mail, MotDePasse = "secret" } } };
+                string Texte = "à livrer le matin " + Guid.NewGuid().ToString("N").Substring(0, 8);
+                SOAPMsg Msg = new SOAPMsg { Requests = new SOAPRequest[] {
+                    new SOAPRequestMembre { IdSite = "16384", Ident = "mme", Nom = "Durand", Prenom = "Anne", Mail = Mail, MotDePasse = "secret" },
+                    // An order of the demo customer: one article of the demo model, by the demo carrier
+                    new SOAPRequestCreateCde { IdSite = "16384", IdClient = "91750400", IdAdresseLivraison = "91750400", IdAdresseFacturation = "91750400", IdTransporteur = "91750400",
+                        SQLDateTime = "2026-01-10 10:00:00", TexteBL = Texte, Details = new[] { new SOAPRequestCdeDetail { NoCritmod = "91750400", NoLibTaille = "91750400", Qty = 1, PVUTTCNormalx100 = 3000, PVUTTCx100 = 3000 } } } } };
                 List<int> Effaces = new List<int>();
                 TcpListener Boite = BoiteMail(new[] { Msg.ToXml() }, Effaces);
                 try
@@ -126,6 +131,9 @@ namespace Rensaren.Tests
                     Assert.Equal("durand", Scalaire(Service.Daemon.SqlPool, "SELECT nom FROM membre WHERE mail = @v", Mail));
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT f.no_magasin FROM membre AS m JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) WHERE m.mail = @v", Mail)));
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT c.no_typecarte FROM membre AS m JOIN carte AS c ON (c.no_membre = m.no_membre) WHERE m.mail = @v", Mail)));
+                    // The order is recorded for the site's store, with its line
+                    Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT no_magasin FROM si_entcdecli WHERE texte = @v AND no_membre = 91750400", Texte)));
+                    Assert.Equal(1, Convert.ToInt32(Scalaire(Service.Daemon.SqlPool, "SELECT SUM(d.qte_cde) FROM si_entcdecli AS e JOIN si_ligcdecli AS l USING (no_si_entcdecli) JOIN si_detcdecli AS d USING (no_si_ligcdecli) WHERE e.texte = @v", Texte)));
                 }
                 finally { Boite.Stop(); }
             }

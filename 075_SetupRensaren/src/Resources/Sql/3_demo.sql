@@ -44,7 +44,7 @@ INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_ve
 	ON CONFLICT DO NOTHING;
 
 -- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
--- article (modèle, critère, taille) du magasin, 3 commandés dont 1 annulé.
+-- article (modèle, critère, taille, sa référence) du magasin, 3 commandés dont 1 annulé.
 INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (91750400, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
 INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, mail, motdepasse, chef)
 	VALUES (91750400, 91750400, 'martin', 'paul', 'm', 'paul.martin@demonstration.test', 'demo', true) ON CONFLICT DO NOTHING;
@@ -56,6 +56,8 @@ INSERT INTO critmod (no_critmod, no_modele) VALUES (91750400, 91750400) ON CONFL
 INSERT INTO libtaille (no_libtaille) VALUES (91750400) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock)
 	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (91750400, '1000001', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_libtaille, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (91750400, 16384, 'transporteur de démonstration', '') ON CONFLICT DO NOTHING;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_profil, no_si_transporteur,
