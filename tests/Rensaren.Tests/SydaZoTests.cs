@@ -105,11 +105,14 @@ namespace Rensaren.Tests
 
                 string Mail = "client-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@demonstration.test";
                 string Texte = "à livrer le matin " + Guid.NewGuid().ToString("N").Substring(0, 8);
+                string Externe = new Random().Next(100000, 999999).ToString();
                 SOAPMsg Msg = new SOAPMsg { Requests = new SOAPRequest[] {
                     new SOAPRequestMembre { IdSite = "16384", Ident = "mme", Nom = "Durand", Prenom = "Anne", Mail = Mail, MotDePasse = "secret" },
                     // An order of the demo customer: one article of the demo model, by the demo carrier
-                    new SOAPRequestCreateCde { IdSite = "16384", IdClient = "91750400", IdAdresseLivraison = "91750400", IdAdresseFacturation = "91750400", IdTransporteur = "91750400",
-                        SQLDateTime = "2026-01-10 10:00:00", TexteBL = Texte, Details = new[] { new SOAPRequestCdeDetail { NoCritmod = "91750400", NoLibTaille = "91750400", Qty = 1, PVUTTCNormalx100 = 3000, PVUTTCx100 = 3000 } } } } };
+                    new SOAPRequestCreateCde { IdCde = Externe, IsIdExternal = true, IdSite = "16384", IdClient = "91750400", IdAdresseLivraison = "91750400", IdAdresseFacturation = "91750400", IdTransporteur = "91750400",
+                        SQLDateTime = "2026-01-10 10:00:00", TexteBL = Texte, Details = new[] { new SOAPRequestCdeDetail { NoCritmod = "91750400", NoLibTaille = "91750400", Qty = 1, PVUTTCNormalx100 = 3000, PVUTTCx100 = 3000 } } },
+                    // then confirmed by the shop, under its own number
+                    new SOAPRequestConfirmCde { IdCde = Externe, IsIdExternal = true } } };
                 List<int> Effaces = new List<int>();
                 TcpListener Boite = BoiteMail(new[] { Msg.ToXml() }, Effaces);
                 try
@@ -131,8 +134,9 @@ namespace Rensaren.Tests
                     Assert.Equal("durand", Scalaire(Service.Daemon.SqlPool, "SELECT nom FROM membre WHERE mail = @v", Mail));
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT f.no_magasin FROM membre AS m JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) WHERE m.mail = @v", Mail)));
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT c.no_typecarte FROM membre AS m JOIN carte AS c ON (c.no_membre = m.no_membre) WHERE m.mail = @v", Mail)));
-                    // The order is recorded for the site's store, with its line
+                    // The order is recorded for the site's store, with its line, and confirmed: awaiting payment
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT no_magasin FROM si_entcdecli WHERE texte = @v AND no_membre = 91750400", Texte)));
+                    Assert.Equal((int)DalvaFen.CdeClientState.AttentePaiement, Convert.ToInt32(Scalaire(Service.Daemon.SqlPool, "SELECT etat FROM si_entcdecli WHERE texte = @v", Texte)));
                     Assert.Equal(1, Convert.ToInt32(Scalaire(Service.Daemon.SqlPool, "SELECT SUM(d.qte_cde) FROM si_entcdecli AS e JOIN si_ligcdecli AS l USING (no_si_entcdecli) JOIN si_detcdecli AS d USING (no_si_ligcdecli) WHERE e.texte = @v", Texte)));
                 }
                 finally { Boite.Stop(); }
