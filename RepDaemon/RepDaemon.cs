@@ -571,7 +571,7 @@ namespace RepDaemon
                 if (Instrs == null) return;
                 foreach (Instruction Instr in Instrs)
                 {
-                    if (!_Tables.Contains(Instr.Table)) _Tables.Add(Instr.Table);
+                    if (!string.IsNullOrEmpty(Instr.Table) && !_Tables.Contains(Instr.Table)) _Tables.Add(Instr.Table);
                     Noter(Instr.Instructions);
                 }
             }
