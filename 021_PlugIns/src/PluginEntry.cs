@@ -154,8 +154,7 @@ namespace PlugIns
         }
 
         /// <summary>
-        /// A null or empty NeededRights (an entry declared without rights) means no restriction, as
-        /// for the menu without a session. Otherwise one matching right is enough.
+        /// A null or empty NeededRights means no restriction. Otherwise one matching right is enough.
         /// </summary>
         public bool ControlRights(Rights Rights)
         {
