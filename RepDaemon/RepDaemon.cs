@@ -52,6 +52,7 @@ namespace RepDaemon
         private readonly TemplateObjet.ParamsControl.ParamsSet _ParamsSet = new TemplateObjet.ParamsControl.ParamsSet();
         private int _HaveChild = -1;
         private Timer _CronTimer = null;
+        private sydaZo.IPSIO.ipsPushToServer _IPS = null;
         private DateTime _LastCronCheck;
         private readonly Dictionary<string, DateTime> _TablesChanges = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
 
@@ -79,12 +80,22 @@ namespace RepDaemon
                     return;
                 _LastCronCheck = DateTime.Now.AddSeconds(-DateTime.Now.Second);
                 _CronTimer = new Timer(CronCheck, null, (60 - DateTime.Now.Second) * 1000, 60000);
+                // Synchronisation des sites internet (si_site) : envoi vers les sites et réception
+                // de leurs commandes et clients
+                if (Licence.ContainsAll(IOLicence.IOLicenceOptions.OptionSiteInternet))
+                {
+                    _IPS = new sydaZo.IPSIO.ipsPushToServer(this, _GeneralTraitment);
+                    _IPS.Start();
+                }
             };
             DaemonStopped += delegate (TALDABEXDaemon Daemon)
             {
                 if (_CronTimer != null)
                     _CronTimer.Dispose();
                 _CronTimer = null;
+                if (_IPS != null)
+                    _IPS.Stop();
+                _IPS = null;
             };
 
             Logs.NewLogDebug += WriteLogEntry;
@@ -671,12 +682,21 @@ namespace RepDaemon
                 _Daemon = Daemon;
             }
 
+            /// <summary>
+            /// Une fois l'opération écrite, la date de changement de ses tables est notée et les
+            /// sites internet les reprennent
+            /// </summary>
             public override void Commit(ProgressTraitment Traitment, IDbConnection SqlConnection, NoReturns Results)
             {
                 DateTime Now = DateTime.Now;
                 lock (_Daemon._TablesChanges)
                     foreach (string Table in _Tables)
                         _Daemon._TablesChanges[Table] = Now;
+                sydaZo.IPSIO.ipsPushToServer IPS = _Daemon._IPS;
+                if (IPS != null)
+                    foreach (string Table in _Tables)
+                        IPS.Invalidate(Table);
+                _Tables.Clear();
             }
 
             public override void Register(ProgressTraitment Traitment, IDbConnection SqlConnection, Operation Op)
@@ -686,9 +706,10 @@ namespace RepDaemon
 
             private void AddTables(Instructions Instrs)
             {
+                if (Instrs == null) return;
                 foreach (Instruction Instr in Instrs)
                 {
-                    if (!string.IsNullOrEmpty(Instr.Table))
+                    if (!string.IsNullOrEmpty(Instr.Table) && !_Tables.Contains(Instr.Table))
                         _Tables.Add(Instr.Table);
                     AddTables(Instr.Instructions);
                 }

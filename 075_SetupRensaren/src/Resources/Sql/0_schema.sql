@@ -93,7 +93,7 @@ CREATE TABLE maxtable
 CREATE TABLE maxcodebarre
 (
 	type int4 NOT NULL,
-	max_code int8 DEFAULT 0,
+	max_code varchar(32) DEFAULT '',
 	PRIMARY KEY (type)
 );
 
@@ -2195,7 +2195,7 @@ CREATE TABLE si_site
 	contact_mail varchar(255) DEFAULT '',
 	payment_config varchar DEFAULT '',
 	params varchar DEFAULT '',
-	ips_sync varchar(64) DEFAULT '',
+	ips_sync int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_si_site)
 );
@@ -2431,7 +2431,7 @@ CREATE TABLE si_entcdecli
 	no_membre int8,
 	no_magasin int8,
 	no_adresses int8,
-	code_ent varchar(64) DEFAULT '',
+	code_ent int8,
 	date_cde timestamp,
 	date_annulation timestamp,
 	etat int4 DEFAULT 0,
@@ -2445,6 +2445,11 @@ CREATE TABLE si_entcdecli
 	fianet_sac int4 DEFAULT 0,
 	fianet_sac_info varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
+	no_profil int8,
+	remise_client numeric(15,4) DEFAULT 0,
+	frais_de_port numeric(15,4) DEFAULT 0,
+	totalttc numeric(15,4) DEFAULT 0,
+	ip varchar(64) DEFAULT '',
 	PRIMARY KEY (no_si_entcdecli)
 );
 
@@ -2453,7 +2458,8 @@ CREATE TABLE si_ligcdecli
 	no_si_ligcdecli int8 NOT NULL,
 	no_si_entcdecli int8,
 	no_critmod int8,
-	codeligne varchar(64) DEFAULT '',
+	codeligne int8,
+	date_pre timestamp,
 	PRIMARY KEY (no_si_ligcdecli)
 );
 
@@ -2469,7 +2475,63 @@ CREATE TABLE si_detcdecli
 	pvuttc_normal numeric(15,4) DEFAULT 0,
 	taxe1 numeric(15,4) DEFAULT 0,
 	taxe2 numeric(15,4) DEFAULT 0,
+	date_pre timestamp,
+	statutvte int4 DEFAULT 0,
 	PRIMARY KEY (no_si_detcdecli)
+);
+
+-- Adresse de livraison d'une commande, colis et leur détail, grilles de frais de port des
+-- transporteurs (056)
+CREATE TABLE si_entcde_adr_liv
+(
+	no_si_entcde_adr_liv int8 NOT NULL,
+	no_adresses int8,
+	PRIMARY KEY (no_si_entcde_adr_liv)
+);
+
+CREATE TABLE si_colis
+(
+	no_si_colis int8 NOT NULL,
+	no_si_entcdecli int8,
+	no_profil int8,
+	no_adresses int8,
+	no_si_transporteur int8,
+	no_ligvte int8,
+	id_colis varchar(64) DEFAULT '',
+	date_envoi timestamp,
+	date_recu timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_colis)
+);
+
+CREATE TABLE si_colisdet
+(
+	no_si_colisdet int8 NOT NULL,
+	no_si_colis int8,
+	no_si_detcdecli int8,
+	no_profil int8,
+	qte_liv int4 DEFAULT 0,
+	PRIMARY KEY (no_si_colisdet)
+);
+
+CREATE TABLE si_grille_fports
+(
+	no_si_grille_fports int8 NOT NULL,
+	no_si_transporteur int8,
+	no_pays int8,
+	typepalier int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_grille_fports)
+);
+
+CREATE TABLE si_det_fports
+(
+	no_si_det_fports int8 NOT NULL,
+	no_si_grille_fports int8,
+	valeurpalier int4 DEFAULT 0,
+	montantfrais numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_det_fports)
 );
 
 -- Add.Si_Reglement
@@ -3239,3 +3301,105 @@ CREATE TABLE IF NOT EXISTS prepaimpression
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_prepaimpression)
 );
+
+-- Synchronisation des sites internet (056 IPSIO) : redirections et gammes de prix d'un site ; chaque
+-- table envoyée aux sites porte t_ipsrev, le n° de révision sous lequel la ligne part (0 : à
+-- renuméroter, ipsPusher.RenumberRevision), remis à 0 par toute autre mise à jour de la ligne.
+CREATE TABLE IF NOT EXISTS si_alias_redirection
+(
+	no_si_alias_redirection int8 NOT NULL,
+	no_si_site int8,
+	url_source varchar(255) DEFAULT '',
+	url_destination varchar(255) DEFAULT '',
+	date_redirection timestamp,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_alias_redirection)
+);
+
+CREATE TABLE IF NOT EXISTS si_gamme_prix
+(
+	no_si_gamme_prix int8 NOT NULL,
+	no_si_site int8,
+	libelle varchar(128) DEFAULT '',
+	prixmini numeric(15,4) DEFAULT 0,
+	prixmaxi numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_si_gamme_prix)
+);
+
+CREATE OR REPLACE FUNCTION ips_revision() RETURNS trigger AS $$
+BEGIN
+	IF NEW.t_ipsrev IS NOT DISTINCT FROM OLD.t_ipsrev THEN
+		NEW.t_ipsrev := 0;
+	END IF;
+	RETURN NEW;
+END $$ LANGUAGE plpgsql;
+
+DO $$
+DECLARE t text;
+BEGIN
+	FOREACH t IN ARRAY ARRAY['si_site', 'pays', 'photo', 'sequencephoto', 'si_alias_redirection', 'magasin', 'collection',
+		'categorie1', 'categorie2', 'categorie3', 'categorie4', 'si_gamme_prix', 'rayon', 'famille', 'sous_famille', 'marque',
+		'groupetheme', 'theme', 'modele', 'niveau1', 'niveau2', 'niveau3', 'niveau4', 'critmod', 'grille_taille', 'libtaille',
+		'article', 'membre', 'adresses', 'bon', 'si_transporteur', 'si_entcdecli', 'si_detcdecli', 'si_modreg', 'si_colis',
+		'si_colisdet', 'si_grille_fports', 'si_det_fports', 'si_userrating']
+	LOOP
+		EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS t_ipsrev int8 DEFAULT 0', t);
+		EXECUTE format('DROP TRIGGER IF EXISTS ips_revision ON %I', t);
+		EXECUTE format('CREATE TRIGGER ips_revision BEFORE UPDATE ON %I FOR EACH ROW EXECUTE PROCEDURE ips_revision()', t);
+	END LOOP;
+END $$;
+
+-- Les articles donnés et ceux des autres magasins de même critère modèle et de même taille (prix et
+-- stocks d'un article envoyé aux sites, ipsPusherArticle)
+CREATE OR REPLACE FUNCTION articlesconnexes(bigint[]) RETURNS SETOF bigint AS
+	'SELECT a2.no_article FROM article AS a1 JOIN article AS a2 ON (a2.no_critmod = a1.no_critmod AND a2.no_libtaille = a1.no_libtaille) WHERE a1.no_article = ANY($1)'
+	LANGUAGE sql STABLE;
+
+-- Démarques envoyées aux sites (ipsPusherPromos, ipsPusherPrixSolde) et lues par les éditions photos
+-- (051 ReferencierCB, PlancheContact) : leur entête et le prix soldé de chaque article
+CREATE TABLE IF NOT EXISTS entsol
+(
+	no_entsol int8 NOT NULL,
+	no_soldeentete int8,
+	libelle varchar(128) DEFAULT '',
+	code varchar(64) DEFAULT '',
+	promotion boolean DEFAULT false,
+	internet boolean DEFAULT true,
+	date_debut timestamp,
+	date_fin timestamp,
+	quarantaine int4 DEFAULT 0,
+	t_ipsrev int8 DEFAULT 0,
+	PRIMARY KEY (no_entsol)
+);
+
+CREATE TABLE IF NOT EXISTS prix_solde
+(
+	no_prix_solde int8 NOT NULL,
+	no_entsol int8,
+	no_soldemagasin int8,
+	no_article int8,
+	pvs numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	t_ipsrev int8 DEFAULT 0,
+	PRIMARY KEY (no_prix_solde)
+);
+
+DROP TRIGGER IF EXISTS ips_revision ON entsol;
+CREATE TRIGGER ips_revision BEFORE UPDATE ON entsol FOR EACH ROW EXECUTE PROCEDURE ips_revision();
+DROP TRIGGER IF EXISTS ips_revision ON prix_solde;
+CREATE TRIGGER ips_revision BEFORE UPDATE ON prix_solde FOR EACH ROW EXECUTE PROCEDURE ips_revision();
+
+-- Date d'un texte 'aaaa-m-j', nulle s'il ne forme pas une date (31 février...) : dates de naissance
+-- des clients envoyés aux sites (ipsPusherClient)
+CREATE OR REPLACE FUNCTION converttodate(text) RETURNS date AS $$
+BEGIN
+	RETURN $1::date;
+EXCEPTION WHEN others THEN
+	RETURN NULL;
+END $$ LANGUAGE plpgsql IMMUTABLE;
+
+-- Colonnes que lisent les envois des clients, adresses, commandes, colis et grilles (ipsPusher*)
+ALTER TABLE adresses ADD COLUMN IF NOT EXISTS quarantaine int4 DEFAULT 0;
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS flag int4 DEFAULT 0;
+ALTER TABLE si_entcdecli ADD COLUMN IF NOT EXISTS date_cde_year int4 GENERATED ALWAYS AS (CAST(EXTRACT(YEAR FROM date_cde) AS int4)) STORED;

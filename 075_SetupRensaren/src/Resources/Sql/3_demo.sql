@@ -89,3 +89,49 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, typeimpression, datepreparation, nbpages, nbetiquettes)
 	VALUES (16384, 16384, 'étiquettes de la réception', 1, 0, '2026-01-02 08:00:00', 1, 12)
 	ON CONFLICT DO NOTHING;
+
+-- Boutique internet du magasin (056 sydaZo) : sa carte de fidélité, donnée aux clients qu'elle crée, son
+-- modèle de pages, son vendeur et sa caisse (ventes de ses commandes), le profil qui prépare ses commandes. Sans adresse (main_domain_name), le service ne la synchronise pas.
+INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') ON CONFLICT DO NOTHING;
+INSERT INTO si_template (no_si_template, libelle, path) VALUES (16384, 'modèle standard', 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom) VALUES (91750400, 90, 16384, 'vente internet') ON CONFLICT DO NOTHING;
+INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, libelle, title, contact_mail)
+	VALUES (16384, 16384, 16384, 16384, 91750400, 9, 49152, 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
+	ON CONFLICT DO NOTHING;
+
+-- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
+-- article (modèle, critère, taille, sa référence) du magasin, 3 commandés dont 1 annulé.
+INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (91750400, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
+INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, mail, motdepasse, chef)
+	VALUES (91750400, 91750400, 'martin', 'paul', 'm', 'paul.martin@demonstration.test', 'demo', true) ON CONFLICT DO NOTHING;
+INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
+	VALUES (91750400, 91750400, 'adresse principale', '2 rue des clients', '75002', 'paris', 0, 16384) ON CONFLICT DO NOTHING;
+UPDATE familleclient SET no_adresses = 91750400 WHERE no_familleclient = 91750400;
+INSERT INTO modele (no_modele) VALUES (91750400) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO libtaille (no_libtaille) VALUES (91750400) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock)
+	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (91750400, '1000001', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_libtaille, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (91750400, 16384, 'transporteur de démonstration', '') ON CONFLICT DO NOTHING;
+INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_profil, no_si_transporteur,
+		date_cde, etat, typecommande, totalttc)
+	VALUES (91750400, 16384, 91750400, 16384, 91750400, 91750400, 49152, 91750400, '2026-01-05 10:00:00', 10, 0, 60) ON CONFLICT DO NOTHING;
+INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, pvuttc, pvuttc_normal, taxe1, taxe2)
+	VALUES (91750400, 91750400, 91750400, 3, 1, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
+
+-- Son colis, préparé et pas encore envoyé : 1 des 2 articles restants (bon de livraison).
+INSERT INTO si_colis (no_si_colis, no_si_entcdecli, no_profil, no_adresses, no_si_transporteur, id_colis)
+	VALUES (91750400, 91750400, 49152, 91750400, 91750400, 'DEMO-1') ON CONFLICT DO NOTHING;
+INSERT INTO si_colisdet (no_si_colisdet, no_si_colis, no_si_detcdecli, no_profil, qte_liv) VALUES (91750400, 91750400, 91750400, 49152, 1) ON CONFLICT DO NOTHING;
+
+-- Grille de frais de port du transporteur de démonstration vers la France, à la quantité : 5,90 dès
+-- 1 article, offerts dès 3.
+INSERT INTO si_grille_fports (no_si_grille_fports, no_si_transporteur, no_pays, typepalier) VALUES (91750400, 91750400, 16384, 0) ON CONFLICT DO NOTHING;
+INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, montantfrais) VALUES
+	(91750400, 91750400, 1, 5.90),
+	(91766784, 91750400, 3, 0)
+	ON CONFLICT DO NOTHING;
