@@ -93,11 +93,11 @@ namespace FicheStock
             this.monnaiesAchat1.Check = (bool)Parametre.CurrentUser.ConfortParams.GetParam("Detail SF", "monnaiesAchat1.Check", false);
             this.monnaiesAchat1.Choix = (string)Parametre.CurrentUser.ConfortParams.GetParam("Detail SF", "monnaiesAchat1.Choix", "");
             this.browse2.SqlManualGroupBy = "c.no_critmod, qcdeint, c.Premiere_Date_Liv, c.Derniere_Date_Liv, lt.ordre, COALESCE(mo.Symbole, '')";// obligatoire car les critères peuvent être identiques pour 2 modèles différents ; même principe pourlibtaille (P14_2355)
-            Browse.AutoFormat.ForceFormat(bPa, Browse.FormatHeaderType.heDevise, new string[] { "" });
-            Browse.AutoFormat.ForceFormat(bPa_HC, Browse.FormatHeaderType.heDevise, new string[] { "" });
-            Browse.AutoFormat.ForceFormat(bPamp, Browse.FormatHeaderType.heDevise, new string[] { "" });
-            Browse.AutoFormat.ForceFormat(bPaStock, Browse.FormatHeaderType.heDevise, new string[] { "" });
-            Browse.AutoFormat.ForceFormat(bPva, Browse.FormatHeaderType.vePrixT, new string[] { "a", "mo" });
+            Browse.AutoFormat.ForceFormat(bPa, Browse.FormatHeaderType.Prix, new string[] { "" });
+            Browse.AutoFormat.ForceFormat(bPa_HC, Browse.FormatHeaderType.Prix, new string[] { "" });
+            Browse.AutoFormat.ForceFormat(bPamp, Browse.FormatHeaderType.Prix, new string[] { "" });
+            Browse.AutoFormat.ForceFormat(bPaStock, Browse.FormatHeaderType.Prix, new string[] { "" });
+            Browse.AutoFormat.ForceFormat(bPva, Browse.FormatHeaderType.Prix, new string[] { "a", "mo" });
             // Replaces the designer's save name with one built from the type, so saved column
             // layouts are stored under this key.
             browse2.NomDeSauveGarde = "browse2" + this.GetType().ToString();
@@ -343,7 +343,7 @@ namespace FicheStock
             this.browseColumnHeader2.ColForeColor = System.Drawing.Color.Black;
             this.browseColumnHeader2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.browseColumnHeader2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.browseColumnHeader2.FormatChamp = Listes.ColumnCasing.INT;
+            this.browseColumnHeader2.FormatChamp = Listes.ColumnCasing.Entier;
             this.browseColumnHeader2.IconPackImg = null;
             this.browseColumnHeader2.ListView = this.browse2;
             this.browseColumnHeader2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -487,7 +487,7 @@ namespace FicheStock
             this.bPa_HC.ColForeColor = System.Drawing.Color.Black;
             this.bPa_HC.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPa_HC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPa_HC.FormatChamp = Listes.ColumnCasing.DEVISE;
+            this.bPa_HC.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPa_HC.IconPackImg = null;
             this.bPa_HC.InfoToolTip = "Prix catalogue fournisseur";
             this.bPa_HC.ListView = this.Browse1;
@@ -504,7 +504,7 @@ namespace FicheStock
             this.bPa.ColForeColor = System.Drawing.Color.Black;
             this.bPa.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPa.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPa.FormatChamp = Listes.ColumnCasing.DEVISE;
+            this.bPa.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPa.IconPackImg = null;
             this.bPa.InfoToolTip = "Prix d\'achat avec coefficient";
             this.bPa.ListView = this.Browse1;
@@ -521,7 +521,7 @@ namespace FicheStock
             this.bPamp.ColForeColor = System.Drawing.Color.Black;
             this.bPamp.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPamp.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPamp.FormatChamp = Listes.ColumnCasing.DEVISE;
+            this.bPamp.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPamp.IconPackImg = null;
             this.bPamp.InfoToolTip = "Prix d\'achat moyen pondéré H.T. Calcul sur le prix de revient";
             this.bPamp.ListView = this.Browse1;
@@ -538,7 +538,7 @@ namespace FicheStock
             this.bPva.ColForeColor = System.Drawing.Color.Black;
             this.bPva.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPva.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPva.FormatChamp = Listes.ColumnCasing.DEVISE;
+            this.bPva.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPva.IconPackImg = null;
             this.bPva.InfoToolTip = "Prix de vente unitaire moyen T.T.C.";
             this.bPva.ListView = this.Browse1;
@@ -555,7 +555,7 @@ namespace FicheStock
             this.bPaStock.ColForeColor = System.Drawing.Color.Black;
             this.bPaStock.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPaStock.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPaStock.FormatChamp = Listes.ColumnCasing.DEVISE;
+            this.bPaStock.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPaStock.IconPackImg = null;
             this.bPaStock.InfoToolTip = "Prix d\'achat du stock H.T.";
             this.bPaStock.ListView = this.Browse1;
@@ -572,7 +572,7 @@ namespace FicheStock
             this.bDate1.ColForeColor = System.Drawing.Color.Black;
             this.bDate1.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bDate1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate1.FormatChamp = Listes.ColumnCasing.DATEJJMMYYYY;
+            this.bDate1.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate1.IconPackImg = null;
             this.bDate1.ListView = this.Browse1;
             this.bDate1.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -588,7 +588,7 @@ namespace FicheStock
             this.bDate2.ColForeColor = System.Drawing.Color.Black;
             this.bDate2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bDate2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate2.FormatChamp = Listes.ColumnCasing.DATEJJMMYYYY;
+            this.bDate2.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate2.IconPackImg = null;
             this.bDate2.ListView = this.Browse1;
             this.bDate2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -604,7 +604,7 @@ namespace FicheStock
             this.bPre_Pa2.ColForeColor = System.Drawing.Color.Black;
             this.bPre_Pa2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPre_Pa2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPre_Pa2.FormatChamp = Listes.ColumnCasing.PRIX;
+            this.bPre_Pa2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPre_Pa2.IconPackImg = null;
             this.bPre_Pa2.InfoToolTip = "Premier prix d\'achat en monnaie d\'achat";
             this.bPre_Pa2.ListView = this.Browse1;
@@ -621,7 +621,7 @@ namespace FicheStock
             this.bPa2.ColForeColor = System.Drawing.Color.Black;
             this.bPa2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPa2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPa2.FormatChamp = Listes.ColumnCasing.PRIX;
+            this.bPa2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPa2.IconPackImg = null;
             this.bPa2.InfoToolTip = "Prix d\'achat en cours en monnaie d\'achat";
             this.bPa2.ListView = this.Browse1;
@@ -637,7 +637,7 @@ namespace FicheStock
             this.bPamp2.ColForeColor = System.Drawing.Color.Black;
             this.bPamp2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPamp2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPamp2.FormatChamp = Listes.ColumnCasing.PRIX;
+            this.bPamp2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPamp2.IconPackImg = null;
             this.bPamp2.InfoToolTip = "Prix d\'achat moyen pondéré H.T. Calcul sur le prix d\'achat hors coefficient de la m" +
     "onnaie d\'achat";

@@ -175,7 +175,7 @@ namespace FicheStock
 				for(int i=bListView1.Columns.Count-1; i>0; i--)
 				{
 					bListView1.Columns[i].Width = 60;
-					bListView1.Columns[i].FormatChamp = Listes.ColumnCasing.CNoneCasing;
+					bListView1.Columns[i].FormatChamp = Listes.ColumnCasing.Normal;
 					bListView1.Columns[i].ColAlign = System.Drawing.ContentAlignment.MiddleRight;
 					string unite = Cursor.ToString("MMM");
 					bListView1.Columns[i].Text = unite[0].ToString().ToUpper() + unite.Substring(1,unite.Length-1);
@@ -360,7 +360,7 @@ namespace FicheStock
 				for (int j=0; j<line.Length; j++)
 				{
 					string un = System.Enum.GetName(typeof(TypeDeDonnee),j).ToString();
-					line[j] = new VReport.Graphs.TypeDonnees.Serie(LoadResources.LoadPack.Translate(un),"#0.00",VReport.Graphs.TypeGraphSerie.TGS_LINE);
+					line[j] = new VReport.Graphs.TypeDonnees.Serie(LoadResources.LoadPack.Translate(un),"#0.00",VReport.Graphs.TypeGraphSerie.Ligne);
 					datas[j].Clear();
 					// The chart covers OnYear years ending just before the starting month, so its
 					// months are shifted one month earlier than the table columns; months with no

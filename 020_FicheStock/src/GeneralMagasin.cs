@@ -21,6 +21,7 @@ using DalvaFen;
 using RepGestionBase;
 using RepGestionSQL;
 using MelnoBex;
+using ObnoTor.FormFlottante;
 
 namespace FicheStock
 {
@@ -76,10 +77,10 @@ namespace FicheStock
 			// Requis pour la prise en charge du Concepteur Windows Forms
 			//
 			InitializeComponent();
-			this.bMagasin.ForceFormat(FormatHeaderType.MagasinMoitieQuartierSsQuartierDept,"mag");
-			this.bPaMin.ForceFormat(FormatHeaderType.TarifAchat,"mag");
-			this.bPaU.ForceFormat(FormatHeaderType.TarifAchat,"mag");
-			this.bStockPa.ForceFormat(FormatHeaderType.TarifAchat, "mag");
+			this.bMagasin.ForceFormat(FormatHeaderType.Magasin,"mag");
+			this.bPaMin.ForceFormat(FormatHeaderType.Prix,"mag");
+			this.bPaU.ForceFormat(FormatHeaderType.Prix,"mag");
+			this.bStockPa.ForceFormat(FormatHeaderType.Prix, "mag");
 			// bSolde uses FormatCustom, so its text comes from PTransform.
 			bSolde.procStyle = this.PTransform;
 			infoModele1.Visible = false;
@@ -302,7 +303,7 @@ namespace FicheStock
 			this.bStock.ColForeColor = System.Drawing.Color.Black;
 			this.bStock.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bStock.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bStock.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.bStock.FormatChamp = Listes.ColumnCasing.Entier;
 			this.bStock.IconPackImg = null;
 			this.bStock.ListView = this.browse2;
 			this.bStock.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -318,7 +319,7 @@ namespace FicheStock
 			this.bPerf.ColForeColor = System.Drawing.Color.Black;
 			this.bPerf.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bPerf.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bPerf.FormatChamp = Listes.ColumnCasing.FormatPourcentage;
+			this.bPerf.FormatChamp = Listes.ColumnCasing.Pourcentage;
 			this.bPerf.IconPackImg = null;
 			this.bPerf.InfoToolTip = "Quantité vendue / (quantité en stock + quantité vendue)";
 			this.bPerf.ListView = this.browse2;
@@ -335,7 +336,7 @@ namespace FicheStock
 			this.bMulti.ColForeColor = System.Drawing.Color.Black;
 			this.bMulti.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bMulti.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bMulti.FormatChamp = Listes.ColumnCasing.FormatDecimal;
+			this.bMulti.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bMulti.IconPackImg = null;
 			this.bMulti.ListView = this.browse2;
 			this.bMulti.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -351,7 +352,7 @@ namespace FicheStock
 			this.bCoefPerf.ColForeColor = System.Drawing.Color.Black;
 			this.bCoefPerf.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bCoefPerf.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bCoefPerf.FormatChamp = Listes.ColumnCasing.FormatDecimal;
+			this.bCoefPerf.FormatChamp = Listes.ColumnCasing.Numeric;
 			this.bCoefPerf.IconPackImg = null;
 			this.bCoefPerf.InfoToolTip = "CA Net TTC / PA HT";
 			this.bCoefPerf.ListView = this.browse2;
@@ -368,7 +369,7 @@ namespace FicheStock
 			this.bSolde.ColForeColor = System.Drawing.Color.Black;
 			this.bSolde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bSolde.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bSolde.FormatChamp = Listes.ColumnCasing.FormatCustom;
+			this.bSolde.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.bSolde.IconPackImg = null;
 			this.bSolde.InfoToolTip = "Ce pourcentage tient compte des soldes, des promos et de remise caisse";
 			this.bSolde.ListView = this.browse2;
@@ -386,7 +387,7 @@ namespace FicheStock
 			this.browseColumnHeader15.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader15.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader15.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader15.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader15.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader15.IconPackImg = null;
 			this.browseColumnHeader15.ListView = this.browse2;
 			this.browseColumnHeader15.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -403,7 +404,7 @@ namespace FicheStock
 			this.browseColumnHeader16.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader16.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader16.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader16.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader16.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader16.IconPackImg = null;
 			this.browseColumnHeader16.ListView = this.browse2;
 			this.browseColumnHeader16.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -420,7 +421,7 @@ namespace FicheStock
 			this.browseColumnHeader17.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader17.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader17.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader17.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader17.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader17.IconPackImg = null;
 			this.browseColumnHeader17.ListView = this.browse2;
 			this.browseColumnHeader17.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -437,7 +438,7 @@ namespace FicheStock
 			this.bVte.ColForeColor = System.Drawing.Color.Black;
 			this.bVte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bVte.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bVte.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.bVte.FormatChamp = Listes.ColumnCasing.Entier;
 			this.bVte.IconPackImg = null;
 			this.bVte.ListView = this.browse2;
 			this.bVte.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -454,7 +455,7 @@ namespace FicheStock
 			this.browseColumnHeader19.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader19.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader19.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader19.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader19.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader19.IconPackImg = null;
 			this.browseColumnHeader19.ListView = this.browse2;
 			this.browseColumnHeader19.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -470,7 +471,7 @@ namespace FicheStock
 			this.browseColumnHeader20.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader20.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader20.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader20.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader20.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader20.IconPackImg = null;
 			this.browseColumnHeader20.InfoToolTip = "Quantité créditée par les transferts dans le magasin";
 			this.browseColumnHeader20.ListView = this.browse2;
@@ -487,7 +488,7 @@ namespace FicheStock
 			this.browseColumnHeader21.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader21.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader21.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader21.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader21.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader21.IconPackImg = null;
 			this.browseColumnHeader21.InfoToolTip = "Quantité débitée par les transferts dans le magasin";
 			this.browseColumnHeader21.ListView = this.browse2;
@@ -504,7 +505,7 @@ namespace FicheStock
 			this.browseColumnHeader22.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader22.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader22.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader22.FormatChamp = Listes.ColumnCasing.FormatDate;
+			this.browseColumnHeader22.FormatChamp = Listes.ColumnCasing.Date;
 			this.browseColumnHeader22.IconPackImg = null;
 			this.browseColumnHeader22.ListView = this.browse2;
 			this.browseColumnHeader22.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -521,7 +522,7 @@ namespace FicheStock
 			this.browseColumnHeader23.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeader23.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.browseColumnHeader23.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeader23.FormatChamp = Listes.ColumnCasing.FormatInt;
+			this.browseColumnHeader23.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeader23.IconPackImg = null;
 			this.browseColumnHeader23.ListView = this.browse2;
 			this.browseColumnHeader23.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -537,7 +538,7 @@ namespace FicheStock
 			this.bPaMin.ColForeColor = System.Drawing.Color.Black;
 			this.bPaMin.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bPaMin.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bPaMin.FormatChamp = Listes.ColumnCasing.FormatPrix;
+			this.bPaMin.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bPaMin.IconPackImg = null;
 			this.bPaMin.InfoToolTip = "Plus petit prix d\'achat d\'une taille";
 			this.bPaMin.ListView = this.browse2;
@@ -554,7 +555,7 @@ namespace FicheStock
 			this.bPaU.ColForeColor = System.Drawing.Color.Black;
 			this.bPaU.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bPaU.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bPaU.FormatChamp = Listes.ColumnCasing.FormatPrix;
+			this.bPaU.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bPaU.IconPackImg = null;
 			this.bPaU.InfoToolTip = "Plus petit prix de vente d\'une taille";
 			this.bPaU.ListView = this.browse2;
@@ -572,7 +573,7 @@ namespace FicheStock
 			this.bStockPa.ColForeColor = System.Drawing.Color.Black;
 			this.bStockPa.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
 			this.bStockPa.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bStockPa.FormatChamp = Listes.ColumnCasing.FormatPrix;
+			this.bStockPa.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bStockPa.IconPackImg = null;
 			this.bStockPa.ListView = this.browse2;
 			this.bStockPa.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -678,7 +679,7 @@ namespace FicheStock
 		private void browse2_EventDataTotal(object sender, EventDataTotalArgs e)
 		{
 			e.LigneTotal.data[0].Text = LoadPack.Translate("Total");
-			e.LigneTotal.data[0].Apparence = BColumnHeader.BDataView.Italic | BColumnHeader.BDataView.Bold;
+			e.LigneTotal.data[0].Apparence = browse2.StyleCase.IndexOf(bStyle4);
 
 
 			// Sell-through is recomputed from the summed stock and sales because percentages
@@ -714,10 +715,10 @@ namespace FicheStock
 				// alert-stock cell red and bold.
 				if ((Int64)lvi.data[this.browse2.Columns.Count + 2].Donnee > 0)
 				{
-					lvi.data[this.browseColumnHeader23.Index].Apparence = BColumnHeader.BDataView.Red | BColumnHeader.BDataView.Bold;
+					lvi.data[this.browseColumnHeader23.Index].Apparence = browse2.StyleCase.IndexOf(bStyle3);
 				}
 				else
-					lvi.data[this.browseColumnHeader23.Index].Apparence = BColumnHeader.BDataView.General;
+					lvi.data[this.browseColumnHeader23.Index].Apparence = browse2.StyleCase.IndexOf(bStyle1);
 
 				total += lvi.data[this.bMulti.Index].Decimal;
 				// Custom data 1 to 3 map to the extra SELECT columns after the count: summed
@@ -729,7 +730,7 @@ namespace FicheStock
 
 
 			if (indexMini != -1)
-				e.Items[indexMini].data[this.bPerf.Index].Apparence = BColumnHeader.BDataView.Italic | BColumnHeader.BDataView.Bold;
+				e.Items[indexMini].data[this.bPerf.Index].Apparence = browse2.StyleCase.IndexOf(bStyle4);
 
 			// The multiplier total is a plain mean of the per-store values, so every store counts
 			// equally whatever its volume.
@@ -775,7 +776,7 @@ namespace FicheStock
 		{
 			// Without the stock-management right, purchase-price columns and the multiplier
 			// derived from them are hidden.
-			if (!SGBDM.Replicateur.CurrentRights.ContainsAll(new[] { IOLicence.CSTRights.Connectik_GestioStocks }))
+			if (!SGBDM.Replicateur.CurrentRights.ContainsAll(new[] { IOLicence.CSTRights.PaFicheST }))
 			{
 				this.bPaMin.NonVisible = true;
 				this.bStockPa.NonVisible = true;

@@ -79,7 +79,7 @@ namespace FicheStock
 			//
 			infoModele1 = new IModele();
 			InitializeComponent();
-			Browse.AutoFormat.ForceFormat((BColumnHeader)this.bMagasin, FormatHeaderType.ftMagasin, "m");
+			Browse.AutoFormat.ForceFormat((BColumnHeader)this.bMagasin, FormatHeaderType.Magasin, "m");
 
 			// Stays hidden until the panel is made floating.
 			this.vPanel1.Visible = false;
@@ -224,7 +224,7 @@ namespace FicheStock
 			this.browse2.CreeGT = true;
 			this.browse2.ForeColor_ligne1 = System.Drawing.SystemColors.WindowText;
 			this.browse2.ForeColor_ligne2 = System.Drawing.SystemColors.WindowText;
-			this.browse2.FormatChamp = Listes.ColumnCasing.NoCasing;
+			this.browse2.FormatChamp = Listes.ColumnCasing.Normal;
 			this.browse2.LinkedTabForms = null;
 			this.browse2.Location = new System.Drawing.Point(0, 0);
 			this.browse2.Name = "browse2";
@@ -283,7 +283,7 @@ namespace FicheStock
 			this.bTag.ColForeColor = System.Drawing.Color.Black;
 			this.bTag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bTag.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bTag.FormatChamp = Listes.ColumnCasing.AvecFormatDans_Valeur_Des_ColumnHeader;
+			this.bTag.FormatChamp = Listes.ColumnCasing.ProcString;
 			this.bTag.IconPackImg = null;
 			this.bTag.ImageIndex = 0;
 			this.bTag.ListView = this.browse2;
@@ -294,7 +294,7 @@ namespace FicheStock
 			this.bTotal.ColForeColor = System.Drawing.Color.Black;
 			this.bTotal.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bTotal.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bTotal.FormatChamp = Listes.ColumnCasing.NoCasing;
+			this.bTotal.FormatChamp = Listes.ColumnCasing.Normal;
 			this.bTotal.IconPackImg = null;
 			this.bTotal.ListView = this.browse2;
 			this.bTotal.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -45,10 +45,10 @@ namespace FicheStock
 			InitializeComponent();
 
 			Browse.AutoFormat.ForceFormat(browseColumnHeader4, Browse.FormatHeaderType.Magasin, new string[] { "mag" });
-			Browse.AutoFormat.ForceFormat(browseColumnHeader3, Browse.FormatHeaderType.TypeReception, new string[] { "e" });
+			Browse.AutoFormat.ForceFormat(browseColumnHeader3, Browse.FormatHeaderType.TypeRecep, new string[] { "e" });
 			Browse.AutoFormat.ForceFormat(browseColumnHeader1, Browse.FormatHeaderType.Collection, new string[] { "col" });
-			Browse.AutoFormat.ForceFormat(bLigne, Browse.FormatHeaderType.Ligne, new string[] { "l" });
-			Browse.AutoFormat.ForceFormat(bEnt, Browse.FormatHeaderType.Entete, new string[] { "e" });
+			Browse.AutoFormat.ForceFormat(bLigne, Browse.FormatHeaderType.Code_Ligne, new string[] { "l" });
+			Browse.AutoFormat.ForceFormat(bEnt, Browse.FormatHeaderType.Code_Ent, new string[] { "e" });
 
 			this.vPanel1.Visible = false;
 			this.vPanel1.Controls.Add(infoModele1);

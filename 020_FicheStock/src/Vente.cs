@@ -51,9 +51,9 @@ namespace FicheStock
             bType.InfoToolTip = LoadResources.LoadPack.Translate("S = Solde\nP = Promotion\nD = Défectueux");
 
             AutoFormat.ForceFormat(bMagasin, Browse.FormatHeaderType.Magasin, "mag");
-            AutoFormat.ForceFormat(bPv, Browse.FormatHeaderType.Arrondi, "mag");
-            AutoFormat.ForceFormat(bCodedebit, Browse.FormatHeaderType.Longueur, "l");
-			AutoFormat.ForceFormat(bVendeur, Browse.FormatHeaderType.VendeurDDL, "v");
+            AutoFormat.ForceFormat(bPv, Browse.FormatHeaderType.Prix, "mag");
+            AutoFormat.ForceFormat(bCodedebit, Browse.FormatHeaderType.N_Debit, "l");
+			AutoFormat.ForceFormat(bVendeur, Browse.FormatHeaderType.Vendeur, "v");
 			bCodedebit.ChampSQL = "l.n_debit";
 
 			infoModele1 = new IModele();
@@ -98,7 +98,7 @@ namespace FicheStock
             // shows the waiting icon even when maj reports OK or an error.
             if ((Flag & (int)RepGestionBase.GestionModif.MajFlag.Attente) == (int)RepGestionBase.GestionModif.MajFlag.Attente)
                 pItem.data[bCodedebit.Index].Apparence = _IndexDEnAttente;
-            else if (Maj == (int)RepGestionBase.GestionModif.MajError.OK)
+            else if (Maj == (int)DalvaFen.OpMaj.TraiteCorrectement)
                 pItem.data[bCodedebit.Index].Apparence = _IndexStyleOK;
             else
                 pItem.data[bCodedebit.Index].Apparence = _IndexStyleErr;
@@ -332,7 +332,7 @@ namespace FicheStock
         this.browse2.CreeGT = true;
         this.browse2.ForeColor_ligne1 = System.Drawing.SystemColors.WindowText;
         this.browse2.ForeColor_ligne2 = System.Drawing.SystemColors.WindowText;
-        this.browse2.FormatChamp = ((Listes.ColumnCasing)((Listes.ColumnCasing.RemplaceAccent | Listes.ColumnCasing.Top)));
+        this.browse2.FormatChamp = Listes.ColumnCasing.Normal;
         this.browse2.Join_collapse_limit = ((short)(10));
         this.browse2.LigneTotal = true;
         this.browse2.LinkedTabForms = null;
@@ -373,7 +373,7 @@ namespace FicheStock
         this.browseColumnHeader1.ColForeColor = System.Drawing.Color.Black;
         this.browseColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.browseColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.browseColumnHeader1.FormatChamp = ((Listes.ColumnCasing)((Listes.ColumnCasing.RemplaceAccent | Listes.ColumnCasing.Lower)));
+        this.browseColumnHeader1.FormatChamp = Listes.ColumnCasing.SelonType;
         this.browseColumnHeader1.IconPackImg = null;
         this.browseColumnHeader1.ImageIndex = 1;
         this.browseColumnHeader1.InfoToolTip = "Date de la vente";
@@ -404,7 +404,7 @@ namespace FicheStock
         this.browseColumnHeader3.ColForeColor = System.Drawing.Color.Black;
         this.browseColumnHeader3.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.browseColumnHeader3.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.browseColumnHeader3.FormatChamp = ((Listes.ColumnCasing)((Listes.ColumnCasing.RemplaceAccent | Listes.ColumnCasing.Top)));
+        this.browseColumnHeader3.FormatChamp = Listes.ColumnCasing.Normal;
         this.browseColumnHeader3.IconPackImg = null;
         this.browseColumnHeader3.ListView = this.browse2;
         this.browseColumnHeader3.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -420,7 +420,7 @@ namespace FicheStock
         this.bCodedebit.ColForeColor = System.Drawing.Color.Black;
         this.bCodedebit.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bCodedebit.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bCodedebit.FormatChamp = ((Listes.ColumnCasing)((Listes.ColumnCasing.RemplaceAccent | Listes.ColumnCasing.Top)));
+        this.bCodedebit.FormatChamp = Listes.ColumnCasing.Normal;
         this.bCodedebit.IconPackImg = null;
         this.bCodedebit.ListView = this.browse2;
         this.bCodedebit.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -437,9 +437,7 @@ namespace FicheStock
         this.bPv.ColForeColor = System.Drawing.Color.Black;
         this.bPv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bPv.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bPv.FormatChamp = ((Listes.ColumnCasing)((((Listes.ColumnCasing.RemplaceAccent | Listes.ColumnCasing.Lower) 
-            | Listes.ColumnCasing.Decimal) 
-            | Listes.ColumnCasing.Top)));
+        this.bPv.FormatChamp = Listes.ColumnCasing.Numeric;
         this.bPv.IconPackImg = null;
         this.bPv.InfoToolTip = "Prix de vente total";
         this.bPv.ListView = this.browse2;
@@ -455,7 +453,7 @@ namespace FicheStock
         this.bType.ColForeColor = System.Drawing.Color.Black;
         this.bType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bType.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bType.FormatChamp = ((Listes.ColumnCasing)((Listes.ColumnCasing.RemplaceAccent | Listes.ColumnCasing.Forced)));
+        this.bType.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bType.IconPackImg = null;
         this.bType.ListView = this.browse2;
         this.bType.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
