@@ -413,9 +413,17 @@ namespace Browse
 			if (_Quarantaine)
 			{
 				string q = _CurrentFilter.ColonneQuarantaine;
+				// Regroupée à la main, la liste prend la quarantaine la plus forte de chaque groupe
+				if (!string.IsNullOrEmpty(q) && _SqlManualGroupBy.Trim() != "") q = "MAX(" + q + ")";
 				Champs.Add(string.IsNullOrEmpty(q) ? "'0'" : q);
 			}
 			Champs.AddRange(Decoupe(_SqlAddColSelect));
+			// La quantité et la position de taille que RangeGT lit dans chaque ligne
+			if (AutoGT && SqlChampDonneeGT.Trim() != "" && SqlPosGT.Trim() != "")
+			{
+				Champs.Add(SqlChampDonneeGT);
+				Champs.Add(SqlPosGT);
+			}
 
 			StringBuilder sql = new StringBuilder("SELECT ");
 			if (SqlUseDistinct) sql.Append("DISTINCT ");
@@ -457,7 +465,7 @@ namespace Browse
 			{
 				List<string> groupe = new List<string>();
 				foreach (string c in champs)
-					if (!EstAgregat(c) && c != "NULL" && !c.StartsWith("'")) groupe.Add(c);
+					if (!EstAgregat(c) && c != "NULL" && !c.StartsWith("'") && !EstNombre(c)) groupe.Add(c);
 				if (groupe.Count > 0) sql.Append(" GROUP BY ").Append(string.Join(", ", groupe.ToArray()));
 			}
 			if (having != "") sql.Append(" HAVING ").Append(having);
@@ -491,7 +499,9 @@ namespace Browse
 			List<object[]> tailles = new List<object[]>();
 			StringBuilder sql = new StringBuilder("SELECT ");
 			sql.Append(SqlNoGT.Trim() == "" ? "NULL" : SqlNoGT).Append(", ").Append(SqlChampGT).Append(", ");
-			sql.Append(SqlPosGT.Trim() == "" ? "NULL" : SqlPosGT);
+			// Sans position donnée, les tailles se rangent selon leur ordre de tri
+			string pos = SqlPosGT.Trim() != "" ? SqlPosGT : SqlOrderGT;
+			sql.Append(pos.Trim() == "" ? "NULL" : pos);
 			sql.Append(" FROM ").Append(SqlTableGT);
 			if (SqlWhereGT.Trim() != "") sql.Append(" WHERE ").Append(SqlWhereGT);
 			sql.Append(" GROUP BY 1, 2, 3");
@@ -573,6 +583,15 @@ namespace Browse
 			if (selection != null) IndexDeSelection = selection;
 		}
 
+		/// <summary>
+		/// Un nombre écrit tel quel (la colonne de quarantaine "0") : GROUP BY le lirait comme une position
+		/// </summary>
+		static bool EstNombre(string Champ)
+		{
+			decimal n;
+			return decimal.TryParse(Champ.Trim(), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out n);
+		}
+
 		static object Valeur(IDataReader r, int i)
 		{
 			return r.IsDBNull(i) ? null : r.GetValue(i);
@@ -605,7 +624,7 @@ namespace Browse
 				object reference = Valeur(r, posRef);
 				BListViewItem item = null;
 				bool nouvelle = true;
-				if (AutoGT && procGT == null && reference != null && parReference.TryGetValue(reference, out item))
+				if ((AutoGT || procGT != null) && reference != null && parReference.TryGetValue(reference, out item))
 					nouvelle = false;
 				else
 					item = new BListViewItem(taille);
@@ -639,13 +658,13 @@ namespace Browse
 					}
 					for (int k = 0; k < nbCustom; k++)
 						item.data[pos + k].donnee = Valeur(r, r.FieldCount - nbCustom + k);
-					if (AutoGT && reference != null) parReference[reference] = item;
+					if ((AutoGT || procGT != null) && reference != null) parReference[reference] = item;
 
 					if (!AjouteDansArbre(item, Items))
 						Items.Add(item);
 				}
 
-				if (AutoGT && procGT == null && SqlChampDonneeGT.Trim() != "")
+				if (AutoGT && SqlChampDonneeGT.Trim() != "" && SqlPosGT.Trim() != "")
 					RangeGT(r, item, colonnesGT);
 
 				if (procGT != null) procGT(r, l, colonnesGT, Items, item);

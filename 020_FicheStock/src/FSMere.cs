@@ -14,7 +14,8 @@ namespace FicheStock
 	/// Fiche stock : la liste des modèles (un coloris par ligne) et, en dessous, les onglets que les
 	/// plugins insèrent dans conteneurTabForm1 (stock par magasin, détail, ventes, réceptions...).
 	/// Chaque onglet reçoit la liste des modèles à chaque changement de ligne (ContextControlChanged)
-	/// et lit ici le magasin choisi et le modèle en cours.
+	/// et lit ici le magasin choisi et le modèle en cours. Données de la ligne (GetCustomData) : 0 la
+	/// grille de tailles, 1 le numéro du modèle.
 	/// </summary>
 	public class FSMere : VForm
 	{
@@ -191,6 +192,7 @@ namespace FicheStock
 			this.browse1.Name = "browse1";
 			this.browse1.Size = new System.Drawing.Size(760, 192);
 			this.browse1.SqlAddTable = "critmod AS c LEFT JOIN modele AS m ON (m.no_modele = c.no_modele) LEFT JOIN marque AS ma ON (ma.no_marque = m.no_marque)";
+			this.browse1.SqlAddColSelect = "m.no_grille_taille, m.no_modele";
 			this.browse1.SqlAddOrder = "m.code_modele, c.libelle";
 			this.browse1.SqlChampDeReference = "c.no_critmod";
 			this.browse1.TabIndex = 1;

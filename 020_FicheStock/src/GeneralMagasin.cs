@@ -78,9 +78,9 @@ namespace FicheStock
 			//
 			InitializeComponent();
 			this.bMagasin.ForceFormat(FormatHeaderType.Magasin,"mag");
-			this.bPaMin.ForceFormat(FormatHeaderType.Prix,"mag");
-			this.bPaU.ForceFormat(FormatHeaderType.Prix,"mag");
-			this.bStockPa.ForceFormat(FormatHeaderType.Prix, "mag");
+			this.bPaMin.ForceFormat(FormatHeaderType.AddSymboleMonnaies,"mag");
+			this.bPaU.ForceFormat(FormatHeaderType.AddSymboleMonnaies,"mag");
+			this.bStockPa.ForceFormat(FormatHeaderType.AddSymboleMonnaies, "mag");
 			// bSolde uses FormatCustom, so its text comes from PTransform.
 			bSolde.procStyle = this.PTransform;
 			infoModele1.Visible = false;

@@ -60,7 +60,7 @@ namespace FicheStock
 				{
 					BColumnHeader Colonne = _BrowseRef.Columns[i];
 					string Valeur = Modele.data[i].formatText(Colonne);
-					if (i == 0) _CodeModele = Valeur;
+					if (i == 0) _CodeModele = Convert.ToString(Modele.data[i].donnee);
 					else if (i == 1) _NomDuModele = (_CodeModele + " " + Valeur).Trim();
 					if (Colonne.Width > 0 && Valeur != "")
 						Texte.Append(Colonne.Text).Append(" : ").Append(Valeur).Append("   ");

@@ -561,7 +561,7 @@ namespace FicheStock
 				// all rows of a store arrive one after another, which the ordering on m.no_magasin
 				// in SqlAddOrder provides. If that order changes, a store would show up as several
 				// separate groups.
-				if (_No_Magasin != Reader.GetString(Reader.GetOrdinal("no_magasin")))
+				if (_No_Magasin != Convert.ToString(Reader.GetValue(Reader.GetOrdinal("no_magasin"))))
 				{
 					object tmpmgs = items[items.Count - 1].data[0].donnee;
 					if (vCheckCde.Checked)
@@ -638,7 +638,7 @@ namespace FicheStock
 					if (vCheckRec.Checked) { RecuItem = items[items.Count - ItemIndex]; ItemIndex++; }
 					if (vCheckCde.Checked) { CommandeItem = items[items.Count - ItemIndex]; ItemIndex++; }
 				}
-				_No_Magasin = Reader.GetString(Reader.GetOrdinal("no_magasin"));
+				_No_Magasin = Convert.ToString(Reader.GetValue(Reader.GetOrdinal("no_magasin")));
 
 				// Turns the size order into a cell index. Cells 0, 1 and 2 hold the store, the row
 				// kind and the row total, so ordre 1 lands in cell 3. An ordre of 0 would land on

@@ -51,7 +51,7 @@ namespace FicheStock
             bType.InfoToolTip = LoadResources.LoadPack.Translate("S = Solde\nP = Promotion\nD = Défectueux");
 
             AutoFormat.ForceFormat(bMagasin, Browse.FormatHeaderType.Magasin, "mag");
-            AutoFormat.ForceFormat(bPv, Browse.FormatHeaderType.Prix, "mag");
+            AutoFormat.ForceFormat(bPv, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
             AutoFormat.ForceFormat(bCodedebit, Browse.FormatHeaderType.N_Debit, "l");
 			AutoFormat.ForceFormat(bVendeur, Browse.FormatHeaderType.Vendeur, "v");
 			bCodedebit.ChampSQL = "l.n_debit";

@@ -933,7 +933,8 @@ CREATE TABLE critcode
 );
 
 -- RArticle, InfosArticleBis : une ligne par coloris, taille et magasin ;
--- qtraem / qtrarep : quantités des mouvements entre magasins (MetierMvt) côté émetteur / récepteur
+-- qtraem / qtrarep : quantités des mouvements entre magasins (MetierMvt) côté émetteur / récepteur ;
+-- canet / paht / catheo : ventes nettes, leur coût d'achat HT et ventes au prix de vente (fiche stock, 020)
 CREATE TABLE article
 (
 	no_article int8 NOT NULL,
@@ -964,6 +965,9 @@ CREATE TABLE article
 	qret int4 DEFAULT 0,
 	qtraem int4 DEFAULT 0,
 	qtrarep int4 DEFAULT 0,
+	canet numeric(15,4) DEFAULT 0,
+	paht numeric(15,4) DEFAULT 0,
+	catheo numeric(15,4) DEFAULT 0,
 	premiere_date_vte timestamp,
 	derniere_date_vte timestamp,
 	quarantaine int4 DEFAULT 0,

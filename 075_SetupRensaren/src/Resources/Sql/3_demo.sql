@@ -30,3 +30,39 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
 	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
+
+-- Un modèle en trois tailles, avec son stock, une réception et une vente au magasin de
+-- démonstration (fiche stock, 020). Numéros à partir de 20 << 14.
+INSERT INTO rayon (no_rayon, code_rayon, libelle) VALUES (327680, '1', 'prêt-à-porter');
+INSERT INTO famille (no_famille, no_rayon, code_famille, code_rf, libelle) VALUES (327680, 327680, '1', '11', 'hauts');
+INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (327680, 'tailles lettres');
+INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (327680, 327680, 's m l');
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES
+	(327680, 327680, 'S', 1), (344064, 327680, 'M', 2), (360448, 327680, 'L', 3);
+INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, no_grille_taille, code_sous_famille)
+	VALUES (327680, 327680, '111', 'chemises', 327680, '1');
+INSERT INTO saison (no_saison, libelle) VALUES (327680, 'été 2026');
+INSERT INTO collection (no_collection, libelle, date_debut) VALUES (327680, 'été 2026', '2026-03-01');
+INSERT INTO fournisseur (no_fournisseur, nom, ville, no_pays) VALUES (327680, 'tissages du nord', 'lille', 16384);
+INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (327680, 327680, 'demo wear', 16384);
+INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
+	VALUES (327680, 327680, 327680, 327680, 'CH100', 'chemise oxford');
+INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, premiere_date_liv, derniere_date_liv, no_saison)
+	VALUES (327680, 327680, 327680, 'bleu', '2026-03-02', '2026-04-15', 327680);
+-- S : 10 reçues, 2 vendues ; M : 10 reçues, 3 vendues ; L : 5 reçues
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva,
+		stock, cde, std, qlv, qvt, canet, paht, catheo, premiere_date_vte, derniere_date_vte) VALUES
+	(327680, 327680, 16384, 327680, 12, 12, 12, 12, 39.90, 8, 0, 0, 10, 2, 79.80, 24, 79.80, '2026-04-20', '2026-05-02'),
+	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, 7, 0, 0, 10, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
+	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 5, 0, 0, 5, 0, 0, 0, 0, NULL, NULL);
+INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES (327680, 1, 16384, 'martin', 'claire');
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date)
+	VALUES (327680, 327680, 16384, 327680, '1', 'réception chemises', '2026-03-02 10:00:00', 0, 25, '2026-03-02');
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (327680, 327680, 327680, '1', 12);
+INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
+	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 1, 327680, 0, 2);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, date_vte, statutvte, maj) VALUES
+	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, '2026-05-02', 0, 2),
+	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, '2026-05-02', 0, 2);
