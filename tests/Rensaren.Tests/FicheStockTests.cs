@@ -32,6 +32,12 @@ namespace Rensaren.Tests
             Droits[IOLicence.CSTRights.PaFicheST] = true;
             FieldInfo Courants = typeof(RepClient.RepStream).GetField("_CurrentRights", BindingFlags.NonPublic | BindingFlags.Instance);
             Courants.SetValue(SGBDM.Replicateur, Droits);
+            // A transfer of 2 S of the demo model to a second store of the test's own
+            Sql(SupprimeTransfert);
+            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom, no_pays, no_monnaies, no_societe) VALUES (@m, 99, 'magasin du test', 16384, 16384, 16384);" +
+                "INSERT INTO enttra (no_enttra, code_ent, date_ent) VALUES (@t, '3', '2026-05-20');" +
+                "INSERT INTO ligtra (no_ligtra, no_enttra, no_magasinc, no_magasind, no_critmod, date_tra) VALUES (@t, @t, 16384, @m, 327680, '2026-05-20');" +
+                "INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, qt_t) VALUES (@t, @t, 327680, 2);");
             try
             {
             FenetresDeTest.Run(() =>
@@ -42,7 +48,7 @@ namespace Rensaren.Tests
                     WindowsManager.Manager.SetMainWindow(Main);
                     Main.Show();
                     ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
-                    string[] Onglets = { "GeneralMagasin", "Vente", "Reception", "Detail", "Magasin", "Ecoulement" };
+                    string[] Onglets = { "GeneralMagasin", "Vente", "Reception", "Detail", "Magasin", "Ecoulement", "Commande", "Transfert" };
                     TabForm[] Tabs = Onglets.Select(n => (TabForm)Activator.CreateInstance(typeof(FSMere).Assembly.GetType("FicheStock." + n))).ToArray();
                     foreach (TabForm Tab in Tabs)
                     {
@@ -72,6 +78,11 @@ namespace Rensaren.Tests
                     Browse.Browse Receptions = Champ<Browse.Browse>(Tabs[2], "browse2");
                     Assert.Single(Receptions.Items.Cast<BListViewItem>());
                     Assert.Equal("25", Quantite(Receptions, Receptions.Items[0]));
+                    // Commandes : une ligne de 10 (6 M, 4 L) ; transferts : 2 S vers le magasin du test
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Tabs[6], "browse2");
+                    Assert.Equal(new[] { "10" }, Commandes.Items.Cast<BListViewItem>().Select(l => Quantite(Commandes, l)));
+                    Browse.Browse Transferts = Champ<Browse.Browse>(Tabs[7], "browse2");
+                    Assert.Equal(new[] { "2" }, Transferts.Items.Cast<BListViewItem>().Select(l => Quantite(Transferts, l)));
                     Fiche.Close();
                 }
             });
@@ -79,7 +90,18 @@ namespace Rensaren.Tests
             finally
             {
                 Courants.SetValue(SGBDM.Replicateur, null);
+                Sql(SupprimeTransfert);
             }
+        }
+
+        const string SupprimeTransfert = "DELETE FROM dettra WHERE no_dettra = @t; DELETE FROM ligtra WHERE no_ligtra = @t; DELETE FROM enttra WHERE no_enttra = @t; DELETE FROM magasin WHERE no_magasin = @m;";
+
+        static void Sql(string Requete)
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString(Rensaren);
+            try { BaseLocale.Executer(Pool, Requete, "@m", 999 * 16384L + 20, "@t", 999 * 16384L + 20); }
+            finally { Pool.CloseConnections(); }
         }
 
         /// <summary>Sum of the size columns of a line.</summary>
