@@ -157,3 +157,49 @@ namespace FicheStock
 		}
 	}
 }
+
+namespace FicheStock
+{
+	/// <summary>
+	/// Lots (plans de lots) où entre le modèle : plan, période, quantité du lot et quantités du
+	/// modèle par taille dans sa composition, pour les plans du magasin choisi.
+	/// </summary>
+	internal class Lots : ListePiecesModele
+	{
+		public Lots() : base("Lots", "lc.no_critmod", "lp.no_lotplan IN (SELECT pm.no_lotplan FROM lotplanmagasin AS pm WHERE pm.no_magasin = '{0}')")
+		{
+			browse2.SqlAddTable = "lotcomposant AS lc LEFT JOIN lot AS l ON (l.no_lot = lc.no_lot) LEFT JOIN lotplan AS lp ON (lp.no_lotplan = l.no_lotplan)" +
+				" LEFT JOIN libtaille AS lt ON (lt.no_libtaille = lc.no_libtaille)";
+			browse2.SqlChampDeReference = "l.no_lot";
+			browse2.SqlChampDonneeGT = "lc.qte";
+			browse2.SqlAddOrder = "lp.datedebut, l.no_lot";
+			Colonne("Plan de lots", "lp.libelle", 140, Listes.ColumnCasing.Style);
+			Colonne("Début", "lp.datedebut", 75, Listes.ColumnCasing.Date);
+			Colonne("Fin", "lp.datefin", 75, Listes.ColumnCasing.Date);
+			Colonne("Lots", "l.qte", 50, Listes.ColumnCasing.Entier);
+		}
+	}
+
+	/// <summary>
+	/// Commandes des clients (sites internet) portant sur le modèle : date, commande, magasin,
+	/// client, état et quantités commandées par taille.
+	/// </summary>
+	internal class VisioCdesClient : ListePiecesModele
+	{
+		public VisioCdesClient() : base("Commandes client", "l.no_critmod", "e.no_magasin = '{0}'")
+		{
+			browse2.SqlAddTable = "si_ligcdecli AS l LEFT JOIN si_entcdecli AS e ON (e.no_si_entcdecli = l.no_si_entcdecli) LEFT JOIN si_detcdecli AS d ON (d.no_si_ligcdecli = l.no_si_ligcdecli)" +
+				" LEFT JOIN article AS a ON (a.no_article = d.no_article) LEFT JOIN libtaille AS lt ON (lt.no_libtaille = a.no_libtaille)" +
+				" LEFT JOIN magasin AS mag ON (mag.no_magasin = e.no_magasin) LEFT JOIN membre AS mb ON (mb.no_membre = e.no_membre)";
+			browse2.SqlChampDeReference = "l.no_si_ligcdecli";
+			browse2.SqlChampDonneeGT = "d.qte_cde";
+			browse2.SqlAddOrder = "e.date_cde, l.no_si_ligcdecli";
+			Colonne("Date", "e.date_cde", 75, Listes.ColumnCasing.Date);
+			Colonne("Commande", "e.code_ent", 75, Listes.ColumnCasing.Normal);
+			AutoFormat.ForceFormat(Colonne("Magasin", "", 95, Listes.ColumnCasing.Normal), FormatHeaderType.Magasin, "mag");
+			Colonne("Client", "mb.nom, mb.prenom", 120, Listes.ColumnCasing.Style);
+			Colonne("Etat", "e.etat", 100, Listes.ColumnCasing.ProcString).procStyle =
+				(Params, Valeurs) => TemplateObjet.EnumDescription.ReturnDescription((DalvaFen.CdeClientState)Convert.ToInt32(Valeurs[0]));
+		}
+	}
+}
