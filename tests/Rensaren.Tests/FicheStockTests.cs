@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using FicheStock;
+using InfosReaders;
 using LienSGBDM;
 using Listes;
 using NetworkLayer.Utilitaires;
@@ -21,9 +22,40 @@ namespace Rensaren.Tests
     public class FicheStockTests
     {
         const string Rensaren = "pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren";
+        const long NoTest = 999 * 16384L + 20;
 
         [Fact]
         public void ChoosingAModelFillsTheTabsOfTheStockSheet()
+        {
+            string[] Onglets = { "GeneralMagasin", "Vente", "Reception", "Detail", "Magasin", "Ecoulement", "Commande", "Transfert" };
+            AvecFiche(Onglets, true, (Fiche, Tabs) =>
+            {
+                Assert.Equal("CH100", Champ<IModele>(Tabs[1], "infoModele1").CodeModele);
+                // Ventes : deux débits (2 en S, 3 en M) ; réceptions : une ligne de 25 (10, 10, 5)
+                Assert.Equal(new[] { "2", "3" }, Quantites(Tabs[1]).OrderBy(q => q));
+                Assert.Equal(new[] { "25" }, Quantites(Tabs[2]));
+                // Commandes : une ligne de 10 (6 M, 4 L) ; transferts : 2 S vers le magasin du test
+                Assert.Equal(new[] { "10" }, Quantites(Tabs[6]));
+                Assert.Equal(new[] { "2" }, Quantites(Tabs[7]));
+            });
+        }
+
+        [Fact]
+        public void ChoosingAStoreLimitsTheTabsToIt()
+        {
+            AvecFiche(new[] { "Vente", "Transfert" }, false, (Fiche, Tabs) =>
+            {
+                // The test's store received the transfer and sold nothing
+                Assert.Equal(new[] { "2" }, Quantites(Tabs[1]));
+                Assert.Empty(Liste(Tabs[0]).Items.Cast<BListViewItem>());
+            });
+        }
+
+        /// <summary>
+        /// Opens the sheet with the tabs named, on all stores or on the test's store, chooses the
+        /// demo model and waits for each tab to be read.
+        /// </summary>
+        static void AvecFiche(string[] Onglets, bool TousLesMagasins, Action<FSMere, TabForm[]> Test)
         {
             SGBDM.ListeConnexions.DbURL = VNWURL.FromString(Rensaren);
             Filters.FilterComponent.ReconstructBuildinCategories();
@@ -34,84 +66,87 @@ namespace Rensaren.Tests
             Courants.SetValue(SGBDM.Replicateur, Droits);
             // A transfer of 2 S of the demo model to a second store of the test's own
             Sql(SupprimeTransfert);
-            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom, no_pays, no_monnaies, no_societe) VALUES (@m, 99, 'magasin du test', 16384, 16384, 16384);" +
+            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom, no_pays, no_monnaies, no_societe) VALUES (@t, 99, 'magasin du test', 16384, 16384, 16384);" +
                 "INSERT INTO enttra (no_enttra, code_ent, date_ent) VALUES (@t, '3', '2026-05-20');" +
-                "INSERT INTO ligtra (no_ligtra, no_enttra, no_magasinc, no_magasind, no_critmod, date_tra) VALUES (@t, @t, 16384, @m, 327680, '2026-05-20');" +
+                "INSERT INTO ligtra (no_ligtra, no_enttra, no_magasinc, no_magasind, no_critmod, date_tra) VALUES (@t, @t, 16384, @t, 327680, '2026-05-20');" +
                 "INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, qt_t) VALUES (@t, @t, 327680, 2);");
+            // The stores a login leaves to the store choices
+            SGBDM.Magasins = InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
             try
             {
-            FenetresDeTest.Run(() =>
-            {
-                using (Form Main = new Form())
-                using (FSMere Fiche = new FSMere())
+                FenetresDeTest.Run(() =>
                 {
-                    WindowsManager.Manager.SetMainWindow(Main);
-                    Main.Show();
-                    ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
-                    string[] Onglets = { "GeneralMagasin", "Vente", "Reception", "Detail", "Magasin", "Ecoulement", "Commande", "Transfert" };
-                    TabForm[] Tabs = Onglets.Select(n => (TabForm)Activator.CreateInstance(typeof(FSMere).Assembly.GetType("FicheStock." + n))).ToArray();
-                    foreach (TabForm Tab in Tabs)
+                    using (Form Main = new Form())
+                    using (FSMere Fiche = new FSMere())
                     {
-                        Conteneur.TabForms.Add(Tab);
-                        Tab.OnPluginInserted(Fiche);
+                        WindowsManager.Manager.SetMainWindow(Main);
+                        Main.Show();
+                        ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
+                        TabForm[] Tabs = Onglets.Select(n => (TabForm)Activator.CreateInstance(typeof(FSMere).Assembly.GetType("FicheStock." + n))).ToArray();
+                        foreach (TabForm Tab in Tabs)
+                        {
+                            Conteneur.TabForms.Add(Tab);
+                            Tab.OnPluginInserted(Fiche);
+                        }
+                        Fiche.Show();
+                        Fiche.CurrentMagasin.Checked = TousLesMagasins;
+                        if (!TousLesMagasins)
+                        {
+                            ComboBox Choix = (ComboBox)typeof(AvTextBox.AvChoixTous).GetField("comboChoix", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche.CurrentMagasin);
+                            Choix.SelectedIndex = Enumerable.Range(0, Choix.Items.Count).First(i => { Choix.SelectedIndex = i; return Fiche.CurrentMagasin.Choix == NoTest.ToString(); });
+                        }
+                        Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+                        Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
+                        int Ligne = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "327680");
+                        foreach (TabForm Tab in Tabs)
+                        {
+                            Conteneur.SelectedIndex = Array.IndexOf(Tabs, Tab);
+                            Modeles.Selected = Ligne;
+                            Modeles.AnnounceNewSelection();
+                            // A tab is read once its list was built on the model's size grid
+                            Assert.True(FenetresDeTest.Pump(() => Liste(Tab).Items.Count > 0 || Liste(Tab).Columns.Cast<BColumnHeader>().Any(c => c.Text == "M")), Tab.GetType().Name);
+                        }
+                        FenetresDeTest.Pump(200);
+                        Test(Fiche, Tabs);
+                        Fiche.Close();
                     }
-                    Fiche.Show();
-                    // Tous les magasins
-                    Fiche.CurrentMagasin.Checked = true;
-                    Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
-                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
-                    int Ligne = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "327680");
-
-                    foreach (TabForm Tab in Tabs)
-                    {
-                        Conteneur.SelectedIndex = Array.IndexOf(Tabs, Tab);
-                        Modeles.Selected = Ligne;
-                        Modeles.AnnounceNewSelection();
-                        BListView Liste = Champ<BListView>(Tab, Tab.GetType().Name == "Ecoulement" ? "bListView1" : "browse2");
-                        Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0), Tab.GetType().Name);
-                    }
-
-                    Assert.Equal("CH100", Champ<IModele>(Tabs[1], "infoModele1").CodeModele);
-                    // Ventes : deux débits (2 en S, 3 en M) ; réceptions : une ligne de 25 (10, 10, 5)
-                    Browse.Browse Ventes = Champ<Browse.Browse>(Tabs[1], "browse2");
-                    Assert.Equal(new[] { "2", "3" }, Ventes.Items.Cast<BListViewItem>().Select(l => Quantite(Ventes, l)).OrderBy(q => q));
-                    Browse.Browse Receptions = Champ<Browse.Browse>(Tabs[2], "browse2");
-                    Assert.Single(Receptions.Items.Cast<BListViewItem>());
-                    Assert.Equal("25", Quantite(Receptions, Receptions.Items[0]));
-                    // Commandes : une ligne de 10 (6 M, 4 L) ; transferts : 2 S vers le magasin du test
-                    Browse.Browse Commandes = Champ<Browse.Browse>(Tabs[6], "browse2");
-                    Assert.Equal(new[] { "10" }, Commandes.Items.Cast<BListViewItem>().Select(l => Quantite(Commandes, l)));
-                    Browse.Browse Transferts = Champ<Browse.Browse>(Tabs[7], "browse2");
-                    Assert.Equal(new[] { "2" }, Transferts.Items.Cast<BListViewItem>().Select(l => Quantite(Transferts, l)));
-                    Fiche.Close();
-                }
-            });
+                });
             }
             finally
             {
                 Courants.SetValue(SGBDM.Replicateur, null);
+                SGBDM.Magasins = InfosMagasins.Empty;
                 Sql(SupprimeTransfert);
             }
         }
 
-        const string SupprimeTransfert = "DELETE FROM dettra WHERE no_dettra = @t; DELETE FROM ligtra WHERE no_ligtra = @t; DELETE FROM enttra WHERE no_enttra = @t; DELETE FROM magasin WHERE no_magasin = @m;";
+        const string SupprimeTransfert = "DELETE FROM dettra WHERE no_dettra = @t; DELETE FROM ligtra WHERE no_ligtra = @t; DELETE FROM enttra WHERE no_enttra = @t; DELETE FROM magasin WHERE no_magasin = @t;";
 
         static void Sql(string Requete)
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString(Rensaren);
-            try { BaseLocale.Executer(Pool, Requete, "@m", 999 * 16384L + 20, "@t", 999 * 16384L + 20); }
+            try { BaseLocale.Executer(Pool, Requete, "@t", NoTest); }
             finally { Pool.CloseConnections(); }
         }
 
-        /// <summary>Sum of the size columns of a line.</summary>
-        static string Quantite(Browse.Browse Liste, BListViewItem Ligne)
+        static BListView Liste(TabForm Tab)
         {
-            decimal Total = 0;
-            foreach (BColumnHeader Colonne in Liste.Columns)
-                if (Colonne.Tag != null && Ligne.data[Colonne.Index].donnee != null)
-                    Total += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
-            return Total.ToString("0");
+            return Champ<BListView>(Tab, Tab.GetType().Name == "Ecoulement" ? "bListView1" : "browse2");
+        }
+
+        /// <summary>Per line of a tab's list, the sum of its size columns.</summary>
+        static string[] Quantites(TabForm Tab)
+        {
+            BListView Liste = FicheStockTests.Liste(Tab);
+            return Liste.Items.Cast<BListViewItem>().Select(Ligne =>
+            {
+                decimal Total = 0;
+                foreach (BColumnHeader Colonne in Liste.Columns)
+                    if (Colonne.Tag != null && Ligne.data[Colonne.Index].donnee != null)
+                        Total += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
+                return Total.ToString("0");
+            }).ToArray();
         }
 
         static T Champ<T>(object Objet, string Nom)
