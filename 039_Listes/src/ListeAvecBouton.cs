@@ -1114,6 +1114,9 @@ namespace Listes
 				_STypeFormSaisie = value;
 				// An unknown type name gives null, which silently turns off all entry windows.
 				_TypeFormSaisie = Type.GetType(value);
+				// Les parties nommées par leur ancien assemblage sont toutes dans celui-ci
+				if (_TypeFormSaisie == null && value != null && value.Trim() != "")
+					_TypeFormSaisie = typeof(ListeAvecBouton).Assembly.GetType(value.Split(',')[0].Trim());
 			}
 		}
 

@@ -72,3 +72,10 @@ INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_e
 INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod, date_liv, code_ligne, pa) VALUES (327680, 327680, 327680, '2026-06-01', '1', 12);
 INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_cde, pa_hc, pa, pv) VALUES
 	(344064, 327680, 344064, 6, 12, 12, 39.90), (360448, 327680, 360448, 4, 12, 12, 39.90);
+
+-- Deux éléments d'édition (041) : une brique élémentaire et un calcul qui s'en sert
+INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, loc_legend, xml_def, original) VALUES
+	(327680, '{20000000-0000-4000-8000-000000000001}', 0, 'quantité vendue', 'Qté vendue', 'Quantité des lignes de vente',
+		'<EMSQLElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000001}</UID><Name fr="quantité vendue" /><Title fr="Qté vendue" /><Legend fr="Quantité des lignes de vente" /><Type>Quantity</Type><SQLGetRowLibs /><SQLField><SQLField>SUM(detvte.qt_vte)</SQLField></SQLField></EMSQLElement>', 0),
+	(344064, '{20000000-0000-4000-8000-000000000002}', 1, 'prix moyen vendu', 'PV moyen', '',
+		'<EMOperationElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000002}</UID><Name fr="prix moyen vendu" /><Title fr="PV moyen" /><Legend fr="" /><Type>UnitPrice</Type><SQLGetRowLibs /><Formula>{20000000-0000-4000-8000-000000000001}</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 0);
