@@ -264,7 +264,7 @@ namespace FicheStock.Modele
             this.diaporama1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right)));
             this.diaporama1.BackColor = SystemColors.Window;
             this.diaporama1.Location = new Point(3, 3);
-            this.diaporama1.Modifiable = DiaporamaModifiableState.Modifiable;
+            this.diaporama1.Modifiable = DiaporamaModifiableState.Always;
             this.diaporama1.Name = "diaporama1";
             this.diaporama1.OnePictureOnly = false;
             this.diaporama1.PhotosSizeMax = 0;
@@ -312,8 +312,8 @@ namespace FicheStock.Modele
 
         private void BrowseTheme_AppelLigneParLigne(List<Theme> Liste, Theme DonneeDansListe, BListViewItem Ligne)
         {
-            (Ligne.data[0] as BPropertyGridData).donnee = DonneeDansListe.Libelle;
-            (Ligne.data[base.Columns.Count] as BPropertyGridData).donnee = DonneeDansListe;
+            Ligne.data[0].donnee = DonneeDansListe.Libelle;
+            Ligne.data[base.Columns.Count].donnee = DonneeDansListe;
         }
     }
 
@@ -332,21 +332,21 @@ namespace FicheStock.Modele
         /// </summary>
         private void BrowseCritMod_AppelLigneParLigne(List<CritMod> Liste, CritMod DonneeDansListe, BListViewItem Ligne)
         {
-            (Ligne.data[0] as BPropertyGridData).donnee = DonneeDansListe.Libelle;
-            (Ligne.data[1] as BPropertyGridData).donnee = DonneeDansListe.GetNiveau(1);
-            (Ligne.data[2] as BPropertyGridData).donnee = DonneeDansListe.GetNiveau(2);
-            (Ligne.data[3] as BPropertyGridData).donnee = DonneeDansListe.GetNiveau(3);
-            (Ligne.data[4] as BPropertyGridData).donnee = DonneeDansListe.GetNiveau(4);
-            (Ligne.data[5] as BPropertyGridData).donnee = DonneeDansListe.GetCollection();
-            (Ligne.data[6] as BPropertyGridData).donnee = DonneeDansListe.GetSaison();
+            Ligne.data[0].donnee = DonneeDansListe.Libelle;
+            Ligne.data[1].donnee = DonneeDansListe.GetNiveau(1);
+            Ligne.data[2].donnee = DonneeDansListe.GetNiveau(2);
+            Ligne.data[3].donnee = DonneeDansListe.GetNiveau(3);
+            Ligne.data[4].donnee = DonneeDansListe.GetNiveau(4);
+            Ligne.data[5].donnee = DonneeDansListe.GetCollection();
+            Ligne.data[6].donnee = DonneeDansListe.GetSaison();
 
-            (Ligne.data[7] as BPropertyGridData).donnee = DonneeDansListe.Pm;
+            Ligne.data[7].donnee = DonneeDansListe.Pm;
             if (DonneeDansListe.Pm)
-                (Ligne.data[7] as BPropertyGridData).Check = CheckState.Checked;
+                Ligne.data[7].Check = CheckState.Checked;
             else
-                (Ligne.data[7] as BPropertyGridData).Check = CheckState.Unchecked;
-            (Ligne.data[base.Columns.Count] as BPropertyGridData).donnee = DonneeDansListe;
-            (Ligne.data[base.Columns.Count + 1] as BPropertyGridData).donnee = ((int)DonneeDansListe.Quarantaine).ToString();
+                Ligne.data[7].Check = CheckState.Unchecked;
+            Ligne.data[base.Columns.Count].donnee = DonneeDansListe;
+            Ligne.data[base.Columns.Count + 1].donnee = ((int)DonneeDansListe.Quarantaine).ToString();
         }
     }
 }
