@@ -1112,11 +1112,9 @@ namespace Listes
 			set
 			{
 				_STypeFormSaisie = value;
-				// An unknown type name gives null, which silently turns off all entry windows.
-				_TypeFormSaisie = Type.GetType(value);
-				// Les parties nommées par leur ancien assemblage sont toutes dans celui-ci
-				if (_TypeFormSaisie == null && value != null && value.Trim() != "")
-					_TypeFormSaisie = typeof(ListeAvecBouton).Assembly.GetType(value.Split(',')[0].Trim());
+				// An unknown type name gives null, which silently turns off all entry windows. The
+				// parts share one assembly: a name given with its old part assembly is found there.
+				_TypeFormSaisie = Type.GetType(value) ?? (string.IsNullOrEmpty(value) ? null : typeof(ListeAvecBouton).Assembly.GetType(value.Split(',')[0].Trim()));
 			}
 		}
 
