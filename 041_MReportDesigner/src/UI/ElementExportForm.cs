@@ -24,18 +24,12 @@ namespace MReportDesigner.UI
 		private Browse.Browse browse;
 		private Browse.BrowseColumnHeader bLibelle;
 		private Browse.BrowseColumnHeader bSorte;
-		private VPanel vPanelBas;
-		private MelnoBex.Templates.VButtonTemplate vButtonExporter;
-		private MelnoBex.Templates.VButtonTemplate vButtonFermer;
 
 		public ElementExportForm()
 		{
 			browse = new Browse.Browse();
 			bLibelle = new Browse.BrowseColumnHeader();
 			bSorte = new Browse.BrowseColumnHeader();
-			vPanelBas = new VPanel();
-			vButtonExporter = new MelnoBex.Templates.VButtonTemplate();
-			vButtonFermer = new MelnoBex.Templates.VButtonTemplate();
 			SuspendLayout();
 			bLibelle.ChampSQL = "e.libelle";
 			bLibelle.Text = "Elément";
@@ -54,29 +48,38 @@ namespace MReportDesigner.UI
 			browse.SqlAddColSelect = "e.xml_def, e.type_element";
 			browse.SqlChampDeReference = "e.no_mr_element";
 			browse.SqlAddOrder = "e.libelle";
-			vButtonExporter.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-			vButtonExporter.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-			vButtonExporter.Location = new System.Drawing.Point(290, 3);
-			vButtonExporter.Size = new System.Drawing.Size(90, 23);
-			vButtonExporter.Text = "&Exporter";
-			vButtonExporter.Click += vButtonExporter_Click;
-			vButtonFermer.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-			vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
-			vButtonFermer.Location = new System.Drawing.Point(385, 3);
-			vButtonFermer.Size = new System.Drawing.Size(90, 23);
-			vButtonFermer.Text = "&Fermer";
-			vButtonFermer.Click += delegate { Close(); };
-			vPanelBas.Controls.Add(vButtonExporter);
-			vPanelBas.Controls.Add(vButtonFermer);
-			vPanelBas.Dock = DockStyle.Bottom;
-			vPanelBas.Size = new System.Drawing.Size(480, 30);
 			Controls.Add(browse);
-			Controls.Add(vPanelBas);
+			Controls.Add(PanneauBas(this, "&Exporter", vButtonExporter_Click));
 			ClientSize = new System.Drawing.Size(480, 320);
 			Name = "ElementExportForm";
 			Text = LoadPack.Translate("Exportation des éléments d'édition");
 			Load += delegate { browse.GeneListe(); };
 			ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// Bas des fenêtres de fichier d'éléments : le bouton de l'action et celui de fermeture
+		/// </summary>
+		internal static VPanel PanneauBas(Form Fenetre, string Action, EventHandler Clic)
+		{
+			VPanel Panneau = new VPanel();
+			Panneau.Dock = DockStyle.Bottom;
+			Panneau.Size = new System.Drawing.Size(480, 30);
+			Panneau.Controls.Add(Bouton(MelnoBex.Templates.VButtonTemplateType.OK, Action, 290, Clic));
+			Panneau.Controls.Add(Bouton(MelnoBex.Templates.VButtonTemplateType.Close, "&Fermer", 385, delegate { Fenetre.Close(); }));
+			return Panneau;
+		}
+
+		internal static MelnoBex.Templates.VButtonTemplate Bouton(MelnoBex.Templates.VButtonTemplateType Type, string Texte, int X, EventHandler Clic)
+		{
+			MelnoBex.Templates.VButtonTemplate Bouton = new MelnoBex.Templates.VButtonTemplate();
+			Bouton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			Bouton.ButtonTemplate = Type;
+			Bouton.Location = new System.Drawing.Point(X, 3);
+			Bouton.Size = new System.Drawing.Size(90, 23);
+			Bouton.Text = Texte;
+			Bouton.Click += Clic;
+			return Bouton;
 		}
 
 		private void vButtonExporter_Click(object sender, EventArgs e)

@@ -23,10 +23,6 @@ namespace MReportDesigner.UI
 		private BrowseMem<EMElement> browseElements;
 		private BColumnHeader bNom;
 		private BColumnHeader bSorte;
-		private VPanel vPanelBas;
-		private MelnoBex.Templates.VButtonTemplate vButtonOuvrir;
-		private MelnoBex.Templates.VButtonTemplate vButtonImporter;
-		private MelnoBex.Templates.VButtonTemplate vButtonFermer;
 		private readonly List<EMElement> _Elements = new List<EMElement>();
 
 		public ElementImportForm()
@@ -34,10 +30,6 @@ namespace MReportDesigner.UI
 			browseElements = new BrowseMem<EMElement>();
 			bNom = new BColumnHeader();
 			bSorte = new BColumnHeader();
-			vPanelBas = new VPanel();
-			vButtonOuvrir = new MelnoBex.Templates.VButtonTemplate();
-			vButtonImporter = new MelnoBex.Templates.VButtonTemplate();
-			vButtonFermer = new MelnoBex.Templates.VButtonTemplate();
 			SuspendLayout();
 			bNom.Text = "Elément";
 			bNom.Width = 260;
@@ -52,27 +44,10 @@ namespace MReportDesigner.UI
 				Ligne.data[bNom.Index].donnee = Element.Name.ToString();
 				Ligne.data[bSorte.Index].donnee = Element is EMSQLElement ? LoadPack.Translate("Brique élémentaire") : LoadPack.Translate("Calcul d'édition");
 			};
-			vButtonOuvrir.Location = new System.Drawing.Point(5, 3);
-			vButtonOuvrir.Size = new System.Drawing.Size(90, 23);
-			vButtonOuvrir.Text = "&Ouvrir...";
-			vButtonOuvrir.Click += vButtonOuvrir_Click;
-			vButtonImporter.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-			vButtonImporter.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-			vButtonImporter.Location = new System.Drawing.Point(290, 3);
-			vButtonImporter.Size = new System.Drawing.Size(90, 23);
-			vButtonImporter.Text = "&Importer";
-			vButtonImporter.Click += delegate { Importe(); };
-			vButtonFermer.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-			vButtonFermer.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Close;
-			vButtonFermer.Location = new System.Drawing.Point(385, 3);
-			vButtonFermer.Size = new System.Drawing.Size(90, 23);
-			vButtonFermer.Text = "&Fermer";
-			vButtonFermer.Click += delegate { Close(); };
+			VPanel vPanelBas = ElementExportForm.PanneauBas(this, "&Importer", delegate { Importe(); });
+			MelnoBex.Templates.VButtonTemplate vButtonOuvrir = ElementExportForm.Bouton(MelnoBex.Templates.VButtonTemplateType.Select, "&Ouvrir...", 5, vButtonOuvrir_Click);
+			vButtonOuvrir.Anchor = AnchorStyles.Top | AnchorStyles.Left;
 			vPanelBas.Controls.Add(vButtonOuvrir);
-			vPanelBas.Controls.Add(vButtonImporter);
-			vPanelBas.Controls.Add(vButtonFermer);
-			vPanelBas.Dock = DockStyle.Bottom;
-			vPanelBas.Size = new System.Drawing.Size(480, 30);
 			Controls.Add(browseElements);
 			Controls.Add(vPanelBas);
 			ClientSize = new System.Drawing.Size(480, 320);
