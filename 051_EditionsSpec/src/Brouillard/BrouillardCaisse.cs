@@ -337,9 +337,9 @@ namespace EditionsSpec.Brouillard
             // report.
             Options &= ~ReportOptions.Filters;
             SetName(LoadPack.StringFormat("Edition des {0}", ToString()));
-            this.Options |= ReportOptions.SkipPagesHeader;
+            this.Options &= ~ReportOptions.AddHeaders;
             this.Options &= ~ReportOptions.AddFootnotes;
-            this.Options |= ReportOptions.NoSpecialFirstPage;
+            this.Options &= ~ReportOptions.AddAsFirstPage;
             this.Options &= ~ReportOptions.AddNumbers;
 
             int i = 0;

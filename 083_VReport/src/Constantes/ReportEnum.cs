@@ -205,8 +205,10 @@ namespace VReport.Constantes
         // they hold no bit, so setting or clearing one changes nothing and testing one reads unset.
         ALLOW_EXCEED_SIZE = 0,
         ALLOW_TREE_COLLAPSE = 0,
+        AddAsFirstPage = 0,
         AddColumnsGroupsFooter = 0,
         AddFootnotes = 0,
+        AddHeaders = 0,
         AddNumbers = 0,
         AppendLevelsLibelle = 0,
         AppendLevelsRepeatWithoutTitle = 0,

@@ -1249,7 +1249,20 @@ CREATE TABLE entvte
 	cloture int4 DEFAULT 0,
 	ca_reel numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	findejournee boolean DEFAULT false,
+	controle varchar(64) DEFAULT '',
 	PRIMARY KEY (no_entvte)
+);
+
+-- Remises en banque « en aveugle » d'une journée de caisse, par mode de règlement (brouillard 051)
+CREATE TABLE remiseaveugle
+(
+	no_remiseaveugle int8 NOT NULL,
+	no_entvte int8,
+	no_reglement int8,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remiseaveugle)
 );
 
 CREATE TABLE gestioncaisse
@@ -1319,6 +1332,7 @@ CREATE TABLE reglement
 	libellecourt varchar(32) DEFAULT '',
 	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	remiseaveugle boolean DEFAULT false,
 	PRIMARY KEY (no_reglement)
 );
 

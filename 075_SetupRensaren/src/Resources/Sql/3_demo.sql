@@ -30,3 +30,36 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
 	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
+
+-- ---------------------------------------------------------------------------
+-- Une journée de caisse du magasin de démonstration (mardi 10 mars 2026, caisse 1) pour les
+-- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse) : deux ventes, l'une
+-- payée en espèces, l'autre par chèque et carte, un fond de caisse.
+-- ---------------------------------------------------------------------------
+INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
+	(83574784, 16384, 'es', 'espèces', 'ESPECES', 2097152),
+	(83591168, 16384, 'ch', 'chèque', 'CHEQUE', 2621440),
+	(83607552, 16384, 'cb', 'carte bancaire', 'CARTE', 3145728);
+
+INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES
+	(83574784, 1, 16384, 'martin', 'claire');
+
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
+	(83574784, 16384, '2026-03-10', 1, 215);
+
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
+	(83574784, 83574784, 1, 83574784, 0),
+	(83591168, 83574784, 2, 83574784, 0);
+
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, date_vte, heure, statutvte) VALUES
+	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, '2026-03-10', '2026-03-10 10:12:00', 0),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, '2026-03-10', '2026-03-10 15:40:00', 3),
+	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, '2026-03-10', '2026-03-10 15:40:00', 0);
+
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
+	(83574784, 83574784, 83574784, '2026-03-10 10:12:00', '2026-03-10 10:12:00', 45),
+	(83591168, 83591168, 83591168, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 100),
+	(83607552, 83591168, 83607552, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 70);
+
+INSERT INTO gestioncaisse (no_gestioncaisse, no_entvte, no_monnaies, fondcaisse, remiseespece) VALUES
+	(83574784, 83574784, 16384, 150, 0);

@@ -1,0 +1,116 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using norroZo.Parametre;
+using RepClient;
+using RepGestionBase;
+using RepGestionBase.Utilitaire.TacheCron;
+using TemplateObjet;
+using TemplateObjet.ParamsControl;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The scheduled tasks of 051 EditionsSpec ("Editions", "Import - Export") run on the service
+    /// over the demo rows of 3_demo.sql, their files sent to a folder (file:// address). Each test
+    /// begins behind the licence check: the task's own run, on the service's environment.
+    /// </summary>
+    public class EditionsTachesTests : IDisposable
+    {
+        private readonly RepDaemon.RepDaemon _Service;
+        private readonly IDbConnection _Cnx;
+        private readonly string _Dossier = Path.Combine(Path.GetTempPath(), "editions-" + Path.GetRandomFileName());
+
+        static EditionsTachesTests()
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            new EditionsSpec.Common.PlugInfos().SetParamsList(Parametre.Params.Set);
+            VReport.Renderer.PolicesDejaVu.Installe();
+            // As the service does at start (062/063)
+            Filters.FilterComponent.ReconstructBuildinCategories();
+        }
+
+        public EditionsTachesTests()
+        {
+            Directory.CreateDirectory(_Dossier);
+            _Service = new RepDaemon.RepDaemon(new logger.VLogger(), new RepConfigsCollection(), new RepConfig(), "");
+            _Service.SqlPool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            _Cnx = _Service.SqlPool.GetConnection(null);
+        }
+
+        public void Dispose()
+        {
+            _Service.SqlPool.Close(_Cnx);
+            Directory.Delete(_Dossier, true);
+        }
+
+        /// <summary>The environment the service gives a task of the demo store's central profile.</summary>
+        private RepEnvironment Environnement()
+        {
+            IParamsValues Params = MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set,
+                new MetierParametre.ParamLocationParam(ParamLocation.User, ParamLocation.COMPANY), "16384", "16384");
+            return new RepEnvironment(_Service, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Params);
+        }
+
+        private CronArgsReport Envoi(string Nom)
+        {
+            CronArgsReport Envoi = new CronArgsReport();
+            Envoi.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = _Dossier };
+            Envoi.Name = Nom;
+            Envoi.RenderCultureCode = "fr-FR";
+            return Envoi;
+        }
+
+        /// <summary>Text of a PDF the task sent, as pdftotext reads it.</summary>
+        private string Texte(string Fichier)
+        {
+            string Chemin = Path.Combine(_Dossier, Fichier);
+            Assert.True(File.Exists(Chemin), Fichier + " absent : " + string.Join(", ", Directory.GetFiles(_Dossier)));
+            ProcessStartInfo Info = new ProcessStartInfo("pdftotext", "-layout \"" + Chemin + "\" -");
+            Info.UseShellExecute = false;
+            Info.RedirectStandardOutput = true;
+            using (Process P = Process.Start(Info))
+            {
+                string Texte = P.StandardOutput.ReadToEnd();
+                P.WaitForExit();
+                return Texte;
+            }
+        }
+
+        private class Brouillard : EditionsSpec.Cron.EditBrouillard
+        {
+            public CronTacheRunOutArgs Lance(RepEnvironment Env, IDbConnection Cnx, CronArgsBrouillard Args)
+            {
+                Environment = Env;
+                Config = Args.ToXml();
+                CronTacheRunOutArgs Out = new CronTacheRunOutArgs();
+                Run(new ProgressTraitment(), Cnx, Out);
+                return Out;
+            }
+        }
+
+        [Fact]
+        public void BrouillardDeCaisseListsTheDaysSalesAndPayments()
+        {
+            CronArgsBrouillard Args = new CronArgsBrouillard();
+            Args.ReportOptions = Envoi("brouillard");
+            // The demo day of 3_demo.sql, store 16384, till 1, as the task's filter panel saves it
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2026, 3, 10), new DateTime(2026, 3, 10), false, 1, 1, new[] { "16384" }).XMLFilter;
+
+            CronTache.CronTacheRunOutArgs Out = new Brouillard().Lance(Environnement(), _Cnx, Args);
+
+            Assert.False(Out.IsError, Out.Message);
+            string Pdf = Texte("brouillard.pdf");
+            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
+            Assert.Contains("BROUILLARD DE CAISSE", Pdf);
+            // The two sales of the demo day, their payments, and the Z of the till: 45 in cash,
+            // 100 by cheque, 70 by card; the cash box holds its 150 float plus the 45 in cash
+            Assert.Matches(@"Chèque\s+100,00", Pdf);
+            Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*215,00", Pdf);
+            Assert.Matches(@"Total Espèces\s+195,00", Pdf);
+            Assert.Matches(@"Nombre de débits\s+2,00", Pdf);
+        }
+    }
+}
