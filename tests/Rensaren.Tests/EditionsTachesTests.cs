@@ -79,16 +79,23 @@ namespace Rensaren.Tests
             }
         }
 
-        private class Brouillard : EditionsSpec.Cron.EditBrouillard
+        /// <summary>
+        /// The task's own run (CronTache.Run once CanExecute let it through), with its settings as
+        /// the task record saves them.
+        /// </summary>
+        private CronTache.CronTacheRunOutArgs Lance(CronTache Tache, string Config)
         {
-            public CronTacheRunOutArgs Lance(RepEnvironment Env, IDbConnection Cnx, CronArgsBrouillard Args)
+            const System.Reflection.BindingFlags Protege = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Tache.Config = Config;
+            typeof(CronTache).GetField("Environment", Protege).SetValue(Tache, Environnement());
+            CronTache.CronTacheRunOutArgs Out = new CronTache.CronTacheRunOutArgs();
+            try
             {
-                Environment = Env;
-                Config = Args.ToXml();
-                CronTacheRunOutArgs Out = new CronTacheRunOutArgs();
-                Run(new ProgressTraitment(), Cnx, Out);
-                return Out;
+                Tache.GetType().GetMethod("Run", Protege, null, new[] { typeof(ProgressTraitment), typeof(IDbConnection), typeof(CronTache.CronTacheRunOutArgs) }, null)
+                    .Invoke(Tache, new object[] { new ProgressTraitment(), _Cnx, Out });
             }
+            catch (System.Reflection.TargetInvocationException Err) { throw Err.InnerException; }
+            return Out;
         }
 
         [Fact]
@@ -99,7 +106,7 @@ namespace Rensaren.Tests
             // The demo day of 3_demo.sql, store 16384, till 1, as the task's filter panel saves it
             Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2026, 3, 10), new DateTime(2026, 3, 10), false, 1, 1, new[] { "16384" }).XMLFilter;
 
-            CronTache.CronTacheRunOutArgs Out = new Brouillard().Lance(Environnement(), _Cnx, Args);
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml());
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("brouillard.pdf");
@@ -111,6 +118,28 @@ namespace Rensaren.Tests
             Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*215,00", Pdf);
             Assert.Matches(@"Total Espèces\s+195,00", Pdf);
             Assert.Matches(@"Nombre de débits\s+2,00", Pdf);
+        }
+
+        [Fact]
+        public void BonsDeTransfertPrintTheDemoTransfer()
+        {
+            CronArgsBon Args = new CronArgsBon();
+            Args.TBon = DalvaFen.TypeBon.Transfert;
+            // Slip number 1 of the spring collection, as the slip selector saves it
+            Args.NoCollection = "83574784";
+            Args.NoBons = new[] { new CronArgsBon.PlageBon("16384") };
+            Args.ReportOptions = Envoi("bons");
+
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBon(), Args.ToXml());
+
+            Assert.False(Out.IsError, Out.Message);
+            string Pdf = Texte("bons.pdf");
+            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
+            Assert.Contains("BON DE TRANSFERT", Pdf);
+            // Slip 0-000001 from store 1 to store 51, its line of 3 shirts in size M
+            Assert.Contains("0-000001-1/51", Pdf);
+            Assert.Matches(@"CHEM-01\s+bleu\s+3\s+3", Pdf);
+            Assert.Matches(@"TOTAUX DU BON\s+3\s+3", Pdf);
         }
     }
 }

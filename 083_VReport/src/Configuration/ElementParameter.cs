@@ -497,7 +497,16 @@ namespace VReport.Configuration
 
                 case ElementFieldType.CodeBon:
                     {
-                        long no_bon = Convert.ToInt64(Data);
+                        long no_bon;
+                        // A slip key that is not a packed number (the composite keys of 051's
+                        // slips) takes the label its report gives it, else is shown as it is.
+                        if (!long.TryParse(Convert.ToString(Data), out no_bon))
+                        {
+                            lib = null;
+                            if (GetLibelle != null)
+                                GetLibelle(this, Data, ref lib);
+                            return new PrintableString(lib == null ? Data.ToString() : TransformText(lib.Libelle));
+                        }
                         // The 64-bit code packs two numbers: the low 14 bits (mask 16383) are
                         // printed first, the remaining high bits second, zero-padded to six
                         // digits. Example: 16385 gives "1-000001".

@@ -1512,6 +1512,7 @@ CREATE TABLE entmvt
 	date date,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1593,7 +1594,7 @@ CREATE TABLE enttra
 (
 	no_enttra int8 NOT NULL,
 	no_collection int8,
-	code_ent varchar(64) DEFAULT '',
+	code_ent int8 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	date_ent timestamp,
 	coef_pa numeric(15,4) DEFAULT 0,
@@ -1606,6 +1607,7 @@ CREATE TABLE enttra
 	flag2 int4 DEFAULT 0,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_enttra)
 );
 
@@ -1616,7 +1618,7 @@ CREATE TABLE ligtra
 	no_magasind int8,
 	no_enttra int8,
 	no_critmod int8,
-	code_ligne varchar(64) DEFAULT '',
+	code_ligne int8 DEFAULT 0,
 	date_tra timestamp,
 	maj int4 DEFAULT 0,
 	PRIMARY KEY (no_ligtra)

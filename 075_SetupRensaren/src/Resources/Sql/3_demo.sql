@@ -63,3 +63,29 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) 
 
 INSERT INTO gestioncaisse (no_gestioncaisse, no_entvte, no_monnaies, fondcaisse, remiseespece) VALUES
 	(83574784, 83574784, 16384, 150, 0);
+
+-- ---------------------------------------------------------------------------
+-- Un second magasin et un transfert de stock du magasin de démonstration vers lui (051 : bons de
+-- transfert, factures de transferts cumulés) : une chemise en taille M, 3 pièces à 45,00.
+-- ---------------------------------------------------------------------------
+INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
+		no_pays, no_monnaies, no_societe, t_nomsociete, t_symbole)
+	VALUES (83574784, 51, 'dépôt de démonstration', '2 rue de la démonstration', '69001', 'lyon', '0400000000',
+		16384, 16384, 16384, 'société de démonstration', '€');
+
+INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (83574784, 'vêtements');
+INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (83574784, 83574784, 'S M L');
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
+INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2026', '2026-01-01');
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'CHEM-01', 'chemise oxford');
+INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
+	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 7),
+	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 3);
+
+INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, maj, qt_t) VALUES
+	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1, 3);
+INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, code_ligne, date_tra, maj) VALUES
+	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2026-03-10 09:00:00', 1);
+INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc, taxed1, taxec1) VALUES
+	(83574784, 83574784, 83591168, 83574784, 3, 3, 18, 45, 18, 45, 1.2, 1.2);
