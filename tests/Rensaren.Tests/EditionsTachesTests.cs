@@ -141,5 +141,25 @@ namespace Rensaren.Tests
             Assert.Matches(@"CHEM-01\s+bleu\s+3\s+3", Pdf);
             Assert.Matches(@"TOTAUX DU BON\s+3\s+3", Pdf);
         }
+
+        [Fact]
+        public void FactureDeTransfertsCumulesBillsTheDemoTransfer()
+        {
+            EditionsSpec.FactureTraCumulee.CronFactureTraArgs Args = new EditionsSpec.FactureTraCumulee.CronFactureTraArgs();
+            Args.FacturesOptions.NoCollection = "83574784";
+            Args.FacturesOptions.CodeBons = new[] { new CronArgsBon.PlageBon("16384") };
+            Args.ReportOptions = Envoi("facture");
+
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditFactureTraCumulee(), Args.ToXml());
+
+            Assert.False(Out.IsError, Out.Message);
+            string Pdf = Texte("facture.pdf");
+            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
+            // Billed to the receiving store: 3 shirts at the transfer price, purchase 18,00 × 1,25
+            Assert.Contains("DÉPÔT DE DÉMONSTRATION", Pdf);
+            Assert.Matches(@"chemise oxford\s+bleu\s+3\s+22,50\s+67,50", Pdf);
+            Assert.Matches(@"Total H\.T\.\s+67,50", Pdf);
+            Assert.Matches(@"Total général T\.T\.C\.\s+81,00", Pdf);
+        }
     }
 }

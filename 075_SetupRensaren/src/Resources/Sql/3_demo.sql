@@ -66,7 +66,8 @@ INSERT INTO gestioncaisse (no_gestioncaisse, no_entvte, no_monnaies, fondcaisse,
 
 -- ---------------------------------------------------------------------------
 -- Un second magasin et un transfert de stock du magasin de démonstration vers lui (051 : bons de
--- transfert, factures de transferts cumulés) : une chemise en taille M, 3 pièces à 45,00.
+-- transfert, factures de transferts cumulés) : une chemise en taille M, 3 pièces à 45,00, cédées au prix d'achat (18,00)
+-- majoré de 25 %.
 -- ---------------------------------------------------------------------------
 INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
 		no_pays, no_monnaies, no_societe, t_nomsociete, t_symbole)
@@ -83,8 +84,8 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp,
 	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 7),
 	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 3);
 
-INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, maj, qt_t) VALUES
-	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1, 3);
+INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, maj, qt_t) VALUES
+	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1.25, 1, 3);
 INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, code_ligne, date_tra, maj) VALUES
 	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2026-03-10 09:00:00', 1);
 INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc, taxed1, taxec1) VALUES
