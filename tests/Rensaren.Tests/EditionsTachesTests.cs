@@ -161,5 +161,23 @@ namespace Rensaren.Tests
             Assert.Matches(@"Total H\.T\.\s+67,50", Pdf);
             Assert.Matches(@"Total général T\.T\.C\.\s+81,00", Pdf);
         }
+
+        [Fact]
+        public void BalanceClientsGivesEachCustomersAccount()
+        {
+            EditionsSpec.BalanceClients.BalanceClientsCronArgs Args = new EditionsSpec.BalanceClients.BalanceClientsCronArgs();
+            Args.ReportOptions = Envoi("balance");
+
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBalanceClients(), Args.ToXml());
+
+            Assert.False(Out.IsError, Out.Message);
+            string Pdf = Texte("balance.pdf");
+            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
+            Assert.Contains("BALANCE CLIENTS", Pdf);
+            // Jean Dupont's deposit of 100,00 less the 40,00 taken back; Marie Durand, with no
+            // movement, is left out (zero balances are excluded by default)
+            Assert.Matches(@"DUPONT Jean\s+60,00\s+-60,00", Pdf);
+            Assert.DoesNotContain("DURAND", Pdf);
+        }
     }
 }

@@ -90,3 +90,16 @@ INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, 
 	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2026-03-10 09:00:00', 1);
 INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc, taxed1, taxec1) VALUES
 	(83574784, 83574784, 83591168, 83574784, 3, 3, 18, 45, 18, 45, 1.2, 1.2);
+
+-- ---------------------------------------------------------------------------
+-- Deux clients du magasin de démonstration et leur compte (051 : balance clients) : Jean Dupont a
+-- versé un acompte de 100,00 dont 40,00 ont été repris sur un achat ; Marie Durand n'a aucun
+-- mouvement.
+-- ---------------------------------------------------------------------------
+INSERT INTO membre (no_membre, nom, prenom) VALUES
+	(83574784, 'dupont', 'jean'),
+	(83591168, 'durand', 'marie');
+
+INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
+	(83574784, 83574784, 16384, '2026-03-10', '2026-03-10 11:00:00', 1, 3, 'ea', 100),
+	(83591168, 83574784, 16384, '2026-03-12', '2026-03-12 16:30:00', 1, 4, 'ra', -40);
