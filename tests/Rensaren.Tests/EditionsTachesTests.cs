@@ -179,5 +179,35 @@ namespace Rensaren.Tests
             Assert.Matches(@"DUPONT Jean\s+60,00\s+-60,00", Pdf);
             Assert.DoesNotContain("DURAND", Pdf);
         }
+
+        private static string B64(string Sql)
+        {
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Sql));
+        }
+
+        [Fact]
+        public void ExportationDeDonneesWritesOneFilePerStore()
+        {
+            EditionsSpec.Cron.ExportCronArgs Args = new EditionsSpec.Cron.ExportCronArgs();
+            // The day's takings per store, the day given by the task
+            Args.ListRequet.Add(new EditionsSpec.Cron.ExportCronArgs.BlockRequet
+            {
+                b64SqlQueryFields = B64("m.code_magasin, m.nom, COUNT(DISTINCT l.no_ligvte), SUM(d.pvt)"),
+                b64SqlQueryJoin = B64("entvte AS e LEFT JOIN magasin AS m ON (m.no_magasin = e.no_magasin) LEFT JOIN ligvte AS l ON (l.no_entvte = e.no_entvte) LEFT JOIN detvte AS d ON (d.no_ligvte = l.no_ligvte)"),
+                b64SqlQueryWhere = B64("e.date_vte = '<date>'"),
+                b64SqlQueryNext = B64(" GROUP BY m.code_magasin, m.nom"),
+            });
+            Args.UseDate = true;
+            Args.Date = new DateTime(2026, 3, 10);
+            Args.Name = "ventes-{mag:3}.csv";
+            Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = _Dossier };
+
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.Export(), Args.ToXml());
+
+            Assert.False(Out.IsError, Out.Message);
+            Assert.Equal(new[] { "\"1\";\"magasin de démonstration\";\"2\";\"215.0000\"" }, File.ReadAllLines(Path.Combine(_Dossier, "ventes-001.csv")));
+            // The second store sold nothing that day: its file is empty
+            Assert.Empty(File.ReadAllLines(Path.Combine(_Dossier, "ventes-051.csv")));
+        }
     }
 }
