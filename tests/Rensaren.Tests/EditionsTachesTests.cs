@@ -209,5 +209,57 @@ namespace Rensaren.Tests
             // The second store sold nothing that day: its file is empty
             Assert.Empty(File.ReadAllLines(Path.Combine(_Dossier, "ventes-051.csv")));
         }
+
+        [Fact]
+        public void ExportationDePhotosSendsThemResizedByFtp()
+        {
+            // An FTP server of Debian's python3-pyftpdlib on a free port of 127.0.0.1, writing to a
+            // folder of the test
+            System.Net.Sockets.TcpListener Sonde = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            Sonde.Start();
+            int Port = ((System.Net.IPEndPoint)Sonde.LocalEndpoint).Port;
+            Sonde.Stop();
+            string Depot = Path.Combine(_Dossier, "ftp");
+            Directory.CreateDirectory(Depot);
+            ProcessStartInfo Info = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -d \"" + Depot + "\"");
+            Info.UseShellExecute = false;
+            Info.RedirectStandardError = true;
+            using (Process Ftp = Process.Start(Info))
+            {
+                try
+                {
+                    Ftp.ErrorDataReceived += delegate { };
+                    Ftp.BeginErrorReadLine();
+                    for (int i = 0; i < 50; i++)
+                    {
+                        try { new System.Net.Sockets.TcpClient("127.0.0.1", Port).Close(); break; }
+                        catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
+                    }
+
+                    EditionsSpec.Cron.ExportPhotosCronArgs Args = new EditionsSpec.Cron.ExportPhotosCronArgs();
+                    Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "pftp", Host = "127.0.0.1", Port = (ushort)Port, Path = "/" };
+                    Args.Width = 32;
+                    Args.Height = 16;
+                    Args.Strict = true;
+                    Args.HTMLColor = "#FFFFFF";
+
+                    CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.ExportPhotos(), Args.ToXml());
+
+                    Assert.False(Out.IsError, Out.Message);
+                    Assert.Contains("1 photos ont été exportées", Out.Message);
+                    // The demo photo, as a JPEG of the asked size
+                    using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Depot, "photo-83574784.jpg")))
+                    {
+                        Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
+                        Assert.Equal(new System.Drawing.Size(32, 16), Photo.Size);
+                    }
+                }
+                finally
+                {
+                    Ftp.Kill();
+                    Ftp.WaitForExit(5000);
+                }
+            }
+        }
     }
 }

@@ -103,3 +103,9 @@ INSERT INTO membre (no_membre, nom, prenom) VALUES
 INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
 	(83574784, 83574784, 16384, '2026-03-10', '2026-03-10 11:00:00', 1, 3, 'ea', 100),
 	(83591168, 83574784, 16384, '2026-03-12', '2026-03-12 16:30:00', 1, 4, 'ra', -40);
+
+-- ---------------------------------------------------------------------------
+-- Une photo (PNG 8 × 8 en base 64) pour l'exportation des photos (051).
+-- ---------------------------------------------------------------------------
+INSERT INTO photo (no_photo, md5, size, data, last_modified) VALUES
+	(83574784, '', 74, 'iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR42mMwSDiAFTEMLQkArqhUARzQ1MEAAAAASUVORK5CYII=', '2026-03-10 09:00:00');
