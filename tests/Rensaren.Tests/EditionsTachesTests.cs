@@ -121,6 +121,27 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void FeuilleDeJourneeListsTheDaysSalesAndPayments()
+        {
+            CronArgsBrouillard Args = new CronArgsBrouillard();
+            Args.FeuilleJournee = true;
+            Args.ReportOptions = Envoi("feuille");
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2026, 3, 10), new DateTime(2026, 3, 10), false, 1, 1, new[] { "16384" }).XMLFilter;
+
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml());
+
+            Assert.False(Out.IsError, Out.Message);
+            string Pdf = Texte("feuille.pdf");
+            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
+            Assert.Contains("mardi 10 mars 2026, caisse 1", Pdf);
+            // The payments box: cash and cheques count as collected, the card does not
+            Assert.Matches(@"CH Cheque \(x1\)\s+100\.00", Pdf);
+            Assert.Matches(@"Total CA :\s+215\.00", Pdf);
+            Assert.Matches(@"Total encaissé :\s+145\.00", Pdf);
+            Assert.Matches(@"dont CA Promotions\s+150\.00", Pdf);
+        }
+
+        [Fact]
         public void BonsDeTransfertPrintTheDemoTransfer()
         {
             CronArgsBon Args = new CronArgsBon();

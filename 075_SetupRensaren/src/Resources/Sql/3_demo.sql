@@ -53,7 +53,7 @@ INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
 
 INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, date_vte, heure, statutvte) VALUES
 	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, '2026-03-10', '2026-03-10 10:12:00', 0),
-	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, '2026-03-10', '2026-03-10 15:40:00', 3),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, '2026-03-10', '2026-03-10 15:40:00', 2),
 	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, '2026-03-10', '2026-03-10 15:40:00', 0);
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
@@ -83,6 +83,9 @@ INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (8357
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
 	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 7),
 	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 3);
+
+-- La chemise vendue le 10 mars est ce modèle, en taille M.
+UPDATE detvte SET no_critmod = 83574784, no_article = 83574784 WHERE no_detvte = 83574784;
 
 INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, maj, qt_t) VALUES
 	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1.25, 1, 3);
