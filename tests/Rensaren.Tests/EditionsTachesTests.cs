@@ -282,5 +282,27 @@ namespace Rensaren.Tests
                 }
             }
         }
+
+        [Fact]
+        public void FactureOfATillSaleIsPrinted()
+        {
+            // As the till prints the invoice of the sale it validated (082 OVentes, then
+            // LienSGBDM.Impressions.VReporter): the report is built, then rendered to PDF
+            EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83591168");
+            ProgressTraitment Traitment = new ProgressTraitment();
+            Facture.OnCreateTraitment(Traitment);
+            VReport.Formaters.IPrintableFormater Edition = (VReport.Formaters.IPrintableFormater)Facture.Build(new RepGestionSQL.SqlDirectConnection(_Service.SqlPool, _Cnx), Traitment, new System.Globalization.CultureInfo("fr-FR"));
+            new VReport.Renderer.PDF(Edition).Render(Traitment, Facture.UserParams, Path.Combine(_Dossier, "facture-client.pdf"));
+
+            string Pdf = Texte("facture-client.pdf");
+            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
+            // The second sale of the demo day: trousers on promotion and a belt, paid by cheque
+            // and card, VAT 20 % included
+            Assert.Contains("Facture n° 100326-001-01-2", Pdf);
+            Assert.Matches(@"Total T\.T\.C\.\s+170,00", Pdf);
+            Assert.Matches(@"Dont T\.V\.A\.\s+28,33", Pdf);
+            Assert.Matches(@"par chèque\s+100,00", Pdf);
+            Assert.Matches(@"Net à payer\s+0,00", Pdf);
+        }
     }
 }

@@ -33,8 +33,8 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 
 -- ---------------------------------------------------------------------------
 -- Une journée de caisse du magasin de démonstration (mardi 10 mars 2026, caisse 1) pour les
--- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse) : deux ventes, l'une
--- payée en espèces, l'autre par chèque et carte, un fond de caisse.
+-- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse, factures) : deux ventes
+-- (T.V.A. 20 %), l'une payée en espèces, l'autre par chèque et carte, un fond de caisse.
 -- ---------------------------------------------------------------------------
 INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
 	(83574784, 16384, 'es', 'espèces', 'ESPECES', 2097152),
@@ -51,10 +51,10 @@ INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
 	(83574784, 83574784, 1, 83574784, 0),
 	(83591168, 83574784, 2, 83574784, 0);
 
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, date_vte, heure, statutvte) VALUES
-	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, '2026-03-10', '2026-03-10 10:12:00', 0),
-	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, '2026-03-10', '2026-03-10 15:40:00', 2),
-	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, '2026-03-10', '2026-03-10 15:40:00', 0);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, taxe1, date_vte, heure, statutvte) VALUES
+	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, 1.2, '2026-03-10', '2026-03-10 10:12:00', 0),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, 1.2, '2026-03-10', '2026-03-10 15:40:00', 2),
+	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, 1.2, '2026-03-10', '2026-03-10 15:40:00', 0);
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
 	(83574784, 83574784, 83574784, '2026-03-10 10:12:00', '2026-03-10 10:12:00', 45),
@@ -112,3 +112,15 @@ INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse
 -- ---------------------------------------------------------------------------
 INSERT INTO photo (no_photo, md5, size, data, last_modified) VALUES
 	(83574784, '', 74, 'iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR42mMwSDiAFTEMLQkArqhUARzQ1MEAAAAASUVORK5CYII=', '2026-03-10 09:00:00');
+
+-- ---------------------------------------------------------------------------
+-- Le franc, seconde monnaie d'affichage du magasin de démonstration, et les parités des deux
+-- monnaies (051 : factures clients).
+-- ---------------------------------------------------------------------------
+INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (83574784, 'franc', 'F', 0, 'FRF');
+
+INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
+	(83574784, 16384, '2000-01-01', '2100-01-01', 1, 1),
+	(83591168, 83574784, '2000-01-01', '2100-01-01', 6.55957, 1);
+
+UPDATE magasin SET no_double_monnaie = 83574784 WHERE no_magasin = 16384;
