@@ -110,7 +110,6 @@ namespace Rensaren.Tests
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("brouillard.pdf");
-            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
             Assert.Contains("BROUILLARD DE CAISSE", Pdf);
             // The two sales of the demo day, their payments, and the Z of the till: 45 in cash,
             // 100 by cheque, 70 by card; the cash box holds its 150 float plus the 45 in cash
@@ -132,7 +131,6 @@ namespace Rensaren.Tests
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("feuille.pdf");
-            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
             Assert.Contains("mardi 10 mars 2026, caisse 1", Pdf);
             // The payments box: cash and cheques count as collected, the card does not
             Assert.Matches(@"CH Cheque \(x1\)\s+100\.00", Pdf);
@@ -155,7 +153,6 @@ namespace Rensaren.Tests
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("bons.pdf");
-            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
             Assert.Contains("BON DE TRANSFERT", Pdf);
             // Slip 0-000001 from store 1 to store 51, its line of 3 shirts in size M
             Assert.Contains("0-000001-1/51", Pdf);
@@ -175,7 +172,6 @@ namespace Rensaren.Tests
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("facture.pdf");
-            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
             // Billed to the receiving store: 3 shirts at the transfer price, purchase 18,00 × 1,25
             Assert.Contains("DÉPÔT DE DÉMONSTRATION", Pdf);
             Assert.Matches(@"chemise oxford\s+bleu\s+3\s+22,50\s+67,50", Pdf);
@@ -193,7 +189,6 @@ namespace Rensaren.Tests
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("balance.pdf");
-            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
             Assert.Contains("BALANCE CLIENTS", Pdf);
             // Jean Dupont's deposit of 100,00 less the 40,00 taken back; Marie Durand, with no
             // movement, is left out (zero balances are excluded by default)
@@ -295,7 +290,6 @@ namespace Rensaren.Tests
             new VReport.Renderer.PDF(Edition).Render(Traitment, Facture.UserParams, Path.Combine(_Dossier, "facture-client.pdf"));
 
             string Pdf = Texte("facture-client.pdf");
-            File.WriteAllText("/tmp/h51/last.txt", Pdf); // DEBUG-H51
             // The second sale of the demo day: trousers on promotion and a belt, paid by cheque
             // and card, VAT 20 % included
             Assert.Contains("Facture n° 100326-001-01-2", Pdf);
