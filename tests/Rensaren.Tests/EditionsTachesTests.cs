@@ -104,7 +104,7 @@ namespace Rensaren.Tests
             CronArgsBrouillard Args = new CronArgsBrouillard();
             Args.ReportOptions = Envoi("brouillard");
             // The demo day of 3_demo.sql, store 16384, till 1, as the task's filter panel saves it
-            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2026, 3, 10), new DateTime(2026, 3, 10), false, 1, 1, new[] { "16384" }).XMLFilter;
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
 
             CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml());
 
@@ -125,13 +125,13 @@ namespace Rensaren.Tests
             CronArgsBrouillard Args = new CronArgsBrouillard();
             Args.FeuilleJournee = true;
             Args.ReportOptions = Envoi("feuille");
-            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2026, 3, 10), new DateTime(2026, 3, 10), false, 1, 1, new[] { "16384" }).XMLFilter;
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
 
             CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml());
 
             Assert.False(Out.IsError, Out.Message);
             string Pdf = Texte("feuille.pdf");
-            Assert.Contains("mardi 10 mars 2026, caisse 1", Pdf);
+            Assert.Contains("mardi 11 mars 2025, caisse 1", Pdf);
             // The payments box: cash and cheques count as collected, the card does not
             Assert.Matches(@"CH Cheque \(x1\)\s+100\.00", Pdf);
             Assert.Matches(@"Total CA :\s+215\.00", Pdf);
@@ -214,7 +214,7 @@ namespace Rensaren.Tests
                 b64SqlQueryNext = B64(" GROUP BY m.code_magasin, m.nom"),
             });
             Args.UseDate = true;
-            Args.Date = new DateTime(2026, 3, 10);
+            Args.Date = new DateTime(2025, 3, 11);
             Args.Name = "ventes-{mag:3}.csv";
             Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = _Dossier };
 
@@ -292,7 +292,7 @@ namespace Rensaren.Tests
             string Pdf = Texte("facture-client.pdf");
             // The second sale of the demo day: trousers on promotion and a belt, paid by cheque
             // and card, VAT 20 % included
-            Assert.Contains("Facture n° 100326-001-01-2", Pdf);
+            Assert.Contains("Facture n° 110325-001-01-2", Pdf);
             Assert.Matches(@"Total T\.T\.C\.\s+170,00", Pdf);
             Assert.Matches(@"Dont T\.V\.A\.\s+28,33", Pdf);
             Assert.Matches(@"par chèque\s+100,00", Pdf);

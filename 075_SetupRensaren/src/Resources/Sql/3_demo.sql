@@ -32,7 +32,7 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
 
 -- ---------------------------------------------------------------------------
--- Une journée de caisse du magasin de démonstration (mardi 10 mars 2026, caisse 1) pour les
+-- Une journée de caisse du magasin de démonstration (mardi 11 mars 2025, caisse 1) pour les
 -- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse, factures) : deux ventes
 -- (T.V.A. 20 %), l'une payée en espèces, l'autre par chèque et carte, un fond de caisse.
 -- ---------------------------------------------------------------------------
@@ -45,21 +45,21 @@ INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES
 	(83574784, 1, 16384, 'martin', 'claire');
 
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
-	(83574784, 16384, '2026-03-10', 1, 215);
+	(83574784, 16384, '2025-03-11', 1, 215);
 
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
 	(83574784, 83574784, 1, 83574784, 0),
 	(83591168, 83574784, 2, 83574784, 0);
 
 INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, taxe1, date_vte, heure, statutvte) VALUES
-	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, 1.2, '2026-03-10', '2026-03-10 10:12:00', 0),
-	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, 1.2, '2026-03-10', '2026-03-10 15:40:00', 2),
-	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, 1.2, '2026-03-10', '2026-03-10 15:40:00', 0);
+	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 10:12:00', 0),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, 1.2, '2025-03-11', '2025-03-11 15:40:00', 2),
+	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, 1.2, '2025-03-11', '2025-03-11 15:40:00', 0);
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
-	(83574784, 83574784, 83574784, '2026-03-10 10:12:00', '2026-03-10 10:12:00', 45),
-	(83591168, 83591168, 83591168, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 100),
-	(83607552, 83591168, 83607552, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 70);
+	(83574784, 83574784, 83574784, '2025-03-11 10:12:00', '2025-03-11 10:12:00', 45),
+	(83591168, 83591168, 83591168, '2025-03-11 15:40:00', '2025-03-11 15:40:00', 100),
+	(83607552, 83591168, 83607552, '2025-03-11 15:40:00', '2025-03-11 15:40:00', 70);
 
 INSERT INTO gestioncaisse (no_gestioncaisse, no_entvte, no_monnaies, fondcaisse, remiseespece) VALUES
 	(83574784, 83574784, 16384, 150, 0);
@@ -77,7 +77,7 @@ INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville
 INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (83574784, 'vêtements');
 INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (83574784, 83574784, 'S M L');
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
-INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2026', '2026-01-01');
+INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
 INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'CHEM-01', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
@@ -88,9 +88,9 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp,
 UPDATE detvte SET no_critmod = 83574784, no_article = 83574784 WHERE no_detvte = 83574784;
 
 INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, maj, qt_t) VALUES
-	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1.25, 1, 3);
+	(83574784, 83574784, 16384, 'réassort dépôt', '2025-03-11 09:00:00', 1.25, 1, 3);
 INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, code_ligne, date_tra, maj) VALUES
-	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2026-03-10 09:00:00', 1);
+	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2025-03-11 09:00:00', 1);
 INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc, taxed1, taxec1) VALUES
 	(83574784, 83574784, 83591168, 83574784, 3, 3, 18, 45, 18, 45, 1.2, 1.2);
 
@@ -104,23 +104,23 @@ INSERT INTO membre (no_membre, nom, prenom) VALUES
 	(83591168, 'durand', 'marie');
 
 INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
-	(83574784, 83574784, 16384, '2026-03-10', '2026-03-10 11:00:00', 1, 3, 'ea', 100),
-	(83591168, 83574784, 16384, '2026-03-12', '2026-03-12 16:30:00', 1, 4, 'ra', -40);
+	(83574784, 83574784, 16384, '2025-03-11', '2025-03-11 11:00:00', 1, 3, 'ea', 100),
+	(83591168, 83574784, 16384, '2025-03-13', '2025-03-13 16:30:00', 1, 4, 'ra', -40);
 
 -- ---------------------------------------------------------------------------
 -- Une photo (PNG 8 × 8 en base 64) pour l'exportation des photos (051).
 -- ---------------------------------------------------------------------------
 INSERT INTO photo (no_photo, md5, size, data, last_modified) VALUES
-	(83574784, '', 74, 'iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR42mMwSDiAFTEMLQkArqhUARzQ1MEAAAAASUVORK5CYII=', '2026-03-10 09:00:00');
+	(83574784, '', 74, 'iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR42mMwSDiAFTEMLQkArqhUARzQ1MEAAAAASUVORK5CYII=', '2025-03-11 09:00:00');
 
 -- ---------------------------------------------------------------------------
 -- Le franc, seconde monnaie d'affichage du magasin de démonstration, et les parités des deux
--- monnaies (051 : factures clients).
+-- monnaies jusqu'à fin 2025 (051 : factures clients).
 -- ---------------------------------------------------------------------------
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (83574784, 'franc', 'F', 0, 'FRF');
 
 INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
-	(83574784, 16384, '2000-01-01', '2100-01-01', 1, 1),
-	(83591168, 83574784, '2000-01-01', '2100-01-01', 6.55957, 1);
+	(83574784, 16384, '2000-01-01', '2025-12-31 23:59:59', 1, 1),
+	(83591168, 83574784, '2000-01-01', '2025-12-31 23:59:59', 6.55957, 1);
 
 UPDATE magasin SET no_double_monnaie = 83574784 WHERE no_magasin = 16384;
