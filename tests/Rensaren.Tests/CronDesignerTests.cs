@@ -62,6 +62,38 @@ namespace Rensaren.Tests
         }
     
         [Fact]
+        public void BrouillardTaskSavesItsPartsAndTheTillDaysItFilters()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                // As the client does at start and once connected: the filters read the base's schema
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                LienSGBDM.SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                CronArgsBrouillard Saved = new CronArgsBrouillard();
+                Saved.Options = CronArgsBrouillard.BrouillardOptions.Details | CronArgsBrouillard.BrouillardOptions.Vendeurs | CronArgsBrouillard.BrouillardOptions.Comptable;
+                Saved.XMLFilters = Filters.FilterComponent.CreateForEntvte(null, null, new System.DateTime(2025, 3, 11), new System.DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
+                Saved.ReportOptions.FTP_URL.Protocol = "email";
+                Saved.ReportOptions.EmailAddress = "caisse@exemple.fr";
+
+                using (ArgsBrouillardConf Control = new ArgsBrouillardConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    CronArgsBrouillard Result = CronArgsBrouillard.LoadFromXML(Conf.SaveToString());
+                    Assert.False(Result.FeuilleJournee);
+                    Assert.Equal(Saved.Options, Result.Options);
+                    // EditBrouillard reads the days, stores and tills from XMLFilters
+                    Filters.FilterComponent Jours = new Filters.UserFilterComponent(null, null, "", "FROM entvte");
+                    Jours.XMLFilter = Result.XMLFilters;
+                    Assert.Equal(new System.DateTime(2025, 3, 11), ((Filters.Extractor.DateFilter)Jours.RAWFilter["Date.Vte"]).FirstDate);
+                    Assert.Equal("caisse@exemple.fr", Result.ReportOptions.EmailAddress);
+                }
+            });
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.
