@@ -98,18 +98,29 @@ namespace Rensaren.Tests
             return Out;
         }
 
+        /// <summary>Runs a task that prints, and gives the text of the PDF it sent.</summary>
+        private string Edition(CronTache Tache, string Config, string Fichier)
+        {
+            CronTache.CronTacheRunOutArgs Out = Lance(Tache, Config);
+            Assert.False(Out.IsError, Out.Message);
+            return Texte(Fichier);
+        }
+
+        /// <summary>The till journal or the daily sheet of the demo day (3_demo.sql, store 16384, till 1).</summary>
+        private string Journee(bool FeuilleJournee, string Nom)
+        {
+            CronArgsBrouillard Args = new CronArgsBrouillard();
+            Args.FeuilleJournee = FeuilleJournee;
+            Args.ReportOptions = Envoi(Nom);
+            // The day as the task's filter panel saves it
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
+            return Edition(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml(), Nom + ".pdf");
+        }
+
         [Fact]
         public void BrouillardDeCaisseListsTheDaysSalesAndPayments()
         {
-            CronArgsBrouillard Args = new CronArgsBrouillard();
-            Args.ReportOptions = Envoi("brouillard");
-            // The demo day of 3_demo.sql, store 16384, till 1, as the task's filter panel saves it
-            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
-
-            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml());
-
-            Assert.False(Out.IsError, Out.Message);
-            string Pdf = Texte("brouillard.pdf");
+            string Pdf = Journee(false, "brouillard");
             Assert.Contains("BROUILLARD DE CAISSE", Pdf);
             // The two sales of the demo day, their payments, and the Z of the till: 45 in cash,
             // 100 by cheque, 70 by card; the cash box holds its 150 float plus the 45 in cash
@@ -122,15 +133,7 @@ namespace Rensaren.Tests
         [Fact]
         public void FeuilleDeJourneeListsTheDaysSalesAndPayments()
         {
-            CronArgsBrouillard Args = new CronArgsBrouillard();
-            Args.FeuilleJournee = true;
-            Args.ReportOptions = Envoi("feuille");
-            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
-
-            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml());
-
-            Assert.False(Out.IsError, Out.Message);
-            string Pdf = Texte("feuille.pdf");
+            string Pdf = Journee(true, "feuille");
             Assert.Contains("mardi 11 mars 2025, caisse 1", Pdf);
             // The payments box: cash and cheques count as collected, the card does not
             Assert.Matches(@"CH Cheque \(x1\)\s+100\.00", Pdf);
@@ -149,10 +152,7 @@ namespace Rensaren.Tests
             Args.NoBons = new[] { new CronArgsBon.PlageBon("16384") };
             Args.ReportOptions = Envoi("bons");
 
-            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBon(), Args.ToXml());
-
-            Assert.False(Out.IsError, Out.Message);
-            string Pdf = Texte("bons.pdf");
+            string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons.pdf");
             Assert.Contains("BON DE TRANSFERT", Pdf);
             // Slip 0-000001 from store 1 to store 51, its line of 3 shirts in size M
             Assert.Contains("0-000001-1/51", Pdf);
@@ -168,10 +168,7 @@ namespace Rensaren.Tests
             Args.FacturesOptions.CodeBons = new[] { new CronArgsBon.PlageBon("16384") };
             Args.ReportOptions = Envoi("facture");
 
-            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditFactureTraCumulee(), Args.ToXml());
-
-            Assert.False(Out.IsError, Out.Message);
-            string Pdf = Texte("facture.pdf");
+            string Pdf = Edition(new EditionsSpec.Cron.EditFactureTraCumulee(), Args.ToXml(), "facture.pdf");
             // Billed to the receiving store: 3 shirts at the transfer price, purchase 18,00 × 1,25
             Assert.Contains("DÉPÔT DE DÉMONSTRATION", Pdf);
             Assert.Matches(@"chemise oxford\s+bleu\s+3\s+22,50\s+67,50", Pdf);
@@ -185,10 +182,7 @@ namespace Rensaren.Tests
             EditionsSpec.BalanceClients.BalanceClientsCronArgs Args = new EditionsSpec.BalanceClients.BalanceClientsCronArgs();
             Args.ReportOptions = Envoi("balance");
 
-            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.EditBalanceClients(), Args.ToXml());
-
-            Assert.False(Out.IsError, Out.Message);
-            string Pdf = Texte("balance.pdf");
+            string Pdf = Edition(new EditionsSpec.Cron.EditBalanceClients(), Args.ToXml(), "balance.pdf");
             Assert.Contains("BALANCE CLIENTS", Pdf);
             // Jean Dupont's deposit of 100,00 less the 40,00 taken back; Marie Durand, with no
             // movement, is left out (zero balances are excluded by default)
