@@ -94,6 +94,34 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void PhotoExportTaskSavesItsServerAndSize()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                EditionsSpec.Cron.ExportPhotosCronArgs Saved = new EditionsSpec.Cron.ExportPhotosCronArgs();
+                Saved.FTP_URL = NetworkLayer.Utilitaires.VNWURL.FromString("ftp://photos:secret@ftp.exemple.fr:2121/catalogue");
+                Saved.Width = 300;
+                Saved.Height = 200;
+
+                using (ArgsExportPhotosConf Control = new ArgsExportPhotosConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    // No background colour saved yet: white is proposed, as the task needs one
+                    EditionsSpec.Cron.ExportPhotosCronArgs Result = EditionsSpec.Cron.ExportPhotosCronArgs.LoadFromXML(Conf.SaveToString());
+                    Assert.Equal("ftp.exemple.fr", Result.FTP_URL.Host);
+                    Assert.Equal(2121, (int)Result.FTP_URL.Port);
+                    Assert.Equal(300, Result.Width);
+                    Assert.Equal(200, Result.Height);
+                    Assert.Equal("#FFFFFF", Result.HTMLColor);
+                    Assert.Equal("photo-", Result.Filename);
+                }
+            });
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.
