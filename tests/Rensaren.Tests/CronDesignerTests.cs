@@ -122,6 +122,41 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void DataExportTaskSavesItsQueryBlocksAndFileFormat()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                EditionsSpec.Cron.ExportCronArgs Saved = new EditionsSpec.Cron.ExportCronArgs();
+                foreach (string Table in new[] { "magasin", "societe" })
+                    Saved.ListRequet.Add(new EditionsSpec.Cron.ExportCronArgs.BlockRequet
+                    {
+                        b64SqlQueryFields = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("nom")),
+                        b64SqlQueryJoin = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Table)),
+                    });
+                Saved.Name = "noms-{mag:3}.csv";
+                Saved.FTP_URL.Protocol = "file";
+                Saved.FTP_URL.Path = "/srv/exports";
+                Saved.Separateur = "tab";
+                Saved.Encodage = EditionsSpec.Cron.ExportEncodage.ANSI;
+
+                using (ArgsExportConf Control = new ArgsExportConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    EditionsSpec.Cron.ExportCronArgs Result = EditionsSpec.Cron.ExportCronArgs.LoadFromXML(Conf.SaveToString());
+                    Assert.Equal(new[] { "magasin", "societe" }, Result.ListRequet.ConvertAll(b => System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(b.b64SqlQueryJoin))).ToArray());
+                    Assert.Equal("noms-{mag:3}.csv", Result.Name);
+                    Assert.Equal("file", Result.FTP_URL.Protocol);
+                    Assert.Equal("/srv/exports", Result.FTP_URL.Path);
+                    Assert.Equal("tab", Result.Separateur);
+                    Assert.Equal(EditionsSpec.Cron.ExportEncodage.ANSI, Result.Encodage);
+                }
+            });
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.
