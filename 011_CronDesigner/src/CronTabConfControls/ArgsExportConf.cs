@@ -173,23 +173,9 @@ namespace CronDesigner.CronTabConfControls
         public string SaveToString()
         {
             if (!sendWorkControl1.CheckData()) return "";
-            switch (sendWorkControl1.SelectedMethod)
-            {
-                case SendWorkMethods.File:
-                    _data.FTP_URL = new NetworkLayer.Utilitaires.VNWURL();
-                    _data.FTP_URL.Protocol = "file";
-                    _data.FTP_URL.Path = sendWorkControl1.FilePath;
-                    break;
-                case SendWorkMethods.FTP:
-                    _data.FTP_URL = sendWorkControl1.URLAddress;
-                    break;
-                case SendWorkMethods.EMail:
-                    _data.FTP_URL = new NetworkLayer.Utilitaires.VNWURL();
-                    _data.FTP_URL.Protocol = "email";
-                    _data.EmailAddress = sendWorkControl1.EMail;
-                    _data.EmailSubject = sendWorkControl1.Subject;
-                    break;
-            }
+            _data.FTP_URL = sendWorkControl1.Destination;
+            _data.EmailAddress = sendWorkControl1.EMail;
+            _data.EmailSubject = sendWorkControl1.Subject;
             _data.Name = sendWorkControl1.Filename;
             _data.b64SqlQueryUnion = vTextBoxUnion.Text.Trim() == "" ? "" : B64(vTextBoxUnion.Text);
             _data.Separateur = vTextBoxSeparateur.Text;
@@ -206,20 +192,7 @@ namespace CronDesigner.CronTabConfControls
         {
             _data = SerializableXml<ExportCronArgs>.LoadFromXML(XML);
             if (_data == null) _data = new ExportCronArgs();
-            switch (_data.FTP_URL.Protocol)
-            {
-                case "ftp": case "pftp":
-                    sendWorkControl1.SelectedMethod = SendWorkMethods.FTP;
-                    break;
-                case "email":
-                    sendWorkControl1.SelectedMethod = SendWorkMethods.EMail;
-                    break;
-                default:
-                    sendWorkControl1.SelectedMethod = SendWorkMethods.File;
-                    sendWorkControl1.FilePath = _data.FTP_URL.Path;
-                    break;
-            }
-            sendWorkControl1.URLAddress = _data.FTP_URL;
+            sendWorkControl1.Destination = _data.FTP_URL;
             sendWorkControl1.EMail = _data.EmailAddress;
             sendWorkControl1.Subject = _data.EmailSubject;
             sendWorkControl1.Filename = _data.Name;

@@ -143,6 +143,29 @@ namespace CronDesigner.LocalControls
             set { ftpConfigurator.URL = value; }
         }
 
+        /// <summary>
+        /// Destination as a task's address: "file" with the folder as path, the FTP server, or
+        /// "email" (the address and subject are in EMail and Subject)
+        /// </summary>
+        public VNWURL Destination
+        {
+            get
+            {
+                if (SelectedMethod == SendWorkMethods.FTP) return URLAddress;
+                VNWURL URL = new VNWURL();
+                URL.Protocol = SelectedMethod == SendWorkMethods.File ? "file" : "email";
+                if (SelectedMethod == SendWorkMethods.File) URL.Path = FilePath;
+                return URL;
+            }
+            set
+            {
+                string Protocole = value.Protocol.ToLower();
+                SelectedMethod = Protocole == "ftp" || Protocole == "pftp" ? SendWorkMethods.FTP : Protocole == "email" ? SendWorkMethods.EMail : SendWorkMethods.File;
+                if (SelectedMethod == SendWorkMethods.File) FilePath = value.Path;
+                URLAddress = value;
+            }
+        }
+
         public string EMail
         {
             get { return vTextBoxEMail.Text; }
