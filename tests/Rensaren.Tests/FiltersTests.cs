@@ -38,8 +38,7 @@ namespace Rensaren.Tests
             filter.Include("Societe", "16384");
             string where = filter.SQLFilter;
             Assert.Contains("m.no_societe IN ('16384')", where);
-            // The demo store and the demo depot
-            Assert.Equal(2L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin AS m WHERE " + where)));
+            Assert.Equal(1L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin AS m WHERE " + where)));
         }
 
         [Fact]

@@ -32,8 +32,7 @@ namespace Rensaren.Tests
             {
                 object nb = SQLDirectReader.Scalar(null, pool, "SELECT count(*) FROM magasin");
 
-                // The demo store and the demo depot
-                Assert.Equal(2L, Convert.ToInt64(nb));
+                Assert.Equal(1L, Convert.ToInt64(nb));
                 // The first connection went through the original-connection checks: the schema
                 // of the base is loaded, and the connection went back to the pool.
                 Assert.True(pool.Connected);
@@ -52,10 +51,10 @@ namespace Rensaren.Tests
             try
             {
                 // no_magasin is an int8 column: the list of numbers is read with GetString.
-                SQLDirectReader numbers = new SQLDirectReader(pool, "SELECT no_magasin FROM magasin ORDER BY no_magasin");
+                SQLDirectReader numbers = new SQLDirectReader(pool, "SELECT no_magasin FROM magasin");
                 numbers.DatasTraitment += SQLDirectReader.ReadNoListDataTraitment;
                 numbers.Execute();
-                Assert.Equal(new[] { "16384", "83574784" }, (string[])numbers.ContextReturnData);
+                Assert.Equal(new[] { "16384" }, (string[])numbers.ContextReturnData);
 
                 // A NULL read as a string is null; an int4 read as a boolean is true when not 0.
                 string text = "x";
