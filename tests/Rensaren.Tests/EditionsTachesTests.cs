@@ -216,8 +216,7 @@ namespace Rensaren.Tests
 
             Assert.False(Out.IsError, Out.Message);
             Assert.Equal(new[] { "\"1\";\"magasin de démonstration\";\"2\";\"215.0000\"" }, File.ReadAllLines(Path.Combine(_Dossier, "ventes-001.csv")));
-            // The second store sold nothing that day: its file is empty
-            Assert.Empty(File.ReadAllLines(Path.Combine(_Dossier, "ventes-051.csv")));
+            Assert.Equal(new[] { "\"51\";\"dépôt de démonstration\";\"1\";\"45.0000\"" }, File.ReadAllLines(Path.Combine(_Dossier, "ventes-051.csv")));
         }
 
         [Fact]
@@ -277,19 +276,19 @@ namespace Rensaren.Tests
         {
             // As the till prints the invoice of the sale it validated (082 OVentes, then
             // LienSGBDM.Impressions.VReporter): the report is built, then rendered to PDF
-            EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83591168");
+            EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83607552");
             ProgressTraitment Traitment = new ProgressTraitment();
             Facture.OnCreateTraitment(Traitment);
             VReport.Formaters.IPrintableFormater Edition = (VReport.Formaters.IPrintableFormater)Facture.Build(new RepGestionSQL.SqlDirectConnection(_Service.SqlPool, _Cnx), Traitment, new System.Globalization.CultureInfo("fr-FR"));
             new VReport.Renderer.PDF(Edition).Render(Traitment, Facture.UserParams, Path.Combine(_Dossier, "facture-client.pdf"));
 
             string Pdf = Texte("facture-client.pdf");
-            // The second sale of the demo day: trousers on promotion and a belt, paid by cheque
-            // and card, VAT 20 % included
-            Assert.Contains("Facture n° 110325-001-01-2", Pdf);
-            Assert.Matches(@"Total T\.T\.C\.\s+170,00", Pdf);
-            Assert.Matches(@"Dont T\.V\.A\.\s+28,33", Pdf);
-            Assert.Matches(@"par chèque\s+100,00", Pdf);
+            // The depot's sale of the demo day: the shirt in size M, paid in cash, VAT 20 %
+            // included; the invoice reads the parities of the depot's two currencies (euro, franc)
+            Assert.Contains("Facture n° 110325-051-01-1", Pdf);
+            Assert.Matches(@"CHEM-01 chemise oxford bleu Taille m\s+20,0.*45,00\s+1\s+45,00", Pdf);
+            Assert.Matches(@"Total T\.T\.C\.\s+45,00", Pdf);
+            Assert.Matches(@"Dont T\.V\.A\.\s+7,50", Pdf);
             Assert.Matches(@"Net à payer\s+0,00", Pdf);
         }
     }
