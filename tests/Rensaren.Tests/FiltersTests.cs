@@ -38,7 +38,8 @@ namespace Rensaren.Tests
             filter.Include("Societe", "16384");
             string where = filter.SQLFilter;
             Assert.Contains("m.no_societe IN ('16384')", where);
-            Assert.Equal(1L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin AS m WHERE " + where)));
+            Assert.Equal(Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin WHERE no_societe = 16384")),
+                Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM magasin AS m WHERE " + where)));
         }
 
         [Fact]
@@ -54,7 +55,8 @@ namespace Rensaren.Tests
             Assert.Contains("m.no_magasin IN ('16384')", where);
             Assert.Contains("e.date_vte>='2026-12-01 00:00:00'", where);
             Assert.Contains("e.caisse IN ('1','2')", where);
-            Assert.Equal(0L, Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM (" + Query + "WHERE " + where + ") AS z")));
+            Assert.Equal(Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM (" + Query + "WHERE m.no_magasin = 16384 AND e.date_vte BETWEEN '2026-12-01' AND '2026-12-14' AND e.caisse IN (1, 2)) AS z")),
+                Convert.ToInt64(SQLDirectReader.Scalar(null, _Pool, "SELECT COUNT(*) FROM (" + Query + "WHERE " + where + ") AS z")));
         }
 
         [Fact]

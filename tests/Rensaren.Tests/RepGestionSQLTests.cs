@@ -11,7 +11,7 @@ namespace Rensaren.Tests
 {
     /// <summary>
     /// The connection pool and the direct reader against the local database that build/createdb.sh
-    /// creates (127.0.0.1, rensaren/rensaren, demo data: one store, no_magasin 16384).
+    /// creates (127.0.0.1, rensaren/rensaren, demo data: the demo store, no_magasin 16384).
     /// </summary>
     public class RepGestionSQLTests
     {
@@ -30,7 +30,7 @@ namespace Rensaren.Tests
             SqlConnectionsPool pool = NewPool();
             try
             {
-                object nb = SQLDirectReader.Scalar(null, pool, "SELECT count(*) FROM magasin");
+                object nb = SQLDirectReader.Scalar(null, pool, "SELECT count(*) FROM magasin WHERE no_magasin = 16384");
 
                 Assert.Equal(1L, Convert.ToInt64(nb));
                 // The first connection went through the original-connection checks: the schema
@@ -51,7 +51,7 @@ namespace Rensaren.Tests
             try
             {
                 // no_magasin is an int8 column: the list of numbers is read with GetString.
-                SQLDirectReader numbers = new SQLDirectReader(pool, "SELECT no_magasin FROM magasin");
+                SQLDirectReader numbers = new SQLDirectReader(pool, "SELECT no_magasin FROM magasin WHERE no_magasin = 16384");
                 numbers.DatasTraitment += SQLDirectReader.ReadNoListDataTraitment;
                 numbers.Execute();
                 Assert.Equal(new[] { "16384" }, (string[])numbers.ContextReturnData);
