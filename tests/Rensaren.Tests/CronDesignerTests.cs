@@ -62,6 +62,101 @@ namespace Rensaren.Tests
         }
     
         [Fact]
+        public void BrouillardTaskSavesItsPartsAndTheTillDaysItFilters()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                // As the client does at start and once connected: the filters read the base's schema
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                LienSGBDM.SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                CronArgsBrouillard Saved = new CronArgsBrouillard();
+                Saved.Options = CronArgsBrouillard.BrouillardOptions.Details | CronArgsBrouillard.BrouillardOptions.Vendeurs | CronArgsBrouillard.BrouillardOptions.Comptable;
+                Saved.XMLFilters = Filters.FilterComponent.CreateForEntvte(null, null, new System.DateTime(2025, 3, 11), new System.DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
+                Saved.ReportOptions.FTP_URL.Protocol = "email";
+                Saved.ReportOptions.EmailAddress = "caisse@exemple.fr";
+
+                using (ArgsBrouillardConf Control = new ArgsBrouillardConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    CronArgsBrouillard Result = CronArgsBrouillard.LoadFromXML(Conf.SaveToString());
+                    Assert.False(Result.FeuilleJournee);
+                    Assert.Equal(Saved.Options, Result.Options);
+                    // EditBrouillard reads the days, stores and tills from XMLFilters
+                    Filters.FilterComponent Jours = new Filters.UserFilterComponent(null, null, "", "FROM entvte");
+                    Jours.XMLFilter = Result.XMLFilters;
+                    Assert.Equal(new System.DateTime(2025, 3, 11), ((Filters.Extractor.DateFilter)Jours.RAWFilter["Date.Vte"]).FirstDate);
+                    Assert.Equal("caisse@exemple.fr", Result.ReportOptions.EmailAddress);
+                }
+            });
+        }
+
+        [Fact]
+        public void PhotoExportTaskSavesItsServerAndSize()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                EditionsSpec.Cron.ExportPhotosCronArgs Saved = new EditionsSpec.Cron.ExportPhotosCronArgs();
+                Saved.FTP_URL = NetworkLayer.Utilitaires.VNWURL.FromString("ftp://photos:secret@ftp.exemple.fr:2121/catalogue");
+                Saved.Width = 300;
+                Saved.Height = 200;
+
+                using (ArgsExportPhotosConf Control = new ArgsExportPhotosConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    // No background colour saved yet: white is proposed, as the task needs one
+                    EditionsSpec.Cron.ExportPhotosCronArgs Result = EditionsSpec.Cron.ExportPhotosCronArgs.LoadFromXML(Conf.SaveToString());
+                    Assert.Equal("ftp.exemple.fr", Result.FTP_URL.Host);
+                    Assert.Equal(2121, (int)Result.FTP_URL.Port);
+                    Assert.Equal(300, Result.Width);
+                    Assert.Equal(200, Result.Height);
+                    Assert.Equal("#FFFFFF", Result.HTMLColor);
+                    Assert.Equal("photo-", Result.Filename);
+                }
+            });
+        }
+
+        [Fact]
+        public void DataExportTaskSavesItsQueryBlocksAndFileFormat()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                EditionsSpec.Cron.ExportCronArgs Saved = new EditionsSpec.Cron.ExportCronArgs();
+                foreach (string Table in new[] { "magasin", "societe" })
+                    Saved.ListRequet.Add(new EditionsSpec.Cron.ExportCronArgs.BlockRequet
+                    {
+                        b64SqlQueryFields = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("nom")),
+                        b64SqlQueryJoin = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Table)),
+                    });
+                Saved.Name = "noms-{mag:3}.csv";
+                Saved.FTP_URL.Protocol = "file";
+                Saved.FTP_URL.Path = "/srv/exports";
+                Saved.Separateur = "tab";
+                Saved.Encodage = EditionsSpec.Cron.ExportEncodage.ANSI;
+
+                using (ArgsExportConf Control = new ArgsExportConf())
+                {
+                    ICronConfControl Conf = Control;
+                    Conf.PostData("1");
+                    Conf.LoadFromString(Saved.ToXml());
+
+                    EditionsSpec.Cron.ExportCronArgs Result = EditionsSpec.Cron.ExportCronArgs.LoadFromXML(Conf.SaveToString());
+                    Assert.Equal(new[] { "magasin", "societe" }, Result.ListRequet.ConvertAll(b => System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(b.b64SqlQueryJoin))).ToArray());
+                    Assert.Equal("noms-{mag:3}.csv", Result.Name);
+                    Assert.Equal("file", Result.FTP_URL.Protocol);
+                    Assert.Equal("/srv/exports", Result.FTP_URL.Path);
+                    Assert.Equal("tab", Result.Separateur);
+                    Assert.Equal(EditionsSpec.Cron.ExportEncodage.ANSI, Result.Encodage);
+                }
+            });
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.

@@ -1255,7 +1255,20 @@ CREATE TABLE entvte
 	compta boolean DEFAULT false,
 	ca_reel numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	findejournee boolean DEFAULT false,
+	controle varchar(64) DEFAULT '',
 	PRIMARY KEY (no_entvte)
+);
+
+-- Remises en banque « en aveugle » d'une journée de caisse, par mode de règlement (brouillard 051)
+CREATE TABLE remiseaveugle
+(
+	no_remiseaveugle int8 NOT NULL,
+	no_entvte int8,
+	no_reglement int8,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remiseaveugle)
 );
 
 CREATE TABLE gestioncaisse
@@ -1325,6 +1338,7 @@ CREATE TABLE reglement
 	libellecourt varchar(32) DEFAULT '',
 	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	remiseaveugle boolean DEFAULT false,
 	PRIMARY KEY (no_reglement)
 );
 
@@ -1505,6 +1519,7 @@ CREATE TABLE entmvt
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1599,6 +1614,7 @@ CREATE TABLE enttra
 	flag2 int4 DEFAULT 0,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_enttra)
 );
 

@@ -1,0 +1,295 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using norroZo.Parametre;
+using RepClient;
+using RepGestionBase;
+using RepGestionBase.Utilitaire.TacheCron;
+using TemplateObjet;
+using TemplateObjet.ParamsControl;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The scheduled tasks of 051 EditionsSpec ("Editions", "Import - Export") run on the service
+    /// over the demo rows of 3_demo.sql, their files sent to a folder (file:// address). Each test
+    /// begins behind the licence check: the task's own run, on the service's environment.
+    /// </summary>
+    public class EditionsTachesTests : IDisposable
+    {
+        private readonly RepDaemon.RepDaemon _Service;
+        private readonly IDbConnection _Cnx;
+        private readonly string _Dossier = Path.Combine(Path.GetTempPath(), "editions-" + Path.GetRandomFileName());
+
+        static EditionsTachesTests()
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            new EditionsSpec.Common.PlugInfos().SetParamsList(Parametre.Params.Set);
+            VReport.Renderer.PolicesDejaVu.Installe();
+            // As the service does at start (062/063)
+            Filters.FilterComponent.ReconstructBuildinCategories();
+        }
+
+        public EditionsTachesTests()
+        {
+            Directory.CreateDirectory(_Dossier);
+            _Service = new RepDaemon.RepDaemon(new logger.VLogger(), new RepConfigsCollection(), new RepConfig(), "");
+            _Service.SqlPool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            _Cnx = _Service.SqlPool.GetConnection(null);
+        }
+
+        public void Dispose()
+        {
+            _Service.SqlPool.Close(_Cnx);
+            Directory.Delete(_Dossier, true);
+        }
+
+        /// <summary>The environment the service gives a task of the demo store's central profile.</summary>
+        private RepEnvironment Environnement()
+        {
+            IParamsValues Params = MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set,
+                new MetierParametre.ParamLocationParam(ParamLocation.User, ParamLocation.COMPANY), "16384", "16384");
+            return new RepEnvironment(_Service, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Params);
+        }
+
+        private CronArgsReport Envoi(string Nom)
+        {
+            CronArgsReport Envoi = new CronArgsReport();
+            Envoi.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = _Dossier };
+            Envoi.Name = Nom;
+            Envoi.RenderCultureCode = "fr-FR";
+            return Envoi;
+        }
+
+        /// <summary>Text of a PDF the task sent, as pdftotext reads it.</summary>
+        private string Texte(string Fichier)
+        {
+            string Chemin = Path.Combine(_Dossier, Fichier);
+            Assert.True(File.Exists(Chemin), Fichier + " absent : " + string.Join(", ", Directory.GetFiles(_Dossier)));
+            ProcessStartInfo Info = new ProcessStartInfo("pdftotext", "-layout \"" + Chemin + "\" -");
+            Info.UseShellExecute = false;
+            Info.RedirectStandardOutput = true;
+            using (Process P = Process.Start(Info))
+            {
+                string Texte = P.StandardOutput.ReadToEnd();
+                P.WaitForExit();
+                return Texte;
+            }
+        }
+
+        /// <summary>
+        /// The task's own run (CronTache.Run once CanExecute let it through), with its settings as
+        /// the task record saves them.
+        /// </summary>
+        private CronTache.CronTacheRunOutArgs Lance(CronTache Tache, string Config)
+        {
+            const System.Reflection.BindingFlags Protege = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Tache.Config = Config;
+            typeof(CronTache).GetField("Environment", Protege).SetValue(Tache, Environnement());
+            CronTache.CronTacheRunOutArgs Out = new CronTache.CronTacheRunOutArgs();
+            try
+            {
+                Tache.GetType().GetMethod("Run", Protege, null, new[] { typeof(ProgressTraitment), typeof(IDbConnection), typeof(CronTache.CronTacheRunOutArgs) }, null)
+                    .Invoke(Tache, new object[] { new ProgressTraitment(), _Cnx, Out });
+            }
+            catch (System.Reflection.TargetInvocationException Err) { throw Err.InnerException; }
+            return Out;
+        }
+
+        /// <summary>Runs a task that prints, and gives the text of the PDF it sent.</summary>
+        private string Edition(CronTache Tache, string Config, string Fichier)
+        {
+            CronTache.CronTacheRunOutArgs Out = Lance(Tache, Config);
+            Assert.False(Out.IsError, Out.Message);
+            return Texte(Fichier);
+        }
+
+        /// <summary>The till journal or the daily sheet of the demo day (3_demo.sql, store 16384, till 1).</summary>
+        private string Journee(bool FeuilleJournee, string Nom)
+        {
+            CronArgsBrouillard Args = new CronArgsBrouillard();
+            Args.FeuilleJournee = FeuilleJournee;
+            Args.ReportOptions = Envoi(Nom);
+            // The day as the task's filter panel saves it
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
+            return Edition(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml(), Nom + ".pdf");
+        }
+
+        [Fact]
+        public void BrouillardDeCaisseListsTheDaysSalesAndPayments()
+        {
+            string Pdf = Journee(false, "brouillard");
+            Assert.Contains("BROUILLARD DE CAISSE", Pdf);
+            // The two sales of the demo day, their payments, and the Z of the till: 45 in cash,
+            // 100 by cheque, 70 by card; the cash box holds its 150 float plus the 45 in cash
+            Assert.Matches(@"Chèque\s+100,00", Pdf);
+            Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*215,00", Pdf);
+            Assert.Matches(@"Total Espèces\s+195,00", Pdf);
+            Assert.Matches(@"Nombre de débits\s+2,00", Pdf);
+        }
+
+        [Fact]
+        public void FeuilleDeJourneeListsTheDaysSalesAndPayments()
+        {
+            string Pdf = Journee(true, "feuille");
+            Assert.Contains("mardi 11 mars 2025, caisse 1", Pdf);
+            // The payments box: cash and cheques count as collected, the card does not
+            Assert.Matches(@"CH Cheque \(x1\)\s+100\.00", Pdf);
+            Assert.Matches(@"Total CA :\s+215\.00", Pdf);
+            Assert.Matches(@"Total encaissé :\s+145\.00", Pdf);
+            Assert.Matches(@"dont CA Promotions\s+150\.00", Pdf);
+        }
+
+        [Fact]
+        public void BonsDeTransfertPrintTheDemoTransfer()
+        {
+            CronArgsBon Args = new CronArgsBon();
+            Args.TBon = DalvaFen.TypeBon.Transfert;
+            // Slip number 1 of the spring collection, as the slip selector saves it
+            Args.NoCollection = "83574784";
+            Args.NoBons = new[] { new CronArgsBon.PlageBon("16384") };
+            Args.ReportOptions = Envoi("bons");
+
+            string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons.pdf");
+            Assert.Contains("BON DE TRANSFERT", Pdf);
+            // Slip 0-000001 from store 1 to store 51, its line of 3 shirts in size M
+            Assert.Contains("0-000001-1/51", Pdf);
+            Assert.Matches(@"CHEM-01\s+bleu\s+3\s+3", Pdf);
+            Assert.Matches(@"TOTAUX DU BON\s+3\s+3", Pdf);
+        }
+
+        [Fact]
+        public void FactureDeTransfertsCumulesBillsTheDemoTransfer()
+        {
+            EditionsSpec.FactureTraCumulee.CronFactureTraArgs Args = new EditionsSpec.FactureTraCumulee.CronFactureTraArgs();
+            Args.FacturesOptions.NoCollection = "83574784";
+            Args.FacturesOptions.CodeBons = new[] { new CronArgsBon.PlageBon("16384") };
+            Args.ReportOptions = Envoi("facture");
+
+            string Pdf = Edition(new EditionsSpec.Cron.EditFactureTraCumulee(), Args.ToXml(), "facture.pdf");
+            // Billed to the receiving store: 3 shirts at the transfer price, purchase 18,00 × 1,25
+            Assert.Contains("DÉPÔT DE DÉMONSTRATION", Pdf);
+            Assert.Matches(@"chemise oxford\s+bleu\s+3\s+22,50\s+67,50", Pdf);
+            Assert.Matches(@"Total H\.T\.\s+67,50", Pdf);
+            Assert.Matches(@"Total général T\.T\.C\.\s+81,00", Pdf);
+        }
+
+        [Fact]
+        public void BalanceClientsGivesEachCustomersAccount()
+        {
+            EditionsSpec.BalanceClients.BalanceClientsCronArgs Args = new EditionsSpec.BalanceClients.BalanceClientsCronArgs();
+            Args.ReportOptions = Envoi("balance");
+
+            string Pdf = Edition(new EditionsSpec.Cron.EditBalanceClients(), Args.ToXml(), "balance.pdf");
+            Assert.Contains("BALANCE CLIENTS", Pdf);
+            // Jean Dupont's deposit of 100,00 less the 40,00 taken back; Marie Durand, with no
+            // movement, is left out (zero balances are excluded by default)
+            Assert.Matches(@"DUPONT Jean\s+60,00\s+-60,00", Pdf);
+            Assert.DoesNotContain("DURAND", Pdf);
+        }
+
+        private static string B64(string Sql)
+        {
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Sql));
+        }
+
+        [Fact]
+        public void ExportationDeDonneesWritesOneFilePerStore()
+        {
+            EditionsSpec.Cron.ExportCronArgs Args = new EditionsSpec.Cron.ExportCronArgs();
+            // The day's takings per store, the day given by the task
+            Args.ListRequet.Add(new EditionsSpec.Cron.ExportCronArgs.BlockRequet
+            {
+                b64SqlQueryFields = B64("m.code_magasin, m.nom, COUNT(DISTINCT l.no_ligvte), SUM(d.pvt)"),
+                b64SqlQueryJoin = B64("entvte AS e LEFT JOIN magasin AS m ON (m.no_magasin = e.no_magasin) LEFT JOIN ligvte AS l ON (l.no_entvte = e.no_entvte) LEFT JOIN detvte AS d ON (d.no_ligvte = l.no_ligvte)"),
+                b64SqlQueryWhere = B64("e.date_vte = '<date>'"),
+                b64SqlQueryNext = B64(" GROUP BY m.code_magasin, m.nom"),
+            });
+            Args.UseDate = true;
+            Args.Date = new DateTime(2025, 3, 11);
+            Args.Name = "ventes-{mag:3}.csv";
+            Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = _Dossier };
+
+            CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.Export(), Args.ToXml());
+
+            Assert.False(Out.IsError, Out.Message);
+            Assert.Equal(new[] { "\"1\";\"magasin de démonstration\";\"2\";\"215.0000\"" }, File.ReadAllLines(Path.Combine(_Dossier, "ventes-001.csv")));
+            Assert.Equal(new[] { "\"51\";\"dépôt de démonstration\";\"1\";\"45.0000\"" }, File.ReadAllLines(Path.Combine(_Dossier, "ventes-051.csv")));
+        }
+
+        [Fact]
+        public void ExportationDePhotosSendsThemResizedByFtp()
+        {
+            // An FTP server of Debian's python3-pyftpdlib on a free port of 127.0.0.1, writing to a
+            // folder of the test
+            System.Net.Sockets.TcpListener Sonde = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            Sonde.Start();
+            int Port = ((System.Net.IPEndPoint)Sonde.LocalEndpoint).Port;
+            Sonde.Stop();
+            string Depot = Path.Combine(_Dossier, "ftp");
+            Directory.CreateDirectory(Depot);
+            ProcessStartInfo Info = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -d \"" + Depot + "\"");
+            Info.UseShellExecute = false;
+            Info.RedirectStandardError = true;
+            using (Process Ftp = Process.Start(Info))
+            {
+                try
+                {
+                    Ftp.ErrorDataReceived += delegate { };
+                    Ftp.BeginErrorReadLine();
+                    for (int i = 0; i < 50; i++)
+                    {
+                        try { new System.Net.Sockets.TcpClient("127.0.0.1", Port).Close(); break; }
+                        catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
+                    }
+
+                    EditionsSpec.Cron.ExportPhotosCronArgs Args = new EditionsSpec.Cron.ExportPhotosCronArgs();
+                    Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "pftp", Host = "127.0.0.1", Port = (ushort)Port, Path = "/" };
+                    Args.Width = 32;
+                    Args.Height = 16;
+                    Args.Strict = true;
+                    Args.HTMLColor = "#FFFFFF";
+
+                    CronTache.CronTacheRunOutArgs Out = Lance(new EditionsSpec.Cron.ExportPhotos(), Args.ToXml());
+
+                    Assert.False(Out.IsError, Out.Message);
+                    Assert.Contains("1 photos ont été exportées", Out.Message);
+                    // The demo photo, as a JPEG of the asked size
+                    using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Depot, "photo-83574784.jpg")))
+                    {
+                        Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
+                        Assert.Equal(new System.Drawing.Size(32, 16), Photo.Size);
+                    }
+                }
+                finally
+                {
+                    Ftp.Kill();
+                    Ftp.WaitForExit(5000);
+                }
+            }
+        }
+
+        [Fact]
+        public void FactureOfATillSaleIsPrinted()
+        {
+            // As the till prints the invoice of the sale it validated (082 OVentes, then
+            // LienSGBDM.Impressions.VReporter): the report is built, then rendered to PDF
+            EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83607552");
+            ProgressTraitment Traitment = new ProgressTraitment();
+            Facture.OnCreateTraitment(Traitment);
+            VReport.Formaters.IPrintableFormater Edition = (VReport.Formaters.IPrintableFormater)Facture.Build(new RepGestionSQL.SqlDirectConnection(_Service.SqlPool, _Cnx), Traitment, new System.Globalization.CultureInfo("fr-FR"));
+            new VReport.Renderer.PDF(Edition).Render(Traitment, Facture.UserParams, Path.Combine(_Dossier, "facture-client.pdf"));
+
+            string Pdf = Texte("facture-client.pdf");
+            // The depot's sale of the demo day: the shirt in size M, paid in cash, VAT 20 %
+            // included; the invoice reads the parities of the depot's two currencies (euro, franc)
+            Assert.Contains("Facture n° 110325-051-01-1", Pdf);
+            Assert.Matches(@"CHEM-01 chemise oxford bleu Taille m\s+20,0.*45,00\s+1\s+45,00", Pdf);
+            Assert.Matches(@"Total T\.T\.C\.\s+45,00", Pdf);
+            Assert.Matches(@"Dont T\.V\.A\.\s+7,50", Pdf);
+            Assert.Matches(@"Net à payer\s+0,00", Pdf);
+        }
+    }
+}
