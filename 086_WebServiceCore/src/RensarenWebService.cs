@@ -355,7 +355,7 @@ namespace WebServiceCore
                 return kvp.Value as WebServiceSession;
             }
 
-            Token token = _RepServiceConnector.ProfilConnect(_GeneralTraitment, no_profil);
+            Token token = _RepServiceConnector.ProfilConnect(_GeneralTraitment, no_profil, username, password);
             if (token == null)
             {
                 errorMsg = "Il n'y a plus aucun jeton {0} libre pour votre session".ToLString(kindOfToken.ToString().ToLower());

@@ -25,7 +25,7 @@ namespace Rensaren.Tests
         readonly WebServiceHost _Service;
 
         /// <summary>A free port below 32768 (the replication service's ListenPort is a short).</summary>
-        static int FreePort()
+        internal static int FreePort()
         {
             for (int candidate = 20000 + new Random().Next(10000); ; candidate++)
             {

@@ -105,6 +105,28 @@ namespace WebServiceCore.TelsaVanconnection
             }
         }
 
+        private readonly Dictionary<string, string[]> _Credentials = new Dictionary<string, string[]>();
+
+        /// <summary>
+        /// Jeton d'un profil dont le service web a vérifié l'utilisateur et le mot de passe : le service de
+        /// réplication ne remet un jeton qu'au login ; ils sont gardés pour reprendre le jeton à la reconnexion.
+        /// </summary>
+        public Token ProfilConnect(ProgressTraitment connectTraitment, string no_profil, string username, string password)
+        {
+            lock (_AccessSyncObj)
+            {
+                _Credentials[no_profil] = new string[] { username, password };
+                return ProfilConnect(connectTraitment, no_profil);
+            }
+        }
+
+        /// <summary>Utilisateur et mot de passe vérifiés du profil (null s'il n'en a pas donné)</summary>
+        protected string[] GetCredentials(string no_profil)
+        {
+            string[] credentials;
+            return _Credentials.TryGetValue(no_profil, out credentials) ? credentials : null;
+        }
+
         public void ProfilDisconnect(ProgressTraitment disconnectTraitment, Token usedToken)
         {
             lock (_AccessSyncObj)

@@ -83,22 +83,46 @@ namespace WebServiceCore.TelsaVanconnection
             return result;
         }
 
+        private readonly System.Collections.Generic.Dictionary<string, RepStream> _ProfileStreams = new System.Collections.Generic.Dictionary<string, RepStream>();
+
         /// <summary>
         /// Le service de réplication ne remet un jeton qu'au login d'un utilisateur avec son mot de
-        /// passe ; il n'a pas de commande pour en allouer un à un profil vérifié par le service web :
-        /// aucun jeton n'est remis.
+        /// passe : le profil vérifié par le service web se connecte par son propre RepStream avec ceux
+        /// qu'il a donnés, et garde son jeton tant que ce lien reste ouvert (null : refusé ou sans identifiants).
         /// </summary>
         protected override Token OnProfilConnect(ProgressTraitment connectTraitment, string no_profil)
         {
-            return null;
+            string[] credentials = GetCredentials(no_profil);
+            if (credentials == null)
+                return null;
+            RepStream stream = new RepStream();
+            try
+            {
+                stream.Open(connectTraitment, _Stream.Host, credentials[0], credentials[1], new OpenConfig(), _Stream.Port);
+            }
+            catch (logger.UEG_Exception)
+            {
+                return null;
+            }
+            _ProfileStreams[stream.CurrentToken.OriginalToken.Uid] = stream;
+            return stream.CurrentToken;
         }
 
         protected override void OnDisconnectAllProfiles(ProgressTraitment disconnectTraitment)
         {
+            foreach (RepStream stream in _ProfileStreams.Values)
+                stream.Close(RepBrokeReason.NotBroken);
+            _ProfileStreams.Clear();
         }
 
         protected override void OnProfilDisconnect(ProgressTraitment disconnectTraitment, Token usedToken)
         {
+            RepStream stream;
+            if (_ProfileStreams.TryGetValue(usedToken.OriginalToken.Uid, out stream))
+            {
+                _ProfileStreams.Remove(usedToken.OriginalToken.Uid);
+                stream.Close(RepBrokeReason.NotBroken);
+            }
         }
 
         protected override string OnBeginTransaction(ProgressTraitment beginTransactionTraitment, WebServiceSession forSession)

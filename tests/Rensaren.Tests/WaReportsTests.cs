@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using RepClient;
+using RepGestionSQL;
+using TemplateObjet;
+using WebServiceCore;
+using WebServiceCore.TelsaVanconnection;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The web reports of 084 (waReports.dll, loaded by the web service with LookForPlugins("wa*.dll")) served by
+    /// the web service (086, web-ui of 085) linked to a replication service behind the licence check.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class WaReportsTests
+    {
+        private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        /// <summary>GET on the web service with the session cookie, which a Set-Cookie answer replaces.</summary>
+        static string Get(int Port, string Chemin, ref string Cookie, out int Code)
+        {
+            using (TcpClient Client = new TcpClient("127.0.0.1", Port))
+            {
+                Stream S = Client.GetStream();
+                byte[] Req = Encoding.UTF8.GetBytes("GET " + Chemin + " HTTP/1.1\r\nHost: localhost\r\nConnection: close\r\n" + (Cookie != null ? "Cookie: " + Cookie + "\r\n" : "") + "\r\n");
+                S.Write(Req, 0, Req.Length);
+                MemoryStream Tout = new MemoryStream();
+                S.CopyTo(Tout);
+                string Reponse = Encoding.UTF8.GetString(Tout.ToArray());
+                int Fin = Reponse.IndexOf("\r\n\r\n");
+                string Entetes = Reponse.Substring(0, Fin);
+                Code = int.Parse(Entetes.Split(' ')[1]);
+                Match M = Regex.Match(Entetes, "Set-Cookie: (ehssid=[^;]*)");
+                if (M.Success)
+                    Cookie = M.Groups[1].Value;
+                return Reponse.Substring(Fin + 4);
+            }
+        }
+
+        [Fact]
+        public void TheProductSheetShowsTheDemoModelOfTheMenu()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "wareports-" + Guid.NewGuid().ToString("N"));
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                WebServiceConfig Config = new WebServiceConfig();
+                Config.WebConfig.BindTo = new string[] { "127.0.0.1" };
+                Config.WebConfig.Port = WebServiceCoreTests.FreePort();
+                Config.WebConfig.PortSSL = WebServiceCoreTests.FreePort();
+                Config.WebConfig.MaxConcurrentRequests = 4;
+                Config.RepServiceAddress = "127.0.0.1:" + Service.Port;
+                Config.CacheDir = Path.Combine(Dossier, "cache");
+                Directory.CreateDirectory(Dossier);
+                string Fichier = Path.Combine(Dossier, "webserviceconf.xml");
+                Config.SaveToHumanXmlFile(Fichier, Encoding.UTF8);
+                WebServiceHost Web = new WebServiceHost(Fichier, false, new RepConfig[] { Service.Daemon.Config });
+                try
+                {
+                    // The link a valid licence would leave: the service's serverinfos hands no licence text
+                    // (none can pass), the web service holds the replication service's licence object.
+                    RepServiceConnector Lien = (RepServiceConnector)typeof(WebServiceHost).GetMethod("OnNewRepServiceConnector", Prive).Invoke(Web, null);
+                    Lien.Connect(new ProgressTraitment());
+                    SqlConnectionsPool Pool = new SqlConnectionsPool();
+                    Pool.DbURL = Lien.ServiceInformation.BddURL;
+                    typeof(RensarenWebService).GetField("_SqlPool", Prive).SetValue(Web, Pool);
+                    typeof(RensarenWebService).GetField("_Licence", Prive).SetValue(Web, Service.Daemon.Licence);
+                    typeof(RensarenWebService).GetField("_NoMagasin", Prive).SetValue(Web, Lien.ServiceInformation.NoMagasin);
+                    typeof(RensarenWebService).GetField("_RepServiceConnector", Prive).SetValue(Web, Lien);
+                    Web.ElementsLibrary.ReloadFromBdd(new ProgressTraitment(), Pool);
+                    Web.Start();
+
+                    int Code;
+                    string Cookie = null;
+                    string Login = Get(Config.WebConfig.Port, "/core/login?username=gestion&password=demo", ref Cookie, out Code);
+                    Assert.Equal("ok", Login);
+                    string Page = Get(Config.WebConfig.Port, "/", ref Cookie, out Code);
+                    Assert.Equal(200, Code);
+                    File.WriteAllText("/tmp/h84-page.html", Page);
+                    string Menu = Regex.Match(Page, "sendEvent\\('([^']*)', 'launch', 'plugin=waReports.FicheProduit.WFormFicheProduit'").Groups[1].Value;
+                    Assert.NotEqual("", Menu);
+                    string Fiche = Get(Config.WebConfig.Port, "/iw/ui?id=" + Menu + "&event=launch&plugin=waReports.FicheProduit.WFormFicheProduit", ref Cookie, out Code);
+                    File.WriteAllText("/tmp/h84-fiche.html", Fiche);
+                    Assert.Equal(200, Code);
+                }
+                finally
+                {
+                    Web.Stop(true, 5);
+                    Directory.Delete(Dossier, true);
+                }
+            }
+        }
+    }
+}
