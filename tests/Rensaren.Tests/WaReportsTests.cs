@@ -81,11 +81,20 @@ namespace Rensaren.Tests
                     Assert.Equal("ok", Login);
                     string Page = Get(Config.WebConfig.Port, "/", ref Cookie, out Code);
                     Assert.Equal(200, Code);
-                    File.WriteAllText("/tmp/h84-page.html", Page);
                     string Menu = Regex.Match(Page, "sendEvent\\('([^']*)', 'launch', 'plugin=waReports.FicheProduit.WFormFicheProduit'").Groups[1].Value;
                     Assert.NotEqual("", Menu);
                     string Fiche = Get(Config.WebConfig.Port, "/iw/ui?id=" + Menu + "&event=launch&plugin=waReports.FicheProduit.WFormFicheProduit", ref Cookie, out Code);
-                    File.WriteAllText("/tmp/h84-fiche.html", Fiche);
+                    Assert.Equal(200, Code);
+                    // The demo model picked in the sheet's product list: its stock in the general tab's grid
+                    string Liste = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.wselectionlist\\(").Groups[1].Value;
+                    string Grille = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.data\\(\\\\'griddata\\\\', \\\\'\\{ \"Title\": \"Informations générales par magasins\"").Groups[1].Value;
+                    Get(Config.WebConfig.Port, "/iw/ui?id=" + Liste + "&event=select&selected=ip8192001", ref Cookie, out Code);
+                    Assert.Equal(200, Code);
+                    string Stock = Get(Config.WebConfig.Port, "/iw/rc?id=" + Grille, ref Cookie, out Code);
+                    Assert.Contains("\"Columns\": [{ \"Id\": \"0\", \"Title\": \"Stock\"", Stock);
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"7\"] } ]", Stock);
+                    // with the menu's and the tabs' images the plug-in publishes
+                    Get(Config.WebConfig.Port, "/iw/imgs/fstock-logo-general.png", ref Cookie, out Code);
                     Assert.Equal(200, Code);
                 }
                 finally

@@ -21,3 +21,8 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters)
 	VALUES (16384, 'admin', 'admin', 1, 1, false,
 		'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '');
+
+-- Élément d'analyse livré (EMElementLibrary) que lisent la fiche produit du service web (084) et les éditions
+-- photo (051) : le stock de l'article
+INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, original) VALUES (16384, '{6eb10b31-33ff-4c25-9c69-212e3a27f92d}', 0, 'Stock',
+	'<EMSQLElement><UID>{6eb10b31-33ff-4c25-9c69-212e3a27f92d}</UID><Name fr="Stock" /><Title fr="Stock" /><Legend fr="" /><Type>Quantity</Type><NeedRight>false</NeedRight><SQLField><SQLField>article.stock</SQLField></SQLField></EMSQLElement>', 1);

@@ -65,3 +65,8 @@ INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (1638400, 1638400, 1638400, '2026-12-01 10:15:00', 100),
 	(1654784, 1654784, 1654784, '2026-12-01 11:40:00', 30);
+
+-- Un modèle en stock et vendu au magasin de démonstration (fiche produit du service web)
+INSERT INTO modele (no_modele, code_modele, libelle) VALUES (8192001, 'VESTE-LIN', 'veste en lin');
+INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (8192001, 8192001, 'écru');
+INSERT INTO article (no_article, no_critmod, no_magasin, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 89, 7, 7, 2);
