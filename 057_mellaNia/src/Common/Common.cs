@@ -192,6 +192,13 @@ namespace mellaNia.Common
         /// collections, seasons); adding a reference category means adding it here too.
         /// </summary>
         Structure = Cat1 | Cat2 | Cat3 | Cat4 | RFS | Marque | Magasin | Collection | Saison,
+        /// <summary>
+        /// Commandes externes (option de licence BO_modifier_CDE) et traçabilité, que nomme le
+        /// paramétrage de la tâche (ArgsImportations) : aucun importateur ne les traite, sans
+        /// description elles ne sont pas proposées (BrowseTImp).
+        /// </summary>
+        Import_Commande_Externe = 0x00100000,
+        Import_Tracabilite = 0x00200000,
     };
 
 }

@@ -198,7 +198,7 @@ namespace Referencier.TableRef
             this.bReferencier,
             this.bChamp,
             this.bRef});
-			this.browse.Rights = IOLicence.CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10;
+			this.browse.Rights = IOLicence.CSTRights.Ref_Importation;
 			this.browse.Size = new System.Drawing.Size(502, 151);
 			this.browse.TailleHeader = 20;
 			this.browse.Tailleligne = 18;
@@ -269,7 +269,7 @@ namespace Referencier.TableRef
 			this.Intro = "";
 			this.Name = "RefMappage";
 			this.Picture = "ParamCategorie";
-			this.Rights = IOLicence.CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9;
+			this.Rights = IOLicence.CSTRights.Ref_Write;
 			this.Text = "RefMappage";
 			this.vToolTip.SetToolTip(this, "");
 			((System.ComponentModel.ISupportInitialize)(this.vPictureBox)).EndInit();

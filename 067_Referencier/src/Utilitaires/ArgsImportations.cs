@@ -196,7 +196,7 @@ namespace Referencier.Utilitaires
             // loop stops at that row.
             foreach (BListViewItem item in this.bType.Items)
             {
-                if (item.data[0].Check == CheckState.Checked && ((CronArgsImportation.ImportFile)(item.data[this.bType.Columns.Count].donnee)).TImp == TImp.Import_ventes)
+                if (item.data[0].Check == CheckState.Checked && ((CronArgsImportation.ImportFile)(item.data[this.bType.Columns.Count].donnee)).TImp == TImp.Vente)
                 {
                     if(!avVendeur.CheckMustExist(true))
                         AEmpecher = true;
@@ -345,21 +345,21 @@ namespace Referencier.Utilitaires
                 return;
             mellaNia.Common.InfoImportation Info = null;
 
-            Info = _OptionImp[mellaNia.Common.TImp.Import_Referenciel_SiSite];
-            if ((!(Info[mellaNia.Common.ChampDImportation.Saison_de_Gestion].Actif)) && ((this._OptionImport.TypeImportations & TImp.Import_Referenciel_SiSite) == TImp.Import_Referenciel_SiSite))
+            Info = _OptionImp[mellaNia.Common.TImp.Modele];
+            if ((!(Info[mellaNia.Common.ChampDImportation.Saison].Actif)) && ((this._OptionImport.TypeImportations & TImp.Modele) == TImp.Modele))
                 avSaison.Enabled = true;
             else
                 avSaison.Enabled = false;
             // Brand is also left disabled when the supplier has a single brand, since that brand
             // is set automatically.
-            if ((!(Info[mellaNia.Common.ChampDImportation.Marque].Actif)) && (this._NombreMarque != 1) && ((this._OptionImport.TypeImportations & TImp.Import_Referenciel_SiSite) == TImp.Import_Referenciel_SiSite))
+            if ((!(Info[mellaNia.Common.ChampDImportation.Marque].Actif)) && (this._NombreMarque != 1) && ((this._OptionImport.TypeImportations & TImp.Modele) == TImp.Modele))
                 avMarque.Enabled = true;
             else
                 avMarque.Enabled = false;
             // CountWarning counts checked imports whose files lack the supplier model number; any
             // such import enables the default store selection list.
             int CountWarning = 0;
-            if ((Info[mellaNia.Common.ChampDImportation.Modele_No_Fourn].Actif) || ((this._OptionImport.TypeImportations & TImp.Import_Referenciel_SiSite) != TImp.Import_Referenciel_SiSite))
+            if ((Info[mellaNia.Common.ChampDImportation.Code_modele].Actif) || ((this._OptionImport.TypeImportations & TImp.Modele) != TImp.Modele))
             {
             }
             else
@@ -367,14 +367,14 @@ namespace Referencier.Utilitaires
             // CountMagasin does the same for store orders, automatic prices and stock, driving the
             // default store field.
             int CountMagasin = 0;
-            Info = _OptionImp[mellaNia.Common.TImp.Import_Commande_Magasin];
-            if ((Info[mellaNia.Common.ChampDImportation.Modele_No_Fourn].Actif) || ((this._OptionImport.TypeImportations & TImp.Import_Commande_Magasin) != TImp.Import_Commande_Magasin))
+            Info = _OptionImp[mellaNia.Common.TImp.Commande];
+            if ((Info[mellaNia.Common.ChampDImportation.Code_modele].Actif) || ((this._OptionImport.TypeImportations & TImp.Commande) != TImp.Commande))
             {
             }
             else
                 CountMagasin++;
 
-            if ((this._OptionImport.TypeImportations & TImp.Import_Commande_Magasin) != TImp.Import_Commande_Magasin)
+            if ((this._OptionImport.TypeImportations & TImp.Commande) != TImp.Commande)
             {
                 avTypeCde.Enabled = false;
             }
@@ -383,15 +383,15 @@ namespace Referencier.Utilitaires
                 avTypeCde.Enabled = true;
             }
 
-            Info = _OptionImp[mellaNia.Common.TImp.Import_Tarifs_Auto];
-            if ((Info[mellaNia.Common.ChampDImportation.Modele_No_Fourn].Actif) || ((this._OptionImport.TypeImportations & TImp.Import_Tarifs_Auto) != TImp.Import_Tarifs_Auto))
+            Info = _OptionImp[mellaNia.Common.TImp.ChangementPrix];
+            if ((Info[mellaNia.Common.ChampDImportation.Code_modele].Actif) || ((this._OptionImport.TypeImportations & TImp.ChangementPrix) != TImp.ChangementPrix))
             {
             }
             else
                 CountMagasin++;
             
-            Info = _OptionImp[mellaNia.Common.TImp.Import_Stocks];
-            if ((Info[mellaNia.Common.ChampDImportation.Modele_No_Fourn].Actif) || ((this._OptionImport.TypeImportations & TImp.Import_Stocks) != TImp.Import_Stocks))
+            Info = _OptionImp[mellaNia.Common.TImp.Inventaire];
+            if ((Info[mellaNia.Common.ChampDImportation.Code_modele].Actif) || ((this._OptionImport.TypeImportations & TImp.Inventaire) != TImp.Inventaire))
             {
             }
             else
@@ -399,28 +399,28 @@ namespace Referencier.Utilitaires
             avMagasinRec.Enabled = !(CountMagasin == 0);
             // The coefficient stays enabled if stock, automatic prices or store orders are
             // checked; it is disabled only when none of the three is.
-            this.vCoef_PaCde.Enabled = !( ((this._OptionImport.TypeImportations & TImp.Import_Stocks) != TImp.Import_Stocks)
-                && ((this._OptionImport.TypeImportations & TImp.Import_Tarifs_Auto) != TImp.Import_Tarifs_Auto))
-                || ((this._OptionImport.TypeImportations & TImp.Import_Commande_Magasin)==TImp.Import_Commande_Magasin);
+            this.vCoef_PaCde.Enabled = !( ((this._OptionImport.TypeImportations & TImp.Inventaire) != TImp.Inventaire)
+                && ((this._OptionImport.TypeImportations & TImp.ChangementPrix) != TImp.ChangementPrix))
+                || ((this._OptionImport.TypeImportations & TImp.Commande)==TImp.Commande);
             
-            // Sender and receiver stores read their field flags from the Import_Referenciel_SiSite
+            // Sender and receiver stores read their field flags from the Modele (référenciel)
             // options, but are enabled by the warehouse transfer import.
-            Info = _OptionImp[mellaNia.Common.TImp.Import_Referenciel_SiSite];
-            if ((!(Info[mellaNia.Common.ChampDImportation.MagasinExpediteur].Actif)) && ((this._OptionImport.TypeImportations & TImp.ImportTransfertEntrepot) == TImp.ImportTransfertEntrepot))
+            Info = _OptionImp[mellaNia.Common.TImp.Modele];
+            if ((!(Info[mellaNia.Common.ChampDImportation.MagasinE].Actif)) && ((this._OptionImport.TypeImportations & TImp.Transfert) == TImp.Transfert))
                 avMagasinE.Enabled = true;
             else
                 avMagasinE.Enabled = false;
-            if ((!(Info[mellaNia.Common.ChampDImportation.MagasinDestinataire].Actif)) && ((this._OptionImport.TypeImportations & TImp.ImportTransfertEntrepot) == TImp.ImportTransfertEntrepot))
+            if ((!(Info[mellaNia.Common.ChampDImportation.MagasinR].Actif)) && ((this._OptionImport.TypeImportations & TImp.Transfert) == TImp.Transfert))
                 avMagasinR.Enabled = true;
             else
                 avMagasinR.Enabled = false;
-            if ((this._OptionImport.TypeImportations & TImp.ImportTransfertEntrepot) == TImp.ImportTransfertEntrepot)
+            if ((this._OptionImport.TypeImportations & TImp.Transfert) == TImp.Transfert)
                 avOptra.Enabled = true;
             else
                 avOptra.Enabled = false;
 
             Info = _OptionImp[mellaNia.Common.TImp.Import_Tracabilite];
-            if ((Info[mellaNia.Common.ChampDImportation.Modele_No_Fourn].Actif) || ((this._OptionImport.TypeImportations & TImp.Import_Tracabilite) != TImp.Import_Tracabilite))
+            if ((Info[mellaNia.Common.ChampDImportation.Code_modele].Actif) || ((this._OptionImport.TypeImportations & TImp.Import_Tracabilite) != TImp.Import_Tracabilite))
             {
             }
             else
