@@ -1299,7 +1299,8 @@ namespace CronDesigner
                 {
                     this.vPageTacheConf.SuspendLayout();
                     this.vPageTacheConf.Controls.Clear();
-                    string objectType = this._Tache.PluginInfos.VisualConfigObjectType;
+                    // The parts share one assembly: the assembly a "type, part" name gives is dropped.
+                    string objectType = this._Tache.PluginInfos.VisualConfigObjectType.Split(',')[0].Trim();
                     // The configuration control type is looked up in this order: the calling
                     // assembly, this assembly, Type.GetType, and finally the plug-in manager. The
                     // plug-in manager is given the part of the type name before the first dot as

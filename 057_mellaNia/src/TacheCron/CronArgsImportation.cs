@@ -38,8 +38,11 @@ namespace mellaNia.TacheCron
         /// Purchase price coefficient, 1 by default so prices are unchanged.
         /// </summary>
         public decimal Coef_Pa = 1M;
-        public DalvaFen.TypeCde TypeCde = DalvaFen.TypeCde.Apres;
-        public DalvaFen.OpTra OpTra = DalvaFen.OpTra.Achat;
+        /// <summary>
+        /// Defaults among the values the task's options offer (ArgsImportations): purchase order, base transfer.
+        /// </summary>
+        public DalvaFen.TypeCde TypeCde = DalvaFen.TypeCde.CdeAchat;
+        public DalvaFen.OpTra OpTra = DalvaFen.OpTra.Base;
         public bool ForceMaj = false;
         public bool SansModifStock = false;
         public bool UpdateExistant = false;

@@ -70,3 +70,10 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 INSERT INTO modele (no_modele, code_modele, libelle) VALUES (8192001, 'VESTE-LIN', 'veste en lin');
 INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (8192001, 8192001, 'écru');
 INSERT INTO article (no_article, no_critmod, no_magasin, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 89, 7, 7, 2);
+
+-- Un fournisseur, sa marque et son référencier d'importation (tâche « Importations », 057/067)
+INSERT INTO fournisseur (no_fournisseur, nom) VALUES (8192001, 'Tissages du Nord');
+INSERT INTO marque (no_marque, no_fournisseur, nom) VALUES (8192001, 8192001, 'Lin du Nord');
+INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (8192001, 8192001, 8192001);
+INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (8192001, 8192001, 'Référencier Tissages du Nord', '<OptionImp />');
+INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
