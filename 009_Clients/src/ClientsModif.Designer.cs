@@ -163,7 +163,7 @@ namespace Clients
             this.avRechFileCarte.PreActiveRechereche = false;
             this.avRechFileCarte.Size = new System.Drawing.Size(400, 21);
             this.avRechFileCarte.TabIndex = 0;
-            this.avRechFileCarte.TableToUse = AvTextBox.AvRechFile.table.TYPECARTE;
+            this.avRechFileCarte.TableToUse = AvTextBox.AvRechFile.table.TypeCarte;
             this.avRechFileCarte.Titre = "";
             this.avRechFileCarte.DataValidated += new System.EventHandler(this.avRechFileCarte_DataValidated);
             // 
@@ -199,7 +199,7 @@ namespace Clients
             | System.Windows.Forms.AnchorStyles.Right)));
             this.diaporama1.BackColor = System.Drawing.SystemColors.Window;
             this.diaporama1.Location = new System.Drawing.Point(419, 3);
-            this.diaporama1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.DRAGENABLE;
+            this.diaporama1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.Always;
             this.diaporama1.Name = "diaporama1";
             this.diaporama1.OnePictureOnly = true;
             this.diaporama1.PhotosSizeMax = 0;
@@ -537,7 +537,7 @@ namespace Clients
             // 
             // vTextBoxPrenom
             // 
-            this.vTextBoxPrenom.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.PREMIERE_LETTRE_MAJUSCULE;
+            this.vTextBoxPrenom.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Prenom;
             this.vTextBoxPrenom.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.vTextBoxPrenom.Champs = "prenom";
@@ -563,7 +563,7 @@ namespace Clients
             // 
             // vTextBoxNom
             // 
-            this.vTextBoxNom.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.EN_MAJUSCULES;
+            this.vTextBoxNom.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Upper;
             this.vTextBoxNom.Champs = "nom";
             this.vTextBoxNom.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
             this.vTextBoxNom.FileSchema = this.TableSchema;
@@ -631,7 +631,7 @@ namespace Clients
             // 
             // vTextBoxAdr3
             // 
-            this.vTextBoxAdr3.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.vTextBoxAdr3.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.vTextBoxAdr3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.vTextBoxAdr3.Champs = "adresse3";
@@ -646,7 +646,7 @@ namespace Clients
             // 
             // vTextBoxAdr2
             // 
-            this.vTextBoxAdr2.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.vTextBoxAdr2.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.vTextBoxAdr2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.vTextBoxAdr2.Champs = "adresse2";
@@ -661,7 +661,7 @@ namespace Clients
             // 
             // vTextBoxAdr1
             // 
-            this.vTextBoxAdr1.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.vTextBoxAdr1.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.vTextBoxAdr1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.vTextBoxAdr1.Champs = "adresse1";
@@ -742,7 +742,7 @@ namespace Clients
             // 
             // avPhoneFax
             // 
-            this.avPhoneFax.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.avPhoneFax.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.avPhoneFax.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.avPhoneFax.Champs = "fax";
@@ -758,7 +758,7 @@ namespace Clients
             // 
             // avPhoneTelPortable
             // 
-            this.avPhoneTelPortable.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.avPhoneTelPortable.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.avPhoneTelPortable.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.avPhoneTelPortable.Champs = "tel1";
@@ -774,7 +774,7 @@ namespace Clients
             // 
             // avPhoneTelBureau
             // 
-            this.avPhoneTelBureau.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.avPhoneTelBureau.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.avPhoneTelBureau.Champs = "tel2";
             this.avPhoneTelBureau.FileSchema = this.TableSchema;
             this.avPhoneTelBureau.ForceColor = false;
@@ -788,7 +788,7 @@ namespace Clients
             // 
             // avPhoneTelAutre
             // 
-            this.avPhoneTelAutre.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.NORMAL;
+            this.avPhoneTelAutre.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             this.avPhoneTelAutre.Champs = "tel1";
             this.avPhoneTelAutre.FileSchema = this.SchemaAdresses;
             this.avPhoneTelAutre.ForceColor = false;
@@ -825,7 +825,7 @@ namespace Clients
             // 
             // vTextBoxEMail
             // 
-            this.vTextBoxEMail.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.EN_MINUSCULES;
+            this.vTextBoxEMail.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Lower;
             this.vTextBoxEMail.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.vTextBoxEMail.ForceColor = false;
@@ -923,7 +923,7 @@ namespace Clients
             this.avPays1.PreActiveRechereche = false;
             this.avPays1.Size = new System.Drawing.Size(225, 21);
             this.avPays1.TabIndex = 13;
-            this.avPays1.TableToUse = AvTextBox.AvRechFile.table.PAYS;
+            this.avPays1.TableToUse = AvTextBox.AvRechFile.table.Pays;
             this.avPays1.Titre = "";
             // 
             // vButtonCheckNames
@@ -1151,7 +1151,7 @@ namespace Clients
             this.avRechercheMagasin.PreActiveRechereche = false;
             this.avRechercheMagasin.Size = new System.Drawing.Size(147, 21);
             this.avRechercheMagasin.TabIndex = 5;
-            this.avRechercheMagasin.TableToUse = AvTextBox.AvRechFile.table.MAGASIN;
+            this.avRechercheMagasin.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avRechercheMagasin.Titre = "Magasins";
             // 
             // vSplitContainer1

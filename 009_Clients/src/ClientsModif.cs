@@ -13,7 +13,6 @@ using RepGestionBase;
 using RepGestionBase.Replication;
 using RepGestionSQL; 
 
-using AvContextManage;
 
 using Templates;
 using TemplateObjet;
@@ -24,6 +23,7 @@ using LoadResources;
 using ObnoTor; 
 using GestionBase;
 using GestionBase.Carte;
+using SerialiseurOption = GestionBase.Carte.SerialiseurOption;
 using GestionBase.ClassWrite;
 using GestionBase.ClassWrite.StuctureTable;
 
@@ -37,37 +37,20 @@ using ObnoTor.FormFlottante;
 using TemplateRecord;
 using Listes;
 using IOLicence;
-using IOLicence.StuctureDB;
 
 
 using SqlPhotosCollection;
 using Filters;
 
 
-using Reporting.Modele.Model;
-using Reporting.Publisher;
-using GestionAccount;
-using PublisherLibrary;
-using Reporting;
 using Port;
 using RepClient;
-using RepGestionBase.Delete;
 using IDirect=ImpressionDirect;
 using ImpressionDirect;
-using RepReportPublisher;
 
-using ReportingDocPublisher.Archive.Appli;
-using ReportingDocPublisher.Archive;
 using Parametre;
 using TemplateObjet.API;
-using GestionVte.VenteSpec.StringTable;
 using System.ComponentModel;
-using ObnoTor.AvBackGroundTasks;
-using RepReportNet.Model;
-using IOLicence.Ressources;
-using GestionVte.VenteSpec;
-using GestionVte.VenteSpec.Serialize;
-using GestionBase.ARAffecter.StuctureTable;
 
 namespace Clients 
 {

@@ -275,7 +275,7 @@ namespace Clients {
 			this.browse1.Metro = false;
 			this.browse1.MultiSelect = true;
 			this.browse1.Name = "browse1";
-			this.browse1.Rights = IOLicence.CSTRights.Client;
+			this.browse1.Rights = IOLicence.CSTRights.Client_ReadMembres;
 			this.browse1.SelectNiveauTree = 0;
 			this.browse1.Size = new System.Drawing.Size( 560, 141 );
 			this.browse1.SqlAddColSelect = "m.no_familleclient, m.memo";

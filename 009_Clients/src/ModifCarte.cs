@@ -1,0 +1,29 @@
+using System;
+using TemplateObjet.API;
+using GestionBase.Carte;
+using GestionBase.ClassWrite;
+
+namespace Clients
+{
+	/// <summary>
+	/// Prépare la carte d'un nouveau membre selon les options de son type de carte.
+	/// </summary>
+	public static class ModifCarte
+	{
+		/// <summary>
+		/// Date d'émission à aujourd'hui, date de validité selon la règle du type de carte
+		/// (sans option lue, la carte n'a pas de date de validité).
+		/// </summary>
+		public static void Create(ref TCarte Carte, TOptionCarte Option)
+		{
+			DateTime Now = DateTime.Now;
+			Carte.Date_Emit = Now;
+			if (Option == null)
+				return;
+			if (Option.Validite == Validite.Fix)
+				Carte.Date_Validite = FormatDate.ScriptDate(Now, Option.ScriptDate);
+			else
+				Carte.Date_Validite = Now.AddDays(Convert.ToDouble(Option.NbJour));
+		}
+	}
+}
