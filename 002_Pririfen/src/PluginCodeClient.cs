@@ -35,8 +35,8 @@ namespace Pririfen
             LectureCodeBarres.QueVeuxTu.TAction actionvote = this._QueVeuxTu.Action;
 
             // Handles only a 13-digit EAN-13 code starting with "9999", and only when the
-            // requested action is SeulementSaisie or None.
-            if (code.Length == 13 && code.Substring(0, 4)=="9999" && FormatString.IsNumeric(code) && Ean13.VerificationKey(code) && (actionvote == QueVeuxTu.TAction.SeulementSaisie || actionvote == QueVeuxTu.TAction.None))
+            // scan carries no action (Indeterminer).
+            if (code.Length == 13 && code.Substring(0, 4)=="9999" && FormatString.IsNumeric(code) && Ean13.VerificationKey(code) && (actionvote == QueVeuxTu.TAction.Indeterminer || actionvote == QueVeuxTu.TAction.Indeterminer))
             {
                 Clients.ClientsModif window_client = new Clients.ClientsModif();
                 VForm client = window_client.CreateRecordWindow(this._QueVeuxTu.Form);

@@ -9,6 +9,7 @@ using static PlugIns.Addons.PluginComportement;
 using System.Windows.Forms;
 using TemplateRecord;
 using TemplateObjet.API;
+using DalvaFen;
 
 namespace Client
 {
@@ -39,7 +40,7 @@ namespace Client
 			// shorter than OptionClient.TypeCode.
 			if ( Code.Length == 12 && Code.Substring(0, OptionClient.TypeCode.Length) == OptionClient.TypeCode &&
 				FormatString.IsNumeric(Code) && Ean13.VerificationKey(Code) &&
-				(Action == QueVeuxTu.TAction.Normale || Action == QueVeuxTu.TAction.Rechercher) )
+				(Action == QueVeuxTu.TAction.Indeterminer || Action == QueVeuxTu.TAction.Client) )
 			{
 				ClientsModif VueClients = new ClientsModif();
 				VForm VueClients_Recherche = VueClients.CreateRecordWindow(_QueVeuxTu.Form);
