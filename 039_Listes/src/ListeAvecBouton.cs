@@ -1112,8 +1112,9 @@ namespace Listes
 			set
 			{
 				_STypeFormSaisie = value;
-				// An unknown type name gives null, which silently turns off all entry windows.
-				_TypeFormSaisie = Type.GetType(value);
+				// An unknown type name gives null, which silently turns off all entry windows. The
+				// parts share one assembly: a name given with its old part assembly is found there.
+				_TypeFormSaisie = Type.GetType(value) ?? (value == null ? null : typeof(ListeAvecBouton).Assembly.GetType(value.Split(',')[0].Trim()));
 			}
 		}
 

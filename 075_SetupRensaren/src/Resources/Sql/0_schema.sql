@@ -1056,6 +1056,7 @@ CREATE TABLE membre
 	memo varchar DEFAULT '',
 	no_sequencephoto int8,
 	quarantaine int4 DEFAULT 0,
+	tarification int4 DEFAULT 0,
 	PRIMARY KEY (no_membre)
 );
 

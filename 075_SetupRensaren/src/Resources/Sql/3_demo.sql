@@ -65,3 +65,9 @@ INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (1638400, 1638400, 1638400, '2026-12-01 10:15:00', 100),
 	(1654784, 1654784, 1654784, '2026-12-01 11:40:00', 30);
+
+-- Clients (009 Fiche clients) : le type de carte de fidélité que les nouveaux clients reçoivent
+-- (paramètre ParamsCarteDefaut), valable un an après sa création.
+INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;

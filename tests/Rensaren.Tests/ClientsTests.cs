@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Clients;
+using LienSGBDM;
+using NetworkLayer.Utilitaires;
+using ObnoTor;
+using RepGestionSQL;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>009 Clients: the customer list of the menu Clients › Fiche clients and its record, behind the login.</summary>
+    [Collection("Fenêtres")]
+    public class ClientsTests
+    {
+        const long NoProfil = 16384L * 400 + 1;
+
+        private static T Champ<T>(Control Fenetre, string Nom) where T : Control
+        {
+            return Fenetre.Controls.Find(Nom, true).OfType<T>().Single();
+        }
+
+        [Fact]
+        public void ANewCustomerWithoutANameIsRefusedAndWithOneIsSavedAndListed()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
+            // The module's settings as PlugInfos.ApplyParams copies them: the demo loyalty card, the demo country
+            string Carte = DalvaFen.OptionClient.CarteDefaut;
+            string Pays = Parametre.CurrentUser.Params.Comportement.PaysDefaut;
+            DalvaFen.OptionClient.CarteDefaut = "6553600";
+            Parametre.CurrentUser.Params.Comportement.PaysDefaut = "16384";
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "fichecli", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = new VForm();
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        logger.RensarenLogs.logs.NewLogError += (b) => System.IO.File.AppendAllText("/tmp/h09log.txt", b.ToString() + "\n" + string.Join(" ", b.GetType().GetFields().Select(f => f.Name + "=" + f.GetValue(b))) + string.Join(" ", b.GetType().GetProperties().Select(f => f.Name + "=" + f.GetValue(b))) + "\n");
+                        ListeClients Liste = new ListeClients();
+                        Liste.Show();
+                        Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                        Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                        ClientsModif Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");
+                        // The new customer is filled once the card type's options are read
+                        AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Fiche, "avRechercheMagasin");
+                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384"), "filled");
+
+                        // No name: refused, the balloon on the name carries the code's message
+                        Fiche.SaveData();
+                        FenetresDeTest.Pump(500);
+                        Assert.False(Fiche.GetIfRecordValidated());
+                        VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().Last();
+                        Assert.Same(Champ<Control>(Fiche, "vTextBoxNom"), typeof(VCtrlHotSpot).GetField("FormControl", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(Bulle));
+                        Assert.Equal(new logger.UEG_Error(150994945).Cause, (string)typeof(VCtrlHotSpot).GetField("_Description", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle));
+
+                        // A name: saved, then listed
+                        Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                        Lignes.GeneListe();
+                        Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)))), "listed");
+                        Liste.Close();
+                        Principale.Close();
+                    });
+                }
+                // The head of a new family, in the user's store, with the default card and an address in the default country
+                object Client = BaseLocale.Lire(Pool, "SELECT m.chef || ';' || c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient " +
+                    "LEFT JOIN carte AS c ON c.no_membre = m.no_membre LEFT JOIN adresses AS a ON a.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", "@n", Nom);
+                Assert.Equal("true;6553600;16384;16384", Client);
+            }
+            finally
+            {
+                DalvaFen.OptionClient.CarteDefaut = Carte;
+                Parametre.CurrentUser.Params.Comportement.PaysDefaut = Pays;
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                Pool.CloseConnections();
+            }
+        }
+    }
+}
