@@ -43,13 +43,14 @@ namespace Rensaren.Tests
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
+                    // The service of the demo store, whose store the new customers get
+                    Service.Daemon.Config.RemoteConfiguration.NoMagasin = "16384";
                     BehindLicence.Login(Service, "fichecli", "demo");
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = new VForm();
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
-                        logger.RensarenLogs.logs.NewLogError += (b) => System.IO.File.AppendAllText("/tmp/h09log.txt", b.ToString() + "\n" + string.Join(" ", b.GetType().GetFields().Select(f => f.Name + "=" + f.GetValue(b))) + string.Join(" ", b.GetType().GetProperties().Select(f => f.Name + "=" + f.GetValue(b))) + "\n");
                         ListeClients Liste = new ListeClients();
                         Liste.Show();
                         Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
@@ -80,7 +81,7 @@ namespace Rensaren.Tests
                 }
                 // The head of a new family, in the user's store, with the default card and an address in the default country
                 object Client = BaseLocale.Lire(Pool, "SELECT m.chef || ';' || c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient " +
-                    "LEFT JOIN carte AS c ON c.no_membre = m.no_membre LEFT JOIN adresses AS a ON a.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", "@n", Nom);
+                    "LEFT JOIN carte AS c ON c.no_membre = m.no_membre LEFT JOIN adresses AS a ON a.no_adresses = f.no_adresses WHERE lower(m.nom) = lower(@n)", "@n", Nom);
                 Assert.Equal("true;6553600;16384;16384", Client);
             }
             finally
@@ -88,6 +89,14 @@ namespace Rensaren.Tests
                 DalvaFen.OptionClient.CarteDefaut = Carte;
                 Parametre.CurrentUser.Params.Comportement.PaysDefaut = Pays;
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                // The test's customer: its family, address, card and card code
+                BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +
+                    "LEFT JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
+                    "LEFT JOIN codecarte AS cc ON cc.no_carte = c.no_carte WHERE lower(m.nom) = lower(@n); " +
+                    "DELETE FROM codecarte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM code WHERE no_code IN (SELECT no_code FROM cli); " +
+                    "DELETE FROM carte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM membre WHERE no_membre IN (SELECT no_membre FROM cli); " +
+                    "DELETE FROM familleclient WHERE no_familleclient IN (SELECT no_familleclient FROM cli); DELETE FROM adresses WHERE no_adresses IN (SELECT no_adresses FROM cli); " +
+                    "DROP TABLE cli", "@n", Nom);
                 Pool.CloseConnections();
             }
         }

@@ -1064,6 +1064,16 @@ CREATE TABLE membre
 	PRIMARY KEY (no_membre)
 );
 
+-- Le premier membre d'une famille en devient le chef (la fiche client crée la famille et son membre).
+CREATE OR REPLACE FUNCTION membre_chef() RETURNS trigger AS $$
+BEGIN
+	IF NOT NEW.chef AND NOT EXISTS (SELECT 1 FROM membre WHERE no_familleclient = NEW.no_familleclient AND chef) THEN
+		NEW.chef := true;
+	END IF;
+	RETURN NEW;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER membre_chef BEFORE INSERT ON membre FOR EACH ROW EXECUTE PROCEDURE membre_chef();
+
 -- TAdresses, InfosAdresse
 CREATE TABLE adresses
 (
