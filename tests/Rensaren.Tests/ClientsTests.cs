@@ -8,6 +8,8 @@ using NetworkLayer.Utilitaires;
 using ObnoTor;
 using RepGestionSQL;
 using TemplateObjet;
+using LectureCodeBarres;
+using PlugIns.Addons;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -23,17 +25,19 @@ namespace Rensaren.Tests
             return Fenetre.Controls.Find(Nom, true).OfType<T>().Single();
         }
 
-        [Fact]
-        public void ANewCustomerWithoutANameIsRefusedAndWithOneIsSavedAndListed()
+        /// <summary>
+        /// Runs the test in a window session logged in as "fichecli", a profile of the test's own holding every right, on the
+        /// service of the demo store, with the module's settings as PlugInfos.ApplyParams copies them (the demo loyalty card,
+        /// the demo country); then removes the customers of the given names (family, address, card, card code).
+        /// </summary>
+        private static void FicheClient(Action<VForm> Test, params string[] Noms)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
             string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
-            // The module's settings as PlugInfos.ApplyParams copies them: the demo loyalty card, the demo country
             string Carte = DalvaFen.OptionClient.CarteDefaut;
             string Pays = Parametre.CurrentUser.Params.Comportement.PaysDefaut;
             DalvaFen.OptionClient.CarteDefaut = "6553600";
@@ -51,54 +55,104 @@ namespace Rensaren.Tests
                         VForm Principale = new VForm();
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
-                        ListeClients Liste = new ListeClients();
-                        Liste.Show();
-                        Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-                        Champ<Button>(Liste, "vButtonCreate").PerformClick();
-                        ClientsModif Fiche = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");
-                        // The new customer is filled once the card type's options are read
-                        AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Fiche, "avRechercheMagasin");
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384"), "filled");
-
-                        // No name: refused, the balloon on the name carries the code's message
-                        Fiche.SaveData();
-                        FenetresDeTest.Pump(500);
-                        Assert.False(Fiche.GetIfRecordValidated());
-                        VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().Last();
-                        Assert.Same(Champ<Control>(Fiche, "vTextBoxNom"), typeof(VCtrlHotSpot).GetField("FormControl", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(Bulle));
-                        Assert.Equal(new logger.UEG_Error(150994945).Cause, (string)typeof(VCtrlHotSpot).GetField("_Description", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle));
-
-                        // A name: saved, then listed
-                        Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
-                        Fiche.SaveData();
-                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
-                        Lignes.GeneListe();
-                        Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)))), "listed");
-                        Liste.Close();
-                        Principale.Close();
+                        try { Test(Principale); }
+                        finally { Principale.Close(); }
                     });
                 }
-                // The head of a new family, in the user's store, with the default card and an address in the default country
-                object Client = BaseLocale.Lire(Pool, "SELECT m.chef || ';' || c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient " +
-                    "LEFT JOIN carte AS c ON c.no_membre = m.no_membre LEFT JOIN adresses AS a ON a.no_adresses = f.no_adresses WHERE lower(m.nom) = lower(@n)", "@n", Nom);
-                Assert.Equal("true;6553600;16384;16384", Client);
             }
             finally
             {
                 DalvaFen.OptionClient.CarteDefaut = Carte;
                 Parametre.CurrentUser.Params.Comportement.PaysDefaut = Pays;
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
-                // The test's customer: its family, address, card and card code
-                BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +
-                    "LEFT JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
-                    "LEFT JOIN codecarte AS cc ON cc.no_carte = c.no_carte WHERE lower(m.nom) = lower(@n); " +
-                    "DELETE FROM codecarte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM code WHERE no_code IN (SELECT no_code FROM cli); " +
-                    "DELETE FROM carte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM membre WHERE no_membre IN (SELECT no_membre FROM cli); " +
-                    "DELETE FROM familleclient WHERE no_familleclient IN (SELECT no_familleclient FROM cli); DELETE FROM adresses WHERE no_adresses IN (SELECT no_adresses FROM cli); " +
-                    "DROP TABLE cli", "@n", Nom);
+                foreach (string Nom in Noms)
+                    BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +
+                        "LEFT JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
+                        "LEFT JOIN codecarte AS cc ON cc.no_carte = c.no_carte WHERE lower(m.nom) = lower(@n); " +
+                        "DELETE FROM codecarte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM code WHERE no_code IN (SELECT no_code FROM cli); " +
+                        "DELETE FROM carte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM membre WHERE no_membre IN (SELECT no_membre FROM cli); " +
+                        "DELETE FROM familleclient WHERE no_familleclient IN (SELECT no_familleclient FROM cli); DELETE FROM adresses WHERE no_adresses IN (SELECT no_adresses FROM cli); " +
+                        "DROP TABLE cli", "@n", Nom);
                 Pool.CloseConnections();
             }
+        }
+
+        private static ClientsModif FicheOuverte()
+        {
+            ClientsModif Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");
+            // The new customer is filled once the card type's options are read: the user's store, the default country and card
+            string[] Choix = { "avRechercheMagasin", "avPays1", "avRechFileCarte" };
+            Assert.True(FenetresDeTest.Pump(() => Choix.All(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Text != "")), "filled");
+            Assert.Equal(new[] { "16384", "16384", "6553600" }, Choix.Select(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Choix));
+            return Fiche;
+        }
+
+        private static string Lire(string Sql, string Nom)
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try { return Convert.ToString(BaseLocale.Lire(Pool, Sql, "@n", Nom)); }
+            finally { Pool.CloseConnections(); }
+        }
+
+        [Fact]
+        public void ANewCustomerWithoutANameIsRefusedAndWithOneIsSavedAndListed()
+        {
+            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            FicheClient(Principale =>
+            {
+                ListeClients Liste = new ListeClients();
+                Liste.Show();
+                Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                ClientsModif Fiche = FicheOuverte();
+
+                // No name: refused, the balloon on the name carries the code's message
+                Fiche.SaveData();
+                FenetresDeTest.Pump(500);
+                Assert.False(Fiche.GetIfRecordValidated());
+                VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().Last();
+                Assert.Same(Champ<Control>(Fiche, "vTextBoxNom"), typeof(VCtrlHotSpot).GetField("FormControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle));
+                Assert.Equal(new logger.UEG_Error(150994945).Cause, (string)typeof(VCtrlHotSpot).GetField("_Description", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle));
+
+                // A name: saved, then listed
+                Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                Lignes.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)))), "listed");
+                // The head of a new family, in the user's store, with the default card and an address in the default country
+                Assert.Equal("true;6553600;16384;16384", Lire("SELECT m.chef || ';' || c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m " +
+                    "JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
+                    "LEFT JOIN adresses AS a ON a.no_adresses = f.no_adresses WHERE lower(m.nom) = lower(@n)", Nom));
+                Liste.Close();
+            }, Nom);
+        }
+
+        [Fact]
+        public void AScannedUnknownCardCodeOpensANewCustomerWithThatCodeAndHandsHimBack()
+        {
+            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // 002's reader takes a valid EAN 13 beginning with 9999
+            const string Code = "9999123456782";
+            FicheClient(Principale =>
+            {
+                QueVeuxTu Recherche = new QueVeuxTu(null, Principale, null);
+                Recherche.ChampRecherche = Code;
+                PluginComportement.PluginComportementEnvironment Env = new PluginComportement.PluginComportementEnvironment(new object[] { Recherche });
+                new PluginLectureCode(typeof(Pririfen.PluginCodeClient)).Launch(Env);
+                Assert.Equal("Attendre", Env.NoReturns);
+
+                ClientsModif Fiche = FicheOuverte();
+                Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Recherche.Informations.Count > 0), "handed back");
+                // The customer handed back is the one saved, with the scanned code on his card
+                string No_Membre = Recherche.Informations.OfType<QueVeuxTu.RetourClient>().Single().No_Membre;
+                Assert.Equal(No_Membre + ";" + Code, Lire("SELECT m.no_membre || ';' || co.code FROM membre AS m JOIN carte AS c ON c.no_membre = m.no_membre " +
+                    "JOIN codecarte AS cc ON cc.no_carte = c.no_carte JOIN code AS co ON co.no_code = cc.no_code WHERE lower(m.nom) = lower(@n)", Nom));
+            }, Nom);
         }
     }
 }
