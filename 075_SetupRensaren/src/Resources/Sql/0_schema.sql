@@ -1067,7 +1067,8 @@ CREATE TABLE membre
 -- Le premier membre d'une famille en devient le chef (la fiche client crée la famille et son membre).
 CREATE OR REPLACE FUNCTION membre_chef() RETURNS trigger AS $$
 BEGIN
-	IF NOT NEW.chef AND NOT EXISTS (SELECT 1 FROM membre WHERE no_familleclient = NEW.no_familleclient AND chef) THEN
+	IF NOT NEW.chef AND NEW.no_familleclient IS NOT NULL
+		AND NOT EXISTS (SELECT 1 FROM membre WHERE no_familleclient = NEW.no_familleclient AND chef) THEN
 		NEW.chef := true;
 	END IF;
 	RETURN NEW;

@@ -27,7 +27,6 @@ UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed,
 		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
 	VALUES
-<<<<<<< HEAD
 	(32768, 'caisse', 'demo', 0, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,4,334', '', 16384),
 	(65536, 'console', 'demo', 3, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
@@ -66,26 +65,6 @@ INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (1638400, 1638400, 1638400, '2026-12-01 10:15:00', 100),
 	(1654784, 1654784, 1654784, '2026-12-01 11:40:00', 30);
-
--- Clients (009 Fiche clients) : le type de carte de fidélité que les nouveaux clients reçoivent
--- (paramètre ParamsCarteDefaut), valable un an après sa création.
-INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
-	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
-	ON CONFLICT DO NOTHING;
-||||||| 91e746d
-	(32768, 'caisse', 'demo', 0, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(65536, 'console', 'demo', 3, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
-=======
-	(32768, 'caisse', 'demo', 0, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(65536, 'console', 'demo', 3, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384),
-	(114688, 'negoce', 'demo', 6, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '', 16384);
 
 -- Un modèle en trois tailles, avec son stock, une réception et une vente au magasin de
 -- démonstration (fiche stock, 020). Numéros à partir de 20 << 14.
@@ -128,4 +107,9 @@ INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_e
 INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod, date_liv, code_ligne, pa) VALUES (327680, 327680, 327680, '2026-06-01', '1', 12);
 INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_cde, pa_hc, pa, pv) VALUES
 	(344064, 327680, 344064, 6, 12, 12, 39.90), (360448, 327680, 360448, 4, 12, 12, 39.90);
->>>>>>> h20
+
+-- Clients (009 Fiche clients) : le type de carte de fidélité que les nouveaux clients reçoivent
+-- (paramètre ParamsCarteDefaut), valable un an après sa création.
+INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;
