@@ -39,9 +39,9 @@ namespace Rensaren.Tests
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
             string Carte = DalvaFen.OptionClient.CarteDefaut;
-            string Pays = Parametre.CurrentUser.Params.Comportement.PaysDefaut;
             DalvaFen.OptionClient.CarteDefaut = "6553600";
-            Parametre.CurrentUser.Params.Comportement.PaysDefaut = "16384";
+            TemplateObjet.ParamsControl.PreParamsComportement Comportement = null;
+            string Pays = null;
             Filters.FilterComponent.ReconstructBuildinCategories();
             try
             {
@@ -50,6 +50,9 @@ namespace Rensaren.Tests
                     // The service of the demo store, whose store the new customers get
                     Service.Daemon.Config.RemoteConfiguration.NoMagasin = "16384";
                     BehindLicence.Login(Service, "fichecli", "demo");
+                    Comportement = Parametre.CurrentUser.Params.Comportement;
+                    Pays = Comportement.PaysDefaut;
+                    Comportement.PaysDefaut = "16384";
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = new VForm();
@@ -63,7 +66,7 @@ namespace Rensaren.Tests
             finally
             {
                 DalvaFen.OptionClient.CarteDefaut = Carte;
-                Parametre.CurrentUser.Params.Comportement.PaysDefaut = Pays;
+                if (Comportement != null) Comportement.PaysDefaut = Pays;
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
                 foreach (string Nom in Noms)
                     BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +
