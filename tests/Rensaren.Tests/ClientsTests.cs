@@ -49,6 +49,13 @@ namespace Rensaren.Tests
                 {
                     // The service of the demo store, whose store the new customers get
                     Service.Daemon.Config.RemoteConfiguration.NoMagasin = "16384";
+                    // A main window closed by an earlier test would still take the login (formRensaren.Replicateur_AfterLogin)
+                    FieldInfo ApresLogin = typeof(RepClient.RepStream).GetField("AfterLogin", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Delegate Abonnes = (Delegate)ApresLogin.GetValue(SGBDM.Replicateur);
+                    foreach (Delegate Abonne in Abonnes == null ? new Delegate[0] : Abonnes.GetInvocationList())
+                        if (Abonne.Target is Control && ((Control)Abonne.Target).IsDisposed)
+                            Abonnes = Delegate.Remove(Abonnes, Abonne);
+                    ApresLogin.SetValue(SGBDM.Replicateur, Abonnes);
                     BehindLicence.Login(Service, "fichecli", "demo");
                     Comportement = Parametre.CurrentUser.Params.Comportement;
                     Pays = Comportement.PaysDefaut;
@@ -59,7 +66,12 @@ namespace Rensaren.Tests
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
                         try { Test(Principale); }
-                        finally { Principale.Close(); }
+                        finally
+                        {
+                            foreach (Form Fiche in Application.OpenForms.Cast<Form>().Where(f => f.Controls.Find("ClientsModif", true).Any()).ToList())
+                                Fiche.Close();
+                            Principale.Close();
+                        }
                     });
                 }
             }
