@@ -1060,8 +1060,20 @@ CREATE TABLE membre
 	memo varchar DEFAULT '',
 	no_sequencephoto int8,
 	quarantaine int4 DEFAULT 0,
+	tarification int4 DEFAULT 0,
 	PRIMARY KEY (no_membre)
 );
+
+-- Le premier membre d'une famille en devient le chef (la fiche client crée la famille et son membre).
+CREATE OR REPLACE FUNCTION membre_chef() RETURNS trigger AS $$
+BEGIN
+	IF NOT NEW.chef AND NEW.no_familleclient IS NOT NULL
+		AND NOT EXISTS (SELECT 1 FROM membre WHERE no_familleclient = NEW.no_familleclient AND chef) THEN
+		NEW.chef := true;
+	END IF;
+	RETURN NEW;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER membre_chef BEFORE INSERT ON membre FOR EACH ROW EXECUTE PROCEDURE membre_chef();
 
 -- TAdresses, InfosAdresse
 CREATE TABLE adresses

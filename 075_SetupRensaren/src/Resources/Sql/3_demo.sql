@@ -135,6 +135,7 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 	(91750400, 91750400, 1, 5.90),
 	(91766784, 91750400, 3, 0)
 	ON CONFLICT DO NOTHING;
+=======
 
 -- Un modèle en trois tailles, avec son stock, une réception et une vente au magasin de
 -- démonstration (fiche stock, 020). Numéros à partir de 20 << 14.
@@ -303,3 +304,9 @@ INSERT INTO marque (no_marque, no_fournisseur, nom) VALUES (8192001, 8192001, 'L
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (8192001, 8192001, 8192001);
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (8192001, 8192001, 'Référencier Tissages du Nord', '<OptionImp />');
 INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
+
+-- Clients (009 Fiche clients) : le type de carte de fidélité que les nouveaux clients reçoivent
+-- (paramètre ParamsCarteDefaut), valable un an après sa création.
+INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;
