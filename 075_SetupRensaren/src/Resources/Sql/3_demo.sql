@@ -135,7 +135,6 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 	(91750400, 91750400, 1, 5.90),
 	(91766784, 91750400, 3, 0)
 	ON CONFLICT DO NOTHING;
-=======
 
 -- Un modèle en trois tailles, avec son stock, une réception et une vente au magasin de
 -- démonstration (fiche stock, 020). Numéros à partir de 20 << 14.
