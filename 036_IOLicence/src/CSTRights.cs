@@ -2204,6 +2204,18 @@ namespace IOLicence
         [Category("Fichier client")]
         [Description("Accès aux comptes internes des clients")]
         Clients_Comptes_Accesinterne = 344,
+        /// <summary>
+        /// Autorisation d'administrer les tâches d'importation des compteurs de passages
+        /// </summary>
+        [Category("Administration")]
+        [Description("Administration")]
+        administration = 345,
+        /// <summary>
+        /// Autorisation de voir et réimprimer les travaux de tous les magasins
+        /// </summary>
+        [Category("Répertoire")]
+        [Description("Accès aux travaux de tous les magasins")]
+        Repertoire_AccesTousMagasins = 346,
         #endregion
     }
 }
