@@ -335,7 +335,7 @@ namespace EditionsSpec.Brouillard
 
             // Filters, headers, footnotes, first page and page numbers are switched off for this
             // report.
-            Options &= ~ReportOptions.AddFilters;
+            Options &= ~ReportOptions.Filters;
             SetName(LoadPack.StringFormat("Edition des {0}", ToString()));
             this.Options &= ~ReportOptions.AddHeaders;
             this.Options &= ~ReportOptions.AddFootnotes;

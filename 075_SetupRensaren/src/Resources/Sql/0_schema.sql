@@ -1250,7 +1250,20 @@ CREATE TABLE entvte
 	compta boolean DEFAULT false,
 	ca_reel numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	findejournee boolean DEFAULT false,
+	controle varchar(64) DEFAULT '',
 	PRIMARY KEY (no_entvte)
+);
+
+-- Remises en banque « en aveugle » d'une journée de caisse, par mode de règlement (brouillard 051)
+CREATE TABLE remiseaveugle
+(
+	no_remiseaveugle int8 NOT NULL,
+	no_entvte int8,
+	no_reglement int8,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remiseaveugle)
 );
 
 CREATE TABLE gestioncaisse
@@ -1320,6 +1333,7 @@ CREATE TABLE reglement
 	libellecourt varchar(32) DEFAULT '',
 	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	remiseaveugle boolean DEFAULT false,
 	PRIMARY KEY (no_reglement)
 );
 
@@ -1500,6 +1514,7 @@ CREATE TABLE entmvt
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1581,7 +1596,7 @@ CREATE TABLE enttra
 (
 	no_enttra int8 NOT NULL,
 	no_collection int8,
-	code_ent varchar(64) DEFAULT '',
+	code_ent int8 DEFAULT 0,
 	libelle varchar(128) DEFAULT '',
 	date_ent timestamp,
 	coef_pa numeric(15,4) DEFAULT 0,
@@ -1594,6 +1609,7 @@ CREATE TABLE enttra
 	flag2 int4 DEFAULT 0,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_enttra)
 );
 
@@ -1604,7 +1620,7 @@ CREATE TABLE ligtra
 	no_magasind int8,
 	no_enttra int8,
 	no_critmod int8,
-	code_ligne varchar(64) DEFAULT '',
+	code_ligne int8 DEFAULT 0,
 	date_tra timestamp,
 	maj int4 DEFAULT 0,
 	PRIMARY KEY (no_ligtra)

@@ -84,3 +84,76 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
 	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false)
 	ON CONFLICT DO NOTHING;
+
+-- ---------------------------------------------------------------------------
+-- Une journée de caisse du magasin de démonstration (mardi 10 mars 2026, caisse 1) pour les
+-- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse) : deux ventes, l'une
+-- payée en espèces, l'autre par chèque et carte, un fond de caisse.
+-- ---------------------------------------------------------------------------
+INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
+	(83574784, 16384, 'es', 'espèces', 'ESPECES', 2097152),
+	(83591168, 16384, 'ch', 'chèque', 'CHEQUE', 2621440),
+	(83607552, 16384, 'cb', 'carte bancaire', 'CARTE', 3145728);
+
+INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES
+	(83574784, 1, 16384, 'martin', 'claire');
+
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
+	(83574784, 16384, '2026-03-10', 1, 215);
+
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
+	(83574784, 83574784, 1, 83574784, 0),
+	(83591168, 83574784, 2, 83574784, 0);
+
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, date_vte, heure, statutvte) VALUES
+	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, '2026-03-10', '2026-03-10 10:12:00', 0),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, '2026-03-10', '2026-03-10 15:40:00', 3),
+	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, '2026-03-10', '2026-03-10 15:40:00', 0);
+
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
+	(83574784, 83574784, 83574784, '2026-03-10 10:12:00', '2026-03-10 10:12:00', 45),
+	(83591168, 83591168, 83591168, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 100),
+	(83607552, 83591168, 83607552, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 70);
+
+INSERT INTO gestioncaisse (no_gestioncaisse, no_entvte, no_monnaies, fondcaisse, remiseespece) VALUES
+	(83574784, 83574784, 16384, 150, 0);
+
+-- ---------------------------------------------------------------------------
+-- Un second magasin et un transfert de stock du magasin de démonstration vers lui (051 : bons de
+-- transfert, factures de transferts cumulés) : une chemise en taille M, 3 pièces à 45,00, cédées au prix d'achat (18,00)
+-- majoré de 25 %.
+-- ---------------------------------------------------------------------------
+INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
+		no_pays, no_monnaies, no_societe, t_nomsociete, t_symbole)
+	VALUES (83574784, 51, 'dépôt de démonstration', '2 rue de la démonstration', '69001', 'lyon', '0400000000',
+		16384, 16384, 16384, 'société de démonstration', '€');
+
+INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (83574784, 'vêtements');
+INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (83574784, 83574784, 'S M L');
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
+INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2026', '2026-01-01');
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'CHEM-01', 'chemise oxford');
+INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
+	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 7),
+	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 3);
+
+INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, maj, qt_t) VALUES
+	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1.25, 1, 3);
+INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, code_ligne, date_tra, maj) VALUES
+	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2026-03-10 09:00:00', 1);
+INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc, taxed1, taxec1) VALUES
+	(83574784, 83574784, 83591168, 83574784, 3, 3, 18, 45, 18, 45, 1.2, 1.2);
+
+-- ---------------------------------------------------------------------------
+-- Deux clients du magasin de démonstration et leur compte (051 : balance clients) : Jean Dupont a
+-- versé un acompte de 100,00 dont 40,00 ont été repris sur un achat ; Marie Durand n'a aucun
+-- mouvement.
+-- ---------------------------------------------------------------------------
+INSERT INTO membre (no_membre, nom, prenom) VALUES
+	(83574784, 'dupont', 'jean'),
+	(83591168, 'durand', 'marie');
+
+INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
+	(83574784, 83574784, 16384, '2026-03-10', '2026-03-10 11:00:00', 1, 3, 'ea', 100),
+	(83591168, 83574784, 16384, '2026-03-12', '2026-03-12 16:30:00', 1, 4, 'ra', -40);
