@@ -19,6 +19,12 @@ namespace RepDaemon
         /// <summary>Droits effectifs de l'utilisateur : profil ET licence</summary>
         public IOLicence.Rights Rights = null;
 
+        /// <summary>Paramètres de l'utilisateur (société, magasin, profil), lus à sa première opération</summary>
+        public TemplateObjet.ParamsControl.IParamsValues UserParams = null;
+
+        /// <summary>Notices optionnelles que la liaison intercepte (intercept ON), en majuscules</summary>
+        public readonly System.Collections.Generic.HashSet<string> Intercepted = new System.Collections.Generic.HashSet<string>();
+
         /// <summary>Vrai après un login accepté</summary>
         public bool Authentified
         {
