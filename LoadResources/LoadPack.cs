@@ -161,6 +161,15 @@ namespace LoadResources
         }
 
         /// <summary>
+        /// Traduit le format dans la langue de l'interface puis le remplit avec le format donné
+        /// (symbole monétaire, décimales).
+        /// </summary>
+        public static string StringFormat(IFormatProvider provider, string frFormat, params object[] args)
+        {
+            return string.Format(provider, Translate(frFormat), args);
+        }
+
+        /// <summary>
         /// Traduit le format dans la langue de la culture donnée puis le remplit avec cette
         /// culture.
         /// </summary>

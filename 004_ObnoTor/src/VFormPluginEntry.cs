@@ -24,4 +24,11 @@ namespace ObnoTor {
             }
         }
     }
+
+    /// <summary>Écriture de l'entrée de menu à partir du type de la fenêtre qu'elle ouvre.</summary>
+    public static class VFormPluginEntryType {
+        public static VFormPluginEntry FVFormPluginEntry(this Type EntryType, string RefPriority, string EntryName, string EntryIcon, params CSTRights[] Rights) {
+            return new VFormPluginEntry(RefPriority, EntryName, EntryIcon, EntryType, Rights);
+        }
+    }
 }

@@ -1832,7 +1832,7 @@ namespace AvTextBox
 				{
 					
 					//split des champs . et supp )
-					string[] tmp2=szVar.Split(new char[]{'.','('});
+					string[] tmp2=szVar.Trim().Split(new char[]{'.','('});
 					tmp2[tmp2.Length-1]=tmp2[tmp2.Length-1].TrimEnd(new char[]{')'});
 					//on doit check le champs
 					DalvaFen.DescriptionChamp df=ti.Champs.ReturnObject(tmp2[tmp2.Length-1]);

@@ -58,11 +58,11 @@ namespace GestionVte
 					+ LoadPack.Translate("Claviers &tactiles"),
 					""
 				, typeof(GestionVte.Tactile.ClaviersTactile)
-				, CSTRights.Vte.Param.Tactile)
-				,new PluginSelectModele(LoadPack.Translate("Lots, ventes quantitatives et promotions"), typeof(GestionVte.Lot.GestionLot), CSTRights.Vte.Groupe.Gestion, CSTRights.Vte.Groupe.Param)
-				, new PluginSelectModele(LoadPack.Translate("Gestion des soldes"), typeof(GestionVte.Solde.ListeSolde), CSTRights.Vte.Solde.Gestion)
-				, new ObnoTor.VFormPluginEntry(string.Empty, Racine + RacineRemiseBanque + LoadPack.Translate("&Remises en banques"), string.Empty, typeof(GestionVte.RemiseBanque.SaisieRemiseBanque), CSTRights.Vte.RemiseBanque.MenuRemiseBanque)
-				, new ObnoTor.VFormPluginEntry(string.Empty, Racine + RacineRemiseBanque + LoadPack.Translate("Liste des remises en ban&ques"), string.Empty, typeof(GestionVte.RemiseBanque.ParamRemiseBanque), CSTRights.Vte.RemiseBanque.ParamRemiseBanque, CSTRights.Vte.RemiseBanque.MenuRemiseBanque)
+				, CSTRights.Designer_ClavierTactil)
+				,new PluginSelectModele(LoadPack.Translate("Lots, ventes quantitatives et promotions"), typeof(GestionVte.Lot.GestionLot), CSTRights.Lot_Write, CSTRights.Lot_Read)
+				, new PluginSelectModele(LoadPack.Translate("Gestion des soldes"), typeof(GestionVte.Solde.ListeSolde), CSTRights.Solde_Write)
+				, new ObnoTor.VFormPluginEntry(string.Empty, Racine + RacineRemiseBanque + LoadPack.Translate("&Remises en banques"), string.Empty, typeof(GestionVte.RemiseBanque.SaisieRemiseBanque), CSTRights.RemiseBanque_Write)
+				, new ObnoTor.VFormPluginEntry(string.Empty, Racine + RacineRemiseBanque + LoadPack.Translate("Liste des remises en ban&ques"), string.Empty, typeof(GestionVte.RemiseBanque.ParamRemiseBanque), CSTRights.Params_ReadListeRemiseBanque, CSTRights.RemiseBanque_Write)
             };
             return Result;
         }

@@ -68,6 +68,12 @@ namespace Listes
 	public class BrowseMem<T> : ListeAvecBouton
 	{
 		private List<T> _Liste = null;
+
+		/// <summary>La donnée de la liste affichée sur la ligne Index (null hors des lignes).</summary>
+		public new T GetChampDeReference(int Index) { return (T)base.GetChampDeReference(Index); }
+
+		/// <summary>La donnée de la liste affichée sur la ligne Item.</summary>
+		public new T GetChampDeReference(BListViewItem Item) { return (T)base.GetChampDeReference(Item); }
 		/// <summary>
 		/// liste des objets à afficher dans le browse 
 		/// </summary>

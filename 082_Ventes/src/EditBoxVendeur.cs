@@ -33,7 +33,7 @@ namespace Ventes
                     this._Donnee = (object[])value;
                     // Slot 3 holds the stamp number shown in the search box; slots are number,
                     // identifier, company name and stamp number, as set in Defaut.
-                    _RechercheVendeur.FixeValeur((string)this._Donnee[3], DalvaFen.ProcedureFormatage.PVendeur(Ventes.Parametre.CurrentUser.Params, this._Donnee), this._Donnee);
+                    _RechercheVendeur.FixeValeur((string)this._Donnee[3], DalvaFen.ProcedureFormatage.PVendeur(global::Parametre.CurrentUser.Params, this._Donnee), this._Donnee);
                 }
             }
         }
@@ -43,7 +43,7 @@ namespace Ventes
         {
             this._RechercheVendeur = (AvTextBox.AvRechFile)_AvRecherche;
 
-            _RechercheVendeur.TableToUse = AvTextBox.AvRechFile.table.vendeur;
+            _RechercheVendeur.TableToUse = AvTextBox.AvRechFile.table.Vendeur;
 
             this._RechercheVendeur.DataValidated+=new System.EventHandler(this._RechercheVendeur_DataValidated);
             // Resets to the empty salesperson, so the array always holds four slots before the

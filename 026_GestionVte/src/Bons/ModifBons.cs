@@ -162,7 +162,7 @@ namespace GestionVte.Bons
             if (vDate.IsUsed)
                 DtDate = vDate.Date;
 
-            return (Update.Bon(vlibelle.Text, DtDate, (DalvaFen.TType_Bon)vtypeBon.SelectedItem,client, reference));
+            return (GestionBase.Update.Bon(vlibelle.Text, DtDate, (DalvaFen.TType_Bon)vtypeBon.SelectedItem,client, reference));
         }
 
         protected override RepGestionBase.Replication.Instruction InstructionDelete(string reference, string Quarantaine)
@@ -254,7 +254,7 @@ namespace GestionVte.Bons
             this.vClient.Location = new System.Drawing.Point(172, 132);
             this.vClient.Name = "vClient";
             this.vClient.Size = new System.Drawing.Size(146, 21);
-            this.vClient.TableToUse = AvTextBox.AvRechFile.table.Tou_Magasin;
+            this.vClient.TableToUse = AvTextBox.AvRechFile.table.Membre;
             this.vClient.TabIndex = 10;
             this.vClient.Titre = "";
             // 

@@ -59,23 +59,23 @@ namespace GestionVte.RemiseBanque
             // on défini les procédure de formatage automatique 
             bMontant.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
             bType.procStyle = new ProcedureFormatage.PTransform(_Transform);
-            bType.FormatChamp = Listes.ColumnCasing.CCUpperFirst;
+            bType.FormatChamp = Listes.ColumnCasing.ProcString;
             bBanque.procStyle = new ProcedureFormatage.PTransform(_Transform2);
-            bBanque.FormatChamp = Listes.ColumnCasing.CCUpperFirst;
+            bBanque.FormatChamp = Listes.ColumnCasing.ProcString;
             bNom.procStyle = new ProcedureFormatage.PTransform(_Transform2);
-            bNom.FormatChamp = Listes.ColumnCasing.CCUpperFirst;
+            bNom.FormatChamp = Listes.ColumnCasing.ProcString;
             // Shop column shows code, name, town and company from the array built per row.
             Browse.AutoFormat.ForceFormat(bMagasin,
-                                          Browse.FormatHeaderType.HFVille);
+                                          Browse.FormatHeaderType.Magasin);
             // on ajoute les controlSaisie de l'AvTextbox
             AvTextBox.AvRechFile Rech;
             Rech = new AvTextBox.AvRechFile();
-            Rech.TableToUse = AvTextBox.AvRechFile.table.YBanque;
+            Rech.TableToUse = AvTextBox.AvRechFile.table.Banque;
             Rech.ModeCreation = true;
             ControlSaisies.Add(new AvTextBox.AvRControlSaisie(Rech));
 
             Rech = new AvTextBox.AvRechFile();
-            Rech.TableToUse = AvTextBox.AvRechFile.table.YMembres;
+            Rech.TableToUse = AvTextBox.AvRechFile.table.Membre;
             Rech.ModeCreation = true;
             ControlSaisies.Add(new AvTextBox.AvRControlSaisie(Rech));
 
@@ -347,7 +347,7 @@ namespace GestionVte.RemiseBanque
             this.bDate.ColForeColor = System.Drawing.Color.Black;
             this.bDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bDate.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate.FormatChamp = Listes.ColumnCasing.CCFirstChain;
+            this.bDate.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate.IconPackImg = null;
             this.bDate.InfoToolTip = "Date de ventes";
             this.bDate.ListView = this;
@@ -386,7 +386,7 @@ namespace GestionVte.RemiseBanque
             this.bBanque.Width = 120;
             this.bBanque.ColonneEdit = true;
             this.bBanque.TypeSaisie = 1;
-            this.bBanque.FormatChamp = Listes.ColumnCasing.CCLower;
+            this.bBanque.FormatChamp = Listes.ColumnCasing.Lower;
             // 
             // bNom
             // 
@@ -394,7 +394,7 @@ namespace GestionVte.RemiseBanque
             this.bNom.ColForeColor = System.Drawing.Color.Black;
             this.bNom.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bNom.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bNom.FormatChamp = Listes.ColumnCasing.CCUpper;
+            this.bNom.FormatChamp = Listes.ColumnCasing.Upper;
             this.bNom.IconPackImg = null;
             this.bNom.InfoToolTip = "Nom du client";
             this.bNom.ListView = this;
@@ -411,7 +411,7 @@ namespace GestionVte.RemiseBanque
             this.bPrenom.ColForeColor = System.Drawing.Color.Black;
             this.bPrenom.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bPrenom.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPrenom.FormatChamp = Listes.ColumnCasing.CCFirstUpperEachWord;
+            this.bPrenom.FormatChamp = Listes.ColumnCasing.StylePrenom;
             this.bPrenom.IconPackImg = null;
             this.bPrenom.InfoToolTip = "Prénom du client";
             this.bPrenom.ListView = this;
@@ -427,7 +427,7 @@ namespace GestionVte.RemiseBanque
             this.bMontant.ColForeColor = System.Drawing.Color.Black;
             this.bMontant.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bMontant.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bMontant.FormatChamp = Listes.ColumnCasing.CCFison;
+            this.bMontant.FormatChamp = Listes.ColumnCasing.ProcNumeric;
             this.bMontant.IconPackImg = null;
             this.bMontant.InfoToolTip = "Montant du réglement";
             this.bMontant.ListView = this;
@@ -456,7 +456,7 @@ namespace GestionVte.RemiseBanque
             this.bNote.ColForeColor = System.Drawing.Color.Black;
             this.bNote.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bNote.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bNote.FormatChamp = Listes.ColumnCasing.CCFistUpper;
+            this.bNote.FormatChamp = Listes.ColumnCasing.Style;
             this.bNote.IconPackImg = null;
             this.bNote.ListView = this;
             this.bNote.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

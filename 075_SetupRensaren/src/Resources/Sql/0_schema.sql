@@ -2685,6 +2685,26 @@ CREATE TABLE entremisebanque
 	PRIMARY KEY (no_entremisebanque)
 );
 
+-- Règlements (chèques, cartes) préparés pour une remise en banque (026 SaisieRemiseBanque) ;
+-- no_entremisebanque est posé quand la remise est créée
+CREATE TABLE remisebanque
+(
+	no_remisebanque int8 NOT NULL,
+	no_entremisebanque int8,
+	no_modreg int8,
+	date_vte timestamp,
+	no_banque int8,
+	no_membre int8,
+	nom varchar(64) DEFAULT '',
+	prenom varchar(64) DEFAULT '',
+	banque varchar(128) DEFAULT '',
+	note varchar(256) DEFAULT '',
+	notedit bool DEFAULT false,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remisebanque)
+);
+
 CREATE TABLE mr_report
 (
 	no_mr_report int8 NOT NULL,

@@ -157,3 +157,26 @@ INSERT INTO membre (no_membre, nom, prenom) VALUES
 INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
 	(83574784, 83574784, 16384, '2026-03-10', '2026-03-10 11:00:00', 1, 3, 'ea', 100),
 	(83591168, 83574784, 16384, '2026-03-12', '2026-03-12 16:30:00', 1, 4, 'ra', -40);
+
+-- ---------------------------------------------------------------------------
+-- Une banque et le compte courant du magasin de démonstration, où déposer les chèques et cartes
+-- de la journée de caisse (026 : remises en banque).
+-- ---------------------------------------------------------------------------
+INSERT INTO banque (no_banque, no_pays, nom, ville) VALUES (3276800, 16384, 'banque de démonstration', 'lyon')
+	ON CONFLICT DO NOTHING;
+INSERT INTO comptebanque (no_comptebanque, no_banque, nom, domiciliation) VALUES (3276800, 3276800, 'compte courant', 'lyon')
+	ON CONFLICT DO NOTHING;
+
+-- Une vente du 2 décembre 2026 (caisse 1) payée par chèque (50) et carte (30), à remettre en banque
+INSERT INTO reglement (no_reglement, libelle, libellecourt, flag) VALUES (3276800, 'chèque', 'chq', 2621440)
+	ON CONFLICT DO NOTHING;
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16384, '2026-12-02', 1)
+	ON CONFLICT DO NOTHING;
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 1, 0)
+	ON CONFLICT DO NOTHING;
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte) VALUES (3276800, 3276800, 1, 80, 80, 1.2, '2026-12-02')
+	ON CONFLICT DO NOTHING;
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES
+	(3276800, 3276800, 3276800, '2026-12-02 10:00:00', 50),
+	(3293184, 3276800, 1654784, '2026-12-02 10:00:00', 30)
+	ON CONFLICT DO NOTHING;
