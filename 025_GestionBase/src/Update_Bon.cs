@@ -12,8 +12,7 @@ namespace GestionBase
         public static InstructionUpdate Bon(string Libelle, DateTime Date_Validite, TType_Bon Type_Bon, string No_Membre, string No_Bon)
         {
             InstructionUpdate IU = new InstructionUpdate("bon", new Field[] { new Field("libelle", Libelle.ToLower()),
-                                                                                     new Field("Type_Bon", ((int)Type_Bon).ToString()),
-                                                                                     new Field("No_Membre", No_Membre) },
+                                                                                     new Field("Type_Bon", ((int)Type_Bon).ToString()) },
                                                                                No_Bon);
             // DateTime.MinValue stands for no expiry and is sent as %nil%.
             if (Date_Validite == DateTime.MinValue)

@@ -229,9 +229,9 @@ namespace TemplateRecord
             }
             else
             {
-                // In update mode _Reference is cast with 'as', so a reference that is not a string
-                // is passed on as null.
-                Instructions.Add(InstructionsUpdate(_Reference as string));
+                // The reference is passed as text, whatever type the list gave it (a number read
+                // from an int8 key).
+                Instructions.Add(InstructionsUpdate(Convert.ToString(_Reference)));
             }
             object tmp;
             foreach (object Plugin in GetWindow().LoadedAddons)

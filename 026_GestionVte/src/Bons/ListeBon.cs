@@ -66,7 +66,7 @@ namespace GestionVte.Bons
             this.ClientSize = new System.Drawing.Size(448, 291);
             this.Intro = "Les bons d'achat, avoirs et bons consommables émis par les caisses ou saisis ici.";
             this.Name = "ListeBon";
-            this.Rights = IOLicence.CSTRights.Bons_Read;
+            this.Rights = IOLicence.CSTRights.Bons_Write;
             this.Text = "Fenêtre des bons";
             this.ResumeLayout(false);
         }

@@ -65,7 +65,7 @@ namespace GestionVte.RemiseBanque
             this.Intro = "Les remises en banque regroupent les chèques et cartes déposés sur un compte bancaire.";
             this.Name = "ParamRemiseBanque";
             this.Picture = "paramModReg";
-            this.Rights = IOLicence.CSTRights.Params_ReadListeRemiseBanque;
+            this.Rights = IOLicence.CSTRights.Params_WriteListRemiseBanque;
             this.Text = "Fenêtre des remises en banque";
             this.ResumeLayout(false);
         }

@@ -180,3 +180,8 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES
 	(3276800, 3276800, 3276800, '2026-12-02 10:00:00', 50),
 	(3293184, 3276800, 1654784, '2026-12-02 10:00:00', 30)
 	ON CONFLICT DO NOTHING;
+
+-- Un avoir de 20 émis ce jour-là (026 : liste des bons)
+INSERT INTO bon (no_bon, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) VALUES
+	(3276800, 16384, 'avoir de démonstration', 1, 20, '2027-06-30', '2026-12-02 10:00:00')
+	ON CONFLICT DO NOTHING;

@@ -12,9 +12,10 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>026: the bank deposit of the cheques and cards of a till day (Ventes › Remises en banques).</summary>
+    /// <summary>026 GestionVte's windows on the demo rows, behind the login: the bank deposit of the cheques and
+    /// cards of a till day (Ventes › Remises en banques), the vouchers list (Ventes › Bons).</summary>
     [Collection("Fenêtres")]
-    public class RemiseBanqueTests
+    public class GestionVteFenetresTests
     {
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
@@ -67,6 +68,18 @@ namespace Rensaren.Tests
             finally { Pool.Delock(Cnx); }
         }
 
+        /// <summary>What the program's start and its login (formRensaren) set up before a menu entry opens a window.</summary>
+        private static VForm Demarre()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+            VForm Principale = new VForm();
+            Principale.Menu = new MainMenu();
+            WindowsManager.Manager.SetMainWindow(Principale);
+            Principale.Show();
+            return Principale;
+        }
+
         [Fact]
         public void TheTickedPaymentsOfTheDemoDayGoIntoANewDepositOnTheDemoAccount()
         {
@@ -78,15 +91,9 @@ namespace Rensaren.Tests
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
                     BehindLicence.Login(Service, "gestion", "demo");
-                    // As the program's start and its login (formRensaren) do
-                    Filters.FilterComponent.ReconstructBuildinCategories();
-                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
                     FenetresDeTest.Run(() =>
                     {
-                        VForm Principale = new VForm();
-                        Principale.Menu = new MainMenu();
-                        WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
+                        VForm Principale = Demarre();
                         SaisieRemiseBanque Saisie = new SaisieRemiseBanque();
                         Saisie.Show();
                         Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
@@ -138,6 +145,58 @@ namespace Rensaren.Tests
             finally
             {
                 BaseLocale.Executer(Pool, "DELETE FROM remisebanque WHERE no_modreg IN (3276800, 3293184); DELETE FROM entremisebanque WHERE code_remise = @c", "@c", Code);
+                Pool.CloseConnections();
+            }
+        }
+
+        [Fact]
+        public void AVoucherOfTheListIsRenamedInItsRecord()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            // A profile of the test's own that may change vouchers (CSTRights.Bons_Write)
+            const long No = 990082000L;
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'bons', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,88,89', '', 16384)", "@n", No);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "bons", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = Demarre();
+                        GestionVte.Bons.ListeBon Liste = new GestionVte.Bons.ListeBon();
+                        Liste.Show();
+                        Browse.Browse Bons = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => Bons.Items.Count > 0));
+                        Bons.Selected = Enumerable.Range(0, Bons.Items.Count).Single(i => Convert.ToString(Bons.GetChampDeReference(i)) == "3276800");
+
+                        // Modifier opens the voucher's record, read from the base
+                        Champ<Button>(Liste, "vButtonModify").PerformClick();
+                        TemplateRecord.RecordObjectControl Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().Select(f => Dans<TemplateRecord.RecordObjectControl>(f)).FirstOrDefault(c => c != null && c.GetType().Name == "ModifBons")) != null));
+                        Control Libelle = (Control)V(Fiche, "vlibelle");
+                        Assert.True(FenetresDeTest.Pump(() => Libelle.Text == "Avoir de démonstration"));
+                        Assert.Equal(20m, ((NumericUpDown)V(Fiche, "vMontant")).Value);
+                        Libelle.Text = "avoir renommé";
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()));
+                        Liste.Close();
+                        Principale.Close();
+                    });
+                }
+                // Saved as the record's label (in lower case), the voucher keeps its type, amount and validity
+                object[] Bon = Ligne(Pool, "SELECT libelle, type_bon, montant, date_validite FROM bon WHERE no_bon = @n", "@n", 3276800L);
+                Assert.Equal("avoir renommé", Bon[0]);
+                Assert.Equal(1, Convert.ToInt32(Bon[1]));
+                Assert.Equal(20m, Convert.ToDecimal(Bon[2]));
+                Assert.Equal(new DateTime(2027, 6, 30), Convert.ToDateTime(Bon[3]));
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE bon SET libelle = 'avoir de démonstration', no_membre = NULL WHERE no_bon = 3276800", "@n", No);
                 Pool.CloseConnections();
             }
         }
