@@ -80,6 +80,16 @@ namespace Rensaren.Tests
             return Principale;
         }
 
+        /// <summary>Opens the window of GestionVte's menu entry Nom as the entry's Launch does once the licence and rights pass.</summary>
+        private static T Ouvre<T>(string Nom) where T : VForm
+        {
+            PlugIns.PluginEntry Entree = new GestionVte.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(T));
+            Assert.Equal(Nom, Entree.Name);
+            T Fenetre = (T)Entree.CreatePluginObject();
+            Fenetre.RunPlug(Entree, null);
+            return Fenetre;
+        }
+
         [Fact]
         public void TheTickedPaymentsOfTheDemoDayGoIntoANewDepositOnTheDemoAccount()
         {
@@ -94,8 +104,7 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = Demarre();
-                        SaisieRemiseBanque Saisie = new SaisieRemiseBanque();
-                        Saisie.Show();
+                        SaisieRemiseBanque Saisie = Ouvre<SaisieRemiseBanque>("&Ventes|&Remises en banques|&Remises en banques");
                         Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
                         Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2026, 12, 2);
                         Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2026, 12, 2);
@@ -167,8 +176,7 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = Demarre();
-                        GestionVte.Bons.ListeBon Liste = new GestionVte.Bons.ListeBon();
-                        Liste.Show();
+                        GestionVte.Bons.ListeBon Liste = Ouvre<GestionVte.Bons.ListeBon>("&Ventes|&Bons");
                         Browse.Browse Bons = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
                         Assert.True(FenetresDeTest.Pump(() => Bons.Items.Count > 0));
                         Bons.Selected = Enumerable.Range(0, Bons.Items.Count).Single(i => Convert.ToString(Bons.GetChampDeReference(i)) == "3276800");

@@ -2705,6 +2705,16 @@ CREATE TABLE remisebanque
 	PRIMARY KEY (no_remisebanque)
 );
 
+-- Claviers tactiles des caisses (026 ClaviersTactile) : libellé et touches
+CREATE TABLE clavierstactile
+(
+	no_clavierstactile int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	donnees text DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_clavierstactile)
+);
+
 CREATE TABLE mr_report
 (
 	no_mr_report int8 NOT NULL,
