@@ -29,11 +29,11 @@ namespace GestionVteBis
 
             // Each entry pairs a form type with the rights it requires; the geolocation screen
             // passes only one right, unlike the others.
-            return new PluginEntry[] {new VFormPluginEntry("", _Ventes + _cartePrepaClient+ LoadPack.Translate("Paramètrage des &cartes pre-payées"), "", typeof(TCartePaiement),IOLicence.CSTRights.GST_DBREADACCESS, CSTRights.GST_RIGHTWRITE),
-                                      new VFormPluginEntry("", _Ventes + _cartePrepaClient + LoadPack.Translate("&Liste des cartes pre-payées"), "", typeof(ListCarteInterne),IOLicence.CSTRights.GST_DBREADACCESS, CSTRights.GST_RIGHTWRITE),
+            return new PluginEntry[] {new VFormPluginEntry("", _Ventes + _cartePrepaClient+ LoadPack.Translate("Paramètrage des &cartes pre-payées"), "", typeof(TCartePaiement),IOLicence.CSTRights.Params_ReadCartePaie, CSTRights.Params_WriteCartePaie),
+                                      new VFormPluginEntry("", _Ventes + _cartePrepaClient + LoadPack.Translate("&Liste des cartes pre-payées"), "", typeof(ListCarteInterne),IOLicence.CSTRights.Params_ReadCartePaie, CSTRights.Params_WriteCartePaie),
                                       new PluginLectureCode(typeof(PluginCodeCarteInterne)),
-                                      new VFormPluginEntry("", _Ventes + LoadPack.Translate("&Réservations/Devis/Commandes Clients"), "", typeof(ListeReservation),IOLicence.CSTRights.clients, CSTRights.clients_ouverture),
-                                      new VFormPluginEntry("", _Analyses + LoadPack.Translate("Géolocalisation des &ventes"), "", typeof(GeoVentes.GeoVentes),IOLicence.CSTRights.ventes)
+                                      new VFormPluginEntry("", _Ventes + LoadPack.Translate("&Réservations/Devis/Commandes Clients"), "", typeof(ListeReservation),IOLicence.CSTRights.Params_ReadReservation, CSTRights.Params_WriteReservation),
+                                      new VFormPluginEntry("", _Analyses + LoadPack.Translate("Géolocalisation des &ventes"), "", typeof(GeoVentes.GeoVentes),IOLicence.CSTRights.CaGeneral)
                                       };
 		}
 

@@ -58,7 +58,8 @@ namespace DalvaFen {
 		[Description("En attente d'envoi")] AttenteEnvoi = 20,
 		[Description("Partiellement envoyée")] PartiellementEnvoyee = 30,
 		[Description("Traitée")] Finie = 40,
-		[Description("Annulée")] Annulee = 50
+		[Description("Annulée")] Annulee = 50,
+		[Description("Annulée automatiquement")] ANNULE_AUTO = 51
 	}
 
 	/// <summary>

@@ -109,7 +109,7 @@ namespace GestionVteBis.Reservation
 			// Requis pour la prise en charge du concepteur
 			//
 			InitializeComponent();
-			Browse.AutoFormat.ForceFormat(bMagasin, Browse.FormatHeaderType.Numerique, "m");
+			Browse.AutoFormat.ForceFormat(bMagasin, Browse.FormatHeaderType.Magasin, "m");
             bEtat.procStyle = ProcedureFormatage.CEnum<CdeClientState>.PEnum;
 			this.DialogResult = DialogResult.Cancel;
 			bCode.procStyle = FormatNum;
@@ -162,10 +162,10 @@ namespace GestionVteBis.Reservation
 			_No_Membre = No_Membre;
 			_DateReservation = DateReservation;
             // Replaces the designer filter "r.typecommande >= 1" and also hides cancelled rows
-            // (ANNULE and ANNULE_AUTO) when the window is opened for a given store, member and
+            // (Annulee and ANNULE_AUTO) when the window is opened for a given store, member and
             // date.
             browse.SqlAddWhere = String.Format("r.typecommande >= 1 AND r.etat != {0} AND r.etat != {1}", 
-                (int)CdeClientState.ANNULE_AUTO, (int)CdeClientState.ANNULE);
+                (int)CdeClientState.ANNULE_AUTO, (int)CdeClientState.Annulee);
 		} // ListeReservation
 
 		private string FormatNum(ParamsControl.IParamsValues UserParams, Object[] args)
@@ -200,7 +200,7 @@ namespace GestionVteBis.Reservation
 			((Object[])e.BrowseContext)[2] = _DateReservation;
 			// The state is read from the first value held by the bEtat cell of the current row.
 			CdeClientState etat = (CdeClientState)((object[])this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees)[0];
-            if (etat != CdeClientState.ENCOURS)
+            if (etat != CdeClientState.Nouvelle)
             {
                 e.Cancel = false;
                 return;
@@ -212,12 +212,12 @@ namespace GestionVteBis.Reservation
 			if (browse.SelectValide())
 			{
 				CdeClientState etat = (CdeClientState)((object[])this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees)[0];
-				// Editing is offered only for ENCOURS rows, cancelling only for rows that are not
+				// Editing is offered only for new (Nouvelle) rows, cancelling only for rows that are not
 				// cancelled, and deleting only for cancelled ones. All three also follow
 				// vButtonCreate.Enabled.
-				vButtonModify.Enabled = (etat == CdeClientState.ENCOURS) && vButtonCreate.Enabled;
-				vAnnule.Enabled = (etat != CdeClientState.ANNULE && etat != CdeClientState.ANNULE_AUTO) ? vButtonCreate.Enabled : false;
-				vButtonDelete.Enabled = ((etat == CdeClientState.ANNULE || etat == CdeClientState.ANNULE_AUTO) && vButtonCreate.Enabled);
+				vButtonModify.Enabled = (etat == CdeClientState.Nouvelle) && vButtonCreate.Enabled;
+				vAnnule.Enabled = (etat != CdeClientState.Annulee && etat != CdeClientState.ANNULE_AUTO) ? vButtonCreate.Enabled : false;
+				vButtonDelete.Enabled = ((etat == CdeClientState.Annulee || etat == CdeClientState.ANNULE_AUTO) && vButtonCreate.Enabled);
 			}
 			else
 			{
@@ -240,13 +240,13 @@ namespace GestionVteBis.Reservation
 						MessageBoxDefaultButton.Button2) == DialogResult.Yes)
 				{
 					// Instruction d'annulation des commandes selectionnés
-					Replication.Instructions ins = new Replication.Instructions();
+					RepGestionBase.Replication.Instructions ins = new RepGestionBase.Replication.Instructions();
 
 					// Every selected row gets its own cancel instruction, keyed by
 					// r.no_si_entcdecli, and the whole batch goes to the replicator in one send.
 					foreach (BListViewItem lvi in browse.GetMultiSelect())
 					{
-						ins.Add(new Replication.InstAnnulationCdeCli(
+						ins.Add(new RepGestionBase.Replication.InstAnnulationCdeCli(
 							Convert.ToString(browse.GetChampDeReference(lvi))));
 					}
 
@@ -280,7 +280,7 @@ namespace GestionVteBis.Reservation
 		private void browse_EventSuppression(object sender, Listes.BrowseEventDataArgs e)
 		{
 			CdeClientState etat = (CdeClientState)((object[])this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees)[0];
-			if (etat != CdeClientState.ANNULE && etat != CdeClientState.ANNULE_AUTO)
+			if (etat != CdeClientState.Annulee && etat != CdeClientState.ANNULE_AUTO)
 			{
 				e.Cancel = false;
 				return;
@@ -490,7 +490,7 @@ namespace GestionVteBis.Reservation
             this.bDate.ColForeColor = System.Drawing.Color.Black;
             this.bDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bDate.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate.FormatChamp = Listes.ColumnCasing.DATE;
+            this.bDate.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate.IconPackImg = null;
             this.bDate.ListView = this.browse;
             this.bDate.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -505,7 +505,7 @@ namespace GestionVteBis.Reservation
             this.bCode.ColForeColor = System.Drawing.Color.Black;
             this.bCode.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bCode.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bCode.FormatChamp = Listes.ColumnCasing.USER_DEFINE;
+            this.bCode.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bCode.IconPackImg = null;
             this.bCode.ListView = this.browse;
             this.bCode.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -520,7 +520,7 @@ namespace GestionVteBis.Reservation
             this.bEtat.ColForeColor = System.Drawing.Color.Black;
             this.bEtat.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bEtat.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bEtat.FormatChamp = Listes.ColumnCasing.USER_DEFINE;
+            this.bEtat.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bEtat.IconPackImg = null;
             this.bEtat.ListView = this.browse;
             this.bEtat.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -549,7 +549,7 @@ namespace GestionVteBis.Reservation
             this.bPrenom.ColForeColor = System.Drawing.Color.Black;
             this.bPrenom.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPrenom.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPrenom.FormatChamp = Listes.ColumnCasing.FIRSTUPPER;
+            this.bPrenom.FormatChamp = Listes.ColumnCasing.StylePrenom;
             this.bPrenom.IconPackImg = null;
             this.bPrenom.ListView = this.browse;
             this.bPrenom.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -577,7 +577,7 @@ namespace GestionVteBis.Reservation
             this.bDateAnnul.ColForeColor = System.Drawing.Color.Black;
             this.bDateAnnul.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bDateAnnul.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDateAnnul.FormatChamp = Listes.ColumnCasing.DATE;
+            this.bDateAnnul.FormatChamp = Listes.ColumnCasing.Date;
             this.bDateAnnul.IconPackImg = null;
             this.bDateAnnul.ListView = this.browse;
             this.bDateAnnul.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
