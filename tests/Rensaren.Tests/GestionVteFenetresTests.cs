@@ -12,8 +12,9 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>026 GestionVte's windows on the demo rows, behind the login: the bank deposit of the cheques and
-    /// cards of a till day (Ventes › Remises en banques), the vouchers list (Ventes › Bons).</summary>
+    /// <summary>026 GestionVte's and 027 GestionVteBis's windows on the demo rows, behind the login: the bank deposit
+    /// of the cheques and cards of a till day (Ventes › Remises en banques), the vouchers list (Ventes › Bons), the
+    /// customer reservations (Ventes › Réservations/Devis/Commandes Clients).</summary>
     [Collection("Fenêtres")]
     public class GestionVteFenetresTests
     {
@@ -205,6 +206,46 @@ namespace Rensaren.Tests
             finally
             {
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE bon SET libelle = 'avoir de démonstration', no_membre = NULL WHERE no_bon = 3276800", "@n", No);
+                Pool.CloseConnections();
+            }
+        }
+
+        [Fact]
+        public void ANewReservationIsListedAndMayBeChangedOrCancelledButNotDeleted()
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            // A profile of the test's own that may change reservations (CSTRights.Params_WriteReservation)
+            const long No = 990082016L;
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'reservations', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,288,289', '', 16384)", "@n", No);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "reservations", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = Demarre();
+                        PlugIns.PluginEntry Entree = new GestionVteBis.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(GestionVteBis.Reservation.ListeReservation));
+                        Assert.Equal("&Ventes|&Réservations/Devis/Commandes Clients", Entree.Name);
+                        VForm Liste = (VForm)Entree.CreatePluginObject();
+                        Liste.RunPlug(Entree, null);
+                        Browse.Browse Reservations = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => Reservations.Items.Count > 0));
+                        Reservations.Selected = Enumerable.Range(0, Reservations.Items.Count).Single(i => Convert.ToString(Reservations.GetChampDeReference(i)) == "3276800");
+                        Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
+                        Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
+                        Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
+                        Liste.Close();
+                        Principale.Close();
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", No);
                 Pool.CloseConnections();
             }
         }

@@ -232,3 +232,8 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 	(91750400, 91750400, 1, 5.90),
 	(91766784, 91750400, 3, 0)
 	ON CONFLICT DO NOTHING;
+
+-- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations)
+INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date_cde, etat, typecommande) VALUES
+	(3276800, 16384, 83574784, 3276800, '2026-12-02 11:00:00', 0, 1)
+	ON CONFLICT DO NOTHING;
