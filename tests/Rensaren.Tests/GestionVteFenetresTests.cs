@@ -45,7 +45,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The first row of Sql.</summary>
-        private static object[] Ligne(SqlConnectionsPool Pool, string Sql, string Nom, object Valeur)
+        private static object[] Ligne(string Sql, string Nom, object Valeur)
         {
             System.Data.IDbConnection Cnx = Pool.GetConnection(null);
             try
@@ -69,185 +69,163 @@ namespace Rensaren.Tests
             finally { Pool.Delock(Cnx); }
         }
 
-        /// <summary>What the program's start and its login (formRensaren) set up before a menu entry opens a window.</summary>
-        private static VForm Demarre()
+        private static readonly SqlConnectionsPool Pool = new SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
+
+        /// <summary>
+        /// Logs User in to a service started behind the licence check (with, if Rights is given, a profile of the
+        /// test's own, number No, holding them) and runs Test on the UI thread once the program's start and its
+        /// login (formRensaren) have set up what a menu entry needs; Nettoyage (SQL run afterwards, @n = No) undoes
+        /// what the test wrote.
+        /// </summary>
+        private static void Fenetres(string User, string Rights, long No, string Nettoyage, Action Test)
         {
-            Filters.FilterComponent.ReconstructBuildinCategories();
-            LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
-            VForm Principale = new VForm();
-            Principale.Menu = new MainMenu();
-            WindowsManager.Manager.SetMainWindow(Principale);
-            Principale.Show();
-            return Principale;
+            if (Rights != null)
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                    "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, @u, 'demo', 2, 1, " +
+                    "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", No, "@u", User, "@d", Rights);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, User, "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        Filters.FilterComponent.ReconstructBuildinCategories();
+                        LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                        VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        Test();
+                        Principale.Close();
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; " + Nettoyage, "@n", No);
+            }
         }
 
-        /// <summary>Opens the window of GestionVte's menu entry Nom as the entry's Launch does once the licence and rights pass.</summary>
-        private static T Ouvre<T>(string Nom) where T : VForm
+        /// <summary>Opens the window of the menu entry Nom of Plugin as the entry's Launch does once the licence and rights pass.</summary>
+        private static T Ouvre<T>(PlugIns.Plugin Plugin, string Nom) where T : VForm
         {
-            PlugIns.PluginEntry Entree = new GestionVte.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(T));
+            PlugIns.PluginEntry Entree = Plugin.PluginEntries.Single(e => e.CallEntry == typeof(T));
             Assert.Equal(Nom, Entree.Name);
             T Fenetre = (T)Entree.CreatePluginObject();
             Fenetre.RunPlug(Entree, null);
             return Fenetre;
         }
 
+        /// <summary>The row of List whose reference is No, selected.</summary>
+        private static void Selectionne(Browse.Browse List, string No)
+        {
+            Assert.True(FenetresDeTest.Pump(() => List.Items.Count > 0));
+            List.Selected = Enumerable.Range(0, List.Items.Count).Single(i => Convert.ToString(List.GetChampDeReference(i)) == No);
+        }
+
+        /// <summary>The window form holding the record control named Nom, once open.</summary>
+        private static TemplateRecord.RecordObjectControl Fiche(string Nom)
+        {
+            TemplateRecord.RecordObjectControl Trouvee = null;
+            Assert.True(FenetresDeTest.Pump(() => (Trouvee = Application.OpenForms.Cast<Form>().Select(f => Dans<TemplateRecord.RecordObjectControl>(f))
+                .FirstOrDefault(c => c != null && c.GetType().Name == Nom)) != null));
+            return Trouvee;
+        }
+
         [Fact]
         public void TheTickedPaymentsOfTheDemoDayGoIntoANewDepositOnTheDemoAccount()
         {
-            SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             string Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            try
+            Fenetres("gestion", null, 0, "DELETE FROM remisebanque WHERE no_modreg IN (3276800, 3293184); DELETE FROM entremisebanque WHERE code_remise = '" + Code + "'", () =>
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
+                SaisieRemiseBanque Saisie = Ouvre<SaisieRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|&Remises en banques");
+                Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
+                Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2026, 12, 2);
+                Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2026, 12, 2);
+                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new List<string> { "16384" });
+                BListView Liste = Champ<BListView>(Saisie, "browse1");
+                Func<List<object>> Lignes = () => ((System.Collections.IEnumerable)V(Liste, "Liste") ?? new object[0]).Cast<object>().ToList();
+
+                // Appliquer lists the day's cheques and cards not yet deposited, none ticked yet
+                Champ<Button>(Saisie, "vAppliquer").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => V(Liste, "Liste") != null && Liste.Items.Count == Lignes().Count));
+                object Cheque = Lignes().Single(d => (string)V(d, "No_ModReg") == "3276800");
+                object Carte = Lignes().Single(d => (string)V(d, "No_ModReg") == "3293184");
+                Assert.Equal("Cheque", V(Cheque, "Type").ToString());
+                Assert.Equal(50m, V(Cheque, "Montant"));
+                Assert.Equal("Carte", V(Carte, "Type").ToString());
+                Assert.Equal(2, Lignes().Count);
+                Assert.True((bool)V(Cheque, "NotEdit") && (bool)V(Carte, "NotEdit"));
+
+                // Every box ticked, as a click on each does
+                List<BListViewItem> Cochees = new List<BListViewItem>();
+                foreach (BListViewItem Ligne in Liste.Items)
                 {
-                    BehindLicence.Login(Service, "gestion", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        VForm Principale = Demarre();
-                        SaisieRemiseBanque Saisie = Ouvre<SaisieRemiseBanque>("&Ventes|&Remises en banques|&Remises en banques");
-                        Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
-                        Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2026, 12, 2);
-                        Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2026, 12, 2);
-                        Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new List<string> { "16384" });
-
-                        BListView Liste = Champ<BListView>(Saisie, "browse1");
-                        Func<List<object>> Lignes = () => ((System.Collections.IEnumerable)V(Liste, "Liste") ?? new object[0]).Cast<object>().ToList();
-
-                        // Appliquer lists the day's cheques and cards not yet deposited, none ticked yet
-                        Champ<Button>(Saisie, "vAppliquer").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => V(Liste, "Liste") != null && Liste.Items.Count == Lignes().Count));
-                        object Cheque = Lignes().Single(d => (string)V(d, "No_ModReg") == "3276800");
-                        object Carte = Lignes().Single(d => (string)V(d, "No_ModReg") == "3293184");
-                        Assert.Equal("Cheque", V(Cheque, "Type").ToString());
-                        Assert.Equal(50m, V(Cheque, "Montant"));
-                        Assert.Equal("Carte", V(Carte, "Type").ToString());
-                        Assert.Equal(2, Lignes().Count);
-                        Assert.True((bool)V(Cheque, "NotEdit") && (bool)V(Carte, "NotEdit"));
-
-                        // Every box ticked, as a click on each does
-                        List<BListViewItem> Cochees = new List<BListViewItem>();
-                        foreach (BListViewItem Ligne in Liste.Items)
-                        {
-                            Ligne.data[0].Check = CheckState.Checked;
-                            Cochees.Add(Ligne);
-                        }
-                        typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(Liste, new object[] { Liste, new EventArgsCheckBox(Cochees, Liste.Columns[0]) });
-                        Assert.True((bool)V(Liste, "Modif"));
-
-                        // OK saves the ticked lines and opens the new deposit with them
-                        Champ<Button>(Saisie, "vOk").PerformClick();
-                        ParamRemiseBanqueModif Fiche = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().Select(f => Dans<ParamRemiseBanqueModif>(f)).FirstOrDefault(c => c != null)) != null));
-                        Champ<AvTextBox.AvRechFile>(Fiche, "avCompte").FixeValeur("3276800", "compte courant");
-                        Champ<MelnoBex.VTextBox>(Fiche, "vCode").Text = Code;
-                        Fiche.SaveData();
-                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()));
-                        Saisie.Kill();
-                        Principale.Close();
-                    });
+                    Ligne.data[0].Check = CheckState.Checked;
+                    Cochees.Add(Ligne);
                 }
+                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(Liste, new object[] { Liste, new EventArgsCheckBox(Cochees, Liste.Columns[0]) });
+                Assert.True((bool)V(Liste, "Modif"));
+
+                // OK saves the ticked lines and opens the new deposit with them
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
+                Champ<AvTextBox.AvRechFile>(Remise, "avCompte").FixeValeur("3276800", "compte courant");
+                Champ<MelnoBex.VTextBox>(Remise, "vCode").Text = Code;
+                Remise.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Remise.GetIfRecordValidated()));
+                Saisie.Kill();
+
                 // The deposit is on the demo account and holds the cheque and the card
-                object[] Remise = Ligne(Pool, "SELECT er.no_comptebanque, (SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',' ORDER BY rb.no_modreg) FROM remisebanque AS rb WHERE rb.no_entremisebanque = er.no_entremisebanque) FROM entremisebanque AS er WHERE er.code_remise = @c", "@c", Code);
-                Assert.Equal(3276800L, Convert.ToInt64(Remise[0]));
-                Assert.Equal("3276800:50.00,3293184:30.00", Remise[1]);
-            }
-            finally
-            {
-                BaseLocale.Executer(Pool, "DELETE FROM remisebanque WHERE no_modreg IN (3276800, 3293184); DELETE FROM entremisebanque WHERE code_remise = @c", "@c", Code);
-                Pool.CloseConnections();
-            }
+                object[] Lue = Ligne("SELECT er.no_comptebanque, (SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',' ORDER BY rb.no_modreg) FROM remisebanque AS rb WHERE rb.no_entremisebanque = er.no_entremisebanque) FROM entremisebanque AS er WHERE er.code_remise = @c", "@c", Code);
+                Assert.Equal(3276800L, Convert.ToInt64(Lue[0]));
+                Assert.Equal("3276800:50.00,3293184:30.00", Lue[1]);
+            });
         }
 
         [Fact]
         public void AVoucherOfTheListIsRenamedInItsRecord()
         {
-            SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             // A profile of the test's own that may change vouchers (CSTRights.Bons_Write)
-            const long No = 990082000L;
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'bons', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,88,89', '', 16384)", "@n", No);
-            try
+            Fenetres("bons", "0,1,2,88,89", 990082000L, "UPDATE bon SET libelle = 'avoir de démonstration', no_membre = NULL WHERE no_bon = 3276800", () =>
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
-                {
-                    BehindLicence.Login(Service, "bons", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        VForm Principale = Demarre();
-                        GestionVte.Bons.ListeBon Liste = Ouvre<GestionVte.Bons.ListeBon>("&Ventes|&Bons");
-                        Browse.Browse Bons = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
-                        Assert.True(FenetresDeTest.Pump(() => Bons.Items.Count > 0));
-                        Bons.Selected = Enumerable.Range(0, Bons.Items.Count).Single(i => Convert.ToString(Bons.GetChampDeReference(i)) == "3276800");
+                GestionVte.Bons.ListeBon Liste = Ouvre<GestionVte.Bons.ListeBon>(new GestionVte.PluginParametrage(), "&Ventes|&Bons");
+                Selectionne((Browse.Browse)Liste.Controls.Find("browse", true)[0], "3276800");
 
-                        // Modifier opens the voucher's record, read from the base
-                        Champ<Button>(Liste, "vButtonModify").PerformClick();
-                        TemplateRecord.RecordObjectControl Fiche = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().Select(f => Dans<TemplateRecord.RecordObjectControl>(f)).FirstOrDefault(c => c != null && c.GetType().Name == "ModifBons")) != null));
-                        Control Libelle = (Control)V(Fiche, "vlibelle");
-                        Assert.True(FenetresDeTest.Pump(() => Libelle.Text == "Avoir de démonstration"));
-                        Assert.Equal(20m, ((NumericUpDown)V(Fiche, "vMontant")).Value);
-                        Libelle.Text = "avoir renommé";
-                        Fiche.SaveData();
-                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()));
-                        Liste.Close();
-                        Principale.Close();
-                    });
-                }
+                // Modifier opens the voucher's record, read from the base
+                Champ<Button>(Liste, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Bon = Fiche("ModifBons");
+                Control Libelle = (Control)V(Bon, "vlibelle");
+                Assert.True(FenetresDeTest.Pump(() => Libelle.Text == "Avoir de démonstration"));
+                Assert.Equal(20m, ((NumericUpDown)V(Bon, "vMontant")).Value);
+                Libelle.Text = "avoir renommé";
+                Bon.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Bon.GetIfRecordValidated()));
+                Liste.Close();
+
                 // Saved as the record's label (in lower case), the voucher keeps its type, amount and validity
-                object[] Bon = Ligne(Pool, "SELECT libelle, type_bon, montant, date_validite FROM bon WHERE no_bon = @n", "@n", 3276800L);
-                Assert.Equal("avoir renommé", Bon[0]);
-                Assert.Equal(1, Convert.ToInt32(Bon[1]));
-                Assert.Equal(20m, Convert.ToDecimal(Bon[2]));
-                Assert.Equal(new DateTime(2027, 6, 30), Convert.ToDateTime(Bon[3]));
-            }
-            finally
-            {
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE bon SET libelle = 'avoir de démonstration', no_membre = NULL WHERE no_bon = 3276800", "@n", No);
-                Pool.CloseConnections();
-            }
+                object[] Lu = Ligne("SELECT libelle, type_bon, montant, date_validite FROM bon WHERE no_bon = @n", "@n", 3276800L);
+                Assert.Equal("avoir renommé", Lu[0]);
+                Assert.Equal(1, Convert.ToInt32(Lu[1]));
+                Assert.Equal(20m, Convert.ToDecimal(Lu[2]));
+                Assert.Equal(new DateTime(2027, 6, 30), Convert.ToDateTime(Lu[3]));
+            });
         }
 
         [Fact]
         public void ANewReservationIsListedAndMayBeChangedOrCancelledButNotDeleted()
         {
-            SqlConnectionsPool Pool = new SqlConnectionsPool();
-            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             // A profile of the test's own that may change reservations (CSTRights.Params_WriteReservation)
-            const long No = 990082016L;
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'reservations', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,288,289', '', 16384)", "@n", No);
-            try
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "", () =>
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
-                {
-                    BehindLicence.Login(Service, "reservations", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        VForm Principale = Demarre();
-                        PlugIns.PluginEntry Entree = new GestionVteBis.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(GestionVteBis.Reservation.ListeReservation));
-                        Assert.Equal("&Ventes|&Réservations/Devis/Commandes Clients", Entree.Name);
-                        VForm Liste = (VForm)Entree.CreatePluginObject();
-                        Liste.RunPlug(Entree, null);
-                        Browse.Browse Reservations = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
-                        Assert.True(FenetresDeTest.Pump(() => Reservations.Items.Count > 0));
-                        Reservations.Selected = Enumerable.Range(0, Reservations.Items.Count).Single(i => Convert.ToString(Reservations.GetChampDeReference(i)) == "3276800");
-                        Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
-                        Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
-                        Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
-                        Liste.Close();
-                        Principale.Close();
-                    });
-                }
-            }
-            finally
-            {
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", No);
-                Pool.CloseConnections();
-            }
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Selectionne((Browse.Browse)Liste.Controls.Find("browse", true)[0], "3276800");
+                Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
+                Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
+                Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
+                Liste.Close();
+            });
         }
     }
 }
