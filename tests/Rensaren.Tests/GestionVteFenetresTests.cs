@@ -72,17 +72,16 @@ namespace Rensaren.Tests
         private static readonly SqlConnectionsPool Pool = new SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
 
         /// <summary>
-        /// Logs User in to a service started behind the licence check (with, if Rights is given, a profile of the
-        /// test's own, number No, holding them) and runs Test on the UI thread once the program's start and its
+        /// Logs User, a profile of the test's own (number No) holding Rights, in to a service started behind the
+        /// licence check and runs Test on the UI thread once the program's start and its
         /// login (formRensaren) have set up what a menu entry needs; Nettoyage (SQL run afterwards, @n = No) undoes
         /// what the test wrote.
         /// </summary>
         private static void Fenetres(string User, string Rights, long No, string Nettoyage, Action Test)
         {
-            if (Rights != null)
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                    "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, @u, 'demo', 2, 1, " +
-                    "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", No, "@u", User, "@d", Rights);
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, @u, 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", No, "@u", User, "@d", Rights);
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
@@ -137,7 +136,8 @@ namespace Rensaren.Tests
         public void TheTickedPaymentsOfTheDemoDayGoIntoANewDepositOnTheDemoAccount()
         {
             string Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Fenetres("gestion", null, 0, "DELETE FROM remisebanque WHERE no_modreg IN (3276800, 3293184); DELETE FROM entremisebanque WHERE code_remise = '" + Code + "'", () =>
+            // A profile of the test's own that may make deposits (CSTRights.RemiseBanque_Write)
+            Fenetres("remises", "0,1,2,266,267", 990082032L, "DELETE FROM remisebanque WHERE no_modreg IN (3276800, 3293184); DELETE FROM entremisebanque WHERE code_remise = '" + Code + "'", () =>
             {
                 SaisieRemiseBanque Saisie = Ouvre<SaisieRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|&Remises en banques");
                 Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
@@ -191,7 +191,7 @@ namespace Rensaren.Tests
             Fenetres("bons", "0,1,2,88,89", 990082000L, "UPDATE bon SET libelle = 'avoir de démonstration', no_membre = NULL WHERE no_bon = 3276800", () =>
             {
                 GestionVte.Bons.ListeBon Liste = Ouvre<GestionVte.Bons.ListeBon>(new GestionVte.PluginParametrage(), "&Ventes|&Bons");
-                Selectionne((Browse.Browse)Liste.Controls.Find("browse", true)[0], "3276800");
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
 
                 // Modifier opens the voucher's record, read from the base
                 Champ<Button>(Liste, "vButtonModify").PerformClick();
@@ -220,7 +220,7 @@ namespace Rensaren.Tests
             Fenetres("reservations", "0,1,2,288,289", 990082016L, "", () =>
             {
                 VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
-                Selectionne((Browse.Browse)Liste.Controls.Find("browse", true)[0], "3276800");
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
                 Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
                 Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
                 Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
