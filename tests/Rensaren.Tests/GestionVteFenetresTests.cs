@@ -13,7 +13,7 @@ using Xunit;
 namespace Rensaren.Tests
 {
     /// <summary>026 GestionVte's and 027 GestionVteBis's windows on the demo rows, behind the login: the bank deposit
-    /// of the cheques and cards of a till day (Ventes › Remises en banques), the vouchers list (Ventes › Bons), the
+    /// of the cheques and cards of a till day (Ventes › Remises en banques) and the deposits' list, the vouchers list (Ventes › Bons), the
     /// customer reservations (Ventes › Réservations/Devis/Commandes Clients).</summary>
     [Collection("Fenêtres")]
     public class GestionVteFenetresTests
@@ -181,6 +181,23 @@ namespace Rensaren.Tests
                 object[] Lue = Ligne("SELECT er.no_comptebanque, (SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',' ORDER BY rb.no_modreg) FROM remisebanque AS rb WHERE rb.no_entremisebanque = er.no_entremisebanque) FROM entremisebanque AS er WHERE er.code_remise = @c", "@c", Code);
                 Assert.Equal(3276800L, Convert.ToInt64(Lue[0]));
                 Assert.Equal("3276800:50.00,3293184:30.00", Lue[1]);
+            });
+        }
+
+        [Fact]
+        public void TheDepositsListOpensTheDemoDepositWithItsAccountAndCode()
+        {
+            // A profile of the test's own that may change the deposits' list (CSTRights.Params_WriteListRemiseBanque)
+            Fenetres("remises", "0,1,2,274,275", 990082048L, "", () =>
+            {
+                ParamRemiseBanque Remises = Ouvre<ParamRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|Liste des remises en ban&ques");
+                Selectionne(Champ<Browse.Browse>(Remises, "browse"), "3276800");
+                Champ<Button>(Remises, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
+                Assert.True(FenetresDeTest.Pump(() => Champ<MelnoBex.VTextBox>(Remise, "vCode").Text == "r-demo"));
+                Assert.Equal("3276800", Champ<AvTextBox.AvRechFile>(Remise, "avCompte").Choix);
+                Assert.Equal(new DateTime(2026, 12, 3), Champ<AvDate>(Remise, "avDate").Date.Date);
+                Remises.Close();
             });
         }
 

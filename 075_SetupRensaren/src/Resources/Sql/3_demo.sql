@@ -237,3 +237,8 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date_cde, etat, typecommande) VALUES
 	(3276800, 16384, 83574784, 3276800, '2026-12-02 11:00:00', 0, 1)
 	ON CONFLICT DO NOTHING;
+
+-- Une remise en banque déjà faite sur ce compte (026 : liste des remises en banques)
+INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES
+	(3276800, 3276800, '2026-12-03 09:00:00', 'r-demo', 'remise de démonstration')
+	ON CONFLICT DO NOTHING;
