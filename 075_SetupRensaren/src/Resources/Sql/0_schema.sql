@@ -2763,6 +2763,36 @@ CREATE TABLE entremisebanque
 	PRIMARY KEY (no_entremisebanque)
 );
 
+-- Règlements (chèques, cartes) préparés pour une remise en banque (026 SaisieRemiseBanque) ;
+-- no_entremisebanque est posé quand la remise est créée
+CREATE TABLE remisebanque
+(
+	no_remisebanque int8 NOT NULL,
+	no_entremisebanque int8,
+	no_modreg int8,
+	date_vte timestamp,
+	no_banque int8,
+	no_membre int8,
+	nom varchar(64) DEFAULT '',
+	prenom varchar(64) DEFAULT '',
+	banque varchar(128) DEFAULT '',
+	note varchar(256) DEFAULT '',
+	notedit bool DEFAULT false,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remisebanque)
+);
+
+-- Claviers tactiles des caisses (026 ClaviersTactile) : libellé et touches
+CREATE TABLE clavierstactile
+(
+	no_clavierstactile int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	donnees text DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_clavierstactile)
+);
+
 CREATE TABLE mr_report
 (
 	no_mr_report int8 NOT NULL,
@@ -3333,6 +3363,8 @@ CREATE TABLE IF NOT EXISTS prepaimpression
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_prepaimpression)
 );
+=======
+
 
 -- Synchronisation des sites internet (056 IPSIO) : redirections et gammes de prix d'un site ; chaque
 -- table envoyée aux sites porte t_ipsrev, le n° de révision sous lequel la ligne part (0 : à

@@ -184,6 +184,7 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, lo
 		'<EMSQLElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000001}</UID><Name fr="quantité vendue" /><Title fr="Qté vendue" /><Legend fr="Quantité des lignes de vente" /><Type>Quantity</Type><SQLGetRowLibs /><SQLField><SQLField>SUM(detvte.qt_vte)</SQLField></SQLField></EMSQLElement>', 0),
 	(344064, '{20000000-0000-4000-8000-000000000002}', 1, 'prix moyen vendu', 'PV moyen', '',
 		'<EMOperationElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000002}</UID><Name fr="prix moyen vendu" /><Title fr="PV moyen" /><Legend fr="" /><Type>UnitPrice</Type><SQLGetRowLibs /><Formula>{20000000-0000-4000-8000-000000000001}</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 0);
+=======
 
 -- ---------------------------------------------------------------------------
 -- Une journée de caisse du magasin de démonstration (mardi 11 mars 2025, caisse 1) pour les
@@ -260,6 +261,36 @@ INSERT INTO membre (no_membre, nom, prenom) VALUES
 INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
 	(83574784, 83574784, 16384, '2025-03-11', '2025-03-11 11:00:00', 1, 3, 'ea', 100),
 	(83591168, 83574784, 16384, '2025-03-13', '2025-03-13 16:30:00', 1, 4, 'ra', -40);
+=======
+
+-- ---------------------------------------------------------------------------
+-- Une banque et le compte courant du magasin de démonstration, où déposer les chèques et cartes
+-- de la journée de caisse (026 : remises en banque).
+-- ---------------------------------------------------------------------------
+INSERT INTO banque (no_banque, no_pays, nom, ville) VALUES (3276800, 16384, 'banque de démonstration', 'lyon')
+	ON CONFLICT DO NOTHING;
+INSERT INTO comptebanque (no_comptebanque, no_banque, nom, domiciliation) VALUES (3276800, 3276800, 'compte courant', 'lyon')
+	ON CONFLICT DO NOTHING;
+
+-- Une vente du 2 décembre 2026 (caisse 1) payée par chèque (50) et carte (30), à remettre en banque
+INSERT INTO reglement (no_reglement, libelle, libellecourt, flag) VALUES (3276800, 'chèque', 'chq', 2621440)
+	ON CONFLICT DO NOTHING;
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16384, '2026-12-02', 1)
+	ON CONFLICT DO NOTHING;
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 1, 0)
+	ON CONFLICT DO NOTHING;
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte) VALUES (3276800, 3276800, 1, 80, 80, 1.2, '2026-12-02')
+	ON CONFLICT DO NOTHING;
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES
+	(3276800, 3276800, 3276800, '2026-12-02 10:00:00', 50),
+	(3293184, 3276800, 1654784, '2026-12-02 10:00:00', 30)
+	ON CONFLICT DO NOTHING;
+
+-- Un avoir de 20 émis ce jour-là (026 : liste des bons)
+INSERT INTO bon (no_bon, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) VALUES
+	(3276800, 16384, 'avoir de démonstration', 1, 20, '2027-06-30', '2026-12-02 10:00:00')
+	ON CONFLICT DO NOTHING;
+
 
 -- ---------------------------------------------------------------------------
 -- Une photo (PNG 8 × 8 en base 64) pour l'exportation des photos (051).
@@ -308,4 +339,14 @@ INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
 -- (paramètre ParamsCarteDefaut), valable un an après sa création.
 INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
 	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;
+
+-- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations)
+INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date_cde, etat, typecommande) VALUES
+	(3276800, 16384, 83574784, 3276800, '2026-12-02 11:00:00', 0, 1)
+	ON CONFLICT DO NOTHING;
+
+-- Une remise en banque déjà faite sur ce compte (026 : liste des remises en banques)
+INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES
+	(3276800, 3276800, '2026-12-03 09:00:00', 'r-demo', 'remise de démonstration')
 	ON CONFLICT DO NOTHING;
