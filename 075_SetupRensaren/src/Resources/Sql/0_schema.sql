@@ -3363,7 +3363,6 @@ CREATE TABLE IF NOT EXISTS prepaimpression
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_prepaimpression)
 );
-=======
 
 
 -- Synchronisation des sites internet (056 IPSIO) : redirections et gammes de prix d'un site ; chaque

@@ -184,7 +184,6 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, lo
 		'<EMSQLElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000001}</UID><Name fr="quantité vendue" /><Title fr="Qté vendue" /><Legend fr="Quantité des lignes de vente" /><Type>Quantity</Type><SQLGetRowLibs /><SQLField><SQLField>SUM(detvte.qt_vte)</SQLField></SQLField></EMSQLElement>', 0),
 	(344064, '{20000000-0000-4000-8000-000000000002}', 1, 'prix moyen vendu', 'PV moyen', '',
 		'<EMOperationElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000002}</UID><Name fr="prix moyen vendu" /><Title fr="PV moyen" /><Legend fr="" /><Type>UnitPrice</Type><SQLGetRowLibs /><Formula>{20000000-0000-4000-8000-000000000001}</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 0);
-=======
 
 -- ---------------------------------------------------------------------------
 -- Une journée de caisse du magasin de démonstration (mardi 11 mars 2025, caisse 1) pour les
@@ -261,7 +260,6 @@ INSERT INTO membre (no_membre, nom, prenom) VALUES
 INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
 	(83574784, 83574784, 16384, '2025-03-11', '2025-03-11 11:00:00', 1, 3, 'ea', 100),
 	(83591168, 83574784, 16384, '2025-03-13', '2025-03-13 16:30:00', 1, 4, 'ra', -40);
-=======
 
 -- ---------------------------------------------------------------------------
 -- Une banque et le compte courant du magasin de démonstration, où déposer les chèques et cartes
