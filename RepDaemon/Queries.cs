@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -9,7 +10,11 @@ using LoadResources;
 using NetworkLayer.Comm;
 using NetworkLayer.Utilitaires;
 using RepClient.RepMessaging;
+using RepGestionBase;
+using RepGestionBase.Replication;
+using RepGestionBase.Utilitaire;
 using RepGestionBase.Utilitaire.TacheCron;
+using TemplateObjet;
 
 namespace RepDaemon
 {
@@ -460,6 +465,624 @@ namespace RepDaemon
             slot.TrySendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, LoadPack.Translate("Au revoir")));
             slot.Close();
             return null;
+        }
+    }
+
+    /// <summary>
+    /// Base des commandes d'un utilisateur connecté : =506 sans licence valide, comme login ;
+    /// =530 sans utilisateur authentifié ; une erreur du traitement répond =503 avec son texte
+    /// </summary>
+    public abstract class RepSessionQuery : RepQuery
+    {
+        public override TALDABEXPacket ExecuteQuery(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, object[] args)
+        {
+            TALDABEXPacket Refused = CheckLicence(slot, ReceivedPacket);
+            if (Refused != null)
+                return Refused;
+            if (NeedUser && !Session(slot).Authentified)
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Authentification requise"));
+
+            try
+            {
+                return Execute(slot, ReceivedPacket);
+            }
+            catch (Exception Err)
+            {
+                Daemon(slot).AddLogError(Err);
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.UnknowedErr, Err.Message);
+            }
+        }
+
+        /// <summary>La commande demande un utilisateur authentifié</summary>
+        protected virtual bool NeedUser
+        {
+            get { return true; }
+        }
+
+        protected abstract TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket);
+
+        protected static TALDABEXPacket Answer(TALDABEXPacket ReceivedPacket, string Text)
+        {
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, Text);
+        }
+
+        protected static TALDABEXPacket BadArgs(TALDABEXPacket ReceivedPacket, string Text)
+        {
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.BadArgs, Text);
+        }
+
+        /// <summary>
+        /// Environnement des opérations de la liaison : le magasin du service, les droits et les
+        /// paramètres de l'utilisateur (lus en base à la première opération)
+        /// </summary>
+        protected static RepEnvironment Environment(TALDABEXSlot slot)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            RepSession Session = RepQuery.Session(slot);
+            string NoMagasin = Daemon.Config.RemoteConfiguration.NoMagasin;
+            if (Session.UserParams == null && Session.Authentified)
+            {
+                ProgressTraitment Traitment = new ProgressTraitment();
+                IDbConnection Connection = Daemon.SqlPool.GetConnection(Traitment);
+                try
+                {
+                    ContexteReplicateur Contexte = new ContexteReplicateur(Traitment, new RepEnvironment(Daemon, slot.Id, Int32.MaxValue, NoMagasin, Session.Rights, null), Connection);
+                    Session.UserParams = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, Daemon.Licence, Daemon.ParamsSet, NoMagasin, Session.User.No_Profil);
+                }
+                finally
+                {
+                    Daemon.SqlPool.Close(Connection);
+                }
+            }
+            return new RepEnvironment(Daemon, slot.Id, Int32.MaxValue, NoMagasin, Session.Rights, Session.UserParams);
+        }
+
+        /// <summary>Premier mot des données de la commande, et le reste dans Rest</summary>
+        protected static string FirstWord(string Data, out string Rest)
+        {
+            string Trimmed = Data.Trim();
+            int Separator = Trimmed.IndexOf(' ');
+            Rest = Separator < 0 ? "" : Trimmed.Substring(Separator + 1).Trim();
+            return Separator < 0 ? Trimmed : Trimmed.Substring(0, Separator);
+        }
+    }
+
+    /// <summary>
+    /// writebase &lt;RepJob en XML&gt; : toutes les écritures des postes (SGBDM). Hors transaction
+    /// le travail est exécuté (Operation) ; avec un nom de transaction il y est ajouté jusqu'au
+    /// commit. Répond =250 avec les retours (NoReturns en XML) dans le texte.
+    /// </summary>
+    public class QueryWriteBase : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "writebase";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepJob Job = SerializableXml<RepJob>.LoadFromXML(ReceivedPacket.Data);
+            if (Job == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Impossible de déserialiser le travail !"));
+
+            RepEnvironment Env = Environment(slot);
+            NoReturns Results;
+            if (!string.IsNullOrEmpty(Job.NomDeTransation))
+                Results = Operation.AddOperation(Env, Job.NomDeTransation, ReceivedPacket.Data);
+            else
+            {
+                ProgressTraitment Traitment = new ProgressTraitment();
+                IDbConnection Connection = Daemon(slot).SqlPool.GetConnection(Traitment);
+                try
+                {
+                    Results = new Operation(Job).TraitementOperation(Traitment, Env, Connection);
+                }
+                finally
+                {
+                    Daemon(slot).SqlPool.Close(Connection);
+                }
+            }
+            return Answer(ReceivedPacket, Results.ToXml());
+        }
+    }
+
+    /// <summary>
+    /// transaction : ouvre une transaction ; son nom est dans le texte de =250
+    /// </summary>
+    public class QueryTransaction : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "transaction";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            return Answer(ReceivedPacket, Operation.BeginTransaction(Environment(slot)));
+        }
+    }
+
+    /// <summary>
+    /// commit &lt;nom&gt; : exécute les travaux de la transaction dans une seule transaction SQL ;
+    /// pendant l'exécution, les notices «*nom : nombre» donnent le nombre de travaux lus. Répond
+    /// =250 avec les retours (NoReturns en XML) ; =502 pour une transaction inconnue.
+    /// </summary>
+    public class QueryCommit : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "commit";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Name = ReceivedPacket.Data.Trim();
+            RepEnvironment Env = Environment(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            NoReturns Results;
+            IDbConnection Connection = Daemon(slot).SqlPool.GetConnection(Traitment);
+            try
+            {
+                Results = Operation.CommitTransaction(Traitment, Env, Connection, RepJob.OperationWay.Inner, Name, slot);
+            }
+            finally
+            {
+                Daemon(slot).SqlPool.Close(Connection);
+            }
+            if (Results == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("La transaction n'existe pas !"));
+            return Answer(ReceivedPacket, Results.ToXml());
+        }
+    }
+
+    /// <summary>
+    /// rollback &lt;nom&gt; : abandonne la transaction et ses travaux
+    /// </summary>
+    public class QueryRollBack : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "rollback";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            Operation.RollBackTransaction(ReceivedPacket.Data.Trim());
+            return Answer(ReceivedPacket, LoadPack.Translate("Transaction annulée"));
+        }
+    }
+
+    /// <summary>
+    /// traitment &lt;MAJxxx&gt; &lt;arguments&gt; : mise à jour d'un fichier saisi par codes barres
+    /// (MAJGeneric), si les droits de l'utilisateur contiennent ceux qu'elle demande (=530
+    /// sinon). Répond =250 avec ses retours (NoReturns en XML) ; =502 pour un traitement inconnu.
+    /// </summary>
+    public class QueryTraitment : RepSessionQuery
+    {
+        private static readonly Dictionary<string, Type> _Traitements = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "MAJINVBAR", typeof(MAJInvBar) },
+            { "MAJRECBAR", typeof(MAJRecBar) },
+            { "MAJRECCDEBAR", typeof(MAJRecCdeBar) },
+            { "MAJRETBAR", typeof(MAJRetBar) },
+            { "MAJTRABAR", typeof(MAJTraBar) },
+            { "MAJCHGPRIXBAR", typeof(MAJChgPrixBar) },
+        };
+
+        public override string GetQueryCmd()
+        {
+            return "traitment";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Args;
+            string Name = FirstWord(ReceivedPacket.Data, out Args);
+            Type TraitementType;
+            if (!_Traitements.TryGetValue(Name, out TraitementType))
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Traitement {0} inconnu", Name));
+
+            MAJGeneric Traitement = (MAJGeneric)Activator.CreateInstance(TraitementType);
+            if (!Session(slot).Rights.ContainsAll(Traitement.NeedRights()))
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.StringFormat("Vous n'avez pas les droits nécessaires pour «{0}»", Traitement.GetTraitmentName()));
+
+            RepEnvironment Env = Environment(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            IDbConnection Connection = Daemon(slot).SqlPool.GetConnection(Traitment);
+            try
+            {
+                Traitement.InitTraitment(Traitment, Env, Connection, slot.SlotCulture, Args);
+                return Answer(ReceivedPacket, Traitement.Execute().ToXml());
+            }
+            finally
+            {
+                Daemon(slot).SqlPool.Close(Connection);
+            }
+        }
+    }
+
+    /// <summary>
+    /// file &lt;action&gt; ... : échange de fichiers avec la zone du service (RepFileExchange).
+    /// CREATE &lt;taille&gt; (=250 avec le nom du fichier temporaire), STORE "tmp" &lt;position&gt;
+    /// &lt;md5&gt; &lt;base64&gt; (le bloc est refusé, =502, si son MD5 diffère), FINALIZE "tmp" "nom",
+    /// FINALIZEUNIQUE "tmp" (=250 avec le nom donné), DELETE "nom", SIZE "nom" (=250 avec la
+    /// taille), RETRIEVE "nom" &lt;position&gt; &lt;taille&gt; (=250 avec le bloc en base64, vide à
+    /// la fin), OPEN-DISTANT "nom" : le service n'a pas de superviseur auprès de qui le rapatrier,
+    /// =250 s'il l'a déjà dans sa zone (paquets de mise à jour update/...), =502 sinon
+    /// </summary>
+    public class QueryFile : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "file";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            List<string> Args = Split(ReceivedPacket.Data);
+            string Action = Args.Count > 0 ? Args[0].ToUpperInvariant() : "";
+            switch (Action)
+            {
+                case "CREATE":
+                    {
+                        string Tmp = Daemon.GetNewTmpFilename();
+                        File.WriteAllBytes(Tmp, new byte[0]);
+                        return Answer(ReceivedPacket, Path.GetFileName(Tmp));
+                    }
+                case "STORE":
+                    {
+                        byte[] Data = Convert.FromBase64String(Args[4]);
+                        if (!string.Equals(IOLicence.Md5Hash.HexaHash(Data), Args[3], StringComparison.OrdinalIgnoreCase))
+                            return BadArgs(ReceivedPacket, LoadPack.Translate("Bloc de fichier altéré (MD5)"));
+                        using (FileStream Stream = new FileStream(TmpFile(Daemon, Args[1]), FileMode.Open, FileAccess.Write))
+                        {
+                            Stream.Seek(Convert.ToInt64(Args[2]), SeekOrigin.Begin);
+                            Stream.Write(Data, 0, Data.Length);
+                        }
+                        return Answer(ReceivedPacket, Data.Length.ToString());
+                    }
+                case "FINALIZE":
+                    {
+                        string Target = ZoneFile(Daemon, Args[2]);
+                        Directory.CreateDirectory(Path.GetDirectoryName(Target));
+                        File.Delete(Target);
+                        File.Move(TmpFile(Daemon, Args[1]), Target);
+                        return Answer(ReceivedPacket, Args[2]);
+                    }
+                case "FINALIZEUNIQUE":
+                    {
+                        string Name = Guid.NewGuid().ToString("N");
+                        File.Move(TmpFile(Daemon, Args[1]), ZoneFile(Daemon, Name));
+                        return Answer(ReceivedPacket, Name);
+                    }
+                case "DELETE":
+                    File.Delete(ZoneFile(Daemon, Args[1]));
+                    return Answer(ReceivedPacket, Args[1]);
+                case "SIZE":
+                case "OPEN-DISTANT":
+                    {
+                        FileInfo Info = new FileInfo(ZoneFile(Daemon, Args[1]));
+                        if (!Info.Exists)
+                            return BadArgs(ReceivedPacket, LoadPack.StringFormat("Le fichier «{0}» n'existe pas sur le service", Args[1]));
+                        return Answer(ReceivedPacket, Action == "SIZE" ? Info.Length.ToString() : Args[1]);
+                    }
+                case "RETRIEVE":
+                    using (FileStream Stream = new FileStream(ZoneFile(Daemon, Args[1]), FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        Stream.Seek(Convert.ToInt64(Args[2]), SeekOrigin.Begin);
+                        byte[] Data = new byte[Convert.ToInt32(Args[3])];
+                        int Read = Stream.Read(Data, 0, Data.Length);
+                        return Answer(ReceivedPacket, Convert.ToBase64String(Data, 0, Read));
+                    }
+                default:
+                    return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", Action));
+            }
+        }
+
+        /// <summary>Fichier temporaire donné par CREATE (un nom seul, dans le dossier temporaire du service)</summary>
+        private static string TmpFile(RepDaemon Daemon, string Name)
+        {
+            if (Name != Path.GetFileName(Name))
+                throw new ArgumentException(LoadPack.StringFormat("Nom de fichier temporaire incorrect : {0}", Name));
+            return Path.Combine(Path.GetDirectoryName(Daemon.GetNewTmpFilename()), Name);
+        }
+
+        /// <summary>Fichier de la zone d'échange ; le nom ne peut pas en sortir</summary>
+        private static string ZoneFile(RepDaemon Daemon, string Name)
+        {
+            string Zone = Path.GetFullPath(Daemon.ZoneDirectory);
+            string Full = Path.GetFullPath(Path.Combine(Zone, Name));
+            if (!Full.StartsWith(Zone.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
+                throw new ArgumentException(LoadPack.StringFormat("Nom de fichier incorrect : {0}", Name));
+            return Full;
+        }
+
+        /// <summary>Mots séparés par des espaces, les noms entre guillemets</summary>
+        private static List<string> Split(string Data)
+        {
+            List<string> Words = new List<string>();
+            int i = 0;
+            while (i < Data.Length)
+            {
+                if (Data[i] == ' ')
+                    i++;
+                else if (Data[i] == '"')
+                {
+                    int End = Data.IndexOf('"', i + 1);
+                    if (End < 0)
+                        End = Data.Length;
+                    Words.Add(Data.Substring(i + 1, End - i - 1));
+                    i = End + 1;
+                }
+                else
+                {
+                    int End = Data.IndexOf(' ', i);
+                    if (End < 0)
+                        End = Data.Length;
+                    Words.Add(Data.Substring(i, End - i));
+                    i = End;
+                }
+            }
+            return Words;
+        }
+    }
+
+    /// <summary>
+    /// livequery &lt;LiveQuery en XML&gt; : la requête calculée sur la base du service ; =250 avec
+    /// ses résultats (LiveResults en XML) dans le texte
+    /// </summary>
+    public class QueryLiveQuery : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "livequery";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepGestionBase.Utilitaires.LiveQuery Query = RepGestionBase.Utilitaires.LiveQuery.LoadFromXML(ReceivedPacket.Data);
+            if (Query == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Requête illisible"));
+            return Answer(ReceivedPacket, Query.ComputeLocally(new ProgressTraitment(), Environment(slot)).ToXml());
+        }
+    }
+
+    /// <summary>
+    /// querycache &lt;tables séparées par des virgules&gt; : trois lignes =200, les tables, la
+    /// dernière modification de l'une d'elles par une opération du service (son démarrage s'il
+    /// n'y en a pas eu depuis) et la dernière restauration de la base ; un cache plus ancien que
+    /// ces dates est à relire
+    /// </summary>
+    public class QueryQueryCache : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "querycache";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            List<string> Tables = new List<string>();
+            foreach (string Table in ReceivedPacket.Data.Split(','))
+                if (Table.Trim() != "")
+                    Tables.Add(Table.Trim());
+
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, string.Join(",", Tables.ToArray())));
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, DalvaFen.StringSQL.FormatSQLDateTime(Daemon.LastChange(Tables))));
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, DalvaFen.StringSQL.FormatSQLDateTime(Daemon.SqlPool.LastRestore)));
+            return Answer(ReceivedPacket, LoadPack.Translate("Dates de modification"));
+        }
+    }
+
+    /// <summary>
+    /// ctrlrep getrepsstatus : l'état du service (RepState) en notice «GREPSTAT», puis =250
+    /// </summary>
+    public class QueryCtrlRep : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "ctrlrep";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            if (ReceivedPacket.Data.Trim().ToUpperInvariant() != "GETREPSSTATUS")
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", ReceivedPacket.Data.Trim()));
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            RepState State = new RepState();
+            State.ServiceID = new RepState.IDReplicateur(Daemon.Config.ListenAddress != "" ? Daemon.Config.ListenAddress : Daemon.Config.HostName, Daemon.Config.ListenPort, (int)Daemon.Environment.NUR);
+            State.RepErrCount = 0;
+            slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", State.ToXml()));
+            return Answer(ReceivedPacket, LoadPack.Translate("Etat des services envoyé"));
+        }
+    }
+
+    /// <summary>
+    /// intercept ON|OFF &lt;notice&gt; : la liaison reçoit (ou ne reçoit plus) les notices
+    /// optionnelles de ce nom (IPSNOTICE des passerelles du site internet...)
+    /// </summary>
+    public class QueryIntercept : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "intercept";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Notice;
+            string Action = FirstWord(ReceivedPacket.Data, out Notice).ToUpperInvariant();
+            if ((Action != "ON" && Action != "OFF") || Notice == "")
+                return BadArgs(ReceivedPacket, LoadPack.Translate("ON ou OFF et le nom de la notice attendus"));
+
+            RepSession Session = RepQuery.Session(slot);
+            lock (Session.Intercepted)
+            {
+                if (Action == "ON")
+                    Session.Intercepted.Add(Notice.ToUpperInvariant());
+                else
+                    Session.Intercepted.Remove(Notice.ToUpperInvariant());
+            }
+            return Answer(ReceivedPacket, Notice);
+        }
+    }
+
+    /// <summary>
+    /// ctrlcopy PJ COPY|PAUSE &lt;no_profil&gt; &lt;no_piece_jointe&gt; : rapatriement d'une pièce jointe
+    /// d'un message de l'utilisateur. Ce service n'a pas de superviseur : =250 si tous les blocs
+    /// de la pièce jointe sont dans sa base, =502 sinon ; PAUSE n'a rien à suspendre
+    /// </summary>
+    public class QueryCtrlCopy : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "ctrlcopy";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string[] Args = ReceivedPacket.Data.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (Args.Length != 4 || Args[0].ToUpperInvariant() != "PJ")
+                return BadArgs(ReceivedPacket, LoadPack.Translate("PJ, l'action, le profil et la pièce jointe attendus"));
+            if (Args[2] != Session(slot).User.No_Profil)
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Pièce jointe d'un autre profil"));
+            if (Args[1].ToUpperInvariant() == "PAUSE")
+                return Answer(ReceivedPacket, Args[3]);
+            if (Args[1].ToUpperInvariant() != "COPY")
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", Args[1]));
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            long Total = -1, Blocks = 0;
+            IDbConnection Connection = Daemon.SqlPool.GetConnection(new ProgressTraitment());
+            try
+            {
+                using (IDbCommand Cmd = Connection.CreateCommand())
+                {
+                    Cmd.CommandText = "SELECT pj.total_block, COUNT(d.no_piece_jointe_data) FROM piece_jointe pj LEFT JOIN piece_jointe_data d ON (d.no_piece_jointe = pj.no_piece_jointe) WHERE pj.no_piece_jointe = @no GROUP BY pj.total_block";
+                    AddParameter(Cmd, "no", Convert.ToInt64(Args[3]));
+                    using (IDataReader Reader = Cmd.ExecuteReader())
+                        while (Reader.Read())
+                        {
+                            Total = Reader.IsDBNull(0) ? 0 : Convert.ToInt64(Reader.GetValue(0));
+                            Blocks = Convert.ToInt64(Reader.GetValue(1));
+                        }
+                }
+            }
+            finally
+            {
+                Daemon.SqlPool.Close(Connection);
+            }
+            if (Total < 0 || Blocks < Total)
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("La pièce jointe {0} n'est pas complète sur ce service, qui n'a pas de superviseur", Args[3]));
+            return Answer(ReceivedPacket, Args[3]);
+        }
+    }
+
+    /// <summary>
+    /// localresync check : demandée par upgradedb après une migration de PostgreSQL
+    /// (internaldatas UPGRADEDB = 1) sur une liaison anonyme ; le service lance alors une
+    /// resynchronisation générale et efface la demande. =250
+    /// </summary>
+    public class QueryLocalResync : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "localresync";
+        }
+
+        protected override bool NeedUser
+        {
+            get { return false; }
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            if (ReceivedPacket.Data.Trim().ToLowerInvariant() != "check")
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", ReceivedPacket.Data.Trim()));
+
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            IDbConnection Connection = Daemon.SqlPool.GetConnection(Traitment);
+            try
+            {
+                if (Daemon.SqlPool.GetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.UpgradeDb, "0") != "1")
+                    return Answer(ReceivedPacket, LoadPack.Translate("Aucune resynchronisation demandée"));
+                Daemon.GeneralResync(Traitment, Daemon.CreateEnvironment(), Connection);
+                Daemon.SqlPool.SetInternalDataValue(Traitment, Connection, RepGestionSQL.SqlConnectionsPool.InternalDataTypes.UpgradeDb, "0");
+            }
+            finally
+            {
+                Daemon.SqlPool.Close(Connection);
+            }
+            return Answer(ReceivedPacket, LoadPack.Translate("Resynchronisation générale demandée"));
+        }
+    }
+
+    /// <summary>
+    /// queuework &lt;type&gt; &lt;travail en XML&gt; : le travail (classe dérivée de RepQueuedWork) est
+    /// confié à la file du service, qui l'exécute ; =250 dès qu'il y est
+    /// </summary>
+    public class QueryQueueWork : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "queuework";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            string Xml;
+            string TypeName = FirstWord(ReceivedPacket.Data, out Xml);
+            Type WorkType = null;
+            foreach (Assembly Loaded in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                WorkType = Loaded.GetType(TypeName, false);
+                if (WorkType != null)
+                    break;
+            }
+            if (WorkType == null || !typeof(DalvaFen.RepQueuedWork).IsAssignableFrom(WorkType) || WorkType.IsAbstract)
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Travail {0} inconnu", TypeName));
+
+            DalvaFen.RepQueuedWork Work;
+            using (StringReader Reader = new StringReader(Xml))
+                Work = (DalvaFen.RepQueuedWork)new System.Xml.Serialization.XmlSerializer(WorkType).Deserialize(Reader);
+            Daemon(slot).EnqueueWork(new ProgressTraitment(), Work);
+            return Answer(ReceivedPacket, Work.GetWorkTitle());
+        }
+    }
+
+    /// <summary>
+    /// restore &lt;fichier&gt; : restaure la base du service maître depuis une sauvegarde (SQL
+    /// compressé en gzip) déposée dans sa zone par file ; il faut le droit de restaurer la base
+    /// (=530 sinon). =251 : la base est restaurée, les postes doivent se reconnecter
+    /// </summary>
+    public class QueryRestore : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "restore";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            if (!Session(slot).Rights.ContainsAll(IOLicence.CSTRights.Admin_RestoreBDD))
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Vous n'avez pas le droit de restaurer la base de données"));
+            if (!Daemon.IsTLR)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Seul le service maître restaure sa base ; un service secondaire la reçoit de son superviseur"));
+
+            string Name = ReceivedPacket.Data.Trim();
+            string Zone = Path.GetFullPath(Daemon.ZoneDirectory);
+            string Backup = Path.Combine(Zone, Path.GetFileName(Name));
+            if (Name == "" || !File.Exists(Backup))
+                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Le fichier «{0}» n'existe pas sur le service", Name));
+
+            Daemon.RestoreBase(new ProgressTraitment(), Backup);
+            File.Delete(Backup);
+            return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OKRestartRequired, LoadPack.Translate("Base de données restaurée : reconnectez-vous"));
         }
     }
 }
