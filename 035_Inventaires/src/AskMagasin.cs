@@ -161,7 +161,7 @@ namespace Inventaires
 			avRechFile1.Name = "avRechFile1";
 			avRechFile1.Size = new System.Drawing.Size(262, 21);
 			avRechFile1.TabIndex = 3;
-			this.avRechFile1.TableToUse = AvTextBox.AvRechFile.table.MAGASIN;
+			this.avRechFile1.TableToUse = AvTextBox.AvRechFile.table.Magasin;
 			avRechFile1.Titre = "";
 			this.vToolTip.SetToolTip(this.avRechFile1, "");
 			// 

@@ -2216,6 +2216,42 @@ namespace IOLicence
         [Category("Répertoire")]
         [Description("Accès aux travaux de tous les magasins")]
         Repertoire_AccesTousMagasins = 346,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Saisie des transferts (sorties)")]
+        RightToModify_SorTraCodeBarre = 360,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Saisie des départs")]
+        RightToModify_DepTraCodeBarre = 361,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Saisie des arrivages")]
+        RightToModify_ArrTraCodeBarre = 362,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Saisie des entrées")]
+        RightToModify_EntTraCodeBarre = 363,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Saisie des pertes")]
+        RightToModify_SorInvCodeBarre = 364,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Saisie des articles trouvés")]
+        RightToModify_EntInvCodeBarre = 365,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Créer des transferts d'origine")]
+        Créer_des_transferts = 366,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Modifier des transferts d'origine")]
+        Modifier_des_transferts = 367,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Supprimer des transferts d'origine")]
+        Supprimer_des_transferts = 368,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Valider des transferts d'origine")]
+        Valider_des_transferts = 369,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Créer un transfert direct")]
+        Créer_un_transfert = 370,
+        [Category("Mouvements\\Saisie par codes barres\\Transferts")]
+        [Description("Émettre un transfert direct")]
+        Émettre_un_transfert = 371,
         #endregion
     }
 }

@@ -232,7 +232,9 @@ namespace LectureCodeBarres
             ArticleModele = 2048,
             Promo = 4096,
             Defectueux = 8192,
-            CarteInterne = 16384
+            CarteInterne = 16384,
+            Creation = 32768,
+            TestRecherche = 65536
         }
 
         public enum TypeInformation

@@ -125,6 +125,18 @@ namespace SaisieCodeBarres
             styleOk.ImageIndex = 2;
 
             browseInv.StyleCase.AddRange(styles);
+            // Inventory rows (MskLabel): BRONZE for their cells, then their three states
+            BStyle styleBronze = new BStyle();
+            styleBronze.ColorStyleDefaut = false;
+            styleBronze.BackColor = Color.FromArgb(235, 215, 185);
+            browseInv.StyleCase.Add(styleBronze);
+            foreach (BStyle style in styles)
+            {
+                BStyle styleInv = (BStyle)style.Clone();
+                styleInv.ColorStyleDefaut = false;
+                styleInv.BackColor = styleBronze.BackColor;
+                browseInv.StyleCase.Add(styleInv);
+            }
             browseTra.StyleCase.AddRange(styles);
             browseRet.StyleCase.AddRange(styles);
             browseRec.StyleCase.AddRange(styles);

@@ -44,6 +44,14 @@ namespace TemplateObjet
 		}
 
 		/// <summary>
+		/// La même description, appelée sur la valeur : Operation.ReturnDescription()
+		/// </summary>
+		public static string ReturnDescription(this Enum Value)
+		{
+			return ReturnDescription((object)Value);
+		}
+
+		/// <summary>
 		/// Retourne la description ([Description]) de Value pour la culture Culture, ou son nom s'il n'en a pas
 		/// </summary>
 		public static string ReturnDescription(CultureInfo Culture, object Value)

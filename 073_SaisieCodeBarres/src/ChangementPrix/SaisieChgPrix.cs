@@ -127,7 +127,7 @@ namespace SaisieCodeBarres.ChangementPrix
                 RetourArticle retour = (RetourArticle)e.Parametre;
                 // The read code is put back into the field only for creations, warehouse codes or
                 // partial-code mode. Otherwise the control keeps what it shows.
-                if (retour.Action == ActionSysteme.Creation || retour.TypeCode == DalvaFen.TTypeDeCode.CodeEntrepot || ParamCodeBarres.OptionCodeBarres.Partiel)
+                if (retour.Action == TAction.Creation || retour.TypeCode == DalvaFen.TTypeDeCode.CodeEntrepot || ParamCodeBarres.OptionCodeBarres.Partiel)
                     controlCodeBarres.Text = retour.Code;
             }
         }
@@ -241,7 +241,7 @@ namespace SaisieCodeBarres.ChangementPrix
             }
             else
             {
-                instruc = Update.PrixCode(controlCodeBarres.Text, schemaNumUpDownPV.Value, _DatasChg.Reference, _RefCodeBarres);
+                instruc = GestionBase.Update.PrixCode(controlCodeBarres.Text, schemaNumUpDownPV.Value, _DatasChg.Reference, _RefCodeBarres);
             }
             SGBDM.SendToReplicateur(this, LoadPack.Translate("Ajout du code barres à la réception"),
                 new SGBDM.SendToReplicateurEndOperationHandler(ApresSauvegardeCB), instruc);

@@ -152,7 +152,7 @@ namespace SaisieCodeBarres.Inventaire
             this.AvRechFileInv.SqlAddWhere = "state <> 3";
             this.AvRechFileInv.SqlChampDeReference = "no_invent";
             this.AvRechFileInv.TabIndex = 1;
-            this.AvRechFileInv.TableToUse = AvTextBox.AvRechFile.table.UsrInvent;
+            this.AvRechFileInv.TableToUse = AvTextBox.AvRechFile.table.Inventaire;
             this.AvRechFileInv.Titre = "Liste des inventaires";
             // 
             // EnteteInv

@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using Articles.ArboGroupeRay;
 using ObnoTor;
 using AvTextBox;
 using Browse;
@@ -23,12 +22,10 @@ using DalvaFen;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using RepGestionSQL;
-using SaisieCodeBarres.Articles;
 using TemplateObjet;
 using TemplateRecord;
 using MelnoBex;
 using logger;
-using TemplateRecord.TemplateForms.TemplateSelections;
 
 namespace SaisieCodeBarres.Receptions
 {

@@ -14,6 +14,7 @@ using TemplateRecord;
 using MelnoBex;
 using RepGestionBase;
 using RepGestionBase.Replication;
+using LienSGBDM;
 using static LienSGBDM.SGBDM;
 using RepGestionSQL;
 using Filters;
@@ -463,7 +464,7 @@ namespace SaisieCodeBarres.Retours
             this.AvRechFileMagasin.PreActiveRechereche = false;
             this.AvRechFileMagasin.Size = new System.Drawing.Size(160, 21);
             this.AvRechFileMagasin.TabIndex = 9;
-            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.Comptoir;
+            this.AvRechFileMagasin.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.AvRechFileMagasin.Titre = "";
             // 
             // AvRechFileCollection

@@ -153,7 +153,7 @@ namespace SaisieCodeBarres.Transfert
             AutoFormat.ForceFormat(bColCat3,FormatHeaderType.Categorie3,"c3");
             AutoFormat.ForceFormat(bColCat4,FormatHeaderType.Categorie4,"c4");
 
-            if (!(SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Saisie_transfert___Saisir_uniquement_son_magasin)))
+            if (!(SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Mouvement_TraOtherEmet)))
 			{
                 avRechFileMagEme.Choix = SGBDM.Replicateur.CurrentService.NoMagasin;
                 avRechFileMagEme.Locked = true;
@@ -286,7 +286,7 @@ namespace SaisieCodeBarres.Transfert
             if (e.Parametre.TypeInformation == TypeInformation.Article)
             {
                 RetourArticle retour = (RetourArticle)e.Parametre;
-                if (retour.Action == LectureCodeBarres.Actions.TestRecherche || retour.TypeCode == TTypeDeCode.TCB_USER || ParamCodeBarres.OptionCodeBarres.Partiel)
+                if (retour.Action == TAction.TestRecherche || retour.TypeCode == TTypeDeCode.TCB_USER || ParamCodeBarres.OptionCodeBarres.Partiel)
                 {
                     // Leading zeros and surrounding spaces are removed. For example, "000123 "
                     // becomes "123".
@@ -725,7 +725,7 @@ namespace SaisieCodeBarres.Transfert
             this.avRechFileMagRec.PreActiveRechereche = false;
             this.avRechFileMagRec.Size = new System.Drawing.Size(134, 21);
             this.avRechFileMagRec.TabIndex = 3;
-            this.avRechFileMagRec.TableToUse = AvTextBox.AvRechFile.table.Magasin_REC;
+            this.avRechFileMagRec.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avRechFileMagRec.Titre = "";
             this.avRechFileMagRec.DataValidated += new System.EventHandler(this.avRechFileMagRec_DataValidated);
             // 
@@ -739,7 +739,7 @@ namespace SaisieCodeBarres.Transfert
             this.avRechFileMagEme.PreActiveRechereche = false;
             this.avRechFileMagEme.Size = new System.Drawing.Size(134, 21);
             this.avRechFileMagEme.TabIndex = 1;
-            this.avRechFileMagEme.TableToUse = AvTextBox.AvRechFile.table.Magasin_EME;
+            this.avRechFileMagEme.TableToUse = AvTextBox.AvRechFile.table.Magasin;
             this.avRechFileMagEme.Titre = "";
             this.avRechFileMagEme.DataValidated += new System.EventHandler(this.avRechFileMagEme_DataValidated);
             // 

@@ -1,0 +1,50 @@
+using LoadResources;
+using RepGestionBase.Replication;
+
+namespace SaisieCodeBarres.Inventaire
+{
+    /// <summary>
+    /// Saisie des codes barres comptés d'un inventaire.
+    /// </summary>
+    public class SaisieInventaire : SaisieLignesCodes
+    {
+        private readonly DatasInv _DatasInv;
+
+        public SaisieInventaire(DatasInv Datas)
+            : base(LoadPack.Translate("Saisie d'inventaire par codes barres") + " : " + Datas.Libelle, "entinvbar", "invcode")
+        {
+            _DatasInv = Datas;
+        }
+
+        protected override string Reference
+        {
+            get { return _DatasInv.Reference; }
+            set { _DatasInv.Reference = value; }
+        }
+
+        protected override Instruction InstructionEntete(string Code, int Qte)
+        {
+            return _DatasInv.GetInstructionAdd(Code, Qte);
+        }
+
+        protected override Instruction InstructionLigne(string Code, int Qte)
+        {
+            return GestionBase.Add.InvCode(Code, Qte, _DatasInv.Reference);
+        }
+
+        protected override ListeSaisie ToRefresh
+        {
+            get { return _DatasInv.ToRefresh; }
+        }
+
+        protected override Browse.Browse BrowseDeLaListe(ListeSaisie Liste)
+        {
+            return Liste.browseInv;
+        }
+
+        protected override ListeSaisie.ListeSaisieType TypeSaisie
+        {
+            get { return ListeSaisie.ListeSaisieType.Inventaire; }
+        }
+    }
+}
