@@ -49,7 +49,7 @@ namespace ImpressionDirect
         #endregion
 
         //Config Ticket
-        public TOptionPort PortTicket;
+        public TOptionPort PortTicket = new TOptionPort();
         public TOptionPort PortBand;
         public TOptionPort PortTiroir;
         public ImpressionArticle ImpressionArticle = ImpressionArticle.CodeModele;

@@ -350,7 +350,7 @@ namespace SaisieCodeBarres
         /// </summary>
         private void FormatLigne(IDataReader Reader, int Pos, BrowseColumnHeader[] Columns, BListViewItemCollection ItemsColl, BListViewItem Item)
         {
-            string maj = Reader.GetString(Reader.GetOrdinal("Maj"));
+            string maj = Convert.ToString(Reader.GetValue(Reader.GetOrdinal("Maj")));
             switch (maj)
             {
                 case "0":/* PARTIALLY = 0 */

@@ -78,9 +78,18 @@ namespace SelectionUniversel
         /// <summary>Sélectionne le modèle donné, la liste relue s'il n'y est pas encore.</summary>
         public void SetForceSelection(string No_CritMod)
         {
-            if (browseModeles.IndexReference(No_CritMod) < 0)
+            if (Index(No_CritMod) < 0)
                 browseModeles.GeneListeNonThread(No_CritMod);
-            browseModeles.SetSelected(No_CritMod);
+            browseModeles.Selected = Index(No_CritMod);
+        }
+
+        /// <summary>Ligne du modèle (les clés lues sont des nombres), -1 s'il n'est pas listé.</summary>
+        private int Index(string No_CritMod)
+        {
+            for (int i = 0; i < browseModeles.Items.Count; i++)
+                if (Convert.ToString(browseModeles.GetChampDeReference(i)) == No_CritMod)
+                    return i;
+            return -1;
         }
 
         /// <summary>Passe au modèle suivant de la liste.</summary>

@@ -84,3 +84,24 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
 	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false)
 	ON CONFLICT DO NOTHING;
+
+-- Saisie par codes barres (073) : un modèle en deux tailles de la marque d'un fournisseur, sans
+-- stock au magasin, et une réception scannée de ses deux codes barres (3 M et 2 L) pas encore mise
+-- à jour ; le profil « receptionnaire » a la saisie (201) et la mise à jour (230) des réceptions.
+INSERT INTO collection (no_collection, libelle) VALUES (4915200, 'collection permanente') ON CONFLICT DO NOTHING;
+INSERT INTO fournisseur (no_fournisseur, nom) VALUES (4915200, 'tissages du nord') ON CONFLICT DO NOTHING;
+INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (4915200, 'nordique', 4915200) ON CONFLICT DO NOTHING;
+INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (4915200, 4915200, 4915200) ON CONFLICT DO NOTHING;
+INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
+INSERT INTO libtaille (no_libtaille, libelle, ordre) VALUES (4915200, 'M', 1), (4915201, 'L', 2) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 0), (4915201, '2049152000021', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 4915200, 4915200), (4915201, 4915200, 4915201) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock)
+	VALUES (4915200, 4915200, 16384, 4915200, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 49, 0) ON CONFLICT DO NOTHING;
+INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj)
+	VALUES (4915200, 4915200, 16384, 'réception pulls', '2026-12-01', 1, 1, 0) ON CONFLICT DO NOTHING;
+INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj)
+	VALUES (4915200, 4915200, '2049152000014', 3, 0, 20, 49, 0), (4915201, 4915200, '2049152000021', 2, 0, 20, 49, 0) ON CONFLICT DO NOTHING;
+INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
+	VALUES (4915200, 'receptionnaire', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,201,230,334', '', 16384) ON CONFLICT DO NOTHING;
