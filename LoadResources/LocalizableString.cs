@@ -87,6 +87,16 @@ namespace LoadResources
             }
         }
 
+        /// <summary>
+        /// Ajoute Text à la fin du texte de chaque langue (le même ajout pour toutes).
+        /// </summary>
+        public void Append(string Text)
+        {
+            _FrText += Text;
+            foreach (Localized l in _Localized)
+                l.Text += Text;
+        }
+
         public string Translate()
         {
             return this[LoadPack.CurrentLangage];
