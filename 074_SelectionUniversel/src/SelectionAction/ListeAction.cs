@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Browse;
+using Listes;
+using LoadResources;
+using MelnoBex;
+using ObnoTor;
+using PlugIns;
+
+namespace SelectionUniversel.SelectionAction
+{
+    /// <summary>
+    /// Travaux sur une liste : la liste filtrée (le filtre de la liste, ou importé par
+    /// ImporteXMLFilter) est confiée au travail choisi parmi ceux que les plug-ins déclarent pour ce
+    /// genre de liste (PluginSelectModele, PluginSelectClient), lancé avec TypeParam.Execute et le filtre.
+    /// </summary>
+    public abstract class ListeAction : VForm, PluginSelectList.ISAction
+    {
+        protected Browse.Browse browseListe;
+        private VComboBox vComboBoxTravaux;
+
+        protected ListeAction(string Titre, string Table, string Reference)
+        {
+            Text = Titre;
+            ClientSize = new Size(640, 440);
+            browseListe = new Browse.Browse();
+            browseListe.SqlAddTable = Table;
+            browseListe.SqlChampDeReference = Reference;
+            browseListe.Dock = DockStyle.Fill;
+
+            FlowLayoutPanel vPanelTravail = new FlowLayoutPanel();
+            vPanelTravail.Dock = DockStyle.Bottom;
+            vPanelTravail.Height = 34;
+            VLabel label = new VLabel();
+            label.Text = LoadPack.Translate("Travail");
+            label.AutoSize = true;
+            label.Margin = new Padding(6, 8, 0, 0);
+            vComboBoxTravaux = new VComboBox();
+            vComboBoxTravaux.DropDownStyle = ComboBoxStyle.DropDownList;
+            vComboBoxTravaux.Width = 320;
+            VButton vExecuter = new VButton();
+            vExecuter.Text = LoadPack.Translate("&Exécuter");
+            vExecuter.Click += delegate { Executer(); };
+            vPanelTravail.Controls.AddRange(new Control[] { label, vComboBoxTravaux, vExecuter });
+            Controls.Add(browseListe);
+            Controls.Add(vPanelTravail);
+            Shown += delegate { browseListe.GeneListe(); };
+        }
+
+        protected void Colonne(string ChampSQL, string Texte, int Largeur)
+        {
+            BrowseColumnHeader Header = new BrowseColumnHeader();
+            Header.ChampSQL = ChampSQL;
+            Header.Text = LoadPack.Translate(Texte);
+            Header.Width = Largeur;
+            Header.ListView = browseListe;
+            browseListe.Columns.Add(Header);
+        }
+
+        /// <summary>Le genre de liste dont les travaux sont proposés.</summary>
+        protected abstract PluginSelectList.TypeParam TypeListe { get; }
+
+        public override void RunPlug(PluginEntry Options, object Param)
+        {
+            // Les travaux déclarés pour ce genre de liste, que la licence et les droits permettent
+            PluginManager Manager = Options != null && Options.ParentPlugin != null ? Options.ParentPlugin.Manager : PluginManager.DefaultManager;
+            foreach (PluginEntry Entree in Manager.GetAllEntries())
+                if (Entree is PluginSelectList && ((PluginSelectList)Entree).TypeDonnees == TypeListe
+                    && Entree.Control(Manager.Licence, Manager.Rights))
+                    vComboBoxTravaux.Items.Add(new Travail(Entree));
+            if (vComboBoxTravaux.Items.Count > 0)
+                vComboBoxTravaux.SelectedIndex = 0;
+            base.RunPlug(Options, Param);
+        }
+
+        public void ImporteXMLFilter(string XMLFilter)
+        {
+            browseListe.SetFilters(XMLFilter);
+            browseListe.UpdateForFilter();
+        }
+
+        private void Executer()
+        {
+            Travail Choisi = vComboBoxTravaux.SelectedItem as Travail;
+            if (Choisi == null)
+                return;
+            Choisi.Entree.Launch(new object[] { PluginSelectList.TypeParam.Execute, browseListe.CurrentFilter });
+        }
+
+        private class Travail
+        {
+            public readonly PluginEntry Entree;
+
+            public Travail(PluginEntry Entree)
+            {
+                this.Entree = Entree;
+            }
+
+            public override string ToString()
+            {
+                string[] Niveaux = Entree.Name.Split('|');
+                return Niveaux[Niveaux.Length - 1].Replace("&", "");
+            }
+        }
+    }
+
+    /// <summary>Travaux sur listes ou filtres de modèles.</summary>
+    public class ModeleAction : ListeAction
+    {
+        public ModeleAction()
+            : base(LoadPack.Translate("Travaux sur listes ou filtres de modèles"), "critmod AS c LEFT JOIN modele AS m ON (m.no_modele = c.no_modele)", "c.no_critmod")
+        {
+            Colonne("m.code_modele", "Modèle", 120);
+            Colonne("m.libelle", "Libellé", 250);
+            Colonne("c.libelle", "Coloris", 150);
+        }
+
+        protected override PluginSelectList.TypeParam TypeListe
+        {
+            get { return PluginSelectList.TypeParam.ListCrit; }
+        }
+    }
+
+    /// <summary>Travaux sur listes ou filtres de clients.</summary>
+    public class ClientAction : ListeAction
+    {
+        public ClientAction()
+            : base(LoadPack.Translate("Travaux sur listes ou filtres de clients"), "membre AS mb", "mb.no_membre")
+        {
+            Colonne("mb.nom", "Nom", 200);
+            Colonne("mb.prenom", "Prénom", 150);
+            Colonne("mb.ident", "Identifiant", 120);
+        }
+
+        protected override PluginSelectList.TypeParam TypeListe
+        {
+            get { return PluginSelectList.TypeParam.ListClient; }
+        }
+    }
+}
