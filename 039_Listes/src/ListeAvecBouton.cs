@@ -1114,7 +1114,7 @@ namespace Listes
 				_STypeFormSaisie = value;
 				// An unknown type name gives null, which silently turns off all entry windows. The
 				// parts share one assembly: a name given with its old part assembly is found there.
-				_TypeFormSaisie = Type.GetType(value) ?? (value == null ? null : typeof(ListeAvecBouton).Assembly.GetType(value.Split(',')[0].Trim()));
+				_TypeFormSaisie = Type.GetType(value) ?? (string.IsNullOrEmpty(value) ? null : typeof(ListeAvecBouton).Assembly.GetType(value.Split(',')[0].Trim()));
 			}
 		}
 

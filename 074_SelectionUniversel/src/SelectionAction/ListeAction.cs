@@ -65,7 +65,7 @@ namespace SelectionUniversel.SelectionAction
         public override void RunPlug(PluginEntry Options, object Param)
         {
             // Les travaux déclarés pour ce genre de liste, que la licence et les droits permettent
-            PluginManager Manager = Options != null && Options.ParentPlugin != null ? Options.ParentPlugin.Manager : PluginManager.DefaultManager;
+            PluginManager Manager = Options != null && Options.ParentPlugin != null && Options.ParentPlugin.Manager != null ? Options.ParentPlugin.Manager : PluginManager.DefaultManager;
             foreach (PluginEntry Entree in Manager.GetAllEntries())
                 if (Entree is PluginSelectList && ((PluginSelectList)Entree).TypeDonnees == TypeListe
                     && Entree.Control(Manager.Licence, Manager.Rights))
