@@ -185,6 +185,21 @@ namespace Browse
 		[Category("Browse.Lien"), DefaultValue(null)]
 		public ObnoTor.FormFlottante.ConteneurTabForm LinkedTabForms { get; set; }
 
+		/// <summary>
+		/// Ajoute une colonne lue de ChampSQL, titrée du texte traduit, au format donné
+		/// </summary>
+		public BrowseColumnHeader AjouteColonne(string ChampSQL, string Texte, int Largeur, Listes.ColumnCasing Format)
+		{
+			BrowseColumnHeader Header = new BrowseColumnHeader();
+			Header.ChampSQL = ChampSQL;
+			Header.Text = LoadResources.LoadPack.Translate(Texte);
+			Header.Width = Largeur;
+			Header.FormatChamp = Format;
+			Header.ListView = this;
+			Columns.Add(Header);
+			return Header;
+		}
+
 		public override void AnnounceNewSelection()
 		{
 			base.AnnounceNewSelection();

@@ -27,14 +27,14 @@ namespace SaisieCodeBarres
         protected Browse.Browse browseCb;
         protected FlowLayoutPanel vPanelSaisie;
         private readonly string _TableEntete;
-        private readonly string _TableLignes;
+        private readonly ListeSaisie.ListeSaisieType _TypeSaisie;
 
         /// <param name="TableEntete">table de l'entête (entrecbar...), sa clé no_ + le nom</param>
         /// <param name="TableLignes">table des codes lus (reccode...), alias t</param>
-        protected SaisieLignesCodes(string Titre, string TableEntete, string TableLignes)
+        protected SaisieLignesCodes(string Titre, string TableEntete, string TableLignes, ListeSaisie.ListeSaisieType TypeSaisie)
         {
             _TableEntete = TableEntete;
-            _TableLignes = TableLignes;
+            _TypeSaisie = TypeSaisie;
             Text = Titre;
             ClientSize = new Size(640, 420);
 
@@ -60,8 +60,8 @@ namespace SaisieCodeBarres
             browseCb.Dock = DockStyle.Fill;
             browseCb.SqlAddTable = TableLignes + " AS t";
             browseCb.SqlChampDeReference = "t.no_" + TableLignes;
-            Colonne("t.code", "Code barres", 160, ColumnCasing.Normal);
-            Colonne("t.qte_d", "Quantité", 80, ColumnCasing.Entier);
+            browseCb.AjouteColonne("t.code", "Code barres", 160, ColumnCasing.Normal);
+            browseCb.AjouteColonne("t.qte_d", "Quantité", 80, ColumnCasing.Entier);
 
             VButton vFermer = new VButton();
             vFermer.Text = LoadPack.Translate("&Fermer");
@@ -92,17 +92,6 @@ namespace SaisieCodeBarres
             return num;
         }
 
-        protected void Colonne(string ChampSQL, string Texte, int Largeur, ColumnCasing Format)
-        {
-            BrowseColumnHeader Header = new BrowseColumnHeader();
-            Header.ChampSQL = ChampSQL;
-            Header.Text = LoadPack.Translate(Texte);
-            Header.Width = Largeur;
-            Header.FormatChamp = Format;
-            Header.ListView = browseCb;
-            browseCb.Columns.Add(Header);
-        }
-
         /// <summary>Numéro de l'entête, "" tant qu'elle n'est pas créée.</summary>
         protected abstract string Reference { get; set; }
         /// <summary>L'entête avec sa première ligne.</summary>
@@ -111,8 +100,6 @@ namespace SaisieCodeBarres
         protected abstract Instruction InstructionLigne(string Code, int Qte);
         /// <summary>La liste des saisies à rafraîchir (null hors de la liste).</summary>
         protected abstract ListeSaisie ToRefresh { get; }
-        protected abstract Browse.Browse BrowseDeLaListe(ListeSaisie Liste);
-        protected abstract ListeSaisie.ListeSaisieType TypeSaisie { get; }
 
         private void FiltreLignes()
         {
@@ -157,8 +144,9 @@ namespace SaisieCodeBarres
             {
                 if (Error == null && ToRefresh != null)
                 {
-                    BrowseDeLaListe(ToRefresh).GeneListe();
-                    ToRefresh.AskForMAJ(TypeSaisie, Reference);
+                    (_TypeSaisie == ListeSaisie.ListeSaisieType.Reception ? ToRefresh.browseRec
+                        : _TypeSaisie == ListeSaisie.ListeSaisieType.RetourFournisseur ? ToRefresh.browseRet : ToRefresh.browseInv).GeneListe();
+                    ToRefresh.AskForMAJ(_TypeSaisie, Reference);
                 }
             };
             Demande.BeginExecute(Owner ?? this);

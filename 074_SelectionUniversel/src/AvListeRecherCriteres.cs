@@ -30,10 +30,9 @@ namespace SelectionUniversel
         public AvListeRecherCriteres()
         {
             browseModeles = new Browse.Browse();
-            browseModeles.Columns.AddRange(new BColumnHeader[] {
-                Colonne("m.code_modele", "Modèle", 120),
-                Colonne("m.libelle", "Libellé", 250),
-                Colonne("c.libelle", "Coloris", 150) });
+            browseModeles.AjouteColonne("m.code_modele", "Modèle", 120, ColumnCasing.Normal);
+            browseModeles.AjouteColonne("m.libelle", "Libellé", 250, ColumnCasing.Normal);
+            browseModeles.AjouteColonne("c.libelle", "Coloris", 150, ColumnCasing.Normal);
             browseModeles.SqlAddTable = "critmod AS c INNER JOIN modele AS m ON m.no_modele = c.no_modele";
             browseModeles.SqlChampDeReference = "c.no_critmod";
             browseModeles.Dock = DockStyle.Fill;
@@ -41,16 +40,6 @@ namespace SelectionUniversel
             browseModeles.SelectedIndexChanged += new BListView.PSelectedIndexChanged(browseModeles_SelectedIndexChanged);
             browseModeles.KeyDown += new KeyEventHandler(browseModeles_KeyDown);
             Controls.Add(browseModeles);
-        }
-
-        private BrowseColumnHeader Colonne(string ChampSQL, string Texte, int Largeur)
-        {
-            BrowseColumnHeader Header = new BrowseColumnHeader();
-            Header.ChampSQL = ChampSQL;
-            Header.Text = LoadPack.Translate(Texte);
-            Header.Width = Largeur;
-            Header.ListView = browseModeles;
-            return Header;
         }
 
         /// <summary>Restriction ajoutée à la lecture des modèles (alias m du modèle, c du coloris).</summary>

@@ -11,7 +11,7 @@ namespace SaisieCodeBarres.Inventaire
         private readonly DatasInv _DatasInv;
 
         public SaisieInventaire(DatasInv Datas)
-            : base(LoadPack.Translate("Saisie d'inventaire par codes barres") + " : " + Datas.Libelle, "entinvbar", "invcode")
+            : base(LoadPack.Translate("Saisie d'inventaire par codes barres") + " : " + Datas.Libelle, "entinvbar", "invcode", ListeSaisie.ListeSaisieType.Inventaire)
         {
             _DatasInv = Datas;
         }
@@ -35,16 +35,6 @@ namespace SaisieCodeBarres.Inventaire
         protected override ListeSaisie ToRefresh
         {
             get { return _DatasInv.ToRefresh; }
-        }
-
-        protected override Browse.Browse BrowseDeLaListe(ListeSaisie Liste)
-        {
-            return Liste.browseInv;
-        }
-
-        protected override ListeSaisie.ListeSaisieType TypeSaisie
-        {
-            get { return ListeSaisie.ListeSaisieType.Inventaire; }
         }
     }
 }

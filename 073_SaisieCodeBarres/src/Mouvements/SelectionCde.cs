@@ -17,10 +17,10 @@ namespace Mouvements.ReceptionSurCommande
             : base(LoadPack.Translate("Sélection d'une commande"), "entcde AS e", "e.no_entcde")
         {
             _Entmulti = Entmulti ?? "";
-            Colonne("e.code_ent", "Numéro", 90, ColumnCasing.Numeric);
-            Colonne("e.libelle", "Libellé", 250, ColumnCasing.Normal);
-            Colonne("e.date_ent", "Date", 100, ColumnCasing.Date);
-            Colonne("e.entmulti", "Regroupement", 0, ColumnCasing.Numeric);
+            browseEntetes.AjouteColonne("e.code_ent", "Numéro", 90, ColumnCasing.Numeric);
+            browseEntetes.AjouteColonne("e.libelle", "Libellé", 250, ColumnCasing.Normal);
+            browseEntetes.AjouteColonne("e.date_ent", "Date", 100, ColumnCasing.Date);
+            browseEntetes.AjouteColonne("e.entmulti", "Regroupement", 0, ColumnCasing.Numeric);
             browseEntetes.SqlAddWhere = _Entmulti == "" ? "e.quarantaine = 0"
                 : string.Format("e.quarantaine = 0 AND e.entmulti = '{0}'", _Entmulti.Replace("'", "''"));
         }

@@ -45,17 +45,6 @@ namespace Mouvements.Utilitaires
             Shown += delegate { browseEntetes.GeneListe(); };
         }
 
-        protected void Colonne(string ChampSQL, string Texte, int Largeur, ColumnCasing Format)
-        {
-            BrowseColumnHeader Header = new BrowseColumnHeader();
-            Header.ChampSQL = ChampSQL;
-            Header.Text = LoadPack.Translate(Texte);
-            Header.Width = Largeur;
-            Header.FormatChamp = Format;
-            Header.ListView = browseEntetes;
-            browseEntetes.Columns.Add(Header);
-        }
-
         /// <summary>Référence de l'entête retenue, "" sans choix.</summary>
         protected string Choix
         {

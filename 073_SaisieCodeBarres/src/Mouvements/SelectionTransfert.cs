@@ -13,9 +13,9 @@ namespace Mouvements.Utilitaires
         public SelectionTransfert(OpTra Operation)
             : base(LoadPack.Translate("Transferts liés") + " : " + LoadPack.Translate(Operation.ReturnDescription()), "enttra AS e", "e.no_enttra")
         {
-            Colonne("e.code_ent", "Numéro", 90, ColumnCasing.Numeric);
-            Colonne("e.libelle", "Libellé", 250, ColumnCasing.Normal);
-            Colonne("e.date_ent", "Date", 100, ColumnCasing.Date);
+            browseEntetes.AjouteColonne("e.code_ent", "Numéro", 90, ColumnCasing.Numeric);
+            browseEntetes.AjouteColonne("e.libelle", "Libellé", 250, ColumnCasing.Normal);
+            browseEntetes.AjouteColonne("e.date_ent", "Date", 100, ColumnCasing.Date);
             browseEntetes.SqlAddWhere = "e.quarantaine = 0";
         }
 

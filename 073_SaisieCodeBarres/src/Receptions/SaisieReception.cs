@@ -16,13 +16,13 @@ namespace SaisieCodeBarres.Receptions
         private VNumericUpDown vNumPV;
 
         public SaisieReception(DatasRec Datas)
-            : base(LoadPack.Translate("Saisie de réception par codes barres") + " : " + Datas.Libelle, "entrecbar", "reccode")
+            : base(LoadPack.Translate("Saisie de réception par codes barres") + " : " + Datas.Libelle, "entrecbar", "reccode", ListeSaisie.ListeSaisieType.Reception)
         {
             _DatasRec = Datas;
             vNumPA = Nombre(LoadPack.Translate("P.A."), 2);
             vNumPV = Nombre(LoadPack.Translate("P.V."), 2);
-            Colonne("t.pa", "P.A.", 80, ColumnCasing.Numeric);
-            Colonne("t.pv", "P.V.", 80, ColumnCasing.Numeric);
+            browseCb.AjouteColonne("t.pa", "P.A.", 80, ColumnCasing.Numeric);
+            browseCb.AjouteColonne("t.pv", "P.V.", 80, ColumnCasing.Numeric);
         }
 
         protected override string Reference
@@ -44,16 +44,6 @@ namespace SaisieCodeBarres.Receptions
         protected override ListeSaisie ToRefresh
         {
             get { return _DatasRec.ToRefresh; }
-        }
-
-        protected override Browse.Browse BrowseDeLaListe(ListeSaisie Liste)
-        {
-            return Liste.browseRec;
-        }
-
-        protected override ListeSaisie.ListeSaisieType TypeSaisie
-        {
-            get { return ListeSaisie.ListeSaisieType.Reception; }
         }
     }
 }

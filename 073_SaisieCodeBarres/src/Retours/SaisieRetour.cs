@@ -11,7 +11,7 @@ namespace SaisieCodeBarres.Retours
         private readonly DatasRet _DatasRet;
 
         public SaisieRetour(DatasRet Datas)
-            : base(LoadPack.Translate("Saisie des retours par codes barres") + " : " + Datas.Libelle, "entmvtbar", "mvtcode")
+            : base(LoadPack.Translate("Saisie des retours par codes barres") + " : " + Datas.Libelle, "entmvtbar", "mvtcode", ListeSaisie.ListeSaisieType.RetourFournisseur)
         {
             _DatasRet = Datas;
         }
@@ -35,16 +35,6 @@ namespace SaisieCodeBarres.Retours
         protected override ListeSaisie ToRefresh
         {
             get { return _DatasRet.ToRefresh; }
-        }
-
-        protected override Browse.Browse BrowseDeLaListe(ListeSaisie Liste)
-        {
-            return Liste.browseRet;
-        }
-
-        protected override ListeSaisie.ListeSaisieType TypeSaisie
-        {
-            get { return ListeSaisie.ListeSaisieType.RetourFournisseur; }
         }
     }
 }

@@ -49,16 +49,6 @@ namespace SelectionUniversel.SelectionAction
             Shown += delegate { browseListe.GeneListe(); };
         }
 
-        protected void Colonne(string ChampSQL, string Texte, int Largeur)
-        {
-            BrowseColumnHeader Header = new BrowseColumnHeader();
-            Header.ChampSQL = ChampSQL;
-            Header.Text = LoadPack.Translate(Texte);
-            Header.Width = Largeur;
-            Header.ListView = browseListe;
-            browseListe.Columns.Add(Header);
-        }
-
         /// <summary>Le genre de liste dont les travaux sont proposés.</summary>
         protected abstract PluginSelectList.TypeParam TypeListe { get; }
 
@@ -112,9 +102,9 @@ namespace SelectionUniversel.SelectionAction
         public ModeleAction()
             : base(LoadPack.Translate("Travaux sur listes ou filtres de modèles"), "critmod AS c LEFT JOIN modele AS m ON (m.no_modele = c.no_modele)", "c.no_critmod")
         {
-            Colonne("m.code_modele", "Modèle", 120);
-            Colonne("m.libelle", "Libellé", 250);
-            Colonne("c.libelle", "Coloris", 150);
+            browseListe.AjouteColonne("m.code_modele", "Modèle", 120, ColumnCasing.Normal);
+            browseListe.AjouteColonne("m.libelle", "Libellé", 250, ColumnCasing.Normal);
+            browseListe.AjouteColonne("c.libelle", "Coloris", 150, ColumnCasing.Normal);
         }
 
         protected override PluginSelectList.TypeParam TypeListe
@@ -129,9 +119,9 @@ namespace SelectionUniversel.SelectionAction
         public ClientAction()
             : base(LoadPack.Translate("Travaux sur listes ou filtres de clients"), "membre AS mb", "mb.no_membre")
         {
-            Colonne("mb.nom", "Nom", 200);
-            Colonne("mb.prenom", "Prénom", 150);
-            Colonne("mb.ident", "Identifiant", 120);
+            browseListe.AjouteColonne("mb.nom", "Nom", 200, ColumnCasing.Normal);
+            browseListe.AjouteColonne("mb.prenom", "Prénom", 150, ColumnCasing.Normal);
+            browseListe.AjouteColonne("mb.ident", "Identifiant", 120, ColumnCasing.Normal);
         }
 
         protected override PluginSelectList.TypeParam TypeListe
