@@ -101,18 +101,19 @@ namespace DalvaFen
     }
 
     /// <summary>
-    /// Opération d'un fichier de réception (flag) : réception simple ou réception de commande
+    /// Opération d'un fichier de réception (flag) : réception simple ou réception de commande, dans
+    /// l'ordre de la liste de l'entête (EnteteRec : 0 sans commande, 1 sur commandes liées)
     /// </summary>
     public enum OpRec
     {
-        [Description("Aucune")]
-        Aucun = 0,
         /// <summary>Entrée diverse, mise à jour par MAJRECBAR</summary>
         [Description("Réception")]
-        Reception = 1,
+        Reception = 0,
         /// <summary>Réception d'une commande, mise à jour par MAJRECCDEBAR</summary>
         [Description("Réception de commande")]
-        Commande = 2
+        Commande = 1,
+        [Description("Aucune")]
+        Aucun = 2
     }
 
     /// <summary>

@@ -65,5 +65,81 @@ namespace Rensaren.Tests
                 }
             }
         }
+        private static SaisieCodeBarres.Receptions.EnteteRec Entete_(Control Champ)
+        {
+            while (Champ != null && !(Champ is SaisieCodeBarres.Receptions.EnteteRec))
+                Champ = Champ.Parent;
+            return (SaisieCodeBarres.Receptions.EnteteRec)Champ;
+        }
+
+        private static T Champ<T>(Control Parent, string Nom) where T : Control
+        {
+            return (T)Parent.Controls.Find(Nom, true)[0];
+        }
+
+        [Fact]
+        public void ACreatedReceptionHeaderTakesItsScannedBarcodesInOneBatch()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    BehindLicence.Login(Service, "receptionnaire", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        ObnoTor.VForm Principale = new ObnoTor.VForm();
+                        Principale.Menu = new MainMenu();
+                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieRecept));
+                        ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
+                        Liste.RunPlug(Entree, null);
+
+                        // The list's create button: the header, then its barcode entry
+                        Liste.browseRec.AppelCreation(Liste.browseRec);
+                        SaisieCodeBarres.Receptions.EnteteRec Entete = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
+                        Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
+                        AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
+                        Magasin.Choix = "16384";
+                        Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
+                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
+                        Entete.SaveData();
+                        SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<SaisieCodeBarres.Receptions.SaisieReception>().FirstOrDefault()) != null));
+
+                        Control Code = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<LectureCodeBarres.ControlCode>().Single();
+                        NumericUpDown Qte = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
+                        Button Ajouter = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single();
+                        Code.Text = "2049152000014"; Qte.Value = 4; Ajouter.PerformClick();
+                        // The entry is ready for the next code once the line is written
+                        Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Ajouter.Enabled && Saisie.Enabled, 20000));
+                        Assert.Equal(1L, Lignes(Service, Libelle));
+                        Code.Text = "2049152000021"; Qte.Value = 1; Ajouter.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Saisie.Enabled, 20000));
+                        Assert.Equal(2L, Lignes(Service, Libelle));
+                        Assert.Equal(1L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM entrecbar WHERE libelle = @l", "l", Libelle)));
+                        // Left without closing: the close offers to update the batch at once
+                        Saisie.Dispose();
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                    Assert.Equal(4L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT r.qte_d FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.code = '2049152000014'", "l", Libelle)));
+                    Assert.Equal((long)DalvaFen.OpRec.Reception, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT e.flag FROM entrecbar e WHERE e.libelle = @l", "l", Libelle)));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
+                }
+            }
+        }
+
+        private static long Lignes(BehindLicence.Service Service, string Libelle)
+        {
+            return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.quarantaine = 0", "l", Libelle));
+        }
     }
 }

@@ -183,7 +183,7 @@ namespace LienSGBDM.UIs
 
                     // Only the part after the last dot is looked up, so "table.col" and "col"
                     // resolve to the same column; an unknown name throws.
-                    _DescriptionChamp = _FileSchema.InfoTable.Champs.ReturnObject(ss[ss.Length - 1]);
+                    _DescriptionChamp = _FileSchema.InfoTable.Champs.ReturnObject(ss[ss.Length - 1].Trim());
                     if (_DescriptionChamp == null)
                     {
                         throw new UEG_Exception(ErreurEvent.DebugFormMsg, LoadPack.StringFormat("Le champ \"{1}\" n'existe pas dans la table {0}", _FileSchema.InfoTable.Table, _Champs));

@@ -100,7 +100,7 @@ INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 491520
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock)
 	VALUES (4915200, 4915200, 16384, 4915200, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 49, 0) ON CONFLICT DO NOTHING;
 INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj)
-	VALUES (4915200, 4915200, 16384, 'réception pulls', '2026-12-01', 1, 1, 0) ON CONFLICT DO NOTHING;
+	VALUES (4915200, 4915200, 16384, 'réception pulls', '2026-12-01', 1, 0, 0) ON CONFLICT DO NOTHING;
 INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj)
 	VALUES (4915200, 4915200, '2049152000014', 3, 0, 20, 49, 0), (4915201, 4915200, '2049152000021', 2, 0, 20, 49, 0) ON CONFLICT DO NOTHING;
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
