@@ -83,10 +83,11 @@ namespace ObnoTor
             // it is not empty.
             if (_Title != "") Title = _Title;
             // MAJ du titre dans le Menu association
-            if (changed == true && WindowsManager.Manager != null)
+            if (changed == true && WindowsManager.Manager != null && WindowsManager.Manager.MainWindow != null)
             {
                 // Recherche du MenuItem associé au plugin
-                _SearchMenuItem(WindowsManager.Manager.MainWindow.Menu.MenuItems);
+                if (WindowsManager.Manager.MainWindow.Menu != null)
+                    _SearchMenuItem(WindowsManager.Manager.MainWindow.Menu.MenuItems);
 
                 // Recherche des MenuItem des WinThèmes associés au plugin
                 foreach (System.Windows.Forms.Form Win in WindowsManager.Manager)

@@ -16,6 +16,19 @@ namespace Rensaren.Tests
     {
         const long Batch = 4915200, ArticleM = 4915200, ArticleL = 4915201;
 
+        /// <summary>The reception batches' list, opened by its menu entry under the main window (on the test's thread).</summary>
+        private static ListeSaisie OuvreLesReceptions()
+        {
+            ObnoTor.VForm Principale = new ObnoTor.VForm();
+            Principale.Menu = new MainMenu();
+            ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+            Principale.Show();
+            PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieRecept));
+            ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
+            Liste.RunPlug(Entree, null);
+            return Liste;
+        }
+
         private static long Livre(BehindLicence.Service Service, long Article)
         {
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COALESCE(SUM(qt_liv), 0) FROM detmvt WHERE no_article = @a", "a", Article));
@@ -34,13 +47,7 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "receptionnaire", "demo");
                     FenetresDeTest.Run(() =>
                     {
-                        ObnoTor.VForm Principale = new ObnoTor.VForm();
-                        Principale.Menu = new MainMenu();
-                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
-                        PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieRecept));
-                        ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
-                        Liste.RunPlug(Entree, null);
+                        ListeSaisie Liste = OuvreLesReceptions();
                         Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Liste.browseRec.Items.Count).Any(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch)));
 
                         Liste.browseRec.Selected = Enumerable.Range(0, Liste.browseRec.Items.Count).First(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch);
@@ -90,13 +97,7 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "receptionnaire", "demo");
                     FenetresDeTest.Run(() =>
                     {
-                        ObnoTor.VForm Principale = new ObnoTor.VForm();
-                        Principale.Menu = new MainMenu();
-                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
-                        PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieRecept));
-                        ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
-                        Liste.RunPlug(Entree, null);
+                        ListeSaisie Liste = OuvreLesReceptions();
 
                         // The list's create button: the header, then its barcode entry
                         Liste.browseRec.AppelCreation(Liste.browseRec);
