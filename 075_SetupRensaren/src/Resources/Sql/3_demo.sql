@@ -370,7 +370,8 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 
 -- Saisie par codes barres (073) : un modèle en deux tailles de la marque d'un fournisseur, sans
 -- stock au magasin, et une réception scannée de ses deux codes barres (3 M et 2 L) pas encore mise
--- à jour ; le profil « receptionnaire » a la saisie (201) et la mise à jour (230) des réceptions.
+-- à jour, datée d'un jour où la monnaie du magasin a sa parité (MAJRecBar la lit à la date du lot) ;
+-- le profil « receptionnaire » a la saisie (201) et la mise à jour (230) des réceptions.
 INSERT INTO collection (no_collection, libelle) VALUES (4915200, 'collection permanente') ON CONFLICT DO NOTHING;
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (4915200, 'tissages du nord') ON CONFLICT DO NOTHING;
 INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (4915200, 'nordique', 4915200) ON CONFLICT DO NOTHING;
@@ -383,7 +384,7 @@ INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 491520
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock)
 	VALUES (4915200, 4915200, 16384, 4915200, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 49, 0) ON CONFLICT DO NOTHING;
 INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj)
-	VALUES (4915200, 4915200, 16384, 'réception pulls', '2026-12-01', 1, 0, 0) ON CONFLICT DO NOTHING;
+	VALUES (4915200, 4915200, 16384, 'réception pulls', '2025-03-11', 1, 0, 0) ON CONFLICT DO NOTHING;
 INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj)
 	VALUES (4915200, 4915200, '2049152000014', 3, 0, 20, 49, 0), (4915201, 4915200, '2049152000021', 2, 0, 20, 49, 0) ON CONFLICT DO NOTHING;
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
