@@ -38,6 +38,19 @@ namespace AvTextBox
 		}
 
 		/// <summary>
+		/// Action d'un double clic sur une ligne (aucune si null)
+		/// </summary>
+		[Browsable(false)]
+		[DefaultValue(null)]
+		public EventHandler DoubleClic { get; set; }
+
+		protected override void OnDoubleClick(EventArgs e)
+		{
+			base.OnDoubleClick(e);
+			if (DoubleClic != null) DoubleClic(this, e);
+		}
+
+		/// <summary>
 		/// Valeur de la ligne choisie
 		/// </summary>
 		[Browsable(false)]
@@ -58,7 +71,7 @@ namespace AvTextBox
 		private void RemplitListe()
 		{
 			Items.Clear();
-			Type Type = _Enumeration == "" ? null : Type.GetType(_Enumeration);
+			Type Type = _Enumeration == "" ? null : Type.GetType(_Enumeration) ?? typeof(AvListEnum).Assembly.GetType(_Enumeration.Split(',')[0].Trim());
 			if (Type != null && Type.IsEnum)
 			{
 				foreach (object Valeur in Enum.GetValues(Type))

@@ -1301,13 +1301,13 @@ namespace CronDesigner
                     this.vPageTacheConf.Controls.Clear();
                     string objectType = this._Tache.PluginInfos.VisualConfigObjectType;
                     // The configuration control type is looked up in this order: the calling
-                    // assembly, this assembly, Type.GetType, and finally the plug-in manager. The
+                    // assembly, this assembly (by the name without its old assembly), Type.GetType, and finally the plug-in manager. The
                     // plug-in manager is given the part of the type name before the first dot as
                     // the assembly name.
                     ICronConfControl confControl = (ICronConfControl) Assembly.GetCallingAssembly().CreateInstance(objectType);
                     if (confControl == null)
                     {
-                        confControl = (ICronConfControl) Assembly.GetExecutingAssembly().CreateInstance(objectType);
+                        confControl = (ICronConfControl) Assembly.GetExecutingAssembly().CreateInstance(objectType.Split(',')[0].Trim());
                     }
                     if (confControl == null)
                     {

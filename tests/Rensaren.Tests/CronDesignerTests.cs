@@ -2,6 +2,9 @@ using CronDesigner.CronTabConfControls;
 using CronDesigner.PreparationImpression;
 using EditionsSpec.FactureTraCumulee;
 using RepGestionBase.Utilitaire.TacheCron;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -61,6 +64,40 @@ namespace Rensaren.Tests
             });
         }
     
+        [Fact]
+        public void AccountingExportTaskOpensItsOptionsPanelNamedByTheOldAssembly()
+        {
+            // 050's entry names its panel "ECompta.ComptaOptions, ECompta"; the plug-ins are found as the client finds them
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(System.AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            valsaNo.CronArgsCompta Saved = new valsaNo.CronArgsCompta();
+            Saved.ListeMagasin.Add("16384");
+            Saved.ListJournaux.Add(DalvaFen.JournauxCompta.Reglement);
+            Saved.Format = valsaNo.FormatCompta.EBP;
+            Saved.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = "/tmp" };
+            string Entree = PlugIns.PluginManager.DefaultManager.CronTasks.Cast<PlugIns.PluginCronTache>().Single(t => t.VisualConfigObjectType == "ECompta.ComptaOptions, ECompta").GetUniqueIdentifier();
+            BaseSetupTests.Connecte(Service =>
+            {
+                CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+                using (Form Fenetre = Fiche.GetNewRecordWindow())
+                {
+                    Fenetre.Show();
+                    // The task row as the record reads it from cron_tab
+                    typeof(CronDesigner.CronTabRecord).GetMethod("ReceiptSQLData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Fiche, new object[] { new[] {
+                        "16384", "16384", "export compta", "0", "0", "*", "*", "*", "*", Entree, Saved.ToXml(), "0" } });
+                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche);
+                    Onglets.SelectedTab = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche);
+                    ECompta.ComptaOptions Options = Onglets.SelectedTab.Controls.OfType<ECompta.ComptaOptions>().Single();
+                    string Xml = "";
+                    FenetresDeTest.Pump(() => (Xml = ((ICronConfControl)Options).SaveToString()) != "");
+                    Assert.Contains(Saved.ListeMagasin[0], valsaNo.CronArgsCompta.LoadFromXML(Xml).ListeMagasin);
+                    Assert.NotEqual("", Xml);
+                    valsaNo.CronArgsCompta Result = valsaNo.CronArgsCompta.LoadFromXML(Xml);
+                    Assert.Equal(DalvaFen.JournauxCompta.Reglement, Assert.Single(Result.ListJournaux));
+                    Assert.Equal(valsaNo.FormatCompta.EBP, Result.Format);
+                }
+            });
+        }
+
         [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {

@@ -294,9 +294,8 @@ namespace AvControl
             for (int i = 0; i < browseMag.Items.Count; i++)
             {
 
-                // The match uses the reference as a string. A reference that is not a string never
-                // matches, so that shop is unchecked.
-                if (mags.IndexOf(browseMag.GetChampDeReference(i) as String) < 0)
+                // The match uses the reference as a string, as GetListMags gives it.
+                if (mags.IndexOf(Convert.ToString(browseMag.GetChampDeReference(i))) < 0)
                     browseMag.Items[i].data[0].Check = CheckState.Unchecked;
                 else
                     browseMag.Items[i].data[0].Check = CheckState.Checked;
