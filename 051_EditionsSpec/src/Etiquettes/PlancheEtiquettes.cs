@@ -781,7 +781,7 @@ namespace EditionsSpec.Etiquettes
             {
                 // Ajoute le champs de tri
                 tri.UID = "{ETIQ_SORT}";
-                tri.Type = ElementFieldType.CodeBon;
+                tri.Type = ElementFieldType.Texte;
                 EMCollection.Add(tri);
                 //
                 // Ajoute la colonne à la selection

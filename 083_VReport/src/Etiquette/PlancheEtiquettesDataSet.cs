@@ -215,8 +215,9 @@ namespace VReport.Etiquette
                     && Column.TextTransformation != TextTransformations.EncodedPrice)
                 {
                     // The money symbol is set on the shared column before formatting, so each line
-                    // gets the symbols read from its own row.
-                    switch (((EtiquetteField)Column.Tag).Symbole)
+                    // gets the symbols read from its own row. The sheet's own columns (the quantity)
+                    // carry no label field, hence no symbol.
+                    switch (Column.Tag is EtiquetteField ? ((EtiquetteField)Column.Tag).Symbole : EtiquetteMoneyMode.None)
                     {
                         case EtiquetteMoneyMode.Principal:
                             Column.SetMoneySymbole(SymbMonnaie1);

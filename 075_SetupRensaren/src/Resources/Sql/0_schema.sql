@@ -3403,3 +3403,12 @@ END $$ LANGUAGE plpgsql IMMUTABLE;
 ALTER TABLE adresses ADD COLUMN IF NOT EXISTS quarantaine int4 DEFAULT 0;
 ALTER TABLE membre ADD COLUMN IF NOT EXISTS flag int4 DEFAULT 0;
 ALTER TABLE si_entcdecli ADD COLUMN IF NOT EXISTS date_cde_year int4 GENERATED ALWAYS AS (CAST(EXTRACT(YEAR FROM date_cde) AS int4)) STORED;
+
+-- Adresse de facturation de chaque client (une ligne par membre) : son adresse de type facturation (1),
+-- sinon celle de sa famille ; les éditions y vont depuis membre (QueriesJoin, InfoTable.Path)
+CREATE OR REPLACE VIEW _view_u_adresses_facturation AS
+	SELECT m.no_membre, a.no_adresses, a.libelle, a.raisonsociale, a.adresse1, a.adresse2, a.adresse3, a.code_postal, a.ville, a.no_pays, a.tel1, a.fax
+	FROM membre AS m
+	LEFT JOIN adresses AS a ON (a.no_adresses = COALESCE(
+		(SELECT MIN(x.no_adresses) FROM adresses AS x WHERE x.no_membre = m.no_membre AND x.typeadresse = 1),
+		(SELECT fc.no_adresses FROM familleclient AS fc WHERE fc.no_familleclient = m.no_familleclient)));

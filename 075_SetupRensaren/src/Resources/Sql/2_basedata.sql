@@ -21,3 +21,10 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters)
 	VALUES (16384, 'admin', 'admin', 1, 1, false,
 		'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '', '');
+
+-- Bibliothèque des éléments d'analyse (EMElementLibrary) : ceux que les planches d'étiquettes
+-- clients demandent d'office (051 PlancheEtiquettes), livrés (original = 1)
+INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, original)
+	VALUES (9830401, '{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}', 0, 'Client',
+		'<EMSQLElement><UID>{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}</UID><Name fr="Client" /><Title fr="Client" /><NeedRight>false</NeedRight><SQLField><SQLField>ADDSTR(membre.nom, '' '', membre.prenom)</SQLField></SQLField></EMSQLElement>', 1)
+	ON CONFLICT (no_mr_element) DO NOTHING;
