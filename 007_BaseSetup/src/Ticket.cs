@@ -264,7 +264,7 @@ namespace BaseSetup
 
     /// <summary>
     /// Builds the rows per position; with fewer than two report lines the result has no positions
-    /// and later lookups return null.
+    /// and later lookups find no rows.
     /// </summary>
     public TicketDataSet GetPrimaryDataFromDataSet(DataSet DataSet)
     {

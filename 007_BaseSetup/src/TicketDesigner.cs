@@ -127,7 +127,8 @@ namespace BaseSetup
             // empty and resizes only the four fixed designers.
             this.vNumericUpDownTicketWidth.Value = this._Ticket.Width;
             // A ticket with no blocks gets a default layout: header 40 high, footer 20, the rest
-            // 10, all used. Body and its totalisation share order 2, and orders are renumbered
+            // 10, all used but the grouping and totalisation blocks ComputeBlocks reads for the
+            // positions that offer them. Body and its totalisation share order 2, and orders are renumbered
             // from 1 once the sorter order changes.
             if (!this._Ticket.HaveBlocks)
             {
@@ -136,11 +137,16 @@ namespace BaseSetup
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Client,TypePosBlock.Body), 1, 10, true));
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Body, TypePosBlock.Body), 2, 10, true));
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Body, TypePosBlock.Foot), 2, 10, true));
+                blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Body, TypePosBlock.Head), 2, 10, false));
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.TVA,TypePosBlock.Body), 4, 10, true));
+                blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.TVA, TypePosBlock.Head), 4, 10, false));
+                blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.TVA, TypePosBlock.Foot), 4, 10, false));
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Reglements, TypePosBlock.Body), 6, 10, true));
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Fidelite,TypePosBlock.Body), 7, 10, true));
                 blocks.Add(new TicketBlock(this._Ticket, new TicketPositionKey(TicketFieldPosition.Footer, TypePosBlock.Body), 8, 20, true));
                 this._Ticket.Blocks = blocks.ToArray();
+                // The sample data was read for a ticket without blocks: read again for these.
+                this.ComputeReport(Source);
             }
             // ComputeBlocks creates the height boxes and block designers and fills _Blocks. It
             // returns the positions whose body block is used, and these are shown checked.
@@ -278,7 +284,7 @@ namespace BaseSetup
             BaseSetup.Tickets.TicketReport report = BaseSetup.Tickets.TicketReport.GetTicketReportFromLigneVte(Parametre.CurrentUser.Params, SGBDM.ListeConnexions,
                 this.GetColumnsFromTicket(), this._Ticket, filtre, new string[] { "1654916" });
             report.EMCollection = this.GetPossibleElementsCollection();
-            VReport.Formaters.VReportFormater formater = report.Build(SGBDM.ListeConnexions, Source, LoadPack.CurrentCulture);
+            global::VReport.Formaters.VReportFormater formater = report.Build(SGBDM.ListeConnexions, Source, LoadPack.CurrentCulture);
             this._TicketDataSet = this._Ticket.GetPrimaryDataFromDataSet(formater.BaseDataSet);
         }
 
@@ -800,7 +806,7 @@ namespace BaseSetup
                 {
                     ManagedReports.Elements.EMElement element = this._PossibleElements[field.Position][field.FieldUID];
                     EMEditionColumn column = new EMEditionColumn(field.FieldUID);
-                    column.Relevance = DataRelevance.ValueAfterAgregat;
+                    column.Relevance = DataRelevance.PropertiesOnLevel;
                     column.Agregate = VReportAgregatMode.Invariant;
                     column.UID_LibRetriever = field.FieldUIDLibs;
                     column.LibFormat = field.LibFormat;

@@ -152,7 +152,7 @@ namespace BaseSetup.Tickets
       int offset = 0;
 
       bool firstLoop = true;
-      // Throws if the position has no rows, because GetRowsByPosition returns null in that case.
+      // A position without rows draws nothing.
       foreach (TicketDataRow row in Data.GetRowsByPosition(Position))
       {
         // Design mode draws only the first row, so the preview shows a single line.
@@ -274,7 +274,7 @@ namespace BaseSetup.Tickets
     {
       if (_RowsByPosition.ContainsKey(Position))
         return _RowsByPosition[Position];
-      return null;
+      return new List<TicketDataRow>();
     }
     public string[] TotData;
   }

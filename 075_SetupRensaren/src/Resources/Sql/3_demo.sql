@@ -66,6 +66,20 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (1638400, 1638400, 1638400, '2026-12-01 10:15:00', 100),
 	(1654784, 1654784, 1654784, '2026-12-01 11:40:00', 30);
 
+-- Le ticket d'exemple du dessin des tickets (007 TicketDesigner, vente n° 1654916) : deux articles
+-- payés en espèces, la veille
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (9830401, 16384, '2026-11-30', 1, true)
+	ON CONFLICT DO NOTHING;
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (1654916, 9830401, 3, 0)
+	ON CONFLICT DO NOTHING;
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
+	VALUES (9830401, 1654916, 1, 25, 25, 1.2, '2026-11-30'),
+	(9830402, 1654916, 2, 10, 20, 1.2, '2026-11-30')
+	ON CONFLICT DO NOTHING;
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
+	VALUES (9830401, 1654916, 1638400, '2026-11-30 16:05:00', 45)
+	ON CONFLICT DO NOTHING;
+
 -- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur la période
 INSERT INTO planguelte (no_planguelte, libelle, datedebut, datefin, filtre, typedeclencheur, typegain)
 	VALUES (16384, 'plan de démonstration', '2026-01-01', '0001-01-01', '', 2, 0)
