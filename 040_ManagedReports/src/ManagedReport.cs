@@ -719,7 +719,8 @@ namespace ManagedReports
             
             if (Dbg != null)
             {
-                Dbg = Dbg.Section.AddInner (new QueryPlanDebugger (LoadPack.Translate ("Données annexes")));
+                // A debugger created here for the debug log is a root, with no section above it.
+                Dbg = (Dbg.Section ?? Dbg).AddInner (new QueryPlanDebugger (LoadPack.Translate ("Données annexes")));
                 Dbg = Dbg.AddInner (new QueryPlanDebugger (LoadPack.Translate ("Requête d'obtention des libellés des références...")));
         
                 foreach (EMEditionLevel Element in _Params.Levels)

@@ -92,11 +92,12 @@ namespace Rensaren.Tests
             });
         }
 
-        [Fact]
-        public void CustomerLabelFormatIsDesignedOnItsRecordWithTheLastCustomerAsExample()
+        /// <summary>
+        /// A customer label format created from the labels list, its designer opened on its record with
+        /// the given last customer as example and one field added under the given name
+        /// </summary>
+        static void ConceptionEtiquetteClient(long No, string Champ, Action<BaseSetup.ParamEtiquettesModif, BaseSetup.Etiquettes.EtiquetteDesigner> Suite)
         {
-            // The designer's default example is the last customer: this one
-            const long No = (1L << 50) + 9;
             Sql("DELETE FROM membre WHERE no_membre = @p0", No);
             Sql("INSERT INTO membre (no_membre, nom, prenom) VALUES (@p0, 'dupont', 'jean')", No);
             try
@@ -121,11 +122,8 @@ namespace Rensaren.Tests
                     Button Ajouter = Designer.Controls.OfType<Button>().Single(b => b.Text == "Ajouter un champ");
                     Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect));
                     Ajouter.PerformClick();
-                    Designer.Controls.OfType<TextBox>().Single().Text = "Adresse";
-
-                    Designer.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
-                    VReport.Etiquette.EtiquetteField[] Champs = ((norteRo.Metier.BaseSetup.MetierEtiquettes)Fiche.Metier).GetEtiquettes().Normal.Fields;
-                    Assert.Equal("Adresse", Champs.Single().Name);
+                    Designer.Controls.OfType<TextBox>().Single().Text = Champ;
+                    Suite(Fiche, Designer);
                     Fiche.FindForm().Close();
                     Liste.Close();
                 });
@@ -137,78 +135,63 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void CustomerLabelFormatIsDesignedOnItsRecordWithTheLastCustomerAsExample()
+        {
+            ConceptionEtiquetteClient((1L << 50) + 9, "Adresse", (Fiche, Designer) =>
+            {
+                Designer.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                VReport.Etiquette.EtiquetteField[] Champs = ((norteRo.Metier.BaseSetup.MetierEtiquettes)Fiche.Metier).GetEtiquettes().Normal.Fields;
+                Assert.Equal("Adresse", Champs.Single().Name);
+            });
+        }
+
+        [Fact]
         public void CustomerLabelTestPreviewShowsTheSheetOfTheExample()
         {
-            const long No = (1L << 50) + 600;
             // The reports' settings (fonts), declared as the client's start declares them
             new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
-            Sql("DELETE FROM membre WHERE no_membre = @p0", No);
-            Sql("INSERT INTO membre (no_membre, nom, prenom) VALUES (@p0, 'martin', 'paul')", No);
-            try
+            ConceptionEtiquetteClient((1L << 50) + 600, "Nom", (Fiche, Designer) =>
             {
-                Connecte(Service =>
-                {
-                    BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
-                    Liste.Show();
-                    Liste.GetType().GetMethod("vMenuItemEtqClient_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Liste, new object[] { Liste, EventArgs.Empty });
-                    BaseSetup.ParamEtiquettesModif Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamEtiquettesModif", true)).OfType<BaseSetup.ParamEtiquettesModif>().FirstOrDefault()) != null));
-                    ((Button)Fiche.Controls.Find("buttonEtq1", true).Single()).PerformClick();
-                    BaseSetup.Etiquettes.EtiquetteDesigner Designer = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Designer = Application.OpenForms.OfType<BaseSetup.Etiquettes.EtiquetteDesigner>().FirstOrDefault()) != null));
-                    BaseSetup.Etiquettes.TestSelectors.ITestSelector Essai = Designer.Controls.OfType<BaseSetup.Etiquettes.TestSelectors.Client>().Single();
-                    Assert.True(FenetresDeTest.Pump(() => Essai.No_Test == No.ToString()));
-                    Button Ajouter = Designer.Controls.OfType<Button>().Single(b => b.Text == "Ajouter un champ");
-                    Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect));
-                    Ajouter.PerformClick();
-                    Designer.Controls.OfType<TextBox>().Single().Text = "Nom";
-                    // Its data: the customer element of the library
-                    Designer.Controls.OfType<ComboBox>().Single().Text = "{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}";
+                // Its data: the customer element of the library
+                Designer.Controls.OfType<ComboBox>().Single().Text = "{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}";
 
-                    // The preview is a modal dialog: the timer notes its pages and closes it
-                    int Pages = -1;
-                    string Autres = "";
-                    Timer Guet = new Timer { Interval = 200 };
-                    Guet.Tick += delegate
-                    {
-                        Guet.Stop();
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                        {
-                            if (Ouverte is PrintPreviewDialog && Pages < 0)
-                            {
-                                try
-                                {
-                                    // No printer here: the sheet the preview shows is written to PDF instead
-                                    VReport.Formaters.IPrintableFormater Feuille = typeof(System.Drawing.Printing.PrintDocument).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                                        .Select(f => f.GetValue(((PrintPreviewDialog)Ouverte).Document)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<VReport.Renderer.PrintDocument>()
-                                        .Select(d => (VReport.Formaters.IPrintableFormater)typeof(VReport.Renderer.PrintDocument).GetField("_Formater", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d)).First();
-                                    using (System.IO.MemoryStream Flux = new System.IO.MemoryStream())
-                                    {
-                                        new VReport.Renderer.PDF(Feuille).Render(new TemplateObjet.ProgressTraitment(), Parametre.CurrentUser.Params, Flux);
-                                        Pages = PdfSharp.Pdf.IO.PdfReader.Open(new System.IO.MemoryStream(Flux.ToArray()), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount;
-                                    }
-                                }
-                                catch (Exception Erreur) { Autres += Erreur.ToString(); Pages = 0; }
-                            }
-                            // The preview, and mono's notice over it that no printer is installed
-                            if (Ouverte.Modal) Ouverte.Close();
-                        }
-                        Guet.Start();
-                    };
-                    Guet.Start();
-                    Designer.Controls.OfType<Button>().Single(b => b.Text == "Aperçu d'essai").PerformClick();
-                    FenetresDeTest.Pump(() => (Pages >= 0 || Autres != "") && !Application.OpenForms.Cast<Form>().Any(f => f.Modal), 20000);
+                // The preview is a modal dialog: the timer notes its pages and closes it
+                int Pages = -1;
+                string Autres = "";
+                Timer Guet = new Timer { Interval = 200 };
+                Guet.Tick += delegate
+                {
                     Guet.Stop();
-                    Assert.True(Pages == 1, Autres);
-                    Designer.Close();
-                    Fiche.FindForm().Close();
-                    Liste.Close();
-                });
-            }
-            finally
-            {
-                Sql("DELETE FROM membre WHERE no_membre = @p0", No);
-            }
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (Ouverte is PrintPreviewDialog && Pages < 0)
+                        {
+                            try
+                            {
+                                // No printer here: the sheet the preview shows is written to PDF instead
+                                VReport.Formaters.IPrintableFormater Feuille = typeof(System.Drawing.Printing.PrintDocument).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                                    .Select(f => f.GetValue(((PrintPreviewDialog)Ouverte).Document)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<VReport.Renderer.PrintDocument>()
+                                    .Select(d => (VReport.Formaters.IPrintableFormater)typeof(VReport.Renderer.PrintDocument).GetField("_Formater", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d)).First();
+                                using (System.IO.MemoryStream Flux = new System.IO.MemoryStream())
+                                {
+                                    new VReport.Renderer.PDF(Feuille).Render(new TemplateObjet.ProgressTraitment(), Parametre.CurrentUser.Params, Flux);
+                                    Pages = PdfSharp.Pdf.IO.PdfReader.Open(new System.IO.MemoryStream(Flux.ToArray()), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount;
+                                }
+                            }
+                            catch (Exception Erreur) { Autres += Erreur.ToString(); Pages = 0; }
+                        }
+                        // The preview, and mono's notice over it that no printer is installed
+                        if (Ouverte.Modal) Ouverte.Close();
+                    }
+                    Guet.Start();
+                };
+                Guet.Start();
+                Designer.Controls.OfType<Button>().Single(b => b.Text == "Aperçu d'essai").PerformClick();
+                FenetresDeTest.Pump(() => (Pages >= 0 || Autres != "") && !Application.OpenForms.Cast<Form>().Any(f => f.Modal), 20000);
+                Guet.Stop();
+                Assert.True(Pages == 1, Autres);
+                Designer.Close();
+            });
         }
 
         [Fact]
