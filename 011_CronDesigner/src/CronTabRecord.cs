@@ -1302,13 +1302,13 @@ namespace CronDesigner
                     // The parts share one assembly: the assembly a "type, part" name gives is dropped.
                     string objectType = this._Tache.PluginInfos.VisualConfigObjectType.Split(',')[0].Trim();
                     // The configuration control type is looked up in this order: the calling
-                    // assembly, this assembly, Type.GetType, and finally the plug-in manager. The
+                    // assembly, this assembly (by the name without its old assembly), Type.GetType, and finally the plug-in manager. The
                     // plug-in manager is given the part of the type name before the first dot as
                     // the assembly name.
                     ICronConfControl confControl = (ICronConfControl) Assembly.GetCallingAssembly().CreateInstance(objectType);
                     if (confControl == null)
                     {
-                        confControl = (ICronConfControl) Assembly.GetExecutingAssembly().CreateInstance(objectType);
+                        confControl = (ICronConfControl) Assembly.GetExecutingAssembly().CreateInstance(objectType.Split(',')[0].Trim());
                     }
                     if (confControl == null)
                     {

@@ -36,3 +36,10 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 -- photo (051) : le stock de l'article
 INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, original) VALUES (16384, '{6eb10b31-33ff-4c25-9c69-212e3a27f92d}', 0, 'Stock',
 	'<EMSQLElement><UID>{6eb10b31-33ff-4c25-9c69-212e3a27f92d}</UID><Name fr="Stock" /><Title fr="Stock" /><Legend fr="" /><Type>Quantity</Type><NeedRight>false</NeedRight><SQLField><SQLField>article.stock</SQLField></SQLField></EMSQLElement>', 1);
+
+-- Bibliothèque des éléments d'analyse (EMElementLibrary) : ceux que les planches d'étiquettes
+-- clients demandent d'office (051 PlancheEtiquettes), livrés (original = 1)
+INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, original)
+	VALUES (9830401, '{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}', 0, 'Client',
+		'<EMSQLElement><UID>{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}</UID><Name fr="Client" /><Title fr="Client" /><NeedRight>false</NeedRight><SQLField><SQLField>ADDSTR(membre.nom, '' '', membre.prenom)</SQLField></SQLField></EMSQLElement>', 1)
+	ON CONFLICT (no_mr_element) DO NOTHING;
