@@ -9,6 +9,7 @@ using LienSGBDM;
 using Browse;
 using Listes;
 using AvControl;
+using ClassWrite = GestionBase.ClassWrite;
 
 
 namespace Clients
@@ -38,7 +39,7 @@ namespace Clients
                 {
                     Memo = (ContextControl as Browse.Browse).GetCustomData(1) as string;
 
-                    champ = (ContextControl as Browse.Browse).ChampDeReference;
+                    champ = (String)(ContextControl as Browse.Browse).ChampDeReference;
 
                    vTextBox1.ReadOnly = true; 
                     // Re-arms loading so the next show, including one in an edit screen, takes the

@@ -40,8 +40,8 @@ namespace Clients
             PluginEntry[] Ent = new PluginEntry[32];
             #region Extension de menu : Clients
             Ent[0] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Fiche clients"), "clients", typeof(ListeClients), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
-            Ent[1] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Edition des factures"), "", typeof(Factures.Factures), CSTRights.Client_Factures);
-            Ent[2] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Balance clients"), "", typeof(BalanceClients), CSTRights.Client_Balance);
+            Ent[1] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Edition des factures"), "", typeof(EditionsSpec.Facture.Factures), CSTRights.Client_Factures);
+            Ent[2] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Balance clients"), "", typeof(EditionsSpec.BalanceClients.BalanceClients), CSTRights.Client_Balance);
             #endregion
             #region Extensions d'onglet : Onglets de listes
             // Entries 3 to 10 add tabs to the customer list's "conteneurTabForm" container.
@@ -129,6 +129,10 @@ namespace Clients
                                         ParamType.Enum, Sexe.HOMME, ParamLocation.User,
                                         LoadPack.Translate("Indiquez ici le sexe par défaut des nouveaux clients")));
 
+            Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsTypeMembre", LoadPack.Translate("Ordre du nom et du prénom"),
+                                        ParamType.Enum, TypeMembre.Nom_Prenom, ParamLocation.User,
+                                        LoadPack.Translate("Indiquez ici l'ordre d'affichage du nom et du prénom des clients")));
+
             Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsMailing", LoadPack.Translate("Mailing")
                 , ParamType.Bool, true, ParamLocation.User
                 , LoadPack.Translate("Détermine si les clients doivent être inclus dans les mailings par défaut")
@@ -175,8 +179,6 @@ namespace Clients
             base.ApplyParams(ParamsValues);
             DalvaFen.OptionClient.IdentDefaut = ParamsValues.GetString("IdentDefaut");
             DalvaFen.OptionClient.SexeDefaut = (Sexe)ParamsValues.GetValue("SexeDefaut");
-            // "ParamsTypeMembre" is not declared in SetParamsList here, so its value has to come
-            // from a parameter registered by the base class or elsewhere.
             DalvaFen.OptionClient.TypeMembre = (TypeMembre)ParamsValues.GetValue("ParamsTypeMembre");
             // Copies the member type into the shared behaviour settings as an integer, so
             // consumers of Comportement see the same value as OptionClient.

@@ -27,8 +27,8 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// Runs the test in a window session logged in as "fichecli", a profile of the test's own holding every right, on the
-        /// service of the demo store, with the module's settings as PlugInfos.ApplyParams copies them (the demo loyalty card,
-        /// the demo country); then removes the customers of the given names (family, address, card, card code).
+        /// service of the demo store, with the module's settings declared and applied by its PlugInfos (the user's default
+        /// card: the demo loyalty card) and the demo country; then removes the customers of the given names (family, address, card, card code).
         /// </summary>
         private static void FicheClient(Action<VForm> Test, params string[] Noms)
         {
@@ -39,7 +39,6 @@ namespace Rensaren.Tests
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
             string Carte = DalvaFen.OptionClient.CarteDefaut;
-            DalvaFen.OptionClient.CarteDefaut = "6553600";
             TemplateObjet.ParamsControl.PreParamsComportement Comportement = null;
             string Pays = null;
             Filters.FilterComponent.ReconstructBuildinCategories();
@@ -63,8 +62,16 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
+                        // The module as formRensaren starts it: its settings declared, then the user's applied after the login
+                        // (ApplyOptions), his default card being the demo loyalty card
+                        Clients.PlugInfos Module = new Clients.PlugInfos();
+                        Module.SetParamsList(Parametre.Params.Set);
+                        norroZo.Parametre.MetierParametre Utilisateur = new norroZo.Parametre.MetierParametre(null, Parametre.Params.Set, null, "16384", NoProfil.ToString(), false);
+                        Utilisateur.SetValue("ParamsCarteDefaut", "6553600");
+                        Module.ApplyParams(Utilisateur);
                         try { Test(Principale); }
                         finally
                         {
@@ -117,8 +124,11 @@ namespace Rensaren.Tests
             string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
             FicheClient(Principale =>
             {
-                ListeClients Liste = new ListeClients();
-                Liste.Show();
+                // The menu entry Clients › Fiche clients, as its Launch does once the licence and rights pass
+                PlugIns.PluginEntry Entree = new Clients.PlugInfos().PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                Assert.Equal("&Clients|&Fiche clients", Entree.Name);
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
                 Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
                 ClientsModif Fiche = FicheOuverte();
