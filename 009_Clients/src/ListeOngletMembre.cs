@@ -33,7 +33,7 @@ namespace Clients
             this.browse1.BSelect = null;
             this.browse1.BSupprimer = null;
             this.browse1.Dock = DockStyle.Fill;
-            this.browse1.Name = "browse1";
+            this.browse1.Name = "browseOnglet";
             this.browse1.SqlAddTable = Table;
             this.browse1.SqlChampDeReference = ChampDeReference;
             this.browse1.SqlAddWhere = "false";

@@ -30,7 +30,7 @@ namespace Rensaren.Tests
         /// service of the demo store, with the module's settings declared and applied by its PlugInfos (the user's default
         /// card: the demo loyalty card) and the demo country; then removes the customers of the given names (family, address, card, card code).
         /// </summary>
-        private static void FicheClient(Action<VForm> Test, params string[] Noms)
+        private static void FicheClient(Action<VForm, Clients.PlugInfos> Test, params string[] Noms)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -72,7 +72,11 @@ namespace Rensaren.Tests
                         norroZo.Parametre.MetierParametre Utilisateur = new norroZo.Parametre.MetierParametre(null, Parametre.Params.Set, null, "16384", NoProfil.ToString(), false);
                         Utilisateur.SetValue("ParamsCarteDefaut", "6553600");
                         Module.ApplyParams(Utilisateur);
-                        try { Test(Principale); }
+                        // Registered with the user's licence and rights, so its tabs join the windows they name
+                        PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                        Gestionnaire.AddPlugin(Module, true);
+                        Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                        try { Test(Principale, Module); }
                         finally
                         {
                             foreach (Form Fiche in Application.OpenForms.Cast<Form>().Where(f => f.Controls.Find("ClientsModif", true).Any()).ToList())
@@ -122,13 +126,16 @@ namespace Rensaren.Tests
         public void ANewCustomerWithoutANameIsRefusedAndWithOneIsSavedAndListed()
         {
             string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            FicheClient(Principale =>
+            FicheClient((Principale, Module) =>
             {
                 // The menu entry Clients › Fiche clients, as its Launch does once the licence and rights pass
-                PlugIns.PluginEntry Entree = new Clients.PlugInfos().PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
                 Assert.Equal("&Clients|&Fiche clients", Entree.Name);
                 ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
                 Liste.RunPlug(Entree, null);
+                // With the module's tabs under the list: members, account and purchases, cards, internal cards, memo, addresses, vouchers, invoices
+                Assert.Equal(new[] { typeof(ListeMembres), typeof(ListeComptesAchats), typeof(ListeCartes), typeof(ListeCarteInterne), typeof(ListeMemo),
+                    typeof(ListeAdresses), typeof(ListeBons), typeof(ListeFactures) }, Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm").TabForms.Cast<object>().Select(t => t.GetType()));
                 Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
                 ClientsModif Fiche = FicheOuverte();
@@ -161,7 +168,7 @@ namespace Rensaren.Tests
             string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
             // 002's reader takes a valid EAN 13 beginning with 9999
             const string Code = "9999123456782";
-            FicheClient(Principale =>
+            FicheClient((Principale, Module) =>
             {
                 QueVeuxTu Recherche = new QueVeuxTu(null, Principale, null);
                 Recherche.ChampRecherche = Code;
