@@ -154,6 +154,13 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
                 Lignes.GeneListe();
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)))), "listed");
+                // Selected in the list, the customer shows the card he was given in the list's cards tab
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                ListeCartes Cartes = Onglets.TabForms.OfType<ListeCartes>().Single();
+                Onglets.SelectedTab = Cartes.TabPageInsert;
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)));
+                Browse.Browse LignesCartes = Champ<Browse.Browse>(Cartes, "browseOnglet");
+                Assert.True(FenetresDeTest.Pump(() => LignesCartes.Items.Count == 1 && LignesCartes.Items[0].data.Any(d => Convert.ToString(d.donnee) == "carte de fidélité")), "cards tab");
                 // The head of a new family, in the user's store, with the default card and an address in the default country
                 Assert.Equal("true;6553600;16384;16384", Lire("SELECT m.chef || ';' || c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m " +
                     "JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
