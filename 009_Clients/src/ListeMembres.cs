@@ -1,4 +1,8 @@
+using System.Drawing;
+using System.Windows.Forms;
+
 using Listes;
+using MelnoBex.Templates;
 
 namespace Clients
 {
@@ -7,10 +11,23 @@ namespace Clients
     /// </summary>
     public class ListeMembres : ListeOngletMembre
     {
+        private VButtonTemplate vButtonModify;
+
         public ListeMembres()
             : base("Membres", "membre AS m", "m.no_membre", "m.no_membre",
                 "m.nom", "Nom", ColumnCasing.Upper, "m.prenom", "Prénom", ColumnCasing.Style, "m.mail", "E-mail", ColumnCasing.Normal)
         {
+            this.vButtonModify = new VButtonTemplate();
+            this.vButtonModify.ButtonTemplate = VButtonTemplateType.Modify;
+            this.vButtonModify.Dock = DockStyle.Bottom;
+            this.vButtonModify.ImageFromIconPack = "Modifier";
+            this.vButtonModify.Name = "vButtonModify";
+            this.vButtonModify.Size = new Size(75, 23);
+            this.vButtonModify.Text = "&Modifier";
+            this.vToolTip.SetToolTip(this.vButtonModify, "Modifie le membre actuellement sélectionné");
+            this.Controls.Add(this.vButtonModify);
+            browse1.BModifier = vButtonModify;
+            browse1.Rights = IOLicence.CSTRights.Client_WriteMembres;
             browse1.TypeFormSaisie = "Clients.MembreModif,Clients";
         }
     }

@@ -39,7 +39,7 @@ namespace Clients
 
         public string Reference
         {
-            get { return _Reference as string; }
+            get { return Convert.ToString(_Reference); }
         }
 
         public MembreModif()
@@ -55,8 +55,8 @@ namespace Clients
 
         protected override TClassWrite ModificationTClassWrite(SQLDirectReader LoadingTraitment)
         {
-            _FamilleClient = TFamilleClient.CreateFamilleClientToMembre(_Reference as string, LoadingTraitment);
-            _Membre = _FamilleClient.Membres.RetClassWrite(_Reference as string);
+            _FamilleClient = TFamilleClient.CreateFamilleClientToMembre(Convert.ToString(_Reference), LoadingTraitment);
+            _Membre = _FamilleClient.Membres.RetClassWrite(Convert.ToString(_Reference));
             return _FamilleClient;
         }
 
@@ -93,7 +93,8 @@ namespace Clients
 
         protected override void Implementation(TClassWrite TModule)
         {
-            // Les onglets (mémo, ...) rendent d'abord leur saisie au membre
+            // La saisie va au membre de la copie de la famille qui sera écrite ; les onglets (mémo, ...) y rendent aussi la leur
+            _Membre = ((TFamilleClient)TModule).Membres.RetClassWrite(Reference);
             vTabFormConteneur.ReturnControls(this);
             _Membre.Ident = vTextBoxIdent.Text;
             _Membre.Nom = vTextBoxNom.Text;

@@ -114,7 +114,7 @@ namespace Rensaren.Tests
             return Fiche;
         }
 
-        private static string Lire(string Sql, string Nom)
+        private static string Lire(string Sql, object Nom)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -167,6 +167,56 @@ namespace Rensaren.Tests
                     "LEFT JOIN adresses AS a ON a.no_adresses = f.no_adresses WHERE lower(m.nom) = lower(@n)", Nom));
                 Liste.Close();
             }, Nom);
+        }
+
+        [Fact]
+        public void AMemberOfTheFamilyOpensFromTheMembersTabAndIsRenamed()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Chef = "chef" + Suffixe, Membre = "membre" + Suffixe, Renomme = "renomme" + Suffixe;
+            const long Famille = 16384L * 400 + 2;
+            const string Effacer = "DELETE FROM membre WHERE no_familleclient = @f; DELETE FROM familleclient WHERE no_familleclient = @f; DELETE FROM adresses WHERE no_adresses = @f; ";
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try
+            {
+                BaseLocale.Executer(Pool, Effacer + "INSERT INTO adresses (no_adresses, no_membre, no_pays) VALUES (@f, @f, 16384); " +
+                    "INSERT INTO familleclient (no_familleclient, no_magasin, no_adresses) VALUES (@f, 16384, @f); INSERT INTO membre (no_membre, no_familleclient, nom, prenom, chef) " +
+                    "VALUES (@f, @f, @c, 'jean', true), (@f + 1, @f, @m, 'anne', false)", "@f", Famille, "@c", Chef, "@m", Membre);
+                FicheClient((Principale, Module) =>
+                {
+                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                    ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                    Liste.RunPlug(Entree, null);
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                    ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                    ListeMembres Membres = Onglets.TabForms.OfType<ListeMembres>().Single();
+                    Onglets.SelectedTab = Membres.TabPageInsert;
+                    Func<int, bool> LigneChef = i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Chef, StringComparison.OrdinalIgnoreCase));
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(LigneChef)), "listed");
+                    Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(LigneChef);
+
+                    // The members tab lists the whole family; the second member opens in his record
+                    Browse.Browse LignesMembres = Champ<Browse.Browse>(Membres, "browseOnglet");
+                    Assert.True(FenetresDeTest.Pump(() => LignesMembres.Items.Count == 2), "members");
+                    LignesMembres.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(LignesMembres.GetChampDeReference(i)) == (Famille + 1).ToString());
+                    Champ<Button>(Membres, "vButtonModify").PerformClick();
+                    MembreModif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
+                        && string.Equals(Champ<Control>(Fiche, "vTextBoxNom").Text, Membre, StringComparison.OrdinalIgnoreCase)), "member record");
+                    Champ<Control>(Fiche, "vTextBoxNom").Text = Renomme;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Assert.Equal(Renomme + ";anne;false", Lire("SELECT lower(nom) || ';' || prenom || ';' || chef FROM membre WHERE no_membre = @n", Famille + 1));
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, Effacer, "@f", Famille);
+                Pool.CloseConnections();
+            }
         }
 
         [Fact]
