@@ -169,54 +169,94 @@ namespace Rensaren.Tests
             }, Nom);
         }
 
-        [Fact]
-        public void AMemberOfTheFamilyOpensFromTheMembersTabAndIsRenamed()
+        const long Famille = 16384L * 400 + 2;
+
+        /// <summary>
+        /// Runs the test in FicheClient's session with a family of the test's own in the demo store (number Famille): its head
+        /// Chef, jean, and a second member Membre, anne, numbered Famille + 1, with an address and a loyalty card of the demo
+        /// type (number Famille) that gathered 15 of gift cheques; then removes them.
+        /// </summary>
+        private static void AvecFamille(string Chef, string Membre, Action<VForm, Clients.PlugInfos> Test)
         {
-            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
-            string Chef = "chef" + Suffixe, Membre = "membre" + Suffixe, Renomme = "renomme" + Suffixe;
-            const long Famille = 16384L * 400 + 2;
-            const string Effacer = "DELETE FROM membre WHERE no_familleclient = @f; DELETE FROM familleclient WHERE no_familleclient = @f; DELETE FROM adresses WHERE no_adresses = @f; ";
+            const string Effacer = "DELETE FROM carte WHERE no_carte = @f; DELETE FROM membre WHERE no_familleclient = @f; DELETE FROM familleclient WHERE no_familleclient = @f; " +
+                "DELETE FROM adresses WHERE no_adresses = @f; ";
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             try
             {
                 BaseLocale.Executer(Pool, Effacer + "INSERT INTO adresses (no_adresses, no_membre, no_pays) VALUES (@f, @f, 16384); " +
                     "INSERT INTO familleclient (no_familleclient, no_magasin, no_adresses) VALUES (@f, 16384, @f); INSERT INTO membre (no_membre, no_familleclient, nom, prenom, chef) " +
-                    "VALUES (@f, @f, @c, 'jean', true), (@f + 1, @f, @m, 'anne', false)", "@f", Famille, "@c", Chef, "@m", Membre);
-                FicheClient((Principale, Module) =>
-                {
-                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
-                    ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
-                    Liste.RunPlug(Entree, null);
-                    Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-                    ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
-                    ListeMembres Membres = Onglets.TabForms.OfType<ListeMembres>().Single();
-                    Onglets.SelectedTab = Membres.TabPageInsert;
-                    Func<int, bool> LigneChef = i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Chef, StringComparison.OrdinalIgnoreCase));
-                    Lignes.GeneListe();
-                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(LigneChef)), "listed");
-                    Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(LigneChef);
-
-                    // The members tab lists the whole family; the second member opens in his record
-                    Browse.Browse LignesMembres = Champ<Browse.Browse>(Membres, "browseOnglet");
-                    Assert.True(FenetresDeTest.Pump(() => LignesMembres.Items.Count == 2), "members");
-                    LignesMembres.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(LignesMembres.GetChampDeReference(i)) == (Famille + 1).ToString());
-                    Champ<Button>(Membres, "vButtonModify").PerformClick();
-                    MembreModif Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
-                        && string.Equals(Champ<Control>(Fiche, "vTextBoxNom").Text, Membre, StringComparison.OrdinalIgnoreCase)), "member record");
-                    Champ<Control>(Fiche, "vTextBoxNom").Text = Renomme;
-                    Fiche.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
-                    Assert.Equal(Renomme + ";anne;false", Lire("SELECT lower(nom) || ';' || prenom || ';' || chef FROM membre WHERE no_membre = @n", Famille + 1));
-                    Liste.Close();
-                });
+                    "VALUES (@f, @f, @c, 'jean', true), (@f + 1, @f, @m, 'anne', false); " +
+                    "INSERT INTO carte (no_carte, no_membre, no_typecarte, montant_cadeaux) VALUES (@f, @f, 6553600, 15)", "@f", Famille, "@c", Chef, "@m", Membre);
+                FicheClient(Test);
             }
             finally
             {
                 BaseLocale.Executer(Pool, Effacer, "@f", Famille);
                 Pool.CloseConnections();
             }
+        }
+
+        [Fact]
+        public void AMemberOfTheFamilyOpensFromTheMembersTabAndIsRenamed()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Chef = "chef" + Suffixe, Membre = "membre" + Suffixe, Renomme = "renomme" + Suffixe;
+            AvecFamille(Chef, Membre, (Principale, Module) =>
+            {
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                ListeMembres Membres = Onglets.TabForms.OfType<ListeMembres>().Single();
+                Onglets.SelectedTab = Membres.TabPageInsert;
+                Func<int, bool> LigneChef = i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Chef, StringComparison.OrdinalIgnoreCase));
+                Lignes.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(LigneChef)), "listed");
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(LigneChef);
+
+                // The members tab lists the whole family; the second member opens in his record
+                Browse.Browse LignesMembres = Champ<Browse.Browse>(Membres, "browseOnglet");
+                Assert.True(FenetresDeTest.Pump(() => LignesMembres.Items.Count == 2), "members");
+                LignesMembres.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(LignesMembres.GetChampDeReference(i)) == (Famille + 1).ToString());
+                Champ<Button>(Membres, "vButtonModify").PerformClick();
+                MembreModif Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
+                    && string.Equals(Champ<Control>(Fiche, "vTextBoxNom").Text, Membre, StringComparison.OrdinalIgnoreCase)), "member record");
+                Champ<Control>(Fiche, "vTextBoxNom").Text = Renomme;
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                Assert.Equal(Renomme + ";anne;false", Lire("SELECT lower(nom) || ';' || prenom || ';' || chef FROM membre WHERE no_membre = @n", Famille + 1));
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void TheLoyaltyMenuListsTheCardTypesTheCardsAndTheCardsOwedGiftCheques()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            AvecFamille("chef" + Suffixe, "membre" + Suffixe, (Principale, Module) =>
+            {
+                // Each entry of Clients › Fidélisation opens its list, which shows its row (its reference column)
+                foreach (Tuple<string, Type, string> Cas in new[] {
+                    Tuple.Create("&Clients|F&idélisation|&Type des cartes", typeof(Clients.Carte.ParamTypeCarte), "6553600"),
+                    Tuple.Create("&Clients|F&idélisation|&Liste des cartes", typeof(AllCartes), Famille.ToString()),
+                    Tuple.Create("&Clients|F&idélisation|&Chèques cadeaux en automatique", typeof(Clients.Carte.ChAuto), Famille.ToString()) })
+                {
+                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == Cas.Item2);
+                    Assert.Equal(Cas.Item1, Entree.Name);
+                    Templates.ManagingWindow Liste = (Templates.ManagingWindow)Entree.CreatePluginObject();
+                    Liste.RunPlug(Entree, null);
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == Cas.Item3)), Cas.Item1);
+                    if (Cas.Item2 == typeof(Clients.Carte.ChAuto))
+                        // only the cards owed gift cheques
+                        Assert.Equal("0", Lire("SELECT count(*) FROM carte WHERE montant_cadeaux = 0 AND no_carte::text = ANY(string_to_array(@n, ','))",
+                            string.Join(",", Enumerable.Range(0, Lignes.Items.Count).Select(i => Convert.ToString(Lignes.GetChampDeReference(i))))));
+                    Liste.Close();
+                }
+            });
         }
 
         [Fact]
