@@ -309,3 +309,14 @@ INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
 INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
 	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
+
+-- Une cliente fidèle (009 Fiche clients), sa carte de fidélité et les chèques cadeaux qu'elle a cumulés
+-- (Clients › Fidélisation › Liste des cartes, Chèques cadeaux en automatique).
+INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (14745601, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
+INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, chef)
+	VALUES (14745601, 14745601, 'bernard', 'claire', 'mme', true) ON CONFLICT DO NOTHING;
+INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
+	VALUES (14745601, 14745601, 'adresse principale', '5 place des fidèles', '69002', 'lyon', 0, 16384) ON CONFLICT DO NOTHING;
+UPDATE familleclient SET no_adresses = 14745601 WHERE no_familleclient = 14745601;
+INSERT INTO carte (no_carte, no_membre, no_typecarte, date_validite, n_passage, montant_cadeaux, total_vente)
+	VALUES (14745601, 14745601, 6553600, '2027-01-05', 3, 10, 250) ON CONFLICT DO NOTHING;
