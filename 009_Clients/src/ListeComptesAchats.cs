@@ -378,7 +378,7 @@ namespace Clients
                 {
                     if ((ContextControl as Browse.Browse).SelectValide())
                     {
-                        Reference = (String)(ContextControl as Browse.Browse).ChampDeReference;
+                        Reference = Convert.ToString((ContextControl as Browse.Browse).ChampDeReference);
                         ListeClients parent = (ListeClients)ContextControl.FindForm();
                         // In a customer list with the chefs box ticked, only the selected member
                         // is shown. Otherwise every member sharing the selected member's

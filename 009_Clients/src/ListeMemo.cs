@@ -39,7 +39,7 @@ namespace Clients
                 {
                     Memo = (ContextControl as Browse.Browse).GetCustomData(1) as string;
 
-                    champ = (String)(ContextControl as Browse.Browse).ChampDeReference;
+                    champ = Convert.ToString((ContextControl as Browse.Browse).ChampDeReference);
 
                    vTextBox1.ReadOnly = true; 
                     // Re-arms loading so the next show, including one in an edit screen, takes the

@@ -233,6 +233,30 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheAccountTabOfTheListShowsTheSelectedCustomersAccount()
+        {
+            FicheClient((Principale, Module) =>
+            {
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                ListeComptesAchats Comptes = Onglets.TabForms.OfType<ListeComptesAchats>().Single();
+                Onglets.SelectedTab = Comptes.TabPageInsert;
+                // The demo customer claire bernard (16384 * 900 + 1) and her credit of 25 on her account
+                Lignes.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601")), "listed");
+                // (the list may have her selected already, as its first row)
+                Lignes.Selected = -1;
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601");
+                Browse.Browse LignesComptes = Champ<Browse.Browse>(Comptes, "browseComptes");
+                Assert.True(FenetresDeTest.Pump(() => LignesComptes.Items.Count == 1 && Convert.ToString(LignesComptes.GetChampDeReference(0)) == "14745601"), "account");
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void TheLoyaltyMenuListsTheCardTypesTheCardsAndTheCardsOwedGiftCheques()
         {
             string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);

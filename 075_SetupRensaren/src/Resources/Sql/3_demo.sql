@@ -311,7 +311,7 @@ INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'car
 	ON CONFLICT DO NOTHING;
 
 -- Une cliente fidèle (009 Fiche clients), sa carte de fidélité et les chèques cadeaux qu'elle a cumulés
--- (Clients › Fidélisation › Liste des cartes, Chèques cadeaux en automatique).
+-- (Clients › Fidélisation › Liste des cartes, Chèques cadeaux en automatique), un avoir sur son compte.
 INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (14745601, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
 INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, chef)
 	VALUES (14745601, 14745601, 'bernard', 'claire', 'mme', true) ON CONFLICT DO NOTHING;
@@ -320,3 +320,5 @@ INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, vi
 UPDATE familleclient SET no_adresses = 14745601 WHERE no_familleclient = 14745601;
 INSERT INTO carte (no_carte, no_membre, no_typecarte, date_validite, n_passage, montant_cadeaux, total_vente)
 	VALUES (14745601, 14745601, 6553600, '2027-01-05', 3, 10, 250) ON CONFLICT DO NOTHING;
+INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg)
+	VALUES (14745601, 14745601, 16384, '2026-02-01', '2026-02-01 10:00:00', 1, 5, 'ea', 25) ON CONFLICT DO NOTHING;
