@@ -233,7 +233,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheAccountTabOfTheListShowsTheSelectedCustomersAccount()
+        public void TheListsAccountAndMemoTabsShowTheSelectedCustomers()
         {
             FicheClient((Principale, Module) =>
             {
@@ -244,7 +244,7 @@ namespace Rensaren.Tests
                 ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
                 ListeComptesAchats Comptes = Onglets.TabForms.OfType<ListeComptesAchats>().Single();
                 Onglets.SelectedTab = Comptes.TabPageInsert;
-                // The demo customer claire bernard (16384 * 900 + 1) and her credit of 25 on her account
+                // The demo customer claire bernard (16384 * 900 + 1): her credit of 25 on her account
                 Lignes.GeneListe();
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601")), "listed");
                 // (the list may have her selected already, as its first row)
@@ -252,6 +252,12 @@ namespace Rensaren.Tests
                 Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601");
                 Browse.Browse LignesComptes = Champ<Browse.Browse>(Comptes, "browseComptes");
                 Assert.True(FenetresDeTest.Pump(() => LignesComptes.Items.Count == 1 && Convert.ToString(LignesComptes.GetChampDeReference(0)) == "14745601"), "account");
+                // and her memo, read-only from the list
+                ListeMemo Memo = Onglets.TabForms.OfType<ListeMemo>().Single();
+                Onglets.SelectedTab = Memo.TabPageInsert;
+                TextBox Texte = Champ<TextBox>(Memo, "vTextBox1");
+                Assert.True(FenetresDeTest.Pump(() => Texte.Text == "préfère être appelée le matin"), "memo");
+                Assert.True(Texte.ReadOnly);
                 Liste.Close();
             });
         }
