@@ -263,6 +263,31 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheMassModificationPutsTheSelectedCustomersOnTheMailings()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            AvecFamille("chef" + Suffixe, "membre" + Suffixe, (Principale, Module) =>
+            {
+                // The customers chosen in the list's filter, handed on by the selection menu's entry
+                PlugIns.PluginSelectClient Entree = Module.PluginEntries.OfType<PlugIns.PluginSelectClient>().Single(e => e.CallEntry == typeof(Clients.Masse.ModificationMassif));
+                Assert.Equal("Modification massive des clients", Entree.Name);
+                Filters.FilterComponent Filtre = new Filters.UserFilterComponent(SGBDM.ListeConnexions, null, "");
+                Filtre.FilterQuery("SELECT m.no_membre FROM membre AS m");
+                Filtre.ExcludeAll("Client");
+                Filtre.Include("Client", Famille.ToString());
+                Filtre.Include("Client", (Famille + 1).ToString());
+                Clients.Masse.ModificationMassif Fenetre = (Clients.Masse.ModificationMassif)Entree.CreatePluginObject();
+                Fenetre.RunPlug(Entree, new object[] { PlugIns.PluginSelectList.TypeParam.ListClient, Filtre, null });
+                Champ<CheckBox>(Fenetre, "vCheckBoxMailing").Checked = true;
+                Champ<Button>(Fenetre, "vButtonAppliquer").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Lire("SELECT string_agg(mailing::text, ',' ORDER BY no_membre) FROM membre WHERE no_familleclient = @n", Famille) == "1,1"), "mailing");
+                // and them only
+                Assert.Equal("0", Lire("SELECT mailing FROM membre WHERE no_membre = @n", 14745601L));
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void TheLoyaltyMenuListsTheCardTypesTheCardsAndTheCardsOwedGiftCheques()
         {
             string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
