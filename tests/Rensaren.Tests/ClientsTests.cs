@@ -27,10 +27,10 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// Runs the test in a window session logged in as "fichecli", a profile of the test's own holding every right, on the
-        /// service of the demo store, with the module's settings as PlugInfos.ApplyParams copies them (the demo loyalty card,
-        /// the demo country); then removes the customers of the given names (family, address, card, card code).
+        /// service of the demo store, with the module's settings declared and applied by its PlugInfos (the user's default
+        /// card: the demo loyalty card) and the demo country; then removes the customers of the given names (family, address, card, card code).
         /// </summary>
-        private static void FicheClient(Action<VForm> Test, params string[] Noms)
+        private static void FicheClient(Action<VForm, Clients.PlugInfos> Test, params string[] Noms)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -39,7 +39,6 @@ namespace Rensaren.Tests
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
             string Carte = DalvaFen.OptionClient.CarteDefaut;
-            DalvaFen.OptionClient.CarteDefaut = "6553600";
             TemplateObjet.ParamsControl.PreParamsComportement Comportement = null;
             string Pays = null;
             Filters.FilterComponent.ReconstructBuildinCategories();
@@ -63,9 +62,21 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
-                        try { Test(Principale); }
+                        // The module as formRensaren starts it: its settings declared, then the user's applied after the login
+                        // (ApplyOptions), his default card being the demo loyalty card
+                        Clients.PlugInfos Module = new Clients.PlugInfos();
+                        Module.SetParamsList(Parametre.Params.Set);
+                        norroZo.Parametre.MetierParametre Utilisateur = new norroZo.Parametre.MetierParametre(null, Parametre.Params.Set, null, "16384", NoProfil.ToString(), false);
+                        Utilisateur.SetValue("ParamsCarteDefaut", "6553600");
+                        Module.ApplyParams(Utilisateur);
+                        // Registered with the user's licence and rights, so its tabs join the windows they name
+                        PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                        Gestionnaire.AddPlugin(Module, true);
+                        Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                        try { Test(Principale, Module); }
                         finally
                         {
                             foreach (Form Fiche in Application.OpenForms.Cast<Form>().Where(f => f.Controls.Find("ClientsModif", true).Any()).ToList())
@@ -103,7 +114,7 @@ namespace Rensaren.Tests
             return Fiche;
         }
 
-        private static string Lire(string Sql, string Nom)
+        private static string Lire(string Sql, object Nom)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -115,10 +126,16 @@ namespace Rensaren.Tests
         public void ANewCustomerWithoutANameIsRefusedAndWithOneIsSavedAndListed()
         {
             string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            FicheClient(Principale =>
+            FicheClient((Principale, Module) =>
             {
-                ListeClients Liste = new ListeClients();
-                Liste.Show();
+                // The menu entry Clients › Fiche clients, as its Launch does once the licence and rights pass
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                Assert.Equal("&Clients|&Fiche clients", Entree.Name);
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                // With the module's tabs under the list: members, account and purchases, cards, internal cards, memo, addresses, vouchers, invoices
+                Assert.Equal(new[] { typeof(ListeMembres), typeof(ListeComptesAchats), typeof(ListeCartes), typeof(ListeCarteInterne), typeof(ListeMemo),
+                    typeof(ListeAdresses), typeof(ListeBons), typeof(ListeFactures) }, Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm").TabForms.Cast<object>().Select(t => t.GetType()));
                 Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
                 ClientsModif Fiche = FicheOuverte();
@@ -137,6 +154,13 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
                 Lignes.GeneListe();
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)))), "listed");
+                // Selected in the list, the customer shows the card he was given in the list's cards tab
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                ListeCartes Cartes = Onglets.TabForms.OfType<ListeCartes>().Single();
+                Onglets.SelectedTab = Cartes.TabPageInsert;
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Nom, StringComparison.OrdinalIgnoreCase)));
+                Browse.Browse LignesCartes = Champ<Browse.Browse>(Cartes, "browseOnglet");
+                Assert.True(FenetresDeTest.Pump(() => LignesCartes.Items.Count == 1 && LignesCartes.Items[0].data.Any(d => Convert.ToString(d.donnee) == "carte de fidélité")), "cards tab");
                 // The head of a new family, in the user's store, with the default card and an address in the default country
                 Assert.Equal("true;6553600;16384;16384", Lire("SELECT m.chef || ';' || c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m " +
                     "JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
@@ -145,13 +169,158 @@ namespace Rensaren.Tests
             }, Nom);
         }
 
+        const long Famille = 16384L * 400 + 2;
+
+        /// <summary>
+        /// Runs the test in FicheClient's session with a family of the test's own in the demo store (number Famille): its head
+        /// Chef, jean, and a second member Membre, anne, numbered Famille + 1, with an address and a loyalty card of the demo
+        /// type (number Famille) that gathered 15 of gift cheques; then removes them.
+        /// </summary>
+        private static void AvecFamille(string Chef, string Membre, Action<VForm, Clients.PlugInfos> Test)
+        {
+            const string Effacer = "DELETE FROM carte WHERE no_carte = @f; DELETE FROM membre WHERE no_familleclient = @f; DELETE FROM familleclient WHERE no_familleclient = @f; " +
+                "DELETE FROM adresses WHERE no_adresses = @f; ";
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try
+            {
+                BaseLocale.Executer(Pool, Effacer + "INSERT INTO adresses (no_adresses, no_membre, no_pays) VALUES (@f, @f, 16384); " +
+                    "INSERT INTO familleclient (no_familleclient, no_magasin, no_adresses) VALUES (@f, 16384, @f); INSERT INTO membre (no_membre, no_familleclient, nom, prenom, chef) " +
+                    "VALUES (@f, @f, @c, 'jean', true), (@f + 1, @f, @m, 'anne', false); " +
+                    "INSERT INTO carte (no_carte, no_membre, no_typecarte, montant_cadeaux) VALUES (@f, @f, 6553600, 15)", "@f", Famille, "@c", Chef, "@m", Membre);
+                FicheClient(Test);
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, Effacer, "@f", Famille);
+                Pool.CloseConnections();
+            }
+        }
+
+        [Fact]
+        public void AMemberOfTheFamilyOpensFromTheMembersTabAndIsRenamed()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Chef = "chef" + Suffixe, Membre = "membre" + Suffixe, Renomme = "renomme" + Suffixe;
+            AvecFamille(Chef, Membre, (Principale, Module) =>
+            {
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                ListeMembres Membres = Onglets.TabForms.OfType<ListeMembres>().Single();
+                Onglets.SelectedTab = Membres.TabPageInsert;
+                Func<int, bool> LigneChef = i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Chef, StringComparison.OrdinalIgnoreCase));
+                Lignes.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(LigneChef)), "listed");
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(LigneChef);
+
+                // The members tab lists the whole family; the second member opens in his record
+                Browse.Browse LignesMembres = Champ<Browse.Browse>(Membres, "browseOnglet");
+                Assert.True(FenetresDeTest.Pump(() => LignesMembres.Items.Count == 2), "members");
+                LignesMembres.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(LignesMembres.GetChampDeReference(i)) == (Famille + 1).ToString());
+                Champ<Button>(Membres, "vButtonModify").PerformClick();
+                MembreModif Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
+                    && string.Equals(Champ<Control>(Fiche, "vTextBoxNom").Text, Membre, StringComparison.OrdinalIgnoreCase)), "member record");
+                Champ<Control>(Fiche, "vTextBoxNom").Text = Renomme;
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                Assert.Equal(Renomme + ";anne;false", Lire("SELECT lower(nom) || ';' || prenom || ';' || chef FROM membre WHERE no_membre = @n", Famille + 1));
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void TheListsAccountAndMemoTabsShowTheSelectedCustomers()
+        {
+            FicheClient((Principale, Module) =>
+            {
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                ListeComptesAchats Comptes = Onglets.TabForms.OfType<ListeComptesAchats>().Single();
+                Onglets.SelectedTab = Comptes.TabPageInsert;
+                // The demo customer claire bernard (16384 * 900 + 1): her credit of 25 on her account
+                Lignes.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601")), "listed");
+                // (the list may have her selected already, as its first row)
+                Lignes.Selected = -1;
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601");
+                Browse.Browse LignesComptes = Champ<Browse.Browse>(Comptes, "browseComptes");
+                Assert.True(FenetresDeTest.Pump(() => LignesComptes.Items.Count == 1 && Convert.ToString(LignesComptes.GetChampDeReference(0)) == "14745601"), "account");
+                // and her memo, read-only from the list
+                ListeMemo Memo = Onglets.TabForms.OfType<ListeMemo>().Single();
+                Onglets.SelectedTab = Memo.TabPageInsert;
+                TextBox Texte = Champ<TextBox>(Memo, "vTextBox1");
+                Assert.True(FenetresDeTest.Pump(() => Texte.Text == "préfère être appelée le matin"), "memo");
+                Assert.True(Texte.ReadOnly);
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void TheMassModificationPutsTheSelectedCustomersOnTheMailings()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            AvecFamille("chef" + Suffixe, "membre" + Suffixe, (Principale, Module) =>
+            {
+                // The customers chosen in the list's filter, handed on by the selection menu's entry
+                PlugIns.PluginSelectClient Entree = Module.PluginEntries.OfType<PlugIns.PluginSelectClient>().Single(e => e.CallEntry == typeof(Clients.Masse.ModificationMassif));
+                Assert.Equal("Modification massive des clients", Entree.Name);
+                Filters.FilterComponent Filtre = new Filters.UserFilterComponent(SGBDM.ListeConnexions, null, "");
+                Filtre.FilterQuery("SELECT m.no_membre FROM membre AS m");
+                Filtre.ExcludeAll("Client");
+                Filtre.Include("Client", Famille.ToString());
+                Filtre.Include("Client", (Famille + 1).ToString());
+                Clients.Masse.ModificationMassif Fenetre = (Clients.Masse.ModificationMassif)Entree.CreatePluginObject();
+                Fenetre.RunPlug(Entree, new object[] { PlugIns.PluginSelectList.TypeParam.ListClient, Filtre, null });
+                Champ<CheckBox>(Fenetre, "vCheckBoxMailing").Checked = true;
+                Champ<Button>(Fenetre, "vButtonAppliquer").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Lire("SELECT string_agg(mailing::text, ',' ORDER BY no_membre) FROM membre WHERE no_familleclient = @n", Famille) == "1,1"), "mailing");
+                // and them only
+                Assert.Equal("0", Lire("SELECT mailing FROM membre WHERE no_membre = @n", 14745601L));
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
+        public void TheLoyaltyMenuListsTheCardTypesTheCardsAndTheCardsOwedGiftCheques()
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            AvecFamille("chef" + Suffixe, "membre" + Suffixe, (Principale, Module) =>
+            {
+                // Each entry of Clients › Fidélisation opens its list, which shows its row (its reference column)
+                foreach (Tuple<string, Type, string> Cas in new[] {
+                    Tuple.Create("&Clients|F&idélisation|&Type des cartes", typeof(Clients.Carte.ParamTypeCarte), "6553600"),
+                    Tuple.Create("&Clients|F&idélisation|&Liste des cartes", typeof(AllCartes), Famille.ToString()),
+                    Tuple.Create("&Clients|F&idélisation|&Chèques cadeaux en automatique", typeof(Clients.Carte.ChAuto), Famille.ToString()) })
+                {
+                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == Cas.Item2);
+                    Assert.Equal(Cas.Item1, Entree.Name);
+                    Templates.ManagingWindow Liste = (Templates.ManagingWindow)Entree.CreatePluginObject();
+                    Liste.RunPlug(Entree, null);
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == Cas.Item3)), Cas.Item1);
+                    if (Cas.Item2 == typeof(Clients.Carte.ChAuto))
+                        // only the cards owed gift cheques
+                        Assert.Equal("0", Lire("SELECT count(*) FROM carte WHERE montant_cadeaux = 0 AND no_carte::text = ANY(string_to_array(@n, ','))",
+                            string.Join(",", Enumerable.Range(0, Lignes.Items.Count).Select(i => Convert.ToString(Lignes.GetChampDeReference(i))))));
+                    Liste.Close();
+                }
+            });
+        }
+
         [Fact]
         public void AScannedUnknownCardCodeOpensANewCustomerWithThatCodeAndHandsHimBack()
         {
             string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
             // 002's reader takes a valid EAN 13 beginning with 9999
             const string Code = "9999123456782";
-            FicheClient(Principale =>
+            FicheClient((Principale, Module) =>
             {
                 QueVeuxTu Recherche = new QueVeuxTu(null, Principale, null);
                 Recherche.ChampRecherche = Code;

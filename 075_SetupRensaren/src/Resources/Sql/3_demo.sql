@@ -403,3 +403,16 @@ INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj)
 	VALUES (4915200, 4915200, '2049152000014', 3, 0, 20, 49, 0), (4915201, 4915200, '2049152000021', 2, 0, 20, 49, 0) ON CONFLICT DO NOTHING;
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
 	VALUES (4915200, 'receptionnaire', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,201,230,334', '', 16384) ON CONFLICT DO NOTHING;
+
+-- Une cliente fidèle (009 Fiche clients), sa carte de fidélité et les chèques cadeaux qu'elle a cumulés
+-- (Clients › Fidélisation › Liste des cartes, Chèques cadeaux en automatique), un avoir sur son compte.
+INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (14745601, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
+INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, chef, memo)
+	VALUES (14745601, 14745601, 'bernard', 'claire', 'mme', true, 'préfère être appelée le matin') ON CONFLICT DO NOTHING;
+INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
+	VALUES (14745601, 14745601, 'adresse principale', '5 place des fidèles', '69002', 'lyon', 0, 16384) ON CONFLICT DO NOTHING;
+UPDATE familleclient SET no_adresses = 14745601 WHERE no_familleclient = 14745601;
+INSERT INTO carte (no_carte, no_membre, no_typecarte, date_validite, n_passage, montant_cadeaux, total_vente)
+	VALUES (14745601, 14745601, 6553600, '2027-01-05', 3, 10, 250) ON CONFLICT DO NOTHING;
+INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg)
+	VALUES (14745601, 14745601, 16384, '2026-02-01', '2026-02-01 10:00:00', 1, 5, 'ea', 25) ON CONFLICT DO NOTHING;
