@@ -247,6 +247,24 @@ namespace Browse
 		}
 
 		/// <summary>
+		/// Relit la liste en gardant la ligne Ligne sélectionnée, puis appelle Fin
+		/// </summary>
+		public void ForceRefrechLigne(Listes.BListViewItem Ligne, DesignProgress.Traitment.TraitmentCompleteEventHandler Fin)
+		{
+			Exception Erreur = null;
+			try
+			{
+				GeneListeNonThread(GetChampDeReference(Ligne));
+			}
+			catch (Exception e)
+			{
+				Erreur = e;
+			}
+			bool Traite = false;
+			if (Fin != null) Fin(_Traitment, Erreur, ref Traite);
+		}
+
+		/// <summary>
 		/// Relit la liste après un changement de filtre
 		/// </summary>
 		public void UpdateForFilter()

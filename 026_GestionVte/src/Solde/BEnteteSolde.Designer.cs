@@ -107,7 +107,7 @@ namespace GestionVte.Solde
             // 
             // vCode
             // 
-            this.vCode.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Majuscule;
+            this.vCode.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Upper;
             this.vCode.Champs = "code";
             this.vCode.FileSchema = this.fileSoldeEntete;
             this.vCode.ForceColor = false;

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Listes;
 using LienSGBDM;
-using LienSGBDM.Objets;
 using LienSGBDM.UIs;
 using norteRo.Metier.Mouvement;
 using RepGestionBase;
@@ -79,7 +78,7 @@ namespace GestionVte.Solde
                     // columns match the restored radio button.
                     vRadio_CheckedChanged(this, EventArgs.Empty);
                 };
-            EvBoutonAction += (sender, e) => e.BoutonAction = BoutonAction.Enregistrer;
+            EvBoutonAction += (sender, e) => e.BoutonAction = BoutonAction.Enregistrement;
             browseSaisiePrix1.EvRestaureColonne +=
                 (sender, e) =>
                     {

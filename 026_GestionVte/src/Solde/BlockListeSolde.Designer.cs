@@ -119,7 +119,7 @@ namespace GestionVte.Solde
       this.bP2.ColForeColor = System.Drawing.Color.Black;
       this.bP2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bP2.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bP2.FormatChamp = Listes.ColumnCasing.NUMERIC_COLUMN_CASING;
+      this.bP2.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bP2.IconPackImg = null;
       this.bP2.ListView = this.browseListe;
       this.bP2.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -146,7 +146,7 @@ namespace GestionVte.Solde
       this.bModele.ColForeColor = System.Drawing.Color.Black;
       this.bModele.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bModele.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bModele.FormatChamp = Listes.ColumnCasing.TEXT_COLUMN_CASING;
+      this.bModele.FormatChamp = Listes.ColumnCasing.Normal;
       this.bModele.IconPackImg = null;
       this.bModele.ImageIndex = 0;
       this.bModele.ListView = this.browseListe;
@@ -304,7 +304,7 @@ namespace GestionVte.Solde
       this.bP1.ColForeColor = System.Drawing.Color.Black;
       this.bP1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bP1.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bP1.FormatChamp = Listes.ColumnCasing.NUMERIC_COLUMN_CASING;
+      this.bP1.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bP1.IconPackImg = null;
       this.bP1.ListView = this.browseListe;
       this.bP1.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -317,7 +317,7 @@ namespace GestionVte.Solde
       this.bP3.ColForeColor = System.Drawing.Color.Black;
       this.bP3.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bP3.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bP3.FormatChamp = Listes.ColumnCasing.NUMERIC_COLUMN_CASING;
+      this.bP3.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bP3.IconPackImg = null;
       this.bP3.ListView = this.browseListe;
       this.bP3.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -330,7 +330,7 @@ namespace GestionVte.Solde
       this.bP4.ColForeColor = System.Drawing.Color.Black;
       this.bP4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bP4.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bP4.FormatChamp = Listes.ColumnCasing.NUMERIC_COLUMN_CASING;
+      this.bP4.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bP4.IconPackImg = null;
       this.bP4.ListView = this.browseListe;
       this.bP4.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -343,7 +343,7 @@ namespace GestionVte.Solde
       this.bP5.ColForeColor = System.Drawing.Color.Black;
       this.bP5.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bP5.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bP5.FormatChamp = Listes.ColumnCasing.NUMERIC_COLUMN_CASING;
+      this.bP5.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bP5.IconPackImg = null;
       this.bP5.ListView = this.browseListe;
       this.bP5.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -356,7 +356,7 @@ namespace GestionVte.Solde
       this.bP6.ColForeColor = System.Drawing.Color.Black;
       this.bP6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.bP6.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bP6.FormatChamp = Listes.ColumnCasing.NUMERIC_COLUMN_CASING;
+      this.bP6.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bP6.IconPackImg = null;
       this.bP6.ListView = this.browseListe;
       this.bP6.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

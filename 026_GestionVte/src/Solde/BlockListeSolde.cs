@@ -34,95 +34,95 @@ namespace GestionVte.Solde
       this._Detail = Detail;
 
       InitializeComponent();
-      bCategorie1.ForceFormat(Browse.FormatHeaderType.CATEGORIE1, "c1");
+      bCategorie1.ForceFormat(Browse.FormatHeaderType.Categorie1, "c1");
       bCategorie1.Cacher();
-      bCategorie2.ForceFormat(Browse.FormatHeaderType.CATEGORIE2, "c2");
+      bCategorie2.ForceFormat(Browse.FormatHeaderType.Categorie2, "c2");
       bCategorie2.Cacher();
-      bCategorie3.ForceFormat(Browse.FormatHeaderType.CATEGORIE3, "c3");
+      bCategorie3.ForceFormat(Browse.FormatHeaderType.Categorie3, "c3");
       bCategorie3.Cacher();
-      bCategorie4.ForceFormat(Browse.FormatHeaderType.CATEGORIE4, "c4");
+      bCategorie4.ForceFormat(Browse.FormatHeaderType.Categorie4, "c4");
       bCategorie4.Cacher();
 
-      bNiveau1.ForceFormat(Browse.FormatHeaderType.NIVEAU1, "n1");
+      bNiveau1.ForceFormat(Browse.FormatHeaderType.Niveau1, "n1");
       bNiveau1.Comportement += new EventHandler(bNiveau_Comportement);
-      bNiveau2.ForceFormat(Browse.FormatHeaderType.NIVEAU2, "n2");
+      bNiveau2.ForceFormat(Browse.FormatHeaderType.Niveau2, "n2");
       bNiveau2.Comportement += new EventHandler(bNiveau_Comportement);
-      bNiveau3.ForceFormat(Browse.FormatHeaderType.NIVEAU3, "n3");
+      bNiveau3.ForceFormat(Browse.FormatHeaderType.Niveau3, "n3");
       bNiveau3.Comportement += new EventHandler(bNiveau_Comportement);
-      bNiveau4.ForceFormat(Browse.FormatHeaderType.NIVEAU4, "n4");
+      bNiveau4.ForceFormat(Browse.FormatHeaderType.Niveau4, "n4");
       bNiveau4.Comportement += new EventHandler(bNiveau_Comportement);
 
 
-      bModele.ForceFormat(Browse.FormatHeaderType.MODELE_CODE, "m");
-      bLibelleModele.ForceFormat(Browse.FormatHeaderType.LIBELLE_MODELE, "m");
+      bModele.ForceFormat(Browse.FormatHeaderType.Code_Modele, "m");
+      bLibelleModele.ForceFormat(Browse.FormatHeaderType.Modele, "m");
       bLibelleModele.Cacher();
 
-      bLibelleCrit.ForceFormat(Browse.FormatHeaderType.LIBELLE_CRITERE_MODELE, "c");
+      bLibelleCrit.ForceFormat(Browse.FormatHeaderType.Critere, "c");
       bLibelleCrit.Cacher();
 
-      bMarque.ForceFormat(Browse.FormatHeaderType.MARQUE, "mar");
+      bMarque.ForceFormat(Browse.FormatHeaderType.Marque, "mar");
       bMarque.Cacher();
 
-      bRfs.ForceFormat(Browse.FormatHeaderType.RFS, "sf");
+      bRfs.ForceFormat(Browse.FormatHeaderType.Sous_famille, "sf");
       bRfs.Cacher();
 
-      bSaison.ForceFormat(Browse.FormatHeaderType.SAISON, "s");
+      bSaison.ForceFormat(Browse.FormatHeaderType.Saison, "s");
       bSaison.Cacher();
 
-      bCollection.ForceFormat(Browse.FormatHeaderType.COLLECTION, "col");
+      bCollection.ForceFormat(Browse.FormatHeaderType.Collection, "col");
       bCollection.Cacher();
 
-      bPvs1.ForceFormat(Browse.FormatHeaderType.PVS_MIN_MAX_ANALYSE, "sp", "ma");
+      bPvs1.ForceFormat(Browse.FormatHeaderType.Prix, "sp", "ma");
       bPvs1.Text = "1 : PVS 1er démarque".Translate();
       bPvs1.procStyle = Ps;
       bPvs1.InfoToolTip = "Prix de ventes soldés de la première démarque".Translate();
-      bPvs2.ForceFormat(Browse.FormatHeaderType.PVS_MIN_MAX_ANALYSE, "sp", "ma");
+      bPvs2.ForceFormat(Browse.FormatHeaderType.Prix, "sp", "ma");
       bPvs2.Text = "2 : PVS 2eme démarque".Translate();
       bPvs2.procStyle = Ps;
       bPvs2.InfoToolTip = "Prix de ventes soldés de la seconde démarque".Translate();
-      bPvs3.ForceFormat(Browse.FormatHeaderType.PVS_MIN_MAX_ANALYSE, "sp", "ma");
+      bPvs3.ForceFormat(Browse.FormatHeaderType.Prix, "sp", "ma");
       bPvs3.Text = "3 : PVS 3eme démarque".Translate();
       bPvs3.procStyle = Ps;
       bPvs3.InfoToolTip = "Prix de ventes soldés de la troisième démarque".Translate();
-      bPvs4.ForceFormat(Browse.FormatHeaderType.PVS_MIN_MAX_ANALYSE, "sp", "ma");
+      bPvs4.ForceFormat(Browse.FormatHeaderType.Prix, "sp", "ma");
       bPvs4.Text = "4 : PVS 4eme démarque".Translate();
       bPvs4.procStyle = Ps;
       bPvs4.InfoToolTip = "Prix de ventes soldés de la quatrième démarque".Translate();
-      bPvs5.ForceFormat(Browse.FormatHeaderType.PVS_MIN_MAX_ANALYSE, "sp", "ma");
+      bPvs5.ForceFormat(Browse.FormatHeaderType.Prix, "sp", "ma");
       bPvs5.Text = "5 : PVS 5eme démarque".Translate();
       bPvs5.procStyle = Ps;
       bPvs5.InfoToolTip = "Prix de ventes soldés de la cinqième démarque".Translate();
-      bPvs6.ForceFormat(Browse.FormatHeaderType.PVS_MIN_MAX_ANALYSE, "sp", "ma");
+      bPvs6.ForceFormat(Browse.FormatHeaderType.Prix, "sp", "ma");
       bPvs6.Text = "6 : PVS 6eme démarque".Translate();
       bPvs6.procStyle = Ps;
       bPvs6.InfoToolTip = "Prix de ventes soldés de la sixième démarque".Translate();
 
       bP1.Text = "%1 : Pourcentage du PVS 1er démarque".Translate();
       bP1.procStyle = Pp;
-      bP1.FormatChamp = Listes.ColumnCasing.PERCENT_COLUMN_CASING;
+      bP1.FormatChamp = Listes.ColumnCasing.Pourcentage;
       bP1.InfoToolTip = "Pourcentage du prix de ventes soldés de la première démarque".Translate();
       bP2.Text = "%2 : Pourcentage du PVS 2eme démarque".Translate();
       bP2.procStyle = Pp;
-      bP2.FormatChamp = Listes.ColumnCasing.PERCENT_COLUMN_CASING;
+      bP2.FormatChamp = Listes.ColumnCasing.Pourcentage;
       bP2.InfoToolTip = "Pourcentage du prix de ventes soldés de la seconde démarque".Translate();
       bP3.Text = "%3 : Pourcentage du PVS 3eme démarque".Translate();
       bP3.procStyle = Pp;
-      bP3.FormatChamp = Listes.ColumnCasing.PERCENT_COLUMN_CASING;
+      bP3.FormatChamp = Listes.ColumnCasing.Pourcentage;
       bP3.InfoToolTip = "Pourcentage du prix de ventes soldés de la troisième démarque".Translate();
       bP4.Text = "%4 : Pourcentage du PVS 4eme démarque".Translate();
       bP4.procStyle = Pp;
-      bP4.FormatChamp = Listes.ColumnCasing.PERCENT_COLUMN_CASING;
+      bP4.FormatChamp = Listes.ColumnCasing.Pourcentage;
       bP4.InfoToolTip = "Pourcentage du prix de ventes soldés de la quatrième démarque".Translate();
       bP5.Text = "%5 : Pourcentage du PVS 5eme démarque".Translate();
       bP5.procStyle = Pp;
-      bP5.FormatChamp = Listes.ColumnCasing.PERCENT_COLUMN_CASING;
+      bP5.FormatChamp = Listes.ColumnCasing.Pourcentage;
       bP5.InfoToolTip = "Pourcentage du prix de ventes soldés de la cinqième démarque".Translate();
       bP6.Text = "%6 : Pourcentage du PVS 6eme démarque".Translate();
       bP6.procStyle = Pp;
-      bP6.FormatChamp = Listes.ColumnCasing.PERCENT_COLUMN_CASING;
+      bP6.FormatChamp = Listes.ColumnCasing.Pourcentage;
       bP6.InfoToolTip = "Pourcentage du prix de ventes soldés de la sixième démarque".Translate();
 
-      bPvA.ForceFormat(Browse.FormatHeaderType.PVA_MIN_MAX_ANALYSE, "a", "ma");
+      bPvA.ForceFormat(Browse.FormatHeaderType.TarificationA, "a", "ma");
       bPvA.ChampSQL = "MIN(a.pva), MAX(a.pva), ma.t_symbole";
       bPvA.procStyle = Ps;
 

@@ -25,8 +25,8 @@ namespace GestionVte.Solde
         {
             InitializeComponent();
             
-            // Renders the store column as a checkbox column.
-            Browse.AutoFormat.ForceFormat(bMagasin, Browse.FormatHeaderType.Check);
+            // Formats the store column (its checkbox comes from the designer).
+            Browse.AutoFormat.ForceFormat(bMagasin, Browse.FormatHeaderType.Magasin);
 
             this.ControlSaisies.Add(new AvTextBox.AvRControlDate());
 

@@ -7,7 +7,8 @@ namespace TemplateRecord.Block
     /// <summary>
     /// The explicit values fix the numbering of each action.
     /// </summary>
-    public enum BoutonAction : int { Suivant = 0, Enregistrement = 1, EnregistrementSuivant = 2 };
+    public enum BoutonAction : int { Suivant = 0, Enregistrement = 1, EnregistrementSuivant = 2,
+        Annuler = 3 };
     public interface IBlockListe : IBlockSaisie
     {
         string Nom { get; set; }

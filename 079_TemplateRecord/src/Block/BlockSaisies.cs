@@ -410,6 +410,13 @@ namespace TemplateRecord.Block
                     vEngSuivant.Visible = true;
                     FindForm().AcceptButton = vEngSuivant;
                     break;
+                case BoutonAction.Annuler:
+                    // Rien à enregistrer : seul le bouton Annuler reste.
+                    vSuivant.Visible = false;
+                    vEng.Visible = false;
+                    vEngSuivant.Visible = false;
+                    FindForm().AcceptButton = vAnnuler;
+                    break;
             }
         }
 
@@ -513,6 +520,17 @@ namespace TemplateRecord.Block
         #endregion
 
         #endregion
+
+        /// <summary>
+        /// Affiche l'étape ParametreIBlock[0] et ouvre son option ParametreIBlock[1] (comme EndUpdate)
+        /// </summary>
+        public void ForcePanneaux(params BlockParametre.ParametreIBlock[] ParametreIBlock)
+        {
+            DataIBlockSaisie Etape = _ListPanel.Find(d => d.ParametreIBlock == ParametreIBlock[0]);
+            if (Etape == null) return;
+            ChangePanel(Etape);
+            _AffichhageDesBoutons(Etape, ParametreIBlock);
+        }
 
         #region Liens
         /// <summary>

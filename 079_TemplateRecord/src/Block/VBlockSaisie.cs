@@ -17,6 +17,11 @@ namespace TemplateRecord.Block
         /// </summary>
         protected IGetMetier _GetMetier = null;
 
+        /// <summary>
+        /// Le BlockSaisies qui a placé ou initialisé le bloc
+        /// </summary>
+        private BlockSaisies _BlockSaisies = null;
+
         public event EventHandler EvReAffectarion = null;
         public event EventHandler<EventArgData> EvMetierInit = null;
         public event EventHandler<EventArgBoutonAction> EvBoutonAction = null;
@@ -34,6 +39,7 @@ namespace TemplateRecord.Block
         public virtual void AddBlockControl(BlockSaisies Parent, Control Control)
         {
             _GetMetier = Parent.GetMetier();
+            _BlockSaisies = Parent;
             Control.Controls.Add(this);
         }
 
@@ -50,6 +56,7 @@ namespace TemplateRecord.Block
         public virtual void OnEvMetierInit(BlockSaisies Parent)
         {
             _GetMetier = Parent.GetMetier();
+            _BlockSaisies = Parent;
             if (EvMetierInit != null) EvMetierInit(this, new EventArgData(Metier));
         }
 
@@ -80,6 +87,27 @@ namespace TemplateRecord.Block
         }
 
         /// <summary>
+        /// Paramètres de confort de la fenêtre du bloc (rien n'est lu ni gardé hors d'une fenêtre)
+        /// </summary>
+        protected UserConfort UserConfort
+        {
+            get
+            {
+                IUserConfort Fenetre = FindForm() as IUserConfort;
+                return Fenetre != null ? Fenetre.UserConfort : new UserConfort(null, "");
+            }
+        }
+
+        /// <summary>
+        /// Affiche l'étape ParametreIBlock[0] de la fiche, puis ouvre son option ParametreIBlock[1]
+        /// </summary>
+        protected void ForcePanneaux(params BlockParametre.ParametreIBlock[] ParametreIBlock)
+        {
+            if (_BlockSaisies != null)
+                _BlockSaisies.ForcePanneaux(ParametreIBlock);
+        }
+
+        /// <summary>
         /// Met le contrôle à la largeur du bloc, moins Correction.
         /// </summary>
         public virtual void SetTaille(Control Control, Int32 Correction)
@@ -89,12 +117,23 @@ namespace TemplateRecord.Block
     }
 
     /// <summary>
-    /// Bloc liste par défaut d'un BlockSaisies (quand le paramètre n'en donne pas) : un bloc vide
-    /// qui porte le titre de son bouton.
+    /// Bloc liste d'un BlockSaisies : la liste browseListe, que le bloc dérivé paramètre et lit
+    /// lui-même (elle ne se lit pas à son chargement), sous le titre de son bouton. Sans
+    /// paramètre, le bloc par défaut la garde vide.
     /// </summary>
     public class BlockListe : VBlockSaisie, IBlockListe
     {
         private string _Nom = "";
+
+        public Browse.Browse browseListe;
+
+        public BlockListe()
+        {
+            browseListe = new Browse.Browse();
+            browseListe.ActiveLecture = false;
+            browseListe.Name = "browseListe";
+            Controls.Add(browseListe);
+        }
 
         public string Nom
         {
