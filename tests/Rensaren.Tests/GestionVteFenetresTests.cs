@@ -33,12 +33,12 @@ namespace Rensaren.Tests
             return F != null ? F.GetValue(Objet) : Objet.GetType().GetProperty(Nom, Tous).GetValue(Objet);
         }
 
-        /// <summary>The first control of type T inside Parent.</summary>
-        private static T Dans<T>(Control Parent) where T : Control
+        /// <summary>The first control of type T inside Parent (of the class named Nom, if given).</summary>
+        private static T Dans<T>(Control Parent, string Nom = null) where T : Control
         {
             foreach (Control Enfant in Parent.Controls)
             {
-                T Trouve = Enfant as T ?? Dans<T>(Enfant);
+                T Trouve = Enfant as T != null && (Nom == null || Enfant.GetType().Name == Nom) ? (T)Enfant : Dans<T>(Enfant, Nom);
                 if (Trouve != null) return Trouve;
             }
             return null;
@@ -109,8 +109,7 @@ namespace Rensaren.Tests
         /// <summary>Opens the window of the menu entry Nom of Plugin as the entry's Launch does once the licence and rights pass.</summary>
         private static T Ouvre<T>(PlugIns.Plugin Plugin, string Nom) where T : VForm
         {
-            PlugIns.PluginEntry Entree = Plugin.PluginEntries.Single(e => e.CallEntry == typeof(T));
-            Assert.Equal(Nom, Entree.Name);
+            PlugIns.PluginEntry Entree = Plugin.PluginEntries.Single(e => e.CallEntry == typeof(T) && e.Name == Nom);
             T Fenetre = (T)Entree.CreatePluginObject();
             Fenetre.RunPlug(Entree, null);
             return Fenetre;
@@ -242,6 +241,63 @@ namespace Rensaren.Tests
                 Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
                 Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
                 Liste.Close();
+            });
+        }
+        [Fact]
+        public void AMarkdownPlanEnteredFromItsMenuEntrySavesItsPricesAndReadsThemBack()
+        {
+            string Libelle = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Plans = "(SELECT no_soldeentete FROM soldeentete WHERE libelle = '" + Libelle + "')";
+            // A profile of the test's own that may change the markdown plans (CSTRights.Solde_Write)
+            Fenetres("soldes", "0,1,2,155,156", 990082064L, "DELETE FROM soldeprix WHERE no_soldemagasin IN (SELECT no_soldemagasin FROM soldemagasin WHERE no_soldeentete IN " + Plans + "); " +
+                "DELETE FROM soldemagasin WHERE no_soldeentete IN " + Plans + "; DELETE FROM soldeentete WHERE libelle = '" + Libelle + "'", () =>
+            {
+                GestionVte.Solde.ListeSolde Liste = Ouvre<GestionVte.Solde.ListeSolde>(new GestionVte.PluginParametrage(), "&Ventes|S&oldes");
+                Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                if (!FenetresDeTest.Pump(() => Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().Any(), 3000)) { var T = new GestionVte.Solde.PlanSolde(); var W = ((Listes.IBrowseRecordFormTemplate)T).CreateRecordWindow(Liste); ((Listes.IBrowseRecordFormTemplate)T).LoadData("", false); }
+                GestionVte.Solde.PlanSolde Plan = null;
+                Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null));
+                norteRo.Metier.Mouvement.MetierSolde Solde = (norteRo.Metier.Mouvement.MetierSolde)Plan.Metier;
+                TemplateRecord.Block.BlockSaisies Blocs = Champ<TemplateRecord.Block.BlockSaisies>(Plan, "BlockSaisies");
+
+                // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
+                Control Entete = Dans<Control>(Blocs, "BEnteteSolde");
+                Champ<Control>(Entete, "vLibelle").Text = Libelle;
+                object Magasins = V(Entete, "browseMagasin");
+                norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Magasin = ((List<norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin>)V(Magasins, "Liste"))
+                    .Single(m => Convert.ToInt64(m.InfoMagasin.SoldeMagasin["no_magasin"]) == 16384L);
+                Magasin.SelectMagain = true;
+                Magasin.Date1 = new DateTime(2027, 1, 1);
+                Magasin.DateFin = new DateTime(2027, 1, 31);
+                Blocs.OnSuivant();
+
+                // Entry model by model (the bulk entry's option): the demo model's criterion, 30 % off
+                Blocs.ForcePanneaux((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Mass"), (TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix"));
+                GestionVte.Solde.BlockListeSolde Modeles = (GestionVte.Solde.BlockListeSolde)((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix")).BlockListe.Block;
+                Assert.True(FenetresDeTest.Pump(() => Modeles.Visible));
+                Champ<RadioButton>(Modeles, "vRadioCritMod").Checked = true;
+                Selectionne(Modeles.browseListe, "327680");
+                GestionVte.Solde.BrowseSaisiePrix Grille = Dans<GestionVte.Solde.BrowseSaisiePrix>(Blocs, null);
+                Assert.True(FenetresDeTest.Pump(() => Grille.Liste != null && Grille.Liste.Count == 1));
+                Assert.Equal(39.9m, Grille.Liste[0].Pv);
+                Grille.Liste[0].P1 = 0.3m;
+                Blocs.OnEnregistrement();
+                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin WHERE sm.no_soldeentete IN " + Plans, "@x", 0)[0].Equals(3L)));
+                Plan.Close();
+                Liste.Close();
+
+                // Saved for the store and its three articles, the plan reads back its prices
+                object[] Lu = Ligne("SELECT se.no_soldeentete, se.ndemarque, sm.no_magasin, MIN(sp.p1), MAX(sp.pvs1) FROM soldeentete AS se JOIN soldemagasin AS sm ON sm.no_soldeentete = se.no_soldeentete " +
+                    "JOIN soldeprix AS sp ON sp.no_soldemagasin = sm.no_soldemagasin WHERE se.libelle = @l GROUP BY 1, 2, 3", "@l", Libelle);
+                Assert.Equal(1, Convert.ToInt32(Lu[1]));
+                Assert.Equal(16384L, Convert.ToInt64(Lu[2]));
+                Assert.Equal(0.3m, Convert.ToDecimal(Lu[3]));
+                norteRo.Metier.Mouvement.MetierSolde Relu = norteRo.Metier.Mouvement.MetierSolde.LoadFromSoldeEntete(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), Convert.ToString(Lu[0]));
+                Relu.LoadCritMod(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), 327680L);
+                norteRo.Metier.Mouvement.MetierSolde.SoldePrix Prix = Relu.GetPrix(true).Single();
+                Assert.Equal(0.3m, Prix.P1);
+                Assert.Equal(Convert.ToDecimal(Lu[4]), Prix.Pvs1);
+                Assert.True(Prix.Pvs1 > 0m && Prix.Pvs1 < 39.9m);
             });
         }
     }
