@@ -254,7 +254,6 @@ namespace Rensaren.Tests
             {
                 GestionVte.Solde.ListeSolde Liste = Ouvre<GestionVte.Solde.ListeSolde>(new GestionVte.PluginParametrage(), "&Ventes|S&oldes");
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
-                if (!FenetresDeTest.Pump(() => Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().Any(), 3000)) { var T = new GestionVte.Solde.PlanSolde(); var W = ((Listes.IBrowseRecordFormTemplate)T).CreateRecordWindow(Liste); ((Listes.IBrowseRecordFormTemplate)T).LoadData("", false); }
                 GestionVte.Solde.PlanSolde Plan = null;
                 Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null));
                 norteRo.Metier.Mouvement.MetierSolde Solde = (norteRo.Metier.Mouvement.MetierSolde)Plan.Metier;

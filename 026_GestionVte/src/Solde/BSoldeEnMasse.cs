@@ -120,6 +120,8 @@ namespace GestionVte.Solde
 
 		private void SizeHeight()
 		{
+			// The panel is resized inside InitializeComponent, before the boxes are listed.
+			if (UserPrixSx.Count == 0) return;
 			// The panel height is one box plus the panel padding, plus the scrollbar height when
 			// the horizontal bar shows. Box 1 sets the height even when hidden, since all boxes
 			// are the same size.

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Linq;
 using DesignProgress;
 using ObnoTor;
 using MelnoBex;
@@ -820,7 +821,9 @@ namespace TemplateRecord.Block
                 // that order. A value without a comma fails when Ligne[1] is read. The page is
                 // loaded only once; later calls just show the browser again.
                 string[] Ligne = Info.Split(',');
-                _WebBrowser.DocumentStream = System.Reflection.Assembly.Load(Ligne[1].Trim()).GetManifestResourceStream(Ligne[0].Trim());
+                // The parts share one assembly: a page named with its old part assembly is read there.
+                System.Reflection.Assembly Assemblage = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == Ligne[1].Trim()) ?? typeof(BlockSaisies).Assembly;
+                _WebBrowser.DocumentStream = Assemblage.GetManifestResourceStream(Ligne[0].Trim());
             }
             else _WebBrowser.Visible = true;
             _BlockListe.ControlBlock.Visible = false;
