@@ -275,28 +275,28 @@ namespace Rensaren.Tests
                 GestionVte.Solde.BlockListeSolde Modeles = (GestionVte.Solde.BlockListeSolde)((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix")).BlockListe.Block;
                 Assert.True(FenetresDeTest.Pump(() => Modeles.Visible));
                 Champ<RadioButton>(Modeles, "vRadioCritMod").Checked = true;
-                Selectionne(Modeles.browseListe, "327680");
+                Selectionne(Modeles.browseListe, "16384001");
                 GestionVte.Solde.BrowseSaisiePrix Grille = Dans<GestionVte.Solde.BrowseSaisiePrix>(Blocs, null);
                 Assert.True(FenetresDeTest.Pump(() => Grille.Liste != null && Grille.Liste.Count == 1));
-                Assert.Equal(39.9m, Grille.Liste[0].Pv);
+                Assert.Equal(50m, Grille.Liste[0].Pv);
                 Grille.Liste[0].P1 = 0.3m;
                 Blocs.OnEnregistrement();
-                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin WHERE sm.no_soldeentete IN " + Plans, "@x", 0)[0].Equals(3L)));
+                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin WHERE sm.no_soldeentete IN " + Plans, "@x", 0)[0].Equals(2L)));
                 Plan.Close();
                 Liste.Close();
 
-                // Saved for the store and its three articles, the plan reads back its prices
+                // Saved for the store and the model's two articles, the plan reads back its prices
                 object[] Lu = Ligne("SELECT se.no_soldeentete, se.ndemarque, sm.no_magasin, MIN(sp.p1), MAX(sp.pvs1) FROM soldeentete AS se JOIN soldemagasin AS sm ON sm.no_soldeentete = se.no_soldeentete " +
                     "JOIN soldeprix AS sp ON sp.no_soldemagasin = sm.no_soldemagasin WHERE se.libelle = @l GROUP BY 1, 2, 3", "@l", Libelle);
                 Assert.Equal(1, Convert.ToInt32(Lu[1]));
                 Assert.Equal(16384L, Convert.ToInt64(Lu[2]));
                 Assert.Equal(0.3m, Convert.ToDecimal(Lu[3]));
                 norteRo.Metier.Mouvement.MetierSolde Relu = norteRo.Metier.Mouvement.MetierSolde.LoadFromSoldeEntete(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), Convert.ToString(Lu[0]));
-                Relu.LoadCritMod(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), 327680L);
+                Relu.LoadCritMod(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), 16384001L);
                 norteRo.Metier.Mouvement.MetierSolde.SoldePrix Prix = Relu.GetPrix(true).Single();
                 Assert.Equal(0.3m, Prix.P1);
                 Assert.Equal(Convert.ToDecimal(Lu[4]), Prix.Pvs1);
-                Assert.True(Prix.Pvs1 > 0m && Prix.Pvs1 < 39.9m);
+                Assert.True(Prix.Pvs1 > 0m && Prix.Pvs1 < 50m);
             });
         }
     }

@@ -141,9 +141,9 @@ namespace GestionVte.Solde
         "?IMG<StockIdealModT1>" + " Cette puce vous alerte qu'il y a plus d'un plan de solde ou de promotion sur une même période pour cet article").Translate();
 
       #region Jocker
-      // Reserves three added columns for the generic record binder. They must follow the custom
-      // data columns read by GetCustomData.
-      _GenericLieurFiche = TelleLio.Lieur.GenericLieurFiche.CreateForAddCol(browseListe, 3);
+      // The generic record binder reads the row's criterion from added column 1, the
+      // MIN(c.no_critmod) of SqlAddColSelect (column 0 is the competing-plan flag).
+      _GenericLieurFiche = TelleLio.Lieur.GenericLieurFiche.CreateForAddCol(browseListe, 1);
 
       #endregion
 

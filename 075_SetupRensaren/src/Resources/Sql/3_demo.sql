@@ -348,3 +348,17 @@ INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date
 INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES
 	(3276800, 3276800, '2026-12-03 09:00:00', 'r-demo', 'remise de démonstration')
 	ON CONFLICT DO NOTHING;
+
+-- Un modèle à solder (026 : plans de soldes et de promotions) : son critère porte ses quatre niveaux, que
+-- les prix soldés (053 MetierSolde) lisent ; deux tailles au même prix dans le magasin de démonstration
+INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
+	VALUES (16384001, 327680, 327680, 327680, 'PO200', 'polo piqué') ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
+	VALUES (16384001, 16384001, 'rouge', true, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva) VALUES
+	(16384001, 16384001, 16384, 327680, 20, 20, 20, 20, 50), (16384002, 16384001, 16384, 344064, 20, 20, 20, 20, 50)
+	ON CONFLICT DO NOTHING;
