@@ -883,9 +883,10 @@ namespace RepMetier
             if (_Comportement.IsChampExist(_Comportement.NomNo_Interne))
             {
                 //On recupere la clé lu
-                ID = (Int64)DataReader.GetInt64(Comportement.GetOrdinal(DataReader, ContexteDeLecture, _Comportement.ChampNo_Interne));
-                // A zero number means the LEFT JOIN found no row; nothing is loaded for this table
-                // or its children.
+                int OrdinalID = Comportement.GetOrdinal(DataReader, ContexteDeLecture, _Comportement.ChampNo_Interne);
+                ID = DataReader.IsDBNull(OrdinalID) ? 0 : DataReader.GetInt64(OrdinalID);
+                // A zero (or NULL) number means the LEFT JOIN found no row; nothing is loaded for
+                // this table or its children.
                 if (ID == 0)
                 {
                     return;

@@ -277,8 +277,8 @@ namespace Rensaren.Tests
                 Champ<RadioButton>(Modeles, "vRadioCritMod").Checked = true;
                 Selectionne(Modeles.browseListe, "16384001");
                 GestionVte.Solde.BrowseSaisiePrix Grille = Dans<GestionVte.Solde.BrowseSaisiePrix>(Blocs, null);
-                Assert.True(FenetresDeTest.Pump(() => Grille.Liste != null && Grille.Liste.Count == 1));
-                Assert.Equal(50m, Grille.Liste[0].Pv);
+                // The grid shows the selected criterion's price group: its two sizes at 50
+                Assert.True(FenetresDeTest.Pump(() => Grille.Liste != null && Grille.Liste.Count == 1 && Grille.Liste[0].Pv == 50m));
                 Grille.Liste[0].P1 = 0.3m;
                 Blocs.OnEnregistrement();
                 Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin WHERE sm.no_soldeentete IN " + Plans, "@x", 0)[0].Equals(2L)));
