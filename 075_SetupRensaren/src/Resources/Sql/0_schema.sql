@@ -3405,7 +3405,7 @@ BEGIN
 		'categorie1', 'categorie2', 'categorie3', 'categorie4', 'si_gamme_prix', 'rayon', 'famille', 'sous_famille', 'marque',
 		'groupetheme', 'theme', 'modele', 'niveau1', 'niveau2', 'niveau3', 'niveau4', 'critmod', 'grille_taille', 'libtaille',
 		'article', 'membre', 'adresses', 'bon', 'si_transporteur', 'si_entcdecli', 'si_detcdecli', 'si_modreg', 'si_colis',
-		'si_colisdet', 'si_grille_fports', 'si_det_fports', 'si_userrating']
+		'si_colisdet', 'si_grille_fports', 'si_det_fports', 'si_userrating', 'soldeentete', 'soldemagasin', 'soldeprix']
 	LOOP
 		EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS t_ipsrev int8 DEFAULT 0', t);
 		EXECUTE format('DROP TRIGGER IF EXISTS ips_revision ON %I', t);
@@ -3466,15 +3466,3 @@ END $$ LANGUAGE plpgsql IMMUTABLE;
 ALTER TABLE adresses ADD COLUMN IF NOT EXISTS quarantaine int4 DEFAULT 0;
 ALTER TABLE membre ADD COLUMN IF NOT EXISTS flag int4 DEFAULT 0;
 ALTER TABLE si_entcdecli ADD COLUMN IF NOT EXISTS date_cde_year int4 GENERATED ALWAYS AS (CAST(EXTRACT(YEAR FROM date_cde) AS int4)) STORED;
-
--- Les plans de soldes et de promotions (053 MetierSolde) partent aussi vers les sites : t_ipsrev
-DO $$
-DECLARE t text;
-BEGIN
-	FOREACH t IN ARRAY ARRAY['soldeentete', 'soldemagasin', 'soldeprix']
-	LOOP
-		EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS t_ipsrev int8 DEFAULT 0', t);
-		EXECUTE format('DROP TRIGGER IF EXISTS ips_revision ON %I', t);
-		EXECUTE format('CREATE TRIGGER ips_revision BEFORE UPDATE ON %I FOR EACH ROW EXECUTE PROCEDURE ips_revision()', t);
-	END LOOP;
-END $$;
