@@ -243,6 +243,7 @@ namespace Rensaren.Tests
                 Liste.Close();
             });
         }
+
         [Fact]
         public void AMarkdownPlanEnteredFromItsMenuEntrySavesItsPricesAndReadsThemBack()
         {
@@ -256,7 +257,6 @@ namespace Rensaren.Tests
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
                 GestionVte.Solde.PlanSolde Plan = null;
                 Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null));
-                norteRo.Metier.Mouvement.MetierSolde Solde = (norteRo.Metier.Mouvement.MetierSolde)Plan.Metier;
                 TemplateRecord.Block.BlockSaisies Blocs = Champ<TemplateRecord.Block.BlockSaisies>(Plan, "BlockSaisies");
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
@@ -281,7 +281,8 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Grille.Liste != null && Grille.Liste.Count == 1 && Grille.Liste[0].Pv == 50m));
                 Grille.Liste[0].P1 = 0.3m;
                 Blocs.OnEnregistrement();
-                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin WHERE sm.no_soldeentete IN " + Plans, "@x", 0)[0].Equals(2L)));
+                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin " +
+                    "JOIN soldeentete AS se ON se.no_soldeentete = sm.no_soldeentete WHERE se.libelle = @l", "@l", Libelle)[0].Equals(2L)));
                 Plan.Close();
                 Liste.Close();
 
