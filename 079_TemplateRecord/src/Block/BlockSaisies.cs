@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Linq;
 using DesignProgress;
 using ObnoTor;
 using MelnoBex;
@@ -410,6 +411,13 @@ namespace TemplateRecord.Block
                     vEngSuivant.Visible = true;
                     FindForm().AcceptButton = vEngSuivant;
                     break;
+                case BoutonAction.Annuler:
+                    // Rien à enregistrer : seul le bouton Annuler reste.
+                    vSuivant.Visible = false;
+                    vEng.Visible = false;
+                    vEngSuivant.Visible = false;
+                    FindForm().AcceptButton = vAnnuler;
+                    break;
             }
         }
 
@@ -513,6 +521,17 @@ namespace TemplateRecord.Block
         #endregion
 
         #endregion
+
+        /// <summary>
+        /// Affiche l'étape ParametreIBlock[0] et ouvre son option ParametreIBlock[1] (comme EndUpdate)
+        /// </summary>
+        public void ForcePanneaux(params BlockParametre.ParametreIBlock[] ParametreIBlock)
+        {
+            DataIBlockSaisie Etape = _ListPanel.Find(d => d.ParametreIBlock == ParametreIBlock[0]);
+            if (Etape == null) return;
+            ChangePanel(Etape);
+            _AffichhageDesBoutons(Etape, ParametreIBlock);
+        }
 
         #region Liens
         /// <summary>
@@ -802,7 +821,9 @@ namespace TemplateRecord.Block
                 // that order. A value without a comma fails when Ligne[1] is read. The page is
                 // loaded only once; later calls just show the browser again.
                 string[] Ligne = Info.Split(',');
-                _WebBrowser.DocumentStream = System.Reflection.Assembly.Load(Ligne[1].Trim()).GetManifestResourceStream(Ligne[0].Trim());
+                // The parts share one assembly: a page named with its old part assembly is read there.
+                System.Reflection.Assembly Assemblage = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == Ligne[1].Trim()) ?? typeof(BlockSaisies).Assembly;
+                _WebBrowser.DocumentStream = Assemblage.GetManifestResourceStream(Ligne[0].Trim());
             }
             else _WebBrowser.Visible = true;
             _BlockListe.ControlBlock.Visible = false;

@@ -3405,7 +3405,7 @@ BEGIN
 		'categorie1', 'categorie2', 'categorie3', 'categorie4', 'si_gamme_prix', 'rayon', 'famille', 'sous_famille', 'marque',
 		'groupetheme', 'theme', 'modele', 'niveau1', 'niveau2', 'niveau3', 'niveau4', 'critmod', 'grille_taille', 'libtaille',
 		'article', 'membre', 'adresses', 'bon', 'si_transporteur', 'si_entcdecli', 'si_detcdecli', 'si_modreg', 'si_colis',
-		'si_colisdet', 'si_grille_fports', 'si_det_fports', 'si_userrating']
+		'si_colisdet', 'si_grille_fports', 'si_det_fports', 'si_userrating', 'soldeentete', 'soldemagasin', 'soldeprix']
 	LOOP
 		EXECUTE format('ALTER TABLE %I ADD COLUMN IF NOT EXISTS t_ipsrev int8 DEFAULT 0', t);
 		EXECUTE format('DROP TRIGGER IF EXISTS ips_revision ON %I', t);
