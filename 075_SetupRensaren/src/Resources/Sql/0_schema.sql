@@ -1255,7 +1255,20 @@ CREATE TABLE entvte
 	compta boolean DEFAULT false,
 	ca_reel numeric(15,4) DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	findejournee boolean DEFAULT false,
+	controle varchar(64) DEFAULT '',
 	PRIMARY KEY (no_entvte)
+);
+
+-- Remises en banque « en aveugle » d'une journée de caisse, par mode de règlement (brouillard 051)
+CREATE TABLE remiseaveugle
+(
+	no_remiseaveugle int8 NOT NULL,
+	no_entvte int8,
+	no_reglement int8,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remiseaveugle)
 );
 
 CREATE TABLE gestioncaisse
@@ -1325,6 +1338,7 @@ CREATE TABLE reglement
 	libellecourt varchar(32) DEFAULT '',
 	flag int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	remiseaveugle boolean DEFAULT false,
 	PRIMARY KEY (no_reglement)
 );
 
@@ -1505,6 +1519,7 @@ CREATE TABLE entmvt
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1599,6 +1614,7 @@ CREATE TABLE enttra
 	flag2 int4 DEFAULT 0,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
+	lastmodif timestamp,
 	PRIMARY KEY (no_enttra)
 );
 
@@ -2735,6 +2751,36 @@ CREATE TABLE entremisebanque
 	PRIMARY KEY (no_entremisebanque)
 );
 
+-- Règlements (chèques, cartes) préparés pour une remise en banque (026 SaisieRemiseBanque) ;
+-- no_entremisebanque est posé quand la remise est créée
+CREATE TABLE remisebanque
+(
+	no_remisebanque int8 NOT NULL,
+	no_entremisebanque int8,
+	no_modreg int8,
+	date_vte timestamp,
+	no_banque int8,
+	no_membre int8,
+	nom varchar(64) DEFAULT '',
+	prenom varchar(64) DEFAULT '',
+	banque varchar(128) DEFAULT '',
+	note varchar(256) DEFAULT '',
+	notedit bool DEFAULT false,
+	montant numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_remisebanque)
+);
+
+-- Claviers tactiles des caisses (026 ClaviersTactile) : libellé et touches
+CREATE TABLE clavierstactile
+(
+	no_clavierstactile int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
+	donnees text DEFAULT '',
+	quarantaine int4 DEFAULT 0,
+	PRIMARY KEY (no_clavierstactile)
+);
+
 CREATE TABLE mr_report
 (
 	no_mr_report int8 NOT NULL,
@@ -3305,6 +3351,7 @@ CREATE TABLE IF NOT EXISTS prepaimpression
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_prepaimpression)
 );
+
 
 -- Synchronisation des sites internet (056 IPSIO) : redirections et gammes de prix d'un site ; chaque
 -- table envoyée aux sites porte t_ipsrev, le n° de révision sous lequel la ligne part (0 : à

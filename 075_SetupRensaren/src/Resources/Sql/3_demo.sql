@@ -90,6 +90,108 @@ INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, ty
 	VALUES (16384, 16384, 'étiquettes de la réception', 1, 0, '2026-01-02 08:00:00', 1, 12)
 	ON CONFLICT DO NOTHING;
 
+-- ---------------------------------------------------------------------------
+-- Une journée de caisse du magasin de démonstration (mardi 10 mars 2026, caisse 1) pour les
+-- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse) : deux ventes, l'une
+-- payée en espèces, l'autre par chèque et carte, un fond de caisse.
+-- ---------------------------------------------------------------------------
+INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
+	(83574784, 16384, 'es', 'espèces', 'ESPECES', 2097152),
+	(83591168, 16384, 'ch', 'chèque', 'CHEQUE', 2621440),
+	(83607552, 16384, 'cb', 'carte bancaire', 'CARTE', 3145728);
+
+INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES
+	(83574784, 1, 16384, 'martin', 'claire');
+
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
+	(83574784, 16384, '2026-03-10', 1, 215);
+
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
+	(83574784, 83574784, 1, 83574784, 0),
+	(83591168, 83574784, 2, 83574784, 0);
+
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, date_vte, heure, statutvte) VALUES
+	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, '2026-03-10', '2026-03-10 10:12:00', 0),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, '2026-03-10', '2026-03-10 15:40:00', 3),
+	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, '2026-03-10', '2026-03-10 15:40:00', 0);
+
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
+	(83574784, 83574784, 83574784, '2026-03-10 10:12:00', '2026-03-10 10:12:00', 45),
+	(83591168, 83591168, 83591168, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 100),
+	(83607552, 83591168, 83607552, '2026-03-10 15:40:00', '2026-03-10 15:40:00', 70);
+
+INSERT INTO gestioncaisse (no_gestioncaisse, no_entvte, no_monnaies, fondcaisse, remiseespece) VALUES
+	(83574784, 83574784, 16384, 150, 0);
+
+-- ---------------------------------------------------------------------------
+-- Un second magasin et un transfert de stock du magasin de démonstration vers lui (051 : bons de
+-- transfert, factures de transferts cumulés) : une chemise en taille M, 3 pièces à 45,00, cédées au prix d'achat (18,00)
+-- majoré de 25 %.
+-- ---------------------------------------------------------------------------
+INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
+		no_pays, no_monnaies, no_societe, t_nomsociete, t_symbole)
+	VALUES (83574784, 51, 'dépôt de démonstration', '2 rue de la démonstration', '69001', 'lyon', '0400000000',
+		16384, 16384, 16384, 'société de démonstration', '€');
+
+INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (83574784, 'vêtements');
+INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (83574784, 83574784, 'S M L');
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
+INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2026', '2026-01-01');
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'CHEM-01', 'chemise oxford');
+INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
+	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 7),
+	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 3);
+
+INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, maj, qt_t) VALUES
+	(83574784, 83574784, 16384, 'réassort dépôt', '2026-03-10 09:00:00', 1.25, 1, 3);
+INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, code_ligne, date_tra, maj) VALUES
+	(83574784, 83574784, 16384, 83574784, 83574784, 16384, '2026-03-10 09:00:00', 1);
+INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc, taxed1, taxec1) VALUES
+	(83574784, 83574784, 83591168, 83574784, 3, 3, 18, 45, 18, 45, 1.2, 1.2);
+
+-- ---------------------------------------------------------------------------
+-- Deux clients du magasin de démonstration et leur compte (051 : balance clients) : Jean Dupont a
+-- versé un acompte de 100,00 dont 40,00 ont été repris sur un achat ; Marie Durand n'a aucun
+-- mouvement.
+-- ---------------------------------------------------------------------------
+INSERT INTO membre (no_membre, nom, prenom) VALUES
+	(83574784, 'dupont', 'jean'),
+	(83591168, 'durand', 'marie');
+
+INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg) VALUES
+	(83574784, 83574784, 16384, '2026-03-10', '2026-03-10 11:00:00', 1, 3, 'ea', 100),
+	(83591168, 83574784, 16384, '2026-03-12', '2026-03-12 16:30:00', 1, 4, 'ra', -40);
+
+-- ---------------------------------------------------------------------------
+-- Une banque et le compte courant du magasin de démonstration, où déposer les chèques et cartes
+-- de la journée de caisse (026 : remises en banque).
+-- ---------------------------------------------------------------------------
+INSERT INTO banque (no_banque, no_pays, nom, ville) VALUES (3276800, 16384, 'banque de démonstration', 'lyon')
+	ON CONFLICT DO NOTHING;
+INSERT INTO comptebanque (no_comptebanque, no_banque, nom, domiciliation) VALUES (3276800, 3276800, 'compte courant', 'lyon')
+	ON CONFLICT DO NOTHING;
+
+-- Une vente du 2 décembre 2026 (caisse 1) payée par chèque (50) et carte (30), à remettre en banque
+INSERT INTO reglement (no_reglement, libelle, libellecourt, flag) VALUES (3276800, 'chèque', 'chq', 2621440)
+	ON CONFLICT DO NOTHING;
+INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16384, '2026-12-02', 1)
+	ON CONFLICT DO NOTHING;
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 1, 0)
+	ON CONFLICT DO NOTHING;
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte) VALUES (3276800, 3276800, 1, 80, 80, 1.2, '2026-12-02')
+	ON CONFLICT DO NOTHING;
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES
+	(3276800, 3276800, 3276800, '2026-12-02 10:00:00', 50),
+	(3293184, 3276800, 1654784, '2026-12-02 10:00:00', 30)
+	ON CONFLICT DO NOTHING;
+
+-- Un avoir de 20 émis ce jour-là (026 : liste des bons)
+INSERT INTO bon (no_bon, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) VALUES
+	(3276800, 16384, 'avoir de démonstration', 1, 20, '2027-06-30', '2026-12-02 10:00:00')
+	ON CONFLICT DO NOTHING;
+
+
 -- Boutique internet du magasin (056 sydaZo) : sa carte de fidélité, donnée aux clients qu'elle crée, son
 -- modèle de pages, son vendeur et sa caisse (ventes de ses commandes), le profil qui prépare ses commandes. Sans adresse (main_domain_name), le service ne la synchronise pas.
 INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') ON CONFLICT DO NOTHING;
@@ -184,3 +286,8 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, lo
 		'<EMSQLElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000001}</UID><Name fr="quantité vendue" /><Title fr="Qté vendue" /><Legend fr="Quantité des lignes de vente" /><Type>Quantity</Type><SQLGetRowLibs /><SQLField><SQLField>SUM(detvte.qt_vte)</SQLField></SQLField></EMSQLElement>', 0),
 	(344064, '{20000000-0000-4000-8000-000000000002}', 1, 'prix moyen vendu', 'PV moyen', '',
 		'<EMOperationElement xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><UID>{20000000-0000-4000-8000-000000000002}</UID><Name fr="prix moyen vendu" /><Title fr="PV moyen" /><Legend fr="" /><Type>UnitPrice</Type><SQLGetRowLibs /><Formula>{20000000-0000-4000-8000-000000000001}</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 0);
+
+-- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations)
+INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date_cde, etat, typecommande) VALUES
+	(3276800, 16384, 83574784, 3276800, '2026-12-02 11:00:00', 0, 1)
+	ON CONFLICT DO NOTHING;
