@@ -18,6 +18,7 @@ using IOLicence;
 using AvControl;
 using LoadResources;
 using FicheStock.TabForms;
+using MessageLog = RepGestionBase.Utilitaire.MessageLog;
 
 namespace FicheStock
 {
@@ -65,25 +66,25 @@ namespace FicheStock
             monnaiesAchat1.Choix = (string)Parametre.CurrentUser.ConfortParams.GetParam("Code article SF", "monnaiesAchat1.Choix", "");
             
 
-            AutoFormat.ForceFormat(bTaille, FormatHeaderType.libtaille, "l");
-            AutoFormat.ForceFormat(bPVA, FormatHeaderType.prix, "a", "mon");
+            AutoFormat.ForceFormat(bTaille, FormatHeaderType.Taille, "l");
+            AutoFormat.ForceFormat(bPVA, FormatHeaderType.TarificationA, "a", "mon");
             bPVA.ChampSQL = "avg(a.pva), mon.symbole";
-            AutoFormat.ForceFormat(bPVB, FormatHeaderType.prixB, "a", "mon");
+            AutoFormat.ForceFormat(bPVB, FormatHeaderType.TarificationB, "a", "mon");
             bPVB.ChampSQL = "avg(a.pvb), mon.symbole";
-            AutoFormat.ForceFormat(bPVC, FormatHeaderType.prixC, "a", "mon");
+            AutoFormat.ForceFormat(bPVC, FormatHeaderType.TarificationC, "a", "mon");
             bPVC.ChampSQL = "avg(a.pvc), mon.symbole";
-            AutoFormat.ForceFormat(bPVD, FormatHeaderType.prixD, "a", "mon");
+            AutoFormat.ForceFormat(bPVD, FormatHeaderType.TarificationD, "a", "mon");
             bPVD.ChampSQL = "avg(a.pvb), mon.symbole";
-            AutoFormat.ForceFormat(bPVE, FormatHeaderType.prixE, "a", "mon");
+            AutoFormat.ForceFormat(bPVE, FormatHeaderType.TarificationE, "a", "mon");
             bPVE.ChampSQL = "avg(a.pve), mon.symbole";
-            AutoFormat.ForceFormat(bPVF, FormatHeaderType.prixF, "a", "mon");
+            AutoFormat.ForceFormat(bPVF, FormatHeaderType.TarificationF, "a", "mon");
             bPVF.ChampSQL = "avg(a.pvf), mon.symbole";
-            AutoFormat.ForceFormat(bPVS, FormatHeaderType.prixDecimalCas4, "mon");
-            AutoFormat.ForceFormat(bPVP, FormatHeaderType.prixDecimalCas4, "mon");
+            AutoFormat.ForceFormat(bPVS, FormatHeaderType.Prix, "mon");
+            AutoFormat.ForceFormat(bPVP, FormatHeaderType.Prix, "mon");
 
-            AutoFormat.ForceFormat(bPA, FormatHeaderType.prixDecimalCas4, "mon");
-            AutoFormat.ForceFormat(bPa_HC, FormatHeaderType.prixDecimalCas4, "mon");
-            AutoFormat.ForceFormat(bPAMP, FormatHeaderType.prixDecimalCas4, "mon");
+            AutoFormat.ForceFormat(bPA, FormatHeaderType.Prix, "mon");
+            AutoFormat.ForceFormat(bPa_HC, FormatHeaderType.Prix, "mon");
+            AutoFormat.ForceFormat(bPAMP, FormatHeaderType.Prix, "mon");
 
             // pour pouvoir gerer le positionnement et la taille des colonnes
             // tout en gérant plusieurs fiches de stock dans un même dossier
@@ -697,7 +698,7 @@ namespace FicheStock
             this.bTaille.ColForeColor = System.Drawing.Color.Black;
             this.bTaille.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bTaille.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bTaille.FormatChamp = Listes.ColumnCasing.NULL;
+            this.bTaille.FormatChamp = Listes.ColumnCasing.Normal;
             this.bTaille.IconPackImg = null;
             this.bTaille.ListView = this.browse2;
             this.bTaille.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -714,7 +715,7 @@ namespace FicheStock
             this.bStock.ColForeColor = System.Drawing.Color.Black;
             this.bStock.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bStock.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bStock.FormatChamp = Listes.ColumnCasing.Decimal;
+            this.bStock.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bStock.IconPackImg = null;
             this.bStock.ListView = this.browse2;
             this.bStock.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -730,7 +731,7 @@ namespace FicheStock
             this.bPa_HC.ColForeColor = System.Drawing.Color.Black;
             this.bPa_HC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPa_HC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPa_HC.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPa_HC.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPa_HC.IconPackImg = null;
             this.bPa_HC.InfoToolTip = "Prix catalogue fournisseur";
             this.bPa_HC.ListView = this.browse2;
@@ -747,7 +748,7 @@ namespace FicheStock
             this.bPA.ColForeColor = System.Drawing.Color.Black;
             this.bPA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPA.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPA.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPA.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPA.IconPackImg = null;
             this.bPA.InfoToolTip = "Prix d\'achat avec coefficient";
             this.bPA.ListView = this.browse2;
@@ -764,7 +765,7 @@ namespace FicheStock
             this.bPVA.ColForeColor = System.Drawing.Color.Black;
             this.bPVA.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVA.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVA.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVA.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVA.IconPackImg = null;
             this.bPVA.ListView = this.browse2;
             this.bPVA.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -780,7 +781,7 @@ namespace FicheStock
             this.bPVB.ColForeColor = System.Drawing.Color.Black;
             this.bPVB.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVB.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVB.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVB.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVB.IconPackImg = null;
             this.bPVB.ListView = this.browse2;
             this.bPVB.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -795,7 +796,7 @@ namespace FicheStock
             this.bPVC.ColForeColor = System.Drawing.Color.Black;
             this.bPVC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVC.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVC.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVC.IconPackImg = null;
             this.bPVC.ListView = this.browse2;
             this.bPVC.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -810,7 +811,7 @@ namespace FicheStock
             this.bPVD.ColForeColor = System.Drawing.Color.Black;
             this.bPVD.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVD.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVD.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVD.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVD.IconPackImg = null;
             this.bPVD.ListView = this.browse2;
             this.bPVD.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -825,7 +826,7 @@ namespace FicheStock
             this.bPVE.ColForeColor = System.Drawing.Color.Black;
             this.bPVE.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVE.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVE.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVE.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVE.IconPackImg = null;
             this.bPVE.ListView = this.browse2;
             this.bPVE.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -840,7 +841,7 @@ namespace FicheStock
             this.bPVF.ColForeColor = System.Drawing.Color.Black;
             this.bPVF.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVF.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVF.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVF.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVF.IconPackImg = null;
             this.bPVF.ListView = this.browse2;
             this.bPVF.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -855,7 +856,7 @@ namespace FicheStock
             this.bPVS.ColForeColor = System.Drawing.Color.Black;
             this.bPVS.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPVS.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPVS.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPVS.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPVS.IconPackImg = null;
             this.bPVS.InfoToolTip = "Prix de vente soldé en cours";
             this.bPVS.ListView = this.browse2;
@@ -886,7 +887,7 @@ namespace FicheStock
             this.bPAMP.ColForeColor = System.Drawing.Color.Black;
             this.bPAMP.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPAMP.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPAMP.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPAMP.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPAMP.IconPackImg = null;
             this.bPAMP.ListView = this.browse2;
             this.bPAMP.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -902,7 +903,7 @@ namespace FicheStock
             this.bPre_pa.ColForeColor = System.Drawing.Color.Black;
             this.bPre_pa.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.bPre_pa.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPre_pa.FormatChamp = Listes.ColumnCasing.DecimalCas2;
+            this.bPre_pa.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPre_pa.IconPackImg = null;
             this.bPre_pa.ListView = this.browse2;
             this.bPre_pa.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -918,7 +919,7 @@ namespace FicheStock
             this.bPre_Pa2.ColForeColor = System.Drawing.Color.Black;
             this.bPre_Pa2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPre_Pa2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPre_Pa2.FormatChamp = Listes.ColumnCasing.Monnaie;
+            this.bPre_Pa2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPre_Pa2.IconPackImg = null;
             this.bPre_Pa2.InfoToolTip = "Premier prix d\'achat en monnaie d\'achat";
             this.bPre_Pa2.ListView = this.browse2;
@@ -935,7 +936,7 @@ namespace FicheStock
             this.bPa2.ColForeColor = System.Drawing.Color.Black;
             this.bPa2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPa2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPa2.FormatChamp = Listes.ColumnCasing.Monnaie;
+            this.bPa2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPa2.IconPackImg = null;
             this.bPa2.InfoToolTip = "Prix d\'achat en cours en monnaie d\'achat";
             this.bPa2.ListView = this.browse2;
@@ -952,7 +953,7 @@ namespace FicheStock
             this.bPamp2.ColForeColor = System.Drawing.Color.Black;
             this.bPamp2.Font = new System.Drawing.Font("Arial", 8.25F);
             this.bPamp2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPamp2.FormatChamp = Listes.ColumnCasing.Monnaie;
+            this.bPamp2.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bPamp2.IconPackImg = null;
             this.bPamp2.InfoToolTip = "Prix d\'achat moyen pondéré H.T. Calcul sur le prix d\'achat hors coefficient de la m" +
                 "onnaie d\'achat";

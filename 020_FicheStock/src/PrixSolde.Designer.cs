@@ -193,7 +193,7 @@ namespace FicheStock
             this.bInternet});
             this.browse2.ForeColor_ligne1 = System.Drawing.SystemColors.WindowText;
             this.browse2.ForeColor_ligne2 = System.Drawing.SystemColors.WindowText;
-            this.browse2.FormatChamp = Listes.ColumnCasing.Capitalise;
+            this.browse2.FormatChamp = Listes.ColumnCasing.Style;
             this.browse2.Join_collapse_limit = 10;
             this.browse2.LinkedTabForms = null;
             this.browse2.Location = new System.Drawing.Point(0, 0);
@@ -387,7 +387,7 @@ namespace FicheStock
             this.bTaille.ColForeColor = System.Drawing.Color.Black;
             this.bTaille.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bTaille.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bTaille.FormatChamp = Listes.ColumnCasing.Minuscule;
+            this.bTaille.FormatChamp = Listes.ColumnCasing.Lower;
             this.bTaille.IconPackImg = null;
             this.bTaille.ImageIndex = 0;
             this.bTaille.Lieur = 9;
@@ -641,7 +641,7 @@ namespace FicheStock
             this.bProm.ColForeColor = System.Drawing.Color.Black;
             this.bProm.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bProm.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bProm.FormatChamp = Listes.ColumnCasing.Trie;
+            this.bProm.FormatChamp = Listes.ColumnCasing.StringOrdre;
             this.bProm.IconPackImg = null;
             this.bProm.Lieur = 11;
             this.bProm.ListView = this.browse2;
@@ -656,7 +656,7 @@ namespace FicheStock
             this.bInternet.ColForeColor = System.Drawing.Color.Black;
             this.bInternet.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bInternet.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bInternet.FormatChamp = Listes.ColumnCasing.Trie;
+            this.bInternet.FormatChamp = Listes.ColumnCasing.StringOrdre;
             this.bInternet.IconPackImg = null;
             this.bInternet.Lieur = 12;
             this.bInternet.ListView = this.browse2;

@@ -25,19 +25,19 @@ namespace FicheStock
         {
             InitializeComponent();
 
-            bTaille.ForceFormat(Browse.FormatHeaderType.Stock, "lt");
+            bTaille.ForceFormat(Browse.FormatHeaderType.Taille, "lt");
             // Size order and label are only filled when c.pm is set, so plans not by size collapse
             // into one row, matching SqlChampDeReference.
             bTaille.ChampSQL = "CASE WHEN c.pm THEN lt.ordre ELSE 0 END, " +
                 " CASE WHEN c.pm THEN lt.libelle ELSE '' END";
 
-            bPvs1.ForceFormat(Browse.FormatHeaderType.PrixH, "m");
-            bPvs2.ForceFormat(Browse.FormatHeaderType.PrixH, "m");
-            bPvs3.ForceFormat(Browse.FormatHeaderType.PrixH, "m");
-            bPvs4.ForceFormat(Browse.FormatHeaderType.PrixH, "m");
-            bPvs5.ForceFormat(Browse.FormatHeaderType.PrixH, "m");
-            bPvs6.ForceFormat(Browse.FormatHeaderType.PrixH, "m");
-            bPva.ForceFormat(Browse.FormatHeaderType.PrixVente, "a", "m");
+            bPvs1.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPvs2.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPvs3.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPvs4.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPvs5.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPvs6.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPva.ForceFormat(Browse.FormatHeaderType.TarificationA, "a", "m");
             // The currency symbol is selected with the average price so the column can format it.
             bPva.ChampSQL = "AVG(a.pva), m.t_symbole";
 

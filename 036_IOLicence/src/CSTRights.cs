@@ -2216,6 +2216,12 @@ namespace IOLicence
         [Category("Répertoire")]
         [Description("Accès aux travaux de tous les magasins")]
         Repertoire_AccesTousMagasins = 346,
+        /// <summary>
+        /// Onglet des analyses de la fiche stock (020)
+        /// </summary>
+        [Category("Gestionnaire d'éditions")]
+        [Description("Aperçu des analyses dans la fiche stock")]
+        ApercuAnalyses = 700,
         #endregion
     }
 }

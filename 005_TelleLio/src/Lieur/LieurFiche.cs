@@ -389,7 +389,8 @@ namespace TelleLio.Lieur
         {
             if (_Liste.SelectValide() && _No_Critmod != null && _No_Critmod != "")
             {
-                PluginManager.DefaultManager.GetPluginEntry(System.Type.GetType("FicheStock.FSMere, FicheStock")).Launch(_No_Critmod);
+                // The parts share one assembly: the sheet named with its old part assembly is found there.
+                PluginManager.DefaultManager.GetPluginEntry(System.Type.GetType("FicheStock.FSMere, FicheStock") ?? typeof(LieurFiche).Assembly.GetType("FicheStock.FSMere")).Launch(_No_Critmod);
             }
         }
 

@@ -1932,6 +1932,24 @@ CREATE TABLE soldeprix
 	PRIMARY KEY (no_soldeprix)
 );
 
+-- RETURNCONCURRENCESOLDE : vrai quand des articles ont des prix dans plus d'un plan de soldes à la fois
+-- (020 fiche stock : onglets Code article et Prix soldés). Avec une date : plus d'un plan en cours ce
+-- jour-là ; avec un plan : un autre plan dont la période croise la sienne.
+CREATE OR REPLACE FUNCTION returnconcurrencesolde(articles bigint[], jour date) RETURNS boolean AS $$
+	SELECT COUNT(DISTINCT ms.no_soldeentete) > 1
+	FROM soldeprix AS p JOIN soldemagasin AS ms ON (ms.no_soldemagasin = p.no_soldemagasin)
+	WHERE p.no_article = ANY(articles) AND ms.date1 <= jour AND (ms.date_fin IS NULL OR ms.date_fin >= jour);
+$$ LANGUAGE sql STABLE;
+
+CREATE OR REPLACE FUNCTION returnconcurrencesolde(articles bigint[], plan bigint) RETURNS boolean AS $$
+	SELECT EXISTS (SELECT 1
+		FROM soldeprix AS p JOIN soldemagasin AS ms ON (ms.no_soldemagasin = p.no_soldemagasin)
+			JOIN soldeprix AS p2 ON (p2.no_article = p.no_article) JOIN soldemagasin AS ms2 ON (ms2.no_soldemagasin = p2.no_soldemagasin)
+		WHERE p.no_article = ANY(articles) AND ms.no_soldeentete = plan AND ms2.no_soldeentete <> plan
+			AND COALESCE(ms2.date1, '-infinity') <= COALESCE(ms.date_fin, 'infinity') AND COALESCE(ms.date1, '-infinity') <= COALESCE(ms2.date_fin, 'infinity'));
+$$ LANGUAGE sql STABLE;
+
+
 -- Lots et promotions (026 : TLotPlan, TLot, TLotPrix, TLotComposant, TPromoGroup, TPromoUnite) :
 -- un plan daté pour des magasins (lotplanmagasin, clé no_magasin), ses lots par coloris, leur prix
 -- par article et leurs composants ; ses groupes de promotion et leurs unités (filtre XML d'articles)

@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using FicheStock;
+using LienSGBDM;
+using Listes;
+using ObnoTor;
+using ObnoTor.FormFlottante;
+using PlugIns;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 020's plug-in as the program loads it, behind the login: its menu entry Analyses › Fiche Stock
+    /// opens the stock sheet with the tabs the plug-in adds to it.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class FicheStockMenuTests
+    {
+        [Fact]
+        public void TheMenuEntryOpensTheStockSheetWithItsTabs()
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            // A profile of the test's own that may consult the stock sheet (CSTRights.Params_ReadFicheStock)
+            const long No = 700 * 16384L + 1;
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichestock', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,210', '', 16384)", "@n", No);
+            try
+            {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Login(Service, "fichestock", "demo");
+                FenetresDeTest.Run(() =>
+                {
+                    Filters.FilterComponent.ReconstructBuildinCategories();
+                    SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                    VForm Principale = new VForm();
+                    Principale.Menu = new MainMenu();
+                    WindowsManager.Manager.SetMainWindow(Principale);
+                    Principale.Show();
+                    // As formRensaren after the login: the plug-in registered, the session's licence and rights given
+                    PluginManager Manager = new PluginManager();
+                    Manager.AddPlugin(new PlugInfos(), true);
+                    Manager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                    PluginEntry Entree = Manager.GetAllEntries().Single(e => e.Name == "&Analyses|&Fiche Stock");
+                    Assert.Equal(typeof(FSMere), Entree.CallEntry);
+                    Entree.Launch();
+                    FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+                    ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
+                    string[] Onglets = Conteneur.TabForms.Cast<TabForm>().Select(t => t.GetType().Name).ToArray();
+                    foreach (string Nom in new[] { "GeneralMagasin", "Detail", "Commande", "Reception", "CodeArticle", "Transfert", "Vente", "PrixSolde", "Magasin", "Critere", "Ecoulement", "Lots", "VisioCdesClient" })
+                        Assert.True(Onglets.Contains(Nom), Nom + " : " + string.Join(",", Onglets));
+
+                    // The criteria tab of the demo model: its one criterion and its stock of 20 (8 S, 7 M, 5 L)
+                    TabForm Criteres = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "Critere");
+                    Conteneur.SelectedIndex = Array.IndexOf(Onglets, "Critere");
+                    Fiche.CurrentMagasin.Checked = true;
+                    Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
+                    Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "327680");
+                    Modeles.AnnounceNewSelection();
+                    BListView Liste = Champ<BListView>(Criteres, "browse2");
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Columns.Cast<BColumnHeader>().Any(c => c.Text == "M")));
+                    FenetresDeTest.Pump(200);
+                    BListViewItem Ligne = Liste.Items.Cast<BListViewItem>().Single();
+                    Assert.Equal("bleu", Convert.ToString(Ligne.data[0].donnee));
+                    decimal Stock = 0;
+                    foreach (BColumnHeader Colonne in Liste.Columns)
+                        if (Colonne.Tag != null && Ligne.data[Colonne.Index].donnee != null)
+                            Stock += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
+                    Assert.Equal(20m, Stock);
+                    Fiche.Close();
+                    Principale.Close();
+                });
+            }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", No);
+                Pool.CloseConnections();
+            }
+        }
+
+        static T Champ<T>(object Objet, string Nom)
+        {
+            return (T)Objet.GetType().GetField(Nom, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(Objet);
+        }
+    }
+}
