@@ -265,55 +265,55 @@ namespace PlanAchat
                     switch (str1.Trim().ToLower())
                     {
                         case "dp.no_marque":
-                            champEntete.Add(this.bMarque.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bMarque.ChampDeReference));
                             break;
 
                         case "dp.no_magasin":
-                            champEntete.Add(this.bMagasin.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bMagasin.ChampDeReference));
                             break;
 
                         case "dp.no_sous_famille":
-                            champEntete.Add(this.subFamilyBrowser.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.subFamilyBrowser.ChampDeReference));
                             break;
 
                         case "dp.no_rayon":
-                            champEntete.Add(this.bRayon.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bRayon.ChampDeReference));
                             break;
 
                         case "dp.no_famille":
-                            champEntete.Add(this.bFamille.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bFamille.ChampDeReference));
                             break;
 
                         case "dp.no_categorie1":
-                            champEntete.Add(this.bCat1.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bCat1.ChampDeReference));
                             break;
 
                         case "dp.no_categorie2":
-                            champEntete.Add(this.bCat2.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bCat2.ChampDeReference));
                             break;
 
                         case "dp.no_categorie3":
-                            champEntete.Add(this.bCat3.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bCat3.ChampDeReference));
                             break;
 
                         case "dp.no_categorie4":
-                            champEntete.Add(this.bCat4.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bCat4.ChampDeReference));
                             break;
 
                         case "dp.no_niveau1":
-                            champEntete.Add(this.bN1.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bN1.ChampDeReference));
                             break;
 
                         case "dp.no_niveau2":
-                            champEntete.Add(this.bN2.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bN2.ChampDeReference));
                             break;
 
                         case "dp.no_niveau3":
-                            champEntete.Add(this.bN3.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bN3.ChampDeReference));
                             break;
 
                         case "dp.no_niveau4":
-                            champEntete.Add(this.bN4.ChampDeReference);
+                            champEntete.Add(Convert.ToString(this.bN4.ChampDeReference));
                             break;
                     }
                 }
@@ -755,7 +755,7 @@ namespace PlanAchat
         private void vButton1_Click(object sender, EventArgs e)
         {
             // Either of the two rights is enough to open the automatic entry form.
-            if (SGBDM.Replicateur.CurrentRights[CSTRights.Creation_Modification_Cloture_Plans] | SGBDM.Replicateur.CurrentRights[CSTRights.Gestion_Personnalisation_ecran_Plan])
+            if (SGBDM.Replicateur.CurrentRights[CSTRights.PLanAchat_Create] | SGBDM.Replicateur.CurrentRights[CSTRights.PLanAchat_write])
             {
                 SaisieAuto auto1 = new SaisieAuto(this._Gestionliste.NiveauSaisie, this._No_EntPlan);
                 auto1.ApresParentReactive += new EventHandler(this.saisie_ApresParentReactive);

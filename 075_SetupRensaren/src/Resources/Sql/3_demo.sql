@@ -291,3 +291,10 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, lo
 INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date_cde, etat, typecommande) VALUES
 	(3276800, 16384, 83574784, 3276800, '2026-12-02 11:00:00', 0, 1)
 	ON CONFLICT DO NOTHING;
+
+-- Un plan d'achat de la collection été 2026 (060), détaillé et saisi par marque : la marque du
+-- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120). Numéros 700 << 14.
+INSERT INTO entplan (no_entplan, no_collection, filtrexml, niveaudetail, niveausaisie)
+	VALUES (11468800, 327680, '', 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde)
+	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120) ON CONFLICT DO NOTHING;
