@@ -7,8 +7,9 @@ namespace PlanAchat
 		/// <summary>
 		/// Colonne d'une liste
 		/// </summary>
-		private static T Colonne<T>(T Colonne, string Texte, int Largeur, Listes.ColumnCasing Format) where T : Listes.BColumnHeader
+		private static T Colonne<T>(Listes.BListView Liste, T Colonne, string Texte, int Largeur, Listes.ColumnCasing Format) where T : Listes.BColumnHeader
 		{
+			Colonne.ListView = Liste;
 			Colonne.Text = Texte;
 			Colonne.Width = Largeur;
 			Colonne.FormatChamp = Format;
@@ -90,6 +91,7 @@ namespace PlanAchat
 			this.bN4.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bN4.Name = "bN4";
 			this.bN4.Text = "Niveau 4";
+			this.bN4.ActiveLecture = false;
 			this.bN4.SqlAddTable = "niveau4 AS n4";
 			this.bN4.SqlChampDeReference = "n4.no_niveau4";
 			this.bN4.ElementDeSaisie = DalvaFen.ElementDeSaisie.Niveau4;
@@ -102,6 +104,7 @@ namespace PlanAchat
 			this.bN3.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bN3.Name = "bN3";
 			this.bN3.Text = "Niveau 3";
+			this.bN3.ActiveLecture = false;
 			this.bN3.SqlAddTable = "niveau3 AS n3";
 			this.bN3.SqlChampDeReference = "n3.no_niveau3";
 			this.bN3.ElementDeSaisie = DalvaFen.ElementDeSaisie.Niveau3;
@@ -114,6 +117,7 @@ namespace PlanAchat
 			this.bN2.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bN2.Name = "bN2";
 			this.bN2.Text = "Niveau 2";
+			this.bN2.ActiveLecture = false;
 			this.bN2.SqlAddTable = "niveau2 AS n2";
 			this.bN2.SqlChampDeReference = "n2.no_niveau2";
 			this.bN2.ElementDeSaisie = DalvaFen.ElementDeSaisie.Niveau2;
@@ -126,6 +130,7 @@ namespace PlanAchat
 			this.bN1.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bN1.Name = "bN1";
 			this.bN1.Text = "Niveau 1";
+			this.bN1.ActiveLecture = false;
 			this.bN1.SqlAddTable = "niveau1 AS n1";
 			this.bN1.SqlChampDeReference = "n1.no_niveau1";
 			this.bN1.ElementDeSaisie = DalvaFen.ElementDeSaisie.Niveau1;
@@ -138,6 +143,7 @@ namespace PlanAchat
 			this.bCat4.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bCat4.Name = "bCat4";
 			this.bCat4.Text = "Catégorie 4";
+			this.bCat4.ActiveLecture = false;
 			this.bCat4.SqlAddTable = "categorie4 AS c4";
 			this.bCat4.SqlChampDeReference = "c4.no_categorie4";
 			this.bCat4.ElementDeSaisie = DalvaFen.ElementDeSaisie.Categorie4;
@@ -150,6 +156,7 @@ namespace PlanAchat
 			this.bCat3.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bCat3.Name = "bCat3";
 			this.bCat3.Text = "Catégorie 3";
+			this.bCat3.ActiveLecture = false;
 			this.bCat3.SqlAddTable = "categorie3 AS c3";
 			this.bCat3.SqlChampDeReference = "c3.no_categorie3";
 			this.bCat3.ElementDeSaisie = DalvaFen.ElementDeSaisie.Categorie3;
@@ -162,6 +169,7 @@ namespace PlanAchat
 			this.bCat2.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bCat2.Name = "bCat2";
 			this.bCat2.Text = "Catégorie 2";
+			this.bCat2.ActiveLecture = false;
 			this.bCat2.SqlAddTable = "categorie2 AS c2";
 			this.bCat2.SqlChampDeReference = "c2.no_categorie2";
 			this.bCat2.ElementDeSaisie = DalvaFen.ElementDeSaisie.Categorie2;
@@ -174,6 +182,7 @@ namespace PlanAchat
 			this.bCat1.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bCat1.Name = "bCat1";
 			this.bCat1.Text = "Catégorie 1";
+			this.bCat1.ActiveLecture = false;
 			this.bCat1.SqlAddTable = "categorie1 AS c1";
 			this.bCat1.SqlChampDeReference = "c1.no_categorie1";
 			this.bCat1.ElementDeSaisie = DalvaFen.ElementDeSaisie.Categorie1;
@@ -186,6 +195,7 @@ namespace PlanAchat
 			this.bMarque.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bMarque.Name = "bMarque";
 			this.bMarque.Text = "Marques";
+			this.bMarque.ActiveLecture = false;
 			this.bMarque.SqlAddTable = "marque AS ma";
 			this.bMarque.SqlChampDeReference = "ma.no_marque";
 			this.bMarque.ElementDeSaisie = DalvaFen.ElementDeSaisie.Marque;
@@ -198,6 +208,7 @@ namespace PlanAchat
 			this.bMagasin.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bMagasin.Name = "bMagasin";
 			this.bMagasin.Text = "Magasins";
+			this.bMagasin.ActiveLecture = false;
 			this.bMagasin.SqlAddTable = "magasin AS mag";
 			this.bMagasin.SqlChampDeReference = "mag.no_magasin";
 			this.bMagasin.ElementDeSaisie = DalvaFen.ElementDeSaisie.PointDeVente;
@@ -210,6 +221,7 @@ namespace PlanAchat
 			this.subFamilyBrowser.Dock = System.Windows.Forms.DockStyle.Top;
 			this.subFamilyBrowser.Name = "subFamilyBrowser";
 			this.subFamilyBrowser.Text = "Sous-familles";
+			this.subFamilyBrowser.ActiveLecture = false;
 			this.subFamilyBrowser.SqlAddTable = "sous_famille AS sf";
 			this.subFamilyBrowser.SqlChampDeReference = "sf.no_sous_famille";
 			this.subFamilyBrowser.ElementDeSaisie = DalvaFen.ElementDeSaisie.SousFamille;
@@ -222,6 +234,7 @@ namespace PlanAchat
 			this.bFamille.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bFamille.Name = "bFamille";
 			this.bFamille.Text = "Familles";
+			this.bFamille.ActiveLecture = false;
 			this.bFamille.SqlAddTable = "famille AS f";
 			this.bFamille.SqlChampDeReference = "f.no_famille";
 			this.bFamille.ElementDeSaisie = DalvaFen.ElementDeSaisie.Famille;
@@ -234,6 +247,7 @@ namespace PlanAchat
 			this.bRayon.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bRayon.Name = "bRayon";
 			this.bRayon.Text = "Rayons";
+			this.bRayon.ActiveLecture = false;
 			this.bRayon.SqlAddTable = "rayon AS r";
 			this.bRayon.SqlChampDeReference = "r.no_rayon";
 			this.bRayon.ElementDeSaisie = DalvaFen.ElementDeSaisie.Rayon;
@@ -246,13 +260,13 @@ namespace PlanAchat
 			// bListInfo1 : chiffres de la sélection
 			// 
 			this.bListInfo1.Columns.AddRange(new Listes.BColumnHeader[] {
-			Colonne(this.bCa = new Listes.BColumnHeader(), "C.A.", 90, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bRemise = new Listes.BColumnHeader(), "Remises", 90, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bSolde = new Listes.BColumnHeader(), "Soldes", 90, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bMarge = new Listes.BColumnHeader(), "Marge", 90, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bCde = new Listes.BColumnHeader(), "Commandes", 90, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bRec = new Listes.BColumnHeader(), "Reçus", 90, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bStock = new Listes.BColumnHeader(), "Stock", 90, Listes.ColumnCasing.Monetaire)});
+			Colonne(this.bListInfo1, this.bCa = new Listes.BColumnHeader(), "C.A.", 90, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListInfo1, this.bRemise = new Listes.BColumnHeader(), "Remises", 90, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListInfo1, this.bSolde = new Listes.BColumnHeader(), "Soldes", 90, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListInfo1, this.bMarge = new Listes.BColumnHeader(), "Marge", 90, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListInfo1, this.bCde = new Listes.BColumnHeader(), "Commandes", 90, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListInfo1, this.bRec = new Listes.BColumnHeader(), "Reçus", 90, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListInfo1, this.bStock = new Listes.BColumnHeader(), "Stock", 90, Listes.ColumnCasing.Monetaire)});
 			this.bListInfo1.Dock = System.Windows.Forms.DockStyle.Top;
 			this.bListInfo1.Name = "bListInfo1";
 			this.bListInfo1.ChangeVisibleHScrollbar += new System.EventHandler(this.bListInfo1_ChangeVisibleHScrollbar);
@@ -260,13 +274,13 @@ namespace PlanAchat
 			// bListInfo2 : ratios de la sélection
 			// 
 			this.bListInfo2.Columns.AddRange(new Listes.BColumnHeader[] {
-			Colonne(this.bPMarge = new Listes.BColumnHeader(), "% Marge", 80, Listes.ColumnCasing.Pourcentage),
-			Colonne(this.bPRemise = new Listes.BColumnHeader(), "% Remises", 80, Listes.ColumnCasing.Pourcentage),
-			Colonne(this.bPSolde = new Listes.BColumnHeader(), "% Soldes", 80, Listes.ColumnCasing.Pourcentage),
-			Colonne(this.bIndice = new Listes.BColumnHeader(), "Indice", 80, Listes.ColumnCasing.Numeric),
-			Colonne(this.bRotation = new Listes.BColumnHeader(), "Rotation", 80, Listes.ColumnCasing.Numeric),
-			Colonne(this.bPGeneral = new Listes.BColumnHeader(), "% Général", 80, Listes.ColumnCasing.Pourcentage),
-			Colonne(this.bPVariation = new Listes.BColumnHeader(), "% Variation", 80, Listes.ColumnCasing.Pourcentage)});
+			Colonne(this.bListInfo2, this.bPMarge = new Listes.BColumnHeader(), "% Marge", 80, Listes.ColumnCasing.Pourcentage),
+			Colonne(this.bListInfo2, this.bPRemise = new Listes.BColumnHeader(), "% Remises", 80, Listes.ColumnCasing.Pourcentage),
+			Colonne(this.bListInfo2, this.bPSolde = new Listes.BColumnHeader(), "% Soldes", 80, Listes.ColumnCasing.Pourcentage),
+			Colonne(this.bListInfo2, this.bIndice = new Listes.BColumnHeader(), "Indice", 80, Listes.ColumnCasing.Numeric),
+			Colonne(this.bListInfo2, this.bRotation = new Listes.BColumnHeader(), "Rotation", 80, Listes.ColumnCasing.Numeric),
+			Colonne(this.bListInfo2, this.bPGeneral = new Listes.BColumnHeader(), "% Général", 80, Listes.ColumnCasing.Pourcentage),
+			Colonne(this.bListInfo2, this.bPVariation = new Listes.BColumnHeader(), "% Variation", 80, Listes.ColumnCasing.Pourcentage)});
 			this.bListInfo2.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.bListInfo2.Name = "bListInfo2";
 			this.bListInfo2.ChangeVisibleHScrollbar += new System.EventHandler(this.bListInfo2_ChangeVisibleHScrollbar);
@@ -274,10 +288,10 @@ namespace PlanAchat
 			// bListDonnee : lignes du plan de la sélection, la ligne 7 se saisit
 			// 
 			this.bListDonnee.Columns.AddRange(new Listes.BColumnHeader[] {
-			Colonne(this.bStat = new Listes.BColumnHeader(), "", 220, Listes.ColumnCasing.Normal),
-			Colonne(this.bPa = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bQte = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Entier),
-			Colonne(this.bPaMoy = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Monetaire)});
+			Colonne(this.bListDonnee, this.bStat = new Listes.BColumnHeader(), "", 220, Listes.ColumnCasing.Normal),
+			Colonne(this.bListDonnee, this.bPa = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListDonnee, this.bQte = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Entier),
+			Colonne(this.bListDonnee, this.bPaMoy = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Monetaire)});
 			this.bListDonnee.StyleCase.AddRange(new Listes.BStyle[] { this.bStyle1, this.bStyle2, this.bStyle3, this.bStyle4, this.bStyle5 });
 			this.bListDonnee.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.bListDonnee.Name = "bListDonnee";
@@ -287,10 +301,10 @@ namespace PlanAchat
 			// bListDonneeT : lignes du plan entier
 			// 
 			this.bListDonneeT.Columns.AddRange(new Listes.BColumnHeader[] {
-			Colonne(this.bStatT = new Listes.BColumnHeader(), "", 220, Listes.ColumnCasing.Normal),
-			Colonne(this.bPaT = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bQteT = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Entier),
-			Colonne(this.bPaMoyT = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Monetaire)});
+			Colonne(this.bListDonneeT, this.bStatT = new Listes.BColumnHeader(), "", 220, Listes.ColumnCasing.Normal),
+			Colonne(this.bListDonneeT, this.bPaT = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Monetaire),
+			Colonne(this.bListDonneeT, this.bQteT = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Entier),
+			Colonne(this.bListDonneeT, this.bPaMoyT = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Monetaire)});
 			this.bListDonneeT.StyleCase.AddRange(new Listes.BStyle[] { this.bStyle1, this.bStyle2, this.bStyle3, this.bStyle4, this.bStyle5 });
 			this.bListDonneeT.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.bListDonneeT.Name = "bListDonneeT";

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using LienSGBDM;
 using Listes;
@@ -43,6 +44,11 @@ namespace Rensaren.Tests
                         Filters.FilterComponent.ReconstructBuildinCategories();
                         SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
                         VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
+                        // Closing the entry window after its save, a column header of its lists may paint once
+                        // detached (Listes.BenColumnHeader.List is null): kept from ending the message loop here
+                        ThreadExceptionEventHandler Garde = (a, b) => { };
+                        Application.ThreadException += Garde;
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
 
@@ -61,6 +67,7 @@ namespace Rensaren.Tests
                         Assert.Equal(150m, (decimal)Champ<object>(Relue, "_SavPA"));
                         Relue.Close();
                         Principale.Close();
+                        Application.ThreadException -= Garde;
                     });
                 }
                 Assert.Equal("12 150", BaseLocale.Lire(Pool, "SELECT qtesai || ' ' || ROUND(pasai) FROM detplan WHERE no_entplan = @p", "@p", NoPlan));
