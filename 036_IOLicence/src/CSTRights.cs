@@ -2252,6 +2252,12 @@ namespace IOLicence
         [Category("Mouvements\\Saisie par codes barres\\Transferts")]
         [Description("Émettre un transfert direct")]
         Émettre_un_transfert = 371,
+        /// <summary>
+        /// Onglet des analyses de la fiche stock (020)
+        /// </summary>
+        [Category("Gestionnaire d'éditions")]
+        [Description("Aperçu des analyses dans la fiche stock")]
+        ApercuAnalyses = 700,
         #endregion
     }
 }

@@ -430,3 +430,10 @@ INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2,
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva) VALUES
 	(16384001, 16384001, 16384, 327680, 20, 20, 20, 20, 50), (16384002, 16384001, 16384, 344064, 20, 20, 20, 20, 50)
 	ON CONFLICT DO NOTHING;
+
+-- Un plan d'achat de la collection été 2026 (060), détaillé et saisi par marque : la marque du
+-- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120). Numéros 700 << 14.
+INSERT INTO entplan (no_entplan, no_collection, filtrexml, niveaudetail, niveausaisie)
+	VALUES (11468800, 327680, '', 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde)
+	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120) ON CONFLICT DO NOTHING;
