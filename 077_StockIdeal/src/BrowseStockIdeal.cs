@@ -6,6 +6,7 @@ using MelnoBex;
 using AvTextBox;
 using Listes;
 using RepGestionBase;
+using Replication = RepGestionBase.Replication;
 using LienSGBDM;
 using RepGestionSQL;
 using RepClient;
@@ -98,19 +99,19 @@ namespace StockIdeal
 			browseQte.MBrowse.MenuItems.Add(3, vMenuItemQtesAuto);
 			#endregion
 			#region construction de la grille de taille
-			_ColonnesTailles = new BColumnHeader[Parametre.Parametre.CurrentUser.Params.Comportement.NombreMaxTaille];
+			_ColonnesTailles = new BColumnHeader[Parametre.CurrentUser.Params.Comportement.NombreMaxTaille];
 			for (int i = 0; i < _ColonnesTailles.Length; i++)
 			{
 				_ColonnesTailles[i] = new BColumnHeader();
 				_ColonnesTailles[i].AutoTrie = false;
-				_ColonnesTailles[i].Width = Parametre.Parametre.CurrentUser.Params.Comportement.TailleDefaut;
-				_ColonnesTailles[i].SauvWidth = Parametre.Parametre.CurrentUser.Params.Comportement.TailleDefaut;
+				_ColonnesTailles[i].Width = Parametre.CurrentUser.Params.Comportement.TailleDefaut;
+				_ColonnesTailles[i].SauvWidth = Parametre.CurrentUser.Params.Comportement.TailleDefaut;
 				_ColonnesTailles[i].TypeSaisie = 1;
-				_ColonnesTailles[i].FormatChamp = ColumnCasing.EntierInferieurAZero;
+				_ColonnesTailles[i].FormatChamp = ColumnCasing.Entier0;
 			}
 			browseQte.Columns.AddRange(_ColonnesTailles);
 			#endregion
-			AutoFormat.ForceFormat(bColMagasin, FormatHeaderType.Editable, new string[] { "" });
+			AutoFormat.ForceFormat(bColMagasin, FormatHeaderType.Magasin, new string[] { "" });
 		}
 
 		#endregion
@@ -259,7 +260,7 @@ namespace StockIdeal
 							elem.data[0].donnee = new object[] { mag.Value.Code_Magasin, mag.Value.Libelle, mag.Value.Ville, mag.Value.Libelle_Societe };
 							elem.data[0].Tag = mag.Key; //No_Magasin
 							elem.data[1].Tag = cri.No_Critmod;//No_CritMod
-							for (int i = 0; i < Parametre.Parametre.CurrentUser.Params.Comportement.NombreMaxTaille; i++)
+							for (int i = 0; i < Parametre.CurrentUser.Params.Comportement.NombreMaxTaille; i++)
 							{
 								//settages des tailles à 0
 								elem.data[browseQte.Columns.Count - _ColonnesTailles.Length + i].donnee = 0;
@@ -937,7 +938,7 @@ namespace StockIdeal
 			this.bColTotal.ColForeColor = System.Drawing.Color.Black;
 			this.bColTotal.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColTotal.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColTotal.FormatChamp = Listes.ColumnCasing.EntierInferieurAZero;
+			this.bColTotal.FormatChamp = Listes.ColumnCasing.Entier0;
 			this.bColTotal.IconPackImg = null;
 			this.bColTotal.ListView = this.browseQte;
 			this.bColTotal.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -8,7 +8,7 @@ using StockIdeal.StockAlerte;
 namespace StockIdeal
 {
     /// <summary>
-    /// Adds the stock alert entries to the host's menus; every entry requires the Articles_Stock
+    /// Adds the stock alert entries to the host's menus; every entry requires the StockIdeal
     /// right.
     /// </summary>
     public class PluginInfos : Plugin
@@ -28,12 +28,12 @@ namespace StockIdeal
             // Stock > Stock d'alerte.
             String BaseMenu = LoadResources.LoadPack.Translate("&Stock") + "|" + LoadResources.LoadPack.Translate("Stock d'&alerte") + "|";
             return new PluginEntry[] { 
-                new PluginMenuSeparator(LoadResources.LoadPack.Translate("&Stock") + "|", new CSTRights[] {CSTRights.Articles_Stock}),
-                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("Saisie &manuelle"), "", typeof(SaisieManuelle), new CSTRights[] {CSTRights.Articles_Stock}),
-                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Réapprovisionnement"), "", typeof(SaisieReappro), new CSTRights[] {CSTRights.Articles_Stock}),
-                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Saisie dynamique"), "", typeof(Alertes), new CSTRights[] {CSTRights.Articles_Stock}),
-                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Journal des alertes"), "", typeof(JournalAlertes), new CSTRights[] {CSTRights.Articles_Stock}),
-                new PluginSelectModele(LoadResources.LoadPack.Translate("Saisie manuelle des stocks idéaux"), typeof(SaisieManuelle), new CSTRights[] {CSTRights.Articles_Stock}),
+                new PluginMenuSeparator(LoadResources.LoadPack.Translate("&Stock") + "|", new CSTRights[] {CSTRights.StockIdeal}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("Saisie &manuelle"), "", typeof(SaisieManuelle), new CSTRights[] {CSTRights.StockIdeal}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Réapprovisionnement"), "", typeof(SaisieReappro), new CSTRights[] {CSTRights.StockIdeal}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Saisie dynamique"), "", typeof(Alertes), new CSTRights[] {CSTRights.StockIdeal}),
+                new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Journal des alertes"), "", typeof(JournalAlertes), new CSTRights[] {CSTRights.StockIdeal}),
+                new PluginSelectModele(LoadResources.LoadPack.Translate("Saisie manuelle des stocks idéaux"), typeof(SaisieManuelle), new CSTRights[] {CSTRights.StockIdeal}),
             };
         }
     }

@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Forms;
+using LoadResources;
+using norteRo.StockMini;
+using ObnoTor;
+
+namespace StockIdeal.StockAlerte
+{
+    /// <summary>
+    /// Réapprovisionnement : priorités des magasins et fournisseurs et options du réassort (Reappro) ;
+    /// Enregistrer contrôle les options puis enregistre les priorités des magasins.
+    /// </summary>
+    public class SaisieReappro : VForm
+    {
+        private Reappro reappro1;
+        private MelnoBex.VButton vButtonEnregistrer;
+
+        public SaisieReappro()
+        {
+            Text = LoadPack.Translate("Réapprovisionnement");
+            Size = new System.Drawing.Size(900, 600);
+
+            reappro1 = new Reappro();
+            reappro1.Dock = DockStyle.Fill;
+
+            vButtonEnregistrer = new MelnoBex.VButton();
+            vButtonEnregistrer.Text = LoadPack.Translate("Enregistrer");
+            vButtonEnregistrer.Dock = DockStyle.Bottom;
+            vButtonEnregistrer.Click += delegate(object sender, EventArgs e)
+            {
+                if (reappro1.CheckOptions())
+                    reappro1.SavePriorities();
+            };
+
+            Controls.Add(reappro1);
+            Controls.Add(vButtonEnregistrer);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            reappro1.LoadMagsAndFourns(this, new ManagePrioFourn(), new ManagePrioMag());
+        }
+    }
+}
