@@ -26,15 +26,18 @@ namespace StockIdeal.StockAlerte
             Size = new System.Drawing.Size(900, 600);
 
             avListeRecherCriteres1 = new SelectionUniversel.AvListeRecherCriteres();
+            avListeRecherCriteres1.Name = "avListeRecherCriteres1";
             avListeRecherCriteres1.Dock = DockStyle.Top;
             avListeRecherCriteres1.Height = 180;
             avListeRecherCriteres1.EvNewSelectModele += new EventHandler(avListeRecherCriteres1_EvNewSelectModele);
 
             browseStockIdeal1 = new BrowseStockIdeal();
+            browseStockIdeal1.Name = "browseStockIdeal1";
             browseStockIdeal1.Dock = DockStyle.Fill;
             browseStockIdeal1.AvListeRecherCriteres = avListeRecherCriteres1;
 
             vButtonEnregistrer = new MelnoBex.VButton();
+            vButtonEnregistrer.Name = "vButtonEnregistrer";
             vButtonEnregistrer.Text = LoadPack.Translate("Enregistrer");
             vButtonEnregistrer.Dock = DockStyle.Bottom;
             vButtonEnregistrer.Click += new EventHandler(vButtonEnregistrer_Click);

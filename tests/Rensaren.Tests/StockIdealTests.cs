@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Listes;
+using ObnoTor;
+using RepGestionSQL;
+using NetworkLayer.Utilitaires;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>077 StockIdeal: Stock › Stock d'alerte › Saisie manuelle sets the ideal stock of the demo model's articles.</summary>
+    [Collection("Fenêtres")]
+    public class StockIdealTests
+    {
+        private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
+        private static readonly SqlConnectionsPool Pool = new SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
+
+        private static T Champ<T>(object Objet, string Nom)
+        {
+            return (T)Objet.GetType().GetField(Nom, Prive).GetValue(Objet);
+        }
+
+        private static int Qsm()
+        {
+            System.Data.IDbConnection Cnx = Pool.GetConnection(null);
+            try
+            {
+                using (System.Data.IDbCommand Cmd = Cnx.CreateCommand())
+                {
+                    Cmd.CommandText = "SELECT qsm FROM article WHERE no_article = 327680";
+                    return Convert.ToInt32(Cmd.ExecuteScalar());
+                }
+            }
+            finally { Pool.Delock(Cnx); }
+        }
+
+        [Fact]
+        public void AnIdealStockTypedForTheDemoModelIsSaved()
+        {
+            const long No = 990077000L;
+            // A profile of the test's own that may manage stock alerts (CSTRights.StockIdeal)
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'stockideal', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,241', '', 16384)", "@n", No);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "stockideal", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        Filters.FilterComponent.ReconstructBuildinCategories();
+                        LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                        VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+
+                        PlugIns.PluginEntry Entree = new StockIdeal.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(StockIdeal.StockAlerte.SaisieManuelle) && !(e is PlugIns.PluginSelectList));
+                        Assert.Equal("&Stock|Stock d'&alerte|Saisie &manuelle", Entree.Name);
+                        StockIdeal.StockAlerte.SaisieManuelle Saisie = (StockIdeal.StockAlerte.SaisieManuelle)Entree.CreatePluginObject();
+                        Saisie.RunPlug(Entree, null);
+
+                        // The demo model CH100 chosen: its grid lists the demo store with one column per size
+                        Champ<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1").SetForceSelection("327680");
+                        ListeAvecBouton Grille = Champ<ListeAvecBouton>(Champ<StockIdeal.BrowseStockIdeal>(Saisie, "browseStockIdeal1"), "browseQte");
+                        Func<int> Ligne = () => Enumerable.Range(0, Grille.Items.Count).FirstOrDefault(i => Convert.ToString(Grille.Items[i].data[0].Tag) == "16384" && Convert.ToString(Grille.Items[i].data[1].Tag) == "327680") - (Grille.Items.Count == 0 ? 1 : 0);
+                        Assert.True(FenetresDeTest.Pump(() => Grille.Items.Count > 0 && Ligne() >= 0));
+                        int Colonne = Enumerable.Range(0, Grille.Columns.Count).Single(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille && ((GestionBase.ClassWrite.TLibTaille)Grille.Columns[c].Tag).No_Interne == "327680");
+                        Assert.Equal(3, Enumerable.Range(0, Grille.Columns.Count).Count(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille));
+
+                        // 7 typed in the first size's cell, then Enregistrer
+                        Grille.EditCase(Ligne(), Colonne);
+                        Grille.GetControlSaisie().Donnee = 7;
+                        Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", Prive).Invoke(Grille, new object[] { EventArgsEdit.SensValidation.Suivant }));
+                        Assert.Equal(7, Convert.ToInt32(Grille.Items[Ligne()].data[Colonne].donnee));
+                        Champ<MelnoBex.VButton>(Saisie, "vButtonEnregistrer").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Qsm() == 7));
+                        Saisie.Close();
+                        Principale.Close();
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE article SET qsm = 0 WHERE no_article = 327680", "@n", No);
+            }
+        }
+    }
+}
