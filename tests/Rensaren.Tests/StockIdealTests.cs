@@ -65,9 +65,11 @@ namespace Rensaren.Tests
 
                         // The demo model CH100 chosen: its grid lists the demo store with one column per size
                         Champ<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1").SetForceSelection("327680");
-                        ListeAvecBouton Grille = Champ<ListeAvecBouton>(Champ<StockIdeal.BrowseStockIdeal>(Saisie, "browseStockIdeal1"), "browseQte");
+                        StockIdeal.BrowseStockIdeal Quantites = Champ<StockIdeal.BrowseStockIdeal>(Saisie, "browseStockIdeal1");
+                        ListeAvecBouton Grille = Champ<ListeAvecBouton>(Quantites, "browseQte");
                         Func<int> Ligne = () => Enumerable.Range(0, Grille.Items.Count).FirstOrDefault(i => Convert.ToString(Grille.Items[i].data[0].Tag) == "16384" && Convert.ToString(Grille.Items[i].data[1].Tag) == "327680") - (Grille.Items.Count == 0 ? 1 : 0);
-                        Assert.True(FenetresDeTest.Pump(() => Grille.Items.Count > 0 && Ligne() >= 0));
+                        // (the model's last load over)
+                        Assert.True(FenetresDeTest.Pump(() => !Champ<DesignProgress.Traitment>(Quantites, "_LoadingStockI").Executing && Grille.Items.Count > 0 && Ligne() >= 0), "grille");
                         int Colonne = Enumerable.Range(0, Grille.Columns.Count).Single(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille && ((GestionBase.ClassWrite.TLibTaille)Grille.Columns[c].Tag).No_Interne == "327680");
                         Assert.Equal(3, Enumerable.Range(0, Grille.Columns.Count).Count(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille));
 
@@ -76,8 +78,11 @@ namespace Rensaren.Tests
                         Grille.GetControlSaisie().Donnee = 7;
                         Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", Prive).Invoke(Grille, new object[] { EventArgsEdit.SensValidation.Suivant }));
                         Assert.Equal(7, Convert.ToInt32(Grille.Items[Ligne()].data[Colonne].donnee));
-                        Champ<MelnoBex.VButton>(Saisie, "vButtonEnregistrer").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Qsm() == 7));
+                        MelnoBex.VButton Enregistrer = Champ<MelnoBex.VButton>(Saisie, "vButtonEnregistrer");
+                        // (once no list reading keeps the window's input off)
+                        Assert.True(FenetresDeTest.Pump(() => Enregistrer.CanSelect));
+                        Enregistrer.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Qsm() == 7), "qsm");
                         Saisie.Close();
                         Principale.Close();
                     });
