@@ -55,58 +55,58 @@ namespace Referencier
 			{
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.StringFormat("&Mappage {0}", CurrentUser.Params.Comportement.Categorie1), "", typeof(Referencier.TableRef.RefCategorie1),
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9,
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write,
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.StringFormat("M&appage {0}", CurrentUser.Params.Comportement.Categorie2), "", typeof(Referencier.TableRef.RefCategorie2), 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9, 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write, 
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.StringFormat("Ma&ppage {0}", CurrentUser.Params.Comportement.Categorie3), "", typeof(Referencier.TableRef.RefCategorie3), 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9, 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write, 
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.StringFormat("Mappa&ge {0}", CurrentUser.Params.Comportement.Categorie4), "", typeof(Referencier.TableRef.RefCategorie4), 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9, 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write, 
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.Translate("Mappage &collection"), "", typeof(Referencier.TableRef.RefCollection), 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9, 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write, 
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.Translate("Mappage maga&sin"), "", typeof(Referencier.TableRef.RefMagasin),
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9,
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write,
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.Translate("Mappage ma&rque"), "", typeof(Referencier.TableRef.RefMarque),
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9,
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write,
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.Translate("Mappage sous-&famille"), "", typeof(Referencier.TableRef.RefRFS),
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9,
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write,
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + ArborescenceMappages +
 					LoadPack.Translate("Mappage sai&son"), "", typeof(Referencier.TableRef.RefSaison),
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9,
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write,
+					CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + LoadPack.Translate("&Paramétrage des référenciers et importation"),
 					"Referencier", typeof(Referencier.Parametrages.ListeReferencier), 
-					CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table9, CSTRights.Desk_Fenetre_DroitPage_Bureau_Table8),
+					CSTRights.Ref_Importation, CSTRights.Ref_Write, CSTRights.Ref_Read),
 
 				new VFormPluginEntry("", ArborescenceBase + LoadPack.Translate("&Importation de référenciers et importation"),
-					"Referencier", typeof(Referencier.Importateur.InterfaceImportation), CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10),
+					"Referencier", typeof(Referencier.Importateur.InterfaceImportation), CSTRights.Ref_Importation),
 
 				new VFormPluginEntry("", ArborescenceBase + LoadPack.Translate("&Analyseur EDI"),
-					"Referencier", typeof(Referencier.EDI.ParametrageEDI), CSTRights.Desk_Fenetre_DroitPage_Bureau_Table10)
+					"Referencier", typeof(Referencier.EDI.ParametrageEDI), CSTRights.Ref_Importation)
 			};
 			// The indices 0 to 3 must match the order of the array above: the first four entries
 			// are the category mappings whose labels depend on user settings. Inserting an entry
