@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using IOLicence;
 using Listes;
@@ -6,11 +9,15 @@ using mellaNia.Common;
 using mellaNia.TacheCron;
 using PlugIns;
 using RepGestionBase.Utilitaire.TacheCron;
+using Referencier.Importateur;
+using Referencier.Parametrages;
+using Referencier.TableRef;
 using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>The import task of 057 (« Importations ») with its options control of 067, behind the licence check.</summary>
+    /// <summary>The import task of 057 (« Importations ») with its options control of 067, and the windows of 067's menu
+    /// « Base de travail › Référencier et importation », behind the licence check.</summary>
     [Collection("Fenêtres")]
     public class ReferencierTests
     {
@@ -73,6 +80,150 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "16384" }, Result.ListMagasin);
                 Assert.Equal("pricat*.csv", Result.TypeFileImport.Single(f => f.TImp == TImp.Modele).TypeFile);
             }
+        }
+
+        [Fact]
+        public void ASupplierSeasonMappedFromTheMenuIsSavedAndListed()
+        {
+            DansLeMenu(Service =>
+            {
+                try
+                {
+                    RefSaison Fenetre = Ouvre<RefSaison>();
+                    Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                    SaisieRef Fiche = null;
+                    Liste.EventApresCreation += (s, e) => Fiche = (SaisieRef)e.CtrlModif;
+                    Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche != null));
+                    AvTextBox.AvRechFile Referencier = Champ<AvTextBox.AvRechFile>(Fiche, "avReferencier"), Saison = Champ<AvTextBox.AvRechFile>(Fiche, "avRecherche");
+                    Referencier.Choix = "8192001";
+                    Saison.Choix = "8192001";
+                    Champ<TextBox>(Fiche, "vCode").Text = " E27 ";
+                    Assert.True(FenetresDeTest.Pump(() => Referencier.Text != "" && Saison.Text != ""));
+                    Fiche.SaveData();
+                    // the supplier's code, as the importers look it up (lower case), to the season
+                    Assert.True(FenetresDeTest.Pump(() => Lire(Service, "SELECT count(*) FROM ref_saison WHERE code_saison = 'e27' AND no_saison = 8192001 AND no_param_referencier = 8192001") == 1));
+                    Liste.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<BListViewItem>().Any(l => l.data.Any(d => Convert.ToString(d.donnee) == "e27"))));
+                    Fenetre.Close();
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM ref_saison WHERE code_saison = 'e27'"); }
+            });
+        }
+
+        [Fact]
+        public void AnImportProfileCreatedFromTheMenuKeepsItsSupplierAndFieldPositions()
+        {
+            string Xml = null;
+            DansLeMenu(Service =>
+            {
+                try
+                {
+                    ListeReferencier Fenetre = Ouvre<ListeReferencier>();
+                    Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                    ParamReferencier Fiche = null;
+                    Liste.EventApresCreation += (s, e) => Fiche = (ParamReferencier)e.CtrlModif;
+                    Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche != null));
+                    Champ<TextBox>(Fiche, "vLibelle").Text = "Référencier essai";
+                    AvTextBox.AvRechFile Fournisseur = Champ<AvTextBox.AvRechFile>(Fiche, "avFournisseur");
+                    Fournisseur.Choix = "8192001";
+                    Assert.True(FenetresDeTest.Pump(() => Fournisseur.Text != ""));
+                    // the models' fields are those shown first; the model code read in column 3
+                    Referencier.Objects.BInfoChamp Champs = Champ<Referencier.Objects.BInfoChamp>(Fiche, "bInfoChamp");
+                    Assert.Contains(Champs.Liste, c => c.TypeChamp == ChampDImportation.LibModele);
+                    Champs.Liste.Single(c => c.TypeChamp == ChampDImportation.Code_modele).Colonne = 3;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Lire(Service, "SELECT count(*) FROM param_referencier WHERE libelle = 'Référencier essai' AND no_fournisseur = 8192001") == 1));
+                    Xml = (string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT donneexml FROM param_referencier WHERE libelle = 'Référencier essai'");
+                    Fenetre.Close();
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM param_referencier WHERE libelle = 'Référencier essai'"); }
+            });
+            Assert.Equal(3, OptionImp.LoadFromXML(Xml)[TImp.Modele][ChampDImportation.Code_modele].Colonne);
+        }
+
+        [Fact]
+        public void TheImportWindowRunsTheSeasonProfileOnAFileAndMapsItsCodes()
+        {
+            string Fichier = Path.Combine(Path.GetTempPath(), "saisons-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(Fichier, "S27;hiver 2027\r\n");
+            DansLeMenu(Service =>
+            {
+                try
+                {
+                    InterfaceImportation Fenetre = Ouvre<InterfaceImportation>();
+                    AvTextBox.AvRechFile Referencier = Champ<AvTextBox.AvRechFile>(Fenetre, "avReferencier");
+                    Referencier.Choix = "13107201";
+                    Assert.True(FenetresDeTest.Pump(() => Referencier.Text != ""));
+                    ComboBox Types = Champ<ComboBox>(Fenetre, "vTypes");
+                    Types.SelectedIndex = Types.Items.IndexOf("Saisons");
+                    Champ<TextBox>(Fenetre, "vFichier").Text = Fichier;
+                    Button Importer = Champ<Button>(Fenetre, "vImporter");
+                    Importer.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Importer.Enabled && Fenetre.Journal != "", 30000));
+                    Assert.True(Fenetre.Journal.Contains("Traitement terminé"), Fenetre.Journal);
+                    // the season is created under its label and the supplier's code mapped to it for the profile
+                    Assert.Equal(1L, Lire(Service, "SELECT count(*) FROM ref_saison r JOIN saison s ON (s.no_saison = r.no_saison) WHERE r.no_param_referencier = 13107201 AND r.code_saison = 's27' AND s.libelle = 'hiver 2027'"));
+                    Fenetre.Close();
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM ref_saison WHERE no_param_referencier = 13107201");
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM saison WHERE libelle = 'hiver 2027'");
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM filecontrol WHERE type = 16384");
+                    File.Delete(Fichier);
+                }
+            });
+        }
+
+        /// <summary>Logged in, a main window, the windows opened by the entries of 067's menu</summary>
+        static void DansLeMenu(Action<BehindLicence.Service> Test)
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                FenetresDeTest.Run(() =>
+                {
+                    // the client's main window holds the menu the entries' titles are refreshed in
+                    ObnoTor.VForm Principale = new ObnoTor.VForm();
+                    Principale.Menu = new MainMenu();
+                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                    Principale.Show();
+                    // the client's plug-ins, given the session's licence and rights as its login gives them (formRensaren)
+                    PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(Referencier.PluginParametrage).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
+                    PluginManager.DefaultManager.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                    try { Test(Service); }
+                    finally { Principale.Close(); }
+                });
+            }
+        }
+
+        /// <summary>The window of the menu entry that opens T, opened by that entry</summary>
+        static T Ouvre<T>() where T : Form
+        {
+            PluginEntry Entree = PluginManager.DefaultManager.GetPluginEntry(typeof(T));
+            Assert.IsType<Referencier.PluginParametrage>(Entree.ParentPlugin);
+            Entree.Launch();
+            T Fenetre = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<T>().FirstOrDefault()) != null));
+            return Fenetre;
+        }
+
+        static long Lire(BehindLicence.Service Service, string Sql)
+        {
+            return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, Sql));
+        }
+
+        static T Champ<T>(object Objet, string Nom)
+        {
+            for (Type t = Objet.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(Nom, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+                if (f != null) return (T)f.GetValue(Objet);
+            }
+            throw new MissingFieldException(Nom);
         }
     }
 }

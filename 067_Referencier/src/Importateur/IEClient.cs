@@ -23,9 +23,18 @@ namespace Referencier.Importateur
         private OptionImp _OptionImp = null;
         private string _No_Param_Referencier = "";
 
+        private System.Text.StringBuilder _Journal = new System.Text.StringBuilder();
+        private int _LignesVues = 0;
+
         public OptionImp OptionImp
         {
             get { return _OptionImp; }
+        }
+
+        /// <summary>Les lignes du journal de l'importation, dans l'ordre où elles ont été écrites</summary>
+        public string Journal
+        {
+            get { return _Journal.ToString(); }
         }
 
         public IEClient(ProgressTraitment Traitment, IDbConnection SqlConnection, string No_Param_Referencier) : base(Traitment, SqlConnection)
@@ -52,6 +61,13 @@ namespace Referencier.Importateur
 
         public override NoReturns SendToReplicateur(ProgressTraitment Source, Instructions Instructions, RepPriorities RepPriorities)
         {
+            // Le journal est vidé après son envoi (WriteLog) : ses lignes sont gardées avant chaque envoi
+            if (LogWriter != null)
+            {
+                if (LogWriter.LigneWriters.Count < _LignesVues) _LignesVues = 0;
+                for (; _LignesVues < LogWriter.LigneWriters.Count; _LignesVues++)
+                    _Journal.AppendLine(LogWriter.LigneWriters[_LignesVues].Donnees);
+            }
             RepMessage Reponse = SGBDM.SendToReplicateur(Source, RepPriorities, Instructions);
             if (Reponse.AnswerCode != RepProtocol.OK) throw new RepGestionBase.RepException(Reponse);
             return SerializableXml<NoReturns>.LoadFromXML(Reponse.StrErr);

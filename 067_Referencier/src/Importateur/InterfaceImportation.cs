@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Text;
 using System.Windows.Forms;
 using DesignProgress;
 using LienSGBDM;
@@ -92,16 +91,11 @@ namespace Referencier.Importateur
                 Extracteur Importateur = _Importateur(IE, Type, No_Param_Referencier, (string)Donnees[3], (string)Donnees[4], (string)Donnees[5]);
                 Importateur.Importer(Fichier, Source);
 
-                // Le journal tel qu'il a été écrit
-                StringBuilder Texte = new StringBuilder();
-                if (IE.No_Log != "")
-                    foreach (LigneWriter Ligne in LogWriter.Read(Source, Connexion, IE.No_Log).LigneWriters)
-                        Texte.AppendLine(Ligne.Donnees);
-                Source.ContextReturnData = Texte.ToString();
+                Source.ContextReturnData = IE.Journal;
             }
             finally
             {
-                SGBDM.ListeConnexions.Close(Connexion);
+                SGBDM.ListeConnexions.Delock(Connexion);
             }
         }
 

@@ -23,12 +23,12 @@ UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
 
 -- Droits tels que la fiche du profil les enregistre (LanveTo.UserRightsControl) : toujours ceux
 -- sans description (0 aucun droit requis, 1 connecté, 2, 334) ; la gestion peut aussi modifier les
--- profils (4).
+-- profils (4) et paramétrer les référenciers et leurs importations (221, 222, 223).
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed,
 		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
 	VALUES
 	(32768, 'caisse', 'demo', 0, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
-	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,4,334', '', 16384),
+	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,4,221,222,223,334', '', 16384),
 	(65536, 'console', 'demo', 3, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
@@ -303,3 +303,6 @@ INSERT INTO marque (no_marque, no_fournisseur, nom) VALUES (8192001, 8192001, 'L
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (8192001, 8192001, 8192001);
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (8192001, 8192001, 'Référencier Tissages du Nord', '<OptionImp />');
 INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
+-- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
+-- « code du fournisseur;libellé » séparé par des points-virgules
+INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
