@@ -185,6 +185,10 @@ namespace Rensaren.Tests
             using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
             {
                 BehindLicence.Login(Service, "gestion", "demo");
+                // the referencier rights a profile that sets up imports holds, given to this session
+                LienSGBDM.SGBDM.Replicateur.CurrentRights[CSTRights.Ref_Importation] = true;
+                LienSGBDM.SGBDM.Replicateur.CurrentRights[CSTRights.Ref_Write] = true;
+                LienSGBDM.SGBDM.Replicateur.CurrentRights[CSTRights.Ref_Read] = true;
                 Filters.FilterComponent.ReconstructBuildinCategories();
                 FenetresDeTest.Run(() =>
                 {

@@ -23,12 +23,12 @@ UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
 
 -- Droits tels que la fiche du profil les enregistre (LanveTo.UserRightsControl) : toujours ceux
 -- sans description (0 aucun droit requis, 1 connecté, 2, 334) ; la gestion peut aussi modifier les
--- profils (4) et paramétrer les référenciers et leurs importations (221, 222, 223).
+-- profils (4).
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed,
 		workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
 	VALUES
 	(32768, 'caisse', 'demo', 0, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
-	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,4,221,222,223,334', '', 16384),
+	(49152, 'gestion', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,4,334', '', 16384),
 	(65536, 'console', 'demo', 3, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(81920, 'showroom', 'demo', 4, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
 	(98304, 'consultation', 'demo', 5, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,334', '', 16384),
