@@ -87,11 +87,11 @@ namespace Rensaren.Tests
         {
             DansLeMenu(Service =>
             {
+                SaisieRef Fiche = null;
                 try
                 {
                     RefSaison Fenetre = Ouvre<RefSaison>();
                     Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
-                    SaisieRef Fiche = null;
                     Liste.EventApresCreation += (s, e) => Fiche = (SaisieRef)e.CtrlModif;
                     Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Fiche != null));
@@ -105,11 +105,14 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Lire(Service, "SELECT count(*) FROM ref_saison WHERE code_saison = 'e27' AND no_saison = 8192001 AND no_param_referencier = 8192001") == 1));
                     Liste.GeneListe();
                     Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<BListViewItem>().Any(l => l.data.Any(d => Convert.ToString(d.donnee) == "e27"))));
-                    // the record stays open for the next mapping
-                    Fiche.GetWindow().Kill();
                     Fenetre.Close();
                 }
-                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM ref_saison WHERE code_saison = 'e27'"); }
+                finally
+                {
+                    // the record stays open for the next mapping
+                    if (Fiche != null) Fiche.GetWindow().Kill();
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM ref_saison WHERE code_saison = 'e27'");
+                }
             });
         }
 
