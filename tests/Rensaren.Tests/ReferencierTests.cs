@@ -110,7 +110,7 @@ namespace Rensaren.Tests
                 finally
                 {
                     // the record stays open for the next mapping
-                    if (Fiche != null) Fiche.GetWindow().Kill();
+                    if (Fiche != null && !Fiche.IsDisposed) Fiche.GetWindow().Kill();
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM ref_saison WHERE code_saison = 'e27'");
                 }
             });
@@ -122,11 +122,11 @@ namespace Rensaren.Tests
             string Xml = null;
             DansLeMenu(Service =>
             {
+                ParamReferencier Fiche = null;
                 try
                 {
                     ListeReferencier Fenetre = Ouvre<ListeReferencier>();
                     Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
-                    ParamReferencier Fiche = null;
                     Liste.EventApresCreation += (s, e) => Fiche = (ParamReferencier)e.CtrlModif;
                     Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Fiche != null));
@@ -143,7 +143,11 @@ namespace Rensaren.Tests
                     Xml = (string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT donneexml FROM param_referencier WHERE libelle = 'Référencier essai'");
                     Fenetre.Close();
                 }
-                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM param_referencier WHERE libelle = 'Référencier essai'"); }
+                finally
+                {
+                    if (Fiche != null && !Fiche.IsDisposed) Fiche.GetWindow().Kill();
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM param_referencier WHERE libelle = 'Référencier essai'");
+                }
             });
             Assert.Equal(3, OptionImp.LoadFromXML(Xml)[TImp.Modele][ChampDImportation.Code_modele].Colonne);
         }
