@@ -103,8 +103,8 @@ namespace Rensaren.Tests
                     Fiche.SaveData();
                     // the supplier's code, as the importers look it up (lower case), to the season
                     Assert.True(FenetresDeTest.Pump(() => Lire(Service, "SELECT count(*) FROM ref_saison WHERE code_saison = 'e27' AND no_saison = 8192001 AND no_param_referencier = 8192001") == 1));
-                    Liste.GeneListe();
-                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<BListViewItem>().Any(l => l.data.Any(d => Convert.ToString(d.donnee) == "e27"))));
+                    Liste.GeneListeNonThread();
+                    Assert.Contains(Liste.Items.Cast<BListViewItem>(), l => l.data.Any(d => Convert.ToString(d.donnee) == "e27"));
                     Fenetre.Close();
                 }
                 finally
