@@ -45,8 +45,8 @@ namespace BaseSetup
           // keys.
           blocks.Add(block.Position, block);
 
-          foreach (var field in block.Fields.Values)
-            field._Ticket = this;
+          foreach (var @field in block.Fields.Values)
+            @field._Ticket = this;
         }
 
         _BlocksByPosition = blocks;

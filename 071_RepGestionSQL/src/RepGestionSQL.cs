@@ -172,10 +172,10 @@ namespace RepGestionSQL
                 {
                     System.Text.StringBuilder sb = new StringBuilder();
 
-                    foreach (field field in this._SelectFields)
+                    foreach (field @field in this._SelectFields)
                     {
                         sb.Append(", ");
-                        sb.Append(field.FieldName);
+                        sb.Append(@field.FieldName);
                     }
 
                     // Removes the leading ", " left by the loop, e.g. "a, b" instead of ", a, b".
@@ -288,10 +288,10 @@ namespace RepGestionSQL
                 {
                     System.Text.StringBuilder sb = new StringBuilder();
 
-                    foreach (field field in this._OrderFields)
+                    foreach (field @field in this._OrderFields)
                     {
                         sb.Append(", ");
-                        sb.Append(field.FieldName);
+                        sb.Append(@field.FieldName);
                     }
 
                     if (sb.Length > 0)
@@ -326,9 +326,9 @@ namespace RepGestionSQL
 
                     bool needGroupByBuilding = false;
 
-                    foreach (field field in this._SelectFields)
+                    foreach (field @field in this._SelectFields)
                     {
-                        if (field.IsAggregate)
+                        if (@field.IsAggregate)
                         {
                             needGroupByBuilding = true;
                             break;
@@ -342,36 +342,36 @@ namespace RepGestionSQL
                         // and a sort field already in the select list is not grouped twice.
                         Dictionary<string, field> record = new Dictionary<string, field>();
 
-                        foreach (field field in this._SelectFields)
+                        foreach (field @field in this._SelectFields)
                         {
-                            string key = field.FieldName.Trim().ToLower();
+                            string key = @field.FieldName.Trim().ToLower();
 
                             if (!record.ContainsKey(key))
-                                record.Add(key, field);
+                                record.Add(key, @field);
 
                             // Select fields are checked before the duplicate test, so a repeated
                             // non-aggregate select field is appended every time it appears.
-                            if (!field.IsAggregate && !field.IsConstant)
+                            if (!@field.IsAggregate && !@field.IsConstant)
                             {
                                 sb.Append(", ");
-                                sb.Append(field.FieldName);
+                                sb.Append(@field.FieldName);
                             }
                         }
 
                         // Sort columns must also be grouped once aggregation is present, so new
                         // non-aggregate, non-constant sort fields are added after the select ones.
-                        foreach (field field in this._OrderFields)
+                        foreach (field @field in this._OrderFields)
                         {
-                            string key = field.FieldName.Trim().ToLower();
+                            string key = @field.FieldName.Trim().ToLower();
 
                             if (!record.ContainsKey(key))
                             {
-                                record.Add(key, field);
+                                record.Add(key, @field);
 
-                                if (!field.IsAggregate && !field.IsConstant)
+                                if (!@field.IsAggregate && !@field.IsConstant)
                                 {
                                     sb.Append(", ");
-                                    sb.Append(field.FieldName);
+                                    sb.Append(@field.FieldName);
                                 }
                             }
                         }

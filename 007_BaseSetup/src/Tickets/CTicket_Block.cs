@@ -52,18 +52,18 @@ namespace BaseSetup.Tickets
       get
       {
         List<IObjectDesignable> fields = new List<IObjectDesignable>();
-        foreach (TicketField field in _Fields.Values)
-          fields.Add(field);
+        foreach (TicketField @field in _Fields.Values)
+          fields.Add(@field);
 
         return fields;
       }
       set
       {
         Dictionary<string, TicketField> fields = new Dictionary<string, TicketField>();
-        foreach (TicketField field in value)
+        foreach (TicketField @field in value)
         {
           // A duplicate FieldUID throws here, unlike AddField, which ignores duplicates.
-          fields.Add(field.FieldUID, field);
+          fields.Add(@field.FieldUID, @field);
         }
 
         _Fields = fields;
@@ -79,9 +79,9 @@ namespace BaseSetup.Tickets
       set
       {
         Dictionary<string, TicketField> fields = new Dictionary<string, TicketField>();
-        foreach (TicketField field in value)
+        foreach (TicketField @field in value)
         {
-          fields.Add(field.FieldUID, field);
+          fields.Add(@field.FieldUID, @field);
         }
 
         _Fields = fields;
