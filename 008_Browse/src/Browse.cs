@@ -366,12 +366,11 @@ namespace Browse
 		}
 
 		/// <summary>
-		/// Pour chaque ligne, la donnée supplémentaire Index prend Valeur
+		/// La donnée supplémentaire Index de la ligne Ligne de Lignes prend Valeur
 		/// </summary>
-		public void SetCustomData(List<BListViewItem> Lignes, int Index, int Ligne, object Valeur)
+		public void SetCustomData(BListViewItemCollection Lignes, int Index, int Ligne, object Valeur)
 		{
-			foreach (BListViewItem item in Lignes)
-				SetCustomData(item, Index, Valeur);
+			SetCustomData(Lignes[Ligne], Index, Valeur);
 			Invalidate();
 		}
 

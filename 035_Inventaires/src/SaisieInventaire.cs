@@ -139,8 +139,8 @@ namespace Inventaires
 			Browse.AutoFormat.ForceFormat(browseColumnHeaderPInvent, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
 			Browse.AutoFormat.ForceFormat(browseColumnHeaderPDiff, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
 
-			// Users without the COMPTAMAG right never see the value columns.
-			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.COMPTAMAG)) {
+			// Users without the PaFicheST right (purchase prices) never see the value columns.
+			if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.PaFicheST)) {
 				browseColumnHeaderPStock.NonVisible = true;
 				browseColumnHeaderPInvent.NonVisible = true;
 				browseColumnHeaderPDiff.NonVisible = true;
@@ -515,10 +515,10 @@ namespace Inventaires
 			filtre.FilterQuery("FROM invent");
 			Filter f = filtre.RAWFilter.GetOrCreateFilter("Invent");
 			f.ExcludeAll();
-            f.Datas[Inventaire.NoInvent] = Filter.FilterMode.INCLUDING;
+            f.Datas[Inventaire.NoInvent] = Filter.FilterMode.Include;
 			// Only quarantined data of this inventory is extracted, with every other inventory
 			// excluded.
-			filtre.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.ONLY;
+			filtre.IncludeQuarantineDatas = Filters.Extractor.Filters.QuarantineState.Only;
 
 			filtre.Invalidate();
 
@@ -1357,7 +1357,7 @@ namespace Inventaires
 			this.diaporamaModele1.Name = "diaporamaModele1";
 			this.diaporamaModele1.PhotosSizeMax = 0;
 			this.diaporamaModele1.Size = new System.Drawing.Size(190, 226);
-			this.diaporamaModele1.SlideTime = 2000F;
+			this.diaporamaModele1.SlideTime = 2000;
 			this.diaporamaModele1.TabIndex = 0;
 			this.diaporamaModele1.TitleDiaporamaByDefault = "Diaporama";
 			// 
@@ -1385,7 +1385,7 @@ namespace Inventaires
 			this.controlCode1.SupportTransparency = false;
 			this.controlCode1.TabIndex = 1;
 			this.controlCode1.TextInterieur = "Rechercher par codes...";
-			this.controlCode1.TypeRecherche = LectureCodeBarres.TypeRecherche.NO_MODELE;
+			this.controlCode1.TypeRecherche = LectureCodeBarres.TypeRecherche.Article;
 			this.controlCode1.EvRechercheTerminee += new System.EventHandler<LectureCodeBarres.EventArgsSelect>(this.controlCode1_EvRechercheTerminee);
 			// 
 			// fcode
@@ -1575,7 +1575,7 @@ namespace Inventaires
 			this.browseColumnHeaderStock.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderStock.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderStock.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderStock.FormatChamp = Listes.ColumnCasing.QUANTITE;
+			this.browseColumnHeaderStock.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderStock.IconPackImg = null;
 			this.browseColumnHeaderStock.InfoToolTip = "Quantité en stock selon l\'ordinateur";
 			this.browseColumnHeaderStock.ListView = this.browseStatsPerMag;
@@ -1592,7 +1592,7 @@ namespace Inventaires
 			this.browseColumnHeaderInvent.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderInvent.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderInvent.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderInvent.FormatChamp = Listes.ColumnCasing.QUANTITE;
+			this.browseColumnHeaderInvent.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderInvent.IconPackImg = null;
 			this.browseColumnHeaderInvent.InfoToolTip = "Quantité inventorié manuellement";
 			this.browseColumnHeaderInvent.ListView = this.browseStatsPerMag;
@@ -1609,7 +1609,7 @@ namespace Inventaires
 			this.browseColumnHeaderDiff.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderDiff.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderDiff.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDiff.FormatChamp = Listes.ColumnCasing.QUANTITE;
+			this.browseColumnHeaderDiff.FormatChamp = Listes.ColumnCasing.Entier;
 			this.browseColumnHeaderDiff.IconPackImg = null;
 			this.browseColumnHeaderDiff.ListView = this.browseStatsPerMag;
 			this.browseColumnHeaderDiff.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1625,7 +1625,7 @@ namespace Inventaires
 			this.browseColumnHeaderPStock.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderPStock.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderPStock.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPStock.FormatChamp = Listes.ColumnCasing.PRIX;
+			this.browseColumnHeaderPStock.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPStock.IconPackImg = null;
 			this.browseColumnHeaderPStock.InfoToolTip = "Valeur du stock supposé par la machine";
 			this.browseColumnHeaderPStock.ListView = this.browseStatsPerMag;
@@ -1642,7 +1642,7 @@ namespace Inventaires
 			this.browseColumnHeaderPInvent.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderPInvent.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderPInvent.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPInvent.FormatChamp = Listes.ColumnCasing.PRIX;
+			this.browseColumnHeaderPInvent.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPInvent.IconPackImg = null;
 			this.browseColumnHeaderPInvent.InfoToolTip = "Valeur du stock inventorié";
 			this.browseColumnHeaderPInvent.ListView = this.browseStatsPerMag;
@@ -1659,7 +1659,7 @@ namespace Inventaires
 			this.browseColumnHeaderPDiff.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderPDiff.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderPDiff.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderPDiff.FormatChamp = Listes.ColumnCasing.PRIX;
+			this.browseColumnHeaderPDiff.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.browseColumnHeaderPDiff.IconPackImg = null;
 			this.browseColumnHeaderPDiff.ListView = this.browseStatsPerMag;
 			this.browseColumnHeaderPDiff.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1675,7 +1675,7 @@ namespace Inventaires
 			this.browseColumnHeaderDecote.ColForeColor = System.Drawing.Color.Black;
 			this.browseColumnHeaderDecote.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.browseColumnHeaderDecote.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDecote.FormatChamp = Listes.ColumnCasing.COULEUR;
+			this.browseColumnHeaderDecote.FormatChamp = Listes.ColumnCasing.Pourcentage;
 			this.browseColumnHeaderDecote.IconPackImg = null;
 			this.browseColumnHeaderDecote.InfoToolTip = "Moyenne de la décôte";
 			this.browseColumnHeaderDecote.ListView = this.browseStatsPerMag;
@@ -1907,7 +1907,7 @@ namespace Inventaires
 			this.bDateLiv.ColForeColor = System.Drawing.Color.Black;
 			this.bDateLiv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular);
 			this.bDateLiv.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bDateLiv.FormatChamp = Listes.ColumnCasing.DATE;
+			this.bDateLiv.FormatChamp = Listes.ColumnCasing.Date;
 			this.bDateLiv.IconPackImg = null;
 			this.bDateLiv.ListView = this.browseListArticle;
 			this.bDateLiv.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -87,6 +87,21 @@ namespace MelnoBex
                 return _SavOrientation;
             }
         }
+
+        /// <summary>
+        /// Couleurs du séparateur et du titre : le contrôle ne dessine ni l'un ni l'autre, il les garde.
+        /// </summary>
+        [Category("VSplitContainer"), Browsable(true)]
+        public System.Drawing.Color BackgroundColorTitle { get; set; } = System.Drawing.SystemColors.Control;
+
+        [Category("VSplitContainer"), Browsable(true)]
+        public System.Drawing.Color ColorSplitter { get; set; } = System.Drawing.SystemColors.GrayText;
+
+        [Category("VSplitContainer"), Browsable(true)]
+        public System.Drawing.Color ColorTitle { get; set; } = System.Drawing.SystemColors.ControlText;
+
+        [Category("VSplitContainer"), Browsable(true), DefaultValue(128)]
+        public int RGBColorSplitter { get; set; } = 128;
         #endregion
 
         #region Constructeur

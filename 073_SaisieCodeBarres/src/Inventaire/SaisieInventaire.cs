@@ -16,6 +16,14 @@ namespace SaisieCodeBarres.Inventaire
             _DatasInv = Datas;
         }
 
+        /// <summary>
+        /// Numéro du lot de codes barres saisi (entinvbar), "" tant que rien n'est saisi.
+        /// </summary>
+        public string NoEntInvBar
+        {
+            get { return _DatasInv.Reference; }
+        }
+
         protected override string Reference
         {
             get { return _DatasInv.Reference; }
