@@ -2174,6 +2174,10 @@ CREATE TABLE invent
 	filtre varchar DEFAULT '',
 	priv int4 DEFAULT 0,
 	state int4 DEFAULT 0,
+	tqsr int4 DEFAULT 0,
+	tqsi int4 DEFAULT 0,
+	tpqsr numeric(15,4) DEFAULT 0,
+	tpqsi numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_invent)
 );
 
@@ -2185,6 +2189,7 @@ CREATE TABLE entinvbar
 	libelle varchar(128) DEFAULT '',
 	date date,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entinvbar)
 );
 
@@ -2212,6 +2217,53 @@ CREATE TABLE invarticle
 	decote numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_invarticle)
 );
+
+-- Totaux de l'inventaire (liste des inventaires) : quantités en stock et inventoriées, et leurs
+-- valeurs au prix moyen pondéré, tenus à jour depuis ses articles
+CREATE FUNCTION invent_totaux() RETURNS trigger AS $$
+DECLARE n int8;
+BEGIN
+	IF TG_OP = 'DELETE' THEN n := OLD.no_invent; ELSE n := NEW.no_invent; END IF;
+	UPDATE invent SET (tqsr, tqsi, tpqsr, tpqsi) = (SELECT COALESCE(SUM(qsr), 0), COALESCE(SUM(qsi), 0),
+		COALESCE(SUM(qsr * pamp), 0), COALESCE(SUM(qsi * pamp), 0) FROM invarticle WHERE no_invent = n) WHERE no_invent = n;
+	IF TG_OP = 'UPDATE' AND OLD.no_invent IS DISTINCT FROM NEW.no_invent THEN
+		UPDATE invent SET (tqsr, tqsi, tpqsr, tpqsi) = (SELECT COALESCE(SUM(qsr), 0), COALESCE(SUM(qsi), 0),
+			COALESCE(SUM(qsr * pamp), 0), COALESCE(SUM(qsi * pamp), 0) FROM invarticle WHERE no_invent = OLD.no_invent) WHERE no_invent = OLD.no_invent;
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER invent_totaux AFTER INSERT OR UPDATE OR DELETE ON invarticle FOR EACH ROW EXECUTE PROCEDURE invent_totaux();
+
+-- Modèles-critères retenus par la préparation d'un inventaire (053 PreparationInventaire)
+CREATE TABLE invcritmod
+(
+	no_invcritmod int8 NOT NULL,
+	no_invent int8,
+	no_critmod int8,
+	PRIMARY KEY (no_invcritmod)
+);
+
+-- Un modèle-critère et ses libellés, tels que les listes de modèles les affichent (035 SaisieInventaire)
+CREATE VIEW _view_critere AS
+SELECT c.no_critmod, c.no_modele, m.code_modele, m.libelle AS mod_libelle, c.libelle AS crit_libelle,
+	mar.nom AS marque_nom, sf.code_rfs, sf.libelle AS rfs_libelle, s.libelle AS saison, col.libelle AS col_libelle,
+	n1.libelle AS niveau1, n2.libelle AS niveau2, n3.libelle AS niveau3, n4.libelle AS niveau4,
+	c1.libelle AS categorie1, c2.libelle AS categorie2, c3.libelle AS categorie3, c4.libelle AS categorie4,
+	c.derniere_date_liv, c.no_sequencephoto, c.quarantaine
+FROM critmod AS c
+LEFT JOIN modele AS m ON (m.no_modele = c.no_modele)
+LEFT JOIN marque AS mar ON (mar.no_marque = m.no_marque)
+LEFT JOIN sous_famille AS sf ON (sf.no_sous_famille = m.no_sous_famille)
+LEFT JOIN saison AS s ON (s.no_saison = c.no_saison)
+LEFT JOIN collection AS col ON (col.no_collection = c.no_collection)
+LEFT JOIN niveau1 AS n1 ON (n1.no_niveau1 = c.no_niveau1)
+LEFT JOIN niveau2 AS n2 ON (n2.no_niveau2 = c.no_niveau2)
+LEFT JOIN niveau3 AS n3 ON (n3.no_niveau3 = c.no_niveau3)
+LEFT JOIN niveau4 AS n4 ON (n4.no_niveau4 = c.no_niveau4)
+LEFT JOIN categorie1 AS c1 ON (c1.no_categorie1 = m.no_categorie1)
+LEFT JOIN categorie2 AS c2 ON (c2.no_categorie2 = m.no_categorie2)
+LEFT JOIN categorie3 AS c3 ON (c3.no_categorie3 = m.no_categorie3)
+LEFT JOIN categorie4 AS c4 ON (c4.no_categorie4 = m.no_categorie4);
 
 -- ---------------------------------------------------------------------------
 -- Sites internet (Add.SiteInternet) : catalogue publié par site

@@ -440,3 +440,23 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
+
+-- Un inventaire en cours de saisie (035 Stock › Inventaires) : un modèle en deux tailles de la grille
+-- s m l, en stock au magasin (4 S, 6 M), préparé (ses modèles et ses articles à la date de l'inventaire,
+-- rien encore compté) ; le profil « inventoriste » consulte, crée et saisit les inventaires (166, 167,
+-- 169), met à jour leurs fichiers de codes barres (226) et voit les valeurs (244). Numéros 17 << 14.
+INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
+	VALUES (278528, 327680, 327680, 327680, 'CH100', 'chemise oxford') ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, libelle, pm) VALUES (278528, 278528, 'blanc', false) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock)
+	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39, 4), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39, 6)
+	ON CONFLICT DO NOTHING;
+INSERT INTO invent (no_invent, no_monnaies, libelle, date, date_derniere_prepa, percentprepa, filtre, priv, state)
+	VALUES (278528, 16384, 'inventaire des chemises', '2026-06-30 00:00:00', '2026-06-29 18:00:00', 100, '', 0, 2) ON CONFLICT DO NOTHING;
+INSERT INTO invcritmod (no_invcritmod, no_invent, no_critmod) VALUES (278528, 278528, 278528) ON CONFLICT DO NOTHING;
+INSERT INTO invarticle (no_invarticle, no_invent, no_article, qsi, qsr, qsb, pamp)
+	VALUES (278528, 278528, 278528, 0, 4, 4, 15), (278529, 278528, 278529, 0, 6, 6, 15) ON CONFLICT DO NOTHING;
+INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
+	VALUES (278528, 'inventoriste', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,166,167,169,226,244,334', '', 16384) ON CONFLICT DO NOTHING;
