@@ -75,6 +75,84 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>The demo inventory's entry window on its shirt: the count grid of the model, once loaded.</summary>
+        private static BListView GrilleDeComptage(Form Saisie, string Grille, string Onglet)
+        {
+            TabControl Onglets = Champ<TabControl>(Saisie, "vTabControl2");
+            Onglets.SelectedTab = Champ<TabPage>(Saisie, Onglet);
+            Browse.Browse Modeles = Champ<Browse.Browse>(Saisie, "browseListArticle");
+            Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
+            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).Single(i => Convert.ToInt64(Modeles.GetChampDeReference(i)) == 278528);
+            Modeles.AnnounceNewSelection();
+            BListView Liste = Champ<BListView>(Champ<ListeSaisieDirecte>(Saisie, Grille), "listeSaisie");
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null)));
+            return Liste;
+        }
+
+        /// <summary>Enters a value in the demo store's editable row, in the cell of a barcode, as typed in the grid and validated.</summary>
+        private static void Saisit(BListView Liste, string Code, int Valeur)
+        {
+            var Case = (from l in Enumerable.Range(0, Liste.Items.Count) where Equals(Liste.Items[l].Tag, true)
+                        from c in Enumerable.Range(2, Liste.Columns.Count - 2)
+                        let Infos = Liste.Items[l].data[c].Tag as ListeSaisieDirecte.SaisieDirecteInfos
+                        where Infos != null && Infos.Code_barres == Code && Infos.No_Magasin == "16384"
+                        select new { Ligne = l, Colonne = c }).Single();
+            int Ligne = Case.Ligne, Colonne = Case.Colonne;
+            Liste.EditCase(Ligne, Colonne);
+            Assert.True(Liste.CaseEditActivate);
+            FenetresDeTest.Pump(300);
+            Liste.ControlSaisies[1].Donnee = Valeur;
+            Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { EventArgsEdit.SensValidation.Aucun }));
+        }
+
+        private static long Qsi(BehindLicence.Service Service, long Article)
+        {
+            return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT qsi FROM invarticle WHERE no_invent = @i AND no_article = @a", "i", Inventaire, "a", Article));
+        }
+
+        [Fact]
+        public void ACountEnteredForASizeIsSavedIntoTheInventory()
+        {
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    BehindLicence.Login(Service, "inventoriste", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        Form Saisie = OuvreLaSaisie(OuvreLaListe());
+                        BListView Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie");
+                        Saisit(Grille, "2027852800013", 3);
+                        // Its apply button: the count goes to the inventory's barcode file, which the service applies
+                        Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Qsi(Service, ArticleS) != 0, 20000));
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                    Assert.Equal(3L, Qsi(Service, ArticleS));
+                    Assert.Equal(0L, Qsi(Service, ArticleM));
+                    Assert.Equal(3L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT tqsi FROM invent WHERE no_invent = @i", "i", Inventaire)));
+                    Assert.Equal(3L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(c.qte_d) FROM invcode c JOIN entinvbar e ON e.no_entinvbar = c.no_entinvbar WHERE e.no_invent = @i AND c.code = '2027852800013'", "i", Inventaire)));
+                }
+                finally
+                {
+                    Remet(Service);
+                }
+            }
+        }
+
+        /// <summary>The demo inventory back as it ships: nothing counted, no barcode file, no adjustment.</summary>
+        private static void Remet(BehindLicence.Service Service)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool,
+                "DELETE FROM invcode WHERE no_entinvbar IN (SELECT no_entinvbar FROM entinvbar WHERE no_invent = @i); DELETE FROM entinvbar WHERE no_invent = @i; " +
+                "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT l.no_ligmvt FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE e.entmulti IN (SELECT e2.entmulti FROM entmvt e2 JOIN invent i ON i.no_entmvt = e2.no_entmvt WHERE i.no_invent = @i)); " +
+                "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT e.no_entmvt FROM entmvt e WHERE e.entmulti IN (SELECT e2.entmulti FROM entmvt e2 JOIN invent i ON i.no_entmvt = e2.no_entmvt WHERE i.no_invent = @i)); " +
+                "UPDATE invent SET no_entmvt = NULL WHERE no_invent = @i; DELETE FROM entmvt WHERE no_invent = @i OR libelle = 'inventaire des chemises'; " +
+                "UPDATE invarticle SET qsi = 0, qsr = qsb WHERE no_invent = @i", "i", Inventaire);
+        }
+
         static T Champ<T>(object Objet, string Nom)
         {
             return (T)Objet.GetType().GetField(Nom, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(Objet);

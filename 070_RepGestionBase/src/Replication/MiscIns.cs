@@ -126,13 +126,13 @@ namespace RepGestionBase.Replication
             {
                 if (reader.Read())
                 {
-                    infos.Inventaire.No_Invent = reader.GetString(0);
+                    infos.Inventaire.No_Invent = Convert.ToString(reader.GetValue(0));
                     infos.Inventaire.Libelle = reader.GetString(1);
                     infos.Inventaire.XMLFilter = reader.GetString(2);
-                    infos.EnteteFichier.No_EntInvBar = reader.GetString(3);
+                    infos.EnteteFichier.No_EntInvBar = Convert.ToString(reader.GetValue(3));
                     infos.EnteteFichier.Libelle = reader.GetString(4);
-                    infos.EnteteFichier.No_Magasin = reader.GetString(5);
-                    infos.EnteteFichier.Code_Magasin = reader.GetString(6);
+                    infos.EnteteFichier.No_Magasin = Convert.ToString(reader.GetValue(5));
+                    infos.EnteteFichier.Code_Magasin = Convert.ToString(reader.GetValue(6));
                     // Trimmed because the stored code may be padded with spaces; the searches
                     // below also strip leading zeros.
                     infos.CodeBarres = reader.GetString(7).Trim();
@@ -203,9 +203,9 @@ namespace RepGestionBase.Replication
                     // A row only matches when the store and the inventory agree and the LEFT JOIN
                     // found an invarticle. Otherwise the loop keeps reading, so rows for other
                     // stores are skipped.
-                    if (reader.GetString(2) == Args.EnteteFichier.No_Magasin && reader.GetString(3) == Args.Inventaire.No_Invent && !reader.IsDBNull(1))
+                    if (Convert.ToString(reader.GetValue(2)) == Args.EnteteFichier.No_Magasin && Convert.ToString(reader.GetValue(3)) == Args.Inventaire.No_Invent && !reader.IsDBNull(1))
                     {
-                        return reader.GetString(1);
+                        return Convert.ToString(reader.GetValue(1));
                     }
                 }
             }
@@ -343,10 +343,10 @@ namespace RepGestionBase.Replication
                     }
                     else
                     {
-                        if (reader.GetString(1) == Args.EnteteFichier.No_Magasin)
+                        if (Convert.ToString(reader.GetValue(1)) == Args.EnteteFichier.No_Magasin)
                         {
                             Log(Typeligne.Warning, Args, LoadResources.LoadPack.Translate("L'article ne fait pas partie de la préparation d'inventaire alors qu'il le devrait, ajout..."));
-                            ExistArtNoInvent = reader.GetString(0);
+                            ExistArtNoInvent = Convert.ToString(reader.GetValue(0));
                             PAMP = reader.GetDecimal(4);
                             // An article in the right store has priority over a copy from another
                             // store, so reading stops here.
@@ -359,8 +359,8 @@ namespace RepGestionBase.Replication
                             if (NewArticle == null)
                             {
                                 NewArticle = new ArtInfos();
-                                NewArticle.No_Critmod = reader.GetString(2);
-                                NewArticle.No_LibTaille = reader.GetString(5);
+                                NewArticle.No_Critmod = Convert.ToString(reader.GetValue(2));
+                                NewArticle.No_LibTaille = Convert.ToString(reader.GetValue(5));
                                 NewArticle.No_Magasin = Args.EnteteFichier.No_Magasin;
                                 NewArticle.PA = reader.GetDecimal(3);
                                 NewArticle.PCF = reader.GetDecimal(6);

@@ -441,13 +441,14 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
 
--- Un inventaire en cours de saisie (035 Stock › Inventaires) : un modèle en deux tailles de la grille
--- s m l, en stock au magasin (4 S, 6 M), préparé (ses modèles et ses articles à la date de l'inventaire,
+-- Un inventaire en cours de saisie (035 Stock › Inventaires) : un modèle (sa séquence de photos, vide) en deux
+-- tailles de la grille s m l, en stock au magasin (4 S, 6 M), préparé (ses modèles et ses articles à la date de l'inventaire,
 -- rien encore compté) ; le profil « inventoriste » consulte, crée et saisit les inventaires (166, 167,
 -- 169), met à jour leurs fichiers de codes barres (226) et voit les valeurs (244). Numéros 17 << 14.
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (278528, 327680, 327680, 327680, 'CH100', 'chemise oxford') ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele, libelle, pm) VALUES (278528, 278528, 'blanc', false) ON CONFLICT DO NOTHING;
+INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (278528, 'chemise oxford blanc') ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto) VALUES (278528, 278528, 'blanc', false, 278528) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock)
