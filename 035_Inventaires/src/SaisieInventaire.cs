@@ -1052,7 +1052,7 @@ namespace Inventaires
 
 					modified_EntMvt.AddRange(TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(msg.StrErr).ReturnNo_Internes("entmvt"));
 
-					SQLDirectReader getMustNoEntMvt = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, "SELECT DISTINCT entmulti FROM entmvt WHERE no_entmvt IN (" + StringSQL.GenerationIN(modified_EntMvt) + ")");
+					SQLDirectReader getMustNoEntMvt = new SQLDirectReader(Reader.SQLConnection, "SELECT DISTINCT entmulti FROM entmvt WHERE no_entmvt IN (" + StringSQL.GenerationIN(modified_EntMvt) + ")");
 					getMustNoEntMvt.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(lookNoEntMulti_DatasTraitment);
 					getMustNoEntMvt.Execute(Reader);
 

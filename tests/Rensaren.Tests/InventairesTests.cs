@@ -142,15 +142,61 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void AutomaticAdjustmentsWriteTheCountedDifferenceAsAStockMovement()
+        {
+            TemplateObjet.ParamsControl.PreParamsComportement Comportement = null;
+            string Collection = null;
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    // Counted: 3 S of the 4 in stock, the 6 M
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE invarticle SET qsi = 3 WHERE no_invarticle = @s; UPDATE invarticle SET qsi = 6 WHERE no_invarticle = @m", "s", ArticleS, "m", ArticleM);
+                    BehindLicence.Login(Service, "inventoriste", "demo");
+                    // The user's default collection (his settings), which the movements take
+                    Comportement = Parametre.CurrentUser.Params.Comportement;
+                    Collection = Comportement.CollectionDefaut;
+                    Comportement.CollectionDefaut = "327680";
+                    FenetresDeTest.Run(() =>
+                    {
+                        Form Saisie = OuvreLaSaisie(OuvreLaListe());
+                        Champ<Button>(Saisie, "vButtonAjust").PerformClick();
+                        AjustementsAuto Ajustements = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Ajustements = Application.OpenForms.OfType<AjustementsAuto>().FirstOrDefault()) != null));
+                        Champ<Button>(Ajustements, "vButtonTemplateOK").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Ajustements.IsDisposed || !Ajustements.Visible, 20000));
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                    // One inventory movement of the store, linked to the inventory: -1 S, nothing for M
+                    Assert.Equal("16384|278528|-1|inventaire des chemises", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                        "SELECT string_agg(e.no_magasin || '|' || d.no_article || '|' || d.qt_liv || '|' || e.libelle, ';') FROM entmvt e JOIN ligmvt l ON l.no_entmvt = e.no_entmvt " +
+                        "JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE e.flag_type = @t AND e.entmulti = (SELECT e2.entmulti FROM entmvt e2 JOIN invent i ON i.no_entmvt = e2.no_entmvt WHERE i.no_invent = @i)",
+                        "t", (int)DalvaFen.TypeMvt.Inventaire, "i", Inventaire)));
+                    // The stock the inventory compares with now holds the adjustment
+                    Assert.Equal(3L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT qsr FROM invarticle WHERE no_invarticle = @s", "s", ArticleS)));
+                    Assert.Equal(6L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT qsr FROM invarticle WHERE no_invarticle = @m", "m", ArticleM)));
+                }
+                finally
+                {
+                    if (Comportement != null) Comportement.CollectionDefaut = Collection;
+                    Remet(Service);
+                }
+            }
+        }
+
         /// <summary>The demo inventory back as it ships: nothing counted, no barcode file, no adjustment.</summary>
         private static void Remet(BehindLicence.Service Service)
         {
             BaseLocale.Executer(Service.Daemon.SqlPool,
                 "DELETE FROM invcode WHERE no_entinvbar IN (SELECT no_entinvbar FROM entinvbar WHERE no_invent = @i); DELETE FROM entinvbar WHERE no_invent = @i; " +
-                "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT l.no_ligmvt FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE e.entmulti IN (SELECT e2.entmulti FROM entmvt e2 JOIN invent i ON i.no_entmvt = e2.no_entmvt WHERE i.no_invent = @i)); " +
-                "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT e.no_entmvt FROM entmvt e WHERE e.entmulti IN (SELECT e2.entmulti FROM entmvt e2 JOIN invent i ON i.no_entmvt = e2.no_entmvt WHERE i.no_invent = @i)); " +
-                "UPDATE invent SET no_entmvt = NULL WHERE no_invent = @i; DELETE FROM entmvt WHERE no_invent = @i OR libelle = 'inventaire des chemises'; " +
-                "UPDATE invarticle SET qsi = 0, qsr = qsb WHERE no_invent = @i", "i", Inventaire);
+                "CREATE TEMP TABLE mvt AS SELECT no_entmvt FROM entmvt WHERE flag_type = @t AND libelle = 'inventaire des chemises'; " +
+                "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt)); " +
+                "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); UPDATE invent SET no_entmvt = NULL WHERE no_invent = @i; " +
+                "DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt; " +
+                "UPDATE invarticle SET qsi = 0, qsr = qsb WHERE no_invent = @i", "i", Inventaire, "t", (int)DalvaFen.TypeMvt.Inventaire);
         }
 
         static T Champ<T>(object Objet, string Nom)
