@@ -89,8 +89,8 @@ namespace Rensaren.Tests
             return Liste;
         }
 
-        /// <summary>Enters a value in the demo store's editable row, in the cell of a barcode, as typed in the grid and validated.</summary>
-        private static void Saisit(BListView Liste, string Code, int Valeur)
+        /// <summary>Enters a value in the demo store's editable row, in the cell of a barcode, as typed in the grid and validated; false when refused.</summary>
+        private static bool Saisit(BListView Liste, string Code, int Valeur)
         {
             var Case = (from l in Enumerable.Range(0, Liste.Items.Count) where Equals(Liste.Items[l].Tag, true)
                         from c in Enumerable.Range(2, Liste.Columns.Count - 2)
@@ -102,7 +102,8 @@ namespace Rensaren.Tests
             Assert.True(Liste.CaseEditActivate);
             FenetresDeTest.Pump(300);
             Liste.ControlSaisies[1].Donnee = Valeur;
-            Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { EventArgsEdit.SensValidation.Aucun }));
+            // ValidetedEdit answers true when the entry is refused
+            return !(bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { EventArgsEdit.SensValidation.Aucun });
         }
 
         private static long Qsi(BehindLicence.Service Service, long Article)
@@ -123,7 +124,10 @@ namespace Rensaren.Tests
                     {
                         Form Saisie = OuvreLaSaisie(OuvreLaListe());
                         BListView Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie");
-                        Saisit(Grille, "2027852800013", 3);
+                        // A negative count is refused, nothing to save; then 3 S counted
+                        Assert.False(Saisit(Grille, "2027852800013", -2));
+                        Assert.False(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1").NeedSaving());
+                        Assert.True(Saisit(Grille, "2027852800013", 3));
                         // Its apply button: the count goes to the inventory's barcode file, which the service applies
                         Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Qsi(Service, ArticleS) != 0, 20000));
@@ -183,6 +187,41 @@ namespace Rensaren.Tests
                 {
                     if (Comportement != null) Comportement.CollectionDefaut = Collection;
                     Remet(Service);
+                }
+            }
+        }
+
+        [Fact]
+        public void APreparationLeftMoreThanThreeHoursIsLockedAloneInTheList()
+        {
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    // Two preparations of the test's own: one last changed five hours ago, one an hour ago
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO invent (no_invent, no_monnaies, libelle, date, date_derniere_prepa, state) VALUES " +
+                        "(@a, 16384, 'préparation abandonnée', now(), now() - interval '5 hours', 1), (@b, 16384, 'préparation en cours', now(), now() - interval '1 hour', 1)",
+                        "a", Inventaire + 1, "b", Inventaire + 2);
+                    BehindLicence.Login(Service, "inventoriste", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        ListeInventaires Liste = OuvreLaListe();
+                        Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                        // The tab of every inventory, preparations included
+                        TabControl Onglets = Champ<TabControl>(Liste, "vTabControl1");
+                        Onglets.SelectedTab = Champ<TabPage>(Liste, "vTabPageAll");
+                        Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Inventaire + 2) >= 0 && Ligne(Lignes, Inventaire + 1) >= 0));
+                        Assert.Equal(1, Convert.ToInt32(Lignes.GetCustomData(Ligne(Lignes, Inventaire + 1), 2)));
+                        Assert.Equal(0, Convert.ToInt32(Lignes.GetCustomData(Ligne(Lignes, Inventaire + 2), 2)));
+                        Assert.Equal(0, Convert.ToInt32(Lignes.GetCustomData(Ligne(Lignes, Inventaire), 2)));
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM invent WHERE no_invent IN (@a, @b)", "a", Inventaire + 1, "b", Inventaire + 2);
                 }
             }
         }
