@@ -43,6 +43,22 @@ namespace Rensaren.Tests
             return true;
         }
 
+        /// <summary>
+        /// A module's menu entry as formRensaren gives it after the login: under a main window (shown, with its menu),
+        /// the plug-in registered with the session's licence and rights.
+        /// </summary>
+        public static PlugIns.PluginEntry EntreeDuMenu(PlugIns.Plugin Module, string Nom)
+        {
+            ObnoTor.VForm Principale = new ObnoTor.VForm();
+            Principale.Menu = new MainMenu();
+            ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+            Principale.Show();
+            PlugIns.PluginManager Manager = new PlugIns.PluginManager();
+            Manager.AddPlugin(Module, true);
+            Manager.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+            return System.Linq.Enumerable.Single(Manager.GetAllEntries(), e => e.Name == Nom);
+        }
+
         /// <summary>Pumps messages for a while.</summary>
         public static void Pump(int DurationMs)
         {

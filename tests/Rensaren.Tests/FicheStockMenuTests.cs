@@ -38,15 +38,8 @@ namespace Rensaren.Tests
                 {
                     Filters.FilterComponent.ReconstructBuildinCategories();
                     SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
-                    VForm Principale = new VForm();
-                    Principale.Menu = new MainMenu();
-                    WindowsManager.Manager.SetMainWindow(Principale);
-                    Principale.Show();
                     // As formRensaren after the login: the plug-in registered, the session's licence and rights given
-                    PluginManager Manager = new PluginManager();
-                    Manager.AddPlugin(new PlugInfos(), true);
-                    Manager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-                    PluginEntry Entree = Manager.GetAllEntries().Single(e => e.Name == "&Analyses|&Fiche Stock");
+                    PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new PlugInfos(), "&Analyses|&Fiche Stock");
                     Assert.Equal(typeof(FSMere), Entree.CallEntry);
                     Entree.Launch();
                     FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
@@ -73,8 +66,8 @@ namespace Rensaren.Tests
                         if (Colonne.Tag != null && Ligne.data[Colonne.Index].donnee != null)
                             Stock += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
                     Assert.Equal(20m, Stock);
-                    Fiche.Close();
-                    Principale.Close();
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        Ouverte.Close();
                 });
             }
             }

@@ -26,14 +26,7 @@ namespace Rensaren.Tests
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
-            VForm Principale = new VForm();
-            Principale.Menu = new MainMenu();
-            WindowsManager.Manager.SetMainWindow(Principale);
-            Principale.Show();
-            PluginManager Manager = new PluginManager();
-            Manager.AddPlugin(new Inventaires.PlugInfos(), true);
-            Manager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-            PluginEntry Entree = Manager.GetAllEntries().Single(e => e.Name == "&Stock|&Inventaires");
+            PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new Inventaires.PlugInfos(), "&Stock|&Inventaires");
             Assert.Equal(typeof(ListeInventaires), Entree.CallEntry);
             Entree.Launch();
             ListeInventaires Liste = Application.OpenForms.OfType<ListeInventaires>().Single();
