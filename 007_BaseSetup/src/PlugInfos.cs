@@ -2,9 +2,6 @@ using System;
 using System.Windows.Forms;
 using ObnoTor;
 using PlugIns;
-using Parametres.Profils;
-using Parametres.Utilisateurs;
-using Parametres.Portables;
 using IOLicence;
 
 namespace BaseSetup
@@ -67,18 +64,18 @@ namespace BaseSetup
             // entries use the Categorie1 list and record rights, all four level entries use the
             // Niveau1 rights, and all four grids use the GrilleN1 rights.
             VFormPluginEntry[] catNiv = new VFormPluginEntry[]{
-                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie1, "", typeof(ParamCategorie1), (CSTRights)CstDroits.CLASSIFICATION_ListeCategorie1, (CSTRights)CstDroits.CLASSIFICATION_FicheCategorie1),
-                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie2, "", typeof(ParamCategorie2), (CSTRights)CstDroits.CLASSIFICATION_ListeCategorie1, (CSTRights)CstDroits.CLASSIFICATION_FicheCategorie1),
-                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie3, "", typeof(ParamCategorie3), (CSTRights)CstDroits.CLASSIFICATION_ListeCategorie1, (CSTRights)CstDroits.CLASSIFICATION_FicheCategorie1),
-                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie4, "", typeof(ParamCategorie4), (CSTRights)CstDroits.CLASSIFICATION_ListeCategorie1, (CSTRights)CstDroits.CLASSIFICATION_FicheCategorie1),
-                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau1, "", typeof(ParamNiveau1), (CSTRights)CstDroits.CLASSIFICATION_ListeNiveau1, (CSTRights)CstDroits.CLASSIFICATION_FicheNiveau1),
-                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau2, "", typeof(ParamNiveau2), (CSTRights)CstDroits.CLASSIFICATION_ListeNiveau1, (CSTRights)CstDroits.CLASSIFICATION_FicheNiveau1),
-                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau3, "", typeof(ParamNiveau3), (CSTRights)CstDroits.CLASSIFICATION_ListeNiveau1, (CSTRights)CstDroits.CLASSIFICATION_FicheNiveau1),
-                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau4, "", typeof(ParamNiveau4), (CSTRights)CstDroits.CLASSIFICATION_ListeNiveau1, (CSTRights)CstDroits.CLASSIFICATION_FicheNiveau1),
-                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau1 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau1), (CSTRights)CstDroits.AideSaisie_ListeGrilleN1, (CSTRights)CstDroits.AideSaisie_FicheGrilleN1),
-                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau2 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau2), (CSTRights)CstDroits.AideSaisie_ListeGrilleN1, (CSTRights)CstDroits.AideSaisie_FicheGrilleN1),
-                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau3 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau3), (CSTRights)CstDroits.AideSaisie_ListeGrilleN1, (CSTRights)CstDroits.AideSaisie_FicheGrilleN1),
-                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau4 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau4), (CSTRights)CstDroits.AideSaisie_ListeGrilleN1, (CSTRights)CstDroits.AideSaisie_FicheGrilleN1)
+                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie1, "", typeof(ParamCategorie1), CSTRights.Params_ReadCategorie, CSTRights.Params_WriteCategorie),
+                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie2, "", typeof(ParamCategorie2), CSTRights.Params_ReadCategorie, CSTRights.Params_WriteCategorie),
+                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie3, "", typeof(ParamCategorie3), CSTRights.Params_ReadCategorie, CSTRights.Params_WriteCategorie),
+                new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie4, "", typeof(ParamCategorie4), CSTRights.Params_ReadCategorie, CSTRights.Params_WriteCategorie),
+                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau1, "", typeof(ParamNiveau1), CSTRights.Params_ReadNiveau, CSTRights.Params_WriteNiveau),
+                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau2, "", typeof(ParamNiveau2), CSTRights.Params_ReadNiveau, CSTRights.Params_WriteNiveau),
+                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau3, "", typeof(ParamNiveau3), CSTRights.Params_ReadNiveau, CSTRights.Params_WriteNiveau),
+                new VFormPluginEntry("", niveauMaster            + Parametre.CurrentUser.Params.Comportement.Niveau4, "", typeof(ParamNiveau4), CSTRights.Params_ReadNiveau, CSTRights.Params_WriteNiveau),
+                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau1 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau1), CSTRights.Params_ReadGrilleNiveau, CSTRights.Params_WriteGrilleNiveau),
+                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau2 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau2), CSTRights.Params_ReadGrilleNiveau, CSTRights.Params_WriteGrilleNiveau),
+                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau3 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau3), CSTRights.Params_ReadGrilleNiveau, CSTRights.Params_WriteGrilleNiveau),
+                new VFormPluginEntry("", aideSaisieMaster +         LoadResources.LoadPack.StringFormat("&Grille de \"{0}\"", new object[] { Parametre.CurrentUser.Params.Comportement.Niveau4 }),  "", typeof(BaseSetup.AideSaisie.GrilleNiveau4), CSTRights.Params_ReadGrilleNiveau, CSTRights.Params_WriteGrilleNiveau)
             };
             
             // These handlers are bound by array position: index 0 to 3 are the categories, 4 to 7
@@ -114,36 +111,36 @@ namespace BaseSetup
               catNiv[7],
 
               
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Sociétés"),                   "", typeof(ParamSocietes), (CSTRights)Droits.ENTITES_ListeSociete,                 (CSTRights)Droits.ENTITES_FicheSociete),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Magasins"),                   "", typeof(ParamMagasins), (CSTRights)Droits.ENTITES_ListeMagasin,                 (CSTRights)Droits.ENTITES_FicheMagasin),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Groupes de magasins"),        "", typeof(ParamGroupesMagasins), (CSTRights)Droits.ENTITES_LISTE_GROUPES_MAGASINS, (CSTRights)Droits.ENTITES_LISTE_GROUPES_MAGASINS),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Sociétés"),                   "", typeof(ParamSocietes), CSTRights.Params_ReadSociete,                 CSTRights.Params_WriteSociete),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Magasins"),                   "", typeof(ParamMagasins), CSTRights.Params_ReadMagasin,                 CSTRights.Params_WriteMagasin),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Groupes de magasins"),        "", typeof(ParamGroupesMagasins), CSTRights.Admin_ConfigGroupesMag, CSTRights.Admin_ConfigGroupesMag),
               new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Fournisseurs"),               "", typeof(ParamFournisseurs), (CSTRights)Droits.ENTITES_ListeFournisseur,         (CSTRights)Droits.ENTITES_FicheFournisseur),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Fournisseurs"),               "", typeof(ParamFournisseurs), CSTRights.Params_ReadFournisseur,         CSTRights.Params_WriteFournisseur),
               new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("Contacts des &fournisseurs"),  "", typeof(ParamContactFourn), (CSTRights)Droits.ENTITES_ListeContactFournisseur, (CSTRights)Droits.ENTITES_FicheContactFournisseur),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("Contacts des &fournisseurs"),  "", typeof(ParamContactFourn), CSTRights.Params_ReadContactFournisseur, CSTRights.Params_WriteContactFournisseur),
               new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Vendeurs"),                   "", typeof(ParamVendeurs), (CSTRights)Droits.ENTITES_ListeVendeur,                 (CSTRights)Droits.ENTITES_FicheVendeur),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Vendeurs"),                   "", typeof(ParamVendeurs), CSTRights.Params_ReadVendeur,                 CSTRights.Params_WriteVendeur),
               new PluginMenuSeparator        ("", EntityMasterName, CSTRights.NoRightsNeeded),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Banque"),                     "", typeof(ParamBanque), (CSTRights)Droits.BASEREG_ListeBanque,               (CSTRights)Droits.BASEREG_FicheBanque),
-              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Comptes Bancaires"),          "", typeof(ParamCompteBanque), (CSTRights)Droits.BASEREG_ListeCompteBancaire, (CSTRights)Droits.BASEREG_FicheCompteBancaire),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Banque"),                     "", typeof(ParamBanque), CSTRights.Params_ReadBanque,               CSTRights.Params_WriteBanque),
+              new VFormPluginEntry("", EntityMasterName       + LoadResources.LoadPack.Translate("&Comptes Bancaires"),          "", typeof(ParamCompteBanque), CSTRights.Params_ReadCptBanque, CSTRights.Params_WriteCptBanque),
               
-              new VFormPluginEntry("", complMaster            + LoadResources.LoadPack.Translate("&Comptes de comptabilité"),    "", typeof(ParamCompta),     (CSTRights)Droits.COMPT_ListeCompta,                (CSTRights)Droits.COMPT_FicheCompta),
-              new VFormPluginEntry("", complMaster            + LoadResources.LoadPack.Translate("&Journaux de comptabilité"),   "", typeof(ParamJournal),    (CSTRights)Droits.COMPT_ListeCompta,                (CSTRights)Droits.COMPT_FicheCompta),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("C&ollections"),                "", typeof(ParamCollections),      (CSTRights)Droits.ENTITES_ListeCollection,    (CSTRights)Droits.ENTITES_FicheCollection),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("Cont&acts des marques"),       "", typeof(ParamContactMarque),   (CSTRights)Droits.ENTITES_ListeMarque,  (CSTRights)Droits.ENTITES_FicheMarque),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("G&rilles de tailles"),         "", typeof(ParamGT),               (CSTRights)Droits.ENTITES_ListeTaille,   (CSTRights)Droits.ENTITES_FicheTaille),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("Gro&upes de tailles"),         "", typeof(ParamGroupeTaille),     (CSTRights)Droits.ENTITES_ListeTaille,   (CSTRights)Droits.ENTITES_FicheTaille),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("&Marques"),                    "", typeof(ParamMarques),         (CSTRights)Droits.ENTITES_ListeMarque,                 (CSTRights)Droits.ENTITES_FicheMarque),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("&Saisons"),                    "", typeof(ParamSaisons),          (CSTRights)Droits.ENTITES_ListeSaison,                 (CSTRights)Droits.ENTITES_FicheSaison),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("Sous-&familles"),              "", typeof(ParamRFS),        (CSTRights)Droits.ENTITES_ListeRFS,                    (CSTRights)Droits.ENTITES_FicheRFS),
-              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("&Mots clés"),                  "", typeof(ParamThemes),           (CSTRights)Droits.ENTITES_ListeTheme,                 (CSTRights)Droits.ENTITES_FicheTheme),
-              new VFormPluginEntry("", tauxMaster           + LoadResources.LoadPack.Translate("&Monnaies et parités"),        "", typeof(ParamMonnaies),         (CSTRights)Droits.DIV_ListeMonnaie,                 (CSTRights)Droits.DIV_FicheMonnaie),
-              new VFormPluginEntry("", tauxMaster           + LoadResources.LoadPack.Translate("&Taxes"),                      "", typeof(ParamTaxes),            (CSTRights)Droits.DIV_ListeTaxes,               (CSTRights)Droits.DIV_FicheTaxes),
-              new VFormPluginEntry("", tauxMaster           + LoadResources.LoadPack.Translate("Modes de &règlement"),         "", typeof(ParamModeRegl),    (CSTRights)Droits.BASEREG_ListeModeReg,               (CSTRights)Droits.BASEREG_FicheModeReg),
-              new VFormPluginEntry("", zoneMaster           + LoadResources.LoadPack.Translate("&Pays"),                       "", typeof(ParamPays),           (CSTRights)Droits.DIV_ListePays,                       (CSTRights)Droits.DIV_FichePays),
-              new VFormPluginEntry("", zoneMaster           + LoadResources.LoadPack.Translate("&Codes postaux"),              "", typeof(ParamCP),             (CSTRights)Droits.DIV_ListeCP,                        (CSTRights)Droits.DIV_FicheCP),
-              new VFormPluginEntry("", zoneMaster           + LoadResources.LoadPack.Translate("&Secteurs commerciaux"),       "", typeof(ParamSecteurCom),      (CSTRights)Droits.ENTITES_ListeSecteurCommercial,       (CSTRights)Droits.ENTITES_FicheSecteurCommercial),
-              new VFormPluginEntry("", aideSaisieMaster     + LoadResources.LoadPack.Translate("&Gestion des quantités"),      "", typeof(ParamGestionQtes),  (CSTRights)Droits.AideSaisie_ListeQuantites,  (CSTRights)Droits.AideSaisie_FicheQuantites),
+              new VFormPluginEntry("", complMaster            + LoadResources.LoadPack.Translate("&Comptes de comptabilité"),    "", typeof(ParamCompta),     CSTRights.Params_ReadCompta,                CSTRights.Params_WriteCompta),
+              new VFormPluginEntry("", complMaster            + LoadResources.LoadPack.Translate("&Journaux de comptabilité"),   "", typeof(ParamJournal),    CSTRights.Params_ReadCompta,                CSTRights.Params_WriteCompta),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("C&ollections"),                "", typeof(ParamCollections),      CSTRights.Params_ReadCollection,    CSTRights.Params_WriteCollection),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("Cont&acts des marques"),       "", typeof(ParamContactMarque),   CSTRights.Params_ReadMarque,  CSTRights.Params_WriteMarque),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("G&rilles de tailles"),         "", typeof(ParamGT),               CSTRights.Params_ReadGT,   CSTRights.Params_WriteGT),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("Gro&upes de tailles"),         "", typeof(ParamGroupeTaille),     CSTRights.Params_ReadGT,   CSTRights.Params_WriteGT),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("&Marques"),                    "", typeof(ParamMarques),         CSTRights.Params_ReadMarque,                 CSTRights.Params_WriteMarque),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("&Saisons"),                    "", typeof(ParamSaisons),          CSTRights.Params_ReadSaison,                 CSTRights.Params_WriteSaison),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("Sous-&familles"),              "", typeof(ParamRFS),        CSTRights.Params_ReadRFS,                    CSTRights.Params_WriteRFS),
+              new VFormPluginEntry("", classificationMaster + LoadResources.LoadPack.Translate("&Mots clés"),                  "", typeof(ParamThemes),           CSTRights.Params_ReadTheme,                 CSTRights.Params_WriteTheme),
+              new VFormPluginEntry("", tauxMaster           + LoadResources.LoadPack.Translate("&Monnaies et parités"),        "", typeof(ParamMonnaies),         CSTRights.Params_ReadMonnaies,                 CSTRights.Params_WriteMonnaies),
+              new VFormPluginEntry("", tauxMaster           + LoadResources.LoadPack.Translate("&Taxes"),                      "", typeof(ParamTaxes),            CSTRights.Params_ReadTaxe,               CSTRights.Params_WriteTaxe),
+              new VFormPluginEntry("", tauxMaster           + LoadResources.LoadPack.Translate("Modes de &règlement"),         "", typeof(ParamModeRegl),    CSTRights.Params_ReadReglement,               CSTRights.Params_WriteReglement),
+              new VFormPluginEntry("", zoneMaster           + LoadResources.LoadPack.Translate("&Pays"),                       "", typeof(ParamPays),           CSTRights.Params_ReadPays,                       CSTRights.Params_WritePays),
+              new VFormPluginEntry("", zoneMaster           + LoadResources.LoadPack.Translate("&Codes postaux"),              "", typeof(ParamCP),             CSTRights.Params_ReadCP,                        CSTRights.Params_WriteCP),
+              new VFormPluginEntry("", zoneMaster           + LoadResources.LoadPack.Translate("&Secteurs commerciaux"),       "", typeof(ParamSecteurCom),      CSTRights.Params_ReadSecteurCom,       CSTRights.Params_WriteSecteurCom),
+              new VFormPluginEntry("", aideSaisieMaster     + LoadResources.LoadPack.Translate("&Gestion des quantités"),      "", typeof(ParamGestionQtes),  CSTRights.Params_ReadGtQte,  CSTRights.Params_WriteGtQte),
               
               
               catNiv[8],
@@ -152,8 +149,8 @@ namespace BaseSetup
               catNiv[11],
               
               new PluginMenuSeparator        ("", sMasterName, CSTRights.NoRightsNeeded),
-              new VFormPluginEntry("", sMasterName            + LoadResources.LoadPack.Translate("&Etiquettes"),                 "", typeof(ParamEtiquettes),       (CSTRights)Droits.DIV_ListeEtiquette,                 (CSTRights)Droits.DIV_FicheEtiquette),
-              new VFormPluginEntry("", sMasterName            + LoadResources.LoadPack.Translate("&Tickets"),                    "", typeof(TicketDesigner),                         (CSTRights)Droits.DIV_ListeEtiquette,                 (CSTRights)Droits.DIV_FicheEtiquette),
+              new VFormPluginEntry("", sMasterName            + LoadResources.LoadPack.Translate("&Etiquettes"),                 "", typeof(ParamEtiquettes),       CSTRights.Params_ReadEtiquette,                 CSTRights.Params_WriteEtiquette),
+              new VFormPluginEntry("", sMasterName            + LoadResources.LoadPack.Translate("&Tickets"),                    "", typeof(TicketDesigner),                         CSTRights.Params_ReadEtiquette,                 CSTRights.Params_WriteEtiquette),
               new PluginMenuSeparator        ("", sMasterName, CSTRights.NoRightsNeeded),
               // Onglets des Fournisseurs
               new PluginWindowsAddonTab      (typeof(ParamFournisseursModif).ToString(),"vTabFormConteneur", "-", typeof(GestionContacts), 	CSTRights.NoRightsNeeded ),
