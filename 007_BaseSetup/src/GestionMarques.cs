@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Quanevio;
 using LoadResources;
 using ObnoTor;
-using Mivozo.Repertoires;
 using RepGestionSQL;
 using Listes;
 using LienSGBDM;
@@ -39,7 +37,7 @@ namespace BaseSetup
 
         protected override AvTextBox.AvRechFile.table TypeRecherche()
         {
-            return AvTextBox.AvRechFile.table.marque;
+            return AvTextBox.AvRechFile.table.Marque;
         }
 
         protected override List<string> ListeNo()
