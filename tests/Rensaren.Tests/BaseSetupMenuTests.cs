@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using LienSGBDM;
+using logger;
+using ObnoTor;
+using PlugIns;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 007's plug-in as the program loads it, behind the login: the menu "Base de travail" and the
+    /// windows its entries open.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class BaseSetupMenuTests
+    {
+        /// <summary>The plug-in registered and given the session's licence and rights, as formRensaren does after the login</summary>
+        static List<PluginEntry> Menu()
+        {
+            SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+            PluginManager Manager = new PluginManager();
+            Manager.AddPlugin(new BaseSetup.PlugInfos(), true);
+            Manager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+            return Manager.GetAllEntries();
+        }
+
+        static Form Ouvre(PluginEntry Entree)
+        {
+            Entree.Launch();
+            Form Fenetre = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == Entree.CallEntry)) != null), Entree.Name);
+            return Fenetre;
+        }
+
+        [Fact]
+        public void EveryEntryOfTheMenuOpensItsWindowAndReadsItsList()
+        {
+            BaseSetupTests.Connecte(Service =>
+            {
+                VFormPluginEntry[] Entrees = Menu().OfType<VFormPluginEntry>().ToArray();
+                Assert.Equal(39, Entrees.Length);
+                Assert.All(Entrees, e => Assert.StartsWith("&Base de travail|", e.Name));
+                List<string> Erreurs = new List<string>();
+                LogMsgEventHandler Journal = delegate(LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                RensarenLogs.logs.NewLogError += Journal;
+                try
+                {
+                    foreach (VFormPluginEntry Entree in Entrees)
+                    {
+                        Form Fenetre = Ouvre(Entree);
+                        // Its list read again, on this thread: a query the database refuses is logged
+                        foreach (Browse.Browse Liste in Fenetre.Controls.Find("browse", true).OfType<Browse.Browse>())
+                            Liste.GeneListeNonThread();
+                        FenetresDeTest.Pump(50);
+                        Fenetre.Close();
+                        lock (Erreurs) Assert.True(Erreurs.Count == 0, Entree.Name + " : " + string.Join(" | ", Erreurs));
+                    }
+                }
+                finally { RensarenLogs.logs.NewLogError -= Journal; }
+            });
+        }
+
+        [Fact]
+        public void ATaxGroupCreatedFromTheTaxesEntryIsSavedForTheStoresCountryAndListed()
+        {
+            string Libelle = "taxe " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    BaseSetup.ParamTaxes Liste = (BaseSetup.ParamTaxes)Ouvre(Menu().Single(e => e.Name == "&Base de travail|&Taxes et Monnaies|&Taxes"));
+                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    BaseSetup.ParamGroupe_TaxeModif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamGroupe_TaxeModif", true)).OfType<BaseSetup.ParamGroupe_TaxeModif>().FirstOrDefault()) != null));
+                    FenetresDeTest.Pump(200);
+                    Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
+                    BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
+                    Tva.Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2014, 1, 1);
+                    Tva.Controls.OfType<NumericUpDown>().Single().Value = 20m;
+                    Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i =>
+                        Convert.ToString(Lignes.Items[i].data[0].donnee) == Libelle && Convert.ToString(Lignes.Items[i].data[1].donnee) == "france")), "listed");
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM tauxtaxe WHERE no_taxe IN (SELECT t.no_taxe FROM taxe AS t JOIN groupe_taxe AS g ON g.no_groupe_taxe = t.no_groupe_taxe WHERE g.libelle = @p0)", Libelle);
+                BaseSetupTests.Sql("DELETE FROM taxe WHERE no_groupe_taxe IN (SELECT no_groupe_taxe FROM groupe_taxe WHERE libelle = @p0)", Libelle);
+                BaseSetupTests.Sql("DELETE FROM groupe_taxe WHERE libelle = @p0", Libelle);
+            }
+        }
+    }
+}
