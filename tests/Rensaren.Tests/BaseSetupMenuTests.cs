@@ -98,5 +98,36 @@ namespace Rensaren.Tests
                 BaseSetupTests.Sql("DELETE FROM groupe_taxe WHERE libelle = @p0", Libelle);
             }
         }
+
+        [Fact]
+        public void ALevelValueWithoutALabelIsRefusedAndWithOneIsSavedAndListed()
+        {
+            string Libelle = "niveau " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamNiveau2)));
+                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    BaseSetup.ParamNiveau2Modif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamNiveau2Modif", true)).OfType<BaseSetup.ParamNiveau2Modif>().FirstOrDefault()) != null));
+                    Fiche.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Fiche.GetIfRecordValidated());
+
+                    Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.Items[i].data[0].donnee) == Libelle)), "listed");
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM niveau2 WHERE libelle = @p0", Libelle);
+            }
+        }
     }
 }

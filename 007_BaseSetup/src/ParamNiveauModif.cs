@@ -1,0 +1,80 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using LienSGBDM;
+using LoadResources;
+using MelnoBex;
+using ObnoTor;
+using RepGestionSQL;
+using RepMetier;
+using TemplateRecord;
+using norteRo.Metier.BaseSetup;
+
+namespace BaseSetup
+{
+    /// <summary>
+    /// Fiche d'une valeur d'un des quatre niveaux de déclinaison (tables niveau1 à niveau4) : son
+    /// libellé. Ouverte par la liste du niveau (ParamNiveau1 à 4).
+    /// </summary>
+    public abstract class ParamNiveauModif : RecordMetier
+    {
+        readonly byte _Niveau;
+        MetierNiveau _MetierNiveau = null;
+        VTextBox vTextBoxLibelle = new VTextBox();
+
+        protected ParamNiveauModif(byte Niveau)
+        {
+            _Niveau = Niveau;
+            VGroupBox vGroupMain = new VGroupBox();
+            VLabel LabelLibelle = new VLabel();
+            LabelLibelle.Text = LoadPack.Translate("&Libellé");
+            LabelLibelle.SetBounds(6, 23, 80, 13);
+            vTextBoxLibelle.SetBounds(90, 20, 220, 20);
+            vTextBoxLibelle.Name = "vTextBoxLibelle";
+            vGroupMain.Dock = DockStyle.Fill;
+            vGroupMain.Controls.AddRange(new Control[] { LabelLibelle, vTextBoxLibelle });
+            Controls.Add(vGroupMain);
+            Size = new Size(320, 54);
+            Name = GetType().Name;
+        }
+
+        protected override string GetSQLTableName() { return "niveau" + _Niveau; }
+        protected override string GetTitleOnCreate() { return LoadPack.Translate("Création d'un niveau"); }
+        protected override string GetTitleOnUpdate() { return LoadPack.Translate("Modification d'un niveau"); }
+
+        protected override CMetier CreationMetier()
+        {
+            _MetierNiveau = new MetierNiveau(_Niveau);
+            return _MetierNiveau;
+        }
+
+        protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
+        {
+            _MetierNiveau = MetierNiveau.LoadFromNiveau(new ContexteFrontEnd(LoadingTraitment), _Niveau, Convert.ToString(_Reference), null);
+            return _MetierNiveau;
+        }
+
+        protected override void PrepareData()
+        {
+            base.PrepareData();
+            _MetierNiveau.SetNiveauLibelle(vTextBoxLibelle.Text);
+        }
+
+        protected override void DataLoaded(object LoadedData)
+        {
+            base.DataLoaded(LoadedData);
+            vTextBoxLibelle.Text = _MetierNiveau.GetNiveauLibelle();
+        }
+
+        protected override bool CheckData()
+        {
+            // Erreur 1 : libellé vide
+            return _MetierNiveau.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e) { new VCtrlHotSpot(vTextBoxLibelle, 150994945); });
+        }
+    }
+
+    public class ParamNiveau1Modif : ParamNiveauModif { public ParamNiveau1Modif() : base(1) { } }
+    public class ParamNiveau2Modif : ParamNiveauModif { public ParamNiveau2Modif() : base(2) { } }
+    public class ParamNiveau3Modif : ParamNiveauModif { public ParamNiveau3Modif() : base(3) { } }
+    public class ParamNiveau4Modif : ParamNiveauModif { public ParamNiveau4Modif() : base(4) { } }
+}
