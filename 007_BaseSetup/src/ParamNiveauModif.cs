@@ -13,19 +13,18 @@ using norteRo.Metier.BaseSetup;
 namespace BaseSetup
 {
     /// <summary>
-    /// Fiche d'une valeur d'un des quatre niveaux de déclinaison (tables niveau1 à niveau4) : son
-    /// libellé. Ouverte par la liste du niveau (ParamNiveau1 à 4).
+    /// Fiche d'une ligne d'une table numérotée (niveau1 à 4, categorie1 à 4) : son libellé, dans
+    /// vGroupMain où les fiches dérivées ajoutent leurs champs.
     /// </summary>
-    public abstract class ParamNiveauModif : RecordMetier
+    public abstract class ParamLibelleModif : RecordMetier
     {
-        readonly byte _Niveau;
-        MetierNiveau _MetierNiveau = null;
-        VTextBox vTextBoxLibelle = new VTextBox();
+        protected readonly byte _Niveau;
+        protected VGroupBox vGroupMain = new VGroupBox();
+        protected VTextBox vTextBoxLibelle = new VTextBox();
 
-        protected ParamNiveauModif(byte Niveau)
+        protected ParamLibelleModif(byte Niveau)
         {
             _Niveau = Niveau;
-            VGroupBox vGroupMain = new VGroupBox();
             VLabel LabelLibelle = new VLabel();
             LabelLibelle.Text = LoadPack.Translate("&Libellé");
             LabelLibelle.SetBounds(6, 23, 80, 13);
@@ -36,6 +35,26 @@ namespace BaseSetup
             Controls.Add(vGroupMain);
             Size = new Size(320, 54);
             Name = GetType().Name;
+        }
+
+        /// <summary>Erreur 1 des objets métier : libellé vide</summary>
+        protected void MontreErreur(object sender, CMetier.CheckDataEventArgs e)
+        {
+            if (e.Erreur == 1)
+                new VCtrlHotSpot(vTextBoxLibelle, 150994945);
+        }
+    }
+
+    /// <summary>
+    /// Fiche d'une valeur d'un des quatre niveaux de déclinaison (tables niveau1 à niveau4) : son
+    /// libellé. Ouverte par la liste du niveau (ParamNiveau1 à 4).
+    /// </summary>
+    public abstract class ParamNiveauModif : ParamLibelleModif
+    {
+        MetierNiveau _MetierNiveau = null;
+
+        protected ParamNiveauModif(byte Niveau) : base(Niveau)
+        {
         }
 
         protected override string GetSQLTableName() { return "niveau" + _Niveau; }
@@ -68,8 +87,7 @@ namespace BaseSetup
 
         protected override bool CheckData()
         {
-            // Erreur 1 : libellé vide
-            return _MetierNiveau.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e) { new VCtrlHotSpot(vTextBoxLibelle, 150994945); });
+            return _MetierNiveau.CheckData(MontreErreur);
         }
     }
 

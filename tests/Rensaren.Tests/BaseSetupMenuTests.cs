@@ -100,6 +100,45 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ACategoryCreatedWithOnlyASeasonIsSavedWithItsOtherProposalsEmptyAndListed()
+        {
+            string Libelle = "categorie " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamCategorie1)));
+                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    BaseSetup.ParamCategorie1Modif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamCategorie1Modif", true)).OfType<BaseSetup.ParamCategorie1Modif>().FirstOrDefault()) != null));
+                    Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
+                    // The demo season "été 2026"; grid, label and tax group left empty
+                    AvTextBox.AvRechFile Saison = Fiche.Controls.Find("vTextBoxLibelle", true).Single().Parent.Controls.OfType<AvTextBox.AvRechFile>().Single(c => c.TableToUse == AvTextBox.AvRechFile.table.Saison);
+                    Saison.ChoixNo = 327680;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i =>
+                        Convert.ToString(Lignes.Items[i].data[0].donnee) == Libelle && Convert.ToString(Lignes.Items[i].data[2].donnee) == "été 2026")), "listed");
+                    Liste.Close();
+                });
+                RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+                Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                try
+                {
+                    Assert.Equal(1L, Convert.ToInt64(BaseLocale.Lire(Pool, "SELECT count(*) FROM categorie1 WHERE libelle = @l AND no_saison = 327680 AND no_grille_taille IS NULL " +
+                        "AND no_etiquette IS NULL AND no_groupe_taxe IS NULL", "@l", Libelle)));
+                }
+                finally { Pool.CloseConnections(); }
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM categorie1 WHERE libelle = @p0", Libelle);
+            }
+        }
+
+        [Fact]
         public void ALevelValueWithoutALabelIsRefusedAndWithOneIsSavedAndListed()
         {
             string Libelle = "niveau " + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -17,30 +17,14 @@ namespace BaseSetup
     public class ParamRFSRFSModif : ParamRFSNiveauModif
     {
         MetierSousFamille _MetierSousFamille = null;
-        private AvRechFile avGrille = new AvRechFile();
-        private AvRechFile avEtiquette = new AvRechFile();
-        private AvRechFile avSaison = new AvRechFile();
-        private AvRechFile avGroupeTaxe = new AvRechFile();
+        ChoixProposes Proposes = new ChoixProposes();
 
         /// <summary>Famille de la sous-famille, donnée par la liste avant la création</summary>
         public string No_Famille = "";
 
         public ParamRFSRFSModif() : base(LoadPack.Translate("Sous-famille"), 2)
         {
-            AvRechFile[] Choix = new AvRechFile[] { avGrille, avEtiquette, avSaison, avGroupeTaxe };
-            AvRechFile.table[] Tables = new AvRechFile.table[] { AvRechFile.table.Grille_tailles, AvRechFile.table.Etiquette, AvRechFile.table.Saison, AvRechFile.table.GroupeTaxes };
-            string[] Libelles = new string[] { "Grille de tailles", "Etiquette", "Saison", "Groupe de taxes" };
-            for (int i = 0; i < Choix.Length; i++)
-            {
-                VLabel Label = new VLabel();
-                Label.Text = LoadPack.Translate(Libelles[i]);
-                Label.SetBounds(6, 75 + 26 * i, 80, 13);
-                Choix[i].TableToUse = Tables[i];
-                Choix[i].SetBounds(90, 72 + 26 * i, 220, 21);
-                vGroupMain.Controls.Add(Label);
-                vGroupMain.Controls.Add(Choix[i]);
-            }
-            Height = 80 + 26 * Choix.Length;
+            Height = 80 + Proposes.Place(vGroupMain, 72);
         }
 
         protected override string GetSQLTableName() { return "sous_famille"; }
@@ -64,10 +48,10 @@ namespace BaseSetup
             base.PrepareData();
             _MetierSousFamille.SetSousFamilleCodeSousFamille(vTextBoxCode.Text);
             _MetierSousFamille.SetSousFamilleLibelle(vTextBoxLibelle.Text);
-            _MetierSousFamille.SetSousFamilleNoGrilleTaille(avGrille.ChoixNo);
-            _MetierSousFamille.SetSousFamilleNoEtiquette(avEtiquette.ChoixNo);
-            _MetierSousFamille.SetSousFamilleNoSaison(avSaison.ChoixNo);
-            _MetierSousFamille.SetSousFamilleNoGroupeTaxe(avGroupeTaxe.ChoixNo);
+            _MetierSousFamille.SetSousFamilleNoGrilleTaille(Proposes.avGrille.ChoixNo);
+            _MetierSousFamille.SetSousFamilleNoEtiquette(Proposes.avEtiquette.ChoixNo);
+            _MetierSousFamille.SetSousFamilleNoSaison(Proposes.avSaison.ChoixNo);
+            _MetierSousFamille.SetSousFamilleNoGroupeTaxe(Proposes.avGroupeTaxe.ChoixNo);
         }
 
         protected override void DataLoaded(object LoadedData)
@@ -76,10 +60,10 @@ namespace BaseSetup
             vGroupMain.Text = LoadPack.Translate("Sous-famille") + " " + _MetierSousFamille.GetFamilleCodeRF().Trim().ToUpper();
             vTextBoxCode.Text = _MetierSousFamille.GetSousFamilleCodeSousFamille().Trim().ToUpper();
             vTextBoxLibelle.Text = _MetierSousFamille.GetSousFamilleLibelle();
-            avGrille.ChoixNo = _MetierSousFamille.GetSousFamilleNoGrilleTaille();
-            avEtiquette.ChoixNo = _MetierSousFamille.GetSousFamilleNoEtiquette();
-            avSaison.ChoixNo = _MetierSousFamille.GetSousFamilleNoSaison();
-            avGroupeTaxe.ChoixNo = _MetierSousFamille.GetSousFamilleNoGroupeTaxe();
+            Proposes.avGrille.ChoixNo = _MetierSousFamille.GetSousFamilleNoGrilleTaille();
+            Proposes.avEtiquette.ChoixNo = _MetierSousFamille.GetSousFamilleNoEtiquette();
+            Proposes.avSaison.ChoixNo = _MetierSousFamille.GetSousFamilleNoSaison();
+            Proposes.avGroupeTaxe.ChoixNo = _MetierSousFamille.GetSousFamilleNoGroupeTaxe();
         }
 
         protected override bool CheckData()
@@ -88,10 +72,10 @@ namespace BaseSetup
             {
                 switch (e.Erreur)
                 {
-                    case 3: avGrille.CheckMustExist(true); break;
-                    case 4: avEtiquette.CheckMustExist(true); break;
-                    case 5: avSaison.CheckMustExist(true); break;
-                    case 6: avGroupeTaxe.CheckMustExist(true); break;
+                    case 3: Proposes.avGrille.CheckMustExist(true); break;
+                    case 4: Proposes.avEtiquette.CheckMustExist(true); break;
+                    case 5: Proposes.avSaison.CheckMustExist(true); break;
+                    case 6: Proposes.avGroupeTaxe.CheckMustExist(true); break;
                     default: MontreErreur(e.Erreur); break;
                 }
             });
