@@ -1,14 +1,11 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using AvTextBox;
 using LienSGBDM;
 using LoadResources;
 using MelnoBex;
-using ObnoTor;
 using RepGestionSQL;
 using RepMetier;
-using TemplateRecord;
 using norteRo.Metier.BaseSetup;
 
 namespace BaseSetup
@@ -53,14 +50,10 @@ namespace BaseSetup
         MetierCategorie _MetierCategorie = null;
         ChoixProposes Proposes = new ChoixProposes();
 
-        protected ParamCategorieModif(byte Niveau) : base(Niveau)
+        protected ParamCategorieModif(byte Niveau) : base(Niveau, "categorie", "Création d'une catégorie", "Modification d'une catégorie")
         {
             Height += Proposes.Place(vGroupMain, 46);
         }
-
-        protected override string GetSQLTableName() { return "categorie" + _Niveau; }
-        protected override string GetTitleOnCreate() { return LoadPack.Translate("Création d'une catégorie"); }
-        protected override string GetTitleOnUpdate() { return LoadPack.Translate("Modification d'une catégorie"); }
 
         protected override CMetier CreationMetier()
         {
@@ -103,12 +96,6 @@ namespace BaseSetup
             Proposes.avEtiquette.ChoixNo = No(_MetierCategorie.GetCategorieNoEtiquette());
             Proposes.avSaison.ChoixNo = No(_MetierCategorie.GetCategorieNoSaison());
             Proposes.avGroupeTaxe.ChoixNo = No(_MetierCategorie.GetCategorieNoGroupeTaxe());
-        }
-
-        protected override bool CheckData()
-        {
-            // Les liens vides sont écrits null : seule l'erreur 1 (libellé vide) vient de cette fiche
-            return _MetierCategorie.CheckData(MontreErreur);
         }
     }
 

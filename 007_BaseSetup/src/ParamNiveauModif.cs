@@ -19,12 +19,16 @@ namespace BaseSetup
     public abstract class ParamLibelleModif : RecordMetier
     {
         protected readonly byte _Niveau;
+        readonly string _Table, _TitreCreation, _TitreModification;
         protected VGroupBox vGroupMain = new VGroupBox();
         protected VTextBox vTextBoxLibelle = new VTextBox();
 
-        protected ParamLibelleModif(byte Niveau)
+        protected ParamLibelleModif(byte Niveau, string Table, string TitreCreation, string TitreModification)
         {
             _Niveau = Niveau;
+            _Table = Table + Niveau;
+            _TitreCreation = TitreCreation;
+            _TitreModification = TitreModification;
             VLabel LabelLibelle = new VLabel();
             LabelLibelle.Text = LoadPack.Translate("&Libellé");
             LabelLibelle.SetBounds(6, 23, 80, 13);
@@ -37,11 +41,18 @@ namespace BaseSetup
             Name = GetType().Name;
         }
 
-        /// <summary>Erreur 1 des objets métier : libellé vide</summary>
-        protected void MontreErreur(object sender, CMetier.CheckDataEventArgs e)
+        protected override string GetSQLTableName() { return _Table; }
+        protected override string GetTitleOnCreate() { return LoadPack.Translate(_TitreCreation); }
+        protected override string GetTitleOnUpdate() { return LoadPack.Translate(_TitreModification); }
+
+        /// <summary>Seule l'erreur 1 des objets métier (libellé vide) vient de ces fiches : les liens vides y sont écrits null</summary>
+        protected override bool CheckData()
         {
-            if (e.Erreur == 1)
-                new VCtrlHotSpot(vTextBoxLibelle, 150994945);
+            return Metier.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e)
+            {
+                if (e.Erreur == 1)
+                    new VCtrlHotSpot(vTextBoxLibelle, 150994945);
+            });
         }
     }
 
@@ -53,13 +64,9 @@ namespace BaseSetup
     {
         MetierNiveau _MetierNiveau = null;
 
-        protected ParamNiveauModif(byte Niveau) : base(Niveau)
+        protected ParamNiveauModif(byte Niveau) : base(Niveau, "niveau", "Création d'un niveau", "Modification d'un niveau")
         {
         }
-
-        protected override string GetSQLTableName() { return "niveau" + _Niveau; }
-        protected override string GetTitleOnCreate() { return LoadPack.Translate("Création d'un niveau"); }
-        protected override string GetTitleOnUpdate() { return LoadPack.Translate("Modification d'un niveau"); }
 
         protected override CMetier CreationMetier()
         {
@@ -83,11 +90,6 @@ namespace BaseSetup
         {
             base.DataLoaded(LoadedData);
             vTextBoxLibelle.Text = _MetierNiveau.GetNiveauLibelle();
-        }
-
-        protected override bool CheckData()
-        {
-            return _MetierNiveau.CheckData(MontreErreur);
         }
     }
 

@@ -63,33 +63,45 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>
+        /// From the window the menu entry of ListeType opens: Créer, the record T it opens filled by
+        /// Remplit and saved, then the list read again shows a row Ligne accepts
+        /// </summary>
+        static void CreeEtListe<T>(Type ListeType, Action<T> Remplit, Func<Listes.BListViewItem, bool> Ligne) where T : TemplateRecord.RecordMetier
+        {
+            Form Liste = Ouvre(Menu().Single(e => e.CallEntry == ListeType));
+            Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+            ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+            T Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>().FirstOrDefault()) != null));
+            FenetresDeTest.Pump(200);
+            Remplit(Fiche);
+            Fiche.SaveData();
+            Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+            Lignes.GeneListe();
+            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Ligne(Lignes.Items[i]))), "listed");
+            Liste.Close();
+        }
+
+        static string Cellule(Listes.BListViewItem Ligne, int Colonne)
+        {
+            return Convert.ToString(Ligne.data[Colonne].donnee);
+        }
+
         [Fact]
         public void ATaxGroupCreatedFromTheTaxesEntryIsSavedForTheStoresCountryAndListed()
         {
             string Libelle = "taxe " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                BaseSetupTests.Connecte(Service => CreeEtListe<BaseSetup.ParamGroupe_TaxeModif>(typeof(BaseSetup.ParamTaxes), Fiche =>
                 {
-                    BaseSetup.ParamTaxes Liste = (BaseSetup.ParamTaxes)Ouvre(Menu().Single(e => e.Name == "&Base de travail|&Taxes et Monnaies|&Taxes"));
-                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
-                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-                    BaseSetup.ParamGroupe_TaxeModif Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamGroupe_TaxeModif", true)).OfType<BaseSetup.ParamGroupe_TaxeModif>().FirstOrDefault()) != null));
-                    FenetresDeTest.Pump(200);
                     Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
                     BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
                     Tva.Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2014, 1, 1);
                     Tva.Controls.OfType<NumericUpDown>().Single().Value = 20m;
                     Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
-                    Fiche.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
-
-                    Lignes.GeneListe();
-                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i =>
-                        Convert.ToString(Lignes.Items[i].data[0].donnee) == Libelle && Convert.ToString(Lignes.Items[i].data[1].donnee) == "france")), "listed");
-                    Liste.Close();
-                });
+                }, Ligne => Cellule(Ligne, 0) == Libelle && Cellule(Ligne, 1) == "france"));
             }
             finally
             {
@@ -105,24 +117,13 @@ namespace Rensaren.Tests
             string Libelle = "categorie " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                BaseSetupTests.Connecte(Service => CreeEtListe<BaseSetup.ParamCategorie1Modif>(typeof(BaseSetup.ParamCategorie1), Fiche =>
                 {
-                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamCategorie1)));
-                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
-                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-                    BaseSetup.ParamCategorie1Modif Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamCategorie1Modif", true)).OfType<BaseSetup.ParamCategorie1Modif>().FirstOrDefault()) != null));
-                    Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
+                    Control Texte = Fiche.Controls.Find("vTextBoxLibelle", true).Single();
+                    Texte.Text = Libelle;
                     // The demo season "été 2026"; grid, label and tax group left empty
-                    AvTextBox.AvRechFile Saison = Fiche.Controls.Find("vTextBoxLibelle", true).Single().Parent.Controls.OfType<AvTextBox.AvRechFile>().Single(c => c.TableToUse == AvTextBox.AvRechFile.table.Saison);
-                    Saison.ChoixNo = 327680;
-                    Fiche.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
-                    Lignes.GeneListe();
-                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i =>
-                        Convert.ToString(Lignes.Items[i].data[0].donnee) == Libelle && Convert.ToString(Lignes.Items[i].data[2].donnee) == "été 2026")), "listed");
-                    Liste.Close();
-                });
+                    Texte.Parent.Controls.OfType<AvTextBox.AvRechFile>().Single(c => c.TableToUse == AvTextBox.AvRechFile.table.Saison).ChoixNo = 327680;
+                }, Ligne => Cellule(Ligne, 0) == Libelle && Cellule(Ligne, 2) == "été 2026"));
                 RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
                 Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
                 try
@@ -144,24 +145,13 @@ namespace Rensaren.Tests
             string Libelle = "niveau " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                BaseSetupTests.Connecte(Service => CreeEtListe<BaseSetup.ParamNiveau2Modif>(typeof(BaseSetup.ParamNiveau2), Fiche =>
                 {
-                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamNiveau2)));
-                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
-                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-                    BaseSetup.ParamNiveau2Modif Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamNiveau2Modif", true)).OfType<BaseSetup.ParamNiveau2Modif>().FirstOrDefault()) != null));
                     Fiche.SaveData();
                     FenetresDeTest.Pump(300);
                     Assert.False(Fiche.GetIfRecordValidated());
-
                     Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
-                    Fiche.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
-                    Lignes.GeneListe();
-                    Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.Items[i].data[0].donnee) == Libelle)), "listed");
-                    Liste.Close();
-                });
+                }, Ligne => Cellule(Ligne, 0) == Libelle));
             }
             finally
             {
