@@ -440,3 +440,16 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
+
+-- Fournisseurs et marques (007, Base de travail › Entités › Fournisseurs, Classifications ›
+-- Marques) : un fournisseur, sa marque et son contact, une marque qu'il ne livre pas encore et son
+-- contact. Numéros 14 << 14.
+INSERT INTO fournisseur (no_fournisseur, nom, adresse1, code_postal, ville, tel1, mail_sc, code_compta, franco, mult, no_pays)
+	VALUES (229376, 'filatures du sud', '12 rue des métiers', '13001', 'marseille', '0491000000', 'commandes@filatures.example', '401fil', 500, 1, 16384) ON CONFLICT DO NOTHING;
+INSERT INTO marque (no_marque, no_fournisseur, nom, ville, no_pays) VALUES
+	(229376, 229376, 'sud couture', 'marseille', 16384), (229377, NULL, 'atelier du sud', 'nîmes', 16384) ON CONFLICT DO NOTHING;
+INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (229376, 229376, 229376) ON CONFLICT DO NOTHING;
+INSERT INTO contactfournisseur (no_contactfournisseur, no_fournisseur, nom, prenom, tel1, mail1, no_pays)
+	VALUES (229376, 229376, 'martin', 'claire', '0491000001', 'claire.martin@filatures.example', 16384) ON CONFLICT DO NOTHING;
+INSERT INTO contactmarque (no_contactmarque, no_marque, nom, prenom, tel1, no_pays)
+	VALUES (229376, 229377, 'bernard', 'luc', '0466000000', 16384) ON CONFLICT DO NOTHING;

@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 007 suppliers and brands: the suppliers list and its record, the brands tab of a supplier
+    /// (GestionMarques), behind the login (BaseSetupTests.Connecte).
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class FournisseursTests
+    {
+        static T Champ<T>(Control Fenetre, string Nom) where T : Control
+        {
+            return Fenetre.Controls.Find(Nom, true).OfType<T>().First();
+        }
+
+        static T FicheOuverte<T>() where T : Control
+        {
+            T Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<T>()).FirstOrDefault()) != null), "record opened");
+            return Fiche;
+        }
+
+        static string Lire(string Requete, params object[] Valeurs)
+        {
+            using (Npgsql.NpgsqlConnection Connexion = new Npgsql.NpgsqlConnection("Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren"))
+            {
+                Connexion.Open();
+                using (Npgsql.NpgsqlCommand Cmd = new Npgsql.NpgsqlCommand(Requete, Connexion))
+                {
+                    for (int i = 0; i < Valeurs.Length; i++) Cmd.Parameters.AddWithValue("p" + i, Valeurs[i]);
+                    return Convert.ToString(Cmd.ExecuteScalar());
+                }
+            }
+        }
+
+        static bool Liste(Browse.Browse Lignes, string Texte)
+        {
+            return Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Texte, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        [Fact]
+        public void ASupplierCreatedFromItsListIsRefusedWithoutANameThenSavedAndListed()
+        {
+            string Nom = "fournisseur " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    BaseSetup.ParamFournisseurs Fenetre = new BaseSetup.ParamFournisseurs();
+                    Fenetre.Show();
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Fenetre, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "filatures du sud")), "demo supplier listed");
+                    Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    BaseSetup.ParamFournisseursModif Fiche = FicheOuverte<BaseSetup.ParamFournisseursModif>();
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avRechFilePays").ChoixNo = 16384;
+
+                    // No name: refused
+                    Fiche.SaveData();
+                    FenetresDeTest.Pump(500);
+                    Assert.False(Fiche.GetIfRecordValidated());
+
+                    Champ<TextBox>(Fiche, "textBoxNom").Text = "  " + Nom.ToUpper() + " ";
+                    Champ<TextBox>(Fiche, "textBoxVille").Text = "Lyon";
+                    Champ<NumericUpDown>(Fiche, "numericFranco").Value = 300;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, Nom)), "listed");
+                    Fenetre.Close();
+                });
+                // Stored as the business object writes it: trimmed, lower case
+                Assert.Equal(Nom + ";lyon;300.0000;16384", Lire("SELECT nom || ';' || ville || ';' || franco || ';' || no_pays FROM fournisseur WHERE nom = @p0", Nom));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM fournisseur WHERE nom = @p0", Nom);
+            }
+        }
+
+        [Fact]
+        public void ABrandAddedInTheBrandsTabOfASupplierIsLinkedWhenTheSupplierIsSaved()
+        {
+            // The demo supplier 14 << 14 sells the brand 14 << 14, not yet 14 << 14 + 1
+            const long Fournisseur = 229376, Marque = 229377;
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    BaseSetup.ParamFournisseursModif Fiche = new BaseSetup.ParamFournisseursModif();
+                    Form Fenetre = Fiche.CreateRecordWindow(null);
+                    // The tab that the module's entry adds to the record's vTabFormConteneur, as VForm.ConstructPluginsAddons places it
+                    BaseSetup.GestionMarques Marques = new BaseSetup.GestionMarques();
+                    Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, "vTabFormConteneur").TabForms.Add(Marques);
+                    Marques.OnPluginInserted(Fenetre);
+                    Fiche.LoadData(Fournisseur.ToString());
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Marques, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "sud couture") && Lignes.Items.Count == 1), "the supplier's brand");
+
+                    Champ<AvTextBox.AvRechFile>(Marques, "avRechFile").ChoixNo = Marque;
+                    Champ<Button>(Marques, "vButtonAjouter").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "atelier du sud") && Lignes.Items.Count == 2), "brand added");
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                });
+                Assert.Equal("229376,229377", Lire("SELECT string_agg(no_marque::text, ',' ORDER BY no_marque) FROM lienfourmarque WHERE no_fournisseur = @p0", Fournisseur));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM lienfourmarque WHERE no_fournisseur = @p0 AND no_marque = @p1", Fournisseur, Marque);
+            }
+        }
+    }
+}
