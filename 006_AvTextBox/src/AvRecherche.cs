@@ -1658,7 +1658,7 @@ namespace AvTextBox
 			else
 			{
 				//appel portant le nom contenu dans l'attribut
-				Type type = Type.GetType(_BaseModifier);
+				Type type = Type.GetType(_BaseModifier) ?? typeof(AvRecherche).Assembly.GetType(_BaseModifier.Split(',')[0].Trim());
 				Templates.ManagingParent NWindow=(Templates.ManagingParent)Activator.CreateInstance(type);
 
 				NWindow.Filtre(_Filtre);

@@ -39,7 +39,12 @@ namespace Rensaren.Tests
 
         static bool Liste(Browse.Browse Lignes, string Texte)
         {
-            return Enumerable.Range(0, Lignes.Items.Count).Any(i => Lignes.Items[i].data.Any(d => string.Equals(Convert.ToString(d.donnee), Texte, StringComparison.OrdinalIgnoreCase)));
+            return Enumerable.Range(0, Lignes.Items.Count).Any(i => Liste(Lignes, i, Texte));
+        }
+
+        static bool Liste(Browse.Browse Lignes, int Ligne, string Texte)
+        {
+            return Lignes.Items[Ligne].data.Any(d => string.Equals(Convert.ToString(d.donnee), Texte, StringComparison.OrdinalIgnoreCase));
         }
 
         [Fact]
@@ -95,15 +100,37 @@ namespace Rensaren.Tests
                     BaseSetup.GestionMarques Marques = new BaseSetup.GestionMarques();
                     Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, "vTabFormConteneur").TabForms.Add(Marques);
                     Marques.OnPluginInserted(Fenetre);
-                    Fiche.LoadData(Fournisseur.ToString());
-                    Browse.Browse Lignes = Champ<Browse.Browse>(Marques, "browse");
-                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "sud couture") && Lignes.Items.Count == 1), "the supplier's brand");
+                    // Once the brands list is closed, a column header of its list may paint detached
+                    // (Listes.BenColumnHeader.List is null, as SaisiePlanTests notes): kept from ending the message loop
+                    string Erreurs = "";
+                    System.Threading.ThreadExceptionEventHandler Garde = (o, ex) => { if (!ex.Exception.StackTrace.Contains("BenColumnHeader")) Erreurs += ex.Exception; };
+                    Application.ThreadException += Garde;
+                    try
+                    {
+                        Fiche.LoadData(Fournisseur.ToString());
+                        Browse.Browse Lignes = Champ<Browse.Browse>(Marques, "browse");
+                        Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "sud couture") && Lignes.Items.Count == 1), "the supplier's brand");
 
-                    Champ<AvTextBox.AvRechFile>(Marques, "avRechFile").ChoixNo = Marque;
-                    Champ<Button>(Marques, "vButtonAjouter").PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "atelier du sud") && Lignes.Items.Count == 2), "brand added");
-                    Fiche.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                        // The brand chosen in the brands list its search button opens (AvRechFile's BaseModifier)
+                        AvTextBox.AvRechFile Recherche = Champ<AvTextBox.AvRechFile>(Marques, "avRechFile");
+                        Recherche.onClick_vBRecherche();
+                        BaseSetup.ParamMarques Choix = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<BaseSetup.ParamMarques>().FirstOrDefault()) != null), "brands list opened");
+                        Browse.Browse Proposees = Champ<Browse.Browse>(Choix, "browse");
+                        Assert.True(FenetresDeTest.Pump(() => Liste(Proposees, "atelier du sud")), "brands listed");
+                        Proposees.Selected = Enumerable.Range(0, Proposees.Items.Count).Single(i => Liste(Proposees, i, "atelier du sud"));
+                        Champ<Button>(Choix, "vButtonSelect").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Recherche.ChoixNo == Marque), "brand chosen");
+                        Button Ajouter = Champ<Button>(Marques, "vButtonAjouter");
+                        // The record takes the input back once the list is closed
+                        Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect));
+                        Ajouter.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "atelier du sud") && Lignes.Items.Count == 2), "brand added");
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    }
+                    finally { Application.ThreadException -= Garde; }
+                    Assert.Equal("", Erreurs);
                 });
                 Assert.Equal("229376,229377", Lire("SELECT string_agg(no_marque::text, ',' ORDER BY no_marque) FROM lienfourmarque WHERE no_fournisseur = @p0", Fournisseur));
             }
