@@ -19,6 +19,7 @@ namespace BaseSetup
     {
         private IModifXContact _Parent = null;
         private BContact bContact;
+        private MelnoBex.VButton vButtonCreer, vButtonModifier, vButtonSupprimer;
 
         public GestionContacts()
         {
@@ -46,9 +47,29 @@ namespace BaseSetup
             bContact.EventApresCreation += new PEventArpreConstructeur(bContact_Fiche);
             bContact.EventApresModification += new PEventArpreConstructeur(bContact_Fiche);
             bContact.EventApresSuppression += new PEventArpreConstructeur(bContact_Fiche);
+            Panel Boutons = new Panel();
+            vButtonCreer = Bouton(Boutons, "vButtonCreer", "Créer", 0);
+            vButtonModifier = Bouton(Boutons, "vButtonModifier", "Modifier", 1);
+            vButtonSupprimer = Bouton(Boutons, "vButtonSupprimer", "Supprimer", 2);
+            bContact.BCreer = vButtonCreer;
+            bContact.BModifier = vButtonModifier;
+            bContact.BSupprimer = vButtonSupprimer;
+            Boutons.Dock = DockStyle.Bottom;
+            Boutons.Height = 32;
             bContact.Dock = DockStyle.Fill;
             Controls.Add(bContact);
+            Controls.Add(Boutons);
             Titre = LoadPack.Translate("Contacts");
+        }
+
+        static MelnoBex.VButton Bouton(Panel Boutons, string Nom, string Texte, int Rang)
+        {
+            MelnoBex.VButton Bouton = new MelnoBex.VButton();
+            Bouton.Name = Nom;
+            Bouton.Text = LoadPack.Translate(Texte);
+            Bouton.SetBounds(4 + Rang * 96, 4, 90, 23);
+            Boutons.Controls.Add(Bouton);
+            return Bouton;
         }
 
         public override void OnPluginInserted(Form Form)

@@ -139,5 +139,47 @@ namespace Rensaren.Tests
                 BaseSetupTests.Sql("DELETE FROM lienfourmarque WHERE no_fournisseur = @p0 AND no_marque = @p1", Fournisseur, Marque);
             }
         }
+
+        [Fact]
+        public void AContactCreatedInTheContactsTabOfASupplierIsWrittenWithTheSupplier()
+        {
+            const long Fournisseur = 229376;
+            string Nom = "contact " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    BaseSetup.ParamFournisseursModif Fiche = new BaseSetup.ParamFournisseursModif();
+                    Form Fenetre = Fiche.CreateRecordWindow(null);
+                    // The tab that the module's entry adds to the record's vTabFormConteneur, as VForm.ConstructPluginsAddons places it
+                    BaseSetup.GestionContacts Contacts = new BaseSetup.GestionContacts();
+                    Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, "vTabFormConteneur").TabForms.Add(Contacts);
+                    Contacts.OnPluginInserted(Fenetre);
+                    Fiche.LoadData(Fournisseur.ToString());
+                    Listes.ListeAvecBouton Lignes = Champ<Listes.ListeAvecBouton>(Contacts, "bContact");
+                    Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && Convert.ToString(Lignes.Items[0].data[0].donnee) == "martin"), "the supplier's contact");
+
+                    // Created from the tab, the contact is a row of the supplier's business object
+                    Button Creer = Champ<Button>(Contacts, "vButtonCreer");
+                    Assert.True(FenetresDeTest.Pump(() => Creer.CanSelect));
+                    Creer.PerformClick();
+                    BaseSetup.ParamContactFournModif Contact = FicheOuverte<BaseSetup.ParamContactFournModif>();
+                    Champ<TextBox>(Contact, "textBoxNom").Text = Nom;
+                    Champ<AvTextBox.AvRechFile>(Contact, "avRechFilePays").ChoixNo = 16384;
+                    Contact.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 2), "contact listed in the tab");
+                    // Nothing written before the supplier is saved
+                    Assert.Equal("0", Lire("SELECT count(*) FROM contactfournisseur WHERE nom = @p0", Nom));
+
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                });
+                Assert.Equal("229376", Lire("SELECT no_fournisseur FROM contactfournisseur WHERE nom = @p0", Nom));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM contactfournisseur WHERE nom = @p0", Nom);
+            }
+        }
     }
 }
