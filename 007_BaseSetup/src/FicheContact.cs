@@ -25,9 +25,13 @@ namespace BaseSetup
         protected TextBox textBoxNom, textBoxPrenom, textBoxAdresse1, textBoxAdresse2, textBoxAdresse3, textBoxCodePostal, textBoxVille;
         protected TextBox textBoxTel1, textBoxTel2, textBoxTel3, textBoxFax, textBoxMail1, textBoxMail2;
         protected AvTextBox.AvRechFile avRechFilePays, avRechFileParent;
+        private readonly string _Table, _TitreCreation, _TitreModification;
 
-        protected FicheContact(string Titre, string Parent, AvTextBox.AvRechFile.table TableParent)
+        protected FicheContact(string Titre, string Parent, AvTextBox.AvRechFile.table TableParent, string Table, string TitreCreation, string TitreModification)
         {
+            _Table = Table;
+            _TitreCreation = TitreCreation;
+            _TitreModification = TitreModification;
             SuspendLayout();
             vGroupMain = FicheCoordonnees.Groupe(Titre, 8);
             vGroupMain.Dock = DockStyle.Fill;
@@ -50,6 +54,21 @@ namespace BaseSetup
             Controls.Add(vGroupMain);
             ClientSize = new System.Drawing.Size(670, 250);
             ResumeLayout(false);
+        }
+
+        protected override string GetSQLTableName()
+        {
+            return _Table;
+        }
+
+        protected override string GetTitleOnCreate()
+        {
+            return LoadPack.Translate(_TitreCreation);
+        }
+
+        protected override string GetTitleOnUpdate()
+        {
+            return LoadPack.Translate(_TitreModification);
         }
 
         public CMetier MetierParent
@@ -119,18 +138,21 @@ namespace BaseSetup
         }
 
         /// <summary>Codes de ListCheckData des contacts : 1 nom, 2 pays, 3 fournisseur ou marque</summary>
-        protected void ErreurSaisie(object sender, CMetier.CheckDataEventArgs e)
+        protected override bool CheckData()
         {
-            switch (e.Erreur)
+            return _Metier.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e)
             {
-                case 1: new VCtrlHotSpot(textBoxNom, 150994945); break;
-                case 2: avRechFilePays.CheckMustExist(true); break;
-                case 3:
-                    // Dans une fiche parente, le contact prend son numéro à l'écriture du parent
-                    if (_MetierParent != null) e.ForceValidation = true;
-                    else avRechFileParent.CheckMustExist(true);
-                    break;
-            }
+                switch (e.Erreur)
+            {
+                    case 1: new VCtrlHotSpot(textBoxNom, 150994945); break;
+                    case 2: avRechFilePays.CheckMustExist(true); break;
+                    case 3:
+                        // Dans une fiche parente, le contact prend son numéro à l'écriture du parent
+                        if (_MetierParent != null) e.ForceValidation = true;
+                        else avRechFileParent.CheckMustExist(true);
+                        break;
+                }
+            });
         }
     }
 }

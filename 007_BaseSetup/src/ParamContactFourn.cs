@@ -31,24 +31,10 @@ namespace BaseSetup
         MetierContactFournisseur _Contact = null;
 
         public ParamContactFournModif()
-            : base("Contact du fournisseur", "Fournisseur", AvTextBox.AvRechFile.table.Fournisseur)
+            : base("Contact du fournisseur", "Fournisseur", AvTextBox.AvRechFile.table.Fournisseur,
+                   "contactfournisseur", "Création d'un contact de fournisseur", "Modification d'un contact de fournisseur")
         {
             Name = "ParamContactFournModif";
-        }
-
-        protected override string GetSQLTableName()
-        {
-            return "contactfournisseur";
-        }
-
-        protected override string GetTitleOnCreate()
-        {
-            return LoadPack.Translate("Création d'un contact de fournisseur");
-        }
-
-        protected override string GetTitleOnUpdate()
-        {
-            return LoadPack.Translate("Modification d'un contact de fournisseur");
         }
 
         MetierFournisseur Parent { get { return (MetierFournisseur)_MetierParent; } }
@@ -100,11 +86,6 @@ namespace BaseSetup
             textBoxMail1.Text = _Contact.GetContactFournisseurMail1();
             textBoxMail2.Text = _Contact.GetContactFournisseurMail2();
             avRechFileParent.ChoixNo = _Contact.GetContactFournisseurNoFournisseur();
-        }
-
-        protected override bool CheckData()
-        {
-            return _Contact.CheckData(ErreurSaisie);
         }
     }
 }

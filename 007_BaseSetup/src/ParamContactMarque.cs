@@ -31,24 +31,10 @@ namespace BaseSetup
         MetierContactMarque _Contact = null;
 
         public ParamContactMarqueModif()
-            : base("Contact de la marque", "Marque", AvTextBox.AvRechFile.table.Marque)
+            : base("Contact de la marque", "Marque", AvTextBox.AvRechFile.table.Marque,
+                   "contactmarque", "Création d'un contact de marque", "Modification d'un contact de marque")
         {
             Name = "ParamContactMarqueModif";
-        }
-
-        protected override string GetSQLTableName()
-        {
-            return "contactmarque";
-        }
-
-        protected override string GetTitleOnCreate()
-        {
-            return LoadPack.Translate("Création d'un contact de marque");
-        }
-
-        protected override string GetTitleOnUpdate()
-        {
-            return LoadPack.Translate("Modification d'un contact de marque");
         }
 
         MetierMarque Parent { get { return (MetierMarque)_MetierParent; } }
@@ -100,11 +86,6 @@ namespace BaseSetup
             textBoxMail1.Text = _Contact.GetContactMarqueMail1();
             textBoxMail2.Text = _Contact.GetContactMarqueMail2();
             avRechFileParent.ChoixNo = _Contact.GetContactMarqueNoMarque();
-        }
-
-        protected override bool CheckData()
-        {
-            return _Contact.CheckData(ErreurSaisie);
         }
     }
 }

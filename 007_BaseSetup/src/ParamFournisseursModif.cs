@@ -2,88 +2,41 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using LienSGBDM;
-using LoadResources;
-using MelnoBex;
-using ObnoTor;
-using ObnoTor.FormFlottante;
 using RepGestionSQL;
 using RepMetier;
-using TemplateRecord;
 using norteRo.Metier.BaseSetup;
 
 namespace BaseSetup
 {
     /// <summary>
     /// Fiche d'un fournisseur : coordonnées, codes et conditions. Les onglets des contacts
-    /// (GestionContacts) et des marques (GestionMarques) se placent dans vTabFormConteneur et
-    /// travaillent sur son objet métier, écrit avec la fiche.
+    /// (GestionContacts) et des marques (GestionMarques) travaillent sur son objet métier, écrit
+    /// avec la fiche.
     /// </summary>
-    public class ParamFournisseursModif : RecordMetier, IModifXContact
+    public class ParamFournisseursModif : FicheFourMarque
     {
         internal MetierFournisseur _MetierFournisseur = null;
 
-        private VGroupBox vGroupMain;
-        private TextBox textBoxNom, textBoxAdresse1, textBoxAdresse2, textBoxAdresse3, textBoxCodePostal, textBoxVille;
-        private TextBox textBoxTel1, textBoxTel2, textBoxFax, textBoxMailSC, textBoxMailSL, textBoxMailSU, textBoxCodeClient, textBoxCodeCompta;
-        private AvTextBox.AvRechFile avRechFilePays;
+        private TextBox textBoxCodeClient, textBoxCodeCompta;
         private NumericUpDown numericFranco, numericMult;
-        private ConteneurTabForm vTabFormConteneur;
 
         public ParamFournisseursModif()
+            : base("Fournisseur", 9, "fournisseur", "Création d'un fournisseur", "Modification d'un fournisseur", "BaseSetup.ParamContactFournModif, BaseSetup")
         {
-            SuspendLayout();
-            vGroupMain = FicheCoordonnees.Groupe("Fournisseur", 9);
-            textBoxNom = FicheCoordonnees.Texte(vGroupMain, 0, 0, "Nom", "textBoxNom");
-            textBoxAdresse1 = FicheCoordonnees.Texte(vGroupMain, 0, 1, "Adresse", "textBoxAdresse1");
-            textBoxAdresse2 = FicheCoordonnees.Texte(vGroupMain, 0, 2, "", "textBoxAdresse2");
-            textBoxAdresse3 = FicheCoordonnees.Texte(vGroupMain, 0, 3, "", "textBoxAdresse3");
-            textBoxCodePostal = FicheCoordonnees.Texte(vGroupMain, 0, 4, "Code postal", "textBoxCodePostal");
-            textBoxVille = FicheCoordonnees.Texte(vGroupMain, 0, 5, "Ville", "textBoxVille");
-            avRechFilePays = FicheCoordonnees.Pays(vGroupMain, 0, 6);
             textBoxCodeClient = FicheCoordonnees.Texte(vGroupMain, 0, 7, "Code client", "textBoxCodeClient");
             textBoxCodeCompta = FicheCoordonnees.Texte(vGroupMain, 0, 8, "Code comptable", "textBoxCodeCompta");
-            textBoxTel1 = FicheCoordonnees.Texte(vGroupMain, 1, 0, "Téléphone 1", "textBoxTel1");
-            textBoxTel2 = FicheCoordonnees.Texte(vGroupMain, 1, 1, "Téléphone 2", "textBoxTel2");
-            textBoxFax = FicheCoordonnees.Texte(vGroupMain, 1, 2, "Fax", "textBoxFax");
-            textBoxMailSC = FicheCoordonnees.Texte(vGroupMain, 1, 3, "Mail (SC)", "textBoxMailSC");
-            textBoxMailSL = FicheCoordonnees.Texte(vGroupMain, 1, 4, "Mail (SL)", "textBoxMailSL");
-            textBoxMailSU = FicheCoordonnees.Texte(vGroupMain, 1, 5, "Mail (SU)", "textBoxMailSU");
             numericFranco = FicheCoordonnees.Ajoute(vGroupMain, 1, 6, "Franco", "numericFranco", new NumericUpDown());
             numericFranco.Maximum = 99999999;
             numericFranco.DecimalPlaces = 2;
             numericMult = FicheCoordonnees.Ajoute(vGroupMain, 1, 7, "Coefficient", "numericMult", new NumericUpDown());
             numericMult.Maximum = 9999;
             numericMult.DecimalPlaces = 4;
-
-            vTabFormConteneur = new ConteneurTabForm();
-            vTabFormConteneur.Name = "vTabFormConteneur";
-            vTabFormConteneur.Dock = DockStyle.Fill;
-            Controls.Add(vTabFormConteneur);
-            Controls.Add(vGroupMain);
             Name = "ParamFournisseursModif";
-            ClientSize = new System.Drawing.Size(670, 520);
-            ResumeLayout(false);
-        }
-
-        protected override string GetSQLTableName()
-        {
-            return "fournisseur";
-        }
-
-        protected override string GetTitleOnCreate()
-        {
-            return LoadPack.Translate("Création d'un fournisseur");
-        }
-
-        protected override string GetTitleOnUpdate()
-        {
-            return LoadPack.Translate("Modification d'un fournisseur");
         }
 
         protected override void OnOpeningCreation()
         {
             base.OnOpeningCreation();
-            FicheCoordonnees.PaysDefaut(avRechFilePays);
             numericMult.Value = 1;
         }
 
@@ -143,33 +96,9 @@ namespace BaseSetup
             numericMult.Value = _MetierFournisseur.GetFournisseurMulti();
         }
 
-        protected override bool CheckData()
-        {
-            return _MetierFournisseur.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e)
-            {
-                switch (e.Erreur)
-                {
-                    case 1: new VCtrlHotSpot(textBoxNom, 150994945); break;
-                    case 2: avRechFilePays.CheckMustExist(true); break;
-                }
-            });
-        }
-
-        #region IModifXContact
-        public string TypeFormSaisie
-        {
-            get { return "BaseSetup.ParamContactFournModif, BaseSetup"; }
-        }
-
-        public List<IContact> ListContact
+        public override List<IContact> ListContact
         {
             get { return _MetierFournisseur.GetContactFournisseur().ConvertAll<IContact>(c => c); }
         }
-
-        public CMetier MetierParent
-        {
-            get { return _MetierFournisseur; }
-        }
-        #endregion
     }
 }

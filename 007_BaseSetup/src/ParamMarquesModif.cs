@@ -1,80 +1,24 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using LienSGBDM;
-using LoadResources;
-using MelnoBex;
-using ObnoTor;
-using ObnoTor.FormFlottante;
 using RepGestionSQL;
 using RepMetier;
-using TemplateRecord;
 using norteRo.Metier.BaseSetup;
 
 namespace BaseSetup
 {
     /// <summary>
     /// Fiche d'une marque : coordonnées. Les onglets des contacts (GestionContacts) et des
-    /// fournisseurs (GestionFournisseurs) se placent dans vTabFormConteneur et travaillent sur son
-    /// objet métier, écrit avec la fiche.
+    /// fournisseurs (GestionFournisseurs) travaillent sur son objet métier, écrit avec la fiche.
     /// </summary>
-    public class ParamMarquesModif : RecordMetier, IModifXContact
+    public class ParamMarquesModif : FicheFourMarque
     {
         internal MetierMarque _MetierMarque = null;
 
-        private VGroupBox vGroupMain;
-        private TextBox textBoxNom, textBoxAdresse1, textBoxAdresse2, textBoxAdresse3, textBoxCodePostal, textBoxVille;
-        private TextBox textBoxTel1, textBoxTel2, textBoxFax, textBoxMailSC, textBoxMailSL, textBoxMailSU;
-        private AvTextBox.AvRechFile avRechFilePays;
-        private ConteneurTabForm vTabFormConteneur;
-
         public ParamMarquesModif()
+            : base("Marque", 7, "marque", "Création d'une marque", "Modification d'une marque", "BaseSetup.ParamContactMarqueModif, BaseSetup")
         {
-            SuspendLayout();
-            vGroupMain = FicheCoordonnees.Groupe("Marque", 7);
-            textBoxNom = FicheCoordonnees.Texte(vGroupMain, 0, 0, "Nom", "textBoxNom");
-            textBoxAdresse1 = FicheCoordonnees.Texte(vGroupMain, 0, 1, "Adresse", "textBoxAdresse1");
-            textBoxAdresse2 = FicheCoordonnees.Texte(vGroupMain, 0, 2, "", "textBoxAdresse2");
-            textBoxAdresse3 = FicheCoordonnees.Texte(vGroupMain, 0, 3, "", "textBoxAdresse3");
-            textBoxCodePostal = FicheCoordonnees.Texte(vGroupMain, 0, 4, "Code postal", "textBoxCodePostal");
-            textBoxVille = FicheCoordonnees.Texte(vGroupMain, 0, 5, "Ville", "textBoxVille");
-            avRechFilePays = FicheCoordonnees.Pays(vGroupMain, 0, 6);
-            textBoxTel1 = FicheCoordonnees.Texte(vGroupMain, 1, 0, "Téléphone 1", "textBoxTel1");
-            textBoxTel2 = FicheCoordonnees.Texte(vGroupMain, 1, 1, "Téléphone 2", "textBoxTel2");
-            textBoxFax = FicheCoordonnees.Texte(vGroupMain, 1, 2, "Fax", "textBoxFax");
-            textBoxMailSC = FicheCoordonnees.Texte(vGroupMain, 1, 3, "Mail (SC)", "textBoxMailSC");
-            textBoxMailSL = FicheCoordonnees.Texte(vGroupMain, 1, 4, "Mail (SL)", "textBoxMailSL");
-            textBoxMailSU = FicheCoordonnees.Texte(vGroupMain, 1, 5, "Mail (SU)", "textBoxMailSU");
-
-            vTabFormConteneur = new ConteneurTabForm();
-            vTabFormConteneur.Name = "vTabFormConteneur";
-            vTabFormConteneur.Dock = DockStyle.Fill;
-            Controls.Add(vTabFormConteneur);
-            Controls.Add(vGroupMain);
             Name = "ParamMarquesModif";
-            ClientSize = new System.Drawing.Size(670, 470);
-            ResumeLayout(false);
-        }
-
-        protected override string GetSQLTableName()
-        {
-            return "marque";
-        }
-
-        protected override string GetTitleOnCreate()
-        {
-            return LoadPack.Translate("Création d'une marque");
-        }
-
-        protected override string GetTitleOnUpdate()
-        {
-            return LoadPack.Translate("Modification d'une marque");
-        }
-
-        protected override void OnOpeningCreation()
-        {
-            base.OnOpeningCreation();
-            FicheCoordonnees.PaysDefaut(avRechFilePays);
         }
 
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
@@ -125,33 +69,9 @@ namespace BaseSetup
             textBoxMailSU.Text = _MetierMarque.GetMarqueMailSU();
         }
 
-        protected override bool CheckData()
-        {
-            return _MetierMarque.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e)
-            {
-                switch (e.Erreur)
-                {
-                    case 1: new VCtrlHotSpot(textBoxNom, 150994945); break;
-                    case 2: avRechFilePays.CheckMustExist(true); break;
-                }
-            });
-        }
-
-        #region IModifXContact
-        public string TypeFormSaisie
-        {
-            get { return "BaseSetup.ParamContactMarqueModif, BaseSetup"; }
-        }
-
-        public List<IContact> ListContact
+        public override List<IContact> ListContact
         {
             get { return _MetierMarque.GetContactMarque().ConvertAll<IContact>(c => c); }
         }
-
-        public CMetier MetierParent
-        {
-            get { return _MetierMarque; }
-        }
-        #endregion
     }
 }

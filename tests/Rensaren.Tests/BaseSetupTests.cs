@@ -29,13 +29,16 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>Runs the test logged in as "gestionnaire" (password "secret"), a profile holding every right</summary>
-        internal static void Connecte(Action<BehindLicence.Service> Test)
+        /// <summary>
+        /// Runs the test logged in as "gestionnaire" (password "secret"), a profile holding every right; another
+        /// class of tests gives its own profile number and user name
+        /// </summary>
+        internal static void Connecte(Action<BehindLicence.Service> Test, long NoProfil = NoProfil, string Utilisateur = "gestionnaire")
         {
             string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
             Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
             Sql("INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +
-                "VALUES (@p0, 'gestionnaire', 'secret', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @p1, '', 16384)", NoProfil, Droits);
+                "VALUES (@p0, @p2, 'secret', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @p1, '', 16384)", NoProfil, Droits, Utilisateur);
             // As the program's start does
             Filters.FilterComponent.ReconstructBuildinCategories();
             VReport.Renderer.PolicesDejaVu.Installe();
@@ -43,7 +46,7 @@ namespace Rensaren.Tests
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
-                    RepClient.RepStream Session = BehindLicence.Login(Service, "gestionnaire", "secret");
+                    RepClient.RepStream Session = BehindLicence.Login(Service, Utilisateur, "secret");
                     // The user's settings, as formRensaren.LoadParams reads them after the login
                     TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
                     Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.LoadFromAllMagasinProfil(new LienSGBDM.ContexteFrontEnd(new TemplateObjet.ProgressTraitment()), Session.CurrentLicence, Parametre.Params.Set, Session.CurrentService.NoMagasin, Session.CurrentUser.No_Profil);

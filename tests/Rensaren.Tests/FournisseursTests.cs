@@ -12,6 +12,12 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class FournisseursTests
     {
+        /// <summary>Behind the login, as a profile of this class's own holding every right</summary>
+        static void Connecte(Action<BehindLicence.Service> Test)
+        {
+            BaseSetupTests.Connecte(Test, 14 * 16384L + 1, "fournisseurs");
+        }
+
         static T Champ<T>(Control Fenetre, string Nom) where T : Control
         {
             return Fenetre.Controls.Find(Nom, true).OfType<T>().First();
@@ -37,6 +43,20 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>
+        /// The record of supplier No, with the tab that the module's entry adds to its vTabFormConteneur,
+        /// placed as VForm.ConstructPluginsAddons places it
+        /// </summary>
+        static BaseSetup.ParamFournisseursModif FicheFournisseur(ObnoTor.FormFlottante.TabForm Onglet, long No)
+        {
+            BaseSetup.ParamFournisseursModif Fiche = new BaseSetup.ParamFournisseursModif();
+            Form Fenetre = Fiche.CreateRecordWindow(null);
+            Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, "vTabFormConteneur").TabForms.Add(Onglet);
+            Onglet.OnPluginInserted(Fenetre);
+            Fiche.LoadData(No.ToString());
+            return Fiche;
+        }
+
         static bool Liste(Browse.Browse Lignes, string Texte)
         {
             return Enumerable.Range(0, Lignes.Items.Count).Any(i => Liste(Lignes, i, Texte));
@@ -53,7 +73,7 @@ namespace Rensaren.Tests
             string Nom = "fournisseur " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                Connecte(Service =>
                 {
                     BaseSetup.ParamFournisseurs Fenetre = new BaseSetup.ParamFournisseurs();
                     Fenetre.Show();
@@ -92,14 +112,9 @@ namespace Rensaren.Tests
             const long Fournisseur = 229376, Marque = 229377;
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                Connecte(Service =>
                 {
-                    BaseSetup.ParamFournisseursModif Fiche = new BaseSetup.ParamFournisseursModif();
-                    Form Fenetre = Fiche.CreateRecordWindow(null);
-                    // The tab that the module's entry adds to the record's vTabFormConteneur, as VForm.ConstructPluginsAddons places it
                     BaseSetup.GestionMarques Marques = new BaseSetup.GestionMarques();
-                    Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, "vTabFormConteneur").TabForms.Add(Marques);
-                    Marques.OnPluginInserted(Fenetre);
                     // Once the brands list is closed, a column header of its list may paint detached
                     // (Listes.BenColumnHeader.List is null, as SaisiePlanTests notes): kept from ending the message loop
                     string Erreurs = "";
@@ -107,7 +122,7 @@ namespace Rensaren.Tests
                     Application.ThreadException += Garde;
                     try
                     {
-                        Fiche.LoadData(Fournisseur.ToString());
+                        BaseSetup.ParamFournisseursModif Fiche = FicheFournisseur(Marques, Fournisseur);
                         Browse.Browse Lignes = Champ<Browse.Browse>(Marques, "browse");
                         Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "sud couture") && Lignes.Items.Count == 1), "the supplier's brand");
 
@@ -123,7 +138,7 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => Recherche.ChoixNo == Marque), "brand chosen");
                         Button Ajouter = Champ<Button>(Marques, "vButtonAjouter");
                         // The record takes the input back once the list is closed
-                        Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect));
+                        Assert.True(FenetresDeTest.Pump(() => Ajouter.CanSelect), "add enabled");
                         Ajouter.PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "atelier du sud") && Lignes.Items.Count == 2), "brand added");
                         Fiche.SaveData();
@@ -147,21 +162,16 @@ namespace Rensaren.Tests
             string Nom = "contact " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                Connecte(Service =>
                 {
-                    BaseSetup.ParamFournisseursModif Fiche = new BaseSetup.ParamFournisseursModif();
-                    Form Fenetre = Fiche.CreateRecordWindow(null);
-                    // The tab that the module's entry adds to the record's vTabFormConteneur, as VForm.ConstructPluginsAddons places it
                     BaseSetup.GestionContacts Contacts = new BaseSetup.GestionContacts();
-                    Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, "vTabFormConteneur").TabForms.Add(Contacts);
-                    Contacts.OnPluginInserted(Fenetre);
-                    Fiche.LoadData(Fournisseur.ToString());
+                    BaseSetup.ParamFournisseursModif Fiche = FicheFournisseur(Contacts, Fournisseur);
                     Listes.ListeAvecBouton Lignes = Champ<Listes.ListeAvecBouton>(Contacts, "bContact");
                     Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && Convert.ToString(Lignes.Items[0].data[0].donnee) == "martin"), "the supplier's contact");
 
                     // Created from the tab, the contact is a row of the supplier's business object
                     Button Creer = Champ<Button>(Contacts, "vButtonCreer");
-                    Assert.True(FenetresDeTest.Pump(() => Creer.CanSelect));
+                    Assert.True(FenetresDeTest.Pump(() => Creer.CanSelect), "create enabled");
                     Creer.PerformClick();
                     BaseSetup.ParamContactFournModif Contact = FicheOuverte<BaseSetup.ParamContactFournModif>();
                     Champ<TextBox>(Contact, "textBoxNom").Text = Nom;
