@@ -17,6 +17,12 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class BaseSetupMenuTests
     {
+        /// <summary>Behind the login, with a profile of this class's own holding every right</summary>
+        static void Connecte(Action<BehindLicence.Service> Test)
+        {
+            BaseSetupTests.Connecte(Test, 13 * 16384L + 1, "basedetravail");
+        }
+
         /// <summary>The plug-in registered and given the session's licence and rights, as formRensaren does after the login</summary>
         static List<PluginEntry> Menu()
         {
@@ -38,7 +44,7 @@ namespace Rensaren.Tests
         [Fact]
         public void EveryEntryOfTheMenuOpensItsWindowAndReadsItsList()
         {
-            BaseSetupTests.Connecte(Service =>
+            Connecte(Service =>
             {
                 VFormPluginEntry[] Entrees = Menu().OfType<VFormPluginEntry>().ToArray();
                 Assert.Equal(39, Entrees.Length);
@@ -94,7 +100,7 @@ namespace Rensaren.Tests
             string Libelle = "taxe " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service => CreeEtListe<BaseSetup.ParamGroupe_TaxeModif>(typeof(BaseSetup.ParamTaxes), Fiche =>
+                Connecte(Service => CreeEtListe<BaseSetup.ParamGroupe_TaxeModif>(typeof(BaseSetup.ParamTaxes), Fiche =>
                 {
                     Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
                     BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
@@ -117,7 +123,7 @@ namespace Rensaren.Tests
             string Libelle = "categorie " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service => CreeEtListe<BaseSetup.ParamCategorie1Modif>(typeof(BaseSetup.ParamCategorie1), Fiche =>
+                Connecte(Service => CreeEtListe<BaseSetup.ParamCategorie1Modif>(typeof(BaseSetup.ParamCategorie1), Fiche =>
                 {
                     Control Texte = Fiche.Controls.Find("vTextBoxLibelle", true).Single();
                     Texte.Text = Libelle;
@@ -145,7 +151,7 @@ namespace Rensaren.Tests
             string Libelle = "niveau " + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
-                BaseSetupTests.Connecte(Service => CreeEtListe<BaseSetup.ParamNiveau2Modif>(typeof(BaseSetup.ParamNiveau2), Fiche =>
+                Connecte(Service => CreeEtListe<BaseSetup.ParamNiveau2Modif>(typeof(BaseSetup.ParamNiveau2), Fiche =>
                 {
                     Fiche.SaveData();
                     FenetresDeTest.Pump(300);
