@@ -78,15 +78,22 @@ namespace Rensaren.Tests
             Form Liste = Ouvre(Menu().Single(e => e.CallEntry == ListeType));
             Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
             ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-            T Fiche = null;
-            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>().FirstOrDefault()) != null));
-            FenetresDeTest.Pump(200);
+            T Fiche = Ouverte<T>();
             Remplit(Fiche);
             Fiche.SaveData();
             Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
             Lignes.GeneListe();
             Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Ligne(Lignes.Items[i]))), "listed");
             Liste.Close();
+        }
+
+        /// <summary>The record T the list opened, once loaded</summary>
+        static T Ouverte<T>() where T : Control
+        {
+            T Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>().FirstOrDefault()) != null));
+            FenetresDeTest.Pump(200);
+            return Fiche;
         }
 
         static string Cellule(Listes.BListViewItem Ligne, int Colonne)
@@ -115,6 +122,24 @@ namespace Rensaren.Tests
                 BaseSetupTests.Sql("DELETE FROM taxe WHERE no_groupe_taxe IN (SELECT no_groupe_taxe FROM groupe_taxe WHERE libelle = @p0)", Libelle);
                 BaseSetupTests.Sql("DELETE FROM groupe_taxe WHERE libelle = @p0", Libelle);
             }
+        }
+
+        [Fact]
+        public void TheDemoVatGroupOpenedFromTheTaxesListShowsItsCountrysVat()
+        {
+            Connecte(Service =>
+            {
+                Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamTaxes)));
+                Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992")));
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).Single(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992");
+                ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+                BaseSetup.ParamGroupe_TaxeModif Fiche = Ouverte<BaseSetup.ParamGroupe_TaxeModif>();
+                Assert.True(FenetresDeTest.Pump(() => ((BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single()).vCheckBox1.Checked));
+                Assert.False(((BaseSetup.avTauxTaxe)Fiche.Controls.Find("avFederale", true).Single()).vCheckBox1.Checked);
+                Fiche.FindForm().Close();
+                Liste.Close();
+            });
         }
 
         [Fact]

@@ -453,3 +453,9 @@ INSERT INTO contactfournisseur (no_contactfournisseur, no_fournisseur, nom, pren
 	VALUES (229376, 229376, 'martin', 'claire', '0491000001', 'claire.martin@filatures.example', 16384) ON CONFLICT DO NOTHING;
 INSERT INTO contactmarque (no_contactmarque, no_marque, nom, prenom, tel1, no_pays)
 	VALUES (229376, 229377, 'bernard', 'luc', '0466000000', 16384) ON CONFLICT DO NOTHING;
+
+-- Taxes (007, Base de travail › Taxes et Monnaies › Taxes) : le taux normal de TVA en France, 20 %
+-- depuis 2014 (TVA : ordre 1). Numéros 13 << 14.
+INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (212992, 'tva taux normal') ON CONFLICT DO NOTHING;
+INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (212992, 212992, 16384, 1) ON CONFLICT DO NOTHING;
+INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, taux) VALUES (212992, 212992, '2014-01-01', '2014-01-01', 20) ON CONFLICT DO NOTHING;
