@@ -61,8 +61,8 @@ namespace BaseSetup
             // The titles of these twelve entries come from the current user's settings rather than
             // from translated text, so they reflect the labels in force when GetEntries runs. The
             // ReloadTitle handlers attached below supply the later values. All four category
-            // entries use the Categorie1 list and record rights, all four level entries use the
-            // Niveau1 rights, and all four grids use the GrilleN1 rights.
+            // entries use the category list and record rights, all four level entries use the
+            // level rights, and all four grids use the level-grid rights.
             VFormPluginEntry[] catNiv = new VFormPluginEntry[]{
                 new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie1, "", typeof(ParamCategorie1), CSTRights.Params_ReadCategorie, CSTRights.Params_WriteCategorie),
                 new VFormPluginEntry("", catMaster               + Parametre.CurrentUser.Params.Comportement.Categorie2, "", typeof(ParamCategorie2), CSTRights.Params_ReadCategorie, CSTRights.Params_WriteCategorie),
