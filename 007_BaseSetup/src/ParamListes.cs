@@ -16,7 +16,10 @@ namespace BaseSetup
     /// </summary>
     public class ParamListe : ManagingWindow
     {
-        /// <summary>Colonnes : champ SQL puis titre, par paires ; la première sert à la recherche.</summary>
+        /// <summary>
+        /// Droits : ceux qu'il faut pour créer, modifier et supprimer par la fiche FormSaisie. Colonnes :
+        /// champ SQL puis titre, par paires ; la première sert à la recherche.
+        /// </summary>
         protected void Decrit(string Table, string Reference, string FormSaisie, string Titre, string Introduction, CSTRights Droits, params string[] Colonnes)
         {
             for (int i = 0; i + 1 < Colonnes.Length; i += 2)
@@ -28,7 +31,11 @@ namespace BaseSetup
             browse.SqlAddTable = Table;
             browse.SqlChampDeReference = Reference;
             browse.TypeFormSaisie = FormSaisie;
-            Rights = Droits;
+            // Sans fiche, la liste est en consultation : ses boutons Créer / Modifier / Supprimer restent éteints
+            if (FormSaisie == "")
+                browse.AutorisationDeModification = false;
+            else
+                Rights = Droits;
             Text = LoadPack.Translate(Titre);
             Intro = LoadPack.Translate(Introduction);
             Name = GetType().Name;
@@ -138,7 +145,7 @@ namespace BaseSetup
     {
         public ParamThemes()
         {
-            Decrit("theme", "no_theme", "BaseSetup.ParamThemesModif, BaseSetup", "Fenêtre des mots clés", "Gérer ici les mots clés.", CSTRights.Params_WriteTheme,
+            Decrit("theme", "no_theme", "", "Fenêtre des mots clés", "Gérer ici les mots clés.", CSTRights.Params_WriteTheme,
                 "libelle", "Mot clé");
         }
     }

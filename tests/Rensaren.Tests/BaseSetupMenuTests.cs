@@ -59,7 +59,12 @@ namespace Rensaren.Tests
                         Form Fenetre = Ouvre(Entree);
                         // Its list read again, on this thread: a query the database refuses is logged
                         foreach (Browse.Browse Liste in Fenetre.Controls.Find("browse", true).OfType<Browse.Browse>())
+                        {
                             Liste.GeneListeNonThread();
+                            // Créer is offered only where a record form stands behind it
+                            if (Fenetre is Templates.ManagingWindow)
+                                Assert.True(((Button)Fenetre.Controls.Find("vButtonCreate", true).Single()).Enabled == (Liste.TypeFormSaisie != "" && typeof(BaseSetup.PlugInfos).Assembly.GetType(Liste.TypeFormSaisie.Split(',')[0].Trim()) != null), Entree.Name);
+                        }
                         FenetresDeTest.Pump(50);
                         Fenetre.Close();
                         lock (Erreurs) Assert.True(Erreurs.Count == 0, Entree.Name + " : " + string.Join(" | ", Erreurs));
