@@ -15,60 +15,28 @@ namespace BaseSetup
     /// ou à la marque choisi dans avRechFileParent) ou de l'onglet GestionContacts d'une fiche
     /// (MetierParent donné : le contact est une ligne de l'objet métier parent, écrite avec lui).
     /// </summary>
-    public abstract class FicheContact : RecordMetier, IModifContact
+    public abstract class FicheContact : FicheAdresse, IModifContact
     {
         protected CMetier _MetierParent = null;
         /// <summary>Ligne du contact dans l'objet métier parent</summary>
         protected MagicNumber _Magic = null;
 
-        protected VGroupBox vGroupMain;
-        protected TextBox textBoxNom, textBoxPrenom, textBoxAdresse1, textBoxAdresse2, textBoxAdresse3, textBoxCodePostal, textBoxVille;
-        protected TextBox textBoxTel1, textBoxTel2, textBoxTel3, textBoxFax, textBoxMail1, textBoxMail2;
-        protected AvTextBox.AvRechFile avRechFilePays, avRechFileParent;
-        private readonly string _Table, _TitreCreation, _TitreModification;
+        protected TextBox textBoxPrenom, textBoxTel3, textBoxMail1, textBoxMail2;
+        protected AvTextBox.AvRechFile avRechFileParent;
 
         protected FicheContact(string Titre, string Parent, AvTextBox.AvRechFile.table TableParent, string Table, string TitreCreation, string TitreModification)
+            : base(Titre, 8, Table, TitreCreation, TitreModification)
         {
-            _Table = Table;
-            _TitreCreation = TitreCreation;
-            _TitreModification = TitreModification;
             SuspendLayout();
-            vGroupMain = FicheCoordonnees.Groupe(Titre, 8);
             vGroupMain.Dock = DockStyle.Fill;
-            textBoxNom = FicheCoordonnees.Texte(vGroupMain, 0, 0, "Nom", "textBoxNom");
-            textBoxPrenom = FicheCoordonnees.Texte(vGroupMain, 0, 1, "Prénom", "textBoxPrenom");
-            textBoxAdresse1 = FicheCoordonnees.Texte(vGroupMain, 0, 2, "Adresse", "textBoxAdresse1");
-            textBoxAdresse2 = FicheCoordonnees.Texte(vGroupMain, 0, 3, "", "textBoxAdresse2");
-            textBoxAdresse3 = FicheCoordonnees.Texte(vGroupMain, 0, 4, "", "textBoxAdresse3");
-            textBoxCodePostal = FicheCoordonnees.Texte(vGroupMain, 0, 5, "Code postal", "textBoxCodePostal");
-            textBoxVille = FicheCoordonnees.Texte(vGroupMain, 0, 6, "Ville", "textBoxVille");
-            avRechFilePays = FicheCoordonnees.Pays(vGroupMain, 0, 7);
-            avRechFileParent = FicheCoordonnees.Ajoute(vGroupMain, 1, 0, Parent, "avRechFileParent", new AvTextBox.AvRechFile());
-            avRechFileParent.TableToUse = TableParent;
-            textBoxTel1 = FicheCoordonnees.Texte(vGroupMain, 1, 1, "Téléphone 1", "textBoxTel1");
-            textBoxTel2 = FicheCoordonnees.Texte(vGroupMain, 1, 2, "Téléphone 2", "textBoxTel2");
-            textBoxTel3 = FicheCoordonnees.Texte(vGroupMain, 1, 3, "Téléphone 3", "textBoxTel3");
-            textBoxFax = FicheCoordonnees.Texte(vGroupMain, 1, 4, "Fax", "textBoxFax");
+            textBoxPrenom = FicheCoordonnees.Texte(vGroupMain, 1, 3, "Prénom", "textBoxPrenom");
+            textBoxTel3 = FicheCoordonnees.Texte(vGroupMain, 1, 4, "Téléphone 3", "textBoxTel3");
             textBoxMail1 = FicheCoordonnees.Texte(vGroupMain, 1, 5, "Mail 1", "textBoxMail1");
             textBoxMail2 = FicheCoordonnees.Texte(vGroupMain, 1, 6, "Mail 2", "textBoxMail2");
-            Controls.Add(vGroupMain);
+            avRechFileParent = FicheCoordonnees.Ajoute(vGroupMain, 0, 7, Parent, "avRechFileParent", new AvTextBox.AvRechFile());
+            avRechFileParent.TableToUse = TableParent;
             ClientSize = new System.Drawing.Size(670, 250);
             ResumeLayout(false);
-        }
-
-        protected override string GetSQLTableName()
-        {
-            return _Table;
-        }
-
-        protected override string GetTitleOnCreate()
-        {
-            return LoadPack.Translate(_TitreCreation);
-        }
-
-        protected override string GetTitleOnUpdate()
-        {
-            return LoadPack.Translate(_TitreModification);
         }
 
         public CMetier MetierParent
@@ -102,12 +70,6 @@ namespace BaseSetup
             return ContactDuParent(_Magic);
         }
 
-        protected override void OnOpeningCreation()
-        {
-            base.OnOpeningCreation();
-            FicheCoordonnees.PaysDefaut(avRechFilePays);
-        }
-
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
         {
             if (_MetierParent == null)
@@ -137,22 +99,13 @@ namespace BaseSetup
             if (WhenFinishCall != null) WhenFinishCall(this, EventArgs.Empty);
         }
 
-        /// <summary>Codes de ListCheckData des contacts : 1 nom, 2 pays, 3 fournisseur ou marque</summary>
-        protected override bool CheckData()
+        /// <summary>Code 3 de ListCheckData des contacts : fournisseur ou marque absent</summary>
+        protected override void Erreur(CMetier.CheckDataEventArgs e)
         {
-            return _Metier.CheckData(delegate(object sender, CMetier.CheckDataEventArgs e)
-            {
-                switch (e.Erreur)
-            {
-                    case 1: new VCtrlHotSpot(textBoxNom, 150994945); break;
-                    case 2: avRechFilePays.CheckMustExist(true); break;
-                    case 3:
-                        // Dans une fiche parente, le contact prend son numéro à l'écriture du parent
-                        if (_MetierParent != null) e.ForceValidation = true;
-                        else avRechFileParent.CheckMustExist(true);
-                        break;
-                }
-            });
+            if (e.Erreur != 3) return;
+            // Dans une fiche parente, le contact prend son numéro à l'écriture du parent
+            if (_MetierParent != null) e.ForceValidation = true;
+            else avRechFileParent.CheckMustExist(true);
         }
     }
 }
