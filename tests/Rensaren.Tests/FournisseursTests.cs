@@ -191,5 +191,36 @@ namespace Rensaren.Tests
                 BaseSetupTests.Sql("DELETE FROM contactfournisseur WHERE nom = @p0", Nom);
             }
         }
+
+        [Fact]
+        public void ASupplierContactCreatedFromTheContactsListIsWrittenForTheChosenSupplier()
+        {
+            string Nom = "contact " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                Connecte(Service =>
+                {
+                    BaseSetup.ParamContactFourn Fenetre = new BaseSetup.ParamContactFourn();
+                    Fenetre.Show();
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Fenetre, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "martin")), "demo contact listed");
+                    Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    BaseSetup.ParamContactFournModif Fiche = FicheOuverte<BaseSetup.ParamContactFournModif>();
+                    Champ<TextBox>(Fiche, "textBoxNom").Text = Nom;
+                    Champ<TextBox>(Fiche, "textBoxPrenom").Text = "Anne";
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avRechFilePays").ChoixNo = 16384;
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileParent").ChoixNo = 229376;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, Nom)), "listed");
+                    Fenetre.Close();
+                });
+                Assert.Equal("anne;229376", Lire("SELECT prenom || ';' || no_fournisseur FROM contactfournisseur WHERE nom = @p0", Nom));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM contactfournisseur WHERE nom = @p0", Nom);
+            }
+        }
     }
 }
