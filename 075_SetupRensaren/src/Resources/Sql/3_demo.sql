@@ -461,3 +461,22 @@ INSERT INTO invarticle (no_invarticle, no_invent, no_article, qsi, qsr, qsb, pam
 	VALUES (278528, 278528, 278528, 0, 4, 4, 15), (278529, 278528, 278529, 0, 6, 6, 15) ON CONFLICT DO NOTHING;
 INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin)
 	VALUES (278528, 'inventoriste', 'demo', 2, 1, false, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,166,167,169,226,244,334', '', 16384) ON CONFLICT DO NOTHING;
+
+-- Fournisseurs et marques (007, Base de travail › Entités › Fournisseurs, Classifications ›
+-- Marques) : un fournisseur, sa marque et son contact, une marque qu'il ne livre pas encore et son
+-- contact. Numéros 14 << 14.
+INSERT INTO fournisseur (no_fournisseur, nom, adresse1, code_postal, ville, tel1, mail_sc, code_compta, franco, mult, no_pays)
+	VALUES (229376, 'filatures du sud', '12 rue des métiers', '13001', 'marseille', '0491000000', 'commandes@filatures.example', '401fil', 500, 1, 16384) ON CONFLICT DO NOTHING;
+INSERT INTO marque (no_marque, no_fournisseur, nom, ville, no_pays) VALUES
+	(229376, 229376, 'sud couture', 'marseille', 16384), (229377, NULL, 'atelier du sud', 'nîmes', 16384) ON CONFLICT DO NOTHING;
+INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (229376, 229376, 229376) ON CONFLICT DO NOTHING;
+INSERT INTO contactfournisseur (no_contactfournisseur, no_fournisseur, nom, prenom, tel1, mail1, no_pays)
+	VALUES (229376, 229376, 'martin', 'claire', '0491000001', 'claire.martin@filatures.example', 16384) ON CONFLICT DO NOTHING;
+INSERT INTO contactmarque (no_contactmarque, no_marque, nom, prenom, tel1, no_pays)
+	VALUES (229376, 229377, 'bernard', 'luc', '0466000000', 16384) ON CONFLICT DO NOTHING;
+
+-- Taxes (007, Base de travail › Taxes et Monnaies › Taxes) : le taux normal de TVA en France, 20 %
+-- depuis 2014 (TVA : ordre 1). Numéros 13 << 14.
+INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (212992, 'tva taux normal') ON CONFLICT DO NOTHING;
+INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (212992, 212992, 16384, 1) ON CONFLICT DO NOTHING;
+INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, taux) VALUES (212992, 212992, '2014-01-01', '2014-01-01', 20) ON CONFLICT DO NOTHING;
