@@ -132,6 +132,8 @@ namespace MelnoBex
             {
                 if (_Filtre != null && !Contient(_Filtre, Valeur)) continue;
                 if (_IFiltre != null && Contient(_IFiltre, Valeur)) continue;
+                // Une valeur sous plusieurs noms n'est listée qu'une fois.
+                if (Valeurs.Contains(Valeur)) continue;
                 Valeurs.Add(Valeur);
             }
             switch (_SortMode)

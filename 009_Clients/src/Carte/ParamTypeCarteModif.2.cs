@@ -103,12 +103,12 @@ namespace Clients.Carte
                 // and the other is cleared. Save reads it back from the matching box only.
                 switch (Fidelite.Avantage)
                 {
-                    case Avantage.en_cheque:
+                    case Avantage.Montant:
                         vEnChequeMontant.Checked = Fidelite.Cheque;
                         vEnChequeP100.Checked = false;
                         break;
-                    case Avantage.P_pourcentage:
-                    case Avantage.pourcentage:
+                    case Avantage.PourcentageTotal:
+                    case Avantage.PourcentageDebit:
                         vEnChequeMontant.Checked = false;
                         vEnChequeP100.Checked = Fidelite.Cheque;
                         break;
@@ -271,11 +271,11 @@ namespace Clients.Carte
                 // advantage it is forced to false, whatever the boxes show.
                 switch (Fidelite.Avantage)
                 {
-                    case Avantage.en_cheque:
+                    case Avantage.Montant:
                         Fidelite.Cheque = vEnChequeMontant.Checked;
                         break;
-                    case Avantage.P_pourcentage:
-                    case Avantage.pourcentage:
+                    case Avantage.PourcentageTotal:
+                    case Avantage.PourcentageDebit:
                         Fidelite.Cheque = vEnChequeP100.Checked;
                         break;
                     default:

@@ -100,7 +100,7 @@ namespace Clients.Carte {
 						case GestionBase.Carte.Declancheur.ArticleQte:
 						case GestionBase.Carte.Declancheur.ArticleMontant:
 							bFideliteSeuil.Text = LoadPack.Translate("Nombre d'articles");
-							bFideliteSeuil.FormatChamp = ColumnCasing.Int;
+							bFideliteSeuil.FormatChamp = ColumnCasing.Entier;
 							ListeFideliteSeuil.Invalidate();
 							vFideliteRepate.Enabled = true;
 							vFidelitePaliers.Enabled = true;
@@ -110,7 +110,7 @@ namespace Clients.Carte {
 						case GestionBase.Carte.Declancheur.TicketMaxiSomme:
 						case GestionBase.Carte.Declancheur.TicketMaxiNombre:
 							bFideliteSeuil.Text = LoadPack.Translate("Montant");
-							bFideliteSeuil.FormatChamp = ColumnCasing.Money;
+							bFideliteSeuil.FormatChamp = ColumnCasing.Monetaire;
 							ListeFideliteSeuil.Invalidate();
 							vFideliteRepate.Enabled = true;
 							vFidelitePaliers.Enabled = true;
@@ -119,7 +119,7 @@ namespace Clients.Carte {
 							break;
 						case GestionBase.Carte.Declancheur.TicketSimple:
 							bFideliteSeuil.Text = LoadPack.Translate("Nombre de passages");
-							bFideliteSeuil.FormatChamp = ColumnCasing.Int;
+							bFideliteSeuil.FormatChamp = ColumnCasing.Entier;
 							ListeFideliteSeuil.Invalidate();
 							vFideliteRepate.Enabled = true;
 							vFidelitePaliers.Enabled = true;
@@ -160,8 +160,8 @@ namespace Clients.Carte {
 					}
 					//	AFFICHAGE AVANTAGE
 					switch(avFideliteAvantage.SelectedItem as GestionBase.Carte.Avantage?) {
-						case GestionBase.Carte.Avantage.Promotion:
-						case GestionBase.Carte.Avantage.Surclassement:
+						case GestionBase.Carte.Avantage.PourcentageTotal:
+						case GestionBase.Carte.Avantage.PourcentageDebit:
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMessage) >= 0)
 								vFideliteTabAvantage.TabPages.Remove(vFideliteTabMessage);
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMontanFix) >= 0)
@@ -173,7 +173,7 @@ namespace Clients.Carte {
 							if(vTabTypeCarte.TabPages.IndexOf(vTArrondi) < 0)
 								vTabTypeCarte.TabPages.Add(vTArrondi);
 							break;
-						case GestionBase.Carte.Avantage.Offert:
+						case GestionBase.Carte.Avantage.Montant:
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMessage) >= 0)
 								vFideliteTabAvantage.TabPages.Remove(vFideliteTabMessage);
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMontanFix) < 0)
@@ -185,7 +185,7 @@ namespace Clients.Carte {
 							if(vTabTypeCarte.TabPages.IndexOf(vTArrondi) >= 0)
 								vTabTypeCarte.TabPages.Remove(vTArrondi);
 							break;
-						case GestionBase.Carte.Avantage.Remise:
+						case GestionBase.Carte.Avantage.SelonArticle:
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMessage) >= 0)
 								vFideliteTabAvantage.TabPages.Remove(vFideliteTabMessage);
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMontanFix) >= 0)
@@ -197,7 +197,7 @@ namespace Clients.Carte {
 							if(vTabTypeCarte.TabPages.IndexOf(vTArrondi) >= 0)
 								vTabTypeCarte.TabPages.Remove(vTArrondi);
 							break;
-						case GestionBase.Carte.Avantage.Message:
+						case GestionBase.Carte.Avantage.TypeMessage:
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMessage) < 0)
 								vFideliteTabAvantage.TabPages.Add(vFideliteTabMessage);
 							if(vFideliteTabAvantage.TabPages.IndexOf(vFideliteTabMontanFix) >= 0)
@@ -239,7 +239,7 @@ namespace Clients.Carte {
 						case GestionBase.Carte.Declancheur.ArticleQte:
 						case GestionBase.Carte.Declancheur.ArticleMontant:
 							bPointSeuil.Text = LoadPack.Translate("Nombre d'articles");
-							bPointSeuil.FormatChamp = ColumnCasing.Int;
+							bPointSeuil.FormatChamp = ColumnCasing.Entier;
 							ListePointSeuil.Invalidate();
 							vPointRepate.Enabled = true;
 							vPointPaliers.Enabled = true;
@@ -252,7 +252,7 @@ namespace Clients.Carte {
 						case GestionBase.Carte.Declancheur.TicketMaxiSomme:
 						case GestionBase.Carte.Declancheur.TicketMaxiNombre:
 							bPointSeuil.Text = LoadPack.Translate("Montant");
-							bPointSeuil.FormatChamp = ColumnCasing.Money;
+							bPointSeuil.FormatChamp = ColumnCasing.Monetaire;
 							ListePointSeuil.Invalidate();
 							vPointRepate.Enabled = true;
 							vPointPaliers.Enabled = true;
@@ -262,7 +262,7 @@ namespace Clients.Carte {
 							break;
 						case GestionBase.Carte.Declancheur.TicketSimple:
 							bPointSeuil.Text = LoadPack.Translate("Nombre de passages");
-							bPointSeuil.FormatChamp = ColumnCasing.Int;
+							bPointSeuil.FormatChamp = ColumnCasing.Entier;
 							ListePointSeuil.Invalidate();
 							vPointRepate.Enabled = true;
 							vPointPaliers.Enabled = true;

@@ -104,7 +104,7 @@ namespace Clients.Carte
             _RechercheSelecteur(TWListeFideliteCadeaux.ClassWrites);
         }
 
-		private void _RechercheSelecteur( GestionBase.ClassWrite.TSelecteurs Selecteurs )
+		private void _RechercheSelecteur( GestionBase.ClassWrite.TClassWrites Selecteurs )
 		{
             // No database query is made in the designer.
             if (Parametre.Params.DesignMode)

@@ -373,7 +373,7 @@ namespace Clients.Carte
           // modes.
           switch ((Avantage)avFideliteAvantage.SelectedItem)
             {
-            case Avantage.EuroPointPourCent:
+            case Avantage.Montant:
               {
               Dictionary<decimal, bool> DicSeuil2 = new Dictionary<decimal, bool>();
               for (int I = 0; I < ListFideliteMontant.Items.Count; I++)
@@ -390,8 +390,8 @@ namespace Clients.Carte
                 }
               break;
               }
-            case Avantage.EuroPointSeuilPourCent:
-            case Avantage.EuroPointEuroPointSeuilPourCent:
+            case Avantage.PourcentageTotal:
+            case Avantage.PourcentageDebit:
               {
               Dictionary<decimal, bool> DicSeuil2 = new Dictionary<decimal, bool>();
               for (int I = 0; I < ListFidelitePourcentage.Items.Count; I++)
@@ -409,7 +409,7 @@ namespace Clients.Carte
               break;
               }
             // A custom printed message cannot be empty.
-            case Avantage.MessageImpriPerso:
+            case Avantage.TypeMessage:
               {
               if (vMessageTicket.Text == "")
                 {
