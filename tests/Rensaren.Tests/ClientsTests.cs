@@ -20,7 +20,7 @@ namespace Rensaren.Tests
     {
         const long NoProfil = 16384L * 400 + 1;
 
-        private static T Champ<T>(Control Fenetre, string Nom) where T : Control
+        internal static T Champ<T>(Control Fenetre, string Nom) where T : Control
         {
             return Fenetre.Controls.Find(Nom, true).OfType<T>().Single();
         }
@@ -30,7 +30,7 @@ namespace Rensaren.Tests
         /// service of the demo store, with the module's settings declared and applied by its PlugInfos (the user's default
         /// card: the demo loyalty card) and the demo country; then removes the customers of the given names (family, address, card, card code).
         /// </summary>
-        private static void FicheClient(Action<VForm, Clients.PlugInfos> Test, params string[] Noms)
+        internal static void FicheClient(Action<VForm, Clients.PlugInfos> Test, params string[] Noms)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -114,7 +114,7 @@ namespace Rensaren.Tests
             return Fiche;
         }
 
-        private static string Lire(string Sql, object Nom)
+        internal static string Lire(string Sql, object Nom)
         {
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");

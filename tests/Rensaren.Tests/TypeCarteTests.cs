@@ -1,0 +1,115 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Clients.Carte;
+using GestionBase.Carte;
+using LienSGBDM;
+using NetworkLayer.Utilitaires;
+using ObnoTor;
+using RepGestionSQL;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>009 Clients › Fidélisation › Type des cartes: the list of card types and its record ParamTypeCarteModif, behind the login.</summary>
+    [Collection("Fenêtres")]
+    public class TypeCarteTests
+    {
+        /// <summary>The list of the menu entry, opened as its Launch does.</summary>
+        private static Templates.ManagingWindow Liste(Clients.PlugInfos Module)
+        {
+            PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ParamTypeCarte));
+            Assert.Equal("&Clients|F&idélisation|&Type des cartes", Entree.Name);
+            Templates.ManagingWindow Fenetre = (Templates.ManagingWindow)Entree.CreatePluginObject();
+            Fenetre.RunPlug(Entree, null);
+            return Fenetre;
+        }
+
+        /// <summary>The record the list opened, once shown (its kind chosen from its options).</summary>
+        private static ParamTypeCarteModif Fiche()
+        {
+            ParamTypeCarteModif Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamTypeCarteModif", true)).OfType<ParamTypeCarteModif>().FirstOrDefault()) != null), "record window");
+            Assert.True(FenetresDeTest.Pump(() => ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Fiche, "avTypeCarte").SelectedItem != null), "shown");
+            return Fiche;
+        }
+
+        private static int Ligne(Browse.Browse Lignes, string Reference)
+        {
+            int Index = -1;
+            FenetresDeTest.Pump(() => (Index = Enumerable.Range(0, Lignes.Items.Count).FirstOrDefault(i => Convert.ToString(Lignes.GetChampDeReference(i)) == Reference) + 1) > 0 && Convert.ToString(Lignes.GetChampDeReference(Index - 1)) == Reference);
+            return Index - 1;
+        }
+
+        /// <summary>The message of the balloon last shown on the control (its title).</summary>
+        private static string Bulle(Control Controle)
+        {
+            FieldInfo Champ = typeof(VCtrlHotSpot).GetField("FormControl", BindingFlags.NonPublic | BindingFlags.Instance);
+            VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().LastOrDefault(b => Champ.GetValue(b) == Controle);
+            return Bulle == null ? null : (string)typeof(VCtrlHotSpot).GetField("_Title", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle);
+        }
+
+        [Fact]
+        public void ANewPointsCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersAndListed()
+        {
+            string Nom = "points" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+
+                    // No name: refused with the code's message on the name
+                    Carte.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Carte.GetIfRecordValidated());
+                    Assert.Equal("S'il vous plaît, indiquez un nom.", Bulle(ClientsTests.Champ<Control>(Carte, "vLibelle")));
+
+                    // A points card triggered by each visit, two tiers: its tab shows, the tiers list gets two rows of zeros
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Point;
+                    MelnoBex.VTabControl Onglets = ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte");
+                    Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, Onglets.TabPages.Cast<TabPage>().Select(p => p.Name));
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem = Declancheur.TicketSimple;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vPointPaliers").Value = 2;
+                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
+                    Assert.Equal(2, Paliers.Items.Count);
+
+                    // Null tiers: refused with the code's message on the tiers
+                    Carte.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Carte.GetIfRecordValidated());
+                    Assert.Equal("S'il vous plaît, indiquez une valeur d'un palier unique et non nulle.", Bulle(Paliers));
+
+                    // Tiers of 5 and 10 visits, worth 10 and 25 points: saved, then listed
+                    Paliers.Items[0].data[1].donnee = 5m; Paliers.Items[0].data[2].donnee = 10m;
+                    Paliers.Items[1].data[1].donnee = 10m; Paliers.Items[1].data[2].donnee = 25m;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    Lignes.GeneListe();
+                    Assert.True(Ligne(Lignes, No) >= 0, "listed");
+                    SerialiseurOption Options = SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom));
+                    TPoint Point = Assert.IsType<TPoint>(Options.OptionCarte);
+                    Assert.Equal(Declancheur.TicketSimple, Point.Declancheur);
+                    Assert.Equal("5-10 10-25", string.Join(" ", Point.Paliers.Select(p => string.Join("-", p.Select(v => v.ToString("0"))))));
+                    // valid in every store, the new type's stores being all selected
+                    Assert.Equal("16384", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',') FROM cartemagasin WHERE no_typecarte = (SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin = 16384", Nom));
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                SqlConnectionsPool Pool = new SqlConnectionsPool();
+                Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                BaseLocale.Executer(Pool, "DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @n); " +
+                    "DELETE FROM selecteur WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @n); DELETE FROM typecarte WHERE libelle = @n", "@n", Nom);
+                Pool.CloseConnections();
+            }
+        }
+    }
+}
