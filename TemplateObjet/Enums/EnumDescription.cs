@@ -32,6 +32,10 @@ namespace TemplateObjet
 			if (Field == null)
 				return null;
 			object[] Attributes = Field.GetCustomAttributes(AttributeType, false);
+			// Une valeur sous plusieurs noms : l'attribut du nom qui le porte
+			foreach (FieldInfo Autre in Value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static))
+				if (Attributes.Length == 0 && Equals(Autre.GetValue(null), Value))
+					Attributes = Autre.GetCustomAttributes(AttributeType, false);
 			return Attributes.Length > 0 ? (Attribute)Attributes[0] : null;
 		}
 

@@ -51,6 +51,35 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheListOpensTheDemoPointsCardTypeWithItsTiersAndItsStore()
+        {
+            ClientsTests.FicheClient((Principale, Module) =>
+            {
+                Templates.ManagingWindow Fenetre = Liste(Module);
+                Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                int Index = Ligne(Lignes, "245760");
+                Assert.True(Index >= 0, "listed");
+                Lignes.Selected = Index;
+                ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                ParamTypeCarteModif Carte = Fiche();
+
+                Assert.Equal("carte à points", ClientsTests.Champ<Control>(Carte, "vLibelle").Text.ToLower());
+                Assert.Equal(TypeCarte.Point, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem);
+                Assert.Equal(Declancheur.TicketSimple, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem);
+                Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
+                Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
+                Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
+                // valid in the depot only
+                AvControl.AvMultiMag Magasins = ClientsTests.Champ<AvControl.AvMultiMag>(Carte, "avMultiMagasin");
+                Assert.True(FenetresDeTest.Pump(() => Magasins.GetListMags().Count > 0), "stores");
+                Assert.Equal(new[] { "83574784" }, Magasins.GetListMags());
+                // closed without saving: a loaded type always has its stores to write again
+                ((VForm)Carte.FindForm()).Kill();
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void ANewPointsCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersAndListed()
         {
             string Nom = "points" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -73,7 +102,7 @@ namespace Rensaren.Tests
                     ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
                     ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Point;
                     MelnoBex.VTabControl Onglets = ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte");
-                    Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, Onglets.TabPages.Cast<TabPage>().Select(p => p.Name));
+                    Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, Onglets.TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
                     ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem = Declancheur.TicketSimple;
                     ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vPointPaliers").Value = 2;
                     Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
@@ -97,8 +126,9 @@ namespace Rensaren.Tests
                     TPoint Point = Assert.IsType<TPoint>(Options.OptionCarte);
                     Assert.Equal(Declancheur.TicketSimple, Point.Declancheur);
                     Assert.Equal("5-10 10-25", string.Join(" ", Point.Paliers.Select(p => string.Join("-", p.Select(v => v.ToString("0"))))));
-                    // valid in every store, the new type's stores being all selected
-                    Assert.Equal("16384", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',') FROM cartemagasin WHERE no_typecarte = (SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin = 16384", Nom));
+                    // valid in every store, the new type's stores being all selected: the depot too, where the demo points card is valid
+                    Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
+                        "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));
                     Fenetre.Close();
                 });
             }

@@ -329,7 +329,7 @@ namespace Clients.Carte {
 			}
 
 			// The model button needs a saved reference; an empty one keeps it disabled.
-			if(_Reference == "") {
+			if(Convert.ToString(_Reference) == "") {
 				vSModele.Enabled = false;
 			} else {
 				vSModele.Enabled = true;

@@ -267,7 +267,7 @@ namespace Clients.Carte
     /// </summary>
     protected override GestionBase.ClassWrite.TClassWrite ModificationTClassWrite(SQLDirectReader LoadingTraitment)
       {
-      _TypeCarte = TTypeCarte.CreateTypeCarte(_Reference as string, LoadingTraitment);
+      _TypeCarte = TTypeCarte.CreateTypeCarte(Convert.ToString(_Reference), LoadingTraitment);
       // The selectors are cloned so that edits in the form do not change the loaded card type
       // until it is saved.
       _Selecteurs = (TSelecteurs)_TypeCarte.Selecteurs.Clone();

@@ -1096,7 +1096,7 @@ CREATE TABLE adresses
 	PRIMARY KEY (no_adresses)
 );
 
--- TTypeCarte, TCarteMagasin (clé no_magasin), TSelecteur
+-- TTypeCarte, TCarteMagasin (lien : les magasins où un type de carte vaut), TSelecteur
 CREATE TABLE typecarte
 (
 	no_typecarte int8 NOT NULL,
@@ -1108,8 +1108,8 @@ CREATE TABLE typecarte
 CREATE TABLE cartemagasin
 (
 	no_magasin int8 NOT NULL,
-	no_typecarte int8,
-	PRIMARY KEY (no_magasin)
+	no_typecarte int8 NOT NULL,
+	PRIMARY KEY (no_magasin, no_typecarte)
 );
 
 CREATE TABLE selecteur

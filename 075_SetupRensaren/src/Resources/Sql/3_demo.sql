@@ -440,3 +440,10 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
+
+-- Clients › Fidélisation › Type des cartes (009) : une carte à points valable au dépôt, un point par
+-- passage, 10 points au 5e passage et 25 au 10e
+INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (245760, 'carte à points',
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TPoint"><ActionCarte>Point</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour><Declancheur>TicketSimple</Declancheur><NbPalier>2</NbPalier><Paliers><ArrayOfDecimal><decimal>5</decimal><decimal>10</decimal></ArrayOfDecimal><ArrayOfDecimal><decimal>10</decimal><decimal>25</decimal></ArrayOfDecimal></Paliers></OptionCarte></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;
+INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (83574784, 245760) ON CONFLICT DO NOTHING;
