@@ -80,9 +80,9 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ANewPointsCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersAndListed()
+        public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersMessageAndStoresAndListed()
         {
-            string Nom = "points" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Nom = "fidelite" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
             {
                 ClientsTests.FicheClient((Principale, Module) =>
@@ -98,14 +98,15 @@ namespace Rensaren.Tests
                     Assert.False(Carte.GetIfRecordValidated());
                     Assert.Equal("S'il vous plaît, indiquez un nom.", Bulle(ClientsTests.Champ<Control>(Carte, "vLibelle")));
 
-                    // A points card triggered by each visit, two tiers: its tab shows, the tiers list gets two rows of zeros
+                    // A loyalty card triggered by each visit, two tiers, printing a message: its tab shows, the tiers list gets two rows of zeros
                     ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
-                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Point;
-                    MelnoBex.VTabControl Onglets = ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte");
-                    Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, Onglets.TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
-                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem = Declancheur.TicketSimple;
-                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vPointPaliers").Value = 2;
-                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Fidelite;
+                    Assert.Equal(new[] { "vCommun", "vFidelite", "vFiltre", "vmMagasin" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avFideliteDeclancheur").SelectedItem = Declancheur.TicketSimple;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vFidelitePaliers").Value = 2;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avFideliteAvantage").SelectedItem = Avantage.TypeMessage;
+                    ClientsTests.Champ<Control>(Carte, "vMessageTicket").Text = "Un cadeau vous attend";
+                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListeFideliteSeuil");
                     Assert.Equal(2, Paliers.Items.Count);
 
                     // Null tiers: refused with the code's message on the tiers
@@ -114,18 +115,20 @@ namespace Rensaren.Tests
                     Assert.False(Carte.GetIfRecordValidated());
                     Assert.Equal("S'il vous plaît, indiquez une valeur d'un palier unique et non nulle.", Bulle(Paliers));
 
-                    // Tiers of 5 and 10 visits, worth 10 and 25 points: saved, then listed
-                    Paliers.Items[0].data[1].donnee = 5m; Paliers.Items[0].data[2].donnee = 10m;
-                    Paliers.Items[1].data[1].donnee = 10m; Paliers.Items[1].data[2].donnee = 25m;
+                    // Tiers of 5 and 10 visits: saved, then listed
+                    Paliers.Items[0].data[1].donnee = 5m;
+                    Paliers.Items[1].data[1].donnee = 10m;
                     Carte.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
                     string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
                     Lignes.GeneListe();
                     Assert.True(Ligne(Lignes, No) >= 0, "listed");
                     SerialiseurOption Options = SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom));
-                    TPoint Point = Assert.IsType<TPoint>(Options.OptionCarte);
-                    Assert.Equal(Declancheur.TicketSimple, Point.Declancheur);
-                    Assert.Equal("5-10 10-25", string.Join(" ", Point.Paliers.Select(p => string.Join("-", p.Select(v => v.ToString("0"))))));
+                    TFidelite Fidelite = Assert.IsType<TFidelite>(Options.OptionCarte);
+                    Assert.Equal(Declancheur.TicketSimple, Fidelite.Declancheur);
+                    Assert.Equal(new[] { 5m, 10m }, Fidelite.Paliers);
+                    Assert.Equal(Avantage.TypeMessage, Fidelite.Avantage);
+                    Assert.Equal("Un cadeau vous attend", Fidelite.MessageTicket);
                     // valid in every store, the new type's stores being all selected: the depot too, where the demo points card is valid
                     Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
                         "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));

@@ -24,6 +24,9 @@ namespace GestionBase.Carte
         Atout = Point,
         CarteRemise = Remise,
         Pourcentage = Remise,
+        /// <summary>Carte sans avantage (options communes seules) : le type d'une option qui n'est d'aucune sorte.</summary>
+        [Description("Sans avantage")]
+        Aucun = 3,
     }
 
     /// <summary>
@@ -74,7 +77,7 @@ namespace GestionBase.Carte
     [XmlInclude(typeof(TDeclancheur)), XmlInclude(typeof(TFidelite)), XmlInclude(typeof(TPoint)), XmlInclude(typeof(TRemise))]
     public class TOptionCarte
     {
-        private TypeCarte _ActionCarte = TypeCarte.Fidelite;
+        private TypeCarte _ActionCarte = TypeCarte.Aucun;
         private Validite _Validite = Validite.RelativeCreation;
         private int _NbJour = 0;
         private string _ScriptDate = "";
