@@ -73,6 +73,12 @@ namespace Rensaren.Tests
                 AvControl.AvMultiMag Magasins = ClientsTests.Champ<AvControl.AvMultiMag>(Carte, "avMultiMagasin");
                 Assert.True(FenetresDeTest.Pump(() => Magasins.GetListMags().Count > 0), "stores");
                 Assert.Equal(new[] { "83574784" }, Magasins.GetListMags());
+                // Its Modèles button opens the model prices of the type
+                ClientsTests.Champ<Button>(Carte, "vSModele").PerformClick();
+                SaisieModeleCarte Modeles = null;
+                Assert.True(FenetresDeTest.Pump(() => (Modeles = Application.OpenForms.OfType<SaisieModeleCarte>().FirstOrDefault()) != null), "models window");
+                Assert.Equal("245760", Modeles.No_Ent);
+                Modeles.Kill();
                 // closed without saving: a loaded type always has its stores to write again
                 ((VForm)Carte.FindForm()).Kill();
                 Fenetre.Close();

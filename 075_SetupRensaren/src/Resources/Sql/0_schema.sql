@@ -1112,6 +1112,16 @@ CREATE TABLE cartemagasin
 	PRIMARY KEY (no_magasin, no_typecarte)
 );
 
+-- Prix d'un type de carte par article (009 SaisieModeleCarte, bouton Modèles de la fiche du type)
+CREATE TABLE modelecarte
+(
+	no_modelecarte int8 NOT NULL,
+	no_typecarte int8,
+	no_article int8,
+	pv numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_modelecarte)
+);
+
 CREATE TABLE selecteur
 (
 	no_selecteur int8 NOT NULL,
@@ -3006,6 +3016,8 @@ ALTER TABLE adresses ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRA
 ALTER TABLE cartemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cartemagasin ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE selecteur ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modelecarte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modelecarte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE carte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE codecarte ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
