@@ -1096,7 +1096,7 @@ CREATE TABLE adresses
 	PRIMARY KEY (no_adresses)
 );
 
--- TTypeCarte, TCarteMagasin (clé no_magasin), TSelecteur
+-- TTypeCarte, TCarteMagasin (lien : les magasins où un type de carte vaut), TSelecteur
 CREATE TABLE typecarte
 (
 	no_typecarte int8 NOT NULL,
@@ -1108,8 +1108,18 @@ CREATE TABLE typecarte
 CREATE TABLE cartemagasin
 (
 	no_magasin int8 NOT NULL,
+	no_typecarte int8 NOT NULL,
+	PRIMARY KEY (no_magasin, no_typecarte)
+);
+
+-- Prix d'un type de carte par article (009 SaisieModeleCarte, bouton Modèles de la fiche du type)
+CREATE TABLE modelecarte
+(
+	no_modelecarte int8 NOT NULL,
 	no_typecarte int8,
-	PRIMARY KEY (no_magasin)
+	no_article int8,
+	pv numeric(15,4) DEFAULT 0,
+	PRIMARY KEY (no_modelecarte)
 );
 
 CREATE TABLE selecteur
@@ -3058,6 +3068,8 @@ ALTER TABLE adresses ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRA
 ALTER TABLE cartemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cartemagasin ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE selecteur ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modelecarte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modelecarte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE carte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE codecarte ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;

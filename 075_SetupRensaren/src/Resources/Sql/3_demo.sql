@@ -480,3 +480,10 @@ INSERT INTO contactmarque (no_contactmarque, no_marque, nom, prenom, tel1, no_pa
 INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (212992, 'tva taux normal') ON CONFLICT DO NOTHING;
 INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (212992, 212992, 16384, 1) ON CONFLICT DO NOTHING;
 INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, taux) VALUES (212992, 212992, '2014-01-01', '2014-01-01', 20) ON CONFLICT DO NOTHING;
+
+-- Clients › Fidélisation › Type des cartes (009) : une carte à points valable au dépôt, un point par
+-- passage, 10 points au 5e passage et 25 au 10e
+INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (245760, 'carte à points',
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TPoint"><ActionCarte>Point</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour><Declancheur>TicketSimple</Declancheur><NbPalier>2</NbPalier><Paliers><ArrayOfDecimal><decimal>5</decimal><decimal>10</decimal></ArrayOfDecimal><ArrayOfDecimal><decimal>10</decimal><decimal>25</decimal></ArrayOfDecimal></Paliers></OptionCarte></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;
+INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (83574784, 245760) ON CONFLICT DO NOTHING;

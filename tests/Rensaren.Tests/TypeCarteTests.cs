@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Clients.Carte;
+using GestionBase.Carte;
+using LienSGBDM;
+using NetworkLayer.Utilitaires;
+using ObnoTor;
+using RepGestionSQL;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>009 Clients › Fidélisation › Type des cartes: the list of card types and its record ParamTypeCarteModif, behind the login.</summary>
+    [Collection("Fenêtres")]
+    public class TypeCarteTests
+    {
+        /// <summary>The list of the menu entry, opened as its Launch does.</summary>
+        private static Templates.ManagingWindow Liste(Clients.PlugInfos Module)
+        {
+            PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ParamTypeCarte));
+            Assert.Equal("&Clients|F&idélisation|&Type des cartes", Entree.Name);
+            Templates.ManagingWindow Fenetre = (Templates.ManagingWindow)Entree.CreatePluginObject();
+            Fenetre.RunPlug(Entree, null);
+            return Fenetre;
+        }
+
+        /// <summary>The record the list opened, once shown (its kind chosen from its options).</summary>
+        private static ParamTypeCarteModif Fiche()
+        {
+            ParamTypeCarteModif Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamTypeCarteModif", true)).OfType<ParamTypeCarteModif>().FirstOrDefault()) != null), "record window");
+            Assert.True(FenetresDeTest.Pump(() => ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Fiche, "avTypeCarte").SelectedItem != null), "shown");
+            return Fiche;
+        }
+
+        private static int Ligne(Browse.Browse Lignes, string Reference)
+        {
+            int Index = -1;
+            FenetresDeTest.Pump(() => (Index = Enumerable.Range(0, Lignes.Items.Count).FirstOrDefault(i => Convert.ToString(Lignes.GetChampDeReference(i)) == Reference) + 1) > 0 && Convert.ToString(Lignes.GetChampDeReference(Index - 1)) == Reference);
+            return Index - 1;
+        }
+
+        /// <summary>The message of the balloon last shown on the control (its title).</summary>
+        private static string Bulle(Control Controle)
+        {
+            FieldInfo Champ = typeof(VCtrlHotSpot).GetField("FormControl", BindingFlags.NonPublic | BindingFlags.Instance);
+            VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().LastOrDefault(b => Champ.GetValue(b) == Controle);
+            return Bulle == null ? null : (string)typeof(VCtrlHotSpot).GetField("_Title", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle);
+        }
+
+        [Fact]
+        public void TheListOpensTheDemoPointsCardTypeWithItsTiersAndItsStore()
+        {
+            ClientsTests.FicheClient((Principale, Module) =>
+            {
+                Templates.ManagingWindow Fenetre = Liste(Module);
+                Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                int Index = Ligne(Lignes, "245760");
+                Assert.True(Index >= 0, "listed");
+                Lignes.Selected = Index;
+                ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                ParamTypeCarteModif Carte = Fiche();
+
+                Assert.Equal("carte à points", ClientsTests.Champ<Control>(Carte, "vLibelle").Text.ToLower());
+                Assert.Equal(TypeCarte.Point, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem);
+                Assert.Equal(Declancheur.TicketSimple, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem);
+                Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
+                Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
+                Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
+                // valid in the depot only
+                AvControl.AvMultiMag Magasins = ClientsTests.Champ<AvControl.AvMultiMag>(Carte, "avMultiMagasin");
+                Assert.True(FenetresDeTest.Pump(() => Magasins.GetListMags().Count > 0), "stores");
+                Assert.Equal(new[] { "83574784" }, Magasins.GetListMags());
+                // Its Modèles button opens the model prices of the type
+                ClientsTests.Champ<Button>(Carte, "vSModele").PerformClick();
+                SaisieModeleCarte Modeles = null;
+                Assert.True(FenetresDeTest.Pump(() => (Modeles = Application.OpenForms.OfType<SaisieModeleCarte>().FirstOrDefault()) != null), "models window");
+                Assert.Equal("245760", Modeles.No_Ent);
+                Modeles.Kill();
+                // closed without saving: a loaded type always has its stores to write again
+                ((VForm)Carte.FindForm()).Kill();
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
+        public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersMessageAndStoresAndListed()
+        {
+            string Nom = "fidelite" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+
+                    // No name: refused with the code's message on the name
+                    Carte.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Carte.GetIfRecordValidated());
+                    Assert.Equal("S'il vous plaît, indiquez un nom.", Bulle(ClientsTests.Champ<Control>(Carte, "vLibelle")));
+
+                    // A loyalty card triggered by each visit, two tiers, printing a message: its tab shows, the tiers list gets two rows of zeros
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Fidelite;
+                    Assert.Equal(new[] { "vCommun", "vFidelite", "vFiltre", "vmMagasin" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avFideliteDeclancheur").SelectedItem = Declancheur.TicketSimple;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vFidelitePaliers").Value = 2;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avFideliteAvantage").SelectedItem = Avantage.TypeMessage;
+                    ClientsTests.Champ<Control>(Carte, "vMessageTicket").Text = "Un cadeau vous attend";
+                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListeFideliteSeuil");
+                    Assert.Equal(2, Paliers.Items.Count);
+
+                    // Null tiers: refused with the code's message on the tiers
+                    Carte.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Carte.GetIfRecordValidated());
+                    Assert.Equal("S'il vous plaît, indiquez une valeur d'un palier unique et non nulle.", Bulle(Paliers));
+
+                    // Tiers of 5 and 10 visits: saved, then listed
+                    Paliers.Items[0].data[1].donnee = 5m;
+                    Paliers.Items[1].data[1].donnee = 10m;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    Lignes.GeneListe();
+                    Assert.True(Ligne(Lignes, No) >= 0, "listed");
+                    SerialiseurOption Options = SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom));
+                    TFidelite Fidelite = Assert.IsType<TFidelite>(Options.OptionCarte);
+                    Assert.Equal(Declancheur.TicketSimple, Fidelite.Declancheur);
+                    Assert.Equal(new[] { 5m, 10m }, Fidelite.Paliers);
+                    Assert.Equal(Avantage.TypeMessage, Fidelite.Avantage);
+                    Assert.Equal("Un cadeau vous attend", Fidelite.MessageTicket);
+                    // valid in every store, the new type's stores being all selected: the depot too, where the demo points card is valid
+                    Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
+                        "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                SqlConnectionsPool Pool = new SqlConnectionsPool();
+                Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                BaseLocale.Executer(Pool, "DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @n); " +
+                    "DELETE FROM selecteur WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @n); DELETE FROM typecarte WHERE libelle = @n", "@n", Nom);
+                Pool.CloseConnections();
+            }
+        }
+    }
+}
