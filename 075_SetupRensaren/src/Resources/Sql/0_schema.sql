@@ -2259,7 +2259,7 @@ SELECT c.no_critmod, c.no_modele, m.code_modele, m.libelle AS mod_libelle, c.lib
 	mar.nom AS marque_nom, sf.code_rfs, sf.libelle AS rfs_libelle, s.libelle AS saison, col.libelle AS col_libelle,
 	n1.libelle AS niveau1, n2.libelle AS niveau2, n3.libelle AS niveau3, n4.libelle AS niveau4,
 	c1.libelle AS categorie1, c2.libelle AS categorie2, c3.libelle AS categorie3, c4.libelle AS categorie4,
-	c.derniere_date_liv, c.no_sequencephoto, c.quarantaine
+	c.derniere_date_liv, c.no_sequencephoto, c.quarantaine, c.pm
 FROM critmod AS c
 LEFT JOIN modele AS m ON (m.no_modele = c.no_modele)
 LEFT JOIN marque AS mar ON (mar.no_marque = m.no_marque)
