@@ -689,6 +689,23 @@ namespace DesignProgress
 		}
 
 		/// <summary>
+		/// Ajoute un travail au traitement, exécuté dans l'ordre des ajouts.
+		/// </summary>
+		public void Work(TraitmentEventHandler Travail)
+		{
+			TraitmentProc+=Travail;
+		}
+
+		/// <summary>
+		/// Exécute le traitement en exécution normale, puis appelle Fin avec son erreur éventuelle.
+		/// </summary>
+		public void Execute(TraitmentCompleteEventHandler Fin)
+		{
+			TraitmentComplete+=Fin;
+			Execute();
+		}
+
+		/// <summary>
 		/// Execute un traitement, et ne quitte qu'une fois l'execution du traitement terminée
 		/// </summary>
 		/// <param name="ParentControl">Le Control parent</param>

@@ -42,14 +42,7 @@ namespace Objectif
 
 			DateTime dateDebut = FormatDate.PremierJourDuMois(avDate.Date);
 			DateTime dateFin = FormatDate.DernierJourDuMois(avDate.Date);
-			Traitment traitment = new Traitment(LoadPack.Translate("Copier la sélection sur les autres objectifs..."));
-			traitment.TraitmentProc += delegate(object[] args){
-				foreach(string noEntite in listEntites)
-				{
-					_CurrentObjectifs.CopierObjectif(noEntite, dateDebut, dateFin);
-				}
-			};
-			traitment.BeginExecute(this);
+			CopieObjectifs(listEntites, dateDebut, dateFin);
 		}
 		#endregion
 
@@ -66,15 +59,7 @@ namespace Objectif
 
 			DateTime dateDebut = FormatDate.PremierJourDuMois(avDate.Date);
 			DateTime dateFin = FormatDate.DernierJourDuMois(avDate.Date);
-			Traitment traitment = new Traitment(LoadPack.Translate("Copier la sélection sur les autres objectifs..."));
-			traitment.TraitmentProc += delegate(object[] args)
-			{
-				foreach(string noEntite in listEntites)
-				{
-					_CurrentObjectifs.CopierObjectif(noEntite, dateDebut, dateFin);
-				}
-			};
-			traitment.BeginExecute(this);
+			CopieObjectifsVendeurs(listEntites, dateDebut, dateFin);
 		}
 		#endregion
 
@@ -121,49 +106,7 @@ namespace Objectif
 				DateTime copyDate = FormatDate.PremierJourDuMois(avDateObjCopieMag.Date);
 				bool copyObjectif = vRObjectif.Checked;
 
-                Traitment traitment = new Traitment();
-                traitment.TraitmentProc += delegate(object[] args)
-                {
-                    List<DateTime> listAN1 = new List<DateTime>();
-                    Dictionary<DateTime, ObjectifData> listAN = _CurrentObjectifs[copyNoEntite];
-                    foreach (DateTime dt in listAN.Keys)
-                    {
-                        // Keeps only the source dates inside the chosen month. 1 February 2024
-                        // gives a range ending on 29 February.
-                        if (dt >= copyDate && dt <= copyDate.AddMonths(1).AddDays(-1))
-                        {
-                            DateTime curDate = DateTime.MinValue;
-                            if (curDate == DateTime.MinValue)
-                                curDate = copyDate;
-                            if (curDate.Month != copyDate.Month)
-                                curDate = curDate.AddDays(-curDate.Day + 1);
-                            // Records every date that was written, so the next loop can tell which
-                            // dates were not.
-                            listAN1.Add(curDate);
-
-                            if (copyObjectif)
-                                _CurrentObjectifs.ModifierObjectif(_NoEntite, curDate, listAN[dt].ObjectifToDo * taux);
-                            else
-                                _CurrentObjectifs.ModifierObjectif(_NoEntite, curDate, listAN[dt].ObjectifDone * taux);
-                        }
-                    }
-                    // Every displayed date that received no copied value is set to 0, so no old
-                    // value stays in the target month.
-                    foreach (DateTime dt in listeObjectif1.Liste)
-                    {
-                        if (!listAN1.Contains(dt))
-                        {
-                            _CurrentObjectifs.ModifierObjectif(_NoEntite, dt, 0);
-                        }
-                    }
-                };
-                // The list is regenerated only once the background copy has finished.
-                traitment.TraitmentComplete += delegate(object[] args)
-                {
-                    listeObjectif1.GeneListeNonThread();
-                };
-
-                traitment.BeginExecute(this);
+                Copie(copyNoEntite, copyDate, copyObjectif, taux);
 			}
 		}
 		#endregion
@@ -183,59 +126,7 @@ namespace Objectif
 			DateTime dateDebut = FormatDate.PremierJourDuMois(avDate.Date);
 			DateTime dateFin = FormatDate.DernierJourDuMois(avDate.Date);
 			decimal perc = vVentilObjPerc.Value;
-			Traitment traitment = new Traitment(LoadPack.Translate("Ventiler les objectifs magasins sur les vendeurs séléctionnés..."));
-			traitment.TraitmentProc += delegate(object[] args)
-			{
-				List<DalvaFen.ObjectifPeriod> liste = _CurrentObjectifs.GetObjectifs(new string[]{_NoEntite}, true, dateDebut, dateFin);
-				// No objective for the store in this month means there is nothing to spread, so
-				// the salespeople are left unchanged.
-				if (liste == null || liste.Count == 0)
-					return;
-
-				decimal cumulObj = 0;
-				decimal cumulReal = 0;
-				foreach(DalvaFen.ObjectifPeriod period in liste)
-				{
-					foreach(DalvaFen.Objectif obj in period.Objectifs)
-					{
-						cumulObj += obj.Ojectif;
-						cumulReal += obj.Realise;
-					}
-				}
-
-				decimal totalObjectif = cumulObj;
-				decimal totalRealise = cumulReal;
-				
-				cumulObj = totalObjectif * (perc/100.0M);
-				cumulReal = totalRealise * (perc/100.0M);
-				
-				// An empty salesperson selection gives 0 instead of dividing by zero.
-				decimal ensuite = (listEntites.Count == 0 ? 0 : cumulObj / listEntites.Count);
-
-                // Number of days in the month, both ends included. 1 to 30 April gives 30.
-                int count = (dateFin - dateDebut).Days + 1;
-				for(DateTime date = dateDebut; date<= dateFin; date = date.AddDays(1))
-				{
-					foreach(string noVendeur in listEntites)
-					{
-						ObjectifData objData = _CurrentObjectifs[noVendeur];
-						// A day that already holds an objective is added to rather than replaced.
-						// Slot 0 of Donnees is the objective and slot 1 is the realised amount.
-						if (!objData.ContainsObjectif(date))
-							objData.SetObjectif(date, (ensuite / count) + ensuite, (cumulReal / count) + cumulReal);
-						else
-							objData.SetObjectif(date, 
-								(ensuite / count) + ensuite + (decimal)((object[])objData[date].Donnees)[0], 
-								(cumulReal / count) + cumulReal + (decimal)((object[])objData[date].Donnees)[1]);
-					}
-				}
-			};
-			traitment.TraitmentComplete+= delegate(object[] args)
-			{
-				listeObjectif1.GeneListeNonThread();
-			};
-
-			traitment.BeginExecute(this);
+			AjoutePercPrevisionnelMagasin(listEntites, dateDebut, dateFin, perc);
 		}
 		#endregion
 
@@ -457,7 +348,7 @@ namespace Objectif
                 equals = true;
                 for (int index = 0; index < listeObjectif1.Columns.Count; index++)
                 {
-                    ColumnHeader col = listeObjectif1.Columns[index];
+                    BColumnHeader col = listeObjectif1.Columns[index];
                     if (col != _Buffer[(int)sel][index])
                     {
                         equals = false;
@@ -528,21 +419,21 @@ namespace Objectif
             if (vTabControlObjectif.SelectedTab == vTabGrapheMois ||
                 vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
             {
-                Serie Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", IOGraph.TypeGraphSerie.BARRE);
-                Serie Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", IOGraph.TypeGraphSerie.LIGNE);
-                Serie Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", IOGraph.TypeGraphSerie.BARRE);
-                Serie Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", IOGraph.TypeGraphSerie.LIGNE);
+                Serie Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", IOGraph.TypeGraphSerie.Histogramme);
+                Serie Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", IOGraph.TypeGraphSerie.Ligne);
+                Serie Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", IOGraph.TypeGraphSerie.Histogramme);
+                Serie Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", IOGraph.TypeGraphSerie.Ligne);
                 // The "p" format shows the variation series as percentages.
-                Serie Serie5 = new Serie(LoadPack.Translate("Variation"), "p", IOGraph.TypeGraphSerie.LIGNE, 0);
-                Serie Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", IOGraph.TypeGraphSerie.LIGNE, 0);
-                Serie Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", IOGraph.TypeGraphSerie.LIGNE, 0);
-                Serie Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", IOGraph.TypeGraphSerie.BARRE);
-                Serie Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", IOGraph.TypeGraphSerie.LIGNE);
-                Serie Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", IOGraph.TypeGraphSerie.BARRE);
-                Serie Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", IOGraph.TypeGraphSerie.LIGNE);
-                Serie Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", IOGraph.TypeGraphSerie.LIGNE, 0);
-                Serie Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", IOGraph.TypeGraphSerie.LIGNE, 0);
-                Serie Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", IOGraph.TypeGraphSerie.LIGNE, 0);
+                Serie Serie5 = new Serie(LoadPack.Translate("Variation"), "p", IOGraph.TypeGraphSerie.Ligne, 0);
+                Serie Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", IOGraph.TypeGraphSerie.Ligne, 0);
+                Serie Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", IOGraph.TypeGraphSerie.Ligne, 0);
+                Serie Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", IOGraph.TypeGraphSerie.Histogramme);
+                Serie Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", IOGraph.TypeGraphSerie.Ligne);
+                Serie Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", IOGraph.TypeGraphSerie.Histogramme);
+                Serie Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", IOGraph.TypeGraphSerie.Ligne);
+                Serie Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", IOGraph.TypeGraphSerie.Ligne, 0);
+                Serie Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", IOGraph.TypeGraphSerie.Ligne, 0);
+                Serie Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", IOGraph.TypeGraphSerie.Ligne, 0);
 
                 if (vTabControlObjectif.SelectedTab == vTabGrapheMois)
                 {
@@ -608,143 +499,7 @@ namespace Objectif
                 }
                 else if (vTabControlObjectif.SelectedTab == vTabGrapheAnnee)
                 {
-                    // The yearly data is loaded in the background. The chart is built in
-                    // TraitmentComplete from the same series objects that the worker filled.
-                    Traitment Trait = new Traitment();
-                    Trait.TraitmentProc += delegate(object[] args)
-                    {
-                        #region "Chargement Objectif cette année"
-                        string NoEntite = NoRef;
-                        Periode MoisDeb;
-                        DateTime DebutAnnee;
-                        DateTime FinAnnee;
-
-                        MoisDeb = new Periode();
-                        MoisDeb.AnneeN1 = false;
-
-                        // For a single store or salesperson the year of DateRef is used. In
-                        // all-entities mode the year of avDate is used.
-                        if (!Tous) /// Si 1 magasin ou vendeur
-                        {
-                            DebutAnnee = new DateTime(DateRef.Year, 1, 1);
-                            FinAnnee = new DateTime(DateRef.Year, 12, 31);
-
-                        }
-                        else
-                        {
-                            DebutAnnee = new DateTime(avDate.Date.Year, 1, 1);
-                            FinAnnee = new DateTime(avDate.Date.Year, 12, 31);
-                        }
-
-                        _CurrentObjectifs.FillObjectifPeriode(NoEntite, MoisDeb, DebutAnnee, FinAnnee, Tous, Parametre.CurrentUser.Params);
-
-                        #endregion
-
-                        #region "Chargement Objectif n-1"
-                        Periode MoisDebM1;
-                        MoisDebM1 = new Periode();
-                        MoisDebM1.AnneeN1 = true;
-
-                        // The previous-year load covers the same span shifted back one year.
-                        _AN1Objectifs.FillObjectifPeriode(NoEntite, MoisDebM1, DebutAnnee.AddYears(-1), FinAnnee.AddYears(-1), Tous, Parametre.CurrentUser.Params);
-                        #endregion
-
-                        #region "Affichage du graphique"
-
-                        System.DateTime MaDate = DebutAnnee;
-                        DateTime ladate;
-                        string Date;
-
-                        if (!Tous) /// Si 1 magasin ou vendeur
-                        {
-                            // Walks every day from 1 January to 31 December, which is 365 or 366
-                            // points.
-                            while (MaDate <= FinAnnee)
-                            {
-                                // Only days whose period belongs to the chosen entity are plotted.
-                                // Entity "0" plots nothing.
-                                if ((NoEntite != "0") && (MoisDeb.Col[MaDate].Obj != null) && NoEntite == ((ObjectifDefini)MoisDeb.Col[MaDate].Obj).NoEntite.ToString())
-                                {
-                                    ladate = DateTime.Now;
-
-                                    Date = _Transform(Parametre.CurrentUser.Params, ref ladate, MaDate.Day, MaDate.Month, MaDate.Year);
-
-                                    Serie1.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumObjectif));
-                                    Serie6.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumObjectifC));
-                                    Serie2.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumRealise));
-                                    Serie7.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumRealiseC));
-                                    // The N-1 figures come from the Obj of the current-year
-                                    // period, which is cast to ObjectifDefini.
-                                    Serie3.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).OjectifToDo));
-                                    Serie8.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).ObjectifToDoC));
-                                    Serie4.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).ObjectifDone));
-                                    Serie9.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).ObjectifDoneC));
-                                    Serie5.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).Variation));
-                                    Serie11.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationAn_1));
-                                    Serie12.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationAAAn_1));
-                                    Serie10.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationC));
-                                    Serie13.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationC_An_1));
-                                    Serie14.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationC_AAn_1));
-                                }
-                                MaDate = MaDate.AddDays(1);
-                            }
-                        }
-                        else
-                        {
-                            while (MaDate <= FinAnnee)
-                            {
-                                ladate = DateTime.Now;
-
-                                Date = _Transform(Parametre.CurrentUser.Params, ref ladate, MaDate.Day, MaDate.Month, MaDate.Year);
-
-                                Serie1.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumObjectif));
-                                Serie6.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumObjectifC));
-                                Serie2.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumRealise));
-                                Serie7.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).SumRealiseC));
-                                Serie3.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).OjectifToDo));
-                                Serie8.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).ObjectifToDoC));
-                                Serie4.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).ObjectifDone));
-                                Serie9.Add(Date, Convert.ToDecimal(((ObjectifDefini)(MoisDeb.Col[MaDate] as ObjectifPeriod).Obj).ObjectifDoneC));
-                                Serie5.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).Variation));
-                                Serie11.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationAn_1));
-                                Serie12.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationAAAn_1));
-                                Serie10.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationC));
-                                Serie13.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationC_An_1));
-                                Serie14.Add(Date, Convert.ToDecimal(((ObjectifPeriod)MoisDeb.Col[MaDate]).VariationC_AAn_1));
-
-                                MaDate = MaDate.AddDays(1);
-                            }
-                        }
-                        #endregion
-                    };
-                    Trait.TraitmentComplete += delegate(object[] args)
-                    {
-                        statistiqueMois.BeginGraph();
-                        try
-                        {
-                            statistiqueMois.Stat.Clear();
-
-                            statistiqueMois.Stat.Add("Objectif", Serie1);
-                            statistiqueMois.Stat.Add("Objectif", Serie2);
-                            statistiqueMois.Stat.Add("Objectif", Serie3);
-                            statistiqueMois.Stat.Add("Objectif", Serie4);
-                            statistiqueMois.Stat.Add("Cumule", Serie6);
-                            statistiqueMois.Stat.Add("Cumule", Serie7);
-                            statistiqueMois.Stat.Add("Cumule", Serie8);
-                            statistiqueMois.Stat.Add("Cumule", Serie9);
-                            statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie5);
-                            statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie10);
-                            statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie11);
-                            statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie12);
-                            statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie13);
-                            statistiqueMois.Stat.Add("Variation\n(En pourcentage)", Serie14);
-                        }
-                        finally
-                        {
-                            statistiqueMois.EndGraph();
-                        }
-                    };
-                    Trait.BeginExecute(this);
+                    MajGraphStat(DateRef, Tous, NoRef);
                 }
             }
         }
@@ -774,7 +529,7 @@ namespace Objectif
 
                 // Without the duplication right, the tab and the editing of objectives stay
                 // disabled even outside all-entities mode.
-                if (!SGBDM.Replicateur.CurrentRights[CSTRights.OBJECTIF_DUPLICATIONS])
+                if (!SGBDM.Replicateur.CurrentRights[CSTRights.Ventes_WriteObjectif])
                 {
                     vTabControl1.Enabled = false;
                     bObjectif.ColonneEdit = false;

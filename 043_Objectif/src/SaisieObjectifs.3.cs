@@ -80,7 +80,7 @@ namespace Objectif
             Ligne.data[bRealiser.Index].donnee = new object[] { ObjectifDone, _SymboleMonetaire };
             Ligne.data[bOjectifAnn_1.Index].donnee = new object[] { ObjectifToDoAn_1, _SymboleMonetaire };
             Ligne.data[bRaliserAnn_1.Index].donnee = new object[] { ObjectifDoneAn_1, _SymboleMonetaire };
-            // These fields persist between calls and are reset only in listeObjectif1_BrowseLoad.
+            // These fields persist between calls and are reset only in listeObjectif1_EventAvantGesliste.
             // If FillData runs twice without a reset, the cumulative columns double-count.
             _TotalCumulObjToDoA += ObjectifToDo;
             _TotalCumulObjToDoA1 += ObjectifToDoAn_1;
@@ -188,13 +188,13 @@ namespace Objectif
 
                 //Charge les jours du mois (seulement ceux ouvert).
                 for (DateTime date = dateDebut; date <= dateFin; date = date.AddDays(1.0))
-                    if (date.DayOfWeek == DayOfWeek.Monday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Lundi) == ManageObjectifsGroup.JourSemaine.Lundi ||
-                        date.DayOfWeek == DayOfWeek.Tuesday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Mardi) == ManageObjectifsGroup.JourSemaine.Mardi ||
-                        date.DayOfWeek == DayOfWeek.Wednesday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Mercredi) == ManageObjectifsGroup.JourSemaine.Mercredi ||
-                        date.DayOfWeek == DayOfWeek.Thursday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Jeudi) == ManageObjectifsGroup.JourSemaine.Jeudi ||
-                        date.DayOfWeek == DayOfWeek.Friday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Vendredi) == ManageObjectifsGroup.JourSemaine.Vendredi ||
-                        date.DayOfWeek == DayOfWeek.Saturday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Samedi) == ManageObjectifsGroup.JourSemaine.Samedi ||
-                        date.DayOfWeek == DayOfWeek.Sunday && (_JoursOuverture & ManageObjectifsGroup.JourSemaine.Dimanche) == ManageObjectifsGroup.JourSemaine.Dimanche)
+                    if (date.DayOfWeek == DayOfWeek.Monday && (_JoursOuverture & FormatDate.JourBase.Lundi) == FormatDate.JourBase.Lundi ||
+                        date.DayOfWeek == DayOfWeek.Tuesday && (_JoursOuverture & FormatDate.JourBase.Mardi) == FormatDate.JourBase.Mardi ||
+                        date.DayOfWeek == DayOfWeek.Wednesday && (_JoursOuverture & FormatDate.JourBase.Mercredi) == FormatDate.JourBase.Mercredi ||
+                        date.DayOfWeek == DayOfWeek.Thursday && (_JoursOuverture & FormatDate.JourBase.Jeudi) == FormatDate.JourBase.Jeudi ||
+                        date.DayOfWeek == DayOfWeek.Friday && (_JoursOuverture & FormatDate.JourBase.Vendredi) == FormatDate.JourBase.Vendredi ||
+                        date.DayOfWeek == DayOfWeek.Saturday && (_JoursOuverture & FormatDate.JourBase.Samedi) == FormatDate.JourBase.Samedi ||
+                        date.DayOfWeek == DayOfWeek.Sunday && (_JoursOuverture & FormatDate.JourBase.Dimanche) == FormatDate.JourBase.Dimanche)
                         list.Add(date);
 
                 // This list also drives Copie and AjoutePercPrevisionnelMagasin, which use only
@@ -210,123 +210,6 @@ namespace Objectif
                         listeObjectif1.GeneListeNonThread();
                     }
                 });
-        }
-
-        /// <summary>
-        /// Clears the browse and resets the four running totals before rows are generated. FillData
-        /// depends on starting from zero.
-        /// </summary>
-        private void listeObjectif1_BrowseLoad()
-        {
-            DesignProgress.Traitment t = new DesignProgress.Traitment();
-            t.Work((Source, Stats) =>
-            {
-                listeObjectif1.ClearListeFromThread();
-                _TotalCumulObjToDoA = 0;
-                _TotalCumulObjToDoA1 = 0;
-                _TotalCumulObjDoneA = 0;
-                _TotalCumulObjDoneA1 = 0;
-            });
-            t.Execute((DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled) =>
-            {
-                if (Error == null)
-                    listeObjectif1.GeneListeNonThread();
-            });
-        }
-
-        /// <summary>
-        /// A new salesperson selection discards both data sets and the currency symbol before
-        /// reloading. If the salesperson has no store, the symbol stays null and the column formats
-        /// are unchanged.
-        /// </summary>
-        private void avVendeur_ChoixChange()
-        {
-            DesignProgress.Traitment t = new DesignProgress.Traitment();
-            t.Work((Source, Stats) =>
-            {
-                // The data sets are recreated as salesperson type here, whatever subclass hosts
-                // the form.
-                _CurrentObjectifs = new ManageObjectifs(ManageObjectifs.TypesObjectif.Vendeur);
-                _AN1Objectifs = new ManageObjectifs(ManageObjectifs.TypesObjectif.Vendeur);
-                _NoEntite = Choix();
-                _SymboleMonetaire = null;
-
-                if (avVendeur.SelectedVendeur != null)
-                {
-                    InfosMagasin magasin = avVendeur.SelectedVendeur.Magasin;
-                    if (magasin != null)
-                    {
-                        // Every date and amount column is reformatted with the store's currency
-                        // symbol. The same symbol is stored for the amount cells written by
-                        // FillData.
-                        listeObjectif1.Browse.FormatColonne(bJour, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                        listeObjectif1.Browse.FormatColonne(bJourC, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                        listeObjectif1.Browse.FormatColonne(bJour2, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                        listeObjectif1.Browse.FormatColonne(bJour2C, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bObjectif, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bRealiser, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bOjectifAnn_1, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bRaliserAnn_1, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bObjectifC, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bRealiserC, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bOjectifAnn_1C, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        listeObjectif1.FormatColonne(bRaliserAnn_1C, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                        _SymboleMonetaire = magasin.DevisePays.Symbole;
-                    }
-                }
-
-                LoadObjectifs(avDate.Date);
-            });
-            t.Execute((DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled) =>
-            {
-                if (Error == null)
-                {
-                    listeObjectif1.GeneListeNonThread();
-                }
-            });
-        }
-
-        /// <summary>
-        /// Same sequence as for a salesperson, but with store-type data sets and the selected
-        /// store's currency.
-        /// </summary>
-        private void avMagasin_ChoixChange()
-        {
-            DesignProgress.Traitment t = new DesignProgress.Traitment();
-            t.Work((Source, Stats) =>
-            {
-                _CurrentObjectifs = new ManageObjectifs(ManageObjectifs.TypesObjectif.Magasin);
-                _AN1Objectifs = new ManageObjectifs(ManageObjectifs.TypesObjectif.Magasin);
-                _NoEntite = Choix();
-                _SymboleMonetaire = null;
-
-                InfosMagasin magasin = avMagasin.SelectedMagasin;
-                if (magasin != null)
-                {
-                    listeObjectif1.Browse.FormatColonne(bJour, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                    listeObjectif1.Browse.FormatColonne(bJourC, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                    listeObjectif1.Browse.FormatColonne(bJour2, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                    listeObjectif1.Browse.FormatColonne(bJour2C, FormatColonne.FormatDate(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bObjectif, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bRealiser, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bOjectifAnn_1, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bRaliserAnn_1, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bObjectifC, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bRealiserC, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bOjectifAnn_1C, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    listeObjectif1.FormatColonne(bRaliserAnn_1C, FormatColonne.FormatNombre(magasin.DevisePays.Symbole));
-                    _SymboleMonetaire = magasin.DevisePays.Symbole;
-                }
-
-                LoadObjectifs(avDate.Date);
-            });
-            t.Execute((DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled) =>
-            {
-                if (Error == null)
-                {
-                    listeObjectif1.GeneListeNonThread();
-                }
-            });
         }
 
         /// <summary>
@@ -577,20 +460,20 @@ namespace Objectif
         /// </summary>
         private void MajGraphStat(DateTime DateRef, bool Tous, string NoRef)
         {
-            Serie Serie1 = new Serie();
-            Serie Serie2 = new Serie();
-            Serie Serie3 = new Serie();
-            Serie Serie4 = new Serie();
-            Serie Serie5 = new Serie();
-            Serie Serie6 = new Serie();
-            Serie Serie7 = new Serie();
-            Serie Serie8 = new Serie();
-            Serie Serie9 = new Serie();
-            Serie Serie10 = new Serie();
-            Serie Serie11 = new Serie();
-            Serie Serie12 = new Serie();
-            Serie Serie13 = new Serie();
-            Serie Serie14 = new Serie();
+            Serie Serie1 = new Serie(LoadPack.Translate("Objectif"), "#0.##", VReport.Graphs.TypeGraphSerie.Histogramme);
+            Serie Serie2 = new Serie(LoadPack.Translate("Réalisé"), "#0.##", VReport.Graphs.TypeGraphSerie.Ligne);
+            Serie Serie3 = new Serie(LoadPack.Translate("Objectif N-1"), "#0.##", VReport.Graphs.TypeGraphSerie.Histogramme);
+            Serie Serie4 = new Serie(LoadPack.Translate("Réalisé N-1"), "#0.##", VReport.Graphs.TypeGraphSerie.Ligne);
+            Serie Serie5 = new Serie(LoadPack.Translate("Variation"), "p", VReport.Graphs.TypeGraphSerie.Ligne, 0);
+            Serie Serie6 = new Serie(LoadPack.Translate("Objectif cumulé"), "#0.##", VReport.Graphs.TypeGraphSerie.Histogramme);
+            Serie Serie7 = new Serie(LoadPack.Translate("Réalisé cumulé"), "#0.##", VReport.Graphs.TypeGraphSerie.Ligne);
+            Serie Serie8 = new Serie(LoadPack.Translate("Objectif cumulé N-1"), "#0.##", VReport.Graphs.TypeGraphSerie.Histogramme);
+            Serie Serie9 = new Serie(LoadPack.Translate("Réalisé cumulé N-1"), "#0.##", VReport.Graphs.TypeGraphSerie.Ligne);
+            Serie Serie10 = new Serie(LoadPack.Translate("Variation cumulé"), "p", VReport.Graphs.TypeGraphSerie.Ligne, 0);
+            Serie Serie11 = new Serie(LoadPack.Translate("Variation N-1"), "p", VReport.Graphs.TypeGraphSerie.Ligne, 0);
+            Serie Serie12 = new Serie(LoadPack.Translate("Variation A/AN-1"), "p", VReport.Graphs.TypeGraphSerie.Ligne, 0);
+            Serie Serie13 = new Serie(LoadPack.Translate("Variation cumulé N-1"), "p", VReport.Graphs.TypeGraphSerie.Ligne, 0);
+            Serie Serie14 = new Serie(LoadPack.Translate("Variation cumulé A/AN-1"), "p", VReport.Graphs.TypeGraphSerie.Ligne, 0);
 
             ProgressTasks tasks = new ProgressTasks();
 

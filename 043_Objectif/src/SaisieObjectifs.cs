@@ -231,7 +231,7 @@ namespace Objectif
 
             // Each built row is passed to j, and the four day columns are drawn by _Transform as a
             // weekday followed by the day number.
-            listeObjectif1.AppelLigneParLigne += new Listes.BrowseMem<DateTime>.TAppelLigneParLigne(j);
+            listeObjectif1.AppelLigneParLigne += new Listes.BrowseMem<DateTime>.TAppelLigneParLigne(FillData);
             bJour.procStyle = new DalvaFen.ProcedureFormatage.PTransform(_Transform);
             bJour2.procStyle = new DalvaFen.ProcedureFormatage.PTransform(_Transform);
             bJourC.procStyle = new DalvaFen.ProcedureFormatage.PTransform(_Transform);
@@ -242,7 +242,7 @@ namespace Objectif
 
             // Without the objectifs right, the whole tab control is turned off and the target
             // column can't be edited, so the grid becomes read-only for targets.
-            if (!SGBDM.Replicateur.CurrentRights[CSTRights.AccessObjectifs])
+            if (!SGBDM.Replicateur.CurrentRights[CSTRights.Ventes_WriteObjectif])
             {
                 this.vTabControl1.Enabled = false;
                 bObjectif.ColonneEdit = false;
@@ -357,7 +357,7 @@ namespace Objectif
                                            throw new RepException(answ);
                                    }                                    
                                };
-            tr.TraitmentComplete += (sender, e) =>
+            tr.TraitmentComplete += (Traitment sender, Exception e, ref bool handled) =>
                                     {                                       
                                         // The form closes only when asked to and only if it is not
                                         // being disposed.
@@ -381,13 +381,13 @@ namespace Objectif
         private void avMagasin_DataChanged(object sender, EventArgs e)
         {
             ChangeEntite(Choix());
-            Sauvegarde(false);                       
+            SaveObjectifs(false);                       
         }
 
         void avDate_DataChanged(object sender, EventArgs e)
         {
             UpdateBrowseName();
-            Sauvegarde(false);
+            SaveObjectifs(false);
         }
 
         void vPlusMois_Click(object sender, EventArgs e)
@@ -626,7 +626,7 @@ namespace Objectif
 
         private void vOk_Click(object sender, EventArgs e)
         {
-            Sauvegarde(false);
+            SaveObjectifs(false);
         }
 
         /// <summary>

@@ -440,3 +440,9 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
+-- Les objectifs de chiffre d'affaires (043) du magasin et de son vendeur pour la journée de caisse du
+-- 11 mars 2025 (réalisé 215) et ses voisines. Numéros 12 << 14 et suivants.
+INSERT INTO objectif (no_objectif, no_magasin, date_vte, ca_prev) VALUES (196608, 16384, '2025-03-10', 200),
+	(196609, 16384, '2025-03-11', 200), (196610, 16384, '2025-03-12', 200) ON CONFLICT DO NOTHING;
+INSERT INTO objectifs_vendeur (no_objectifs_vendeur, no_vendeur, date_vte, ca_prev) VALUES (196608, 83574784, '2025-03-11', 100)
+	ON CONFLICT DO NOTHING;

@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using LienSGBDM;
+using Listes;
+using ObnoTor;
+using Objectif;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 043's sales objectives, behind the login: the store window opened as its plug-in entry opens it, on
+    /// the demo objectives of March 2025 (200 a day on the 10th to the 12th, 215 realised on the 11th).
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class ObjectifTests
+    {
+        const string Rensaren = "pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren";
+        const long NoProfil = 12 * 16384L + 1;
+        const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        [Fact]
+        public void StoreObjectivesAreFollowedEnteredSavedAndReadBack()
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
+            // A profile of the test's own that may enter the objectives (Ventes_ReadObjectif, Ventes_WriteObjectif)
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'objectifs', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,66,67', '', 16384)", "@n", NoProfil);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "objectifs", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        Filters.FilterComponent.ReconstructBuildinCategories();
+                        SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                        VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+
+                        SaisieObjectifs Saisie = Ouvre();
+                        Assert.Equal(200m, Ligne(Saisie, 11, "bObjectif"));
+                        Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
+                        Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
+                        Assert.Equal(0m, Ligne(Saisie, 13, "bObjectif"));
+                        // Running total of the objectives on the 12th: 10th + 11th + 12th
+                        Assert.Equal(600m, Ligne(Saisie, 12, "bObjectifC"));
+
+                        // The month's chart: objectives, realised and their running totals for each open day
+                        Champ<TabControl>(Saisie, "vTabControlObjectif").SelectedTab = Champ<TabPage>(Saisie, "vTabGrapheMois");
+                        VReport.Graphs.TypeDonnees.Stat Stat = Champ<GraphStat.Statistique>(Saisie, "statistiqueMois").Stat;
+                        Assert.True(FenetresDeTest.Pump(() => Stat.Series.Count > 0));
+                        VReport.Graphs.TypeDonnees.Serie Objectifs = Stat.Series.First(s => s.Name == "Objectif");
+                        Assert.Equal(26, Objectifs.Count);
+                        Assert.Equal(600m, Objectifs.Sum(d => d.Valeur));
+                        Assert.Equal(215m, Stat.Series.First(s => s.Name == "Réalisé").Sum(d => d.Valeur));
+
+                        // 250 on every Tuesday of the month, then Ok saves through the server
+                        Champ<LienSGBDM.UIs.SchemaNumericUpDown>(Saisie, "vSaisieJObjectif").Value = 250;
+                        Champ<AvTextBox.AvSelectDays>(Saisie, "avSelectDays1").DaysList = ",2,";
+                        Champ<Button>(Saisie, "vApSJour").PerformClick();
+                        Assert.Equal(250m, Ligne(Saisie, 11, "bObjectif"));
+                        Assert.Equal(250m, Ligne(Saisie, 18, "bObjectif"));
+                        Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
+                        Champ<Button>(Saisie, "vOk").PerformClick();
+                        Saisie.Close();
+
+                        SaisieObjectifs Relue = Ouvre();
+                        Assert.Equal(250m, Ligne(Relue, 11, "bObjectif"));
+                        Assert.Equal(250m, Ligne(Relue, 25, "bObjectif"));
+                        Assert.Equal(200m, Ligne(Relue, 12, "bObjectif"));
+                        Relue.Close();
+                        Principale.Close();
+                    });
+                }
+                Assert.Equal("4:18:1000", Convert.ToString(BaseLocale.Lire(Pool, "SELECT COUNT(*) || ':' || SUM(EXTRACT(DAY FROM date_vte)) || ':' || ROUND(SUM(ca_prev)) FROM objectif " +
+                    "WHERE no_magasin = 16384 AND date_vte BETWEEN '2025-03-01' AND '2025-03-31' AND EXTRACT(DOW FROM date_vte) = 2")));
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM objectif WHERE no_magasin = 16384 AND date_vte BETWEEN '2025-03-01' AND '2025-03-31' AND no_objectif NOT BETWEEN 196608 AND 196610; " +
+                    "UPDATE objectif SET ca_prev = 200 WHERE no_objectif BETWEEN 196608 AND 196610; DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                Pool.CloseConnections();
+            }
+        }
+
+        /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025.</summary>
+        static SaisieObjectifs Ouvre()
+        {
+            PlugIns.PluginEntry Entree = new PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(SaisieObjectifsMagasin));
+            Assert.Equal("&Ventes|&Saisie des objectifs|Objectifs &magasin", Entree.Name);
+            SaisieObjectifs Saisie = (SaisieObjectifs)Entree.CreatePluginObject();
+            Saisie.RunPlug(Entree, null);
+            Assert.True(FenetresDeTest.Pump(() => Saisie.Visible));
+            Champ<AvTextBox.AvMagasin>(Saisie, "avMagasin").SetHome();
+            Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
+            BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0).Month == 3 && Liste.GetChampDeReference(0).Year == 2025));
+            return Saisie;
+        }
+
+        /// <summary>The amount a column shows on a day of March 2025.</summary>
+        static decimal Ligne(SaisieObjectifs Saisie, int Jour, string Colonne)
+        {
+            BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
+            int i = Enumerable.Range(0, Liste.Items.Count).Single(n => Liste.GetChampDeReference(n) == new DateTime(2025, 3, Jour));
+            return Convert.ToDecimal(((object[])Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees)[0]);
+        }
+
+        static T Champ<T>(object Objet, string Nom)
+        {
+            for (Type t = Objet.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(Nom, Prive | BindingFlags.Public);
+                if (f != null) return (T)f.GetValue(Objet);
+            }
+            throw new MissingFieldException(Nom);
+        }
+    }
+}
