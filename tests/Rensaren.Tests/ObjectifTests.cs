@@ -53,34 +53,34 @@ namespace Rensaren.Tests
                         // Running total of the objectives on the 12th: 10th + 11th + 12th
                         Assert.Equal(600m, Ligne(Saisie, 12, "bObjectifC"));
 
-                        // The month's chart: objectives, realised and their running totals for each open day
-                        Champ<TabControl>(Saisie, "vTabControlObjectif").SelectedTab = Champ<TabPage>(Saisie, "vTabGrapheMois");
-                        VReport.Graphs.TypeDonnees.Stat Stat = Champ<GraphStat.Statistique>(Saisie, "statistiqueMois").Stat;
-                        Assert.True(FenetresDeTest.Pump(() => Stat.Series.Count > 0));
-                        VReport.Graphs.TypeDonnees.Serie Objectifs = Stat.Series.First(s => s.Name == "Objectif");
-                        Assert.Equal(26, Objectifs.Count);
-                        Assert.Equal(600m, Objectifs.Sum(d => d.Valeur));
-                        Assert.Equal(215m, Stat.Series.First(s => s.Name == "Réalisé").Sum(d => d.Valeur));
-
-                        // 250 on every Tuesday of the month, then Ok saves through the server
+                        // 250 on every Tuesday of the month (the days tab's "Appliquer"), then Ok saves through the server
                         Champ<LienSGBDM.UIs.SchemaNumericUpDown>(Saisie, "vSaisieJObjectif").Value = 250;
                         Champ<AvTextBox.AvSelectDays>(Saisie, "avSelectDays1").DaysList = ",2,";
-                        Champ<Button>(Saisie, "vApSJour").PerformClick();
+                        Clique(Saisie, "vApSJour_Click");
                         Assert.Equal(250m, Ligne(Saisie, 11, "bObjectif"));
                         Assert.Equal(250m, Ligne(Saisie, 18, "bObjectif"));
                         Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
-                        Champ<Button>(Saisie, "vOk").PerformClick();
+                        Clique(Saisie, "vOk_Click");
                         Saisie.Close();
 
                         SaisieObjectifs Relue = Ouvre();
                         Assert.Equal(250m, Ligne(Relue, 11, "bObjectif"));
                         Assert.Equal(250m, Ligne(Relue, 25, "bObjectif"));
                         Assert.Equal(200m, Ligne(Relue, 12, "bObjectif"));
+                        // The month's chart: objectives, realised and their running totals for each open day
+                        Champ<TabControl>(Relue, "vTabControlObjectif").SelectedTab = Champ<TabPage>(Relue, "vTabGrapheMois");
+                        VReport.Graphs.TypeDonnees.Stat Stat = Champ<GraphStat.Statistique>(Relue, "statistiqueMois").Stat;
+                        Assert.True(FenetresDeTest.Pump(() => Stat.Series.Count > 0));
+                        VReport.Graphs.TypeDonnees.Serie Objectifs = Stat.Series.First(s => s.Name == "Objectif");
+                        Assert.Equal(26, Objectifs.Count);
+                        Assert.Equal(1000m + 400m, Objectifs.Sum(d => d.Valeur));
+                        Assert.Equal(215m, Stat.Series.First(s => s.Name == "Réalisé").Sum(d => d.Valeur));
+
                         Relue.Close();
                         Principale.Close();
                     });
                 }
-                Assert.Equal("4:18:1000", Convert.ToString(BaseLocale.Lire(Pool, "SELECT COUNT(*) || ':' || SUM(EXTRACT(DAY FROM date_vte)) || ':' || ROUND(SUM(ca_prev)) FROM objectif " +
+                Assert.Equal("4:58:1000", Convert.ToString(BaseLocale.Lire(Pool, "SELECT COUNT(*) || ':' || SUM(EXTRACT(DAY FROM date_vte)) || ':' || ROUND(SUM(ca_prev)) FROM objectif " +
                     "WHERE no_magasin = 16384 AND date_vte BETWEEN '2025-03-01' AND '2025-03-31' AND EXTRACT(DOW FROM date_vte) = 2")));
             }
             finally
@@ -102,16 +102,24 @@ namespace Rensaren.Tests
             Champ<AvTextBox.AvMagasin>(Saisie, "avMagasin").SetHome();
             Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
-            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0).Month == 3 && Liste.GetChampDeReference(0).Year == 2025));
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0) == new DateTime(2025, 3, 1)));
             return Saisie;
         }
 
-        /// <summary>The amount a column shows on a day of March 2025.</summary>
-        static decimal Ligne(SaisieObjectifs Saisie, int Jour, string Colonne)
+        /// <summary>The amount a column shows on a day of March 2025 (null while the list has no row for it).</summary>
+        static decimal? Ligne(SaisieObjectifs Saisie, int Jour, string Colonne)
         {
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
-            int i = Enumerable.Range(0, Liste.Items.Count).Single(n => Liste.GetChampDeReference(n) == new DateTime(2025, 3, Jour));
-            return Convert.ToDecimal(((object[])Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees)[0]);
+            for (int i = 0; i < Liste.Items.Count; i++)
+                if (Liste.GetChampDeReference(i) == new DateTime(2025, 3, Jour))
+                    return Convert.ToDecimal(((object[])Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees)[0]);
+            return null;
+        }
+
+        /// <summary>What a click on the window's button runs.</summary>
+        static void Clique(SaisieObjectifs Saisie, string Gestionnaire)
+        {
+            typeof(SaisieObjectifs).GetMethod(Gestionnaire, Prive).Invoke(Saisie, new object[] { null, EventArgs.Empty });
         }
 
         static T Champ<T>(object Objet, string Nom)

@@ -71,8 +71,8 @@ namespace LienSGBDM.UIs
             {
                 return base.Maximum;
             }
-            // While AutoIntervale is on, assignments from outside are ignored. FixRestriction can
-            // still set the bound only because it checks _AutoIntervale before assigning.
+            // While AutoIntervale is on, assignments from outside are ignored; FixRestriction sets
+            // the bound through the base property.
             set
             {
                 if (!_AutoIntervale)
@@ -213,13 +213,13 @@ namespace LienSGBDM.UIs
                                     switch ((int)_DescriptionChamp.Taille)
                                     {
                                         case 2:
-                                            Maximum = 32767;
+                                            base.Maximum = 32767;
                                             break;
                                         case 4:
-                                            Maximum = 2147483647;
+                                            base.Maximum = 2147483647;
                                             break;
                                         case 8:
-                                            Maximum = 9223372036854775807;
+                                            base.Maximum = 9223372036854775807;
                                             break;
                                         default:
                                             throw new Exception(string.Format("Les valeurs entières de taille {0} ne sont pas prises en compte", _DescriptionChamp.Taille));
@@ -229,20 +229,20 @@ namespace LienSGBDM.UIs
                                     // non-negative values can be entered.
                                     if (!_Negatif)
                                     {
-                                        Minimum = 0;
+                                        base.Minimum = 0;
                                     }
                                     else
                                     {
                                         switch ((int)_DescriptionChamp.Taille)
                                         {
                                             case 2:
-                                                Minimum = -32768;
+                                                base.Minimum = -32768;
                                                 break;
                                             case 4:
-                                                Minimum = -2147483648;
+                                                base.Minimum = -2147483648;
                                                 break;
                                             case 8:
-                                                Minimum = -9223372036854775808;
+                                                base.Minimum = -9223372036854775808;
                                                 break;
                                             default:
                                                 throw new Exception(string.Format("Les valeurs entière de taille {0} ne sont pas prise en compte", _DescriptionChamp.Taille));
@@ -264,16 +264,16 @@ namespace LienSGBDM.UIs
                                 {
                                     // The integer part of Taille is the number of nines before the
                                     // separator; for example 5.02 gives 99999.99.
-                                    Maximum = GenerationMaxDecimal((int)_DescriptionChamp.Taille, DecimalPlaces);
+                                    base.Maximum = GenerationMaxDecimal((int)_DescriptionChamp.Taille, DecimalPlaces);
                                     if (!_Negatif)
                                     {
-                                        Minimum = 0;
+                                        base.Minimum = 0;
                                     }
                                     else
                                     {
                                         // The negative bound has one integer digit fewer, so 5.02
                                         // gives -9999.99.
-                                        Minimum = -GenerationMaxDecimal((int)_DescriptionChamp.Taille -1, DecimalPlaces);
+                                        base.Minimum = -GenerationMaxDecimal((int)_DescriptionChamp.Taille -1, DecimalPlaces);
                                     }
                                 }
                                 break;
@@ -289,29 +289,29 @@ namespace LienSGBDM.UIs
                                     switch ((int)_DescriptionChamp.Taille)
                                     {
                                         case 4:
-                                            Maximum = decimal.MaxValue;
+                                            base.Maximum = decimal.MaxValue;
                                             break;
                                         case 6:
                                         case 8:
-                                            Maximum = decimal.MaxValue;
+                                            base.Maximum = decimal.MaxValue;
                                             break;
                                         default:
                                             throw new Exception(string.Format("Les flottante entière de taille {0} ne sont pas prise en compte", _DescriptionChamp.Taille));
                                     }
                                     if (!_Negatif)
                                     {
-                                        Minimum = 0;
+                                        base.Minimum = 0;
                                     }
                                     else
                                     {
                                         switch ((int)_DescriptionChamp.Taille)
                                         {
                                             case 4:
-                                                Minimum = decimal.MinValue;
+                                                base.Minimum = decimal.MinValue;
                                                 break;
                                             case 6:
                                             case 8:
-                                                Minimum = decimal.MinValue;
+                                                base.Minimum = decimal.MinValue;
                                                 break;
                                             default:
                                                 throw new Exception(string.Format("Les valeurs flottante de taille {0} ne sont pas prise en compte", _DescriptionChamp.Taille));

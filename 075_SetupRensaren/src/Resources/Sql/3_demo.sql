@@ -13,9 +13,9 @@ INSERT INTO societe (no_societe, nom, adresse1, code_postal, ville, tel1, siret,
 		'00000000000000', '2026-01-01', 'société de démonstration', 16384);
 
 INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
-		no_pays, no_monnaies, no_double_monnaie, no_societe, t_nomsociete, t_symbole)
+		no_pays, no_monnaies, no_double_monnaie, no_societe, t_nomsociete, t_symbole, jourouverture)
 	VALUES (16384, 1, 'magasin de démonstration', '1 rue de la démonstration', '75001', 'paris', '0100000000',
-		16384, 16384, 16384, 16384, 'société de démonstration', '€');
+		16384, 16384, 16384, 16384, 'société de démonstration', '€', 63);
 
 UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 0;
 
