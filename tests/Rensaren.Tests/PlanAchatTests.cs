@@ -24,3 +24,64 @@ namespace Rensaren.Tests
         }
     }
 }
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 060's plug-in entry opens the list of purchase plans (PlanDAchat, the window AvRechFile.table.PlanAchat
+    /// names); the demo plan opens from it in its entry window on its own number.
+    /// </summary>
+    [Xunit.Collection("Fenêtres")]
+    public class PlanDAchatTests
+    {
+        const string Rensaren = "pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren";
+        const long NoProfil = 12 * 16384L + 2;
+
+        [Xunit.Fact]
+        public void MenuEntryListsThePlansAndOpensOneInItsEntryWindow()
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
+            // A profile of the test's own that may read the plans (PLanAchat_read)
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'plans', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,214', '', 16384)", "@n", NoProfil);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "plans", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        Filters.FilterComponent.ReconstructBuildinCategories();
+                        ObnoTor.VForm Principale = new ObnoTor.VForm();
+                        Principale.Menu = new System.Windows.Forms.MainMenu();
+                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        PlugIns.PluginEntry Entree = System.Linq.Enumerable.Single(new PluginInfos().PluginEntries, e => e.CallEntry == typeof(PlanDAchat));
+                        Xunit.Assert.Equal("&Stock|&Commandes|&Plans d'achats", Entree.Name);
+                        PlanDAchat Liste = (PlanDAchat)Entree.CreatePluginObject();
+                        Liste.RunPlug(Entree, null);
+                        Browse.Browse Plans = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
+                        Xunit.Assert.True(FenetresDeTest.Pump(() => Plans.Items.Count > 0));
+                        int Ligne = System.Linq.Enumerable.Single(System.Linq.Enumerable.Range(0, Plans.Items.Count), i => System.Convert.ToString(Plans.GetChampDeReference(i)) == "11468800");
+                        Xunit.Assert.Equal("plan été 2026", System.Convert.ToString(Plans.Items[Ligne].data[0].donnee));
+
+                        Plans.Selected = Ligne;
+                        ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonModify", true)[0]).PerformClick();
+                        SaisiePLan Saisie = Xunit.Assert.Single(System.Linq.Enumerable.OfType<SaisiePLan>(Liste.OwnedForms));
+                        Xunit.Assert.Equal("11468800", Saisie.No_EntPlan);
+                        Saisie.Close();
+                        Liste.Close();
+                        Principale.Close();
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                Pool.CloseConnections();
+            }
+        }
+    }
+}

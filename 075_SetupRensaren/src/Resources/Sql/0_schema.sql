@@ -2869,6 +2869,7 @@ CREATE TABLE mr_element_right
 CREATE TABLE entplan
 (
 	no_entplan int8 NOT NULL,
+	libelle varchar(128) DEFAULT '',
 	no_collection int8,
 	no_collectionref int8,
 	filtrexml varchar DEFAULT '',

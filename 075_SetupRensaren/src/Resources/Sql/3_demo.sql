@@ -433,8 +433,8 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 
 -- Un plan d'achat de la collection été 2026 (060), détaillé et saisi par marque : la marque du
 -- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120). Numéros 700 << 14.
-INSERT INTO entplan (no_entplan, no_collection, filtrexml, niveaudetail, niveausaisie)
-	VALUES (11468800, 327680, '', 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO entplan (no_entplan, libelle, no_collection, filtrexml, niveaudetail, niveausaisie)
+	VALUES (11468800, 'plan été 2026', 327680, '', 2, 2) ON CONFLICT DO NOTHING;
 INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde)
 	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120) ON CONFLICT DO NOTHING;
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
