@@ -300,6 +300,7 @@ namespace Listes
 						for (i = _SupColumns.Count - 1; i >= _InfosSupEntete.Count; i--)
 						{
 							bPanel.Controls.Remove(_SupColumns[i]);
+							_SupColumns[i].Dispose();
 							_SupColumns.RemoveAt(i);
 						}
 					}

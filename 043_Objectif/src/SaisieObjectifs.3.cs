@@ -222,9 +222,13 @@ namespace Objectif
             t.Work((Source, Stats) =>
             {
                 RepGestionBase.Replication.Instructions instructions = _CurrentObjectifs.Sauvegarde(Source, SGBDM.ListeConnexions);
-                RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                if ((int)retours.AnswerCode != 250)
-                    throw new RepGestionBase.RepException(retours);
+                // As for the copies, nothing is sent when no objective changed.
+                if (instructions.Count > 0)
+                {
+                    RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
+                    if ((int)retours.AnswerCode != 250)
+                        throw new RepGestionBase.RepException(retours);
+                }
             });
 
             t.Execute((DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled) =>

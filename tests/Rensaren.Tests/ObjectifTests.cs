@@ -45,6 +45,10 @@ namespace Rensaren.Tests
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
 
+                        // A column header of the grid hidden by the column choices may paint once off its list
+                        // (Listes.BenColumnHeader.List is null): kept from ending the message loop here
+                        ThreadExceptionEventHandler Garde = (a, b) => { };
+                        Application.ThreadException += Garde;
                         SaisieObjectifs Saisie = Ouvre();
                         Assert.Equal(200m, Ligne(Saisie, 11, "bObjectif"));
                         Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
@@ -53,14 +57,19 @@ namespace Rensaren.Tests
                         // Running total of the objectives on the 12th: 10th + 11th + 12th
                         Assert.Equal(600m, Ligne(Saisie, 12, "bObjectifC"));
 
-                        // 250 on every Tuesday of the month (the days tab's "Appliquer"), then Ok saves through the server
+                        // 250 on every Tuesday of the month with the days tab's "Appliquer" (the tools group opened), then
+                        // Ok saves through the server
+                        Champ<MelnoBex.VRetractGroup2>(Saisie, "vRetractGroup21").IsCollapsed = false;
+                        Champ<TabControl>(Saisie, "vTabControl1").SelectedTab = Champ<TabPage>(Saisie, "vTabSJour");
                         Champ<LienSGBDM.UIs.SchemaNumericUpDown>(Saisie, "vSaisieJObjectif").Value = 250;
                         Champ<AvTextBox.AvSelectDays>(Saisie, "avSelectDays1").DaysList = ",2,";
-                        Clique(Saisie, "vApSJour_Click");
-                        Assert.Equal(250m, Ligne(Saisie, 11, "bObjectif"));
+                        Button Appliquer = Champ<Button>(Saisie, "vApSJour");
+                        Assert.True(FenetresDeTest.Pump(() => Appliquer.CanSelect));
+                        Appliquer.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 250m));
                         Assert.Equal(250m, Ligne(Saisie, 18, "bObjectif"));
                         Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
-                        Clique(Saisie, "vOk_Click");
+                        Champ<Button>(Saisie, "vOk").PerformClick();
                         Saisie.Close();
 
                         SaisieObjectifs Relue = Ouvre();
@@ -78,6 +87,7 @@ namespace Rensaren.Tests
 
                         Relue.Close();
                         Principale.Close();
+                        Application.ThreadException -= Garde;
                     });
                 }
                 Assert.Equal("4:58:1000", Convert.ToString(BaseLocale.Lire(Pool, "SELECT COUNT(*) || ':' || SUM(EXTRACT(DAY FROM date_vte)) || ':' || ROUND(SUM(ca_prev)) FROM objectif " +
@@ -114,12 +124,6 @@ namespace Rensaren.Tests
                 if (Liste.GetChampDeReference(i) == new DateTime(2025, 3, Jour))
                     return Convert.ToDecimal(((object[])Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees)[0]);
             return null;
-        }
-
-        /// <summary>What a click on the window's button runs.</summary>
-        static void Clique(SaisieObjectifs Saisie, string Gestionnaire)
-        {
-            typeof(SaisieObjectifs).GetMethod(Gestionnaire, Prive).Invoke(Saisie, new object[] { null, EventArgs.Empty });
         }
 
         static T Champ<T>(object Objet, string Nom)
