@@ -119,6 +119,29 @@ namespace Rensaren.Tests
             return Started;
         }
 
+        /// <summary>
+        /// A profile of the test's own, password "demo", on the demo store, every day and hour, with the given
+        /// rights (numbers of CSTRights, comma separated); one of the same number is replaced.
+        /// </summary>
+        public static void Profil(RepGestionSQL.SqlConnectionsPool Pool, long No, string Utilisateur, string Droits)
+        {
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, @u, 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @r, '', 16384)", "@n", No, "@u", Utilisateur, "@r", Droits);
+        }
+
+        /// <summary>The client's main window as the program shows it once logged in: the windows the tests open hang on it.</summary>
+        public static ObnoTor.VForm Principale()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+            ObnoTor.VForm Principale = new ObnoTor.VForm();
+            Principale.Menu = new System.Windows.Forms.MainMenu();
+            ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+            Principale.Show();
+            return Principale;
+        }
+
         private static IOLicence.IOLicence _ClientLicence;
 
         /// <summary>

@@ -28,9 +28,7 @@ namespace Rensaren.Tests
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
             // A profile of the test's own that may enter the objectives (Ventes_ReadObjectif, Ventes_WriteObjectif)
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'objectifs', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,66,67', '', 16384)", "@n", NoProfil);
+            BehindLicence.Profil(Pool, NoProfil, "objectifs", "0,1,2,66,67");
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
@@ -38,12 +36,7 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "objectifs", "demo");
                     FenetresDeTest.Run(() =>
                     {
-                        Filters.FilterComponent.ReconstructBuildinCategories();
-                        SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
-                        VForm Principale = new VForm();
-                        Principale.Menu = new MainMenu();
-                        WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
+                        VForm Principale = BehindLicence.Principale();
 
                         // A column header of the grid hidden by the column choices may paint once off its list
                         // (Listes.BenColumnHeader.List is null): kept from ending the message loop here
@@ -99,6 +92,27 @@ namespace Rensaren.Tests
                     "UPDATE objectif SET ca_prev = 200 WHERE no_objectif BETWEEN 196608 AND 196610; DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
                 Pool.CloseConnections();
             }
+        }
+
+        /// <summary>
+        /// The daily objective field (a SchemaNumericUpDown on objectif.ca_prev, numeric(15,4)) takes its bounds
+        /// from its column: amounts above the control's default 100 are taken, negative ones are not.
+        /// </summary>
+        [Fact]
+        public void TheObjectiveFieldTakesItsBoundsFromItsColumn()
+        {
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
+            LienSGBDM.UIs.SchemaNumericUpDown Champ = new LienSGBDM.UIs.SchemaNumericUpDown();
+            LienSGBDM.UIs.FileSchema Table = new LienSGBDM.UIs.FileSchema();
+            Champ.Champs = "ca_prev";
+            Champ.FileSchema = Table;
+            Table.Table = "objectif";
+            Champ.Value = 25000;
+            Assert.Equal(25000m, Champ.Value);
+            Assert.Equal(0m, Champ.Minimum);
+            // Set by hand while the bounds follow the column, a bound is ignored
+            Champ.Maximum = 10;
+            Assert.True(Champ.Maximum > 999999999m);
         }
 
         /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025.</summary>

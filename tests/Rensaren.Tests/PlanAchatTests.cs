@@ -43,9 +43,7 @@ namespace Rensaren.Tests
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
             // A profile of the test's own that may read the plans (PLanAchat_read)
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'plans', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,214', '', 16384)", "@n", NoProfil);
+            BehindLicence.Profil(Pool, NoProfil, "plans", "0,1,2,214");
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
@@ -53,11 +51,7 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "plans", "demo");
                     FenetresDeTest.Run(() =>
                     {
-                        Filters.FilterComponent.ReconstructBuildinCategories();
-                        ObnoTor.VForm Principale = new ObnoTor.VForm();
-                        Principale.Menu = new System.Windows.Forms.MainMenu();
-                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
+                        ObnoTor.VForm Principale = BehindLicence.Principale();
                         PlugIns.PluginEntry Entree = System.Linq.Enumerable.Single(new PluginInfos().PluginEntries, e => e.CallEntry == typeof(PlanDAchat));
                         Xunit.Assert.Equal("&Stock|&Commandes|&Plans d'achats", Entree.Name);
                         PlanDAchat Liste = (PlanDAchat)Entree.CreatePluginObject();
