@@ -95,6 +95,50 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
+        /// The salesperson window (its own plug-in entry) reads the salesperson's objectives and, as realised, the
+        /// sale lines they made: 100 and 215 on 11 March 2025 for the depot's salesperson.
+        /// </summary>
+        [Fact]
+        public void SalespersonObjectivesAreFollowedAgainstTheirSales()
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
+            BehindLicence.Profil(Pool, NoProfil, "objectifs", "0,1,2,66,67");
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "objectifs", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = BehindLicence.Principale();
+                        ThreadExceptionEventHandler Garde = (a, b) => { };
+                        Application.ThreadException += Garde;
+                        PlugIns.PluginEntry Entree = new PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(SaisieObjectifsVendeur));
+                        Assert.Equal("&Ventes|&Saisie des objectifs|Objectifs &vendeur", Entree.Name);
+                        SaisieObjectifs Saisie = (SaisieObjectifs)Entree.CreatePluginObject();
+                        Saisie.RunPlug(Entree, null);
+                        ComboBox Vendeurs = Champ<ComboBox>(Champ<AvTextBox.AvVendeur>(Saisie, "avVendeur"), "comboChoix");
+                        Assert.True(FenetresDeTest.Pump(() => Vendeurs.Items.Count > 0));
+                        Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
+                        Vendeurs.SelectedIndex = Enumerable.Range(0, Vendeurs.Items.Count).Single(i => Champ<InfosReaders.InfosVendeur>(Vendeurs.Items[i], "Vendeur").NoVendeur == "83574784");
+                        Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 100m));
+                        Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
+                        Assert.Equal(0m, Ligne(Saisie, 10, "bObjectif"));
+                        Saisie.Close();
+                        Principale.Close();
+                        Application.ThreadException -= Garde;
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                Pool.CloseConnections();
+            }
+        }
+
+        /// <summary>
         /// The daily objective field (a SchemaNumericUpDown on objectif.ca_prev, numeric(15,4)) takes its bounds
         /// from its column: amounts above the control's default 100 are taken, negative ones are not.
         /// </summary>
