@@ -27,69 +27,55 @@ namespace Rensaren.Tests
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
-            // A profile of the test's own that may enter the objectives (Ventes_ReadObjectif, Ventes_WriteObjectif)
-            BehindLicence.Profil(Pool, NoProfil, "objectifs", "0,1,2,66,67");
             try
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
+                Connecte(() =>
                 {
-                    BehindLicence.Login(Service, "objectifs", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        VForm Principale = BehindLicence.Principale();
+                    SaisieObjectifs Saisie = Ouvre();
+                    Assert.Equal(200m, Ligne(Saisie, 11, "bObjectif"));
+                    Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
+                    Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
+                    Assert.Equal(0m, Ligne(Saisie, 13, "bObjectif"));
+                    // Running total of the objectives on the 12th: 10th + 11th + 12th
+                    Assert.Equal(600m, Ligne(Saisie, 12, "bObjectifC"));
 
-                        // A column header of the grid hidden by the column choices may paint once off its list
-                        // (Listes.BenColumnHeader.List is null): kept from ending the message loop here
-                        ThreadExceptionEventHandler Garde = (a, b) => { };
-                        Application.ThreadException += Garde;
-                        SaisieObjectifs Saisie = Ouvre();
-                        Assert.Equal(200m, Ligne(Saisie, 11, "bObjectif"));
-                        Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
-                        Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
-                        Assert.Equal(0m, Ligne(Saisie, 13, "bObjectif"));
-                        // Running total of the objectives on the 12th: 10th + 11th + 12th
-                        Assert.Equal(600m, Ligne(Saisie, 12, "bObjectifC"));
+                    // 250 on every Tuesday of the month with the days tab's "Appliquer" (the tools group opened), then
+                    // Ok saves through the server
+                    Champ<MelnoBex.VRetractGroup2>(Saisie, "vRetractGroup21").IsCollapsed = false;
+                    Champ<TabControl>(Saisie, "vTabControl1").SelectedTab = Champ<TabPage>(Saisie, "vTabSJour");
+                    Champ<LienSGBDM.UIs.SchemaNumericUpDown>(Saisie, "vSaisieJObjectif").Value = 250;
+                    Champ<AvTextBox.AvSelectDays>(Saisie, "avSelectDays1").DaysList = ",2,";
+                    Button Appliquer = Champ<Button>(Saisie, "vApSJour");
+                    Assert.True(FenetresDeTest.Pump(() => Appliquer.CanSelect));
+                    Appliquer.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 250m));
+                    Assert.Equal(250m, Ligne(Saisie, 18, "bObjectif"));
+                    Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
+                    Champ<Button>(Saisie, "vOk").PerformClick();
+                    Saisie.Close();
 
-                        // 250 on every Tuesday of the month with the days tab's "Appliquer" (the tools group opened), then
-                        // Ok saves through the server
-                        Champ<MelnoBex.VRetractGroup2>(Saisie, "vRetractGroup21").IsCollapsed = false;
-                        Champ<TabControl>(Saisie, "vTabControl1").SelectedTab = Champ<TabPage>(Saisie, "vTabSJour");
-                        Champ<LienSGBDM.UIs.SchemaNumericUpDown>(Saisie, "vSaisieJObjectif").Value = 250;
-                        Champ<AvTextBox.AvSelectDays>(Saisie, "avSelectDays1").DaysList = ",2,";
-                        Button Appliquer = Champ<Button>(Saisie, "vApSJour");
-                        Assert.True(FenetresDeTest.Pump(() => Appliquer.CanSelect));
-                        Appliquer.PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 250m));
-                        Assert.Equal(250m, Ligne(Saisie, 18, "bObjectif"));
-                        Assert.Equal(200m, Ligne(Saisie, 10, "bObjectif"));
-                        Champ<Button>(Saisie, "vOk").PerformClick();
-                        Saisie.Close();
+                    SaisieObjectifs Relue = Ouvre();
+                    Assert.Equal(250m, Ligne(Relue, 11, "bObjectif"));
+                    Assert.Equal(250m, Ligne(Relue, 25, "bObjectif"));
+                    Assert.Equal(200m, Ligne(Relue, 12, "bObjectif"));
+                    // The month's chart: objectives, realised and their running totals for each open day
+                    Champ<TabControl>(Relue, "vTabControlObjectif").SelectedTab = Champ<TabPage>(Relue, "vTabGrapheMois");
+                    VReport.Graphs.TypeDonnees.Stat Stat = Champ<GraphStat.Statistique>(Relue, "statistiqueMois").Stat;
+                    Assert.True(FenetresDeTest.Pump(() => Stat.Series.Count > 0));
+                    VReport.Graphs.TypeDonnees.Serie Objectifs = Stat.Series.First(s => s.Name == "Objectif");
+                    Assert.Equal(26, Objectifs.Count);
+                    Assert.Equal(1000m + 400m, Objectifs.Sum(d => d.Valeur));
+                    Assert.Equal(215m, Stat.Series.First(s => s.Name == "Réalisé").Sum(d => d.Valeur));
 
-                        SaisieObjectifs Relue = Ouvre();
-                        Assert.Equal(250m, Ligne(Relue, 11, "bObjectif"));
-                        Assert.Equal(250m, Ligne(Relue, 25, "bObjectif"));
-                        Assert.Equal(200m, Ligne(Relue, 12, "bObjectif"));
-                        // The month's chart: objectives, realised and their running totals for each open day
-                        Champ<TabControl>(Relue, "vTabControlObjectif").SelectedTab = Champ<TabPage>(Relue, "vTabGrapheMois");
-                        VReport.Graphs.TypeDonnees.Stat Stat = Champ<GraphStat.Statistique>(Relue, "statistiqueMois").Stat;
-                        Assert.True(FenetresDeTest.Pump(() => Stat.Series.Count > 0));
-                        VReport.Graphs.TypeDonnees.Serie Objectifs = Stat.Series.First(s => s.Name == "Objectif");
-                        Assert.Equal(26, Objectifs.Count);
-                        Assert.Equal(1000m + 400m, Objectifs.Sum(d => d.Valeur));
-                        Assert.Equal(215m, Stat.Series.First(s => s.Name == "Réalisé").Sum(d => d.Valeur));
-
-                        Relue.Close();
-                        Principale.Close();
-                        Application.ThreadException -= Garde;
-                    });
-                }
+                    Relue.Close();
+                });
                 Assert.Equal("4:58:1000", Convert.ToString(BaseLocale.Lire(Pool, "SELECT COUNT(*) || ':' || SUM(EXTRACT(DAY FROM date_vte)) || ':' || ROUND(SUM(ca_prev)) FROM objectif " +
                     "WHERE no_magasin = 16384 AND date_vte BETWEEN '2025-03-01' AND '2025-03-31' AND EXTRACT(DOW FROM date_vte) = 2")));
             }
             finally
             {
                 BaseLocale.Executer(Pool, "DELETE FROM objectif WHERE no_magasin = 16384 AND date_vte BETWEEN '2025-03-01' AND '2025-03-31' AND no_objectif NOT BETWEEN 196608 AND 196610; " +
-                    "UPDATE objectif SET ca_prev = 200 WHERE no_objectif BETWEEN 196608 AND 196610; DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                    "UPDATE objectif SET ca_prev = 200 WHERE no_objectif BETWEEN 196608 AND 196610");
                 Pool.CloseConnections();
             }
         }
@@ -101,41 +87,21 @@ namespace Rensaren.Tests
         [Fact]
         public void SalespersonObjectivesAreFollowedAgainstTheirSales()
         {
-            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
-            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
-            BehindLicence.Profil(Pool, NoProfil, "objectifs", "0,1,2,66,67");
-            try
+            Connecte(() =>
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
-                {
-                    BehindLicence.Login(Service, "objectifs", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        VForm Principale = BehindLicence.Principale();
-                        ThreadExceptionEventHandler Garde = (a, b) => { };
-                        Application.ThreadException += Garde;
-                        PlugIns.PluginEntry Entree = new PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(SaisieObjectifsVendeur));
-                        Assert.Equal("&Ventes|&Saisie des objectifs|Objectifs &vendeur", Entree.Name);
-                        SaisieObjectifs Saisie = (SaisieObjectifs)Entree.CreatePluginObject();
-                        Saisie.RunPlug(Entree, null);
-                        ComboBox Vendeurs = Champ<ComboBox>(Champ<AvTextBox.AvVendeur>(Saisie, "avVendeur"), "comboChoix");
-                        Assert.True(FenetresDeTest.Pump(() => Vendeurs.Items.Count > 0));
-                        Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
-                        Vendeurs.SelectedIndex = Enumerable.Range(0, Vendeurs.Items.Count).Single(i => Champ<InfosReaders.InfosVendeur>(Vendeurs.Items[i], "Vendeur").NoVendeur == "83574784");
-                        Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 100m));
-                        Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
-                        Assert.Equal(0m, Ligne(Saisie, 10, "bObjectif"));
-                        Saisie.Close();
-                        Principale.Close();
-                        Application.ThreadException -= Garde;
-                    });
-                }
-            }
-            finally
-            {
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
-                Pool.CloseConnections();
-            }
+                PlugIns.PluginEntry Entree = new PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(SaisieObjectifsVendeur));
+                Assert.Equal("&Ventes|&Saisie des objectifs|Objectifs &vendeur", Entree.Name);
+                SaisieObjectifs Saisie = (SaisieObjectifs)Entree.CreatePluginObject();
+                Saisie.RunPlug(Entree, null);
+                ComboBox Vendeurs = Champ<ComboBox>(Champ<AvTextBox.AvVendeur>(Saisie, "avVendeur"), "comboChoix");
+                Assert.True(FenetresDeTest.Pump(() => Vendeurs.Items.Count > 0));
+                Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
+                Vendeurs.SelectedIndex = Enumerable.Range(0, Vendeurs.Items.Count).Single(i => Champ<InfosReaders.InfosVendeur>(Vendeurs.Items[i], "Vendeur").NoVendeur == "83574784");
+                Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 100m));
+                Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
+                Assert.Equal(0m, Ligne(Saisie, 10, "bObjectif"));
+                Saisie.Close();
+            });
         }
 
         /// <summary>
@@ -157,6 +123,43 @@ namespace Rensaren.Tests
             // Set by hand while the bounds follow the column, a bound is ignored
             Champ.Maximum = 10;
             Assert.True(Champ.Maximum > 999999999m);
+        }
+
+        /// <summary>
+        /// Runs Test in the windows' thread, behind the login of a profile of the test's own that may enter the
+        /// objectives (Ventes_ReadObjectif, Ventes_WriteObjectif), over the client's main window.
+        /// </summary>
+        static void Connecte(Action Test)
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
+            BehindLicence.Profil(Pool, NoProfil, "objectifs", "0,1,2,66,67");
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "objectifs", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = BehindLicence.Principale();
+                        // A column header of the grid hidden by the column choices may paint once off its list
+                        // (Listes.BenColumnHeader.List is null): kept from ending the message loop here
+                        ThreadExceptionEventHandler Garde = (a, b) => { };
+                        Application.ThreadException += Garde;
+                        try { Test(); }
+                        finally
+                        {
+                            Principale.Close();
+                            Application.ThreadException -= Garde;
+                        }
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                Pool.CloseConnections();
+            }
         }
 
         /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025.</summary>
