@@ -13,9 +13,9 @@ INSERT INTO societe (no_societe, nom, adresse1, code_postal, ville, tel1, siret,
 		'00000000000000', '2026-01-01', 'société de démonstration', 16384);
 
 INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville, tel1,
-		no_pays, no_monnaies, no_double_monnaie, no_societe, t_nomsociete, t_symbole)
+		no_pays, no_monnaies, no_double_monnaie, no_societe, t_nomsociete, t_symbole, jourouverture)
 	VALUES (16384, 1, 'magasin de démonstration', '1 rue de la démonstration', '75001', 'paris', '0100000000',
-		16384, 16384, 16384, 16384, 'société de démonstration', '€');
+		16384, 16384, 16384, 16384, 'société de démonstration', '€', 63);
 
 UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 0;
 
@@ -433,8 +433,8 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 
 -- Un plan d'achat de la collection été 2026 (060), détaillé et saisi par marque : la marque du
 -- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120). Numéros 700 << 14.
-INSERT INTO entplan (no_entplan, no_collection, filtrexml, niveaudetail, niveausaisie)
-	VALUES (11468800, 327680, '', 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO entplan (no_entplan, libelle, no_collection, filtrexml, niveaudetail, niveausaisie)
+	VALUES (11468800, 'plan été 2026', 327680, '', 2, 2) ON CONFLICT DO NOTHING;
 INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde)
 	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120) ON CONFLICT DO NOTHING;
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
@@ -487,3 +487,9 @@ INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (245760, 'cart
 	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TPoint"><ActionCarte>Point</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour><Declancheur>TicketSimple</Declancheur><NbPalier>2</NbPalier><Paliers><ArrayOfDecimal><decimal>5</decimal><decimal>10</decimal></ArrayOfDecimal><ArrayOfDecimal><decimal>10</decimal><decimal>25</decimal></ArrayOfDecimal></Paliers></OptionCarte></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
 INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (83574784, 245760) ON CONFLICT DO NOTHING;
+-- Les objectifs de chiffre d'affaires (043) du magasin et de son vendeur pour la journée de caisse du
+-- 11 mars 2025 (réalisé 215) et ses voisines. Numéros 12 << 14 et suivants.
+INSERT INTO objectif (no_objectif, no_magasin, date_vte, ca_prev) VALUES (196608, 16384, '2025-03-10', 200),
+	(196609, 16384, '2025-03-11', 200), (196610, 16384, '2025-03-12', 200) ON CONFLICT DO NOTHING;
+INSERT INTO objectifs_vendeur (no_objectifs_vendeur, no_vendeur, date_vte, ca_prev) VALUES (196608, 83574784, '2025-03-11', 100)
+	ON CONFLICT DO NOTHING;
