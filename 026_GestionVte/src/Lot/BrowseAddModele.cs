@@ -52,7 +52,7 @@ namespace GestionVte.Lot
             
             ///Controle de saisi de la référence voulu
             _AvRecherche = new AvRechFile();
-            _AvRecherche.TableToUse = AvRechFile.table.Reference_Lot;
+            _AvRecherche.TableToUse = AvRechFile.table.LibTaille;
             AvRControlSaisie ControlSaisie = new AvRControlSaisie(_AvRecherche);
             // Two input controls are registered: a reference search for size cells and a numeric
             // control for the quantity.
@@ -161,7 +161,7 @@ namespace GestionVte.Lot
                     
                     BColumnHeaders[lstTaille.Ordre - 1].ColonneEdit = true;
                     BColumnHeaders[lstTaille.Ordre - 1].TypeSaisie = (Int32)ColumnCasingEdit.Text;
-                    BColumnHeaders[lstTaille.Ordre - 1].FormatChamp = ColumnCasing.UPPER_CASE;
+                    BColumnHeaders[lstTaille.Ordre - 1].FormatChamp = ColumnCasing.ProcString;
                     BColumnHeaders[lstTaille.Ordre - 1].procStyle = new ProcedureFormatage.PTransform(_Transform);
                 }
                 AddTableColAdd(TailleAAfficher);

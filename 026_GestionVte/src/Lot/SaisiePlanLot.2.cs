@@ -52,8 +52,8 @@ namespace GestionVte.Lot
 			InitializeComponent();
 
 			// Store columns show the store name in both quantity and lot grids.
-			AutoFormat.ForceFormat(bMagasinQte, FormatHeaderType.BringMagasinDesigne, "");
-			AutoFormat.ForceFormat(bMag, FormatHeaderType.BringMagasinDesigne, "");
+			AutoFormat.ForceFormat(bMagasinQte, FormatHeaderType.Magasin, "");
+			AutoFormat.ForceFormat(bMag, FormatHeaderType.Magasin, "");
 
 			bNewPvQte.procStyle = DalvaFen.ProcedureFormatage.PPrix;
 			bPvQte.procStyle = DalvaFen.ProcedureFormatage.PPrix;
@@ -73,21 +73,21 @@ namespace GestionVte.Lot
 			// Hides models where any of the four low flag bits is set.
 			avListeRecherCriteres1.SQLAddWhere = string.Format("m.flag & {0} = {1}", 15, 0);
 
-			AutoFormat.ForceFormat(b2CodeModele, FormatHeaderType.BringModele, "m");
-			AutoFormat.ForceFormat(b2Marque, FormatHeaderType.BringMarque, "ma");
-			AutoFormat.ForceFormat(b2Rfs, FormatHeaderType.BringSousFamille, "sf");
-			AutoFormat.ForceFormat(b2Cat1, FormatHeaderType.BringCategorie1, "c1");
-			AutoFormat.ForceFormat(b2Cat2, FormatHeaderType.BringCategorie2, "c2");
-			AutoFormat.ForceFormat(b2Cat3, FormatHeaderType.BringCategorie3, "c3");
-			AutoFormat.ForceFormat(b2Cat4, FormatHeaderType.BringCategorie4, "c4");
-			AutoFormat.ForceFormat(b2Niv1, FormatHeaderType.BringNiveau1, "n1");
-			AutoFormat.ForceFormat(b2Niv2, FormatHeaderType.BringNiveau2, "n2");
-			AutoFormat.ForceFormat(b2Niv3, FormatHeaderType.BringNiveau3, "n3");
-			AutoFormat.ForceFormat(b2Niv4, FormatHeaderType.BringNiveau4, "n4");
-			AutoFormat.ForceFormat(b2Saison, FormatHeaderType.BringSaison, "sa");
-			AutoFormat.ForceFormat(b2Collection, FormatHeaderType.BringCollection, "col");
-			AutoFormat.ForceFormat(b2LibelleModele, FormatHeaderType.BringLibelleModele, "m");
-			AutoFormat.ForceFormat(b2LibelleCritere, FormatHeaderType.BringLibelleCrit, "c");
+			AutoFormat.ForceFormat(b2CodeModele, FormatHeaderType.Code_Modele, "m");
+			AutoFormat.ForceFormat(b2Marque, FormatHeaderType.Marque, "ma");
+			AutoFormat.ForceFormat(b2Rfs, FormatHeaderType.Sous_famille, "sf");
+			AutoFormat.ForceFormat(b2Cat1, FormatHeaderType.Categorie1, "c1");
+			AutoFormat.ForceFormat(b2Cat2, FormatHeaderType.Categorie2, "c2");
+			AutoFormat.ForceFormat(b2Cat3, FormatHeaderType.Categorie3, "c3");
+			AutoFormat.ForceFormat(b2Cat4, FormatHeaderType.Categorie4, "c4");
+			AutoFormat.ForceFormat(b2Niv1, FormatHeaderType.Niveau1, "n1");
+			AutoFormat.ForceFormat(b2Niv2, FormatHeaderType.Niveau2, "n2");
+			AutoFormat.ForceFormat(b2Niv3, FormatHeaderType.Niveau3, "n3");
+			AutoFormat.ForceFormat(b2Niv4, FormatHeaderType.Niveau4, "n4");
+			AutoFormat.ForceFormat(b2Saison, FormatHeaderType.Saison, "sa");
+			AutoFormat.ForceFormat(b2Collection, FormatHeaderType.Collection, "col");
+			AutoFormat.ForceFormat(b2LibelleModele, FormatHeaderType.Modele, "m");
+			AutoFormat.ForceFormat(b2LibelleCritere, FormatHeaderType.Critere, "c");
 		}
 
 		#endregion

@@ -46,10 +46,10 @@ namespace GestionVte.Lot
             if (_EngOk)
             {
                 Instructions instructions = new Instructions();
-                instructions.Add(new InstructionUpdate("lotplan", new Field("maj", OpMaj.Suppression), _LotPlan.No_Interne));
+                instructions.Add(new InstructionUpdate("lotplan", new Field[] { new Field("maj", (int)OpMaj.Suppression) }, _LotPlan.No_Interne));
                 foreach (PEntMvt EntMvt in _EntMvts)
                 {
-                    instructions.Add(new InstructionUpdate("entmvt", new Field("maj", OpMaj.Suppression), EntMvt.No_Interne));
+                    instructions.Add(new InstructionUpdate("entmvt", new Field[] { new Field("maj", (int)OpMaj.Suppression) }, EntMvt.No_Interne));
                 }
                 Traitment Sendtoremote = new Traitment();
                 Sendtoremote.TraitmentProc += new Traitment.TraitmentEventHandler(fin_TraitmentProc);

@@ -217,7 +217,7 @@ namespace GestionVte.Lot
                 // The number is only set by the background save when the database issues one for a
                 // new plan; a null becomes an empty string and quotes are doubled so the literal
                 // stays valid in the SQL filters below.
-                string noInterne = (_No_Interne ?? "").Replace("'", "''");
+                string noInterne = ((string)_No_Interne ?? "").Replace("'", "''");
                 this.bModeleLot.SqlAddWhere = "lo.no_lotplan = '" + noInterne + "'";
                 this.bElement.SqlAddWhere = "pg.no_lotplan = '" + noInterne + "'";
                 // Once the header exists, the stores can no longer be changed from this screen.

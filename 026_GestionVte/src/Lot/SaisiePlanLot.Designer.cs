@@ -271,7 +271,7 @@ namespace GestionVte.Lot
             this.bQte.ColonneEdit = true;
             this.bQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bQte.FormatChamp = Listes.ColumnCasing.Number;
+            this.bQte.FormatChamp = Listes.ColumnCasing.Entier;
             this.bQte.IconPackImg = null;
             this.bQte.ListView = this.vListModeleLot;
             this.bQte.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -287,7 +287,7 @@ namespace GestionVte.Lot
             this.bPv.ColForeColor = System.Drawing.Color.Black;
             this.bPv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bPv.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPv.FormatChamp = Listes.ColumnCasing.Number2Dec;
+            this.bPv.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPv.IconPackImg = null;
             this.bPv.ListView = this.vListeQuantiteLot;
             this.bPv.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -357,7 +357,7 @@ namespace GestionVte.Lot
             this.bQteStock.ColonneEdit = true;
             this.bQteStock.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bQteStock.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bQteStock.FormatChamp = Listes.ColumnCasing.Number;
+            this.bQteStock.FormatChamp = Listes.ColumnCasing.Entier;
             this.bQteStock.IconPackImg = null;
             this.bQteStock.ListView = this.vListeQuantiteLot;
             this.bQteStock.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -387,7 +387,7 @@ namespace GestionVte.Lot
             this.bTaille.ColForeColor = System.Drawing.Color.Black;
             this.bTaille.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bTaille.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bTaille.FormatChamp = Listes.ColumnCasing.UseQuery;
+            this.bTaille.FormatChamp = Listes.ColumnCasing.StringOrdre;
             this.bTaille.IconPackImg = null;
             this.bTaille.ImageIndex = 0;
             this.bTaille.ListView = this.vListeQuantiteLot;
@@ -403,7 +403,7 @@ namespace GestionVte.Lot
             this.bPa.ColForeColor = System.Drawing.Color.Black;
             this.bPa.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bPa.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPa.FormatChamp = Listes.ColumnCasing.Number2Dec;
+            this.bPa.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPa.IconPackImg = null;
             this.bPa.ListView = this.vListeQuantiteLot;
             this.bPa.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -419,7 +419,7 @@ namespace GestionVte.Lot
             this.bP100.ColonneEdit = true;
             this.bP100.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bP100.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bP100.FormatChamp = Listes.ColumnCasing.Number0Dec;
+            this.bP100.FormatChamp = Listes.ColumnCasing.Entier;
             this.bP100.IconPackImg = null;
             this.bP100.ListView = this.vListeQuantiteLot;
             this.bP100.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -436,7 +436,7 @@ namespace GestionVte.Lot
             this.bNewPv.ColonneEdit = true;
             this.bNewPv.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bNewPv.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bNewPv.FormatChamp = Listes.ColumnCasing.Number2Dec;
+            this.bNewPv.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bNewPv.IconPackImg = null;
             this.bNewPv.ListView = this.vListeQuantiteLot;
             this.bNewPv.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -452,7 +452,7 @@ namespace GestionVte.Lot
             this.bQteMax.ColForeColor = System.Drawing.Color.Black;
             this.bQteMax.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bQteMax.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bQteMax.FormatChamp = Listes.ColumnCasing.Number;
+            this.bQteMax.FormatChamp = Listes.ColumnCasing.Entier;
             this.bQteMax.IconPackImg = null;
             this.bQteMax.ListView = this.vListeQuantiteLot;
             this.bQteMax.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -969,7 +969,7 @@ namespace GestionVte.Lot
             this.bTailleQte.ColForeColor = System.Drawing.Color.Black;
             this.bTailleQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bTailleQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bTailleQte.FormatChamp = Listes.ColumnCasing.UseQuery;
+            this.bTailleQte.FormatChamp = Listes.ColumnCasing.StringOrdre;
             this.bTailleQte.IconPackImg = null;
             this.bTailleQte.ImageIndex = 0;
             this.bTailleQte.ListView = this.vSaisieLotQuantite;
@@ -986,7 +986,7 @@ namespace GestionVte.Lot
             this.bPaQte.ColForeColor = System.Drawing.Color.Black;
             this.bPaQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bPaQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPaQte.FormatChamp = Listes.ColumnCasing.Number2Dec;
+            this.bPaQte.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPaQte.IconPackImg = null;
             this.bPaQte.InfoToolTip = "Prix d\'achat pour toutes les pièces";
             this.bPaQte.ListView = this.vSaisieLotQuantite;
@@ -1003,7 +1003,7 @@ namespace GestionVte.Lot
             this.bPvQte.ColForeColor = System.Drawing.Color.Black;
             this.bPvQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bPvQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bPvQte.FormatChamp = Listes.ColumnCasing.Number2Dec;
+            this.bPvQte.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bPvQte.IconPackImg = null;
             this.bPvQte.InfoToolTip = "Prix de ventes original pour toutes les quantités";
             this.bPvQte.ListView = this.vSaisieLotQuantite;
@@ -1021,7 +1021,7 @@ namespace GestionVte.Lot
             this.bP100Qte.ColonneEdit = true;
             this.bP100Qte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bP100Qte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bP100Qte.FormatChamp = Listes.ColumnCasing.Number0Dec;
+            this.bP100Qte.FormatChamp = Listes.ColumnCasing.Entier;
             this.bP100Qte.IconPackImg = null;
             this.bP100Qte.InfoToolTip = "Pourcentage du prix de vente";
             this.bP100Qte.ListView = this.vSaisieLotQuantite;
@@ -1040,7 +1040,7 @@ namespace GestionVte.Lot
             this.bNewPvQte.ColonneEdit = true;
             this.bNewPvQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bNewPvQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bNewPvQte.FormatChamp = Listes.ColumnCasing.Number2Dec;
+            this.bNewPvQte.FormatChamp = Listes.ColumnCasing.Numeric;
             this.bNewPvQte.IconPackImg = null;
             this.bNewPvQte.InfoToolTip = "Prix de vente du lot";
             this.bNewPvQte.ListView = this.vSaisieLotQuantite;
@@ -1058,7 +1058,7 @@ namespace GestionVte.Lot
             this.bMaxQteQte.ColForeColor = System.Drawing.Color.Black;
             this.bMaxQteQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bMaxQteQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bMaxQteQte.FormatChamp = Listes.ColumnCasing.Number;
+            this.bMaxQteQte.FormatChamp = Listes.ColumnCasing.Entier;
             this.bMaxQteQte.IconPackImg = null;
             this.bMaxQteQte.InfoToolTip = "Quantité maximum de lots";
             this.bMaxQteQte.ListView = this.vSaisieLotQuantite;
@@ -1076,7 +1076,7 @@ namespace GestionVte.Lot
             this.bQteQte.ColonneEdit = true;
             this.bQteQte.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bQteQte.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bQteQte.FormatChamp = Listes.ColumnCasing.Number;
+            this.bQteQte.FormatChamp = Listes.ColumnCasing.Entier;
             this.bQteQte.IconPackImg = null;
             this.bQteQte.InfoToolTip = "Quantité de lot géneré ";
             this.bQteQte.ListView = this.vSaisieLotQuantite;
@@ -1136,7 +1136,7 @@ namespace GestionVte.Lot
             this.avGrille.PreActiveRechereche = false;
             this.avGrille.Size = new System.Drawing.Size(151, 21);
             this.avGrille.TabIndex = 1;
-            this.avGrille.TableToUse = AvTextBox.AvRechFile.table.GrilleTaille;
+            this.avGrille.TableToUse = AvTextBox.AvRechFile.table.Grille_tailles;
             this.avGrille.Titre = "";
             this.vToolTip.SetToolTip(this.avGrille, "Grille de tailles utilisé par le nouveau modèles");
             this.avGrille.DataValidated += new System.EventHandler(this.avRechGrille_DataValidated);
@@ -1710,7 +1710,7 @@ namespace GestionVte.Lot
             this.bP100Element.ColForeColor = System.Drawing.Color.Black;
             this.bP100Element.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bP100Element.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bP100Element.FormatChamp = Listes.ColumnCasing.Number0Dec;
+            this.bP100Element.FormatChamp = Listes.ColumnCasing.Entier;
             this.bP100Element.IconPackImg = null;
             this.bP100Element.ListView = this.bElement;
             this.bP100Element.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
