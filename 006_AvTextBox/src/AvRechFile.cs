@@ -188,25 +188,25 @@ namespace AvTextBox
 					break;
 				case table.Catégorie1:
 					this.BaseModifier = "BaseSetup.ParamCategorie1,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_categorie1";
 					this.Table = "categorie1";
 					break;
 				case table.Catégorie2:
 					this.BaseModifier = "BaseSetup.ParamCategorie2,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_categorie2";
 					this.Table = "categorie2";
 					break;
 				case table.Catégorie3:
 					this.BaseModifier = "BaseSetup.ParamCategorie3,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_categorie3";
 					this.Table = "categorie3";
 					break;
 				case table.Catégorie4:
 					this.BaseModifier = "BaseSetup.ParamCategorie4,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_categorie4";
 					this.Table = "categorie4";
 					break;
@@ -449,25 +449,25 @@ namespace AvTextBox
 					break;
 				case table.Niveau1:
 					this.BaseModifier = "BaseSetup.ParamNiveau1,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_niveau1";
 					this.Table = "niveau1";
 					break;
 				case table.Niveau2:
 					this.BaseModifier = "BaseSetup.ParamNiveau2,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_niveau2";
 					this.Table = "niveau2";
 					break;
 				case table.Niveau3:
 					this.BaseModifier = "BaseSetup.ParamNiveau3,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_niveau3";
 					this.Table = "niveau3";
 					break;
 				case table.Niveau4:
 					this.BaseModifier = "BaseSetup.ParamNiveau4,BaseSetup";
-					this.Champ = "Libelle";
+					this.Champ = "libelle";
 					this.RefInterne = "no_niveau4";
 					this.Table = "niveau4";
 					break;

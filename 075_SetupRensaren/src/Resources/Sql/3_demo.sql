@@ -440,3 +440,19 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
+-- Un modèle à vendre par lots (026 : Ventes › Lots, ventes quantitatives et promotions par ensembles) :
+-- un t-shirt en deux tailles, en stock au magasin de démonstration ; le modèle du lot reprend ses
+-- rattachements (étiquette, taxes, catégories, niveaux). Numéros 11 << 14.
+INSERT INTO etiquette (no_etiquette, libelle) VALUES (180224, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (180224, 'taux normal') ON CONFLICT DO NOTHING;
+INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie2 (no_categorie2, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
+INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_etiquette, no_groupe_taxe, no_categorie1, no_categorie2, no_categorie3, no_categorie4, code_modele, libelle)
+	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'TS300', 't-shirt col rond') ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
+	VALUES (180224, 180224, 327680, 327680, 'blanc', false, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock) VALUES
+	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15, 12), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15, 9)
+	ON CONFLICT DO NOTHING;
