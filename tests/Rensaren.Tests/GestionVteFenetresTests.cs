@@ -20,13 +20,13 @@ namespace Rensaren.Tests
     {
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        private static T Champ<T>(object Objet, string Nom)
+        internal static T Champ<T>(object Objet, string Nom)
         {
             return (T)Objet.GetType().GetField(Nom, Prive).GetValue(Objet);
         }
 
         /// <summary>The value of the field or property Nom of Objet, public or not.</summary>
-        private static object V(object Objet, string Nom)
+        internal static object V(object Objet, string Nom)
         {
             const BindingFlags Tous = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             FieldInfo F = Objet.GetType().GetField(Nom, Tous);
@@ -45,7 +45,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The first row of Sql.</summary>
-        private static object[] Ligne(string Sql, string Nom, object Valeur)
+        internal static object[] Ligne(string Sql, string Nom, object Valeur)
         {
             System.Data.IDbConnection Cnx = Pool.GetConnection(null);
             try
@@ -77,7 +77,7 @@ namespace Rensaren.Tests
         /// login (formRensaren) have set up what a menu entry needs; Nettoyage (SQL run afterwards, @n = No) undoes
         /// what the test wrote.
         /// </summary>
-        private static void Fenetres(string User, string Rights, long No, string Nettoyage, Action Test)
+        internal static void Fenetres(string User, string Rights, long No, string Nettoyage, Action Test)
         {
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, @u, 'demo', 2, 1, " +
@@ -116,7 +116,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The row of List whose reference is No, selected.</summary>
-        private static void Selectionne(Browse.Browse List, string No)
+        internal static void Selectionne(Browse.Browse List, string No)
         {
             Assert.True(FenetresDeTest.Pump(() => List.Items.Count > 0));
             List.Selected = Enumerable.Range(0, List.Items.Count).Single(i => Convert.ToString(List.GetChampDeReference(i)) == No);

@@ -80,7 +80,7 @@ namespace RepGestionBase.Replication
             RequetModele = RequetModele.Substring(3);
 
             SetSQLAutoCalcul(string.Format("SELECT GREATEST(COALESCE(MAX(CAST(c.code AS numeric)), '{1}'), '{1}') " +
-                            "FROM code AS c WHERE ({2}) AND CAST(c.code AS numeric) < '{0}'", Resultat.Trim().TrimStart('0').Replace('_', '9'), IniCode.Trim().TrimStart('0')
+                            "FROM code AS c WHERE ({2}) AND CAST(c.code AS numeric) < '{0}'", Resultat.Trim().TrimStart('0').Replace('_', '9'), IniCode.Trim().TrimStart('0').PadLeft(1, '0')
                             , RequetModele), "code");
             base.CalCul(InstructionInsert, NoReturns, DicMagic);
         }
@@ -101,7 +101,7 @@ namespace RepGestionBase.Replication
                         // on comparera le max de la base et le max du séquencer pour prendre le code le plus grand
 
                         if (MaxBase != null && MaxBase != "")
-                        {   if (ExpReguliere.IsMatch(MaxBase))
+                        {   if (ExpReguliere.IsMatch(MaxBase.PadLeft(_TailleCode, '0')))
                             {   if (Max.CompareTo(MaxBase) < 0)
                                     Max = MaxBase;
                             }
@@ -125,7 +125,8 @@ namespace RepGestionBase.Replication
                         CodeBarre = string.Format("{0:d" + _TailleCode + "}", Convert.ToInt64(IdTemp)).TrimStart('0').Trim();
                     }
 
-                    if (!ExpReguliere.IsMatch(CodeBarre))
+                    // Codes are stored without their leading zeros: checked at their full length, as the mask.
+                    if (!ExpReguliere.IsMatch(CodeBarre.PadLeft(_TailleCode, '0')))
                         throw new UEG_Exception(0x100002C);
 
                     EnregisteMaxCode(CodeBarre, InstructionInsert, MaxBase == null ? true : false);

@@ -584,6 +584,9 @@ namespace RepGestionBase.Replication
             /// </summary>
             public bool FindPrice(ProgressTraitment traitment, ISqlConnectionsPool sqlPool, bool prixMultiple, string noCritmod, string noMagasin, string noLibTaille, string noMonnaieR, string noMonnaieDefaut, int Round)
             {
+                // Sans monnaie par défaut réglée, celle du magasin en tient lieu (une monnaie vide n'est pas un numéro).
+                if (string.IsNullOrEmpty(noMonnaieDefaut))
+                    noMonnaieDefaut = noMonnaieR;
                 StringBuilder query = null;
 
                 // With per-size prices, every lookup except the last two is filtered by size

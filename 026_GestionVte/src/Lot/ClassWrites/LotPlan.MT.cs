@@ -449,6 +449,14 @@ namespace GestionVte.Lot.ClassWrites
         }
 
         /// <summary>
+        /// A link is always written (its key is the store it links, so it never looks new).
+        /// </summary>
+        public override bool IsCreateInstruction()
+        {
+            return true;
+        }
+
+        /// <summary>
         /// Always emits a link insert; TLotPlan deletes old links before these are written.
         /// </summary>
         public override Instructions InstructionWrite()

@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Listes;
+using ObnoTor;
+using Xunit;
+using static Rensaren.Tests.GestionVteFenetresTests;
+
+namespace Rensaren.Tests
+{
+    /// <summary>026's bundle and quantity-sale plans (Ventes › Lots, ventes quantitatives et promotions par
+    /// ensembles) on the demo model TS300, behind the login.</summary>
+    [Collection("Fenêtres")]
+    public class LotTests
+    {
+        private const string Menu = "&Ventes|&Lots, ventes quantitatives et promotions par ensembles";
+
+        /// <summary>The plans' list, opened from its menu entry as the entry's Launch does once the licence passes.</summary>
+        private static VForm Liste()
+        {
+            PlugIns.PluginEntry Entree = new GestionVte.PluginParametrage().PluginEntries.Single(e => e.Name == Menu && e.CallEntry.Name == "GestionLot");
+            VForm Fenetre = (VForm)Entree.CreatePluginObject();
+            Fenetre.RunPlug(Entree, null);
+            return Fenetre;
+        }
+
+        /// <summary>The plan window the list's button Bouton opens, once its plan is loaded.</summary>
+        private static VForm Plan(VForm Liste, string Bouton)
+        {
+            Form[] Avant = Application.OpenForms.Cast<Form>().ToArray();
+            Champ<Button>(Liste, Bouton).PerformClick();
+            VForm Plan = null;
+            Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<VForm>().FirstOrDefault(f => f.GetType().Name == "SaisiePlanLot" && !Avant.Contains(f))) != null
+                && V(Plan, "_LotPlan") != null));
+            return Plan;
+        }
+
+        /// <summary>The quantity-sale grid of Plan for bundles of Qte of the demo model, once read.</summary>
+        private static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Quantites(VForm Plan, int Qte)
+        {
+            Champ<MelnoBex.VNumericUpDown>(Plan, "vNumericQte").Value = Qte;
+            Champ<SelectionUniversel.AvListeRecherCriteres>(Plan, "avListeRecherCriteres1").SetForceSelection("180224");
+            BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Plan, "vSaisieLotQuantite");
+            Assert.True(FenetresDeTest.Pump(() => Grille.Items.Count == 2 && (int)V(Grille, "QteLot") == Qte));
+            return Grille;
+        }
+
+        private static int Taille(BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille, string No_LibTaille)
+        {
+            return Enumerable.Range(0, Grille.Items.Count).Single(i => Grille.GetChampDeReference(i).No_LibTaille == No_LibTaille);
+        }
+
+        [Fact]
+        public void AQuantitySaleOfThreeEnteredInANewPlanIsSavedAsABundleAndReadBack()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Plans = "(SELECT no_lotplan FROM lotplan WHERE libelle = '" + Libelle + "')";
+            string Critmods = "(SELECT no_critmod FROM lot WHERE no_lotplan IN " + Plans + ")";
+            // A profile of the test's own that may change the bundle plans (CSTRights.Lot_Read, Lot_Write)
+            Fenetres("lots", "0,1,2,253,254", 990082080L, "DELETE FROM lotcomposant WHERE no_lotprix IN (SELECT no_lotprix FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + ")); " +
+                "DELETE FROM code WHERE no_code IN (SELECT no_code FROM critcode WHERE no_critmod IN " + Critmods + "); DELETE FROM critcode WHERE no_critmod IN " + Critmods + "; " +
+                "DELETE FROM article WHERE no_critmod IN " + Critmods + "; DELETE FROM modele WHERE no_modele IN (SELECT no_modele FROM critmod WHERE no_critmod IN " + Critmods + "); " +
+                "DELETE FROM critmod WHERE no_critmod IN " + Critmods + "; DELETE FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + "); " +
+                "DELETE FROM lot WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplanmagasin WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplan WHERE libelle = '" + Libelle + "'", () =>
+            {
+                VForm Lots = Liste();
+                VForm Saisie = Plan(Lots, "vButtonCreate");
+
+                // The plan's name and the demo store; three TS300 of size M sold together for 39
+                Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+                BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Quantites(Saisie, 3);
+                int M = Taille(Grille, "344064");
+                // The grid gives the three articles' price and cost, and the bundles their stock allows
+                Assert.Equal(45m, Convert.ToDecimal(Grille.Items[M].data[3].donnee));
+                Assert.Equal(15m, Convert.ToDecimal(Grille.Items[M].data[2].donnee));
+                Assert.Equal(3, Convert.ToInt32(Grille.Items[M].data[6].donnee));
+                Grille.EditCase(M, 5);
+                Grille.GetControlSaisie().Donnee = 39m;
+                Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { EventArgsEdit.SensValidation.Suivant }));
+                Assert.Equal(13.33m, Convert.ToDecimal(Grille.Items[M].data[4].donnee));
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM lotprix AS lp JOIN lot AS l ON l.no_lot = lp.no_lot JOIN lotplan AS pl ON pl.no_lotplan = l.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1));
+
+                // Saved: the plan for the store, a bundle of 3 whose model is TS300-x3, its price on its article (size M in the store) and its one component
+                object[] Lu = Ligne("SELECT pm.no_magasin, l.qte, m.code_modele, lp.pv, a.no_magasin, a.no_libtaille, lc.no_critmod, lc.no_libtaille, lc.qte, lp.no_article FROM lotplan AS pl " +
+                    "JOIN lotplanmagasin AS pm ON pm.no_lotplan = pl.no_lotplan JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN critmod AS c ON c.no_critmod = l.no_critmod " +
+                    "JOIN modele AS m ON m.no_modele = c.no_modele JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
+                    "JOIN lotcomposant AS lc ON lc.no_lotprix = lp.no_lotprix WHERE pl.libelle = @l", "@l", Libelle);
+                Assert.Equal(16384L, Convert.ToInt64(Lu[0]));
+                Assert.Equal(3, Convert.ToInt32(Lu[1]));
+                Assert.Equal("ts300-x3", Lu[2]);
+                Assert.Equal(39m, Convert.ToDecimal(Lu[3]));
+                Assert.Equal(16384L, Convert.ToInt64(Lu[4]));
+                Assert.Equal(344064L, Convert.ToInt64(Lu[5]));
+                Assert.Equal(180224L, Convert.ToInt64(Lu[6]));
+                Assert.Equal(344064L, Convert.ToInt64(Lu[7]));
+                Assert.Equal(1, Convert.ToInt32(Lu[8]));
+
+                // Valider reads the model's bundles back from the base: the grid's entry is the saved bundle price's
+                Func<GestionVte.Lot.DonneeSaisieLot> Saisi = () => ((System.Collections.Generic.Dictionary<string, GestionVte.Lot.DonneeSaisieLot>)V(Grille, "DicSaisieLot")).Where(d => d.Key == "16384-3-344064").Select(d => d.Value).SingleOrDefault();
+                Assert.True(FenetresDeTest.Pump(() => Saisi() != null && Saisi().No_Article == Convert.ToString(Lu[9])));
+                Assert.Equal(39m, Saisi().Pv);
+                Assert.Equal(39m, Convert.ToDecimal(Grille.Items[Taille(Grille, "344064")].data[5].donnee));
+                Assert.Equal(0m, Convert.ToDecimal(Grille.Items[Taille(Grille, "327680")].data[5].donnee));
+                Saisie.Close();
+                Lots.Close();
+            });
+        }
+    }
+}
