@@ -88,22 +88,9 @@ namespace GestionVte.Lot.GestionPromo
             vLibelle.Location = new Point(120, 6);
             vLibelle.Size = new Size(250, 20);
 
-            vRadioPourcentage.Text = LoadPack.Translate("Remise en %");
-            vRadioPourcentage.Location = new Point(4, 32);
-            vRadioPourcentage.Size = new Size(110, 20);
+            _Remise(vRadioPourcentage, "Remise en %", vPourcentage, 100, 32);
             vRadioPourcentage.Checked = true;
-            vPourcentage.Location = new Point(120, 32);
-            vPourcentage.Size = new Size(80, 20);
-            vPourcentage.DecimalPlaces = 2;
-            vPourcentage.Maximum = 100;
-
-            vRadioFixe.Text = LoadPack.Translate("Prix fixe");
-            vRadioFixe.Location = new Point(4, 58);
-            vRadioFixe.Size = new Size(110, 20);
-            vPvFixe.Location = new Point(120, 58);
-            vPvFixe.Size = new Size(80, 20);
-            vPvFixe.DecimalPlaces = 2;
-            vPvFixe.Maximum = 1000000;
+            _Remise(vRadioFixe, "Prix fixe", vPvFixe, 1000000, 58);
 
             vVteRFS.Text = LoadPack.Translate("Ventes par sous-famille comprises");
             vVteRFS.Location = new Point(220, 32);
@@ -145,6 +132,18 @@ namespace GestionVte.Lot.GestionPromo
             Name = "SaisiePormo";
             Size = new Size(520, 240);
             ResumeLayout(false);
+        }
+
+        /// <summary>Un choix de remise et sa valeur, sur la ligne Y.</summary>
+        private static void _Remise(VRadioButton Choix, string Texte, VNumericUpDown Valeur, decimal Maximum, int Y)
+        {
+            Choix.Text = LoadPack.Translate(Texte);
+            Choix.Location = new Point(4, Y);
+            Choix.Size = new Size(110, 20);
+            Valeur.Location = new Point(120, Y);
+            Valeur.Size = new Size(80, 20);
+            Valeur.DecimalPlaces = 2;
+            Valeur.Maximum = Maximum;
         }
 
         /// <summary>La promotion affichée ; en donner une l'affiche.</summary>
