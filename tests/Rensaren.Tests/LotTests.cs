@@ -70,6 +70,8 @@ namespace Rensaren.Tests
                 // The plan's name and the demo store; three TS300 of size M sold together for 39
                 Champ<Control>(Saisie, "vLibelle").Text = Libelle;
                 Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+                // (the window opens on the tab last used)
+                Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
                 BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Quantites(Saisie, 3);
                 int M = Taille(Grille, "344064");
                 // The grid gives the three articles' price and cost, and the bundles their stock allows
@@ -104,6 +106,45 @@ namespace Rensaren.Tests
                 Assert.Equal(39m, Saisi().Pv);
                 Assert.Equal(39m, Convert.ToDecimal(Grille.Items[Taille(Grille, "344064")].data[5].donnee));
                 Assert.Equal(0m, Convert.ToDecimal(Grille.Items[Taille(Grille, "327680")].data[5].donnee));
+                Saisie.Close();
+                Lots.Close();
+            });
+        }
+        [Fact]
+        public void APromotionBySetsEnteredInANewPlanIsSavedWithItsElement()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Plans = "(SELECT no_lotplan FROM lotplan WHERE libelle = '" + Libelle + "')";
+            Fenetres("lots", "0,1,2,253,254", 990082096L, "DELETE FROM promounite WHERE no_promogroup IN (SELECT no_promogroup FROM promogroup WHERE no_lotplan IN " + Plans + "); " +
+                "DELETE FROM promogroup WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplanmagasin WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplan WHERE libelle = '" + Libelle + "'", () =>
+            {
+                VForm Lots = Liste();
+                VForm Saisie = Plan(Lots, "vButtonCreate");
+                Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+
+                // Promotions par ensembles: 20 % off a set of two articles
+                TabControl Onglets = Champ<TabControl>(Saisie, "vTabSaisie");
+                Onglets.SelectedTab = Champ<TabPage>(Saisie, "vTabEnsemble");
+                Control Promo = Champ<Control>(Saisie, "saisiePormo1");
+                Champ<Control>(Promo, "vLibelle").Text = "deux pour le prix";
+                Champ<NumericUpDown>(Promo, "vPourcentage").Value = 20;
+                Champ<Button>(Promo, "vAjoute").PerformClick();
+                BListView Elements = Champ<BListView>(Promo, "browseUnites");
+                Elements.EditCase(0, 1);
+                Elements.GetControlSaisie().Donnee = 2;
+                Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Elements, new object[] { EventArgsEdit.SensValidation.Suivant }));
+                Champ<Button>(Saisie, "vOk").PerformClick();
+
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM promounite AS pu JOIN promogroup AS pg ON pg.no_promogroup = pu.no_promogroup JOIN lotplan AS pl ON pl.no_lotplan = pg.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1));
+                object[] Lu = Ligne("SELECT pg.libelle, pg.pourcentage, pg.isfixe, pu.qte, pm.no_magasin FROM lotplan AS pl JOIN lotplanmagasin AS pm ON pm.no_lotplan = pl.no_lotplan " +
+                    "JOIN promogroup AS pg ON pg.no_lotplan = pl.no_lotplan JOIN promounite AS pu ON pu.no_promogroup = pg.no_promogroup WHERE pl.libelle = @l", "@l", Libelle);
+                Assert.Equal("deux pour le prix", Convert.ToString(Lu[0]).ToLower());
+                Assert.Equal(0.2m, Convert.ToDecimal(Lu[1]));
+                Assert.False(Convert.ToBoolean(Lu[2]));
+                Assert.Equal(2, Convert.ToInt32(Lu[3]));
+                Assert.Equal(16384L, Convert.ToInt64(Lu[4]));
+                Assert.True(FenetresDeTest.Pump(() => Champ<Control>(Promo, "vLibelle").Text == ""));
                 Saisie.Close();
                 Lots.Close();
             });
