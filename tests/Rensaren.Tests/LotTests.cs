@@ -110,11 +110,13 @@ namespace Rensaren.Tests
                 Lots.Close();
             });
         }
+
         [Fact]
         public void APromotionBySetsEnteredInANewPlanIsSavedWithItsElement()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
             string Plans = "(SELECT no_lotplan FROM lotplan WHERE libelle = '" + Libelle + "')";
+            // A profile of the test's own that may change the bundle plans (CSTRights.Lot_Read, Lot_Write)
             Fenetres("lots", "0,1,2,253,254", 990082096L, "DELETE FROM promounite WHERE no_promogroup IN (SELECT no_promogroup FROM promogroup WHERE no_lotplan IN " + Plans + "); " +
                 "DELETE FROM promogroup WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplanmagasin WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplan WHERE libelle = '" + Libelle + "'", () =>
             {
