@@ -96,7 +96,7 @@ namespace Referencier.Utilitaires
             _VCtrlHotSpot1 = null;
         }
 
-        public bool Check(ExportationEDI.TypeExportEdit TypeExportEdit)
+        public bool Check(mellaNia.ExportationEDI.TypeExportEdit TypeExportEdit)
         {
             if (_VCtrlHotSpot1 != null)
                 _VCtrlHotSpot1.Close();
@@ -116,12 +116,12 @@ namespace Referencier.Utilitaires
                 }
                 switch (TypeExportEdit)
                 {
-                    case ExportationEDI.TypeExportEdit.Vte:
+                    case mellaNia.ExportationEDI.TypeExportEdit.Invrpt_35:
                         if (DonneeDansListe.Magasin.CodeInterne_API != ""
                             || DonneeDansListe.Magasin.CodeArticle_ZZZ != "")
                             ValueResult = true;
                         break;
-                    case ExportationEDI.TypeExportEdit.Fac:
+                    case mellaNia.ExportationEDI.TypeExportEdit.Slsrpt:
                         if (DonneeDansListe.Magasin.CodeVte_FG != ""
                             || DonneeDansListe.Magasin.Code_X47 != "")
                             ValueResult = true;
