@@ -27,9 +27,36 @@ namespace FicheStock
             {
                 this.MagicCritMod = MagicCritMod;
             }
+
+            public EventArgsCritModModification() : this(null)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Contrôle des critères : un abonné met CheckDatas à true s'il trouve une erreur
+        /// </summary>
+        public class EventArgsCritModCheckDatas : EventArgs
+        {
+            public bool CheckDatas = false;
         }
 
         public event EventHandler<EventArgsCritModModification> EvCritModModification = null;
+        public event EventHandler<EventArgsCritModCheckDatas> EvCritModCheckDatas = null;
+
+        public void OnEvCritModModification(EventArgsCritModModification e)
+        {
+            if (EvCritModModification != null)
+                EvCritModModification(this, e);
+        }
+
+        /// <summary>
+        /// Collection et saison que prend un nouveau critère du modèle
+        /// </summary>
+        public long _No_Collection = 0;
+        public string _CollectionLib = "";
+        public long _No_Saison = 0;
+        public string _SaisonLib = "";
 
         /// <summary>
         /// Le modèle ouvert

@@ -73,39 +73,39 @@ namespace FicheStock.Modele
         {
         InitializeComponent();
         AvTextBox.AvRechFile      Rech    = new AvTextBox.AvRechFile();
-        Rech.TableToUse = AvTextBox.AvRechFile.table.TableCriteresModeleCol1;
+        Rech.TableToUse = AvTextBox.AvRechFile.table.Niveau1;
         Rech.ModeCreation = true;
         Rech.PreActiveRechereche = false;
         browseCriteres.ControlSaisies.Add(new AvRControlSaisie(Rech));
         AvTextBox.AvRechFile      Rech1    = new AvTextBox.AvRechFile();
-        Rech1.TableToUse = AvTextBox.AvRechFile.table.TableCriteresModeleCol2;
+        Rech1.TableToUse = AvTextBox.AvRechFile.table.Niveau2;
         Rech1.ModeCreation = true;
         Rech1.PreActiveRechereche = false;
         browseCriteres.ControlSaisies.Add(new AvRControlSaisie(Rech1));
         AvTextBox.AvRechFile      Rech2    = new AvTextBox.AvRechFile();
-        Rech2.TableToUse = AvTextBox.AvRechFile.table.TableCriteresModeleCol3;
+        Rech2.TableToUse = AvTextBox.AvRechFile.table.Niveau3;
         Rech2.ModeCreation = true;
         Rech2.PreActiveRechereche = false;
         browseCriteres.ControlSaisies.Add(new AvRControlSaisie(Rech2));
         AvTextBox.AvRechFile      Rech3    = new AvTextBox.AvRechFile();
-        Rech3.TableToUse = AvTextBox.AvRechFile.table.TableCriteresModeleCol4;
+        Rech3.TableToUse = AvTextBox.AvRechFile.table.Niveau4;
         Rech3.ModeCreation = true;
         Rech3.PreActiveRechereche = false;
         browseCriteres.ControlSaisies.Add(new AvRControlSaisie(Rech3));
 
         AvTextBox.AvRechFile      RechCol  = new AvTextBox.AvRechFile();
-        RechCol.TableToUse = AvTextBox.AvRechFile.table.TableCollection;
+        RechCol.TableToUse = AvTextBox.AvRechFile.table.Collection;
         browseCriteres.ControlSaisies.Add(new AvRControlSaisie(RechCol));
 
         AvTextBox.AvRechFile      RechPh  = new AvTextBox.AvRechFile();
-        RechPh.TableToUse = AvTextBox.AvRechFile.table.TableSequencePhoto;
+        RechPh.TableToUse = AvTextBox.AvRechFile.table.Saison;
         browseCriteres.ControlSaisies.Add(new AvRControlSaisie(RechPh));
 
-        Browse.AutoFormat.ForceFormat(bColLibelleCrit, FormatHeaderType.Libelle      ,"" );
-        Browse.AutoFormat.ForceFormat(bColNiveau1    , FormatHeaderType.LibelleNiv1 ,"" );
-        Browse.AutoFormat.ForceFormat(bColNiveau2    , FormatHeaderType.LibelleNiv2 ,"" );
-        Browse.AutoFormat.ForceFormat(bColNiveau3    , FormatHeaderType.LibelleNiv3 ,"" );
-        Browse.AutoFormat.ForceFormat(bColNiveau4    , FormatHeaderType.LibelleNiv4 ,"" );
+        Browse.AutoFormat.ForceFormat(bColLibelleCrit, FormatHeaderType.Critere      ,"" );
+        Browse.AutoFormat.ForceFormat(bColNiveau1    , FormatHeaderType.Niveau1 ,"" );
+        Browse.AutoFormat.ForceFormat(bColNiveau2    , FormatHeaderType.Niveau2 ,"" );
+        Browse.AutoFormat.ForceFormat(bColNiveau3    , FormatHeaderType.Niveau3 ,"" );
+        Browse.AutoFormat.ForceFormat(bColNiveau4    , FormatHeaderType.Niveau4 ,"" );
 
         bColNiveau1.procStyle=FormatColumns;
         bColNiveau2.procStyle=FormatColumns;
@@ -758,7 +758,7 @@ namespace FicheStock.Modele
         this.bColPrixMultiples.ColForeColor = System.Drawing.Color.Black;
         this.bColPrixMultiples.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColPrixMultiples.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColPrixMultiples.FormatChamp = Listes.ColumnCasing.CheckBox;
+        this.bColPrixMultiples.FormatChamp = Listes.ColumnCasing.Boolean;
         this.bColPrixMultiples.IconPackImg = null;
         this.bColPrixMultiples.ListView = this.browseCriteres;
         this.bColPrixMultiples.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
