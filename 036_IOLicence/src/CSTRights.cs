@@ -2259,5 +2259,11 @@ namespace IOLicence
         [Description("Aperçu des analyses dans la fiche stock")]
         ApercuAnalyses = 700,
         #endregion
+        [Category("Module de vente\\Autorisation")]
+        [Description("Modifier la quantité d'une ligne de vente")]
+        MODIF_QUANTITE_VENTE = 820,
+        [Category("Module de vente\\Autorisation")]
+        [Description("Utiliser le multiplicateur de vente")]
+        MULTIPLICATEUR_VENTE = 821,
     }
 }

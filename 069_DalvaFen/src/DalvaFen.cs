@@ -114,7 +114,16 @@ namespace DalvaFen {
 		[Description("Cartes cadeaux")] Carte_Cadeaux = 0x00B80000,
 		[Description("Tickets restaurant")] Tickets_Restos = 0x00C00000,
 		[Description("Encaissement d'un bon")] Encaissement = 0x4000,
-		[Description("Dépôt d'espèces")] DEPOT_ESPECE = 0x8000
+		[Description("Dépôt d'espèces")] DEPOT_ESPECE = 0x8000,
+		[Description("Bons d'achat de consommation")] BonAchatConsommation = 0x00C80000,
+		[Description("Espèces contre bon")] EspecesBon = 0x00D00000,
+		[Description("Change de bon d'achat")] ChangeBonAchat = 0x00E00000,
+		[Description("Autres bons")] AutreBon = 0x00E80000,
+		[Description("Bon d'achat du surplus")] BonAchatSurplus = 0x00F00000,
+		[Description("Emission d'un bon")] EmissionBon = 0x10000,
+		[Description("Liaison carte traite")] LiaisonCarteTraite = 0x20000,
+		[Description("Saisie")] Saisie = 0x40000,
+		[Description("Taux de correction de T.V.A.")] TauxDeCorrectionTVA = 0x10
 	}
 
 	#region Constantes

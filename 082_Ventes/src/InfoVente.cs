@@ -8,7 +8,7 @@ namespace Ventes
 	/// Descriotion des paramétres Fixe d'une vente magasin 
     /// current
 	/// </summary>
-    public class InfoVente
+    public partial class InfoVente
     {
         public string No_EntVte;
         public int Caisse;

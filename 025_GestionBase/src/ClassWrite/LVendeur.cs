@@ -18,6 +18,21 @@ namespace GestionBase.ClassWrite
         public string Prenom { get { return _C_Prenom; } }
 
         /// <summary>
+        /// Le vendeur choisi dans la zone de saisie du vendeur (Ventes.EditBoxVendeur) : son
+        /// numéro, son identifiant et son nom.
+        /// </summary>
+        public static LVendeur CreateOnSaisie(object[] Donnee)
+        {
+            LVendeur Vendeur = new LVendeur();
+            if (Donnee == null || Donnee.Length < 3 || Donnee[0] == null) return Vendeur;
+            Vendeur._I_No_Vendeur = Convert.ToString(Donnee[0]);
+            int Code;
+            if (int.TryParse(Convert.ToString(Donnee[1]), out Code)) Vendeur._C_Code_Vendeur = Code;
+            Vendeur._C_Nom = Convert.ToString(Donnee[2]);
+            return Vendeur;
+        }
+
+        /// <summary>
         /// Lit le vendeur No_Vendeur.
         /// </summary>
         public static LVendeur CreateOnVendeur(string No_Vendeur, SQLDirectReader Source)

@@ -49,6 +49,11 @@ namespace GestionBase.ClassWrite
             InnerList.Add(ClassWrite);
         }
 
+        public int IndexOf(T ClassWrite)
+        {
+            return InnerList.IndexOf(ClassWrite);
+        }
+
         public void Remove(T ClassWrite)
         {
             InnerList.Remove(ClassWrite);

@@ -258,6 +258,41 @@ namespace GestionBase.ClassWrite
             _ListCadeaux.Clear();
         }
 
+        /// <summary>
+        /// Le débit porte un avantage de carte : des cadeaux, un montant cadeau ou des points.
+        /// </summary>
+        public bool ReturnCalCulBonus()
+        {
+            return _ListCadeaux.Count != 0 || MontantCadeaux != 0 || N_Point != 0;
+        }
+
+        /// <summary>
+        /// Répartit les remises caisse du débit sur ses lignes hors quarantaine, au prorata de
+        /// leur total ; la dernière ligne prend le reste de l'arrondi. La taxe réelle des lignes
+        /// porte alors sur leur prix remisé.
+        /// </summary>
+        public void Calcule_Remise_Article(int TailleDecimal, LCarte Carte)
+        {
+            decimal Remise = _ModRegs.RechercherRemise(true);
+            decimal Total = 0;
+            TDetVte Derniere = null;
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                if (DetVte.Quarantaine == TypeQuarantaine.Quarantaine) continue;
+                Total += DetVte.PVT;
+                Derniere = DetVte;
+            }
+            decimal Reparti = 0;
+            foreach (TDetVte DetVte in _DetVtes)
+            {
+                if (DetVte.Quarantaine == TypeQuarantaine.Quarantaine) continue;
+                decimal Part = Total == 0 ? 0 : Math.Round(Remise * DetVte.PVT / Total, TailleDecimal);
+                if (DetVte == Derniere) Part = Remise - Reparti;
+                DetVte.Remise = Part;
+                Reparti += Part;
+            }
+        }
+
         /// <summary>Compteurs, points et message remis à zéro avant un calcul ; les cadeaux pris restent.</summary>
         private void RemiseAZeroCarte()
         {

@@ -1,0 +1,31 @@
+namespace Ventes
+{
+    using GestionBase.ClassWrite;
+
+    public partial class InfoVente
+    {
+        /// <summary>
+        /// Numéro du débit en cours (la partie haute du n_debit écrit, voir ControlNDebit_PressTabKey).
+        /// </summary>
+        public long N_Debit = 0;
+
+        /// <summary>
+        /// Premier numéro de débit d'une caisse qui n'en a écrit aucun : son numéro de caisse.
+        /// </summary>
+        public int? NumeroCaisse { get { return Caisse; } }
+
+        /// <summary>
+        /// Début de la vente du caissier Vendeur : la carte et le client du débit précédent sont
+        /// oubliés.
+        /// </summary>
+        public void Init(LVendeur Vendeur)
+        {
+            this.Vendeur = Vendeur;
+            No_Caissier = Vendeur.Code_Vendeur.ToString();
+            Carte = null;
+            Membre = null;
+            OComptes = null;
+            OBons = null;
+        }
+    }
+}

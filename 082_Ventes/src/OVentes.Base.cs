@@ -1,0 +1,497 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using AvControl;
+using ObnoTor;
+using DesignProgress;
+using GestionBase;
+using GestionBase.Carte;
+using GestionBase.ClassWrite;
+using GestionVte.Lot.GestionPromo;
+using DalvaFen;
+using Listes;
+using LienSGBDM;
+using LoadResources;
+using Parametre;
+using quaveZa;
+using RepGestionBase.Replication;
+using RepGestionSQL;
+using TemplateObjet;
+
+namespace Ventes
+{
+    /// <summary>
+    /// Moteur de la vente en caisse : le débit en cours (_DebitEncours), sa fenêtre
+    /// (IFenetreVente), les lignes et règlements qu'on y ajoute, l'écriture du débit validé.
+    /// </summary>
+    public partial class OVentes
+    {
+        #region Variables
+        private IFenetreVente _FenetreVente = null;
+        private InfoVente InfoVente = new InfoVente();
+        private TLigVte _Debit = null;
+        /// <summary>
+        /// Le débit en cours : un débit vide est ouvert au numéro de la caisse dès que la vente
+        /// commence, et à chaque nouveau numéro.
+        /// </summary>
+        private TLigVte _DebitEncours
+        {
+            get
+            {
+                if (_PhaseDeVente == PhaseDeVente.Vente && (_Debit == null || _Debit.N_Debit != InfoVente.N_Debit.ToString()))
+                    _NouveauDebit();
+                return _Debit;
+            }
+            set { _Debit = value; }
+        }
+        private PhaseDeVente _PhaseDeVente = PhaseDeVente.NDebit;
+        private Promo _Promo = null;
+        /// <summary>Stock restant de chaque article (no_article) vendu dans le débit.</summary>
+        private Dictionary<string, int> _DicStock = new Dictionary<string, int>();
+        private ListeAvecBouton _Liste = null;
+
+        private decimal TotalDetVte = 0;
+        private decimal TotalReg = 0;
+        /// <summary>Reste à régler : total des lignes moins les règlements.</summary>
+        private decimal _TotalDebit { get { return TotalDetVte - TotalReg; } }
+        private long _MaxNDebit = 0;
+        private string _VendeurName = "";
+
+        private bool _ControlNouveauDebit = false;
+        private bool _Verrou = false;
+        private bool _Validation = false;
+        private bool _PullsRecherche = false;
+        private bool _ModifDetail = false;
+        private bool _FocusGeneDetail = false;
+        /// <summary>Le débit ouvert est un débit existant repris en modification.</summary>
+        private bool EnModif = false;
+
+        private MenuItem _SuppListDetvte = new MenuItem(LoadPack.Translate("Supprimer la ligne"));
+        private MenuItem _SuppListReglement = new MenuItem(LoadPack.Translate("Supprimer le règlement"));
+        private MenuItem _SuppClient1 = new MenuItem(LoadPack.Translate("Supprimer le client"));
+        private MenuItem _SuppClient2 = new MenuItem(LoadPack.Translate("Supprimer le client"));
+        private MenuItem _ModificationOptionCarte = new MenuItem(LoadPack.Translate("Modifier l'option carte"));
+        private MenuItem _ModificationDefectueux = new MenuItem(LoadPack.Translate("Modifier le message défectueux"));
+
+        // Contrôle de la carte (Verif_Carte_*) : les listes remplies en tâche de fond.
+        private Dictionary<string, TypeSA> listSA = null;
+        private List<string> listeSFam = null;
+        private LCarte Carte = null;
+        private string no_magasin = "";
+        #endregion
+
+        /// <summary>
+        /// Le débit peut être modifié : une vente est en cours, hors validation.
+        /// </summary>
+        private bool ActionModification
+        {
+            get { return _DebitEncours != null && _PhaseDeVente == PhaseDeVente.Vente && !_Validation; }
+        }
+
+        #region Run
+        /// <summary>
+        /// Ouvre la caisse No_EntVte (date, magasin, caisse) dans la fenêtre Fenetre : le moteur
+        /// se branche sur ses zones et propose le débit suivant.
+        /// </summary>
+        public void Run(string No_EntVte, Form Owner, DateTime DateVte, int Code_Magasin, String No_Magasin, int Caisse, ListeAvecBouton Liste, IFenetreVente Fenetre)
+        {
+            _Liste = Liste;
+            _FenetreVente = Fenetre;
+            EnModif = No_EntVte != null && No_EntVte != "" && Liste != null;
+            InfoVente.No_EntVte = No_EntVte ?? "";
+            InfoVente.Date_Vte = DateVte.Date;
+            InfoVente.Code_Magasin = Code_Magasin;
+            InfoVente.No_Magasin = No_Magasin;
+            InfoVente.Caisse = Caisse;
+            InfoVente.OptionsVente = ((ICloneable)ParamVente.OptionVente).Clone() as ParamVente;
+
+            _FenetreVente.ControlNDebit.Edit.PressTabKey += ControlNDebit_PressTabKey;
+            _FenetreVente.ListDetvte.CanEditLine += ListDetvte_CanEditLine;
+            _FenetreVente.ListDetvte.SelectEdit += ListDetvte_SelectEdit;
+            _FenetreVente.ListDetvte.ValideEdit += ListDetvte_ValideEdit;
+            _FenetreVente.ListDetvte.ContextMenu = new ContextMenu(new MenuItem[] { _SuppListDetvte, _SuppClient1, _ModificationOptionCarte, _ModificationDefectueux });
+            _FenetreVente.ListDetvte.ContextMenu.Popup += MBrowse_PopupListDetvte;
+            _FenetreVente.ListReglement.ContextMenu = new ContextMenu(new MenuItem[] { _SuppListReglement, _SuppClient2 });
+            _FenetreVente.ListReglement.ContextMenu.Popup += MBrowse_PopupListReglement;
+            _SuppListDetvte.Click += delegate { SuppressionDetVte(); };
+            _SuppListReglement.Click += delegate { _SuppressionReglement(); };
+
+            Traitment traitment = new Traitment();
+            traitment.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
+            {
+                SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
+                Reader.RawTraitement += _LectureCaisse;
+                Reader.Execute(Source);
+            };
+            traitment.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
+            {
+                if (Error == null) InitNewDebit();
+            };
+            traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Lit le magasin de la caisse (nom, ville, société, monnaies, pays), les règlements
+        /// automatiques de la caisse et le plus haut débit déjà écrit.
+        /// </summary>
+        private void _LectureCaisse(SQLDirectReader Reader)
+        {
+            using (System.Data.IDbCommand Cmd = Reader.SQLConnection.CreateCommand())
+            {
+                Cmd.CommandText = "SELECT m.nom, m.ville, m.t_nomsociete, COALESCE(m.t_symbole, ''), COALESCE(CAST(m.no_monnaies AS text), ''), COALESCE(CAST(m.no_double_monnaie AS text), ''), COALESCE(CAST(m.no_pays AS text), ''), COALESCE(mo.nom, '') " +
+                    "FROM magasin AS m LEFT JOIN monnaies AS mo ON(mo.no_monnaies = m.no_monnaies) WHERE m.no_magasin = CAST(@p0 AS int8)";
+                AddParam(Cmd, "@p0", InfoVente.No_Magasin);
+                using (System.Data.IDataReader R = Cmd.ExecuteReader())
+                {
+                    if (R.Read())
+                    {
+                        InfoVente.NomMagasin = R.GetString(0);
+                        InfoVente.VilleMagasin = R.GetString(1);
+                        InfoVente.NomSociete = R.GetString(2);
+                        InfoVente.SymboleMonetaire = R.GetString(3);
+                        InfoVente.No_Monnaies = R.GetString(4);
+                        InfoVente.No_Double_Monnaie = R.GetString(5);
+                        InfoVente.No_Pays = R.GetString(6);
+                        InfoVente.NomMonnaies = R.GetString(7);
+                    }
+                }
+                Cmd.Parameters.Clear();
+                Cmd.CommandText = "SELECT COALESCE(MAX(l.n_debit), 0) FROM ligvte AS l LEFT JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = CAST(@p0 AS int8) AND e.caisse = @p1";
+                AddParam(Cmd, "@p0", InfoVente.No_Magasin);
+                AddParam(Cmd, "@p1", InfoVente.Caisse);
+                _MaxNDebit = Convert.ToInt64(Cmd.ExecuteScalar());
+            }
+            InfoVente.Monnaie = LMonnaies.CreateOnMonnaies(InfoVente.No_Monnaies, InfoVente.Date_Vte, Reader);
+            InfoVente.ReglementRF = TReglement.CreateOnCR(ComportementReglement.Remisefidelite, InfoVente.Date_Vte, Reader);
+            InfoVente.ReglementRA = TReglement.CreateOnCR(ComportementReglement.RemiseAuto, InfoVente.Date_Vte, Reader);
+            InfoVente.ReglementES = TReglement.CreateOnCR(ComportementReglement.Espece, InfoVente.Date_Vte, Reader);
+        }
+
+        private static void AddParam(System.Data.IDbCommand Cmd, string Nom, object Valeur)
+        {
+            System.Data.IDbDataParameter P = Cmd.CreateParameter();
+            P.ParameterName = Nom;
+            P.Value = Valeur;
+            Cmd.Parameters.Add(P);
+        }
+        #endregion
+
+        #region Débit
+        /// <summary>
+        /// Ouvre un débit vide au numéro de la fenêtre, pour le caissier de la vente.
+        /// </summary>
+        private void _NouveauDebit()
+        {
+            _Debit = new TLigVte(new TLigVte.TInfoEntete(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, InfoVente.Code_Magasin, CurrentUser.Params.GetString("No_Profil")),
+                new TLigVte.TOptionMaj(CurrentUser.Params.GetBool("ParamsMajVenteAuto"), CurrentUser.Params.GetBool("ParamsMajNegatif"),
+                    CurrentUser.Params.Comportement.RbRemise, CurrentUser.Params.Comportement.DateDActivation, CurrentUser.Params.Comportement.TailleDecimal));
+            _Debit.No_EntVte = InfoVente.No_EntVte;
+            _Debit.N_Debit = InfoVente.N_Debit.ToString();
+            _Debit.SetVendeur(InfoVente.Vendeur);
+            _DicStock.Clear();
+            if (_Promo != null) _Promo.SetDebit(_Debit);
+            _FenetreVente.ListDetvte.ClassWrites = _Debit.DetVtes;
+            _FenetreVente.ListReglement.ClassWrites = _Debit.ModRegs;
+        }
+
+        /// <summary>
+        /// Remplit les deux listes de la fenêtre avec les lignes et les règlements du débit, puis
+        /// recalcule les totaux.
+        /// </summary>
+        private void AfficheDebit(TLigVte LigVte)
+        {
+            _FenetreVente.ListDetvte.ClassWrites = LigVte.DetVtes;
+            _FenetreVente.ListReglement.ClassWrites = LigVte.ModRegs;
+            _FenetreVente.ListDetvte.ActiveFocus = false;
+            _FenetreVente.ListDetvte.GeneListeNonThread();
+            _FenetreVente.ListReglement.ActiveFocus = false;
+            _FenetreVente.ListReglement.GeneListeNonThread();
+            _ReCalculTotalDetvte();
+            _ReCalculTotalReg();
+        }
+
+        /// <summary>
+        /// Total du débit affiché : total des lignes et reste à régler.
+        /// </summary>
+        private string StringTotal()
+        {
+            return LoadPack.StringFormat("Total : {0:N2} {2}    Reste : {1:N2} {2}", TotalDetVte, _TotalDebit, InfoVente.SymboleMonetaire);
+        }
+
+        /// <summary>
+        /// La saisie de la fenêtre est verrouillée pendant l'écriture du débit.
+        /// </summary>
+        private void _VerrouSaisie(bool Verrou)
+        {
+            _Verrou = Verrou;
+            if (!Verrou) _Validation = false;
+            _FenetreVente.ControlRecherche.Enabled = !Verrou && _PhaseDeVente == PhaseDeVente.Vente;
+            _FenetreVente.ListDetvte.Enabled = !Verrou;
+            _FenetreVente.ListReglement.Enabled = !Verrou;
+        }
+
+        /// <summary>
+        /// Une demande de droit refusée : la saisie revient sur la recherche.
+        /// </summary>
+        private void _CancelVente(params object[] Parametre)
+        {
+            _VerrouSaisie(false);
+            _FenetreVente.ControlRecherche.Focus();
+        }
+
+        /// <summary>
+        /// Le débit comporte un bon d'achat de surplus : la caissière confirme sa remise. Vrai
+        /// arrête la validation.
+        /// </summary>
+        private bool _MessageFc()
+        {
+            return MessageBox.Show(_FenetreVente.GetForm(), LoadPack.Translate("Un bon d'achat va être émis pour le surplus. Continuer ?"),
+                LoadPack.Translate("Fin de débit"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// Un article soldé dans le débit demande son droit avant l'écriture.
+        /// </summary>
+        private void _ControleSoldeFT(bool SoldeFT, Traitment TraitmentFt, TLigVte LigVte)
+        {
+            if (SoldeFT)
+            {
+                RepGestionBase.Utilitaire.MessageLog.MsgLogin Msg = new RepGestionBase.Utilitaire.MessageLog.MsgLogin();
+                Msg.Caisse = InfoVente.Caisse;
+                Msg.CodeMagasin = InfoVente.Code_Magasin;
+                Msg.Date = InfoVente.Date_Vte;
+                Msg.Nofication = true;
+                if (!VBVerrou.Autorisation(IOLicence.CSTRights.Autorisation_S, IOLicence.CSTRights.Question_S, _FenetreVente.GetForm(), Msg,
+                    delegate(object[] P) { ((Traitment)P[0]).BeginExecute(_FenetreVente.GetForm()); }, _CancelVente, TraitmentFt))
+                    new VCtrlHotSpot(_FenetreVente.ControlRecherche, 150994973);
+            }
+            else
+                TraitmentFt.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Écrit le débit validé (ContextData[0]) : l'entête de caisse du jour s'il manque, puis
+        /// le débit, ses lignes, ses règlements et ses bons, par la session du client.
+        /// </summary>
+        private void _SqlIns_RawTraitement(SQLDirectReader Reader)
+        {
+            TLigVte LigVte = (TLigVte)((object[])Reader.ContextData)[0];
+            Instructions Ins = new Instructions();
+            if (LigVte.No_EntVte == "" || LigVte.No_EntVte == "%nil%")
+            {
+                using (System.Data.IDbCommand Cmd = Reader.SQLConnection.CreateCommand())
+                {
+                    Cmd.CommandText = "SELECT CAST(no_entvte AS text) FROM entvte WHERE no_magasin = CAST(@p0 AS int8) AND caisse = @p1 AND date_vte = @p2";
+                    AddParam(Cmd, "@p0", InfoVente.No_Magasin);
+                    AddParam(Cmd, "@p1", InfoVente.Caisse);
+                    AddParam(Cmd, "@p2", InfoVente.Date_Vte);
+                    object No = Cmd.ExecuteScalar();
+                    LigVte.No_EntVte = (No == null || No is DBNull) ? "" : (string)No;
+                }
+            }
+            if (LigVte.No_EntVte == "")
+            {
+                Instruction InsEnt = GestionBase.Add.EntVte(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, "", new List<ChampsFondCaisse>());
+                InsEnt.Instructions.Add(LigVte.InstructionWrite());
+                Ins.Add(InsEnt);
+            }
+            else
+                Ins = LigVte.InstructionWrite();
+            RepClient.RepMessage Msg = SGBDM.SendToReplicateur(Reader, DalvaFen.Constantes.RepPriorities.RepSchedule, Ins);
+            if (Msg != null && Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
+                throw new RepGestionBase.RepException(Msg);
+            if (InfoVente.No_EntVte == "")
+                InfoVente.No_EntVte = LigVte.No_EntVte;
+        }
+        #endregion
+
+        #region Lignes
+        /// <summary>
+        /// Ajoute au débit la ligne de l'article (critère modèle, taille) au prix du magasin, ou
+        /// une ligne sans article pour un code inconnu accepté.
+        /// </summary>
+        private void AddArticle(string No_CritMod, string No_LibTaille, string Code, LectureCodeBarres.QueVeuxTu.TAction Action, int Qte, decimal PV, object Tag, int Stock, TypeQuarantaine Quarantaine)
+        {
+            if (!ActionModification) return;
+            Traitment traitment = new Traitment();
+            traitment.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
+            {
+                SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
+                Reader.RawTraitement += delegate(SQLDirectReader R)
+                {
+                    TDetVte DetVte = new TDetVte();
+                    LArticle Article = TarificationArticle.CreateOnArticle(No_CritMod, No_LibTaille, InfoVente.No_Magasin, InfoVente.Date_Vte, R);
+                    DetVte.SetArticle(Article);
+                    if (No_CritMod != "%nil%")
+                    {
+                        LCritmod Critmod = new LCritmod();
+                        Critmod.Traitment = R;
+                        Critmod.Read("critmod.no_critmod = CAST(@p0 AS int8)", No_CritMod);
+                        DetVte.SetCritmod(Critmod);
+                        DetVte.SetSousFamille(Critmod.Modele.Sous_Famille);
+                    }
+                    decimal Prix = PV;
+                    if (Prix == 0 && Article.ReadOk())
+                    {
+                        using (System.Data.IDbCommand Cmd = R.SQLConnection.CreateCommand())
+                        {
+                            Cmd.CommandText = "SELECT COALESCE(pva, 0) FROM article WHERE no_article = CAST(@p0 AS int8)";
+                            AddParam(Cmd, "@p0", Article.No_Interne);
+                            Prix = Convert.ToDecimal(Cmd.ExecuteScalar());
+                        }
+                    }
+                    DetVte.Code = Code;
+                    DetVte.Heure = DateTime.Now;
+                    DetVte.SetVendeur(InfoVente.Vendeur);
+                    DetVte.Quarantaine = Quarantaine;
+                    // Un retour (R devant le code) se vend en quantité négative.
+                    DetVte.QT_Vte = (Action & LectureCodeBarres.QueVeuxTu.TAction.Retour) != 0 ? -Math.Abs(Qte) : Qte;
+                    DetVte.PV = Prix;
+                    DetVte.PVT = Prix * DetVte.QT_Vte;
+                    R.ContextReturnData = DetVte;
+                };
+                Reader.Execute(Source);
+                Source.ContextReturnData = Reader.ContextReturnData;
+            };
+            traitment.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
+            {
+                if (Error != null) return;
+                TDetVte DetVte = (TDetVte)Source.ContextReturnData;
+                DetVte.No_LigVte = _DebitEncours.No_Interne;
+                _DebitEncours.DetVtes.Add(DetVte);
+                if (DetVte.Article.ReadOk())
+                {
+                    int Reste = DetVte.Article.Stock;
+                    foreach (TDetVte Det in _DebitEncours.DetVtes)
+                        if (Det.No_Article == DetVte.No_Article) Reste -= Det.QT_Vte;
+                    _DicStock[DetVte.Article.No_Interne] = Reste;
+                }
+                _FenetreVente.ValeurRecherche = "";
+                AfficheDebit(_DebitEncours);
+                _AddAfficheur(DetVte);
+                _FenetreVente.ControlRecherche.Focus();
+            };
+            traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Le stock restant de chaque article vendu, après un changement de quantité.
+        /// </summary>
+        private void _Action(TDetVtes DetVtes)
+        {
+            Dictionary<string, int> Vendu = new Dictionary<string, int>();
+            foreach (TDetVte Det in DetVtes)
+            {
+                if (!Det.Article.ReadOk()) continue;
+                int Qte;
+                Vendu.TryGetValue(Det.Article.No_Interne, out Qte);
+                Vendu[Det.Article.No_Interne] = Qte + Det.QT_Vte;
+            }
+            foreach (TDetVte Det in DetVtes)
+                if (Det.Article.ReadOk())
+                    _DicStock[Det.Article.No_Interne] = Det.Article.Stock - Vendu[Det.Article.No_Interne];
+        }
+
+        /// <summary>
+        /// Supprime du débit la ligne choisie.
+        /// </summary>
+        private void SuppressionDetVte()
+        {
+            BrowseClassWrites_Supprime(_FenetreVente.ListDetvte);
+        }
+
+        private void _SuppressionReglement()
+        {
+            BrowseClassWrites_Supprime(_FenetreVente.ListReglement);
+        }
+
+        private void BrowseClassWrites_Supprime(Browse.BrowseClassWrites Liste)
+        {
+            if (!ActionModification || !Liste.SelectValide()) return;
+            object Ligne = Liste.GetChampDeReference(Liste.Selected);
+            if (Ligne is TDetVte)
+            {
+                TDetVte DetVte = (TDetVte)Ligne;
+                if (DetVte.No_Interne.Length != 0)
+                    DetVte.Quarantaine = TypeQuarantaine.Quarantaine;
+                else
+                    _DebitEncours.DetVtes.Remove(DetVte);
+                _Action(_DebitEncours.DetVtes);
+            }
+            else if (Ligne is TModReg)
+                _DebitEncours.SuppressionReglement((TModReg)Ligne);
+            AfficheDebit(_DebitEncours);
+        }
+
+        /// <summary>
+        /// Un prix unitaire changé en saisie de ligne demande le droit de modification du PVU.
+        /// </summary>
+        private bool _AutoriseModifPVU(TDetVte DetVte, decimal PV)
+        {
+            if (LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Autorisation_ModifPVU))
+                return true;
+            new VCtrlHotSpot(_FenetreVente.ControlRecherche, 150994973);
+            return false;
+        }
+
+        /// <summary>
+        /// Libellé d'une ligne pour l'afficheur : le code et le libellé du modèle.
+        /// </summary>
+        private string _FormatDescriptif(TDetVte DetVte, bool Long)
+        {
+            string Libelle = DetVte.Critmod.ReadOk() ? DetVte.Critmod.Modele.Libelle : DetVte.Code;
+            return Long ? (DetVte.Code + " " + Libelle).Trim() : Libelle;
+        }
+        #endregion
+
+        #region Règlements
+        /// <summary>
+        /// Ajoute le règlement No_Reglement pour le reste à régler du débit.
+        /// </summary>
+        private void AddReglement(string No_Reglement)
+        {
+            if (!ActionModification) return;
+            Traitment traitment = new Traitment();
+            traitment.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
+            {
+                SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
+                Reader.RawTraitement += delegate(SQLDirectReader R)
+                {
+                    R.ContextReturnData = TReglement.CreateOnReglement(No_Reglement, InfoVente.Date_Vte, R);
+                };
+                Reader.Execute(Source);
+                Source.ContextReturnData = Reader.ContextReturnData;
+            };
+            traitment.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
+            {
+                if (Error != null) return;
+                TModReg ModReg = new TModReg();
+                ModReg.No_LigVte = _DebitEncours.No_Interne;
+                ModReg.SetReglement((TReglement)Source.ContextReturnData);
+                ModReg.Rg = _TotalDebit;
+                _DebitEncours.ModRegs.Add(ModReg);
+                _FenetreVente.ValeurRecherche = "";
+                AfficheDebit(_DebitEncours);
+                _FenetreVente.ControlRecherche.Focus();
+            };
+            traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Arrondit la détaxe à l'unité supérieure.
+        /// </summary>
+        private decimal _DeviceSup(decimal Valeur)
+        {
+            return Math.Ceiling(Valeur);
+        }
+        #endregion
+
+        /// <summary>
+        /// Information du débit (client, carte) : le total est réaffiché.
+        /// </summary>
+        private void InformationHtml()
+        {
+            _FenetreVente.TotalDebit = StringTotal();
+        }
+    }
+}
