@@ -20,6 +20,32 @@ namespace logger
         public readonly LogType lType;
         private readonly Exception _Exception;
 
+        /// <summary>Précision jointe à l'entrée (VLogger.AddError(ex, Detail)), ou null.</summary>
+        public object Detail = null;
+
+        private bool _Ferme = false;
+        private EventHandler _OnClose = null;
+
+        /// <summary>
+        /// Appelé une fois l'entrée remise à ses abonnés (les boîtes de message fermées) ;
+        /// posé après, il est appelé aussitôt.
+        /// </summary>
+        public EventHandler OnClose
+        {
+            get { return _OnClose; }
+            set
+            {
+                _OnClose = value;
+                if (_Ferme && value != null) value(this, EventArgs.Empty);
+            }
+        }
+
+        internal void Fermer()
+        {
+            _Ferme = true;
+            if (_OnClose != null) _OnClose(this, EventArgs.Empty);
+        }
+
         public LogEntry(Exception ex, DateTime date, string instance, LogType type)
         {
             _Exception = ex;

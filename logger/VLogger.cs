@@ -63,6 +63,21 @@ namespace logger
                 handler(new LogEntry(ex, DateTime.Now, _Instance, type));
         }
 
+        /// <summary>
+        /// Journalise l'erreur avec sa précision Detail ; l'entrée rendue appelle son OnClose une
+        /// fois remise aux abonnés.
+        /// </summary>
+        public LogEntry AddError(Exception ex, object Detail)
+        {
+            LogEntry Entry = new LogEntry(ex, DateTime.Now, _Instance, LogType.Error);
+            Entry.Detail = Detail;
+            LogMsgEventHandler handler = NewLogError;
+            if (handler != null)
+                handler(Entry);
+            Entry.Fermer();
+            return Entry;
+        }
+
         public void AddCritical(Exception ex)
         {
             AddEntry(LogType.Critical, ex);

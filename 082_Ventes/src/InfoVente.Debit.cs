@@ -9,6 +9,9 @@ namespace Ventes
         /// </summary>
         public long N_Debit = 0;
 
+        /// <summary>Précision des erreurs de la caisse jointes au journal.</summary>
+        public MessageLogVente MessageLog = new MessageLogVente();
+
         /// <summary>
         /// Premier numéro de débit d'une caisse qui n'en a écrit aucun : son numéro de caisse.
         /// </summary>
@@ -21,7 +24,6 @@ namespace Ventes
         public void Init(LVendeur Vendeur)
         {
             this.Vendeur = Vendeur;
-            No_Caissier = Vendeur.Code_Vendeur.ToString();
             Carte = null;
             Membre = null;
             OComptes = null;

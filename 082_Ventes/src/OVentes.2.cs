@@ -64,7 +64,7 @@ namespace Ventes {
 						// A manual discount is only accepted from a user holding every cashier
 						// right, or when the sale carries a note. Otherwise the focus goes to the
 						// note field.
-						if (!(LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.RW_CAISSE) || _DebitEncours.Libelle != "")) {
+						if (!(LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.Autorisation_RE) || _DebitEncours.Libelle != "")) {
 							new VCtrlHotSpot(_FenetreVente.ControlNote, 150995042);
 							_FenetreVente.ControlNote.Focus();
 							return true;
@@ -197,11 +197,11 @@ namespace Ventes {
 					// dating. The same skip is applied to the lines and to the printing loop.
 					if (modreg.Quarantaine == TypeQuarantaine.Quarantaine) continue;
 					
-					switch (modreg.Reglement.ComportementReglement & AttributComportement.BonAchat) {
-						case ComportementReglement.BonAchat:
+					switch (modreg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) {
+						case ComportementReglement.BonCadeaux:
 						case ComportementReglement.AutreBon:
 						case ComportementReglement.BonAchatConsommation:
-						case ComportementReglement.AvoirCommercial:
+						case ComportementReglement.Avoir:
 						case ComportementReglement.ChangeBonAchat:
 							// A voucher-type payment either issues a voucher or consumes one,
 							// never both. The issue flag is checked first.
@@ -221,8 +221,8 @@ namespace Ventes {
 								bon.No_Monnaies = InfoVente.No_Monnaies;
 								
 								bon.Quarantaine = 0;
-								switch (modreg.Reglement.ComportementReglement & AttributComportement.BonAchat) {
-									case ComportementReglement.AvoirCommercial:
+								switch (modreg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) {
+									case ComportementReglement.Avoir:
 										bon.Type_Bon = TType_Bon.AvoirCommercial;
 										break;
 									case ComportementReglement.AutreBon:
@@ -231,7 +231,7 @@ namespace Ventes {
 									case ComportementReglement.BonAchatConsommation:
 										bon.Type_Bon = TType_Bon.BonConsommation;
 										break;
-									case ComportementReglement.BonAchat:
+									case ComportementReglement.BonCadeaux:
 										bon.Type_Bon = TType_Bon.Bon_d_achat;
 										break;
 									case ComportementReglement.ChangeBonAchat:
@@ -246,7 +246,7 @@ namespace Ventes {
 								}
 								bon.SetCarte(InfoVente.Carte);
 								modreg.SetBonEmis(bon);
-							} else if ((modreg.Reglement.ComportementReglement & ComportementReglement.UtilisationBon) != 0) {
+							} else if ((modreg.Reglement.ComportementReglement & ComportementReglement.Encaissement) != 0) {
 								modreg.BonRetour.Date_Retour = InfoVente.Date_Vte;
 							}
 							break;
@@ -354,7 +354,7 @@ namespace Ventes {
 						if (modreg.Quarantaine == TypeQuarantaine.Quarantaine) continue;
 						// A cash-voucher payment can be printed as a cheque, but only when a
 						// cheque port is configured and the cashier confirms.
-						if ((modreg.Reglement.ComportementReglement & AttributComportement.BonAchat) == ComportementReglement.EspecesBon) {
+						if ((modreg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.EspecesBon) {
 							if (ImpressionDirect.ParamIDirect.OptionIDirect.PortCheque.IsParametrage) {
 								NumberFormatInfo = (NumberFormatInfo)LoadPack.CurrentCulture.NumberFormat.Clone();
 								NumberFormatInfo.CurrencySymbol = InfoVente.SymboleMonetaire;

@@ -38,7 +38,7 @@ namespace Ventes
         {
             get
             {
-                if (_PhaseDeVente == PhaseDeVente.Vente && (_Debit == null || _Debit.N_Debit != InfoVente.N_Debit.ToString()))
+                if (_PhaseDeVente == PhaseDeVente.Vente && (_Debit == null || _Debit.N_Debit != _NDebitEcrit))
                     _NouveauDebit();
                 return _Debit;
             }
@@ -49,6 +49,7 @@ namespace Ventes
         /// <summary>Stock restant de chaque article (no_article) vendu dans le débit.</summary>
         private Dictionary<string, int> _DicStock = new Dictionary<string, int>();
         private ListeAvecBouton _Liste = null;
+        private CartePrePayee _CartePrePayee = new CartePrePayee();
 
         private decimal TotalDetVte = 0;
         private decimal TotalReg = 0;
@@ -116,16 +117,44 @@ namespace Ventes
             _SuppListDetvte.Click += delegate { SuppressionDetVte(); };
             _SuppListReglement.Click += delegate { _SuppressionReglement(); };
 
+            TLigVte Choisi = EnModif ? _Liste.ChampDeReference as TLigVte : null;
             Traitment traitment = new Traitment();
             traitment.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
             {
                 SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
                 Reader.RawTraitement += _LectureCaisse;
                 Reader.Execute(Source);
+                if (Choisi != null)
+                {
+                    SQLDirectReader Lecture = new SQLDirectReader(SGBDM.ListeConnexions);
+                    Lecture.RawTraitement += delegate(SQLDirectReader R)
+                    {
+                        TLigVte LigVte = TLigVte.CreateOnLigVte(Choisi.No_Interne, InfoVente.No_Pays, _InfoEntete(), _OptionMaj(), R);
+                        LigVte.ModificationDebit = true;
+                        Source.ContextReturnData = LigVte;
+                    };
+                    Lecture.Execute(Source);
+                }
             };
             traitment.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
             {
-                if (Error == null) InitNewDebit();
+                if (Error != null) return;
+                if (Source.ContextReturnData is TLigVte)
+                {
+                    // Le débit choisi dans la liste des ventes est repris tel qu'il est écrit.
+                    TLigVte LigVte = (TLigVte)Source.ContextReturnData;
+                    InfoVente.N_Debit = Convert.ToInt64(LigVte.N_Debit) >> 14;
+                    InfoVente.Vendeur = LigVte.Vendeur;
+                    _Debit = LigVte;
+                    if (_Promo != null) _Promo.SetDebit(_Debit);
+                    _FenetreVente.ListDetvte.ClassWrites = _Debit.DetVtes;
+                    _FenetreVente.ListReglement.ClassWrites = _Debit.ModRegs;
+                    _Action(_Debit.DetVtes);
+                    _RepriseDebit(LigVte);
+                    AfficheDebit(_Debit);
+                }
+                else
+                    InitNewDebit();
             };
             traitment.BeginExecute(_FenetreVente.GetForm());
         }
@@ -138,21 +167,22 @@ namespace Ventes
         {
             using (System.Data.IDbCommand Cmd = Reader.SQLConnection.CreateCommand())
             {
-                Cmd.CommandText = "SELECT m.nom, m.ville, m.t_nomsociete, COALESCE(m.t_symbole, ''), COALESCE(CAST(m.no_monnaies AS text), ''), COALESCE(CAST(m.no_double_monnaie AS text), ''), COALESCE(CAST(m.no_pays AS text), ''), COALESCE(mo.nom, '') " +
+                Cmd.CommandText = "SELECT m.code_magasin, m.nom, m.ville, m.t_nomsociete, COALESCE(m.t_symbole, ''), COALESCE(CAST(m.no_monnaies AS text), ''), COALESCE(CAST(m.no_double_monnaie AS text), ''), COALESCE(CAST(m.no_pays AS text), ''), COALESCE(mo.nom, '') " +
                     "FROM magasin AS m LEFT JOIN monnaies AS mo ON(mo.no_monnaies = m.no_monnaies) WHERE m.no_magasin = CAST(@p0 AS int8)";
                 AddParam(Cmd, "@p0", InfoVente.No_Magasin);
                 using (System.Data.IDataReader R = Cmd.ExecuteReader())
                 {
                     if (R.Read())
                     {
-                        InfoVente.NomMagasin = R.GetString(0);
-                        InfoVente.VilleMagasin = R.GetString(1);
-                        InfoVente.NomSociete = R.GetString(2);
-                        InfoVente.SymboleMonetaire = R.GetString(3);
-                        InfoVente.No_Monnaies = R.GetString(4);
-                        InfoVente.No_Double_Monnaie = R.GetString(5);
-                        InfoVente.No_Pays = R.GetString(6);
-                        InfoVente.NomMonnaies = R.GetString(7);
+                        InfoVente.Code_Magasin = Convert.ToInt32(R.GetValue(0));
+                        InfoVente.NomMagasin = Convert.ToString(R.GetValue(1));
+                        InfoVente.VilleMagasin = Convert.ToString(R.GetValue(2));
+                        InfoVente.NomSociete = Convert.ToString(R.GetValue(3));
+                        InfoVente.SymboleMonetaire = R.GetString(4);
+                        InfoVente.No_Monnaies = R.GetString(5);
+                        InfoVente.No_Double_Monnaie = R.GetString(6);
+                        InfoVente.No_Pays = R.GetString(7);
+                        InfoVente.NomMonnaies = R.GetString(8);
                     }
                 }
                 Cmd.Parameters.Clear();
@@ -178,15 +208,33 @@ namespace Ventes
 
         #region Débit
         /// <summary>
+        /// Numéro écrit du débit en cours (ligvte.n_debit) : son numéro dans la caisse sur les
+        /// bits hauts, le numéro de la caisse sur les 14 bits bas.
+        /// </summary>
+        private string _NDebitEcrit
+        {
+            get { return ((InfoVente.N_Debit << 14) + InfoVente.Caisse).ToString(); }
+        }
+
+        private TLigVte.TInfoEntete _InfoEntete()
+        {
+            return new TLigVte.TInfoEntete(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, InfoVente.Code_Magasin, CurrentUser.Params.GetString("No_Profil"));
+        }
+
+        private TLigVte.TOptionMaj _OptionMaj()
+        {
+            return new TLigVte.TOptionMaj(CurrentUser.Params.GetBool("ParamsMajVenteAuto"), CurrentUser.Params.GetBool("ParamsMajNegatif"),
+                CurrentUser.Params.Comportement.RbRemise, CurrentUser.Params.Comportement.DateDActivation, CurrentUser.Params.Comportement.TailleDecimal);
+        }
+
+        /// <summary>
         /// Ouvre un débit vide au numéro de la fenêtre, pour le caissier de la vente.
         /// </summary>
         private void _NouveauDebit()
         {
-            _Debit = new TLigVte(new TLigVte.TInfoEntete(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, InfoVente.Code_Magasin, CurrentUser.Params.GetString("No_Profil")),
-                new TLigVte.TOptionMaj(CurrentUser.Params.GetBool("ParamsMajVenteAuto"), CurrentUser.Params.GetBool("ParamsMajNegatif"),
-                    CurrentUser.Params.Comportement.RbRemise, CurrentUser.Params.Comportement.DateDActivation, CurrentUser.Params.Comportement.TailleDecimal));
+            _Debit = new TLigVte(_InfoEntete(), _OptionMaj());
             _Debit.No_EntVte = InfoVente.No_EntVte;
-            _Debit.N_Debit = InfoVente.N_Debit.ToString();
+            _Debit.N_Debit = _NDebitEcrit;
             _Debit.SetVendeur(InfoVente.Vendeur);
             _DicStock.Clear();
             if (_Promo != null) _Promo.SetDebit(_Debit);

@@ -279,8 +279,8 @@ namespace Ventes
                 // for the stock right.
                 if (Stock <= 0 && facteur > 0)
                 {
-                    Right = IOLicence.CSTRights.SEUIL_STOCK;
-                    SubRight = IOLicence.CSTRights.SEUIL_STOCK_JUSTIFICATION;
+                    Right = IOLicence.CSTRights.Autorisation_VteSansStock;
+                    SubRight = IOLicence.CSTRights.Question_VteSansStock;
                     erreur = 150995038;
                 }
                 #endregion
@@ -390,7 +390,7 @@ namespace Ventes
                     // This tests a set of bits in the action flags. If any of them is set, or
                     // there is no action, an unknown code may be handled as a new article; any
                     // other action only reports an error.
-                    if (((int)QueVeuxTu.Action & 23) != 0 || QueVeuxTu.Action == LectureCodeBarres.QueVeuxTu.TAction.aucune)
+                    if (((int)QueVeuxTu.Action & 23) != 0 || QueVeuxTu.Action == LectureCodeBarres.QueVeuxTu.TAction.Indeterminer)
                     {
                         // on vérifie si le code barre et correspond a un code barre valide
                         if (!LectureCodeBarres.ParamCodeBarres.OptionCodeBarres.VerifeAlpha)
@@ -504,7 +504,7 @@ namespace Ventes
                     LectureCodeBarres.QueVeuxTu.RetourBon Bon = (LectureCodeBarres.QueVeuxTu.RetourBon)Params;
                     AddBon(Bon.No_Bon);
                     break;
-                case LectureCodeBarres.QueVeuxTu.TypeInformation.Carte_Interne:
+                case LectureCodeBarres.QueVeuxTu.TypeInformation.CarteInterne:
                     LectureCodeBarres.QueVeuxTu.RetourCarteInterne Carte = (LectureCodeBarres.QueVeuxTu.RetourCarteInterne)Params;
                     AddCarteInterne(Carte);
                     break;
@@ -526,7 +526,7 @@ namespace Ventes
                     LectureCodeBarres.QueVeuxTu.RetourReglement Reglement = (LectureCodeBarres.QueVeuxTu.RetourReglement)Params;
                     AddReglement(Reglement.No_Reglement);
                     break;
-                case LectureCodeBarres.QueVeuxTu.TypeInformation.SousFamille:
+                case LectureCodeBarres.QueVeuxTu.TypeInformation.Sous_famille:
                     LectureCodeBarres.QueVeuxTu.RetourSousFamille SousFamille = (LectureCodeBarres.QueVeuxTu.RetourSousFamille)Params;
                     AddSousFamille(SousFamille.No_Sous_Famille);
                     break;
@@ -539,7 +539,7 @@ namespace Ventes
                     LectureCodeBarres.QueVeuxTu.RetourAction Action = (LectureCodeBarres.QueVeuxTu.RetourAction)Params;
                     switch (Action.Action)
                     {
-                        case LectureCodeBarres.QueVeuxTu.TAction.facteur:
+                        case LectureCodeBarres.QueVeuxTu.TAction.Multiplicateur:
                             LectureCodeBarres.QueVeuxTu.RetourMultiplicateur Facteur = (LectureCodeBarres.QueVeuxTu.RetourMultiplicateur)Params;
                             ChangeFactorisation(Facteur.Facteur);
                             break;

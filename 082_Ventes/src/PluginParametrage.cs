@@ -46,9 +46,9 @@ namespace Ventes
 
             return new PluginEntry[]
 			{
-				new VFormPluginEntry("", V + LoadPack.Translate("&Vendre"), "ventes", typeof(AutoVente), IOLicence.CSTRights.RightVente, IOLicence.CSTRights.RightDevis),
-				new VFormPluginEntry("", V + LoadPack.Translate("&Liste des ventes"), "listeventes", typeof(ListeVentes), IOLicence.CSTRights.RightVente, IOLicence.CSTRights.RightDevis),
-                new VFormPluginEntry("", V + LoadPack.Translate("&Analyse du C.A."), "", typeof(Statistiques.AnalyseCA), IOLicence.CSTRights.SpecData),
+				new VFormPluginEntry("", V + LoadPack.Translate("&Vendre"), "ventes", typeof(AutoVente), IOLicence.CSTRights.Ventes_Write, IOLicence.CSTRights.Params_WriteReservation),
+				new VFormPluginEntry("", V + LoadPack.Translate("&Liste des ventes"), "listeventes", typeof(ListeVentes), IOLicence.CSTRights.Ventes_Write, IOLicence.CSTRights.Params_WriteReservation),
+                new VFormPluginEntry("", V + LoadPack.Translate("&Analyse du C.A."), "", typeof(Statistiques.AnalyseCA), IOLicence.CSTRights.Ventes_CA),
 			};
 		}
 	}

@@ -125,6 +125,11 @@ namespace Ventes
             _Position = _Lignes.Count > 0 ? 0 : -1;
         }
 
+        public void Suivant()
+        {
+            if (_Position >= 0) _Position++;
+        }
+
         public void Clear()
         {
             _Lignes.Clear();

@@ -123,18 +123,18 @@ namespace Ventes
         {
             Traitment traitment = new Traitment();
             TLigVte ligvte = null;
-            traitment.TraitmentProc += delegate(object sender, TraitmentEventArgs e)
+            traitment.TraitmentProc += delegate(Traitment sender, ProgressStats e)
             {
                 VReportLink<TLigVte> link = new VReportLink<TLigVte>(((SData)_FenetreVente.DataReport).Link, true);
                 ligvte = (TLigVte)link.Report;
                 // The receipt number is passed as both the lower and the upper bound, so only
                 // lines of that single receipt are read.
                 BaseSql.Execute(link, null, (long)Demande, Demande, null, Base.GetMaxStamp());
-                e.ReturnValue = link;
+                sender.ContextReturnData = link;
             };
-            traitment.TraitmentComplete += delegate(object sender, TraitmentCompleteEventArgs e)
+            traitment.TraitmentComplete += delegate(Traitment sender, Exception Error, ref bool ExceptionHandled)
             {
-                VReportLink<TLigVte> link = e.ReturnValue as VReportLink<TLigVte>;
+                VReportLink<TLigVte> link = sender.ContextReturnData as VReportLink<TLigVte>;
                 // No lines means nothing to resume: the same cashier setup as in
                 // ControlNDebit_PressTabKey runs, and the two blocks must stay in step.
                 if (link.Count == 0)
@@ -190,11 +190,11 @@ namespace Ventes
             _ControlNouveauDebit = false;
             Traitment traitment = new Traitment();
             long max = 0;
-            traitment.TraitmentProc += delegate(object sender, TraitmentEventArgs e)
+            traitment.TraitmentProc += delegate(Traitment sender, ProgressStats e)
             {
                 max = VReportLink<TCaisse>.ExecuteScalar<long>(new VReportLink<TLigVte>(((SData)_FenetreVente.DataReport).Link, true), "Max", null, null, "N_Debit");
             };
-            traitment.TraitmentComplete += delegate(object sender, TraitmentCompleteEventArgs e)
+            traitment.TraitmentComplete += delegate(Traitment sender, Exception Error, ref bool ExceptionHandled)
             {
                 // Only the upper part of the stored maximum is kept and incremented. For example a
                 // maximum of 32769 (upper 2) gives 3. With no receipts yet, the register number is
@@ -227,11 +227,11 @@ namespace Ventes
             InfoVente.No_Caissier = No_Caissier;
             LVendeur Vendeur = null;
             Traitment traitment = new Traitment();
-            traitment.TraitmentProc += delegate(object sender, TraitmentEventArgs e)
+            traitment.TraitmentProc += delegate(Traitment sender, ProgressStats e)
             {
                 Vendeur = ObjFoncPart.Instance.GetVendeur(No_Caissier);
             };
-            traitment.TraitmentComplete += delegate(object sender, TraitmentCompleteEventArgs e)
+            traitment.TraitmentComplete += delegate(Traitment sender, Exception Error, ref bool ExceptionHandled)
             {
                 // An unknown cashier reports an error and, once the message is closed, the current
                 // phase is shown again. The screen stays in the cashier step.
@@ -398,7 +398,7 @@ namespace Ventes
             // The tax-refund payment entered by the user is reset to the computed refund when the
             // two differ. With floating refund enabled, a nonzero amount the user typed is kept,
             // and only a zero amount is replaced.
-            TModReg modReg = _DebitEncours.ModRegs.RechercherReg(ComportementReglement.AssietteTVA, ComportementReglement.Saisie);
+            TModReg modReg = _DebitEncours.ModRegs.RechercherReg(ComportementReglement.Detaxe, ComportementReglement.Saisie);
             if (modReg != null)
             {
                 decimal Detaxe = _CalCulDetaxe();
@@ -418,7 +418,7 @@ namespace Ventes
 
             // The VAT correction line takes the negated refund, so it offsets the refund payment
             // above.
-            modReg = _DebitEncours.ModRegs.RechercherReg(ComportementReglement.AssietteTVA, ComportementReglement.TauxDeCorrectionTVA);
+            modReg = _DebitEncours.ModRegs.RechercherReg(ComportementReglement.Detaxe, ComportementReglement.TauxDeCorrectionTVA);
             if (modReg != null)
             {
                 decimal Detaxe = -_CalCulDetaxe();
@@ -529,8 +529,8 @@ namespace Ventes
                             // control.
                             if (Stock <= 0 && valeur > 0)
                             {
-                                rightDebut = CSTRights.MODIF_QUANTITE_VENTE_NEGATIF;
-                                rightFin = CSTRights.MODIF_QUANTITE_VENTE_NEGATIF_EFFECTUER;
+                                rightDebut = CSTRights.Autorisation_VteSansStock;
+                                rightFin = CSTRights.Question_VteSansStock;
                                 Ecran = 150995038;
                             }
                             if (Ecran != 0)

@@ -13,6 +13,13 @@ namespace GestionBase.ClassWrite
         internal string _C_Nom = "";
         internal string _C_Prenom = "";
 
+        /// <summary>
+        /// L'erreur de la recherche du vendeur par son code (ObjFoncPart.GetVendeur) quand aucun
+        /// vendeur ne l'a ; null sinon.
+        /// </summary>
+        [NonWrited]
+        public Exception RienATrouver = null;
+
         public int Code_Vendeur { get { return _C_Code_Vendeur; } }
         public string Nom { get { return _C_Nom; } }
         public string Prenom { get { return _C_Prenom; } }

@@ -9,4 +9,11 @@ namespace GestionBase.ClassWrite
 
     }
 	
+
+    /// <summary>
+    /// Débits de caisse (la liste des ventes, 082 ListeVentes).
+    /// </summary>
+    public class TLigVtes : TClassWrites<TLigVte>
+    {
+    }
 }

@@ -81,6 +81,12 @@ namespace GestionBase.ClassWrite
         private readonly TOptionMaj _OptionMaj;
         private bool _Promo = false;
 
+        /// <summary>Patron d'une liste de débits (TLigVtes) : jamais lu ni écrit.</summary>
+        private TLigVte()
+            : this(null, null)
+        {
+        }
+
         public TLigVte(TInfoEntete InfoEntete, TOptionMaj OptionMaj)
             : base()
         {

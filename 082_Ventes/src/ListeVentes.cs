@@ -1,0 +1,111 @@
+namespace Ventes
+{
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using Browse;
+    using GestionBase.ClassWrite;
+    using LienSGBDM;
+    using Listes;
+    using LoadResources;
+    using ObnoTor;
+
+    /// <summary>
+    /// Liste des ventes (menu Ventes › Liste des ventes) : les débits écrits de la caisse de la
+    /// session, leur total et leurs règlements ; « Modifier » reprend le débit choisi dans une
+    /// fenêtre de caisse.
+    /// </summary>
+    public class ListeVentes : VForm
+    {
+        private BrowseClassWrites _Liste = new BrowseClassWrites();
+        private BrowseColumnHeader _cDebit = new BrowseColumnHeader();
+        private BrowseColumnHeader _cCaissier = new BrowseColumnHeader();
+        private BrowseColumnHeader _cTotal = new BrowseColumnHeader();
+        private BrowseColumnHeader _cRegle = new BrowseColumnHeader();
+        private Button _Modifier = new Button();
+        private TLigVtes _Debits = new TLigVtes();
+
+        public ListeVentes()
+        {
+            Text = LoadPack.Translate("Liste des ventes");
+            ClientSize = new Size(560, 400);
+            _Liste.SetBounds(8, 8, 544, 344);
+            _Liste.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            Colonne(_cDebit, "Débit", 120, ColumnCasing.Normal);
+            Colonne(_cCaissier, "Caissier", 160, ColumnCasing.Normal);
+            Colonne(_cTotal, "Total", 110, ColumnCasing.Monetaire);
+            Colonne(_cRegle, "Réglé", 110, ColumnCasing.Monetaire);
+            _Liste.Columns.AddRange(new BColumnHeader[] { _cDebit, _cCaissier, _cTotal, _cRegle });
+            _Liste.AppelLigneParLigne = Ligne;
+            _Liste.ClassWrites = _Debits;
+            _Modifier.Text = LoadPack.Translate("Modifier");
+            _Modifier.SetBounds(452, 362, 100, 28);
+            _Modifier.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            _Modifier.Click += delegate { Modifier(); };
+            Controls.AddRange(new Control[] { _Liste, _Modifier });
+        }
+
+        private void Colonne(BrowseColumnHeader Colonne, string Texte, int Largeur, ColumnCasing Format)
+        {
+            Colonne.Text = LoadPack.Translate(Texte);
+            Colonne.Width = Largeur;
+            Colonne.FormatChamp = Format;
+        }
+
+        private void Ligne(TClassWrites ClassWrites, TClassWrite ClassWrite, BListViewItem Ligne)
+        {
+            TLigVte LigVte = (TLigVte)ClassWrite;
+            decimal Total = 0, Regle = 0;
+            foreach (TDetVte DetVte in LigVte.DetVtes) Total += DetVte.PVT;
+            foreach (TModReg ModReg in LigVte.ModRegs) Regle += ModReg.Rg;
+            Ligne.data[_cDebit.Index].donnee = LigVte.N_Debit;
+            Ligne.data[_cCaissier.Index].donnee = LigVte.Vendeur.Nom;
+            Ligne.data[_cTotal.Index].donnee = Total;
+            Ligne.data[_cRegle.Index].donnee = Regle;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Relire();
+        }
+
+        /// <summary>
+        /// Relit les débits de la caisse de la session.
+        /// </summary>
+        public void Relire()
+        {
+            VReportLink<TLigVte> Link = new VReportLink<TLigVte>(new SData(SGBDM.ListeConnexions, SGBDM.Replicateur.CurrentToken.NoMagasin, SGBDM.Replicateur.CurrentToken.CodeCaisse, DateTime.Today).Link, true);
+            BaseSql.Execute(Link, null, 0, long.MaxValue >> 14, null, Base.GetMaxStamp());
+            _Debits.Clear();
+            for (Link.First(); Link.Report != null; Link.Suivant())
+                _Debits.Add(Link.Report);
+            Link.Close();
+            _Liste.GeneListeNonThread();
+        }
+
+        /// <summary>
+        /// Le débit choisi est repris dans une fenêtre de caisse, au jour de sa vente.
+        /// </summary>
+        private void Modifier()
+        {
+            if (!_Liste.SelectValide()) return;
+            TLigVte LigVte = (TLigVte)_Liste.ChampDeReference;
+            DateTime Date_Vte = DateTime.Today;
+            RepGestionSQL.SQLDirectReader Reader = new RepGestionSQL.SQLDirectReader(SGBDM.ListeConnexions);
+            Reader.RawTraitement += delegate(RepGestionSQL.SQLDirectReader Source)
+            {
+                using (System.Data.IDbCommand Cmd = Source.SQLConnection.CreateCommand())
+                {
+                    Cmd.CommandText = "SELECT date_vte FROM entvte WHERE no_entvte = CAST(@p0 AS int8)";
+                    VReportLink.Param(Cmd, "@p0", LigVte.No_EntVte);
+                    object Date = Cmd.ExecuteScalar();
+                    if (Date != null && !(Date is DBNull)) Date_Vte = Convert.ToDateTime(Date);
+                }
+            };
+            Reader.Execute((TemplateObjet.ProgressTraitment)null);
+            AutoVente Caisse = new AutoVente(_Liste, LigVte.No_EntVte, Date_Vte);
+            WindowsManager.Manager.Open(this, Caisse);
+        }
+    }
+}
