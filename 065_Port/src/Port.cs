@@ -30,28 +30,28 @@ namespace Port
         /// </summary>
         private void _DefautPlug(TypePortParam TypePort)
         {
-            Assembly[(int)TypePort].Ticket = "ImpressionDirect.Ticket.TicketEpson,ImpressionDirect";
-            Assembly[(int)TypePort].BandCaisse = "ImpressionDirect.BandeCaisse.BandeCaisseEpson,ImpressionDirect";
-            Assembly[(int)TypePort].Tiroir = "ImpressionDirect.Tiroir.TiroirEpson,ImpressionDirect";
-            Assembly[(int)TypePort].Cheque = "ImpressionDirect.Cheque.ChequeEpson,ImpressionDirect";
-            Assembly[(int)TypePort].Facturette = "ImpressionDirect.Facturette.FacturetteEpson,ImpressionDirect";
-            Assembly[(int)TypePort].Z = "ImpressionDirect.Z.ZEpson,ImpressionDirect";
-            Assembly[(int)TypePort].MessageTiroir = "ImpressionDirect.BandeCaisse.MessageTiroirEpson,ImpressionDirect";
-            Assembly[(int)TypePort].FondCaisse = "ImpressionDirect.BandeCaisse.MessageFondCaisseEpson,ImpressionDirect";
-            Assembly[(int)TypePort].RemiseBanque = "ImpressionDirect.BandeCaisse.MessageRemiseBanqueEpson,ImpressionDirect";
-            Assembly[(int)TypePort].Aveugle = "ImpressionDirect.BandeCaisse.MessageRBAveugle,ImpressionDirect";
-            Assembly[(int)TypePort].DebutTicket = "ImpressionDirect.Ticket.DebutTicket,ImpressionDirect";
-            Assembly[(int)TypePort].Bon = "ImpressionDirect.Ticket.PBon,ImpressionDirect";
-            Assembly[(int)TypePort].BonCD = "ImpressionDirect.Ticket.PBonCD,ImpressionDirect";
-            Assembly[(int)TypePort].EditSaisieBarre = "ImpressionDirect.SaisieBar.EditSaisieBarre,ImpressionDirect";
-            Assembly[(int)TypePort].EtiquetteBons = "ImpressionDirect.Eltron.EltronBon, ImpressionDirect";
-            Assembly[(int)TypePort].EtiquetteClient = "ImpressionDirect.Eltron.EltronCli, ImpressionDirect";
-            Assembly[(int)TypePort].EtiquetteCarteInterne = "ImpressionDirect.Eltron.EltronCarteInterne, ImpressionDirect";
-            Assembly[(int)TypePort].EditionDesVente = "ImpressionDirect.Edition.EditionDesVente, ImpressionDirect";
-            Assembly[(int)TypePort].MessageDefectueux = "ImpressionDirect.Edition.EMessageDefectueux, ImpressionDirect";
-            Assembly[(int)TypePort].TestImpressionTicket = "ImpressionDirect.Ticket.TestImpressionTicket, ImpressionDirect";
-            Assembly[(int)TypePort].TestImpressionEltron = "ImpressionDirect.Eltron.TestImpressionEltron, ImpressionDirect";
-            Assembly[(int)TypePort].TicketCartePrePayer = "ImpressionDirect.Ticket.TicketCartePrePayer, ImpressionDirect";
+            Assembly[(int)TypePort].Ticket = "ImpressionDirect.Ticket.TicketEpson,Rensaren.Core";
+            Assembly[(int)TypePort].BandCaisse = "ImpressionDirect.BandeCaisse.BandeCaisseEpson,Rensaren.Core";
+            Assembly[(int)TypePort].Tiroir = "ImpressionDirect.Tiroir.TiroirEpson,Rensaren.Core";
+            Assembly[(int)TypePort].Cheque = "ImpressionDirect.Cheque.ChequeEpson,Rensaren.Core";
+            Assembly[(int)TypePort].Facturette = "ImpressionDirect.Facturette.FacturetteEpson,Rensaren.Core";
+            Assembly[(int)TypePort].Z = "ImpressionDirect.Z.ZEpson,Rensaren.Core";
+            Assembly[(int)TypePort].MessageTiroir = "ImpressionDirect.BandeCaisse.MessageTiroirEpson,Rensaren.Core";
+            Assembly[(int)TypePort].FondCaisse = "ImpressionDirect.BandeCaisse.MessageFondCaisseEpson,Rensaren.Core";
+            Assembly[(int)TypePort].RemiseBanque = "ImpressionDirect.BandeCaisse.MessageRemiseBanqueEpson,Rensaren.Core";
+            Assembly[(int)TypePort].Aveugle = "ImpressionDirect.BandeCaisse.MessageRBAveugle,Rensaren.Core";
+            Assembly[(int)TypePort].DebutTicket = "ImpressionDirect.Ticket.DebutTicket,Rensaren.Core";
+            Assembly[(int)TypePort].Bon = "ImpressionDirect.Ticket.PBon,Rensaren.Core";
+            Assembly[(int)TypePort].BonCD = "ImpressionDirect.Ticket.PBonCD,Rensaren.Core";
+            Assembly[(int)TypePort].EditSaisieBarre = "ImpressionDirect.SaisieBar.EditSaisieBarre,Rensaren.Core";
+            Assembly[(int)TypePort].EtiquetteBons = "ImpressionDirect.Eltron.EltronBon, Rensaren.Core";
+            Assembly[(int)TypePort].EtiquetteClient = "ImpressionDirect.Eltron.EltronCli, Rensaren.Core";
+            Assembly[(int)TypePort].EtiquetteCarteInterne = "ImpressionDirect.Eltron.EltronCarteInterne, Rensaren.Core";
+            Assembly[(int)TypePort].EditionDesVente = "ImpressionDirect.Edition.EditionDesVente, Rensaren.Core";
+            Assembly[(int)TypePort].MessageDefectueux = "ImpressionDirect.Edition.EMessageDefectueux, Rensaren.Core";
+            Assembly[(int)TypePort].TestImpressionTicket = "ImpressionDirect.Ticket.TestImpressionTicket, Rensaren.Core";
+            Assembly[(int)TypePort].TestImpressionEltron = "ImpressionDirect.Eltron.TestImpressionEltron, Rensaren.Core";
+            Assembly[(int)TypePort].TicketCartePrePayer = "ImpressionDirect.Ticket.TicketCartePrePayer, Rensaren.Core";
         }
 
         /// <summary>

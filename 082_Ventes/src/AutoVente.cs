@@ -96,6 +96,8 @@ namespace Ventes
             _ListDetvte.Columns.AddRange(new BColumnHeader[] { _cCode, _cVendeur, _cQte, _cRemSolde, _cPVU, _cPVT, _cPVTHS, _cStock, _cStatut, _cDefectueux, _cPVTTC, _cDevise });
             _cQte.AutoTotal = _cPVT.AutoTotal = _cPVTHS.AutoTotal = _cPVTTC.AutoTotal = _cDevise.AutoTotal = true;
             _ListDetvte.AppelLigneParLigne = LigneDetVte;
+            // La ligne des totaux que le moteur remplit avant la première liste
+            _ListDetvte.donneeTotal = new BListViewItem(_ListDetvte.Columns.Count);
 
             _ListReglement.SetBounds(8, 330, 480, 150);
             Colonne(_cReglement, "Règlement", 300, ColumnCasing.Normal);

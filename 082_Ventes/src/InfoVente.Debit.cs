@@ -1,5 +1,6 @@
 namespace Ventes
 {
+    using System;
     using GestionBase.ClassWrite;
 
     public partial class InfoVente
@@ -13,9 +14,11 @@ namespace Ventes
         public MessageLogVente MessageLog = new MessageLogVente();
 
         /// <summary>
-        /// Premier numéro de débit d'une caisse qui n'en a écrit aucun : son numéro de caisse.
+        /// Premier numéro de débit d'une caisse qui n'en a écrit aucun : son numéro de caisse
+        /// (1 pour la caisse 0, dont le premier débit serait sinon écrit sous le numéro 0 à
+        /// chaque vente).
         /// </summary>
-        public int? NumeroCaisse { get { return Caisse; } }
+        public int? NumeroCaisse { get { return Math.Max(Caisse, 1); } }
 
         /// <summary>
         /// Début de la vente du caissier Vendeur : la carte et le client du débit précédent sont

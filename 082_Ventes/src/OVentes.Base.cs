@@ -30,21 +30,29 @@ namespace Ventes
         private IFenetreVente _FenetreVente = null;
         private InfoVente InfoVente = new InfoVente();
         private TLigVte _Debit = null;
-        /// <summary>
-        /// Le débit en cours : un débit vide est ouvert au numéro de la caisse dès que la vente
-        /// commence, et à chaque nouveau numéro.
-        /// </summary>
         private TLigVte _DebitEncours
         {
-            get
-            {
-                if (_PhaseDeVente == PhaseDeVente.Vente && (_Debit == null || _Debit.N_Debit != _NDebitEcrit))
-                    _NouveauDebit();
-                return _Debit;
-            }
+            get { return _Debit; }
             set { _Debit = value; }
         }
-        private PhaseDeVente _PhaseDeVente = PhaseDeVente.NDebit;
+
+        private PhaseDeVente _Phase = PhaseDeVente.NDebit;
+        /// <summary>
+        /// L'étape de la saisie : un débit vide s'ouvre au numéro de la caisse quand la vente
+        /// commence sans débit repris, et le débit est quitté avec la vente.
+        /// </summary>
+        private PhaseDeVente _PhaseDeVente
+        {
+            get { return _Phase; }
+            set
+            {
+                _Phase = value;
+                if (value != PhaseDeVente.Vente)
+                    _Debit = null;
+                else if (_Debit == null)
+                    _NouveauDebit();
+            }
+        }
         private Promo _Promo = null;
         /// <summary>Stock restant de chaque article (no_article) vendu dans le débit.</summary>
         private Dictionary<string, int> _DicStock = new Dictionary<string, int>();
@@ -193,8 +201,6 @@ namespace Ventes
             }
             InfoVente.Monnaie = LMonnaies.CreateOnMonnaies(InfoVente.No_Monnaies, InfoVente.Date_Vte, Reader);
             InfoVente.ReglementRF = TReglement.CreateOnCR(ComportementReglement.Remisefidelite, InfoVente.Date_Vte, Reader);
-            InfoVente.ReglementRA = TReglement.CreateOnCR(ComportementReglement.RemiseAuto, InfoVente.Date_Vte, Reader);
-            InfoVente.ReglementES = TReglement.CreateOnCR(ComportementReglement.Espece, InfoVente.Date_Vte, Reader);
         }
 
         private static void AddParam(System.Data.IDbCommand Cmd, string Nom, object Valeur)
@@ -218,7 +224,7 @@ namespace Ventes
 
         private TLigVte.TInfoEntete _InfoEntete()
         {
-            return new TLigVte.TInfoEntete(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, InfoVente.Code_Magasin, CurrentUser.Params.GetString("No_Profil"));
+            return new TLigVte.TInfoEntete(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, InfoVente.Code_Magasin, SGBDM.Replicateur.CurrentUser.No_Profil);
         }
 
         private TLigVte.TOptionMaj _OptionMaj()

@@ -543,6 +543,9 @@ namespace ImpressionDirect.Ticket
             int restant = nb;
             while (restant > 0)
             {
+                // A round that shortens nothing more (labels of three characters or fewer) ends
+                // the trimming: the line is printed as it is.
+                int avant = restant;
                 if (cat1.Length > cat2.Length)
                 {
                     if (cat1.Length > cat3.Length)
@@ -612,6 +615,7 @@ namespace ImpressionDirect.Ticket
                 // The brand label is trimmed last in every round, so it keeps the most of its
                 // length.
                 restant -= tronque(ref libMarqueRFS, restant);
+                if (restant >= avant) break;
             }
         }
 

@@ -440,3 +440,10 @@ INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, p
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
+
+-- La caisse (082 Ventes › Vendre) : les codes barres des tailles S et M de la chemise CH100, que la
+-- recherche de la caisse lit pour vendre ces articles.
+INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
+-- La parité de l'euro depuis 2026, que la caisse lit avec ses règlements.
+INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES (147456, 16384, '2026-01-01', '2099-12-31 23:59:59', 1, 1) ON CONFLICT DO NOTHING;

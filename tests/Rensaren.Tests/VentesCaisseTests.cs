@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using GestionBase.ClassWrite;
+using ImpressionDirect;
+using ObnoTor;
+using Port;
+using RepGestionSQL;
+using NetworkLayer.Utilitaires;
+using Ventes;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The till (082 Ventes › Vendre) and the sales list (Ventes › Liste des ventes), opened from their
+    /// plug-in entries behind the licence check, on the demo store: a profile of the test's own that may sell.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class VentesCaisseTests
+    {
+        private const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+        private static readonly SqlConnectionsPool Pool = new SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
+        private const long NoProfil = 990082100L;
+
+        private static T Champ<T>(object Objet, string Nom)
+        {
+            return (T)Objet.GetType().GetField(Nom, Prive).GetValue(Objet);
+        }
+
+        private static object Valeur(string Sql, params object[] Parametres)
+        {
+            System.Data.IDbConnection Cnx = Pool.GetConnection(null);
+            try
+            {
+                using (System.Data.IDbCommand Cmd = Cnx.CreateCommand())
+                {
+                    Cmd.CommandText = Sql;
+                    for (int i = 0; i < Parametres.Length; i += 2)
+                    {
+                        System.Data.IDbDataParameter P = Cmd.CreateParameter();
+                        P.ParameterName = (string)Parametres[i];
+                        P.Value = Parametres[i + 1];
+                        Cmd.Parameters.Add(P);
+                    }
+                    return Cmd.ExecuteScalar();
+                }
+            }
+            finally { Pool.Delock(Cnx); }
+        }
+
+        /// <summary>Ticket port of the test: what the receipt printer would receive, as text.</summary>
+        private class PortTicketDeTest : TOptionLPT
+        {
+            public readonly StringBuilder Recu = new StringBuilder();
+            public volatile bool Imprime;
+            public override IPort CreatePort() { return new PortDeTest(this); }
+        }
+
+        private class PortDeTest : IPort
+        {
+            private readonly PortTicketDeTest _Option;
+            private readonly StringBuilder _Recu;
+            private bool _Ouvert;
+            public PortDeTest(PortTicketDeTest Option) { _Option = Option; _Recu = Option.Recu; }
+            public void InitPort(TOptionPort OptionPort) { }
+            public void Open() { _Ouvert = true; }
+            public void Close() { _Ouvert = false; _Option.Imprime = true; }
+            public bool IsOpen { get { return _Ouvert; } }
+            public event EventHandler<PinChangedEventArgs> PinChangedEventHandler { add { } remove { } }
+            public event EventHandler<ErreurPortEventArgs> ErreurPortEventHandler { add { } remove { } }
+            public event EventHandler<DataReceivedPortEventArgs> DataReceivedPortEventHandler { add { } remove { } }
+            public void Write(byte donnee) { lock (_Recu) _Recu.Append((char)donnee); }
+            public void Write(char donnee) { lock (_Recu) _Recu.Append(donnee); }
+            public void Write(string donnee) { lock (_Recu) _Recu.Append(donnee); }
+            public void Write(byte[] donnee) { lock (_Recu) foreach (byte b in donnee) _Recu.Append((char)b); }
+            public void Write(char[] donnee) { lock (_Recu) _Recu.Append(donnee); }
+            public void WriteLine(string donnee) { lock (_Recu) _Recu.Append(donnee).Append('\n'); }
+            public byte ReadByte() { return 0; }
+            public char ReadChar() { return '\0'; }
+            public string ReadLine() { return ""; }
+            public string ReadExisting() { return ""; }
+            public string ReadTo(string donnee) { return ""; }
+            public int Read(byte[] buffer, int offset, int count) { return 0; }
+            public int Read(char[] buffer, int offset, int count) { return 0; }
+            public void Flush() { }
+            public int ReceivedBytesThreshold() { return 0; }
+            public bool ControlWrite() { return false; }
+            public void Timeout(int value) { }
+        }
+
+        /// <summary>
+        /// Logs the test's profile (a till token holding Rights) in and runs Test on the UI thread with a main
+        /// window; the sales the test wrote at the session's till today are removed afterwards.
+        /// </summary>
+        private static void Caisse(string Rights, Action<PortTicketDeTest> Test)
+        {
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'vendeur82', 'demo', 0, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Rights);
+            TOptionPort Avant = ParamIDirect.OptionIDirect.PortTicket;
+            PortTicketDeTest PortTicket = new PortTicketDeTest();
+            ParamIDirect.OptionIDirect.PortTicket = PortTicket;
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "vendeur82", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = new VForm();
+                        Principale.Menu = new MainMenu();
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        Test(PortTicket);
+                        Principale.Close();
+                    });
+                }
+            }
+            finally
+            {
+                ParamIDirect.OptionIDirect.PortTicket = Avant;
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; " +
+                    "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
+                    "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
+                    "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
+                    "DELETE FROM entvte AS e WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte)", "@n", NoProfil);
+            }
+        }
+
+        /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started.</summary>
+        private static OVentes Vendre(out AutoVente Fenetre)
+        {
+            PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
+            Assert.Equal("&Ventes|&Vendre", Entree.Name);
+            AutoVente Caisse = (AutoVente)Entree.CreatePluginObject();
+            Caisse.RunPlug(Entree, null);
+            Fenetre = Caisse;
+            // The next receipt number is proposed, then the cashier is asked
+            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlCaissier.Enabled));
+            OVentes Vente = Champ<OVentes>(Caisse, "_Vente");
+            Vente.DebutDeLaVente("327680");
+            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled));
+            return Vente;
+        }
+
+        [Fact]
+        public void ASaleOfTwoDemoArticlesPaidInCashIsWrittenAndItsReceiptPrinted()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+
+                // The S and M of the demo shirt CH100 scanned, then the cash payment typed by its short name
+                Vente.Add("2001474560012", Fenetre.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
+                Vente.Add("2001474560029", Fenetre.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
+                TDetVte[] Details = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
+                Assert.Equal(new[] { "327680", "344064" }, Details.Select(l => l.No_Article));
+                Assert.All(Details, l => Assert.Equal(39.90m, l.PVT));
+                Assert.Equal(79.80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
+
+                Vente.Add("esp", Fenetre.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                Assert.Equal(79.80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
+
+                // Validated: the sale is written through the session, the receipt printed, the next number proposed
+                Assert.False(Vente.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                string Ticket = PortTicket.Recu.ToString();
+                Fenetre.Close();
+
+                long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
+                Assert.Equal(2L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d AND d.no_article IN (327680, 344064) AND d.qt_vte = 1 AND d.pvt = 39.90", "@d", Ecrit)));
+                Assert.Equal(79.80m, Convert.ToDecimal(Valeur("SELECT SUM(m.rg) FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) WHERE l.n_debit = @d AND m.no_reglement = 16384", "@d", Ecrit)));
+                Assert.Equal("327680", Convert.ToString(Valeur("SELECT no_vendeur FROM ligvte WHERE n_debit = @d", "@d", Ecrit)));
+
+                // The receipt: both articles at their price, the total and the cash payment
+                string[] Lignes = Ticket.Split('\n').Select(l => l.Trim('\r')).ToArray();
+                string Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture), Total = 79.80m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
+                Assert.Single(Lignes, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix));
+                Assert.Single(Lignes, l => l.StartsWith("2001474560029 CH100") && l.TrimEnd().EndsWith(Prix));
+                Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Total));
+                Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
+            });
+        }
+    }
+}
