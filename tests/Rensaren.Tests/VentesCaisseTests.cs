@@ -146,6 +146,17 @@ namespace Rensaren.Tests
             return Vente;
         }
 
+        /// <summary>The S and M of the demo shirt CH100 scanned at the till and paid in cash (the payment typed by its short name).</summary>
+        private static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre)
+        {
+            Vente.Add("2001474560012", Fenetre.ControlRecherche);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
+            Vente.Add("2001474560029", Fenetre.ControlRecherche);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
+            Vente.Add("esp", Fenetre.ControlRecherche);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+        }
+
         [Fact]
         public void ASaleOfTwoDemoArticlesPaidInCashIsWrittenAndItsReceiptPrinted()
         {
@@ -155,18 +166,11 @@ namespace Rensaren.Tests
                 OVentes Vente = Vendre(out Fenetre);
                 long NDebit = Fenetre.ValeurNDebit;
 
-                // The S and M of the demo shirt CH100 scanned, then the cash payment typed by its short name
-                Vente.Add("2001474560012", Fenetre.ControlRecherche);
-                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
-                Vente.Add("2001474560029", Fenetre.ControlRecherche);
-                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
+                DeuxChemisesEnEspeces(Vente, Fenetre);
                 TDetVte[] Details = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
                 Assert.Equal(new[] { "327680", "344064" }, Details.Select(l => l.No_Article));
                 Assert.All(Details, l => Assert.Equal(39.90m, l.PVT));
                 Assert.Equal(79.80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
-
-                Vente.Add("esp", Fenetre.ControlRecherche);
-                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
                 Assert.Equal(79.80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
 
                 // Validated: the sale is written through the session, the receipt printed, the next number proposed
@@ -187,6 +191,50 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.StartsWith("2001474560029 CH100") && l.TrimEnd().EndsWith(Prix));
                 Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Total));
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
+            });
+        }
+
+        [Fact]
+        public void TheSalesListShowsTheTillsSaleAndResumesItForAnotherArticle()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                DeuxChemisesEnEspeces(Vente, Fenetre);
+                Assert.False(Vente.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Fenetre.Close();
+
+                // Ventes › Liste des ventes: the till's sale, its total and what was paid
+                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+                Assert.Equal("&Ventes|&Liste des ventes", Entree.Name);
+                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                int Ligne = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
+                Assert.Equal(79.80m, Convert.ToDecimal(Debits.Items[Ligne].data[2].donnee));
+                Assert.Equal(79.80m, Convert.ToDecimal(Debits.Items[Ligne].data[3].donnee));
+
+                // Modifier: a till opens on that sale, with its two lines; a third article is added and validated
+                Debits.Selected = Ligne;
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                AutoVente Reprise = null;
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                    && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.ClassWrites != null && Reprise.ListDetvte.ClassWrites.Count == 2));
+                OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
+                Modification.Add("1000001", Reprise.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Reprise.ListDetvte.ClassWrites.Count == 3));
+                Modification.Add("esp", Reprise.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Reprise.ListReglement.ClassWrites.Count == 2));
+                Assert.False(Modification.FinDeDebit());
+                long Ecrit = Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(Ligne)).N_Debit);
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d", "@d", Ecrit)) == 3, 20000));
+                Assert.Equal(109.80m, Convert.ToDecimal(Valeur("SELECT SUM(m.rg) FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) WHERE l.n_debit = @d", "@d", Ecrit)));
+                Reprise.Close();
+                Liste.Close();
             });
         }
     }

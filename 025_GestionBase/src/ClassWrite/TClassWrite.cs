@@ -400,6 +400,10 @@ namespace GestionBase.ClassWrite
 
                 if (Field != null)
                 {
+                    // A number or flag of an object the row lacks (a left join without a match:
+                    // a sale without a card) keeps its default, as a missing date does.
+                    if (Field.FieldType != typeof(string) && Reader.IsDBNull(Index))
+                        continue;
                     if (Field.FieldType == typeof(string))
                     {
                         string S = Reader.GetString(Index);

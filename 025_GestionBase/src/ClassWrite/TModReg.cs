@@ -94,6 +94,10 @@ namespace GestionBase.ClassWrite
             // Join condition used when the returned voucher is read together with this payment
             // mode; it ties bon rows to this row's no_bon.
             _BonRetour.AddOn = "modreg.no_bon = bon.no_bon";
+            // The voucher's currency is joined beside the payment method's own: under its own alias.
+            _BonRetour._Monnaies.AliasTable = "MBON";
+            _BonRetour._Monnaies._Parites.AliasTable = "PBON";
+            _CP_Carte._CodeBarre.AliasTable = "CCP";
 
             // Left join so a payment mode without a card still reads; the card parameters then
             // come back empty instead of dropping the row.

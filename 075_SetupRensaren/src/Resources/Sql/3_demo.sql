@@ -445,5 +445,3 @@ INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, do
 -- recherche de la caisse lit pour vendre ces articles.
 INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
--- La parité de l'euro depuis 2026, que la caisse lit avec ses règlements.
-INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES (147456, 16384, '2026-01-01', '2099-12-31 23:59:59', 1, 1) ON CONFLICT DO NOTHING;
