@@ -95,6 +95,11 @@ namespace Ventes
             Colonne(_cDevise, "Devise", 70, ColumnCasing.Monetaire);
             _ListDetvte.Columns.AddRange(new BColumnHeader[] { _cCode, _cVendeur, _cQte, _cRemSolde, _cPVU, _cPVT, _cPVTHS, _cStock, _cStatut, _cDefectueux, _cPVTTC, _cDevise });
             _cQte.AutoTotal = _cPVT.AutoTotal = _cPVTHS.AutoTotal = _cPVTTC.AutoTotal = _cDevise.AutoTotal = true;
+            // Zones de saisie des colonnes que le moteur laisse modifier (ListDetvte_ValideEdit)
+            _cVendeur.TypeSaisie = _ListDetvte.ControlSaisies.Add(new EditBoxVendeur());
+            _cQte.TypeSaisie = _ListDetvte.ControlSaisies.Add(new EditBoxQte());
+            _cRemSolde.TypeSaisie = _ListDetvte.ControlSaisies.Add(new EditBoxP100());
+            _cVendeur.ColonneEdit = _cQte.ColonneEdit = _cRemSolde.ColonneEdit = _cPVU.ColonneEdit = _cPVT.ColonneEdit = true;
             _ListDetvte.AppelLigneParLigne = LigneDetVte;
             // La ligne des totaux que le moteur remplit avant la première liste
             _ListDetvte.donneeTotal = new BListViewItem(_ListDetvte.Columns.Count);

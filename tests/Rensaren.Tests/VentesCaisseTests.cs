@@ -237,5 +237,39 @@ namespace Rensaren.Tests
                 Liste.Close();
             });
         }
+
+        [Fact]
+        public void MultiplyingALineOfAnArticleOutOfStockAsksForTheRightToSellWithoutStock()
+        {
+            // A profile that may sell but not sell without stock unasked (CSTRights.Question_VteSansStock)
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                // The demo pull (stock 0) and the shirt's S (stock 8), one each
+                Vente.Add("2049152000014", Fenetre.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
+                Vente.Add("2001474560012", Fenetre.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
+                TDetVte Pull = (TDetVte)Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ElementAt(0), Chemise = (TDetVte)Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ElementAt(1);
+
+                // *2 on the pull: the right is asked for, the quantity stays
+                Fenetre.ListDetvte.Selected = 0;
+                Vente.Add("*2", Fenetre.ControlRecherche);
+                AvControl.FormPW Demande = null;
+                Assert.True(FenetresDeTest.Pump(() => (Demande = Application.OpenForms.OfType<AvControl.FormPW>().FirstOrDefault()) != null));
+                Assert.Equal(1, Pull.QT_Vte);
+                Demande.DialogResult = DialogResult.Cancel;
+                Demande.Close();
+
+                // *2 on the shirt, which has stock left: done at once
+                Fenetre.ListDetvte.Selected = 1;
+                Vente.Add("*2", Fenetre.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Chemise.QT_Vte == 2));
+                Assert.Equal(1, Pull.QT_Vte);
+                Assert.Empty(Application.OpenForms.OfType<AvControl.FormPW>());
+                Fenetre.Close();
+            });
+        }
     }
 }
