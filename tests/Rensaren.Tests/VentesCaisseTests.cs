@@ -191,6 +191,7 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.StartsWith("2001474560029 CH100") && l.TrimEnd().EndsWith(Prix));
                 Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Total));
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
+                Assert.DoesNotContain(Lignes, l => l.Contains("%n"));
             });
         }
 

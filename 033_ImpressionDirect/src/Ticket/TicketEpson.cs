@@ -498,10 +498,10 @@ namespace ImpressionDirect.Ticket
 
             if (Critmod.ReadOk())
             {
-                cat1 = Critmod.Niveau1.Libelle;
-                cat2 = Critmod.Niveau2.Libelle;
-                cat3 = Critmod.Niveau3.Libelle;
-                cat4 = Critmod.Niveau4.Libelle;
+                cat1 = SansNil(Critmod.Niveau1.Libelle);
+                cat2 = SansNil(Critmod.Niveau2.Libelle);
+                cat3 = SansNil(Critmod.Niveau3.Libelle);
+                cat4 = SansNil(Critmod.Niveau4.Libelle);
             }
 
             // Adds the label lengths, the start column, and 4 for the separating spaces.
@@ -532,6 +532,14 @@ namespace ImpressionDirect.Ticket
             libelle = libelle.Trim();
             // An empty result prints nothing, rather than a blank line.
             if (libelle != "") WriteLn("".PadRight(decalage) + libelle);
+        }
+
+        /// <summary>
+        /// A category the model lacks is read as "%nil%": it prints nothing.
+        /// </summary>
+        static string SansNil(string Libelle)
+        {
+            return Libelle == "%nil%" ? "" : Libelle;
         }
 
         /// <summary>
