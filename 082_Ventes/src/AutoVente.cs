@@ -251,7 +251,7 @@ namespace Ventes
         /// </summary>
         public void ChangementDePhase(PhaseDeVente Phase)
         {
-            _NDebit.Enabled = Phase == PhaseDeVente.NDebit;
+            _NDebit.Enabled = Phase != PhaseDeVente.Vente;
             _Caissier.Enabled = Phase == PhaseDeVente.CodeCassier;
             _Recherche.Enabled = Phase == PhaseDeVente.Vente;
             _Valider.Enabled = Phase == PhaseDeVente.Vente;

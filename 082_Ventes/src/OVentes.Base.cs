@@ -30,10 +30,19 @@ namespace Ventes
         private IFenetreVente _FenetreVente = null;
         private InfoVente InfoVente = new InfoVente();
         private TLigVte _Debit = null;
+        /// <summary>
+        /// Le débit en cours ; un débit donné (repris) passe aux listes de la fenêtre.
+        /// </summary>
         private TLigVte _DebitEncours
         {
             get { return _Debit; }
-            set { _Debit = value; }
+            set
+            {
+                _Debit = value;
+                if (value == null) return;
+                _FenetreVente.ListDetvte.ClassWrites = value.DetVtes;
+                _FenetreVente.ListReglement.ClassWrites = value.ModRegs;
+            }
         }
 
         private PhaseDeVente _Phase = PhaseDeVente.NDebit;
@@ -48,7 +57,12 @@ namespace Ventes
             {
                 _Phase = value;
                 if (value != PhaseDeVente.Vente)
+                {
+                    // Le débit fini quitte la fenêtre avec la vente.
+                    if (_Debit != null)
+                        AfficheDebit(new TLigVte(_InfoEntete(), _OptionMaj()));
                     _Debit = null;
+                }
                 else if (_Debit == null)
                     _NouveauDebit();
             }
@@ -132,6 +146,9 @@ namespace Ventes
                 SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
                 Reader.RawTraitement += _LectureCaisse;
                 Reader.Execute(Source);
+                // Les promotions des plans du magasin au jour de la vente (026 GestionPromo)
+                _Promo = new Promo(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.ReglementRA, "");
+                _Promo.Load(Source, SGBDM.ListeConnexions, CurrentUser.Params);
                 if (Choisi != null)
                 {
                     SQLDirectReader Lecture = new SQLDirectReader(SGBDM.ListeConnexions);
@@ -153,11 +170,6 @@ namespace Ventes
                     TLigVte LigVte = (TLigVte)Source.ContextReturnData;
                     InfoVente.N_Debit = Convert.ToInt64(LigVte.N_Debit) >> 14;
                     InfoVente.Vendeur = LigVte.Vendeur;
-                    _Debit = LigVte;
-                    if (_Promo != null) _Promo.SetDebit(_Debit);
-                    _FenetreVente.ListDetvte.ClassWrites = _Debit.DetVtes;
-                    _FenetreVente.ListReglement.ClassWrites = _Debit.ModRegs;
-                    _Action(_Debit.DetVtes);
                     _RepriseDebit(LigVte);
                     AfficheDebit(_Debit);
                 }
@@ -201,6 +213,8 @@ namespace Ventes
             }
             InfoVente.Monnaie = LMonnaies.CreateOnMonnaies(InfoVente.No_Monnaies, InfoVente.Date_Vte, Reader);
             InfoVente.ReglementRF = TReglement.CreateOnCR(ComportementReglement.Remisefidelite, InfoVente.Date_Vte, Reader);
+            InfoVente.ReglementRA = TReglement.CreateOnCR(ComportementReglement.RemiseAuto, InfoVente.Date_Vte, Reader);
+
         }
 
         private static void AddParam(System.Data.IDbCommand Cmd, string Nom, object Valeur)

@@ -164,8 +164,13 @@ namespace Ventes
                         while (R.Read()) Nos.Add(R.GetString(0));
                 }
                 foreach (string No in Nos)
-                    Link._Lignes.Add(TLigVte.CreateOnLigVte(No, "", new TLigVte.TInfoEntete(Link.Link.Date_Vte, Link.Link.No_Magasin, Link.Link.Caisse, 0, ""),
-                        new TLigVte.TOptionMaj(false, false, false, DateTime.MinValue, Parametre.CurrentUser.Params.Comportement.TailleDecimal), Source));
+                {
+                    TLigVte LigVte = TLigVte.CreateOnLigVte(No, "", new TLigVte.TInfoEntete(Link.Link.Date_Vte, Link.Link.No_Magasin, Link.Link.Caisse, 0, ""),
+                        new TLigVte.TOptionMaj(false, false, false, DateTime.MinValue, Parametre.CurrentUser.Params.Comportement.TailleDecimal), Source);
+                    // Un débit relu pour être repris est réécrit avec l'état de ses détails.
+                    LigVte.ModificationDebit = true;
+                    Link._Lignes.Add(LigVte);
+                }
             };
             Reader.Execute((TemplateObjet.ProgressTraitment)null);
         }

@@ -277,6 +277,8 @@ namespace Ventes
         /// </summary>
         private void _RepriseDebit(TLigVte LigVte)
         {
+            _DebitEncours = LigVte;
+            _Action(LigVte.DetVtes);
             _FenetreVente.ValeurNDebit = Convert.ToInt64(LigVte.N_Debit);
             InfoVente.No_Caissier = LigVte.No_Vendeur;
             InfoVente.Vendeur = LigVte.Vendeur;

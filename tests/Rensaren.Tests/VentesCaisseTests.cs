@@ -110,6 +110,8 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "vendeur82", "demo");
                     FenetresDeTest.Run(() =>
                     {
+                        // What the program's start sets up: the filters' categories (the promotions read through them)
+                        Filters.FilterComponent.ReconstructBuildinCategories();
                         VForm Principale = new VForm();
                         Principale.Menu = new MainMenu();
                         WindowsManager.Manager.SetMainWindow(Principale);
@@ -206,6 +208,11 @@ namespace Rensaren.Tests
                 DeuxChemisesEnEspeces(Vente, Fenetre);
                 Assert.False(Vente.FinDeDebit());
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                // Its number typed back in the till (then Tab): the sale comes back with its two lines
+                Fenetre.ControlNDebit.Edit.Text = NDebit.ToString();
+                typeof(OVentes).GetMethod("ControlNDebit_PressTabKey", Prive).Invoke(Vente, new object[] { Fenetre.ControlNDebit.Edit, new MelnoBex.VTextBox.EventArgTab() });
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ListReglement.ClassWrites.Count == 1
+                    && Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().All(d => d.No_Interne != "")));
                 Fenetre.Close();
 
                 // Ventes › Liste des ventes: the till's sale, its total and what was paid
