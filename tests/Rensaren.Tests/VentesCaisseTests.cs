@@ -137,6 +137,8 @@ namespace Rensaren.Tests
         {
             PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
             Assert.Equal("&Ventes|&Vendre", Entree.Name);
+            // offered to a profile holding the right to sell
+            Assert.True(Entree.ControlRights(LienSGBDM.SGBDM.Replicateur.CurrentRights));
             AutoVente Caisse = (AutoVente)Entree.CreatePluginObject();
             Caisse.RunPlug(Entree, null);
             Fenetre = Caisse;
