@@ -13,9 +13,31 @@ namespace GestionBase.ClassWrite
         internal string _C_Nom = "";
         internal string _C_Prenom = "";
 
+        /// <summary>
+        /// L'erreur de la recherche du vendeur par son code (ObjFoncPart.GetVendeur) quand aucun
+        /// vendeur ne l'a ; null sinon.
+        /// </summary>
+        [NonWrited]
+        public Exception RienATrouver = null;
+
         public int Code_Vendeur { get { return _C_Code_Vendeur; } }
         public string Nom { get { return _C_Nom; } }
         public string Prenom { get { return _C_Prenom; } }
+
+        /// <summary>
+        /// Le vendeur choisi dans la zone de saisie du vendeur (Ventes.EditBoxVendeur) : son
+        /// numéro, son identifiant et son nom.
+        /// </summary>
+        public static LVendeur CreateOnSaisie(object[] Donnee)
+        {
+            LVendeur Vendeur = new LVendeur();
+            if (Donnee == null || Donnee.Length < 3 || Donnee[0] == null) return Vendeur;
+            Vendeur._I_No_Vendeur = Convert.ToString(Donnee[0]);
+            int Code;
+            if (int.TryParse(Convert.ToString(Donnee[1]), out Code)) Vendeur._C_Code_Vendeur = Code;
+            Vendeur._C_Nom = Convert.ToString(Donnee[2]);
+            return Vendeur;
+        }
 
         /// <summary>
         /// Lit le vendeur No_Vendeur.

@@ -498,10 +498,10 @@ namespace ImpressionDirect.Ticket
 
             if (Critmod.ReadOk())
             {
-                cat1 = Critmod.Niveau1.Libelle;
-                cat2 = Critmod.Niveau2.Libelle;
-                cat3 = Critmod.Niveau3.Libelle;
-                cat4 = Critmod.Niveau4.Libelle;
+                cat1 = SansNil(Critmod.Niveau1.Libelle);
+                cat2 = SansNil(Critmod.Niveau2.Libelle);
+                cat3 = SansNil(Critmod.Niveau3.Libelle);
+                cat4 = SansNil(Critmod.Niveau4.Libelle);
             }
 
             // Adds the label lengths, the start column, and 4 for the separating spaces.
@@ -535,6 +535,14 @@ namespace ImpressionDirect.Ticket
         }
 
         /// <summary>
+        /// A category the model lacks is read as "%nil%": it prints nothing.
+        /// </summary>
+        static string SansNil(string Libelle)
+        {
+            return Libelle == "%nil%" ? "" : Libelle;
+        }
+
+        /// <summary>
         /// Removes about nb characters, one per label per round. Each round starts with the longest
         /// of cat1 to cat4, then the others, and the brand label last.
         /// </summary>
@@ -543,6 +551,9 @@ namespace ImpressionDirect.Ticket
             int restant = nb;
             while (restant > 0)
             {
+                // A round that shortens nothing more (labels of three characters or fewer) ends
+                // the trimming: the line is printed as it is.
+                int avant = restant;
                 if (cat1.Length > cat2.Length)
                 {
                     if (cat1.Length > cat3.Length)
@@ -612,6 +623,7 @@ namespace ImpressionDirect.Ticket
                 // The brand label is trimmed last in every round, so it keeps the most of its
                 // length.
                 restant -= tronque(ref libMarqueRFS, restant);
+                if (restant >= avant) break;
             }
         }
 

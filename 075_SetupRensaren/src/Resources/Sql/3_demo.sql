@@ -509,3 +509,8 @@ INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, p
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock) VALUES
 	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15, 12), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15, 9)
 	ON CONFLICT DO NOTHING;
+
+-- La caisse (082 Ventes › Vendre) : les codes barres des tailles S et M de la chemise CH100, que la
+-- recherche de la caisse lit pour vendre ces articles.
+INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
