@@ -51,40 +51,40 @@ namespace iCatalog
             // null.
             PluginEntry[] Plugins = new PluginEntry[27];
 
-			Plugins[0] = new PluginMenuSeparator(TranslatedSalle, CSTRights.rRead);
-            Plugins[1] = new VFormPluginEntry("", TranslatedSalle + LoadPack.Translate("Gestion des commandes internet"), "", typeof(iCatalog.UserInterface.ListeCdeInternet), CSTRights.rCreate | CSTRights.rRead | CSTRights.rExecute);
-            Plugins[2] = new VFormPluginEntry("", TranslatedSalle + LoadPack.Translate("Gestion des commentaires internet"), "", typeof(iCatalog.UserInterface.ListeUserRating), CSTRights.rCreate | CSTRights.rRead | CSTRights.rExecute);
-			Plugins[3] = new VFormPluginEntry("", TranslatedSalle + LoadPack.Translate("Gestion des c&olis internet"), "", typeof(iCatalog.UserInterface.SendColis), CSTRights.rCreate | CSTRights.rRead | CSTRights.rExecute);            
+			Plugins[0] = new PluginMenuSeparator(TranslatedSalle, CSTRights.SIListeCommandesClient);
+            Plugins[1] = new VFormPluginEntry("", TranslatedSalle + LoadPack.Translate("Gestion des commandes internet"), "", typeof(iCatalog.UserInterface.ListeCdeInternet), CSTRights.SIListeCommandesClient);
+            Plugins[2] = new VFormPluginEntry("", TranslatedSalle + LoadPack.Translate("Gestion des commentaires internet"), "", typeof(iCatalog.UserInterface.ListeUserRating), CSTRights.SICatalogue_write);
+			Plugins[3] = new VFormPluginEntry("", TranslatedSalle + LoadPack.Translate("Gestion des c&olis internet"), "", typeof(iCatalog.UserInterface.SendColis), CSTRights.SIListeColisClient);            
 			// Built from the first segment only, so this separator sits at the workbench level
 			// rather than inside the website submenu.
-			Plugins[4] = new PluginMenuSeparator(LoadPack.Translate("&Base de travail") + "|", CSTRights.rCreate);
-			Plugins[5] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Gestion des &canevas"), "", typeof(iCatalog.WindowsAdded.TemplatesList), CSTRights.rCreate);
-            Plugins[6] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Gestion des sites &Internet"), "", typeof(iCatalog.ManageWebsites.WebsitesList), CSTRights.rCreate);
-			Plugins[7] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Gestion des &transporteurs"), "", typeof(iCatalog.ManageWebsites.TransporteursList), CSTRights.rCreate);
+			Plugins[4] = new PluginMenuSeparator(LoadPack.Translate("&Base de travail") + "|", CSTRights.SITemplate_write);
+			Plugins[5] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Gestion des &canevas"), "", typeof(iCatalog.WindowsAdded.TemplatesList), CSTRights.SITemplate_write);
+            Plugins[6] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Gestion des sites &Internet"), "", typeof(iCatalog.ManageWebsites.WebsitesList), CSTRights.SITemplate_write);
+			Plugins[7] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Gestion des &transporteurs"), "", typeof(iCatalog.ManageWebsites.TransporteursList), CSTRights.SITemplate_write);
 			// Needs rExecute rather than rCreate, unlike the other workbench entries.
-			Plugins[8] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Publication en masse des &produits"), "", typeof(iCatalog.ManageWebsites.PublishCritmod), CSTRights.rExecute);            
-			Plugins[9] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie1Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie1), CSTRights.rExecute);
-			Plugins[10] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie2Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie2), CSTRights.rExecute);
-			Plugins[11] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie3Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie3), CSTRights.rExecute);
-			Plugins[12] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie4Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie4), CSTRights.rExecute);
-			Plugins[13] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau1Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau1), CSTRights.rExecute);
-			Plugins[14] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau2Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau2), CSTRights.rExecute);
-			Plugins[15] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau3Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau3), CSTRights.rExecute);
-			Plugins[16] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau4Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau4), CSTRights.rExecute);
-			Plugins[17] = new PluginWindowsAddonTab("BaseSetup.ParamMagasinsModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Magasin), CSTRights.rExecute);
-			Plugins[18] = new PluginWindowsAddonTab("BaseSetup.ParamMarquesModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Marque), CSTRights.rExecute);
-			Plugins[19] = new PluginWindowsAddonTab("BaseSetup.ParamRFSRayonModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Rayon), CSTRights.rExecute);
-			Plugins[20] = new PluginWindowsAddonTab("BaseSetup.ParamRFSFamilleModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Famille), CSTRights.rExecute);
-			Plugins[21] = new PluginWindowsAddonTab("BaseSetup.ParamRFSRFSModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.SousFamille), CSTRights.rExecute);
-			Plugins[22] = new PluginWindowsAddonTab("BaseSetup.ParamThemesModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Theme), CSTRights.rExecute);
+			Plugins[8] = new VFormPluginEntry("", TranslatedInternetBT + LoadPack.Translate("Publication en masse des &produits"), "", typeof(iCatalog.ManageWebsites.PublishCritmod), CSTRights.SICatalogue_write);            
+			Plugins[9] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie1Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie1), CSTRights.SICatalogue_write);
+			Plugins[10] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie2Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie2), CSTRights.SICatalogue_write);
+			Plugins[11] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie3Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie3), CSTRights.SICatalogue_write);
+			Plugins[12] = new PluginWindowsAddonTab("BaseSetup.ParamCategorie4Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Categorie4), CSTRights.SICatalogue_write);
+			Plugins[13] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau1Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau1), CSTRights.SICatalogue_write);
+			Plugins[14] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau2Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau2), CSTRights.SICatalogue_write);
+			Plugins[15] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau3Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau3), CSTRights.SICatalogue_write);
+			Plugins[16] = new PluginWindowsAddonTab("BaseSetup.ParamNiveau4Modif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Niveau4), CSTRights.SICatalogue_write);
+			Plugins[17] = new PluginWindowsAddonTab("BaseSetup.ParamMagasinsModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Magasin), CSTRights.SICatalogue_write);
+			Plugins[18] = new PluginWindowsAddonTab("BaseSetup.ParamMarquesModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Marque), CSTRights.SICatalogue_write);
+			Plugins[19] = new PluginWindowsAddonTab("BaseSetup.ParamRFSRayonModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Rayon), CSTRights.SICatalogue_write);
+			Plugins[20] = new PluginWindowsAddonTab("BaseSetup.ParamRFSFamilleModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Famille), CSTRights.SICatalogue_write);
+			Plugins[21] = new PluginWindowsAddonTab("BaseSetup.ParamRFSRFSModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.SousFamille), CSTRights.SICatalogue_write);
+			Plugins[22] = new PluginWindowsAddonTab("BaseSetup.ParamThemesModif", "vContainer", "-", "", typeof(iCatalog.PluginsBaseSetup.Theme), CSTRights.SICatalogue_write);
 			// The model window gets two tabs from this plugin, one per container name; the same
 			// window key appears twice on purpose.
-			Plugins[23] = new PluginWindowsAddonTab("FicheStock.ParamModeleModif", "vContainerModele", "-", "", typeof(iCatalog.PluginsBaseSetup.Modele), CSTRights.rExecute);
-			Plugins[24] = new PluginWindowsAddonTab("FicheStock.ParamModeleModif", "vContainerInfoComp", "-", "", typeof(iCatalog.PluginsBaseSetup.Critmod), CSTRights.rExecute);
+			Plugins[23] = new PluginWindowsAddonTab("FicheStock.ParamModeleModif", "vContainerModele", "-", "", typeof(iCatalog.PluginsBaseSetup.Modele), CSTRights.SICatalogue_write);
+			Plugins[24] = new PluginWindowsAddonTab("FicheStock.ParamModeleModif", "vContainerInfoComp", "-", "", typeof(iCatalog.PluginsBaseSetup.Critmod), CSTRights.SICatalogue_write);
 			// The target is named through typeof(...).ToString(), so it follows a rename of
 			// FSMere; this overload takes no fourth string, unlike the tab entries above.
-			Plugins[25] = new PluginWindowsAddonTab(typeof(FicheStock.FSMere).ToString(), "conteneurTabForm1", "-", typeof(iCatalog.VisioSiteInternetCritere), CSTRights.rRead);                                    
-			Plugins[26] = new PluginSelectModele(LoadPack.Translate("Publication en masse des produits"), typeof(iCatalog.PublishCritmodDirect), CSTRights.rExecute);
+			Plugins[25] = new PluginWindowsAddonTab(typeof(FicheStock.FSMere).ToString(), "conteneurTabForm1", "-", typeof(iCatalog.VisioSiteInternetCritere), CSTRights.SICatalogue_read);                                    
+			Plugins[26] = new PluginSelectModele(LoadPack.Translate("Publication en masse des produits"), typeof(iCatalog.PublishCritmodDirect), CSTRights.SICatalogue_write);
 
 			return Plugins;
 		}

@@ -78,13 +78,13 @@ namespace iCatalog.ManageWebsites
         {
             sydaZo.GestionCdes.Enums.FlagsConfigSite flags = (sydaZo.GestionCdes.Enums.FlagsConfigSite)0;
 
-            if (this.vCheckBoxMails.Checked)          flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.Mails;
-            if (this.vCheckBoxGiveAdvice.Checked)     flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.Advice;
-            if (this.vCheckBoxPostMod.Checked)        flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.Modifiable;
-            if (this.vCheckBoxPreparateur.Checked)    flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.PreparationWarnings;
+            if (this.vCheckBoxMails.Checked)          flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.MailEnabled;
+            if (this.vCheckBoxGiveAdvice.Checked)     flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingEnabled;
+            if (this.vCheckBoxPostMod.Checked)        flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingPostModeration;
+            if (this.vCheckBoxPreparateur.Checked)    flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.PreparateurIsVendeur;
 
-            if (this.vCheckBoxAvoir.Checked)    flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.AvoirActivate;
-            if (this.vCheckBoxDNHResa.Checked)  flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.DNHResa;
+            if (this.vCheckBoxAvoir.Checked)    flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.PaiementBons;
+            if (this.vCheckBoxDNHResa.Checked)  flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.DoNotBlockReservation;
 
             return (int)flags;
         }
@@ -182,7 +182,7 @@ namespace iCatalog.ManageWebsites
 
             // The arguments are passed in the order this call takes them. Check that order against
             // Update.SiteInternet rather than copying it from the Add call.
-            return Update.SiteInternet(
+            return GestionBase.Update.SiteInternet(
 				this.avRechFileVendeur.Choix,
 				this.GetFlags(),
                 (int)this.vNumericUpDownCaisse.ValueInt,

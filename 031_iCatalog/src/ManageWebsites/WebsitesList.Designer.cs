@@ -222,8 +222,7 @@ namespace iCatalog.ManageWebsites
             this.ClientSize = new System.Drawing.Size(448, 286);
             this.Intro = "Gérer dans cette fenêtre la liste de vos sites Internet.";
             this.Name = "WebsitesList";
-            this.Rights = ((IOLicence.CSTRights)((IOLicence.CSTRights.rCreate | IOLicence.CSTRights.rRead)
-                        | IOLicence.CSTRights.rExecute));
+            this.Rights = IOLicence.CSTRights.SITemplate_write;
             this.Text = "Liste des sites Internet";
             this.vToolTip.SetToolTip(this, "");
             ((System.ComponentModel.ISupportInitialize)(this.vPictureBox)).EndInit();

@@ -169,11 +169,11 @@ namespace iCatalog.UserInterface
             {
                 decimal m = vNumericUpDownMontant.Value;
                 decimal vm = m;
-                if (m > 0 && ((_CurrentReg.ComportementReglement & TReglement.ComportementReglementInfo.ForceRefund) == TReglement.ComportementReglementInfo.ForceRefund))
+                if (m > 0 && ((_CurrentReg.ComportementReglement & DalvaFen.ComportementReglement.Negatif) == DalvaFen.ComportementReglement.Negatif))
                 {
                     vm = -Math.Abs(m);
                 }
-                else if (m < 0 && ((_CurrentReg.ComportementReglement & TReglement.ComportementReglementInfo.ForceCharge) == TReglement.ComportementReglementInfo.ForceCharge))
+                else if (m < 0 && ((_CurrentReg.ComportementReglement & DalvaFen.ComportementReglement.Positif) == DalvaFen.ComportementReglement.Positif))
                 {
                     vm = Math.Abs(m);
                 }
@@ -255,7 +255,7 @@ namespace iCatalog.UserInterface
             this.avRechFileRegl.PreActiveRechereche = false;
             this.avRechFileRegl.Size = new System.Drawing.Size(198, 21);
             this.avRechFileRegl.TabIndex = 1;
-            this.avRechFileRegl.TableToUse = AvTextBox.AvRechFile.table.idreglement_avoirs;
+            this.avRechFileRegl.TableToUse = AvTextBox.AvRechFile.table.Reglement;
             this.avRechFileRegl.Titre = "";
             this.vToolTip.SetToolTip(this.avRechFileRegl, "");
             this.avRechFileRegl.DataValidated += new System.EventHandler(this.avRechFileRegl_DataValidated);

@@ -1,4 +1,5 @@
 using System;
+using TypeAdresse = DalvaFen.TypeAdresses;
 using System.Windows.Forms;
 using Clients.TabForms;
 using InfosReaders;

@@ -178,7 +178,7 @@ namespace iCatalog.UserInterface
 			this.avRechFileSiteInternet.Name = "avRechFileSiteInternet";
 			this.avRechFileSiteInternet.Size = new System.Drawing.Size(190, 21);
 			this.avRechFileSiteInternet.TabIndex = 2;
-			this.avRechFileSiteInternet.TableToUse = AvTextBox.AvRechFile.table.comcatalinternet;
+			this.avRechFileSiteInternet.TableToUse = AvTextBox.AvRechFile.table.SitesInternet;
 			this.avRechFileSiteInternet.Titre = "";
 			this.vToolTip.SetToolTip(this.avRechFileSiteInternet, "");
 			// 
@@ -283,7 +283,7 @@ namespace iCatalog.UserInterface
 			this.avRechFileMembre.Name = "avRechFileMembre";
 			this.avRechFileMembre.Size = new System.Drawing.Size(190, 21);
 			this.avRechFileMembre.TabIndex = 4;
-			this.avRechFileMembre.TableToUse = AvTextBox.AvRechFile.table.gestclient;
+			this.avRechFileMembre.TableToUse = AvTextBox.AvRechFile.table.Membre;
 			this.avRechFileMembre.Titre = "";
 			this.vToolTip.SetToolTip(this.avRechFileMembre, "");
 			// 

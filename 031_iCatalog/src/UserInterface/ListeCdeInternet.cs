@@ -73,7 +73,7 @@ namespace iCatalog.UserInterface
             // Without the assign right, the profile picker and the assign button are locked. They
             // keep the current user's profile as their value.
             if (!LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(
-                IOLicence.CSTRights.LiterieSpecifique_CdesInternet_Affecter))
+                IOLicence.CSTRights.SIChangeCdeOwner))
             {
                 vButtonAffecter.Enabled = false;
                 avRechFileProfil.Enabled = false;
@@ -99,9 +99,9 @@ namespace iCatalog.UserInterface
 
             // Amount columns are forced to the two-decimal currency format after
             // InitializeComponent, and this replaces their designer MontantSimple2D format.
-            Browse.AutoFormat.ForceFormat(bColCdeTotalTTC, Browse.FormatHeaderType.ft30_MontantDevise2D, "mag");
-            Browse.AutoFormat.ForceFormat(bColCdeFdP, Browse.FormatHeaderType.ft30_MontantDevise2D, "mag");
-            Browse.AutoFormat.ForceFormat(bColCdeRemise, Browse.FormatHeaderType.ft30_MontantDevise2D, "mag");
+            Browse.AutoFormat.ForceFormat(bColCdeTotalTTC, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            Browse.AutoFormat.ForceFormat(bColCdeFdP, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            Browse.AutoFormat.ForceFormat(bColCdeRemise, Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
 
         }
 
@@ -120,13 +120,13 @@ namespace iCatalog.UserInterface
                     // InitializeComponent shifts every icon chosen here.
                     item.data[0].Apparence = 3;
                     break;
-                case DalvaFen.CdeClientState.EnCoursDeTraitement:
+                case DalvaFen.CdeClientState.EnPreparation:
                     item.data[0].Apparence = 4;
                     break;
-                case DalvaFen.CdeClientState.EnservieTerminee:
+                case DalvaFen.CdeClientState.Finie:
                     item.data[0].Apparence = 5;
                     break;
-                case DalvaFen.CdeClientState.EnAttenteDePaiement:
+                case DalvaFen.CdeClientState.PaiementPartiel:
                     item.data[0].Apparence = 6;
                     break;
                 case DalvaFen.CdeClientState.AttentePaiement:
@@ -191,16 +191,16 @@ namespace iCatalog.UserInterface
                 case "vTabPageAtraiter":
                     // Each tab keeps typecommande = 0, so only those orders appear, even under
                     // "Toutes". The state values are written into the SQL as their integer values.
-                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.EnCoursDeSaisie);
+                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.Nouvelle);
                     break;
                 case "vTabPageAttentePaiement":
-                    browseCdes.SqlAddWhere = string.Format(@"entete.etat IN ({0}, {1}, {2}) AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.EnAttenteDePaiement, (int)DalvaFen.CdeClientState.EnCoursDePaiement, (int)DalvaFen.CdeClientState.AttentePaiement);
+                    browseCdes.SqlAddWhere = string.Format(@"entete.etat IN ({0}, {1}, {2}) AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.PaiementPartiel, (int)DalvaFen.CdeClientState.PaiementPartiel, (int)DalvaFen.CdeClientState.AttentePaiement);
                     break;
                 case "vTabPagePartiellementEnvoyee":
-                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.EnPreparation);
+                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.PartiellementEnvoyee);
                     break;
                 case "vTabPageEnPrepa":
-                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.EnCoursDeTraitement);
+                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.EnPreparation);
                     break;
 
 
@@ -208,7 +208,7 @@ namespace iCatalog.UserInterface
                     browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.Annulee);
                     break;
                 case "vTabPageFinie":
-                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.EnservieTerminee);
+                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.Finie);
                     break;
                 case "vTabPageToutes":
                     browseCdes.SqlAddWhere = @"entete.typecommande = 0";
@@ -229,14 +229,14 @@ namespace iCatalog.UserInterface
                 // assigned to that user's own profile. The prepare right is also needed in every
                 // case.
                 if (LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(
-                    IOLicence.CSTRights.LiterieSpecifique_CdesInternet_Affecter)
+                    IOLicence.CSTRights.SIChangeCdeOwner)
                     || browseCdes.GetCustomData(browseCdes.Selected, 0) == null
                     || Convert.ToString(browseCdes.GetCustomData(browseCdes.Selected, 0)) == ""
                     || Convert.ToString(browseCdes.GetCustomData(browseCdes.Selected, 0)) == "0"
                     || Convert.ToString(browseCdes.GetCustomData(browseCdes.Selected, 0)) == LienSGBDM.SGBDM.Replicateur.CurrentUser.No_Profil)
                 {
                     if (LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(
-                        IOLicence.CSTRights.LiterieSpecifique_CdesInternet_Preparer))
+                        IOLicence.CSTRights.SIPrepareCommandesClient))
                     {
                         vButtonGerer.Enabled = true;
                     }
@@ -564,7 +564,7 @@ namespace iCatalog.UserInterface
             this.bColCdeNoCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeNoCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeNoCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeNoCde.FormatChamp = Listes.ColumnCasing.DLGenericText;
+            this.bColCdeNoCde.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCdeNoCde.IconPackImg = null;
             this.bColCdeNoCde.ListView = this.browseCdes;
             this.bColCdeNoCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -579,7 +579,7 @@ namespace iCatalog.UserInterface
             this.bColCdeIPS2NoCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeIPS2NoCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeIPS2NoCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeIPS2NoCde.FormatChamp = Listes.ColumnCasing.DLGenericText;
+            this.bColCdeIPS2NoCde.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCdeIPS2NoCde.IconPackImg = null;
             this.bColCdeIPS2NoCde.ListView = this.browseCdes;
             this.bColCdeIPS2NoCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -594,7 +594,7 @@ namespace iCatalog.UserInterface
             this.bColCdeSite.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeSite.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeSite.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeSite.FormatChamp = Listes.ColumnCasing.PremiereMajuscule;
+            this.bColCdeSite.FormatChamp = Listes.ColumnCasing.Style;
             this.bColCdeSite.IconPackImg = null;
             this.bColCdeSite.ListView = this.browseCdes;
             this.bColCdeSite.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -609,7 +609,7 @@ namespace iCatalog.UserInterface
             this.bColCdeClient.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeClient.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeClient.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeClient.FormatChamp = Listes.ColumnCasing.TousMajuscule;
+            this.bColCdeClient.FormatChamp = Listes.ColumnCasing.Upper;
             this.bColCdeClient.IconPackImg = null;
             this.bColCdeClient.ListView = this.browseCdes;
             this.bColCdeClient.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -624,7 +624,7 @@ namespace iCatalog.UserInterface
             this.bColCdeEmail.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeEmail.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeEmail.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeEmail.FormatChamp = Listes.ColumnCasing.Aucun;
+            this.bColCdeEmail.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCdeEmail.IconPackImg = null;
             this.bColCdeEmail.ListView = this.browseCdes;
             this.bColCdeEmail.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -639,7 +639,7 @@ namespace iCatalog.UserInterface
             this.bColCdeDateCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeDateCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeDateCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeDateCde.FormatChamp = Listes.ColumnCasing.DateCourt;
+            this.bColCdeDateCde.FormatChamp = Listes.ColumnCasing.Date;
             this.bColCdeDateCde.IconPackImg = null;
             this.bColCdeDateCde.ListView = this.browseCdes;
             this.bColCdeDateCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -654,7 +654,7 @@ namespace iCatalog.UserInterface
             this.bColCdeEtatCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeEtatCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeEtatCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeEtatCde.FormatChamp = Listes.ColumnCasing.DLGenericText;
+            this.bColCdeEtatCde.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCdeEtatCde.IconPackImg = null;
             this.bColCdeEtatCde.ImageIndex = 0;
             this.bColCdeEtatCde.ListView = this.browseCdes;
@@ -670,7 +670,7 @@ namespace iCatalog.UserInterface
             this.bColCdeRemise.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeRemise.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeRemise.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeRemise.FormatChamp = Listes.ColumnCasing.MontantSimple2D;
+            this.bColCdeRemise.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bColCdeRemise.IconPackImg = null;
             this.bColCdeRemise.ListView = this.browseCdes;
             this.bColCdeRemise.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -685,7 +685,7 @@ namespace iCatalog.UserInterface
             this.bColCdeFdP.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeFdP.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeFdP.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeFdP.FormatChamp = Listes.ColumnCasing.MontantSimple2D;
+            this.bColCdeFdP.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bColCdeFdP.IconPackImg = null;
             this.bColCdeFdP.ListView = this.browseCdes;
             this.bColCdeFdP.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -700,7 +700,7 @@ namespace iCatalog.UserInterface
             this.bColCdeTotalTTC.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeTotalTTC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeTotalTTC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeTotalTTC.FormatChamp = Listes.ColumnCasing.MontantSimple2D;
+            this.bColCdeTotalTTC.FormatChamp = Listes.ColumnCasing.Monetaire;
             this.bColCdeTotalTTC.IconPackImg = null;
             this.bColCdeTotalTTC.ListView = this.browseCdes;
             this.bColCdeTotalTTC.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -715,7 +715,7 @@ namespace iCatalog.UserInterface
             this.bColCdeProfil.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeProfil.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeProfil.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeProfil.FormatChamp = Listes.ColumnCasing.PremiereMajuscule;
+            this.bColCdeProfil.FormatChamp = Listes.ColumnCasing.Style;
             this.bColCdeProfil.IconPackImg = null;
             this.bColCdeProfil.ListView = this.browseCdes;
             this.bColCdeProfil.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -730,7 +730,7 @@ namespace iCatalog.UserInterface
             this.bTag.ColForeColor = System.Drawing.Color.Black;
             this.bTag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bTag.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bTag.FormatChamp = Listes.ColumnCasing.GenericText;
+            this.bTag.FormatChamp = Listes.ColumnCasing.Normal;
             this.bTag.IconPackImg = null;
             this.bTag.ListView = this.browseCdes;
             this.bTag.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -985,7 +985,7 @@ namespace iCatalog.UserInterface
             this.avRechFileProfil.SqlAddTable = "profil";
             this.avRechFileProfil.SqlChampDeReference = "no_profil";
             this.avRechFileProfil.TabIndex = 9;
-            this.avRechFileProfil.TableToUse = AvTextBox.AvRechFile.table.grprofil1;
+            this.avRechFileProfil.TableToUse = AvTextBox.AvRechFile.table.Profils;
             this.avRechFileProfil.Titre = "";
             this.vToolTip.SetToolTip(this.avRechFileProfil, "");
             // 

@@ -10,7 +10,7 @@ using InfosReaders;
 using Listes;
 using LoadResources;
 using LectureCodeBarres;
-using Listes.IconPackReader;
+using static LectureCodeBarres.QueVeuxTu;
 using LienSGBDM.UIs.Fields;
 using sydaZo.GestionCdes;
 using sydaZo.GestionFP;
@@ -48,8 +48,8 @@ namespace iCatalog.UserInterface
 			vNumericUpDownFdP.Value = _CdeClient.TotalFraisDePortTTC;
 
 			browseCde.ThreadStart = DisplayBrowse;
-			bColCdePVUTTC.ForceFormat(FormatHeaderType.OnlyCondition, "");
-			bColCdeMontant.ForceFormat(FormatHeaderType.OnlyCondition, "");
+			AutoFormat.ForceFormat(bColCdePVUTTC, FormatHeaderType.SymboleMonnaies, "");
+			AutoFormat.ForceFormat(bColCdeMontant, FormatHeaderType.SymboleMonnaies, "");
 
 			// Stays disabled until RefreshValideButton finds both lines and a carrier.
 			vButtonValider.Enabled = false;
@@ -805,7 +805,7 @@ namespace iCatalog.UserInterface
 			this.bColCdePVUTTC.ColForeColor = System.Drawing.Color.Black;
 			this.bColCdePVUTTC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColCdePVUTTC.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColCdePVUTTC.FormatChamp = Listes.ColumnCasing.Currency;
+			this.bColCdePVUTTC.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bColCdePVUTTC.IconPackImg = null;
 			this.bColCdePVUTTC.ListView = this.browseCde;
 			this.bColCdePVUTTC.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -820,7 +820,7 @@ namespace iCatalog.UserInterface
 			this.bColCdeQteCde.ColForeColor = System.Drawing.Color.Black;
 			this.bColCdeQteCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColCdeQteCde.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColCdeQteCde.FormatChamp = Listes.ColumnCasing.Integer;
+			this.bColCdeQteCde.FormatChamp = Listes.ColumnCasing.Entier;
 			this.bColCdeQteCde.IconPackImg = null;
 			this.bColCdeQteCde.ListView = this.browseCde;
 			this.bColCdeQteCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -834,7 +834,7 @@ namespace iCatalog.UserInterface
 			this.bColCdeQteAnnul.ColForeColor = System.Drawing.Color.Black;
 			this.bColCdeQteAnnul.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColCdeQteAnnul.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColCdeQteAnnul.FormatChamp = Listes.ColumnCasing.Integer;
+			this.bColCdeQteAnnul.FormatChamp = Listes.ColumnCasing.Entier;
 			this.bColCdeQteAnnul.IconPackImg = null;
 			this.bColCdeQteAnnul.ListView = this.browseCde;
 			this.bColCdeQteAnnul.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -849,7 +849,7 @@ namespace iCatalog.UserInterface
 			this.bColCdeQteExp.ColForeColor = System.Drawing.Color.Black;
 			this.bColCdeQteExp.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColCdeQteExp.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColCdeQteExp.FormatChamp = Listes.ColumnCasing.Integer;
+			this.bColCdeQteExp.FormatChamp = Listes.ColumnCasing.Entier;
 			this.bColCdeQteExp.IconPackImg = null;
 			this.bColCdeQteExp.ListView = this.browseCde;
 			this.bColCdeQteExp.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -864,7 +864,7 @@ namespace iCatalog.UserInterface
 			this.bColCdeMontant.ColForeColor = System.Drawing.Color.Black;
 			this.bColCdeMontant.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.bColCdeMontant.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.bColCdeMontant.FormatChamp = Listes.ColumnCasing.Currency;
+			this.bColCdeMontant.FormatChamp = Listes.ColumnCasing.Monetaire;
 			this.bColCdeMontant.IconPackImg = null;
 			this.bColCdeMontant.ListView = this.browseCde;
 			this.bColCdeMontant.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -960,7 +960,7 @@ namespace iCatalog.UserInterface
 			this.avRechFileTaille.SqlAddTable = "libtaille";
 			this.avRechFileTaille.SqlChampDeReference = "no_libtaille";
 			this.avRechFileTaille.TabIndex = 3;
-			this.avRechFileTaille.TableToUse = AvTextBox.AvRechFile.table.libtaille;
+			this.avRechFileTaille.TableToUse = AvTextBox.AvRechFile.table.LibTaille;
 			this.avRechFileTaille.Titre = "";
 			this.vToolTip.SetToolTip(this.avRechFileTaille, "");
 			this.avRechFileTaille.ApresSelectionParBouton += new global::Templates.ManagingParent.SelectEventHandler(this.avRechFileTaille_ApresSelectionParBouton);
@@ -994,7 +994,7 @@ namespace iCatalog.UserInterface
 				| System.Windows.Forms.AnchorStyles.Right)));
 			this.diaporamaModele1.BackColor = System.Drawing.SystemColors.Window;
 			this.diaporamaModele1.Location = new System.Drawing.Point(234, 19);
-			this.diaporamaModele1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.ReadOnly;
+			this.diaporamaModele1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.Never;
 			this.diaporamaModele1.Name = "diaporamaModele1";
 			this.diaporamaModele1.OnePictureOnly = false;
 			this.diaporamaModele1.PhotosSizeMax = 0;
@@ -1062,7 +1062,7 @@ namespace iCatalog.UserInterface
 			this.avRechFileTransporteur.PreActiveRechereche = false;
 			this.avRechFileTransporteur.Size = new System.Drawing.Size(258, 21);
 			this.avRechFileTransporteur.TabIndex = 1;
-			this.avRechFileTransporteur.TableToUse = AvTextBox.AvRechFile.table.transporteur;
+			this.avRechFileTransporteur.TableToUse = AvTextBox.AvRechFile.table.Transporteurs;
 			this.avRechFileTransporteur.Titre = "";
 			this.vToolTip.SetToolTip(this.avRechFileTransporteur, "");
 			this.avRechFileTransporteur.Validated += new System.EventHandler(this.avRechFileTransporteur_Validated);

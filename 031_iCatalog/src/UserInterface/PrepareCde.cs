@@ -1,4 +1,5 @@
 using System;
+using TypeAdresse = DalvaFen.TypeAdresses;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -115,9 +116,9 @@ namespace iCatalog.UserInterface
 			this.vMenuItemEditionBonPrepa.Click += new EventHandler(this.vMenuItemEditionBonPrepa_Click);
 
       // Shows the price, line amount and payment amount columns as money.
-      AutoFormat.ForceFormat(this.bColCdePrix, Browse.FormatHeaderType.Monnaie, "");
-      AutoFormat.ForceFormat(this.bColCdeMontant, Browse.FormatHeaderType.Monnaie, "");
-      AutoFormat.ForceFormat(this.bColReglMontant, Browse.FormatHeaderType.Monnaie, "");
+      AutoFormat.ForceFormat(this.bColCdePrix, Browse.FormatHeaderType.SymboleMonnaies, "");
+      AutoFormat.ForceFormat(this.bColCdeMontant, Browse.FormatHeaderType.SymboleMonnaies, "");
+      AutoFormat.ForceFormat(this.bColReglMontant, Browse.FormatHeaderType.SymboleMonnaies, "");
 
       // Reloads the order when the payment-check panel asks for it. An order without a number has
       // nothing to reload, so the request is ignored.
@@ -797,7 +798,7 @@ namespace iCatalog.UserInterface
       this.bColCdeTaille.ColForeColor = System.Drawing.Color.Black;
       this.bColCdeTaille.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColCdeTaille.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColCdeTaille.FormatChamp = Listes.ColumnCasing.UPPERCASE;
+      this.bColCdeTaille.FormatChamp = Listes.ColumnCasing.Upper;
       this.bColCdeTaille.IconPackImg = null;
       this.bColCdeTaille.ListView = this.browseCde;
       this.bColCdeTaille.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -812,7 +813,7 @@ namespace iCatalog.UserInterface
       this.bColCdePrix.ColForeColor = System.Drawing.Color.Black;
       this.bColCdePrix.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColCdePrix.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColCdePrix.FormatChamp = Listes.ColumnCasing.EURO;
+      this.bColCdePrix.FormatChamp = Listes.ColumnCasing.Monetaire;
       this.bColCdePrix.IconPackImg = null;
       this.bColCdePrix.ListView = this.browseCde;
       this.bColCdePrix.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -827,7 +828,7 @@ namespace iCatalog.UserInterface
       this.bColCdeQteCde.ColForeColor = System.Drawing.Color.Black;
       this.bColCdeQteCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColCdeQteCde.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColCdeQteCde.FormatChamp = Listes.ColumnCasing.NUMERIC;
+      this.bColCdeQteCde.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bColCdeQteCde.IconPackImg = null;
       this.bColCdeQteCde.ListView = this.browseCde;
       this.bColCdeQteCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -842,7 +843,7 @@ namespace iCatalog.UserInterface
       this.bColCdeQteExp.ColForeColor = System.Drawing.Color.Black;
       this.bColCdeQteExp.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColCdeQteExp.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColCdeQteExp.FormatChamp = Listes.ColumnCasing.NUMERIC;
+      this.bColCdeQteExp.FormatChamp = Listes.ColumnCasing.Numeric;
       this.bColCdeQteExp.IconPackImg = null;
       this.bColCdeQteExp.ListView = this.browseCde;
       this.bColCdeQteExp.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -857,7 +858,7 @@ namespace iCatalog.UserInterface
       this.bColCdeMontant.ColForeColor = System.Drawing.Color.Black;
       this.bColCdeMontant.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColCdeMontant.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColCdeMontant.FormatChamp = Listes.ColumnCasing.EURO;
+      this.bColCdeMontant.FormatChamp = Listes.ColumnCasing.Monetaire;
       this.bColCdeMontant.IconPackImg = null;
       this.bColCdeMontant.ListView = this.browseCde;
       this.bColCdeMontant.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -943,7 +944,7 @@ namespace iCatalog.UserInterface
       this.bColumnColisDateEnvoi.ColForeColor = System.Drawing.Color.Black;
       this.bColumnColisDateEnvoi.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColumnColisDateEnvoi.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColumnColisDateEnvoi.FormatChamp = Listes.ColumnCasing.SHORTDATE;
+      this.bColumnColisDateEnvoi.FormatChamp = Listes.ColumnCasing.Date;
       this.bColumnColisDateEnvoi.IconPackImg = null;
       this.bColumnColisDateEnvoi.ListView = this.browseColis;
       this.bColumnColisDateEnvoi.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -958,7 +959,7 @@ namespace iCatalog.UserInterface
       this.bColumnColisDateRec.ColForeColor = System.Drawing.Color.Black;
       this.bColumnColisDateRec.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColumnColisDateRec.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColumnColisDateRec.FormatChamp = Listes.ColumnCasing.SHORTDATE;
+      this.bColumnColisDateRec.FormatChamp = Listes.ColumnCasing.Date;
       this.bColumnColisDateRec.IconPackImg = null;
       this.bColumnColisDateRec.ListView = this.browseColis;
       this.bColumnColisDateRec.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1215,7 +1216,7 @@ namespace iCatalog.UserInterface
       this.bColReglType.ColForeColor = System.Drawing.Color.Black;
       this.bColReglType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColReglType.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColReglType.FormatChamp = Listes.ColumnCasing.UPPERCASE;
+      this.bColReglType.FormatChamp = Listes.ColumnCasing.Upper;
       this.bColReglType.IconPackImg = null;
       this.bColReglType.ListView = this.browseRegl;
       this.bColReglType.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1230,7 +1231,7 @@ namespace iCatalog.UserInterface
       this.bColReglDate.ColForeColor = System.Drawing.Color.Black;
       this.bColReglDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColReglDate.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColReglDate.FormatChamp = Listes.ColumnCasing.SHORTDATE;
+      this.bColReglDate.FormatChamp = Listes.ColumnCasing.Date;
       this.bColReglDate.IconPackImg = null;
       this.bColReglDate.ListView = this.browseRegl;
       this.bColReglDate.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1245,7 +1246,7 @@ namespace iCatalog.UserInterface
       this.bColReglMontant.ColForeColor = System.Drawing.Color.Black;
       this.bColReglMontant.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColReglMontant.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColReglMontant.FormatChamp = Listes.ColumnCasing.EURO;
+      this.bColReglMontant.FormatChamp = Listes.ColumnCasing.Monetaire;
       this.bColReglMontant.IconPackImg = null;
       this.bColReglMontant.ListView = this.browseRegl;
       this.bColReglMontant.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1259,7 +1260,7 @@ namespace iCatalog.UserInterface
       this.bColReglTransacId.ColForeColor = System.Drawing.Color.Black;
       this.bColReglTransacId.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.bColReglTransacId.ForeColor = System.Drawing.SystemColors.ControlText;
-      this.bColReglTransacId.FormatChamp = Listes.ColumnCasing.STRING;
+      this.bColReglTransacId.FormatChamp = Listes.ColumnCasing.Normal;
       this.bColReglTransacId.IconPackImg = null;
       this.bColReglTransacId.ListView = this.browseRegl;
       this.bColReglTransacId.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -1371,7 +1372,7 @@ namespace iCatalog.UserInterface
       this.diaporama1.BackColor = System.Drawing.SystemColors.Window;
       this.diaporama1.Dock = System.Windows.Forms.DockStyle.Fill;
       this.diaporama1.Location = new System.Drawing.Point(0, 0);
-      this.diaporama1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.Modifiable;
+      this.diaporama1.Modifiable = SqlPhotosCollection.DiaporamaModifiableState.Always;
       this.diaporama1.Name = "diaporama1";
       this.diaporama1.OnePictureOnly = false;
       this.diaporama1.PhotosSizeMax = 0;
@@ -1514,7 +1515,7 @@ namespace iCatalog.UserInterface
       this.avRechFileProfil.Size = new System.Drawing.Size(121, 21);
       this.avRechFileProfil.SqlAddTable = "profil";
       this.avRechFileProfil.SqlChampDeReference = "no_profil";
-      this.avRechFileProfil.TableToUse = AvTextBox.AvRechFile.table.PROFIL;
+      this.avRechFileProfil.TableToUse = AvTextBox.AvRechFile.table.Profils;
       this.avRechFileProfil.TabIndex = 22;
       this.avRechFileProfil.Titre = "";
       this.vToolTip.SetToolTip(this.avRechFileProfil, "");

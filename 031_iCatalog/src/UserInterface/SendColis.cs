@@ -701,7 +701,7 @@ namespace iCatalog.UserInterface
 		    this.bColumnColisDateEnvoi.ColForeColor = System.Drawing.Color.Black;
 		    this.bColumnColisDateEnvoi.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 		    this.bColumnColisDateEnvoi.ForeColor = System.Drawing.SystemColors.ControlText;
-		    this.bColumnColisDateEnvoi.FormatChamp = Listes.ColumnCasing.DateHeure;
+		    this.bColumnColisDateEnvoi.FormatChamp = Listes.ColumnCasing.DateTime;
 		    this.bColumnColisDateEnvoi.IconPackImg = null;
 		    this.bColumnColisDateEnvoi.ListView = this.browseColis;
 		    this.bColumnColisDateEnvoi.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -716,7 +716,7 @@ namespace iCatalog.UserInterface
 		    this.bColumnColisDateRec.ColForeColor = System.Drawing.Color.Black;
 		    this.bColumnColisDateRec.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 		    this.bColumnColisDateRec.ForeColor = System.Drawing.SystemColors.ControlText;
-		    this.bColumnColisDateRec.FormatChamp = Listes.ColumnCasing.DateHeure;
+		    this.bColumnColisDateRec.FormatChamp = Listes.ColumnCasing.DateTime;
 		    this.bColumnColisDateRec.IconPackImg = null;
 		    this.bColumnColisDateRec.ListView = this.browseColis;
 		    this.bColumnColisDateRec.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
