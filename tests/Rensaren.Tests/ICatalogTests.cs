@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using iCatalog.ManageWebsites;
+using iCatalog.UserInterface;
+using IOLicence;
+using LienSGBDM;
+using NetworkLayer.Utilitaires;
+using ObnoTor;
+using RepGestionSQL;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>031 iCatalog, the web back office: its plug-in menu, the web orders and the web sites, behind the login.</summary>
+    [Collection("Fenêtres")]
+    public class ICatalogTests
+    {
+        const long NoProfil = 16384L * 16 + 1;
+        // The demo web order (3_demo.sql), paid, of the demo site 16384 * 16
+        const long Commande = 16384L * 16;
+
+        private static T Champ<T>(Control Fenetre, string Nom) where T : Control
+        {
+            return Fenetre.Controls.Find(Nom, true).OfType<T>().Single();
+        }
+
+        private static string Lire(string Sql, params object[] Parametres)
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try { return Convert.ToString(BaseLocale.Lire(Pool, Sql, Parametres)); }
+            finally { Pool.CloseConnections(); }
+        }
+
+        private static void Executer(string Sql, params object[] Parametres)
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try { BaseLocale.Executer(Pool, Sql, Parametres); }
+            finally { Pool.CloseConnections(); }
+        }
+
+        /// <summary>
+        /// Runs the test in a window session logged in as "webcat", a profile of the test's own holding every right, on the
+        /// service of the demo store with the web sites option, the module registered as formRensaren registers it and its
+        /// menu built into the main window's menu, checked against the licence and the user's rights.
+        /// </summary>
+        private static void BackOffice(Action<VForm, MainMenu> Test)
+        {
+            string Droits = string.Join(",", Enum.GetValues(typeof(CSTRights)).Cast<int>().Distinct());
+            Executer("DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'webcat', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
+                {
+                    Service.Daemon.Config.RemoteConfiguration.NoMagasin = "16384";
+                    BehindLicence.Login(Service, "webcat", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = new VForm();
+                        MelnoBex.VMainMenu Menu = new MelnoBex.VMainMenu();
+                        Principale.Menu = Menu;
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                        Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
+                        Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                        PluginMenuEntry.AlterMenuUI(Gestionnaire, Menu.MenuItems);
+                        PluginMenuEntry.SecurityRecurCheckMenuItem(Menu.MenuItems, Gestionnaire.Licence, Gestionnaire.Rights);
+                        try { Test(Principale, Menu); }
+                        finally
+                        {
+                            foreach (Form Fenetre in Application.OpenForms.Cast<Form>().Where(f => f != Principale && !(f is VCtrlHotSpot)).ToList())
+                                Fenetre.Close();
+                            Principale.Close();
+                        }
+                    });
+                }
+            }
+            finally
+            {
+                Executer("DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+            }
+        }
+
+        private static MenuItem Entree(Menu Menu, params string[] Chemin)
+        {
+            foreach (string Texte in Chemin)
+                Menu = Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text.Replace("&", "") == Texte);
+            return (MenuItem)Menu;
+        }
+
+        private static T Ouverte<T>() where T : Form
+        {
+            T Fenetre = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<T>().FirstOrDefault()) != null), typeof(T).Name);
+            return Fenetre;
+        }
+
+        [Fact]
+        public void TheModuleMenuOffersTheWebOrdersParcelsAndSitesWindows()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                Assert.Equal(new[] { "Gestion des commandes internet", "Gestion des commentaires internet", "Gestion des colis internet" },
+                    Entree(Menu, "Ventes").MenuItems.Cast<MenuItem>().Where(m => m.Visible && m.Text != "-").Select(m => m.Text.Replace("&", "")));
+                MenuItem Sites = Entree(Menu, "Base de travail", "Sites Internet");
+                Assert.Equal(new[] { "Gestion des canevas", "Gestion des sites Internet", "Gestion des transporteurs", "Publication en masse des produits" },
+                    Sites.MenuItems.Cast<MenuItem>().Select(m => m.Text.Replace("&", "")));
+                Entree(Sites, "Gestion des transporteurs").PerformClick();
+                Browse.Browse Transporteurs = Champ<Browse.Browse>(Ouverte<TransporteursList>(), "browse");
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Transporteurs.Items.Count).Any(i => Convert.ToString(Transporteurs.GetChampDeReference(i)) == "91750400")), "carriers");
+            });
+        }
+    }
+}
