@@ -117,5 +117,60 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Transporteurs.Items.Count).Any(i => Convert.ToString(Transporteurs.GetChampDeReference(i)) == "91750400")), "carriers");
             });
         }
+        /// <summary>The demo web order back to paid, without the parcels a test made.</summary>
+        private static void CommandeDeDemo()
+        {
+            Executer("DELETE FROM si_colisdet WHERE no_si_colis IN (SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c); " +
+                "DELETE FROM si_colis WHERE no_si_entcdecli = @c; UPDATE si_entcdecli SET etat = 3, no_profil = 49152 WHERE no_si_entcdecli = @c; " +
+                "UPDATE si_detcdecli SET qte_exp = 0 WHERE no_si_detcdecli = @c", "@c", Commande);
+        }
+
+        private static int Ligne(Browse.Browse Liste, object Reference)
+        {
+            return Enumerable.Range(0, Liste.Items.Count).Where(i => Convert.ToString(Liste.GetChampDeReference(i)) == Convert.ToString(Reference)).DefaultIfEmpty(-1).First();
+        }
+
+        [Fact]
+        public void AWebOrderOfTheListIsPreparedInAParcelAndWaitsForShipping()
+        {
+            CommandeDeDemo();
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
+                    ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
+                    // Every order of the web shops, the paid demo order among them
+                    TabControl Onglets = Champ<TabControl>(Liste, "vTabControlCdes");
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(t => t.Name == "vTabPageToutes");
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Liste, "browseCdes");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Commande) >= 0), "order listed");
+                    Commandes.Selected = Ligne(Commandes, Commande);
+                    Button Gerer = Champ<Button>(Liste, "vButtonGerer");
+                    Assert.True(Gerer.Enabled);
+                    Gerer.PerformClick();
+
+                    // Its window: its line, nothing left to pay, so a parcel can be made
+                    PrepareCde Preparation = Ouverte<PrepareCde>();
+                    Button CreerColis = Champ<Button>(Preparation, "vButtonCreerColis");
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && CreerColis.Enabled), "order loaded");
+                    CreerColis.PerformClick();
+                    PrepareColis Colis = Ouverte<PrepareColis>();
+                    Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
+                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1), "order lines");
+                    Details.Selected = 0;
+                    Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 3;
+                    Champ<Button>(Colis, "vButtonQte").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && Convert.ToString(Details.Items[0].data[3].donnee) == "3"), "in the parcel");
+                    Champ<Button>(Colis, "vButtonValider").PerformClick();
+
+                    // Saved: the parcel of the three articles, by the order's carrier, and the order waits for shipping
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", Commande) == "20", 20000), "order state");
+                    Assert.Equal("262144;3", Lire("SELECT c.no_si_transporteur || ';' || sum(d.qte_liv) FROM si_colis AS c JOIN si_colisdet AS d ON d.no_si_colis = c.no_si_colis " +
+                        "WHERE c.no_si_entcdecli = @c GROUP BY c.no_si_transporteur", "@c", Commande));
+                });
+            }
+            finally { CommandeDeDemo(); }
+        }
     }
 }

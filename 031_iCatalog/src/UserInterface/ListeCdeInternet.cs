@@ -112,7 +112,7 @@ namespace iCatalog.UserInterface
             BListViewItem item = items[items.Count - 1];
             // The "etat" column text is parsed as a CdeClientState member name or number; a value
             // that matches neither throws here and stops the row from being built.
-            switch ((DalvaFen.CdeClientState)Enum.Parse(typeof(DalvaFen.CdeClientState), Reader.GetString(Reader.GetOrdinal("etat"))))
+            switch ((DalvaFen.CdeClientState)Enum.Parse(typeof(DalvaFen.CdeClientState), Convert.ToString(Reader.GetValue(Reader.GetOrdinal("etat")))))
             {
                 case DalvaFen.CdeClientState.Annulee:
                     // Apparence values 2 to 7 are positions in StyleCase (Empty, Canceled, Prepa,
@@ -559,7 +559,7 @@ namespace iCatalog.UserInterface
             // bColCdeNoCde
             // 
             this.bColCdeNoCde.ChampSQL = "entete.no_si_entcdecli, entete.code_ent, entete.date_cde, entete.typecommande, en" +
-                "te.no_external";
+                "tete.no_external";
             this.bColCdeNoCde.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeNoCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeNoCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));

@@ -151,14 +151,16 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 	ON CONFLICT DO NOTHING;
 
 -- Back-office internet (031 iCatalog), numéros à partir de 16 << 14 : une seconde boutique, en
--- français, et sa commande réglée (carte bancaire, 90 pour 3 articles, port offert), à préparer.
+-- français, son transporteur, et sa commande réglée (carte bancaire, 90 pour 3 articles, port offert), à préparer par
+-- le profil de la boutique.
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail, description, keywords)
 	VALUES (262144, 16384, 16384, 16384, 91750400, 9, 49152, 'fr', 'boutique du web', 'boutique du web', 'web@demonstration.test', 'la boutique en ligne', 'mode')
 	ON CONFLICT DO NOTHING;
+INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (262144, 262144, 'transporteur du web', '') ON CONFLICT DO NOTHING;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (262144, 91750400) ON CONFLICT DO NOTHING;
-INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_si_transporteur,
+INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_profil, no_si_transporteur,
 		code_ent, date_cde, etat, typecommande, totalttc)
-	VALUES (262144, 262144, 91750400, 16384, 91750400, 262144, 91750400, 262144, '2026-12-03 09:00:00', 3, 0, 90) ON CONFLICT DO NOTHING;
+	VALUES (262144, 262144, 91750400, 16384, 91750400, 262144, 49152, 262144, 262144, '2026-12-03 09:00:00', 3, 0, 90) ON CONFLICT DO NOTHING;
 INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (262144, 262144, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, pvuttc, pvuttc_normal, taxe1, taxe2)
 	VALUES (262144, 262144, 91750400, 3, 0, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
