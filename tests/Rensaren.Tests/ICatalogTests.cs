@@ -75,8 +75,12 @@ namespace Rensaren.Tests
                         try { Test(Principale, Menu); }
                         finally
                         {
+                            // Closed without asking about unsaved changes
                             foreach (Form Fenetre in Application.OpenForms.Cast<Form>().Where(f => f != Principale && !(f is VCtrlHotSpot)).ToList())
+                            {
+                                if (Fenetre is VForm) ((VForm)Fenetre).ForceClose = true;
                                 Fenetre.Close();
+                            }
                             Principale.Close();
                         }
                     });
@@ -171,6 +175,51 @@ namespace Rensaren.Tests
                 });
             }
             finally { CommandeDeDemo(); }
+        }
+        const long Site = 16384L * 16;
+
+        private static WebsiteModif FicheSite()
+        {
+            WebsiteModif Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("WebsiteModif", true)).OfType<WebsiteModif>().FirstOrDefault()) != null), "site record");
+            return Fiche;
+        }
+
+        [Fact]
+        public void AWebSiteOfTheListOpensInItsRecordAndItsChangesAreSaved()
+        {
+            const string Remettre = "UPDATE si_site SET description = 'la boutique en ligne', flags = 0, lang_iso = 'fr' WHERE no_si_site = @s";
+            Executer(Remettre, "@s", Site);
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                    WebsitesList Liste = Ouverte<WebsitesList>();
+                    Browse.Browse Sites = Champ<Browse.Browse>(Liste, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0), "site listed");
+                    Sites.Selected = Ligne(Sites, Site);
+                    Champ<Button>(Liste, "vButtonModify").PerformClick();
+
+                    // The stored site, its language among them
+                    WebsiteModif Fiche = FicheSite();
+                    Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Fiche, "vTextBoxNomSite").Text == "Boutique du web"), "site loaded");
+                    Assert.Equal(CodeISO.fr, Champ<ComboBox>(Fiche, "avComboBoxEnumCodeIso").SelectedItem);
+                    Assert.False(Champ<CheckBox>(Fiche, "vCheckBoxMails").Checked);
+
+                    // Mails on, another description and language: saved as the site's flags and fields
+                    Champ<CheckBox>(Fiche, "vCheckBoxMails").Checked = true;
+                    Champ<TextBox>(Fiche, "vTextBoxDesc").Text = "Les Nouveautés";
+                    Champ<ComboBox>(Fiche, "avComboBoxEnumCodeIso").SelectedItem = CodeISO.en;
+                    // The record stays open after saving: closed by the save, the window asks about unsaved changes
+                    Fiche.CloseWindowAfterSave = false;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT flags || ';' || description || ';' || lang_iso FROM si_site WHERE no_si_site = @s", "@s", Site) == "1;les nouveautés;en"), "stored");
+                    Assert.False(Fiche.ContainHasBeenModified());
+                });
+            }
+            finally { Executer(Remettre, "@s", Site); }
         }
     }
 }
