@@ -24,29 +24,39 @@ namespace Clients
         protected ListeOngletMembre(string Titre, string Table, string ChampDeReference, string ChampMembre, params object[] Colonnes)
         {
             _ChampMembre = ChampMembre;
-            this.browse1 = new Browse.Browse();
             this.SuspendLayout();
-            this.browse1.ActiveLecture = false;
-            this.browse1.BCreer = null;
-            this.browse1.BLien = null;
-            this.browse1.BModifier = null;
-            this.browse1.BSelect = null;
-            this.browse1.BSupprimer = null;
-            this.browse1.Dock = DockStyle.Fill;
-            this.browse1.Name = "browseOnglet";
-            this.browse1.SqlAddTable = Table;
-            this.browse1.SqlChampDeReference = ChampDeReference;
-            this.browse1.SqlAddWhere = "false";
-            this.browse1.TailleHeader = 20;
-            this.browse1.Tailleligne = 18;
-            this.browse1.TailleSupHeader = 20;
-            AjouteColonnes(this.browse1, Colonnes);
+            this.browse1 = NouvelleListe("browseOnglet", Table, ChampDeReference, Colonnes);
             this.Controls.Add(this.browse1);
             this.Name = GetType().Name;
             this.Size = new Size(560, 160);
             this.Titre = Titre;
             this.vToolTip.SetToolTip(this, "");
             this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Liste en lecture seule, vide tant qu'aucun contexte ne la remplit (SqlAddWhere "false"), aux colonnes données
+        /// par champ SQL, libellé et format (ColumnCasing), à la suite
+        /// </summary>
+        internal static Browse.Browse NouvelleListe(string Nom, string Table, string ChampDeReference, params object[] Colonnes)
+        {
+            Browse.Browse Liste = new Browse.Browse();
+            Liste.ActiveLecture = false;
+            Liste.BCreer = null;
+            Liste.BLien = null;
+            Liste.BModifier = null;
+            Liste.BSelect = null;
+            Liste.BSupprimer = null;
+            Liste.Dock = DockStyle.Fill;
+            Liste.Name = Nom;
+            Liste.SqlAddTable = Table;
+            Liste.SqlChampDeReference = ChampDeReference;
+            Liste.SqlAddWhere = "false";
+            Liste.TailleHeader = 20;
+            Liste.Tailleligne = 18;
+            Liste.TailleSupHeader = 20;
+            AjouteColonnes(Liste, Colonnes);
+            return Liste;
         }
 
         /// <summary>

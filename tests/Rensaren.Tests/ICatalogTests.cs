@@ -221,5 +221,24 @@ namespace Rensaren.Tests
             }
             finally { Executer(Remettre, "@s", Site); }
         }
+        [Fact]
+        public void ANewWebSiteWithoutItsNamesTextsAndContactIsRefusedOnEachOfThem()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                Champ<Button>(Ouverte<WebsitesList>(), "vButtonCreate").PerformClick();
+                WebsiteModif Fiche = FicheSite();
+                string Compte = Lire("SELECT count(*) FROM si_site");
+                Fiche.SaveData();
+                FenetresDeTest.Pump(500);
+                Assert.False(Fiche.GetIfRecordValidated());
+                // Every required field is marked at once: the names, texts and contact, and the four choices that must exist
+                System.Reflection.FieldInfo Controle = typeof(VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.Equal(new[] { "avRechFileMagRef", "avRechFileTCarte", "avRechFileTemplate", "avRechFileVendeur", "schemaTextBoxContactEmail", "schemaTextBoxTitreSite", "vTextBoxDesc", "vTextBoxKeywords", "vTextBoxNomSite" },
+                    Application.OpenForms.OfType<VCtrlHotSpot>().Select(h => ((Control)Controle.GetValue(h)).Name).OrderBy(n => n, StringComparer.Ordinal));
+                Assert.Equal(Compte, Lire("SELECT count(*) FROM si_site"));
+            });
+        }
     }
 }

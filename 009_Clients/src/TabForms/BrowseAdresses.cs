@@ -16,23 +16,8 @@ namespace Clients.TabForms
 
         public BrowseAdresses()
         {
-            this.browse1 = new Browse.Browse();
             this.SuspendLayout();
-            this.browse1.ActiveLecture = false;
-            this.browse1.BCreer = null;
-            this.browse1.BLien = null;
-            this.browse1.BModifier = null;
-            this.browse1.BSelect = null;
-            this.browse1.BSupprimer = null;
-            this.browse1.Dock = DockStyle.Fill;
-            this.browse1.Name = "browse1";
-            this.browse1.SqlAddTable = "adresses AS a";
-            this.browse1.SqlChampDeReference = "a.no_adresses";
-            this.browse1.SqlAddWhere = "false";
-            this.browse1.TailleHeader = 20;
-            this.browse1.Tailleligne = 18;
-            this.browse1.TailleSupHeader = 20;
-            ListeOngletMembre.AjouteColonnes(this.browse1,
+            this.browse1 = ListeOngletMembre.NouvelleListe("browse1", "adresses AS a", "a.no_adresses",
                 "a.libelle", "Libellé", ColumnCasing.Normal, "a.adresse1", "Adresse", ColumnCasing.Normal,
                 "a.code_postal", "Code postal", ColumnCasing.Normal, "a.ville", "Ville", ColumnCasing.Upper);
             this.Controls.Add(this.browse1);

@@ -21,23 +21,9 @@ namespace iCatalog.PluginsBaseSetup
         protected OngletSiteInternet(string Table, string Reference, string Condition)
         {
             _Condition = Condition;
-            this.browse1 = new Browse.Browse();
             this.SuspendLayout();
-            this.browse1.ActiveLecture = false;
-            this.browse1.BCreer = null;
-            this.browse1.BLien = null;
-            this.browse1.BModifier = null;
-            this.browse1.BSelect = null;
-            this.browse1.BSupprimer = null;
-            this.browse1.Dock = DockStyle.Fill;
-            this.browse1.Name = "browseSiteInternet";
-            this.browse1.SqlAddTable = Table + " AS s LEFT JOIN si_site AS site ON (site.no_si_site = s.no_si_site)";
-            this.browse1.SqlChampDeReference = "s." + Reference;
-            this.browse1.SqlAddWhere = "false";
-            this.browse1.TailleHeader = 20;
-            this.browse1.Tailleligne = 18;
-            this.browse1.TailleSupHeader = 20;
-            Clients.ListeOngletMembre.AjouteColonnes(this.browse1, "site.libelle", "Site Internet", ColumnCasing.Normal,
+            this.browse1 = Clients.ListeOngletMembre.NouvelleListe("browseSiteInternet", Table + " AS s LEFT JOIN si_site AS site ON (site.no_si_site = s.no_si_site)", "s." + Reference,
+                "site.libelle", "Site Internet", ColumnCasing.Normal,
                 "s.description", "Description", ColumnCasing.Normal, "s.published <> 0", "Publié", ColumnCasing.Boolean);
             this.Controls.Add(this.browse1);
             this.Name = GetType().Name;
