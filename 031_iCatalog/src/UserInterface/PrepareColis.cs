@@ -19,7 +19,6 @@ namespace iCatalog.UserInterface
     public class PrepareColis : VForm
     {
         private readonly CommandeClient _CdeClient;
-        private readonly InfosReaders.InfosMagasin _Magasin;
         private readonly Colis _Colis;
         private readonly bool _Nouveau;
 
@@ -46,7 +45,6 @@ namespace iCatalog.UserInterface
         {
             InitializeComponent();
             _CdeClient = CdeClient;
-            _Magasin = Magasin;
             _Nouveau = Colis == null;
             _Colis = _Nouveau ? new Colis(CdeClient) : Colis;
             browseDetails.ThreadStart = DisplayDetails;
