@@ -1,0 +1,244 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using iCatalog.ManageWebsites;
+using iCatalog.UserInterface;
+using IOLicence;
+using LienSGBDM;
+using NetworkLayer.Utilitaires;
+using ObnoTor;
+using RepGestionSQL;
+using TemplateObjet;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>031 iCatalog, the web back office: its plug-in menu, the web orders and the web sites, behind the login.</summary>
+    [Collection("Fenêtres")]
+    public class ICatalogTests
+    {
+        const long NoProfil = 16384L * 16 + 1;
+        // The demo web order (3_demo.sql), paid, of the demo site 16384 * 16
+        const long Commande = 16384L * 16;
+
+        private static T Champ<T>(Control Fenetre, string Nom) where T : Control
+        {
+            return Fenetre.Controls.Find(Nom, true).OfType<T>().Single();
+        }
+
+        private static string Lire(string Sql, params object[] Parametres)
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try { return Convert.ToString(BaseLocale.Lire(Pool, Sql, Parametres)); }
+            finally { Pool.CloseConnections(); }
+        }
+
+        private static void Executer(string Sql, params object[] Parametres)
+        {
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try { BaseLocale.Executer(Pool, Sql, Parametres); }
+            finally { Pool.CloseConnections(); }
+        }
+
+        /// <summary>
+        /// Runs the test in a window session logged in as "webcat", a profile of the test's own holding every right, on the
+        /// service of the demo store with the web sites option, the module registered as formRensaren registers it and its
+        /// menu built into the main window's menu, checked against the licence and the user's rights.
+        /// </summary>
+        private static void BackOffice(Action<VForm, MainMenu> Test)
+        {
+            string Droits = string.Join(",", Enum.GetValues(typeof(CSTRights)).Cast<int>().Distinct());
+            Executer("DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'webcat', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
+                {
+                    Service.Daemon.Config.RemoteConfiguration.NoMagasin = "16384";
+                    BehindLicence.Login(Service, "webcat", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = new VForm();
+                        MelnoBex.VMainMenu Menu = new MelnoBex.VMainMenu();
+                        Principale.Menu = Menu;
+                        WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                        Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
+                        Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                        PluginMenuEntry.AlterMenuUI(Gestionnaire, Menu.MenuItems);
+                        PluginMenuEntry.SecurityRecurCheckMenuItem(Menu.MenuItems, Gestionnaire.Licence, Gestionnaire.Rights);
+                        try { Test(Principale, Menu); }
+                        finally
+                        {
+                            // Closed without asking about unsaved changes
+                            foreach (Form Fenetre in Application.OpenForms.Cast<Form>().Where(f => f != Principale && !(f is VCtrlHotSpot)).ToList())
+                            {
+                                if (Fenetre is VForm) ((VForm)Fenetre).ForceClose = true;
+                                Fenetre.Close();
+                            }
+                            Principale.Close();
+                        }
+                    });
+                }
+            }
+            finally
+            {
+                Executer("DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+            }
+        }
+
+        private static MenuItem Entree(Menu Menu, params string[] Chemin)
+        {
+            foreach (string Texte in Chemin)
+                Menu = Menu.MenuItems.Cast<MenuItem>().Single(m => m.Text.Replace("&", "") == Texte);
+            return (MenuItem)Menu;
+        }
+
+        private static T Ouverte<T>() where T : Form
+        {
+            T Fenetre = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<T>().FirstOrDefault()) != null), typeof(T).Name);
+            return Fenetre;
+        }
+
+        [Fact]
+        public void TheModuleMenuOffersTheWebOrdersParcelsAndSitesWindows()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                Assert.Equal(new[] { "Gestion des commandes internet", "Gestion des commentaires internet", "Gestion des colis internet" },
+                    Entree(Menu, "Ventes").MenuItems.Cast<MenuItem>().Where(m => m.Visible && m.Text != "-").Select(m => m.Text.Replace("&", "")));
+                MenuItem Sites = Entree(Menu, "Base de travail", "Sites Internet");
+                Assert.Equal(new[] { "Gestion des canevas", "Gestion des sites Internet", "Gestion des transporteurs", "Publication en masse des produits" },
+                    Sites.MenuItems.Cast<MenuItem>().Select(m => m.Text.Replace("&", "")));
+                Entree(Sites, "Gestion des transporteurs").PerformClick();
+                Browse.Browse Transporteurs = Champ<Browse.Browse>(Ouverte<TransporteursList>(), "browse");
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Transporteurs.Items.Count).Any(i => Convert.ToString(Transporteurs.GetChampDeReference(i)) == "91750400")), "carriers");
+            });
+        }
+        /// <summary>The demo web order back to paid, without the parcels a test made.</summary>
+        private static void CommandeDeDemo()
+        {
+            Executer("DELETE FROM si_colisdet WHERE no_si_colis IN (SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c); " +
+                "DELETE FROM si_colis WHERE no_si_entcdecli = @c; UPDATE si_entcdecli SET etat = 3, no_profil = 49152 WHERE no_si_entcdecli = @c; " +
+                "UPDATE si_detcdecli SET qte_exp = 0 WHERE no_si_detcdecli = @c", "@c", Commande);
+        }
+
+        private static int Ligne(Browse.Browse Liste, object Reference)
+        {
+            return Enumerable.Range(0, Liste.Items.Count).Where(i => Convert.ToString(Liste.GetChampDeReference(i)) == Convert.ToString(Reference)).DefaultIfEmpty(-1).First();
+        }
+
+        [Fact]
+        public void AWebOrderOfTheListIsPreparedInAParcelAndWaitsForShipping()
+        {
+            CommandeDeDemo();
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
+                    ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
+                    // Every order of the web shops, the paid demo order among them
+                    TabControl Onglets = Champ<TabControl>(Liste, "vTabControlCdes");
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(t => t.Name == "vTabPageToutes");
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Liste, "browseCdes");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Commande) >= 0), "order listed");
+                    Commandes.Selected = Ligne(Commandes, Commande);
+                    Button Gerer = Champ<Button>(Liste, "vButtonGerer");
+                    Assert.True(Gerer.Enabled);
+                    Gerer.PerformClick();
+
+                    // Its window: its line, nothing left to pay, so a parcel can be made
+                    PrepareCde Preparation = Ouverte<PrepareCde>();
+                    Button CreerColis = Champ<Button>(Preparation, "vButtonCreerColis");
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && CreerColis.Enabled), "order loaded");
+                    CreerColis.PerformClick();
+                    PrepareColis Colis = Ouverte<PrepareColis>();
+                    Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
+                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1), "order lines");
+                    Details.Selected = 0;
+                    Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 3;
+                    Champ<Button>(Colis, "vButtonQte").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && Convert.ToString(Details.Items[0].data[3].donnee) == "3"), "in the parcel");
+                    Champ<Button>(Colis, "vButtonValider").PerformClick();
+
+                    // Saved: the parcel of the three articles, by the order's carrier, and the order waits for shipping
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", Commande) == "20", 20000), "order state");
+                    Assert.Equal("262144;3", Lire("SELECT c.no_si_transporteur || ';' || sum(d.qte_liv) FROM si_colis AS c JOIN si_colisdet AS d ON d.no_si_colis = c.no_si_colis " +
+                        "WHERE c.no_si_entcdecli = @c GROUP BY c.no_si_transporteur", "@c", Commande));
+                });
+            }
+            finally { CommandeDeDemo(); }
+        }
+        const long Site = 16384L * 16;
+
+        private static WebsiteModif FicheSite()
+        {
+            WebsiteModif Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("WebsiteModif", true)).OfType<WebsiteModif>().FirstOrDefault()) != null), "site record");
+            return Fiche;
+        }
+
+        [Fact]
+        public void AWebSiteOfTheListOpensInItsRecordAndItsChangesAreSaved()
+        {
+            const string Remettre = "UPDATE si_site SET description = 'la boutique en ligne', flags = 0, lang_iso = 'fr' WHERE no_si_site = @s";
+            Executer(Remettre, "@s", Site);
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                    WebsitesList Liste = Ouverte<WebsitesList>();
+                    Browse.Browse Sites = Champ<Browse.Browse>(Liste, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0), "site listed");
+                    Sites.Selected = Ligne(Sites, Site);
+                    Champ<Button>(Liste, "vButtonModify").PerformClick();
+
+                    // The stored site, its language among them
+                    WebsiteModif Fiche = FicheSite();
+                    Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Fiche, "vTextBoxNomSite").Text == "Boutique du web"), "site loaded");
+                    Assert.Equal(CodeISO.fr, Champ<ComboBox>(Fiche, "avComboBoxEnumCodeIso").SelectedItem);
+                    Assert.False(Champ<CheckBox>(Fiche, "vCheckBoxMails").Checked);
+
+                    // Mails on, another description and language: saved as the site's flags and fields
+                    Champ<CheckBox>(Fiche, "vCheckBoxMails").Checked = true;
+                    Champ<TextBox>(Fiche, "vTextBoxDesc").Text = "Les Nouveautés";
+                    Champ<ComboBox>(Fiche, "avComboBoxEnumCodeIso").SelectedItem = CodeISO.en;
+                    // The record stays open after saving: closed by the save, the window asks about unsaved changes
+                    Fiche.CloseWindowAfterSave = false;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT flags || ';' || description || ';' || lang_iso FROM si_site WHERE no_si_site = @s", "@s", Site) == "1;les nouveautés;en"), "stored");
+                    Assert.False(Fiche.ContainHasBeenModified());
+                });
+            }
+            finally { Executer(Remettre, "@s", Site); }
+        }
+        [Fact]
+        public void ANewWebSiteWithoutItsNamesTextsAndContactIsRefusedOnEachOfThem()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                Champ<Button>(Ouverte<WebsitesList>(), "vButtonCreate").PerformClick();
+                WebsiteModif Fiche = FicheSite();
+                string Compte = Lire("SELECT count(*) FROM si_site");
+                Fiche.SaveData();
+                FenetresDeTest.Pump(500);
+                Assert.False(Fiche.GetIfRecordValidated());
+                // Every required field is marked at once: the names, texts and contact, and the four choices that must exist
+                System.Reflection.FieldInfo Controle = typeof(VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.Equal(new[] { "avRechFileMagRef", "avRechFileTCarte", "avRechFileTemplate", "avRechFileVendeur", "schemaTextBoxContactEmail", "schemaTextBoxTitreSite", "vTextBoxDesc", "vTextBoxKeywords", "vTextBoxNomSite" },
+                    Application.OpenForms.OfType<VCtrlHotSpot>().Select(h => ((Control)Controle.GetValue(h)).Name).OrderBy(n => n, StringComparer.Ordinal));
+                Assert.Equal(Compte, Lire("SELECT count(*) FROM si_site"));
+            });
+        }
+    }
+}
