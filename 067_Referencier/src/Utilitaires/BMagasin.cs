@@ -128,8 +128,8 @@ namespace Referencier.Utilitaires
                         break;
                 }
             }
-            // The warning is shown when the result is true, and true is returned to the caller.
-            if (ValueResult)
+            // Without any correspondence the warning is shown and false is returned to the caller.
+            if (!ValueResult)
                 _VCtrlHotSpot1 = new VCtrlHotSpot(this, LoadResources.LoadPack.Translate("Vous devez spécifier des correspondances de magasins."));
             return ValueResult;
         }
