@@ -12,6 +12,7 @@ using RepGestionBase.Utilitaire.TacheCron;
 using Referencier.Importateur;
 using Referencier.Parametrages;
 using Referencier.TableRef;
+using Referencier.Utilitaires;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -79,6 +80,78 @@ namespace Rensaren.Tests
                 Assert.Equal("8192001", Result.No_Saison);
                 Assert.Equal(new[] { "16384" }, Result.ListMagasin);
                 Assert.Equal("pricat*.csv", Result.TypeFileImport.Single(f => f.TImp == TImp.Modele).TypeFile);
+            }
+        }
+
+        [Fact]
+        public void EdiExportTaskSettingsSaveTheStoreCodesEnteredInTheGrid()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                PluginCronTache Tache = new mellaNia.PlugInfos().PluginEntries.Cast<PluginCronTache>().Single(t => t.TacheCronObjectType == typeof(TacheCronExportEDI));
+
+                CronArgsExportEDI Saved = new CronArgsExportEDI();
+                Saved.No_Fournisseur = "8192001";
+                Saved.TypeExportEdit = mellaNia.ExportationEDI.TypeExportEdit.Invrpt_35;
+                Saved.URL.Protocol = "file";
+                Saved.URL.Path = Path.GetTempPath();
+                Saved.Marques.Add(new CronArgsExportEDI.DonneParMarque { Actif = true, No_Marque = "8192001", IdentificationDuFournisseur = "FOUR01" });
+                string Refus = null, Xml = null, Relu = null;
+                FenetresDeTest.Run(() =>
+                {
+                    ObnoTor.VForm Principale = new ObnoTor.VForm();
+                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                    Principale.Show();
+                    // Created as the task designer's options tab creates it (CronTabRecord)
+                    Control Options = (Control)typeof(CronDesigner.CronTabRecord).Assembly.CreateInstance(Tache.VisualConfigObjectType.Split(',')[0].Trim());
+                    using (Options)
+                    {
+                        Principale.Controls.Add(Options);
+                        ICronConfControl Conf = (ICronConfControl)Options;
+                        Conf.PostData("49152");
+                        Conf.LoadFromString(Saved.ToXml());
+                        AvTextBox.AvRechFile Fournisseur = (AvTextBox.AvRechFile)Options.Controls.Find("avFournisseur", true).Single();
+                        Assert.True(FenetresDeTest.Pump(() => Fournisseur.Text != ""));
+                        BListView Marques = (BListView)Options.Controls.Find("bMarque", true).Single();
+                        Assert.Equal("Lin du Nord", Marques.Items[0].data[0].donnee);
+                        Assert.Equal(CheckState.Checked, Marques.Items[0].data[0].Check);
+
+                        // No store has correspondences yet: refused
+                        Refus = Conf.SaveToString();
+
+                        // The demo store ticked and its codes typed in the grid
+                        BListView Magasins = (BListView)Options.Controls.Find("bMagasin", true).Single();
+                        int Ligne = Enumerable.Range(0, Magasins.Items.Count).Single(l => ((RefMagasins)Magasins.Items[l].data[6].donnee).Magasin.No_Magasin == "16384");
+                        Magasins.Items[Ligne].data[0].Check = CheckState.Checked;
+                        typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Magasins, new object[] { Magasins, new EventArgsCheckBox(Magasins.Items[Ligne], Magasins.Columns[0]) });
+                        foreach (var Saisie in new[] { new { Colonne = 1, Code = "3012345000010" }, new { Colonne = 2, Code = "API-7" } })
+                        {
+                            Magasins.EditCase(Ligne, Saisie.Colonne);
+                            Assert.True(Magasins.CaseEditActivate);
+                            Magasins.ControlSaisies[0].Donnee = Saisie.Code;
+                            typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Magasins, new object[] { EventArgsEdit.SensValidation.Aucun });
+                        }
+                        Xml = Conf.SaveToString();
+
+                        // Read back: the row shows the saved codes
+                        Conf.LoadFromString(Xml);
+                        Relu = ((RefMagasins)Magasins.Items[Ligne].data[6].donnee).Magasin.CodeInterne_API + " " + (string)Magasins.Items[Ligne].data[1].donnee + " " + Magasins.Items[Ligne].data[0].Check;
+                    }
+                });
+
+                Assert.Equal("", Refus);
+                CronArgsExportEDI Result = CronArgsExportEDI.LoadFromXML(Xml);
+                CronArgsExportEDI.DonneParMagasin Magasin = Result.Magasins.Single();
+                Assert.Equal("16384", Magasin.No_Magasin);
+                Assert.True(Magasin.Actif);
+                Assert.Equal("3012345000010", Magasin.IdentificationDuMagasin);
+                Assert.Equal("API-7", Magasin.CodeInterne_API);
+                Assert.Equal("FOUR01", Result.Marques.Single().IdentificationDuFournisseur);
+                Assert.Equal("8192001", Result.No_Fournisseur);
+                Assert.Equal("file", Result.URL.Protocol);
+                Assert.Equal("API-7 3012345000010 Checked", Relu);
             }
         }
 
