@@ -56,6 +56,7 @@ namespace Referencier.Utilitaires
             // 
             this.avTypeExport.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.avTypeExport.Enumeration = "mellaNia.ExportationEDI.TypeExportEdit, mellaNia";
+            this.avTypeExport.FormattingEnabled = true;
             this.avTypeExport.Location = new System.Drawing.Point(166, 3);
             this.avTypeExport.Name = "avTypeExport";
             this.avTypeExport.Size = new System.Drawing.Size(200, 21);
@@ -128,7 +129,7 @@ namespace Referencier.Utilitaires
             this.vLabel6.Location = new System.Drawing.Point(3, 138);
             this.vLabel6.Name = "vLabel6";
             this.vLabel6.Size = new System.Drawing.Size(160, 21);
-            this.vLabel6.Text = "Nombre de jours avant la date";
+            this.vLabel6.Text = "Jours avant la date";
             this.vLabel6.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // vXJour
@@ -173,6 +174,7 @@ namespace Referencier.Utilitaires
             // bColIdentification
             // 
             this.bColIdentification.ColonneEdit = true;
+            this.bColIdentification.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColIdentification.ListView = this.bMagasin;
             this.bColIdentification.PosIndex = 1;
             this.bColIdentification.Text = "Code EDI";
@@ -181,6 +183,7 @@ namespace Referencier.Utilitaires
             // bColCodeInterne
             // 
             this.bColCodeInterne.ColonneEdit = true;
+            this.bColCodeInterne.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCodeInterne.ListView = this.bMagasin;
             this.bColCodeInterne.PosIndex = 2;
             this.bColCodeInterne.Text = "Code interne (API)";
@@ -189,6 +192,7 @@ namespace Referencier.Utilitaires
             // bColCodeArticle
             // 
             this.bColCodeArticle.ColonneEdit = true;
+            this.bColCodeArticle.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCodeArticle.ListView = this.bMagasin;
             this.bColCodeArticle.PosIndex = 3;
             this.bColCodeArticle.Text = "Code article (ZZZ)";
@@ -197,6 +201,7 @@ namespace Referencier.Utilitaires
             // bColCodeVte
             // 
             this.bColCodeVte.ColonneEdit = true;
+            this.bColCodeVte.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCodeVte.ListView = this.bMagasin;
             this.bColCodeVte.PosIndex = 4;
             this.bColCodeVte.Text = "Code vente (FG)";
@@ -205,6 +210,7 @@ namespace Referencier.Utilitaires
             // bColCodeX47
             // 
             this.bColCodeX47.ColonneEdit = true;
+            this.bColCodeX47.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColCodeX47.ListView = this.bMagasin;
             this.bColCodeX47.PosIndex = 5;
             this.bColCodeX47.Text = "Code X47";
@@ -241,6 +247,7 @@ namespace Referencier.Utilitaires
             // bColIdentFournisseur
             // 
             this.bColIdentFournisseur.ColonneEdit = true;
+            this.bColIdentFournisseur.FormatChamp = Listes.ColumnCasing.Normal;
             this.bColIdentFournisseur.ListView = this.bMarque;
             this.bColIdentFournisseur.PosIndex = 1;
             this.bColIdentFournisseur.Text = "Code EDI du fournisseur";
