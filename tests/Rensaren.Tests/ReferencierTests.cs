@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>The import task of 057 (« Importations ») with its options control of 067, and the windows of 067's menu
+    /// <summary>The import and EDI export tasks of 057 (« Importations », « Exportation EDI ») with their options controls of 067, and the windows of 067's menu
     /// « Base de travail › Référencier et importation », behind the licence check.</summary>
     [Collection("Fenêtres")]
     public class ReferencierTests
@@ -29,7 +29,6 @@ namespace Rensaren.Tests
             {
                 BehindLicence.Login(Service, "gestion", "demo");
                 Filters.FilterComponent.ReconstructBuildinCategories();
-                PluginCronTache Tache = new mellaNia.PlugInfos().PluginEntries.Cast<PluginCronTache>().Single(t => t.TacheCronObjectType == typeof(TacheCronImportation));
 
                 CronArgsImportation Saved = new CronArgsImportation();
                 Saved.No_Param_Referencier = "8192001";
@@ -41,17 +40,9 @@ namespace Rensaren.Tests
                 string Refus = null, Xml = null;
                 FenetresDeTest.Run(() =>
                 {
-                    ObnoTor.VForm Principale = new ObnoTor.VForm();
-                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                    Principale.Show();
-                    // Created as the task designer's options tab creates it (CronTabRecord)
-                    Control Options = (Control)typeof(CronDesigner.CronTabRecord).Assembly.CreateInstance(Tache.VisualConfigObjectType.Split(',')[0].Trim());
-                    using (Options)
+                    using (Control Options = OuvreOptions(typeof(TacheCronImportation), Saved.ToXml()))
                     {
-                        Principale.Controls.Add(Options);
                         ICronConfControl Conf = (ICronConfControl)Options;
-                        Conf.PostData("49152");
-                        Conf.LoadFromString(Saved.ToXml());
                         AvTextBox.AvRechFile Referencier = (AvTextBox.AvRechFile)Options.Controls.Find("avReferencier", true).Single();
                         AvTextBox.AvRechFile Saison = (AvTextBox.AvRechFile)Options.Controls.Find("avSaison", true).Single();
                         Assert.True(FenetresDeTest.Pump(() => Referencier.Text != "" && Saison.Text != ""));
@@ -90,7 +81,6 @@ namespace Rensaren.Tests
             {
                 BehindLicence.Login(Service, "gestion", "demo");
                 Filters.FilterComponent.ReconstructBuildinCategories();
-                PluginCronTache Tache = new mellaNia.PlugInfos().PluginEntries.Cast<PluginCronTache>().Single(t => t.TacheCronObjectType == typeof(TacheCronExportEDI));
 
                 CronArgsExportEDI Saved = new CronArgsExportEDI();
                 Saved.No_Fournisseur = "8192001";
@@ -101,17 +91,9 @@ namespace Rensaren.Tests
                 string Refus = null, Xml = null, Relu = null;
                 FenetresDeTest.Run(() =>
                 {
-                    ObnoTor.VForm Principale = new ObnoTor.VForm();
-                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                    Principale.Show();
-                    // Created as the task designer's options tab creates it (CronTabRecord)
-                    Control Options = (Control)typeof(CronDesigner.CronTabRecord).Assembly.CreateInstance(Tache.VisualConfigObjectType.Split(',')[0].Trim());
-                    using (Options)
+                    using (Control Options = OuvreOptions(typeof(TacheCronExportEDI), Saved.ToXml()))
                     {
-                        Principale.Controls.Add(Options);
                         ICronConfControl Conf = (ICronConfControl)Options;
-                        Conf.PostData("49152");
-                        Conf.LoadFromString(Saved.ToXml());
                         AvTextBox.AvRechFile Fournisseur = (AvTextBox.AvRechFile)Options.Controls.Find("avFournisseur", true).Single();
                         Assert.True(FenetresDeTest.Pump(() => Fournisseur.Text != ""));
                         BListView Marques = (BListView)Options.Controls.Find("bMarque", true).Single();
@@ -260,6 +242,21 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Logged in, a main window, the windows opened by the entries of 067's menu</summary>
+        /// <summary>The task's options control, created as the task designer's options tab creates it
+        /// (CronTabRecord, from the "type, assembly" name 057's plug-in gives), in a main window, loaded with Args.</summary>
+        static Control OuvreOptions(Type TacheCron, string Args)
+        {
+            PluginCronTache Tache = new mellaNia.PlugInfos().PluginEntries.Cast<PluginCronTache>().Single(t => t.TacheCronObjectType == TacheCron);
+            ObnoTor.VForm Principale = new ObnoTor.VForm();
+            ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+            Principale.Show();
+            Control Options = (Control)typeof(CronDesigner.CronTabRecord).Assembly.CreateInstance(Tache.VisualConfigObjectType.Split(',')[0].Trim());
+            Principale.Controls.Add(Options);
+            ((ICronConfControl)Options).PostData("49152");
+            ((ICronConfControl)Options).LoadFromString(Args);
+            return Options;
+        }
+
         static void DansLeMenu(Action<BehindLicence.Service> Test)
         {
             using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
