@@ -716,7 +716,7 @@ namespace PlugIns
             foreach (sortingEntry plugd in pluglist)
             {
                 sortingEntry se = plugd;
-                if (se.PluginEntry.RefPriority != "")
+                if (!string.IsNullOrEmpty(se.PluginEntry.RefPriority))
                 {
                     // RefPriority lists entry names separated by '¤', each optionally prefixed
                     // with '+' or '-'; an empty item throws at r[0].
