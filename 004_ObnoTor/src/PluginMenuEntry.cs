@@ -52,7 +52,7 @@ namespace ObnoTor
             Title = Name;
             try
             {
-                if (EntryIcon != "")
+                if (!string.IsNullOrEmpty(EntryIcon))
                     pIcon = new PluginIcon(EntryIcon);
             }
             catch { pIcon = null; }
