@@ -228,8 +228,12 @@ namespace Listes
                 }
             }
             // Items and columns are cleared and drag-and-drop turned off on every header before
-            // the extra headers are removed from the panel.
+            // the extra headers are removed from the panel. The column headers go with their
+            // window: taken off the panel alive, they would still paint off their list.
             _Items.Purge();
+            Control[] Entetes = new Control[bPanel.Controls.Count];
+            bPanel.Controls.CopyTo(Entetes, 0);
+            foreach (Control Entete in Entetes) if (Entete is BenColumnHeader && !((BenColumnHeader)Entete)._BoisMort) Entete.Dispose();
             Columns.Clear();
             benColumnHeader0.AllowDrop = false;
             benColumnCheck0.AllowDrop = false;

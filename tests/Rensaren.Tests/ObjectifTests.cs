@@ -142,16 +142,8 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = BehindLicence.Principale();
-                        // A column header of the grid hidden by the column choices may paint once off its list
-                        // (Listes.BenColumnHeader.List is null): kept from ending the message loop here
-                        ThreadExceptionEventHandler Garde = (a, b) => { };
-                        Application.ThreadException += Garde;
                         try { Test(); }
-                        finally
-                        {
-                            Principale.Close();
-                            Application.ThreadException -= Garde;
-                        }
+                        finally { Principale.Close(); }
                     });
                 }
             }

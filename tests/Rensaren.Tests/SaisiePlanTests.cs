@@ -45,10 +45,6 @@ namespace Rensaren.Tests
                         SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
                         VForm Principale = new VForm();
                         Principale.Menu = new MainMenu();
-                        // Closing the entry window after its save, a column header of its lists may paint once
-                        // detached (Listes.BenColumnHeader.List is null): kept from ending the message loop here
-                        ThreadExceptionEventHandler Garde = (a, b) => { };
-                        Application.ThreadException += Garde;
                         WindowsManager.Manager.SetMainWindow(Principale);
                         Principale.Show();
 
@@ -67,7 +63,6 @@ namespace Rensaren.Tests
                         Assert.Equal(150m, (decimal)Champ<object>(Relue, "_SavPA"));
                         Relue.Close();
                         Principale.Close();
-                        Application.ThreadException -= Garde;
                     });
                 }
                 Assert.Equal("12 150", BaseLocale.Lire(Pool, "SELECT qtesai || ' ' || ROUND(pasai) FROM detplan WHERE no_entplan = @p", "@p", NoPlan));
