@@ -291,5 +291,26 @@ namespace Rensaren.Tests
             Assert.Matches(@"Dont T\.V\.A\.\s+7,50", Pdf);
             Assert.Matches(@"Net à payer\s+0,00", Pdf);
         }
+
+        [Fact]
+        public void FactureOfAStoreWithoutSecondCurrencyIsBuilt()
+        {
+            // The depot without its franc, in a transaction of the test's connection that is rolled back
+            IDbCommand Commande = _Cnx.CreateCommand();
+            Commande.CommandText = "BEGIN; UPDATE magasin SET no_double_monnaie = NULL WHERE no_magasin = 83574784";
+            Commande.ExecuteNonQuery();
+            try
+            {
+                EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83607552");
+                ProgressTraitment Traitment = new ProgressTraitment();
+                Facture.OnCreateTraitment(Traitment);
+                Assert.NotNull(Facture.Build(new RepGestionSQL.SqlDirectConnection(_Service.SqlPool, _Cnx), Traitment, new System.Globalization.CultureInfo("fr-FR")));
+            }
+            finally
+            {
+                Commande.CommandText = "ROLLBACK";
+                Commande.ExecuteNonQuery();
+            }
+        }
     }
 }

@@ -926,8 +926,11 @@ namespace EditionsSpec.Facture
 				Facture.Client.Notes = SqlDataResult.DataReader.GetString(prop++);
 				Facture.MonnaieLibelle = SqlDataResult.DataReader.GetString(prop++);
 				Facture.Monnaie2ndLibelle = SqlDataResult.DataReader.GetString(prop++);
+				// A store without a second currency has no second parity: it stays the neutral one.
+				bool SansSeconde = SqlDataResult.DataReader.IsDBNull(prop + 2);
 				Facture.PariteMonnaie = new Parite(SqlDataResult.DataReader.GetDecimal(prop++), SqlDataResult.DataReader.GetInt32(prop++),
-															SqlDataResult.DataReader.GetDecimal(prop++), SqlDataResult.DataReader.GetInt32(prop++));
+															SansSeconde ? 1 : SqlDataResult.DataReader.GetDecimal(prop), SansSeconde ? (int)CalculParite.Multiplie : SqlDataResult.DataReader.GetInt32(prop + 1));
+				prop += 2;
 				Facture.MonnaieDeviseLibelle = SqlDataResult.DataReader.GetString(prop++);
 				// Without a target currency the invoice currency is used and the currency rate and
 				// its calculation mode are not read.
