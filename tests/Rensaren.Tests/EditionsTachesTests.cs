@@ -143,6 +143,24 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void FeuilleDeJourneeTakesALineSoldAtADiscount()
+        {
+            // The belt of the demo day sold with a discount (statutvte 3, DalvaFen.StatutVte.RemisePs)
+            IDbCommand Commande = _Cnx.CreateCommand();
+            Commande.CommandText = "UPDATE detvte SET statutvte = 3 WHERE no_detvte = 83607552";
+            Commande.ExecuteNonQuery();
+            try
+            {
+                Assert.Matches(@"Total CA :\s+215\.00", Journee(true, "feuille-remise"));
+            }
+            finally
+            {
+                Commande.CommandText = "UPDATE detvte SET statutvte = 0 WHERE no_detvte = 83607552";
+                Commande.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
         public void BonsDeTransfertPrintTheDemoTransfer()
         {
             CronArgsBon Args = new CronArgsBon();

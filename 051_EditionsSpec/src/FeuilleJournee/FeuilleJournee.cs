@@ -315,8 +315,8 @@ namespace EditionsSpec.FeuilleJournee
 							{
 							// Quick and DIRTY, tous les germes nécessaires à la création de ce rapport avant informatique !
 							string[] Fusion = Convert.ToString(DataBuffer[_ColumnsDescriber.NatureVente.DataIndex]).Split(',');
-							// A negative quantity wins over the status; an unknown status leaves
-							// the raw packed string in the column.
+							// A negative quantity wins over the status; a status without a nature
+							// of its own (3 remise, 4 geste commercial) is a normal line.
 							if (Fusion.Length > 1)
 								{
 								Int16 StatutVente = Convert.ToInt16(Fusion[0].Trim());
@@ -340,6 +340,10 @@ namespace EditionsSpec.FeuilleJournee
 
 									case 2:
 										DataBuffer[_ColumnsDescriber.NatureVente.DataIndex] = FeuilleJourneeTypeLigne.Promotion;
+										break;
+
+									default:
+										DataBuffer[_ColumnsDescriber.NatureVente.DataIndex] = FeuilleJourneeTypeLigne.Normale;
 										break;
 									}
 								}
