@@ -46,6 +46,12 @@ namespace Rensaren.Tests
             Directory.Delete(_Dossier, true);
         }
 
+        /// <summary>Runs Texte on the test's connection.</summary>
+        private void Sql(string Texte)
+        {
+            using (IDbCommand Commande = _Cnx.CreateCommand()) { Commande.CommandText = Texte; Commande.ExecuteNonQuery(); }
+        }
+
         /// <summary>The environment the service gives a task of the demo store's central profile.</summary>
         private RepEnvironment Environnement()
         {
@@ -146,18 +152,9 @@ namespace Rensaren.Tests
         public void FeuilleDeJourneeTakesALineSoldAtADiscount()
         {
             // The belt of the demo day sold with a discount (statutvte 3, DalvaFen.StatutVte.RemisePs)
-            IDbCommand Commande = _Cnx.CreateCommand();
-            Commande.CommandText = "UPDATE detvte SET statutvte = 3 WHERE no_detvte = 83607552";
-            Commande.ExecuteNonQuery();
-            try
-            {
-                Assert.Matches(@"Total CA :\s+215\.00", Journee(true, "feuille-remise"));
-            }
-            finally
-            {
-                Commande.CommandText = "UPDATE detvte SET statutvte = 0 WHERE no_detvte = 83607552";
-                Commande.ExecuteNonQuery();
-            }
+            Sql("UPDATE detvte SET statutvte = 3 WHERE no_detvte = 83607552");
+            try { Assert.Matches(@"Total CA :\s+215\.00", Journee(true, "feuille-remise")); }
+            finally { Sql("UPDATE detvte SET statutvte = 0 WHERE no_detvte = 83607552"); }
         }
 
         [Fact]
@@ -314,9 +311,7 @@ namespace Rensaren.Tests
         public void FactureOfAStoreWithoutSecondCurrencyIsBuilt()
         {
             // The depot without its franc, in a transaction of the test's connection that is rolled back
-            IDbCommand Commande = _Cnx.CreateCommand();
-            Commande.CommandText = "BEGIN; UPDATE magasin SET no_double_monnaie = NULL WHERE no_magasin = 83574784";
-            Commande.ExecuteNonQuery();
+            Sql("BEGIN; UPDATE magasin SET no_double_monnaie = NULL WHERE no_magasin = 83574784");
             try
             {
                 EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83607552");
@@ -324,11 +319,7 @@ namespace Rensaren.Tests
                 Facture.OnCreateTraitment(Traitment);
                 Assert.NotNull(Facture.Build(new RepGestionSQL.SqlDirectConnection(_Service.SqlPool, _Cnx), Traitment, new System.Globalization.CultureInfo("fr-FR")));
             }
-            finally
-            {
-                Commande.CommandText = "ROLLBACK";
-                Commande.ExecuteNonQuery();
-            }
+            finally { Sql("ROLLBACK"); }
         }
     }
 }
