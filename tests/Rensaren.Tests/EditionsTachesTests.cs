@@ -46,6 +46,12 @@ namespace Rensaren.Tests
             Directory.Delete(_Dossier, true);
         }
 
+        /// <summary>Runs Texte on the test's connection.</summary>
+        private void Sql(string Texte)
+        {
+            using (IDbCommand Commande = _Cnx.CreateCommand()) { Commande.CommandText = Texte; Commande.ExecuteNonQuery(); }
+        }
+
         /// <summary>The environment the service gives a task of the demo store's central profile.</summary>
         private RepEnvironment Environnement()
         {
@@ -140,6 +146,15 @@ namespace Rensaren.Tests
             Assert.Matches(@"Total CA :\s+215\.00", Pdf);
             Assert.Matches(@"Total encaissé :\s+145\.00", Pdf);
             Assert.Matches(@"dont CA Promotions\s+150\.00", Pdf);
+        }
+
+        [Fact]
+        public void FeuilleDeJourneeTakesALineSoldAtADiscount()
+        {
+            // The belt of the demo day sold with a discount (statutvte 3, DalvaFen.StatutVte.RemisePs)
+            Sql("UPDATE detvte SET statutvte = 3 WHERE no_detvte = 83607552");
+            try { Assert.Matches(@"Total CA :\s+215\.00", Journee(true, "feuille-remise")); }
+            finally { Sql("UPDATE detvte SET statutvte = 0 WHERE no_detvte = 83607552"); }
         }
 
         [Fact]
@@ -290,6 +305,21 @@ namespace Rensaren.Tests
             Assert.Matches(@"Total T\.T\.C\.\s+45,00", Pdf);
             Assert.Matches(@"Dont T\.V\.A\.\s+7,50", Pdf);
             Assert.Matches(@"Net à payer\s+0,00", Pdf);
+        }
+
+        [Fact]
+        public void FactureOfAStoreWithoutSecondCurrencyIsBuilt()
+        {
+            // The depot without its franc, in a transaction of the test's connection that is rolled back
+            Sql("BEGIN; UPDATE magasin SET no_double_monnaie = NULL WHERE no_magasin = 83574784");
+            try
+            {
+                EditionsSpec.Facture.Factures Facture = new EditionsSpec.Facture.Factures(Environnement().UserParams, "83607552");
+                ProgressTraitment Traitment = new ProgressTraitment();
+                Facture.OnCreateTraitment(Traitment);
+                Assert.NotNull(Facture.Build(new RepGestionSQL.SqlDirectConnection(_Service.SqlPool, _Cnx), Traitment, new System.Globalization.CultureInfo("fr-FR")));
+            }
+            finally { Sql("ROLLBACK"); }
         }
     }
 }
