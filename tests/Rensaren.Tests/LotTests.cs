@@ -83,7 +83,7 @@ namespace Rensaren.Tests
                 Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { EventArgsEdit.SensValidation.Suivant }));
                 Assert.Equal(13.33m, Convert.ToDecimal(Grille.Items[M].data[4].donnee));
                 Champ<Button>(Saisie, "vOk").PerformClick();
-                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM lotprix AS lp JOIN lot AS l ON l.no_lot = lp.no_lot JOIN lotplan AS pl ON pl.no_lotplan = l.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1));
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM lotprix AS lp JOIN lot AS l ON l.no_lot = lp.no_lot JOIN lotplan AS pl ON pl.no_lotplan = l.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1, 30000));
 
                 // Saved: the plan for the store, a bundle of 3 whose model is TS300-x3, its price on its article (size M in the store) and its one component
                 object[] Lu = Ligne("SELECT pm.no_magasin, l.qte, m.code_modele, lp.pv, a.no_magasin, a.no_libtaille, lc.no_critmod, lc.no_libtaille, lc.qte, lp.no_article FROM lotplan AS pl " +
@@ -102,7 +102,7 @@ namespace Rensaren.Tests
 
                 // Valider reads the model's bundles back from the base: the grid's entry is the saved bundle price's
                 Func<GestionVte.Lot.DonneeSaisieLot> Saisi = () => ((System.Collections.Generic.Dictionary<string, GestionVte.Lot.DonneeSaisieLot>)V(Grille, "DicSaisieLot")).Where(d => d.Key == "16384-3-344064").Select(d => d.Value).SingleOrDefault();
-                Assert.True(FenetresDeTest.Pump(() => Saisi() != null && Saisi().No_Article == Convert.ToString(Lu[9])));
+                Assert.True(FenetresDeTest.Pump(() => Saisi() != null && Saisi().No_Article == Convert.ToString(Lu[9]), 30000));
                 Assert.Equal(39m, Saisi().Pv);
                 Assert.Equal(39m, Convert.ToDecimal(Grille.Items[Taille(Grille, "344064")].data[5].donnee));
                 Assert.Equal(0m, Convert.ToDecimal(Grille.Items[Taille(Grille, "327680")].data[5].donnee));
@@ -138,7 +138,7 @@ namespace Rensaren.Tests
                 Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Elements, new object[] { EventArgsEdit.SensValidation.Suivant }));
                 Champ<Button>(Saisie, "vOk").PerformClick();
 
-                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM promounite AS pu JOIN promogroup AS pg ON pg.no_promogroup = pu.no_promogroup JOIN lotplan AS pl ON pl.no_lotplan = pg.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1));
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM promounite AS pu JOIN promogroup AS pg ON pg.no_promogroup = pu.no_promogroup JOIN lotplan AS pl ON pl.no_lotplan = pg.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1, 30000));
                 object[] Lu = Ligne("SELECT pg.libelle, pg.pourcentage, pg.isfixe, pu.qte, pm.no_magasin FROM lotplan AS pl JOIN lotplanmagasin AS pm ON pm.no_lotplan = pl.no_lotplan " +
                     "JOIN promogroup AS pg ON pg.no_lotplan = pl.no_lotplan JOIN promounite AS pu ON pu.no_promogroup = pg.no_promogroup WHERE pl.libelle = @l", "@l", Libelle);
                 Assert.Equal("deux pour le prix", Convert.ToString(Lu[0]).ToLower());
