@@ -172,6 +172,8 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", Commande) == "20", 20000), "order state");
                     Assert.Equal("262144;3", Lire("SELECT c.no_si_transporteur || ';' || sum(d.qte_liv) FROM si_colis AS c JOIN si_colisdet AS d ON d.no_si_colis = c.no_si_colis " +
                         "WHERE c.no_si_entcdecli = @c GROUP BY c.no_si_transporteur", "@c", Commande));
+                    // The parcel window closes once the order is read back into its window (that reload holds the connection)
+                    Assert.True(FenetresDeTest.Pump(() => Colis.IsDisposed, 20000), "order reloaded");
                 });
             }
             finally { CommandeDeDemo(); }
