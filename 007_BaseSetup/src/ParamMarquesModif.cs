@@ -19,6 +19,8 @@ namespace BaseSetup
             : base("Marque", 7, "marque", "Création d'une marque", "Modification d'une marque", "BaseSetup.ParamContactMarqueModif, BaseSetup")
         {
             Name = "ParamMarquesModif";
+            // Les onglets de 007 restent dans vTabFormConteneur, ceux de 031 viennent dans vContainer
+            ConteneurFiche.Place(this, "vContainer", "Marque");
         }
 
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)

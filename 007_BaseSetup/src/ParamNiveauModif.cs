@@ -14,7 +14,8 @@ namespace BaseSetup
 {
     /// <summary>
     /// Fiche d'une ligne d'une table numérotée (niveau1 à 4, categorie1 à 4) : son libellé, dans
-    /// vGroupMain où les fiches dérivées ajoutent leurs champs.
+    /// vGroupMain où les fiches dérivées ajoutent leurs champs, première page de vContainer où 031
+    /// ajoute son onglet Site Internet.
     /// </summary>
     public abstract class ParamLibelleModif : RecordMetier
     {
@@ -39,6 +40,7 @@ namespace BaseSetup
             Controls.Add(vGroupMain);
             Size = new Size(320, 54);
             Name = GetType().Name;
+            ConteneurFiche.Place(this, "vContainer", "Général");
         }
 
         protected override string GetSQLTableName() { return _Table; }

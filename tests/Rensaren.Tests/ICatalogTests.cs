@@ -121,6 +121,44 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Transporteurs.Items.Count).Any(i => Convert.ToString(Transporteurs.GetChampDeReference(i)) == "91750400")), "carriers");
             });
         }
+        /// <summary>
+        /// The record T created from the list its entry of 007's menu opens, once its container Conteneur holds a tab
+        /// </summary>
+        private static ObnoTor.FormFlottante.ConteneurTabForm Onglets<T>(PlugIns.PluginManager Gestionnaire, Type Liste, string Conteneur) where T : Control
+        {
+            Gestionnaire.GetPluginEntry(Liste).Launch();
+            Form Fenetre = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == Liste)) != null), Liste.Name);
+            Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+            ObnoTor.FormFlottante.ConteneurTabForm Onglets = null;
+            Assert.True(FenetresDeTest.Pump(() => (Onglets = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>()
+                .SelectMany(c => c.Controls.Find(Conteneur, true)).OfType<ObnoTor.FormFlottante.ConteneurTabForm>().FirstOrDefault(c => c.TabForms.Count > 0)) != null), typeof(T).Name);
+            return Onglets;
+        }
+
+        [Fact]
+        public void TheCategoryAndBrandRecordsOfTheBaseSetupMenuShowTheWebSiteTab()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                // As the program after the login: the plug-ins in the default manager, which record windows ask for their tabs
+                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager;
+                Gestionnaire.AddPlugin(new BaseSetup.PlugInfos(), true);
+                Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
+                Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                try
+                {
+                    Assert.IsType<iCatalog.PluginsBaseSetup.Categorie1>(Onglets<BaseSetup.ParamCategorie1Modif>(Gestionnaire, typeof(BaseSetup.ParamCategorie1), "vContainer").TabForms.Cast<object>().Single());
+                    ObnoTor.FormFlottante.ConteneurTabForm Marque = Onglets<BaseSetup.ParamMarquesModif>(Gestionnaire, typeof(BaseSetup.ParamMarques), "vContainer");
+                    Assert.IsType<iCatalog.PluginsBaseSetup.Marque>(Marque.TabForms.Cast<object>().Single());
+                    // The brand keeps 007's tabs in its vTabFormConteneur, on vContainer's first page
+                    Assert.Equal(new[] { typeof(BaseSetup.GestionContacts), typeof(BaseSetup.GestionFournisseurs) },
+                        Marque.Controls.Find("vTabFormConteneur", true).OfType<ObnoTor.FormFlottante.ConteneurTabForm>().Single().TabForms.Cast<object>().Select(t => t.GetType()));
+                }
+                finally { Gestionnaire.Attrib(null, null); }
+            });
+        }
+
         /// <summary>The demo web order back to paid, without the parcels a test made.</summary>
         private static void CommandeDeDemo()
         {

@@ -36,6 +36,7 @@ namespace BaseSetup
             Controls.Add(vGroupMain);
             Size = new Size(320, 80);
             Name = GetType().Name;
+            ConteneurFiche.Place(this, "vContainer", "Général");
         }
 
         /// <summary>Numéro de la ligne éditée, sans la lettre de son niveau</summary>
