@@ -12,7 +12,8 @@ namespace FicheStock
 {
     /// <summary>
     /// Fiche d'un modèle (no_modele donné au lancement) : son libellé et le conteneur où les
-    /// plug-ins insèrent leurs onglets (photos), qui suivent les changements de ses critères.
+    /// plug-ins insèrent leurs onglets (photos), qui suivent les changements de ses critères ; ses
+    /// pages Modèle et Informations complémentaires portent les conteneurs où 031 place ses onglets.
     /// </summary>
     public class ParamModeleModif : VForm
     {
@@ -80,12 +81,18 @@ namespace FicheStock
 
         private VLabel vLabelModele;
         private ConteneurTabForm vTabControlMain;
+        private VTabPage vTabPageModele, vTabPageInfoComp;
+        private ConteneurTabForm vContainerModele, vContainerInfoComp;
         private VButtonTemplate vFermer;
 
         private void InitializeComponent()
         {
             vLabelModele = new VLabel();
             vTabControlMain = new ConteneurTabForm();
+            vTabPageModele = new VTabPage();
+            vTabPageInfoComp = new VTabPage();
+            vContainerModele = new ConteneurTabForm();
+            vContainerInfoComp = new ConteneurTabForm();
             vFermer = new VButtonTemplate();
             SuspendLayout();
             vLabelModele.Location = new System.Drawing.Point(12, 9);
@@ -95,6 +102,18 @@ namespace FicheStock
             vTabControlMain.Size = new System.Drawing.Size(760, 482);
             vTabControlMain.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             vTabControlMain.Name = "vTabControlMain";
+            vTabControlMain.TabPages.Add(vTabPageModele);
+            vTabControlMain.TabPages.Add(vTabPageInfoComp);
+            vTabPageModele.Text = "Modèle";
+            vTabPageModele.Name = "vTabPageModele";
+            vTabPageModele.Controls.Add(vContainerModele);
+            vTabPageInfoComp.Text = "Informations complémentaires";
+            vTabPageInfoComp.Name = "vTabPageInfoComp";
+            vTabPageInfoComp.Controls.Add(vContainerInfoComp);
+            vContainerModele.Dock = DockStyle.Fill;
+            vContainerModele.Name = "vContainerModele";
+            vContainerInfoComp.Dock = DockStyle.Fill;
+            vContainerInfoComp.Name = "vContainerInfoComp";
             vFermer.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             vFermer.ButtonTemplate = VButtonTemplateType.Close;
             vFermer.Location = new System.Drawing.Point(697, 530);

@@ -159,6 +159,28 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void TheModelRecordShowsTheModelAndCriteriaWebSiteTabs()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager;
+                Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
+                Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                try
+                {
+                    // Opened without a model: nothing in the program opens it yet (reading the demo model 327680 closes it)
+                    FicheStock.ParamModeleModif Fiche = new FicheStock.ParamModeleModif();
+                    Fiche.Show();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.LoadedAddons != null && Fiche.LoadedAddons.All(a => a != null)));
+                    Func<string, Type[]> Onglets = Nom => Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, Nom).TabForms.Cast<object>().Select(t => t.GetType()).ToArray();
+                    Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Modele) }, Onglets("vContainerModele"));
+                    Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Critmod) }, Onglets("vContainerInfoComp"));
+                }
+                finally { Gestionnaire.Attrib(null, null); }
+            });
+        }
+
         /// <summary>The demo web order back to paid, without the parcels a test made.</summary>
         private static void CommandeDeDemo()
         {
