@@ -141,8 +141,10 @@ namespace Rensaren.Tests
         {
             BackOffice((Principale, Menu) =>
             {
-                // As the program after the login: the plug-ins in the default manager, which record windows ask for their tabs
-                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager;
+                // As the program after the login: the plug-ins in the default manager, which record windows ask for their tabs;
+                // one of the test's own, the shared one given back after
+                PlugIns.PluginManager Partage = PlugIns.PluginManager.DefaultManager;
+                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager = new PlugIns.PluginManager();
                 Gestionnaire.AddPlugin(new BaseSetup.PlugInfos(), true);
                 Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
                 Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
@@ -155,7 +157,7 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { typeof(BaseSetup.GestionContacts), typeof(BaseSetup.GestionFournisseurs) },
                         Marque.Controls.Find("vTabFormConteneur", true).OfType<ObnoTor.FormFlottante.ConteneurTabForm>().Single().TabForms.Cast<object>().Select(t => t.GetType()));
                 }
-                finally { Gestionnaire.Attrib(null, null); }
+                finally { PlugIns.PluginManager.DefaultManager = Partage; }
             });
         }
 
@@ -164,7 +166,8 @@ namespace Rensaren.Tests
         {
             BackOffice((Principale, Menu) =>
             {
-                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager;
+                PlugIns.PluginManager Partage = PlugIns.PluginManager.DefaultManager;
+                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager = new PlugIns.PluginManager();
                 Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
                 Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
                 try
@@ -177,7 +180,7 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Modele) }, Onglets("vContainerModele"));
                     Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Critmod) }, Onglets("vContainerInfoComp"));
                 }
-                finally { Gestionnaire.Attrib(null, null); }
+                finally { PlugIns.PluginManager.DefaultManager = Partage; }
             });
         }
 
