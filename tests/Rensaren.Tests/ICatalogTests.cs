@@ -136,52 +136,51 @@ namespace Rensaren.Tests
             return Onglets;
         }
 
-        [Fact]
-        public void TheCategoryAndBrandRecordsOfTheBaseSetupMenuShowTheWebSiteTab()
+        /// <summary>
+        /// In the back office, as the program after the login: the plug-ins Modules in the default manager, which record
+        /// windows ask for their tabs, given the session's licence and rights; one of the test's own, the shared one given back after
+        /// </summary>
+        private static void AvecModules(Action<PlugIns.PluginManager> Test, params PlugIns.Plugin[] Modules)
         {
             BackOffice((Principale, Menu) =>
             {
-                // As the program after the login: the plug-ins in the default manager, which record windows ask for their tabs;
-                // one of the test's own, the shared one given back after
                 PlugIns.PluginManager Partage = PlugIns.PluginManager.DefaultManager;
                 PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager = new PlugIns.PluginManager();
-                Gestionnaire.AddPlugin(new BaseSetup.PlugInfos(), true);
-                Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
+                foreach (PlugIns.Plugin Module in Modules)
+                    Gestionnaire.AddPlugin(Module, true);
                 Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-                try
-                {
-                    Assert.IsType<iCatalog.PluginsBaseSetup.Categorie1>(Onglets<BaseSetup.ParamCategorie1Modif>(Gestionnaire, typeof(BaseSetup.ParamCategorie1), "vContainer").TabForms.Cast<object>().Single());
-                    ObnoTor.FormFlottante.ConteneurTabForm Marque = Onglets<BaseSetup.ParamMarquesModif>(Gestionnaire, typeof(BaseSetup.ParamMarques), "vContainer");
-                    Assert.IsType<iCatalog.PluginsBaseSetup.Marque>(Marque.TabForms.Cast<object>().Single());
-                    // The brand keeps 007's tabs in its vTabFormConteneur, on vContainer's first page
-                    Assert.Equal(new[] { typeof(BaseSetup.GestionContacts), typeof(BaseSetup.GestionFournisseurs) },
-                        Marque.Controls.Find("vTabFormConteneur", true).OfType<ObnoTor.FormFlottante.ConteneurTabForm>().Single().TabForms.Cast<object>().Select(t => t.GetType()));
-                }
+                try { Test(Gestionnaire); }
                 finally { PlugIns.PluginManager.DefaultManager = Partage; }
             });
         }
 
         [Fact]
+        public void TheCategoryAndBrandRecordsOfTheBaseSetupMenuShowTheWebSiteTab()
+        {
+            AvecModules(Gestionnaire =>
+            {
+                Assert.IsType<iCatalog.PluginsBaseSetup.Categorie1>(Onglets<BaseSetup.ParamCategorie1Modif>(Gestionnaire, typeof(BaseSetup.ParamCategorie1), "vContainer").TabForms.Cast<object>().Single());
+                ObnoTor.FormFlottante.ConteneurTabForm Marque = Onglets<BaseSetup.ParamMarquesModif>(Gestionnaire, typeof(BaseSetup.ParamMarques), "vContainer");
+                Assert.IsType<iCatalog.PluginsBaseSetup.Marque>(Marque.TabForms.Cast<object>().Single());
+                // The brand keeps 007's tabs in its vTabFormConteneur, on vContainer's first page
+                Assert.Equal(new[] { typeof(BaseSetup.GestionContacts), typeof(BaseSetup.GestionFournisseurs) },
+                    Marque.Controls.Find("vTabFormConteneur", true).OfType<ObnoTor.FormFlottante.ConteneurTabForm>().Single().TabForms.Cast<object>().Select(t => t.GetType()));
+            }, new BaseSetup.PlugInfos(), new iCatalog.PluginInfos());
+        }
+
+        [Fact]
         public void TheModelRecordShowsTheModelAndCriteriaWebSiteTabs()
         {
-            BackOffice((Principale, Menu) =>
+            AvecModules(Gestionnaire =>
             {
-                PlugIns.PluginManager Partage = PlugIns.PluginManager.DefaultManager;
-                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager = new PlugIns.PluginManager();
-                Gestionnaire.AddPlugin(new iCatalog.PluginInfos(), true);
-                Gestionnaire.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-                try
-                {
-                    // Opened without a model: nothing in the program opens it yet (reading the demo model 327680 closes it)
-                    FicheStock.ParamModeleModif Fiche = new FicheStock.ParamModeleModif();
-                    Fiche.Show();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.LoadedAddons != null && Fiche.LoadedAddons.All(a => a != null)));
-                    Func<string, Type[]> Onglets = Nom => Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, Nom).TabForms.Cast<object>().Select(t => t.GetType()).ToArray();
-                    Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Modele) }, Onglets("vContainerModele"));
-                    Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Critmod) }, Onglets("vContainerInfoComp"));
-                }
-                finally { PlugIns.PluginManager.DefaultManager = Partage; }
-            });
+                // Opened without a model: nothing in the program opens it yet (reading the demo model 327680 closes it)
+                FicheStock.ParamModeleModif Fiche = new FicheStock.ParamModeleModif();
+                Fiche.Show();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.LoadedAddons != null && Fiche.LoadedAddons.All(a => a != null)));
+                Func<string, Type[]> Onglets = Nom => Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, Nom).TabForms.Cast<object>().Select(t => t.GetType()).ToArray();
+                Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Modele) }, Onglets("vContainerModele"));
+                Assert.Equal(new[] { typeof(iCatalog.PluginsBaseSetup.Critmod) }, Onglets("vContainerInfoComp"));
+            }, new iCatalog.PluginInfos());
         }
 
         /// <summary>The demo web order back to paid, without the parcels a test made.</summary>
