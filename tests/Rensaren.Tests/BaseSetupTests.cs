@@ -84,12 +84,14 @@ namespace Rensaren.Tests
                 ((Button)Fenetre.Controls.Find("vButtonModify", true).Single()).PerformClick();
 
                 BaseSetup.ParamRFSRayonModif Fiche = null;
+                // The record's fields, in its group on the first page of its vContainer
+                Func<System.Collections.Generic.IEnumerable<TextBox>> Textes = () => Fiche.Controls.Find("vTabPageFiche", true).SelectMany(p => p.Controls.OfType<Control>()).SelectMany(c => c.Controls.OfType<TextBox>());
                 Assert.True(FenetresDeTest.Pump(() =>
                 {
                     Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamRFSRayonModif", true)).OfType<BaseSetup.ParamRFSRayonModif>().FirstOrDefault();
-                    return Fiche != null && Fiche.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<TextBox>()).Any(t => t.Text == "vêtements");
+                    return Fiche != null && Textes().Any(t => t.Text == "vêtements");
                 }));
-                Assert.Contains(Fiche.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<TextBox>()), t => t.Text == "V");
+                Assert.Contains(Textes(), t => t.Text == "V");
                 Fiche.FindForm().Close();
                 Fenetre.Close();
             });
