@@ -106,6 +106,8 @@ namespace InfosReaders
             IDataReader DataReader)
         {
             InfosProfil Item = new InfosProfil();
+            // Sans profil (jointure vide), Empty.
+            if (DataReader.IsDBNull(DataReader.GetOrdinal(alias + "_no_profil"))) return Item;
 
             Item._NoProfil = DataReader.GetString(DataReader.GetOrdinal(alias + "_no_profil"));
             Item._Username = DataReader.GetString(DataReader.GetOrdinal(alias + "_utilisateur"));

@@ -190,6 +190,27 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AnOrderAssignedToNoProfileOpens()
+        {
+            SqlConnectionsPool Pool = Base();
+            string NoCde = (262144 + new Random().Next(1, 16383)).ToString();
+            // The web shop's demo order, as the shop sends it: not yet given to a profile
+            BaseLocale.Executer(Pool, "INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_si_transporteur, date_cde, etat) " +
+                "SELECT CAST(@n AS int8), no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_si_transporteur, date_cde, etat FROM si_entcdecli WHERE no_si_entcdecli = 262144", "@n", NoCde);
+            try
+            {
+                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(), NoCde);
+                Assert.Equal("", Cde.ProfilAffecte.NoProfil);
+                Assert.Equal("262144", Cde.SiteInternet.NoSite);
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM si_entcdecli WHERE no_si_entcdecli = CAST(@n AS int8)", "@n", NoCde);
+                Pool.CloseConnections();
+            }
+        }
+
+        [Fact]
         public void ShippingFeeOfTheDemoOrderComesFromItsCarriersGridForTheDeliveryCountry()
         {
             SqlConnectionsPool Pool = Base();
