@@ -348,10 +348,12 @@ namespace TemplateRecord
             if (AfterEnregistrement != null)
                 AfterEnregistrement(this, new EventArgsNoReturns(noReturns));
             // Creation mode ends only after AfterEnregistrement has run, so its handlers still see
-            // IsInCreation as true.
+            // IsInCreation as true. The snapshot is then taken again: the sent insert never matches
+            // the update the record now builds.
             if (IsInCreation)
             {
                 _CreationMode = false;
+                SnapData();
                 if (AfterCreation != null)
                     AfterCreation(this, new EventArgsNoReturns(noReturns));
             }

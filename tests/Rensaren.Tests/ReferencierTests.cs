@@ -172,6 +172,49 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AMappingSavedFromItsRecordClosesItWithoutAskingAboutChanges()
+        {
+            DansLeMenu(Service =>
+            {
+                SaisieRef Fiche = null;
+                string Question = null;
+                Timer Reponse = new Timer { Interval = 50 };
+                Reponse.Tick += delegate
+                {
+                    Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    if (Boite == null) return;
+                    Question = Boite.Controls.Cast<Control>().Aggregate(Boite.Text, (t, c) => t + " " + c.Text);
+                    Boite.DialogResult = DialogResult.No;
+                };
+                try
+                {
+                    RefSaison Fenetre = Ouvre<RefSaison>();
+                    Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                    Liste.EventApresCreation += (s, e) => Fiche = Fiche ?? (SaisieRef)e.CtrlModif;
+                    Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche != null));
+                    AvTextBox.AvRechFile Referencier = Champ<AvTextBox.AvRechFile>(Fiche, "avReferencier"), Saison = Champ<AvTextBox.AvRechFile>(Fiche, "avRecherche");
+                    Referencier.Choix = "8192001";
+                    Saison.Choix = "8192001";
+                    Champ<TextBox>(Fiche, "vCode").Text = "E28";
+                    Assert.True(FenetresDeTest.Pump(() => Referencier.Text != "" && Saison.Text != ""));
+                    Reponse.Start();
+                    Fiche.SaveData();
+                    // saved, then closed by the save, with nothing left to ask about
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed || Question != null), "closed");
+                    Assert.Null(Question);
+                    Fenetre.Close();
+                }
+                finally
+                {
+                    Reponse.Stop();
+                    if (Fiche != null && !Fiche.IsDisposed) Fiche.GetWindow().Kill();
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM ref_saison WHERE code_saison = 'e28'");
+                }
+            });
+        }
+
+        [Fact]
         public void AnImportProfileCreatedFromTheMenuKeepsItsSupplierAndFieldPositions()
         {
             string Xml = null;
