@@ -45,11 +45,12 @@ namespace CronDesigner
         public override void OnPluginInserted(Form Form)
         {
             base.OnPluginInserted(Form);
-            // La fiche du profil donne son métier une fois chargé : son numéro filtre la liste.
-            if (Form is IGetMetier)
-                ((IGetMetier)Form).EvMetierInit += delegate(object sender, EventArgData e)
+            // La fiche du profil (dans sa fenêtre) donne son métier une fois chargé : son numéro filtre la liste.
+            object Fiche = Form is IBrowseRecordFormTemplateContainer ? (object)((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
+            if (Fiche is IGetMetier)
+                ((IGetMetier)Fiche).EvMetierInit += delegate(object sender, EventArgData e)
                 {
-                    string NoProfil = ((IGetMetier)Form).Metier.RetourRef();
+                    string NoProfil = ((IGetMetier)Fiche).Metier.RetourRef();
                     browse.SqlAddWhere = "ct.no_profil = '" + (NoProfil ?? "").Replace("'", "''") + "'";
                     browse.GeneListe();
                 };

@@ -194,6 +194,43 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheProfileRecordsTasksTabListsOnlyTheProfilesTasks()
+        {
+            const long Profil = 711 * 16384L + 1, Tache = 711 * 16384L + 1, Autre = 711 * 16384L + 2;
+            BaseSetupTests.Connecte(Service =>
+            {
+                BaseSetupTests.Sql("DELETE FROM crontab WHERE no_crontab IN (@p0, @p1)", Tache, Autre);
+                BaseSetupTests.Sql("INSERT INTO crontab (no_crontab, no_profil, libelle) VALUES (@p0, @p1, 'tâche du profil'), (@p2, 49152, 'tâche d''un autre profil')", Tache, Profil, Autre);
+                try
+                {
+                    // The client's system plug-in adds the tab to the profile record; its menu opens the users' list
+                    PlugIns.PluginManager.DefaultManager.AddPlugin(new Rensaren.MasterPlugin(), false);
+                    PlugIns.PluginManager.DefaultManager.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                    PlugIns.PluginManager.DefaultManager.GetPluginEntry(typeof(BaseSetup.ParamProfils)).Launch();
+                    BaseSetup.ParamProfils Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<BaseSetup.ParamProfils>().FirstOrDefault()) != null));
+                    Browse.Browse Profils = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    System.Func<int> Ligne = () => Enumerable.Range(0, Profils.Items.Count).Where(i => System.Convert.ToInt64(Profils.GetChampDeReference(i)) == Profil).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "profile listed");
+                    Profils.Selected = Ligne();
+                    ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+
+                    Browse.Browse Taches = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Taches = Application.OpenForms.OfType<ObnoTor.VForm>().SelectMany(f => f.LoadedAddons.OfType<CronDesigner.CronTabUserList>())
+                        .SelectMany(o => o.Controls.OfType<Browse.Browse>()).FirstOrDefault()) != null && Taches.Items.Count > 0), "tasks listed");
+                    FenetresDeTest.Pump(300);
+                    Assert.Equal(new[] { Tache }, Enumerable.Range(0, Taches.Items.Count).Select(i => System.Convert.ToInt64(Taches.GetChampDeReference(i))));
+                    Taches.FindForm().Close();
+                    Liste.Close();
+                }
+                finally
+                {
+                    BaseSetupTests.Sql("DELETE FROM crontab WHERE no_crontab IN (@p0, @p1)", Tache, Autre);
+                }
+            }, Profil, "tachesprofil");
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.

@@ -101,13 +101,23 @@ namespace BaseSetup
             tabDroits.Controls.Add(userRightsControl);
             vContainer.Name = "vContainer";
             vContainer.Dock = DockStyle.Fill;
-            vContainer.TabForms.Add(tabDroits);
 
             Controls.Add(vContainer);
             Controls.Add(vGroupMain);
             ClientSize = new System.Drawing.Size(500, 500);
             vGroupMain.ResumeLayout(false);
             ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// L'onglet des droits s'ancre dans vContainer une fois la fiche posée dans sa fenêtre
+        /// (un onglet ne s'ancre que dans un conteneur qui a une fenêtre).
+        /// </summary>
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (tabDroits.Parent == null && FindForm() != null)
+                vContainer.TabForms.Add(tabDroits);
         }
 
         protected override string GetSQLTableName()
