@@ -150,11 +150,7 @@ namespace Rensaren.Tests
                     Liste.EventApresCreation += (s, e) => Fiche = (SaisieRef)e.CtrlModif;
                     Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Fiche != null));
-                    AvTextBox.AvRechFile Referencier = Champ<AvTextBox.AvRechFile>(Fiche, "avReferencier"), Saison = Champ<AvTextBox.AvRechFile>(Fiche, "avRecherche");
-                    Referencier.Choix = "8192001";
-                    Saison.Choix = "8192001";
-                    Champ<TextBox>(Fiche, "vCode").Text = " E27 ";
-                    Assert.True(FenetresDeTest.Pump(() => Referencier.Text != "" && Saison.Text != ""));
+                    Correspondance(Fiche, " E27 ");
                     Fiche.SaveData();
                     // the supplier's code, as the importers look it up (lower case), to the season
                     Assert.True(FenetresDeTest.Pump(() => Lire(Service, "SELECT count(*) FROM ref_saison WHERE code_saison = 'e27' AND no_saison = 8192001 AND no_param_referencier = 8192001") == 1));
@@ -193,11 +189,7 @@ namespace Rensaren.Tests
                     Liste.EventApresCreation += (s, e) => Fiche = Fiche ?? (SaisieRef)e.CtrlModif;
                     Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Fiche != null));
-                    AvTextBox.AvRechFile Referencier = Champ<AvTextBox.AvRechFile>(Fiche, "avReferencier"), Saison = Champ<AvTextBox.AvRechFile>(Fiche, "avRecherche");
-                    Referencier.Choix = "8192001";
-                    Saison.Choix = "8192001";
-                    Champ<TextBox>(Fiche, "vCode").Text = "E28";
-                    Assert.True(FenetresDeTest.Pump(() => Referencier.Text != "" && Saison.Text != ""));
+                    Correspondance(Fiche, "E28");
                     Reponse.Start();
                     Fiche.SaveData();
                     // saved, then closed by the save, with nothing left to ask about
@@ -335,6 +327,16 @@ namespace Rensaren.Tests
             T Fenetre = null;
             Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<T>().FirstOrDefault()) != null));
             return Fenetre;
+        }
+
+        /// <summary>The season mapping record filled: the demo referencier's code Code for the demo season</summary>
+        static void Correspondance(SaisieRef Fiche, string Code)
+        {
+            AvTextBox.AvRechFile Referencier = Champ<AvTextBox.AvRechFile>(Fiche, "avReferencier"), Saison = Champ<AvTextBox.AvRechFile>(Fiche, "avRecherche");
+            Referencier.Choix = "8192001";
+            Saison.Choix = "8192001";
+            Champ<TextBox>(Fiche, "vCode").Text = Code;
+            Assert.True(FenetresDeTest.Pump(() => Referencier.Text != "" && Saison.Text != ""));
         }
 
         static long Lire(BehindLicence.Service Service, string Sql)
