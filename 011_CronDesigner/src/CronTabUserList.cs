@@ -51,7 +51,8 @@ namespace CronDesigner
                 ((IGetMetier)Fiche).EvMetierInit += delegate(object sender, EventArgData e)
                 {
                     string NoProfil = ((IGetMetier)Fiche).Metier.RetourRef();
-                    browse.SqlAddWhere = "ct.no_profil = '" + (NoProfil ?? "").Replace("'", "''") + "'";
+                    // Un profil en création n'a pas encore de numéro (''), comparé en texte.
+                    browse.SqlAddWhere = "CAST(ct.no_profil AS varchar) = '" + (NoProfil ?? "").Replace("'", "''") + "'";
                     browse.GeneListe();
                 };
         }
