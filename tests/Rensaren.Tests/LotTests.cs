@@ -36,6 +36,81 @@ namespace Rensaren.Tests
             return Plan;
         }
 
+        /// <summary>The quantity-sale grid of Plan for bundles of Qte of the demo model, once read.</summary>
+        private static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Quantites(VForm Plan, int Qte)
+        {
+            Champ<MelnoBex.VNumericUpDown>(Plan, "vNumericQte").Value = Qte;
+            Champ<SelectionUniversel.AvListeRecherCriteres>(Plan, "avListeRecherCriteres1").SetForceSelection("180224");
+            BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Plan, "vSaisieLotQuantite");
+            Assert.True(FenetresDeTest.Pump(() => Grille.Items.Count == 2 && (int)V(Grille, "QteLot") == Qte));
+            return Grille;
+        }
+
+        private static int Taille(BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille, string No_LibTaille)
+        {
+            return Enumerable.Range(0, Grille.Items.Count).Single(i => Grille.GetChampDeReference(i).No_LibTaille == No_LibTaille);
+        }
+
+        [Fact]
+        public void AQuantitySaleOfThreeEnteredInANewPlanIsSavedAsABundleAndReadBack()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Plans = "(SELECT no_lotplan FROM lotplan WHERE libelle = '" + Libelle + "')";
+            string Critmods = "(SELECT no_critmod FROM lot WHERE no_lotplan IN " + Plans + ")";
+            // A profile of the test's own that may change the bundle plans (CSTRights.Lot_Read, Lot_Write)
+            Fenetres("lots", "0,1,2,253,254", 990082080L, "DELETE FROM lotcomposant WHERE no_lotprix IN (SELECT no_lotprix FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + ")); " +
+                "DELETE FROM code WHERE no_code IN (SELECT no_code FROM critcode WHERE no_critmod IN " + Critmods + "); DELETE FROM critcode WHERE no_critmod IN " + Critmods + "; " +
+                "DELETE FROM article WHERE no_critmod IN " + Critmods + "; DELETE FROM modele WHERE no_modele IN (SELECT no_modele FROM critmod WHERE no_critmod IN " + Critmods + "); " +
+                "DELETE FROM critmod WHERE no_critmod IN " + Critmods + "; DELETE FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + "); " +
+                "DELETE FROM lot WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplanmagasin WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplan WHERE libelle = '" + Libelle + "'", () =>
+            {
+                VForm Lots = Liste();
+                VForm Saisie = Plan(Lots, "vButtonCreate");
+
+                // The plan's name and the demo store; three TS300 of size M sold together for 39
+                Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+                // (the window opens on the tab last used)
+                Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
+                BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Quantites(Saisie, 3);
+                int M = Taille(Grille, "344064");
+                // The grid gives the three articles' price and cost, and the bundles their stock allows
+                Assert.Equal(45m, Convert.ToDecimal(Grille.Items[M].data[3].donnee));
+                Assert.Equal(15m, Convert.ToDecimal(Grille.Items[M].data[2].donnee));
+                Assert.Equal(3, Convert.ToInt32(Grille.Items[M].data[6].donnee));
+                Grille.EditCase(M, 5);
+                Grille.GetControlSaisie().Donnee = 39m;
+                Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { EventArgsEdit.SensValidation.Suivant }));
+                Assert.Equal(13.33m, Convert.ToDecimal(Grille.Items[M].data[4].donnee));
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM lotprix AS lp JOIN lot AS l ON l.no_lot = lp.no_lot JOIN lotplan AS pl ON pl.no_lotplan = l.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1, 30000));
+
+                // Saved: the plan for the store, a bundle of 3 whose model is TS300-x3, its price on its article (size M in the store) and its one component
+                object[] Lu = Ligne("SELECT pm.no_magasin, l.qte, m.code_modele, lp.pv, a.no_magasin, a.no_libtaille, lc.no_critmod, lc.no_libtaille, lc.qte, lp.no_article FROM lotplan AS pl " +
+                    "JOIN lotplanmagasin AS pm ON pm.no_lotplan = pl.no_lotplan JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN critmod AS c ON c.no_critmod = l.no_critmod " +
+                    "JOIN modele AS m ON m.no_modele = c.no_modele JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
+                    "JOIN lotcomposant AS lc ON lc.no_lotprix = lp.no_lotprix WHERE pl.libelle = @l", "@l", Libelle);
+                Assert.Equal(16384L, Convert.ToInt64(Lu[0]));
+                Assert.Equal(3, Convert.ToInt32(Lu[1]));
+                Assert.Equal("ts300-x3", Lu[2]);
+                Assert.Equal(39m, Convert.ToDecimal(Lu[3]));
+                Assert.Equal(16384L, Convert.ToInt64(Lu[4]));
+                Assert.Equal(344064L, Convert.ToInt64(Lu[5]));
+                Assert.Equal(180224L, Convert.ToInt64(Lu[6]));
+                Assert.Equal(344064L, Convert.ToInt64(Lu[7]));
+                Assert.Equal(1, Convert.ToInt32(Lu[8]));
+
+                // Valider reads the model's bundles back from the base: the grid's entry is the saved bundle price's
+                Func<GestionVte.Lot.DonneeSaisieLot> Saisi = () => ((System.Collections.Generic.Dictionary<string, GestionVte.Lot.DonneeSaisieLot>)V(Grille, "DicSaisieLot")).Where(d => d.Key == "16384-3-344064").Select(d => d.Value).SingleOrDefault();
+                Assert.True(FenetresDeTest.Pump(() => Saisi() != null && Saisi().No_Article == Convert.ToString(Lu[9]), 30000));
+                Assert.Equal(39m, Saisi().Pv);
+                Assert.Equal(39m, Convert.ToDecimal(Grille.Items[Taille(Grille, "344064")].data[5].donnee));
+                Assert.Equal(0m, Convert.ToDecimal(Grille.Items[Taille(Grille, "327680")].data[5].donnee));
+                Saisie.Close();
+                Lots.Close();
+            });
+        }
+
         [Fact]
         public void APromotionBySetsEnteredInANewPlanIsSavedWithItsElement()
         {
