@@ -33,6 +33,10 @@ namespace CompteurPassage
             browseCapteur1.Liste = _CronArgsCompter.OptionCompter.OptionsCapteurs;
             avCompter1.ClassXML = melnoZo.GestionCompter.TypeCompters.Compters;
             controlParamPort1.SerialiseurOption = _CronArgsCompter.OptionCompter.SerialiseurOption;
+            // The saved file names and folder are shown before the model is chosen, so that a new
+            // task's file model fills in its default names and folder (ChargementCompter).
+            vNameFiles.Text = _CronArgsCompter.OptionCompter.NameFiles;
+            ftpConfigurator1.URL = _CronArgsCompter.OptionCompter.URL;
             if (melnoZo.GestionCompter.TypeCompters.Compters.DicDonnee.ContainsKey(_CronArgsCompter.OptionCompter.Nom))
             {
                 avCompter1.SelectedXML = melnoZo.GestionCompter.TypeCompters.Compters.DicDonnee[_CronArgsCompter.OptionCompter.Nom];
@@ -49,8 +53,6 @@ namespace CompteurPassage
             browseCapteur1.GeneListeNonThread();
             avRechFile1.Choix = _CronArgsCompter.OptionCompter.No_Magasin;
             vNumericUpDown1.Value = _CronArgsCompter.OptionCompter.IdMachine;
-            vNameFiles.Text = _CronArgsCompter.OptionCompter.NameFiles;
-            ftpConfigurator1.URL = _CronArgsCompter.OptionCompter.URL;
             vSupFile.Checked = _CronArgsCompter.OptionCompter.DeleteServeur;
             vArchive.Checked = _CronArgsCompter.OptionCompter.Archive;
             // The archive path is stored with '/' and shown with '\'; SaveToString converts it
@@ -149,6 +151,7 @@ namespace CompteurPassage
                 {
                     vNameFiles.Text = compter.TypeFichierDefaut;
                     ftpConfigurator1.URL.Path = compter.CheminDefaut;
+                    ftpConfigurator1.URL = ftpConfigurator1.URL;
                 }
             }
             else

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using CompteurPassage;
 using LienSGBDM;
 using melnoZo;
@@ -38,17 +42,12 @@ namespace Rensaren.Tests
             SGBDM.ListeConnexions.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             // As the main window does after login: the built-in filter categories the lookups use
             Filters.FilterComponent.ReconstructBuildinCategories();
-            // The catalogue is filled from the program's resources; the test gives it one serial counter.
-            if (!TypeCompters.Compters.DicDonnee.ContainsKey("Compteur test"))
-            {
-                InfoCompter Info = new InfoCompter { Nom = "Compteur test", NbCapteur = 3, TypeFile = false };
-                TypeCompters.Compters.DicDonnee.Add(Info.Name, Info);
-                TypeCompters.Compters.List.Add(Info);
-            }
+            // The plug-in's load fills the counter catalogue from the program's resources.
+            new melnoZo.PlugInfos();
             try
             {
                 CronArgsCompter Saved = new CronArgsCompter();
-                Saved.OptionCompter.Nom = "Compteur test";
+                Saved.OptionCompter.Nom = "CCX";
                 Saved.OptionCompter.No_Magasin = NoMagasin.ToString();
                 Saved.OptionCompter.OptionsCapteurs.Add(new OptionCompter.OptionCapteur { IdCapteur = 0, Sens = TSens.Enter });
                 string Xml = null;
@@ -63,6 +62,8 @@ namespace Rensaren.Tests
                         Principale.Controls.Add(Control);
                         ICronConfControl Conf = Control;
                         Conf.LoadFromString(Saved.ToXml());
+                        AvCompter Modeles = (AvCompter)Control.Controls.Find("avCompter1", true).Single();
+                        Assert.Equal(new[] { "CCX", "Fichier Rensaren", "iComptipix" }, Modeles.Items.Cast<InfoCompter>().Select(i => i.Name).OrderBy(n => n));
                         AvTextBox.AvRechFile Magasin = (AvTextBox.AvRechFile)Control.Controls.Find("avRechFile1", true).Single();
                         Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
                         Xml = Conf.SaveToString();
@@ -77,6 +78,84 @@ namespace Rensaren.Tests
             }
             finally
             {
+                Sql("DELETE FROM magasin WHERE no_magasin = @p0", NoMagasin);
+            }
+        }
+
+        [Fact]
+        public void FileCounterTaskWritesThePassagesOfTheFilesInItsFolder()
+        {
+            const long NoMagasin = 997 * 16384L + 1;
+            string Dossier = Path.Combine(Path.GetTempPath(), "compteurs-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            Sql("DELETE FROM compterpassage WHERE no_magasin = @p0", NoMagasin);
+            Sql("DELETE FROM magasin WHERE no_magasin = @p0", NoMagasin);
+            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom) VALUES (@p0, 97, @p1)", NoMagasin, "Magasin compteur fichier");
+            SGBDM.ListeConnexions.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            new melnoZo.PlugInfos();
+            BehindLicence.Service Service = BehindLicence.Start(IOLicence.IOLicenceOptions.PluginDataImport);
+            try
+            {
+                // The counter's export, in the layout the kind reads: date;time;sensor;count;direction.
+                File.WriteAllText(Path.Combine(Dossier, "passages.csv"), "20261201;100000;1;7;e\n20261201;110000;1;4;s\n20261201;120000;1;;e\n");
+                File.WriteAllText(Path.Combine(Dossier, "notes.txt"), "20261201;130000;1;9;e\n");
+                CronArgsCompter Saved = new CronArgsCompter();
+                Saved.OptionCompter.Nom = "Fichier Rensaren";
+                Saved.OptionCompter.No_Magasin = NoMagasin.ToString();
+                string Xml = null;
+                FenetresDeTest.Run(() =>
+                {
+                    ObnoTor.VForm Principale = new ObnoTor.VForm();
+                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                    Principale.Show();
+                    using (ArgsCompter Control = new ArgsCompter())
+                    {
+                        Principale.Controls.Add(Control);
+                        ICronConfControl Conf = Control;
+                        Conf.LoadFromString(Saved.ToXml());
+                        AvTextBox.AvRechFile Magasin = (AvTextBox.AvRechFile)Control.Controls.Find("avRechFile1", true).Single();
+                        Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
+                        // A new file task takes the kind's default names; the user gives the folder.
+                        Assert.Equal("*.csv", Control.Controls.Find("vNameFiles", true).Single().Text);
+                        Control ftp = Control.Controls.Find("ftpConfigurator1", true).Single();
+                        System.Windows.Forms.Control Repertoire = ftp.Controls.OfType<MelnoBex.VTextBox>().Last();
+                        Assert.Equal("/var/lib/rensaren/compteurs", Repertoire.Text);
+                        Repertoire.Text = Dossier;
+                        Xml = Conf.SaveToString();
+                    }
+                });
+
+                // The service runs the task (RepDaemon.RunCronTache) with its saved settings.
+                PlugIns.PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(TacheCompter).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
+                PlugIns.PluginCronTache Entree = PlugIns.PluginManager.DefaultManager.CronTasks.Single(t => t.TacheCronObjectType == typeof(TacheCompter));
+                CronTache Tache = CronTache.CreateFromOperation(Entree.GetUniqueIdentifier());
+                Tache.Config = Xml;
+                Tache.Flags = CronTabOptions.None;
+                IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
+                string Resultat;
+                try { Resultat = Tache.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), null), Cnx, "service"); }
+                finally { Service.Daemon.SqlPool.Delock(Cnx); }
+                Assert.False(Resultat.Contains("Exception"), Resultat);
+
+                List<string> Lignes = new List<string>();
+                using (NpgsqlConnection Connexion = new NpgsqlConnection(Base))
+                {
+                    Connexion.Open();
+                    using (NpgsqlCommand Cmd = new NpgsqlCommand("SELECT heure, idcapteur, sens, passage FROM compterpassage WHERE no_magasin = @p0 ORDER BY heure", Connexion))
+                    {
+                        Cmd.Parameters.AddWithValue("p0", NoMagasin);
+                        using (NpgsqlDataReader R = Cmd.ExecuteReader())
+                            while (R.Read()) Lignes.Add(string.Format("{0:HH:mm} {1} {2} {3}", R.GetDateTime(0), R.GetInt32(1), R.GetInt32(2), R.GetInt32(3)));
+                    }
+                }
+                Assert.Equal(new[] { "10:00 1 1 7", "11:00 1 2 -4" }, Lignes);
+            }
+            finally
+            {
+                Service.Dispose();
+                Directory.Delete(Dossier, true);
+                Sql("DELETE FROM compterpassage WHERE no_magasin = @p0", NoMagasin);
                 Sql("DELETE FROM magasin WHERE no_magasin = @p0", NoMagasin);
             }
         }

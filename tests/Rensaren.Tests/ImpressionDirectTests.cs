@@ -26,5 +26,27 @@ namespace Rensaren.Tests
             Assert.Throws<UEG_Exception>(() => Afficheur.TextLigne1("Total :        12,50"));
             Assert.False(Afficheur.IsOpen());
         }
+
+        /// <summary>A ticket port whose port is not set (none is created).</summary>
+        private class PortTicketSansPort : TOptionLPT
+        {
+            public override IPort CreatePort() { return null; }
+        }
+
+        [Fact]
+        public void TesterOnTheTicketPortSendsOneCutTestLineAndAnUnsetPortFails()
+        {
+            // « Tester » of the ticket port's settings (044 ControlParamPort) calls the port's TestImpressionTicket.
+            VentesCaisseTests.PortTicketDeTest Reglage = new VentesCaisseTests.PortTicketDeTest();
+            Reglage.TestImpressionTicket(new TemplateObjet.ProgressTraitment());
+            string Recu = Reglage.Recu.ToString();
+            Assert.StartsWith("\u001b@", Recu);
+            Assert.Contains("Impression de test ticket\n\r", Recu);
+            Assert.True(Recu.EndsWith("\u001bi") || Recu.EndsWith("\u001dV\0\u0030"), Recu);
+            Assert.True(Reglage.Imprime);
+
+            UEG_Exception Erreur = Assert.Throws<UEG_Exception>(() => new PortTicketSansPort().TestImpressionTicket(new TemplateObjet.ProgressTraitment()));
+            Assert.Contains("Erreur de paramétrage sur le port", Erreur.Message);
+        }
     }
 }

@@ -52,14 +52,14 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Ticket port of the test: what the receipt printer would receive, as text.</summary>
-        private class PortTicketDeTest : TOptionLPT
+        internal class PortTicketDeTest : TOptionLPT
         {
             public readonly StringBuilder Recu = new StringBuilder();
             public volatile bool Imprime;
             public override IPort CreatePort() { return new PortDeTest(this); }
         }
 
-        private class PortDeTest : IPort
+        internal class PortDeTest : IPort
         {
             private readonly PortTicketDeTest _Option;
             private readonly StringBuilder _Recu;
