@@ -15,9 +15,9 @@ namespace SetupRensaren
     {
         #region Installation
         /// <summary>
-        /// Répertoire d'installation des composants
+        /// Répertoire d'installation des composants ; hors Windows, qui n'a pas de Program Files, /opt
         /// </summary>
-        public string InstallPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), Application.ProductName);
+        public string InstallPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) == "" ? "/opt" : Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), Application.ProductName);
         /// <summary>
         /// Racine du disque qui reçoit les répertoires etc et var du produit
         /// </summary>

@@ -81,7 +81,8 @@ namespace SetupRensaren
         }
 
         /// <summary>
-        /// Valide l'élément affiché et passe au suivant ; sans suivant, l'assistant se ferme.
+        /// Valide l'élément affiché et passe au suivant. Sans suivant, l'assistant se ferme sur ses
+        /// pages de fin ; ailleurs il reste sur la page, qui a dit pourquoi (saisie invalide).
         /// </summary>
         public void NextScreen()
         {
@@ -90,7 +91,8 @@ namespace SetupRensaren
             SetupElement Next = _Current.GetNext();
             if (Next == null)
             {
-                Close();
+                if (_Current is EndInstall || _Current is EndInstallWithError)
+                    Close();
                 return;
             }
             if (!Next.ParentSet)

@@ -166,6 +166,49 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void WizardStaysOnTheServicePageAfterAnInvalidPortAndGoesOnOnceItIsCorrected()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                SetupWindow.Parametres = new ParametresInstallation();
+                ConfReplicateur Page = new ConfReplicateur();
+                SetupWindow Setup = new SetupWindow(Page);
+                Setup.Show();
+                // The page's message « Saisie invalide », answered OK
+                string Message = null;
+                Timer Reponse = new Timer();
+                Reponse.Interval = 50;
+                Reponse.Tick += delegate
+                {
+                    Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    if (Boite == null) return;
+                    Message = Boite.Text;
+                    Boite.DialogResult = DialogResult.OK;
+                };
+                Reponse.Start();
+                try
+                {
+                    TextBox Port = (TextBox)typeof(ConfReplicateur).GetField("textBoxPort", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Page);
+                    Port.Text = "abc";
+                    Setup.NextScreen();
+                    Assert.Equal("Saisie invalide", Message);
+                    Assert.True(Setup.Visible);
+                    Assert.Same(Page, Setup.CurrentElement);
+
+                    Port.Text = "3001";
+                    Setup.NextScreen();
+                    Assert.IsType<InstallFinal>(Setup.CurrentElement);
+                    Assert.Equal("3001", SetupWindow.Parametres.Port);
+                }
+                finally
+                {
+                    Reponse.Stop();
+                    Setup.Close();
+                }
+            });
+        }
+
         private const string Serveur = "Host=127.0.0.1;Port=5432;Username=rensaren;Password=rensaren;Pooling=false;Database=";
 
         private static object Valeur(string Base, string Sql)
