@@ -476,20 +476,22 @@ namespace update
 
                           SII.FileName = Params.ExeFullFile;
 
+                          // mono runs the program: its path goes first in mono's arguments
                           if (Environment.OSVersion.Platform == PlatformID.Unix)
                           {
                               if (SII.FileName.StartsWith("/"))
-                                  SII.FileName = "mono " + SII.FileName;
+                                  SII.Arguments = "\"" + SII.FileName + "\" ";
                               else
-                                  SII.FileName = "mono " + Params.WorkingDir + SII.FileName;
+                                  SII.Arguments = "\"" + Params.WorkingDir + SII.FileName + "\" ";
+                              SII.FileName = "mono";
                           }
 
                           if (Params.ExeMode == UpdateParams.ExecutingMethod.FrontEnd && Params.Host != "")
-                              SII.Arguments = String.Format("\"host={0}\" port={1} \"user={2}\" \"pass={3}\"", Params.Host, Params.Port, Params.User, Params.Password);
+                              SII.Arguments += String.Format("\"host={0}\" port={1} \"user={2}\" \"pass={3}\"", Params.Host, Params.Port, Params.User, Params.Password);
 
                           if (Params.ExeMode == UpdateParams.ExecutingMethod.Console && Params.ConfFile != "")
                           {
-                              SII.Arguments = String.Format("\"conf={0}\"", Params.ConfFile);
+                              SII.Arguments += String.Format("\"conf={0}\"", Params.ConfFile);
                           }
 
                           string LoggedArguments = SII.Arguments;
@@ -527,12 +529,15 @@ namespace update
                       ExeFile = Params.WorkingDir + resetter;
 
                   ProcessStartInfo SII = new ProcessStartInfo();
-                  if (Environment.OSVersion.Platform == PlatformID.Unix)
-                     ExeFile = "mono " + ExeFile;
                   SII.FileName = ExeFile;
+                  if (Environment.OSVersion.Platform == PlatformID.Unix)
+                     {
+                     SII.FileName = "mono";
+                     SII.Arguments = "\"" + ExeFile + "\" ";
+                     }
                   try
                      {
-                     SII.Arguments = "argfile \"" + Params.SaveIntoArgsFile() + "\"";
+                     SII.Arguments += "argfile \"" + Params.SaveIntoArgsFile() + "\"";
                      }
                   catch (Exception e)
                      {
