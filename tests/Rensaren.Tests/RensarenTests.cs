@@ -93,5 +93,42 @@ namespace Rensaren.Tests
                 });
             });
         }
+        [Fact]
+        public void LoginWindowListsTheProfilesOfTheWorkstationsUsualServiceAtStart()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                FenetresDeTest.Run(() =>
+                {
+                    // The workstation's settings as the program loads them at start: its usual service
+                    new Rensaren.Configuration.ParametresPoste().SetParamsList(Parametre.Params.Set);
+                    norroZo.Parametre.MetierParametre Poste = norroZo.Parametre.MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set,
+                        new norroZo.Parametre.MetierParametre.ParamLocationParam(new TemplateObjet.ParamsControl.ParamLocation[] { TemplateObjet.ParamsControl.ParamLocation.IniFile }), "", "");
+                    Poste.SetValue("ParamsRepLinkHost", "127.0.0.1");
+                    Poste.SetValue("ParamsRepLinkPort", Service.Port);
+                    Parametre.CurrentUser.Params = Poste;
+                    VForm Main = new VForm();
+                    try
+                    {
+                        WindowsManager.Manager.SetMainWindow(Main);
+                        Main.Show();
+                        using (ConnectionUtilisateur Fenetre = new ConnectionUtilisateur(Main))
+                        {
+                            Fenetre.Show();
+                            ListView Profils = (ListView)Fenetre.Controls.Find("vListView1", true).Single();
+                            Assert.True(FenetresDeTest.Pump(() => Profils.Items.Count > 0, 30000));
+                            string[] Noms = Profils.Items.Cast<ListViewItem>().Select(i => i.Text.ToLower()).ToArray();
+                            Assert.Contains("gestion", Noms);
+                            Assert.Contains("caisse", Noms);
+                        }
+                    }
+                    finally
+                    {
+                        Parametre.CurrentUser.Params = new Parametre.DefaultParamsValues();
+                        Main.Kill();
+                    }
+                });
+            }
+        }
     }
 }
