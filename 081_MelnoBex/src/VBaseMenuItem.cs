@@ -92,6 +92,13 @@ namespace MelnoBex
         protected override void OnMeasureItem(MeasureItemEventArgs e)
         {
             base.OnMeasureItem(e);
+            // A hidden entry (one the rights leave out) takes no room.
+            if (!Visible)
+            {
+                e.ItemHeight = 0;
+                e.ItemWidth = 0;
+                return;
+            }
             if (EstSeparateur)
             {
                 e.ItemHeight = 5;
@@ -115,6 +122,8 @@ namespace MelnoBex
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
+            // Mono's menus still ask hidden entries to draw themselves, at zero height: nothing is drawn.
+            if (!Visible) return;
             base.OnDrawItem(e);
             Graphics G = e.Graphics;
             Rectangle Zone = e.Bounds;
