@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Rensaren.Tests
 {
-    /// <summary>The passage-counter import task's configuration control, driven as CronTabRecord drives it (ICronConfControl).</summary>
+    /// <summary>The passage-counter import task (049): its options control, driven as CronTabRecord drives it (ICronConfControl), and its run on the service.</summary>
     [Collection("Fenêtres")]
     public class CompteurPassageTests
     {
@@ -33,41 +33,62 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>
+        /// A store of the test's own, and what the program has loaded before a task's options open: the
+        /// built-in filter categories the lookups use (after login) and the counter catalogue (the plug-in's load).
+        /// </summary>
+        static void Preparer(long NoMagasin, int Code)
+        {
+            Sql("DELETE FROM compterpassage WHERE no_magasin = @p0", NoMagasin);
+            Sql("DELETE FROM magasin WHERE no_magasin = @p0", NoMagasin);
+            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom) VALUES (@p0, @p1, @p2)", NoMagasin, Code, "Magasin compteur " + Code);
+            SGBDM.ListeConnexions.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            new melnoZo.PlugInfos();
+        }
+
+        /// <summary>
+        /// The task's options (ICronConfControl, as CronTabRecord drives it) loaded from Saved; once the store is
+        /// shown, Saisie reads or types in them, then they are saved.
+        /// </summary>
+        static string Options(CronArgsCompter Saved, System.Action<ArgsCompter> Saisie)
+        {
+            string Xml = null;
+            FenetresDeTest.Run(() =>
+            {
+                // The background reads report back through the main window, as in the program.
+                ObnoTor.VForm Principale = new ObnoTor.VForm();
+                ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                Principale.Show();
+                using (ArgsCompter Control = new ArgsCompter())
+                {
+                    Principale.Controls.Add(Control);
+                    ICronConfControl Conf = Control;
+                    Conf.LoadFromString(Saved.ToXml());
+                    AvTextBox.AvRechFile Magasin = (AvTextBox.AvRechFile)Control.Controls.Find("avRechFile1", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
+                    Saisie(Control);
+                    Xml = Conf.SaveToString();
+                }
+            });
+            return Xml;
+        }
+
         [Fact]
         public void CounterTaskGetsOneSensorPerSensorOfTheModel()
         {
             const long NoMagasin = 998 * 16384L + 1;
-            Sql("DELETE FROM magasin WHERE no_magasin = @p0", NoMagasin);
-            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom) VALUES (@p0, 98, @p1)", NoMagasin, "Magasin compteur");
-            SGBDM.ListeConnexions.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            // As the main window does after login: the built-in filter categories the lookups use
-            Filters.FilterComponent.ReconstructBuildinCategories();
-            // The plug-in's load fills the counter catalogue from the program's resources.
-            new melnoZo.PlugInfos();
+            Preparer(NoMagasin, 98);
             try
             {
                 CronArgsCompter Saved = new CronArgsCompter();
                 Saved.OptionCompter.Nom = "CCX";
                 Saved.OptionCompter.No_Magasin = NoMagasin.ToString();
                 Saved.OptionCompter.OptionsCapteurs.Add(new OptionCompter.OptionCapteur { IdCapteur = 0, Sens = TSens.Enter });
-                string Xml = null;
-                FenetresDeTest.Run(() =>
+                string Xml = Options(Saved, Control =>
                 {
-                    // The background reads report back through the main window, as in the program.
-                    ObnoTor.VForm Principale = new ObnoTor.VForm();
-                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                    Principale.Show();
-                    using (ArgsCompter Control = new ArgsCompter())
-                    {
-                        Principale.Controls.Add(Control);
-                        ICronConfControl Conf = Control;
-                        Conf.LoadFromString(Saved.ToXml());
-                        AvCompter Modeles = (AvCompter)Control.Controls.Find("avCompter1", true).Single();
-                        Assert.Equal(new[] { "CCX", "Fichier Rensaren", "iComptipix" }, Modeles.Items.Cast<InfoCompter>().Select(i => i.Name).OrderBy(n => n));
-                        AvTextBox.AvRechFile Magasin = (AvTextBox.AvRechFile)Control.Controls.Find("avRechFile1", true).Single();
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
-                        Xml = Conf.SaveToString();
-                    }
+                    AvCompter Modeles = (AvCompter)Control.Controls.Find("avCompter1", true).Single();
+                    Assert.Equal(new[] { "CCX", "Fichier Rensaren", "iComptipix" }, Modeles.Items.Cast<InfoCompter>().Select(i => i.Name).OrderBy(n => n));
                 });
 
                 OptionCompter Result = CronArgsCompter.LoadFromXML(Xml).OptionCompter;
@@ -88,12 +109,7 @@ namespace Rensaren.Tests
             const long NoMagasin = 997 * 16384L + 1;
             string Dossier = Path.Combine(Path.GetTempPath(), "compteurs-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dossier);
-            Sql("DELETE FROM compterpassage WHERE no_magasin = @p0", NoMagasin);
-            Sql("DELETE FROM magasin WHERE no_magasin = @p0", NoMagasin);
-            Sql("INSERT INTO magasin (no_magasin, code_magasin, nom) VALUES (@p0, 97, @p1)", NoMagasin, "Magasin compteur fichier");
-            SGBDM.ListeConnexions.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            Filters.FilterComponent.ReconstructBuildinCategories();
-            new melnoZo.PlugInfos();
+            Preparer(NoMagasin, 97);
             BehindLicence.Service Service = BehindLicence.Start(IOLicence.IOLicenceOptions.PluginDataImport);
             try
             {
@@ -103,27 +119,13 @@ namespace Rensaren.Tests
                 CronArgsCompter Saved = new CronArgsCompter();
                 Saved.OptionCompter.Nom = "Fichier Rensaren";
                 Saved.OptionCompter.No_Magasin = NoMagasin.ToString();
-                string Xml = null;
-                FenetresDeTest.Run(() =>
+                string Xml = Options(Saved, Control =>
                 {
-                    ObnoTor.VForm Principale = new ObnoTor.VForm();
-                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                    Principale.Show();
-                    using (ArgsCompter Control = new ArgsCompter())
-                    {
-                        Principale.Controls.Add(Control);
-                        ICronConfControl Conf = Control;
-                        Conf.LoadFromString(Saved.ToXml());
-                        AvTextBox.AvRechFile Magasin = (AvTextBox.AvRechFile)Control.Controls.Find("avRechFile1", true).Single();
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
-                        // A new file task takes the kind's default names; the user gives the folder.
-                        Assert.Equal("*.csv", Control.Controls.Find("vNameFiles", true).Single().Text);
-                        Control ftp = Control.Controls.Find("ftpConfigurator1", true).Single();
-                        System.Windows.Forms.Control Repertoire = ftp.Controls.OfType<MelnoBex.VTextBox>().Last();
-                        Assert.Equal("/var/lib/rensaren/compteurs", Repertoire.Text);
-                        Repertoire.Text = Dossier;
-                        Xml = Conf.SaveToString();
-                    }
+                    // A new file task takes the kind's default names; the user gives the folder.
+                    Assert.Equal("*.csv", Control.Controls.Find("vNameFiles", true).Single().Text);
+                    Control Repertoire = Control.Controls.Find("ftpConfigurator1", true).Single().Controls.OfType<MelnoBex.VTextBox>().Last();
+                    Assert.Equal("/var/lib/rensaren/compteurs", Repertoire.Text);
+                    Repertoire.Text = Dossier;
                 });
 
                 // The service runs the task (RepDaemon.RunCronTache) with its saved settings.
