@@ -39,6 +39,7 @@ namespace Pririfen
             sendWorkControl = AddLigne("Destination", new SendWorkControl(), 252);
             sendWorkControl.ConsiderOnly(SendWorkMethods.FTP | SendWorkMethods.EMail | SendWorkMethods.File);
             sendWorkControl.SaisieFilename = false;
+            sendWorkControl.AutoName = true;
         }
 
         public void PostData(string NoProfil)

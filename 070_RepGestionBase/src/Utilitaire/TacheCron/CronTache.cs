@@ -230,7 +230,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
                             // The temporary file is renamed to its final name first, so the zip
                             // entry and the deleted temporary share that name. Any older file with
                             // this name is removed first, and a failure to remove it is ignored.
-                            string NewName = finf.DirectoryName + @"\" + ResultsFinalNames[i];
+                            string NewName = Path.Combine(finf.DirectoryName, ResultsFinalNames[i]);
                             try { File.Delete(NewName); } catch (Exception) { }
                             File.Move(ResultsFiles[i], NewName);
 
@@ -245,7 +245,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
                                 ArchiveName = f2inf.Name + ".zip";
 
                             // compression
-                            string ArchiveFullName = finf.DirectoryName + @"\" + ArchiveName;
+                            string ArchiveFullName = Path.Combine(finf.DirectoryName, ArchiveName);
                             // OpenOrCreate does not truncate. A longer archive left from an
                             // earlier run could keep trailing bytes past the new content.
                             using (FileStream ZIPFile = new FileStream(ArchiveFullName, FileMode.OpenOrCreate))
