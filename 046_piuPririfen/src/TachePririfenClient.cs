@@ -60,7 +60,7 @@ namespace piu_Pririfen
 				Dictionary<string, string> dico = new Dictionary<string,string>();
 				// The working folder is named after the licence, so each licence gets its own
 				// folder under the current directory.
-				string cheminsourcetravail = System.Environment.CurrentDirectory + "\\TempImport-" + Environment.Daemon.Licence.Name;
+				string cheminsourcetravail = System.Environment.CurrentDirectory + Path.DirectorySeparatorChar + "TempImport-" + Environment.Daemon.Licence.Name;
 				DirectoryInfo di;
 				
 				if(Directory.Exists(cheminsourcetravail))
@@ -99,7 +99,7 @@ namespace piu_Pririfen
 							{
 								dico.Add(fichier, "");
 								
-								ftp.Download(CronTraitment, fichier, cheminsourcetravail + "\\" + fichier);
+								ftp.Download(CronTraitment, fichier, cheminsourcetravail + Path.DirectorySeparatorChar + fichier);
 							}
 						}
 					}
@@ -110,9 +110,9 @@ namespace piu_Pririfen
 				}
 				else
 				{
-					// Forward slashes become backslashes and the trailing separator is removed, so
-					// the path can be joined with "\\".
-					this._Configuration.URL.Path = this._Configuration.URL.Path.Replace('/', '\\').TrimEnd(new char[]{'\\'});
+					// Separators become the platform's and the trailing one is removed, so the
+					// path can be joined with it.
+					this._Configuration.URL.Path = this._Configuration.URL.Path.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar).TrimEnd(Path.DirectorySeparatorChar);
 					
 					FileInfo[] fis = new DirectoryInfo(this._Configuration.URL.Path).GetFiles();
 					
@@ -122,7 +122,7 @@ namespace piu_Pririfen
 						{
 							dico.Add(fi.Name, "");
 							
-							fi.CopyTo(cheminsourcetravail + "\\" + fi.Name, true);
+							fi.CopyTo(cheminsourcetravail + Path.DirectorySeparatorChar + fi.Name, true);
 						}
 					}
 				}
@@ -136,9 +136,9 @@ namespace piu_Pririfen
 					if(fichier.ToUpper().IndexOf(".ZIP") < 0)
 						continue;
 
-					FileInfo fichierzip = new FileInfo(cheminsourcetravail + "\\" + fichier);
+					FileInfo fichierzip = new FileInfo(cheminsourcetravail + Path.DirectorySeparatorChar + fichier);
 					
-					using(FileStream fs = new FileStream(cheminsourcetravail + "\\" + fichier, FileMode.Open))
+					using(FileStream fs = new FileStream(cheminsourcetravail + Path.DirectorySeparatorChar + fichier, FileMode.Open))
 					{
 						using(ZipSecurizedArchiveReader zar = new ZipSecurizedArchiveReader(fs))
 						{
@@ -190,7 +190,7 @@ namespace piu_Pririfen
 				#region Lecture des fichiers
 				foreach(var fic in dico.Keys)
 				{
-					using(StreamReader sr = new StreamReader(cheminsourcetravail + "\\" + fic))
+					using(StreamReader sr = new StreamReader(cheminsourcetravail + Path.DirectorySeparatorChar + fic))
 					{
 						// The first line is a header and is always skipped, even for an empty
 						// file.
@@ -398,7 +398,7 @@ namespace piu_Pririfen
 				if((fsi.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
 				{
 					// Subfolders are emptied first, because deleting a non-empty folder throws.
-					this.DeleteDossier(chemindetravail.TrimEnd(new char[]{'\\', '/'}) + '\\' + fsi.Name);
+					this.DeleteDossier(chemindetravail.TrimEnd(new char[]{'\\', '/'}) + Path.DirectorySeparatorChar + fsi.Name);
 				}
 				
 				fsi.Delete();

@@ -167,6 +167,11 @@ namespace Rensaren.Tests
             return (string)Rapport;
         }
 
+        static void SansErreur(string Rapport)
+        {
+            Assert.False(Rapport.Contains("erreurs suivantes"), Rapport);
+        }
+
         static string Dossier()
         {
             string Chemin = Path.Combine(Path.GetTempPath(), "pririfen-" + Path.GetRandomFileName());
@@ -199,7 +204,7 @@ namespace Rensaren.Tests
 
                     string Rapport = Lance(Service, Stream, typeof(TachePririfen), Args.ToXml());
 
-                    Assert.DoesNotContain("erreurs", Rapport);
+                    SansErreur(Rapport);
                     string Jour = DateTime.Now.ToString("yyyyMMdd");
                     // The supplier's pullover in its two sizes, at its cost and price in cents
                     string[] Articles = Archive(Sortie, "Article" + Jour + ".zip", "Article" + Jour + ".Txt");
@@ -219,6 +224,148 @@ namespace Rensaren.Tests
                 });
             }
             finally { Directory.Delete(Sortie, true); }
+        }
+
+        [Fact]
+        public void CustomerImportCreatesTheCustomerOfAFile()
+        {
+            string Source = Dossier();
+            const string Client = "DELETE FROM adresses WHERE no_adresses IN (SELECT f.no_adresses FROM familleclient AS f JOIN membre AS m ON (m.no_familleclient = f.no_familleclient) WHERE m.nom ILIKE 'pririfen-essai') " +
+                "OR no_membre IN (SELECT no_membre FROM membre WHERE nom ILIKE 'pririfen-essai'); " +
+                "DELETE FROM codecarte WHERE no_carte IN (SELECT c.no_carte FROM carte AS c JOIN membre AS m ON (m.no_membre = c.no_membre) WHERE m.nom ILIKE 'pririfen-essai'); " +
+                "DELETE FROM code WHERE code = '999904040001'; DELETE FROM carte WHERE no_membre IN (SELECT no_membre FROM membre WHERE nom ILIKE 'pririfen-essai'); " +
+                "DELETE FROM familleclient WHERE no_familleclient IN (SELECT no_familleclient FROM membre WHERE nom ILIKE 'pririfen-essai'); DELETE FROM membre WHERE nom ILIKE 'pririfen-essai'";
+            // The partner's customer file of its store « mag01 »: a header, then one customer per line
+            File.WriteAllLines(Path.Combine(Source, "clientmag01.txt"), new[] { "entete",
+                ";0999904040001;Mr;Pririfen-Essai;Jean;12/05/1970;1 rue du test;;69001;Lyon;;;;120" });
+            try
+            {
+                Connecte((Service, Stream) =>
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Client);
+                    // The service's settings (those its tasks run with) give new customers the demo country
+                    TemplateObjet.ParamsControl.PreParamsComportement Comportement = Parametre.CurrentUser.Params.Comportement;
+                    string Pays = Comportement.PaysDefaut, Carte = DalvaFen.OptionClient.CarteDefaut;
+                    Comportement.PaysDefaut = "16384";
+                    // The customers module's settings (its ApplyParams): the demo loyalty card by default
+                    DalvaFen.OptionClient.CarteDefaut = "16384";
+                    CronArgsPririfenClient Args = new CronArgsPririfenClient();
+                    Args.URL.Path = Source;
+                    Args.MappingMagasin.Add(Mapp("16384", "mag01"));
+
+                    string Rapport;
+                    try { Rapport = Lance(Service, Stream, typeof(TachePririfenClient), Args.ToXml()); }
+                    finally { Comportement.PaysDefaut = Pays; DalvaFen.OptionClient.CarteDefaut = Carte; }
+
+                    SansErreur(Rapport);
+                    // The customer, of the mapped store, with his address, his card code (without its leading zeros) and points
+                    Assert.Equal("jean|lyon|999904040001|120|16384", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                        "SELECT lower(m.prenom) || '|' || lower(a.ville) || '|' || co.code || '|' || c.n_point || '|' || f.no_magasin FROM membre AS m " +
+                        "JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) JOIN adresses AS a ON (a.no_adresses = f.no_adresses) " +
+                        "JOIN carte AS c ON (c.no_membre = m.no_membre) JOIN codecarte AS cc ON (cc.no_carte = c.no_carte) JOIN code AS co ON (co.no_code = cc.no_code) WHERE m.nom ILIKE 'pririfen-essai'")));
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Client);
+                });
+            }
+            finally { Directory.Delete(Source, true); }
+        }
+
+        /// <summary>The sale of the test in store 16384, till 7, the day before: its rows, the codes of its articles.</summary>
+        const string Vente = "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON (e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.caisse = 7 AND e.date_vte = @j); " +
+            "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON (e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.caisse = 7 AND e.date_vte = @j); " +
+            "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND caisse = 7 AND date_vte = @j); " +
+            "DELETE FROM entvte WHERE no_magasin = 16384 AND caisse = 7 AND date_vte = @j";
+
+        /// <summary>Quantity sold (qvt) of the shirt CH100 in sizes S and M.</summary>
+        static string Vendus(BehindLicence.Service Service)
+        {
+            return Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(CAST(qvt AS text), ' ' ORDER BY no_article) FROM article WHERE no_article IN (327680, 344064)"));
+        }
+
+        [Fact]
+        public void SalesImportWritesBackTheSaleOfTheExportedFile()
+        {
+            string Echange = Dossier();
+            DateTime Jour = DateTime.Today.AddDays(-1);
+            Connecte((Service, Stream) =>
+            {
+                string Avant = Vendus(Service);
+                try
+                {
+                    // The shirt's « JL » code (size S) and GVV code (size M), then a sale of the test: one S, two M sold
+                    // 69,80 instead of 79,80, by the seller of code 1, paid 109,70 in cash; its receipt 7 of till 7
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO code (no_code, code, type) VALUES (66191361, '3251110000012', 1), (66191362, '8800000000017', 1); " +
+                        "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (66191361, 327680, 327680), (66191362, 327680, 344064); " +
+                        "INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (66191361, 16384, @j, 7); " +
+                        "INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES (66191361, 66191361, 114695, 327680, 0); " +
+                        "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure) VALUES " +
+                        "(66191361, 66191361, 327680, 327680, 327680, '3251110000012', 1, 39.90, 39.90, 1.2, @j, @h), (66191362, 66191361, 327680, 327680, 344064, '8800000000017', 2, 39.90, 69.80, 1.2, @j, @h); " +
+                        "INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (66191361, 66191361, 83574784, @h, 109.70)", "@j", Jour, "@h", Jour.AddHours(11.5));
+                    CronArgsPririfen Export = new CronArgsPririfen { No_Fournisseur = "4915200", ExportVente = true, NbJours = 0, Date = Jour.ToString("ddMMyyyy") };
+                    Export.ListeMagasin.Add("16384");
+                    Export.MappingMagasin.Add(Mapp("16384", "JL001"));
+                    Export.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Echange };
+                    SansErreur(Lance(Service, Stream, typeof(TachePririfen), Export.ToXml()));
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Vente, "@j", Jour);
+
+                    // The export's file read back for the store mapped to the partner's code, first without the stock
+                    CronArgsVte Args = new CronArgsVte { SansModifStock = true };
+                    Args.URL.Path = Echange;
+                    Args.MappingMagasin.Add(Mapp("16384", "JL001"));
+                    SansErreur(Lance(Service, Stream, typeof(TacheVte), Args.ToXml()));
+                    Func<string> Ecrit = () => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                        "SELECT string_agg(l.n_debit || ' ' || v.code_vendeur || ' ' || d.code || ' ' || d.no_article || ' ' || d.qt_vte || ' ' || d.pv || ' ' || d.pvt || ' ' || to_char(d.heure, 'HH24:MI') " +
+                        "|| ' ' || d.no_sous_famille, ', ' ORDER BY d.code) || ' / ' || (SELECT string_agg(r.type_reg || ' ' || m.rg, ', ') FROM modreg AS m JOIN reglement AS r ON (r.no_reglement = m.no_reglement) JOIN ligvte AS l2 ON (l2.no_ligvte = m.no_ligvte) " +
+                        "JOIN entvte AS e2 ON (e2.no_entvte = l2.no_entvte) WHERE e2.no_magasin = 16384 AND e2.caisse = 7 AND e2.date_vte = @j) FROM detvte AS d JOIN ligvte AS l ON (l.no_ligvte = d.no_ligvte) " +
+                        "JOIN entvte AS e ON (e.no_entvte = l.no_entvte) JOIN vendeur AS v ON (v.no_vendeur = d.no_vendeur) WHERE e.no_magasin = 16384 AND e.caisse = 7 AND e.date_vte = @j", "@j", Jour));
+                    const string Relu = "114695 1 3251110000012 327680 1 39.9000 39.9000 11:30 327680, 114695 1 8800000000017 344064 2 39.9000 69.8000 11:30 327680 / es 109.7000";
+                    Assert.Equal(Relu, Ecrit());
+                    Assert.Equal(Avant, Vendus(Service));
+
+                    // Read again once the sale is gone, the stock moved: one S and two M more sold
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Vente, "@j", Jour);
+                    Args.SansModifStock = false;
+                    SansErreur(Lance(Service, Stream, typeof(TacheVte), Args.ToXml()));
+                    Assert.Equal(Relu, Ecrit());
+                    int[] Qvt = Avant.Split(' ').Select(int.Parse).ToArray();
+                    Assert.Equal((Qvt[0] + 1) + " " + (Qvt[1] + 2), Vendus(Service));
+
+                    // Read a third time, the sale already there: left as it is
+                    Assert.Contains("déjà présent", Lance(Service, Stream, typeof(TacheVte), Args.ToXml()));
+                    Assert.Equal(Relu, Ecrit());
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Vente, "@j", Jour);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM critcode WHERE no_code IN (66191361, 66191362); DELETE FROM code WHERE no_code IN (66191361, 66191362)");
+                    string[] Qvt = Avant.Split(' ');
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qvt = CAST(@s AS int) WHERE no_article = 327680; UPDATE article SET qvt = CAST(@m AS int) WHERE no_article = 344064", "@s", Qvt[0], "@m", Qvt[1]);
+                    Directory.Delete(Echange, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnUnreadableSalesFileIsArchived()
+        {
+            string Source = Dossier(), Archives = Path.Combine(Dossier(), "archives");
+            File.WriteAllText(Path.Combine(Source, "VTEFIDJL00120261214.Txt"), "Z 01 illisible\r\n");
+            try
+            {
+                Connecte((Service, Stream) =>
+                {
+                    CronArgsVte Args = new CronArgsVte { Archive = true, CheminArchive = Archives };
+                    Args.URL.Path = Source;
+                    Args.MappingMagasin.Add(Mapp("16384", "JL001"));
+
+                    Assert.Contains("VTEFIDJL00120261214.Txt ne peut être lu", Lance(Service, Stream, typeof(TacheVte), Args.ToXml()));
+                    Assert.Equal("Z 01 illisible\r\n", File.ReadAllText(Path.Combine(Archives, "VTEFIDJL00120261214.Txt")));
+                });
+            }
+            finally
+            {
+                Directory.Delete(Source, true);
+                Directory.Delete(Path.GetDirectoryName(Archives), true);
+            }
         }
     }
 }

@@ -107,7 +107,7 @@ namespace RepGestionBase.Replication
 
             try
             {
-                DataReader = Command.ExecuteReader();
+                DataReader = new RepGestionSQL.SQLDataReaderConversion(Command.ExecuteReader());
                 if (DataReader.Read())
                 {
                     if (DataReader.IsDBNull(14))
