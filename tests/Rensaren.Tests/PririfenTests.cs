@@ -345,6 +345,39 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void SalesImportTakesTheOptionsSellerAndSubFamilyWhereTheFileNamesNone()
+        {
+            string Source = Dossier();
+            DateTime Jour = DateTime.Today.AddDays(-1);
+            // A receipt 9 of till 7 in the export's layout: a seller code (42) and an article code the base does not know,
+            // one piece at 25,00 paid in cash
+            string Entete = "Z 017 0000  " + Jour.ToString("MMdd") + "1000" + "42" + "0000000000000";
+            File.WriteAllLines(Path.Combine(Source, "VTEFIDJL001" + DateTime.Today.ToString("yyyyMMdd") + ".Txt"), new[] {
+                Entete + "2999999999999" + "00001" + "00002500" + new string(' ', 15) + "     0007000009Z",
+                Entete + "ESPECE       " + "00000" + "00002500" + "0000000000000 1" + "     0007000009Z" });
+            Connecte((Service, Stream) =>
+            {
+                try
+                {
+                    CronArgsVte Args = new CronArgsVte { No_Vendeur = "83574784", No_Sous_Famille = "327680" };
+                    Args.URL.Path = Source;
+                    Args.MappingMagasin.Add(Mapp("16384", "JL001"));
+
+                    SansErreur(Lance(Service, Stream, typeof(TacheVte), Args.ToXml()));
+                    Assert.Equal("147463 83574784 83574784 327680  1 25.0000 / 25.0000", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                        "SELECT l.n_debit || ' ' || l.no_vendeur || ' ' || d.no_vendeur || ' ' || d.no_sous_famille || ' ' || COALESCE(CAST(d.no_article AS text), '') || ' ' || d.qt_vte || ' ' || d.pvt " +
+                        "|| ' / ' || m.rg FROM detvte AS d JOIN ligvte AS l ON (l.no_ligvte = d.no_ligvte) JOIN modreg AS m ON (m.no_ligvte = l.no_ligvte) JOIN entvte AS e ON (e.no_entvte = l.no_entvte) " +
+                        "WHERE e.no_magasin = 16384 AND e.caisse = 7 AND e.date_vte = @j", "@j", Jour)));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Vente, "@j", Jour);
+                    Directory.Delete(Source, true);
+                }
+            });
+        }
+
+        [Fact]
         public void AnUnreadableSalesFileIsArchived()
         {
             string Source = Dossier(), Archives = Path.Combine(Dossier(), "archives");
