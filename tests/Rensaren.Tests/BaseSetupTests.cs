@@ -14,7 +14,7 @@ namespace Rensaren.Tests
     public class BaseSetupTests
     {
         const string Base = "Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren";
-        const long NoProfil = 998 * 16384L + 8;
+        internal const long NoProfil = 998 * 16384L + 8;
 
         internal static void Sql(string Requete, params object[] Valeurs)
         {
@@ -31,9 +31,9 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// Runs the test logged in as "gestionnaire" (password "secret"), a profile holding every right; another
-        /// class of tests gives its own profile number and user name
+        /// class of tests gives its own profile number and user name, and the licence options it needs
         /// </summary>
-        internal static void Connecte(Action<BehindLicence.Service> Test, long NoProfil = NoProfil, string Utilisateur = "gestionnaire")
+        internal static void Connecte(Action<BehindLicence.Service> Test, long NoProfil = NoProfil, string Utilisateur = "gestionnaire", params IOLicence.IOLicenceOptions[] Options)
         {
             string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
             Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
@@ -44,7 +44,7 @@ namespace Rensaren.Tests
             VReport.Renderer.PolicesDejaVu.Installe();
             try
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
+                using (BehindLicence.Service Service = BehindLicence.Start(Options))
                 {
                     RepClient.RepStream Session = BehindLicence.Login(Service, Utilisateur, "secret");
                     // The user's settings, as formRensaren.LoadParams reads them after the login
