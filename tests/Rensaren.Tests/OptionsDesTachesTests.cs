@@ -58,6 +58,20 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>
+        /// The task as the service starts it (RepDaemon.RunCronTache): made from its entry, with the options the window
+        /// saved, in an environment of the service with the session's settings; gives the message it reports.
+        /// </summary>
+        private static string Lance(BehindLicence.Service Service, Type Tache, string Config)
+        {
+            CronTache T = CronTache.CreateFromOperation(Entree(Tache).GetUniqueIdentifier());
+            T.NoProfil = BaseSetupTests.NoProfil.ToString();
+            T.Config = Config;
+            IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
+            try { return T.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Parametre.CurrentUser.Params), Cnx, "service"); }
+            finally { Service.Daemon.SqlPool.Close(Cnx); }
+        }
+
         [Fact]
         public void EachTasksOptionsTabShowsTheWindowItsEntryNamesAndSavesWhatTheTaskReads()
         {
@@ -110,6 +124,68 @@ namespace Rensaren.Tests
                 Assert.Equal(Nettoyage.ListeDesCollection, N.ListeDesCollection);
                 Assert.Equal(new[] { 18, 5 }, new[] { N.MoisJournaux, N.Annee });
             }, BaseSetupTests.NoProfil, "gestionnaire", IOLicence.IOLicenceOptions.OptionSiteInternet);
+        }
+            [Fact]
+        public void ModelPhotosExportSendsTheDemoPhotoResizedWhereTheWindowSays()
+        {
+            const long No = 839 * 16384L + 1;
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-modeles-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // The demo photo, third of a sequence of the test's own, shown by a colour of the demo model CH100 (on the
+                // blank levels, as the base's colours)
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO photo (no_photo, md5, size, data, last_modified) SELECT @n, md5, size, data, last_modified FROM photo WHERE no_photo = 83574784; " +
+                    "INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (@n, 'export'); INSERT INTO listesequencephoto (no_photo, no_sequencephoto, index) VALUES (@n, @n, 3); " +
+                    "INSERT INTO critmod (no_critmod, no_modele, libelle, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4) VALUES (@n, 278528, 'écru', @n, 16384001, 16384001, 16384001, 16384001)", "@n", No);
+                try
+                {
+                    EditionsSpec.Cron.ExportPhotosModeleCronArgs Args = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
+                    Args.URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    Args.Width = 40;
+                    Args.Height = 20;
+                    Args.Strict = true;
+                    Args.Filename = "<Modele>-<Ordre>";
+                    string Message = Lance(Service, typeof(EditionsSpec.Cron.ExportPhotosModele), Enregistre(typeof(EditionsSpec.Cron.ExportPhotosModele), Args.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsExportPhotosModeleConf)));
+
+                    Assert.True(File.Exists(Path.Combine(Dossier, "CH100-3.jpg")), Message);
+                    using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Dossier, "CH100-3.jpg")))
+                    {
+                        Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
+                        Assert.Equal(new System.Drawing.Size(40, 20), Photo.Size);
+                    }
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM critmod WHERE no_critmod = @n; DELETE FROM listesequencephoto WHERE no_photo = @n; DELETE FROM sequencephoto WHERE no_sequencephoto = @n; DELETE FROM photo WHERE no_photo = @n", "@n", No);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void EndOfSeasonWorkWithOldVouchersTickedPurgesOnlyTheOldVouchers()
+        {
+            const long Ancien = 839 * 16384L + 2;
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // A copy of the demo voucher, issued in 1990 under its own code
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO code (no_code, code, type) VALUES (@n, '2990000000019', 0); INSERT INTO bon (no_bon, no_code, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) " +
+                    "SELECT @n, @n, no_monnaies, libelle, type_bon, montant, '1991-06-30', '1990-01-02 10:00:00' FROM bon WHERE no_bon = 3276800", "@n", Ancien);
+                try
+                {
+                    // Vouchers issued more than 20 years ago
+                    solreVo.CronArgsTFS Args = new solreVo.CronArgsTFS { TraitementBon = true, MoisBon = 240 };
+                    string Message = Lance(Service, typeof(solreVo.TacheTFS), Enregistre(typeof(solreVo.TacheTFS), Args.ToXml(), typeof(CleanBase.CleanOptions)));
+
+                    Assert.True(1 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT quarantaine FROM bon WHERE no_bon = @n", "@n", Ancien)), Message);
+                    Assert.Equal(0, Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT quarantaine FROM bon WHERE no_bon = 3276800")));
+                    Assert.True(Message == "", Message);
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM bon WHERE no_bon = @n; DELETE FROM code WHERE no_code = @n", "@n", Ancien); }
+            });
         }
     }
 }
