@@ -119,7 +119,15 @@ namespace Rensaren.Tests
                 {
                     CronTache Tache = CronTache.CreateFromOperation(Entree.GetUniqueIdentifier());
                     Tache.Flags = CronTabOptions.None;
-                    Tache.Config = new ImportSOAPInternetSiteCronArgs { ServerURL = new VNWURL("127.0.0.1", (ushort)((IPEndPoint)Boite.LocalEndpoint).Port) { Protocol = "pop3" } }.ToXml();
+                    // The mailbox typed in the task's options window (server, port) over a new task's options
+                    using (iCatalog.PluginsTacheCron.ArgsImportSOAPInternetSiteConf Fenetre = new iCatalog.PluginsTacheCron.ArgsImportSOAPInternetSiteConf())
+                    {
+                        ((ICronConfControl)Fenetre).LoadFromString("");
+                        MelnoBex.VTextBox[] Saisies = Fenetre.Controls.OfType<MelnoBex.VTextBox>().ToArray();
+                        Saisies[0].Text = "127.0.0.1";
+                        Saisies[1].Text = ((IPEndPoint)Boite.LocalEndpoint).Port.ToString();
+                        Tache.Config = ((ICronConfControl)Fenetre).SaveToString();
+                    }
                     IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
                     string Resultat;
                     // The service runs its tasks with the rights of their profile (RepDaemon.RunCronTache); the store's
