@@ -125,7 +125,30 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { 18, 5 }, new[] { N.MoisJournaux, N.Annee });
             }, BaseSetupTests.NoProfil, "gestionnaire", IOLicence.IOLicenceOptions.OptionSiteInternet);
         }
-            [Fact]
+
+        [Fact]
+        public void IncentivePlansResultsAreSentToTheFolderSetInTheWindow()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "gueltes-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                try
+                {
+                    piu_Gueltes.CronArgsGueltes Args = new piu_Gueltes.CronArgsGueltes();
+                    Args.ReportOptions.FTP_URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    Args.ReportOptions.RenderCultureCode = "fr-FR";
+                    string Message = Lance(Service, typeof(piu_Gueltes.CronTaskGueltesResults), Enregistre(typeof(piu_Gueltes.CronTaskGueltesResults), Args.ToXml(), typeof(Gueltes.ArgsGueltesResultsConf)));
+
+                    // One PDF a plan: the demo's (3_demo.sql)
+                    Assert.True(File.Exists(Path.Combine(Dossier, "Rapport intéressements «plan de démonstration».pdf")), Message + string.Join(", ", Directory.GetFiles(Dossier)));
+                }
+                finally { Directory.Delete(Dossier, true); }
+            });
+        }
+
+        [Fact]
         public void ModelPhotosExportSendsTheDemoPhotoResizedWhereTheWindowSays()
         {
             const long No = 839 * 16384L + 1;

@@ -80,9 +80,9 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (9830401, 1654916, 1638400, '2026-11-30 16:05:00', 45)
 	ON CONFLICT DO NOTHING;
 
--- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur la période
+-- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur le premier semestre 2026 (la vente du modèle)
 INSERT INTO planguelte (no_planguelte, libelle, datedebut, datefin, filtre, typedeclencheur, typegain)
-	VALUES (16384, 'plan de démonstration', '2026-01-01', '0001-01-01', '', 2, 0)
+	VALUES (16384, 'plan de démonstration', '2026-01-01', '2026-06-30', '', 2, 0)
 	ON CONFLICT DO NOTHING;
 INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
 	VALUES (16384, 16384, 1000, 2)
@@ -380,9 +380,9 @@ INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_rem
 	(3276800, 3276800, '2026-12-03 09:00:00', 'r-demo', 'remise de démonstration')
 	ON CONFLICT DO NOTHING;
 
--- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur la période
+-- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur le premier semestre 2026 (la vente du modèle)
 INSERT INTO planguelte (no_planguelte, libelle, datedebut, datefin, filtre, typedeclencheur, typegain)
-	VALUES (16384, 'plan de démonstration', '2026-01-01', '0001-01-01', '', 2, 0)
+	VALUES (16384, 'plan de démonstration', '2026-01-01', '2026-06-30', '', 2, 0)
 	ON CONFLICT DO NOTHING;
 INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
 	VALUES (16384, 16384, 1000, 2)
