@@ -149,6 +149,33 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void WeeklyHistoryHarvestStoresTheWeeksSalesUnderOneDayOfTheWeek()
+        {
+            const long No = 839 * 16384L + 4;
+            // A Wednesday of the week before, stored by a weekly harvest under the Tuesday (its Sunday + 2)
+            DateTime Mercredi = DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek + 3), Mardi = Mercredi.AddDays(-1);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // Last harvested today; since then, a sale of 3 shirts of the demo model (3_demo.sql) on that Wednesday
+                BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_base WHERE params_key = 'histodate'; INSERT INTO params_base (no_params_base, params_key, params_value) VALUES (@n, 'histodate', @j); " +
+                    "INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (@n, 16384, @d, 1); INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, maj) VALUES (@n, @n, 1, 327680, 2); " +
+                    "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, qt_vte, pv, pvt, date_vte, maj) VALUES (@n, @n, 327680, 327680, 327680, 3, 39.90, 119.70, @d, 2)",
+                    "@n", No, "@j", DateTime.Today.ToString("yyyy-MM-dd"), "@d", Mercredi);
+                try
+                {
+                    obteLin.CronArgsHistorique Args = new obteLin.CronArgsHistorique { TypeDeRecolte = obteLin.TypeDeRecolte.Semaine };
+                    string Message = Lance(Service, typeof(obteLin.TacheHistorique), Enregistre(typeof(obteLin.TacheHistorique), Args.ToXml(), typeof(Historique.ArgsHistorique)));
+
+                    Assert.True(3 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qt_vte) FROM historique WHERE date = @m AND no_magasin = 16384 AND no_marque = 327680 AND quarantaine = 0", "@m", Mardi)), Message);
+                    Assert.Equal(0L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM historique WHERE date > @m AND date < @m + interval '5 days'", "@m", Mardi)));
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM detvte WHERE no_detvte = @n; DELETE FROM ligvte WHERE no_ligvte = @n; DELETE FROM entvte WHERE no_entvte = @n; " +
+                    "DELETE FROM params_base WHERE no_params_base = @n", "@n", No); }
+            });
+        }
+
+        [Fact]
         public void ModelPhotosExportSendsTheDemoPhotoResizedWhereTheWindowSays()
         {
             const long No = 839 * 16384L + 1;

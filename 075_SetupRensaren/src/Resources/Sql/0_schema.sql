@@ -1279,6 +1279,8 @@ CREATE TABLE entvte
 	quarantaine int4 DEFAULT 0,
 	findejournee boolean DEFAULT false,
 	controle varchar(64) DEFAULT '',
+	-- la récolte de l'historique (055) reprend les en-têtes modifiés depuis son dernier passage
+	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_entvte)
 );
 
@@ -1541,7 +1543,7 @@ CREATE TABLE entmvt
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
-	lastmodif timestamp,
+	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1636,7 +1638,7 @@ CREATE TABLE enttra
 	flag2 int4 DEFAULT 0,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
-	lastmodif timestamp,
+	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_enttra)
 );
 
