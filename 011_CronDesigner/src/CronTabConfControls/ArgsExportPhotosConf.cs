@@ -28,36 +28,55 @@ namespace CronDesigner.CronTabConfControls
             ftpConfigurator = new CronDesigner.LocalControls.FTPConfigurator();
             ftpConfigurator.SetBounds(0, 0, 392, 144);
             Controls.Add(ftpConfigurator);
-            vTextBoxWidth = AddLine("Largeur (pixels) :", 0);
-            vTextBoxHeight = AddLine("Hauteur (pixels) :", 1);
-            vTextBoxColor = AddLine("Couleur de fond :", 2);
-            vTextBoxFilename = AddLine("Préfixe des fichiers :", 3);
-            vCheckBoxStrict = AddCheck("Taille stricte (la photo est centrée sur le fond)", 4);
-            vCheckBoxInform = AddCheck("Rendre compte de l'exportation", 5);
+            vTextBoxWidth = AddLine(this, "Largeur (pixels) :", 147);
+            vTextBoxHeight = AddLine(this, "Hauteur (pixels) :", 174);
+            vTextBoxColor = AddLine(this, "Couleur de fond :", 201);
+            vTextBoxFilename = AddLine(this, "Préfixe des fichiers :", 228);
+            vCheckBoxStrict = AddCheck(this, "Taille stricte (la photo est centrée sur le fond)", 255);
+            vCheckBoxInform = AddCheck(this, "Rendre compte de l'exportation", 282);
             Size = new System.Drawing.Size(392, 310);
             MinimumSize = Size;
         }
 
-        private VTextBox AddLine(string Libelle, int Ligne)
+        /// <summary>A labelled input line of a task's options window, at Top</summary>
+        internal static VTextBox AddLine(Control Parent, string Libelle, int Top)
         {
             VLabel Label = new VLabel();
             Label.Text = LoadPack.Translate(Libelle);
-            Label.SetBounds(3, 150 + Ligne * 27, 100, 20);
+            Label.SetBounds(3, Top + 3, 100, 20);
             VTextBox Saisie = new VTextBox();
-            Saisie.SetBounds(106, 147 + Ligne * 27, 280, 20);
+            Saisie.SetBounds(106, Top, 280, 20);
             Saisie.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            Controls.Add(Label);
-            Controls.Add(Saisie);
+            Parent.Controls.Add(Label);
+            Parent.Controls.Add(Saisie);
             return Saisie;
         }
 
-        private VCheckBox AddCheck(string Libelle, int Ligne)
+        internal static VCheckBox AddCheck(Control Parent, string Libelle, int Top)
         {
             VCheckBox Case = new VCheckBox();
             Case.Text = LoadPack.Translate(Libelle);
-            Case.SetBounds(106, 147 + Ligne * 27, 280, 20);
-            Controls.Add(Case);
+            Case.SetBounds(106, Top, 280, 20);
+            Parent.Controls.Add(Case);
             return Case;
+        }
+
+        /// <summary>The photos' size and background colour as typed; false, once the user is told, when one is wrong</summary>
+        internal static bool LitTaille(VTextBox Width, VTextBox Height, VTextBox Color, out int Largeur, out int Hauteur)
+        {
+            if (!int.TryParse(Width.Text.Trim(), out Largeur) | !int.TryParse(Height.Text.Trim(), out Hauteur) || Largeur < 1 || Hauteur < 1)
+            {
+                MessageBox.Show(LoadPack.Translate("Veuillez indiquer la taille des photos."), LoadPack.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return false;
+            }
+            // The task fills the margins with this colour, given as #RRGGBB
+            try { DalvaFen.StringSQL.FromHTMLColorCode(Color.Text.Trim()); }
+            catch (ArgumentException)
+            {
+                MessageBox.Show(LoadPack.Translate("Veuillez indiquer la couleur de fond (#RRVVBB)."), LoadPack.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return false;
+            }
+            return true;
         }
 
         public void PostData(string NoProfil)
@@ -67,18 +86,7 @@ namespace CronDesigner.CronTabConfControls
         public string SaveToString()
         {
             int Largeur, Hauteur;
-            if (!int.TryParse(vTextBoxWidth.Text.Trim(), out Largeur) || !int.TryParse(vTextBoxHeight.Text.Trim(), out Hauteur) || Largeur < 1 || Hauteur < 1)
-            {
-                MessageBox.Show(LoadPack.Translate("Veuillez indiquer la taille des photos."), LoadPack.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return "";
-            }
-            // The task fills the margins with this colour, given as #RRGGBB
-            try { DalvaFen.StringSQL.FromHTMLColorCode(vTextBoxColor.Text.Trim()); }
-            catch (ArgumentException)
-            {
-                MessageBox.Show(LoadPack.Translate("Veuillez indiquer la couleur de fond (#RRVVBB)."), LoadPack.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return "";
-            }
+            if (!LitTaille(vTextBoxWidth, vTextBoxHeight, vTextBoxColor, out Largeur, out Hauteur)) return "";
             _data.FTP_URL = ftpConfigurator.URL;
             _data.Width = Largeur;
             _data.Height = Hauteur;

@@ -29,15 +29,13 @@ namespace CronDesigner.CronTabConfControls
             sendWorkControl1 = new CronDesigner.LocalControls.SendWorkControl();
             sendWorkControl1.SetBounds(0, 0, 392, 252);
             Controls.Add(sendWorkControl1);
-            vTextBoxWidth = AddLine("Largeur (pixels) :", 0);
-            vTextBoxHeight = AddLine("Hauteur (pixels) :", 1);
-            vTextBoxColor = AddLine("Couleur de fond :", 2);
-            vCheckBoxStrict = AddCheck("Taille stricte (la photo est centrée sur le fond)", 3);
-            vCheckBoxInform = AddCheck("Rendre compte de l'exportation", 4);
+            vTextBoxWidth = ArgsExportPhotosConf.AddLine(this, "Largeur (pixels) :", 258);
+            vTextBoxHeight = ArgsExportPhotosConf.AddLine(this, "Hauteur (pixels) :", 285);
+            vTextBoxColor = ArgsExportPhotosConf.AddLine(this, "Couleur de fond :", 312);
+            vCheckBoxStrict = ArgsExportPhotosConf.AddCheck(this, "Taille stricte (la photo est centrée sur le fond)", 339);
+            vCheckBoxInform = ArgsExportPhotosConf.AddCheck(this, "Rendre compte de l'exportation", 366);
             // Les filtres proposés sont ceux des modèles et de leurs niveaux, comme la tâche les applique
-            _Filter.FilterQuery("SELECT p.no_photo FROM critmod AS c " +
-                "LEFT JOIN listesequencephoto AS ls ON(c.no_sequencephoto = ls.no_sequencephoto) " +
-                "LEFT JOIN photo AS p ON(ls.no_photo = p.no_photo) " +
+            _Filter.FilterQuery("SELECT c.no_critmod FROM critmod AS c " +
                 "LEFT JOIN modele AS m ON(c.no_modele = m.no_modele) " +
                 "LEFT JOIN niveau1 AS n1 ON(n1.no_niveau1 = c.no_niveau1) " +
                 "LEFT JOIN niveau2 AS n2 ON(n2.no_niveau2 = c.no_niveau2) " +
@@ -52,27 +50,6 @@ namespace CronDesigner.CronTabConfControls
             MinimumSize = Size;
         }
 
-        private VTextBox AddLine(string Libelle, int Ligne)
-        {
-            VLabel Label = new VLabel();
-            Label.Text = LoadPack.Translate(Libelle);
-            Label.SetBounds(3, 261 + Ligne * 27, 100, 20);
-            VTextBox Saisie = new VTextBox();
-            Saisie.SetBounds(106, 258 + Ligne * 27, 280, 20);
-            Controls.Add(Label);
-            Controls.Add(Saisie);
-            return Saisie;
-        }
-
-        private VCheckBox AddCheck(string Libelle, int Ligne)
-        {
-            VCheckBox Case = new VCheckBox();
-            Case.Text = LoadPack.Translate(Libelle);
-            Case.SetBounds(106, 258 + Ligne * 27, 280, 20);
-            Controls.Add(Case);
-            return Case;
-        }
-
         public void PostData(string NoProfil)
         {
         }
@@ -80,19 +57,7 @@ namespace CronDesigner.CronTabConfControls
         public string SaveToString()
         {
             int Largeur, Hauteur;
-            if (!int.TryParse(vTextBoxWidth.Text.Trim(), out Largeur) || !int.TryParse(vTextBoxHeight.Text.Trim(), out Hauteur) || Largeur < 1 || Hauteur < 1)
-            {
-                MessageBox.Show(LoadPack.Translate("Veuillez indiquer la taille des photos."), LoadPack.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return "";
-            }
-            // The task fills the margins with this colour, given as #RRGGBB
-            try { DalvaFen.StringSQL.FromHTMLColorCode(vTextBoxColor.Text.Trim()); }
-            catch (ArgumentException)
-            {
-                MessageBox.Show(LoadPack.Translate("Veuillez indiquer la couleur de fond (#RRVVBB)."), LoadPack.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return "";
-            }
-            if (!sendWorkControl1.CheckData()) return "";
+            if (!ArgsExportPhotosConf.LitTaille(vTextBoxWidth, vTextBoxHeight, vTextBoxColor, out Largeur, out Hauteur) || !sendWorkControl1.CheckData()) return "";
             ExportPhotosModeleCronArgs Data = new ExportPhotosModeleCronArgs();
             Data.URL = sendWorkControl1.Destination;
             Data.EmailAddress = sendWorkControl1.EMail;

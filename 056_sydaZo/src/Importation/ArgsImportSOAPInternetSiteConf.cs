@@ -23,25 +23,12 @@ namespace iCatalog.PluginsTacheCron
 
         public ArgsImportSOAPInternetSiteConf()
         {
-            vTextBoxHost = AddLine("Serveur POP3 :", 0);
-            vTextBoxPort = AddLine("Port :", 1);
-            vTextBoxUser = AddLine("Identifiant :", 2);
-            vTextBoxPassword = AddLine("Mot de passe :", 3);
+            vTextBoxHost = CronDesigner.CronTabConfControls.ArgsExportPhotosConf.AddLine(this, "Serveur POP3 :", 3);
+            vTextBoxPort = CronDesigner.CronTabConfControls.ArgsExportPhotosConf.AddLine(this, "Port :", 30);
+            vTextBoxUser = CronDesigner.CronTabConfControls.ArgsExportPhotosConf.AddLine(this, "Identifiant :", 57);
+            vTextBoxPassword = CronDesigner.CronTabConfControls.ArgsExportPhotosConf.AddLine(this, "Mot de passe :", 84);
             vTextBoxPassword.UseSystemPasswordChar = true;
             Size = new System.Drawing.Size(392, 117);
-        }
-
-        private VTextBox AddLine(string Libelle, int Ligne)
-        {
-            VLabel Label = new VLabel();
-            Label.Text = LoadPack.Translate(Libelle);
-            Label.SetBounds(3, 6 + Ligne * 27, 100, 20);
-            VTextBox Saisie = new VTextBox();
-            Saisie.SetBounds(106, 3 + Ligne * 27, 280, 20);
-            Saisie.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            Controls.Add(Label);
-            Controls.Add(Saisie);
-            return Saisie;
         }
 
         public void PostData(string NoProfil)
