@@ -44,7 +44,7 @@ namespace CleanBase
 
         public CleanOptions()
         {
-            vCheckBoxArticle = AddCheck("Articles, commandes, réceptions et transferts des collections :", 3, 0);
+            vCheckBoxArticle = AddCheck("Articles et mouvements des collections :", 3, 0);
             checkedListBoxCollections = new CheckedListBox();
             checkedListBoxCollections.CheckOnClick = true;
             checkedListBoxCollections.SetBounds(20, 27, 300, 94);

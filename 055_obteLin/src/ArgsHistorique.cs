@@ -29,8 +29,8 @@ namespace Historique
             foreach (string Periode in Periodes)
                 vComboBoxRecolte.Items.Add(LoadPack.Translate(Periode));
             vCheckBoxPermanent = new VCheckBox();
-            vCheckBoxPermanent.Text = LoadPack.Translate("Historique permanent (chaque modèle de la saison)");
-            vCheckBoxPermanent.SetBounds(126, 30, 300, 20);
+            vCheckBoxPermanent.Text = LoadPack.Translate("Historique permanent des modèles de la saison");
+            vCheckBoxPermanent.SetBounds(126, 30, 330, 20);
             Controls.AddRange(new Control[] { Label, vComboBoxRecolte, vCheckBoxPermanent });
             Size = new System.Drawing.Size(430, 60);
         }
