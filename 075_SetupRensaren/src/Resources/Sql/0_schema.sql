@@ -592,6 +592,7 @@ CREATE TABLE logapplicatif
 	type int4 DEFAULT 0,
 	titre varchar(255) DEFAULT '',
 	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_logapplicatif)
 );
 
@@ -2064,6 +2065,7 @@ CREATE TABLE entrecbar
 	coef_pa numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entrecbar)
 );
 
@@ -2101,6 +2103,7 @@ CREATE TABLE entprixbar
 	ndemarque int4 DEFAULT 0,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entprixbar)
 );
 
@@ -2124,6 +2127,7 @@ CREATE TABLE entmvtbar
 	date date,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entmvtbar)
 );
 
@@ -2148,6 +2152,7 @@ CREATE TABLE enttrabar
 	coef_pa numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_enttrabar)
 );
 
