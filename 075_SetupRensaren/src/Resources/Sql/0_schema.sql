@@ -592,6 +592,7 @@ CREATE TABLE logapplicatif
 	type int4 DEFAULT 0,
 	titre varchar(255) DEFAULT '',
 	flag int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_logapplicatif)
 );
 
@@ -1279,6 +1280,8 @@ CREATE TABLE entvte
 	quarantaine int4 DEFAULT 0,
 	findejournee boolean DEFAULT false,
 	controle varchar(64) DEFAULT '',
+	-- la récolte de l'historique (055) reprend les en-têtes modifiés depuis son dernier passage
+	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_entvte)
 );
 
@@ -1541,7 +1544,7 @@ CREATE TABLE entmvt
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
-	lastmodif timestamp,
+	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_entmvt)
 );
 
@@ -1636,7 +1639,7 @@ CREATE TABLE enttra
 	flag2 int4 DEFAULT 0,
 	action boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
-	lastmodif timestamp,
+	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_enttra)
 );
 
@@ -2062,6 +2065,7 @@ CREATE TABLE entrecbar
 	coef_pa numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entrecbar)
 );
 
@@ -2099,6 +2103,7 @@ CREATE TABLE entprixbar
 	ndemarque int4 DEFAULT 0,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entprixbar)
 );
 
@@ -2122,6 +2127,7 @@ CREATE TABLE entmvtbar
 	date date,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entmvtbar)
 );
 
@@ -2146,6 +2152,7 @@ CREATE TABLE enttrabar
 	coef_pa numeric(15,4) DEFAULT 0,
 	flag int4 DEFAULT 0,
 	maj int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_enttrabar)
 );
 

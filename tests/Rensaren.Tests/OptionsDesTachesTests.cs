@@ -1,0 +1,241 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using NetworkLayer.Utilitaires;
+using RepGestionBase.Utilitaire.TacheCron;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// The options windows that the entries of 054, 051, 056, 055 and 048 name, as the task record (011
+    /// CronTabRecord) finds and opens them on its tab « Options de la tâche », and the task run as the
+    /// service starts it with what the window saved.
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class OptionsDesTachesTests
+    {
+        private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static OptionsDesTachesTests()
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            new EditionsSpec.Common.PlugInfos().SetParamsList(Parametre.Params.Set);
+        }
+
+        /// <summary>The task's entry, among the plug-ins found as the client and the service find them.</summary>
+        private static PlugIns.PluginCronTache Entree(Type Tache)
+        {
+            return PlugIns.PluginManager.DefaultManager.CronTasks.Cast<PlugIns.PluginCronTache>().Single(t => t.TacheCronObjectType == Tache);
+        }
+
+        /// <summary>
+        /// The task row as the record reads it from cron_tab, with Config; the options tab chosen; gives the window
+        /// it shows.
+        /// </summary>
+        private static ICronConfControl Onglet(CronDesigner.CronTabRecord Fiche, Type Tache, string Config)
+        {
+            typeof(CronDesigner.CronTabRecord).GetMethod("ReceiptSQLData", Prive).Invoke(Fiche, new object[] { new[] {
+                "16384", "16384", "tâche", "0", "0", "*", "*", "*", "*", Entree(Tache).GetUniqueIdentifier(), Config, "0" } });
+            TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
+            Onglets.SelectedTab = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
+            return (ICronConfControl)Onglets.SelectedTab.Controls.Cast<Control>().Single();
+        }
+
+        /// <summary>Opens the record, shows Tache's options with Config and gives what the window saves.</summary>
+        private static string Enregistre(Type Tache, string Config, Type Fenetre)
+        {
+            CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+            using (Form F = Fiche.GetNewRecordWindow())
+            {
+                F.Show();
+                ICronConfControl Options = Onglet(Fiche, Tache, Config);
+                Assert.IsType(Fenetre, Options);
+                return Options.SaveToString();
+            }
+        }
+
+        /// <summary>
+        /// The task as the service starts it (RepDaemon.RunCronTache): made from its entry, with the options the window
+        /// saved, in an environment of the service with the session's settings; gives the message it reports.
+        /// </summary>
+        private static string Lance(BehindLicence.Service Service, Type Tache, string Config)
+        {
+            CronTache T = CronTache.CreateFromOperation(Entree(Tache).GetUniqueIdentifier());
+            T.NoProfil = BaseSetupTests.NoProfil.ToString();
+            T.Config = Config;
+            IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
+            try { return T.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Parametre.CurrentUser.Params), Cnx, "service"); }
+            finally { Service.Daemon.SqlPool.Close(Cnx); }
+        }
+
+        [Fact]
+        public void EachTasksOptionsTabShowsTheWindowItsEntryNamesAndSavesWhatTheTaskReads()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                piu_Gueltes.CronArgsGueltes Gueltes = new piu_Gueltes.CronArgsGueltes();
+                Gueltes.GueltesOptions.Detailed = false;
+                Gueltes.GueltesOptions.UnePageParEntite = true;
+                Gueltes.GueltesOptions.Beneficiaire = piu_Gueltes.BeneficiaireGueltes.Magasin;
+                Gueltes.ReportOptions.FTP_URL = new VNWURL { Protocol = "file", Path = "/srv/gueltes" };
+                piu_Gueltes.CronArgsGueltes G = piu_Gueltes.CronArgsGueltes.LoadFromXML(Enregistre(typeof(piu_Gueltes.CronTaskGueltesResults), Gueltes.ToXml(), typeof(Gueltes.ArgsGueltesResultsConf)));
+                Assert.False(G.GueltesOptions.Detailed);
+                Assert.True(G.GueltesOptions.UnePageParEntite);
+                Assert.Equal(piu_Gueltes.BeneficiaireGueltes.Magasin, G.GueltesOptions.Beneficiaire);
+                Assert.Equal("/srv/gueltes", G.ReportOptions.FTP_URL.Path);
+                Assert.Equal(Gueltes.ReportOptions.Name, G.ReportOptions.Name);
+
+                EditionsSpec.Cron.ExportPhotosModeleCronArgs Photos = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
+                Photos.URL = VNWURL.FromString("ftp://photos:secret@ftp.exemple.fr:2121/modeles");
+                Photos.Width = 300;
+                Photos.Height = 200;
+                Photos.Strict = true;
+                Photos.Filename = "<Modele>-<Ordre>";
+                // No background colour saved yet: white is proposed, as the resizing needs one
+                EditionsSpec.Cron.ExportPhotosModeleCronArgs P = EditionsSpec.Cron.ExportPhotosModeleCronArgs.LoadFromXML(Enregistre(typeof(EditionsSpec.Cron.ExportPhotosModele), Photos.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsExportPhotosModeleConf)));
+                Assert.Equal("ftp.exemple.fr", P.URL.Host);
+                Assert.Equal(2121, (int)P.URL.Port);
+                Assert.Equal(new[] { 300, 200 }, new[] { P.Width, P.Height });
+                Assert.True(P.Strict);
+                Assert.Equal("#FFFFFF", P.HTMLColor);
+                Assert.Equal("<Modele>-<Ordre>", P.Filename);
+
+                sydaZo.Importation.ImportSOAPInternetSiteCronArgs Import = new sydaZo.Importation.ImportSOAPInternetSiteCronArgs();
+                Import.ServerURL = new VNWURL("pop.exemple.fr", 995) { Protocol = "pop3", User = "commandes", Password = "secret" };
+                VNWURL U = sydaZo.Importation.ImportSOAPInternetSiteCronArgs.LoadFromXML(Enregistre(typeof(sydaZo.Importation.ImportSOAPInternetSite), Import.ToXml(), typeof(iCatalog.PluginsTacheCron.ArgsImportSOAPInternetSiteConf))).ServerURL;
+                Assert.Equal(new[] { "pop3", "pop.exemple.fr", "995", "commandes", "secret" }, new[] { U.Protocol, U.Host, U.Port.ToString(), U.User, U.Password });
+
+                obteLin.CronArgsHistorique Historique = new obteLin.CronArgsHistorique { TypeDeRecolte = obteLin.TypeDeRecolte.Mois, HPermanent = true };
+                obteLin.CronArgsHistorique H = obteLin.CronArgsHistorique.LoadFromXML(Enregistre(typeof(obteLin.TacheHistorique), Historique.ToXml(), typeof(Historique.ArgsHistorique)));
+                Assert.Equal(obteLin.TypeDeRecolte.Mois, H.TypeDeRecolte);
+                Assert.True(H.HPermanent);
+
+                solreVo.CronArgsTFS Nettoyage = new solreVo.CronArgsTFS { TraitementArticle = true, RelicatCde = true, Journaux = true, MoisJournaux = 18, Annee = 5 };
+                // The demo collection « printemps 2025 », ticked in the list of the base's collections
+                Nettoyage.ListeDesCollection.Add("83574784");
+                solreVo.CronArgsTFS N = solreVo.CronArgsTFS.LoadFromXML(Enregistre(typeof(solreVo.TacheTFS), Nettoyage.ToXml(), typeof(CleanBase.CleanOptions)));
+                Assert.True(N.TraitementArticle && N.RelicatCde && N.Journaux);
+                Assert.False(N.TraitementBon || N.Photo || N.TraiementClient || N.GeneralResyncAfterTraitment);
+                Assert.Equal(Nettoyage.ListeDesCollection, N.ListeDesCollection);
+                Assert.Equal(new[] { 18, 5 }, new[] { N.MoisJournaux, N.Annee });
+            }, BaseSetupTests.NoProfil, "gestionnaire", IOLicence.IOLicenceOptions.OptionSiteInternet);
+        }
+
+        [Fact]
+        public void IncentivePlansResultsAreSentToTheFolderSetInTheWindow()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "gueltes-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                try
+                {
+                    piu_Gueltes.CronArgsGueltes Args = new piu_Gueltes.CronArgsGueltes();
+                    Args.ReportOptions.FTP_URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    Args.ReportOptions.RenderCultureCode = "fr-FR";
+                    string Message = Lance(Service, typeof(piu_Gueltes.CronTaskGueltesResults), Enregistre(typeof(piu_Gueltes.CronTaskGueltesResults), Args.ToXml(), typeof(Gueltes.ArgsGueltesResultsConf)));
+
+                    // One PDF a plan: the demo's (3_demo.sql)
+                    Assert.True(File.Exists(Path.Combine(Dossier, "Rapport intéressements «plan de démonstration».pdf")), Message + string.Join(", ", Directory.GetFiles(Dossier)));
+                }
+                finally { Directory.Delete(Dossier, true); }
+            });
+        }
+
+        [Fact]
+        public void WeeklyHistoryHarvestStoresTheWeeksSalesUnderOneDayOfTheWeek()
+        {
+            const long No = 839 * 16384L + 4;
+            // A Wednesday of the week before, stored by a weekly harvest under the Tuesday (its Sunday + 2)
+            DateTime Mercredi = DateTime.Today.AddDays(-7 - (int)DateTime.Today.DayOfWeek + 3), Mardi = Mercredi.AddDays(-1);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // Last harvested today; since then, a sale of 3 shirts of the demo model (3_demo.sql) on that Wednesday
+                BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_base WHERE params_key = 'histodate'; INSERT INTO params_base (no_params_base, params_key, params_value) VALUES (@n, 'histodate', @j); " +
+                    "INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (@n, 16384, @d, 1); INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, maj) VALUES (@n, @n, 1, 327680, 2); " +
+                    "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, qt_vte, pv, pvt, date_vte, maj) VALUES (@n, @n, 327680, 327680, 327680, 3, 39.90, 119.70, @d, 2)",
+                    "@n", No, "@j", DateTime.Today.ToString("yyyy-MM-dd"), "@d", Mercredi);
+                try
+                {
+                    obteLin.CronArgsHistorique Args = new obteLin.CronArgsHistorique { TypeDeRecolte = obteLin.TypeDeRecolte.Semaine };
+                    string Message = Lance(Service, typeof(obteLin.TacheHistorique), Enregistre(typeof(obteLin.TacheHistorique), Args.ToXml(), typeof(Historique.ArgsHistorique)));
+
+                    Assert.True(3 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qt_vte) FROM historique WHERE date = @m AND no_magasin = 16384 AND no_marque = 327680 AND quarantaine = 0", "@m", Mardi)), Message);
+                    Assert.Equal(0L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM historique WHERE date > @m AND date < @m + interval '5 days'", "@m", Mardi)));
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM detvte WHERE no_detvte = @n; DELETE FROM ligvte WHERE no_ligvte = @n; DELETE FROM entvte WHERE no_entvte = @n; " +
+                    "DELETE FROM params_base WHERE no_params_base = @n", "@n", No); }
+            });
+        }
+
+        [Fact]
+        public void ModelPhotosExportSendsTheDemoPhotoResizedWhereTheWindowSays()
+        {
+            const long No = 839 * 16384L + 1;
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-modeles-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // The demo photo, third of a sequence of the test's own, shown by a colour of the demo model CH100 (on the
+                // blank levels, as the base's colours)
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO photo (no_photo, md5, size, data, last_modified) SELECT @n, md5, size, data, last_modified FROM photo WHERE no_photo = 83574784; " +
+                    "INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (@n, 'export'); INSERT INTO listesequencephoto (no_photo, no_sequencephoto, index) VALUES (@n, @n, 3); " +
+                    "INSERT INTO critmod (no_critmod, no_modele, libelle, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4) VALUES (@n, 278528, 'écru', @n, 16384001, 16384001, 16384001, 16384001)", "@n", No);
+                try
+                {
+                    EditionsSpec.Cron.ExportPhotosModeleCronArgs Args = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
+                    Args.URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    Args.Width = 40;
+                    Args.Height = 20;
+                    Args.Strict = true;
+                    Args.Filename = "<Modele>-<Ordre>";
+                    string Message = Lance(Service, typeof(EditionsSpec.Cron.ExportPhotosModele), Enregistre(typeof(EditionsSpec.Cron.ExportPhotosModele), Args.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsExportPhotosModeleConf)));
+
+                    Assert.True(File.Exists(Path.Combine(Dossier, "CH100-3.jpg")), Message);
+                    using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Dossier, "CH100-3.jpg")))
+                    {
+                        Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
+                        Assert.Equal(new System.Drawing.Size(40, 20), Photo.Size);
+                    }
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM critmod WHERE no_critmod = @n; DELETE FROM listesequencephoto WHERE no_photo = @n; DELETE FROM sequencephoto WHERE no_sequencephoto = @n; DELETE FROM photo WHERE no_photo = @n", "@n", No);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void EndOfSeasonWorkWithOldVouchersTickedPurgesOnlyTheOldVouchers()
+        {
+            const long Ancien = 839 * 16384L + 2;
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // A copy of the demo voucher, issued in 1990 under its own code
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO code (no_code, code, type) VALUES (@n, '2990000000019', 0); INSERT INTO bon (no_bon, no_code, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) " +
+                    "SELECT @n, @n, no_monnaies, libelle, type_bon, montant, '1991-06-30', '1990-01-02 10:00:00' FROM bon WHERE no_bon = 3276800", "@n", Ancien);
+                try
+                {
+                    // Vouchers issued more than 20 years ago
+                    solreVo.CronArgsTFS Args = new solreVo.CronArgsTFS { TraitementBon = true, MoisBon = 240 };
+                    string Message = Lance(Service, typeof(solreVo.TacheTFS), Enregistre(typeof(solreVo.TacheTFS), Args.ToXml(), typeof(CleanBase.CleanOptions)));
+
+                    Assert.True(1 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT quarantaine FROM bon WHERE no_bon = @n", "@n", Ancien)), Message);
+                    Assert.Equal(0, Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT quarantaine FROM bon WHERE no_bon = 3276800")));
+                    Assert.True(Message == "", Message);
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM bon WHERE no_bon = @n; DELETE FROM code WHERE no_code = @n", "@n", Ancien); }
+            });
+        }
+    }
+}
