@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using ObnoTor;
 using PlugIns;
 using IOLicence;
+using LoadResources;
+using TemplateObjet.ParamsControl;
 
 namespace BaseSetup
 {
@@ -210,6 +212,65 @@ namespace BaseSetup
         void ReloadTitleNiveau4(PluginEntry Source, out String Title)
         {
             Title = Parametre.CurrentUser.Params.Comportement.Niveau4;
+        }
+
+        /// <summary>Libellés des niveaux, catégories et tarifs, propriétés de même nom du comportement (et leur utilisation, U…).</summary>
+        private static readonly string[] Libelles = { "Niveau1", "Niveau2", "Niveau3", "Niveau4", "Categorie1", "Categorie2", "Categorie3", "Categorie4",
+            "TarificationA", "TarificationB", "TarificationC", "TarificationD", "TarificationE", "TarificationF" };
+
+        /// <summary>
+        /// Valeurs par défaut des fiches, décimales, délais de saisie et libellés de la base de travail : le comportement de
+        /// l'utilisateur (Parametre.CurrentUser.Params.Comportement) que les modules lisent.
+        /// </summary>
+        public override void SetParamsList(ParamsSet Params)
+        {
+            base.SetParamsList(Params);
+            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsGeneralesSaisies", 1, LoadPack.Translate("Options de saisie par défaut"), ""));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsCollectionDefaut", LoadPack.Translate("Collection par défaut"), ParamType.ptCollection, "", ParamLocation.DataBase,
+                LoadPack.Translate("Collection des mouvements, réassorts et importations")));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsMonnaieDefaut", LoadPack.Translate("Monnaie par défaut"), ParamType.ptMonnaie, "", ParamLocation.DataBase));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsPaysDefaut", LoadPack.Translate("Pays par défaut"), ParamType.ptPays, "", ParamLocation.DataBase,
+                LoadPack.Translate("Pays des nouveaux clients, magasins et commandes")));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsTaxeDefaut", LoadPack.Translate("Taxe par défaut"), ParamType.ptTaxe, "", ParamLocation.DataBase));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsSocieteDefaut", LoadPack.Translate("Société par défaut"), ParamType.ptSociete, "", ParamLocation.DataBase));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsDepotDefaut", LoadPack.Translate("Dépôt par défaut"), ParamType.ptDepot, "", ParamLocation.DataBase));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsEtiquetteDefaut", LoadPack.Translate("Etiquette par défaut"), ParamType.ptEtiquette, "", ParamLocation.DataBase));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamTailleDecimal", LoadPack.Translate("Nombre de décimales"), ParamType.Integer, 2, ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsLatenceDeSaisie", LoadPack.Translate("Délai avant recherche (ms)"), ParamType.Integer, 0, ParamLocation.User,
+                LoadPack.Translate("0 garde le délai des listes")));
+            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsLatenceDeChangementDeLigne", LoadPack.Translate("Délai au changement de ligne (ms)"), ParamType.Integer, 0, ParamLocation.User,
+                LoadPack.Translate("0 garde le délai des listes")));
+
+            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsLibelles", 2, LoadPack.Translate("Libellés des niveaux, catégories et tarifs"), ""));
+            PreParamsComportement Defaut = new PreParamsComportement();
+            foreach (string Nom in Libelles)
+            {
+                string Libelle = (string)typeof(PreParamsComportement).GetProperty(Nom).GetValue(Defaut, null);
+                Params.AddParam(new Param("OptionsLibelles", "Params" + Nom, Libelle, ParamType.String, Libelle, ParamLocation.COMPANY));
+                Params.AddParam(new Param("OptionsLibelles", "ParamsU" + Nom, LoadPack.StringFormat("Utilisation de «{0}»", new object[] { Libelle }), ParamType.Enum,
+                    PreParamsComportement.TypeUtilisation.SurDemande, ParamLocation.User));
+            }
+        }
+
+        public override void ApplyParams(IParamsValues ParamsValues)
+        {
+            base.ApplyParams(ParamsValues);
+            PreParamsComportement Comportement = ParamsValues.Comportement;
+            Comportement.CollectionDefaut = ParamsValues.GetString("ParamsCollectionDefaut");
+            Comportement.MonnaieDefaut = ParamsValues.GetString("ParamsMonnaieDefaut");
+            Comportement.PaysDefaut = ParamsValues.GetString("ParamsPaysDefaut");
+            Comportement.TaxeDefault = ParamsValues.GetString("ParamsTaxeDefaut");
+            Comportement.SocieteDefaut = ParamsValues.GetString("ParamsSocieteDefaut");
+            Comportement.DepotDefaut = ParamsValues.GetString("ParamsDepotDefaut");
+            Comportement.EtiquetteDefault = ParamsValues.GetString("ParamsEtiquetteDefaut");
+            Comportement.TailleDecimal = ParamsValues.GetInt32("ParamTailleDecimal");
+            Comportement.LatenceDeSaisie = ParamsValues.GetInt32("ParamsLatenceDeSaisie");
+            Comportement.LatenceDeChangementDeLigne = ParamsValues.GetInt32("ParamsLatenceDeChangementDeLigne");
+            foreach (string Nom in Libelles)
+            {
+                typeof(PreParamsComportement).GetProperty(Nom).SetValue(Comportement, ParamsValues.GetString("Params" + Nom), null);
+                typeof(PreParamsComportement).GetProperty("U" + Nom).SetValue(Comportement, Convert.ToInt32(ParamsValues.GetValue("ParamsU" + Nom)), null);
+            }
         }
 
         void ReloadTitleGNiveau1(PluginEntry Source, out String Title)

@@ -163,7 +163,10 @@ namespace Clients
                 , LoadPack.Translate("Oblige la saisie d'une ville ou d'un code postal lors de la création ou modification d'un client"))
                 );
 
-           
+            Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsEvtClient1", LoadPack.Translate("Libellé de la date d'événement 1"), ParamType.String, "", ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsEvtClient2", LoadPack.Translate("Libellé de la date d'événement 2"), ParamType.String, "", ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsGeneralesSaisiesClient", "ParamsAMajClient", LoadPack.Translate("Mise à jour des clients"), ParamType.Enum,
+                PreParamsComportement.TypeAMajClient.AchatsEtComptes, ParamLocation.COMPANY, LoadPack.Translate("Ce que la mise à jour d'un client reprend des ventes")));
             #endregion
             #endregion
         }
@@ -190,6 +193,9 @@ namespace Clients
             DalvaFen.OptionClient.TypeCode = ParamsValues.GetString("TypeCodeBarre");
             DalvaFen.OptionClient.SaisieCodeBarre = ParamsValues.GetBool("SaisieCodeBarre");
             DalvaFen.OptionClient.ForceCpVille = ParamsValues.GetBool("ForceCpVille");
+            ParamsValues.Comportement.EvtClient1 = ParamsValues.GetString("ParamsEvtClient1");
+            ParamsValues.Comportement.EvtClient2 = ParamsValues.GetString("ParamsEvtClient2");
+            ParamsValues.Comportement.AMajClient = (PreParamsComportement.TypeAMajClient)ParamsValues.GetValue("ParamsAMajClient");
         }
     }
 

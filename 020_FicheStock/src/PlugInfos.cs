@@ -8,6 +8,7 @@ namespace FicheStock
     using IOLicence;
     using LoadResources;
     using PlugIns;
+    using TemplateObjet.ParamsControl;
 
     public class PlugInfos : Plugin
     {
@@ -37,6 +38,29 @@ namespace FicheStock
         protected override int GetPriority()
         {
             return 300;
+        }
+
+        /// <summary>
+        /// Création des articles et des codes barres d'un modèle (RepGestionBase.Replication.InstArticle, DupliqueArticle).
+        /// </summary>
+        public override void SetParamsList(TemplateObjet.ParamsControl.ParamsSet Params)
+        {
+            base.SetParamsList(Params);
+            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsArticles", 3, LoadPack.Translate("Création des articles"), ""));
+            Params.AddParam(new Param("OptionsArticles", "ParamsGenerationAllArticle", LoadPack.Translate("Créer les articles de toutes les tailles"), ParamType.Bool, false, ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsArticles", "ParamsGenerationAllPrix", LoadPack.Translate("Créer les prix de toutes les tailles"), ParamType.Bool, false, ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsArticles", "ParamsGenerationGencod", LoadPack.Translate("Générer les codes barres"), ParamType.Bool, false, ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsArticles", "ParamsMaskGencod", LoadPack.Translate("Masque des codes barres"), ParamType.String, "", ParamLocation.COMPANY,
+                LoadPack.Translate("Vide : 20<id>______<key>")));
+        }
+
+        public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)
+        {
+            base.ApplyParams(ParamsValues);
+            ParamsValues.Comportement.GenerationAllArticle = ParamsValues.GetBool("ParamsGenerationAllArticle");
+            ParamsValues.Comportement.GenerationAllPrix = ParamsValues.GetBool("ParamsGenerationAllPrix");
+            ParamsValues.Comportement.GenerationGencod = ParamsValues.GetBool("ParamsGenerationGencod");
+            ParamsValues.Comportement.MaskGencod = ParamsValues.GetString("ParamsMaskGencod");
         }
     }
 }

@@ -30,6 +30,14 @@ namespace Port
       Params.AddCategory(new ParamCategory("OptionPluginImpression", "OptionsUSB", 0, LoadResources.LoadPack.Translate("Option pour impression USB"), ""));
       Params.AddCategory(new ParamCategory("OptionPluginImpression", "OptionsLPT", 0, LoadResources.LoadPack.Translate("Option pour impression LTP"), ""));
 
+      // Ports of the till's direct printing (ImpressionDirect.ParamIDirect.OptionIDirect), for this profile
+      Params.AddCategory(new ParamCategory("Magasins", "OptionsPorts", 0, LoadResources.LoadPack.Translate("Ports d'impression"), ""));
+      Params.AddParam(new Param("OptionsPorts", "ParamsPortTicket", LoadResources.LoadPack.Translate("Imprimante ticket"), ParamType.ptPort, SerialiseurOption.Default, ParamLocation.User,
+        LoadResources.LoadPack.Translate("Port des tickets, bandes de caisse, remises en banque et bons")));
+      Params.AddParam(new Param("OptionsPorts", "ParamsPortCheque", LoadResources.LoadPack.Translate("Imprimante chèques"), ParamType.ptPort, SerialiseurOption.Default, ParamLocation.User));
+      Params.AddParam(new Param("OptionsPorts", "ParamsPortEltron", LoadResources.LoadPack.Translate("Imprimante d'étiquettes des bons"), ParamType.ptPortEltron, SerialiseurOption.Default, ParamLocation.User));
+      Params.AddParam(new Param("OptionsPorts", "ParamsPortEltronCli", LoadResources.LoadPack.Translate("Imprimante d'étiquettes des clients"), ParamType.ptPortEltron, SerialiseurOption.Default, ParamLocation.User));
+
       // One set of params per enum value, so adding a TypePortParam value also needs its "Options"
       // category above.
       foreach (TypePortParam TypePort in Enum.GetValues(typeof(TypePortParam))) 
@@ -41,6 +49,10 @@ namespace Port
     public override void ApplyParams(IParamsValues Options)
     {
       base.ApplyParams(Options);
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket = ((SerialiseurOption)Options.GetValue("ParamsPortTicket")).OptionPort;
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortCheque = ((SerialiseurOption)Options.GetValue("ParamsPortCheque")).OptionPort;
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortEltron = ((SerialiseurOption)Options.GetValue("ParamsPortEltron")).OptionPort;
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortEltronCli = ((SerialiseurOption)Options.GetValue("ParamsPortEltronCli")).OptionPort;
 
       // Uses the same enum loop as SetParamsList, so every registered key is read back.
       foreach (TypePortParam TypePort in Enum.GetValues(typeof(TypePortParam)))

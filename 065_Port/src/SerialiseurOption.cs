@@ -6,10 +6,10 @@ namespace Port
 {
     /// <summary>
     /// Enveloppe XML de l'option d'un port (valeur d'un paramètre ptPort, options d'un compteur) :
-    /// le type réel de l'option (LPT, USB) est conservé par XmlInclude.
+    /// le type réel de l'option (LPT, USB, série) est conservé par XmlInclude.
     /// </summary>
     [Serializable]
-    [XmlInclude(typeof(TOptionLPT)), XmlInclude(typeof(TOptionUSB))]
+    [XmlInclude(typeof(TOptionLPT)), XmlInclude(typeof(TOptionUSB)), XmlInclude(typeof(TOptionRS232))]
     public class SerialiseurOption : SerializableXml<SerialiseurOption>
     {
         public TOptionPort OptionPort = new TOptionPort();

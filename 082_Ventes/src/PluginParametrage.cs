@@ -17,6 +17,9 @@ namespace Ventes
             // Default refresh of 2000 ms means the analysis window updates every two seconds.
             Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATime", LoadPack.Translate("Rafraichir tous les "), TemplateObjet.ParamsControl.ParamType.Integer, 2000, TemplateObjet.ParamsControl.ParamLocation.User, LoadPack.Translate("Temps entre de analyse (en ms)")));
             Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsCA", "ParamsCATransparance", LoadPack.Translate("Transparence"), TemplateObjet.ParamsControl.ParamType.Integer, 80, TemplateObjet.ParamsControl.ParamLocation.User, LoadPack.Translate("Transparence de la fenêtre (en pourcentage)")));
+            // Remises des règlements (bons cadeaux) déduites à partir d'une date (TLigVte.TOptionMaj, tickets) ; 056 lit ces noms
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsRbRemise", LoadPack.Translate("Chèques cadeaux comptés en remise"), TemplateObjet.ParamsControl.ParamType.Bool, false, TemplateObjet.ParamsControl.ParamLocation.DataBase));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsRbRemiseDate", LoadPack.Translate("A partir du"), TemplateObjet.ParamsControl.ParamType.ptDate, new System.DateTime(2000, 1, 1), TemplateObjet.ParamsControl.ParamLocation.DataBase));
 		}
 		
 		public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)
@@ -28,6 +31,8 @@ namespace Ventes
             Statistiques.AnalyseCA.Delay = ParamsValues.GetInt32("ParamsCATime");
             Statistiques.AnalyseCA.TjsVisible = ParamsValues.GetBool("ParamsCATjsVisible");
             Statistiques.AnalyseCA.P100Visible = ParamsValues.GetInt32("ParamsCATransparance");
+            ParamsValues.Comportement.RbRemise = ParamsValues.GetBool("ParamsRbRemise");
+            ParamsValues.Comportement.DateDActivation = ParamsValues.GetDateTime("ParamsRbRemiseDate");
             // Config runs only after all three static settings are assigned, so it sees the new
             // delay, visibility and transparency together rather than a mix of old and new values.
             Statistiques.AnalyseCA.Config();

@@ -43,7 +43,8 @@ namespace Parametrage.Controls
             GeneratedControl = new PanelIndicateur(Definition.SaveMethod, toolTip);
 
             _CtrlPort.Info = Definition.Title;
-            _CtrlPort.SerialiseurOption = (Port.SerialiseurOption)ParamValue;
+            // A copy: the control changes the options it holds, the setting's default stays as declared
+            _CtrlPort.SerialiseurOption = Port.SerialiseurOption.LoadFromXML(((Port.SerialiseurOption)ParamValue).ToXml());
             _CtrlPort.AfficheDonnee();
 
             GeneratedControl.Size = new System.Drawing.Size(264, 44);
@@ -55,8 +56,8 @@ namespace Parametrage.Controls
             _CtrlPort.Size = new System.Drawing.Size(248, 44);
             _CtrlPort.Location = new System.Drawing.Point(0, 0);
             GeneratedControl.Controls.Add(_CtrlPort);
-            // Only the caller's handler is attached. Nothing here writes the edited options back
-            // to ParamValue.
+            // The edited options become the setting's value before the caller's handler runs.
+            _CtrlPort.EventApresValidation += delegate { ParamValue = _CtrlPort.SerialiseurOption; };
             if (myEventHandler != null) _CtrlPort.EventApresValidation += myEventHandler;
 
 

@@ -531,3 +531,15 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 -- recherche de la caisse lit pour vendre ces articles.
 INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
+
+-- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
+-- collection été 2026, la France et l'euro (comportement des utilisateurs, 007 BaseSetup) ; la caisse
+-- (profil caisse) imprime ses tickets sur le port parallèle LPT1 (065 Port, Magasins › Ports d'impression).
+INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_value) VALUES
+	(62275584, 16384, 'paramscollectiondefaut', '327680'),
+	(62291968, 16384, 'paramspaysdefaut', '16384'),
+	(62308352, 16384, 'paramsmonnaiedefaut', '16384')
+	ON CONFLICT DO NOTHING;
+INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES
+	(62324736, 16384, 32768, 'paramsportticket', '<SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><OptionPort xsi:type="TOptionLPT"><TypeDePort>LPT</TypeDePort><PortName>LPT1</PortName></OptionPort></SerialiseurOption>')
+	ON CONFLICT DO NOTHING;
