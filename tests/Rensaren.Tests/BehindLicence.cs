@@ -142,6 +142,29 @@ namespace Rensaren.Tests
             return Principale;
         }
 
+        /// <summary>
+        /// The settings of a store and profile as the program reads them (the company's, store's and profile's rows), the given
+        /// modules' settings declared and applied to them, as the main window does (formRensaren: SetParamsList at its start,
+        /// then after the login LoadParams and ApplyOptions).
+        /// </summary>
+        public static norroZo.Parametre.MetierParametre Reglages(RepGestionBase.ContexteMetier Contexte, string NoMagasin, string NoProfil, params PlugIns.Plugin[] Modules)
+        {
+            foreach (PlugIns.Plugin Module in Modules)
+                Module.SetParamsList(Parametre.Params.Set);
+            norroZo.Parametre.MetierParametre Lus = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, null, Parametre.Params.Set, NoMagasin, NoProfil);
+            foreach (PlugIns.Plugin Module in Modules)
+                Module.ApplyParams(Lus);
+            return Lus;
+        }
+
+        /// <summary>Reglages of the logged-in user (SGBDM.Replicateur's store and profile), made the current user's settings.</summary>
+        public static norroZo.Parametre.MetierParametre ReglagesDuLogin(params PlugIns.Plugin[] Modules)
+        {
+            norroZo.Parametre.MetierParametre Lus = Reglages(new ContexteFrontEnd(new ProgressTraitment()), SGBDM.Replicateur.CurrentService.NoMagasin, SGBDM.Replicateur.CurrentUser.No_Profil, Modules);
+            Parametre.CurrentUser.Params = Lus;
+            return Lus;
+        }
+
         private static IOLicence.IOLicence _ClientLicence;
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Rensaren.Tests
         /// <summary>
         /// Runs the test in a window session logged in as "fichecli", a profile of the test's own holding every right, on the
         /// service of the demo store, with the module's settings declared and applied by its PlugInfos (the user's default
-        /// card: the demo loyalty card) and the demo country; then removes the customers of the given names (family, address, card, card code).
+        /// card: the demo loyalty card) and the demo store's (its default country, BaseSetup's); then removes the customers of the given names (family, address, card, card code).
         /// </summary>
         internal static void FicheClient(Action<VForm, Clients.PlugInfos> Test, params string[] Noms)
         {
@@ -39,8 +39,7 @@ namespace Rensaren.Tests
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
             string Carte = DalvaFen.OptionClient.CarteDefaut;
-            TemplateObjet.ParamsControl.PreParamsComportement Comportement = null;
-            string Pays = null;
+            TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
             Filters.FilterComponent.ReconstructBuildinCategories();
             try
             {
@@ -56,9 +55,6 @@ namespace Rensaren.Tests
                             Abonnes = Delegate.Remove(Abonnes, Abonne);
                     ApresLogin.SetValue(SGBDM.Replicateur, Abonnes);
                     BehindLicence.Login(Service, "fichecli", "demo");
-                    Comportement = Parametre.CurrentUser.Params.Comportement;
-                    Pays = Comportement.PaysDefaut;
-                    Comportement.PaysDefaut = "16384";
                     FenetresDeTest.Run(() =>
                     {
                         VForm Principale = new VForm();
@@ -68,8 +64,7 @@ namespace Rensaren.Tests
                         // The module as formRensaren starts it: its settings declared, then the user's applied after the login
                         // (ApplyOptions), his default card being the demo loyalty card
                         Clients.PlugInfos Module = new Clients.PlugInfos();
-                        Module.SetParamsList(Parametre.Params.Set);
-                        norroZo.Parametre.MetierParametre Utilisateur = new norroZo.Parametre.MetierParametre(null, Parametre.Params.Set, null, "16384", NoProfil.ToString(), false);
+                        norroZo.Parametre.MetierParametre Utilisateur = BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos(), Module);
                         Utilisateur.SetValue("ParamsCarteDefaut", "6553600");
                         Module.ApplyParams(Utilisateur);
                         // Registered with the user's licence and rights, so its tabs join the windows they name
@@ -89,7 +84,7 @@ namespace Rensaren.Tests
             finally
             {
                 DalvaFen.OptionClient.CarteDefaut = Carte;
-                if (Comportement != null) Comportement.PaysDefaut = Pays;
+                Parametre.CurrentUser.Params = Avant;
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
                 foreach (string Nom in Noms)
                     BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +

@@ -100,9 +100,8 @@ namespace Rensaren.Tests
                     Sql("INSERT INTO param_referencier (no_param_referencier, libelle, donneexml) VALUES (507905, 'h31', '" + Options.ToXml().Replace("'", "''") + "')");
                     File.WriteAllText(Fichier, "H31MOD;chemise h31;H31;31-0042;19.90\n");
 
-                    // As the scheduled import (TacheCronImportation) runs it on the service, with a profile's settings
-                    Parametre.DefaultParamsValues Reglages = new Parametre.DefaultParamsValues();
-                    Reglages.Comportement.MonnaieDefaut = "16384";
+                    // As the scheduled import (TacheCronImportation) runs it on the service, with the demo store's settings (its default currency)
+                    TemplateObjet.ParamsControl.IParamsValues Reglages = BehindLicence.Reglages(new NorteRoTests.Contexte(Service.Daemon.SqlPool), "16384", "", new BaseSetup.PlugInfos());
                     RepEnvironment Environnement = new RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Reglages);
                     IEReplicateur Extracteur = new IEReplicateur(Traitement, Connexion, Environnement, "507905");
                     new IModele(Extracteur, Reglages, Extracteur.OptionImp, "507905", "507905", "507905", "507905", new List<string> { "16384" }, false, "").Importer(Fichier, Traitement);

@@ -142,8 +142,7 @@ namespace Rensaren.Tests
         [Fact]
         public void AutomaticAdjustmentsWriteTheCountedDifferenceAsAStockMovement()
         {
-            TemplateObjet.ParamsControl.PreParamsComportement Comportement = null;
-            string Collection = null;
+            TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
@@ -152,10 +151,8 @@ namespace Rensaren.Tests
                     // Counted: 3 S of the 4 in stock, the 6 M
                     BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE invarticle SET qsi = 3 WHERE no_invarticle = @s; UPDATE invarticle SET qsi = 6 WHERE no_invarticle = @m", "s", ArticleS, "m", ArticleM);
                     BehindLicence.Login(Service, "inventoriste", "demo");
-                    // The user's default collection (his settings), which the movements take
-                    Comportement = Parametre.CurrentUser.Params.Comportement;
-                    Collection = Comportement.CollectionDefaut;
-                    Comportement.CollectionDefaut = "327680";
+                    // The user's settings: the demo store's default collection, which the movements take
+                    BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
                     FenetresDeTest.Run(() =>
                     {
                         Form Saisie = OuvreLaSaisie(OuvreLaListe());
@@ -178,7 +175,7 @@ namespace Rensaren.Tests
                 }
                 finally
                 {
-                    if (Comportement != null) Comportement.CollectionDefaut = Collection;
+                    Parametre.CurrentUser.Params = Avant;
                     Remet(Service);
                 }
             }

@@ -18,7 +18,7 @@ namespace Rensaren.Tests
     public class NorteRoTests : IDisposable
     {
         /// <summary>The front-end context: reads through the pool, keeps what is sent to replication.</summary>
-        class Contexte : ContexteMetier
+        internal class Contexte : ContexteMetier
         {
             public readonly List<Instruction> Envoyees = new List<Instruction>();
             public Contexte(ISqlConnectionsPool Pool) : base(new ProgressTraitment(), Pool, Parametre.CurrentUser.Params, null, "", 0, null, "") { }

@@ -36,13 +36,10 @@ namespace Rensaren.Tests
             return new SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
         }
 
-        /// <summary>The store's settings: the defaults, in the demo country.</summary>
-        private static TemplateObjet.ParamsControl.IParamsValues Reglages()
+        /// <summary>The demo store's settings, read from the database (its default country).</summary>
+        private static TemplateObjet.ParamsControl.IParamsValues Reglages(ISqlConnectionsPool Pool)
         {
-            TemplateObjet.ParamsControl.IParamsValues Params = MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set,
-                new MetierParametre.ParamLocationParam(TemplateObjet.ParamsControl.ParamLocation.User, TemplateObjet.ParamsControl.ParamLocation.COMPANY), "", "");
-            Params.Comportement.PaysDefaut = "16384";
-            return Params;
+            return BehindLicence.Reglages(new NorteRoTests.Contexte(Pool), "16384", "", new BaseSetup.PlugInfos());
         }
 
         /// <summary>A POP3 mailbox on a free port of 127.0.0.1 holding Mails; the numbers deleted by DELE go to Effaces.</summary>
@@ -122,9 +119,8 @@ namespace Rensaren.Tests
                     Tache.Config = new ImportSOAPInternetSiteCronArgs { ServerURL = new VNWURL("127.0.0.1", (ushort)((IPEndPoint)Boite.LocalEndpoint).Port) { Protocol = "pop3" } }.ToXml();
                     IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
                     string Resultat;
-                    // The service runs its tasks with the rights of their profile (RepDaemon.RunCronTache); the store's
-                    // settings here are the defaults, in the demo country
-                    RepGestionBase.RepEnvironment Env = new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new Rights(true), Reglages());
+                    // The service runs its tasks with the rights of their profile (RepDaemon.RunCronTache), and the store's settings
+                    RepGestionBase.RepEnvironment Env = new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new Rights(true), Reglages(Service.Daemon.SqlPool));
                     try { Resultat = Tache.Run(new ProgressTraitment(), Env, Cnx, "service"); }
                     finally { Service.Daemon.SqlPool.Delock(Cnx); }
 
@@ -174,7 +170,7 @@ namespace Rensaren.Tests
             {
                 // The order the preparer is given, loaded as the orders window does; its slips as the
                 // order's messages attach them (CommandeClient._AffecteMsg, sending a parcel)
-                TemplateObjet.ParamsControl.IParamsValues Params = Reglages();
+                TemplateObjet.ParamsControl.IParamsValues Params = Reglages(Pool);
                 sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Params, "91750400");
 
                 // Of the 3 ordered, 1 was cancelled: 2 to prepare, at 30
@@ -199,7 +195,7 @@ namespace Rensaren.Tests
                 "SELECT CAST(@n AS int8), no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_si_transporteur, date_cde, etat FROM si_entcdecli WHERE no_si_entcdecli = 262144", "@n", NoCde);
             try
             {
-                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(), NoCde);
+                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(Pool), NoCde);
                 Assert.Equal("", Cde.ProfilAffecte.NoProfil);
                 Assert.Equal("262144", Cde.SiteInternet.NoSite);
             }
@@ -216,7 +212,7 @@ namespace Rensaren.Tests
             SqlConnectionsPool Pool = Base();
             try
             {
-                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(), "91750400");
+                sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Reglages(Pool), "91750400");
 
                 // 2 articles still to ship: the tier from 1 (5.90), not the one from 3 (free)
                 Assert.Equal(5.90m, Cde.CalculFraisDePort(new ProgressTraitment(), Pool));

@@ -92,22 +92,28 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// Logs the test's profile (a till token holding Rights) in and runs Test on the UI thread with a main
-        /// window; the sales the test wrote at the session's till today are removed afterwards.
+        /// Logs the test's profile (a till token holding Rights, the demo till's ticket port in its settings) in, its
+        /// settings applied, and runs Test on the UI thread with a main window, the test's port object of the kind the
+        /// settings chose taking the ticket port's bytes; the sales the test wrote at the session's till today are removed afterwards.
         /// </summary>
         private static void Caisse(string Rights, Action<PortTicketDeTest> Test)
         {
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'vendeur82', 'demo', 0, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Rights);
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384); " +
+                "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 32768 AND params_key = 'paramsportticket'", "@n", NoProfil, "@d", Rights);
             TOptionPort Avant = ParamIDirect.OptionIDirect.PortTicket;
+            TemplateObjet.ParamsControl.IParamsValues Reglages = Parametre.CurrentUser.Params;
             PortTicketDeTest PortTicket = new PortTicketDeTest();
-            ParamIDirect.OptionIDirect.PortTicket = PortTicket;
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
                     BehindLicence.Login(Service, "vendeur82", "demo");
+                    BehindLicence.ReglagesDuLogin(new Port.PluginParametrage());
+                    PortTicket.PortName = Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName;
+                    ParamIDirect.OptionIDirect.PortTicket = PortTicket;
                     FenetresDeTest.Run(() =>
                     {
                         // What the program's start sets up: the filters' categories (the promotions read through them)
@@ -124,7 +130,8 @@ namespace Rensaren.Tests
             finally
             {
                 ParamIDirect.OptionIDirect.PortTicket = Avant;
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; " +
+                Parametre.CurrentUser.Params = Reglages;
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; " +
                     "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                     "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                     "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
