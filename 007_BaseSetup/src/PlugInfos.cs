@@ -235,13 +235,14 @@ namespace BaseSetup
             Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsSocieteDefaut", LoadPack.Translate("Société par défaut"), ParamType.ptSociete, "", ParamLocation.DataBase));
             Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsDepotDefaut", LoadPack.Translate("Dépôt par défaut"), ParamType.ptDepot, "", ParamLocation.DataBase));
             Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsEtiquetteDefaut", LoadPack.Translate("Etiquette par défaut"), ParamType.ptEtiquette, "", ParamLocation.DataBase));
-            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamTailleDecimal", LoadPack.Translate("Nombre de décimales"), ParamType.Integer, 2, ParamLocation.COMPANY));
-            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsLatenceDeSaisie", LoadPack.Translate("Délai avant recherche (ms)"), ParamType.Integer, 0, ParamLocation.User,
+            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsAffichage", 2, LoadPack.Translate("Affichage et délais de saisie"), ""));
+            Params.AddParam(new Param("OptionsAffichage", "ParamTailleDecimal", LoadPack.Translate("Nombre de décimales"), ParamType.Integer, 2, ParamLocation.COMPANY));
+            Params.AddParam(new Param("OptionsAffichage", "ParamsLatenceDeSaisie", LoadPack.Translate("Délai avant recherche (ms)"), ParamType.Integer, 0, ParamLocation.User,
                 LoadPack.Translate("0 garde le délai des listes")));
-            Params.AddParam(new Param("OptionsGeneralesSaisies", "ParamsLatenceDeChangementDeLigne", LoadPack.Translate("Délai au changement de ligne (ms)"), ParamType.Integer, 0, ParamLocation.User,
+            Params.AddParam(new Param("OptionsAffichage", "ParamsLatenceDeChangementDeLigne", LoadPack.Translate("Délai au changement de ligne (ms)"), ParamType.Integer, 0, ParamLocation.User,
                 LoadPack.Translate("0 garde le délai des listes")));
 
-            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsLibelles", 2, LoadPack.Translate("Libellés des niveaux, catégories et tarifs"), ""));
+            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsLibelles", 3, LoadPack.Translate("Libellés des niveaux, catégories et tarifs"), ""));
             PreParamsComportement Defaut = new PreParamsComportement();
             foreach (string Nom in Libelles)
             {

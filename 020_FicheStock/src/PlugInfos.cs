@@ -46,7 +46,7 @@ namespace FicheStock
         public override void SetParamsList(TemplateObjet.ParamsControl.ParamsSet Params)
         {
             base.SetParamsList(Params);
-            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsArticles", 3, LoadPack.Translate("Création des articles"), ""));
+            Params.AddCategory(new ParamCategory("OptionsGenerales", "OptionsArticles", 4, LoadPack.Translate("Création des articles"), ""));
             Params.AddParam(new Param("OptionsArticles", "ParamsGenerationAllArticle", LoadPack.Translate("Créer les articles de toutes les tailles"), ParamType.Bool, false, ParamLocation.COMPANY));
             Params.AddParam(new Param("OptionsArticles", "ParamsGenerationAllPrix", LoadPack.Translate("Créer les prix de toutes les tailles"), ParamType.Bool, false, ParamLocation.COMPANY));
             Params.AddParam(new Param("OptionsArticles", "ParamsGenerationGencod", LoadPack.Translate("Générer les codes barres"), ParamType.Bool, false, ParamLocation.COMPANY));

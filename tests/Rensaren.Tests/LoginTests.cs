@@ -149,5 +149,76 @@ namespace Rensaren.Tests
                 });
             }
         }
+
+        private static IEnumerable<Control> Tous(Control Parent)
+        {
+            foreach (Control Enfant in Parent.Controls)
+            {
+                yield return Enfant;
+                foreach (Control Sous in Tous(Enfant))
+                    yield return Sous;
+            }
+        }
+
+        [Fact]
+        public void SettingsSavedInParametragesComeBackIntoTheUsersBehaviourAndTheTicketPortAtTheNextLogin()
+        {
+            const long NoProfil = 999 * 16384L + 38;
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Profil(Service.Daemon.SqlPool, NoProfil, "reglages38", string.Join(",", System.Enum.GetValues(typeof(CSTRights)).Cast<int>().Distinct()));
+                FenetresDeTest.Run(() =>
+                {
+                    TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                    TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
+                    ImpressionDirect.ParamIDirect Impression = ImpressionDirect.ParamIDirect.OptionIDirect;
+                    ImpressionDirect.ParamIDirect.OptionIDirect = new ImpressionDirect.ParamIDirect();
+                    formRensaren Main = new formRensaren();
+                    try
+                    {
+                        Main.Show();
+                        BehindLicence.Login(Service, "reglages38", "demo");
+                        FenetresDeTest.Pump(500);
+                        Assert.False(ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket.IsParametrage);
+
+                        // Système › Paramétrages: in « Options générales › Affichage et délais de saisie » a search delay of
+                        // 750 ms, in « Gestion des ventes › Ports d'impression » the ticket printer on a parallel port; Valider
+                        Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Parametrage.WinParams)).PerformClick();
+                        Parametrage.WinParams Fenetre = null;
+                        Parametrage.ParamsUsers Liste = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                            && (Liste = Champ<Parametrage.ParamsUsers>(Fenetre, "ParamsUsers")).MetierParametre != null));
+                        TemplateObjet.ParamsControl.CategoryTreeItem[] Arbre = Parametre.Params.Set.BuildCategoryTree("default");
+                        System.Func<TemplateObjet.ParamsControl.CategoryTreeItem[], string, TemplateObjet.ParamsControl.CategoryTreeItem> Categorie = null;
+                        Categorie = (Items, Nom) => Items.Select(c => c.Category.Name == Nom ? c : Categorie(c.Ordered.ToArray(), Nom)).FirstOrDefault(c => c != null);
+                        Liste.GetControls(Categorie(Arbre, "OptionsAffichage"));
+                        Champ<Dictionary<string, Parametrage.Controls.CParam>>(Liste, "ObjetsGraphiques")["paramslatencedesaisie"].ParamValue = 750;
+                        Control Ports = Liste.GetControls(Categorie(Arbre, "OptionsPorts"));
+                        Control Ticket = Tous(Ports).OfType<Parametrage.Controls.ControlParamPort>().Single(c => c.Info == "Imprimante ticket");
+                        Tous(Ticket).OfType<ComboBox>().Single().SelectedItem = Port.TypeDePort.LPT;
+                        Champ<Button>(Fenetre, "vButtonTemplateOk").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed));
+
+                        // The next login reads them back: the behaviour the lists read, the port the till prints on
+                        SGBDM.Replicateur.Close();
+                        FenetresDeTest.Pump(500);
+                        ImpressionDirect.ParamIDirect.OptionIDirect = new ImpressionDirect.ParamIDirect();
+                        BehindLicence.Login(Service, "reglages38", "demo");
+                        Assert.True(FenetresDeTest.Pump(() => ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket.IsParametrage));
+                        Assert.Equal(750, Parametre.CurrentUser.Params.Comportement.LatenceDeSaisie);
+                        Assert.Equal("LPT1", Assert.IsType<Port.TOptionLPT>(ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket).PortName);
+                    }
+                    finally
+                    {
+                        SGBDM.Replicateur.Close();
+                        Main.Kill();
+                        Parametre.CurrentUser.ConfortParams = Confort;
+                        Parametre.CurrentUser.Params = Parametres;
+                        ImpressionDirect.ParamIDirect.OptionIDirect = Impression;
+                        BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil);
+                    }
+                });
+            }
+        }
     }
 }
