@@ -150,16 +150,6 @@ namespace Rensaren.Tests
             }
         }
 
-        private static IEnumerable<Control> Tous(Control Parent)
-        {
-            foreach (Control Enfant in Parent.Controls)
-            {
-                yield return Enfant;
-                foreach (Control Sous in Tous(Enfant))
-                    yield return Sous;
-            }
-        }
-
         [Fact]
         public void SettingsSavedInParametragesComeBackIntoTheUsersBehaviourAndTheTicketPortAtTheNextLogin()
         {
@@ -194,8 +184,8 @@ namespace Rensaren.Tests
                         Liste.GetControls(Categorie(Arbre, "OptionsAffichage"));
                         Champ<Dictionary<string, Parametrage.Controls.CParam>>(Liste, "ObjetsGraphiques")["paramslatencedesaisie"].ParamValue = 750;
                         Control Ports = Liste.GetControls(Categorie(Arbre, "OptionsPorts"));
-                        Control Ticket = Tous(Ports).OfType<Parametrage.Controls.ControlParamPort>().Single(c => c.Info == "Imprimante ticket");
-                        Tous(Ticket).OfType<ComboBox>().Single().SelectedItem = Port.TypeDePort.LPT;
+                        Control Ticket = SetupRensarenTests.Controles(Ports).OfType<Parametrage.Controls.ControlParamPort>().Single(c => c.Info == "Imprimante ticket");
+                        SetupRensarenTests.Controles(Ticket).OfType<ComboBox>().Single().SelectedItem = Port.TypeDePort.LPT;
                         Champ<Button>(Fenetre, "vButtonTemplateOk").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed));
 

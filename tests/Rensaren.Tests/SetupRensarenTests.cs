@@ -87,7 +87,7 @@ namespace Rensaren.Tests
             }
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> Controles(Control Parent)
+        internal static System.Collections.Generic.IEnumerable<Control> Controles(Control Parent)
         {
             foreach (Control Enfant in Parent.Controls)
             {
