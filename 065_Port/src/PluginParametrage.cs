@@ -8,7 +8,7 @@ namespace Port
 {
   /// <summary>
   /// Declares the print settings for every connection type and pushes the saved values into
-  /// ParamPort.OptionPort.Assembly.
+  /// ParamPort.OptionPort.Assembly, and the till's ports into ImpressionDirect.ParamIDirect.OptionIDirect.
   /// </summary>
   public class PluginParametrage : Plugin
   {
@@ -49,10 +49,6 @@ namespace Port
     public override void ApplyParams(IParamsValues Options)
     {
       base.ApplyParams(Options);
-      ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket = ((SerialiseurOption)Options.GetValue("ParamsPortTicket")).OptionPort;
-      ImpressionDirect.ParamIDirect.OptionIDirect.PortCheque = ((SerialiseurOption)Options.GetValue("ParamsPortCheque")).OptionPort;
-      ImpressionDirect.ParamIDirect.OptionIDirect.PortEltron = ((SerialiseurOption)Options.GetValue("ParamsPortEltron")).OptionPort;
-      ImpressionDirect.ParamIDirect.OptionIDirect.PortEltronCli = ((SerialiseurOption)Options.GetValue("ParamsPortEltronCli")).OptionPort;
 
       // Uses the same enum loop as SetParamsList, so every registered key is read back.
       foreach (TypePortParam TypePort in Enum.GetValues(typeof(TypePortParam)))
@@ -61,6 +57,10 @@ namespace Port
         // hold one entry per TypePortParam value.
         _ApplicationTypePortParam(Options, TypePort);
       }
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket = ((SerialiseurOption)Options.GetValue("ParamsPortTicket")).OptionPort;
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortCheque = ((SerialiseurOption)Options.GetValue("ParamsPortCheque")).OptionPort;
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortEltron = ((SerialiseurOption)Options.GetValue("ParamsPortEltron")).OptionPort;
+      ImpressionDirect.ParamIDirect.OptionIDirect.PortEltronCli = ((SerialiseurOption)Options.GetValue("ParamsPortEltronCli")).OptionPort;
     }
 
     protected override String GetName()
