@@ -443,7 +443,11 @@ namespace TemplateRecord
 			if (!args.KeepInCreation) _CreationMode = false;
 			VForm frm = GetWindow();
 			if (args.CloseWindow && frm != null && !frm.IsDisposed)
+			{
+				// Ce qui est saisi vient d'être écrit : la fermeture n'a rien à faire perdre.
+				frm.ForceClose = true;
 				frm.Close();
+			}
 			else if (!_CreationMode)
 				SetTitle(GetTitleOnUpdate());
 		}

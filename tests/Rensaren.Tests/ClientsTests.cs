@@ -178,7 +178,7 @@ namespace Rensaren.Tests
         /// </summary>
         private static void AvecFamille(string Chef, string Membre, Action<VForm, Clients.PlugInfos> Test)
         {
-            const string Effacer = "DELETE FROM carte WHERE no_carte = @f; DELETE FROM membre WHERE no_familleclient = @f; DELETE FROM familleclient WHERE no_familleclient = @f; " +
+            const string Effacer = "DELETE FROM compte WHERE no_membre IN (@f, @f + 1); DELETE FROM achats WHERE no_membre IN (@f, @f + 1); DELETE FROM carte WHERE no_carte = @f; DELETE FROM membre WHERE no_familleclient = @f; DELETE FROM familleclient WHERE no_familleclient = @f; " +
                 "DELETE FROM adresses WHERE no_adresses = @f; ";
             SqlConnectionsPool Pool = new SqlConnectionsPool();
             Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -337,6 +337,107 @@ namespace Rensaren.Tests
                 Assert.Equal(No_Membre + ";" + Code, Lire("SELECT m.no_membre || ';' || co.code FROM membre AS m JOIN carte AS c ON c.no_membre = m.no_membre " +
                     "JOIN codecarte AS cc ON cc.no_carte = c.no_carte JOIN code AS co ON co.no_code = cc.no_code WHERE lower(m.nom) = lower(@n)", Nom));
             }, Nom);
+        }
+
+        /// <summary>
+        /// In the customer list's tab « Comptes et achats », on the family's head selected: « Créer » of one of its two lists opens
+        /// its record (the customer's name from the list), a save with the required field Champ empty is refused with the record's
+        /// message, one with made-up values is read back by the list, and « Modifier » on that row opens it with those values.
+        /// </summary>
+        private static void LigneDuClient<T>(string Liste, string Creer, string Modifier, string Champ, string Table, Action<T> Remplir, Action<T> Verifier) where T : TemplateRecord.RecordSQLObject
+        {
+            string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
+            AvecFamille("chef" + Suffixe, "membre" + Suffixe, (Principale, Module) =>
+            {
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                ListeClients Clients = (ListeClients)Entree.CreatePluginObject();
+                Clients.RunPlug(Entree, null);
+                Browse.Browse Lignes = Champ<Browse.Browse>(Clients, "browse1");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Clients, "conteneurTabForm");
+                ListeComptesAchats Onglet = Onglets.TabForms.OfType<ListeComptesAchats>().Single();
+                Onglets.SelectedTab = Onglet.TabPageInsert;
+                Lignes.GeneListe();
+                Func<int, bool> LigneChef = i => Convert.ToString(Lignes.GetChampDeReference(i)) == Famille.ToString();
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(LigneChef)), "listed");
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(LigneChef);
+                Browse.Browse LignesOnglet = Champ<Browse.Browse>(Onglet, Liste);
+                Func<T> Fiche = () => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>().FirstOrDefault(f => !f.IsDisposed);
+                T Nouvelle = null;
+                Champ<Button>(Onglet, Creer).PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => (Nouvelle = Fiche()) != null), "record");
+                // (the list may still show the name of an earlier test's family of the same number)
+                Assert.Matches("^Client : chef[0-9a-f]{8} jean$", Champ<Control>(Nouvelle, "vLabelClient").Text);
+                // The required field empty: refused with the record's message on it
+                Nouvelle.SaveData();
+                FenetresDeTest.Pump(500);
+                Assert.False(Nouvelle.GetIfRecordValidated());
+                VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().Last();
+                Assert.Same(Champ<Control>(Nouvelle, Champ), typeof(VCtrlHotSpot).GetField("FormControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle));
+                Assert.Equal(new logger.UEG_Error(150994945).Cause, (string)typeof(VCtrlHotSpot).GetField("_Description", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle));
+                // Made-up values: saved for the member, read back by the list
+                Remplir(Nouvelle);
+                Nouvelle.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Nouvelle.GetIfRecordValidated()), "saved");
+                string No = Lire("SELECT no_" + Table + " FROM " + Table + " WHERE no_membre = @n", Famille);
+                Assert.NotEqual("", No);
+                Assert.True(FenetresDeTest.Pump(() => LignesOnglet.Items.Count == 1 && Convert.ToString(LignesOnglet.GetChampDeReference(0)) == No), "listed back");
+                // « Modifier » opens it with those values; closed unchanged, it asks nothing
+                LignesOnglet.Selected = 0;
+                Champ<Button>(Onglet, Modifier).PerformClick();
+                T Relue = null;
+                Assert.True(FenetresDeTest.Pump(() => (Relue = Fiche()) != null && Relue != Nouvelle && !Relue.IsInCreation && Relue.Visible), "modify");
+                Verifier(Relue);
+                Relue.FindForm().Close();
+                Assert.True(Relue.IsDisposed);
+                Clients.Close();
+            });
+        }
+
+        private static void Choisir(Control Fiche, string Nom, string Valeur)
+        {
+            AvTextBox.AvRechFile Saisie = Champ<AvTextBox.AvRechFile>(Fiche, Nom);
+            Saisie.Choix = Valeur;
+            Assert.True(FenetresDeTest.Pump(() => Saisie.Text != ""), Nom);
+        }
+
+        [Fact]
+        public void AnAccountLineIsCreatedFromTheCustomersAccountListAndReadBack()
+        {
+            LigneDuClient<ModifCompte>("browseComptes", "vButtonCreaC", "vButtonModC", "avMagasin", "compte", Fiche =>
+            {
+                Choisir(Fiche, "avMagasin", "16384");
+                Choisir(Fiche, "avReglement", "16384");
+                Champ<Control>(Fiche, "vTypeReg").Text = "ea";
+                Champ<NumericUpDown>(Fiche, "vMontant").Value = 42.5m;
+                Champ<NumericUpDown>(Fiche, "vCaisse").Value = 3;
+            }, Fiche =>
+            {
+                Assert.True(FenetresDeTest.Pump(() => Champ<AvTextBox.AvRechFile>(Fiche, "avReglement").Text != ""));
+                Assert.Equal("16384", Champ<AvTextBox.AvRechFile>(Fiche, "avMagasin").Choix);
+                Assert.Equal("ea", Champ<Control>(Fiche, "vTypeReg").Text);
+                Assert.Equal(42.5m, Champ<NumericUpDown>(Fiche, "vMontant").Value);
+                Assert.Equal(3m, Champ<NumericUpDown>(Fiche, "vCaisse").Value);
+            });
+        }
+
+        [Fact]
+        public void APurchaseIsCreatedFromTheCustomersPurchasesListAndReadBack()
+        {
+            LigneDuClient<ModifAchat>("browseAchats", "vButtonCreaA", "vButtonModA", "avMagasin", "achats", Fiche =>
+            {
+                Choisir(Fiche, "avMagasin", "16384");
+                Choisir(Fiche, "avSousFamille", "16384");
+                Champ<Control>(Fiche, "vTaille").Text = "xl";
+                Champ<NumericUpDown>(Fiche, "vQte").Value = 2;
+                Champ<NumericUpDown>(Fiche, "vPvt").Value = 59.8m;
+            }, Fiche =>
+            {
+                Assert.True(FenetresDeTest.Pump(() => Champ<AvTextBox.AvRechFile>(Fiche, "avSousFamille").Text != ""));
+                Assert.Equal("16384", Champ<AvTextBox.AvRechFile>(Fiche, "avSousFamille").Choix);
+                Assert.Equal("xl", Champ<Control>(Fiche, "vTaille").Text);
+                Assert.Equal(2m, Champ<NumericUpDown>(Fiche, "vQte").Value);
+                Assert.Equal(59.8m, Champ<NumericUpDown>(Fiche, "vPvt").Value);
+            });
         }
     }
 }
