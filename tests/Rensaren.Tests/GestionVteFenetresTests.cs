@@ -245,6 +245,59 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AReservationCreatedFromItsListWithAnArticleIsListedAndReopenedWithItsValues()
+        {
+            string Texte = "r" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Cdes = "(SELECT no_si_entcdecli FROM si_entcdecli WHERE texte = '" + Texte + "')";
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "DELETE FROM si_detcdecli WHERE no_si_ligcdecli IN (SELECT no_si_ligcdecli FROM si_ligcdecli WHERE no_si_entcdecli IN " + Cdes + "); " +
+                "DELETE FROM si_ligcdecli WHERE no_si_entcdecli IN " + Cdes + "; CREATE TEMP TABLE adr AS SELECT no_si_entcde_adr_liv FROM si_entcdecli WHERE texte = '" + Texte + "'; " +
+                "DELETE FROM si_entcdecli WHERE texte = '" + Texte + "'; DELETE FROM si_entcde_adr_liv WHERE no_si_entcde_adr_liv IN (SELECT no_si_entcde_adr_liv FROM adr); DROP TABLE adr", () =>
+            {
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                TemplateRecord.RecordObjectControl Nouvelle = Fiche("ModifReservation");
+                Assert.True(FenetresDeTest.Pump(() => Champ<AvTextBox.AvRechFile>(Nouvelle, "avMagasin").Text != ""), "the session's store");
+                // Without a customer: refused with the record's message on it
+                Nouvelle.SaveData();
+                FenetresDeTest.Pump(500);
+                Assert.False(Nouvelle.GetIfRecordValidated());
+                VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().Last();
+                Assert.Same(Champ<AvTextBox.AvRechFile>(Nouvelle, "avClient"), typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(Bulle));
+                Assert.Equal(new logger.UEG_Error(150994945).Cause, (string)typeof(VCtrlHotSpot).GetField("_Description", Prive).GetValue(Bulle));
+                // The demo customer claire bernard, a quote, a text, and two of the shirt CH100 in S by its code
+                AvTextBox.AvRechFile Client = Champ<AvTextBox.AvRechFile>(Nouvelle, "avClient");
+                Client.Choix = "14745601";
+                Assert.True(FenetresDeTest.Pump(() => Client.Text != ""));
+                Champ<ComboBox>(Nouvelle, "vComboType").SelectedIndex = 2;
+                Champ<Control>(Nouvelle, "vTexte").Text = Texte;
+                Champ<NumericUpDown>(Nouvelle, "vQte").Value = 2;
+                Champ<LectureCodeBarres.ControlCode>(Nouvelle, "controlCode").RechercheParCode("2001474560012");
+                Listes.BListView Articles = Champ<Listes.BListView>(Nouvelle, "browseLignes");
+                Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == 1), "article");
+                Nouvelle.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Nouvelle.GetIfRecordValidated(), 20000), "saved");
+                object[] Ecrit = Ligne("SELECT e.no_si_entcdecli, e.typecommande, e.no_membre, e.no_magasin, d.qte_cde, d.pvuttc FROM si_entcdecli AS e JOIN si_ligcdecli AS l ON (l.no_si_entcdecli = e.no_si_entcdecli) " +
+                    "JOIN si_detcdecli AS d ON (d.no_si_ligcdecli = l.no_si_ligcdecli) WHERE e.texte = @t", "@t", Texte);
+                Assert.Equal(new object[] { 3, 14745601L, 16384L, 2, 39.90m }, new object[] { Convert.ToInt32(Ecrit[1]), Convert.ToInt64(Ecrit[2]), Convert.ToInt64(Ecrit[3]), Convert.ToInt32(Ecrit[4]), Convert.ToDecimal(Ecrit[5]) });
+                // Read back by the list, then « Modifier » opens it with those values
+                Browse.Browse Reservations = Champ<Browse.Browse>(Liste, "browse");
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Reservations.Items.Count).Any(i => Convert.ToString(Reservations.GetChampDeReference(i)) == Convert.ToString(Ecrit[0]))), "listed");
+                Selectionne(Reservations, Convert.ToString(Ecrit[0]));
+                Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
+                Champ<Button>(Liste, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Relue = Fiche("ModifReservation");
+                Articles = Champ<Listes.BListView>(Relue, "browseLignes");
+                Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == 1 && Champ<AvTextBox.AvRechFile>(Relue, "avClient").Text != ""), "reopened");
+                Assert.Equal("14745601", Champ<AvTextBox.AvRechFile>(Relue, "avClient").Choix);
+                Assert.Equal(Texte, Champ<Control>(Relue, "vTexte").Text);
+                Assert.Equal(2, Champ<ComboBox>(Relue, "vComboType").SelectedIndex);
+                Assert.Equal(2, Convert.ToInt32(Articles.Items[0].data[6].donnee));
+                Relue.FindForm().Close();
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void AMarkdownPlanEnteredFromItsMenuEntrySavesItsPricesAndReadsThemBack()
         {
             string Libelle = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -1,0 +1,262 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+
+using AvTextBox;
+using DalvaFen;
+using DesignProgress;
+using InfosReaders;
+using LectureCodeBarres;
+using LienSGBDM;
+using Listes;
+using LoadResources;
+using MelnoBex;
+using ObnoTor;
+using TemplateRecord;
+using sydaZo.GestionCdes;
+
+namespace GestionVteBis.Reservation
+{
+	/// <summary>
+	/// Fiche d'une réservation, d'un devis ou d'une commande client (si_entcdecli), ouverte par la liste
+	/// ListeReservation qui lui donne {magasin, membre, date} : son type, son magasin, son client, sa date
+	/// de validité et son texte, puis ses articles, ajoutés par leur code (quantité, au prix de l'article
+	/// dans le magasin) et listés par BrowseReservation. Elle est écrite par 056 CommandeClient comme les
+	/// commandes internet (Sauvegarde), à l'adresse de la famille du client.
+	/// </summary>
+	public class ModifReservation : RecordObjectControl
+	{
+		static readonly TypeCdeClient[] Types = { TypeCdeClient.Reservation, TypeCdeClient.Commande, TypeCdeClient.Devis };
+		CommandeClient _Cde = null;
+		DateTime _DateCde = DateTime.Now;
+		string _No_Magasin = "", _No_Membre = "";
+
+		VGroupBox vGroupMain = new VGroupBox();
+		VComboBox vComboType = new VComboBox();
+		AvRechFile avMagasin = new AvRechFile();
+		AvRechFile avClient = new AvRechFile();
+		AvDateNull vDateValidite = new AvDateNull();
+		VTextBox vTexte = new VTextBox();
+		ControlCode controlCode = new ControlCode();
+		VNumericUpDown vQte = new VNumericUpDown();
+		BrowseReservation browseLignes = new BrowseReservation();
+
+		public ModifReservation()
+		{
+			int Rang = 0;
+			vGroupMain.Text = LoadPack.Translate("Réservation, devis ou commande client");
+			vGroupMain.SetBounds(0, 0, 600, 170);
+			vGroupMain.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			foreach (TypeCdeClient Type in Types)
+				vComboType.Items.Add(LoadPack.Translate(EnumDescription(Type)));
+			vComboType.DropDownStyle = ComboBoxStyle.DropDownList;
+			vComboType.SelectedIndex = 0;
+			avMagasin.TableToUse = AvRechFile.table.Magasin;
+			avClient.TableToUse = AvRechFile.table.Membre;
+			Ligne(vComboType, "vComboType", "&Type", ref Rang);
+			Ligne(avMagasin, "avMagasin", "&Magasin", ref Rang);
+			Ligne(avClient, "avClient", "&Client", ref Rang);
+			Ligne(vDateValidite, "vDateValidite", "Date de &validité", ref Rang);
+			Ligne(vTexte, "vTexte", "&Texte", ref Rang);
+
+			controlCode.TypeRecherche = TypeRecherche.Article;
+			controlCode.Name = "controlCode";
+			controlCode.SetBounds(0, 176, 200, 20);
+			controlCode.EvRechercheTerminee += controlCode_EvRechercheTerminee;
+			vQte.Name = "vQte";
+			vQte.SetBounds(206, 176, 60, 20);
+			vQte.Minimum = 1;
+			vQte.Maximum = 9999;
+			vToolTip.SetToolTip(vQte, LoadPack.Translate("Quantité de l'article ajouté par son code"));
+
+			browseLignes.Name = "browseLignes";
+			browseLignes.SetBounds(0, 202, 600, 200);
+			browseLignes.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			foreach (string Colonne in new[] { "Modèle", "Niveau 1", "Niveau 2", "Niveau 3", "Niveau 4", "Taille", "Quantité", "P.V.U.", "P.V.T.",
+				"Date prévue", "Sous-famille", "Marque", "Catégorie 1", "Catégorie 2", "Catégorie 3", "Catégorie 4" })
+			{
+				BColumnHeader Entete = new BColumnHeader();
+				Entete.ListView = browseLignes;
+				Entete.Text = LoadPack.Translate(Colonne);
+				Entete.Width = 70;
+				browseLignes.Columns.Add(Entete);
+			}
+
+			Controls.AddRange(new Control[] { vGroupMain, controlCode, vQte, browseLignes });
+			Name = "ModifReservation";
+			Size = new Size(600, 402);
+		}
+
+		static string EnumDescription(TypeCdeClient Type)
+		{
+			object[] Attributs = typeof(TypeCdeClient).GetField(Type.ToString()).GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false);
+			return Attributs.Length > 0 ? ((System.ComponentModel.DescriptionAttribute)Attributs[0]).Description : Type.ToString();
+		}
+
+		void Ligne(Control Saisie, string Nom, string Texte, ref int Rang)
+		{
+			VLabel Libelle = new VLabel();
+			Libelle.SetBounds(8, 20 + Rang * 28, 140, 20);
+			Libelle.Text = Texte;
+			Saisie.SetBounds(150, 18 + Rang * 28, 300, 20);
+			Saisie.Name = Nom;
+			vGroupMain.Controls.Add(Libelle);
+			vGroupMain.Controls.Add(Saisie);
+			Rang++;
+		}
+
+		protected override string GetSQLTableName() { return "si_entcdecli"; }
+		protected override string GetTitleOnCreate() { return LoadPack.Translate("Création d'une réservation, d'un devis ou d'une commande client"); }
+		protected override string GetTitleOnUpdate() { return LoadPack.Translate("Modification d'une réservation, d'un devis ou d'une commande client"); }
+
+		/// <summary>Le contexte de la liste : {magasin, membre, date}, chacun vide (ou DateTime.MinValue) s'il n'est pas donné</summary>
+		public override void SetBrowseContext(object Data)
+		{
+			object[] Contexte = Data as object[];
+			if (Contexte == null || Contexte.Length < 3) return;
+			_No_Magasin = Convert.ToString(Contexte[0]);
+			_No_Membre = Convert.ToString(Contexte[1]);
+			if (Contexte[2] is DateTime && (DateTime)Contexte[2] != DateTime.MinValue)
+				_DateCde = (DateTime)Contexte[2];
+		}
+
+		protected override void OnOpeningCreation()
+		{
+			_Cde = CommandeClient.CreateCommande(_DateCde, Parametre.CurrentUser.Params);
+			// Sans magasin donné, celui de la session
+			Choisir(avMagasin, _No_Magasin != "" ? _No_Magasin : SGBDM.Replicateur.CurrentToken.NoMagasin);
+			Choisir(avClient, _No_Membre);
+			browseLignes.Load(_Cde, null);
+		}
+
+		static void Choisir(AvRechFile Saisie, string No)
+		{
+			if (!string.IsNullOrEmpty(No)) Saisie.Choix = No;
+		}
+
+		protected override object LoadingData(Traitment ReadingTraitment)
+		{
+			return CommandeClient.CreateFromNoCdeClient(ReadingTraitment, SGBDM.ListeConnexions, Parametre.CurrentUser.Params, Convert.ToString(_Reference));
+		}
+
+		protected override void DataLoaded(object LoadedData)
+		{
+			_Cde = (CommandeClient)LoadedData;
+			_DateCde = _Cde.DateCde;
+			vComboType.SelectedIndex = Math.Max(0, Array.IndexOf(Types, _Cde.CdeClient));
+			Choisir(avMagasin, _Cde.No_Magasin);
+			Choisir(avClient, _Cde.Client.NoMembre);
+			vDateValidite.IsUsed = _Cde.Date_Annulation != DateTime.MinValue;
+			if (vDateValidite.IsUsed) vDateValidite.Date = _Cde.Date_Annulation;
+			vTexte.Text = _Cde.Texte;
+			browseLignes.Load(_Cde, null);
+		}
+
+		/// <summary>Un article trouvé par son code est ajouté dans la quantité saisie, au prix de l'article dans le magasin de la fiche</summary>
+		void controlCode_EvRechercheTerminee(object sender, EventArgsSelect e)
+		{
+			QueVeuxTu.RetourArticle Article = e.Parametre as QueVeuxTu.RetourArticle;
+			if (Article == null || _Cde == null) return;
+			int Qte = (int)vQte.Value;
+			string No_Magasin = avMagasin.Choix;
+			Traitment Lecture = new Traitment();
+			Lecture.TraitmentProc += delegate(Traitment Source, TemplateObjet.ProgressStats Stats)
+			{
+				InfosProduit Produit = InfosProduit.CreateFromNo(Source, SGBDM.ListeConnexions, "0", Article.No_CritMod);
+				InfosTaille Taille = InfosTaille.CreateFromNo(Source, SGBDM.ListeConnexions, Article.No_LibTaille);
+				Source.ContextData = new object[] { Produit, Taille, PrixArticle(Source, Article, No_Magasin) };
+			};
+			Lecture.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool Handled)
+			{
+				if (Error != null) return;
+				object[] Lu = (object[])Source.ContextData;
+				decimal[] Prix = (decimal[])Lu[2];
+				_Cde.AddQte((InfosProduit)Lu[0], (InfosTaille)Lu[1], Qte,
+					new DetailLigneCommandeClient.DetailCommandeClientArgs(Prix[0], Prix[0], Prix[1], 1, DateTime.MinValue));
+				browseLignes.Load(_Cde, null);
+			};
+			Lecture.BeginExecute(FindForm());
+		}
+
+		/// <summary>Prix de vente de l'article (celui du magasin, sinon d'un autre) et multiplicateur de sa première taxe dans le pays du magasin</summary>
+		static decimal[] PrixArticle(Traitment Source, QueVeuxTu.RetourArticle Article, string No_Magasin)
+		{
+			IDbConnection Cnx = SGBDM.ListeConnexions.GetConnection(Source);
+			try
+			{
+				using (IDbCommand Cmd = Cnx.CreateCommand())
+				{
+					Cmd.CommandText = "SELECT a.pva, 1 + COALESCE(tt.taux, 0) FROM article AS a LEFT JOIN critmod AS c ON (c.no_critmod = a.no_critmod) " +
+						"LEFT JOIN modele AS mo ON (mo.no_modele = c.no_modele) LEFT JOIN magasin AS mag ON (mag.no_magasin = @m) " +
+						"LEFT JOIN taxe AS t ON (t.no_groupe_taxe = mo.no_groupe_taxe AND t.no_pays = mag.no_pays AND t.ordre = 1) " +
+						"LEFT JOIN tauxtaxe AS tt ON (tt.no_taxe = t.no_taxe AND tt.date_debut <= now() AND tt.date_fin > now()) " +
+						"WHERE a.no_critmod = @c AND a.no_libtaille = @t ORDER BY (a.no_magasin = @m) DESC LIMIT 1";
+					Valeur(Cmd, "@m", Convert.ToInt64(No_Magasin == "" ? "0" : No_Magasin));
+					Valeur(Cmd, "@c", Convert.ToInt64(Article.No_CritMod));
+					Valeur(Cmd, "@t", Convert.ToInt64(Article.No_LibTaille));
+					using (IDataReader Lecteur = Cmd.ExecuteReader())
+						return Lecteur.Read() ? new[] { Convert.ToDecimal(Lecteur.GetValue(0)), Convert.ToDecimal(Lecteur.GetValue(1)) } : new[] { 0m, 1m };
+				}
+			}
+			finally { SGBDM.ListeConnexions.Delock(Cnx); }
+		}
+
+		static void Valeur(IDbCommand Cmd, string Nom, object Donnee)
+		{
+			IDbDataParameter P = Cmd.CreateParameter();
+			P.ParameterName = Nom;
+			P.Value = Donnee;
+			Cmd.Parameters.Add(P);
+		}
+
+		/// <summary>Magasin, client et au moins un article sont obligatoires (une commande sans ligne n'est pas écrite)</summary>
+		protected override bool CheckData()
+		{
+			if (!avMagasin.CheckMustExist(true) || !avClient.CheckMustExist(true))
+				return false;
+			foreach (LigneCommandeClient Ligne in _Cde)
+				return true;
+			new VCtrlHotSpot(controlCode, 150994945);
+			return false;
+		}
+
+		class Saisies
+		{
+			public TypeCdeClient Type;
+			public string No_Magasin, No_Membre, Texte;
+			public DateTime Validite;
+		}
+
+		protected override object PrepareSaving(ref bool Cancel)
+		{
+			Saisies S = new Saisies();
+			S.Type = Types[vComboType.SelectedIndex];
+			S.No_Magasin = avMagasin.Choix;
+			S.No_Membre = avClient.Choix;
+			S.Texte = vTexte.Text;
+			S.Validite = vDateValidite.IsUsed ? vDateValidite.Date : DateTime.MinValue;
+			return S;
+		}
+
+		protected override void WritingData(Traitment WritingTraitment, object Data)
+		{
+			Saisies S = (Saisies)Data;
+			string No_Adresses = "";
+			IDbConnection Cnx = SGBDM.ListeConnexions.GetConnection(WritingTraitment);
+			try
+			{
+				using (IDbCommand Cmd = Cnx.CreateCommand())
+				{
+					Cmd.CommandText = "SELECT f.no_adresses FROM membre AS m JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) WHERE m.no_membre = @n";
+					Valeur(Cmd, "@n", Convert.ToInt64(S.No_Membre));
+					No_Adresses = Convert.ToString(Cmd.ExecuteScalar());
+				}
+			}
+			finally { SGBDM.ListeConnexions.Delock(Cnx); }
+			_Cde.SetCommandeClient(S.Type, S.No_Magasin, S.No_Membre, No_Adresses, _DateCde, S.Texte, S.Validite, "");
+			_Cde.Sauvegarde(new ContexteFrontEnd(WritingTraitment));
+			_Reference = _Cde.NoCde;
+		}
+	}
+}
