@@ -297,6 +297,63 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>The prepaid card kind Libelle (cards of the demo shirt CH100's sizes, codes beginning with Prefixe, valid in
+        /// the demo store) made in Ventes › Cartes pré-payées › Paramètrage through its record; returns its number.</summary>
+        internal static string SorteDeCarte(string Libelle, string Prefixe, bool Refus = false)
+        {
+            VForm Liste = Ouvre<GestionVteBis.Cartepaiement.TCartePaiement>(new GestionVteBis.PluginParametrage(), "&Ventes|&Cartes pre-payées|Paramètrage des &cartes pre-payées");
+            Champ<Button>(Liste, "vButtonCreate").PerformClick();
+            TemplateRecord.RecordObjectControl Nouvelle = Fiche("ModifTCartePaiement");
+            if (Refus)
+            {
+                // Without a label: refused with the record's message on it
+                Nouvelle.SaveData();
+                FenetresDeTest.Pump(500);
+                Assert.False(Nouvelle.GetIfRecordValidated());
+                VCtrlHotSpot Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().Last();
+                Assert.Same(Champ<Control>(Nouvelle, "vTextBoxLibelle"), typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(Bulle));
+                Assert.Equal(new logger.UEG_Error(150994945).Cause, (string)typeof(VCtrlHotSpot).GetField("_Description", Prive).GetValue(Bulle));
+            }
+            Champ<Control>(Nouvelle, "vTextBoxLibelle").Text = Libelle;
+            AvTextBox.AvCritmod Modele = Champ<AvTextBox.AvCritmod>(Nouvelle, "avCritmod");
+            Modele.Choix = "327680";
+            Assert.True(FenetresDeTest.Pump(() => Modele.Text != ""), "model");
+            Champ<Control>(Nouvelle, "vTextBoxPrefixe").Text = Prefixe;
+            Champ<Control>(Nouvelle, "vTextBoxTexte").Text = "merci " + Libelle;
+            Champ<AvControl.AvMultiMag>(Nouvelle, "avMultiMagasin").LoadListMags(new List<string> { "16384" });
+            Nouvelle.SaveData();
+            Assert.True(FenetresDeTest.Pump(() => Nouvelle.GetIfRecordValidated()), "saved");
+            string No = Convert.ToString(Ligne("SELECT no_cp_param FROM cp_param WHERE libelle = @l", "@l", Libelle)[0]);
+            Browse.Browse Sortes = Champ<Browse.Browse>(Liste, "browse");
+            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Sortes.Items.Count).Any(i => Convert.ToString(Sortes.GetChampDeReference(i)) == No)), "listed");
+            if (Refus)
+            {
+                // « Modifier » opens it with its values, its store and its options
+                Selectionne(Sortes, No);
+                Champ<Button>(Liste, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Relue = Fiche("ModifTCartePaiement");
+                Assert.True(FenetresDeTest.Pump(() => Champ<Control>(Relue, "vTextBoxLibelle").Text == Libelle && Champ<AvTextBox.AvCritmod>(Relue, "avCritmod").Text != ""), "reopened");
+                Assert.Equal("327680", Champ<AvTextBox.AvCritmod>(Relue, "avCritmod").Choix);
+                Assert.Equal(Prefixe, Champ<Control>(Relue, "vTextBoxPrefixe").Text);
+                Assert.Equal("merci " + Libelle, Champ<Control>(Relue, "vTextBoxTexte").Text);
+                Assert.Equal(new[] { "16384" }, Champ<AvControl.AvMultiMag>(Relue, "avMultiMagasin").GetListMags());
+                Relue.FindForm().Close();
+            }
+            Liste.Close();
+            return No;
+        }
+
+        internal const string SansSorteDeCarte = "DELETE FROM cp_magasin WHERE no_cp_param IN (SELECT no_cp_param FROM cp_param WHERE libelle LIKE 'carte test %'); " +
+            "DELETE FROM cp_param WHERE libelle LIKE 'carte test %'";
+
+        [Fact]
+        public void APrepaidCardKindIsCreatedFromItsListAndReopenedWithItsValues()
+        {
+            // A profile of the test's own that may set the prepaid cards (CSTRights.Params_WriteCartePaie)
+            Fenetres("cartesprepayees", "0,1,2,281,282", 990082080L, SansSorteDeCarte, () =>
+                SorteDeCarte("carte test " + Guid.NewGuid().ToString("N").Substring(0, 6), "77", true));
+        }
+
         [Fact]
         public void AMarkdownPlanEnteredFromItsMenuEntrySavesItsPricesAndReadsThemBack()
         {

@@ -21,6 +21,9 @@ namespace GestionBase.ClassWrite
         public bool ImprimeLeCode = false;
         /// <summary>Texte imprimé sur la carte.</summary>
         public string TextCarte = "";
+        /// <summary>Début des codes des cartes de cette sorte (027 PluginCodeCarteInterne) : suivent le rang de la
+        /// taille du modèle sur deux chiffres, le numéro de la carte et la clé EAN.</summary>
+        public string Prefixe = "";
     }
 
     /// <summary>

@@ -1166,10 +1166,13 @@ CREATE TABLE codecarte
 );
 
 -- Cartes prépayées (TCP_Param, TCP_Carte, QueVeuxTu) : paramobject = OptionCP en XML, cp_magasin =
--- magasins où la carte vaut ; verrou posé au règlement (TModReg)
+-- magasins où la carte vaut ; verrou posé au règlement (TModReg). Une sorte de carte (libellé) se vend
+-- comme l'article de son modèle (no_critmod), dont les tailles sont les montants.
 CREATE TABLE cp_param
 (
 	no_cp_param int8 NOT NULL,
+	libelle varchar(64) DEFAULT '',
+	no_critmod int8,
 	paramobject varchar DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_cp_param)
@@ -3325,6 +3328,7 @@ ALTER TABLE historique ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille
 ALTER TABLE historique ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE historique ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE video ADD FOREIGN KEY (no_video_category) REFERENCES video_category (no_video_category) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_param ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cp_magasin ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cp_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cp_carte ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
