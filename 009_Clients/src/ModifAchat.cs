@@ -15,12 +15,8 @@ namespace Clients
     public class ModifAchat : ModifLigneClient
     {
         string _No_DetVte = "", _No_ModCrit = "", _No_LibTaille = "";
-        AvRechFile avMagasin = Recherche(AvRechFile.table.Magasin);
         AvRechFile avSousFamille = Recherche(AvRechFile.table.Sous_famille);
         AvRechFile avMarque = Recherche(AvRechFile.table.Marque);
-        AvDate vDateVte = new AvDate();
-        VNumericUpDown vCaisse = Nombre(0);
-        VNumericUpDown vDebit = Nombre(0);
         VNumericUpDown vQte = Nombre(0);
         VNumericUpDown vPv = Nombre(2);
         VNumericUpDown vPvt = Nombre(2);
@@ -36,20 +32,12 @@ namespace Clients
             Ligne(vQte, "vQte", "&Quantité");
             Ligne(vPv, "vPv", "&P.V.U.");
             Ligne(vPvt, "vPvt", "P.V.&T.");
-            Ligne(vDateVte, "vDateVte", "&Date de vente");
-            Ligne(vCaisse, "vCaisse", "C&aisse");
-            Ligne(vDebit, "vDebit", "N° du dé&bit");
+            LignesVente();
         }
 
         protected override string GetSQLTableName() { return "achats"; }
         protected override string GetTitleOnCreate() { return LoadPack.Translate("Création d'un achat"); }
         protected override string GetTitleOnUpdate() { return LoadPack.Translate("Modification d'un achat"); }
-
-        protected override void OnOpeningCreation()
-        {
-            vDateVte.Date = DateTime.Today;
-            base.OnOpeningCreation();
-        }
 
         protected override void ReceiptSQLData(string[] SqlData)
         {

@@ -36,19 +36,42 @@ namespace Clients
             Name = GetType().Name;
         }
 
-        /// <summary>Pose une saisie et son libellé sur la ligne suivante</summary>
-        protected T Ligne<T>(T Saisie, string Nom, string Texte) where T : Control
+        /// <summary>Pose dans Groupe, au rang Rang, le libellé Texte et la saisie Saisie (nommée Nom) qui commence à Gauche</summary>
+        public static void Poser(VGroupBox Groupe, Control Saisie, string Nom, string Texte, int Rang, int Gauche)
         {
-            _Rang++;
             VLabel Libelle = new VLabel();
-            Libelle.SetBounds(8, 20 + _Rang * 26, 150, 20);
+            Libelle.SetBounds(8, 20 + Rang * 28, Gauche - 10, 20);
             Libelle.Text = Texte;
-            Saisie.SetBounds(160, 18 + _Rang * 26, 220, 20);
+            Saisie.SetBounds(Gauche, 18 + Rang * 28, 240, 20);
             Saisie.Name = Nom;
-            vGroupMain.Controls.Add(Libelle);
-            vGroupMain.Controls.Add(Saisie);
-            Size = new Size(396, 56 + _Rang * 26);
-            return Saisie;
+            Groupe.Controls.Add(Libelle);
+            Groupe.Controls.Add(Saisie);
+        }
+
+        /// <summary>Pose une saisie et son libellé sur la ligne suivante</summary>
+        protected void Ligne(Control Saisie, string Nom, string Texte)
+        {
+            Poser(vGroupMain, Saisie, Nom, Texte, ++_Rang, 160);
+            Size = new Size(416, 56 + _Rang * 28);
+        }
+
+        /// <summary>Le magasin, la date, la caisse et le débit de la vente de la ligne, communs au compte et aux achats</summary>
+        protected AvRechFile avMagasin = Recherche(AvRechFile.table.Magasin);
+        protected AvDate vDateVte = new AvDate();
+        protected VNumericUpDown vCaisse = Nombre(0);
+        protected VNumericUpDown vDebit = Nombre(0);
+
+        protected void LignesVente()
+        {
+            Ligne(vDateVte, "vDateVte", "&Date de vente");
+            Ligne(vCaisse, "vCaisse", "C&aisse");
+            Ligne(vDebit, "vDebit", "N° du dé&bit");
+        }
+
+        protected override void OnOpeningCreation()
+        {
+            vDateVte.Date = DateTime.Today;
+            base.OnOpeningCreation();
         }
 
         protected static AvRechFile Recherche(AvRechFile.table Table)
@@ -114,11 +137,7 @@ namespace Clients
     public class ModifCompte : ModifLigneClient
     {
         string _No_ModReg = "";
-        AvRechFile avMagasin = Recherche(AvRechFile.table.Magasin);
         AvRechFile avReglement = Recherche(AvRechFile.table.Reglement);
-        AvDate vDateVte = new AvDate();
-        VNumericUpDown vCaisse = Nombre(0);
-        VNumericUpDown vDebit = Nombre(0);
         VTextBox vTypeReg = new VTextBox();
         VNumericUpDown vMontant = Nombre(2);
         AvDateNull vDateDif = new AvDateNull();
@@ -130,21 +149,13 @@ namespace Clients
             Ligne(avReglement, "avReglement", "&Règlement");
             Ligne(vTypeReg, "vTypeReg", "&Code réglement");
             Ligne(vMontant, "vMontant", "M&ontant");
-            Ligne(vDateVte, "vDateVte", "&Date de vente");
-            Ligne(vCaisse, "vCaisse", "C&aisse");
-            Ligne(vDebit, "vDebit", "N° du dé&bit");
+            LignesVente();
             Ligne(vDateDif, "vDateDif", "Date remise en banque &différée");
         }
 
         protected override string GetSQLTableName() { return "compte"; }
         protected override string GetTitleOnCreate() { return LoadPack.Translate("Création d'une ligne de compte"); }
         protected override string GetTitleOnUpdate() { return LoadPack.Translate("Modification d'une ligne de compte"); }
-
-        protected override void OnOpeningCreation()
-        {
-            vDateVte.Date = DateTime.Today;
-            base.OnOpeningCreation();
-        }
 
         protected override void ReceiptSQLData(string[] SqlData)
         {

@@ -149,6 +149,10 @@ namespace Ventes
                 // Les promotions des plans du magasin au jour de la vente (026 GestionPromo)
                 _Promo = new Promo(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.ReglementRA, "");
                 _Promo.Load(Source, SGBDM.ListeConnexions, CurrentUser.Params);
+                // Les sortes de cartes pré-payées du magasin, que la recherche reconnaît à leur code
+                SQLDirectReader LectureCartes = new SQLDirectReader(SGBDM.ListeConnexions);
+                LectureCartes.RawTraitement += delegate(SQLDirectReader R) { _CartePrePayee.Lire(R.SQLConnection, InfoVente.No_Magasin); };
+                LectureCartes.Execute(Source);
                 if (Choisi != null)
                 {
                     SQLDirectReader Lecture = new SQLDirectReader(SGBDM.ListeConnexions);
@@ -368,6 +372,9 @@ namespace Ventes
             RepClient.RepMessage Msg = SGBDM.SendToReplicateur(Reader, DalvaFen.Constantes.RepPriorities.RepSchedule, Ins);
             if (Msg != null && Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(Msg);
+            // Les cartes pré-payées vendues, dont la fin de la validation imprime le ticket (EditionTicketPrepaye)
+            if (Msg != null && !string.IsNullOrEmpty(Msg.StrErr))
+                Reader.ContextReturnData = new object[] { TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(Msg.StrErr).ReturnNo_Internes("cp_carte") };
             if (InfoVente.No_EntVte == "")
                 InfoVente.No_EntVte = LigVte.No_EntVte;
         }
@@ -416,6 +423,21 @@ namespace Ventes
                     DetVte.QT_Vte = (Action & LectureCodeBarres.QueVeuxTu.TAction.Retour) != 0 ? -Math.Abs(Qte) : Qte;
                     DetVte.PV = Prix;
                     DetVte.PVT = Prix * DetVte.QT_Vte;
+                    // Un code de carte pré-payée (027 PluginCodeCarteInterne) vend une carte de sa sorte, de la valeur de
+                    // l'article de sa taille, au code lu
+                    GestionVteBis.Cartepaiement.RechercheCode CarteLue = Tag as GestionVteBis.Cartepaiement.RechercheCode;
+                    if (CarteLue != null && _CartePrePayee.Options.ContainsKey(CarteLue.No_CP_Param))
+                    {
+                        DonneeCarteInterne Carte = new DonneeCarteInterne();
+                        Carte.No_CP_Param = CarteLue.No_CP_Param;
+                        Carte.No_CP_Carte = "";
+                        Carte.Option = _CartePrePayee.Options[CarteLue.No_CP_Param];
+                        Carte.Code = CarteLue.RCode.PadLeft(13, '0');
+                        Carte.Date_Vte = InfoVente.Date_Vte;
+                        Carte.DateDeb = InfoVente.Date_Vte;
+                        Carte.Montant = Prix;
+                        DetVte.DonneeCarteInterne = Carte;
+                    }
                     R.ContextReturnData = DetVte;
                 };
                 Reader.Execute(Source);

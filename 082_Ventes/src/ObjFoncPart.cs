@@ -84,6 +84,41 @@ namespace Ventes
     public class CartePrePayee
     {
         public readonly System.Collections.Generic.List<GestionVteBis.Cartepaiement.RechercheCode> Codes = new System.Collections.Generic.List<GestionVteBis.Cartepaiement.RechercheCode>();
+        /// <summary>Les options (OptionCP) de chaque sorte de carte, par son numéro</summary>
+        public readonly System.Collections.Generic.Dictionary<string, GestionBase.ClassWrite.OptionCP> Options = new System.Collections.Generic.Dictionary<string, GestionBase.ClassWrite.OptionCP>();
+
+        /// <summary>
+        /// Lit les sortes de cartes (cp_param) valables dans le magasin No_Magasin (cp_magasin) qui ont un modèle
+        /// et un début de code.
+        /// </summary>
+        public void Lire(System.Data.IDbConnection Connexion, string No_Magasin)
+        {
+            Codes.Clear();
+            Options.Clear();
+            using (System.Data.IDbCommand Cmd = Connexion.CreateCommand())
+            {
+                Cmd.CommandText = "SELECT CAST(p.no_cp_param AS text), CAST(p.no_critmod AS text), p.paramobject FROM cp_param AS p " +
+                    "JOIN cp_magasin AS pm ON(pm.no_cp_param = p.no_cp_param) WHERE pm.no_magasin = CAST(@p0 AS int8) AND p.quarantaine = 0 AND p.no_critmod IS NOT NULL";
+                System.Data.IDbDataParameter P = Cmd.CreateParameter();
+                P.ParameterName = "@p0";
+                P.Value = No_Magasin;
+                Cmd.Parameters.Add(P);
+                using (System.Data.IDataReader R = Cmd.ExecuteReader())
+                    while (R.Read())
+                    {
+                        GestionBase.ClassWrite.OptionCP Option = null;
+                        try { Option = TemplateObjet.SerializableXml<GestionBase.ClassWrite.OptionCPXml>.LoadFromXML(R.GetString(2)).OptionCP; }
+                        catch { }
+                        if (Option == null || Option.Prefixe == "") continue;
+                        GestionVteBis.Cartepaiement.RechercheCode Code = new GestionVteBis.Cartepaiement.RechercheCode();
+                        Code.No_CP_Param = R.GetString(0);
+                        Code.No_CritMod = R.GetString(1);
+                        Code.RCode = Option.Prefixe;
+                        Codes.Add(Code);
+                        Options[Code.No_CP_Param] = Option;
+                    }
+            }
+        }
 
         public System.Collections.Generic.List<LectureCodeBarres.QueVeuxTu.ParamPlugRecherche> ReturnParamPlug()
         {

@@ -169,6 +169,25 @@ namespace Rensaren.Tests
             }, Nom);
         }
 
+        /// <summary>The customer list of the menu entry Clients › Fiche clients, its tab T shown and the customer No selected in it.</summary>
+        private static T OngletDuClient<T>(Clients.PlugInfos Module, string No, out ListeClients Liste) where T : ObnoTor.FormFlottante.TabForm
+        {
+            PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+            Liste = (ListeClients)Entree.CreatePluginObject();
+            Liste.RunPlug(Entree, null);
+            Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+            ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+            T Onglet = Onglets.TabForms.OfType<T>().Single();
+            Onglets.SelectedTab = Onglet.TabPageInsert;
+            Lignes.GeneListe();
+            Func<int, bool> Ligne = i => Convert.ToString(Lignes.GetChampDeReference(i)) == No;
+            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(Ligne)), "listed");
+            // (the list may have the customer selected already, as its first row)
+            Lignes.Selected = -1;
+            Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(Ligne);
+            return Onglet;
+        }
+
         const long Famille = 16384L * 400 + 2;
 
         /// <summary>
@@ -237,19 +256,10 @@ namespace Rensaren.Tests
         {
             FicheClient((Principale, Module) =>
             {
-                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
-                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
-                Liste.RunPlug(Entree, null);
-                Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
-                ListeComptesAchats Comptes = Onglets.TabForms.OfType<ListeComptesAchats>().Single();
-                Onglets.SelectedTab = Comptes.TabPageInsert;
                 // The demo customer claire bernard (16384 * 900 + 1): her credit of 25 on her account
-                Lignes.GeneListe();
-                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601")), "listed");
-                // (the list may have her selected already, as its first row)
-                Lignes.Selected = -1;
-                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601");
+                ListeClients Liste;
+                ListeComptesAchats Comptes = OngletDuClient<ListeComptesAchats>(Module, "14745601", out Liste);
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
                 Browse.Browse LignesComptes = Champ<Browse.Browse>(Comptes, "browseComptes");
                 Assert.True(FenetresDeTest.Pump(() => LignesComptes.Items.Count == 1 && Convert.ToString(LignesComptes.GetChampDeReference(0)) == "14745601"), "account");
                 // and her memo, read-only from the list
@@ -349,17 +359,8 @@ namespace Rensaren.Tests
             string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
             AvecFamille("chef" + Suffixe, "membre" + Suffixe, (Principale, Module) =>
             {
-                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
-                ListeClients Clients = (ListeClients)Entree.CreatePluginObject();
-                Clients.RunPlug(Entree, null);
-                Browse.Browse Lignes = Champ<Browse.Browse>(Clients, "browse1");
-                ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Clients, "conteneurTabForm");
-                ListeComptesAchats Onglet = Onglets.TabForms.OfType<ListeComptesAchats>().Single();
-                Onglets.SelectedTab = Onglet.TabPageInsert;
-                Lignes.GeneListe();
-                Func<int, bool> LigneChef = i => Convert.ToString(Lignes.GetChampDeReference(i)) == Famille.ToString();
-                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(LigneChef)), "listed");
-                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(LigneChef);
+                ListeClients Clients;
+                ListeComptesAchats Onglet = OngletDuClient<ListeComptesAchats>(Module, Famille.ToString(), out Clients);
                 Browse.Browse LignesOnglet = Champ<Browse.Browse>(Onglet, Liste);
                 Func<T> Fiche = () => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>().FirstOrDefault(f => !f.IsDisposed);
                 T Nouvelle = null;

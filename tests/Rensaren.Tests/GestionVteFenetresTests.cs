@@ -107,7 +107,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Opens the window of the menu entry Nom of Plugin as the entry's Launch does once the licence and rights pass.</summary>
-        private static T Ouvre<T>(PlugIns.Plugin Plugin, string Nom) where T : VForm
+        internal static T Ouvre<T>(PlugIns.Plugin Plugin, string Nom) where T : VForm
         {
             PlugIns.PluginEntry Entree = Plugin.PluginEntries.Single(e => e.CallEntry == typeof(T) && e.Name == Nom);
             T Fenetre = (T)Entree.CreatePluginObject();
@@ -123,7 +123,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The window form holding the record control named Nom, once open.</summary>
-        private static TemplateRecord.RecordObjectControl Fiche(string Nom)
+        internal static TemplateRecord.RecordObjectControl Fiche(string Nom)
         {
             TemplateRecord.RecordObjectControl Trouvee = null;
             Assert.True(FenetresDeTest.Pump(() => (Trouvee = Application.OpenForms.Cast<Form>().Select(f => Dans<TemplateRecord.RecordObjectControl>(f))

@@ -200,6 +200,68 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void APrepaidCardOfAKindSavedInItsListIsFoundByItsCodeSoldAndItsTicketPrinted()
+        {
+            string Libelle = "carte test " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            // A card code of the kind: its beginning 78, the rank of the model's size (00: the S of CH100), a number, the EAN key
+            string Code = TemplateObjet.API.Ean13.CalculEan("07800" + new Random().Next(1000000, 9999999).ToString());
+            try
+            {
+                // A till profile that may also set the prepaid cards (CSTRights.Params_WriteCartePaie)
+                Caisse("0,1,2,65,281,282", PortTicket =>
+                {
+                    string Sorte = GestionVteFenetresTests.SorteDeCarte(Libelle, "78");
+                    // The program's plug-ins, as formRensaren loads them: 027's code reader among them
+                    if (!PlugIns.PluginManager.DefaultManager.GetEntriesByType(typeof(LectureCodeBarres.PluginLectureCode)).Any(e => e.CallEntry == typeof(GestionVteBis.Cartepaiement.PluginCodeCarteInterne)))
+                        PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+                    PlugIns.PluginManager.DefaultManager.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    Vente.Add(Code, Fenetre.ControlRecherche);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "card line");
+                    TDetVte Ligne = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single();
+                    Assert.Equal(Sorte, Ligne.DonneeCarteInterne.No_CP_Param);
+                    Assert.Equal(39.90m, Ligne.PVT);
+                    Vente.Add("esp", Fenetre.ControlRecherche);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+
+                    // Validated: asked whether to print the card's ticket, yes
+                    System.Collections.Generic.List<string> Demandes = new System.Collections.Generic.List<string>();
+                    Timer Oui = new Timer { Interval = 200 };
+                    Oui.Tick += delegate
+                    {
+                        foreach (Form Demande in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        {
+                            Demandes.Add(Demande.Text);
+                            Demande.DialogResult = DialogResult.Yes;
+                        }
+                    };
+                    Oui.Start();
+                    Assert.False(Vente.FinDeDebit());
+                    Assert.True(FenetresDeTest.Pump(() => PortTicket.Recu.ToString().Contains("merci " + Libelle), 20000), "card ticket");
+                    Oui.Stop();
+                    Fenetre.Close();
+                    Assert.Equal(new[] { "Demande d'impression" }, Demandes);
+
+                    // The card is written sold, of the kind, worth the S's price, under the code read
+                    Assert.Equal("True;39.90;" + Code, Convert.ToString(Valeur("SELECT cc.vendue || ';' || CAST(cc.valeur AS numeric(15,2)) || ';' || c.code FROM cp_carte AS cc " +
+                        "JOIN code AS c ON (c.no_code = cc.no_code) WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)).Replace("true", "True"));
+                    // Its ticket: the kind, the value, the code and the kind's text
+                    string Ticket = PortTicket.Recu.ToString();
+                    string Carte = Ticket.Substring(Ticket.IndexOf(Libelle));
+                    Assert.Contains(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture), Carte);
+                    Assert.Contains(Code, Carte);
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "WITH c AS (DELETE FROM cp_carte WHERE no_cp_param IN (SELECT no_cp_param FROM cp_param WHERE libelle LIKE 'carte test %') RETURNING no_code) " +
+                    "DELETE FROM code WHERE no_code IN (SELECT no_code FROM c); " + GestionVteFenetresTests.SansSorteDeCarte);
+            }
+        }
+
+        [Fact]
         public void TheSalesListShowsTheTillsSaleAndResumesItForAnotherArticle()
         {
             Caisse("0,1,2,65", PortTicket =>

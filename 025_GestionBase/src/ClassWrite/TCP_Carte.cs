@@ -32,11 +32,14 @@ namespace GestionBase.ClassWrite
     public class TCP_Param : TClassWrite
     {
         internal string _I_No_CP_Param = "";
+        internal string _C_Libelle = "";
+        internal string _C_No_CritMod = "%nil%";
         internal string _C_ParamObject = "";
 
         private OptionCP _OptionCarte = null;
 
         public OptionCP OptionCarte { get { return _OptionCarte; } }
+        public string Libelle { get { return _C_Libelle; } }
 
         /// <summary>
         /// Un XML illisible ou absent donne les options par défaut : OptionCarte n'est jamais nulle

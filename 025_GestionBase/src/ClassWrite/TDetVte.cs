@@ -197,6 +197,7 @@ namespace GestionBase.ClassWrite
                 }
                 _Cp_Carte = TCP_Carte.CreateCP_Carte(DonneeCarteInterne.Option, DonneeCarteInterne.No_CP_Param, DonneeCarteInterne.Montant, DonneeCarteInterne.Date_Vte, DonneeCarteInterne.DateDeb, DonneeCarteInterne.MotDePasse, DonneeCarteInterne.No_Membre, DonneeCarteInterne.Code);
                 _Cp_Carte.Vendue = true;
+                _Return.Add(_Cp_Carte.InstructionWrite());
             }
 			return _Return;
         }

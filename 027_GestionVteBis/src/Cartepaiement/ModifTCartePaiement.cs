@@ -61,14 +61,7 @@ namespace GestionVteBis.Cartepaiement
 
         void Ligne(Control Saisie, string Nom, string Texte, ref int Rang)
         {
-            VLabel Libelle = new VLabel();
-            Libelle.SetBounds(8, 20 + Rang * 30, 200, 20);
-            Libelle.Text = Texte;
-            Saisie.SetBounds(210, 18 + Rang * 30, 240, 20);
-            Saisie.Name = Nom;
-            vGroupMain.Controls.Add(Libelle);
-            vGroupMain.Controls.Add(Saisie);
-            Rang++;
+            Clients.ModifLigneClient.Poser(vGroupMain, Saisie, Nom, Texte, Rang++, 210);
         }
 
         protected override string GetSQLTableName() { return "cp_param"; }

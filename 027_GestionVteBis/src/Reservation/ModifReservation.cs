@@ -96,14 +96,7 @@ namespace GestionVteBis.Reservation
 
 		void Ligne(Control Saisie, string Nom, string Texte, ref int Rang)
 		{
-			VLabel Libelle = new VLabel();
-			Libelle.SetBounds(8, 20 + Rang * 28, 140, 20);
-			Libelle.Text = Texte;
-			Saisie.SetBounds(150, 18 + Rang * 28, 300, 20);
-			Saisie.Name = Nom;
-			vGroupMain.Controls.Add(Libelle);
-			vGroupMain.Controls.Add(Saisie);
-			Rang++;
+			Clients.ModifLigneClient.Poser(vGroupMain, Saisie, Nom, Texte, Rang++, 150);
 		}
 
 		protected override string GetSQLTableName() { return "si_entcdecli"; }
