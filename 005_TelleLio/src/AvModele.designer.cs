@@ -455,7 +455,7 @@ namespace TelleLio
                 browseSaisie.ControlSaisies.SetVisibleFalse();
 
                 browseSaisie.Selected = -1;
-                SqlPhotosCollection.MiniPhoto.MiniPhoto.ChangePhotos((string)browseModele.ChampDeReference);
+                SqlPhotosCollection.MiniPhoto.MiniPhoto.ChangePhotos(Convert.ToString(browseModele.ChampDeReference));
                 browseInfo.SqlWhereGT = string.Format("c.no_critmod = '{0}'", _EchapperSql(browseModele.ChampDeReference));
                 browseInfo.SqlAddWhere = string.Format("a.no_critmod = '{0}'", _EchapperSql(browseModele.ChampDeReference));
                 browseInfo.ActiveFocus = false;

@@ -226,23 +226,22 @@ namespace TelleLio.Lieur
 
         private void seeLigneTra_Click(object sender, EventArgs e)
         {
-            // Resolved by name at run time, so this assembly has no compile-time reference to the
-            // Mouvements assembly.
-            System.Type T = System.Type.GetType("Mouvements.LignesTransfert, Mouvements");
+            // Resolved by name at run time, in the one assembly of the parts.
+            System.Type T = LieurFiche.TypeParNom("Mouvements.LignesTransfert, Mouvements");
             ILigneMouvement _Tab = (ILigneMouvement)System.Activator.CreateInstance(T);
             _Tab.LoadMvt(_No, MagFilter, _Liste.FindForm());
         }
 
         private void seeLigneRec_Click(object sender, EventArgs e)
         {
-            System.Type T = System.Type.GetType("Mouvements.LignesReception, Mouvements");
+            System.Type T = LieurFiche.TypeParNom("Mouvements.LignesReception, Mouvements");
             ILigneMouvement _Tab = (ILigneMouvement)System.Activator.CreateInstance(T);
             _Tab.LoadMvt(_No, MagFilter, _Liste.FindForm());
         }
 
         private void seeLigneCde_Click(object sender, EventArgs e)
         {
-            System.Type T = System.Type.GetType("Mouvements.LignesCommande, Mouvements");
+            System.Type T = LieurFiche.TypeParNom("Mouvements.LignesCommande, Mouvements");
             ILigneMouvement _Tab = (ILigneMouvement)System.Activator.CreateInstance(T);
             _Tab.LoadMvt(_No, MagFilter, _Liste.FindForm());
         }

@@ -177,7 +177,7 @@ namespace TelleLio.Lieur
                 // context. Cancelling it resets the menu.
                 if (TransfertEnCours == null)
                 {
-                    IBrowseRecordFormTemplate template = Activator.CreateInstance(Type.GetType("Mouvements.EnteteTransfert, Mouvements")) as IBrowseRecordFormTemplate;
+                    IBrowseRecordFormTemplate template = Activator.CreateInstance(TypeParNom("Mouvements.EnteteTransfert, Mouvements")) as IBrowseRecordFormTemplate;
                     VForm newForm = template.CreateRecordWindow((VForm)_Liste.FindForm());
                     newForm.ApresParentReactive += new System.EventHandler(this.windowEnteteTra_ApresParentReactive);
 
@@ -194,7 +194,7 @@ namespace TelleLio.Lieur
                     // after closing the lines window.
                     if (TransfertEnCours.MethodeSaisie == TypeTra.TRANSFERTMANUEL)
                     {
-                        IBrowseRecordFormTemplate template = Activator.CreateInstance(Type.GetType("Mouvements.SaisieMagAMag, Mouvements")) as IBrowseRecordFormTemplate;
+                        IBrowseRecordFormTemplate template = Activator.CreateInstance(TypeParNom("Mouvements.SaisieMagAMag, Mouvements")) as IBrowseRecordFormTemplate;
                         VForm newForm = template.CreateRecordWindow(null);
                         WindowSaisieTra = newForm;
 
@@ -289,11 +289,19 @@ namespace TelleLio.Lieur
         #endregion
 
         #region FONCTIONS PRIVEES
+        /// <summary>
+        /// The type named with its old part assembly: the parts share one assembly, where it is found.
+        /// </summary>
+        internal static Type TypeParNom(string Nom)
+        {
+            return Type.GetType(Nom) ?? typeof(LieurFiche).Assembly.GetType(Nom.Split(',')[0].Trim());
+        }
+
         private void _StockIdeaux_Click(object sender, System.EventArgs e)
         {
             if (_Liste.SelectValide() && _No_Critmod != null && _No_Critmod != "")
             {
-                PluginManager.DefaultManager.GetPluginEntry(System.Type.GetType("StockIdeal.SaisieManuelle, StockIdeal")).Launch(_No_Critmod);
+                PluginManager.DefaultManager.GetPluginEntry(TypeParNom("StockIdeal.StockAlerte.SaisieManuelle, StockIdeal")).Launch(_No_Critmod);
             }
         }
 

@@ -142,9 +142,9 @@ namespace GestionVte.Solde
                             // For type 1 the list is hidden and the plan's entry form opens
                             // directly; closing that form closes this list too.
                             AutoVisible = false;
-                            // Fails if the form type named by TypeFormSaisie cannot be resolved or
-                            // does not implement the template interface.
-                            var F = Activator.CreateInstance(Type.GetType(browse.TypeFormSaisie))
+                            // The form type named by TypeFormSaisie, with its old part assembly,
+                            // is found in the one assembly of the parts.
+                            var F = Activator.CreateInstance(Type.GetType(browse.TypeFormSaisie) ?? typeof(ListeSolde).Assembly.GetType(browse.TypeFormSaisie.Split(',')[0].Trim()))
                                 as Listes.IBrowseRecordFormTemplate;
                             var FF = F.CreateRecordWindow(FindForm());
                             FF.Owner = FindForm();

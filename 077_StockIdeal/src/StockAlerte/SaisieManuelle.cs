@@ -47,12 +47,17 @@ namespace StockIdeal.StockAlerte
             Controls.Add(vButtonEnregistrer);
         }
 
-        /// <summary>Param : { type de liste, filtre des modèles } quand la fenêtre vient des travaux sur listes.</summary>
+        /// <summary>
+        /// Param : { type de liste, filtre des modèles } quand la fenêtre vient des travaux sur listes,
+        /// le numéro du critère modèle quand elle vient du menu d'une liste de modèles (005 LieurFiche).
+        /// </summary>
         public override void RunPlug(PluginEntry Options, object Param)
         {
             object[] Context = Param as object[];
             avListeRecherCriteres1.SetFilterComponent(Context != null && Context.Length > 1 ? Context[1] as Filters.FilterComponent : null);
             base.RunPlug(Options, Param);
+            if (Param is string)
+                avListeRecherCriteres1.SetForceSelection((string)Param);
         }
 
         private void avListeRecherCriteres1_EvNewSelectModele(object sender, EventArgs e)

@@ -1,0 +1,180 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LienSGBDM;
+using Listes;
+using ObnoTor;
+using ObnoTor.FormFlottante;
+using PlugIns;
+using RepGestionSQL;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// 005's linkers (LieurFiche, LieurMouvements) on the demo model CH100, behind the login: the items of
+    /// their menus as the lists that carry them build them (009's model prices, 020's stock sheet tabs).
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class LieurTests
+    {
+        private const BindingFlags Tous = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        private static readonly SqlConnectionsPool Pool = new SqlConnectionsPool { DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren") };
+        private const long No = 990042000L;
+
+        private static T Champ<T>(object Objet, string Nom)
+        {
+            for (Type T0 = Objet.GetType(); T0 != null; T0 = T0.BaseType)
+            {
+                FieldInfo F = T0.GetField(Nom, Tous);
+                if (F != null) return (T)F.GetValue(Objet);
+            }
+            throw new ArgumentException(Nom);
+        }
+
+        internal static object Lire(string Requete, params object[] Valeurs)
+        {
+            System.Data.IDbConnection Cnx = Pool.GetConnection(null);
+            try
+            {
+                using (System.Data.IDbCommand Cmd = Cnx.CreateCommand())
+                {
+                    Cmd.CommandText = Requete;
+                    for (int i = 0; i < Valeurs.Length; i += 2)
+                    {
+                        System.Data.IDbDataParameter P = Cmd.CreateParameter();
+                        P.ParameterName = (string)Valeurs[i];
+                        P.Value = Valeurs[i + 1];
+                        Cmd.Parameters.Add(P);
+                    }
+                    return Cmd.ExecuteScalar();
+                }
+            }
+            finally { Pool.Delock(Cnx); }
+        }
+
+        /// <summary>
+        /// Logged in with a profile of the test's own (stock sheet, stock alerts, markdown plans, transfers), the
+        /// plug-ins loaded and given the session's rights as formRensaren does, under a main window.
+        /// </summary>
+        private static void Connecte(string Nettoyage, Action Test)
+        {
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'lieur', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,155,156,210,241', '', 16384)", "@n", No);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "lieur", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = BehindLicence.Principale();
+                        PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+                        PluginManager.DefaultManager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                        try { Test(); }
+                        finally
+                        {
+                            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                                if (Ouverte is VForm) ((VForm)Ouverte).Kill(); else Ouverte.Close();
+                        }
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; " + Nettoyage, "@n", No);
+            }
+        }
+
+        /// <summary>The item of the list's context menu, once the menu opened (its Popup) on the selected row.</summary>
+        private static MenuItem Item(BListView Liste, string Texte)
+        {
+            typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Liste.MBrowse, new object[] { EventArgs.Empty });
+            return Liste.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == Texte);
+        }
+
+        /// <summary>The list of models of 009's model prices (005 AvModele and its LieurFiche), the demo model selected.</summary>
+        private static Browse.Browse Modeles()
+        {
+            Clients.Carte.SaisieModeleCarte Fenetre = new Clients.Carte.SaisieModeleCarte { No_Ent = "245760" };
+            Fenetre.Show();
+            Browse.Browse Liste = Champ<Browse.Browse>(Champ<TelleLio.AvModele>(Fenetre, "avModele"), "browseModele");
+            Liste.GeneListe();
+            GestionVteFenetresTests.Selectionne(Liste, "327680");
+            return Liste;
+        }
+
+        /// <summary>The stock sheet of Analyses › Fiche Stock on the demo model, the tab named shown once read.</summary>
+        private static TabForm Onglet(string Nom)
+        {
+            PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new FicheStock.PlugInfos(), "&Analyses|&Fiche Stock");
+            Entree.Launch();
+            FicheStock.FSMere Fiche = Application.OpenForms.OfType<FicheStock.FSMere>().Single();
+            ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FicheStock.FSMere.Tab1ControlName);
+            TabForm Tab = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == Nom);
+            Conteneur.SelectedIndex = Conteneur.TabForms.IndexOf(Tab);
+            Fiche.CurrentMagasin.Checked = true;
+            Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+            GestionVteFenetresTests.Selectionne(Modeles, "327680");
+            Modeles.AnnounceNewSelection();
+            return Tab;
+        }
+
+        [Fact]
+        public void SeeThisReceptionShowsTheDemoReceptionLineAndItsSizes()
+        {
+            Connecte("", () =>
+            {
+                TabForm Receptions = Onglet("Reception");
+                Browse.Browse Lignes = Champ<Browse.Browse>(Receptions, "browse2");
+                GestionVteFenetresTests.Selectionne(Lignes, "327680");
+                Item(Lignes, "Voir cette reception").PerformClick();
+                Mouvements.LignesReception Fenetre = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<Mouvements.LignesReception>().FirstOrDefault()) != null), "window");
+                Browse.Browse Ligne = Champ<Browse.Browse>(Fenetre, "browseLigne");
+                Assert.True(FenetresDeTest.Pump(() => Ligne.Items.Count == 1 && Ligne.Columns.Cast<BColumnHeader>().Count(c => c.Tag != null) == 3), "line");
+                FenetresDeTest.Pump(200);
+                Assert.Equal("réception chemises", Convert.ToString(Ligne.Items[0].data[1].donnee));
+                Assert.Equal(new[] { "S:10", "M:10", "L:5" }, Ligne.Columns.Cast<BColumnHeader>().Where(c => c.Tag != null)
+                    .Select(c => c.Text + ":" + Convert.ToDecimal(Ligne.Items[0].data[c.Index].donnee).ToString("0")));
+            });
+        }
+
+        [Fact]
+        public void TheStockAlertsItemOpensTheEntryOnTheModel()
+        {
+            Connecte("", () =>
+            {
+                Item(Modeles(), "Saisie des stocks d'alerte du modèle").PerformClick();
+                StockIdeal.StockAlerte.SaisieManuelle Saisie = null;
+                Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<StockIdeal.StockAlerte.SaisieManuelle>().FirstOrDefault()) != null), "window");
+                Assert.Equal("327680", Champ<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1").Choix);
+            });
+        }
+
+        // The tab's list groups by its aggregates until issue 45 mends 008 Browse's GROUP BY (42803)
+        [Fact(Skip = "waits for issue 45's GROUP BY")]
+        public void ModifyOnAMarkdownPriceOpensItsPlan()
+        {
+            // A markdown plan of the demo model's S at the demo store
+            const string Nettoyage = "DELETE FROM soldeprix WHERE no_soldeprix = 990042000; DELETE FROM soldemagasin WHERE no_soldemagasin = 990042000; DELETE FROM soldeentete WHERE no_soldeentete = 990042000;";
+            BaseLocale.Executer(Pool, Nettoyage + "INSERT INTO soldeentete (no_soldeentete, libelle, ndemarque) VALUES (990042000, 'soldes du lieur', 1);" +
+                "INSERT INTO soldemagasin (no_soldemagasin, no_soldeentete, no_magasin, date1, date_fin) VALUES (990042000, 990042000, 16384, '2027-01-01', '2027-01-31');" +
+                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES (990042000, 990042000, 327680, 0.3, 27.93);");
+            Connecte(Nettoyage, () =>
+            {
+                TabForm Soldes = Onglet("PrixSolde");
+                Browse.Browse Plans = Champ<Browse.Browse>(Soldes, "browse2");
+                GestionVteFenetresTests.Selectionne(Plans, "990042000");
+                Button Modifier = Champ<Button>(Soldes, "vModification");
+                Assert.True(FenetresDeTest.Pump(() => Modifier.Enabled), "Modifier");
+                Modifier.PerformClick();
+                GestionVte.Solde.PlanSolde Plan = null;
+                Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null), "plan");
+                Assert.Equal("soldes du lieur", ((norteRo.Metier.Mouvement.MetierSolde)Plan.Metier).GetSoldeEnteteLibelle());
+            });
+        }
+    }
+}
