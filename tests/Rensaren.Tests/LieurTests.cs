@@ -122,6 +122,74 @@ namespace Rensaren.Tests
             return Tab;
         }
 
+        private static T Controle<T>(Form Fenetre, string Nom) where T : Control
+        {
+            return (T)Fenetre.Controls.Find(Nom, true).Single();
+        }
+
+        private static T Ouverte<T>() where T : Form
+        {
+            T Fenetre = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<T>().FirstOrDefault()) != null), typeof(T).Name);
+            return Fenetre;
+        }
+
+        private static void Choisit(ComboBox Liste, string NoMagasin)
+        {
+            Liste.SelectedItem = Liste.Items.Cast<InfosReaders.InfosMagasin>().Single(m => m.NoMagasin == NoMagasin);
+        }
+
+        [Fact]
+        public void AManualTransferOfTheDemoModelToTheDepotIsWrittenThenClosed()
+        {
+            string Libelle = "lieur " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Lignes = "(SELECT no_ligtra FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM enttra WHERE libelle = '" + Libelle + "'))";
+            Connecte("DELETE FROM dettra WHERE no_ligtra IN " + Lignes + "; DELETE FROM ligtra WHERE no_ligtra IN " + Lignes + "; DELETE FROM enttra WHERE libelle = '" + Libelle + "';" +
+                "DELETE FROM article WHERE no_critmod = 327680 AND no_magasin = 83574784;", () =>
+            {
+                Browse.Browse Liste = Modeles();
+                Item(Liste, "Transférer ce modèle").PerformClick();
+                Mouvements.EnteteTransfert Entete = Ouverte<Mouvements.EnteteTransfert>();
+                Choisit(Controle<ComboBox>(Entete, "vMagasinE"), "16384");
+                Choisit(Controle<ComboBox>(Entete, "vMagasinR"), "83574784");
+                Controle<TextBox>(Entete, "vLibelle").Text = Libelle;
+                Controle<Button>(Entete, "vValider").PerformClick();
+                Assert.True(Item(Liste, "Clôturer le transfert en cours").Enabled);
+
+                // The next click enters the transfer: 2 S from the demo store to the depot
+                Item(Liste, "Transférer ce modèle").PerformClick();
+                Mouvements.SaisieMagAMag Saisie = Ouverte<Mouvements.SaisieMagAMag>();
+                Assert.Equal(new[] { "qteS", "qteM", "qteL" }, Controle<TableLayoutPanel>(Saisie, "vTailles").Controls.OfType<NumericUpDown>().Select(n => n.Name));
+                Controle<NumericUpDown>(Saisie, "qteS").Value = 2;
+                Controle<Button>(Saisie, "vValider").PerformClick();
+                Assert.Equal("16384>83574784:S:2:0", Convert.ToString(Lire("SELECT string_agg(l.no_magasind || '>' || l.no_magasinc || ':' || lt.libelle || ':' || d.qt_t || ':' || e.maj, ',') " +
+                    "FROM enttra AS e JOIN ligtra AS l ON l.no_enttra = e.no_enttra JOIN dettra AS d ON d.no_ligtra = l.no_ligtra JOIN article AS a ON a.no_article = d.no_articlec " +
+                    "JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille WHERE e.libelle = @l AND l.no_critmod = 327680 AND a.no_magasin = 83574784", "@l", Libelle)));
+
+                Item(Liste, "Clôturer le transfert en cours").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt32(Lire("SELECT maj FROM enttra WHERE libelle = @l", "@l", Libelle)) == 3), "closed");
+                Assert.True(FenetresDeTest.Pump(() => !Item(Liste, "Clôturer le transfert en cours").Enabled), "menu");
+            });
+        }
+
+        [Fact]
+        public void CancelOnTheTransferHeaderLeavesTheMenuAsItWas()
+        {
+            Connecte("", () =>
+            {
+                Browse.Browse Liste = Modeles();
+                Item(Liste, "Transférer ce modèle");
+                string[] Avant = Liste.MBrowse.MenuItems.Cast<MenuItem>().Select(m => m.Text + m.Enabled).ToArray();
+                Item(Liste, "Transférer ce modèle").PerformClick();
+                Mouvements.EnteteTransfert Entete = Ouverte<Mouvements.EnteteTransfert>();
+                Controle<Button>(Entete, "vAnnuler").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Entete.IsDisposed || !Entete.Visible));
+                Item(Liste, "Transférer ce modèle");
+                Assert.Equal(Avant, Liste.MBrowse.MenuItems.Cast<MenuItem>().Select(m => m.Text + m.Enabled).ToArray());
+                Assert.Null(Champ<TelleLio.Lieur.LieurFiche>(Controle<TelleLio.AvModele>(Liste.FindForm(), "avModele"), "_GenericLieurFiche").TransfertEnCours);
+            });
+        }
+
         [Fact]
         public void SeeThisReceptionShowsTheDemoReceptionLineAndItsSizes()
         {

@@ -146,7 +146,7 @@ namespace TelleLio.Lieur
             {
                 switch (TransfertEnCours.TypeTransfert)
                 {
-                    case OpTra.TRANSFERTMANUEL: // Le transfert manuel (on peut valider)
+                    case OpTra.TransfertDirect: // Le transfert manuel, direct (on peut valider)
                         {
                             _CloturerTransfert.Enabled = true;
                             _FermerTransfert.Enabled = true;

@@ -90,7 +90,9 @@ namespace GestionBase.ClassWrite
             // Country and date are set before Read so that the tax rates load filtered on them.
             Groupe_Taxe.Pays_Ref = No_Pays;
             Groupe_Taxe.Date_Ref = Date_Vte;
-            Groupe_Taxe.Read(String.Format("groupe_taxe.no_groupe_taxe = '{0}'", (No_Groupe_Taxe ?? "").Replace("'", "''")));
+            // A model without a tax group (read as "%nil%") has no taxes to read.
+            if (No_Groupe_Taxe != "%nil%")
+                Groupe_Taxe.Read(String.Format("groupe_taxe.no_groupe_taxe = '{0}'", (No_Groupe_Taxe ?? "").Replace("'", "''")));
 
             return Groupe_Taxe;
         }
