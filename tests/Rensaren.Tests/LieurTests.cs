@@ -33,36 +33,13 @@ namespace Rensaren.Tests
             throw new ArgumentException(Nom);
         }
 
-        internal static object Lire(string Requete, params object[] Valeurs)
-        {
-            System.Data.IDbConnection Cnx = Pool.GetConnection(null);
-            try
-            {
-                using (System.Data.IDbCommand Cmd = Cnx.CreateCommand())
-                {
-                    Cmd.CommandText = Requete;
-                    for (int i = 0; i < Valeurs.Length; i += 2)
-                    {
-                        System.Data.IDbDataParameter P = Cmd.CreateParameter();
-                        P.ParameterName = (string)Valeurs[i];
-                        P.Value = Valeurs[i + 1];
-                        Cmd.Parameters.Add(P);
-                    }
-                    return Cmd.ExecuteScalar();
-                }
-            }
-            finally { Pool.Delock(Cnx); }
-        }
-
         /// <summary>
         /// Logged in with a profile of the test's own (stock sheet, stock alerts, markdown plans, transfers), the
         /// plug-ins loaded and given the session's rights as formRensaren does, under a main window.
         /// </summary>
         private static void Connecte(string Nettoyage, Action Test)
         {
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'lieur', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,155,156,210,241', '', 16384)", "@n", No);
+            BehindLicence.Profil(Pool, No, "lieur", "0,1,2,155,156,210,241");
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
@@ -76,7 +53,8 @@ namespace Rensaren.Tests
                         try { Test(); }
                         finally
                         {
-                            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            // The last opened first: an owner stays disabled while its owned window is open
+                            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Reverse().ToArray())
                                 if (Ouverte is VForm) ((VForm)Ouverte).Kill(); else Ouverte.Close();
                         }
                     });
@@ -162,12 +140,12 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "qteS", "qteM", "qteL" }, Controle<TableLayoutPanel>(Saisie, "vTailles").Controls.OfType<NumericUpDown>().Select(n => n.Name));
                 Controle<NumericUpDown>(Saisie, "qteS").Value = 2;
                 Controle<Button>(Saisie, "vValider").PerformClick();
-                Assert.Equal("16384>83574784:S:2:0", Convert.ToString(Lire("SELECT string_agg(l.no_magasind || '>' || l.no_magasinc || ':' || lt.libelle || ':' || d.qt_t || ':' || e.maj, ',') " +
+                Assert.Equal("16384>83574784:S:2:0", Convert.ToString(BaseLocale.Lire(Pool, "SELECT string_agg(l.no_magasind || '>' || l.no_magasinc || ':' || lt.libelle || ':' || d.qt_t || ':' || e.maj, ',') " +
                     "FROM enttra AS e JOIN ligtra AS l ON l.no_enttra = e.no_enttra JOIN dettra AS d ON d.no_ligtra = l.no_ligtra JOIN article AS a ON a.no_article = d.no_articlec " +
                     "JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille WHERE e.libelle = @l AND l.no_critmod = 327680 AND a.no_magasin = 83574784", "@l", Libelle)));
 
                 Item(Liste, "Clôturer le transfert en cours").PerformClick();
-                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt32(Lire("SELECT maj FROM enttra WHERE libelle = @l", "@l", Libelle)) == 3), "closed");
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT maj FROM enttra WHERE libelle = @l", "@l", Libelle)) == 3), "closed");
                 Assert.True(FenetresDeTest.Pump(() => !Item(Liste, "Clôturer le transfert en cours").Enabled), "menu");
             });
         }

@@ -24,14 +24,13 @@ namespace Mouvements
     /// (celle du modèle) et libellé. Valider fait le transfert en cours du lieur (059 ManageTransfert), avec
     /// la ligne du modèle entre les deux magasins ; Annuler n'en laisse aucun.
     /// </summary>
-    public class EnteteTransfert : VForm, IBrowseRecordFormTemplate
+    public class EnteteTransfert : FenetreTransfert
     {
         private LieurFiche _Lieur;
         private FilterComponent _Filtre;
         private VComboBox vType, vMagasinE, vMagasinR, vCollection;
         private VDateTimePicker vDate;
         private VTextBox vLibelle;
-        private bool _Valide = false;
 
         public EnteteTransfert()
         {
@@ -64,16 +63,8 @@ namespace Mouvements
                 Champs.Controls.Add(Controles[i], 1, i);
             }
 
-            VButton vValider = new VButton { Name = "vValider", Text = LoadPack.Translate("&Valider") };
-            vValider.Click += delegate { Valider(); };
-            VButton vAnnuler = new VButton { Name = "vAnnuler", Text = LoadPack.Translate("&Annuler") };
-            vAnnuler.Click += delegate { DialogResult = DialogResult.Cancel; Close(); };
-            FlowLayoutPanel Boutons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
-            Boutons.Controls.Add(vAnnuler);
-            Boutons.Controls.Add(vValider);
             Controls.Add(Champs);
-            Controls.Add(Boutons);
-            CancelButton = vAnnuler;
+            AjouteBoutons("&Annuler");
         }
 
         private static VComboBox Liste(string Nom)
@@ -95,21 +86,8 @@ namespace Mouvements
             return Nos;
         }
 
-        #region IBrowseRecordFormTemplate
-
-        public VForm CreateRecordWindow(Form Parent)
-        {
-            ShowOwned(Parent);
-            return this;
-        }
-
-        public VForm GetWindow()
-        {
-            return this;
-        }
-
         /// <summary>Context : { le LieurFiche, le filtre des modèles à transférer }.</summary>
-        public void SetBrowseContext(object Data)
+        public override void SetBrowseContext(object Data)
         {
             _Lieur = (LieurFiche)((object[])Data)[0];
             _Filtre = (FilterComponent)((object[])Data)[1];
@@ -119,7 +97,7 @@ namespace Mouvements
         /// Un nouveau transfert manuel, du jour, du premier magasin qui n'est pas un dépôt vers un dépôt (sinon un
         /// autre magasin), dans la collection du modèle (sinon celle du comportement).
         /// </summary>
-        public void LoadData(object Reference, bool Clone = false)
+        public override void LoadData(object Reference, bool Clone = false)
         {
             vType.SelectedIndex = 0;
             vDate.Value = DateTime.Today;
@@ -153,7 +131,7 @@ namespace Mouvements
         /// Le transfert en cours du lieur, la ligne de chaque modèle du filtre entre les deux magasins ; deux
         /// magasins distincts et une collection sont demandés.
         /// </summary>
-        private void Valider()
+        protected override void Valider()
         {
             InfosMagasin MagasinE = vMagasinE.SelectedItem as InfosMagasin, MagasinR = vMagasinR.SelectedItem as InfosMagasin;
             if (MagasinE == null || MagasinR == null || MagasinE == MagasinR || vCollection.SelectedItem == null)
@@ -178,36 +156,9 @@ namespace Mouvements
             Close();
         }
 
-        public bool GetIfRecordValidated()
-        {
-            return _Valide;
-        }
-
-        public bool GetIfWantToBeRecalled()
-        {
-            return false;
-        }
-
-        public object GetActiveReference()
+        public override object GetActiveReference()
         {
             return _Lieur == null || _Lieur.TransfertEnCours == null ? null : _Lieur.TransfertEnCours.NoTransfert;
         }
-
-        public void SetAgainFlag(bool Value)
-        {
-        }
-
-        /// <summary>Un transfert en saisie n'est écrit qu'à la validation de ses lignes : rien à supprimer.</summary>
-        public void DeleteRecord(object[] reference, object[] Quarantaine, EventHandler WhenFinishCall)
-        {
-            if (WhenFinishCall != null) WhenFinishCall(this, EventArgs.Empty);
-        }
-
-        public string[] No_Magasins
-        {
-            get { return new string[0]; }
-        }
-
-        #endregion
     }
 }

@@ -24,7 +24,7 @@ namespace Mouvements
     /// après le transfert et la quantité à transférer au magasin récepteur. Valider contrôle les quantités sur
     /// le stock (059 ManageTransfert) et écrit le transfert par la session ; « Clôturer » le clôt ensuite.
     /// </summary>
-    public class SaisieMagAMag : VForm, IBrowseRecordFormTemplate
+    public class SaisieMagAMag : FenetreTransfert
     {
         private LieurFiche _Lieur;
         private ManageTransfert _Transfert;
@@ -35,7 +35,6 @@ namespace Mouvements
         private VLabel vModele;
         /// <summary>La quantité à transférer de chaque taille (no_libtaille) du magasin émetteur.</summary>
         private readonly Dictionary<string, VNumericUpDown> _Quantites = new Dictionary<string, VNumericUpDown>();
-        private bool _Valide = false;
 
         public SaisieMagAMag()
         {
@@ -50,17 +49,10 @@ namespace Mouvements
             Magasins.Controls.AddRange(new Control[] { vMagasinE, new VLabel { Text = "→", AutoSize = true }, vMagasinR });
             vTailles = new TableLayoutPanel { Name = "vTailles", Dock = DockStyle.Fill, ColumnCount = 3, AutoScroll = true };
 
-            VButton vValider = new VButton { Name = "vValider", Text = LoadPack.Translate("&Valider") };
-            vValider.Click += delegate { Valider(); };
-            VButton vFermer = new VButton { Text = LoadPack.Translate("&Fermer") };
-            vFermer.Click += delegate { Close(); };
-            FlowLayoutPanel Boutons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
-            Boutons.Controls.Add(vFermer);
-            Boutons.Controls.Add(vValider);
             Controls.Add(vTailles);
             Controls.Add(Magasins);
             Controls.Add(vModele);
-            Controls.Add(Boutons);
+            AjouteBoutons("&Fermer");
         }
 
         /// <summary>Les tailles du modèle au magasin émetteur : stock après le transfert, quantité à transférer.</summary>
@@ -90,7 +82,7 @@ namespace Mouvements
         /// Les quantités saisies dans le transfert (refusées au-delà du stock de l'émetteur), puis son écriture
         /// par la session ; le transfert est relu sous son numéro.
         /// </summary>
-        private void Valider()
+        protected override void Valider()
         {
             InfosMagasin MagasinE = vMagasinE.SelectedItem as InfosMagasin, MagasinR = vMagasinR.SelectedItem as InfosMagasin;
             if (MagasinE == null || MagasinR == null || MagasinE == MagasinR) return;
@@ -120,21 +112,8 @@ namespace Mouvements
             Close();
         }
 
-        #region IBrowseRecordFormTemplate
-
-        public VForm CreateRecordWindow(Form Parent)
-        {
-            ShowOwned(Parent);
-            return this;
-        }
-
-        public VForm GetWindow()
-        {
-            return this;
-        }
-
         /// <summary>Context : { le LieurFiche, son transfert en cours, le filtre des modèles }.</summary>
-        public void SetBrowseContext(object Data)
+        public override void SetBrowseContext(object Data)
         {
             object[] Contexte = (object[])Data;
             _Lieur = (LieurFiche)Contexte[0];
@@ -143,7 +122,7 @@ namespace Mouvements
         }
 
         /// <summary>Le modèle du filtre, entre les magasins de sa ligne dans le transfert (sinon les deux premiers).</summary>
-        public void LoadData(object Reference, bool Clone = false)
+        public override void LoadData(object Reference, bool Clone = false)
         {
             string NoCritmod = EnteteTransfert.Modeles(_Filtre)[0];
             _Environnement = WorkEnvironment.CreateForNoCritmod(new ProgressTraitment(), SGBDM.ListeConnexions, SGBDM.Magasins, _Transfert, NoCritmod);
@@ -165,36 +144,9 @@ namespace Mouvements
             Tailles();
         }
 
-        public bool GetIfRecordValidated()
-        {
-            return _Valide;
-        }
-
-        public bool GetIfWantToBeRecalled()
-        {
-            return false;
-        }
-
-        public object GetActiveReference()
+        public override object GetActiveReference()
         {
             return _Transfert == null ? null : _Transfert.NoTransfert;
         }
-
-        public void SetAgainFlag(bool Value)
-        {
-        }
-
-        /// <summary>Les lignes écrites restent celles du transfert : rien à supprimer ici.</summary>
-        public void DeleteRecord(object[] reference, object[] Quarantaine, EventHandler WhenFinishCall)
-        {
-            if (WhenFinishCall != null) WhenFinishCall(this, EventArgs.Empty);
-        }
-
-        public string[] No_Magasins
-        {
-            get { return new string[0]; }
-        }
-
-        #endregion
     }
 }
