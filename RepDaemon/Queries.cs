@@ -572,7 +572,7 @@ namespace RepDaemon
                 try
                 {
                     ContexteReplicateur Contexte = new ContexteReplicateur(Traitment, new RepEnvironment(Daemon, slot.Id, Int32.MaxValue, NoMagasin, Session.Rights, null), Connection);
-                    Session.UserParams = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, Daemon.Licence, Daemon.ParamsSet, NoMagasin, Session.User.No_Profil);
+                    Session.UserParams = Daemon.Reglages(Contexte, Session.User.No_Profil);
                 }
                 finally
                 {

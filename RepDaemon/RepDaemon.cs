@@ -142,6 +142,9 @@ namespace RepDaemon
                 AddLogWarning(LoadPack.Translate("Aucune licence valide n'est installée : le service refusera toute connexion d'utilisateur."));
             }
 
+            // Les paramètres que déclarent les plug-ins chargés au démarrage (MisaTia, RensarenRepService), comme au poste
+            PlugIns.PluginManager.DefaultManager.SetParamsList(_ParamsSet);
+
             SqlPool.DbURL = _config.SQLServerURL;
             // Sessions et tâches gardent chacune leur connexion pendant que le service lit la
             // base pour lui-même (HaveChild, numéros d'opérations) : pas de limite de connexions
@@ -270,7 +273,7 @@ namespace RepDaemon
         }
 
         /// <summary>
-        /// Exécute la tâche sur un thread du service, avec les droits donnés : CronTache.Run
+        /// Exécute la tâche sur un thread du service, avec les droits donnés et les paramètres de son profil : CronTache.Run
         /// vérifie la licence et les droits (CanExecute), enregistre la prochaine exécution et
         /// envoie le compte rendu
         /// </summary>
@@ -284,7 +287,7 @@ namespace RepDaemon
                     IDbConnection Connection = SqlPool.GetConnection(Traitment);
                     try
                     {
-                        Tache.Run(Traitment, new RepEnvironment(this, 0, Int32.MaxValue, _config.RemoteConfiguration.NoMagasin, Rights, Parametre.CurrentUser.Params), Connection, ToString());
+                        Tache.Run(Traitment, EnvironnementTache(Traitment, Connection, Tache.NoProfil, Rights), Connection, ToString());
                     }
                     finally
                     {
@@ -296,6 +299,29 @@ namespace RepDaemon
                     AddLogError(new Exception(LoadPack.StringFormat("Erreur de la tâche «{0}»", Tache.Libelle), Err));
                 }
             });
+        }
+
+        /// <summary>
+        /// Environnement d'une tâche : le magasin du service, les droits donnés, les paramètres du magasin et du profil de la tâche
+        /// </summary>
+        public RepEnvironment EnvironnementTache(ProgressTraitment Traitment, IDbConnection Connection, string NoProfil, IOLicence.Rights Rights)
+        {
+            string NoMagasin = _config.RemoteConfiguration.NoMagasin;
+            ContexteReplicateur Contexte = new ContexteReplicateur(Traitment, new RepEnvironment(this, 0, Int32.MaxValue, NoMagasin, Rights, null), Connection);
+            return new RepEnvironment(this, 0, Int32.MaxValue, NoMagasin, Rights, Reglages(Contexte, NoProfil));
+        }
+
+        /// <summary>
+        /// Paramètres du magasin du service et d'un profil («» : ceux du magasin) que ses travaux lisent : lus sur ceux que les
+        /// plug-ins déclarent, recopiés (ApplyParams) dans le comportement de l'utilisateur par ceux des valeurs par défaut (007),
+        /// des clients (009), des articles (020) et des ventes (082), comme le poste au login. Les autres règlent le poste
+        /// (ports et afficheur de la caisse, lecteur de codes barres, fenêtres), variables du processus que le service n'a pas.
+        /// </summary>
+        public TemplateObjet.ParamsControl.IParamsValues Reglages(ContexteMetier Contexte, string NoProfil)
+        {
+            norroZo.Parametre.MetierParametre Params = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, Licence, _ParamsSet, _config.RemoteConfiguration.NoMagasin, NoProfil);
+            PlugIns.PluginManager.DefaultManager.ApplyOptions(Params, Module => Module is BaseSetup.PlugInfos || Module is Clients.PlugInfos || Module is FicheStock.PlugInfos || Module is Ventes.PluginParametrage);
+            return Params;
         }
         #endregion
 

@@ -785,10 +785,13 @@ namespace PlugIns
                 plug.SetParamsList(ParamsList);
         }
 
-        public void ApplyOptions(IParamsValues ParamsValues)
+        /// <summary>Les paramètres sont recopiés par chaque plug-in (ApplyParams), ou par ceux que Modules retient.</summary>
+        public void ApplyOptions(IParamsValues ParamsValues, Predicate<Plugin> Modules = null)
         {
             foreach (Plugin plug in _PlugInsRef.Values)
             {
+                if (Modules != null && !Modules(plug))
+                    continue;
                 try
                 {
                     plug.ApplyParams(ParamsValues);

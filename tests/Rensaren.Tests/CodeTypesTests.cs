@@ -76,6 +76,8 @@ namespace Rensaren.Tests
         public void ArticleImportedWithANonStandardCodeIsFoundByTheScan()
         {
             string Fichier = Path.GetTempFileName();
+            // The server's plug-ins, loaded before its services (MisaTia.Main)
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(RepDaemon.RepDaemon).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
                 ProgressTraitment Traitement = new ProgressTraitment();
@@ -101,10 +103,9 @@ namespace Rensaren.Tests
                     File.WriteAllText(Fichier, "H31MOD;chemise h31;H31;31-0042;19.90\n");
 
                     // As the scheduled import (TacheCronImportation) runs it on the service, with the demo store's settings (its default currency)
-                    TemplateObjet.ParamsControl.IParamsValues Reglages = BehindLicence.Reglages(new NorteRoTests.Contexte(Service.Daemon.SqlPool), "16384", "", new BaseSetup.PlugInfos());
-                    RepEnvironment Environnement = new RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Reglages);
+                    RepEnvironment Environnement = Service.Daemon.EnvironnementTache(Traitement, Connexion, "", new IOLicence.Rights(true));
                     IEReplicateur Extracteur = new IEReplicateur(Traitement, Connexion, Environnement, "507905");
-                    new IModele(Extracteur, Reglages, Extracteur.OptionImp, "507905", "507905", "507905", "507905", new List<string> { "16384" }, false, "").Importer(Fichier, Traitement);
+                    new IModele(Extracteur, Environnement.UserParams, Extracteur.OptionImp, "507905", "507905", "507905", "507905", new List<string> { "16384" }, false, "").Importer(Fichier, Traitement);
                     Assert.Null(Traitement.ContextReturnData);
 
                     QueVeuxTu.RetourArticle Article = Assert.IsType<QueVeuxTu.RetourArticle>(Assert.Single(Lecture("31-0042")));

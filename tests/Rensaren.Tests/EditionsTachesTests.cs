@@ -2,12 +2,10 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
-using norroZo.Parametre;
 using RepClient;
 using RepGestionBase;
 using RepGestionBase.Utilitaire.TacheCron;
 using TemplateObjet;
-using TemplateObjet.ParamsControl;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -25,8 +23,6 @@ namespace Rensaren.Tests
 
         static EditionsTachesTests()
         {
-            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
-            new EditionsSpec.Common.PlugInfos().SetParamsList(Parametre.Params.Set);
             VReport.Renderer.PolicesDejaVu.Installe();
             // As the service does at start (062/063)
             Filters.FilterComponent.ReconstructBuildinCategories();
@@ -35,7 +31,10 @@ namespace Rensaren.Tests
         public EditionsTachesTests()
         {
             Directory.CreateDirectory(_Dossier);
-            _Service = new RepDaemon.RepDaemon(new logger.VLogger(), new RepConfigsCollection(), new RepConfig(), "");
+            // The service of the demo store, prepared once the plug-ins it loads at start have been found (MisaTia.Main)
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(RepDaemon.RepDaemon).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
+            _Service = new RepDaemon.RepDaemon(new logger.VLogger(), new RepConfigsCollection(), new RepConfig { RemoteConfiguration = new RepRemoteConfig { NoMagasin = "16384" } }, "");
+            _Service.Prepare();
             _Service.SqlPool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             _Cnx = _Service.SqlPool.GetConnection(null);
         }
@@ -55,9 +54,7 @@ namespace Rensaren.Tests
         /// <summary>The environment the service gives a task of the demo store's central profile.</summary>
         private RepEnvironment Environnement()
         {
-            IParamsValues Params = MetierParametre.CreateFromMagasinProfil((IOLicence.IOLicence)null, Parametre.Params.Set,
-                new MetierParametre.ParamLocationParam(ParamLocation.User, ParamLocation.COMPANY), "16384", "16384");
-            return new RepEnvironment(_Service, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Params);
+            return _Service.EnvironnementTache(new ProgressTraitment(), _Cnx, "16384", new IOLicence.Rights(true));
         }
 
         private CronArgsReport Envoi(string Nom)

@@ -20,12 +20,6 @@ namespace Rensaren.Tests
     {
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        static OptionsDesTachesTests()
-        {
-            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
-            new EditionsSpec.Common.PlugInfos().SetParamsList(Parametre.Params.Set);
-        }
-
         /// <summary>The task's entry, among the plug-ins found as the client and the service find them.</summary>
         private static PlugIns.PluginCronTache Entree(Type Tache)
         {
@@ -60,7 +54,7 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// The task as the service starts it (RepDaemon.RunCronTache): made from its entry, with the options the window
-        /// saved, in an environment of the service with the session's settings; gives the message it reports.
+        /// saved, in the environment the service gives it (its profile's settings); gives the message it reports.
         /// </summary>
         private static string Lance(BehindLicence.Service Service, Type Tache, string Config)
         {
@@ -68,7 +62,7 @@ namespace Rensaren.Tests
             T.NoProfil = BaseSetupTests.NoProfil.ToString();
             T.Config = Config;
             IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
-            try { return T.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), Parametre.CurrentUser.Params), Cnx, "service"); }
+            try { return T.Run(new TemplateObjet.ProgressTraitment(), Service.Daemon.EnvironnementTache(new TemplateObjet.ProgressTraitment(), Cnx, T.NoProfil, new IOLicence.Rights(true)), Cnx, "service"); }
             finally { Service.Daemon.SqlPool.Close(Cnx); }
         }
 

@@ -145,7 +145,7 @@ namespace Rensaren.Tests
             }
             finally
             {
-                BaseLocale.Executer(Pool, "DELETE FROM imessage_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", Profil);
+                BaseLocale.Executer(Pool, "DELETE FROM imessage_profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", Profil);
                 Pool.CloseConnections();
             }
         }
@@ -242,21 +242,15 @@ namespace Rensaren.Tests
             {
                 Connecte((Service, Stream) =>
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, Client);
-                    // The service's settings (those its tasks run with) give new customers the demo country
-                    TemplateObjet.ParamsControl.PreParamsComportement Comportement = Parametre.CurrentUser.Params.Comportement;
-                    string Pays = Comportement.PaysDefaut, Carte = DalvaFen.OptionClient.CarteDefaut;
-                    Comportement.PaysDefaut = "16384";
-                    // The customers module's settings (its ApplyParams): the demo loyalty card by default
-                    DalvaFen.OptionClient.CarteDefaut = "16384";
+                    // The settings the service runs the task with: the demo store's (its country) and the task's profile's, saved
+                    // as Paramétrages saves them (the customers module's default card)
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Client + "; INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                        "VALUES (@n, 16384, @n, 'ParamsCarteDefaut', '16384')", "@n", Profil);
                     CronArgsPririfenClient Args = new CronArgsPririfenClient();
                     Args.URL.Path = Source;
                     Args.MappingMagasin.Add(Mapp("16384", "mag01"));
 
-                    string Rapport;
-                    try { Rapport = Lance(Service, Stream, typeof(TachePririfenClient), Args.ToXml()); }
-                    finally { Comportement.PaysDefaut = Pays; DalvaFen.OptionClient.CarteDefaut = Carte; }
-
+                    string Rapport = Lance(Service, Stream, typeof(TachePririfenClient), Args.ToXml());
                     SansErreur(Rapport);
                     // The customer, of the mapped store, with his address, his card code (without its leading zeros) and points
                     Assert.Equal("jean|lyon|999904040001|120|16384", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,

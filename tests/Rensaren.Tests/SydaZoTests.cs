@@ -94,10 +94,10 @@ namespace Rensaren.Tests
         [Fact]
         public void InternetOrdersImportTaskHandsTheMailedSoapToTheShopHandler()
         {
+            // The server loads its plug-ins from its own folder before its services (MisaTia.Main)
+            PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(PluginImport).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
             using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
             {
-                // The server loads its plug-ins from its own folder (MisaTia.Main)
-                PluginManager.DefaultManager.LookForPlugins(Path.GetDirectoryName(typeof(PluginImport).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
                 PluginCronTache Entree = PluginManager.DefaultManager.CronTasks.Single(t => t.TacheCronObjectType == typeof(ImportSOAPInternetSite));
 
                 string Mail = "client-" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@demonstration.test";
@@ -127,8 +127,8 @@ namespace Rensaren.Tests
                     }
                     IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
                     string Resultat;
-                    // The service runs its tasks with the rights of their profile (RepDaemon.RunCronTache), and the store's settings
-                    RepGestionBase.RepEnvironment Env = new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new Rights(true), Reglages(Service.Daemon.SqlPool));
+                    // The service runs its tasks with the rights and the settings of their profile, here the store's (RepDaemon.RunCronTache)
+                    RepGestionBase.RepEnvironment Env = Service.Daemon.EnvironnementTache(new ProgressTraitment(), Cnx, "", new Rights(true));
                     try { Resultat = Tache.Run(new ProgressTraitment(), Env, Cnx, "service"); }
                     finally { Service.Daemon.SqlPool.Delock(Cnx); }
 
