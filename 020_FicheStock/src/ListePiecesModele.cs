@@ -152,8 +152,8 @@ namespace FicheStock
 			browse2.SqlAddOrder = "l.date_tra, l.no_ligtra";
 			Colonne("Date", "l.date_tra", 75, Listes.ColumnCasing.Date);
 			Colonne("Transfert", "e.code_ent", 75, Listes.ColumnCasing.Normal);
-			AutoFormat.ForceFormat(Colonne("Emetteur", "", 95, Listes.ColumnCasing.Normal), FormatHeaderType.Magasin, "mc");
-			AutoFormat.ForceFormat(Colonne("Récepteur", "", 95, Listes.ColumnCasing.Normal), FormatHeaderType.Magasin, "md");
+			AutoFormat.ForceFormat(Colonne("Emetteur", "", 95, Listes.ColumnCasing.Normal), FormatHeaderType.Magasin, "md");
+			AutoFormat.ForceFormat(Colonne("Récepteur", "", 95, Listes.ColumnCasing.Normal), FormatHeaderType.Magasin, "mc");
 		}
 	}
 }

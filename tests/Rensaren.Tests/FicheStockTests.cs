@@ -34,7 +34,7 @@ namespace Rensaren.Tests
                 // Ventes : deux débits (2 en S, 3 en M) ; réceptions : une ligne de 25 (10, 10, 5)
                 Assert.Equal(new[] { "2", "3" }, Quantites(Tabs[1]).OrderBy(q => q));
                 Assert.Equal(new[] { "25" }, Quantites(Tabs[2]));
-                // Commandes : une ligne de 10 (6 M, 4 L) ; transferts : 2 S vers le magasin du test
+                // Commandes : une ligne de 10 (6 M, 4 L) ; transferts : 2 S du magasin du test
                 Assert.Equal(new[] { "10" }, Quantites(Tabs[6]));
                 Assert.Equal(new[] { "2" }, Quantites(Tabs[7]));
             });
@@ -45,7 +45,7 @@ namespace Rensaren.Tests
         {
             AvecFiche(new[] { "Vente", "Transfert" }, false, (Fiche, Tabs) =>
             {
-                // The test's store received the transfer and sold nothing
+                // The test's store sent the transfer and sold nothing
                 Assert.Equal(new[] { "2" }, Quantites(Tabs[1]));
                 Assert.Empty(Liste(Tabs[0]).Items.Cast<BListViewItem>());
             });
@@ -64,7 +64,7 @@ namespace Rensaren.Tests
             Droits[IOLicence.CSTRights.PaFicheST] = true;
             FieldInfo Courants = typeof(RepClient.RepStream).GetField("_CurrentRights", BindingFlags.NonPublic | BindingFlags.Instance);
             Courants.SetValue(SGBDM.Replicateur, Droits);
-            // A transfer of 2 S of the demo model to a second store of the test's own
+            // A transfer of 2 S of the demo model from a second store of the test's own
             Sql(SupprimeTransfert);
             Sql("INSERT INTO magasin (no_magasin, code_magasin, nom, no_pays, no_monnaies, no_societe) VALUES (@t, 99, 'magasin du test', 16384, 16384, 16384);" +
                 "INSERT INTO enttra (no_enttra, code_ent, date_ent) VALUES (@t, '3', '2026-05-20');" +

@@ -122,6 +122,9 @@ namespace Rensaren.Tests
         {
             string Libelle = "lieur " + Guid.NewGuid().ToString("N").Substring(0, 8);
             string Lignes = "(SELECT no_ligtra FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM enttra WHERE libelle = '" + Libelle + "'))";
+            Func<long, int> StockS = Magasin => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT COALESCE(SUM(a.stock), 0) FROM article AS a JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille " +
+                "WHERE a.no_critmod = 327680 AND a.no_magasin = @m AND lt.libelle = 'S'", "@m", Magasin));
+            int Avant = StockS(16384);
             Connecte("DELETE FROM dettra WHERE no_ligtra IN " + Lignes + "; DELETE FROM ligtra WHERE no_ligtra IN " + Lignes + "; DELETE FROM enttra WHERE libelle = '" + Libelle + "';" +
                 "DELETE FROM article WHERE no_critmod = 327680 AND no_magasin = 83574784;", () =>
             {
@@ -143,11 +146,15 @@ namespace Rensaren.Tests
                 Assert.Equal("16384>83574784:S:2:0", Convert.ToString(BaseLocale.Lire(Pool, "SELECT string_agg(l.no_magasind || '>' || l.no_magasinc || ':' || lt.libelle || ':' || d.qt_t || ':' || e.maj, ',') " +
                     "FROM enttra AS e JOIN ligtra AS l ON l.no_enttra = e.no_enttra JOIN dettra AS d ON d.no_ligtra = l.no_ligtra JOIN article AS a ON a.no_article = d.no_articlec " +
                     "JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille WHERE e.libelle = @l AND l.no_critmod = 327680 AND a.no_magasin = 83574784", "@l", Libelle)));
+                // The written sizes move both stores' stock
+                Assert.Equal(new[] { Avant - 2, 2 }, new[] { StockS(16384), StockS(83574784) });
 
                 Item(Liste, "Clôturer le transfert en cours").PerformClick();
                 Assert.True(FenetresDeTest.Pump(() => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT maj FROM enttra WHERE libelle = @l", "@l", Libelle)) == 3), "closed");
                 Assert.True(FenetresDeTest.Pump(() => !Item(Liste, "Clôturer le transfert en cours").Enabled), "menu");
             });
+            // The test's rows deleted, the demo store has its stock back
+            Assert.Equal(Avant, StockS(16384));
         }
 
         [Fact]

@@ -1624,7 +1624,7 @@ CREATE TABLE ligech
 	PRIMARY KEY (no_ligech)
 );
 
--- TEntTra, TLigTra (c = cédant, d = destinataire), TDetTra ; flag2 = OpTypeGenerationTra (ManageReappro)
+-- TEntTra, TLigTra (d = magasin émetteur, c = récepteur), TDetTra ; flag2 = OpTypeGenerationTra (ManageReappro)
 CREATE TABLE enttra
 (
 	no_enttra int8 NOT NULL,
@@ -1678,6 +1678,23 @@ CREATE TABLE dettra
 	taxec2 numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_dettra)
 );
+
+-- Le stock des deux magasins suit les quantités transférées : l'article émetteur (no_articled) sort
+-- qt_t (qrd, stock), l'article récepteur (no_articlec) le reçoit (qrc, stock) ; une modification
+-- applique la différence, une suppression rend le stock
+CREATE FUNCTION dettra_stock() RETURNS trigger AS $$
+BEGIN
+	IF TG_OP <> 'INSERT' THEN
+		UPDATE article SET qrd = qrd - OLD.qt_t, stock = stock + OLD.qt_t WHERE no_article = OLD.no_articled;
+		UPDATE article SET qrc = qrc - OLD.qt_t, stock = stock - OLD.qt_t WHERE no_article = OLD.no_articlec;
+	END IF;
+	IF TG_OP <> 'DELETE' THEN
+		UPDATE article SET qrd = qrd + NEW.qt_t, stock = stock - NEW.qt_t WHERE no_article = NEW.no_articled;
+		UPDATE article SET qrc = qrc + NEW.qt_t, stock = stock + NEW.qt_t WHERE no_article = NEW.no_articlec;
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER dettra_stock AFTER INSERT OR UPDATE OR DELETE ON dettra FOR EACH ROW EXECUTE PROCEDURE dettra_stock();
 
 -- Mouvements universels (MetierMvt, 053) : un entête, un mouvement par magasin (typeent = TypeRealMvt,
 -- soustype = TypeUniversalMvt, no_magasinlien = magasin de l'autre côté), lignes par coloris, détails

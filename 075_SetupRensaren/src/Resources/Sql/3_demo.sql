@@ -265,9 +265,10 @@ INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
 INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'CHEM-01', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
+-- Le stock d'avant le réassort : le transfert ci-dessous en sort 3 vers le dépôt (trigger dettra_stock).
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
-	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 7),
-	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 3);
+	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 10),
+	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 0);
 
 -- La chemise vendue le 10 mars est ce modèle, en taille M.
 UPDATE detvte SET no_critmod = 83574784, no_article = 83574784 WHERE no_detvte = 83574784;
