@@ -65,7 +65,10 @@ namespace Listes
 			data = new BListViewModule[Taille];
 		}
 
-		public BListViewItem(BListViewModule[] data)
+		/// <summary>
+		/// Une ligne de cellules déjà faites (ses cellules, pas des valeurs)
+		/// </summary>
+		public BListViewItem(params BListViewModule[] data)
 		{
 			this.data = data;
 		}
@@ -175,7 +178,8 @@ namespace Listes
 		}
 
 		/// <summary>
-		/// Etat de la coche de l'arbre. Le changer met à jour l'état des pères.
+		/// Etat de la coche de l'arbre. Le changer le signale à la liste (TreeCheckStateChange) et met à
+		/// jour l'état des pères.
 		/// </summary>
 		public CheckState CheckTree
 		{
@@ -191,7 +195,9 @@ namespace Listes
 				_CheckTree = value;
 				int i = IndexCheckTree;
 				if (i != -1) data[i].Tag = value;
-				if (old == value || _Node == null) return;
+				if (old == value) return;
+				if (ListView != null) ListView.OnCheckStateChange(this);
+				if (_Node == null) return;
 				_Node._NBChildCheck += Score(value) - Score(old);
 				_Node._ControlCheck();
 			}
