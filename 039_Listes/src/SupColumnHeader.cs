@@ -339,8 +339,9 @@ using MelnoBex;
 		internal BListView._SupEnteteInfo SupEnteteInfo = null;
 		protected override void OnPaint(PaintEventArgs pe)
 		{
-			// Nothing is painted while the list is not in immediate mode.
-			if (!List._ImediateModification)
+			// Nothing is painted while the list is not in immediate mode, nor once the header is out
+			// of its list (a paint that comes as the list is disposed).
+			if (Parent == null || Parent.Parent == null || !List._ImediateModification)
 				return;
 			CalBuffPaint();
 			if (_BufferControl != null)
