@@ -87,7 +87,7 @@ namespace BaseSetup
 		}
 
 		protected override string GetTitleOnUpdate() {
-			return LoadPack.Translate("Création d'un groupe de taxe");
+			return LoadPack.Translate("Modification d'un groupe de taxe");
 		}
 
 		public override void SetBrowseContext(object Data) {
