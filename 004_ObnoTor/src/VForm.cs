@@ -493,6 +493,14 @@ namespace ObnoTor
             return base.ShowDialog();
         }
         /// <summary>
+        /// Mono valide à la fermeture tous les contrôles de la fenêtre, même cachés ou grisés (leurs
+        /// Validated écrivent alors dans la fiche) : comme sous Windows, seul le contrôle actif l'est.
+        /// </summary>
+        public override bool ValidateChildren()
+        {
+            return Validate();
+        }
+        /// <summary>
         /// Ferme la fenêtre en ne posant pas de questions
         /// </summary>
         public void Kill()
