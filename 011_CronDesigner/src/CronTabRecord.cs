@@ -365,6 +365,20 @@ namespace CronDesigner
             return "crontab";
         }
 
+        /// <summary>
+        /// The task's instruction holds the times it is built at (last execution now, the next one
+        /// from now), which nothing typed changes: they are taken from the snapshot before comparing.
+        /// </summary>
+        public override bool ContainHasBeenModified()
+        {
+            if (_SameDataDetector == null) return base.ContainHasBeenModified();
+            this.PrepareData();
+            Instructions Maintenant = GetInstructions();
+            foreach (string Champ in new string[] { "lastexecution", "nextexecution" })
+                ((InstructionIU)Maintenant[0]).Fields[Champ].Value = ((InstructionIU)_SameDataDetector[0]).Fields[Champ].Value;
+            return !_SameDataDetector.IsSame(Maintenant);
+        }
+
         public override RecordObjectContainer GetNewRecordWindow()
         {
             return new CronTabRecordContainer(this);
