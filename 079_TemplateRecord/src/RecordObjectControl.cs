@@ -321,7 +321,8 @@ namespace TemplateRecord
 		/// </summary>
 		public virtual void LoadData(object Ref, bool Clone = false)
 		{
-			_Reference = Ref;
+			// The key a list read (a number from an int8 key) is kept as text, as the records read it
+			_Reference = Ref is ValueType ? Convert.ToString(Ref) : Ref;
 			_ValidatedRecord = false;
 			VForm frm = GetWindow();
 			frm.ConstructPluginsAddons();

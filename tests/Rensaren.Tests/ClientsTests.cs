@@ -338,5 +338,62 @@ namespace Rensaren.Tests
                     "JOIN codecarte AS cc ON cc.no_carte = c.no_carte JOIN code AS co ON co.no_code = cc.no_code WHERE lower(m.nom) = lower(@n)", Nom));
             }, Nom);
         }
+
+        [Fact]
+        public void TheCardListOpensADemoCustomerWithTheDefaultCardTypeOfTheDemoProfiles()
+        {
+            const long No = 16384L * 400 + 3;
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            // A user who may change the cards, with the user settings the demo data gives the demo profile gestion
+            BehindLicence.Profil(Pool, No, "cartesdemo", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+            BaseLocale.Executer(Pool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 49152 AND params_key = 'ParamsCarteDefaut'", "@n", No);
+            string Carte = DalvaFen.OptionClient.CarteDefaut;
+            TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    RepClient.RepStream Session = BehindLicence.Login(Service, "cartesdemo", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        // As formRensaren: the module's settings declared, the user's read after the login and applied
+                        Clients.PlugInfos Module = new Clients.PlugInfos();
+                        Module.SetParamsList(Parametre.Params.Set);
+                        Parametre.CurrentUser.Params = norroZo.Parametre.MetierParametre.LoadFromAllMagasinProfil(new ContexteFrontEnd(new ProgressTraitment()), Session.CurrentLicence, Parametre.Params.Set, Session.CurrentService.NoMagasin, Session.CurrentUser.No_Profil);
+                        Module.ApplyParams(Parametre.CurrentUser.Params);
+                        // The default country, as FicheClient gives it
+                        Parametre.CurrentUser.Params.Comportement.PaysDefaut = "16384";
+                        PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(Module, "&Clients|F&idélisation|&Liste des cartes");
+                        Form Principale = WindowsManager.Manager.MainWindow;
+                        try
+                        {
+                            AllCartes Liste = (AllCartes)Entree.CreatePluginObject();
+                            Liste.RunPlug(Entree, null);
+                            Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse");
+                            Func<int> Ligne = () => Enumerable.Range(0, Lignes.Items.Count).Where(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "14745601").DefaultIfEmpty(-1).First();
+                            Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "card listed");
+                            Lignes.Selected = Ligne();
+                            Champ<Button>(Liste, "vButtonModify").PerformClick();
+                            ClientsModif Fiche = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "customer record");
+                            Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Fiche, "vTextBoxNom").Text.ToLower() == "bernard"), "customer loaded");
+                            ((VForm)Fiche.FindForm()).Kill();
+                            Liste.Close();
+                        }
+                        finally { Principale.Close(); }
+                    });
+                }
+            }
+            finally
+            {
+                DalvaFen.OptionClient.CarteDefaut = Carte;
+                Parametre.CurrentUser.Params = Avant;
+                BaseLocale.Executer(Pool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", No);
+                Pool.CloseConnections();
+            }
+        }
     }
 }
