@@ -187,6 +187,8 @@ namespace Rensaren.Tests
             // Billed to the receiving store: 3 shirts at the transfer price, purchase 18,00 × 1,25
             Assert.Contains("DÉPÔT DE DÉMONSTRATION", Pdf);
             Assert.Matches(@"chemise oxford\s+bleu\s+3\s+22,50\s+67,50", Pdf);
+            // once: the report's grand total line is not printed
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(Pdf, "chemise oxford"));
             Assert.Matches(@"Total H\.T\.\s+67,50", Pdf);
             Assert.Matches(@"Total général T\.T\.C\.\s+81,00", Pdf);
         }

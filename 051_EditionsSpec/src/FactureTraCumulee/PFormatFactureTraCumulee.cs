@@ -68,6 +68,9 @@ namespace EditionsSpec.FactureTraCumulee
 		/// <param name="DataLine">Ligne de données.</param>
 		protected override bool ControlDataLine(DataSetLine DataLine)
 		{
+			// The report's grand total (level 0) is not printed: it repeated the document line on a
+			// page of its own, each currency group printing its totals under its lines.
+			if (DataLine.Level == 0) return false;
 			// Level 3 is the currency line. Its parent holds the recipient and its grandparent the
 			// sender, matching LevelsDesc indices 1 and 0. Each currency group therefore resets
 			// the survey state and reloads the three texts.
