@@ -51,6 +51,30 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoPointsCardTypeClosesWithoutAskingUntilSomethingIsTyped()
+        {
+            ClientsTests.FicheClient((Principale, Module) =>
+            {
+                Templates.ManagingWindow Fenetre = Liste(Module);
+                Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                Func<ParamTypeCarteModif> Ouvre = () =>
+                {
+                    Lignes.Selected = Ligne(Lignes, "245760");
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+                    FenetresDeTest.Pump(1000);
+                    return Carte;
+                };
+                // Its options, stores and gift selectors as stored
+                Assert.False(FermetureTests.FermeEnDemandant(Ouvre().FindForm()), "asked with nothing typed");
+                ParamTypeCarteModif Renommee = Ouvre();
+                ClientsTests.Champ<Control>(Renommee, "vLibelle").Text = "carte renommée";
+                Assert.True(FermetureTests.FermeEnDemandant(Renommee.FindForm()), "did not ask once renamed");
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void TheListOpensTheDemoPointsCardTypeWithItsTiersAndItsStore()
         {
             ClientsTests.FicheClient((Principale, Module) =>
@@ -79,8 +103,7 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => (Modeles = Application.OpenForms.OfType<SaisieModeleCarte>().FirstOrDefault()) != null), "models window");
                 Assert.Equal("245760", Modeles.No_Ent);
                 Modeles.Kill();
-                // closed without saving: a loaded type always has its stores to write again
-                ((VForm)Carte.FindForm()).Kill();
+                Carte.FindForm().Close();
                 Fenetre.Close();
             });
         }

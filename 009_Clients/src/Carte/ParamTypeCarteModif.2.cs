@@ -329,7 +329,8 @@ namespace Clients.Carte
             Objet.Libelle = vLibelle.Text;
             // Serialises the option only after every field above has been written. Anything
             // assigned to Option after this line would not be saved.
-            Objet.ParamObject = new SerialiseurOption(Option).ToXml();
+            string Xml = new SerialiseurOption(Option).ToXml();
+            if (Xml != _ParamObjectCharge) Objet.ParamObject = Xml;
 
             // Stamps every selector with this card type's number. This runs after the selector
             // lists have been written back above, so newly added selectors are included.
@@ -339,10 +340,15 @@ namespace Clients.Carte
                 Select.No_TypeCarte = No_TypeCarte;
             }
 
-            // Store links are rebuilt from scratch on every save. If no store is selected, the
-            // card type is left linked to no store.
+            // Store links are rebuilt from scratch when the chosen stores are not the linked ones.
+            // If no store is selected, the card type is left linked to no store.
+            List<string> Magasins = avMultiMagasin.GetListMags();
+            bool MemesMagasins = Magasins.Count == Objet.CarteMagasins.Count;
+            foreach (TCarteMagasin Lien in Objet.CarteMagasins)
+                MemesMagasins &= Magasins.Contains(Lien.No_Magasin);
+            if (MemesMagasins) return;
             Objet.CarteMagasins.Clear();
-            foreach (string No_Magasin in avMultiMagasin.GetListMags())
+            foreach (string No_Magasin in Magasins)
             {
                 TCarteMagasin carteMagasin = new TCarteMagasin();
                 carteMagasin.No_Magasin = No_Magasin;

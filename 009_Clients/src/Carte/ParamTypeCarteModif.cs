@@ -36,6 +36,8 @@ namespace Clients.Carte
     /// Contient les options de carte.
     /// </summary>
     private TOptionCarte _OptionCarteSelect = null;
+    // The loaded options as the record writes them: written again only when they changed
+    private string _ParamObjectCharge = null;
 
     /// <summary>
     /// Contient les sélecteurs.
@@ -589,6 +591,9 @@ namespace Clients.Carte
     private void ParamTypeCarteModif_Shown(object sender, EventArgs e)
       {
       _Affecte();
+      // The filter as its component gives it back (no filter: the quarantine state's)
+      _OptionCarteSelect.DonneeFiltre = extractComponent1.XMLFilter;
+      _ParamObjectCharge = new SerialiseurOption(_OptionCarteSelect).ToXml();
       _ControlAffichage();
       vLibelle.Focus();
       }

@@ -177,13 +177,23 @@ namespace GestionBase.ClassWrite
             Remove((T)ClassWrite);
         }
 
-        /// <summary>Remplace le contenu de la liste par celui de ClassWrites.</summary>
+        /// <summary>
+        /// Remplace le contenu de la liste par celui de ClassWrites ; la liste n'est modifiée que si
+        /// elle ne tient plus les mêmes enregistrements (numéros), dans le même ordre.
+        /// </summary>
         public override void Implementation(TClassWrites ClassWrites)
         {
+            bool Memes = InnerList.Count == ClassWrites.Count;
+            int i = 0;
+            foreach (object ClassWrite in ClassWrites)
+            {
+                if (Memes && (((T)ClassWrite).No_Interne == "" || ((T)ClassWrite).No_Interne != ((T)InnerList[i]).No_Interne)) Memes = false;
+                i++;
+            }
             InnerList.Clear();
             foreach (object ClassWrite in ClassWrites)
                 InnerList.Add((T)ClassWrite);
-            _ListeModifiee = true;
+            if (!Memes) _ListeModifiee = true;
         }
 
         #endregion
