@@ -231,6 +231,31 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ANewTaskClosesWithoutAskingUntilSomethingIsTyped()
+        {
+            BaseSetupTests.Connecte(Service =>
+            {
+                PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Mes tâches &automatisées...");
+                Entree.Launch();
+                CronDesigner.UserCronTab Liste = null;
+                Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.UserCronTab>().FirstOrDefault()) != null), "list");
+                System.Func<CronDesigner.CronTabRecord> Nouvelle = () =>
+                {
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    CronDesigner.CronTabRecord Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+                    FenetresDeTest.Pump(1500);
+                    return Fiche;
+                };
+                Assert.False(FermetureTests.FermeEnDemandant(Nouvelle().FindForm()), "asked with nothing typed");
+                CronDesigner.CronTabRecord Nommee = Nouvelle();
+                Nommee.Controls.Find("vTextBox1", true).Single().Text = "une tâche";
+                Assert.True(FermetureTests.FermeEnDemandant(Nommee.FindForm()), "did not ask once named");
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.

@@ -286,6 +286,32 @@ namespace Rensaren.Tests
             finally { Executer(Remettre, "@s", Site); }
         }
         [Fact]
+        public void AWebSiteClosesWithoutAskingUntilSomethingIsTyped()
+        {
+            BackOffice((Principale, Menu) =>
+            {
+                Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                WebsitesList Liste = Ouverte<WebsitesList>();
+                Browse.Browse Sites = Champ<Browse.Browse>(Liste, "browse");
+                Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0), "site listed");
+                Func<WebsiteModif> Ouvre = () =>
+                {
+                    Sites.Selected = Ligne(Sites, Site);
+                    Champ<Button>(Liste, "vButtonModify").PerformClick();
+                    WebsiteModif Fiche = FicheSite();
+                    Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Fiche, "vTextBoxNomSite").Text == "Boutique du web"), "site loaded");
+                    FenetresDeTest.Pump(500);
+                    return Fiche;
+                };
+                Assert.False(FermetureTests.FermeEnDemandant(Ouvre().FindForm()), "asked with nothing typed");
+                WebsiteModif Modifiee = Ouvre();
+                Champ<TextBox>(Modifiee, "vTextBoxDesc").Text = "une autre description";
+                Assert.True(FermetureTests.FermeEnDemandant(Modifiee.FindForm()), "did not ask once changed");
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void ANewWebSiteWithoutItsNamesTextsAndContactIsRefusedOnEachOfThem()
         {
             BackOffice((Principale, Menu) =>
