@@ -274,5 +274,63 @@ namespace Rensaren.Tests
                 Sql("DELETE FROM etiquette WHERE libelle = 'importée'");
             }
         }
+
+        [Fact]
+        public void TheUsersRecordListsEachRightWithItsStateAndSavesATickedOne()
+        {
+            const long Sujet = 998 * 16384L + 9;
+            // A user who may consult the stock sheet (Params_ReadFicheStock), not the grids of levels (Params_ReadGrilleNiveau)
+            Sql("DELETE FROM profil WHERE no_profil = @p0; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +
+                "VALUES (@p0, 'droitsprofil', 'demo', 2, 1, '2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,210', '', 16384)", Sujet);
+            try
+            {
+                Connecte(Service =>
+                {
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &utilisateurs").Launch();
+                    BaseSetup.ParamProfils Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<BaseSetup.ParamProfils>().FirstOrDefault()) != null), "list");
+                    Browse.Browse Profils = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    Func<int> Ligne = () => Enumerable.Range(0, Profils.Items.Count).Where(i => Convert.ToInt64(Profils.GetChampDeReference(i)) == Sujet).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "profile listed");
+                    Profils.Selected = Ligne();
+                    ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+
+                    // Each right a row: its title, its right, its state in the profile
+                    BaseSetup.ParamProfilsModif Fiche = null;
+                    Listes.ListeAvecBouton Droits = null;
+                    Func<string, Listes.BListViewItem> Droit = Titre => Droits.Items.Cast<Listes.BListViewItem>().FirstOrDefault(l => Equals(l.data[0].donnee, Titre));
+                    // Its category opened, as a click on its node does
+                    Func<bool> Ouverte = () => { Listes.BListViewItem Categorie = Droit("Consultation des données"); if (Categorie != null && Categorie.Niveau < 0) Categorie.OpenTree(); return Categorie != null; };
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("bListViewRights", true)).Select(c => c.Parent).OfType<LanveTo.UserRightsControl>().Select(c => c.FindForm()).SelectMany(f => f.Controls.OfType<Control>()).OfType<BaseSetup.ParamProfilsModif>().FirstOrDefault()) != null
+                        && (Droits = Fiche.Controls.Find("bListViewRights", true).OfType<Listes.ListeAvecBouton>().FirstOrDefault()) != null && Ouverte() && Droit("Consultation de la fiche stock") != null), "rights listed");
+                    Assert.Equal(IOLicence.CSTRights.Params_ReadFicheStock, Droit("Consultation de la fiche stock").data[1].donnee);
+                    // (once the tree is built: while it is, a check change is the build's own)
+                    System.Reflection.FieldInfo EnConstruction = typeof(LanveTo.UserRightsControl).GetField("_AntiReentrance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    Assert.True(FenetresDeTest.Pump(() => (int)EnConstruction.GetValue(Droits.Parent) == 0 && Ouverte() && Droit("Consultation de la fiche stock").data[0].Check == CheckState.Checked), "profile's right ticked");
+                    Assert.Equal(CheckState.Unchecked, Droit("Consultation des gilles de niveaux").data[0].Check);
+
+                    // Ticked as a click on its box does, then saved with the profile
+                    Droit("Consultation des gilles de niveaux").ForceCheckTree = CheckState.Checked;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    string[] Enregistres = null;
+                    Assert.True(FenetresDeTest.Pump(() =>
+                    {
+                        using (NpgsqlConnection Connexion = new NpgsqlConnection(Base))
+                        {
+                            Connexion.Open();
+                            Enregistres = Convert.ToString(new NpgsqlCommand("SELECT rights FROM profil WHERE no_profil = " + Sujet, Connexion).ExecuteScalar()).Split(',');
+                        }
+                        return Enregistres.Contains("208");
+                    }), "ticked right saved " + string.Join(",", Enregistres));
+                    Assert.Contains("210", Enregistres);
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                Sql("DELETE FROM profil WHERE no_profil = @p0", Sujet);
+            }
+        }
     }
 }

@@ -80,7 +80,12 @@ namespace BaseSetup
             vGroupMain = new VGroupBox();
             vLabelNom = new VLabel();
             schemaTextBox = new LienSGBDM.UIs.SchemaTextBox();
-            if (AvecDroits) userRightsControl = new LanveTo.UserRightsControl();
+            if (AvecDroits)
+            {
+                userRightsControl = new LanveTo.UserRightsControl();
+                // A group's rights are those a central token may hold
+                userRightsControl.RestrictToToken = IOLicence.TokenKind.Central;
+            }
             vGroupMain.SuspendLayout();
             SuspendLayout();
             vLabelNom.Text = LoadPack.Translate("Nom");

@@ -148,6 +148,8 @@ namespace BaseSetup
         {
             _MetierProfil = new MetierProfil();
             _Creation = true;
+            // A new profile is of the first kind (type_prog 0): the rights its token may hold
+            userRightsControl.RestrictToToken = IOLicence.TokenKind.Caisse;
             return _MetierProfil;
         }
 
@@ -174,6 +176,8 @@ namespace BaseSetup
             base.DataLoaded(LoadedData);
             textBoxNom.Text = Convert.ToString(_MetierProfil.Profil["utilisateur"]);
             checkBoxWork.Checked = Convert.ToInt32(_MetierProfil.Profil["work"]) == 1;
+            // The rights the profile's kind of token may hold can be ticked
+            userRightsControl.RestrictToToken = (IOLicence.TokenKind)Convert.ToInt32(_MetierProfil.Profil["type_prog"]);
             userRightsControl.UserRightsString = Convert.ToString(_MetierProfil.Profil["rights"]);
         }
 
