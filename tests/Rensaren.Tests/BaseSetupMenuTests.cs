@@ -141,6 +141,7 @@ namespace Rensaren.Tests
                 ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
                 BaseSetup.ParamGroupe_TaxeModif Fiche = Ouverte<BaseSetup.ParamGroupe_TaxeModif>();
                 Assert.True(FenetresDeTest.Pump(() => ((BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single()).vCheckBox1.Checked));
+                Assert.Equal("Modification d'un groupe de taxe", Fiche.FindForm().Text);
                 Assert.False(((BaseSetup.avTauxTaxe)Fiche.Controls.Find("avFederale", true).Single()).vCheckBox1.Checked);
                 Fiche.FindForm().Close();
                 Liste.Close();

@@ -66,8 +66,13 @@ namespace Rensaren.Tests
                         if (Colonne.Tag != null && Ligne.data[Colonne.Index].donnee != null)
                             Stock += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
                     Assert.Equal(20m, Stock);
-                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                        Ouverte.Close();
+                    // Closed without an error (its lists' headers are no longer painted once gone)
+                    Assert.Empty(FermetureTests.Erreurs(() =>
+                    {
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                        FenetresDeTest.Pump(500);
+                    }).Select(e => e.ToString()));
                 });
             }
             }
