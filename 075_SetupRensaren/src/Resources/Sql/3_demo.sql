@@ -109,8 +109,8 @@ INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, ty
 INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') ON CONFLICT DO NOTHING;
 INSERT INTO si_template (no_si_template, libelle, path) VALUES (16384, 'modèle standard', 'standard') ON CONFLICT DO NOTHING;
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom) VALUES (91750400, 90, 16384, 'vente internet') ON CONFLICT DO NOTHING;
-INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, libelle, title, contact_mail)
-	VALUES (16384, 16384, 16384, 16384, 91750400, 9, 49152, 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
+INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail)
+	VALUES (16384, 16384, 16384, 16384, 91750400, 9, 49152, 'fr', 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
 	ON CONFLICT DO NOTHING;
 
 -- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
