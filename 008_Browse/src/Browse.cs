@@ -677,15 +677,16 @@ namespace Browse
 					int champ = 0;
 					for (int c = 0; c < nbColonnes; c++)
 					{
-						// Une colonne à procédure de formatage garde ses champs en tableau, même seul
+						// Une colonne à procédure de formatage garde ses champs en tableau, même seul,
+						// et tels que lus (DBNull compris) : les procédures testent DBNull
 						if (ChampsParColonne[c] == 1 && procedures[c])
-							item.data[c].donnee = new object[] { Valeur(r, champ) };
+							item.data[c].donnee = new object[] { r.GetValue(champ) };
 						else if (ChampsParColonne[c] == 1)
 							item.data[c].donnee = Valeur(r, champ);
 						else if (ChampsParColonne[c] > 1)
 						{
 							object[] vals = new object[ChampsParColonne[c]];
-							for (int k = 0; k < vals.Length; k++) vals[k] = Valeur(r, champ + k);
+							for (int k = 0; k < vals.Length; k++) vals[k] = procedures[c] ? r.GetValue(champ + k) : Valeur(r, champ + k);
 							item.data[c].donnee = vals;
 						}
 						champ += ChampsParColonne[c];
