@@ -40,8 +40,8 @@ namespace Clients
             PluginEntry[] Ent = new PluginEntry[32];
             #region Extension de menu : Clients
             Ent[0] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Fiche clients"), "clients", typeof(ListeClients), CSTRights.Client_WriteMembres, CSTRights.Client_ReadMembres);
-            Ent[1] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Edition des factures"), "", typeof(EditionsSpec.Facture.Factures), CSTRights.Client_Factures);
-            Ent[2] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Balance clients"), "", typeof(EditionsSpec.BalanceClients.BalanceClients), CSTRights.Client_Balance);
+            Ent[1] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Edition des factures"), "", typeof(EditionFactures), CSTRights.Client_Factures);
+            Ent[2] = new ObnoTor.VFormPluginEntry("",Lien + LoadPack.Translate("&Balance clients"), "", typeof(EditionBalanceClients), CSTRights.Client_Balance);
             #endregion
             #region Extensions d'onglet : Onglets de listes
             // Entries 3 to 10 add tabs to the customer list's "conteneurTabForm" container.
