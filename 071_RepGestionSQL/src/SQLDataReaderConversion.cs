@@ -9,7 +9,7 @@ namespace RepGestionSQL
     /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric, date...)
     /// rend son ToString (un tableau, sa forme texte du serveur), GetString d'un NULL rend null,
     /// GetBoolean d'un entier rend vrai quand il est non nul, GetInt32 et GetDecimal convertissent
-    /// un texte ou un autre type numérique. Tout le reste passe tel quel au
+    /// un texte ou un autre type numérique, GetInt32 d'un NULL rend 0. Tout le reste passe tel quel au
     /// lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
@@ -78,8 +78,10 @@ namespace RepGestionSQL
         public int GetInt32(int i)
         {
             // Comme l'ancien fournisseur : un texte du serveur (SHOW geqo_threshold) ou un autre
-            // entier est converti.
+            // entier est converti, un NULL rend 0 (ManagePrioMag.LoadAllMags lit ainsi les
+            // priorités d'un magasin que le profil n'a pas encore classé).
             object Valeur = _Reader.GetValue(i);
+            if (Valeur is DBNull) return 0;
             return Valeur as int? ?? Convert.ToInt32(Valeur, CultureInfo.InvariantCulture);
         }
         public long GetInt64(int i) { return _Reader.GetInt64(i); }

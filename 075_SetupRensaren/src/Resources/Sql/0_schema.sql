@@ -447,11 +447,11 @@ CREATE TABLE rep_replicateur
 	repconf varchar DEFAULT '',
 	extraconf varchar DEFAULT '',
 	action int4 DEFAULT 0,
-	snd_mark_medium timestamp,
-	rcv_mark_medium timestamp,
-	snd_mark_all timestamp,
-	rcv_mark_all timestamp,
-	last_synchro timestamp,
+	snd_mark_medium timestamp DEFAULT now(),
+	rcv_mark_medium timestamp DEFAULT now(),
+	snd_mark_all timestamp DEFAULT now(),
+	rcv_mark_all timestamp DEFAULT now(),
+	last_synchro timestamp DEFAULT now(),
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_rep_replicateur)
 );

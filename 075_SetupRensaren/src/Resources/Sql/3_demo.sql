@@ -19,6 +19,10 @@ INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville
 
 UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 0;
 
+-- Les codes postaux des magasins et leurs coordonnées (GeoVentes place les magasins sur la carte)
+INSERT INTO code_postal (no_code_postal, no_pays, code_poste, ville, lat, lng) VALUES
+	(16384, 16384, '75001', 'paris', 48.862725, 2.336180), (32768, 16384, '69001', 'lyon', 45.767600, 4.834400);
+
 UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
 
 -- Droits tels que la fiche du profil les enregistre (LanveTo.UserRightsControl) : toujours ceux
@@ -359,7 +363,7 @@ INSERT INTO article (no_article, no_critmod, no_magasin, pva, stock, std, qvt) V
 
 -- Un fournisseur, sa marque et son référencier d'importation (tâche « Importations », 057/067)
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (8192001, 'Tissages du Nord');
-INSERT INTO marque (no_marque, no_fournisseur, nom) VALUES (8192001, 8192001, 'Lin du Nord');
+INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (8192001, 8192001, 'Lin du Nord', 16384);
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (8192001, 8192001, 8192001);
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (8192001, 8192001, 'Référencier Tissages du Nord', '<OptionImp />');
 INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
@@ -405,7 +409,7 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 -- le profil « receptionnaire » a la saisie (201) et la mise à jour (230) des réceptions.
 INSERT INTO collection (no_collection, libelle) VALUES (4915200, 'collection permanente') ON CONFLICT DO NOTHING;
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (4915200, 'tissages du nord') ON CONFLICT DO NOTHING;
-INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (4915200, 'nordique', 4915200) ON CONFLICT DO NOTHING;
+INSERT INTO marque (no_marque, nom, no_fournisseur, no_pays) VALUES (4915200, 'nordique', 4915200, 16384) ON CONFLICT DO NOTHING;
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (4915200, 4915200, 4915200) ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
