@@ -427,12 +427,16 @@ namespace Browse
 			return list.ToArray();
 		}
 
+		/// <summary>
+		/// Un champ agrégé reste hors du GROUP BY : les agrégats de PostgreSQL et array_accum, que le
+		/// schéma crée pour les listes (les magasins d'un plan de soldes)
+		/// </summary>
 		static bool EstAgregat(string Champ)
 		{
 			string c = Champ.ToLower().Replace(" ", "");
 			foreach (string f in StringSQL.SQLAggregatFunc)
 				if (c.Contains(f.ToLower().Replace(" ", "") + "(")) return true;
-			return false;
+			return c.Contains("array_accum(");
 		}
 
 		/// <summary>

@@ -18,13 +18,14 @@ namespace GestionBase.ClassWrite
         public TLibTailles LibTailles { get { return _LibTailles; } }
 
         /// <summary>
-        /// Lit la grille No_Grille_Taille et ses tailles.
+        /// Lit la grille No_Grille_Taille et ses tailles ; un modèle sans grille (numéro vide ou
+        /// "%nil%", le NULL lu par TClassWrite) n'en lit aucune.
         /// </summary>
         public static TGrille_Taille CreateGrille_Taille(string No_Grille_Taille, SQLDirectReader Source)
         {
             TGrille_Taille Grille = new TGrille_Taille();
             Grille.Traitment = Source;
-            Grille.Read("grille_taille.no_grille_taille = CAST(@p0 AS int8)", No_Grille_Taille ?? "");
+            Grille.Read("grille_taille.no_grille_taille = CAST(@p0 AS int8)", No_Grille_Taille == "" || No_Grille_Taille == "%nil%" ? null : No_Grille_Taille);
             return Grille;
         }
     }

@@ -93,7 +93,7 @@ namespace Referencier.Parametrages
 
         protected override TClassWrite ModificationTClassWrite(SQLDirectReader LoadingTraitment)
         {
-            _Param = TParam_Referencier.CreateOnReferencier(_Reference as string, LoadingTraitment);
+            _Param = TParam_Referencier.CreateOnReferencier(Convert.ToString(_Reference), LoadingTraitment);
             return _Param;
         }
 
@@ -114,7 +114,7 @@ namespace Referencier.Parametrages
         private void _Affiche(OptionImp OptionImp)
         {
             _OptionImp = OptionImp;
-            ((Objects.SBouton)bInfoParam.ControlSaisies[5]).No_Param_Referencier = (_Reference as string) ?? "";
+            ((Objects.SBouton)bInfoParam.ControlSaisies[5]).No_Param_Referencier = Convert.ToString(_Reference);
             vTypes.SelectedIndex = -1;
             vTypes.SelectedIndex = 0;
         }
