@@ -67,12 +67,11 @@ namespace Rensaren.Tests
         {
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                // A reception scanned by bar codes: 5 pieces delivered of one size of one model, the
-                // store's currency at parity 1 on its date
+                // A reception scanned by bar codes: 5 pieces delivered of one size of one model (the
+                // store's currency at the demo's parity 1 on its date)
                 long N = ((long)new Random().Next(100000, 2000000)) << 14;
                 string Code = "9" + N.ToString().PadLeft(12, '0');
                 BaseLocale.Executer(Service.Daemon.SqlPool,
-                    "INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES (@n, 16384, '1900-01-01', '2100-01-01', 1, 1); " +
                     "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'réception'); " +
                     "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
                     "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
@@ -106,7 +105,7 @@ namespace Rensaren.Tests
                 }
                 finally
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM parites WHERE no_parites = @n", "n", N);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", N);
                 }
             }
         }

@@ -203,9 +203,9 @@ INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VAL
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 1, 327680, 0, 2);
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, date_vte, statutvte, maj) VALUES
-	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, '2026-05-02', 0, 2),
-	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, '2026-05-02', 0, 2);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, statutvte, maj) VALUES
+	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 1.2, '2026-05-02', 0, 2),
+	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 1.2, '2026-05-02', 0, 2);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
 INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, qt_cde)
 	VALUES (327680, 327680, 16384, 327680, '2', 'réassort chemises', '2026-05-10 09:00:00', 10);
@@ -341,6 +341,9 @@ INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (8357478
 INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
 	(83574784, 16384, '2000-01-01', '2025-12-31 23:59:59', 1, 1),
 	(83591168, 83574784, '2000-01-01', '2025-12-31 23:59:59', 6.55957, 1);
+-- L'euro, monnaie des magasins, garde sa parité 1 au-delà (les factures des ventes de 2026 la lisent)
+INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
+	(16384, 16384, '2026-01-01', '2099-12-31 23:59:59', 1, 1);
 
 UPDATE magasin SET no_double_monnaie = 83574784 WHERE no_magasin = 83574784;
 

@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LienSGBDM;
+using logger;
+using PlugIns;
+using Xunit;
+
+namespace Rensaren.Tests
+{
+    /// <summary>
+    /// Menu entries of several parts as the program builds them, behind the login, with a profile holding every
+    /// right: the windows open on the demo data with no error logged (lost resources, null values, SQL).
+    /// </summary>
+    [Collection("Fenêtres")]
+    public class EntreesDeMenuTests
+    {
+        static void Connecte(Action Test)
+        {
+            BaseSetupTests.Connecte(Service => Test(), 45 * 16384L + 7, "menus45");
+        }
+
+        /// <summary>The module registered and given the session's licence and rights, as formRensaren does after the login; its entry opening Fenetre</summary>
+        static PluginEntry Entree(Plugin Module, Type Fenetre)
+        {
+            SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+            PluginManager Manager = new PluginManager();
+            Manager.AddPlugin(Module, true);
+            Manager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+            return Manager.GetAllEntries().Single(e => e.CallEntry == Fenetre && !(e is PluginSelectList) && !(e is PluginWindowsAddon));
+        }
+
+        /// <summary>The window the menu entry opens</summary>
+        static Form Ouvre(Plugin Module, Type Fenetre)
+        {
+            Entree(Module, Fenetre).Launch();
+            Form Ouverte = null;
+            Assert.True(FenetresDeTest.Pump(() => (Ouverte = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == Fenetre)) != null), Fenetre.Name);
+            FenetresDeTest.Pump(300);
+            return Ouverte;
+        }
+
+        /// <summary>Faire logs no error</summary>
+        static void SansErreur(Action Faire, string Quoi = "")
+        {
+            List<string> Liste = Erreurs(Faire);
+            Assert.True(Liste.Count == 0, Quoi + " " + string.Join(" | ", Liste));
+        }
+
+        /// <summary>The errors logged while Faire runs</summary>
+        static List<string> Erreurs(Action Faire)
+        {
+            List<string> Liste = new List<string>();
+            LogMsgEventHandler Journal = delegate(LogEntry Entry) { lock (Liste) Liste.Add(Entry.Message + " / " + Entry.ExMessage); };
+            RensarenLogs.logs.NewLogError += Journal;
+            RensarenLogs.logs.NewLogCritical += Journal;
+            try { Faire(); FenetresDeTest.Pump(300); }
+            finally { RensarenLogs.logs.NewLogError -= Journal; RensarenLogs.logs.NewLogCritical -= Journal; }
+            return Liste;
+        }
+
+        static T Trouve<T>(Control Parent, string Nom = null) where T : Control
+        {
+            T Controle = null;
+            Assert.True(FenetresDeTest.Pump(() => (Controle = Application.OpenForms.Cast<Control>().Concat(new[] { Parent }).Where(f => f != null)
+                .SelectMany(f => new[] { f }.Concat(Nom == null ? Tous(f) : f.Controls.Find(Nom, true))).OfType<T>().FirstOrDefault(c => Nom == null || c.Name == Nom)) != null), typeof(T).Name);
+            return Controle;
+        }
+
+        static IEnumerable<Control> Tous(Control Parent)
+        {
+            foreach (Control Enfant in Parent.Controls)
+            {
+                yield return Enfant;
+                foreach (Control Descendant in Tous(Enfant)) yield return Descendant;
+            }
+        }
+
+        /// <summary>The list's rows, once read</summary>
+        static Browse.Browse Lignes(Control Fenetre, string Nom)
+        {
+            Browse.Browse Liste = Trouve<Browse.Browse>(Fenetre, Nom);
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0), Nom);
+            return Liste;
+        }
+
+        /// <summary>Modifier on the row of reference Reference: the record T it opens</summary>
+        static T Modifie<T>(Form Liste, object Reference) where T : Control
+        {
+            Browse.Browse Lignes = EntreesDeMenuTests.Lignes(Liste, "browse");
+            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == Convert.ToString(Reference))), "row");
+            Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Convert.ToString(Lignes.GetChampDeReference(i)) == Convert.ToString(Reference));
+            ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+            T Fiche = Trouve<T>(null, typeof(T).Name);
+            FenetresDeTest.Pump(300);
+            return Fiche;
+        }
+
+        [Fact]
+        public void WindowsWhoseResourcesCameBackOpenWithThem()
+        {
+            Connecte(() => SansErreur(() =>
+            {
+                // Analyses › Editions photos: 020's photo list, its buttons' images
+                Ouvre(new FicheStock.PlugInfos(), typeof(FicheStock.FichesPhoto.EditionsPhotoMenu)).Close();
+                // Comptabilité › Comptes de comptabilité › Modifier: the record's department tree (003 AvRfsListe) lists the demo ones
+                Form Comptes = Ouvre(new BaseSetup.PlugInfos(), typeof(BaseSetup.ParamCompta));
+                BaseSetup.ParamComptaModif Fiche = Modifie<BaseSetup.ParamComptaModif>(Comptes, Lignes(Comptes, "browse").GetChampDeReference(0));
+                Browse.Browse Rayons = Trouve<AvControl.AvRfsListe>(Fiche).Controls.OfType<Browse.Browse>().Single();
+                Rayons.GeneListeNonThread();
+                Assert.True(Rayons.Items.Count > 0);
+                Fiche.FindForm().Close();
+                Comptes.Close();
+                // The order and movement lookups of the vouchers' selector (003 ListeCDE, ListeREC), and their lists
+                Form Hote = new Form();
+                AvControl.AvBonsSelect Bons = new AvControl.AvBonsSelect();
+                Bons.NoCollection = "327680";
+                Hote.Controls.Add(Bons);
+                Hote.Show();
+                foreach (DalvaFen.TypeBon Type in new[] { DalvaFen.TypeBon.Commande, DalvaFen.TypeBon.Mouvement })
+                {
+                    Bons.TypeBon = Type;
+                    ((Button)Bons.Controls.Find("vButton1", true).Single()).PerformClick();
+                    Form Recherche = Trouve<ObnoTor.VForm>(null, Type == DalvaFen.TypeBon.Commande ? "ListeCDE" : "ListeREC");
+                    foreach (Browse.Browse Liste in Tous(Recherche).OfType<Browse.Browse>()) Liste.GeneListeNonThread();
+                    Recherche.Close();
+                }
+                Hote.Close();
+                // The windows their callers open, with their explanation lines (the stores' certificates chooser built
+                // only: it reads its list from the licences' site)
+                new Parametrage.Replication.StoreCertificatesChooser().Dispose();
+                foreach (Form Fenetre in new Form[] { new DocsVideo.Windoc(), new Inventaires.PreparationDemarree(), Interne("Inventaires.SaisieDecote"),
+                    new Parametrage.ExportTheme(), Interne("Parametrage.ThemeAccept"), new Ventes.Statistiques.AnalyseRFS() })
+                    SansErreur(() =>
+                    {
+                        Fenetre.Show();
+                        FenetresDeTest.Pump(500);
+                        Fenetre.Close();
+                    }, Fenetre.GetType().Name);
+                // The bar code entries of price changes and transfers, built as their headers do
+                new SaisieCodeBarres.ChangementPrix.SaisieChgPrix(new SaisieCodeBarres.ChangementPrix.DatasChg()).Dispose();
+                new SaisieCodeBarres.Transfert.SaisieTransfert(new SaisieCodeBarres.Transfert.DatasTra()).Dispose();
+            }));
+        }
+
+        /// <summary>An internal window of the core, as its caller builds it</summary>
+        static Form Interne(string Type)
+        {
+            return (Form)Activator.CreateInstance(typeof(Parametrage.ExportTheme).Assembly.GetType(Type), true);
+        }
+
+        [Fact]
+        public void TheCustomersAccountTabFormatsAnAccountWithoutPayment()
+        {
+            ClientsTests.FicheClient((Principale, Module) =>
+            {
+                // Clients › Fiche clients: claire bernard (14745601), whose account holds no payment
+                PluginEntry Fiche = Module.PluginEntries.OfType<ObnoTor.VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
+                Clients.ListeClients Liste = (Clients.ListeClients)Fiche.CreatePluginObject();
+                Liste.RunPlug(Fiche, null);
+                Browse.Browse Membres = ClientsTests.Champ<Browse.Browse>(Liste, "browse1");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = ClientsTests.Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                Clients.ListeComptesAchats Comptes = Onglets.TabForms.OfType<Clients.ListeComptesAchats>().Single();
+                Onglets.SelectedTab = Comptes.TabPageInsert;
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Membres.Items.Count).Any(i => Convert.ToString(Membres.GetChampDeReference(i)) == "14745601")), "listed");
+                Membres.Selected = -1;
+                Membres.Selected = Enumerable.Range(0, Membres.Items.Count).First(i => Convert.ToString(Membres.GetChampDeReference(i)) == "14745601");
+                Browse.Browse LignesComptes = ClientsTests.Champ<Browse.Browse>(Comptes, "browseComptes");
+                Assert.True(FenetresDeTest.Pump(() => LignesComptes.Items.Count == 1), "account");
+                // Every cell as the list paints it: the payment's type, label and flag, all null, give an empty text
+                List<string> Textes = new List<string>();
+                SansErreur(() => Textes.AddRange(LignesComptes.Columns.Cast<Listes.BColumnHeader>().Select(c => LignesComptes.Items[0].data[c.Index].formatText(c))));
+                Listes.BColumnHeader Paiement = LignesComptes.Columns.Cast<Listes.BColumnHeader>().Single(c => c.procStyle != null && c.procStyle.Method.Name == "PReglement");
+                Assert.Equal("", Textes[Paiement.Index]);
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void EditionEntriesPrintTheirEditionForTheDemoCustomers()
+        {
+            Connecte(() =>
+            {
+                // The editions' settings declared, as the program's start does for every plug-in
+                new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+                foreach (Type Fenetre in new[] { typeof(Clients.EditionFactures), typeof(Clients.EditionBalanceClients) })
+                {
+                    Form Edition = Ouvre(new Clients.PlugInfos(), Fenetre);
+                    Assert.NotNull(Edition.Controls.Find("vButtonImprimer", true).SingleOrDefault());
+                    // The edition its Imprimer hands to the preview, with the window's options, built and rendered by its own
+                    // renderer (Mono's preview needs a printer, the machine has none)
+                    string Texte = null;
+                    SansErreur(() =>
+                    {
+                        VReport.VReport Rapport = (VReport.VReport)Fenetre.GetMethod("Edition", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Edition, null);
+                        TemplateObjet.ProgressTraitment Traitment = new TemplateObjet.ProgressTraitment();
+                        Rapport.OnCreateTraitment(Traitment);
+                        string Pdf = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
+                        new VReport.Renderer.PDF((VReport.Formaters.IPrintableFormater)Rapport.Build(SGBDM.ListeConnexions, Traitment, LoadResources.LoadPack.CurrentCulture)).Render(Traitment, Parametre.CurrentUser.Params, Pdf);
+                        ProcessStartInfo Info = new ProcessStartInfo("pdftotext", "-layout \"" + Pdf + "\" -");
+                        Info.UseShellExecute = false;
+                        Info.RedirectStandardOutput = true;
+                        using (Process P = Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
+                        File.Delete(Pdf);
+                    }, Fenetre.Name);
+                    // The invoices of the demo sales; the balance of the demo customers (Jean Dupont's 100,00 less 40,00)
+                    if (Fenetre == typeof(Clients.EditionFactures)) Assert.Contains("Facture n°", Texte);
+                    else Assert.Matches(@"DUPONT Jean\s+60[,.]00", Texte);
+                    Edition.Close();
+                }
+            });
+        }
+    }
+}
