@@ -214,5 +214,50 @@ namespace Rensaren.Tests
                 }
             });
         }
+            [Fact]
+        public void EntriesReadingColumnsTheCodeTakesAsNeverNullOpenOnTheDemoData()
+        {
+            Connecte(() => SansErreur(() =>
+            {
+                // Système › Schéma de la réplication: the replicators' marks and last synchro
+                Ouvre(new Rensaren.MasterPlugin(), typeof(Rensaren.Configuration.VisualRepConf)).Close();
+                // Stock › Stock d'alerte › Réapprovisionnement: stores the profile has not ranked yet
+                Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieReappro)).Close();
+                // Base de travail › Marques › Modifier: a demo brand and its country
+                Form Marques = Ouvre(new BaseSetup.PlugInfos(), typeof(BaseSetup.ParamMarques));
+                BaseSetup.ParamMarquesModif Fiche = Modifie<BaseSetup.ParamMarquesModif>(Marques, 8192001);
+                Assert.Equal(16384L, Convert.ToInt64(Trouve<AvTextBox.AvRechFile>(Fiche, "avRechFilePays").ChoixNo));
+                Fiche.FindForm().Close();
+                Marques.Close();
+            }));
+        }
+
+        [Fact]
+        public void EntriesWhoseSqlPostgreSqlRefusedReadTheirLists()
+        {
+            Connecte(() => SansErreur(() =>
+            {
+                // Ventes › Soldes: the plans and their stores (array_accum, an aggregate), read again on this thread
+                Form Soldes = Ouvre(new GestionVte.PluginParametrage(), typeof(GestionVte.Solde.ListeSolde));
+                Trouve<Browse.Browse>(Soldes, "browse").GeneListeNonThread();
+                Soldes.Close();
+                // Stock › Stock d'alerte › Saisie manuelle: the demo model without size grid
+                Form Saisie = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieManuelle));
+                Trouve<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1").SetForceSelection("4915200");
+                StockIdeal.BrowseStockIdeal Quantites = Trouve<StockIdeal.BrowseStockIdeal>(Saisie, "browseStockIdeal1");
+                DesignProgress.Traitment Lecture = (DesignProgress.Traitment)typeof(StockIdeal.BrowseStockIdeal).GetField("_LoadingStockI", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Quantites);
+                FenetresDeTest.Pump(300);
+                Assert.True(FenetresDeTest.Pump(() => !Lecture.Executing), "read");
+                Saisie.Close();
+                // Référencier et importation › Paramétrage des référenciers › Modifier: the demo referencer
+                Form Referenciers = Ouvre(new Referencier.PluginParametrage(), typeof(Referencier.Parametrages.ListeReferencier));
+                Referencier.Parametrages.ParamReferencier Fiche = Modifie<Referencier.Parametrages.ParamReferencier>(Referenciers, 8192001);
+                Assert.Equal("Référencier Tissages du Nord", Trouve<Control>(Fiche, "vLibelle").Text);
+                // (closed without the question its options' display raises)
+                ((ObnoTor.VForm)Fiche.FindForm()).ForceClose = true;
+                Fiche.FindForm().Close();
+                Referenciers.Close();
+            }));
+        }
     }
 }
