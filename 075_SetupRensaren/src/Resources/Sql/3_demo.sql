@@ -19,6 +19,10 @@ INSERT INTO magasin (no_magasin, code_magasin, nom, adresse1, code_postal, ville
 
 UPDATE rep_replicateur SET no_magasin = 16384 WHERE no_rep_replicateur = 0;
 
+-- Les codes postaux des magasins et leurs coordonnées (GeoVentes place les magasins sur la carte)
+INSERT INTO code_postal (no_code_postal, no_pays, code_poste, ville, lat, lng) VALUES
+	(16384, 16384, '75001', 'paris', 48.862725, 2.336180), (32768, 16384, '69001', 'lyon', 45.767600, 4.834400);
+
 UPDATE profil SET no_magasin = 16384 WHERE no_profil = 16384;
 
 -- Droits tels que la fiche du profil les enregistre (LanveTo.UserRightsControl) : toujours ceux
@@ -199,9 +203,9 @@ INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VAL
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 1, 327680, 0, 2);
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, date_vte, statutvte, maj) VALUES
-	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, '2026-05-02', 0, 2),
-	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, '2026-05-02', 0, 2);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, statutvte, maj) VALUES
+	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 1.2, '2026-05-02', 0, 2),
+	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 1.2, '2026-05-02', 0, 2);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
 INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, qt_cde)
 	VALUES (327680, 327680, 16384, 327680, '2', 'réassort chemises', '2026-05-10 09:00:00', 10);
@@ -338,6 +342,9 @@ INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (8357478
 INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
 	(83574784, 16384, '2000-01-01', '2025-12-31 23:59:59', 1, 1),
 	(83591168, 83574784, '2000-01-01', '2025-12-31 23:59:59', 6.55957, 1);
+-- L'euro, monnaie des magasins, garde sa parité 1 au-delà (les factures des ventes de 2026 la lisent)
+INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
+	(16384, 16384, '2026-01-01', '2099-12-31 23:59:59', 1, 1);
 
 UPDATE magasin SET no_double_monnaie = 83574784 WHERE no_magasin = 83574784;
 
@@ -360,7 +367,7 @@ INSERT INTO article (no_article, no_critmod, no_magasin, pva, stock, std, qvt) V
 
 -- Un fournisseur, sa marque et son référencier d'importation (tâche « Importations », 057/067)
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (8192001, 'Tissages du Nord');
-INSERT INTO marque (no_marque, no_fournisseur, nom) VALUES (8192001, 8192001, 'Lin du Nord');
+INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (8192001, 8192001, 'Lin du Nord', 16384);
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (8192001, 8192001, 8192001);
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (8192001, 8192001, 'Référencier Tissages du Nord', '<OptionImp />');
 INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
@@ -406,7 +413,7 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 -- le profil « receptionnaire » a la saisie (201) et la mise à jour (230) des réceptions.
 INSERT INTO collection (no_collection, libelle) VALUES (4915200, 'collection permanente') ON CONFLICT DO NOTHING;
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (4915200, 'tissages du nord') ON CONFLICT DO NOTHING;
-INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (4915200, 'nordique', 4915200) ON CONFLICT DO NOTHING;
+INSERT INTO marque (no_marque, nom, no_fournisseur, no_pays) VALUES (4915200, 'nordique', 4915200, 16384) ON CONFLICT DO NOTHING;
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (4915200, 4915200, 4915200) ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
