@@ -208,7 +208,7 @@ namespace Rensaren.Tests
         }
 
         // The tab's list groups by its aggregates until issue 45 mends 008 Browse's GROUP BY (42803)
-        [Fact(Skip = "waits for issue 45's GROUP BY")]
+        [Fact]
         public void ModifyOnAMarkdownPriceOpensItsPlan()
         {
             // A markdown plan of the demo model's S at the demo store
