@@ -420,8 +420,8 @@ INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (
 INSERT INTO libtaille (no_libtaille, libelle, ordre) VALUES (4915200, 'M', 1), (4915201, 'L', 2) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 0), (4915201, '2049152000021', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 4915200, 4915200), (4915201, 4915200, 4915201) ON CONFLICT DO NOTHING;
-INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock)
-	VALUES (4915200, 4915200, 16384, 4915200, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 49, 0) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, pva, stock)
+	VALUES (4915200, 4915200, 16384, 4915200, 20, 20, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 20, 20, 49, 0) ON CONFLICT DO NOTHING;
 INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj)
 	VALUES (4915200, 4915200, 16384, 'réception pulls', '2025-03-11', 1, 0, 0) ON CONFLICT DO NOTHING;
 INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj)
