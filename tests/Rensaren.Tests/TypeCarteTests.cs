@@ -51,23 +51,25 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheDemoPointsCardTypeClosesWithoutAskingUntilSomethingIsTyped()
+        public void TheDemoCardTypesCloseWithoutAskingUntilSomethingIsTyped()
         {
             ClientsTests.FicheClient((Principale, Module) =>
             {
                 Templates.ManagingWindow Fenetre = Liste(Module);
                 Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
-                Func<ParamTypeCarteModif> Ouvre = () =>
+                Func<string, ParamTypeCarteModif> Ouvre = Reference =>
                 {
-                    Lignes.Selected = Ligne(Lignes, "245760");
+                    Lignes.Selected = Ligne(Lignes, Reference);
                     ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
                     ParamTypeCarteModif Carte = Fiche();
                     FenetresDeTest.Pump(1000);
                     return Carte;
                 };
-                // Its options, stores and gift selectors as stored
-                Assert.False(FermetureTests.FermeEnDemandant(Ouvre().FindForm()), "asked with nothing typed");
-                ParamTypeCarteModif Renommee = Ouvre();
+                // Their options, stores and gift selectors as stored: the points card's tiers, the loyalty card's
+                // tier lists as its record writes them (one null tier each)
+                foreach (string Reference in new[] { "245760", "6553600" })
+                    Assert.False(FermetureTests.FermeEnDemandant(Ouvre(Reference).FindForm()), Reference + " asked with nothing typed");
+                ParamTypeCarteModif Renommee = Ouvre("245760");
                 ClientsTests.Champ<Control>(Renommee, "vLibelle").Text = "carte renommée";
                 Assert.True(FermetureTests.FermeEnDemandant(Renommee.FindForm()), "did not ask once renamed");
                 Fenetre.Close();

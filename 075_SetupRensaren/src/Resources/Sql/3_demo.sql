@@ -373,9 +373,10 @@ INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, do
 INSERT INTO saison (no_saison, libelle) VALUES (8192001, 'été 2027');
 
 -- Clients (009 Fiche clients) : le type de carte de fidélité que les nouveaux clients reçoivent
--- (paramètre ParamsCarteDefaut), valable un an après sa création.
+-- (paramètre ParamsCarteDefaut), valable un an après sa création ; déclenchée par ticket, sans palier
+-- saisi : ses options telles que sa fiche (Type des cartes) les enregistre, un palier nul par liste.
 INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'carte de fidélité',
-	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour></OptionCarte></SerialiseurOption>')
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour><ScriptDate /><AutoModifValidite>false</AutoModifValidite><Filtre>false</Filtre><DonneeFiltre>&lt;?xml version="1.0" encoding="utf-16"?&gt;&lt;filters quarantine="No" /&gt;</DonneeFiltre><ArtErr>false</ArtErr><Arrondi><BorneArrondis /></Arrondi><GenerationBon>false</GenerationBon><SansRemise>false</SansRemise><SansSolde>false</SansSolde><MessageFin /><AutoEditeEtiq>false</AutoEditeEtiq><FormatCode /><EncodageDefaut>true</EncodageDefaut><Declancheur>ITicket</Declancheur><Repeat>false</Repeat><NbPalier>1</NbPalier><Cadeau>false</Cadeau><Cheque>false</Cheque><Avantage>Aucun</Avantage><Paliers><decimal>0</decimal></Paliers><PointCadeaux><decimal>0</decimal></PointCadeaux><ListPourcentage><decimal>0</decimal></ListPourcentage><ListMontant><decimal>0</decimal></ListMontant><MessageTicket /><CompteurStrict>false</CompteurStrict><Reset>false</Reset></OptionCarte></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
 
 -- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations)
