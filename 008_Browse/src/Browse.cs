@@ -428,15 +428,16 @@ namespace Browse
 		}
 
 		/// <summary>
-		/// Un champ agrégé reste hors du GROUP BY : les agrégats de PostgreSQL et array_accum, que le
-		/// schéma crée pour les listes (les magasins d'un plan de soldes)
+		/// Un champ agrégé reste hors du GROUP BY : les agrégats de PostgreSQL, bool_or (les plans par
+		/// taille de Prix de solde) et array_accum, que le schéma crée pour les listes (les magasins
+		/// d'un plan de soldes)
 		/// </summary>
 		static bool EstAgregat(string Champ)
 		{
 			string c = Champ.ToLower().Replace(" ", "");
 			foreach (string f in StringSQL.SQLAggregatFunc)
 				if (c.Contains(f.ToLower().Replace(" ", "") + "(")) return true;
-			return c.Contains("array_accum(");
+			return c.Contains("array_accum(") || c.Contains("bool_or(");
 		}
 
 		/// <summary>
