@@ -31,12 +31,12 @@ namespace FicheStock
             bTaille.ChampSQL = "CASE WHEN c.pm THEN lt.ordre ELSE 0 END, " +
                 " CASE WHEN c.pm THEN lt.libelle ELSE '' END";
 
-            bPvs1.ForceFormat(Browse.FormatHeaderType.Prix, "m");
-            bPvs2.ForceFormat(Browse.FormatHeaderType.Prix, "m");
-            bPvs3.ForceFormat(Browse.FormatHeaderType.Prix, "m");
-            bPvs4.ForceFormat(Browse.FormatHeaderType.Prix, "m");
-            bPvs5.ForceFormat(Browse.FormatHeaderType.Prix, "m");
-            bPvs6.ForceFormat(Browse.FormatHeaderType.Prix, "m");
+            bPvs1.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "m");
+            bPvs2.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "m");
+            bPvs3.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "m");
+            bPvs4.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "m");
+            bPvs5.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "m");
+            bPvs6.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "m");
             bPva.ForceFormat(Browse.FormatHeaderType.TarificationA, "a", "m");
             // The currency symbol is selected with the average price so the column can format it.
             bPva.ChampSQL = "AVG(a.pva), m.t_symbole";
