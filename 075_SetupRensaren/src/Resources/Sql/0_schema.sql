@@ -203,11 +203,12 @@ CREATE TABLE societe
 	PRIMARY KEY (no_societe)
 );
 
--- InfosMagasin (034), MetierMagasin (053) ; code_depot = no_magasin du dépôt
+-- InfosMagasin (034), MetierMagasin (053) ; code_depot = no_magasin du dépôt ; code_magasin en int2, comme
+-- le lit la liste des soldes (026 ListeSolde : array_accum(code_magasin) en short[])
 CREATE TABLE magasin
 (
 	no_magasin int8 NOT NULL,
-	code_magasin int4 DEFAULT 0,
+	code_magasin int2 DEFAULT 0,
 	code_depot int8,
 	nom varchar(128) DEFAULT '',
 	adresse1 varchar(128) DEFAULT '',
