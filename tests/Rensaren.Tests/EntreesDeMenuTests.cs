@@ -231,12 +231,7 @@ namespace Rensaren.Tests
                 Marques.Close();
                 // Analyses › Géolocalisation des ventes: the demo sales per town of their postcode, offline (Google Maps out
                 // of reach here, the map says so); the map page it writes once Maps answers is there
-                // (its check of Maps goes through a proxy on this machine that answers nothing: no request leaves it)
-                System.Net.IWebProxy Proxy = System.Net.WebRequest.DefaultWebProxy;
-                System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:9");
-                Form Geo;
-                try { Geo = Ouvre(new GestionVteBis.PluginParametrage(), typeof(GestionVteBis.GeoVentes.GeoVentes)); }
-                finally { System.Net.WebRequest.DefaultWebProxy = Proxy; }
+                Form Geo = Ouvre(new GestionVteBis.PluginParametrage(), typeof(GestionVteBis.GeoVentes.GeoVentes));
                 GraphStat.Statistique Graphique = Trouve<GraphStat.Statistique>(Geo, "statistiques");
                 // the user groups them « Aucun regroupement » (by town), the list of the chart is rebuilt
                 Trouve<ComboBox>(Geo, "vComboBoxRegroup").SelectedIndex = 0;
