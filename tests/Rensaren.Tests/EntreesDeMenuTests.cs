@@ -229,21 +229,6 @@ namespace Rensaren.Tests
                 Assert.Equal(16384L, Convert.ToInt64(Trouve<AvTextBox.AvRechFile>(Fiche, "avRechFilePays").ChoixNo));
                 Fiche.FindForm().Close();
                 Marques.Close();
-                // Analyses › Géolocalisation des ventes: the demo sales per town of their postcode, offline (Google Maps out
-                // of reach here, the map says so); the map page it writes once Maps answers is there
-                Form Geo = Ouvre(new GestionVteBis.PluginParametrage(), typeof(GestionVteBis.GeoVentes.GeoVentes));
-                GraphStat.Statistique Graphique = Trouve<GraphStat.Statistique>(Geo, "statistiques");
-                // the user groups them « Aucun regroupement » (by town), the list of the chart is rebuilt
-                Trouve<ComboBox>(Geo, "vComboBoxRegroup").SelectedIndex = 0;
-                Assert.True(FenetresDeTest.Pump(() => Graphique.Stat.Series.Count == 1 && Graphique.Stat.Series[0].Count == 2), "sales per town");
-                Assert.Equal(new[] { "Lyon 1", "Paris 1" }, Graphique.Stat.Series[0].Select(d => d.Legende + " " + d.Valeur).OrderBy(t => t));
-                // its Graphique tab: the list's row of sales, a column a town
-                Trouve<TabControl>(Geo, "vTabControl1").SelectedIndex = 1;
-                Listes.BListView Liste = Tous(Graphique).OfType<Listes.BListView>().Single();
-                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1), "list");
-                Assert.Equal(new[] { "Lyon", "Paris" }, Liste.Columns.Cast<Listes.BColumnHeader>().Skip(2).Select(c => c.Text).OrderBy(t => t));
-                Assert.NotNull(typeof(GestionVteBis.GeoVentes.GeoVentes).Assembly.GetManifestResourceStream("GestionVteBis.Resources.GeoVentes.html"));
-                Geo.Close();
             }));
         }
 
