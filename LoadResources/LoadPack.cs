@@ -95,7 +95,18 @@ namespace LoadResources
                 lock (_Protection)
                 {
                     if (_CurrentCulture == null)
+                    {
                         _CurrentCulture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+                        // Les contrôles lisent le pays de la culture (RegionInfo de son LCID) : un système sans culture
+                        // (invariante) garde ses formats, dans le pays de la langue du programme
+                        if (_CurrentCulture.LCID == CultureInfo.InvariantCulture.LCID)
+                        {
+                            CultureInfo Systeme = _CurrentCulture;
+                            _CurrentCulture = (CultureInfo)CultureInfo.GetCultureInfo("fr-FR").Clone();
+                            _CurrentCulture.NumberFormat = Systeme.NumberFormat;
+                            _CurrentCulture.DateTimeFormat = Systeme.DateTimeFormat;
+                        }
+                    }
                     return _CurrentCulture;
                 }
             }

@@ -25,7 +25,8 @@ namespace Rensaren.Tests
             Fil.SetApartmentState(ApartmentState.STA);
             Fil.Start();
             if (!Fil.Join(60000))
-                throw new TimeoutException("window test did not end");
+                throw new TimeoutException("window test did not end; open: " + string.Join(", ", System.Linq.Enumerable.Select(
+                    System.Linq.Enumerable.OfType<Form>(Application.OpenForms), f => f.GetType().Name + (f.Modal ? " (modal) " : " ") + f.Text)));
             if (Erreur != null)
                 throw new Exception(Erreur.Message, Erreur);
         }

@@ -150,7 +150,7 @@ namespace Rensaren.Tests
             }
         }
 
-        [Fact(Skip = "hangs now and then in a fresh clone's full run (window thread busy after Valider or the second login), cause not found: issue 38 stays open")]
+        [Fact]
         public void SettingsSavedInParametragesComeBackIntoTheUsersBehaviourAndTheTicketPortAtTheNextLogin()
         {
             const long NoProfil = 999 * 16384L + 38;
@@ -181,13 +181,19 @@ namespace Rensaren.Tests
                         TemplateObjet.ParamsControl.CategoryTreeItem[] Arbre = Parametre.Params.Set.BuildCategoryTree("default");
                         System.Func<TemplateObjet.ParamsControl.CategoryTreeItem[], string, TemplateObjet.ParamsControl.CategoryTreeItem> Categorie = null;
                         Categorie = (Items, Nom) => Items.Select(c => c.Category.Name == Nom ? c : Categorie(c.Ordered.ToArray(), Nom)).FirstOrDefault(c => c != null);
+                        // « Options de saisie par défaut » (default label empty: it shows the program's country) opens without
+                        // an error box, whatever the system's culture
+                        Liste.GetControls(Categorie(Arbre, "OptionsGeneralesSaisies"));
                         Liste.GetControls(Categorie(Arbre, "OptionsAffichage"));
                         Champ<Dictionary<string, Parametrage.Controls.CParam>>(Liste, "ObjetsGraphiques")["paramslatencedesaisie"].ParamValue = 750;
                         Control Ports = Liste.GetControls(Categorie(Arbre, "OptionsPorts"));
                         Control Ticket = SetupRensarenTests.Controles(Ports).OfType<Parametrage.Controls.ControlParamPort>().Single(c => c.Info == "Imprimante ticket");
                         SetupRensarenTests.Controles(Ticket).OfType<ComboBox>().Single().SelectedItem = Port.TypeDePort.LPT;
+                        Assert.NotSame(Liste.MetierParametre, Parametre.CurrentUser.Params);
                         Champ<Button>(Fenetre, "vButtonTemplateOk").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed));
+                        // saved, the window closed and the saved settings applied to the session (before it ends)
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed && Parametre.CurrentUser.Params == Liste.MetierParametre));
+                        FenetresDeTest.Pump(200);
 
                         // The next login reads them back: the behaviour the lists read, the port the till prints on
                         SGBDM.Replicateur.Close();

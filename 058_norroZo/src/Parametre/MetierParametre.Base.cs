@@ -74,11 +74,18 @@ namespace norroZo.Parametre
         /// </summary>
         public void Sauvegarde(LienSGBDM.ContexteFrontEnd Contexte, bool Base)
         {
-            EcrireFichierLocal();
+            // The keys modified so far: a value set while this runs stays modified for the next save
+            string[] modifies;
+            lock (_Modifies)
+            {
+                modifies = new string[_Modifies.Count];
+                _Modifies.CopyTo(modifies);
+            }
+            EcrireFichierLocal(modifies);
 
             TemplateObjet.UtilisateurParam confort = global::Parametre.CurrentUser.ConfortParams;
             RepGestionBase.Replication.Instructions instructions = new RepGestionBase.Replication.Instructions();
-            foreach (string cle in _Modifies)
+            foreach (string cle in modifies)
             {
                 Param p = _Set[cle];
                 if (p == null) continue;
@@ -99,7 +106,7 @@ namespace norroZo.Parametre
             if (confort != null) confort.SauveXml();
             if (Base && instructions.Count > 0)
                 Contexte.SendToReplicateur(instructions, DalvaFen.Constantes.RepPriorities.Normal, DalvaFen.Constantes.JobTypes.Replication, new string[] { _No_Magasin });
-            _Modifies.Clear();
+            lock (_Modifies) _Modifies.ExceptWith(modifies);
         }
         #endregion
 

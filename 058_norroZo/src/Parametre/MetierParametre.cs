@@ -94,7 +94,8 @@ namespace norroZo.Parametre
         public object GetValue(string Params_Key)
         {
             object v;
-            if (Params_Key != null && _Valeurs.TryGetValue(Params_Key, out v)) return v;
+            lock (_Modifies)
+                if (Params_Key != null && _Valeurs.TryGetValue(Params_Key, out v)) return v;
             Param p = _Set[Params_Key];
             return p == null ? null : p.DefaultValue;
         }
@@ -102,8 +103,12 @@ namespace norroZo.Parametre
         public void SetValue(string Params_Key, object Value)
         {
             if (Params_Key == null) throw new ArgumentNullException("Params_Key");
-            _Valeurs[Params_Key] = Value;
-            _Modifies.Add(Params_Key);
+            // The controls set values on the window's thread while Sauvegarde may run on its own
+            lock (_Modifies)
+            {
+                _Valeurs[Params_Key] = Value;
+                _Modifies.Add(Params_Key);
+            }
         }
 
         public bool GetBool(string Params_Key) { object v = GetValue(Params_Key); return v != null && Convert.ToBoolean(v, CultureInfo.InvariantCulture); }
@@ -176,7 +181,7 @@ namespace norroZo.Parametre
                 Lire(e.GetAttribute("key"), e.InnerText);
         }
 
-        private void EcrireFichierLocal()
+        private void EcrireFichierLocal(string[] Modifies)
         {
             Dictionary<string, string> valeurs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             if (File.Exists(FichierLocal))
@@ -187,7 +192,7 @@ namespace norroZo.Parametre
                 foreach (XmlElement e in ancien.DocumentElement.SelectNodes("param"))
                     valeurs[e.GetAttribute("key")] = e.InnerText;
             }
-            foreach (string cle in _Modifies)
+            foreach (string cle in Modifies)
             {
                 Param p = _Set[cle];
                 if (p != null && EstLocal(p)) valeurs[p.Name] = VersTexte(GetValue(cle));
