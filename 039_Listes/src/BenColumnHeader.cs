@@ -303,8 +303,8 @@ namespace Listes
         protected override void OnPaint(PaintEventArgs pe)
         {
             // Nothing is drawn while the list has _ImediateModification off, not even the
-            // background.
-            if (!List._ImediateModification) return;
+            // background, nor once the header is taken off its list (Mono paints it as it leaves).
+            if (Parent == null || !List._ImediateModification) return;
             CalBuffPaint();
 
             if (_BufferControl != null)

@@ -233,6 +233,29 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void SalesGeolocationCountsTheDemoSalesPerTownOfTheirPostcode()
+        {
+            Connecte(() => SansErreur(() =>
+            {
+                // Analyses › Géolocalisation des ventes: the map page it writes once Google Maps answers is there (here Maps is
+                // out of reach or the browser has no engine: no map)
+                Form Geo = Ouvre(new GestionVteBis.PluginParametrage(), typeof(GestionVteBis.GeoVentes.GeoVentes));
+                Assert.NotNull(typeof(GestionVteBis.GeoVentes.GeoVentes).Assembly.GetManifestResourceStream("GestionVteBis.Resources.GeoVentes.html"));
+                GraphStat.Statistique Graphique = Trouve<GraphStat.Statistique>(Geo, "statistiques");
+                // grouped « Aucun regroupement », by town: the demo sale's two lines, in Paris and in Lyon
+                Trouve<ComboBox>(Geo, "vComboBoxRegroup").SelectedIndex = 0;
+                Assert.True(FenetresDeTest.Pump(() => Graphique.Stat.Series.Count == 1 && Graphique.Stat.Series[0].Count == 2), "sales per town");
+                Assert.Equal(new[] { "Lyon 1", "Paris 1" }, Graphique.Stat.Series[0].Select(d => d.Legende + " " + d.Valeur).OrderBy(t => t));
+                // its Graphique tab: the chart's list, a column a town
+                Trouve<TabControl>(Geo, "vTabControl1").SelectedIndex = 1;
+                Listes.BListView Liste = Tous(Graphique).OfType<Listes.BListView>().Single();
+                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1), "list");
+                Assert.Equal(new[] { "Lyon", "Paris" }, Liste.Columns.Cast<Listes.BColumnHeader>().Skip(2).Select(c => c.Text).OrderBy(t => t));
+                Geo.Close();
+            }));
+        }
+
+        [Fact]
         public void EntriesWhoseSqlPostgreSqlRefusedReadTheirLists()
         {
             Connecte(() => SansErreur(() =>

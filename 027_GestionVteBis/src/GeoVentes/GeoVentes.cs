@@ -103,8 +103,7 @@ namespace GestionVteBis.GeoVentes
 
             if (!GeoLocalisation.CheckConnexionMaps())
             {
-                vWebBrowserCarte.Document.OpenNew(true);
-                vWebBrowserCarte.Document.Write("<p>Google Maps est injoignable ! Vérifiez votre connexion internet puis relancez cette fenêtre.</p>");
+                vWebBrowserCarte.DocumentText = "<p>Google Maps est injoignable ! Vérifiez votre connexion internet puis relancez cette fenêtre.</p>";
                 deco = true;
             }
         }
@@ -666,10 +665,9 @@ namespace GestionVteBis.GeoVentes
                             StreamReader stream = new StreamReader(streamBody);
                             string BODY = stream.ReadToEnd();
 
-                            vWebBrowserCarte.Document.OpenNew(true);
                             // The XML travels inside the page, in a hidden paragraph after the
                             // HTML resource.
-                            vWebBrowserCarte.Document.Write(BODY + "<p style='display:none'>" + _Xml + "</p>");
+                            vWebBrowserCarte.DocumentText = BODY + "<p style='display:none'>" + _Xml + "</p>";
                         }
                         finally
                         {

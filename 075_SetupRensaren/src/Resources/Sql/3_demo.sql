@@ -58,8 +58,9 @@ INSERT INTO cpt_liencomptarfs (no_cpt_liencomptarfs, no_cpt_compte, no_societe) 
 
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (1638400, 16384, '2026-12-01', 1, true);
 
-INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente)
-	VALUES (1638400, 1638400, 1, 0), (1654784, 1638400, 2, 0);
+-- Avec le code postal du client, que lit la géolocalisation des ventes (027 GeoVentes)
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente, code_postal)
+	VALUES (1638400, 1638400, 1, 0, '75001'), (1654784, 1638400, 2, 0, '69001');
 
 INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
 	VALUES (1638400, 1638400, 1, 60, 60, 1.2, '2026-12-01'),
