@@ -247,6 +247,27 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoCustomersMemberRecordClosedUnchangedAsksNothing()
+        {
+            FicheClient((Principale, Module) =>
+            {
+                // claire bernard's record, opened by « Modifier » of the members tab as the customer list builds it
+                ListeClients Liste;
+                ListeMembres Membres = OngletDuClient<ListeMembres>(Module, "14745601", out Liste);
+                Browse.Browse Lignes = Champ<Browse.Browse>(Membres, "browseOnglet");
+                Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1), "members");
+                Lignes.Selected = 0;
+                Champ<Button>(Membres, "vButtonModify").PerformClick();
+                MembreModif Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
+                    && Champ<Control>(Fiche, "vTextBoxNom").Text != ""), "member record");
+                FenetresDeTest.Pump(300);
+                Assert.False(FermetureTests.FermeEnDemandant(Fiche.FindForm()));
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void TheListsAccountAndMemoTabsShowTheSelectedCustomers()
         {
             FicheClient((Principale, Module) =>

@@ -435,7 +435,7 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 -- (Clients › Fidélisation › Liste des cartes, Chèques cadeaux en automatique), un avoir sur son compte.
 INSERT INTO familleclient (no_familleclient, no_magasin, date_create) VALUES (14745601, 16384, '2026-01-05') ON CONFLICT DO NOTHING;
 INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, chef, memo)
-	VALUES (14745601, 14745601, 'bernard', 'claire', 'mme', true, 'préfère être appelée le matin') ON CONFLICT DO NOTHING;
+	VALUES (14745601, 14745601, 'bernard', 'claire', 'Mme', true, 'préfère être appelée le matin') ON CONFLICT DO NOTHING;
 INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
 	VALUES (14745601, 14745601, 'adresse principale', '5 place des fidèles', '69002', 'lyon', 0, 16384) ON CONFLICT DO NOTHING;
 UPDATE familleclient SET no_adresses = 14745601 WHERE no_familleclient = 14745601;
