@@ -207,6 +207,25 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoProfileOpenedFromTheListClosedUnchangedAsksNothing()
+        {
+            DansLeMenu(Service =>
+            {
+                ListeReferencier Fenetre = Ouvre<ListeReferencier>();
+                Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                Liste.GeneListeNonThread();
+                Liste.Selected = Enumerable.Range(0, Liste.Items.Count).Single(i => Convert.ToString(Liste.GetChampDeReference(i)) == "8192001");
+                Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                ParamReferencier Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamReferencier", true)).OfType<ParamReferencier>().FirstOrDefault()) != null
+                    && Champ<AvTextBox.AvRechFile>(Fiche, "avFournisseur").Text != ""), "record");
+                FenetresDeTest.Pump(300);
+                Assert.False(FermetureTests.FermeEnDemandant(Fiche.FindForm()));
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void AnImportProfileCreatedFromTheMenuKeepsItsSupplierAndFieldPositions()
         {
             string Xml = null;

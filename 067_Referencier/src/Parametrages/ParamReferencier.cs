@@ -109,6 +109,8 @@ namespace Referencier.Parametrages
             vLibelle.Text = Param.Libelle;
             avFournisseur.Choix = Param.No_Fournisseur;
             _Affiche(string.IsNullOrEmpty(Param.DonneeXml) || Param.DonneeXml == "%nil%" ? new OptionImp() : OptionImp.LoadFromXML(Param.DonneeXml));
+            // Les options lues, telles que la fiche les écrit (le type affiché reçoit ses champs et options) : la fiche fermée sans changement ne demande rien
+            Param._C_DonneeXml = _OptionImp.ToXml();
         }
 
         private void _Affiche(OptionImp OptionImp)
