@@ -227,6 +227,28 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ExportWritesASaleWithoutSellerUnderSellerCode00()
+        {
+            string Sortie = Dossier();
+            try
+            {
+                Connecte((Service, Stream) =>
+                {
+                    // The demo depot's sale of the demo day, its receipt and line without seller
+                    CronArgsPririfen Args = new CronArgsPririfen { No_Fournisseur = "4915200", ExportVente = true, NbJours = 0, Date = "11032025" };
+                    Args.ListeMagasin.Add("83574784");
+                    Args.MappingMagasin.Add(Mapp("83574784", "DEP51"));
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Sortie };
+
+                    SansErreur(Lance(Service, Stream, typeof(TachePririfen), Args.ToXml()));
+                    string[] Ventes = Archive(Sortie, "VTEFIDDEP51" + DateTime.Now.ToString("yyyyMMdd") + ".zip", "VTEFIDDEP51" + DateTime.Now.ToString("yyyyMMdd") + ".Txt");
+                    Assert.All(Ventes, l => Assert.StartsWith("Z 511 0000  0311170500" + "0000000000000", l));
+                });
+            }
+            finally { Directory.Delete(Sortie, true); }
+        }
+
+        [Fact]
         public void CustomerImportCreatesTheCustomerOfAFile()
         {
             string Source = Dossier();
@@ -286,14 +308,14 @@ namespace Rensaren.Tests
                 try
                 {
                     // The shirt's « JL » code (size S) and GVV code (size M), then a sale of the test: one S, two M sold
-                    // 69,80 instead of 79,80, by the seller of code 1, paid 109,70 in cash; its receipt 7 of till 7
+                    // 69,80 instead of 79,80, by the seller of code 1, paid 109,70 by card; its receipt 7 of till 7
                     BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO code (no_code, code, type) VALUES (66191361, '3251110000012', 1), (66191362, '8800000000017', 1); " +
                         "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (66191361, 327680, 327680), (66191362, 327680, 344064); " +
                         "INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (66191361, 16384, @j, 7); " +
                         "INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES (66191361, 66191361, 114695, 327680, 0); " +
                         "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure) VALUES " +
                         "(66191361, 66191361, 327680, 327680, 327680, '3251110000012', 1, 39.90, 39.90, 1.2, @j, @h), (66191362, 66191361, 327680, 327680, 344064, '8800000000017', 2, 39.90, 69.80, 1.2, @j, @h); " +
-                        "INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (66191361, 66191361, 83574784, @h, 109.70)", "@j", Jour, "@h", Jour.AddHours(11.5));
+                        "INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (66191361, 66191361, 83607552, @h, 109.70)", "@j", Jour, "@h", Jour.AddHours(11.5));
                     CronArgsPririfen Export = new CronArgsPririfen { No_Fournisseur = "4915200", ExportVente = true, NbJours = 0, Date = Jour.ToString("ddMMyyyy") };
                     Export.ListeMagasin.Add("16384");
                     Export.MappingMagasin.Add(Mapp("16384", "JL001"));
@@ -311,7 +333,7 @@ namespace Rensaren.Tests
                         "|| ' ' || d.no_sous_famille, ', ' ORDER BY d.code) || ' / ' || (SELECT string_agg(r.type_reg || ' ' || m.rg, ', ') FROM modreg AS m JOIN reglement AS r ON (r.no_reglement = m.no_reglement) JOIN ligvte AS l2 ON (l2.no_ligvte = m.no_ligvte) " +
                         "JOIN entvte AS e2 ON (e2.no_entvte = l2.no_entvte) WHERE e2.no_magasin = 16384 AND e2.caisse = 7 AND e2.date_vte = @j) FROM detvte AS d JOIN ligvte AS l ON (l.no_ligvte = d.no_ligvte) " +
                         "JOIN entvte AS e ON (e.no_entvte = l.no_entvte) JOIN vendeur AS v ON (v.no_vendeur = d.no_vendeur) WHERE e.no_magasin = 16384 AND e.caisse = 7 AND e.date_vte = @j", "@j", Jour));
-                    const string Relu = "114695 1 3251110000012 327680 1 39.9000 39.9000 11:30 327680, 114695 1 8800000000017 344064 2 39.9000 69.8000 11:30 327680 / es 109.7000";
+                    const string Relu = "114695 1 3251110000012 327680 1 39.9000 39.9000 11:30 327680, 114695 1 8800000000017 344064 2 39.9000 69.8000 11:30 327680 / cc 109.7000";
                     Assert.Equal(Relu, Ecrit());
                     Assert.Equal(Avant, Vendus(Service));
 
