@@ -156,7 +156,10 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         Form Saisie = OuvreLaSaisie(OuvreLaListe());
-                        Champ<Button>(Saisie, "vButtonAjust").PerformClick();
+                        // the window blocks its input while it reads its lists
+                        Button Ajuster = Champ<Button>(Saisie, "vButtonAjust");
+                        Assert.True(FenetresDeTest.Pump(() => Ajuster.CanSelect));
+                        Ajuster.PerformClick();
                         AjustementsAuto Ajustements = null;
                         Assert.True(FenetresDeTest.Pump(() => (Ajustements = Application.OpenForms.OfType<AjustementsAuto>().FirstOrDefault()) != null));
                         Champ<Button>(Ajustements, "vButtonTemplateOK").PerformClick();
