@@ -265,7 +265,11 @@ namespace Rensaren.Tests
             {
                 // Ventes › Soldes: the plans and their stores (array_accum, an aggregate), read again on this thread
                 Form Soldes = Ouvre(new GestionVte.PluginParametrage(), typeof(GestionVte.Solde.ListeSolde));
-                Trouve<Browse.Browse>(Soldes, "browse").GeneListeNonThread();
+                Browse.Browse Plans = Trouve<Browse.Browse>(Soldes, "browse");
+                // (once its own reading, on its thread, is over: both run the list's one reading)
+                DesignProgress.Traitment LecturePlans = (DesignProgress.Traitment)typeof(Listes.ListeAvecBouton).GetField("_Traitment", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Plans);
+                Assert.True(FenetresDeTest.Pump(() => !LecturePlans.Executing), "plans");
+                Plans.GeneListeNonThread();
                 Soldes.Close();
                 // Stock › Stock d'alerte › Saisie manuelle: the demo model without size grid
                 Form Saisie = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieManuelle));
