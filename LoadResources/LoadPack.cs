@@ -102,7 +102,7 @@ namespace LoadResources
                         if (_CurrentCulture.LCID == CultureInfo.InvariantCulture.LCID)
                         {
                             CultureInfo Systeme = _CurrentCulture;
-                            _CurrentCulture = (CultureInfo)CultureInfo.GetCultureInfo("fr-FR").Clone();
+                            _CurrentCulture = CultureInfo.CreateSpecificCulture(_SourceCulture.Name);
                             _CurrentCulture.NumberFormat = Systeme.NumberFormat;
                             _CurrentCulture.DateTimeFormat = Systeme.DateTimeFormat;
                         }

@@ -207,7 +207,7 @@ namespace Rensaren.Tests
             });
         }
 
-        // The tab's list groups by its aggregates until issue 45 mends 008 Browse's GROUP BY (42803)
+        // The tab's list reads aggregates (bool_or), which 008 Browse keeps out of its GROUP BY (42803)
         [Fact]
         public void ModifyOnAMarkdownPriceOpensItsPlan()
         {
