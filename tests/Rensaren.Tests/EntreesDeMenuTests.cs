@@ -41,7 +41,17 @@ namespace Rensaren.Tests
             Form Ouverte = null;
             Assert.True(FenetresDeTest.Pump(() => (Ouverte = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == Fenetre)) != null), Fenetre.Name);
             FenetresDeTest.Pump(300);
+            // (its readings over, as a user sees it before acting: closed during one, a window cancels it)
+            FenetresDeTest.Pump(() => Lue(Ouverte));
             return Ouverte;
+        }
+
+        /// <summary>No list of Fenetre reading and its input no longer blocked by a processing</summary>
+        static bool Lue(Form Fenetre)
+        {
+            const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+            return (!(Fenetre is ObnoTor.ThemeForm) || (int)typeof(ObnoTor.ThemeForm).GetField("_NbTraitements", Prive).GetValue(Fenetre) == 0)
+                && Tous(Fenetre).OfType<Listes.ListeAvecBouton>().All(l => !(typeof(Listes.ListeAvecBouton).GetField("_Traitment", Prive).GetValue(l) is DesignProgress.Traitment Lecture && Lecture.Executing));
         }
 
         /// <summary>Faire logs no error</summary>
@@ -221,8 +231,12 @@ namespace Rensaren.Tests
             {
                 // Système › Schéma de la réplication: the replicators' marks and last synchro
                 Ouvre(new Rensaren.MasterPlugin(), typeof(Rensaren.Configuration.VisualRepConf)).Close();
-                // Stock › Stock d'alerte › Réapprovisionnement: stores the profile has not ranked yet
-                Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieReappro)).Close();
+                // Stock › Stock d'alerte › Réapprovisionnement: stores the profile has not ranked yet, listed once its stores
+                // and suppliers are read (the suppliers' reading waited for the one connection it held)
+                Form Reappro = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieReappro));
+                Assert.True(Lue(Reappro), "read");
+                Assert.Equal(2, Trouve<Listes.ListeAvecBouton>(Reappro, "listeAvecBoutonPrioMagsE").Items.Count);
+                Reappro.Close();
                 // Base de travail › Marques › Modifier: a demo brand and its country
                 Form Marques = Ouvre(new BaseSetup.PlugInfos(), typeof(BaseSetup.ParamMarques));
                 BaseSetup.ParamMarquesModif Fiche = Modifie<BaseSetup.ParamMarquesModif>(Marques, 8192001);
@@ -273,7 +287,9 @@ namespace Rensaren.Tests
                 Soldes.Close();
                 // Stock › Stock d'alerte › Saisie manuelle: the demo model without size grid
                 Form Saisie = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieManuelle));
-                Trouve<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1").SetForceSelection("4915200");
+                SelectionUniversel.AvListeRecherCriteres Modeles = Trouve<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1");
+                FenetresDeTest.ModelesListes(Modeles);
+                Modeles.SetForceSelection("4915200");
                 StockIdeal.BrowseStockIdeal Quantites = Trouve<StockIdeal.BrowseStockIdeal>(Saisie, "browseStockIdeal1");
                 DesignProgress.Traitment Lecture = (DesignProgress.Traitment)typeof(StockIdeal.BrowseStockIdeal).GetField("_LoadingStockI", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Quantites);
                 FenetresDeTest.Pump(300);

@@ -23,10 +23,19 @@ namespace Rensaren.Tests
                 catch (Exception ex) { Erreur = ex; }
             });
             Fil.SetApartmentState(ApartmentState.STA);
+            Form[] Avant = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms));
             Fil.Start();
             if (!Fil.Join(60000))
+            {
+                Form[] Ouvertes = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms));
+                // The test's own windows closed, the last first (a question it left open), so that its thread ends
+                // and gives back what it holds before the next test
+                foreach (Form f in System.Linq.Enumerable.Reverse(System.Linq.Enumerable.Except(Ouvertes, Avant)))
+                    try { f.BeginInvoke(new Action(f.Close)); } catch (Exception) { }
+                Fil.Join(10000);
                 throw new TimeoutException("window test did not end; open: " + string.Join(", ", System.Linq.Enumerable.Select(
-                    System.Linq.Enumerable.OfType<Form>(Application.OpenForms), f => f.GetType().Name + (f.Modal ? " (modal) " : " ") + f.Text)));
+                    Ouvertes, f => f.GetType().Name + (f.Modal ? " (modal) " : " ") + f.Text)));
+            }
             if (Erreur != null)
                 throw new Exception(Erreur.Message, Erreur);
         }
@@ -58,6 +67,18 @@ namespace Rensaren.Tests
             Manager.AddPlugin(Module, true);
             Manager.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
             return System.Linq.Enumerable.Single(Manager.GetAllEntries(), e => e.Name == Nom);
+        }
+
+        /// <summary>
+        /// Waits for a model chooser (074) to list its models by its own reading, as a user sees them before choosing
+        /// one (a choice made during that reading is undone by its end).
+        /// </summary>
+        public static void ModelesListes(SelectionUniversel.AvListeRecherCriteres Modeles)
+        {
+            const System.Reflection.BindingFlags Prive = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Listes.ListeAvecBouton Liste = (Listes.ListeAvecBouton)typeof(SelectionUniversel.AvListeRecherCriteres).GetField("browseModeles", Prive).GetValue(Modeles);
+            DesignProgress.Traitment Lecture = (DesignProgress.Traitment)typeof(Listes.ListeAvecBouton).GetField("_Traitment", Prive).GetValue(Liste);
+            Assert.True(Pump(() => Liste.Items.Count > 0 && !Lecture.Executing), "models");
         }
 
         /// <summary>Pumps messages for a while.</summary>

@@ -40,7 +40,9 @@ namespace Rensaren.Tests
         private static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Quantites(VForm Plan, int Qte)
         {
             Champ<MelnoBex.VNumericUpDown>(Plan, "vNumericQte").Value = Qte;
-            Champ<SelectionUniversel.AvListeRecherCriteres>(Plan, "avListeRecherCriteres1").SetForceSelection("180224");
+            SelectionUniversel.AvListeRecherCriteres Modeles = Champ<SelectionUniversel.AvListeRecherCriteres>(Plan, "avListeRecherCriteres1");
+            FenetresDeTest.ModelesListes(Modeles);
+            Modeles.SetForceSelection("180224");
             BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Plan, "vSaisieLotQuantite");
             Assert.True(FenetresDeTest.Pump(() => Grille.Items.Count == 2 && (int)V(Grille, "QteLot") == Qte));
             return Grille;

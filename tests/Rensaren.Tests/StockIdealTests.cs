@@ -63,15 +63,21 @@ namespace Rensaren.Tests
                         StockIdeal.StockAlerte.SaisieManuelle Saisie = (StockIdeal.StockAlerte.SaisieManuelle)Entree.CreatePluginObject();
                         Saisie.RunPlug(Entree, null);
 
-                        // The demo model CH100 chosen: its grid lists the demo store with one column per size
-                        Champ<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1").SetForceSelection("327680");
+                        // The demo model CH100 chosen once the models are listed and the first one's grid is read, as a user
+                        // clicks it: its grid lists the demo store with one column per size
+                        SelectionUniversel.AvListeRecherCriteres Modeles = Champ<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1");
                         StockIdeal.BrowseStockIdeal Quantites = Champ<StockIdeal.BrowseStockIdeal>(Saisie, "browseStockIdeal1");
+                        Func<bool> Lu = () => !Champ<DesignProgress.Traitment>(Quantites, "_LoadingStockI").Executing;
+                        FenetresDeTest.ModelesListes(Modeles);
+                        Assert.True(FenetresDeTest.Pump(() => Modeles.Choix != "" && Lu()), "first model");
+                        FenetresDeTest.Pump(300);
+                        Modeles.SetForceSelection("327680");
                         ListeAvecBouton Grille = Champ<ListeAvecBouton>(Quantites, "browseQte");
                         Func<int> Ligne = () => Enumerable.Range(0, Grille.Items.Count).FirstOrDefault(i => Convert.ToString(Grille.Items[i].data[0].Tag) == "16384" && Convert.ToString(Grille.Items[i].data[1].Tag) == "327680") - (Grille.Items.Count == 0 ? 1 : 0);
-                        // (the model's last load over)
-                        Assert.True(FenetresDeTest.Pump(() => !Champ<DesignProgress.Traitment>(Quantites, "_LoadingStockI").Executing && Grille.Items.Count > 0 && Ligne() >= 0), "grille");
-                        int Colonne = Enumerable.Range(0, Grille.Columns.Count).Single(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille && ((GestionBase.ClassWrite.TLibTaille)Grille.Columns[c].Tag).No_Interne == "327680");
-                        Assert.Equal(3, Enumerable.Range(0, Grille.Columns.Count).Count(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille));
+                        Func<int[]> Tailles = () => Enumerable.Range(0, Grille.Columns.Count).Where(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille).ToArray();
+                        // (the model's load over)
+                        Assert.True(FenetresDeTest.Pump(() => Lu() && Grille.Items.Count > 0 && Ligne() >= 0 && Tailles().Length == 3), "grille");
+                        int Colonne = Tailles().Single(c => ((GestionBase.ClassWrite.TLibTaille)Grille.Columns[c].Tag).No_Interne == "327680");
 
                         // 7 typed in the first size's cell, then Enregistrer
                         Grille.EditCase(Ligne(), Colonne);
@@ -82,7 +88,7 @@ namespace Rensaren.Tests
                         // (once no list reading keeps the window's input off)
                         Assert.True(FenetresDeTest.Pump(() => Enregistrer.CanSelect));
                         Enregistrer.PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Qsm() == 7), "qsm");
+                        Assert.True(FenetresDeTest.Pump(() => Qsm() == 7 && !Modeles.HasBeenAModification), "qsm");
                         Saisie.Close();
                         Principale.Close();
                     });

@@ -170,7 +170,7 @@ namespace norteRo.StockMini
                 SqlReaderQuery.Append(" WHERE (SELECT count(*) FROM lienfourmarque AS l1 WHERE f.no_fournisseur = l1.no_fournisseur) > 1");
                 if (Filter.SQLFilter != "") { SqlReaderQuery.Append(" AND " + Filter.SQLFilter); }
 
-                SQLDirectReader readerLoad = new SQLDirectReader(SqlPool, SqlReaderQuery.ToString());
+                SQLDirectReader readerLoad = new SQLDirectReader(ConnReader, SqlReaderQuery.ToString());
                 readerLoad.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readerLoad_DatasTraitment);
                 readerLoad.Execute(LoadingTraitment);
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LoadResources;
-using norteRo.StockMini;
 using ObnoTor;
 
 namespace StockIdeal.StockAlerte
@@ -34,12 +33,6 @@ namespace StockIdeal.StockAlerte
 
             Controls.Add(reappro1);
             Controls.Add(vButtonEnregistrer);
-        }
-
-        protected override void OnLoad(EventArgs e)
-        {
-            base.OnLoad(e);
-            reappro1.LoadMagsAndFourns(this, new ManagePrioFourn(), new ManagePrioMag());
         }
     }
 }
