@@ -240,6 +240,12 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
                 Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
                 Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
+                // « Modifier » opens it on its customer
+                Champ<Button>(Liste, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Fiche = GestionVteFenetresTests.Fiche("ModifReservation");
+                Assert.True(FenetresDeTest.Pump(() => Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Text != ""), "opened");
+                Assert.Equal("83574784", Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Choix);
+                Fiche.FindForm().Close();
                 Liste.Close();
             });
         }

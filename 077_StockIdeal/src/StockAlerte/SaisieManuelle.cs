@@ -54,9 +54,7 @@ namespace StockIdeal.StockAlerte
         public override void RunPlug(PluginEntry Options, object Param)
         {
             object[] Context = Param as object[];
-            // (a model given: the list is read once, with it selected, below)
-            if (!(Param is string))
-                avListeRecherCriteres1.SetFilterComponent(Context != null && Context.Length > 1 ? Context[1] as Filters.FilterComponent : null);
+            avListeRecherCriteres1.SetFilterComponent(Context != null && Context.Length > 1 ? Context[1] as Filters.FilterComponent : null);
             base.RunPlug(Options, Param);
             if (Param is string)
                 avListeRecherCriteres1.SetForceSelection((string)Param);

@@ -381,9 +381,13 @@ INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'car
 	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><OptionCarte xsi:type="TFidelite"><ActionCarte>Fidelite</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour><ScriptDate /><AutoModifValidite>false</AutoModifValidite><Filtre>false</Filtre><DonneeFiltre>&lt;?xml version="1.0" encoding="utf-16"?&gt;&lt;filters quarantine="No" /&gt;</DonneeFiltre><ArtErr>false</ArtErr><Arrondi><BorneArrondis /></Arrondi><GenerationBon>false</GenerationBon><SansRemise>false</SansRemise><SansSolde>false</SansSolde><MessageFin /><AutoEditeEtiq>false</AutoEditeEtiq><FormatCode /><EncodageDefaut>true</EncodageDefaut><Declancheur>ITicket</Declancheur><Repeat>false</Repeat><NbPalier>1</NbPalier><Cadeau>false</Cadeau><Cheque>false</Cheque><Avantage>Aucun</Avantage><Paliers><decimal>0</decimal></Paliers><PointCadeaux><decimal>0</decimal></PointCadeaux><ListPourcentage><decimal>0</decimal></ListPourcentage><ListMontant><decimal>0</decimal></ListMontant><MessageTicket /><CompteurStrict>false</CompteurStrict><Reset>false</Reset></OptionCarte></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
 
--- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations)
-INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, code_ent, date_cde, etat, typecommande) VALUES
-	(3276800, 16384, 83574784, 3276800, '2026-12-02 11:00:00', 0, 1)
+-- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations), facturée et livrée à son
+-- adresse (sa fiche lit l'une et l'autre)
+INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
+	VALUES (3276800, 83574784, 'adresse principale', '8 rue des réservations', '69003', 'lyon', 0, 16384) ON CONFLICT DO NOTHING;
+INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (3276800, 3276800) ON CONFLICT DO NOTHING;
+INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, no_adresses, no_si_entcde_adr_liv, code_ent, date_cde, etat, typecommande) VALUES
+	(3276800, 16384, 83574784, 3276800, 3276800, 3276800, '2026-12-02 11:00:00', 0, 1)
 	ON CONFLICT DO NOTHING;
 
 -- Une remise en banque déjà faite sur ce compte (026 : liste des remises en banques)
