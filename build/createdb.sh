@@ -26,4 +26,6 @@ runuser -u postgres -- createdb -O rensaren -E UTF8 -T template0 rensaren
 for f in $(ls 075_SetupRensaren/src/Resources/Sql/*.sql | LC_ALL=C sort); do
   PGPASSWORD=rensaren psql -h 127.0.0.1 -U rensaren -d rensaren -q -v ON_ERROR_STOP=1 -f "$f"
 done
+# Statistics and visibility of the freshly loaded tables now, not by autovacuum while the programs run
+PGPASSWORD=rensaren psql -h 127.0.0.1 -U rensaren -d rensaren -q -c "VACUUM ANALYZE"
 echo "database rensaren ready on 127.0.0.1:5432"
