@@ -102,7 +102,9 @@ namespace Rensaren.Tests
             typeof(RepGestionBase.ReplicationDaemon).GetField("_environment", Prive).SetValue(Started.Daemon, Keeper);
             typeof(RepDaemon.RepDaemon).GetField("_LicenceValid", Prive).SetValue(Started.Daemon, true);
 
-            // The tokens the licence comes with, one of each kind, given to this service (its NUR)
+            // The tokens the licence comes with, one of each kind, given to this service (its NUR), in place of those a
+            // service of an earlier test left when it ended without its disposal (one service runs at a time)
+            BaseLocale.Executer(Started.Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-%");
             foreach (TokenKind Kind in Enum.GetValues(typeof(TokenKind)))
                 BaseLocale.Executer(Started.Daemon.SqlPool, "INSERT INTO rep_token (no_rep_token, no_rep_replicateur, uid, type, xml_def) SELECT COALESCE(MAX(no_rep_token), 0) + 1, 0, @uid, @type, @xml FROM rep_token",
                     "uid", "test-" + Started.Port + "-" + (int)Kind, "type", (int)Kind, "xml", "<orgtoken type=\"" + (int)Kind + "\" uid=\"test-" + Started.Port + "-" + (int)Kind + "\" expire=\"" + DateTime.Now.AddDays(1).ToString("s") + "\" />");
