@@ -36,6 +36,20 @@ namespace Rensaren.Tests
             return Plan;
         }
 
+        /// <summary>
+        /// The demo store ticked in Plan once its store list is read: at the end of that reading the window shows the plan's
+        /// own stores (none for a new plan), as a user sees them before ticking one.
+        /// </summary>
+        private static void MagasinDeDemonstration(VForm Plan)
+        {
+            AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Plan, "avMultiMag1");
+            ListeAvecBouton Liste = (ListeAvecBouton)V(Magasins, "browseMag");
+            Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois")
+                && !((DesignProgress.Traitment)typeof(ListeAvecBouton).GetField("_Traitment", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Liste)).Executing), "stores");
+            FenetresDeTest.Pump(300);
+            Magasins.LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+        }
+
         /// <summary>The quantity-sale grid of Plan for bundles of Qte of the demo model, once read.</summary>
         private static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Quantites(VForm Plan, int Qte)
         {
@@ -71,7 +85,7 @@ namespace Rensaren.Tests
 
                 // The plan's name and the demo store; three TS300 of size M sold together for 39
                 Champ<Control>(Saisie, "vLibelle").Text = Libelle;
-                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+                MagasinDeDemonstration(Saisie);
                 // (the window opens on the tab last used)
                 Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
                 BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Quantites(Saisie, 3);
@@ -125,7 +139,7 @@ namespace Rensaren.Tests
                 VForm Lots = Liste();
                 VForm Saisie = Plan(Lots, "vButtonCreate");
                 Champ<Control>(Saisie, "vLibelle").Text = Libelle;
-                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new System.Collections.Generic.List<string> { "16384" });
+                MagasinDeDemonstration(Saisie);
 
                 // Promotions par ensembles: 20 % off a set of two articles
                 TabControl Onglets = Champ<TabControl>(Saisie, "vTabSaisie");
