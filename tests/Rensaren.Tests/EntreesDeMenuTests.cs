@@ -49,9 +49,8 @@ namespace Rensaren.Tests
         /// <summary>No list of Fenetre reading and its input no longer blocked by a processing</summary>
         static bool Lue(Form Fenetre)
         {
-            const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
-            return (!(Fenetre is ObnoTor.ThemeForm) || (int)typeof(ObnoTor.ThemeForm).GetField("_NbTraitements", Prive).GetValue(Fenetre) == 0)
-                && Tous(Fenetre).OfType<Listes.ListeAvecBouton>().All(l => !(typeof(Listes.ListeAvecBouton).GetField("_Traitment", Prive).GetValue(l) is DesignProgress.Traitment Lecture && Lecture.Executing));
+            return (!(Fenetre is ObnoTor.ThemeForm) || (int)typeof(ObnoTor.ThemeForm).GetField("_NbTraitements", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fenetre) == 0)
+                && !Tous(Fenetre).OfType<Listes.ListeAvecBouton>().Any(FenetresDeTest.Lit);
         }
 
         /// <summary>Faire logs no error</summary>
@@ -281,8 +280,7 @@ namespace Rensaren.Tests
                 Form Soldes = Ouvre(new GestionVte.PluginParametrage(), typeof(GestionVte.Solde.ListeSolde));
                 Browse.Browse Plans = Trouve<Browse.Browse>(Soldes, "browse");
                 // (once its own reading, on its thread, is over: both run the list's one reading)
-                DesignProgress.Traitment LecturePlans = (DesignProgress.Traitment)typeof(Listes.ListeAvecBouton).GetField("_Traitment", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Plans);
-                Assert.True(FenetresDeTest.Pump(() => !LecturePlans.Executing), "plans");
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Plans)), "plans");
                 Plans.GeneListeNonThread();
                 Soldes.Close();
                 // Stock › Stock d'alerte › Saisie manuelle: the demo model without size grid

@@ -75,10 +75,16 @@ namespace Rensaren.Tests
         /// </summary>
         public static void ModelesListes(SelectionUniversel.AvListeRecherCriteres Modeles)
         {
-            const System.Reflection.BindingFlags Prive = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            Listes.ListeAvecBouton Liste = (Listes.ListeAvecBouton)typeof(SelectionUniversel.AvListeRecherCriteres).GetField("browseModeles", Prive).GetValue(Modeles);
-            DesignProgress.Traitment Lecture = (DesignProgress.Traitment)typeof(Listes.ListeAvecBouton).GetField("_Traitment", Prive).GetValue(Liste);
-            Assert.True(Pump(() => Liste.Items.Count > 0 && !Lecture.Executing), "models");
+            Listes.ListeAvecBouton Liste = (Listes.ListeAvecBouton)typeof(SelectionUniversel.AvListeRecherCriteres)
+                .GetField("browseModeles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Modeles);
+            Assert.True(Pump(() => Liste.Items.Count > 0 && !Lit(Liste)), "models");
+        }
+
+        /// <summary>The list's own reading (its Traitment, on its thread) still runs.</summary>
+        public static bool Lit(Listes.ListeAvecBouton Liste)
+        {
+            return typeof(Listes.ListeAvecBouton).GetField("_Traitment", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(Liste) is DesignProgress.Traitment Lecture && Lecture.Executing;
         }
 
         /// <summary>Pumps messages for a while.</summary>

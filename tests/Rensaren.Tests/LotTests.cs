@@ -44,8 +44,7 @@ namespace Rensaren.Tests
         {
             AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Plan, "avMultiMag1");
             ListeAvecBouton Liste = (ListeAvecBouton)V(Magasins, "browseMag");
-            Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois")
-                && !((DesignProgress.Traitment)typeof(ListeAvecBouton).GetField("_Traitment", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Liste)).Executing), "stores");
+            Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois") && !FenetresDeTest.Lit(Liste)), "stores");
             FenetresDeTest.Pump(300);
             Magasins.LoadListMags(new System.Collections.Generic.List<string> { "16384" });
         }
