@@ -21,7 +21,7 @@ namespace TemplateObjet.ParamsControl
         public Color ParamsCouleurGrille { get; set; } = Color.Silver;
         public Color ParamsCouleurLigne1 { get; set; } = Color.FromArgb(220, 232, 255);
         public Color ParamsCouleurLigne2 { get; set; } = SystemColors.Window;
-        public Color ParamsCouleurSaisie { get; set; } = SystemColors.Window;
+        public Color ParamsCouleurSaisie { get; set; } = SystemColors.WindowText;
         public Color ParamsCouleurSeparateur1 { get; set; } = Color.SteelBlue;
         public Color ParamsCouleurSeparateur2 { get; set; } = Color.LightSteelBlue;
         public Color ParamsCouleurUserAlertTBack { get; set; } = SystemColors.Info;

@@ -247,13 +247,22 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheDemoCustomersMemberRecordClosedUnchangedAsksNothing()
+        public void TheDemoCustomersRecordShowsHerNamesAndHerMemberRecordClosedUnchangedAsksNothing()
         {
             FicheClient((Principale, Module) =>
             {
-                // claire bernard's record, opened by « Modifier » of the members tab as the customer list builds it
                 ListeClients Liste;
                 ListeMembres Membres = OngletDuClient<ListeMembres>(Module, "14745601", out Liste);
+                // claire bernard's record, opened by « Modifier » of the customer list: her names, in the theme's input colour on the fields' background
+                Liste.Controls.Find("vButtonModify", true).OfType<Button>().Single(b => !Champ<Control>(Liste, "conteneurTabForm").Contains(b)).PerformClick();
+                ClientsModif Client = null;
+                Assert.True(FenetresDeTest.Pump(() => (Client = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null
+                    && Champ<Control>(Client, "vTextBoxNom").Text != ""), "customer record");
+                foreach (TextBox Nom in new[] { Champ<TextBox>(Client, "vTextBoxNom"), Champ<TextBox>(Client, "vTextBoxPrenom") })
+                    Assert.NotEqual(Nom.BackColor.ToArgb(), Nom.ForeColor.ToArgb());
+                Assert.Equal("bernard claire", (Champ<Control>(Client, "vTextBoxNom").Text + " " + Champ<Control>(Client, "vTextBoxPrenom").Text).ToLower());
+                ((VForm)Client.FindForm()).Kill();
+                // her member record, opened by « Modifier » of the members tab as the customer list builds it
                 Browse.Browse Lignes = Champ<Browse.Browse>(Membres, "browseOnglet");
                 Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1), "members");
                 Lignes.Selected = 0;

@@ -120,6 +120,10 @@ namespace Rensaren.Tests
                             string[] Noms = Profils.Items.Cast<ListViewItem>().Select(i => i.Text.ToLower()).ToArray();
                             Assert.Contains("gestion", Noms);
                             Assert.Contains("caisse", Noms);
+                            // The service box shows its selected service, its text in the theme's input colour on its background
+                            ComboBox Services = (ComboBox)Fenetre.Controls.Find("vRepList", true).Single();
+                            Assert.Equal(Services.SelectedItem.ToString(), Services.Text);
+                            Assert.NotEqual(Services.BackColor.ToArgb(), Services.ForeColor.ToArgb());
                         }
                     }
                     finally
