@@ -9,7 +9,8 @@ namespace MelnoBex
     /// <summary>
     /// Liste déroulante des valeurs d'une énumération. Enumeration reçoit le nom (qualifié par l'assembly
     /// ou non) du type ; les éléments de la liste sont les valeurs elles-mêmes, affichées par leur
-    /// description. Filter ne garde que les valeurs données, IFilter les retire.
+    /// description ; une fois remplie, la liste garde sa valeur choisie, sinon choisit la première. Filter ne
+    /// garde que les valeurs données, IFilter les retire.
     /// </summary>
     public class AvComboBoxEnum : VComboBox
     {
@@ -52,6 +53,7 @@ namespace MelnoBex
         /// </summary>
         private List<object> _Filtre = null;
         private List<object> _IFiltre = null;
+        private bool _Remplissage = false;
         #endregion
 
         #region Propriety
@@ -151,17 +153,37 @@ namespace MelnoBex
                     Valeurs.Sort(delegate(object a, object b) { return string.Compare(Libelle(b), Libelle(a), StringComparison.CurrentCulture); });
                     break;
             }
+            // Pendant le remplissage, la sélection passe un instant à vide : la liste ne le signale pas,
+            // seul un changement de la valeur choisie l'est, une fois la liste remplie.
+            _Remplissage = true;
             BeginUpdate();
             try
             {
                 Items.Clear();
                 Items.AddRange(Valeurs.ToArray());
                 if (Selection != null && Items.Contains(Selection)) SelectedItem = Selection;
+                else if (Items.Count > 0) SelectedIndex = 0;
             }
             finally
             {
                 EndUpdate();
+                _Remplissage = false;
             }
+            if (!Equals(SelectedItem, Selection))
+            {
+                OnSelectedValueChanged(EventArgs.Empty);
+                OnSelectedIndexChanged(EventArgs.Empty);
+            }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            if (!_Remplissage) base.OnSelectedIndexChanged(e);
+        }
+
+        protected override void OnSelectedValueChanged(EventArgs e)
+        {
+            if (!_Remplissage) base.OnSelectedValueChanged(e);
         }
 
         /// <summary>

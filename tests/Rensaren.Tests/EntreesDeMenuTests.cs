@@ -255,11 +255,9 @@ namespace Rensaren.Tests
                 Form Geo = Ouvre(new GestionVteBis.PluginParametrage(), typeof(GestionVteBis.GeoVentes.GeoVentes));
                 Assert.NotNull(typeof(GestionVteBis.GeoVentes.GeoVentes).Assembly.GetManifestResourceStream("GestionVteBis.Resources.GeoVentes.html"));
                 GraphStat.Statistique Graphique = Trouve<GraphStat.Statistique>(Geo, "statistiques");
-                // the opening's reading done (no grouping chosen yet: an empty series); closed during a reading, the window
-                // cancels it
-                Assert.True(FenetresDeTest.Pump(() => Graphique.Stat.Series.Count == 1), "opening");
-                // grouped « Aucun regroupement », by town: the demo sale's two lines, in Paris and in Lyon
-                Trouve<ComboBox>(Geo, "vComboBoxRegroup").SelectedIndex = 0;
+                // opened grouped « Aucun regroupement », by town: the demo sale's two lines, in Paris and in Lyon (closed during
+                // a reading, the window cancels it)
+                Assert.Equal("Aucun regroupement", Trouve<ComboBox>(Geo, "vComboBoxRegroup").Text);
                 Assert.True(FenetresDeTest.Pump(() => Graphique.Stat.Series.Count == 1 && Graphique.Stat.Series[0].Count == 2), "sales per town");
                 Assert.Equal(new[] { "Lyon 1", "Paris 1" }, Graphique.Stat.Series[0].Select(d => d.Legende + " " + d.Valeur).OrderBy(t => t));
                 // its Graphique tab: the chart's list, a column a town

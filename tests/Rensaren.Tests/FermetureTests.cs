@@ -48,7 +48,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ANewSupplierScheduleClosesWithoutAnError()
+        public void ANewSupplierScheduleListsTwoThenThreeInstalmentsAndClosesWithoutAnError()
         {
             BaseSetupTests.Connecte(Service =>
             {
@@ -62,10 +62,16 @@ namespace Rensaren.Tests
                     Echeancier.SaisieEcheancier Fiche = null;
                     Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("SaisieEcheancier", true)).OfType<Echeancier.SaisieEcheancier>().FirstOrDefault()) != null), "record");
                     FenetresDeTest.Pump(500);
+                    // Fees of 90 paid « En deux fois », then « En trois fois »: its instalments listed
+                    ClientsTests.Champ<NumericUpDown>(Fiche, "vNumericUpDownFrais").Value = 90m;
+                    Listes.ListeAvecBouton Echeances = ClientsTests.Champ<Listes.ListeAvecBouton>(Fiche, "listeEcheances");
+                    ClientsTests.Champ<RadioButton>(Fiche, "vRadioButtonEnDeuxFois").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Echeances.Items.Count == 2), "two");
+                    ClientsTests.Champ<RadioButton>(Fiche, "vRadioButtonEnTroisFois").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Echeances.Items.Count == 3), "three");
                     ClientsTests.Champ<Control>(Fiche, "schemaNumericUpDownAvoir").Focus();
                     FenetresDeTest.Pump(200);
-                    Fiche.FindForm().Close();
-                    FenetresDeTest.Pump(500);
+                    FermeEnDemandant(Fiche.FindForm());
                 });
                 Assert.Empty(Vues.Select(e => e.ToString()));
                 Liste.Close();
