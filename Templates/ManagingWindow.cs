@@ -75,6 +75,36 @@ namespace Templates
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Une fenêtre dérivée dont le concepteur règle la liste déjà posée dans l'onglet (CronTab : ses colonnes) lui
+        /// fait prendre son handle, et à la page le sien, avant la fenêtre : sous Mono la page reste alors hors de
+        /// l'onglet et la liste hors de la page : elles ne se voient pas. Elles y sont remises une fois la fenêtre chargée.
+        /// </summary>
+        private bool _PageHorsOnglet = false;
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            _PageHorsOnglet = vTabPageMain.IsHandleCreated;
+            base.OnHandleCreated(e);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            if (_PageHorsOnglet && vTabPageMain.Parent == vTabControl)
+            {
+                int Index = vTabControl.TabPages.IndexOf(vTabPageMain);
+                vTabControl.TabPages.Remove(vTabPageMain);
+                vTabControl.TabPages.Insert(Index, vTabPageMain);
+                vTabControl.SelectedTab = vTabPageMain;
+                if (browse.Parent == vTabPageMain)
+                {
+                    vTabPageMain.Controls.Remove(browse);
+                    vTabPageMain.Controls.Add(browse);
+                }
+            }
+            base.OnLoad(e);
+        }
+
         #region Sélection
         /// <summary>
         /// Sélection d'un enregistrement dans la liste : il est transmis par OnSelect et la fenêtre se

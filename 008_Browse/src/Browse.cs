@@ -644,6 +644,26 @@ namespace Browse
 		}
 
 		/// <summary>
+		/// Une date lue en texte (UPPER(date), UPPER(timestamp) du schéma) devient la date qu'attend une colonne de date
+		/// </summary>
+		static object EnDate(BColumnHeader Colonne, object Valeur)
+		{
+			DateTime d;
+			switch (Colonne.FormatChamp)
+			{
+				case ColumnCasing.Date:
+				case ColumnCasing.DateTime:
+				case ColumnCasing.LocalizedDateTime:
+				case ColumnCasing.Heure:
+				case ColumnCasing.DateSiFuture:
+					if (Valeur is string && DateTime.TryParse((string)Valeur, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out d))
+						return d;
+					break;
+			}
+			return Valeur;
+		}
+
+		/// <summary>
 		/// Range les lignes lues dans Items, calcule le total ; retourne la ligne à sélectionner
 		/// </summary>
 		internal BListViewItem Remplit(IDataReader r, int[] ChampsParColonne, BListViewItemCollection Items)
@@ -687,7 +707,7 @@ namespace Browse
 						if (ChampsParColonne[c] == 1 && procedures[c])
 							item.data[c].donnee = new object[] { r.GetValue(champ) };
 						else if (ChampsParColonne[c] == 1)
-							item.data[c].donnee = Valeur(r, champ);
+							item.data[c].donnee = EnDate(Columns[c], Valeur(r, champ));
 						else if (ChampsParColonne[c] > 1)
 						{
 							object[] vals = new object[ChampsParColonne[c]];
@@ -709,6 +729,13 @@ namespace Browse
 
 					if (!AjouteDansArbre(item, Items))
 						Items.Add(item);
+				}
+				else
+				{
+					// Une taille de plus de la ligne : la colonne qui lit la donnée des tailles en fait le total
+					for (int c = 0, champ = 0; c < nbColonnes; champ += ChampsParColonne[c++])
+						if (ChampsParColonne[c] == 1 && !procedures[c] && ((BrowseColumnHeader)Columns[c]).ChampSQL.Trim() == SqlChampDonneeGT.Trim())
+							item.data[c].donnee = Convert.ToDecimal(item.data[c].donnee ?? 0m) + Convert.ToDecimal(Valeur(r, champ) ?? 0m);
 				}
 
 				if (AutoGT && SqlChampDonneeGT.Trim() != "" && SqlPosGT.Trim() != "")

@@ -212,6 +212,8 @@ namespace Rensaren.Tests
                     Browse.Browse Profils = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
                     System.Func<int> Ligne = () => Enumerable.Range(0, Profils.Items.Count).Where(i => System.Convert.ToInt64(Profils.GetChampDeReference(i)) == Profil).DefaultIfEmpty(-1).First();
                     Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "profile listed");
+                    FenetresDeTest.Pump(1000); System.Diagnostics.Process.Start("import", "-window root /work/wt/i53/bin/prof.png").WaitForExit();
+                    System.Console.WriteLine("XX prof page at " + Profils.Parent.PointToScreen(System.Drawing.Point.Empty) + " " + Profils.Parent);
                     Profils.Selected = Ligne();
                     ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
 
@@ -252,6 +254,36 @@ namespace Rensaren.Tests
                 Nommee.Controls.Find("vTextBox1", true).Single().Text = "une tâche";
                 Assert.True(FermetureTests.FermeEnDemandant(Nommee.FindForm()), "did not ask once named");
                 Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void TheSystemsTaskListShowsASavedTaskWithItsNextAndLastRun()
+        {
+            const long Tache = 711 * 16384L + 3;
+            BaseSetupTests.Connecte(Service =>
+            {
+                BaseSetupTests.Sql("DELETE FROM crontab WHERE no_crontab = @p0", Tache);
+                BaseSetupTests.Sql("INSERT INTO crontab (no_crontab, no_profil, libelle, nextexecution, lastexecution) VALUES (@p0, 49152, 'tâche datée', '2027-01-15 08:30:00', '2027-01-14 08:30:00')", Tache);
+                try
+                {
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+                    CronDesigner.GeneralCronTab Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    Browse.Browse Taches = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    System.Func<int> Ligne = () => Enumerable.Range(0, Taches.Items.Count).Where(i => System.Convert.ToInt64(Taches.GetChampDeReference(i)) == Tache).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0 && !FenetresDeTest.Lit(Taches)), "task listed");
+                    // The list stands in its window, and its row shows the two dates
+                    Assert.True(Liste.RectangleToScreen(Liste.ClientRectangle).Contains(Taches.PointToScreen(new System.Drawing.Point(1, 1))), "list in its window");
+                    string[] Dates = new[] { "Prochaine exécution", "Dernière exécution" }.Select(t => Taches.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == t))
+                        .Select(c => Taches.Items[Ligne()].data[c.Index].formatText(c)).ToArray();
+                    Assert.True(Dates[0].Contains("15") && Dates[1].Contains("14") && Dates.All(d => d.Contains("2027")), string.Join(" | ", Dates));
+                    Liste.Close();
+                }
+                finally
+                {
+                    BaseSetupTests.Sql("DELETE FROM crontab WHERE no_crontab = @p0", Tache);
+                }
             });
         }
 

@@ -192,6 +192,9 @@ namespace Rensaren.Tests
                 Assert.Equal("réception chemises", Convert.ToString(Ligne.Items[0].data[1].donnee));
                 Assert.Equal(new[] { "S:10", "M:10", "L:5" }, Ligne.Columns.Cast<BColumnHeader>().Where(c => c.Tag != null)
                     .Select(c => c.Text + ":" + Convert.ToDecimal(Ligne.Items[0].data[c.Index].donnee).ToString("0")));
+                // The line's total, as its Total column shows it: the three sizes' quantities
+                BColumnHeader Total = Ligne.Columns.Cast<BColumnHeader>().Single(c => c.Text == "Total");
+                Assert.Equal("25", Ligne.Items[0].data[Total.Index].formatText(Total));
             });
         }
 
