@@ -73,14 +73,15 @@ namespace Pririfen
 
         /// <summary>
         /// L'adresse prévenue est requise et doit être une adresse électronique (ValueRequis,
-        /// ValueEmail) : sinon rien n'est rendu.
+        /// ValueEmail) : sinon l'utilisateur en est averti et rien n'est rendu.
         /// </summary>
         public string SaveToString()
         {
             try { new System.Net.Mail.MailAddress(vTextBoxEmail.Text.Trim()); }
             catch (Exception)
             {
-                new ObnoTor.VCtrlHotSpot(vTextBoxEmail, 0x9000001);
+                System.Windows.Forms.MessageBox.Show(LoadResources.LoadPack.Translate(vTextBoxEmail.Text.Trim() == "" ? "Veuillez indiquer l'adresse e-mail." : "L'adresse e-mail n'est pas valide."),
+                    LoadResources.LoadPack.Translate("Saisie invalide"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 return "";
             }
             _data.URL = ftpConfigurator.URL;

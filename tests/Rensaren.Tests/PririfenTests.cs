@@ -125,6 +125,45 @@ namespace Rensaren.Tests
             Assert.Equal("ventes@exemple.fr", Ventes2.EmailAddress);
         }
 
+        [Fact]
+        public void TheSalesImportOptionsSayWhyAnEmptyAddressIsRefused()
+        {
+            PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                Specifique(Service);
+                string Entree = PluginManager.DefaultManager.CronTasks.Single(t => t.TacheCronObjectType == typeof(TacheVte)).GetUniqueIdentifier();
+                CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+                using (Form Fenetre = Fiche.GetNewRecordWindow())
+                {
+                    Fenetre.Show();
+                    typeof(CronDesigner.CronTabRecord).GetMethod("ReceiptSQLData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Fiche, new object[] { new[] {
+                        "16384", "16384", "ventes jl", "0", "0", "*", "*", "*", "*", Entree, new CronArgsVte().ToXml(), "0" } });
+                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche);
+                    Onglets.SelectedTab = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche);
+                    // Validated with no address: refused, and the user told why
+                    string Message = null;
+                    using (System.Windows.Forms.Timer Reponse = new System.Windows.Forms.Timer { Interval = 50 })
+                    {
+                        Reponse.Tick += delegate
+                        {
+                            Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                            if (Boite == null) return;
+                            // Its title and the text it draws (Mono's MessageBoxForm)
+                            Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Boite);
+                            Boite.DialogResult = DialogResult.OK;
+                        };
+                        Reponse.Start();
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
+                    }
+                    Assert.Contains("Saisie invalide", Message);
+                    Assert.Contains("Veuillez indiquer l'adresse e-mail.", Message);
+                    Assert.False(Fiche.GetIfRecordValidated());
+                }
+            });
+        }
+
         /// <summary>
         /// Logged in to the service (a profile of the test's own that exports data), the plug-ins of
         /// the service found beside it, its licence naming the specific; Test gets the session's stream.
