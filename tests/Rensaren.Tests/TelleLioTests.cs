@@ -38,6 +38,30 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheModelListShowsEachDemoModelsStoresAndSizes()
+        {
+            BaseSetupTests.Connecte(Service =>
+            {
+                // 009's model prices of the demo points card (its type's Modèles button): the list of 005 AvModele
+                Clients.Carte.SaisieModeleCarte Fenetre = new Clients.Carte.SaisieModeleCarte { No_Ent = "245760" };
+                Fenetre.Show();
+                TelleLio.AvModele Modele = (TelleLio.AvModele)Fenetre.Controls.Find("avModele", true).Single();
+                System.Func<string, Browse.Browse> Liste = Nom => (Browse.Browse)typeof(TelleLio.AvModele).GetField(Nom, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Modele);
+                Browse.Browse Modeles = Liste("browseModele"), Infos = Liste("browseInfo");
+                Modeles.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
+                for (int i = 0; i < Modeles.Items.Count; i++)
+                {
+                    // Each model shows its store and, under it, its stock, orders and sales by size of its grid
+                    Modeles.Selected = i;
+                    FenetresDeTest.Pump(300);
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Infos) && Infos.Items.Count > 1), "sizes of " + Modeles.GetChampDeReference(i));
+                }
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void BarcodeWindowShowsTheModelCriterionAndItsSizes()
         {
             Nettoie();

@@ -126,9 +126,10 @@ INSERT INTO membre (no_membre, no_familleclient, nom, prenom, ident, mail, motde
 INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
 	VALUES (91750400, 91750400, 'adresse principale', '2 rue des clients', '75002', 'paris', 0, 16384) ON CONFLICT DO NOTHING;
 UPDATE familleclient SET no_adresses = 91750400 WHERE no_familleclient = 91750400;
-INSERT INTO modele (no_modele) VALUES (91750400) ON CONFLICT DO NOTHING;
+INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (91750400, 'taille unique') ON CONFLICT DO NOTHING;
+INSERT INTO modele (no_modele, no_grille_taille) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
-INSERT INTO libtaille (no_libtaille) VALUES (91750400) ON CONFLICT DO NOTHING;
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (91750400, 91750400, 'TU', 1) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock)
 	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (91750400, '1000001', 0) ON CONFLICT DO NOTHING;
@@ -363,9 +364,11 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) 
 	(83623936, 83607552, 83574784, '2025-03-11 17:05:00', '2025-03-11 17:05:00', 45);
 
 -- Un modèle en stock et vendu au magasin de démonstration (fiche produit du service web)
-INSERT INTO modele (no_modele, code_modele, libelle) VALUES (8192001, 'VESTE-LIN', 'veste en lin');
+INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (8192001, 'taille unique');
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8192001, 8192001, 'TU', 1);
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (8192001, 8192001, 'VESTE-LIN', 'veste en lin');
 INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (8192001, 8192001, 'écru');
-INSERT INTO article (no_article, no_critmod, no_magasin, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 89, 7, 7, 2);
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 8192001, 89, 7, 7, 2);
 
 -- Un fournisseur, sa marque et son référencier d'importation (tâche « Importations », 057/067)
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (8192001, 'Tissages du Nord');
@@ -395,25 +398,6 @@ INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_rem
 	(3276800, 3276800, '2026-12-03 09:00:00', 'r-demo', 'remise de démonstration')
 	ON CONFLICT DO NOTHING;
 
--- Un plan de gueltes : 2 % du C.A. au-delà de 1000 sur le premier semestre 2026 (la vente du modèle)
-INSERT INTO planguelte (no_planguelte, libelle, datedebut, datefin, filtre, typedeclencheur, typegain)
-	VALUES (16384, 'plan de démonstration', '2026-01-01', '2026-06-30', '', 2, 0)
-	ON CONFLICT DO NOTHING;
-INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
-	VALUES (16384, 16384, 1000, 2)
-	ON CONFLICT DO NOTHING;
-
--- Une classification (rayon V, famille VH, sous-famille VHC) et trois modes de règlement
--- (ComportementReglement : espèces 0x200000, chèques 0x280000, cartes de crédit 0x300000)
-INSERT INTO rayon (no_rayon, code_rayon, libelle) VALUES (16384, 'v', 'vêtements') ON CONFLICT DO NOTHING;
-INSERT INTO famille (no_famille, no_rayon, code_famille, code_rf, libelle) VALUES (16384, 16384, 'h ', 'vh', 'hommes') ON CONFLICT DO NOTHING;
-INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, code_sous_famille) VALUES (16384, 16384, 'vhc', 'chemises', 'c ') ON CONFLICT DO NOTHING;
-INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag, remiseaveugle) VALUES
-	(16384, 16384, 'esp', 'espèces', 'esp', 2097152, true),
-	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
-	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false)
-	ON CONFLICT DO NOTHING;
-
 -- Saisie par codes barres (073) : un modèle en deux tailles de la marque d'un fournisseur, sans
 -- stock au magasin, et une réception scannée de ses deux codes barres (3 M et 2 L) pas encore mise
 -- à jour, datée d'un jour où la monnaie du magasin a sa parité (MAJRecBar la lit à la date du lot) ;
@@ -422,9 +406,10 @@ INSERT INTO collection (no_collection, libelle) VALUES (4915200, 'collection per
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (4915200, 'tissages du nord') ON CONFLICT DO NOTHING;
 INSERT INTO marque (no_marque, nom, no_fournisseur, no_pays) VALUES (4915200, 'nordique', 4915200, 16384) ON CONFLICT DO NOTHING;
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (4915200, 4915200, 4915200) ON CONFLICT DO NOTHING;
-INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
+INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (4915200, 'M L') ON CONFLICT DO NOTHING;
+INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (4915200, 4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
-INSERT INTO libtaille (no_libtaille, libelle, ordre) VALUES (4915200, 'M', 1), (4915201, 'L', 2) ON CONFLICT DO NOTHING;
+INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (4915200, 4915200, 'M', 1), (4915201, 4915200, 'L', 2) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 0), (4915201, '2049152000021', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 4915200, 4915200), (4915201, 4915200, 4915201) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, pva, stock)
