@@ -68,6 +68,8 @@ namespace Ventes
             _LCaissier.Text = LoadPack.Translate("Caissier");
             _LCaissier.SetBounds(240, 10, 70, 20);
             _Caissier.SetBounds(310, 8, 160, 22);
+            // Éditeurs de grille (cachés tant qu'ils ne sont pas placés sur une cellule) : ici toujours visibles
+            _NDebit.Visible = _Caissier.Visible = true;
             _ListeDebit.Text = LoadPack.Translate("Liste des débits");
             _ListeDebit.SetBounds(490, 6, 130, 26);
             _LRecherche.Text = LoadPack.Translate("Recherche");

@@ -139,7 +139,7 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started.</summary>
+        /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started (his code typed in the field, then Enter).</summary>
         private static OVentes Vendre(out AutoVente Fenetre)
         {
             PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
@@ -152,19 +152,30 @@ namespace Rensaren.Tests
             // The next receipt number is proposed, then the cashier is asked
             Assert.True(FenetresDeTest.Pump(() => Caisse.ControlCaissier.Enabled));
             OVentes Vente = Champ<OVentes>(Caisse, "_Vente");
-            Vente.DebutDeLaVente("327680");
-            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled));
+            Tape(Caisse, "1", Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled && Caisse.ControlRecherche.ContainsFocus));
             return Vente;
+        }
+
+        /// <summary>What a cashier types in the field that has the focus, one the cashier sees, then the key, as the keyboard hands it to the till.</summary>
+        private static void Tape(Form Fenetre, string Texte, Keys Touche)
+        {
+            Control Zone = Fenetre;
+            for (Control Enfant; (Enfant = Zone.Controls.Cast<Control>().FirstOrDefault(c => c.ContainsFocus)) != null; ) Zone = Enfant;
+            Assert.True(Zone != Fenetre && Zone.Visible, "a field the cashier sees has the focus");
+            Zone.Text = Texte;
+            Message Appui = Message.Create(Zone.Handle, 0x100, (IntPtr)(int)Touche, IntPtr.Zero);
+            Zone.PreProcessMessage(ref Appui);
         }
 
         /// <summary>The S and M of the demo shirt CH100 scanned at the till and paid in cash (the payment typed by its short name).</summary>
         private static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre)
         {
-            Vente.Add("2001474560012", Fenetre.ControlRecherche);
-            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
-            Vente.Add("2001474560029", Fenetre.ControlRecherche);
-            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
-            Vente.Add("esp", Fenetre.ControlRecherche);
+            Tape(Fenetre, "2001474560012", Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+            Tape(Fenetre, "2001474560029", Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+            Tape(Fenetre, "esp", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
         }
 
@@ -184,8 +195,8 @@ namespace Rensaren.Tests
                 Assert.Equal(79.80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
                 Assert.Equal(79.80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
 
-                // Validated: the sale is written through the session, the receipt printed, the next number proposed
-                Assert.False(Vente.FinDeDebit());
+                // Validated with F12: the sale is written through the session, the receipt printed, the next number proposed
+                Tape(Fenetre, "", Keys.F12);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
                 string Ticket = PortTicket.Recu.ToString();
                 Fenetre.Close();
