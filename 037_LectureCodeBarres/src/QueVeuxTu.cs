@@ -67,7 +67,8 @@ namespace LectureCodeBarres
 
             public int Stock = 0;
 
-            public TypeQuarantaine Quarantaine = TypeQuarantaine.Quarantaine;
+            // Hors quarantaine sauf lu de la base : la carte pré-payée (027) et le code inconnu accepté (082) se vendent
+            public TypeQuarantaine Quarantaine = TypeQuarantaine.DeQuarantaine;
         }
 
         public class RetourBon : RetourRecherche

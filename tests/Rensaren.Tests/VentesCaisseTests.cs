@@ -265,10 +265,15 @@ namespace Rensaren.Tests
                     // The card is written sold, of the kind, worth the S's price, under the code read
                     Assert.Equal("True;39.90;" + Code, Convert.ToString(Valeur("SELECT cc.vendue || ';' || CAST(cc.valeur AS numeric(15,2)) || ';' || c.code FROM cp_carte AS cc " +
                         "JOIN code AS c ON (c.no_code = cc.no_code) WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)).Replace("true", "True"));
+                    // The sale's receipt, before the card's ticket: the card's line (its size's article) and its total
+                    string Ticket = PortTicket.Recu.ToString(), Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
+                    string[] Recu = Ticket.Substring(0, Ticket.IndexOf(Libelle)).Split('\n').Select(l => l.Trim('\r')).ToArray();
+                    Assert.Single(Recu, l => l.StartsWith("2001474560012") && l.TrimEnd().EndsWith(Prix));
+                    Assert.Single(Recu, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Prix));
+                    Assert.Contains("Nombre d'articles : 1", Recu);
                     // Its ticket: the kind, the value, the code and the kind's text
-                    string Ticket = PortTicket.Recu.ToString();
                     string Carte = Ticket.Substring(Ticket.IndexOf(Libelle));
-                    Assert.Contains(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture), Carte);
+                    Assert.Contains(Prix, Carte);
                     Assert.Contains(Code, Carte);
                 });
             }
