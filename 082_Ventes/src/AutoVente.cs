@@ -111,6 +111,8 @@ namespace Ventes
             Colonne(_cMontant, "Montant", 120, ColumnCasing.Monetaire);
             _ListReglement.Columns.AddRange(new BColumnHeader[] { _cReglement, _cMontant });
             _ListReglement.AppelLigneParLigne = LigneReglement;
+            // Listes remplies par le moteur : pas de lecture à l'ouverture, dont la fin prendrait le focus du caissier
+            _ListDetvte.ActiveLecture = _ListReglement.ActiveLecture = false;
 
             _LNote.Text = LoadPack.Translate("Note");
             _LNote.SetBounds(500, 332, 50, 20);

@@ -150,7 +150,7 @@ namespace Rensaren.Tests
             Caisse.RunPlug(Entree, null);
             Fenetre = Caisse;
             // The next receipt number is proposed, then the cashier is asked
-            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlCaissier.Enabled));
+            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlCaissier.Enabled && Caisse.ControlCaissier.ContainsFocus));
             OVentes Vente = Champ<OVentes>(Caisse, "_Vente");
             Tape(Caisse, "1", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled && Caisse.ControlRecherche.ContainsFocus));
