@@ -395,7 +395,8 @@ namespace Ventes
                 Reader.RawTraitement += delegate(SQLDirectReader R)
                 {
                     TDetVte DetVte = new TDetVte();
-                    LArticle Article = TarificationArticle.CreateOnArticle(No_CritMod, No_LibTaille, InfoVente.No_Magasin, InfoVente.Date_Vte, R);
+                    // Un code inconnu accepté (%nil%) se vend sans article
+                    LArticle Article = No_CritMod != "%nil%" ? TarificationArticle.CreateOnArticle(No_CritMod, No_LibTaille, InfoVente.No_Magasin, InfoVente.Date_Vte, R) : new LArticle();
                     DetVte.SetArticle(Article);
                     if (No_CritMod != "%nil%")
                     {

@@ -218,6 +218,47 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AnUnknownCodeWithAValidKeyIsRefusedOrSoldWithoutArticleAsTheTillsOptionSays()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                // « Refuser les articles inexistants »: a balloon on the search field, no line
+                quaveZa.ParamVente.OptionVente.RefuserLesArticleInexistant = true;
+                try
+                {
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2999999999991", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<VCtrlHotSpot>().Any(b => typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(b) == Fenetre.ControlRecherche)
+                        && Fenetre.ControlRecherche.Enabled));
+                    Assert.True(Fenetre.ListDetvte.ClassWrites == null || Fenetre.ListDetvte.ClassWrites.Count == 0);
+                    Fenetre.Close();
+                }
+                finally { quaveZa.ParamVente.OptionVente.RefuserLesArticleInexistant = false; }
+
+                // Otherwise a line without article, sold beside the shirt's S and printed, with no error window
+                Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                Assert.Equal("%nil%", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
+                Tape(Fenetre, "2001474560012", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+                Tape(Fenetre, "esp", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Assert.All(Application.OpenForms.Cast<Form>(), f => Assert.True(f is AutoVente || f is VCtrlHotSpot || f.GetType() == typeof(VForm), f.Text));
+                Fenetre.Close();
+                Assert.Equal(1L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                    "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d AND d.no_article IS NULL AND d.quarantaine = 0", "@d", NDebit)));
+                string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Lignes, l => l.StartsWith("2999999999991"));
+                Assert.Single(Lignes, l => l.StartsWith("Nombre d'articles : 2"));
+            });
+        }
+
+        [Fact]
         public void APrepaidCardOfAKindSavedInItsListIsFoundByItsCodeSoldAndItsTicketPrinted()
         {
             string Libelle = "carte test " + Guid.NewGuid().ToString("N").Substring(0, 6);
