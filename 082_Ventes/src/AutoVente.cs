@@ -68,6 +68,8 @@ namespace Ventes
             _LCaissier.Text = LoadPack.Translate("Caissier");
             _LCaissier.SetBounds(240, 10, 70, 20);
             _Caissier.SetBounds(310, 8, 160, 22);
+            // Éditeurs de grille (cachés tant qu'ils ne sont pas placés sur une cellule) : ici toujours visibles
+            _NDebit.Visible = _Caissier.Visible = true;
             _ListeDebit.Text = LoadPack.Translate("Liste des débits");
             _ListeDebit.SetBounds(490, 6, 130, 26);
             _LRecherche.Text = LoadPack.Translate("Recherche");
@@ -109,6 +111,8 @@ namespace Ventes
             Colonne(_cMontant, "Montant", 120, ColumnCasing.Monetaire);
             _ListReglement.Columns.AddRange(new BColumnHeader[] { _cReglement, _cMontant });
             _ListReglement.AppelLigneParLigne = LigneReglement;
+            // Listes remplies par le moteur : pas de lecture à l'ouverture, dont la fin prendrait le focus du caissier
+            _ListDetvte.ActiveLecture = _ListReglement.ActiveLecture = false;
 
             _LNote.Text = LoadPack.Translate("Note");
             _LNote.SetBounds(500, 332, 50, 20);

@@ -139,7 +139,7 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started.</summary>
+        /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started (his code typed in the field, then Enter).</summary>
         private static OVentes Vendre(out AutoVente Fenetre)
         {
             PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
@@ -150,21 +150,32 @@ namespace Rensaren.Tests
             Caisse.RunPlug(Entree, null);
             Fenetre = Caisse;
             // The next receipt number is proposed, then the cashier is asked
-            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlCaissier.Enabled));
+            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlCaissier.Enabled && Caisse.ControlCaissier.ContainsFocus));
             OVentes Vente = Champ<OVentes>(Caisse, "_Vente");
-            Vente.DebutDeLaVente("327680");
-            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled));
+            Tape(Caisse, "1", Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled && Caisse.ControlRecherche.ContainsFocus));
             return Vente;
+        }
+
+        /// <summary>What a cashier types in the field that has the focus, one the cashier sees, then the key, as the keyboard hands it to the till.</summary>
+        private static void Tape(Form Fenetre, string Texte, Keys Touche)
+        {
+            Control Zone = Fenetre;
+            for (Control Enfant; (Enfant = Zone.Controls.Cast<Control>().FirstOrDefault(c => c.ContainsFocus)) != null; ) Zone = Enfant;
+            Assert.True(Zone != Fenetre && Zone.Visible, "a field the cashier sees has the focus");
+            Zone.Text = Texte;
+            Message Appui = Message.Create(Zone.Handle, 0x100, (IntPtr)(int)Touche, IntPtr.Zero);
+            Zone.PreProcessMessage(ref Appui);
         }
 
         /// <summary>The S and M of the demo shirt CH100 scanned at the till and paid in cash (the payment typed by its short name).</summary>
         private static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre)
         {
-            Vente.Add("2001474560012", Fenetre.ControlRecherche);
-            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
-            Vente.Add("2001474560029", Fenetre.ControlRecherche);
-            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
-            Vente.Add("esp", Fenetre.ControlRecherche);
+            Tape(Fenetre, "2001474560012", Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+            Tape(Fenetre, "2001474560029", Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+            Tape(Fenetre, "esp", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
         }
 
@@ -184,8 +195,8 @@ namespace Rensaren.Tests
                 Assert.Equal(79.80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
                 Assert.Equal(79.80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
 
-                // Validated: the sale is written through the session, the receipt printed, the next number proposed
-                Assert.False(Vente.FinDeDebit());
+                // Validated with F12: the sale is written through the session, the receipt printed, the next number proposed
+                Tape(Fenetre, "", Keys.F12);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
                 string Ticket = PortTicket.Recu.ToString();
                 Fenetre.Close();
@@ -203,6 +214,47 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Total));
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
                 Assert.DoesNotContain(Lignes, l => l.Contains("%n"));
+            });
+        }
+
+        [Fact]
+        public void AnUnknownCodeWithAValidKeyIsRefusedOrSoldWithoutArticleAsTheTillsOptionSays()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                // « Refuser les articles inexistants »: a balloon on the search field, no line
+                quaveZa.ParamVente.OptionVente.RefuserLesArticleInexistant = true;
+                try
+                {
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2999999999991", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<VCtrlHotSpot>().Any(b => typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(b) == Fenetre.ControlRecherche)
+                        && Fenetre.ControlRecherche.Enabled));
+                    Assert.True(Fenetre.ListDetvte.ClassWrites == null || Fenetre.ListDetvte.ClassWrites.Count == 0);
+                    Fenetre.Close();
+                }
+                finally { quaveZa.ParamVente.OptionVente.RefuserLesArticleInexistant = false; }
+
+                // Otherwise a line without article, sold beside the shirt's S and printed, with no error window
+                Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                Assert.Equal("%nil%", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
+                Tape(Fenetre, "2001474560012", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+                Tape(Fenetre, "esp", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Assert.All(Application.OpenForms.Cast<Form>(), f => Assert.True(f is AutoVente || f is VCtrlHotSpot || f.GetType() == typeof(VForm), f.Text));
+                Fenetre.Close();
+                Assert.Equal(1L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                    "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d AND d.no_article IS NULL AND d.quarantaine = 0", "@d", NDebit)));
+                string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Lignes, l => l.StartsWith("2999999999991"));
+                Assert.Single(Lignes, l => l.StartsWith("Nombre d'articles : 2"));
             });
         }
 
@@ -254,10 +306,15 @@ namespace Rensaren.Tests
                     // The card is written sold, of the kind, worth the S's price, under the code read
                     Assert.Equal("True;39.90;" + Code, Convert.ToString(Valeur("SELECT cc.vendue || ';' || CAST(cc.valeur AS numeric(15,2)) || ';' || c.code FROM cp_carte AS cc " +
                         "JOIN code AS c ON (c.no_code = cc.no_code) WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)).Replace("true", "True"));
+                    // The sale's receipt, before the card's ticket: the card's line (its size's article) and its total
+                    string Ticket = PortTicket.Recu.ToString(), Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
+                    string[] Recu = Ticket.Substring(0, Ticket.IndexOf(Libelle)).Split('\n').Select(l => l.Trim('\r')).ToArray();
+                    Assert.Single(Recu, l => l.StartsWith("2001474560012") && l.TrimEnd().EndsWith(Prix));
+                    Assert.Single(Recu, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Prix));
+                    Assert.Contains("Nombre d'articles : 1", Recu);
                     // Its ticket: the kind, the value, the code and the kind's text
-                    string Ticket = PortTicket.Recu.ToString();
                     string Carte = Ticket.Substring(Ticket.IndexOf(Libelle));
-                    Assert.Contains(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture), Carte);
+                    Assert.Contains(Prix, Carte);
                     Assert.Contains(Code, Carte);
                 });
             }
