@@ -20,6 +20,10 @@ namespace Ventes
             // Remises des règlements (bons cadeaux) déduites à partir d'une date (TLigVte.TOptionMaj, tickets) ; 056 lit ces noms
             Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsRbRemise", LoadPack.Translate("Chèques cadeaux comptés en remise"), TemplateObjet.ParamsControl.ParamType.Bool, false, TemplateObjet.ParamsControl.ParamLocation.DataBase));
             Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsRbRemiseDate", LoadPack.Translate("A partir du"), TemplateObjet.ParamsControl.ParamType.ptDate, new System.DateTime(2000, 1, 1), TemplateObjet.ParamsControl.ParamLocation.DataBase));
+            // Mise à jour du stock des ventes (TLigVte.TOptionMaj : caisse, colis et commandes de 056, ventes importées de 046, inventaires de 053)
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsMajVenteAuto", LoadPack.Translate("Mise à jour automatique du stock"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.DataBase,
+                LoadPack.Translate("Chaque vente met aussitôt à jour le stock de ses articles")));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsMajNegatif", LoadPack.Translate("Stock négatif autorisé"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.DataBase));
 		}
 		
 		public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)

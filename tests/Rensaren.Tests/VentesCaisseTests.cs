@@ -111,7 +111,7 @@ namespace Rensaren.Tests
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
                     BehindLicence.Login(Service, "vendeur82", "demo");
-                    BehindLicence.ReglagesDuLogin(new Port.PluginParametrage());
+                    BehindLicence.ReglagesDuLogin(new Port.PluginParametrage(), new Ventes.PluginParametrage());
                     PortTicket.PortName = Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName;
                     ParamIDirect.OptionIDirect.PortTicket = PortTicket;
                     FenetresDeTest.Run(() =>
@@ -131,7 +131,10 @@ namespace Rensaren.Tests
             {
                 ParamIDirect.OptionIDirect.PortTicket = Avant;
                 Parametre.CurrentUser.Params = Reglages;
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; " +
+                // The stock the test's sales took (their details updated: maj 2) given back
+                BaseLocale.Executer(Pool, "UPDATE article AS a SET qvt = a.qvt - v.qt FROM (SELECT d.no_article, SUM(d.qt_vte) AS qt FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                    "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384 AND d.maj = 2 GROUP BY d.no_article) AS v WHERE a.no_article = v.no_article; " +
+                    "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; " +
                     "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                     "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                     "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
@@ -176,6 +179,8 @@ namespace Rensaren.Tests
                 AutoVente Fenetre;
                 OVentes Vente = Vendre(out Fenetre);
                 long NDebit = Fenetre.ValeurNDebit;
+                Func<long> Stock = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 344064"));
+                long StockAvant = Stock();
 
                 DeuxChemisesEnEspeces(Vente, Fenetre);
                 TDetVte[] Details = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
@@ -194,6 +199,8 @@ namespace Rensaren.Tests
                 Assert.Equal(2L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d AND d.no_article IN (327680, 344064) AND d.qt_vte = 1 AND d.pvt = 39.90", "@d", Ecrit)));
                 Assert.Equal(79.80m, Convert.ToDecimal(Valeur("SELECT SUM(m.rg) FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) WHERE l.n_debit = @d AND m.no_reglement = 16384", "@d", Ecrit)));
                 Assert.Equal("327680", Convert.ToString(Valeur("SELECT no_vendeur FROM ligvte WHERE n_debit = @d", "@d", Ecrit)));
+                // « Mise à jour automatique du stock » (on by default): the sale took the M from its stock at once
+                Assert.Equal(StockAvant - 1, Stock());
 
                 // The receipt: both articles at their price, the total and the cash payment
                 string[] Lignes = Ticket.Split('\n').Select(l => l.Trim('\r')).ToArray();

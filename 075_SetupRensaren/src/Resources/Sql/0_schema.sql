@@ -977,6 +977,15 @@ CREATE TABLE article
 	PRIMARY KEY (no_article)
 );
 
+-- Le stock suit les ventes que la mise à jour d'un détail (070 InstMajDetvte : qvt, et qlv des
+-- pièces vendues au-delà du stock d'un modèle vaisselle) ajoute à l'article
+CREATE FUNCTION article_ventes_stock() RETURNS trigger AS $$
+BEGIN
+	NEW.stock := NEW.stock + (NEW.qlv - OLD.qlv) - (NEW.qvt - OLD.qvt);
+	RETURN NEW;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER article_ventes_stock BEFORE UPDATE OF qvt ON article FOR EACH ROW EXECUTE PROCEDURE article_ventes_stock();
+
 -- TPaMonnaies
 CREATE TABLE pamonnaies
 (
