@@ -105,6 +105,8 @@ namespace Ralvemex
         public override void SetParamsList(ParamsSet Params)
         {
             base.SetParamsList(Params);
+            // Read by PluginCodeClient for the customer a scanned card creates
+            Params.AddParam(new Param("Client", "ralvemexcarte", LoadResources.LoadPack.Translate("Type de carte des clients créés d'une carte lue"), ParamType.ptTypeCarte, "", ParamLocation.User));
         }
 
         public override void ApplyParams(IParamsValues Options)

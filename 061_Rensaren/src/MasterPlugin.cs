@@ -201,6 +201,38 @@ namespace Rensaren
             base.SetParamsList (Params);
 
             Params.AddParam(new ParamsControl.Param("OptionsGenerales", "GeneralEnableNotifyIcon", LoadResources.LoadPack.Translate("Montrer l'icône de notification"), ParamType.Bool, false, ParamLocation.COMPANY, LoadResources.LoadPack.Translate("Rensaren doit-il apparaître dans la barre des icônes de notifications ?")) );
+            Params.AddParam(new ParamsControl.Param("OptionsGenerales", "ParamsIconPack", LoadResources.LoadPack.Translate("Jeu d'icônes"), ParamType.Enum, TypeParametre.IconPacks.Defaut, ParamLocation.User));
+            // Barre d'outils de la fenêtre principale (formRensaren.Construct_ToolBar) : taille des icônes, entrées du menu par leur identifiant, une par ligne
+            Params.AddParam(new ParamsControl.Param("OptionsGenerales", "ToolBarSize", LoadResources.LoadPack.Translate("Taille des icônes de la barre d'outils"), ParamType.Integer, 32, ParamLocation.User));
+            System.Collections.Generic.List<EntreeBarre> Entrees = new System.Collections.Generic.List<EntreeBarre>();
+            if (Manager != null)
+                foreach (PlugIns.PluginEntry Entree in Manager.GetAllEntries())
+                    if (Entree is PluginMenuEntry && Entree.GetUniqueIdentifier() != "")
+                        Entrees.Add(new EntreeBarre(Entree));
+            Params.AddParam(new ParamsControl.Param("OptionsGenerales", "ToolBarCompo", LoadResources.LoadPack.Translate("Composition de la barre d'outils"), ParamType.ptSortedMultiList, "", ParamLocation.User,
+                LoadResources.LoadPack.Translate("Entrées du menu montrées dans la barre d'outils, dans l'ordre"), Entrees.ToArray()));
+        }
+
+        /// <summary>
+        /// Entrée du menu proposée pour la barre d'outils : la liste des choix la montre par son chemin dans le menu,
+        /// ToolBarCompo la retient par son identifiant (PluginManager.GetPluginEntry).
+        /// </summary>
+        [System.ComponentModel.TypeConverter(typeof(EntreeBarre.Identifiant))]
+        public class EntreeBarre
+        {
+            private readonly PlugIns.PluginEntry _Entree;
+
+            public EntreeBarre(PlugIns.PluginEntry Entree) { _Entree = Entree; }
+
+            public override string ToString() { return _Entree.Name.Replace("&", "").Replace("|", " › "); }
+
+            public class Identifiant : System.ComponentModel.TypeConverter
+            {
+                public override object ConvertTo(System.ComponentModel.ITypeDescriptorContext Context, System.Globalization.CultureInfo Culture, object Value, Type DestinationType)
+                {
+                    return ((EntreeBarre)Value)._Entree.GetUniqueIdentifier();
+                }
+            }
         }
 
         public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)

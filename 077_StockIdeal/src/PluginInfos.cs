@@ -22,6 +22,17 @@ namespace StockIdeal
             // Priority value passed to the plugin host.
             return 7001;
         }
+        /// <summary>
+        /// Contrôle des alertes de stock du service (norteRo.StockMini.ScanStockIdealAlerts).
+        /// </summary>
+        public override void SetParamsList(TemplateObjet.ParamsControl.ParamsSet Params)
+        {
+            base.SetParamsList(Params);
+            Params.AddCategory(new TemplateObjet.ParamsControl.ParamCategory("OptionsGenerales", "OptionsStockAlerte", LoadResources.LoadPack.Translate("Stock d'alerte"), ""));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsStockAlerte", "IntervalleVerifAlertesStock", LoadResources.LoadPack.Translate("Cycles entre deux contrôles des alertes"), TemplateObjet.ParamsControl.ParamType.Integer, 1,
+                TemplateObjet.ParamsControl.ParamLocation.DataBase, LoadResources.LoadPack.Translate("Nombre de cycles du service entre deux contrôles des alertes de stock")));
+        }
+
         protected override PluginEntry[] GetEntries()
         {
             // The "|" separators build the path of nested menus, so the entries below appear under

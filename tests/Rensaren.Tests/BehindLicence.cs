@@ -45,6 +45,14 @@ namespace Rensaren.Tests
 
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
+        private static readonly Lazy<PlugIns.PluginManager> ModulesDuService = new Lazy<PlugIns.PluginManager>(() =>
+        {
+            PlugIns.PluginManager Modules = new PlugIns.PluginManager();
+            Modules.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.exe", true, null, false, new string[0]);
+            Modules.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, false, new string[0]);
+            return Modules;
+        });
+
         private static string Racine([CallerFilePath] string Fichier = "")
         {
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Fichier), "..", ".."));
@@ -84,6 +92,8 @@ namespace Rensaren.Tests
             Started.Farm.Prepare();
             foreach (RepDaemon.RepDaemon Daemon in Started.Farm)
                 Started.Daemon = Daemon;
+            // The settings MisaTia's and RensarenRepService's daemon declares at Prepare: they load their folder's plug-ins before it
+            ModulesDuService.Value.SetParamsList(Started.Daemon.ParamsSet);
 
             // What RepDaemon.InitLicence leaves once a licence passes
             Dictionary<IOLicenceOptions, string> Accordees = new Dictionary<IOLicenceOptions, string>();

@@ -216,5 +216,122 @@ namespace Rensaren.Tests
                 });
             }
         }
+
+        /// <summary>Système › Paramétrages opened from the main window's menu, once its settings are read.</summary>
+        private static Parametrage.WinParams Parametrages(formRensaren Main, out Parametrage.ParamsUsers Liste)
+        {
+            Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Parametrage.WinParams)).PerformClick();
+            Parametrage.WinParams Fenetre = null;
+            Parametrage.ParamsUsers Lue = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                && (Lue = Champ<Parametrage.ParamsUsers>(Fenetre, "ParamsUsers")).MetierParametre != null));
+            Liste = Lue;
+            return Fenetre;
+        }
+
+        /// <summary>The page of a category of settings as the window builds it; its settings' controls by name.</summary>
+        private static Dictionary<string, Parametrage.Controls.CParam> Page(Parametrage.ParamsUsers Liste, string Nom)
+        {
+            System.Func<IEnumerable<TemplateObjet.ParamsControl.CategoryTreeItem>, TemplateObjet.ParamsControl.CategoryTreeItem> Categorie = null;
+            Categorie = Items => Items.Select(c => c.Category.Name == Nom ? c : Categorie(c.Ordered)).FirstOrDefault(c => c != null);
+            Liste.GetControls(Categorie(Parametre.Params.Set.BuildCategoryTree("default")));
+            return Champ<Dictionary<string, Parametrage.Controls.CParam>>(Liste, "ObjetsGraphiques");
+        }
+
+        /// <summary>Ticks the given entries in the list of a setting of several sorted choices (044 CParamSortedMultiList), as a click on each box does.</summary>
+        private static void Coche(Parametrage.Controls.CParam Reglage, params string[] Choix)
+        {
+            Listes.BListView Lignes = Champ<Listes.BListView>(Champ<AvControl.ControlList>(Reglage, "_CtrlList"), "bListView1");
+            List<Listes.BListViewItem> Cochees = Lignes.Items.Cast<Listes.BListViewItem>().Where(l => Choix.Contains((string)l.data[1].donnee)).ToList();
+            Assert.Equal(Choix.Length, Cochees.Count);
+            foreach (Listes.BListViewItem Ligne in Cochees)
+                Ligne.data[0].Check = CheckState.Checked;
+            typeof(Listes.BListView).GetMethod("bPanel_EvCheckBoxChange", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Lignes, new object[] { Lignes, new Listes.EventArgsCheckBox(Cochees, Lignes.Columns[0]) });
+        }
+
+        /// <summary>
+        /// The main window shown and a profile of the test's own (every right) logged in on it, as a user starts the program;
+        /// the profile, its settings and what the login changes for the process are removed after Test.
+        /// </summary>
+        private static void Connecte(BehindLicence.Service Service, System.Action<formRensaren> Test)
+        {
+            const long NoProfil = 999 * 16384L + 52;
+            BehindLicence.Profil(Service.Daemon.SqlPool, NoProfil, "reglages52", string.Join(",", System.Enum.GetValues(typeof(CSTRights)).Cast<int>().Distinct()));
+            FenetresDeTest.Run(() =>
+            {
+                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
+                formRensaren Main = new formRensaren();
+                try
+                {
+                    Main.Show();
+                    BehindLicence.Login(Service, "reglages52", "demo");
+                    FenetresDeTest.Pump(500);
+                    Test(Main);
+                }
+                finally
+                {
+                    SGBDM.Replicateur.Close();
+                    Main.Kill();
+                    Parametre.CurrentUser.ConfortParams = Confort;
+                    Parametre.CurrentUser.Params = Parametres;
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheSettingsTheModulesReadShowWithTheirDefaultAndComeBackAtTheNextLoginAndValiderLogsNoErrorOfClients()
+        {
+            // Their default, then the value saved; the icon pack has no other choice than its default
+            Dictionary<string, object[]> Reglages = new Dictionary<string, object[]> {
+                { "paramsmajventeauto", new object[] { true, false } }, { "paramsmajnegatif", new object[] { true, false } },
+                { "paramsavoirsjour", new object[] { 0, 30 } }, { "intervalleverifalertesstock", new object[] { 1, 5 } },
+                { "paramsiconpack", new object[] { TemplateObjet.ParamsControl.TypeParametre.IconPacks.Defaut, TemplateObjet.ParamsControl.TypeParametre.IconPacks.Defaut } },
+                { "toolbarsize", new object[] { 32, 48 } }, { "toolbarcompo", new object[] { "", "system|Parametrage.WinParams\n" } }, { "ralvemexcarte", new object[] { "", "6553600" } } };
+            List<string> Journal = new List<string>();
+            logger.LogMsgEventHandler Ecrit = Entree => { lock (Journal) Journal.Add(Entree.Message); };
+            using (BehindLicence.Service Service = BehindLicence.Start())
+                try
+                {
+                    Connecte(Service, Main =>
+                    {
+                        // Each on its page (Options générales, Fichier client, Gestion des ventes › Options de ventes) with its default
+                        Parametrage.ParamsUsers Liste;
+                        Parametrage.WinParams Fenetre = Parametrages(Main, out Liste);
+                        Page(Liste, "OptionsGenerales");
+                        Page(Liste, "Client");
+                        Dictionary<string, Parametrage.Controls.CParam> Controles = Page(Liste, "OptionsVente");
+                        foreach (KeyValuePair<string, object[]> Reglage in Reglages)
+                            Assert.Equal(Reglage.Value[0], Controles[Reglage.Key].ParamValue);
+                        // Changed in their controls, once the card type's box has read its choice
+                        FenetresDeTest.Pump(1000);
+                        foreach (KeyValuePair<string, object[]> Reglage in Reglages.Where(r => r.Key != "toolbarcompo"))
+                            Controles[Reglage.Key].SetParametre = Reglage.Value[1];
+                        Coche(Controles["toolbarcompo"], "system|Parametrage.WinParams");
+                        Assert.True(FenetresDeTest.Pump(() => Reglages.All(r => Equals(r.Value[1], Controles[r.Key].ParamValue))));
+
+                        // Valider: saved through the service, applied to the session, no module's error logged
+                        logger.RensarenLogs.logs.NewLogWarning += Ecrit;
+                        Champ<Button>(Fenetre, "vButtonTemplateOk").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed && Parametre.CurrentUser.Params == Liste.MetierParametre));
+                        FenetresDeTest.Pump(500);
+                        lock (Journal) Assert.Empty(Journal.Where(m => m.Contains("propagation")));
+
+                        // The next login reads them back
+                        SGBDM.Replicateur.Close();
+                        FenetresDeTest.Pump(500);
+                        BehindLicence.Login(Service, "reglages52", "demo");
+                        Assert.True(FenetresDeTest.Pump(() => Parametre.CurrentUser.Params != Liste.MetierParametre && Parametre.CurrentUser.Params.GetInt32("ToolBarSize") == 48));
+                        foreach (KeyValuePair<string, object[]> Reglage in Reglages)
+                            Assert.Equal(Reglage.Value[1], Parametre.CurrentUser.Params.GetValue(Reglage.Key));
+                    });
+                }
+                finally
+                {
+                    logger.RensarenLogs.logs.NewLogWarning -= Ecrit;
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin WHERE params_key IN ('paramsmajventeauto', 'paramsmajnegatif', 'paramsavoirsjour', 'intervalleverifalertesstock')");
+                }
+        }
     }
 }

@@ -33,6 +33,9 @@ namespace sydaZo.Importation
             // Stored in the database and enabled by default.
             Params.AddParam(new Param("VAD", "AutoGenerateFacture", LoadResources.LoadPack.Translate("Sortir automatiquement une facture lors de l'envoi d'un colis"),
                 ParamType.Bool, true, ParamLocation.DataBase, LoadResources.LoadPack.Translate("Génère automatiquement la facture lorsque le colis est prêt à être envoyé.")));
+            // Read by CommandeClient for the credit note a refund issues
+            Params.AddParam(new Param("VAD", "ParamsAvoirsJour", LoadResources.LoadPack.Translate("Validité des avoirs (jours)"), ParamType.Integer, 0, ParamLocation.DataBase,
+                LoadResources.LoadPack.Translate("0 : un an")));
         }
 
         protected override PluginEntry[] GetEntries()
