@@ -333,5 +333,25 @@ namespace Rensaren.Tests
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin WHERE params_key IN ('paramsmajventeauto', 'paramsmajnegatif', 'paramsavoirsjour', 'intervalleverifalertesstock')");
                 }
         }
+
+        [Fact]
+        public void AToolBarOfTwoMenuEntriesChosenInParametragesShowsTheirTwoButtonsOnceApplied()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+                Connecte(Service, Main =>
+                {
+                    ToolStrip Barre = Champ<ToolStrip>(Main, "toolStripBox");
+                    Assert.Empty(Barre.Items);
+                    // « Composition de la barre d'outils » (Options générales): the till and the sales list, Appliquer
+                    Parametrage.ParamsUsers Liste;
+                    Parametrage.WinParams Fenetre = Parametrages(Main, out Liste);
+                    Coche(Page(Liste, "OptionsGenerales")["toolbarcompo"], "Ventes|Ventes.AutoVente", "Ventes|Ventes.ListeVentes");
+                    Champ<Button>(Fenetre, "vButtonTemplateApply").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Barre.Items.Count == 2));
+                    Assert.Equal(new[] { typeof(Ventes.AutoVente), typeof(Ventes.ListeVentes) }, Barre.Items.Cast<ToolStripItem>().Select(b => ((PlugIns.PluginEntry)b.Tag).CallEntry));
+                    Assert.All(Barre.Items.Cast<ToolStripItem>(), b => Assert.True(b.Visible && b.Image != null));
+                    Fenetre.Close();
+                });
+        }
     }
 }
