@@ -45,12 +45,15 @@ namespace Rensaren.Tests
 
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        private static readonly Lazy<PlugIns.PluginManager> ModulesDuService = new Lazy<PlugIns.PluginManager>(() =>
+        /// <summary>The settings the plug-ins of the program's folder declare, read once (their defaults hold fonts).</summary>
+        private static readonly Lazy<TemplateObjet.ParamsControl.ParamsSet> ReglagesDuService = new Lazy<TemplateObjet.ParamsControl.ParamsSet>(() =>
         {
             PlugIns.PluginManager Modules = new PlugIns.PluginManager();
             Modules.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.exe", true, null, false, new string[0]);
             Modules.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, false, new string[0]);
-            return Modules;
+            TemplateObjet.ParamsControl.ParamsSet Declares = new TemplateObjet.ParamsControl.ParamsSet();
+            Modules.SetParamsList(Declares);
+            return Declares;
         });
 
         private static string Racine([CallerFilePath] string Fichier = "")
@@ -93,7 +96,8 @@ namespace Rensaren.Tests
             foreach (RepDaemon.RepDaemon Daemon in Started.Farm)
                 Started.Daemon = Daemon;
             // The settings MisaTia's and RensarenRepService's daemon declares at Prepare: they load their folder's plug-ins before it
-            ModulesDuService.Value.SetParamsList(Started.Daemon.ParamsSet);
+            foreach (TemplateObjet.ParamsControl.Param Declare in ReglagesDuService.Value)
+                Started.Daemon.ParamsSet.AddParam(Declare);
 
             // What RepDaemon.InitLicence leaves once a licence passes
             Dictionary<IOLicenceOptions, string> Accordees = new Dictionary<IOLicenceOptions, string>();
