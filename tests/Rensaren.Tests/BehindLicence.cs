@@ -45,6 +45,17 @@ namespace Rensaren.Tests
 
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
+        /// <summary>The settings the plug-ins of the program's folder declare, read once (their defaults hold fonts).</summary>
+        private static readonly Lazy<TemplateObjet.ParamsControl.ParamsSet> ReglagesDuService = new Lazy<TemplateObjet.ParamsControl.ParamsSet>(() =>
+        {
+            PlugIns.PluginManager Modules = new PlugIns.PluginManager();
+            Modules.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.exe", true, null, false, new string[0]);
+            Modules.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, false, new string[0]);
+            TemplateObjet.ParamsControl.ParamsSet Declares = new TemplateObjet.ParamsControl.ParamsSet();
+            Modules.SetParamsList(Declares);
+            return Declares;
+        });
+
         private static string Racine([CallerFilePath] string Fichier = "")
         {
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Fichier), "..", ".."));
@@ -84,6 +95,9 @@ namespace Rensaren.Tests
             Started.Farm.Prepare();
             foreach (RepDaemon.RepDaemon Daemon in Started.Farm)
                 Started.Daemon = Daemon;
+            // The settings MisaTia's and RensarenRepService's daemon declares at Prepare: they load their folder's plug-ins before it
+            foreach (TemplateObjet.ParamsControl.Param Declare in ReglagesDuService.Value)
+                Started.Daemon.ParamsSet.AddParam(Declare);
 
             // What RepDaemon.InitLicence leaves once a licence passes
             Dictionary<IOLicenceOptions, string> Accordees = new Dictionary<IOLicenceOptions, string>();
