@@ -376,7 +376,7 @@ namespace TelleLio
 
 			
 			bMagasin.FormatChamp = ColumnCasing.Upper;
-            bTotal.FormatChamp = ColumnCasing.Numeric;
+            bTotal.FormatChamp = ColumnCasing.ProcNumeric;
             bTotal.procStyle = _Transform;
             
             _GenericLieurFiche = new GenericLieurFiche(browseModele);
@@ -463,7 +463,7 @@ namespace TelleLio
                 if (!(bool)browseModele.GetCustomData(1))
                 {
 					bTTaille.Cacher();
-                    bTTaille.ChampSQL = "''";
+                    bTTaille.ChampSQL = "0, ''";
                     browseSaisie.SqlAddOrder = "mag.code_magasin";
                     browseSaisie.SqlAddColSelect = "0, mo.no_monnaies, mag.no_magasin, '0'";
                 }
@@ -660,7 +660,7 @@ namespace TelleLio
 		void browseInfo_AvantAddColonneTaille(object sender, BrowseEventColonnneTaille e)
 		{
 			e.ColonneTaille.ColAlign = ContentAlignment.MiddleRight;
-			e.ColonneTaille.FormatChamp = ColumnCasing.Numeric;
+			e.ColonneTaille.FormatChamp = ColumnCasing.ProcNumeric;
 			e.ColonneTaille.procStyle = _Transform;
 		}
 		/// <summary>

@@ -562,23 +562,35 @@ namespace Browse
 		}
 
 		/// <summary>
-		/// Remplace les colonnes de taille par celles de la grille lue
+		/// Remplace les colonnes de taille par celles de la grille lue : une colonne par position de taille
+		/// (NombreMaxTaille, comme ListeAvecBouton.ColonnesDeGrille), cachée où la grille n'a pas de taille
 		/// </summary>
 		void PoseColonnesGT(List<object[]> Tailles)
 		{
 			foreach (BrowseColumnHeader col in _ColonnesGT)
 				Columns.Remove(col);
 			_ColonnesGT.Clear();
-			foreach (object[] t in Tailles)
+			int max = Parametre.CurrentUser.Params.Comportement.NombreMaxTaille;
+			for (int i = 1; i <= max; i++)
 			{
+				object[] t = Tailles.Find(x => x[2] != null && Convert.ToString(x[2]) == i.ToString());
 				BrowseColumnHeader col = new BrowseColumnHeader();
-				col.Text = Convert.ToString(t[1]);
-				col.Tag = t[2];
 				col.FormatChamp = FormatChamp;
 				col.AutoTotal = true;
 				if (AvantAddColonneTaille != null)
 					AvantAddColonneTaille(this, new BrowseEventColonnneTaille(col));
 				Columns.Add(col);
+				if (t == null)
+				{
+					// Mono rend sa largeur à l'entête d'une colonne cachée (une fenêtre X n'a pas de largeur 0)
+					col.ControlHeader.SizeChanged += delegate { if (col.Width != 0) col.Cacher(); };
+					col.Cacher();
+				}
+				else
+				{
+					col.Text = Convert.ToString(t[1]);
+					col.Tag = t[2];
+				}
 				_ColonnesGT.Add(col);
 			}
 		}

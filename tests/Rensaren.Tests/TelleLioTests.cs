@@ -37,6 +37,8 @@ namespace Rensaren.Tests
             Sql("DELETE FROM grille_taille WHERE no_grille_taille = @p0", No);
         }
 
+        static int Stock(Listes.BListViewItem Ligne, Listes.BColumnHeader Colonne) => (int)((object[])Ligne.data[Colonne.Index].donnee)[0];
+
         [Fact]
         public void TheModelListShowsEachDemoModelsStoresAndSizes()
         {
@@ -48,15 +50,31 @@ namespace Rensaren.Tests
                 TelleLio.AvModele Modele = (TelleLio.AvModele)Fenetre.Controls.Find("avModele", true).Single();
                 System.Func<string, Browse.Browse> Liste = Nom => (Browse.Browse)typeof(TelleLio.AvModele).GetField(Nom, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Modele);
                 Browse.Browse Modeles = Liste("browseModele"), Infos = Liste("browseInfo");
-                Modeles.GeneListe();
-                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
-                for (int i = 0; i < Modeles.Items.Count; i++)
+                System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+                logger.LogMsgEventHandler Journal = Entree => { lock (Erreurs) Erreurs.Add(Entree.Message + " / " + Entree.ExMessage); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                try
                 {
-                    // Each model shows its store and, under it, its stock, orders and sales by size of its grid
-                    Modeles.Selected = i;
-                    FenetresDeTest.Pump(300);
-                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Infos) && Infos.Items.Count > 1), "sizes of " + Modeles.GetChampDeReference(i));
+                    Modeles.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
+                    for (int i = 0; i < Modeles.Items.Count; i++)
+                    {
+                        // Each model shows its store and, under it, its stock, orders and sales by size of its grid
+                        Modeles.Selected = i;
+                        FenetresDeTest.Pump(300);
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Infos) && Infos.Items.Count > 1), "sizes of " + Modeles.GetChampDeReference(i));
+                        FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Modele.browseSaisie));
+                        Fenetre.Refresh();
+                        // A column per size position, those the grid lacks hidden; the total's stocks by size read
+                        Listes.BColumnHeader[] Tailles = Infos.Columns.Cast<Listes.BColumnHeader>().Skip(2).ToArray();
+                        Assert.Equal(20, Tailles.Length);
+                        Assert.All(Tailles.Where(c => c.Text == ""), c => Assert.Equal(0, c.Width));
+                        Assert.Equal("Stocks", Infos.Items[1].data[0].donnee);
+                        Assert.All(Tailles, c => Assert.Equal(Stock(Infos.Items[1], c) == 0 ? "" : Stock(Infos.Items[1], c).ToString("n0"), Infos.Items[1].data[c.Index].formatText(c)));
+                    }
+                    lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
                 }
+                finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
                 Fenetre.Close();
             });
         }
