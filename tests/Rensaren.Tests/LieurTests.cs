@@ -167,6 +167,9 @@ namespace Rensaren.Tests
                 string[] Avant = Liste.MBrowse.MenuItems.Cast<MenuItem>().Select(m => m.Text + m.Enabled).ToArray();
                 Item(Liste, "Transférer ce modèle").PerformClick();
                 Mouvements.EnteteTransfert Entete = Ouverte<Mouvements.EnteteTransfert>();
+                // One click, one header: the list carries one linker, its item one handler
+                FenetresDeTest.Pump(300);
+                Assert.Single(Application.OpenForms.OfType<Mouvements.EnteteTransfert>());
                 Controle<Button>(Entete, "vAnnuler").PerformClick();
                 Assert.True(FenetresDeTest.Pump(() => Entete.IsDisposed || !Entete.Visible));
                 Item(Liste, "Transférer ce modèle");
