@@ -5,7 +5,8 @@ using LoadResources;
 namespace Port
 {
   /// <summary>
-  /// Options du port série (COM) : lues par RS232.InitPort.
+  /// Options du port série (COM) : lues par RS232.InitPort. Sans fenêtre de paramétrage (Param), il ne
+  /// prétend pas en avoir : IsParametrage reste faux (ni « ? » ni « Tester », rien n'y est imprimé).
   /// </summary>
   [Serializable]
   public class TOptionRS232 : TOptionPort
@@ -24,14 +25,6 @@ namespace Port
     public override IPort CreatePort()
     {
       return new RS232(this);
-    }
-
-    public override Boolean IsParametrage
-    {
-      get
-      {
-        return true;
-      }
     }
 
     public override string ParamToString()
