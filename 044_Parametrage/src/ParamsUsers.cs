@@ -575,6 +575,8 @@ namespace Parametrage
 					(_No_Magasin == "" && _NoProfil == SGBDM.Replicateur.CurrentUser.No_Profil))
 				{
 					norroZo.Parametre.MetierParametre metier = null;
+					// The window is taken now: « Valider » closes it before the options are applied below
+					ObnoTor.VForm form = (ObnoTor.VForm)FindForm();
 					DesignProgress.Traitment ApplyTraitment = new DesignProgress.Traitment();
 
 					ApplyTraitment.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(
@@ -595,7 +597,6 @@ namespace Parametrage
 								// Appliquer les options si aucune modification n'est en cours
 								if (!_bhasBeenModified)
 								{
-									ObnoTor.VForm form = (ObnoTor.VForm)FindForm();
 									if (form != null)
 									{
 										form.PluginEntry.ParentPlugin.Manager.ApplyOptions(Parametre.CurrentUser.Params);

@@ -83,7 +83,7 @@ namespace Rensaren.Tests
             return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
         }
 
-        private static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
+        internal static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
         {
             foreach (VBaseMenuItem Item in Items)
             {

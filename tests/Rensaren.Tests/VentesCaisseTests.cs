@@ -131,12 +131,18 @@ namespace Rensaren.Tests
             {
                 ParamIDirect.OptionIDirect.PortTicket = Avant;
                 Parametre.CurrentUser.Params = Reglages;
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; " +
-                    "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
-                    "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
-                    "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
-                    "DELETE FROM entvte AS e WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte)", "@n", NoProfil);
+                Nettoie();
             }
+        }
+
+        /// <summary>The test's profile, its settings and the sales written at the session's till today removed.</summary>
+        private static void Nettoie()
+        {
+            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_profil = @n; " +
+                "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
+                "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
+                "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
+                "DELETE FROM entvte AS e WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte)", "@n", NoProfil);
         }
 
         /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started.</summary>
@@ -315,6 +321,96 @@ namespace Rensaren.Tests
                 Reprise.Close();
                 Liste.Close();
             });
+        }
+
+        [Fact]
+        public void TheTicketPortChosenInParametragesPrintsTheNextSaleIntoAFifoNamedLpt1WithoutLoggingInAgain()
+        {
+            // A parallel port where the program runs: a FIFO named LPT1, read (and held open) by cat into a file
+            string Fifo = System.IO.Path.Combine(Environment.CurrentDirectory, "LPT1"), Recu = Fifo + ".recu";
+            System.IO.File.Delete(Fifo);
+            System.Diagnostics.Process.Start("mkfifo", Fifo).WaitForExit();
+            System.Diagnostics.Process Lecteur = System.Diagnostics.Process.Start("sh", "-c 'exec cat <> LPT1 > LPT1.recu'");
+            Nettoie();
+            BehindLicence.Profil(Pool, NoProfil, "vendeur82", "0,1,2,65,340");
+            BaseLocale.Executer(Pool, "UPDATE profil SET type_prog = 0 WHERE no_profil = @n", "@n", NoProfil);
+            TemplateObjet.ParamsControl.IParamsValues Reglages = Parametre.CurrentUser.Params;
+            TOptionPort Avant = ParamIDirect.OptionIDirect.PortTicket;
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                    FenetresDeTest.Run(() =>
+                    {
+                        formRensaren Main = new formRensaren();
+                        try
+                        {
+                            Main.Show();
+                            BehindLicence.Login(Service, "vendeur82", "demo");
+                            Assert.True(FenetresDeTest.Pump(() => Parametre.CurrentUser.Params != Reglages));
+                            FenetresDeTest.Pump(500);
+                            Assert.False(ParamIDirect.OptionIDirect.PortTicket.IsParametrage);
+
+                            // Système › Paramétrages › Gestion des ventes › Ports d'impression: the ticket printer on LPT, « ? », LPT1; Valider
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Parametrage.WinParams)).PerformClick();
+                            Parametrage.WinParams Reglage = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Reglage = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                                && Champ<ListView>(Champ<Parametrage.ParamsUsers>(Reglage, "ParamsUsers"), "listViewMainCategory").Items.Count > 0));
+                            Parametrage.ParamsUsers Liste = Champ<Parametrage.ParamsUsers>(Reglage, "ParamsUsers");
+                            Champ<ListView>(Liste, "listViewMainCategory").Items.Cast<ListViewItem>().Single(i => i.Text == "Gestion des ventes").Selected = true;
+                            Listes.ListeAvecBouton Groupes = Champ<Listes.ListeAvecBouton>(Liste, "listeGroupeParams");
+                            Assert.True(FenetresDeTest.Pump(() => Groupes.Items.Count > 1 && !FenetresDeTest.Lit(Groupes)));
+                            Groupes.Selected = Enumerable.Range(0, Groupes.Items.Count).Single(i => Convert.ToString(Groupes.Items[i].data[0].Donnee) == "Ports d'impression");
+                            Parametrage.Controls.ControlParamPort Ticket = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Ticket = SetupRensarenTests.Controles(Reglage).OfType<Parametrage.Controls.ControlParamPort>().FirstOrDefault(c => c.Info == "Imprimante ticket")) != null));
+                            SetupRensarenTests.Controles(Ticket).OfType<ComboBox>().Single().SelectedItem = TypeDePort.LPT;
+                            SetupRensarenTests.Controles(Ticket).OfType<Button>().Single(b => b.Text == "?").PerformClick();
+                            SaisieParamLPT Choix = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<SaisieParamLPT>().FirstOrDefault()) != null));
+                            // the ports found where the program runs: LPT1 alone
+                            ComboBox Ports = SetupRensarenTests.Controles(Choix).OfType<ComboBox>().Single();
+                            Assert.Equal(new[] { "Aucun", "LPT1" }, Ports.Items.Cast<string>());
+                            Ports.SelectedItem = "LPT1";
+                            SetupRensarenTests.Controles(Choix).OfType<Button>().Single(b => b.Name == "vOk").PerformClick();
+                            Champ<Button>(Reglage, "vButtonTemplateOk").PerformClick();
+                            // applied at once
+                            Assert.True(FenetresDeTest.Pump(() => Reglage.IsDisposed && ParamIDirect.OptionIDirect.PortTicket.IsParametrage));
+                            Assert.Equal("LPT1", Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName);
+
+                            // Ventes › Vendre: a shirt paid in cash, F12; its receipt comes out of LPT1
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(AutoVente)).PerformClick();
+                            AutoVente Fenetre = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Fenetre.ControlCaissier.Enabled));
+                            OVentes Vente = Champ<OVentes>(Fenetre, "_Vente");
+                            Vente.DebutDeLaVente("327680");
+                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled));
+                            Vente.Add("2001474560012", Fenetre.ControlRecherche);
+                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
+                            Vente.Add("esp", Fenetre.ControlRecherche);
+                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                            typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
+                            Assert.True(FenetresDeTest.Pump(() => System.IO.File.ReadAllText(Recu).Contains("Nombre d'articles"), 20000), "receipt");
+                            Fenetre.Close();
+                            string Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
+                            string[] Lignes = System.IO.File.ReadAllText(Recu, Encoding.GetEncoding(28591)).Split('\n').Select(l => l.Trim('\r')).ToArray();
+                            Assert.Single(Lignes, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix));
+                            Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Prix));
+                        }
+                        finally
+                        {
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            Main.Kill();
+                        }
+                    });
+            }
+            finally
+            {
+                Lecteur.Kill();
+                System.IO.File.Delete(Fifo);
+                System.IO.File.Delete(Recu);
+                ParamIDirect.OptionIDirect.PortTicket = Avant;
+                Parametre.CurrentUser.Params = Reglages;
+                Nettoie();
+            }
         }
 
         [Fact]
