@@ -335,6 +335,7 @@ namespace Rensaren.Tests
             BehindLicence.Profil(Pool, NoProfil, "vendeur82", "0,1,2,65,340");
             BaseLocale.Executer(Pool, "UPDATE profil SET type_prog = 0 WHERE no_profil = @n", "@n", NoProfil);
             TemplateObjet.ParamsControl.IParamsValues Reglages = Parametre.CurrentUser.Params;
+            TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
             TOptionPort Avant = ParamIDirect.OptionIDirect.PortTicket;
             try
             {
@@ -408,6 +409,7 @@ namespace Rensaren.Tests
                 System.IO.File.Delete(Fifo);
                 System.IO.File.Delete(Recu);
                 ParamIDirect.OptionIDirect.PortTicket = Avant;
+                Parametre.CurrentUser.ConfortParams = Confort;
                 Parametre.CurrentUser.Params = Reglages;
                 Nettoie();
             }
