@@ -83,7 +83,7 @@ namespace Rensaren.Tests
             return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
         }
 
-        private static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
+        internal static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
         {
             foreach (VBaseMenuItem Item in Items)
             {
@@ -335,22 +335,21 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void AToolBarOfTwoMenuEntriesChosenInParametragesShowsTheirTwoButtonsOnceApplied()
+        public void AToolBarOfTwoMenuEntriesChosenInParametragesShowsTheirTwoButtonsOnceValidated()
         {
             using (BehindLicence.Service Service = BehindLicence.Start())
                 Connecte(Service, Main =>
                 {
                     ToolStrip Barre = Champ<ToolStrip>(Main, "toolStripBox");
                     Assert.Empty(Barre.Items);
-                    // « Composition de la barre d'outils » (Options générales): the till and the sales list, Appliquer
+                    // « Composition de la barre d'outils » (Options générales): the till and the sales list, Valider
                     Parametrage.ParamsUsers Liste;
                     Parametrage.WinParams Fenetre = Parametrages(Main, out Liste);
                     Coche(Page(Liste, "OptionsGenerales")["toolbarcompo"], "Ventes|Ventes.AutoVente", "Ventes|Ventes.ListeVentes");
-                    Champ<Button>(Fenetre, "vButtonTemplateApply").PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Barre.Items.Count == 2));
+                    Champ<Button>(Fenetre, "vButtonTemplateOk").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed && Barre.Items.Count == 2));
                     Assert.Equal(new[] { typeof(Ventes.AutoVente), typeof(Ventes.ListeVentes) }, Barre.Items.Cast<ToolStripItem>().Select(b => ((PlugIns.PluginEntry)b.Tag).CallEntry));
                     Assert.All(Barre.Items.Cast<ToolStripItem>(), b => Assert.True(b.Visible && b.Image != null));
-                    Fenetre.Close();
                 });
         }
     }
