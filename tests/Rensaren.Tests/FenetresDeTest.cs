@@ -87,6 +87,17 @@ namespace Rensaren.Tests
                 .GetValue(Liste) is DesignProgress.Traitment Lecture && Lecture.Executing;
         }
 
+        /// <summary>
+        /// The control is in sight in its window, as a user sees and clicks it: each of its parents places it on the screen where
+        /// its bounds say (under Mono, a control whose window was made outside its parent's stays out of sight).
+        /// </summary>
+        public static bool EnVue(Control Champ)
+        {
+            for (; Champ.Parent != null; Champ = Champ.Parent)
+                if (!Champ.Visible || !Champ.Parent.RectangleToScreen(Champ.Bounds).Contains(Champ.PointToScreen(System.Drawing.Point.Empty))) return false;
+            return true;
+        }
+
         /// <summary>Pumps messages for a while.</summary>
         public static void Pump(int DurationMs)
         {

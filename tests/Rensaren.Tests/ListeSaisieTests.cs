@@ -50,8 +50,10 @@ namespace Rensaren.Tests
                         ListeSaisie Liste = OuvreLesReceptions();
                         Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Liste.browseRec.Items.Count).Any(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch)));
 
+                        Button MiseAJour = (Button)Liste.Controls.Find("vButtonMajRec", true)[0];
+                        Assert.True(FenetresDeTest.EnVue(Liste.browseRec) && FenetresDeTest.EnVue(MiseAJour));
                         Liste.browseRec.Selected = Enumerable.Range(0, Liste.browseRec.Items.Count).First(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch);
-                        ((Button)Liste.Controls.Find("vButtonMajRec", true)[0]).PerformClick();
+                        MiseAJour.PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Livre(Service, ArticleM) != AvantM && Livre(Service, ArticleL) != AvantL, 20000));
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
