@@ -1302,6 +1302,14 @@ namespace AvTextBox
 		{
 			_CalculSize();
 		}
+		/// <summary>
+		/// The box lays its field and « ? » out itself at each size (_CalculSize): scaled once more after it by a form of
+		/// another font, they went past its width and the « ? » out of sight.
+		/// </summary>
+		protected override bool ScaleChildren
+		{
+			get { return false; }
+		}
 		private void _CalculSize()
 		{
 			SuspendLayout();

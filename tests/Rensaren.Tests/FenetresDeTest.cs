@@ -88,13 +88,14 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// The control is in sight in its window, as a user sees and clicks it: each of its parents places it on the screen where
-        /// its bounds say (under Mono, a control whose window was made outside its parent's stays out of sight).
+        /// The control is in sight in its window, as a user sees and clicks it: it begins inside each of its parents, which places it on the
+        /// screen where its bounds say (under Mono, a control whose window was made outside its parent's stays out of sight).
         /// </summary>
         public static bool EnVue(Control Champ)
         {
             for (; Champ.Parent != null; Champ = Champ.Parent)
-                if (!Champ.Visible || !Champ.Parent.RectangleToScreen(Champ.Bounds).Contains(Champ.PointToScreen(System.Drawing.Point.Empty))) return false;
+                if (!Champ.Visible || !Champ.Parent.ClientRectangle.Contains(Champ.Location)
+                    || !Champ.Parent.RectangleToScreen(Champ.Bounds).Contains(Champ.PointToScreen(System.Drawing.Point.Empty))) return false;
             return true;
         }
 

@@ -106,9 +106,17 @@ namespace Rensaren.Tests
                         SaisieCodeBarres.Receptions.EnteteRec Entete = null;
                         Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
                         Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
+                        // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
                         AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
-                        Magasin.Choix = "16384";
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
+                        Assert.True(FenetresDeTest.EnVue(Magasin.vBRecherche));
+                        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
+                        BaseSetup.ParamMagasins Magasins = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
+                        Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
+                        ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
+                        ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
                         Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
                         Entete.SaveData();
                         SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
