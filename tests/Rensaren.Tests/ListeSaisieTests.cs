@@ -86,14 +86,22 @@ namespace Rensaren.Tests
             return (T)Parent.Controls.Find(Nom, true)[0];
         }
 
+        /// <summary>Stock of a demo article.</summary>
+        private static long Stock(BehindLicence.Service Service, long Article)
+        {
+            return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT stock FROM article WHERE no_article = @a", "a", Article));
+        }
+
         [Fact]
-        public void ACreatedReceptionHeaderTakesItsScannedBarcodesInOneBatch()
+        public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            const long ChemiseS = 327680, ChemiseM = 344064;
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
+                long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
                 try
                 {
                     BehindLicence.Login(Service, "receptionnaire", "demo");
@@ -117,33 +125,44 @@ namespace Rensaren.Tests
                         ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
                         ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
+                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
                         Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
                         Entete.SaveData();
                         SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
                         Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<SaisieCodeBarres.Receptions.SaisieReception>().FirstOrDefault()) != null));
 
+                        // 2 S and 1 M of the shirt CH100 scanned
                         Control Code = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<LectureCodeBarres.ControlCode>().Single();
                         NumericUpDown Qte = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
                         Button Ajouter = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single();
-                        Code.Text = "2049152000014"; Qte.Value = 4; Ajouter.PerformClick();
+                        Code.Text = "2001474560012"; Qte.Value = 2; Ajouter.PerformClick();
                         // The entry is ready for the next code once the line is written
                         Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Ajouter.Enabled && Saisie.Enabled, 20000));
-                        Assert.Equal(1L, Lignes(Service, Libelle));
-                        Code.Text = "2049152000021"; Qte.Value = 1; Ajouter.PerformClick();
+                        Code.Text = "2001474560029"; Qte.Value = 1; Ajouter.PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Saisie.Enabled, 20000));
                         Assert.Equal(2L, Lignes(Service, Libelle));
-                        Assert.Equal(1L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM entrecbar WHERE libelle = @l", "l", Libelle)));
-                        // Left without closing: the close offers to update the batch at once
-                        Saisie.Dispose();
+
+                        // Closed, « MAJ ? » answered yes (and the update's report): the batch becomes a stock movement
+                        using (Timer Reponses = new Timer { Interval = 100 })
+                        {
+                            Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                            Reponses.Start();
+                            Saisie.Close();
+                            Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, 30000));
+                        }
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
                     });
-                    Assert.Equal(4L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT r.qte_d FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.code = '2049152000014'", "l", Libelle)));
-                    Assert.Equal((long)DalvaFen.OpRec.Reception, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT e.flag FROM entrecbar e WHERE e.libelle = @l", "l", Libelle)));
                 }
                 finally
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
+                    // The movement taken back (its sizes first: the stock goes back with them), the batch removed
+                    BaseLocale.Executer(Service.Daemon.SqlPool,
+                        "CREATE TEMP TABLE mvt AS SELECT DISTINCT l.no_entmvt FROM ligmvt l JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE d.no_article IN (@s, @m) AND l.no_entmvt <> 327680; " +
+                        "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt)); " +
+                        "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt; " +
+                        "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l",
+                        "l", Libelle, "s", ChemiseS, "m", ChemiseM);
                 }
             }
         }

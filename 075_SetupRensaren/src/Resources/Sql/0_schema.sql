@@ -1585,6 +1585,21 @@ CREATE TABLE detmvt
 	PRIMARY KEY (no_detmvt)
 );
 
+-- Le stock suit les mouvements de stock (entête flag_type <= 255 ; un changement de prix porte en qt_liv
+-- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock ; une modification applique la
+-- différence, une suppression rend le stock
+CREATE FUNCTION detmvt_stock() RETURNS trigger AS $$
+BEGIN
+	IF TG_OP <> 'INSERT' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = OLD.no_ligmvt), 0) <= 255 THEN
+		UPDATE article SET qlv = qlv - OLD.qt_liv, stock = stock - OLD.qt_liv WHERE no_article = OLD.no_article;
+	END IF;
+	IF TG_OP <> 'DELETE' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = NEW.no_ligmvt), 0) <= 255 THEN
+		UPDATE article SET qlv = qlv + NEW.qt_liv, stock = stock + NEW.qt_liv WHERE no_article = NEW.no_article;
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER detmvt_stock AFTER INSERT OR UPDATE OR DELETE ON detmvt FOR EACH ROW EXECUTE PROCEDURE detmvt_stock();
+
 -- Échéanciers fournisseurs (016) : une facture (entech) réglée en échéances (ligech, flag = statut,
 -- par type de règlement regech) ; entcde / entmvt.no_entech rattachent commandes et réceptions
 CREATE TABLE regech

@@ -186,16 +186,18 @@ INSERT INTO saison (no_saison, libelle) VALUES (327680, 'été 2026');
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (327680, 'été 2026', '2026-03-01');
 INSERT INTO fournisseur (no_fournisseur, nom, ville, no_pays) VALUES (327680, 'tissages du nord', 'lille', 16384);
 INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (327680, 327680, 'demo wear', 16384);
+INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (327680, 327680, 327680);
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (327680, 327680, 327680, 327680, 'CH100', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, premiere_date_liv, derniere_date_liv, no_saison)
 	VALUES (327680, 327680, 327680, 'bleu', '2026-03-02', '2026-04-15', 327680);
--- S : 10 reçues, 2 vendues ; M : 10 reçues, 3 vendues, 6 en commande ; L : 5 reçues, 4 en commande
+-- S : 10 reçues, 2 vendues ; M : 10 reçues, 3 vendues, 6 en commande ; L : 5 reçues, 4 en commande (stock et
+-- qlv avant la réception ci-dessous, que detmvt_stock y ajoute)
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva,
 		stock, cde, std, qlv, qvt, canet, paht, catheo, premiere_date_vte, derniere_date_vte) VALUES
-	(327680, 327680, 16384, 327680, 12, 12, 12, 12, 39.90, 8, 0, 0, 10, 2, 79.80, 24, 79.80, '2026-04-20', '2026-05-02'),
-	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, 7, 6, 0, 10, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
-	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 5, 4, 0, 5, 0, 0, 0, 0, NULL, NULL);
+	(327680, 327680, 16384, 327680, 12, 12, 12, 12, 39.90, -2, 0, 0, 0, 2, 79.80, 24, 79.80, '2026-04-20', '2026-05-02'),
+	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, -3, 6, 0, 0, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
+	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 0, 4, 0, 0, 0, 0, 0, 0, NULL, NULL);
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES (327680, 1, 16384, 'martin', 'claire');
 INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date)
 	VALUES (327680, 327680, 16384, 327680, '1', 'réception chemises', '2026-03-02 10:00:00', 0, 25, '2026-03-02');
