@@ -34,6 +34,19 @@ namespace Rensaren.Tests
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COALESCE(SUM(qt_liv), 0) FROM detmvt WHERE no_article = @a", "a", Article));
         }
 
+        /// <summary>
+        /// The stock movements a test wrote for two articles taken back, their sizes first (the stock goes back with them); the
+        /// demo's reception of the shirt stays.
+        /// </summary>
+        private static void RetireLesMouvements(BehindLicence.Service Service, long Article1, long Article2)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool,
+                "CREATE TEMP TABLE mvt AS SELECT DISTINCT l.no_entmvt FROM ligmvt l JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE d.no_article IN (@a, @b) AND l.no_entmvt <> 327680; " +
+                "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt)); " +
+                "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt",
+                "a", Article1, "b", Article2);
+        }
+
         [Fact]
         public void UpdatingTheDemoReceptionBatchMovesTheStockOfItsTwoBarcodes()
         {
@@ -65,12 +78,8 @@ namespace Rensaren.Tests
                 finally
                 {
                     // The demo batch back as it ships: not updated, and its stock entry removed
-                    BaseLocale.Executer(Service.Daemon.SqlPool,
-                        "DELETE FROM entmvt WHERE no_entmvt IN (SELECT l.no_entmvt FROM ligmvt l JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE d.no_article IN (@m, @l)); " +
-                        "DELETE FROM ligmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM detmvt WHERE no_article IN (@m, @l)); " +
-                        "DELETE FROM detmvt WHERE no_article IN (@m, @l); " +
-                        "UPDATE reccode SET qte_m = 0, maj = 0 WHERE no_entrecbar = @n; UPDATE entrecbar SET maj = 0 WHERE no_entrecbar = @n",
-                        "m", ArticleM, "l", ArticleL, "n", Batch);
+                    RetireLesMouvements(Service, ArticleM, ArticleL);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE reccode SET qte_m = 0, maj = 0 WHERE no_entrecbar = @n; UPDATE entrecbar SET maj = 0 WHERE no_entrecbar = @n", "n", Batch);
                 }
             }
         }
@@ -156,13 +165,8 @@ namespace Rensaren.Tests
                 }
                 finally
                 {
-                    // The movement taken back (its sizes first: the stock goes back with them), the batch removed
-                    BaseLocale.Executer(Service.Daemon.SqlPool,
-                        "CREATE TEMP TABLE mvt AS SELECT DISTINCT l.no_entmvt FROM ligmvt l JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE d.no_article IN (@s, @m) AND l.no_entmvt <> 327680; " +
-                        "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt)); " +
-                        "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt; " +
-                        "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l",
-                        "l", Libelle, "s", ChemiseS, "m", ChemiseM);
+                    RetireLesMouvements(Service, ChemiseS, ChemiseM);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
                 }
             }
         }
