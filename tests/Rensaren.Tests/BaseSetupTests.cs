@@ -111,7 +111,7 @@ namespace Rensaren.Tests
                 {
                     BaseSetup.ParamEtiquettes Liste = new BaseSetup.ParamEtiquettes();
                     Liste.Show();
-                    Assert.True(FenetresDeTest.EnVue(Liste.Controls.Find("browse", true)[0]));
+                    Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste.Controls.Find("browse", true)[0])));
                     // "Nouvelle étiquette client" of the list's create menu
                     Liste.GetType().GetMethod("vMenuItemEtqClient_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Liste, new object[] { Liste, EventArgs.Empty });
                     BaseSetup.ParamEtiquettesModif Fiche = null;

@@ -32,7 +32,7 @@ namespace Rensaren.Tests
             ListeInventaires Liste = Application.OpenForms.OfType<ListeInventaires>().Single();
             Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
             Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Inventaire) >= 0));
-            Assert.True(FenetresDeTest.EnVue(Lignes));
+            Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Lignes)));
             return Liste;
         }
 

@@ -64,7 +64,7 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Liste.browseRec.Items.Count).Any(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch)));
 
                         Button MiseAJour = (Button)Liste.Controls.Find("vButtonMajRec", true)[0];
-                        Assert.True(FenetresDeTest.EnVue(Liste.browseRec) && FenetresDeTest.EnVue(MiseAJour));
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste.browseRec) && FenetresDeTest.EnVue(MiseAJour)));
                         Liste.browseRec.Selected = Enumerable.Range(0, Liste.browseRec.Items.Count).First(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch);
                         MiseAJour.PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Livre(Service, ArticleM) != AvantM && Livre(Service, ArticleL) != AvantL, 20000));
@@ -125,7 +125,7 @@ namespace Rensaren.Tests
                         Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
                         // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
                         AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
-                        Assert.True(FenetresDeTest.EnVue(Magasin.vBRecherche));
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
                         typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
                         BaseSetup.ParamMagasins Magasins = null;
                         Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));

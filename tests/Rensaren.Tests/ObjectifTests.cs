@@ -166,7 +166,7 @@ namespace Rensaren.Tests
             Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
             Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0) == new DateTime(2025, 3, 1)));
-            Assert.True(FenetresDeTest.EnVue(Liste));
+            Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste)));
             return Saisie;
         }
 
