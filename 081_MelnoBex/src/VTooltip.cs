@@ -31,17 +31,17 @@ namespace MelnoBex
         /// <summary>
         /// Mono's ToolTip asks a control that has its handle whether the mouse is over it through its parent's
         /// handle, which it makes then, out of the window: a tab page so made before its tab control stays out of
-        /// it, blank (a list has its handle from its constructor on). Such a control takes its tip once its parent
-        /// has its handle.
+        /// it, blank (a list has its handle from its constructor on). A control of such a page takes its tip once
+        /// the page has its handle.
         /// </summary>
         public new void SetToolTip(Control control, string caption)
         {
-            Control Parent = control.Parent;
-            if (control.IsHandleCreated && Parent != null && !Parent.IsHandleCreated)
+            TabPage Page = control.Parent as TabPage;
+            if (control.IsHandleCreated && Page != null && !Page.IsHandleCreated)
             {
                 EventHandler Cree = null;
-                Cree = delegate { Parent.HandleCreated -= Cree; base.SetToolTip(control, caption); };
-                Parent.HandleCreated += Cree;
+                Cree = delegate { Page.HandleCreated -= Cree; base.SetToolTip(control, caption); };
+                Page.HandleCreated += Cree;
             }
             else
                 base.SetToolTip(control, caption);
