@@ -28,6 +28,25 @@ namespace MelnoBex
             Draw += new DrawToolTipEventHandler(VTooltip_Draw);
         }
 
+        /// <summary>
+        /// Mono's ToolTip asks a control that has its handle whether the mouse is over it through its parent's
+        /// handle, which it makes then, out of the window: a tab page so made before its tab control stays out of
+        /// it, blank (a list has its handle from its constructor on). A control of such a page takes its tip once
+        /// the page has its handle.
+        /// </summary>
+        public new void SetToolTip(Control control, string caption)
+        {
+            TabPage Page = control.Parent as TabPage;
+            if (control.IsHandleCreated && Page != null && !Page.IsHandleCreated)
+            {
+                EventHandler Cree = null;
+                Cree = delegate { Page.HandleCreated -= Cree; base.SetToolTip(control, caption); };
+                Page.HandleCreated += Cree;
+            }
+            else
+                base.SetToolTip(control, caption);
+        }
+
         #region Lignes
         private class Ligne
         {

@@ -34,6 +34,19 @@ namespace Rensaren.Tests
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COALESCE(SUM(qt_liv), 0) FROM detmvt WHERE no_article = @a", "a", Article));
         }
 
+        /// <summary>
+        /// The stock movements a test wrote for two articles taken back, their sizes first (the stock goes back with them); the
+        /// demo's reception of the shirt stays.
+        /// </summary>
+        private static void RetireLesMouvements(BehindLicence.Service Service, long Article1, long Article2)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool,
+                "CREATE TEMP TABLE mvt AS SELECT DISTINCT l.no_entmvt FROM ligmvt l JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE d.no_article IN (@a, @b) AND l.no_entmvt <> 327680; " +
+                "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt)); " +
+                "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt",
+                "a", Article1, "b", Article2);
+        }
+
         [Fact]
         public void UpdatingTheDemoReceptionBatchMovesTheStockOfItsTwoBarcodes()
         {
@@ -50,8 +63,10 @@ namespace Rensaren.Tests
                         ListeSaisie Liste = OuvreLesReceptions();
                         Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Liste.browseRec.Items.Count).Any(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch)));
 
+                        Button MiseAJour = (Button)Liste.Controls.Find("vButtonMajRec", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste.browseRec) && FenetresDeTest.EnVue(MiseAJour)));
                         Liste.browseRec.Selected = Enumerable.Range(0, Liste.browseRec.Items.Count).First(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch);
-                        ((Button)Liste.Controls.Find("vButtonMajRec", true)[0]).PerformClick();
+                        MiseAJour.PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Livre(Service, ArticleM) != AvantM && Livre(Service, ArticleL) != AvantL, 20000));
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
@@ -63,12 +78,8 @@ namespace Rensaren.Tests
                 finally
                 {
                     // The demo batch back as it ships: not updated, and its stock entry removed
-                    BaseLocale.Executer(Service.Daemon.SqlPool,
-                        "DELETE FROM entmvt WHERE no_entmvt IN (SELECT l.no_entmvt FROM ligmvt l JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE d.no_article IN (@m, @l)); " +
-                        "DELETE FROM ligmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM detmvt WHERE no_article IN (@m, @l)); " +
-                        "DELETE FROM detmvt WHERE no_article IN (@m, @l); " +
-                        "UPDATE reccode SET qte_m = 0, maj = 0 WHERE no_entrecbar = @n; UPDATE entrecbar SET maj = 0 WHERE no_entrecbar = @n",
-                        "m", ArticleM, "l", ArticleL, "n", Batch);
+                    RetireLesMouvements(Service, ArticleM, ArticleL);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE reccode SET qte_m = 0, maj = 0 WHERE no_entrecbar = @n; UPDATE entrecbar SET maj = 0 WHERE no_entrecbar = @n", "n", Batch);
                 }
             }
         }
@@ -84,14 +95,22 @@ namespace Rensaren.Tests
             return (T)Parent.Controls.Find(Nom, true)[0];
         }
 
+        /// <summary>Stock of a demo article.</summary>
+        private static long Stock(BehindLicence.Service Service, long Article)
+        {
+            return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT stock FROM article WHERE no_article = @a", "a", Article));
+        }
+
         [Fact]
-        public void ACreatedReceptionHeaderTakesItsScannedBarcodesInOneBatch()
+        public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            const long ChemiseS = 327680, ChemiseM = 344064;
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
+                long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
                 try
                 {
                     BehindLicence.Login(Service, "receptionnaire", "demo");
@@ -104,35 +123,49 @@ namespace Rensaren.Tests
                         SaisieCodeBarres.Receptions.EnteteRec Entete = null;
                         Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
                         Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
+                        // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
                         AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
-                        Magasin.Choix = "16384";
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Text != ""));
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
+                        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
+                        BaseSetup.ParamMagasins Magasins = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
+                        Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
+                        ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
+                        ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
+                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
                         Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
                         Entete.SaveData();
                         SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
                         Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<SaisieCodeBarres.Receptions.SaisieReception>().FirstOrDefault()) != null));
 
+                        // 2 S and 1 M of the shirt CH100 scanned
                         Control Code = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<LectureCodeBarres.ControlCode>().Single();
                         NumericUpDown Qte = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
                         Button Ajouter = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single();
-                        Code.Text = "2049152000014"; Qte.Value = 4; Ajouter.PerformClick();
+                        Code.Text = "2001474560012"; Qte.Value = 2; Ajouter.PerformClick();
                         // The entry is ready for the next code once the line is written
                         Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Ajouter.Enabled && Saisie.Enabled, 20000));
-                        Assert.Equal(1L, Lignes(Service, Libelle));
-                        Code.Text = "2049152000021"; Qte.Value = 1; Ajouter.PerformClick();
+                        Code.Text = "2001474560029"; Qte.Value = 1; Ajouter.PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Saisie.Enabled, 20000));
                         Assert.Equal(2L, Lignes(Service, Libelle));
-                        Assert.Equal(1L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM entrecbar WHERE libelle = @l", "l", Libelle)));
-                        // Left without closing: the close offers to update the batch at once
-                        Saisie.Dispose();
+
+                        // Closed, « MAJ ? » answered yes (and the update's report): the batch becomes a stock movement
+                        using (Timer Reponses = new Timer { Interval = 100 })
+                        {
+                            Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                            Reponses.Start();
+                            Saisie.Close();
+                            Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, 30000));
+                        }
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
                     });
-                    Assert.Equal(4L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT r.qte_d FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.code = '2049152000014'", "l", Libelle)));
-                    Assert.Equal((long)DalvaFen.OpRec.Reception, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT e.flag FROM entrecbar e WHERE e.libelle = @l", "l", Libelle)));
                 }
                 finally
                 {
+                    RetireLesMouvements(Service, ChemiseS, ChemiseM);
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
                 }
             }
