@@ -68,9 +68,17 @@ namespace ExtractionWindow
 			get { return _ExtractComponent; }
 			set
 			{
+				if (_ExtractComponent != null) _ExtractComponent.QueryFilterChanged -= new EventHandler(Composant_QueryFilterChanged);
 				_ExtractComponent = value;
+				// La requête filtrée choisit les catégories : elles sont relues quand elle change.
+				if (_ExtractComponent != null) _ExtractComponent.QueryFilterChanged += new EventHandler(Composant_QueryFilterChanged);
 				RemplitCategories();
 			}
+		}
+
+		private void Composant_QueryFilterChanged(object sender, EventArgs e)
+		{
+			RemplitCategories();
 		}
 
 		private void RemplitCategories()

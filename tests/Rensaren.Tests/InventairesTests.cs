@@ -41,10 +41,11 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The entry window of the demo inventory, opened as the list's modify button opens it.</summary>
-        private static Form OuvreLaSaisie(ListeInventaires Liste)
+        private static Form OuvreLaSaisie(ListeInventaires Liste, long Reference = Inventaire)
         {
             Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-            Lignes.Selected = Ligne(Lignes, Inventaire);
+            Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Reference) >= 0));
+            Lignes.Selected = Ligne(Lignes, Reference);
             Champ<Button>(Liste, "vButtonTemplateModif").PerformClick();
             Form Saisie = null;
             Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName == "Inventaires.SaisieInventaire")) != null));
@@ -78,7 +79,8 @@ namespace Rensaren.Tests
             Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).Single(i => Convert.ToInt64(Modeles.GetChampDeReference(i)) == 278528);
             Modeles.AnnounceNewSelection();
             BListView Liste = Champ<BListView>(Champ<ListeSaisieDirecte>(Saisie, Grille), "listeSaisie");
-            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null)));
+            // the shirt's sizes, not those of the model the window showed first
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null && l.data.Any(d => (d.Tag as ListeSaisieDirecte.SaisieDirecteInfos)?.Code_barres == "2027852800013"))));
             return Liste;
         }
 
@@ -215,6 +217,80 @@ namespace Rensaren.Tests
                 finally
                 {
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM invent WHERE no_invent IN (@a, @b)", "a", Inventaire + 1, "b", Inventaire + 2);
+                }
+            }
+        }
+
+        [Fact]
+        public void AnInventoryOfTheDemoStoreIsPreparedThenCounted()
+        {
+            // The plug-ins the service loads at start (MisaTia.Main): the preparation is its task
+            PluginManager.DefaultManager.LookForPlugins(System.IO.Path.GetDirectoryName(typeof(RepDaemon.RepDaemon).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
+            TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    BehindLicence.Login(Service, "inventoriste", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        // Créer: the preparation window, its store chosen in « Données concernées »
+                        ListeInventaires Liste = OuvreLaListe();
+                        Champ<Button>(Liste, "vButtonTemplateCreate").PerformClick();
+                        Preparation Prepa = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Prepa = Application.OpenForms.OfType<Preparation>().FirstOrDefault()) != null));
+                        InvPreparationCtrl Ctrl = Champ<InvPreparationCtrl>(Prepa, "invPreparationCtrl1");
+                        Champ<TextBox>(Ctrl, "vTextBox1").Text = "inventaire du magasin";
+                        ExtractionWindow.FiltersControl Filtres = Champ<ExtractionWindow.FiltersControl>(Ctrl, "filtersControl1");
+                        ListBox Categories = Champ<ListBox>(Filtres, "_Categories");
+                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Magasins");
+                        Champ<Button>(Filtres, "_ToutDecocher").PerformClick();
+                        CheckedListBox Magasins = Champ<CheckedListBox>(Filtres, "_Elements");
+                        Magasins.SetItemChecked(Magasins.Items.Cast<object>().ToList().FindIndex(m => m.ToString() == "magasin de démonstration"), true);
+                        Champ<Button>(Prepa, "vButtonTemplateOK").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<PreparationDemarree>().Any()));
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                    // The service prepares it: the store's articles with their stock, ready to count
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM invent WHERE libelle = 'inventaire du magasin' AND state = 2")) == 1, 30000));
+                    Assert.Equal("4|6", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(i.qsr::text, '|' ORDER BY i.no_article) FROM invarticle i JOIN invent e ON e.no_invent = i.no_invent " +
+                        "WHERE e.libelle = 'inventaire du magasin' AND i.no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
+                    long Nouvel = Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT no_invent FROM invent WHERE libelle = 'inventaire du magasin'"));
+                    // Counted 3 S and 5 M, applied, then adjusted: the store's stock takes the counts
+                    BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
+                    FenetresDeTest.Run(() =>
+                    {
+                        Form Saisie = OuvreLaSaisie(OuvreLaListe(), Nouvel);
+                        BListView Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie");
+                        Assert.True(Saisit(Grille, "2027852800013", 3));
+                        Assert.True(Saisit(Grille, "2027852800020", 5));
+                        Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 8, 20000));
+                        Button Ajuster = Champ<Button>(Saisie, "vButtonAjust");
+                        Assert.True(FenetresDeTest.Pump(() => Ajuster.CanSelect));
+                        Ajuster.PerformClick();
+                        AjustementsAuto Ajustements = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Ajustements = Application.OpenForms.OfType<AjustementsAuto>().FirstOrDefault()) != null));
+                        Champ<Button>(Ajustements, "vButtonTemplateOK").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Ajustements.IsDisposed || !Ajustements.Visible, 20000));
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                    // The inventory's stock movement of the store: -1 S, -1 M; the stock the inventory compares with holds the counts
+                    Assert.Equal("278528|-1;278529|-1", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || '|' || d.qt_liv, ';' ORDER BY d.no_article) FROM entmvt e " +
+                        "JOIN ligmvt l ON l.no_entmvt = e.no_entmvt JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE e.libelle = 'inventaire du magasin' AND e.no_magasin = 16384 AND d.no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
+                    Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qsr::text, '|' ORDER BY no_article) FROM invarticle WHERE no_invent = @i AND no_article IN (@s, @m)", "i", Nouvel, "s", ArticleS, "m", ArticleM)));
+                }
+                finally
+                {
+                    Parametre.CurrentUser.Params = Avant;
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE inv AS SELECT no_invent, no_entmvt FROM invent WHERE libelle = 'inventaire du magasin' UNION SELECT NULL, no_entmvt FROM entmvt WHERE libelle = 'inventaire du magasin'; UPDATE invent SET no_entmvt = NULL WHERE no_invent IN (SELECT no_invent FROM inv); " +
+                        "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM inv)); DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM inv); " +
+                        "DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM inv); DELETE FROM invcode WHERE no_entinvbar IN (SELECT no_entinvbar FROM entinvbar WHERE no_invent IN (SELECT no_invent FROM inv)); " +
+                        "DELETE FROM entinvbar WHERE no_invent IN (SELECT no_invent FROM inv); DELETE FROM invarticle WHERE no_invent IN (SELECT no_invent FROM inv); DELETE FROM invcritmod WHERE no_invent IN (SELECT no_invent FROM inv); " +
+                        "DELETE FROM invent WHERE no_invent IN (SELECT no_invent FROM inv); DROP TABLE inv");
                 }
             }
         }

@@ -139,7 +139,9 @@ namespace GestionBase.ClassWrite
             Instructions Instructions = new Instructions();
             foreach (T ClassWrite in this)
             {
-                if (ClassWrite.IsCreateInstruction())
+                // Un objet inchangé s'écrit encore pour les objets liés qu'il ne relit pas ([NonReaded], écrits : les
+                // lignes ajoutées à un en-tête lu) ; TClassWrite.InstructionWrite ne rend alors que les leurs.
+                if (ClassWrite.IsCreateInstruction() || LiesNonRelusAEcrire(ClassWrite))
                 {
                     Instructions.Add(ClassWrite.InstructionWrite());
                     if (ClassWrite.Instruction != null)
@@ -153,6 +155,17 @@ namespace GestionBase.ClassWrite
                     Instructions.Add(Lien.InstructionWrite());
             }
             return Instructions;
+        }
+
+        private static bool LiesNonRelusAEcrire(T ClassWrite)
+        {
+            foreach (FieldInfo Field in ClassWrite.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                ITClassWrite Lien = Field.GetValue(ClassWrite) as ITClassWrite;
+                if (Lien != null && Field.IsDefined(typeof(NonReaded), false) && !Field.IsDefined(typeof(NonWrited), false) && Lien.IsCreateInstruction())
+                    return true;
+            }
+            return false;
         }
 
         public override void ForceNew()

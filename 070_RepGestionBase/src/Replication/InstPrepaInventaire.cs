@@ -164,7 +164,8 @@ namespace RepGestionBase.Replication
         {
             IDbDataParameter p = Command.CreateParameter();
             p.ParameterName = Name;
-            p.Value = Value ?? DBNull.Value;
+            // Les numéros (int8) partent en nombres : une chaîne ne se compare pas à un bigint ; un numéro vide est null.
+            p.Value = string.IsNullOrEmpty(Convert.ToString(Value)) ? (object)DBNull.Value : Convert.ToInt64(Value);
             Command.Parameters.Add(p);
         }
     }
