@@ -21,6 +21,10 @@ namespace ExtractionWindow
 		private CheckedListBox _Elements;
 		private Button _ToutCocher;
 		private Button _ToutDecocher;
+		private Panel _Periode;
+		private ComboBox _Mode;
+		private DateTimePicker _Du;
+		private DateTimePicker _Au;
 		private bool _Remplissage = false;
 		private Dictionary<SQLExtractedCategory, string> _Cles = new Dictionary<SQLExtractedCategory, string>();
 
@@ -54,7 +58,28 @@ namespace ExtractionWindow
 			boutons.Controls.Add(_ToutDecocher);
 			boutons.Controls.Add(_ToutCocher);
 
+			// Une catégorie de dates (Filters.CreateFilter : « Date. ») se filtre par période (DateFilter) et non par éléments.
+			_Mode = new ComboBox();
+			_Mode.DropDownStyle = ComboBoxStyle.DropDownList;
+			_Mode.SetBounds(8, 8, 240, 21);
+			foreach (FilterDateData Mode in Enum.GetValues(typeof(FilterDateData)))
+				_Mode.Items.Add(EnumDescription.ReturnDescription(Mode));
+			_Du = new DateTimePicker();
+			_Du.Format = DateTimePickerFormat.Short;
+			_Du.SetBounds(8, 40, 116, 21);
+			_Au = new DateTimePicker();
+			_Au.Format = DateTimePickerFormat.Short;
+			_Au.SetBounds(132, 40, 116, 21);
+			_Mode.SelectedIndexChanged += new EventHandler(Periode_Changed);
+			_Du.ValueChanged += new EventHandler(Periode_Changed);
+			_Au.ValueChanged += new EventHandler(Periode_Changed);
+			_Periode = new Panel();
+			_Periode.Dock = DockStyle.Fill;
+			_Periode.Visible = false;
+			_Periode.Controls.AddRange(new Control[] { _Mode, _Du, _Au });
+
 			Controls.Add(_Elements);
+			Controls.Add(_Periode);
 			Controls.Add(boutons);
 			Controls.Add(_Categories);
 		}
@@ -114,7 +139,26 @@ namespace ExtractionWindow
 		{
 			_Elements.Items.Clear();
 			SQLExtractedCategory categorie = CategorieCourante;
+			_Periode.Visible = categorie != null && IdCourant.StartsWith("Date.");
+			_Elements.Visible = !_Periode.Visible;
 			if (categorie == null) return;
+			if (_Periode.Visible)
+			{
+				DateFilter Filtre = _ExtractComponent.GetRawFilter(IdCourant) as DateFilter;
+				_Remplissage = true;
+				try
+				{
+					_Mode.SelectedIndex = Array.IndexOf(Enum.GetValues(typeof(FilterDateData)), Filtre == null ? FilterDateData.NoFilter : Filtre.DateMode);
+					_Du.Value = Filtre == null || !Filtre.HaveActiveFilter() ? DateTime.Today : Filtre.FirstDate;
+					_Au.Value = Filtre == null || !Filtre.HaveActiveFilter() ? DateTime.Today : Filtre.LastDate;
+					_Du.Enabled = _Au.Enabled = Filtre != null && Filtre.DateMode == FilterDateData.Personalized;
+				}
+				finally
+				{
+					_Remplissage = false;
+				}
+				return;
+			}
 
 			// Les données d'une catégorie sont chargées à la première consultation.
 			categorie.Category.Load(new ProgressTraitment(), _ExtractComponent);
@@ -132,6 +176,21 @@ namespace ExtractionWindow
 			}
 		}
 
+		private void Periode_Changed(object sender, EventArgs e)
+		{
+			if (_Remplissage || CategorieCourante == null || _Mode.SelectedIndex < 0) return;
+			FilterDateData Mode = (FilterDateData)Enum.GetValues(typeof(FilterDateData)).GetValue(_Mode.SelectedIndex);
+			DateFilter Filtre = _ExtractComponent.GetRawDateFilter(IdCourant, true);
+			Filtre.DateMode = Mode;
+			_Du.Enabled = _Au.Enabled = Mode == FilterDateData.Personalized;
+			if (Mode == FilterDateData.Personalized)
+			{
+				Filtre.FirstDate = _Du.Value;
+				Filtre.LastDate = _Au.Value;
+			}
+			_ExtractComponent.Invalidate();
+		}
+
 		private void _Elements_ItemCheck(object sender, ItemCheckEventArgs e)
 		{
 			if (_Remplissage || CategorieCourante == null) return;
@@ -147,6 +206,11 @@ namespace ExtractionWindow
 				_ExtractComponent.IncludeAll(IdCourant);
 			else
 				_ExtractComponent.ExcludeAll(IdCourant);
+			if (_Periode.Visible)
+			{
+				_Categories_SelectedIndexChanged(this, EventArgs.Empty);
+				return;
+			}
 			_Remplissage = true;
 			try
 			{

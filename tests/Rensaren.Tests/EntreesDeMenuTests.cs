@@ -200,6 +200,15 @@ namespace Rensaren.Tests
                 {
                     Form Edition = Ouvre(new Clients.PlugInfos(), Fenetre);
                     Assert.NotNull(Edition.Controls.Find("vButtonImprimer", true).SingleOrDefault());
+                    if (Fenetre == typeof(Clients.EditionFactures))
+                    {
+                        // « Date de vente »: the invoices of the demo till day alone
+                        ListBox Categories = Tous(Edition).OfType<ListBox>().Single(l => !(l is CheckedListBox));
+                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Date de vente");
+                        Tous(Edition).OfType<ComboBox>().Single().SelectedItem = "Intervalle personnalisé";
+                        foreach (DateTimePicker Jour in Tous(Edition).OfType<DateTimePicker>())
+                            Jour.Value = new DateTime(2026, 12, 1);
+                    }
                     // The edition its Imprimer hands to the preview, with the window's options, built and rendered by its own
                     // renderer (Mono's preview needs a printer, the machine has none)
                     string Texte = null;
@@ -216,8 +225,9 @@ namespace Rensaren.Tests
                         using (Process P = Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
                         File.Delete(Pdf);
                     }, Fenetre.Name);
-                    // The invoices of the demo sales; the balance of the demo customers (Jean Dupont's 100,00 less 40,00)
-                    if (Fenetre == typeof(Clients.EditionFactures)) Assert.Contains("Facture n°", Texte);
+                    // The invoices of the two sales of that day; the balance of the demo customers (Jean Dupont's 100,00 less 40,00)
+                    if (Fenetre == typeof(Clients.EditionFactures)) Assert.Equal(new[] { "011226-001-01-1-000000", "011226-001-01-2-000000" },
+                        System.Text.RegularExpressions.Regex.Matches(Texte, @"Facture n° (\S+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToArray());
                     else Assert.Matches(@"DUPONT Jean\s+60[,.]00", Texte);
                     Edition.Close();
                 }
