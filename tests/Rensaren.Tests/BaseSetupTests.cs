@@ -160,41 +160,10 @@ namespace Rensaren.Tests
                 // Its data: the customer element of the library
                 Designer.Controls.OfType<ComboBox>().Single().Text = "{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}";
 
-                // The preview is a modal dialog: the timer notes its pages and closes it
-                int Pages = -1;
-                string Autres = "";
-                Timer Guet = new Timer { Interval = 200 };
-                Guet.Tick += delegate
-                {
-                    Guet.Stop();
-                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                    {
-                        if (Ouverte is PrintPreviewDialog && Pages < 0)
-                        {
-                            try
-                            {
-                                // No printer here: the sheet the preview shows is written to PDF instead
-                                VReport.Formaters.IPrintableFormater Feuille = typeof(System.Drawing.Printing.PrintDocument).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                                    .Select(f => f.GetValue(((PrintPreviewDialog)Ouverte).Document)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<VReport.Renderer.PrintDocument>()
-                                    .Select(d => (VReport.Formaters.IPrintableFormater)typeof(VReport.Renderer.PrintDocument).GetField("_Formater", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d)).First();
-                                using (System.IO.MemoryStream Flux = new System.IO.MemoryStream())
-                                {
-                                    new VReport.Renderer.PDF(Feuille).Render(new TemplateObjet.ProgressTraitment(), Parametre.CurrentUser.Params, Flux);
-                                    Pages = PdfSharp.Pdf.IO.PdfReader.Open(new System.IO.MemoryStream(Flux.ToArray()), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount;
-                                }
-                            }
-                            catch (Exception Erreur) { Autres += Erreur.ToString(); Pages = 0; }
-                        }
-                        // The preview, and mono's notice over it that no printer is installed
-                        if (Ouverte.Modal) Ouverte.Close();
-                    }
-                    Guet.Start();
-                };
-                Guet.Start();
-                Designer.Controls.OfType<Button>().Single(b => b.Text == "Aperçu d'essai").PerformClick();
-                FenetresDeTest.Pump(() => (Pages >= 0 || Autres != "") && !Application.OpenForms.Cast<Form>().Any(f => f.Modal), 20000);
-                Guet.Stop();
-                Assert.True(Pages == 1, Autres);
+                string Autres;
+                byte[] Pdf = FenetresDeTest.PdfDeLApercu(() => Designer.Controls.OfType<Button>().Single(b => b.Text == "Aperçu d'essai").PerformClick(), out Autres);
+                Assert.True(Pdf != null, Autres);
+                Assert.Equal(1, PdfSharp.Pdf.IO.PdfReader.Open(new System.IO.MemoryStream(Pdf), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
                 Designer.Close();
             });
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -85,6 +86,48 @@ namespace Rensaren.Tests
         {
             return typeof(Listes.ListeAvecBouton).GetField("_Traitment", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .GetValue(Liste) is DesignProgress.Traitment Lecture && Lecture.Executing;
+        }
+
+        /// <summary>
+        /// Does what opens a report's preview (a modal dialog) and gives back the sheet it shows, written to PDF as no
+        /// printer is here to draw it on (null, and the error in Erreur, if none came); the preview, and mono's notice over
+        /// it that no printer is installed, are closed.
+        /// </summary>
+        public static byte[] PdfDeLApercu(Action Demande, out string Erreur)
+        {
+            byte[] Pdf = null;
+            string Autres = "";
+            System.Windows.Forms.Timer Guet = new System.Windows.Forms.Timer { Interval = 200 };
+            Guet.Tick += delegate
+            {
+                Guet.Stop();
+                foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (Ouverte is PrintPreviewDialog && Pdf == null)
+                    {
+                        try
+                        {
+                            VReport.Formaters.IPrintableFormater Feuille = typeof(System.Drawing.Printing.PrintDocument).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                                .Select(f => f.GetValue(((PrintPreviewDialog)Ouverte).Document)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<VReport.Renderer.PrintDocument>()
+                                .Select(d => (VReport.Formaters.IPrintableFormater)typeof(VReport.Renderer.PrintDocument).GetField("_Formater", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d)).First();
+                            using (System.IO.MemoryStream Flux = new System.IO.MemoryStream())
+                            {
+                                new VReport.Renderer.PDF(Feuille).Render(new TemplateObjet.ProgressTraitment(), Parametre.CurrentUser.Params, Flux);
+                                Pdf = Flux.ToArray();
+                            }
+                        }
+                        catch (Exception Ex) { Autres += Ex.ToString(); }
+                    }
+                    if (Ouverte.Modal) Ouverte.Close();
+                }
+                Guet.Start();
+            };
+            Guet.Start();
+            Demande();
+            Pump(() => (Pdf != null || Autres != "") && !Application.OpenForms.Cast<Form>().Any(f => f.Modal), 20000);
+            Guet.Stop();
+            Erreur = Autres;
+            return Pdf;
         }
 
         /// <summary>Pumps messages for a while.</summary>

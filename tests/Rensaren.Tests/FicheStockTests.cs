@@ -51,6 +51,36 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void ALabelOfASizePreviewsOnTheDemoLabelModel()
+        {
+            // The reports' settings, as the client's start declares them
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // The labels of CH100 S, the window as the codes tab's button opens it (CodeArticle.DisplayEditEtiquettes:
+                // that tab lists no code here, its query calling returnsolde, which the schema lacks), on the model « standard »
+                FicheStock.Etiquette.EditEtiquette Edition = new FicheStock.Etiquette.EditEtiquette();
+                Edition.ChangeToModele("327680", "CH100", "S");
+                Edition.ShowOwned(WindowsManager.Manager.MainWindow);
+                AvTextBox.AvRechFile Modele = Champ<AvTextBox.AvRechFile>(Edition, "vModele");
+                Modele.Choix = "180224";
+                Assert.True(FenetresDeTest.Pump(() => Modele.Text == "Standard"));
+                string Erreur;
+                byte[] Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Edition, "vApercu").PerformClick(), out Erreur);
+                Assert.True(Pdf != null, Erreur);
+                string Fichier = System.IO.Path.GetTempFileName();
+                System.IO.File.WriteAllBytes(Fichier, Pdf);
+                System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Fichier + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+                string Texte;
+                using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
+                System.IO.File.Delete(Fichier);
+                // One label: the model, the size and the price
+                Assert.Equal(new[] { "CH100 chemise oxford", "S", "39.90" }, Texte.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
+                Edition.Close();
+            });
+        }
+
         /// <summary>
         /// Opens the sheet with the tabs named, on all stores or on the test's store, chooses the
         /// demo model and waits for each tab to be read.

@@ -101,6 +101,21 @@ namespace Rensaren.Tests
             return !(bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { EventArgsEdit.SensValidation.Aucun });
         }
 
+        /// <summary>« Ajustements auto. » of the entry window, validated; the windows then closed.</summary>
+        private static void Ajuste(Form Saisie)
+        {
+            // the window blocks its input while it reads its lists
+            Button Ajuster = Champ<Button>(Saisie, "vButtonAjust");
+            Assert.True(FenetresDeTest.Pump(() => Ajuster.CanSelect));
+            Ajuster.PerformClick();
+            AjustementsAuto Ajustements = null;
+            Assert.True(FenetresDeTest.Pump(() => (Ajustements = Application.OpenForms.OfType<AjustementsAuto>().FirstOrDefault()) != null));
+            Champ<Button>(Ajustements, "vButtonTemplateOK").PerformClick();
+            Assert.True(FenetresDeTest.Pump(() => Ajustements.IsDisposed || !Ajustements.Visible, 20000));
+            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                Ouverte.Close();
+        }
+
         private static long Qsi(BehindLicence.Service Service, long Article)
         {
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT qsi FROM invarticle WHERE no_invent = @i AND no_article = @a", "i", Inventaire, "a", Article));
@@ -157,17 +172,7 @@ namespace Rensaren.Tests
                     BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
                     FenetresDeTest.Run(() =>
                     {
-                        Form Saisie = OuvreLaSaisie(OuvreLaListe());
-                        // the window blocks its input while it reads its lists
-                        Button Ajuster = Champ<Button>(Saisie, "vButtonAjust");
-                        Assert.True(FenetresDeTest.Pump(() => Ajuster.CanSelect));
-                        Ajuster.PerformClick();
-                        AjustementsAuto Ajustements = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Ajustements = Application.OpenForms.OfType<AjustementsAuto>().FirstOrDefault()) != null));
-                        Champ<Button>(Ajustements, "vButtonTemplateOK").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Ajustements.IsDisposed || !Ajustements.Visible, 20000));
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                            Ouverte.Close();
+                        Ajuste(OuvreLaSaisie(OuvreLaListe()));
                     });
                     // One inventory movement of the store, linked to the inventory: -1 S, nothing for M
                     Assert.Equal("16384|278528|-1|inventaire des chemises", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
@@ -268,15 +273,7 @@ namespace Rensaren.Tests
                         Assert.True(Saisit(Grille, "2027852800020", 5));
                         Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 8, 20000));
-                        Button Ajuster = Champ<Button>(Saisie, "vButtonAjust");
-                        Assert.True(FenetresDeTest.Pump(() => Ajuster.CanSelect));
-                        Ajuster.PerformClick();
-                        AjustementsAuto Ajustements = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Ajustements = Application.OpenForms.OfType<AjustementsAuto>().FirstOrDefault()) != null));
-                        Champ<Button>(Ajustements, "vButtonTemplateOK").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Ajustements.IsDisposed || !Ajustements.Visible, 20000));
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                            Ouverte.Close();
+                        Ajuste(Saisie);
                     });
                     // The inventory's stock movement of the store: -1 S, -1 M; the stock the inventory compares with holds the counts
                     Assert.Equal("278528|-1;278529|-1", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || '|' || d.qt_liv, ';' ORDER BY d.no_article) FROM entmvt e " +
