@@ -88,6 +88,17 @@ namespace Rensaren.Tests
                 .GetValue(Liste) is DesignProgress.Traitment Lecture && Lecture.Executing;
         }
 
+        /// <summary>Pumps messages for a while.</summary>
+        public static void Pump(int DurationMs)
+        {
+            DateTime Fin = DateTime.Now.AddMilliseconds(DurationMs);
+            while (DateTime.Now < Fin)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
         /// <summary>
         /// Does what opens a report's preview (a modal dialog) and gives back the sheet it shows, written to PDF as no
         /// printer is here to draw it on (null, and the error in Erreur, if none came); the preview, and mono's notice over
@@ -128,17 +139,6 @@ namespace Rensaren.Tests
             Guet.Stop();
             Erreur = Autres;
             return Pdf;
-        }
-
-        /// <summary>Pumps messages for a while.</summary>
-        public static void Pump(int DurationMs)
-        {
-            DateTime Fin = DateTime.Now.AddMilliseconds(DurationMs);
-            while (DateTime.Now < Fin)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
     }
 }
