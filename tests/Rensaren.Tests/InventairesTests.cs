@@ -276,10 +276,11 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 8, 20000));
                         Ajuste(Saisie);
                     });
-                    // The inventory's stock movement of the store: -1 S, -1 M; the stock the inventory compares with holds the counts
+                    // The inventory's stock movement of the store: -1 S, -1 M; the stock the inventory compares with and the articles' stock hold the counts
                     Assert.Equal("278528|-1;278529|-1", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || '|' || d.qt_liv, ';' ORDER BY d.no_article) FROM entmvt e " +
                         "JOIN ligmvt l ON l.no_entmvt = e.no_entmvt JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE e.libelle = 'inventaire du magasin' AND e.no_magasin = 16384 AND d.no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
                     Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qsr::text, '|' ORDER BY no_article) FROM invarticle WHERE no_invent = @i AND no_article IN (@s, @m)", "i", Nouvel, "s", ArticleS, "m", ArticleM)));
+                    Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(stock::text, '|' ORDER BY no_article) FROM article WHERE no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
                 }
                 finally
                 {

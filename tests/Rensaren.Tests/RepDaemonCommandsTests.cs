@@ -67,7 +67,7 @@ namespace Rensaren.Tests
         {
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                // A reception scanned by bar codes: 5 pieces delivered of one size of one model (the
+                // A reception scanned by bar codes: 5 pieces delivered of one size of one model, with its size grid as every model (the
                 // store's currency at the demo's parity 1 on its date)
                 long N = ((long)new Random().Next(100000, 2000000)) << 14;
                 string Code = "9" + N.ToString().PadLeft(12, '0');
@@ -76,9 +76,10 @@ namespace Rensaren.Tests
                     "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
                     "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
                     "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n, @n, @n); " +
-                    "INSERT INTO modele (no_modele, no_marque, code_modele, libelle) VALUES (@n, @n, 'm1', 'modèle'); " +
+                    "INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (@n, 'grille'); " +
+                    "INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (@n, @n, @n, 'm1', 'modèle'); " +
                     "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (@n, @n, @n, 'bleu', false); " +
-                    "INSERT INTO libtaille (no_libtaille, libelle) VALUES (@n, 'M'); " +
+                    "INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (@n, @n, 'M', 1); " +
                     "INSERT INTO code (no_code, code, type) VALUES (@n, @code, 0); " +
                     "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@n, @n, @n); " +
                     "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock) VALUES (@n, @n, 16384, @n, 10, 25, 0); " +
