@@ -14,7 +14,7 @@ namespace Rensaren.Tests
 {
     /// <summary>
     /// 020's plug-in as the program loads it, behind the login: its menu entry Analyses › Fiche Stock
-    /// opens the stock sheet with the tabs the plug-in adds to it.
+    /// opens the stock sheet with the tabs the plug-in adds to it; its codes tab lists the prices and opens the label window.
     /// </summary>
     [Collection("Fenêtres")]
     public class FicheStockMenuTests
@@ -28,7 +28,11 @@ namespace Rensaren.Tests
             const long No = 700 * 16384L + 1;
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichestock', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,210', '', 16384)", "@n", No);
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,159,210', '', 16384);" + SupprimeSolde +
+                // A markdown plan of the day as 026's window writes it: CH100 S at 29.90 in the demo store
+                "INSERT INTO soldeentete (no_soldeentete, libelle) VALUES (@n, 'soldes du test'); INSERT INTO soldemagasin (no_soldemagasin, " +
+                "no_soldeentete, no_magasin, date1, date_fin) VALUES (@n, @n, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1); " +
+                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES (@n, @n, 327680, 25, 29.90)", "@n", No);
             try
             {
             using (BehindLicence.Service Service = BehindLicence.Start())
@@ -66,6 +70,20 @@ namespace Rensaren.Tests
                         if (Colonne.Tag != null && Ligne.data[Colonne.Index].donnee != null)
                             Stock += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
                     Assert.Equal(20m, Stock);
+
+                    // The codes tab: the model's codes S and M, S marked down by the plan (returnsolde), M not
+                    TabForm Codes = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "CodeArticle");
+                    Conteneur.SelectedIndex = Array.IndexOf(Onglets, "CodeArticle");
+                    Modeles.AnnounceNewSelection();
+                    BListView ListeCodes = Champ<BListView>(Codes, "browse2");
+                    Assert.True(FenetresDeTest.Pump(() => ListeCodes.Items.Count == 2), ListeCodes.Items.Count + " codes");
+                    int Solde = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == "P.V. soldé").Index;
+                    Assert.Equal(new[] { 29.90m, 0m }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToDecimal(l.data[Solde].Donnees[0])));
+                    // Its label button opens the label window on the size chosen
+                    ListeCodes.Selected = 0;
+                    Champ<Button>(Codes, "vButtonEtq").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Any()), "EditEtiquette");
+                    Assert.Equal("CH100 S", Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Controls["vLabelArticle"].Text);
                     // Closed without an error (its lists' headers are no longer painted once gone)
                     Assert.Empty(FermetureTests.Erreurs(() =>
                     {
@@ -78,10 +96,12 @@ namespace Rensaren.Tests
             }
             finally
             {
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", No);
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n;" + SupprimeSolde, "@n", No);
                 Pool.CloseConnections();
             }
         }
+
+        const string SupprimeSolde = "DELETE FROM soldeprix WHERE no_soldeprix = @n; DELETE FROM soldemagasin WHERE no_soldemagasin = @n; DELETE FROM soldeentete WHERE no_soldeentete = @n;";
 
         static T Champ<T>(object Objet, string Nom)
         {

@@ -996,6 +996,7 @@ CREATE TABLE pamonnaies
 	pa numeric(15,4) DEFAULT 0,
 	pamp numeric(15,4) DEFAULT 0,
 	pampok boolean DEFAULT false,
+	premier_pa numeric(15,4) DEFAULT 0,
 	PRIMARY KEY (no_pamonnaies)
 );
 
@@ -2003,6 +2004,21 @@ CREATE OR REPLACE FUNCTION returnconcurrencesolde(articles bigint[], plan bigint
 			JOIN soldeprix AS p2 ON (p2.no_article = p.no_article) JOIN soldemagasin AS ms2 ON (ms2.no_soldemagasin = p2.no_soldemagasin)
 		WHERE p.no_article = ANY(articles) AND ms.no_soldeentete = plan AND ms2.no_soldeentete <> plan
 			AND COALESCE(ms2.date1, '-infinity') <= COALESCE(ms.date_fin, 'infinity') AND COALESCE(ms.date1, '-infinity') <= COALESCE(ms2.date_fin, 'infinity'));
+$$ LANGUAGE sql STABLE;
+
+-- RETURNSOLDE(article, jour, soldes, promotions, magasin, internet, code) : le prix soldé de l'article ce
+-- jour-là, 0 sans prix (020 fiche stock : P.V. soldé, P.V. promotionnel ; 031 commandes ; 051 bons,
+-- fiche analytique) : la démarque en cours de ses plans de soldes (soldes) ou de promotions
+-- (promotions), des magasins (magasin) ou du site (internet), de code donné ('' : tous), le plus bas
+-- quand plusieurs plans se croisent ; la démarque n court de daten à la suivante, la dernière à date_fin.
+CREATE OR REPLACE FUNCTION returnsolde(bigint, date, boolean, boolean, boolean, boolean, varchar) RETURNS numeric AS $$
+	SELECT COALESCE(MIN(NULLIF(CASE WHEN $2 >= ms.date6 THEN p.pvs6 WHEN $2 >= ms.date5 THEN p.pvs5 WHEN $2 >= ms.date4 THEN p.pvs4
+			WHEN $2 >= ms.date3 THEN p.pvs3 WHEN $2 >= ms.date2 THEN p.pvs2 ELSE p.pvs1 END, 0)), 0)
+	FROM soldeprix AS p JOIN soldemagasin AS ms ON (ms.no_soldemagasin = p.no_soldemagasin)
+		JOIN soldeentete AS e ON (e.no_soldeentete = ms.no_soldeentete)
+	WHERE p.no_article = $1 AND p.quarantaine = 0 AND ms.quarantaine = 0 AND e.quarantaine = 0
+		AND ms.date1 <= $2 AND (ms.date_fin IS NULL OR ms.date_fin >= $2)
+		AND CASE WHEN e.promotion THEN $4 ELSE $3 END AND (($5 AND e.magasin) OR ($6 AND e.internet)) AND $7 IN ('', e.code);
 $$ LANGUAGE sql STABLE;
 
 
