@@ -1258,7 +1258,11 @@ namespace Listes
             // A width of 0 does not overwrite _SauvWidth, so the last nonzero width is kept.
             if (Width != 0)
             {
-                _SauvWidth = Width;
+                // Under Mono, X may give a column hidden at width 0 its former width back: it is hidden again
+                if (_Colonne != null && _Colonne.NonVisible)
+                    _Colonne.Cacher();
+                else
+                    _SauvWidth = Width;
             }
         }
         public void PerformClick()

@@ -84,6 +84,8 @@ namespace Rensaren.Tests
                     Champ<Button>(Codes, "vButtonEtq").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Any()), "EditEtiquette");
                     Assert.Equal("CH100 S", Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Controls["vLabelArticle"].Text);
+                    // Each price under its header: the hidden columns (tariffs B-F, purchase prices) keep no width
+                    Assert.Empty(ListeCodes.Columns.Cast<BColumnHeader>().Where(c => c.NonVisible && c.Width != 0).Select(c => c.Text));
                     // Closed without an error (its lists' headers are no longer painted once gone)
                     Assert.Empty(FermetureTests.Erreurs(() =>
                     {
