@@ -58,8 +58,8 @@ namespace Rensaren.Tests
             new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
             BaseSetupTests.Connecte(Service =>
             {
-                // The labels of CH100 S, the window as the codes tab's button opens it (CodeArticle.DisplayEditEtiquettes:
-                // that tab lists no code here, its query calling returnsolde, which the schema lacks), on the model « standard »
+                // The labels of CH100 S, the window as the codes tab's button opens it (CodeArticle.DisplayEditEtiquettes,
+                // the button itself in FicheStockMenuTests), on the model « standard »
                 FicheStock.Etiquette.EditEtiquette Edition = new FicheStock.Etiquette.EditEtiquette();
                 Edition.ChangeToModele("327680", "CH100", "S");
                 Edition.ShowOwned(WindowsManager.Manager.MainWindow);
