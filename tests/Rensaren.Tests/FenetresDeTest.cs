@@ -22,6 +22,9 @@ namespace Rensaren.Tests
             {
                 try { Test(); }
                 catch (Exception ex) { Erreur = ex; }
+                // The models' photo window (076 MiniPhoto, one for the process) closed with the thread that opened it
+                foreach (Form f in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                    if (f.Text == "Photos" && !f.InvokeRequired) f.Close();
             });
             Fil.SetApartmentState(ApartmentState.STA);
             Form[] Avant = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms));

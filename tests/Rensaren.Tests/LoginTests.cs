@@ -102,18 +102,10 @@ namespace Rensaren.Tests
                 // A setting of the user's own, at the service's store (default: true)
                 BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
                 BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES (@no, 16384, 49152, 'VReport_NoBookFormat', 'False')", "no", NoParametre);
-                FenetresDeTest.Run(() =>
+                try
                 {
-                    // What the main window's login and exit change for the whole process
-                    TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
-                    TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
-                    formRensaren Main = new formRensaren();
-                    try
+                    Connecte(Service, "gestion", Main =>
                     {
-                        Main.Show();
-                        BehindLicence.Login(Service, "gestion", "demo");
-                        FenetresDeTest.Pump(500);
-
                         // AfterLogin loaded the user's settings
                         Assert.False(Parametre.CurrentUser.Params.GetBool("VReport_NoBookFormat"));
 
@@ -137,16 +129,12 @@ namespace Rensaren.Tests
                         Assert.False(Liste.MetierParametre.GetBool("VReport_NoBookFormat"));
                         Assert.NotEmpty(Champ<ListView>(Liste, "listViewMainCategory").Items);
                         Fenetre.Close();
-                    }
-                    finally
-                    {
-                        SGBDM.Replicateur.Close();
-                        Main.Kill();
-                        Parametre.CurrentUser.ConfortParams = Confort;
-                        Parametre.CurrentUser.Params = Parametres;
-                        BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
-                    }
-                });
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @no", "no", NoParametre);
+                }
             }
         }
 
@@ -257,6 +245,13 @@ namespace Rensaren.Tests
         {
             const long NoProfil = 999 * 16384L + 52;
             BehindLicence.Profil(Service.Daemon.SqlPool, NoProfil, "reglages52", string.Join(",", System.Enum.GetValues(typeof(CSTRights)).Cast<int>().Distinct()));
+            try { Connecte(Service, "reglages52", Test); }
+            finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil); }
+        }
+
+        /// <summary>The main window shown and the user logged in on it; what the login and exit change for the whole process given back after Test.</summary>
+        private static void Connecte(BehindLicence.Service Service, string Utilisateur, System.Action<formRensaren> Test)
+        {
             FenetresDeTest.Run(() =>
             {
                 TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
@@ -265,7 +260,7 @@ namespace Rensaren.Tests
                 try
                 {
                     Main.Show();
-                    BehindLicence.Login(Service, "reglages52", "demo");
+                    BehindLicence.Login(Service, Utilisateur, "demo");
                     FenetresDeTest.Pump(500);
                     Test(Main);
                 }
@@ -275,7 +270,6 @@ namespace Rensaren.Tests
                     Main.Kill();
                     Parametre.CurrentUser.ConfortParams = Confort;
                     Parametre.CurrentUser.Params = Parametres;
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil);
                 }
             });
         }
