@@ -78,12 +78,12 @@ namespace Rensaren.Tests
             }
         }
 
-        private static T Champ<T>(object Objet, string Nom)
+        internal static T Champ<T>(object Objet, string Nom)
         {
             return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
         }
 
-        private static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
+        internal static IEnumerable<VBaseMenuItem> Entrees(Menu.MenuItemCollection Items)
         {
             foreach (VBaseMenuItem Item in Items)
             {

@@ -33,11 +33,11 @@ namespace norroZo.Parametre
             try
             {
                 if (_Locations.Contains(ParamLocation.COMPANY))
-                    LireTable(cnx, "SELECT params_key, params_value FROM params_base WHERE quarantaine = 0", null, null);
+                    LireTable(cnx, "SELECT params_key, params_value FROM params_base WHERE quarantaine = 0 ORDER BY no_params_base", null, null);
                 if (_Locations.Contains(ParamLocation.DataBase) && _No_Magasin != "")
-                    LireTable(cnx, "SELECT params_key, params_value FROM params_magasin WHERE no_magasin = @no_magasin AND quarantaine = 0", _No_Magasin, null);
+                    LireTable(cnx, "SELECT params_key, params_value FROM params_magasin WHERE no_magasin = @no_magasin AND quarantaine = 0 ORDER BY no_params_magasin", _No_Magasin, null);
                 if (_Locations.Contains(ParamLocation.User) && _No_Magasin != "" && _No_Profil != "")
-                    LireTable(cnx, "SELECT params_key, params_value FROM params_magasin_profil WHERE no_magasin = @no_magasin AND no_profil = @no_profil AND quarantaine = 0", _No_Magasin, _No_Profil);
+                    LireTable(cnx, "SELECT params_key, params_value FROM params_magasin_profil WHERE no_magasin = @no_magasin AND no_profil = @no_profil AND quarantaine = 0 ORDER BY no_params_magasin_profil", _No_Magasin, _No_Profil);
             }
             finally
             {
@@ -92,14 +92,15 @@ namespace norroZo.Parametre
                 string texte = VersTexte(GetValue(cle));
                 if ((p.SaveMethod & ParamLocation.UserOption) != 0 && confort != null)
                     confort.SetParam(SectionOptions, p.Name, texte);
+                if (!Base) continue;
                 if ((p.SaveMethod & ParamLocation.COMPANY) != 0)
-                    instructions.Add(new RepGestionBase.Replication.InstInsToUpdate("params_base", new RepGestionBase.Replication.Field[] {
+                    instructions.Add(Ecriture(Contexte, "params_base", null, null, new RepGestionBase.Replication.Field[] {
                         new RepGestionBase.Replication.Field("params_key", p.Name), new RepGestionBase.Replication.Field("params_value", texte) }));
                 if ((p.SaveMethod & ParamLocation.DataBase) != 0 && _No_Magasin != "")
-                    instructions.Add(new RepGestionBase.Replication.InstInsToUpdate("params_magasin", new RepGestionBase.Replication.Field[] {
+                    instructions.Add(Ecriture(Contexte, "params_magasin", _No_Magasin, null, new RepGestionBase.Replication.Field[] {
                         new RepGestionBase.Replication.Field("no_magasin", _No_Magasin), new RepGestionBase.Replication.Field("params_key", p.Name), new RepGestionBase.Replication.Field("params_value", texte) }));
                 if ((p.SaveMethod & ParamLocation.User) != 0 && _No_Magasin != "" && _No_Profil != "")
-                    instructions.Add(new RepGestionBase.Replication.InstInsToUpdate("params_magasin_profil", new RepGestionBase.Replication.Field[] {
+                    instructions.Add(Ecriture(Contexte, "params_magasin_profil", _No_Magasin, _No_Profil, new RepGestionBase.Replication.Field[] {
                         new RepGestionBase.Replication.Field("no_magasin", _No_Magasin), new RepGestionBase.Replication.Field("no_profil", _No_Profil),
                         new RepGestionBase.Replication.Field("params_key", p.Name), new RepGestionBase.Replication.Field("params_value", texte) }));
             }
@@ -107,6 +108,34 @@ namespace norroZo.Parametre
             if (Base && instructions.Count > 0)
                 Contexte.SendToReplicateur(instructions, DalvaFen.Constantes.RepPriorities.Normal, DalvaFen.Constantes.JobTypes.Replication, new string[] { _No_Magasin });
             lock (_Modifies) _Modifies.ExceptWith(modifies);
+        }
+
+        /// <summary>
+        /// L'écriture d'une valeur (Champs : ceux de la ligne, la clé puis la valeur en dernier) : la mise à jour de la
+        /// ligne de la clé que la lecture retient (la dernière hors quarantaine), l'insertion d'une ligne s'il n'y en a pas.
+        /// </summary>
+        private static RepGestionBase.Replication.Instruction Ecriture(RepGestionBase.ContexteMetier Contexte, string Table, string NoMagasin, string NoProfil, RepGestionBase.Replication.Field[] Champs)
+        {
+            IDbConnection cnx = Contexte.Pool.GetConnection(Contexte.ProgressTraitment);
+            try
+            {
+                using (IDbCommand cmd = cnx.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT no_" + Table + " FROM " + Table + " WHERE lower(params_key) = lower(@params_key) AND quarantaine = 0"
+                        + (NoMagasin != null ? " AND no_magasin = @no_magasin" : "") + (NoProfil != null ? " AND no_profil = @no_profil" : "") + " ORDER BY no_" + Table + " DESC LIMIT 1";
+                    AjouterParametre(cmd, "@params_key", Champs[Champs.Length - 2].Value);
+                    if (NoMagasin != null) AjouterParametre(cmd, "@no_magasin", Convert.ToInt64(NoMagasin));
+                    if (NoProfil != null) AjouterParametre(cmd, "@no_profil", Convert.ToInt64(NoProfil));
+                    object No = cmd.ExecuteScalar();
+                    if (No != null && No != DBNull.Value)
+                        return new RepGestionBase.Replication.InstructionUpdate(Table, new RepGestionBase.Replication.Field[] { Champs[Champs.Length - 1] }, Convert.ToString(No));
+                }
+            }
+            finally
+            {
+                Contexte.Pool.Delock(cnx);
+            }
+            return new RepGestionBase.Replication.InstInsToUpdate(Table, Champs);
         }
         #endregion
 
