@@ -87,25 +87,31 @@ namespace Rensaren.Tests
                 Parametre.CurrentUser.Params = Avant;
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
                 foreach (string Nom in Noms)
-                    BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +
-                        "LEFT JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
-                        "LEFT JOIN codecarte AS cc ON cc.no_carte = c.no_carte WHERE lower(m.nom) = lower(@n); " +
-                        "DELETE FROM codecarte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM code WHERE no_code IN (SELECT no_code FROM cli); " +
-                        "DELETE FROM carte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM membre WHERE no_membre IN (SELECT no_membre FROM cli); " +
-                        "DELETE FROM familleclient WHERE no_familleclient IN (SELECT no_familleclient FROM cli); DELETE FROM adresses WHERE no_adresses IN (SELECT no_adresses FROM cli); " +
-                        "DROP TABLE cli", "@n", Nom);
+                    Efface(Pool, Nom);
                 Pool.CloseConnections();
             }
         }
 
-        private static ClientsModif FicheOuverte()
+        /// <summary>Removes the customers of that name (family, address, card, card code).</summary>
+        private static void Efface(SqlConnectionsPool Pool, string Nom)
+        {
+            BaseLocale.Executer(Pool, "CREATE TEMP TABLE cli AS SELECT m.no_membre, m.no_familleclient, f.no_adresses, c.no_carte, cc.no_code FROM membre AS m " +
+                "LEFT JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient LEFT JOIN carte AS c ON c.no_membre = m.no_membre " +
+                "LEFT JOIN codecarte AS cc ON cc.no_carte = c.no_carte WHERE lower(m.nom) = lower(@n); " +
+                "DELETE FROM codecarte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM code WHERE no_code IN (SELECT no_code FROM cli); " +
+                "DELETE FROM carte WHERE no_carte IN (SELECT no_carte FROM cli); DELETE FROM membre WHERE no_membre IN (SELECT no_membre FROM cli); " +
+                "DELETE FROM familleclient WHERE no_familleclient IN (SELECT no_familleclient FROM cli); DELETE FROM adresses WHERE no_adresses IN (SELECT no_adresses FROM cli); " +
+                "DROP TABLE cli", "@n", Nom);
+        }
+
+        private static ClientsModif FicheOuverte(string Carte = "6553600")
         {
             ClientsModif Fiche = null;
             Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");
             // The new customer is filled once the card type's options are read: the user's store, the default country and card
             string[] Choix = { "avRechercheMagasin", "avPays1", "avRechFileCarte" };
             Assert.True(FenetresDeTest.Pump(() => Choix.All(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Text != "")), "filled");
-            Assert.Equal(new[] { "16384", "16384", "6553600" }, Choix.Select(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Choix));
+            Assert.Equal(new[] { "16384", "16384", Carte }, Choix.Select(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Choix));
             return Fiche;
         }
 
@@ -162,6 +168,81 @@ namespace Rensaren.Tests
                     "LEFT JOIN adresses AS a ON a.no_adresses = f.no_adresses WHERE lower(m.nom) = lower(@n)", Nom));
                 Liste.Close();
             }, Nom);
+        }
+
+        [Fact]
+        public void ANewCustomerIsCreatedByAProfileWithoutSettingsOnceParametragesGaveItsDefaultCard()
+        {
+            const long No = 16384L * 400 + 4;
+            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            BehindLicence.Profil(Pool, No, "sansreglages", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+            string Carte = DalvaFen.OptionClient.CarteDefaut;
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    // The service of the demo store
+                    Service.Daemon.Config.RemoteConfiguration.NoMagasin = "16384";
+                    FenetresDeTest.Run(() =>
+                    {
+                        TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                        TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
+                        Rensaren.formRensaren Main = new Rensaren.formRensaren();
+                        try
+                        {
+                            Main.Show();
+                            BehindLicence.Login(Service, "sansreglages", "demo");
+                            FenetresDeTest.Pump(500);
+                            // Système › Paramétrages, « Fichier client »: the default card type shows the standard card of the base; Valider
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Parametrage.WinParams)).PerformClick();
+                            Parametrage.WinParams Reglages = null;
+                            Parametrage.ParamsUsers Liste = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Reglages = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                                && (Liste = LoginTests.Champ<Parametrage.ParamsUsers>(Reglages, "ParamsUsers")).MetierParametre != null), "settings");
+                            Control Page = Liste.GetControls(Parametre.Params.Set.BuildCategoryTree("default").Single(c => c.Category.Name == "Client"));
+                            AvTextBox.AvRechFile Type = SetupRensarenTests.Controles(Page).OfType<AvTextBox.AvRechFile>().Single();
+                            Assert.True(FenetresDeTest.Pump(() => Type.Text == "Carte client"), "standard card");
+                            LoginTests.Champ<Button>(Reglages, "vButtonTemplateOk").PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Reglages.IsDisposed && Parametre.CurrentUser.Params == Liste.MetierParametre), "saved");
+                            FenetresDeTest.Pump(200);
+                            // read at the next login
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            FenetresDeTest.Pump(500);
+                            BehindLicence.Login(Service, "sansreglages", "demo");
+                            FenetresDeTest.Pump(500);
+
+                            // Clients › Fiche clients › « Créer »: the new customer in the store, country and standard card; a name, Valider
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(ListeClients)).PerformClick();
+                            ListeClients Clients = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Clients = Application.OpenForms.OfType<ListeClients>().FirstOrDefault()) != null), "customers");
+                            Champ<Button>(Clients, "vButtonCreate").PerformClick();
+                            ClientsModif Fiche = FicheOuverte("16384");
+                            Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
+                            Fiche.SaveData();
+                            Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "customer saved");
+                            Assert.Equal("16384;16384;16384", Lire("SELECT c.no_typecarte || ';' || a.no_pays || ';' || f.no_magasin FROM membre AS m JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient " +
+                                "LEFT JOIN carte AS c ON c.no_membre = m.no_membre LEFT JOIN adresses AS a ON a.no_adresses = f.no_adresses WHERE lower(m.nom) = lower(@n)", Nom));
+                            Clients.Close();
+                        }
+                        finally
+                        {
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            Main.Kill();
+                            Parametre.CurrentUser.ConfortParams = Confort;
+                            Parametre.CurrentUser.Params = Avant;
+                        }
+                    });
+                }
+            }
+            finally
+            {
+                DalvaFen.OptionClient.CarteDefaut = Carte;
+                BaseLocale.Executer(Pool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", No);
+                Efface(Pool, Nom);
+                Pool.CloseConnections();
+            }
         }
 
         /// <summary>The customer list of the menu entry Clients › Fiche clients, its tab T shown and the customer No selected in it.</summary>

@@ -137,7 +137,7 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { 1 }, Effaces.ToArray());
                     Assert.Equal("durand", Scalaire(Service.Daemon.SqlPool, "SELECT nom FROM membre WHERE mail = @v", Mail));
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT f.no_magasin FROM membre AS m JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) WHERE m.mail = @v", Mail)));
-                    Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT c.no_typecarte FROM membre AS m JOIN carte AS c ON (c.no_membre = m.no_membre) WHERE m.mail = @v", Mail)));
+                    Assert.Equal(32768L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT c.no_typecarte FROM membre AS m JOIN carte AS c ON (c.no_membre = m.no_membre) WHERE m.mail = @v", Mail)));
                     // The order is recorded for the site's store, with its line, and confirmed: awaiting payment
                     Assert.Equal(16384L, Convert.ToInt64(Scalaire(Service.Daemon.SqlPool, "SELECT no_magasin FROM si_entcdecli WHERE texte = @v AND no_membre = 91750400", Texte)));
                     Assert.Equal((int)DalvaFen.CdeClientState.AttentePaiement, Convert.ToInt32(Scalaire(Service.Daemon.SqlPool, "SELECT etat FROM si_entcdecli WHERE texte = @v", Texte)));

@@ -328,9 +328,10 @@ namespace Clients.Carte
 
             Objet.Libelle = vLibelle.Text;
             // Serialises the option only after every field above has been written. Anything
-            // assigned to Option after this line would not be saved.
+            // assigned to Option after this line would not be saved. A type without options yet
+            // (a new one) gets them even unchanged.
             string Xml = new SerialiseurOption(Option).ToXml();
-            if (Xml != _ParamObjectCharge) Objet.ParamObject = Xml;
+            if (Xml != _ParamObjectCharge || string.IsNullOrEmpty(Objet.ParamObject)) Objet.ParamObject = Xml;
 
             // Stamps every selector with this card type's number. This runs after the selector
             // lists have been written back above, so newly added selectors are included.

@@ -10,6 +10,11 @@ INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '',
 
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, 'EUR');
 
+-- Type de carte standard que tient toute base (009 : le type de carte client par défaut, 16384 quand
+-- le paramètre ParamsCarteDefaut est vide), sans avantage : ses options telles que sa fiche les enregistre
+INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (16384, 'carte client',
+	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><OptionCarte><ActionCarte>Aucun</ActionCarte><Validite>RelativeCreation</Validite><NbJour>0</NbJour><ScriptDate /><AutoModifValidite>false</AutoModifValidite><Filtre>false</Filtre><DonneeFiltre>&lt;?xml version="1.0" encoding="utf-16"?&gt;&lt;filters quarantine="No" /&gt;</DonneeFiltre><ArtErr>false</ArtErr><Arrondi><BorneArrondis /></Arrondi><GenerationBon>false</GenerationBon><SansRemise>false</SansRemise><SansSolde>false</SansSolde><MessageFin /><AutoEditeEtiq>false</AutoEditeEtiq><FormatCode /><EncodageDefaut>true</EncodageDefaut></OptionCarte></SerialiseurOption>');
+
 -- Service de réplication maître de la base (réplicateur d'office) ; son numéro est son NUR
 -- (RepDaemon.NoReplicateur), 0 comme le site des numéros ci-dessus
 INSERT INTO rep_replicateur (no_rep_replicateur, url, port, complete_name, repconf)

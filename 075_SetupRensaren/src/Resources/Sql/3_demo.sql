@@ -111,11 +111,11 @@ INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, ty
 
 -- Boutique internet du magasin (056 sydaZo) : sa carte de fidélité, donnée aux clients qu'elle crée, son
 -- modèle de pages, son vendeur et sa caisse (ventes de ses commandes), le profil qui prépare ses commandes. Sans adresse (main_domain_name), le service ne la synchronise pas.
-INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') ON CONFLICT DO NOTHING;
+INSERT INTO typecarte (no_typecarte, libelle) VALUES (32768, 'carte internet') ON CONFLICT DO NOTHING;
 INSERT INTO si_template (no_si_template, libelle, path) VALUES (16384, 'modèle standard', 'standard') ON CONFLICT DO NOTHING;
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom) VALUES (91750400, 90, 16384, 'vente internet') ON CONFLICT DO NOTHING;
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail)
-	VALUES (16384, 16384, 16384, 16384, 91750400, 9, 49152, 'fr', 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
+	VALUES (16384, 16384, 32768, 16384, 91750400, 9, 49152, 'fr', 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
 	ON CONFLICT DO NOTHING;
 
 -- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
@@ -159,7 +159,7 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 -- français, son transporteur, et sa commande réglée (carte bancaire, 90 pour 3 articles, port offert), à préparer par
 -- le profil de la boutique.
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail, description, keywords)
-	VALUES (262144, 16384, 16384, 16384, 91750400, 9, 49152, 'fr', 'boutique du web', 'boutique du web', 'web@demonstration.test', 'la boutique en ligne', 'mode')
+	VALUES (262144, 16384, 32768, 16384, 91750400, 9, 49152, 'fr', 'boutique du web', 'boutique du web', 'web@demonstration.test', 'la boutique en ligne', 'mode')
 	ON CONFLICT DO NOTHING;
 INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (262144, 262144, 'transporteur du web', '') ON CONFLICT DO NOTHING;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (262144, 91750400) ON CONFLICT DO NOTHING;
