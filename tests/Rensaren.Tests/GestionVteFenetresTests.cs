@@ -233,19 +233,22 @@ namespace Rensaren.Tests
         public void ANewReservationIsListedAndMayBeChangedOrCancelledButNotDeleted()
         {
             // A profile of the test's own that may change reservations (CSTRights.Params_WriteReservation)
-            Fenetres("reservations", "0,1,2,288,289", 990082016L, "", () =>
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "UPDATE si_entcdecli SET texte = '' WHERE no_si_entcdecli = 3276800", () =>
             {
                 VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
                 Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
                 Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
                 Assert.True(Champ<Button>(Liste, "vAnnule").Enabled);
                 Assert.False(Champ<Button>(Liste, "vButtonDelete").Enabled);
-                // « Modifier » opens it on its customer
+                // « Modifier » opens it on its customer; its text changed, it is saved
                 Champ<Button>(Liste, "vButtonModify").PerformClick();
                 TemplateRecord.RecordObjectControl Fiche = GestionVteFenetresTests.Fiche("ModifReservation");
                 Assert.True(FenetresDeTest.Pump(() => Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Text != ""), "opened");
                 Assert.Equal("83574784", Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Choix);
-                Fiche.FindForm().Close();
+                Champ<Control>(Fiche, "vTexte").Text = "à retirer samedi";
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                Assert.Equal("à retirer samedi", Convert.ToString(Ligne("SELECT texte FROM si_entcdecli WHERE no_si_entcdecli = @n", "@n", 3276800L)[0]));
                 Liste.Close();
             });
         }

@@ -382,13 +382,18 @@ INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'car
 	ON CONFLICT DO NOTHING;
 
 -- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations), facturée et livrée à son
--- adresse (sa fiche lit l'une et l'autre)
+-- adresse, celle de sa famille (sa fiche lit l'une et l'autre, et l'écrit à celle de la famille), d'une chemise CH100 en S
 INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
 	VALUES (3276800, 83574784, 'adresse principale', '8 rue des réservations', '69003', 'lyon', 0, 16384) ON CONFLICT DO NOTHING;
+INSERT INTO familleclient (no_familleclient, no_adresses, no_magasin, date_create) VALUES (83574784, 3276800, 16384, '2025-03-11') ON CONFLICT DO NOTHING;
+UPDATE membre SET no_familleclient = 83574784, chef = true WHERE no_membre = 83574784;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (3276800, 3276800) ON CONFLICT DO NOTHING;
 INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, no_adresses, no_si_entcde_adr_liv, code_ent, date_cde, etat, typecommande) VALUES
 	(3276800, 16384, 83574784, 3276800, 3276800, 3276800, '2026-12-02 11:00:00', 0, 1)
 	ON CONFLICT DO NOTHING;
+INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (3276800, 3276800, 327680) ON CONFLICT DO NOTHING;
+INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, pvuttc, pvuttc_normal, taxe1, taxe2)
+	VALUES (3276800, 3276800, 327680, 1, 39.90, 39.90, 1.2, 1) ON CONFLICT DO NOTHING;
 
 -- Une remise en banque déjà faite sur ce compte (026 : liste des remises en banques)
 INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES
