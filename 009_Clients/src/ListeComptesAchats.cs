@@ -789,6 +789,7 @@ namespace Clients
             this.browseComptes.TreeColumn = null;
             this.browseComptes.TypeFormSaisie = "Clients.ModifCompte, Clients";
             this.browseComptes.EventCreation += new EventData(this.browseComptes_EventCreation);
+            this.browseComptes.EventModification += new EventData(this.browseComptes_EventCreation);
             // 
             // colonnes de browseComptes
             // 
@@ -884,6 +885,7 @@ namespace Clients
             this.browseAchats.TreeColumn = null;
             this.browseAchats.TypeFormSaisie = "Clients.ModifAchat, Clients";
             this.browseAchats.EventCreation += new EventData(this.browseAchats_EventCreation);
+            this.browseAchats.EventModification += new EventData(this.browseAchats_EventCreation);
             // 
             // colonnes de browseAchats
             // 

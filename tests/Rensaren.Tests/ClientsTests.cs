@@ -539,6 +539,40 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoCustomersAccountLineAndPurchaseAreOpenedChangedAndSaved()
+        {
+            try
+            {
+                FicheClient((Principale, Module) =>
+                {
+                    // claire bernard's account line and purchase, from the list's tab « Comptes et achats »: « Modifier », a new amount, Valider
+                    ListeClients Liste;
+                    ListeComptesAchats Onglet = OngletDuClient<ListeComptesAchats>(Module, "14745601", out Liste);
+                    foreach (string[] Ligne in new[] { new[] { "browseComptes", "vButtonModC", "vMontant", "SELECT rg FROM compte WHERE no_compte = @n" }, new[] { "browseAchats", "vButtonModA", "vPvt", "SELECT pvt FROM achats WHERE no_achats = @n" } })
+                    {
+                        Browse.Browse Lignes = Champ<Browse.Browse>(Onglet, Ligne[0]);
+                        Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1), Ligne[0]);
+                        Lignes.Selected = 0;
+                        Champ<Button>(Onglet, Ligne[1]).PerformClick();
+                        ModifLigneClient Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<Control>()).OfType<ModifLigneClient>().FirstOrDefault()) != null
+                            && Fiche.Visible && Champ<AvTextBox.AvRechFile>(Fiche, "avMagasin").Text != ""), "record");
+                        Assert.Equal("Client : bernard claire", Champ<Control>(Fiche, "vLabelClient").Text);
+                        Champ<NumericUpDown>(Fiche, Ligne[2]).Value = 30m;
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                        Assert.Equal(30m, Convert.ToDecimal(Lire(Ligne[3], 14745601L)));
+                    }
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE compte SET rg = 25 WHERE no_compte = 14745601; UPDATE achats SET pvt = 39.90 WHERE no_achats = 14745601");
+            }
+        }
+
+        [Fact]
         public void TheCardListOpensADemoCustomerWithTheDefaultCardTypeOfTheDemoProfiles()
         {
             const long No = 16384L * 400 + 3;
