@@ -92,6 +92,41 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoSupplierModifiedAndSavedOpensAgain()
+        {
+            string Avant = Lire("SELECT adresse2 || ';' || fax FROM fournisseur WHERE no_fournisseur = 229376");
+            try
+            {
+                Connecte(Service =>
+                {
+                    FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Entités|&Fournisseurs").Launch();
+                    BaseSetup.ParamFournisseurs Fenetre = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<BaseSetup.ParamFournisseurs>().FirstOrDefault()) != null), "list");
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Fenetre, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Liste(Lignes, "filatures du sud")), "demo supplier listed");
+                    for (int Fois = 0; Fois < 2; Fois++)
+                    {
+                        Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).Single(i => Liste(Lignes, i, "filatures du sud"));
+                        Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                        BaseSetup.ParamFournisseursModif Fiche = FicheOuverte<BaseSetup.ParamFournisseursModif>();
+                        Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Fiche, "textBoxNom").Text == "filatures du sud"), "read");
+                        Assert.Equal(16384, Champ<AvTextBox.AvRechFile>(Fiche, "avRechFilePays").ChoixNo);
+                        Champ<TextBox>(Fiche, "textBoxAdresse2").Text = "zone d'activité " + Fois;
+                        Champ<TextBox>(Fiche, "textBoxFax").Text = "049100000" + Fois;
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    }
+                    Fenetre.Close();
+                });
+                Assert.Equal("zone d'activité 1;0491000001;16384", Lire("SELECT adresse2 || ';' || fax || ';' || no_pays FROM fournisseur WHERE no_fournisseur = 229376"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE fournisseur SET adresse2 = split_part(@p0, ';', 1), fax = split_part(@p0, ';', 2) WHERE no_fournisseur = 229376", Avant);
+            }
+        }
+
+        [Fact]
         public void ASupplierContactCreatedFromTheContactsListIsWrittenForTheChosenSupplier()
         {
             string Nom = "contact " + Guid.NewGuid().ToString("N").Substring(0, 8);
