@@ -173,9 +173,10 @@ namespace Clients
             if (vDateDif.IsUsed) vDateDif.Date = Convert.ToDateTime(SqlData[9]);
         }
 
+        /// <summary>Une ligne de compte peut être sans règlement (celle d'un avoir) : le magasin et le code règlement sont obligatoires</summary>
         protected override bool CheckData()
         {
-            return Obligatoires(avMagasin, avReglement, vTypeReg);
+            return Obligatoires(avMagasin, vTypeReg);
         }
 
         object DateDif { get { return vDateDif.IsUsed ? (object)vDateDif.Date : null; } }

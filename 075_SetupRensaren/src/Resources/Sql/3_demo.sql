@@ -451,8 +451,8 @@ INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, vi
 UPDATE familleclient SET no_adresses = 14745601 WHERE no_familleclient = 14745601;
 INSERT INTO carte (no_carte, no_membre, no_typecarte, date_validite, n_passage, montant_cadeaux, total_vente)
 	VALUES (14745601, 14745601, 6553600, '2027-01-05', 3, 10, 250) ON CONFLICT DO NOTHING;
-INSERT INTO compte (no_compte, no_membre, no_magasin, no_reglement, date_vte, date_dif, caisse, n_debit, type_reg, rg)
-	VALUES (14745601, 14745601, 16384, 1638400, '2026-02-01', '2026-02-01 10:00:00', 1, 5, 'ea', 25) ON CONFLICT DO NOTHING;
+INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg)
+	VALUES (14745601, 14745601, 16384, '2026-02-01', '2026-02-01 10:00:00', 1, 5, 'ea', 25) ON CONFLICT DO NOTHING;
 -- et l'un de ses achats (009, onglet Comptes et achats) : une chemise CH100 bleue en S
 INSERT INTO achats (no_achats, no_membre, no_sous_famille, no_marque, no_magasin, no_libtaille, date_vte, caisse, n_debit, qt_vte, pv, pvt, libtaille)
 	VALUES (14745601, 14745601, 327680, 327680, 16384, 327680, '2026-02-01', 1, 5, 1, 39.90, 39.90, 'S') ON CONFLICT DO NOTHING;
