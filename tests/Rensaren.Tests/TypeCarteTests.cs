@@ -111,6 +111,32 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ANewCardTypeWithoutAdvantageIsSavedWithItsOptions()
+        {
+            string Nom = "simple" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    // Its kind left as the new record gives it (« Sans avantage »): the options of that kind are written, as a new customer's card reads them
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+                    Assert.Equal(TypeCarte.Aucun, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem);
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
+                    Assert.Equal(TypeCarte.Aucun, SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom)).OptionCarte.ActionCarte);
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @p0); DELETE FROM typecarte WHERE libelle = @p0", Nom);
+            }
+        }
+
+        [Fact]
         public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersMessageAndStoresAndListed()
         {
             string Nom = "fidelite" + Guid.NewGuid().ToString("N").Substring(0, 8);
