@@ -78,7 +78,7 @@ namespace Rensaren.Tests
             }
         }
 
-        private static T Champ<T>(object Objet, string Nom)
+        internal static T Champ<T>(object Objet, string Nom)
         {
             return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
         }

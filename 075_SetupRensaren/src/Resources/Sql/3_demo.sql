@@ -111,11 +111,11 @@ INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, ty
 
 -- Boutique internet du magasin (056 sydaZo) : sa carte de fidélité, donnée aux clients qu'elle crée, son
 -- modèle de pages, son vendeur et sa caisse (ventes de ses commandes), le profil qui prépare ses commandes. Sans adresse (main_domain_name), le service ne la synchronise pas.
-INSERT INTO typecarte (no_typecarte, libelle) VALUES (16384, 'carte internet') ON CONFLICT DO NOTHING;
+INSERT INTO typecarte (no_typecarte, libelle) VALUES (32768, 'carte internet') ON CONFLICT DO NOTHING;
 INSERT INTO si_template (no_si_template, libelle, path) VALUES (16384, 'modèle standard', 'standard') ON CONFLICT DO NOTHING;
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom) VALUES (91750400, 90, 16384, 'vente internet') ON CONFLICT DO NOTHING;
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail)
-	VALUES (16384, 16384, 16384, 16384, 91750400, 9, 49152, 'fr', 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
+	VALUES (16384, 16384, 32768, 16384, 91750400, 9, 49152, 'fr', 'boutique de démonstration', 'boutique de démonstration', 'boutique@demonstration.test')
 	ON CONFLICT DO NOTHING;
 
 -- Une commande de la boutique internet (056 sydaZo), pour ses bons : un client et son adresse, un
@@ -160,7 +160,7 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 -- français, son transporteur, et sa commande réglée (carte bancaire, 90 pour 3 articles, port offert), à préparer par
 -- le profil de la boutique.
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail, description, keywords)
-	VALUES (262144, 16384, 16384, 16384, 91750400, 9, 49152, 'fr', 'boutique du web', 'boutique du web', 'web@demonstration.test', 'la boutique en ligne', 'mode')
+	VALUES (262144, 16384, 32768, 16384, 91750400, 9, 49152, 'fr', 'boutique du web', 'boutique du web', 'web@demonstration.test', 'la boutique en ligne', 'mode')
 	ON CONFLICT DO NOTHING;
 INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (262144, 262144, 'transporteur du web', '') ON CONFLICT DO NOTHING;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (262144, 91750400) ON CONFLICT DO NOTHING;
@@ -387,13 +387,18 @@ INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (6553600, 'car
 	ON CONFLICT DO NOTHING;
 
 -- Une réservation en cours de Jean Dupont au magasin de démonstration (027 : réservations), facturée et livrée à son
--- adresse (sa fiche lit l'une et l'autre)
+-- adresse, celle de sa famille (sa fiche lit l'une et l'autre, et l'écrit à celle de la famille), d'une chemise CH100 en S
 INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, ville, typeadresse, no_pays)
 	VALUES (3276800, 83574784, 'adresse principale', '8 rue des réservations', '69003', 'lyon', 0, 16384) ON CONFLICT DO NOTHING;
+INSERT INTO familleclient (no_familleclient, no_adresses, no_magasin, date_create) VALUES (83574784, 3276800, 16384, '2025-03-11') ON CONFLICT DO NOTHING;
+UPDATE membre SET no_familleclient = 83574784, chef = true WHERE no_membre = 83574784;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (3276800, 3276800) ON CONFLICT DO NOTHING;
 INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, no_adresses, no_si_entcde_adr_liv, code_ent, date_cde, etat, typecommande) VALUES
 	(3276800, 16384, 83574784, 3276800, 3276800, 3276800, '2026-12-02 11:00:00', 0, 1)
 	ON CONFLICT DO NOTHING;
+INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (3276800, 3276800, 327680) ON CONFLICT DO NOTHING;
+INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, pvuttc, pvuttc_normal, taxe1, taxe2)
+	VALUES (3276800, 3276800, 327680, 1, 39.90, 39.90, 1.2, 1) ON CONFLICT DO NOTHING;
 
 -- Une remise en banque déjà faite sur ce compte (026 : liste des remises en banques)
 INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES
@@ -435,6 +440,9 @@ INSERT INTO carte (no_carte, no_membre, no_typecarte, date_validite, n_passage, 
 	VALUES (14745601, 14745601, 6553600, '2027-01-05', 3, 10, 250) ON CONFLICT DO NOTHING;
 INSERT INTO compte (no_compte, no_membre, no_magasin, date_vte, date_dif, caisse, n_debit, type_reg, rg)
 	VALUES (14745601, 14745601, 16384, '2026-02-01', '2026-02-01 10:00:00', 1, 5, 'ea', 25) ON CONFLICT DO NOTHING;
+-- et l'un de ses achats (009, onglet Comptes et achats) : une chemise CH100 bleue en S
+INSERT INTO achats (no_achats, no_membre, no_sous_famille, no_marque, no_magasin, no_libtaille, date_vte, caisse, n_debit, qt_vte, pv, pvt, libtaille)
+	VALUES (14745601, 14745601, 327680, 327680, 16384, 327680, '2026-02-01', 1, 5, 1, 39.90, 39.90, 'S') ON CONFLICT DO NOTHING;
 
 -- Un modèle à solder (026 : plans de soldes et de promotions) : son critère porte ses quatre niveaux, que
 -- les prix soldés (053 MetierSolde) lisent ; deux tailles au même prix dans le magasin de démonstration
