@@ -53,8 +53,9 @@ namespace Rensaren.Tests
                         try { Test(); }
                         finally
                         {
-                            // The last opened first: an owner stays disabled while its owned window is open
-                            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+                            // The last opened first: an owner stays disabled while its owned window is open; those of this thread
+                            // only (another test's window, of a thread that ended, is no longer driven)
+                            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Reverse().Where(f => !f.InvokeRequired).ToArray())
                                 if (Ouverte is VForm) ((VForm)Ouverte).Kill(); else Ouverte.Close();
                         }
                     });
