@@ -202,8 +202,9 @@ namespace Rensaren.Tests
                             Assert.True(FenetresDeTest.Pump(() => (Reglages = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
                                 && (Liste = LoginTests.Champ<Parametrage.ParamsUsers>(Reglages, "ParamsUsers")).MetierParametre != null), "settings");
                             Control Page = Liste.GetControls(Parametre.Params.Set.BuildCategoryTree("default").Single(c => c.Category.Name == "Client"));
-                            AvTextBox.AvRechFile Type = SetupRensarenTests.Controles(Page).OfType<AvTextBox.AvRechFile>().Single();
-                            Assert.True(FenetresDeTest.Pump(() => Type.Text == "Carte client"), "standard card");
+                            // the default card type and 024's card type of a customer created from a scanned card, both empty
+                            AvTextBox.AvRechFile[] Types = SetupRensarenTests.Controles(Page).OfType<AvTextBox.AvRechFile>().ToArray();
+                            Assert.True(FenetresDeTest.Pump(() => Types.Length == 2 && Types.All(t => t.Text == "Carte client")), "standard card");
                             LoginTests.Champ<Button>(Reglages, "vButtonTemplateOk").PerformClick();
                             Assert.True(FenetresDeTest.Pump(() => Reglages.IsDisposed && Parametre.CurrentUser.Params == Liste.MetierParametre), "saved");
                             FenetresDeTest.Pump(200);
