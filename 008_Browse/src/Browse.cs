@@ -581,11 +581,8 @@ namespace Browse
 					AvantAddColonneTaille(this, new BrowseEventColonnneTaille(col));
 				Columns.Add(col);
 				if (t == null)
-				{
-					// Mono rend sa largeur à l'entête d'une colonne cachée (une fenêtre X n'a pas de largeur 0)
-					col.ControlHeader.SizeChanged += delegate { if (col.Width != 0) col.Cacher(); };
-					col.Cacher();
-				}
+					// Cachée pour de bon : son entête la recache quand Mono lui rend une largeur (BenColumnHeader)
+					col.NonVisible = true;
 				else
 				{
 					col.Text = Convert.ToString(t[1]);
@@ -693,8 +690,13 @@ namespace Browse
 			int l = 0;
 			int nbLignes = 0;
 			bool[] procedures = new bool[nbColonnes];
+			// La colonne qui lit la donnée des tailles en fait le total sur les lignes d'une même référence
+			bool[] totalTailles = new bool[nbColonnes];
 			for (int c = 0; c < nbColonnes && c < Columns.Count; c++)
+			{
 				procedures[c] = Columns[c].procStyle != null;
+				totalTailles[c] = ChampsParColonne[c] == 1 && !procedures[c] && Columns[c] is BrowseColumnHeader && ((BrowseColumnHeader)Columns[c]).ChampSQL.Trim() == SqlChampDonneeGT.Trim();
+			}
 
 			while (r.Read())
 			{
@@ -744,9 +746,9 @@ namespace Browse
 				}
 				else
 				{
-					// Une taille de plus de la ligne : la colonne qui lit la donnée des tailles en fait le total
+					// Une taille de plus de la ligne
 					for (int c = 0, champ = 0; c < nbColonnes; champ += ChampsParColonne[c++])
-						if (ChampsParColonne[c] == 1 && !procedures[c] && ((BrowseColumnHeader)Columns[c]).ChampSQL.Trim() == SqlChampDonneeGT.Trim())
+						if (totalTailles[c])
 							item.data[c].donnee = Convert.ToDecimal(item.data[c].donnee ?? 0m) + Convert.ToDecimal(Valeur(r, champ) ?? 0m);
 				}
 
