@@ -212,8 +212,6 @@ namespace Rensaren.Tests
                     Browse.Browse Profils = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
                     System.Func<int> Ligne = () => Enumerable.Range(0, Profils.Items.Count).Where(i => System.Convert.ToInt64(Profils.GetChampDeReference(i)) == Profil).DefaultIfEmpty(-1).First();
                     Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "profile listed");
-                    FenetresDeTest.Pump(1000); System.Diagnostics.Process.Start("import", "-window root /work/wt/i53/bin/prof.png").WaitForExit();
-                    System.Console.WriteLine("XX prof page at " + Profils.Parent.PointToScreen(System.Drawing.Point.Empty) + " " + Profils.Parent);
                     Profils.Selected = Ligne();
                     ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
 
