@@ -211,7 +211,7 @@ namespace AvTextBox
 					this.Table = "categorie4";
 					break;
 				case table.ClaviersTactiles:	
-					Champ = "Libelle";
+					Champ = "libelle";
 					BaseModifier = "GestionVte.Tactile.ClaviersTactile, GestionVte";
 					RefInterne = "no_clavierstactile";
 					Table = "clavierstactile";

@@ -11,5 +11,7 @@ namespace GestionVte
         public const int Taille = 50;
         /// <summary>Plus grand côté en pixels d'une image de touche, pour tenir dans une case.</summary>
         public const int MaxImage = 48;
+        /// <summary>Cases du côté fixe d'un clavier de la caisse : sa hauteur en bas, sa largeur à droite.</summary>
+        public const int Cases = 3;
     }
 }

@@ -15,7 +15,8 @@ namespace Ventes
     /// Fenêtre de caisse (menu Ventes › Vendre) : la caisse de la session, le débit proposé, le
     /// caissier, la recherche des articles et règlements, les lignes et les règlements du débit.
     /// Entrée sur le caissier commence la vente, Entrée sur la recherche ajoute ce qu'elle trouve,
-    /// F12 (ou Valider) valide le débit.
+    /// F12 (ou Valider) valide le débit. Les claviers tactiles des options de la caisse s'affichent
+    /// en bas et à droite.
     /// </summary>
     public class AutoVente : VForm, IFenetreVente
     {
@@ -55,6 +56,8 @@ namespace Ventes
         private BrowseColumnHeader _cDevise = new BrowseColumnHeader();
         private BrowseColumnHeader _cReglement = new BrowseColumnHeader();
         private BrowseColumnHeader _cMontant = new BrowseColumnHeader();
+        private readonly GestionVte.Tactile.ControleTactile _ClavierBas = new GestionVte.Tactile.ControleTactile();
+        private readonly GestionVte.Tactile.ControleTactile _ClavierDroite = new GestionVte.Tactile.ControleTactile();
 
         public AutoVente()
         {
@@ -123,7 +126,7 @@ namespace Ventes
             _Valider.Click += delegate { _Vente.FinDeDebit(); };
 
             Controls.AddRange(new Control[] { _LNDebit, _NDebit, _LCaissier, _Caissier, _ListeDebit, _LRecherche, _Recherche, _Ticket, _Facture,
-                _ListDetvte, _ListReglement, _LNote, _Note, _Total, _Valider });
+                _ListDetvte, _ListReglement, _LNote, _Note, _Total, _Valider, _ClavierBas, _ClavierDroite });
         }
 
         /// <summary>
@@ -178,8 +181,75 @@ namespace Ventes
             string No_Magasin = SGBDM.Replicateur.CurrentToken.NoMagasin;
             int Caisse = SGBDM.Replicateur.CurrentToken.CodeCaisse;
             _DataReport = new SData(SGBDM.ListeConnexions, No_Magasin, Caisse, _Date_Vte);
+            Claviers(this, EventArgs.Empty);
+            quaveZa.ParamVente.ChangementDeClavier += Claviers;
             ChangementDePhase(PhaseDeVente.NDebit);
             _Vente.Run(_No_EntVte, this, _Date_Vte, 0, No_Magasin, Caisse, _Liste, this);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            quaveZa.ParamVente.ChangementDeClavier -= Claviers;
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>
+        /// Les claviers tactiles que les options de la caisse choisissent (ParamVente), en bas et à
+        /// droite de la caisse, qui s'agrandit d'autant ; refaits à chaque changement de clavier.
+        /// </summary>
+        private void Claviers(object sender, EventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler(Claviers), sender, e);
+                return;
+            }
+            quaveZa.ParamVente Option = quaveZa.ParamVente.OptionVente;
+            Clavier(_ClavierBas, Option.TactileBas ? Option.No_TactileBas : "", false);
+            Clavier(_ClavierDroite, Option.TactileDroite ? Option.No_TactileDroite : "", true);
+            _ClavierBas.Location = new Point(8, 488);
+            _ClavierDroite.Location = new Point(760, 8);
+            ClientSize = new Size(_ClavierDroite.Visible ? 768 + _ClavierDroite.Width : 760,
+                _ClavierBas.Visible ? Math.Max(496 + _ClavierBas.Height, 520) : 520);
+        }
+
+        private static void Clavier(GestionVte.Tactile.ControleTactile Clavier, string No_Clavier, bool Vertical)
+        {
+            long No;
+            string Donnees = null;
+            if (long.TryParse(No_Clavier, out No))
+            {
+                System.Data.IDbConnection Connexion = SGBDM.ListeConnexions.GetConnection(null);
+                try
+                {
+                    using (System.Data.IDbCommand Commande = Connexion.CreateCommand())
+                    {
+                        Commande.CommandText = "SELECT donnees FROM clavierstactile WHERE no_clavierstactile = @p0 AND quarantaine = 0";
+                        System.Data.IDbDataParameter Parametre = Commande.CreateParameter();
+                        Parametre.ParameterName = "p0";
+                        Parametre.Value = No;
+                        Commande.Parameters.Add(Parametre);
+                        Donnees = Commande.ExecuteScalar() as string;
+                    }
+                }
+                finally
+                {
+                    SGBDM.ListeConnexions.Delock(Connexion);
+                }
+            }
+            Clavier.Build(GestionVte.Tactile.ToucheTactiles.Lire(Donnees), GestionVte.Commun.Cases, Vertical);
+            Clavier.Visible = Donnees != null;
+        }
+
+        /// <summary>
+        /// Entrée et F12 qu'un clavier tactile envoie (SendKeys.SendWait) ne passent sous Mono que par là (KeyPreview) :
+        /// la caisse les traite comme au clavier.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            Message Touche = new Message();
+            if ((e.KeyData == Keys.Enter || e.KeyData == Keys.F12) && ProcessCmdKey(ref Touche, e.KeyData)) e.Handled = true;
+            base.OnKeyDown(e);
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -194,9 +264,14 @@ namespace Ventes
                 _Vente.DebutDeLaVente(ValeurCaissier);
                 return true;
             }
-            if (keyData == Keys.Enter && _Recherche.Focused && _Recherche.Text.Trim() != "")
+            if (keyData == Keys.Enter && _Recherche.Focused)
             {
-                _Vente.Add(_Recherche.Text.Trim(), _Recherche);
+                // Lue après les messages en attente : sous Mono, les caractères d'une séquence envoyée (clavier
+                // tactile) passent après ses touches, Entrée comprise
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    if (_Recherche.Text.Trim() != "") _Vente.Add(_Recherche.Text.Trim(), _Recherche);
+                }));
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);

@@ -24,6 +24,11 @@ namespace Ventes
             Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsMajVenteAuto", LoadPack.Translate("Mise à jour automatique du stock"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.DataBase,
                 LoadPack.Translate("Chaque vente met aussitôt à jour le stock de ses articles")));
             Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsMajNegatif", LoadPack.Translate("Stock négatif autorisé"), TemplateObjet.ParamsControl.ParamType.Bool, true, TemplateObjet.ParamsControl.ParamLocation.DataBase));
+            // Claviers tactiles de la caisse (ParamVente : TactileBas, TactileDroite), choisis dans la table clavierstactile
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsTactileBas", LoadPack.Translate("Clavier tactile en bas"), TemplateObjet.ParamsControl.ParamType.Bool, false, TemplateObjet.ParamsControl.ParamLocation.User));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsNoTactileBas", LoadPack.Translate("Clavier du bas"), TemplateObjet.ParamsControl.ParamType.ptTactile, "", TemplateObjet.ParamsControl.ParamLocation.User));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsTactileDroite", LoadPack.Translate("Clavier tactile à droite"), TemplateObjet.ParamsControl.ParamType.Bool, false, TemplateObjet.ParamsControl.ParamLocation.User));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsVente", "ParamsNoTactileDroite", LoadPack.Translate("Clavier de droite"), TemplateObjet.ParamsControl.ParamType.ptTactile, "", TemplateObjet.ParamsControl.ParamLocation.User));
 		}
 		
 		public override void ApplyParams(TemplateObjet.ParamsControl.IParamsValues ParamsValues)
@@ -37,6 +42,17 @@ namespace Ventes
             Statistiques.AnalyseCA.P100Visible = ParamsValues.GetInt32("ParamsCATransparance");
             ParamsValues.Comportement.RbRemise = ParamsValues.GetBool("ParamsRbRemise");
             ParamsValues.Comportement.DateDActivation = ParamsValues.GetDateTime("ParamsRbRemiseDate");
+            // Les options de la caisse qui ont un réglage ; un changement de clavier est signalé à la caisse ouverte
+            quaveZa.ParamVente Option = quaveZa.ParamVente.OptionVente;
+            Option.MajAuto = ParamsValues.GetBool("ParamsMajVenteAuto");
+            Option.Negatif = ParamsValues.GetBool("ParamsMajNegatif");
+            bool Claviers = Option.TactileBas != ParamsValues.GetBool("ParamsTactileBas") || Option.No_TactileBas != ParamsValues.GetString("ParamsNoTactileBas")
+                || Option.TactileDroite != ParamsValues.GetBool("ParamsTactileDroite") || Option.No_TactileDroite != ParamsValues.GetString("ParamsNoTactileDroite");
+            Option.TactileBas = ParamsValues.GetBool("ParamsTactileBas");
+            Option.No_TactileBas = ParamsValues.GetString("ParamsNoTactileBas");
+            Option.TactileDroite = ParamsValues.GetBool("ParamsTactileDroite");
+            Option.No_TactileDroite = ParamsValues.GetString("ParamsNoTactileDroite");
+            if (Claviers) quaveZa.ParamVente.OnChangementDeClavier();
             // Config runs only after all three static settings are assigned, so it sees the new
             // delay, visibility and transparency together rather than a mix of old and new values.
             Statistiques.AnalyseCA.Config();

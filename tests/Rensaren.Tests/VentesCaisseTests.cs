@@ -94,15 +94,17 @@ namespace Rensaren.Tests
         /// <summary>
         /// Logs the test's profile (a till token holding Rights, the demo till's ticket port in its settings) in, its
         /// settings applied, and runs Test on the UI thread with a main window, the test's port object of the kind the
-        /// settings chose taking the ticket port's bytes; the sales the test wrote at the session's till today are removed afterwards.
+        /// settings chose taking the ticket port's bytes; ReglagesDuProfil writes settings of the profile's own before the login; the sales the test
+        /// wrote at the session's till today are removed afterwards.
         /// </summary>
-        private static void Caisse(string Rights, Action<PortTicketDeTest> Test)
+        private static void Caisse(string Rights, Action<PortTicketDeTest> Test, Action ReglagesDuProfil = null)
         {
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'vendeur82', 'demo', 0, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384); " +
                 "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
                 "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 32768 AND params_key = 'paramsportticket'", "@n", NoProfil, "@d", Rights);
+            if (ReglagesDuProfil != null) ReglagesDuProfil();
             TOptionPort Avant = ParamIDirect.OptionIDirect.PortTicket;
             TemplateObjet.ParamsControl.IParamsValues Reglages = Parametre.CurrentUser.Params;
             PortTicketDeTest PortTicket = new PortTicketDeTest();
@@ -511,6 +513,60 @@ namespace Rensaren.Tests
                 Assert.Empty(Application.OpenForms.OfType<AvControl.FormPW>());
                 Fenetre.Close();
             });
+        }
+
+        [Fact]
+        public void TheBottomKeypadOfTheSettingsShowsInTheTillAndItsKeysSellAndPay()
+        {
+            // A keypad « caisse 1 » of two keys (CH100 M's barcode then Enter, the cash payment's short name then Enter)
+            // chosen as the till's bottom keypad in the profile's settings (« Options de ventes »)
+            GestionVte.Tactile.ToucheTactiles Touches = new GestionVte.Tactile.ToucheTactiles();
+            foreach (string[] Touche in new[] { new[] { "CH100 M", "2001474560029" }, new[] { "Espèces", "ESP" } })
+            {
+                GestionVte.Tactile.ToucheTactile t = new GestionVte.Tactile.ToucheTactile { TextBouton = Touche[0] };
+                t.SequenceTouchess.AddRange(Touche[1].Select(c => (int)c));
+                t.SequenceTouchess.Add((int)Keys.Enter);
+                Touches.Add(t);
+            }
+            const long NoClavier = NoProfil + 1;
+            BaseLocale.Executer(Pool, "DELETE FROM clavierstactile WHERE no_clavierstactile = @c; INSERT INTO clavierstactile (no_clavierstactile, libelle, donnees) VALUES (@c, 'caisse 1', @d)",
+                "@c", NoClavier, "@d", Touches.Donnees());
+            try
+            {
+                Caisse("0,1,2,65", PortTicket =>
+                {
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    // Below the till's lists, inside the window
+                    GestionVte.Tactile.ControleTactile Clavier = Champ<GestionVte.Tactile.ControleTactile>(Fenetre, "_ClavierBas");
+                    Assert.True(Clavier.Visible, "shown");
+                    Assert.True(Fenetre.ClientRectangle.Contains(Clavier.Bounds) && Clavier.Top >= Fenetre.ListDetvte.Bottom, "inside, below");
+                    Button[] Boutons = Clavier.Controls.OfType<Button>().ToArray();
+                    Assert.Equal(new[] { "CH100 M", "Espèces" }, Boutons.Select(b => b.Text));
+
+                    // The till being the window the cashier works in, each key types its keys into the search field
+                    ClaviersTactilesTests.Active(Fenetre);
+                    // A key takes no focus, so PerformClick passes it by: the click a mouse gives it
+                    MethodInfo Clic = typeof(Control).GetMethod("OnClick", Prive);
+                    Clic.Invoke(Boutons[0], new object[] { EventArgs.Empty });
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites != null && Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus), "sold");
+                    Clic.Invoke(Boutons[1], new object[] { EventArgs.Empty });
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites != null && Fenetre.ListReglement.ClassWrites.Count == 1), "paid");
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+
+                    long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
+                    Assert.Equal(344064L, Convert.ToInt64(Valeur("SELECT d.no_article FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d", "@d", Ecrit)));
+                    Assert.Equal(39.90m, Convert.ToDecimal(Valeur("SELECT SUM(m.rg) FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) WHERE l.n_debit = @d AND m.no_reglement = 16384", "@d", Ecrit)));
+                }, () => BaseLocale.Executer(Pool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                    "VALUES (@n + 2, 16384, @n, 'ParamsTactileBas', 'True'), (@n + 3, 16384, @n, 'ParamsNoTactileBas', @c)", "@n", NoProfil, "@c", Convert.ToString(NoClavier)));
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM clavierstactile WHERE no_clavierstactile = @c", "@c", NoClavier);
+            }
         }
     }
 }

@@ -7,7 +7,7 @@ namespace GestionVte.Tactile
     /// <summary>
     /// Liste des claviers tactiles (table clavierstactile) que les caisses affichent : ouverte par
     /// le menu Base de travail › Matériels › Claviers tactiles et par la recherche des claviers
-    /// (AvRechFile, table ClaviersTactiles).
+    /// (AvRechFile, table ClaviersTactiles) ; un clavier s'ouvre dans sa fiche ModifClavierTactile.
     /// </summary>
     public class ClaviersTactile : ManagingWindow
     {
@@ -20,6 +20,7 @@ namespace GestionVte.Tactile
             browse.ColonnesRecherche.Add(Recherche);
             browse.SqlAddTable = "clavierstactile AS ct";
             browse.SqlChampDeReference = "ct.no_clavierstactile";
+            browse.TypeFormSaisie = "GestionVte.Tactile.ModifClavierTactile, GestionVte";
             ClientSize = new System.Drawing.Size(448, 291);
             Intro = "Les claviers tactiles affichés par les caisses.";
             Name = "ClaviersTactile";
