@@ -191,7 +191,7 @@ namespace iCatalog.UserInterface
                 case "vTabPageAtraiter":
                     // Each tab keeps typecommande = 0, so only those orders appear, even under
                     // "Toutes". The state values are written into the SQL as their integer values.
-                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.Nouvelle);
+                    browseCdes.SqlAddWhere = string.Format(@"entete.etat = {0} AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.PaiementComplet);
                     break;
                 case "vTabPageAttentePaiement":
                     browseCdes.SqlAddWhere = string.Format(@"entete.etat IN ({0}, {1}, {2}) AND entete.typecommande = 0", (int)DalvaFen.CdeClientState.PaiementPartiel, (int)DalvaFen.CdeClientState.PaiementPartiel, (int)DalvaFen.CdeClientState.AttentePaiement);
@@ -564,7 +564,7 @@ namespace iCatalog.UserInterface
             this.bColCdeNoCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeNoCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeNoCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeNoCde.FormatChamp = Listes.ColumnCasing.Normal;
+            this.bColCdeNoCde.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColCdeNoCde.IconPackImg = null;
             this.bColCdeNoCde.ListView = this.browseCdes;
             this.bColCdeNoCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -579,7 +579,7 @@ namespace iCatalog.UserInterface
             this.bColCdeIPS2NoCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeIPS2NoCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeIPS2NoCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeIPS2NoCde.FormatChamp = Listes.ColumnCasing.Normal;
+            this.bColCdeIPS2NoCde.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColCdeIPS2NoCde.IconPackImg = null;
             this.bColCdeIPS2NoCde.ListView = this.browseCdes;
             this.bColCdeIPS2NoCde.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -654,7 +654,7 @@ namespace iCatalog.UserInterface
             this.bColCdeEtatCde.ColForeColor = System.Drawing.Color.Black;
             this.bColCdeEtatCde.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColCdeEtatCde.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColCdeEtatCde.FormatChamp = Listes.ColumnCasing.Normal;
+            this.bColCdeEtatCde.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bColCdeEtatCde.IconPackImg = null;
             this.bColCdeEtatCde.ImageIndex = 0;
             this.bColCdeEtatCde.ListView = this.browseCdes;

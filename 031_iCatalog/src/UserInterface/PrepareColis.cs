@@ -79,7 +79,15 @@ namespace iCatalog.UserInterface
             if (!browseDetails.SelectValide())
                 return;
             DetailLigneCommandeClient detail = (DetailLigneCommandeClient)browseDetails.Items[browseDetails.Selected].Tag;
-            _Colis.ChangeQty(detail, (int)vNumericUpDownQte.Value - _Colis.QueryQty(detail));
+            try
+            {
+                _Colis.ChangeQty(detail, (int)vNumericUpDownQte.Value - _Colis.QueryQty(detail));
+            }
+            catch (ArgumentException ex)
+            {
+                MessageBox.Show(ex.Message, LoadResources.LoadPack.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
             browseDetails.GeneListe();
         }
 
