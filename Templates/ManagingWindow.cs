@@ -75,6 +75,34 @@ namespace Templates
             InitializeComponent();
         }
 
+        private SelectEventHandler _OnSelect;
+
+        /// <summary>
+        /// Ouverte pour choisir (un abonné à OnSelect), la fenêtre montre « Sélectionner » et la liste le lui relie
+        /// (double clic compris) ; ouverte depuis le menu, sans abonné, le double clic modifie l'enregistrement.
+        /// </summary>
+        public override event SelectEventHandler OnSelect
+        {
+            add
+            {
+                base.OnSelect += value;
+                _OnSelect += value;
+                SelectionSelonAbonnes();
+            }
+            remove
+            {
+                base.OnSelect -= value;
+                _OnSelect -= value;
+                SelectionSelonAbonnes();
+            }
+        }
+
+        private void SelectionSelonAbonnes()
+        {
+            vButtonSelect.Visible = _OnSelect != null;
+            browse.BSelect = _OnSelect != null ? vButtonSelect : null;
+        }
+
         /// <summary>
         /// Une fenêtre dérivée dont le concepteur règle la liste déjà posée dans l'onglet (CronTab : ses colonnes) lui
         /// fait prendre son handle, et à la page le sien, avant la fenêtre : sous Mono la page reste alors hors de
@@ -90,6 +118,12 @@ namespace Templates
 
         protected override void OnLoad(EventArgs e)
         {
+            // Mise à l'échelle de la police une seule fois : par la fenêtre dérivée dont le concepteur la règle, sinon ici
+            if (AutoScaleDimensions.IsEmpty)
+            {
+                AutoScaleDimensions = new SizeF(6F, 13F);
+                AutoScaleMode = AutoScaleMode.Font;
+            }
             if (_PageHorsOnglet && vTabPageMain.Parent == vTabControl)
             {
                 int Index = vTabControl.TabPages.IndexOf(vTabPageMain);
@@ -159,7 +193,7 @@ namespace Templates
             this.vLabelTxt.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.vLabelTxt.Location = new Point(64, 8);
             this.vLabelTxt.Name = "vLabelTxt";
-            this.vLabelTxt.Size = new Size(449, 40);
+            this.vLabelTxt.Size = new Size(372, 40);
             this.vLabelTxt.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // vSeparator1
@@ -167,19 +201,18 @@ namespace Templates
             this.vSeparator1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.vSeparator1.Location = new Point(64, 48);
             this.vSeparator1.Name = "vSeparator1";
-            this.vSeparator1.Size = new Size(449, 16);
+            this.vSeparator1.Size = new Size(372, 16);
             // 
             // browse
             // 
             this.browse.Dock = DockStyle.Fill;
             this.browse.Location = new Point(0, 0);
             this.browse.Name = "browse";
-            this.browse.Size = new Size(501, 157);
+            this.browse.Size = new Size(424, 151);
             this.browse.TabIndex = 0;
             this.browse.BCreer = this.vButtonCreate;
             this.browse.BModifier = this.vButtonModify;
             this.browse.BSupprimer = this.vButtonDelete;
-            this.browse.BSelect = this.vButtonSelect;
             this.browse.EventSelection += new Listes.EventData(this.EventSelection);
             // 
             // vTabPageMain
@@ -187,7 +220,7 @@ namespace Templates
             this.vTabPageMain.Controls.Add(this.browse);
             this.vTabPageMain.Location = new Point(4, 22);
             this.vTabPageMain.Name = "vTabPageMain";
-            this.vTabPageMain.Size = new Size(501, 157);
+            this.vTabPageMain.Size = new Size(424, 151);
             this.vTabPageMain.TabIndex = 0;
             this.vTabPageMain.Text = "Liste";
             // 
@@ -198,21 +231,21 @@ namespace Templates
             this.vTabControl.Location = new Point(8, 64);
             this.vTabControl.Name = "vTabControl";
             this.vTabControl.SelectedIndex = 0;
-            this.vTabControl.Size = new Size(509, 183);
+            this.vTabControl.Size = new Size(432, 177);
             this.vTabControl.TabIndex = 0;
             // 
             // vSeparator2
             // 
             this.vSeparator2.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.vSeparator2.Location = new Point(8, 245);
+            this.vSeparator2.Location = new Point(8, 235);
             this.vSeparator2.Name = "vSeparator2";
-            this.vSeparator2.Size = new Size(505, 16);
+            this.vSeparator2.Size = new Size(432, 16);
             // 
             // vButtonCreate
             // 
             this.vButtonCreate.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.vButtonCreate.ButtonTemplate = VButtonTemplateType.Create;
-            this.vButtonCreate.Location = new Point(8, 261);
+            this.vButtonCreate.Location = new Point(8, 249);
             this.vButtonCreate.Name = "vButtonCreate";
             this.vButtonCreate.Size = new Size(75, 28);
             this.vButtonCreate.TabIndex = 1;
@@ -221,7 +254,7 @@ namespace Templates
             // 
             this.vButtonModify.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.vButtonModify.ButtonTemplate = VButtonTemplateType.Modify;
-            this.vButtonModify.Location = new Point(88, 261);
+            this.vButtonModify.Location = new Point(89, 249);
             this.vButtonModify.Name = "vButtonModify";
             this.vButtonModify.Size = new Size(75, 28);
             this.vButtonModify.TabIndex = 2;
@@ -230,7 +263,7 @@ namespace Templates
             // 
             this.vButtonDelete.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.vButtonDelete.ButtonTemplate = VButtonTemplateType.Delete;
-            this.vButtonDelete.Location = new Point(168, 261);
+            this.vButtonDelete.Location = new Point(170, 249);
             this.vButtonDelete.Name = "vButtonDelete";
             this.vButtonDelete.Size = new Size(75, 28);
             this.vButtonDelete.TabIndex = 3;
@@ -239,17 +272,18 @@ namespace Templates
             // 
             this.vButtonSelect.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.vButtonSelect.ButtonTemplate = VButtonTemplateType.Select;
-            this.vButtonSelect.Location = new Point(341, 261);
+            this.vButtonSelect.Location = new Point(268, 249);
             this.vButtonSelect.Name = "vButtonSelect";
             this.vButtonSelect.Size = new Size(92, 28);
             this.vButtonSelect.TabIndex = 4;
+            this.vButtonSelect.Visible = false;
             // 
             // vButtonClose
             // 
             this.vButtonClose.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.vButtonClose.ButtonTemplate = VButtonTemplateType.Close;
             this.vButtonClose.DialogResult = DialogResult.Cancel;
-            this.vButtonClose.Location = new Point(438, 261);
+            this.vButtonClose.Location = new Point(365, 249);
             this.vButtonClose.Name = "vButtonClose";
             this.vButtonClose.Size = new Size(75, 28);
             this.vButtonClose.TabIndex = 5;
@@ -257,10 +291,8 @@ namespace Templates
             // 
             // ManagingWindow
             // 
-            this.AutoScaleDimensions = new SizeF(6F, 13F);
-            this.AutoScaleMode = AutoScaleMode.Font;
             this.CancelButton = this.vButtonClose;
-            this.ClientSize = new Size(521, 295);
+            this.ClientSize = new Size(448, 286);
             this.Controls.Add(this.vPictureBox);
             this.Controls.Add(this.vLabelTxt);
             this.Controls.Add(this.vSeparator1);
@@ -271,7 +303,7 @@ namespace Templates
             this.Controls.Add(this.vButtonDelete);
             this.Controls.Add(this.vButtonSelect);
             this.Controls.Add(this.vButtonClose);
-            this.MinimumSize = new Size(537, 333);
+            this.MinimumSize = new Size(456, 320);
             this.Name = "ManagingWindow";
             ((ISupportInitialize)(this.vPictureBox)).EndInit();
             this.vTabPageMain.ResumeLayout(false);

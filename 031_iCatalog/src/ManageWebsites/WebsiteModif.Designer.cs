@@ -250,6 +250,7 @@ namespace iCatalog.ManageWebsites
             Place(this.vGroupBoxWebsite, this.schemaTextBoxTitreSite, "schemaTextBoxTitreSite", 164, 46, 300, 20, null);
             Place(this.vGroupBoxWebsite, this.vLabel12, "vLabel12", 8, 74, 150, 20, "Email de contact");
             Place(this.vGroupBoxWebsite, this.schemaTextBoxContactEmail, "schemaTextBoxContactEmail", 164, 72, 300, 20, null);
+            this.schemaTextBoxContactEmail.Affichage = LienSGBDM.UIs.SchemaTextBox.TAffichage.Normal;
             Place(this.vGroupBoxWebsite, this.vLabelDomainName, "vLabelDomainName", 8, 100, 150, 20, "Nom de domaine");
             Place(this.vGroupBoxWebsite, this.vTextBoxDomainName, "vTextBoxDomainName", 164, 98, 300, 20, null);
             Place(this.vGroupBoxWebsite, this.vLabelDesc, "vLabelDesc", 8, 126, 150, 20, "Description");
