@@ -17,7 +17,7 @@ namespace iCatalog
 {
     /// <summary>
     /// Publication en masse des produits (menu de sélection des modèles) : reçoit la sélection
-    /// (TypeParam.ListCrit, filtre) et publie ou retire d'un coup toutes ses déclinaisons sur un
+    /// (TypeParam.Execute, filtre de la liste) et publie ou retire d'un coup toutes ses déclinaisons sur un
     /// site Internet (si_critmod).
     /// </summary>
     public class PublishCritmodDirect : VForm
@@ -38,7 +38,7 @@ namespace iCatalog
         public override void RunPlug(PluginEntry Options, object Param)
         {
             object[] Donnees = Param as object[];
-            if (Donnees != null && Donnees.Length > 1 && (PluginSelectList.TypeParam)Donnees[0] == PluginSelectList.TypeParam.ListCrit)
+            if (Donnees != null && Donnees.Length > 1 && (PluginSelectList.TypeParam)Donnees[0] == PluginSelectList.TypeParam.Execute)
                 _Filtre = Donnees[1] as FilterComponent;
             base.RunPlug(Options, Param);
         }
