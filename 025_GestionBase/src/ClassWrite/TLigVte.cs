@@ -62,7 +62,7 @@ namespace GestionBase.ClassWrite
 
         internal string _I_No_LigVte = "";
         internal string _C_No_EntVte = "%nil%";
-        internal string _C_N_Debit = "";
+        internal string _C_N_Debit = "0";
         internal string _C_No_Carte = "%nil%";
         internal string _C_No_Vendeur = "%nil%";
         internal string _C_Libelle = "";

@@ -134,7 +134,9 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stoc
 	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (91750400, '1000001', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_libtaille, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
-INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (91750400, 16384, 'transporteur de démonstration', '') ON CONFLICT DO NOTHING;
+-- La sous-famille des frais de port que les transporteurs facturent (ligne de port de la vente d'un colis envoyé).
+INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, code_sous_famille) VALUES (91750400, 16384, 'vhp', 'frais de port', 'p ') ON CONFLICT DO NOTHING;
+INSERT INTO si_transporteur (no_si_transporteur, no_si_site, no_sous_famille, nom, description) VALUES (91750400, 16384, 91750400, 'transporteur de démonstration', '') ON CONFLICT DO NOTHING;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_profil, no_si_transporteur,
 		date_cde, etat, typecommande, totalttc)
@@ -162,7 +164,12 @@ INSERT INTO si_det_fports (no_si_det_fports, no_si_grille_fports, valeurpalier, 
 INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, no_vendeur, caisse, no_profil, lang_iso, libelle, title, contact_mail, description, keywords)
 	VALUES (262144, 16384, 32768, 16384, 91750400, 9, 49152, 'fr', 'boutique du web', 'boutique du web', 'web@demonstration.test', 'la boutique en ligne', 'mode')
 	ON CONFLICT DO NOTHING;
-INSERT INTO si_transporteur (no_si_transporteur, no_si_site, nom, description) VALUES (262144, 262144, 'transporteur du web', '') ON CONFLICT DO NOTHING;
+INSERT INTO si_transporteur (no_si_transporteur, no_si_site, no_sous_famille, nom, description) VALUES (262144, 262144, 91750400, 'transporteur du web', '') ON CONFLICT DO NOTHING;
+-- Les acomptes des commandes internet (056 : numéros fixes) : pris au règlement d'une commande, repris à l'envoi de son colis.
+INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
+	(376832, 16384, 'ac', 'acompte commande internet', 'acompte', 4718592),
+	(393216, 16384, 'ac', 'reprise d''acompte commande internet', 'reprise acompte', 4718592)
+	ON CONFLICT DO NOTHING;
 INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (262144, 91750400) ON CONFLICT DO NOTHING;
 INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no_adresses, no_si_entcde_adr_liv, no_profil, no_si_transporteur,
 		code_ent, date_cde, etat, typecommande, totalttc)
