@@ -183,9 +183,52 @@ namespace Rensaren.Tests
             }, new iCatalog.PluginInfos());
         }
 
-        /// <summary>The demo web order back to paid, without the parcels a test made.</summary>
+        [Fact]
+        public void APublicationFromAFilteredModelListPublishesTheModelsOfTheListOnly()
+        {
+            const string Retirer = "DELETE FROM si_critmod WHERE no_si_site = @s";
+            Executer(Retirer, "@s", Site);
+            try
+            {
+                AvecModules(Gestionnaire =>
+                {
+                    // Analyses › Travaux sur listes ou filtres de modèles, its list filtered to two models
+                    PlugIns.PluginEntry Entree = Gestionnaire.GetAllEntries().Single(e => e.CallEntry == typeof(SelectionUniversel.SelectionAction.ModeleAction));
+                    SelectionUniversel.SelectionAction.ModeleAction Liste = (SelectionUniversel.SelectionAction.ModeleAction)Entree.CreatePluginObject();
+                    Liste.RunPlug(Entree, null);
+                    ExtractionWindow.FrontEndFilterComponent Filtre = new ExtractionWindow.FrontEndFilterComponent();
+                    Filtre.FilterQuery(PlugIns.PluginSelectModele.SQL);
+                    Filtre.ExcludeAll("Modele");
+                    Filtre.Include("Modele", "4915200");
+                    Filtre.Include("Modele", "327680");
+                    Liste.ImporteXMLFilter(Filtre.XMLFilter);
+                    Browse.Browse Modeles = Liste.Controls.OfType<Browse.Browse>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count == 2 && !FenetresDeTest.Lit(Modeles)), "models");
+
+                    // Its job « Publication en masse des produits » on the web shop
+                    ComboBox Travaux = Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<ComboBox>().Single();
+                    Travaux.SelectedItem = Travaux.Items.Cast<object>().Single(t => t.ToString() == "Publication en masse des produits");
+                    Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single().PerformClick();
+                    iCatalog.PublishCritmodDirect Publication = Ouverte<iCatalog.PublishCritmodDirect>();
+                    AvTextBox.AvRechFile ChoixSite = Champ<AvTextBox.AvRechFile>(Publication, "avRechFileSite");
+                    ChoixSite.Choix = Site.ToString();
+                    Assert.True(FenetresDeTest.Pump(() => ChoixSite.Text != ""), "site read");
+                    Champ<Button>(Publication, "vButtonAppliquer").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT string_agg(no_critmod || ':' || published, ',' ORDER BY no_critmod) FROM si_critmod WHERE no_si_site = @s", "@s", Site) == "327680:1,4915200:1", 20000), "published");
+                }, new SelectionUniversel.PluginInfos(), new iCatalog.PluginInfos());
+            }
+            finally { Executer(Retirer, "@s", Site); }
+        }
+
+        /// <summary>The demo web order back to paid, without the parcels, payments and sales a test made.</summary>
         private static void CommandeDeDemo()
         {
+            // Its sales are named after it (« Expédition / Acompte commande internet n°... »)
+            Executer("CREATE TEMP TABLE ventes AS SELECT no_ligvte FROM ligvte WHERE libelle LIKE '% commande internet n°0260000000016'; " +
+                "DELETE FROM detvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); DELETE FROM modreg WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); " +
+                "DELETE FROM ligvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); DROP TABLE ventes; " +
+                "DELETE FROM entvte AS e WHERE e.caisse = 9 AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte); " +
+                "DELETE FROM si_modreg WHERE no_si_entcdecli = @c AND no_si_modreg <> @c", "@c", Commande);
             Executer("DELETE FROM si_colisdet WHERE no_si_colis IN (SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c); " +
                 "DELETE FROM si_colis WHERE no_si_entcdecli = @c; UPDATE si_entcdecli SET etat = 3, no_profil = 49152 WHERE no_si_entcdecli = @c; " +
                 "UPDATE si_detcdecli SET qte_exp = 0 WHERE no_si_detcdecli = @c", "@c", Commande);
@@ -206,11 +249,19 @@ namespace Rensaren.Tests
                 {
                     Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
                     ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
-                    // Every order of the web shops, the paid demo order among them
+                    // The paid demo order is to be handled, shown with its number and state
                     TabControl Onglets = Champ<TabControl>(Liste, "vTabControlCdes");
-                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(t => t.Name == "vTabPageToutes");
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(t => t.Name == "vTabPageAtraiter");
                     Browse.Browse Commandes = Champ<Browse.Browse>(Liste, "browseCdes");
-                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Commande) >= 0), "order listed");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Commande) >= 0 && !FenetresDeTest.Lit(Commandes)), "order listed");
+                    Func<string, string> Texte = Colonne =>
+                    {
+                        Browse.BrowseColumnHeader Col = Commandes.Columns.OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == Colonne);
+                        return Commandes.Items[Ligne(Commandes, Commande)].data[Col.Index].formatText(Col);
+                    };
+                    Assert.Equal("0260000000016", Texte("Numéro"));
+                    Assert.Equal("0-000016", Texte("N° IPSv2"));
+                    Assert.Equal("Validée, totalement réglée", Texte("Etat"));
                     Commandes.Selected = Ligne(Commandes, Commande);
                     Button Gerer = Champ<Button>(Liste, "vButtonGerer");
                     Assert.True(Gerer.Enabled);
@@ -225,6 +276,24 @@ namespace Rensaren.Tests
                     Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
                     Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1), "order lines");
                     Details.Selected = 0;
+                    // More than is left to send: said to the user, nothing put in the parcel
+                    string Message = null;
+                    using (Timer Reponse = new Timer { Interval = 50 })
+                    {
+                        Reponse.Tick += delegate
+                        {
+                            Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                            if (Boite == null) return;
+                            Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Boite);
+                            Boite.DialogResult = DialogResult.OK;
+                        };
+                        Reponse.Start();
+                        Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 4;
+                        Champ<Button>(Colis, "vButtonQte").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
+                    }
+                    Assert.Equal("Attention / Vous ne pouvez pas livrer plus d'articles que le client n'en a commandé !", Message);
+                    Assert.Equal("0", Convert.ToString(Details.Items[0].data[3].donnee));
                     Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 3;
                     Champ<Button>(Colis, "vButtonQte").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && Convert.ToString(Details.Items[0].data[3].donnee) == "3"), "in the parcel");
@@ -236,10 +305,73 @@ namespace Rensaren.Tests
                         "WHERE c.no_si_entcdecli = @c GROUP BY c.no_si_transporteur", "@c", Commande));
                     // The parcel window closes once the order is read back into its window (that reload holds the connection)
                     Assert.True(FenetresDeTest.Pump(() => Colis.IsDisposed, 20000), "order reloaded");
+
+                    // Sent from the parcels list: the order is shipped, its sale written (its 3 articles, no shipping charge)
+                    Entree(Menu, "Ventes", "Gestion des colis internet").PerformClick();
+                    SendColis Envoi = Ouverte<SendColis>();
+                    Browse.Browse ListeColis = Champ<Browse.Browse>(Envoi, "browseColis");
+                    string NoColis = Lire("SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c", "@c", Commande);
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) >= 0 && !FenetresDeTest.Lit(ListeColis)), "parcel listed");
+                    ListeColis.Selected = Ligne(ListeColis, NoColis);
+                    Button Envoyer = Champ<Button>(Envoi, "vButtonEnvoyer");
+                    Assert.True(Envoyer.Enabled, "Envoyer");
+                    Envoyer.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", Commande) == "40", 30000), "order shipped");
+                    Assert.Equal("3 90.00", Lire("SELECT sum(d.qt_vte) || ' ' || round(sum(d.pvt), 2) FROM si_colis AS c JOIN detvte AS d ON d.no_ligvte = c.no_ligvte WHERE c.no_si_entcdecli = @c", "@c", Commande));
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) < 0 && !FenetresDeTest.Lit(ListeColis)), "parcel sent");
                 });
             }
             finally { CommandeDeDemo(); }
         }
+        [Fact]
+        public void AChequeAddedToAWebOrderIsSavedWithItsSale()
+        {
+            CommandeDeDemo();
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
+                    ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Liste, "browseCdes");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Commande) >= 0 && !FenetresDeTest.Lit(Commandes)), "order listed");
+                    Commandes.Selected = Ligne(Commandes, Commande);
+                    Champ<Button>(Liste, "vButtonGerer").PerformClick();
+                    PrepareCde Preparation = Ouverte<PrepareCde>();
+                    Button Nouveau = Champ<Button>(Preparation, "vButtonNewRegl");
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && Nouveau.Enabled), "order loaded");
+                    Nouveau.PerformClick();
+
+                    // A cheque of 15.00 on the paid order: the window asks whether to take more than is owed
+                    AddReglement Reglement = Ouverte<AddReglement>();
+                    Champ<AvTextBox.AvRechFile>(Reglement, "avRechFileRegl").Choix = "32768";
+                    Button Valider = Champ<Button>(Reglement, "vButtonValider");
+                    Assert.True(FenetresDeTest.Pump(() => Valider.Enabled), "payment kind read");
+                    Champ<NumericUpDown>(Reglement, "vNumericUpDownMontant").Value = 15;
+                    string Question = null;
+                    using (Timer Reponse = new Timer { Interval = 50 })
+                    {
+                        Reponse.Tick += delegate
+                        {
+                            Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                            if (Boite == null) return;
+                            Question = Boite.Text;
+                            Boite.DialogResult = DialogResult.Yes;
+                        };
+                        Reponse.Start();
+                        Valider.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Reglement.IsDisposed, 20000), "payment saved");
+                    }
+                    Assert.Equal("Attention", Question);
+                    // The order's payments and its sale: the cheque, taken as a deposit
+                    Assert.Equal("15.0000 32768", Lire("SELECT rg || ' ' || no_reglement FROM si_modreg WHERE no_si_entcdecli = @c AND no_si_modreg <> @c", "@c", Commande));
+                    Assert.Equal("-15.0000 376832, 15.0000 32768", Lire("SELECT string_agg(m.rg || ' ' || m.no_reglement, ', ' ORDER BY m.rg) FROM ligvte AS l JOIN modreg AS m ON m.no_ligvte = l.no_ligvte " +
+                        "WHERE l.libelle = 'Acompte commande internet n°0260000000016'"));
+                });
+            }
+            finally { CommandeDeDemo(); }
+        }
+
         const long Site = 16384L * 16;
 
         private static WebsiteModif FicheSite()
@@ -252,7 +384,7 @@ namespace Rensaren.Tests
         [Fact]
         public void AWebSiteOfTheListOpensInItsRecordAndItsChangesAreSaved()
         {
-            const string Remettre = "UPDATE si_site SET description = 'la boutique en ligne', flags = 0, lang_iso = 'fr' WHERE no_si_site = @s";
+            const string Remettre = "UPDATE si_site SET description = 'la boutique en ligne', flags = 0, lang_iso = 'fr', contact_mail = 'web@demonstration.test' WHERE no_si_site = @s";
             Executer(Remettre, "@s", Site);
             try
             {
@@ -261,9 +393,14 @@ namespace Rensaren.Tests
                     Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
                     WebsitesList Liste = Ouverte<WebsitesList>();
                     Browse.Browse Sites = Champ<Browse.Browse>(Liste, "browse");
-                    Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0), "site listed");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0 && !FenetresDeTest.Lit(Sites)), "site listed");
+                    // Opened from the menu, not to pick one: its buttons whole in the window, and a double click on the site opens its record
+                    foreach (string Bouton in new[] { "vButtonCreate", "vButtonModify", "vButtonDelete", "vButtonClose" })
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Champ<Button>(Liste, Bouton)) && Liste.ClientRectangle.Contains(Champ<Button>(Liste, Bouton).Bounds)
+                            && !Champ<Control>(Liste, "vTabControl").Bounds.IntersectsWith(Champ<Button>(Liste, Bouton).Bounds)), Bouton);
+                    Assert.False(Champ<Button>(Liste, "vButtonSelect").Visible);
                     Sites.Selected = Ligne(Sites, Site);
-                    Champ<Button>(Liste, "vButtonModify").PerformClick();
+                    typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Sites, new object[] { EventArgs.Empty });
 
                     // The stored site, its language among them
                     WebsiteModif Fiche = FicheSite();
@@ -275,11 +412,13 @@ namespace Rensaren.Tests
                     Champ<CheckBox>(Fiche, "vCheckBoxMails").Checked = true;
                     Champ<TextBox>(Fiche, "vTextBoxDesc").Text = "Les Nouveautés";
                     Champ<ComboBox>(Fiche, "avComboBoxEnumCodeIso").SelectedItem = CodeISO.en;
+                    Champ<TextBox>(Fiche, "schemaTextBoxContactEmail").Text = "contact@boutique.test";
                     // The record stays open after saving: closed by the save, the window asks about unsaved changes
                     Fiche.CloseWindowAfterSave = false;
                     Fiche.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
-                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT flags || ';' || description || ';' || lang_iso FROM si_site WHERE no_si_site = @s", "@s", Site) == "1;les nouveautés;en"), "stored");
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT flags || ';' || description || ';' || lang_iso || ';' || contact_mail FROM si_site WHERE no_si_site = @s", "@s", Site) == "1;les nouveautés;en;contact@boutique.test"), "stored");
+                    Assert.Equal("contact@boutique.test", Champ<TextBox>(Fiche, "schemaTextBoxContactEmail").Text);
                     Assert.False(Fiche.ContainHasBeenModified());
                 });
             }
