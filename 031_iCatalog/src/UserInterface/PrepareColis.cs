@@ -85,7 +85,8 @@ namespace iCatalog.UserInterface
             }
             catch (ArgumentException ex)
             {
-                MessageBox.Show(ex.Message, LoadResources.LoadPack.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                // Le message seul, sans le nom du paramètre qu'ArgumentException y ajoute
+                MessageBox.Show(ex.Message.Split('\n')[0].TrimEnd('\r'), LoadResources.LoadPack.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             browseDetails.GeneListe();
