@@ -44,6 +44,9 @@ namespace Rensaren.Tests
                 Saved.FacturesOptions.TotalMarque = true;
                 Saved.FacturesOptions.Tri = FactureTraCumuleeTris.Modele_Date;
                 Saved.FacturesOptions.CodeBons = new CronArgsBon.PlageBon[] { new CronArgsBon.PlageBon("100", "120") };
+                // The slips' numbers are those of a collection (the demo's spring collection), chosen with them
+                LienSGBDM.SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                Saved.FacturesOptions.NoCollection = "83574784";
                 Saved.ReportOptions.FTP_URL.Protocol = "email";
                 Saved.ReportOptions.EmailAddress = "compta@exemple.fr";
 
@@ -57,6 +60,7 @@ namespace Rensaren.Tests
                     Assert.True(Result.FacturesOptions.TotalMarque);
                     Assert.Equal(FactureTraCumuleeTris.Modele_Date, Result.FacturesOptions.Tri);
                     Assert.Equal("120", Assert.Single(Result.FacturesOptions.CodeBons).End);
+                    Assert.Equal("83574784", Result.FacturesOptions.NoCollection);
                     Assert.Equal("email", Result.ReportOptions.FTP_URL.Protocol);
                     Assert.Equal("compta@exemple.fr", Result.ReportOptions.EmailAddress);
                     Assert.Equal("1", Result.ReportOptions.NoDestinataire);

@@ -14,8 +14,9 @@ namespace CronDesigner.TransfertCumule
     /// transferts, totaux, taxes, titre, prix et tri.
     /// </summary>
     /// <remarks>
-    /// Les options que l'utilisateur ne modifie pas (collection, demandes de transfert, numéro et texte
-    /// de facture) sont reprises telles qu'elles ont été données.
+    /// Les numéros des bons sont ceux de la collection choisie, comme dans le sélecteur des bons
+    /// (BonEditConfigurator). Les options que l'utilisateur ne modifie pas (demandes de transfert,
+    /// numéro et texte de facture) sont reprises telles qu'elles ont été données.
     /// </remarks>
     public class FactureTraCumuleeParamControl : MelnoBex.VUserControl
     {
@@ -23,6 +24,7 @@ namespace CronDesigner.TransfertCumule
         private readonly FrontEndFilterComponent _Filter = new FrontEndFilterComponent();
 
         private MelnoBex.VTextBox vTextBoxBons;
+        private AvTextBox.AvRechFile avRechFileCollection;
         private MelnoBex.VCheckBox vCheckBoxSociete;
         private MelnoBex.VCheckBox vCheckBoxTotalRayon;
         private MelnoBex.VCheckBox vCheckBoxTotalMarque;
@@ -43,10 +45,18 @@ namespace CronDesigner.TransfertCumule
             vLabelBons.Text = LoadPack.Translate("Bons (ex. 100-120;135) :");
             vLabelBons.SetBounds(3, 6, 150, 20);
             vTextBoxBons = new MelnoBex.VTextBox();
-            vTextBoxBons.SetBounds(156, 3, 437, 20);
-            vTextBoxBons.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            vTextBoxBons.SetBounds(156, 3, 200, 20);
             Controls.Add(vLabelBons);
             Controls.Add(vTextBoxBons);
+            MelnoBex.VLabel vLabelCollection = new MelnoBex.VLabel();
+            vLabelCollection.Text = LoadPack.Translate("Collection :");
+            vLabelCollection.SetBounds(362, 6, 70, 20);
+            avRechFileCollection = new AvTextBox.AvRechFile();
+            avRechFileCollection.TableToUse = AvTextBox.AvRechFile.table.Collection;
+            avRechFileCollection.SetBounds(433, 3, 160, 21);
+            avRechFileCollection.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            Controls.Add(vLabelCollection);
+            Controls.Add(avRechFileCollection);
 
             vCheckBoxSociete = NewCheck(LoadPack.Translate("Facturer par société"), 3, 32);
             vCheckBoxTotalRayon = NewCheck(LoadPack.Translate("Total par rayon"), 3, 56);
@@ -130,6 +140,7 @@ namespace CronDesigner.TransfertCumule
             foreach (CronArgsBon.PlageBon Plage in _Options.CodeBons)
                 Plages.Add(Plage.Start == Plage.End ? Plage.Start : Plage.Start + "-" + Plage.End);
             vTextBoxBons.Text = String.Join(";", Plages.ToArray());
+            avRechFileCollection.Choix = _Options.NoCollection;
             vCheckBoxSociete.Checked = _Options.OptionSociete;
             vCheckBoxTotalRayon.Checked = _Options.TotalRayon;
             vCheckBoxTotalMarque.Checked = _Options.TotalMarque;
@@ -157,6 +168,7 @@ namespace CronDesigner.TransfertCumule
                     Plages.Add(new CronArgsBon.PlageBon(Plage.Trim()));
             }
             _Options.CodeBons = Plages.ToArray();
+            _Options.NoCollection = avRechFileCollection.Choix;
             _Options.OptionSociete = vCheckBoxSociete.Checked;
             _Options.TotalRayon = vCheckBoxTotalRayon.Checked;
             _Options.TotalMarque = vCheckBoxTotalMarque.Checked;
