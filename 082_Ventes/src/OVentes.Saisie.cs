@@ -90,6 +90,13 @@ namespace Ventes
                 },
                 delegate(object Lu)
                 {
+                    // Sans mode de règlement « bon cadeau » dans la base, le bon n'est pas pris
+                    if (!((TReglement)((object[])Lu)[1]).ReadOk())
+                    {
+                        System.Windows.Forms.MessageBox.Show(_FenetreVente.GetForm(), LoadResources.LoadPack.Translate("Aucun mode de règlement « bon cadeau » n'existe : le bon ne peut pas régler le débit."),
+                            LoadResources.LoadPack.Translate("Bon"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        return;
+                    }
                     TModReg ModReg = new TModReg();
                     ModReg.No_LigVte = _DebitEncours.No_Interne;
                     ModReg.SetReglement((TReglement)((object[])Lu)[1]);

@@ -208,6 +208,10 @@ namespace Rensaren.Tests
             {
                 GestionVte.Bons.ListeBon Liste = Ouvre<GestionVte.Bons.ListeBon>(new GestionVte.PluginParametrage(), "&Ventes|&Bons");
                 Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
+                // A voucher is issued by a till, its record only changes one: no « Créer »; « Fermer » whole in the window
+                Assert.False(Champ<Button>(Liste, "vButtonCreate").Visible);
+                Button Fermer = Champ<Button>(Liste, "vButtonClose");
+                Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Fermer) && Liste.ClientRectangle.Contains(Fermer.Bounds)), "Fermer");
 
                 // Modifier opens the voucher's record, read from the base
                 Champ<Button>(Liste, "vButtonModify").PerformClick();

@@ -231,6 +231,69 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoVoucherReadByItsCodePaysASaleWithCash()
+        {
+            try
+            {
+                Caisse("0,1,2,65", PortTicket =>
+                {
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    // The S of the demo shirt, the demo credit note of 20.00 read by its code (B: a voucher), the rest in cash
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "B3276800", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus), "voucher");
+                    Assert.Equal(20m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg);
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 2));
+
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    Assert.Equal("19.90 16384, 20.00 65536 3276800", Convert.ToString(Valeur("SELECT string_agg(round(m.rg, 2) || ' ' || m.no_reglement || COALESCE(' ' || m.no_bon, ''), ', ' ORDER BY m.rg) " +
+                        "FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                });
+            }
+            finally { BaseLocale.Executer(Pool, "UPDATE bon SET date_retour = NULL, n_retour = 0, no_ligvte = NULL, no_modreg = NULL WHERE no_bon = 3276800"); }
+        }
+
+        [Fact]
+        public void WithoutAGiftVoucherPaymentKindTheVoucherIsRefusedWithAMessage()
+        {
+            BaseLocale.Executer(Pool, "UPDATE reglement SET flag = 0 WHERE no_reglement = 65536");
+            try
+            {
+                Caisse("0,1,2,65", PortTicket =>
+                {
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    string Message = null;
+                    using (Timer Reponse = new Timer { Interval = 50 })
+                    {
+                        Reponse.Tick += delegate
+                        {
+                            Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                            if (Boite == null) return;
+                            Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Boite);
+                            Boite.DialogResult = DialogResult.OK;
+                        };
+                        Reponse.Start();
+                        Tape(Fenetre, "B3276800", Keys.Enter);
+                        Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
+                    }
+                    Assert.Equal("Bon / Aucun mode de règlement « bon cadeau » n'existe : le bon ne peut pas régler le débit.", Message);
+                    Assert.Empty(Fenetre.ListReglement.ClassWrites);
+                    Fenetre.Close();
+                });
+            }
+            finally { BaseLocale.Executer(Pool, "UPDATE reglement SET flag = 5767168 WHERE no_reglement = 65536"); }
+        }
+
+        [Fact]
         public void AnUnknownCodeWithAValidKeyIsRefusedOrSoldWithoutArticleAsTheTillsOptionSays()
         {
             Caisse("0,1,2,65", PortTicket =>

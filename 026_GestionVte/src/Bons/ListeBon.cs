@@ -27,6 +27,8 @@ namespace GestionVte.Bons
             Name = "ListeBon";
             Rights = IOLicence.CSTRights.Bons_Write;
             Text = "Fenêtre des bons";
+            // Un bon naît d'une caisse (sa fiche, ModifBons, ne sait que le modifier)
+            vButtonCreate.Visible = false;
             ResumeLayout(false);
         }
     }

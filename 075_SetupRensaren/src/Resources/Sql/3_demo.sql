@@ -93,15 +93,17 @@ INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
 	VALUES (16384, 16384, 1000, 2)
 	ON CONFLICT DO NOTHING;
 
--- Une classification (rayon V, famille VH, sous-famille VHC) et trois modes de règlement
--- (ComportementReglement : espèces 0x200000, chèques 0x280000, cartes de crédit 0x300000)
+-- Une classification (rayon V, famille VH, sous-famille VHC) et quatre modes de règlement
+-- (ComportementReglement : espèces 0x200000, chèques 0x280000, cartes de crédit 0x300000, bons cadeaux 0x580000,
+-- celui où la caisse rend un bon en règlement)
 INSERT INTO rayon (no_rayon, code_rayon, libelle) VALUES (16384, 'v', 'vêtements') ON CONFLICT DO NOTHING;
 INSERT INTO famille (no_famille, no_rayon, code_famille, code_rf, libelle) VALUES (16384, 16384, 'h ', 'vh', 'hommes') ON CONFLICT DO NOTHING;
 INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, code_sous_famille) VALUES (16384, 16384, 'vhc', 'chemises', 'c ') ON CONFLICT DO NOTHING;
 INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag, remiseaveugle) VALUES
 	(16384, 16384, 'esp', 'espèces', 'esp', 2097152, true),
 	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
-	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false)
+	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false),
+	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5767168, false)
 	ON CONFLICT DO NOTHING;
 
 -- Une impression d'étiquettes préparée par le service, à imprimer
@@ -332,9 +334,10 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES
 	(3293184, 3276800, 1654784, '2026-12-02 10:00:00', 30)
 	ON CONFLICT DO NOTHING;
 
--- Un avoir de 20 émis ce jour-là (026 : liste des bons)
-INSERT INTO bon (no_bon, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) VALUES
-	(3276800, 16384, 'avoir de démonstration', 1, 20, '2027-06-30', '2026-12-02 10:00:00')
+-- Un avoir de 20 émis ce jour-là (026 : liste des bons), son code (type 5, un bon) lu par la caisse
+INSERT INTO code (no_code, code, type) VALUES (3276800, '3276800', 5) ON CONFLICT DO NOTHING;
+INSERT INTO bon (no_bon, no_code, no_monnaies, libelle, type_bon, montant, date_validite, date_emis) VALUES
+	(3276800, 3276800, 16384, 'avoir de démonstration', 1, 20, '2027-06-30', '2026-12-02 10:00:00')
 	ON CONFLICT DO NOTHING;
 
 
