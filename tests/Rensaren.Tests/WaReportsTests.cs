@@ -85,14 +85,35 @@ namespace Rensaren.Tests
                     Assert.NotEqual("", Menu);
                     string Fiche = Get(Config.WebConfig.Port, "/iw/ui?id=" + Menu + "&event=launch&plugin=waReports.FicheProduit.WFormFicheProduit", ref Cookie, out Code);
                     Assert.Equal(200, Code);
-                    // The demo model picked in the sheet's product list: its stock in the general tab's grid
+                    // The header names the user logged in
+                    Assert.Contains("Gestion // ", Page);
+                    // The sheet's product list: each model by its code and label, CH100 bleu with its stock summed over its articles
                     string Liste = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.wselectionlist\\(").Groups[1].Value;
+                    string Produits = Get(Config.WebConfig.Port, "/iw/rc?id=" + Liste, ref Cookie, out Code);
+                    Assert.Contains("{\"Title\": \"↓ Code modèle\"", Produits);
+                    Assert.Contains("\"Id\": \"s327680\", \"Data\": [ \"CH100\", \"Chemise oxford\", ", Produits);
+                    Assert.Matches("\"Id\": \"s327680\", \"Data\": \\[ (\"[^\"]*\", ){7}\"20\"", Produits);
+                    // The tabs' descriptions as written
+                    Assert.DoesNotContain("?#", Fiche);
+
+                    // The demo model picked in the list: its stock in the general tab's grid, by store
                     string Grille = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.data\\(\\\\'griddata\\\\', \\\\'\\{ \"Title\": \"Informations générales par magasins\"").Groups[1].Value;
-                    Get(Config.WebConfig.Port, "/iw/ui?id=" + Liste + "&event=select&selected=ip8192001", ref Cookie, out Code);
+                    Get(Config.WebConfig.Port, "/iw/ui?id=" + Liste + "&event=select&selected=ip327680", ref Cookie, out Code);
                     Assert.Equal(200, Code);
                     string Stock = Get(Config.WebConfig.Port, "/iw/rc?id=" + Grille, ref Cookie, out Code);
-                    Assert.Contains("\"Columns\": [{ \"Id\": \"0\", \"Title\": \"Stock\"", Stock);
-                    Assert.Contains("\"Rows\": [ { \"Data\": [\"7\"] } ]", Stock);
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"magasin de démonstration\", \"20\", \"39.90\"] } ]", Stock);
+
+                    // Its receptions and sales tabs, chosen in the tabs' list: the reception of its three sizes, its sale of 5
+                    string Onglets = Regex.Match(Fiche, "<div id=\\\\'(\\w+)\\\\' class=\\\\'WComboBox\\\\'><p class=\\\\'combohead\\\\'>Les informations principales").Groups[1].Value;
+                    string Choix = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=getcontent", ref Cookie, out Code);
+                    Func<string, string> Onglet = Image =>
+                    {
+                        string Id = Regex.Match(Choix, "\"Id\": \"s/iw/imgs/" + Image + "\"[^}]*\\} ,  \\{ \"Type\": 2, \"Id\": \"p(\\w+)\"").Groups[1].Value;
+                        string Contenu = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=select&selected=ip" + Id, ref Cookie, out Code);
+                        return Get(Config.WebConfig.Port, "/iw/rc?id=" + Regex.Match(Contenu, "#(\\w+)\\\\?'\\)\\.data\\(\\\\?'griddata").Groups[1].Value, ref Cookie, out Code);
+                    };
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"réception chemises\", \"été 2026\", \"magasin de démonstration\", \"03/02/2026 10:00\", \"25\"], \"SubData\": [\"10\",\"10\",\"5\"] } ]", Onglet("fstock-logo-reception.png"));
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"05/02/2026\", \"magasin de démonstration\", \"1\", \"0\", \"199.50\", \"\", \"MARTIN Claire\", \"5\"], \"SubData\": [\"2\",\"3\"] } ]", Onglet("fstock-logo-vente.png"));
                     // with the menu's and the tabs' images the plug-in publishes
                     Get(Config.WebConfig.Port, "/iw/imgs/fstock-logo-general.png", ref Cookie, out Code);
                     Assert.Equal(200, Code);

@@ -38,6 +38,13 @@ namespace norroZo.Parametre
                     LireTable(cnx, "SELECT params_key, params_value FROM params_magasin WHERE no_magasin = @no_magasin AND quarantaine = 0 ORDER BY no_params_magasin", _No_Magasin, null);
                 if (_Locations.Contains(ParamLocation.User) && _No_Magasin != "" && _No_Profil != "")
                     LireTable(cnx, "SELECT params_key, params_value FROM params_magasin_profil WHERE no_magasin = @no_magasin AND no_profil = @no_profil AND quarantaine = 0 ORDER BY no_params_magasin_profil", _No_Magasin, _No_Profil);
+                if (_No_Profil != "")
+                    using (IDbCommand cmd = cnx.CreateCommand())
+                    {
+                        cmd.CommandText = "SELECT utilisateur FROM profil WHERE no_profil = @no_profil";
+                        AjouterParametre(cmd, "@no_profil", Convert.ToInt64(_No_Profil));
+                        _Utilisateur = Convert.ToString(cmd.ExecuteScalar());
+                    }
             }
             finally
             {

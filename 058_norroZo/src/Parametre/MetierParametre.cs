@@ -49,6 +49,8 @@ namespace norroZo.Parametre
         private readonly bool _Specifique;
         private string _No_Magasin;
         private readonly string _No_Profil;
+        /// <summary>Nom de l'utilisateur du profil, lu en base avec ses paramètres</summary>
+        private string _Utilisateur = "";
         private readonly Dictionary<string, object> _Valeurs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> _Modifies = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly PreParamsComportement _Comportement = new PreParamsComportement();
@@ -127,7 +129,7 @@ namespace norroZo.Parametre
         public IOLicence.IOLicence Licence { get { return _Licence; } }
         public bool Drafting { get; set; }
         public DateTime ValidityDate { get { return DateTime.MaxValue; } }
-        public string Username { get { return _No_Profil; } }
+        public string Username { get { return _Utilisateur; } }
         public string XmlFilter { get { return ""; } }
         #endregion
 

@@ -729,8 +729,8 @@ namespace web_ui.Controls
       static WManualSelectionList()
       {
         ICON_ELT = new EMSQLElement { Type = ElementFieldType.Image, UID = "{WMSL_ICON}" };
-        TITLE_ELT = new EMSQLElement { Type = ElementFieldType.Texte, UID = "{WMSL_TITLE}" };
-        EXPLAIN_ELT = new EMSQLElement { Type = ElementFieldType.Texte, UID = "{WMSL_EXPLAIN}" };
+        TITLE_ELT = new EMSQLElement { Type = ElementFieldType.Reference, UID = "{WMSL_TITLE}" };
+        EXPLAIN_ELT = new EMSQLElement { Type = ElementFieldType.Reference, UID = "{WMSL_EXPLAIN}" };
         TRI_ELT = new EMSQLElement { Type = ElementFieldType.Quantity, UID = "{WMSL_TRI}" };
       }
 
