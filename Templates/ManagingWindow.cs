@@ -124,6 +124,8 @@ namespace Templates
                 AutoScaleDimensions = new SizeF(6F, 13F);
                 AutoScaleMode = AutoScaleMode.Font;
             }
+            // Même quand le concepteur de la fenêtre dérivée a relié « Sélectionner » à la liste
+            SelectionSelonAbonnes();
             if (_PageHorsOnglet && vTabPageMain.Parent == vTabControl)
             {
                 int Index = vTabControl.TabPages.IndexOf(vTabPageMain);
