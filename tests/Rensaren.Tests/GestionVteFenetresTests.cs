@@ -210,6 +210,7 @@ namespace Rensaren.Tests
                 Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
                 // A voucher is issued by a till, its record only changes one: no « Créer »; « Fermer » whole in the window
                 Assert.False(Champ<Button>(Liste, "vButtonCreate").Visible);
+                Assert.DoesNotContain(Champ<Browse.Browse>(Liste, "browse").ContextMenu.MenuItems.Cast<MenuItem>(), m => m.Text.Replace("&", "") == "Créer");
                 Button Fermer = Champ<Button>(Liste, "vButtonClose");
                 Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Fermer) && Liste.ClientRectangle.Contains(Fermer.Bounds)), "Fermer");
 

@@ -29,6 +29,7 @@ namespace GestionVte.Bons
             Text = "Fenêtre des bons";
             // Un bon naît d'une caisse (sa fiche, ModifBons, ne sait que le modifier)
             vButtonCreate.Visible = false;
+            browse.BCreer = null;
             ResumeLayout(false);
         }
     }
