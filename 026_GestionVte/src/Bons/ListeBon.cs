@@ -27,6 +27,9 @@ namespace GestionVte.Bons
             Name = "ListeBon";
             Rights = IOLicence.CSTRights.Bons_Write;
             Text = "Fenêtre des bons";
+            // Un bon naît d'une caisse (sa fiche, ModifBons, ne sait que le modifier)
+            vButtonCreate.Visible = false;
+            browse.BCreer = null;
             ResumeLayout(false);
         }
     }

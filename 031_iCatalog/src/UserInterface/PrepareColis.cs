@@ -79,7 +79,16 @@ namespace iCatalog.UserInterface
             if (!browseDetails.SelectValide())
                 return;
             DetailLigneCommandeClient detail = (DetailLigneCommandeClient)browseDetails.Items[browseDetails.Selected].Tag;
-            _Colis.ChangeQty(detail, (int)vNumericUpDownQte.Value - _Colis.QueryQty(detail));
+            try
+            {
+                _Colis.ChangeQty(detail, (int)vNumericUpDownQte.Value - _Colis.QueryQty(detail));
+            }
+            catch (ArgumentException ex)
+            {
+                // Le message seul, sans le nom du paramètre qu'ArgumentException y ajoute
+                MessageBox.Show(ex.Message.Split('\n')[0].TrimEnd('\r'), LoadResources.LoadPack.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
             browseDetails.GeneListe();
         }
 
