@@ -24,6 +24,8 @@ namespace Ventes
         private readonly ListeAvecBouton _Liste = null;
         private readonly string _No_EntVte = "";
         private readonly DateTime _Date_Vte = DateTime.Today;
+        /// <summary>L'étape de la saisie : F12 et Valider ne valident qu'une vente en cours.</summary>
+        private PhaseDeVente _Phase = PhaseDeVente.NDebit;
 
         private Label _LNDebit = new Label();
         private EditBoxNDebit _NDebit = new EditBoxNDebit();
@@ -120,7 +122,7 @@ namespace Ventes
             _Total.SetBounds(500, 366, 252, 40);
             _Valider.Text = LoadPack.Translate("Valider (F12)");
             _Valider.SetBounds(632, 450, 120, 30);
-            _Valider.Click += delegate { _Vente.FinDeDebit(); };
+            _Valider.Click += delegate { if (_Phase == PhaseDeVente.Vente) _Vente.FinDeDebit(); };
 
             Controls.AddRange(new Control[] { _LNDebit, _NDebit, _LCaissier, _Caissier, _ListeDebit, _LRecherche, _Recherche, _Ticket, _Facture,
                 _ListDetvte, _ListReglement, _LNote, _Note, _Total, _Valider });
@@ -186,7 +188,7 @@ namespace Ventes
         {
             if (keyData == Keys.F12)
             {
-                _Vente.FinDeDebit();
+                if (_Phase == PhaseDeVente.Vente) _Vente.FinDeDebit();
                 return true;
             }
             if (keyData == Keys.Enter && _Caissier.ContainsFocus && _Caissier.Enabled)
@@ -255,6 +257,7 @@ namespace Ventes
         /// </summary>
         public void ChangementDePhase(PhaseDeVente Phase)
         {
+            _Phase = Phase;
             _NDebit.Enabled = Phase != PhaseDeVente.Vente;
             _Caissier.Enabled = Phase == PhaseDeVente.CodeCassier;
             _Recherche.Enabled = Phase == PhaseDeVente.Vente;

@@ -441,24 +441,34 @@ namespace Rensaren.Tests
                             Assert.True(FenetresDeTest.Pump(() => Reglage.IsDisposed && ParamIDirect.OptionIDirect.PortTicket.IsParametrage));
                             Assert.Equal("LPT1", Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName);
 
-                            // Ventes › Vendre: a shirt paid in cash, F12; its receipt comes out of LPT1
+                            // Ventes › Vendre: a shirt paid in cash, F12; its receipt comes out of LPT1, then a second sale's
                             LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(AutoVente)).PerformClick();
                             AutoVente Fenetre = null;
                             Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Fenetre.ControlCaissier.Enabled));
                             OVentes Vente = Champ<OVentes>(Fenetre, "_Vente");
-                            Vente.DebutDeLaVente("327680");
-                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled));
-                            Vente.Add("2001474560012", Fenetre.ControlRecherche);
-                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
-                            Vente.Add("esp", Fenetre.ControlRecherche);
-                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
-                            typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
-                            Assert.True(FenetresDeTest.Pump(() => System.IO.File.ReadAllText(Recu).Contains("Nombre d'articles"), 20000), "receipt");
+                            foreach (int Recus in new[] { 1, 2 })
+                            {
+                                Vente.DebutDeLaVente("327680");
+                                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled));
+                                Vente.Add("2001474560012", Fenetre.ControlRecherche);
+                                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
+                                Vente.Add("esp", Fenetre.ControlRecherche);
+                                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                                typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
+                                // the whole receipt, the till back at the cashier step
+                                Assert.True(FenetresDeTest.Pump(() => System.IO.File.ReadAllText(Recu).Split(new[] { "Nombre d'articles" }, StringSplitOptions.None).Length == Recus + 1
+                                    && Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus, 20000), "receipt " + Recus);
+                                // F12 and Valider between two sales do nothing
+                                typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
+                                SetupRensarenTests.Controles(Fenetre).OfType<Button>().Single(b => b.Text == "Valider (F12)").PerformClick();
+                                FenetresDeTest.Pump(300);
+                                Assert.True(Fenetre.ControlCaissier.Enabled);
+                            }
                             Fenetre.Close();
                             string Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
                             string[] Lignes = System.IO.File.ReadAllText(Recu, Encoding.GetEncoding(28591)).Split('\n').Select(l => l.Trim('\r')).ToArray();
-                            Assert.Single(Lignes, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix));
-                            Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Prix));
+                            Assert.Equal(2, Lignes.Count(l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix)));
+                            Assert.Equal(2, Lignes.Count(l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Prix)));
                         }
                         finally
                         {
