@@ -1,6 +1,7 @@
 namespace Ventes
 {
     using System;
+    using System.Linq;
     using System.Drawing;
     using System.Windows.Forms;
     using Browse;
@@ -221,7 +222,8 @@ namespace Ventes
 
         public string ValeurCaissier
         {
-            get { return _Caissier.Choix; }
+            // Sans caissier trouvé, le code saisi, que l'erreur du moteur nomme
+            get { string Choix = _Caissier.Choix; return Choix != "" ? Choix : _Caissier.Controls.OfType<AvTextBox.AvRecherche>().Single().vSaisieText.Text.Trim(); }
             set { if (value == "") _Caissier.Defaut(); else _Caissier.FixeValeur(value, value); }
         }
 

@@ -231,6 +231,41 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AWrongCashierCodeIsNamedInItsErrorAndTheTillWaitsForTheCashier()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
+                AutoVente Fenetre = (AutoVente)Entree.CreatePluginObject();
+                Fenetre.RunPlug(Entree, null);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus));
+                System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+                logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                try
+                {
+                    // « 01 », where the cashier's code is 1, and « 7 », no cashier's: the error says the code typed
+                    foreach (string Code in new[] { "01", "7" })
+                    {
+                        Fenetre.ControlCaissier.Focus();
+                        Tape(Fenetre, Code, Keys.Enter);
+                        Assert.True(FenetresDeTest.Pump(() => { lock (Erreurs) return Erreurs.Count > 0; }), Code);
+                        lock (Erreurs) { Assert.Equal("Le caissier " + Code + " n'existe pas.", Erreurs.Single()); Erreurs.Clear(); }
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled));
+                        Assert.False(Fenetre.ControlRecherche.Enabled);
+                    }
+                    // the cashier's own code then starts the sale
+                    Fenetre.ControlCaissier.Focus();
+                    Tape(Fenetre, "1", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
+                    lock (Erreurs) Assert.Empty(Erreurs);
+                }
+                finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void AnUnknownCodeWithAValidKeyIsRefusedOrSoldWithoutArticleAsTheTillsOptionSays()
         {
             Caisse("0,1,2,65", PortTicket =>
