@@ -430,6 +430,10 @@ namespace ObnoTor
                         Form Owner = this.Owner;
                         if (Owner != null)
                         {
+                            // This undoes the disabling done by ShowOwned, before
+                            // ApresParentReactive, which may close the owner (Mono ignores
+                            // Close on a disabled form).
+                            Owner.Enabled = true;
                             try
                             {
                                 if (ApresParentReactive != null)
@@ -439,9 +443,7 @@ namespace ObnoTor
                             }
                             finally
                             {
-                                // Runs even if ApresParentReactive throws. This undoes the
-                                // disabling done by ShowOwned.
-                                Owner.Enabled = true;
+                                // Runs even if ApresParentReactive throws.
                                 Owner.Activate();
                             }
                         }

@@ -255,7 +255,11 @@ namespace Rensaren.Tests
                         CheckedListBox Magasins = Champ<CheckedListBox>(Filtres, "_Elements");
                         Magasins.SetItemChecked(Magasins.Items.Cast<object>().ToList().FindIndex(m => m.ToString() == "magasin de démonstration"), true);
                         Champ<Button>(Prepa, "vButtonTemplateOK").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<PreparationDemarree>().Any()));
+                        PreparationDemarree Notice = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Notice = Application.OpenForms.OfType<PreparationDemarree>().FirstOrDefault()) != null));
+                        // The notice's button closes it, then the preparation window
+                        Champ<Button>(Notice, "vButtonTemplate1").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Notice.IsDisposed && Prepa.IsDisposed), "preparation closed");
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
                     });
