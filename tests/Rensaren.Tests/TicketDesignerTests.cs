@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -9,29 +10,81 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class TicketDesignerTests
     {
+        /// <summary>Where the designer keeps the layout (c:\var\Rensaren\ticket.xml, under the current folder with MONO_IOMAP)</summary>
+        private static readonly string Fichier = Path.Combine(Environment.CurrentDirectory, "c:", "var", "Rensaren", "ticket.xml");
+
         [Fact]
         public void NewReceiptGetsTheDefaultBlocksAndANamedField()
         {
             new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
-            BaseSetupTests.Connecte(Service =>
+            // No layout saved yet; the one its closing saves removed after
+            File.Delete(Fichier);
+            try
             {
-                BaseSetup.TicketDesigner Designer = new BaseSetup.TicketDesigner();
-                Designer.Show();
-                // The designer is built once the sample receipt (demo sale 1654916) is read
-                Assert.True(FenetresDeTest.Pump(() => Designer.Controls.Find("vNumBody", true).Length > 0, 20000));
-                // "Ajouter un élément" (its button lies on a tab not shown)
-                typeof(BaseSetup.TicketDesigner).GetMethod("vButtonAddElem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Designer, new object[] { Designer, EventArgs.Empty });
-                BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
-                // The new field is selected in the block's list, which hands it to the settings
-                Listes.BListView Liste = (Listes.BListView)Designer.Controls.Find("listeAvecBouton1", true).Single();
-                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1 && Liste.Selected == 0 && Reglages.Enabled));
-                Reglages.Controls.OfType<TextBox>().Single().Text = "Total";
+                BaseSetupTests.Connecte(Service =>
+                {
+                    BaseSetup.TicketDesigner Designer = new BaseSetup.TicketDesigner();
+                    Designer.Show();
+                    // The designer is built once the sample receipt (demo sale 1654916) is read
+                    Assert.True(FenetresDeTest.Pump(() => Designer.Controls.Find("vNumBody", true).Length > 0, 20000));
+                    // "Ajouter un élément" (its button lies on a tab not shown)
+                    typeof(BaseSetup.TicketDesigner).GetMethod("vButtonAddElem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Designer, new object[] { Designer, EventArgs.Empty });
+                    BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
+                    // The new field is selected in the block's list, which hands it to the settings
+                    Listes.BListView Liste = (Listes.BListView)Designer.Controls.Find("listeAvecBouton1", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1 && Liste.Selected == 0 && Reglages.Enabled));
+                    Reglages.Controls.OfType<TextBox>().Single().Text = "Total";
 
-                BaseSetup.Ticket Ticket = (BaseSetup.Ticket)typeof(BaseSetup.TicketDesigner).GetField("_Ticket", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
-                Assert.Equal("Total", ((BaseSetup.TicketField)Ticket.GetAllFields().Single()).Name);
-                Assert.True(Ticket.GetBlock(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.Body, BaseSetup.TypePosBlock.Body)).Used);
-                Designer.Close();
-            });
+                    BaseSetup.Ticket Ticket = (BaseSetup.Ticket)typeof(BaseSetup.TicketDesigner).GetField("_Ticket", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
+                    Assert.Equal("Total", ((BaseSetup.TicketField)Ticket.GetAllFields().Single()).Name);
+                    Assert.True(Ticket.GetBlock(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.Body, BaseSetup.TypePosBlock.Body)).Used);
+                    Designer.Close();
+                });
+            }
+            finally { File.Delete(Fichier); }
+        }
+
+        [Fact]
+        public void TheReceiptLayoutIsSavedOnClosingAndShownAgainWhenReopened()
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            Assert.True(Directory.Exists(Path.GetDirectoryName(Fichier)), Path.GetDirectoryName(Fichier));
+            File.Delete(Fichier);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    // Base de travail › Tickets: a field named, then the window closed
+                    PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets");
+                    Entree.Launch();
+                    BaseSetup.TicketDesigner Designer = Ouvert();
+                    typeof(BaseSetup.TicketDesigner).GetMethod("vButtonAddElem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Designer, new object[] { Designer, EventArgs.Empty });
+                    BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings");
+                    Reglages.Controls.OfType<TextBox>().Single().Text = "Merci";
+                    Designer.Close();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
+                    Assert.True(File.Exists(Fichier));
+
+                    // Opened again: the field is there
+                    Entree.Launch();
+                    Designer = Ouvert();
+                    BaseSetup.Ticket Ticket = (BaseSetup.Ticket)typeof(BaseSetup.TicketDesigner).GetField("_Ticket", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
+                    Assert.Equal("Merci", ((BaseSetup.TicketField)Ticket.GetAllFields().Single()).Name);
+                    Designer.Close();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed again");
+                });
+            }
+            finally { File.Delete(Fichier); }
+        }
+
+        /// <summary>The designer the entry opened, built once its sample receipt is read</summary>
+        private static BaseSetup.TicketDesigner Ouvert()
+        {
+            BaseSetup.TicketDesigner Designer = null;
+            Assert.True(FenetresDeTest.Pump(() => (Designer = Application.OpenForms.OfType<BaseSetup.TicketDesigner>().FirstOrDefault(f => !f.IsDisposed)) != null
+                && Designer.Controls.Find("vNumBody", true).Length > 0, 20000));
+            return Designer;
         }
     }
 }

@@ -70,11 +70,12 @@ namespace BaseSetup.Tickets
       }
     }
 
-    public List<TicketField> ListFields
+    public TicketField[] ListFields
     {
       get
       {
-        return _Fields.Values.ToList();
+        // An array, which the XML reader hands to the setter (it fills a list the getter gives, here a copy)
+        return _Fields.Values.ToArray();
       }
       set
       {
