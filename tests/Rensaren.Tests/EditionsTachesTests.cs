@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using RepClient;
@@ -112,12 +113,94 @@ namespace Rensaren.Tests
         /// <summary>The till journal or the daily sheet of the demo day (3_demo.sql, store 16384, till 1).</summary>
         private string Journee(bool FeuilleJournee, string Nom)
         {
+            return Journee(FeuilleJournee, Nom, new DateTime(2025, 3, 11), 1);
+        }
+
+        /// <summary>The till journal or the daily sheet of the demo store's till Caisse on Jour.</summary>
+        internal string Journee(bool FeuilleJournee, string Nom, DateTime Jour, int Caisse)
+        {
             CronArgsBrouillard Args = new CronArgsBrouillard();
             Args.FeuilleJournee = FeuilleJournee;
             Args.ReportOptions = Envoi(Nom);
             // The day as the task's filter panel saves it
-            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, new DateTime(2025, 3, 11), new DateTime(2025, 3, 11), false, 1, 1, new[] { "16384" }).XMLFilter;
+            Args.XMLFilters = Filters.FilterComponent.CreateForEntvte(_Service.SqlPool, null, Jour, Jour, false, Caisse, Caisse, new[] { "16384" }).XMLFilter;
             return Edition(new EditionsSpec.Cron.EditBrouillard(), Args.ToXml(), Nom + ".pdf");
+        }
+
+        static T Champ<T>(object Objet, string Nom)
+        {
+            return (T)Objet.GetType().GetField(Nom, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Objet);
+        }
+
+        /// <summary>The output of a task's options (011 CronReportConfig) set as a user does: a file in the test's folder.</summary>
+        private void EnvoiChoisi(System.Windows.Forms.Control Options, string Nom)
+        {
+            CronDesigner.LocalControls.CronReportConfig Sortie = SetupRensarenTests.Controles(Options).OfType<CronDesigner.LocalControls.CronReportConfig>().Single();
+            Champ<System.Windows.Forms.RadioButton>(Sortie, "vRadioFile").Checked = true;
+            Champ<System.Windows.Forms.TextBox>(Sortie, "vTextBoxPath").Text = _Dossier;
+            Champ<System.Windows.Forms.TextBox>(Sortie, "vTextBoxFilename").Text = Nom;
+            System.Windows.Forms.ComboBox Langue = Champ<System.Windows.Forms.ComboBox>(Sortie, "vComboBoxCulture");
+            Langue.SelectedItem = Langue.Items.Cast<System.Globalization.CultureInfo>().Single(c => c.Name == "fr");
+        }
+
+        [Fact]
+        public void BrouillardAndFeuilleDeJourneeOfTheStoreDayAndTillChosenInTheirOptions()
+        {
+            foreach (bool FeuilleJournee in new[] { false, true })
+            {
+                string Nom = FeuilleJournee ? "feuille-choisie" : "brouillard-choisi", Config = null;
+                BaseSetupTests.Connecte(Service =>
+                {
+                    // The options tab of the task record (011 CronTabRecord) on a new task
+                    using (System.Windows.Forms.Form Fiche = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(600, 700) })
+                    {
+                        CronDesigner.CronTabConfControls.ArgsBrouillardConf Options = new CronDesigner.CronTabConfControls.ArgsBrouillardConf { Dock = System.Windows.Forms.DockStyle.Fill };
+                        Fiche.Controls.Add(Options);
+                        Fiche.Show();
+                        ICronConfControl Conf = Options;
+                        Conf.PostData("1");
+                        Conf.LoadFromString("");
+                        Champ<System.Windows.Forms.CheckBox>(Options, "vCheckBoxFeuilleJournee").Checked = FeuilleJournee;
+                        // The till days' filters, in sight: the demo store, 11 March 2025, till 1
+                        ExtractionWindow.FiltersControl Filtres = SetupRensarenTests.Controles(Options).OfType<ExtractionWindow.FiltersControl>().Single();
+                        FenetresDeTest.Pump(200);
+                        Assert.True(FenetresDeTest.EnVue(Filtres), "filters shown");
+                        System.Windows.Forms.ListBox Categories = Champ<System.Windows.Forms.ListBox>(Filtres, "_Categories");
+                        System.Func<string, object> Categorie = Titre => Categories.Items.Cast<object>().SingleOrDefault(c => c.ToString() == Titre)
+                            ?? throw new Exception(Titre + " : " + string.Join(", ", Categories.Items.Cast<object>()));
+                        System.Action<string, string> Coche = (Titre, Element) =>
+                        {
+                            Categories.SelectedItem = Categorie(Titre);
+                            Champ<System.Windows.Forms.Button>(Filtres, "_ToutDecocher").PerformClick();
+                            System.Windows.Forms.CheckedListBox Elements = Champ<System.Windows.Forms.CheckedListBox>(Filtres, "_Elements");
+                            int i = Elements.Items.Cast<object>().ToList().FindIndex(m => m.ToString() == Element);
+                            Assert.True(i >= 0, Element + " : " + string.Join(", ", Elements.Items.Cast<object>()));
+                            Elements.SetItemChecked(i, true);
+                        };
+                        Coche("Magasins", "magasin de démonstration");
+                        Coche("Caisses", "1");
+                        Categories.SelectedItem = Categorie("Date de vente");
+                        System.Windows.Forms.ComboBox Mode = Champ<System.Windows.Forms.ComboBox>(Filtres, "_Mode");
+                        Mode.SelectedIndex = Array.IndexOf(Enum.GetValues(typeof(Filters.Extractor.FilterDateData)), Filters.Extractor.FilterDateData.Personalized);
+                        Champ<System.Windows.Forms.DateTimePicker>(Filtres, "_Du").Value = new DateTime(2025, 3, 11);
+                        Champ<System.Windows.Forms.DateTimePicker>(Filtres, "_Au").Value = new DateTime(2025, 3, 11);
+                        EnvoiChoisi(Options, Nom);
+                        Config = Conf.SaveToString();
+                    }
+                });
+                // Run as the service runs it: that day of that till only, its sales' total as entvte and modreg hold it
+                string Pdf = Edition(new EditionsSpec.Cron.EditBrouillard(), Config, Nom + ".pdf");
+                if (FeuilleJournee)
+                {
+                    Assert.Contains("mardi 11 mars 2025, caisse 1", Pdf);
+                    Assert.Matches(@"Total CA :\s+215\.00", Pdf);
+                }
+                else
+                {
+                    Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*215,00", Pdf);
+                    Assert.Matches(@"Nombre de débits\s+2,00", Pdf);
+                }
+            }
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace CronDesigner.CronTabConfControls
         {
             InitializeComponent();
             // Les filtres proposés sont ceux des journées de caisse (magasin, date, caisse)
+            cronReportConfig1.ReportFilterActived = true;
             cronReportConfig1.ChangeFilterQuery("FROM entvte");
         }
 
