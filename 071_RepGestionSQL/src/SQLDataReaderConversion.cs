@@ -9,7 +9,8 @@ namespace RepGestionSQL
     /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric, date...)
     /// rend son ToString (un tableau, sa forme texte du serveur), GetString d'un NULL rend null,
     /// GetBoolean d'un entier rend vrai quand il est non nul, GetInt32 et GetDecimal convertissent
-    /// un texte ou un autre type numérique, GetInt32 d'un NULL rend 0. Tout le reste passe tel quel au
+    /// un texte ou un autre type numérique, GetInt32 et GetDecimal d'un NULL rendent 0, GetDateTime
+    /// DateTime.MinValue. Tout le reste passe tel quel au
     /// lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
@@ -63,11 +64,20 @@ namespace RepGestionSQL
         public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) { return _Reader.GetChars(i, fieldoffset, buffer, bufferoffset, length); }
         public IDataReader GetData(int i) { return _Reader.GetData(i); }
         public string GetDataTypeName(int i) { return _Reader.GetDataTypeName(i); }
-        public DateTime GetDateTime(int i) { return _Reader.GetDateTime(i); }
+        public DateTime GetDateTime(int i)
+        {
+            // Comme l'ancien fournisseur : un NULL rend DateTime.MinValue, la date absente du code (le
+            // brouillard de caisse lit ainsi modreg.date_dif, que seuls les règlements différés portent).
+            object Valeur = _Reader.GetValue(i);
+            if (Valeur is DBNull) return DateTime.MinValue;
+            return _Reader.GetDateTime(i);
+        }
         public decimal GetDecimal(int i)
         {
-            // Un entier (int4, int8) est lu en décimal comme par l'ancien fournisseur.
+            // Un entier (int4, int8) est lu en décimal comme par l'ancien fournisseur, un NULL rend 0
+            // comme GetInt32 (la feuille de journée lit ainsi un débit sans règlement, une journée sans fond de caisse).
             object Valeur = _Reader.GetValue(i);
+            if (Valeur is DBNull) return 0;
             return Valeur as decimal? ?? Convert.ToDecimal(Valeur, CultureInfo.InvariantCulture);
         }
         public double GetDouble(int i) { return _Reader.GetDouble(i); }

@@ -266,6 +266,42 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheTillDaysEditionsRunOverAPaidSaleAndAZeroSaleMadeAtTheTill()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                DeuxChemisesEnEspeces(Vente, Fenetre);
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus && PortTicket.Imprime, 20000));
+                // An unknown article alone, at 0.00: a sale of 0.00 with no payment
+                PortTicket.Imprime = false;
+                Tape(Fenetre, "1", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
+                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Fenetre.Close();
+                const string DuJour = "SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384";
+                Assert.Equal(2L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM (" + DuJour + ") AS v")));
+                // One payment, not deferred: no remittance date
+                Assert.Equal(1L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM modreg WHERE date_dif IS NULL AND no_ligvte IN (" + DuJour + ")")));
+                int NoCaisse = Convert.ToInt32(Valeur("SELECT MAX(caisse) FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE"));
+
+                // The till journal and the daily sheet of the day, as the service runs them
+                using (EditionsTachesTests Editions = new EditionsTachesTests())
+                {
+                    string Brouillard = Editions.Journee(false, "brouillard-du-jour", DateTime.Today, NoCaisse);
+                    Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*79,80", Brouillard);
+                    Assert.Matches(@"Nombre de débits\s+2,00", Brouillard);
+                    Assert.Matches(@"Total CA :\s+79\.80", Editions.Journee(true, "feuille-du-jour", DateTime.Today, NoCaisse));
+                }
+            });
+        }
+
+        [Fact]
         public void AnUnknownCodeWithAValidKeyIsRefusedOrSoldWithoutArticleAsTheTillsOptionSays()
         {
             Caisse("0,1,2,65", PortTicket =>

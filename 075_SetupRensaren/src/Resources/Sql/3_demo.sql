@@ -210,6 +210,7 @@ INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES
 INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, statutvte, maj) VALUES
 	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 1.2, '2026-05-02', 0, 2),
 	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 1.2, '2026-05-02', 0, 2);
+INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (327680, 327680, 16384, '2026-05-02 11:00:00', 199.50);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
 INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, qt_cde)
 	VALUES (327680, 327680, 16384, 327680, '2', 'réassort chemises', '2026-05-10 09:00:00', 10);
