@@ -238,6 +238,63 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheReceptionChosenInTheReceptionsListPrintsItsMovementSlip()
+        {
+            string Config = null;
+            System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+            logger.RensarenLogs.logs.NewLogError += Journal;
+            try
+            {
+                BaseSetupTests.Connecte(Service => Erreurs.AddRange(FermetureTests.Erreurs(() =>
+                {
+                    // « Edition des bons de mouvements »: its options on the movements of the shirts' collection
+                    using (System.Windows.Forms.Form Fiche = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(600, 700) })
+                    {
+                        // (a task saved so, as the task record opens it)
+                        CronDesigner.CronTabConfControls.ArgsBonsConf Options = new CronDesigner.CronTabConfControls.ArgsBonsConf { Dock = System.Windows.Forms.DockStyle.Fill };
+                        ICronConfControl Conf = Options;
+                        Conf.PostData("1");
+                        CronArgsBon Args = new CronArgsBon();
+                        Args.TBon = DalvaFen.TypeBon.Mouvement;
+                        Args.NoCollection = "327680";
+                        Conf.LoadFromString(Args.ToXml());
+                        Fiche.Controls.Add(Options);
+                        Fiche.Show();
+                        FenetresDeTest.Pump(300);
+                        AvControl.AvBonsSelect Bons = SetupRensarenTests.Controles(Options).OfType<AvControl.AvBonsSelect>().Single();
+                        // « ? » of the range's start, then of its end: the receptions' list, drawn, the demo reception chosen
+                        foreach (string Bouton in new[] { "vButton1", "vButton2" })
+                        {
+                            ((System.Windows.Forms.Button)Bons.Controls.Find(Bouton, true).Single()).PerformClick();
+                            System.Windows.Forms.Form Liste = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Liste = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Name == "ListeREC")) != null), "ListeREC " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.Name)));
+                            Browse.Browse Lignes = SetupRensarenTests.Controles(Liste).OfType<Browse.Browse>().Single();
+                            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && !FenetresDeTest.Lit(Lignes)), "rows " + Lignes.Items.Count);
+                            Liste.Refresh();
+                            FenetresDeTest.Pump(300);
+                            // its fees, in the store's currency
+                            Browse.BrowseColumnHeader Frais = Lignes.Columns.Cast<Listes.BColumnHeader>().OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == "Frais");
+                            Assert.Equal(15m, Convert.ToDecimal(((object[])Lignes.Items[0].data[Frais.Index].donnee)[0]));
+                            Lignes.Selected = 0;
+                            ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonTemplate1", true).Single()).PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed));
+                        }
+                        EnvoiChoisi(Options, "bon-reception");
+                        Config = Conf.SaveToString();
+                    }
+                }).Select(e => e.ToString())));
+            }
+            finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+            Assert.Empty(Erreurs);
+
+            // The slip, as the service prints it: the reception's sizes as detmvt holds them
+            string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Config, "bon-reception.pdf");
+            Assert.Matches(@"CH100\s+bleu\s+25\s", Pdf);
+            Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
+        }
+
+        [Fact]
         public void BonsDeTransfertPrintTheDemoTransfer()
         {
             CronArgsBon Args = new CronArgsBon();

@@ -445,7 +445,7 @@ namespace AvControl {
             // 
             // bColumnRecFrais
             // 
-            this.bColumnRecFrais.ChampSQL = "e.frais";
+            this.bColumnRecFrais.ChampSQL = "e.frais, mag.t_symbole";
             this.bColumnRecFrais.ColAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.bColumnRecFrais.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnRecFrais.ColForeColor = System.Drawing.Color.Black;
