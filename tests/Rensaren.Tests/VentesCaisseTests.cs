@@ -296,6 +296,77 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AWrongCashierCodeIsNamedInItsErrorAndTheTillWaitsForTheCashier()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
+                AutoVente Fenetre = (AutoVente)Entree.CreatePluginObject();
+                Fenetre.RunPlug(Entree, null);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus));
+                System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+                logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                try
+                {
+                    // « 01 », where the cashier's code is 1, and « 7 », no cashier's: the error says the code typed
+                    foreach (string Code in new[] { "01", "7" })
+                    {
+                        Fenetre.ControlCaissier.Focus();
+                        Tape(Fenetre, Code, Keys.Enter);
+                        Assert.True(FenetresDeTest.Pump(() => { lock (Erreurs) return Erreurs.Count > 0; }), Code);
+                        lock (Erreurs) { Assert.Equal("Le caissier " + Code + " n'existe pas.", Erreurs.Single()); Erreurs.Clear(); }
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled));
+                        Assert.False(Fenetre.ControlRecherche.Enabled);
+                    }
+                    // the cashier's own code then starts the sale
+                    Fenetre.ControlCaissier.Focus();
+                    Tape(Fenetre, "1", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
+                    lock (Erreurs) Assert.Empty(Erreurs);
+                }
+                finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
+        public void TheTillDaysEditionsRunOverAPaidSaleAndAZeroSaleMadeAtTheTill()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                DeuxChemisesEnEspeces(Vente, Fenetre);
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus && PortTicket.Imprime, 20000));
+                // An unknown article alone, at 0.00: a sale of 0.00 with no payment
+                PortTicket.Imprime = false;
+                Tape(Fenetre, "1", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
+                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Fenetre.Close();
+                const string DuJour = "SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384";
+                Assert.Equal(2L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM (" + DuJour + ") AS v")));
+                // One payment, not deferred: no remittance date
+                Assert.Equal(1L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM modreg WHERE date_dif IS NULL AND no_ligvte IN (" + DuJour + ")")));
+                int NoCaisse = Convert.ToInt32(Valeur("SELECT MAX(caisse) FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE"));
+
+                // The till journal and the daily sheet of the day, as the service runs them
+                using (EditionsTachesTests Editions = new EditionsTachesTests())
+                {
+                    string Brouillard = Editions.Journee(false, "brouillard-du-jour", DateTime.Today, NoCaisse);
+                    Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*79,80", Brouillard);
+                    Assert.Matches(@"Nombre de débits\s+2,00", Brouillard);
+                    Assert.Matches(@"Total CA :\s+79\.80", Editions.Journee(true, "feuille-du-jour", DateTime.Today, NoCaisse));
+                }
+            });
+        }
+
+        [Fact]
         public void AnUnknownCodeWithAValidKeyIsRefusedOrSoldWithoutArticleAsTheTillsOptionSays()
         {
             Caisse("0,1,2,65", PortTicket =>
@@ -506,24 +577,34 @@ namespace Rensaren.Tests
                             Assert.True(FenetresDeTest.Pump(() => Reglage.IsDisposed && ParamIDirect.OptionIDirect.PortTicket.IsParametrage));
                             Assert.Equal("LPT1", Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName);
 
-                            // Ventes › Vendre: a shirt paid in cash, F12; its receipt comes out of LPT1
+                            // Ventes › Vendre: a shirt paid in cash, F12; its receipt comes out of LPT1, then a second sale's
                             LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(AutoVente)).PerformClick();
                             AutoVente Fenetre = null;
                             Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Fenetre.ControlCaissier.Enabled));
                             OVentes Vente = Champ<OVentes>(Fenetre, "_Vente");
-                            Vente.DebutDeLaVente("327680");
-                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled));
-                            Vente.Add("2001474560012", Fenetre.ControlRecherche);
-                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
-                            Vente.Add("esp", Fenetre.ControlRecherche);
-                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
-                            typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
-                            Assert.True(FenetresDeTest.Pump(() => System.IO.File.ReadAllText(Recu).Contains("Nombre d'articles"), 20000), "receipt");
+                            foreach (int Recus in new[] { 1, 2 })
+                            {
+                                Vente.DebutDeLaVente("327680");
+                                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled));
+                                Vente.Add("2001474560012", Fenetre.ControlRecherche);
+                                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
+                                Vente.Add("esp", Fenetre.ControlRecherche);
+                                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                                typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
+                                // the whole receipt, the till back at the cashier step
+                                Assert.True(FenetresDeTest.Pump(() => System.IO.File.ReadAllText(Recu).Split(new[] { "Nombre d'articles" }, StringSplitOptions.None).Length == Recus + 1
+                                    && Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus, 20000), "receipt " + Recus);
+                                // F12 and Valider between two sales do nothing
+                                typeof(AutoVente).GetMethod("ProcessCmdKey", Prive).Invoke(Fenetre, new object[] { new Message(), Keys.F12 });
+                                SetupRensarenTests.Controles(Fenetre).OfType<Button>().Single(b => b.Text == "Valider (F12)").PerformClick();
+                                FenetresDeTest.Pump(300);
+                                Assert.True(Fenetre.ControlCaissier.Enabled);
+                            }
                             Fenetre.Close();
                             string Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
                             string[] Lignes = System.IO.File.ReadAllText(Recu, Encoding.GetEncoding(28591)).Split('\n').Select(l => l.Trim('\r')).ToArray();
-                            Assert.Single(Lignes, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix));
-                            Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Prix));
+                            Assert.Equal(2, Lignes.Count(l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix)));
+                            Assert.Equal(2, Lignes.Count(l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Prix)));
                         }
                         finally
                         {
