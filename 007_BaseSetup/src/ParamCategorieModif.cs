@@ -31,7 +31,7 @@ namespace BaseSetup
             {
                 VLabel Label = new VLabel();
                 Label.Text = LoadPack.Translate(Libelles[i]);
-                Label.SetBounds(6, Haut + 3 + 26 * i, 80, 13);
+                Label.SetBounds(6, Haut + 2 + 26 * i, 80, 16);
                 Choix[i].TableToUse = Tables[i];
                 Choix[i].SetBounds(90, Haut + 26 * i, 220, 21);
                 Parent.Controls.Add(Label);

@@ -64,7 +64,7 @@ namespace BaseSetup
     {
         public ParamVendeurs()
         {
-            Decrit("vendeur AS v LEFT JOIN magasin AS m ON (m.no_magasin = v.no_magasin)", "v.no_vendeur", "", "Fenêtre des vendeurs", "Gérer ici les vendeurs.", CSTRights.Params_WriteVendeur,
+            Decrit("vendeur AS v LEFT JOIN magasin AS m ON (m.no_magasin = v.no_magasin)", "v.no_vendeur", "BaseSetup.ParamVendeursModif, BaseSetup", "Fenêtre des vendeurs", "Gérer ici les vendeurs.", CSTRights.Params_WriteVendeur,
                 "v.code_vendeur", "Code", "v.nom", "Nom", "v.prenom", "Prénom", "m.nom", "Magasin");
         }
     }

@@ -10,7 +10,7 @@ namespace BaseSetup
         public ParamMagasins()
         {
             Decrit("magasin AS m LEFT JOIN pays AS p ON (p.no_pays = m.no_pays) LEFT JOIN monnaies AS s ON (s.no_monnaies = m.no_monnaies) LEFT JOIN societe AS o ON (o.no_societe = m.no_societe)",
-                "m.no_magasin", "", "Fenêtre des magasins", "Gérer ici les magasins.", IOLicence.CSTRights.Params_WriteMagasin,
+                "m.no_magasin", "BaseSetup.ParamMagasinsModif, BaseSetup", "Fenêtre des magasins", "Gérer ici les magasins.", IOLicence.CSTRights.Params_WriteMagasin,
                 "m.code_magasin", "Code", "m.nom", "Magasin", "m.ville", "Ville", "p.pays", "Pays", "s.nom", "Monnaie", "o.nom", "Société");
             NomDeSauveGarde = "magasin";
             Picture = "paramMagasin";

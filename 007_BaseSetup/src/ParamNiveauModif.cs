@@ -32,7 +32,7 @@ namespace BaseSetup
             _TitreModification = TitreModification;
             VLabel LabelLibelle = new VLabel();
             LabelLibelle.Text = LoadPack.Translate("&Libellé");
-            LabelLibelle.SetBounds(6, 23, 80, 13);
+            LabelLibelle.SetBounds(6, 22, 80, 16);
             vTextBoxLibelle.SetBounds(90, 20, 220, 20);
             vTextBoxLibelle.Name = "vTextBoxLibelle";
             vGroupMain.Dock = DockStyle.Fill;

@@ -99,7 +99,24 @@ namespace MelnoBex
             if (Params.DesignMode)
                 Image = null;
             else
-                Image = LoadPack.Images(_IconPackImg, _IconSize);
+                Image = LoadPack.Images(_IconPackImg, _TailleImage = TailleImage());
+        }
+
+        /// <summary>
+        /// IconSize, réduite à la hauteur du bouton : une image plus haute que lui repoussait son
+        /// libellé hors du bouton (« Valid », « Annu »).
+        /// </summary>
+        private int TailleImage()
+        {
+            return Math.Max(8, Math.Min(_IconSize, Height - 8));
+        }
+
+        private int _TailleImage = 0;
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (Image != null && _TailleImage != TailleImage()) ChargeImage();
         }
         #endregion
 

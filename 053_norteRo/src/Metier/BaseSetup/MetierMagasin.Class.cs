@@ -815,16 +815,17 @@ namespace norteRo.Metier.BaseSetup
 			#region Mettre certaines valeurs par défauts
 
 			//On met le pays par défaut
-			Metier.SetMagasinNoPays(Convert.ToInt64(Contexte.UserParam.Comportement.PaysDefaut));
+			Metier.SetMagasinNoPays(Defaut(Contexte.UserParam.Comportement.PaysDefaut));
 
 			//On met la monnaie par défaut
-			Metier.SetMagasinNoMonnaies(Convert.ToInt64(Contexte.UserParam.Comportement.MonnaieDefaut));
+			Metier.SetMagasinNoMonnaies(Defaut(Contexte.UserParam.Comportement.MonnaieDefaut));
 
 			//On met la société par défaut
-			Metier.SetMagasinNoSociete(Convert.ToInt64(Contexte.UserParam.Comportement.SocieteDefaut));
+			Metier.SetMagasinNoSociete(Defaut(Contexte.UserParam.Comportement.SocieteDefaut));
 
-			//On met le magasin dépot par défaut
-			Metier.SetMagasinNoMagasinDepot(Convert.ToInt64(Contexte.UserParam.Comportement.DepotDefaut));
+			//On met le magasin dépot par défaut (aucun sans réglage)
+			if (Contexte.UserParam.Comportement.DepotDefaut != "")
+				Metier.SetMagasinNoMagasinDepot(Convert.ToInt64(Contexte.UserParam.Comportement.DepotDefaut));
 
 			//Jour d'ouverture par défaut
 			Metier.SetMagasinJourOuverture(TemplateObjet.API.FormatDate.JourBase.Ouvert_Du_Lundi_Au_Dimanche);
@@ -833,6 +834,13 @@ namespace norteRo.Metier.BaseSetup
 
 			//Retourner
 			return Metier;
+		}
+		/// <summary>
+		/// Valeur d'un réglage par défaut : 0 (à choisir, les contrôles le refusent) quand il est vide
+		/// </summary>
+		static long Defaut(string Reglage)
+		{
+			return Reglage == "" ? 0 : Convert.ToInt64(Reglage);
 		}
 		/// <summary>
 		/// Permet de cloner un metier "Magasin" à partir de son numéro
