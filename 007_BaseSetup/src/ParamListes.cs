@@ -46,7 +46,7 @@ namespace BaseSetup
     {
         public ParamSocietes()
         {
-            Decrit("societe AS s LEFT JOIN pays AS p ON (p.no_pays = s.no_pays)", "s.no_societe", "", "Fenêtre des sociétés", "Gérer ici les sociétés.", CSTRights.Params_WriteSociete,
+            Decrit("societe AS s LEFT JOIN pays AS p ON (p.no_pays = s.no_pays)", "s.no_societe", "BaseSetup.ParamSocietesModif, BaseSetup", "Fenêtre des sociétés", "Gérer ici les sociétés.", CSTRights.Params_WriteSociete,
                 "s.nom", "Société", "s.ville", "Ville", "p.pays", "Pays", "s.siret", "Siret");
         }
     }
@@ -55,7 +55,7 @@ namespace BaseSetup
     {
         public ParamGroupesMagasins()
         {
-            Decrit("groupe_magasins", "no_groupe_magasins", "", "Fenêtre des groupes de magasins", "Gérer ici les groupes de magasins.", CSTRights.Admin_ConfigGroupesMag,
+            Decrit("groupe_magasins", "no_groupe_magasins", "BaseSetup.ParamGroupesMagasinsModif, BaseSetup", "Fenêtre des groupes de magasins", "Gérer ici les groupes de magasins.", CSTRights.Admin_ConfigGroupesMag,
                 "libelle", "Libellé");
         }
     }
@@ -73,7 +73,7 @@ namespace BaseSetup
     {
         public ParamBanque()
         {
-            Decrit("banque AS b", "b.no_banque", "", "Fenêtre des banques", "Gérer ici les banques.", CSTRights.Params_WriteBanque,
+            Decrit("banque AS b", "b.no_banque", "BaseSetup.ParamBanqueModif, BaseSetup", "Fenêtre des banques", "Gérer ici les banques.", CSTRights.Params_WriteBanque,
                 "b.nom", "Banque", "b.ville", "Ville");
         }
     }
@@ -82,7 +82,7 @@ namespace BaseSetup
     {
         public ParamCompteBanque()
         {
-            Decrit("comptebanque AS cb LEFT JOIN banque AS b ON (b.no_banque = cb.no_banque)", "cb.no_comptebanque", "", "Fenêtre des comptes bancaires", "Gérer ici les comptes bancaires.", CSTRights.Params_WriteCptBanque,
+            Decrit("comptebanque AS cb LEFT JOIN banque AS b ON (b.no_banque = cb.no_banque)", "cb.no_comptebanque", "BaseSetup.ParamCompteBanqueModif, BaseSetup", "Fenêtre des comptes bancaires", "Gérer ici les comptes bancaires.", CSTRights.Params_WriteCptBanque,
                 "cb.nom", "Compte", "b.nom", "Banque", "cb.numerocompte", "Numéro");
         }
     }
@@ -100,7 +100,7 @@ namespace BaseSetup
     {
         public ParamJournal()
         {
-            Decrit("cpt_journal AS j LEFT JOIN magasin AS m ON (m.no_magasin = j.no_magasin)", "j.no_cpt_journal", "", "Fenêtre des journaux de comptabilité", "Gérer ici les journaux de comptabilité.", CSTRights.Params_WriteCompta,
+            Decrit("cpt_journal AS j LEFT JOIN magasin AS m ON (m.no_magasin = j.no_magasin)", "j.no_cpt_journal", "BaseSetup.ParamJournalModif, BaseSetup", "Fenêtre des journaux de comptabilité", "Gérer ici les journaux de comptabilité.", CSTRights.Params_WriteCompta,
                 "j.codejournal", "Journal", "m.nom", "Magasin");
         }
     }
@@ -109,7 +109,7 @@ namespace BaseSetup
     {
         public ParamCollections()
         {
-            Decrit("collection", "no_collection", "", "Fenêtre des collections", "Gérer ici les collections.", CSTRights.Params_WriteCollection,
+            Decrit("collection", "no_collection", "BaseSetup.ParamCollectionsModif, BaseSetup", "Fenêtre des collections", "Gérer ici les collections.", CSTRights.Params_WriteCollection,
                 "libelle", "Libellé");
         }
     }
@@ -118,7 +118,7 @@ namespace BaseSetup
     {
         public ParamGT()
         {
-            Decrit("grille_taille AS gt LEFT JOIN groupe_taille AS g ON (g.no_groupe_taille = gt.no_groupe_taille)", "gt.no_grille_taille", "", "Fenêtre des grilles de tailles", "Gérer ici les grilles de tailles.", CSTRights.Params_WriteGT,
+            Decrit("grille_taille AS gt LEFT JOIN groupe_taille AS g ON (g.no_groupe_taille = gt.no_groupe_taille)", "gt.no_grille_taille", "BaseSetup.ParamGTModif, BaseSetup", "Fenêtre des grilles de tailles", "Gérer ici les grilles de tailles.", CSTRights.Params_WriteGT,
                 "gt.libelle", "Grille de tailles", "g.libelle", "Groupe de tailles");
         }
     }
@@ -127,7 +127,7 @@ namespace BaseSetup
     {
         public ParamGroupeTaille()
         {
-            Decrit("groupe_taille", "no_groupe_taille", "", "Fenêtre des groupes de tailles", "Gérer ici les groupes de tailles.", CSTRights.Params_WriteGT,
+            Decrit("groupe_taille", "no_groupe_taille", "BaseSetup.ParamGroupeTailleModif, BaseSetup", "Fenêtre des groupes de tailles", "Gérer ici les groupes de tailles.", CSTRights.Params_WriteGT,
                 "libelle", "Libellé");
         }
     }
@@ -136,7 +136,7 @@ namespace BaseSetup
     {
         public ParamSaisons()
         {
-            Decrit("saison", "no_saison", "", "Fenêtre des saisons", "Gérer ici les saisons.", CSTRights.Params_WriteSaison,
+            Decrit("saison", "no_saison", "BaseSetup.ParamSaisonsModif, BaseSetup", "Fenêtre des saisons", "Gérer ici les saisons.", CSTRights.Params_WriteSaison,
                 "libelle", "Libellé");
         }
     }
@@ -145,7 +145,7 @@ namespace BaseSetup
     {
         public ParamThemes()
         {
-            Decrit("theme", "no_theme", "", "Fenêtre des mots clés", "Gérer ici les mots clés.", CSTRights.Params_WriteTheme,
+            Decrit("theme", "no_theme", "BaseSetup.ParamThemesModif, BaseSetup", "Fenêtre des mots clés", "Gérer ici les mots clés.", CSTRights.Params_WriteTheme,
                 "libelle", "Mot clé");
         }
     }
@@ -154,7 +154,7 @@ namespace BaseSetup
     {
         public ParamMonnaies()
         {
-            Decrit("monnaies", "no_monnaies", "", "Fenêtre des monnaies", "Gérer ici les monnaies.", CSTRights.Params_WriteMonnaies,
+            Decrit("monnaies", "no_monnaies", "BaseSetup.ParamMonnaiesModif, BaseSetup", "Fenêtre des monnaies", "Gérer ici les monnaies.", CSTRights.Params_WriteMonnaies,
                 "nom", "Monnaie", "symbole", "Symbole", "code_int", "Code");
         }
     }
@@ -189,7 +189,7 @@ namespace BaseSetup
     {
         public ParamPays()
         {
-            Decrit("pays", "no_pays", "", "Fenêtre des pays", "Gérer ici les pays.", CSTRights.Params_WritePays,
+            Decrit("pays", "no_pays", "BaseSetup.ParamPaysModif, BaseSetup", "Fenêtre des pays", "Gérer ici les pays.", CSTRights.Params_WritePays,
                 "pays", "Pays", "province", "Province", "codeiso", "Code ISO");
         }
     }
@@ -198,7 +198,7 @@ namespace BaseSetup
     {
         public ParamCP()
         {
-            Decrit("code_postal AS c LEFT JOIN pays AS p ON (p.no_pays = c.no_pays)", "c.no_code_postal", "", "Fenêtre des codes postaux", "Gérer ici les codes postaux.", CSTRights.Params_WriteCP,
+            Decrit("code_postal AS c LEFT JOIN pays AS p ON (p.no_pays = c.no_pays)", "c.no_code_postal", "BaseSetup.ParamCPModif, BaseSetup", "Fenêtre des codes postaux", "Gérer ici les codes postaux.", CSTRights.Params_WriteCP,
                 "c.code_poste", "Code postal", "c.ville", "Ville", "p.pays", "Pays");
         }
     }
@@ -207,7 +207,7 @@ namespace BaseSetup
     {
         public ParamSecteurCom()
         {
-            Decrit("secteurcom AS s LEFT JOIN vendeur AS v ON (v.no_vendeur = s.no_vendeur)", "s.no_secteurcom", "", "Fenêtre des secteurs commerciaux", "Gérer ici les secteurs commerciaux.", CSTRights.Params_WriteSecteurCom,
+            Decrit("secteurcom AS s LEFT JOIN vendeur AS v ON (v.no_vendeur = s.no_vendeur)", "s.no_secteurcom", "BaseSetup.ParamSecteurComModif, BaseSetup", "Fenêtre des secteurs commerciaux", "Gérer ici les secteurs commerciaux.", CSTRights.Params_WriteSecteurCom,
                 "s.libelle", "Secteur", "v.nom", "Vendeur");
         }
     }

@@ -38,6 +38,12 @@ namespace BaseSetup
             return "parites";
         }
 
+        /// <summary>La monnaie de la liste des parités qui crée la parité (ParamParites)</summary>
+        public override void SetBrowseContext(object Data)
+        {
+            monnaie = Convert.ToString(Data);
+        }
+
         //Protection Principale pour création
         protected override void OnOpeningCreation()
         {

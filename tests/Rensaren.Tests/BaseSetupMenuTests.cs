@@ -160,9 +160,10 @@ namespace Rensaren.Tests
                 Lisible(Fiche);
                 Remplit(Fiche);
                 Fiche.SaveData();
-                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved " + string.Join(" | ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + (f is ObnoTor.VCtrlHotSpot ? ((Control)typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).Name : ""))) + string.Join(" | ", Erreurs));
-                Lignes.GeneListe();
-                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, Ligne) >= 0), "listed");
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                // The record closed, its list reads itself again
+                Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed, 20000), "closed");
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, Ligne) >= 0), "listed " + string.Join(" / ", Enumerable.Range(0, Lignes.Items.Count).Select(i => string.Join(";", Enumerable.Range(0, Lignes.Columns.Count).Select(c => Cellule(Lignes.Items[i], c))))));
                 string Reference = Convert.ToString(Lignes.GetChampDeReference(Rang(Lignes, Ligne)));
 
                 Lignes.Selected = Rang(Lignes, Ligne);
@@ -173,7 +174,7 @@ namespace Rensaren.Tests
                 Change(Relue);
                 Relue.SaveData();
                 Assert.True(FenetresDeTest.Pump(() => Relue.GetIfRecordValidated(), 20000), "changed");
-                Lignes.GeneListe();
+                Assert.True(FenetresDeTest.Pump(() => Relue.IsDisposed, 20000), "closed");
                 Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, Changee) >= 0), "listed changed");
 
                 if (Reste != null)
@@ -274,6 +275,285 @@ namespace Rensaren.Tests
             finally
             {
                 BaseSetupTests.Sql("DELETE FROM vendeur WHERE code_vendeur = 7 AND nom = 'durand'");
+            }
+        }
+
+        /// <summary>The text a field shows (a choice's, that of its box)</summary>
+        static string Texte(Control Fiche, string Nom)
+        {
+            Control Saisie = Champ<Control>(Fiche, Nom);
+            return Saisie is AvTextBox.AvRecherche ? ((AvTextBox.AvRecherche)Saisie).Text : Saisie.Text;
+        }
+
+        static void Ecrit(Control Fiche, string Nom, string Valeur) { Champ<Control>(Fiche, Nom).Text = Valeur; }
+
+        [Fact]
+        public void AGroupOfTheTwoDemoStoresIsCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamGroupesMagasinsModif>(typeof(BaseSetup.ParamGroupesMagasins), Fiche =>
+                {
+                    // Without a store: refused on the stores' list
+                    Ecrit(Fiche, "textBoxLibelle", "Magasins de démonstration");
+                    Fiche.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Fiche.GetIfRecordValidated());
+                    Assert.Same(Champ<Control>(Fiche, "listMagasins"), typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().Last()));
+                    CheckedListBox Magasins = Champ<CheckedListBox>(Fiche, "listMagasins");
+                    Magasins.SetItemChecked(Magasins.Items.IndexOf("magasin de démonstration"), true);
+                    Magasins.SetItemChecked(Magasins.Items.IndexOf("dépôt de démonstration"), true);
+                }, Ligne => Cellule(Ligne, 0) == "magasins de démonstration",
+                Fiche => Texte(Fiche, "textBoxLibelle") == "magasins de démonstration" && Champ<CheckedListBox>(Fiche, "listMagasins").CheckedItems.Count == 2,
+                Fiche => Ecrit(Fiche, "textBoxLibelle", "Paris et Lyon"),
+                Ligne => Cellule(Ligne, 0) == "paris et lyon", EnUsage("groupe_magasins", "no_groupe_magasins")));
+                Assert.Equal(2L, Compte("SELECT count(*) FROM magasin_groupe AS l JOIN groupe_magasins AS g ON g.no_groupe_magasins = l.no_groupe_magasins WHERE g.libelle = 'paris et lyon' AND l.no_magasin IN (16384, 83574784)"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM magasin_groupe WHERE no_groupe_magasins IN (SELECT no_groupe_magasins FROM groupe_magasins WHERE libelle IN ('magasins de démonstration', 'paris et lyon'))");
+                BaseSetupTests.Sql("DELETE FROM groupe_magasins WHERE libelle IN ('magasins de démonstration', 'paris et lyon')");
+            }
+        }
+
+        [Fact]
+        public void ABankAndAnAccountAtItAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamBanqueModif>(typeof(BaseSetup.ParamBanque), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxNom", "Banque du Rhône");
+                        Ecrit(Fiche, "textBoxVille", "Lyon");
+                    }, Ligne => Cellule(Ligne, 0) == "banque du rhône" && Cellule(Ligne, 1) == "lyon",
+                    Fiche => Texte(Fiche, "textBoxNom") == "banque du rhône" && Champ<AvTextBox.AvRechFile>(Fiche, "avPays").Choix == "16384",
+                    Fiche => Ecrit(Fiche, "textBoxCodePostal", "69002"),
+                    Ligne => Cellule(Ligne, 0) == "banque du rhône");
+                    string Banque = Compte("SELECT no_banque FROM banque WHERE nom = 'banque du rhône' AND code_postal = '69002'").ToString();
+                    Fiche<BaseSetup.ParamCompteBanqueModif>(typeof(BaseSetup.ParamCompteBanque), Fiche =>
+                    {
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avBanque").Choix = Banque;
+                        Ecrit(Fiche, "textBoxNom", "Compte de Lyon");
+                        Ecrit(Fiche, "textBoxNumero", "00012345678");
+                    }, Ligne => Cellule(Ligne, 0) == "compte de lyon" && Cellule(Ligne, 1) == "banque du rhône" && Cellule(Ligne, 2) == "00012345678",
+                    Fiche => Texte(Fiche, "textBoxNumero") == "00012345678" && Champ<AvTextBox.AvRechFile>(Fiche, "avBanque").Choix == Banque,
+                    Fiche => Ecrit(Fiche, "textBoxCle", "42"),
+                    Ligne => Cellule(Ligne, 0) == "compte de lyon", EnUsage("comptebanque", "no_comptebanque"));
+                    Assert.Equal(1L, Compte("SELECT count(*) FROM comptebanque WHERE nom = 'compte de lyon' AND clerib = '42'"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM comptebanque WHERE nom = 'compte de lyon'");
+                BaseSetupTests.Sql("DELETE FROM banque WHERE nom = 'banque du rhône'");
+            }
+        }
+
+        [Fact]
+        public void AJournalOfTheDemoStoreIsCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamJournalModif>(typeof(BaseSetup.ParamJournal), Fiche =>
+                {
+                    Ecrit(Fiche, "textBoxCode", "VL");
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avLieu").ChoixNo = 16384;
+                }, Ligne => Cellule(Ligne, 0) == "vl" && Cellule(Ligne, 1) == "magasin de démonstration",
+                Fiche => Texte(Fiche, "textBoxCode") == "vl" && Champ<AvTextBox.AvRechFile>(Fiche, "avLieu").Choix == "16384" && Champ<NumericUpDown>(Fiche, "numericCaisse").Value == -1,
+                Fiche => Champ<NumericUpDown>(Fiche, "numericCaisse").Value = 2,
+                Ligne => Cellule(Ligne, 0) == "vl", EnUsage("cpt_journal", "no_cpt_journal")));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM cpt_journal WHERE codejournal = 'vl' AND caisse = 2 AND no_magasin = 16384"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cpt_journal WHERE codejournal = 'vl'");
+            }
+        }
+
+        [Fact]
+        public void ACollectionAndASeasonAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamCollectionsModif>(typeof(BaseSetup.ParamCollections), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxLibelle", "Hiver 2027");
+                        Champ<DateTimePicker>(Fiche, "dateDebut").Value = new DateTime(2027, 9, 1);
+                    }, Ligne => Cellule(Ligne, 0) == "hiver 2027",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "hiver 2027" && Champ<DateTimePicker>(Fiche, "dateDebut").Value.Date == new DateTime(2027, 9, 1),
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Hiver 2027-2028"),
+                    Ligne => Cellule(Ligne, 0) == "hiver 2027-2028", EnUsage("collection", "no_collection"));
+                    Fiche<BaseSetup.ParamSaisonsModif>(typeof(BaseSetup.ParamSaisons), Fiche => Ecrit(Fiche, "textBoxLibelle", "Hiver 2027"),
+                    Ligne => Cellule(Ligne, 0) == "hiver 2027",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "hiver 2027",
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Hiver 2028"),
+                    Ligne => Cellule(Ligne, 0) == "hiver 2028", EnUsage("saison", "no_saison"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM collection WHERE libelle LIKE 'hiver 2027%'");
+                BaseSetupTests.Sql("DELETE FROM saison WHERE libelle IN ('hiver 2027', 'hiver 2028')");
+            }
+        }
+
+        [Fact]
+        public void ASizeGridIsCreatedInItsGroupReopenedWithItsSizesAndChanged()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamGroupeTailleModif>(typeof(BaseSetup.ParamGroupeTaille), Fiche => Ecrit(Fiche, "textBoxLibelle", "Tailles lettres XS-XL"),
+                    Ligne => Cellule(Ligne, 0) == "tailles lettres xs-xl",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "tailles lettres xs-xl",
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Lettres XS-XL"),
+                    Ligne => Cellule(Ligne, 0) == "lettres xs-xl");
+                    long Groupe = Compte("SELECT no_groupe_taille FROM groupe_taille WHERE libelle = 'lettres xs-xl'");
+                    string[] Tailles = { "XS", "S", "M", "L", "XL" };
+                    Fiche<BaseSetup.ParamGTModif>(typeof(BaseSetup.ParamGT), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxLibelle", "XS S M L XL");
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avGroupe").ChoixNo = Groupe;
+                        DataGridView Grille = Champ<DataGridView>(Fiche, "gridTailles");
+                        for (int i = 0; i < Tailles.Length; i++) Grille.Rows[i].Cells[0].Value = Tailles[i];
+                    }, Ligne => Cellule(Ligne, 0) == "xs s m l xl" && Cellule(Ligne, 1) == "lettres xs-xl",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "xs s m l xl" && Champ<AvTextBox.AvRechFile>(Fiche, "avGroupe").ChoixNo == Groupe
+                        && Enumerable.Range(0, 6).Select(i => Convert.ToString(Champ<DataGridView>(Fiche, "gridTailles").Rows[i].Cells[0].Value)).SequenceEqual(new[] { "xs", "s", "m", "l", "xl", "" }),
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "XS à XL"),
+                    Ligne => Cellule(Ligne, 0) == "xs à xl");
+                    Assert.Equal("xs,s,m,l,xl", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(t.libelle, ',' ORDER BY t.ordre) FROM libtaille AS t JOIN grille_taille AS g ON g.no_grille_taille = t.no_grille_taille WHERE g.libelle = 'xs à xl' AND t.quarantaine = 0")));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM libtaille WHERE no_grille_taille IN (SELECT no_grille_taille FROM grille_taille WHERE libelle IN ('xs s m l xl', 'xs à xl'))");
+                BaseSetupTests.Sql("DELETE FROM grille_taille WHERE libelle IN ('xs s m l xl', 'xs à xl')");
+                BaseSetupTests.Sql("DELETE FROM groupe_taille WHERE libelle IN ('tailles lettres xs-xl', 'lettres xs-xl')");
+            }
+        }
+
+        [Fact]
+        public void AKeywordIsCreatedInTheGroupItsChoiceListsReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamThemesModif>(typeof(BaseSetup.ParamThemes), Fiche =>
+                    {
+                        // Its group created from the list its choice opens
+                        AvTextBox.AvRechFile Groupe = Champ<AvTextBox.AvRechFile>(Fiche, "avGroupe");
+                        typeof(AvTextBox.AvRecherche).GetMethod("ProcFromRecherche", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Groupe, null);
+                        Form Groupes = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Groupes = Application.OpenForms.OfType<BaseSetup.ParamGroupesThemes>().FirstOrDefault()) != null));
+                        ((Button)Groupes.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                        BaseSetup.ParamGroupesThemesModif Nouveau = Ouverte<BaseSetup.ParamGroupesThemesModif>();
+                        Ecrit(Nouveau, "textBoxLibelle", "Matières");
+                        Nouveau.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated(), 20000), "group saved");
+                        Groupes.Close();
+                        Groupe.ChoixNo = Compte("SELECT no_groupetheme FROM groupetheme WHERE libelle = 'matières'");
+                        Ecrit(Fiche, "textBoxLibelle", "Lin");
+                    }, Ligne => Cellule(Ligne, 0) == "lin",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "lin" && Texte(Fiche, "textBoxGroupe") == "matières",
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Lin lavé"),
+                    Ligne => Cellule(Ligne, 0) == "lin lavé", EnUsage("theme", "no_theme"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM theme WHERE libelle IN ('lin', 'lin lavé')");
+                BaseSetupTests.Sql("DELETE FROM groupetheme WHERE libelle = 'matières'");
+            }
+        }
+
+        [Fact]
+        public void ACurrencyIsCreatedWithItsParityReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamMonnaiesModif>(typeof(BaseSetup.ParamMonnaies), Fiche =>
+                {
+                    Ecrit(Fiche, "textBoxNom", "Franc suisse");
+                    Ecrit(Fiche, "textBoxSymbole", "CHF");
+                    Ecrit(Fiche, "textBoxCode", "756");
+                    Assert.False(Champ<Button>(Fiche, "buttonParites").Enabled);
+                }, Ligne => Cellule(Ligne, 0) == "franc suisse" && Cellule(Ligne, 2) == "756",
+                Fiche => Texte(Fiche, "textBoxNom") == "franc suisse" && Champ<Button>(Fiche, "buttonParites").Enabled,
+                Fiche =>
+                {
+                    // Its parity, from its own list
+                    Champ<Button>(Fiche, "buttonParites").PerformClick();
+                    Form Parites = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Parites = Application.OpenForms.OfType<BaseSetup.ParamParites>().FirstOrDefault()) != null));
+                    Assert.True(FenetresDeTest.Pump(() => ((Button)Parites.Controls.Find("vButtonCreate", true).Single()).Enabled), "Créer");
+                    ((Button)Parites.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    BaseSetup.ParamPariteModif Parite = Ouverte<BaseSetup.ParamPariteModif>();
+                    Assert.True(FenetresDeTest.Pump(() => Texte(Parite, "avRechercheMonnaie").ToLower() == "franc suisse"), "currency given " + Texte(Parite, "avRechercheMonnaie"));
+                    Champ<NumericUpDown>(Parite, "vNumericUpDownParite").Value = 0.95m;
+                    Parite.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Parite.GetIfRecordValidated(), 20000), "parity saved");
+                    Browse.Browse Lignes = (Browse.Browse)Parites.Controls.Find("browse", true).Single();
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Lignes.Items.Count == 1), "parity listed");
+                    Parites.Close();
+                    Champ<CheckBox>(Fiche, "checkMultiParite").Checked = true;
+                },
+                Ligne => Cellule(Ligne, 0) == "franc suisse", EnUsage("monnaies", "no_monnaies")));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM parites AS p JOIN monnaies AS m ON m.no_monnaies = p.no_monnaies WHERE m.nom = 'franc suisse' AND p.parite = 0.95 AND m.flag & 1 = 1"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM parites WHERE no_monnaies IN (SELECT no_monnaies FROM monnaies WHERE nom = 'franc suisse')");
+                BaseSetupTests.Sql("DELETE FROM monnaies WHERE nom = 'franc suisse'");
+            }
+        }
+
+        [Fact]
+        public void ACountryAndAPostcodeInItAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamPaysModif>(typeof(BaseSetup.ParamPays), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxPays", "Suisse");
+                        Ecrit(Fiche, "textBoxCodeISO", "CH");
+                    }, Ligne => Cellule(Ligne, 0) == "suisse" && Cellule(Ligne, 2) == "CH",
+                    Fiche => Texte(Fiche, "textBoxPays") == "suisse" && Texte(Fiche, "textBoxCodeISO") == "CH",
+                    Fiche => Ecrit(Fiche, "textBoxCodeISO", "CHE"),
+                    Ligne => Cellule(Ligne, 0) == "suisse" && Cellule(Ligne, 2) == "CHE");
+                    long Suisse = Compte("SELECT no_pays FROM pays WHERE pays = 'suisse'");
+                    Fiche<BaseSetup.ParamCPModif>(typeof(BaseSetup.ParamCP), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxCode", "1003");
+                        Ecrit(Fiche, "textBoxVille", "Lausanne");
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avPays").ChoixNo = Suisse;
+                        Assert.True(FenetresDeTest.Pump(() => Texte(Fiche, "avPays").ToLower().StartsWith("suisse")), "country chosen " + Texte(Fiche, "avPays"));
+                        // A latitude out of range: refused on its field
+                        Ecrit(Fiche, "textBoxLatitude", "95");
+                        Fiche.SaveData();
+                        FenetresDeTest.Pump(300);
+                        Assert.False(Fiche.GetIfRecordValidated());
+                        Assert.Same(Champ<Control>(Fiche, "textBoxLatitude"), typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().Last()));
+                        Ecrit(Fiche, "textBoxLatitude", "");
+                    }, Ligne => Cellule(Ligne, 0) == "1003" && Cellule(Ligne, 1) == "lausanne" && Cellule(Ligne, 2) == "suisse",
+                    Fiche => Texte(Fiche, "textBoxVille") == "lausanne" && Champ<AvTextBox.AvRechFile>(Fiche, "avPays").ChoixNo == Suisse && Texte(Fiche, "textBoxLatitude") == "",
+                    Fiche => Ecrit(Fiche, "textBoxLieudit", "Ouchy"),
+                    Ligne => Cellule(Ligne, 0) == "1003", EnUsage("code_postal", "no_code_postal"));
+                    Assert.Equal(1L, Compte("SELECT count(*) FROM code_postal WHERE code_poste = '1003' AND lieudit = 'ouchy' AND lat IS NULL"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM code_postal WHERE code_poste = '1003' AND ville = 'lausanne'");
+                BaseSetupTests.Sql("DELETE FROM pays WHERE pays = 'suisse'");
             }
         }
 

@@ -1004,6 +1004,7 @@ CREATE TABLE groupetheme
 (
 	no_groupetheme int8 NOT NULL,
 	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_groupetheme)
 );
 
@@ -1013,6 +1014,7 @@ CREATE TABLE theme
 	no_theme int8 NOT NULL,
 	no_groupetheme int8,
 	libelle varchar(128) DEFAULT '',
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_theme)
 );
 
@@ -1877,6 +1879,8 @@ CREATE TABLE parites
 	parite numeric(15,6) DEFAULT 0,
 	flag int4 DEFAULT 0,
 	date_validite timestamp,
+	ptr int4 DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_parites)
 );
 
