@@ -41,7 +41,7 @@ namespace BaseSetup
             dateExercice = Champ(1, 3, "Exercice", "dateExercice", new DateTimePicker());
             dateExercice.Format = DateTimePickerFormat.Short;
             textBoxSiret = Texte(1, 4, "Siret", "textBoxSiret");
-            textBoxOrdreCheque = Texte(1, 5, "Ordre des chèques", "textBoxOrdreCheque");
+            textBoxOrdreCheque = Texte(1, 5, "Ordre chèques", "textBoxOrdreCheque");
             textBoxAPE = Texte(1, 6, "Code APE", "textBoxAPE");
             textBoxNAF = Texte(1, 7, "Code NAF", "textBoxNAF");
             textBoxTVA = Champ(0, 8, "TVA intracom.", "textBoxTVA", new TextBox());
@@ -272,7 +272,7 @@ namespace BaseSetup
             textBoxDomiciliation = Texte(0, 2, "Domiciliation", "textBoxDomiciliation");
             textBoxCodeBanque = Texte(0, 3, "Code banque", "textBoxCodeBanque");
             textBoxCodeGuichet = Texte(0, 4, "Code guichet", "textBoxCodeGuichet");
-            textBoxNumero = Texte(0, 5, "Numéro de compte", "textBoxNumero");
+            textBoxNumero = Texte(0, 5, "N° de compte", "textBoxNumero");
             textBoxCle = Texte(0, 6, "Clé RIB", "textBoxCle");
         }
 

@@ -34,7 +34,7 @@ namespace BaseSetup
         MetierMonnaies _MetierMonnaies = null;
         TextBox textBoxNom, textBoxSymbole, textBoxCode;
         CheckBox checkMultiParite;
-        Button buttonParites;
+        MelnoBex.VButton buttonParites;
 
         public ParamMonnaiesModif()
             : base("Monnaie", 1, 5, "monnaies", "Création d'une monnaie", "Modification d'une monnaie")
@@ -43,8 +43,9 @@ namespace BaseSetup
             textBoxSymbole = Texte(0, 1, "Symbole", "textBoxSymbole");
             textBoxCode = Texte(0, 2, "Code", "textBoxCode", 2);
             checkMultiParite = Champ(0, 3, "Multi parités", "checkMultiParite", new CheckBox());
-            buttonParites = Champ(0, 4, "", "buttonParites", new Button());
+            buttonParites = Champ(0, 4, "", "buttonParites", new MelnoBex.VButton());
             buttonParites.Text = LoadPack.Translate("Parités...");
+            buttonParites.Height = 24;
             buttonParites.Enabled = false;
             buttonParites.Click += delegate(object sender, EventArgs e)
             {

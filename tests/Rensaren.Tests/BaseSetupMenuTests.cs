@@ -107,15 +107,15 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// The record T as its list opens it, read whole: each label as high as its text, Valider and Annuler as wide
-        /// as theirs, each field in sight
+        /// The record T as its list opens it, read whole: each label as high and wide as its text, each button (Valider,
+        /// Annuler…) as its own
         /// </summary>
         static void Lisible(Control Fiche)
         {
-            foreach (Label Libelle in Descendants(Fiche).OfType<Label>())
-                Assert.True(Libelle.Text == "" || Libelle.Height >= Libelle.Font.Height, Libelle.Text + " " + Libelle.Height + " < " + Libelle.Font.Height);
-            foreach (Button Bouton in Descendants(Fiche.FindForm()).OfType<Button>().Where(b => b.Name == "vButtonOk" || b.Name == "vButtonCancel"))
-                Assert.True(Bouton.PreferredSize.Width <= Bouton.Width, Bouton.Text);
+            foreach (Label Libelle in Descendants(Fiche).OfType<Label>().Where(l => l.Text != ""))
+                Assert.True(Libelle.Height >= Libelle.Font.Height && Libelle.PreferredWidth <= Libelle.Width, Libelle.Text);
+            foreach (Button Bouton in Descendants(Fiche.FindForm()).OfType<Button>().Where(b => b.Text != "" && !(b.Parent is AvTextBox.AvRecherche)))
+                Assert.True(Bouton.PreferredSize.Width <= Bouton.Width && Bouton.PreferredSize.Height <= Bouton.Height, Bouton.Text);
         }
 
         static IEnumerable<Control> Descendants(Control Parent)
@@ -313,6 +313,39 @@ namespace Rensaren.Tests
             {
                 BaseSetupTests.Sql("DELETE FROM magasin_groupe WHERE no_groupe_magasins IN (SELECT no_groupe_magasins FROM groupe_magasins WHERE libelle IN ('magasins de démonstration', 'paris et lyon'))");
                 BaseSetupTests.Sql("DELETE FROM groupe_magasins WHERE libelle IN ('magasins de démonstration', 'paris et lyon')");
+            }
+        }
+
+        [Fact]
+        public void ACompanyAndACommercialSectorOfTheDemoSellerAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamSocietesModif>(typeof(BaseSetup.ParamSocietes), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxNom", "Société du Rhône");
+                        Ecrit(Fiche, "textBoxVille", "Lyon");
+                        Champ<DateTimePicker>(Fiche, "dateExercice").Value = new DateTime(2027, 4, 1);
+                    }, Ligne => Cellule(Ligne, 0) == "société du rhône" && Cellule(Ligne, 1) == "lyon" && Cellule(Ligne, 2) == "france",
+                    Fiche => Texte(Fiche, "textBoxNom") == "société du rhône" && Champ<DateTimePicker>(Fiche, "dateExercice").Value.Date == new DateTime(2027, 4, 1),
+                    Fiche => Ecrit(Fiche, "textBoxSiret", "12345678900011"),
+                    Ligne => Cellule(Ligne, 0) == "société du rhône" && Cellule(Ligne, 3) == "12345678900011", EnUsage("societe", "no_societe"));
+                    Fiche<BaseSetup.ParamSecteurComModif>(typeof(BaseSetup.ParamSecteurCom), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxLibelle", "Rhône-Alpes");
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avVendeur").ChoixNo = 327680;
+                    }, Ligne => Cellule(Ligne, 0) == "rhône-alpes" && Cellule(Ligne, 1) == "martin",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "rhône-alpes" && Champ<AvTextBox.AvRechFile>(Fiche, "avVendeur").ChoixNo == 327680,
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Auvergne-Rhône-Alpes"),
+                    Ligne => Cellule(Ligne, 0) == "auvergne-rhône-alpes", EnUsage("secteurcom", "no_secteurcom"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM societe WHERE nom = 'société du rhône'");
+                BaseSetupTests.Sql("DELETE FROM secteurcom WHERE libelle IN ('rhône-alpes', 'auvergne-rhône-alpes')");
             }
         }
 
