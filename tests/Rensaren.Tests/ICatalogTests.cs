@@ -155,11 +155,13 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheCategoryAndBrandRecordsOfTheBaseSetupMenuShowTheWebSiteTab()
+        public void TheCategoryStoreKeywordAndBrandRecordsOfTheBaseSetupMenuShowTheWebSiteTab()
         {
             AvecModules(Gestionnaire =>
             {
                 Assert.IsType<iCatalog.PluginsBaseSetup.Categorie1>(Onglets<BaseSetup.ParamCategorie1Modif>(Gestionnaire, typeof(BaseSetup.ParamCategorie1), "vContainer").TabForms.Cast<object>().Single());
+                Assert.IsType<iCatalog.PluginsBaseSetup.Magasin>(Onglets<BaseSetup.ParamMagasinsModif>(Gestionnaire, typeof(BaseSetup.ParamMagasins), "vContainer").TabForms.Cast<object>().Single());
+                Assert.IsType<iCatalog.PluginsBaseSetup.Theme>(Onglets<BaseSetup.ParamThemesModif>(Gestionnaire, typeof(BaseSetup.ParamThemes), "vContainer").TabForms.Cast<object>().Single());
                 ObnoTor.FormFlottante.ConteneurTabForm Marque = Onglets<BaseSetup.ParamMarquesModif>(Gestionnaire, typeof(BaseSetup.ParamMarques), "vContainer");
                 Assert.IsType<iCatalog.PluginsBaseSetup.Marque>(Marque.TabForms.Cast<object>().Single());
                 // The brand keeps 007's tabs in its vTabFormConteneur, on vContainer's first page
