@@ -189,6 +189,49 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ASellerCreatedFromTheSellersListIsTypedAsCashierAtTheTill()
+        {
+            try
+            {
+                // A profile who may also keep the sellers (Params_ReadVendeur, Params_WriteVendeur)
+                Caisse("0,1,2,65,28,49", PortTicket =>
+                {
+                    // Base de travail › Entités › Vendeurs, « Créer »: the seller 07 durand of the demo store
+                    FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Entités|&Vendeurs").Launch();
+                    Form Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<BaseSetup.ParamVendeurs>().FirstOrDefault()) != null), "list");
+                    Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                    BaseSetup.ParamVendeursModif Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamVendeursModif", true)).OfType<BaseSetup.ParamVendeursModif>().FirstOrDefault()) != null), "record");
+                    FenetresDeTest.Pump(200);
+                    Champ<NumericUpDown>(Fiche, "numericCode").Value = 7;
+                    Champ<Control>(Fiche, "textBoxNom").Text = "Durand";
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avMagasin").ChoixNo = 16384;
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avPays").ChoixNo = 16384;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                    Liste.Close();
+                    long Durand = Convert.ToInt64(Valeur("SELECT no_vendeur FROM vendeur WHERE code_vendeur = 7 AND nom = 'durand' AND no_magasin = 16384"));
+
+                    // At the till, his code typed as cashier starts the sale in his name
+                    PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(AutoVente));
+                    AutoVente Fenetre = (AutoVente)Entree.CreatePluginObject();
+                    Fenetre.RunPlug(Entree, null);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && Fenetre.ControlCaissier.ContainsFocus));
+                    Tape(Fenetre, "7", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus), "cashier taken");
+                    // (the box's data: his code, name, first name, and his number chosen)
+                    Assert.Equal(Durand.ToString(), Convert.ToString(((object[])Fenetre.ControlCaissier.Donnee)[3]));
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM vendeur WHERE code_vendeur = 7 AND nom = 'durand'");
+            }
+        }
+
+        [Fact]
         public void ASaleOfTwoDemoArticlesPaidInCashIsWrittenAndItsReceiptPrinted()
         {
             Caisse("0,1,2,65", PortTicket =>
