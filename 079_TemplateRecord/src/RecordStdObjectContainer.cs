@@ -240,7 +240,7 @@ namespace TemplateRecord
             this.vCheckBox_AutoGetBack.ImageFromIconPack = null;
             this.vCheckBox_AutoGetBack.Location = new System.Drawing.Point(8, 4);
             this.vCheckBox_AutoGetBack.Name = "vCheckBox_AutoGetBack";
-            this.vCheckBox_AutoGetBack.Size = new System.Drawing.Size(120, 24);
+            this.vCheckBox_AutoGetBack.Size = new System.Drawing.Size(140, 24);
             this.vCheckBox_AutoGetBack.TabIndex = 0;
             this.vCheckBox_AutoGetBack.Text = "Rester en création";
             this.vToolTip.SetToolTip(this.vCheckBox_AutoGetBack, "Ordonne au programme de revenir sur une page de création vierge après la validati" +
