@@ -106,6 +106,490 @@ namespace Rensaren.Tests
             return Convert.ToString(Ligne.data[Colonne].donnee);
         }
 
+        /// <summary>
+        /// The record T as its list opens it, read whole: each label as high and wide as its text, each button (Valider,
+        /// Annuler…) as its own
+        /// </summary>
+        static void Lisible(Control Fiche)
+        {
+            foreach (Label Libelle in Descendants(Fiche).OfType<Label>().Where(l => l.Text != ""))
+                Assert.True(Libelle.Height >= Libelle.Font.Height && Libelle.PreferredWidth <= Libelle.Width, Libelle.Text);
+            foreach (Button Bouton in Descendants(Fiche.FindForm()).OfType<Button>().Where(b => b.Text != "" && !(b.Parent is AvTextBox.AvRecherche)))
+                Assert.True(Bouton.PreferredSize.Width <= Bouton.Width && Bouton.PreferredSize.Height <= Bouton.Height, Bouton.Text);
+        }
+
+        static IEnumerable<Control> Descendants(Control Parent)
+        {
+            foreach (Control Enfant in Parent.Controls)
+            {
+                yield return Enfant;
+                foreach (Control Petit in Descendants(Enfant)) yield return Petit;
+            }
+        }
+
+        static T Champ<T>(Control Fiche, string Nom) where T : Control
+        {
+            return (T)Fiche.Controls.Find(Nom, true).Single();
+        }
+
+        static int Rang(Browse.Browse Lignes, Func<Listes.BListViewItem, bool> Ligne)
+        {
+            return Enumerable.Range(0, Lignes.Items.Count).Where(i => Ligne(Lignes.Items[i])).DefaultIfEmpty(-1).First();
+        }
+
+        /// <summary>
+        /// A record of the list the menu entry of ListeType opens, as a user keeps it: « Créer », the record T filled
+        /// by Remplit and saved, its row (Ligne) listed; « Modifier » on that row, the record reopened until Relu holds,
+        /// changed by Change and saved, its row then Changee; where the list offers it, « Supprimer » answered yes takes
+        /// the row out of the list's table (Reste: the count of its rows left in use). No error is logged on the way.
+        /// </summary>
+        static void Fiche<T>(Type ListeType, Action<T> Remplit, Func<Listes.BListViewItem, bool> Ligne, Func<T, bool> Relu, Action<T> Change,
+            Func<Listes.BListViewItem, bool> Changee, Func<string, long> Reste = null) where T : TemplateRecord.RecordMetier
+        {
+            List<string> Erreurs = new List<string>();
+            LogMsgEventHandler Journal = delegate(LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+            RensarenLogs.logs.NewLogError += Journal;
+            try
+            {
+                // The user's settings as at the login (the default country, currency…)
+                BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
+                Form Liste = Ouvre(Menu().Single(e => e.CallEntry == ListeType));
+                Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                T Fiche = Ouverte<T>();
+                Lisible(Fiche);
+                Remplit(Fiche);
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                // The record closed, its list reads itself again
+                Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed, 20000), "closed");
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, Ligne) >= 0), "listed " + string.Join(" / ", Enumerable.Range(0, Lignes.Items.Count).Select(i => string.Join(";", Enumerable.Range(0, Lignes.Columns.Count).Select(c => Cellule(Lignes.Items[i], c))))));
+                string Reference = Convert.ToString(Lignes.GetChampDeReference(Rang(Lignes, Ligne)));
+
+                Lignes.Selected = Rang(Lignes, Ligne);
+                ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+                T Relue = null;
+                Assert.True(FenetresDeTest.Pump(() => (Relue = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find(typeof(T).Name, true)).OfType<T>().FirstOrDefault(f => f != Fiche)) != null && Relu(Relue), 20000), "reopened");
+                Lisible(Relue);
+                Change(Relue);
+                Relue.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Relue.GetIfRecordValidated(), 20000), "changed");
+                Assert.True(FenetresDeTest.Pump(() => Relue.IsDisposed, 20000), "closed");
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, Changee) >= 0), "listed changed");
+
+                if (Reste != null)
+                {
+                    Lignes.Selected = Rang(Lignes, Changee);
+                    using (Timer Reponses = new Timer { Interval = 100 })
+                    {
+                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                        Reponses.Start();
+                        ((Button)Liste.Controls.Find("vButtonDelete", true).Single()).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Reste(Reference) == 0, 20000), "deleted");
+                    }
+                }
+                Liste.Close();
+                lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
+            }
+            finally { RensarenLogs.logs.NewLogError -= Journal; }
+        }
+
+        static long Compte(string Requete, params object[] Valeurs)
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try
+            {
+                object[] Parametres = new object[Valeurs.Length * 2];
+                for (int i = 0; i < Valeurs.Length; i++) { Parametres[2 * i] = "@p" + i; Parametres[2 * i + 1] = Valeurs[i]; }
+                return Convert.ToInt64(BaseLocale.Lire(Pool, Requete, Parametres));
+            }
+            finally { Pool.CloseConnections(); }
+        }
+
+        /// <summary>The rows of Table under the key Reference still in use (out of quarantine)</summary>
+        static Func<string, long> EnUsage(string Table, string Cle)
+        {
+            return Reference => Compte("SELECT count(*) FROM " + Table + " WHERE " + Cle + " = @p0 AND quarantaine = 0", long.Parse(Reference));
+        }
+
+        [Fact]
+        public void AStoreWithoutCurrencyIsRefusedOnItsFieldAndWithItsCompanyCurrencyAndCountryIsKeptAndOfferedToTheStoreChoices()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    // A licence of four stores: the demo has two
+                    ((Dictionary<IOLicence.IOLicenceOptions, string>)typeof(IOLicence.IOLicence).GetField("_Options", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .GetValue(Service.Daemon.Licence))[IOLicence.IOLicenceOptions.NbMagasins] = "4";
+                    Fiche<BaseSetup.ParamMagasinsModif>(typeof(BaseSetup.ParamMagasins), Fiche =>
+                    {
+                        // The next code proposed; the store's currency left out: refused on its field
+                        Assert.Equal(52m, Champ<NumericUpDown>(Fiche, "numericCode").Value);
+                        Champ<Control>(Fiche, "textBoxNom").Text = "Magasin de Lyon";
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avSociete").ChoixNo = 16384;
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avMonnaie").ChoixNo = 0;
+                        Fiche.SaveData();
+                        FenetresDeTest.Pump(300);
+                        Assert.False(Fiche.GetIfRecordValidated());
+                        ObnoTor.VCtrlHotSpot Bulle = Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().Single();
+                        Assert.Same(Champ<Control>(Fiche, "avMonnaie"), typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Bulle));
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avMonnaie").ChoixNo = 16384;
+                        Champ<Control>(Fiche, "textBoxVille").Text = "Lyon";
+                    }, Ligne => Cellule(Ligne, 1) == "magasin de lyon" && Cellule(Ligne, 3) == "france" && Cellule(Ligne, 4) == "euro" && Cellule(Ligne, 5) == "société de démonstration",
+                    Fiche => Champ<Control>(Fiche, "textBoxNom").Text == "magasin de lyon" && Champ<AvTextBox.AvRechFile>(Fiche, "avMonnaie").Choix == "16384"
+                        && Champ<AvTextBox.AvRechFile>(Fiche, "avPays").Choix == "16384" && Champ<AvTextBox.AvRechFile>(Fiche, "avSociete").Choix == "16384",
+                    Fiche => Champ<Control>(Fiche, "textBoxCodePostal").Text = "69002",
+                    Ligne => Cellule(Ligne, 1) == "magasin de lyon" && Cellule(Ligne, 2) == "lyon");
+                    Assert.Equal(1L, Compte("SELECT count(*) FROM magasin WHERE nom = 'magasin de lyon' AND code_postal = '69002' AND no_monnaies = 16384 AND no_pays = 16384 AND no_societe = 16384"));
+
+                    // The store choices of the till and of the filters, read again as at a login
+                    SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                    Assert.Contains(SGBDM.Magasins.Cast<InfosReaders.InfosMagasin>(), m => m.Libelle == "magasin de lyon");
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM params_magasin WHERE no_magasin IN (SELECT no_magasin FROM magasin WHERE nom = 'magasin de lyon')");
+                BaseSetupTests.Sql("DELETE FROM magasin WHERE nom = 'magasin de lyon'");
+            }
+        }
+
+        [Fact]
+        public void ASellerOfTheDemoStoreIsCreatedReopenedChangedAndDeletedFromItsList()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamVendeursModif>(typeof(BaseSetup.ParamVendeurs), Fiche =>
+                {
+                    Champ<NumericUpDown>(Fiche, "numericCode").Value = 7;
+                    Champ<Control>(Fiche, "textBoxNom").Text = "Durand";
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avMagasin").ChoixNo = 16384;
+                }, Ligne => Cellule(Ligne, 0) == "7" && Cellule(Ligne, 1) == "durand" && Cellule(Ligne, 3) == "magasin de démonstration",
+                Fiche => Champ<Control>(Fiche, "textBoxNom").Text == "durand" && Champ<NumericUpDown>(Fiche, "numericCode").Value == 7
+                    && Champ<AvTextBox.AvRechFile>(Fiche, "avMagasin").Choix == "16384" && Champ<AvTextBox.AvRechFile>(Fiche, "avPays").Choix == "16384",
+                Fiche => Champ<Control>(Fiche, "textBoxPrenom").Text = "Paul",
+                Ligne => Cellule(Ligne, 0) == "7" && Cellule(Ligne, 2) == "paul", EnUsage("vendeur", "no_vendeur")));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM vendeur WHERE code_vendeur = 7 AND nom = 'durand'");
+            }
+        }
+
+        /// <summary>The text a field shows (a choice's, that of its box)</summary>
+        static string Texte(Control Fiche, string Nom)
+        {
+            Control Saisie = Champ<Control>(Fiche, Nom);
+            return Saisie is AvTextBox.AvRecherche ? ((AvTextBox.AvRecherche)Saisie).Text : Saisie.Text;
+        }
+
+        static void Ecrit(Control Fiche, string Nom, string Valeur) { Champ<Control>(Fiche, Nom).Text = Valeur; }
+
+        [Fact]
+        public void AGroupOfTheTwoDemoStoresIsCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamGroupesMagasinsModif>(typeof(BaseSetup.ParamGroupesMagasins), Fiche =>
+                {
+                    // Without a store: refused on the stores' list
+                    Ecrit(Fiche, "textBoxLibelle", "Magasins de démonstration");
+                    Fiche.SaveData();
+                    FenetresDeTest.Pump(300);
+                    Assert.False(Fiche.GetIfRecordValidated());
+                    Assert.Same(Champ<Control>(Fiche, "listMagasins"), typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().Last()));
+                    CheckedListBox Magasins = Champ<CheckedListBox>(Fiche, "listMagasins");
+                    Magasins.SetItemChecked(Magasins.Items.IndexOf("magasin de démonstration"), true);
+                    Magasins.SetItemChecked(Magasins.Items.IndexOf("dépôt de démonstration"), true);
+                }, Ligne => Cellule(Ligne, 0) == "magasins de démonstration",
+                Fiche => Texte(Fiche, "textBoxLibelle") == "magasins de démonstration" && Champ<CheckedListBox>(Fiche, "listMagasins").CheckedItems.Count == 2,
+                Fiche => Ecrit(Fiche, "textBoxLibelle", "Paris et Lyon"),
+                Ligne => Cellule(Ligne, 0) == "paris et lyon", EnUsage("groupe_magasins", "no_groupe_magasins")));
+                Assert.Equal(2L, Compte("SELECT count(*) FROM magasin_groupe AS l JOIN groupe_magasins AS g ON g.no_groupe_magasins = l.no_groupe_magasins WHERE g.libelle = 'paris et lyon' AND l.no_magasin IN (16384, 83574784)"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM magasin_groupe WHERE no_groupe_magasins IN (SELECT no_groupe_magasins FROM groupe_magasins WHERE libelle IN ('magasins de démonstration', 'paris et lyon'))");
+                BaseSetupTests.Sql("DELETE FROM groupe_magasins WHERE libelle IN ('magasins de démonstration', 'paris et lyon')");
+            }
+        }
+
+        [Fact]
+        public void ACompanyAndACommercialSectorOfTheDemoSellerAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamSocietesModif>(typeof(BaseSetup.ParamSocietes), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxNom", "Société du Rhône");
+                        Ecrit(Fiche, "textBoxVille", "Lyon");
+                        Champ<DateTimePicker>(Fiche, "dateExercice").Value = new DateTime(2027, 4, 1);
+                    }, Ligne => Cellule(Ligne, 0) == "société du rhône" && Cellule(Ligne, 1) == "lyon" && Cellule(Ligne, 2) == "france",
+                    Fiche => Texte(Fiche, "textBoxNom") == "société du rhône" && Champ<DateTimePicker>(Fiche, "dateExercice").Value.Date == new DateTime(2027, 4, 1),
+                    Fiche => Ecrit(Fiche, "textBoxSiret", "12345678900011"),
+                    Ligne => Cellule(Ligne, 0) == "société du rhône" && Cellule(Ligne, 3) == "12345678900011", EnUsage("societe", "no_societe"));
+                    Fiche<BaseSetup.ParamSecteurComModif>(typeof(BaseSetup.ParamSecteurCom), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxLibelle", "Rhône-Alpes");
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avVendeur").ChoixNo = 327680;
+                    }, Ligne => Cellule(Ligne, 0) == "rhône-alpes" && Cellule(Ligne, 1) == "martin",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "rhône-alpes" && Champ<AvTextBox.AvRechFile>(Fiche, "avVendeur").ChoixNo == 327680,
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Auvergne-Rhône-Alpes"),
+                    Ligne => Cellule(Ligne, 0) == "auvergne-rhône-alpes", EnUsage("secteurcom", "no_secteurcom"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM societe WHERE nom = 'société du rhône'");
+                BaseSetupTests.Sql("DELETE FROM secteurcom WHERE libelle IN ('rhône-alpes', 'auvergne-rhône-alpes')");
+            }
+        }
+
+        [Fact]
+        public void ABankAndAnAccountAtItAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamBanqueModif>(typeof(BaseSetup.ParamBanque), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxNom", "Banque du Rhône");
+                        Ecrit(Fiche, "textBoxVille", "Lyon");
+                    }, Ligne => Cellule(Ligne, 0) == "banque du rhône" && Cellule(Ligne, 1) == "lyon",
+                    Fiche => Texte(Fiche, "textBoxNom") == "banque du rhône" && Champ<AvTextBox.AvRechFile>(Fiche, "avPays").Choix == "16384",
+                    Fiche => Ecrit(Fiche, "textBoxCodePostal", "69002"),
+                    Ligne => Cellule(Ligne, 0) == "banque du rhône");
+                    string Banque = Compte("SELECT no_banque FROM banque WHERE nom = 'banque du rhône' AND code_postal = '69002'").ToString();
+                    Fiche<BaseSetup.ParamCompteBanqueModif>(typeof(BaseSetup.ParamCompteBanque), Fiche =>
+                    {
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avBanque").Choix = Banque;
+                        Ecrit(Fiche, "textBoxNom", "Compte de Lyon");
+                        Ecrit(Fiche, "textBoxNumero", "00012345678");
+                    }, Ligne => Cellule(Ligne, 0) == "compte de lyon" && Cellule(Ligne, 1) == "banque du rhône" && Cellule(Ligne, 2) == "00012345678",
+                    Fiche => Texte(Fiche, "textBoxNumero") == "00012345678" && Champ<AvTextBox.AvRechFile>(Fiche, "avBanque").Choix == Banque,
+                    Fiche => Ecrit(Fiche, "textBoxCle", "42"),
+                    Ligne => Cellule(Ligne, 0) == "compte de lyon", EnUsage("comptebanque", "no_comptebanque"));
+                    Assert.Equal(1L, Compte("SELECT count(*) FROM comptebanque WHERE nom = 'compte de lyon' AND clerib = '42'"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM comptebanque WHERE nom = 'compte de lyon'");
+                BaseSetupTests.Sql("DELETE FROM banque WHERE nom = 'banque du rhône'");
+            }
+        }
+
+        [Fact]
+        public void AJournalOfTheDemoStoreIsCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamJournalModif>(typeof(BaseSetup.ParamJournal), Fiche =>
+                {
+                    Ecrit(Fiche, "textBoxCode", "VL");
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avLieu").ChoixNo = 16384;
+                }, Ligne => Cellule(Ligne, 0) == "vl" && Cellule(Ligne, 1) == "magasin de démonstration",
+                Fiche => Texte(Fiche, "textBoxCode") == "vl" && Champ<AvTextBox.AvRechFile>(Fiche, "avLieu").Choix == "16384" && Champ<NumericUpDown>(Fiche, "numericCaisse").Value == -1,
+                Fiche => Champ<NumericUpDown>(Fiche, "numericCaisse").Value = 2,
+                Ligne => Cellule(Ligne, 0) == "vl", EnUsage("cpt_journal", "no_cpt_journal")));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM cpt_journal WHERE codejournal = 'vl' AND caisse = 2 AND no_magasin = 16384"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cpt_journal WHERE codejournal = 'vl'");
+            }
+        }
+
+        [Fact]
+        public void ACollectionAndASeasonAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamCollectionsModif>(typeof(BaseSetup.ParamCollections), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxLibelle", "Hiver 2027");
+                        Champ<DateTimePicker>(Fiche, "dateDebut").Value = new DateTime(2027, 9, 1);
+                    }, Ligne => Cellule(Ligne, 0) == "hiver 2027",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "hiver 2027" && Champ<DateTimePicker>(Fiche, "dateDebut").Value.Date == new DateTime(2027, 9, 1),
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Hiver 2027-2028"),
+                    Ligne => Cellule(Ligne, 0) == "hiver 2027-2028", EnUsage("collection", "no_collection"));
+                    Fiche<BaseSetup.ParamSaisonsModif>(typeof(BaseSetup.ParamSaisons), Fiche => Ecrit(Fiche, "textBoxLibelle", "Hiver 2027"),
+                    Ligne => Cellule(Ligne, 0) == "hiver 2027",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "hiver 2027",
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Hiver 2028"),
+                    Ligne => Cellule(Ligne, 0) == "hiver 2028", EnUsage("saison", "no_saison"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM collection WHERE libelle LIKE 'hiver 2027%'");
+                BaseSetupTests.Sql("DELETE FROM saison WHERE libelle IN ('hiver 2027', 'hiver 2028')");
+            }
+        }
+
+        [Fact]
+        public void ASizeGridIsCreatedInItsGroupReopenedWithItsSizesAndChanged()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamGroupeTailleModif>(typeof(BaseSetup.ParamGroupeTaille), Fiche => Ecrit(Fiche, "textBoxLibelle", "Tailles lettres XS-XL"),
+                    Ligne => Cellule(Ligne, 0) == "tailles lettres xs-xl",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "tailles lettres xs-xl",
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Lettres XS-XL"),
+                    Ligne => Cellule(Ligne, 0) == "lettres xs-xl");
+                    long Groupe = Compte("SELECT no_groupe_taille FROM groupe_taille WHERE libelle = 'lettres xs-xl'");
+                    string[] Tailles = { "XS", "S", "M", "L", "XL" };
+                    Fiche<BaseSetup.ParamGTModif>(typeof(BaseSetup.ParamGT), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxLibelle", "XS S M L XL");
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avGroupe").ChoixNo = Groupe;
+                        DataGridView Grille = Champ<DataGridView>(Fiche, "gridTailles");
+                        for (int i = 0; i < Tailles.Length; i++) Grille.Rows[i].Cells[0].Value = Tailles[i];
+                    }, Ligne => Cellule(Ligne, 0) == "xs s m l xl" && Cellule(Ligne, 1) == "lettres xs-xl",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "xs s m l xl" && Champ<AvTextBox.AvRechFile>(Fiche, "avGroupe").ChoixNo == Groupe
+                        && Enumerable.Range(0, 6).Select(i => Convert.ToString(Champ<DataGridView>(Fiche, "gridTailles").Rows[i].Cells[0].Value)).SequenceEqual(new[] { "xs", "s", "m", "l", "xl", "" }),
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "XS à XL"),
+                    Ligne => Cellule(Ligne, 0) == "xs à xl");
+                    Assert.Equal("xs,s,m,l,xl", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(t.libelle, ',' ORDER BY t.ordre) FROM libtaille AS t JOIN grille_taille AS g ON g.no_grille_taille = t.no_grille_taille WHERE g.libelle = 'xs à xl' AND t.quarantaine = 0")));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM libtaille WHERE no_grille_taille IN (SELECT no_grille_taille FROM grille_taille WHERE libelle IN ('xs s m l xl', 'xs à xl'))");
+                BaseSetupTests.Sql("DELETE FROM grille_taille WHERE libelle IN ('xs s m l xl', 'xs à xl')");
+                BaseSetupTests.Sql("DELETE FROM groupe_taille WHERE libelle IN ('tailles lettres xs-xl', 'lettres xs-xl')");
+            }
+        }
+
+        [Fact]
+        public void AKeywordIsCreatedInTheGroupItsChoiceListsReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamThemesModif>(typeof(BaseSetup.ParamThemes), Fiche =>
+                    {
+                        // Its group created from the list its choice opens
+                        AvTextBox.AvRechFile Groupe = Champ<AvTextBox.AvRechFile>(Fiche, "avGroupe");
+                        typeof(AvTextBox.AvRecherche).GetMethod("ProcFromRecherche", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Groupe, null);
+                        Form Groupes = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Groupes = Application.OpenForms.OfType<BaseSetup.ParamGroupesThemes>().FirstOrDefault()) != null));
+                        ((Button)Groupes.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                        BaseSetup.ParamGroupesThemesModif Nouveau = Ouverte<BaseSetup.ParamGroupesThemesModif>();
+                        Ecrit(Nouveau, "textBoxLibelle", "Matières");
+                        Nouveau.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated(), 20000), "group saved");
+                        Groupes.Close();
+                        Groupe.ChoixNo = Compte("SELECT no_groupetheme FROM groupetheme WHERE libelle = 'matières'");
+                        Ecrit(Fiche, "textBoxLibelle", "Lin");
+                    }, Ligne => Cellule(Ligne, 0) == "lin",
+                    Fiche => Texte(Fiche, "textBoxLibelle") == "lin" && Texte(Fiche, "textBoxGroupe") == "matières",
+                    Fiche => Ecrit(Fiche, "textBoxLibelle", "Lin lavé"),
+                    Ligne => Cellule(Ligne, 0) == "lin lavé", EnUsage("theme", "no_theme"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM theme WHERE libelle IN ('lin', 'lin lavé')");
+                BaseSetupTests.Sql("DELETE FROM groupetheme WHERE libelle = 'matières'");
+            }
+        }
+
+        [Fact]
+        public void ACurrencyIsCreatedWithItsParityReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamMonnaiesModif>(typeof(BaseSetup.ParamMonnaies), Fiche =>
+                {
+                    Ecrit(Fiche, "textBoxNom", "Franc suisse");
+                    Ecrit(Fiche, "textBoxSymbole", "CHF");
+                    Ecrit(Fiche, "textBoxCode", "756");
+                    Assert.False(Champ<Button>(Fiche, "buttonParites").Enabled);
+                }, Ligne => Cellule(Ligne, 0) == "franc suisse" && Cellule(Ligne, 2) == "756",
+                Fiche => Texte(Fiche, "textBoxNom") == "franc suisse" && Champ<Button>(Fiche, "buttonParites").Enabled,
+                Fiche =>
+                {
+                    // Its parity, from its own list
+                    Champ<Button>(Fiche, "buttonParites").PerformClick();
+                    Form Parites = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Parites = Application.OpenForms.OfType<BaseSetup.ParamParites>().FirstOrDefault()) != null));
+                    Assert.True(FenetresDeTest.Pump(() => ((Button)Parites.Controls.Find("vButtonCreate", true).Single()).Enabled), "Créer");
+                    ((Button)Parites.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    BaseSetup.ParamPariteModif Parite = Ouverte<BaseSetup.ParamPariteModif>();
+                    Assert.True(FenetresDeTest.Pump(() => Texte(Parite, "avRechercheMonnaie").ToLower() == "franc suisse"), "currency given " + Texte(Parite, "avRechercheMonnaie"));
+                    Champ<NumericUpDown>(Parite, "vNumericUpDownParite").Value = 0.95m;
+                    Parite.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Parite.GetIfRecordValidated(), 20000), "parity saved");
+                    Browse.Browse Lignes = (Browse.Browse)Parites.Controls.Find("browse", true).Single();
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Lignes.Items.Count == 1), "parity listed");
+                    Parites.Close();
+                    Champ<CheckBox>(Fiche, "checkMultiParite").Checked = true;
+                },
+                Ligne => Cellule(Ligne, 0) == "franc suisse", EnUsage("monnaies", "no_monnaies")));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM parites AS p JOIN monnaies AS m ON m.no_monnaies = p.no_monnaies WHERE m.nom = 'franc suisse' AND p.parite = 0.95 AND m.flag & 1 = 1"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM parites WHERE no_monnaies IN (SELECT no_monnaies FROM monnaies WHERE nom = 'franc suisse')");
+                BaseSetupTests.Sql("DELETE FROM monnaies WHERE nom = 'franc suisse'");
+            }
+        }
+
+        [Fact]
+        public void ACountryAndAPostcodeInItAreCreatedReopenedChangedAndDeleted()
+        {
+            try
+            {
+                Connecte(Service =>
+                {
+                    Fiche<BaseSetup.ParamPaysModif>(typeof(BaseSetup.ParamPays), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxPays", "Suisse");
+                        Ecrit(Fiche, "textBoxCodeISO", "CH");
+                    }, Ligne => Cellule(Ligne, 0) == "suisse" && Cellule(Ligne, 2) == "CH",
+                    Fiche => Texte(Fiche, "textBoxPays") == "suisse" && Texte(Fiche, "textBoxCodeISO") == "CH",
+                    Fiche => Ecrit(Fiche, "textBoxCodeISO", "CHE"),
+                    Ligne => Cellule(Ligne, 0) == "suisse" && Cellule(Ligne, 2) == "CHE");
+                    long Suisse = Compte("SELECT no_pays FROM pays WHERE pays = 'suisse'");
+                    Fiche<BaseSetup.ParamCPModif>(typeof(BaseSetup.ParamCP), Fiche =>
+                    {
+                        Ecrit(Fiche, "textBoxCode", "1003");
+                        Ecrit(Fiche, "textBoxVille", "Lausanne");
+                        Champ<AvTextBox.AvRechFile>(Fiche, "avPays").ChoixNo = Suisse;
+                        Assert.True(FenetresDeTest.Pump(() => Texte(Fiche, "avPays").ToLower().StartsWith("suisse")), "country chosen " + Texte(Fiche, "avPays"));
+                        // A latitude out of range: refused on its field
+                        Ecrit(Fiche, "textBoxLatitude", "95");
+                        Fiche.SaveData();
+                        FenetresDeTest.Pump(300);
+                        Assert.False(Fiche.GetIfRecordValidated());
+                        Assert.Same(Champ<Control>(Fiche, "textBoxLatitude"), typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().Last()));
+                        Ecrit(Fiche, "textBoxLatitude", "");
+                    }, Ligne => Cellule(Ligne, 0) == "1003" && Cellule(Ligne, 1) == "lausanne" && Cellule(Ligne, 2) == "suisse",
+                    Fiche => Texte(Fiche, "textBoxVille") == "lausanne" && Champ<AvTextBox.AvRechFile>(Fiche, "avPays").ChoixNo == Suisse && Texte(Fiche, "textBoxLatitude") == "",
+                    Fiche => Ecrit(Fiche, "textBoxLieudit", "Ouchy"),
+                    Ligne => Cellule(Ligne, 0) == "1003", EnUsage("code_postal", "no_code_postal"));
+                    Assert.Equal(1L, Compte("SELECT count(*) FROM code_postal WHERE code_poste = '1003' AND lieudit = 'ouchy' AND lat IS NULL"));
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM code_postal WHERE code_poste = '1003' AND ville = 'lausanne'");
+                BaseSetupTests.Sql("DELETE FROM pays WHERE pays = 'suisse'");
+            }
+        }
+
         [Fact]
         public void ATaxGroupCreatedFromTheTaxesEntryIsSavedForTheStoresCountryAndListed()
         {
