@@ -9,8 +9,8 @@ namespace RepGestionSQL
     /// fournisseur que le code attend. GetString d'une valeur non texte (int8, numeric, date...)
     /// rend son ToString (un tableau, sa forme texte du serveur), GetString d'un NULL rend null,
     /// GetBoolean d'un entier rend vrai quand il est non nul, GetInt32 et GetDecimal convertissent
-    /// un texte ou un autre type numérique, GetInt32 d'un NULL rend 0. Tout le reste passe tel quel au
-    /// lecteur du fournisseur.
+    /// un texte ou un autre type numérique, GetInt32 d'un NULL rend 0, GetDateTime d'un texte le relit
+    /// en date. Tout le reste passe tel quel au lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
     {
@@ -63,7 +63,12 @@ namespace RepGestionSQL
         public long GetChars(int i, long fieldoffset, char[] buffer, int bufferoffset, int length) { return _Reader.GetChars(i, fieldoffset, buffer, bufferoffset, length); }
         public IDataReader GetData(int i) { return _Reader.GetData(i); }
         public string GetDataTypeName(int i) { return _Reader.GetDataTypeName(i); }
-        public DateTime GetDateTime(int i) { return _Reader.GetDateTime(i); }
+        public DateTime GetDateTime(int i)
+        {
+            // Une date lue en texte (UPPER(timestamp) du schéma, LogWriter.Read) est relue en date.
+            string Texte = _Reader.GetValue(i) as string;
+            return Texte != null ? DateTime.Parse(Texte, CultureInfo.InvariantCulture) : _Reader.GetDateTime(i);
+        }
         public decimal GetDecimal(int i)
         {
             // Un entier (int4, int8) est lu en décimal comme par l'ancien fournisseur.

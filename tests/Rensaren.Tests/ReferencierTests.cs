@@ -295,6 +295,124 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void ImportationsTaskImportsTheModelsOfAFileAndReportsItsJournal()
+        {
+            const long No = 6969 * 16384L;
+            string Dossier = Path.Combine(Path.GetTempPath(), "importations-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            // Two models in three sizes, of the demo sub-family 111 and the supplier's brand « DW », and a line of a sub-family
+            // the base does not know
+            File.WriteAllText(Path.Combine(Dossier, "modeles.csv"), "IMP1;chemise lin;111;S;49.90;20;DW;2006900000018\r\nIMP1;chemise lin;111;M;49.90;20;DW;2006900000025\r\n" +
+                "IMP2;pantalon toile;111;L;59.90;25;DW;2006900000032\r\nIMP3;veste laine;999;S;89.90;40;DW;2006900000049\r\n");
+            // The models' profile: its fields and separator, the sub-family by its code in the base; the brand's code mapped
+            OptionImp Profil = new OptionImp();
+            ChampDImportation[] Champs = { ChampDImportation.Code_modele, ChampDImportation.LibModele, ChampDImportation.Groupe3, ChampDImportation.Taille,
+                ChampDImportation.PV, ChampDImportation.PA, ChampDImportation.Marque, ChampDImportation.Gencod };
+            for (int i = 0; i < Champs.Length; i++)
+                Profil[TImp.Modele][Champs[i]].Colonne = i + 1;
+            Profil[TImp.Modele][OptionImportion.Separateur].Donnee = TSeparateur.PointVirgule;
+            Profil[TImp.Modele][OptionImportion.RFSRensaren].Donnee = TBool.True;
+            DansLeService(Service =>
+            {
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (@n, 327680, 'modèles', @x); " +
+                    "INSERT INTO ref_marque (no_ref_marque, no_marque, no_param_referencier, code_marque) VALUES (@n, 327680, @n, 'dw')", "@n", No, "@x", Profil.ToXml());
+                try
+                {
+                    CronArgsImportation Args = new CronArgsImportation();
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.NameFiles = "*.csv";
+                    Args.TypeImportations = TImp.Modele;
+                    Args.TypeFileImport.Add(new CronArgsImportation.ImportFile { TImp = TImp.Modele, TypeFile = "*.csv" });
+                    Args.No_Param_Referencier = No.ToString();
+                    Args.No_Saison = "327680";
+                    Args.ListMagasin.Add("16384");
+                    string Journal;
+                    string Rapport = Lance(Service, "ralrifen-Referencier", typeof(TacheCronImportation), Args.ToXml(), out Journal);
+
+                    Assert.False(Rapport.Contains("Exception"), Rapport);
+                    // The journal: the unknown sub-family reported, the others imported
+                    Assert.Contains("Le code sous-famille (999) n'est pas défini", Journal);
+                    Assert.Contains("Traitement terminé", Journal);
+                    Assert.Equal(2L, Lire(Service, "SELECT count(*) FROM modele WHERE code_modele IN ('imp1', 'imp2') AND no_marque = 327680 AND no_sous_famille = 327680"));
+                    Assert.Equal(0L, Lire(Service, "SELECT count(*) FROM modele WHERE code_modele = 'imp3'"));
+                    Assert.Equal(2L, Lire(Service, "SELECT count(*) FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE m.code_modele IN ('imp1', 'imp2')"));
+                    // Their three sizes at the store, at the file's prices, with their codes
+                    Assert.Equal(3L, Lire(Service, "SELECT count(*) FROM article a JOIN critmod c ON (c.no_critmod = a.no_critmod) JOIN modele m ON (m.no_modele = c.no_modele) " +
+                        "WHERE m.code_modele IN ('imp1', 'imp2') AND a.no_magasin = 16384 AND a.pva IN (49.90, 59.90)"));
+                    Assert.Equal(3L, Lire(Service, "SELECT count(*) FROM code WHERE code IN ('2006900000018', '2006900000025', '2006900000032')"));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM critcode WHERE no_critmod IN (SELECT c.no_critmod FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE m.code_modele IN ('imp1', 'imp2')); " +
+                        "DELETE FROM code WHERE code IN ('2006900000018', '2006900000025', '2006900000032'); " +
+                        "DELETE FROM article WHERE no_critmod IN (SELECT c.no_critmod FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE m.code_modele IN ('imp1', 'imp2')); " +
+                        "DELETE FROM critmod WHERE no_modele IN (SELECT no_modele FROM modele WHERE code_modele IN ('imp1', 'imp2')); DELETE FROM modele WHERE code_modele IN ('imp1', 'imp2'); " +
+                        "DELETE FROM ref_marque WHERE no_ref_marque = @n; DELETE FROM ref_sous_famille WHERE no_param_referencier = @n; DELETE FROM param_referencier WHERE no_param_referencier = @n", "@n", No);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        const long Importateur = 6969 * 16384L + 1;
+
+        /// <summary>
+        /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks),
+        /// the plug-ins of the service found beside it
+        /// </summary>
+        static void DansLeService(Action<BehindLicence.Service> Test)
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            BehindLicence.Profil(Pool, Importateur, "importateur", string.Join(",", new[] { CSTRights.Ref_Importation, CSTRights.Ref_Read, CSTRights.Ref_Write, CSTRights.DataExport }.Select(d => ((int)d).ToString())));
+            PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+                {
+                    _Stream = BehindLicence.Login(Service, "importateur", "demo");
+                    Test(Service);
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM imessage_profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", Importateur);
+                Pool.CloseConnections();
+            }
+        }
+
+        static RepClient.RepStream _Stream;
+
+        /// <summary>
+        /// Launches the task on the service as the task record's « Enregistrer et tester » does (launchcron), its report sent
+        /// to the session's profile; gives the report once written, and the journal it attaches (Journal.html).
+        /// </summary>
+        internal static string Lance(BehindLicence.Service Service, string Plugin, Type Tache, string Config, out string Journal)
+        {
+            string Libelle = "tâche " + Guid.NewGuid().ToString("N");
+            CronTacheLaunchArgs Launch = new CronTacheLaunchArgs(Libelle, Plugin, Tache, CronTabOptions.SendToProfil, Config);
+            Assert.Equal(250, (int)_Stream.Send(new TemplateObjet.ProgressTraitment(), Launch.GetQuery()).AnswerCode);
+            object Message = null;
+            for (int i = 0; i < 1200 && (Message = BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT no_imessage FROM imessage WHERE sujet LIKE @s", "@s", "%" + Libelle + "%")) == null; i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.NotNull(Message);
+            try
+            {
+                // The attachment's Base64 blocks, in their order
+                System.Collections.Generic.List<byte> Octets = new System.Collections.Generic.List<byte>();
+                for (int Ordre = 0; ; Ordre++)
+                {
+                    object Bloc = BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.data FROM piece_jointe_imessage l JOIN piece_jointe_data d ON (d.no_piece_jointe = l.no_piece_jointe) " +
+                        "WHERE l.no_imessage = @m AND l.nom = 'Journal.html' AND d.ordre = @o", "@m", Message, "@o", Ordre);
+                    if (Bloc == null) break;
+                    Octets.AddRange(Convert.FromBase64String((string)Bloc));
+                }
+                Journal = System.Text.Encoding.Unicode.GetString(Octets.ToArray());
+                return (string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT corps FROM imessage WHERE no_imessage = @m", "@m", Message);
+            }
+            finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM imessage WHERE no_imessage = @m", "@m", Message); }
+        }
+
         /// <summary>Logged in, a main window, the windows opened by the entries of 067's menu</summary>
         /// <summary>The task's options control, created as the task designer's options tab creates it
         /// (CronTabRecord, from the "type, assembly" name 057's plug-in gives), in a main window, loaded with Args.</summary>

@@ -382,8 +382,11 @@ namespace RepGestionBase.Replication
                     _Fields.Add(new Field(ChampInterne(), arts.No_Interne));
                     _ForceNoInterne(arts.No_Interne.ToString());
                     // Price fields are added before _Execute, so they are part of the inserted
-                    // row.
+                    // row; those the instruction was given (an imported model's prices) stay.
+                    Field[] Donnes = new Field[_Fields.Count];
+                    ((System.Collections.ICollection)_Fields).CopyTo(Donnes, 0);
                     AddArticle(no_critmod, no_magasin, no_libtaille);
+                    _Fields.Add(Donnes);
                 }
 
                 _Execute();

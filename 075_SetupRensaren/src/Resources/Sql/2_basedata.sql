@@ -48,3 +48,9 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 	VALUES (9830401, '{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}', 0, 'Client',
 		'<EMSQLElement><UID>{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}</UID><Name fr="Client" /><Title fr="Client" /><NeedRight>false</NeedRight><SQLField><SQLField>ADDSTR(membre.nom, '' '', membre.prenom)</SQLField></SQLField></EMSQLElement>', 1)
 	ON CONFLICT (no_mr_element) DO NOTHING;
+
+-- Les catégories « sans catégorie » (16384) qu'un modèle prend quand son import n'en donne pas (057 IModele)
+INSERT INTO categorie1 (no_categorie1, libelle) VALUES (16384, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie2 (no_categorie2, libelle) VALUES (16384, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie3 (no_categorie3, libelle) VALUES (16384, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie4 (no_categorie4, libelle) VALUES (16384, '') ON CONFLICT DO NOTHING;

@@ -189,7 +189,7 @@ INSERT INTO fournisseur (no_fournisseur, nom, ville, no_pays) VALUES (327680, 't
 INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (327680, 327680, 'demo wear', 16384);
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (327680, 327680, 327680);
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
-	VALUES (327680, 327680, 327680, 327680, 'CH100', 'chemise oxford');
+	VALUES (327680, 327680, 327680, 327680, 'ch100', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, premiere_date_liv, derniere_date_liv, no_saison)
 	VALUES (327680, 327680, 327680, 'bleu', '2026-03-02', '2026-04-15', 327680);
 -- S : 10 reçues, 2 vendues ; M : 10 reçues, 3 vendues, 6 en commande ; L : 5 reçues, 4 en commande (stock et
@@ -272,7 +272,7 @@ INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (83574784, 'vêteme
 INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (83574784, 83574784, 'S M L');
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
-INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'CHEM-01', 'chemise oxford');
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'chem-01', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
 -- Le stock d'avant le réassort : le transfert ci-dessous en sort 3 vers le dépôt (trigger dettra_stock).
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
@@ -368,7 +368,7 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) 
 -- Un modèle en stock et vendu au magasin de démonstration (fiche produit du service web)
 INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (8192001, 'taille unique');
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8192001, 8192001, 'TU', 1);
-INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (8192001, 8192001, 'VESTE-LIN', 'veste en lin');
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (8192001, 8192001, 'veste-lin', 'veste en lin');
 INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (8192001, 8192001, 'écru');
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 8192001, 89, 7, 7, 2);
 
@@ -417,7 +417,7 @@ INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (4915200, 'M L') ON
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (4915200, 4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (4915200, 4915200, 'M', 1), (4915201, 4915200, 'L', 2) ON CONFLICT DO NOTHING;
-INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 0), (4915201, '2049152000021', 0) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 1), (4915201, '2049152000021', 1) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 4915200, 4915200), (4915201, 4915200, 4915201) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, pva, stock)
 	VALUES (4915200, 4915200, 16384, 4915200, 20, 20, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 20, 20, 49, 0) ON CONFLICT DO NOTHING;
@@ -450,8 +450,10 @@ INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384001, '') ON CONFLICT DO N
 INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
 INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
 INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+-- les critères de la chemise et du pull aussi (l'exportation des photos des modèles lit leurs libellés)
+UPDATE critmod SET no_niveau1 = 16384001, no_niveau2 = 16384001, no_niveau3 = 16384001, no_niveau4 = 16384001 WHERE no_critmod IN (327680, 4915200);
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
-	VALUES (16384001, 327680, 327680, 327680, 'PO200', 'polo piqué') ON CONFLICT DO NOTHING;
+	VALUES (16384001, 327680, 327680, 327680, 'po200', 'polo piqué') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
 	VALUES (16384001, 16384001, 'rouge', true, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva) VALUES
@@ -473,10 +475,11 @@ INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, do
 -- rien encore compté) ; le profil « inventoriste » consulte, crée et saisit les inventaires (166, 167,
 -- 169), met à jour leurs fichiers de codes barres (226) et voit les valeurs (244). Numéros 17 << 14.
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
-	VALUES (278528, 327680, 327680, 327680, 'CH100', 'chemise oxford') ON CONFLICT DO NOTHING;
+	VALUES (278528, 327680, 327680, 327680, 'ch100', 'chemise oxford') ON CONFLICT DO NOTHING;
 INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (278528, 'chemise oxford blanc') ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto) VALUES (278528, 278528, 'blanc', false, 278528) ON CONFLICT DO NOTHING;
-INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
+	VALUES (278528, 278528, 'blanc', false, 278528, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 1), (278529, '2027852800020', 1) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock)
 	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39, 4), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39, 6)
@@ -545,12 +548,14 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 INSERT INTO etiquette (no_etiquette, libelle, xml_def) VALUES (180224, 'standard',
 	'<?xml version="1.0" encoding="utf-16"?><Etiquettes xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><Libelle /><Normal><BgHelper /><EtiquetteSize><Width>60</Width><Height>30</Height></EtiquetteSize><EtiquetteMargins><Left>0</Left><Right>0</Right><Top>0</Top><Bottom>0</Bottom></EtiquetteMargins><PlanchePaperSize><Height>0</Height><PaperName /><RawKind>0</RawKind><Width>0</Width></PlanchePaperSize><PlancheMargins><Left>5</Left><Right>5</Right><Top>5</Top><Bottom>5</Bottom></PlancheMargins><PlancheOrientation>false</PlancheOrientation><PlancheListing>false</PlancheListing><Fields><EtiquetteField><FieldUID>{2fb8cfd0-9f21-440b-9145-4415a36b52bb}</FieldUID><FieldUIDLibs /><Name>Désignation</Name><FrameWidth>0</FrameWidth><Orientation>0</Orientation><TextTransformation>None</TextTransformation><Symbole>None</Symbole><Alignment>Center</Alignment><LineAlignment>Center</LineAlignment><LibFormat>Longest</LibFormat><Bounds><Location><X>2</X><Y>2</Y></Location><Size><Width>56</Width><Height>8</Height></Size><X>2</X><Y>2</Y><Width>56</Width><Height>8</Height></Bounds><ForeColorDegradeMode>BackwardDiagonal</ForeColorDegradeMode><BackColorDegradeMode>BackwardDiagonal</BackColorDegradeMode><FrameColorDegradeMode>BackwardDiagonal</FrameColorDegradeMode><AutoCesure>false</AutoCesure><TxtShadow>false</TxtShadow><KeepArticleRef>false</KeepArticleRef><Police>arial;10;Regular</Police><ColorFore1>0;0;0;0;0;0;1;1;1</ColorFore1><ColorFore2>0;0;0;0;0;0;1;1;1</ColorFore2><ColorBack1>255;255;255;0;0;0;0;0;0</ColorBack1><ColorBack2>255;255;255;0;0;0;0;0;0</ColorBack2><ColorFrame1>0;0;0;0;0;0;1;1;1</ColorFrame1><ColorFrame2>0;0;0;0;0;0;1;1;1</ColorFrame2><Order>1</Order></EtiquetteField><EtiquetteField><FieldUID>{b39e4706-7b4e-4d15-8e5b-ec6051fa65ef}</FieldUID><FieldUIDLibs /><Name>Taille</Name><FrameWidth>0</FrameWidth><Orientation>0</Orientation><TextTransformation>None</TextTransformation><Symbole>None</Symbole><Alignment>Center</Alignment><LineAlignment>Center</LineAlignment><LibFormat>Longest</LibFormat><Bounds><Location><X>2</X><Y>11</Y></Location><Size><Width>56</Width><Height>8</Height></Size><X>2</X><Y>11</Y><Width>56</Width><Height>8</Height></Bounds><ForeColorDegradeMode>BackwardDiagonal</ForeColorDegradeMode><BackColorDegradeMode>BackwardDiagonal</BackColorDegradeMode><FrameColorDegradeMode>BackwardDiagonal</FrameColorDegradeMode><AutoCesure>false</AutoCesure><TxtShadow>false</TxtShadow><KeepArticleRef>false</KeepArticleRef><Police>arial;10;Regular</Police><ColorFore1>0;0;0;0;0;0;1;1;1</ColorFore1><ColorFore2>0;0;0;0;0;0;1;1;1</ColorFore2><ColorBack1>255;255;255;0;0;0;0;0;0</ColorBack1><ColorBack2>255;255;255;0;0;0;0;0;0</ColorBack2><ColorFrame1>0;0;0;0;0;0;1;1;1</ColorFrame1><ColorFrame2>0;0;0;0;0;0;1;1;1</ColorFrame2><Order>2</Order></EtiquetteField><EtiquetteField><FieldUID>{903f6bd2-d825-45bd-90ca-930f92fd33d7}</FieldUID><FieldUIDLibs /><Name>Prix</Name><FrameWidth>0</FrameWidth><Orientation>0</Orientation><TextTransformation>None</TextTransformation><Symbole>None</Symbole><Alignment>Center</Alignment><LineAlignment>Center</LineAlignment><LibFormat>Longest</LibFormat><Bounds><Location><X>2</X><Y>20</Y></Location><Size><Width>56</Width><Height>8</Height></Size><X>2</X><Y>20</Y><Width>56</Width><Height>8</Height></Bounds><ForeColorDegradeMode>BackwardDiagonal</ForeColorDegradeMode><BackColorDegradeMode>BackwardDiagonal</BackColorDegradeMode><FrameColorDegradeMode>BackwardDiagonal</FrameColorDegradeMode><AutoCesure>false</AutoCesure><TxtShadow>false</TxtShadow><KeepArticleRef>false</KeepArticleRef><Police>arial;10;Regular</Police><ColorFore1>0;0;0;0;0;0;1;1;1</ColorFore1><ColorFore2>0;0;0;0;0;0;1;1;1</ColorFore2><ColorBack1>255;255;255;0;0;0;0;0;0</ColorBack1><ColorBack2>255;255;255;0;0;0;0;0;0</ColorBack2><ColorFrame1>0;0;0;0;0;0;1;1;1</ColorFrame1><ColorFrame2>0;0;0;0;0;0;1;1;1</ColorFrame2><Order>3</Order></EtiquetteField></Fields></Normal><Solde><BgHelper /><EtiquetteSize><Width>50</Width><Height>50</Height></EtiquetteSize><EtiquetteMargins><Left>0</Left><Right>0</Right><Top>0</Top><Bottom>0</Bottom></EtiquetteMargins><PlanchePaperSize><Height>0</Height><PaperName /><RawKind>0</RawKind><Width>0</Width></PlanchePaperSize><PlancheMargins><Left>5</Left><Right>5</Right><Top>5</Top><Bottom>5</Bottom></PlancheMargins><PlancheOrientation>false</PlancheOrientation><PlancheListing>false</PlancheListing><Fields /></Solde><Solde2><BgHelper /><EtiquetteSize><Width>50</Width><Height>50</Height></EtiquetteSize><EtiquetteMargins><Left>0</Left><Right>0</Right><Top>0</Top><Bottom>0</Bottom></EtiquetteMargins><PlanchePaperSize><Height>0</Height><PaperName /><RawKind>0</RawKind><Width>0</Width></PlanchePaperSize><PlancheMargins><Left>5</Left><Right>5</Right><Top>5</Top><Bottom>5</Bottom></PlancheMargins><PlancheOrientation>false</PlancheOrientation><PlancheListing>false</PlancheListing><Fields /></Solde2></Etiquettes>') ON CONFLICT DO NOTHING;
 INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (180224, 'taux normal') ON CONFLICT DO NOTHING;
+-- Les sous-familles de démonstration ont leur groupe de taxes et leur étiquette, qu'un modèle importé (057) reprend
+UPDATE sous_famille SET no_groupe_taxe = 212992, no_etiquette = 180224 WHERE no_sous_famille IN (16384, 327680);
 INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
 INSERT INTO categorie2 (no_categorie2, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
 INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
 INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_etiquette, no_groupe_taxe, no_categorie1, no_categorie2, no_categorie3, no_categorie4, code_modele, libelle)
-	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'TS300', 't-shirt col rond') ON CONFLICT DO NOTHING;
+	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'ts300', 't-shirt col rond') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
 	VALUES (180224, 180224, 327680, 327680, 'blanc', false, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock) VALUES
@@ -559,7 +564,7 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 
 -- La caisse (082 Ventes › Vendre) : les codes barres des tailles S et M de la chemise CH100, que la
 -- recherche de la caisse lit pour vendre ces articles.
-INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 1), (147457, '2001474560029', 1) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
 
 -- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
