@@ -354,6 +354,79 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>The critmods the photo import reaches: pull01 marine, the two models CH100 (bleu, blanc)</summary>
+        const string CritmodsPhotos = "4915200, 327680, 278528";
+
+        /// <summary>
+        /// « Importation de photos » from a folder of pull01-1.jpg, pull01-2.png and CH100-1.jpg (name pattern
+        /// « &lt;modele&gt;-* », replacing not asked), run on the service; gives the report and its journal (Journal).
+        /// </summary>
+        static string ImportePhotos(BehindLicence.Service Service, out string Journal)
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            try
+            {
+                foreach (var Fichier in new[] { new { Nom = "pull01-1.jpg", Format = System.Drawing.Imaging.ImageFormat.Jpeg, Largeur = 60 },
+                    new { Nom = "pull01-2.png", Format = System.Drawing.Imaging.ImageFormat.Png, Largeur = 70 }, new { Nom = "CH100-1.jpg", Format = System.Drawing.Imaging.ImageFormat.Jpeg, Largeur = 80 } })
+                    using (System.Drawing.Bitmap Image = new System.Drawing.Bitmap(Fichier.Largeur, 40))
+                    {
+                        using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Image)) G.Clear(System.Drawing.Color.SteelBlue);
+                        Image.Save(Path.Combine(Dossier, Fichier.Nom), Fichier.Format);
+                    }
+                CronArgsPhotoParDossier Args = new CronArgsPhotoParDossier();
+                Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                Args.FormeNom = "<modele>-*";
+                return Lance(Service, "ralrifen-Referencier", typeof(TacheCronPhotoParDossier), Args.ToXml(), out Journal);
+            }
+            finally { Directory.Delete(Dossier, true); }
+        }
+
+        /// <summary>The demo criteria given back their photo sequences as 3_demo.sql has them, the imported photos removed</summary>
+        static void RendLesPhotos(BehindLicence.Service Service)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE importees AS SELECT no_sequencephoto FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ") AND no_sequencephoto <> 278528; " +
+                "UPDATE critmod SET no_sequencephoto = NULL WHERE no_critmod IN (4915200, 327680); UPDATE critmod SET no_sequencephoto = 278528 WHERE no_critmod = 278528; " +
+                "UPDATE sequencephoto SET quarantaine = 0 WHERE no_sequencephoto = 278528; " +
+                "CREATE TEMP TABLE photos AS SELECT no_photo FROM listesequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); " +
+                "DELETE FROM listesequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); DELETE FROM photo WHERE no_photo IN (SELECT no_photo FROM photos); " +
+                "DELETE FROM sequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); DROP TABLE photos; DROP TABLE importees");
+        }
+
+        [Fact]
+        public void PhotoImportTaskPutsEachFileOnTheModelItsNameGives()
+        {
+            DansLeService(Service =>
+            {
+                try
+                {
+                    string Journal;
+                    string Rapport = ImportePhotos(Service, out Journal);
+
+                    Assert.False(Rapport.Contains("Exception"), Rapport);
+                    Assert.DoesNotContain("Aucun modèle trouvé", Journal);
+                    // pull01, without photo, gets its two in the order of their names; each CH100 its one
+                    Assert.Equal("1, 2", BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(ls.index::text, ', ' ORDER BY ls.index) FROM critmod c " +
+                        "JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) WHERE c.no_critmod = 4915200"));
+                    Assert.Equal(1L, Lire(Service, "SELECT count(*) FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) WHERE c.no_critmod = 327680 AND ls.index = 1"));
+                    Assert.Equal(1L, Lire(Service, "SELECT count(*) FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) WHERE c.no_critmod = 278528"));
+                    // Each photo stored as the bytes its image was saved to (a JPEG ends on its EOI marker), in its sequence's order
+                    foreach (var Photo in new[] { new { Critmod = 4915200, Index = 1, Largeur = 60 }, new { Critmod = 4915200, Index = 2, Largeur = 70 }, new { Critmod = 327680, Index = 1, Largeur = 80 } })
+                    {
+                        byte[] Octets = Convert.FromBase64String((string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT p.data FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) " +
+                            "JOIN photo p ON (p.no_photo = ls.no_photo) WHERE c.no_critmod = @c AND ls.index = @i", "@c", Photo.Critmod, "@i", Photo.Index));
+                        using (System.Drawing.Image Image = System.Drawing.Image.FromStream(new MemoryStream(Octets)))
+                        {
+                            Assert.Equal(Photo.Largeur, Image.Width);
+                            if (Image.RawFormat.Guid == System.Drawing.Imaging.ImageFormat.Jpeg.Guid)
+                                Assert.Equal(new byte[] { 0xFF, 0xD9 }, Octets.Skip(Octets.Length - 2).ToArray());
+                        }
+                    }
+                }
+                finally { RendLesPhotos(Service); }
+            });
+        }
+
         const long Importateur = 6969 * 16384L + 1;
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// La séquence, puis chacune de ses photos : le numéro de la séquence créée est reporté
+        /// La séquence, puis chacune de ses photos, numérotées 1, 2… dans leur ordre : le numéro de la séquence créée est reporté
         /// dans les lignes listesequencephoto par les liens (comme Add.SequencePhoto), puis
         /// l'ancienne séquence passe en quarantaine.
         /// </summary>
@@ -39,8 +39,10 @@ namespace GestionBase.ClassWrite
         {
             Instructions _Instructions = base.InstructionWrite();
 
+            int Index = 0;
             foreach (TListeSequencePhoto ListeSequencePhoto in _ListeSequencePhotos)
             {
+                ListeSequencePhoto._C_Index = ++Index;
                 _Instructions.Add(ListeSequencePhoto.InstructionWrite());
                 if (_Instruction != null && No_Interne.Length == 0 && ListeSequencePhoto.Instruction != null)
                     _Instruction.Liens.Add(ListeSequencePhoto.Instruction.IdInsttruction);

@@ -421,9 +421,7 @@ namespace mellaNia.TacheCron
 			        Img = Photo.RawFormat;
 		        }				
 		        PhotoJpg.Save( sr, Img);
-		        // GetBuffer returns the stream's whole internal array, which can be longer than
-		        // the written data; the hash and size below are taken over that array.
-		        FilePhoto.PhotoBytes = sr.GetBuffer();
+		        FilePhoto.PhotoBytes = sr.ToArray();
 
 		        FilePhoto.Md5 = Md5Hash.HexaHash(FilePhoto.PhotoBytes);
                 #endregion
@@ -449,9 +447,9 @@ namespace mellaNia.TacheCron
             SQLDirectReader SqlReader = new SQLDirectReader(_SqlConnection, SqlText.ToString());
 	        SqlReader.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 	        {
-		        // The sequence counts as changed when a stored photo has no file at its position,
-		        // a hash or size differs, or nothing is stored. Extra new files beyond the stored
-		        // count are not detected.
+		        // The sequence counts as changed when a stored photo has no file at its position or
+		        // a hash or size differs; a model without photo gets them, replacing asked or not.
+		        // Extra new files beyond the stored count are not detected.
 		        int i = 0;
 		        while (SqlDataResult.DataReader.Read())
 		        {
@@ -473,8 +471,6 @@ namespace mellaNia.TacheCron
 			        }
 			        i++;
 		        }
-		        if(i == 0)
-			        testmodification = true;
 	        };
 	        SqlReader.Execute(Source);
 	        #endregion
