@@ -473,9 +473,11 @@ namespace DalvaFen {
 				using (Image ImgEntree = Image.FromStream(MemImage)) {
 					// The image is copied into a new Bitmap because GDI+ needs the source stream
 					// alive for an image loaded from a stream; the copy outlives the MemoryStream
-					// being disposed. The copy keeps the source DPI.
+					// being disposed. The copy keeps the source DPI, when it has one (Mono's GDI+
+					// refuses a resolution of 0).
 					Bitmap Nouvelle = new Bitmap(ImgEntree.Width, ImgEntree.Height);
-					Nouvelle.SetResolution(ImgEntree.HorizontalResolution, ImgEntree.VerticalResolution);
+					if (ImgEntree.HorizontalResolution > 0 && ImgEntree.VerticalResolution > 0)
+						Nouvelle.SetResolution(ImgEntree.HorizontalResolution, ImgEntree.VerticalResolution);
 					using (System.Drawing.Graphics Grph = System.Drawing.Graphics.FromImage(Nouvelle)) {
 						Grph.DrawImageUnscaled(ImgEntree, new System.Drawing.Point(0, 0));
 					}

@@ -193,8 +193,8 @@ namespace Rensaren.Tests
                     Args.Filename = "<Modele>-<Ordre>";
                     string Message = Lance(Service, typeof(EditionsSpec.Cron.ExportPhotosModele), Enregistre(typeof(EditionsSpec.Cron.ExportPhotosModele), Args.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsExportPhotosModeleConf)));
 
-                    Assert.True(File.Exists(Path.Combine(Dossier, "CH100-3.jpg")), Message);
-                    using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Dossier, "CH100-3.jpg")))
+                    Assert.True(File.Exists(Path.Combine(Dossier, "ch100-3.jpg")), Message);
+                    using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Dossier, "ch100-3.jpg")))
                     {
                         Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
                         Assert.Equal(new System.Drawing.Size(40, 20), Photo.Size);

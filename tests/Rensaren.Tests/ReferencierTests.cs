@@ -427,22 +427,118 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void ModelPhotosExportWritesEachImportedPhotoAtTheSizeSet()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-modeles-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            DansLeService(Service =>
+            {
+                try
+                {
+                    string Journal;
+                    ImportePhotos(Service, out Journal);
+                    EditionsSpec.Cron.ExportPhotosModeleCronArgs Args = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.Width = 40;
+                    Args.Height = 20;
+                    Args.Strict = true;
+                    Args.HTMLColor = "#FFFFFF";
+                    Args.Filename = "<Modele>-<Ordre>";
+                    string Rapport = Lance(Service, "EditionsSpec", typeof(EditionsSpec.Cron.ExportPhotosModele), Args.ToXml(), out Journal);
+
+                    Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
+                    // The JPEGs and the PNG of the import, one file each
+                    foreach (string Fichier in new[] { "pull01-1.jpg", "pull01-2.jpg", "ch100-1.jpg" })
+                    {
+                        Assert.True(File.Exists(Path.Combine(Dossier, Fichier)), Rapport + string.Join(", ", Directory.GetFiles(Dossier)));
+                        using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Dossier, Fichier)))
+                            Assert.Equal(new System.Drawing.Size(40, 20), Photo.Size);
+                    }
+                }
+                finally
+                {
+                    RendLesPhotos(Service);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void PhotosExportSendsEachImportedPhotoByFtpAtTheSizeSet()
+        {
+            // An FTP server of Debian's python3-pyftpdlib on a free port of 127.0.0.1, writing to a folder of the test
+            System.Net.Sockets.TcpListener Sonde = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            Sonde.Start();
+            int Port = ((System.Net.IPEndPoint)Sonde.LocalEndpoint).Port;
+            Sonde.Stop();
+            string Depot = Path.Combine(Path.GetTempPath(), "photos-ftp-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Depot);
+            System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -d \"" + Depot + "\"");
+            Info.UseShellExecute = false;
+            Info.RedirectStandardError = true;
+            using (System.Diagnostics.Process Ftp = System.Diagnostics.Process.Start(Info))
+                DansLeService(Service =>
+                {
+                    try
+                    {
+                        Ftp.ErrorDataReceived += delegate { };
+                        Ftp.BeginErrorReadLine();
+                        for (int i = 0; i < 50; i++)
+                        {
+                            try { new System.Net.Sockets.TcpClient("127.0.0.1", Port).Close(); break; }
+                            catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
+                        }
+                        string Journal;
+                        ImportePhotos(Service, out Journal);
+                        EditionsSpec.Cron.ExportPhotosCronArgs Args = new EditionsSpec.Cron.ExportPhotosCronArgs();
+                        Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "pftp", Host = "127.0.0.1", Port = (ushort)Port, Path = "/" };
+                        Args.Width = 32;
+                        Args.Height = 16;
+                        Args.Strict = true;
+                        Args.HTMLColor = "#FFFFFF";
+                        string Rapport = Lance(Service, "DataExport", typeof(EditionsSpec.Cron.ExportPhotos), Args.ToXml(), out Journal);
+
+                        Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
+                        // Each imported photo, JPEG or PNG, and the demo's one, as a JPEG of the size set
+                        string[] Photos = ((string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(ls.no_photo::text, ',') FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) " +
+                            "WHERE c.no_critmod IN (" + CritmodsPhotos + ")")).Split(',');
+                        Assert.Equal(4, Photos.Length);
+                        foreach (string No in Photos.Concat(new[] { "83574784" }))
+                            using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Depot, "photo-" + No + ".jpg")))
+                            {
+                                Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
+                                Assert.Equal(new System.Drawing.Size(32, 16), Photo.Size);
+                            }
+                    }
+                    finally
+                    {
+                        RendLesPhotos(Service);
+                        Ftp.Kill();
+                        Ftp.WaitForExit(5000);
+                        Directory.Delete(Depot, true);
+                    }
+                });
+        }
+
         const long Importateur = 6969 * 16384L + 1;
 
         /// <summary>
-        /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks),
+        /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks and of 051's photo exports),
         /// the plug-ins of the service found beside it
         /// </summary>
         static void DansLeService(Action<BehindLicence.Service> Test)
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            BehindLicence.Profil(Pool, Importateur, "importateur", string.Join(",", new[] { CSTRights.Ref_Importation, CSTRights.Ref_Read, CSTRights.Ref_Write, CSTRights.DataExport }.Select(d => ((int)d).ToString())));
+            BehindLicence.Profil(Pool, Importateur, "importateur", string.Join(",", new[] { CSTRights.Ref_Importation, CSTRights.Ref_Read, CSTRights.Ref_Write, CSTRights.DataExport, CSTRights.Photo_Read }.Select(d => ((int)d).ToString())));
             PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
                 {
+                    // As the service does at start (062/063)
+                    Filters.FilterComponent.ReconstructBuildinCategories();
                     _Stream = BehindLicence.Login(Service, "importateur", "demo");
                     Test(Service);
                 }
