@@ -521,6 +521,54 @@ namespace Rensaren.Tests
                 });
         }
 
+        [Fact]
+        public void EdiStockReportGivesEachArticleItsStockSalesAndReceptions()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "edi-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            DansLeService(Service =>
+            {
+                try
+                {
+                    // A second reception at the store, of nothing yet
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date) " +
+                        "VALUES (@n, 327680, 16384, 327680, '2', 'réception à venir', '2026-12-01 10:00:00', 0, 0, '2026-12-01')", "@n", 6969 * 16384L + 2);
+                    // INVRPT of the demo supplier for the demo store and its brand « demo wear »
+                    CronArgsExportEDI Args = new CronArgsExportEDI();
+                    Args.TypeExportEdit = mellaNia.ExportationEDI.TypeExportEdit.Invrpt_35;
+                    Args.No_Fournisseur = "327680";
+                    Args.IdentificationDeLEmetteur = "3012345000010";
+                    Args.IdentificationDuDestinataire = "3098765000010";
+                    Args.XJouDebut = 365;
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.Magasins.Add(new CronArgsExportEDI.DonneParMagasin { Actif = true, No_Magasin = "16384", IdentificationDuMagasin = "3012345000027", CodeInterne_API = "API-1" });
+                    Args.Marques.Add(new CronArgsExportEDI.DonneParMarque { Actif = true, No_Marque = "327680", IdentificationDuFournisseur = "FOUR01" });
+                    string Journal;
+                    string Rapport = Lance(Service, "ralrifen-Referencier", typeof(TacheCronExportEDI), Args.ToXml(), out Journal);
+
+                    Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
+                    string[] Fichiers = Directory.GetFiles(Dossier, "INVRPT_*.edi");
+                    Assert.True(Fichiers.Length == 1, Rapport + Journal);
+                    string[] Segments = File.ReadAllText(Fichiers[0]).Split(new[] { "'" }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).ToArray();
+                    // The shirt CH100 bleu in S and M, by their EAN 13: stock (17), received (48) and sold (153) as the base holds them
+                    foreach (var Article in new[] { new { Code = "2001474560012", Stock = 8, Recues = 10, Vendues = 2 }, new { Code = "2001474560029", Stock = 7, Recues = 10, Vendues = 3 } })
+                    {
+                        int Lin = Array.FindIndex(Segments, l => l.StartsWith("LIN+") && l.EndsWith("++" + Article.Code + ":EN"));
+                        Assert.True(Lin >= 0, string.Join("'\n", Segments));
+                        Assert.Equal(new[] { "QTY+17:" + Article.Stock + ":PCE", "QTY+48:" + Article.Recues + ":PCE", "QTY+153:" + Article.Vendues + ":PCE" }, Segments.Skip(Lin + 2).Take(3).ToArray());
+                    }
+                    // UNT counts the message's segments, UNH and UNT included
+                    int Unh = Array.FindIndex(Segments, l => l.StartsWith("UNH+")), Unt = Array.FindIndex(Segments, l => l.StartsWith("UNT+"));
+                    Assert.Equal("UNT+" + (Unt - Unh + 1) + "+", Segments[Unt].Substring(0, Segments[Unt].LastIndexOf('+') + 1));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM entmvt WHERE no_entmvt = @n", "@n", 6969 * 16384L + 2);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
         const long Importateur = 6969 * 16384L + 1;
 
         /// <summary>

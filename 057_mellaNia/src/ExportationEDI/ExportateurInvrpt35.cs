@@ -333,7 +333,7 @@ namespace mellaNia.ExportationEDI
             Query.Append("SELECT SUM(d.qt_t) ");
             Query.Append("FROM dettra AS d ");
             Query.Append("LEFT JOIN ligtra AS l ON(d.no_ligtra = l.no_ligtra) ");
-            Query.Append("LEFT JOIN enttra AS e ON(e.no_enttra = e.no_enttra) ");
+            Query.Append("LEFT JOIN enttra AS e ON(e.no_enttra = l.no_enttra) ");
             Query.AppendFormat("WHERE d.no_articled = a.no_article AND e.date_ent > '{0}' ", StringSQL.FormatSQLDate(_Date));
             Query.Append("), 0) ");
 
@@ -341,7 +341,7 @@ namespace mellaNia.ExportationEDI
             Query.Append("SELECT SUM(d.qt_t) ");
             Query.Append("FROM dettra AS d ");
             Query.Append("LEFT JOIN ligtra AS l ON(d.no_ligtra = l.no_ligtra) ");
-            Query.Append("LEFT JOIN enttra AS e ON(e.no_enttra = e.no_enttra) ");
+            Query.Append("LEFT JOIN enttra AS e ON(e.no_enttra = l.no_enttra) ");
             Query.AppendFormat("WHERE d.no_articlec = a.no_article AND e.date_ent > '{0}' ", StringSQL.FormatSQLDate(_Date));
             Query.Append("), 0) ");
 
@@ -350,7 +350,7 @@ namespace mellaNia.ExportationEDI
             Query.Append("SELECT SUM(d.qt_liv) ");
             Query.Append("FROM detmvt AS d ");
             Query.Append("LEFT JOIN ligmvt AS l ON(d.no_ligmvt = l.no_ligmvt) ");
-            Query.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = e.no_entmvt) ");
+            Query.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = l.no_entmvt) ");
             Query.AppendFormat("WHERE d.no_article = a.no_article AND e.date_ent > '{0}' AND d.flag_type <= '{1}'", StringSQL.FormatSQLDate(_Date), 255);
             Query.Append("), 0), ");
 
@@ -359,7 +359,7 @@ namespace mellaNia.ExportationEDI
             Query.Append("SELECT SUM(d.qt_liv) ");
             Query.Append("FROM detmvt AS d ");
             Query.Append("LEFT JOIN ligmvt AS l ON(d.no_ligmvt = l.no_ligmvt) ");
-            Query.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = e.no_entmvt) ");
+            Query.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = l.no_entmvt) ");
             Query.AppendFormat("WHERE d.no_article = a.no_article AND e.date_ent >= '{2}' AND e.date_ent <= '{0}' AND d.flag_type <= '{1}' AND d.flag_type <> '{3}'", StringSQL.FormatSQLDate(_Date), 255, StringSQL.FormatSQLDate(_Date.AddDays(-_ParamExportEdi.CronArgsExportEDI.XJouDebut)), 131);
             Query.Append("), 0), ");
 
@@ -375,7 +375,7 @@ namespace mellaNia.ExportationEDI
             Query.Append("SELECT -SUM(d.qt_liv) ");
             Query.Append("FROM detmvt AS d ");
             Query.Append("LEFT JOIN ligmvt AS l ON(d.no_ligmvt = l.no_ligmvt) ");
-            Query.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = e.no_entmvt) ");
+            Query.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = l.no_entmvt) ");
             Query.AppendFormat("WHERE d.no_article = a.no_article AND e.date_ent >= '{1}' AND e.date_ent <= '{0}' AND d.flag_type = '{2}'", StringSQL.FormatSQLDate(_Date), StringSQL.FormatSQLDate(_Date.AddDays(-_ParamExportEdi.CronArgsExportEDI.XJouDebut)), 131);
             Query.Append("), 0), ");
 

@@ -59,9 +59,8 @@ namespace mellaNia.EDI.Block
         {
             if (UNA == null) return null;
 
-            // This is only the body count; UNH and UNT themselves are not added, so callers
-            // needing the full segment count must adjust.
-            int NombreDeSegmentDansLeMessage = _WriteEDIs.Count;
+            // The body's segments, with UNH and UNT themselves.
+            int NombreDeSegmentDansLeMessage = _WriteEDIs.Count + 2;
 
             StringBuilder B = new StringBuilder();
 
