@@ -138,6 +138,74 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void EdiExportTaskListsTheBrandsOfTheSupplierChosenAndSavesThoseTicked()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                Filters.FilterComponent.ReconstructBuildinCategories();
+
+                // A new task, the demo store's codes entered, no supplier chosen yet
+                CronArgsExportEDI Neuve = new CronArgsExportEDI();
+                Neuve.URL.Protocol = "file";
+                Neuve.URL.Path = Path.GetTempPath();
+                Neuve.Magasins.Add(new CronArgsExportEDI.DonneParMagasin { Actif = true, No_Magasin = "16384", IdentificationDuMagasin = "3012345000010", CodeInterne_API = "API-7" });
+                string Xml = null, Avant = null;
+                FenetresDeTest.Run(() =>
+                {
+                    using (Control Options = OuvreOptions(typeof(TacheCronExportEDI), Neuve.ToXml()))
+                    {
+                        BListView Marques = (BListView)Options.Controls.Find("bMarque", true).Single();
+                        Avant = Marques.Items.Count.ToString();
+                        AvTextBox.AvRechFile Fournisseur = (AvTextBox.AvRechFile)Options.Controls.Find("avFournisseur", true).Single();
+                        Fournisseur.Choix = "327680";
+                        Assert.True(FenetresDeTest.Pump(() => Marques.Items.Count == 1), "brands");
+                        Assert.Equal("Demo wear", Marques.Items[0].data[0].formatText(Marques.Columns[0]));
+                        Marques.Items[0].data[0].Check = CheckState.Checked;
+                        typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Marques, new object[] { Marques, new EventArgsCheckBox(Marques.Items[0], Marques.Columns[0]) });
+                        Xml = ((ICronConfControl)Options).SaveToString();
+                    }
+                });
+
+                Assert.Equal("0", Avant);
+                CronArgsExportEDI Result = CronArgsExportEDI.LoadFromXML(Xml);
+                Assert.Equal("327680", Result.No_Fournisseur);
+                Assert.Equal("327680", Result.Marques.Single(m => m.Actif).No_Marque);
+            }
+        }
+
+        [Fact]
+        public void TheImportProfileRecordShowsItsFieldsColumnsAndOptionsValues()
+        {
+            DansLeMenu(Service =>
+            {
+                ListeReferencier Fenetre = Ouvre<ListeReferencier>();
+                Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                Liste.GeneListeNonThread();
+                Liste.Selected = Enumerable.Range(0, Liste.Items.Count).Single(i => Convert.ToString(Liste.GetChampDeReference(i)) == "13107201");
+                Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                ParamReferencier Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamReferencier", true)).OfType<ParamReferencier>().FirstOrDefault()) != null
+                    && Champ<Referencier.Objects.BInfoChamp>(Fiche, "bInfoChamp").Items.Count > 0), "record");
+                FenetresDeTest.Pump(300);
+                ComboBox Types = Champ<ComboBox>(Fiche, "vTypes");
+                Types.SelectedIndex = Types.Items.Cast<object>().ToList().FindIndex(t => t.ToString() == "Saisons");
+                FenetresDeTest.Pump(300);
+                // The demo seasons' profile: the supplier's code in column 1, the program's in column 2, separated by semicolons
+                Referencier.Objects.BInfoChamp Champs = Champ<Referencier.Objects.BInfoChamp>(Fiche, "bInfoChamp");
+                string[] Colonnes = Champs.Items.Cast<BListViewItem>().Select(l => l.data[0].formatText(Champs.Columns[0]) + "=" + l.data[1].formatText(Champs.Columns[1])).ToArray();
+                Assert.Contains(Colonnes, c => c.EndsWith("=1"));
+                Assert.Contains(Colonnes, c => c.EndsWith("=2"));
+                Referencier.Objects.BInfoParam Options = Champ<Referencier.Objects.BInfoParam>(Fiche, "bInfoParam");
+                BListViewItem Separateur = Options.Items.Cast<BListViewItem>().Single(l => ((InfoParam)l.data[2].donnee).OptionImportion == OptionImportion.Separateur);
+                Assert.Equal(TemplateObjet.EnumDescription.ReturnDescription(TSeparateur.PointVirgule), Separateur.data[1].formatText(Options.Columns[1]));
+                // (another kind shown, its fields and options join the profile's: closed without saving them)
+                Fiche.GetWindow().Kill();
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void ASupplierSeasonMappedFromTheMenuIsSavedAndListed()
         {
             DansLeMenu(Service =>

@@ -142,6 +142,18 @@ namespace Referencier.Parametrages
             Param.DonneeXml = _OptionImp.ToXml();
         }
 
+        /// <summary>
+        /// Texte de la cellule « Valeur » (la ligne de BInfoParam : l'option dans un tableau), tel que
+        /// son éditeur le montre : la description d'un choix, le dialogue d'un bouton, sinon la valeur.
+        /// </summary>
+        private static string _TexteValeur(TemplateObjet.ParamsControl.IParamsValues UserParams, object[] Ligne)
+        {
+            InfoParam Info = (InfoParam)Ligne[0];
+            if (TagTParam.Return(Info.OptionImportion) == TypeParam.Bouton)
+                return TemplateObjet.EnumDescription.ReturnDescription(TagBouton.Return(Info.OptionImportion));
+            return Info.Donnee is Enum ? TemplateObjet.EnumDescription.ReturnDescription(Info.Donnee) : Convert.ToString(Info.Donnee);
+        }
+
         private void InitializeComponent()
         {
             this.vLabelLibelle = new MelnoBex.VLabel();
@@ -180,9 +192,9 @@ namespace Referencier.Parametrages
             this.vTypes.Name = "vTypes";
             this.vTypes.Size = new System.Drawing.Size(240, 21);
             cChamp.Text = "Champ"; cChamp.Width = 200;
-            cColonne.Text = "Colonne"; cColonne.Width = 70; cColonne.ColonneEdit = true; cColonne.TypeSaisie = 1;
-            cDebut.Text = "Début"; cDebut.Width = 70; cDebut.ColonneEdit = true; cDebut.TypeSaisie = 1;
-            cFin.Text = "Fin"; cFin.Width = 70; cFin.ColonneEdit = true; cFin.TypeSaisie = 1;
+            cColonne.Text = "Colonne"; cColonne.Width = 70; cColonne.FormatChamp = Listes.ColumnCasing.Entier; cColonne.ColonneEdit = true; cColonne.TypeSaisie = 1;
+            cDebut.Text = "Début"; cDebut.Width = 70; cDebut.FormatChamp = Listes.ColumnCasing.Entier; cDebut.ColonneEdit = true; cDebut.TypeSaisie = 1;
+            cFin.Text = "Fin"; cFin.Width = 70; cFin.FormatChamp = Listes.ColumnCasing.Entier; cFin.ColonneEdit = true; cFin.TypeSaisie = 1;
             this.bInfoChamp.Columns.AddRange(new Listes.BColumnHeader[] { cChamp, cColonne, cDebut, cFin });
             this.bInfoChamp.Location = new System.Drawing.Point(8, 88);
             this.bInfoChamp.Name = "bInfoChamp";
@@ -190,6 +202,7 @@ namespace Referencier.Parametrages
             this.bInfoChamp.Size = new System.Drawing.Size(268, 300);
             cOption.Text = "Option"; cOption.Width = 160;
             cValeur.Text = "Valeur"; cValeur.Width = 100; cValeur.ColonneEdit = true;
+            cValeur.FormatChamp = Listes.ColumnCasing.ProcString; cValeur.procStyle = _TexteValeur;
             this.bInfoParam.Columns.AddRange(new Listes.BColumnHeader[] { cOption, cValeur });
             this.bInfoParam.Location = new System.Drawing.Point(284, 88);
             this.bInfoParam.Name = "bInfoParam";
