@@ -259,7 +259,6 @@ namespace Referencier.Utilitaires
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.bMarque.Columns.AddRange(new Listes.BColumnHeader[] { this.bColMarque, this.bColIdentFournisseur });
             this.bMarque.Location = new System.Drawing.Point(3, 430);
-            this.bMarque.MonoLecture = true;
             this.bMarque.Name = "bMarque";
             this.bMarque.SaisieBox = true;
             this.bMarque.Size = new System.Drawing.Size(769, 130);
