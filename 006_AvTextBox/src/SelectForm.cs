@@ -44,6 +44,16 @@ namespace AvTextBox
 				BSelect.SetFilters(_FilterComponent.XMLFilter);
 		}
 
+		/// <summary>
+		/// Une AvRecherche sans FormSize lui donne (0, 0) : la fenêtre prend alors sa taille minimale.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			if (Width < MinimumSize.Width || Height < MinimumSize.Height)
+				Size = MinimumSize;
+			base.OnLoad(e);
+		}
+
 		private void BSelect_EventSelection(object sender, Listes.BrowseEventDataArgs e)
 		{
 			ret = e.ChampDeSelection == null ? "" : e.ChampDeSelection.ToString();
@@ -94,6 +104,8 @@ namespace AvTextBox
 			this.Controls.Add(this.BSelect);
 			this.Controls.Add(this.panelBoutons);
 			this.StartPosition = FormStartPosition.CenterParent;
+			// Taille d'une liste lisible
+			this.MinimumSize = new System.Drawing.Size(500, 350);
 			this.panelBoutons.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}

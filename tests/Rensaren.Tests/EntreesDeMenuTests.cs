@@ -110,6 +110,28 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void EditionsPhotosModelQuestionMarkOpensAListOfTheModels()
+        {
+            Connecte(() => SansErreur(() =>
+            {
+                // Analyses › Editions photos: the « ? » of its model field opens the selection of the models
+                Form Editions = Ouvre(new FicheStock.PlugInfos(), typeof(FicheStock.FichesPhoto.EditionsPhotoMenu));
+                AvTextBox.AvRechFile Modele = Trouve<AvTextBox.AvRechFile>(Editions, "vModele");
+                // (its button's click, as the button, which takes no focus, calls it)
+                Modele.onClick_vBRecherche();
+                Form Selection = null;
+                Assert.True(FenetresDeTest.Pump(() => (Selection = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SelectForm")) != null), "SelectForm");
+                Browse.Browse Liste = Tous(Selection).OfType<Browse.Browse>().Single();
+                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0), "models");
+                // a box a user reads its list in
+                Assert.True(Selection.Width >= 400 && Selection.Height >= 300, Selection.Size.ToString());
+                Assert.True(Liste.Width > 300 && Liste.Height > 200, Liste.Size.ToString());
+                Selection.Close();
+                Editions.Close();
+            }));
+        }
+
+        [Fact]
         public void WindowsWhoseResourcesCameBackOpenWithThem()
         {
             Connecte(() => SansErreur(() =>
