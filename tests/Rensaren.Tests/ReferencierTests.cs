@@ -619,7 +619,7 @@ namespace Rensaren.Tests
                     Assert.True(Fichiers.Length == 1, Rapport + Journal);
                     string[] Segments = File.ReadAllText(Fichiers[0]).Split(new[] { "'" }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).ToArray();
                     // The shirt CH100 bleu in S and M, by their EAN 13: stock (17), received (48) and sold (153) as the base holds them
-                    foreach (var Article in new[] { new { Code = "2001474560012", Stock = 8, Recues = 10, Vendues = 2 }, new { Code = "2001474560029", Stock = 7, Recues = 10, Vendues = 3 } })
+                    foreach (var Article in new[] { new { Code = "2103276800003", Stock = 8, Recues = 10, Vendues = 2 }, new { Code = "2103440640008", Stock = 7, Recues = 10, Vendues = 3 } })
                     {
                         int Lin = Array.FindIndex(Segments, l => l.StartsWith("LIN+") && l.EndsWith("++" + Article.Code + ":EN"));
                         Assert.True(Lin >= 0, string.Join("'\n", Segments));

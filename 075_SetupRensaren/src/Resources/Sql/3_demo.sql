@@ -417,7 +417,7 @@ INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (4915200, 'M L') ON
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (4915200, 4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (4915200, 4915200, 'M', 1), (4915201, 4915200, 'L', 2) ON CONFLICT DO NOTHING;
-INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 1), (4915201, '2049152000021', 1) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 0), (4915201, '2049152000021', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 4915200, 4915200), (4915201, 4915200, 4915201) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, pva, stock)
 	VALUES (4915200, 4915200, 16384, 4915200, 20, 20, 20, 49, 0), (4915201, 4915200, 16384, 4915201, 20, 20, 20, 49, 0) ON CONFLICT DO NOTHING;
@@ -479,7 +479,7 @@ INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, cod
 INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (278528, 'chemise oxford blanc') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
 	VALUES (278528, 278528, 'blanc', false, 278528, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
-INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 1), (278529, '2027852800020', 1) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock)
 	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39, 4), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39, 6)
@@ -562,10 +562,13 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15, 12), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15, 9)
 	ON CONFLICT DO NOTHING;
 
--- La caisse (082 Ventes › Vendre) : les codes barres des tailles S et M de la chemise CH100, que la
+-- La caisse (082 Ventes › Vendre) : les codes barres des tailles S et M de la chemise ch100, que la
 -- recherche de la caisse lit pour vendre ces articles.
-INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 1), (147457, '2001474560029', 1) ON CONFLICT DO NOTHING;
+INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
+-- et leurs codes EAN 13 (type 1), ceux qu'un magasin donne à ses articles et que l'état des stocks EDI (INVRPT, 057) transmet
+INSERT INTO code (no_code, code, type) VALUES (147458, '2103276800003', 1), (147459, '2103440640008', 1) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147458, 327680, 327680), (147459, 327680, 344064) ON CONFLICT DO NOTHING;
 
 -- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
 -- collection été 2026, la France et l'euro (comportement des utilisateurs, 007 BaseSetup) ; la caisse
