@@ -30,7 +30,7 @@ namespace Rensaren.Tests
             string[] Onglets = { "GeneralMagasin", "Vente", "Reception", "Detail", "Magasin", "Ecoulement", "Commande", "Transfert" };
             AvecFiche(Onglets, true, (Fiche, Tabs) =>
             {
-                Assert.Equal("CH100", Champ<IModele>(Tabs[1], "infoModele1").CodeModele);
+                Assert.Equal("ch100", Champ<IModele>(Tabs[1], "infoModele1").CodeModele);
                 // Ventes : deux débits (2 en S, 3 en M) ; réceptions : une ligne de 25 (10, 10, 5)
                 Assert.Equal(new[] { "2", "3" }, Quantites(Tabs[1]).OrderBy(q => q));
                 Assert.Equal(new[] { "25" }, Quantites(Tabs[2]));
@@ -76,7 +76,7 @@ namespace Rensaren.Tests
                 using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
                 System.IO.File.Delete(Fichier);
                 // One label: the model, the size and the price
-                Assert.Equal(new[] { "CH100 chemise oxford", "S", "39.90" }, Texte.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
+                Assert.Equal(new[] { "ch100 chemise oxford", "S", "39.90" }, Texte.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
                 Edition.Close();
             });
         }

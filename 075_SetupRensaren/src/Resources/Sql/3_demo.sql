@@ -566,9 +566,9 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 -- recherche de la caisse lit pour vendre ces articles.
 INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
--- et leurs codes EAN 13 (type 1), ceux qu'un magasin donne à ses articles et que l'état des stocks EDI (INVRPT, 057) transmet
-INSERT INTO code (no_code, code, type) VALUES (147458, '2103276800003', 1), (147459, '2103440640008', 1) ON CONFLICT DO NOTHING;
-INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147458, 327680, 327680), (147459, 327680, 344064) ON CONFLICT DO NOTHING;
+-- et le code EAN 13 (type 1) de sa taille L, comme un magasin en donne à ses articles, que l'état des stocks EDI (INVRPT, 057) transmet
+INSERT INTO code (no_code, code, type) VALUES (147458, '2103604480006', 1) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147458, 327680, 360448) ON CONFLICT DO NOTHING;
 
 -- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
 -- collection été 2026, la France et l'euro (comportement des utilisateurs, 007 BaseSetup) ; la caisse
