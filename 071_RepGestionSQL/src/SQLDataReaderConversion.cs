@@ -10,7 +10,7 @@ namespace RepGestionSQL
     /// rend son ToString (un tableau, sa forme texte du serveur), GetString d'un NULL rend null,
     /// GetBoolean d'un entier rend vrai quand il est non nul, GetInt32 et GetDecimal convertissent
     /// un texte ou un autre type numérique, GetInt32 et GetDecimal d'un NULL rendent 0, GetDateTime
-    /// DateTime.MinValue. Tout le reste passe tel quel au
+    /// d'un NULL DateTime.MinValue et d'un texte le relit en date. Tout le reste passe tel quel au
     /// lecteur du fournisseur.
     /// </summary>
     public class SQLDataReaderConversion : IDataReader
@@ -67,10 +67,12 @@ namespace RepGestionSQL
         public DateTime GetDateTime(int i)
         {
             // Comme l'ancien fournisseur : un NULL rend DateTime.MinValue, la date absente du code (le
-            // brouillard de caisse lit ainsi modreg.date_dif, que seuls les règlements différés portent).
+            // brouillard de caisse lit ainsi modreg.date_dif, que seuls les règlements différés portent) ;
+            // une date lue en texte (UPPER(timestamp) du schéma, LogWriter.Read) est relue en date.
             object Valeur = _Reader.GetValue(i);
             if (Valeur is DBNull) return DateTime.MinValue;
-            return _Reader.GetDateTime(i);
+            string Texte = Valeur as string;
+            return Texte != null ? DateTime.Parse(Texte, CultureInfo.InvariantCulture) : _Reader.GetDateTime(i);
         }
         public decimal GetDecimal(int i)
         {

@@ -138,6 +138,74 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void EdiExportTaskListsTheBrandsOfTheSupplierChosenAndSavesThoseTicked()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                Filters.FilterComponent.ReconstructBuildinCategories();
+
+                // A new task, the demo store's codes entered, no supplier chosen yet
+                CronArgsExportEDI Neuve = new CronArgsExportEDI();
+                Neuve.URL.Protocol = "file";
+                Neuve.URL.Path = Path.GetTempPath();
+                Neuve.Magasins.Add(new CronArgsExportEDI.DonneParMagasin { Actif = true, No_Magasin = "16384", IdentificationDuMagasin = "3012345000010", CodeInterne_API = "API-7" });
+                string Xml = null, Avant = null;
+                FenetresDeTest.Run(() =>
+                {
+                    using (Control Options = OuvreOptions(typeof(TacheCronExportEDI), Neuve.ToXml()))
+                    {
+                        BListView Marques = (BListView)Options.Controls.Find("bMarque", true).Single();
+                        Avant = Marques.Items.Count.ToString();
+                        AvTextBox.AvRechFile Fournisseur = (AvTextBox.AvRechFile)Options.Controls.Find("avFournisseur", true).Single();
+                        Fournisseur.Choix = "327680";
+                        Assert.True(FenetresDeTest.Pump(() => Marques.Items.Count == 1), "brands");
+                        Assert.Equal("Demo wear", Marques.Items[0].data[0].formatText(Marques.Columns[0]));
+                        Marques.Items[0].data[0].Check = CheckState.Checked;
+                        typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Marques, new object[] { Marques, new EventArgsCheckBox(Marques.Items[0], Marques.Columns[0]) });
+                        Xml = ((ICronConfControl)Options).SaveToString();
+                    }
+                });
+
+                Assert.Equal("0", Avant);
+                CronArgsExportEDI Result = CronArgsExportEDI.LoadFromXML(Xml);
+                Assert.Equal("327680", Result.No_Fournisseur);
+                Assert.Equal("327680", Result.Marques.Single(m => m.Actif).No_Marque);
+            }
+        }
+
+        [Fact]
+        public void TheImportProfileRecordShowsItsFieldsColumnsAndOptionsValues()
+        {
+            DansLeMenu(Service =>
+            {
+                ListeReferencier Fenetre = Ouvre<ListeReferencier>();
+                Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                Liste.GeneListeNonThread();
+                Liste.Selected = Enumerable.Range(0, Liste.Items.Count).Single(i => Convert.ToString(Liste.GetChampDeReference(i)) == "13107201");
+                Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                ParamReferencier Fiche = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamReferencier", true)).OfType<ParamReferencier>().FirstOrDefault()) != null
+                    && Champ<Referencier.Objects.BInfoChamp>(Fiche, "bInfoChamp").Items.Count > 0), "record");
+                FenetresDeTest.Pump(300);
+                ComboBox Types = Champ<ComboBox>(Fiche, "vTypes");
+                Types.SelectedIndex = Types.Items.Cast<object>().ToList().FindIndex(t => t.ToString() == "Saisons");
+                FenetresDeTest.Pump(300);
+                // The demo seasons' profile: the supplier's code in column 1, the program's in column 2, separated by semicolons
+                Referencier.Objects.BInfoChamp Champs = Champ<Referencier.Objects.BInfoChamp>(Fiche, "bInfoChamp");
+                string[] Colonnes = Champs.Items.Cast<BListViewItem>().Select(l => l.data[0].formatText(Champs.Columns[0]) + "=" + l.data[1].formatText(Champs.Columns[1])).ToArray();
+                Assert.Contains(Colonnes, c => c.EndsWith("=1"));
+                Assert.Contains(Colonnes, c => c.EndsWith("=2"));
+                Referencier.Objects.BInfoParam Options = Champ<Referencier.Objects.BInfoParam>(Fiche, "bInfoParam");
+                BListViewItem Separateur = Options.Items.Cast<BListViewItem>().Single(l => ((InfoParam)l.data[2].donnee).OptionImportion == OptionImportion.Separateur);
+                Assert.Equal(TemplateObjet.EnumDescription.ReturnDescription(TSeparateur.PointVirgule), Separateur.data[1].formatText(Options.Columns[1]));
+                // (another kind shown, its fields and options join the profile's: closed without saving them)
+                Fiche.GetWindow().Kill();
+                Fenetre.Close();
+            });
+        }
+
+        [Fact]
         public void ASupplierSeasonMappedFromTheMenuIsSavedAndListed()
         {
             DansLeMenu(Service =>
@@ -293,6 +361,341 @@ namespace Rensaren.Tests
                     File.Delete(Fichier);
                 }
             });
+        }
+
+        [Fact]
+        public void ImportationsTaskImportsTheModelsOfAFileAndReportsItsJournal()
+        {
+            const long No = 6969 * 16384L;
+            string Dossier = Path.Combine(Path.GetTempPath(), "importations-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            // Two models in three sizes, of the demo sub-family 111 and the supplier's brand « DW », and a line of a sub-family
+            // the base does not know
+            File.WriteAllText(Path.Combine(Dossier, "modeles.csv"), "IMP1;chemise lin;111;S;49.90;20;DW;2006900000018\r\nIMP1;chemise lin;111;M;49.90;20;DW;2006900000025\r\n" +
+                "IMP2;pantalon toile;111;L;59.90;25;DW;2006900000032\r\nIMP3;veste laine;999;S;89.90;40;DW;2006900000049\r\n");
+            // The models' profile: its fields and separator, the sub-family by its code in the base; the brand's code mapped
+            OptionImp Profil = new OptionImp();
+            ChampDImportation[] Champs = { ChampDImportation.Code_modele, ChampDImportation.LibModele, ChampDImportation.Groupe3, ChampDImportation.Taille,
+                ChampDImportation.PV, ChampDImportation.PA, ChampDImportation.Marque, ChampDImportation.Gencod };
+            for (int i = 0; i < Champs.Length; i++)
+                Profil[TImp.Modele][Champs[i]].Colonne = i + 1;
+            Profil[TImp.Modele][OptionImportion.Separateur].Donnee = TSeparateur.PointVirgule;
+            Profil[TImp.Modele][OptionImportion.RFSRensaren].Donnee = TBool.True;
+            DansLeService(Service =>
+            {
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (@n, 327680, 'modèles', @x); " +
+                    "INSERT INTO ref_marque (no_ref_marque, no_marque, no_param_referencier, code_marque) VALUES (@n, 327680, @n, 'dw')", "@n", No, "@x", Profil.ToXml());
+                try
+                {
+                    CronArgsImportation Args = new CronArgsImportation();
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.NameFiles = "*.csv";
+                    Args.TypeImportations = TImp.Modele;
+                    Args.TypeFileImport.Add(new CronArgsImportation.ImportFile { TImp = TImp.Modele, TypeFile = "*.csv" });
+                    Args.No_Param_Referencier = No.ToString();
+                    Args.No_Saison = "327680";
+                    Args.ListMagasin.Add("16384");
+                    string Journal;
+                    string Rapport = Lance(Service, "ralrifen-Referencier", typeof(TacheCronImportation), Args.ToXml(), out Journal);
+
+                    Assert.False(Rapport.Contains("Exception"), Rapport);
+                    // The journal: the unknown sub-family reported, the others imported
+                    Assert.Contains("Le code sous-famille (999) n'est pas défini", Journal);
+                    Assert.Contains("Traitement terminé", Journal);
+                    Assert.Equal(2L, Lire(Service, "SELECT count(*) FROM modele WHERE code_modele IN ('imp1', 'imp2') AND no_marque = 327680 AND no_sous_famille = 327680"));
+                    Assert.Equal(0L, Lire(Service, "SELECT count(*) FROM modele WHERE code_modele = 'imp3'"));
+                    Assert.Equal(2L, Lire(Service, "SELECT count(*) FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE m.code_modele IN ('imp1', 'imp2')"));
+                    // Their three sizes at the store, at the file's prices, with their codes
+                    Assert.Equal(3L, Lire(Service, "SELECT count(*) FROM article a JOIN critmod c ON (c.no_critmod = a.no_critmod) JOIN modele m ON (m.no_modele = c.no_modele) " +
+                        "WHERE m.code_modele IN ('imp1', 'imp2') AND a.no_magasin = 16384 AND a.pva IN (49.90, 59.90)"));
+                    Assert.Equal(3L, Lire(Service, "SELECT count(*) FROM code WHERE code IN ('2006900000018', '2006900000025', '2006900000032')"));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM critcode WHERE no_critmod IN (SELECT c.no_critmod FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE m.code_modele IN ('imp1', 'imp2')); " +
+                        "DELETE FROM code WHERE code IN ('2006900000018', '2006900000025', '2006900000032'); " +
+                        "DELETE FROM article WHERE no_critmod IN (SELECT c.no_critmod FROM critmod c JOIN modele m ON (m.no_modele = c.no_modele) WHERE m.code_modele IN ('imp1', 'imp2')); " +
+                        "DELETE FROM critmod WHERE no_modele IN (SELECT no_modele FROM modele WHERE code_modele IN ('imp1', 'imp2')); DELETE FROM modele WHERE code_modele IN ('imp1', 'imp2'); " +
+                        "DELETE FROM ref_marque WHERE no_ref_marque = @n; DELETE FROM ref_sous_famille WHERE no_param_referencier = @n; DELETE FROM param_referencier WHERE no_param_referencier = @n", "@n", No);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        /// <summary>The critmods the photo import reaches: pull01 marine, the two models CH100 (bleu, blanc)</summary>
+        const string CritmodsPhotos = "4915200, 327680, 278528";
+
+        /// <summary>
+        /// « Importation de photos » from a folder of pull01-1.jpg, pull01-2.png and CH100-1.jpg (name pattern
+        /// « &lt;modele&gt;-* », replacing not asked), run on the service; gives the report and its journal (Journal).
+        /// </summary>
+        static string ImportePhotos(BehindLicence.Service Service, out string Journal)
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            try
+            {
+                foreach (var Fichier in new[] { new { Nom = "pull01-1.jpg", Format = System.Drawing.Imaging.ImageFormat.Jpeg, Largeur = 60 },
+                    new { Nom = "pull01-2.png", Format = System.Drawing.Imaging.ImageFormat.Png, Largeur = 70 }, new { Nom = "CH100-1.jpg", Format = System.Drawing.Imaging.ImageFormat.Jpeg, Largeur = 80 } })
+                    using (System.Drawing.Bitmap Image = new System.Drawing.Bitmap(Fichier.Largeur, 40))
+                    {
+                        using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Image)) G.Clear(System.Drawing.Color.SteelBlue);
+                        Image.Save(Path.Combine(Dossier, Fichier.Nom), Fichier.Format);
+                    }
+                CronArgsPhotoParDossier Args = new CronArgsPhotoParDossier();
+                Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                Args.FormeNom = "<modele>-*";
+                return Lance(Service, "ralrifen-Referencier", typeof(TacheCronPhotoParDossier), Args.ToXml(), out Journal);
+            }
+            finally { Directory.Delete(Dossier, true); }
+        }
+
+        /// <summary>The demo criteria given back their photo sequences as 3_demo.sql has them, the imported photos removed</summary>
+        static void RendLesPhotos(BehindLicence.Service Service)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE importees AS SELECT no_sequencephoto FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ") AND no_sequencephoto <> 278528; " +
+                "UPDATE critmod SET no_sequencephoto = NULL WHERE no_critmod IN (4915200, 327680); UPDATE critmod SET no_sequencephoto = 278528 WHERE no_critmod = 278528; " +
+                "UPDATE sequencephoto SET quarantaine = 0 WHERE no_sequencephoto = 278528; " +
+                "CREATE TEMP TABLE photos AS SELECT no_photo FROM listesequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); " +
+                "DELETE FROM listesequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); DELETE FROM photo WHERE no_photo IN (SELECT no_photo FROM photos); " +
+                "DELETE FROM sequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); DROP TABLE photos; DROP TABLE importees");
+        }
+
+        [Fact]
+        public void PhotoImportTaskPutsEachFileOnTheModelItsNameGives()
+        {
+            DansLeService(Service =>
+            {
+                try
+                {
+                    string Journal;
+                    string Rapport = ImportePhotos(Service, out Journal);
+
+                    Assert.False(Rapport.Contains("Exception"), Rapport);
+                    Assert.DoesNotContain("Aucun modèle trouvé", Journal);
+                    // pull01, without photo, gets its two in the order of their names; each CH100 its one
+                    Assert.Equal("1, 2", BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(ls.index::text, ', ' ORDER BY ls.index) FROM critmod c " +
+                        "JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) WHERE c.no_critmod = 4915200"));
+                    Assert.Equal(1L, Lire(Service, "SELECT count(*) FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) WHERE c.no_critmod = 327680 AND ls.index = 1"));
+                    Assert.Equal(1L, Lire(Service, "SELECT count(*) FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) WHERE c.no_critmod = 278528"));
+                    // Each photo stored as the bytes its image was saved to (a JPEG ends on its EOI marker), in its sequence's order
+                    foreach (var Photo in new[] { new { Critmod = 4915200, Index = 1, Largeur = 60 }, new { Critmod = 4915200, Index = 2, Largeur = 70 }, new { Critmod = 327680, Index = 1, Largeur = 80 } })
+                    {
+                        byte[] Octets = Convert.FromBase64String((string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT p.data FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) " +
+                            "JOIN photo p ON (p.no_photo = ls.no_photo) WHERE c.no_critmod = @c AND ls.index = @i", "@c", Photo.Critmod, "@i", Photo.Index));
+                        using (System.Drawing.Image Image = System.Drawing.Image.FromStream(new MemoryStream(Octets)))
+                        {
+                            Assert.Equal(Photo.Largeur, Image.Width);
+                            if (Image.RawFormat.Guid == System.Drawing.Imaging.ImageFormat.Jpeg.Guid)
+                                Assert.Equal(new byte[] { 0xFF, 0xD9 }, Octets.Skip(Octets.Length - 2).ToArray());
+                        }
+                    }
+                }
+                finally { RendLesPhotos(Service); }
+            });
+        }
+
+        [Fact]
+        public void ModelPhotosExportWritesEachImportedPhotoAtTheSizeSet()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-modeles-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            DansLeService(Service =>
+            {
+                try
+                {
+                    string Journal;
+                    ImportePhotos(Service, out Journal);
+                    EditionsSpec.Cron.ExportPhotosModeleCronArgs Args = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.Width = 40;
+                    Args.Height = 20;
+                    Args.Strict = true;
+                    Args.HTMLColor = "#FFFFFF";
+                    Args.Filename = "<Modele>-<Ordre>";
+                    string Rapport = Lance(Service, "EditionsSpec", typeof(EditionsSpec.Cron.ExportPhotosModele), Args.ToXml(), out Journal);
+
+                    Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
+                    // The JPEGs and the PNG of the import, one file each
+                    foreach (string Fichier in new[] { "pull01-1.jpg", "pull01-2.jpg", "ch100-1.jpg" })
+                    {
+                        Assert.True(File.Exists(Path.Combine(Dossier, Fichier)), Rapport + string.Join(", ", Directory.GetFiles(Dossier)));
+                        using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Dossier, Fichier)))
+                            Assert.Equal(new System.Drawing.Size(40, 20), Photo.Size);
+                    }
+                }
+                finally
+                {
+                    RendLesPhotos(Service);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void PhotosExportSendsEachImportedPhotoByFtpAtTheSizeSet()
+        {
+            // An FTP server of Debian's python3-pyftpdlib on a free port of 127.0.0.1, writing to a folder of the test
+            System.Net.Sockets.TcpListener Sonde = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            Sonde.Start();
+            int Port = ((System.Net.IPEndPoint)Sonde.LocalEndpoint).Port;
+            Sonde.Stop();
+            string Depot = Path.Combine(Path.GetTempPath(), "photos-ftp-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Depot);
+            System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -w -d \"" + Depot + "\"");
+            Info.UseShellExecute = false;
+            Info.RedirectStandardError = true;
+            using (System.Diagnostics.Process Ftp = System.Diagnostics.Process.Start(Info))
+                DansLeService(Service =>
+                {
+                    try
+                    {
+                        Ftp.ErrorDataReceived += delegate { };
+                        Ftp.BeginErrorReadLine();
+                        for (int i = 0; i < 50; i++)
+                        {
+                            try { new System.Net.Sockets.TcpClient("127.0.0.1", Port).Close(); break; }
+                            catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
+                        }
+                        string Journal;
+                        ImportePhotos(Service, out Journal);
+                        EditionsSpec.Cron.ExportPhotosCronArgs Args = new EditionsSpec.Cron.ExportPhotosCronArgs();
+                        Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "pftp", Host = "127.0.0.1", Port = (ushort)Port, Path = "/" };
+                        Args.Width = 32;
+                        Args.Height = 16;
+                        Args.Strict = true;
+                        Args.HTMLColor = "#FFFFFF";
+                        string Rapport = Lance(Service, "DataExport", typeof(EditionsSpec.Cron.ExportPhotos), Args.ToXml(), out Journal);
+
+                        Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
+                        // Each imported photo, JPEG or PNG, and the demo's one, as a JPEG of the size set
+                        string[] Photos = ((string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(ls.no_photo::text, ',') FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) " +
+                            "WHERE c.no_critmod IN (" + CritmodsPhotos + ")")).Split(',');
+                        Assert.Equal(4, Photos.Length);
+                        foreach (string No in Photos.Concat(new[] { "83574784" }))
+                            using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Depot, "photo-" + No + ".jpg")))
+                            {
+                                Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg.Guid, Photo.RawFormat.Guid);
+                                Assert.Equal(new System.Drawing.Size(32, 16), Photo.Size);
+                            }
+                    }
+                    finally
+                    {
+                        RendLesPhotos(Service);
+                        Ftp.Kill();
+                        Ftp.WaitForExit(5000);
+                        Directory.Delete(Depot, true);
+                    }
+                });
+        }
+
+        [Fact]
+        public void EdiStockReportGivesEachArticleItsStockSalesAndReceptions()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "edi-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            DansLeService(Service =>
+            {
+                try
+                {
+                    // A second reception at the store, of nothing yet
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date) " +
+                        "VALUES (@n, 327680, 16384, 327680, '2', 'réception à venir', '2026-12-01 10:00:00', 0, 0, '2026-12-01')", "@n", 6969 * 16384L + 2);
+                    // INVRPT of the demo supplier for the demo store and its brand « demo wear »
+                    CronArgsExportEDI Args = new CronArgsExportEDI();
+                    Args.TypeExportEdit = mellaNia.ExportationEDI.TypeExportEdit.Invrpt_35;
+                    Args.No_Fournisseur = "327680";
+                    Args.IdentificationDeLEmetteur = "3012345000010";
+                    Args.IdentificationDuDestinataire = "3098765000010";
+                    Args.XJouDebut = 365;
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.Magasins.Add(new CronArgsExportEDI.DonneParMagasin { Actif = true, No_Magasin = "16384", IdentificationDuMagasin = "3012345000027", CodeInterne_API = "API-1" });
+                    Args.Marques.Add(new CronArgsExportEDI.DonneParMarque { Actif = true, No_Marque = "327680", IdentificationDuFournisseur = "FOUR01" });
+                    string Journal;
+                    string Rapport = Lance(Service, "ralrifen-Referencier", typeof(TacheCronExportEDI), Args.ToXml(), out Journal);
+
+                    Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
+                    string[] Fichiers = Directory.GetFiles(Dossier, "INVRPT_*.edi");
+                    Assert.True(Fichiers.Length == 1, Rapport + Journal);
+                    string[] Segments = File.ReadAllText(Fichiers[0]).Split(new[] { "'" }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).ToArray();
+                    // The shirt ch100 bleu in L, by its EAN 13: stock (17), received (48) and sold (153) as the base holds them
+                    foreach (var Article in new[] { new { Code = "2103604480006", Stock = 5, Recues = 5, Vendues = 0 } })
+                    {
+                        int Lin = Array.FindIndex(Segments, l => l.StartsWith("LIN+") && l.EndsWith("++" + Article.Code + ":EN"));
+                        Assert.True(Lin >= 0, string.Join("'\n", Segments));
+                        Assert.Equal(new[] { "QTY+17:" + Article.Stock + ":PCE", "QTY+48:" + Article.Recues + ":PCE", "QTY+153:" + Article.Vendues + ":PCE" }, Segments.Skip(Lin + 2).Take(3).ToArray());
+                    }
+                    // UNT counts the message's segments, UNH and UNT included
+                    int Unh = Array.FindIndex(Segments, l => l.StartsWith("UNH+")), Unt = Array.FindIndex(Segments, l => l.StartsWith("UNT+"));
+                    Assert.Equal("UNT+" + (Unt - Unh + 1) + "+", Segments[Unt].Substring(0, Segments[Unt].LastIndexOf('+') + 1));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM entmvt WHERE no_entmvt = @n", "@n", 6969 * 16384L + 2);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        const long Importateur = 6969 * 16384L + 1;
+
+        /// <summary>
+        /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks and of 051's photo exports),
+        /// the plug-ins of the service found beside it
+        /// </summary>
+        static void DansLeService(Action<BehindLicence.Service> Test)
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            BehindLicence.Profil(Pool, Importateur, "importateur", string.Join(",", new[] { CSTRights.Ref_Importation, CSTRights.Ref_Read, CSTRights.Ref_Write, CSTRights.DataExport, CSTRights.Photo_Read }.Select(d => ((int)d).ToString())));
+            PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+                {
+                    // As the service does at start (062/063)
+                    Filters.FilterComponent.ReconstructBuildinCategories();
+                    _Stream = BehindLicence.Login(Service, "importateur", "demo");
+                    Test(Service);
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM imessage_profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", Importateur);
+                Pool.CloseConnections();
+            }
+        }
+
+        static RepClient.RepStream _Stream;
+
+        /// <summary>
+        /// Launches the task on the service as the task record's « Enregistrer et tester » does (launchcron), its report sent
+        /// to the session's profile; gives the report once written, and the journal it attaches (Journal.html).
+        /// </summary>
+        internal static string Lance(BehindLicence.Service Service, string Plugin, Type Tache, string Config, out string Journal)
+        {
+            string Libelle = "tâche " + Guid.NewGuid().ToString("N");
+            CronTacheLaunchArgs Launch = new CronTacheLaunchArgs(Libelle, Plugin, Tache, CronTabOptions.SendToProfil, Config);
+            Assert.Equal(250, (int)_Stream.Send(new TemplateObjet.ProgressTraitment(), Launch.GetQuery()).AnswerCode);
+            object Message = null;
+            for (int i = 0; i < 1200 && (Message = BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT no_imessage FROM imessage WHERE sujet LIKE @s", "@s", "%" + Libelle + "%")) == null; i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.NotNull(Message);
+            try
+            {
+                // The attachment's Base64 blocks, in their order
+                System.Collections.Generic.List<byte> Octets = new System.Collections.Generic.List<byte>();
+                for (int Ordre = 0; ; Ordre++)
+                {
+                    object Bloc = BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.data FROM piece_jointe_imessage l JOIN piece_jointe_data d ON (d.no_piece_jointe = l.no_piece_jointe) " +
+                        "WHERE l.no_imessage = @m AND l.nom = 'Journal.html' AND d.ordre = @o", "@m", Message, "@o", Ordre);
+                    if (Bloc == null) break;
+                    Octets.AddRange(Convert.FromBase64String((string)Bloc));
+                }
+                Journal = System.Text.Encoding.Unicode.GetString(Octets.ToArray());
+                return (string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT corps FROM imessage WHERE no_imessage = @m", "@m", Message);
+            }
+            finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM imessage WHERE no_imessage = @m", "@m", Message); }
         }
 
         /// <summary>Logged in, a main window, the windows opened by the entries of 067's menu</summary>
