@@ -91,7 +91,7 @@ namespace Rensaren.Tests
                     string Liste = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.wselectionlist\\(").Groups[1].Value;
                     string Produits = Get(Config.WebConfig.Port, "/iw/rc?id=" + Liste, ref Cookie, out Code);
                     Assert.Contains("{\"Title\": \"↓ Code modèle\"", Produits);
-                    Assert.Contains("\"Id\": \"s327680\", \"Data\": [ \"CH100\", \"Chemise oxford\", ", Produits);
+                    Assert.Contains("\"Id\": \"s327680\", \"Data\": [ \"ch100\", \"Chemise oxford\", ", Produits);
                     Assert.Matches("\"Id\": \"s327680\", \"Data\": \\[ (\"[^\"]*\", ){7}\"20\"", Produits);
                     // The tabs' descriptions as written
                     Assert.DoesNotContain("?#", Fiche);
