@@ -913,6 +913,11 @@ CREATE TABLE critmod
 	no_niveau3 int8,
 	no_niveau4 int8,
 	quarantaine int4 DEFAULT 0,
+	t_n_artenstock int4 DEFAULT 0,
+	t_n_artencde int4 DEFAULT 0,
+	t_n_artenalerte int4 DEFAULT 0,
+	t_n_artavecstockmin int4 DEFAULT 0,
+	t_updaterecherche timestamp,
 	PRIMARY KEY (no_critmod)
 );
 
@@ -985,6 +990,22 @@ BEGIN
 	RETURN NEW;
 END $$ LANGUAGE plpgsql;
 CREATE TRIGGER article_ventes_stock BEFORE UPDATE OF qvt ON article FOR EACH ROW EXECUTE PROCEDURE article_ventes_stock();
+
+-- Compteurs du coloris (critmod t_n_artenstock / t_n_artencde : articles en stock / en commande,
+-- lus par la purge 048 Clean), tenus à jour depuis ses articles
+CREATE FUNCTION critmod_compteurs() RETURNS trigger AS $$
+DECLARE n int8;
+BEGIN
+	IF TG_OP = 'DELETE' THEN n := OLD.no_critmod; ELSE n := NEW.no_critmod; END IF;
+	UPDATE critmod SET (t_n_artenstock, t_n_artencde) = (SELECT COUNT(*) FILTER (WHERE stock > 0), COUNT(*) FILTER (WHERE cde > 0)
+		FROM article WHERE no_critmod = n) WHERE no_critmod = n;
+	IF TG_OP = 'UPDATE' AND OLD.no_critmod IS DISTINCT FROM NEW.no_critmod THEN
+		UPDATE critmod SET (t_n_artenstock, t_n_artencde) = (SELECT COUNT(*) FILTER (WHERE stock > 0), COUNT(*) FILTER (WHERE cde > 0)
+			FROM article WHERE no_critmod = OLD.no_critmod) WHERE no_critmod = OLD.no_critmod;
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER critmod_compteurs AFTER INSERT OR UPDATE OF no_critmod, stock, cde, qvt OR DELETE ON article FOR EACH ROW EXECUTE PROCEDURE critmod_compteurs();
 
 -- TPaMonnaies
 CREATE TABLE pamonnaies
