@@ -45,8 +45,8 @@ namespace BaseSetup
 
 			// Gérer les taxes en fonction des checkbox activées
 			avTva.vCheckBox1.CheckedChanged += delegate(object sender, EventArgs e) {
-				// Checking this box also runs this handler, so opening a new record or loading one
-				// with an active VAT entry adds a tax at that moment; the business object must
+				// Checking this box also runs this handler: a new record adds its VAT at that moment,
+				// a loaded one takes back the group's own (AddTaxe); the business object must
 				// already exist by then.
 				if (avTva.vCheckBox1.Checked) {
 					// Ajouter la taxe.
@@ -58,8 +58,7 @@ namespace BaseSetup
 						_MetierGroupeTaxe.DeleteTaxe(_MagicTVA);
 				}
 			};
-			// Unticking the box deletes only the tax this screen last added; a federal tax that
-			// existed before loading is never removed from here.
+			// Unticking the box deletes the tax ticking it added or took back.
 			avFederale.vCheckBox1.CheckedChanged += delegate(object sender, EventArgs e) {
 				if (avFederale.vCheckBox1.Checked) {
 					// Ajouter la taxe.
@@ -125,8 +124,8 @@ namespace BaseSetup
 			// The country cannot be changed once a group exists.
 			avRechFile1.Enabled = false;
 			avRechFile1.Choix = _No_Pays;
-			// Only taxes that are not in quarantine tick their box, and ticking a box adds the tax
-			// again through the CheckedChanged handler.
+			// Only taxes that are not in quarantine tick their box, and ticking a box takes the tax
+			// back through the CheckedChanged handler.
 			foreach (MetierGroupeTaxe.Taxe Item in _MetierGroupeTaxe.GetTaxes(_No_Pays)) {
 				if (Item.Quarantaine == TypeQuarantaine.DeQuarantaine && Item.TypeTaxe == DalvaFen.TypeTaxe.TVA)
 					avTva.vCheckBox1.Checked = true;

@@ -27,6 +27,7 @@ namespace BaseSetup
         {
             vCheckBox1.SetBounds(6, 6, 290, 20);
             vListTaux.SetBounds(6, 32, 290, 160);
+            vListTaux.FormattingEnabled = true;
             vDate.Format = DateTimePickerFormat.Short;
             vDate.SetBounds(6, 198, 110, 21);
             vTaux.DecimalPlaces = 2;
@@ -51,7 +52,7 @@ namespace BaseSetup
             vListTaux.Format += delegate(object sender, ListControlConvertEventArgs e)
             {
                 MetierGroupeTaxe.TauxTaxe Taux = (MetierGroupeTaxe.TauxTaxe)e.ListItem;
-                e.Value = LoadPack.StringFormat("à partir du {0:d} : {1:0.00} %", Taux.Date, Taux.Taux);
+                e.Value = LoadPack.StringFormat("{1:0.00} % du {0:d}", Taux.Date, Taux.Taux);
             };
             Controls.AddRange(new Control[] { vCheckBox1, vListTaux, vDate, vTaux, vAjouter, vSupprimer });
             Active();

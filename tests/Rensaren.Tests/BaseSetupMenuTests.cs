@@ -106,20 +106,61 @@ namespace Rensaren.Tests
             return Convert.ToString(Ligne.data[Colonne].donnee);
         }
 
+        /// <summary>The rates a tax's list shows, as drawn</summary>
+        static string[] Taux(BaseSetup.ParamGroupe_TaxeModif Fiche, string Taxe)
+        {
+            ListBox Liste = ((BaseSetup.avTauxTaxe)Fiche.Controls.Find(Taxe, true).Single()).Controls.OfType<ListBox>().Single();
+            return Liste.Items.Cast<object>().Select(Liste.GetItemText).ToArray();
+        }
+
+        /// <summary>The group of the list's row that Ligne accepts (the list and a row's index), opened by « Modifier »</summary>
+        static BaseSetup.ParamGroupe_TaxeModif Modifie(Form Liste, Func<Browse.Browse, int, bool> Ligne)
+        {
+            Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Ligne(Lignes, i))));
+            Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Ligne(Lignes, i));
+            ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+            return Ouverte<BaseSetup.ParamGroupe_TaxeModif>();
+        }
+
         [Fact]
-        public void ATaxGroupCreatedFromTheTaxesEntryIsSavedForTheStoresCountryAndListed()
+        public void ATaxGroupCreatedFromTheTaxesEntryWithTwoRatesIsListedAndReopensWithThemAndOneVat()
         {
             string Libelle = "taxe " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] Attendus = { string.Format("{0:0.00} % du {1:d}", 5.5m, DateTime.Today), string.Format("{0:0.00} % du {1:d}", 7m, new DateTime(2027, 1, 1)) };
             try
             {
-                Connecte(Service => CreeEtListe<BaseSetup.ParamGroupe_TaxeModif>(typeof(BaseSetup.ParamTaxes), Fiche =>
+                Connecte(Service =>
                 {
-                    Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
-                    BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
-                    Tva.Controls.OfType<DateTimePicker>().Single().Value = new DateTime(2014, 1, 1);
-                    Tva.Controls.OfType<NumericUpDown>().Single().Value = 20m;
-                    Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
-                }, Ligne => Cellule(Ligne, 0) == Libelle && Cellule(Ligne, 1) == "france"));
+                    CreeEtListe<BaseSetup.ParamGroupe_TaxeModif>(typeof(BaseSetup.ParamTaxes), Fiche =>
+                    {
+                        Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
+                        BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
+                        foreach (var Taux in new[] { new { Du = new DateTime(2027, 1, 1), Valeur = 7m }, new { Du = DateTime.Today, Valeur = 5.5m } })
+                        {
+                            Tva.Controls.OfType<DateTimePicker>().Single().Value = Taux.Du;
+                            Tva.Controls.OfType<NumericUpDown>().Single().Value = Taux.Valeur;
+                            Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
+                        }
+                        Assert.Equal(Attendus, Taux(Fiche, "avTva"));
+                    }, Ligne => Cellule(Ligne, 0) == Libelle && Cellule(Ligne, 1) == "france");
+
+                    // Reopened, then validated unchanged
+                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamTaxes)));
+                    BaseSetup.ParamGroupe_TaxeModif Reouverte = Modifie(Liste, (Lignes, i) => Cellule(Lignes.Items[i], 0) == Libelle);
+                    Assert.Equal(Attendus, Taux(Reouverte, "avTva"));
+                    Reouverte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Reouverte.GetIfRecordValidated()), "saved");
+                    Liste.Close();
+                    RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+                    Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+                    try
+                    {
+                        Assert.Equal(1L, Convert.ToInt64(BaseLocale.Lire(Pool, "SELECT count(*) FROM taxe AS t JOIN groupe_taxe AS g ON g.no_groupe_taxe = t.no_groupe_taxe WHERE g.libelle = @l", "@l", Libelle)));
+                        Assert.Equal(2L, Convert.ToInt64(BaseLocale.Lire(Pool, "SELECT count(*) FROM tauxtaxe AS r JOIN taxe AS t ON t.no_taxe = r.no_taxe JOIN groupe_taxe AS g ON g.no_groupe_taxe = t.no_groupe_taxe WHERE g.libelle = @l", "@l", Libelle)));
+                    }
+                    finally { Pool.CloseConnections(); }
+                });
             }
             finally
             {
@@ -135,13 +176,10 @@ namespace Rensaren.Tests
             Connecte(Service =>
             {
                 Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamTaxes)));
-                Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
-                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992")));
-                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).Single(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992");
-                ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
-                BaseSetup.ParamGroupe_TaxeModif Fiche = Ouverte<BaseSetup.ParamGroupe_TaxeModif>();
+                BaseSetup.ParamGroupe_TaxeModif Fiche = Modifie(Liste, (Lignes, i) => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992");
                 Assert.True(FenetresDeTest.Pump(() => ((BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single()).vCheckBox1.Checked));
                 Assert.Equal("Modification d'un groupe de taxe", Fiche.FindForm().Text);
+                Assert.Single(Taux(Fiche, "avTva"), t => t.StartsWith(string.Format("{0:0.00} % du ", 20m)));
                 Assert.False(((BaseSetup.avTauxTaxe)Fiche.Controls.Find("avFederale", true).Single()).vCheckBox1.Checked);
                 Fiche.FindForm().Close();
                 Liste.Close();

@@ -42,9 +42,17 @@ namespace norteRo.Metier.BaseSetup
         public string GetGroupeTaxeLibelle() { return (string)_GroupeTaxe["libelle"]; }
         public void SetGroupeTaxeLibelle(string Libelle) { _GroupeTaxe["libelle"] = Libelle.Trim().ToLower(); }
 
-        /// <summary>Ajoute une taxe du type donné pour le pays ; rend son identifiant</summary>
+        /// <summary>Ajoute une taxe du type donné pour le pays, ou reprend celle que le groupe a déjà ;
+        /// rend son identifiant</summary>
         public MagicNumber AddTaxe(string No_Pays, TypeTaxe Type)
         {
+            foreach (Taxe Existante in GetTaxes(No_Pays))
+                if (Existante.TypeTaxe == Type)
+                {
+                    if (Existante.Quarantaine != TypeQuarantaine.DeQuarantaine)
+                        Taxes[Existante.MagicRef]["quarantaine"] = (int)TypeQuarantaine.DeQuarantaine;
+                    return Existante.MagicRef;
+                }
             TClassTable Taxe = _GroupeTaxe.GetTables("taxe").AddNewClassTable();
             long Pays;
             long.TryParse(No_Pays, out Pays);
