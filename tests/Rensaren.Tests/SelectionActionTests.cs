@@ -16,6 +16,93 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class SelectionActionTests
     {
+        /// <summary>The window as its menu entry opens it under the main window, the plug-ins loaded as the program does</summary>
+        static ModeleAction Ouvre()
+        {
+            ObnoTor.VForm Principale = new ObnoTor.VForm();
+            Principale.Menu = new MainMenu();
+            ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+            Principale.Show();
+            // What formRensaren does at its start and after the login
+            PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            PluginManager.DefaultManager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+            PluginEntry Entree = PluginManager.DefaultManager.GetAllEntries().Single(e => e.CallEntry == typeof(ModeleAction));
+            ModeleAction Liste = (ModeleAction)Entree.CreatePluginObject();
+            Liste.RunPlug(Entree, null);
+            return Liste;
+        }
+
+        static object Lire(string Requete)
+        {
+            using (Npgsql.NpgsqlConnection Connexion = new Npgsql.NpgsqlConnection("Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren"))
+            {
+                Connexion.Open();
+                using (Npgsql.NpgsqlCommand Cmd = new Npgsql.NpgsqlCommand(Requete, Connexion))
+                    return Cmd.ExecuteScalar();
+            }
+        }
+
+        [Fact]
+        public void AFilterOnTheSummer2026CollectionBuiltInTheWindowListsItsModelsWhoseSeasonTheMassChangeSets()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            // The demo colours' seasons, given back at the end
+            string Saisons = Convert.ToString(Lire("SELECT string_agg(format('UPDATE critmod SET no_saison = %s WHERE no_critmod = %s', COALESCE(no_saison::text, 'NULL'), no_critmod), '; ') FROM critmod"));
+            try
+            {
+                // A profile of this test's own holding every right (the mass change wants Params_WriteFicheStock)
+                BaseSetupTests.Connecte(Service =>
+                {
+                        ModeleAction Liste = Ouvre();
+                        Browse.Browse Modeles = Liste.Controls.OfType<Browse.Browse>().Single();
+                        Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 2 && !FenetresDeTest.Lit(Modeles)));
+                        FlowLayoutPanel Travail = Liste.Controls.OfType<FlowLayoutPanel>().Single();
+
+                        // « Filtres » : the collections, none but « été 2026 », Ok
+                        Timer Filtre = new Timer { Interval = 100 };
+                        Filtre.Tick += delegate
+                        {
+                            Form Fenetre = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.OfType<ExtractionWindow.FiltersControl>().Any());
+                            if (Fenetre == null) return;
+                            Filtre.Stop();
+                            ExtractionWindow.FiltersControl Filtres = Fenetre.Controls.OfType<ExtractionWindow.FiltersControl>().Single();
+                            ListBox Categories = Filtres.Controls.OfType<ListBox>().Single(l => !(l is CheckedListBox));
+                            Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Collections");
+                            Filtres.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Tout décocher").PerformClick();
+                            CheckedListBox Elements = Filtres.Controls.OfType<CheckedListBox>().Single();
+                            Elements.SetItemChecked(Elements.Items.Cast<object>().ToList().FindIndex(e => e.ToString() == "été 2026"), true);
+                            ((Button)Fenetre.AcceptButton).PerformClick();
+                        };
+                        Filtre.Start();
+                        Travail.Controls.OfType<ExtractionWindow.FiltreBouton>().Single().PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Modeles) && Modeles.Items.Count == 2
+                            && new[] { 0, 1 }.Select(i => Convert.ToInt64(Modeles.GetChampDeReference(i))).OrderBy(n => n).SequenceEqual(new[] { 180224L, 327680L })), "filtered: " + Modeles.Items.Count);
+
+                        // « Modification massive des modèles » on the filtered list: season « été 2027 »
+                        ComboBox Travaux = Travail.Controls.OfType<ComboBox>().Single();
+                        Travaux.SelectedItem = Travaux.Items.Cast<object>().Single(t => t.ToString() == "Modification massive des modèles");
+                        Travail.Controls.OfType<MelnoBex.VButton>().Single().PerformClick();
+                        FicheStock.Masse.ModificationMassif Masse = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Masse = Application.OpenForms.OfType<FicheStock.Masse.ModificationMassif>().FirstOrDefault()) != null));
+                        Browse.Browse ListeMasse = (Browse.Browse)Masse.Controls.Find("browse1", true).Single();
+                        Assert.True(FenetresDeTest.Pump(() => ListeMasse.Items.Count == 2 && !FenetresDeTest.Lit(ListeMasse)));
+                        ((AvTextBox.AvRechFile)Masse.Controls.Find("vSaison", true).Single()).ChoixNo = 8192001;
+                        Button Appliquer = Masse.Controls.OfType<Button>().Single(b => b.Text == "&Appliquer");
+                        // as a user waits for the window's input to come back
+                        Assert.True(FenetresDeTest.Pump(() => Appliquer.Enabled), "Appliquer");
+                        Appliquer.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Lire("SELECT count(*) FROM critmod WHERE no_critmod IN (180224, 327680) AND no_saison = 8192001")) == 2, 20000), "saved");
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                }, 74 * 16384L + 1, "travaux74");
+            }
+            finally
+            {
+                Lire(Saisons);
+            }
+        }
+
         [Fact]
         public void TheModelListFilteredToTheDemoModelIsHandedToTheIncentivePlanOnModels()
         {
@@ -26,16 +113,7 @@ namespace Rensaren.Tests
                 BehindLicence.Login(Service, "gestion", "demo");
                 FenetresDeTest.Run(() =>
                 {
-                    ObnoTor.VForm Principale = new ObnoTor.VForm();
-                    Principale.Menu = new MainMenu();
-                    ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                    Principale.Show();
-                    // What formRensaren does at its start and after the login
-                    PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
-                    PluginManager.DefaultManager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-                    PluginEntry Entree = PluginManager.DefaultManager.GetAllEntries().Single(e => e.CallEntry == typeof(ModeleAction));
-                    ModeleAction Liste = (ModeleAction)Entree.CreatePluginObject();
-                    Liste.RunPlug(Entree, null);
+                    ModeleAction Liste = Ouvre();
 
                     ExtractionWindow.FrontEndFilterComponent Filtre = new ExtractionWindow.FrontEndFilterComponent();
                     Filtre.FilterQuery(PluginSelectModele.SQL);
@@ -48,7 +126,7 @@ namespace Rensaren.Tests
                     ComboBox Travaux = Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<ComboBox>().Single();
                     Assert.DoesNotContain(Travaux.Items.Cast<object>(), t => t.ToString() == "Plan de gueltes sur clients");
                     Travaux.SelectedItem = Travaux.Items.Cast<object>().Single(t => t.ToString() == "Plan de gueltes sur modèles");
-                    Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single().PerformClick();
+                    Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<MelnoBex.VButton>().Single().PerformClick();
 
                     Gueltes.DefinePlan Plan = null;
                     Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<Gueltes.DefinePlan>()).FirstOrDefault()) != null));

@@ -43,7 +43,12 @@ namespace SelectionUniversel.SelectionAction
             VButton vExecuter = new VButton();
             vExecuter.Text = LoadPack.Translate("&Exécuter");
             vExecuter.Click += delegate { Executer(); };
-            vPanelTravail.Controls.AddRange(new Control[] { label, vComboBoxTravaux, vExecuter });
+            // Les filtres de la liste, édités comme ceux des autres listes (030 DefinePlan, 077 Alertes)
+            ExtractionWindow.FiltreBouton vButtonFiltre = new ExtractionWindow.FiltreBouton();
+            vButtonFiltre.ButtonType = ExtractionWindow.FiltreBouton.FilterButtonType.Standard;
+            vButtonFiltre.FilterComponent = browseListe.CurrentFilter;
+            vButtonFiltre.SelectedFilter += delegate { browseListe.UpdateForFilter(); };
+            vPanelTravail.Controls.AddRange(new Control[] { vButtonFiltre, label, vComboBoxTravaux, vExecuter });
             Controls.Add(browseListe);
             Controls.Add(vPanelTravail);
             Shown += delegate { browseListe.GeneListe(); };

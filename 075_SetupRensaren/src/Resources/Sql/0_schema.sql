@@ -893,6 +893,7 @@ CREATE TABLE modele
 	volume int4[],
 	unite int4 DEFAULT 0,
 	quarantaine int4 DEFAULT 0,
+	decalage int4 DEFAULT 0,
 	PRIMARY KEY (no_modele)
 );
 
