@@ -246,6 +246,59 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AUserCreatedInARightsGroupShowsThatGroupOnReopening()
+        {
+            const long Groupe = 998 * 16384L + 20;
+            string Nom = "groupe" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Sql("DELETE FROM groupe_profils WHERE no_groupe_profils = @p0; INSERT INTO groupe_profils (no_groupe_profils, groupname, rights) VALUES (@p0, 'vendeurs h8', '0,1')", Groupe);
+            try
+            {
+                Connecte(Service =>
+                {
+                    // The plug-ins loaded as formRensaren does at its start and after the login (007's adds the record's tabs)
+                    PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.exe", false, null, true, new string[0]);
+                    PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+                    PlugIns.PluginManager.DefaultManager.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                    PlugIns.PluginManager.DefaultManager.GetAllEntries().Single(e => e.CallEntry == typeof(BaseSetup.ParamProfils)).Launch();
+                    BaseSetup.ParamProfils Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<BaseSetup.ParamProfils>().FirstOrDefault()) != null), "list");
+                    Browse.Browse Profils = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    // The record's tab « Groupes », its list read, the group's row
+                    Func<Listes.ListeAvecBouton> Groupes = () => Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("browseGroups", true)).OfType<Listes.ListeAvecBouton>().FirstOrDefault();
+                    Func<Listes.ListeAvecBouton, Listes.BListViewItem> Ligne = l => l.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => Convert.ToInt64(l.GetChampDeReference(i)) == Groupe);
+
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Groupes() != null && Ligne(Groupes()) != null && !FenetresDeTest.Lit(Groupes())), "groups listed ");
+                    Control Fiche = Groupes();
+                    while (!(Fiche is BaseSetup.ParamProfilsModif)) Fiche = Fiche.Parent;
+                    ((TextBox)typeof(BaseSetup.ParamProfilsModif).GetField("textBoxNom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Fiche)).Text = Nom;
+                    // Ticked as a click on its box does
+                    Groupes().AddRemoveMultiCheck(Ligne(Groupes()));
+                    Groupes().OnEvMultiSelectCheckChange();
+                    ((BaseSetup.ParamProfilsModif)Fiche).SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => ((BaseSetup.ParamProfilsModif)Fiche).GetIfRecordValidated()), "saved");
+                    Assert.True(FenetresDeTest.Pump(() => Groupes() == null));
+
+                    // Reopened with « Modifier »: the group ticked
+                    Profils.GeneListe();
+                    Func<int> Utilisateur = () => Enumerable.Range(0, Profils.Items.Count).Where(i => Convert.ToString(Profils.Items[i].data[0].donnee) == Nom).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Utilisateur() >= 0), "user listed");
+                    Profils.Selected = Utilisateur();
+                    ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Groupes() != null && Ligne(Groupes()) != null && !FenetresDeTest.Lit(Groupes()) && Groupes().GetSelectedNoInterne(true).Contains(Groupe.ToString())), "group ticked on reopening");
+                    Groupes().FindForm().Close();
+                    Liste.Close();
+                });
+            }
+            finally
+            {
+                Sql("DELETE FROM groupe_profils_composition WHERE no_groupe_profils = @p0", Groupe);
+                Sql("DELETE FROM profil WHERE utilisateur = @p0", Nom);
+                Sql("DELETE FROM groupe_profils WHERE no_groupe_profils = @p0", Groupe);
+            }
+        }
+
+        [Fact]
         public void TheUsersRecordListsEachRightWithItsStateAndSavesATickedOne()
         {
             const long Sujet = 998 * 16384L + 9;

@@ -135,9 +135,19 @@ namespace BaseSetup
             return LoadPack.Translate("Modification d'un utilisateur");
         }
 
+        /// <summary>Les objets métier des onglets d'extension de la fiche (groupes, listes de diffusion)</summary>
+        private System.Collections.Generic.List<PluginMetier> PluginsDesOnglets()
+        {
+            System.Collections.Generic.List<PluginMetier> Plugins = new System.Collections.Generic.List<PluginMetier>();
+            if (GetWindow() != null && GetWindow().LoadedAddons != null)
+                foreach (object Onglet in GetWindow().LoadedAddons)
+                    if (Onglet is IPluginMetier) Plugins.AddRange(((IPluginMetier)Onglet).PluginMetiers);
+            return Plugins;
+        }
+
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
         {
-            _MetierProfil = new MetierProfil();
+            _MetierProfil = new MetierProfil(PluginsDesOnglets());
             long No;
             long.TryParse(Convert.ToString(this._Reference), out No);
             _MetierProfil.Load(new ContexteFrontEnd(LoadingTraitment), new ChampWhere("profil", String.Format("profil.no_profil = {0}", No)));
@@ -146,11 +156,24 @@ namespace BaseSetup
 
         protected override CMetier CreationMetier()
         {
-            _MetierProfil = new MetierProfil();
+            _MetierProfil = new MetierProfil(PluginsDesOnglets());
             _Creation = true;
             // A new profile is of the first kind (type_prog 0): the rights its token may hold
             userRightsControl.RestrictToToken = IOLicence.TokenKind.Caisse;
             return _MetierProfil;
+        }
+
+        /// <summary>
+        /// Les onglets d'extension lisent leur liste une fois l'objet métier lu : un nouveau profil,
+        /// qui n'est pas lu, la leur fait lire à l'ouverture.
+        /// </summary>
+        protected override void OnOpeningCreation()
+        {
+            base.OnOpeningCreation();
+            foreach (object Onglet in GetWindow().LoadedAddons)
+                if (Onglet is IPluginMetier && Onglet is Control)
+                    foreach (Control Liste in ((Control)Onglet).Controls)
+                        if (Liste is ListeAvecBouton) ((ListeAvecBouton)Liste).GeneListe();
         }
 
         protected override void PrepareData()
@@ -208,7 +231,8 @@ namespace BaseSetup
         {
             public TClassTable Profil = null;
 
-            public MetierProfil()
+            public MetierProfil(System.Collections.Generic.List<PluginMetier> Plugins)
+                : base(Plugins)
             {
                 TransactionClient = false;
                 RepPriorities = DalvaFen.Constantes.RepPriorities.LowPriority;
