@@ -289,9 +289,9 @@ namespace PlanAchat
 			// 
 			this.bListDonnee.Columns.AddRange(new Listes.BColumnHeader[] {
 			Colonne(this.bListDonnee, this.bStat = new Listes.BColumnHeader(), "", 220, Listes.ColumnCasing.Normal),
-			Colonne(this.bListDonnee, this.bPa = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bListDonnee, this.bQte = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Entier),
-			Colonne(this.bListDonnee, this.bPaMoy = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Monetaire)});
+			Colonne(this.bListDonnee, this.bPa = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Normal),
+			Colonne(this.bListDonnee, this.bQte = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Normal),
+			Colonne(this.bListDonnee, this.bPaMoy = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Normal)});
 			this.bListDonnee.StyleCase.AddRange(new Listes.BStyle[] { this.bStyle1, this.bStyle2, this.bStyle3, this.bStyle4, this.bStyle5 });
 			this.bListDonnee.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.bListDonnee.Name = "bListDonnee";
@@ -302,9 +302,11 @@ namespace PlanAchat
 			// 
 			this.bListDonneeT.Columns.AddRange(new Listes.BColumnHeader[] {
 			Colonne(this.bListDonneeT, this.bStatT = new Listes.BColumnHeader(), "", 220, Listes.ColumnCasing.Normal),
-			Colonne(this.bListDonneeT, this.bPaT = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Monetaire),
-			Colonne(this.bListDonneeT, this.bQteT = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Entier),
-			Colonne(this.bListDonneeT, this.bPaMoyT = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Monetaire)});
+			Colonne(this.bListDonneeT, this.bPaT = new Listes.BColumnHeader(), "Montant", 100, Listes.ColumnCasing.Normal),
+			Colonne(this.bListDonneeT, this.bQteT = new Listes.BColumnHeader(), "Quantité", 80, Listes.ColumnCasing.Normal),
+			Colonne(this.bListDonneeT, this.bPaMoyT = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Normal)});
+			// _Affect y écrit des textes déjà formatés, alignés à droite (comme InfoPlan)
+			this.bPa.ColAlign = this.bQte.ColAlign = this.bPaMoy.ColAlign = this.bPaT.ColAlign = this.bQteT.ColAlign = this.bPaMoyT.ColAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.bListDonneeT.StyleCase.AddRange(new Listes.BStyle[] { this.bStyle1, this.bStyle2, this.bStyle3, this.bStyle4, this.bStyle5 });
 			this.bListDonneeT.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.bListDonneeT.Name = "bListDonneeT";

@@ -50,7 +50,10 @@ namespace Rensaren.Tests
 
                         SaisiePLan Saisie = Ouvre();
                         BListView Detail = Champ<BListView>(Saisie, "bListDonnee");
-                        // The brand's figures: sales 5 for 60, orders 10 for 120; nothing entered yet
+                        // The brand's figures: sales 5 for 60, orders 10 for 120 (as drawn); nothing entered yet
+                        BListViewItem Commandes = Detail.Items.Cast<BListViewItem>().Single(l => Convert.ToString(l.data[0].donnee) == "Commandes");
+                        Assert.Equal(new[] { "120", "10", string.Format("{0:n" + Parametre.CurrentUser.Params.Comportement.TailleDecimal + "}", 12m) },
+                            Enumerable.Range(1, 3).Select(i => Commandes.data[i].formatText((BColumnHeader)Detail.Columns[i])));
                         Assert.Equal(0, (int)Champ<object>(Saisie, "_SavQte"));
                         // Row 7 entered: 12 for 150, then Ok saves through the server and closes
                         Saisie.GetType().GetField("_Qte", Prive).SetValue(Saisie, 12);
