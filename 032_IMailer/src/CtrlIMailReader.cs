@@ -633,7 +633,7 @@ namespace IMailer
             this.vLabelDateMsg.ImageAlign = System.Drawing.ContentAlignment.TopLeft;
             this.vLabelDateMsg.Location = new System.Drawing.Point(441, 9);
             this.vLabelDateMsg.Name = "vLabelDateMsg";
-            this.vLabelDateMsg.Size = new System.Drawing.Size(279, 13);
+            this.vLabelDateMsg.Size = new System.Drawing.Size(279, 17);
             this.vLabelDateMsg.TabIndex = 0;
             this.vLabelDateMsg.Text = "-";
             this.vLabelDateMsg.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -659,7 +659,7 @@ namespace IMailer
             this.vLabelExp.ForeColor = System.Drawing.SystemColors.WindowText;
             this.vLabelExp.Location = new System.Drawing.Point(55, 9);
             this.vLabelExp.Name = "vLabelExp";
-            this.vLabelExp.Size = new System.Drawing.Size(380, 13);
+            this.vLabelExp.Size = new System.Drawing.Size(380, 17);
             this.vLabelExp.TabIndex = 2;
             this.vLabelExp.Text = "-";
             // 

@@ -100,6 +100,8 @@ namespace IMailer
 			string Sujet = _Sujet.Text;
 			string Corps = _Corps.Text;
 			List<MetierMsgAttachement> PJs = _PJ.GetAttachments();
+			// Un destinataire inconnu est signalé sur le champ « A : », rien n'est envoyé
+			string Inconnu = null;
 			Traitment T = new Traitment(LoadPack.Translate("Envoi du message"));
 			T.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
 			{
@@ -118,7 +120,10 @@ namespace IMailer
 							cmd.Parameters.Add(p);
 							object No = cmd.ExecuteScalar();
 							if (No == null || No == DBNull.Value)
-								throw new Exception(LoadPack.StringFormat("Le destinataire {0} est inconnu !", Nom.Trim()));
+							{
+								Inconnu = LoadPack.StringFormat("Le destinataire {0} est inconnu !", Nom.Trim());
+								return;
+							}
 							Msg.AddDestinataireNos(new string[] { Convert.ToString(No) });
 						}
 				}
@@ -133,7 +138,8 @@ namespace IMailer
 			};
 			T.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
 			{
-				if (Error == null) Close();
+				if (Error == null && Inconnu != null) new ObnoTor.VCtrlHotSpot(_A, Inconnu);
+				else if (Error == null) Close();
 			};
 			T.BeginExecute(this, new object[] { });
 		}

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using NetworkLayer.Utilitaires;
 using norroZo.IMail;
 using RepGestionBase;
@@ -19,6 +22,7 @@ namespace Rensaren.Tests
     /// 053 stock alerts) on the local database (build/createdb.sh): a message as the replicator
     /// stores it is read from a receipt box; sending hands its rows to the replicator.
     /// </summary>
+    [Collection("Fenêtres")]
     public class IMailTests : IDisposable
     {
         /// <summary>The front-end context: reads through the pool, keeps what is sent to the replicator.</summary>
@@ -131,6 +135,70 @@ namespace Rensaren.Tests
             Assert.Equal("INBOX", ((InstructionInsert)Message.Instructions[1]).Fields.ValeurChamp("repertoire"));
             Assert.Equal("piece_jointe_imessage", Message.Instructions[2].Table);
             Assert.Contains(Message.Instructions[2].IdInsttruction, Pj.Liens);
+        }
+
+        [Fact]
+        public void AMessageWrittenInMyMessagingIsListedAtItsTimeWithItsSenderInTheSentBoxAndTheReceiversBox()
+        {
+            string Sujet = "sujet " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|&Ma messagerie").Launch();
+                    IMailer.MsgReceiptBox Boite = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Boite = Application.OpenForms.OfType<IMailer.MsgReceiptBox>().FirstOrDefault()) != null), "box");
+                    Boite.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Nouveau message").PerformClick();
+                    IMailer.IMailCompose Redaction = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Redaction = Application.OpenForms.OfType<IMailer.IMailCompose>().FirstOrDefault()) != null), "compose");
+                    Control A = (Control)typeof(IMailer.IMailCompose).GetField("_A", Prive).GetValue(Redaction);
+                    ((Control)typeof(IMailer.IMailCompose).GetField("_Sujet", Prive).GetValue(Redaction)).Text = Sujet;
+                    ToolStripItem Envoyer = Redaction.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Envoyer");
+
+                    // An unknown recipient is told on the « A : » field, nothing sent
+                    A.Text = "inconnu";
+                    Envoyer.PerformClick();
+                    ObnoTor.VCtrlHotSpot Bulle = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Bulle = Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().LastOrDefault()) != null), "told");
+                    Assert.Same(A, typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", Prive).GetValue(Bulle));
+                    Assert.False(Redaction.IsDisposed);
+
+                    A.Text = "paul";
+                    DateTime Avant = DateTime.Now.AddSeconds(-1);
+                    Envoyer.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Redaction.IsDisposed), "sent");
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT string_agg(b.no_profil || ' ' || b.repertoire, ', ' ORDER BY b.repertoire) FROM imessage_profil b JOIN imessage m ON m.no_imessage = b.no_imessage WHERE m.sujet = @s", Sujet)
+                        == (No + 2) + " INBOX, " + BaseSetupTests.NoProfil + " SENT"), "stored");
+
+                    // The sender's « Eléments envoyés » lists it at its time; the reader draws its sender and date
+                    ListBox Boites = Boite.Controls.OfType<ListBox>().Single();
+                    ListView Messages = Boite.Controls.OfType<ListView>().Single();
+                    Boite.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Actualiser").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Boites.Items.Contains("Eléments envoyés")), "sent box");
+                    Boites.SelectedItem = "Eléments envoyés";
+                    ListViewItem Ligne = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Ligne = Messages.Items.Cast<ListViewItem>().FirstOrDefault(l => l.SubItems[1].Text == Sujet)) != null), "listed");
+                    DateTime Listee = DateTime.Parse(Ligne.SubItems[2].Text);
+                    Assert.InRange(Listee, Avant.Date.AddHours(Avant.Hour).AddMinutes(Avant.Minute), DateTime.Now);
+                    Ligne.Selected = true;
+                    IMailer.CtrlIMailReader Lecteur = Boite.Controls.OfType<IMailer.CtrlIMailReader>().Single();
+                    Label De = (Label)Lecteur.Controls.Find("vLabelExp", true).Single(), Date = (Label)Lecteur.Controls.Find("vLabelDateMsg", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => De.Text == "gestionnaire"), "sender: " + De.Text);
+                    Assert.Contains(Listee.ToShortTimeString(), Date.Text);
+                    Assert.True(De.Height >= De.PreferredHeight && Date.Height >= Date.PreferredHeight, "labels high enough to be drawn");
+                    Boite.Close();
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(_Pool, "DELETE FROM imessage_profil WHERE no_imessage IN (SELECT no_imessage FROM imessage WHERE sujet = @s); DELETE FROM imessage WHERE sujet = @s", "@s", Sujet);
+            }
+        }
+
+        string Lire(string Sql, string Sujet)
+        {
+            return Convert.ToString(BaseLocale.Lire(_Pool, Sql, "@s", Sujet));
         }
 
         [Fact]

@@ -279,6 +279,8 @@ namespace norroZo.IMail
         public void Send(ContexteMetier Context, string Repertoire)
         {
             _Destinataires.Clear();
+            // L'expéditeur qui est un profil garde le message dans ses éléments envoyés (SENT)
+            object NoExpediteur = null;
             IDbConnection cnx = Context.Pool.GetConnection(Context.ProgressTraitment);
             try
             {
@@ -288,6 +290,8 @@ namespace norroZo.IMail
                         object Nom = cmd.ExecuteScalar();
                         if (Nom != null && Nom != DBNull.Value) _Destinataires.Add((string)Nom);
                     }
+                using (IDbCommand cmd = Commande(cnx, "SELECT no_profil FROM profil WHERE lower(utilisateur) = lower(@no) AND quarantaine = 0", _Expediteur))
+                    NoExpediteur = cmd.ExecuteScalar();
             }
             finally
             {
@@ -297,9 +301,11 @@ namespace norroZo.IMail
 
             Instructions Instrs = new Instructions();
             InstructionInsert InstrMsg = new InstructionInsert("imessage", new Field("expediteur", _Expediteur), new Field("sujet", _Sujet),
-                new Field("corps", _Corps.ToString()), new Field("destinataires", string.Join(" ; ", _Destinataires.ToArray())), new Field("date_envoi", _DateEnvoi));
+                new Field("corps", _Corps.ToString()), new Field("destinataires", string.Join(" ; ", _Destinataires.ToArray())), new Field("date_envoi", DalvaFen.StringSQL.FormatSQLDateTime(_DateEnvoi)));
             foreach (string No in _NoDestinataires)
                 InstrMsg.Instructions.Add(new InstructionInsert("imessage_profil", new Field("no_profil", No), new Field("repertoire", Repertoire), new Field("lu", 0)));
+            if (NoExpediteur != null && NoExpediteur != DBNull.Value)
+                InstrMsg.Instructions.Add(new InstructionInsert("imessage_profil", new Field("no_profil", Convert.ToString(NoExpediteur)), new Field("repertoire", "SENT"), new Field("lu", 1)));
             // Chaque pièce jointe est écrite avant le message : son numéro passe au lien par Liens,
             // celui du message à ses filles
             foreach (MetierMsgAttachement Attachment in _Attachments)
