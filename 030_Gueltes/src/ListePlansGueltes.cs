@@ -23,9 +23,11 @@ namespace Gueltes
             bDebut.ChampSQL = "p.datedebut";
             bDebut.Text = "Début";
             bDebut.Width = 90;
+            bDebut.FormatChamp = ColumnCasing.Date;
             bFin.ChampSQL = "p.datefin";
             bFin.Text = "Fin";
             bFin.Width = 90;
+            bFin.FormatChamp = ColumnCasing.Date;
             browse.Columns.AddRange(new BColumnHeader[] { bLibelle, bDebut, bFin });
             ORecherche Recherche = new ORecherche();
             Recherche.ColonneRecherche = bLibelle;

@@ -876,8 +876,8 @@ namespace piu_Gueltes
             VReport.Configuration.LevelParameter paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, 0, "{VENDEUR}", parameterName, LoadPack.Translate("Bénéficiaire de l'intéressement"), "", VReport.Constantes.ElementFieldType.Texte);
             paramLevel.ShowCondition = new VReport.Configuration.ElementCondition();
             paramLevel.ShowCondition.IsActive = true;
-            paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
-            // The beneficiary level is shown on the condition that the {QTY} column equals 0.
+            paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.NotEqual;
+            // The beneficiary level is shown for a beneficiary whose {QTY} column is not 0.
             paramLevel.ShowCondition.Operand1 = "{QTY}";
             paramLevel.ShowCondition.Operand2 = "0";
             paramLevel.BreakPage = Options.UnePageParEntite;
@@ -888,8 +888,8 @@ namespace piu_Gueltes
                 paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, 0, "{DATE}", LoadPack.Translate("Date de la vente"), "", "", VReport.Constantes.ElementFieldType.Date);
                 paramLevel.ShowCondition = new VReport.Configuration.ElementCondition();
                 paramLevel.ShowCondition.IsActive = true;
-                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
-                // Date and trigger levels are shown only on rows whose {SHOW} value is "title".
+                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.NotEqual;
+                // Date and trigger levels are shown only on sale rows, not on the "title" rows ({SHOW}).
                 paramLevel.ShowCondition.Operand1 = "{SHOW}";
                 paramLevel.ShowCondition.Operand2 = "title";
                 report.LevelsDesc.Add(paramLevel);
@@ -897,7 +897,7 @@ namespace piu_Gueltes
                 paramLevel = new VReport.Configuration.LevelParameter(LoadPack.CurrentCulture, parameterIdx++, "{LIB}", LoadPack.Translate("Déclencheur"), LoadPack.Translate("Vente ayant déclenchée l'intéressement"), "", VReport.Constantes.ElementFieldType.Texte);
                 paramLevel.ShowCondition = new VReport.Configuration.ElementCondition();
                 paramLevel.ShowCondition.IsActive = true;
-                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.Equality;
+                paramLevel.ShowCondition.Operator = VReport.Constantes.ConditionOperator.NotEqual;
                 paramLevel.ShowCondition.Operand1 = "{SHOW}";
                 paramLevel.ShowCondition.Operand2 = "title";
                 // The sale reference is split from n_debit. The low 14 bits (mask 16383) give the

@@ -121,6 +121,33 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void GueltesResultsNameTheSellerOfTheDemoDaysSalesWithHerReward()
+        {
+            // A plan of the test's own on the demo day's shirts CHEM-01 (its filter as DefinePlan saves it): 5.00 for each sale of 40 or more
+            const long Plan = 54 * 16384L + 1;
+            Filters.FilterComponent Filtre = new Filters.UserFilterComponent(_Service.SqlPool, null, "");
+            Filtre.FilterQuery(PlugIns.PluginSelectModele.SQL);
+            Filtre.ExcludeAll("Modele");
+            Filtre.Include("Modele", "83574784");
+            Sql("INSERT INTO planguelte (no_planguelte, libelle, datedebut, datefin, filtre, typedeclencheur, typegain) VALUES (" + Plan + ", 'plan h8', '2025-03-11', '2025-03-11', '" + Filtre.XMLFilter.Replace("'", "''") + "', 3, 2); " +
+                "INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain) VALUES (" + Plan + ", " + Plan + ", 40, 5)");
+            try
+            {
+                piu_Gueltes.CronArgsGueltes Args = new piu_Gueltes.CronArgsGueltes();
+                Args.ReportOptions = Envoi("gueltes");
+                string Pdf = Edition(new piu_Gueltes.CronTaskGueltesResults(), Args.ToXml(), "Rapport intéressements «plan h8».pdf");
+                // The seller (her code 1) with her two sales' rewards, each under its sale, on the sales' day
+                Assert.Matches(@"Vendeur\s+1\s+90[.,]00\s+10[.,]00", Pdf);
+                Assert.Matches(@"83574784\s+45[.,]00\s+5[.,]00", Pdf);
+                Assert.Matches(@"(03/11|11/03)/2025", Pdf);
+            }
+            finally
+            {
+                Sql("DELETE FROM palierguelte WHERE no_planguelte = " + Plan + "; DELETE FROM planguelte WHERE no_planguelte = " + Plan);
+            }
+        }
+
+        [Fact]
         public void BrouillardDeCaisseListsTheDaysSalesAndPayments()
         {
             string Pdf = Journee(false, "brouillard");

@@ -51,7 +51,10 @@ namespace Rensaren.Tests
                 Liste.RunPlug(Entree, null);
                 Browse.Browse Plans = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
                 Assert.True(FenetresDeTest.Pump(() => Plans.Items.Count > 0));
-                Assert.Contains(System.Linq.Enumerable.Range(0, Plans.Items.Count), i => System.Convert.ToString(Plans.GetChampDeReference(i)) == "16384");
+                Listes.BListViewItem Demo = Plans.Items[System.Linq.Enumerable.Single(System.Linq.Enumerable.Range(0, Plans.Items.Count), i => System.Convert.ToString(Plans.GetChampDeReference(i)) == "16384")];
+                // Its start and end as drawn
+                Assert.Equal(new[] { string.Format(LoadResources.LoadPack.CurrentCulture, "{0:d}", new System.DateTime(2026, 1, 1)), string.Format(LoadResources.LoadPack.CurrentCulture, "{0:d}", new System.DateTime(2026, 6, 30)) },
+                    new[] { Demo.data[1].formatText((Listes.BColumnHeader)Plans.Columns[1]), Demo.data[2].formatText((Listes.BColumnHeader)Plans.Columns[2]) });
                 Liste.Close();
                 Principale.Close();
             });

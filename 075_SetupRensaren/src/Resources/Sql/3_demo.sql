@@ -339,7 +339,7 @@ INSERT INTO photo (no_photo, md5, size, data, last_modified) VALUES
 
 -- ---------------------------------------------------------------------------
 -- Le franc, seconde monnaie d'affichage du dépôt, les parités des deux monnaies jusqu'à fin 2025,
--- et une vente du dépôt le même jour, payée en espèces (051 : factures clients ; une facture lit
+-- et une vente du dépôt le même jour par la vendeuse de démonstration, payée en espèces (051 : factures clients ; une facture lit
 -- les parités des deux monnaies de son magasin).
 -- ---------------------------------------------------------------------------
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (83574784, 'franc', 'F', 0, 'FRF');
@@ -356,11 +356,11 @@ UPDATE magasin SET no_double_monnaie = 83574784 WHERE no_magasin = 83574784;
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
 	(83591168, 83574784, '2025-03-11', 1, 45);
 
-INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES
-	(83607552, 83591168, 1, 0);
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
+	(83607552, 83591168, 1, 83574784, 0);
 
-INSERT INTO detvte (no_detvte, no_ligvte, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure) VALUES
-	(83623936, 83607552, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 17:05:00');
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure) VALUES
+	(83623936, 83607552, 83574784, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 17:05:00');
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
 	(83623936, 83607552, 83574784, '2025-03-11 17:05:00', '2025-03-11 17:05:00', 45);
