@@ -103,6 +103,39 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void TheAnalysesTabShowsTheDemoAnalysisForTheModelChosen()
+        {
+            // A profile of this test's own holding every right (the tab wants ApercuAnalyses)
+            BaseSetupTests.Connecte(Service =>
+            {
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                FenetresDeTest.EntreeDuMenu(new PlugInfos(), "&Analyses|&Fiche Stock").Launch();
+                FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+                ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
+                FicheStock.TabForms.Analyses Onglet = Conteneur.TabForms.OfType<FicheStock.TabForms.Analyses>().Single();
+                Conteneur.SelectedIndex = Conteneur.TabForms.IndexOf(Onglet);
+                Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
+                Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "327680");
+                Modeles.AnnounceNewSelection();
+
+                // The demo analysis chosen in the tab's list: CH100's stock by size (S 8, M 7, L 5)
+                MReportDesigner.Manager.CategoriseurAnalyses Analyses = (MReportDesigner.Manager.CategoriseurAnalyses)typeof(MReportDesigner.Manager.MiniReporterTab).GetField("categoriseurAnalyses1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Onglet);
+                ListView Liste = Analyses.Controls.OfType<ListView>().Single();
+                ListViewItem Demo = null;
+                Assert.True(FenetresDeTest.Pump(() => (Demo = Liste.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == "Stock par taille")) != null), "analysis listed");
+                // Clicked
+                Demo.Selected = true;
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { EventArgs.Empty });
+                GraphStat.Statistique Graphique = (GraphStat.Statistique)typeof(MReportDesigner.Manager.MiniReporterTab).GetField("statistique1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Onglet);
+                Func<string> Tailles = () => { lock (Graphique.Stat) return string.Join(" ", Graphique.Stat.Series.Cast<VReport.Graphs.TypeDonnees.Serie>().SelectMany(x => x).Select(d => d.Legende + "=" + d.Valeur.ToString("0"))); };
+                Assert.True(FenetresDeTest.Pump(() => Tailles() == "S=8 M=7 L=5", 20000), "drawn: " + Tailles());
+                Fiche.Close();
+            }, 20 * 16384L + 41, "analysesfs");
+        }
+
         const string SupprimeSolde = "DELETE FROM soldeprix WHERE no_soldeprix = @n; DELETE FROM soldemagasin WHERE no_soldemagasin = @n; DELETE FROM soldeentete WHERE no_soldeentete = @n;";
 
         static T Champ<T>(object Objet, string Nom)

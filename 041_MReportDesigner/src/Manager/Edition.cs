@@ -6,7 +6,7 @@ namespace RepMetier.Models
 {
     /// <summary>
     /// Analyse rangée dans le catégoriseur des analyses (une ligne de mr_report, ou l'entrée "new"
-    /// de création) : titre, image, numéro, dossier, modifiable ou non, UID d'export et options.
+    /// de création) : dossier, image, numéro, titre, modifiable ou non, UID d'export et options.
     /// </summary>
     public class Edition : ICategorizableItem
     {
@@ -19,7 +19,7 @@ namespace RepMetier.Models
         public string UidExport { get; private set; }
         public EMEditionOptions Options { get; private set; }
 
-        public Edition(string Titre, string Image, string Id, string CategoryPath, bool IsEditable, string UidExport, EMEditionOptions Options)
+        public Edition(string CategoryPath, string Image, string Id, string Titre, bool IsEditable, string UidExport, EMEditionOptions Options)
         {
             this.Titre = Titre;
             _Image = Image;

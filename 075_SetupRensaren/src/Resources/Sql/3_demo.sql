@@ -573,3 +573,11 @@ INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_va
 INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES
 	(62324736, 16384, 32768, 'paramsportticket', '<SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><OptionPort xsi:type="TOptionLPT"><TypeDePort>LPT</TypeDePort><PortName>LPT1</PortName></OptionPort></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
+
+-- Une analyse publique livrée avec la démonstration (mr_report, options Filters | Public | ModePortrait |
+-- PrimaryHistogramme) : le stock par taille (éléments « Libellé de taille » ci-dessus et Stock de 2_basedata.sql), que lisent
+-- l'onglet « Analyses » de la fiche stock, les analyses planifiées et la page web des analyses
+INSERT INTO mr_report (no_mr_report, no_profil, uid_export, options, libelle, loc_path, xml_def) VALUES
+	(16384, 49152, '{3c0f7a52-6b1e-4d2a-9a55-1f0d2c8e7b41}', 45, 'Stock par taille', '',
+	'<EMEdition xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><EMOptions>Filters Public ModePortrait PrimaryHistogramme</EMOptions><EditionUID>{3c0f7a52-6b1e-4d2a-9a55-1f0d2c8e7b41}</EditionUID><Title fr="Stock par taille" /><Path fr="" /><Notes fr="" /><Author>Rensaren</Author><SortUID><Descriptor><Order>Descending</Order><ColumnUID /></Descriptor></SortUID><DateCreate>2026-01-01T00:00:00</DateCreate><DateLastModif>2026-01-01T00:00:00</DateLastModif><Columns><EMEditionColumn><UID_Element>{6eb10b31-33ff-4c25-9c69-212e3a27f92d}</UID_Element><NormalStyle /><StyleOnCondition /><StyleCondition /><Order>0</Order></EMEditionColumn></Columns><Levels><EMEditionLevel><UID_Element>{b39e4706-7b4e-4d15-8e5b-ec6051fa65ef}</UID_Element><NormalStyle /><StyleOnCondition /><StyleCondition /><Order>0</Order><ShowCondition /></EMEditionLevel></Levels><Details /></EMEdition>')
+	ON CONFLICT DO NOTHING;
