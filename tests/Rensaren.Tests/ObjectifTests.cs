@@ -98,7 +98,8 @@ namespace Rensaren.Tests
                 Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
                 Vendeurs.SelectedIndex = Enumerable.Range(0, Vendeurs.Items.Count).Single(i => Champ<InfosReaders.InfosVendeur>(Vendeurs.Items[i], "Vendeur").NoVendeur == "83574784");
                 Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 11, "bObjectif") == 100m));
-                Assert.Equal(215m, Ligne(Saisie, 11, "bRealiser"));
+                // Her sales of the day: 215 at the demo store, 45 at the depot
+                Assert.Equal(260m, Ligne(Saisie, 11, "bRealiser"));
                 Assert.Equal(0m, Ligne(Saisie, 10, "bObjectif"));
                 Saisie.Close();
             });

@@ -273,7 +273,11 @@ namespace Rensaren.Tests
             {
                 Connecte((Service, Stream) =>
                 {
-                    // The demo depot's sale of the demo day, its receipt and line without seller
+                    // The demo depot's sale of the demo day, its receipt and line without seller (its seller taken off, given back)
+                    const string Vendeur = "UPDATE ligvte SET no_vendeur = @n WHERE no_ligvte = 83607552; UPDATE detvte SET no_vendeur = @n WHERE no_detvte = 83623936";
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Vendeur, "@n", DBNull.Value);
+                    try
+                    {
                     CronArgsPririfen Args = new CronArgsPririfen { No_Fournisseur = "4915200", ExportVente = true, NbJours = 0, Date = "11032025" };
                     Args.ListeMagasin.Add("83574784");
                     Args.MappingMagasin.Add(Mapp("83574784", "DEP51"));
@@ -282,6 +286,8 @@ namespace Rensaren.Tests
                     SansErreur(Lance(Service, Stream, typeof(TachePririfen), Args.ToXml()));
                     string[] Ventes = Archive(Sortie, "VTEFIDDEP51" + DateTime.Now.ToString("yyyyMMdd") + ".zip", "VTEFIDDEP51" + DateTime.Now.ToString("yyyyMMdd") + ".Txt");
                     Assert.All(Ventes, l => Assert.StartsWith("Z 511 0000  0311170500" + "0000000000000", l));
+                    }
+                    finally { BaseLocale.Executer(Service.Daemon.SqlPool, Vendeur, "@n", 83574784L); }
                 });
             }
             finally { Directory.Delete(Sortie, true); }
