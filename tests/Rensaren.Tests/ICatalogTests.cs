@@ -210,7 +210,7 @@ namespace Rensaren.Tests
                     // Its job « Publication en masse des produits » on the web shop
                     ComboBox Travaux = Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<ComboBox>().Single();
                     Travaux.SelectedItem = Travaux.Items.Cast<object>().Single(t => t.ToString() == "Publication en masse des produits");
-                    Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single().PerformClick();
+                    Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => !(b is ExtractionWindow.FiltreBouton)).PerformClick();
                     iCatalog.PublishCritmodDirect Publication = Ouverte<iCatalog.PublishCritmodDirect>();
                     AvTextBox.AvRechFile ChoixSite = Champ<AvTextBox.AvRechFile>(Publication, "avRechFileSite");
                     ChoixSite.Choix = Site.ToString();
