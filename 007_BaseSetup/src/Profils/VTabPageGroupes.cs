@@ -54,8 +54,8 @@ namespace BaseSetup.Profils
         {
             foreach (BListViewItem lItem in browseGroups.Items)
             {
-                // The reference field must hold a boxed long, or this cast throws.
-                long lref = (long)browseGroups.GetChampDeReference(lItem);
+                // The list hands its key as text, as its other readers take it.
+                long lref = Convert.ToInt64(browseGroups.GetChampDeReference(lItem));
                 if (_MetierGroupes.GetGroupeProfilsCompositionExist(lref))
                 {
                     browseGroups.AddMultiCheck(lItem);

@@ -69,9 +69,8 @@ namespace BaseSetup.Profils
             long noArg;
             foreach (BListViewItem item in browseListes.Items)
             {
-                // The reference field is unboxed straight to long, so it must come back boxed as a
-                // long.
-                noArg = (long)browseListes.GetChampDeReference(item);
+                // The list hands its key as text, as its other readers take it.
+                noArg = Convert.ToInt64(browseListes.GetChampDeReference(item));
                 if (_MetierListes.GetGroupeProfilsCompositionExist(noArg) )
                     browseListes.AddMultiCheck(item);
             }
