@@ -737,8 +737,9 @@ namespace Browse
 						object q = Valeur(r, posRef + 1);
 						item.data[pos++].donnee = q == null ? "0" : q;
 					}
+					// Les données supplémentaires telles que lues (DBNull compris), comme les lisent leurs appelants
 					for (int k = 0; k < nbCustom; k++)
-						item.data[pos + k].donnee = Valeur(r, r.FieldCount - nbCustom + k);
+						item.data[pos + k].donnee = r.GetValue(r.FieldCount - nbCustom + k);
 					if ((AutoGT || procGT != null) && reference != null) parReference[reference] = item;
 
 					if (!AjouteDansArbre(item, Items))

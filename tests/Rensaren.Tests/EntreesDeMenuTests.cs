@@ -54,7 +54,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Faire logs no error</summary>
-        static void SansErreur(Action Faire, string Quoi = "")
+        internal static void SansErreur(Action Faire, string Quoi = "")
         {
             List<string> Liste = Erreurs(Faire);
             Assert.True(Liste.Count == 0, Quoi + " " + string.Join(" | ", Liste));

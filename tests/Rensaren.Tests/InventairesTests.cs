@@ -59,14 +59,35 @@ namespace Rensaren.Tests
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                BehindLicence.Login(Service, "inventoriste", "demo");
-                FenetresDeTest.Run(() =>
+                // A second model in the inventory, CH100 bleu, which has no photo sequence (as most models)
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO invcritmod (no_invcritmod, no_invent, no_critmod) VALUES (278529, @i, 327680)", "i", Inventaire);
+                try
                 {
-                    Form Saisie = OuvreLaSaisie(OuvreLaListe());
-                    Assert.Equal("Modification de l'inventaire «inventaire des chemises»", Saisie.Text);
-                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                        Ouverte.Close();
-                });
+                    BehindLicence.Login(Service, "inventoriste", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        // No error on the way, nor on a click on each of its models (most have no photo sequence)
+                        EntreesDeMenuTests.SansErreur(() =>
+                        {
+                            Form Saisie = OuvreLaSaisie(OuvreLaListe());
+                            Assert.Equal("Modification de l'inventaire «inventaire des chemises»", Saisie.Text);
+                            Browse.Browse Modeles = Champ<Browse.Browse>(Saisie, "browseListArticle");
+                            Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 1 && !FenetresDeTest.Lit(Modeles)));
+                            for (int i = 0; i < Modeles.Items.Count; i++)
+                            {
+                                Modeles.Selected = i;
+                                Modeles.AnnounceNewSelection();
+                                FenetresDeTest.Pump(100);
+                            }
+                        });
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM invcritmod WHERE no_invcritmod = 278529");
+                }
             }
         }
 
