@@ -701,7 +701,9 @@ namespace Browse
 			while (r.Read())
 			{
 				_Traitment.CancelCheck();
+				// La référence d'une clé entière (int8 du schéma) est rendue en texte, comme la lisent les appelants
 				object reference = Valeur(r, posRef);
+				if (reference is long || reference is int || reference is short) reference = Convert.ToString(reference);
 				BListViewItem item = null;
 				bool nouvelle = true;
 				if ((AutoGT || procGT != null) && reference != null && parReference.TryGetValue(reference, out item))

@@ -83,6 +83,47 @@ namespace Rensaren.Tests
                 }
             }
         }
+        [Fact]
+        public void WithATicketPortSetTheBatchListSelectsAndReloadsItsRowsAndOffersToPrintTheSelectedOne()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            Port.TOptionPort Avant = ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket;
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    // A ticket printer on a parallel port, as Paramétrages › Imprimante ticket sets it
+                    ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket = new Port.TOptionLPT();
+                    BehindLicence.Login(Service, "receptionnaire", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        EntreesDeMenuTests.SansErreur(() =>
+                        {
+                            ListeSaisie Liste = OuvreLesReceptions();
+                            Button Imprimer = (Button)Liste.Controls.Find("vButtonImpression", true)[0];
+                            for (int Fois = 0; Fois < 2; Fois++)
+                            {
+                                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Liste.browseRec.Items.Count).Any(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch) && !FenetresDeTest.Lit(Liste.browseRec)));
+                                Liste.browseRec.Selected = Enumerable.Range(0, Liste.browseRec.Items.Count).First(i => Convert.ToInt64(Liste.browseRec.GetChampDeReference(i)) == Batch);
+                                Liste.browseRec.AnnounceNewSelection();
+                                Assert.True(FenetresDeTest.Pump(() => Imprimer.Enabled));
+                                // then read again, on the same row
+                                Liste.browseRec.GeneListe();
+                                FenetresDeTest.Pump(300);
+                            }
+                        });
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                }
+                finally
+                {
+                    ImpressionDirect.ParamIDirect.OptionIDirect.PortTicket = Avant;
+                }
+            }
+        }
+
         private static SaisieCodeBarres.Receptions.EnteteRec Entete_(Control Champ)
         {
             while (Champ != null && !(Champ is SaisieCodeBarres.Receptions.EnteteRec))
