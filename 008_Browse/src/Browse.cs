@@ -861,6 +861,13 @@ namespace Browse
 							if (item.data[col.Index].donnee != null && !(item.data[col.Index].donnee is object[]))
 								Total[col.Index] += Convert.ToDouble(item.data[col.Index].donnee);
 						break;
+					case ColumnCasing.Normal:
+						// Une colonne sans format totalisée (les tailles, leur total) somme ses nombres
+						if (col.AutoTotal)
+							foreach (BListViewItem item in Items)
+								if (item.data[col.Index].donnee is decimal || item.data[col.Index].donnee is double || item.data[col.Index].donnee is long || item.data[col.Index].donnee is int)
+									Total[col.Index] += Convert.ToDouble(item.data[col.Index].donnee);
+						break;
 					case ColumnCasing.ProcMonnaies:
 						foreach (BListViewItem item in Items)
 							if (item.data[col.Index].donnee is object[])
@@ -885,6 +892,9 @@ namespace Browse
 					case ColumnCasing.Numeric0:
 						donneeTotal.data[col.Index].Donnee = Total[col.Index];
 						break;
+					case ColumnCasing.Normal:
+						donneeTotal.data[col.Index].Donnee = Convert.ToDecimal(Total[col.Index]);
+						break;
 					case ColumnCasing.ProcMonnaies:
 						donneeTotal.data[col.Index].Donnee = null;
 						break;
@@ -892,6 +902,37 @@ namespace Browse
 			}
 			if (EventDataTotal != null)
 				EventDataTotal(this, new EventDataTotalArgs(Total, donneeTotal, Items));
+			// Le libellé (« Total ») qu'un gestionnaire met dans la ligne de total sous une colonne à procédure
+			// s'y dessine tel quel : la procédure ne formate que les champs lus
+			foreach (BColumnHeader col in Columns)
+				if (col != null && col.procStyle != null && col.Index < donneeTotal.data.Length && donneeTotal.data[col.Index].donnee is string
+					&& !(col.procStyle.Target is LibelleDeTotal))
+					col.procStyle = new LibelleDeTotal(this, col, col.procStyle).Format;
+		}
+
+		/// <summary>
+		/// La procédure de formatage d'une colonne, qui laisse tel quel le libellé de la ligne de total de la liste
+		/// </summary>
+		class LibelleDeTotal
+		{
+			readonly Browse Liste;
+			readonly BColumnHeader Colonne;
+			readonly ProcedureFormatage.PTransform Procedure;
+
+			public LibelleDeTotal(Browse Liste, BColumnHeader Colonne, ProcedureFormatage.PTransform Procedure)
+			{
+				this.Liste = Liste;
+				this.Colonne = Colonne;
+				this.Procedure = Procedure;
+			}
+
+			public string Format(TemplateObjet.ParamsControl.IParamsValues UserParams, object[] Reader)
+			{
+				if (Reader.Length == 1 && Reader[0] is string && Liste.donneeTotal != null && Colonne.Index < Liste.donneeTotal.data.Length
+					&& ReferenceEquals(Reader[0], Liste.donneeTotal.data[Colonne.Index].donnee))
+					return (string)Reader[0];
+				return Procedure(UserParams, Reader);
+			}
 		}
 		#endregion
 	}

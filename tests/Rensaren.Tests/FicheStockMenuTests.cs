@@ -86,6 +86,19 @@ namespace Rensaren.Tests
                     Assert.Equal("CH100 S", Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Controls["vLabelArticle"].Text);
                     // Each price under its header: the hidden columns (tariffs B-F, purchase prices) keep no width
                     Assert.Empty(ListeCodes.Columns.Cast<BColumnHeader>().Where(c => c.NonVisible && c.Width != 0).Select(c => c.Text));
+                    // The receptions tab: its total line, its label « Total » under the store and the 25 received (10 S, 10 M, 5 L),
+                    // drawn with no error
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        TabForm Receptions = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "Reception");
+                        Conteneur.SelectedIndex = Array.IndexOf(Onglets, "Reception");
+                        Modeles.AnnounceNewSelection();
+                        BListView ListeReceptions = Champ<BListView>(Receptions, "browse2");
+                        Func<string, string> Total = Nom => ListeReceptions.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => ListeReceptions.donneeTotal.data[c.Index].formatText(c)).Single();
+                        Assert.True(FenetresDeTest.Pump(() => ListeReceptions.Items.Count == 1 && !FenetresDeTest.Lit((ListeAvecBouton)ListeReceptions) && Total("S") != ""));
+                        Assert.Equal(new[] { "Total", "25", "10", "10", "5" }, new[] { "Magasins", "Total", "S", "M", "L" }.Select(Total));
+                        ListeReceptions.Refresh();
+                    }, "receptions");
                     // Closed without an error (its lists' headers are no longer painted once gone)
                     Assert.Empty(FermetureTests.Erreurs(() =>
                     {
