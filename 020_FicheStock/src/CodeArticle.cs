@@ -83,8 +83,11 @@ namespace FicheStock
             AutoFormat.ForceFormat(bPVP, FormatHeaderType.Prix, "mon");
 
             AutoFormat.ForceFormat(bPA, FormatHeaderType.Prix, "mon");
+            bPA.ChampSQL = "avg(a.pa), mon.symbole";
             AutoFormat.ForceFormat(bPa_HC, FormatHeaderType.Prix, "mon");
+            bPa_HC.ChampSQL = "avg(a.pa_hc), mon.symbole";
             AutoFormat.ForceFormat(bPAMP, FormatHeaderType.Prix, "mon");
+            bPAMP.ChampSQL = "avg(a.pamp), mon.symbole";
 
             // pour pouvoir gerer le positionnement et la taille des colonnes
             // tout en gérant plusieurs fiches de stock dans un même dossier

@@ -24,11 +24,11 @@ namespace Rensaren.Tests
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            // A profile of the test's own that may consult the stock sheet (CSTRights.Params_ReadFicheStock)
+            // A profile of the test's own that may consult the stock sheet and its purchase prices (CSTRights.Params_ReadFicheStock, PaFicheST)
             const long No = 700 * 16384L + 1;
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichestock', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,159,210', '', 16384);" + SupprimeSolde +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,159,210,244', '', 16384);" + SupprimeSolde +
                 // A markdown plan of the day as 026's window writes it: CH100 S at 29.90 in the demo store
                 "INSERT INTO soldeentete (no_soldeentete, libelle) VALUES (@n, 'soldes du test'); INSERT INTO soldemagasin (no_soldemagasin, " +
                 "no_soldeentete, no_magasin, date1, date_fin) VALUES (@n, @n, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1); " +
@@ -79,6 +79,16 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => ListeCodes.Items.Count == 2), ListeCodes.Items.Count + " codes");
                     int Solde = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == "P.V. soldé").Index;
                     Assert.Equal(new[] { 29.90m, 0m }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToDecimal(l.data[Solde].Donnees[0])));
+                    // Its purchase prices as drawn (the demo's 12 of S), with no error
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        foreach (string Prix in new[] { "P.A.H.T.", "P.C.F.H.T.", "PAMP" })
+                        {
+                            BColumnHeader Colonne = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == Prix);
+                            Assert.Matches(@"(^|\D)12[.,]00(\D|$)", ListeCodes.Items[0].data[Colonne.Index].formatText(Colonne));
+                        }
+                        ListeCodes.Refresh();
+                    }, "purchase prices");
                     // Its label button opens the label window on the size chosen
                     ListeCodes.Selected = 0;
                     Champ<Button>(Codes, "vButtonEtq").PerformClick();
