@@ -990,7 +990,7 @@ namespace Listes
                     this.EnsureVisible(this._Items.Count - 1);
                 }
             }
-			((HandledMouseEventArgs)e).Handled = true;
+			if (e is HandledMouseEventArgs) ((HandledMouseEventArgs)e).Handled = true;
 		}
 		
 		private void BListView_SystemColorsChanged(object sender, EventArgs e)

@@ -97,7 +97,7 @@ namespace Rensaren.Tests
                     // Each price under its header: the hidden columns (tariffs B-F, purchase prices) keep no width
                     Assert.Empty(ListeCodes.Columns.Cast<BColumnHeader>().Where(c => c.NonVisible && c.Width != 0).Select(c => c.Text));
                     // The receptions tab: its total line, its label « Total » under the store and the 25 received (10 S, 10 M, 5 L),
-                    // drawn with no error
+                    // drawn with no error; then the wheel over the model list
                     EntreesDeMenuTests.SansErreur(() =>
                     {
                         TabForm Receptions = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "Reception");
@@ -108,6 +108,11 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => ListeReceptions.Items.Count == 1 && !FenetresDeTest.Lit((ListeAvecBouton)ListeReceptions) && Total("S") != ""));
                         Assert.Equal(new[] { "Total", "25", "10", "10", "5" }, new[] { "Magasins", "Total", "S", "M", "L" }.Select(Total));
                         ListeReceptions.Refresh();
+                        // (a notch down, as Mono raises it: a plain MouseEventArgs) shows the next models when some are out of sight
+                        int Premiere = Modeles.PremierVisible;
+                        bool Cachees = Modeles.DernierVisible < Modeles.Items.Count - 1;
+                        typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Modeles, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
+                        Assert.True(!Cachees || Modeles.PremierVisible > Premiere, "wheel " + Modeles.Items.Count + " " + Premiere + " " + Modeles.PremierVisible);
                     }, "receptions");
                     // Closed without an error (its lists' headers are no longer painted once gone)
                     Assert.Empty(FermetureTests.Erreurs(() =>
