@@ -1093,7 +1093,7 @@ namespace Objectif
             this.bJour.ColForeColor = System.Drawing.Color.Black;
             this.bJour.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJour.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJour.FormatChamp = Listes.ColumnCasing.Style;
+            this.bJour.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bJour.IconPackImg = null;
             this.bJour.ListView = this.listeObjectif1;
             this.bJour.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1166,7 +1166,7 @@ namespace Objectif
             this.bJour2.ColForeColor = System.Drawing.Color.Black;
             this.bJour2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJour2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJour2.FormatChamp = Listes.ColumnCasing.Style;
+            this.bJour2.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bJour2.IconPackImg = null;
             this.bJour2.ListView = this.listeObjectif1;
             this.bJour2.MargeColumn = new System.Drawing.Rectangle( 0,  0,  0,  0);
@@ -1258,7 +1258,7 @@ namespace Objectif
             this.bJourC.ColForeColor = System.Drawing.Color.Black;
             this.bJourC.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJourC.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJourC.FormatChamp = Listes.ColumnCasing.Style;
+            this.bJourC.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bJourC.IconPackImg = null;
             this.bJourC.Lieur = 1;
             this.bJourC.ListView = this.listeObjectif1;
@@ -1333,7 +1333,7 @@ namespace Objectif
             this.bJour2C.ColForeColor = System.Drawing.Color.Black;
             this.bJour2C.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bJour2C.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bJour2C.FormatChamp = Listes.ColumnCasing.Style;
+            this.bJour2C.FormatChamp = Listes.ColumnCasing.ProcString;
             this.bJour2C.IconPackImg = null;
             this.bJour2C.Lieur = 1;
             this.bJour2C.ListView = this.listeObjectif1;

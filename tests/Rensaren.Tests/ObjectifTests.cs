@@ -38,6 +38,10 @@ namespace Rensaren.Tests
                     Assert.Equal(0m, Ligne(Saisie, 13, "bObjectif"));
                     // Running total of the objectives on the 12th: 10th + 11th + 12th
                     Assert.Equal(600m, Ligne(Saisie, 12, "bObjectifC"));
+                    // The day column draws the day of the week and its number
+                    BrowseMem<DateTime> Jours = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
+                    BColumnHeader Jour = Champ<BColumnHeader>(Saisie, "bJour");
+                    Assert.Matches(@"^\S+ 11$", Jours.Items[Enumerable.Range(0, Jours.Items.Count).Single(i => Jours.GetChampDeReference(i) == new DateTime(2025, 3, 11))].data[Jour.Index].formatText(Jour));
 
                     // 250 on every Tuesday of the month with the days tab's "Appliquer" (the tools group opened), then
                     // Ok saves through the server
