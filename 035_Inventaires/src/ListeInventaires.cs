@@ -649,7 +649,7 @@ namespace Inventaires
 						, System.Drawing.GraphicsUnit.Point
 						, (( byte)(0)));
 			this.browseColumnHeaderDate.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.browseColumnHeaderDate.FormatChamp = Listes.ColumnCasing.Style;
+			this.browseColumnHeaderDate.FormatChamp = Listes.ColumnCasing.Date;
 			this.browseColumnHeaderDate.IconPackImg = null;
 			this.browseColumnHeaderDate.ImageIndex = 0;
 			this.browseColumnHeaderDate.InfoToolTip = "Date de l\'inventaire";

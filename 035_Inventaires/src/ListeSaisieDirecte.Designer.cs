@@ -92,7 +92,7 @@ namespace Inventaires
             this.bColumnHeaderSaisieTotal.ColForeColor = System.Drawing.Color.Black;
             this.bColumnHeaderSaisieTotal.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.bColumnHeaderSaisieTotal.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bColumnHeaderSaisieTotal.FormatChamp = Listes.ColumnCasing.Upper;
+            this.bColumnHeaderSaisieTotal.FormatChamp = Listes.ColumnCasing.Entier;
             this.bColumnHeaderSaisieTotal.IconPackImg = null;
             this.bColumnHeaderSaisieTotal.ListView = this.listeSaisie;
             this.bColumnHeaderSaisieTotal.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

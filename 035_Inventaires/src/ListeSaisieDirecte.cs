@@ -414,7 +414,7 @@ namespace Inventaires
                             ColonneMagasin.SauvWidth = ColonneMagasin.Width;
                             ColonneMagasin.ColAlign = System.Drawing.ContentAlignment.MiddleRight;
                             ColonneMagasin.Text = ".";
-                            ColonneMagasin.FormatChamp = Listes.ColumnCasing.Upper;
+                            ColonneMagasin.FormatChamp = Listes.ColumnCasing.Entier;
                             ColonneMagasin.ColonneEdit = false;
                             ColonneMagasin.TypeSaisie = 1;
                             listeSaisie.Columns.Add(ColonneMagasin);

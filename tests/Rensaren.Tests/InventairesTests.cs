@@ -69,7 +69,12 @@ namespace Rensaren.Tests
                         // No error on the way, nor on a click on each of its models (most have no photo sequence)
                         EntreesDeMenuTests.SansErreur(() =>
                         {
-                            Form Saisie = OuvreLaSaisie(OuvreLaListe());
+                            ListeInventaires Liste = OuvreLaListe();
+                            // its date as the list draws it
+                            Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                            BColumnHeader Date = Champ<BColumnHeader>(Liste, "browseColumnHeaderDate");
+                            Assert.Equal(BListView.ReturnDate(new DateTime(2026, 6, 30)), Lignes.Items[Ligne(Lignes, Inventaire)].data[Date.Index].formatText(Date));
+                            Form Saisie = OuvreLaSaisie(Liste);
                             Assert.Equal("Modification de l'inventaire «inventaire des chemises»", Saisie.Text);
                             Browse.Browse Modeles = Champ<Browse.Browse>(Saisie, "browseListArticle");
                             Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 1 && !FenetresDeTest.Lit(Modeles)));
@@ -156,6 +161,9 @@ namespace Rensaren.Tests
                     {
                         Form Saisie = OuvreLaSaisie(OuvreLaListe());
                         BListView Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie");
+                        // The stock as the grid draws it, in the demo store: 10 in all, 4 S and 6 M
+                        Assert.Contains("10|4|6", Grille.Items.ListTree.Cast<BListViewItem>().Where(l => Equals(l.data[0].donnee, "Quantité en stock")).Select(l => string.Join("|",
+                            Grille.Columns.Cast<BColumnHeader>().Where(c => c.Index > 0).OrderBy(c => c.Index).Select(c => l.data[c.Index].formatText(c)).Where(t => t != ""))));
                         // A negative count is refused, nothing to save; then 3 S counted
                         Assert.False(Saisit(Grille, "2027852800013", -2));
                         Assert.False(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1").NeedSaving());
