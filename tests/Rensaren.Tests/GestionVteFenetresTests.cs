@@ -233,7 +233,9 @@ namespace Rensaren.Tests
         public void ANewReservationIsListedAndMayBeChangedOrCancelledButNotDeleted()
         {
             // A profile of the test's own that may change reservations (CSTRights.Params_WriteReservation)
-            Fenetres("reservations", "0,1,2,288,289", 990082016L, "UPDATE si_entcdecli SET texte = '' WHERE no_si_entcdecli = 3276800", () =>
+            // (its line planned for the 20th of December)
+            BaseLocale.Executer(Pool, "UPDATE si_detcdecli SET date_pre = '2026-12-20' WHERE no_si_detcdecli = 3276800");
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "UPDATE si_entcdecli SET texte = '' WHERE no_si_entcdecli = 3276800; UPDATE si_detcdecli SET date_pre = NULL WHERE no_si_detcdecli = 3276800", () =>
             {
                 VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
                 Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
@@ -245,6 +247,12 @@ namespace Rensaren.Tests
                 TemplateRecord.RecordObjectControl Fiche = GestionVteFenetresTests.Fiche("ModifReservation");
                 Assert.True(FenetresDeTest.Pump(() => Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Text != ""), "opened");
                 Assert.Equal("83574784", Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Choix);
+                // Its line CH100 S as drawn: 1 at 39.90, and its date
+                Listes.BListView Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
+                Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == 1), "line");
+                Func<string, string> Texte = Nom => { Listes.BColumnHeader c = Articles.Columns.Cast<Listes.BColumnHeader>().Single(x => x.Text == Nom); return Articles.Items[0].data[c.Index].formatText(c); };
+                Assert.Equal(new[] { "1", Listes.BListView.ReturnMonetaire(39.90m), Listes.BListView.ReturnMonetaire(39.90m), Listes.BListView.ReturnDate(new DateTime(2026, 12, 20)) },
+                    new[] { "Quantité", "P.V.U.", "P.V.T.", "Date prévue" }.Select(Texte));
                 Champ<Control>(Fiche, "vTexte").Text = "à retirer samedi";
                 Fiche.SaveData();
                 Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");

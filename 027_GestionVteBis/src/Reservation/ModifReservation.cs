@@ -80,6 +80,10 @@ namespace GestionVteBis.Reservation
 				Entete.ListView = browseLignes;
 				Entete.Text = LoadPack.Translate(Colonne);
 				Entete.Width = 70;
+				// La quantité, les prix et la date dans le format de leur valeur
+				if (Colonne == "Quantité") Entete.FormatChamp = ColumnCasing.Entier;
+				else if (Colonne.StartsWith("P.V.")) Entete.FormatChamp = ColumnCasing.Monetaire;
+				else if (Colonne == "Date prévue") Entete.FormatChamp = ColumnCasing.Date;
 				browseLignes.Columns.Add(Entete);
 			}
 
