@@ -91,8 +91,9 @@ namespace Ventes
             Colonne(_cPVT, "P.V.T.", 70, ColumnCasing.Monetaire);
             Colonne(_cPVTHS, "P.V.T. hors solde", 80, ColumnCasing.Monetaire);
             Colonne(_cStock, "Stock", 50, ColumnCasing.Entier);
-            Colonne(_cStatut, "Statut", 70, ColumnCasing.Normal);
-            Colonne(_cDefectueux, "Défectueux", 70, ColumnCasing.Normal);
+            Colonne(_cStatut, "Statut", 70, ColumnCasing.ProcString);
+            Colonne(_cDefectueux, "Défectueux", 70, ColumnCasing.ProcString);
+            _cStatut.procStyle = _cDefectueux.procStyle = DalvaFen.ProcedureFormatage.PEnum;
             Colonne(_cPVTTC, "P.V. T.T.C.", 70, ColumnCasing.Monetaire);
             Colonne(_cDevise, "Devise", 70, ColumnCasing.Monetaire);
             _ListDetvte.Columns.AddRange(new BColumnHeader[] { _cCode, _cVendeur, _cQte, _cRemSolde, _cPVU, _cPVT, _cPVTHS, _cStock, _cStatut, _cDefectueux, _cPVTTC, _cDevise });

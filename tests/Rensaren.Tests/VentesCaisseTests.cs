@@ -203,6 +203,9 @@ namespace Rensaren.Tests
                 TDetVte[] Details = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
                 Assert.Equal(new[] { "327680", "344064" }, Details.Select(l => l.No_Article));
                 Assert.All(Details, l => Assert.Equal(39.90m, l.PVT));
+                // Each line's status and defect as the grid draws them
+                Assert.All(Fenetre.ListDetvte.Items.Cast<Listes.BListViewItem>(), l => Assert.Equal(new[] { "Normal", "Non" },
+                    new[] { Fenetre.Statut, Fenetre.Defectueux }.Select(c => l.data[c.Index].formatText(c))));
                 Assert.Equal(79.80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
                 Assert.Equal(79.80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
 
