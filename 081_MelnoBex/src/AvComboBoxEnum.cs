@@ -83,6 +83,8 @@ namespace MelnoBex
 
         public AvComboBoxEnum()
         {
+            // Le libellé passe par Format, que la liste ne lève (sous Mono) que le formatage actif
+            FormattingEnabled = true;
             Format += new ListControlConvertEventHandler(AvComboBoxEnum_Format);
         }
 

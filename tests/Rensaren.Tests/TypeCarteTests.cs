@@ -92,6 +92,12 @@ namespace Rensaren.Tests
                 Assert.Equal("carte à points", ClientsTests.Champ<Control>(Carte, "vLibelle").Text.ToLower());
                 Assert.Equal(TypeCarte.Point, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem);
                 Assert.Equal(Declancheur.TicketSimple, ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem);
+                // The kinds and the validity as their lists draw them: by their labels
+                MelnoBex.AvComboBoxEnum Types = ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte");
+                Assert.Equal(new[] { "Carte de fidélité", "Carte à points", "Carte de remise", "Sans avantage" }, Types.Items.Cast<object>().Select(Types.GetItemText));
+                MelnoBex.AvComboBoxEnum Validite = ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avValidite");
+                Assert.Equal(GestionBase.Carte.Validite.RelativeCreation, Validite.SelectedItem);
+                Assert.Equal("Relative à la création", Validite.GetItemText(Validite.SelectedItem));
                 Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
                 Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
                 Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
