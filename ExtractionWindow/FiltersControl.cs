@@ -169,6 +169,8 @@ namespace ExtractionWindow
 				string id = IdCourant;
 				foreach (ExtractItem item in categorie.Category)
 					_Elements.Items.Add(new Element(item, item.GetTitre(categorie.UserParams)), _ExtractComponent[id, item.Identifier]);
+				// Mono ne redessine cochés que les éléments ajoutés avant le premier dessin
+				_Elements.Invalidate();
 			}
 			finally
 			{

@@ -279,9 +279,19 @@ namespace Rensaren.Tests
                         Champ<TextBox>(Ctrl, "vTextBox1").Text = "inventaire du magasin";
                         ExtractionWindow.FiltersControl Filtres = Champ<ExtractionWindow.FiltersControl>(Ctrl, "filtersControl1");
                         ListBox Categories = Champ<ListBox>(Filtres, "_Categories");
-                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Magasins");
-                        Champ<Button>(Filtres, "_ToutDecocher").PerformClick();
+                        // (the window drawn, as a user sees it before choosing)
                         CheckedListBox Magasins = Champ<CheckedListBox>(Filtres, "_Elements");
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasins)));
+                        FenetresDeTest.Pump(500);
+                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Magasins");
+                        // Both stores (no filter: all) drawn ticked, as the screen shows them; then unticked
+                        Assert.True(FenetresDeTest.Pump(() => Magasins.Items.Count == 2));
+                        FenetresDeTest.Pump(500);
+                        string Coche = Case(Magasins, 0);
+                        Assert.Equal(Coche, Case(Magasins, 1));
+                        Champ<Button>(Filtres, "_ToutDecocher").PerformClick();
+                        FenetresDeTest.Pump(500);
+                        Assert.NotEqual(Coche, Case(Magasins, 1));
                         Magasins.SetItemChecked(Magasins.Items.Cast<object>().ToList().FindIndex(m => m.ToString() == "magasin de démonstration"), true);
                         Champ<Button>(Prepa, "vButtonTemplateOK").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<PreparationDemarree>().Any()));
@@ -333,6 +343,18 @@ namespace Rensaren.Tests
                 "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); UPDATE invent SET no_entmvt = NULL WHERE no_invent = @i; " +
                 "DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt; " +
                 "UPDATE invarticle SET qsi = 0, qsr = qsb WHERE no_invent = @i", "i", Inventaire, "t", (int)DalvaFen.TypeMvt.Inventaire);
+        }
+
+        /// <summary>The pixels of an item's check box, as the screen shows the list</summary>
+        static string Case(CheckedListBox Liste, int Item)
+        {
+            System.Drawing.Rectangle Zone = Liste.RectangleToScreen(Liste.GetItemRectangle(Item));
+            using (System.Drawing.Bitmap Image = new System.Drawing.Bitmap(Zone.Height, Zone.Height))
+            {
+                using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Image))
+                    G.CopyFromScreen(Zone.Location, System.Drawing.Point.Empty, Image.Size);
+                return string.Join(",", Enumerable.Range(0, Image.Width * Image.Height).Select(i => Image.GetPixel(i % Image.Width, i / Image.Width).ToArgb()));
+            }
         }
 
         static T Champ<T>(object Objet, string Nom)
