@@ -846,6 +846,7 @@ namespace Browse
 
 		void CalculeTotal(BListViewItemCollection Items, double[] Total)
 		{
+			bool[] nombres = new bool[Total.Length];
 			for (int c = 0; c < Total.Length; c++)
 			{
 				BColumnHeader col = Columns[c];
@@ -866,7 +867,10 @@ namespace Browse
 						if (col.AutoTotal)
 							foreach (BListViewItem item in Items)
 								if (item.data[col.Index].donnee is decimal || item.data[col.Index].donnee is double || item.data[col.Index].donnee is long || item.data[col.Index].donnee is int)
+								{
 									Total[col.Index] += Convert.ToDouble(item.data[col.Index].donnee);
+									nombres[col.Index] = true;
+								}
 						break;
 					case ColumnCasing.ProcMonnaies:
 						foreach (BListViewItem item in Items)
@@ -893,7 +897,8 @@ namespace Browse
 						donneeTotal.data[col.Index].Donnee = Total[col.Index];
 						break;
 					case ColumnCasing.Normal:
-						donneeTotal.data[col.Index].Donnee = Convert.ToDecimal(Total[col.Index]);
+						// (rien sous une colonne sans nombre, comme une taille que la grille n'a pas)
+						donneeTotal.data[col.Index].Donnee = nombres[col.Index] ? (object)Convert.ToDecimal(Total[col.Index]) : null;
 						break;
 					case ColumnCasing.ProcMonnaies:
 						donneeTotal.data[col.Index].Donnee = null;
