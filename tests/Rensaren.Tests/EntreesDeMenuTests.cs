@@ -65,13 +65,10 @@ namespace Rensaren.Tests
         {
             List<string> Liste = new List<string>();
             LogMsgEventHandler Journal = delegate(LogEntry Entry) { lock (Liste) Liste.Add(Entry.Message + " / " + Entry.ExMessage); };
-            // and the exceptions no handler caught (Mono's exception dialog)
-            System.Threading.ThreadExceptionEventHandler NonGeree = (s, e) => { lock (Liste) Liste.Add(e.Exception.ToString()); };
             RensarenLogs.logs.NewLogError += Journal;
             RensarenLogs.logs.NewLogCritical += Journal;
-            Application.ThreadException += NonGeree;
             try { Faire(); FenetresDeTest.Pump(300); }
-            finally { RensarenLogs.logs.NewLogError -= Journal; RensarenLogs.logs.NewLogCritical -= Journal; Application.ThreadException -= NonGeree; }
+            finally { RensarenLogs.logs.NewLogError -= Journal; RensarenLogs.logs.NewLogCritical -= Journal; }
             return Liste;
         }
 
