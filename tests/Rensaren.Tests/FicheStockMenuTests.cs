@@ -24,11 +24,11 @@ namespace Rensaren.Tests
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            // A profile of the test's own that may consult the stock sheet (CSTRights.Params_ReadFicheStock)
+            // A profile of the test's own that may consult the stock sheet and its purchase prices (CSTRights.Params_ReadFicheStock, PaFicheST)
             const long No = 700 * 16384L + 1;
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichestock', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,159,210', '', 16384);" + SupprimeSolde +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,159,210,244', '', 16384);" + SupprimeSolde +
                 // A markdown plan of the day as 026's window writes it: CH100 S at 29.90 in the demo store
                 "INSERT INTO soldeentete (no_soldeentete, libelle) VALUES (@n, 'soldes du test'); INSERT INTO soldemagasin (no_soldemagasin, " +
                 "no_soldeentete, no_magasin, date1, date_fin) VALUES (@n, @n, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1); " +
@@ -79,6 +79,16 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => ListeCodes.Items.Count == 3), ListeCodes.Items.Count + " codes");
                     int Solde = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == "P.V. soldé").Index;
                     Assert.Equal(new[] { 29.90m, 0m, 0m }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToDecimal(l.data[Solde].Donnees[0])));
+                    // Its purchase prices as drawn (the demo's 12 of S), with no error
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        foreach (string Prix in new[] { "P.A.H.T.", "P.C.F.H.T.", "PAMP" })
+                        {
+                            BColumnHeader Colonne = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == Prix);
+                            Assert.Matches(@"(^|\D)12[.,]00(\D|$)", ListeCodes.Items[0].data[Colonne.Index].formatText(Colonne));
+                        }
+                        ListeCodes.Refresh();
+                    }, "purchase prices");
                     // Its label button opens the label window on the size chosen
                     ListeCodes.Selected = 0;
                     Champ<Button>(Codes, "vButtonEtq").PerformClick();
@@ -86,6 +96,24 @@ namespace Rensaren.Tests
                     Assert.Equal("ch100 S", Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Controls["vLabelArticle"].Text);
                     // Each price under its header: the hidden columns (tariffs B-F, purchase prices) keep no width
                     Assert.Empty(ListeCodes.Columns.Cast<BColumnHeader>().Where(c => c.NonVisible && c.Width != 0).Select(c => c.Text));
+                    // The receptions tab: its total line, its label « Total » under the store and the 25 received (10 S, 10 M, 5 L),
+                    // drawn with no error; then the wheel over the model list
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        TabForm Receptions = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "Reception");
+                        Conteneur.SelectedIndex = Array.IndexOf(Onglets, "Reception");
+                        Modeles.AnnounceNewSelection();
+                        BListView ListeReceptions = Champ<BListView>(Receptions, "browse2");
+                        Func<string, string> Total = Nom => ListeReceptions.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => ListeReceptions.donneeTotal.data[c.Index].formatText(c)).Single();
+                        Assert.True(FenetresDeTest.Pump(() => ListeReceptions.Items.Count == 1 && !FenetresDeTest.Lit((ListeAvecBouton)ListeReceptions) && Total("S") != ""));
+                        Assert.Equal(new[] { "Total", "25", "10", "10", "5" }, new[] { "Magasins", "Total", "S", "M", "L" }.Select(Total));
+                        ListeReceptions.Refresh();
+                        // (a notch down, as Mono raises it: a plain MouseEventArgs) shows the next models when some are out of sight
+                        int Premiere = Modeles.PremierVisible;
+                        bool Cachees = Modeles.DernierVisible < Modeles.Items.Count - 1;
+                        typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Modeles, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
+                        Assert.True(!Cachees || Modeles.PremierVisible > Premiere, "wheel " + Modeles.Items.Count + " " + Premiere + " " + Modeles.PremierVisible);
+                    }, "receptions");
                     // Closed without an error (its lists' headers are no longer painted once gone)
                     Assert.Empty(FermetureTests.Erreurs(() =>
                     {

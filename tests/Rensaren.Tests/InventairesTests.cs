@@ -69,7 +69,12 @@ namespace Rensaren.Tests
                         // No error on the way, nor on a click on each of its models (most have no photo sequence)
                         EntreesDeMenuTests.SansErreur(() =>
                         {
-                            Form Saisie = OuvreLaSaisie(OuvreLaListe());
+                            ListeInventaires Liste = OuvreLaListe();
+                            // its date as the list draws it
+                            Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                            BColumnHeader Date = Champ<BColumnHeader>(Liste, "browseColumnHeaderDate");
+                            Assert.Equal(BListView.ReturnDate(new DateTime(2026, 6, 30)), Lignes.Items[Ligne(Lignes, Inventaire)].data[Date.Index].formatText(Date));
+                            Form Saisie = OuvreLaSaisie(Liste);
                             Assert.Equal("Modification de l'inventaire «inventaire des chemises»", Saisie.Text);
                             Browse.Browse Modeles = Champ<Browse.Browse>(Saisie, "browseListArticle");
                             Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 1 && !FenetresDeTest.Lit(Modeles)));
@@ -156,6 +161,9 @@ namespace Rensaren.Tests
                     {
                         Form Saisie = OuvreLaSaisie(OuvreLaListe());
                         BListView Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie");
+                        // The stock as the grid draws it, in the demo store: 10 in all, 4 S and 6 M
+                        Assert.Contains("10|4|6", Grille.Items.ListTree.Cast<BListViewItem>().Where(l => Equals(l.data[0].donnee, "Quantité en stock")).Select(l => string.Join("|",
+                            Grille.Columns.Cast<BColumnHeader>().Where(c => c.Index > 0).OrderBy(c => c.Index).Select(c => l.data[c.Index].formatText(c)).Where(t => t != ""))));
                         // A negative count is refused, nothing to save; then 3 S counted
                         Assert.False(Saisit(Grille, "2027852800013", -2));
                         Assert.False(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1").NeedSaving());
@@ -271,9 +279,19 @@ namespace Rensaren.Tests
                         Champ<TextBox>(Ctrl, "vTextBox1").Text = "inventaire du magasin";
                         ExtractionWindow.FiltersControl Filtres = Champ<ExtractionWindow.FiltersControl>(Ctrl, "filtersControl1");
                         ListBox Categories = Champ<ListBox>(Filtres, "_Categories");
-                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Magasins");
-                        Champ<Button>(Filtres, "_ToutDecocher").PerformClick();
+                        // (the window drawn, as a user sees it before choosing)
                         CheckedListBox Magasins = Champ<CheckedListBox>(Filtres, "_Elements");
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasins)));
+                        FenetresDeTest.Pump(500);
+                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Magasins");
+                        // Both stores (no filter: all) drawn ticked, as the screen shows them; then unticked
+                        Assert.True(FenetresDeTest.Pump(() => Magasins.Items.Count == 2));
+                        FenetresDeTest.Pump(500);
+                        string Coche = Case(Magasins, 0);
+                        Assert.Equal(Coche, Case(Magasins, 1));
+                        Champ<Button>(Filtres, "_ToutDecocher").PerformClick();
+                        FenetresDeTest.Pump(500);
+                        Assert.NotEqual(Coche, Case(Magasins, 1));
                         Magasins.SetItemChecked(Magasins.Items.Cast<object>().ToList().FindIndex(m => m.ToString() == "magasin de démonstration"), true);
                         Champ<Button>(Prepa, "vButtonTemplateOK").PerformClick();
                         PreparationDemarree Notice = null;
@@ -329,6 +347,18 @@ namespace Rensaren.Tests
                 "DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); UPDATE invent SET no_entmvt = NULL WHERE no_invent = @i; " +
                 "DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt; " +
                 "UPDATE invarticle SET qsi = 0, qsr = qsb WHERE no_invent = @i", "i", Inventaire, "t", (int)DalvaFen.TypeMvt.Inventaire);
+        }
+
+        /// <summary>The pixels of an item's check box, as the screen shows the list</summary>
+        static string Case(CheckedListBox Liste, int Item)
+        {
+            System.Drawing.Rectangle Zone = Liste.RectangleToScreen(Liste.GetItemRectangle(Item));
+            using (System.Drawing.Bitmap Image = new System.Drawing.Bitmap(Zone.Height, Zone.Height))
+            {
+                using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Image))
+                    G.CopyFromScreen(Zone.Location, System.Drawing.Point.Empty, Image.Size);
+                return string.Join(",", Enumerable.Range(0, Image.Width * Image.Height).Select(i => Image.GetPixel(i % Image.Width, i / Image.Width).ToArgb()));
+            }
         }
 
         static T Champ<T>(object Objet, string Nom)
