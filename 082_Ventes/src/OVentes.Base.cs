@@ -406,14 +406,21 @@ namespace Ventes
                         DetVte.SetCritmod(Critmod);
                         DetVte.SetSousFamille(Critmod.Modele.Sous_Famille);
                     }
-                    decimal Prix = PV;
+                    decimal Prix = PV, PrixSolde = 0;
                     if (Prix == 0 && Article.ReadOk())
                     {
                         using (System.Data.IDbCommand Cmd = R.SQLConnection.CreateCommand())
                         {
-                            Cmd.CommandText = "SELECT COALESCE(pva, 0) FROM article WHERE no_article = CAST(@p0 AS int8)";
+                            // Le prix du magasin et, au jour de la vente, celui des plans de soldes et de promotions du magasin (0 sans)
+                            Cmd.CommandText = "SELECT COALESCE(pva, 0), returnsolde(no_article, CAST(@p1 AS date), true, true, true, false, '') FROM article WHERE no_article = CAST(@p0 AS int8)";
                             AddParam(Cmd, "@p0", Article.No_Interne);
-                            Prix = Convert.ToDecimal(Cmd.ExecuteScalar());
+                            AddParam(Cmd, "@p1", InfoVente.Date_Vte.Date);
+                            using (System.Data.IDataReader Lu = Cmd.ExecuteReader())
+                                if (Lu.Read())
+                                {
+                                    Prix = Convert.ToDecimal(Lu[0]);
+                                    PrixSolde = Convert.ToDecimal(Lu[1]);
+                                }
                         }
                     }
                     DetVte.Code = Code;
@@ -423,7 +430,8 @@ namespace Ventes
                     // Un retour (R devant le code) se vend en quantité négative.
                     DetVte.QT_Vte = (Action & LectureCodeBarres.QueVeuxTu.TAction.Retour) != 0 ? -Math.Abs(Qte) : Qte;
                     DetVte.PV = Prix;
-                    DetVte.PVT = Prix * DetVte.QT_Vte;
+                    // Soldé ou en promotion : le prix du plan, le prix de base restant le PV de la ligne
+                    DetVte.PVS = PrixSolde != 0 && PrixSolde < Prix ? PrixSolde : Prix;
                     // Un code de carte pré-payée (027 PluginCodeCarteInterne) vend une carte de sa sorte, de la valeur de
                     // l'article de sa taille, au code lu
                     GestionVteBis.Cartepaiement.RechercheCode CarteLue = Tag as GestionVteBis.Cartepaiement.RechercheCode;

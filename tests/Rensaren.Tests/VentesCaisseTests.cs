@@ -512,5 +512,56 @@ namespace Rensaren.Tests
                 Fenetre.Close();
             });
         }
+
+        [Fact]
+        public void TheMarkdownAndThePromotionPlansRunningTodaySellPO200AtTheirPriceWithTheirRate()
+        {
+            // Today: a markdown plan of the demo store, 30 % off PO200 S (50 -> 35), and a promotion plan, 10 % off its M (45)
+            const string SansPlans = "DELETE FROM soldeprix WHERE no_soldeprix IN (990082200, 990082201); DELETE FROM soldemagasin WHERE no_soldemagasin IN (990082200, 990082201); " +
+                "DELETE FROM soldeentete WHERE no_soldeentete IN (990082200, 990082201)";
+            BaseLocale.Executer(Pool, SansPlans + "; INSERT INTO soldeentete (no_soldeentete, libelle, promotion) VALUES (990082200, 'soldes du test', false), (990082201, 'promotion du test', true); " +
+                "INSERT INTO soldemagasin (no_soldemagasin, no_soldeentete, no_magasin, date1, date_fin) VALUES (990082200, 990082200, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1), " +
+                "(990082201, 990082201, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1); INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES " +
+                "(990082200, 990082200, 16384001, 0.3, 35), (990082201, 990082201, 16384002, 0.1, 45)");
+            try
+            {
+                // A profile that may sell and sell marked-down articles unasked (CSTRights.Question_S)
+                Caisse("0,1,2,65,104", PortTicket =>
+                {
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    Tape(Fenetre, "2163840010016", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "2163840010023", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+                    // Each line at the plan's price, its base price as unit price, its rate in the « Remise » column
+                    TDetVte[] Details = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
+                    Assert.Equal(new[] { 50m, 50m }, Details.Select(l => l.PV));
+                    Assert.Equal(new[] { 35m, 45m }, Details.Select(l => l.PVT));
+                    Assert.Equal(new[] { 0.3m, 0.1m }, Details.Select(l => l.P100Solde));
+                    Assert.Equal(Listes.BListView.ReturnPourcentage(0.3m), Listes.BListView.ReturnPourcentage(Fenetre.ListDetvte.Items[0].data[Fenetre.RemSolde.Index].donnee));
+                    Assert.Equal(80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                    Assert.Equal(80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
+
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    // Written at the plans' prices, 50 before markdown; the receipt's lines at 35 and 45
+                    Assert.Equal("16384001:50.00:35.00;16384002:50.00:45.00", Convert.ToString(Valeur("SELECT string_agg(d.no_article || ':' || CAST(d.pv AS numeric(15,2)) || ':' || CAST(d.pvt AS numeric(15,2)), ';' ORDER BY d.no_article) " +
+                        "FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                    string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                    Assert.Single(Lignes, l => l.StartsWith("2163840010016 PO200") && l.TrimEnd().EndsWith(35m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                    Assert.Single(Lignes, l => l.StartsWith("2163840010023 PO200") && l.TrimEnd().EndsWith(45m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                    Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(80m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, SansPlans);
+            }
+        }
     }
 }

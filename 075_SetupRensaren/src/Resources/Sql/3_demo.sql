@@ -561,6 +561,11 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 -- recherche de la caisse lit pour vendre ces articles.
 INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
+-- Ceux du polo PO200 (le modèle à solder) et du t-shirt TS300 (le modèle des lots), en S et en M.
+INSERT INTO code (no_code, code, type) VALUES (16384001, '2163840010016', 0), (16384002, '2163840010023', 0),
+	(180224, '2001802240012', 0), (180225, '2001802240029', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (16384001, 16384001, 327680), (16384002, 16384001, 344064),
+	(180224, 180224, 327680), (180225, 180224, 344064) ON CONFLICT DO NOTHING;
 
 -- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
 -- collection été 2026, la France et l'euro (comportement des utilisateurs, 007 BaseSetup) ; la caisse
