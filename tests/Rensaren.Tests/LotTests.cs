@@ -17,7 +17,7 @@ namespace Rensaren.Tests
         private const string Menu = "&Ventes|&Lots, ventes quantitatives et promotions par ensembles";
 
         /// <summary>The plans' list, opened from its menu entry as the entry's Launch does once the licence passes.</summary>
-        private static VForm Liste()
+        internal static VForm Liste()
         {
             PlugIns.PluginEntry Entree = new GestionVte.PluginParametrage().PluginEntries.Single(e => e.Name == Menu && e.CallEntry.Name == "GestionLot");
             VForm Fenetre = (VForm)Entree.CreatePluginObject();
@@ -26,7 +26,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The plan window the list's button Bouton opens, once its plan is loaded.</summary>
-        private static VForm Plan(VForm Liste, string Bouton)
+        internal static VForm Plan(VForm Liste, string Bouton)
         {
             Form[] Avant = Application.OpenForms.Cast<Form>().ToArray();
             Champ<Button>(Liste, Bouton).PerformClick();
@@ -40,7 +40,7 @@ namespace Rensaren.Tests
         /// The demo store ticked in Plan once its store list is read: at the end of that reading the window shows the plan's
         /// own stores (none for a new plan), as a user sees them before ticking one.
         /// </summary>
-        private static void MagasinDeDemonstration(VForm Plan)
+        internal static void MagasinDeDemonstration(VForm Plan)
         {
             AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Plan, "avMultiMag1");
             ListeAvecBouton Liste = (ListeAvecBouton)V(Magasins, "browseMag");
@@ -50,7 +50,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The quantity-sale grid of Plan for bundles of Qte of the demo model, once read.</summary>
-        private static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Quantites(VForm Plan, int Qte)
+        internal static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Quantites(VForm Plan, int Qte)
         {
             Champ<MelnoBex.VNumericUpDown>(Plan, "vNumericQte").Value = Qte;
             SelectionUniversel.AvListeRecherCriteres Modeles = Champ<SelectionUniversel.AvListeRecherCriteres>(Plan, "avListeRecherCriteres1");
@@ -61,7 +61,7 @@ namespace Rensaren.Tests
             return Grille;
         }
 
-        private static int Taille(BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille, string No_LibTaille)
+        internal static int Taille(BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille, string No_LibTaille)
         {
             return Enumerable.Range(0, Grille.Items.Count).Single(i => Grille.GetChampDeReference(i).No_LibTaille == No_LibTaille);
         }
@@ -70,14 +70,8 @@ namespace Rensaren.Tests
         public void AQuantitySaleOfThreeEnteredInANewPlanIsSavedAsABundleAndReadBack()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string Plans = "(SELECT no_lotplan FROM lotplan WHERE libelle = '" + Libelle + "')";
-            string Critmods = "(SELECT no_critmod FROM lot WHERE no_lotplan IN " + Plans + ")";
             // A profile of the test's own that may change the bundle plans (CSTRights.Lot_Read, Lot_Write)
-            Fenetres("lots", "0,1,2,253,254", 990082080L, "DELETE FROM lotcomposant WHERE no_lotprix IN (SELECT no_lotprix FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + ")); " +
-                "DELETE FROM code WHERE no_code IN (SELECT no_code FROM critcode WHERE no_critmod IN " + Critmods + "); DELETE FROM critcode WHERE no_critmod IN " + Critmods + "; " +
-                "DELETE FROM article WHERE no_critmod IN " + Critmods + "; DELETE FROM modele WHERE no_modele IN (SELECT no_modele FROM critmod WHERE no_critmod IN " + Critmods + "); " +
-                "DELETE FROM critmod WHERE no_critmod IN " + Critmods + "; DELETE FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + "); " +
-                "DELETE FROM lot WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplanmagasin WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplan WHERE libelle = '" + Libelle + "'", () =>
+            Fenetres("lots", "0,1,2,253,254", 990082080L, SansPlanDeLots(Libelle), () =>
             {
                 VForm Lots = Liste();
                 VForm Saisie = Plan(Lots, "vButtonCreate");
@@ -124,6 +118,57 @@ namespace Rensaren.Tests
                 Saisie.Close();
                 Lots.Close();
             });
+        }
+
+        [Fact]
+        public void ABundlePlanSavedAndClosedReopensFromTheListForAUserWhoMayReactivateIt()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // A profile of the test's own that may change the bundle plans and reactivate a plan set aside (CSTRights.Admin_Fantome)
+            Fenetres("lots", "0,1,2,212,253,254", 990082112L, SansPlanDeLots(Libelle), () =>
+            {
+                VForm Lots = Liste();
+                VForm Saisie = Plan(Lots, "vButtonCreate");
+                // Two TS300 of size S sold together for 25
+                Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                MagasinDeDemonstration(Saisie);
+                Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
+                BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Quantites(Saisie, 2);
+                int S = Taille(Grille, "327680");
+                Grille.EditCase(S, 5);
+                Grille.GetControlSaisie().Donnee = 25m;
+                Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { EventArgsEdit.SensValidation.Suivant }));
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM lotprix AS lp JOIN lot AS l ON l.no_lot = lp.no_lot JOIN lotplan AS pl ON pl.no_lotplan = l.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1, 30000));
+                Saisie.Close();
+
+                // The saved plan in the list, opened again
+                Lots.Close();
+                Lots = Liste();
+                Browse.Browse Plans = Champ<Browse.Browse>(Lots, "browse");
+                Func<int, bool> LePlan = i => string.Equals(Convert.ToString(Plans.Items[i].data[0].donnee), Libelle, StringComparison.OrdinalIgnoreCase);
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Plans) && Enumerable.Range(0, Plans.Items.Count).Any(LePlan)), "the saved plan listed");
+                Plans.Selected = Enumerable.Range(0, Plans.Items.Count).Single(LePlan);
+                // The plan closed after its save is set aside (maj Suppression): « Modifier » reactivates it, for a user holding
+                // the right (ReActivation, CSTRights.Admin_Fantome), and opens it
+                VForm Relu = Plan(Lots, "vButtonModify");
+                Assert.Equal((int)DalvaFen.OpMaj.Modification, Convert.ToInt32(Ligne("SELECT maj FROM lotplan WHERE libelle = @l", "@l", Libelle)[0]));
+                Assert.True(FenetresDeTest.Pump(() => string.Equals(Champ<Control>(Relu, "vLibelle").Text, Libelle, StringComparison.OrdinalIgnoreCase)), "the plan reopened");
+                Relu.Close();
+                Lots.Close();
+            });
+        }
+
+        /// <summary>What a bundle plan named Libelle wrote: its bundles' models, articles and codes, prices, components and stores.</summary>
+        internal static string SansPlanDeLots(string Libelle)
+        {
+            string Plans = "(SELECT no_lotplan FROM lotplan WHERE libelle = '" + Libelle + "')";
+            string Critmods = "(SELECT no_critmod FROM lot WHERE no_lotplan IN " + Plans + ")";
+            return "DELETE FROM lotcomposant WHERE no_lotprix IN (SELECT no_lotprix FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + ")); " +
+                "DELETE FROM code WHERE no_code IN (SELECT no_code FROM critcode WHERE no_critmod IN " + Critmods + "); DELETE FROM critcode WHERE no_critmod IN " + Critmods + "; " +
+                "DELETE FROM article WHERE no_critmod IN " + Critmods + "; DELETE FROM modele WHERE no_modele IN (SELECT no_modele FROM critmod WHERE no_critmod IN " + Critmods + "); " +
+                "DELETE FROM critmod WHERE no_critmod IN " + Critmods + "; DELETE FROM lotprix WHERE no_lot IN (SELECT no_lot FROM lot WHERE no_lotplan IN " + Plans + "); " +
+                "DELETE FROM lot WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplanmagasin WHERE no_lotplan IN " + Plans + "; DELETE FROM lotplan WHERE libelle = '" + Libelle + "'";
         }
 
         [Fact]

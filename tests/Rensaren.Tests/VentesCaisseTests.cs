@@ -563,5 +563,48 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Pool, SansPlans);
             }
         }
+
+        [Fact]
+        public void ABundleOfTwoTS300SavedInItsPlanSellsAtTheBundlesPrice()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                // A till profile that may also change the bundle plans (CSTRights.Lot_Read, Lot_Write)
+                Caisse("0,1,2,65,253,254", PortTicket =>
+                {
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                    // Ventes › Lots…: two TS300 of size S sold together for 25
+                    VForm Lots = LotTests.Liste();
+                    VForm Saisie = LotTests.Plan(Lots, "vButtonCreate");
+                    Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                    LotTests.MagasinDeDemonstration(Saisie);
+                    Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
+                    Listes.BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = LotTests.Quantites(Saisie, 2);
+                    Grille.EditCase(LotTests.Taille(Grille, "327680"), 5);
+                    Grille.GetControlSaisie().Donnee = 25m;
+                    Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { Listes.EventArgsEdit.SensValidation.Suivant }));
+                    Champ<Button>(Saisie, "vOk").PerformClick();
+                    Func<object> Code = () => Valeur("SELECT c.code FROM lotplan AS pl JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
+                        "JOIN critcode AS cc ON cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille JOIN code AS c ON c.no_code = cc.no_code WHERE pl.libelle = @l AND c.type = 0", "@l", Libelle);
+                    Assert.True(FenetresDeTest.Pump(() => Code() != null, 30000), "the bundle's code");
+                    Saisie.Close();
+                    Lots.Close();
+
+                    // The bundle's code at the till: one line at 25
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    Tape(Fenetre, Convert.ToString(Code()), Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Assert.Equal(25m, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().PVT);
+                    Assert.Equal(25m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
+            }
+        }
     }
 }

@@ -113,7 +113,7 @@ namespace GestionVte.Lot
             this.browse.SmallImageList = this.imageList1;
             this.browse.SqlAddColSelect = "l.maj";
             this.browse.SqlAddTable = "lotplan AS l";
-            this.browse.SqlChampDeReference = "l.no_lotplan";
+            this.browse.SqlChampDeReference = "CAST(l.no_lotplan AS text)";
             this.browse.StyleCase.AddRange(new Listes.BStyle[] {
             this.bStyleAucun,
             this.bStylePartiel,

@@ -499,27 +499,38 @@ namespace RepGestionBase.Replication
                 gp = _Operation._EspaceOperation._DicGuessPrices[keytaille];
 
             //-- Defaut :
-            Fields.Add(new Field("pa_hc", gp.PCF));
+            Prix("pa_hc", gp.PCF);
             //-- Prix :
             if (_Operation._Environment.UserParams.Comportement.CreationPrixCatalogue)
             {
                 // With catalogue-price creation on, pa and pamp are also set to the catalogue
                 // price instead of the prices found.
-                Fields.Add(new Field("pa", gp.PCF));
-                Fields.Add(new Field("pamp", gp.PCF));
+                Prix("pa", gp.PCF);
+                Prix("pamp", gp.PCF);
             }
             else
             {
-                Fields.Add(new Field("pa", gp.PA));
-                Fields.Add(new Field("pamp", gp.Pamp));
+                Prix("pa", gp.PA);
+                Prix("pamp", gp.Pamp);
             }
 
-            Fields.Add(new Field("pva", gp.PVA));
-            Fields.Add(new Field("pvb", gp.PVB));
-            Fields.Add(new Field("pvc", gp.PVC));
-            Fields.Add(new Field("pvd", gp.PVD));
-            Fields.Add(new Field("pve", gp.PVE));
-            Fields.Add(new Field("pvf", gp.PVF));
+            Prix("pva", gp.PVA);
+            Prix("pvb", gp.PVB);
+            Prix("pvc", gp.PVC);
+            Prix("pvd", gp.PVD);
+            Prix("pve", gp.PVE);
+            Prix("pvf", gp.PVF);
+        }
+
+        /// <summary>
+        /// Le prix trouvé d'un champ que l'instruction laisse à 0 ou ne donne pas : un article écrit avec son prix (l'article d'un lot) le garde.
+        /// </summary>
+        private void Prix(string Champ, decimal Valeur)
+        {
+            Field Donne = Fields.ReturnObject(Champ);
+            decimal Lu;
+            if (Donne == null || !decimal.TryParse(Donne.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Lu) || Lu == 0)
+                Fields.Add(new Field(Champ, Valeur));
         }
 
         /// <summary>
