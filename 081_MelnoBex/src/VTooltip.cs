@@ -32,15 +32,18 @@ namespace MelnoBex
         /// Mono's ToolTip asks a control that has its handle whether the mouse is over it through its parent's
         /// handle, which it makes then, out of the window: a tab page so made before its tab control stays out of
         /// it, blank (a list has its handle from its constructor on). A control of such a page takes its tip once
-        /// the page has its handle.
+        /// the page has its handle. Any other parent so made, or a control without handle, not yet in a window, makes its children's
+        /// handles with it, before they are in the window: a user control among them loads outside the window (003's
+        /// store choice AvMultiMag then never reads its stores). A control takes its tip once it and its parent have
+        /// their handles.
         /// </summary>
         public new void SetToolTip(Control control, string caption)
         {
-            TabPage Page = control.Parent as TabPage;
-            if (control.IsHandleCreated && Page != null && !Page.IsHandleCreated)
+            Control Page = control.IsHandleCreated ? control.Parent : control;
+            if (Page != null && !Page.IsHandleCreated && (Page is TabPage || Page.FindForm() == null))
             {
                 EventHandler Cree = null;
-                Cree = delegate { Page.HandleCreated -= Cree; base.SetToolTip(control, caption); };
+                Cree = delegate { Page.HandleCreated -= Cree; SetToolTip(control, caption); };
                 Page.HandleCreated += Cree;
             }
             else

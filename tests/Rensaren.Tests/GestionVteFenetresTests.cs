@@ -184,6 +184,51 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoTillDaysChequeIsListedFromTheStoreTickedOnOpeningAndDepositedAtItsAmount()
+        {
+            string Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // A profile of the test's own that may make deposits (CSTRights.RemiseBanque_Write)
+            Fenetres("remises", "0,1,2,266,267", 990082128L, "DELETE FROM remisebanque WHERE no_modreg IN (83591168, 83607552); DELETE FROM entremisebanque WHERE code_remise = '" + Code + "'", () =>
+            {
+                SaisieRemiseBanque Saisie = Ouvre<SaisieRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|&Remises en banques");
+                Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
+                // The demo till day of 11 March 2025 (its payments' remittance date that day, at the sale's hour)
+                Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2025, 3, 11);
+                Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2025, 3, 12);
+                // The stores are listed on opening: the demo store ticked in the list, as a click on its box does
+                AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
+                BListView ListeMagasins = (BListView)V(Magasins, "browseMag");
+                Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois") && ListeMagasins.Items.Count > 0), "the stores listed on opening");
+                BListViewItem Demo = ListeMagasins.Items.Cast<BListViewItem>().Single(l => Convert.ToString(((Listes.ListeAvecBouton)ListeMagasins).GetChampDeReference(l)) == "16384");
+                Demo.data[0].Check = CheckState.Checked;
+                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(ListeMagasins, new object[] { ListeMagasins, new EventArgsCheckBox(new List<BListViewItem> { Demo }, ListeMagasins.Columns[0]) });
+                Assert.Equal(new List<string> { "16384" }, Magasins.GetListMags());
+
+                // Appliquer lists the day's cheque (100) and card (70) at their amounts
+                BListView Liste = Champ<BListView>(Saisie, "browse1");
+                Func<List<object>> Lignes = () => ((System.Collections.IEnumerable)V(Liste, "Liste") ?? new object[0]).Cast<object>().ToList();
+                Champ<Button>(Saisie, "vAppliquer").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => V(Liste, "Liste") != null && Liste.Items.Count == Lignes().Count && Lignes().Count > 0), "the day's payments listed");
+                object Cheque = Lignes().Single(d => (string)V(d, "No_ModReg") == "83591168");
+                Assert.Equal(100m, V(Cheque, "Montant"));
+                Assert.Equal(70m, V(Lignes().Single(d => (string)V(d, "No_ModReg") == "83607552"), "Montant"));
+
+                // The cheque ticked, then OK: the new deposit holds it at 100
+                BListViewItem LigneCheque = Liste.Items.Cast<BListViewItem>().Single(l => V(((Listes.ListeAvecBouton)Liste).GetChampDeReference(l), "No_ModReg").Equals("83591168"));
+                LigneCheque.data[0].Check = CheckState.Checked;
+                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(Liste, new object[] { Liste, new EventArgsCheckBox(new List<BListViewItem> { LigneCheque }, Liste.Columns[0]) });
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
+                Champ<AvTextBox.AvRechFile>(Remise, "avCompte").FixeValeur("3276800", "compte courant");
+                Champ<MelnoBex.VTextBox>(Remise, "vCode").Text = Code;
+                Remise.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Remise.GetIfRecordValidated()));
+                Saisie.Kill();
+                Assert.Equal("83591168:100.00", Ligne("SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',') FROM remisebanque AS rb JOIN entremisebanque AS er ON er.no_entremisebanque = rb.no_entremisebanque WHERE er.code_remise = @c", "@c", Code)[0]);
+            });
+        }
+
+        [Fact]
         public void TheDepositsListOpensTheDemoDepositWithItsAccountAndCode()
         {
             // A profile of the test's own that may change the deposits' list (CSTRights.Params_WriteListRemiseBanque)

@@ -228,12 +228,14 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, lo
 -- Une journée de caisse du magasin de démonstration (mardi 11 mars 2025, caisse 1) pour les
 -- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse, factures) : deux ventes
 -- (T.V.A. 20 %), l'une payée en espèces, l'autre par chèque et carte, un fond de caisse.
--- Types des règlements (es, ch, cc) : ceux que lit l'exportation 046 (et 056 pour la carte).
+-- Types des règlements (es, ch, cc) : ceux que lit l'exportation 046 (et 056 pour la carte). Le chèque et la
+-- carte, dans la monnaie du magasin, n'ont pas de monnaie (seul un règlement en devise en a une, 007
+-- ParamModeReglModif) : une remise en banque (026) en prend le montant rg, non la valeur en devise.
 -- ---------------------------------------------------------------------------
 INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
 	(83574784, 16384, 'es', 'espèces', 'ESPECES', 2097152),
-	(83591168, 16384, 'ch', 'chèque', 'CHEQUE', 2621440),
-	(83607552, 16384, 'cc', 'carte bancaire', 'CARTE', 3145728);
+	(83591168, NULL, 'ch', 'chèque', 'CHEQUE', 2621440),
+	(83607552, NULL, 'cc', 'carte bancaire', 'CARTE', 3145728);
 
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES
 	(83574784, 1, 16384, 'martin', 'claire');
