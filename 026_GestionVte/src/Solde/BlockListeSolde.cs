@@ -99,27 +99,27 @@ namespace GestionVte.Solde
 
       bP1.Text = "%1 : Pourcentage du PVS 1er démarque".Translate();
       bP1.procStyle = Pp;
-      bP1.FormatChamp = Listes.ColumnCasing.Pourcentage;
+      bP1.FormatChamp = Listes.ColumnCasing.ProcNumeric;
       bP1.InfoToolTip = "Pourcentage du prix de ventes soldés de la première démarque".Translate();
       bP2.Text = "%2 : Pourcentage du PVS 2eme démarque".Translate();
       bP2.procStyle = Pp;
-      bP2.FormatChamp = Listes.ColumnCasing.Pourcentage;
+      bP2.FormatChamp = Listes.ColumnCasing.ProcNumeric;
       bP2.InfoToolTip = "Pourcentage du prix de ventes soldés de la seconde démarque".Translate();
       bP3.Text = "%3 : Pourcentage du PVS 3eme démarque".Translate();
       bP3.procStyle = Pp;
-      bP3.FormatChamp = Listes.ColumnCasing.Pourcentage;
+      bP3.FormatChamp = Listes.ColumnCasing.ProcNumeric;
       bP3.InfoToolTip = "Pourcentage du prix de ventes soldés de la troisième démarque".Translate();
       bP4.Text = "%4 : Pourcentage du PVS 4eme démarque".Translate();
       bP4.procStyle = Pp;
-      bP4.FormatChamp = Listes.ColumnCasing.Pourcentage;
+      bP4.FormatChamp = Listes.ColumnCasing.ProcNumeric;
       bP4.InfoToolTip = "Pourcentage du prix de ventes soldés de la quatrième démarque".Translate();
       bP5.Text = "%5 : Pourcentage du PVS 5eme démarque".Translate();
       bP5.procStyle = Pp;
-      bP5.FormatChamp = Listes.ColumnCasing.Pourcentage;
+      bP5.FormatChamp = Listes.ColumnCasing.ProcNumeric;
       bP5.InfoToolTip = "Pourcentage du prix de ventes soldés de la cinqième démarque".Translate();
       bP6.Text = "%6 : Pourcentage du PVS 6eme démarque".Translate();
       bP6.procStyle = Pp;
-      bP6.FormatChamp = Listes.ColumnCasing.Pourcentage;
+      bP6.FormatChamp = Listes.ColumnCasing.ProcNumeric;
       bP6.InfoToolTip = "Pourcentage du prix de ventes soldés de la sixième démarque".Translate();
 
       bPvA.ForceFormat(Browse.FormatHeaderType.TarificationA, "a", "ma");
