@@ -23,6 +23,7 @@ namespace Ventes
         private BrowseColumnHeader _cTotal = new BrowseColumnHeader();
         private BrowseColumnHeader _cRegle = new BrowseColumnHeader();
         private Button _Modifier = new Button();
+        private AvDate _Jour = new AvDate();
         private TLigVtes _Debits = new TLigVtes();
 
         public ListeVentes()
@@ -42,7 +43,12 @@ namespace Ventes
             _Modifier.SetBounds(452, 362, 100, 28);
             _Modifier.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             _Modifier.Click += delegate { Modifier(); };
-            Controls.AddRange(new Control[] { _Liste, _Modifier });
+            // Le jour des ventes listées (celui de la caisse par défaut)
+            _Jour.Location = new Point(8, 364);
+            _Jour.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            _Jour.Date = DateTime.Today;
+            _Jour.DataChanged += delegate { if (IsHandleCreated) Relire(); };
+            Controls.AddRange(new Control[] { _Liste, _Jour, _Modifier });
         }
 
         private void Colonne(BrowseColumnHeader Colonne, string Texte, int Largeur, ColumnCasing Format)
@@ -56,10 +62,12 @@ namespace Ventes
         {
             TLigVte LigVte = (TLigVte)ClassWrite;
             decimal Total = 0, Regle = 0;
-            foreach (TDetVte DetVte in LigVte.DetVtes) Total += DetVte.PVT;
-            foreach (TModReg ModReg in LigVte.ModRegs) Regle += ModReg.Rg;
-            Ligne.data[_cDebit.Index].donnee = LigVte.N_Debit;
-            Ligne.data[_cCaissier.Index].donnee = LigVte.Vendeur.Nom;
+            // Les lignes et règlements supprimés (mis en quarantaine) ne comptent plus
+            foreach (TDetVte DetVte in LigVte.DetVtes) if (DetVte.Quarantaine != DalvaFen.TypeQuarantaine.Quarantaine) Total += DetVte.PVT;
+            foreach (TModReg ModReg in LigVte.ModRegs) if (ModReg.Quarantaine != DalvaFen.TypeQuarantaine.Quarantaine) Regle += ModReg.Rg;
+            // Le numéro du débit dans sa caisse (n_debit le porte au-dessus des 14 bits du numéro de caisse)
+            Ligne.data[_cDebit.Index].donnee = Convert.ToInt64(LigVte.N_Debit) >> 14;
+            Ligne.data[_cCaissier.Index].donnee = LigVte.Vendeur.ReadOk() ? LigVte.Vendeur.Nom : "";
             Ligne.data[_cTotal.Index].donnee = Total;
             Ligne.data[_cRegle.Index].donnee = Regle;
         }
@@ -71,11 +79,11 @@ namespace Ventes
         }
 
         /// <summary>
-        /// Relit les débits de la caisse de la session.
+        /// Relit les débits de la caisse de la session au jour choisi.
         /// </summary>
         public void Relire()
         {
-            VReportLink<TLigVte> Link = new VReportLink<TLigVte>(new SData(SGBDM.ListeConnexions, SGBDM.Replicateur.CurrentToken.NoMagasin, SGBDM.Replicateur.CurrentToken.CodeCaisse, DateTime.Today).Link, true);
+            VReportLink<TLigVte> Link = new VReportLink<TLigVte>(new SData(SGBDM.ListeConnexions, SGBDM.Replicateur.CurrentToken.NoMagasin, SGBDM.Replicateur.CurrentToken.CodeCaisse, _Jour.Date.Date).Link, true);
             BaseSql.Execute(Link, null, 0, long.MaxValue >> 14, null, Base.GetMaxStamp());
             _Debits.Clear();
             for (Link.First(); Link.Report != null; Link.Suivant())

@@ -155,9 +155,10 @@ namespace Ventes
                 using (System.Data.IDbCommand Cmd = Source.SQLConnection.CreateCommand())
                 {
                     Cmd.CommandText = "SELECT CAST(l.no_ligvte AS text) FROM ligvte AS l LEFT JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
-                        "WHERE e.no_magasin = CAST(@mag AS int8) AND e.caisse = @caisse AND (l.n_debit >> 14) BETWEEN @min AND @max ORDER BY l.n_debit";
+                        "WHERE e.no_magasin = CAST(@mag AS int8) AND e.caisse = @caisse AND e.date_vte = @jour AND (l.n_debit >> 14) BETWEEN @min AND @max ORDER BY l.n_debit";
                     VReportLink.Param(Cmd, "@mag", Link.Link.No_Magasin);
                     VReportLink.Param(Cmd, "@caisse", Link.Link.Caisse);
+                    VReportLink.Param(Cmd, "@jour", Link.Link.Date_Vte.Date);
                     VReportLink.Param(Cmd, "@min", Min);
                     VReportLink.Param(Cmd, "@max", Max);
                     using (System.Data.IDataReader R = Cmd.ExecuteReader())

@@ -279,7 +279,7 @@ namespace Ventes
         {
             _DebitEncours = LigVte;
             _Action(LigVte.DetVtes);
-            _FenetreVente.ValeurNDebit = Convert.ToInt64(LigVte.N_Debit);
+            _FenetreVente.ValeurNDebit = Convert.ToInt64(LigVte.N_Debit) >> 14;
             InfoVente.No_Caissier = LigVte.No_Vendeur;
             InfoVente.Vendeur = LigVte.Vendeur;
             _FenetreVente.ControlRecherche.Enabled = true;

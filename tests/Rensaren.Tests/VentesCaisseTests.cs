@@ -366,6 +366,11 @@ namespace Rensaren.Tests
                 int Ligne = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
                 Assert.Equal(79.80m, Convert.ToDecimal(Debits.Items[Ligne].data[2].donnee));
                 Assert.Equal(79.80m, Convert.ToDecimal(Debits.Items[Ligne].data[3].donnee));
+                // Only the day's sales of the till, each by its number in the till and its cashier
+                Assert.Equal(Convert.ToInt64(Valeur("SELECT COUNT(*) FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE " +
+                    "AND e.caisse = (SELECT e2.caisse FROM ligvte AS l2 JOIN entvte AS e2 ON(e2.no_entvte = l2.no_entvte) WHERE l2.no_ligvte = CAST(@l AS int8))", "@l", ((TLigVte)Debits.GetChampDeReference(Ligne)).No_Interne)), Debits.Items.Count);
+                Assert.Equal(NDebit, Convert.ToInt64(Debits.Items[Ligne].data[0].donnee));
+                Assert.Equal(Convert.ToString(Valeur("SELECT nom FROM vendeur WHERE no_vendeur = 327680")), Convert.ToString(Debits.Items[Ligne].data[1].donnee));
 
                 // Modifier: a till opens on that sale, with its two lines; a third article is added and validated
                 Debits.Selected = Ligne;
@@ -373,6 +378,7 @@ namespace Rensaren.Tests
                 AutoVente Reprise = null;
                 Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
                     && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.ClassWrites != null && Reprise.ListDetvte.ClassWrites.Count == 2));
+                Assert.Equal(NDebit, Reprise.ValeurNDebit);
                 OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
                 Modification.Add("1000001", Reprise.ControlRecherche);
                 Assert.True(FenetresDeTest.Pump(() => Reprise.ListDetvte.ClassWrites.Count == 3));
