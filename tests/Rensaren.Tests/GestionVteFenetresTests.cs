@@ -229,6 +229,73 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ADepositDeletedFromItsListOffersItsChequeAgainAndASavedDepositKeepsItsHour()
+        {
+            // A deposit of the test's own, at 09:30, holding the demo day's cheque of 2 December 2026
+            const string SansRemise = "DELETE FROM remisebanque WHERE no_remisebanque = 990082144; DELETE FROM entremisebanque WHERE no_entremisebanque = 990082144";
+            BaseLocale.Executer(Pool, SansRemise + "; INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES (990082144, 3276800, '2026-12-04 09:30:00', 'r-test', 'remise du test'); " +
+                "INSERT INTO remisebanque (no_remisebanque, no_entremisebanque, no_modreg, montant, notedit) VALUES (990082144, 990082144, 3276800, 50, true)");
+            // A profile of the test's own that may change the deposits' list (CSTRights.Params_WriteListRemiseBanque)
+            Fenetres("remises", "0,1,2,274,275", 990082160L, SansRemise, () =>
+            {
+                ParamRemiseBanque Remises = Ouvre<ParamRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|Liste des remises en ban&ques");
+                // « Fermer » within the window
+                Button Fermer = Champ<Button>(Remises, "vButtonClose");
+                Assert.True(FenetresDeTest.Pump(() => Fermer.Right <= Remises.ClientSize.Width && Fermer.Bottom <= Remises.ClientSize.Height));
+                Browse.Browse Liste = Champ<Browse.Browse>(Remises, "browse");
+
+                // Saved again from its record, it keeps its hour
+                Selectionne(Liste, "990082144");
+                Champ<Button>(Remises, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
+                Assert.True(FenetresDeTest.Pump(() => Champ<MelnoBex.VTextBox>(Remise, "vCode").Text == "r-test"));
+                Champ<MelnoBex.VTextBox>(Remise, "vLibelle").Text = "remise du test relue";
+                Remise.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Ligne("SELECT libelle FROM entremisebanque WHERE no_entremisebanque = 990082144", "@n", 0)[0]) == "remise du test relue"));
+                Assert.Equal(new DateTime(2026, 12, 4, 9, 30, 0), Convert.ToDateTime(Ligne("SELECT date FROM entremisebanque WHERE no_entremisebanque = 990082144", "@n", 0)[0]));
+                Remise.FindForm().Close();
+
+                // « Supprimer », answered yes: the deposit leaves the list, its cheque is no longer in a deposit
+                Selectionne(Liste, "990082144");
+                Timer Oui = new Timer { Interval = 200 };
+                Oui.Tick += delegate
+                {
+                    foreach (Form Demande in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        Demande.DialogResult = DialogResult.Yes;
+                };
+                Oui.Start();
+                Champ<Button>(Remises, "vButtonDelete").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT no_entremisebanque IS NULL FROM remisebanque WHERE no_remisebanque = 990082144", "@n", 0)[0].Equals(true)), "the cheque released");
+                Oui.Stop();
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Liste) && !Enumerable.Range(0, Liste.Items.Count).Any(i => Convert.ToString(Liste.GetChampDeReference(i)) == "990082144")), "the deposit gone from the list");
+                Remises.Close();
+            });
+        }
+
+        [Fact]
+        public void ThePrepaidCardsListShowsEachCardsNumberAndValueForConsultationOnly()
+        {
+            // A card of the test's own: its number in its code row, 25 left on it
+            const string SansCarte = "DELETE FROM cp_carte WHERE no_cp_carte = 990082176; DELETE FROM code WHERE no_code = 990082176";
+            BaseLocale.Executer(Pool, SansCarte + "; INSERT INTO code (no_code, code, type) VALUES (990082176, '0780099008217', 0); " +
+                "INSERT INTO cp_carte (no_cp_carte, no_code, valeur, date_validite, vendue) VALUES (990082176, 990082176, 25, '2027-12-31', true)");
+            // A profile of the test's own that may read and set the prepaid cards (CSTRights.Params_ReadCartePaie, Params_WriteCartePaie)
+            Fenetres("cartesprepayees", "0,1,2,281,282", 990082192L, SansCarte, () =>
+            {
+                GestionVteBis.Cartepaiement.ListCarteInterne Cartes = Ouvre<GestionVteBis.Cartepaiement.ListCarteInterne>(new GestionVteBis.PluginParametrage(), "&Ventes|&Cartes pre-payées|&Liste des cartes pre-payées");
+                Browse.Browse Liste = Champ<Browse.Browse>(Cartes, "browse");
+                Selectionne(Liste, "990082176");
+                Assert.Equal("0780099008217", Convert.ToString(Liste.Items[Liste.Selected].data[0].donnee));
+                Assert.Equal(25m, Convert.ToDecimal(Liste.Items[Liste.Selected].data[1].donnee));
+                // No record changes a card: only « Fermer » is offered, within the window
+                Assert.All(new[] { "vButtonCreate", "vButtonModify", "vButtonDelete" }, b => Assert.False(Champ<Button>(Cartes, b).Enabled, b));
+                Button Fermer = Champ<Button>(Cartes, "vButtonClose");
+                Assert.True(Fermer.Enabled && Fermer.Right <= Cartes.ClientSize.Width);
+                Cartes.Close();
+            });
+        }
+
+        [Fact]
         public void TheDepositsListOpensTheDemoDepositWithItsAccountAndCode()
         {
             // A profile of the test's own that may change the deposits' list (CSTRights.Params_WriteListRemiseBanque)

@@ -22,7 +22,6 @@ namespace GestionVte.RemiseBanque
             browse.SqlAddTable = "entremisebanque AS er";
             browse.SqlChampDeReference = "er.no_entremisebanque";
             browse.TypeFormSaisie = "GestionVte.RemiseBanque.ParamRemiseBanqueModif, GestionVte";
-            ClientSize = new System.Drawing.Size(448, 291);
             Intro = "Les remises en banque regroupent les chèques et cartes déposés sur un compte bancaire.";
             Name = "ParamRemiseBanque";
             Picture = "paramModReg";

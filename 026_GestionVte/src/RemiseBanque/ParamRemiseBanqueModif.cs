@@ -34,6 +34,9 @@ namespace GestionVte.RemiseBanque
         /// <summary>Numéros des lignes remisebanque à rattacher (contexte donné par la saisie).</summary>
         private List<string> _Lignes = new List<string>();
 
+        /// <summary>L'heure de la remise lue, que la date choisie garde.</summary>
+        private TimeSpan _Heure = TimeSpan.Zero;
+
         public ParamRemiseBanqueModif()
         {
             InitializeComponent();
@@ -74,7 +77,7 @@ namespace GestionVte.RemiseBanque
         {
             Fields fields = new Fields();
             fields.Add(new Field("no_comptebanque", avCompte.Choix));
-            fields.Add(new Field("date", avDate.Date));
+            fields.Add(new Field("date", DalvaFen.StringSQL.FormatSQLDateTime(avDate.Date.Date + _Heure)));
             fields.Add(new Field("code_remise", vCode.Text));
             fields.Add(new Field("libelle", vLibelle.Text));
             Instructions instructions = new Instructions();
@@ -96,6 +99,36 @@ namespace GestionVte.RemiseBanque
             RepClient.RepMessage message = SGBDM.SendToReplicateur(WritingTraitment, (Instructions)Data);
             if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(message);
+        }
+
+        /// <summary>
+        /// Supprime les remises (mises en quarantaine, GestionBase.Delete.EntRemiseBanque) ; leurs chèques et cartes
+        /// (lignes remisebanque) sont détachés, de nouveau proposés à la saisie des remises.
+        /// </summary>
+        protected override void DeletingData(Traitment DeleteTraitment, object[] reference, object[] Quarantaine)
+        {
+            Instructions instructions = new Instructions();
+            SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions);
+            reader.RawTraitement += delegate(SQLDirectReader Reader)
+            {
+                for (int i = 0; i < reference.Length; i++)
+                {
+                    using (System.Data.IDbCommand Commande = Reader.SQLConnection.CreateCommand())
+                    {
+                        Commande.CommandText = "SELECT CAST(no_remisebanque AS text) FROM remisebanque WHERE no_entremisebanque = CAST(@p0 AS int8)";
+                        System.Data.IDbDataParameter Parametre = Commande.CreateParameter();
+                        Parametre.ParameterName = "p0";
+                        Parametre.Value = Convert.ToString(reference[i]);
+                        Commande.Parameters.Add(Parametre);
+                        using (System.Data.IDataReader Lecture = Commande.ExecuteReader())
+                            while (Lecture.Read())
+                                instructions.Add(new InstructionUpdate("remisebanque", new Field[] { new Field("no_entremisebanque", "%nil%") }, Lecture.GetString(0)));
+                    }
+                    instructions.Add(GestionBase.Delete.EntRemiseBanque(Convert.ToString(reference[i]), Convert.ToString(Quarantaine[i])));
+                }
+            };
+            reader.Execute(DeleteTraitment);
+            WritingData(DeleteTraitment, instructions);
         }
 
         protected override object LoadingData(Traitment ReadingTraitment)
@@ -126,6 +159,7 @@ namespace GestionVte.RemiseBanque
             if (Donnees == null) return;
             avCompte.FixeValeur((string)Donnees[0], (string)Donnees[1]);
             avDate.Date = (DateTime)Donnees[2];
+            _Heure = ((DateTime)Donnees[2]).TimeOfDay;
             vCode.Text = (string)Donnees[3];
             vLibelle.Text = (string)Donnees[4];
         }

@@ -5,7 +5,8 @@ using Browse;
 namespace GestionVteBis.Cartepaiement
 {
     /// <summary>
-    /// Liste des cartes pré-payées (table cp_carte) : code, valeur restante et validité.
+    /// Liste des cartes pré-payées (table cp_carte) : code (la ligne code de la carte), valeur restante et validité.
+    /// Aucune fiche ne les modifie : la liste est en consultation.
     /// </summary>
     public class ListCarteInterne : ManagingWindow
     {
@@ -13,17 +14,16 @@ namespace GestionVteBis.Cartepaiement
         {
             SuspendLayout();
             ORecherche Recherche = new ORecherche();
-            Recherche.ColonneRecherche = browse.AjouteColonne("cp.code", "Carte", 150, ColumnCasing.Upper);
+            Recherche.ColonneRecherche = browse.AjouteColonne("c.code", "Carte", 150, ColumnCasing.Upper);
             Recherche.OrdreCroissant = true;
             browse.ColonnesRecherche.Add(Recherche);
             browse.AjouteColonne("cp.valeur", "Valeur", 90, ColumnCasing.Numeric);
             browse.AjouteColonne("cp.date_validite", "Validité", 90, ColumnCasing.Date);
-            browse.SqlAddTable = "cp_carte AS cp";
+            browse.SqlAddTable = "cp_carte AS cp LEFT JOIN code AS c ON (c.no_code = cp.no_code)";
             browse.SqlChampDeReference = "cp.no_cp_carte";
-            ClientSize = new System.Drawing.Size(448, 291);
+            browse.AutorisationDeModification = false;
             Intro = "Les cartes pré-payées émises, avec la valeur qui leur reste.";
             Name = "ListCarteInterne";
-            Rights = IOLicence.CSTRights.Params_WriteCartePaie;
             Text = "Fenêtre des cartes pré-payées";
             ResumeLayout(false);
         }
