@@ -272,6 +272,7 @@ namespace Ventes
         /// </summary>
         private void AfficheDebit(TLigVte LigVte)
         {
+            _FenetreVente.ListDetvte.ControleLigneParLigne = _FenetreVente.ListReglement.ControleLigneParLigne = NonSupprime;
             _FenetreVente.ListDetvte.ClassWrites = LigVte.DetVtes;
             _FenetreVente.ListReglement.ClassWrites = LigVte.ModRegs;
             _FenetreVente.ListDetvte.ActiveFocus = false;
@@ -280,6 +281,15 @@ namespace Ventes
             _FenetreVente.ListReglement.GeneListeNonThread();
             _ReCalculTotalDetvte();
             _ReCalculTotalReg();
+        }
+
+        /// <summary>
+        /// Une ligne ou un règlement supprimé (en quarantaine) n'est plus montré.
+        /// </summary>
+        private static void NonSupprime(TClassWrites ClassWrites, TClassWrite ClassWrite, ref bool AfficherLigne)
+        {
+            AfficherLigne = !(ClassWrite is TDetVte && ((TDetVte)ClassWrite).Quarantaine == TypeQuarantaine.Quarantaine)
+                && !(ClassWrite is TModReg && ((TModReg)ClassWrite).Quarantaine == TypeQuarantaine.Quarantaine);
         }
 
         /// <summary>
@@ -512,7 +522,15 @@ namespace Ventes
             {
                 TDetVte DetVte = (TDetVte)Ligne;
                 if (DetVte.No_Interne.Length != 0)
+                {
+                    // Comme l'import des ventes (052) retire une ligne écrite : en quarantaine, sans quantité ni montant,
+                    // sa mise à jour à défaire (maj Suppression : le stock reprend sa quantité)
                     DetVte.Quarantaine = TypeQuarantaine.Quarantaine;
+                    DetVte.MAJ = OpMaj.Suppression;
+                    DetVte.NoMAJ = false;
+                    DetVte.QT_Vte = 0;
+                    DetVte.PVT = 0;
+                }
                 else
                     _DebitEncours.DetVtes.Remove(DetVte);
                 _Action(_DebitEncours.DetVtes);

@@ -394,6 +394,64 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ALineDeletedFromAWrittenSaleLeavesTheTillTheListAndTheTotalsAndGivesItsStockBack()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
+                long StockAvant = StockS();
+                DeuxChemisesEnEspeces(Vente, Fenetre);
+                Assert.False(Vente.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Assert.Equal(StockAvant - 1, StockS());
+
+                long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
+                Fenetre.Close();
+
+                // Resumed from the sales list, « Supprimer la ligne » on the S: the line leaves the till and its total
+                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Func<int> Ligne = () => Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) == Ecrit);
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                Debits.Selected = Ligne();
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                AutoVente Reprise = null;
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                    && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 2 && Reprise.ListReglement.Items.Count == 1));
+                OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
+                Reprise.ListDetvte.Selected = Enumerable.Range(0, Reprise.ListDetvte.Items.Count).Single(i => ((TDetVte)Reprise.ListDetvte.GetChampDeReference(i)).No_Article == "327680");
+                Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
+                Assert.Equal(1, Reprise.ListDetvte.Items.Count);
+                Assert.Equal(39.90m, Convert.ToDecimal(Reprise.ListDetvte.donneeTotal.data[Reprise.PVT.Index].Decimal));
+                // Its payment deleted in turn, the new total paid in cash
+                Reprise.ListReglement.Selected = 0;
+                Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
+                Assert.Equal(0, Reprise.ListReglement.Items.Count);
+                Modification.Add("esp", Reprise.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Reprise.ListReglement.Items.Count == 1));
+                Assert.Equal(39.90m, Reprise.ListReglement.ClassWrites.Cast<TModReg>().Single(m => m.Quarantaine != DalvaFen.TypeQuarantaine.Quarantaine).Rg);
+
+                // Validated: the S line is written deleted, without quantity or amount, and its stock is back
+                Assert.False(Modification.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT d.quarantaine || ':' || d.qt_vte || ':' || CAST(d.pvt AS numeric(15,2)) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                    "WHERE l.n_debit = @d AND d.no_article = 327680", "@d", Ecrit)) == (int)DalvaFen.TypeQuarantaine.Quarantaine + ":0:0.00", 20000), "the line written deleted");
+                Assert.Equal(StockAvant, StockS());
+                Reprise.Close();
+
+                // The sales list, read again: the sale at 39.90, paid 39.90
+                Liste.Relire();
+                Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[2].donnee));
+                Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[3].donnee));
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void TheTicketPortChosenInParametragesPrintsTheNextSaleIntoAFifoNamedLpt1WithoutLoggingInAgain()
         {
             // A parallel port where the program runs: a FIFO named LPT1, read (and held open) by cat into a file

@@ -171,13 +171,16 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// Retire un règlement du débit : un règlement déjà enregistré passe en quarantaine (il
-        /// reste dans la liste et sera écrit ainsi), un règlement nouveau est enlevé de la liste.
+        /// Retire un règlement du débit : un règlement déjà enregistré passe en quarantaine, sans
+        /// montant (il reste dans la liste et sera écrit ainsi), un règlement nouveau est enlevé de la liste.
         /// </summary>
         public void SuppressionReglement(TModReg ModReg)
         {
             if (ModReg.No_Interne.Length != 0)
+            {
                 ModReg.Quarantaine = TypeQuarantaine.Quarantaine;
+                ModReg.Rg = 0;
+            }
             else
                 _ModRegs.Remove(ModReg);
         }
