@@ -142,7 +142,10 @@ namespace Rensaren.Tests
                 Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
                 Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2026, 12, 2);
                 Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2026, 12, 2);
-                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new List<string> { "16384" });
+                // The store ticked once the list read on opening shows the stores
+                AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
+                Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois") && !FenetresDeTest.Lit((Listes.ListeAvecBouton)V(Magasins, "browseMag"))));
+                Magasins.LoadListMags(new List<string> { "16384" });
                 BListView Liste = Champ<BListView>(Saisie, "browse1");
                 Func<List<object>> Lignes = () => ((System.Collections.IEnumerable)V(Liste, "Liste") ?? new object[0]).Cast<object>().ToList();
 
