@@ -495,6 +495,9 @@ namespace Rensaren.Tests
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
                 Control Entete = Dans<Control>(Blocs, "BEnteteSolde");
+                // Its fields in sight: the list leaves the block its width (the end date, and at least the start of the check boxes)
+                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && Champ<Control>(Entete, "avDate2").Right <= Entete.ClientSize.Width
+                    && new[] { "vPromo", "vMagasin", "vInternet" }.All(n => Champ<Control>(Entete, n).Left + 40 <= Entete.ClientSize.Width)), "the options in sight: " + Entete.ClientSize);
                 Champ<Control>(Entete, "vLibelle").Text = Libelle;
                 object Magasins = V(Entete, "browseMagasin");
                 norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Magasin = ((List<norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin>)V(Magasins, "Liste"))

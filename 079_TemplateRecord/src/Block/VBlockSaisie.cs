@@ -41,6 +41,20 @@ namespace TemplateRecord.Block
             _GetMetier = Parent.GetMetier();
             _BlockSaisies = Parent;
             Control.Controls.Add(this);
+            // Le panneau de saisie (le second de la séparation) garde la largeur dessinée du bloc, la liste le reste
+            SplitContainer Separation = Control.Parent as SplitContainer;
+            if (Separation != null && Control == Separation.Panel2)
+            {
+                int Largeur = Width;
+                EventHandler Ajuste = delegate
+                {
+                    int Distance = Math.Max(Separation.Panel1MinSize, Separation.Width - Separation.SplitterWidth - Largeur);
+                    if (Separation.Panel2.Width < Largeur && Distance < Separation.SplitterDistance) Separation.SplitterDistance = Distance;
+                };
+                Separation.SizeChanged += Ajuste;
+                VisibleChanged += Ajuste;
+                Ajuste(this, EventArgs.Empty);
+            }
         }
 
         public virtual void RemoveBlockControl(BlockSaisies Parent, Control Control)
