@@ -142,7 +142,10 @@ namespace Rensaren.Tests
                 Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
                 Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2026, 12, 2);
                 Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2026, 12, 2);
-                Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1").LoadListMags(new List<string> { "16384" });
+                // The store ticked once the list read on opening shows the stores
+                AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
+                Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois") && !FenetresDeTest.Lit((Listes.ListeAvecBouton)V(Magasins, "browseMag"))));
+                Magasins.LoadListMags(new List<string> { "16384" });
                 BListView Liste = Champ<BListView>(Saisie, "browse1");
                 Func<List<object>> Lignes = () => ((System.Collections.IEnumerable)V(Liste, "Liste") ?? new object[0]).Cast<object>().ToList();
 
@@ -180,6 +183,118 @@ namespace Rensaren.Tests
                 object[] Lue = Ligne("SELECT er.no_comptebanque, (SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',' ORDER BY rb.no_modreg) FROM remisebanque AS rb WHERE rb.no_entremisebanque = er.no_entremisebanque) FROM entremisebanque AS er WHERE er.code_remise = @c", "@c", Code);
                 Assert.Equal(3276800L, Convert.ToInt64(Lue[0]));
                 Assert.Equal("3276800:50.00,3293184:30.00", Lue[1]);
+            });
+        }
+
+        [Fact]
+        public void TheDemoTillDaysChequeIsListedFromTheStoreTickedOnOpeningAndDepositedAtItsAmount()
+        {
+            string Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // A profile of the test's own that may make deposits (CSTRights.RemiseBanque_Write)
+            Fenetres("remises", "0,1,2,266,267", 990082128L, "DELETE FROM remisebanque WHERE no_modreg IN (83591168, 83607552); DELETE FROM entremisebanque WHERE code_remise = '" + Code + "'", () =>
+            {
+                SaisieRemiseBanque Saisie = Ouvre<SaisieRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|&Remises en banques");
+                Champ<CheckBox>(Saisie, "vCheckAuto").Checked = false;
+                // The demo till day of 11 March 2025 (its payments' remittance date that day, at the sale's hour)
+                Champ<AvDate>(Saisie, "avDatedebut").Date = new DateTime(2025, 3, 11);
+                Champ<AvDate>(Saisie, "avDateFin").Date = new DateTime(2025, 3, 12);
+                // The stores are listed on opening: the demo store ticked in the list, as a click on its box does
+                AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
+                BListView ListeMagasins = (BListView)V(Magasins, "browseMag");
+                Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois") && ListeMagasins.Items.Count > 0), "the stores listed on opening");
+                BListViewItem Demo = ListeMagasins.Items.Cast<BListViewItem>().Single(l => Convert.ToString(((Listes.ListeAvecBouton)ListeMagasins).GetChampDeReference(l)) == "16384");
+                Demo.data[0].Check = CheckState.Checked;
+                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(ListeMagasins, new object[] { ListeMagasins, new EventArgsCheckBox(new List<BListViewItem> { Demo }, ListeMagasins.Columns[0]) });
+                Assert.Equal(new List<string> { "16384" }, Magasins.GetListMags());
+
+                // Appliquer lists the day's cheque (100) and card (70) at their amounts
+                BListView Liste = Champ<BListView>(Saisie, "browse1");
+                Func<List<object>> Lignes = () => ((System.Collections.IEnumerable)V(Liste, "Liste") ?? new object[0]).Cast<object>().ToList();
+                Champ<Button>(Saisie, "vAppliquer").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => V(Liste, "Liste") != null && Liste.Items.Count == Lignes().Count && Lignes().Count > 0), "the day's payments listed");
+                object Cheque = Lignes().Single(d => (string)V(d, "No_ModReg") == "83591168");
+                Assert.Equal(100m, V(Cheque, "Montant"));
+                Assert.Equal(70m, V(Lignes().Single(d => (string)V(d, "No_ModReg") == "83607552"), "Montant"));
+
+                // The cheque ticked, then OK: the new deposit holds it at 100
+                BListViewItem LigneCheque = Liste.Items.Cast<BListViewItem>().Single(l => V(((Listes.ListeAvecBouton)Liste).GetChampDeReference(l), "No_ModReg").Equals("83591168"));
+                LigneCheque.data[0].Check = CheckState.Checked;
+                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(Liste, new object[] { Liste, new EventArgsCheckBox(new List<BListViewItem> { LigneCheque }, Liste.Columns[0]) });
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
+                Champ<AvTextBox.AvRechFile>(Remise, "avCompte").FixeValeur("3276800", "compte courant");
+                Champ<MelnoBex.VTextBox>(Remise, "vCode").Text = Code;
+                Remise.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Remise.GetIfRecordValidated()));
+                Saisie.Kill();
+                Assert.Equal("83591168:100.00", Ligne("SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',') FROM remisebanque AS rb JOIN entremisebanque AS er ON er.no_entremisebanque = rb.no_entremisebanque WHERE er.code_remise = @c", "@c", Code)[0]);
+            });
+        }
+
+        [Fact]
+        public void ADepositDeletedFromItsListOffersItsChequeAgainAndASavedDepositKeepsItsHour()
+        {
+            // A deposit of the test's own, at 09:30, holding the demo day's cheque of 2 December 2026
+            const string SansRemise = "DELETE FROM remisebanque WHERE no_remisebanque = 990082144; DELETE FROM entremisebanque WHERE no_entremisebanque = 990082144";
+            BaseLocale.Executer(Pool, SansRemise + "; INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_remise, libelle) VALUES (990082144, 3276800, '2026-12-04 09:30:00', 'r-test', 'remise du test'); " +
+                "INSERT INTO remisebanque (no_remisebanque, no_entremisebanque, no_modreg, montant, notedit) VALUES (990082144, 990082144, 3276800, 50, true)");
+            // A profile of the test's own that may change the deposits' list (CSTRights.Params_WriteListRemiseBanque)
+            Fenetres("remises", "0,1,2,274,275", 990082160L, SansRemise, () =>
+            {
+                ParamRemiseBanque Remises = Ouvre<ParamRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|Liste des remises en ban&ques");
+                // « Fermer » within the window
+                Button Fermer = Champ<Button>(Remises, "vButtonClose");
+                Assert.True(FenetresDeTest.Pump(() => Fermer.Right <= Remises.ClientSize.Width && Fermer.Bottom <= Remises.ClientSize.Height));
+                Browse.Browse Liste = Champ<Browse.Browse>(Remises, "browse");
+
+                // Saved again from its record, it keeps its hour
+                Selectionne(Liste, "990082144");
+                Champ<Button>(Remises, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
+                Assert.True(FenetresDeTest.Pump(() => Champ<MelnoBex.VTextBox>(Remise, "vCode").Text == "r-test"));
+                Champ<MelnoBex.VTextBox>(Remise, "vLibelle").Text = "remise du test relue";
+                Remise.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Ligne("SELECT libelle FROM entremisebanque WHERE no_entremisebanque = 990082144", "@n", 0)[0]) == "remise du test relue"));
+                Assert.Equal(new DateTime(2026, 12, 4, 9, 30, 0), Convert.ToDateTime(Ligne("SELECT date FROM entremisebanque WHERE no_entremisebanque = 990082144", "@n", 0)[0]));
+                Remise.FindForm().Close();
+
+                // « Supprimer », answered yes: the deposit leaves the list, its cheque is no longer in a deposit
+                Selectionne(Liste, "990082144");
+                Timer Oui = new Timer { Interval = 200 };
+                Oui.Tick += delegate
+                {
+                    foreach (Form Demande in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        Demande.DialogResult = DialogResult.Yes;
+                };
+                Oui.Start();
+                Champ<Button>(Remises, "vButtonDelete").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT no_entremisebanque IS NULL FROM remisebanque WHERE no_remisebanque = 990082144", "@n", 0)[0].Equals(true)), "the cheque released");
+                Oui.Stop();
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Liste) && !Enumerable.Range(0, Liste.Items.Count).Any(i => Convert.ToString(Liste.GetChampDeReference(i)) == "990082144")), "the deposit gone from the list");
+                Remises.Close();
+            });
+        }
+
+        [Fact]
+        public void ThePrepaidCardsListShowsEachCardsNumberAndValueForConsultationOnly()
+        {
+            // A card of the test's own: its number in its code row, 25 left on it
+            const string SansCarte = "DELETE FROM cp_carte WHERE no_cp_carte = 990082176; DELETE FROM code WHERE no_code = 990082176";
+            BaseLocale.Executer(Pool, SansCarte + "; INSERT INTO code (no_code, code, type) VALUES (990082176, '0780099008217', 0); " +
+                "INSERT INTO cp_carte (no_cp_carte, no_code, valeur, date_validite, vendue) VALUES (990082176, 990082176, 25, '2027-12-31', true)");
+            // A profile of the test's own that may read and set the prepaid cards (CSTRights.Params_ReadCartePaie, Params_WriteCartePaie)
+            Fenetres("cartesprepayees", "0,1,2,281,282", 990082192L, SansCarte, () =>
+            {
+                GestionVteBis.Cartepaiement.ListCarteInterne Cartes = Ouvre<GestionVteBis.Cartepaiement.ListCarteInterne>(new GestionVteBis.PluginParametrage(), "&Ventes|&Cartes pre-payées|&Liste des cartes pre-payées");
+                Browse.Browse Liste = Champ<Browse.Browse>(Cartes, "browse");
+                Selectionne(Liste, "990082176");
+                Assert.Equal("0780099008217", Convert.ToString(Liste.Items[Liste.Selected].data[0].donnee));
+                Assert.Equal(25m, Convert.ToDecimal(Liste.Items[Liste.Selected].data[1].donnee));
+                // No record changes a card: only « Fermer » is offered, within the window
+                Assert.All(new[] { "vButtonCreate", "vButtonModify", "vButtonDelete" }, b => Assert.False(Champ<Button>(Cartes, b).Enabled, b));
+                Button Fermer = Champ<Button>(Cartes, "vButtonClose");
+                Assert.True(Fermer.Enabled && Fermer.Right <= Cartes.ClientSize.Width);
+                Cartes.Close();
             });
         }
 
@@ -393,6 +508,9 @@ namespace Rensaren.Tests
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
                 Control Entete = Dans<Control>(Blocs, "BEnteteSolde");
+                // Its fields in sight: the list leaves the block its width (the end date, and at least the start of the check boxes)
+                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && Champ<Control>(Entete, "avDate2").Right <= Entete.ClientSize.Width
+                    && new[] { "vPromo", "vMagasin", "vInternet" }.All(n => Champ<Control>(Entete, n).Left + 40 <= Entete.ClientSize.Width)), "the options in sight: " + Entete.ClientSize);
                 Champ<Control>(Entete, "vLibelle").Text = Libelle;
                 object Magasins = V(Entete, "browseMagasin");
                 norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Magasin = ((List<norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin>)V(Magasins, "Liste"))

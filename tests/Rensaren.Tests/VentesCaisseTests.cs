@@ -548,6 +548,11 @@ namespace Rensaren.Tests
                 int Ligne = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
                 Assert.Equal(79.80m, Convert.ToDecimal(Debits.Items[Ligne].data[2].donnee));
                 Assert.Equal(79.80m, Convert.ToDecimal(Debits.Items[Ligne].data[3].donnee));
+                // Only the day's sales of the till, each by its number in the till and its cashier
+                Assert.Equal(Convert.ToInt64(Valeur("SELECT COUNT(*) FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE " +
+                    "AND e.caisse = (SELECT e2.caisse FROM ligvte AS l2 JOIN entvte AS e2 ON(e2.no_entvte = l2.no_entvte) WHERE l2.no_ligvte = CAST(@l AS int8))", "@l", ((TLigVte)Debits.GetChampDeReference(Ligne)).No_Interne)), Debits.Items.Count);
+                Assert.Equal(NDebit, Convert.ToInt64(Debits.Items[Ligne].data[0].donnee));
+                Assert.Equal(Convert.ToString(Valeur("SELECT nom FROM vendeur WHERE no_vendeur = 327680")), Convert.ToString(Debits.Items[Ligne].data[1].donnee));
 
                 // Modifier: a till opens on that sale, with its two lines; a third article is added and validated
                 Debits.Selected = Ligne;
@@ -555,6 +560,7 @@ namespace Rensaren.Tests
                 AutoVente Reprise = null;
                 Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
                     && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.ClassWrites != null && Reprise.ListDetvte.ClassWrites.Count == 2));
+                Assert.Equal(NDebit, Reprise.ValeurNDebit);
                 OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
                 Modification.Add("1000001", Reprise.ControlRecherche);
                 Assert.True(FenetresDeTest.Pump(() => Reprise.ListDetvte.ClassWrites.Count == 3));
@@ -565,6 +571,64 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d", "@d", Ecrit)) == 3, 20000));
                 Assert.Equal(109.80m, Convert.ToDecimal(Valeur("SELECT SUM(m.rg) FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) WHERE l.n_debit = @d", "@d", Ecrit)));
                 Reprise.Close();
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void ALineDeletedFromAWrittenSaleLeavesTheTillTheListAndTheTotalsAndGivesItsStockBack()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
+                long StockAvant = StockS();
+                DeuxChemisesEnEspeces(Vente, Fenetre);
+                Assert.False(Vente.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Assert.Equal(StockAvant - 1, StockS());
+
+                long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
+                Fenetre.Close();
+
+                // Resumed from the sales list, « Supprimer la ligne » on the S: the line leaves the till and its total
+                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Func<int> Ligne = () => Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) == Ecrit);
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                Debits.Selected = Ligne();
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                AutoVente Reprise = null;
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                    && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 2 && Reprise.ListReglement.Items.Count == 1));
+                OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
+                Reprise.ListDetvte.Selected = Enumerable.Range(0, Reprise.ListDetvte.Items.Count).Single(i => ((TDetVte)Reprise.ListDetvte.GetChampDeReference(i)).No_Article == "327680");
+                Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
+                Assert.Equal(1, Reprise.ListDetvte.Items.Count);
+                Assert.Equal(39.90m, Convert.ToDecimal(Reprise.ListDetvte.donneeTotal.data[Reprise.PVT.Index].Decimal));
+                // Its payment deleted in turn, the new total paid in cash
+                Reprise.ListReglement.Selected = 0;
+                Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
+                Assert.Equal(0, Reprise.ListReglement.Items.Count);
+                Modification.Add("esp", Reprise.ControlRecherche);
+                Assert.True(FenetresDeTest.Pump(() => Reprise.ListReglement.Items.Count == 1));
+                Assert.Equal(39.90m, Reprise.ListReglement.ClassWrites.Cast<TModReg>().Single(m => m.Quarantaine != DalvaFen.TypeQuarantaine.Quarantaine).Rg);
+
+                // Validated: the S line is written deleted, without quantity or amount, and its stock is back
+                Assert.False(Modification.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT d.quarantaine || ':' || d.qt_vte || ':' || CAST(d.pvt AS numeric(15,2)) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                    "WHERE l.n_debit = @d AND d.no_article = 327680", "@d", Ecrit)) == (int)DalvaFen.TypeQuarantaine.Quarantaine + ":0:0.00", 20000), "the line written deleted");
+                Assert.Equal(StockAvant, StockS());
+                Reprise.Close();
+
+                // The sales list, read again: the sale at 39.90, paid 39.90
+                Liste.Relire();
+                Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[2].donnee));
+                Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[3].donnee));
                 Liste.Close();
             });
         }
@@ -756,6 +820,100 @@ namespace Rensaren.Tests
             finally
             {
                 BaseLocale.Executer(Pool, "DELETE FROM clavierstactile WHERE no_clavierstactile = @c", "@c", NoClavier);
+            }
+        }
+
+        [Fact]
+        public void TheMarkdownAndThePromotionPlansRunningTodaySellPO200AtTheirPriceWithTheirRate()
+        {
+            // Today: a markdown plan of the demo store, 30 % off PO200 S (50 -> 35), and a promotion plan, 10 % off its M (45)
+            const string SansPlans = "DELETE FROM soldeprix WHERE no_soldeprix IN (990082200, 990082201); DELETE FROM soldemagasin WHERE no_soldemagasin IN (990082200, 990082201); " +
+                "DELETE FROM soldeentete WHERE no_soldeentete IN (990082200, 990082201)";
+            BaseLocale.Executer(Pool, SansPlans + "; INSERT INTO soldeentete (no_soldeentete, libelle, promotion) VALUES (990082200, 'soldes du test', false), (990082201, 'promotion du test', true); " +
+                "INSERT INTO soldemagasin (no_soldemagasin, no_soldeentete, no_magasin, date1, date_fin) VALUES (990082200, 990082200, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1), " +
+                "(990082201, 990082201, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1); INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES " +
+                "(990082200, 990082200, 16384001, 0.3, 35), (990082201, 990082201, 16384002, 0.1, 45)");
+            try
+            {
+                // A profile that may sell and sell marked-down articles unasked (CSTRights.Question_S)
+                Caisse("0,1,2,65,104", PortTicket =>
+                {
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    Tape(Fenetre, "2163840010016", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "2163840010023", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+                    // Each line at the plan's price, its base price as unit price, its rate in the « Remise » column
+                    TDetVte[] Details = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
+                    Assert.Equal(new[] { 50m, 50m }, Details.Select(l => l.PV));
+                    Assert.Equal(new[] { 35m, 45m }, Details.Select(l => l.PVT));
+                    Assert.Equal(new[] { 0.3m, 0.1m }, Details.Select(l => l.P100Solde));
+                    Assert.Equal(Listes.BListView.ReturnPourcentage(0.3m), Listes.BListView.ReturnPourcentage(Fenetre.ListDetvte.Items[0].data[Fenetre.RemSolde.Index].donnee));
+                    Assert.Equal(80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                    Assert.Equal(80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
+
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    // Written at the plans' prices, 50 before markdown; the receipt's lines at 35 and 45
+                    Assert.Equal("16384001:50.00:35.00;16384002:50.00:45.00", Convert.ToString(Valeur("SELECT string_agg(d.no_article || ':' || CAST(d.pv AS numeric(15,2)) || ':' || CAST(d.pvt AS numeric(15,2)), ';' ORDER BY d.no_article) " +
+                        "FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                    string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                    Assert.Single(Lignes, l => l.StartsWith("2163840010016 PO200") && l.TrimEnd().EndsWith(35m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                    Assert.Single(Lignes, l => l.StartsWith("2163840010023 PO200") && l.TrimEnd().EndsWith(45m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                    Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(80m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, SansPlans);
+            }
+        }
+
+        [Fact]
+        public void ABundleOfTwoTS300SavedInItsPlanSellsAtTheBundlesPrice()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                // A till profile that may also change the bundle plans (CSTRights.Lot_Read, Lot_Write)
+                Caisse("0,1,2,65,253,254", PortTicket =>
+                {
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                    // Ventes › Lots…: two TS300 of size S sold together for 25
+                    VForm Lots = LotTests.Liste();
+                    VForm Saisie = LotTests.Plan(Lots, "vButtonCreate");
+                    Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                    LotTests.MagasinDeDemonstration(Saisie);
+                    Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
+                    Listes.BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = LotTests.Quantites(Saisie, 2);
+                    Grille.EditCase(LotTests.Taille(Grille, "327680"), 5);
+                    Grille.GetControlSaisie().Donnee = 25m;
+                    Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { Listes.EventArgsEdit.SensValidation.Suivant }));
+                    Champ<Button>(Saisie, "vOk").PerformClick();
+                    Func<object> Code = () => Valeur("SELECT c.code FROM lotplan AS pl JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
+                        "JOIN critcode AS cc ON cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille JOIN code AS c ON c.no_code = cc.no_code WHERE pl.libelle = @l AND c.type = 0", "@l", Libelle);
+                    Assert.True(FenetresDeTest.Pump(() => Code() != null, 30000), "the bundle's code");
+                    Saisie.Close();
+                    Lots.Close();
+
+                    // The bundle's code at the till: one line at 25
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    Tape(Fenetre, Convert.ToString(Code()), Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Assert.Equal(25m, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().PVT);
+                    Assert.Equal(25m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
             }
         }
     }

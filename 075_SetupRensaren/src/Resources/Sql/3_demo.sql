@@ -238,12 +238,14 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, loc_titre, lo
 -- Une journée de caisse du magasin de démonstration (mardi 11 mars 2025, caisse 1) pour les
 -- éditions (051 : brouillard de caisse, feuille de journée, Z de caisse, factures) : deux ventes
 -- (T.V.A. 20 %), l'une payée en espèces, l'autre par chèque et carte, un fond de caisse.
--- Types des règlements (es, ch, cc) : ceux que lit l'exportation 046 (et 056 pour la carte).
+-- Types des règlements (es, ch, cc) : ceux que lit l'exportation 046 (et 056 pour la carte). Le chèque et la
+-- carte, dans la monnaie du magasin, n'ont pas de monnaie (seul un règlement en devise en a une, 007
+-- ParamModeReglModif) : une remise en banque (026) en prend le montant rg, non la valeur en devise.
 -- ---------------------------------------------------------------------------
 INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
 	(83574784, 16384, 'es', 'espèces', 'ESPECES', 2097152),
-	(83591168, 16384, 'ch', 'chèque', 'CHEQUE', 2621440),
-	(83607552, 16384, 'cc', 'carte bancaire', 'CARTE', 3145728);
+	(83591168, NULL, 'ch', 'chèque', 'CHEQUE', 2621440),
+	(83607552, NULL, 'cc', 'carte bancaire', 'CARTE', 3145728);
 
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES
 	(83574784, 1, 16384, 'martin', 'claire');
@@ -580,6 +582,11 @@ INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680,
 -- et le code EAN 13 (type 1) de sa taille L, comme un magasin en donne à ses articles, que l'état des stocks EDI (INVRPT, 057) transmet
 INSERT INTO code (no_code, code, type) VALUES (147458, '2103604480006', 1) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147458, 327680, 360448) ON CONFLICT DO NOTHING;
+-- Ceux du polo PO200 (le modèle à solder) et du t-shirt TS300 (le modèle des lots), en S et en M.
+INSERT INTO code (no_code, code, type) VALUES (16384001, '2163840010016', 0), (16384002, '2163840010023', 0),
+	(180224, '2001802240012', 0), (180225, '2001802240029', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (16384001, 16384001, 327680), (16384002, 16384001, 344064),
+	(180224, 180224, 327680), (180225, 180224, 344064) ON CONFLICT DO NOTHING;
 
 -- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
 -- collection été 2026, la France et l'euro (comportement des utilisateurs, 007 BaseSetup) ; la caisse
