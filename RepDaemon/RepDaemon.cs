@@ -52,6 +52,7 @@ namespace RepDaemon
         private readonly TemplateObjet.ParamsControl.ParamsSet _ParamsSet = new TemplateObjet.ParamsControl.ParamsSet();
         private int _HaveChild = -1;
         private Timer _CronTimer = null;
+        private norteRo.StockMini.ScanStockIdealAlerts _ScanAlertes = null;
         private sydaZo.IPSIO.ipsPushToServer _IPS = null;
         private DateTime _LastCronCheck;
         private readonly Dictionary<string, DateTime> _TablesChanges = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
@@ -79,6 +80,7 @@ namespace RepDaemon
                 if (!_LicenceValid)
                     return;
                 _LastCronCheck = DateTime.Now.AddSeconds(-DateTime.Now.Second);
+                _ScanAlertes = new norteRo.StockMini.ScanStockIdealAlerts(_GeneralTraitment, this);
                 _CronTimer = new Timer(CronCheck, null, (60 - DateTime.Now.Second) * 1000, 60000);
                 // Synchronisation des sites internet (si_site) : envoi vers les sites et réception
                 // de leurs commandes et clients
@@ -197,7 +199,8 @@ namespace RepDaemon
         #region Tâches planifiées
         /// <summary>
         /// Chaque minute : lance les tâches de ce service (crontab.no_rep_replicateur) dont une
-        /// exécution tombe depuis la vérification précédente, avec les droits de leur profil
+        /// exécution tombe depuis la vérification précédente, avec les droits de leur profil, et
+        /// compte un cycle au contrôle des alertes de stock
         /// </summary>
         private void CronCheck(object State)
         {
@@ -233,6 +236,7 @@ namespace RepDaemon
                 foreach (CronTache Tache in Taches)
                     if (Tache.NeedExecute(Start, Now))
                         RunCronTache(Tache, ProfilRights(Tache.NoProfil));
+                _ScanAlertes.EntryPoint();
             }
             catch (Exception Err)
             {
@@ -556,9 +560,20 @@ namespace RepDaemon
             return _GeneralTraitment;
         }
 
+        /// <summary>
+        /// Environnement des travaux du service : son magasin, tous les droits, les paramètres du magasin
+        /// </summary>
         public override RepEnvironment CreateEnvironment()
         {
-            return new RepEnvironment(this, 0, Int32.MaxValue, _config.RemoteConfiguration.NoMagasin, new IOLicence.Rights(true), null);
+            IDbConnection Connection = SqlPool.GetConnection(_GeneralTraitment);
+            try
+            {
+                return EnvironnementTache(_GeneralTraitment, Connection, "", new IOLicence.Rights(true));
+            }
+            finally
+            {
+                SqlPool.Close(Connection);
+            }
         }
 
         /// <summary>

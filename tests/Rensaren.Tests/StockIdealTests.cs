@@ -99,5 +99,77 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE article SET qsm = 0 WHERE no_article = 327680", "@n", No);
             }
         }
+
+        [Fact]
+        public void AnAlertPassedBySalesIsListedInTheJournalAndSentToTheSubscribedProfile()
+        {
+            const long No = 990077001L;
+            const string Nettoyage = "DELETE FROM imessage WHERE no_imessage IN (SELECT no_imessage FROM imessage_profil WHERE no_profil = @n); DELETE FROM imessage_profil WHERE no_profil = @n; " +
+                "DELETE FROM alerte_article WHERE no_alerte IN (SELECT no_alerte FROM alerte WHERE libelle = 'alerte du test'); DELETE FROM alerte WHERE libelle = 'alerte du test'; " +
+                "DELETE FROM detvte WHERE no_detvte = @n; DELETE FROM ligvte WHERE no_ligvte = @n; DELETE FROM entvte WHERE no_entvte = @n; " +
+                "DELETE FROM groupe_profils_composition WHERE no_groupe_profils_composition = @n; DELETE FROM groupe_profils WHERE no_groupe_profils = @n; DELETE FROM profil WHERE no_profil = @n";
+            // A profile of the test's own that manages stock alerts, subscribed to the list « Alertes de stock »
+            BaseLocale.Executer(Pool, Nettoyage + "; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
+                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'alertes', 'demo', 2, 1, " +
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,241', '', 16384); " +
+                "INSERT INTO groupe_profils (no_groupe_profils, groupname, rights) VALUES (@n, 'StockAlerts', '*'); " +
+                "INSERT INTO groupe_profils_composition (no_groupe_profils_composition, no_groupe_profils, no_profil, actif) VALUES (@n, @n, @n, true)", "@n", No);
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "alertes", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = BehindLicence.Principale();
+                        // « Atteindre un % de ventes par rapport au stock », coefficient 0.5, on the demo store's articles
+                        PlugIns.PluginEntry Entree = new StockIdeal.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(StockIdeal.StockAlerte.Alertes));
+                        StockIdeal.StockAlerte.Alertes Saisie = (StockIdeal.StockAlerte.Alertes)Entree.CreatePluginObject();
+                        Saisie.RunPlug(Entree, null);
+                        Champ<MelnoBex.VTextBox>(Saisie, "vTextBoxLibelle").Text = "alerte du test";
+                        Assert.Equal("Atteindre un % de ventes par rapport au stock", Champ<ComboBox>(Saisie, "comboBoxType").SelectedItem);
+                        Champ<MelnoBex.VNumericUpDown>(Saisie, "vNumericCoefficient").Value = 0.5m;
+                        ExtractionWindow.FrontEndFilterComponent Filtre = Champ<ExtractionWindow.FrontEndFilterComponent>(Saisie, "frontEndFilterComponent1");
+                        Filtre.ExcludeAll("Magasin");
+                        Filtre.Include("Magasin", "16384");
+                        Champ<MelnoBex.VButton>(Saisie, "vButtonAjouter").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM alerte WHERE libelle = 'alerte du test'").ToString() == "1"), "alerte");
+                        Saisie.Close();
+                        Principale.Close();
+                    });
+
+                    // Entered yesterday; since then 9 of the 8 CH100 S in stock were sold (as the till's day closes them, maj = 2):
+                    // 9 sold > 0.5 x the 17 there were
+                    BaseLocale.Executer(Pool, "UPDATE alerte SET date = current_date - 1 WHERE libelle = 'alerte du test'; " +
+                        "INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (@n, 16384, current_date, 1); INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, maj) VALUES (@n, @n, 1, 327680, 2); " +
+                        "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, qt_vte, pv, pvt, date_vte, maj) VALUES (@n, @n, 327680, 327680, 327680, 9, 39.90, 359.10, current_date, 2)", "@n", No);
+                    // The service's next tick
+                    typeof(RepDaemon.RepDaemon).GetMethod("CronCheck", Prive).Invoke(Service.Daemon, new object[] { null });
+                    Func<bool> Envoye = () => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM imessage_profil p INNER JOIN imessage m ON m.no_imessage = p.no_imessage " +
+                        "WHERE p.no_profil = @n AND p.repertoire = 'INBOX' AND m.sujet = 'Alertes de stock' AND m.corps LIKE '%alerte du test%CH100 de taille S%'", "@n", No)) > 0;
+                    for (DateTime Fin = DateTime.Now.AddSeconds(30); !Envoye() && DateTime.Now < Fin; )
+                        System.Threading.Thread.Sleep(200);
+                    Assert.True(Envoye(), "message");
+
+                    FenetresDeTest.Run(() =>
+                    {
+                        VForm Principale = BehindLicence.Principale();
+                        PlugIns.PluginEntry Entree = new StockIdeal.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(StockIdeal.StockAlerte.JournalAlertes));
+                        StockIdeal.StockAlerte.JournalAlertes Journal = (StockIdeal.StockAlerte.JournalAlertes)Entree.CreatePluginObject();
+                        Journal.RunPlug(Entree, null);
+                        Browse.Browse Liste = Champ<Browse.Browse>(Journal, "browseJournal");
+                        Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && !FenetresDeTest.Lit(Liste)), "journal");
+                        Assert.Contains(Enumerable.Range(0, Liste.Items.Count).Select(i => string.Join("|", new[] { 0, 2, 3, 4 }.Select(c => Convert.ToString(Liste.Items[i].data[c].donnee)))),
+                            l => l == "alerte du test|CH100|S|magasin de démonstration");
+                        Journal.Close();
+                        Principale.Close();
+                    });
+                }
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, Nettoyage, "@n", No);
+            }
+        }
     }
 }
