@@ -35,9 +35,12 @@ namespace TemplateObjet
 			_Items.Add(item);
 		}
 
+		/// <summary>
+		/// Un élément de même clé est dans la liste
+		/// </summary>
 		public bool Contains(T item)
 		{
-			return _Items.Contains(item);
+			return _Keys.ContainsKey(GetKey(item));
 		}
 
 		public bool ContainsKey(object Key)

@@ -173,6 +173,35 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void BonsWithThePromotionalPriceGiveThePriceOfThePlanRunningToday()
+        {
+            CronArgsBon Args = new CronArgsBon();
+            Args.TBon = DalvaFen.TypeBon.Transfert;
+            Args.NoCollection = "83574784";
+            Args.NoBons = new[] { new CronArgsBon.PlageBon("16384") };
+            // « PV promo » ticked in the task's options (011 UIParamBon)
+            Args.Options = DalvaFen.ParamMvtEdition.LibCrit | DalvaFen.ParamMvtEdition.PVPromoOHT;
+            Args.ReportOptions = Envoi("bons-promo");
+            string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons-promo.pdf");
+            // The size columns, and no promotional price: no plan runs today
+            Assert.Contains("Grille de tailles S M L", Pdf);
+            Assert.Matches(@"CHEM-01\s+bleu\s+ΣQua…\s+3\s+3\s*\n", Pdf);
+
+            // A markdown plan (026) of the sending store's article, running today: 31,50
+            const string Nettoyage = "DELETE FROM soldeprix WHERE no_soldeprix = 990061002; DELETE FROM soldemagasin WHERE no_soldemagasin = 990061002; DELETE FROM soldeentete WHERE no_soldeentete = 990061002;";
+            Sql(Nettoyage + "INSERT INTO soldeentete (no_soldeentete, libelle) VALUES (990061002, 'soldes du bon');" +
+                "INSERT INTO soldemagasin (no_soldemagasin, no_soldeentete, no_magasin, date1, date_fin) VALUES (990061002, 990061002, 16384, current_date - 1, current_date + 1);" +
+                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES (990061002, 990061002, 83574784, 0.3, 31.50);");
+            try
+            {
+                Args.ReportOptions = Envoi("bons-soldes");
+                Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons-soldes.pdf");
+                Assert.Matches(@"CHEM-01\s+bleu\s+ΣQua…\s+3\s+3\s+31,50\s*\n", Pdf);
+            }
+            finally { Sql(Nettoyage); }
+        }
+
+        [Fact]
         public void FactureDeTransfertsCumulesBillsTheDemoTransfer()
         {
             EditionsSpec.FactureTraCumulee.CronFactureTraArgs Args = new EditionsSpec.FactureTraCumulee.CronFactureTraArgs();

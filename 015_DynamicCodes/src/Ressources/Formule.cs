@@ -1,5 +1,7 @@
 // Modèle des formules compilées par DynamicMathFormula.CreateDynamicMathFormula :
 // __0__ est le numéro de la formule, __1__ son expression, où var[i] est la i-ème valeur passée.
+// Sans avertissements : GetAssembly refuse tout message du compilateur (« nombre[2] == null » en donne un).
+#pragma warning disable
 using System;
 
 namespace DynamicCodes
