@@ -119,30 +119,50 @@ namespace Rensaren.Tests
         /// printer is here to draw it on (null, and the error in Erreur, if none came); the preview, and mono's notice over
         /// it that no printer is installed, are closed.
         /// </summary>
+        /// <summary>The texts a window shows: its controls', and the message Mono's MessageBoxForm draws.</summary>
+        private static System.Collections.Generic.IEnumerable<string> Texte(Control Fenetre)
+        {
+            System.Reflection.FieldInfo Message = Fenetre.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            if (Message != null) yield return Convert.ToString(Message.GetValue(Fenetre));
+            foreach (Control Champ in Fenetre.Controls)
+            {
+                if (Champ.Text != "") yield return Champ.Text;
+                foreach (string Sous in Texte(Champ).Where(t => t != Champ.Text)) yield return Sous;
+            }
+        }
+
         public static byte[] PdfDeLApercu(Action Demande, out string Erreur)
         {
             byte[] Pdf = null;
             string Autres = "";
+            System.Collections.Generic.List<Form> Vues = new System.Collections.Generic.List<Form>();
             System.Windows.Forms.Timer Guet = new System.Windows.Forms.Timer { Interval = 200 };
             Guet.Tick += delegate
             {
                 Guet.Stop();
                 foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (Ouverte is PrintPreviewDialog && Pdf == null)
+                    if (Ouverte is PrintPreviewDialog)
                     {
-                        try
-                        {
-                            VReport.Formaters.IPrintableFormater Feuille = typeof(System.Drawing.Printing.PrintDocument).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                                .Select(f => f.GetValue(((PrintPreviewDialog)Ouverte).Document)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<VReport.Renderer.PrintDocument>()
-                                .Select(d => (VReport.Formaters.IPrintableFormater)typeof(VReport.Renderer.PrintDocument).GetField("_Formater", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d)).First();
-                            using (System.IO.MemoryStream Flux = new System.IO.MemoryStream())
+                        if (Pdf == null)
+                            try
                             {
-                                new VReport.Renderer.PDF(Feuille).Render(new TemplateObjet.ProgressTraitment(), Parametre.CurrentUser.Params, Flux);
-                                Pdf = Flux.ToArray();
+                                VReport.Formaters.IPrintableFormater Feuille = typeof(System.Drawing.Printing.PrintDocument).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                                    .Select(f => f.GetValue(((PrintPreviewDialog)Ouverte).Document)).OfType<Delegate>().SelectMany(d => d.GetInvocationList()).Select(d => d.Target).OfType<VReport.Renderer.PrintDocument>()
+                                    .Select(d => (VReport.Formaters.IPrintableFormater)typeof(VReport.Renderer.PrintDocument).GetField("_Formater", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d)).First();
+                                using (System.IO.MemoryStream Flux = new System.IO.MemoryStream())
+                                {
+                                    new VReport.Renderer.PDF(Feuille).Render(new TemplateObjet.ProgressTraitment(), Parametre.CurrentUser.Params, Flux);
+                                    Pdf = Flux.ToArray();
+                                }
                             }
-                        }
-                        catch (Exception Ex) { Autres += Ex.ToString(); }
+                            catch (Exception Ex) { Autres += Ex.ToString(); }
+                    }
+                    // Any other window over it (an error window...), read before it is closed; but Mono's notice that no printer is here
+                    else if (Ouverte.Modal && !Vues.Contains(Ouverte) && !Texte(Ouverte).Contains("No printers are installed."))
+                    {
+                        Vues.Add(Ouverte);
+                        Autres += Ouverte.GetType().Name + " « " + Ouverte.Text + " » " + string.Join(" ", Texte(Ouverte)) + "\n";
                     }
                     if (Ouverte.Modal) Ouverte.Close();
                 }

@@ -67,8 +67,16 @@ namespace Rensaren.Tests
                 Modele.Choix = "180224";
                 Assert.True(FenetresDeTest.Pump(() => Modele.Text == "Standard"));
                 string Erreur;
-                byte[] Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Edition, "vApercu").PerformClick(), out Erreur);
-                Assert.True(Pdf != null, Erreur);
+                // The errors logged, which the client shows in error windows
+                System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+                logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                byte[] Pdf;
+                try { Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Edition, "vApercu").PerformClick(), out Erreur); }
+                finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+                // Nothing but the preview: no error window before it
+                lock (Erreurs) Erreur += string.Join(" | ", Erreurs);
+                Assert.True(Pdf != null && Erreur == "", Erreur);
                 string Fichier = System.IO.Path.GetTempFileName();
                 System.IO.File.WriteAllBytes(Fichier, Pdf);
                 System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Fichier + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };

@@ -48,3 +48,10 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 	VALUES (9830401, '{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}', 0, 'Client',
 		'<EMSQLElement><UID>{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}</UID><Name fr="Client" /><Title fr="Client" /><NeedRight>false</NeedRight><SQLField><SQLField>ADDSTR(membre.nom, '' '', membre.prenom)</SQLField></SQLField></EMSQLElement>', 1)
 	ON CONFLICT (no_mr_element) DO NOTHING;
+
+-- Ceux que les planches d'étiquettes articles ajoutent d'office pour leur tri (051 PlancheEtiquettes) : la taille, et le
+-- libellé, la référence et la couleur du modèle, avec leur requête de libellés
+INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, original) VALUES
+	(83656704, '{5f546330-d907-4227-9ba5-1980110f9a88}', 0, 'Taille', '<EMSQLElement><UID>{5f546330-d907-4227-9ba5-1980110f9a88}</UID><Name fr="Taille" /><Title fr="Taille" /><Legend fr="" /><NeedRight>false</NeedRight><SQLGetRowLibs><EMSQLQuery><UID>{22126d71-45fd-4a7b-a175-e45c15d9afc4}</UID><Name fr="Taille" /><SQLQuery>SELECT no_libtaille, ordre, libelle FROM libtaille</SQLQuery></EMSQLQuery></SQLGetRowLibs><SQLField><SQLField>article.no_libtaille</SQLField></SQLField></EMSQLElement>', 1),
+	(83673088, '{15e2e0de-7562-40b4-a1c2-85ad5ead2109}', 0, 'Article', '<EMSQLElement><UID>{15e2e0de-7562-40b4-a1c2-85ad5ead2109}</UID><Name fr="Article" /><Title fr="Article" /><Legend fr="" /><NeedRight>false</NeedRight><SQLGetRowLibs><EMSQLQuery><UID>{97a8d72b-979b-4cc0-9110-2aa6dafe3b2c}</UID><Name fr="Article" /><SQLQuery>SELECT c.no_critmod, '''', ADDSTR(m.libelle, '' '', ADDSTR(UPPER(m.code_modele), '' '', c.libelle)) FROM critmod AS c LEFT JOIN modele AS m ON (m.no_modele = c.no_modele)</SQLQuery></EMSQLQuery></SQLGetRowLibs><SQLField><SQLField>critmod.no_critmod</SQLField></SQLField></EMSQLElement>', 1)
+	ON CONFLICT (no_mr_element) DO NOTHING;
