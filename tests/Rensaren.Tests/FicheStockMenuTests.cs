@@ -71,14 +71,14 @@ namespace Rensaren.Tests
                             Stock += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
                     Assert.Equal(20m, Stock);
 
-                    // The codes tab: the model's codes S and M, S marked down by the plan (returnsolde), M not
+                    // The codes tab: the model's codes S, M and L, S marked down by the plan (returnsolde), M and L not
                     TabForm Codes = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "CodeArticle");
                     Conteneur.SelectedIndex = Array.IndexOf(Onglets, "CodeArticle");
                     Modeles.AnnounceNewSelection();
                     BListView ListeCodes = Champ<BListView>(Codes, "browse2");
-                    Assert.True(FenetresDeTest.Pump(() => ListeCodes.Items.Count == 2), ListeCodes.Items.Count + " codes");
+                    Assert.True(FenetresDeTest.Pump(() => ListeCodes.Items.Count == 3), ListeCodes.Items.Count + " codes");
                     int Solde = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == "P.V. soldé").Index;
-                    Assert.Equal(new[] { 29.90m, 0m }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToDecimal(l.data[Solde].Donnees[0])));
+                    Assert.Equal(new[] { 29.90m, 0m, 0m }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToDecimal(l.data[Solde].Donnees[0])));
                     // Its label button opens the label window on the size chosen
                     ListeCodes.Selected = 0;
                     Champ<Button>(Codes, "vButtonEtq").PerformClick();

@@ -126,8 +126,8 @@ namespace Rensaren.Tests
             Func<long, int> StockS = Magasin => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT COALESCE(SUM(a.stock), 0) FROM article AS a JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille " +
                 "WHERE a.no_critmod = 327680 AND a.no_magasin = @m AND lt.libelle = 'S'", "@m", Magasin));
             int Avant = StockS(16384);
-            Connecte("DELETE FROM dettra WHERE no_ligtra IN " + Lignes + "; DELETE FROM ligtra WHERE no_ligtra IN " + Lignes + "; DELETE FROM enttra WHERE libelle = '" + Libelle + "';" +
-                "DELETE FROM article WHERE no_critmod = 327680 AND no_magasin = 83574784;", () =>
+            // (the depot's articles of the model are the demo's, 3_demo.sql)
+            Connecte("DELETE FROM dettra WHERE no_ligtra IN " + Lignes + "; DELETE FROM ligtra WHERE no_ligtra IN " + Lignes + "; DELETE FROM enttra WHERE libelle = '" + Libelle + "';", () =>
             {
                 Browse.Browse Liste = Modeles();
                 Item(Liste, "Transférer ce modèle").PerformClick();

@@ -171,6 +171,61 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void UpdatingAnIntersiteTransferBatchMovesItsShirtsFromTheStoreToTheDepot()
+        {
+            const long No = 990061004L, ChemiseS = 327680, ChemiseSDepot = 376832;
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                long AvantS = Stock(Service, ChemiseS), AvantDepot = Stock(Service, ChemiseSDepot);
+                // A profile of the test's own with every right, and its barcode transfer batch « Intersite » as the entry writes it:
+                // 2 CH100 S scanned from the demo store to the depot
+                BehindLicence.Profil(Service.Daemon.SqlPool, No, "transferts", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO enttrabar (no_enttrabar, no_collection, libelle, date, coef_pa, flag) VALUES (@n, 327680, 'transfert du test', current_date, 1, @f); " +
+                    "INSERT INTO tracode (no_tracode, no_enttrabar, no_magasind, no_magasinc, code, qte_d) VALUES (@n, @n, 16384, 83574784, '2001474560012', 2)", "n", No, "f", (int)DalvaFen.OpTra.Intersite);
+                try
+                {
+                    BehindLicence.Login(Service, "transferts", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        ObnoTor.VForm Principale = new ObnoTor.VForm();
+                        Principale.Menu = new MainMenu();
+                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
+                        Principale.Show();
+                        PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieTrf));
+                        ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
+                        Liste.RunPlug(Entree, null);
+                        Browse.Browse Lots = (Browse.Browse)Liste.Controls.Find("browseTra", true)[0];
+                        // Its list read again, on this thread (the window's first reading, from its constructor, lists nothing here)
+                        Lots.GeneListeNonThread();
+                        Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lots.Items.Count).Any(i => Convert.ToInt64(Lots.GetChampDeReference(i)) == No)), "batch");
+                        Button MiseAJour = (Button)Liste.Controls.Find("vButtonMajTra", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Lots) && FenetresDeTest.EnVue(MiseAJour)), "in sight");
+                        Lots.Selected = Enumerable.Range(0, Lots.Items.Count).First(i => Convert.ToInt64(Lots.GetChampDeReference(i)) == No);
+                        MiseAJour.PerformClick();
+                        // (no error window instead, such as the update's error with its SQL)
+                        Func<string> Autres = () => string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f != Principale && f != Liste).Select(f => f.GetType().Name + " " + f.Text));
+                        Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseSDepot) != AvantDepot || Autres() != "", 20000), "update");
+                        Assert.True(Autres() == "", Autres());
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                    Assert.Equal(AvantS - 2, Stock(Service, ChemiseS));
+                    Assert.Equal(AvantDepot + 2, Stock(Service, ChemiseSDepot));
+                }
+                finally
+                {
+                    // The transfer written (under the batch's label) taken back, its sizes first (the stock goes back with them), then the batch and the profile
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE tra AS SELECT no_enttra FROM enttra WHERE libelle = 'transfert du test'; " +
+                        "DELETE FROM dettra WHERE no_ligtra IN (SELECT no_ligtra FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra)); DELETE FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra); " +
+                        "DELETE FROM lientrabar WHERE no_enttrabar = @n; DELETE FROM enttra WHERE no_enttra IN (SELECT no_enttra FROM tra); DROP TABLE tra; " +
+                        "DELETE FROM tracode WHERE no_enttrabar = @n; DELETE FROM enttrabar WHERE no_enttrabar = @n; DELETE FROM profil WHERE no_profil = @n", "n", No);
+                }
+            }
+        }
+
         private static long Lignes(BehindLicence.Service Service, string Libelle)
         {
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.quarantaine = 0", "l", Libelle));

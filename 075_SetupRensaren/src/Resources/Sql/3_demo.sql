@@ -557,10 +557,14 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15, 12), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15, 9)
 	ON CONFLICT DO NOTHING;
 
--- La caisse (082 Ventes › Vendre) : les codes barres des tailles S et M de la chemise CH100, que la
--- recherche de la caisse lit pour vendre ces articles.
-INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0) ON CONFLICT DO NOTHING;
-INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064) ON CONFLICT DO NOTHING;
+-- La caisse (082 Ventes › Vendre) : les codes barres des tailles S, M et L de la chemise CH100, que la
+-- recherche de la caisse et les saisies par codes barres (inventaire, transfert) lisent.
+INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0), (147458, '2001474560036', 0) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064), (147458, 327680, 360448) ON CONFLICT DO NOTHING;
+-- Les articles de la chemise CH100 au dépôt, sans stock, où un transfert entre sites la reçoit.
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock) VALUES
+	(376832, 327680, 83574784, 327680, 12, 12, 12, 12, 39.90, 0), (393216, 327680, 83574784, 344064, 12, 12, 12, 12, 39.90, 0),
+	(409600, 327680, 83574784, 360448, 12, 12, 12, 12, 39.90, 0) ON CONFLICT DO NOTHING;
 
 -- Paramétrages : le magasin de démonstration a pour collection, pays et monnaie par défaut la
 -- collection été 2026, la France et l'euro (comportement des utilisateurs, 007 BaseSetup) ; la caisse
