@@ -38,7 +38,10 @@ namespace StockIdeal
             // The "|" separators build the path of nested menus, so the entries below appear under
             // Stock > Stock d'alerte.
             String BaseMenu = LoadResources.LoadPack.Translate("&Stock") + "|" + LoadResources.LoadPack.Translate("Stock d'&alerte") + "|";
+            // The task first: the loader drops a plug-in's entries from the first one whose identifier another
+            // plug-in already gave (the Stock menu's separator)
             return new PluginEntry[] { 
+                new PluginCronTache(LoadResources.LoadPack.Translate("Réapprovisionnement"), typeof(norteRo.StockMini.TacheCronReappro), "StockIdeal.Reappro", LoadResources.LoadPack.Translate("Stock"), CSTRights.StockIdeal),
                 new PluginMenuSeparator(LoadResources.LoadPack.Translate("&Stock") + "|", new CSTRights[] {CSTRights.StockIdeal}),
                 new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("Saisie &manuelle"), "", typeof(SaisieManuelle), new CSTRights[] {CSTRights.StockIdeal}),
                 new VFormPluginEntry("", BaseMenu + LoadResources.LoadPack.Translate("&Réapprovisionnement"), "", typeof(SaisieReappro), new CSTRights[] {CSTRights.StockIdeal}),

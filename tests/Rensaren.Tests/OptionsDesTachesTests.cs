@@ -39,8 +39,8 @@ namespace Rensaren.Tests
             return (ICronConfControl)Onglets.SelectedTab.Controls.Cast<Control>().Single();
         }
 
-        /// <summary>Opens the record, shows Tache's options with Config and gives what the window saves.</summary>
-        private static string Enregistre(Type Tache, string Config, Type Fenetre)
+        /// <summary>Opens the record, shows Tache's options with Config and gives what the window saves (once Pret, what it reads, is there).</summary>
+        private static string Enregistre(Type Tache, string Config, Type Fenetre, Func<ICronConfControl, bool> Pret = null)
         {
             CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
             using (Form F = Fiche.GetNewRecordWindow())
@@ -48,6 +48,8 @@ namespace Rensaren.Tests
                 F.Show();
                 ICronConfControl Options = Onglet(Fiche, Tache, Config);
                 Assert.IsType(Fenetre, Options);
+                if (Pret != null)
+                    Assert.True(FenetresDeTest.Pump(() => Pret(Options)), "read " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text)) + " " + ((Control)Options).IsHandleCreated + ((Control)Options).Visible);
                 return Options.SaveToString();
             }
         }
@@ -229,6 +231,155 @@ namespace Rensaren.Tests
                     Assert.True(Message == "", Message);
                 }
                 finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM bon WHERE no_bon = @n; DELETE FROM code WHERE no_code = @n", "@n", Ancien); }
+            });
+        }
+    
+        /// <summary>The store and supplier priorities the replenishment's window saves for the profile (on its own thread), taken back.</summary>
+        private static void RetirePriorites(BehindLicence.Service Service)
+        {
+            FenetresDeTest.Pump(1500);
+            BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM priomagasin WHERE no_profil = @p; DELETE FROM priofournisseur WHERE no_profil = @p", "@p", BaseSetupTests.NoProfil);
+        }
+
+        [Fact]
+        public void TheReplenishmentAnalysisMessageAndBackupTasksAreOfferedWithTheirOptionsTab()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                foreach (Tuple<Type, Type, string> Tache in new[] {
+                    Tuple.Create(typeof(norteRo.StockMini.TacheCronReappro), typeof(StockIdeal.Reappro), "Stock"),
+                    Tuple.Create(typeof(EditionsSpec.Cron.EditMReport), typeof(CronDesigner.CronTabConfControls.ArgsMReportConf), "Editions"),
+                    Tuple.Create(typeof(TacheCronMessage), typeof(CronDesigner.CronTabConfControls.ArgsMessageConf), "Administration"),
+                    Tuple.Create(typeof(TacheCronSaveBDD), typeof(CronDesigner.CronTabConfControls.ArgsSaveBDDConf), "Administration") })
+                {
+                    // A new task (« Créer »): listed in its category, and its options tab shows its window
+                    CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+                    using (Form F = Fiche.GetNewRecordWindow())
+                    {
+                        F.Show();
+                        AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
+                        Assert.True(Taches.SelectedEntry(Entree(Tache.Item1).Id), Tache.Item1.Name);
+                        Assert.Equal(Tache.Item3, Entree(Tache.Item1).CategoryPath);
+                        Assert.IsType(Tache.Item2, Onglet(Fiche, Tache.Item1, ""));
+                    }
+                }
+                RetirePriorites(Service);
+            });
+        }
+
+        [Fact]
+        public void AMessageTaskPutsItsMessageInEveryProfilesBox()
+        {
+            const string Nettoyage = "DELETE FROM imessage_profil WHERE no_imessage IN (SELECT no_imessage FROM imessage WHERE corps = 'inventaire lundi'); DELETE FROM imessage WHERE corps = 'inventaire lundi'";
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                try
+                {
+                    CronArgsMessage Args = new CronArgsMessage { Message = "inventaire lundi", SendToAllNetwork = true };
+                    string Message = Lance(Service, typeof(TacheCronMessage), Enregistre(typeof(TacheCronMessage), Args.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsMessageConf)));
+
+                    // Every profile has it in its inbox
+                    Assert.True(0 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM profil p WHERE p.quarantaine = 0 AND NOT EXISTS (SELECT 1 FROM imessage_profil b " +
+                        "JOIN imessage m ON m.no_imessage = b.no_imessage WHERE b.no_profil = p.no_profil AND b.repertoire = 'INBOX' AND m.corps = 'inventaire lundi')")), Message);
+                    Assert.True(Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM profil WHERE quarantaine = 0")) > 1);
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, Nettoyage); }
+            });
+        }
+
+        [Fact]
+        public void ABackupTaskWritesTheBaseAsSqlThatLoadsIntoAnEmptyDatabase()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "sauvegarde-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            string Base = "rensaren_sauvegarde_" + Path.GetRandomFileName().Replace(".", "");
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                try
+                {
+                    CronArgsSaveBDD Args = new CronArgsSaveBDD { Name = "sauvegarde-{j}" };
+                    Args.FTP_URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    string Message = Lance(Service, typeof(TacheCronSaveBDD), Enregistre(typeof(TacheCronSaveBDD), Args.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsSaveBDDConf)));
+
+                    // The base as SQL (gzip, as the restore reads it) under the name typed
+                    string Fichier = Path.Combine(Dossier, "sauvegarde-" + DateTime.Now.DayOfWeek + ".rensaren.sav");
+                    Assert.True(File.Exists(Fichier), Message + string.Join(", ", Directory.GetFiles(Dossier)));
+                    string Sql = Path.Combine(Dossier, "base.sql");
+                    using (FileStream Source = File.OpenRead(Fichier))
+                    using (System.IO.Compression.GZipStream Zip = new System.IO.Compression.GZipStream(Source, System.IO.Compression.CompressionMode.Decompress))
+                    using (FileStream Cible = File.Create(Sql))
+                        Zip.CopyTo(Cible);
+
+                    // Loaded into an empty database, it holds the demo rows
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE DATABASE " + Base);
+                    System.Diagnostics.ProcessStartInfo Psql = new System.Diagnostics.ProcessStartInfo("psql", "-v ON_ERROR_STOP=1 -q -h 127.0.0.1 -U rensaren -d " + Base + " -f \"" + Sql + "\"")
+                        { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+                    Psql.EnvironmentVariables["PGPASSWORD"] = "rensaren";
+                    using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Psql))
+                    {
+                        System.Threading.Tasks.Task<string> Sortie = P.StandardOutput.ReadToEndAsync();
+                        string Erreurs = P.StandardError.ReadToEnd();
+                        P.WaitForExit();
+                        Assert.True(P.ExitCode == 0, Erreurs);
+                    }
+                    RepGestionSQL.SqlConnectionsPool Chargee = new RepGestionSQL.SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/" + Base) };
+                    Assert.Equal("chemise oxford", Convert.ToString(BaseLocale.Lire(Chargee, "SELECT libelle FROM modele WHERE code_modele = 'CH100'")));
+                    Assert.Equal(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM article"), BaseLocale.Lire(Chargee, "SELECT COUNT(*) FROM article"));
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DROP DATABASE IF EXISTS " + Base + " WITH (FORCE)");
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        [Fact]
+        public void AReplenishmentTaskWritesAnOrderSlipForAnIdealStockAboveTheStockAndNamesIt()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // The slips there were, and an ideal stock of 20 CH100 S at the demo store, which holds 8
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
+                string Nouvelles = "SELECT no_entcde FROM entcde WHERE NOT no_entcde::text = ANY(string_to_array(@a, ','))";
+                BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
+                try
+                {
+                    norteRo.StockMini.ReapproArgs Args = new norteRo.StockMini.ReapproArgs { MethodeReappro = norteRo.StockMini.ManageReappro.MethReappro.Cde, ModeTransfert = (int)DalvaFen.OpTra._OpAstock };
+                    // (saved once the window has read the stores it gives their priorities, among those the login leaves)
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+                    // The demo store ticked among the receivers in the stores' lists (which the forced priorities open, as a click on
+                    // its box), then the saved priorities chosen
+                    string Config = Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
+                    {
+                        StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
+                        Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                        if (Magasin == null) return false;
+                        ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
+                        Assert.True(Recepteurs.Enabled, "receivers' list");
+                        Magasin.data[0].Check = CheckState.Checked;
+                        typeof(StockIdeal.Reappro).GetMethod("listeAvecBoutonPrioMagsE_EventCheckBoxChange", Prive).Invoke(Options, new object[] { Recepteurs, new Listes.EventArgsCheckBox(new System.Collections.Generic.List<Listes.BListViewItem> { Magasin }, Recepteurs.Columns[0]) });
+                        ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonUseSavedPrio", Prive).GetValue(Options)).Checked = true;
+                        return true;
+                    });
+                    string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
+
+                    // An order slip of the 12 missing, from the model's supplier, named in the report
+                    Assert.True("327680:12" == Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || ':' || d.qt_cde, ',') FROM entcde e JOIN ligcde l ON l.no_entcde = e.no_entcde " +
+                        "JOIN detcde d ON d.no_ligcde = l.no_ligcde WHERE e.no_entcde IN (" + Nouvelles + ") AND e.no_fournisseur = 327680", "@a", Avant)), Message);
+                    Assert.Matches("le bon de commande [0-9-]+ a été généré dans la collection été 2026", Message);
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE cde AS " + Nouvelles + "; DELETE FROM detcde WHERE no_ligcde IN (SELECT no_ligcde FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde)); " +
+                        "DELETE FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DELETE FROM entcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DROP TABLE cde", "@a", Avant);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_article = 327680");
+                    RetirePriorites(Service);
+                }
             });
         }
     }

@@ -240,7 +240,7 @@ namespace norteRo.StockMini
       sqlWhere.Append("LEFT JOIN article a ON (c.no_critmod = a.no_critmod) ");
       sqlWhere.Append("LEFT JOIN modele mod ON (mod.no_modele = c.no_modele) ");
       sqlWhere.Append("LEFT JOIN magasin mag ON (a.no_magasin = mag.no_magasin) ");
-      sqlWhere.AppendFormat("WHERE c.no_critmod IN ({0}) AND a.quarantaine = 0 AND mod.quarantaine = 0 AND mag.quarantaine = 0", StringSQL.GenerationIN(nos_critmod));
+      sqlWhere.AppendFormat("WHERE c.no_critmod IN ({0}) AND a.quarantaine = 0 AND mod.quarantaine = 0 AND mag.quarantaine = 0 ", StringSQL.GenerationIN(nos_critmod));
       // One row per article, store and brand; stock is summed and prices averaged over that group.
       sqlWhere.Append("GROUP BY c.no_critmod, mag.code_magasin, mod.no_marque, mag.nom, mag.no_magasin ");
 
