@@ -382,5 +382,45 @@ namespace Rensaren.Tests
                 }
             });
         }
+
+        [Fact]
+        public void AnAnalysisTaskSendsThePdfOfTheAnalysisWithTheTotalsOfTheBase()
+        {
+            const long No = 839 * 16384L + 5;
+            string Dossier = Path.Combine(Path.GetTempPath(), "analyse-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // An analysis of the base: the stock (2_basedata.sql's element) of each model (3_demo.sql's label designation)
+                ManagedReports.Params.EMEdition Edition = new ManagedReports.Params.EMEdition();
+                Edition.Title[System.Globalization.CultureInfo.CurrentCulture] = "stock des modèles";
+                Edition.Levels.Add(new ManagedReports.Params.EMEditionLevel("{2fb8cfd0-9f21-440b-9145-4415a36b52bb}"));
+                Edition.Columns.Add(new ManagedReports.Params.EMEditionColumn("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}"));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO mr_report (no_mr_report, no_profil, libelle, xml_def) VALUES (@n, @p, 'stock des modèles', @x)", "@n", No, "@p", BaseSetupTests.NoProfil, "@x", Edition.ToXml());
+                try
+                {
+                    CronArgsMReport Args = new CronArgsMReport { NoEdition = No.ToString() };
+                    Args.ReportOptions.FTP_URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    Args.ReportOptions.Name = "analyse";
+                    Args.ReportOptions.RenderCultureCode = "fr-FR";
+                    // (saved once the window has listed the analyses and chosen the saved one)
+                    string Message = Lance(Service, typeof(EditionsSpec.Cron.EditMReport), Enregistre(typeof(EditionsSpec.Cron.EditMReport), Args.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsMReportConf),
+                        Options => ((AvControl.Categoriseur)typeof(CronDesigner.CronTabConfControls.ArgsMReportConf).GetField("categoriseurAnalyses1", Prive).GetValue(Options)).SelectedItem != null));
+                    Assert.True(File.Exists(Path.Combine(Dossier, "analyse.pdf")), Message + string.Join(", ", Directory.GetFiles(Dossier)));
+                    System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Path.Combine(Dossier, "analyse.pdf") + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+                    string Texte;
+                    using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
+                    // Its total, the base's stock, and the stock of a model's line
+                    Assert.Matches(@"TOTAL GÉNÉRAL\s+" + BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(stock) FROM article WHERE quarantaine = 0") + "\n", Texte);
+                    Assert.Matches(@"CH100 chemise oxford\s+" + BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(a.stock) FROM article a JOIN critmod c ON c.no_critmod = a.no_critmod JOIN modele m ON m.no_modele = c.no_modele WHERE m.code_modele = 'CH100' AND a.quarantaine = 0") + "\n", Texte);
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM mr_report WHERE no_mr_report = @n", "@n", No);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
     }
 }
