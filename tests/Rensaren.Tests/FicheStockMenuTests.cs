@@ -29,10 +29,11 @@ namespace Rensaren.Tests
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichestock', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,159,210', '', 16384);" + SupprimeSolde +
-                // A markdown plan of the day as 026's window writes it: CH100 S at 29.90 in the demo store
+                // A markdown plan of the day as 026's window writes it: CH100 S at 29.90 in the demo store and the depot (the codes tab gives
+                // the stores' average)
                 "INSERT INTO soldeentete (no_soldeentete, libelle) VALUES (@n, 'soldes du test'); INSERT INTO soldemagasin (no_soldemagasin, " +
-                "no_soldeentete, no_magasin, date1, date_fin) VALUES (@n, @n, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1); " +
-                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES (@n, @n, 327680, 25, 29.90)", "@n", No);
+                "no_soldeentete, no_magasin, date1, date_fin) VALUES (@n, @n, 16384, CURRENT_DATE - 1, CURRENT_DATE + 1), (@n + 1, @n, 83574784, CURRENT_DATE - 1, CURRENT_DATE + 1); " +
+                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES (@n, @n, 327680, 25, 29.90), (@n + 1, @n + 1, 376832, 25, 29.90)", "@n", No);
             try
             {
             using (BehindLicence.Service Service = BehindLicence.Start())
@@ -103,7 +104,7 @@ namespace Rensaren.Tests
             }
         }
 
-        const string SupprimeSolde = "DELETE FROM soldeprix WHERE no_soldeprix = @n; DELETE FROM soldemagasin WHERE no_soldemagasin = @n; DELETE FROM soldeentete WHERE no_soldeentete = @n;";
+        const string SupprimeSolde = "DELETE FROM soldeprix WHERE no_soldeprix IN (@n, @n + 1); DELETE FROM soldemagasin WHERE no_soldemagasin IN (@n, @n + 1); DELETE FROM soldeentete WHERE no_soldeentete = @n;";
 
         static T Champ<T>(object Objet, string Nom)
         {

@@ -190,6 +190,7 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "transferts", "demo");
                     FenetresDeTest.Run(() =>
                     {
+                        Form[] Avant = Application.OpenForms.Cast<Form>().ToArray();
                         ObnoTor.VForm Principale = new ObnoTor.VForm();
                         Principale.Menu = new MainMenu();
                         ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
@@ -206,10 +207,10 @@ namespace Rensaren.Tests
                         Lots.Selected = Enumerable.Range(0, Lots.Items.Count).First(i => Convert.ToInt64(Lots.GetChampDeReference(i)) == No);
                         MiseAJour.PerformClick();
                         // (no error window instead, such as the update's error with its SQL)
-                        Func<string> Autres = () => string.Join(", ", Application.OpenForms.Cast<Form>().Where(f => f != Principale && f != Liste).Select(f => f.GetType().Name + " " + f.Text));
+                        Func<string> Autres = () => string.Join(", ", Application.OpenForms.Cast<Form>().Except(Avant).Where(f => f != Principale && f != Liste).Select(f => f.GetType().Name + " " + f.Text));
                         Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseSDepot) != AvantDepot || Autres() != "", 20000), "update");
                         Assert.True(Autres() == "", Autres());
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Except(Avant).ToArray())
                             Ouverte.Close();
                     });
                     Assert.Equal(AvantS - 2, Stock(Service, ChemiseS));
