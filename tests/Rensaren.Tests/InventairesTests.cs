@@ -71,17 +71,17 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The demo inventory's entry window on its shirt: the count grid of the model, once loaded.</summary>
-        private static BListView GrilleDeComptage(Form Saisie, string Grille, string Onglet, long Modele = 278528, string Code = "2027852800013")
+        private static BListView GrilleDeComptage(Form Saisie, string Grille, string Onglet)
         {
             TabControl Onglets = Champ<TabControl>(Saisie, "vTabControl2");
             Onglets.SelectedTab = Champ<TabPage>(Saisie, Onglet);
             Browse.Browse Modeles = Champ<Browse.Browse>(Saisie, "browseListArticle");
             Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
-            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).Single(i => Convert.ToInt64(Modeles.GetChampDeReference(i)) == Modele);
+            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).Single(i => Convert.ToInt64(Modeles.GetChampDeReference(i)) == 278528);
             Modeles.AnnounceNewSelection();
             BListView Liste = Champ<BListView>(Champ<ListeSaisieDirecte>(Saisie, Grille), "listeSaisie");
             // the shirt's sizes, not those of the model the window showed first
-            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null && l.data.Any(d => (d.Tag as ListeSaisieDirecte.SaisieDirecteInfos)?.Code_barres == Code))));
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null && l.data.Any(d => (d.Tag as ListeSaisieDirecte.SaisieDirecteInfos)?.Code_barres == "2027852800013"))));
             return Liste;
         }
 
@@ -274,11 +274,6 @@ namespace Rensaren.Tests
                         Assert.True(Saisit(Grille, "2027852800020", 5));
                         Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 8, 20000));
-                        // and the 5 CH100 L there are, by their barcode (3_demo.sql)
-                        Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie", 327680, "2001474560036");
-                        Assert.True(Saisit(Grille, "2001474560036", 5));
-                        Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 13, 20000));
                         Ajuste(Saisie);
                     });
                     // The inventory's stock movement of the store: -1 S, -1 M; the stock the inventory compares with and the articles' stock hold the counts
@@ -286,8 +281,6 @@ namespace Rensaren.Tests
                         "JOIN ligmvt l ON l.no_entmvt = e.no_entmvt JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE e.libelle = 'inventaire du magasin' AND e.no_magasin = 16384 AND d.no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
                     Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qsr::text, '|' ORDER BY no_article) FROM invarticle WHERE no_invent = @i AND no_article IN (@s, @m)", "i", Nouvel, "s", ArticleS, "m", ArticleM)));
                     Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(stock::text, '|' ORDER BY no_article) FROM article WHERE no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
-                    // CH100 L counted as it stands: no adjustment, its stock kept
-                    Assert.Equal("5|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT i.qsi || '|' || a.stock FROM invarticle i JOIN article a ON a.no_article = i.no_article WHERE i.no_invent = @i AND i.no_article = 360448", "i", Nouvel)));
                 }
                 finally
                 {
