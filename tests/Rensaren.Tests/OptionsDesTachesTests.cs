@@ -326,7 +326,7 @@ namespace Rensaren.Tests
                         Assert.True(P.ExitCode == 0, Erreurs);
                     }
                     RepGestionSQL.SqlConnectionsPool Chargee = new RepGestionSQL.SqlConnectionsPool { DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/" + Base) };
-                    Assert.Equal("chemise oxford", Convert.ToString(BaseLocale.Lire(Chargee, "SELECT libelle FROM modele WHERE code_modele = 'CH100'")));
+                    Assert.Equal("chemise oxford", Convert.ToString(BaseLocale.Lire(Chargee, "SELECT libelle FROM modele WHERE code_modele = 'ch100'")));
                     Assert.Equal(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM article"), BaseLocale.Lire(Chargee, "SELECT COUNT(*) FROM article"));
                 }
                 finally
@@ -413,7 +413,7 @@ namespace Rensaren.Tests
                     using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
                     // Its total, the base's stock, and the stock of a model's line
                     Assert.Matches(@"TOTAL GÉNÉRAL\s+" + BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(stock) FROM article WHERE quarantaine = 0") + "\n", Texte);
-                    Assert.Matches(@"CH100 chemise oxford\s+" + BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(a.stock) FROM article a JOIN critmod c ON c.no_critmod = a.no_critmod JOIN modele m ON m.no_modele = c.no_modele WHERE m.code_modele = 'CH100' AND a.quarantaine = 0") + "\n", Texte);
+                    Assert.Matches(@"ch100 chemise oxford\s+" + BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(a.stock) FROM article a JOIN critmod c ON c.no_critmod = a.no_critmod JOIN modele m ON m.no_modele = c.no_modele WHERE m.code_modele = 'ch100' AND a.quarantaine = 0") + "\n", Texte);
                 }
                 finally
                 {

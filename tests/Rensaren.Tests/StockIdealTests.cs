@@ -146,7 +146,7 @@ namespace Rensaren.Tests
                     // The service's next tick
                     typeof(RepDaemon.RepDaemon).GetMethod("CronCheck", Prive).Invoke(Service.Daemon, new object[] { null });
                     Func<bool> Envoye = () => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM imessage_profil p INNER JOIN imessage m ON m.no_imessage = p.no_imessage " +
-                        "WHERE p.no_profil = @n AND p.repertoire = 'INBOX' AND m.sujet = 'Alertes de stock' AND m.corps LIKE '%alerte du test%CH100 de taille S%'", "@n", No)) > 0;
+                        "WHERE p.no_profil = @n AND p.repertoire = 'INBOX' AND m.sujet = 'Alertes de stock' AND m.corps LIKE '%alerte du test%ch100 de taille S%'", "@n", No)) > 0;
                     for (DateTime Fin = DateTime.Now.AddSeconds(30); !Envoye() && DateTime.Now < Fin; )
                         System.Threading.Thread.Sleep(200);
                     Assert.True(Envoye(), "message");
@@ -160,7 +160,7 @@ namespace Rensaren.Tests
                         Browse.Browse Liste = Champ<Browse.Browse>(Journal, "browseJournal");
                         Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && !FenetresDeTest.Lit(Liste)), "journal");
                         Assert.Contains(Enumerable.Range(0, Liste.Items.Count).Select(i => string.Join("|", new[] { 0, 2, 3, 4 }.Select(c => Convert.ToString(Liste.Items[i].data[c].donnee)))),
-                            l => l == "alerte du test|CH100|S|magasin de démonstration");
+                            l => l == "alerte du test|ch100|S|magasin de démonstration");
                         Journal.Close();
                         Principale.Close();
                     });
