@@ -276,7 +276,7 @@ namespace Rensaren.Tests
                     CreerColis.PerformClick();
                     PrepareColis Colis = Ouverte<PrepareColis>();
                     Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
-                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1), "order lines");
+                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && !FenetresDeTest.Lit(Details)), "order lines");
                     Details.Selected = 0;
                     // More than is left to send: said to the user, nothing put in the parcel
                     string Message = null;
