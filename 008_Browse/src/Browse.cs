@@ -706,7 +706,7 @@ namespace Browse
 				if (reference is long || reference is int || reference is short) reference = Convert.ToString(reference);
 				BListViewItem item = null;
 				bool nouvelle = true;
-				if ((AutoGT || procGT != null) && reference != null && parReference.TryGetValue(reference, out item))
+				if ((AutoGT || procGT != null && CreeGT) && reference != null && parReference.TryGetValue(reference, out item))
 					nouvelle = false;
 				else
 					item = new BListViewItem(taille);

@@ -72,7 +72,7 @@ namespace Rensaren.Tests
                             Stock += Convert.ToDecimal(Ligne.data[Colonne.Index].donnee);
                     Assert.Equal(20m, Stock);
 
-                    // The codes tab: the model's codes S, M and L, S marked down by the plan (returnsolde), M and L not
+                    // The codes tab: the model's sizes S, M and L, S marked down by the plan (returnsolde), M and L not
                     TabForm Codes = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == "CodeArticle");
                     Conteneur.SelectedIndex = Array.IndexOf(Onglets, "CodeArticle");
                     Modeles.AnnounceNewSelection();
@@ -80,6 +80,11 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => ListeCodes.Items.Count == 3), ListeCodes.Items.Count + " codes");
                     int Solde = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == "P.V. soldé").Index;
                     Assert.Equal(new[] { 29.90m, 0m, 0m }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToDecimal(l.data[Solde].Donnees[0])));
+                    // Each size's EAN 13 code in its branch, under its reference code
+                    foreach (BListViewItem Taille in ListeCodes.Items.Cast<BListViewItem>().ToArray())
+                        Taille.OpenTree();
+                    int Code = ListeCodes.Columns.Cast<BColumnHeader>().Single(c => c.Text == "Code").Index;
+                    Assert.Equal(new[] { "2001474560012", "2103276800003", "2001474560029", "2103440640008", "2001474560036" }, ListeCodes.Items.Cast<BListViewItem>().Select(l => Convert.ToString(l.data[Code].donnee)));
                     // Its purchase prices as drawn (the demo's 12 of S), with no error
                     EntreesDeMenuTests.SansErreur(() =>
                     {

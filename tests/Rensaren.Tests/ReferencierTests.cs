@@ -618,8 +618,9 @@ namespace Rensaren.Tests
                     string[] Fichiers = Directory.GetFiles(Dossier, "INVRPT_*.edi");
                     Assert.True(Fichiers.Length == 1, Rapport + Journal);
                     string[] Segments = File.ReadAllText(Fichiers[0]).Split(new[] { "'" }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).ToArray();
-                    // The shirt ch100 bleu in L, by its EAN 13: stock (17), received (48) and sold (153) as the base holds them
-                    foreach (var Article in new[] { new { Code = "2001474560036", Stock = 5, Recues = 5, Vendues = 0 } })
+                    // The shirt ch100 bleu in S, M and L, by their EAN 13: stock (17), received (48) and sold (153) as the base holds them
+                    foreach (var Article in new[] { new { Code = "2103276800003", Stock = 8, Recues = 10, Vendues = 2 }, new { Code = "2103440640008", Stock = 7, Recues = 10, Vendues = 3 },
+                        new { Code = "2001474560036", Stock = 5, Recues = 5, Vendues = 0 } })
                     {
                         int Lin = Array.FindIndex(Segments, l => l.StartsWith("LIN+") && l.EndsWith("++" + Article.Code + ":EN"));
                         Assert.True(Lin >= 0, string.Join("'\n", Segments));

@@ -577,9 +577,11 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 
 -- La caisse (082 Ventes › Vendre) : les codes barres des tailles S, M et L de la chemise ch100, que la
 -- recherche de la caisse et les saisies par codes barres (inventaire, transfert) lisent ; celui de la L est un
--- code EAN 13 (type 1), comme un magasin en donne à ses articles, que l'état des stocks EDI (INVRPT, 057) transmet.
-INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0), (147458, '2001474560036', 1) ON CONFLICT DO NOTHING;
-INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064), (147458, 327680, 360448) ON CONFLICT DO NOTHING;
+-- code EAN 13 (type 1), comme un magasin en donne à ses articles, que l'état des stocks EDI (INVRPT, 057) transmet ; les S et M ont aussi le leur.
+INSERT INTO code (no_code, code, type) VALUES (147456, '2001474560012', 0), (147457, '2001474560029', 0), (147458, '2001474560036', 1),
+	(147459, '2103276800003', 1), (147460, '2103440640008', 1) ON CONFLICT DO NOTHING;
+INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (147456, 327680, 327680), (147457, 327680, 344064), (147458, 327680, 360448),
+	(147459, 327680, 327680), (147460, 327680, 344064) ON CONFLICT DO NOTHING;
 -- Ceux du polo PO200 (le modèle à solder) et du t-shirt TS300 (le modèle des lots), en S et en M.
 INSERT INTO code (no_code, code, type) VALUES (16384001, '2163840010016', 0), (16384002, '2163840010023', 0),
 	(180224, '2001802240012', 0), (180225, '2001802240029', 0) ON CONFLICT DO NOTHING;
