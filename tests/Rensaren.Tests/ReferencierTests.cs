@@ -490,6 +490,30 @@ namespace Rensaren.Tests
                                 Assert.Equal(new byte[] { 0xFF, 0xD9 }, Octets.Skip(Octets.Length - 2).ToArray());
                         }
                     }
+                    // Analyses › Editions photos: each model chosen by the « ? » of its field lists its criterion and the photos imported
+                    FenetresDeTest.Run(() => EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        FenetresDeTest.EntreeDuMenu(new FicheStock.PlugInfos(), "&Analyses|Editions &photos").Launch();
+                        FicheStock.FichesPhoto.EditionsPhotoMenu Editions = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Editions = Application.OpenForms.OfType<FicheStock.FichesPhoto.EditionsPhotoMenu>().FirstOrDefault()) != null));
+                        AvTextBox.AvRechFile Modele = Champ<AvTextBox.AvRechFile>(Editions, "vModele");
+                        foreach (var Attendu in new[] { new { No_Modele = "4915200", Critere = "marine", Photos = 2 }, new { No_Modele = "327680", Critere = "bleu", Photos = 1 } })
+                        {
+                            Modele.onClick_vBRecherche();
+                            Form Selection = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Selection = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SelectForm")) != null), "SelectForm");
+                            Browse.Browse Liste = Champ<Browse.Browse>(Selection, "BSelect");
+                            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Liste.Items.Count).Any(i => Convert.ToString(Liste.GetChampDeReference(i)) == Attendu.No_Modele)), "models");
+                            Liste.Selected = Enumerable.Range(0, Liste.Items.Count).First(i => Convert.ToString(Liste.GetChampDeReference(i)) == Attendu.No_Modele);
+                            Champ<Button>(Selection, "vButtonSelect").PerformClick();
+                            Control Blocs = Champ<Control>(Champ<FicheStock.Modele.ListePhoto>(Editions, "listePhoto1"), "vFlowLayoutPanel1");
+                            FicheStock.Modele.BlockPhoto Bloc = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Bloc = Blocs.Controls.OfType<FicheStock.Modele.BlockPhoto>().SingleOrDefault()) != null && Bloc.Libelle.ToLower().Contains(Attendu.Critere)), Attendu.No_Modele);
+                            SqlPhotosCollection.Diaporama Diaporama = Champ<SqlPhotosCollection.Diaporama>(Bloc, "diaporama1");
+                            Assert.True(FenetresDeTest.Pump(() => Diaporama.Length == Attendu.Photos), Attendu.No_Modele + " : " + Diaporama.Length);
+                        }
+                        Editions.Close();
+                    }));
                 }
                 finally { RendLesPhotos(Service); }
             });
@@ -641,14 +665,14 @@ namespace Rensaren.Tests
         const long Importateur = 6969 * 16384L + 1;
 
         /// <summary>
-        /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks and of 051's photo exports),
+        /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks and of 051's photo exports, and the client's menu entries),
         /// the plug-ins of the service found beside it
         /// </summary>
         static void DansLeService(Action<BehindLicence.Service> Test)
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            BehindLicence.Profil(Pool, Importateur, "importateur", string.Join(",", new[] { CSTRights.Ref_Importation, CSTRights.Ref_Read, CSTRights.Ref_Write, CSTRights.DataExport, CSTRights.Photo_Read }.Select(d => ((int)d).ToString())));
+            BehindLicence.Profil(Pool, Importateur, "importateur", string.Join(",", new[] { CSTRights.Connected, CSTRights.Ref_Importation, CSTRights.Ref_Read, CSTRights.Ref_Write, CSTRights.DataExport, CSTRights.Photo_Read }.Select(d => ((int)d).ToString())));
             PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             try
             {

@@ -48,7 +48,7 @@ namespace FicheStock.FichesPhoto
             vModele.Size = new System.Drawing.Size(250, 20);
             vModele.TableToUse = AvTextBox.AvRechFile.table.Modele;
             vModele.Name = "vModele";
-            vModele.Validated += new EventHandler(vModele_Validated);
+            vModele.DataValidated += new EventHandler(vModele_Validated);
             listePhoto1.Location = new System.Drawing.Point(12, 41);
             listePhoto1.Size = new System.Drawing.Size(560, 380);
             listePhoto1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;

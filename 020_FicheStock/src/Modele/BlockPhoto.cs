@@ -103,6 +103,8 @@ namespace FicheStock.Modele
 
         protected override void OnPaint(PaintEventArgs e)
         {
+            // Sans styles visuels (Mono), les renderers ne se créent pas : le dessin de base
+            if (!VisualStyleRenderer.IsSupported) { base.OnPaint(e); return; }
             if (_RendererSelect == null)
                 _RendererSelect = new VisualStyleRenderer(VisualStyleElement.Button.PushButton.Hot);
             if (_RendererFocus == null)
