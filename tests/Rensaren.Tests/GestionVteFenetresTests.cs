@@ -518,6 +518,12 @@ namespace Rensaren.Tests
                 Magasin.SelectMagain = true;
                 Magasin.Date1 = new DateTime(2027, 1, 1);
                 Magasin.DateFin = new DateTime(2027, 1, 31);
+                // « Dates identiques » unticked, the store grid draws each store's dates, « Date de fin » included
+                ((CheckBox)Champ<Control>(Entete, "vDateIndentique")).Checked = false;
+                BListView GrilleMagasins = (BListView)Magasins;
+                BColumnHeader Fin = GrilleMagasins.Columns.Cast<BColumnHeader>().Single(c => c.Text == "Date de fin");
+                Assert.True(FenetresDeTest.Pump(() => !Fin.NonVisible && GrilleMagasins.Items.Count > 0 && GrilleMagasins.Items.Cast<BListViewItem>().All(l => l.data[Fin.Index].formatText(Fin)
+                    == BListView.ReturnDate(l.data[Fin.Index].donnee) && l.data[Fin.Index].donnee is DateTime && l.data[Fin.Index].formatText(Fin) != "")), "the stores' end date drawn");
                 Blocs.OnSuivant();
 
                 // Entry model by model (the bulk entry's option): the demo model's criterion, 30 % off

@@ -179,7 +179,7 @@ namespace GestionVte.Solde
             this.bDate1.ColForeColor = System.Drawing.Color.Black;
             this.bDate1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate1.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate1.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate1.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate1.IconPackImg = null;
             this.bDate1.InfoToolTip = "Date début 1er démarque";
             this.bDate1.ListView = this;
@@ -196,7 +196,7 @@ namespace GestionVte.Solde
             this.bDate2.ColForeColor = System.Drawing.Color.Black;
             this.bDate2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate2.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate2.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate2.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate2.IconPackImg = null;
             this.bDate2.InfoToolTip = "Date début 2ème démarque";
             this.bDate2.ListView = this;
@@ -212,7 +212,7 @@ namespace GestionVte.Solde
             this.bDate3.ColForeColor = System.Drawing.Color.Black;
             this.bDate3.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate3.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate3.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate3.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate3.IconPackImg = null;
             this.bDate3.InfoToolTip = "Date début 3ème démarque";
             this.bDate3.ListView = this;
@@ -228,7 +228,7 @@ namespace GestionVte.Solde
             this.bDate4.ColForeColor = System.Drawing.Color.Black;
             this.bDate4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate4.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate4.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate4.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate4.IconPackImg = null;
             this.bDate4.InfoToolTip = "Date début 4ème démarque";
             this.bDate4.ListView = this;
@@ -244,7 +244,7 @@ namespace GestionVte.Solde
             this.bDate5.ColForeColor = System.Drawing.Color.Black;
             this.bDate5.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate5.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate5.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate5.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate5.IconPackImg = null;
             this.bDate5.InfoToolTip = "Date début 5ème démarque";
             this.bDate5.ListView = this;
@@ -260,7 +260,7 @@ namespace GestionVte.Solde
             this.bDate6.ColForeColor = System.Drawing.Color.Black;
             this.bDate6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate6.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate6.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate6.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate6.IconPackImg = null;
             this.bDate6.InfoToolTip = "Date début 6ème démarque";
             this.bDate6.ListView = this;
@@ -276,7 +276,7 @@ namespace GestionVte.Solde
             this.bDate_fin.ColForeColor = System.Drawing.Color.Black;
             this.bDate_fin.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bDate_fin.ForeColor = System.Drawing.SystemColors.ControlText;
-            this.bDate_fin.FormatChamp = Listes.ColumnCasing.Style;
+            this.bDate_fin.FormatChamp = Listes.ColumnCasing.Date;
             this.bDate_fin.IconPackImg = null;
             this.bDate_fin.InfoToolTip = "Date de fin du plan";
             this.bDate_fin.ListView = this;
