@@ -584,11 +584,13 @@ namespace Rensaren.Tests
                 OVentes Vente = Vendre(out Fenetre);
                 long NDebit = Fenetre.ValeurNDebit;
                 Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
-                long StockAvant = StockS();
+                Func<long> StockM = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 344064"));
+                long StockAvant = StockS(), StockAvantM = StockM();
                 DeuxChemisesEnEspeces(Vente, Fenetre);
                 Assert.False(Vente.FinDeDebit());
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
                 Assert.Equal(StockAvant - 1, StockS());
+                Assert.Equal(StockAvantM - 1, StockM());
 
                 long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
                 Fenetre.Close();
@@ -629,6 +631,30 @@ namespace Rensaren.Tests
                 Liste.Relire();
                 Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[2].donnee));
                 Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[3].donnee));
+
+                // Resumed again and cancelled: its last line and its payment deleted, the till at 0, then F12
+                Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<AutoVente>().FirstOrDefault() == null));
+                Debits.Selected = Ligne();
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                    && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 1 && Reprise.ListReglement.Items.Count == 1));
+                Modification = Champ<OVentes>(Reprise, "_Vente");
+                Reprise.ListDetvte.Selected = 0;
+                Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
+                Reprise.ListReglement.Selected = 0;
+                Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
+                Assert.Equal(0, Reprise.ListDetvte.Items.Count + Reprise.ListReglement.Items.Count);
+                Assert.Equal(0m, Convert.ToDecimal(Reprise.ListDetvte.donneeTotal.data[Reprise.PVT.Index].Decimal));
+                Assert.False(Modification.FinDeDebit());
+                // Every line written deleted, the M's stock back too
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d AND d.quarantaine = 0", "@d", Ecrit)) == 0, 20000), "the lines written deleted");
+                Assert.Equal(StockAvantM, StockM());
+                Assert.Equal(StockAvant, StockS());
+                Reprise.Close();
+                // The list: the sale at 0, paid 0
+                Liste.Relire();
+                Assert.Equal(0m, Convert.ToDecimal(Debits.Items[Ligne()].data[2].donnee));
+                Assert.Equal(0m, Convert.ToDecimal(Debits.Items[Ligne()].data[3].donnee));
                 Liste.Close();
             });
         }
