@@ -379,6 +379,16 @@ namespace Ventes
             }
             else
                 Ins = LigVte.InstructionWrite();
+            // Une ligne supprimée rend invendue la carte pré-payée qu'elle vendait (la carte de son code)
+            foreach (TDetVte DetVte in LigVte.DetVtes)
+                if (DetVte.MAJ == OpMaj.Suppression && DetVte.Quarantaine == TypeQuarantaine.Quarantaine)
+                    using (System.Data.IDbCommand Cmd = Reader.SQLConnection.CreateCommand())
+                    {
+                        Cmd.CommandText = "SELECT CAST(cc.no_cp_carte AS text) FROM cp_carte AS cc JOIN code AS c ON(c.no_code = cc.no_code) WHERE c.code = @p0 AND cc.vendue";
+                        AddParam(Cmd, "@p0", DetVte.Code);
+                        object No = Cmd.ExecuteScalar();
+                        if (No is string) Ins.Add(new InstructionUpdate("cp_carte", new Field[] { new Field("vendue", false) }, (string)No));
+                    }
             RepClient.RepMessage Msg = SGBDM.SendToReplicateur(Reader, DalvaFen.Constantes.RepPriorities.RepSchedule, Ins);
             if (Msg != null && Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(Msg);
@@ -456,6 +466,8 @@ namespace Ventes
                         Carte.DateDeb = InfoVente.Date_Vte;
                         Carte.Montant = Prix;
                         DetVte.DonneeCarteInterne = Carte;
+                        // La ligne garde le code de la carte : supprimée, elle retrouve la carte qu'elle vendait
+                        DetVte.Code = Carte.Code;
                     }
                     R.ContextReturnData = DetVte;
                 };

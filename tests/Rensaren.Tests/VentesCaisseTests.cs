@@ -472,6 +472,9 @@ namespace Rensaren.Tests
 
                     AutoVente Fenetre;
                     OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
+                    long StockAvant = StockS();
                     Vente.Add(Code, Fenetre.ControlRecherche);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "card line");
                     TDetVte Ligne = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single();
@@ -504,13 +507,36 @@ namespace Rensaren.Tests
                     // The sale's receipt, before the card's ticket: the card's line (its size's article) and its total
                     string Ticket = PortTicket.Recu.ToString(), Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
                     string[] Recu = Ticket.Substring(0, Ticket.IndexOf(Libelle)).Split('\n').Select(l => l.Trim('\r')).ToArray();
-                    Assert.Single(Recu, l => l.StartsWith("2001474560012") && l.TrimEnd().EndsWith(Prix));
+                    Assert.Single(Recu, l => l.StartsWith(Code) && l.TrimEnd().EndsWith(Prix));
                     Assert.Single(Recu, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Prix));
                     Assert.Contains("Nombre d'articles : 1", Recu);
                     // Its ticket: the kind, the value, the code and the kind's text
                     string Carte = Ticket.Substring(Ticket.IndexOf(Libelle));
                     Assert.Contains(Prix, Carte);
                     Assert.Contains(Code, Carte);
+                    Assert.Equal(StockAvant - 1, StockS());
+
+                    // The sale resumed from the sales list and cancelled (its card line and its payment deleted, then F12): the card is sold no more
+                    PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+                    ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+                    Liste.RunPlug(Entree, null);
+                    Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                    Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                    Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
+                    Champ<Button>(Liste, "_Modifier").PerformClick();
+                    AutoVente Reprise = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                        && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 1 && Reprise.ListReglement.Items.Count == 1));
+                    OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
+                    Reprise.ListDetvte.Selected = 0;
+                    Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
+                    Reprise.ListReglement.Selected = 0;
+                    Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
+                    Assert.False(Modification.FinDeDebit());
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT cc.vendue FROM cp_carte AS cc WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)) == "False", 20000), "the card sold no more");
+                    Assert.Equal(StockAvant, StockS());
+                    Reprise.Close();
+                    Liste.Close();
                 });
             }
             finally
