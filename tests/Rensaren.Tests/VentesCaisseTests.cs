@@ -472,6 +472,9 @@ namespace Rensaren.Tests
 
                     AutoVente Fenetre;
                     OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
+                    long StockAvant = StockS();
                     Vente.Add(Code, Fenetre.ControlRecherche);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "card line");
                     TDetVte Ligne = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single();
@@ -504,13 +507,36 @@ namespace Rensaren.Tests
                     // The sale's receipt, before the card's ticket: the card's line (its size's article) and its total
                     string Ticket = PortTicket.Recu.ToString(), Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
                     string[] Recu = Ticket.Substring(0, Ticket.IndexOf(Libelle)).Split('\n').Select(l => l.Trim('\r')).ToArray();
-                    Assert.Single(Recu, l => l.StartsWith("2001474560012") && l.TrimEnd().EndsWith(Prix));
+                    Assert.Single(Recu, l => l.StartsWith(Code) && l.TrimEnd().EndsWith(Prix));
                     Assert.Single(Recu, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Prix));
                     Assert.Contains("Nombre d'articles : 1", Recu);
                     // Its ticket: the kind, the value, the code and the kind's text
                     string Carte = Ticket.Substring(Ticket.IndexOf(Libelle));
                     Assert.Contains(Prix, Carte);
                     Assert.Contains(Code, Carte);
+                    Assert.Equal(StockAvant - 1, StockS());
+
+                    // The sale resumed from the sales list and cancelled (its card line and its payment deleted, then F12): the card is sold no more
+                    PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+                    ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+                    Liste.RunPlug(Entree, null);
+                    Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                    Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                    Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
+                    Champ<Button>(Liste, "_Modifier").PerformClick();
+                    AutoVente Reprise = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                        && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 1 && Reprise.ListReglement.Items.Count == 1));
+                    OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
+                    Reprise.ListDetvte.Selected = 0;
+                    Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
+                    Reprise.ListReglement.Selected = 0;
+                    Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
+                    Assert.False(Modification.FinDeDebit());
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT cc.vendue FROM cp_carte AS cc WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)) == "False", 20000), "the card sold no more");
+                    Assert.Equal(StockAvant, StockS());
+                    Reprise.Close();
+                    Liste.Close();
                 });
             }
             finally
@@ -584,11 +610,13 @@ namespace Rensaren.Tests
                 OVentes Vente = Vendre(out Fenetre);
                 long NDebit = Fenetre.ValeurNDebit;
                 Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
-                long StockAvant = StockS();
+                Func<long> StockM = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 344064"));
+                long StockAvant = StockS(), StockAvantM = StockM();
                 DeuxChemisesEnEspeces(Vente, Fenetre);
                 Assert.False(Vente.FinDeDebit());
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
                 Assert.Equal(StockAvant - 1, StockS());
+                Assert.Equal(StockAvantM - 1, StockM());
 
                 long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
                 Fenetre.Close();
@@ -629,6 +657,30 @@ namespace Rensaren.Tests
                 Liste.Relire();
                 Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[2].donnee));
                 Assert.Equal(39.90m, Convert.ToDecimal(Debits.Items[Ligne()].data[3].donnee));
+
+                // Resumed again and cancelled: its last line and its payment deleted, the till at 0, then F12
+                Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<AutoVente>().FirstOrDefault() == null));
+                Debits.Selected = Ligne();
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                    && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 1 && Reprise.ListReglement.Items.Count == 1));
+                Modification = Champ<OVentes>(Reprise, "_Vente");
+                Reprise.ListDetvte.Selected = 0;
+                Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
+                Reprise.ListReglement.Selected = 0;
+                Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
+                Assert.Equal(0, Reprise.ListDetvte.Items.Count + Reprise.ListReglement.Items.Count);
+                Assert.Equal(0m, Convert.ToDecimal(Reprise.ListDetvte.donneeTotal.data[Reprise.PVT.Index].Decimal));
+                Assert.False(Modification.FinDeDebit());
+                // Every line written deleted, the M's stock back too
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d AND d.quarantaine = 0", "@d", Ecrit)) == 0, 20000), "the lines written deleted");
+                Assert.Equal(StockAvantM, StockM());
+                Assert.Equal(StockAvant, StockS());
+                Reprise.Close();
+                // The list: the sale at 0, paid 0
+                Liste.Relire();
+                Assert.Equal(0m, Convert.ToDecimal(Debits.Items[Ligne()].data[2].donnee));
+                Assert.Equal(0m, Convert.ToDecimal(Debits.Items[Ligne()].data[3].donnee));
                 Liste.Close();
             });
         }
