@@ -58,11 +58,11 @@ namespace Rensaren.Tests
                     Conteneur.SelectedIndex = Array.IndexOf(Onglets, "Critere");
                     Fiche.CurrentMagasin.Checked = true;
                     Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
-                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0), "models");
                     Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "327680");
                     Modeles.AnnounceNewSelection();
                     BListView Liste = Champ<BListView>(Criteres, "browse2");
-                    Assert.True(FenetresDeTest.Pump(() => Liste.Columns.Cast<BColumnHeader>().Any(c => c.Text == "M")));
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Columns.Cast<BColumnHeader>().Any(c => c.Text == "M")), "sizes");
                     FenetresDeTest.Pump(200);
                     BListViewItem Ligne = Liste.Items.Cast<BListViewItem>().Single();
                     Assert.Equal("bleu", Convert.ToString(Ligne.data[0].donnee));
@@ -111,7 +111,7 @@ namespace Rensaren.Tests
                         Modeles.AnnounceNewSelection();
                         BListView ListeReceptions = Champ<BListView>(Receptions, "browse2");
                         Func<string, string> Total = Nom => ListeReceptions.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => ListeReceptions.donneeTotal.data[c.Index].formatText(c)).Single();
-                        Assert.True(FenetresDeTest.Pump(() => ListeReceptions.Items.Count == 1 && !FenetresDeTest.Lit((ListeAvecBouton)ListeReceptions) && Total("S") != ""));
+                        Assert.True(FenetresDeTest.Pump(() => ListeReceptions.Items.Count == 1 && !FenetresDeTest.Lit((ListeAvecBouton)ListeReceptions) && Total("S") != ""), "receptions " + ListeReceptions.Items.Count + " " + Total("S") + " " + Total("Total"));
                         Assert.Equal(new[] { "Total", "25", "10", "10", "5" }, new[] { "Magasins", "Total", "S", "M", "L" }.Select(Total));
                         ListeReceptions.Refresh();
                         // (a notch down, as Mono raises it: a plain MouseEventArgs) shows the next models when some are out of sight
