@@ -141,8 +141,9 @@ namespace Rensaren.Tests
                             Conteneur.SelectedIndex = Array.IndexOf(Tabs, Tab);
                             Modeles.Selected = Ligne;
                             Modeles.AnnounceNewSelection();
-                            // A tab is read once its list was built on the model's size grid
-                            Assert.True(FenetresDeTest.Pump(() => Liste(Tab).Items.Count > 0 || Liste(Tab).Columns.Cast<BColumnHeader>().Any(c => c.Text == "M")), Tab.GetType().Name);
+                            // A tab is read once its list was built on the model's size grid and its reading ended
+                            Assert.True(FenetresDeTest.Pump(() => (Liste(Tab).Items.Count > 0 || Liste(Tab).Columns.Cast<BColumnHeader>().Any(c => c.Text == "M"))
+                                && !(Liste(Tab) is Listes.ListeAvecBouton Lue && FenetresDeTest.Lit(Lue))), Tab.GetType().Name);
                         }
                         FenetresDeTest.Pump(200);
                         Test(Fiche, Tabs);
