@@ -375,6 +375,8 @@ namespace Listes
 								ControlHeader.Invalidate();}
 		}
 
+		/// <summary>The width last asked for is 0: the column is hidden, whatever width the window system gives back.</summary>
+		internal bool Cachee=false;
 		[DefaultValue(30),
 		Browsable(true),Category("Entête"),
 		Description("Retourne ou définit la largeur de la colonne")]
@@ -383,6 +385,7 @@ namespace Listes
 			get{return ControlHeader.Width;}
 			set
 			{
+				Cachee=value==0;
 				// The work runs only when the width changes, so setting the same value does not
 				// repaint or reposition anything.
 				if(ControlHeader.Width!=value)

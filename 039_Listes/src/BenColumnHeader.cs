@@ -1258,8 +1258,9 @@ namespace Listes
             // A width of 0 does not overwrite _SauvWidth, so the last nonzero width is kept.
             if (Width != 0)
             {
-                // Under Mono, X may give a column hidden at width 0 its former width back: it is hidden again
-                if (_Colonne != null && _Colonne.NonVisible)
+                // Under Mono, X may give a column hidden at width 0 its former width back, unshown: it is hidden
+                // again, so that showing it sets its width and maps it
+                if (_Colonne != null && (_Colonne.NonVisible || _Colonne.Cachee))
                     _Colonne.Cacher();
                 else
                     _SauvWidth = Width;

@@ -19,7 +19,7 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class InventairesTests
     {
-        const long Inventaire = 278528, ArticleS = 278528, ArticleM = 278529;
+        const long Inventaire = 278528, ArticleS = 278528, ArticleM = 278529, Ch100 = 327680, Ch100L = 360448;
 
         /// <summary>The list opened by the plug-in's menu entry, as formRensaren registers the plug-in after the login.</summary>
         private static ListeInventaires OuvreLaListe()
@@ -96,18 +96,23 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>The demo inventory's entry window on its shirt: the count grid of the model, once loaded.</summary>
-        private static BListView GrilleDeComptage(Form Saisie, string Grille, string Onglet)
+        /// <summary>The demo inventory's entry window on a model (its shirt unless told): the count grid of the model, once loaded with a barcode of its.</summary>
+        private static BListView GrilleDeComptage(Form Saisie, string Grille, string Onglet, long Modele = 278528, string Code = "2027852800013")
         {
             TabControl Onglets = Champ<TabControl>(Saisie, "vTabControl2");
             Onglets.SelectedTab = Champ<TabPage>(Saisie, Onglet);
             Browse.Browse Modeles = Champ<Browse.Browse>(Saisie, "browseListArticle");
             Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0));
-            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).Single(i => Convert.ToInt64(Modeles.GetChampDeReference(i)) == 278528);
+            // a model picked once the window's input is back, as a user picks it: a save reads its model again meanwhile
+            Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Saisie, "vButtonAjust").CanSelect));
+            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).Single(i => Convert.ToInt64(Modeles.GetChampDeReference(i)) == Modele);
             Modeles.AnnounceNewSelection();
             BListView Liste = Champ<BListView>(Champ<ListeSaisieDirecte>(Saisie, Grille), "listeSaisie");
-            // the shirt's sizes, not those of the model the window showed first
-            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null && l.data.Any(d => (d.Tag as ListeSaisieDirecte.SaisieDirecteInfos)?.Code_barres == "2027852800013"))));
+            // the model's sizes, not those of the model the window showed before
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.ListTree != null && Liste.Items.ListTree.Cast<BListViewItem>().Any(l => l.Tag != null && l.data.Any(d => (d.Tag as ListeSaisieDirecte.SaisieDirecteInfos)?.Code_barres == Code))));
+            // its sizes' columns shown under their label, the others hidden with no width (under Mono, X gives a hidden one its width back)
+            FenetresDeTest.Pump(300);
+            Assert.Empty(Liste.Columns.Cast<BColumnHeader>().Where(c => c.Index > 1 && (c.Tag == null) != (c.Width == 0)).Select(c => c.Index + " " + c.Text));
             return Liste;
         }
 
@@ -317,13 +322,18 @@ namespace Rensaren.Tests
                         Assert.True(Saisit(Grille, "2027852800020", 5));
                         Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 8, 20000));
+                        // then 4 L of the ch100, by the barcode of its L
+                        Grille = GrilleDeComptage(Saisie, "listeSaisieDirecte1", "vTabPageSaisie", Ch100, "2001474560036");
+                        Assert.True(Saisit(Grille, "2001474560036", 4));
+                        Champ<Button>(Champ<ListeSaisieDirecte>(Saisie, "listeSaisieDirecte1"), "vButtonApply").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT SUM(qsi) FROM invarticle WHERE no_invent = @i", "i", Nouvel)) == 12, 20000));
                         Ajuste(Saisie);
                     });
-                    // The inventory's stock movement of the store: -1 S, -1 M; the stock the inventory compares with and the articles' stock hold the counts
-                    Assert.Equal("278528|-1;278529|-1", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || '|' || d.qt_liv, ';' ORDER BY d.no_article) FROM entmvt e " +
-                        "JOIN ligmvt l ON l.no_entmvt = e.no_entmvt JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE e.libelle = 'inventaire du magasin' AND e.no_magasin = 16384 AND d.no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
-                    Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qsr::text, '|' ORDER BY no_article) FROM invarticle WHERE no_invent = @i AND no_article IN (@s, @m)", "i", Nouvel, "s", ArticleS, "m", ArticleM)));
-                    Assert.Equal("3|5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(stock::text, '|' ORDER BY no_article) FROM article WHERE no_article IN (@s, @m)", "s", ArticleS, "m", ArticleM)));
+                    // The inventory's stock movement of the store: -1 S, -1 M, -1 ch100 L; the stock the inventory compares with and the articles' stock hold the counts
+                    Assert.Equal("278528|-1;278529|-1;360448|-1", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || '|' || d.qt_liv, ';' ORDER BY d.no_article) FROM entmvt e " +
+                        "JOIN ligmvt l ON l.no_entmvt = e.no_entmvt JOIN detmvt d ON d.no_ligmvt = l.no_ligmvt WHERE e.libelle = 'inventaire du magasin' AND e.no_magasin = 16384 AND d.no_article IN (@s, @m, @l)", "s", ArticleS, "m", ArticleM, "l", Ch100L)));
+                    Assert.Equal("3|5|4", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qsr::text, '|' ORDER BY no_article) FROM invarticle WHERE no_invent = @i AND no_article IN (@s, @m, @l)", "i", Nouvel, "s", ArticleS, "m", ArticleM, "l", Ch100L)));
+                    Assert.Equal("3|5|4", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(stock::text, '|' ORDER BY no_article) FROM article WHERE no_article IN (@s, @m, @l)", "s", ArticleS, "m", ArticleM, "l", Ch100L)));
                 }
                 finally
                 {
