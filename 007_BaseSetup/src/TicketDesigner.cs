@@ -840,7 +840,16 @@ namespace BaseSetup
 
         private void vButtonTemplateOK_Click(object sender, EventArgs e)
         {
-            this.CheckTicket();
+            // The window's closing keeps the layout (TicketDesigner_AvantSauvegardXml).
+            if (this.CheckTicket())
+                this.Close();
+        }
+
+        private void vButtonTemplateCancel_Click(object sender, EventArgs e)
+        {
+            // Closes without keeping the layout.
+            this.AvantSauvegardXml -= this.TicketDesigner_AvantSauvegardXml;
+            this.Close();
         }
 
         private bool CheckTicket()
@@ -1146,6 +1155,7 @@ namespace BaseSetup
             this.vButtonTemplateCancel.Text = "&Annuler";
             this.vToolTip.SetToolTip(this.vButtonTemplateCancel, "Annule la modification des données et revient aux valeurs précédentes");
             this.vButtonTemplateCancel.UseVisualStyleBackColor = true;
+            this.vButtonTemplateCancel.Click += new System.EventHandler(this.vButtonTemplateCancel_Click);
             // 
             // vButtonTemplateOK
             // 

@@ -78,12 +78,43 @@ namespace Rensaren.Tests
             finally { File.Delete(Fichier); }
         }
 
-        /// <summary>The designer the entry opened, built once its sample receipt is read</summary>
+        [Fact]
+        public void AnnulerClosesWithoutChangingTheStoredLayout()
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            File.Delete(Fichier);
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    // A layout kept by « Valider »
+                    PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets");
+                    Entree.Launch();
+                    BaseSetup.TicketDesigner Designer = Ouvert();
+                    ((Button)Designer.Controls.Find("vButtonTemplateOK", true).Single()).PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
+                    string Garde = File.ReadAllText(Fichier);
+
+                    // Opened again, a field added, « Annuler »: the window closes, the layout stays as it was
+                    Entree.Launch();
+                    Designer = Ouvert();
+                    TabControl Onglets = (TabControl)Designer.Controls.Find("vTabControlTicket", true).Single();
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(p => p.Text == "Champs");
+                    ((Button)Designer.Controls.Find("vButtonAddElem", true).Single()).PerformClick();
+                    ((Button)Designer.Controls.Find("vButtonTemplateCancel", true).Single()).PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed by Annuler");
+                    Assert.Equal(Garde, File.ReadAllText(Fichier));
+                });
+            }
+            finally { File.Delete(Fichier); }
+        }
+
+        /// <summary>The designer the entry opened, built once its sample receipt is read (its input back)</summary>
         private static BaseSetup.TicketDesigner Ouvert()
         {
             BaseSetup.TicketDesigner Designer = null;
             Assert.True(FenetresDeTest.Pump(() => (Designer = Application.OpenForms.OfType<BaseSetup.TicketDesigner>().FirstOrDefault(f => !f.IsDisposed)) != null
-                && Designer.Controls.Find("vNumBody", true).Length > 0, 20000));
+                && Designer.Controls.Find("vNumBody", true).Length > 0 && Designer.Controls.Find("vButtonTemplateOK", true).Single().Enabled, 20000));
             return Designer;
         }
     }
