@@ -101,13 +101,11 @@ namespace BaseSetup
         {
             Traitment trt = new Traitment();
             ManagedReports.Elements.EMElementLibrary generalCollection = null; ;
-            // The ticket and its sample data are loaded inside the Traitment. The completion
-            // handler builds the whole UI from _Ticket and _TicketDataSet, so both must be ready
-            // when it runs.
+            // The completion handler sorts the elements per block, then loads the ticket and its
+            // sample data, whose columns are those elements, and builds the whole UI from them.
             trt.TraitmentProc += (Traitment Source, ProgressStats Stats) =>
                 {
                     generalCollection = ManagedReports.Elements.EMElementLibrary.CreateFromBdd(Source, SGBDM.ListeConnexions);
-                    this.LoadTicket(Source);
                 };
             trt.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(TicketDesigner_Load_TraitmentComplete);
             trt.BeginExecute(FindForm());
@@ -121,7 +119,20 @@ namespace BaseSetup
             ManagedReports.Elements.EMElementLibrary generalCollection = ManagedReports.Elements.EMElementLibrary.CreateFromBdd(Source, SGBDM.ListeConnexions);
             foreach (ManagedReports.Elements.EMElement elem in generalCollection)
             {
+                // A block prints the elements read from the sale's tables (its store, customer...),
+                // the articles' block also those read from the sold articles' tables.
+                foreach (TicketFieldPosition position in Enum.GetValues(typeof(TicketFieldPosition)))
+                {
+                    TicketPositionKey key = new TicketPositionKey(position, TypePosBlock.Body);
+                    if (!this._PossibleElements.ContainsKey(key))
+                        this._PossibleElements.Add(key, new ManagedReports.Elements.EMElementLibrary());
+                    if (elem.Tables.All(t => posTableUID.Contains(t) || (position == TicketFieldPosition.Body && detailsTables.Contains(t))))
+                        this._PossibleElements[key].Add(elem);
+                }
             }
+            // The field settings offer these as data, and « Tester » reads them
+            this.fieldsTicket._EMCollection = this.GetPossibleElementsCollection();
+            this.LoadTicket(Source);
 
             // This is set before ComputeBlocks, so any width handler it triggers finds _Blocks
             // empty and resizes only the four fixed designers.
@@ -183,6 +194,7 @@ namespace BaseSetup
             this.objectDesignerBody.ItemChanged += this.objectDesigner_ItemChanged;
 
             this.listeAvecBouton1.ThreadStart = FillList;
+            this.listeAvecBouton1.GeneListe();
         }
 
         private void controlListBlocks_CheckChanged(object sender, EventArgs e)
@@ -800,13 +812,13 @@ namespace BaseSetup
             foreach (TicketField field in this._Ticket.GetAllFields())
             {
                 // Only fields whose FieldUID starts with "{" become report columns. Each column
-                // takes its value after aggregation, applies no aggregate of its own, and keeps
-                // the field in Tag.
+                // is primary data (it makes the receipt's lines), applies no aggregate of its own,
+                // and keeps the field in Tag.
                 if (field.FieldUID.StartsWith("{"))
                 {
                     ManagedReports.Elements.EMElement element = this._PossibleElements[field.Position][field.FieldUID];
                     EMEditionColumn column = new EMEditionColumn(field.FieldUID);
-                    column.Relevance = DataRelevance.PropertiesOnLevel;
+                    column.Relevance = DataRelevance.Primary;
                     column.Agregate = VReportAgregatMode.Invariant;
                     column.UID_LibRetriever = field.FieldUIDLibs;
                     column.LibFormat = field.LibFormat;

@@ -79,6 +79,59 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AFieldGivenTheSaleAmountIsKeptByValiderAndReopenedWithItsData()
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            File.Delete(Fichier);
+            // The errors logged, which the client shows in error windows
+            System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+            logger.RensarenLogs.logs.NewLogError += Journal;
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    // Base de travail › Tickets, tab « Champs »: « Ajouter un élément », named « Total », its « Donnée » the amount (Montant)
+                    PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets");
+                    Entree.Launch();
+                    BaseSetup.TicketDesigner Designer = Ouvert();
+                    TabControl Onglets = (TabControl)Designer.Controls.Find("vTabControlTicket", true).Single();
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(p => p.Text == "Champs");
+                    ((Button)Designer.Controls.Find("vButtonAddElem", true).Single()).PerformClick();
+                    BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings");
+                    Reglages.Controls.OfType<TextBox>().Single().Text = "Total";
+                    Reglages.Controls.OfType<ComboBox>().First().SelectedItem = Montant;
+                    // The sample receipt's lines show their amount in the field, once read (the window's input back)
+                    Button Valider = (Button)Designer.Controls.Find("vButtonTemplateOK", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Echantillon(Designer) == "25.00;20.00" && Valider.Enabled), Echantillon(Designer));
+                    Valider.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
+
+                    // Opened again: the field is listed, with its data, and shows it
+                    Entree.Launch();
+                    Designer = Ouvert();
+                    Listes.BListView Liste = (Listes.BListView)Designer.Controls.Find("listeAvecBouton1", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1), "listed");
+                    Liste.Selected = 0;
+                    Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings again");
+                    Assert.Equal("Total", Reglages.Controls.OfType<TextBox>().Single().Text);
+                    Assert.Equal(Montant, Reglages.Controls.OfType<ComboBox>().First().Text);
+                    Assert.Equal("25.00;20.00", Echantillon(Designer));
+                    Designer.Close();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed again");
+                });
+            }
+            finally
+            {
+                logger.RensarenLogs.logs.NewLogError -= Journal;
+                File.Delete(Fichier);
+            }
+            lock (Erreurs) Assert.Empty(Erreurs);
+        }
+
+        [Fact]
         public void AnnulerClosesWithoutChangingTheStoredLayout()
         {
             new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
@@ -107,6 +160,16 @@ namespace Rensaren.Tests
                 });
             }
             finally { File.Delete(Fichier); }
+        }
+
+        /// <summary>The demo's analysis element « Montant » (detvte.pvt)</summary>
+        private const string Montant = "{f963605a-c57f-4639-b1d2-81a885171daa}";
+
+        /// <summary>The values of « Montant » on the lines of the designer's sample receipt</summary>
+        private static string Echantillon(BaseSetup.TicketDesigner Designer)
+        {
+            BaseSetup.Tickets.TicketDataSet Donnees = (BaseSetup.Tickets.TicketDataSet)typeof(BaseSetup.TicketDesigner).GetField("_TicketDataSet", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
+            return Donnees == null ? "" : string.Join(";", Donnees.GetRowsByPosition(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.Body, BaseSetup.TypePosBlock.Body)).Select(r => r[Montant]));
         }
 
         /// <summary>The designer the entry opened, built once its sample receipt is read (its input back)</summary>
