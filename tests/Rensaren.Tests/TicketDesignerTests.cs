@@ -47,59 +47,45 @@ namespace Rensaren.Tests
         [Fact]
         public void TheReceiptLayoutIsSavedOnClosingAndShownAgainWhenReopened()
         {
-            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
             Assert.True(Directory.Exists(Path.GetDirectoryName(Fichier)), Path.GetDirectoryName(Fichier));
-            File.Delete(Fichier);
-            try
+            ParLeMenu(Entree =>
             {
-                BaseSetupTests.Connecte(Service =>
-                {
-                    // Base de travail › Tickets: a field named, then the window closed
-                    PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets");
-                    Entree.Launch();
-                    BaseSetup.TicketDesigner Designer = Ouvert();
-                    typeof(BaseSetup.TicketDesigner).GetMethod("vButtonAddElem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Designer, new object[] { Designer, EventArgs.Empty });
-                    BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
-                    Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings");
-                    Reglages.Controls.OfType<TextBox>().Single().Text = "Merci";
-                    Designer.Close();
-                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
-                    Assert.True(File.Exists(Fichier));
+                // Base de travail › Tickets: a field named, then the window closed
+                Entree.Launch();
+                BaseSetup.TicketDesigner Designer = Ouvert();
+                typeof(BaseSetup.TicketDesigner).GetMethod("vButtonAddElem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Designer, new object[] { Designer, EventArgs.Empty });
+                BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
+                Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings");
+                Reglages.Controls.OfType<TextBox>().Single().Text = "Merci";
+                Designer.Close();
+                Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
+                Assert.True(File.Exists(Fichier));
 
-                    // Opened again: the field is there
-                    Entree.Launch();
-                    Designer = Ouvert();
-                    BaseSetup.Ticket Ticket = (BaseSetup.Ticket)typeof(BaseSetup.TicketDesigner).GetField("_Ticket", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
-                    Assert.Equal("Merci", ((BaseSetup.TicketField)Ticket.GetAllFields().Single()).Name);
-                    Designer.Close();
-                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed again");
-                });
-            }
-            finally { File.Delete(Fichier); }
+                // Opened again: the field is there
+                Entree.Launch();
+                Designer = Ouvert();
+                BaseSetup.Ticket Ticket = (BaseSetup.Ticket)typeof(BaseSetup.TicketDesigner).GetField("_Ticket", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
+                Assert.Equal("Merci", ((BaseSetup.TicketField)Ticket.GetAllFields().Single()).Name);
+                Designer.Close();
+                Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed again");
+            });
         }
 
         [Fact]
         public void AFieldGivenTheSaleAmountIsKeptByValiderAndReopenedWithItsData()
         {
-            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
-            File.Delete(Fichier);
             // The errors logged, which the client shows in error windows
             System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
             logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
             logger.RensarenLogs.logs.NewLogError += Journal;
             try
             {
-                BaseSetupTests.Connecte(Service =>
+                ParLeMenu(Entree =>
                 {
-                    // Base de travail › Tickets, tab « Champs »: « Ajouter un élément », named « Total », its « Donnée » the amount (Montant)
-                    PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets");
+                    // A field named « Total », its « Donnée » the amount (Montant)
                     Entree.Launch();
                     BaseSetup.TicketDesigner Designer = Ouvert();
-                    TabControl Onglets = (TabControl)Designer.Controls.Find("vTabControlTicket", true).Single();
-                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(p => p.Text == "Champs");
-                    ((Button)Designer.Controls.Find("vButtonAddElem", true).Single()).PerformClick();
-                    BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
-                    Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings");
+                    BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = NouveauChamp(Designer);
                     Reglages.Controls.OfType<TextBox>().Single().Text = "Total";
                     Reglages.Controls.OfType<ComboBox>().First().SelectedItem = Montant;
                     // The sample receipt's lines show their amount in the field, once read (the window's input back)
@@ -123,47 +109,60 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed again");
                 });
             }
-            finally
-            {
-                logger.RensarenLogs.logs.NewLogError -= Journal;
-                File.Delete(Fichier);
-            }
+            finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
             lock (Erreurs) Assert.Empty(Erreurs);
         }
 
         [Fact]
         public void AnnulerClosesWithoutChangingTheStoredLayout()
         {
-            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
-            File.Delete(Fichier);
-            try
+            ParLeMenu(Entree =>
             {
-                BaseSetupTests.Connecte(Service =>
-                {
-                    // A layout kept by « Valider »
-                    PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets");
-                    Entree.Launch();
-                    BaseSetup.TicketDesigner Designer = Ouvert();
-                    ((Button)Designer.Controls.Find("vButtonTemplateOK", true).Single()).PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
-                    string Garde = File.ReadAllText(Fichier);
+                // A layout kept by « Valider »
+                Entree.Launch();
+                BaseSetup.TicketDesigner Designer = Ouvert();
+                ((Button)Designer.Controls.Find("vButtonTemplateOK", true).Single()).PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
+                string Garde = File.ReadAllText(Fichier);
 
-                    // Opened again, a field added, « Annuler »: the window closes, the layout stays as it was
-                    Entree.Launch();
-                    Designer = Ouvert();
-                    TabControl Onglets = (TabControl)Designer.Controls.Find("vTabControlTicket", true).Single();
-                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(p => p.Text == "Champs");
-                    ((Button)Designer.Controls.Find("vButtonAddElem", true).Single()).PerformClick();
-                    ((Button)Designer.Controls.Find("vButtonTemplateCancel", true).Single()).PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed by Annuler");
-                    Assert.Equal(Garde, File.ReadAllText(Fichier));
-                });
-            }
-            finally { File.Delete(Fichier); }
+                // Opened again, a field added, « Annuler »: the window closes, the layout stays as it was
+                Entree.Launch();
+                Designer = Ouvert();
+                NouveauChamp(Designer);
+                ((Button)Designer.Controls.Find("vButtonTemplateCancel", true).Single()).PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed by Annuler");
+                Assert.Equal(Garde, File.ReadAllText(Fichier));
+            });
         }
 
         /// <summary>The demo's analysis element « Montant » (detvte.pvt)</summary>
         private const string Montant = "{f963605a-c57f-4639-b1d2-81a885171daa}";
+
+        /// <summary>
+        /// Behind the check, the entry Base de travail › Tickets (the reports' settings as the client's start declares them);
+        /// no layout kept before nor after
+        /// </summary>
+        private static void ParLeMenu(Action<PlugIns.PluginEntry> Test)
+        {
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            File.Delete(Fichier);
+            try
+            {
+                BaseSetupTests.Connecte(Service => Test(FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets")));
+            }
+            finally { File.Delete(Fichier); }
+        }
+
+        /// <summary>Tab « Champs », « Ajouter un élément »: the new field's settings</summary>
+        private static BaseSetup.Etiquettes.FieldEtiquetteConfig NouveauChamp(BaseSetup.TicketDesigner Designer)
+        {
+            TabControl Onglets = (TabControl)Designer.Controls.Find("vTabControlTicket", true).Single();
+            Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(p => p.Text == "Champs");
+            ((Button)Designer.Controls.Find("vButtonAddElem", true).Single()).PerformClick();
+            BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
+            Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings");
+            return Reglages;
+        }
 
         /// <summary>The values of « Montant » on the lines of the designer's sample receipt</summary>
         private static string Echantillon(BaseSetup.TicketDesigner Designer)
