@@ -370,6 +370,8 @@ namespace Rensaren.Tests
                 // Its line CH100 S as drawn: 1 at 39.90, and its date
                 Listes.BListView Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
                 Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == 1), "line");
+                // The grid within the record, its columns and scroll bar in reach
+                Assert.True(Fiche.ClientRectangle.Contains(Articles.Bounds), "the grid inside: " + Articles.Bounds);
                 Func<string, string> Texte = Nom => { Listes.BColumnHeader c = Articles.Columns.Cast<Listes.BColumnHeader>().Single(x => x.Text == Nom); return Articles.Items[0].data[c.Index].formatText(c); };
                 Assert.Equal(new[] { "1", Listes.BListView.ReturnMonetaire(39.90m), Listes.BListView.ReturnMonetaire(39.90m), Listes.BListView.ReturnDate(new DateTime(2026, 12, 20)) },
                     new[] { "Quantité", "P.V.U.", "P.V.T.", "Date prévue" }.Select(Texte));

@@ -74,7 +74,15 @@ namespace Rensaren.Tests
             Fenetres("lots", "0,1,2,253,254", 990082080L, SansPlanDeLots(Libelle), () =>
             {
                 VForm Lots = Liste();
-                VForm Saisie = Plan(Lots, "vButtonCreate");
+                // Opened as a new user sees it (no layout of their own saved): the demo's two stores and two rows of the plan's models in sight
+                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                Parametre.CurrentUser.ConfortParams = new TemplateObjet.UtilisateurParam("nouveau-" + Guid.NewGuid().ToString("N"));
+                VForm Saisie;
+                try { Saisie = Plan(Lots, "vButtonCreate"); }
+                finally { Parametre.CurrentUser.ConfortParams = Confort; }
+                Func<BListView, int> Rangs = l => (((Control)V(l, "bPanel")).ClientSize.Height - (int)typeof(BListView).GetMethod("_TailleEntete", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(l, null)) / (int)V(l, "_Tailleligne");
+                BListView Magasins = (BListView)V(Champ<Control>(Saisie, "avMultiMag1"), "browseMag"), Modeles = Champ<BListView>(Saisie, "bModeleLot");
+                Assert.True(Rangs(Magasins) >= 2 && Rangs(Modeles) >= 2, "rows in sight: " + Rangs(Magasins) + ", " + Rangs(Modeles));
 
                 // The plan's name and the demo store; three TS300 of size M sold together for 39
                 Champ<Control>(Saisie, "vLibelle").Text = Libelle;

@@ -579,7 +579,7 @@ namespace GestionVte.Lot
             this.vAnnuler.Image = null;
             this.vAnnuler.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vAnnuler.ImageFromIconPack = "Fermer";
-            this.vAnnuler.Location = new System.Drawing.Point(917, 631);
+            this.vAnnuler.Location = new System.Drawing.Point(917, 752);
             this.vAnnuler.MultiLineLabel = true;
             this.vAnnuler.Name = "vAnnuler";
             this.vAnnuler.Size = new System.Drawing.Size(75, 23);
@@ -598,7 +598,7 @@ namespace GestionVte.Lot
             this.vOk.Image = null;
             this.vOk.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.vOk.ImageFromIconPack = "Ok";
-            this.vOk.Location = new System.Drawing.Point(836, 631);
+            this.vOk.Location = new System.Drawing.Point(836, 752);
             this.vOk.MultiLineLabel = true;
             this.vOk.Name = "vOk";
             this.vOk.Size = new System.Drawing.Size(75, 23);
@@ -632,8 +632,8 @@ namespace GestionVte.Lot
             this.vBlock1.Panel2.BackColor = System.Drawing.SystemColors.Control;
             this.vBlock1.Panel2.Controls.Add(this.vBlock3);
             this.vToolTip.SetToolTip(this.vBlock1.Panel2, "");
-            this.vBlock1.Size = new System.Drawing.Size(980, 613);
-            this.vBlock1.SplitterDistance = 128;
+            this.vBlock1.Size = new System.Drawing.Size(980, 734);
+            this.vBlock1.SplitterDistance = 183;
             this.vBlock1.TabIndex = 0;
             this.vBlock1.TabStop = false;
             this.vToolTip.SetToolTip(this.vBlock1, "");
@@ -766,7 +766,7 @@ namespace GestionVte.Lot
             this.vBlock3.Panel2.Controls.Add(this.vModeleLot);
             this.vToolTip.SetToolTip(this.vBlock3.Panel2, "");
             this.vBlock3.Panel2MinSize = 10;
-            this.vBlock3.Size = new System.Drawing.Size(980, 481);
+            this.vBlock3.Size = new System.Drawing.Size(980, 547);
             this.vBlock3.SplitterDistance = 351;
             this.vBlock3.TabIndex = 1;
             this.vBlock3.TabStop = false;
@@ -1745,7 +1745,7 @@ namespace GestionVte.Lot
             this.vEngSuivant.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vEngSuivant.IconSize = 32;
             this.vEngSuivant.ImageFromIconPack = null;
-            this.vEngSuivant.Location = new System.Drawing.Point(705, 631);
+            this.vEngSuivant.Location = new System.Drawing.Point(705, 752);
             this.vEngSuivant.MultiLineLabel = true;
             this.vEngSuivant.Name = "vEngSuivant";
             this.vEngSuivant.Size = new System.Drawing.Size(125, 23);
@@ -1760,7 +1760,7 @@ namespace GestionVte.Lot
             this.AcceptButton = this.vEngSuivant;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.vAnnuler;
-            this.ClientSize = new System.Drawing.Size(1004, 666);
+            this.ClientSize = new System.Drawing.Size(1004, 787);
             this.Controls.Add(this.vEngSuivant);
             this.Controls.Add(this.vBlock1);
             this.Controls.Add(this.vOk);

@@ -45,6 +45,7 @@ namespace GestionVteBis.Reservation
 		public ModifReservation()
 		{
 			int Rang = 0;
+			Size = new Size(600, 402);
 			vGroupMain.Text = LoadPack.Translate("Réservation, devis ou commande client");
 			vGroupMain.SetBounds(0, 0, 600, 170);
 			vGroupMain.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
@@ -89,7 +90,6 @@ namespace GestionVteBis.Reservation
 
 			Controls.AddRange(new Control[] { vGroupMain, controlCode, vQte, browseLignes });
 			Name = "ModifReservation";
-			Size = new Size(600, 402);
 		}
 
 		static string EnumDescription(TypeCdeClient Type)
