@@ -103,6 +103,15 @@ namespace Rensaren.Tests
             return true;
         }
 
+        /// <summary>The control in sight whole: in sight, and its rectangle inside each of its parents' (none cuts it off).</summary>
+        public static bool EnVueEntier(Control Champ)
+        {
+            System.Drawing.Rectangle Zone = Champ.RectangleToScreen(Champ.ClientRectangle);
+            for (Control Parent = Champ.Parent; Parent != null; Parent = Parent.Parent)
+                if (!Parent.RectangleToScreen(Parent.ClientRectangle).Contains(Zone)) return false;
+            return EnVue(Champ);
+        }
+
         /// <summary>Pumps messages for a while.</summary>
         public static void Pump(int DurationMs)
         {

@@ -527,6 +527,9 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => !Fin.NonVisible && GrilleMagasins.Items.Count > 0 && GrilleMagasins.Items.Cast<BListViewItem>().All(l => l.data[Fin.Index].formatText(Fin)
                     == BListView.ReturnDate(l.data[Fin.Index].donnee) && l.data[Fin.Index].donnee is DateTime && l.data[Fin.Index].formatText(Fin) != "")), "the stores' end date drawn");
                 Blocs.OnSuivant();
+                // The bulk entry: its « Enregistrer » and its filters' « Tout cocher », « Tout décocher » in sight
+                Control[] Boutons = SetupRensarenTests.Controles(Blocs).Where(c => c.Name == "vEng" || c is Button && c.Text.StartsWith("Tout ")).ToArray();
+                Assert.True(FenetresDeTest.Pump(() => Boutons.Length == 3 && Boutons.All(FenetresDeTest.EnVueEntier)), "in sight: " + string.Join(", ", Boutons.Where(FenetresDeTest.EnVueEntier).Select(b => b.Text)));
 
                 // Entry model by model (the bulk entry's option): the demo model's criterion, 30 % off
                 Blocs.ForcePanneaux((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Mass"), (TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix"));

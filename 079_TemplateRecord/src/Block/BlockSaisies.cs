@@ -229,7 +229,7 @@ namespace TemplateRecord.Block
                 }
                 finally
                 {
-                    vSplitContainerBlockSaisies.Panel2.ResumeLayout(false);
+                    vSplitContainerBlockSaisies.Panel2.ResumeLayout(true);
                     vSplitContainerBlockSaisies.Panel1.ResumeLayout(false);
                 }
             }

@@ -190,7 +190,8 @@ namespace TemplateRecord.Block
             }
             if (this._Onligne)
             {
-                System.Drawing.Graphics g = CreateGraphics();
+                // Measured on the screen while the button has no window: CreateGraphics would make it before its parent's, out of it under Mono (a button hidden then never shows)
+                System.Drawing.Graphics g = IsHandleCreated ? CreateGraphics() : System.Drawing.Graphics.FromHwnd(System.IntPtr.Zero);
                 try
                 {
                     // Font and format must stay identical to those in OnPaint, or the measured
