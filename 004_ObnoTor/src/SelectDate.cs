@@ -37,6 +37,9 @@ namespace ObnoTor
                     monthCalendar1.Location = new Point(-4, -12);
                 }
             }
+            else
+                // Mono writes a day only if its line holds in a cell as high as the font: DejaVu Sans 8.25 measures a pixel more, 8 holds
+                monthCalendar1.Font = new Font(monthCalendar1.Font.FontFamily, 8f);
             this.Lien = Lien;
 
             monthCalendar1.SelectionStart = Lien.Date;

@@ -325,6 +325,42 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ADateIsChosenByAClickInTheCalendarOfItsField()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                AvDate Date = new AvDate { Location = new Point(8, 310), Date = new DateTime(2026, 12, 15) };
+                Fenetre.Controls.Add(Date);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                // Its « ? » opens the calendar
+                ((Button)Date.Controls.Find("vBRecherche", false)[0]).PerformClick();
+                Form Choix = null;
+                Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "SelectDate" && f.Visible)) != null));
+                MonthCalendar Calendrier = Choix.Controls.OfType<MonthCalendar>().Single();
+                FenetresDeTest.Pump(300);
+                // The month's days drawn: dark figures in its lower half (under its title and the days' names)
+                using (Bitmap Image = new Bitmap(Calendrier.Width, Calendrier.Height))
+                {
+                    Calendrier.DrawToBitmap(Image, new Rectangle(Point.Empty, Calendrier.Size));
+                    int Sombres = Enumerable.Range(0, Image.Width * Image.Height / 2).Select(i => Image.GetPixel(i % Image.Width, Image.Height / 2 + i / Image.Width)).Count(c => c.GetBrightness() < 0.3f);
+                    Assert.True(Sombres > 100, "days drawn: " + Sombres);
+                }
+                // A click on the 24th, in sight, chooses it
+                Point Jour = Enumerable.Range(0, Calendrier.Width * Calendrier.Height).Select(i => new Point(i % Calendrier.Width, i / Calendrier.Width))
+                    .First(p => Calendrier.HitTest(p).HitArea == MonthCalendar.HitArea.Date && Calendrier.HitTest(p).Time == new DateTime(2026, 12, 24));
+                Assert.True(FenetresDeTest.EnVueEntier(Calendrier));
+                foreach (string Evenement in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(Evenement, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Calendrier, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Jour.X, Jour.Y, 0) });
+                Assert.True(FenetresDeTest.Pump(() => Choix.IsDisposed));
+                Assert.Equal(new DateTime(2026, 12, 24), Date.Date);
+                Fenetre.Kill();
+                Main.Kill();
+            });
+        }
+
+        [Fact]
         public void AlertWindowClosesItselfAfterItsDelay()
         {
             FenetresDeTest.Run(() =>
