@@ -50,11 +50,18 @@ namespace Rensaren.Tests
                 Saved.ReportOptions.FTP_URL.Protocol = "email";
                 Saved.ReportOptions.EmailAddress = "compta@exemple.fr";
 
-                using (ArgsFactureTraConf Control = new ArgsFactureTraConf())
+                using (ArgsFactureTraConf Control = new ArgsFactureTraConf { Dock = DockStyle.Fill })
+                using (Form Fenetre = new Form { ClientSize = new System.Drawing.Size(700, 600) })
                 {
                     ICronConfControl Conf = Control;
                     Conf.PostData("1");
                     Conf.LoadFromString(Saved.ToXml());
+                    // Shown, its collection's field with its « ? » and its filters whole in sight
+                    Fenetre.Controls.Add(Control);
+                    Fenetre.Show();
+                    FenetresDeTest.Pump(300);
+                    System.Windows.Forms.Control Options = SetupRensarenTests.Controles(Control).OfType<CronDesigner.TransfertCumule.FactureTraCumuleeParamControl>().Single();
+                    Assert.True(new[] { "avRechFileCollection", "filtersControl" }.All(n => FenetresDeTest.EnVueEntier(GestionVteFenetresTests.Champ<System.Windows.Forms.Control>(Options, n))), "in sight");
 
                     CronFactureTraArgs Result = CronFactureTraArgs.LoadFromXML(Conf.SaveToString());
                     Assert.True(Result.FacturesOptions.TotalMarque);

@@ -290,10 +290,12 @@ namespace Rensaren.Tests
                         Fiche.Show();
                         FenetresDeTest.Pump(300);
                         AvControl.AvBonsSelect Bons = SetupRensarenTests.Controles(Options).OfType<AvControl.AvBonsSelect>().Single();
-                        // « ? » of the range's start, then of its end: the receptions' list, drawn, the demo reception chosen
+                        // « ? » of the range's start, then of its end (whole in sight): the receptions' list, drawn, the demo reception chosen
                         foreach (string Bouton in new[] { "vButton1", "vButton2" })
                         {
-                            ((System.Windows.Forms.Button)Bons.Controls.Find(Bouton, true).Single()).PerformClick();
+                            System.Windows.Forms.Button Choix = (System.Windows.Forms.Button)Bons.Controls.Find(Bouton, true).Single();
+                            Assert.True(FenetresDeTest.EnVueEntier(Choix), Bouton + " in sight");
+                            Choix.PerformClick();
                             System.Windows.Forms.Form Liste = null;
                             Assert.True(FenetresDeTest.Pump(() => (Liste = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Name == "ListeREC")) != null), "ListeREC " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.Name)));
                             Browse.Browse Lignes = SetupRensarenTests.Controles(Liste).OfType<Browse.Browse>().Single();

@@ -121,9 +121,7 @@ namespace CronDesigner.LocalControls
             // 
             // avBonsSelect1
             // 
-            this.avBonsSelect1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
-                        | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.avBonsSelect1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.avBonsSelect1.BackColor = System.Drawing.SystemColors.Control;
             this.avBonsSelect1.Location = new System.Drawing.Point(3, 19);
             this.avBonsSelect1.MinimumSize = new System.Drawing.Size(227, 162);

@@ -41,6 +41,7 @@ namespace CronDesigner.TransfertCumule
 
         public FactureTraCumuleeParamControl()
         {
+            Size = new System.Drawing.Size(600, 431);
             MelnoBex.VLabel vLabelBons = new MelnoBex.VLabel();
             vLabelBons.Text = LoadPack.Translate("Bons (ex. 100-120;135) :");
             vLabelBons.SetBounds(3, 6, 150, 20);
@@ -79,7 +80,6 @@ namespace CronDesigner.TransfertCumule
             filtersControl.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
             Controls.Add(filtersControl);
 
-            Size = new System.Drawing.Size(600, 431);
             Post();
         }
 
