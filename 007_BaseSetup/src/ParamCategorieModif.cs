@@ -31,9 +31,9 @@ namespace BaseSetup
             {
                 VLabel Label = new VLabel();
                 Label.Text = LoadPack.Translate(Libelles[i]);
-                Label.SetBounds(6, Haut + 2 + 26 * i, 80, 16);
+                Label.SetBounds(6, Haut + 2 + 26 * i, 104, 16);
                 Choix[i].TableToUse = Tables[i];
-                Choix[i].SetBounds(90, Haut + 26 * i, 220, 21);
+                Choix[i].SetBounds(110, Haut + 26 * i, 200, 21);
                 Parent.Controls.Add(Label);
                 Parent.Controls.Add(Choix[i]);
             }

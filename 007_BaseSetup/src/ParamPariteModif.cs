@@ -359,7 +359,7 @@ namespace BaseSetup
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.Controls.Add(this.vGroupMain);
             this.Name = "ParamPariteModif";
-            this.Size = new System.Drawing.Size(245, 158);
+            this.Size = new System.Drawing.Size(300, 158);
             this.vGroupMain.ResumeLayout(false);
             this.vGroupMain.PerformLayout();
             this.ResumeLayout(false);

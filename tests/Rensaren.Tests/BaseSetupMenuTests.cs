@@ -529,6 +529,9 @@ namespace Rensaren.Tests
                     BaseSetup.ParamPariteModif Parite = Ouverte<BaseSetup.ParamPariteModif>();
                     Assert.True(FenetresDeTest.Pump(() => Texte(Parite, "avRechercheMonnaie").ToLower() == "franc suisse"), "currency given " + Texte(Parite, "avRechercheMonnaie"));
                     Champ<NumericUpDown>(Parite, "vNumericUpDownParite").Value = 0.95m;
+                    // « Rester en création » whole beside « Valider »
+                    CheckBox Rester = (CheckBox)Parite.FindForm().Controls.Find("vCheckBox_AutoGetBack", true).Single();
+                    Assert.True(Rester.Left + Rester.PreferredSize.Width <= Parite.FindForm().Controls.Find("vButtonOk", true).Single().Left, "Rester en création " + Rester.PreferredSize);
                     Parite.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Parite.GetIfRecordValidated(), 20000), "parity saved");
                     Browse.Browse Lignes = (Browse.Browse)Parites.Controls.Find("browse", true).Single();
@@ -682,6 +685,8 @@ namespace Rensaren.Tests
                     Texte.Text = Libelle;
                     // The demo season "été 2026"; grid, label and tax group left empty
                     Texte.Parent.Controls.OfType<AvTextBox.AvRechFile>().Single(c => c.TableToUse == AvTextBox.AvRechFile.table.Saison).ChoixNo = 327680;
+                    // Its labels read whole (« Grille de tailles », « Groupe de taxes »)
+                    Assert.All(Texte.Parent.Controls.OfType<MelnoBex.VLabel>(), l => Assert.True(TextRenderer.MeasureText(l.Text, l.Font).Width <= l.Width, l.Text));
                 }, Ligne => Cellule(Ligne, 0) == Libelle && Cellule(Ligne, 2) == "été 2026"));
                 RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
                 Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
