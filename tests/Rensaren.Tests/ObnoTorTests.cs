@@ -310,6 +310,14 @@ namespace Rensaren.Tests
                 VCtrlHotSpot Bulle = new VCtrlHotSpot(Fenetre.vTextBoxNom, "Nom obligatoire", "Saisissez le nom du client.", VCtrlHotSpotMode.PopAndGo);
                 FenetresDeTest.Pump(100);
                 Assert.False(Bulle.Closed);
+                // The field stays readable beside it: on the screen, no dark block of the balloon over it
+                Rectangle Champ = Fenetre.vTextBoxNom.RectangleToScreen(Fenetre.vTextBoxNom.ClientRectangle);
+                using (Bitmap Ecran = new Bitmap(Champ.Width, Champ.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(Ecran)) g.CopyFromScreen(Champ.Location, Point.Empty, Champ.Size);
+                    int Sombres = Enumerable.Range(0, Champ.Width * Champ.Height).Count(i => Ecran.GetPixel(i % Champ.Width, i / Champ.Width).GetBrightness() < 0.1f);
+                    Assert.True(Sombres < Champ.Width * Champ.Height / 10, "dark pixels over the field: " + Sombres);
+                }
                 Fenetre.vTextBoxNom.Text = "Durand";
                 Assert.True(Bulle.Closed);
 

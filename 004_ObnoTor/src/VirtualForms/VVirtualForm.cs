@@ -88,7 +88,20 @@ namespace ObnoTor.VirtualForms
         public new virtual void Show()
         {
             Opacity = _Alpha / 255d;
+            FondEcran();
             base.Show();
+        }
+
+        /// <summary>
+        /// Hors Windows, la couleur transparente n'est pas rendue (ni une Region, qui n'y fait que limiter le dessin) : le fond
+        /// non dessiné reprend l'écran que la fenêtre va couvrir (le champ que pointe une bulle reste lisible sous sa pointe)
+        /// </summary>
+        private void FondEcran()
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT || base.Visible) return;
+            Bitmap Ecran = new Bitmap(Width, Height);
+            using (Graphics g = Graphics.FromImage(Ecran)) g.CopyFromScreen(Location, Point.Empty, Size);
+            BackgroundImage = Ecran;
         }
 
         /// <summary>
@@ -109,6 +122,7 @@ namespace ObnoTor.VirtualForms
             if (!base.Visible)
             {
                 Opacity = 0;
+                FondEcran();
                 base.Show();
             }
             Fondu(Opacity, cible, TimeMs);
