@@ -370,6 +370,8 @@ namespace Rensaren.Tests
                 // Its line CH100 S as drawn: 1 at 39.90, and its date
                 Listes.BListView Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
                 Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == 1), "line");
+                // The grid within the record, its columns and scroll bar in reach
+                Assert.True(Fiche.ClientRectangle.Contains(Articles.Bounds), "the grid inside: " + Articles.Bounds);
                 Func<string, string> Texte = Nom => { Listes.BColumnHeader c = Articles.Columns.Cast<Listes.BColumnHeader>().Single(x => x.Text == Nom); return Articles.Items[0].data[c.Index].formatText(c); };
                 Assert.Equal(new[] { "1", Listes.BListView.ReturnMonetaire(39.90m), Listes.BListView.ReturnMonetaire(39.90m), Listes.BListView.ReturnDate(new DateTime(2026, 12, 20)) },
                     new[] { "Quantité", "P.V.U.", "P.V.T.", "Date prévue" }.Select(Texte));
@@ -525,6 +527,9 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => !Fin.NonVisible && GrilleMagasins.Items.Count > 0 && GrilleMagasins.Items.Cast<BListViewItem>().All(l => l.data[Fin.Index].formatText(Fin)
                     == BListView.ReturnDate(l.data[Fin.Index].donnee) && l.data[Fin.Index].donnee is DateTime && l.data[Fin.Index].formatText(Fin) != "")), "the stores' end date drawn");
                 Blocs.OnSuivant();
+                // The bulk entry: its « Enregistrer » and its filters' « Tout cocher », « Tout décocher » in sight
+                Control[] Boutons = SetupRensarenTests.Controles(Blocs).Where(c => c.Name == "vEng" || c is Button && c.Text.StartsWith("Tout ")).ToArray();
+                Assert.True(FenetresDeTest.Pump(() => Boutons.Length == 3 && Boutons.All(FenetresDeTest.EnVueEntier)), "in sight: " + string.Join(", ", Boutons.Where(FenetresDeTest.EnVueEntier).Select(b => b.Text)));
 
                 // Entry model by model (the bulk entry's option): the demo model's criterion, 30 % off
                 Blocs.ForcePanneaux((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Mass"), (TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix"));

@@ -310,6 +310,14 @@ namespace Rensaren.Tests
                 VCtrlHotSpot Bulle = new VCtrlHotSpot(Fenetre.vTextBoxNom, "Nom obligatoire", "Saisissez le nom du client.", VCtrlHotSpotMode.PopAndGo);
                 FenetresDeTest.Pump(100);
                 Assert.False(Bulle.Closed);
+                // The field stays readable beside it: on the screen, no dark block of the balloon over it
+                Rectangle Champ = Fenetre.vTextBoxNom.RectangleToScreen(Fenetre.vTextBoxNom.ClientRectangle);
+                using (Bitmap Ecran = new Bitmap(Champ.Width, Champ.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(Ecran)) g.CopyFromScreen(Champ.Location, Point.Empty, Champ.Size);
+                    int Sombres = Enumerable.Range(0, Champ.Width * Champ.Height).Count(i => Ecran.GetPixel(i % Champ.Width, i / Champ.Width).GetBrightness() < 0.1f);
+                    Assert.True(Sombres < Champ.Width * Champ.Height / 10, "dark pixels over the field: " + Sombres);
+                }
                 Fenetre.vTextBoxNom.Text = "Durand";
                 Assert.True(Bulle.Closed);
 
@@ -320,6 +328,42 @@ namespace Rensaren.Tests
                 Fenetre.Kill();
                 FenetresDeTest.Pump(100);
                 Assert.True(Reste.Closed);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
+        public void ADateIsChosenByAClickInTheCalendarOfItsField()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
+                AvDate Date = new AvDate { Location = new Point(8, 310), Date = new DateTime(2026, 12, 15) };
+                Fenetre.Controls.Add(Date);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                // Its « ? » opens the calendar
+                ((Button)Date.Controls.Find("vBRecherche", false)[0]).PerformClick();
+                Form Choix = null;
+                Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "SelectDate" && f.Visible)) != null));
+                MonthCalendar Calendrier = Choix.Controls.OfType<MonthCalendar>().Single();
+                FenetresDeTest.Pump(300);
+                // The month's days drawn: dark figures in its lower half (under its title and the days' names)
+                using (Bitmap Image = new Bitmap(Calendrier.Width, Calendrier.Height))
+                {
+                    Calendrier.DrawToBitmap(Image, new Rectangle(Point.Empty, Calendrier.Size));
+                    int Sombres = Enumerable.Range(0, Image.Width * Image.Height / 2).Select(i => Image.GetPixel(i % Image.Width, Image.Height / 2 + i / Image.Width)).Count(c => c.GetBrightness() < 0.3f);
+                    Assert.True(Sombres > 100, "days drawn: " + Sombres);
+                }
+                // A click on the 24th, in sight, chooses it
+                Point Jour = Enumerable.Range(0, Calendrier.Width * Calendrier.Height).Select(i => new Point(i % Calendrier.Width, i / Calendrier.Width))
+                    .First(p => Calendrier.HitTest(p).HitArea == MonthCalendar.HitArea.Date && Calendrier.HitTest(p).Time == new DateTime(2026, 12, 24));
+                Assert.True(FenetresDeTest.EnVueEntier(Calendrier));
+                foreach (string Evenement in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(Evenement, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Calendrier, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Jour.X, Jour.Y, 0) });
+                Assert.True(FenetresDeTest.Pump(() => Choix.IsDisposed));
+                Assert.Equal(new DateTime(2026, 12, 24), Date.Date);
+                Fenetre.Kill();
                 Main.Kill();
             });
         }
