@@ -108,7 +108,7 @@ namespace BaseSetup
 
     /// <summary>
     /// Fiche d'un groupe de magasins (MetierGroupeMagasins) : son libellé et ses magasins, cochés
-    /// dans la liste des magasins de la base.
+    /// dans la liste des magasins de la base hors quarantaine.
     /// </summary>
     public class ParamGroupesMagasinsModif : FicheMetier
     {
@@ -126,6 +126,7 @@ namespace BaseSetup
             listMagasins.Height = 125;
             foreach (InfosMagasin Magasin in SGBDM.Magasins)
             {
+                if (Magasin.EnQuarantaine) continue;
                 _Magasins.Add(Convert.ToInt64(Magasin.NoMagasin));
                 listMagasins.Items.Add(Magasin.Libelle);
             }

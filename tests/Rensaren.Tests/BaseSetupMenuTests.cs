@@ -317,6 +317,29 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheStoreGroupRecordOffersTheLiveStoresOnly()
+        {
+            const long Ferme = 997 * 16384L + 3;
+            try
+            {
+                // A store deleted (put in quarantine) before the login
+                BaseSetupTests.Sql("INSERT INTO magasin (no_magasin, code_magasin, nom, no_pays, no_monnaies, no_societe, quarantaine) VALUES (@p0, 53, 'magasin fermé', 16384, 16384, 16384, 1)", Ferme);
+                Connecte(Service =>
+                {
+                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamGroupesMagasins)));
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    BaseSetup.ParamGroupesMagasinsModif Fiche = Ouverte<BaseSetup.ParamGroupesMagasinsModif>();
+                    CheckedListBox Magasins = Champ<CheckedListBox>(Fiche, "listMagasins");
+                    Assert.Contains("magasin de démonstration", Magasins.Items.Cast<string>());
+                    Assert.DoesNotContain("magasin fermé", Magasins.Items.Cast<string>());
+                    Fiche.FindForm().Close();
+                    Liste.Close();
+                });
+            }
+            finally { BaseSetupTests.Sql("DELETE FROM magasin WHERE no_magasin = @p0", Ferme); }
+        }
+
+        [Fact]
         public void ACompanyAndACommercialSectorOfTheDemoSellerAreCreatedReopenedChangedAndDeleted()
         {
             try
