@@ -184,6 +184,7 @@ namespace BaseSetup
             this.vExplainations1 = new MelnoBex.Templates.VExplainations();
             this.vGroupMain.SuspendLayout();
             this.SuspendLayout();
+            this.TableSchema.Table = "parites";
             // 
             // vGroupMain
             // 

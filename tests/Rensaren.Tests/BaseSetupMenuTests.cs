@@ -570,6 +570,53 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>The row of the reference No</summary>
+        static Func<Browse.Browse, int, bool> DeReference(long No)
+        {
+            return (Lignes, i) => Convert.ToString(Lignes.GetChampDeReference(i)) == No.ToString();
+        }
+
+        [Fact]
+        public void TheDemoEuroOpenedFromItsListIsValidatedUnchanged()
+        {
+            Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+            {
+                Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamMonnaies)));
+                BaseSetup.ParamMonnaiesModif Fiche = Modifie<BaseSetup.ParamMonnaiesModif>(Liste, DeReference(16384));
+                Assert.True(FenetresDeTest.Pump(() => Texte(Fiche, "textBoxNom") == "euro"));
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "validated");
+                Liste.Close();
+            }));
+        }
+
+        [Fact]
+        public void AParityOfTheDemoFrancOpensWithItsDecimals()
+        {
+            const long No = 997 * 16384L + 5;
+            try
+            {
+                BaseSetupTests.Sql("INSERT INTO parites (no_parites, no_monnaies, parite, date_validite) VALUES (@p0, 83574784, 1.105, '2026-01-01')", No);
+                Connecte(Service =>
+                {
+                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamMonnaies)));
+                    BaseSetup.ParamMonnaiesModif Monnaie = Modifie<BaseSetup.ParamMonnaiesModif>(Liste, DeReference(83574784));
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Monnaie, "buttonParites").Enabled));
+                    Champ<Button>(Monnaie, "buttonParites").PerformClick();
+                    Form Parites = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Parites = Application.OpenForms.OfType<BaseSetup.ParamParites>().FirstOrDefault()) != null));
+                    NumericUpDown Parite = Champ<NumericUpDown>(Modifie<BaseSetup.ParamPariteModif>(Parites, DeReference(No)), "vNumericUpDownParite");
+                    Assert.True(FenetresDeTest.Pump(() => Parite.Value == 1.105m), "read");
+                    Assert.Equal(1.105m, decimal.Parse(Parite.Text));
+                    Parite.FindForm().Close();
+                    Parites.Close();
+                    Monnaie.FindForm().Close();
+                    Liste.Close();
+                });
+            }
+            finally { BaseSetupTests.Sql("DELETE FROM parites WHERE no_parites = @p0", No); }
+        }
+
         [Fact]
         public void ACountryAndAPostcodeInItAreCreatedReopenedChangedAndDeleted()
         {
@@ -623,11 +670,17 @@ namespace Rensaren.Tests
         /// <summary>The group of the list's row that Ligne accepts (the list and a row's index), opened by « Modifier »</summary>
         static BaseSetup.ParamGroupe_TaxeModif Modifie(Form Liste, Func<Browse.Browse, int, bool> Ligne)
         {
+            return Modifie<BaseSetup.ParamGroupe_TaxeModif>(Liste, Ligne);
+        }
+
+        /// <summary>The record T of the list's row that Ligne accepts (the list and a row's index), opened by « Modifier »</summary>
+        static T Modifie<T>(Form Liste, Func<Browse.Browse, int, bool> Ligne) where T : Control
+        {
             Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
             Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Ligne(Lignes, i))));
             Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Ligne(Lignes, i));
             ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
-            return Ouverte<BaseSetup.ParamGroupe_TaxeModif>();
+            return Ouverte<T>();
         }
 
         [Fact]

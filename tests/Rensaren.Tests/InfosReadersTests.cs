@@ -45,7 +45,7 @@ namespace Rensaren.Tests
             // Numbers without a row are left out of the result.
             InfosMonnaie[] monnaies = InfosMonnaie.CreateFromNos(null, _Pool, "1", "16384");
             Assert.Single(monnaies);
-            Assert.Equal("EUR", monnaies[0].CodeInternationnal);
+            Assert.Equal("978", monnaies[0].CodeInternationnal);
             Assert.Equal(0, monnaies[0].Flag);
         }
 

@@ -8,7 +8,7 @@ SET client_encoding = 'UTF8';
 
 INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '', 'FR');
 
-INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, 'EUR');
+INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, '978');
 
 -- Type de carte standard que tient toute base (009 : le type de carte client par défaut, 16384 quand
 -- le paramètre ParamsCarteDefaut est vide), sans avantage : ses options telles que sa fiche les enregistre

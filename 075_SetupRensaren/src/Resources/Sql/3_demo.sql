@@ -355,7 +355,7 @@ INSERT INTO photo (no_photo, md5, size, data, last_modified) VALUES
 -- et une vente du dépôt le même jour par la vendeuse de démonstration, payée en espèces (051 : factures clients ; une facture lit
 -- les parités des deux monnaies de son magasin).
 -- ---------------------------------------------------------------------------
-INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (83574784, 'franc', 'F', 0, 'FRF');
+INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (83574784, 'franc', 'F', 0, '250');
 
 INSERT INTO parites (no_parites, no_monnaies, date_debut, date_fin, parite, flag) VALUES
 	(83574784, 16384, '2000-01-01', '2025-12-31 23:59:59', 1, 1),
