@@ -317,7 +317,7 @@ namespace Rensaren.Tests
 
             // The slip, as the service prints it: the reception's sizes as detmvt holds them
             string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Config, "bon-reception.pdf");
-            Assert.Matches(@"CH100\s+bleu\s+25\s", Pdf);
+            Assert.Matches(@"CH100-bleu\s+bleu\s+25\s", Pdf);
             Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
         }
 

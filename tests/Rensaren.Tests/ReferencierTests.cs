@@ -450,10 +450,11 @@ namespace Rensaren.Tests
             finally { Directory.Delete(Dossier, true); }
         }
 
-        /// <summary>The demo criteria given back their photo sequences as 3_demo.sql has them, the imported photos removed</summary>
+        /// <summary>The demo criteria given back their photo sequences as 3_demo.sql has them, the imported photos (those replaced too) removed</summary>
         static void RendLesPhotos(BehindLicence.Service Service)
         {
-            BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE importees AS SELECT no_sequencephoto FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ") AND no_sequencephoto <> 278528; " +
+            BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE importees AS SELECT no_sequencephoto FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ") AND no_sequencephoto <> 278528 " +
+                "UNION SELECT no_sequencephoto FROM sequencephoto WHERE quarantaine <> 0 AND no_sequencephoto <> 278528 AND no_sequencephoto NOT IN (SELECT no_sequencephoto FROM critmod WHERE no_sequencephoto IS NOT NULL); " +
                 "UPDATE critmod SET no_sequencephoto = NULL WHERE no_critmod IN (4915200, 327680); UPDATE critmod SET no_sequencephoto = 278528 WHERE no_critmod = 278528; " +
                 "UPDATE sequencephoto SET quarantaine = 0 WHERE no_sequencephoto = 278528; " +
                 "CREATE TEMP TABLE photos AS SELECT no_photo FROM listesequencephoto WHERE no_sequencephoto IN (SELECT no_sequencephoto FROM importees); " +
@@ -557,6 +558,35 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void PhotoImportRunFiveTimesLeavesItsPhotosOnceAndTheModelPhotosExportNamesEachByItsColour()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "photos-modeles-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            DansLeService(Service =>
+            {
+                try
+                {
+                    string Journal;
+                    for (int i = 0; i < 5; i++) ImportePhotos(Service, out Journal);
+                    // The folder's four photos in use once: those of the sequences replaced went with them
+                    Assert.Equal(4L, Lire(Service, "SELECT count(*) FROM photo WHERE quarantaine = 0 AND no_photo <> 83574784"));
+                    // Under the export's own names, « <Modele>-<Niveau2>-<Ordre> »: each CH100 by its colour
+                    EditionsSpec.Cron.ExportPhotosModeleCronArgs Args = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
+                    Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.HTMLColor = "#FFFFFF";
+                    string Rapport = Lance(Service, "EditionsSpec", typeof(EditionsSpec.Cron.ExportPhotosModele), Args.ToXml(), out Journal);
+                    Assert.Contains(" 4 photos ont été exportées", Rapport);
+                    Assert.Equal(new[] { "ch100-blanc-1.jpg", "ch100-bleu-1.jpg", "pull01--1.jpg", "pull01--2.jpg" }, Directory.GetFiles(Dossier).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+                }
+                finally
+                {
+                    RendLesPhotos(Service);
+                    Directory.Delete(Dossier, true);
+                }
+            });
+        }
+
+        [Fact]
         public void PhotosExportSendsEachImportedPhotoByFtpAtTheSizeSet()
         {
             // An FTP server of Debian's python3-pyftpdlib on a free port of 127.0.0.1, writing to a folder of the test
@@ -582,7 +612,8 @@ namespace Rensaren.Tests
                             catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
                         }
                         string Journal;
-                        ImportePhotos(Service, out Journal);
+                        // Run again over its unchanged folder, as a schedule does
+                        for (int i = 0; i < 3; i++) ImportePhotos(Service, out Journal);
                         EditionsSpec.Cron.ExportPhotosCronArgs Args = new EditionsSpec.Cron.ExportPhotosCronArgs();
                         Args.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "pftp", Host = "127.0.0.1", Port = (ushort)Port, Path = "/" };
                         Args.Width = 32;
@@ -592,10 +623,11 @@ namespace Rensaren.Tests
                         string Rapport = Lance(Service, "DataExport", typeof(EditionsSpec.Cron.ExportPhotos), Args.ToXml(), out Journal);
 
                         Assert.False(Rapport.Contains("Exception") || Rapport.Contains("erreurs suivantes"), Rapport);
-                        // Each imported photo, JPEG or PNG, and the demo's one, as a JPEG of the size set
+                        // Each photo in use, imported (once) or the demo's one, as a JPEG of the size set
                         string[] Photos = ((string)BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(ls.no_photo::text, ',') FROM critmod c JOIN listesequencephoto ls ON (ls.no_sequencephoto = c.no_sequencephoto) " +
                             "WHERE c.no_critmod IN (" + CritmodsPhotos + ")")).Split(',');
                         Assert.Equal(4, Photos.Length);
+                        Assert.Equal(Photos.Length + 1, Directory.GetFiles(Depot).Length);
                         foreach (string No in Photos.Concat(new[] { "83574784" }))
                             using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(Path.Combine(Depot, "photo-" + No + ".jpg")))
                             {

@@ -7,7 +7,7 @@ namespace GestionBase.ClassWrite
     /// <summary>
     /// Table sequencephoto : une séquence de photos (listesequencephoto -> photo). Une nouvelle
     /// séquence remplace celle dont le numéro est No_SequencePhotoQuarantaine, qui est mise en
-    /// quarantaine à l'écriture.
+    /// quarantaine avec ses photos à l'écriture.
     /// </summary>
     public class TSequencePhoto : TClassWrite
     {
@@ -33,7 +33,7 @@ namespace GestionBase.ClassWrite
         /// <summary>
         /// La séquence, puis chacune de ses photos, numérotées 1, 2… dans leur ordre : le numéro de la séquence créée est reporté
         /// dans les lignes listesequencephoto par les liens (comme Add.SequencePhoto), puis
-        /// l'ancienne séquence passe en quarantaine.
+        /// l'ancienne séquence et ses photos passent en quarantaine.
         /// </summary>
         public override Instructions InstructionWrite()
         {
@@ -54,6 +54,9 @@ namespace GestionBase.ClassWrite
                 _Instructions.Add(new InstructionUpdate("sequencephoto",
                     new Field[] { new Field("quarantaine", (int)TypeQuarantaine.Quarantaine) },
                     _No_SequencePhotoQuarantaine));
+                _Instructions.Add(new InstQuanrantaineWithCondition("photo",
+                    "no_photo IN (SELECT no_photo FROM listesequencephoto WHERE no_sequencephoto = {0})", TypeQuarantaine.Quarantaine,
+                    new Field[] { new Field("no_sequencephoto", _No_SequencePhotoQuarantaine) }));
             }
             return _Instructions;
         }

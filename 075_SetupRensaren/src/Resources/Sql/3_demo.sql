@@ -465,6 +465,9 @@ INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, '') ON CONFLICT DO N
 INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
 -- les critères de la chemise et du pull aussi (l'exportation des photos des modèles lit leurs libellés)
 UPDATE critmod SET no_niveau1 = 16384001, no_niveau2 = 16384001, no_niveau3 = 16384001, no_niveau4 = 16384001 WHERE no_critmod IN (327680, 4915200);
+-- les deux chemises CH100 ont leur couleur au niveau 2, comme les noms de leurs photos (« <modele>-<niveau2>-<ordre> »)
+INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384002, 'bleu'), (16384003, 'blanc') ON CONFLICT DO NOTHING;
+UPDATE critmod SET no_niveau2 = 16384002 WHERE no_critmod = 327680;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (16384001, 327680, 327680, 327680, 'po200', 'polo piqué') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
@@ -491,7 +494,7 @@ INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, cod
 	VALUES (278528, 327680, 327680, 327680, 'ch100', 'chemise oxford') ON CONFLICT DO NOTHING;
 INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (278528, 'chemise oxford blanc') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
-	VALUES (278528, 278528, 'blanc', false, 278528, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
+	VALUES (278528, 278528, 'blanc', false, 278528, 16384001, 16384003, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock)
