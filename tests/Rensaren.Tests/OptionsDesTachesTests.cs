@@ -145,6 +145,41 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TransferInvoiceOptionsRefuseSlipsWithoutTheirCollectionAndWithItTheInvoiceIsWritten()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "facture-tra-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                try
+                {
+                    // The demo transfer's slip, its collection left empty
+                    EditionsSpec.FactureTraCumulee.CronFactureTraArgs Args = new EditionsSpec.FactureTraCumulee.CronFactureTraArgs();
+                    Args.FacturesOptions.CodeBons = new[] { new CronArgsBon.PlageBon("16384") };
+                    Args.ReportOptions.FTP_URL = new VNWURL { Protocol = "file", Path = Dossier };
+                    Args.ReportOptions.Name = "facture";
+                    string Config;
+                    CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+                    using (Form F = Fiche.GetNewRecordWindow())
+                    {
+                        F.Show();
+                        ICronConfControl Options = Onglet(Fiche, typeof(EditionsSpec.Cron.EditFactureTraCumulee), Args.ToXml());
+                        AvTextBox.AvRechFile Collection = SetupRensarenTests.Controles((Control)Options).OfType<AvTextBox.AvRechFile>().Single(c => c.TableToUse == AvTextBox.AvRechFile.table.Collection);
+                        Assert.Equal("", Options.SaveToString());
+                        Assert.Same(Collection, typeof(ObnoTor.VCtrlHotSpot).GetField("FormControl", Prive).GetValue(Application.OpenForms.OfType<ObnoTor.VCtrlHotSpot>().Last()));
+                        // The slips' collection chosen
+                        Collection.ChoixNo = 83574784;
+                        Config = Options.SaveToString();
+                    }
+                    string Message = Lance(Service, typeof(EditionsSpec.Cron.EditFactureTraCumulee), Config);
+                    Assert.True(File.Exists(Path.Combine(Dossier, "facture.pdf")), Message + string.Join(", ", Directory.GetFiles(Dossier)));
+                }
+                finally { Directory.Delete(Dossier, true); }
+            });
+        }
+
+        [Fact]
         public void WeeklyHistoryHarvestStoresTheWeeksSalesUnderOneDayOfTheWeek()
         {
             const long No = 839 * 16384L + 4;

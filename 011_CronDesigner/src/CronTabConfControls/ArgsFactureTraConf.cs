@@ -26,9 +26,8 @@ namespace CronDesigner.CronTabConfControls
             _data.FacturesOptions = factureTraCumuleeParamControl1.Options;
             _data.ReportOptions = cronReportConfig1.Value;
 
-            // Unset output settings save as an empty string instead of XML, so the invoice options
-            // are dropped too.
-            if (_data.ReportOptions == null) return "";
+            // Unset output settings, or invoice options refused, save as an empty string instead of XML.
+            if (_data.ReportOptions == null || _data.FacturesOptions == null) return "";
 
             return _data.ToXml();
         }

@@ -118,13 +118,19 @@ namespace CronDesigner.TransfertCumule
         }
 
         /// <summary>
-        /// Options de la facture, avec la saisie reportée
+        /// Options de la facture, avec la saisie reportée ; null, refusées sur le champ de la collection,
+        /// quand des bons sont donnés sans leur collection
         /// </summary>
         public FactureTransfertCumuleeOptions Options
         {
             get
             {
                 Get();
+                if (_Options.CodeBons.Length > 0 && String.IsNullOrEmpty(_Options.NoCollection))
+                {
+                    new ObnoTor.VCtrlHotSpot(avRechFileCollection, 150994945);
+                    return null;
+                }
                 return _Options;
             }
             set
