@@ -134,5 +134,72 @@ namespace Rensaren.Tests
                 });
             }
         }
+
+        /// <summary>Runs what is posted to it on the thread of a window</summary>
+        class ContexteDeFenetre : System.Threading.SynchronizationContext
+        {
+            readonly Control Fenetre;
+            public ContexteDeFenetre(Control Fenetre) { this.Fenetre = Fenetre; }
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { Fenetre.BeginInvoke(d, state); }
+        }
+
+        [Fact]
+        public void TheErrorWindowsReportReachesTheSmtpServerItsSettingsName()
+        {
+            // An SMTP server at the host and port the program's settings name (SmtpHost, SmtpPort), keeping what it is sent
+            System.Net.Sockets.TcpListener Serveur = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["SmtpHost"]),
+                int.Parse(System.Configuration.ConfigurationManager.AppSettings["SmtpPort"]));
+            Serveur.Start();
+            System.Text.StringBuilder Recu = new System.Text.StringBuilder();
+            System.Threading.Thread Smtp = new System.Threading.Thread(() =>
+            {
+                using (System.Net.Sockets.TcpClient Client = Serveur.AcceptTcpClient())
+                using (System.IO.StreamReader Lu = new System.IO.StreamReader(Client.GetStream()))
+                using (System.IO.StreamWriter Ecrit = new System.IO.StreamWriter(Client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                {
+                    Ecrit.WriteLine("220 test");
+                    bool Message = false;
+                    for (string Ligne; (Ligne = Lu.ReadLine()) != null && !Ligne.StartsWith("QUIT"); )
+                    {
+                        lock (Recu) Recu.AppendLine(Ligne);
+                        if (Message && Ligne != ".") continue;
+                        Message = Ligne == "DATA";
+                        Ecrit.WriteLine(Message ? "354 go" : "250 ok");
+                    }
+                    Ecrit.WriteLine("221 bye");
+                }
+            });
+            Smtp.IsBackground = true;
+            Smtp.Start();
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    // The error window as the program opens it for an error logged, its « Envoyer l'erreur à votre distributeur... »
+                    // chosen; the message box that ends the sending answered
+                    string Fin = null;
+                    using (Timer Reponse = new Timer { Interval = 100 })
+                    using (Rensaren.ErrorWindow Fenetre = new Rensaren.ErrorWindow { Entry = new LogEntry(new Exception("stock insuffisant"), DateTime.Now, "test", LogType.Error) })
+                    {
+                        Reponse.Tick += delegate { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { Fin = Boite.Text; Boite.Close(); } };
+                        Reponse.Start();
+                        Fenetre.Show();
+                        // (its sending ends on this thread, the program's one: Mono's own context posts to the first window thread of
+                        // the process, an earlier test's, gone)
+                        System.Threading.SynchronizationContext.SetSynchronizationContext(new ContexteDeFenetre(Fenetre));
+                        ((MenuItem)typeof(Rensaren.ErrorWindow).GetField("vMenuItemErrSend", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Fenetre)).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Fin != null, 30000), "sent");
+                        Assert.Equal("Envoi terminé !", Fin);
+                    }
+                });
+                lock (Recu)
+                {
+                    Assert.Contains("RCPT TO:<support@vendor.example>", Recu.ToString());
+                    // (the report of a problem, identified by its licence)
+                    Assert.Matches(@"Subject: .*PBM", Recu.ToString());
+                }
+            }
+            finally { Serveur.Stop(); }
+        }
     }
 }
