@@ -416,12 +416,22 @@ namespace Rensaren
                 l_MailMessage.Attachments.Add(new Attachment(l_MS, "Copie d'écran.jpg", "image/jpeg"));
             }
 
-            _SMTPCli = new SmtpClient(System.Configuration.ConfigurationManager.AppSettings["SmtpHost"] ?? "mail.vendor.example", Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["SmtpPort"] ?? "25"));
+            _SMTPCli = ClientSmtp();
             _SMTPCli.DeliveryMethod = SmtpDeliveryMethod.Network;
             _SMTPCli.SendCompleted += new SendCompletedEventHandler(_SMTPCli_SendCompleted);
             // The send runs asynchronously, and the form stays usable meanwhile. Closing the
             // window cancels it through ErrorWindow_Closed.
             _SMTPCli.SendAsync(l_MailMessage, _SMTPCli);
+        }
+
+        /// <summary>
+        /// Le serveur SMTP que nomment les réglages du programme (SmtpHost, SmtpPort), lus dans son fichier : sous Mono,
+        /// les encodeurs de System.Web (HttpUtility.HtmlEncode) remplacent les réglages que lit ConfigurationManager.AppSettings.
+        /// </summary>
+        internal static SmtpClient ClientSmtp()
+        {
+            System.Configuration.KeyValueConfigurationCollection Reglages = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings;
+            return new SmtpClient(Reglages["SmtpHost"] == null ? "mail.vendor.example" : Reglages["SmtpHost"].Value, Reglages["SmtpPort"] == null ? 25 : Convert.ToInt32(Reglages["SmtpPort"].Value));
         }
 
         private void _SMTPCli_SendCompleted(object sender, AsyncCompletedEventArgs e)

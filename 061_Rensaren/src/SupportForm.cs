@@ -87,7 +87,7 @@ namespace Rensaren
                 l_MailMessage.Attachments.Add(new Attachment(l_MS, "Copie d'écran.jpg", "image/jpeg"));
             }
 
-            _SMTPCli = new SmtpClient(System.Configuration.ConfigurationManager.AppSettings["SmtpHost"] ?? "mail.vendor.example", Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["SmtpPort"] ?? "25"));
+            _SMTPCli = ErrorWindow.ClientSmtp();
             _SMTPCli.DeliveryMethod = SmtpDeliveryMethod.Network;
             _SMTPCli.SendCompleted += new SendCompletedEventHandler(_SMTPCli_SendCompleted);
             _SMTPCli.SendAsync(l_MailMessage, _SMTPCli);

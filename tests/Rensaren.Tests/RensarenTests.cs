@@ -147,8 +147,8 @@ namespace Rensaren.Tests
         public void TheErrorWindowsReportReachesTheSmtpServerItsSettingsName()
         {
             // An SMTP server at the host and port the program's settings name (SmtpHost, SmtpPort), keeping what it is sent
-            System.Net.Sockets.TcpListener Serveur = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["SmtpHost"]),
-                int.Parse(System.Configuration.ConfigurationManager.AppSettings["SmtpPort"]));
+            System.Configuration.KeyValueConfigurationCollection Reglages = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings;
+            System.Net.Sockets.TcpListener Serveur = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(Reglages["SmtpHost"].Value), int.Parse(Reglages["SmtpPort"].Value));
             Serveur.Start();
             System.Text.StringBuilder Recu = new System.Text.StringBuilder();
             System.Threading.Thread Smtp = new System.Threading.Thread(() =>
