@@ -88,6 +88,15 @@ namespace MelnoBex
             Format += new ListControlConvertEventHandler(AvComboBoxEnum_Format);
         }
 
+        /// <summary>
+        /// Une valeur que la liste ne tient pas y laisse la valeur choisie, comme la liste de Windows (celle de Mono se vide).
+        /// </summary>
+        public new object SelectedItem
+        {
+            get { return base.SelectedItem; }
+            set { if (value == null || Items.Contains(value)) base.SelectedItem = value; }
+        }
+
         #region Filtres
         /// <summary>
         /// Ne liste plus que les valeurs données.

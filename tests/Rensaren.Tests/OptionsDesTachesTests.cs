@@ -269,6 +269,49 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ANewReplenishmentTaskIsSavedAsItOpens()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_crontab::text, ',') FROM crontab"));
+                try
+                {
+                    // Système › Gestion des tâches automatisées › Créer, « Réapprovisionnement » chosen, its options shown once their stores are read
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+                    CronDesigner.GeneralCronTab Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    CronDesigner.CronTabRecord Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+                    AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
+                    Assert.True(Taches.SelectedEntry(Entree(typeof(norteRo.StockMini.TacheCronReappro)).Id));
+                    // (its icon clicked)
+                    typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(AvControl.Categoriseur).GetField("_Liste", Prive).GetValue(Taches), new object[] { EventArgs.Empty });
+                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
+                    TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
+                    Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
+                    Onglets.SelectedTab = Options;
+                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options.Controls.Cast<Control>().Single());
+                    Assert.True(FenetresDeTest.Pump(() => Recepteurs.Items.Count > 0), "stores");
+
+                    // Saved as it is, on a type of request its list holds
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    string Config = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT args FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@a, ','))", "@a", Avant));
+                    Assert.Equal(DalvaFen.OpTra._OpAstock, (DalvaFen.OpTra)norteRo.StockMini.ReapproArgs.LoadFromXML(Config).ModeTransfert);
+                    Liste.Close();
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@a, ','))", "@a", Avant);
+                    RetirePriorites(Service);
+                }
+            });
+        }
+
+        [Fact]
         public void AMessageTaskPutsItsMessageInEveryProfilesBox()
         {
             const string Nettoyage = "DELETE FROM imessage_profil WHERE no_imessage IN (SELECT no_imessage FROM imessage WHERE corps = 'inventaire lundi'); DELETE FROM imessage WHERE corps = 'inventaire lundi'";
