@@ -25,7 +25,7 @@ namespace StockIdeal
 		}
 		private void	BrowseMag_AppelLigneParLigne (List <Magasin> Liste, Magasin DonneeDansListe, BListViewItem Ligne)
 		{
-			Ligne.data [0].donnee = DonneeDansListe.FormattedName ;
+			Ligne.data [0].donnee = DonneeDansListe.Libelle ;
 			// Slot past the last column holds the store itself, not shown.
 			Ligne.data [this.Columns.Count].donnee = DonneeDansListe ;	// La donnee supplémentaire = l'objet lui-meme.
 			// Only one flag is shown per list: ActifR when MagR is true, otherwise ActifE.

@@ -388,7 +388,6 @@ namespace Rensaren.Tests
             {
                 // The slips there were, and an ideal stock of 20 CH100 S at the demo store, which holds 8
                 string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
-                string Nouvelles = "SELECT no_entcde FROM entcde WHERE NOT no_entcde::text = ANY(string_to_array(@a, ','))";
                 BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
                 try
                 {
@@ -412,17 +411,64 @@ namespace Rensaren.Tests
                     string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
 
                     // An order slip of the 12 missing, from the model's supplier, named in the report
-                    Assert.True("327680:12" == Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || ':' || d.qt_cde, ',') FROM entcde e JOIN ligcde l ON l.no_entcde = e.no_entcde " +
-                        "JOIN detcde d ON d.no_ligcde = l.no_ligcde WHERE e.no_entcde IN (" + Nouvelles + ") AND e.no_fournisseur = 327680", "@a", Avant)), Message);
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
                     Assert.Matches("le bon de commande [0-9-]+ a été généré dans la collection été 2026", Message);
                 }
-                finally
+                finally { RetireCommandes(Service, Avant); }
+            });
+        }
+
+        /// <summary>The order slips written since Avant (the slips there were) taken back, with CH100 S's ideal stock and the priorities.</summary>
+        private static void RetireCommandes(BehindLicence.Service Service, string Avant)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE cde AS " + Nouvelles + "; DELETE FROM detcde WHERE no_ligcde IN (SELECT no_ligcde FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde)); " +
+                "DELETE FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DELETE FROM entcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DROP TABLE cde", "@a", Avant);
+            BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_article = 327680");
+            RetirePriorites(Service);
+        }
+
+        private const string Nouvelles = "SELECT no_entcde FROM entcde WHERE NOT no_entcde::text = ANY(string_to_array(@a, ','))";
+
+        /// <summary>The articles and quantities of the order slips from the demo model's supplier written since Avant.</summary>
+        private static string Commande(BehindLicence.Service Service, string Avant)
+        {
+            return Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || ':' || d.qt_cde, ',') FROM entcde e JOIN ligcde l ON l.no_entcde = e.no_entcde " +
+                "JOIN detcde d ON d.no_ligcde = l.no_ligcde WHERE e.no_entcde IN (" + Nouvelles + ") AND e.no_fournisseur = 327680", "@a", Avant));
+        }
+
+        [Fact]
+        public void AReplenishmentOnManualPrioritiesOrdersWhatIsMissingOnce()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // An ideal stock of 20 CH100 S at the demo store, which holds 8
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
+                try
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE cde AS " + Nouvelles + "; DELETE FROM detcde WHERE no_ligcde IN (SELECT no_ligcde FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde)); " +
-                        "DELETE FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DELETE FROM entcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DROP TABLE cde", "@a", Avant);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_article = 327680");
-                    RetirePriorites(Service);
+                    norteRo.StockMini.ReapproArgs Args = new norteRo.StockMini.ReapproArgs { MethodeReappro = norteRo.StockMini.ManageReappro.MethReappro.Cde, ModeTransfert = (int)DalvaFen.OpTra._OpAstock };
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+                    // « Définir manuellement la priorité des magasins », the demo store, named in the receivers' list, ticked there
+                    string Config = Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
+                    {
+                        StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
+                        Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                        if (Magasin == null) return false;
+                        ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
+                        Assert.Contains("démonstration", Magasin.data[0].formatText(Recepteurs.Columns[0]).ToLower());
+                        Magasin.data[0].Check = CheckState.Checked;
+                        typeof(StockIdeal.Reappro).GetMethod("listeAvecBoutonPrioMagsE_EventCheckBoxChange", Prive).Invoke(Options, new object[] { Recepteurs, new Listes.EventArgsCheckBox(new System.Collections.Generic.List<Listes.BListViewItem> { Magasin }, Recepteurs.Columns[0]) });
+                        return true;
+                    });
+
+                    // An order slip of the 12 missing; run again, nothing more is ordered
+                    string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
+                    Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
                 }
+                finally { RetireCommandes(Service, Avant); }
             });
         }
 

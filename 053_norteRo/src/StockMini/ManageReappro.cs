@@ -731,7 +731,7 @@ namespace norteRo.StockMini
             // Gestion des priorités en interne ou externe
             Dictionary<string, string> codes = null;
             // AutoPrio and SavedPrio return a code string per critmod. ForcedPrio ranks suppliers
-            // directly and returns no codes.
+            // directly and gives every critmod its active receivers, in their order, as its code.
             switch ((TypePrio)_Args.TypePriorite)
             {
                 case TypePrio.AutoPrio:
@@ -771,6 +771,12 @@ namespace norteRo.StockMini
                         }
                     }
 
+                    List<string> codesR = new List<string>();
+                    foreach (Magasin m in _Args.PrioritesMagasin.MagasinsR)
+                        if (m.ActifR) codesR.Add(m.Code_Magasin);
+                    codes = new Dictionary<string, string>();
+                    foreach (string noCritmod in _No_Critmods)
+                        codes.Add(noCritmod, string.Join(".", codesR.ToArray()));
                     break;
                 case TypePrio.SavedPrio:
 

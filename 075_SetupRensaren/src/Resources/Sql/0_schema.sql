@@ -1562,6 +1562,25 @@ CREATE TABLE detcde
 	PRIMARY KEY (no_detcde)
 );
 
+-- Les quantités en commande suivent les lignes de commande : l'article garde en cde le reste à livrer
+-- (qt_cde - qt_liv - qt_ann), l'entête les totaux qt_cde, qt_liv, qt_ann de ses lignes ; une modification
+-- applique la différence, une suppression les retire
+CREATE FUNCTION detcde_cde() RETURNS trigger AS $$
+BEGIN
+	IF TG_OP <> 'INSERT' THEN
+		UPDATE article SET cde = cde - (OLD.qt_cde - OLD.qt_liv - OLD.qt_ann) WHERE no_article = OLD.no_article;
+		UPDATE entcde SET qt_cde = qt_cde - OLD.qt_cde, qt_liv = qt_liv - OLD.qt_liv, qt_ann = qt_ann - OLD.qt_ann
+			WHERE no_entcde = (SELECT no_entcde FROM ligcde WHERE no_ligcde = OLD.no_ligcde);
+	END IF;
+	IF TG_OP <> 'DELETE' THEN
+		UPDATE article SET cde = cde + (NEW.qt_cde - NEW.qt_liv - NEW.qt_ann) WHERE no_article = NEW.no_article;
+		UPDATE entcde SET qt_cde = qt_cde + NEW.qt_cde, qt_liv = qt_liv + NEW.qt_liv, qt_ann = qt_ann + NEW.qt_ann
+			WHERE no_entcde = (SELECT no_entcde FROM ligcde WHERE no_ligcde = NEW.no_ligcde);
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER detcde_cde AFTER INSERT OR UPDATE OR DELETE ON detcde FOR EACH ROW EXECUTE PROCEDURE detcde_cde();
+
 -- AEntMvt / TEntMvt / REntMvt (no_invent, date : Add.EntMvt), ligmvt, TDetMvt
 CREATE TABLE entmvt
 (

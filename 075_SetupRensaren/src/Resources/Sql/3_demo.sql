@@ -201,13 +201,13 @@ INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, cod
 	VALUES (327680, 327680, 327680, 327680, 'ch100', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, premiere_date_liv, derniere_date_liv, no_saison)
 	VALUES (327680, 327680, 327680, 'bleu', '2026-03-02', '2026-04-15', 327680);
--- S : 10 reçues, 2 vendues ; M : 10 reçues, 3 vendues, 6 en commande ; L : 5 reçues, 4 en commande (stock et
--- qlv avant la réception ci-dessous, que detmvt_stock y ajoute)
+-- S : 10 reçues, 2 vendues ; M : 10 reçues, 3 vendues, 6 en commande ; L : 5 reçues, 4 en commande (stock, cde et
+-- qlv avant la réception et la commande ci-dessous, que detmvt_stock et detcde_cde y ajoutent)
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva,
 		stock, cde, std, qlv, qvt, canet, paht, catheo, premiere_date_vte, derniere_date_vte) VALUES
 	(327680, 327680, 16384, 327680, 12, 12, 12, 12, 39.90, -2, 0, 0, 0, 2, 79.80, 24, 79.80, '2026-04-20', '2026-05-02'),
-	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, -3, 6, 0, 0, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
-	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 0, 4, 0, 0, 0, 0, 0, 0, NULL, NULL);
+	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, -3, 0, 0, 0, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
+	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 0, 0, 0, 0, 0, 0, 0, 0, NULL, NULL);
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES (327680, 1, 16384, 'martin', 'claire');
 INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date, frais)
 	VALUES (327680, 327680, 16384, 327680, '1', 'réception chemises', '2026-03-02 10:00:00', 0, 25, '2026-03-02', 15);
@@ -221,8 +221,8 @@ INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, co
 	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 1.2, '2026-05-02', 0, 2);
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (327680, 327680, 16384, '2026-05-02 11:00:00', 199.50);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
-INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, qt_cde)
-	VALUES (327680, 327680, 16384, 327680, '2', 'réassort chemises', '2026-05-10 09:00:00', 10);
+INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent)
+	VALUES (327680, 327680, 16384, 327680, '2', 'réassort chemises', '2026-05-10 09:00:00');
 INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod, date_liv, code_ligne, pa) VALUES (327680, 327680, 327680, '2026-06-01', '1', 12);
 INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_cde, pa_hc, pa, pv) VALUES
 	(344064, 327680, 344064, 6, 12, 12, 39.90), (360448, 327680, 360448, 4, 12, 12, 39.90);
