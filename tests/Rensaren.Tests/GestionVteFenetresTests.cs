@@ -529,7 +529,13 @@ namespace Rensaren.Tests
                 // Entry model by model (the bulk entry's option): the demo model's criterion, 30 % off
                 Blocs.ForcePanneaux((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Mass"), (TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix"));
                 GestionVte.Solde.BlockListeSolde Modeles = (GestionVte.Solde.BlockListeSolde)((TemplateRecord.Block.BlockParametre.ParametreIBlock)V(Plan, "_Prix")).BlockListe.Block;
-                Assert.True(FenetresDeTest.Pump(() => Modeles.Visible));
+                // It lists the models, every demo model drawn without an error window
+                List<string> Erreurs = new List<string>();
+                logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                try { Assert.True(FenetresDeTest.Pump(() => Modeles.Visible && Modeles.browseListe.Items.Count > 0 && !FenetresDeTest.Lit(Modeles.browseListe)), "models"); }
+                finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+                lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
                 Champ<RadioButton>(Modeles, "vRadioCritMod").Checked = true;
                 Selectionne(Modeles.browseListe, "16384001");
                 GestionVte.Solde.BrowseSaisiePrix Grille = Dans<GestionVte.Solde.BrowseSaisiePrix>(Blocs, null);

@@ -436,6 +436,49 @@ namespace Rensaren.Tests
                 "JOIN detcde d ON d.no_ligcde = l.no_ligcde WHERE e.no_entcde IN (" + Nouvelles + ") AND e.no_fournisseur = 327680", "@a", Avant));
         }
 
+        /// <summary>
+        /// The replenishment's options saved by orders, on « Définir manuellement la priorité des magasins », the demo store ticked among the
+        /// receivers (once the window has read them, among the stores the login leaves); Vu sees its row first.
+        /// </summary>
+        private static string PrioritesManuelles(Action<StockIdeal.BrowseMag, Listes.BListViewItem> Vu = null)
+        {
+            norteRo.StockMini.ReapproArgs Args = new norteRo.StockMini.ReapproArgs { MethodeReappro = norteRo.StockMini.ManageReappro.MethReappro.Cde, ModeTransfert = (int)DalvaFen.OpTra._OpAstock };
+            LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+            return Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
+            {
+                StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
+                Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                if (Magasin == null) return false;
+                ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
+                if (Vu != null) Vu(Recepteurs, Magasin);
+                Magasin.data[0].Check = CheckState.Checked;
+                typeof(StockIdeal.Reappro).GetMethod("listeAvecBoutonPrioMagsE_EventCheckBoxChange", Prive).Invoke(Options, new object[] { Recepteurs, new Listes.EventArgsCheckBox(new System.Collections.Generic.List<Listes.BListViewItem> { Magasin }, Recepteurs.Columns[0]) });
+                return true;
+            });
+        }
+
+        [Fact]
+        public void AReplenishmentOverEveryDemoModelOrdersWhatEachLacks()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // Every article of the demo store one above what it holds and has on order
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = GREATEST(stock, 0) + cde + 1 WHERE no_magasin = 16384");
+                try
+                {
+                    string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), PrioritesManuelles());
+                    Assert.True(0 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM article WHERE no_magasin = 16384 AND stock + cde < qsm")), Message);
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_magasin = 16384");
+                    RetireCommandes(Service, Avant);
+                }
+            });
+        }
+
         [Fact]
         public void AReplenishmentOnManualPrioritiesOrdersWhatIsMissingOnce()
         {
@@ -447,20 +490,8 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
                 try
                 {
-                    norteRo.StockMini.ReapproArgs Args = new norteRo.StockMini.ReapproArgs { MethodeReappro = norteRo.StockMini.ManageReappro.MethReappro.Cde, ModeTransfert = (int)DalvaFen.OpTra._OpAstock };
-                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
-                    // « Définir manuellement la priorité des magasins », the demo store, named in the receivers' list, ticked there
-                    string Config = Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
-                    {
-                        StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
-                        Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
-                        if (Magasin == null) return false;
-                        ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
-                        Assert.Contains("démonstration", Magasin.data[0].formatText(Recepteurs.Columns[0]).ToLower());
-                        Magasin.data[0].Check = CheckState.Checked;
-                        typeof(StockIdeal.Reappro).GetMethod("listeAvecBoutonPrioMagsE_EventCheckBoxChange", Prive).Invoke(Options, new object[] { Recepteurs, new Listes.EventArgsCheckBox(new System.Collections.Generic.List<Listes.BListViewItem> { Magasin }, Recepteurs.Columns[0]) });
-                        return true;
-                    });
+                    // (the demo store named in the receivers' list)
+                    string Config = PrioritesManuelles((Recepteurs, Magasin) => Assert.Contains("démonstration", Magasin.data[0].formatText(Recepteurs.Columns[0]).ToLower()));
 
                     // An order slip of the 12 missing; run again, nothing more is ordered
                     string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);

@@ -196,6 +196,7 @@ INSERT INTO saison (no_saison, libelle) VALUES (327680, 'été 2026');
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (327680, 'été 2026', '2026-03-01');
 INSERT INTO fournisseur (no_fournisseur, nom, ville, no_pays) VALUES (327680, 'tissages du nord', 'lille', 16384);
 INSERT INTO marque (no_marque, no_fournisseur, nom, no_pays) VALUES (327680, 327680, 'demo wear', 16384);
+UPDATE modele SET no_marque = 327680 WHERE no_modele = 91750400;
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (327680, 327680, 327680);
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (327680, 327680, 327680, 327680, 'ch100', 'chemise oxford');
@@ -284,7 +285,7 @@ INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (83574784, 'vêteme
 INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (83574784, 83574784, 'S M L');
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
-INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (83574784, 83574784, 'chem-01', 'chemise oxford');
+INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (83574784, 327680, 83574784, 'chem-01', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
 -- Le stock d'avant le réassort : le transfert ci-dessous en sort 3 vers le dépôt (trigger dettra_stock).
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
@@ -381,7 +382,7 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) 
 -- Un modèle en stock et vendu au magasin de démonstration (fiche produit du service web)
 INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (8192001, 'taille unique');
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8192001, 8192001, 'TU', 1);
-INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (8192001, 8192001, 'veste-lin', 'veste en lin');
+INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (8192001, 327680, 8192001, 'veste-lin', 'veste en lin');
 INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (8192001, 8192001, 'écru');
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 8192001, 89, 7, 7, 2);
 
