@@ -304,6 +304,49 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ANewReplenishmentTaskIsSavedAsItOpens()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_crontab::text, ',') FROM crontab"));
+                try
+                {
+                    // Système › Gestion des tâches automatisées › Créer, « Réapprovisionnement » chosen, its options shown once their stores are read
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+                    CronDesigner.GeneralCronTab Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    CronDesigner.CronTabRecord Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+                    AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
+                    Assert.True(Taches.SelectedEntry(Entree(typeof(norteRo.StockMini.TacheCronReappro)).Id));
+                    // (its icon clicked)
+                    typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(AvControl.Categoriseur).GetField("_Liste", Prive).GetValue(Taches), new object[] { EventArgs.Empty });
+                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
+                    TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
+                    Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
+                    Onglets.SelectedTab = Options;
+                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options.Controls.Cast<Control>().Single());
+                    Assert.True(FenetresDeTest.Pump(() => Recepteurs.Items.Count > 0), "stores");
+
+                    // Saved as it is, on a type of request its list holds
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    string Config = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT args FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@a, ','))", "@a", Avant));
+                    Assert.Equal(DalvaFen.OpTra._OpAstock, (DalvaFen.OpTra)norteRo.StockMini.ReapproArgs.LoadFromXML(Config).ModeTransfert);
+                    Liste.Close();
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@a, ','))", "@a", Avant);
+                    RetirePriorites(Service);
+                }
+            });
+        }
+
+        [Fact]
         public void AMessageTaskPutsItsMessageInEveryProfilesBox()
         {
             const string Nettoyage = "DELETE FROM imessage_profil WHERE no_imessage IN (SELECT no_imessage FROM imessage WHERE corps = 'inventaire lundi'); DELETE FROM imessage WHERE corps = 'inventaire lundi'";
@@ -380,7 +423,6 @@ namespace Rensaren.Tests
             {
                 // The slips there were, and an ideal stock of 20 CH100 S at the demo store, which holds 8
                 string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
-                string Nouvelles = "SELECT no_entcde FROM entcde WHERE NOT no_entcde::text = ANY(string_to_array(@a, ','))";
                 BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
                 try
                 {
@@ -404,17 +446,95 @@ namespace Rensaren.Tests
                     string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
 
                     // An order slip of the 12 missing, from the model's supplier, named in the report
-                    Assert.True("327680:12" == Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || ':' || d.qt_cde, ',') FROM entcde e JOIN ligcde l ON l.no_entcde = e.no_entcde " +
-                        "JOIN detcde d ON d.no_ligcde = l.no_ligcde WHERE e.no_entcde IN (" + Nouvelles + ") AND e.no_fournisseur = 327680", "@a", Avant)), Message);
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
                     Assert.Matches("le bon de commande [0-9-]+ a été généré dans la collection été 2026", Message);
+                }
+                finally { RetireCommandes(Service, Avant); }
+            });
+        }
+
+        /// <summary>The order slips written since Avant (the slips there were) taken back, with CH100 S's ideal stock and the priorities.</summary>
+        private static void RetireCommandes(BehindLicence.Service Service, string Avant)
+        {
+            BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE cde AS " + Nouvelles + "; DELETE FROM detcde WHERE no_ligcde IN (SELECT no_ligcde FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde)); " +
+                "DELETE FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DELETE FROM entcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DROP TABLE cde", "@a", Avant);
+            BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_article = 327680");
+            RetirePriorites(Service);
+        }
+
+        private const string Nouvelles = "SELECT no_entcde FROM entcde WHERE NOT no_entcde::text = ANY(string_to_array(@a, ','))";
+
+        /// <summary>The articles and quantities of the order slips from the demo model's supplier written since Avant.</summary>
+        private static string Commande(BehindLicence.Service Service, string Avant)
+        {
+            return Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.no_article || ':' || d.qt_cde, ',') FROM entcde e JOIN ligcde l ON l.no_entcde = e.no_entcde " +
+                "JOIN detcde d ON d.no_ligcde = l.no_ligcde WHERE e.no_entcde IN (" + Nouvelles + ") AND e.no_fournisseur = 327680", "@a", Avant));
+        }
+
+        /// <summary>
+        /// The replenishment's options saved by orders, on « Définir manuellement la priorité des magasins », the demo store ticked among the
+        /// receivers (once the window has read them, among the stores the login leaves); Vu sees its row first.
+        /// </summary>
+        private static string PrioritesManuelles(Action<StockIdeal.BrowseMag, Listes.BListViewItem> Vu = null)
+        {
+            norteRo.StockMini.ReapproArgs Args = new norteRo.StockMini.ReapproArgs { MethodeReappro = norteRo.StockMini.ManageReappro.MethReappro.Cde, ModeTransfert = (int)DalvaFen.OpTra._OpAstock };
+            LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+            return Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
+            {
+                StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
+                Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                if (Magasin == null) return false;
+                ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
+                if (Vu != null) Vu(Recepteurs, Magasin);
+                Magasin.data[0].Check = CheckState.Checked;
+                typeof(StockIdeal.Reappro).GetMethod("listeAvecBoutonPrioMagsE_EventCheckBoxChange", Prive).Invoke(Options, new object[] { Recepteurs, new Listes.EventArgsCheckBox(new System.Collections.Generic.List<Listes.BListViewItem> { Magasin }, Recepteurs.Columns[0]) });
+                return true;
+            });
+        }
+
+        [Fact]
+        public void AReplenishmentOverEveryDemoModelOrdersWhatEachLacks()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // Every article of the demo store one above what it holds and has on order
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = GREATEST(stock, 0) + cde + 1 WHERE no_magasin = 16384");
+                try
+                {
+                    string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), PrioritesManuelles());
+                    Assert.True(0 == Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM article WHERE no_magasin = 16384 AND stock + cde < qsm")), Message);
                 }
                 finally
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE cde AS " + Nouvelles + "; DELETE FROM detcde WHERE no_ligcde IN (SELECT no_ligcde FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde)); " +
-                        "DELETE FROM ligcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DELETE FROM entcde WHERE no_entcde IN (SELECT no_entcde FROM cde); DROP TABLE cde", "@a", Avant);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_article = 327680");
-                    RetirePriorites(Service);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 0 WHERE no_magasin = 16384");
+                    RetireCommandes(Service, Avant);
                 }
+            });
+        }
+
+        [Fact]
+        public void AReplenishmentOnManualPrioritiesOrdersWhatIsMissingOnce()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // An ideal stock of 20 CH100 S at the demo store, which holds 8
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
+                try
+                {
+                    // (the demo store named in the receivers' list)
+                    string Config = PrioritesManuelles((Recepteurs, Magasin) => Assert.Contains("démonstration", Magasin.data[0].formatText(Recepteurs.Columns[0]).ToLower()));
+
+                    // An order slip of the 12 missing; run again, nothing more is ordered
+                    string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
+                    Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Config);
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
+                }
+                finally { RetireCommandes(Service, Avant); }
             });
         }
 
