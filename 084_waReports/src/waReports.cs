@@ -68,7 +68,7 @@ namespace waReports
                 EMSQLElement NOMR_Elem = new EMSQLElement();
                 NOMR_Elem.Title = new LocalizableString("Libellé");
                 NOMR_Elem.Name = NOMR_Elem.Title;
-                NOMR_Elem.Type = ElementFieldType.Texte;
+                NOMR_Elem.Type = ElementFieldType.Reference;
                 NOMR_Elem.SQLField.SQLField = "mr_report.libelle";
                 LocalizableString title = new LocalizableString("Sélection de rapports");
                 LocalizableString blockTitle = new LocalizableString("");

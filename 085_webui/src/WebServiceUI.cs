@@ -28,7 +28,7 @@ namespace web_ui
 
             AddResourcesFromManifest("/iw/js", "web_ui.Resources.js");
 
-            AddResource(new HttpResourceFromManifest("/favicon.ico", "web_ui.Resources.favicon.ico"));
+            AddResource(new HttpResourceFromManifest("/iw/favicon.ico", "web_ui.Resources.favicon.ico"));
 
             AddResource(new HttpResourceFromManifest("/loader.html", "web_ui.Resources.loader.html"));
 

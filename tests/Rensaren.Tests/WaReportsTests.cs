@@ -43,38 +43,49 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>
+        /// The web service of a configuration of its own (127.0.0.1, a free port, its cache in Dossier), started with
+        /// the link a valid licence would leave: the service's serverinfos hands no licence text (none can pass), the
+        /// web service holds the replication service's licence object.
+        /// </summary>
+        internal static WebServiceHost Demarrer(BehindLicence.Service Service, string Dossier)
+        {
+            // As MisaTia starts: the filters' built-in categories, which the analyses' computation reads
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            WebServiceConfig Config = new WebServiceConfig();
+            Config.WebConfig.BindTo = new string[] { "127.0.0.1" };
+            Config.WebConfig.Port = WebServiceCoreTests.FreePort();
+            Config.WebConfig.PortSSL = WebServiceCoreTests.FreePort();
+            Config.WebConfig.MaxConcurrentRequests = 4;
+            Config.RepServiceAddress = "127.0.0.1:" + Service.Port;
+            Config.CacheDir = Path.Combine(Dossier, "cache");
+            Directory.CreateDirectory(Dossier);
+            string Fichier = Path.Combine(Dossier, "webserviceconf.xml");
+            Config.SaveToHumanXmlFile(Fichier, Encoding.UTF8);
+            WebServiceHost Web = new WebServiceHost(Fichier, false, new RepConfig[] { Service.Daemon.Config });
+            RepServiceConnector Lien = (RepServiceConnector)typeof(WebServiceHost).GetMethod("OnNewRepServiceConnector", Prive).Invoke(Web, null);
+            Lien.Connect(new ProgressTraitment());
+            SqlConnectionsPool Pool = new SqlConnectionsPool();
+            Pool.DbURL = Lien.ServiceInformation.BddURL;
+            typeof(RensarenWebService).GetField("_SqlPool", Prive).SetValue(Web, Pool);
+            typeof(RensarenWebService).GetField("_Licence", Prive).SetValue(Web, Service.Daemon.Licence);
+            typeof(RensarenWebService).GetField("_NoMagasin", Prive).SetValue(Web, Lien.ServiceInformation.NoMagasin);
+            typeof(RensarenWebService).GetField("_RepServiceConnector", Prive).SetValue(Web, Lien);
+            Web.ElementsLibrary.ReloadFromBdd(new ProgressTraitment(), Pool);
+            Web.Start();
+            return Web;
+        }
+
         [Fact]
         public void TheProductSheetShowsTheDemoModelOfTheMenu()
         {
             string Dossier = Path.Combine(Path.GetTempPath(), "wareports-" + Guid.NewGuid().ToString("N"));
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                WebServiceConfig Config = new WebServiceConfig();
-                Config.WebConfig.BindTo = new string[] { "127.0.0.1" };
-                Config.WebConfig.Port = WebServiceCoreTests.FreePort();
-                Config.WebConfig.PortSSL = WebServiceCoreTests.FreePort();
-                Config.WebConfig.MaxConcurrentRequests = 4;
-                Config.RepServiceAddress = "127.0.0.1:" + Service.Port;
-                Config.CacheDir = Path.Combine(Dossier, "cache");
-                Directory.CreateDirectory(Dossier);
-                string Fichier = Path.Combine(Dossier, "webserviceconf.xml");
-                Config.SaveToHumanXmlFile(Fichier, Encoding.UTF8);
-                WebServiceHost Web = new WebServiceHost(Fichier, false, new RepConfig[] { Service.Daemon.Config });
+                WebServiceHost Web = Demarrer(Service, Dossier);
+                WebServiceConfig Config = Web.WebServiceConfiguration;
                 try
                 {
-                    // The link a valid licence would leave: the service's serverinfos hands no licence text
-                    // (none can pass), the web service holds the replication service's licence object.
-                    RepServiceConnector Lien = (RepServiceConnector)typeof(WebServiceHost).GetMethod("OnNewRepServiceConnector", Prive).Invoke(Web, null);
-                    Lien.Connect(new ProgressTraitment());
-                    SqlConnectionsPool Pool = new SqlConnectionsPool();
-                    Pool.DbURL = Lien.ServiceInformation.BddURL;
-                    typeof(RensarenWebService).GetField("_SqlPool", Prive).SetValue(Web, Pool);
-                    typeof(RensarenWebService).GetField("_Licence", Prive).SetValue(Web, Service.Daemon.Licence);
-                    typeof(RensarenWebService).GetField("_NoMagasin", Prive).SetValue(Web, Lien.ServiceInformation.NoMagasin);
-                    typeof(RensarenWebService).GetField("_RepServiceConnector", Prive).SetValue(Web, Lien);
-                    Web.ElementsLibrary.ReloadFromBdd(new ProgressTraitment(), Pool);
-                    Web.Start();
-
                     int Code;
                     string Cookie = null;
                     string Login = Get(Config.WebConfig.Port, "/core/login?username=gestion&password=demo", ref Cookie, out Code);

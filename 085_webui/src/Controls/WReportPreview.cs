@@ -47,9 +47,9 @@ namespace web_ui.Controls
 				HTMLDoc.Renderer.Write("$('#" + _ID + "').html('");
 				if (_CurrentReport != null) {
           RepGestionBase.ContexteMetier Context = HTMLDoc.Context.MetierEnv;
-						// The pairs turn a newline into a space and a quote into \', which keeps
+						// The pairs turn a line end (the stream's, \r\n on every system) into a space and a quote into \', which keeps
 						// the HTML inside the single-quoted literal.
-						var stream = new HTMLRendererStream(HTMLDoc, HTMLDoc.Renderer, new KeyValuePair<string, string>( Environment.NewLine ,  " "), new KeyValuePair<string, string>(  "'"  ,  "\\'"));
+						var stream = new HTMLRendererStream(HTMLDoc, HTMLDoc.Renderer, new KeyValuePair<string, string>( "\r\n" ,  " "), new KeyValuePair<string, string>(  "'"  ,  "\\'"));
 						try {
         VReport.Formaters.HTMLFormater HTMLFormater = new VReport.Formaters.HTMLFormater(stream); // Création de la variable de formatage de rapport
         var reportArg = new ManagedReport.MngReportArgs(new VReport.Formaters.VReportFormater[] { HTMLFormater} ); // Création des arguments de calcul de rapport managé

@@ -1,0 +1,56 @@
+// WSelectionList.js: a selection list (WSelectionList: a div .WList around its .WSelectionList) drawn from the
+// data the server writes (Title, Columns, Rows). A row is a line of its values, each under its column's name
+// (Data[k] is the value of Columns[k]; the first one leads the line). A row of Type 1 stands for the one row
+// that follows it (Type 2); a row of Type 0 whose id is a group's (s…) holds the rows of Type 2 that follow it,
+// whose values are those of the columns after the 13th. A click on a line selects it (event select,
+// selected=i + its id; e + its id leaves it, in a list of several choices); in a list of one choice, a click on
+// a group opens it.
+$.fn.wselectionlist = function (options) {
+    return this.each(function () {
+        var id = $(this).attr('id'), columns = options.data.Columns, line = null;
+        var box = $(this).children('.WSelectionList').empty();
+        $('<h2></h2>').text(options.data.Title).appendTo(box);
+        var list = $('<ul></ul>').appendTo(box);
+
+        function choose(li) {
+            var include = !(options.multiSelect && li.hasClass('selected'));
+            if (!options.multiSelect)
+                list.find('li').removeClass('selected');
+            li.toggleClass('selected', include);
+            sendEvent(id, 'select', 'selected=' + (include ? 'i' : 'e') + li.data('ref'), false, true);
+            if (!options.multiSelect)
+                box.closest('.WComboPopup').remove();
+        }
+
+        $.each(options.data.Rows, function (i, row) {
+            if (row.Type == 2 && line.hasClass('single')) {
+                line.data('ref', row.Id);
+                return;
+            }
+            var li = $("<li class='clickable'></li>").data('ref', row.Id).toggleClass('selected', !!row.Selected);
+            var first = row.Type == 2 ? 13 : 0;
+            for (var k = 0; k < row.Data.length; k++) {
+                var value = row.Data[k], column = columns[first + k];
+                if (value == null || value === '' || !column)
+                    continue;
+                showValue($('<span></span>').addClass(k == 0 ? 'main' : 'value style' + column.Style).attr('title', column.Name).appendTo(li), value, column.DataType, column.ResultRewriting);
+            }
+            if (row.Type == 2) {
+                li.appendTo(line.children('ul'));
+                OnClickDo(li, function () { choose(li); });
+                return;
+            }
+            line = li.appendTo(list);
+            if (row.Type == 1)
+                li.addClass('single');
+            else if (row.Id.charAt(0) == 's')
+                li.addClass('group').append('<ul></ul>');
+            OnClickDo(li, function () {
+                if (li.hasClass('group') && !options.multiSelect)
+                    li.toggleClass('open');
+                else
+                    choose(li);
+            });
+        });
+    });
+};
