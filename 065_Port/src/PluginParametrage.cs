@@ -8,7 +8,7 @@ namespace Port
 {
   /// <summary>
   /// Declares the print settings for every connection type and pushes the saved values into
-  /// ParamPort.OptionPort.Assembly, and the till's ports into ImpressionDirect.ParamIDirect.OptionIDirect.
+  /// ParamPort.OptionPort.Assembly, and the till's ports into ImpressionDirect.ParamIDirect.OptionIDirect (its payment terminal into ProtConcert.OptionTPE).
   /// </summary>
   public class PluginParametrage : Plugin
   {
@@ -37,6 +37,12 @@ namespace Port
       Params.AddParam(new Param("OptionsPorts", "ParamsPortCheque", LoadResources.LoadPack.Translate("Imprimante chèques"), ParamType.ptPort, SerialiseurOption.Default, ParamLocation.User));
       Params.AddParam(new Param("OptionsPorts", "ParamsPortEltron", LoadResources.LoadPack.Translate("Imprimante d'étiquettes des bons"), ParamType.ptPortEltron, SerialiseurOption.Default, ParamLocation.User));
       Params.AddParam(new Param("OptionsPorts", "ParamsPortEltronCli", LoadResources.LoadPack.Translate("Imprimante d'étiquettes des clients"), ParamType.ptPortEltron, SerialiseurOption.Default, ParamLocation.User));
+      // Terminal de paiement de la caisse (ProtConcert.OptionTPE) : les règlements par carte bancaire passent par lui
+      Params.AddParam(new Param("OptionsPorts", "ParamsTpeActif", LoadResources.LoadPack.Translate("Terminal de paiement (TPE)"), ParamType.Bool, false, ParamLocation.User,
+        LoadResources.LoadPack.Translate("Les règlements par carte bancaire passent par le terminal de paiement")));
+      Params.AddParam(new Param("OptionsPorts", "ParamsPortTpe", LoadResources.LoadPack.Translate("Port du TPE"), ParamType.ptPort, SerialiseurOption.Default, ParamLocation.User));
+      Params.AddParam(new Param("OptionsPorts", "ParamsTpeMonnaie", LoadResources.LoadPack.Translate("Code monnaie du TPE"), ParamType.Integer, 978, ParamLocation.User,
+        LoadResources.LoadPack.Translate("Code numérique ISO 4217 de la monnaie envoyée au TPE (978 : euro)")));
 
       // One set of params per enum value, so adding a TypePortParam value also needs its "Options"
       // category above.
@@ -61,6 +67,9 @@ namespace Port
       ImpressionDirect.ParamIDirect.OptionIDirect.PortCheque = ((SerialiseurOption)Options.GetValue("ParamsPortCheque")).OptionPort;
       ImpressionDirect.ParamIDirect.OptionIDirect.PortEltron = ((SerialiseurOption)Options.GetValue("ParamsPortEltron")).OptionPort;
       ImpressionDirect.ParamIDirect.OptionIDirect.PortEltronCli = ((SerialiseurOption)Options.GetValue("ParamsPortEltronCli")).OptionPort;
+      ProtConcert.OptionTPE.OptionTpe.Actif = Options.GetBool("ParamsTpeActif");
+      ProtConcert.OptionTPE.OptionTpe.TpePort = ((SerialiseurOption)Options.GetValue("ParamsPortTpe")).OptionPort;
+      ProtConcert.OptionTPE.OptionTpe.CodeMonnaie = Options.GetInt32("ParamsTpeMonnaie");
     }
 
     protected override String GetName()

@@ -13,6 +13,7 @@ using Listes;
 using LienSGBDM;
 using LoadResources;
 using Parametre;
+using ProtConcert;
 using quaveZa;
 using RepGestionBase.Replication;
 using RepGestionSQL;
@@ -598,12 +599,48 @@ namespace Ventes
                 ModReg.No_LigVte = _DebitEncours.No_Interne;
                 ModReg.SetReglement((TReglement)Source.ContextReturnData);
                 ModReg.Rg = _TotalDebit;
-                _DebitEncours.ModRegs.Add(ModReg);
-                _FenetreVente.ValeurRecherche = "";
-                AfficheDebit(_DebitEncours);
-                _FenetreVente.ControlRecherche.Focus();
+                if (OptionTPE.OptionTpe.Actif && (ModReg.Reglement.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit)
+                    _PaiementTpe(ModReg);
+                else _AjouteReglement(ModReg);
             };
             traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        private void _AjouteReglement(TModReg ModReg)
+        {
+            _DebitEncours.ModRegs.Add(ModReg);
+            _FenetreVente.ValeurRecherche = "";
+            AfficheDebit(_DebitEncours);
+            _FenetreVente.ControlRecherche.Focus();
+        }
+
+        /// <summary>
+        /// Une carte bancaire passe par le terminal de paiement de la caisse (OptionTPE) pour le montant du règlement :
+        /// le règlement n'entre au débit, marqué passé par le terminal, que si celui-ci accepte ou autorise la transaction ;
+        /// sinon (refus, abandon, erreur) la caisse montre le message du terminal et le débit reste à régler.
+        /// </summary>
+        private void _PaiementTpe(TModReg ModReg)
+        {
+            CommunicationTpe Tpe = new CommunicationTpe(OptionTPE.OptionTpe.TpePort.CreatePort(), _FenetreVente.GetForm());
+            CommunicationTpe.PEventTpe Reponse = null;
+            Reponse = delegate(object sender, EventArgsTPE e)
+            {
+                Tpe.EvReponceTPE -= Reponse;
+                // La caisse reprend la main une fois fermée la fenêtre du terminal, qui la désactive
+                _FenetreVente.GetForm().BeginInvoke(new MethodInvoker(delegate
+                {
+                    if (e.CodeTpe == StatTpe.Transaction_acceptee || e.CodeTpe == StatTpe.Transaction_autorisee)
+                    {
+                        ModReg.ActiveVerrouTPE();
+                        _AjouteReglement(ModReg);
+                        return;
+                    }
+                    new VCtrlHotSpot(_FenetreVente.ControlRecherche, e.MessageTpe);
+                    _FenetreVente.ControlRecherche.Focus();
+                }));
+            };
+            Tpe.EvReponceTPE += Reponse;
+            Tpe.Run(ModReg.Rg, InfoVente.Caisse, OptionTPE.OptionTpe.CodeMonnaie);
         }
 
         /// <summary>

@@ -91,6 +91,13 @@ namespace Rensaren.Tests
             public void Timeout(int value) { }
         }
 
+        /// <summary>The till's payment terminal port of the test, of the kind its settings chose (a serial port): the terminal stand-in at its end.</summary>
+        internal class PortTpeDeTest : TOptionRS232
+        {
+            public readonly ProtConcert.TerminalConcert Terminal = new ProtConcert.TerminalConcert();
+            public override IPort CreatePort() { return Terminal; }
+        }
+
         /// <summary>
         /// Logs the test's profile (a till token holding Rights, the demo till's ticket port in its settings) in, its
         /// settings applied, and runs Test on the UI thread with a main window, the test's port object of the kind the
@@ -276,6 +283,70 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
                 Assert.DoesNotContain(Lignes, l => l.Contains("%n"));
             });
+        }
+
+        [Fact]
+        public void ACardPaymentGoesThroughTheTillsTerminalAndIsWrittenOnlyOnceTheTerminalAccepts()
+        {
+            PortTpeDeTest PortTpe = new PortTpeDeTest();
+            try
+            {
+                Caisse("0,1,2,65", PortTicket =>
+                {
+                    // The till's terminal of the settings, on a serial port: the stand-in at its end
+                    Assert.True(ProtConcert.OptionTPE.OptionTpe.Actif);
+                    PortTpe.PortName = Assert.IsType<TOptionRS232>(ProtConcert.OptionTPE.OptionTpe.TpePort).PortName;
+                    ProtConcert.OptionTPE.OptionTpe.TpePort = PortTpe;
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    Tape(Fenetre, "2001474560029", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Form Tpe = null;
+                    Func<bool> FenetreTpe = () => (Tpe = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Paiement par carte" && f.Visible)) != null;
+                    FieldInfo Titre = typeof(VCtrlHotSpot).GetField("_Title", Prive);
+
+                    // « cb »: the terminal window; refused by the terminal, then « Abandonner » while the customer pays: the terminal's message, no payment
+                    foreach (char? Reponse in new char?[] { '4', null })
+                    {
+                        PortTpe.Terminal.Reponse = Reponse;
+                        Tape(Fenetre, "cb", Keys.Enter);
+                        Assert.True(FenetresDeTest.Pump(FenetreTpe), "the terminal's window");
+                        string Message = LoadResources.LoadPack.StringFormat("Transaction refusée : {0:n}", 39.90m);
+                        if (Reponse == null)
+                        {
+                            Assert.True(FenetresDeTest.Pump(() => PortTpe.Terminal.EnAttente), "the terminal has the amount");
+                            Champ<Button>(Tpe, "vButtonAbandon").PerformClick();
+                            Message = "Abandon de l'opération";
+                        }
+                        Assert.True(FenetresDeTest.Pump(() => !FenetreTpe() && Application.OpenForms.OfType<VCtrlHotSpot>().Any(b => (string)Titre.GetValue(b) == Message)), Message);
+                        Assert.Empty(Fenetre.ListReglement.ClassWrites);
+                        Assert.Equal(39.90m, PortTpe.Terminal.Montant);
+                    }
+
+                    // Accepted: the payment of 39.90, marked as gone through the terminal, the sale written with it and its receipt printed
+                    PortTpe.Terminal.Reponse = '0';
+                    Tape(Fenetre, "cb", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(FenetreTpe), "the terminal's window");
+                    Assert.True(FenetresDeTest.Pump(() => !FenetreTpe() && Fenetre.ListReglement.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus), "paid");
+                    TModReg Carte = Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single();
+                    Assert.True(Carte.VerrouTPE);
+                    Assert.Equal(39.90m, Carte.Rg);
+                    Assert.Equal(new object[] { 39.90m, 978 }, new object[] { PortTpe.Terminal.Montant, PortTpe.Terminal.Monnaie });
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    Assert.Equal("39.90 49152", Convert.ToString(Valeur("SELECT string_agg(round(m.rg, 2) || ' ' || m.no_reglement, ', ') FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) " +
+                        "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                    Assert.Single(PortTicket.Recu.ToString().Split('\n'), l => l.Contains("Cb ") && l.TrimEnd().EndsWith(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                }, () => BaseLocale.Executer(Pool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES (@n + 2, 16384, @n, 'ParamsTpeActif', 'True'), " +
+                    "(@n + 3, 16384, @n, 'ParamsPortTpe', '<SerialiseurOption xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><OptionPort xsi:type=\"TOptionRS232\"><TypeDePort>RS232</TypeDePort><PortName>COM1</PortName></OptionPort></SerialiseurOption>')", "@n", NoProfil));
+            }
+            finally
+            {
+                ProtConcert.OptionTPE.OptionTpe.Actif = false;
+                ProtConcert.OptionTPE.OptionTpe.TpePort = null;
+            }
         }
 
         [Fact]
