@@ -407,6 +407,9 @@ namespace Rensaren.Tests
                     string Brouillard = Editions.Journee(false, "brouillard-du-jour", DateTime.Today, NoCaisse);
                     Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*79,80", Brouillard);
                     Assert.Matches(@"Nombre de débits\s+2,00", Brouillard);
+                    // the till's lines, dated by their sale
+                    Assert.Matches(@"VENTES Article/Acces\s+79,80", Brouillard);
+                    Assert.Matches(@"Nombre de pièces vendues\s+2,00", Brouillard);
                     Assert.Matches(@"Total CA :\s+79\.80", Editions.Journee(true, "feuille-du-jour", DateTime.Today, NoCaisse));
                 }
             });

@@ -113,7 +113,7 @@ namespace RepGestionBase.Replication
                     if (DataReader.IsDBNull(14))
                     {
                         //il y a un soucis, pas de code on met qu'il faut recalculer
-                        _sqlTemp = string.Format("UPDATE detvte SET maj = '{0}' WHERE no_detvte = '{1}'", 2, _SqlValeur(_Fields.ValeurChamp("no_detvte")));
+                        _sqlTemp = string.Format("UPDATE detvte SET maj = '{0}', date_vte = '{2}' WHERE no_detvte = '{1}'", 2, _SqlValeur(_Fields.ValeurChamp("no_detvte")), StringSQL.FormatSQLDate(DataReader.GetDateTime(15)));
                     }
                     else
                     {
@@ -223,7 +223,7 @@ namespace RepGestionBase.Replication
                                 _solde = true;
                             }
 
-                            _sqlTemp = string.Format("UPDATE detvte SET pamp = '{0}', maj = '{1}' WHERE no_detvte = '{2}'", StringSQL.FormatSQLDecimal(DataReader.GetDecimal(20)), 2, _SqlValeur(_Fields.ValeurChamp("no_detvte")));
+                            _sqlTemp = string.Format("UPDATE detvte SET pamp = '{0}', maj = '{1}', date_vte = '{3}' WHERE no_detvte = '{2}'", StringSQL.FormatSQLDecimal(DataReader.GetDecimal(20)), 2, _SqlValeur(_Fields.ValeurChamp("no_detvte")), StringSQL.FormatSQLDate(DataReader.GetDateTime(15)));
 
 
                             if (_qte > 0)
