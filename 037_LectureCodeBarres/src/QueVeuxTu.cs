@@ -926,7 +926,7 @@ namespace LectureCodeBarres
                             _RetourArticle.Stock = SqlDataResult.DataReader.GetInt32(17);
                             _RetourArticle.Quarantaine = (TypeQuarantaine)SqlDataResult.DataReader.GetInt32(18);
 
-                            if (_RetourArticle.TypeCode == TTypeDeCode.EAN13 || _RetourArticle.TypeCode == TTypeDeCode.Colonne)
+                            if ((_RetourArticle.TypeCode == TTypeDeCode.EAN13 || _RetourArticle.TypeCode == TTypeDeCode.Colonne) && !string.IsNullOrEmpty(_RetourArticle.CodeEan))
                                 _RetourArticle.Code = _RetourArticle.CodeEan;
 
                             #endregion

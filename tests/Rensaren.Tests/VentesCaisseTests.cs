@@ -279,6 +279,32 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AnArticleScannedByItsOnlyEan13CodeIsWrittenWithThatCodeAndItsReceiptPrintsWhole()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                // CH100 L has no reference code: the line keeps the EAN 13 code read
+                Tape(Fenetre, "2001474560036", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                Assert.Equal("2001474560036", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().Code);
+                Tape(Fenetre, "esp", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Assert.All(Application.OpenForms.Cast<Form>(), f => Assert.True(f is AutoVente || f.GetType() == typeof(VForm), f.Text));
+                Fenetre.Close();
+                Assert.Equal("2001474560036", Convert.ToString(Valeur("SELECT d.code FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                    "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Lignes, l => l.StartsWith("2001474560036 CH100"));
+                Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+            });
+        }
+
+        [Fact]
         public void TheDemoVoucherReadByItsCodePaysASaleWithCash()
         {
             try
