@@ -488,6 +488,7 @@ namespace Rensaren.Tests
             string Libelle = "carte test " + Guid.NewGuid().ToString("N").Substring(0, 6);
             // A card code of the kind: its beginning 78, the rank of the model's size (00: the S of CH100), a number, the EAN key
             string Code = TemplateObjet.API.Ean13.CalculEan("07800" + new Random().Next(1000000, 9999999).ToString());
+            object StockDemo = Valeur("SELECT stock FROM article WHERE no_article = 327680");
             try
             {
                 // A till profile that may also set the prepaid cards (CSTRights.Params_WriteCartePaie)
@@ -503,6 +504,8 @@ namespace Rensaren.Tests
                     OVentes Vente = Vendre(out Fenetre);
                     long NDebit = Fenetre.ValeurNDebit;
                     Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
+                    // The S of its model out of stock: the card is sold all the same
+                    BaseLocale.Executer(Pool, "UPDATE article SET stock = 0 WHERE no_article = 327680");
                     long StockAvant = StockS();
                     Vente.Add(Code, Fenetre.ControlRecherche);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "card line");
@@ -571,7 +574,7 @@ namespace Rensaren.Tests
             finally
             {
                 BaseLocale.Executer(Pool, "WITH c AS (DELETE FROM cp_carte WHERE no_cp_param IN (SELECT no_cp_param FROM cp_param WHERE libelle LIKE 'carte test %') RETURNING no_code) " +
-                    "DELETE FROM code WHERE no_code IN (SELECT no_code FROM c); " + GestionVteFenetresTests.SansSorteDeCarte);
+                    "DELETE FROM code WHERE no_code IN (SELECT no_code FROM c); " + GestionVteFenetresTests.SansSorteDeCarte + "; UPDATE article SET stock = @s WHERE no_article = 327680", "@s", StockDemo);
             }
         }
 
