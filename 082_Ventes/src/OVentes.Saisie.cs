@@ -86,10 +86,17 @@ namespace Ventes
             _Lire(delegate(SQLDirectReader R)
                 {
                     TBon Bon = TBon.CreateOnBon(No_Bon, R);
-                    return new object[] { Bon, TReglement.CreateOnCR(ComportementReglement.BonCadeaux, InfoVente.Date_Vte, R) };
+                    return new object[] { Bon, TReglement.CreateOnCR(ComportementReglement.BonCadeaux, ComportementReglement.Encaissement, InfoVente.Date_Vte, R) };
                 },
                 delegate(object Lu)
                 {
+                    // Un bon déjà rendu (compté par 070 InstMajBon) ne règle pas un second débit
+                    if (((TBon)((object[])Lu)[0]).N_Retour > 0)
+                    {
+                        System.Windows.Forms.MessageBox.Show(_FenetreVente.GetForm(), LoadResources.LoadPack.Translate("Ce bon a déjà été utilisé !"),
+                            LoadResources.LoadPack.Translate("Bon"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                        return;
+                    }
                     // Sans mode de règlement « bon cadeau » dans la base, le bon n'est pas pris
                     if (!((TReglement)((object[])Lu)[1]).ReadOk())
                     {

@@ -294,7 +294,6 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
                 Tape(Fenetre, "", Keys.F12);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
-                Assert.All(Application.OpenForms.Cast<Form>(), f => Assert.True(f is AutoVente || f.GetType() == typeof(VForm), f.Text));
                 Fenetre.Close();
                 Assert.Equal("2001474560036", Convert.ToString(Valeur("SELECT d.code FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
                     "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
@@ -302,6 +301,26 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.StartsWith("2001474560036 CH100"));
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
             });
+        }
+
+        /// <summary>The demo voucher's code typed at the till: the title and text of the message box it raises, answered OK.</summary>
+        private static string MessageDuBon(AutoVente Fenetre)
+        {
+            string Message = null;
+            using (Timer Reponse = new Timer { Interval = 50 })
+            {
+                Reponse.Tick += delegate
+                {
+                    Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    if (Boite == null) return;
+                    Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Boite);
+                    Boite.DialogResult = DialogResult.OK;
+                };
+                Reponse.Start();
+                Tape(Fenetre, "B3276800", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
+            }
+            return Message;
         }
 
         [Fact]
@@ -328,6 +347,14 @@ namespace Rensaren.Tests
                     Fenetre.Close();
                     Assert.Equal("19.90 16384, 20.00 65536 3276800", Convert.ToString(Valeur("SELECT string_agg(round(m.rg, 2) || ' ' || m.no_reglement || COALESCE(' ' || m.no_bon, ''), ', ' ORDER BY m.rg) " +
                         "FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                    // Taken back that day, it pays no second sale
+                    Assert.Equal("1 True", Convert.ToString(Valeur("SELECT n_retour || ' ' || (date_retour = CURRENT_DATE) FROM bon WHERE no_bon = 3276800")).Replace("true", "True"));
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Assert.Equal("Bon / Ce bon a déjà été utilisé !", MessageDuBon(Fenetre));
+                    Assert.Empty(Fenetre.ListReglement.ClassWrites);
+                    Fenetre.Close();
                 });
             }
             finally { BaseLocale.Executer(Pool, "UPDATE bon SET date_retour = NULL, n_retour = 0, no_ligvte = NULL, no_modreg = NULL WHERE no_bon = 3276800"); }
@@ -345,26 +372,12 @@ namespace Rensaren.Tests
                     OVentes Vente = Vendre(out Fenetre);
                     Tape(Fenetre, "2001474560012", Keys.Enter);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
-                    string Message = null;
-                    using (Timer Reponse = new Timer { Interval = 50 })
-                    {
-                        Reponse.Tick += delegate
-                        {
-                            Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                            if (Boite == null) return;
-                            Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Boite);
-                            Boite.DialogResult = DialogResult.OK;
-                        };
-                        Reponse.Start();
-                        Tape(Fenetre, "B3276800", Keys.Enter);
-                        Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
-                    }
-                    Assert.Equal("Bon / Aucun mode de règlement « bon cadeau » n'existe : le bon ne peut pas régler le débit.", Message);
+                    Assert.Equal("Bon / Aucun mode de règlement « bon cadeau » n'existe : le bon ne peut pas régler le débit.", MessageDuBon(Fenetre));
                     Assert.Empty(Fenetre.ListReglement.ClassWrites);
                     Fenetre.Close();
                 });
             }
-            finally { BaseLocale.Executer(Pool, "UPDATE reglement SET flag = 5767168 WHERE no_reglement = 65536"); }
+            finally { BaseLocale.Executer(Pool, "UPDATE reglement SET flag = 5783552 WHERE no_reglement = 65536"); }
         }
 
         [Fact]

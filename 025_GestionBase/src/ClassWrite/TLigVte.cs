@@ -213,7 +213,15 @@ namespace GestionBase.ClassWrite
                 if (ModificationDebit)
                     DetVte.NoMAJ = false;
             }
-            return base.InstructionWrite();
+            Instructions Ins = base.InstructionWrite();
+            // Les bons rendus en règlement : leur retour (Date_Retour) écrit, puis compté (n_retour)
+            foreach (TModReg ModReg in _ModRegs)
+                if (ModReg.BonRetour != null && ModReg.BonRetour.ReadOk())
+                {
+                    Ins.Add(ModReg.BonRetour.InstructionWrite());
+                    Ins.Add(new InstMajBon(ModReg.BonRetour.No_Interne));
+                }
+            return Ins;
         }
     }
 }

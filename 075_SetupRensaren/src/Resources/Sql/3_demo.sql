@@ -95,7 +95,7 @@ INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
 
 -- Une classification (rayon V, famille VH, sous-famille VHC) et quatre modes de règlement
 -- (ComportementReglement : espèces 0x200000, chèques 0x280000, cartes de crédit 0x300000, bons cadeaux 0x580000,
--- celui où la caisse rend un bon en règlement)
+-- celui où la caisse rend un bon en règlement, avec l'encaissement d'un bon 0x4000)
 INSERT INTO rayon (no_rayon, code_rayon, libelle) VALUES (16384, 'v', 'vêtements') ON CONFLICT DO NOTHING;
 INSERT INTO famille (no_famille, no_rayon, code_famille, code_rf, libelle) VALUES (16384, 16384, 'h ', 'vh', 'hommes') ON CONFLICT DO NOTHING;
 INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, code_sous_famille) VALUES (16384, 16384, 'vhc', 'chemises', 'c ') ON CONFLICT DO NOTHING;
@@ -103,7 +103,7 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(16384, 16384, 'esp', 'espèces', 'esp', 2097152, true),
 	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
 	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false),
-	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5767168, false)
+	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5783552, false)
 	ON CONFLICT DO NOTHING;
 
 -- Une impression d'étiquettes préparée par le service, à imprimer
