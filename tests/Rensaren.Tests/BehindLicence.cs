@@ -196,9 +196,9 @@ namespace Rensaren.Tests
         /// <summary>
         /// Logs SGBDM.Replicateur, the client's stream, in to the service with RepStream.Open as the login window
         /// does; its AfterLogin handlers (SGBDM's database link, formRensaren's if a main window is open) run.
-        /// Throws the login's error when it is refused.
+        /// Throws the login's error when it is refused. Caisse is the till the workstation is bound to (0: none).
         /// </summary>
-        public static RepStream Login(Service Started, string User, string Password)
+        public static RepStream Login(Service Started, string User, string Password, int Caisse = 0)
         {
             _ClientLicence = Started.Daemon.Licence;
             // The stream is the process's: the handlers of main windows closed by earlier tests go
@@ -212,7 +212,7 @@ namespace Rensaren.Tests
             Delegate Autres = Delegate.Remove((Delegate)Evenement.GetValue(SGBDM.Replicateur), Handler);
             Evenement.SetValue(SGBDM.Replicateur, Delegate.Combine(Handler, Autres));
 
-            SGBDM.Replicateur.Open(new ProgressTraitment(), "127.0.0.1", User, Password, new OpenConfig(), Started.Port);
+            SGBDM.Replicateur.Open(new ProgressTraitment(), "127.0.0.1", User, Password, new OpenConfig { no_caisse = Caisse }, Started.Port);
             return SGBDM.Replicateur;
         }
     }

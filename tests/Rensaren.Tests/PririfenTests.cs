@@ -256,10 +256,10 @@ namespace Rensaren.Tests
                     string[] Ventes = Archive(Sortie, "VTEFIDMAG01" + Jour + ".zip", "VTEFIDMAG01" + Jour + ".Txt");
                     Assert.All(Ventes, l => Assert.Equal(92, l.Length));
                     Assert.Equal("Z 011 0000  0311101201", Ventes[0].Substring(0, 22));
-                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "ESPECE       0000000004500" && l.EndsWith(" 1     0001000000Z"));
-                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "0000000000000" + "00002" + "00008000" && l.EndsWith("0002000000Z"));
-                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "REMISE F     0000000001000" && l.EndsWith(" F     0002000000Z"));
-                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "CHEQUE BANCAI0000000010000" && l.EndsWith(" 2     0002000000Z"));
+                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "ESPECE       0000000004500" && l.EndsWith(" 1     0001000001Z"));
+                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "0000000000000" + "00002" + "00008000" && l.EndsWith("0001000002Z"));
+                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "REMISE F     0000000001000" && l.EndsWith(" F     0001000002Z"));
+                    Assert.Contains(Ventes, l => l.Substring(35, 26) == "CHEQUE BANCAI0000000010000" && l.EndsWith(" 2     0001000002Z"));
                 });
             }
             finally { Directory.Delete(Sortie, true); }

@@ -95,9 +95,9 @@ namespace Rensaren.Tests
         /// Logs the test's profile (a till token holding Rights, the demo till's ticket port in its settings) in, its
         /// settings applied, and runs Test on the UI thread with a main window, the test's port object of the kind the
         /// settings chose taking the ticket port's bytes; ReglagesDuProfil writes settings of the profile's own before the login; the sales the test
-        /// wrote at the session's till today are removed afterwards.
+        /// wrote at the session's till (Poste, 0 unless given) today are removed afterwards.
         /// </summary>
-        private static void Caisse(string Rights, Action<PortTicketDeTest> Test, Action ReglagesDuProfil = null)
+        private static void Caisse(string Rights, Action<PortTicketDeTest> Test, Action ReglagesDuProfil = null, int Poste = 0)
         {
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'vendeur82', 'demo', 0, 1, " +
@@ -112,7 +112,7 @@ namespace Rensaren.Tests
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
-                    BehindLicence.Login(Service, "vendeur82", "demo");
+                    BehindLicence.Login(Service, "vendeur82", "demo", Poste);
                     BehindLicence.ReglagesDuLogin(new Port.PluginParametrage(), new Ventes.PluginParametrage());
                     PortTicket.PortName = Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName;
                     ParamIDirect.OptionIDirect.PortTicket = PortTicket;
@@ -644,6 +644,31 @@ namespace Rensaren.Tests
                 Reprise.Close();
                 Liste.Close();
             });
+        }
+
+        [Fact]
+        public void TheSalesListOfTheDemoDayListsItsDebitsByTheirNumberAndResumesOneUnderIt()
+        {
+            // At the demo till 1
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                // Ventes › Liste des ventes, on the demo day of 11 March 2025
+                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Champ<AvDate>(Liste, "_Jour").Date = new DateTime(2025, 3, 11);
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count == 2));
+                Assert.Equal(new[] { 1L, 2L }, Enumerable.Range(0, 2).Select(i => Convert.ToInt64(Debits.Items[i].data[0].donnee)));
+                // « Modifier » on the second: the till reopens at its number
+                Debits.Selected = 1;
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                AutoVente Reprise = null;
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Reprise.ControlRecherche.Enabled));
+                Assert.Equal(2L, Reprise.ValeurNDebit);
+                Reprise.Close();
+                Liste.Close();
+            }, null, 1);
         }
 
         [Fact]

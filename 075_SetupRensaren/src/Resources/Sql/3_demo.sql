@@ -60,7 +60,7 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (16
 
 -- Avec le code postal du client, que lit la géolocalisation des ventes (027 GeoVentes)
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente, code_postal)
-	VALUES (1638400, 1638400, 1, 0, '75001'), (1654784, 1638400, 2, 0, '69001');
+	VALUES (1638400, 1638400, 16385, 0, '75001'), (1654784, 1638400, 32769, 0, '69001');
 
 INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
 	VALUES (1638400, 1638400, 1, 60, 60, 1.2, '2026-12-01'),
@@ -75,7 +75,7 @@ INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 -- payés en espèces, la veille
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (9830401, 16384, '2026-11-30', 1, true)
 	ON CONFLICT DO NOTHING;
-INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (1654916, 9830401, 3, 0)
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (1654916, 9830401, 49153, 0)
 	ON CONFLICT DO NOTHING;
 INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
 	VALUES (9830401, 1654916, 1, 25, 25, 1.2, '2026-11-30'),
@@ -215,7 +215,7 @@ INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (32
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
-INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 1, 327680, 0, 2);
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 16385, 327680, 0, 2);
 INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, statutvte, maj) VALUES
 	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 1.2, '2026-05-02', 0, 2),
 	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 1.2, '2026-05-02', 0, 2);
@@ -254,8 +254,8 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
 	(83574784, 16384, '2025-03-11', 1, 215);
 
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
-	(83574784, 83574784, 1, 83574784, 0),
-	(83591168, 83574784, 2, 83574784, 0);
+	(83574784, 83574784, 16385, 83574784, 0),
+	(83591168, 83574784, 32769, 83574784, 0);
 
 INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, taxe1, date_vte, heure, statutvte) VALUES
 	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 10:12:00', 0),
@@ -328,7 +328,7 @@ INSERT INTO reglement (no_reglement, libelle, libellecourt, flag) VALUES (327680
 	ON CONFLICT DO NOTHING;
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16384, '2026-12-02', 1)
 	ON CONFLICT DO NOTHING;
-INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 1, 0)
+INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 16385, 0)
 	ON CONFLICT DO NOTHING;
 INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte) VALUES (3276800, 3276800, 1, 80, 80, 1.2, '2026-12-02')
 	ON CONFLICT DO NOTHING;
@@ -370,7 +370,7 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
 	(83591168, 83574784, '2025-03-11', 1, 45);
 
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
-	(83607552, 83591168, 1, 83574784, 0);
+	(83607552, 83591168, 16385, 83574784, 0);
 
 INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure) VALUES
 	(83623936, 83607552, 83574784, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 17:05:00');
