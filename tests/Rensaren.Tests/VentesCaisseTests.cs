@@ -561,6 +561,19 @@ namespace Rensaren.Tests
                     Assert.Contains(Code, Carte);
                     Assert.Equal(StockAvant - 1, StockS());
 
+                    // Ventes › Cartes pre-payées › Liste des cartes pre-payées: the sold card, listed while it is sold
+                    Func<bool> Listee = () =>
+                    {
+                        GestionVteBis.Cartepaiement.ListCarteInterne Cartes = GestionVteFenetresTests.Ouvre<GestionVteBis.Cartepaiement.ListCarteInterne>(new GestionVteBis.PluginParametrage(), "&Ventes|&Cartes pre-payées|&Liste des cartes pre-payées");
+                        Browse.Browse Vues = Champ<Browse.Browse>(Cartes, "browse");
+                        FenetresDeTest.Pump(1000);
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Vues)));
+                        bool Trouvee = Enumerable.Range(0, Vues.Items.Count).Any(i => Convert.ToString(Vues.Items[i].data[0].donnee) == Code);
+                        Cartes.Close();
+                        return Trouvee;
+                    };
+                    Assert.True(Listee(), "listed");
+
                     // The sale resumed from the sales list and cancelled (its card line and its payment deleted, then F12): the card is sold no more
                     PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
                     ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
@@ -579,6 +592,7 @@ namespace Rensaren.Tests
                     Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
                     Assert.False(Modification.FinDeDebit());
                     Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT cc.vendue FROM cp_carte AS cc WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)) == "False", 20000), "the card sold no more");
+                    Assert.False(Listee(), "listed no more");
                     Assert.Equal(StockAvant, StockS());
                     Reprise.Close();
                     Liste.Close();

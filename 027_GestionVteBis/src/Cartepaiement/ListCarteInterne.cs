@@ -5,7 +5,7 @@ using Browse;
 namespace GestionVteBis.Cartepaiement
 {
     /// <summary>
-    /// Liste des cartes pré-payées (table cp_carte) : code (la ligne code de la carte), valeur restante et validité.
+    /// Liste des cartes pré-payées vendues (table cp_carte) : code (la ligne code de la carte), valeur restante et validité.
     /// Aucune fiche ne les modifie : la liste est en consultation.
     /// </summary>
     public class ListCarteInterne : ManagingWindow
@@ -20,6 +20,7 @@ namespace GestionVteBis.Cartepaiement
             browse.AjouteColonne("cp.valeur", "Valeur", 90, ColumnCasing.Numeric);
             browse.AjouteColonne("cp.date_validite", "Validité", 90, ColumnCasing.Date);
             browse.SqlAddTable = "cp_carte AS cp LEFT JOIN code AS c ON (c.no_code = cp.no_code)";
+            browse.SqlAddWhere = "cp.vendue";
             browse.SqlChampDeReference = "cp.no_cp_carte";
             browse.AutorisationDeModification = false;
             Intro = "Les cartes pré-payées émises, avec la valeur qui leur reste.";
