@@ -37,8 +37,11 @@ namespace Rensaren.Tests
             Assert.True(FenetresDeTest.Pump(() => Form.ActiveForm == Fenetre));
         }
 
-        /// <summary>A key added to the open keypad record: its text, and the keys typed in « Séquence » as a user types them.</summary>
-        private static void AjouteTouche(TemplateRecord.RecordObjectControl Fiche, string Texte, string Frappe)
+        /// <summary>
+        /// A key added to the open keypad record: its text, and the keys typed in « Séquence » as a user types them (Cle, a key
+        /// Mono's SendKeys does not send, handed to the field as the message loop hands it a key pressed).
+        /// </summary>
+        private static void AjouteTouche(TemplateRecord.RecordObjectControl Fiche, string Texte, string Frappe, Keys Cle = Keys.None)
         {
             GestionVteFenetresTests.Champ<MelnoBex.VButton>(Fiche, "vAjouter").PerformClick();
             FicheTouche Touche = null;
@@ -48,7 +51,12 @@ namespace Rensaren.Tests
             Active(Touche);
             Sequence.Focus();
             Assert.True(FenetresDeTest.Pump(() => Sequence.Focused), "focus");
-            SendKeys.Send(Frappe);
+            if (Cle == Keys.None) SendKeys.Send(Frappe);
+            else
+            {
+                Message Appui = Message.Create(Sequence.Handle, 0x100, (IntPtr)(int)Cle, IntPtr.Zero);
+                Sequence.PreProcessMessage(ref Appui);
+            }
             Assert.True(FenetresDeTest.Pump(() => Sequence.Text == Frappe.ToUpper()), Sequence.Text);
             ((Button)Touche.Controls.Find("Valider", false).Single()).PerformClick();
             Assert.True(FenetresDeTest.Pump(() => Touche.IsDisposed));
@@ -75,23 +83,26 @@ namespace Rensaren.Tests
                 Libelle.Text = "caisse 1";
                 AjouteTouche(Clavier, "CH100 M", "2001474560029{ENTER}");
                 AjouteTouche(Clavier, "Espèces", "esp{ENTER}");
-                Assert.Equal(new object[] { "CH100 M", "Espèces" }, GestionVteFenetresTests.Champ<ListBox>(Clavier, "vTouches").Items.Cast<object>());
+                // and one that ends the sale: F12, held by the sequence (not taken by the window)
+                AjouteTouche(Clavier, "Fin", "{F12}", Keys.F12);
+                Assert.Equal(new object[] { "CH100 M", "Espèces", "Fin" }, GestionVteFenetresTests.Champ<ListBox>(Clavier, "vTouches").Items.Cast<object>());
                 // placed on the preview as the till places them
-                Assert.Equal(2, GestionVteFenetresTests.Champ<ControleTactile>(Clavier, "vApercu").Controls.Count);
+                Assert.Equal(3, GestionVteFenetresTests.Champ<ControleTactile>(Clavier, "vApercu").Controls.Count);
                 Clavier.SaveData();
                 Assert.True(FenetresDeTest.Pump(() => Clavier.GetIfRecordValidated()));
 
                 object[] Ecrit = GestionVteFenetresTests.Ligne("SELECT no_clavierstactile, donnees FROM clavierstactile WHERE libelle = @l", "@l", "caisse 1");
                 ToucheTactiles Touches = ToucheTactiles.Lire((string)Ecrit[1]);
-                Assert.Equal(new[] { "CH100 M", "Espèces" }, Touches.Select(t => t.TextBouton));
+                Assert.Equal(new[] { "CH100 M", "Espèces", "Fin" }, Touches.Select(t => t.TextBouton));
                 Assert.Equal("2001474560029{ENTER}", string.Concat(Touches[0].SequenceTouchess.Select(k => ControleTactile.ConvertKeys((Keys)k))));
+                Assert.Equal(new[] { (int)Keys.F12 }, Touches[2].SequenceTouchess);
 
                 // Reopened from the list with its keys; the second key renamed and saved
                 Lignes.GeneListe();
                 GestionVteFenetresTests.Selectionne(Lignes, Convert.ToString(Ecrit[0]));
                 GestionVteFenetresTests.Champ<Button>(Liste, "vButtonModify").PerformClick();
                 Clavier = GestionVteFenetresTests.Fiche("ModifClavierTactile");
-                Assert.True(FenetresDeTest.Pump(() => GestionVteFenetresTests.Champ<ListBox>(Clavier, "vTouches").Items.Count == 2));
+                Assert.True(FenetresDeTest.Pump(() => GestionVteFenetresTests.Champ<ListBox>(Clavier, "vTouches").Items.Count == 3));
                 Assert.Equal("caisse 1", Clavier.Controls.Find("vTextBoxLibelle", true).Single().Text);
                 GestionVteFenetresTests.Champ<ListBox>(Clavier, "vTouches").SelectedIndex = 1;
                 GestionVteFenetresTests.Champ<MelnoBex.VButton>(Clavier, "vModifier").PerformClick();
@@ -102,7 +113,7 @@ namespace Rensaren.Tests
                 Clavier.SaveData();
                 Assert.True(FenetresDeTest.Pump(() => Clavier.GetIfRecordValidated()));
                 Touches = ToucheTactiles.Lire((string)GestionVteFenetresTests.Ligne("SELECT donnees FROM clavierstactile WHERE no_clavierstactile = @n", "@n", Ecrit[0])[0]);
-                Assert.Equal(new[] { "CH100 M", "Cash" }, Touches.Select(t => t.TextBouton));
+                Assert.Equal(new[] { "CH100 M", "Cash", "Fin" }, Touches.Select(t => t.TextBouton));
                 Assert.Equal("ESP{ENTER}", string.Concat(Touches[1].SequenceTouchess.Select(k => ControleTactile.ConvertKeys((Keys)k))));
                 Liste.Close();
             });

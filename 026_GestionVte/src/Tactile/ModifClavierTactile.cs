@@ -280,6 +280,13 @@ namespace GestionVte.Tactile
                 return true;
             }
 
+            /// <summary>La zone prend ses touches avant la fenêtre (F12 et ses combinaisons, qu'un VForm garde pour ses copies d'écran)</summary>
+            protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+            {
+                OnKeyDown(new KeyEventArgs(keyData));
+                return true;
+            }
+
             protected override void OnKeyDown(KeyEventArgs e)
             {
                 Keys Code = e.KeyCode;
