@@ -309,22 +309,87 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Colis.IsDisposed, 20000), "order reloaded");
 
                     // Sent from the parcels list: the order is shipped, its sale written (its 3 articles, no shipping charge)
-                    Entree(Menu, "Ventes", "Gestion des colis internet").PerformClick();
-                    SendColis Envoi = Ouverte<SendColis>();
-                    Browse.Browse ListeColis = Champ<Browse.Browse>(Envoi, "browseColis");
-                    string NoColis = Lire("SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c", "@c", Commande);
-                    Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) >= 0 && !FenetresDeTest.Lit(ListeColis)), "parcel listed");
-                    ListeColis.Selected = Ligne(ListeColis, NoColis);
-                    Button Envoyer = Champ<Button>(Envoi, "vButtonEnvoyer");
-                    Assert.True(Envoyer.Enabled, "Envoyer");
-                    Envoyer.PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", Commande) == "40", 30000), "order shipped");
+                    Envoie(Menu, Commande, Lire("SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c", "@c", Commande), "40");
                     Assert.Equal("3 90.00", Lire("SELECT sum(d.qt_vte) || ' ' || round(sum(d.pvt), 2) FROM si_colis AS c JOIN detvte AS d ON d.no_ligvte = c.no_ligvte WHERE c.no_si_entcdecli = @c", "@c", Commande));
-                    Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) < 0 && !FenetresDeTest.Lit(ListeColis)), "parcel sent");
                 });
             }
             finally { CommandeDeDemo(); }
         }
+        /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet »: the order then in the state Etat, the parcel off the list.</summary>
+        private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat)
+        {
+            Entree(Menu, "Ventes", "Gestion des colis internet").PerformClick();
+            SendColis Envoi = Ouverte<SendColis>();
+            Browse.Browse ListeColis = Champ<Browse.Browse>(Envoi, "browseColis");
+            Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) >= 0 && !FenetresDeTest.Lit(ListeColis)), "parcel listed");
+            ListeColis.Selected = Ligne(ListeColis, NoColis);
+            Button Envoyer = Champ<Button>(Envoi, "vButtonEnvoyer");
+            Assert.True(Envoyer.Enabled, "Envoyer");
+            Envoyer.PerformClick();
+            Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", NoCde) == Etat, 30000), "order state " + Etat);
+            Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) < 0 && !FenetresDeTest.Lit(ListeColis)), "parcel sent");
+            Envoi.Close();
+        }
+
+        /// <summary>
+        /// The demo order of the first demo site (2 of its 3 articles to send, its parcel DEMO-1 holding 1, ready to send) as the demo
+        /// has it, paid by a payment of the test's own so that a parcel can be made: the sales of its parcels and their stock taken back.
+        /// </summary>
+        private static void CommandeAuColisDeDemo()
+        {
+            Executer("CREATE TEMP TABLE ventes AS SELECT no_ligvte FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_ligvte IS NOT NULL; " +
+                "UPDATE article AS a SET qvt = a.qvt - v.qt FROM (SELECT no_article, SUM(qt_vte) AS qt FROM detvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes) AND maj = 2 GROUP BY no_article) AS v WHERE a.no_article = v.no_article; " +
+                "DELETE FROM detvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); DELETE FROM modreg WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); " +
+                "UPDATE si_colis SET no_ligvte = NULL, date_envoi = NULL WHERE no_si_entcdecli = 91750400; DELETE FROM ligvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); DROP TABLE ventes; " +
+                "DELETE FROM entvte AS e WHERE e.caisse = 9 AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte); " +
+                "DELETE FROM si_colisdet WHERE no_si_colis IN (SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400); " +
+                "DELETE FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400; DELETE FROM si_modreg WHERE no_si_entcdecli = 91750400; " +
+                "UPDATE si_entcdecli SET etat = 10 WHERE no_si_entcdecli = 91750400; UPDATE si_detcdecli SET qte_exp = 1 WHERE no_si_detcdecli = 91750400");
+        }
+
+        [Fact]
+        public void TheDemoOrdersTwoParcelsSentOneAfterTheOtherAreSoldUnderTwoNumbersAndTheSecondCompletesTheOrder()
+        {
+            CommandeAuColisDeDemo();
+            Executer("INSERT INTO si_modreg (no_si_modreg, no_si_entcdecli, no_reglement, date_reg, rg, prisencompte) VALUES (91750401, 91750400, 1654784, '2026-01-05 10:00:00', 60, 1)");
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    // DEMO-1 sent: 1 article of the 2 left, the order partly sent
+                    Envoie(Menu, 91750400, "91750400", "30");
+                    // A parcel of the last article, made from the order's window
+                    Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
+                    ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
+                    TabControl Onglets = Champ<TabControl>(Liste, "vTabControlCdes");
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(t => t.Name == "vTabPageToutes");
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Liste, "browseCdes");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, 91750400) >= 0 && !FenetresDeTest.Lit(Commandes)), "order listed");
+                    Commandes.Selected = Ligne(Commandes, 91750400);
+                    Champ<Button>(Liste, "vButtonGerer").PerformClick();
+                    PrepareCde Preparation = Ouverte<PrepareCde>();
+                    Button CreerColis = Champ<Button>(Preparation, "vButtonCreerColis");
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && CreerColis.Enabled), "order loaded");
+                    CreerColis.PerformClick();
+                    PrepareColis Colis = Ouverte<PrepareColis>();
+                    Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
+                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && !FenetresDeTest.Lit(Details)), "order lines");
+                    Details.Selected = 0;
+                    Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 1;
+                    Champ<Button>(Colis, "vButtonQte").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Details.Items[0].data[3].donnee) == "1"), "in the parcel");
+                    Champ<Button>(Colis, "vButtonValider").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Colis.IsDisposed, 20000), "order reloaded");
+                    string Second = Lire("SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400");
+                    // Sent: nothing left to send, the order is done (its mail the shipment's, not the partial one's)
+                    Envoie(Menu, 91750400, Second, "40");
+                    // Two sales, each under its own number in the web site's till (so two invoice numbers)
+                    Assert.Equal("2 2", Lire("SELECT count(DISTINCT l.n_debit) || ' ' || count(*) FILTER (WHERE l.n_debit >> 14 > 0) FROM si_colis AS c JOIN ligvte AS l ON l.no_ligvte = c.no_ligvte WHERE c.no_si_entcdecli = 91750400"));
+                });
+            }
+            finally { CommandeAuColisDeDemo(); }
+        }
+
         [Fact]
         public void AChequeAddedToAWebOrderIsSavedWithItsSale()
         {

@@ -181,8 +181,8 @@ namespace Rensaren.Tests
                 TemplateObjet.ParamsControl.IParamsValues Params = Reglages(Pool);
                 sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(new ProgressTraitment(), Pool, Params, "91750400");
 
-                // Of the 3 ordered, 1 was cancelled: 2 to prepare, at 30
-                Assert.Equal(2, Convert.ToInt32(Detail(Edition(new sydaZo.Bons.BonsPreparation(Params, Cde), Params, Pool), "91750400").ColumnsDatas[4]));
+                // Of the 3 ordered, 1 was cancelled and 1 is in its parcel: 1 left to prepare, at 30
+                Assert.Equal(1, Convert.ToInt32(Detail(Edition(new sydaZo.Bons.BonsPreparation(Params, Cde), Params, Pool), "91750400").ColumnsDatas[4]));
                 Assert.Equal(60m, Convert.ToDecimal(Detail(Edition(new sydaZo.Bons.BonsCommandeClient(Params, Cde), Params, Pool), "91750400").ColumnsDatas.Cast<object>().Last()));
                 // The parcel holds 1 of them: 1 delivered, for 30
                 sydaZo.GestionCdes.Colis Colis = Cde.GetColis().Single();

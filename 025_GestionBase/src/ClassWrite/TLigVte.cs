@@ -92,6 +92,8 @@ namespace GestionBase.ClassWrite
         {
             _InfoEntete = InfoEntete;
             _OptionMaj = OptionMaj;
+            // Un débit écrit sans numéro (0 : vente d'un colis, acompte d'une commande internet) est numéroté dans son entête
+            _AutoCalCul = new AutoCalCul[] { new AutoCode("n_debit", "no_entvte") };
         }
 
         /// <summary>

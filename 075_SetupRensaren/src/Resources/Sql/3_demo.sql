@@ -144,10 +144,10 @@ INSERT INTO si_entcdecli (no_si_entcdecli, no_si_site, no_membre, no_magasin, no
 		date_cde, etat, typecommande, totalttc)
 	VALUES (91750400, 16384, 91750400, 16384, 91750400, 91750400, 49152, 91750400, '2026-01-05 10:00:00', 10, 0, 60) ON CONFLICT DO NOTHING;
 INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
-INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, pvuttc, pvuttc_normal, taxe1, taxe2)
-	VALUES (91750400, 91750400, 91750400, 3, 1, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
+INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, qte_annul, qte_exp, pvuttc, pvuttc_normal, taxe1, taxe2)
+	VALUES (91750400, 91750400, 91750400, 3, 1, 1, 30, 30, 1.2, 1) ON CONFLICT DO NOTHING;
 
--- Son colis, préparé et pas encore envoyé : 1 des 2 articles restants (bon de livraison).
+-- Son colis, préparé et pas encore envoyé : 1 des 2 articles restants (bon de livraison), compté dans l'expédié de sa ligne.
 INSERT INTO si_colis (no_si_colis, no_si_entcdecli, no_profil, no_adresses, no_si_transporteur, id_colis)
 	VALUES (91750400, 91750400, 49152, 91750400, 91750400, 'DEMO-1') ON CONFLICT DO NOTHING;
 INSERT INTO si_colisdet (no_si_colisdet, no_si_colis, no_si_detcdecli, no_profil, qte_liv) VALUES (91750400, 91750400, 91750400, 49152, 1) ON CONFLICT DO NOTHING;
