@@ -270,14 +270,8 @@ namespace Rensaren.Tests
                     Gerer.PerformClick();
 
                     // Its window: its line, nothing left to pay, so a parcel can be made
-                    PrepareCde Preparation = Ouverte<PrepareCde>();
-                    Button CreerColis = Champ<Button>(Preparation, "vButtonCreerColis");
-                    Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && CreerColis.Enabled), "order loaded");
-                    CreerColis.PerformClick();
-                    PrepareColis Colis = Ouverte<PrepareColis>();
-                    Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
-                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && !FenetresDeTest.Lit(Details)), "order lines");
-                    Details.Selected = 0;
+                    Listes.ListeAvecBouton Details;
+                    PrepareColis Colis = NouveauColis(out Details);
                     // More than is left to send: said to the user, nothing put in the parcel
                     string Message = null;
                     using (Timer Reponse = new Timer { Interval = 50 })
@@ -315,6 +309,20 @@ namespace Rensaren.Tests
             }
             finally { CommandeDeDemo(); }
         }
+        /// <summary>« Créer un colis » in the order's window (its one line loaded): the parcel's window, its order line (Details) chosen.</summary>
+        private static PrepareColis NouveauColis(out Listes.ListeAvecBouton Details)
+        {
+            PrepareCde Preparation = Ouverte<PrepareCde>();
+            Button CreerColis = Champ<Button>(Preparation, "vButtonCreerColis");
+            Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && CreerColis.Enabled), "order loaded");
+            CreerColis.PerformClick();
+            PrepareColis Colis = Ouverte<PrepareColis>();
+            Listes.ListeAvecBouton Lignes = Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
+            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && !FenetresDeTest.Lit(Lignes)), "order lines");
+            Lignes.Selected = 0;
+            return Colis;
+        }
+
         /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet »: the order then in the state Etat, the parcel off the list.</summary>
         private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat)
         {
@@ -367,14 +375,8 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, 91750400) >= 0 && !FenetresDeTest.Lit(Commandes)), "order listed");
                     Commandes.Selected = Ligne(Commandes, 91750400);
                     Champ<Button>(Liste, "vButtonGerer").PerformClick();
-                    PrepareCde Preparation = Ouverte<PrepareCde>();
-                    Button CreerColis = Champ<Button>(Preparation, "vButtonCreerColis");
-                    Assert.True(FenetresDeTest.Pump(() => Champ<Listes.ListeAvecBouton>(Preparation, "browseCde").Items.Count == 1 && CreerColis.Enabled), "order loaded");
-                    CreerColis.PerformClick();
-                    PrepareColis Colis = Ouverte<PrepareColis>();
-                    Listes.ListeAvecBouton Details = Champ<Listes.ListeAvecBouton>(Colis, "browseDetails");
-                    Assert.True(FenetresDeTest.Pump(() => Details.Items.Count == 1 && !FenetresDeTest.Lit(Details)), "order lines");
-                    Details.Selected = 0;
+                    Listes.ListeAvecBouton Details;
+                    PrepareColis Colis = NouveauColis(out Details);
                     Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 1;
                     Champ<Button>(Colis, "vButtonQte").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Details.Items[0].data[3].donnee) == "1"), "in the parcel");

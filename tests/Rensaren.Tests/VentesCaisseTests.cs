@@ -168,6 +168,16 @@ namespace Rensaren.Tests
             return Vente;
         }
 
+        /// <summary>Ventes › Liste des ventes opened from its entry: the window, and its list of the till's sales (Debits).</summary>
+        private static ListeVentes ListeDesVentes(out Browse.BrowseClassWrites Debits)
+        {
+            PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+            ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+            Liste.RunPlug(Entree, null);
+            Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+            return Liste;
+        }
+
         /// <summary>What a cashier types in the field that has the focus, one the cashier sees, then the key, as the keyboard hands it to the till.</summary>
         private static void Tape(Form Fenetre, string Texte, Keys Touche)
         {
@@ -575,10 +585,8 @@ namespace Rensaren.Tests
                     Assert.True(Listee(), "listed");
 
                     // The sale resumed from the sales list and cancelled (its card line and its payment deleted, then F12): the card is sold no more
-                    PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
-                    ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
-                    Liste.RunPlug(Entree, null);
-                    Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                    Browse.BrowseClassWrites Debits;
+                    ListeVentes Liste = ListeDesVentes(out Debits);
                     Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
                     Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
                     Champ<Button>(Liste, "_Modifier").PerformClick();
@@ -667,10 +675,8 @@ namespace Rensaren.Tests
             Caisse("0,1,2,65", PortTicket =>
             {
                 // Ventes › Liste des ventes, on the demo day of 11 March 2025
-                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
-                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
-                Liste.RunPlug(Entree, null);
-                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Browse.BrowseClassWrites Debits;
+                ListeVentes Liste = ListeDesVentes(out Debits);
                 Champ<AvDate>(Liste, "_Jour").Date = new DateTime(2025, 3, 11);
                 Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count == 2));
                 Assert.Equal(new[] { 1L, 2L }, Enumerable.Range(0, 2).Select(i => Convert.ToInt64(Debits.Items[i].data[0].donnee)));
@@ -706,10 +712,8 @@ namespace Rensaren.Tests
                 Fenetre.Close();
 
                 // Resumed from the sales list, « Supprimer la ligne » on the S: the line leaves the till and its total
-                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
-                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
-                Liste.RunPlug(Entree, null);
-                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Browse.BrowseClassWrites Debits;
+                ListeVentes Liste = ListeDesVentes(out Debits);
                 Func<int> Ligne = () => Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) == Ecrit);
                 Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
                 Debits.Selected = Ligne();
