@@ -248,7 +248,7 @@ namespace Rensaren.Tests
                         File.Delete(Pdf);
                     }, Fenetre.Name);
                     // The invoices of the two sales of that day; the balance of the demo customers (Jean Dupont's 100,00 less 40,00)
-                    if (Fenetre == typeof(Clients.EditionFactures)) Assert.Equal(new[] { "011226-001-01-1-000000", "011226-001-01-2-000000" },
+                    if (Fenetre == typeof(Clients.EditionFactures)) Assert.Equal(new[] { "011226-001-01-1-000001", "011226-001-01-1-000002" },
                         System.Text.RegularExpressions.Regex.Matches(Texte, @"Facture n° (\S+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToArray());
                     else Assert.Matches(@"DUPONT Jean\s+60[,.]00", Texte);
                     Edition.Close();
