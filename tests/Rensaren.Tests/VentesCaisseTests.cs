@@ -102,9 +102,9 @@ namespace Rensaren.Tests
         /// Logs the test's profile (a till token holding Rights, the demo till's ticket port in its settings) in, its
         /// settings applied, and runs Test on the UI thread with a main window, the test's port object of the kind the
         /// settings chose taking the ticket port's bytes; ReglagesDuProfil writes settings of the profile's own before the login; the sales the test
-        /// wrote at the session's till today are removed afterwards.
+        /// wrote at the session's till (Poste, 0 unless given) today are removed afterwards.
         /// </summary>
-        private static void Caisse(string Rights, Action<PortTicketDeTest> Test, Action ReglagesDuProfil = null)
+        private static void Caisse(string Rights, Action<PortTicketDeTest> Test, Action ReglagesDuProfil = null, int Poste = 0)
         {
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_params_magasin_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'vendeur82', 'demo', 0, 1, " +
@@ -119,7 +119,7 @@ namespace Rensaren.Tests
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
-                    BehindLicence.Login(Service, "vendeur82", "demo");
+                    BehindLicence.Login(Service, "vendeur82", "demo", Poste);
                     BehindLicence.ReglagesDuLogin(new Port.PluginParametrage(), new Ventes.PluginParametrage());
                     PortTicket.PortName = Assert.IsType<TOptionLPT>(ParamIDirect.OptionIDirect.PortTicket).PortName;
                     ParamIDirect.OptionIDirect.PortTicket = PortTicket;
@@ -173,6 +173,16 @@ namespace Rensaren.Tests
             Tape(Caisse, "1", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Caisse.ControlRecherche.Enabled && Caisse.ControlRecherche.ContainsFocus));
             return Vente;
+        }
+
+        /// <summary>Ventes › Liste des ventes opened from its entry: the window, and its list of the till's sales (Debits).</summary>
+        private static ListeVentes ListeDesVentes(out Browse.BrowseClassWrites Debits)
+        {
+            PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
+            ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
+            Liste.RunPlug(Entree, null);
+            Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+            return Liste;
         }
 
         /// <summary>What a cashier types in the field that has the focus, one the cashier sees, then the key, as the keyboard hands it to the till.</summary>
@@ -350,6 +360,51 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AnArticleScannedByItsOnlyEan13CodeIsWrittenWithThatCodeAndItsReceiptPrintsWhole()
+        {
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                // CH100 L has no reference code: the line keeps the EAN 13 code read
+                Tape(Fenetre, "2001474560036", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                Assert.Equal("2001474560036", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().Code);
+                Tape(Fenetre, "esp", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Fenetre.Close();
+                Assert.Equal("2001474560036", Convert.ToString(Valeur("SELECT d.code FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                    "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Lignes, l => l.StartsWith("2001474560036 CH100"));
+                Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+            });
+        }
+
+        /// <summary>The demo voucher's code typed at the till: the title and text of the message box it raises, answered OK.</summary>
+        private static string MessageDuBon(AutoVente Fenetre)
+        {
+            string Message = null;
+            using (Timer Reponse = new Timer { Interval = 50 })
+            {
+                Reponse.Tick += delegate
+                {
+                    Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    if (Boite == null) return;
+                    Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Boite);
+                    Boite.DialogResult = DialogResult.OK;
+                };
+                Reponse.Start();
+                Tape(Fenetre, "B3276800", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
+            }
+            return Message;
+        }
+
+        [Fact]
         public void TheDemoVoucherReadByItsCodePaysASaleWithCash()
         {
             try
@@ -373,6 +428,14 @@ namespace Rensaren.Tests
                     Fenetre.Close();
                     Assert.Equal("19.90 16384, 20.00 65536 3276800", Convert.ToString(Valeur("SELECT string_agg(round(m.rg, 2) || ' ' || m.no_reglement || COALESCE(' ' || m.no_bon, ''), ', ' ORDER BY m.rg) " +
                         "FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                    // Taken back that day, it pays no second sale
+                    Assert.Equal("1 True", Convert.ToString(Valeur("SELECT n_retour || ' ' || (date_retour = CURRENT_DATE) FROM bon WHERE no_bon = 3276800")).Replace("true", "True"));
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Assert.Equal("Bon / Ce bon a déjà été utilisé !", MessageDuBon(Fenetre));
+                    Assert.Empty(Fenetre.ListReglement.ClassWrites);
+                    Fenetre.Close();
                 });
             }
             finally { BaseLocale.Executer(Pool, "UPDATE bon SET date_retour = NULL, n_retour = 0, no_ligvte = NULL, no_modreg = NULL WHERE no_bon = 3276800"); }
@@ -390,26 +453,12 @@ namespace Rensaren.Tests
                     OVentes Vente = Vendre(out Fenetre);
                     Tape(Fenetre, "2001474560012", Keys.Enter);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
-                    string Message = null;
-                    using (Timer Reponse = new Timer { Interval = 50 })
-                    {
-                        Reponse.Tick += delegate
-                        {
-                            Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                            if (Boite == null) return;
-                            Message = Boite.Text + " / " + Boite.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Boite);
-                            Boite.DialogResult = DialogResult.OK;
-                        };
-                        Reponse.Start();
-                        Tape(Fenetre, "B3276800", Keys.Enter);
-                        Assert.True(FenetresDeTest.Pump(() => Message != null), "message");
-                    }
-                    Assert.Equal("Bon / Aucun mode de règlement « bon cadeau » n'existe : le bon ne peut pas régler le débit.", Message);
+                    Assert.Equal("Bon / Aucun mode de règlement « bon cadeau » n'existe : le bon ne peut pas régler le débit.", MessageDuBon(Fenetre));
                     Assert.Empty(Fenetre.ListReglement.ClassWrites);
                     Fenetre.Close();
                 });
             }
-            finally { BaseLocale.Executer(Pool, "UPDATE reglement SET flag = 5767168 WHERE no_reglement = 65536"); }
+            finally { BaseLocale.Executer(Pool, "UPDATE reglement SET flag = 5783552 WHERE no_reglement = 65536"); }
         }
 
         [Fact]
@@ -478,6 +527,9 @@ namespace Rensaren.Tests
                     string Brouillard = Editions.Journee(false, "brouillard-du-jour", DateTime.Today, NoCaisse);
                     Assert.Matches(@"TOTAL C\.A\. T\.T\.C\s.*79,80", Brouillard);
                     Assert.Matches(@"Nombre de débits\s+2,00", Brouillard);
+                    // the till's lines, dated by their sale
+                    Assert.Matches(@"VENTES Article/Acces\s+79,80", Brouillard);
+                    Assert.Matches(@"Nombre de pièces vendues\s+2,00", Brouillard);
                     Assert.Matches(@"Total CA :\s+79\.80", Editions.Journee(true, "feuille-du-jour", DateTime.Today, NoCaisse));
                 }
             });
@@ -530,6 +582,7 @@ namespace Rensaren.Tests
             string Libelle = "carte test " + Guid.NewGuid().ToString("N").Substring(0, 6);
             // A card code of the kind: its beginning 78, the rank of the model's size (00: the S of CH100), a number, the EAN key
             string Code = TemplateObjet.API.Ean13.CalculEan("07800" + new Random().Next(1000000, 9999999).ToString());
+            object StockDemo = Valeur("SELECT stock FROM article WHERE no_article = 327680");
             try
             {
                 // A till profile that may also set the prepaid cards (CSTRights.Params_WriteCartePaie)
@@ -545,6 +598,8 @@ namespace Rensaren.Tests
                     OVentes Vente = Vendre(out Fenetre);
                     long NDebit = Fenetre.ValeurNDebit;
                     Func<long> StockS = () => Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 327680"));
+                    // The S of its model out of stock: the card is sold all the same
+                    BaseLocale.Executer(Pool, "UPDATE article SET stock = 0 WHERE no_article = 327680");
                     long StockAvant = StockS();
                     Vente.Add(Code, Fenetre.ControlRecherche);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "card line");
@@ -587,11 +642,22 @@ namespace Rensaren.Tests
                     Assert.Contains(Code, Carte);
                     Assert.Equal(StockAvant - 1, StockS());
 
+                    // Ventes › Cartes pre-payées › Liste des cartes pre-payées: the sold card, listed while it is sold
+                    Func<bool> Listee = () =>
+                    {
+                        GestionVteBis.Cartepaiement.ListCarteInterne Cartes = GestionVteFenetresTests.Ouvre<GestionVteBis.Cartepaiement.ListCarteInterne>(new GestionVteBis.PluginParametrage(), "&Ventes|&Cartes pre-payées|&Liste des cartes pre-payées");
+                        Browse.Browse Vues = Champ<Browse.Browse>(Cartes, "browse");
+                        FenetresDeTest.Pump(1000);
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Vues)));
+                        bool Trouvee = Enumerable.Range(0, Vues.Items.Count).Any(i => Convert.ToString(Vues.Items[i].data[0].donnee) == Code);
+                        Cartes.Close();
+                        return Trouvee;
+                    };
+                    Assert.True(Listee(), "listed");
+
                     // The sale resumed from the sales list and cancelled (its card line and its payment deleted, then F12): the card is sold no more
-                    PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
-                    ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
-                    Liste.RunPlug(Entree, null);
-                    Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                    Browse.BrowseClassWrites Debits;
+                    ListeVentes Liste = ListeDesVentes(out Debits);
                     Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
                     Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) >> 14 == NDebit);
                     Champ<Button>(Liste, "_Modifier").PerformClick();
@@ -605,6 +671,7 @@ namespace Rensaren.Tests
                     Champ<MenuItem>(Modification, "_SuppListReglement").PerformClick();
                     Assert.False(Modification.FinDeDebit());
                     Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT cc.vendue FROM cp_carte AS cc WHERE cc.no_cp_param = CAST(@s AS int8)", "@s", Sorte)) == "False", 20000), "the card sold no more");
+                    Assert.False(Listee(), "listed no more");
                     Assert.Equal(StockAvant, StockS());
                     Reprise.Close();
                     Liste.Close();
@@ -613,7 +680,7 @@ namespace Rensaren.Tests
             finally
             {
                 BaseLocale.Executer(Pool, "WITH c AS (DELETE FROM cp_carte WHERE no_cp_param IN (SELECT no_cp_param FROM cp_param WHERE libelle LIKE 'carte test %') RETURNING no_code) " +
-                    "DELETE FROM code WHERE no_code IN (SELECT no_code FROM c); " + GestionVteFenetresTests.SansSorteDeCarte);
+                    "DELETE FROM code WHERE no_code IN (SELECT no_code FROM c); " + GestionVteFenetresTests.SansSorteDeCarte + "; UPDATE article SET stock = @s WHERE no_article = 327680", "@s", StockDemo);
             }
         }
 
@@ -673,6 +740,29 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheSalesListOfTheDemoDayListsItsDebitsByTheirNumberAndResumesOneUnderIt()
+        {
+            // At the demo till 1
+            Caisse("0,1,2,65", PortTicket =>
+            {
+                // Ventes › Liste des ventes, on the demo day of 11 March 2025
+                Browse.BrowseClassWrites Debits;
+                ListeVentes Liste = ListeDesVentes(out Debits);
+                Champ<AvDate>(Liste, "_Jour").Date = new DateTime(2025, 3, 11);
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count == 2));
+                Assert.Equal(new[] { 1L, 2L }, Enumerable.Range(0, 2).Select(i => Convert.ToInt64(Debits.Items[i].data[0].donnee)));
+                // « Modifier » on the second: the till reopens at its number
+                Debits.Selected = 1;
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                AutoVente Reprise = null;
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Reprise.ControlRecherche.Enabled));
+                Assert.Equal(2L, Reprise.ValeurNDebit);
+                Reprise.Close();
+                Liste.Close();
+            }, null, 1);
+        }
+
+        [Fact]
         public void ALineDeletedFromAWrittenSaleLeavesTheTillTheListAndTheTotalsAndGivesItsStockBack()
         {
             Caisse("0,1,2,65", PortTicket =>
@@ -693,10 +783,8 @@ namespace Rensaren.Tests
                 Fenetre.Close();
 
                 // Resumed from the sales list, « Supprimer la ligne » on the S: the line leaves the till and its total
-                PlugIns.PluginEntry Entree = new Ventes.PluginParametrage().PluginEntries.Single(e => e.CallEntry == typeof(ListeVentes));
-                ListeVentes Liste = (ListeVentes)Entree.CreatePluginObject();
-                Liste.RunPlug(Entree, null);
-                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Browse.BrowseClassWrites Debits;
+                ListeVentes Liste = ListeDesVentes(out Debits);
                 Func<int> Ligne = () => Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) == Ecrit);
                 Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
                 Debits.Selected = Ligne();

@@ -92,6 +92,8 @@ namespace GestionBase.ClassWrite
         {
             _InfoEntete = InfoEntete;
             _OptionMaj = OptionMaj;
+            // Un débit écrit sans numéro (0 : vente d'un colis, acompte d'une commande internet) est numéroté dans son entête
+            _AutoCalCul = new AutoCalCul[] { new AutoCode("n_debit", "no_entvte") };
         }
 
         /// <summary>
@@ -213,7 +215,15 @@ namespace GestionBase.ClassWrite
                 if (ModificationDebit)
                     DetVte.NoMAJ = false;
             }
-            return base.InstructionWrite();
+            Instructions Ins = base.InstructionWrite();
+            // Les bons rendus en règlement : leur retour (Date_Retour) écrit, puis compté (n_retour)
+            foreach (TModReg ModReg in _ModRegs)
+                if (ModReg.BonRetour != null && ModReg.BonRetour.ReadOk())
+                {
+                    Ins.Add(ModReg.BonRetour.InstructionWrite());
+                    Ins.Add(new InstMajBon(ModReg.BonRetour.No_Interne));
+                }
+            return Ins;
         }
     }
 }
