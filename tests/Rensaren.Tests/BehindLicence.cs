@@ -31,7 +31,7 @@ namespace Rensaren.Tests
             internal Thread Runner;
             internal string Dir;
 
-            /// <summary>Stops the service, removes its tokens and its folder.</summary>
+            /// <summary>Stops the service, closes its connections to the base, removes its tokens and its folder.</summary>
             public void Dispose()
             {
                 if (SGBDM.Replicateur.IsConnected && SGBDM.Replicateur.Port == Port)
@@ -39,6 +39,7 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-" + Port + "-%");
                 Farm.Stop();
                 Runner.Join(10000);
+                Daemon.SqlPool.CloseConnections();
                 Directory.Delete(Dir, true);
             }
         }
