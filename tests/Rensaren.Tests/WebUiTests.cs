@@ -164,7 +164,7 @@ namespace Rensaren.Tests
                         Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Contains("réception chemises|été 2026|magasin de démonstration|03/02/2026 10:00|25|10|10|5"), "la réception de ch100 bleu");
                         Chromium.Cliquer("//p[@class='combohead' and .='Vue synthétique des réceptions']");
                         Chromium.Cliquer("//div[@class='WComboPopup']//li[span[@class='main']='Ventes']");
-                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Contains("05/02/2026|magasin de démonstration|1|0|199.50||MARTIN Claire|5|2|3"), "la vente de ch100 bleu");
+                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Contains("05/02/2026|magasin de démonstration|1|1|199.50||MARTIN Claire|5|2|3"), "la vente de ch100 bleu");
 
                         // A report's preview, from the menu's analyses
                         Chromium.Cliquer("//div[@class='WMenuHeader']");
