@@ -74,7 +74,25 @@ namespace Ventes
 				new VFormPluginEntry("", V + LoadPack.Translate("&Vendre"), "ventes", typeof(AutoVente), IOLicence.CSTRights.Ventes_Write, IOLicence.CSTRights.Params_WriteReservation),
 				new VFormPluginEntry("", V + LoadPack.Translate("&Liste des ventes"), "listeventes", typeof(ListeVentes), IOLicence.CSTRights.Ventes_Write, IOLicence.CSTRights.Params_WriteReservation),
                 new VFormPluginEntry("", V + LoadPack.Translate("&Analyse du C.A."), "", typeof(Statistiques.AnalyseCA), IOLicence.CSTRights.Ventes_CA),
+                new EntreeAnalyse(V + LoadPack.Translate("C.A. par &rayon/famille/sous-famille/vendeur/marque"), typeof(Statistiques.AnalyseRFS)),
+                new EntreeAnalyse(V + LoadPack.Translate("C.A. par &tranches horaires et indices de passages"), typeof(Statistiques.AnalyseCaTrancheHoraire)),
 			};
 		}
+
+        /// <summary>
+        /// Entrée d'une analyse des ventes parcourue par son BlockDePassage : la fenêtre s'ouvre sur la journée du
+        /// magasin de la session, toutes caisses (ses boutons Précédent et Suivant passent d'une journée à l'autre).
+        /// </summary>
+        private class EntreeAnalyse : VFormPluginEntry
+        {
+            public EntreeAnalyse(string EntryName, System.Type Fenetre) : base("", EntryName, "", Fenetre, IOLicence.CSTRights.Ventes_CA) { }
+
+            public override object CreatePluginObject()
+            {
+                DalvaFen.ParameCaisse Journee = new DalvaFen.ParameCaisse { DateDeb = System.DateTime.Today, DateFin = System.DateTime.Today, AllCaisse = true,
+                    ListMagasin = new System.Collections.Generic.List<string> { System.Convert.ToString(LienSGBDM.SGBDM.Replicateur.CurrentService.NoMagasin) } };
+                return System.Activator.CreateInstance(CallEntry, Journee);
+            }
+        }
 	}
 }

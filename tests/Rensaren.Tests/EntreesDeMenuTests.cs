@@ -19,7 +19,7 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class EntreesDeMenuTests
     {
-        static void Connecte(Action Test)
+        internal static void Connecte(Action Test)
         {
             BaseSetupTests.Connecte(Service => Test(), 45 * 16384L + 7, "menus45");
         }
@@ -35,7 +35,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The window the menu entry opens</summary>
-        static Form Ouvre(Plugin Module, Type Fenetre)
+        internal static Form Ouvre(Plugin Module, Type Fenetre)
         {
             Entree(Module, Fenetre).Launch();
             Form Ouverte = null;
@@ -47,7 +47,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>No list of Fenetre reading and its input no longer blocked by a processing</summary>
-        static bool Lue(Form Fenetre)
+        internal static bool Lue(Form Fenetre)
         {
             return (!(Fenetre is ObnoTor.ThemeForm) || (int)typeof(ObnoTor.ThemeForm).GetField("_NbTraitements", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fenetre) == 0)
                 && !Tous(Fenetre).OfType<Listes.ListeAvecBouton>().Any(FenetresDeTest.Lit);
@@ -72,7 +72,7 @@ namespace Rensaren.Tests
             return Liste;
         }
 
-        static T Trouve<T>(Control Parent, string Nom = null) where T : Control
+        internal static T Trouve<T>(Control Parent, string Nom = null) where T : Control
         {
             T Controle = null;
             Assert.True(FenetresDeTest.Pump(() => (Controle = Application.OpenForms.Cast<Control>().Concat(new[] { Parent }).Where(f => f != null)
@@ -80,7 +80,7 @@ namespace Rensaren.Tests
             return Controle;
         }
 
-        static IEnumerable<Control> Tous(Control Parent)
+        internal static IEnumerable<Control> Tous(Control Parent)
         {
             foreach (Control Enfant in Parent.Controls)
             {

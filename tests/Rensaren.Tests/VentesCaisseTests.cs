@@ -968,5 +968,52 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
             }
         }
+
+        [Fact]
+        public void TheDaysRevenueByDepartmentAndByHourAddUpToItsSales()
+        {
+            EntreesDeMenuTests.Connecte(() => EntreesDeMenuTests.SansErreur(() =>
+            {
+                // Ventes › C.A. par rayon… and › C.A. par tranches horaires…: opened on today, their « Précédent » steps back
+                // from sales day to sales day down to the demo store's 11/03/2025 (its two sales, 215.00)
+                foreach (Type Analyse in new[] { typeof(Ventes.Statistiques.AnalyseRFS), typeof(Ventes.Statistiques.AnalyseCaTrancheHoraire) })
+                {
+                    Form Fenetre = EntreesDeMenuTests.Ouvre(new Ventes.PluginParametrage(), Analyse);
+                    Ventes.Statistiques.BlockDePassage Bloc = EntreesDeMenuTests.Trouve<Ventes.Statistiques.BlockDePassage>(Fenetre);
+                    Func<string> Selection = () => Bloc.ParameCaisse.DateDeb.ToString("yyyy-MM-dd") + " " + string.Join(",", Bloc.ParameCaisse.ListMagasin);
+                    Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd") + " 16384", Selection());
+                    while (Selection() != "2025-03-11 16384")
+                    {
+                        string Avant = Selection();
+                        Assert.True(Bloc.ParameCaisse.DateDeb >= new DateTime(2025, 3, 11), Avant);
+                        EntreesDeMenuTests.Trouve<Button>(Bloc, "vPrecedent").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Selection() != Avant), Avant);
+                        // (its lists read again, as a user sees them before the next step)
+                        FenetresDeTest.Pump(() => EntreesDeMenuTests.Lue(Fenetre) && Fenetre.Enabled);
+                    }
+                    if (Fenetre is Ventes.Statistiques.AnalyseRFS)
+                    {
+                        // Its departments' revenue, in the store's currency, and each tab read
+                        Browse.Browse Rayons = EntreesDeMenuTests.Trouve<Browse.Browse>(Fenetre, "browseR");
+                        Listes.BColumnHeader CA = Rayons.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == "C.A.");
+                        Assert.True(FenetresDeTest.Pump(() => Rayons.Items.Count > 0 && !FenetresDeTest.Lit(Rayons)), "departments");
+                        Assert.Equal(215m, Rayons.Items.Cast<Listes.BListViewItem>().Sum(l => Convert.ToDecimal(((object[])l.data[CA.Index].donnee)[0])));
+                        Assert.Equal(215m.ToString("N2", LoadResources.LoadPack.CurrentCulture), Rayons.Items[0].data[CA.Index].formatText(CA).Replace("€", "").Trim());
+                    }
+                    else
+                    {
+                        GraphStat.Statistique Heures = EntreesDeMenuTests.Trouve<GraphStat.Statistique>(Fenetre, "statistique1");
+                        Assert.True(FenetresDeTest.Pump(() => Heures.Stat.Series.Count > 0 && Heures.Stat.Series[0].Total() == 215m), "hours");
+                        Assert.Equal(new[] { 45m, 0, 0, 0, 0, 170m }, Heures.Stat.Series[0].Select(d => d.Valeur));
+                    }
+                    foreach (TabPage Onglet in EntreesDeMenuTests.Trouve<TabControl>(Fenetre, "vTabControl1").TabPages)
+                    {
+                        ((TabControl)Onglet.Parent).SelectedTab = Onglet;
+                        FenetresDeTest.Pump(1000);
+                    }
+                    Fenetre.Close();
+                }
+            }));
+        }
     }
 }

@@ -356,13 +356,13 @@ namespace Ventes.Statistiques {
 				string format = "#0.00";
 				// The currency symbol comes from the first row only. An empty result keeps the
 				// plain "#0.00" format. Otherwise formatting 0 as currency with no group separator
-				// yields the chart pattern, prefixed with "#".
+				// yields the chart pattern, "#" put before its digits (a symbol placed before them, as "€0.00", stays ahead).
 				if (liste.Count > 0) {
 					NumberFormatInfo monnaieformat = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
 					monnaieformat.CurrencySymbol = liste[0].Symbole.Trim();
 					monnaieformat.CurrencyGroupSeparator = "";
 					monnaieformat.CurrencyDecimalDigits = Parametre.CurrentUser.Params.Comportement.TailleDecimal;
-					format = string.Format(monnaieformat, "#{0:c}", 0m);
+					format = new System.Text.RegularExpressions.Regex("0").Replace(string.Format(monnaieformat, "{0:c}", 0m), "#0", 1);
 				}
 
 				VReport.Graphs.TypeDonnees.Serie tcompletvente = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("C.A"), format, VReport.Graphs.TypeGraphSerie.Histogramme);

@@ -47,22 +47,22 @@ namespace Ventes.Statistiques
             bHeaderM1.procStyle = _TransformM;
 
             //Magasin
-            bHeaderF2.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderF6.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderR2.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderR6.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderSF2.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderSF6.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderV2.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderV6.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderM2.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderM6.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
+            bHeaderF2.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderF6.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderR2.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderR6.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderSF2.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderSF6.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderV2.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderV6.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderM2.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderM6.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
 
-            bHeaderV10.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderR10.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderF10.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderSF10.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
-            bHeaderM10.ForceFormat(Browse.FormatHeaderType.Magasin, "mag");
+            bHeaderV10.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderR10.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderF10.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderSF10.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
+            bHeaderM10.ForceFormat(Browse.FormatHeaderType.AddSymboleMonnaies, "mag");
 
             // Keep the designer's SQL templates, which still contain the {0} placeholder, before
             // _Lecture overwrites the live properties. Without this copy, the first formatting
