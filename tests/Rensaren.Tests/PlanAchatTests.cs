@@ -77,5 +77,42 @@ namespace Rensaren.Tests
                 Pool.CloseConnections();
             }
         }
+
+        [Xunit.Fact]
+        public void BudgetEtAchatsShowsTheStoresDefaultPlan()
+        {
+            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
+            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
+            BehindLicence.Profil(Pool, NoProfil, "plans", "0,1,2,214");
+            TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    BehindLicence.Login(Service, "plans", "demo");
+                    FenetresDeTest.Run(() => EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        // The settings read at the login: the demo store's default plan, « plan été 2026 »
+                        PluginInfos Module = new PluginInfos();
+                        BehindLicence.ReglagesDuLogin(Module);
+                        FenetresDeTest.EntreeDuMenu(Module, "&Stock|&Commandes|&Budget et Achats").Launch();
+                        AffichagePlan Budget = null;
+                        Xunit.Assert.True(FenetresDeTest.Pump(() => (Budget = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<AffichagePlan>(System.Windows.Forms.Application.OpenForms))) != null));
+                        // Its orders still to receive, 10 for 120
+                        Listes.BListView Donnees = (Listes.BListView)Budget.Controls.Find("bListDonnee", true)[0];
+                        System.Func<int, string> Ligne = i => Donnees.Items.Count > i ? string.Join(" ", System.Linq.Enumerable.Select(Donnees.Items[i].data, d => System.Convert.ToString(d.donnee))) : "";
+                        Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(2).StartsWith("Reliquat de commandes 120 10 ")), Ligne(2));
+                        Budget.Close();
+                        ObnoTor.WindowsManager.Manager.MainWindow.Close();
+                    }));
+                }
+            }
+            finally
+            {
+                Parametre.CurrentUser.Params = Avant;
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                Pool.CloseConnections();
+            }
+        }
     }
 }

@@ -474,11 +474,16 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	ON CONFLICT DO NOTHING;
 
 -- Un plan d'achat de la collection été 2026 (060), détaillé et saisi par marque : la marque du
--- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120). Numéros 700 << 14.
-INSERT INTO entplan (no_entplan, libelle, no_collection, filtrexml, niveaudetail, niveausaisie)
-	VALUES (11468800, 'plan été 2026', 327680, '', 2, 2) ON CONFLICT DO NOTHING;
-INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde)
-	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120) ON CONFLICT DO NOTHING;
+-- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120, encore à recevoir). Numéros 700 << 14.
+-- Mis à jour (maj 2), c'est le plan par défaut du magasin, que montre « Budget et Achats » ; la collection
+-- hiver 2026 qui suit la sienne la borne (un plan se lit du début de sa collection au début de la suivante).
+INSERT INTO collection (no_collection, libelle, date_debut) VALUES (11468800, 'hiver 2026', '2026-09-01') ON CONFLICT DO NOTHING;
+INSERT INTO entplan (no_entplan, libelle, no_collection, filtrexml, niveaudetail, niveausaisie, maj)
+	VALUES (11468800, 'plan été 2026', 327680, '', 2, 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde, qterestcde, parestcde)
+	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120, 10, 120) ON CONFLICT DO NOTHING;
+INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_value)
+	VALUES (11468800, 16384, 'paramsplanachatdefaut', '11468800') ON CONFLICT DO NOTHING;
 -- Le référencier des saisons du fournisseur (fenêtre « Importation de référenciers », 067) : fichier
 -- « code du fournisseur;libellé » séparé par des points-virgules
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
