@@ -636,6 +636,34 @@ namespace RepDaemon
         }
 
         /// <summary>
+        /// Page d'informations du service, http://hôte:port/ (061 WhoisBox la montre) : son nom et son adresse, son numéro,
+        /// son magasin, depuis quand il est en ligne, puis une ligne par utilisateur connecté (liaison, nom, en ligne depuis,
+        /// jeton utilisé et jeton voulu, hôte, politique de sécurité de son réseau)
+        /// </summary>
+        public override void OnProcessHTMLRequest(VNWHTTPResponse Response)
+        {
+            System.Text.StringBuilder Page = new System.Text.StringBuilder();
+            Page.AppendFormat("<html><head><meta charset=\"utf-8\"><title>{0}</title></head><body><h1>{0}</h1>", WebUtility.HtmlEncode(ToString()));
+            Page.AppendFormat("<p>{0}</p><table border=\"1\"><tr>", WebUtility.HtmlEncode(LoadPack.StringFormat("Service n° {0} du magasin {1}, en ligne depuis le {2}",
+                NoReplicateur, Config.RemoteConfiguration.NoMagasin, OnlineSince)));
+            foreach (string Colonne in new[] { "Liaison", "Utilisateur", "En ligne depuis", "Jeton", "Jeton voulu", "Hôte", "Sécurité" })
+                Page.AppendFormat("<th>{0}</th>", WebUtility.HtmlEncode(LoadPack.Translate(Colonne)));
+            Page.Append("</tr>");
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Session == null || !Session.Authentified)
+                    continue;
+                Page.Append("<tr>");
+                foreach (object Valeur in new object[] { Slot.Id, Session.User.Name, Slot.ConnectionDate, Session.Token == null ? "" : EnumDescription.ReturnDescription(Session.Token.Kind),
+                    EnumDescription.ReturnDescription(Session.User.ProfilToken), Slot.RemoteName, LoadPack.Translate(Slot.EndPointCaps.IsNetworkSure ? "Réseau sûr" : "Réseau non sûr") })
+                    Page.AppendFormat("<td>{0}</td>", WebUtility.HtmlEncode(Convert.ToString(Valeur)));
+                Page.Append("</tr>");
+            }
+            Response.Write(Page.Append("</table></body></html>").ToString());
+        }
+
+        /// <summary>
         /// Notice optionnelle : seules les liaisons qui l'interceptent (intercept ON) la reçoivent
         /// </summary>
         public override void OptionalBroadCast(ProgressTraitment BroadcastTraitment, string NoticeMsg, string NoticeData, DalvaFen.Utilitaires.SessionType MaskSend, bool ReachDownside, bool ReachUpside, TALDABEXSlot Exception)

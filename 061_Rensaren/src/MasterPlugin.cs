@@ -163,8 +163,7 @@ namespace Rensaren
 
             _MailPluginEntry = new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Ma messagerie"), "mail", typeof(IMailer.MsgReceiptBox), CSTRights.Connected);
 
-            // Array of 20 with 19 initialisers: the last slot stays null.
-            PlugIns.PluginEntry[] entries = new PlugIns.PluginEntry[20] 
+            PlugIns.PluginEntry[] entries = new PlugIns.PluginEntry[25] 
                 {
                     entryFen,
                     new PluginMenuSeparator(cSysGroup, CSTRights.NoRightsNeeded),
@@ -173,7 +172,12 @@ namespace Rensaren
                     new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Changer mon mot de passe"), "", typeof(BaseSetup.Profils.ChangePassword), CSTRights.Connected),
                     new PluginMenuSeparator("", cSysGroup, CSTRights.Connected),
                     new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Paramétrages"), "", typeof(Parametrage.WinParams), CSTRights.Connected), 
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Exportation du thème graphique..."), "", typeof(Parametrage.ExportTheme), CSTRights.ImportExport_Themes),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Importation du thème graphique..."), "", typeof(Parametrage.ImportTheme), CSTRights.ImportExport_Themes),
                     new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Schéma de la réplication"), "", typeof(VisualRepConf), new CSTRights[] {CSTRights.Admin_ViewRep, CSTRights.Admin_ConfigRep}), 
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Informations sur le service de réplication"), "", typeof(WhoisBox), new CSTRights[] {CSTRights.Admin_ViewRep, CSTRights.Admin_ConfigRep}),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Planificateur de déploiement de &jetons"), "", typeof(Parametrage.Replication.TokenPlanner), CSTRights.Admin_ConfigRep),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Structure de la &base"), "", typeof(FormBaseInfo), new CSTRights[] {CSTRights.Admin_ViewRep, CSTRights.Admin_ConfigRep}),
                     new PluginMenuSeparator("", cSysGroup, CSTRights.Admin_ChangeProfils),
                     new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &groupes d'utilisateurs"),"",typeof(BaseSetup.ParamGroupeProfils),CSTRights.GroupeDroits),
                     new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Gestion des &utilisateurs"), "", typeof(BaseSetup.ParamProfils), CSTRights.Admin_ChangeProfils),

@@ -134,5 +134,138 @@ namespace Rensaren.Tests
                 });
             }
         }
+
+        /// <summary>The windows of 061's Système list, with a profile holding every right: the window its entry opens</summary>
+        private static void Systeme(Action<BehindLicence.Service> Test)
+        {
+            BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() => Test(Service)), 45 * 16384L + 8, "systeme45");
+        }
+
+        [Fact]
+        public void TheTokenPlannerGivesTheServiceATokenItsLoginThenFinds()
+        {
+            Systeme(Service =>
+            {
+                // The depot's service holds the till token: a till logging in to this service finds none
+                string Jeton = "test-" + Service.Port + "-" + (int)IOLicence.TokenKind.Caisse;
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO rep_replicateur (no_rep_replicateur, url, port, no_magasin, no_replicateur_maitre, repconf) " +
+                    "VALUES (83574784, '127.0.0.2', 3000, 83574784, 0, '<RepRemoteConfig />'); UPDATE rep_token SET no_rep_replicateur = 83574784 WHERE uid = @u", "@u", Jeton);
+                try
+                {
+                    RepClient.RepStream Caisse = new RepClient.RepStream();
+                    Assert.Throws<UEG_Exception>(() => Caisse.Open(null, "127.0.0.1", "caisse", "demo", new RepClient.OpenConfig(), Service.Port));
+                    // Système › Planificateur de déploiement de jetons, « Distribution par jeton »: the till token given to this service
+                    Form Planificateur = EntreesDeMenuTests.Ouvre(new MasterPlugin(), typeof(Parametrage.Replication.TokenPlanner));
+                    Listes.ListeAvecBouton Jetons = EntreesDeMenuTests.Trouve<Listes.ListeAvecBouton>(Planificateur, "listeParJetons");
+                    Assert.True(FenetresDeTest.Pump(() => Jetons.Items.Count > 0 && !FenetresDeTest.Lit(Jetons)), "tokens");
+                    int Ligne = Enumerable.Range(0, Jetons.Items.Count).Single(i => Convert.ToString(Jetons.Items[i].data[1].donnee) == Jeton);
+                    Listes.BColumnHeader Service_ = Jetons.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == "Affecté au service");
+                    Assert.Equal("127.0.0.2:3000", Jetons.Items[Ligne].data[Service_.Index].formatText(Service_));
+                    // (its cell, as a user clicks it in the list)
+                    Jetons.Focus();
+                    Jetons.EditCase(Ligne, Service_.Index);
+                    ComboBox Services = ((AvTextBox.AvRControlComboBox)Jetons.GetControlSaisie()).AvComboBox;
+                    FenetresDeTest.Pump(300);
+                    Assert.True(Services.Visible, "combo box");
+                    Services.SelectedItem = Services.Items.Cast<AvComboBoxEnum.ComboBoxFormatter>().Single(s => s.Libelle == "127.0.0.1:3000");
+                    Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Jetons, new object[] { Listes.EventArgsEdit.SensValidation.Aucun }));
+                    Assert.Equal("127.0.0.1:3000", Jetons.Items[Ligne].data[Service_.Index].formatText(Service_));
+                    EntreesDeMenuTests.Trouve<Button>(Planificateur, "vButtonTemplate1").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Planificateur.IsDisposed), "saved");
+                    // The till's login now takes it
+                    Caisse.Open(null, "127.0.0.1", "caisse", "demo", new RepClient.OpenConfig(), Service.Port);
+                    Assert.Equal(Jeton, Caisse.CurrentToken.OriginalToken.Uid);
+                    Caisse.Close();
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE rep_token SET no_rep_replicateur = 0 WHERE no_rep_replicateur = 83574784; DELETE FROM rep_replicateur WHERE no_rep_replicateur = 83574784");
+                }
+            });
+        }
+
+        [Fact]
+        public void TheBaseStructureListsTheSchemasTables()
+        {
+            Systeme(Service =>
+            {
+                // Système › Structure de la base: under « Base », a branch a table of the connection's schema
+                Form Structure = EntreesDeMenuTests.Ouvre(new MasterPlugin(), typeof(FormBaseInfo));
+                Listes.BListView Arbre = EntreesDeMenuTests.Trouve<Listes.BListView>(Structure, "bListView1");
+                Listes.BListViewItem Base = Arbre.Items.Cast<Listes.BListViewItem>().First();
+                Assert.Equal("Base", Base.data[0].donnee);
+                string[] Tables = Arbre.Items.Cast<Listes.BListViewItem>().Where(l => l.NiveauAbs == Base.NiveauAbs + 1).Select(l => Convert.ToString(l.data[0].donnee)).ToArray();
+                Assert.Equal(SGBDM.ListeConnexions.BaseSchema.Cast<DalvaFen.InfoTable>().Select(t => t.Table).OrderBy(t => t), Tables.OrderBy(t => t));
+                Assert.Contains("entvte", Tables);
+                Structure.Close();
+            });
+        }
+
+        [Fact]
+        public void AThemeExportedToAFileAndImportedBackGivesTheSameColours()
+        {
+            Systeme(Service =>
+            {
+                // The charts' colours among the theme's settings, declared as the program's start declares each plug-in's
+                new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+                norroZo.Parametre.MetierParametre Reglages = norroZo.Parametre.MetierParametre.LoadFromAllMagasinProfil(new ContexteFrontEnd(new TemplateObjet.ProgressTraitment()),
+                    SGBDM.Replicateur.CurrentLicence, Parametre.Params.Set, SGBDM.Replicateur.CurrentService.NoMagasin, SGBDM.Replicateur.CurrentUser.No_Profil);
+                Parametre.CurrentUser.Params = Reglages;
+                string Fichier = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".xml");
+                object Couleur = Reglages.GetValue("color0");
+                try
+                {
+                    // Système › Exportation du thème graphique: Valider, the file named in the box that asks for it, Save
+                    Form Export = EntreesDeMenuTests.Ouvre(new MasterPlugin(), typeof(Parametrage.ExportTheme));
+                    Timer Guet = new Timer { Interval = 200 };
+                    Guet.Tick += delegate
+                    {
+                        Form Boite = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Text == "Sauver le thème sous...");
+                        if (Boite == null) return;
+                        Guet.Stop();
+                        Boite.Controls.OfType<ComboBox>().Single(c => !(c.Items.Count > 0) && c.GetType() == typeof(ComboBox)).Text = Fichier;
+                        Boite.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                    };
+                    Guet.Start();
+                    EntreesDeMenuTests.Trouve<Button>(Export, "vButtonTemplateOK").PerformClick();
+                    Guet.Stop();
+                    Assert.True(FenetresDeTest.Pump(() => Export.IsDisposed), "exported");
+                    Assert.Contains("key=\"color0\"", System.IO.File.ReadAllText(Fichier));
+                    // Another colour chosen since
+                    Reglages.SetValue("color0", System.Drawing.Color.Gold);
+                    // Système › Importation du thème graphique: the file typed in, Valider, kept for the session
+                    Form Import = EntreesDeMenuTests.Ouvre(new MasterPlugin(), typeof(Parametrage.ImportTheme));
+                    EntreesDeMenuTests.Trouve<TextBox>(EntreesDeMenuTests.Trouve<AvTextBox.AvFichier>(Import, "avFichier1")).Text = Fichier;
+                    EntreesDeMenuTests.Trouve<Button>(Import, "vButtonTemplateOK").PerformClick();
+                    Form Accepte = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Accepte = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "ThemeAccept")) != null), "ThemeAccept");
+                    EntreesDeMenuTests.Trouve<Button>(Accepte, "vButton3").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Accepte.IsDisposed && Import.IsDisposed), "imported");
+                    Assert.Equal(Couleur, Parametre.CurrentUser.Params.GetValue("color0"));
+                }
+                finally
+                {
+                    System.IO.File.Delete(Fichier);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheServiceInformationNamesTheServiceTheClientIsConnectedTo()
+        {
+            Systeme(Service =>
+            {
+                // Système › Informations sur le service de réplication browses the page of the session's service, which names
+                // it and lists its user (Mono's browser has no engine: it draws no page and keeps no address, so the page is read
+                // here at the address the window gives it)
+                Form Informations = EntreesDeMenuTests.Ouvre(new MasterPlugin(), typeof(WhoisBox));
+                Uri Adresse = new Uri("http://" + SGBDM.Replicateur.Host + ":" + SGBDM.Replicateur.Port + "/");
+                Assert.Equal("http://127.0.0.1:" + Service.Port + "/", Adresse.ToString());
+                string Page = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.DownloadString(Adresse);
+                Assert.Contains("<h1>" + Service.Daemon + "</h1>", Page);
+                Assert.Contains("<td>systeme45</td>", Page);
+                Informations.Close();
+            });
+        }
     }
 }

@@ -36,7 +36,7 @@ namespace Parametrage.Replication
   /// <summary>
   /// Planificateur de déploiement des jetons sur les services de réplication
   /// </summary>
-  internal class TokenPlanner: VForm
+  public class TokenPlanner: VForm
   {
     private VExplainations vExplainations1;
     private VTabControl vTabControl1;
@@ -70,7 +70,7 @@ namespace Parametrage.Replication
       listeParJetons.ControlSaisies.Add(servicesList);
       listeParJetons.AppelTraitement += new PAppelTraitement(listeParJeton_AppelTraitement);
       bColumnHeader4.procStyle = FormatServiceColumn;
-      bColumnHeader5.FormatChamp = ColumnCasing.Style;
+      bColumnHeader5.FormatChamp = ColumnCasing.ProcString;
       bColumnHeader5.procStyle = FormatServiceName;
 
       // Both lists recompute the per-service counts once loaded, whichever of the two finishes
@@ -92,7 +92,7 @@ namespace Parametrage.Replication
         newColumn.Tag = kind;
         newColumn.Width = 90;
         newColumn.ColonneEdit = true;
-        newColumn.FormatChamp = ColumnCasing.Upper;
+        newColumn.FormatChamp = ColumnCasing.Entier;
         listeParServices.Columns.Add(newColumn);
       }
     }
@@ -865,7 +865,7 @@ namespace Parametrage.Replication
       bColumnHeader4.ColonneEdit = true;
       bColumnHeader4.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
       bColumnHeader4.ForeColor = SystemColors.ControlText;
-      bColumnHeader4.FormatChamp = ColumnCasing.Style;
+      bColumnHeader4.FormatChamp = ColumnCasing.ProcString;
       bColumnHeader4.IconPackImg = null;
       bColumnHeader4.ListView = listeParJetons;
       bColumnHeader4.MargeColumn = new Rectangle(0, 0, 0, 0);
