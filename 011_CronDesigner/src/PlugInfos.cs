@@ -7,7 +7,7 @@ namespace CronDesigner
     /// <summary>
     /// Les tâches dont les fenêtres d'options sont celles de ce module : une analyse de la base
     /// (ArgsMReportConf), un message aux profils (ArgsMessageConf), la sauvegarde de la base
-    /// (ArgsSaveBDDConf).
+    /// (ArgsSaveBDDConf) ; et la fenêtre des impressions que les tâches ont préparées (Stock › Impressions préparées).
     /// </summary>
     public class PlugInfos : Plugin
     {
@@ -22,6 +22,7 @@ namespace CronDesigner
                 new PluginCronTache(LoadPack.Translate("Analyse"), typeof(EditionsSpec.Cron.EditMReport), "CronDesigner.CronTabConfControls.ArgsMReportConf", LoadPack.Translate("Editions")),
                 new PluginCronTache(LoadPack.Translate("Message"), typeof(RepGestionBase.Utilitaire.TacheCron.TacheCronMessage), "CronDesigner.CronTabConfControls.ArgsMessageConf", LoadPack.Translate("Administration")),
                 new PluginCronTache(LoadPack.Translate("Sauvegarde de la base"), typeof(RepGestionBase.Utilitaire.TacheCron.TacheCronSaveBDD), "CronDesigner.CronTabConfControls.ArgsSaveBDDConf", LoadPack.Translate("Administration"), CSTRights.Admin_SaveBDD),
+                new ObnoTor.VFormPluginEntry("", LoadPack.Translate("&Stock") + "|" + LoadPack.Translate("Impressions &préparées"), "", typeof(PreparationImpression.PrepasImpression), CSTRights.PrepaImpression_Gestion, CSTRights.PrepaImpression_Impression),
             };
         }
     }

@@ -33,7 +33,8 @@ namespace GestionVteBis
                                       new VFormPluginEntry("", _Ventes + _cartePrepaClient + LoadPack.Translate("&Liste des cartes pre-payées"), "", typeof(ListCarteInterne),IOLicence.CSTRights.Params_ReadCartePaie, CSTRights.Params_WriteCartePaie),
                                       new PluginLectureCode(typeof(PluginCodeCarteInterne)),
                                       new VFormPluginEntry("", _Ventes + LoadPack.Translate("&Réservations/Devis/Commandes Clients"), "", typeof(ListeReservation),IOLicence.CSTRights.Params_ReadReservation, CSTRights.Params_WriteReservation),
-                                      new VFormPluginEntry("", _Analyses + LoadPack.Translate("Géolocalisation des &ventes"), "", typeof(GeoVentes.GeoVentes),IOLicence.CSTRights.CaGeneral)
+                                      new VFormPluginEntry("", _Analyses + LoadPack.Translate("Géolocalisation des &ventes"), "", typeof(GeoVentes.GeoVentes),IOLicence.CSTRights.CaGeneral),
+                                      new VFormPluginEntry("", LoadPack.Translate("&Base de travail") + "|" + LoadPack.Translate("&Zones") + "|" + LoadPack.Translate("Création des &villes"), "", typeof(GeoVentes.CreationVilles.CreationVilles), CSTRights.Params_WriteCP)
                                       };
 		}
 

@@ -163,7 +163,7 @@ namespace Rensaren
 
             _MailPluginEntry = new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Ma messagerie"), "mail", typeof(IMailer.MsgReceiptBox), CSTRights.Connected);
 
-            PlugIns.PluginEntry[] entries = new PlugIns.PluginEntry[25] 
+            PlugIns.PluginEntry[] entries = new PlugIns.PluginEntry[26] 
                 {
                     entryFen,
                     new PluginMenuSeparator(cSysGroup, CSTRights.NoRightsNeeded),
@@ -186,6 +186,7 @@ namespace Rensaren
                     new PluginMenuSeparator("", cSysGroup, CSTRights.LogApplicatif_Read),                                
                     new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("&Journaux du système"),"journal_appli",typeof(LogApplicatif.ListeLog),CSTRights.LogApplicatif_Read),
                     new PluginMenuSeparator("", cSysGroup, CSTRights.Connected),
+                    new VFormPluginEntry("", cSysGroup + LoadResources.LoadPack.Translate("Documentation &vidéos"), "", typeof(DocsVideo.Windoc), CSTRights.Connected),
                     
                 	new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Se &connecter..."), typeof(ConnectionUtilisateur), false), 
                     new PluginMenuEntry("", cSysGroup + LoadResources.LoadPack.Translate("Se &déconnecter..."), typeof(DecoClass),false,CSTRights.Connected), 

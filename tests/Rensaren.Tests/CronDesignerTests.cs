@@ -297,5 +297,23 @@ namespace Rensaren.Tests
             Assert.Equal("A imprimer", ManagePrepaImpression.PStatutImpression(null, 1));
             Assert.Equal("", ManagePrepaImpression.PTypeImpression(null, "x"));
         }
+
+        [Fact]
+        public void PreparedPrintsOpenFromTheStockMenuOnWhatTheTasksPrepared()
+        {
+            EntreesDeMenuTests.Connecte(() => EntreesDeMenuTests.SansErreur(() =>
+            {
+                // Stock › Impressions préparées: the labels the service prepared, to print, under their labels
+                Form Impressions = EntreesDeMenuTests.Ouvre(new CronDesigner.PlugInfos(), typeof(PrepasImpression));
+                Browse.Browse Liste = EntreesDeMenuTests.Trouve<Browse.Browse>(Impressions, "listeAvecBouton1");
+                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && !FenetresDeTest.Lit(Liste)), "prepared prints");
+                int Ligne = Enumerable.Range(0, Liste.Items.Count).Single(i => System.Convert.ToString(Liste.GetChampDeReference(i)) == "16384");
+                string[] Textes = Liste.Columns.Cast<Listes.BColumnHeader>().Select(c => Liste.Items[Ligne].data[c.Index].formatText(c)).ToArray();
+                Assert.Contains("A imprimer", Textes);
+                Assert.Contains("Étiquettes", Textes);
+                Assert.Contains(Textes, t => t.ToLower() == "étiquettes de la réception");
+                Impressions.Close();
+            }));
+        }
     }
 }

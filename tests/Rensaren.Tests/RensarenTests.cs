@@ -267,5 +267,19 @@ namespace Rensaren.Tests
                 Informations.Close();
             });
         }
+
+        [Fact]
+        public void TheVideoDocumentationOpensOnItsEmptyListWithinTheScreen()
+        {
+            Systeme(Service =>
+            {
+                // Système › Documentation vidéos: no video catalogue, an empty list; the window and its Fermer on the screen
+                Form Documentation = EntreesDeMenuTests.Ouvre(new MasterPlugin(), typeof(DocsVideo.Windoc));
+                Assert.Equal(0, EntreesDeMenuTests.Trouve<TreeView>(Documentation, "vTreeView1").Nodes.Count);
+                Assert.True(Documentation.Width <= Screen.PrimaryScreen.WorkingArea.Width && Documentation.Height <= Screen.PrimaryScreen.WorkingArea.Height, Documentation.Size.ToString());
+                Assert.True(FenetresDeTest.EnVue(EntreesDeMenuTests.Trouve<Button>(Documentation, "vButtonTemplate1")));
+                Documentation.Close();
+            });
+        }
     }
 }
