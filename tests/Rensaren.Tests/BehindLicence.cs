@@ -39,6 +39,8 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-" + Port + "-%");
                 Farm.Stop();
                 Runner.Join(10000);
+                // (its pool's link to the base, which the stopped service keeps: one a test, the base refuses past a hundred)
+                Daemon.SqlPool.CloseConnections();
                 Directory.Delete(Dir, true);
             }
         }
