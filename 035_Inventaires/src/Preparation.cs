@@ -38,8 +38,8 @@ namespace Inventaires
 
         private void vButtonTemplateOK_Click(object sender, EventArgs e)
         {
-            // A null from SaveToString blocks the launch; nothing is sent.
-            if (invPreparationCtrl1.SaveToString() != null)
+            // An empty string from SaveToString (its check refused) blocks the launch; nothing is sent.
+            if (invPreparationCtrl1.SaveToString() != "")
             {
                 Traitment preparationInventaire = new Traitment();
                 preparationInventaire.Title = LoadPack.Translate("Préparation de l'inventaire");

@@ -347,6 +347,39 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void APreparationWithItsLabelEmptiedIsRefused()
+        {
+            // The plug-ins the service loads at start: the preparation is its task
+            PluginManager.DefaultManager.LookForPlugins(System.IO.Path.GetDirectoryName(typeof(RepDaemon.RepDaemon).Assembly.Location), "Rensaren.Core.dll", false, null, true, new string[0]);
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                try
+                {
+                    BehindLicence.Login(Service, "inventoriste", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        Champ<Button>(OuvreLaListe(), "vButtonTemplateCreate").PerformClick();
+                        Preparation Prepa = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Prepa = Application.OpenForms.OfType<Preparation>().FirstOrDefault()) != null && Prepa.Visible));
+                        Champ<TextBox>(Champ<InvPreparationCtrl>(Prepa, "invPreparationCtrl1"), "vTextBox1").Text = "";
+                        Champ<Button>(Prepa, "vButtonTemplateOK").PerformClick();
+                        // the balloon on the label, and no preparation started: no notice, the window stays
+                        Assert.False(FenetresDeTest.Pump(() => Application.OpenForms.OfType<PreparationDemarree>().Any(), 3000));
+                        Assert.False(Prepa.IsDisposed);
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                            Ouverte.Close();
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM invarticle WHERE no_invent IN (SELECT no_invent FROM invent WHERE libelle LIKE 'Inventaire du %'); " +
+                        "DELETE FROM invcritmod WHERE no_invent IN (SELECT no_invent FROM invent WHERE libelle LIKE 'Inventaire du %'); DELETE FROM invent WHERE libelle LIKE 'Inventaire du %'");
+                }
+            }
+        }
+
         /// <summary>The demo inventory back as it ships: nothing counted, no barcode file, no adjustment.</summary>
         private static void Remet(BehindLicence.Service Service)
         {
