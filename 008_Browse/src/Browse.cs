@@ -630,7 +630,8 @@ namespace Browse
 				using (IDbCommand cmd = Commande(cnx, requete))
 				{
 					if (avecLien) AjouteParametre(cmd, "@lien", valeurLien);
-					using (IDataReader r = cmd.ExecuteReader())
+					// Le lecteur de la couche d'accès, qui lit un NULL comme l'ancien fournisseur (les crochets de ligne le lisent)
+					using (IDataReader r = new SQLDataReaderConversion(cmd.ExecuteReader()))
 						selection = Remplit(r, champsParColonne, ItemsTrie);
 				}
 			};
@@ -909,10 +910,13 @@ namespace Browse
 				EventDataTotal(this, new EventDataTotalArgs(Total, donneeTotal, Items));
 			// Le libellé (« Total ») qu'un gestionnaire met dans la ligne de total sous une colonne à procédure
 			// s'y dessine tel quel : la procédure ne formate que les champs lus
-			foreach (BColumnHeader col in Columns)
+			for (int c = 0; c < Columns.Count; c++)
+			{
+				BColumnHeader col = Columns[c];
 				if (col != null && col.procStyle != null && col.Index < donneeTotal.data.Length && donneeTotal.data[col.Index].donnee is string
 					&& !(col.procStyle.Target is LibelleDeTotal))
 					col.procStyle = new LibelleDeTotal(this, col, col.procStyle).Format;
+			}
 		}
 
 		/// <summary>

@@ -170,6 +170,73 @@ namespace Rensaren.Tests
             }, 20 * 16384L + 41, "analysesfs");
         }
 
+        [Fact]
+        public void TheDetailTabOpensOnAModelNeverReceived()
+        {
+            BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+            {
+                // ch100 blanc (3_demo.sql, the inventory's model): 4 S and 6 M in stock, no reception
+                BListView Prix = Champ<BListView>(Onglet("Detail", "278528"), "Browse1");
+                Assert.True(FenetresDeTest.Pump(() => Prix.Items.Count > 0), "prices");
+                // its prices: bought 15, sold 39, its stock of 10 worth 150; no reception date
+                Func<string, string> Valeur = Nom => Prix.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => Prix.Items[0].data[c.Index].formatText(c)).Single();
+                Assert.Matches(@"(^|\D)15[.,]00$", Valeur("P.A.H.T."));
+                Assert.Matches(@"(^|\D)39[.,]00$", Valeur("Prix de vente"));
+                Assert.Matches(@"(^|\D)150[.,]00$", Valeur("P.A. du Stock"));
+                Assert.Equal("", Valeur("Première date de réception"));
+                foreach (Form Ouverte in Application.OpenForms.OfType<FSMere>().ToArray())
+                    Ouverte.Close();
+            }), 20 * 16384L + 42, "detailfs");
+        }
+
+        [Fact]
+        public void TheSalesTabOpensTenTimesWithoutError()
+        {
+            BaseSetupTests.Connecte(Service =>
+            {
+                for (int Fois = 0; Fois < 10; Fois++)
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        // ch100 bleu, then ch100 blanc and back as a user clicks on: the screen lays the headers out (sorting the columns) while a reading walks them
+                        TabForm Tab = Onglet("Vente", "327680");
+                        Browse.Browse Modeles = Champ<Browse.Browse>(Tab.FindForm(), "browse1");
+                        foreach (string Modele in new[] { "278528", "327680" })
+                        {
+                            FenetresDeTest.Pump(Fois * 3);
+                            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == Modele);
+                            Modeles.AnnounceNewSelection();
+                        }
+                        // its two sales (2 S, 3 M), once its readings began (ch100 blanc has none) and ended
+                        BListView Ventes = Champ<BListView>(Tab, "browse2");
+                        FenetresDeTest.Pump(300);
+                        Assert.True(FenetresDeTest.Pump(() => Ventes.Items.Count == 2 && !FenetresDeTest.Lit((ListeAvecBouton)Ventes)));
+                        foreach (Form Ouverte in Application.OpenForms.OfType<FSMere>().ToArray())
+                            Ouverte.Close();
+                    }, "opening " + Fois);
+            }, 20 * 16384L + 42, "ventesfs");
+        }
+
+        /// <summary>The stock sheet as the menu opens it, on the tab named and the model (colour) given, once its list was read.</summary>
+        static TabForm Onglet(string Nom, string Modele)
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+            FenetresDeTest.EntreeDuMenu(new PlugInfos(), "&Analyses|&Fiche Stock").Launch();
+            FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+            ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
+            TabForm Tab = Conteneur.TabForms.Cast<TabForm>().Single(t => t.GetType().Name == Nom);
+            Conteneur.SelectedIndex = Conteneur.TabForms.IndexOf(Tab);
+            Fiche.CurrentMagasin.Checked = true;
+            Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+            Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0), "models");
+            Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == Modele);
+            Modeles.AnnounceNewSelection();
+            BListView Liste = Champ<BListView>(Tab, "browse2");
+            Assert.True(FenetresDeTest.Pump(() => Liste.Columns.Cast<BColumnHeader>().Any(c => c.Text == "M") && !FenetresDeTest.Lit((ListeAvecBouton)Liste)), "sizes");
+            FenetresDeTest.Pump(200);
+            return Tab;
+        }
+
         const string SupprimeSolde = "DELETE FROM soldeprix WHERE no_soldeprix IN (@n, @n + 1); DELETE FROM soldemagasin WHERE no_soldemagasin IN (@n, @n + 1); DELETE FROM soldeentete WHERE no_soldeentete = @n;";
 
         static T Champ<T>(object Objet, string Nom)
