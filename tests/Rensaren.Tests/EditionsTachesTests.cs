@@ -315,9 +315,9 @@ namespace Rensaren.Tests
             finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
             Assert.Empty(Erreurs);
 
-            // The slip, as the service prints it: the reception's sizes as detmvt holds them
+            // The slip, as the service prints it: the reception's sizes as detmvt holds them, each in its column (10 S, 10 M, 5 L), the colour under the model
             string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Config, "bon-reception.pdf");
-            Assert.Matches(@"CH100\s+bleu\s+25\s", Pdf);
+            Assert.Matches(@"CH100\s*\n.*\s25\s+10\s+10\s+5\s*\n\s*bleu\n", Pdf);
             Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
         }
 
@@ -335,7 +335,7 @@ namespace Rensaren.Tests
             Assert.Contains("BON DE TRANSFERT", Pdf);
             // Slip 0-000001 from store 1 to store 51, its line of 3 shirts in size M
             Assert.Contains("0-000001-1/51", Pdf);
-            Assert.Matches(@"CHEM-01\s+bleu\s+3\s+3", Pdf);
+            Assert.Matches(@"CHEM-01\s*\n.*\s3\s+3\s*\n\s*bleu\n", Pdf);
             Assert.Matches(@"TOTAUX DU BON\s+3\s+3", Pdf);
         }
 
@@ -352,7 +352,7 @@ namespace Rensaren.Tests
             string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons-promo.pdf");
             // The size columns, and no promotional price: no plan runs today
             Assert.Contains("Grille de tailles S M L", Pdf);
-            Assert.Matches(@"CHEM-01\s+bleu\s+ΣQua…\s+3\s+3\s*\n", Pdf);
+            Assert.Matches(@"CHEM-01\s*\n.*ΣQuantités\s+3\s+3\s*\n\s*bleu\n", Pdf);
 
             // A markdown plan (026) of the sending store's article, running today: 31,50
             const string Nettoyage = "DELETE FROM soldeprix WHERE no_soldeprix = 990061002; DELETE FROM soldemagasin WHERE no_soldemagasin = 990061002; DELETE FROM soldeentete WHERE no_soldeentete = 990061002;";
@@ -363,7 +363,7 @@ namespace Rensaren.Tests
             {
                 Args.ReportOptions = Envoi("bons-soldes");
                 Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons-soldes.pdf");
-                Assert.Matches(@"CHEM-01\s+bleu\s+ΣQua…\s+3\s+3\s+31,50\s*\n", Pdf);
+                Assert.Matches(@"CHEM-01\s*\n.*ΣQuantités\s+3\s+3\s+31,50\s*\n\s*bleu\n", Pdf);
             }
             finally { Sql(Nettoyage); }
         }
@@ -379,7 +379,7 @@ namespace Rensaren.Tests
             string Pdf = Edition(new EditionsSpec.Cron.EditFactureTraCumulee(), Args.ToXml(), "facture.pdf");
             // Billed to the receiving store: 3 shirts at the transfer price, purchase 18,00 × 1,25
             Assert.Contains("DÉPÔT DE DÉMONSTRATION", Pdf);
-            Assert.Matches(@"chemise oxford\s+bleu\s+3\s+22,50\s+67,50", Pdf);
+            Assert.Matches(@"chemise oxford\s*\n.*CHEM-01\s+3\s+22,50\s+67,50\s*\n\s*bleu\n", Pdf);
             // once: the report's grand total line is not printed
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(Pdf, "chemise oxford"));
             Assert.Matches(@"Total H\.T\.\s+67,50", Pdf);
@@ -493,10 +493,10 @@ namespace Rensaren.Tests
             new VReport.Renderer.PDF(Edition).Render(Traitment, Facture.UserParams, Path.Combine(_Dossier, "facture-client.pdf"));
 
             string Pdf = Texte("facture-client.pdf");
-            // The depot's sale of the demo day: the shirt in size M, paid in cash, VAT 20 %
+            // The depot's sale of the demo day: the shirt, its size M on a second line, paid in cash, VAT 20 %
             // included; the invoice reads the parities of the depot's two currencies (euro, franc)
             Assert.Contains("Facture n° 110325-051-01-1", Pdf);
-            Assert.Matches(@"CHEM-01 chemise oxford bleu Taille m\s+20,0.*45,00\s+1\s+45,00", Pdf);
+            Assert.Matches(@"CHEM-01 chemise oxford bleu\s*\n.*CHEM-01\s+20,0.*45,00\s+1\s+45,00\s*\n\s*Taille m\n", Pdf);
             Assert.Matches(@"Total T\.T\.C\.\s+45,00", Pdf);
             Assert.Matches(@"Dont T\.V\.A\.\s+7,50", Pdf);
             Assert.Matches(@"Net à payer\s+0,00", Pdf);

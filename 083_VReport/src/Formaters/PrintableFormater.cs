@@ -556,6 +556,20 @@ namespace VReport.Formaters
 			if(txt==null || txt=="") return;					//Si on a pas de texte à afficher : pas d'affichage
             if (brush==null) brush=Styles.DefaultStyle.BrushForeground;
 
+            // Un texte de plusieurs lignes (la désignation d'une facture et sa taille) s'écrit ligne sous ligne, comme on le mesure
+            string[] Lignes = txt.Split('\n');
+            if (Lignes.Length > 1)
+            {
+                double Hauteur = font.GetHeight();
+                double Y = bounds.Y + (format.LineAlignment == PdfSharp.Drawing.XLineAlignment.Center ? Math.Max(0, bounds.Height - Hauteur * Lignes.Length) / 2 : 0);
+                foreach (string Ligne in Lignes)
+                {
+                    AdvancedDrawString(Styles, Renderer, Ligne.TrimEnd('\r'), font, brush, new PdfSharp.Drawing.XRect(bounds.X, Y, bounds.Width, Hauteur), format);
+                    Y += Hauteur;
+                }
+                return;
+            }
+
             string LSResult=txt.TrimEnd(' ');
 
             //Compression automatique du texte avec des ...

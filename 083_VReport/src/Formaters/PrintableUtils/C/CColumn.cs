@@ -348,7 +348,7 @@ namespace VReport.Formaters.PrintableUtils.C
         {
             CSchema Schema = Column.Schema;
             // Les lignes de niveaux sont en gras : on mesure avec la police grasse.
-            PFontModifier Modifier = (CellStyle != null ? CellStyle.Normal.FontModifier : PFontModifier.None).MergeWith(new PFontModifier(0, XFontStyle.Bold));
+            PFontModifier Modifier = (CellStyle != null ? CellStyle.Normal.FontModifier : PFontModifier.None).MergeWith(new PFontModifier(XFontStyle.Bold));
             XFont Font = Schema.Styles.GetFont(Modifier).Font;
             double LineHeight = Font.GetHeight();
 
