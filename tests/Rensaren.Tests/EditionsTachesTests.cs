@@ -307,6 +307,8 @@ namespace Rensaren.Tests
                             ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonTemplate1", true).Single()).PerformClick();
                             Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed));
                         }
+                        // its range added, as the reception's number (16384: slip 1 of node 0)
+                        Assert.Equal("16384-16384", string.Join(",", Bons.GetSelection().Select(p => p.Start + "-" + p.End)));
                         EnvoiChoisi(Options, "bon-reception");
                         Config = Conf.SaveToString();
                     }
@@ -319,6 +321,8 @@ namespace Rensaren.Tests
             string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Config, "bon-reception.pdf");
             Assert.Matches(@"CH100\s*\n.*\s25\s+10\s+10\s+5\s*\n\s*bleu\n", Pdf);
             Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
+            // under its heading: its kind and number
+            Assert.Contains("RÉCEPTION DIRECTE N° 0-000001", Pdf);
         }
 
         [Fact]
