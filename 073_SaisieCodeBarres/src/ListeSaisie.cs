@@ -177,7 +177,8 @@ namespace SaisieCodeBarres
             VTabControl tmpTabControl = new VTabControl();
             Controls.Add(tmpTabControl);
             tmpTabControl.Visible = false;
-            foreach (VTabPage tmpTabPage in vTabSaisie.TabPages)
+            // (sur une copie : sous Mono la collection perd chaque onglet déplacé, et l'onglet suivant, sauté, restait hors de la fenêtre)
+            foreach (VTabPage tmpTabPage in new System.Collections.ArrayList(vTabSaisie.TabPages))
                 tmpTabControl.TabPages.Add(tmpTabPage);
             vTabSaisie.TabPages.Clear();
 

@@ -240,8 +240,7 @@ namespace Rensaren.Tests
                         ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
                         Liste.RunPlug(Entree, null);
                         Browse.Browse Lots = (Browse.Browse)Liste.Controls.Find("browseTra", true)[0];
-                        // Its list read again, on this thread (the window's first reading, from its constructor, lists nothing here)
-                        Lots.GeneListeNonThread();
+                        // Its batch listed by the window's own first reading, from its constructor
                         Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lots.Items.Count).Any(i => Convert.ToInt64(Lots.GetChampDeReference(i)) == No)), "batch");
                         Button MiseAJour = (Button)Liste.Controls.Find("vButtonMajTra", true)[0];
                         Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Lots) && FenetresDeTest.EnVue(MiseAJour)), "in sight");
