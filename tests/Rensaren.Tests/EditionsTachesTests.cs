@@ -247,6 +247,8 @@ namespace Rensaren.Tests
         public void FeuilleDeJourneeListsTheDaysSalesAndPayments()
         {
             string Pdf = Journee(true, "feuille");
+            // Each sale line under its reference (the sale line's number), here the depot's shirt
+            Assert.Matches(@"\n\s*83\W?574\W?784\s+1\s+45,00", Pdf);
             Assert.Contains("mardi 11 mars 2025, caisse 1", Pdf);
             // The payments box: cash and cheques count as collected, the card does not
             Assert.Matches(@"CH Cheque \(x1\)\s+100\.00", Pdf);

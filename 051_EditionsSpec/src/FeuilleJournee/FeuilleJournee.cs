@@ -115,12 +115,12 @@ namespace EditionsSpec.FeuilleJournee
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
-			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DEB}", LoadPack.Translate("Débit"), "", "", ElementFieldType.Reference);
+			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DEB}", LoadPack.Translate("Débit"), "", "", ElementFieldType.Quantity);
 			LevelDesc.PositionTotal = PositionTotal.Bas;
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
-			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DET}", LoadPack.Translate("Détail vte."), "", "", ElementFieldType.Reference);
+			LevelDesc = new LevelParameter(RenderCulture, No, "{VTE/DET}", LoadPack.Translate("Détail vte."), "", "", ElementFieldType.Quantity);
 			LevelDesc.DataIndex = No++;
 			LevelsDesc.Add(LevelDesc);
 
