@@ -327,13 +327,14 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("bListViewRights", true)).Select(c => c.Parent).OfType<LanveTo.UserRightsControl>().Select(c => c.FindForm()).SelectMany(f => f.Controls.OfType<Control>()).OfType<BaseSetup.ParamProfilsModif>().FirstOrDefault()) != null
                         && (Droits = Fiche.Controls.Find("bListViewRights", true).OfType<Listes.ListeAvecBouton>().FirstOrDefault()) != null && Ouverte() && Droit("Consultation de la fiche stock") != null), "rights listed");
                     Assert.Equal(IOLicence.CSTRights.Params_ReadFicheStock, Droit("Consultation de la fiche stock").data[1].donnee);
-                    // (once the tree is built: while it is, a check change is the build's own)
-                    System.Reflection.FieldInfo EnConstruction = typeof(LanveTo.UserRightsControl).GetField("_AntiReentrance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    Assert.True(FenetresDeTest.Pump(() => (int)EnConstruction.GetValue(Droits.Parent) == 0 && Ouverte() && Droit("Consultation de la fiche stock").data[0].Check == CheckState.Checked), "profile's right ticked");
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Droits) && Ouverte() && Droit("Consultation de la fiche stock").data[0].Check == CheckState.Checked), "profile's right ticked");
                     Assert.Equal(CheckState.Unchecked, Droit("Consultation des gilles de niveaux").data[0].Check);
 
-                    // Ticked as a click on its box does, then saved with the profile
+                    // Ticked as a click on its box does while the tree is read again (as the window's opening reads it), then saved with the profile
+                    Droits.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.Lit(Droits)), "read again");
                     Droit("Consultation des gilles de niveaux").ForceCheckTree = CheckState.Checked;
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Droits) && Ouverte() && Droit("Consultation des gilles de niveaux").data[0].Check == CheckState.Checked), "still ticked once read");
                     Fiche.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
                     string[] Enregistres = null;

@@ -99,9 +99,8 @@ namespace LanveTo
 
         private void FillList(ref BListViewItem Selected, BListViewItemCollection Collect)
         {
-            // Raised while the tree is built so check events fired by the fill are ignored.
-            _AntiReentrance++;
-            try
+            // The tree is built in a list not yet shown (on the reading thread, GeneListe): no check event comes from it, and a
+            // box ticked on the screen meanwhile is the user's own, kept in _CurrentRights for the tree that replaces this one.
             {
                 string _uCategCatchAll = LoadResources.LoadPack.Translate("Droits divers");
                 
@@ -181,10 +180,6 @@ namespace LanveTo
                     // has just set.
                     Collect.AddTree(detailItem, treeTitem[categs.Length - 1]);
                 }
-            }
-            finally
-            {
-                _AntiReentrance--;
             }
         }
 
@@ -568,7 +563,7 @@ WHERE gp.quarantaine = 0 AND gpc.no_profil = '{0}'", noProfilSql)
 
 
         /// <summary>
-        /// _AntiReentrance is above zero while FillList or _RefreshCheckBox runs, so check changes
+        /// _AntiReentrance is above zero while _RefreshCheckBox runs on a greyed row, so check changes
         /// made by code are not written back to _CurrentRights.
         /// </summary>
         private void bListViewRights_CheckBoxChange(BListView sender, BListView.TreeCheckStateChangeEventArgs e)
