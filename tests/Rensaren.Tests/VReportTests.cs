@@ -135,6 +135,16 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void APrintedAnalysisLeavesTheTextFontOfTheSettingsToTheNextOne()
+        {
+            // Each printing builds its styles from the font setting and disposes what it read: the setting's own font stays
+            // (disposed, the next reading, or two at once as the service's tasks print, failed or freed it twice)
+            IPrintableFormater Edition;
+            RendrePdf(new VentesParRayon(Utilisateur(), new object[] { "Chaussures", 3m, 150m }), out Edition);
+            Assert.True(Utilisateur().GetFont("VReport_TextFont").GetHeight() > 0);
+        }
+
+        [Fact]
         public void AnalysisWithoutRowsStillGivesItsPage()
         {
             // Only the grand total line is left: headers and total are still printed.

@@ -117,7 +117,8 @@ namespace norroZo.Parametre
         public Color GetColor(string Params_Key) { object v = GetValue(Params_Key); return v is Color ? (Color)v : Color.Empty; }
         public DateTime GetDateTime(string Params_Key) { object v = GetValue(Params_Key); return v == null ? DateTime.MinValue : Convert.ToDateTime(v, CultureInfo.InvariantCulture); }
         public decimal GetDecimal(string Params_Key) { object v = GetValue(Params_Key); return v == null ? 0m : Convert.ToDecimal(v, CultureInfo.InvariantCulture); }
-        public Font GetFont(string Params_Key) { return GetValue(Params_Key) as Font; }
+        /// <summary>A font of its own to the caller, who disposes it (VReport's styles do): the setting's, or its declared default, shared by every reader, stays whole</summary>
+        public Font GetFont(string Params_Key) { Font f = GetValue(Params_Key) as Font; return f == null ? null : (Font)f.Clone(); }
         public int GetInt32(string Params_Key) { object v = GetValue(Params_Key); return v == null ? 0 : Convert.ToInt32(v, CultureInfo.InvariantCulture); }
         public long GetInt64(string Params_Key) { object v = GetValue(Params_Key); return v == null ? 0L : Convert.ToInt64(v, CultureInfo.InvariantCulture); }
         public string GetString(string Params_Key) { object v = GetValue(Params_Key); return v == null ? "" : Convert.ToString(v, CultureInfo.InvariantCulture); }
