@@ -207,6 +207,29 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void MonthlyHistoryCountsTheDemoSalesInTheirMonthAndKeepsOneRunDate()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // A run before the demo's sales, whose date the run moves on
+                BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM historique; DELETE FROM params_base WHERE params_key = 'histodate'; " +
+                    "INSERT INTO params_base (no_params_base, params_key, params_value) VALUES (839 * 16384 + 6, 'histodate', '2025-01-01')");
+                try
+                {
+                    obteLin.CronArgsHistorique Args = new obteLin.CronArgsHistorique { TypeDeRecolte = obteLin.TypeDeRecolte.Mois };
+                    string Message = Lance(Service, typeof(obteLin.TacheHistorique), Enregistre(typeof(obteLin.TacheHistorique), Args.ToXml(), typeof(Historique.ArgsHistorique)));
+
+                    // chem-01, sold on 11 March 2025 at the demo store and at the depot (3_demo.sql), under March's 15th
+                    Assert.True("16384:1,83574784:1" == Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_magasin || ':' || qt_vte, ',' ORDER BY no_magasin) " +
+                        "FROM historique WHERE date = '2025-03-15' AND qt_vte <> 0 AND quarantaine = 0")), Message);
+                    Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(params_value, ',') FROM params_base WHERE params_key = 'histodate'")));
+                }
+                finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM historique; DELETE FROM params_base WHERE params_key = 'histodate'"); }
+            });
+        }
+
+        [Fact]
         public void ModelPhotosExportSendsTheDemoPhotoResizedWhereTheWindowSays()
         {
             const long No = 839 * 16384L + 1;

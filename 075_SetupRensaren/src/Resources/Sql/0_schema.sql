@@ -409,6 +409,8 @@ CREATE TABLE params_base
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_params_base)
 );
+-- Une clé par ligne : l'écriture par le réplicateur (InstInsToUpdate : histodate de 055, compteurs de 052) met à jour la sienne
+CREATE UNIQUE INDEX params_base_params_key ON params_base (params_key);
 
 CREATE TABLE params_magasin
 (

@@ -293,7 +293,7 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp,
 	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 0);
 
 -- La chemise vendue le 10 mars est ce modèle, en taille M.
-UPDATE detvte SET no_critmod = 83574784, no_article = 83574784 WHERE no_detvte = 83574784;
+UPDATE detvte SET no_critmod = 83574784, no_article = 83574784, maj = 2 WHERE no_detvte = 83574784;
 
 INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, maj, qt_t) VALUES
 	(83574784, 83574784, 16384, 'réassort dépôt', '2025-03-11 09:00:00', 1.25, 1, 3);
@@ -373,8 +373,8 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
 	(83607552, 83591168, 1, 83574784, 0);
 
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure) VALUES
-	(83623936, 83607552, 83574784, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 17:05:00');
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure, maj) VALUES
+	(83623936, 83607552, 83574784, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 17:05:00', 2);
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
 	(83623936, 83607552, 83574784, '2025-03-11 17:05:00', '2025-03-11 17:05:00', 45);
