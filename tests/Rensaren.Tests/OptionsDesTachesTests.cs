@@ -292,6 +292,41 @@ namespace Rensaren.Tests
             });
         }
     
+        [Fact]
+        public void EndOfSeasonWorkOnACollectionQuarantinesWhatNoLiveSlipHolds()
+        {
+            const long N = 839 * 16384L + 10;
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // A collection of 2019 and a model of it: colour N on an order of that collection, colour N+1 on an order of été 2026
+                // (its article N+1) and, without stock, twice at the demo store beside it (N+2, N+3)
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO collection (no_collection, libelle, date_debut) VALUES (@n, 'hiver 2019', '2019-01-01'); " +
+                    "INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (@n, 327680, 327680, 'hiv-19', 'pull'); " +
+                    "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (@n, @n, @n, 'gris'), (@n + 1, @n, @n, 'noir'); " +
+                    "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille) VALUES (@n, @n, 16384, 327680), (@n + 1, @n + 1, 16384, 327680), (@n + 2, @n + 1, 16384, 327680), (@n + 3, @n + 1, 16384, 327680); " +
+                    "INSERT INTO entcde (no_entcde, no_collection, no_magasin, code_ent, date_ent) VALUES (@n, @n, 16384, 91, '2019-02-01'), (@n + 1, 327680, 16384, 92, '2026-02-01'); " +
+                    "INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod) VALUES (@n, @n, @n), (@n + 1, @n + 1, @n + 1); " +
+                    "INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_cde) VALUES (@n, @n, @n, 0), (@n + 1, @n + 1, @n + 1, 0)", "@n", N);
+                try
+                {
+                    solreVo.CronArgsTFS Args = new solreVo.CronArgsTFS { TraitementArticle = true, TraitementTableArticle = true };
+                    Args.ListeDesCollection.Add(N.ToString());
+                    string Message = Lance(Service, typeof(solreVo.TacheTFS), Enregistre(typeof(solreVo.TacheTFS), Args.ToXml(), typeof(CleanBase.CleanOptions)));
+
+                    // The collection's order, and the colour it alone held; the other colour kept, and one of its two articles alike
+                    Assert.True("1,0;1,0;1" == Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT (SELECT string_agg(quarantaine::text, ',' ORDER BY no_entcde) FROM entcde WHERE no_entcde >= @n) || ';' || " +
+                        "(SELECT string_agg(quarantaine::text, ',' ORDER BY no_critmod) FROM critmod WHERE no_modele = @n) || ';' || (SELECT SUM(quarantaine) FROM article WHERE no_article IN (@n + 2, @n + 3))", "@n", N)), Message);
+                    Assert.True(Message == "", Message);
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM detcde WHERE no_detcde IN (@n, @n + 1); DELETE FROM ligcde WHERE no_ligcde IN (@n, @n + 1); DELETE FROM entcde WHERE no_entcde IN (@n, @n + 1); " +
+                        "DELETE FROM article WHERE no_critmod IN (@n, @n + 1); DELETE FROM critmod WHERE no_modele = @n; DELETE FROM modele WHERE no_modele = @n; DELETE FROM collection WHERE no_collection = @n", "@n", N);
+                }
+            });
+        }
+
         /// <summary>The store and supplier priorities the replenishment's window saves for the profile (on its own thread), taken back.</summary>
         private static void RetirePriorites(BehindLicence.Service Service)
         {
