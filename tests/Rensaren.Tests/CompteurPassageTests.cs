@@ -104,7 +104,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void FileCounterTaskWritesThePassagesOfTheFilesInItsFolder()
+        public void FileCounterTaskWritesThePassagesOfTheFilesInItsFolderOnceUnderItsMachine()
         {
             const long NoMagasin = 997 * 16384L + 1;
             string Dossier = Path.Combine(Path.GetTempPath(), "compteurs-" + Path.GetRandomFileName());
@@ -126,6 +126,8 @@ namespace Rensaren.Tests
                     Control Repertoire = Control.Controls.Find("ftpConfigurator1", true).Single().Controls.OfType<MelnoBex.VTextBox>().Last();
                     Assert.Equal("/var/lib/rensaren/compteurs", Repertoire.Text);
                     Repertoire.Text = Dossier;
+                    // Its machine number
+                    ((MelnoBex.VNumericUpDown)Control.Controls.Find("vNumericUpDown1", true).Single()).Value = 2;
                 });
 
                 // The service runs the task (RepDaemon.RunCronTache) with its saved settings.
@@ -135,23 +137,29 @@ namespace Rensaren.Tests
                 Tache.Config = Xml;
                 Tache.Flags = CronTabOptions.None;
                 IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
-                string Resultat;
-                try { Resultat = Tache.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), null), Cnx, "service"); }
+                try
+                {
+                    string Resultat = Tache.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), null), Cnx, "service");
+                    Assert.False(Resultat.Contains("Exception"), Resultat);
+                    // Read again once the day's file has grown: each reading counted once, the new count of 10:00 in place of the first
+                    File.WriteAllText(Path.Combine(Dossier, "passages.csv"), "20261201;100000;1;9;e\n20261201;110000;1;4;s\n20261201;120000;1;;e\n");
+                    Resultat = Tache.Run(new TemplateObjet.ProgressTraitment(), new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), null), Cnx, "service");
+                    Assert.False(Resultat.Contains("Exception"), Resultat);
+                }
                 finally { Service.Daemon.SqlPool.Delock(Cnx); }
-                Assert.False(Resultat.Contains("Exception"), Resultat);
 
                 List<string> Lignes = new List<string>();
                 using (NpgsqlConnection Connexion = new NpgsqlConnection(Base))
                 {
                     Connexion.Open();
-                    using (NpgsqlCommand Cmd = new NpgsqlCommand("SELECT heure, idcapteur, sens, passage FROM compterpassage WHERE no_magasin = @p0 ORDER BY heure", Connexion))
+                    using (NpgsqlCommand Cmd = new NpgsqlCommand("SELECT heure, idcapteur, sens, passage, idmachine FROM compterpassage WHERE no_magasin = @p0 ORDER BY heure", Connexion))
                     {
                         Cmd.Parameters.AddWithValue("p0", NoMagasin);
                         using (NpgsqlDataReader R = Cmd.ExecuteReader())
-                            while (R.Read()) Lignes.Add(string.Format("{0:HH:mm} {1} {2} {3}", R.GetDateTime(0), R.GetInt32(1), R.GetInt32(2), R.GetInt32(3)));
+                            while (R.Read()) Lignes.Add(string.Format("{4} {0:HH:mm} {1} {2} {3}", R.GetDateTime(0), R.GetInt32(1), R.GetInt32(2), R.GetInt32(3), R.GetInt32(4)));
                     }
                 }
-                Assert.Equal(new[] { "10:00 1 1 7", "11:00 1 2 -4" }, Lignes);
+                Assert.Equal(new[] { "2 10:00 1 1 9", "2 11:00 1 2 -4" }, Lignes);
             }
             finally
             {

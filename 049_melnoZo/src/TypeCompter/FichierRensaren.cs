@@ -39,7 +39,7 @@ namespace melnoZo.TypeCompter
                 NewDonnee.Heure = new DateTime(NewDonnee.Date.Year, NewDonnee.Date.Month, NewDonnee.Date.Day, Convert.ToInt32(Heure.Substring(0, 2)), Convert.ToInt32(Heure.Substring(2, 2)), Convert.ToInt32(Heure.Substring(4, 2)),0);
 
                 NewDonnee.IdCapteur = Convert.ToInt32(ID);
-                NewDonnee.IdMachine = _OptionCompter.NbCapteur;
+                NewDonnee.IdMachine = _OptionCompter.IdMachine;
                 NewDonnee.Mo_Magasin = _OptionCompter.No_Magasin;
                 NewDonnee.Passage = Convert.ToInt32(NumbPixel);
                 // "e" means entries, "s" exits; anything else is taken as bidirectional and

@@ -52,8 +52,7 @@ namespace melnoZo.TypeCompter
                     NewDonnee.Heure = new DateTime(NewDonnee.Date.Year, NewDonnee.Date.Month, NewDonnee.Date.Day, Convert.ToInt32(Heure.Substring(0, 2)), Convert.ToInt32(Heure.Substring(3, 2)), Convert.ToInt32(Heure.Substring(6, 2)),0);
 
                     NewDonnee.IdCapteur = Convert.ToInt32(i-2);
-                    // IdMachine is filled from NbCapteur here, not from IdMachine.
-                    NewDonnee.IdMachine = _OptionCompter.NbCapteur;
+                    NewDonnee.IdMachine = _OptionCompter.IdMachine;
                     NewDonnee.Mo_Magasin = _OptionCompter.No_Magasin;
                     NewDonnee.Passage = Convert.ToInt32(val);
                     // Columns alternate by index: even columns are entries, odd ones exits, so

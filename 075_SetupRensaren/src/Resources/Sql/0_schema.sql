@@ -529,6 +529,8 @@ CREATE TABLE compterpassage
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_compterpassage)
 );
+-- que l'écriture (InstInsToUpdate) lit pour mettre à jour la lecture déjà importée
+CREATE UNIQUE INDEX compterpassage_lecture ON compterpassage (no_magasin, idmachine, idcapteur, date, heure);
 
 -- Historique mensuel par modèle et magasin (055 TacheHistorique) : v_ ventes, r_ réceptions, s_ stock
 CREATE TABLE historique
