@@ -669,6 +669,22 @@ namespace GestionBase.ClassWrite
             }
         }
 
+        /// <summary>
+        /// Le jour de la vente de la ligne (detvte.date_vte, que lisent l'historique et la fin de saison)
+        /// </summary>
+        public DateTime Date_Vte
+        {
+            get { return _C_Date_Vte; }
+            set
+            {
+                if (_C_Date_Vte != value)
+                {
+                    _C_Date_Vte = value;
+                    _Modifier = true;
+                }
+            }
+        }
+
         public DateTime Heure
         {
             get { return StringSQL.FromSQLDateTime(_U_Heure); }
@@ -732,6 +748,8 @@ namespace GestionBase.ClassWrite
         internal decimal _C_PAMP = 0;
 
 		internal string _U_Heure = StringSQL.FormatSQLDateTime(DateTime.Now);
+
+        internal DateTime _C_Date_Vte = DateTime.MinValue;
 
         internal int _C_StatutVte = 0;
 
