@@ -2,9 +2,9 @@
 // site that 056 sydaZo's IPSIO pushes the catalogue, customers, orders and parcels to
 // (ipsPushToServer, ipsSite.SendToSite) and pulls the shop's orders and customers from
 // (ipsPopFromServer). No such site runs here. This one answers from what it was sent: it hands
-// the service a challenge, keeps every pushed record (decoded with the site's key, auth_id) under
-// its revision, lists those revisions back, keeps every key asked by "check", and serves by "pop"
-// the SOAP messages queued on it (Queue), each until "confirm" names it.
+// each session of the service (a cookie) a challenge, keeps every pushed record (decoded with the
+// site's key, auth_id) under its revision, lists those revisions back, keeps every key asked by
+// "check", and serves by "pop" the SOAP messages queued on it (Queue), each until "confirm" names it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +21,7 @@ namespace sydaZo.IPSIO
     {
         private readonly HttpListener _Listener = new HttpListener();
         private readonly string _AuthID;
-        private string _Challenge = null;
+        private readonly Dictionary<string, string> _Challenges = new Dictionary<string, string>();
         private readonly object _Lock = new object();
         private readonly Dictionary<string, long> _Revisions = new Dictionary<string, long>();
         private readonly List<XmlElement> _Records = new List<XmlElement>();
@@ -76,7 +76,7 @@ namespace sydaZo.IPSIO
                 ThreadPool.QueueUserWorkItem(delegate
                 {
                     string Reply;
-                    try { Reply = Answer(Context.Request); }
+                    try { Reply = Answer(Context.Request, Context.Response); }
                     catch (Exception e) { Reply = "KO\n" + e.Message; }
                     byte[] Bytes = Encoding.UTF8.GetBytes(Reply);
                     try
@@ -89,7 +89,7 @@ namespace sydaZo.IPSIO
             }
         }
 
-        private string Answer(HttpListenerRequest Request)
+        private string Answer(HttpListenerRequest Request, HttpListenerResponse Response)
         {
             Dictionary<string, string> Args = new Dictionary<string, string>();
             foreach (string Key in Request.QueryString.AllKeys)
@@ -124,13 +124,20 @@ namespace sydaZo.IPSIO
                     return "CONFIRMED\n";
             }
 
-            // What the service sends is encrypted with the challenge this site gave it
+            // What the service sends is encrypted with the challenge this site gave its session: a client without one (the
+            // service's, once it reloads its sites) is given a new challenge
+            string Challenge;
             lock (_Lock)
-                if (_Challenge == null)
+            {
+                Cookie Session = Request.Cookies["ipssession"];
+                if (Session == null || !_Challenges.TryGetValue(Session.Value, out Challenge))
                 {
-                    _Challenge = Guid.NewGuid().ToString("N");
-                    return "NEW CHALLENGE\n" + _Challenge;
+                    string Id = Guid.NewGuid().ToString("N");
+                    _Challenges[Id] = Challenge = Guid.NewGuid().ToString("N");
+                    Response.AppendHeader("Set-Cookie", "ipssession=" + Id + "; Path=/");
+                    return "NEW CHALLENGE\n" + Challenge;
                 }
+            }
 
             switch (Action)
             {
@@ -152,7 +159,7 @@ namespace sydaZo.IPSIO
                         string Opt;
                         Args.TryGetValue("opt", out Opt);
                         XmlDocument Doc = new XmlDocument();
-                        Doc.LoadXml(Decode(Args["data"], Opt == null ? 0 : Convert.ToInt32(Opt)));
+                        Doc.LoadXml(Decode(Args["data"], Opt == null ? 0 : Convert.ToInt32(Opt), Challenge));
                         lock (_Lock)
                             foreach (XmlElement Revision in Doc.DocumentElement.SelectNodes("revision"))
                             {
@@ -174,7 +181,7 @@ namespace sydaZo.IPSIO
         }
 
         /// <summary>Base64, then (opt 2) AES with the site's key and the challenge, then (opt 1) gzip.</summary>
-        private string Decode(string Data, int Opt)
+        private string Decode(string Data, int Opt, string Challenge)
         {
             Stream Flux = new MemoryStream(Convert.FromBase64String(Data));
             if ((Opt & 2) == 2)
@@ -182,7 +189,7 @@ namespace sydaZo.IPSIO
                 Rijndael Aes = Rijndael.Create();
                 Aes.Mode = CipherMode.CBC;
                 Aes.Key = FirstBytes(_AuthID);
-                Aes.IV = FirstBytes(_Challenge);
+                Aes.IV = FirstBytes(Challenge);
                 Flux = new CryptoStream(Flux, Aes.CreateDecryptor(), CryptoStreamMode.Read);
             }
             if ((Opt & 1) == 1)

@@ -231,40 +231,95 @@ namespace Rensaren.Tests
             finally { Pool.CloseConnections(); }
         }
 
+        /// <summary>
+        /// A shop of the demo store at the stand-in's address, its messages to pop queued by Avant, and the service running
+        /// with the web sites option; the shop taken away after.
+        /// </summary>
+        private static void AvecBoutique(Action<sydaZo.IPSIO.IpsSiteStandIn> Avant, Action<sydaZo.IPSIO.IpsSiteStandIn, BehindLicence.Service, string> Test)
+        {
+            SqlConnectionsPool Pool = Base();
+            string NoSite = (91750400 + new Random().Next(1, 16383)).ToString();
+            using (sydaZo.IPSIO.IpsSiteStandIn Site = new sydaZo.IPSIO.IpsSiteStandIn("clef-du-site-de-demonstration"))
+            {
+                BaseLocale.Executer(Pool, "INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, libelle, main_domain_name, auth_id) VALUES (CAST(@n AS int8), 16384, 16384, 16384, 'boutique synchronisée', @d, 'clef-du-site-de-demonstration')",
+                    "@n", NoSite, "@d", "127.0.0.1:" + Site.Port);
+                Avant(Site);
+                try
+                {
+                    using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
+                        Test(Site, Service, NoSite);
+                }
+                finally
+                {
+                    BaseLocale.Executer(Pool, "DELETE FROM si_critmod WHERE no_si_site = CAST(@n AS int8); DELETE FROM si_site WHERE no_si_site = CAST(@n AS int8)", "@n", NoSite);
+                    Pool.CloseConnections();
+                }
+            }
+        }
+
+        /// <summary>Whether the shop was sent a record Nom whose field Champ reads Valeur.</summary>
+        private static bool Envoye(sydaZo.IPSIO.IpsSiteStandIn Site, string Nom, string Champ, string Valeur)
+        {
+            return Site.Records.Any(r => r.Name == Nom && r[Champ] != null && r[Champ].InnerText == Valeur);
+        }
+
         [Fact]
         public void ServiceSendsTheCatalogueToItsWebShopAndTakesInTheShopsCustomers()
         {
             SqlConnectionsPool Pool = Base();
-            string NoSite = (91750400 + new Random().Next(1, 16383)).ToString();
             string Tel = "06" + new Random().Next(10000000, 99999999);
-            using (sydaZo.IPSIO.IpsSiteStandIn Site = new sydaZo.IPSIO.IpsSiteStandIn("clef-du-site-de-demonstration"))
-            {
-                // A shop of the demo store at the stand-in's address; the demo customer gave it a new phone number
-                BaseLocale.Executer(Pool, "INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, libelle, main_domain_name, auth_id) VALUES (CAST(@n AS int8), 16384, 16384, 16384, 'boutique synchronisée', @d, 'clef-du-site-de-demonstration')",
-                    "@n", NoSite, "@d", "127.0.0.1:" + Site.Port);
-                Site.Queue(new SOAPMsg { Requests = new SOAPRequest[] { new SOAPRequestMembre { NoMembre = "91750400", Ident = "m", Nom = "Martin", Prenom = "Paul", Mail = "paul.martin@demonstration.test", Tel = Tel, MotDePasse = "" } } }.ToXml());
-                try
+            // The demo customer gave the shop a new phone number
+            AvecBoutique(Site => Site.Queue(new SOAPMsg { Requests = new SOAPRequest[] { new SOAPRequestMembre { NoMembre = "91750400", Ident = "m", Nom = "Martin", Prenom = "Paul", Mail = "paul.martin@demonstration.test", Tel = Tel, MotDePasse = "" } } }.ToXml()),
+                (Site, Service, NoSite) =>
                 {
-                    using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
-                    {
-                        Func<string, string, string, bool> Envoye = (Nom, Champ, Valeur) => Site.Records.Any(r => r.Name == Nom && r[Champ] != null && r[Champ].InnerText == Valeur);
-                        Func<bool> Recu = () => Tel.Equals(Scalaire(Pool, "SELECT tel1 FROM membre WHERE mail = @v", "paul.martin@demonstration.test"));
-                        for (int i = 0; i < 120 && !(Envoye("client", "no_client", "91750400") && Recu() && Site.Confirmed.Length > 0); i++)
-                            Thread.Sleep(500);
+                    Func<bool> Recu = () => Tel.Equals(Scalaire(Pool, "SELECT tel1 FROM membre WHERE mail = @v", "paul.martin@demonstration.test"));
+                    for (int i = 0; i < 120 && !(Envoye(Site, "client", "no_client", "91750400") && Recu() && Site.Confirmed.Length > 0); i++)
+                        Thread.Sleep(500);
 
-                        // The countries and the customers went to the shop; the shop's change came in, and was confirmed to it
-                        Assert.True(Envoye("pays", "no_pays", "16384"));
-                        Assert.True(Envoye("client", "mail", "paul.martin@demonstration.test"));
-                        Assert.True(Recu());
-                        Assert.Equal(new[] { "1" }, Site.Confirmed);
-                    }
-                }
-                finally
-                {
-                    BaseLocale.Executer(Pool, "DELETE FROM si_site WHERE no_si_site = CAST(@n AS int8)", "@n", NoSite);
-                    Pool.CloseConnections();
-                }
-            }
+                    // The countries and the customers went to the shop; the shop's change came in, and was confirmed to it
+                    Assert.True(Envoye(Site, "pays", "no_pays", "16384"));
+                    Assert.True(Envoye(Site, "client", "mail", "paul.martin@demonstration.test"));
+                    Assert.True(Recu());
+                    Assert.Equal(new[] { "1" }, Site.Confirmed);
+                });
+            Pool.CloseConnections();
+        }
+
+        /// <summary>A colour published on the shop through the service, as « Publication en masse » writes it.</summary>
+        private static void Publie(string NoSite, string NoCritmod)
+        {
+            new LienSGBDM.ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(new RepGestionBase.Replication.Instructions { new RepGestionBase.Replication.InstructionInsert("si_critmod",
+                new RepGestionBase.Replication.Field("no_critmod", NoCritmod), new RepGestionBase.Replication.Field("no_si_site", NoSite), new RepGestionBase.Replication.Field("published", 1)) },
+                DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, null);
+        }
+
+        [Fact]
+        public void AProductPublishedOnTheShopReachesItOnTheNextPushWithItsStock()
+        {
+            AvecBoutique(Site => { }, (Site, Service, NoSite) =>
+            {
+                BehindLicence.Login(Service, "gestion", "demo");
+                // The first push over: the customers, sent after the articles
+                for (int i = 0; i < 120 && !Envoye(Site, "client", "no_client", "91750400"); i++)
+                    Thread.Sleep(500);
+                Assert.True(Envoye(Site, "client", "no_client", "91750400"), "first push");
+
+                // CH100 bleu published on it as « Publication en masse » writes it: its S, M and L with the stock of the base (8, 7, 5: 3_demo.sql)
+                Publie(NoSite, "327680");
+                Func<string> Stocks = () => string.Join(" ", Site.Records.Where(r => r.Name == "article" && r["no_critmod"] != null && r["no_critmod"].InnerText == "327680")
+                    .OrderBy(r => Convert.ToInt64(r["no_libtaille"].InnerText)).Select(r => r["stock_imm"].InnerText));
+                for (int i = 0; i < 120 && Stocks() == ""; i++)
+                    Thread.Sleep(500);
+                Assert.Equal("8 7 5", Stocks());
+
+                // The shop's record saved, then veste-lin published: it reaches the shop too
+                new LienSGBDM.ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(new RepGestionBase.Replication.Instructions { new RepGestionBase.Replication.InstructionUpdate("si_site",
+                    new[] { new RepGestionBase.Replication.Field("libelle", "boutique enregistrée") }, NoSite) }, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, null);
+                Publie(NoSite, "8192001");
+                for (int i = 0; i < 120 && !Envoye(Site, "article", "no_critmod", "8192001"); i++)
+                    Thread.Sleep(500);
+                Assert.True(Envoye(Site, "article", "no_critmod", "8192001"), "after the save");
+            });
         }
     }
 }

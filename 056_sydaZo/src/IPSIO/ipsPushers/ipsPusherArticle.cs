@@ -43,7 +43,7 @@ namespace sydaZo.IPSIO.ipsPushers
 				QueryString.Append("COALESCE(SUM(resa.qte), 0) AS stock_resa ");
 				// The site's own shop number is inserted here directly, so {0} in this fragment is
 				// already resolved and is not a placeholder.
-				QueryString.AppendFormat("FROM article AS art LEFT JOIN article AS pti ON (pti.no_critmod = art.no_critmod AND pti.no_libtaille = art.no_libtaille AND art.no_magasin = {0}) ", Config.NoMagasin);
+				QueryString.AppendFormat("FROM article AS art LEFT JOIN article AS pti ON (pti.no_critmod = art.no_critmod AND pti.no_libtaille = art.no_libtaille AND pti.no_magasin = {0}) ", Config.NoMagasin);
                 QueryString.Append(" LEFT JOIN si_critmod AS sic ON (sic.no_critmod = art.no_critmod AND sic.no_si_site = {1})");
 				QueryString.Append(" LEFT JOIN critmod AS c ON (c.no_critmod = art.no_critmod)");
 				QueryString.Append(" LEFT JOIN modele AS m ON (m.no_modele = c.no_modele)");

@@ -3629,6 +3629,16 @@ BEGIN
 	END LOOP;
 END $$;
 
+-- La publication d'un critère modèle sur un site (si_critmod, ce que ipsPusherCritmod et ipsPusherArticle en lisent)
+-- renvoie aux sites le critère modèle et ses articles : leurs révisions sont remises à 0
+CREATE OR REPLACE FUNCTION ips_revision_si_critmod() RETURNS trigger AS $$
+BEGIN
+	UPDATE critmod SET t_ipsrev = 0 WHERE no_critmod = NEW.no_critmod;
+	UPDATE article SET t_ipsrev = 0 WHERE no_critmod = NEW.no_critmod;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER ips_revision AFTER INSERT OR UPDATE ON si_critmod FOR EACH ROW EXECUTE PROCEDURE ips_revision_si_critmod();
+
 -- Les articles donnés et ceux des autres magasins de même critère modèle et de même taille (prix et
 -- stocks d'un article envoyé aux sites, ipsPusherArticle)
 CREATE OR REPLACE FUNCTION articlesconnexes(bigint[]) RETURNS SETOF bigint AS
