@@ -409,6 +409,8 @@ CREATE TABLE params_base
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_params_base)
 );
+-- Une clé par ligne : l'écriture par le réplicateur (InstInsToUpdate : histodate de 055, compteurs de 052) met à jour la sienne
+CREATE UNIQUE INDEX params_base_params_key ON params_base (params_key);
 
 CREATE TABLE params_magasin
 (
@@ -527,6 +529,8 @@ CREATE TABLE compterpassage
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_compterpassage)
 );
+-- que l'écriture (InstInsToUpdate) lit pour mettre à jour la lecture déjà importée
+CREATE UNIQUE INDEX compterpassage_lecture ON compterpassage (no_magasin, idmachine, idcapteur, date, heure);
 
 -- Historique mensuel par modèle et magasin (055 TacheHistorique) : v_ ventes, r_ réceptions, s_ stock
 CREATE TABLE historique
@@ -1301,6 +1305,7 @@ CREATE TABLE objectif
 	no_magasin int8,
 	date_vte date,
 	ca_prev numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_objectif)
 );
 
@@ -1310,6 +1315,7 @@ CREATE TABLE objectifs_vendeur
 	no_vendeur int8,
 	date_vte date,
 	ca_prev numeric(15,4) DEFAULT 0,
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_objectifs_vendeur)
 );
 
@@ -3112,6 +3118,8 @@ CREATE TABLE detplan
 -- InsInsertMagic : RelationMontante) et pour renuméroter (Instruction :
 -- RelationDescendante) ; les filtres pour leurs jointures (InfoTable.Path).
 -- Vérifiées en fin de transaction : l'ordre des instructions d'une opération est libre.
+-- La fin de saison (048 Clean) lit leur règle de suppression : un document garde le coloris ou l'article qu'il nomme
+-- (ON DELETE SET NULL) tant que son en-tête (ON DELETE CASCADE, vers la ligne puis l'en-tête) est hors quarantaine.
 -- ---------------------------------------------------------------------------
 
 ALTER TABLE listesequencephoto ADD FOREIGN KEY (no_photo) REFERENCES photo (no_photo) DEFERRABLE INITIALLY DEFERRED;
@@ -3193,8 +3201,8 @@ ALTER TABLE adresses ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRA
 ALTER TABLE cartemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cartemagasin ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE selecteur ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE modelecarte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE modelecarte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modelecarte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE modelecarte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE carte ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE carte ADD FOREIGN KEY (no_typecarte) REFERENCES typecarte (no_typecarte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE codecarte ADD FOREIGN KEY (no_code) REFERENCES code (no_code) DEFERRABLE INITIALLY DEFERRED;
@@ -3209,10 +3217,10 @@ ALTER TABLE ligvte ADD FOREIGN KEY (no_entvte) REFERENCES entvte (no_entvte) DEF
 ALTER TABLE ligvte ADD FOREIGN KEY (no_carte) REFERENCES carte (no_carte) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligvte ADD FOREIGN KEY (no_facture) REFERENCES facture (no_facture) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detvte ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_ligvte) REFERENCES ligvte (no_ligvte) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detvte ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detvte ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille (no_sous_famille) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE reglement ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE bon ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
@@ -3235,28 +3243,28 @@ ALTER TABLE entcde ADD FOREIGN KEY (no_collection) REFERENCES collection (no_col
 ALTER TABLE entcde ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entcde ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE ligcde ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE ligcde ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detcde ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detcde ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligcde ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligcde ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detcde ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detcde ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entmvt ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entmvt ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entmvt ADD FOREIGN KEY (no_entcde) REFERENCES entcde (no_entcde) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entmvt ADD FOREIGN KEY (no_double_monnaie) REFERENCES monnaies (no_monnaies) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entmvt ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE ligmvt ADD FOREIGN KEY (no_entmvt) REFERENCES entmvt (no_entmvt) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE ligmvt ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_entmvt) REFERENCES entmvt (no_entmvt) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligmvt ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligmvt ADD FOREIGN KEY (no_ligcde) REFERENCES ligcde (no_ligcde) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detmvt ADD FOREIGN KEY (no_ligmvt) REFERENCES ligmvt (no_ligmvt) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detmvt ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detmvt ADD FOREIGN KEY (no_ligmvt) REFERENCES ligmvt (no_ligmvt) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detmvt ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE enttra ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligtra ADD FOREIGN KEY (no_magasinc) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE ligtra ADD FOREIGN KEY (no_magasind) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE ligtra ADD FOREIGN KEY (no_enttra) REFERENCES enttra (no_enttra) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligtra ADD FOREIGN KEY (no_enttra) REFERENCES enttra (no_enttra) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE ligtra ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE dettra ADD FOREIGN KEY (no_ligtra) REFERENCES ligtra (no_ligtra) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE dettra ADD FOREIGN KEY (no_articlec) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE dettra ADD FOREIGN KEY (no_articled) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtent ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtent ADD FOREIGN KEY (no_fournisseur) REFERENCES fournisseur (no_fournisseur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtent ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
@@ -3266,10 +3274,10 @@ ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magas
 ALTER TABLE mvtmagasin ADD FOREIGN KEY (no_magasinlien) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtmagasinlien ADD FOREIGN KEY (no_mvtmagasinref) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mvtmagasinlien ADD FOREIGN KEY (no_mvtmagasinvers) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE mvtlig ADD FOREIGN KEY (no_mvtmagasin) REFERENCES mvtmagasin (no_mvtmagasin) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE mvtlig ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE mvtdet ADD FOREIGN KEY (no_mvtlig) REFERENCES mvtlig (no_mvtlig) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE mvtdet ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtlig ADD FOREIGN KEY (no_mvtmagasin) REFERENCES mvtmagasin (no_mvtmagasin) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtlig ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtdet ADD FOREIGN KEY (no_mvtlig) REFERENCES mvtlig (no_mvtlig) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE mvtdet ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE familleclient ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modcrit ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE modcrit ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
@@ -3296,8 +3304,8 @@ ALTER TABLE alerte_article ADD FOREIGN KEY (no_alerte) REFERENCES alerte (no_ale
 ALTER TABLE alerte_article ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_soldeentete) REFERENCES soldeentete (no_soldeentete) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE soldemagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE soldeprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE soldeprix ADD FOREIGN KEY (no_soldemagasin) REFERENCES soldemagasin (no_soldemagasin) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE soldeprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entrecbar ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entrecbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE reccode ADD FOREIGN KEY (no_entrecbar) REFERENCES entrecbar (no_entrecbar) DEFERRABLE INITIALLY DEFERRED;
@@ -3321,8 +3329,8 @@ ALTER TABLE invent ADD FOREIGN KEY (no_monnaies) REFERENCES monnaies (no_monnaie
 ALTER TABLE entinvbar ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entinvbar ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE invcode ADD FOREIGN KEY (no_entinvbar) REFERENCES entinvbar (no_entinvbar) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE invarticle ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE invarticle ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invarticle ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE invarticle ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entmvt ADD FOREIGN KEY (no_invent) REFERENCES invent (no_invent) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_site ADD FOREIGN KEY (no_vendeur) REFERENCES vendeur (no_vendeur) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_site ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
@@ -3355,10 +3363,10 @@ ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_si_site) REFERENCES si_site (no_si_
 ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_membre) REFERENCES membre (no_membre) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_entcdecli ADD FOREIGN KEY (no_adresses) REFERENCES adresses (no_adresses) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_si_ligcdecli) REFERENCES si_ligcdecli (no_si_ligcdecli) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_ligcdecli ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_si_ligcdecli) REFERENCES si_ligcdecli (no_si_ligcdecli) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE si_detcdecli ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_reglement ADD FOREIGN KEY (no_si_entcdecli) REFERENCES si_entcdecli (no_si_entcdecli) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE si_reglement ADD FOREIGN KEY (no_reglement) REFERENCES reglement (no_reglement) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE bon ADD FOREIGN KEY (no_modreg) REFERENCES modreg (no_modreg) DEFERRABLE INITIALLY DEFERRED;
@@ -3377,8 +3385,8 @@ ALTER TABLE banque ADD FOREIGN KEY (no_pays) REFERENCES pays (no_pays) DEFERRABL
 ALTER TABLE comptebanque ADD FOREIGN KEY (no_banque) REFERENCES banque (no_banque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE mr_filtre ADD FOREIGN KEY (no_profil) REFERENCES profil (no_profil) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE entplan ADD FOREIGN KEY (no_collection) REFERENCES collection (no_collection) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detplan ADD FOREIGN KEY (no_entplan) REFERENCES entplan (no_entplan) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE detplan ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_entplan) REFERENCES entplan (no_entplan) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE detplan ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_modele) REFERENCES modele (no_modele) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_niveau1) REFERENCES niveau1 (no_niveau1) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE detplan ADD FOREIGN KEY (no_niveau2) REFERENCES niveau2 (no_niveau2) DEFERRABLE INITIALLY DEFERRED;
@@ -3421,10 +3429,10 @@ ALTER TABLE cpt_journal ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_maga
 ALTER TABLE cpt_journal ADD FOREIGN KEY (no_societe) REFERENCES societe (no_societe) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotplanmagasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotplanmagasin ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE lot ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE lot ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE lotprix ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE lotprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lot ADD FOREIGN KEY (no_lotplan) REFERENCES lotplan (no_lotplan) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lot ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotprix ADD FOREIGN KEY (no_lot) REFERENCES lot (no_lot) ON DELETE CASCADE DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE lotprix ADD FOREIGN KEY (no_article) REFERENCES article (no_article) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotcomposant ADD FOREIGN KEY (no_lotprix) REFERENCES lotprix (no_lotprix) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotcomposant ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE lotcomposant ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille (no_libtaille) DEFERRABLE INITIALLY DEFERRED;
@@ -3449,7 +3457,7 @@ ALTER TABLE historique ADD FOREIGN KEY (no_sous_famille) REFERENCES sous_famille
 ALTER TABLE historique ADD FOREIGN KEY (no_marque) REFERENCES marque (no_marque) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE historique ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE video ADD FOREIGN KEY (no_video_category) REFERENCES video_category (no_video_category) DEFERRABLE INITIALLY DEFERRED;
-ALTER TABLE cp_param ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) DEFERRABLE INITIALLY DEFERRED;
+ALTER TABLE cp_param ADD FOREIGN KEY (no_critmod) REFERENCES critmod (no_critmod) ON DELETE SET NULL DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cp_magasin ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cp_magasin ADD FOREIGN KEY (no_magasin) REFERENCES magasin (no_magasin) DEFERRABLE INITIALLY DEFERRED;
 ALTER TABLE cp_carte ADD FOREIGN KEY (no_cp_param) REFERENCES cp_param (no_cp_param) DEFERRABLE INITIALLY DEFERRED;
@@ -3620,6 +3628,16 @@ BEGIN
 		EXECUTE format('CREATE TRIGGER ips_revision BEFORE UPDATE ON %I FOR EACH ROW EXECUTE PROCEDURE ips_revision()', t);
 	END LOOP;
 END $$;
+
+-- La publication d'un critère modèle sur un site (si_critmod, ce que ipsPusherCritmod et ipsPusherArticle en lisent)
+-- renvoie aux sites le critère modèle et ses articles : leurs révisions sont remises à 0
+CREATE OR REPLACE FUNCTION ips_revision_si_critmod() RETURNS trigger AS $$
+BEGIN
+	UPDATE critmod SET t_ipsrev = 0 WHERE no_critmod = NEW.no_critmod;
+	UPDATE article SET t_ipsrev = 0 WHERE no_critmod = NEW.no_critmod;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER ips_revision AFTER INSERT OR UPDATE ON si_critmod FOR EACH ROW EXECUTE PROCEDURE ips_revision_si_critmod();
 
 -- Les articles donnés et ceux des autres magasins de même critère modèle et de même taille (prix et
 -- stocks d'un article envoyé aux sites, ipsPusherArticle)
