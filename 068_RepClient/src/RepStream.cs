@@ -173,7 +173,7 @@ namespace RepClient
       public int Port { get { return _Port; } }
       public DateTime ConnectionDate { get { return _ConnectionDate; } }
       public RepConnectedUser LastAuthentificatedUser { get { return _LastAuthentificatedUser; } }
-      public string LastPassword { get { return _LastPassword; } }
+      public string LastPassword { get { return _LastPassword; } set { _LastPassword = value; } }
       public RepBrokeReason BrokeReason { get { return _BrokeReason; } }
       public object ShouldSuspendIdleCheckMutex { get { return _ShouldSuspendIdleCheckMutex; } }
 

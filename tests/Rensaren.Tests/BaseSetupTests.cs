@@ -355,5 +355,46 @@ namespace Rensaren.Tests
                 Sql("DELETE FROM profil WHERE no_profil = @p0", Sujet);
             }
         }
+
+        [Fact]
+        public void APasswordIsChangedTwiceInOneSession()
+        {
+            Connecte(Service =>
+            {
+                System.Collections.Generic.List<string> Refus = new System.Collections.Generic.List<string>();
+                Timer Guet = new Timer { Interval = 100 };
+                Guet.Tick += (s, e) =>
+                {
+                    foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        Refus.Add(Convert.ToString(Boite.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Boite)));
+                        Boite.Close();
+                    }
+                };
+                Guet.Start();
+                PlugIns.PluginEntry Entree = FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|&Changer mon mot de passe");
+                // The current password, then the new one twice, « OK »: the window closes
+                foreach (string[] Change in new[] { new[] { "secret", "premier" }, new[] { "premier", "second" } })
+                {
+                    Entree.Launch();
+                    BaseSetup.Profils.ChangePassword Fenetre = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<BaseSetup.Profils.ChangePassword>().FirstOrDefault()) != null), "window");
+                    TextBox[] Zones = Fenetre.Controls.OfType<TextBox>().ToArray();
+                    Zones[0].Text = Change[0];
+                    Zones[1].Text = Zones[2].Text = Change[1];
+                    Fenetre.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed || Refus.Count > 0), Change[1]);
+                    Assert.True(Refus.Count == 0, Change[1] + ": " + string.Join(" | ", Refus));
+                }
+                Guet.Dispose();
+                using (NpgsqlConnection Connexion = new NpgsqlConnection(Base))
+                using (System.Security.Cryptography.MD5 Md5 = System.Security.Cryptography.MD5.Create())
+                {
+                    Connexion.Open();
+                    Assert.Equal("_" + string.Concat(Md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("second")).Select(b => b.ToString("x2"))),
+                        new NpgsqlCommand("SELECT password FROM profil WHERE no_profil = " + NoProfil, Connexion).ExecuteScalar());
+                }
+            });
+        }
     }
 }

@@ -84,6 +84,7 @@ namespace BaseSetup.Profils
 
         void Enregistre(RepMessage Message)
         {
+            SGBDM.Replicateur.LastPassword = _Nouveau.Text;
             Close();
         }
 
