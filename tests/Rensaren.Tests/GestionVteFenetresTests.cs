@@ -436,6 +436,120 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>
+        /// Does Faire answering « Oui » to each question it asks; gives back the questions' texts and the errors logged
+        /// (which the client shows in error windows).
+        /// </summary>
+        static List<string> EnRepondantOui(Action Faire)
+        {
+            List<string> Vus = new List<string>();
+            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Vus) Vus.Add("erreur : " + Entry.Message + " " + Entry.ExMessage); };
+            Timer Guet = new Timer { Interval = 100 };
+            Guet.Tick += (s, e) =>
+            {
+                foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    lock (Vus) Vus.Add(Convert.ToString(Boite.GetType().GetField("msgbox_text", Prive).GetValue(Boite)));
+                    Boite.DialogResult = DialogResult.Yes;
+                }
+            };
+            logger.RensarenLogs.logs.NewLogError += Journal;
+            Guet.Start();
+            try { Faire(); }
+            finally { Guet.Dispose(); logger.RensarenLogs.logs.NewLogError -= Journal; }
+            return Vus;
+        }
+
+        /// <summary>The customer orders in progress (article.qrev) of the demo shirt CH100 S in the demo store.</summary>
+        static int EnCours() { return Convert.ToInt32(Ligne("SELECT qrev FROM article WHERE no_article = @a", "@a", 327680L)[0]); }
+
+        [Fact]
+        public void AQuoteReopenedAsAnOrderBecomesAnOrderThatReservesItsArticles()
+        {
+            string Texte = "q" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Cdes = "(SELECT no_si_entcdecli FROM si_entcdecli WHERE texte = '" + Texte + "')";
+            // A quote of claire bernard for two CH100 S
+            BaseLocale.Executer(Pool, "INSERT INTO si_entcde_adr_liv (no_si_entcde_adr_liv, no_adresses) VALUES (990088001, 3276800); " +
+                "INSERT INTO si_entcdecli (no_si_entcdecli, no_magasin, no_membre, no_adresses, no_si_entcde_adr_liv, date_cde, etat, typecommande, texte) VALUES " +
+                "(990088001, 16384, 14745601, 3276800, 990088001, now(), 0, 3, @t); INSERT INTO si_ligcdecli (no_si_ligcdecli, no_si_entcdecli, no_critmod) VALUES (990088001, 990088001, 327680); " +
+                "INSERT INTO si_detcdecli (no_si_detcdecli, no_si_ligcdecli, no_article, qte_cde, pvuttc, pvuttc_normal, taxe1, taxe2) VALUES (990088001, 990088001, 327680, 2, 39.90, 39.90, 1.2, 1)", "@t", Texte);
+            int Avant = EnCours();
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "DELETE FROM si_detcdecli WHERE no_si_ligcdecli IN (SELECT no_si_ligcdecli FROM si_ligcdecli WHERE no_si_entcdecli IN " + Cdes + "); " +
+                "DELETE FROM si_ligcdecli WHERE no_si_entcdecli IN " + Cdes + "; CREATE TEMP TABLE adr AS SELECT no_si_entcde_adr_liv FROM si_entcdecli WHERE texte = '" + Texte + "'; " +
+                "DELETE FROM si_entcdecli WHERE texte = '" + Texte + "'; DELETE FROM si_entcde_adr_liv WHERE no_si_entcde_adr_liv IN (SELECT no_si_entcde_adr_liv FROM adr); DROP TABLE adr", () =>
+            {
+                Assert.Equal(Avant, EnCours());
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "990088001");
+                Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
+                Champ<Button>(Liste, "vButtonModify").PerformClick();
+                TemplateRecord.RecordObjectControl Fiche = GestionVteFenetresTests.Fiche("ModifReservation");
+                Assert.True(FenetresDeTest.Pump(() => Champ<Listes.BListView>(Fiche, "browseLignes").Items.Count == 1 && Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Text != ""), "opened");
+                // Its type set to « Commande », « Valider »
+                Assert.Equal(2, Champ<ComboBox>(Fiche, "vComboType").SelectedIndex);
+                Champ<ComboBox>(Fiche, "vComboType").SelectedIndex = 1;
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                // An order of its customer, text and article, which reserves them
+                object[] Commande = Ligne("SELECT e.no_membre, d.qte_cde, d.no_article FROM si_entcdecli AS e JOIN si_ligcdecli AS l ON (l.no_si_entcdecli = e.no_si_entcdecli) " +
+                    "JOIN si_detcdecli AS d ON (d.no_si_ligcdecli = l.no_si_ligcdecli) WHERE e.texte = @t AND e.typecommande = 2", "@t", Texte);
+                Assert.Equal(new object[] { 14745601L, 2, 327680L }, new object[] { Convert.ToInt64(Commande[0]), Convert.ToInt32(Commande[1]), Convert.ToInt64(Commande[2]) });
+                Assert.Equal(Avant + 2, EnCours());
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void TheListsEditionPrintsTheSelectedReservationWithItsArticle()
+        {
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "", () =>
+            {
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
+                // The user's settings as the login reads them (the editions' fonts), the fonts the program's start installs
+                BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin());
+                VReport.Renderer.PolicesDejaVu.Installe();
+                string Erreur = null;
+                byte[] Pdf = null;
+                // Nothing but the preview (and Mono's notice that no printer is here)
+                List<string> Vus = EnRepondantOui(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Liste, "vEdition").PerformClick(), out Erreur));
+                Vus.Remove("No printers are installed.");
+                Assert.True(Pdf != null && Erreur == "" && Vus.Count == 0, Erreur + string.Join(" | ", Vus));
+                string Fichier = System.IO.Path.GetTempFileName();
+                System.IO.File.WriteAllBytes(Fichier, Pdf);
+                System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Fichier + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+                string Texte;
+                using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
+                System.IO.File.Delete(Fichier);
+                // The shirt CH100 S at 39.90, 20 % tax included
+                Assert.True(Texte.Contains("CH100 chemise oxford") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"Total H\.T\.\s+33\.25\s") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"Net à payer\s+39\.90\s"), Texte);
+                Liste.Close();
+            });
+        }
+
+        [Fact]
+        public void AReservationCancelledFromTheListIsCancelledAndNoLongerReservesItsArticle()
+        {
+            int Avant = EnCours();
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "UPDATE si_detcdecli SET qte_annul = 0 WHERE no_si_detcdecli = 3276800; UPDATE si_entcdecli SET etat = 0 WHERE no_si_entcdecli = 3276800", () =>
+            {
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
+                Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vAnnule").Enabled));
+                // « Annulations », confirmed
+                List<string> Vus = EnRepondantOui(() =>
+                {
+                    Champ<Button>(Liste, "vAnnule").PerformClick();
+                    FenetresDeTest.Pump(() => Convert.ToInt32(Ligne("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @n", "@n", 3276800L)[0]) != 0, 10000);
+                    FenetresDeTest.Pump(500);
+                });
+                Assert.True(Vus.SequenceEqual(new[] { "Souhaitez-vous réellement annuler les réservations, les devis et les commandes clients sélectionnés ?" }), string.Join(" | ", Vus));
+                Assert.Equal((int)DalvaFen.CdeClientState.Annulee, Convert.ToInt32(Ligne("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @n", "@n", 3276800L)[0]));
+                Assert.Equal(Avant - 1, EnCours());
+                Liste.Close();
+            });
+        }
+
         /// <summary>The prepaid card kind Libelle (cards of the demo shirt CH100's sizes, codes beginning with Prefixe, valid in
         /// the demo store) made in Ventes › Cartes pré-payées › Paramètrage through its record; returns its number.</summary>
         internal static string SorteDeCarte(string Libelle, string Prefixe, bool Refus = false)

@@ -251,6 +251,12 @@ namespace GestionVteBis.Reservation
 				}
 			}
 			finally { SGBDM.ListeConnexions.Delock(Cnx); }
+			// Une pièce existante d'un autre type (un devis passé en commande) devient une nouvelle pièce de ce type
+			if (_Cde.NoCde != "" && S.Type != _Cde.CdeClient)
+			{
+				_DateCde = DateTime.Now;
+				_Cde.PasseEnNewCde(S.Type, "0", _DateCde, S.Validite);
+			}
 			_Cde.SetCommandeClient(S.Type, S.No_Magasin, S.No_Membre, No_Adresses, _DateCde, S.Texte, S.Validite, "");
 			_Cde.Sauvegarde(new ContexteFrontEnd(WritingTraitment));
 			_Reference = _Cde.NoCde;

@@ -182,8 +182,8 @@ namespace sydaZo.Bons
                         decimal pvuttc_normale = SqlDataResult.DataReader.GetDecimal(i++);
                         int _qte_cde = SqlDataResult.DataReader.GetInt32(i++);
                         // The fourth value read is d.taxe1 while the variable name says cancelled
-                        // quantity; it is negated before use.
-                        decimal _qte_annul = -SqlDataResult.DataReader.GetDecimal(i++);
+                        // quantity: a multiplier (1 plus the rate), given as the rate.
+                        decimal _qte_annul = SqlDataResult.DataReader.GetDecimal(i++) - 1;
 
                         // The discount is shown only when a non-zero normal price exists, which
                         // also avoids dividing by zero. For example, a price of 75 against a

@@ -73,7 +73,7 @@ namespace RepGestionBase.Replication
                 command.CommandText = sql;
                 IDbDataParameter noEntCdeCli = command.CreateParameter();
                 noEntCdeCli.ParameterName = "no_si_entcdecli";
-                noEntCdeCli.Value = (object)Fields.ValeurChamp("no_si_entcdecli") ?? DBNull.Value;
+                noEntCdeCli.Value = Convert.ToInt64(Fields.ValeurChamp("no_si_entcdecli"));
                 command.Parameters.Add(noEntCdeCli);
                 IDataReader dr = command.ExecuteReader();
                 try
@@ -81,7 +81,7 @@ namespace RepGestionBase.Replication
                     while (dr.Read())
                     {
                         SQLList.Add(string.Format("UPDATE si_detcdecli SET qte_annul = qte_annul + {0} " +
-                        "WHERE no_si_detcdecli = {1}", dr.GetInt32(0), dr.GetString(1)));
+                        "WHERE no_si_detcdecli = {1}", dr.GetInt32(0), dr.GetValue(1)));
 
                         // Any shipped quantity on an open line moves the order to Acontroler
                         // rather than Annulees.

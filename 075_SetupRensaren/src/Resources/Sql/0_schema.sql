@@ -1017,6 +1017,12 @@ BEGIN
 END $$ LANGUAGE plpgsql;
 CREATE TRIGGER critmod_compteurs AFTER INSERT OR UPDATE OF no_critmod, stock, cde, qvt OR DELETE ON article FOR EACH ROW EXECUTE PROCEDURE critmod_compteurs();
 
+-- Code de référence (type 0) de l'article, par son coloris et sa taille (les bons des commandes client, 056 SiFacturesLike)
+CREATE VIEW _view_artcode AS
+	SELECT a.no_article, MIN(c.code) AS code FROM article AS a
+	JOIN critcode AS cc ON (cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille)
+	JOIN code AS c ON (c.no_code = cc.no_code AND c.type = 0 AND c.quarantaine = 0) GROUP BY a.no_article;
+
 -- TPaMonnaies
 CREATE TABLE pamonnaies
 (
@@ -2715,6 +2721,23 @@ CREATE TABLE si_detcdecli
 	statutvte int4 DEFAULT 0,
 	PRIMARY KEY (no_si_detcdecli)
 );
+
+-- Les commandes client en cours (qrev) de l'article suivent le reste à livrer (qte_cde - qte_exp - qte_annul) des
+-- réservations, commandes et commandes internet (typecommande 0, 1, 2, comme les réservations que 056 compte) ;
+-- une modification applique la différence, une suppression la retire
+CREATE FUNCTION si_detcdecli_qrev() RETURNS trigger AS $$
+BEGIN
+	IF TG_OP <> 'INSERT' THEN
+		UPDATE article SET qrev = qrev - (OLD.qte_cde - OLD.qte_exp - OLD.qte_annul) WHERE no_article = OLD.no_article
+			AND (SELECT e.typecommande FROM si_ligcdecli AS l JOIN si_entcdecli AS e ON (e.no_si_entcdecli = l.no_si_entcdecli) WHERE l.no_si_ligcdecli = OLD.no_si_ligcdecli) IN (0, 1, 2);
+	END IF;
+	IF TG_OP <> 'DELETE' THEN
+		UPDATE article SET qrev = qrev + (NEW.qte_cde - NEW.qte_exp - NEW.qte_annul) WHERE no_article = NEW.no_article
+			AND (SELECT e.typecommande FROM si_ligcdecli AS l JOIN si_entcdecli AS e ON (e.no_si_entcdecli = l.no_si_entcdecli) WHERE l.no_si_ligcdecli = NEW.no_si_ligcdecli) IN (0, 1, 2);
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER si_detcdecli_qrev AFTER INSERT OR UPDATE OR DELETE ON si_detcdecli FOR EACH ROW EXECUTE PROCEDURE si_detcdecli_qrev();
 
 -- Adresse de livraison d'une commande, colis et leur détail, grilles de frais de port des
 -- transporteurs (056)
