@@ -207,5 +207,39 @@ namespace Rensaren.Tests
                 Pool.CloseConnections();
             }
         }
+
+        [Fact]
+        public void TheDemoLoyaltyTypeDrawsItsTiersAndIsSetToGenerateGiftVouchers()
+        {
+            string Options = ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE no_typecarte = @n", 6553600L);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                    Lignes.Selected = Ligne(Lignes, "6553600");
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+                    FenetresDeTest.Pump(1000);
+                    // Its tab « Fidélité » draws its tier: 10 visits
+                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListeFideliteSeuil");
+                    Listes.BColumnHeader Seuil = Paliers.Columns.Cast<Listes.BColumnHeader>().ElementAt(1);
+                    Assert.Equal("Nombre de passages", Seuil.Text);
+                    Assert.True(Paliers.Enabled);
+                    Assert.Equal("10", Paliers.Items.Cast<Listes.BListViewItem>().Single().data[1].formatText(Seuil));
+                    // « Générer les bons des cadeaux », « Valider »: saved
+                    ClientsTests.Champ<CheckBox>(Carte, "vCheckCadeuxSup").Checked = true;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved " + string.Join(" | ", Application.OpenForms.OfType<VCtrlHotSpot>().Select(b => b.Text)));
+                    Assert.True(SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE no_typecarte = @n", 6553600L)).OptionCarte.GenerationBon);
+                    Fenetre.Close();
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE typecarte SET paramobject = @p0 WHERE no_typecarte = 6553600", Options);
+            }
+        }
     }
 }
