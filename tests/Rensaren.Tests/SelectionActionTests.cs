@@ -17,7 +17,7 @@ namespace Rensaren.Tests
     public class SelectionActionTests
     {
         /// <summary>The window as its menu entry opens it under the main window, the plug-ins loaded as the program does</summary>
-        static ModeleAction Ouvre()
+        static T Ouvre<T>() where T : ListeAction
         {
             ObnoTor.VForm Principale = new ObnoTor.VForm();
             Principale.Menu = new MainMenu();
@@ -26,8 +26,8 @@ namespace Rensaren.Tests
             // What formRensaren does at its start and after the login
             PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             PluginManager.DefaultManager.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-            PluginEntry Entree = PluginManager.DefaultManager.GetAllEntries().Single(e => e.CallEntry == typeof(ModeleAction));
-            ModeleAction Liste = (ModeleAction)Entree.CreatePluginObject();
+            PluginEntry Entree = PluginManager.DefaultManager.GetAllEntries().Single(e => e.CallEntry == typeof(T));
+            T Liste = (T)Entree.CreatePluginObject();
             Liste.RunPlug(Entree, null);
             return Liste;
         }
@@ -54,7 +54,7 @@ namespace Rensaren.Tests
                 // A profile of this test's own holding every right (the mass change wants Params_WriteFicheStock)
                 BaseSetupTests.Connecte(Service =>
                 {
-                        ModeleAction Liste = Ouvre();
+                        ModeleAction Liste = Ouvre<ModeleAction>();
                         Browse.Browse Modeles = Liste.Controls.OfType<Browse.Browse>().Single();
                         Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 2 && !FenetresDeTest.Lit(Modeles)));
                         FlowLayoutPanel Travail = Liste.Controls.OfType<FlowLayoutPanel>().Single();
@@ -113,7 +113,7 @@ namespace Rensaren.Tests
                 BehindLicence.Login(Service, "gestion", "demo");
                 FenetresDeTest.Run(() =>
                 {
-                    ModeleAction Liste = Ouvre();
+                    ModeleAction Liste = Ouvre<ModeleAction>();
 
                     ExtractionWindow.FrontEndFilterComponent Filtre = new ExtractionWindow.FrontEndFilterComponent();
                     Filtre.FilterQuery(PluginSelectModele.SQL);
@@ -136,6 +136,65 @@ namespace Rensaren.Tests
                     foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                         Ouverte.Close();
                 });
+            }
+        }
+    
+
+        [Fact]
+        public void TheCustomerListFilteredToTwoCustomersIsHandedToTheCustomerFileAndToTheMassChange()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            try
+            {
+                BaseSetupTests.Connecte(Service =>
+                {
+                    // The customer list filtered to claire bernard and jean dupont (of the four demo customers)
+                    ClientAction Liste = Ouvre<ClientAction>();
+                    ExtractionWindow.FrontEndFilterComponent Filtre = new ExtractionWindow.FrontEndFilterComponent();
+                    Filtre.FilterQuery(PluginSelectClient.SQL);
+                    Filtre.ExcludeAll("Client");
+                    Filtre.Include("Client", "14745601");
+                    Filtre.Include("Client", "83574784");
+                    Liste.ImporteXMLFilter(Filtre.XMLFilter);
+                    Browse.Browse Clients = Liste.Controls.OfType<Browse.Browse>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Clients.Items.Count == 2 && !FenetresDeTest.Lit(Clients)), "filtered: " + Clients.Items.Count);
+                    FlowLayoutPanel Travail = Liste.Controls.OfType<FlowLayoutPanel>().Single();
+                    ComboBox Travaux = Travail.Controls.OfType<ComboBox>().Single();
+                    Action<string> Execute = Nom =>
+                    {
+                        Travaux.SelectedItem = Travaux.Items.Cast<object>().Single(t => t.ToString() == Nom);
+                        Travail.Controls.OfType<MelnoBex.VButton>().Single().PerformClick();
+                    };
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        // « Fiche clients » lists them
+                        Execute("Fiche clients");
+                        Clients.ListeClients Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.OfType<Clients.ListeClients>().FirstOrDefault()) != null), "customer file");
+                        Browse.Browse Lignes = (Browse.Browse)Fiche.Controls.Find("browse1", true).Single();
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Lignes.Items.Count == 2
+                            && Enumerable.Range(0, 2).Select(i => Convert.ToInt64(Lignes.GetChampDeReference(i))).OrderBy(n => n).SequenceEqual(new[] { 14745601L, 83574784L })), "listed: " + Lignes.Items.Count);
+                        Fiche.Close();
+
+                        // « Modification massive des clients » › « Inclure dans les mailings » › « Appliquer »: those two only
+                        Execute("Modification massive des clients");
+                        Clients.Masse.ModificationMassif Masse = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Masse = Application.OpenForms.OfType<Clients.Masse.ModificationMassif>().FirstOrDefault()) != null), "mass change");
+                        ((CheckBox)Masse.Controls.Find("vCheckBoxMailing", true).Single()).Checked = true;
+                        ((Button)Masse.Controls.Find("vButtonAppliquer", true).Single()).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Lire("SELECT string_agg(no_membre::text, ',' ORDER BY no_membre) FROM membre WHERE mailing = 1")) == "14745601,83574784", 20000),
+                            "mailing: " + Lire("SELECT string_agg(no_membre::text, ',' ORDER BY no_membre) FROM membre WHERE mailing = 1"));
+                        FenetresDeTest.Pump(500);
+                        Assert.Equal(2L, Convert.ToInt64(Lire("SELECT count(*) FROM membre WHERE mailing = 1")));
+                    }, "travaux sur clients");
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        Ouverte.Close();
+                }, 74 * 16384L + 2, "travauxclients");
+            }
+            finally
+            {
+                Lire("UPDATE membre SET mailing = 0 WHERE no_membre IN (14745601, 83574784, 83591168, 91750400)");
             }
         }
     }

@@ -14,7 +14,7 @@ namespace SelectionUniversel.SelectionAction
     /// <summary>
     /// Travaux sur une liste : la liste filtrée (le filtre de la liste, ou importé par
     /// ImporteXMLFilter) est confiée au travail choisi parmi ceux que les plug-ins déclarent pour ce
-    /// genre de liste (PluginSelectModele, PluginSelectClient), lancé avec TypeParam.Execute et le filtre.
+    /// genre de liste (PluginSelectModele, PluginSelectClient), lancé avec TypeParam.Execute (une liste : FiltreBase) et le filtre.
     /// </summary>
     public abstract class ListeAction : VForm, PluginSelectList.ISAction
     {
@@ -81,7 +81,9 @@ namespace SelectionUniversel.SelectionAction
             Travail Choisi = vComboBoxTravaux.SelectedItem as Travail;
             if (Choisi == null)
                 return;
-            Choisi.Entree.Launch(new object[] { PluginSelectList.TypeParam.Execute, browseListe.CurrentFilter });
+            // Une liste (la fiche clients) prend le filtre pour filtre de base, un travail s'exécute sur lui
+            PluginSelectList.TypeParam Forme = typeof(Templates.ManagingParent).IsAssignableFrom(Choisi.Entree.CallEntry) ? PluginSelectList.TypeParam.FiltreBase : PluginSelectList.TypeParam.Execute;
+            Choisi.Entree.Launch(new object[] { Forme, browseListe.CurrentFilter });
         }
 
         private class Travail
@@ -122,11 +124,11 @@ namespace SelectionUniversel.SelectionAction
     public class ClientAction : ListeAction
     {
         public ClientAction()
-            : base(LoadPack.Translate("Travaux sur listes ou filtres de clients"), "membre AS mb", "mb.no_membre")
+            : base(LoadPack.Translate("Travaux sur listes ou filtres de clients"), "membre AS m", "m.no_membre")
         {
-            browseListe.AjouteColonne("mb.nom", "Nom", 200, ColumnCasing.Normal);
-            browseListe.AjouteColonne("mb.prenom", "Prénom", 150, ColumnCasing.Normal);
-            browseListe.AjouteColonne("mb.ident", "Identifiant", 120, ColumnCasing.Normal);
+            browseListe.AjouteColonne("m.nom", "Nom", 200, ColumnCasing.Normal);
+            browseListe.AjouteColonne("m.prenom", "Prénom", 150, ColumnCasing.Normal);
+            browseListe.AjouteColonne("m.ident", "Identifiant", 120, ColumnCasing.Normal);
         }
 
         protected override PluginSelectList.TypeParam TypeListe
