@@ -471,5 +471,50 @@ namespace Rensaren.Tests
                 Assert.Equal(Compte, Lire("SELECT count(*) FROM si_site"));
             });
         }
+    
+
+        [Fact]
+        public void AReviewDeletedFromItsListIsNoLongerListed()
+        {
+            // claire bernard's review of the shirt CH100 on the demo site
+            const long Avis = 990089001L;
+            Executer("DELETE FROM si_userrating WHERE no_si_userrating = @n; INSERT INTO si_userrating (no_si_userrating, no_si_site, no_modele, no_membre, date_rating, rate, libelle, avis, published) " +
+                "VALUES (@n, 16384, 327680, 14745601, '2026-12-01 10:00:00', 2, 'trop petite', 'taille petit', 1)", "@n", Avis);
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Ventes", "Gestion des commentaires internet").PerformClick();
+                    ListeUserRating Liste = Ouverte<ListeUserRating>();
+                    Browse.Browse Avis_ = Champ<Browse.Browse>(Liste, "browse");
+                    Func<int> Ligne = () => Enumerable.Range(0, Avis_.Items.Count).Where(i => Convert.ToInt64(Avis_.GetChampDeReference(i)) == Avis).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "listed");
+                    Avis_.Selected = Ligne();
+                    // « Supprimer », confirmed
+                    System.Collections.Generic.List<string> Vus = new System.Collections.Generic.List<string>();
+                    logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Vus) Vus.Add("erreur : " + Entry.Message); };
+                    Timer Guet = new Timer { Interval = 100 };
+                    Guet.Tick += (s, e) =>
+                    {
+                        foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                            Boite.DialogResult = DialogResult.Yes;
+                    };
+                    logger.RensarenLogs.logs.NewLogError += Journal;
+                    Guet.Start();
+                    try
+                    {
+                        Champ<Button>(Liste, "vButtonDelete").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Lire("SELECT quarantaine FROM si_userrating WHERE no_si_userrating = @n", "@n", Avis) != "0"), "deleted");
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Avis_) && Ligne() < 0), "still listed");
+                    }
+                    finally { Guet.Dispose(); logger.RensarenLogs.logs.NewLogError -= Journal; }
+                    Assert.Empty(Vus);
+                });
+            }
+            finally
+            {
+                Executer("DELETE FROM si_userrating WHERE no_si_userrating = @n", "@n", Avis);
+            }
+        }
     }
 }

@@ -21,6 +21,25 @@ namespace iCatalog.UserInterface
             this.Name = "ListeUserRating";
             this.Rights = IOLicence.CSTRights.SICatalogue_write;
             this.Text = "Commentaires internet";
+            this.browse.EventSuppression += new EventData(this.browse_EventSuppression);
+        }
+
+        /// <summary>Les commentaires supprimés sont mis en quarantaine (GestionBase.Delete.CommentUser), la liste relue ensuite</summary>
+        private void browse_EventSuppression(object sender, BrowseEventDataArgs e)
+        {
+            RepGestionBase.Replication.Instructions Instrs = new RepGestionBase.Replication.Instructions();
+            for (int i = 0; i < ((object[])e.ChampsDeSelection).Length; i++)
+                Instrs.Add(GestionBase.Delete.CommentUser(((object[])e.ChampsDeSelection)[i].ToString(), ((object[])e.Quarantaines)[i].ToString()));
+            if (Instrs.Count > 0)
+                LienSGBDM.SGBDM.SendToReplicateur(this, this.Text, DalvaFen.Constantes.RepPriorities.Normal, new LienSGBDM.SGBDM.SendToReplicateurEndOperationHandler(this.Supprimes), Instrs);
+        }
+
+        private void Supprimes(RepClient.RepMessage Message)
+        {
+            if (Message.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
+                this.browse.GeneListe();
+            else
+                logger.RensarenLogs.logs.AddError(new RepGestionBase.RepException(Message));
         }
     }
 }
