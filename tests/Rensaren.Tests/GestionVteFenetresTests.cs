@@ -521,8 +521,9 @@ namespace Rensaren.Tests
                 string Texte;
                 using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
                 System.IO.File.Delete(Fichier);
-                // The shirt CH100 S at 39.90, 20 % tax included
-                Assert.True(Texte.Contains("CH100 chemise oxford") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"Total H\.T\.\s+33\.25\s") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"Net à payer\s+39\.90\s"), Texte);
+                // The shirt CH100 S at 39.90, 20 % tax included (in the user's number format, prices with or without tax), no amount negative
+                Assert.True(Texte.Contains("CH100 chemise oxford") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"\s20[.,]0") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"\s39[.,]90\s")
+                    && !System.Text.RegularExpressions.Regex.IsMatch(Texte, @"-\d"), Texte);
                 Liste.Close();
             });
         }

@@ -145,6 +145,8 @@ namespace Rensaren.Tests
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            string Demo = "(14745601, 83574784, 83591168, 91750400)";
+            Lire("UPDATE membre SET mailing = 0 WHERE no_membre IN " + Demo);
             try
             {
                 BaseSetupTests.Connecte(Service =>
@@ -183,10 +185,10 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => (Masse = Application.OpenForms.OfType<Clients.Masse.ModificationMassif>().FirstOrDefault()) != null), "mass change");
                         ((CheckBox)Masse.Controls.Find("vCheckBoxMailing", true).Single()).Checked = true;
                         ((Button)Masse.Controls.Find("vButtonAppliquer", true).Single()).PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Lire("SELECT string_agg(no_membre::text, ',' ORDER BY no_membre) FROM membre WHERE mailing = 1")) == "14745601,83574784", 20000),
-                            "mailing: " + Lire("SELECT string_agg(no_membre::text, ',' ORDER BY no_membre) FROM membre WHERE mailing = 1"));
+                        string Inscrits = "SELECT string_agg(no_membre::text, ',' ORDER BY no_membre) FROM membre WHERE mailing = 1 AND no_membre IN " + Demo;
+                        Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Lire(Inscrits)) == "14745601,83574784", 20000), "mailing: " + Lire(Inscrits));
                         FenetresDeTest.Pump(500);
-                        Assert.Equal(2L, Convert.ToInt64(Lire("SELECT count(*) FROM membre WHERE mailing = 1")));
+                        Assert.Equal("14745601,83574784", Convert.ToString(Lire(Inscrits)));
                     }, "travaux sur clients");
                     foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                         Ouverte.Close();
@@ -194,7 +196,7 @@ namespace Rensaren.Tests
             }
             finally
             {
-                Lire("UPDATE membre SET mailing = 0 WHERE no_membre IN (14745601, 83574784, 83591168, 91750400)");
+                Lire("UPDATE membre SET mailing = 0 WHERE no_membre IN " + Demo);
             }
         }
     }

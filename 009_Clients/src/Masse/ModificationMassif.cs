@@ -17,7 +17,7 @@ namespace Clients.Masse
 {
     /// <summary>
     /// Modification massive des clients (menu de sélection des clients) : reçoit la sélection de la liste des clients
-    /// (TypeParam.Execute, filtre) et inscrit ou retire d'un coup tous ses clients des mailings.
+    /// (TypeParam.ListClient, filtre, comme PluginSelectList.Launch la donne, ou TypeParam.Execute, filtre, des travaux sur listes) et inscrit ou retire d'un coup tous ses clients des mailings.
     /// </summary>
     public class ModificationMassif : VForm
     {
@@ -42,7 +42,7 @@ namespace Clients.Masse
         public override void RunPlug(PluginEntry Options, object Param)
         {
             object[] Donnees = Param as object[];
-            if (Donnees != null && Donnees.Length > 1 && (PluginSelectList.TypeParam)Donnees[0] == PluginSelectList.TypeParam.Execute)
+            if (Donnees != null && Donnees.Length > 1 && ((PluginSelectList.TypeParam)Donnees[0] == PluginSelectList.TypeParam.ListClient || (PluginSelectList.TypeParam)Donnees[0] == PluginSelectList.TypeParam.Execute))
                 _Filtre = Donnees[1] as FilterComponent;
             base.RunPlug(Options, Param);
         }
