@@ -140,6 +140,18 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>The text of a PDF, as pdftotext lays it out.</summary>
+        public static string TexteDuPdf(byte[] Pdf)
+        {
+            string Fichier = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(Fichier, Pdf);
+            System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Fichier + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+            string Texte;
+            using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
+            System.IO.File.Delete(Fichier);
+            return Texte;
+        }
+
         public static byte[] PdfDeLApercu(Action Demande, out string Erreur)
         {
             byte[] Pdf = null;

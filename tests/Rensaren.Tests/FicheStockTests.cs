@@ -77,12 +77,7 @@ namespace Rensaren.Tests
                 // Nothing but the preview: no error window before it
                 lock (Erreurs) Erreur += string.Join(" | ", Erreurs);
                 Assert.True(Pdf != null && Erreur == "", Erreur);
-                string Fichier = System.IO.Path.GetTempFileName();
-                System.IO.File.WriteAllBytes(Fichier, Pdf);
-                System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Fichier + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
-                string Texte;
-                using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
-                System.IO.File.Delete(Fichier);
+                string Texte = FenetresDeTest.TexteDuPdf(Pdf);
                 // One label: the model, the size and the price
                 Assert.Equal(new[] { "ch100 chemise oxford", "S", "39.90" }, Texte.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
                 Edition.Close();

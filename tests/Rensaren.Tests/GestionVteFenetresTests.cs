@@ -515,12 +515,7 @@ namespace Rensaren.Tests
                 List<string> Vus = EnRepondantOui(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Liste, "vEdition").PerformClick(), out Erreur));
                 Vus.Remove("No printers are installed.");
                 Assert.True(Pdf != null && Erreur == "" && Vus.Count == 0, Erreur + string.Join(" | ", Vus));
-                string Fichier = System.IO.Path.GetTempFileName();
-                System.IO.File.WriteAllBytes(Fichier, Pdf);
-                System.Diagnostics.ProcessStartInfo Info = new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + Fichier + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
-                string Texte;
-                using (System.Diagnostics.Process P = System.Diagnostics.Process.Start(Info)) { Texte = P.StandardOutput.ReadToEnd(); P.WaitForExit(); }
-                System.IO.File.Delete(Fichier);
+                string Texte = FenetresDeTest.TexteDuPdf(Pdf);
                 // The shirt CH100 S at 39.90, 20 % tax included (in the user's number format, prices with or without tax), no amount negative
                 Assert.True(Texte.Contains("CH100 chemise oxford") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"\s20[.,]0") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"\s39[.,]90\s")
                     && !System.Text.RegularExpressions.Regex.IsMatch(Texte, @"-\d"), Texte);
