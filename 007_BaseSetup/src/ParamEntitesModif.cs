@@ -52,7 +52,10 @@ namespace BaseSetup
 
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
         {
-            return _MetierSociete = MetierSociete.LoadFromSocietes(new ContexteFrontEnd(LoadingTraitment), Convert.ToString(_Reference));
+            _MetierSociete = MetierSociete.LoadFromSocietes(new ContexteFrontEnd(LoadingTraitment), Convert.ToString(_Reference));
+            // Le changement de l'ordre des chèques, que la société écrit au journal du système
+            _MetierSociete.EvLogChangementOrdre += (s, e) => e.RetMessage = LoadResources.LoadPack.StringFormat("Société «{0}» : ordre des chèques «{1}» remplacé par «{2}»", e.RaisonSociale, e.OldOrdre, e.NewOrdre);
+            return _MetierSociete;
         }
 
         protected override void OnOpeningCreation()

@@ -25,10 +25,11 @@ namespace DalvaFen
     public class TChamps<T> : CollectionBase where T : TChamp
     {
         /// <summary>
-        /// Table référence -> élément
+        /// Table référence -> élément, sans casse : les champs d'une instruction sont nommés en minuscules
+        /// (Field) et lus sous leur nom écrit (InstInsToLog : « DateTime », « TypeMessage »)
         /// </summary>
         [XmlIgnore]
-        protected Hashtable _ListeH = new Hashtable();
+        protected Hashtable _ListeH = new Hashtable(StringComparer.OrdinalIgnoreCase);
 
         public T this[int index]
         {

@@ -372,6 +372,59 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>The demo company's « Ordre chèques » changed in its record is saved, and the change's line listed in Système › Journaux du système</summary>
+        [Fact]
+        public void TheDemoCompanysChequePayeeChangedIsSavedAndItsJournalLineListed()
+        {
+            long Journaux = Compte("SELECT COALESCE(max(no_logapplicatif), 0) FROM logapplicatif"), Lignes = Compte("SELECT COALESCE(max(no_detlog), 0) FROM detlog");
+            try
+            {
+                Connecte(Service =>
+                {
+                    List<string> Erreurs = new List<string>();
+                    LogMsgEventHandler Journal = delegate(LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                    RensarenLogs.logs.NewLogError += Journal;
+                    try
+                    {
+                        BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
+                        Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamSocietes)));
+                        Browse.Browse Societes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                        Func<Listes.BListViewItem, bool> Demo = l => Cellule(l, 0) == "société de démonstration";
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Societes) && Rang(Societes, Demo) >= 0), "listed");
+                        Societes.Selected = Rang(Societes, Demo);
+                        ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+                        BaseSetup.ParamSocietesModif Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ParamSocietesModif", true)).OfType<BaseSetup.ParamSocietesModif>().FirstOrDefault()) != null
+                            && Texte(Fiche, "textBoxOrdreCheque") == "société de démonstration", 20000), "opened");
+                        Ecrit(Fiche, "textBoxOrdreCheque", "sarl démonstration");
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                        Assert.True(FenetresDeTest.Pump(() => Compte("SELECT count(*) FROM societe WHERE no_societe = 16384 AND ordrecheque = 'sarl démonstration'") == 1, 20000), "written");
+                        Liste.Close();
+
+                        FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|&Journaux du système").Launch();
+                        LogApplicatif.ListeLog Fenetre = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<LogApplicatif.ListeLog>().FirstOrDefault()) != null), "journals");
+                        ListView[] Vues = Descendants(Fenetre).OfType<ListView>().OrderBy(v => v.Columns[1].Text != "Titre").ToArray();
+                        ListViewItem Automatique = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Automatique = Vues[0].Items.Cast<ListViewItem>().FirstOrDefault(i => i.SubItems[1].Text == "Journal automatique")) != null), "journal listed");
+                        Automatique.Selected = true;
+                        Assert.True(FenetresDeTest.Pump(() => Vues[1].Items.Cast<ListViewItem>().Any(i => i.SubItems[2].Text == "Société «société de démonstration» : ordre des chèques «société de démonstration» remplacé par «sarl démonstration»")), "line listed");
+                        Fenetre.Close();
+                        lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
+                    }
+                    finally { RensarenLogs.logs.NewLogError -= Journal; }
+                });
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE societe SET ordrecheque = 'société de démonstration' WHERE no_societe = 16384");
+                BaseSetupTests.Sql("DELETE FROM detlog WHERE no_detlog > @p0", Lignes);
+                BaseSetupTests.Sql("DELETE FROM logapplicatif WHERE no_logapplicatif > @p0", Journaux);
+                RepGestionBase.Replication.InstInsToLog.ClearBuffer();
+            }
+        }
+
         [Fact]
         public void ABankAndAnAccountAtItAreCreatedReopenedChangedAndDeleted()
         {
