@@ -49,12 +49,12 @@ namespace IMailer
 			_Messages.Columns.Add(LoadPack.Translate("Date"), 150);
 			_Messages.SelectedIndexChanged += delegate
 			{
-				if (_Messages.SelectedItems.Count == 1)
+				if (_Messages.SelectedItems.Count == 1 && !_Relecture)
 					_Lecteur.LoadIMail((string)_Messages.SelectedItems[0].Tag, Repertoire);
 			};
 
 			_Lecteur.Dock = DockStyle.Fill;
-			// Lu, déplacé ou supprimé : la liste est relue, le message lu reste affiché
+			// Lu, déplacé ou supprimé : la liste est relue, le message lu reste affiché et choisi
 			_Lecteur.OnMsgModification = delegate(object sender, norroZo.IMail.MetierMsg e) { ChargeMessages(false); };
 
 			Controls.Add(_Lecteur);
@@ -101,8 +101,13 @@ namespace IMailer
 			_Boites.SelectedIndex = Math.Max(0, _Repertoires.IndexOf(Courant));
 		}
 
+		bool _Relecture = false;
+
 		void ChargeMessages(bool ViderLecteur)
 		{
+			List<string> Choisis = new List<string>();
+			if (!ViderLecteur) foreach (ListViewItem Item in _Messages.SelectedItems) Choisis.Add((string)Item.Tag);
+			_Relecture = true;
 			_Messages.BeginUpdate();
 			_Messages.Items.Clear();
 			Lire("SELECT b.no_imessage_profil, m.expediteur, m.sujet, m.date_envoi, b.lu FROM imessage_profil b INNER JOIN imessage m ON m.no_imessage = b.no_imessage " +
@@ -114,9 +119,10 @@ namespace IMailer
 				// Les messages non lus sont en gras
 				if (r.IsDBNull(4) || Convert.ToInt32(r.GetValue(4)) == 0)
 					Item.Font = new System.Drawing.Font(_Messages.Font, System.Drawing.FontStyle.Bold);
-				_Messages.Items.Add(Item);
+				_Messages.Items.Add(Item).Selected = Choisis.Contains((string)Item.Tag);
 			});
 			_Messages.EndUpdate();
+			_Relecture = false;
 			if (ViderLecteur) _Lecteur.NoMessage();
 		}
 

@@ -196,6 +196,45 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>Ma messagerie: an unread message clicked is read and stays selected, so that « Déplacer » moves it to the box typed</summary>
+        [Fact]
+        public void AnUnreadMessageClickedInMyMessagingIsMovedToTheBoxTyped()
+        {
+            List<string> Erreurs = new List<string>();
+            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+            logger.RensarenLogs.logs.NewLogError += Journal;
+            try
+            {
+            BaseSetupTests.Connecte(Service =>
+            {
+                Executer("INSERT INTO imessage_profil (no_imessage_profil, no_imessage, no_profil, repertoire, lu) VALUES (@n + 23, @n + 11, " + BaseSetupTests.NoProfil + ", 'INBOX', 0)");
+                FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|&Ma messagerie").Launch();
+                IMailer.MsgReceiptBox Boite = null;
+                Assert.True(FenetresDeTest.Pump(() => (Boite = Application.OpenForms.OfType<IMailer.MsgReceiptBox>().FirstOrDefault()) != null), "box");
+                ListView Messages = Boite.Controls.OfType<ListView>().Single();
+                ListViewItem Ligne = null;
+                Assert.True(FenetresDeTest.Pump(() => (Ligne = Messages.Items.Cast<ListViewItem>().FirstOrDefault(l => l.SubItems[1].Text == "Commande affectée")) != null && Ligne.Font.Bold), "listed unread");
+                Ligne.Selected = true;
+                // Read: the list is read again, the message no longer in bold, still the one selected
+                Assert.True(FenetresDeTest.Pump(() => Lire("SELECT lu FROM imessage_profil WHERE no_imessage_profil = @s::int8", (No + 23).ToString()) == "1"
+                    && Messages.Items.Cast<ListViewItem>().Any(l => l.SubItems[1].Text == "Commande affectée" && !l.Font.Bold)), "read");
+                FenetresDeTest.Pump(300);
+                Assert.Equal(new[] { (No + 23).ToString() }, Messages.SelectedItems.Cast<ListViewItem>().Select(l => (string)l.Tag));
+
+                Boite.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(i => i.Text == "Déplacer").PerformClick();
+                IMailer.MoveMsgTo Deplacement = null;
+                Assert.True(FenetresDeTest.Pump(() => (Deplacement = Application.OpenForms.OfType<IMailer.MoveMsgTo>().FirstOrDefault()) != null), "move window");
+                Deplacement.Controls.Find("vTextBox1", true).Single().Text = "Corbeille";
+                ((Button)Deplacement.Controls.Find("vButtonTemplateOK", true).Single()).PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Lire("SELECT repertoire FROM imessage_profil WHERE no_imessage_profil = @s::int8", (No + 23).ToString()) == "TRASH"), "moved");
+                Assert.True(FenetresDeTest.Pump(() => Deplacement.IsDisposed && !Messages.Items.Cast<ListViewItem>().Any(l => l.SubItems[1].Text == "Commande affectée")), "gone from the box");
+                Boite.Close();
+            });
+            }
+            finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+            lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
+        }
+
         string Lire(string Sql, string Sujet)
         {
             return Convert.ToString(BaseLocale.Lire(_Pool, Sql, "@s", Sujet));
