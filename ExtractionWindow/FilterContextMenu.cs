@@ -74,7 +74,7 @@ namespace ExtractionWindow
 
 		private void _Editer_Click(object sender, EventArgs e)
 		{
-			if (FiltreFenetre.Editer(SourceControl != null ? SourceControl.FindForm() : null, _ExtractComponent) && SelectedFilter != null)
+			if (FiltreFenetre.Editer(SourceControl != null ? SourceControl.FindForm() : null, _ExtractComponent, No_Profil) && SelectedFilter != null)
 				SelectedFilter(this);
 		}
 

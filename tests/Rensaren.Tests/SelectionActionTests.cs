@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -32,13 +33,13 @@ namespace Rensaren.Tests
             return Liste;
         }
 
-        static object Lire(string Requete)
+        static string Lire(string Requete)
         {
             using (Npgsql.NpgsqlConnection Connexion = new Npgsql.NpgsqlConnection("Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren"))
             {
                 Connexion.Open();
                 using (Npgsql.NpgsqlCommand Cmd = new Npgsql.NpgsqlCommand(Requete, Connexion))
-                    return Cmd.ExecuteScalar();
+                    return Convert.ToString(Cmd.ExecuteScalar());
             }
         }
 
@@ -60,24 +61,8 @@ namespace Rensaren.Tests
                         FlowLayoutPanel Travail = Liste.Controls.OfType<FlowLayoutPanel>().Single();
 
                         // « Filtres » : the collections, none but « été 2026 », Ok
-                        Timer Filtre = new Timer { Interval = 100 };
-                        Filtre.Tick += delegate
-                        {
-                            Form Fenetre = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.OfType<ExtractionWindow.FiltersControl>().Any());
-                            if (Fenetre == null) return;
-                            Filtre.Stop();
-                            ExtractionWindow.FiltersControl Filtres = Fenetre.Controls.OfType<ExtractionWindow.FiltersControl>().Single();
-                            ListBox Categories = Filtres.Controls.OfType<ListBox>().Single(l => !(l is CheckedListBox));
-                            Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Collections");
-                            Filtres.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Tout décocher").PerformClick();
-                            CheckedListBox Elements = Filtres.Controls.OfType<CheckedListBox>().Single();
-                            Elements.SetItemChecked(Elements.Items.Cast<object>().ToList().FindIndex(e => e.ToString() == "été 2026"), true);
-                            ((Button)Fenetre.AcceptButton).PerformClick();
-                        };
-                        Filtre.Start();
-                        Travail.Controls.OfType<ExtractionWindow.FiltreBouton>().Single().PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Modeles) && Modeles.Items.Count == 2
-                            && new[] { 0, 1 }.Select(i => Convert.ToInt64(Modeles.GetChampDeReference(i))).OrderBy(n => n).SequenceEqual(new[] { 180224L, 327680L })), "filtered: " + Modeles.Items.Count);
+                        Filtrer(Liste, Fenetre => Coche(Fenetre.Controls.OfType<ExtractionWindow.FiltersControl>().Single(), "Collections", "été 2026"));
+                        Assert.True(Listes(Modeles, 180224L, 327680L), "filtered: " + Modeles.Items.Count);
 
                         // « Modification massive des modèles » on the filtered list: season « été 2027 »
                         ComboBox Travaux = Travail.Controls.OfType<ComboBox>().Single();
@@ -101,6 +86,117 @@ namespace Rensaren.Tests
             {
                 Lire(Saisons);
             }
+        }
+
+        /// <summary>« Filtres » of the list clicked; in the filter window it opens, Choix made, then Ok</summary>
+        static void Filtrer(ListeAction Liste, Action<Form> Choix)
+        {
+            Timer Filtre = new Timer { Interval = 100 };
+            Filtre.Tick += delegate
+            {
+                Form Fenetre = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.OfType<ExtractionWindow.FiltersControl>().Any());
+                if (Fenetre == null) return;
+                Filtre.Stop();
+                Choix(Fenetre);
+                ((Button)Fenetre.AcceptButton).PerformClick();
+            };
+            Filtre.Start();
+            Liste.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<ExtractionWindow.FiltreBouton>().Single().PerformClick();
+        }
+
+        /// <summary>In the filters, of the category Categorie, none but Element</summary>
+        static void Coche(ExtractionWindow.FiltersControl Filtres, string Categorie, string Element)
+        {
+            ListBox Categories = Filtres.Controls.OfType<ListBox>().Single(l => !(l is CheckedListBox));
+            Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == Categorie);
+            Filtres.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Tout décocher").PerformClick();
+            CheckedListBox Elements = Filtres.Controls.OfType<CheckedListBox>().Single();
+            Elements.SetItemChecked(Elements.Items.Cast<object>().ToList().FindIndex(e => e.ToString() == Element), true);
+        }
+
+        /// <summary>The model list, read again, shows the colours Numeros</summary>
+        static bool Listes(Browse.Browse Modeles, params long[] Numeros)
+        {
+            return FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Modeles) && Enumerable.Range(0, Modeles.Items.Count).Select(i => Convert.ToInt64(Modeles.GetChampDeReference(i))).OrderBy(n => n).SequenceEqual(Numeros));
+        }
+
+        /// <summary>
+        /// A model filter built in « Travaux sur listes » is saved under a name, listed in Système › Gestion des filtres, reopened
+        /// and changed there, reused in the list's filters, then deleted from its list
+        /// </summary>
+        [Fact]
+        public void AModelFilterSavedUnderANameIsListedChangedThereReusedAndDeleted()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            const long Profil = 74 * 16384L + 2;
+            BaseSetupTests.Connecte(Service =>
+            {
+                List<string> Erreurs = new List<string>();
+                logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                try
+                {
+                    ModeleAction Liste = Ouvre();
+                    Browse.Browse Modeles = Liste.Controls.OfType<Browse.Browse>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 2 && !FenetresDeTest.Lit(Modeles)));
+
+                    // « Filtres » : the collection « été 2026 », kept as « Chemises d'été », Ok
+                    Filtrer(Liste, Fenetre =>
+                    {
+                        Coche(Fenetre.Controls.OfType<ExtractionWindow.FiltersControl>().Single(), "Collections", "été 2026");
+                        ComboBox Nom = Fenetre.Controls.OfType<FlowLayoutPanel>().SelectMany(p => p.Controls.OfType<ComboBox>()).Single();
+                        Nom.Text = "Chemises d'été";
+                        Fenetre.Controls.OfType<FlowLayoutPanel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Enregistrer").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Nom.SelectedIndex >= 0, 20000), "kept");
+                    });
+                    Assert.True(Listes(Modeles, 180224L, 327680L), "filtered");
+                    Assert.Equal("critmod AS c, modele AS m", Lire("SELECT concerned_tables FROM mr_filtre WHERE nom = 'chemises d''été' AND no_profil = " + Profil));
+
+                    // Système › Gestion des filtres lists it; « Modifier »: the collection « printemps 2025 » instead
+                    PluginManager.DefaultManager.GetAllEntries().Single(e => e.CallEntry == typeof(SelectionUniversel.Filtres.ListeFiltre)).Launch();
+                    SelectionUniversel.Filtres.ListeFiltre Gestion = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Gestion = Application.OpenForms.OfType<SelectionUniversel.Filtres.ListeFiltre>().FirstOrDefault()) != null), "management");
+                    Browse.Browse Gardes = (Browse.Browse)Gestion.Controls.Find("browse", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Gardes) && Gardes.Items.Count == 1 && Convert.ToString(Gardes.Items[0].data[0].donnee) == "chemises d'été"), "listed");
+                    Gardes.Selected = 0;
+                    ((Button)Gestion.Controls.Find("vButtonModify", true).Single()).PerformClick();
+                    SelectionUniversel.Filtres.Modificationfiltres Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("Modificationfiltres", true))
+                        .OfType<SelectionUniversel.Filtres.Modificationfiltres>().FirstOrDefault()) != null && Fiche.Controls.Find("vTextBoxNom", true).Single().Text == "chemises d'été", 20000), "reopened");
+                    Coche((ExtractionWindow.FiltersControl)Fiche.Controls.Find("filtersControl", true).Single(), "Collections", "printemps 2025");
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated() && Fiche.IsDisposed, 20000), "changed");
+
+                    // Reused: in the list's filters, its name chosen, Ok: the model of « printemps 2025 »
+                    Filtrer(Liste, Fenetre =>
+                    {
+                        ComboBox Nom = Fenetre.Controls.OfType<FlowLayoutPanel>().SelectMany(p => p.Controls.OfType<ComboBox>()).Single();
+                        Nom.SelectedIndex = Nom.Items.IndexOf("chemises d'été");
+                    });
+                    Assert.True(Listes(Modeles, 83574784L), "reused");
+
+                    // « Supprimer », confirmed
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Gardes) && Gardes.Items.Count == 1));
+                    Gardes.Selected = 0;
+                    using (Timer Reponses = new Timer { Interval = 100 })
+                    {
+                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                        Reponses.Start();
+                        ((Button)Gestion.Controls.Find("vButtonDelete", true).Single()).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Lire("SELECT count(*) FROM mr_filtre WHERE no_profil = " + Profil) == "0", 20000), "deleted");
+                    }
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Gardes) && Gardes.Items.Count == 0), "gone from the list");
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        Ouverte.Close();
+                    lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
+                }
+                finally
+                {
+                    logger.RensarenLogs.logs.NewLogError -= Journal;
+                    Lire("DELETE FROM mr_filtre WHERE no_profil = " + Profil);
+                }
+            }, Profil, "filtres74");
         }
 
         [Fact]
