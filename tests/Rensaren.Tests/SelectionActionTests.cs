@@ -137,7 +137,7 @@ namespace Rensaren.Tests
                 logger.RensarenLogs.logs.NewLogError += Journal;
                 try
                 {
-                    ModeleAction Liste = Ouvre();
+                    ModeleAction Liste = Ouvre<ModeleAction>();
                     Browse.Browse Modeles = Liste.Controls.OfType<Browse.Browse>().Single();
                     Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 2 && !FenetresDeTest.Lit(Modeles)));
 
