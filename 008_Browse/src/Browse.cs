@@ -400,7 +400,8 @@ namespace Browse
 			if (SupportLocalization)
 				foreach (BColumnHeader col in Columns)
 					col.Text = LoadPack.Translate(col.Text);
-			if (Load != null) Load(this, EventArgs.Empty);
+			// Sous Mono la liste est créée dès son constructeur (BListView y mesure ses en-têtes) : le chargement attend la fenêtre
+			BeginInvoke(new MethodInvoker(delegate { if (Load != null) Load(this, EventArgs.Empty); }));
 		}
 
 		#region Construction de la requête

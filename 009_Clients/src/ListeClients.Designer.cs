@@ -843,7 +843,7 @@ namespace Clients {
 			this.vButtonSelect.Image = null;
 			this.vButtonSelect.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.vButtonSelect.ImageFromIconPack = "Ok";
-			this.vButtonSelect.Location = new System.Drawing.Point( 408, 434 );
+			this.vButtonSelect.Location = new System.Drawing.Point( 408, 474 );
 			this.vButtonSelect.MultiLineLabel = true;
 			this.vButtonSelect.Name = "vButtonSelect";
 			this.vButtonSelect.Size = new System.Drawing.Size( 91, 23 );
@@ -862,7 +862,7 @@ namespace Clients {
 			this.vButtonClose.Image = null;
 			this.vButtonClose.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.vButtonClose.ImageFromIconPack = "Fermer";
-			this.vButtonClose.Location = new System.Drawing.Point( 505, 434 );
+			this.vButtonClose.Location = new System.Drawing.Point( 505, 474 );
 			this.vButtonClose.MultiLineLabel = true;
 			this.vButtonClose.Name = "vButtonClose";
 			this.vButtonClose.Size = new System.Drawing.Size( 75, 23 );
@@ -892,7 +892,7 @@ namespace Clients {
 			this.vSplitContainer1.Panel2.BackColor = System.Drawing.SystemColors.Control;
 			this.vSplitContainer1.Panel2.Controls.Add( this.conteneurTabForm );
 			this.vToolTip.SetToolTip( this.vSplitContainer1.Panel2, "" );
-			this.vSplitContainer1.Size = new System.Drawing.Size( 568, 416 );
+			this.vSplitContainer1.Size = new System.Drawing.Size( 568, 456 );
 			this.vSplitContainer1.SplitterDistance = 195;
 			this.vSplitContainer1.TabIndex = 0;
 			this.vSplitContainer1.TabStop = false;
@@ -909,7 +909,7 @@ namespace Clients {
 			this.rechCarte1.FileSchema = this.fcode;
 			this.rechCarte1.ForceColor = false;
 			this.rechCarte1.KeepDisplay = false;
-			this.rechCarte1.Location = new System.Drawing.Point( 12, 437 );
+			this.rechCarte1.Location = new System.Drawing.Point( 12, 477 );
 			this.rechCarte1.Name = "rechCarte1";
 			this.rechCarte1.Size = new System.Drawing.Size( 179, 20 );
 			this.rechCarte1.SupportTransparency = false;
@@ -921,12 +921,12 @@ namespace Clients {
 			// 
 			// ListeClients
 			// 
-			this.ClientSize = new System.Drawing.Size( 592, 466 );
+			this.ClientSize = new System.Drawing.Size( 592, 506 );
 			this.Controls.Add( this.vButtonSelect );
 			this.Controls.Add( this.vSplitContainer1 );
 			this.Controls.Add( this.rechCarte1 );
 			this.Controls.Add( this.vButtonClose );
-			this.MinimumSize = new System.Drawing.Size( 600, 500 );
+			this.MinimumSize = new System.Drawing.Size( 600, 540 );
 			this.Name = "ListeClients";
 			this.Text = "Liste des clients";
 			this.vToolTip.SetToolTip( this, "" );

@@ -363,12 +363,24 @@ namespace Rensaren.Tests
         {
             FicheClient((Principale, Module) =>
             {
-                // The demo customer claire bernard (16384 * 900 + 1): her credit of 25 on her account
+                // The demo customer claire bernard (16384 * 900 + 1): her credit of 25 on her account, opened as a new user sees the list (no layout saved)
                 ListeClients Liste;
-                ListeComptesAchats Comptes = OngletDuClient<ListeComptesAchats>(Module, "14745601", out Liste);
+                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                Parametre.CurrentUser.ConfortParams = new TemplateObjet.UtilisateurParam("nouveau-" + Guid.NewGuid().ToString("N"));
+                ListeComptesAchats Comptes;
+                try { Comptes = OngletDuClient<ListeComptesAchats>(Module, "14745601", out Liste); }
+                finally { Parametre.CurrentUser.ConfortParams = Confort; }
                 ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
                 Browse.Browse LignesComptes = Champ<Browse.Browse>(Comptes, "browseComptes");
                 Assert.True(FenetresDeTest.Pump(() => LignesComptes.Items.Count == 1 && Convert.ToString(LignesComptes.GetChampDeReference(0)) == "14745601"), "account");
+                // drawn at the window's size, under the quick filters by payment kind, the first four in sight
+                Control Corps = (Control)typeof(Listes.BListView).GetField("bPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(LignesComptes);
+                Func<int> Place = () => Corps.ClientSize.Height - (int)typeof(Listes.BListView).GetMethod("_TailleEntete", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(LignesComptes, null);
+                Assert.True(FenetresDeTest.Pump(() => Place() >= LignesComptes.Items[0].Height), "row in sight: " + Place() + " for " + LignesComptes.Items[0].Height);
+                Control Filtres = Champ<Control>(Comptes, "vPanelFiltres");
+                Assert.True(FenetresDeTest.Pump(() => Filtres.Controls.Count == 7), "quick filters");
+                Assert.Equal(new[] { "&Avoir", "&Crédit", "Ac&ompte", "Arr&hes", "&Bon", "Ch Ca&deaux", "&Tout" }, Filtres.Controls.Cast<Control>().Select(b => b.Text));
+                Assert.True(Filtres.Controls.Cast<Control>().Take(4).All(FenetresDeTest.EnVue), "in sight");
                 // and her memo, read-only from the list
                 ListeMemo Memo = Onglets.TabForms.OfType<ListeMemo>().Single();
                 Onglets.SelectedTab = Memo.TabPageInsert;
