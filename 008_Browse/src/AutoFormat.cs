@@ -584,9 +584,11 @@ namespace Browse
                 #endregion
 
                 #region Prix
-                // Prix sets no SQL at all. The caller must already have set ChampSQL, and no alias
-                // is read.
+                // The caller sets the amount in ChampSQL; an alias gives the currency symbol read
+                // after it (alias.t_symbole), which PPrix takes as its second field.
                 case FormatHeaderType.Prix:
+                    if (__cansq && alias[0].Length > 0)
+                        BrowseColumn.ChampSQL += string.Format(", {0}.t_symbole", alias[0].Trim());
                     Column.FormatChamp = Listes.ColumnCasing.ProcMonnaies;
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
@@ -1045,13 +1047,13 @@ namespace Browse
                     Column.procStyle = new ProcedureFormatage.PTransform(ProcedureFormatage.PPrix);
                     break;
 
-                // Numéro (entier) du document lié, lu dans "code_entete" sous l'alias.
+                // Numéro (entier) du document lié, lu dans "code_ent" sous l'alias.
                 case FormatHeaderType.IntNoLiaison:
                     if (__cansq)
                     {
                         if (alias[0].Length == 0)
-                            BrowseColumn.ChampSQL = "code_entete";
-                        else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_entete";
+                            BrowseColumn.ChampSQL = "code_ent";
+                        else BrowseColumn.ChampSQL = alias[0].Trim() + ".code_ent";
                     }
 
                     Column.FormatChamp = Listes.ColumnCasing.Entier;

@@ -66,7 +66,9 @@ namespace DalvaFen
     public enum StatutEcheance
     {
         [Description("Non payée")]
-        NonPaye = 0
+        NonPaye = 0,
+        [Description("Payée")]
+        Paye = 1
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using DalvaFen;
 using Echeancier;
 using Xunit;
@@ -9,8 +11,61 @@ namespace Rensaren.Tests
     /// A supplier invoice is paid in instalments: ManageEcheancier computes their dates and amounts
     /// as the schedule window asks it to.
     /// </summary>
+    [Collection("Fenêtres")]
     public class EcheancierTests
     {
+        [Fact]
+        public void TheDemoReceptionIsAddedToANewSupplierScheduleWhoseOnePaymentIsMarkedPaid()
+        {
+            // A payment type of the schedules, as Base de travail makes one
+            BaseSetupTests.Sql("DELETE FROM regech WHERE no_regech = 16400; INSERT INTO regech (no_regech, libelle) VALUES (16400, 'virement')");
+            try
+            {
+                BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // Stock › Livraisons & Ajustements › Echéanciers fournisseur, « Créer »
+                    FenetresDeTest.EntreeDuMenu(new PluginInfos(), "&Stock|&Livraisons && Ajustements|&Echéanciers fournisseur").Launch();
+                    ListeEcheanciers Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeEcheanciers>().FirstOrDefault()) != null), "list");
+                    Liste.Controls.OfType<Button>().Single(b => b.Text == "&Créer").PerformClick();
+                    SaisieEcheancier Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("SaisieEcheancier", true)).OfType<SaisieEcheancier>().FirstOrDefault()) != null), "schedule");
+                    AvTextBox.AvRechFile Fournisseur = ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileFournisseur");
+                    Fournisseur.Choix = "327680";
+                    Assert.True(FenetresDeTest.Pump(() => Fournisseur.Text != ""), "supplier");
+                    // for the demo store; « Ajouter » a reception: the demo supplier's applied reception is offered, chosen
+                    ClientsTests.Champ<RadioButton>(Fiche, "vRadioButtonMagasin").PerformClick();
+                    ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileMagasin").Choix = "16384";
+                    Button Ajouter = ClientsTests.Champ<Button>(Fiche, "vButtonAjouterBonRec");
+                    Assert.True(FenetresDeTest.Pump(() => Ajouter.Enabled), "Ajouter");
+                    Ajouter.PerformClick();
+                    SelectBonReception Choix = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<SelectBonReception>().FirstOrDefault()) != null), "reception choice");
+                    Browse.Browse Bons = Choix.Controls.OfType<Browse.Browse>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Bons.Items.Count == 1 && Convert.ToString(Bons.GetChampDeReference(0)) == "327680"), "demo reception offered");
+                    Bons.Selected = 0;
+                    Choix.Controls.OfType<Button>().Single(b => b.Text == "Sélectionner").PerformClick();
+                    Browse.Browse Receptions = ClientsTests.Champ<Browse.Browse>(Fiche, "browseBonsReception");
+                    Assert.True(FenetresDeTest.Pump(() => Receptions.Items.Count == 1), "reception added");
+                    // One payment by the payment type, marked paid; Valider
+                    AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileTypeReglEcheancier");
+                    Type.Choix = "16400";
+                    Assert.True(FenetresDeTest.Pump(() => Type.Text != ""), "payment type");
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Fiche, "avComboBoxEnumStatutRegl").SelectedItem = StatutEcheance.Paye;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed), "saved");
+                    Assert.Equal("327680;1", ClientsTests.Lire("SELECT e.no_fournisseur || ';' || string_agg(l.flag::text, ',') FROM entmvt AS m JOIN entech AS e ON e.no_entech = m.no_entech " +
+                        "JOIN ligech AS l ON l.no_entech = e.no_entech WHERE m.no_entmvt = @n GROUP BY e.no_fournisseur", 327680L));
+                    Liste.Close();
+                }), 16 * 16384L + 2, "echeancier");
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM ligech WHERE no_entech IN (SELECT no_entech FROM entmvt WHERE no_entmvt = 327680); DELETE FROM entech WHERE no_entech IN (SELECT no_entech FROM entmvt WHERE no_entmvt = 327680); " +
+                    "UPDATE entmvt SET no_entech = NULL WHERE no_entmvt = 327680; DELETE FROM regech WHERE no_regech = 16400");
+            }
+        }
+
         [Fact]
         public void NewScheduleSplitsTheTotalOverMonthEnds()
         {

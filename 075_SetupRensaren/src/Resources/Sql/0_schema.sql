@@ -1525,6 +1525,7 @@ CREATE TABLE entcde
 	qt_ann int4 DEFAULT 0,
 	lastmodif timestamp,
 	action boolean DEFAULT false,
+	annulation boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entcde)
 );
@@ -1611,6 +1612,7 @@ CREATE TABLE entmvt
 	date date,
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
+	annulation boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_entmvt)

@@ -210,8 +210,8 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, -3, 0, 0, 0, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
 	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 0, 0, 0, 0, 0, 0, 0, 0, NULL, NULL);
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES (327680, 1, 16384, 'martin', 'claire');
-INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date, frais)
-	VALUES (327680, 327680, 16384, 327680, '1', 'réception chemises', '2026-03-02 10:00:00', 0, 25, '2026-03-02', 15);
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date, frais)
+	VALUES (327680, 327680, 16384, 327680, '1', 'réception chemises', '2026-03-02 10:00:00', 5, 2, 25, '2026-03-02', 15);
 INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (327680, 327680, 327680, '1', 12);
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
