@@ -267,6 +267,35 @@ namespace Rensaren.Tests
         [Fact]
         public void TheReceptionChosenInTheReceptionsListPrintsItsMovementSlip()
         {
+            string Pdf = BonChoisi(DalvaFen.TypeBon.Mouvement, "ListeREC", "bon-reception", Lignes =>
+            {
+                // its fees, in the store's currency
+                Browse.BrowseColumnHeader Frais = Lignes.Columns.Cast<Listes.BColumnHeader>().OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == "Frais");
+                Assert.Equal(15m, Convert.ToDecimal(((object[])Lignes.Items[0].data[Frais.Index].donnee)[0]));
+            });
+            // The slip, as the service prints it: the reception's sizes as detmvt holds them
+            Assert.Matches(@"CH100-bleu\s+bleu\s+25\s", Pdf);
+            Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
+        }
+
+        [Fact]
+        public void ThePurchaseOrderChosenInTheOrdersListPrintsItsSlipWithStoreSupplierAndDate()
+        {
+            string Pdf = BonChoisi(DalvaFen.TypeBon.Commande, "ListeCDE", "bon-commande", Lignes => { });
+            // Order 0-000001 of 10 May 2026 from the demo store to its supplier, its 6 M and 4 L
+            Assert.Contains("0-000001", Pdf);
+            Assert.Contains("Commande du 10/05/2026", Pdf);
+            Assert.Matches(@"Magasin:\s+Fournisseur:\s+1\s.*TISSAGES DU NORD\s+1 rue de la démonstration", Pdf);
+            Assert.Matches(@"TOTAUX DU BON\s+10\s+6\s+4", Pdf);
+        }
+
+        /// <summary>
+        /// « Edition des bons de mouvements » of the kind Type on the shirts' collection (the task's options as its record opens
+        /// them): the range's start and end chosen by their « ? » in the slips' list Liste (its one row, checked by Verifier),
+        /// sent as a file Nom; the text of the slip the service then prints.
+        /// </summary>
+        private string BonChoisi(DalvaFen.TypeBon Type, string Liste, string Nom, Action<Browse.Browse> Verifier)
+        {
             string Config = null;
             System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
             logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
@@ -275,7 +304,6 @@ namespace Rensaren.Tests
             {
                 BaseSetupTests.Connecte(Service => Erreurs.AddRange(FermetureTests.Erreurs(() =>
                 {
-                    // « Edition des bons de mouvements »: its options on the movements of the shirts' collection
                     using (System.Windows.Forms.Form Fiche = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(600, 700) })
                     {
                         // (a task saved so, as the task record opens it)
@@ -283,44 +311,38 @@ namespace Rensaren.Tests
                         ICronConfControl Conf = Options;
                         Conf.PostData("1");
                         CronArgsBon Args = new CronArgsBon();
-                        Args.TBon = DalvaFen.TypeBon.Mouvement;
+                        Args.TBon = Type;
                         Args.NoCollection = "327680";
                         Conf.LoadFromString(Args.ToXml());
                         Fiche.Controls.Add(Options);
                         Fiche.Show();
                         FenetresDeTest.Pump(300);
                         AvControl.AvBonsSelect Bons = SetupRensarenTests.Controles(Options).OfType<AvControl.AvBonsSelect>().Single();
-                        // « ? » of the range's start, then of its end (whole in sight): the receptions' list, drawn, the demo reception chosen
+                        // « ? » of the range's start, then of its end (whole in sight): the slips' list, drawn, the demo slip chosen
                         foreach (string Bouton in new[] { "vButton1", "vButton2" })
                         {
                             System.Windows.Forms.Button Choix = (System.Windows.Forms.Button)Bons.Controls.Find(Bouton, true).Single();
                             Assert.True(FenetresDeTest.EnVueEntier(Choix), Bouton + " in sight");
                             Choix.PerformClick();
-                            System.Windows.Forms.Form Liste = null;
-                            Assert.True(FenetresDeTest.Pump(() => (Liste = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Name == "ListeREC")) != null), "ListeREC " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.Name)));
-                            Browse.Browse Lignes = SetupRensarenTests.Controles(Liste).OfType<Browse.Browse>().Single();
+                            System.Windows.Forms.Form Fenetre = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Fenetre = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Name == Liste)) != null), Liste + " " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.Name)));
+                            Browse.Browse Lignes = SetupRensarenTests.Controles(Fenetre).OfType<Browse.Browse>().Single();
                             Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && !FenetresDeTest.Lit(Lignes)), "rows " + Lignes.Items.Count);
-                            Liste.Refresh();
+                            Fenetre.Refresh();
                             FenetresDeTest.Pump(300);
-                            // its fees, in the store's currency
-                            Browse.BrowseColumnHeader Frais = Lignes.Columns.Cast<Listes.BColumnHeader>().OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == "Frais");
-                            Assert.Equal(15m, Convert.ToDecimal(((object[])Lignes.Items[0].data[Frais.Index].donnee)[0]));
+                            Verifier(Lignes);
                             Lignes.Selected = 0;
-                            ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonTemplate1", true).Single()).PerformClick();
-                            Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed));
+                            ((System.Windows.Forms.Button)Fenetre.Controls.Find("vButtonTemplate1", true).Single()).PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed));
                         }
-                        EnvoiChoisi(Options, "bon-reception");
+                        EnvoiChoisi(Options, Nom);
                         Config = Conf.SaveToString();
                     }
                 }).Select(e => e.ToString())));
             }
             finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
             Assert.Empty(Erreurs);
-
-            // The slip, as the service prints it: the reception's sizes as detmvt holds them
-            string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Config, "bon-reception.pdf");
-            Assert.Matches(@"CH100-bleu\s+bleu\s+25\s", Pdf);
-            Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
+            return Edition(new EditionsSpec.Cron.EditBon(), Config, Nom + ".pdf");
         }
 
         [Fact]

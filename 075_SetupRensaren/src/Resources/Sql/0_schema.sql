@@ -1523,7 +1523,7 @@ CREATE TABLE entcde
 	qt_cde int4 DEFAULT 0,
 	qt_liv int4 DEFAULT 0,
 	qt_ann int4 DEFAULT 0,
-	lastmodif timestamp,
+	lastmodif timestamp DEFAULT now(),
 	action boolean DEFAULT false,
 	annulation boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
