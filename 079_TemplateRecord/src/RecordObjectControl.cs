@@ -324,6 +324,8 @@ namespace TemplateRecord
 			// The key a list read (a number from an int8 key) is kept as text, as the records read it
 			_Reference = Ref is ValueType ? Convert.ToString(Ref) : Ref;
 			_ValidatedRecord = false;
+			// Les champs liés au schéma de la fiche prennent leurs bornes de la table qu'elle nomme
+			if (string.IsNullOrEmpty(TableSchema.Table)) TableSchema.Table = GetSQLTableName();
 			VForm frm = GetWindow();
 			frm.ConstructPluginsAddons();
 

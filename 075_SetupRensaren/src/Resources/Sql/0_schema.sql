@@ -1651,15 +1651,17 @@ CREATE TABLE detmvt
 );
 
 -- Le stock suit les mouvements de stock (entête flag_type <= 255 ; un changement de prix porte en qt_liv
--- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock ; une modification applique la
--- différence, une suppression rend le stock
+-- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock, qt_liv * pa en valeur d'achat de
+-- l'entête (entmvt.pa, que AEntMvt n'écrit pas) ; une modification applique la différence, une suppression rend le stock
 CREATE FUNCTION detmvt_stock() RETURNS trigger AS $$
 BEGIN
 	IF TG_OP <> 'INSERT' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = OLD.no_ligmvt), 0) <= 255 THEN
 		UPDATE article SET qlv = qlv - OLD.qt_liv, stock = stock - OLD.qt_liv WHERE no_article = OLD.no_article;
+		UPDATE entmvt SET pa = pa - OLD.qt_liv * OLD.pa WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = OLD.no_ligmvt);
 	END IF;
 	IF TG_OP <> 'DELETE' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = NEW.no_ligmvt), 0) <= 255 THEN
 		UPDATE article SET qlv = qlv + NEW.qt_liv, stock = stock + NEW.qt_liv WHERE no_article = NEW.no_article;
+		UPDATE entmvt SET pa = pa + NEW.qt_liv * NEW.pa WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = NEW.no_ligmvt);
 	END IF;
 	RETURN NULL;
 END $$ LANGUAGE plpgsql;
