@@ -88,6 +88,60 @@ namespace Rensaren.Tests
             File.Delete(Fichier);
         }
 
+        [Fact]
+        public void ABrickDeletedThenImportedFromItsExportIsListedAgain()
+        {
+            string Fichier = Path.Combine(Path.GetTempPath(), "elements-" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // Base de travail › Configuration des analyses: the elements exported to a file
+                    const string Menu = "&Base de travail|&Configuration des analyses|";
+                    ManagedReports.PluginInfosElement Module = new ManagedReports.PluginInfosElement();
+                    FenetresDeTest.EntreeDuMenu(Module, Menu + "&Exporter des éléments").Launch();
+                    ElementExportForm Export = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Export = Application.OpenForms.OfType<ElementExportForm>().FirstOrDefault()) != null), "export");
+                    Browse.Browse Exportes = Champ<Browse.Browse>(Export, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Exportes.Items.Count >= 2));
+                    Exportes.SelectAll();
+                    Export.Exporte(Fichier);
+                    Export.Close();
+                    // « Briques élémentaires »: the demo brick « Supprimer », answered yes
+                    FenetresDeTest.EntreeDuMenu(Module, Menu + "&Eléments d'édition|&Briques élémentaires").Launch();
+                    SQLElementsManager Briques = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Briques = Application.OpenForms.OfType<SQLElementsManager>().FirstOrDefault()) != null), "bricks");
+                    Browse.Browse Liste = Champ<Browse.Browse>(Briques, "browse");
+                    Func<bool> Listee = () => !FenetresDeTest.Lit(Liste) && Enumerable.Range(0, Liste.Items.Count).Any(i => Convert.ToString(Liste.GetChampDeReference(i)) == "327680");
+                    Assert.True(FenetresDeTest.Pump(Listee), "listed");
+                    Liste.Selected = Enumerable.Range(0, Liste.Items.Count).First(i => Convert.ToString(Liste.GetChampDeReference(i)) == "327680");
+                    Liste.AnnounceNewSelection();
+                    using (Timer Oui = new Timer { Interval = 100 })
+                    {
+                        Oui.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                        Oui.Start();
+                        Champ<Button>(Briques, "vButtonDelete").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => { if (!FenetresDeTest.Lit(Liste)) Liste.GeneListe(); FenetresDeTest.Pump(200); return !Listee(); }), "deleted");
+                    }
+                    // « Importer des éléments »: the file read, « Importer »; the brick is listed again
+                    FenetresDeTest.EntreeDuMenu(new ManagedReports.PluginPUInfosElement(), Menu + "&Importer des éléments").Launch();
+                    ElementImportForm Import = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Import = Application.OpenForms.OfType<ElementImportForm>().FirstOrDefault()) != null), "import");
+                    Import.Lit(Fichier);
+                    SetupRensarenTests.Controles(Import).OfType<Button>().Single(b => b.Text == "&Importer").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Import.IsDisposed), "imported");
+                    Liste.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(Listee), "listed again");
+                    Briques.Close();
+                }), 41 * 16384L + 1, "elements", IOLicence.IOLicenceOptions.OptionExportEditionElements);
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE mr_element SET quarantaine = 0 WHERE no_mr_element = 327680");
+                File.Delete(Fichier);
+            }
+        }
+
         static void AvecBase(Action Test)
         {
             SGBDM.ListeConnexions.DbURL = VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");

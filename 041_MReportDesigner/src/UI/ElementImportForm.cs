@@ -128,7 +128,10 @@ namespace MReportDesigner.UI
 						p.Value = Element.UID;
 						Commande.Parameters.Add(p);
 						object No = Commande.ExecuteScalar();
-						Retour.Add(ElementsModif.Enregistrement(Element, No == null || No is DBNull ? "" : Convert.ToString(No)));
+						InstructionIU Ecriture = ElementsModif.Enregistrement(Element, No == null || No is DBNull ? "" : Convert.ToString(No));
+						// L'élément supprimé (mis en quarantaine) depuis l'exportation revient
+						Ecriture.Fields.Add(new Field("quarantaine", (int)DalvaFen.TypeQuarantaine.DeQuarantaine));
+						Retour.Add(Ecriture);
 					}
 			}
 			finally
