@@ -151,6 +151,9 @@ namespace Rensaren.Tests
             BaseLocale.Executer(Pool, "UPDATE article AS a SET qvt = a.qvt - v.qt FROM (SELECT d.no_article, SUM(d.qt_vte) AS qt FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
                 "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384 AND d.maj = 2 GROUP BY d.no_article) AS v WHERE a.no_article = v.no_article; " +
                 "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_profil = @n; " +
+                // (and what they wrote for their customer)
+                "DELETE FROM compte WHERE no_modreg IN (SELECT m.no_modreg FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
+                "DELETE FROM achats WHERE no_detvte IN (SELECT d.no_detvte FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
@@ -1126,6 +1129,72 @@ namespace Rensaren.Tests
             {
                 BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
             }
+        }
+
+        [Fact]
+        public void ASaleOnTheCustomersAccountIsInHisAccountsAndPurchasesAndPayingItBringsTheBalanceTo0()
+        {
+            // A customer of the demo store and his loyalty card, its code as printed on it
+            const long Client = 16384L * 890 + 1;
+            const string Efface = "DELETE FROM compte WHERE no_membre = @m; DELETE FROM achats WHERE no_membre = @m; DELETE FROM codecarte WHERE no_code = @m; DELETE FROM code WHERE no_code = @m; " +
+                "DELETE FROM carte WHERE no_carte = @m; DELETE FROM membre WHERE no_membre = @m; DELETE FROM familleclient WHERE no_familleclient = @m";
+            BaseLocale.Executer(Pool, Efface + "; INSERT INTO familleclient (no_familleclient, no_magasin) VALUES (@m, 16384); INSERT INTO membre (no_membre, no_familleclient, nom, prenom, chef) " +
+                "VALUES (@m, @m, 'encompte', 'jeanne', true); INSERT INTO carte (no_carte, no_membre, no_typecarte, date_validite) VALUES (@m, @m, 6553600, CURRENT_DATE + 30); " +
+                "INSERT INTO code (no_code, code, type) VALUES (@m, '2900000890015', 3); INSERT INTO codecarte (no_code, no_carte) VALUES (@m, @m)", "@m", Client);
+            try
+            {
+                Caisse(string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()), PortTicket => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // At the till: her card, the shirt CH100 in S (39.90) put on her account (« cpt »), F12
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    Tape(Fenetre, "2900000890015", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Champ<InfoVente>(Vente, "InfoVente").Carte != null && Fenetre.ControlRecherche.ContainsFocus), "card");
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "cpt", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000), "written");
+                    Fenetre.Close();
+
+                    // Clients › Fiche clients, « Comptes et achats »: the sale on her account, under the quick filter « Crédit »
+                    Clients.PlugInfos Module = new Clients.PlugInfos();
+                    PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                    Gestionnaire.AddPlugin(Module, true);
+                    Gestionnaire.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                    Clients.ListeClients Liste;
+                    Clients.ListeComptesAchats Comptes = ClientsTests.OngletDuClient<Clients.ListeComptesAchats>(Module, Client.ToString(), out Liste);
+                    Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Comptes, "browseComptes");
+                    Control Filtres = ClientsTests.Champ<Control>(Comptes, "vPanelFiltres");
+                    Assert.True(FenetresDeTest.Pump(() => Filtres.Controls.Count == 7), "quick filters");
+                    Button Credit = Filtres.Controls.OfType<Button>().Single(b => b.Text == "&Crédit");
+                    Listes.BColumnHeader Montant = Lignes.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == "Montant");
+                    Func<decimal> Solde = () => Convert.ToDecimal(((object[])Lignes.donneeTotal.data[Montant.Index].donnee)[0]);
+                    Credit.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Lignes.Items.Count == 1 && Lignes.donneeTotal != null && Solde() == 39.90m), "on her account");
+                    Browse.Browse Achats = ClientsTests.Champ<Browse.Browse>(Comptes, "browseAchats");
+                    Assert.True(FenetresDeTest.Pump(() => Achats.Items.Count == 1), "her purchase");
+                    // Paid: « Créer » a line of the account's payment of -39.90; the balance of her credits is 0
+                    ClientsTests.Champ<Button>(Comptes, "vButtonCreaC").PerformClick();
+                    Clients.ModifCompte Paiement = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Paiement = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ModifCompte", true)).OfType<Clients.ModifCompte>().FirstOrDefault()) != null), "record");
+                    foreach (string[] Choix in new[] { new[] { "avMagasin", "16384" }, new[] { "avReglement", "114688" } })
+                    {
+                        AvTextBox.AvRechFile Saisie = ClientsTests.Champ<AvTextBox.AvRechFile>(Paiement, Choix[0]);
+                        Saisie.Choix = Choix[1];
+                        Assert.True(FenetresDeTest.Pump(() => Saisie.Text != ""), Choix[0]);
+                    }
+                    ClientsTests.Champ<Control>(Paiement, "vTypeReg").Text = "rcpt";
+                    ClientsTests.Champ<NumericUpDown>(Paiement, "vMontant").Value = -39.90m;
+                    Paiement.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Paiement.GetIfRecordValidated()), "paid");
+                    Credit.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Lignes.Items.Count == 2 && Solde() == 0), "balance 0");
+                    Liste.Close();
+                }));
+            }
+            finally { BaseLocale.Executer(Pool, Efface, "@m", Client); }
         }
     }
 }

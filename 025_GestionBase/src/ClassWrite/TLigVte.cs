@@ -223,6 +223,10 @@ namespace GestionBase.ClassWrite
                     Ins.Add(ModReg.BonRetour.InstructionWrite());
                     Ins.Add(new InstMajBon(ModReg.BonRetour.No_Interne));
                 }
+            // Un débit d'un client (sa carte) met le client à jour (achats, comptes), comme un détail écrit met à jour
+            // son stock (InstMajDetvte), après lui
+            if (_C_No_Carte != "%nil%" && _Instruction != null)
+                _Instruction.Instructions.Add(new InstMajClient(No_Interne));
             return Ins;
         }
     }

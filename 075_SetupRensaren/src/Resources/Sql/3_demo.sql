@@ -106,6 +106,13 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5783552, false)
 	ON CONFLICT DO NOTHING;
 
+-- Les comptes des clients (ComportementReglement Crédits 0x400000, que lisent 009 Comptes et achats et la caisse) :
+-- un débit mis sur le compte du client, et le règlement de ce compte
+INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
+	(98304, 16384, 'cpt', 'compte client', 'cpt', 4194304),
+	(114688, 16384, 'rcpt', 'règlement du compte client', 'rcpt', 4194304)
+	ON CONFLICT DO NOTHING;
+
 -- Une impression d'étiquettes préparée par le service, à imprimer
 INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, typeimpression, datepreparation, nbpages, nbetiquettes)
 	VALUES (16384, 16384, 'étiquettes de la réception', 1, 0, '2026-01-02 08:00:00', 1, 12)
