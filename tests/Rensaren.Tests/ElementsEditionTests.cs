@@ -106,7 +106,6 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Exportes.Items.Count >= 2));
                     Exportes.SelectAll();
                     Export.Exporte(Fichier);
-                    Export.Close();
                     // « Briques élémentaires »: the demo brick « Supprimer », answered yes
                     FenetresDeTest.EntreeDuMenu(Module, Menu + "&Eléments d'édition|&Briques élémentaires").Launch();
                     SQLElementsManager Briques = null;
@@ -133,6 +132,8 @@ namespace Rensaren.Tests
                     Liste.GeneListe();
                     Assert.True(FenetresDeTest.Pump(Listee), "listed again");
                     Briques.Close();
+                    // Closed last: its list reads twice (the form's Load and the list's own), and a list closed while it reads logs an error
+                    Export.Close();
                 }), 41 * 16384L + 1, "elements", IOLicence.IOLicenceOptions.OptionExportEditionElements);
             }
             finally
