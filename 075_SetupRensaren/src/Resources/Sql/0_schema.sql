@@ -1535,8 +1535,9 @@ CREATE TABLE entcde
 	qt_cde int4 DEFAULT 0,
 	qt_liv int4 DEFAULT 0,
 	qt_ann int4 DEFAULT 0,
-	lastmodif timestamp,
+	lastmodif timestamp DEFAULT now(),
 	action boolean DEFAULT false,
+	annulation boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_entcde)
 );
@@ -1623,6 +1624,7 @@ CREATE TABLE entmvt
 	date date,
 	action boolean DEFAULT false,
 	compta boolean DEFAULT false,
+	annulation boolean DEFAULT false,
 	quarantaine int4 DEFAULT 0,
 	lastmodif timestamp DEFAULT now(),
 	PRIMARY KEY (no_entmvt)
@@ -1661,15 +1663,17 @@ CREATE TABLE detmvt
 );
 
 -- Le stock suit les mouvements de stock (entête flag_type <= 255 ; un changement de prix porte en qt_liv
--- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock ; une modification applique la
--- différence, une suppression rend le stock
+-- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock, qt_liv * pa en valeur d'achat de
+-- l'entête (entmvt.pa, que AEntMvt n'écrit pas) ; une modification applique la différence, une suppression rend le stock
 CREATE FUNCTION detmvt_stock() RETURNS trigger AS $$
 BEGIN
 	IF TG_OP <> 'INSERT' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = OLD.no_ligmvt), 0) <= 255 THEN
 		UPDATE article SET qlv = qlv - OLD.qt_liv, stock = stock - OLD.qt_liv WHERE no_article = OLD.no_article;
+		UPDATE entmvt SET pa = pa - OLD.qt_liv * OLD.pa WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = OLD.no_ligmvt);
 	END IF;
 	IF TG_OP <> 'DELETE' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = NEW.no_ligmvt), 0) <= 255 THEN
 		UPDATE article SET qlv = qlv + NEW.qt_liv, stock = stock + NEW.qt_liv WHERE no_article = NEW.no_article;
+		UPDATE entmvt SET pa = pa + NEW.qt_liv * NEW.pa WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = NEW.no_ligmvt);
 	END IF;
 	RETURN NULL;
 END $$ LANGUAGE plpgsql;

@@ -106,6 +106,13 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5783552, false)
 	ON CONFLICT DO NOTHING;
 
+-- Les comptes des clients (ComportementReglement Crédits 0x400000, que lisent 009 Comptes et achats et la caisse) :
+-- un débit mis sur le compte du client, et le règlement de ce compte
+INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
+	(98304, 16384, 'cpt', 'compte client', 'cpt', 4194304),
+	(114688, 16384, 'rcpt', 'règlement du compte client', 'rcpt', 4194304)
+	ON CONFLICT DO NOTHING;
+
 -- Une impression d'étiquettes préparée par le service, à imprimer
 INSERT INTO prepaimpression (no_prepaimpression, no_magasin, libelle, statut, typeimpression, datepreparation, nbpages, nbetiquettes)
 	VALUES (16384, 16384, 'étiquettes de la réception', 1, 0, '2026-01-02 08:00:00', 1, 12)
@@ -210,8 +217,8 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, -3, 0, 0, 0, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
 	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 0, 0, 0, 0, 0, 0, 0, 0, NULL, NULL);
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES (327680, 1, 16384, 'martin', 'claire');
-INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date, frais)
-	VALUES (327680, 327680, 16384, 327680, '16384', 'réception chemises', '2026-03-02 10:00:00', 1, 25, '2026-03-02', 15);
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date, frais)
+	VALUES (327680, 327680, 16384, 327680, '16384', 'réception chemises', '2026-03-02 10:00:00', 5, 2, 25, '2026-03-02', 15);
 INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (327680, 327680, 327680, '1', 12);
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
@@ -223,7 +230,7 @@ INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, co
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (327680, 327680, 16384, '2026-05-02 11:00:00', 199.50);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
 INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent)
-	VALUES (327680, 327680, 16384, 327680, '2', 'réassort chemises', '2026-05-10 09:00:00');
+	VALUES (327680, 327680, 16384, 327680, '16384', 'réassort chemises', '2026-05-10 09:00:00');
 INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod, date_liv, code_ligne, pa) VALUES (327680, 327680, 327680, '2026-06-01', '1', 12);
 INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_cde, pa_hc, pa, pv) VALUES
 	(344064, 327680, 344064, 6, 12, 12, 39.90), (360448, 327680, 360448, 4, 12, 12, 39.90);
