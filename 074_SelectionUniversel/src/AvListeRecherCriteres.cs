@@ -69,7 +69,9 @@ namespace SelectionUniversel
         {
             if (Index(No_CritMod) < 0)
                 browseModeles.GeneListeNonThread(No_CritMod);
-            browseModeles.Selected = Index(No_CritMod);
+            // Already the selected row (the list selects its first row once read): announced again, as a new selection
+            if (browseModeles.Selected == Index(No_CritMod)) browseModeles_SelectedIndexChanged(browseModeles, EventArgs.Empty);
+            else browseModeles.Selected = Index(No_CritMod);
         }
 
         /// <summary>Ligne du modèle (les clés lues sont des nombres), -1 s'il n'est pas listé.</summary>

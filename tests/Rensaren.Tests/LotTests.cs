@@ -139,6 +139,10 @@ namespace Rensaren.Tests
                 VForm Saisie = Plan(Lots, "vButtonCreate");
                 // Two TS300 of size S sold together for 25
                 Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+                // (TS300 chosen before the store is ticked, as a user may, then again once it is: its grid read then)
+                SelectionUniversel.AvListeRecherCriteres Modeles = Champ<SelectionUniversel.AvListeRecherCriteres>(Saisie, "avListeRecherCriteres1");
+                FenetresDeTest.ModelesListes(Modeles);
+                Modeles.SetForceSelection("180224");
                 MagasinDeDemonstration(Saisie);
                 Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabLotQ");
                 BrowseMem<GestionVte.Lot.DonneeSaisieQte> Grille = Quantites(Saisie, 2);
