@@ -25,24 +25,26 @@ namespace Rensaren.Tests
         }
 
         readonly TestServer _Server = new TestServer();
-        readonly int _Port;
 
-        static int FreePort()
+        /// <summary>
+        /// The port the system gave the server's plain listener as it bound it (Port 0: a port asked of the system then bound
+        /// later could be taken meanwhile, or given twice, « Address already in use »)
+        /// </summary>
+        int _Port
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            get
+            {
+                object Ecoute = ((Array)typeof(HttpServer).GetField("_AccessPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_Server)).GetValue(0);
+                return ((IPEndPoint)((TcpListener)Ecoute.GetType().GetField("TcpListener").GetValue(Ecoute)).LocalEndpoint).Port;
+            }
         }
 
         public HttpServerTests()
         {
-            _Port = FreePort();
             HttpConfig config = new HttpConfig();
             config.BindTo = new string[] { "127.0.0.1" };
-            config.Port = _Port;
-            config.PortSSL = FreePort();
+            config.Port = 0;
+            config.PortSSL = 0;
             config.MaxConcurrentRequests = 4;
             _Server.Configuration = config;
         }

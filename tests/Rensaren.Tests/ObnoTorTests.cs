@@ -306,18 +306,25 @@ namespace Rensaren.Tests
                 VForm Main = FenetrePrincipale();
                 FenetreClientDeTest Fenetre = (FenetreClientDeTest)WindowsManager.Manager.Open(null, typeof(FenetreClientDeTest));
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
+                // The dark pixels on the screen over the field
+                Rectangle Champ = Fenetre.vTextBoxNom.RectangleToScreen(Fenetre.vTextBoxNom.ClientRectangle);
+                Func<int> Sombres = () =>
+                {
+                    using (Bitmap Ecran = new Bitmap(Champ.Width, Champ.Height))
+                    {
+                        using (Graphics g = Graphics.FromImage(Ecran)) g.CopyFromScreen(Champ.Location, Point.Empty, Champ.Size);
+                        return Enumerable.Range(0, Champ.Width * Champ.Height).Count(i => Ecran.GetPixel(i % Champ.Width, i / Champ.Width).GetBrightness() < 0.1f);
+                    }
+                };
+                // The window drawn on the screen, as a user sees it before a check flags its field (it is shown before X draws it)
+                Assert.True(FenetresDeTest.Pump(() => Sombres() < Champ.Width * Champ.Height / 10), "the window drawn");
 
                 VCtrlHotSpot Bulle = new VCtrlHotSpot(Fenetre.vTextBoxNom, "Nom obligatoire", "Saisissez le nom du client.", VCtrlHotSpotMode.PopAndGo);
                 FenetresDeTest.Pump(100);
                 Assert.False(Bulle.Closed);
                 // The field stays readable beside it: on the screen, no dark block of the balloon over it
-                Rectangle Champ = Fenetre.vTextBoxNom.RectangleToScreen(Fenetre.vTextBoxNom.ClientRectangle);
-                using (Bitmap Ecran = new Bitmap(Champ.Width, Champ.Height))
-                {
-                    using (Graphics g = Graphics.FromImage(Ecran)) g.CopyFromScreen(Champ.Location, Point.Empty, Champ.Size);
-                    int Sombres = Enumerable.Range(0, Champ.Width * Champ.Height).Count(i => Ecran.GetPixel(i % Champ.Width, i / Champ.Width).GetBrightness() < 0.1f);
-                    Assert.True(Sombres < Champ.Width * Champ.Height / 10, "dark pixels over the field: " + Sombres);
-                }
+                int Noirs = Sombres();
+                Assert.True(Noirs < Champ.Width * Champ.Height / 10, "dark pixels over the field: " + Noirs);
                 Fenetre.vTextBoxNom.Text = "Durand";
                 Assert.True(Bulle.Closed);
 
