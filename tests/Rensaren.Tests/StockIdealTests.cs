@@ -72,11 +72,14 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => Modeles.Choix != "" && Lu()), "first model");
                         FenetresDeTest.Pump(300);
                         Modeles.SetForceSelection("327680");
+                        // (its load's end handed to the window: the thread ends before the grid is built again from what it read)
+                        bool Charge = false;
+                        Champ<DesignProgress.Traitment>(Quantites, "_LoadingStockI").TraitmentComplete += (DesignProgress.Traitment Source, Exception Error, ref bool Traite) => Charge = true;
                         ListeAvecBouton Grille = Champ<ListeAvecBouton>(Quantites, "browseQte");
                         Func<int> Ligne = () => Enumerable.Range(0, Grille.Items.Count).FirstOrDefault(i => Convert.ToString(Grille.Items[i].data[0].Tag) == "16384" && Convert.ToString(Grille.Items[i].data[1].Tag) == "327680") - (Grille.Items.Count == 0 ? 1 : 0);
                         Func<int[]> Tailles = () => Enumerable.Range(0, Grille.Columns.Count).Where(c => Grille.Columns[c].Tag is GestionBase.ClassWrite.TLibTaille).ToArray();
                         // (the model's load over)
-                        Assert.True(FenetresDeTest.Pump(() => Lu() && Grille.Items.Count > 0 && Ligne() >= 0 && Tailles().Length == 3), "grille");
+                        Assert.True(FenetresDeTest.Pump(() => Charge && Grille.Items.Count > 0 && Ligne() >= 0 && Tailles().Length == 3), "grille");
                         int Colonne = Tailles().Single(c => ((GestionBase.ClassWrite.TLibTaille)Grille.Columns[c].Tag).No_Interne == "327680");
 
                         // 7 typed in the first size's cell, then Enregistrer
