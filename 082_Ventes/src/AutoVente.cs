@@ -14,8 +14,8 @@ namespace Ventes
 
     /// <summary>
     /// Fenêtre de caisse (menu Ventes › Vendre) : la caisse de la session, le débit proposé, le
-    /// caissier, la recherche des articles et règlements, les lignes et les règlements du débit.
-    /// Entrée sur le caissier commence la vente, Entrée sur la recherche ajoute ce qu'elle trouve,
+    /// caissier, la recherche des articles et règlements, les lignes et les règlements du débit, à droite le
+    /// panneau d'information du débit (client, carte). Entrée sur le caissier commence la vente, Entrée sur la recherche ajoute ce qu'elle trouve,
     /// F12 (ou Valider) valide le débit. Les claviers tactiles des options de la caisse s'affichent
     /// en bas et à droite.
     /// </summary>
@@ -44,6 +44,9 @@ namespace Ventes
         private Label _Total = new Label();
         private BrowseClassWrites _ListDetvte = new BrowseClassWrites();
         private BrowseClassWrites _ListReglement = new BrowseClassWrites();
+        /// <summary>Panneau d'information du débit (client, carte) et la page qu'il a reçue.</summary>
+        private MelnoBex.VWebBrowser _Information = new MelnoBex.VWebBrowser();
+        private string _PageInformation = "";
 
         private BrowseColumnHeader _cCode = new BrowseColumnHeader();
         private BrowseColumnHeader _cVendeur = new BrowseColumnHeader();
@@ -65,7 +68,7 @@ namespace Ventes
         public AutoVente()
         {
             Text = LoadPack.Translate("Vente");
-            ClientSize = new Size(760, 520);
+            ClientSize = new Size(1000, 520);
             KeyPreview = true;
 
             _LNDebit.Text = LoadPack.Translate("Débit");
@@ -128,9 +131,10 @@ namespace Ventes
             _Valider.Text = LoadPack.Translate("Valider (F12)");
             _Valider.SetBounds(632, 450, 120, 30);
             _Valider.Click += delegate { if (_Phase == PhaseDeVente.Vente) _Vente.FinDeDebit(); };
+            _Information.SetBounds(760, 8, 232, 472);
 
             Controls.AddRange(new Control[] { _LNDebit, _NDebit, _LCaissier, _Caissier, _ListeDebit, _LRecherche, _Recherche, _Ticket, _Facture,
-                _ListDetvte, _ListReglement, _LNote, _Note, _Total, _Valider, _ClavierBas, _ClavierDroite });
+                _ListDetvte, _ListReglement, _LNote, _Note, _Total, _Valider, _Information, _ClavierBas, _ClavierDroite });
         }
 
         /// <summary>
@@ -212,8 +216,8 @@ namespace Ventes
             Clavier(_ClavierBas, Option.TactileBas ? Option.No_TactileBas : "", false);
             Clavier(_ClavierDroite, Option.TactileDroite ? Option.No_TactileDroite : "", true);
             _ClavierBas.Location = new Point(8, 488);
-            _ClavierDroite.Location = new Point(760, 8);
-            ClientSize = new Size(_ClavierDroite.Visible ? 768 + _ClavierDroite.Width : 760,
+            _ClavierDroite.Location = new Point(1000, 8);
+            ClientSize = new Size(_ClavierDroite.Visible ? 1008 + _ClavierDroite.Width : 1000,
                 _ClavierBas.Visible ? Math.Max(496 + _ClavierBas.Height, 520) : 520);
         }
 
@@ -329,6 +333,12 @@ namespace Ventes
         public object DataReport { get { return _DataReport; } }
         public BaseSetup.Ticket Ticket { get { return null; } }
         public bool Facture { get { return _Facture.Checked; } }
+
+        public string Information
+        {
+            get { return _PageInformation; }
+            set { _PageInformation = value; _Information.DocumentText = value; }
+        }
 
         /// <summary>
         /// Seules les zones de l'étape en cours sont ouvertes à la saisie.

@@ -58,6 +58,9 @@ namespace Ventes
         /// <summary>Une facture est éditée à la fin du débit.</summary>
         bool Facture { get; }
 
+        /// <summary>Page HTML du panneau d'information du débit (client, carte, alertes, règlements).</summary>
+        string Information { get; set; }
+
         void ChangementDePhase(PhaseDeVente Phase);
     }
 }

@@ -616,11 +616,30 @@ namespace Ventes
         #endregion
 
         /// <summary>
-        /// Information du débit (client, carte) : le total est réaffiché.
+        /// Information du débit : le total est réaffiché, le panneau de la fenêtre reçoit la page du débit,
+        /// des alertes, du client et de sa carte, de ses règlements en cours.
         /// </summary>
         private void InformationHtml()
         {
             _FenetreVente.TotalDebit = StringTotal();
+            HtmlFormat.MiniHtmlWriter Page = new HtmlFormat.MiniHtmlWriter();
+            HtmlFormat.HTMLAlerte Alerte = new HtmlFormat.HTMLAlerte();
+            HtmlFormat.HTMLClient Client = new HtmlFormat.HTMLClient();
+            HtmlFormat.HTMLCarte Carte = new HtmlFormat.HTMLCarte();
+            HtmlFormat.HTMLReglement Reglement = new HtmlFormat.HTMLReglement();
+            Alerte.AddCSS(Page.CSS);
+            Client.AddCSS(Page.CSS);
+            Carte.AddCSS(Page.CSS);
+            Reglement.AddCSS(Page.CSS);
+            Page.Body.AddRange(new HtmlFormat.HTMLCodeDebit().Generation((InfoVente.N_Debit << 14) + InfoVente.Caisse, false));
+            Page.Body.AddRange(Alerte.Generation(InfoVente.Carte, InfoVente.OComptes, InfoVente, _DebitEncours, TotalDetVte));
+            if (InfoVente.Membre != null && InfoVente.Membre.ReadOk())
+                Page.Body.AddRange(Client.Generation(InfoVente.Membre));
+            if (InfoVente.Carte != null)
+                Page.Body.AddRange(Carte.Generation(InfoVente.Carte, InfoVente, _DebitEncours));
+            if (InfoVente.OComptes != null)
+                Page.Body.AddRange(Reglement.Generation(InfoVente.OComptes, InfoVente));
+            _FenetreVente.Information = Page.GenerationHtml();
         }
     }
 }

@@ -247,7 +247,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The customer list of the menu entry Clients › Fiche clients, its tab T shown and the customer No selected in it.</summary>
-        private static T OngletDuClient<T>(Clients.PlugInfos Module, string No, out ListeClients Liste) where T : ObnoTor.FormFlottante.TabForm
+        internal static T OngletDuClient<T>(Clients.PlugInfos Module, string No, out ListeClients Liste) where T : ObnoTor.FormFlottante.TabForm
         {
             PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
             Liste = (ListeClients)Entree.CreatePluginObject();

@@ -101,10 +101,10 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
                 Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
                 Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
-                // valid in the depot only
+                // valid at the demo store and the depot
                 AvControl.AvMultiMag Magasins = ClientsTests.Champ<AvControl.AvMultiMag>(Carte, "avMultiMagasin");
                 Assert.True(FenetresDeTest.Pump(() => Magasins.GetListMags().Count > 0), "stores");
-                Assert.Equal(new[] { "83574784" }, Magasins.GetListMags());
+                Assert.Equal(new[] { "16384", "83574784" }, Magasins.GetListMags().OrderBy(m => m));
                 // Its Modèles button opens the model prices of the type
                 ClientsTests.Champ<Button>(Carte, "vSModele").PerformClick();
                 SaisieModeleCarte Modeles = null;
@@ -192,7 +192,7 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { 5m, 10m }, Fidelite.Paliers);
                     Assert.Equal(Avantage.TypeMessage, Fidelite.Avantage);
                     Assert.Equal("Un cadeau vous attend", Fidelite.MessageTicket);
-                    // valid in every store, the new type's stores being all selected: the depot too, where the demo points card is valid
+                    // valid in every store, the new type's stores being all selected: the demo store and the depot, where the demo points card is valid
                     Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
                         "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));
                     Fenetre.Close();

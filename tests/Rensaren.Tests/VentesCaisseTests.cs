@@ -144,6 +144,9 @@ namespace Rensaren.Tests
             BaseLocale.Executer(Pool, "UPDATE article AS a SET qvt = a.qvt - v.qt FROM (SELECT d.no_article, SUM(d.qt_vte) AS qt FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
                 "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384 AND d.maj = 2 GROUP BY d.no_article) AS v WHERE a.no_article = v.no_article; " +
                 "DELETE FROM profil WHERE no_profil = @n; DELETE FROM params_magasin_profil WHERE no_profil = @n; " +
+                // (and what they wrote for their customer)
+                "DELETE FROM compte WHERE no_modreg IN (SELECT m.no_modreg FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
+                "DELETE FROM achats WHERE no_detvte IN (SELECT d.no_detvte FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
@@ -967,6 +970,134 @@ namespace Rensaren.Tests
             {
                 BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
             }
+        }
+
+        /// <summary>Runs Test; nothing may be logged as an error meanwhile (the program shows each in an error window).</summary>
+        private static void SansErreur(Action Test)
+        {
+            System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+            logger.RensarenLogs.logs.NewLogError += Journal;
+            logger.RensarenLogs.logs.NewLogCritical += Journal;
+            try { Test(); }
+            finally
+            {
+                logger.RensarenLogs.logs.NewLogError -= Journal;
+                logger.RensarenLogs.logs.NewLogCritical -= Journal;
+            }
+            lock (Erreurs) Assert.Empty(Erreurs);
+        }
+
+        /// <summary>
+        /// A customer of the test's own (number No, family, address in Lyon), whose card (the same number) of the type No_TypeCarte, at the rate
+        /// P_Rem and with Passages visits, made today and valid a month, bears the code Code; Test runs, then they go.
+        /// </summary>
+        private static void ClientALaCarte(long No, string Code, long No_TypeCarte, decimal P_Rem, int Passages, Action Test)
+        {
+            const string Efface = "DELETE FROM codecarte WHERE no_code = @m; DELETE FROM code WHERE no_code = @m; " +
+                "DELETE FROM carte WHERE no_carte = @m; DELETE FROM membre WHERE no_membre = @m; DELETE FROM familleclient WHERE no_familleclient = @m; DELETE FROM adresses WHERE no_adresses = @m; ";
+            try
+            {
+                BaseLocale.Executer(Pool, Efface + "INSERT INTO adresses (no_adresses, no_membre, no_pays, ville) VALUES (@m, @m, 16384, 'lyon'); " +
+                    "INSERT INTO familleclient (no_familleclient, no_magasin, no_adresses) VALUES (@m, 16384, @m); INSERT INTO membre (no_membre, no_familleclient, nom, prenom, chef) VALUES (@m, @m, 'fidele', 'paul', true); " +
+                    "INSERT INTO carte (no_carte, no_membre, no_typecarte, p_rem, n_passage, date_emit, date_validite) VALUES (@m, @m, @t, @r, @p, CURRENT_DATE, CURRENT_DATE + 30); " +
+                    "INSERT INTO code (no_code, code, type) VALUES (@m, @c, 3); INSERT INTO codecarte (no_code, no_carte) VALUES (@m, @m)", "@m", No, "@t", No_TypeCarte, "@r", P_Rem, "@p", Passages, "@c", Code);
+                Test();
+            }
+            finally { BaseLocale.Executer(Pool, Efface, "@m", No); }
+        }
+
+        [Fact]
+        public void ADiscountCardScannedAtTheTillShowsItsCustomerAndCardInThePanelAndTakesItsRateOffTheSale()
+        {
+            const long Type = 16384L * 870;
+            BaseLocale.Executer(Pool, "DELETE FROM cartemagasin WHERE no_typecarte = @t; DELETE FROM typecarte WHERE no_typecarte = @t; " +
+                "INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (@t, 'carte de remise', @x); INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (16384, @t)",
+                "@t", Type, "@x", new GestionBase.Carte.SerialiseurOption(new GestionBase.Carte.TRemise { PourcentageDefaut = 10 }).ToXml());
+            try
+            {
+                ClientALaCarte(Type + 1, "2900000870017", Type, 10, 0, () => Caisse("0,1,2,65", PortTicket => SansErreur(() =>
+                {
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    // The card scanned first: its customer and its card in the page of the till's panel
+                    Tape(Fenetre, "2900000870017", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.Information.Contains("2 900000 870017") && Fenetre.ControlRecherche.ContainsFocus), "card in the panel");
+                    Assert.Contains("FIDELE Paul", Fenetre.Information);
+                    Assert.Contains("Lyon", Fenetre.Information);
+                    Assert.Matches(@"Pourcentage de remise\s*</th>\s*<td[^>]*>\s*10", Fenetre.Information);
+
+                    // The shirt's S and M: the card's 10 % of 79.80 given as its discount, 71.82 left to pay in cash
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "2001474560029", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+                    TModReg Remise = Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single();
+                    Assert.Equal(new object[] { "remise fidélité", 7.98m }, new object[] { Remise.Reglement.Libelle, Remise.Rg });
+                    Assert.Contains("Remise accordée", Fenetre.Information);
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 2));
+                    Assert.Equal(71.82m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Last().Rg);
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+
+                    // Written with the customer's card, the discount spread over the lines
+                    const string Debit = "FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d";
+                    Assert.Equal(Type + 1, Convert.ToInt64(Valeur("SELECT l.no_carte " + Debit, "@d", NDebit)));
+                    Assert.Equal(7.98m, Convert.ToDecimal(Valeur("SELECT SUM(d.remise) FROM detvte AS d WHERE d.no_ligvte = (SELECT l.no_ligvte " + Debit + ")", "@d", NDebit)));
+                    Assert.Equal("7.98 81920, 71.82 16384", Convert.ToString(Valeur("SELECT string_agg(round(m.rg, 2) || ' ' || m.no_reglement, ', ' ORDER BY m.rg) FROM modreg AS m WHERE m.no_ligvte = (SELECT l.no_ligvte " + Debit + ")", "@d", NDebit)));
+                })));
+            }
+            finally { BaseLocale.Executer(Pool, "DELETE FROM cartemagasin WHERE no_typecarte = @t; DELETE FROM typecarte WHERE no_typecarte = @t", "@t", Type); }
+        }
+
+        [Fact]
+        public void APointsCardGathersItsSalesAndItsTiersPointsAndTheCustomersRecordListsThem()
+        {
+            const long No = 16384L * 870 + 2;
+            // The demo points card (a point per visit, 10 points at the 5th): its customer's 4th and 5th visits at the till, by a profile
+            // who may also open the customers' records
+            ClientALaCarte(No, "2900000870024", 245760, 0, 3, () => Caisse(string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()), PortTicket => SansErreur(() =>
+            {
+                foreach (string Article in new[] { "2001474560012", "2001474560029" })
+                {
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2900000870024", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.Information.Contains("2 900000 870024") && Fenetre.ControlRecherche.ContainsFocus), "card");
+                    Tape(Fenetre, Article, Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    // The panel counts the points the sale gives: none at the 4th visit, the tier's 10 at the 5th
+                    Assert.Matches(@"Nombre de points\s*</th>\s*<td[^>]*>\s*" + (Article == "2001474560012" ? "0" : "10") + @"\s", Fenetre.Information);
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    PortTicket.Imprime = false;
+                    Fenetre.Close();
+                }
+                // The card: its visits, points, amount and total visits
+                Assert.Equal("5 10 79.80 2", Convert.ToString(Valeur("SELECT n_passage || ' ' || n_point || ' ' || round(vente, 2) || ' ' || round(total_passage) FROM carte WHERE no_carte = @c", "@c", No)));
+
+                // Clients › Fiche clients: the customer's purchases list both sales, his cards' tab his visits and points
+                Clients.PlugInfos Module = new Clients.PlugInfos();
+                PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                Gestionnaire.AddPlugin(Module, true);
+                Gestionnaire.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                Clients.ListeClients Liste;
+                Clients.ListeComptesAchats Achats = ClientsTests.OngletDuClient<Clients.ListeComptesAchats>(Module, No.ToString(), out Liste);
+                Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Achats, "browseAchats");
+                Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 2), "purchases");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = ClientsTests.Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                Clients.ListeCartes Cartes = Onglets.TabForms.OfType<Clients.ListeCartes>().Single();
+                Onglets.SelectedTab = Cartes.TabPageInsert;
+                Browse.Browse LignesCartes = ClientsTests.Champ<Browse.Browse>(Cartes, "browseOnglet");
+                Func<string, string> Colonne = Titre => { Listes.BColumnHeader C = LignesCartes.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == Titre); return LignesCartes.Items[0].data[C.Index].formatText(C); };
+                Assert.True(FenetresDeTest.Pump(() => LignesCartes.Items.Count == 1 && Colonne("Passages") == "5" && Colonne("Points") == "10"), "card's tab");
+                Liste.Close();
+            })));
         }
     }
 }

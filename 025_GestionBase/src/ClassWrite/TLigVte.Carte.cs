@@ -67,8 +67,9 @@ namespace GestionBase.ClassWrite
 
         /// <summary>
         /// Calcule les avantages de la carte sur le débit : les détails hors quarantaine qui ne sont
-        /// pas exclus du bonus donnent les articles, le montant et les cadeaux ; une carte à points
-        /// gagne les points du palier atteint par le débit, une carte de fidélité les points cadeaux
+        /// pas exclus du bonus donnent les articles, le montant et les cadeaux ; une carte de remise remet
+        /// son taux de ce montant ; une carte à points gagne les points du palier que ses compteurs
+        /// atteignent avec ce débit (par ticket : le débit seul), une carte de fidélité les points cadeaux
         /// du palier atteint par ses compteurs avec ce débit. Une carte absente ou non valide pour le
         /// magasin à la date annule les avantages.
         /// </summary>
@@ -76,7 +77,10 @@ namespace GestionBase.ClassWrite
         {
             RemiseAZeroCarte();
             if (Carte == null || Carte.TypeCarte == null || Carte.TypeCarte.OptionCarte == null || !Carte.IsValide(No_Magasin, Date_Vte))
+            {
+                RemiseFidelite(null, 0, TailleDecimal);
                 return;
+            }
 
             foreach (TDetVte DetVte in _DetVtes)
             {
@@ -90,19 +94,25 @@ namespace GestionBase.ClassWrite
             if (N_Article != 0) N_Passage = 1;
 
             TOptionCarte Option = Carte.TypeCarte.OptionCarte;
+            // Une carte de remise remet au débit le pourcentage de la carte de ses articles comptés
+            RemiseFidelite(ReglementRF, Option is TRemise ? Math.Round(Vente * Carte.P_Rem / 100, TailleDecimal) : 0, TailleDecimal);
             if (Option is TPoint)
             {
                 TPoint Point = (TPoint)Option;
-                decimal Ref = ReferenceDeclancheur(Point.Declancheur, N_Article, N_Passage, Vente);
+                // Par ticket, le débit seul atteint un palier ; sinon les compteurs de la carte avec ce débit, dont le
+                // palier donne ses points quand le débit l'atteint
+                bool ParTicket = Point.Declancheur == Declancheur.ITicket;
+                decimal Avant = ParTicket ? 0 : ReferenceDeclancheur(Point.Declancheur, Carte.N_Article, Carte.N_Passage, Carte.Vente);
+                decimal Ref = Avant + ReferenceDeclancheur(Point.Declancheur, N_Article, N_Passage, Vente);
                 int Palier = Point.ReturnPalier(Ref);
-                if (Palier >= 0)
+                if (Palier >= 0 && (ParTicket || Point.Repeat || Palier != Point.ReturnPalier(Avant)))
                 {
                     decimal Points = Point.Paliers[Palier][1];
-                    // Répété : le palier compte autant de fois que son seuil est atteint.
+                    // Répété : le palier compte autant de fois que le débit passe son seuil.
                     if (Point.Repeat && Point.Paliers[Palier][0] > 0)
-                        Points *= Math.Floor(Ref / Point.Paliers[Palier][0]);
+                        Points *= Math.Floor(Ref / Point.Paliers[Palier][0]) - Math.Floor(Avant / Point.Paliers[Palier][0]);
                     N_Point = (int)Points;
-                    FlagReset = Point.Reset;
+                    FlagReset = Point.Reset && N_Point != 0;
                 }
             }
             else if (Option is TFidelite)
@@ -119,6 +129,30 @@ namespace GestionBase.ClassWrite
                     FlagReset = Fidelite.Reset;
                 }
             }
+        }
+
+        /// <summary>
+        /// La remise de la carte : le règlement « remise fidélité » (ReglementRF) du débit porte Montant ;
+        /// sans montant il est retiré. La remise est ensuite répartie sur les lignes.
+        /// </summary>
+        private void RemiseFidelite(TReglement ReglementRF, decimal Montant, int TailleDecimal)
+        {
+            TModReg Remise = _ModRegs.RechercherRemise(ComportementReglement.Remisefidelite);
+            if (Remise == null && Montant != 0 && ReglementRF != null && ReglementRF.ReadOk())
+            {
+                Remise = new TModReg();
+                Remise.No_LigVte = No_Interne;
+                Remise.SetReglement(ReglementRF);
+                _ModRegs.Add(Remise);
+            }
+            if (Remise != null && Montant == 0)
+                SuppressionReglement(Remise);
+            else if (Remise != null)
+            {
+                Remise.Quarantaine = TypeQuarantaine.DeQuarantaine;
+                Remise.Rg = Montant;
+            }
+            Calcule_Remise_Article(TailleDecimal, null);
         }
 
         /// <summary>
@@ -267,13 +301,14 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// Répartit les remises caisse du débit sur ses lignes hors quarantaine, au prorata de
+        /// Répartit les remises caisse du débit et celle de sa carte sur ses lignes hors quarantaine, au prorata de
         /// leur total ; la dernière ligne prend le reste de l'arrondi. La taxe réelle des lignes
         /// porte alors sur leur prix remisé.
         /// </summary>
         public void Calcule_Remise_Article(int TailleDecimal, LCarte Carte)
         {
-            decimal Remise = _ModRegs.RechercherRemise(true);
+            TModReg RemiseCarte = _ModRegs.RechercherRemise(ComportementReglement.Remisefidelite);
+            decimal Remise = _ModRegs.RechercherRemise(true) + (RemiseCarte != null && RemiseCarte.Quarantaine != TypeQuarantaine.Quarantaine ? RemiseCarte.Rg : 0);
             decimal Total = 0;
             TDetVte Derniere = null;
             foreach (TDetVte DetVte in _DetVtes)

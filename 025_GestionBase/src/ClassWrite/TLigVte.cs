@@ -213,7 +213,18 @@ namespace GestionBase.ClassWrite
                 if (ModificationDebit)
                     DetVte.NoMAJ = false;
             }
-            return base.InstructionWrite();
+            bool Nouveau = No_Interne.Length == 0;
+            Instructions Ins = base.InstructionWrite();
+            // Un débit d'un client (sa carte) met le client à jour (achats, comptes) et, nouveau, ajoute ses
+            // compteurs à la carte, comme un détail écrit met à jour son stock (InstMajDetvte), après lui
+            if (_C_No_Carte != "%nil%" && _Instruction != null)
+            {
+                _Instruction.Instructions.Add(new InstMajClient(No_Interne));
+                if (Nouveau)
+                    _Instruction.Instructions.Add(new InstMajCarte(_C_No_Carte) { N_Article = N_Article, N_Passage = N_Passage, Vente = Vente, MontantCadeaux = MontantCadeaux,
+                        N_Point = N_Point, TotalArticle = N_Article, TotalPassage = N_Passage, TotalVente = Vente, Date_Vte = _InfoEntete.Date_Vte });
+            }
+            return Ins;
         }
     }
 }

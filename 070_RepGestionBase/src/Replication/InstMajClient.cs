@@ -93,7 +93,7 @@ namespace RepGestionBase.Replication
 
 				try
 				{
-					Reader = Command.ExecuteReader();
+					Reader = new SQLDataReaderConversion(Command.ExecuteReader());
 					if (Reader.Read())
 					{
 						isOk = true;
@@ -121,7 +121,7 @@ namespace RepGestionBase.Replication
 
 						try
 						{
-							Reader = Command.ExecuteReader();
+							Reader = new SQLDataReaderConversion(Command.ExecuteReader());
 
 							while (Reader.Read())
 							{
@@ -174,7 +174,7 @@ namespace RepGestionBase.Replication
 
 								try
 								{
-									ReaderModCrit = CommandModCrit.ExecuteReader();
+									ReaderModCrit = new SQLDataReaderConversion(CommandModCrit.ExecuteReader());
 
 									if (ReaderModCrit.Read())
 									{
@@ -234,7 +234,7 @@ namespace RepGestionBase.Replication
 						{
 							Instructions insts = new Instructions();
 
-							Reader = Command.ExecuteReader();
+							Reader = new SQLDataReaderConversion(Command.ExecuteReader());
 
 							while (Reader.Read())
 							{
@@ -314,6 +314,8 @@ namespace RepGestionBase.Replication
 								insts.Add(Inst);
 							}
 
+							// Le lecteur fermé avant les écritures sur la même connexion
+							Reader.Close();
 							NoReturns nrs = new NoReturns();
 
 							foreach (Instruction Inst in insts)
@@ -360,7 +362,7 @@ namespace RepGestionBase.Replication
 
 							try
 							{
-								Reader = Command.ExecuteReader();
+								Reader = new SQLDataReaderConversion(Command.ExecuteReader());
 
 								while (Reader.Read())
 								{
@@ -393,7 +395,7 @@ namespace RepGestionBase.Replication
 							{
 								Instructions insts = new Instructions();
 
-								Reader = Command.ExecuteReader();
+								Reader = new SQLDataReaderConversion(Command.ExecuteReader());
 
 								while (Reader.Read())
 								{
@@ -428,6 +430,8 @@ namespace RepGestionBase.Replication
 
 								}
 
+								// Le lecteur fermé avant les écritures sur la même connexion
+								Reader.Close();
 								NoReturns nrs = new NoReturns();
 
 								foreach (Instruction Inst in insts)

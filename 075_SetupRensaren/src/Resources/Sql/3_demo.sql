@@ -95,7 +95,7 @@ INSERT INTO palierguelte (no_palierguelte, no_planguelte, valeur, gain)
 
 -- Une classification (rayon V, famille VH, sous-famille VHC) et quatre modes de règlement
 -- (ComportementReglement : espèces 0x200000, chèques 0x280000, cartes de crédit 0x300000, bons cadeaux 0x580000,
--- celui où la caisse rend un bon en règlement)
+-- celui où la caisse rend un bon en règlement), et la remise fidélité 0x680000 que la caisse donne aux cartes de remise
 INSERT INTO rayon (no_rayon, code_rayon, libelle) VALUES (16384, 'v', 'vêtements') ON CONFLICT DO NOTHING;
 INSERT INTO famille (no_famille, no_rayon, code_famille, code_rf, libelle) VALUES (16384, 16384, 'h ', 'vh', 'hommes') ON CONFLICT DO NOTHING;
 INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, code_sous_famille) VALUES (16384, 16384, 'vhc', 'chemises', 'c ') ON CONFLICT DO NOTHING;
@@ -103,7 +103,8 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(16384, 16384, 'esp', 'espèces', 'esp', 2097152, true),
 	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
 	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false),
-	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5767168, false)
+	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5767168, false),
+	(81920, 16384, 'rf', 'remise fidélité', 'rf', 6815744, false)
 	ON CONFLICT DO NOTHING;
 
 -- Une impression d'étiquettes préparée par le service, à imprimer
@@ -536,12 +537,12 @@ INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (212992, 'tva taux norm
 INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (212992, 212992, 16384, 1) ON CONFLICT DO NOTHING;
 INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, taux) VALUES (212992, 212992, '2014-01-01', '2014-01-01', 20) ON CONFLICT DO NOTHING;
 
--- Clients › Fidélisation › Type des cartes (009) : une carte à points valable au dépôt, un point par
+-- Clients › Fidélisation › Type des cartes (009) : une carte à points valable au magasin et au dépôt, un point par
 -- passage, 10 points au 5e passage et 25 au 10e
 INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (245760, 'carte à points',
 	'<?xml version="1.0" encoding="utf-16"?><SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema"><OptionCarte xsi:type="TPoint"><ActionCarte>Point</ActionCarte><Validite>RelativeCreation</Validite><NbJour>365</NbJour><Declancheur>TicketSimple</Declancheur><NbPalier>2</NbPalier><Paliers><ArrayOfDecimal><decimal>5</decimal><decimal>10</decimal></ArrayOfDecimal><ArrayOfDecimal><decimal>10</decimal><decimal>25</decimal></ArrayOfDecimal></Paliers></OptionCarte></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
-INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (83574784, 245760) ON CONFLICT DO NOTHING;
+INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (83574784, 245760), (16384, 245760) ON CONFLICT DO NOTHING;
 -- Les objectifs de chiffre d'affaires (043) du magasin et de son vendeur pour la journée de caisse du
 -- 11 mars 2025 (réalisé 215) et ses voisines. Numéros 12 << 14 et suivants.
 INSERT INTO objectif (no_objectif, no_magasin, date_vte, ca_prev) VALUES (196608, 16384, '2025-03-10', 200),
