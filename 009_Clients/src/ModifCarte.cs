@@ -11,8 +11,8 @@ namespace Clients
 	public static class ModifCarte
 	{
 		/// <summary>
-		/// Date d'émission à aujourd'hui, date de validité selon la règle du type de carte
-		/// (sans option lue, la carte n'a pas de date de validité).
+		/// Date d'émission à aujourd'hui, date de validité selon la règle du type de carte, taux d'une carte de
+		/// remise (sans option lue, la carte n'a pas de date de validité).
 		/// </summary>
 		public static void Create(ref TCarte Carte, TOptionCarte Option)
 		{
@@ -20,6 +20,9 @@ namespace Clients
 			Carte.Date_Emit = Now;
 			if (Option == null)
 				return;
+			// Une carte de remise a le taux de son type
+			if (Option is TRemise)
+				Carte.P_Rem = ((TRemise)Option).PourcentageDefaut;
 			if (Option.Validite == Validite.Fix)
 				Carte.Date_Validite = FormatDate.ScriptDate(Now, Option.ScriptDate);
 			else

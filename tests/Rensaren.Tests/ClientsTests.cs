@@ -104,7 +104,7 @@ namespace Rensaren.Tests
                 "DROP TABLE cli", "@n", Nom);
         }
 
-        private static ClientsModif FicheOuverte(string Carte = "6553600")
+        internal static ClientsModif FicheOuverte(string Carte = "6553600")
         {
             ClientsModif Fiche = null;
             Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");

@@ -207,5 +207,58 @@ namespace Rensaren.Tests
                 Pool.CloseConnections();
             }
         }
+
+        [Fact]
+        public void ADiscountCardTypeMadeInItsRecordGivesANewCustomersCardItsRateAndItsDays()
+        {
+            string Nom = "remise" + Guid.NewGuid().ToString("N").Substring(0, 8), Client = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    // A « Carte de remise » at 10 %: each validity kind shows its field, its days or its date
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = TypeCarteTests.Fiche();
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Remise;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNumericRemise").Value = 10;
+                    MelnoBex.AvComboBoxEnum Validite = ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avValidite");
+                    Control Jours = ClientsTests.Champ<Control>(Carte, "vNumericNbj"), Date = ClientsTests.Champ<Control>(Carte, "vScriptDate");
+                    foreach (Validite Regle in Validite.Items.Cast<Validite>())
+                    {
+                        Validite.SelectedItem = Regle;
+                        Assert.True(Regle == GestionBase.Carte.Validite.Fix ? Date.Visible && !Jours.Visible : Jours.Visible && !Date.Visible, Validite.GetItemText(Regle));
+                    }
+                    // « Relative à la création », 30 days
+                    Validite.SelectedItem = GestionBase.Carte.Validite.RelativeCreation;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNumericNbj").Value = 30;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    Fenetre.Close();
+
+                    // Clients › Fiche clients › « Créer », that card type chosen: the customer's card has the type's rate and is valid 30 days
+                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
+                    Clients.ListeClients Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
+                    Fiches.RunPlug(Entree, null);
+                    ClientsTests.Champ<Button>(Fiches, "vButtonCreate").PerformClick();
+                    Clients.ClientsModif Nouveau = ClientsTests.FicheOuverte();
+                    AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
+                    Type.Choix = No;
+                    Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom), "card type");
+                    ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
+                    Nouveau.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");
+                    Assert.Equal(No + ";10.00;30", ClientsTests.Lire("SELECT c.no_typecarte || ';' || round(c.p_rem, 2) || ';' || (c.date_validite::date - CURRENT_DATE) FROM membre AS m " +
+                        "JOIN carte AS c ON c.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", Client));
+                    Fiches.Close();
+                }, Client);
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @p0); DELETE FROM typecarte WHERE libelle = @p0", Nom);
+            }
+        }
     }
 }

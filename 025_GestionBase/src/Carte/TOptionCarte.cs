@@ -30,7 +30,9 @@ namespace GestionBase.Carte
     }
 
     /// <summary>
-    /// Règle de validité (et de renouvellement) d'une carte.
+    /// Règle de validité (et de renouvellement) d'une carte. La fiche du type nomme les mêmes règles
+    /// par leur champ : JoursMaj (ses jours, renouvelée si l'option le dit), JoursFix (ses jours, toujours
+    /// renouvelée) et AnDateFix (sa date).
     /// </summary>
     public enum Validite
     {
@@ -40,12 +42,9 @@ namespace GestionBase.Carte
         Fix = 1,
         [Description("Relative à la dernière vente")]
         RelativeVente = 2,
-        [Description("Nombre de jours fixe")]
-        JoursFix = 3,
-        [Description("Nombre de jours depuis la mise à jour")]
-        JoursMaj = 4,
-        [Description("Date fixe annuelle")]
-        AnDateFix = 5,
+        JoursMaj = RelativeCreation,
+        JoursFix = RelativeVente,
+        AnDateFix = Fix,
     }
 
     /// <summary>
