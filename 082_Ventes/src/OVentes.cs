@@ -468,6 +468,13 @@ namespace Ventes
         /// <param name="queVeuxTu"></param>
         private void _CodeBarresInexistant(LectureCodeBarres.QueVeuxTu queVeuxTu)
         {
+            // Un code du codage des cartes de fidélité (29…) qui ne trouve pas de client n'est pas un article : il est refusé
+            string Carte = DalvaFen.CodageCodeBar.Carte.Substring(0, DalvaFen.CodageCodeBar.Carte.IndexOf(DalvaFen.CodageCodeBar.BaliseId));
+            if (queVeuxTu.ChampRecherche.Length == 13 && queVeuxTu.ChampRecherche.StartsWith(Carte))
+            {
+                new VCtrlHotSpot(queVeuxTu._Control, new UEG_Error(150994963, queVeuxTu.ChampRecherche));
+                return;
+            }
             // si il n'est pas permis de saisir un article inexistant
             if (InfoVente.OptionsVente.RefuserLesArticleInexistant)
             {

@@ -393,7 +393,7 @@ namespace Rensaren.Tests
                 PortTicket.Imprime = false;
                 Tape(Fenetre, "1", Keys.Enter);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
-                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Tape(Fenetre, "2099999999998", Keys.Enter);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
                 Tape(Fenetre, "", Keys.F12);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
@@ -426,7 +426,7 @@ namespace Rensaren.Tests
                 try
                 {
                     Vendre(out Fenetre);
-                    Tape(Fenetre, "2999999999991", Keys.Enter);
+                    Tape(Fenetre, "2099999999998", Keys.Enter);
                     Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<VCtrlHotSpot>().Any(b => typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(b) == Fenetre.ControlRecherche)
                         && Fenetre.ControlRecherche.Enabled));
                     Assert.True(Fenetre.ListDetvte.ClassWrites == null || Fenetre.ListDetvte.ClassWrites.Count == 0);
@@ -434,10 +434,17 @@ namespace Rensaren.Tests
                 }
                 finally { quaveZa.ParamVente.OptionVente.RefuserLesArticleInexistant = false; }
 
-                // Otherwise a line without article, sold beside the shirt's S and printed, with no error window
+                // Otherwise a line without article, sold beside the shirt's S and printed, with no error window; an unknown code of the
+                // customers' cards (29…) is refused all the same, the code in its balloon
                 Vendre(out Fenetre);
                 long NDebit = Fenetre.ValeurNDebit;
-                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Tape(Fenetre, "2900000000995", Keys.Enter);
+                VCtrlHotSpot Bulle = null;
+                Assert.True(FenetresDeTest.Pump(() => (Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().LastOrDefault(b => typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(b) == Fenetre.ControlRecherche)) != null
+                    && Fenetre.ControlRecherche.Enabled), "card code refused");
+                Assert.Contains("2900000000995", (string)typeof(VCtrlHotSpot).GetField("_Description", Prive).GetValue(Bulle));
+                Assert.Empty(Fenetre.ListDetvte.ClassWrites);
+                Tape(Fenetre, "2099999999998", Keys.Enter);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
                 Assert.Equal("%nil%", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
                 Tape(Fenetre, "2001474560012", Keys.Enter);
@@ -451,7 +458,7 @@ namespace Rensaren.Tests
                 Assert.Equal(1L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
                     "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d AND d.no_article IS NULL AND d.quarantaine = 0", "@d", NDebit)));
                 string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
-                Assert.Single(Lignes, l => l.StartsWith("2999999999991"));
+                Assert.Single(Lignes, l => l.StartsWith("2099999999998"));
                 Assert.Single(Lignes, l => l.StartsWith("Nombre d'articles : 2"));
             });
         }
