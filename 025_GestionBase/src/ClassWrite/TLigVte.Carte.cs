@@ -133,7 +133,7 @@ namespace GestionBase.ClassWrite
 
         /// <summary>
         /// La remise de la carte : le règlement « remise fidélité » (ReglementRF) du débit porte Montant ;
-        /// sans montant il est retiré. La remise est ensuite répartie sur les lignes.
+        /// sans montant il est retiré. La remise des lignes est alors répartie à nouveau.
         /// </summary>
         private void RemiseFidelite(TReglement ReglementRF, decimal Montant, int TailleDecimal)
         {
@@ -145,9 +145,11 @@ namespace GestionBase.ClassWrite
                 Remise.SetReglement(ReglementRF);
                 _ModRegs.Add(Remise);
             }
-            if (Remise != null && Montant == 0)
+            if (Remise == null)
+                return;
+            if (Montant == 0)
                 SuppressionReglement(Remise);
-            else if (Remise != null)
+            else
             {
                 Remise.Quarantaine = TypeQuarantaine.DeQuarantaine;
                 Remise.Rg = Montant;
