@@ -37,7 +37,10 @@ namespace Rensaren.Tests
             string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'fichecli', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384)", "@n", NoProfil, "@d", Droits);
+                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', @d, '', 16384); " +
+                // his default card, in the base (the service in this process applies the profile's settings to the modules too)
+                "DELETE FROM params_magasin_profil WHERE no_profil = @n; INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                "VALUES (@n, 16384, @n, 'paramscartedefaut', '6553600')", "@n", NoProfil, "@d", Droits);
             string Carte = DalvaFen.OptionClient.CarteDefaut;
             TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
             Filters.FilterComponent.ReconstructBuildinCategories();
@@ -65,7 +68,6 @@ namespace Rensaren.Tests
                         // (ApplyOptions), his default card being the demo loyalty card
                         Clients.PlugInfos Module = new Clients.PlugInfos();
                         norroZo.Parametre.MetierParametre Utilisateur = BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos(), Module);
-                        Utilisateur.SetValue("ParamsCarteDefaut", "6553600");
                         Module.ApplyParams(Utilisateur);
                         // Registered with the user's licence and rights, so its tabs join the windows they name
                         PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
@@ -85,7 +87,7 @@ namespace Rensaren.Tests
             {
                 DalvaFen.OptionClient.CarteDefaut = Carte;
                 Parametre.CurrentUser.Params = Avant;
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                BaseLocale.Executer(Pool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
                 foreach (string Nom in Noms)
                     Efface(Pool, Nom);
                 Pool.CloseConnections();
@@ -591,7 +593,7 @@ namespace Rensaren.Tests
             // A user who may change the cards, with the user settings the demo data gives the demo profile gestion
             BehindLicence.Profil(Pool, No, "cartesdemo", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
             BaseLocale.Executer(Pool, "INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
-                "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 49152 AND params_key = 'ParamsCarteDefaut'", "@n", No);
+                "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 49152 AND params_key = 'paramscartedefaut'", "@n", No);
             string Carte = DalvaFen.OptionClient.CarteDefaut;
             TemplateObjet.ParamsControl.IParamsValues Avant = Parametre.CurrentUser.Params;
             Filters.FilterComponent.ReconstructBuildinCategories();

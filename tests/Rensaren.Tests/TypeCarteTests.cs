@@ -246,7 +246,9 @@ namespace Rensaren.Tests
                     Clients.ClientsModif Nouveau = ClientsTests.FicheOuverte();
                     AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
                     Type.Choix = No;
-                    Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom), "card type");
+                    // (the type's options read, as the record reads them once a type is chosen)
+                    System.Reflection.FieldInfo Options = typeof(Clients.ClientsModif).GetField("_OptionCarteSelect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom && Options.GetValue(Nouveau) is GestionBase.Carte.TRemise), "card type");
                     ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
                     Nouveau.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");

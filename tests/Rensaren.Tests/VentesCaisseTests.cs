@@ -798,6 +798,76 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ACustomerCodeScannedAtTheTillOpensTheNewCustomersRecordWithTheDefaultCardTypeSetInParametragesAfterANewLogin()
+        {
+            Nettoie();
+            BehindLicence.Profil(Pool, NoProfil, "vendeur82", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+            BaseLocale.Executer(Pool, "UPDATE profil SET type_prog = 0 WHERE no_profil = @n; INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 32768 AND lower(params_key) = 'paramscartedefaut'", "@n", NoProfil);
+            TemplateObjet.ParamsControl.IParamsValues Reglages = Parametre.CurrentUser.Params;
+            TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+            string Carte = DalvaFen.OptionClient.CarteDefaut;
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                    FenetresDeTest.Run(() =>
+                    {
+                        formRensaren Main = new formRensaren();
+                        try
+                        {
+                            Main.Show();
+                            BehindLicence.Login(Service, "vendeur82", "demo");
+                            FenetresDeTest.Pump(500);
+                            // Système › Paramétrages, « Fichier client »: the default card type, the demo's loyalty card, changed to the standard card; Valider
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Parametrage.WinParams)).PerformClick();
+                            Parametrage.WinParams Reglage = null;
+                            Parametrage.ParamsUsers Liste = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Reglage = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                                && (Liste = Champ<Parametrage.ParamsUsers>(Reglage, "ParamsUsers")).MetierParametre != null), "settings");
+                            Control Page = Liste.GetControls(Parametre.Params.Set.BuildCategoryTree("default").Single(c => c.Category.Name == "Client"));
+                            AvTextBox.AvRechFile Type = SetupRensarenTests.Controles(Page).Where(p => p.Controls.OfType<Label>().Any(l => l.Text == "Type de carte client à créer par défaut"))
+                                .Single().Controls.OfType<AvTextBox.AvRechFile>().Single();
+                            Type.Choix = "16384";
+                            Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == "carte client"), "card type");
+                            Champ<Button>(Reglage, "vButtonTemplateOk").PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Reglage.IsDisposed && Parametre.CurrentUser.Params == Liste.MetierParametre), "saved");
+                            FenetresDeTest.Pump(500);
+                            // stored under the name the settings read, the demo's row changed
+                            Assert.Equal("paramscartedefaut 16384", Convert.ToString(Valeur("SELECT string_agg(params_key || ' ' || params_value, ', ') FROM params_magasin_profil WHERE no_profil = @n AND lower(params_key) = 'paramscartedefaut'", "@n", NoProfil)));
+                            // read again at the next login
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            FenetresDeTest.Pump(500);
+                            DalvaFen.OptionClient.CarteDefaut = "";
+                            BehindLicence.Login(Service, "vendeur82", "demo");
+                            FenetresDeTest.Pump(500);
+
+                            // Ventes › Vendre: a pre-printed customer code scanned opens the new customer's record with that card type
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(AutoVente)).PerformClick();
+                            AutoVente Fenetre = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Fenetre.ControlCaissier.ContainsFocus), "till");
+                            Tape(Fenetre, "1", Keys.Enter);
+                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
+                            Tape(Fenetre, "0299999870019", Keys.Enter);
+                            ((VForm)ClientsTests.FicheOuverte("16384").FindForm()).Kill();
+                            Fenetre.Close();
+                        }
+                        finally
+                        {
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            Main.Kill();
+                        }
+                    });
+            }
+            finally
+            {
+                DalvaFen.OptionClient.CarteDefaut = Carte;
+                Parametre.CurrentUser.ConfortParams = Confort;
+                Parametre.CurrentUser.Params = Reglages;
+                Nettoie();
+            }
+        }
+
+        [Fact]
         public void MultiplyingALineOfAnArticleOutOfStockAsksForTheRightToSellWithoutStock()
         {
             // A profile that may sell but not sell without stock unasked (CSTRights.Question_VteSansStock)

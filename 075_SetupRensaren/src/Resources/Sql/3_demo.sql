@@ -512,11 +512,11 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 -- Le type de carte des nouveaux clients (009, paramètre d'utilisateur ParamsCarteDefaut : la carte de fidélité)
 -- de chaque profil de démonstration au magasin de démonstration : sans lui, la fiche client ne s'ouvre pas.
 INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES
-	(753665, 16384, 16384, 'ParamsCarteDefaut', '6553600'), (753666, 16384, 32768, 'ParamsCarteDefaut', '6553600'),
-	(753667, 16384, 49152, 'ParamsCarteDefaut', '6553600'), (753668, 16384, 65536, 'ParamsCarteDefaut', '6553600'),
-	(753669, 16384, 81920, 'ParamsCarteDefaut', '6553600'), (753670, 16384, 98304, 'ParamsCarteDefaut', '6553600'),
-	(753671, 16384, 114688, 'ParamsCarteDefaut', '6553600'), (753672, 16384, 278528, 'ParamsCarteDefaut', '6553600'),
-	(753673, 16384, 4915200, 'ParamsCarteDefaut', '6553600') ON CONFLICT DO NOTHING;
+	(753665, 16384, 16384, 'paramscartedefaut', '6553600'), (753666, 16384, 32768, 'paramscartedefaut', '6553600'),
+	(753667, 16384, 49152, 'paramscartedefaut', '6553600'), (753668, 16384, 65536, 'paramscartedefaut', '6553600'),
+	(753669, 16384, 81920, 'paramscartedefaut', '6553600'), (753670, 16384, 98304, 'paramscartedefaut', '6553600'),
+	(753671, 16384, 114688, 'paramscartedefaut', '6553600'), (753672, 16384, 278528, 'paramscartedefaut', '6553600'),
+	(753673, 16384, 4915200, 'paramscartedefaut', '6553600') ON CONFLICT DO NOTHING;
 
 -- Fournisseurs et marques (007, Base de travail › Entités › Fournisseurs, Classifications ›
 -- Marques) : un fournisseur, sa marque et son contact, une marque qu'il ne livre pas encore et son
