@@ -101,10 +101,10 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
                 Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
                 Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
-                // valid in the depot only
+                // valid at the demo store and the depot
                 AvControl.AvMultiMag Magasins = ClientsTests.Champ<AvControl.AvMultiMag>(Carte, "avMultiMagasin");
                 Assert.True(FenetresDeTest.Pump(() => Magasins.GetListMags().Count > 0), "stores");
-                Assert.Equal(new[] { "83574784" }, Magasins.GetListMags());
+                Assert.Equal(new[] { "16384", "83574784" }, Magasins.GetListMags().OrderBy(m => m));
                 // Its Modèles button opens the model prices of the type
                 ClientsTests.Champ<Button>(Carte, "vSModele").PerformClick();
                 SaisieModeleCarte Modeles = null;
@@ -192,7 +192,7 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { 5m, 10m }, Fidelite.Paliers);
                     Assert.Equal(Avantage.TypeMessage, Fidelite.Avantage);
                     Assert.Equal("Un cadeau vous attend", Fidelite.MessageTicket);
-                    // valid in every store, the new type's stores being all selected: the depot too, where the demo points card is valid
+                    // valid in every store, the new type's stores being all selected: the demo store and the depot, where the demo points card is valid
                     Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
                         "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));
                     Fenetre.Close();
@@ -239,6 +239,61 @@ namespace Rensaren.Tests
             finally
             {
                 BaseSetupTests.Sql("UPDATE typecarte SET paramobject = @p0 WHERE no_typecarte = 6553600", Options);
+            }
+        }
+
+        [Fact]
+        public void ADiscountCardTypeMadeInItsRecordGivesANewCustomersCardItsRateAndItsDays()
+        {
+            string Nom = "remise" + Guid.NewGuid().ToString("N").Substring(0, 8), Client = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    // A « Carte de remise » at 10 %: each validity kind shows its field, its days or its date
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = TypeCarteTests.Fiche();
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Remise;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNumericRemise").Value = 10;
+                    MelnoBex.AvComboBoxEnum Validite = ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avValidite");
+                    Control Jours = ClientsTests.Champ<Control>(Carte, "vNumericNbj"), Date = ClientsTests.Champ<Control>(Carte, "vScriptDate");
+                    foreach (Validite Regle in Validite.Items.Cast<Validite>())
+                    {
+                        Validite.SelectedItem = Regle;
+                        Assert.True(Regle == GestionBase.Carte.Validite.Fix ? Date.Visible && !Jours.Visible : Jours.Visible && !Date.Visible, Validite.GetItemText(Regle));
+                    }
+                    // « Relative à la création », 30 days
+                    Validite.SelectedItem = GestionBase.Carte.Validite.RelativeCreation;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNumericNbj").Value = 30;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    Fenetre.Close();
+
+                    // Clients › Fiche clients › « Créer », that card type chosen: the customer's card has the type's rate and is valid 30 days
+                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
+                    Clients.ListeClients Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
+                    Fiches.RunPlug(Entree, null);
+                    ClientsTests.Champ<Button>(Fiches, "vButtonCreate").PerformClick();
+                    Clients.ClientsModif Nouveau = ClientsTests.FicheOuverte();
+                    AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
+                    Type.Choix = No;
+                    // (the type's options read, as the record reads them once a type is chosen)
+                    System.Reflection.FieldInfo Options = typeof(Clients.ClientsModif).GetField("_OptionCarteSelect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom && Options.GetValue(Nouveau) is GestionBase.Carte.TRemise), "card type");
+                    ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
+                    Nouveau.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");
+                    Assert.Equal(No + ";10.00;30", ClientsTests.Lire("SELECT c.no_typecarte || ';' || round(c.p_rem, 2) || ';' || (c.date_validite::date - CURRENT_DATE) FROM membre AS m " +
+                        "JOIN carte AS c ON c.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", Client));
+                    Fiches.Close();
+                }, Client);
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @p0); DELETE FROM typecarte WHERE libelle = @p0", Nom);
             }
         }
     }

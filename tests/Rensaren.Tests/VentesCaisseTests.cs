@@ -513,7 +513,7 @@ namespace Rensaren.Tests
                 PortTicket.Imprime = false;
                 Tape(Fenetre, "1", Keys.Enter);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
-                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Tape(Fenetre, "2099999999998", Keys.Enter);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
                 Tape(Fenetre, "", Keys.F12);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
@@ -549,7 +549,7 @@ namespace Rensaren.Tests
                 try
                 {
                     Vendre(out Fenetre);
-                    Tape(Fenetre, "2999999999991", Keys.Enter);
+                    Tape(Fenetre, "2099999999998", Keys.Enter);
                     Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<VCtrlHotSpot>().Any(b => typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(b) == Fenetre.ControlRecherche)
                         && Fenetre.ControlRecherche.Enabled));
                     Assert.True(Fenetre.ListDetvte.ClassWrites == null || Fenetre.ListDetvte.ClassWrites.Count == 0);
@@ -557,10 +557,17 @@ namespace Rensaren.Tests
                 }
                 finally { quaveZa.ParamVente.OptionVente.RefuserLesArticleInexistant = false; }
 
-                // Otherwise a line without article, sold beside the shirt's S and printed, with no error window
+                // Otherwise a line without article, sold beside the shirt's S and printed, with no error window; an unknown code of the
+                // customers' cards (29…) is refused all the same, the code in its balloon
                 Vendre(out Fenetre);
                 long NDebit = Fenetre.ValeurNDebit;
-                Tape(Fenetre, "2999999999991", Keys.Enter);
+                Tape(Fenetre, "2900000000995", Keys.Enter);
+                VCtrlHotSpot Bulle = null;
+                Assert.True(FenetresDeTest.Pump(() => (Bulle = Application.OpenForms.OfType<VCtrlHotSpot>().LastOrDefault(b => typeof(VCtrlHotSpot).GetField("FormControl", Prive).GetValue(b) == Fenetre.ControlRecherche)) != null
+                    && Fenetre.ControlRecherche.Enabled), "card code refused");
+                Assert.Contains("2900000000995", (string)typeof(VCtrlHotSpot).GetField("_Description", Prive).GetValue(Bulle));
+                Assert.Empty(Fenetre.ListDetvte.ClassWrites);
+                Tape(Fenetre, "2099999999998", Keys.Enter);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
                 Assert.Equal("%nil%", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
                 Tape(Fenetre, "2001474560012", Keys.Enter);
@@ -574,7 +581,7 @@ namespace Rensaren.Tests
                 Assert.Equal(1L, Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
                     "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d AND d.no_article IS NULL AND d.quarantaine = 0", "@d", NDebit)));
                 string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
-                Assert.Single(Lignes, l => l.StartsWith("2999999999991"));
+                Assert.Single(Lignes, l => l.StartsWith("2099999999998"));
                 Assert.Single(Lignes, l => l.StartsWith("Nombre d'articles : 2"));
             });
         }
@@ -950,6 +957,76 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ACustomerCodeScannedAtTheTillOpensTheNewCustomersRecordWithTheDefaultCardTypeSetInParametragesAfterANewLogin()
+        {
+            Nettoie();
+            BehindLicence.Profil(Pool, NoProfil, "vendeur82", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+            BaseLocale.Executer(Pool, "UPDATE profil SET type_prog = 0 WHERE no_profil = @n; INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) " +
+                "SELECT @n, no_magasin, @n, params_key, params_value FROM params_magasin_profil WHERE no_profil = 32768 AND lower(params_key) = 'paramscartedefaut'", "@n", NoProfil);
+            TemplateObjet.ParamsControl.IParamsValues Reglages = Parametre.CurrentUser.Params;
+            TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+            string Carte = DalvaFen.OptionClient.CarteDefaut;
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                    FenetresDeTest.Run(() =>
+                    {
+                        formRensaren Main = new formRensaren();
+                        try
+                        {
+                            Main.Show();
+                            BehindLicence.Login(Service, "vendeur82", "demo");
+                            FenetresDeTest.Pump(500);
+                            // Système › Paramétrages, « Fichier client »: the default card type, the demo's loyalty card, changed to the standard card; Valider
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Parametrage.WinParams)).PerformClick();
+                            Parametrage.WinParams Reglage = null;
+                            Parametrage.ParamsUsers Liste = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Reglage = Application.OpenForms.OfType<Parametrage.WinParams>().FirstOrDefault()) != null
+                                && (Liste = Champ<Parametrage.ParamsUsers>(Reglage, "ParamsUsers")).MetierParametre != null), "settings");
+                            Control Page = Liste.GetControls(Parametre.Params.Set.BuildCategoryTree("default").Single(c => c.Category.Name == "Client"));
+                            AvTextBox.AvRechFile Type = SetupRensarenTests.Controles(Page).Where(p => p.Controls.OfType<Label>().Any(l => l.Text == "Type de carte client à créer par défaut"))
+                                .Single().Controls.OfType<AvTextBox.AvRechFile>().Single();
+                            Type.Choix = "16384";
+                            Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == "carte client"), "card type");
+                            Champ<Button>(Reglage, "vButtonTemplateOk").PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Reglage.IsDisposed && Parametre.CurrentUser.Params == Liste.MetierParametre), "saved");
+                            FenetresDeTest.Pump(500);
+                            // stored under the name the settings read, the demo's row changed
+                            Assert.Equal("paramscartedefaut 16384", Convert.ToString(Valeur("SELECT string_agg(params_key || ' ' || params_value, ', ') FROM params_magasin_profil WHERE no_profil = @n AND lower(params_key) = 'paramscartedefaut'", "@n", NoProfil)));
+                            // read again at the next login
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            FenetresDeTest.Pump(500);
+                            DalvaFen.OptionClient.CarteDefaut = "";
+                            BehindLicence.Login(Service, "vendeur82", "demo");
+                            FenetresDeTest.Pump(500);
+
+                            // Ventes › Vendre: a pre-printed customer code scanned opens the new customer's record with that card type
+                            LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(AutoVente)).PerformClick();
+                            AutoVente Fenetre = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null && Fenetre.ControlCaissier.ContainsFocus), "till");
+                            Tape(Fenetre, "1", Keys.Enter);
+                            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ControlRecherche.ContainsFocus));
+                            Tape(Fenetre, "0299999870019", Keys.Enter);
+                            ((VForm)ClientsTests.FicheOuverte("16384").FindForm()).Kill();
+                            Fenetre.Close();
+                        }
+                        finally
+                        {
+                            LienSGBDM.SGBDM.Replicateur.Close();
+                            Main.Kill();
+                        }
+                    });
+            }
+            finally
+            {
+                DalvaFen.OptionClient.CarteDefaut = Carte;
+                Parametre.CurrentUser.ConfortParams = Confort;
+                Parametre.CurrentUser.Params = Reglages;
+                Nettoie();
+            }
+        }
+
+        [Fact]
         public void MultiplyingALineOfAnArticleOutOfStockAsksForTheRightToSellWithoutStock()
         {
             // A profile that may sell but not sell without stock unasked (CSTRights.Question_VteSansStock)
@@ -1242,6 +1319,134 @@ namespace Rensaren.Tests
                 }));
             }
             finally { BaseLocale.Executer(Pool, Efface, "@m", Client); }
+        }
+
+        /// <summary>Runs Test; nothing may be logged as an error meanwhile (the program shows each in an error window).</summary>
+        private static void SansErreur(Action Test)
+        {
+            System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
+            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+            logger.RensarenLogs.logs.NewLogError += Journal;
+            logger.RensarenLogs.logs.NewLogCritical += Journal;
+            try { Test(); }
+            finally
+            {
+                logger.RensarenLogs.logs.NewLogError -= Journal;
+                logger.RensarenLogs.logs.NewLogCritical -= Journal;
+            }
+            lock (Erreurs) Assert.Empty(Erreurs);
+        }
+
+        /// <summary>
+        /// A customer of the test's own (number No, family, address in Lyon), whose card (the same number) of the type No_TypeCarte, at the rate
+        /// P_Rem and with Passages visits, made today and valid a month, bears the code Code; Test runs, then they go.
+        /// </summary>
+        private static void ClientALaCarte(long No, string Code, long No_TypeCarte, decimal P_Rem, int Passages, Action Test)
+        {
+            const string Efface = "DELETE FROM codecarte WHERE no_code = @m; DELETE FROM code WHERE no_code = @m; " +
+                "DELETE FROM carte WHERE no_carte = @m; DELETE FROM membre WHERE no_membre = @m; DELETE FROM familleclient WHERE no_familleclient = @m; DELETE FROM adresses WHERE no_adresses = @m; ";
+            try
+            {
+                BaseLocale.Executer(Pool, Efface + "INSERT INTO adresses (no_adresses, no_membre, no_pays, ville) VALUES (@m, @m, 16384, 'lyon'); " +
+                    "INSERT INTO familleclient (no_familleclient, no_magasin, no_adresses) VALUES (@m, 16384, @m); INSERT INTO membre (no_membre, no_familleclient, nom, prenom, chef) VALUES (@m, @m, 'fidele', 'paul', true); " +
+                    "INSERT INTO carte (no_carte, no_membre, no_typecarte, p_rem, n_passage, date_emit, date_validite) VALUES (@m, @m, @t, @r, @p, CURRENT_DATE, CURRENT_DATE + 30); " +
+                    "INSERT INTO code (no_code, code, type) VALUES (@m, @c, 3); INSERT INTO codecarte (no_code, no_carte) VALUES (@m, @m)", "@m", No, "@t", No_TypeCarte, "@r", P_Rem, "@p", Passages, "@c", Code);
+                Test();
+            }
+            finally { BaseLocale.Executer(Pool, Efface, "@m", No); }
+        }
+
+        [Fact]
+        public void ADiscountCardScannedAtTheTillShowsItsCustomerAndCardInThePanelAndTakesItsRateOffTheSale()
+        {
+            const long Type = 16384L * 870;
+            BaseLocale.Executer(Pool, "DELETE FROM cartemagasin WHERE no_typecarte = @t; DELETE FROM typecarte WHERE no_typecarte = @t; " +
+                "INSERT INTO typecarte (no_typecarte, libelle, paramobject) VALUES (@t, 'carte de remise', @x); INSERT INTO cartemagasin (no_magasin, no_typecarte) VALUES (16384, @t)",
+                "@t", Type, "@x", new GestionBase.Carte.SerialiseurOption(new GestionBase.Carte.TRemise { PourcentageDefaut = 10 }).ToXml());
+            try
+            {
+                ClientALaCarte(Type + 1, "2900000870017", Type, 10, 0, () => Caisse("0,1,2,65", PortTicket => SansErreur(() =>
+                {
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    // The card scanned first: its customer and its card in the page of the till's panel
+                    Tape(Fenetre, "2900000870017", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.Information.Contains("2 900000 870017") && Fenetre.ControlRecherche.ContainsFocus), "card in the panel");
+                    Assert.Contains("FIDELE Paul", Fenetre.Information);
+                    Assert.Contains("Lyon", Fenetre.Information);
+                    Assert.Matches(@"Pourcentage de remise\s*</th>\s*<td[^>]*>\s*10", Fenetre.Information);
+
+                    // The shirt's S and M: the card's 10 % of 79.80 given as its discount, 71.82 left to pay in cash
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "2001474560029", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
+                    TModReg Remise = Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single();
+                    Assert.Equal(new object[] { "remise fidélité", 7.98m }, new object[] { Remise.Reglement.Libelle, Remise.Rg });
+                    Assert.Contains("Remise accordée", Fenetre.Information);
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 2));
+                    Assert.Equal(71.82m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Last().Rg);
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+
+                    // Written with the customer's card, the discount spread over the lines
+                    const string Debit = "FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d";
+                    Assert.Equal(Type + 1, Convert.ToInt64(Valeur("SELECT l.no_carte " + Debit, "@d", NDebit)));
+                    Assert.Equal(7.98m, Convert.ToDecimal(Valeur("SELECT SUM(d.remise) FROM detvte AS d WHERE d.no_ligvte = (SELECT l.no_ligvte " + Debit + ")", "@d", NDebit)));
+                    Assert.Equal("7.98 81920, 71.82 16384", Convert.ToString(Valeur("SELECT string_agg(round(m.rg, 2) || ' ' || m.no_reglement, ', ' ORDER BY m.rg) FROM modreg AS m WHERE m.no_ligvte = (SELECT l.no_ligvte " + Debit + ")", "@d", NDebit)));
+                })));
+            }
+            finally { BaseLocale.Executer(Pool, "DELETE FROM cartemagasin WHERE no_typecarte = @t; DELETE FROM typecarte WHERE no_typecarte = @t", "@t", Type); }
+        }
+
+        [Fact]
+        public void APointsCardGathersItsSalesAndItsTiersPointsAndTheCustomersRecordListsThem()
+        {
+            const long No = 16384L * 870 + 2;
+            // The demo points card (a point per visit, 10 points at the 5th): its customer's 4th and 5th visits at the till, by a profile
+            // who may also open the customers' records
+            ClientALaCarte(No, "2900000870024", 245760, 0, 3, () => Caisse(string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()), PortTicket => SansErreur(() =>
+            {
+                foreach (string Article in new[] { "2001474560012", "2001474560029" })
+                {
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2900000870024", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.Information.Contains("2 900000 870024") && Fenetre.ControlRecherche.ContainsFocus), "card");
+                    Tape(Fenetre, Article, Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    // The panel counts the points the sale gives: none at the 4th visit, the tier's 10 at the 5th
+                    Assert.Matches(@"Nombre de points\s*</th>\s*<td[^>]*>\s*" + (Article == "2001474560012" ? "0" : "10") + @"\s", Fenetre.Information);
+                    Tape(Fenetre, "esp", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    PortTicket.Imprime = false;
+                    Fenetre.Close();
+                }
+                // The card: its visits, points, amount and total visits
+                Assert.Equal("5 10 79.80 2", Convert.ToString(Valeur("SELECT n_passage || ' ' || n_point || ' ' || round(vente, 2) || ' ' || round(total_passage) FROM carte WHERE no_carte = @c", "@c", No)));
+
+                // Clients › Fiche clients: the customer's purchases list both sales, his cards' tab his visits and points
+                Clients.PlugInfos Module = new Clients.PlugInfos();
+                PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
+                Gestionnaire.AddPlugin(Module, true);
+                Gestionnaire.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                Clients.ListeClients Liste;
+                Clients.ListeComptesAchats Achats = ClientsTests.OngletDuClient<Clients.ListeComptesAchats>(Module, No.ToString(), out Liste);
+                Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Achats, "browseAchats");
+                Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 2), "purchases");
+                ObnoTor.FormFlottante.ConteneurTabForm Onglets = ClientsTests.Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
+                Clients.ListeCartes Cartes = Onglets.TabForms.OfType<Clients.ListeCartes>().Single();
+                Onglets.SelectedTab = Cartes.TabPageInsert;
+                Browse.Browse LignesCartes = ClientsTests.Champ<Browse.Browse>(Cartes, "browseOnglet");
+                Func<string, string> Colonne = Titre => { Listes.BColumnHeader C = LignesCartes.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == Titre); return LignesCartes.Items[0].data[C.Index].formatText(C); };
+                Assert.True(FenetresDeTest.Pump(() => LignesCartes.Items.Count == 1 && Colonne("Passages") == "5" && Colonne("Points") == "10"), "card's tab");
+                Liste.Close();
+            })));
         }
     }
 }

@@ -215,6 +215,7 @@ namespace GestionBase.ClassWrite
                 if (ModificationDebit)
                     DetVte.NoMAJ = false;
             }
+            bool Nouveau = No_Interne.Length == 0;
             Instructions Ins = base.InstructionWrite();
             // Les bons rendus en règlement : leur retour (Date_Retour) écrit, puis compté (n_retour)
             foreach (TModReg ModReg in _ModRegs)
@@ -223,10 +224,15 @@ namespace GestionBase.ClassWrite
                     Ins.Add(ModReg.BonRetour.InstructionWrite());
                     Ins.Add(new InstMajBon(ModReg.BonRetour.No_Interne));
                 }
-            // Un débit d'un client (sa carte) met le client à jour (achats, comptes), comme un détail écrit met à jour
-            // son stock (InstMajDetvte), après lui
+            // Un débit d'un client (sa carte) met le client à jour (achats, comptes) et, nouveau, ajoute ses
+            // compteurs à la carte, comme un détail écrit met à jour son stock (InstMajDetvte), après lui
             if (_C_No_Carte != "%nil%" && _Instruction != null)
+            {
                 _Instruction.Instructions.Add(new InstMajClient(No_Interne));
+                if (Nouveau)
+                    _Instruction.Instructions.Add(new InstMajCarte(_C_No_Carte) { N_Article = N_Article, N_Passage = N_Passage, Vente = Vente, MontantCadeaux = MontantCadeaux,
+                        N_Point = N_Point, TotalArticle = N_Article, TotalPassage = N_Passage, TotalVente = Vente, Date_Vte = _InfoEntete.Date_Vte });
+            }
             return Ins;
         }
     }
