@@ -221,8 +221,8 @@ namespace RepDaemon
     /// Vérifie le profil (actif, hors quarantaine), le mot de passe, les mois, jours et heures
     /// d'accès et l'accès depuis l'extérieur du réseau ; les droits sont ceux du profil ET ceux
     /// que la licence accorde à son type de poste, qui prend un jeton libre de son type. Répond
-    /// =200 avec RepConnectedUser en XML, =200 avec le jeton d'origine (rep_token.xml_def) puis
-    /// =250 ; =530 si refusé ; =506 sans licence valide (aucune session n'est ouverte).
+    /// =200 avec RepConnectedUser en XML, =200 avec le jeton d'origine (rep_token.xml_def), =200 avec
+    /// l'état de la propagation du service (RepState) puis =250 ; =530 si refusé ; =506 sans licence valide (aucune session n'est ouverte).
     /// </summary>
     public class QueryLogin : RepQuery
     {
@@ -369,6 +369,8 @@ namespace RepDaemon
 
             slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, User.ToXml()));
             slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, Token.ToString()));
+            // L'état de la propagation du service, que le poste montre (RepStream.ServiceState) ; ses changements suivent en notices REPSTATE
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, Daemon.Etat.ToXml()));
             return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OK, LoadPack.StringFormat("Bienvenue {0}", User.Name));
         }
 
@@ -700,7 +702,9 @@ namespace RepDaemon
     /// <summary>
     /// traitment &lt;MAJxxx&gt; &lt;arguments&gt; : mise à jour d'un fichier saisi par codes barres
     /// (MAJGeneric), si les droits de l'utilisateur contiennent ceux qu'elle demande (=530
-    /// sinon). Répond =250 avec ses retours (NoReturns en XML) ; =502 pour un traitement inconnu.
+    /// sinon), ou traitement qu'un plug-in inscrit sous ce nom (PluginMAJTraitment : MAJTransfert...),
+    /// si la licence et les droits de l'utilisateur passent ceux de son entrée. Répond =250 avec ses
+    /// retours (NoReturns en XML) ; =502 pour un traitement inconnu.
     /// </summary>
     public class QueryTraitment : RepSessionQuery
     {
@@ -724,11 +728,13 @@ namespace RepDaemon
             string Args;
             string Name = FirstWord(ReceivedPacket.Data, out Args);
             Type TraitementType;
-            if (!_Traitements.TryGetValue(Name, out TraitementType))
+            // Les traitements que les plug-ins inscrivent (PluginMAJTraitment) : la licence et les droits de leur entrée
+            PlugIns.PluginMAJTraitment Module = _Traitements.TryGetValue(Name, out TraitementType) ? null : PlugIns.PluginManager.DefaultManager.SearchMAJTraitmentByEntryName(Name);
+            if (TraitementType == null && Module == null)
                 return BadArgs(ReceivedPacket, LoadPack.StringFormat("Traitement {0} inconnu", Name));
 
-            MAJGeneric Traitement = (MAJGeneric)Activator.CreateInstance(TraitementType);
-            if (!Session(slot).Rights.ContainsAll(Traitement.NeedRights()))
+            MAJGeneric Traitement = (MAJGeneric)Activator.CreateInstance(Module != null ? Module.CallEntry : TraitementType);
+            if (Module != null ? !Module.Control(Daemon(slot).Licence, Session(slot).Rights) : !Session(slot).Rights.ContainsAll(Traitement.NeedRights()))
                 return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.StringFormat("Vous n'avez pas les droits nécessaires pour «{0}»", Traitement.GetTraitmentName()));
 
             RepEnvironment Env = Environment(slot);
@@ -922,7 +928,10 @@ namespace RepDaemon
     }
 
     /// <summary>
-    /// ctrlrep getrepsstatus : l'état du service (RepState) en notice «GREPSTAT», puis =250
+    /// ctrlrep getrepsstatus : l'état du service (RepState) puis celui de chacun de ses services secondaires liés, en
+    /// notices «GREPSTAT», puis =250. ctrlrep &lt;TypeCtrlRep&gt; (PauseUpload, ResumeDownload...) : arrête ou reprend
+    /// l'envoi vers le superviseur ou la réception depuis lui, avec le droit de configurer la réplication (=530
+    /// sinon) ; =250
     /// </summary>
     public class QueryCtrlRep : RepSessionQuery
     {
@@ -933,14 +942,26 @@ namespace RepDaemon
 
         protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
         {
-            if (ReceivedPacket.Data.Trim().ToUpperInvariant() != "GETREPSSTATUS")
-                return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", ReceivedPacket.Data.Trim()));
-
             RepDaemon Daemon = RepQuery.Daemon(slot);
-            RepState State = new RepState();
-            State.ServiceID = new RepState.IDReplicateur(Daemon.Config.ListenAddress != "" ? Daemon.Config.ListenAddress : Daemon.Config.HostName, Daemon.Config.ListenPort, (int)Daemon.Environment.NUR);
-            State.RepErrCount = 0;
-            slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", State.ToXml()));
+            string Action = ReceivedPacket.Data.Trim();
+            if (Action.ToUpperInvariant() != "GETREPSSTATUS")
+            {
+                CronArgsCtrlRep.TypeCtrlRep Controle;
+                if (!Enum.TryParse(Action, true, out Controle) || !Enum.IsDefined(typeof(CronArgsCtrlRep.TypeCtrlRep), Controle))
+                    return BadArgs(ReceivedPacket, LoadPack.StringFormat("Action {0} inconnue", Action));
+                if (!Session(slot).Rights.ContainsAll(IOLicence.CSTRights.Admin_ConfigRep))
+                    return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Vous n'avez pas le droit de configurer la réplication"));
+                Daemon.ControleReplication(Controle);
+                return Answer(ReceivedPacket, TemplateObjet.EnumDescription.ReturnDescription(Controle));
+            }
+
+            slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", Daemon.Etat.ToXml()));
+            foreach (TALDABEXSlot Slot in Daemon.Slots)
+            {
+                RepSession Fils = Slot.ContextData as RepSession;
+                if (Fils != null && Fils.EtatReplicateur != null)
+                    slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", Fils.EtatReplicateur.ToXml()));
+            }
             return Answer(ReceivedPacket, LoadPack.Translate("Etat des services envoyé"));
         }
     }
@@ -1128,6 +1149,144 @@ namespace RepDaemon
             Daemon.RestoreBase(new ProgressTraitment(), Backup);
             File.Delete(Backup);
             return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.OKRestartRequired, LoadPack.Translate("Base de données restaurée : reconnectez-vous"));
+        }
+    }
+
+    /// <summary>
+    /// replogin &lt;InterRepLoginParams en XML&gt; : un service secondaire se lie à ce service, son superviseur. Il
+    /// signe le défi de hello de la phrase de la licence (LicenceSign, comme un mot de passe pour login) et donne son
+    /// NUR, son adresse et son port. =250 ; =530 si la signature ou le NUR est refusé ; =506 sans licence valide
+    /// </summary>
+    public class QueryRepLogin : RepSessionQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "replogin";
+        }
+
+        protected override bool NeedUser
+        {
+            get { return false; }
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            RepSession Session = RepQuery.Session(slot);
+            InterRepLoginParams Params = SerializableXml<InterRepLoginParams>.LoadFromXML(ReceivedPacket.Data);
+            if (Params == null)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Paramètres de liaison illisibles"));
+            string Challenge = Session.Challenge;
+            Session.Challenge = "";
+            if (Challenge == "" || Params.LicenceSign != TALDABEXAuthChallengeResponse.GetResponse(Daemon.Licence.Passphrase, Challenge)
+                || Params.NUR <= 0 || Params.NUR > 0x3FFF || Params.NUR == Daemon.Environment.NUR)
+            {
+                Daemon.AddLogWarning(LoadPack.StringFormat("Liaison d'un service secondaire refusée depuis {0}", slot.RemoteName));
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Service de réplication refusé"));
+            }
+            Session.Replicateur = Params;
+            Session.EtatReplicateur = new RepState();
+            Session.EtatReplicateur.ServiceID = new RepState.IDReplicateur(Params.HostName, Params.Port, Params.NUR);
+            slot.SlotName = LoadPack.StringFormat("service {0}:{1}", Params.HostName, Params.Port);
+            Daemon.Information(LoadPack.StringFormat("Service secondaire {0} (NUR {1}) lié depuis {2}", slot.SlotName, Params.NUR, slot.RemoteName));
+            return Answer(ReceivedPacket, Daemon.NoReplicateur);
+        }
+    }
+
+    /// <summary>
+    /// Base des commandes d'un service secondaire lié (replogin) : =530 pour une autre liaison
+    /// </summary>
+    public abstract class RepLinkQuery : RepSessionQuery
+    {
+        protected override bool NeedUser
+        {
+            get { return false; }
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket)
+        {
+            if (Session(slot).Replicateur == null)
+                return TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.LoginRefused, LoadPack.Translate("Liaison de service de réplication requise"));
+            return Execute(slot, ReceivedPacket, Session(slot).Replicateur.NUR);
+        }
+
+        protected abstract TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, int NUR);
+    }
+
+    /// <summary>
+    /// repmap &lt;sens permis&gt; &lt;sens synchronisés&gt; &lt;carte&gt; : la carte des opérations que tient le service
+    /// secondaire (RepMap.SaveToString) et ses sens de propagation (RepState.PropagateWay) ; ceux qu'il vient de
+    /// synchroniser marquent sa ligne. =200 avec la carte de ce service, puis =250
+    /// </summary>
+    public class QueryRepMap : RepLinkQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "repmap";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, int NUR)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            string[] Args = ReceivedPacket.Data.Trim().Split(new char[] { ' ' }, 3);
+            if (Args.Length < 2)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Sens de propagation et carte attendus"));
+            Session(slot).EtatReplicateur.IsPropagating = (RepState.PropagateWay)Convert.ToInt32(Args[0]);
+            Daemon.SynchronisationFils(new ProgressTraitment(), NUR, (RepState.PropagateWay)Convert.ToInt32(Args[1]), RepGestionBase.Replication.Utilities.RepMap.CreateFromString(Daemon, Args.Length > 2 ? Args[2] : ""));
+            slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, Daemon.LocalReplicationMap.SaveToString()));
+            return Answer(ReceivedPacket, Daemon.NoReplicateur);
+        }
+    }
+
+    /// <summary>
+    /// repput &lt;RepJob en XML&gt; : une opération du service secondaire, appliquée comme un travail du fils ; =250
+    /// avec ses retours (NoReturns en XML)
+    /// </summary>
+    public class QueryRepPut : RepLinkQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "repput";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, int NUR)
+        {
+            RepJob Job = SerializableXml<RepJob>.LoadFromXML(ReceivedPacket.Data);
+            if (Job == null || Job.Id == 0)
+                return BadArgs(ReceivedPacket, LoadPack.Translate("Impossible de déserialiser le travail !"));
+            return Answer(ReceivedPacket, Daemon(slot).Appliquer(new ProgressTraitment(), Job, RepJob.OperationWay.OuterFromChild, slot.Id).ToXml());
+        }
+    }
+
+    /// <summary>
+    /// repget &lt;carte&gt; : les opérations de ce service que la carte du service secondaire n'a pas, de tous les
+    /// magasins ou d'un des siens (ReplicationFiltersConfig), au plus RepDaemon.NbOperationsParEnvoi : un =200 par
+    /// opération (RepJob en XML), puis =250
+    /// </summary>
+    public class QueryRepGet : RepLinkQuery
+    {
+        public override string GetQueryCmd()
+        {
+            return "repget";
+        }
+
+        protected override TALDABEXPacket Execute(TALDABEXSlot slot, TALDABEXPacket ReceivedPacket, int NUR)
+        {
+            RepDaemon Daemon = RepQuery.Daemon(slot);
+            ProgressTraitment Traitment = new ProgressTraitment();
+            List<RepJob> Jobs;
+            IDbConnection Connection = Daemon.SqlPool.GetConnection(Traitment);
+            try
+            {
+                Jobs = Daemon.OperationsManquantes(Traitment, Connection, RepGestionBase.Replication.Utilities.RepMap.CreateFromString(Daemon, ReceivedPacket.Data.Trim()), Daemon.FiltreDe(Traitment, Connection, NUR));
+            }
+            finally
+            {
+                Daemon.SqlPool.Close(Connection);
+            }
+            foreach (RepJob Job in Jobs)
+                slot.SendPacket(TALDABEXPacket.BuildResponse(ReceivedPacket, (int)RepProtocol.Data, Job.ToXml()));
+            return Answer(ReceivedPacket, Jobs.Count.ToString());
         }
     }
 }

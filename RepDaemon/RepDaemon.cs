@@ -22,7 +22,7 @@ namespace RepDaemon
     /// machine, se relie à sa base PostgreSQL, écoute sur ses adresses et répond aux commandes
     /// du protocole TALDABEX (hello, serverinfos, profiles, login, ping, bye).
     /// </summary>
-    public class RepDaemon : ReplicationDaemon
+    public partial class RepDaemon : ReplicationDaemon
     {
         /// <summary>Mode de lancement du programme hôte (console, service...)</summary>
         public static UpdateParams.ExecutingMethod _ExecutingMethod = UpdateParams.ExecutingMethod.Console;
@@ -60,7 +60,8 @@ namespace RepDaemon
         public RepDaemon(VLogger Logs, RepConfigsCollection Collection, RepConfig Config, string ConfFile)
             : base(Logs, new IVNWQuery[] { new QueryHello(), new QueryServerInfos(), new QueryProfiles(), new QueryLogin(), new QueryPing(), new QueryBye(), new QueryLaunchCron(),
                 new QueryWriteBase(), new QueryTransaction(), new QueryCommit(), new QueryRollBack(), new QueryTraitment(), new QueryFile(),
-                new QueryLiveQuery(), new QueryQueryCache(), new QueryCtrlRep(), new QueryIntercept(), new QueryCtrlCopy(), new QueryLocalResync(), new QueryQueueWork(), new QueryRestore() })
+                new QueryLiveQuery(), new QueryQueryCache(), new QueryCtrlRep(), new QueryIntercept(), new QueryCtrlCopy(), new QueryLocalResync(), new QueryQueueWork(), new QueryRestore(),
+                new QueryRepLogin(), new QueryRepMap(), new QueryRepPut(), new QueryRepGet() })
         {
             _Collection = Collection;
             _ConfFile = ConfFile;
@@ -79,6 +80,7 @@ namespace RepDaemon
             {
                 if (!_LicenceValid)
                     return;
+                DemarrerPropagation();
                 _LastCronCheck = DateTime.Now.AddSeconds(-DateTime.Now.Second);
                 _ScanAlertes = new norteRo.StockMini.ScanStockIdealAlerts(_GeneralTraitment, this);
                 _CronTimer = new Timer(CronCheck, null, (60 - DateTime.Now.Second) * 1000, 60000);
@@ -92,6 +94,7 @@ namespace RepDaemon
             };
             DaemonStopped += delegate (TALDABEXDaemon Daemon)
             {
+                ArreterPropagation();
                 if (_CronTimer != null)
                     _CronTimer.Dispose();
                 _CronTimer = null;
@@ -594,9 +597,24 @@ namespace RepDaemon
             });
         }
 
+        /// <summary>
+        /// De nouvelles opérations à propager (hors données locales) : la liaison au superviseur les envoie, sauf
+        /// celles qui en viennent ; les services secondaires liés, sauf celui d'où elles viennent, sont prévenus
+        /// (REPNEWOPS) et viennent les chercher
+        /// </summary>
         public override void SignalNewOperations(DalvaFen.Constantes.RepPriorities Priority, RepJob.OperationWay OpWay, int IdSlot)
         {
             AddLogDebug(LoadPack.StringFormat("Nouvelles opérations ({0}, {1}) de la liaison {2}", Priority, OpWay, IdSlot));
+            if (Priority == DalvaFen.Constantes.RepPriorities.Local)
+                return;
+            if (OpWay != RepJob.OperationWay.OuterFromParent)
+                _Reveil.Set();
+            foreach (TALDABEXSlot Slot in Slots)
+            {
+                RepSession Session = Slot.ContextData as RepSession;
+                if (Session != null && Session.Replicateur != null && Slot.Id != IdSlot)
+                    Slot.PlanPacket(TALDABEXPacket.BuildNotice("REPNEWOPS", NoReplicateur));
+            }
         }
 
         public override void OnNewDelayedOperations()

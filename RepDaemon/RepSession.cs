@@ -28,6 +28,12 @@ namespace RepDaemon
         /// <summary>Notices optionnelles que la liaison intercepte (intercept ON), en majuscules</summary>
         public readonly System.Collections.Generic.HashSet<string> Intercepted = new System.Collections.Generic.HashSet<string>();
 
+        /// <summary>Service de réplication secondaire authentifié par replogin (ce service est son superviseur), null pour un poste</summary>
+        public InterRepLoginParams Replicateur = null;
+
+        /// <summary>Etat que le service secondaire a donné à son dernier repmap (GREPSTAT de ctrlrep getrepsstatus)</summary>
+        public RepClient.RepMessaging.RepState EtatReplicateur = null;
+
         /// <summary>Vrai après un login accepté</summary>
         public bool Authentified
         {

@@ -362,8 +362,11 @@ namespace RepClient
                RepConnectedUser Infos_User = RepConnectedUser.LoadFromXMLWithError(Login.StringDatas[0]);
                // Une seconde ligne de données, si le service la donne, porte le jeton d'origine (xml_def de rep_token)
                IOLicence.OriginalToken Original = Login.StringDatas.Length > 1 ? IOLicence.OriginalToken.LoadFromXml(Login.StringDatas[1]) : null;
+               // Une troisième, l'état de la propagation du service ; ses changements suivent en notices REPSTATE
+               RepState State = Login.StringDatas.Length > 2 ? RepState.LoadFromXML(Login.StringDatas[2]) : null;
                lock (_StateMutex)
                {
+                  _ServiceState = State;
                   _CurrentUser = Infos_User;
                   _CurrentRights = IOLicence.Rights.FromString(Infos_User.Rights, false);
                   _CurrentToken = new SessionToken(Service.NoMagasin, Config.no_caisse, Original);

@@ -70,6 +70,21 @@ namespace Rensaren.Tests
         /// </summary>
         public static Service Start(params IOLicenceOptions[] Options)
         {
+            return Start("repdconf.xml", null, Options);
+        }
+
+        /// <summary>
+        /// The store's service of 062_MisaTia/conf/repdconf-magasin.xml (its database rensaren_magasin) as Start starts the
+        /// head office's, its supervisor the given service on its port: the licence of the head office's serial and NUR 1.
+        /// </summary>
+        public static Service StartMagasin(Service Siege)
+        {
+            return Start("repdconf-magasin.xml", Siege);
+        }
+
+        private static Service Start(string Fichier, Service Siege, params IOLicenceOptions[] Options)
+        {
+            int NUR = Siege == null ? 0 : 1;
             Service Started = new Service();
             Started.Dir = Path.Combine(Path.GetTempPath(), "behind-licence-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Started.Dir);
@@ -82,7 +97,9 @@ namespace Rensaren.Tests
                 finally { Probe.Stop(); }
             }
 
-            RepConfigsCollection Conf = SerializableXml<RepConfigsCollection>.LoadFromXmlFileWithError(Path.Combine(Racine(), "062_MisaTia", "conf", "repdconf.xml"));
+            RepConfigsCollection Conf = SerializableXml<RepConfigsCollection>.LoadFromXmlFileWithError(Path.Combine(Racine(), "062_MisaTia", "conf", Fichier));
+            if (Siege != null)
+                Conf.RepServices[0].FallBackMasterRep.Port = (ushort)Siege.Port;
             Conf.RepServices[0].ListenAddress = "127.0.0.1";
             Conf.RepServices[0].ListenPort = (short)Started.Port;
             Conf.RepServices[0].LicencePath = Started.Dir + Path.DirectorySeparatorChar;
@@ -101,7 +118,7 @@ namespace Rensaren.Tests
 
             // What RepDaemon.InitLicence leaves once a licence passes
             Dictionary<IOLicenceOptions, string> Accordees = new Dictionary<IOLicenceOptions, string>();
-            Accordees[IOLicenceOptions.Serial] = "TEST-" + Started.Port;
+            Accordees[IOLicenceOptions.Serial] = Siege == null ? "TEST-" + Started.Port : Siege.Daemon.Licence.LicenceID;
             Accordees[IOLicenceOptions.Name] = "société de démonstration";
             foreach (IOLicenceOptions Nombre in new IOLicenceOptions[] { IOLicenceOptions.NbMagasins, IOLicenceOptions.NbCaisses, IOLicenceOptions.NbPosteGestions, IOLicenceOptions.NbPosteConsultations, IOLicenceOptions.NbShowRooms, IOLicenceOptions.NbConsoles, IOLicenceOptions.NbNegoces })
                 Accordees[Nombre] = "1";
@@ -112,16 +129,9 @@ namespace Rensaren.Tests
                 Jetons[Kind] = new Rights(true).SaveToString();
             typeof(IOLicence.IOLicence).GetField("_Options", Prive).SetValue(Started.Daemon.Licence, Accordees);
             typeof(IOLicence.IOLicence).GetField("_TokenRights", Prive).SetValue(Started.Daemon.Licence, Jetons);
-            object Keeper = Activator.CreateInstance(typeof(IOLicenceKeeper), Prive, null, new object[] { IOLicenceKeeper.GetComputerID(), Started.Daemon.Licence.LicenceID, 0 }, null);
+            object Keeper = Activator.CreateInstance(typeof(IOLicenceKeeper), Prive, null, new object[] { IOLicenceKeeper.GetComputerID(), Started.Daemon.Licence.LicenceID, NUR }, null);
             typeof(RepGestionBase.ReplicationDaemon).GetField("_environment", Prive).SetValue(Started.Daemon, Keeper);
             typeof(RepDaemon.RepDaemon).GetField("_LicenceValid", Prive).SetValue(Started.Daemon, true);
-
-            // The tokens the licence comes with, one of each kind, given to this service (its NUR), in place of those a
-            // service of an earlier test left when it ended without its disposal (one service runs at a time)
-            BaseLocale.Executer(Started.Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-%");
-            foreach (TokenKind Kind in Enum.GetValues(typeof(TokenKind)))
-                BaseLocale.Executer(Started.Daemon.SqlPool, "INSERT INTO rep_token (no_rep_token, no_rep_replicateur, uid, type, xml_def) SELECT COALESCE(MAX(no_rep_token), 0) + 1, 0, @uid, @type, @xml FROM rep_token",
-                    "uid", "test-" + Started.Port + "-" + (int)Kind, "type", (int)Kind, "xml", "<orgtoken type=\"" + (int)Kind + "\" uid=\"test-" + Started.Port + "-" + (int)Kind + "\" expire=\"" + DateTime.Now.AddDays(1).ToString("s") + "\" />");
 
             Started.Runner = new Thread(Started.Farm.Run);
             Started.Runner.Start();
@@ -132,6 +142,17 @@ namespace Rensaren.Tests
                 catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
             }
             Probing.Close();
+
+            // A store's service has its line in rep_replicateur, that its tokens name, once it registered with its head office
+            for (int i = 0; i < 300 && Siege != null && Convert.ToInt64(BaseLocale.Lire(Started.Daemon.SqlPool, "SELECT COUNT(*) FROM rep_replicateur WHERE no_rep_replicateur = @nur", "nur", (long)NUR)) == 0; i++)
+                Thread.Sleep(100);
+            // The tokens the licence comes with, one of each kind, given to this service (its NUR), in place of those a
+            // service of an earlier test left when it ended without its disposal (one service a database runs at a time)
+            BaseLocale.Executer(Started.Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-%");
+            foreach (TokenKind Kind in Enum.GetValues(typeof(TokenKind)))
+                BaseLocale.Executer(Started.Daemon.SqlPool, "INSERT INTO rep_token (no_rep_token, no_rep_replicateur, uid, type, xml_def) SELECT COALESCE(MAX(no_rep_token), 0) + 1, @nur, @uid, @type, @xml FROM rep_token",
+                    "nur", (long)NUR, "uid", "test-" + Started.Port + "-" + (int)Kind, "type", (int)Kind, "xml", "<orgtoken type=\"" + (int)Kind + "\" uid=\"test-" + Started.Port + "-" + (int)Kind + "\" expire=\"" + DateTime.Now.AddDays(1).ToString("s") + "\" />");
+
             return Started;
         }
 

@@ -371,6 +371,10 @@ namespace RepGestionBase.Replication
             IDbDataParameter parametre = command.CreateParameter();
             parametre.ParameterName = nom;
             parametre.DbType = DbType.String;
+            // Sent untyped, as EchappeSql's literal: PostgreSQL gives it the column's type (a bigint key compared
+            // with a text value has no operator)
+            if (parametre is Npgsql.NpgsqlParameter)
+                ((Npgsql.NpgsqlParameter)parametre).NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
             // Null is sent as an empty string, matching EchappeSql.
             parametre.Value = valeur == null ? (object)string.Empty : valeur;
             command.Parameters.Add(parametre);
