@@ -89,5 +89,51 @@ namespace Rensaren.Tests
                 }
             });
         }
+
+        /// <summary>A season written through the client's session, as the client writes its rows (writebase)</summary>
+        internal static void Saison(string Libelle)
+        {
+            Instructions Insert = new Instructions();
+            Insert.Add(new InstructionInsert("saison", new Field("libelle", Libelle)));
+            new ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(Insert, RepPriorities.Normal, JobTypes.Replication, null);
+        }
+
+        [Fact]
+        public void WithTheHeadOfficeStoppedTheStoreStillWritesAndItsOperationsArriveOnceItIsBack()
+        {
+            string Libelle = "saison " + Guid.NewGuid().ToString("N");
+            SiegeEtMagasin((Siege, Magasin) =>
+            {
+                Siege.Daemon.Stop();
+                Assert.True(Attendre(() => Magasin.Daemon.Etat.IsPropagating == RepState.PropagateWay.None, 30), "store alone");
+
+                BehindLicence.Login(Magasin, "gestion", "demo");
+                Saison(Libelle);
+                Assert.Equal(1L, Compte(Magasin, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle));
+                Assert.Equal(0L, Compte(Siege, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle));
+
+                Siege.Daemon.Start();
+                Assert.True(Attendre(() => Compte(Siege, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle) == 1, 60), "season at the head office once it is back");
+                Assert.True(Attendre(() => Magasin.Daemon.Etat.IsPropagating == LesDeuxSens, 30), "store linked again");
+            });
+        }
+
+        [Fact]
+        public void OperationsHeldByBothServicesAreCleanedFromBothBases()
+        {
+            string Premiere = "saison " + Guid.NewGuid().ToString("N"), Seconde = "saison " + Guid.NewGuid().ToString("N");
+            SiegeEtMagasin((Siege, Magasin) =>
+            {
+                BehindLicence.Login(Magasin, "gestion", "demo");
+                Saison(Premiere);
+                long Operation = Convert.ToInt64(BaseLocale.Lire(Magasin.Daemon.SqlPool, "SELECT op_id FROM operations WHERE instruction LIKE @l", "l", "%" + Premiere + "%"));
+                Assert.True(Attendre(() => Compte(Siege, "SELECT COUNT(*) FROM operations WHERE op_id = @o", "o", Operation) == 1, 60), "operation at the head office");
+                // The last operation of a service and priority stays: the next one lets the first go
+                Saison(Seconde);
+                foreach (BehindLicence.Service Service in new[] { Siege, Magasin })
+                    Assert.True(Attendre(() => Compte(Service, "SELECT COUNT(*) FROM operations WHERE op_id = @o", "o", Operation) == 0, 60), "operation cleaned at " + Service.Daemon);
+                Assert.Equal(1L, Compte(Siege, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Seconde));
+            });
+        }
     }
 }
