@@ -7,7 +7,7 @@ namespace CronDesigner
     /// <summary>
     /// Les tâches dont les fenêtres d'options sont celles de ce module : une analyse de la base
     /// (ArgsMReportConf), un message aux profils (ArgsMessageConf), la sauvegarde de la base
-    /// (ArgsSaveBDDConf).
+    /// (ArgsSaveBDDConf), le contrôle de la réplication avec le service superviseur (ArgsCtrlRepConf).
     /// </summary>
     public class PlugInfos : Plugin
     {
@@ -22,6 +22,7 @@ namespace CronDesigner
                 new PluginCronTache(LoadPack.Translate("Analyse"), typeof(EditionsSpec.Cron.EditMReport), "CronDesigner.CronTabConfControls.ArgsMReportConf", LoadPack.Translate("Editions")),
                 new PluginCronTache(LoadPack.Translate("Message"), typeof(RepGestionBase.Utilitaire.TacheCron.TacheCronMessage), "CronDesigner.CronTabConfControls.ArgsMessageConf", LoadPack.Translate("Administration")),
                 new PluginCronTache(LoadPack.Translate("Sauvegarde de la base"), typeof(RepGestionBase.Utilitaire.TacheCron.TacheCronSaveBDD), "CronDesigner.CronTabConfControls.ArgsSaveBDDConf", LoadPack.Translate("Administration"), CSTRights.Admin_SaveBDD),
+                new PluginCronTache(LoadPack.Translate("Contrôle de la réplication"), typeof(RepDaemon.TachesCron.ControleReplication), "CronDesigner.CronTabConfControls.ArgsCtrlRepConf", LoadPack.Translate("Administration"), CSTRights.Admin_ConfigRep),
             };
         }
     }

@@ -853,6 +853,34 @@ namespace Rensaren
             traitment.BeginExecute(this, new object[0]);
         }
 
+        /// <summary>
+        /// Menu du voyant de la liaison : arrêter ou reprendre l'envoi des données vers le service superviseur, leur
+        /// réception, ou les deux, selon ce que le service permet (RepState.OptionPropagate), avec le droit de
+        /// configurer la réplication
+        /// </summary>
+        private void vContextMenu1_Popup(object sender, EventArgs e)
+        {
+            RepStream replicateur = SGBDM.Replicateur;
+            RepClient.RepMessaging.RepState state = replicateur.ServiceState;
+            bool allowed = state != null && replicateur.CurrentRights != null && replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Admin_ConfigRep);
+            VMenuItem[] items = new VMenuItem[] { vMenuItem2, vMenuItem3, vMenuItem4 };
+            RepClient.RepMessaging.RepState.PropagateWay[] ways = new RepClient.RepMessaging.RepState.PropagateWay[] { RepClient.RepMessaging.RepState.PropagateWay.Send, RepClient.RepMessaging.RepState.PropagateWay.Receive, RepClient.RepMessaging.RepState.PropagateWay.Send | RepClient.RepMessaging.RepState.PropagateWay.Receive };
+            RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep[] pauses = new RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep[] { RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep.PauseUpload, RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep.PauseDownload, RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep.PauseUploadAndDownload };
+            for (int i = 0; i < items.Length; i++)
+            {
+                // Chaque reprise suit son arrêt dans l'énumération
+                RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep control = state != null && (state.OptionPropagate & ways[i]) == ways[i] ? pauses[i] : pauses[i] + 1;
+                items[i].Tag = control;
+                items[i].Text = EnumDescription.ReturnDescription(control);
+                items[i].Enabled = allowed;
+            }
+        }
+
+        private void CtrlRepMenuItem_Click(object sender, EventArgs e)
+        {
+            _sendCtrlRep(NetworkLayer.Comm.TALDABEXPacket.BuildQuery("CTRLREP", ((RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep)((MenuItem)sender).Tag).ToString()));
+        }
+
         private void PauseRep_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
             SGBDM.Replicateur.Send(Source, (NetworkLayer.Comm.TALDABEXPacket)Source.ContextData);
@@ -1059,6 +1087,7 @@ namespace Rensaren
             DiodeRepLink.Size = new Size(12, 12);
             DiodeRepLink.TabIndex = 0;
             DiodeRepLink.TabStop = false;
+            DiodeRepLink.ContextMenu = vContextMenu1;
             vToolTip.SetToolTip(DiodeRepLink, "");
             // 
             // DiodeRepSecure
@@ -1117,6 +1146,7 @@ namespace Rensaren
             vContextMenu1.ColorBar = SystemColors.Highlight;
             vContextMenu1.IconMenu = null;
             vContextMenu1.MenuItems.AddRange(new VMenuItem[] { vMenuItem2, vMenuItem3, vMenuItem4 });
+            vContextMenu1.Popup += new EventHandler(vContextMenu1_Popup);
             // 
             // vMenuItem2
             // 
@@ -1125,6 +1155,7 @@ namespace Rensaren
             vMenuItem2.Index = 0;
             vMenuItem2.OwnerDraw = true;
             vMenuItem2.Text = "vMenuItem2";
+            vMenuItem2.Click += new EventHandler(CtrlRepMenuItem_Click);
             // 
             // vMenuItem3
             // 
@@ -1133,6 +1164,7 @@ namespace Rensaren
             vMenuItem3.Index = 1;
             vMenuItem3.OwnerDraw = true;
             vMenuItem3.Text = "vMenuItem3";
+            vMenuItem3.Click += new EventHandler(CtrlRepMenuItem_Click);
             // 
             // vMenuItem4
             // 
@@ -1141,6 +1173,7 @@ namespace Rensaren
             vMenuItem4.Index = 2;
             vMenuItem4.OwnerDraw = true;
             vMenuItem4.Text = "vMenuItem4";
+            vMenuItem4.Click += new EventHandler(CtrlRepMenuItem_Click);
             // 
             // toolStripBox
             // 
@@ -1441,7 +1474,9 @@ namespace Rensaren
 
         private void Replicateur_ServiceStateChange(RepStream Replicateur)
         {
-            Invoke(new ThreadStart(delegate { Handle_LinkRepStats(Replicateur, Replicateur.LinkState); }));
+            // Sans attendre : la notice vient du fil d'écoute de la liaison, que le fil de la fenêtre peut attendre (une
+            // réponse, la fermeture de la liaison)
+            BeginInvoke(new ThreadStart(delegate { Handle_LinkRepStats(Replicateur, Replicateur.LinkState); }));
         }
 
         private void Replicateur_LinkStatusChange(RepStream Replicateur)

@@ -21,7 +21,7 @@ namespace Rensaren.Tests
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
         /// <summary>The task's entry, among the plug-ins found as the client and the service find them.</summary>
-        private static PlugIns.PluginCronTache Entree(Type Tache)
+        internal static PlugIns.PluginCronTache Entree(Type Tache)
         {
             return PlugIns.PluginManager.DefaultManager.CronTasks.Cast<PlugIns.PluginCronTache>().Single(t => t.TacheCronObjectType == Tache);
         }
@@ -30,7 +30,7 @@ namespace Rensaren.Tests
         /// The task row as the record reads it from cron_tab, with Config; the options tab chosen; gives the window
         /// it shows.
         /// </summary>
-        private static ICronConfControl Onglet(CronDesigner.CronTabRecord Fiche, Type Tache, string Config)
+        internal static ICronConfControl Onglet(CronDesigner.CronTabRecord Fiche, Type Tache, string Config)
         {
             typeof(CronDesigner.CronTabRecord).GetMethod("ReceiptSQLData", Prive).Invoke(Fiche, new object[] { new[] {
                 "16384", "16384", "tâche", "0", "0", "*", "*", "*", "*", Entree(Tache).GetUniqueIdentifier(), Config, "0" } });

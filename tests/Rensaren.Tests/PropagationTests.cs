@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using DalvaFen.Constantes;
 using LienSGBDM;
 using RepClient.RepMessaging;
@@ -134,6 +136,123 @@ namespace Rensaren.Tests
                     Assert.True(Attendre(() => Compte(Service, "SELECT COUNT(*) FROM operations WHERE op_id = @o", "o", Operation) == 0, 60), "operation cleaned at " + Service.Daemon);
                 Assert.Equal(1L, Compte(Siege, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Seconde));
             });
+        }
+
+        /// <summary>A profile of the store's base holding every right (Admin_ConfigRep among them), for Test</summary>
+        static void AvecToutesLesDroits(BehindLicence.Service Magasin, Action Test)
+        {
+            const long NoProfil = 999 * 16384L + 83;
+            BehindLicence.Profil(Magasin.Daemon.SqlPool, NoProfil, "controle83", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+            try { Test(); }
+            finally { BaseLocale.Executer(Magasin.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil); }
+        }
+
+        /// <summary>The main window shown and the store's all-rights profile logged in on it, as a user starts the program</summary>
+        static void FenetrePrincipale(BehindLicence.Service Magasin, Action<Rensaren.formRensaren> Test)
+        {
+            AvecToutesLesDroits(Magasin, () => FenetresDeTest.Run(() =>
+            {
+                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
+                Rensaren.formRensaren Main = new Rensaren.formRensaren();
+                try
+                {
+                    Main.Show();
+                    BehindLicence.Login(Magasin, "controle83", "demo");
+                    FenetresDeTest.Pump(500);
+                    Test(Main);
+                }
+                finally
+                {
+                    SGBDM.Replicateur.Close();
+                    Main.Kill();
+                    Parametre.CurrentUser.ConfortParams = Confort;
+                    Parametre.CurrentUser.Params = Parametres;
+                }
+            }));
+        }
+
+        /// <summary>What the main window's connection light tells of the propagation (its tooltip's last line)</summary>
+        static bool Montre(Rensaren.formRensaren Main, string Propagation)
+        {
+            Control Voyant = (Control)typeof(Rensaren.formRensaren).GetField("DiodeRepLink", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Main);
+            return Main.vToolTip.GetToolTip(Voyant).EndsWith("Propagation des données: " + Propagation);
+        }
+
+        /// <summary>The replication-control task's options as the task record's tab saves them, Action chosen in its list</summary>
+        static string OptionsDuControle(RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep Action)
+        {
+            CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+            using (Form F = Fiche.GetNewRecordWindow())
+            {
+                F.Show();
+                Control Options = (Control)OptionsDesTachesTests.Onglet(Fiche, typeof(RepDaemon.TachesCron.ControleReplication), "");
+                MelnoBex.AvComboBoxEnum Liste = Options.Controls.OfType<MelnoBex.AvComboBoxEnum>().Single();
+                Liste.SelectedItem = Liste.Items.Cast<object>().Single(i => Liste.GetItemText(i) == EnumDescription.ReturnDescription(Action));
+                return ((RepGestionBase.Utilitaire.TacheCron.ICronConfControl)Options).SaveToString();
+            }
+        }
+
+        [Fact]
+        public void TheReplicationControlTaskStopsTheStoresSendingUntilTheTaskThatResumesIt()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            string Libelle = "saison " + Guid.NewGuid().ToString("N");
+            SiegeEtMagasin((Siege, Magasin) => FenetrePrincipale(Magasin, Main =>
+            {
+                Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running");
+
+                // Système › Gestion des tâches automatisées: the task among the others, its action chosen in its options, run now
+                foreach (RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep Action in new[] { RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep.PauseUpload, RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep.ResumeUpload })
+                {
+                    RepGestionBase.Utilitaire.TacheCron.CronTacheLaunchArgs Tache = new RepGestionBase.Utilitaire.TacheCron.CronTacheLaunchArgs("contrôle", "CronDesigner", typeof(RepDaemon.TachesCron.ControleReplication), RepGestionBase.Utilitaire.TacheCron.CronTabOptions.None, OptionsDuControle(Action));
+                    Assert.Equal(250, (int)SGBDM.Replicateur.Send(new ProgressTraitment(), Tache.GetQuery()).AnswerCode);
+                    if (Action == RepGestionBase.Utilitaire.TacheCron.CronArgsCtrlRep.TypeCtrlRep.PauseUpload)
+                    {
+                        Assert.True(FenetresDeTest.Pump(() => Montre(Main, "Réception des données seulement")), "receiving only");
+                        Saison(Libelle);
+                        FenetresDeTest.Pump(5000);
+                        Assert.Equal(0L, Compte(Siege, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle));
+                    }
+                }
+                Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running again");
+                Assert.True(FenetresDeTest.Pump(() => Compte(Siege, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle) == 1, 60000), "season sent once resumed");
+            }));
+        }
+
+        /// <summary>The connection light's menu as a right click opens it (its items named for the service's state): the item Texte clicked</summary>
+        static void Menu(Rensaren.formRensaren Main, string Texte)
+        {
+            Control Voyant = (Control)typeof(Rensaren.formRensaren).GetField("DiodeRepLink", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Main);
+            typeof(ContextMenu).GetMethod("OnPopup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Voyant.ContextMenu, new object[] { EventArgs.Empty });
+            MenuItem Item = Voyant.ContextMenu.MenuItems.Cast<MenuItem>().Single(i => i.Text == Texte);
+            Assert.True(Item.Enabled);
+            Item.PerformClick();
+        }
+
+        [Fact]
+        public void TheConnectionLightsMenuStopsTheReceptionFromTheHeadOfficeUntilItIsResumed()
+        {
+            string Libelle = "saison " + Guid.NewGuid().ToString("N");
+            SiegeEtMagasin((Siege, Magasin) => FenetrePrincipale(Magasin, Main =>
+            {
+                Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running");
+                Menu(Main, "Arrêter la réception des données depuis le service superviseur");
+                Assert.True(FenetresDeTest.Pump(() => Montre(Main, "Envoi des données seulement")), "sending only");
+
+                // A season written at the head office (by a task of its own) stays there
+                Operation Ecriture = new Operation();
+                Ecriture.Instructions.Add(new InstructionInsert("saison", new Field("libelle", Libelle)));
+                System.Data.IDbConnection Cnx = Siege.Daemon.SqlPool.GetConnection(null);
+                try { Ecriture.TraitementOperation(new ProgressTraitment(), Siege.Daemon.CreateEnvironment(), Cnx); }
+                finally { Siege.Daemon.SqlPool.Close(Cnx); }
+                FenetresDeTest.Pump(5000);
+                Assert.Equal(0L, Compte(Magasin, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle));
+
+                Menu(Main, "Reprendre la réception des données depuis le service superviseur");
+                Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running again");
+                Assert.True(FenetresDeTest.Pump(() => Compte(Magasin, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle) == 1, 60000), "season received once resumed");
+            }));
         }
     }
 }
