@@ -138,13 +138,13 @@ namespace Rensaren.Tests
             });
         }
 
-        /// <summary>A profile of the store's base holding every right (Admin_ConfigRep among them), for Test</summary>
-        static void AvecToutesLesDroits(BehindLicence.Service Magasin, Action Test)
+        /// <summary>A profile of the service's base holding every right (Admin_ConfigRep, Admin_ViewRep among them), for Test</summary>
+        static void AvecToutesLesDroits(BehindLicence.Service Service, Action Test)
         {
             const long NoProfil = 999 * 16384L + 83;
-            BehindLicence.Profil(Magasin.Daemon.SqlPool, NoProfil, "controle83", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+            BehindLicence.Profil(Service.Daemon.SqlPool, NoProfil, "controle83", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
             try { Test(); }
-            finally { BaseLocale.Executer(Magasin.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil); }
+            finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil); }
         }
 
         /// <summary>The main window shown and the store's all-rights profile logged in on it, as a user starts the program</summary>
@@ -253,6 +253,43 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running again");
                 Assert.True(FenetresDeTest.Pump(() => Compte(Magasin, "SELECT COUNT(*) FROM saison WHERE libelle = @l", "l", Libelle) == 1, 60000), "season received once resumed");
             }));
+        }
+
+        [Fact]
+        public void TheReplicationSchemaShowsTheStoreUnderTheHeadOfficeOnlineWithItsLastSynchro()
+        {
+            SiegeEtMagasin((Siege, Magasin) => AvecToutesLesDroits(Siege, () => FenetresDeTest.Run(() =>
+            {
+                ObnoTor.VForm Principale = null;
+                Form Schema = null;
+                try
+                {
+                    BehindLicence.Login(Siege, "controle83", "demo");
+                    Principale = BehindLicence.Principale();
+                    // Système › Schéma de la réplication
+                    PlugIns.PluginManager Modules = new PlugIns.PluginManager();
+                    Modules.AddPlugin(new Rensaren.MasterPlugin(), true);
+                    Modules.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
+                    Modules.GetAllEntries().Single(e => e.CallEntry == typeof(Rensaren.Configuration.VisualRepConf)).Launch();
+                    Assert.True(FenetresDeTest.Pump(() => (Schema = Application.OpenForms.OfType<Rensaren.Configuration.VisualRepConf>().FirstOrDefault()) != null), "window");
+                    Listes.BListView Liste = Schema.Controls.Find("repBrowseMem", true).OfType<Listes.BListView>().Single();
+
+                    // Its row: name, state, its supervisor's name, its last synchronisation a moment ago
+                    Listes.BListViewItem Ligne = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Ligne = Liste.Items.Cast<Listes.BListViewItem>().FirstOrDefault(l => Convert.ToString(l.data[5].donnee) == "magasin" && Convert.ToString(l.data[4].donnee) == "En ligne")) != null, 30000), "store online");
+                    Assert.Equal("maître", Convert.ToString(Ligne.data[8].donnee));
+                    int Secondes = (int)((object[])Ligne.data[12].donnee)[0];
+                    Assert.InRange(Secondes, 0, 60);
+                }
+                finally
+                {
+                    if (Schema != null)
+                        Schema.Close();
+                    SGBDM.Replicateur.Close();
+                    if (Principale != null)
+                        Principale.Close();
+                }
+            })));
         }
     }
 }
