@@ -112,6 +112,48 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TraitmentRunsTheTransferUpdateAPlugInRegistersAndMovesTheRequestedStock()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // A transfer request as the demo's restock of its depot (3_demo.sql), of a model of its own: 3 pieces asked
+                // from the demo store (5 in stock) to the demo depot
+                long N = ((long)new Random().Next(100000, 2000000)) << 14;
+                BaseLocale.Executer(Service.Daemon.SqlPool,
+                    "INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (@n, 'grille'); " +
+                    "INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (@n, @n, @code, 'modèle'); " +
+                    "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (@n, @n, 83574784, 'bleu'); " +
+                    "INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (@n, @n, 'M', 1); " +
+                    "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES (@n, @n, 16384, @n, 18, 18, 45, 5), (@n + 1, @n, 83574784, @n, 18, 18, 45, 0); " +
+                    "INSERT INTO enttra (no_enttra, no_collection, code_ent, libelle, date_ent, coef_pa, flag, maj, qt_d) VALUES (@n, 83574784, @n, 'réassort dépôt', '2025-03-11 09:00:00', 1.25, 1, 0, 3); " +
+                    "INSERT INTO ligtra (no_ligtra, no_magasinc, no_magasind, no_enttra, no_critmod, code_ligne, date_tra, maj) VALUES (@n, 83574784, 16384, @n, @n, @n, '2025-03-11 09:00:00', 0); " +
+                    "INSERT INTO dettra (no_dettra, no_ligtra, no_articlec, no_articled, qt_t, qt_d, pad, pvd, pac, pvc) VALUES (@n, @n, @n + 1, @n, 0, 3, 18, 45, 18, 45)",
+                    "n", N, "code", "tra" + N);
+                BehindLicence.Profil(Service.Daemon.SqlPool, N, "transfert" + N, "0,1,2,172,334");
+                try
+                {
+                    zenbeVex.MiseAJourArgs Args = new zenbeVex.MiseAJourArgs();
+                    Args.NoEntTra = N.ToString();
+                    NetworkLayer.Comm.TALDABEXPacket Traitment = NetworkLayer.Comm.TALDABEXPacket.BuildQuery("TRAITMENT", "MAJTransfert " + Args.ToXml());
+
+                    // The demo's gestion profile has not the transfers' right (172)
+                    Assert.Equal(530, (int)BehindLicence.Login(Service, "gestion", "demo").Send(new ProgressTraitment(), Traitment).AnswerCode);
+                    RepClient.RepMessage Answer = BehindLicence.Login(Service, "transfert" + N, "demo").Send(new ProgressTraitment(), Traitment);
+
+                    Assert.True(250 == (int)Answer.AnswerCode, Answer.StrErr);
+                    Assert.NotNull(SerializableXml<NoReturns>.LoadFromXML(Answer.StrErr).ReturnNoReturn("logapplicatif"));
+                    Assert.Equal(3L, Convert.ToInt64(Lire(Service, "SELECT qt_t FROM dettra WHERE no_dettra = @n", "n", N)));
+                    Assert.Equal(new[] { 2L, 3L }, new[] { Convert.ToInt64(Lire(Service, "SELECT stock FROM article WHERE no_article = @n", "n", N)), Convert.ToInt64(Lire(Service, "SELECT stock FROM article WHERE no_article = @n", "n", N + 1)) });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", N);
+                }
+            }
+        }
+
+        [Fact]
         public void AFileUploadedInChunksIsStoredInTheZoneAndReadBackWithItsMd5()
         {
             using (BehindLicence.Service Service = BehindLicence.Start())
