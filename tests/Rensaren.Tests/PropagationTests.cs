@@ -61,7 +61,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ABrandCreatedAtTheStoreReachesTheHeadOfficeAndAPriceSetThereReachesTheStore()
+        public void ABrandCreatedAtTheStoreReachesTheHeadOfficeAndAPriceSetThereReachesTheStoreButNotAnotherStoresPrice()
         {
             string Nom = "marque " + Guid.NewGuid().ToString("N").Substring(0, 8);
             object Prix = null;
@@ -79,15 +79,20 @@ namespace Rensaren.Tests
                     Assert.True(Attendre(() => Compte(Siege, "SELECT COUNT(*) FROM marque WHERE nom = @n", "n", Nom) == 1, 60), "brand at the head office");
 
                     BehindLicence.Login(Siege, "gestion", "demo");
+                    // First a price of the depot's article for the depot alone: the store's service is sent only what concerns its store
+                    Instructions PrixDepot = new Instructions();
+                    PrixDepot.Add(new InstructionUpdate("article", new Field[] { new Field("pva", 61.5m) }, "83591168"));
+                    new ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(PrixDepot, RepPriorities.Normal, JobTypes.Replication, new[] { "83574784" });
                     Instructions Prix2 = new Instructions();
                     Prix2.Add(new InstructionUpdate("article", new Field[] { new Field("pva", 71.5m) }, "8192001"));
                     new ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(Prix2, RepPriorities.Normal, JobTypes.Replication, null);
                     Assert.True(Attendre(() => Convert.ToDecimal(BaseLocale.Lire(Magasin.Daemon.SqlPool, "SELECT pva FROM article WHERE no_article = 8192001")) == 71.5m, 60), "price at the store");
+                    Assert.Equal(new[] { 61.5m, 45m }, new[] { Siege, Magasin }.Select(S => Convert.ToDecimal(BaseLocale.Lire(S.Daemon.SqlPool, "SELECT pva FROM article WHERE no_article = 83591168"))));
                 }
                 finally
                 {
                     foreach (BehindLicence.Service Service in new[] { Siege, Magasin })
-                        BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET pva = @p WHERE no_article = 8192001; DELETE FROM marque WHERE nom = @n", "p", Prix, "n", Nom);
+                        BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET pva = @p WHERE no_article = 8192001; UPDATE article SET pva = 45 WHERE no_article = 83591168; DELETE FROM marque WHERE nom = @n", "p", Prix, "n", Nom);
                 }
             });
         }
