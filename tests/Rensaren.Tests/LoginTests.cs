@@ -241,7 +241,7 @@ namespace Rensaren.Tests
         /// The main window shown and a profile of the test's own (every right) logged in on it, as a user starts the program;
         /// the profile, its settings and what the login changes for the process are removed after Test.
         /// </summary>
-        private static void Connecte(BehindLicence.Service Service, System.Action<formRensaren> Test)
+        internal static void Connecte(BehindLicence.Service Service, System.Action<formRensaren> Test)
         {
             const long NoProfil = 999 * 16384L + 52;
             BehindLicence.Profil(Service.Daemon.SqlPool, NoProfil, "reglages52", string.Join(",", System.Enum.GetValues(typeof(CSTRights)).Cast<int>().Distinct()));

@@ -143,40 +143,6 @@ namespace Rensaren.Tests
             });
         }
 
-        /// <summary>A profile of the service's base holding every right (Admin_ConfigRep, Admin_ViewRep among them), for Test</summary>
-        static void AvecToutesLesDroits(BehindLicence.Service Service, Action Test)
-        {
-            const long NoProfil = 999 * 16384L + 83;
-            BehindLicence.Profil(Service.Daemon.SqlPool, NoProfil, "controle83", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
-            try { Test(); }
-            finally { BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM params_magasin_profil WHERE no_profil = @n; DELETE FROM profil WHERE no_profil = @n", "n", NoProfil); }
-        }
-
-        /// <summary>The main window shown and the store's all-rights profile logged in on it, as a user starts the program</summary>
-        static void FenetrePrincipale(BehindLicence.Service Magasin, Action<Rensaren.formRensaren> Test)
-        {
-            AvecToutesLesDroits(Magasin, () => FenetresDeTest.Run(() =>
-            {
-                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
-                TemplateObjet.ParamsControl.IParamsValues Parametres = Parametre.CurrentUser.Params;
-                Rensaren.formRensaren Main = new Rensaren.formRensaren();
-                try
-                {
-                    Main.Show();
-                    BehindLicence.Login(Magasin, "controle83", "demo");
-                    FenetresDeTest.Pump(500);
-                    Test(Main);
-                }
-                finally
-                {
-                    SGBDM.Replicateur.Close();
-                    Main.Kill();
-                    Parametre.CurrentUser.ConfortParams = Confort;
-                    Parametre.CurrentUser.Params = Parametres;
-                }
-            }));
-        }
-
         /// <summary>What the main window's connection light tells of the propagation (its tooltip's last line)</summary>
         static bool Montre(Rensaren.formRensaren Main, string Propagation)
         {
@@ -203,7 +169,7 @@ namespace Rensaren.Tests
         {
             PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             string Libelle = "saison " + Guid.NewGuid().ToString("N");
-            SiegeEtMagasin((Siege, Magasin) => FenetrePrincipale(Magasin, Main =>
+            SiegeEtMagasin((Siege, Magasin) => LoginTests.Connecte(Magasin, Main =>
             {
                 Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running");
 
@@ -239,7 +205,7 @@ namespace Rensaren.Tests
         public void TheConnectionLightsMenuStopsTheReceptionFromTheHeadOfficeUntilItIsResumed()
         {
             string Libelle = "saison " + Guid.NewGuid().ToString("N");
-            SiegeEtMagasin((Siege, Magasin) => FenetrePrincipale(Magasin, Main =>
+            SiegeEtMagasin((Siege, Magasin) => LoginTests.Connecte(Magasin, Main =>
             {
                 Assert.True(FenetresDeTest.Pump(() => Montre(Main, "En marche")), "running");
                 Menu(Main, "Arrêter la réception des données depuis le service superviseur");
@@ -263,19 +229,13 @@ namespace Rensaren.Tests
         [Fact]
         public void TheReplicationSchemaShowsTheStoreUnderTheHeadOfficeOnlineWithItsLastSynchro()
         {
-            SiegeEtMagasin((Siege, Magasin) => AvecToutesLesDroits(Siege, () => FenetresDeTest.Run(() =>
+            SiegeEtMagasin((Siege, Magasin) => LoginTests.Connecte(Siege, Main =>
             {
-                ObnoTor.VForm Principale = null;
                 Form Schema = null;
                 try
                 {
-                    BehindLicence.Login(Siege, "controle83", "demo");
-                    Principale = BehindLicence.Principale();
                     // Système › Schéma de la réplication
-                    PlugIns.PluginManager Modules = new PlugIns.PluginManager();
-                    Modules.AddPlugin(new Rensaren.MasterPlugin(), true);
-                    Modules.Attrib(SGBDM.Replicateur.CurrentLicence, SGBDM.Replicateur.CurrentRights);
-                    Modules.GetAllEntries().Single(e => e.CallEntry == typeof(Rensaren.Configuration.VisualRepConf)).Launch();
+                    LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Rensaren.Configuration.VisualRepConf)).PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => (Schema = Application.OpenForms.OfType<Rensaren.Configuration.VisualRepConf>().FirstOrDefault()) != null), "window");
                     Listes.BListView Liste = Schema.Controls.Find("repBrowseMem", true).OfType<Listes.BListView>().Single();
 
@@ -290,11 +250,8 @@ namespace Rensaren.Tests
                 {
                     if (Schema != null)
                         Schema.Close();
-                    SGBDM.Replicateur.Close();
-                    if (Principale != null)
-                        Principale.Close();
                 }
-            })));
+            }));
         }
     }
 }
