@@ -694,6 +694,8 @@ namespace Browse
 			bool[] procedures = new bool[nbColonnes];
 			// La colonne qui lit la donnée des tailles en fait le total sur les lignes d'une même référence
 			bool[] totalTailles = new bool[nbColonnes];
+			// (la liste fermée pendant sa lecture annule son traitement et l'oublie : celui de la lecture reste le sien)
+			DesignProgress.Traitment traitment = _Traitment;
 			for (int c = 0; c < nbColonnes && c < Columns.Count; c++)
 			{
 				procedures[c] = Columns[c].procStyle != null;
@@ -702,7 +704,7 @@ namespace Browse
 
 			while (r.Read())
 			{
-				_Traitment.CancelCheck();
+				traitment.CancelCheck();
 				// La référence d'une clé entière (int8 du schéma) est rendue en texte, comme la lisent les appelants
 				object reference = Valeur(r, posRef);
 				if (reference is long || reference is int || reference is short) reference = Convert.ToString(reference);

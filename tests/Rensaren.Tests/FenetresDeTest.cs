@@ -25,11 +25,14 @@ namespace Rensaren.Tests
                 // The windows the test left open closed with the thread that opened them, the last first (an owner stays disabled
                 // while its owned window is open): its main window, a login window it logged in past, a failed test's windows, the
                 // models' photo window (076 MiniPhoto, one for the process). Once the thread ends, no one drives them: they stay on
-                // the screen, over the next tests' windows, and in Application.OpenForms, where those tests look for theirs
+                // the screen, over the next tests' windows, and in Application.OpenForms, where those tests look for theirs. The user's
+                // settings the test gave back stay (a main window closed forgets them: the next windows read them as they open)
+                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
                 foreach (Form f in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Reverse(System.Linq.Enumerable.OfType<Form>(Application.OpenForms))))
                     if (!f.InvokeRequired)
                         try { if (f is ObnoTor.VForm) ((ObnoTor.VForm)f).Kill(); else f.Close(); }
                         catch (Exception ex) { if (Erreur == null) Erreur = ex; }
+                Parametre.CurrentUser.ConfortParams = Confort;
             });
             Fil.SetApartmentState(ApartmentState.STA);
             Form[] Avant = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms));
