@@ -148,7 +148,10 @@ namespace Rensaren.Tests
                 }
                 finally
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", N);
+                    // (its model, which has no brand, taken out of the next tests' runs over every model)
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM dettra WHERE no_ligtra = @n; DELETE FROM ligtra WHERE no_enttra = @n; " +
+                        "DELETE FROM enttra WHERE no_enttra = @n; DELETE FROM article WHERE no_critmod = @n; DELETE FROM libtaille WHERE no_grille_taille = @n; DELETE FROM critmod WHERE no_critmod = @n; " +
+                        "DELETE FROM modele WHERE no_modele = @n; DELETE FROM grille_taille WHERE no_grille_taille = @n", "n", N);
                 }
             }
         }
