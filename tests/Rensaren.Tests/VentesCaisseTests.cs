@@ -1321,22 +1321,6 @@ namespace Rensaren.Tests
             finally { BaseLocale.Executer(Pool, Efface, "@m", Client); }
         }
 
-        /// <summary>Runs Test; nothing may be logged as an error meanwhile (the program shows each in an error window).</summary>
-        private static void SansErreur(Action Test)
-        {
-            System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
-            logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
-            logger.RensarenLogs.logs.NewLogError += Journal;
-            logger.RensarenLogs.logs.NewLogCritical += Journal;
-            try { Test(); }
-            finally
-            {
-                logger.RensarenLogs.logs.NewLogError -= Journal;
-                logger.RensarenLogs.logs.NewLogCritical -= Journal;
-            }
-            lock (Erreurs) Assert.Empty(Erreurs);
-        }
-
         /// <summary>
         /// A customer of the test's own (number No, family, address in Lyon), whose card (the same number) of the type No_TypeCarte, at the rate
         /// P_Rem and with Passages visits, made today and valid a month, bears the code Code; Test runs, then they go.
@@ -1365,7 +1349,7 @@ namespace Rensaren.Tests
                 "@t", Type, "@x", new GestionBase.Carte.SerialiseurOption(new GestionBase.Carte.TRemise { PourcentageDefaut = 10 }).ToXml());
             try
             {
-                ClientALaCarte(Type + 1, "2900000870017", Type, 10, 0, () => Caisse("0,1,2,65", PortTicket => SansErreur(() =>
+                ClientALaCarte(Type + 1, "2900000870017", Type, 10, 0, () => Caisse("0,1,2,65", PortTicket => EntreesDeMenuTests.SansErreur(() =>
                 {
                     AutoVente Fenetre;
                     Vendre(out Fenetre);
@@ -1408,7 +1392,7 @@ namespace Rensaren.Tests
             const long No = 16384L * 870 + 2;
             // The demo points card (a point per visit, 10 points at the 5th): its customer's 4th and 5th visits at the till, by a profile
             // who may also open the customers' records
-            ClientALaCarte(No, "2900000870024", 245760, 0, 3, () => Caisse(string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()), PortTicket => SansErreur(() =>
+            ClientALaCarte(No, "2900000870024", 245760, 0, 3, () => Caisse(string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()), PortTicket => EntreesDeMenuTests.SansErreur(() =>
             {
                 foreach (string Article in new[] { "2001474560012", "2001474560029" })
                 {
