@@ -397,6 +397,69 @@ namespace BaseSetup
 
     #endregion // GetTotalWidthInPixels
 
+    #region GetReportColumns
+
+    /// <summary>
+    /// The report columns of the fields that show data.
+    /// </summary>
+    public List<ManagedReports.Params.EMEditionColumn> GetReportColumns()
+    {
+      List<ManagedReports.Params.EMEditionColumn> columns = new List<ManagedReports.Params.EMEditionColumn>();
+      foreach (TicketField @field in this.GetAllFields())
+      {
+        // Only fields whose FieldUID starts with "{" become report columns. Each column
+        // is primary data (it makes the receipt's lines), applies no aggregate of its own,
+        // and keeps the field in Tag.
+        if (@field.FieldUID.StartsWith("{"))
+        {
+          ManagedReports.Params.EMEditionColumn column = new ManagedReports.Params.EMEditionColumn(@field.FieldUID);
+          column.Relevance = VReport.Constantes.DataRelevance.Primary;
+          column.Agregate = VReport.Constantes.VReportAgregatMode.Invariant;
+          column.UID_LibRetriever = @field.FieldUIDLibs;
+          column.LibFormat = @field.LibFormat;
+          column.TTransform = @field.TextTransformation;
+          column.Tag = @field;
+          columns.Add(column);
+        }
+      }
+      return columns;
+    }
+
+    #endregion // GetReportColumns
+
+    #region GetSaleData
+
+    /// <summary>
+    /// The data of the sale No_LigVte as the receipt's fields read them (TicketReport over its lines).
+    /// </summary>
+    public TicketDataSet GetSaleData(string No_LigVte, ProgressTraitment Source)
+    {
+      TicketReport report = TicketReport.GetTicketReportFromLigneVte(Parametre.CurrentUser.Params, LienSGBDM.SGBDM.ListeConnexions, this.GetReportColumns(), this,
+        new ExtractionWindow.FrontEndFilterComponent(), new string[] { No_LigVte });
+      return this.GetPrimaryDataFromDataSet(report.Build(LienSGBDM.SGBDM.ListeConnexions, Source, LoadResources.LoadPack.CurrentCulture).BaseDataSet);
+    }
+
+    #endregion // GetSaleData
+
+    #region RenderText
+
+    /// <summary>
+    /// The receipt as lines of Columns characters, for a receipt printer: the used blocks in Ordre order, as Render draws
+    /// them, the ticket's Width spread over the columns.
+    /// </summary>
+    public List<string> RenderText(TicketDataSet Data, int Columns)
+    {
+      List<string> lines = new List<string>();
+      foreach (TicketBlock block in this.OrderedBlocks)
+      {
+        if (block.Used)
+          block.RenderText(Data, (double)Columns / Width, lines);
+      }
+      return lines;
+    }
+
+    #endregion // RenderText
+
     #region GetBlock
 
     public TicketBlock GetBlock(TicketPositionKey Position)

@@ -294,7 +294,7 @@ namespace BaseSetup
             Filters.FilterComponent filtre = new ExtractionWindow.FrontEndFilterComponent();
 
             BaseSetup.Tickets.TicketReport report = BaseSetup.Tickets.TicketReport.GetTicketReportFromLigneVte(Parametre.CurrentUser.Params, SGBDM.ListeConnexions,
-                this.GetColumnsFromTicket(), this._Ticket, filtre, new string[] { "1654916" });
+                this._Ticket.GetReportColumns(), this._Ticket, filtre, new string[] { "1654916" });
             report.EMCollection = this.GetPossibleElementsCollection();
             global::VReport.Formaters.VReportFormater formater = report.Build(SGBDM.ListeConnexions, Source, LoadPack.CurrentCulture);
             this._TicketDataSet = this._Ticket.GetPrimaryDataFromDataSet(formater.BaseDataSet);
@@ -806,34 +806,10 @@ namespace BaseSetup
             this._Ticket.SaveToXmlFile("c:\\var\\Rensaren\\ticket.xml");
         }
 
-        private List<EMEditionColumn> GetColumnsFromTicket()
-        {
-            List<EMEditionColumn> columns = new List<EMEditionColumn>();
-            foreach (TicketField field in this._Ticket.GetAllFields())
-            {
-                // Only fields whose FieldUID starts with "{" become report columns. Each column
-                // is primary data (it makes the receipt's lines), applies no aggregate of its own,
-                // and keeps the field in Tag.
-                if (field.FieldUID.StartsWith("{"))
-                {
-                    ManagedReports.Elements.EMElement element = this._PossibleElements[field.Position][field.FieldUID];
-                    EMEditionColumn column = new EMEditionColumn(field.FieldUID);
-                    column.Relevance = DataRelevance.Primary;
-                    column.Agregate = VReportAgregatMode.Invariant;
-                    column.UID_LibRetriever = field.FieldUIDLibs;
-                    column.LibFormat = field.LibFormat;
-                    column.TTransform = field.TextTransformation;
-                    column.Tag = field;
-                    columns.Add(column);
-                }
-            }
-            return columns;
-        }
-
         private void vButtonTest_Click(object sender, EventArgs e)
         {
             // The test print uses the current ticket and columns as they stand in the form.
-            BaseSetup.Tickets.TicketReport report = new BaseSetup.Tickets.TicketReport(Parametre.CurrentUser.Params, this._Ticket, this.GetColumnsFromTicket());
+            BaseSetup.Tickets.TicketReport report = new BaseSetup.Tickets.TicketReport(Parametre.CurrentUser.Params, this._Ticket, this._Ticket.GetReportColumns());
             report.EMCollection = this.fieldsTicket._EMCollection;
             LienSGBDM.Impressions.VReporter.BuildAndPreview(this, report, LoadPack.CurrentCulture);
         }

@@ -331,7 +331,8 @@ namespace Ventes
         public BColumnHeader Defectueux { get { return _cDefectueux; } }
         public BColumnHeader Montant { get { return _cMontant; } }
         public object DataReport { get { return _DataReport; } }
-        public BaseSetup.Ticket Ticket { get { return null; } }
+        /// <summary>The receipt layout kept by Base de travail › Tickets (007 TicketDesigner), none when none was kept.</summary>
+        public BaseSetup.Ticket Ticket { get { return System.IO.File.Exists("c:\\var\\Rensaren\\ticket.xml") ? TemplateObjet.SerializableXml<BaseSetup.Ticket>.LoadFromXmlFile("c:\\var\\Rensaren\\ticket.xml") : null; } }
         public bool Facture { get { return _Facture.Checked; } }
 
         public string Information

@@ -393,9 +393,15 @@ namespace Ventes
             RepClient.RepMessage Msg = SGBDM.SendToReplicateur(Reader, DalvaFen.Constantes.RepPriorities.RepSchedule, Ins);
             if (Msg != null && Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepGestionBase.RepException(Msg);
-            // Les cartes pré-payées vendues, dont la fin de la validation imprime le ticket (EditionTicketPrepaye)
             if (Msg != null && !string.IsNullOrEmpty(Msg.StrErr))
-                Reader.ContextReturnData = new object[] { TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(Msg.StrErr).ReturnNo_Internes("cp_carte") };
+            {
+                NoReturns Retours = TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(Msg.StrErr);
+                // Les cartes pré-payées vendues, dont la fin de la validation imprime le ticket (EditionTicketPrepaye)
+                Reader.ContextReturnData = new object[] { Retours.ReturnNo_Internes("cp_carte") };
+                // Un nouveau débit prend le numéro que le serveur lui a donné, que son ticket lit (TicketEpson)
+                if (LigVte.No_Interne == "")
+                    LigVte._I_No_LigVte = Retours.ReturnNo_Interne("ligvte");
+            }
             if (InfoVente.No_EntVte == "")
                 InfoVente.No_EntVte = LigVte.No_EntVte;
         }

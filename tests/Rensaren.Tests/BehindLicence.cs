@@ -181,7 +181,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// The settings of a store and profile as the program reads them (the company's, store's and profile's rows), the given
+        /// The settings of a store and profile as the program reads them (the company's, store's and profile's rows, and the licence of the session), the given
         /// modules' settings declared and applied to them, as the main window does (formRensaren: SetParamsList at its start,
         /// then after the login LoadParams and ApplyOptions).
         /// </summary>
@@ -189,7 +189,7 @@ namespace Rensaren.Tests
         {
             foreach (PlugIns.Plugin Module in Modules)
                 Module.SetParamsList(Parametre.Params.Set);
-            norroZo.Parametre.MetierParametre Lus = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, null, Parametre.Params.Set, NoMagasin, NoProfil);
+            norroZo.Parametre.MetierParametre Lus = norroZo.Parametre.MetierParametre.LoadFromRepMagasinProfil(Contexte, SGBDM.Replicateur.CurrentLicence, Parametre.Params.Set, NoMagasin, NoProfil);
             foreach (PlugIns.Plugin Module in Modules)
                 Module.ApplyParams(Lus);
             return Lus;

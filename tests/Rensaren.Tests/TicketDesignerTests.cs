@@ -11,7 +11,7 @@ namespace Rensaren.Tests
     public class TicketDesignerTests
     {
         /// <summary>Where the designer keeps the layout (c:\var\Rensaren\ticket.xml, under the current folder with MONO_IOMAP)</summary>
-        private static readonly string Fichier = Path.Combine(Environment.CurrentDirectory, "c:", "var", "Rensaren", "ticket.xml");
+        internal static readonly string Fichier = Path.Combine(Environment.CurrentDirectory, "c:", "var", "Rensaren", "ticket.xml");
 
         [Fact]
         public void NewReceiptGetsTheDefaultBlocksAndANamedField()
@@ -136,7 +136,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The demo's analysis element « Montant » (detvte.pvt)</summary>
-        private const string Montant = "{f963605a-c57f-4639-b1d2-81a885171daa}";
+        internal const string Montant = "{f963605a-c57f-4639-b1d2-81a885171daa}";
 
         /// <summary>
         /// Behind the check, the entry Base de travail › Tickets (the reports' settings as the client's start declares them);
@@ -154,7 +154,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Tab « Champs », « Ajouter un élément »: the new field's settings</summary>
-        private static BaseSetup.Etiquettes.FieldEtiquetteConfig NouveauChamp(BaseSetup.TicketDesigner Designer)
+        internal static BaseSetup.Etiquettes.FieldEtiquetteConfig NouveauChamp(BaseSetup.TicketDesigner Designer)
         {
             TabControl Onglets = (TabControl)Designer.Controls.Find("vTabControlTicket", true).Single();
             Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(p => p.Text == "Champs");
@@ -165,14 +165,14 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The values of « Montant » on the lines of the designer's sample receipt</summary>
-        private static string Echantillon(BaseSetup.TicketDesigner Designer)
+        internal static string Echantillon(BaseSetup.TicketDesigner Designer)
         {
             BaseSetup.Tickets.TicketDataSet Donnees = (BaseSetup.Tickets.TicketDataSet)typeof(BaseSetup.TicketDesigner).GetField("_TicketDataSet", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
             return Donnees == null ? "" : string.Join(";", Donnees.GetRowsByPosition(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.Body, BaseSetup.TypePosBlock.Body)).Select(r => r[Montant]));
         }
 
         /// <summary>The designer the entry opened, built once its sample receipt is read (its input back)</summary>
-        private static BaseSetup.TicketDesigner Ouvert()
+        internal static BaseSetup.TicketDesigner Ouvert()
         {
             BaseSetup.TicketDesigner Designer = null;
             Assert.True(FenetresDeTest.Pump(() => (Designer = Application.OpenForms.OfType<BaseSetup.TicketDesigner>().FirstOrDefault(f => !f.IsDisposed)) != null

@@ -299,6 +299,40 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheReceiptLayoutKeptInTheDesignerPrintsItsFieldOnTheNextSalesReceipt()
+        {
+            // As the program's start does: the reports' settings and fonts
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            VReport.Renderer.PolicesDejaVu.Installe();
+            System.IO.File.Delete(TicketDesignerTests.Fichier);
+            try
+            {
+                // A profile who may also keep the receipt layout (Params_ReadEtiquette, Params_WriteEtiquette)
+                Caisse("0,1,2,65,33,54", PortTicket => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // Base de travail › Tickets: an articles' field showing the line's amount (« Montant »), kept by « Valider »
+                    FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets").Launch();
+                    BaseSetup.TicketDesigner Designer = TicketDesignerTests.Ouvert();
+                    TicketDesignerTests.NouveauChamp(Designer).Controls.OfType<ComboBox>().First().SelectedItem = TicketDesignerTests.Montant;
+                    Button Valider = (Button)Designer.Controls.Find("vButtonTemplateOK", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => TicketDesignerTests.Echantillon(Designer) == "25.00;20.00" && Valider.Enabled), "sample");
+                    Valider.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed");
+
+                    // The next sale's receipt: each shirt's amount on the field's line
+                    AutoVente Fenetre;
+                    DeuxChemisesEnEspeces(Vendre(out Fenetre), Fenetre);
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    string Prix = 39.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture);
+                    Assert.Equal(2, PortTicket.Recu.ToString().Split('\n').Count(l => l.Trim('\r', ' ') == Prix));
+                }));
+            }
+            finally { System.IO.File.Delete(TicketDesignerTests.Fichier); }
+        }
+
+        [Fact]
         public void ACardPaymentGoesThroughTheTillsTerminalAndIsWrittenOnlyOnceTheTerminalAccepts()
         {
             PortTpeDeTest PortTpe = new PortTpeDeTest();

@@ -173,6 +173,38 @@ namespace BaseSetup.Tickets
 
     #endregion 
 
+    #region RenderText
+
+    /// <summary>
+    /// As Render, in text: for each row, the fields that start at the same height make a line, each at the column of its
+    /// left edge (CharsPerMm columns a mm), cut to its width and aligned in it.
+    /// </summary>
+    public void RenderText(TicketDataSet Data, double CharsPerMm, List<string> Lines)
+    {
+      foreach (TicketDataRow row in Data.GetRowsByPosition(Position))
+      {
+        foreach (IGrouping<float, TicketField> line in _Fields.Values.OrderBy(f => f.Bounds.X).GroupBy(f => f.Bounds.Y).OrderBy(g => g.Key))
+        {
+          string text = "";
+          foreach (TicketField @field in line)
+          {
+            int width = Math.Max(1, (int)(@field.Bounds.Width * CharsPerMm));
+            string value = row[@field.FieldUID];
+            if (value.Length > width)
+              value = value.Substring(0, width);
+            if (@field.Alignment == XStringAlignment.Far)
+              value = value.PadLeft(width);
+            else if (@field.Alignment == XStringAlignment.Center)
+              value = value.PadLeft((width + value.Length) / 2);
+            text = text.PadRight((int)(@field.Bounds.X * CharsPerMm)) + value;
+          }
+          Lines.Add(text.TrimEnd());
+        }
+      }
+    }
+
+    #endregion
+
     #region EndRender
 
     public void EndRender()

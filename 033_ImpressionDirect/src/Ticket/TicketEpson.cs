@@ -460,6 +460,15 @@ namespace ImpressionDirect.Ticket
                     }
                 }
 
+                // The receipt layout the till hands its edition after the sale and its options (EditionCaisse)
+                DesignProgress.Traitment Contexte = _Traitement as DesignProgress.Traitment;
+                BaseSetup.Ticket Modele = Contexte != null && Contexte.ContextDatas.Length > 2 ? Contexte.ContextDatas[2] as BaseSetup.Ticket : null;
+                if (Modele != null)
+                {
+                    foreach (string ligne in Modele.RenderText(Modele.GetSaleData(LigVte.No_Interne, _Traitement), ParamIDirect.OptionIDirect.InformationEpson.LargeurTicket.PoliceB))
+                        WriteLn(ligne);
+                }
+
                 if (LigVte.Message != "")
                 {
                     WriteLn(LigVte.Message);
