@@ -87,7 +87,9 @@ namespace Rensaren.Tests
                     BaseSetup.TicketDesigner Designer = Ouvert();
                     BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = NouveauChamp(Designer);
                     Reglages.Controls.OfType<TextBox>().Single().Text = "Total";
-                    Reglages.Controls.OfType<ComboBox>().First().SelectedItem = Montant;
+                    ComboBox Donnee = Reglages.Controls.OfType<ComboBox>().First();
+                    // the data offered by their names
+                    Donnee.SelectedItem = Donnee.Items.Cast<object>().Single(e => e.ToString() == "Montant");
                     // The sample receipt's lines show their amount in the field, once read (the window's input back)
                     Button Valider = (Button)Designer.Controls.Find("vButtonTemplateOK", true).Single();
                     Assert.True(FenetresDeTest.Pump(() => Echantillon(Designer) == "25.00;20.00" && Valider.Enabled), Echantillon(Designer));
@@ -103,7 +105,7 @@ namespace Rensaren.Tests
                     Reglages = (BaseSetup.Etiquettes.FieldEtiquetteConfig)Designer.Controls.Find("fieldsTicket", true).Single();
                     Assert.True(FenetresDeTest.Pump(() => Reglages.Enabled), "settings again");
                     Assert.Equal("Total", Reglages.Controls.OfType<TextBox>().Single().Text);
-                    Assert.Equal(Montant, Reglages.Controls.OfType<ComboBox>().First().Text);
+                    Assert.Equal("Montant", Reglages.Controls.OfType<ComboBox>().First().Text);
                     Assert.Equal("25.00;20.00", Echantillon(Designer));
                     Designer.Close();
                     Assert.True(FenetresDeTest.Pump(() => Designer.IsDisposed), "closed again");

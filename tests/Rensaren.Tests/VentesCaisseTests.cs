@@ -313,7 +313,8 @@ namespace Rensaren.Tests
                     // Base de travail › Tickets: an articles' field showing the line's amount (« Montant »), kept by « Valider »
                     FenetresDeTest.EntreeDuMenu(new BaseSetup.PlugInfos(), "&Base de travail|&Tickets").Launch();
                     BaseSetup.TicketDesigner Designer = TicketDesignerTests.Ouvert();
-                    TicketDesignerTests.NouveauChamp(Designer).Controls.OfType<ComboBox>().First().SelectedItem = TicketDesignerTests.Montant;
+                    ComboBox Donnee = TicketDesignerTests.NouveauChamp(Designer).Controls.OfType<ComboBox>().First();
+                    Donnee.SelectedItem = Donnee.Items.Cast<object>().Single(e => e.ToString() == "Montant");
                     Button Valider = (Button)Designer.Controls.Find("vButtonTemplateOK", true).Single();
                     Assert.True(FenetresDeTest.Pump(() => TicketDesignerTests.Echantillon(Designer) == "25.00;20.00" && Valider.Enabled), "sample");
                     Valider.PerformClick();

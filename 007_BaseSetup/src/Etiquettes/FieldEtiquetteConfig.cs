@@ -37,8 +37,12 @@ namespace BaseSetup.Etiquettes
             vAlignement.DropDownStyle = ComboBoxStyle.DropDownList;
             vAlignement.Items.AddRange(new object[] { PdfSharp.Drawing.XStringAlignment.Near, PdfSharp.Drawing.XStringAlignment.Center, PdfSharp.Drawing.XStringAlignment.Far });
             vNom.TextChanged += delegate { if (Applique()) { _Field.Name = vNom.Text; Signale(NameValueChanged); } };
-            vDonnee.TextChanged += delegate { if (Applique()) { _Field.FieldUID = vDonnee.Text; Signale(DataUIDChanged); } };
-            vLibelle.TextChanged += delegate { if (Applique()) { _Field.FieldUIDLibs = vLibelle.Text; Signale(RefLibValueChanged); } };
+            EventHandler Donnee = delegate { if (Applique()) { _Field.FieldUID = Uid(vDonnee); Signale(DataUIDChanged); } };
+            vDonnee.TextChanged += Donnee;
+            vDonnee.SelectedIndexChanged += Donnee;
+            EventHandler Libelle = delegate { if (Applique()) { _Field.FieldUIDLibs = Uid(vLibelle); Signale(RefLibValueChanged); } };
+            vLibelle.TextChanged += Libelle;
+            vLibelle.SelectedIndexChanged += Libelle;
             vAlignement.SelectedIndexChanged += delegate { if (Applique() && vAlignement.SelectedItem != null) { _Field.Alignment = (PdfSharp.Drawing.XStringAlignment)vAlignement.SelectedItem; Signale(ValueChanged); } };
         }
 
@@ -51,6 +55,23 @@ namespace BaseSetup.Etiquettes
             Saisie.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
             Controls.Add(Etiquette);
             Controls.Add(Saisie);
+        }
+
+        /// <summary>L'UID de l'élément choisi dans la liste, qui le montre par son nom, sinon le texte saisi</summary>
+        private static string Uid(ComboBox Liste)
+        {
+            ManagedReports.Elements.EMElement Element = Liste.SelectedItem as ManagedReports.Elements.EMElement;
+            return Element != null && Element.ToString() == Liste.Text ? Element.UID : Liste.Text;
+        }
+
+        /// <summary>Montre dans la liste l'élément de l'UID, par son nom, ou l'UID tel quel</summary>
+        private void Montre(ComboBox Liste, string UID)
+        {
+            ManagedReports.Elements.EMElement Element = _EMCollection[UID];
+            if (Element != null)
+                Liste.SelectedItem = Element;
+            else
+                Liste.Text = UID;
         }
 
         private bool Applique()
@@ -76,12 +97,12 @@ namespace BaseSetup.Etiquettes
             vLibelle.Items.Clear();
             foreach (ManagedReports.Elements.EMElement Element in _EMCollection)
             {
-                vDonnee.Items.Add(Element.UID);
-                vLibelle.Items.Add(Element.UID);
+                vDonnee.Items.Add(Element);
+                vLibelle.Items.Add(Element);
             }
             vNom.Text = Field == null ? "" : Field.Name;
-            vDonnee.Text = Field == null ? "" : Field.FieldUID;
-            vLibelle.Text = Field == null ? "" : Field.FieldUIDLibs;
+            Montre(vDonnee, Field == null ? "" : Field.FieldUID);
+            Montre(vLibelle, Field == null ? "" : Field.FieldUIDLibs);
             vAlignement.SelectedItem = Field == null ? (object)null : Field.Alignment;
             _Charge = true;
         }
