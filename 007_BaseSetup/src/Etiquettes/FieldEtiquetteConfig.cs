@@ -37,12 +37,9 @@ namespace BaseSetup.Etiquettes
             vAlignement.DropDownStyle = ComboBoxStyle.DropDownList;
             vAlignement.Items.AddRange(new object[] { PdfSharp.Drawing.XStringAlignment.Near, PdfSharp.Drawing.XStringAlignment.Center, PdfSharp.Drawing.XStringAlignment.Far });
             vNom.TextChanged += delegate { if (Applique()) { _Field.Name = vNom.Text; Signale(NameValueChanged); } };
-            EventHandler Donnee = delegate { if (Applique()) { _Field.FieldUID = Uid(vDonnee); Signale(DataUIDChanged); } };
-            vDonnee.TextChanged += Donnee;
-            vDonnee.SelectedIndexChanged += Donnee;
-            EventHandler Libelle = delegate { if (Applique()) { _Field.FieldUIDLibs = Uid(vLibelle); Signale(RefLibValueChanged); } };
-            vLibelle.TextChanged += Libelle;
-            vLibelle.SelectedIndexChanged += Libelle;
+            // Un élément choisi dans la liste y est sélectionné avant que son nom ne s'affiche : le changement du texte le lit
+            vDonnee.TextChanged += delegate { if (Applique()) { _Field.FieldUID = Uid(vDonnee); Signale(DataUIDChanged); } };
+            vLibelle.TextChanged += delegate { if (Applique()) { _Field.FieldUIDLibs = Uid(vLibelle); Signale(RefLibValueChanged); } };
             vAlignement.SelectedIndexChanged += delegate { if (Applique() && vAlignement.SelectedItem != null) { _Field.Alignment = (PdfSharp.Drawing.XStringAlignment)vAlignement.SelectedItem; Signale(ValueChanged); } };
         }
 
