@@ -130,6 +130,19 @@ namespace BaseSetup
     public bool DrawBlockSeparators = false;
 
 
+    /// <summary>
+    /// Where the receipt designer keeps the layout, which the till's receipt prints
+    /// </summary>
+    public const string KeptFile = "c:\\var\\Rensaren\\ticket.xml";
+
+    /// <summary>
+    /// The layout kept in KeptFile; null when none is kept or it does not load to a ticket.
+    /// </summary>
+    public static Ticket LoadKept()
+    {
+      return System.IO.File.Exists(KeptFile) ? SerializableXml<Ticket>.LoadFromXmlFile(KeptFile) : null;
+    }
+
     #region Constructeur
 
     public Ticket() : base()
@@ -430,12 +443,14 @@ namespace BaseSetup
     #region GetSaleData
 
     /// <summary>
-    /// The data of the sale No_LigVte as the receipt's fields read them (TicketReport over its lines).
+    /// The data of the sale No_LigVte as the receipt's fields read them (TicketReport over its lines), their elements
+    /// read from Elements (null: the whole library, read from the database).
     /// </summary>
-    public TicketDataSet GetSaleData(string No_LigVte, ProgressTraitment Source)
+    public TicketDataSet GetSaleData(string No_LigVte, ProgressTraitment Source, ManagedReports.Elements.EMElementLibrary Elements)
     {
       TicketReport report = TicketReport.GetTicketReportFromLigneVte(Parametre.CurrentUser.Params, LienSGBDM.SGBDM.ListeConnexions, this.GetReportColumns(), this,
         new ExtractionWindow.FrontEndFilterComponent(), new string[] { No_LigVte });
+      report.EMCollection = Elements;
       return this.GetPrimaryDataFromDataSet(report.Build(LienSGBDM.SGBDM.ListeConnexions, Source, LoadResources.LoadPack.CurrentCulture).BaseDataSet);
     }
 

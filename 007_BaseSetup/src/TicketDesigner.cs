@@ -254,18 +254,7 @@ namespace BaseSetup
         {
             // TicketDesigner_AvantSauvegardXml writes to this same path. A missing file, or one
             // that does not load to a ticket, gives an empty ticket.
-            if (File.Exists("c:\\var\\Rensaren\\ticket.xml"))
-            {
-                this._Ticket = SerializableXml<Ticket>.LoadFromXmlFile("c:\\var\\Rensaren\\ticket.xml");
-                if (this._Ticket == null)
-                {
-                    this._Ticket = new Ticket();
-                }
-            }
-            else
-            {
-                this._Ticket = new Ticket();
-            }
+            this._Ticket = Ticket.LoadKept() ?? new Ticket();
             // This is forced on every load, so the designer views always show separators.
             this._Ticket.DrawBlockSeparators = true;
             // This needs _Ticket, because the report columns come from its fields.
@@ -291,13 +280,7 @@ namespace BaseSetup
         /// </summary>
         private void ComputeReport(ProgressTraitment Source)
         {
-            Filters.FilterComponent filtre = new ExtractionWindow.FrontEndFilterComponent();
-
-            BaseSetup.Tickets.TicketReport report = BaseSetup.Tickets.TicketReport.GetTicketReportFromLigneVte(Parametre.CurrentUser.Params, SGBDM.ListeConnexions,
-                this._Ticket.GetReportColumns(), this._Ticket, filtre, new string[] { "1654916" });
-            report.EMCollection = this.GetPossibleElementsCollection();
-            global::VReport.Formaters.VReportFormater formater = report.Build(SGBDM.ListeConnexions, Source, LoadPack.CurrentCulture);
-            this._TicketDataSet = this._Ticket.GetPrimaryDataFromDataSet(formater.BaseDataSet);
+            this._TicketDataSet = this._Ticket.GetSaleData("1654916", Source, this.GetPossibleElementsCollection());
         }
 
         /// <summary>
@@ -803,7 +786,7 @@ namespace BaseSetup
         private void TicketDesigner_AvantSauvegardXml(object sender, EventArgs e)
         {
             // Saves to the path that LoadTicket reads.
-            this._Ticket.SaveToXmlFile("c:\\var\\Rensaren\\ticket.xml");
+            this._Ticket.SaveToXmlFile(Ticket.KeptFile);
         }
 
         private void vButtonTest_Click(object sender, EventArgs e)

@@ -332,7 +332,7 @@ namespace Ventes
         public BColumnHeader Montant { get { return _cMontant; } }
         public object DataReport { get { return _DataReport; } }
         /// <summary>The receipt layout kept by Base de travail › Tickets (007 TicketDesigner), none when none was kept.</summary>
-        public BaseSetup.Ticket Ticket { get { return System.IO.File.Exists("c:\\var\\Rensaren\\ticket.xml") ? TemplateObjet.SerializableXml<BaseSetup.Ticket>.LoadFromXmlFile("c:\\var\\Rensaren\\ticket.xml") : null; } }
+        public BaseSetup.Ticket Ticket { get { return BaseSetup.Ticket.LoadKept(); } }
         public bool Facture { get { return _Facture.Checked; } }
 
         public string Information

@@ -465,7 +465,7 @@ namespace ImpressionDirect.Ticket
                 BaseSetup.Ticket Modele = Contexte != null && Contexte.ContextDatas.Length > 2 ? Contexte.ContextDatas[2] as BaseSetup.Ticket : null;
                 if (Modele != null)
                 {
-                    foreach (string ligne in Modele.RenderText(Modele.GetSaleData(LigVte.No_Interne, _Traitement), ParamIDirect.OptionIDirect.InformationEpson.LargeurTicket.PoliceB))
+                    foreach (string ligne in Modele.RenderText(Modele.GetSaleData(LigVte.No_Interne, _Traitement, null), ParamIDirect.OptionIDirect.InformationEpson.LargeurTicket.PoliceB))
                         WriteLn(ligne);
                 }
 
