@@ -227,11 +227,13 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheReplicationSchemaShowsTheStoreUnderTheHeadOfficeOnlineWithItsLastSynchro()
+        public void TheReplicationSchemaShowsTheHeadOfficeAndTheStoreUnderItOnlineWithItsLastSynchro()
         {
             SiegeEtMagasin((Siege, Magasin) => LoginTests.Connecte(Siege, Main =>
             {
                 Form Schema = null;
+                // The head office's row at the port it listens on here (repdconf.xml's 3000 in 2_basedata.sql)
+                BaseLocale.Executer(Siege.Daemon.SqlPool, "UPDATE rep_replicateur SET port = @p WHERE no_rep_replicateur = 0", "@p", Siege.Port);
                 try
                 {
                     // Système › Schéma de la réplication
@@ -245,11 +247,14 @@ namespace Rensaren.Tests
                     Assert.Equal("maître", Convert.ToString(Ligne.data[8].donnee));
                     int Secondes = (int)((object[])Ligne.data[12].donnee)[0];
                     Assert.InRange(Secondes, 0, 60);
+                    // The head office's own row, without supervisor, online too
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<Listes.BListViewItem>().Any(l => Convert.ToString(l.data[5].donnee) == "maître" && Convert.ToString(l.data[4].donnee) == "En ligne"), 30000), "head office online");
                 }
                 finally
                 {
                     if (Schema != null)
                         Schema.Close();
+                    BaseLocale.Executer(Siege.Daemon.SqlPool, "UPDATE rep_replicateur SET port = 3000 WHERE no_rep_replicateur = 0");
                 }
             }));
         }

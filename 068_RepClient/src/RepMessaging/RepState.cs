@@ -94,11 +94,10 @@ namespace RepClient.RepMessaging
          get { return _ServiceID; }
          set
          {
+            // Taken even when != (NUR alone) sees no change: the master's NUR 0 is the empty ID's
             if (_ServiceID != value)
-            {
-               _ServiceID = value;
                _Revision++;
-            }
+            _ServiceID = value;
          }
       }
 
