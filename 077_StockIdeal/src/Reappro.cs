@@ -1003,9 +1003,9 @@ namespace StockIdeal
             this.avDateVte.Date = System.DateTime.Now.AddMonths(-3);
             this.avDatePrev.Date = System.DateTime.Now.AddMonths(-3);
 
-            // The priorities passed in are those from _Reappro_args. If LoadFromString ran before
-            // Load, the saved order is merged into the fresh lists.
-            this.LoadMagsAndFourns(this.FindForm(), _Reappro_args.PrioritesFournisseur, _Reappro_args.PrioritesMagasin);
+            // The priorities passed in are those from _Reappro_args, read once the message that shows the control has ended:
+            // the task record's LoadFromString follows the adding that runs Load (Mono), and its saved order is merged into the fresh lists.
+            this.BeginInvoke((MethodInvoker)delegate { this.LoadMagsAndFourns(this.FindForm(), _Reappro_args.PrioritesFournisseur, _Reappro_args.PrioritesMagasin); });
         }
 
         #region Code généré par le Concepteur de composants

@@ -597,6 +597,60 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AReplenishmentTaskReopenedWithModifierShowsItsTickedStoreAndSavedAgainStillOrders()
+        {
+            const long Tache = 712 * 16384L + 1;
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                // A task saved with the demo store ticked among the receivers; an ideal stock of 20 CH100 S at the demo store, which holds 8
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_entcde::text, ',') FROM entcde"));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO crontab (no_crontab, no_profil, no_rep_replicateur, libelle, operation, args, minutes, heures, jom, mois, annee, jos) VALUES (@n, @p, 0, 'réassort', @o, @a, '0', '6', '*', '*', '*', '*')",
+                    "@n", Tache, "@p", BaseSetupTests.NoProfil, "@o", Entree(typeof(norteRo.StockMini.TacheCronReappro)).GetUniqueIdentifier(), "@a", PrioritesManuelles());
+                // (the priorities the window also kept for the profile taken back: the task's options hold the store)
+                RetirePriorites(Service);
+                BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qsm = 20 WHERE no_article = 327680");
+                try
+                {
+                    // Système › Gestion des tâches automatisées, the task chosen, « Modifier », its options tab
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+                    CronDesigner.GeneralCronTab Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    Browse.Browse Taches = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    Func<int> Ligne = () => Enumerable.Range(0, Taches.Items.Count).Where(i => Convert.ToInt64(Taches.GetChampDeReference(i)) == Tache).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0 && !FenetresDeTest.Lit(Taches)), "task listed");
+                    Taches.Selected = Ligne();
+                    ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
+                    CronDesigner.CronTabRecord Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
+                    TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
+                    Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
+                    Onglets.SelectedTab = Options;
+
+                    // The demo store reads ticked among the receivers
+                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options.Controls.Cast<Control>().Single());
+                    Func<Listes.BListViewItem> Magasin = () => Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                    Assert.True(FenetresDeTest.Pump(() => Magasin() != null), "stores");
+                    FenetresDeTest.Pump(1000);
+                    Assert.Equal(CheckState.Checked, Magasin().data[0].Check);
+
+                    // Saved again, the task still orders the 12 missing
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Liste.Close();
+                    string Message = Lance(Service, typeof(norteRo.StockMini.TacheCronReappro), Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT args FROM crontab WHERE no_crontab = @n", "@n", Tache)));
+                    Assert.True("327680:12" == Commande(Service, Avant), Message);
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM crontab WHERE no_crontab = @n", "@n", Tache);
+                    RetireCommandes(Service, Avant);
+                }
+            });
+        }
+
+        [Fact]
         public void AnAnalysisTaskSendsThePdfOfTheAnalysisWithTheTotalsOfTheBase()
         {
             const long No = 839 * 16384L + 5;
