@@ -587,6 +587,40 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AfterASecondPhotoImportTheNextPushSendsTheShopTheCurrentPhotosLiveAndTheReplacedOnesDeleted()
+        {
+            SydaZoTests.AvecBoutique(Site => { }, (Site, Service, NoSite) =>
+            {
+                try
+                {
+                    string Journal;
+                    for (int i = 0; i < 2; i++) ImportePhotos(Service, out Journal);
+                    // The photos and sequences of the criteria, and those the second import replaced (quarantined)
+                    Func<string, string> Lignes = Sql => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(n::text, ',' ORDER BY n) FROM (" + Sql + ") AS l(n)"));
+                    string Sequences = "SELECT no_sequencephoto FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ")";
+                    var Attendus = new[] {
+                        new { Nom = "photo", Cle = "no_photo", Vivants = Lignes("SELECT no_photo FROM listesequencephoto WHERE no_sequencephoto IN (" + Sequences + ")"),
+                            Supprimes = Lignes("SELECT no_photo FROM photo WHERE quarantaine <> 0") },
+                        new { Nom = "sequencephoto", Cle = "no_sequencephoto", Vivants = Lignes(Sequences), Supprimes = Lignes("SELECT no_sequencephoto FROM sequencephoto WHERE quarantaine <> 0") } };
+                    Assert.True(Attendus.All(a => a.Vivants != "" && a.Supprimes != ""), "photos replaced");
+
+                    // The shop's last record of each: live for those in use, deleted (trash) for the replaced ones
+                    Func<string, string, bool, string> Envoyes = (Nom, Cle, Corbeille) => string.Join(",", Site.Records.Where(r => r.Name == Nom && r[Cle] != null).GroupBy(r => r[Cle].InnerText)
+                        .Where(g => (g.Last().GetAttribute("trash") == "1") == Corbeille).Select(g => Convert.ToInt64(g.Key)).OrderBy(n => n));
+                    Func<string, string, string, bool, bool> Recus = (Nom, Cle, Numeros, Corbeille) => Numeros.Split(',').All(n => Envoyes(Nom, Cle, Corbeille).Split(',').Contains(n));
+                    for (int i = 0; i < 240 && !Attendus.All(a => Recus(a.Nom, a.Cle, a.Vivants, false) && Recus(a.Nom, a.Cle, a.Supprimes, true)); i++)
+                        System.Threading.Thread.Sleep(500);
+                    foreach (var a in Attendus)
+                    {
+                        Assert.True(Recus(a.Nom, a.Cle, a.Vivants, false), a.Nom + " in use " + a.Vivants + ", sent live " + Envoyes(a.Nom, a.Cle, false));
+                        Assert.True(Recus(a.Nom, a.Cle, a.Supprimes, true), a.Nom + " replaced " + a.Supprimes + ", sent deleted " + Envoyes(a.Nom, a.Cle, true));
+                    }
+                }
+                finally { RendLesPhotos(Service); }
+            }, Test => DansLeService(Test, IOLicenceOptions.OptionSiteInternet));
+        }
+
+        [Fact]
         public void PhotosExportSendsEachImportedPhotoByFtpAtTheSizeSet()
         {
             // An FTP server of Debian's python3-pyftpdlib on a free port of 127.0.0.1, writing to a folder of the test
@@ -700,7 +734,7 @@ namespace Rensaren.Tests
         /// Logged in to the service with a profile of the test's own that imports and exports (the rights of 057's tasks and of 051's photo exports, and the client's menu entries),
         /// the plug-ins of the service found beside it
         /// </summary>
-        static void DansLeService(Action<BehindLicence.Service> Test)
+        static void DansLeService(Action<BehindLicence.Service> Test, params IOLicenceOptions[] Autres)
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
@@ -708,7 +742,7 @@ namespace Rensaren.Tests
             PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             try
             {
-                using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport))
+                using (BehindLicence.Service Service = BehindLicence.Start(new[] { IOLicenceOptions.PluginDataImport, IOLicenceOptions.PluginDataExport }.Concat(Autres).ToArray()))
                 {
                     // As the service does at start (062/063)
                     Filters.FilterComponent.ReconstructBuildinCategories();

@@ -233,9 +233,9 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// A shop of the demo store at the stand-in's address, its messages to pop queued by Avant, and the service running
-        /// with the web sites option; the shop taken away after.
+        /// with the web sites option (or as Dans starts it); the shop taken away after.
         /// </summary>
-        private static void AvecBoutique(Action<sydaZo.IPSIO.IpsSiteStandIn> Avant, Action<sydaZo.IPSIO.IpsSiteStandIn, BehindLicence.Service, string> Test)
+        internal static void AvecBoutique(Action<sydaZo.IPSIO.IpsSiteStandIn> Avant, Action<sydaZo.IPSIO.IpsSiteStandIn, BehindLicence.Service, string> Test, Action<Action<BehindLicence.Service>> Dans = null)
         {
             SqlConnectionsPool Pool = Base();
             string NoSite = (91750400 + new Random().Next(1, 16383)).ToString();
@@ -246,8 +246,7 @@ namespace Rensaren.Tests
                 Avant(Site);
                 try
                 {
-                    using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet))
-                        Test(Site, Service, NoSite);
+                    (Dans ?? (T => { using (BehindLicence.Service Service = BehindLicence.Start(IOLicenceOptions.OptionSiteInternet)) T(Service); }))(Service => Test(Site, Service, NoSite));
                 }
                 finally
                 {

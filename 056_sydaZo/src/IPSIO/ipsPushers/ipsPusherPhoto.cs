@@ -13,5 +13,11 @@ namespace sydaZo.IPSIO.ipsPushers
                 ipsPusherMap.Create("t.data"),                
             };
         }
+
+        protected override void DeleteDetector(System.Text.StringBuilder StringToComplete, ipsSite Config)
+        {
+            // A photo in quarantine (replaced by a photo import) is sent as deleted.
+            StringToComplete.Append("(t.quarantaine = 0)");
+        }
     }
 }

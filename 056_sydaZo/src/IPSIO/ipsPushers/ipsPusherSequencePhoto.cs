@@ -12,5 +12,11 @@ namespace sydaZo.IPSIO.ipsPushers
                 ipsPusherMap.Create("photos",new string[]{"(SELECT ARRAY_ACCUM(ophotos.no_photo) :: text FROM (SELECT lsp.no_photo FROM listesequencephoto AS lsp WHERE lsp.no_sequencephoto = t.no_sequencephoto ORDER BY index ASC) AS ophotos) "})
             };
         }
+
+        protected override void DeleteDetector(System.Text.StringBuilder StringToComplete, ipsSite Config)
+        {
+            // A photo sequence in quarantine (replaced by a photo import) is sent as deleted.
+            StringToComplete.Append("(t.quarantaine = 0)");
+        }
     }
 }
