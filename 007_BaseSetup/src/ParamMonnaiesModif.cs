@@ -96,7 +96,7 @@ namespace BaseSetup
             textBoxPays = Texte(0, 0, "Pays", "textBoxPays", 1);
             textBoxProvince = Texte(0, 1, "Province", "textBoxProvince");
             textBoxCodeISO = Texte(0, 2, "Code ISO", "textBoxCodeISO");
-            textBoxCodeISO.MaxLength = 3;
+            textBoxCodeISO.MaxLength = 5;
         }
 
         protected override CMetier CreationMetier() { return _MetierPays = new MetierPays(); }

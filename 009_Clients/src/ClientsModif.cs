@@ -756,7 +756,7 @@ namespace Clients
                         // inserted.
                         if (code_iso != "")
                         {
-                            norteRo.GeoLocalisation.GeoLocalisation geoLocalisation = new norteRo.GeoLocalisation.GeoLocalisation(cp, ville, avPays1.Text, code_iso);
+                            norteRo.GeoLocalisation.GeoLocalisation geoLocalisation = new norteRo.GeoLocalisation.GeoLocalisation(cp, ville, avPays1.Text, code_iso, Parametre.CurrentUser.Params.GetString(norteRo.GeoLocalisation.GeoLocalisation.Reglage));
                             norteRo.GeoLocalisation.Localisation localisation = geoLocalisation.LocaliseVille();
                             Fields fields = new Fields();
                             // The postal code is trimmed and the city is lowercased and trimmed

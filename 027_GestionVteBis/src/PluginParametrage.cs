@@ -34,9 +34,21 @@ namespace GestionVteBis
                                       new PluginLectureCode(typeof(PluginCodeCarteInterne)),
                                       new VFormPluginEntry("", _Ventes + LoadPack.Translate("&Réservations/Devis/Commandes Clients"), "", typeof(ListeReservation),IOLicence.CSTRights.Params_ReadReservation, CSTRights.Params_WriteReservation),
                                       new VFormPluginEntry("", _Analyses + LoadPack.Translate("Géolocalisation des &ventes"), "", typeof(GeoVentes.GeoVentes),IOLicence.CSTRights.CaGeneral),
-                                      new VFormPluginEntry("", LoadPack.Translate("&Base de travail") + "|" + LoadPack.Translate("&Zones") + "|" + LoadPack.Translate("Création des &villes"), "", typeof(GeoVentes.CreationVilles.CreationVilles), CSTRights.Params_WriteCP)
+                                      new VFormPluginEntry("", LoadPack.Translate("&Base de travail") + "|" + LoadPack.Translate("&Zones") + "|" + LoadPack.Translate("Création des &villes"), "", typeof(GeoVentes.CreationVilles.CreationVilles), CSTRights.Params_WriteCP),
+                                      new PluginCronTache(LoadPack.Translate("Localisation des villes"), typeof(norteRo.TacheCronCoordonnees), "", LoadPack.Translate("Administration"), CSTRights.Params_WriteCP)
                                       };
 		}
+
+        /// <summary>
+        /// L'adresse du géocodeur que demandent la création et la localisation des villes (norteRo.GeoLocalisation)
+        /// </summary>
+        public override void SetParamsList(TemplateObjet.ParamsControl.ParamsSet Params)
+        {
+            base.SetParamsList(Params);
+            Params.AddCategory(new TemplateObjet.ParamsControl.ParamCategory("OptionsGenerales", "OptionsGeolocalisation", LoadPack.Translate("Géolocalisation"), ""));
+            Params.AddParam(new TemplateObjet.ParamsControl.Param("OptionsGeolocalisation", norteRo.GeoLocalisation.GeoLocalisation.Reglage, LoadPack.Translate("Adresse du géocodeur"), TemplateObjet.ParamsControl.ParamType.String, "http://maps.google.com",
+                TemplateObjet.ParamsControl.ParamLocation.COMPANY, LoadPack.Translate("Adresse du service qui donne les coordonnées des villes")));
+        }
 
         protected override int GetPriority()
         {

@@ -71,7 +71,7 @@ namespace norteRo
             display.Append("Localisation des villes : ");
             foreach (villeALocaliser v in villes)
             {
-                GeoLocalisation.GeoLocalisation geo = new GeoLocalisation.GeoLocalisation(v.code_postal, v.ville, v.pays, v.isoPays);
+                GeoLocalisation.GeoLocalisation geo = new GeoLocalisation.GeoLocalisation(v.code_postal, v.ville, v.pays, v.isoPays, this.Environment.UserParams.GetString(GeoLocalisation.GeoLocalisation.Reglage));
                 Localisation loc = geo.LocaliseVille();
                 // Unlocated towns are logged for manual checking and not updated, so they are
                 // picked up again by the next run.

@@ -34,7 +34,7 @@ namespace Rensaren.Tests
             Assert.Equal("société de démonstration", societe.Libelle);
             Assert.Equal(new DateTime(2026, 1, 1), societe.DateExercice);
             Assert.Equal("16384", societe.Pays.NoPays);
-            Assert.Equal("FR", societe.Pays.CodeISO);
+            Assert.Equal("fr-FR", societe.Pays.CodeISO);
         }
 
         [Fact]

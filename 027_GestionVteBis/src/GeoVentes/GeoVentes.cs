@@ -101,7 +101,7 @@ namespace GestionVteBis.GeoVentes
             
             _Generation(TypeFiltreCodePostal.Aucun);
 
-            if (!GeoLocalisation.CheckConnexionMaps())
+            if (!GeoLocalisation.CheckConnexionMaps(Parametre.CurrentUser.Params.GetString(GeoLocalisation.Reglage)))
             {
                 vWebBrowserCarte.DocumentText = "<p>Google Maps est injoignable ! Vérifiez votre connexion internet puis relancez cette fenêtre.</p>";
                 deco = true;

@@ -16,11 +16,17 @@ namespace norteRo.GeoLocalisation
     public class GeoLocalisation
     {
         /// <summary>
+        /// Réglage qui donne l'adresse du géocodeur (déclaré par GestionVteBis, par défaut celle de Google Maps)
+        /// </summary>
+        public const string Reglage = "ParamsGeocodeur";
+
+        /// <summary>
         /// Each instance is used for one lookup; the retry counter is per instance, so a fresh
         /// object starts with zero retries.
         /// </summary>
-        public GeoLocalisation(string cp, string ville, string nomPays, string nomPaysCourt)
+        public GeoLocalisation(string cp, string ville, string nomPays, string nomPaysCourt, string adresse)
         {
+            this.adresse = adresse;
             this.cp = cp;
             this.ville = ville;
             this.nomPays = nomPays;
@@ -37,6 +43,7 @@ namespace norteRo.GeoLocalisation
         public string ville = "";
         public string nomPays = "";
         public string nomPaysCourt = "";
+        public string adresse = "";
 
         /// <summary>
 		/// Localise la Ville ou le Code Postal
@@ -66,7 +73,7 @@ namespace norteRo.GeoLocalisation
                 }
                 // Builds e.g. "...address=75001+,Paris+France&region=FR&..." where "+" stands for
                 // a space; the parts are not URL-escaped.
-                StringBuilder volquery = new StringBuilder("http://maps.google.com/maps/api/geocode/xml?address=");
+                StringBuilder volquery = new StringBuilder(adresse + "/maps/api/geocode/xml?address=");
                 bool needseparator = false;
                 if (cp != "")
                 {
@@ -151,12 +158,12 @@ namespace norteRo.GeoLocalisation
 
 
         /// <summary>
-		/// Vérifier la connexion au site web de google Map
+		/// Vérifier la connexion au site web de google Map (le géocodeur à l'adresse donnée)
 		/// </summary>
 		/// <returns>
 		/// Vrai si on a une connexion sinon Faux
 		/// </returns>
-		public static bool CheckConnexionMaps()
+		public static bool CheckConnexionMaps(string adresse)
         {
             // Only reachability of the site is tested; any response that GetResponse accepts
             // counts as connected.
@@ -166,7 +173,7 @@ namespace norteRo.GeoLocalisation
             {
                 System.Net.Cache.HttpRequestCachePolicy noCachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
                 HttpWebRequest webRequest = null;
-                webRequest = (HttpWebRequest)WebRequest.Create("http://maps.google.fr/");
+                webRequest = (HttpWebRequest)WebRequest.Create(adresse + "/");
                 webRequest.Method = "GET";
                 webRequest.CachePolicy = noCachePolicy;
                 webRequest.Timeout = 3000;

@@ -57,7 +57,7 @@ namespace GestionVteBis.GeoVentes.CreationVilles
 
                
                 RensarenLogs.logs.AddDebugMsg("Code postal à venir : " +s_cp);
-                String url = "http://maps.google.com/maps/api/geocode/xml?address=postal_code:" + s_cp + ";country:" + country + "&region=" + pays + "&sensor=false&language=fr";
+                String url = Parametre.CurrentUser.Params.GetString(norteRo.GeoLocalisation.GeoLocalisation.Reglage) + "/maps/api/geocode/xml?address=postal_code:" + s_cp + ";country:" + country + "&region=" + pays + "&sensor=false&language=fr";
                 HttpWebRequest request = null;
                 // creates an HttpWebRequest for the specified URL.
                 var requestCachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.NoCacheNoStore);

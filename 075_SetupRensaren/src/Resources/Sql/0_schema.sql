@@ -110,12 +110,13 @@ CREATE TABLE mappage
 -- Pays, monnaies, sociétés, magasins
 -- ---------------------------------------------------------------------------
 
+-- codeiso : la langue et le pays (« fr-FR ») : culture des factures (051), pays des demandes au géocodeur (009, 053)
 CREATE TABLE pays
 (
 	no_pays int8 NOT NULL,
 	pays varchar(64) DEFAULT '',
 	province varchar(64) DEFAULT '',
-	codeiso varchar(3) DEFAULT '',
+	codeiso varchar(5) DEFAULT '',
 	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_pays)
 );

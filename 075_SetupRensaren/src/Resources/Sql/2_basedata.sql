@@ -6,7 +6,8 @@
 -- Les scripts sont en UTF-8, quel que soit l'encodage du client psql.
 SET client_encoding = 'UTF8';
 
-INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '', 'FR');
+-- La Belgique est le pays des villes que crée Base de travail › Zones › Création des villes (027, no_pays 327680)
+INSERT INTO pays (no_pays, pays, province, codeiso) VALUES (16384, 'france', '', 'fr-FR'), (327680, 'belgique', '', 'fr-BE');
 
 INSERT INTO monnaies (no_monnaies, nom, symbole, flag, code_int) VALUES (16384, 'euro', '€', 0, '978');
 

@@ -619,6 +619,9 @@ INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_va
 	(62291968, 16384, 'paramspaysdefaut', '16384'),
 	(62308352, 16384, 'paramsmonnaiedefaut', '16384')
 	ON CONFLICT DO NOTHING;
+-- Le géocodeur de la société (027, Options générales › Géolocalisation) : celui de stubs/Geocodeur sur ce poste
+INSERT INTO params_base (no_params_base, params_key, params_value) VALUES (16384, 'paramsgeocodeur', 'http://127.0.0.1:8095')
+	ON CONFLICT DO NOTHING;
 INSERT INTO params_magasin_profil (no_params_magasin_profil, no_magasin, no_profil, params_key, params_value) VALUES
 	(62324736, 16384, 32768, 'paramsportticket', '<SerialiseurOption xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><OptionPort xsi:type="TOptionLPT"><TypeDePort>LPT</TypeDePort><PortName>LPT1</PortName></OptionPort></SerialiseurOption>')
 	ON CONFLICT DO NOTHING;
