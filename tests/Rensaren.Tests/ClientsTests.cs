@@ -67,7 +67,7 @@ namespace Rensaren.Tests
                         // The module as formRensaren starts it: its settings declared, then the user's applied after the login
                         // (ApplyOptions), his default card being the demo loyalty card
                         Clients.PlugInfos Module = new Clients.PlugInfos();
-                        norroZo.Parametre.MetierParametre Utilisateur = BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos(), Module);
+                        norroZo.Parametre.MetierParametre Utilisateur = BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos(), Module, new GestionVteBis.PluginParametrage());
                         Module.ApplyParams(Utilisateur);
                         // Registered with the user's licence and rights, so its tabs join the windows they name
                         PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
@@ -246,6 +246,38 @@ namespace Rensaren.Tests
                 Efface(Pool, Nom);
                 Pool.CloseConnections();
             }
+        }
+
+        [Fact]
+        public void ACustomerSavedWithANewTownThatTheGeocoderKnowsStoresTheTownWithItsCoordinates()
+        {
+            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            FicheClient((Principale, Module) =>
+            {
+                System.Diagnostics.Process Geocodeur = FenetresDeTest.Geocodeur();
+                try
+                {
+                    // Clients › Fiche clients › « Créer »: a customer of Marseille (13001), a town the base lacks, asked of the
+                    // geocoder of the settings (the demo's: the stand-in) once the customer is saved
+                    ListeClients Liste = (ListeClients)Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients)).CreatePluginObject();
+                    Liste.RunPlug(Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients)), null);
+                    Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                    ClientsModif Fiche = FicheOuverte();
+                    Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
+                    Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileCPVille").Text = "13001 Marseille";
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Assert.True(FenetresDeTest.Pump(() => Lire("SELECT string_agg(lat || ' ' || lng || ' ' || no_pays, ',') FROM code_postal WHERE code_poste = @n AND ville = 'marseille'", "13001") != "", 20000), "town");
+                    Assert.Equal("43.299900 5.383900 16384", Lire("SELECT string_agg(lat || ' ' || lng || ' ' || no_pays, ',') FROM code_postal WHERE code_poste = @n AND ville = 'marseille'", "13001"));
+                    Liste.Close();
+                }
+                finally
+                {
+                    Geocodeur.Kill();
+                    Geocodeur.Dispose();
+                    Lire("DELETE FROM code_postal WHERE code_poste = @n", "13001");
+                }
+            }, Nom);
         }
 
         /// <summary>The customer list of the menu entry Clients › Fiche clients, its tab T shown and the customer No selected in it.</summary>

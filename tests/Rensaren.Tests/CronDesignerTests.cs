@@ -297,6 +297,65 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheTownLocatingTaskCreatedAndStartedFillsTheCoordinatesItFindsAndLogsTheTownsItCannotLocate()
+        {
+            const long Connue = 711 * 16384L + 10, Inconnue = 711 * 16384L + 11;
+            const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(System.AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                System.Func<string, object> Lire = Sql => BaseLocale.Lire(Service.Daemon.SqlPool, Sql);
+                string Avant = System.Convert.ToString(Lire("SELECT string_agg(no_crontab::text, ',') FROM crontab"));
+                long Journaux = System.Convert.ToInt64(Lire("SELECT COALESCE(max(no_logapplicatif), 0) FROM logapplicatif"));
+                // Two towns without coordinates: one the geocoder of the settings (the demo's: the stand-in) knows, one it does not
+                BaseSetupTests.Sql("INSERT INTO code_postal (no_code_postal, no_pays, code_poste, ville) VALUES (@p0, 16384, '33000', 'bordeaux'), (@p1, 16384, '99999', 'nulle part')", Connue, Inconnue);
+                BehindLicence.ReglagesDuLogin(new GestionVteBis.PluginParametrage());
+                System.Diagnostics.Process Geocodeur = FenetresDeTest.Geocodeur();
+                try
+                {
+                    // Système › Gestion des tâches automatisées › Créer: « Localisation des villes », offered with the built-in tasks of
+                    // « Administration », chosen and saved as it is (it has no options)
+                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+                    CronDesigner.GeneralCronTab Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+                    CronDesigner.CronTabRecord Fiche = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+                    PlugIns.PluginCronTache Entree = PlugIns.PluginManager.DefaultManager.CronTasks.Cast<PlugIns.PluginCronTache>().Single(t => t.TacheCronObjectType.FullName == "norteRo.TacheCronCoordonnees");
+                    Assert.Equal("Administration", Entree.CategoryPath);
+                    AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
+                    Assert.True(Taches.SelectedEntry(Entree.Id));
+                    typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(AvControl.Categoriseur).GetField("_Liste", Prive).GetValue(Taches), new object[] { System.EventArgs.Empty });
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.Controls.Find("vTextBox1", true).Single().Text == "Localisation des villes"), "named");
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    string Tache = System.Convert.ToString(Lire("SELECT no_crontab FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array('" + Avant + "', ','))"));
+
+                    // Listed, selected, « Démarrer »: the service runs it
+                    Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
+                    Lignes.GeneListe();
+                    Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Enumerable.Range(0, Lignes.Items.Count).Any(i => System.Convert.ToString(Lignes.GetChampDeReference(i)) == Tache)), "listed");
+                    Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).Single(i => System.Convert.ToString(Lignes.GetChampDeReference(i)) == Tache);
+                    ((Button)Liste.Controls.Find("vButtonRun", true).Single()).PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => System.Convert.ToString(Lire("SELECT lat || ' ' || lng FROM code_postal WHERE no_code_postal = " + Connue)) != "", 30000), "located");
+                    Assert.Equal("44.837800 -0.579200", Lire("SELECT lat || ' ' || lng FROM code_postal WHERE no_code_postal = " + Connue));
+                    Assert.Equal(System.DBNull.Value, Lire("SELECT lat FROM code_postal WHERE no_code_postal = " + Inconnue));
+                    // The task's log (Système › Journaux du système) names the town it could not locate
+                    Assert.Contains("La ville nulle part - 99999 n'a pas pu être localisée !", System.Convert.ToString(Lire("SELECT string_agg(d.message, ' | ') FROM detlog AS d " +
+                        "JOIN logapplicatif AS l ON l.no_logapplicatif = d.no_logapplicatif WHERE l.no_logapplicatif > " + Journaux)));
+                    Liste.Close();
+                }
+                finally
+                {
+                    Geocodeur.Kill();
+                    Geocodeur.Dispose();
+                    BaseSetupTests.Sql("DELETE FROM code_postal WHERE no_code_postal IN (@p0, @p1); DELETE FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@p2, ','))", Connue, Inconnue, Avant);
+                    BaseSetupTests.Sql("DELETE FROM detlog WHERE no_logapplicatif > @p0; DELETE FROM logapplicatif WHERE no_logapplicatif > @p0", Journaux);
+                }
+            });
+        }
+
+        [Fact]
         public void PreparedPrintListShowsTheStoredTypeAndStatusAsLabels()
         {
             // The list columns read the stored integer codes of prepaimpression.

@@ -15,7 +15,7 @@ namespace Rensaren.Tests
     /// <summary>Runs a window test on its own STA thread with its message loop, as the program's UI thread.</summary>
     internal static class FenetresDeTest
     {
-        public static void Run(Action Test)
+        public static void Run(Action Test, int TimeOutMs = 60000)
         {
             Exception Erreur = null;
             Thread Fil = new Thread(() =>
@@ -37,7 +37,7 @@ namespace Rensaren.Tests
             Fil.SetApartmentState(ApartmentState.STA);
             Form[] Avant = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms));
             Fil.Start();
-            if (!Fil.Join(60000))
+            if (!Fil.Join(TimeOutMs))
             {
                 Form[] Ouvertes = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<Form>(Application.OpenForms));
                 // The test's own windows closed, the last first (a question it left open), so that its thread ends
@@ -118,6 +118,20 @@ namespace Rensaren.Tests
             for (Control Parent = Champ.Parent; Parent != null; Parent = Parent.Parent)
                 if (!Parent.RectangleToScreen(Parent.ClientRectangle).Contains(Zone)) return false;
             return EnVue(Champ);
+        }
+
+        /// <summary>
+        /// The geocoder's stand-in (stubs/Geocodeur) started on this machine at the port of the address the user's setting gives
+        /// (the demo's: 127.0.0.1:8095), once it listens; the caller kills it.
+        /// </summary>
+        public static System.Diagnostics.Process Geocodeur([System.Runtime.CompilerServices.CallerFilePath] string Fichier = "")
+        {
+            Uri Adresse = new Uri(Parametre.CurrentUser.Params.GetString(norteRo.GeoLocalisation.GeoLocalisation.Reglage));
+            Assert.Equal("127.0.0.1", Adresse.Host);
+            string Script = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Fichier), "..", "..", "stubs", "Geocodeur", "geocodeur.py"));
+            System.Diagnostics.Process Geo = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "\"" + Script + "\" " + Adresse.Port) { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.StartsWith("geocodeur:", Geo.StandardOutput.ReadLine());
+            return Geo;
         }
 
         /// <summary>Pumps messages for a while.</summary>

@@ -77,7 +77,7 @@ namespace Rensaren.Tests
         /// login (formRensaren) have set up what a menu entry needs; Nettoyage (SQL run afterwards, @n = No) undoes
         /// what the test wrote.
         /// </summary>
-        internal static void Fenetres(string User, string Rights, long No, string Nettoyage, Action Test)
+        internal static void Fenetres(string User, string Rights, long No, string Nettoyage, Action Test, int TimeOutMs = 60000)
         {
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, @u, 'demo', 2, 1, " +
@@ -97,7 +97,7 @@ namespace Rensaren.Tests
                         Principale.Show();
                         Test();
                         Principale.Close();
-                    });
+                    }, TimeOutMs);
                 }
             }
             finally
@@ -676,6 +676,34 @@ namespace Rensaren.Tests
                 Assert.Equal(Convert.ToDecimal(Lu[4]), Prix.Pvs1);
                 Assert.True(Prix.Pvs1 > 0m && Prix.Pvs1 < 50m);
             });
+        }
+
+        [Fact]
+        public void TownCreationCreatesTheTownsOfItsRangeThatTheGeocoderKnowsWithTheirCoordinatesAndEnds()
+        {
+            // Base de travail › Zones › Création des villes asks the geocoder of the settings (the demo's: the stand-in) for each
+            // Belgian postcode from 9000 to 9999, 150 ms apart
+            Fenetres("villes", "0,1,2,55", 990082224L, "DELETE FROM code_postal WHERE no_pays = 327680", () =>
+            {
+                GestionVteBis.PluginParametrage Module = new GestionVteBis.PluginParametrage();
+                BehindLicence.ReglagesDuLogin(Module);
+                System.Diagnostics.Process Geocodeur = FenetresDeTest.Geocodeur();
+                try
+                {
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        FenetresDeTest.EntreeDuMenu(Module, "&Base de travail|&Zones|Création des &villes").Launch();
+                        Form Villes = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Villes = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Création des villes")) != null), "window");
+                        Assert.True(FenetresDeTest.Pump(() => EntreesDeMenuTests.Lue(Villes), 240000), "ended");
+                    });
+                    // The towns of the stand-in's list in that range, in Belgium, named as the window names them, with their coordinates
+                    Assert.Equal("9000 gent 51.054300 3.717400, 9050 gentbrugge 51.038600 3.758800, 9050 ledeberg 51.038000 3.734000, 9100 sint niklaas 51.165600 4.143700, " +
+                        "9300 aalst 50.937800 4.040100, 9700 oudenaarde 50.845300 3.604700", Ligne("SELECT string_agg(code_poste || ' ' || ville || ' ' || lat || ' ' || lng, ', ' " +
+                        "ORDER BY code_poste, ville) FROM code_postal WHERE no_pays = @p", "@p", 327680L)[0]);
+                }
+                finally { Geocodeur.Kill(); Geocodeur.Dispose(); }
+            }, 300000);
         }
     }
 }
