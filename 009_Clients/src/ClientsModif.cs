@@ -775,7 +775,9 @@ namespace Clients
                         if (insertCodePostal != null)
                             SGBDM.SendToReplicateur(traitment, insertCodePostal);
                     };
-                    traitment.BeginExecute(this.FindForm());
+                    // Not tied to the record's window, which closes once the customer is saved: closing it would cancel
+                    // the lookup and the town would not be stored
+                    traitment.BeginExecute(null);
                 }
             }
         }
