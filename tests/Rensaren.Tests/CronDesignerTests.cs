@@ -300,7 +300,6 @@ namespace Rensaren.Tests
         public void TheTownLocatingTaskCreatedAndStartedFillsTheCoordinatesItFindsAndLogsTheTownsItCannotLocate()
         {
             const long Connue = 711 * 16384L + 10, Inconnue = 711 * 16384L + 11;
-            const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
             PlugIns.PluginManager.DefaultManager.LookForPlugins(System.AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             BaseSetupTests.Connecte(Service =>
             {
@@ -315,17 +314,10 @@ namespace Rensaren.Tests
                 {
                     // Système › Gestion des tâches automatisées › Créer: « Localisation des villes », offered with the built-in tasks of
                     // « Administration », chosen and saved as it is (it has no options)
-                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
-                    CronDesigner.GeneralCronTab Liste = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
-                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-                    CronDesigner.CronTabRecord Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
                     PlugIns.PluginCronTache Entree = PlugIns.PluginManager.DefaultManager.CronTasks.Cast<PlugIns.PluginCronTache>().Single(t => t.TacheCronObjectType.FullName == "norteRo.TacheCronCoordonnees");
                     Assert.Equal("Administration", Entree.CategoryPath);
-                    AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
-                    Assert.True(Taches.SelectedEntry(Entree.Id));
-                    typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(AvControl.Categoriseur).GetField("_Liste", Prive).GetValue(Taches), new object[] { System.EventArgs.Empty });
+                    CronDesigner.GeneralCronTab Liste;
+                    CronDesigner.CronTabRecord Fiche = OptionsDesTachesTests.NouvelleTache(Entree, out Liste);
                     Assert.True(FenetresDeTest.Pump(() => Fiche.Controls.Find("vTextBox1", true).Single().Text == "Localisation des villes"), "named");
                     Fiche.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");

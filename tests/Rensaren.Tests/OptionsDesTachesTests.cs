@@ -54,6 +54,23 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>Système › Gestion des tâches automatisées › Créer, Tache chosen in the new record (its icon clicked); gives the record and the list</summary>
+        internal static CronDesigner.CronTabRecord NouvelleTache(PlugIns.PluginCronTache Tache, out CronDesigner.GeneralCronTab Liste)
+        {
+            FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+            CronDesigner.GeneralCronTab Ouverte = null;
+            Assert.True(FenetresDeTest.Pump(() => (Ouverte = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+            Liste = Ouverte;
+            ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
+            CronDesigner.CronTabRecord Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+            AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
+            Assert.True(Taches.SelectedEntry(Tache.Id));
+            // (its icon clicked)
+            typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(AvControl.Categoriseur).GetField("_Liste", Prive).GetValue(Taches), new object[] { EventArgs.Empty });
+            return Fiche;
+        }
+
         /// <summary>
         /// The task as the service starts it (RepDaemon.RunCronTache): made from its entry, with the options the window
         /// saved, in the environment the service gives it (its profile's settings); gives the message it reports.
@@ -372,16 +389,8 @@ namespace Rensaren.Tests
                 {
                     // Système › Gestion des tâches automatisées › Créer, « Réapprovisionnement » chosen, its options shown once their stores are read
                     LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
-                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
-                    CronDesigner.GeneralCronTab Liste = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
-                    ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-                    CronDesigner.CronTabRecord Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
-                    AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
-                    Assert.True(Taches.SelectedEntry(Entree(typeof(norteRo.StockMini.TacheCronReappro)).Id));
-                    // (its icon clicked)
-                    typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(AvControl.Categoriseur).GetField("_Liste", Prive).GetValue(Taches), new object[] { EventArgs.Empty });
+                    CronDesigner.GeneralCronTab Liste;
+                    CronDesigner.CronTabRecord Fiche = NouvelleTache(Entree(typeof(norteRo.StockMini.TacheCronReappro)), out Liste);
                     TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
                     TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
                     Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
