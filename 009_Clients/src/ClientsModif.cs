@@ -756,7 +756,7 @@ namespace Clients
                         // inserted.
                         if (code_iso != "")
                         {
-                            norteRo.GeoLocalisation.GeoLocalisation geoLocalisation = new norteRo.GeoLocalisation.GeoLocalisation(cp, ville, avPays1.Text, code_iso);
+                            norteRo.GeoLocalisation.GeoLocalisation geoLocalisation = new norteRo.GeoLocalisation.GeoLocalisation(cp, ville, avPays1.Text, code_iso, Parametre.CurrentUser.Params.GetString(norteRo.GeoLocalisation.GeoLocalisation.Reglage));
                             norteRo.GeoLocalisation.Localisation localisation = geoLocalisation.LocaliseVille();
                             Fields fields = new Fields();
                             // The postal code is trimmed and the city is lowercased and trimmed
@@ -775,7 +775,9 @@ namespace Clients
                         if (insertCodePostal != null)
                             SGBDM.SendToReplicateur(traitment, insertCodePostal);
                     };
-                    traitment.BeginExecute(this.FindForm());
+                    // Not tied to the record's window, which closes once the customer is saved: closing it would cancel
+                    // the lookup and the town would not be stored
+                    traitment.BeginExecute(null);
                 }
             }
         }
