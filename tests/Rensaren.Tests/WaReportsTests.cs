@@ -98,12 +98,13 @@ namespace Rensaren.Tests
                     Assert.Equal(200, Code);
                     // The header names the user logged in
                     Assert.Contains("Gestion // ", Page);
-                    // The sheet's product list: each model by its code and label, CH100 bleu with its stock summed over its articles
+                    // The sheet's product list: each model by its photo (the number of its photos' sequence, none for CH100 bleu),
+                    // code, label, brand, category, rayon, famille, RFS, stock summed over its articles, prices; then its criterion,
+                    // colour and collection
                     string Liste = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.wselectionlist\\(").Groups[1].Value;
                     string Produits = Get(Config.WebConfig.Port, "/iw/rc?id=" + Liste, ref Cookie, out Code);
-                    Assert.Contains("{\"Title\": \"↓ Code modèle\"", Produits);
-                    Assert.Contains("\"Id\": \"s327680\", \"Data\": [ \"ch100\", \"Chemise oxford\", ", Produits);
-                    Assert.Matches("\"Id\": \"s327680\", \"Data\": \\[ (\"[^\"]*\", ){7}\"20\"", Produits);
+                    Assert.Contains("\"Id\": \"s327680\", \"Data\": [ null, \"CH100\", \"Chemise oxford\", \"DEMO WEAR\", \"\", \"Prêt-à-porter\", \"Hauts\", \"111-chemises\", \"20\", \"39.90\", \"12.00\", \"\", \"\" ] } ,  { \"Type\": 2, \"Id\": \"p327680\", \"Data\": [ \"Bleu\", \"Bleu\", \"Été 2026\" ] }", Produits);
+                    Assert.Contains("\"Id\": \"s278528\", \"Data\": [ \"278528\", \"CH100\", ", Produits);
                     // The tabs' descriptions as written
                     Assert.DoesNotContain("?#", Fiche);
 
@@ -112,7 +113,7 @@ namespace Rensaren.Tests
                     Get(Config.WebConfig.Port, "/iw/ui?id=" + Liste + "&event=select&selected=ip327680", ref Cookie, out Code);
                     Assert.Equal(200, Code);
                     string Stock = Get(Config.WebConfig.Port, "/iw/rc?id=" + Grille, ref Cookie, out Code);
-                    Assert.Contains("\"Rows\": [ { \"Data\": [\"magasin de démonstration\", \"20\", \"39.90\"] } ]", Stock);
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"magasin de démonstration\", \"20\", \"20.00 %\", \"3.33\", \"3.33\", \"\", \"10\", \"\", \"25\", \"5\", \"\", \"\", \"\", \"240.00\", \"\", \"12.00\", \"39.90\", \"05/02/2026\"] } ]", Stock);
 
                     // Its receptions and sales tabs, chosen in the tabs' list: the reception of its three sizes, its sale of 5
                     string Onglets = Regex.Match(Fiche, "<div id=\\\\'(\\w+)\\\\' class=\\\\'WComboBox\\\\'><p class=\\\\'combohead\\\\'>Les informations principales").Groups[1].Value;
@@ -123,7 +124,7 @@ namespace Rensaren.Tests
                         string Contenu = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=select&selected=ip" + Id, ref Cookie, out Code);
                         return Get(Config.WebConfig.Port, "/iw/rc?id=" + Regex.Match(Contenu, "#(\\w+)\\\\?'\\)\\.data\\(\\\\?'griddata").Groups[1].Value, ref Cookie, out Code);
                     };
-                    Assert.Contains("\"Rows\": [ { \"Data\": [\"réception chemises\", \"été 2026\", \"magasin de démonstration\", \"03/02/2026 10:00\", \"25\"], \"SubData\": [\"10\",\"10\",\"5\"] } ]", Onglet("fstock-logo-reception.png"));
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"réception chemises\", \"été 2026\", \"5\", \"magasin de démonstration\", \"03/02/2026 10:00\", \"1\", \"25\"], \"SubData\": [\"10\",\"10\",\"5\"] } ]", Onglet("fstock-logo-reception.png"));
                     Assert.Contains("\"Rows\": [ { \"Data\": [\"05/02/2026\", \"magasin de démonstration\", \"1\", \"1\", \"199.50\", \"\", \"MARTIN Claire\", \"5\"], \"SubData\": [\"2\",\"3\"] } ]", Onglet("fstock-logo-vente.png"));
                     // with the menu's and the tabs' images the plug-in publishes
                     Get(Config.WebConfig.Port, "/iw/imgs/fstock-logo-general.png", ref Cookie, out Code);

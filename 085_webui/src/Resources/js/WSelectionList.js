@@ -1,8 +1,8 @@
 // WSelectionList.js: a selection list (WSelectionList: a div .WList around its .WSelectionList) drawn from the
 // data the server writes (Title, Columns, Rows). A row is a line of its values, each under its column's name
 // (Data[k] is the value of Columns[k]; the first one leads the line). A row of Type 1 stands for the one row
-// that follows it (Type 2); a row of Type 0 whose id is a group's (s…) holds the rows of Type 2 that follow it,
-// whose values are those of the columns after the 13th. A click on a line selects it (event select,
+// that follows it (Type 2), whose values it shows after its own; a row of Type 0 whose id is a group's (s…) holds
+// the rows of Type 2 that follow it. The values of a row of Type 2 are those of the columns after the 13th. A click on a line selects it (event select,
 // selected=i + its id; e + its id leaves it, in a list of several choices); in a list of one choice, a click on
 // a group opens it.
 $.fn.wselectionlist = function (options) {
@@ -22,19 +22,28 @@ $.fn.wselectionlist = function (options) {
                 box.closest('.WComboPopup').remove();
         }
 
-        $.each(options.data.Rows, function (i, row) {
-            if (row.Type == 2 && line.hasClass('single')) {
-                line.data('ref', row.Id);
-                return;
-            }
-            var li = $("<li class='clickable'></li>").data('ref', row.Id).toggleClass('selected', !!row.Selected);
+        // The values of a row in li, each under its column's name; the first one of a line leads it (a photo's
+        // number, sent as it is, is shown as its picture).
+        function showRow(li, row, lead) {
             var first = row.Type == 2 ? 13 : 0;
             for (var k = 0; k < row.Data.length; k++) {
                 var value = row.Data[k], column = columns[first + k];
                 if (value == null || value === '' || !column)
                     continue;
-                showValue($('<span></span>').addClass(k == 0 ? 'main' : 'value style' + column.Style).attr('title', column.Name).appendTo(li), value, column.DataType, column.ResultRewriting);
+                if (lead && k == 0 && column.DataType == 'RefPhoto')
+                    value = "<img src='/core/photo?type=thumb&isDiapo=vrai&id=" + encodeURIComponent(value) + "' />";
+                showValue($('<span></span>').addClass(lead && k == 0 ? 'main' : 'value style' + column.Style).attr('title', column.Name).appendTo(li), value, column.DataType, column.ResultRewriting);
             }
+        }
+
+        $.each(options.data.Rows, function (i, row) {
+            if (row.Type == 2 && line.hasClass('single')) {
+                line.data('ref', row.Id);
+                showRow(line, row, false);
+                return;
+            }
+            var li = $("<li class='clickable'></li>").data('ref', row.Id).toggleClass('selected', !!row.Selected);
+            showRow(li, row, true);
             if (row.Type == 2) {
                 li.appendTo(line.children('ul'));
                 OnClickDo(li, function () { choose(li); });
