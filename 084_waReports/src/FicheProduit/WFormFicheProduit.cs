@@ -438,11 +438,11 @@ namespace waReports.FicheProduit
             // Rows are keyed on article.no_magasin, one per store that holds the selected product.
             // A store is listed only when at least one of cde, std, qlv, qrc, qrd, qvt, qvs, qsm
             // or qrev is non-zero, so a store whose article rows are zero on all nine is left out.
-            // The WHERE clause tests only the product and these nine columns.
+            // Like every grid here, it keeps the chosen stores only (the braced store clause).
             web_ui.Controls.WDataGrid dgGen = new web_ui.Controls.WDataGrid(httpContext,
                 new web_ui.Connectors.SqlConnector(httpContext, new web_ui.Connectors.ConnectorDesc(
                     new web_ui.Connectors.ConnectorDesc.From[] {
-                        new web_ui.Connectors.ConnectorDesc.From("article.no_magasin", "article", "article.no_critmod IN (##FILTRE0##) AND (article.cde <> 0 OR article.std <> 0 OR article.qlv <> 0 OR article.qrc <> 0 OR article.qrd <> 0 OR article.qvt <> 0 OR article.qvs <> 0 OR article.qsm <> 0 OR article.qrev <> 0)"),
+                        new web_ui.Connectors.ConnectorDesc.From("article.no_magasin", "article", "article.no_critmod IN (##FILTRE0##) AND (article.cde <> 0 OR article.std <> 0 OR article.qlv <> 0 OR article.qrc <> 0 OR article.qrd <> 0 OR article.qvt <> 0 OR article.qvs <> 0 OR article.qsm <> 0 OR article.qrev <> 0) {{##FILTRE1## AND article.no_magasin IN (##FILTRE1##)}}"),
                     }, new web_ui.Connectors.ConnectorDesc.Field[] {
                         new web_ui.Connectors.ConnectorDesc.Field("{9f4a9d72-5a32-42d0-bd90-dbb8f54545a6}", "", "{13f24ae4-f89f-4190-ad40-dc7a1efc9c11}", web_ui.Connectors.DataOperation.None, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),
                         new web_ui.Connectors.ConnectorDesc.Field("{6eb10b31-33ff-4c25-9c69-212e3a27f92d}", "", null, web_ui.Connectors.DataOperation.Sum, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0),

@@ -548,6 +548,9 @@ namespace web_ui.Connectors
                     {
                         var datas = new object[sqlQuery.FieldCounts];
                         var totalQuery = sqlQuery.MakeTotalizationQuery(true);
+                        // The total covers every row of the list: the keys of the last page fetched
+                        // (the rows are fetched after it, with the filters then set) are not kept.
+                        totalQuery.SecondWhereClause = "";
                         if (DetailField != null && DetailField.Element != null)
                             totalQuery.ReplaceSelectField(1, sqlQuery.GetSelectFieldsCopy()[1]);
                         var reader = new SQLDirectReader(polledConnection, OnExecuteQuery(totalQuery));
