@@ -108,6 +108,12 @@ namespace Rensaren.Tests
                 return ((IEnumerable)Script("return $('" + Selecteur + " tr').map(function () { return $(this).children().map(function () { return $(this).text(); }).get().join('|'); }).get();")).Cast<string>().ToArray();
             }
 
+            /// <summary>The lines of the open popup list (a selection list's choices), their values joined by « | ».</summary>
+            public string[] Choix()
+            {
+                return ((IEnumerable)Script("return $('.WComboPopup li').map(function () { return $(this).children('span').map(function () { return $(this).text(); }).get().join('|'); }).get();")).Cast<string>().ToArray();
+            }
+
             /// <summary>The browser's errors since the last call (scripts, resources the server refused).</summary>
             public string[] Erreurs()
             {
@@ -154,17 +160,55 @@ namespace Rensaren.Tests
                         Navigateur.Attendre(() => Chromium.Visible("//div[@id='WMenu']//span[@class='menu-title' and .='Analyses']"), "le menu");
                         Assert.False(Chromium.Visible("//div[@id='gdisconnected']"));
 
-                        // The product sheet: the demo shirt chosen in its list shows its stock over the stores
+                        // The product sheet: the demo shirt chosen in its list (by its code and criterion) shows every column of
+                        // each tab, chosen in the tabs' list, with the base's figures over the stores
+                        const string Magasins = "(//div[@class='WSelectionListsGroup']/div[@class='WComboBox'])[1]/p[@class='combohead']";
+                        Action<string> Onglet = Nom =>
+                        {
+                            Chromium.Cliquer("(//div[@class='WSelectionListsGroup']/div[@class='WComboBox'])[2]/p[@class='combohead']");
+                            Chromium.Cliquer("//div[@class='WComboPopup']//li[span[@class='main']='" + Nom + "']");
+                        };
+                        Action<string, string[]> Grilles = (Quoi, Lignes) => Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").SequenceEqual(Lignes), Quoi);
+                        const string General = "Magasin|Stock|Performance|Multiplicateur|Coefficient de sortie|Pourcentage de soldes|Commandes|Stock début|Réceptions|Ventes|Ventes soldées|Transferts +|Transferts -|Valeur du stock|Stock d'alerte|↓ Prix d'achat HT|↓ Prix de vente|↓ Dernière date de vente";
                         Chromium.Cliquer("//span[@class='menu-title' and .='Fiche produits']");
-                        Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span[@class='main']='ch100' and span='Bleu']");
-                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Contains("magasin de démonstration|20|39.90"), "le stock de ch100 bleu");
-                        // its receptions and sales tabs, chosen in the tabs' list
-                        Chromium.Cliquer("//p[@class='combohead' and .='Les informations principales sur votre produit']");
-                        Chromium.Cliquer("//div[@class='WComboPopup']//li[span[@class='main']='Réceptions']");
-                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Contains("réception chemises|été 2026|magasin de démonstration|03/02/2026 10:00|25|10|10|5"), "la réception de ch100 bleu");
-                        Chromium.Cliquer("//p[@class='combohead' and .='Vue synthétique des réceptions']");
-                        Chromium.Cliquer("//div[@class='WComboPopup']//li[span[@class='main']='Ventes']");
-                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Contains("05/02/2026|magasin de démonstration|1|1|199.50||MARTIN Claire|5|2|3"), "la vente de ch100 bleu");
+                        Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CH100' and span='Bleu']");
+                        Grilles("le stock de ch100 bleu par magasin", new[] { General, "magasin de démonstration|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026",
+                            "Total|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026" });
+                        Onglet("Détails");
+                        Grilles("ch100 bleu par taille", new[] { "Taille|S|M|L|Total", "Stock début||||", "Commandes||6|4|10", "Réceptions|10|10|5|25", "Transferts +||||", "Transferts -||||",
+                            "Ventes|2|3||5", "Ventes soldées||||", "Stock|8|7|5|20", "Performance|20.00 %|30.00 %||20.00 %", "Ventes|2|3||5", "Stock d'alerte||||", "Commandes clients en cours|1|||1" });
+                        Onglet("Commandes");
+                        Grilles("la commande de ch100 bleu", new[] { "↓ Type de commande|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L", "0|10|||10|6|4", "0|10|||10|6|4",
+                            "↓ Date de commande|Collection du bon|↓ Type de commande|↓ Commande|Magasin|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L",
+                            "05/10/2026 09:00|été 2026|0|0-000001|magasin de démonstration|10|||10|6|4", "05/10/2026 09:00||0|0-000001||10|||10|6|4" });
+                        Onglet("Réceptions");
+                        Grilles("la réception de ch100 bleu", new[] { "Réception|Collection du bon|↓ Type de réception|Magasin|↓ Date de réception|↓ Ligne|Quantité reçue|S|M|L",
+                            "réception chemises|été 2026|5|magasin de démonstration|03/02/2026 10:00|1|25|10|10|5", "Total||5||03/02/2026 10:00|1|25|10|10|5" });
+                        // « Codes articles »: a line per barcode, with its code, its size and the stock of its size
+                        Onglet("Codes articles");
+                        const string Codes = "↓ Code|Taille|Stock|Prix d'achat HT|Prix de vente|Prix de vente soldé|Prix de vente promotionnel|Prix d'achat|Premier prix d'achat";
+                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Take(6).SequenceEqual(new[] { Codes, "2001474560012|S|8|12.00|39.90|||12.00|12.00", "2103276800003|S|8|12.00|39.90|||12.00|12.00",
+                            "2001474560029|M|7|12.00|39.90|||12.00|12.00", "2103440640008|M|7|12.00|39.90|||12.00|12.00", "2001474560036|L|5|12.00|39.90|||12.00|12.00" }), "les codes de ch100 bleu");
+                        Onglet("Ventes");
+                        Grilles("la vente de ch100 bleu", new[] { "↓ Date de vente|Magasin|↓ Caisse|↓ Ticket|Montant|Client|Vendeur|Quantité vendue|S|M",
+                            "05/02/2026|magasin de démonstration|1|1|199.50||MARTIN Claire|5|2|3", "05/02/2026||1|1|199.50|||5|2|3" });
+
+                        // The store chooser names the stores of the shirt's articles; the depot alone chosen, the tabs show its figures:
+                        // no movement of the shirt, no stock of its barcodes; the depot's own shirt, its transfer in and its sale
+                        Chromium.Cliquer(Magasins);
+                        Navigateur.Attendre(() => Chromium.Choix().SequenceEqual(new[] { "Magasin de démonstration|Paris|Société De Démonstration", "Dépôt de démonstration|Lyon|Société De Démonstration" }), "les magasins");
+                        Chromium.Cliquer("//div[@class='WComboPopup']//li[span='Dépôt de démonstration']");
+                        Navigateur.Attendre(() => Chromium.Visible("//p[@class='combohead' and .='Dépôt de démonstration Lyon Société De Démonstration']"), "le dépôt choisi");
+                        Grilles("la vente de ch100 bleu au dépôt", new[] { "↓ Date de vente|Magasin|↓ Caisse|↓ Ticket|Montant|Client|Vendeur|Quantité vendue", "Total|||||||" });
+                        Onglet("Codes articles");
+                        Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Skip(1).First() == "2001474560012|S||12.00|39.90|||12.00|12.00", "les codes de ch100 bleu au dépôt");
+                        Onglet("Informations générales");
+                        Grilles("ch100 bleu au dépôt", new[] { General, "Total|||||||||||||||||" });
+                        Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CHEM-01']");
+                        Grilles("chem-01 au dépôt", new[] { General, "dépôt de démonstration|3||2.50||||||||3||54.00||18.00|45.00|", "Total|3||2.50||||||||3||54.00||18.00|45.00|" });
+                        Onglet("Ventes");
+                        Grilles("la vente de chem-01 au dépôt", new[] { "↓ Date de vente|Magasin|↓ Caisse|↓ Ticket|Montant|Client|Vendeur|Quantité vendue|m",
+                            "03/11/2025|dépôt de démonstration|1|1|45.00||MARTIN Claire|1|1", "03/11/2025||1|1|45.00|||1|1" });
 
                         // A report's preview, from the menu's analyses
                         Chromium.Cliquer("//div[@class='WMenuHeader']");
