@@ -264,6 +264,8 @@ namespace ObnoTor
 			ResumeLayout();
 		}
 		private void AvDate_SizeChanged(object sender, System.EventArgs e) { CalculSize(); }
+		// Mono scales the field and the button after the size changed (the button then stood past the box): placed again on each layout
+		protected override void OnLayout(LayoutEventArgs e) { CalculSize(); base.OnLayout(e); }
 
 		public override string ToString()
 		{

@@ -111,13 +111,31 @@ namespace Rensaren.Tests
             return true;
         }
 
-        /// <summary>The control in sight whole: in sight, and its rectangle inside each of its parents' (none cuts it off).</summary>
+        /// <summary>The control in sight whole: in sight, and its rectangle inside each of its parents' and the screen's working area (none cuts it off).</summary>
         public static bool EnVueEntier(Control Champ)
         {
             System.Drawing.Rectangle Zone = Champ.RectangleToScreen(Champ.ClientRectangle);
             for (Control Parent = Champ.Parent; Parent != null; Parent = Parent.Parent)
                 if (!Parent.RectangleToScreen(Parent.ClientRectangle).Contains(Zone)) return false;
-            return EnVue(Champ);
+            return Screen.FromControl(Champ).WorkingArea.Contains(Zone) && EnVue(Champ);
+        }
+
+        /// <summary>The visible children of Parent that overlap, one drawn over the other, by their names (none when each stands clear).</summary>
+        public static string[] Chevauchements(Control Parent)
+        {
+            Control[] Enfants = Parent.Controls.Cast<Control>().Where(c => c.Visible).ToArray();
+            return Enfants.SelectMany((a, i) => Enfants.Skip(i + 1).Where(b => a.Bounds.IntersectsWith(b.Bounds)).Select(b => a.Name + " " + a.Bounds + " / " + b.Name + " " + b.Bounds)).ToArray();
+        }
+
+        /// <summary>
+        /// Opens and closes plain windows until the next window opens at least 150 px from the screen's left: Mono opens each new window
+        /// 22 px lower and further right than the last (back to the top left past a third of the screen), so the next one opens where
+        /// those a user opened before put it.
+        /// </summary>
+        public static void FenetresOuvertesAvant()
+        {
+            for (int Gauche = 0; Gauche < 128; )
+                using (Form Fenetre = new Form { Size = new System.Drawing.Size(100, 100) }) { Fenetre.Show(); Gauche = Fenetre.Left; }
         }
 
         /// <summary>Pumps messages for a while.</summary>

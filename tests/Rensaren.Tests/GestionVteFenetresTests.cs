@@ -613,6 +613,8 @@ namespace Rensaren.Tests
                 "DELETE FROM soldemagasin WHERE no_soldeentete IN " + Plans + "; DELETE FROM soldeentete WHERE libelle = '" + Libelle + "'", () =>
             {
                 GestionVte.Solde.ListeSolde Liste = Ouvre<GestionVte.Solde.ListeSolde>(new GestionVte.PluginParametrage(), "&Ventes|S&oldes");
+                // (opened after other windows, as a user does: Mono opens each new window further right)
+                FenetresDeTest.FenetresOuvertesAvant();
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
                 GestionVte.Solde.PlanSolde Plan = null;
                 Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null));
@@ -620,10 +622,17 @@ namespace Rensaren.Tests
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
                 Control Entete = Dans<Control>(Blocs, "BEnteteSolde");
-                // Its fields in sight: the list leaves the block its width (the end date, and at least the start of the check boxes)
-                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && Champ<Control>(Entete, "avDate2").Right <= Entete.ClientSize.Width
-                    && new[] { "vPromo", "vMagasin", "vInternet" }.All(n => Champ<Control>(Entete, n).Left + 40 <= Entete.ClientSize.Width)), "the options in sight: " + Entete.ClientSize);
+                // Its fields and « Fermer » whole in sight, the window inside the screen (the list leaves the block its width)
+                Control Fermer = Champ<Control>(Blocs, "vAnnuler");
+                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && new[] { "avDate1", "avDate2", "vPromo", "vMagasin", "vInternet" }.Select(n => Champ<Control>(Entete, n)).Concat(new[] { Fermer })
+                    .All(FenetresDeTest.EnVueEntier)), "the options in sight: " + Plan.Bounds + ", " + Entete.ClientSize);
                 Champ<Control>(Entete, "vLibelle").Text = Libelle;
+                // The plan's dates chosen by a click on their « ? », in the month they show
+                ObnoTor.AvDate Debut = Champ<ObnoTor.AvDate>(Entete, "avDate1"), Terme = Champ<ObnoTor.AvDate>(Entete, "avDate2");
+                DateTime Mois = new DateTime(Debut.Date.Year, Debut.Date.Month, 1);
+                ObnoTorTests.JourClique(Terme, Mois.AddDays(27));
+                ObnoTorTests.JourClique(Debut, Mois);
+                Assert.Equal(new[] { Mois, Mois.AddDays(27) }, new[] { Debut.Date, Terme.Date });
                 object Magasins = V(Entete, "browseMagasin");
                 norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Magasin = ((List<norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin>)V(Magasins, "Liste"))
                     .Single(m => Convert.ToInt64(m.InfoMagasin.SoldeMagasin["no_magasin"]) == 16384L);
@@ -660,7 +669,9 @@ namespace Rensaren.Tests
                 Blocs.OnEnregistrement();
                 Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin " +
                     "JOIN soldeentete AS se ON se.no_soldeentete = sm.no_soldeentete WHERE se.libelle = @l", "@l", Libelle)[0].Equals(2L)));
-                Plan.Close();
+                // « Fermer » closes it
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Fermer, new object[] { EventArgs.Empty });
+                Assert.True(FenetresDeTest.Pump(() => Plan.IsDisposed), "closed");
                 Liste.Close();
 
                 // Saved for the store and the model's two articles, the plan reads back its prices

@@ -349,30 +349,42 @@ namespace Rensaren.Tests
                 AvDate Date = new AvDate { Location = new Point(8, 310), Date = new DateTime(2026, 12, 15) };
                 Fenetre.Controls.Add(Date);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.IsShown));
-                // Its « ? » opens the calendar
-                ((Button)Date.Controls.Find("vBRecherche", false)[0]).PerformClick();
-                Form Choix = null;
-                Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "SelectDate" && f.Visible)) != null));
-                MonthCalendar Calendrier = Choix.Controls.OfType<MonthCalendar>().Single();
-                FenetresDeTest.Pump(300);
-                // The month's days drawn: dark figures in its lower half (under its title and the days' names)
-                using (Bitmap Image = new Bitmap(Calendrier.Width, Calendrier.Height))
+                JourClique(Date, new DateTime(2026, 12, 24), Calendrier =>
                 {
-                    Calendrier.DrawToBitmap(Image, new Rectangle(Point.Empty, Calendrier.Size));
-                    int Sombres = Enumerable.Range(0, Image.Width * Image.Height / 2).Select(i => Image.GetPixel(i % Image.Width, Image.Height / 2 + i / Image.Width)).Count(c => c.GetBrightness() < 0.3f);
-                    Assert.True(Sombres > 100, "days drawn: " + Sombres);
-                }
-                // A click on the 24th, in sight, chooses it
-                Point Jour = Enumerable.Range(0, Calendrier.Width * Calendrier.Height).Select(i => new Point(i % Calendrier.Width, i / Calendrier.Width))
-                    .First(p => Calendrier.HitTest(p).HitArea == MonthCalendar.HitArea.Date && Calendrier.HitTest(p).Time == new DateTime(2026, 12, 24));
-                Assert.True(FenetresDeTest.EnVueEntier(Calendrier));
-                foreach (string Evenement in new[] { "OnMouseDown", "OnMouseUp" })
-                    typeof(Control).GetMethod(Evenement, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Calendrier, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Jour.X, Jour.Y, 0) });
-                Assert.True(FenetresDeTest.Pump(() => Choix.IsDisposed));
+                    // The month's days drawn: dark figures in its lower half (under its title and the days' names)
+                    using (Bitmap Image = new Bitmap(Calendrier.Width, Calendrier.Height))
+                    {
+                        Calendrier.DrawToBitmap(Image, new Rectangle(Point.Empty, Calendrier.Size));
+                        int Sombres = Enumerable.Range(0, Image.Width * Image.Height / 2).Select(i => Image.GetPixel(i % Image.Width, Image.Height / 2 + i / Image.Width)).Count(c => c.GetBrightness() < 0.3f);
+                        Assert.True(Sombres > 100, "days drawn: " + Sombres);
+                    }
+                });
                 Assert.Equal(new DateTime(2026, 12, 24), Date.Date);
                 Fenetre.Kill();
                 Main.Kill();
             });
+        }
+
+        /// <summary>
+        /// The day Jour, of the month the field shows, chosen by a click in the calendar its « ? » opens (both whole in sight), the calendar
+        /// then closed; Vu checks the calendar first.
+        /// </summary>
+        internal static void JourClique(AvDate Date, DateTime Jour, Action<MonthCalendar> Vu = null)
+        {
+            Button Bouton = (Button)Date.Controls.Find("vBRecherche", false)[0];
+            Assert.True(FenetresDeTest.EnVueEntier(Bouton), "« ? » in sight: " + Bouton.Bounds + " in " + Date.ClientSize);
+            Bouton.PerformClick();
+            Form Choix = null;
+            Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "SelectDate" && f.Visible)) != null));
+            MonthCalendar Calendrier = Choix.Controls.OfType<MonthCalendar>().Single();
+            FenetresDeTest.Pump(300);
+            if (Vu != null) Vu(Calendrier);
+            Point Place = Enumerable.Range(0, Calendrier.Width * Calendrier.Height).Select(i => new Point(i % Calendrier.Width, i / Calendrier.Width))
+                .First(p => Calendrier.HitTest(p).HitArea == MonthCalendar.HitArea.Date && Calendrier.HitTest(p).Time == Jour);
+            Assert.True(FenetresDeTest.EnVueEntier(Calendrier));
+            foreach (string Evenement in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(Evenement, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Calendrier, new object[] { new MouseEventArgs(MouseButtons.Left, 1, Place.X, Place.Y, 0) });
+            Assert.True(FenetresDeTest.Pump(() => Choix.IsDisposed));
         }
 
         [Fact]
