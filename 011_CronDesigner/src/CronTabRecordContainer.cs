@@ -19,7 +19,7 @@ namespace CronDesigner
             _Record = Record;
             MelnoBex.VButton vButtonTest = new MelnoBex.VButton();
             vButtonTest.Text = LoadPack.Translate("Enregistrer et tester");
-            vButtonTest.SetBounds(134, 4, 130, 23);
+            vButtonTest.SetBounds(vCheckBox_AutoGetBack.Right + 6, 4, 130, 23);
             vButtonTest.Anchor = AnchorStyles.Left | AnchorStyles.Bottom;
             vButtonTest.Click += new EventHandler(vButtonTest_Click);
             vPanelBottom.Controls.Add(vButtonTest);

@@ -261,6 +261,15 @@ namespace StockIdeal
             : base()
         {
             InitializeComponent();
+            // Mono's font writes the texts wider than they were drawn: each box stands after the text before it, what follows after it
+            vNumericUpDownForceStockAlerte.Left = vCheckBoxRedifStockMini.Right + 5;
+            vCheckBoxRedifIfNull.Left = vCheckBoxConditionForce.Left = vNumericUpDownForceStockAlerte.Right + 15;
+            vNumericUpDownForceCondition.Left = vCheckBoxConditionForce.Right + 5;
+            vNumericUpDownPercent.Left = vRadioButtonPourcent.Right + 5;
+            avDatePrev.Left = vLabelDatePrev.Right + 5;
+            avDateVte.Left = vLabelDateRef.Right + 5;
+            vLabel1.Left = avDateVte.Right + 10;
+            avDateMvt.Left = vLabel1.Right + 5;
 
            // The header format is forced after InitializeComponent so that it overrides the
            // designer's settings for both store columns.
@@ -1563,7 +1572,7 @@ namespace StockIdeal
             this.avDateMvt.DateMin = null;
             this.avDateMvt.Location = new System.Drawing.Point(380, 92);
             this.avDateMvt.Name = "avDateMvt";
-            this.avDateMvt.Size = new System.Drawing.Size(88, 21);
+            this.avDateMvt.Size = new System.Drawing.Size(101, 21);
             this.avDateMvt.TabIndex = 10;
             // 
             // vLabel1
@@ -1594,7 +1603,7 @@ namespace StockIdeal
             this.avDateVte.DateMin = null;
             this.avDateVte.Location = new System.Drawing.Point(193, 92);
             this.avDateVte.Name = "avDateVte";
-            this.avDateVte.Size = new System.Drawing.Size(88, 21);
+            this.avDateVte.Size = new System.Drawing.Size(101, 21);
             this.avDateVte.TabIndex = 6;
             // 
             // vRadioButtonAutoCalcPrio

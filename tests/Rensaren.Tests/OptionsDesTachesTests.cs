@@ -386,14 +386,25 @@ namespace Rensaren.Tests
                     TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
                     Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
                     Onglets.SelectedTab = Options;
-                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options.Controls.Cast<Control>().Single());
+                    StockIdeal.Reappro Reappro = (StockIdeal.Reappro)Options.Controls.Cast<Control>().Single();
+                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Reappro);
                     Assert.True(FenetresDeTest.Pump(() => Recepteurs.Items.Count > 0), "stores");
+                    // The record's buttons, and the options' alert stock boxes, each whole in sight beside the others
+                    foreach (Control Groupe in new[] { Fiche.FindForm().Controls.Find("vPanelBottom", true).Single(), (Control)typeof(StockIdeal.Reappro).GetField("vGroupBoxStockAlerte", Prive).GetValue(Reappro) })
+                    {
+                        Assert.Empty(FenetresDeTest.Chevauchements(Groupe));
+                        Assert.True(Groupe.Controls.Cast<Control>().Where(c => c.Visible).All(FenetresDeTest.EnVueEntier), Groupe.Name + " in sight");
+                    }
+                    // « Forcer le stock d'alerte à » ticked by a click, 4 typed in its box
+                    typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(StockIdeal.Reappro).GetField("vCheckBoxRedifStockMini", Prive).GetValue(Reappro), new object[] { EventArgs.Empty });
+                    ((NumericUpDown)typeof(StockIdeal.Reappro).GetField("vNumericUpDownForceStockAlerte", Prive).GetValue(Reappro)).Value = 4;
 
-                    // Saved as it is, on a type of request its list holds
+                    // Saved, on a type of request its list holds
                     Fiche.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
                     string Config = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT args FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@a, ','))", "@a", Avant));
                     Assert.Equal(DalvaFen.OpTra._OpAstock, (DalvaFen.OpTra)norteRo.StockMini.ReapproArgs.LoadFromXML(Config).ModeTransfert);
+                    Assert.Equal(4, norteRo.StockMini.ReapproArgs.LoadFromXML(Config).ForcedStockMini);
                     Liste.Close();
                 }
                 finally
