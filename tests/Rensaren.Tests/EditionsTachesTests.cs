@@ -376,9 +376,27 @@ namespace Rensaren.Tests
             Args.TBon = DalvaFen.TypeBon.Transfert;
             Args.NoCollection = "83574784";
             Args.NoBons = new[] { new CronArgsBon.PlageBon("16384") };
-            // « PV promo » ticked in the task's options (011 UIParamBon)
-            Args.Options = DalvaFen.ParamMvtEdition.LibCrit | DalvaFen.ParamMvtEdition.PVPromoOHT;
-            Args.ReportOptions = Envoi("bons-promo");
+            Args.Options = DalvaFen.ParamMvtEdition.LibCrit;
+            // « PV promo » ticked by a click in the options tab of the task's record (011 UIParamBon), each option whole in sight
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                CronDesigner.CronTabRecord Fiche = new CronDesigner.CronTabRecord();
+                using (System.Windows.Forms.Form F = Fiche.GetNewRecordWindow())
+                {
+                    F.Show();
+                    ICronConfControl Conf = OptionsDesTachesTests.Onglet(Fiche, typeof(EditionsSpec.Cron.EditBon), Args.ToXml());
+                    FenetresDeTest.Pump(300);
+                    System.Windows.Forms.CheckBox[] Cases = SetupRensarenTests.Controles(SetupRensarenTests.Controles((System.Windows.Forms.Control)Conf).OfType<CronDesigner.LocalControls.UIParamBon>().Single())
+                        .OfType<System.Windows.Forms.CheckBox>().ToArray();
+                    Assert.True(Cases.Length == 14 && Cases.All(FenetresDeTest.EnVueEntier), "in sight: " + string.Join(", ", Cases.Where(FenetresDeTest.EnVueEntier).Select(c => c.Text)));
+                    typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(Cases.Single(c => c.Text == "Faire figurer le prix promotionnel en cours"), new object[] { EventArgs.Empty });
+                    EnvoiChoisi((System.Windows.Forms.Control)Conf, "bons-promo");
+                    Args = CronArgsBon.LoadFromXML(Conf.SaveToString());
+                }
+            });
+            Assert.Equal(DalvaFen.ParamMvtEdition.LibCrit | DalvaFen.ParamMvtEdition.PVPromoOHT, Args.Options);
             string Pdf = Edition(new EditionsSpec.Cron.EditBon(), Args.ToXml(), "bons-promo.pdf");
             // The size columns, and no promotional price: no plan runs today
             Assert.Contains("Grille de tailles S M L", Pdf);

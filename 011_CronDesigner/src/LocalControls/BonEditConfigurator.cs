@@ -58,7 +58,7 @@ namespace CronDesigner.LocalControls
             uiBonSelecteur = new UIBonSelecteur();
             uiBonSelecteur.Location = new System.Drawing.Point(3, 56);
             uiParamBon = new UIParamBon();
-            uiParamBon.Location = new System.Drawing.Point(3, uiBonSelecteur.Bottom + 6);
+            uiParamBon.Location = new System.Drawing.Point(uiBonSelecteur.Right + 6, uiBonSelecteur.Top);
 
             Controls.AddRange(new Control[] { vLabelTypeBon, vComboBoxTypeBon, vLabelEdition, vComboBoxEdition,
                 vCheckBoxPrixHT, vCheckBoxPrixRec, uiBonSelecteur, uiParamBon });
