@@ -389,12 +389,10 @@ namespace Rensaren.Tests
                     StockIdeal.Reappro Reappro = (StockIdeal.Reappro)Options.Controls.Cast<Control>().Single();
                     StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Reappro);
                     Assert.True(FenetresDeTest.Pump(() => Recepteurs.Items.Count > 0), "stores");
-                    // The record's buttons, and the options' alert stock boxes, each whole in sight beside the others
-                    foreach (Control Groupe in new[] { Fiche.FindForm().Controls.Find("vPanelBottom", true).Single(), (Control)typeof(StockIdeal.Reappro).GetField("vGroupBoxStockAlerte", Prive).GetValue(Reappro) })
-                    {
-                        Assert.Empty(FenetresDeTest.Chevauchements(Groupe));
-                        Assert.True(Groupe.Controls.Cast<Control>().Where(c => c.Visible).All(FenetresDeTest.EnVueEntier), Groupe.Name + " in sight");
-                    }
+                    // The record's buttons and the options' texts and boxes each beside the others, the buttons and the alert stock's boxes whole in sight
+                    Control[] EnVue = new[] { Fiche.FindForm().Controls.Find("vPanelBottom", true).Single(), (Control)typeof(StockIdeal.Reappro).GetField("vGroupBoxStockAlerte", Prive).GetValue(Reappro) };
+                    Assert.Empty(EnVue.Concat(SetupRensarenTests.Controles(Reappro).OfType<GroupBox>()).SelectMany(FenetresDeTest.Chevauchements));
+                    Assert.True(EnVue.SelectMany(g => g.Controls.Cast<Control>()).Where(c => c.Visible).All(FenetresDeTest.EnVueEntier), "in sight");
                     // « Forcer le stock d'alerte à » ticked by a click, 4 typed in its box
                     typeof(Control).GetMethod("OnClick", Prive).Invoke(typeof(StockIdeal.Reappro).GetField("vCheckBoxRedifStockMini", Prive).GetValue(Reappro), new object[] { EventArgs.Empty });
                     ((NumericUpDown)typeof(StockIdeal.Reappro).GetField("vNumericUpDownForceStockAlerte", Prive).GetValue(Reappro)).Value = 4;
