@@ -86,6 +86,9 @@ namespace Rensaren.Tests
                     Entree.Launch();
                     BaseSetup.TicketDesigner Designer = Ouvert();
                     BaseSetup.Etiquettes.FieldEtiquetteConfig Reglages = NouveauChamp(Designer);
+                    // Its name and its three lists whole in its panel, their arrows too
+                    Assert.True(FenetresDeTest.Pump(() => Reglages.Controls.OfType<ComboBox>().Count() == 3 && Reglages.Controls.OfType<Control>().All(c => Reglages.ClientRectangle.Contains(c.Bounds))),
+                        "in sight: " + string.Join(", ", Reglages.Controls.OfType<ComboBox>().Select(c => c.Bounds)) + " in " + Reglages.ClientSize);
                     Reglages.Controls.OfType<TextBox>().Single().Text = "Total";
                     ComboBox Donnee = Reglages.Controls.OfType<ComboBox>().First();
                     // the data offered by their names

@@ -30,6 +30,8 @@ namespace BaseSetup.Etiquettes
 
         public FieldEtiquetteConfig()
         {
+            // Its lines' width, before they are anchored on its right (at the control's default 150, they ran 98 px past its right)
+            Width = 252;
             Ligne("Nom", 8, vNom);
             Ligne("Donnée", 36, vDonnee);
             Ligne("Libellé", 64, vLibelle);
