@@ -458,9 +458,6 @@ namespace TemplateRecord.Block
 
         private void FormBlock_Load(object sender, EventArgs e)
         {
-            // Mono opens a window below and right of the last one, and maximizes it only under a window manager that does so: kept inside the screen
-            Rectangle Ecran = Screen.FromControl(this).WorkingArea;
-            Location = new Point(Math.Max(Ecran.Left, Math.Min(Left, Ecran.Right - Width)), Math.Max(Ecran.Top, Math.Min(Top, Ecran.Bottom - Height)));
             // SetBlockParametre must be called before the form loads, because BlockParametre reads
             // _BlockParametre at once. The load also calls _Metier.IsCreation(), and every
             // LoadData path calls ShowOwned only after _Metier is assigned.
