@@ -843,7 +843,7 @@ namespace Clients {
 			this.vButtonSelect.Image = null;
 			this.vButtonSelect.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.vButtonSelect.ImageFromIconPack = "Ok";
-			this.vButtonSelect.Location = new System.Drawing.Point( 408, 474 );
+			this.vButtonSelect.Location = new System.Drawing.Point( 896, 474 );
 			this.vButtonSelect.MultiLineLabel = true;
 			this.vButtonSelect.Name = "vButtonSelect";
 			this.vButtonSelect.Size = new System.Drawing.Size( 91, 23 );
@@ -862,7 +862,7 @@ namespace Clients {
 			this.vButtonClose.Image = null;
 			this.vButtonClose.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.vButtonClose.ImageFromIconPack = "Fermer";
-			this.vButtonClose.Location = new System.Drawing.Point( 505, 474 );
+			this.vButtonClose.Location = new System.Drawing.Point( 993, 474 );
 			this.vButtonClose.MultiLineLabel = true;
 			this.vButtonClose.Name = "vButtonClose";
 			this.vButtonClose.Size = new System.Drawing.Size( 75, 23 );
@@ -892,7 +892,7 @@ namespace Clients {
 			this.vSplitContainer1.Panel2.BackColor = System.Drawing.SystemColors.Control;
 			this.vSplitContainer1.Panel2.Controls.Add( this.conteneurTabForm );
 			this.vToolTip.SetToolTip( this.vSplitContainer1.Panel2, "" );
-			this.vSplitContainer1.Size = new System.Drawing.Size( 568, 456 );
+			this.vSplitContainer1.Size = new System.Drawing.Size( 1056, 456 );
 			this.vSplitContainer1.SplitterDistance = 195;
 			this.vSplitContainer1.TabIndex = 0;
 			this.vSplitContainer1.TabStop = false;
@@ -921,7 +921,7 @@ namespace Clients {
 			// 
 			// ListeClients
 			// 
-			this.ClientSize = new System.Drawing.Size( 592, 506 );
+			this.ClientSize = new System.Drawing.Size( 1080, 506 );
 			this.Controls.Add( this.vButtonSelect );
 			this.Controls.Add( this.vSplitContainer1 );
 			this.Controls.Add( this.rechCarte1 );

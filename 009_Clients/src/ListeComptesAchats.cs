@@ -256,7 +256,7 @@ namespace Clients
             cb.Text = Titre;
             cb.Top = 0;
             cb.Left = Left;
-            cb.Width = 64;
+            cb.Width = Math.Max(64, TextRenderer.MeasureText(Titre.Replace("&", ""), cb.Font).Width + 10);
             cb.TextAlign = ContentAlignment.MiddleCenter;
             cb.Tag = no_enregistrement;
             // This moves the caller's cursor past this button plus a 4 pixel gap, ready for the
@@ -306,6 +306,7 @@ namespace Clients
                 }
 
                 this.browseComptes.SetFilters(filtreCourant.XMLFilter);
+                this.browseComptes.GeneListe();
             }
         }
 

@@ -370,6 +370,8 @@ namespace Rensaren.Tests
                 TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
                 Parametre.CurrentUser.ConfortParams = new TemplateObjet.UtilisateurParam("nouveau-" + Guid.NewGuid().ToString("N"));
                 ListeComptesAchats Comptes;
+                // (opened after other windows, as a user does: Mono opens each new window further right)
+                FenetresDeTest.FenetresOuvertesAvant();
                 try { Comptes = OngletDuClient<ListeComptesAchats>(Module, "14745601", out Liste); }
                 finally { Parametre.CurrentUser.ConfortParams = Confort; }
                 ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm");
@@ -382,7 +384,14 @@ namespace Rensaren.Tests
                 Control Filtres = Champ<Control>(Comptes, "vPanelFiltres");
                 Assert.True(FenetresDeTest.Pump(() => Filtres.Controls.Count == 7), "quick filters");
                 Assert.Equal(new[] { "&Avoir", "&Crédit", "Ac&ompte", "Arr&hes", "&Bon", "Ch Ca&deaux", "&Tout" }, Filtres.Controls.Cast<Control>().Select(b => b.Text));
-                Assert.True(Filtres.Controls.Cast<Control>().Take(4).All(FenetresDeTest.EnVue), "in sight");
+                Assert.True(Filtres.Controls.Cast<Control>().All(FenetresDeTest.EnVueEntier), "in sight: " + string.Join(", ", Filtres.Controls.Cast<Control>().Where(FenetresDeTest.EnVueEntier).Select(b => b.Text)));
+                // « Crédit » keeps the lines of the account's payment kinds (her line has none), « Tout » every line again
+                foreach (Tuple<string, int> Filtre in new[] { Tuple.Create("&Crédit", 0), Tuple.Create("&Tout", 1) })
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        Filtres.Controls.Cast<Button>().Single(b => b.Text == Filtre.Item1).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(LignesComptes) && LignesComptes.Items.Count == Filtre.Item2), Filtre.Item1 + ": " + LignesComptes.Items.Count);
+                    }, Filtre.Item1);
                 // and her memo, read-only from the list
                 ListeMemo Memo = Onglets.TabForms.OfType<ListeMemo>().Single();
                 Onglets.SelectedTab = Memo.TabPageInsert;
