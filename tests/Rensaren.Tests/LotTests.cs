@@ -83,6 +83,9 @@ namespace Rensaren.Tests
                 Func<BListView, int> Rangs = l => (((Control)V(l, "bPanel")).ClientSize.Height - (int)typeof(BListView).GetMethod("_TailleEntete", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(l, null)) / (int)V(l, "_Tailleligne");
                 BListView Magasins = (BListView)V(Champ<Control>(Saisie, "avMultiMag1"), "browseMag"), Modeles = Champ<BListView>(Saisie, "bModeleLot");
                 Assert.True(Rangs(Magasins) >= 2 && Rangs(Modeles) >= 2, "rows in sight: " + Rangs(Magasins) + ", " + Rangs(Modeles));
+                // its dates' labels whole, each as wide as its text, beside its date
+                Label[] Dates = new[] { "vLabel3", "vLabel2" }.Select(n => Champ<Label>(Saisie, n)).ToArray();
+                Assert.True(Dates.All(l => l.PreferredWidth <= l.Width && l.Right <= Champ<Control>(Saisie, "avDateDeb").Left), string.Join(", ", Dates.Select(l => l.Text + " " + l.Width + " for " + l.PreferredWidth)));
 
                 // The plan's name and the demo store; three TS300 of size M sold together for 39
                 Champ<Control>(Saisie, "vLibelle").Text = Libelle;

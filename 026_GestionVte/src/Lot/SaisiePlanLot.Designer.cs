@@ -503,7 +503,7 @@ namespace GestionVte.Lot
             this.vLabel3.ForeColor = System.Drawing.SystemColors.WindowText;
             this.vLabel3.Location = new System.Drawing.Point(1, 33);
             this.vLabel3.Name = "vLabel3";
-            this.vLabel3.Size = new System.Drawing.Size(75, 20);
+            this.vLabel3.Size = new System.Drawing.Size(90, 20);
             this.vLabel3.TabIndex = 2;
             this.vLabel3.Text = "Date de début";
             this.vLabel3.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -515,7 +515,7 @@ namespace GestionVte.Lot
             this.vLabel2.ForeColor = System.Drawing.SystemColors.WindowText;
             this.vLabel2.Location = new System.Drawing.Point(1, 59);
             this.vLabel2.Name = "vLabel2";
-            this.vLabel2.Size = new System.Drawing.Size(59, 20);
+            this.vLabel2.Size = new System.Drawing.Size(90, 20);
             this.vLabel2.TabIndex = 4;
             this.vLabel2.Text = "Date de fin";
             this.vLabel2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
