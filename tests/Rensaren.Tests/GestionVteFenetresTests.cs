@@ -622,9 +622,9 @@ namespace Rensaren.Tests
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
                 Control Entete = Dans<Control>(Blocs, "BEnteteSolde");
-                // Its fields and « Fermer » whole in sight, the window inside the screen (the list leaves the block its width)
+                // Its labels, fields and « Fermer » whole in sight, the window inside the screen (the list leaves the block its width)
                 Control Fermer = Champ<Control>(Blocs, "vAnnuler");
-                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && new[] { "avDate1", "avDate2", "vPromo", "vMagasin", "vInternet" }.Select(n => Champ<Control>(Entete, n)).Concat(new[] { Fermer })
+                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && new[] { "vLabel1", "vLabel2", "vLabel3", "avDate1", "avDate2", "vPromo", "vMagasin", "vInternet" }.Select(n => Champ<Control>(Entete, n)).Concat(new[] { Fermer })
                     .All(FenetresDeTest.EnVueEntier)), "the options in sight: " + Plan.Bounds + ", " + Entete.ClientSize);
                 Champ<Control>(Entete, "vLibelle").Text = Libelle;
                 // The plan's dates chosen by a click on their « ? », in the month they show

@@ -58,7 +58,7 @@ namespace GestionVte.Solde
             // 
             this.vLabel1.AutoSize = true;
             this.vLabel1.BackColor = System.Drawing.SystemColors.Control;
-            this.vLabel1.Location = new System.Drawing.Point(-3, 10);
+            this.vLabel1.Location = new System.Drawing.Point(0, 10);
             this.vLabel1.Name = "vLabel1";
             this.vLabel1.Size = new System.Drawing.Size(37, 13);
             this.vLabel1.TabIndex = 0;
@@ -86,7 +86,7 @@ namespace GestionVte.Solde
             // vLabel2
             // 
             this.vLabel2.BackColor = System.Drawing.SystemColors.Control;
-            this.vLabel2.Location = new System.Drawing.Point(-3, 70);
+            this.vLabel2.Location = new System.Drawing.Point(0, 70);
             this.vLabel2.Name = "vLabel2";
             this.vLabel2.Size = new System.Drawing.Size(119, 21);
             this.vLabel2.TabIndex = 2;
@@ -124,7 +124,7 @@ namespace GestionVte.Solde
             // 
             this.vLabel3.AutoSize = true;
             this.vLabel3.BackColor = System.Drawing.SystemColors.Control;
-            this.vLabel3.Location = new System.Drawing.Point(-3, 41);
+            this.vLabel3.Location = new System.Drawing.Point(0, 41);
             this.vLabel3.Name = "vLabel3";
             this.vLabel3.Size = new System.Drawing.Size(89, 13);
             this.vLabel3.TabIndex = 7;
