@@ -134,7 +134,7 @@ namespace Rensaren.Tests
         /// </summary>
         public static void FenetresOuvertesAvant()
         {
-            for (int Gauche = 0; Gauche < 128; )
+            for (int Gauche = 0, Fois = 0; Gauche < 128 && Fois < 20; Fois++)
                 using (Form Fenetre = new Form { Size = new System.Drawing.Size(100, 100) }) { Fenetre.Show(); Gauche = Fenetre.Left; }
         }
 
