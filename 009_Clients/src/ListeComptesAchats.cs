@@ -231,8 +231,7 @@ namespace Clients
             if (Error == null)
             {
                 // Position is passed by ref so each button starts 4 pixels after the one before
-                // it. With a width of 64 the lefts are 0, 68, 136 and so on, and "Tout" starts at
-                // 408.
+                // it. Each is 64 wide, or its text's width when wider: "Tout" ends near 500.
                 int position = 0;
                 List<List<string>> valeur = (List<List<string>>)Source.ContextReturnData;
 
