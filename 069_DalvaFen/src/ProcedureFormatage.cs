@@ -421,6 +421,7 @@ namespace DalvaFen
 		public static string PTelephone(IParamsValues UserParam, params object[] Reader)
 		{
 			string Ret = "";
+			if( Reader[0] is DBNull ) Reader[0] = "";
 			Ret = DisplayNumber(UserParam, (string)Reader[0]);
 			return Ret;
 		}
