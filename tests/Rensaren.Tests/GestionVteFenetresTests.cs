@@ -613,11 +613,14 @@ namespace Rensaren.Tests
                 "DELETE FROM soldemagasin WHERE no_soldeentete IN " + Plans + "; DELETE FROM soldeentete WHERE libelle = '" + Libelle + "'", () =>
             {
                 GestionVte.Solde.ListeSolde Liste = Ouvre<GestionVte.Solde.ListeSolde>(new GestionVte.PluginParametrage(), "&Ventes|S&oldes");
-                // (opened after other windows, as a user does: Mono opens each new window further right)
+                // (opened after other windows, as a user does: Mono opens each new window further right; as a new user, no layout of theirs kept)
                 FenetresDeTest.FenetresOuvertesAvant();
+                TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
+                Parametre.CurrentUser.ConfortParams = new TemplateObjet.UtilisateurParam("nouveau-" + Guid.NewGuid().ToString("N"));
                 Champ<Button>(Liste, "vButtonCreate").PerformClick();
                 GestionVte.Solde.PlanSolde Plan = null;
-                Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null));
+                try { Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null)); }
+                finally { Parametre.CurrentUser.ConfortParams = Confort; }
                 TemplateRecord.Block.BlockSaisies Blocs = Champ<TemplateRecord.Block.BlockSaisies>(Plan, "BlockSaisies");
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
