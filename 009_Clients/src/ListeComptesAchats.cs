@@ -231,8 +231,7 @@ namespace Clients
             if (Error == null)
             {
                 // Position is passed by ref so each button starts 4 pixels after the one before
-                // it. With a width of 64 the lefts are 0, 68, 136 and so on, and "Tout" starts at
-                // 408.
+                // it. Each is 64 wide, or its text's width when wider: "Tout" ends near 500.
                 int position = 0;
                 List<List<string>> valeur = (List<List<string>>)Source.ContextReturnData;
 
@@ -256,7 +255,7 @@ namespace Clients
             cb.Text = Titre;
             cb.Top = 0;
             cb.Left = Left;
-            cb.Width = 64;
+            cb.Width = Math.Max(64, TextRenderer.MeasureText(Titre.Replace("&", ""), cb.Font).Width + 10);
             cb.TextAlign = ContentAlignment.MiddleCenter;
             cb.Tag = no_enregistrement;
             // This moves the caller's cursor past this button plus a 4 pixel gap, ready for the
@@ -306,6 +305,7 @@ namespace Clients
                 }
 
                 this.browseComptes.SetFilters(filtreCourant.XMLFilter);
+                this.browseComptes.GeneListe();
             }
         }
 
