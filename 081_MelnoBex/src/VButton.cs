@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using LoadResources;
 using Parametre;
@@ -117,6 +118,22 @@ namespace MelnoBex
         {
             base.OnSizeChanged(e);
             if (Image != null && _TailleImage != TailleImage()) ChargeImage();
+        }
+        #endregion
+
+        #region Libellé
+        // Mono writes a button's text 4 px inside its edges and, as an edit box does (TextBoxControl), draws no line that does not fit
+        // whole there: a button lower than its line and 8 px (AvDate's 21-px « ? ») showed no text. Such a button writes its line clipped.
+        private static readonly FieldInfo _FormatTexte = typeof(ButtonBase).GetField("text_format_flags", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (_FormatTexte != null)
+            {
+                TextFormatFlags Format = (TextFormatFlags)_FormatTexte.GetValue(this) | TextFormatFlags.TextBoxControl;
+                _FormatTexte.SetValue(this, Height - Padding.Vertical - 8 < TextRenderer.MeasureText(Text, Font).Height ? Format & ~TextFormatFlags.TextBoxControl : Format);
+            }
+            base.OnPaint(e);
         }
         #endregion
 

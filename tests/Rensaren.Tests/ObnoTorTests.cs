@@ -352,12 +352,8 @@ namespace Rensaren.Tests
                 JourClique(Date, new DateTime(2026, 12, 24), Calendrier =>
                 {
                     // The month's days drawn: dark figures in its lower half (under its title and the days' names)
-                    using (Bitmap Image = new Bitmap(Calendrier.Width, Calendrier.Height))
-                    {
-                        Calendrier.DrawToBitmap(Image, new Rectangle(Point.Empty, Calendrier.Size));
-                        int Sombres = Enumerable.Range(0, Image.Width * Image.Height / 2).Select(i => Image.GetPixel(i % Image.Width, Image.Height / 2 + i / Image.Width)).Count(c => c.GetBrightness() < 0.3f);
-                        Assert.True(Sombres > 100, "days drawn: " + Sombres);
-                    }
+                    int Jours = Sombres(Calendrier, new Rectangle(0, Calendrier.Height / 2, Calendrier.Width, Calendrier.Height / 2));
+                    Assert.True(Jours > 100, "days drawn: " + Jours);
                 });
                 Assert.Equal(new DateTime(2026, 12, 24), Date.Date);
                 Fenetre.Kill();
@@ -365,14 +361,27 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>Dark pixels (text, figures) in Zone of the control as it draws itself</summary>
+        static int Sombres(Control Controle, Rectangle Zone)
+        {
+            using (Bitmap Image = new Bitmap(Controle.Width, Controle.Height))
+            {
+                Controle.DrawToBitmap(Image, new Rectangle(Point.Empty, Controle.Size));
+                return Enumerable.Range(0, Zone.Width * Zone.Height).Count(i => Image.GetPixel(Zone.X + i % Zone.Width, Zone.Y + i / Zone.Width).GetBrightness() < 0.3f);
+            }
+        }
+
         /// <summary>
-        /// The day Jour, of the month the field shows, chosen by a click in the calendar its « ? » opens (both whole in sight), the calendar
-        /// then closed; Vu checks the calendar first.
+        /// The day Jour, of the month the field shows, chosen by a click in the calendar its « ? » opens (both whole in sight, the « ? »
+        /// drawn), the calendar then closed; Vu checks the calendar first.
         /// </summary>
         internal static void JourClique(AvDate Date, DateTime Jour, Action<MonthCalendar> Vu = null)
         {
             Button Bouton = (Button)Date.Controls.Find("vBRecherche", false)[0];
             Assert.True(FenetresDeTest.EnVueEntier(Bouton), "« ? » in sight: " + Bouton.Bounds + " in " + Date.ClientSize);
+            // Its « ? » drawn, dark inside its border (Mono drew no text on a 21-px button)
+            int Trait = Sombres(Bouton, Rectangle.Inflate(new Rectangle(Point.Empty, Bouton.Size), -2, -2));
+            Assert.True(Trait > 5, "« ? » drawn: " + Trait);
             Bouton.PerformClick();
             Form Choix = null;
             Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == "SelectDate" && f.Visible)) != null));
