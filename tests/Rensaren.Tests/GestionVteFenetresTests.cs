@@ -422,6 +422,16 @@ namespace Rensaren.Tests
                 Browse.Browse Reservations = Champ<Browse.Browse>(Liste, "browse");
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Reservations.Items.Count).Any(i => Convert.ToString(Reservations.GetChampDeReference(i)) == Convert.ToString(Ecrit[0]))), "listed");
                 Selectionne(Reservations, Convert.ToString(Ecrit[0]));
+                // « Edition » prints its line's rate, its sub-family's VAT in France, and its tax (79.80, of which 13.30 VAT)
+                BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin());
+                VReport.Renderer.PolicesDejaVu.Installe();
+                string Erreur = null;
+                byte[] Pdf = null;
+                List<string> Vus = EnRepondantOui(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Liste, "vEdition").PerformClick(), out Erreur));
+                Vus.Remove("No printers are installed.");
+                Assert.True(Pdf != null && Erreur == "" && Vus.Count == 0, Erreur + string.Join(" | ", Vus));
+                string Edite = FenetresDeTest.TexteDuPdf(Pdf);
+                Assert.True(System.Text.RegularExpressions.Regex.IsMatch(Edite, @"\s20[.,]00 %\s") && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"T\.V\.A\.\s+13[.,]30\s"), Edite);
                 Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
                 Champ<Button>(Liste, "vButtonModify").PerformClick();
                 TemplateRecord.RecordObjectControl Relue = Fiche("ModifReservation");

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using AvTextBox;
 using DalvaFen;
 using DesignProgress;
+using GestionBase.ClassWrite;
 using InfosReaders;
 using LectureCodeBarres;
 using LienSGBDM;
@@ -13,6 +14,7 @@ using Listes;
 using LoadResources;
 using MelnoBex;
 using ObnoTor;
+using RepGestionSQL;
 using TemplateRecord;
 using sydaZo.GestionCdes;
 
@@ -176,27 +178,33 @@ namespace GestionVteBis.Reservation
 			Lecture.BeginExecute(FindForm());
 		}
 
-		/// <summary>Prix de vente de l'article (celui du magasin, sinon d'un autre) et multiplicateur de sa première taxe dans le pays du magasin</summary>
+		/// <summary>Prix de vente de l'article (celui du magasin, sinon d'un autre) et multiplicateur de ses TVA dans le pays du magasin, lues
+		/// comme la caisse les lit (025 LGroupe_Taxe : le groupe de taxes du modèle, sinon de sa sous-famille ; taux en pourcentage)</summary>
 		static decimal[] PrixArticle(Traitment Source, QueVeuxTu.RetourArticle Article, string No_Magasin)
 		{
-			IDbConnection Cnx = SGBDM.ListeConnexions.GetConnection(Source);
-			try
+			if (No_Magasin == "") No_Magasin = "0";
+			SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
+			Reader.RawTraitement += delegate(SQLDirectReader R)
 			{
-				using (IDbCommand Cmd = Cnx.CreateCommand())
+				decimal[] Prix = { 0m, 1m };
+				string Groupe = "0";
+				using (IDbCommand Cmd = R.SQLConnection.CreateCommand())
 				{
-					Cmd.CommandText = "SELECT a.pva, 1 + COALESCE(tt.taux, 0) FROM article AS a LEFT JOIN critmod AS c ON (c.no_critmod = a.no_critmod) " +
-						"LEFT JOIN modele AS mo ON (mo.no_modele = c.no_modele) LEFT JOIN magasin AS mag ON (mag.no_magasin = @m) " +
-						"LEFT JOIN taxe AS t ON (t.no_groupe_taxe = mo.no_groupe_taxe AND t.no_pays = mag.no_pays AND t.ordre = 1) " +
-						"LEFT JOIN tauxtaxe AS tt ON (tt.no_taxe = t.no_taxe AND tt.date_debut <= now() AND tt.date_fin > now()) " +
+					Cmd.CommandText = "SELECT a.pva, COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe, 0) FROM article AS a LEFT JOIN critmod AS c ON (c.no_critmod = a.no_critmod) " +
+						"LEFT JOIN modele AS mo ON (mo.no_modele = c.no_modele) LEFT JOIN sous_famille AS sf ON (sf.no_sous_famille = mo.no_sous_famille) " +
 						"WHERE a.no_critmod = @c AND a.no_libtaille = @t ORDER BY (a.no_magasin = @m) DESC LIMIT 1";
-					Valeur(Cmd, "@m", Convert.ToInt64(No_Magasin == "" ? "0" : No_Magasin));
+					Valeur(Cmd, "@m", Convert.ToInt64(No_Magasin));
 					Valeur(Cmd, "@c", Convert.ToInt64(Article.No_CritMod));
 					Valeur(Cmd, "@t", Convert.ToInt64(Article.No_LibTaille));
 					using (IDataReader Lecteur = Cmd.ExecuteReader())
-						return Lecteur.Read() ? new[] { Convert.ToDecimal(Lecteur.GetValue(0)), Convert.ToDecimal(Lecteur.GetValue(1)) } : new[] { 0m, 1m };
+						if (Lecteur.Read()) { Prix[0] = Convert.ToDecimal(Lecteur.GetValue(0)); Groupe = Convert.ToString(Lecteur.GetValue(1)); }
 				}
-			}
-			finally { SGBDM.ListeConnexions.Delock(Cnx); }
+				foreach (LTaxe Taxe in LGroupe_Taxe.CreateOnGroupe_Taxe(Groupe, DateTime.Now, No_Magasin, R).Taxes)
+					if (Taxe.TypeTaxe == TypeTaxe.TVA) Prix[1] += Taxe.TauxTaxe.Taux / 100;
+				R.ContextReturnData = Prix;
+			};
+			Reader.Execute(Source);
+			return (decimal[])Reader.ContextReturnData;
 		}
 
 		static void Valeur(IDbCommand Cmd, string Nom, object Donnee)
