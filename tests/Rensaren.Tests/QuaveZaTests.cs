@@ -28,13 +28,13 @@ namespace Rensaren.Tests
                     Assert.Equal(RepClient.RepMessaging.RepProtocol.OK, SGBDM.SendToReplicateur(new ProgressTraitment(), new RepJob(Ecritures)).AnswerCode);
                 }, 47 * 16384L + 1, "remisearriere");
                 // Each size at 10.80 (12 less a tenth), the reception at 270, and the articles' average cost worked again from their stock:
-                // 20 in stock at 12 less the 25 received plus the 5 sold in May, which the till writes without their cost (detvte.pamp 0),
-                // gives -60 before the reception, 210 for 25 after it
-                Assert.Equal("10.80/8.40,10.80/8.40,10.80/8.40;270.00", ClientsTests.Lire(Reception, 327680L));
+                // 20 in stock at 12 less the 25 received plus the 5 sold in May at the cost the till wrote (12) gives none before the
+                // reception, every unit in stock from it: 10.80
+                Assert.Equal("10.80/10.80,10.80/10.80,10.80/10.80;270.00", ClientsTests.Lire(Reception, 327680L));
             }
             finally
             {
-                BaseSetupTests.Sql("UPDATE detmvt SET pa = 12 WHERE no_ligmvt = 327680; UPDATE article SET pamp = 12 WHERE no_critmod = 327680; UPDATE detvte SET pamp = 0 WHERE no_detvte IN (327680, 344064); " +
+                BaseSetupTests.Sql("UPDATE detmvt SET pa = 12 WHERE no_ligmvt = 327680; UPDATE article SET pamp = 12 WHERE no_critmod = 327680; UPDATE detvte SET pamp = 12 WHERE no_detvte IN (327680, 344064); " +
                     "DELETE FROM detlog WHERE no_logapplicatif IN (SELECT no_logapplicatif FROM logapplicatif WHERE titre LIKE 'Remises arrières%'); DELETE FROM logapplicatif WHERE titre LIKE 'Remises arrières%'");
             }
         }

@@ -226,9 +226,9 @@ INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VAL
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 16385, 327680, 0, 2);
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, statutvte, maj) VALUES
-	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 1.2, '2026-05-02', 0, 2),
-	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 1.2, '2026-05-02', 0, 2);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, pamp, taxe1, date_vte, statutvte, maj) VALUES
+	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 12, 1.2, '2026-05-02', 0, 2),
+	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 12, 1.2, '2026-05-02', 0, 2);
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (327680, 327680, 16384, '2026-05-02 11:00:00', 199.50);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
 INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent)
