@@ -79,7 +79,7 @@ namespace Rensaren.Tests
         }
 
         [Xunit.Fact]
-        public void BudgetEtAchatsShowsTheStoresDefaultPlan()
+        public void BudgetEtAchatsShowsTheStoresDefaultPlanAndRecalculatesIt()
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
             Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
@@ -92,7 +92,9 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "plans", "demo");
                     FenetresDeTest.Run(() => EntreesDeMenuTests.SansErreur(() =>
                     {
-                        // The settings read at the login: the demo store's default plan, « plan été 2026 »
+                        // What the program's start sets up (the filters' categories, which the recalculation reads through), the
+                        // settings read at the login: the demo store's default plan, « plan été 2026 »
+                        Filters.FilterComponent.ReconstructBuildinCategories();
                         PluginInfos Module = new PluginInfos();
                         BehindLicence.ReglagesDuLogin(Module);
                         FenetresDeTest.EntreeDuMenu(Module, "&Stock|&Commandes|&Budget et Achats").Launch();
@@ -102,6 +104,9 @@ namespace Rensaren.Tests
                         Listes.BListView Donnees = (Listes.BListView)Budget.Controls.Find("bListDonnee", true)[0];
                         System.Func<int, string> Ligne = i => Donnees.Items.Count > i ? string.Join(" ", System.Linq.Enumerable.Select(Donnees.Items[i].data, d => System.Convert.ToString(d.donnee))) : "";
                         Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(2).StartsWith("Reliquat de commandes 120 10 ")), Ligne(2));
+                        // « Re-calcul du plan » reads its collections (and the reference one) and writes what was received: 25 for 300
+                        ((System.Windows.Forms.Button)Budget.Controls.Find("vButton1", true)[0]).PerformClick();
+                        Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(4).StartsWith("Reçus + Transférés réalisés 300 25 ")), Ligne(4));
                         Budget.Close();
                         ObnoTor.WindowsManager.Manager.MainWindow.Close();
                     }));
@@ -110,7 +115,7 @@ namespace Rensaren.Tests
             finally
             {
                 Parametre.CurrentUser.Params = Avant;
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n", "@n", NoProfil);
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE detplan SET qteencours = 0, paencours = 0 WHERE no_entplan = 11468800", "@n", NoProfil);
                 Pool.CloseConnections();
             }
         }

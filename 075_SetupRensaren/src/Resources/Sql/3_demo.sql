@@ -491,9 +491,10 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 -- modèle de démonstration, ses ventes (5 pour 60) et commandes (10 pour 120, encore à recevoir). Numéros 700 << 14.
 -- Mis à jour (maj 2), c'est le plan par défaut du magasin, que montre « Budget et Achats » ; la collection
 -- hiver 2026 qui suit la sienne la borne (un plan se lit du début de sa collection au début de la suivante).
+-- Sa collection de référence, que lit son « Re-calcul du plan » : printemps 2025.
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (11468800, 'hiver 2026', '2026-09-01') ON CONFLICT DO NOTHING;
-INSERT INTO entplan (no_entplan, libelle, no_collection, filtrexml, niveaudetail, niveausaisie, maj)
-	VALUES (11468800, 'plan été 2026', 327680, '', 2, 2, 2) ON CONFLICT DO NOTHING;
+INSERT INTO entplan (no_entplan, libelle, no_collection, no_collectionref, filtrexml, niveaudetail, niveausaisie, maj)
+	VALUES (11468800, 'plan été 2026', 327680, 83574784, '', 2, 2, 2) ON CONFLICT DO NOTHING;
 INSERT INTO detplan (no_detplan, no_entplan, no_marque, qtevte, pavte, qtecde, pacde, qterestcde, parestcde)
 	VALUES (11468800, 11468800, 327680, 5, 60, 10, 120, 10, 120) ON CONFLICT DO NOTHING;
 INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_value)
