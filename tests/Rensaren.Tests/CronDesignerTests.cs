@@ -319,6 +319,24 @@ namespace Rensaren.Tests
                 Assert.Contains("A imprimer", Textes);
                 Assert.Contains("Étiquettes", Textes);
                 Assert.Contains(Textes, t => t.ToLower() == "étiquettes de la réception");
+                // « Imprimer » reads its job and hands its A4 sheet to the PDF reader it prints with, which this machine lacks: it
+                // asks to download it (answered no)
+                System.Collections.Generic.List<string> Questions = new System.Collections.Generic.List<string>();
+                Timer Guet = new Timer { Interval = 100 };
+                Guet.Tick += (s, e) =>
+                {
+                    foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        Questions.Add(System.Convert.ToString(Boite.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Boite)));
+                        Boite.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                Guet.Start();
+                Liste.Selected = Ligne;
+                ((Button)Impressions.Controls.Find("vButtonImprimer", true).Single()).PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Questions.Count > 0), "asked");
+                Guet.Dispose();
+                Assert.Equal(new[] { "Vous devez installer Foxit Reader pour utiliser les impressions préparées. Voulez le télécharger ?" }, Questions);
                 Impressions.Close();
             }));
         }
