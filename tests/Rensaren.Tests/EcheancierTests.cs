@@ -33,7 +33,7 @@ namespace Rensaren.Tests
                     AvTextBox.AvRechFile Fournisseur = ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileFournisseur");
                     Fournisseur.Choix = "327680";
                     Assert.True(FenetresDeTest.Pump(() => Fournisseur.Text != ""), "supplier");
-                    // for the demo store; « Ajouter » a reception: the demo supplier's applied reception is offered, chosen
+                    // for the demo store; « Ajouter » a reception: the demo supplier's applied receptions are offered (the shirts', ch100 blanc's), the shirts' chosen
                     ClientsTests.Champ<RadioButton>(Fiche, "vRadioButtonMagasin").PerformClick();
                     ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileMagasin").Choix = "16384";
                     Button Ajouter = ClientsTests.Champ<Button>(Fiche, "vButtonAjouterBonRec");
@@ -42,8 +42,8 @@ namespace Rensaren.Tests
                     SelectBonReception Choix = null;
                     Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<SelectBonReception>().FirstOrDefault()) != null), "reception choice");
                     Browse.Browse Bons = Choix.Controls.OfType<Browse.Browse>().Single();
-                    Assert.True(FenetresDeTest.Pump(() => Bons.Items.Count == 1 && Convert.ToString(Bons.GetChampDeReference(0)) == "327680"), "demo reception offered");
-                    Bons.Selected = 0;
+                    Assert.True(FenetresDeTest.Pump(() => Bons.Items.Count == 2), "demo receptions offered");
+                    Bons.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(Bons.GetChampDeReference(i)) == "327680");
                     Choix.Controls.OfType<Button>().Single(b => b.Text == "Sélectionner").PerformClick();
                     Browse.Browse Receptions = ClientsTests.Champ<Browse.Browse>(Fiche, "browseBonsReception");
                     Assert.True(FenetresDeTest.Pump(() => Receptions.Items.Count == 1), "reception added");

@@ -171,12 +171,17 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheDetailTabOpensOnAModelNeverReceived()
+        public void TheDetailTabOpensOnAModelWithoutAFirstReceptionDate()
         {
             BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
             {
-                // ch100 blanc (3_demo.sql, the inventory's model): 4 S and 6 M in stock, no reception
-                BListView Prix = Champ<BListView>(Onglet("Detail", "278528"), "Browse1");
+                // ch100 blanc (3_demo.sql, the inventory's model): 4 S and 6 M received in June, its articles without a first reception date
+                TabForm Detail = Onglet("Detail", "278528");
+                BListView Stocks = Champ<BListView>(Detail, "browse2");
+                // its stock as the tab counts it from its moves: 10, 4 S and 6 M
+                BListViewItem Stock = Stocks.Items.Cast<BListViewItem>().Single(l => Convert.ToString(l.data[0].donnee) == "Stocks");
+                Assert.Equal(new[] { "10", "4", "6" }, new[] { "Total", "S", "M" }.Select(Nom => Stocks.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => Stock.data[c.Index].formatText(c)).Single()));
+                BListView Prix = Champ<BListView>(Detail, "Browse1");
                 Assert.True(FenetresDeTest.Pump(() => Prix.Items.Count > 0), "prices");
                 // its prices: bought 15, sold 39, its stock of 10 worth 150; no reception date
                 Func<string, string> Valeur = Nom => Prix.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => Prix.Items[0].data[c.Index].formatText(c)).Single();

@@ -506,7 +506,7 @@ INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_va
 INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, donneexml) VALUES (13107201, 8192001, 'Saisons Tissages du Nord', '<OptionImp xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><InfoImportations><InfoImportation><TypeImportation>Saison</TypeImportation><InfoChamps><InfoChamp><TypeChamp>Code_Fournisseur</TypeChamp><Colonne>1</Colonne></InfoChamp><InfoChamp><TypeChamp>Code_Rensaren</TypeChamp><Colonne>2</Colonne></InfoChamp></InfoChamps><InfoParams><InfoParam><OptionImportion>Separateur</OptionImportion><Imp>Saison</Imp><Donnee xsi:type="TSeparateur">PointVirgule</Donnee></InfoParam></InfoParams></InfoImportation></InfoImportations></OptionImp>');
 
 -- Un inventaire en cours de saisie (035 Stock › Inventaires) : un modèle (sa séquence de photos, vide) en deux
--- tailles de la grille s m l, en stock au magasin (4 S, 6 M), préparé (ses modèles et ses articles à la date de l'inventaire,
+-- tailles de la grille s m l, reçu au magasin (4 S, 6 M), préparé (ses modèles et ses articles à la date de l'inventaire,
 -- rien encore compté) ; le profil « inventoriste » consulte, crée et saisit les inventaires (166, 167,
 -- 169), met à jour leurs fichiers de codes barres (226) et voit les valeurs (244). Numéros 17 << 14.
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
@@ -516,9 +516,15 @@ INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto, no_ni
 	VALUES (278528, 278528, 'blanc', false, 278528, 16384001, 16384003, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
-INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock)
-	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39, 4), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39, 6)
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva)
+	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39)
 	ON CONFLICT DO NOTHING;
+-- Son stock, reçu en juin (detmvt_stock le donne aux articles)
+INSERT INTO entmvt (no_entmvt, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date)
+	VALUES (278528, 16384, 327680, '32768', 'réception chemises blanches', '2026-06-01 10:00:00', 5, 2, 10, '2026-06-01') ON CONFLICT DO NOTHING;
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (278528, 278528, 278528, '1', 15) ON CONFLICT DO NOTHING;
+INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
+	(278528, 278528, 278528, 4, 15, 15, 39), (278529, 278528, 278529, 6, 15, 15, 39) ON CONFLICT DO NOTHING;
 INSERT INTO invent (no_invent, no_monnaies, libelle, date, date_derniere_prepa, percentprepa, filtre, priv, state)
 	VALUES (278528, 16384, 'inventaire des chemises', '2026-06-30 00:00:00', '2026-06-29 18:00:00', 100, '', 0, 2) ON CONFLICT DO NOTHING;
 INSERT INTO invcritmod (no_invcritmod, no_invent, no_critmod) VALUES (278528, 278528, 278528) ON CONFLICT DO NOTHING;
