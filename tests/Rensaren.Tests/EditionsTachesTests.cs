@@ -280,6 +280,8 @@ namespace Rensaren.Tests
             Assert.Matches(@"TOTAUX DU BON\s+25\s", Pdf);
             // under its heading: its kind and number
             Assert.Contains("BON DE RÉCEPTION N° 0-000001", Pdf);
+            // and its infos whole, each of their lines wrapped in their block: the date and time of its last change, its label
+            Assert.Matches(@"dernière modification sur cette livraison le\s+\d\d/\d\d/\d{4} à \d\d:\d\d:\d\d\s+réception chemises\n", Pdf);
         }
 
         [Fact]

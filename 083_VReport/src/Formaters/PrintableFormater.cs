@@ -496,10 +496,13 @@ namespace VReport.Formaters
 			PdfSharp.Drawing.XSize Result=Renderer.MeasureString(Text,UsedFont,Format);
 			if (Result.Width>=MaxWidth)
 			{
-				// For text wider than the maximum, the line count is estimated as ceil(width /
-				// max), with 10% extra height per line. For example, a width of 250, a max of 100
-				// and a height of 12 give 3 lines and a height of 39.6.
-				return new PdfSharp.Drawing.XSize(MaxWidth,Result.Height*1.1*Math.Ceiling(Result.Width/MaxWidth));
+				// For text wider than the maximum, the line count is estimated for each of its lines
+				// (split on \n) as ceil(width / max), with 10% extra height per line. For example, a
+				// width of 250, a max of 100 and a height of 12 give 3 lines and a height of 39.6.
+				double Lines=0;
+				foreach (string Part in Text.Split('\n'))
+					Lines+=Math.Max(1,Math.Ceiling(Renderer.MeasureString(Part,UsedFont,Format).Width/MaxWidth));
+				return new PdfSharp.Drawing.XSize(MaxWidth,Result.Height*1.1*Lines);
 			}
 			else
 			{
