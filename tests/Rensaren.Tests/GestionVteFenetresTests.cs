@@ -423,14 +423,7 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Reservations.Items.Count).Any(i => Convert.ToString(Reservations.GetChampDeReference(i)) == Convert.ToString(Ecrit[0]))), "listed");
                 Selectionne(Reservations, Convert.ToString(Ecrit[0]));
                 // « Edition » prints its line's rate, its sub-family's VAT in France, and its tax (79.80, of which 13.30 VAT)
-                BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin());
-                VReport.Renderer.PolicesDejaVu.Installe();
-                string Erreur = null;
-                byte[] Pdf = null;
-                List<string> Vus = EnRepondantOui(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Liste, "vEdition").PerformClick(), out Erreur));
-                Vus.Remove("No printers are installed.");
-                Assert.True(Pdf != null && Erreur == "" && Vus.Count == 0, Erreur + string.Join(" | ", Vus));
-                string Edite = FenetresDeTest.TexteDuPdf(Pdf);
+                string Edite = Edition(Liste);
                 Assert.True(System.Text.RegularExpressions.Regex.IsMatch(Edite, @"\s20[.,]00 %\s") && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"T\.V\.A\.\s+13[.,]30\s"), Edite);
                 Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
                 Champ<Button>(Liste, "vButtonModify").PerformClick();
@@ -509,6 +502,20 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>The text of what the list's « Edition » prints for its selected reservation, with the user's settings as the login reads
+        /// them (the editions' fonts) and the fonts the program's start installs: nothing but the preview (and Mono's notice that no printer is here)</summary>
+        static string Edition(VForm Liste)
+        {
+            BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin());
+            VReport.Renderer.PolicesDejaVu.Installe();
+            string Erreur = null;
+            byte[] Pdf = null;
+            List<string> Vus = EnRepondantOui(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Liste, "vEdition").PerformClick(), out Erreur));
+            Vus.Remove("No printers are installed.");
+            Assert.True(Pdf != null && Erreur == "" && Vus.Count == 0, Erreur + string.Join(" | ", Vus));
+            return FenetresDeTest.TexteDuPdf(Pdf);
+        }
+
         [Fact]
         public void TheListsEditionPrintsTheSelectedReservationWithItsArticle()
         {
@@ -516,16 +523,7 @@ namespace Rensaren.Tests
             {
                 VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
                 Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
-                // The user's settings as the login reads them (the editions' fonts), the fonts the program's start installs
-                BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin());
-                VReport.Renderer.PolicesDejaVu.Installe();
-                string Erreur = null;
-                byte[] Pdf = null;
-                // Nothing but the preview (and Mono's notice that no printer is here)
-                List<string> Vus = EnRepondantOui(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Liste, "vEdition").PerformClick(), out Erreur));
-                Vus.Remove("No printers are installed.");
-                Assert.True(Pdf != null && Erreur == "" && Vus.Count == 0, Erreur + string.Join(" | ", Vus));
-                string Texte = FenetresDeTest.TexteDuPdf(Pdf);
+                string Texte = Edition(Liste);
                 // The shirt CH100 S at 39.90, 20 % tax included (in the user's number format, prices with or without tax), no amount negative
                 Assert.True(Texte.Contains("CH100 chemise oxford") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"\s20[.,]0") && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"\s39[.,]90\s")
                     && !System.Text.RegularExpressions.Regex.IsMatch(Texte, @"-\d"), Texte);
