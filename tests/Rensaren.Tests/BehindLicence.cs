@@ -57,7 +57,7 @@ namespace Rensaren.Tests
             return Declares;
         });
 
-        private static string Racine([CallerFilePath] string Fichier = "")
+        internal static string Racine([CallerFilePath] string Fichier = "")
         {
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Fichier), "..", ".."));
         }

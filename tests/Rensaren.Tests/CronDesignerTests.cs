@@ -1,7 +1,9 @@
 using CronDesigner.CronTabConfControls;
 using CronDesigner.PreparationImpression;
 using EditionsSpec.FactureTraCumulee;
+using Microsoft.Win32;
 using RepGestionBase.Utilitaire.TacheCron;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -365,13 +367,14 @@ namespace Rensaren.Tests
                 Form Impressions = EntreesDeMenuTests.Ouvre(new CronDesigner.PlugInfos(), typeof(PrepasImpression));
                 Browse.Browse Liste = EntreesDeMenuTests.Trouve<Browse.Browse>(Impressions, "listeAvecBouton1");
                 Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && !FenetresDeTest.Lit(Liste)), "prepared prints");
-                int Ligne = Enumerable.Range(0, Liste.Items.Count).Single(i => System.Convert.ToString(Liste.GetChampDeReference(i)) == "16384");
-                string[] Textes = Liste.Columns.Cast<Listes.BColumnHeader>().Select(c => Liste.Items[Ligne].data[c.Index].formatText(c)).ToArray();
+                System.Func<int> Ligne = () => Enumerable.Range(0, Liste.Items.Count).Single(i => System.Convert.ToString(Liste.GetChampDeReference(i)) == "16384");
+                System.Func<string[]> Rangee = () => Liste.Columns.Cast<Listes.BColumnHeader>().Select(c => Liste.Items[Ligne()].data[c.Index].formatText(c)).ToArray();
+                string[] Textes = Rangee();
                 Assert.Contains("A imprimer", Textes);
                 Assert.Contains("Étiquettes", Textes);
                 Assert.Contains(Textes, t => t.ToLower() == "étiquettes de la réception");
-                // « Imprimer » reads its job and hands its A4 sheet to the PDF reader it prints with, which this machine lacks: it
-                // asks to download it (answered no)
+                // « Imprimer » reads its job and hands its A4 sheet to the PDF reader it prints with: the stand-in, installed as its
+                // script does, prints it through CUPS (lp), here one that keeps the file it is given; no question, no error window
                 System.Collections.Generic.List<string> Questions = new System.Collections.Generic.List<string>();
                 Timer Guet = new Timer { Interval = 100 };
                 Guet.Tick += (s, e) =>
@@ -382,12 +385,47 @@ namespace Rensaren.Tests
                         Boite.DialogResult = DialogResult.Cancel;
                     }
                 };
-                Guet.Start();
-                Liste.Selected = Ligne;
-                ((Button)Impressions.Controls.Find("vButtonImprimer", true).Single()).PerformClick();
-                Assert.True(FenetresDeTest.Pump(() => Questions.Count > 0), "asked");
-                Guet.Dispose();
-                Assert.Equal(new[] { "Vous devez installer Foxit Reader pour utiliser les impressions préparées. Voulez le télécharger ?" }, Questions);
+                string Imprimante = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), Imprime = Path.Combine(Imprimante, "imprime.pdf"), Chemins = System.Environment.GetEnvironmentVariable("PATH");
+                bool Installe = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Foxit Software") != null;
+                System.Func<string, long> Lire = Sql => System.Convert.ToInt64(BaseLocale.Lire(LienSGBDM.SGBDM.ListeConnexions, Sql));
+                long Journaux = Lire("SELECT COALESCE(max(no_logapplicatif), 0) FROM logapplicatif");
+                Directory.CreateDirectory(Imprimante);
+                File.WriteAllText(Path.Combine(Imprimante, "lp"), "#!/bin/sh\nfor f; do :; done\ncp \"$f\" \"" + Imprime + "\"\n");
+                try
+                {
+                    System.Environment.SetEnvironmentVariable("PATH", Imprimante + ":" + Chemins);
+                    foreach (string[] Commande in new[] { new[] { "chmod", "+x \"" + Path.Combine(Imprimante, "lp") + "\"" }, new[] { "sh", "\"" + Path.Combine(BehindLicence.Racine(), "stubs", "LecteurPdf", "installe.sh") + "\"" } })
+                        using (System.Diagnostics.Process Installation = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Commande[0], Commande[1]) { UseShellExecute = false }))
+                        {
+                            Installation.WaitForExit();
+                            Assert.Equal(0, Installation.ExitCode);
+                        }
+                    Guet.Start();
+                    Liste.Selected = Ligne();
+                    ((Button)Impressions.Controls.Find("vButtonImprimer", true).Single()).PerformClick();
+                    // (done when it has logged the print, Système › Journaux du système)
+                    Assert.True(FenetresDeTest.Pump(() => Questions.Count > 0 || Lire("SELECT count(*) FROM logapplicatif WHERE no_logapplicatif > " + Journaux) > 0, 30000), "printed");
+                    Assert.Empty(Questions);
+                    // The sheet printed, its labels on it, and the row marked printed
+                    Assert.Contains("ch100 chemise oxford", FenetresDeTest.TexteDuPdf(File.ReadAllBytes(Imprime)));
+                    Liste.GeneListeNonThread();
+                    Textes = Rangee();
+                    Assert.Contains("Imprimé", Textes);
+                    Assert.DoesNotContain("A imprimer", Textes);
+                }
+                finally
+                {
+                    Guet.Dispose();
+                    System.Environment.SetEnvironmentVariable("PATH", Chemins);
+                    Directory.Delete(Imprimante, true);
+                    if (!Installe)
+                    {
+                        Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Foxit Software", false);
+                        Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Foxit Software", false);
+                    }
+                    BaseSetupTests.Sql("UPDATE prepaimpression SET statut = 1, dateimpression = NULL WHERE no_prepaimpression = 16384; " +
+                        "DELETE FROM detlog WHERE no_logapplicatif > @p0; DELETE FROM logapplicatif WHERE no_logapplicatif > @p0", Journaux);
+                }
                 Impressions.Close();
             }));
         }

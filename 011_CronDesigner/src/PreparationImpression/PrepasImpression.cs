@@ -369,7 +369,7 @@ namespace CronDesigner.PreparationImpression
         }
 
         /// <summary>
-        /// Returns the quoted reader path, or "" if the executable is missing. ok becomes true only
+        /// Returns the reader path, or "" if the executable is missing. ok becomes true only
         /// when the print settings were written.
         /// </summary>
         private string DetectFoxitReader(ref bool ok)
@@ -441,10 +441,9 @@ namespace CronDesigner.PreparationImpression
             {
                 path = "";
             }
-            // The returned path is quoted, so it can be passed directly to Process.Start.
+            // The returned path is passed to Process.Start as it is: Mono quotes it itself, and splits a quoted path at its space.
             path += "Foxit Reader.exe";
             if (!File.Exists(path)) path = "";
-            else path = "\"" + path + "\"";
             return path;
         }
        
