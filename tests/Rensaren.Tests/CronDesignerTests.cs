@@ -278,9 +278,7 @@ namespace Rensaren.Tests
                 BaseSetupTests.Sql("INSERT INTO crontab (no_crontab, no_profil, libelle, nextexecution, lastexecution) VALUES (@p0, 49152, 'tâche datée', '2027-01-15 08:30:00', '2027-01-14 08:30:00')", Tache);
                 try
                 {
-                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
-                    CronDesigner.GeneralCronTab Liste = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    CronDesigner.GeneralCronTab Liste = OptionsDesTachesTests.ListeDesTaches();
                     Browse.Browse Taches = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
                     System.Func<int> Ligne = () => Enumerable.Range(0, Taches.Items.Count).Where(i => System.Convert.ToInt64(Taches.GetChampDeReference(i)) == Tache).DefaultIfEmpty(-1).First();
                     Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0 && !FenetresDeTest.Lit(Taches)), "task listed");

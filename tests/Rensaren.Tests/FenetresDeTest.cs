@@ -142,11 +142,11 @@ namespace Rensaren.Tests
         /// The geocoder's stand-in (stubs/Geocodeur) started on this machine at the port of the address the user's setting gives
         /// (the demo's: 127.0.0.1:8095), once it listens; the caller kills it.
         /// </summary>
-        public static System.Diagnostics.Process Geocodeur([System.Runtime.CompilerServices.CallerFilePath] string Fichier = "")
+        public static System.Diagnostics.Process Geocodeur()
         {
             Uri Adresse = new Uri(Parametre.CurrentUser.Params.GetString(norteRo.GeoLocalisation.GeoLocalisation.Reglage));
             Assert.Equal("127.0.0.1", Adresse.Host);
-            string Script = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Fichier), "..", "..", "stubs", "Geocodeur", "geocodeur.py"));
+            string Script = System.IO.Path.Combine(BehindLicence.Racine(), "stubs", "Geocodeur", "geocodeur.py");
             System.Diagnostics.Process Geo = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "\"" + Script + "\" " + Adresse.Port) { UseShellExecute = false, RedirectStandardOutput = true });
             Assert.StartsWith("geocodeur:", Geo.StandardOutput.ReadLine());
             return Geo;

@@ -54,16 +54,39 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>Système › Gestion des tâches automatisées, opened from the menu</summary>
+        internal static CronDesigner.GeneralCronTab ListeDesTaches()
+        {
+            FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
+            CronDesigner.GeneralCronTab Liste = null;
+            Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+            return Liste;
+        }
+
+        /// <summary>The task record the list's « Créer » or « Modifier » opened, once it is there</summary>
+        static CronDesigner.CronTabRecord FicheOuverte()
+        {
+            CronDesigner.CronTabRecord Fiche = null;
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+            return Fiche;
+        }
+
+        /// <summary>The record's options tab chosen once the task's options are in it; gives their control</summary>
+        static Control OngletOptions(CronDesigner.CronTabRecord Fiche)
+        {
+            TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
+            TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
+            Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
+            Onglets.SelectedTab = Options;
+            return Options.Controls.Cast<Control>().Single();
+        }
+
         /// <summary>Système › Gestion des tâches automatisées › Créer, Tache chosen in the new record (its icon clicked); gives the record and the list</summary>
         internal static CronDesigner.CronTabRecord NouvelleTache(PlugIns.PluginCronTache Tache, out CronDesigner.GeneralCronTab Liste)
         {
-            FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
-            CronDesigner.GeneralCronTab Ouverte = null;
-            Assert.True(FenetresDeTest.Pump(() => (Ouverte = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
-            Liste = Ouverte;
+            Liste = ListeDesTaches();
             ((Button)Liste.Controls.Find("vButtonCreate", true).Single()).PerformClick();
-            CronDesigner.CronTabRecord Fiche = null;
-            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
+            CronDesigner.CronTabRecord Fiche = FicheOuverte();
             AvControl.Categoriseur Taches = (AvControl.Categoriseur)typeof(CronDesigner.CronTabRecord).GetField("bListTasks", Prive).GetValue(Fiche);
             Assert.True(Taches.SelectedEntry(Tache.Id));
             // (its icon clicked)
@@ -391,11 +414,7 @@ namespace Rensaren.Tests
                     LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
                     CronDesigner.GeneralCronTab Liste;
                     CronDesigner.CronTabRecord Fiche = NouvelleTache(Entree(typeof(norteRo.StockMini.TacheCronReappro)), out Liste);
-                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
-                    TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
-                    Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
-                    Onglets.SelectedTab = Options;
-                    StockIdeal.Reappro Reappro = (StockIdeal.Reappro)Options.Controls.Cast<Control>().Single();
+                    StockIdeal.Reappro Reappro = (StockIdeal.Reappro)OngletOptions(Fiche);
                     StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Reappro);
                     Assert.True(FenetresDeTest.Pump(() => Recepteurs.Items.Count > 0), "stores");
                     // The record's buttons and the options' texts and boxes each beside the others, the buttons and the alert stock's boxes whole in sight
@@ -631,23 +650,17 @@ namespace Rensaren.Tests
                 try
                 {
                     // Système › Gestion des tâches automatisées, the task chosen, « Modifier », its options tab
-                    FenetresDeTest.EntreeDuMenu(new Rensaren.MasterPlugin(), "S&ystème|Gestion des &tâches automatisées...").Launch();
-                    CronDesigner.GeneralCronTab Liste = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<CronDesigner.GeneralCronTab>().FirstOrDefault()) != null), "list");
+                    CronDesigner.GeneralCronTab Liste = ListeDesTaches();
                     Browse.Browse Taches = (Browse.Browse)Liste.Controls.Find("browse", true).Single();
                     Func<int> Ligne = () => Enumerable.Range(0, Taches.Items.Count).Where(i => Convert.ToInt64(Taches.GetChampDeReference(i)) == Tache).DefaultIfEmpty(-1).First();
                     Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0 && !FenetresDeTest.Lit(Taches)), "task listed");
                     Taches.Selected = Ligne();
                     ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
-                    CronDesigner.CronTabRecord Fiche = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("CronTabRecord", true)).OfType<CronDesigner.CronTabRecord>().FirstOrDefault()) != null), "record");
-                    TabControl Onglets = (TabControl)typeof(CronDesigner.CronTabRecord).GetField("vTabControlMain", Prive).GetValue(Fiche);
-                    TabPage Options = (TabPage)typeof(CronDesigner.CronTabRecord).GetField("vPageTacheConf", Prive).GetValue(Fiche);
-                    Assert.True(FenetresDeTest.Pump(() => Onglets.TabPages.Contains(Options)), "options tab");
-                    Onglets.SelectedTab = Options;
+                    CronDesigner.CronTabRecord Fiche = FicheOuverte();
+                    Control Options = OngletOptions(Fiche);
 
                     // The demo store reads ticked among the receivers
-                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options.Controls.Cast<Control>().Single());
+                    StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
                     Func<Listes.BListViewItem> Magasin = () => Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
                     Assert.True(FenetresDeTest.Pump(() => Magasin() != null), "stores");
                     FenetresDeTest.Pump(1000);
