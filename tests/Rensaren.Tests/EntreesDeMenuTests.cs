@@ -266,7 +266,25 @@ namespace Rensaren.Tests
                 // and suppliers are read (the suppliers' reading waited for the one connection it held)
                 Form Reappro = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieReappro));
                 Assert.True(Lue(Reappro), "read");
-                Assert.Equal(2, Trouve<Listes.ListeAvecBouton>(Reappro, "listeAvecBoutonPrioMagsE").Items.Count);
+                Listes.ListeAvecBouton Emetteurs = Trouve<Listes.ListeAvecBouton>(Reappro, "listeAvecBoutonPrioMagsE");
+                Assert.Equal(2, Emetteurs.Items.Count);
+                // The options and « Enregistrer » whole in sight, neither over the other; the priorities forced, the depot ranked first
+                // as an emitter, orders ticked, saved by « Enregistrer »
+                Button Enregistrer = Reappro.Controls.OfType<Button>().Single();
+                Assert.True(FenetresDeTest.EnVueEntier(Trouve<StockIdeal.Reappro>(Reappro)) && FenetresDeTest.EnVueEntier(Enregistrer), "in sight: " + Reappro.Bounds);
+                Assert.Empty(FenetresDeTest.Chevauchements(Reappro));
+                try
+                {
+                    // (the arrow's and the box's clicks, as they call them: the arrow takes no focus)
+                    Action<string> Clic = Nom => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Trouve<Control>(Reappro, Nom), new object[] { EventArgs.Empty });
+                    Trouve<RadioButton>(Reappro, "vRadioButtonForcePrioMag").PerformClick();
+                    Emetteurs.Selected = 1;
+                    Clic("vButtonPrioMagE_Up");
+                    Clic("vCheckBoxCommandes");
+                    Enregistrer.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT string_agg(no_magasin || ':' || prioemetteur, ',' ORDER BY prioemetteur) FROM priomagasin WHERE no_profil = @p", "@p", 45 * 16384L + 7)) == "83574784:1,16384:2"), "saved");
+                }
+                finally { BaseLocale.Executer(SGBDM.ListeConnexions, "DELETE FROM priomagasin WHERE no_profil = @p", "@p", 45 * 16384L + 7); }
                 Reappro.Close();
                 // Base de travail › Marques › Modifier: a demo brand and its country
                 Form Marques = Ouvre(new BaseSetup.PlugInfos(), typeof(BaseSetup.ParamMarques));

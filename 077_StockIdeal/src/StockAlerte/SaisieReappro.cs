@@ -17,7 +17,6 @@ namespace StockIdeal.StockAlerte
         public SaisieReappro()
         {
             Text = LoadPack.Translate("Réapprovisionnement");
-            Size = new System.Drawing.Size(900, 600);
 
             reappro1 = new Reappro();
             reappro1.Dock = DockStyle.Fill;
@@ -31,6 +30,7 @@ namespace StockIdeal.StockAlerte
                     reappro1.SavePriorities();
             };
 
+            ClientSize = new System.Drawing.Size(900, reappro1.MinimumSize.Height + vButtonEnregistrer.Height);
             Controls.Add(reappro1);
             Controls.Add(vButtonEnregistrer);
         }
