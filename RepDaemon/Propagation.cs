@@ -56,6 +56,20 @@ namespace RepDaemon
             get { lock (_Etat) return RepState.LoadFromXML(_Etat.ToXml()); }
         }
 
+        /// <summary>Etat du superviseur tant que la liaison à son port est ouverte (GREPSTAT de ctrlrep getrepsstatus), null sinon</summary>
+        public RepState EtatSuperviseur
+        {
+            get
+            {
+                RepStream Lien = _Superviseur;
+                if (Lien == null || !Lien.IsConnected)
+                    return null;
+                RepState Superviseur = new RepState();
+                Superviseur.ServiceID = new RepState.IDReplicateur(Lien.Host, Lien.Port, Lien.CurrentService.NUR);
+                return Superviseur;
+            }
+        }
+
         /// <summary>Adresse sous laquelle le service se présente (rep_replicateur.url)</summary>
         private string Adresse
         {

@@ -928,10 +928,10 @@ namespace RepDaemon
     }
 
     /// <summary>
-    /// ctrlrep getrepsstatus : l'état du service (RepState) puis celui de chacun de ses services secondaires liés, en
-    /// notices «GREPSTAT», puis =250. ctrlrep &lt;TypeCtrlRep&gt; (PauseUpload, ResumeDownload...) : arrête ou reprend
-    /// l'envoi vers le superviseur ou la réception depuis lui, avec le droit de configurer la réplication (=530
-    /// sinon) ; =250
+    /// ctrlrep getrepsstatus : l'état du service (RepState), celui de son superviseur s'il y est lié, puis celui de
+    /// chacun de ses services secondaires liés, en notices «GREPSTAT», puis =250. ctrlrep &lt;TypeCtrlRep&gt;
+    /// (PauseUpload, ResumeDownload...) : arrête ou reprend l'envoi vers le superviseur ou la réception depuis lui,
+    /// avec le droit de configurer la réplication (=530 sinon) ; =250
     /// </summary>
     public class QueryCtrlRep : RepSessionQuery
     {
@@ -956,6 +956,9 @@ namespace RepDaemon
             }
 
             slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", Daemon.Etat.ToXml()));
+            RepState Superviseur = Daemon.EtatSuperviseur;
+            if (Superviseur != null)
+                slot.SendPacket(TALDABEXPacket.BuildNotice("GREPSTAT", Superviseur.ToXml()));
             foreach (TALDABEXSlot Slot in Daemon.Slots)
             {
                 RepSession Fils = Slot.ContextData as RepSession;

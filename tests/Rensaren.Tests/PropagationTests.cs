@@ -226,37 +226,64 @@ namespace Rensaren.Tests
             }));
         }
 
-        [Fact]
-        public void TheReplicationSchemaShowsTheHeadOfficeAndTheStoreUnderItOnlineWithItsLastSynchro()
+        /// <summary>Système › Schéma de la réplication opened from the main window's menu, its list given to Test, closed after</summary>
+        static void Schema(Rensaren.formRensaren Main, Action<Listes.BListView> Test)
         {
-            SiegeEtMagasin((Siege, Magasin) => LoginTests.Connecte(Siege, Main =>
+            Form Fenetre = null;
+            try
             {
-                Form Schema = null;
-                // The head office's row at the port it listens on here (repdconf.xml's 3000 in 2_basedata.sql)
-                BaseLocale.Executer(Siege.Daemon.SqlPool, "UPDATE rep_replicateur SET port = @p WHERE no_rep_replicateur = 0", "@p", Siege.Port);
+                LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Rensaren.Configuration.VisualRepConf)).PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<Rensaren.Configuration.VisualRepConf>().FirstOrDefault()) != null), "window");
+                Test(Fenetre.Controls.Find("repBrowseMem", true).OfType<Listes.BListView>().Single());
+            }
+            finally
+            {
+                if (Fenetre != null)
+                    Fenetre.Close();
+            }
+        }
+
+        /// <summary>The row of the service of that name reads that state within the seconds given</summary>
+        static bool Lit(Listes.BListView Liste, string Service, string Etat, int Secondes = 30)
+        {
+            return FenetresDeTest.Pump(() => Liste.Items.Cast<Listes.BListViewItem>().Any(l => Convert.ToString(l.data[5].donnee) == Service && Convert.ToString(l.data[4].donnee) == Etat), Secondes * 1000);
+        }
+
+        [Fact]
+        public void TheReplicationSchemaShowsTheHeadOfficeAndTheStoreUnderItOnlineWithItsLastSynchroAndFromTheStoreTheHeadOfficeUntilItStops()
+        {
+            SiegeEtMagasin((Siege, Magasin) =>
+            {
+                // The head office's row, in both bases, at the port it listens on here (repdconf.xml's 3000 in 2_basedata.sql)
+                foreach (BehindLicence.Service Service in new[] { Siege, Magasin })
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE rep_replicateur SET port = @p WHERE no_rep_replicateur = 0", "@p", Siege.Port);
                 try
                 {
-                    // Système › Schéma de la réplication
-                    LoginTests.Entrees(Main.Menu.MenuItems).Single(i => i.PluginEntry != null && i.PluginEntry.CallEntry == typeof(Rensaren.Configuration.VisualRepConf)).PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => (Schema = Application.OpenForms.OfType<Rensaren.Configuration.VisualRepConf>().FirstOrDefault()) != null), "window");
-                    Listes.BListView Liste = Schema.Controls.Find("repBrowseMem", true).OfType<Listes.BListView>().Single();
-
-                    // Its row: name, state, its supervisor's name, its last synchronisation a moment ago
-                    Listes.BListViewItem Ligne = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Ligne = Liste.Items.Cast<Listes.BListViewItem>().FirstOrDefault(l => Convert.ToString(l.data[5].donnee) == "magasin" && Convert.ToString(l.data[4].donnee) == "En ligne")) != null, 30000), "store online");
-                    Assert.Equal("maître", Convert.ToString(Ligne.data[8].donnee));
-                    int Secondes = (int)((object[])Ligne.data[12].donnee)[0];
-                    Assert.InRange(Secondes, 0, 60);
-                    // The head office's own row, without supervisor, online too
-                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<Listes.BListViewItem>().Any(l => Convert.ToString(l.data[5].donnee) == "maître" && Convert.ToString(l.data[4].donnee) == "En ligne"), 30000), "head office online");
+                    LoginTests.Connecte(Siege, Main => Schema(Main, Liste =>
+                    {
+                        // Its row: name, state, its supervisor's name, its last synchronisation a moment ago
+                        Listes.BListViewItem Ligne = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Ligne = Liste.Items.Cast<Listes.BListViewItem>().FirstOrDefault(l => Convert.ToString(l.data[5].donnee) == "magasin" && Convert.ToString(l.data[4].donnee) == "En ligne")) != null, 30000), "store online");
+                        Assert.Equal("maître", Convert.ToString(Ligne.data[8].donnee));
+                        int Secondes = (int)((object[])Ligne.data[12].donnee)[0];
+                        Assert.InRange(Secondes, 0, 60);
+                        // The head office's own row, without supervisor, online too
+                        Assert.True(Lit(Liste, "maître", "En ligne"), "head office online");
+                    }));
+                    // From the store's client: its supervisor online while it runs, disconnected once it is stopped
+                    LoginTests.Connecte(Magasin, Main => Schema(Main, Liste =>
+                    {
+                        Assert.True(Lit(Liste, "maître", "En ligne"), "head office online from the store");
+                        Siege.Daemon.Stop();
+                        Assert.True(Lit(Liste, "maître", "Déconnecté", 90), "head office disconnected from the store");
+                    }));
                 }
                 finally
                 {
-                    if (Schema != null)
-                        Schema.Close();
-                    BaseLocale.Executer(Siege.Daemon.SqlPool, "UPDATE rep_replicateur SET port = 3000 WHERE no_rep_replicateur = 0");
+                    foreach (BehindLicence.Service Service in new[] { Siege, Magasin })
+                        BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE rep_replicateur SET port = 3000 WHERE no_rep_replicateur = 0");
                 }
-            }));
+            });
         }
     }
 }
