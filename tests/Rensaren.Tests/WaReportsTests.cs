@@ -124,7 +124,7 @@ namespace Rensaren.Tests
                         string Contenu = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=select&selected=ip" + Id, ref Cookie, out Code);
                         return Get(Config.WebConfig.Port, "/iw/rc?id=" + Regex.Match(Contenu, "#(\\w+)\\\\?'\\)\\.data\\(\\\\?'griddata").Groups[1].Value, ref Cookie, out Code);
                     };
-                    Assert.Contains("\"Rows\": [ { \"Data\": [\"réception chemises\", \"été 2026\", \"5\", \"magasin de démonstration\", \"03/02/2026 10:00\", \"1\", \"25\"], \"SubData\": [\"10\",\"10\",\"5\"] } ]", Onglet("fstock-logo-reception.png"));
+                    Assert.Contains("\"Rows\": [ { \"Data\": [\"réception chemises\", \"été 2026\", \"BR\", \"magasin de démonstration\", \"03/02/2026 10:00\", \"1\", \"25\"], \"SubData\": [\"10\",\"10\",\"5\"] } ]", Onglet("fstock-logo-reception.png"));
                     Assert.Contains("\"Rows\": [ { \"Data\": [\"05/02/2026\", \"magasin de démonstration\", \"1\", \"1\", \"199.50\", \"\", \"MARTIN Claire\", \"5\"], \"SubData\": [\"2\",\"3\"] } ]", Onglet("fstock-logo-vente.png"));
                     // with the menu's and the tabs' images the plug-in publishes
                     Get(Config.WebConfig.Port, "/iw/imgs/fstock-logo-general.png", ref Cookie, out Code);

@@ -177,21 +177,24 @@ namespace Rensaren.Tests
                         Onglet("Détails");
                         Grilles("ch100 bleu par taille", new[] { "Taille|S|M|L|Total", "Stock début||||", "Commandes||6|4|10", "Réceptions|10|10|5|25", "Transferts +||||", "Transferts -||||",
                             "Ventes|2|3||5", "Ventes soldées||||", "Stock|8|7|5|20", "Performance|20.00 %|30.00 %||20.00 %", "Ventes|2|3||5", "Stock d'alerte||||", "Commandes clients en cours|1|||1" });
+                        // Orders and receptions: each type by its name (its code where the column asks for it); the total rows sum
+                        // the quantities only, no date, type, code or line
                         Onglet("Commandes");
-                        Grilles("la commande de ch100 bleu", new[] { "↓ Type de commande|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L", "0|10|||10|6|4", "0|10|||10|6|4",
-                            "↓ Date de commande|Collection du bon|↓ Type de commande|↓ Commande|Magasin|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L",
-                            "05/10/2026 09:00|été 2026|0|0-000001|magasin de démonstration|10|||10|6|4", "05/10/2026 09:00||0|0-000001||10|||10|6|4" });
+                        Grilles("la commande de ch100 bleu", new[] { "Type de commande|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L", "Commande de saison|10|||10|6|4", "Total|10|||10|6|4",
+                            "Date de commande|Collection du bon|Type de commande|Commande|Magasin|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L",
+                            "05/10/2026 09:00|été 2026|SCD|0-000001|magasin de démonstration|10|||10|6|4", "Total|||||10|||10|6|4" });
                         Onglet("Réceptions");
-                        Grilles("la réception de ch100 bleu", new[] { "Réception|Collection du bon|↓ Type de réception|Magasin|↓ Date de réception|↓ Ligne|Quantité reçue|S|M|L",
-                            "réception chemises|été 2026|5|magasin de démonstration|03/02/2026 10:00|1|25|10|10|5", "Total||5||03/02/2026 10:00|1|25|10|10|5" });
-                        // « Codes articles »: a line per barcode, with its code, its size and the stock of its size
+                        Grilles("la réception de ch100 bleu", new[] { "Réception|Collection du bon|Type de réception|Magasin|Date de réception|Ligne|Quantité reçue|S|M|L",
+                            "réception chemises|été 2026|BR|magasin de démonstration|03/02/2026 10:00|1|25|10|10|5", "Total||||||25|10|10|5" });
+                        // « Codes articles »: a line per barcode, with its code, its size and the stock of its size; the total, their stocks alone
                         Onglet("Codes articles");
-                        const string Codes = "↓ Code|Taille|Stock|Prix d'achat HT|Prix de vente|Prix de vente soldé|Prix de vente promotionnel|Prix d'achat|Premier prix d'achat";
+                        const string Codes = "Code|Taille|Stock|Prix d'achat HT|Prix de vente|Prix de vente soldé|Prix de vente promotionnel|Prix d'achat|Premier prix d'achat";
                         Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Take(6).SequenceEqual(new[] { Codes, "2001474560012|S|8|12.00|39.90|||12.00|12.00", "2103276800003|S|8|12.00|39.90|||12.00|12.00",
                             "2001474560029|M|7|12.00|39.90|||12.00|12.00", "2103440640008|M|7|12.00|39.90|||12.00|12.00", "2001474560036|L|5|12.00|39.90|||12.00|12.00" }), "les codes de ch100 bleu");
+                        Assert.Equal("Total||35||||||", Chromium.Lignes("table.WDataGrid").Last());
                         Onglet("Ventes");
-                        Grilles("la vente de ch100 bleu", new[] { "↓ Date de vente|Magasin|↓ Caisse|↓ Ticket|Montant|Client|Vendeur|Quantité vendue|S|M",
-                            "05/02/2026|magasin de démonstration|1|1|199.50||MARTIN Claire|5|2|3", "05/02/2026||1|1|199.50|||5|2|3" });
+                        Grilles("la vente de ch100 bleu", new[] { "Date de vente|Magasin|Caisse|Ticket|Montant|Client|Vendeur|Quantité vendue|S|M",
+                            "05/02/2026|magasin de démonstration|1|1|199.50||MARTIN Claire|5|2|3", "Total||||199.50|||5|2|3" });
 
                         // The store chooser names the stores of the shirt's articles; the depot alone chosen, the tabs show its figures:
                         // no movement of the shirt, no stock of its barcodes; the depot's own shirt, its transfer in and its sale
@@ -199,7 +202,7 @@ namespace Rensaren.Tests
                         Navigateur.Attendre(() => Chromium.Choix().SequenceEqual(new[] { "Magasin de démonstration|Paris|Société De Démonstration", "Dépôt de démonstration|Lyon|Société De Démonstration" }), "les magasins");
                         Chromium.Cliquer("//div[@class='WComboPopup']//li[span='Dépôt de démonstration']");
                         Navigateur.Attendre(() => Chromium.Visible("//p[@class='combohead' and .='Dépôt de démonstration Lyon Société De Démonstration']"), "le dépôt choisi");
-                        Grilles("la vente de ch100 bleu au dépôt", new[] { "↓ Date de vente|Magasin|↓ Caisse|↓ Ticket|Montant|Client|Vendeur|Quantité vendue", "Total|||||||" });
+                        Grilles("la vente de ch100 bleu au dépôt", new[] { "Date de vente|Magasin|Caisse|Ticket|Montant|Client|Vendeur|Quantité vendue", "Total|||||||" });
                         Onglet("Codes articles");
                         Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").Skip(1).First() == "2001474560012|S||12.00|39.90|||12.00|12.00", "les codes de ch100 bleu au dépôt");
                         Onglet("Informations générales");
@@ -207,8 +210,8 @@ namespace Rensaren.Tests
                         Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CHEM-01']");
                         Grilles("chem-01 au dépôt", new[] { General, "dépôt de démonstration|3||2.50||||||||3||54.00||18.00|45.00|", "Total|3||2.50||||||||3||54.00||18.00|45.00|" });
                         Onglet("Ventes");
-                        Grilles("la vente de chem-01 au dépôt", new[] { "↓ Date de vente|Magasin|↓ Caisse|↓ Ticket|Montant|Client|Vendeur|Quantité vendue|m",
-                            "03/11/2025|dépôt de démonstration|1|1|45.00||MARTIN Claire|1|1", "03/11/2025||1|1|45.00|||1|1" });
+                        Grilles("la vente de chem-01 au dépôt", new[] { "Date de vente|Magasin|Caisse|Ticket|Montant|Client|Vendeur|Quantité vendue|m",
+                            "03/11/2025|dépôt de démonstration|1|1|45.00||MARTIN Claire|1|1", "Total||||45.00|||1|1" });
 
                         // A report's preview, from the menu's analyses
                         Chromium.Cliquer("//div[@class='WMenuHeader']");
