@@ -171,11 +171,11 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheDetailTabOpensOnAModelWithoutAFirstReceptionDate()
+        public void TheDetailTabShowsTheReceptionDatesOfAModelAndOpensOnOneWithout()
         {
             BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
             {
-                // ch100 blanc (3_demo.sql, the inventory's model): 4 S and 6 M received in June, its articles without a first reception date
+                // ch100 blanc (3_demo.sql, the inventory's model): 4 S and 6 M received on 1 June 2026
                 TabForm Detail = Onglet("Detail", "278528");
                 BListView Stocks = Champ<BListView>(Detail, "browse2");
                 // its stock as the tab counts it from its moves: 10, 4 S and 6 M
@@ -183,12 +183,19 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "10", "4", "6" }, new[] { "Total", "S", "M" }.Select(Nom => Stocks.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => Stock.data[c.Index].formatText(c)).Single()));
                 BListView Prix = Champ<BListView>(Detail, "Browse1");
                 Assert.True(FenetresDeTest.Pump(() => Prix.Items.Count > 0), "prices");
-                // its prices: bought 15, sold 39, its stock of 10 worth 150; no reception date
+                // its prices: bought 15, sold 39, its stock of 10 worth 150; its first and last reception, 1 June 2026
                 Func<string, string> Valeur = Nom => Prix.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => Prix.Items[0].data[c.Index].formatText(c)).Single();
+                Func<string[]> Dates = () => new[] { "Première date de réception", "Dernière date de réception" }.Select(Valeur).ToArray();
                 Assert.Matches(@"(^|\D)15[.,]00$", Valeur("P.A.H.T."));
                 Assert.Matches(@"(^|\D)39[.,]00$", Valeur("Prix de vente"));
                 Assert.Matches(@"(^|\D)150[.,]00$", Valeur("P.A. du Stock"));
-                Assert.Equal("", Valeur("Première date de réception"));
+                Assert.Equal(new[] { "06/01/2026", "06/01/2026" }, Dates());
+                // ts300, whose stock was taken over and never received, clicked on: its prices (bought 5), no reception date
+                Browse.Browse Modeles = Champ<Browse.Browse>(Detail.FindForm(), "browse1");
+                Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "180224");
+                Modeles.AnnounceNewSelection();
+                Assert.True(FenetresDeTest.Pump(() => Prix.Items.Count > 0 && System.Text.RegularExpressions.Regex.IsMatch(Valeur("P.A.H.T."), @"(^|\D)5[.,]00$")), "ts300");
+                Assert.Equal(new[] { "", "" }, Dates());
                 foreach (Form Ouverte in Application.OpenForms.OfType<FSMere>().ToArray())
                     Ouverte.Close();
             }), 20 * 16384L + 42, "detailfs");

@@ -104,9 +104,10 @@ namespace Rensaren.Tests
                         Listes.BListView Donnees = (Listes.BListView)Budget.Controls.Find("bListDonnee", true)[0];
                         System.Func<int, string> Ligne = i => Donnees.Items.Count > i ? string.Join(" ", System.Linq.Enumerable.Select(Donnees.Items[i].data, d => System.Convert.ToString(d.donnee))) : "";
                         Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(2).StartsWith("Reliquat de commandes 120 10 ")), Ligne(2));
-                        // « Re-calcul du plan » reads its collections (and the reference one) and writes what was received: 25 for 300
+                        // « Re-calcul du plan » reads its collections (and the reference one) and writes what was received in its
+                        // collection: ch100 bleu's 25 for 300 and ch100 blanc's 10 for 150 (not ts300's stock taken over)
                         ((System.Windows.Forms.Button)Budget.Controls.Find("vButton1", true)[0]).PerformClick();
-                        Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(4).StartsWith("Reçus + Transférés réalisés 300 25 ")), Ligne(4));
+                        Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(4).StartsWith("Reçus + Transférés réalisés 450 35 ")), Ligne(4));
                         Budget.Close();
                         ObnoTor.WindowsManager.Manager.MainWindow.Close();
                     }));

@@ -174,6 +174,10 @@ namespace Rensaren.Tests
                         Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CH100' and span='Bleu']");
                         Grilles("le stock de ch100 bleu par magasin", new[] { General, "magasin de démonstration|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026",
                             "Total|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026" });
+                        // ts300's 21 in stock, from its stock taken over; then back to the shirt
+                        Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='TS300']");
+                        Grilles("le stock de ts300 par magasin", new[] { General, "magasin de démonstration|21||3.00|||||21|||||105.00||5.00|15.00|", "Total|21||3.00|||||21|||||105.00||5.00|15.00|" });
+                        Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CH100' and span='Bleu']");
                         Onglet("Détails");
                         Grilles("ch100 bleu par taille", new[] { "Taille|S|M|L|Total", "Stock début||||", "Commandes||6|4|10", "Réceptions|10|10|5|25", "Transferts +||||", "Transferts -||||",
                             "Ventes|2|3||5", "Ventes soldées||||", "Stock|8|7|5|20", "Performance|20.00 %|30.00 %||20.00 %", "Ventes|2|3||5", "Stock d'alerte||||", "Commandes clients en cours|1|||1" });

@@ -512,16 +512,16 @@ INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, do
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (278528, 327680, 327680, 327680, 'ch100', 'chemise oxford') ON CONFLICT DO NOTHING;
 INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (278528, 'chemise oxford blanc') ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
-	VALUES (278528, 278528, 'blanc', false, 278528, 16384001, 16384003, 16384001, 16384001) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, libelle, pm, premiere_date_liv, derniere_date_liv, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
+	VALUES (278528, 278528, 'blanc', false, '2026-06-01', '2026-06-01', 278528, 16384001, 16384003, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva)
 	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39)
 	ON CONFLICT DO NOTHING;
--- Son stock, reçu en juin (detmvt_stock le donne aux articles)
-INSERT INTO entmvt (no_entmvt, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date)
-	VALUES (278528, 16384, 327680, '32768', 'réception chemises blanches', '2026-06-01 10:00:00', 5, 2, 10, '2026-06-01') ON CONFLICT DO NOTHING;
+-- Son stock, reçu en juin dans la collection été 2026 (detmvt_stock le donne aux articles)
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date)
+	VALUES (278528, 327680, 16384, 327680, '32768', 'réception chemises blanches', '2026-06-01 10:00:00', 5, 2, 10, '2026-06-01') ON CONFLICT DO NOTHING;
 INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (278528, 278528, 278528, '1', 15) ON CONFLICT DO NOTHING;
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(278528, 278528, 278528, 4, 15, 15, 39), (278529, 278528, 278529, 6, 15, 15, 39) ON CONFLICT DO NOTHING;
@@ -574,7 +574,7 @@ INSERT INTO objectif (no_objectif, no_magasin, date_vte, ca_prev) VALUES (196608
 INSERT INTO objectifs_vendeur (no_objectifs_vendeur, no_vendeur, date_vte, ca_prev) VALUES (196608, 83574784, '2025-03-11', 100)
 	ON CONFLICT DO NOTHING;
 -- Un modèle à vendre par lots (026 : Ventes › Lots, ventes quantitatives et promotions par ensembles) :
--- un t-shirt en deux tailles, en stock au magasin de démonstration ; le modèle du lot reprend ses
+-- un t-shirt en deux tailles, en stock au magasin de démonstration (sa reprise de stock, ci-dessous) ; le modèle du lot reprend ses
 -- rattachements (étiquette, taxes, catégories, niveaux). Numéros 11 << 14.
 -- Le modèle d'étiquette « standard » (007 Base de travail › Etiquettes) tel que son concepteur l'enregistre : 60 x 30 mm,
 -- le modèle, la taille et le prix de l'article, éléments d'analyse livrés (original = 1) qui ne demandent pas de droit.
@@ -599,9 +599,15 @@ INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_
 	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'ts300', 't-shirt col rond') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
 	VALUES (180224, 180224, 327680, 327680, 'blanc', false, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
-INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock) VALUES
-	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15, 12), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15, 9)
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva) VALUES
+	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15)
 	ON CONFLICT DO NOTHING;
+-- Son stock (12 S, 9 M), repris au magasin (RS, flag_type 136 : sans fournisseur, hors plans d'achats), que detmvt_stock donne aux articles
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date)
+	VALUES (180224, 327680, 16384, '49152', 'reprise de stock t-shirts', '2026-06-15 09:00:00', 136, 2, 21, '2026-06-15') ON CONFLICT DO NOTHING;
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (180224, 180224, 180224, '1', 5) ON CONFLICT DO NOTHING;
+INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
+	(180224, 180224, 180224, 12, 5, 5, 15), (180225, 180224, 180225, 9, 5, 5, 15) ON CONFLICT DO NOTHING;
 
 -- La caisse (082 Ventes › Vendre) : les codes barres des tailles S, M et L de la chemise ch100, que la
 -- recherche de la caisse et les saisies par codes barres (inventaire, transfert) lisent ; celui de la L est un
