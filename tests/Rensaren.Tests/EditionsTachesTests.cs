@@ -273,7 +273,7 @@ namespace Rensaren.Tests
             {
                 // its fees, in the store's currency
                 Browse.BrowseColumnHeader Frais = Lignes.Columns.Cast<Listes.BColumnHeader>().OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == "Frais");
-                Assert.Equal(15m, Convert.ToDecimal(((object[])Lignes.Items[0].data[Frais.Index].donnee)[0]));
+                Assert.Equal(15m, Convert.ToDecimal(((object[])Lignes.Items[Lignes.Selected].data[Frais.Index].donnee)[0]));
             });
             // The slip, as the service prints it: the reception's sizes as detmvt holds them, each in its column (10 S, 10 M, 5 L), the colour under the model
             Assert.Matches(@"CH100-bleu\s*\n.*\s25\s+10\s+10\s+5\s*\n\s*bleu\n", Pdf);
@@ -297,7 +297,7 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// « Edition des bons de mouvements » of the kind Type on the shirts' collection (the task's options as its record opens
-        /// them): the range's start and end chosen by their « ? » in the slips' list Liste (its one row, checked by Verifier),
+        /// them): the range's start and end chosen by their « ? » in the slips' list Liste (the shirts' slip, number 327680, checked by Verifier),
         /// sent as a file Nom; the text of the slip the service then prints.
         /// </summary>
         private string BonChoisi(DalvaFen.TypeBon Type, string Liste, string Nom, Action<Browse.Browse> Verifier)
@@ -333,11 +333,12 @@ namespace Rensaren.Tests
                             System.Windows.Forms.Form Fenetre = null;
                             Assert.True(FenetresDeTest.Pump(() => (Fenetre = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Name == Liste)) != null), Liste + " " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.Name)));
                             Browse.Browse Lignes = SetupRensarenTests.Controles(Fenetre).OfType<Browse.Browse>().Single();
-                            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && !FenetresDeTest.Lit(Lignes)), "rows " + Lignes.Items.Count);
+                            Func<int> Demo = () => Enumerable.Range(0, Lignes.Items.Count).Where(i => Convert.ToString(Lignes.GetChampDeReference(i)) == "327680").DefaultIfEmpty(-1).First();
+                            Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Demo() >= 0), "rows " + Lignes.Items.Count);
                             Fenetre.Refresh();
                             FenetresDeTest.Pump(300);
+                            Lignes.Selected = Demo();
                             Verifier(Lignes);
-                            Lignes.Selected = 0;
                             ((System.Windows.Forms.Button)Fenetre.Controls.Find("vButtonTemplate1", true).Single()).PerformClick();
                             Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed));
                         }
