@@ -144,7 +144,8 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "qteS", "qteM", "qteL" }, Controle<TableLayoutPanel>(Saisie, "vTailles").Controls.OfType<NumericUpDown>().Select(n => n.Name));
                 Controle<NumericUpDown>(Saisie, "qteS").Value = 2;
                 Controle<Button>(Saisie, "vValider").PerformClick();
-                Assert.Equal("16384>83574784:S:2:0", Convert.ToString(BaseLocale.Lire(Pool, "SELECT string_agg(l.no_magasind || '>' || l.no_magasinc || ':' || lt.libelle || ':' || d.qt_t || ':' || e.maj, ',') " +
+                // (with the VAT of its model in France, sent and received)
+                Assert.Equal("16384>83574784:S:2:0:1.2000:1.2000", Convert.ToString(BaseLocale.Lire(Pool, "SELECT string_agg(l.no_magasind || '>' || l.no_magasinc || ':' || lt.libelle || ':' || d.qt_t || ':' || e.maj || ':' || d.taxed1 || ':' || d.taxec1, ',') " +
                     "FROM enttra AS e JOIN ligtra AS l ON l.no_enttra = e.no_enttra JOIN dettra AS d ON d.no_ligtra = l.no_ligtra JOIN article AS a ON a.no_article = d.no_articlec " +
                     "JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille WHERE e.libelle = @l AND l.no_critmod = 327680 AND a.no_magasin = 83574784", "@l", Libelle)));
                 // The written sizes move both stores' stock

@@ -19,14 +19,46 @@ namespace Rensaren.Tests
         /// <summary>The reception batches' list, opened by its menu entry under the main window (on the test's thread).</summary>
         private static ListeSaisie OuvreLesReceptions()
         {
+            return OuvreLaListe(typeof(ListeSaisieRecept));
+        }
+
+        /// <summary>The batches' list of the menu entry that opens Classe, opened by it under the main window (on the test's thread).</summary>
+        private static ListeSaisie OuvreLaListe(Type Classe)
+        {
             ObnoTor.VForm Principale = new ObnoTor.VForm();
             Principale.Menu = new MainMenu();
             ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
             Principale.Show();
-            PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieRecept));
+            PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == Classe);
             ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
             Liste.RunPlug(Entree, null);
             return Liste;
+        }
+
+        /// <summary>
+        /// The batch No in the list Lots of the batches' list Classe (listed by the window's own first reading, from its constructor), updated
+        /// by the tab's button MiseAJour until Fait holds, and no other window opened instead (such as the update's error with its SQL); the
+        /// windows then closed.
+        /// </summary>
+        private static void MetAJour(Type Classe, string Lots, string MiseAJour, long No, Func<bool> Fait)
+        {
+            FenetresDeTest.Run(() =>
+            {
+                Form[] Avant = Application.OpenForms.Cast<Form>().ToArray();
+                ListeSaisie Liste = OuvreLaListe(Classe);
+                Form[] Ouvertes = Application.OpenForms.Cast<Form>().ToArray();
+                Browse.Browse Lignes = (Browse.Browse)Liste.Controls.Find(Lots, true)[0];
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToInt64(Lignes.GetChampDeReference(i)) == No)), "batch");
+                Button Bouton = (Button)Liste.Controls.Find(MiseAJour, true)[0];
+                Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Lignes) && FenetresDeTest.EnVue(Bouton)), "in sight");
+                Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(i => Convert.ToInt64(Lignes.GetChampDeReference(i)) == No);
+                Bouton.PerformClick();
+                Func<string> Autres = () => string.Join(", ", Application.OpenForms.Cast<Form>().Except(Ouvertes).Select(f => f.GetType().Name + " " + f.Text));
+                Assert.True(FenetresDeTest.Pump(() => Fait() || Autres() != "", 20000), "update");
+                Assert.True(Autres() == "", Autres());
+                foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Except(Avant).ToArray())
+                    Ouverte.Close();
+            });
         }
 
         private static long Livre(BehindLicence.Service Service, long Article)
@@ -229,32 +261,12 @@ namespace Rensaren.Tests
                 try
                 {
                     BehindLicence.Login(Service, "transferts", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        Form[] Avant = Application.OpenForms.Cast<Form>().ToArray();
-                        ObnoTor.VForm Principale = new ObnoTor.VForm();
-                        Principale.Menu = new MainMenu();
-                        ObnoTor.WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
-                        PlugIns.PluginEntry Entree = new SaisieCodeBarres.PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(ListeSaisieTrf));
-                        ListeSaisie Liste = (ListeSaisie)Entree.CreatePluginObject();
-                        Liste.RunPlug(Entree, null);
-                        Browse.Browse Lots = (Browse.Browse)Liste.Controls.Find("browseTra", true)[0];
-                        // Its batch listed by the window's own first reading, from its constructor
-                        Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lots.Items.Count).Any(i => Convert.ToInt64(Lots.GetChampDeReference(i)) == No)), "batch");
-                        Button MiseAJour = (Button)Liste.Controls.Find("vButtonMajTra", true)[0];
-                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Lots) && FenetresDeTest.EnVue(MiseAJour)), "in sight");
-                        Lots.Selected = Enumerable.Range(0, Lots.Items.Count).First(i => Convert.ToInt64(Lots.GetChampDeReference(i)) == No);
-                        MiseAJour.PerformClick();
-                        // (no error window instead, such as the update's error with its SQL)
-                        Func<string> Autres = () => string.Join(", ", Application.OpenForms.Cast<Form>().Except(Avant).Where(f => f != Principale && f != Liste).Select(f => f.GetType().Name + " " + f.Text));
-                        Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseSDepot) != AvantDepot || Autres() != "", 20000), "update");
-                        Assert.True(Autres() == "", Autres());
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Except(Avant).ToArray())
-                            Ouverte.Close();
-                    });
+                    MetAJour(typeof(ListeSaisieTrf), "browseTra", "vButtonMajTra", No, () => Stock(Service, ChemiseSDepot) != AvantDepot);
                     Assert.Equal(AvantS - 2, Stock(Service, ChemiseS));
                     Assert.Equal(AvantDepot + 2, Stock(Service, ChemiseSDepot));
+                    // With the VAT of the shirt's model in France, sent and received
+                    Assert.Equal("1.2000 1.2000", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(d.taxed1 || ' ' || d.taxec1, ', ') FROM dettra AS d " +
+                        "JOIN ligtra AS l ON l.no_ligtra = d.no_ligtra JOIN enttra AS e ON e.no_enttra = l.no_enttra WHERE e.libelle = 'transfert du test'")));
                 }
                 finally
                 {
@@ -263,6 +275,39 @@ namespace Rensaren.Tests
                         "DELETE FROM dettra WHERE no_ligtra IN (SELECT no_ligtra FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra)); DELETE FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra); " +
                         "DELETE FROM lientrabar WHERE no_enttrabar = @n; DELETE FROM enttra WHERE no_enttra IN (SELECT no_enttra FROM tra); DROP TABLE tra; " +
                         "DELETE FROM tracode WHERE no_enttrabar = @n; DELETE FROM enttrabar WHERE no_enttrabar = @n; DELETE FROM profil WHERE no_profil = @n", "n", No);
+                }
+            }
+        }
+
+        [Fact]
+        public void UpdatingAPriceChangeBatchOfTheDemoTShirtWritesItsNewPriceWithItsVat()
+        {
+            const long No = 990061005L;
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // A profile of the test's own with every right, and its price change batch as the entry writes it: TS300 S at 12 in the demo store
+                BehindLicence.Profil(Service.Daemon.SqlPool, No, "prix", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO entprixbar (no_entprixbar, no_collection, no_magasin, libelle, date) VALUES (@n, 327680, 16384, 'prix du test', current_date); " +
+                    "INSERT INTO prixcode (no_prixcode, no_entprixbar, code, pv) VALUES (@n, @n, '2001802240012', 12)", "n", No);
+                Func<object> Ecrit = () => BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.pv || ' ' || d.taxe1 FROM detmvt AS d JOIN ligmvt AS l ON l.no_ligmvt = d.no_ligmvt " +
+                    "JOIN entmvt AS e ON e.no_entmvt = l.no_entmvt WHERE e.libelle = 'prix du test' AND d.no_article = 180224");
+                try
+                {
+                    BehindLicence.Login(Service, "prix", "demo");
+                    // Stock › Livraisons & Ajustements › Saisie des changements de prix par code barres, « Mise à jour »: its voucher holds the
+                    // new price and the VAT of the t-shirt's tax group « taux normal » in France
+                    MetAJour(typeof(ListeSaisieChangement), "browsePrix", "vButtonMajChgPrix", No, () => Ecrit() != null);
+                    Assert.Equal("12.0000 1.2000", Convert.ToString(Ecrit()));
+                }
+                finally
+                {
+                    // The voucher written (under the batch's label) taken back, the t-shirt's price back to 15, then the batch and the profile
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE mvt AS SELECT no_entmvt FROM entmvt WHERE libelle = 'prix du test'; " +
+                        "DELETE FROM detmvt WHERE no_ligmvt IN (SELECT no_ligmvt FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt)); DELETE FROM ligmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); " +
+                        "DELETE FROM entmvt WHERE no_entmvt IN (SELECT no_entmvt FROM mvt); DROP TABLE mvt; UPDATE article SET pva = 15 WHERE no_critmod = 180224; " +
+                        "DELETE FROM prixcode WHERE no_entprixbar = @n; DELETE FROM entprixbar WHERE no_entprixbar = @n; DELETE FROM profil WHERE no_profil = @n", "n", No);
                 }
             }
         }

@@ -179,7 +179,7 @@ namespace GestionVteBis.Reservation
 		}
 
 		/// <summary>Prix de vente de l'article (celui du magasin, sinon d'un autre) et multiplicateur de ses TVA dans le pays du magasin, lues
-		/// comme la caisse les lit (025 LGroupe_Taxe : le groupe de taxes du modèle, sinon de sa sous-famille ; taux en pourcentage)</summary>
+		/// comme la caisse les lit (025 LGroupe_Taxe : le groupe de taxes du modèle, sinon de sa sous-famille ; taux en fraction)</summary>
 		static decimal[] PrixArticle(Traitment Source, QueVeuxTu.RetourArticle Article, string No_Magasin)
 		{
 			if (No_Magasin == "") No_Magasin = "0";
@@ -200,7 +200,7 @@ namespace GestionVteBis.Reservation
 						if (Lecteur.Read()) { Prix[0] = Convert.ToDecimal(Lecteur.GetValue(0)); Groupe = Convert.ToString(Lecteur.GetValue(1)); }
 				}
 				foreach (LTaxe Taxe in LGroupe_Taxe.CreateOnGroupe_Taxe(Groupe, DateTime.Now, No_Magasin, R).Taxes)
-					if (Taxe.TypeTaxe == TypeTaxe.TVA) Prix[1] += Taxe.TauxTaxe.Taux / 100;
+					if (Taxe.TypeTaxe == TypeTaxe.TVA) Prix[1] += Taxe.TauxTaxe.Taux;
 				R.ContextReturnData = Prix;
 			};
 			Reader.Execute(Source);

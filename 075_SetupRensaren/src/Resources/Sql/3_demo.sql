@@ -62,10 +62,10 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (16
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente, code_postal)
 	VALUES (1638400, 1638400, 16385, 0, '75001'), (1654784, 1638400, 32769, 0, '69001');
 
-INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
-	VALUES (1638400, 1638400, 1, 60, 60, 1.2, '2026-12-01'),
-	(1654784, 1638400, 2, 20, 40, 1.2, '2026-12-01'),
-	(1671168, 1654784, 1, 30, 30, 1.2, '2026-12-01');
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, taxe2, date_vte)
+	VALUES (1638400, 1638400, 1, 60, 60, 1.2, 1, '2026-12-01'),
+	(1654784, 1638400, 2, 20, 40, 1.2, 1, '2026-12-01'),
+	(1671168, 1654784, 1, 30, 30, 1.2, 1, '2026-12-01');
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (1638400, 1638400, 1638400, '2026-12-01 10:15:00', 100),
@@ -77,9 +77,9 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, cloture) VALUES (98
 	ON CONFLICT DO NOTHING;
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (1654916, 9830401, 49153, 0)
 	ON CONFLICT DO NOTHING;
-INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte)
-	VALUES (9830401, 1654916, 1, 25, 25, 1.2, '2026-11-30'),
-	(9830402, 1654916, 2, 10, 20, 1.2, '2026-11-30')
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, taxe2, date_vte)
+	VALUES (9830401, 1654916, 1, 25, 25, 1.2, 1, '2026-11-30'),
+	(9830402, 1654916, 2, 10, 20, 1.2, 1, '2026-11-30')
 	ON CONFLICT DO NOTHING;
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg)
 	VALUES (9830401, 1654916, 1638400, '2026-11-30 16:05:00', 45)
@@ -228,9 +228,9 @@ INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VAL
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, flag, maj) VALUES (327680, 327680, 16385, 327680, 0, 2);
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, pamp, taxe1, date_vte, statutvte, maj) VALUES
-	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 12, 1.2, '2026-05-02', 0, 2),
-	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 12, 1.2, '2026-05-02', 0, 2);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, pamp, taxe1, taxe2, date_vte, statutvte, maj) VALUES
+	(327680, 327680, 327680, 327680, 327680, 'CH100', 2, 39.90, 79.80, 12, 1.2, 1, '2026-05-02', 0, 2),
+	(344064, 327680, 327680, 327680, 344064, 'CH100', 3, 39.90, 119.70, 12, 1.2, 1, '2026-05-02', 0, 2);
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (327680, 327680, 16384, '2026-05-02 11:00:00', 199.50);
 -- Une commande fournisseur en cours du modèle : 6 M et 4 L, livrables en juin
 INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent)
@@ -269,10 +269,10 @@ INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
 	(83574784, 83574784, 16385, 83574784, 0),
 	(83591168, 83574784, 32769, 83574784, 0);
 
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, taxe1, date_vte, heure, statutvte) VALUES
-	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 10:12:00', 0),
-	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, 1.2, '2025-03-11', '2025-03-11 15:40:00', 2),
-	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, 1.2, '2025-03-11', '2025-03-11 15:40:00', 0);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, code, qt_vte, pv, pvt, taxe1, taxe2, date_vte, heure, statutvte) VALUES
+	(83574784, 83574784, 83574784, 'CHEM-01', 1, 45, 45, 1.2, 1, '2025-03-11', '2025-03-11 10:12:00', 0),
+	(83591168, 83591168, 83574784, 'PANT-02', 2, 80, 150, 1.2, 1, '2025-03-11', '2025-03-11 15:40:00', 2),
+	(83607552, 83591168, 83574784, 'CEIN-03', 1, 20, 20, 1.2, 1, '2025-03-11', '2025-03-11 15:40:00', 0);
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
 	(83574784, 83574784, 83574784, '2025-03-11 10:12:00', '2025-03-11 10:12:00', 45),
@@ -342,7 +342,7 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16
 	ON CONFLICT DO NOTHING;
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 16385, 0)
 	ON CONFLICT DO NOTHING;
-INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, date_vte) VALUES (3276800, 3276800, 1, 80, 80, 1.2, '2026-12-02')
+INSERT INTO detvte (no_detvte, no_ligvte, qt_vte, pv, pvt, taxe1, taxe2, date_vte) VALUES (3276800, 3276800, 1, 80, 80, 1.2, 1, '2026-12-02')
 	ON CONFLICT DO NOTHING;
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES
 	(3276800, 3276800, 3276800, '2026-12-02 10:00:00', 50),
@@ -384,8 +384,8 @@ INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse, ca_reel) VALUES
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, typevente) VALUES
 	(83607552, 83591168, 16385, 83574784, 0);
 
-INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, date_vte, heure, maj) VALUES
-	(83623936, 83607552, 83574784, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, '2025-03-11', '2025-03-11 17:05:00', 2);
+INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, code, qt_vte, pv, pvt, taxe1, taxe2, date_vte, heure, maj) VALUES
+	(83623936, 83607552, 83574784, 83574784, 83591168, 'CHEM-01', 1, 45, 45, 1.2, 1, '2025-03-11', '2025-03-11 17:05:00', 2);
 
 INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, date_dif, rg) VALUES
 	(83623936, 83607552, 83574784, '2025-03-11 17:05:00', '2025-03-11 17:05:00', 45);
@@ -556,10 +556,11 @@ INSERT INTO contactmarque (no_contactmarque, no_marque, nom, prenom, tel1, no_pa
 	VALUES (229376, 229377, 'bernard', 'luc', '0466000000', 16384) ON CONFLICT DO NOTHING;
 
 -- Taxes (007, Base de travail › Taxes et Monnaies › Taxes) : le taux normal de TVA en France, 20 %
--- depuis 2014 (TVA : ordre 1). Numéros 13 << 14.
+-- depuis 2014 (TVA : ordre 1 ; le taux est une fraction, taxe1 = 1 + taux ; il court de date_debut à date_fin exclue,
+-- sans fin : le 31 décembre 9999). Numéros 13 << 14.
 INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (212992, 'tva taux normal') ON CONFLICT DO NOTHING;
 INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (212992, 212992, 16384, 1) ON CONFLICT DO NOTHING;
-INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, taux) VALUES (212992, 212992, '2014-01-01', '2014-01-01', 20) ON CONFLICT DO NOTHING;
+INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, date_fin, taux) VALUES (212992, 212992, '2014-01-01', '2014-01-01', '9999-12-31', 0.2) ON CONFLICT DO NOTHING;
 
 -- Clients › Fidélisation › Type des cartes (009) : une carte à points valable au magasin et au dépôt, un point par
 -- passage, 10 points au 5e passage et 25 au 10e
@@ -589,6 +590,8 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 INSERT INTO etiquette (no_etiquette, libelle, xml_def) VALUES (180224, 'standard',
 	'<?xml version="1.0" encoding="utf-16"?><Etiquettes xmlns:xsd="http://www.w3.org/2001/XMLSchema" xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance"><Libelle /><Normal><BgHelper /><EtiquetteSize><Width>60</Width><Height>30</Height></EtiquetteSize><EtiquetteMargins><Left>0</Left><Right>0</Right><Top>0</Top><Bottom>0</Bottom></EtiquetteMargins><PlanchePaperSize><Height>0</Height><PaperName /><RawKind>0</RawKind><Width>0</Width></PlanchePaperSize><PlancheMargins><Left>5</Left><Right>5</Right><Top>5</Top><Bottom>5</Bottom></PlancheMargins><PlancheOrientation>false</PlancheOrientation><PlancheListing>false</PlancheListing><Fields><EtiquetteField><FieldUID>{2fb8cfd0-9f21-440b-9145-4415a36b52bb}</FieldUID><FieldUIDLibs /><Name>Désignation</Name><FrameWidth>0</FrameWidth><Orientation>0</Orientation><TextTransformation>None</TextTransformation><Symbole>None</Symbole><Alignment>Center</Alignment><LineAlignment>Center</LineAlignment><LibFormat>Longest</LibFormat><Bounds><Location><X>2</X><Y>2</Y></Location><Size><Width>56</Width><Height>8</Height></Size><X>2</X><Y>2</Y><Width>56</Width><Height>8</Height></Bounds><ForeColorDegradeMode>BackwardDiagonal</ForeColorDegradeMode><BackColorDegradeMode>BackwardDiagonal</BackColorDegradeMode><FrameColorDegradeMode>BackwardDiagonal</FrameColorDegradeMode><AutoCesure>false</AutoCesure><TxtShadow>false</TxtShadow><KeepArticleRef>false</KeepArticleRef><Police>arial;10;Regular</Police><ColorFore1>0;0;0;0;0;0;1;1;1</ColorFore1><ColorFore2>0;0;0;0;0;0;1;1;1</ColorFore2><ColorBack1>255;255;255;0;0;0;0;0;0</ColorBack1><ColorBack2>255;255;255;0;0;0;0;0;0</ColorBack2><ColorFrame1>0;0;0;0;0;0;1;1;1</ColorFrame1><ColorFrame2>0;0;0;0;0;0;1;1;1</ColorFrame2><Order>1</Order></EtiquetteField><EtiquetteField><FieldUID>{b39e4706-7b4e-4d15-8e5b-ec6051fa65ef}</FieldUID><FieldUIDLibs /><Name>Taille</Name><FrameWidth>0</FrameWidth><Orientation>0</Orientation><TextTransformation>None</TextTransformation><Symbole>None</Symbole><Alignment>Center</Alignment><LineAlignment>Center</LineAlignment><LibFormat>Longest</LibFormat><Bounds><Location><X>2</X><Y>11</Y></Location><Size><Width>56</Width><Height>8</Height></Size><X>2</X><Y>11</Y><Width>56</Width><Height>8</Height></Bounds><ForeColorDegradeMode>BackwardDiagonal</ForeColorDegradeMode><BackColorDegradeMode>BackwardDiagonal</BackColorDegradeMode><FrameColorDegradeMode>BackwardDiagonal</FrameColorDegradeMode><AutoCesure>false</AutoCesure><TxtShadow>false</TxtShadow><KeepArticleRef>false</KeepArticleRef><Police>arial;10;Regular</Police><ColorFore1>0;0;0;0;0;0;1;1;1</ColorFore1><ColorFore2>0;0;0;0;0;0;1;1;1</ColorFore2><ColorBack1>255;255;255;0;0;0;0;0;0</ColorBack1><ColorBack2>255;255;255;0;0;0;0;0;0</ColorBack2><ColorFrame1>0;0;0;0;0;0;1;1;1</ColorFrame1><ColorFrame2>0;0;0;0;0;0;1;1;1</ColorFrame2><Order>2</Order></EtiquetteField><EtiquetteField><FieldUID>{903f6bd2-d825-45bd-90ca-930f92fd33d7}</FieldUID><FieldUIDLibs /><Name>Prix</Name><FrameWidth>0</FrameWidth><Orientation>0</Orientation><TextTransformation>None</TextTransformation><Symbole>None</Symbole><Alignment>Center</Alignment><LineAlignment>Center</LineAlignment><LibFormat>Longest</LibFormat><Bounds><Location><X>2</X><Y>20</Y></Location><Size><Width>56</Width><Height>8</Height></Size><X>2</X><Y>20</Y><Width>56</Width><Height>8</Height></Bounds><ForeColorDegradeMode>BackwardDiagonal</ForeColorDegradeMode><BackColorDegradeMode>BackwardDiagonal</BackColorDegradeMode><FrameColorDegradeMode>BackwardDiagonal</FrameColorDegradeMode><AutoCesure>false</AutoCesure><TxtShadow>false</TxtShadow><KeepArticleRef>false</KeepArticleRef><Police>arial;10;Regular</Police><ColorFore1>0;0;0;0;0;0;1;1;1</ColorFore1><ColorFore2>0;0;0;0;0;0;1;1;1</ColorFore2><ColorBack1>255;255;255;0;0;0;0;0;0</ColorBack1><ColorBack2>255;255;255;0;0;0;0;0;0</ColorBack2><ColorFrame1>0;0;0;0;0;0;1;1;1</ColorFrame1><ColorFrame2>0;0;0;0;0;0;1;1;1</ColorFrame2><Order>3</Order></EtiquetteField></Fields></Normal><Solde><BgHelper /><EtiquetteSize><Width>50</Width><Height>50</Height></EtiquetteSize><EtiquetteMargins><Left>0</Left><Right>0</Right><Top>0</Top><Bottom>0</Bottom></EtiquetteMargins><PlanchePaperSize><Height>0</Height><PaperName /><RawKind>0</RawKind><Width>0</Width></PlanchePaperSize><PlancheMargins><Left>5</Left><Right>5</Right><Top>5</Top><Bottom>5</Bottom></PlancheMargins><PlancheOrientation>false</PlancheOrientation><PlancheListing>false</PlancheListing><Fields /></Solde><Solde2><BgHelper /><EtiquetteSize><Width>50</Width><Height>50</Height></EtiquetteSize><EtiquetteMargins><Left>0</Left><Right>0</Right><Top>0</Top><Bottom>0</Bottom></EtiquetteMargins><PlanchePaperSize><Height>0</Height><PaperName /><RawKind>0</RawKind><Width>0</Width></PlanchePaperSize><PlancheMargins><Left>5</Left><Right>5</Right><Top>5</Top><Bottom>5</Bottom></PlancheMargins><PlancheOrientation>false</PlancheOrientation><PlancheListing>false</PlancheListing><Fields /></Solde2></Etiquettes>') ON CONFLICT DO NOTHING;
 INSERT INTO groupe_taxe (no_groupe_taxe, libelle) VALUES (180224, 'taux normal') ON CONFLICT DO NOTHING;
+INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (180224, 180224, 16384, 1) ON CONFLICT DO NOTHING;
+INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, date_fin, taux) VALUES (180224, 180224, '2014-01-01', '2014-01-01', '9999-12-31', 0.2) ON CONFLICT DO NOTHING;
 -- Les sous-familles de démonstration ont leur groupe de taxes et leur étiquette, qu'un modèle importé (057) reprend
 UPDATE sous_famille SET no_groupe_taxe = 212992, no_etiquette = 180224 WHERE no_sous_famille IN (16384, 327680);
 INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
@@ -597,6 +600,9 @@ INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, '') ON CONFLICT 
 INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_etiquette, no_groupe_taxe, no_categorie1, no_categorie2, no_categorie3, no_categorie4, code_modele, libelle)
 	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'ts300', 't-shirt col rond') ON CONFLICT DO NOTHING;
+-- Les autres modèles de démonstration ont le groupe de la TVA française : les transferts, réceptions et changements
+-- de prix (070, 059, 016) ne lisent que celui du modèle
+UPDATE modele SET no_groupe_taxe = 212992 WHERE no_groupe_taxe IS NULL;
 INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
 	VALUES (180224, 180224, 327680, 327680, 'blanc', false, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva, stock) VALUES
