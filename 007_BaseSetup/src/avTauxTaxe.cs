@@ -10,7 +10,7 @@ namespace BaseSetup
 {
     /// <summary>
     /// Une taxe d'un groupe de taxes (ParamGroupe_TaxeModif) : la case qui l'active et ses taux
-    /// datés, chacun s'appliquant à partir de sa date.
+    /// datés, chacun s'appliquant à partir de sa date, saisis et montrés en pour cent (la base les tient en fraction).
     /// </summary>
     public class avTauxTaxe : VUserControl
     {
@@ -38,7 +38,7 @@ namespace BaseSetup
             vSupprimer.SetBounds(198, 225, 98, 24);
             vAjouter.Click += delegate
             {
-                _Metier.AddTauxTaxe(_Taxe, vDate.Value, vTaux.Value);
+                _Metier.AddTauxTaxe(_Taxe, vDate.Value, vTaux.Value / 100);
                 Remplit();
             };
             vSupprimer.Click += delegate
@@ -52,7 +52,7 @@ namespace BaseSetup
             vListTaux.Format += delegate(object sender, ListControlConvertEventArgs e)
             {
                 MetierGroupeTaxe.TauxTaxe Taux = (MetierGroupeTaxe.TauxTaxe)e.ListItem;
-                e.Value = LoadPack.StringFormat("{1:0.00} % du {0:d}", Taux.Date, Taux.Taux);
+                e.Value = LoadPack.StringFormat("{1:0.00} % du {0:d}", Taux.Date, Taux.Taux * 100);
             };
             Controls.AddRange(new Control[] { vCheckBox1, vListTaux, vDate, vTaux, vAjouter, vSupprimer });
             Active();

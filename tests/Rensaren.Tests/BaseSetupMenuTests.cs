@@ -740,10 +740,11 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ATaxGroupCreatedFromTheTaxesEntryWithTwoRatesIsListedAndReopensWithThemAndOneVat()
+        public void ATaxGroupCreatedFromTheTaxesEntryWithDatedRatesIsListedAndReopensWithThemAndOneVat()
         {
             string Libelle = "taxe " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string[] Attendus = { string.Format("{0:0.00} % du {1:d}", 5.5m, DateTime.Today), string.Format("{0:0.00} % du {1:d}", 7m, new DateTime(2027, 1, 1)) };
+            string[] Attendus = { string.Format("{0:0.00} % du {1:d}", 20m, new DateTime(2014, 1, 1)), string.Format("{0:0.00} % du {1:d}", 5.5m, DateTime.Today),
+                string.Format("{0:0.00} % du {1:d}", 7m, new DateTime(2027, 1, 1)) };
             try
             {
                 Connecte(Service =>
@@ -752,7 +753,7 @@ namespace Rensaren.Tests
                     {
                         Fiche.Controls.Find("vTextBoxLibelle", true).Single().Text = Libelle;
                         BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
-                        foreach (var Taux in new[] { new { Du = new DateTime(2027, 1, 1), Valeur = 7m }, new { Du = DateTime.Today, Valeur = 5.5m } })
+                        foreach (var Taux in new[] { new { Du = new DateTime(2027, 1, 1), Valeur = 7m }, new { Du = new DateTime(2014, 1, 1), Valeur = 20m }, new { Du = DateTime.Today, Valeur = 5.5m } })
                         {
                             Tva.Controls.OfType<DateTimePicker>().Single().Value = Taux.Du;
                             Tva.Controls.OfType<NumericUpDown>().Single().Value = Taux.Valeur;
@@ -773,7 +774,10 @@ namespace Rensaren.Tests
                     try
                     {
                         Assert.Equal(1L, Convert.ToInt64(BaseLocale.Lire(Pool, "SELECT count(*) FROM taxe AS t JOIN groupe_taxe AS g ON g.no_groupe_taxe = t.no_groupe_taxe WHERE g.libelle = @l", "@l", Libelle)));
-                        Assert.Equal(2L, Convert.ToInt64(BaseLocale.Lire(Pool, "SELECT count(*) FROM tauxtaxe AS r JOIN taxe AS t ON t.no_taxe = r.no_taxe JOIN groupe_taxe AS g ON g.no_groupe_taxe = t.no_groupe_taxe WHERE g.libelle = @l", "@l", Libelle)));
+                        // Stored as the price calculations read them: a fraction, each rate until the next one (today's 5.5 % ends the 20 %)
+                        Assert.Equal(string.Format("0.2000 2014-01-01 {0:yyyy-MM-dd}, 0.0550 {0:yyyy-MM-dd} 2027-01-01, 0.0700 2027-01-01 9999-12-31", DateTime.Today),
+                            Convert.ToString(BaseLocale.Lire(Pool, "SELECT string_agg(r.taux || ' ' || r.date_debut || ' ' || r.date_fin, ', ' ORDER BY r.date) FROM tauxtaxe AS r " +
+                            "JOIN taxe AS t ON t.no_taxe = r.no_taxe JOIN groupe_taxe AS g ON g.no_groupe_taxe = t.no_groupe_taxe WHERE g.libelle = @l", "@l", Libelle)));
                     }
                     finally { Pool.CloseConnections(); }
                 });

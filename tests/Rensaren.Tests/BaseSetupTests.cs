@@ -193,7 +193,7 @@ namespace Rensaren.Tests
                 Assert.Equal(DalvaFen.TypeTaxe.TVA, Taxe.TypeTaxe);
                 norteRo.Metier.BaseSetup.MetierGroupeTaxe.TauxTaxe Taux = Groupe.GetTauxTaxe(Taxe.MagicRef).Single();
                 Assert.Equal(new DateTime(2014, 1, 1), Taux.Date);
-                Assert.Equal(20m, Taux.Taux);
+                Assert.Equal(0.2m, Taux.Taux);
                 Assert.Single(Tva.Controls.OfType<ListBox>().Single().Items);
                 Fenetre.Close();
             });

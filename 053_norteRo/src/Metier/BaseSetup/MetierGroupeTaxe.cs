@@ -9,8 +9,8 @@ namespace norteRo.Metier.BaseSetup
 {
     /// <summary>
     /// Groupe de taxes (groupe_taxe) avec, par pays, ses taxes (taxe : TVA d'ordre 1, seconde taxe
-    /// d'ordre 10, comme les lisent les calculs de prix) et leurs taux datés (tauxtaxe : un taux
-    /// s'applique à partir de sa date).
+    /// d'ordre 10, comme les lisent les calculs de prix) et leurs taux datés (tauxtaxe : un taux, une
+    /// fraction (0.2 pour 20 %), s'applique de sa date à celle du taux suivant).
     /// </summary>
     public class MetierGroupeTaxe : CMetier
     {
@@ -76,19 +76,30 @@ namespace norteRo.Metier.BaseSetup
             return Liste;
         }
 
-        /// <summary>Ajoute un taux à la taxe, applicable à partir de Date ; rend son identifiant</summary>
+        /// <summary>Ajoute un taux (une fraction : 0.2 pour 20 %) à la taxe, applicable à partir de Date ; rend son identifiant</summary>
         public MagicNumber AddTauxTaxe(MagicNumber Taxe, DateTime Date, decimal Taux)
         {
             TClassTable Ligne = Taxes[Taxe].GetTables("tauxtaxe").AddNewClassTable();
             Ligne["date"] = Date.Date;
             Ligne["date_debut"] = Date.Date;
             Ligne["taux"] = Taux;
+            Periodes(Taxe);
             return Ligne.MagicNumber;
         }
 
         public void DeleteTauxTaxe(MagicNumber Taxe, MagicNumber Taux)
         {
             TauxDe(Taxe).Delete(Taux);
+            Periodes(Taxe);
+        }
+
+        /// <summary>Chaque taux court de sa date à celle du suivant, comme le choisissent les calculs de prix
+        /// (date_debut &lt;= date &lt; date_fin) ; le dernier jusqu'au 31 décembre 9999</summary>
+        private void Periodes(MagicNumber Taxe)
+        {
+            List<TauxTaxe> Taux = GetTauxTaxe(Taxe);
+            for (int i = 0; i < Taux.Count; i++)
+                TauxDe(Taxe)[Taux[i].MagicRef]["date_fin"] = i + 1 < Taux.Count ? Taux[i + 1].Date : DateTime.MaxValue.Date;
         }
 
         /// <summary>Taux de la taxe, par date</summary>
