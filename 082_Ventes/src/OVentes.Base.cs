@@ -433,6 +433,7 @@ namespace Ventes
                         DetVte.SetCritmod(Critmod);
                         DetVte.SetSousFamille(Critmod.Modele.Sous_Famille);
                     }
+                    DetVte.SetTaxes(InfoVente.Date_Vte, InfoVente.No_Magasin, R);
                     decimal Prix = PV, PrixSolde = 0;
                     if (Prix == 0 && Article.ReadOk())
                     {

@@ -118,12 +118,17 @@ namespace Ventes
         /// </summary>
         private void AddSousFamille(string No_Sous_Famille)
         {
-            _Lire(delegate(SQLDirectReader R) { return VSous_Famille.CreateToSousFamille(No_Sous_Famille, InfoVente.No_Pays, InfoVente.Date_Vte, R); },
-                delegate(object Lu)
+            _Lire(delegate(SQLDirectReader R)
                 {
                     TDetVte DetVte = new TDetVte();
+                    DetVte.SetSousFamille(VSous_Famille.CreateToSousFamille(No_Sous_Famille, InfoVente.No_Pays, InfoVente.Date_Vte, R));
+                    DetVte.SetTaxes(InfoVente.Date_Vte, InfoVente.No_Magasin, R);
+                    return DetVte;
+                },
+                delegate(object Lu)
+                {
+                    TDetVte DetVte = (TDetVte)Lu;
                     DetVte.No_LigVte = _DebitEncours.No_Interne;
-                    DetVte.SetSousFamille((VSous_Famille)Lu);
                     DetVte.SetVendeur(InfoVente.Vendeur);
                     DetVte.Heure = DateTime.Now;
                     DetVte.QT_Vte = 1;
@@ -163,6 +168,8 @@ namespace Ventes
                         DetVte.QT_Vte = 1;
                         DetVte.PV = Carte.Valeur;
                         DetVte.PVT = Carte.Valeur;
+                        // Une carte vendue n'est pas taxée
+                        DetVte.SetTaxes(new LTaxes());
                         _DebitEncours.DetVtes.Add(DetVte);
                     }
                 });

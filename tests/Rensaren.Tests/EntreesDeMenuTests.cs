@@ -211,6 +211,17 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>Clients › Edition des factures (Edition) filtered on the sales' « Date de vente » from Du to Au</summary>
+        internal static void DatesDeVente(Form Edition, DateTime Du, DateTime Au)
+        {
+            ListBox Categories = Tous(Edition).OfType<ListBox>().Single(l => !(l is CheckedListBox));
+            Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Date de vente");
+            Tous(Edition).OfType<ComboBox>().Single().SelectedItem = "Intervalle personnalisé";
+            DateTimePicker[] Jours = Tous(Edition).OfType<DateTimePicker>().ToArray();
+            Jours[0].Value = Du;
+            Jours[1].Value = Au;
+        }
+
         [Fact]
         public void EditionEntriesPrintTheirEditionForTheDemoCustomers()
         {
@@ -222,15 +233,8 @@ namespace Rensaren.Tests
                 {
                     Form Edition = Ouvre(new Clients.PlugInfos(), Fenetre);
                     Assert.NotNull(Edition.Controls.Find("vButtonImprimer", true).SingleOrDefault());
-                    if (Fenetre == typeof(Clients.EditionFactures))
-                    {
-                        // « Date de vente »: the invoices of the demo till day alone
-                        ListBox Categories = Tous(Edition).OfType<ListBox>().Single(l => !(l is CheckedListBox));
-                        Categories.SelectedItem = Categories.Items.Cast<object>().Single(c => c.ToString() == "Date de vente");
-                        Tous(Edition).OfType<ComboBox>().Single().SelectedItem = "Intervalle personnalisé";
-                        foreach (DateTimePicker Jour in Tous(Edition).OfType<DateTimePicker>())
-                            Jour.Value = new DateTime(2026, 12, 1);
-                    }
+                    // The invoices of the demo till day alone
+                    if (Fenetre == typeof(Clients.EditionFactures)) DatesDeVente(Edition, new DateTime(2026, 12, 1), new DateTime(2026, 12, 1));
                     // The edition its Imprimer hands to the preview, with the window's options, built and rendered by its own
                     // renderer (Mono's preview needs a printer, the machine has none)
                     string Texte = null;

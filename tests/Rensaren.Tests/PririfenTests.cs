@@ -374,12 +374,12 @@ namespace Rensaren.Tests
                     Args.MappingMagasin.Add(Mapp("16384", "JL001"));
                     SansErreur(Lance(Service, Stream, typeof(TacheVte), Args.ToXml()));
                     Func<string> Ecrit = () => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
-                        "SELECT string_agg(l.n_debit || ' ' || v.code_vendeur || ' ' || d.code || ' ' || d.no_article || ' ' || d.qt_vte || ' ' || d.pv || ' ' || d.pvt || ' ' || to_char(d.heure, 'HH24:MI') " +
+                        "SELECT string_agg(l.n_debit || ' ' || v.code_vendeur || ' ' || d.code || ' ' || d.no_article || ' ' || d.qt_vte || ' ' || d.pv || ' ' || d.pvt || ' ' || d.taxe1 || ' ' || to_char(d.heure, 'HH24:MI') " +
                         "|| ' ' || d.no_sous_famille || ' ' || COALESCE(CAST(d.date_vte = e.date_vte AS text), 'sans jour'), ', ' ORDER BY d.code) || ' / ' || (SELECT string_agg(r.type_reg || ' ' || m.rg, ', ') FROM modreg AS m JOIN reglement AS r ON (r.no_reglement = m.no_reglement) JOIN ligvte AS l2 ON (l2.no_ligvte = m.no_ligvte) " +
                         "JOIN entvte AS e2 ON (e2.no_entvte = l2.no_entvte) WHERE e2.no_magasin = 16384 AND e2.caisse = 7 AND e2.date_vte = @j) FROM detvte AS d JOIN ligvte AS l ON (l.no_ligvte = d.no_ligvte) " +
                         "JOIN entvte AS e ON (e.no_entvte = l.no_entvte) JOIN vendeur AS v ON (v.no_vendeur = d.no_vendeur) WHERE e.no_magasin = 16384 AND e.caisse = 7 AND e.date_vte = @j", "@j", Jour));
-                    // (its lines on their sale's day)
-                    const string Relu = "114695 1 3251110000012 327680 1 39.9000 39.9000 11:30 327680 true, 114695 1 8800000000017 344064 2 39.9000 69.8000 11:30 327680 true / cc 109.7000";
+                    // (its lines on their sale's day, taxed at 20 %)
+                    const string Relu = "114695 1 3251110000012 327680 1 39.9000 39.9000 1.2000 11:30 327680 true, 114695 1 8800000000017 344064 2 39.9000 69.8000 1.2000 11:30 327680 true / cc 109.7000";
                     Assert.Equal(Relu, Ecrit());
                     Assert.Equal(Avant, Vendus(Service));
 

@@ -199,12 +199,13 @@ namespace Rensaren.Tests
             Zone.PreProcessMessage(ref Appui);
         }
 
-        /// <summary>The S and M of the demo shirt CH100 scanned at the till and paid in cash (the payment typed by its short name).</summary>
-        private static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre)
+        /// <summary>The S and M of the demo shirt CH100 (or the S and the article of code Second) scanned at the till and paid in cash
+        /// (the payment typed by its short name).</summary>
+        private static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre, string Second = "2001474560029")
         {
             Tape(Fenetre, "2001474560012", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
-            Tape(Fenetre, "2001474560029", Keys.Enter);
+            Tape(Fenetre, Second, Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2 && Fenetre.ControlRecherche.ContainsFocus));
             Tape(Fenetre, "esp", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
@@ -295,6 +296,54 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Total));
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
                 Assert.DoesNotContain(Lignes, l => l.Contains("%n"));
+            });
+        }
+
+        [Fact]
+        public void ASaleOfCH100AndTS300WritesTheirVatWhichTheTillsInvoiceAndTheInvoicesEditionPrint()
+        {
+            // As the program's start does: the reports' settings and fonts
+            new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            VReport.Renderer.PolicesDejaVu.Installe();
+            // A profile who may also print the customers' invoices (Client_Factures)
+            Caisse("0,1,2,65,157", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                long NDebit = Fenetre.ValeurNDebit;
+                // The shirt CH100 S and the t-shirt TS300 S paid in cash, the « Facture » box ticked
+                DeuxChemisesEnEspeces(Vente, Fenetre, "2001802240012");
+                Champ<CheckBox>(Fenetre, "_Facture").Checked = true;
+
+                // Validated with F12: the receipt printed, then the sale's invoice previewed
+                string Erreur = null;
+                byte[] Pdf = null;
+                EntreesDeMenuTests.SansErreur(() => Pdf = FenetresDeTest.PdfDeLApercu(() => Tape(Fenetre, "", Keys.F12), out Erreur));
+                Assert.True(Pdf != null && Erreur == "", Erreur);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Fenetre.Close();
+                Assert.Equal("1.2000 1.2000", Convert.ToString(Valeur("SELECT string_agg(CAST(d.taxe1 AS text), ' ') FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                    "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                // The invoice: each article at 20 % and its price before tax, and the sale's VAT (6.65 + 2.50)
+                Action<string> Tva = Texte =>
+                {
+                    Assert.Matches(@"2001474560012\s+20[.,]00 %\s+33[.,]25\s+1\s+33[.,]25", Texte);
+                    Assert.Matches(@"2001802240012\s+20[.,]00 %\s+12[.,]50\s+1\s+12[.,]50", Texte);
+                    Assert.Matches(@"T\.V\.A\.\s+9[.,]15", Texte);
+                };
+                Tva(FenetresDeTest.TexteDuPdf(Pdf));
+
+                // Clients › Edition des factures › Imprimer, the sales from the demo till day to today
+                Form Edition = EntreesDeMenuTests.Ouvre(new Clients.PlugInfos(), typeof(Clients.EditionFactures));
+                EntreesDeMenuTests.DatesDeVente(Edition, new DateTime(2026, 12, 1), DateTime.Today);
+                EntreesDeMenuTests.SansErreur(() => Pdf = FenetresDeTest.PdfDeLApercu(() => ((Button)Edition.Controls.Find("vButtonImprimer", true).Single()).PerformClick(), out Erreur));
+                Assert.True(Pdf != null && Erreur == "", Erreur);
+                Edition.Close();
+                // The demo's invoices, then this sale's
+                string Factures = FenetresDeTest.TexteDuPdf(Pdf);
+                Assert.Equal(new[] { "011226-001-01-1-000001", "011226-001-01-1-000002", "021226-001-01-1-000001", DateTime.Today.ToString("ddMMyy") + "-001-00-0-000001" },
+                    System.Text.RegularExpressions.Regex.Matches(Factures, @"Facture n° (\S+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
+                Tva(Factures);
             });
         }
 

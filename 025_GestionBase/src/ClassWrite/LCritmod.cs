@@ -26,7 +26,7 @@ namespace GestionBase.ClassWrite
     }
 
     /// <summary>
-    /// Modèle d'un critère lu avec lui (table modele) : code, libellé, marque et sous-famille.
+    /// Modèle d'un critère lu avec lui (table modele) : code, libellé, marque, groupe de taxes et sous-famille.
     /// </summary>
     public class LModele : TClassWrite
     {
@@ -34,12 +34,14 @@ namespace GestionBase.ClassWrite
         internal string _C_Code_Modele = "";
         internal string _C_Libelle = "";
         internal string _C_No_Marque = "";
+        internal string _C_No_Groupe_Taxe = "";
 
         internal VSous_Famille _Sous_Famille = new VSous_Famille();
 
         public string Code_Modele { get { return _C_Code_Modele; } }
         public string Libelle { get { return _C_Libelle; } }
         public string No_Marque { get { return _C_No_Marque; } }
+        public string No_Groupe_Taxe { get { return _C_No_Groupe_Taxe; } }
         public VSous_Famille Sous_Famille { get { return _Sous_Famille; } }
     }
 }

@@ -124,6 +124,16 @@ namespace GestionBase.ClassWrite
             }
         }
 
+		/// <summary>
+		/// Affecter les taxes du groupe du modèle, sinon de la sous-famille, à la date de la vente et dans le pays
+		/// du magasin (comme les importations de ventes de 057 et 052) ; une ligne sans groupe n'est pas taxée
+		/// </summary>
+		public void SetTaxes(DateTime Date_Vte, string No_Magasin, SQLDirectReader Source)
+        {
+            string Groupe = _Critmod.Modele.No_Groupe_Taxe != "" && _Critmod.Modele.No_Groupe_Taxe != "%nil%" ? _Critmod.Modele.No_Groupe_Taxe : _Sous_Famille.No_Groupe_Taxe;
+            SetTaxes(Groupe != "" && Groupe != "%nil%" ? LGroupe_Taxe.CreateOnGroupe_Taxe(Groupe, Date_Vte, No_Magasin, Source).Taxes : new LTaxes());
+        }
+
         public override void Construction(System.Data.IDataReader Reader, HashTableClone ListeChampRequete, List<ITClassWrites> ListSDs)
         {
             base.Construction(Reader, ListeChampRequete, ListSDs);
