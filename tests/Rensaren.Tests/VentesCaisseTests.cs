@@ -324,12 +324,13 @@ namespace Rensaren.Tests
                 Fenetre.Close();
                 Assert.Equal("1.2000 1.2000", Convert.ToString(Valeur("SELECT string_agg(CAST(d.taxe1 AS text), ' ') FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
                     "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
-                // The invoice: each article at 20 % and its price before tax, and the sale's VAT (6.65 + 2.50)
+                // The invoice (in either of its layouts, before or with tax): each article at 20 %, and the VAT of the lines
+                // (6.65 + 2.50) on their price before tax (33.25 + 12.50)
                 Action<string> Tva = Texte =>
                 {
-                    Assert.Matches(@"2001474560012\s+20[.,]00 %\s+33[.,]25\s+1\s+33[.,]25", Texte);
-                    Assert.Matches(@"2001802240012\s+20[.,]00 %\s+12[.,]50\s+1\s+12[.,]50", Texte);
-                    Assert.Matches(@"T\.V\.A\.\s+9[.,]15", Texte);
+                    Assert.Matches(@"2001474560012\s+20[.,]00 %", Texte);
+                    Assert.Matches(@"2001802240012\s+20[.,]00 %", Texte);
+                    Assert.Matches(@"Taux à 20[.,]00 %\s+45[.,]75\s+9[.,]15", Texte);
                 };
                 Tva(FenetresDeTest.TexteDuPdf(Pdf));
 
