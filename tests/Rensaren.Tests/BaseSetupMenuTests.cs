@@ -24,7 +24,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The plug-in registered and given the session's licence and rights, as formRensaren does after the login</summary>
-        static List<PluginEntry> Menu()
+        internal static List<PluginEntry> Menu()
         {
             SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
             PluginManager Manager = new PluginManager();
@@ -33,7 +33,7 @@ namespace Rensaren.Tests
             return Manager.GetAllEntries();
         }
 
-        static Form Ouvre(PluginEntry Entree)
+        internal static Form Ouvre(PluginEntry Entree)
         {
             Entree.Launch();
             Form Fenetre = null;
@@ -724,7 +724,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The group of the list's row that Ligne accepts (the list and a row's index), opened by « Modifier »</summary>
-        static BaseSetup.ParamGroupe_TaxeModif Modifie(Form Liste, Func<Browse.Browse, int, bool> Ligne)
+        internal static BaseSetup.ParamGroupe_TaxeModif Modifie(Form Liste, Func<Browse.Browse, int, bool> Ligne)
         {
             return Modifie<BaseSetup.ParamGroupe_TaxeModif>(Liste, Ligne);
         }

@@ -349,6 +349,43 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ARateOf5Point5GivenTodayToTheDemoVatInItsRecordIsTakenByTheNextSale()
+        {
+            try
+            {
+                // A profile who may also keep the taxes (Params_ReadTaxe, Params_WriteTaxe)
+                Caisse("0,1,2,65,15,36", PortTicket => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // Base de travail › Taxes, the demo VAT « tva taux normal » opened by « Modifier »: 5.5 % from today, « Valider »
+                    Form Liste = BaseSetupMenuTests.Ouvre(BaseSetupMenuTests.Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamTaxes)));
+                    BaseSetup.ParamGroupe_TaxeModif Fiche = BaseSetupMenuTests.Modifie(Liste, (Lignes, i) => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992");
+                    BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
+                    Tva.Controls.OfType<DateTimePicker>().Single().Value = DateTime.Today;
+                    Tva.Controls.OfType<NumericUpDown>().Single().Value = 5.5m;
+                    Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Liste.Close();
+
+                    // The shirt's S and M sold at the till then take it
+                    AutoVente Fenetre;
+                    OVentes Vente = Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    DeuxChemisesEnEspeces(Vente, Fenetre);
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    Assert.Equal("1.0550 1.0550", Convert.ToString(Valeur("SELECT string_agg(CAST(d.taxe1 AS text), ' ') FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                        "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit)));
+                }));
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM tauxtaxe WHERE no_taxe = 212992 AND no_tauxtaxe <> 212992; UPDATE tauxtaxe SET date_fin = '9999-12-31' WHERE no_tauxtaxe = 212992");
+            }
+        }
+
+        [Fact]
         public void TheReceiptLayoutKeptInTheDesignerPrintsItsFieldOnTheNextSalesReceipt()
         {
             // As the program's start does: the reports' settings and fonts
