@@ -147,7 +147,7 @@ namespace Rensaren.Tests
             Uri Adresse = new Uri(Parametre.CurrentUser.Params.GetString(norteRo.GeoLocalisation.GeoLocalisation.Reglage));
             Assert.Equal("127.0.0.1", Adresse.Host);
             string Script = System.IO.Path.Combine(BehindLicence.Racine(), "stubs", "Geocodeur", "geocodeur.py");
-            System.Diagnostics.Process Geo = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "\"" + Script + "\" " + Adresse.Port) { UseShellExecute = false, RedirectStandardOutput = true });
+            System.Diagnostics.Process Geo = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/bin/python3", "\"" + Script + "\" " + Adresse.Port) { UseShellExecute = false, RedirectStandardOutput = true });
             Assert.StartsWith("geocodeur:", Geo.StandardOutput.ReadLine());
             return Geo;
         }
