@@ -264,8 +264,9 @@ namespace ObnoTor
 			ResumeLayout();
 		}
 		private void AvDate_SizeChanged(object sender, System.EventArgs e) { CalculSize(); }
-		// Mono scales the field and the button after the size changed (the button then stood past the box): placed again on each layout
-		protected override void OnLayout(LayoutEventArgs e) { CalculSize(); base.OnLayout(e); }
+		// The box lays its field and « ? » out itself at each size (CalculSize): scaled once more after it by its form's font, the
+		// button stood past the box
+		protected override bool ScaleChildren { get { return false; } }
 
 		public override string ToString()
 		{

@@ -120,6 +120,14 @@ namespace Rensaren.Tests
             return Screen.FromControl(Champ).WorkingArea.Contains(Zone) && EnVue(Champ);
         }
 
+        /// <summary>A click of the mouse (the X server's) in the middle of the control, as a user clicks it: a window over it takes the click.</summary>
+        public static void Clic(Control Champ)
+        {
+            System.Drawing.Point Centre = Champ.PointToScreen(new System.Drawing.Point(Champ.Width / 2, Champ.Height / 2));
+            using (System.Diagnostics.Process Souris = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "mousemove " + Centre.X + " " + Centre.Y + " click 1") { UseShellExecute = false }))
+                Assert.True(Pump(() => Souris.HasExited) && Souris.ExitCode == 0, "xdotool");
+        }
+
         /// <summary>The visible children of Parent that overlap, one drawn over the other, by their names (none when each stands clear).</summary>
         public static string[] Chevauchements(Control Parent)
         {

@@ -621,29 +621,49 @@ namespace Rensaren.Tests
                 "DELETE FROM soldemagasin WHERE no_soldeentete IN " + Plans + "; DELETE FROM soldeentete WHERE libelle = '" + Libelle + "'", () =>
             {
                 GestionVte.Solde.ListeSolde Liste = Ouvre<GestionVte.Solde.ListeSolde>(new GestionVte.PluginParametrage(), "&Ventes|S&oldes");
-                // (opened after other windows, as a user does: Mono opens each new window further right; as a new user, no layout of theirs kept)
+                // (opened after other windows, as a user does: Mono opens each new window further right; as a new user, no layout of theirs
+                // kept, the plan's kept as it closes and read as it opens again)
                 FenetresDeTest.FenetresOuvertesAvant();
                 TemplateObjet.UtilisateurParam Confort = Parametre.CurrentUser.ConfortParams;
                 Parametre.CurrentUser.ConfortParams = new TemplateObjet.UtilisateurParam("nouveau-" + Guid.NewGuid().ToString("N"));
-                Champ<Button>(Liste, "vButtonCreate").PerformClick();
-                GestionVte.Solde.PlanSolde Plan = null;
-                try { Assert.True(FenetresDeTest.Pump(() => (Plan = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Plan.Metier != null)); }
-                finally { Parametre.CurrentUser.ConfortParams = Confort; }
+                // The plan opened by the list's button Bouton: its labels, fields and « Fermer » whole in sight, the window inside the screen (the
+                // list leaves the block its width), its dates chosen by a click on their « ? », in the month they show (other days than the plan's on « Modifier »)
+                Func<string, GestionVte.Solde.PlanSolde> Ouvert = Bouton =>
+                {
+                    Champ<Button>(Liste, Bouton).PerformClick();
+                    GestionVte.Solde.PlanSolde Ouverte = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Ouverte = Application.OpenForms.OfType<GestionVte.Solde.PlanSolde>().FirstOrDefault()) != null && Ouverte.Metier != null));
+                    if (Bouton == "vButtonModify")
+                    {
+                        // (it opens at its bulk entry: its options reached by a click on their step, on its left)
+                        Control Etape = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Etape = SetupRensarenTests.Controles(Ouverte).FirstOrDefault(c => c.Text == "&Options" && FenetresDeTest.EnVueEntier(c))) != null), "the options' step");
+                        FenetresDeTest.Clic(Etape);
+                    }
+                    Control Options = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Options = Dans<Control>(Ouverte, "BEnteteSolde")) != null && Options.Visible && new[] { "vLabel1", "vLabel2", "vLabel3", "avDate1", "avDate2", "vPromo", "vMagasin", "vInternet" }
+                        .Select(n => Champ<Control>(Options, n)).Concat(new[] { Champ<Control>(Champ<TemplateRecord.Block.BlockSaisies>(Ouverte, "BlockSaisies"), "vAnnuler") })
+                        .All(FenetresDeTest.EnVueEntier)), "the options in sight: " + Ouverte.Bounds + ", " + Options?.ClientSize);
+                    ObnoTor.AvDate Debut = Champ<ObnoTor.AvDate>(Options, "avDate1"), Terme = Champ<ObnoTor.AvDate>(Options, "avDate2");
+                    DateTime Mois = new DateTime(Debut.Date.Year, Debut.Date.Month, 1);
+                    int Jour = Bouton == "vButtonModify" ? 1 : 0;
+                    ObnoTorTests.JourClique(Terme, Mois.AddDays(27 - Jour));
+                    ObnoTorTests.JourClique(Debut, Mois.AddDays(Jour));
+                    Assert.Equal(new[] { Mois.AddDays(Jour), Mois.AddDays(27 - Jour) }, new[] { Debut.Date, Terme.Date });
+                    return Ouverte;
+                };
+                // « Fermer » closes it, by a click: the models' photo window is not over it
+                Action<GestionVte.Solde.PlanSolde> Ferme = Ouverte =>
+                {
+                    FenetresDeTest.Clic(Champ<Control>(Champ<TemplateRecord.Block.BlockSaisies>(Ouverte, "BlockSaisies"), "vAnnuler"));
+                    Assert.True(FenetresDeTest.Pump(() => Ouverte.IsDisposed), "closed");
+                };
+                GestionVte.Solde.PlanSolde Plan = Ouvert("vButtonCreate");
                 TemplateRecord.Block.BlockSaisies Blocs = Champ<TemplateRecord.Block.BlockSaisies>(Plan, "BlockSaisies");
 
                 // Options: the plan's name and the demo store, one markdown from the 1st to the 31st of January
                 Control Entete = Dans<Control>(Blocs, "BEnteteSolde");
-                // Its labels, fields and « Fermer » whole in sight, the window inside the screen (the list leaves the block its width)
-                Control Fermer = Champ<Control>(Blocs, "vAnnuler");
-                Assert.True(FenetresDeTest.Pump(() => Entete.Visible && new[] { "vLabel1", "vLabel2", "vLabel3", "avDate1", "avDate2", "vPromo", "vMagasin", "vInternet" }.Select(n => Champ<Control>(Entete, n)).Concat(new[] { Fermer })
-                    .All(FenetresDeTest.EnVueEntier)), "the options in sight: " + Plan.Bounds + ", " + Entete.ClientSize);
                 Champ<Control>(Entete, "vLibelle").Text = Libelle;
-                // The plan's dates chosen by a click on their « ? », in the month they show
-                ObnoTor.AvDate Debut = Champ<ObnoTor.AvDate>(Entete, "avDate1"), Terme = Champ<ObnoTor.AvDate>(Entete, "avDate2");
-                DateTime Mois = new DateTime(Debut.Date.Year, Debut.Date.Month, 1);
-                ObnoTorTests.JourClique(Terme, Mois.AddDays(27));
-                ObnoTorTests.JourClique(Debut, Mois);
-                Assert.Equal(new[] { Mois, Mois.AddDays(27) }, new[] { Debut.Date, Terme.Date });
                 object Magasins = V(Entete, "browseMagasin");
                 norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Magasin = ((List<norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin>)V(Magasins, "Liste"))
                     .Single(m => Convert.ToInt64(m.InfoMagasin.SoldeMagasin["no_magasin"]) == 16384L);
@@ -680,9 +700,12 @@ namespace Rensaren.Tests
                 Blocs.OnEnregistrement();
                 Assert.True(FenetresDeTest.Pump(() => Ligne("SELECT COUNT(*) FROM soldeprix AS sp JOIN soldemagasin AS sm ON sm.no_soldemagasin = sp.no_soldemagasin " +
                     "JOIN soldeentete AS se ON se.no_soldeentete = sm.no_soldeentete WHERE se.libelle = @l", "@l", Libelle)[0].Equals(2L)));
-                // « Fermer » closes it
-                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Fermer, new object[] { EventArgs.Empty });
-                Assert.True(FenetresDeTest.Pump(() => Plan.IsDisposed), "closed");
+                // « Fermer » closes it; opened again by « Créer » and by « Modifier » on the plan, as it opened first
+                Ferme(Plan);
+                Ferme(Ouvert("vButtonCreate"));
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), Convert.ToString(Ligne("SELECT no_soldeentete FROM soldeentete WHERE libelle = @l", "@l", Libelle)[0]));
+                Ferme(Ouvert("vButtonModify"));
+                Parametre.CurrentUser.ConfortParams = Confort;
                 Liste.Close();
 
                 // Saved for the store and the model's two articles, the plan reads back its prices

@@ -31,11 +31,16 @@ namespace SqlPhotosCollection.MiniPhoto
 				_Fenetre.FormBorderStyle = FormBorderStyle.SizableToolWindow;
 				_Fenetre.ShowInTaskbar = false;
 				_Fenetre.StartPosition = FormStartPosition.Manual;
-				_Fenetre.SetBounds(Screen.PrimaryScreen.WorkingArea.Right - 260, Screen.PrimaryScreen.WorkingArea.Bottom - 260, 250, 250);
+				// At the screen's top right, which the windows Mono opens lower and further right than the last leave free; the window
+				// opened last stays over it (at the bottom right it covered a markdown plan's « Fermer » and took its clicks)
+				_Fenetre.SetBounds(Screen.PrimaryScreen.WorkingArea.Right - 260, Screen.PrimaryScreen.WorkingArea.Top + 10, 250, 250);
 				_Diaporama = new DiaporamaModele();
 				_Diaporama.Dock = DockStyle.Fill;
 				_Fenetre.Controls.Add(_Diaporama);
+				Form Devant = null;
+				foreach (Form Ouverte in Application.OpenForms) if (Ouverte.Visible) Devant = Ouverte;
 				_Fenetre.Show(ObnoTor.WindowsManager.Manager.MainWindow);
+				if (Devant != null && Devant.Bounds.IntersectsWith(_Fenetre.Bounds)) Devant.BringToFront();
 			}
 
 			// La séquence de photos est celle du critère-modèle (critmod.no_sequencephoto).
