@@ -31,16 +31,13 @@ namespace SqlPhotosCollection.MiniPhoto
 				_Fenetre.FormBorderStyle = FormBorderStyle.SizableToolWindow;
 				_Fenetre.ShowInTaskbar = false;
 				_Fenetre.StartPosition = FormStartPosition.Manual;
-				// At the screen's top right, which the windows Mono opens lower and further right than the last leave free; the window
-				// opened last stays over it (at the bottom right it covered a markdown plan's « Fermer » and took its clicks)
+				// At the screen's top right, over windows' titles: at the bottom right it covered the buttons windows keep there (a markdown
+				// plan's « Fermer ») and took their clicks
 				_Fenetre.SetBounds(Screen.PrimaryScreen.WorkingArea.Right - 260, Screen.PrimaryScreen.WorkingArea.Top + 10, 250, 250);
 				_Diaporama = new DiaporamaModele();
 				_Diaporama.Dock = DockStyle.Fill;
 				_Fenetre.Controls.Add(_Diaporama);
-				Form Devant = null;
-				foreach (Form Ouverte in Application.OpenForms) if (Ouverte.Visible) Devant = Ouverte;
 				_Fenetre.Show(ObnoTor.WindowsManager.Manager.MainWindow);
-				if (Devant != null && Devant.Bounds.IntersectsWith(_Fenetre.Bounds)) Devant.BringToFront();
 			}
 
 			// La séquence de photos est celle du critère-modèle (critmod.no_sequencephoto).
