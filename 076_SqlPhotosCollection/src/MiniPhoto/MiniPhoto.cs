@@ -31,7 +31,9 @@ namespace SqlPhotosCollection.MiniPhoto
 				_Fenetre.FormBorderStyle = FormBorderStyle.SizableToolWindow;
 				_Fenetre.ShowInTaskbar = false;
 				_Fenetre.StartPosition = FormStartPosition.Manual;
-				_Fenetre.SetBounds(Screen.PrimaryScreen.WorkingArea.Right - 260, Screen.PrimaryScreen.WorkingArea.Bottom - 260, 250, 250);
+				// At the screen's top right, over windows' titles: at the bottom right it covered the buttons windows keep there (a markdown
+				// plan's « Fermer ») and took their clicks
+				_Fenetre.SetBounds(Screen.PrimaryScreen.WorkingArea.Right - 260, Screen.PrimaryScreen.WorkingArea.Top + 10, 250, 250);
 				_Diaporama = new DiaporamaModele();
 				_Diaporama.Dock = DockStyle.Fill;
 				_Fenetre.Controls.Add(_Diaporama);
