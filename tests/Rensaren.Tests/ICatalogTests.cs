@@ -360,12 +360,15 @@ namespace Rensaren.Tests
         {
             CommandeAuColisDeDemo();
             Executer("INSERT INTO si_modreg (no_si_modreg, no_si_entcdecli, no_reglement, date_reg, rg, prisencompte) VALUES (91750401, 91750400, 1654784, '2026-01-05 10:00:00', 60, 1)");
+            // A shipping charge (paid with the articles), its carrier's sub-family (« frais de port ») in the demo's 20 % group
+            Executer("UPDATE si_entcdecli SET frais_de_port = 5.90 WHERE no_si_entcdecli = 91750400; UPDATE si_modreg SET rg = 65.90 WHERE no_si_modreg = 91750401; UPDATE sous_famille SET no_groupe_taxe = 180224 WHERE no_sous_famille = 91750400");
             try
             {
                 BackOffice((Principale, Menu) =>
                 {
-                    // DEMO-1 sent: 1 article of the 2 left, the order partly sent
+                    // DEMO-1 sent: 1 article of the 2 left, the order partly sent; its sale holds the charge, taxed as its articles
                     Envoie(Menu, 91750400, "91750400", "30");
+                    Assert.Equal("30.0000 1.2000;5.9000 1.2000", Lire("SELECT string_agg(d.pvt || ' ' || d.taxe1, ';' ORDER BY d.pvt DESC) FROM si_colis AS c JOIN detvte AS d ON d.no_ligvte = c.no_ligvte WHERE c.no_si_colis = 91750400"));
                     // A parcel of the last article, made from the order's window
                     Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
                     ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
@@ -389,7 +392,11 @@ namespace Rensaren.Tests
                     Assert.Equal("2 2", Lire("SELECT count(DISTINCT l.n_debit) || ' ' || count(*) FILTER (WHERE l.n_debit >> 14 > 0) FROM si_colis AS c JOIN ligvte AS l ON l.no_ligvte = c.no_ligvte WHERE c.no_si_entcdecli = 91750400"));
                 });
             }
-            finally { CommandeAuColisDeDemo(); }
+            finally
+            {
+                Executer("UPDATE si_entcdecli SET frais_de_port = 0 WHERE no_si_entcdecli = 91750400; UPDATE sous_famille SET no_groupe_taxe = NULL WHERE no_sous_famille = 91750400");
+                CommandeAuColisDeDemo();
+            }
         }
 
         [Fact]

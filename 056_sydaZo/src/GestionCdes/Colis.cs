@@ -542,8 +542,8 @@ namespace sydaZo.GestionCdes
                 Reader.CancelCheck();
                 switch (SqlDataResult.DataReader.GetInt32(0))
                 {
-                    case 1: Vte.Taxe1 = SqlDataResult.DataReader.GetDecimal(1); break;
-                    case 2: Vte.Taxe2 = SqlDataResult.DataReader.GetDecimal(1); break;
+                    case 1: Vte.Taxe1 = 1 + SqlDataResult.DataReader.GetDecimal(1); break;
+                    case 2: Vte.Taxe2 = 1 + SqlDataResult.DataReader.GetDecimal(1); break;
                 }
             }
         }
