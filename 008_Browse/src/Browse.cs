@@ -694,8 +694,10 @@ namespace Browse
 			bool[] procedures = new bool[nbColonnes];
 			// La colonne qui lit la donnée des tailles en fait le total sur les lignes d'une même référence
 			bool[] totalTailles = new bool[nbColonnes];
-			// (la liste fermée pendant sa lecture annule son traitement et l'oublie : celui de la lecture reste le sien)
+			// (la liste fermée pendant sa lecture annule son traitement et l'oublie : celui de la lecture reste le sien ;
+			// fermée avant ses lignes, elle n'en a plus à ranger)
 			DesignProgress.Traitment traitment = _Traitment;
+			if (traitment == null) return null;
 			for (int c = 0; c < nbColonnes && c < Columns.Count; c++)
 			{
 				procedures[c] = Columns[c].procStyle != null;

@@ -506,7 +506,10 @@ namespace DesignProgress
 		/// </summary>
 		public void CloseProgressWindow()
 		{
-			this._Timer.Stop();
+			// Stopped under a lock: the end of a run without parent stops it on the job's thread, while the main window's
+			// thread may start it or stop it for another run (Mono's timer forgets its thread on a second Stop and throws)
+			lock (_Timer)
+				this._Timer.Stop();
 			this._showProgress=false;
 			VForm Window = null;
 			// The window is taken and cleared under the lock, so concurrent calls kill it at most
@@ -800,7 +803,8 @@ namespace DesignProgress
 				{
 					_Timer.Tick+=new EventHandler(this.LaunchWaitWindow);
 					_Timer.Interval=_quietTime;
-					_Timer.Start();
+					lock (_Timer)
+						_Timer.Start();
 				}
 			}
 		}
