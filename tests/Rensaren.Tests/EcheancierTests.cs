@@ -56,6 +56,8 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed), "saved");
                     Assert.Equal("327680;1", ClientsTests.Lire("SELECT e.no_fournisseur || ';' || string_agg(l.flag::text, ',') FROM entmvt AS m JOIN entech AS e ON e.no_entech = m.no_entech " +
                         "JOIN ligech AS l ON l.no_entech = e.no_entech WHERE m.no_entmvt = @n GROUP BY e.no_fournisseur", 327680L));
+                    // for the reception's value with its tax: 300.00 at 20 %
+                    Assert.Equal("300.00 360.00", ClientsTests.Lire("SELECT round(e.montant, 2) || ' ' || round(e.montantttc, 2) FROM entmvt AS m JOIN entech AS e ON e.no_entech = m.no_entech WHERE m.no_entmvt = @n", 327680L));
                     Liste.Close();
                 }), 16 * 16384L + 2, "echeancier");
             }

@@ -106,12 +106,30 @@ namespace Rensaren.Tests
                     Assert.Equal(AvantM + 3, Livre(Service, ArticleM));
                     Assert.Equal(AvantL + 2, Livre(Service, ArticleL));
                     Assert.Equal(2L, Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT maj FROM entrecbar WHERE no_entrecbar = @n", "n", Batch)));
+                    // Its voucher holds its quantity, its line its value (5 at 20), and the pull, never received, its first and last reception on the batch's day
+                    Assert.Equal("5 100.00 2025-03-11 2025-03-11", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT e.qt_liv || ' ' || round(l.pa, 2) || ' ' || c.premiere_date_liv::date || ' ' || c.derniere_date_liv::date " +
+                        "FROM ligmvt AS l JOIN entmvt AS e ON e.no_entmvt = l.no_entmvt JOIN critmod AS c ON c.no_critmod = l.no_critmod WHERE l.no_critmod = 4915200")));
+                    // which the receptions' list of the slips' chooser (its « ? ») shows
+                    FenetresDeTest.Run(() =>
+                    {
+                        BehindLicence.Principale();
+                        Form Hote = new Form();
+                        AvControl.AvBonsSelect Bons = new AvControl.AvBonsSelect { NoCollection = "4915200", TypeBon = DalvaFen.TypeBon.Mouvement };
+                        Hote.Controls.Add(Bons);
+                        Hote.Show();
+                        ((Button)Bons.Controls.Find("vButton1", true).Single()).PerformClick();
+                        Browse.Browse Liste = EntreesDeMenuTests.Tous(EntreesDeMenuTests.Trouve<ObnoTor.VForm>(null, "ListeREC")).OfType<Browse.Browse>().Single();
+                        Listes.BColumnHeader Quantite = Liste.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == "Quantité");
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Liste) && Liste.Items.Count == 1), "receptions");
+                        Assert.Equal("5.00", Liste.Items[0].data[Quantite.Index].formatText(Quantite).Trim());
+                    });
                 }
                 finally
                 {
                     // The demo batch back as it ships: not updated, and its stock entry removed
                     RetireLesMouvements(Service, ArticleM, ArticleL);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE reccode SET qte_m = 0, maj = 0 WHERE no_entrecbar = @n; UPDATE entrecbar SET maj = 0 WHERE no_entrecbar = @n", "n", Batch);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE reccode SET qte_m = 0, maj = 0 WHERE no_entrecbar = @n; UPDATE entrecbar SET maj = 0 WHERE no_entrecbar = @n; " +
+                        "UPDATE critmod SET premiere_date_liv = NULL, derniere_date_liv = NULL WHERE no_critmod = 4915200", "n", Batch);
                 }
             }
         }

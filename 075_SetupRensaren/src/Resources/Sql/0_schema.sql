@@ -1664,17 +1664,24 @@ CREATE TABLE detmvt
 );
 
 -- Le stock suit les mouvements de stock (entête flag_type <= 255 ; un changement de prix porte en qt_liv
--- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock, qt_liv * pa en valeur d'achat de
--- l'entête (entmvt.pa, que AEntMvt n'écrit pas) ; une modification applique la différence, une suppression rend le stock
+-- le stock du moment) : qt_liv entre en quantité livrée (qlv) et en stock, et en quantité de l'entête (entmvt.qt_liv),
+-- qt_liv * pa en valeur d'achat de sa ligne et de l'entête (ligmvt.pa, entmvt.pa, que ni AEntMvt ni les mises à jour
+-- n'écrivent) ; une réception (flag_type < 128) donne son jour aux première et dernière dates de réception du coloris
+-- qu'elle précède ou suit ; une modification applique la différence, une suppression rend le stock
 CREATE FUNCTION detmvt_stock() RETURNS trigger AS $$
 BEGIN
 	IF TG_OP <> 'INSERT' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = OLD.no_ligmvt), 0) <= 255 THEN
 		UPDATE article SET qlv = qlv - OLD.qt_liv, stock = stock - OLD.qt_liv WHERE no_article = OLD.no_article;
-		UPDATE entmvt SET pa = pa - OLD.qt_liv * OLD.pa WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = OLD.no_ligmvt);
+		UPDATE ligmvt SET pa = pa - OLD.qt_liv * OLD.pa WHERE no_ligmvt = OLD.no_ligmvt;
+		UPDATE entmvt SET pa = pa - OLD.qt_liv * OLD.pa, qt_liv = qt_liv - OLD.qt_liv WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = OLD.no_ligmvt);
 	END IF;
 	IF TG_OP <> 'DELETE' AND COALESCE((SELECT e.flag_type FROM ligmvt l JOIN entmvt e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = NEW.no_ligmvt), 0) <= 255 THEN
 		UPDATE article SET qlv = qlv + NEW.qt_liv, stock = stock + NEW.qt_liv WHERE no_article = NEW.no_article;
-		UPDATE entmvt SET pa = pa + NEW.qt_liv * NEW.pa WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = NEW.no_ligmvt);
+		UPDATE ligmvt SET pa = pa + NEW.qt_liv * NEW.pa WHERE no_ligmvt = NEW.no_ligmvt;
+		UPDATE entmvt SET pa = pa + NEW.qt_liv * NEW.pa, qt_liv = qt_liv + NEW.qt_liv WHERE no_entmvt = (SELECT no_entmvt FROM ligmvt WHERE no_ligmvt = NEW.no_ligmvt);
+		UPDATE critmod AS c SET premiere_date_liv = LEAST(c.premiere_date_liv, date_trunc('day', e.date_ent)),
+			derniere_date_liv = GREATEST(c.derniere_date_liv, date_trunc('day', e.date_ent))
+			FROM ligmvt AS l JOIN entmvt AS e ON e.no_entmvt = l.no_entmvt WHERE l.no_ligmvt = NEW.no_ligmvt AND c.no_critmod = l.no_critmod AND e.flag_type < 128 AND NEW.qt_liv > 0;
 	END IF;
 	RETURN NULL;
 END $$ LANGUAGE plpgsql;

@@ -221,9 +221,9 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	(344064, 327680, 16384, 344064, 12, 12, 12, 12, 39.90, -3, 0, 0, 0, 3, 119.70, 36, 119.70, '2026-04-20', '2026-05-02'),
 	(360448, 327680, 16384, 360448, 12, 12, 12, 12, 39.90, 0, 0, 0, 0, 0, 0, 0, 0, NULL, NULL);
 INSERT INTO vendeur (no_vendeur, code_vendeur, no_magasin, nom, prenom) VALUES (327680, 1, 16384, 'martin', 'claire');
-INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date, frais)
-	VALUES (327680, 327680, 16384, 327680, '16384', 'réception chemises', '2026-03-02 10:00:00', 5, 2, 25, '2026-03-02', 15);
-INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (327680, 327680, 327680, '1', 12);
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, date, frais)
+	VALUES (327680, 327680, 16384, 327680, '16384', 'réception chemises', '2026-03-02 10:00:00', 5, 2, '2026-03-02', 15);
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne) VALUES (327680, 327680, 327680, '1');
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(327680, 327680, 327680, 10, 12, 12, 39.90), (344064, 327680, 344064, 10, 12, 12, 39.90), (360448, 327680, 360448, 5, 12, 12, 39.90);
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (327680, 16384, '2026-05-02', 1);
@@ -520,9 +520,9 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	VALUES (278528, 278528, 16384, 327680, 15, 15, 15, 15, 39), (278529, 278528, 16384, 344064, 15, 15, 15, 15, 39)
 	ON CONFLICT DO NOTHING;
 -- Son stock, reçu en juin dans la collection été 2026 (detmvt_stock le donne aux articles)
-INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date)
-	VALUES (278528, 327680, 16384, 327680, '32768', 'réception chemises blanches', '2026-06-01 10:00:00', 5, 2, 10, '2026-06-01') ON CONFLICT DO NOTHING;
-INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (278528, 278528, 278528, '1', 15) ON CONFLICT DO NOTHING;
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, maj, date)
+	VALUES (278528, 327680, 16384, 327680, '32768', 'réception chemises blanches', '2026-06-01 10:00:00', 5, 2, '2026-06-01') ON CONFLICT DO NOTHING;
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne) VALUES (278528, 278528, 278528, '1') ON CONFLICT DO NOTHING;
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(278528, 278528, 278528, 4, 15, 15, 39), (278529, 278528, 278529, 6, 15, 15, 39) ON CONFLICT DO NOTHING;
 INSERT INTO invent (no_invent, no_monnaies, libelle, date, date_derniere_prepa, percentprepa, filtre, priv, state)
@@ -609,9 +609,9 @@ INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa
 	(180224, 180224, 16384, 327680, 5, 5, 5, 5, 15), (180225, 180224, 16384, 344064, 5, 5, 5, 5, 15)
 	ON CONFLICT DO NOTHING;
 -- Son stock (12 S, 9 M), repris au magasin (RS, flag_type 136 : sans fournisseur, hors plans d'achats), que detmvt_stock donne aux articles
-INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, code_ent, libelle, date_ent, flag_type, maj, qt_liv, date)
-	VALUES (180224, 327680, 16384, '49152', 'reprise de stock t-shirts', '2026-06-15 09:00:00', 136, 2, 21, '2026-06-15') ON CONFLICT DO NOTHING;
-INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne, pa) VALUES (180224, 180224, 180224, '1', 5) ON CONFLICT DO NOTHING;
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, code_ent, libelle, date_ent, flag_type, maj, date)
+	VALUES (180224, 327680, 16384, '49152', 'reprise de stock t-shirts', '2026-06-15 09:00:00', 136, 2, '2026-06-15') ON CONFLICT DO NOTHING;
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne) VALUES (180224, 180224, 180224, '1') ON CONFLICT DO NOTHING;
 INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES
 	(180224, 180224, 180224, 12, 5, 5, 15), (180225, 180224, 180225, 9, 5, 5, 15) ON CONFLICT DO NOTHING;
 
