@@ -142,6 +142,16 @@ namespace MelnoBex
             OnDataChanged();
         }
 
+        /// <summary>
+        /// The text rewritten from the value. Mono clears ChangingText only when the text changes: the same text left it set,
+        /// and the user's next keystroke then cleared it instead of being taken as typed (« 9 » over « 6.25 » kept 6.25).
+        /// </summary>
+        protected override void UpdateEditText()
+        {
+            base.UpdateEditText();
+            ChangingText = false;
+        }
+
         #region Saisie
         /// <summary>
         /// Sélectionne tout le texte saisi.

@@ -174,11 +174,11 @@ namespace Rensaren.Tests
             }
         }
 
-        private static SaisieCodeBarres.Receptions.EnteteRec Entete_(Control Champ)
+        private static TemplateRecord.RecordObjectControl Entete_(Control Champ)
         {
-            while (Champ != null && !(Champ is SaisieCodeBarres.Receptions.EnteteRec))
+            while (Champ != null && !(Champ is TemplateRecord.RecordObjectControl))
                 Champ = Champ.Parent;
-            return (SaisieCodeBarres.Receptions.EnteteRec)Champ;
+            return (TemplateRecord.RecordObjectControl)Champ;
         }
 
         private static T Champ<T>(Control Parent, string Nom) where T : Control
@@ -192,13 +192,58 @@ namespace Rensaren.Tests
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT stock FROM article WHERE no_article = @a", "a", Article));
         }
 
+        /// <summary>
+        /// The list Lots' create button: its header, labelled Libelle, filled by Remplit and saved, opens the barcode entry T.
+        /// </summary>
+        private static T NouvelleSaisie<T>(Browse.Browse Lots, string Libelle, Action<Control> Remplit) where T : Form
+        {
+            Lots.AppelCreation(Lots);
+            TemplateRecord.RecordObjectControl Entete = null;
+            Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().Where(f => f.Visible).SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
+            Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
+            Remplit(Entete);
+            Entete.SaveData();
+            T Saisie = null;
+            Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<T>().FirstOrDefault(f => !f.IsDisposed)) != null), typeof(T).Name);
+            return Saisie;
+        }
+
+        /// <summary>Texte typed in the field key by key, as a user types it over the value it shows (selected).</summary>
+        private static void Tape(UpDownBase Champ, string Texte)
+        {
+            ClaviersTactilesTests.Active(Champ.FindForm());
+            Champ.Focus();
+            Champ.Select(0, Champ.Text.Length);
+            SendKeys.Send(Texte);
+            Assert.True(FenetresDeTest.Pump(() => Champ.Text == Texte), Champ.Text);
+        }
+
+        /// <summary>The entry's fields: its code, its number boxes (quantity first), its Ajouter.</summary>
+        private static Tuple<Control, NumericUpDown[], Button> Saisies(Form Saisie)
+        {
+            FlowLayoutPanel Panneau = Saisie.Controls.OfType<FlowLayoutPanel>().Single();
+            return Tuple.Create((Control)Panneau.Controls.OfType<LectureCodeBarres.ControlCode>().Single(), Panneau.Controls.OfType<NumericUpDown>().ToArray(),
+                Panneau.Controls.OfType<Button>().First());
+        }
+
+        /// <summary>A line scanned in the barcode entry: its code, its values typed in its number boxes, « Ajouter »; once written.</summary>
+        private static void Scanne(Form Saisie, string Code, params string[] Valeurs)
+        {
+            Tuple<Control, NumericUpDown[], Button> Champs = Saisies(Saisie);
+            Champs.Item1.Text = Code;
+            for (int i = 0; i < Valeurs.Length; i++)
+                Tape(Champs.Item2[i], Valeurs[i]);
+            Champs.Item3.PerformClick();
+            Assert.True(FenetresDeTest.Pump(() => Champs.Item1.Text == "" && Champs.Item3.Enabled && Saisie.Enabled, 20000), "written");
+        }
+
         [Fact]
         public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            const long ChemiseS = 327680, ChemiseM = 344064;
+            const long ChemiseS = 327680, ChemiseM = 344064, TShirtS = 180224;
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
                 long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
@@ -208,56 +253,55 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         ListeSaisie Liste = OuvreLesReceptions();
+                        // (« MAJ ? » at the entry's close answered yes, and the update's report, however the test ends)
+                        Timer Reponses = new Timer { Interval = 100 };
+                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                        Reponses.Start();
 
                         // The list's create button: the header, then its barcode entry
-                        Liste.browseRec.AppelCreation(Liste.browseRec);
-                        SaisieCodeBarres.Receptions.EnteteRec Entete = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
-                        Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
-                        // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
-                        AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
-                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
-                        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
-                        BaseSetup.ParamMagasins Magasins = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
-                        Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
-                        Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
-                        ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
-                        ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
-                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
-                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
-                        Entete.SaveData();
-                        SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<SaisieCodeBarres.Receptions.SaisieReception>().FirstOrDefault()) != null));
+                        SaisieCodeBarres.Receptions.SaisieReception Saisie = NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete =>
+                        {
+                            // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
+                            AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
+                            Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
+                            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
+                            BaseSetup.ParamMagasins Magasins = null;
+                            Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
+                            Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
+                            Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
+                            ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
+                            ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
+                            Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
+                            Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
+                        });
 
-                        // 2 S and 1 M of the shirt CH100 scanned
-                        Control Code = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<LectureCodeBarres.ControlCode>().Single();
-                        NumericUpDown Qte = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
-                        Button Ajouter = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single();
-                        Code.Text = "2001474560012"; Qte.Value = 2; Ajouter.PerformClick();
-                        // The entry is ready for the next code once the line is written
-                        Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Ajouter.Enabled && Saisie.Enabled, 20000));
-                        Code.Text = "2001474560029"; Qte.Value = 1; Ajouter.PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Saisie.Enabled, 20000));
-                        Assert.Equal(2L, Lignes(Service, Libelle));
+                        // The shirt CH100's S, M and L, and the t-shirt TS300's S scanned, their quantity, P.A. and P.V. typed (one key or more)
+                        Scanne(Saisie, "2001474560012", "2", "6.25", "48.50");
+                        Scanne(Saisie, "2001474560029", "12", "9", "9");
+                        Scanne(Saisie, "2001474560036", "4", "12.50", "45");
+                        Scanne(Saisie, "2001802240012", "3", "5", "15");
+                        Assert.Equal("2001474560012 2 6.25 48.50, 2001474560029 12 9.00 9.00, 2001474560036 4 12.50 45.00, 2001802240012 3 5.00 15.00", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                            "SELECT string_agg(r.code || ' ' || r.qte_d || ' ' || round(r.pa, 2) || ' ' || round(r.pv, 2), ', ' ORDER BY r.no_reccode) FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.quarantaine = 0", "l", Libelle)));
 
                         // Closed, « MAJ ? » answered yes (and the update's report): the batch becomes a stock movement
-                        using (Timer Reponses = new Timer { Interval = 100 })
-                        {
-                            Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
-                            Reponses.Start();
-                            Saisie.Close();
-                            Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, 30000));
-                        }
+                        Saisie.Close();
+                        Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 12, 30000));
+                        // Received today: the shirt's last reception date (its first stays), the t-shirt's first and last, never received before
+                        string Jour = DateTime.Today.ToString("yyyy-MM-dd");
+                        Assert.Equal(Jour + " " + Jour + ", 2026-03-02 " + Jour, Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                            "SELECT string_agg(premiere_date_liv::date || ' ' || derniere_date_liv::date, ', ' ORDER BY no_critmod) FROM critmod WHERE no_critmod IN (180224, 327680)")));
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
                     });
                 }
                 finally
                 {
-                    RetireLesMouvements(Service, ChemiseS, ChemiseM);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
+                    // (and the prices and dates the reception gave the shirt and the t-shirt back as the demo ships them)
+                    RetireLesMouvements(Service, ChemiseS, TShirtS);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l; " +
+                        "UPDATE article SET pa = 12, pa_hc = 12, pamp = 12, pva = 39.90 WHERE no_critmod = 327680 AND no_magasin = 16384; UPDATE article SET pa = 5, pa_hc = 5, pamp = 5, pva = 15 WHERE no_critmod = 180224; " +
+                        "UPDATE critmod SET premiere_date_liv = '2026-03-02', derniere_date_liv = '2026-04-15' WHERE no_critmod = 327680; UPDATE critmod SET premiere_date_liv = NULL, derniere_date_liv = NULL WHERE no_critmod = 180224", "l", Libelle);
                 }
             }
         }
@@ -328,11 +372,6 @@ namespace Rensaren.Tests
                         "DELETE FROM prixcode WHERE no_entprixbar = @n; DELETE FROM entprixbar WHERE no_entprixbar = @n; DELETE FROM profil WHERE no_profil = @n", "n", No);
                 }
             }
-        }
-
-        private static long Lignes(BehindLicence.Service Service, string Libelle)
-        {
-            return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT COUNT(*) FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.quarantaine = 0", "l", Libelle));
         }
     }
 }
