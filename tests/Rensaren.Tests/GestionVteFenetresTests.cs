@@ -645,6 +645,11 @@ namespace Rensaren.Tests
                         .Select(n => Champ<Control>(Options, n)).Concat(new[] { Champ<Control>(Champ<TemplateRecord.Block.BlockSaisies>(Ouverte, "BlockSaisies"), "vAnnuler") })
                         .All(FenetresDeTest.EnVueEntier)), "the options in sight: " + Ouverte.Bounds + ", " + Options?.ClientSize);
                     ObnoTor.AvDate Debut = Champ<ObnoTor.AvDate>(Options, "avDate1"), Terme = Champ<ObnoTor.AvDate>(Options, "avDate2");
+                    // (a new plan starts next month; reopened, it shows and keeps its own dates: its end not pushed to its start)
+                    DateTime[] Lues = Bouton == "vButtonModify" ? Ligne("SELECT date_debut, date_fin FROM soldeentete WHERE libelle = @l", "@l", Libelle).Cast<DateTime>().ToArray() : null;
+                    norteRo.Metier.Mouvement.MetierSolde Solde = (norteRo.Metier.Mouvement.MetierSolde)Ouverte.Metier;
+                    if (Lues != null) Assert.Equal(Lues.Concat(Lues), new[] { Debut.Date, Terme.Date, Solde.GetEnteteSoldeDateDebut(), Solde.GetEnteteSoldeDateFin() });
+                    else Debut.Date = Debut.Date.AddMonths(1);
                     DateTime Mois = new DateTime(Debut.Date.Year, Debut.Date.Month, 1);
                     int Jour = Bouton == "vButtonModify" ? 1 : 0;
                     ObnoTorTests.JourClique(Terme, Mois.AddDays(27 - Jour));
@@ -652,10 +657,12 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { Mois.AddDays(Jour), Mois.AddDays(27 - Jour) }, new[] { Debut.Date, Terme.Date });
                     return Ouverte;
                 };
-                // « Fermer » closes it, by a click: the models' photo window is not over it
+                // « Fermer » closes it, by a click once a save has ended (its input blocked till then): the models' photo window is not over it
                 Action<GestionVte.Solde.PlanSolde> Ferme = Ouverte =>
                 {
-                    FenetresDeTest.Clic(Champ<Control>(Champ<TemplateRecord.Block.BlockSaisies>(Ouverte, "BlockSaisies"), "vAnnuler"));
+                    Control Fermer = Champ<Control>(Champ<TemplateRecord.Block.BlockSaisies>(Ouverte, "BlockSaisies"), "vAnnuler");
+                    Assert.True(FenetresDeTest.Pump(() => Fermer.Enabled), "saved");
+                    FenetresDeTest.Clic(Fermer);
                     Assert.True(FenetresDeTest.Pump(() => Ouverte.IsDisposed), "closed");
                 };
                 GestionVte.Solde.PlanSolde Plan = Ouvert("vButtonCreate");

@@ -39,8 +39,10 @@ namespace GestionVte.Solde
                     vNDemarque.Minimum = 1;
                     vNDemarque.Maximum = 6;
                     browseMagasin.Liste = Metier.GetMagasins();
+                    // The end is read before the start is set: a start later than the end field pushes that field, whose handler writes the plan's end
+                    DateTime Fin = Metier.GetEnteteSoldeDateFin();
                     avDate1.Date = Metier.GetEnteteSoldeDateDebut();
-                    avDate2.Date = Metier.GetEnteteSoldeDateFin();
+                    avDate2.Date = Fin;
                     vDateIndentique.Checked = Metier.GetEnteteSoldeAllDate();
                     // Both lists are built once here, after every field is loaded, because the
                     // handlers skipped that work while the flag was false.
