@@ -122,6 +122,14 @@ namespace Rensaren.Tests
             List.Selected = Enumerable.Range(0, List.Items.Count).Single(i => Convert.ToString(List.GetChampDeReference(i)) == No);
         }
 
+        /// <summary>The line of List whose reference matches, ticked as a click on its box does.</summary>
+        internal static void Coche(BListView List, Func<object, bool> Reference)
+        {
+            BListViewItem Ligne = List.Items.Cast<BListViewItem>().Single(l => Reference(((Listes.ListeAvecBouton)List).GetChampDeReference(l)));
+            Ligne.data[0].Check = CheckState.Checked;
+            typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(List, new object[] { List, new EventArgsCheckBox(new List<BListViewItem> { Ligne }, List.Columns[0]) });
+        }
+
         /// <summary>The window form holding the record control named Nom, once open.</summary>
         internal static TemplateRecord.RecordObjectControl Fiche(string Nom)
         {
@@ -202,9 +210,7 @@ namespace Rensaren.Tests
                 AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
                 BListView ListeMagasins = (BListView)V(Magasins, "browseMag");
                 Assert.True(FenetresDeTest.Pump(() => (bool)V(Magasins, "_LecteurUneFois") && ListeMagasins.Items.Count > 0), "the stores listed on opening");
-                BListViewItem Demo = ListeMagasins.Items.Cast<BListViewItem>().Single(l => Convert.ToString(((Listes.ListeAvecBouton)ListeMagasins).GetChampDeReference(l)) == "16384");
-                Demo.data[0].Check = CheckState.Checked;
-                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(ListeMagasins, new object[] { ListeMagasins, new EventArgsCheckBox(new List<BListViewItem> { Demo }, ListeMagasins.Columns[0]) });
+                Coche(ListeMagasins, r => Convert.ToString(r) == "16384");
                 Assert.Equal(new List<string> { "16384" }, Magasins.GetListMags());
 
                 // Appliquer lists the day's cheque (100) and card (70) at their amounts
@@ -217,9 +223,7 @@ namespace Rensaren.Tests
                 Assert.Equal(70m, V(Lignes().Single(d => (string)V(d, "No_ModReg") == "83607552"), "Montant"));
 
                 // The cheque ticked, then OK: the new deposit holds it at 100
-                BListViewItem LigneCheque = Liste.Items.Cast<BListViewItem>().Single(l => V(((Listes.ListeAvecBouton)Liste).GetChampDeReference(l), "No_ModReg").Equals("83591168"));
-                LigneCheque.data[0].Check = CheckState.Checked;
-                typeof(BListView).GetMethod("bPanel_EvCheckBoxChange", Prive).Invoke(Liste, new object[] { Liste, new EventArgsCheckBox(new List<BListViewItem> { LigneCheque }, Liste.Columns[0]) });
+                Coche(Liste, d => V(d, "No_ModReg").Equals("83591168"));
                 Champ<Button>(Saisie, "vOk").PerformClick();
                 TemplateRecord.RecordObjectControl Remise = Fiche("ParamRemiseBanqueModif");
                 Champ<AvTextBox.AvRechFile>(Remise, "avCompte").FixeValeur("3276800", "compte courant");

@@ -300,6 +300,60 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AChequeTakenAtTheTillIsListedAtOnceInANewDepositAndDepositedAtItsAmount()
+        {
+            string Code = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            const string Cheques = "SELECT m.no_modreg FROM modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384 AND m.no_reglement = 32768";
+            try
+            {
+                // A till profile that may also make deposits (CSTRights.RemiseBanque_Write)
+                Caisse("0,1,2,65,266,267", PortTicket =>
+                {
+                    // CH100 S paid by the till's cheque (« chq »), validated
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    Tape(Fenetre, "2001474560012", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+                    Tape(Fenetre, "chq", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                    Fenetre.Close();
+                    string Cheque = Convert.ToString(Valeur(Cheques));
+
+                    // Ventes › Remises en banques (the stores read as the program's start reads them), its dates (today) as it opens, the demo store ticked: the cheque is listed at once, at its amount
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+                    GestionVte.RemiseBanque.SaisieRemiseBanque Saisie = GestionVteFenetresTests.Ouvre<GestionVte.RemiseBanque.SaisieRemiseBanque>(new GestionVte.PluginParametrage(), "&Ventes|&Remises en banques|&Remises en banques");
+                    AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
+                    Listes.BListView ListeMagasins = (Listes.BListView)GestionVteFenetresTests.V(Magasins, "browseMag"), Liste = Champ<Listes.BListView>(Saisie, "browse1");
+                    Assert.True(FenetresDeTest.Pump(() => (bool)GestionVteFenetresTests.V(Magasins, "_LecteurUneFois") && ListeMagasins.Items.Count > 0), "the stores listed on opening");
+                    GestionVteFenetresTests.Coche(ListeMagasins, r => Convert.ToString(r) == "16384");
+                    Func<object, bool> LeCheque = d => Cheque.Equals(GestionVteFenetresTests.V(d, "No_ModReg"));
+                    Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<Listes.BListViewItem>().Any(l => LeCheque(((Listes.ListeAvecBouton)Liste).GetChampDeReference(l)))), "listed");
+                    Assert.Equal(39.90m, GestionVteFenetresTests.V(((System.Collections.IEnumerable)GestionVteFenetresTests.V(Liste, "Liste")).Cast<object>().Single(LeCheque), "Montant"));
+
+                    // Ticked, then OK: the new deposit holds it at its amount
+                    GestionVteFenetresTests.Coche(Liste, LeCheque);
+                    Champ<Button>(Saisie, "vOk").PerformClick();
+                    TemplateRecord.RecordObjectControl Remise = GestionVteFenetresTests.Fiche("ParamRemiseBanqueModif");
+                    GestionVteFenetresTests.Champ<AvTextBox.AvRechFile>(Remise, "avCompte").FixeValeur("3276800", "compte courant");
+                    GestionVteFenetresTests.Champ<MelnoBex.VTextBox>(Remise, "vCode").Text = Code;
+                    Remise.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Remise.GetIfRecordValidated()));
+                    Saisie.Kill();
+                    Assert.Equal(Cheque + ":39.90", Convert.ToString(Valeur("SELECT string_agg(rb.no_modreg || ':' || rb.montant::numeric(15,2), ',') FROM remisebanque AS rb " +
+                        "JOIN entremisebanque AS er ON er.no_entremisebanque = rb.no_entremisebanque WHERE er.code_remise = @c", "@c", Code)));
+                });
+            }
+            finally
+            {
+                // (the deposit's line of the test's sale, whose payment is gone)
+                BaseLocale.Executer(Pool, "DELETE FROM remisebanque AS rb WHERE NOT EXISTS (SELECT 1 FROM modreg AS m WHERE m.no_modreg = rb.no_modreg); DELETE FROM entremisebanque WHERE code_remise = @c", "@c", Code);
+            }
+        }
+
+        [Fact]
         public void ASaleOfCH100AndTS300WritesTheirVatWhichTheTillsInvoiceAndTheInvoicesEditionPrint()
         {
             // As the program's start does: the reports' settings and fonts

@@ -615,8 +615,8 @@ namespace GestionVte.RemiseBanque
             this.components = new Container();
             this.vAnnuler = new VButtonTemplate();
             this.vOk = new VButtonTemplate();
-            this.avDateFin = new AvDate();
             this.avDatedebut = new AvDate();
+            this.avDateFin = new AvDate();
             this.vRetractGroup21 = new VRetractGroup2();
             this.vCarte = new VLabel();
             this.vCheque = new VLabel();

@@ -102,8 +102,8 @@ INSERT INTO famille (no_famille, no_rayon, code_famille, code_rf, libelle) VALUE
 INSERT INTO sous_famille (no_sous_famille, no_famille, code_rfs, libelle, code_sous_famille) VALUES (16384, 16384, 'vhc', 'chemises', 'c ') ON CONFLICT DO NOTHING;
 INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag, remiseaveugle) VALUES
 	(16384, 16384, 'esp', 'espèces', 'esp', 2097152, true),
-	(32768, 16384, 'chq', 'chèque', 'chq', 2621440, false),
-	(49152, 16384, 'cb', 'carte bancaire', 'cb', 3145728, false),
+	(32768, NULL, 'chq', 'chèque', 'chq', 2621440, false),
+	(49152, NULL, 'cb', 'carte bancaire', 'cb', 3145728, false),
 	(65536, 16384, 'bc', 'bon cadeau', 'bc', 5783552, false),
 	(81920, 16384, 'rf', 'remise fidélité', 'rf', 6815744, false)
 	ON CONFLICT DO NOTHING;
