@@ -738,7 +738,7 @@ namespace RepDaemon
         /// <summary>
         /// Message interne (comptes rendus de tâches, erreurs de la passerelle de courriel) écrit
         /// comme norroZo.IMail.MetierMsg l'écrit, par la connexion du service : dans le dossier
-        /// TargetDirectory de chaque profil destinataire, à défaut dans sa boîte de réception.
+        /// TargetDirectory de chaque profil destinataire (par son numéro ou son nom), à défaut dans sa boîte de réception.
         /// Les noms des destinataires sont relus de leurs profils ; les pièces jointes absentes
         /// (null) sont sautées
         /// </summary>
@@ -747,6 +747,8 @@ namespace RepDaemon
             norroZo.IMail.MetierMsg Msg = new norroZo.IMail.MetierMsg(Expediteur, Subject);
             Msg.Append(MessageBody);
             Msg.AddDestinataireNos(NosProfilDestinataire);
+            // et les profils que Destinataires nomme (le champ « Destinataires » d'une tâche : des noms séparés par « ; », comme le « A : » d'un message)
+            Msg.AddDestinataireNoms(SqlConnection, (Destinataires ?? "").Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
             if (Attachements != null)
                 foreach (RepGestionBase.Utilitaire.IMessage.MetierMsgAttachement Attachement in Attachements)
                     if (Attachement != null)

@@ -108,28 +108,19 @@ namespace IMailer
 				ContexteFrontEnd Ctx = new ContexteFrontEnd(Source);
 				MetierMsg Msg = new MetierMsg(SGBDM.Replicateur.CurrentUser.Name, Sujet);
 				IDbConnection cnx = Ctx.Pool.GetConnection(Source);
+				string Nom;
 				try
 				{
-					foreach (string Nom in Noms)
-						using (IDbCommand cmd = cnx.CreateCommand())
-						{
-							cmd.CommandText = "SELECT no_profil FROM profil WHERE lower(utilisateur) = lower(@n) AND quarantaine = 0";
-							IDbDataParameter p = cmd.CreateParameter();
-							p.ParameterName = "@n";
-							p.Value = Nom.Trim();
-							cmd.Parameters.Add(p);
-							object No = cmd.ExecuteScalar();
-							if (No == null || No == DBNull.Value)
-							{
-								Inconnu = LoadPack.StringFormat("Le destinataire {0} est inconnu !", Nom.Trim());
-								return;
-							}
-							Msg.AddDestinataireNos(new string[] { Convert.ToString(No) });
-						}
+					Nom = Msg.AddDestinataireNoms(cnx, Noms);
 				}
 				finally
 				{
 					Ctx.Pool.Delock(cnx);
+				}
+				if (Nom != null)
+				{
+					Inconnu = LoadPack.StringFormat("Le destinataire {0} est inconnu !", Nom);
+					return;
 				}
 				foreach (string Ligne in Corps.Split('\n'))
 					Msg.AppendLine(HttpUtility.HtmlEncode(Ligne.TrimEnd('\r')));

@@ -463,6 +463,40 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ABalanceTaskSavedAndTestedSendsItsReportToItsOwnerAndToTheUserNamedInItsRecipients()
+        {
+            string Sujet = "balance " + Guid.NewGuid().ToString("N");
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                string Avant = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(no_crontab::text, ',') FROM crontab"));
+                try
+                {
+                    // Système › Gestion des tâches automatisées › Créer, « Balance clients », its report sent by internal message, the demo till's user typed in « Destinataires »
+                    CronDesigner.GeneralCronTab Liste;
+                    CronDesigner.CronTabRecord Fiche = NouvelleTache(Entree(typeof(EditionsSpec.Cron.EditBalanceClients)), out Liste);
+                    CronDesigner.LocalControls.CronReportConfig Envoi = SetupRensarenTests.Controles(OngletOptions(Fiche)).OfType<CronDesigner.LocalControls.CronReportConfig>().Single();
+                    ((RadioButton)typeof(CronDesigner.LocalControls.CronReportConfig).GetField("vRadioIMsg", Prive).GetValue(Envoi)).Checked = true;
+                    ((TextBox)typeof(CronDesigner.LocalControls.CronReportConfig).GetField("vTextBoxDestinataires", Prive).GetValue(Envoi)).Text = "caisse";
+                    ((TextBox)typeof(CronDesigner.LocalControls.CronReportConfig).GetField("vTextBoxSubject", Prive).GetValue(Envoi)).Text = Sujet;
+
+                    // « Enregistrer et tester »: the report reaches the task's owner and « caisse », in their « Rapports de tâches »
+                    Fiche.FindForm().Controls.Find("vPanelBottom", true).Single().Controls.OfType<Button>().Single(b => b.Text == "Enregistrer et tester").PerformClick();
+                    string Recus = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Recus = Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(b.no_profil || ' ' || b.repertoire, ', ' ORDER BY b.no_profil) " +
+                        "FROM imessage_profil AS b JOIN imessage AS m ON m.no_imessage = b.no_imessage WHERE m.sujet = @s", "@s", Sujet))) != "", 60000), "sent");
+                    Assert.Equal("32768 Rapports de tâches, " + BaseSetupTests.NoProfil + " Rapports de tâches", Recus);
+                    Liste.Close();
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM crontab WHERE NOT no_crontab::text = ANY(string_to_array(@a, ',')); DELETE FROM imessage_profil WHERE no_imessage IN (SELECT no_imessage FROM imessage WHERE sujet = @s); " +
+                        "DELETE FROM imessage WHERE sujet = @s", "@a", Avant, "@s", Sujet);
+                }
+            });
+        }
+
+        [Fact]
         public void ABackupTaskWritesTheBaseAsSqlThatLoadsIntoAnEmptyDatabase()
         {
             string Dossier = Path.Combine(Path.GetTempPath(), "sauvegarde-" + Path.GetRandomFileName());

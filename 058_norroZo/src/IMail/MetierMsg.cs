@@ -238,6 +238,23 @@ namespace norroZo.IMail
                 if (!_NoDestinataires.Contains(No)) _NoDestinataires.Add(No);
         }
 
+        /// <summary>
+        /// Ajoute des destinataires par le nom de leur profil (ni la casse ni les espaces autour
+        /// ne comptent) ; donne le premier nom qu'aucun profil ne porte, null si tous sont connus
+        /// </summary>
+        public string AddDestinataireNoms(IDbConnection Cnx, IEnumerable<string> Noms)
+        {
+            string Inconnu = null;
+            foreach (string Nom in Noms)
+                using (IDbCommand cmd = Commande(Cnx, "SELECT no_profil FROM profil WHERE lower(utilisateur) = lower(@no) AND quarantaine = 0", Nom.Trim()))
+                {
+                    object No = cmd.ExecuteScalar();
+                    if (No != null && No != DBNull.Value) AddDestinataireNos(new string[] { Convert.ToString(No) });
+                    else if (Inconnu == null) Inconnu = Nom.Trim();
+                }
+            return Inconnu;
+        }
+
         public void AddAttachment(MetierMsgAttachement[] Attachments)
         {
             _Attachments.AddRange(Attachments);
