@@ -50,6 +50,16 @@ namespace Rensaren.Tests
             return Bulle == null ? null : (string)typeof(VCtrlHotSpot).GetField("_Title", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle);
         }
 
+        /// <summary>Valeur typed in the cell (Ligne, Colonne) of a list, as a click on it opens its entry, and validated</summary>
+        internal static void Saisit(Listes.BListView Liste, int Ligne, int Colonne, object Valeur)
+        {
+            Liste.EditCase(Ligne, Colonne);
+            Assert.True(Liste.CaseEditActivate, Liste.Name + ": the cell in entry");
+            Liste.GetControlSaisie().Donnee = Valeur;
+            // ValidetedEdit answers true when the entry is refused
+            Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { Listes.EventArgsEdit.SensValidation.Aucun }));
+        }
+
         [Fact]
         public void TheDemoCardTypesCloseWithoutAskingUntilSomethingIsTyped()
         {
@@ -99,6 +109,8 @@ namespace Rensaren.Tests
                 Assert.Equal(GestionBase.Carte.Validite.RelativeCreation, Validite.SelectedItem);
                 Assert.Equal("Relative à la création", Validite.GetItemText(Validite.SelectedItem));
                 Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
+                // The message the till prints on each receipt of the card (033 TicketEpson: MessageFin) named so
+                Assert.Equal("Message imprimé sur le ticket", ClientsTests.Champ<Control>(Carte, "vLabel4").Text);
                 Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
                 Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
                 // valid at the demo store and the depot
@@ -143,7 +155,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersMessageAndStoresAndListed()
+        public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithTheTiersTypedInTheirCellsItsMessageAndStoresListedAndReopened()
         {
             string Nom = "fidelite" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -178,9 +190,9 @@ namespace Rensaren.Tests
                     Assert.False(Carte.GetIfRecordValidated());
                     Assert.Equal("S'il vous plaît, indiquez une valeur d'un palier unique et non nulle.", Bulle(Paliers));
 
-                    // Tiers of 5 and 10 visits: saved, then listed
-                    Paliers.Items[0].data[1].donnee = 5m;
-                    Paliers.Items[1].data[1].donnee = 10m;
+                    // Tiers of 5 and 10 visits typed in their cells: saved, then listed
+                    Saisit(Paliers, 0, 1, 5m);
+                    Saisit(Paliers, 1, 1, 10m);
                     Carte.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
                     string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
@@ -195,6 +207,14 @@ namespace Rensaren.Tests
                     // valid in every store, the new type's stores being all selected: the demo store and the depot, where the demo points card is valid
                     Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
                         "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));
+                    // « Modifier » shows them again
+                    Lignes.Selected = Ligne(Lignes, No);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.IsDisposed), "closed once saved");
+                    ParamTypeCarteModif Relue = Fiche();
+                    Listes.BListView Relus = ClientsTests.Champ<Listes.BListView>(Relue, "ListeFideliteSeuil");
+                    Assert.True(FenetresDeTest.Pump(() => string.Join(" ", Relus.Items.Cast<Listes.BListViewItem>().Select(l => Convert.ToDecimal(l.data[1].donnee).ToString("0"))) == "5 10"), "its tiers");
+                    Relue.FindForm().Close();
                     Fenetre.Close();
                 });
             }

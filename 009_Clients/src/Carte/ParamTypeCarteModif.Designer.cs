@@ -28,6 +28,8 @@ namespace Clients.Carte
 			Colonne.FormatChamp = Format;
 			Colonne.ColonneEdit = TypeSaisie > 0;
 			Colonne.TypeSaisie = TypeSaisie;
+			// Une colonne saisie met sa liste en mode saisie
+			if (TypeSaisie > 0) Liste.SaisieBox = true;
 			Liste.Columns.Add(Colonne);
 			return Colonne;
 		}
@@ -92,7 +94,7 @@ namespace Clients.Carte
 			Place(this.vCommun, this.vNumericNbj = new MelnoBex.VNumericUpDown(), "vNumericNbj", null, 124, 120, 80, 20);
 			this.vNumericNbj.Maximum = new decimal(new int[] { 36500, 0, 0, 0 });
 			Place(this.vCommun, this.vCheckAutoChange = new MelnoBex.VCheckBox(), "vCheckAutoChange", "Prolonger la validité à chaque passage", 8, 148, 300, 20);
-			Place(this.vCommun, this.vLabel4 = new MelnoBex.VLabel(), "vLabel4", "Message de fin de validité", 8, 177, 180, 17);
+			Place(this.vCommun, this.vLabel4 = new MelnoBex.VLabel(), "vLabel4", "Message imprimé sur le ticket", 8, 177, 392, 17);
 			Place(this.vCommun, this.vMessageFin = new MelnoBex.VTextBox(), "vMessageFin", null, 8, 196, 392, 40);
 			this.vMessageFin.Multiline = true;
 			Place(this.vCommun, this.vCheckSansSolde = new MelnoBex.VCheckBox(), "vCheckSansSolde", "Sans les articles soldés", 8, 246, 300, 20);
