@@ -50,6 +50,32 @@ namespace Rensaren.Tests
             return Bulle == null ? null : (string)typeof(VCtrlHotSpot).GetField("_Title", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle);
         }
 
+        /// <summary>The record of a new customer, opened by « Créer » of Clients › Fiche clients (Fiches)</summary>
+        private static Clients.ClientsModif NouvelleFiche(Clients.PlugInfos Module, out Clients.ListeClients Fiches)
+        {
+            PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
+            Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
+            Fiches.RunPlug(Entree, null);
+            ClientsTests.Champ<Button>(Fiches, "vButtonCreate").PerformClick();
+            return ClientsTests.FicheOuverte();
+        }
+
+        /// <summary>The customer Client saved from a new record where the card type No (named Nom, its options T) is chosen</summary>
+        private static void NouveauClient<T>(Clients.PlugInfos Module, string No, string Nom, string Client) where T : TOptionCarte
+        {
+            Clients.ListeClients Fiches;
+            Clients.ClientsModif Nouveau = NouvelleFiche(Module, out Fiches);
+            AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
+            Type.Choix = No;
+            // (the type's options read, as the record reads them once a type is chosen)
+            FieldInfo Options = typeof(Clients.ClientsModif).GetField("_OptionCarteSelect", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom && Options.GetValue(Nouveau) is T), "card type");
+            ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
+            Nouveau.SaveData();
+            Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");
+            Fiches.Close();
+        }
+
         /// <summary>Valeur typed in the cell (Ligne, Colonne) of a list, as a click on it opens its entry, and validated</summary>
         internal static void Saisit(Listes.BListView Liste, int Ligne, int Colonne, object Valeur)
         {
@@ -293,22 +319,46 @@ namespace Rensaren.Tests
                     Fenetre.Close();
 
                     // Clients › Fiche clients › « Créer », that card type chosen: the customer's card has the type's rate and is valid 30 days
-                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
-                    Clients.ListeClients Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
-                    Fiches.RunPlug(Entree, null);
-                    ClientsTests.Champ<Button>(Fiches, "vButtonCreate").PerformClick();
-                    Clients.ClientsModif Nouveau = ClientsTests.FicheOuverte();
-                    AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
-                    Type.Choix = No;
-                    // (the type's options read, as the record reads them once a type is chosen)
-                    System.Reflection.FieldInfo Options = typeof(Clients.ClientsModif).GetField("_OptionCarteSelect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom && Options.GetValue(Nouveau) is GestionBase.Carte.TRemise), "card type");
-                    ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
-                    Nouveau.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");
+                    NouveauClient<TRemise>(Module, No, Nom, Client);
                     Assert.Equal(No + ";10.00;30", ClientsTests.Lire("SELECT c.no_typecarte || ';' || round(c.p_rem, 2) || ';' || (c.date_validite::date - CURRENT_DATE) FROM membre AS m " +
                         "JOIN carte AS c ON c.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", Client));
-                    Fiches.Close();
+                }, Client);
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @p0); DELETE FROM typecarte WHERE libelle = @p0", Nom);
+            }
+        }
+
+        [Fact]
+        public void APointsCardTypeWithItsTiersTypedInTheirCellsGivesANewCustomersCardItsCreationPoints()
+        {
+            string Nom = "points" + Guid.NewGuid().ToString("N").Substring(0, 8), Client = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    // A « Carte à points »: one tier of 5 visits giving 10 points, typed in its cells; 5 « Points à la création »
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Point;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem = Declancheur.TicketSimple;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vPointPaliers").Value = 1;
+                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
+                    Saisit(Paliers, 0, 1, 5m);
+                    Saisit(Paliers, 0, 2, 10m);
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNCreationCarte").Value = 5;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved " + string.Join(" | ", Application.OpenForms.OfType<VCtrlHotSpot>().Select(b => b.Text)));
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    TPoint Options = Assert.IsType<TPoint>(SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom)).OptionCarte);
+                    Assert.Equal("5:10", string.Join(" ", Options.Paliers.Select(p => string.Join(":", p.Select(v => v.ToString("0"))))));
+                    Fenetre.Close();
+                    // A new customer given that type: his card starts with its 5 points
+                    NouveauClient<TPoint>(Module, No, Nom, Client);
+                    Assert.Equal(No + ";5", ClientsTests.Lire("SELECT c.no_typecarte || ';' || c.n_point FROM membre AS m JOIN carte AS c ON c.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", Client));
                 }, Client);
             }
             finally
