@@ -155,7 +155,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ANewCardTypeWithoutAdvantageIsSavedWithItsOptions()
+        public void ANewCardTypeWithoutAdvantageIsSavedWithItsOptionsThenDeletedFromTheListAndThePickers()
         {
             string Nom = "simple" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -171,6 +171,34 @@ namespace Rensaren.Tests
                     Carte.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
                     Assert.Equal(TypeCarte.Aucun, SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom)).OptionCarte.ActionCarte);
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    // The customer record's card type picker finds it by its name
+                    Func<string> Trouve = () =>
+                    {
+                        Clients.ListeClients Fiches;
+                        AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(NouvelleFiche(Module, out Fiches), "avRechFileCarte");
+                        Type.Text = Nom;
+                        FenetresDeTest.Pump(() => Type.Choix != "6553600", 5000);
+                        string Choix = Type.Choix;
+                        ((VForm)Type.FindForm()).Kill();
+                        Fiches.Close();
+                        return Choix;
+                    };
+                    Assert.Equal(No, Trouve());
+                    // « Supprimer », answered yes: it leaves the list and the picker
+                    Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                    Lignes.Selected = Ligne(Lignes, No);
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        using (Timer Oui = new Timer { Interval = 100 })
+                        {
+                            Oui.Tick += delegate { foreach (Form Demande in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Demande.DialogResult = DialogResult.Yes; };
+                            Oui.Start();
+                            ClientsTests.Champ<Button>(Fenetre, "vButtonDelete").PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && !Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == No)), "gone from the list");
+                        }
+                    });
+                    Assert.Equal("", Trouve());
                     Fenetre.Close();
                 });
             }

@@ -1158,6 +1158,7 @@ CREATE TABLE typecarte
 	no_typecarte int8 NOT NULL,
 	libelle varchar(128) DEFAULT '',
 	paramobject varchar DEFAULT '',
+	quarantaine int4 DEFAULT 0,
 	PRIMARY KEY (no_typecarte)
 );
 
