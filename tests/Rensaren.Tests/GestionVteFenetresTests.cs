@@ -439,6 +439,81 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void AReservationOfThreeLinesHasOneLoweredInItsCellAndOneRemovedBySupprThenIsReopenedPrintedAndReservedAsLeft()
+        {
+            string Texte = "r" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string Cdes = "(SELECT no_si_entcdecli FROM si_entcdecli WHERE texte = '" + Texte + "')";
+            // The reserved quantities (article.qrev) of the demo shirt CH100 M, polo PO200 S and t-shirt TS300 S in the demo store
+            Func<string> Reserves = () => Convert.ToString(Ligne("SELECT string_agg(qrev::text, ',' ORDER BY no_article) FROM article WHERE no_article IN (344064, 16384001, 180224) AND no_magasin = @m", "@m", 16384L)[0]);
+            int[] Avant = Reserves().Split(',').Select(int.Parse).ToArray();
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "DELETE FROM si_detcdecli WHERE no_si_ligcdecli IN (SELECT no_si_ligcdecli FROM si_ligcdecli WHERE no_si_entcdecli IN " + Cdes + "); " +
+                "DELETE FROM si_ligcdecli WHERE no_si_entcdecli IN " + Cdes + "; CREATE TEMP TABLE adr AS SELECT no_si_entcde_adr_liv FROM si_entcdecli WHERE texte = '" + Texte + "'; " +
+                "DELETE FROM si_entcdecli WHERE texte = '" + Texte + "'; DELETE FROM si_entcde_adr_liv WHERE no_si_entcde_adr_liv IN (SELECT no_si_entcde_adr_liv FROM adr); DROP TABLE adr", () =>
+            {
+                // A reservation of claire bernard: 3 CH100 M, 1 PO200 S, 2 TS300 S, added by their codes
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Champ<Button>(Liste, "vButtonCreate").PerformClick();
+                TemplateRecord.RecordObjectControl Fiche = GestionVteFenetresTests.Fiche("ModifReservation");
+                Champ<AvTextBox.AvRechFile>(Fiche, "avClient").Choix = "14745601";
+                Champ<Control>(Fiche, "vTexte").Text = Texte;
+                Listes.BListView Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
+                foreach (var Article in new[] { new { Code = "2001474560029", Qte = 3 }, new { Code = "2163840010016", Qte = 1 }, new { Code = "2001802240012", Qte = 2 } })
+                {
+                    int Lignes = Articles.Items.Count;
+                    Champ<NumericUpDown>(Fiche, "vQte").Value = Article.Qte;
+                    Champ<LectureCodeBarres.ControlCode>(Fiche, "controlCode").RechercheParCode(Article.Code);
+                    Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == Lignes + 1), Article.Code);
+                }
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                Assert.Equal(string.Join(",", Avant[0] + 2, Avant[1] + 3, Avant[2] + 1), Reserves());
+                string No = Convert.ToString(Ligne("SELECT no_si_entcdecli FROM si_entcdecli WHERE texte = @t", "@t", Texte)[0]);
+                // « Modifier »: its three lines
+                Func<TemplateRecord.RecordObjectControl> Rouvre = () =>
+                {
+                    Selectionne(Champ<Browse.Browse>(Liste, "browse"), No);
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonModify").Enabled));
+                    Champ<Button>(Liste, "vButtonModify").PerformClick();
+                    return GestionVteFenetresTests.Fiche("ModifReservation");
+                };
+                Func<Listes.BListView, string> Quantites = Grille => string.Join(" ", Grille.Items.Cast<BListViewItem>().Select(l => l.data[0].donnee + ":" + l.data[6].donnee).OrderBy(q => q));
+                Fiche = Rouvre();
+                Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
+                Assert.True(FenetresDeTest.Pump(() => Articles.Items.Count == 3), "reopened");
+                EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // CH100 M lowered to 1 in its Quantité cell
+                    Func<string, int> Rang = Modele => Articles.Items.Cast<BListViewItem>().ToList().FindIndex(l => Equals(l.data[0].donnee, Modele));
+                    TypeCarteTests.Saisit(Articles, Rang("ch100"), 6, 1);
+                    Assert.True(FenetresDeTest.Pump(() => Quantites(Articles) == "ch100:1 po200:1 ts300:2"), Quantites(Articles));
+                    // PO200 removed by « Suppr » on its line
+                    Articles.Selected = Rang("po200");
+                    ClaviersTactilesTests.Active(Fiche.FindForm());
+                    Articles.Focus();
+                    Assert.True(FenetresDeTest.Pump(() => Articles.Focused), "focus");
+                    // (the key of the X server, to the window under the mouse: the list's)
+                    System.Drawing.Point Centre = Articles.PointToScreen(new System.Drawing.Point(Articles.Width / 2, Articles.Height / 2));
+                    using (System.Diagnostics.Process Touche = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "mousemove " + Centre.X + " " + Centre.Y + " key Delete") { UseShellExecute = false }))
+                        Assert.True(FenetresDeTest.Pump(() => Touche.HasExited));
+                    Assert.True(FenetresDeTest.Pump(() => Quantites(Articles) == "ch100:1 ts300:2"), Quantites(Articles));
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved again");
+                });
+                // Reopened as left, its print and the reserved stock following
+                Assert.Equal(string.Join(",", Avant[0] + 2, Avant[1] + 1, Avant[2]), Reserves());
+                Fiche = Rouvre();
+                Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
+                Assert.True(FenetresDeTest.Pump(() => Quantites(Articles) == "ch100:1 ts300:2"), Quantites(Articles));
+                Fiche.FindForm().Close();
+                // (the removed line printed at no quantity nor amount: 1 CH100 M and 2 TS300 S, 69.90)
+                string Edite = Edition(Liste);
+                Assert.True(System.Text.RegularExpressions.Regex.IsMatch(Edite, @"2001474560029\s.*\s1\s+33[.,]25\s") && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"2163840010016\s+20[.,]00 %\s+41[.,]67\s*\n")
+                    && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"Total T\.T\.C\.\s+69[.,]90\s"), Edite);
+                Liste.Close();
+            });
+        }
+
         /// <summary>
         /// Does Faire answering « Oui » to each question it asks; gives back the questions' texts and the errors logged
         /// (which the client shows in error windows).

@@ -24,7 +24,7 @@ namespace GestionVteBis.Reservation
 	/// Fiche d'une réservation, d'un devis ou d'une commande client (si_entcdecli), ouverte par la liste
 	/// ListeReservation qui lui donne {magasin, membre, date} : son type, son magasin, son client, sa date
 	/// de validité et son texte, puis ses articles, ajoutés par leur code (quantité, au prix de l'article
-	/// dans le magasin) et listés par BrowseReservation. Elle est écrite par 056 CommandeClient comme les
+	/// dans le magasin) et listés par BrowseReservation, où leur quantité se change. Elle est écrite par 056 CommandeClient comme les
 	/// commandes internet (Sauvegarde), à l'adresse de la famille du client.
 	/// </summary>
 	public class ModifReservation : RecordObjectControl
@@ -75,6 +75,10 @@ namespace GestionVteBis.Reservation
 
 			browseLignes.Name = "browseLignes";
 			browseLignes.SetBounds(0, 202, 600, 200);
+			// La quantité d'une ligne se saisit dans sa case ; 0, ou « Suppr » sur la ligne, l'ôte de la pièce
+			browseLignes.SaisieBox = true;
+			browseLignes.ValideChampSaisie += browseLignes_ValideChampSaisie;
+			browseLignes.KeyDown += browseLignes_KeyDown;
 			browseLignes.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			foreach (string Colonne in new[] { "Modèle", "Niveau 1", "Niveau 2", "Niveau 3", "Niveau 4", "Taille", "Quantité", "P.V.U.", "P.V.T.",
 				"Date prévue", "Sous-famille", "Marque", "Catégorie 1", "Catégorie 2", "Catégorie 3", "Catégorie 4" })
@@ -84,7 +88,13 @@ namespace GestionVteBis.Reservation
 				Entete.Text = LoadPack.Translate(Colonne);
 				Entete.Width = 70;
 				// La quantité, les prix et la date dans le format de leur valeur
-				if (Colonne == "Quantité") Entete.FormatChamp = ColumnCasing.Entier;
+				if (Colonne == "Quantité")
+				{
+					// saisie par le contrôle des entiers de la liste
+					Entete.FormatChamp = ColumnCasing.Entier;
+					Entete.ColonneEdit = true;
+					Entete.TypeSaisie = 2;
+				}
 				else if (Colonne.StartsWith("P.V.")) Entete.FormatChamp = ColumnCasing.Monetaire;
 				else if (Colonne == "Date prévue") Entete.FormatChamp = ColumnCasing.Date;
 				browseLignes.Columns.Add(Entete);
@@ -176,6 +186,24 @@ namespace GestionVteBis.Reservation
 				browseLignes.Load(_Cde, null);
 			};
 			Lecture.BeginExecute(FindForm());
+		}
+
+		void browseLignes_ValideChampSaisie(object sender, EventArgsEdit e)
+		{
+			FixeQte(browseLignes.GetChampDeReference(e.Ligne), Convert.ToInt32(e.ControlSaisie.Donnee));
+		}
+
+		void browseLignes_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.Delete && !browseLignes.CaseEditActivate && browseLignes.SelectValide())
+				FixeQte(browseLignes.GetChampDeReference(browseLignes.Selected), 0);
+		}
+
+		/// <summary>La quantité de la ligne fixée par 056 CommandeClient.FixeQte (0 l'ôte), la liste relue une fois la saisie finie</summary>
+		void FixeQte(DonneeReservation Ligne, int Qte)
+		{
+			_Cde.FixeQte(Ligne.LigneCommandeClient.Produit, Ligne.DetailLigneCommandeClient.Taille, Qte, null);
+			BeginInvoke((MethodInvoker)delegate { browseLignes.Load(_Cde, null); });
 		}
 
 		/// <summary>Prix de vente de l'article (celui du magasin, sinon d'un autre) et multiplicateur de ses TVA dans le pays du magasin, lues
