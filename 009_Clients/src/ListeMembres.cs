@@ -29,6 +29,20 @@ namespace Clients
             browse1.BModifier = vButtonModify;
             browse1.Rights = IOLicence.CSTRights.Client_WriteMembres;
             browse1.TypeFormSaisie = "Clients.MembreModif,Clients";
+            // Un membre enregistré se relit aussitôt dans la liste des clients dont l'onglet dépend
+            browse1.EventApresValidation += delegate
+            {
+                Browse.Browse Liste = _Contexte as Browse.Browse;
+                if (Liste != null) Liste.GeneListe(Liste.ChampDeReference);
+            };
+        }
+
+        private Control _Contexte;
+
+        public override void ContextControlChanged(Control ContextControl, bool IsVisible)
+        {
+            _Contexte = ContextControl;
+            base.ContextControlChanged(ContextControl, IsVisible);
         }
     }
 }

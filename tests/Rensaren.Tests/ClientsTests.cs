@@ -328,7 +328,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void AMemberOfTheFamilyOpensFromTheMembersTabAndIsRenamed()
+        public void AMemberOfTheFamilyOpensFromTheMembersTabAndIsRenamedAndTheHeadsPhoneSavedThereShowsAtOnceInTheCustomerList()
         {
             string Suffixe = Guid.NewGuid().ToString("N").Substring(0, 8);
             string Chef = "chef" + Suffixe, Membre = "membre" + Suffixe, Renomme = "renomme" + Suffixe;
@@ -349,15 +349,27 @@ namespace Rensaren.Tests
                 // The members tab lists the whole family; the second member opens in his record
                 Browse.Browse LignesMembres = Champ<Browse.Browse>(Membres, "browseOnglet");
                 Assert.True(FenetresDeTest.Pump(() => LignesMembres.Items.Count == 2), "members");
-                LignesMembres.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(LignesMembres.GetChampDeReference(i)) == (Famille + 1).ToString());
-                Champ<Button>(Membres, "vButtonModify").PerformClick();
-                MembreModif Fiche = null;
-                Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
-                    && string.Equals(Champ<Control>(Fiche, "vTextBoxNom").Text, Membre, StringComparison.OrdinalIgnoreCase)), "member record");
+                Func<long, string, MembreModif> Ouvre = (No, Nom) =>
+                {
+                    LignesMembres.Selected = Enumerable.Range(0, 2).Single(i => Convert.ToString(LignesMembres.GetChampDeReference(i)) == No.ToString());
+                    Champ<Button>(Membres, "vButtonModify").PerformClick();
+                    MembreModif Ouverte = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Ouverte = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("MembreModif", true)).OfType<MembreModif>().FirstOrDefault()) != null
+                        && string.Equals(Champ<Control>(Ouverte, "vTextBoxNom").Text, Nom, StringComparison.OrdinalIgnoreCase)), "member record");
+                    return Ouverte;
+                };
+                MembreModif Fiche = Ouvre(Famille + 1, Membre);
                 Champ<Control>(Fiche, "vTextBoxNom").Text = Renomme;
                 Fiche.SaveData();
                 Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
                 Assert.Equal(Renomme + ";anne;false", Lire("SELECT lower(nom) || ';' || prenom || ';' || chef FROM membre WHERE no_membre = @n", Famille + 1));
+                // The head's phone changed in his record from the tab: his row of the customer list shows it at once
+                Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed && LignesMembres.Items.Count == 2), "members again");
+                Fiche = Ouvre(Famille, Chef);
+                Champ<Control>(Fiche, "vTextBoxTel1").Text = "0601020304";
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "head saved");
+                Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(i => LigneChef(i) && Lignes.Items[i].data.Any(d => (d.donnee as object[] ?? new[] { d.donnee }).Contains("0601020304")))), "the phone in the list");
                 Liste.Close();
             });
         }
