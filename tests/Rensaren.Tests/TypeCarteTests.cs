@@ -50,6 +50,42 @@ namespace Rensaren.Tests
             return Bulle == null ? null : (string)typeof(VCtrlHotSpot).GetField("_Title", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle);
         }
 
+        /// <summary>The record of a new customer, opened by « Créer » of Clients › Fiche clients (Fiches)</summary>
+        private static Clients.ClientsModif NouvelleFiche(Clients.PlugInfos Module, out Clients.ListeClients Fiches)
+        {
+            PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
+            Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
+            Fiches.RunPlug(Entree, null);
+            ClientsTests.Champ<Button>(Fiches, "vButtonCreate").PerformClick();
+            return ClientsTests.FicheOuverte();
+        }
+
+        /// <summary>The customer Client saved from a new record where the card type No (named Nom, its options T) is chosen</summary>
+        private static void NouveauClient<T>(Clients.PlugInfos Module, string No, string Nom, string Client) where T : TOptionCarte
+        {
+            Clients.ListeClients Fiches;
+            Clients.ClientsModif Nouveau = NouvelleFiche(Module, out Fiches);
+            AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
+            Type.Choix = No;
+            // (the type's options read, as the record reads them once a type is chosen)
+            FieldInfo Options = typeof(Clients.ClientsModif).GetField("_OptionCarteSelect", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom && Options.GetValue(Nouveau) is T), "card type");
+            ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
+            Nouveau.SaveData();
+            Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");
+            Fiches.Close();
+        }
+
+        /// <summary>Valeur typed in the cell (Ligne, Colonne) of a list, as a click on it opens its entry, and validated</summary>
+        internal static void Saisit(Listes.BListView Liste, int Ligne, int Colonne, object Valeur)
+        {
+            Liste.EditCase(Ligne, Colonne);
+            Assert.True(Liste.CaseEditActivate, Liste.Name + ": the cell in entry");
+            Liste.GetControlSaisie().Donnee = Valeur;
+            // ValidetedEdit answers true when the entry is refused
+            Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Liste, new object[] { Listes.EventArgsEdit.SensValidation.Aucun }));
+        }
+
         [Fact]
         public void TheDemoCardTypesCloseWithoutAskingUntilSomethingIsTyped()
         {
@@ -99,6 +135,8 @@ namespace Rensaren.Tests
                 Assert.Equal(GestionBase.Carte.Validite.RelativeCreation, Validite.SelectedItem);
                 Assert.Equal("Relative à la création", Validite.GetItemText(Validite.SelectedItem));
                 Assert.Equal(new[] { "vCommun", "vFiltre", "vmMagasin", "vPoint" }, ClientsTests.Champ<MelnoBex.VTabControl>(Carte, "vTabTypeCarte").TabPages.Cast<TabPage>().Select(p => p.Name).OrderBy(n => n));
+                // The message the till prints on each receipt of the card (033 TicketEpson: MessageFin) named so
+                Assert.Equal("Message imprimé sur le ticket", ClientsTests.Champ<Control>(Carte, "vLabel4").Text);
                 Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
                 Assert.Equal("1:5:10 2:10:25", string.Join(" ", Enumerable.Range(0, Paliers.Items.Count).Select(i => string.Join(":", Enumerable.Range(0, 3).Select(c => Convert.ToDecimal(Paliers.Items[i].data[c].donnee).ToString("0"))))));
                 // valid at the demo store and the depot
@@ -117,7 +155,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ANewCardTypeWithoutAdvantageIsSavedWithItsOptions()
+        public void ANewCardTypeWithoutAdvantageIsSavedWithItsOptionsThenDeletedFromTheListAndThePickers()
         {
             string Nom = "simple" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -133,6 +171,34 @@ namespace Rensaren.Tests
                     Carte.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
                     Assert.Equal(TypeCarte.Aucun, SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom)).OptionCarte.ActionCarte);
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    // The customer record's card type picker finds it by its name
+                    Func<string> Trouve = () =>
+                    {
+                        Clients.ListeClients Fiches;
+                        AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(NouvelleFiche(Module, out Fiches), "avRechFileCarte");
+                        Type.Text = Nom;
+                        FenetresDeTest.Pump(() => Type.Choix != "6553600", 5000);
+                        string Choix = Type.Choix;
+                        ((VForm)Type.FindForm()).Kill();
+                        Fiches.Close();
+                        return Choix;
+                    };
+                    Assert.Equal(No, Trouve());
+                    // « Supprimer », answered yes: it leaves the list and the picker
+                    Browse.Browse Lignes = ClientsTests.Champ<Browse.Browse>(Fenetre, "browse");
+                    Lignes.Selected = Ligne(Lignes, No);
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        using (Timer Oui = new Timer { Interval = 100 })
+                        {
+                            Oui.Tick += delegate { foreach (Form Demande in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Demande.DialogResult = DialogResult.Yes; };
+                            Oui.Start();
+                            ClientsTests.Champ<Button>(Fenetre, "vButtonDelete").PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && !Enumerable.Range(0, Lignes.Items.Count).Any(i => Convert.ToString(Lignes.GetChampDeReference(i)) == No)), "gone from the list");
+                        }
+                    });
+                    Assert.Equal("", Trouve());
                     Fenetre.Close();
                 });
             }
@@ -143,7 +209,7 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithItsTiersMessageAndStoresAndListed()
+        public void ANewLoyaltyCardTypeIsRefusedWithoutNameOrWithNullTiersThenSavedWithTheTiersTypedInTheirCellsItsMessageAndStoresListedAndReopened()
         {
             string Nom = "fidelite" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -178,9 +244,9 @@ namespace Rensaren.Tests
                     Assert.False(Carte.GetIfRecordValidated());
                     Assert.Equal("S'il vous plaît, indiquez une valeur d'un palier unique et non nulle.", Bulle(Paliers));
 
-                    // Tiers of 5 and 10 visits: saved, then listed
-                    Paliers.Items[0].data[1].donnee = 5m;
-                    Paliers.Items[1].data[1].donnee = 10m;
+                    // Tiers of 5 and 10 visits typed in their cells: saved, then listed
+                    Saisit(Paliers, 0, 1, 5m);
+                    Saisit(Paliers, 1, 1, 10m);
                     Carte.SaveData();
                     Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved");
                     string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
@@ -195,6 +261,14 @@ namespace Rensaren.Tests
                     // valid in every store, the new type's stores being all selected: the demo store and the depot, where the demo points card is valid
                     Assert.Equal("16384,83574784", ClientsTests.Lire("SELECT string_agg(no_magasin::text, ',' ORDER BY no_magasin) FROM cartemagasin WHERE no_typecarte = " +
                         "(SELECT no_typecarte FROM typecarte WHERE libelle = @n) AND no_magasin IN (16384, 83574784)", Nom));
+                    // « Modifier » shows them again
+                    Lignes.Selected = Ligne(Lignes, No);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.IsDisposed), "closed once saved");
+                    ParamTypeCarteModif Relue = Fiche();
+                    Listes.BListView Relus = ClientsTests.Champ<Listes.BListView>(Relue, "ListeFideliteSeuil");
+                    Assert.True(FenetresDeTest.Pump(() => string.Join(" ", Relus.Items.Cast<Listes.BListViewItem>().Select(l => Convert.ToDecimal(l.data[1].donnee).ToString("0"))) == "5 10"), "its tiers");
+                    Relue.FindForm().Close();
                     Fenetre.Close();
                 });
             }
@@ -273,22 +347,46 @@ namespace Rensaren.Tests
                     Fenetre.Close();
 
                     // Clients › Fiche clients › « Créer », that card type chosen: the customer's card has the type's rate and is valid 30 days
-                    PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
-                    Clients.ListeClients Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
-                    Fiches.RunPlug(Entree, null);
-                    ClientsTests.Champ<Button>(Fiches, "vButtonCreate").PerformClick();
-                    Clients.ClientsModif Nouveau = ClientsTests.FicheOuverte();
-                    AvTextBox.AvRechFile Type = ClientsTests.Champ<AvTextBox.AvRechFile>(Nouveau, "avRechFileCarte");
-                    Type.Choix = No;
-                    // (the type's options read, as the record reads them once a type is chosen)
-                    System.Reflection.FieldInfo Options = typeof(Clients.ClientsModif).GetField("_OptionCarteSelect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    Assert.True(FenetresDeTest.Pump(() => Type.Text.ToLower() == Nom && Options.GetValue(Nouveau) is GestionBase.Carte.TRemise), "card type");
-                    ClientsTests.Champ<Control>(Nouveau, "vTextBoxNom").Text = Client;
-                    Nouveau.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Nouveau.GetIfRecordValidated()), "customer saved");
+                    NouveauClient<TRemise>(Module, No, Nom, Client);
                     Assert.Equal(No + ";10.00;30", ClientsTests.Lire("SELECT c.no_typecarte || ';' || round(c.p_rem, 2) || ';' || (c.date_validite::date - CURRENT_DATE) FROM membre AS m " +
                         "JOIN carte AS c ON c.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", Client));
-                    Fiches.Close();
+                }, Client);
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM cartemagasin WHERE no_typecarte IN (SELECT no_typecarte FROM typecarte WHERE libelle = @p0); DELETE FROM typecarte WHERE libelle = @p0", Nom);
+            }
+        }
+
+        [Fact]
+        public void APointsCardTypeWithItsTiersTypedInTheirCellsGivesANewCustomersCardItsCreationPoints()
+        {
+            string Nom = "points" + Guid.NewGuid().ToString("N").Substring(0, 8), Client = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                ClientsTests.FicheClient((Principale, Module) =>
+                {
+                    // A « Carte à points »: one tier of 5 visits giving 10 points, typed in its cells; 5 « Points à la création »
+                    Templates.ManagingWindow Fenetre = Liste(Module);
+                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    ParamTypeCarteModif Carte = Fiche();
+                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Point;
+                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem = Declancheur.TicketSimple;
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vPointPaliers").Value = 1;
+                    Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
+                    Saisit(Paliers, 0, 1, 5m);
+                    Saisit(Paliers, 0, 2, 10m);
+                    ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNCreationCarte").Value = 5;
+                    Carte.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Carte.GetIfRecordValidated()), "saved " + string.Join(" | ", Application.OpenForms.OfType<VCtrlHotSpot>().Select(b => b.Text)));
+                    string No = ClientsTests.Lire("SELECT no_typecarte FROM typecarte WHERE libelle = @n", Nom);
+                    TPoint Options = Assert.IsType<TPoint>(SerialiseurOption.LoadFromXML(ClientsTests.Lire("SELECT paramobject FROM typecarte WHERE libelle = @n", Nom)).OptionCarte);
+                    Assert.Equal("5:10", string.Join(" ", Options.Paliers.Select(p => string.Join(":", p.Select(v => v.ToString("0"))))));
+                    Fenetre.Close();
+                    // A new customer given that type: his card starts with its 5 points
+                    NouveauClient<TPoint>(Module, No, Nom, Client);
+                    Assert.Equal(No + ";5", ClientsTests.Lire("SELECT c.no_typecarte || ';' || c.n_point FROM membre AS m JOIN carte AS c ON c.no_membre = m.no_membre WHERE lower(m.nom) = lower(@n)", Client));
                 }, Client);
             }
             finally
