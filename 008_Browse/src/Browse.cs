@@ -841,7 +841,8 @@ namespace Browse
 				pere = noeud;
 			}
 			Item.data[col].donnee = niveaux.Length > 0 ? niveaux[dernier] : null;
-			if (refs != null && dernier < refs.Length && refs[dernier] != null)
+			// (une référence vide du dernier niveau laisse à la ligne la sienne, lue de SqlChampDeReference)
+			if (refs != null && dernier < refs.Length && Convert.ToString(refs[dernier]) != "")
 				Item.data[Columns.Count].donnee = refs[dernier];
 			if (_Quarantaine && quarantaines != null && dernier < quarantaines.Length)
 				Item.data[Columns.Count + 1].donnee = quarantaines[dernier];

@@ -275,6 +275,38 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ASubFamilyIsChosenForItsMappingInTheSubFamiliesWindowItsQuestionMarkOpens()
+        {
+            DansLeMenu(Service =>
+            {
+                SaisieRef Fiche = null;
+                try
+                {
+                    RefRFS Fenetre = Ouvre<RefRFS>();
+                    Browse.Browse Liste = Champ<Browse.Browse>(Fenetre, "browse");
+                    Liste.EventApresCreation += (s, e) => Fiche = (SaisieRef)e.CtrlModif;
+                    Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche != null));
+                    // « ? »: the sub-families' tree, « VHC Chemises » chosen, « Sélectionner »
+                    AvTextBox.AvRechFile SousFamille = Champ<AvTextBox.AvRechFile>(Fiche, "avRecherche");
+                    FenetresDeTest.Clic(Champ<Button>(SousFamille, "vBRecherche"));
+                    BaseSetup.ParamRFS Choix = null;
+                    Browse.Browse Arbre = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<BaseSetup.ParamRFS>().FirstOrDefault()) != null
+                        && (Arbre = Champ<Browse.Browse>(Choix, "browse")).Items.Count > 0 && !FenetresDeTest.Lit(Arbre)));
+                    Arbre.Selected = Enumerable.Range(0, Arbre.Items.Count).Single(i => Convert.ToString(Arbre.Items[i].data[0].donnee) == "VHC Chemises");
+                    Champ<Button>(Choix, "vButtonSelect").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Choix.IsDisposed && SousFamille.Choix == "16384" && SousFamille.Text != ""));
+                    Fenetre.Close();
+                }
+                finally
+                {
+                    if (Fiche != null && !Fiche.IsDisposed) Fiche.GetWindow().Kill();
+                }
+            });
+        }
+
+        [Fact]
         public void TheDemoProfileOpenedFromTheListClosedUnchangedAsksNothing()
         {
             DansLeMenu(Service =>
