@@ -123,6 +123,8 @@ namespace Ventes
             _ListReglement.AppelLigneParLigne = LigneReglement;
             // Listes remplies par le moteur : pas de lecture à l'ouverture, dont la fin prendrait le focus du caissier
             _ListDetvte.ActiveLecture = _ListReglement.ActiveLecture = false;
+            // Un clic droit choisit la ligne sous le pointeur, que les menus des listes suppriment
+            _ListDetvte.SelectParClickDroit = _ListReglement.SelectParClickDroit = true;
 
             _LNote.Text = LoadPack.Translate("Note");
             _LNote.SetBounds(500, 332, 50, 20);

@@ -244,5 +244,18 @@ namespace Rensaren.Tests
             Erreur = Autres;
             return Pdf;
         }
+
+        /// <summary>A right click of the mouse (the X server's) on the row Ligne of the list, then a click on the first entry of the menu it opens, as a user
+        /// picks it.</summary>
+        public static void ClicDroit(Listes.BListView Liste, int Ligne)
+        {
+            const System.Reflection.BindingFlags Interne = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Control Lignes = (Control)typeof(Listes.BListView).GetField("bPanel", Interne).GetValue(Liste);
+            int Y = (int)typeof(Listes.BListView).GetMethod("_TailleEntete", Interne).Invoke(Liste, null) + Liste.Items.Cast<Listes.BListViewItem>().Take(Ligne).Sum(l => l.Height) + Liste.Items[Ligne].Height / 2;
+            System.Drawing.Point Point = Lignes.PointToScreen(new System.Drawing.Point(20, Y));
+            using (System.Diagnostics.Process Souris = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "mousemove " + Point.X + " " + Point.Y
+                + " click 3 sleep 0.5 mousemove_relative 20 10 click 1") { UseShellExecute = false }))
+                Assert.True(Pump(() => Souris.HasExited) && Souris.ExitCode == 0, "xdotool");
+        }
     }
 }

@@ -914,7 +914,7 @@ namespace Rensaren.Tests
                 long Ecrit = (NDebit << 14) + Convert.ToInt64(Valeur("SELECT e.caisse FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
                 Fenetre.Close();
 
-                // Resumed from the sales list, « Supprimer la ligne » on the S: the line leaves the till and its total
+                // Resumed from the sales list, « Supprimer la ligne » on the M: the line leaves the till and its total
                 Browse.BrowseClassWrites Debits;
                 ListeVentes Liste = ListeDesVentes(out Debits);
                 Func<int> Ligne = () => Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(((TLigVte)Debits.GetChampDeReference(i)).N_Debit) == Ecrit);
@@ -925,9 +925,9 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
                     && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 2 && Reprise.ListReglement.Items.Count == 1));
                 OVentes Modification = Champ<OVentes>(Reprise, "_Vente");
-                Reprise.ListDetvte.Selected = Enumerable.Range(0, Reprise.ListDetvte.Items.Count).Single(i => ((TDetVte)Reprise.ListDetvte.GetChampDeReference(i)).No_Article == "327680");
-                Champ<MenuItem>(Modification, "_SuppListDetvte").PerformClick();
-                Assert.Equal(1, Reprise.ListDetvte.Items.Count);
+                // (a right click on its row, « Supprimer la ligne » in its menu)
+                FenetresDeTest.ClicDroit(Reprise.ListDetvte, Enumerable.Range(0, Reprise.ListDetvte.Items.Count).Single(i => ((TDetVte)Reprise.ListDetvte.GetChampDeReference(i)).No_Article == "344064"));
+                Assert.True(FenetresDeTest.Pump(() => Reprise.ListDetvte.Items.Count == 1 && ((TDetVte)Reprise.ListDetvte.GetChampDeReference(0)).No_Article == "327680"));
                 Assert.Equal(39.90m, Convert.ToDecimal(Reprise.ListDetvte.donneeTotal.data[Reprise.PVT.Index].Decimal));
                 // Its payment deleted in turn, the new total paid in cash
                 Reprise.ListReglement.Selected = 0;
@@ -937,11 +937,11 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Reprise.ListReglement.Items.Count == 1));
                 Assert.Equal(39.90m, Reprise.ListReglement.ClassWrites.Cast<TModReg>().Single(m => m.Quarantaine != DalvaFen.TypeQuarantaine.Quarantaine).Rg);
 
-                // Validated: the S line is written deleted, without quantity or amount, and its stock is back
+                // Validated: the M line is written deleted, without quantity or amount, and its stock is back
                 Assert.False(Modification.FinDeDebit());
                 Assert.True(FenetresDeTest.Pump(() => Convert.ToString(Valeur("SELECT d.quarantaine || ':' || d.qt_vte || ':' || CAST(d.pvt AS numeric(15,2)) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
-                    "WHERE l.n_debit = @d AND d.no_article = 327680", "@d", Ecrit)) == (int)DalvaFen.TypeQuarantaine.Quarantaine + ":0:0.00", 20000), "the line written deleted");
-                Assert.Equal(StockAvant, StockS());
+                    "WHERE l.n_debit = @d AND d.no_article = 344064", "@d", Ecrit)) == (int)DalvaFen.TypeQuarantaine.Quarantaine + ":0:0.00", 20000), "the line written deleted");
+                Assert.Equal(StockAvantM, StockM());
                 Reprise.Close();
 
                 // The sales list, read again: the sale at 39.90, paid 39.90
@@ -963,7 +963,7 @@ namespace Rensaren.Tests
                 Assert.Equal(0, Reprise.ListDetvte.Items.Count + Reprise.ListReglement.Items.Count);
                 Assert.Equal(0m, Convert.ToDecimal(Reprise.ListDetvte.donneeTotal.data[Reprise.PVT.Index].Decimal));
                 Assert.False(Modification.FinDeDebit());
-                // Every line written deleted, the M's stock back too
+                // Every line written deleted, the S's stock back too
                 Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Valeur("SELECT COUNT(*) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) WHERE l.n_debit = @d AND d.quarantaine = 0", "@d", Ecrit)) == 0, 20000), "the lines written deleted");
                 Assert.Equal(StockAvantM, StockM());
                 Assert.Equal(StockAvant, StockS());
