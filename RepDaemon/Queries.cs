@@ -701,7 +701,7 @@ namespace RepDaemon
 
     /// <summary>
     /// traitment &lt;MAJxxx&gt; &lt;arguments&gt; : mise à jour d'un fichier saisi par codes barres
-    /// (MAJGeneric), si les droits de l'utilisateur contiennent ceux qu'elle demande (=530
+    /// ou des journées de vente (MAJVTE &lt;ParameCaisse&gt;) (MAJGeneric), si les droits de l'utilisateur contiennent ceux qu'elle demande (=530
     /// sinon), ou traitement qu'un plug-in inscrit sous ce nom (PluginMAJTraitment : MAJTransfert...),
     /// si la licence et les droits de l'utilisateur passent ceux de son entrée. Répond =250 avec ses
     /// retours (NoReturns en XML) ; =502 pour un traitement inconnu.
@@ -716,6 +716,7 @@ namespace RepDaemon
             { "MAJRETBAR", typeof(MAJRetBar) },
             { "MAJTRABAR", typeof(MAJTraBar) },
             { "MAJCHGPRIXBAR", typeof(MAJChgPrixBar) },
+            { "MAJVTE", typeof(MAJJournee) },
         };
 
         public override string GetQueryCmd()

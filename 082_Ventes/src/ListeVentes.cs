@@ -13,7 +13,7 @@ namespace Ventes
     /// <summary>
     /// Liste des ventes (menu Ventes › Liste des ventes) : les débits écrits de la caisse de la
     /// session, leur total et leurs règlements ; « Modifier » reprend le débit choisi dans une
-    /// fenêtre de caisse.
+    /// fenêtre de caisse, « Clôturer la journée » clôture la journée de la caisse au jour choisi.
     /// </summary>
     public class ListeVentes : VForm
     {
@@ -23,6 +23,7 @@ namespace Ventes
         private BrowseColumnHeader _cTotal = new BrowseColumnHeader();
         private BrowseColumnHeader _cRegle = new BrowseColumnHeader();
         private Button _Modifier = new Button();
+        private Button _Cloturer = new Button();
         private AvDate _Jour = new AvDate();
         private TLigVtes _Debits = new TLigVtes();
 
@@ -43,12 +44,17 @@ namespace Ventes
             _Modifier.SetBounds(452, 362, 100, 28);
             _Modifier.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             _Modifier.Click += delegate { Modifier(); };
+            _Cloturer.Text = LoadPack.Translate("Clôturer la journée");
+            _Cloturer.SetBounds(312, 362, 130, 28);
+            _Cloturer.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            _Cloturer.Enabled = SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.MiseAJourVente);
+            _Cloturer.Click += delegate { Cloturer(); };
             // Le jour des ventes listées (celui de la caisse par défaut)
             _Jour.Location = new Point(8, 364);
             _Jour.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             _Jour.Date = DateTime.Today;
             _Jour.DataChanged += delegate { if (IsHandleCreated) Relire(); };
-            Controls.AddRange(new Control[] { _Liste, _Jour, _Modifier });
+            Controls.AddRange(new Control[] { _Liste, _Jour, _Cloturer, _Modifier });
         }
 
         private void Colonne(BrowseColumnHeader Colonne, string Texte, int Largeur, ColumnCasing Format)
@@ -90,6 +96,24 @@ namespace Ventes
                 _Debits.Add(Link.Report);
             Link.Close();
             _Liste.GeneListeNonThread();
+        }
+
+        /// <summary>
+        /// La mise à jour des ventes du service (« traitment MAJVTE ») clôture la journée de la caisse de la session au
+        /// jour choisi : ses ventes partent alors en comptabilité (050).
+        /// </summary>
+        private void Cloturer()
+        {
+            DalvaFen.ParameCaisse Journee = new DalvaFen.ParameCaisse { DateDeb = _Jour.Date.Date, DateFin = _Jour.Date.Date, Cloture = true,
+                CaisseDeb = SGBDM.Replicateur.CurrentToken.CodeCaisse, CaisseFin = SGBDM.Replicateur.CurrentToken.CodeCaisse,
+                ListMagasin = new System.Collections.Generic.List<string> { Convert.ToString(SGBDM.Replicateur.CurrentToken.NoMagasin) } };
+            DesignProgress.Traitment Envoi = new DesignProgress.Traitment(LoadPack.Translate("Clôture de la journée"));
+            Envoi.TraitmentProc += delegate(DesignProgress.Traitment Source, TemplateObjet.ProgressStats Stats)
+            {
+                RepClient.RepMessage Reponse = SGBDM.Replicateur.Send(Source, NetworkLayer.Comm.TALDABEXPacket.BuildQuery("TRAITMENT", "MAJVTE " + Journee.ToXml()));
+                if (Reponse.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) throw new RepGestionBase.RepException(Reponse);
+            };
+            Envoi.BeginExecute(this);
         }
 
         /// <summary>

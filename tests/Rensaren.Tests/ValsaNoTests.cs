@@ -32,35 +32,13 @@ namespace Rensaren.Tests
             BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
                 "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'comptable', 'demo', 2, 1, " +
                 "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,239', '', 16384)", "@n", No);
-            string Dir = Path.Combine(Path.GetTempPath(), "compta-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Dir);
             // The service's plug-ins, found as MisaTia finds them beside its program
             PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
-                    RepStream Stream = BehindLicence.Login(Service, "comptable", "demo");
-                    CronArgsCompta Args = new CronArgsCompta();
-                    Args.URL = new VNWURL { Protocol = "file", Path = Dir };
-                    Args.ForceExport = true;
-                    Args.DateDeb = Args.DateFin = new DateTime(2026, 12, 1);
-                    Args.ListeMagasin.Add("16384");
-                    Args.ListJournaux.Add(JournauxCompta.Vente);
-                    Args.ListJournaux.Add(JournauxCompta.Reglement);
-
-                    CronTacheLaunchArgs Launch = new CronTacheLaunchArgs("compta", new PlugInfos().PluginName, typeof(TacheCompta), CronTabOptions.None, Args.ToXml());
-                    RepMessage Answer = Stream.Send(new ProgressTraitment(), Launch.GetQuery());
-                    Assert.Equal(250, (int)Answer.AnswerCode);
-
-                    string[] Files = new string[0];
-                    for (int i = 0; i < 200 && Files.Length == 0; i++)
-                    {
-                        Thread.Sleep(100);
-                        Files = Directory.GetFiles(Dir, "Compta-*.csv");
-                    }
-                    Assert.Single(Files);
-                    List<string> Lines = File.ReadAllLines(Files[0]).ToList();
+                    List<string> Lines = Exporte(BehindLicence.Login(Service, "comptable", "demo"), new DateTime(2026, 12, 1));
 
                     // The sales journal: each debit's total on the customer account, its VAT and its goods
                     Assert.Contains(Lines, l => l.StartsWith("VT;2026-12-01;1;") && l.Contains(";411000;0;100.00;"));
@@ -95,6 +73,40 @@ namespace Rensaren.Tests
             {
                 BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE entvte SET compta = false WHERE no_entvte = 1638400", "@n", No);
                 Pool.CloseConnections();
+            }
+        }
+
+        /// <summary>The export of the sales and payments journals of the demo store's day Jour (forced), launched by the session Stream on its
+        /// service: the lines of the file it sent.</summary>
+        internal static List<string> Exporte(RepStream Stream, DateTime Jour)
+        {
+            string Dir = Path.Combine(Path.GetTempPath(), "compta-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+            try
+            {
+                CronArgsCompta Args = new CronArgsCompta();
+                Args.URL = new VNWURL { Protocol = "file", Path = Dir };
+                Args.ForceExport = true;
+                Args.DateDeb = Args.DateFin = Jour;
+                Args.ListeMagasin.Add("16384");
+                Args.ListJournaux.Add(JournauxCompta.Vente);
+                Args.ListJournaux.Add(JournauxCompta.Reglement);
+
+                CronTacheLaunchArgs Launch = new CronTacheLaunchArgs("compta", new PlugInfos().PluginName, typeof(TacheCompta), CronTabOptions.None, Args.ToXml());
+                RepMessage Answer = Stream.Send(new ProgressTraitment(), Launch.GetQuery());
+                Assert.Equal(250, (int)Answer.AnswerCode);
+
+                string[] Files = new string[0];
+                for (int i = 0; i < 200 && Files.Length == 0; i++)
+                {
+                    Thread.Sleep(100);
+                    Files = Directory.GetFiles(Dir, "Compta-*.csv");
+                }
+                Assert.Single(Files);
+                return File.ReadAllLines(Files[0]).ToList();
+            }
+            finally
+            {
                 Directory.Delete(Dir, true);
             }
         }

@@ -895,6 +895,41 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ATillDayClosedFromTheSalesListIsInTheAccountingExportWithItsVatAndPayment()
+        {
+            // A profile who may also update the sales and export data (MiseAJourVente, DataExport)
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            Caisse("0,1,2,65,239,247", PortTicket =>
+            {
+                AutoVente Fenetre;
+                OVentes Vente = Vendre(out Fenetre);
+                DeuxChemisesEnEspeces(Vente, Fenetre);
+                Assert.False(Vente.FinDeDebit());
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
+                Fenetre.Close();
+                // The day not closed: nothing of it exported
+                Assert.Single(ValsaNoTests.Exporte(LienSGBDM.SGBDM.Replicateur, DateTime.Today));
+
+                // Ventes › Liste des ventes, « Clôturer la journée »: the till's day closed
+                Browse.BrowseClassWrites Debits;
+                ListeVentes Liste = ListeDesVentes(out Debits);
+                FenetresDeTest.Clic(Champ<Button>(Liste, "_Cloturer"));
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToBoolean(Valeur("SELECT bool_and(cloture) FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE"))), "closed");
+                Liste.Close();
+                // Its sale exported: 79.80 on the customer, its VAT and goods; its cash payment; debits = credits
+                string Jour = ";" + DateTime.Today.ToString("yyyy-MM-dd") + ";";
+                System.Collections.Generic.List<string> Lignes = ValsaNoTests.Exporte(LienSGBDM.SGBDM.Replicateur, DateTime.Today);
+                Assert.Contains(Lignes, l => l.StartsWith("VT" + Jour) && l.Contains(";411000;0;79.80;"));
+                Assert.Contains(Lignes, l => l.StartsWith("VT" + Jour) && l.Contains(";445710;13.30;0;"));
+                Assert.Contains(Lignes, l => l.StartsWith("VT" + Jour) && l.Contains(";707000;66.50;0;"));
+                Assert.Contains(Lignes, l => l.StartsWith("RG" + Jour) && l.Contains(";411000;79.80;0;"));
+                Assert.Contains(Lignes, l => l.StartsWith("RG" + Jour) && l.Contains(";530000;0;79.80;"));
+                Assert.Equal(Lignes.Skip(1).Sum(l => decimal.Parse(l.Split(';')[6], System.Globalization.CultureInfo.InvariantCulture)),
+                    Lignes.Skip(1).Sum(l => decimal.Parse(l.Split(';')[7], System.Globalization.CultureInfo.InvariantCulture)));
+            });
+        }
+
+        [Fact]
         public void ALineDeletedFromAWrittenSaleLeavesTheTillTheListAndTheTotalsAndGivesItsStockBack()
         {
             Caisse("0,1,2,65", PortTicket =>

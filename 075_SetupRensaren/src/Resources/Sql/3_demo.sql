@@ -108,6 +108,14 @@ INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecour
 	(81920, 16384, 'rf', 'remise fidélité', 'rf', 6815744, false)
 	ON CONFLICT DO NOTHING;
 
+-- Les comptes de ces modes de règlement de la caisse (espèces, chèque, carte bancaire), que le journal des règlements
+-- d'une journée de caisse clôturée demande (050)
+INSERT INTO cpt_compte (no_cpt_compte, compte, libelle, lien, sens, no_societe, no_reglement)
+	VALUES (1720320, '530000', 'caisse', 5, 0, 16384, 16384),
+	(1736704, '511200', 'chèques à encaisser', 5, 0, 16384, 32768),
+	(1753088, '511000', 'cartes bancaires', 5, 0, 16384, 49152)
+	ON CONFLICT DO NOTHING;
+
 -- Les comptes des clients (ComportementReglement Crédits 0x400000, que lisent 009 Comptes et achats et la caisse) :
 -- un débit mis sur le compte du client, et le règlement de ce compte
 INSERT INTO reglement (no_reglement, no_monnaies, type_reg, libelle, libellecourt, flag) VALUES
