@@ -469,16 +469,18 @@ namespace PlanAchat
         /// <summary>
         /// The total grid's row 7 is adjusted by the change instead of being reloaded: new total =
         /// total - saved + entered. For example, a total of 1,000 with 200 saved and 300 entered
-        /// becomes 1,100. The saved values are then updated so the next save computes its change
-        /// from here.
+        /// becomes 1,100. The saved and entered values are those the save started with (context 1
+        /// to 4): a save made as the selection changes ends once the fields were reset for the next
+        /// one. The saved values are then updated so the next save computes its change from here.
         /// </summary>
         private void enregistrement_TraitmentComplete(DesignProgress.Traitment Source, Exception Error, ref bool ExceptionHandled)
         {
             if (Error == null)
             {
-                decimal num = ((Convert.ToDecimal((object)this.bListDonneeT.Items[7].data[1].donnee) - this._SavPA) + this._PA);
+                object[] Sauvegarde = (object[])Source.ContextDatas;
+                decimal num = ((Convert.ToDecimal((object)this.bListDonneeT.Items[7].data[1].donnee) - (decimal)Sauvegarde[1]) + (decimal)Sauvegarde[3]);
                 this.bListDonneeT.Items[7].data[1].donnee = string.Format("{0:n0}", num);
-                int num2 = ((Convert.ToInt32((object)this.bListDonneeT.Items[7].data[2].donnee) - this._SavQte) + this._Qte);
+                int num2 = ((Convert.ToInt32((object)this.bListDonneeT.Items[7].data[2].donnee) - (int)Sauvegarde[2]) + (int)Sauvegarde[4]);
                 this.bListDonneeT.Items[7].data[2].donnee = num2.ToString();
                 this._SavPA = this._PA;
                 this._SavQte = this._Qte;

@@ -307,6 +307,9 @@ namespace PlanAchat
 			Colonne(this.bListDonneeT, this.bPaMoyT = new Listes.BColumnHeader(), "PA moyen", 90, Listes.ColumnCasing.Normal)});
 			// _Affect y écrit des textes déjà formatés, alignés à droite (comme InfoPlan)
 			this.bPa.ColAlign = this.bQte.ColAlign = this.bPaMoy.ColAlign = this.bPaT.ColAlign = this.bQteT.ColAlign = this.bPaMoyT.ColAlign = System.Drawing.ContentAlignment.MiddleRight;
+			// Le montant et la quantité de la ligne 7 se saisissent dans la zone de saisie 1 (AvRControlNumeriqueString), que lit bListDonnee_ValideEdit
+			this.bPa.ColonneEdit = this.bQte.ColonneEdit = this.bPaT.ColonneEdit = this.bQteT.ColonneEdit = true;
+			this.bPa.TypeSaisie = this.bQte.TypeSaisie = this.bPaT.TypeSaisie = this.bQteT.TypeSaisie = 1;
 			this.bListDonneeT.StyleCase.AddRange(new Listes.BStyle[] { this.bStyle1, this.bStyle2, this.bStyle3, this.bStyle4, this.bStyle5 });
 			this.bListDonneeT.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.bListDonneeT.Name = "bListDonneeT";

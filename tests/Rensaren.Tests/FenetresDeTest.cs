@@ -92,6 +92,16 @@ namespace Rensaren.Tests
             Assert.True(Pump(() => Liste.Items.Count > 0 && !Lit(Liste)), "models");
         }
 
+        /// <summary>Valeur typed in the cell of Liste at row Ligne and column Colonne: its editor opened there, then left for the next cell.</summary>
+        public static void Saisit(Listes.BListView Liste, int Ligne, int Colonne, object Valeur)
+        {
+            Liste.EditCase(Ligne, Colonne);
+            Assert.True(Liste.CaseEditActivate, "no editor in row " + Ligne + ", column " + Colonne);
+            Liste.GetControlSaisie().Donnee = Valeur;
+            Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(Liste, new object[] { Listes.EventArgsEdit.SensValidation.Suivant }));
+        }
+
         /// <summary>The list's own reading (its Traitment, on its thread) still runs.</summary>
         public static bool Lit(Listes.ListeAvecBouton Liste)
         {

@@ -1,94 +1,85 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
-using LienSGBDM;
 using Listes;
-using ObnoTor;
 using PlanAchat;
 using Xunit;
 
 namespace Rensaren.Tests
 {
     /// <summary>
-    /// 060's purchase plan entry (SaisiePLan) on the demo plan of 3_demo.sql, behind the login: the
-    /// plan's brand is chosen, the buyer's allowance is entered on row 7 and saved through the
-    /// server, and a new window reads it back.
+    /// 060's purchase plan entry (SaisiePLan) on the demo plan of 3_demo.sql, behind the login: a
+    /// brand is chosen, the buyer's allowance is typed in row 7 and saved through the server as
+    /// another brand is chosen or « Ok » is clicked.
     /// </summary>
     [Collection("Fenêtres")]
     public class SaisiePlanTests
     {
-        const string Rensaren = "pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren";
         const long NoPlan = 700 * 16384L;
         const BindingFlags Prive = BindingFlags.NonPublic | BindingFlags.Instance;
 
         [Fact]
-        public void AnAllowanceEnteredForTheBrandIsSavedAndReadBack()
+        public void BudgetsTypedForTwoBrandsAreSavedAndThePlansTotalFollowsEachAutomaticSave()
         {
-            RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
-            Pool.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString(Rensaren);
             // A profile of the test's own that may order and enter plans (Mouvement_Commande, PLanAchat_read/write)
-            const long No = 700 * 16384L + 2;
-            BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, " +
-                "workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) VALUES (@n, 'planachat', 'demo', 2, 1, " +
-                "'2000-01-01 00:00:00', '2000-01-01 23:59:59', '0,1,2,3,4,5,6', '1,2,3,4,5,6,7,8,9,10,11,12', '0,1,2,170,214,215', '', 16384)", "@n", No);
-            BaseLocale.Executer(Pool, "UPDATE detplan SET qtesai = 0, pasai = 0 WHERE no_entplan = @p", "@p", NoPlan);
-            try
+            GestionVteFenetresTests.Fenetres("planachat", "0,1,2,170,214,215", 700 * 16384L + 2, "UPDATE detplan SET qtesai = 0, pasai = 0 WHERE no_entplan = 11468800; " +
+                "DELETE FROM detplan WHERE no_entplan = 11468800 AND no_detplan <> 11468800", () =>
             {
-                using (BehindLicence.Service Service = BehindLicence.Start())
-                {
-                    BehindLicence.Login(Service, "planachat", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        Filters.FilterComponent.ReconstructBuildinCategories();
-                        SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
-                        VForm Principale = new VForm();
-                        Principale.Menu = new MainMenu();
-                        WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
-
-                        SaisiePLan Saisie = Ouvre();
-                        BListView Detail = Champ<BListView>(Saisie, "bListDonnee");
-                        // The brand's figures: sales 5 for 60, orders 10 for 120 (as drawn); nothing entered yet
-                        BListViewItem Commandes = Detail.Items.Cast<BListViewItem>().Single(l => Convert.ToString(l.data[0].donnee) == "Commandes");
-                        Assert.Equal(new[] { "120", "10", string.Format("{0:n" + Parametre.CurrentUser.Params.Comportement.TailleDecimal + "}", 12m) },
-                            Enumerable.Range(1, 3).Select(i => Commandes.data[i].formatText((BColumnHeader)Detail.Columns[i])));
-                        Assert.Equal(0, (int)Champ<object>(Saisie, "_SavQte"));
-                        // Row 7 entered: 12 for 150, then Ok saves through the server and closes
-                        Saisie.GetType().GetField("_Qte", Prive).SetValue(Saisie, 12);
-                        Saisie.GetType().GetField("_PA", Prive).SetValue(Saisie, 150m);
-                        Champ<Button>(Saisie, "vOk").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Saisie.IsDisposed));
-
-                        SaisiePLan Relue = Ouvre();
-                        Assert.Equal(12, (int)Champ<object>(Relue, "_SavQte"));
-                        Assert.Equal(150m, (decimal)Champ<object>(Relue, "_SavPA"));
-                        Relue.Close();
-                        Principale.Close();
-                    });
-                }
-                Assert.Equal("12 150", BaseLocale.Lire(Pool, "SELECT qtesai || ' ' || ROUND(pasai) FROM detplan WHERE no_entplan = @p", "@p", NoPlan));
-            }
-            finally
-            {
-                BaseLocale.Executer(Pool, "UPDATE detplan SET qtesai = 0, pasai = 0 WHERE no_entplan = @p; DELETE FROM profil WHERE no_profil = @n", "@p", NoPlan, "@n", No);
-                Pool.CloseConnections();
-            }
+                SaisiePLan Saisie = Ouvre();
+                BListView Total = Champ<BListView>(Saisie, "bListDonneeT"), Detail = Champ<BListView>(Saisie, "bListDonnee");
+                Func<BListView, string> Budget = l => l.Items[7].data[1].donnee + " " + l.Items[7].data[2].donnee;
+                Func<decimal, int, string> Lu = (Montant, Qte) => string.Format("{0:n0} {1}", Montant, Qte);
+                // Demo Wear's budget typed in row 7, then Lin du Nord chosen: the change of brand saves Demo Wear's, which « Total du plan » adds
+                Marque(Saisie, "327680");
+                // (its figures: orders 10 for 120, as drawn)
+                BListViewItem Commandes = Detail.Items.Cast<BListViewItem>().Single(l => Convert.ToString(l.data[0].donnee) == "Commandes");
+                Assert.Equal(new[] { "120", "10", string.Format("{0:n" + Parametre.CurrentUser.Params.Comportement.TailleDecimal + "}", 12m) },
+                    Enumerable.Range(1, 3).Select(i => Commandes.data[i].formatText((BColumnHeader)Detail.Columns[i])));
+                Tape(Detail, 1450m, 95);
+                Marque(Saisie, "8192001");
+                Assert.True(FenetresDeTest.Pump(() => Budget(Total) == Lu(1450m, 95)), Budget(Total));
+                Tape(Detail, 780m, 60);
+                Marque(Saisie, "327680");
+                Assert.True(FenetresDeTest.Pump(() => Budget(Total) == Lu(2230m, 155)), Budget(Total));
+                // Demo Wear's read back, changed, and Lin du Nord's read back in its turn
+                Assert.Equal(Lu(1450m, 95), Budget(Detail));
+                Tape(Detail, 1600m, 110);
+                Marque(Saisie, "8192001");
+                Assert.True(FenetresDeTest.Pump(() => Budget(Total) == Lu(2380m, 170)), Budget(Total));
+                Assert.Equal(Lu(780m, 60), Budget(Detail));
+                Champ<Button>(Saisie, "vOk").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Saisie.IsDisposed));
+                Assert.Equal("327680 1600 110, 8192001 780 60", GestionVteFenetresTests.Ligne("SELECT string_agg(no_marque || ' ' || ROUND(pasai) || ' ' || qtesai, ', ' ORDER BY no_marque) " +
+                    "FROM detplan WHERE no_entplan = @p", "@p", NoPlan)[0]);
+            });
         }
 
-        /// <summary>Opens the demo plan and chooses its brand, as a click in the brand list does.</summary>
+        /// <summary>The demo plan opened by « Modifier » in the list of Stock › Commandes › Plans d'achats.</summary>
         static SaisiePLan Ouvre()
         {
-            SaisiePLan Saisie = new SaisiePLan(NoPlan.ToString());
-            Saisie.Show();
-            BrowseRetract Marques = Champ<BrowseRetract>(Saisie, "bMarque");
-            Assert.True(FenetresDeTest.Pump(() => Marques.Items.Count > 0));
-            Marques.Selected = Enumerable.Range(0, Marques.Items.Count).First(i => Convert.ToString(Marques.GetChampDeReference(i)) == "327680");
-            Marques.AnnounceNewSelection();
-            Assert.True(FenetresDeTest.Pump(() => Champ<BListView>(Saisie, "bListDonnee").Items.Count >= 9));
-            FenetresDeTest.Pump(200);
+            PlanDAchat Liste = GestionVteFenetresTests.Ouvre<PlanDAchat>(new PluginInfos(), "&Stock|&Commandes|&Plans d'achats");
+            GestionVteFenetresTests.Selectionne(Champ<Browse.Browse>(Liste, "browse"), NoPlan.ToString());
+            Champ<Button>(Liste, "vButtonModify").PerformClick();
+            SaisiePLan Saisie = null;
+            Assert.True(FenetresDeTest.Pump(() => (Saisie = Liste.OwnedForms.OfType<SaisiePLan>().FirstOrDefault()) != null));
             return Saisie;
+        }
+
+        /// <summary>The brand No chosen in the plan's brand list, as a click on its row does, once its figures are read.</summary>
+        static void Marque(SaisiePLan Saisie, string No)
+        {
+            BListView Detail = Champ<BListView>(Saisie, "bListDonnee");
+            object Avant = Detail.Items;
+            GestionVteFenetresTests.Selectionne(Champ<BrowseRetract>(Saisie, "bMarque"), No);
+            Assert.True(FenetresDeTest.Pump(() => Detail.Items != Avant && Detail.Items.Count >= 9), "figures of " + No);
+        }
+
+        /// <summary>The budget typed in the entry row (7) of the plan's figures: its amount, then its quantity.</summary>
+        static void Tape(BListView Detail, decimal Montant, int Qte)
+        {
+            FenetresDeTest.Saisit(Detail, 7, 1, Montant);
+            FenetresDeTest.Saisit(Detail, 7, 2, Qte);
         }
 
         static T Champ<T>(object Objet, string Nom)
