@@ -7,7 +7,7 @@ namespace PlanAchat
 {
     /// <summary>
     /// Liste des plans d'achats (entplan, recherchée par AvRechFile.table.PlanAchat) ; un plan s'ouvre
-    /// dans sa saisie SaisiePLan, qui reçoit son numéro.
+    /// dans sa saisie SaisiePLan, qui reçoit son numéro, ou se supprime (mis en quarantaine).
     /// </summary>
     public class PlanDAchat : ManagingWindow
     {
@@ -30,6 +30,18 @@ namespace PlanAchat
                 SaisiePLan Saisie = new SaisiePLan(Convert.ToString(e.ChampDeSelection));
                 Saisie.Owner = this;
                 Saisie.Show();
+            };
+            // « Supprimer » met les plans choisis en quarantaine (GestionBase.Delete.EntPlan) ; la liste est relue ensuite
+            browse.EventSuppression += delegate(object sender, BrowseEventDataArgs e)
+            {
+                RepGestionBase.Replication.Instructions Plans = new RepGestionBase.Replication.Instructions();
+                for (int i = 0; i < ((object[])e.ChampsDeSelection).Length; i++)
+                    Plans.Add(GestionBase.Delete.EntPlan(Convert.ToString(((object[])e.ChampsDeSelection)[i]), Convert.ToString(((object[])e.Quarantaines)[i])));
+                LienSGBDM.SGBDM.SendToReplicateur(this, Text, DalvaFen.Constantes.RepPriorities.Normal, delegate(RepClient.RepMessage Reponse)
+                {
+                    if (Reponse.AnswerCode == RepClient.RepMessaging.RepProtocol.OK) browse.GeneListe();
+                    else logger.RensarenLogs.logs.AddError(new RepGestionBase.RepException(Reponse));
+                }, Plans);
             };
             ClientSize = new System.Drawing.Size(448, 291);
             Intro = "Les plans d'achats d'une collection : les quantités et montants prévus, commandés, vendus et reçus par élément du plan.";

@@ -443,7 +443,7 @@ namespace Rensaren.Tests
         /// Does Faire answering « Oui » to each question it asks; gives back the questions' texts and the errors logged
         /// (which the client shows in error windows).
         /// </summary>
-        static List<string> EnRepondantOui(Action Faire)
+        internal static List<string> EnRepondantOui(Action Faire)
         {
             List<string> Vus = new List<string>();
             logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Vus) Vus.Add("erreur : " + Entry.Message + " " + Entry.ExMessage); };

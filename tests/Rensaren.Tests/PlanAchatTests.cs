@@ -79,6 +79,27 @@ namespace Rensaren.Tests
         }
 
         [Xunit.Fact]
+        public void APlanDeletedFromTheListLeavesIt()
+        {
+            GestionVteFenetresTests.Fenetres("plans", "0,1,2,214,215", NoProfil, "UPDATE entplan SET quarantaine = 0 WHERE no_entplan = 11468800", () =>
+            {
+                PlanDAchat Liste = GestionVteFenetresTests.Ouvre<PlanDAchat>(new PluginInfos(), "&Stock|&Commandes|&Plans d'achats");
+                Browse.Browse Plans = (Browse.Browse)Liste.Controls.Find("browse", true)[0];
+                GestionVteFenetresTests.Selectionne(Plans, "11468800");
+                // « Supprimer », answered « Oui »: the demo plan is set aside (quarantaine) and the list no longer shows it
+                System.Collections.Generic.List<string> Vus = GestionVteFenetresTests.EnRepondantOui(() =>
+                {
+                    ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonDelete", true)[0]).PerformClick();
+                    Xunit.Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Plans) && !System.Linq.Enumerable.Any(System.Linq.Enumerable.Range(0, Plans.Items.Count),
+                        i => System.Convert.ToString(Plans.GetChampDeReference(i)) == "11468800")), "the plan still listed");
+                });
+                Xunit.Assert.Single(Vus);
+                Xunit.Assert.Equal(1, System.Convert.ToInt32(GestionVteFenetresTests.Ligne("SELECT quarantaine FROM entplan WHERE no_entplan = @p", "@p", 11468800L)[0]));
+                Liste.Close();
+            });
+        }
+
+        [Xunit.Fact]
         public void BudgetEtAchatsShowsTheStoresDefaultPlanAndRecalculatesIt()
         {
             RepGestionSQL.SqlConnectionsPool Pool = new RepGestionSQL.SqlConnectionsPool();
