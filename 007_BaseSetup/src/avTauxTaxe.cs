@@ -22,6 +22,7 @@ namespace BaseSetup
         private Button vSupprimer = new Button();
         private MagicNumber _Taxe = null;
         private MetierGroupeTaxe _Metier = null;
+        private bool _Efface = false;
 
         public avTauxTaxe()
         {
@@ -36,8 +37,11 @@ namespace BaseSetup
             vAjouter.SetBounds(198, 197, 98, 24);
             vSupprimer.Text = LoadPack.Translate("Supprimer");
             vSupprimer.SetBounds(198, 225, 98, 24);
+            // Un taux effacé n'ajoute rien : Mono rend à la saisie quittée vide sa dernière valeur
+            vTaux.Validating += delegate { _Efface = vTaux.Text.Trim() == ""; };
             vAjouter.Click += delegate
             {
+                if (_Efface || vTaux.Text.Trim() == "") return;
                 _Metier.AddTauxTaxe(_Taxe, vDate.Value, vTaux.Value / 100);
                 Remplit();
             };

@@ -356,18 +356,45 @@ namespace Rensaren.Tests
                 // A profile who may also keep the taxes (Params_ReadTaxe, Params_WriteTaxe)
                 Caisse("0,1,2,65,15,36", PortTicket => EntreesDeMenuTests.SansErreur(() =>
                 {
-                    // Base de travail › Taxes, the demo VAT « tva taux normal » opened by « Modifier »: 5.5 % from today, « Valider »
+                    // Base de travail › Taxes, the demo VAT « tva taux normal » opened by « Modifier », its rates changed (by
+                    // their date, the rate typed, « Ajouter » clicked), « Valider »
                     Form Liste = BaseSetupMenuTests.Ouvre(BaseSetupMenuTests.Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamTaxes)));
-                    BaseSetup.ParamGroupe_TaxeModif Fiche = BaseSetupMenuTests.Modifie(Liste, (Lignes, i) => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992");
-                    BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
-                    Tva.Controls.OfType<DateTimePicker>().Single().Value = DateTime.Today;
-                    Tva.Controls.OfType<NumericUpDown>().Single().Value = 5.5m;
-                    Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter").PerformClick();
-                    Fiche.SaveData();
-                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    Action<Action<BaseSetup.avTauxTaxe, ListBox>> Modifie = Change =>
+                    {
+                        BaseSetup.ParamGroupe_TaxeModif Fiche = BaseSetupMenuTests.Modifie(Liste, (Lignes, i) => Convert.ToString(Lignes.GetChampDeReference(i)) == "212992");
+                        BaseSetup.avTauxTaxe Tva = (BaseSetup.avTauxTaxe)Fiche.Controls.Find("avTva", true).Single();
+                        Assert.True(FenetresDeTest.Pump(() => Tva.vCheckBox1.Checked), "read");
+                        Change(Tva, Tva.Controls.OfType<ListBox>().Single());
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                    };
+                    Action<BaseSetup.avTauxTaxe, DateTime, string> Ajoute = (Tva, Du, Taux) =>
+                    {
+                        Tva.Controls.OfType<DateTimePicker>().Single().Value = Du;
+                        // (its box emptied and the rate typed key by key, as the keyboard gives them)
+                        TextBox Saisie = Tva.Controls.OfType<NumericUpDown>().Single().Controls.OfType<TextBox>().Single();
+                        Saisie.Focus();
+                        while (Saisie.Text != "") Saisie.Text = Saisie.Text.Substring(0, Saisie.Text.Length - 1);
+                        for (int i = 1; i <= Taux.Length; i++) Saisie.Text = Taux.Substring(0, i);
+                        FenetresDeTest.Clic(Tva.Controls.OfType<Button>().Single(b => b.Text == "Ajouter"));
+                        FenetresDeTest.Pump(200);
+                    };
+                    Modifie((Tva, Taux) => Ajoute(Tva, DateTime.Today, "100"));
+                    Modifie((Tva, Taux) =>
+                    {
+                        // Today's 100 % deleted; 7 % then 5.5 % given today, the second replacing the first; the rate field emptied
+                        // and « Ajouter » clicked: nothing added
+                        Taux.SelectedIndex = 1;
+                        Tva.Controls.OfType<Button>().Single(b => b.Text == "Supprimer").PerformClick();
+                        Ajoute(Tva, DateTime.Today, "7");
+                        Ajoute(Tva, DateTime.Today, 5.5m.ToString());
+                        Ajoute(Tva, DateTime.Today.AddDays(1), "");
+                        Assert.Equal(new[] { string.Format("{0:0.00} % du {1:d}", 20m, new DateTime(2014, 1, 1)), string.Format("{0:0.00} % du {1:d}", 5.5m, DateTime.Today) },
+                            Taux.Items.Cast<object>().Select(Taux.GetItemText));
+                    });
                     Liste.Close();
 
-                    // The shirt's S and M sold at the till then take it
+                    // The shirt's S and M sold at the till then take 5.5 % alone
                     AutoVente Fenetre;
                     OVentes Vente = Vendre(out Fenetre);
                     long NDebit = Fenetre.ValeurNDebit;

@@ -126,7 +126,7 @@ namespace GestionBase.ClassWrite
         public void SetDate_Ref(DateTime Date_Ref, string AliasTaxe)
         {
             _Date_Ref = Date_Ref;
-            AddOn = string.Format("{1}.date IN (SELECT MAX(tt.date) FROM tauxtaxe AS tt WHERE tt.date <= '{0}' AND tt.no_taxe = {2}.no_taxe AND tt.quarantaine = '{3}') AND {1}.no_taxe = {2}.no_taxe",
+            AddOn = string.Format("{1}.date IN (SELECT MAX(tt.date) FROM tauxtaxe AS tt WHERE tt.date <= '{0}' AND tt.no_taxe = {2}.no_taxe AND tt.quarantaine = '{3}') AND {1}.quarantaine = '{3}' AND {1}.no_taxe = {2}.no_taxe",
                 DalvaFen.StringSQL.FormatSQLDate(_Date_Ref), this.GetAliasTable(), AliasTaxe, (int)TypeQuarantaine.DeQuarantaine);
         }
     }

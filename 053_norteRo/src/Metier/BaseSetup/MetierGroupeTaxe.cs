@@ -76,9 +76,16 @@ namespace norteRo.Metier.BaseSetup
             return Liste;
         }
 
-        /// <summary>Ajoute un taux (une fraction : 0.2 pour 20 %) à la taxe, applicable à partir de Date ; rend son identifiant</summary>
+        /// <summary>Ajoute un taux (une fraction : 0.2 pour 20 %) à la taxe, applicable à partir de Date, ou remplace
+        /// celui qu'elle a à cette date ; rend son identifiant</summary>
         public MagicNumber AddTauxTaxe(MagicNumber Taxe, DateTime Date, decimal Taux)
         {
+            foreach (TauxTaxe Existant in GetTauxTaxe(Taxe))
+                if (Existant.Date == Date.Date)
+                {
+                    TauxDe(Taxe)[Existant.MagicRef]["taux"] = Taux;
+                    return Existant.MagicRef;
+                }
             TClassTable Ligne = Taxes[Taxe].GetTables("tauxtaxe").AddNewClassTable();
             Ligne["date"] = Date.Date;
             Ligne["date_debut"] = Date.Date;
