@@ -17,8 +17,8 @@ namespace SaisieCodeBarres
 {
     /// <summary>
     /// Saisie des codes barres d'une entête (réception, retour) : chaque code lu est écrit avec sa
-    /// quantité ; le premier crée l'entête. À la fermeture l'entête est marquée à mettre à jour et
-    /// la liste des saisies propose sa mise à jour.
+    /// quantité ; le premier crée l'entête ; une ligne lue par erreur se supprime. À la fermeture
+    /// l'entête est marquée à mettre à jour et la liste des saisies propose sa mise à jour.
     /// </summary>
     public abstract class SaisieLignesCodes : VForm
     {
@@ -53,6 +53,9 @@ namespace SaisieCodeBarres
             VButton vAjouter = new VButton();
             vAjouter.Text = LoadPack.Translate("&Ajouter");
             vAjouter.Click += delegate { Ajouter(); };
+            VButton vSupprimer = new VButton();
+            vSupprimer.Text = LoadPack.Translate("&Supprimer");
+            vSupprimer.Dock = DockStyle.Bottom;
             vPanelSaisie.Controls.Add(controlCodeBarres);
             vPanelSaisie.Controls.Add(vNumQte);
 
@@ -62,6 +65,8 @@ namespace SaisieCodeBarres
             browseCb.SqlChampDeReference = "t.no_" + TableLignes;
             browseCb.AjouteColonne("t.code", "Code barres", 160, ColumnCasing.Normal);
             browseCb.AjouteColonne("t.qte_d", "Quantité", 80, ColumnCasing.Entier);
+            browseCb.BSupprimer = vSupprimer;
+            browseCb.EventSuppression += delegate (object sender, BrowseEventDataArgs e) { Supprimer(e); };
 
             VButton vFermer = new VButton();
             vFermer.Text = LoadPack.Translate("&Fermer");
@@ -69,6 +74,7 @@ namespace SaisieCodeBarres
             vFermer.Click += delegate { Close(); };
             Controls.Add(browseCb);
             Controls.Add(vPanelSaisie);
+            Controls.Add(vSupprimer);
             Controls.Add(vFermer);
             vPanelSaisie.Controls.Add(vAjouter);
             AcceptButton = vAjouter;
@@ -98,6 +104,8 @@ namespace SaisieCodeBarres
         protected abstract Instruction InstructionEntete(string Code, int Qte);
         /// <summary>Une ligne de l'entête existante.</summary>
         protected abstract Instruction InstructionLigne(string Code, int Qte);
+        /// <summary>La suppression (mise en quarantaine) d'une ligne lue.</summary>
+        protected abstract Instruction InstructionSuppression(string No, string Quarantaine);
         /// <summary>La liste des saisies à rafraîchir (null hors de la liste).</summary>
         protected abstract ListeSaisie ToRefresh { get; }
 
@@ -115,10 +123,18 @@ namespace SaisieCodeBarres
             string Code = controlCodeBarres.Text.Trim();
             int Qte = Convert.ToInt32(vNumQte.Value);
             Instruction instruc = Reference == "" ? InstructionEntete(Code, Qte) : InstructionLigne(Code, Qte);
-            SGBDM.SendToReplicateur(this, LoadPack.Translate("Ajout du code barres"), new SGBDM.SendToReplicateurEndOperationHandler(ApresAjout), instruc);
+            SGBDM.SendToReplicateur(this, LoadPack.Translate("Ajout du code barres"), new SGBDM.SendToReplicateurEndOperationHandler(ApresEcriture), instruc);
         }
 
-        private void ApresAjout(RepMessage Message)
+        private void Supprimer(BrowseEventDataArgs e)
+        {
+            Instructions instrucs = new Instructions();
+            for (int i = 0; i < e.ChampsDeSelection.Length; i++)
+                instrucs.Add(InstructionSuppression(Convert.ToString(e.ChampsDeSelection[i]), Convert.ToString(e.Quarantaines[i])));
+            SGBDM.SendToReplicateur(this, LoadPack.Translate("Suppression de codes barres"), new SGBDM.SendToReplicateurEndOperationHandler(ApresEcriture), instrucs);
+        }
+
+        private void ApresEcriture(RepMessage Message)
         {
             if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new logger.UEG_Exception((uint)GestionBase.DelosException.ErreurInterne, Message.StrErr);

@@ -208,14 +208,14 @@ namespace Rensaren.Tests
             return Saisie;
         }
 
-        /// <summary>Texte typed in the field key by key, as a user types it over the value it shows (selected).</summary>
+        /// <summary>Texte typed in the field key by key (SendKeys' keys), as a user types it over the value it shows (selected).</summary>
         private static void Tape(UpDownBase Champ, string Texte)
         {
             ClaviersTactilesTests.Active(Champ.FindForm());
             Champ.Focus();
             Champ.Select(0, Champ.Text.Length);
-            SendKeys.Send(Texte);
-            Assert.True(FenetresDeTest.Pump(() => Champ.Text == Texte), Champ.Text);
+            SendKeys.SendWait(Texte);
+            Assert.True(FenetresDeTest.Pump(() => Champ.Text == Texte.Replace("{ENTER}", "")), Champ.Text);
         }
 
         /// <summary>The entry's fields: its code, its number boxes (quantity first), its Ajouter.</summary>
@@ -302,6 +302,68 @@ namespace Rensaren.Tests
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l; " +
                         "UPDATE article SET pa = 12, pa_hc = 12, pamp = 12, pva = 39.90 WHERE no_critmod = 327680 AND no_magasin = 16384; UPDATE article SET pa = 5, pa_hc = 5, pamp = 5, pva = 15 WHERE no_critmod = 180224; " +
                         "UPDATE critmod SET premiere_date_liv = '2026-03-02', derniere_date_liv = '2026-04-15' WHERE no_critmod = 327680; UPDATE critmod SET premiere_date_liv = NULL, derniere_date_liv = NULL WHERE no_critmod = 180224", "l", Libelle);
+                }
+            }
+        }
+
+        [Fact]
+        public void AWrongLineScannedInAReceptionAReturnAndAnInventoryIsRemovedBeforeTheUpdate()
+        {
+            const long No = 990061006L;
+            string Libelle = "saisie " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Profil(Service.Daemon.SqlPool, No, "saisies", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+                Func<string, string> Lues = Table => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, string.Format("SELECT string_agg(t.code || ' ' || t.qte_d, ', ' ORDER BY t.no_{0}code) " +
+                    "FROM {0}code AS t JOIN ent{0}bar AS e ON e.no_ent{0}bar = t.no_ent{0}bar WHERE e.libelle = @l AND t.quarantaine = 0", Table), "l", Libelle));
+                try
+                {
+                    BehindLicence.Login(Service, "saisies", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        // Stock › Saisie par codes barres; its questions answered: a removal confirmed, « MAJ ? » at an entry's close refused
+                        ListeSaisie Liste = OuvreLaListe(typeof(ListeSaisieAll));
+                        Timer Reponses = new Timer { Interval = 100 };
+                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = Boite.Text == "MAJ ?" ? DialogResult.No : DialogResult.Yes; };
+                        Reponses.Start();
+                        Action<Control, string, string> Choisit = (Entete, Nom, Choix) =>
+                        {
+                            AvTextBox.AvRechFile Champ_ = Champ<AvTextBox.AvRechFile>(Entete, Nom);
+                            Champ_.Choix = Choix;
+                            Assert.True(FenetresDeTest.Pump(() => Champ_.Text != ""), Nom);
+                        };
+                        Action<Control> Magasin = Entete => Choisit(Entete, "AvRechFileMagasin", "16384");
+                        foreach (Tuple<Form, string> Saisie in new Func<Tuple<Form, string>>[] {
+                            () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete => { Magasin(Entete); Choisit(Entete, "AvRechFileCollection", "327680"); }), "rec"),
+                            () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Retours.SaisieRetour>(Liste.browseRet, Libelle, Magasin), "mvt"),
+                            () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Inventaire.SaisieInventaire>(Liste.browseInv, Libelle, Magasin), "inv") }.Select(f => f()))
+                        {
+                            // the shirt's S and M, their quantities typed (the first one's confirmed by Enter), and the t-shirt by mistake; the t-shirt's line
+                            // selected, « Supprimer »
+                            Scanne(Saisie.Item1, "2001474560012", "1{ENTER}");
+                            Scanne(Saisie.Item1, "2001474560029", "3");
+                            Scanne(Saisie.Item1, "2001802240012", "2");
+                            Browse.Browse Lignes = Saisie.Item1.Controls.OfType<Browse.Browse>().Single();
+                            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 3 && !FenetresDeTest.Lit(Lignes)), "lines");
+                            Lignes.Selected = Enumerable.Range(0, 3).Single(i => Convert.ToString(Lignes.Items[i].data[0].donnee) == "2001802240012");
+                            Lignes.AnnounceNewSelection();
+                            Button Supprimer = Saisie.Item1.Controls.OfType<Button>().Single(b => b.Text == "&Supprimer");
+                            Assert.True(FenetresDeTest.Pump(() => Supprimer.Enabled && FenetresDeTest.EnVueEntier(Supprimer)), "Supprimer");
+                            FenetresDeTest.Clic(Supprimer);
+                            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 2 && !FenetresDeTest.Lit(Lignes)), "removed");
+                            Assert.Equal("2001474560012 1, 2001474560029 3", Lues(Saisie.Item2));
+                            Saisie.Item1.Close();
+                            Assert.True(FenetresDeTest.Pump(() => Saisie.Item1.IsDisposed && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)), "closed");
+                        }
+                    });
+                }
+                finally
+                {
+                    foreach (string Table in new[] { "rec", "mvt", "inv" })
+                        BaseLocale.Executer(Service.Daemon.SqlPool, string.Format("DELETE FROM {0}code WHERE no_ent{0}bar IN (SELECT no_ent{0}bar FROM ent{0}bar WHERE libelle = @l); DELETE FROM ent{0}bar WHERE libelle = @l", Table), "l", Libelle);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", No);
                 }
             }
         }

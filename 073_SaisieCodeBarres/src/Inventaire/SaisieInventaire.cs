@@ -40,6 +40,11 @@ namespace SaisieCodeBarres.Inventaire
             return GestionBase.Add.InvCode(Code, Qte, _DatasInv.Reference);
         }
 
+        protected override Instruction InstructionSuppression(string No, string Quarantaine)
+        {
+            return GestionBase.Delete.InvCode(No, Quarantaine);
+        }
+
         protected override ListeSaisie ToRefresh
         {
             get { return _DatasInv.ToRefresh; }

@@ -41,6 +41,11 @@ namespace SaisieCodeBarres.Receptions
             return GestionBase.Add.RecCode(Code, Qte, vNumPA.Value, vNumPV.Value, _DatasRec.Reference);
         }
 
+        protected override Instruction InstructionSuppression(string No, string Quarantaine)
+        {
+            return GestionBase.Delete.RecCode(No, Quarantaine);
+        }
+
         protected override ListeSaisie ToRefresh
         {
             get { return _DatasRec.ToRefresh; }

@@ -32,6 +32,11 @@ namespace SaisieCodeBarres.Retours
             return GestionBase.Add.MvtCode(Code, Qte, _DatasRet.Reference);
         }
 
+        protected override Instruction InstructionSuppression(string No, string Quarantaine)
+        {
+            return GestionBase.Delete.MvtCode(No, Quarantaine);
+        }
+
         protected override ListeSaisie ToRefresh
         {
             get { return _DatasRet.ToRefresh; }
