@@ -50,6 +50,17 @@ namespace Rensaren.Tests
             return Bulle == null ? null : (string)typeof(VCtrlHotSpot).GetField("_Title", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bulle);
         }
 
+        /// <summary>A new card type's record, opened by « Créer » of the list (Fenetre), named Nom, of the kind Type</summary>
+        private static ParamTypeCarteModif Nouveau(Clients.PlugInfos Module, string Nom, TypeCarte Type, out Templates.ManagingWindow Fenetre)
+        {
+            Fenetre = Liste(Module);
+            ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
+            ParamTypeCarteModif Carte = Fiche();
+            ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
+            ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = Type;
+            return Carte;
+        }
+
         /// <summary>The record of a new customer, opened by « Créer » of Clients › Fiche clients (Fiches)</summary>
         private static Clients.ClientsModif NouvelleFiche(Clients.PlugInfos Module, out Clients.ListeClients Fiches)
         {
@@ -325,11 +336,8 @@ namespace Rensaren.Tests
                 ClientsTests.FicheClient((Principale, Module) =>
                 {
                     // A « Carte de remise » at 10 %: each validity kind shows its field, its days or its date
-                    Templates.ManagingWindow Fenetre = Liste(Module);
-                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
-                    ParamTypeCarteModif Carte = TypeCarteTests.Fiche();
-                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
-                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Remise;
+                    Templates.ManagingWindow Fenetre;
+                    ParamTypeCarteModif Carte = Nouveau(Module, Nom, TypeCarte.Remise, out Fenetre);
                     ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vNumericRemise").Value = 10;
                     MelnoBex.AvComboBoxEnum Validite = ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avValidite");
                     Control Jours = ClientsTests.Champ<Control>(Carte, "vNumericNbj"), Date = ClientsTests.Champ<Control>(Carte, "vScriptDate");
@@ -367,11 +375,8 @@ namespace Rensaren.Tests
                 ClientsTests.FicheClient((Principale, Module) =>
                 {
                     // A « Carte à points »: one tier of 5 visits giving 10 points, typed in its cells; 5 « Points à la création »
-                    Templates.ManagingWindow Fenetre = Liste(Module);
-                    ClientsTests.Champ<Button>(Fenetre, "vButtonCreate").PerformClick();
-                    ParamTypeCarteModif Carte = Fiche();
-                    ClientsTests.Champ<Control>(Carte, "vLibelle").Text = Nom;
-                    ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avTypeCarte").SelectedItem = TypeCarte.Point;
+                    Templates.ManagingWindow Fenetre;
+                    ParamTypeCarteModif Carte = Nouveau(Module, Nom, TypeCarte.Point, out Fenetre);
                     ClientsTests.Champ<MelnoBex.AvComboBoxEnum>(Carte, "avPointDeclancheur").SelectedItem = Declancheur.TicketSimple;
                     ClientsTests.Champ<MelnoBex.VNumericUpDown>(Carte, "vPointPaliers").Value = 1;
                     Listes.BListView Paliers = ClientsTests.Champ<Listes.BListView>(Carte, "ListePointSeuil");
