@@ -817,6 +817,8 @@ namespace Browse
 			}
 			object[] champ = Item.data[col].donnee as object[];
 			if (champ == null) champ = new object[] { Item.data[col].donnee };
+			// Le format lit les champs tels que lus : un niveau absent (jointure vide) est DBNull
+			champ = Array.ConvertAll(champ, v => v ?? DBNull.Value);
 			object[] refs, quarantaines;
 			object[] niveaux = TreeFormat(this, champ, out refs, out quarantaines);
 			int dernier = niveaux.Length - 1;
@@ -841,7 +843,8 @@ namespace Browse
 				pere = noeud;
 			}
 			Item.data[col].donnee = niveaux.Length > 0 ? niveaux[dernier] : null;
-			if (refs != null && dernier < refs.Length && refs[dernier] != null)
+			// Un niveau sans référence propre (la feuille) garde celle de sa ligne
+			if (refs != null && dernier < refs.Length && Convert.ToString(refs[dernier]) != "")
 				Item.data[Columns.Count].donnee = refs[dernier];
 			if (_Quarantaine && quarantaines != null && dernier < quarantaines.Length)
 				Item.data[Columns.Count + 1].donnee = quarantaines[dernier];

@@ -40,6 +40,14 @@ namespace TemplateRecord
 		}
 
 		/// <summary>
+		/// L'objet métier, sans lecture, qui donne les instructions de suppression (par défaut celui de la création).
+		/// </summary>
+		protected virtual CMetier SuppressionMetier()
+		{
+			return CreationMetier();
+		}
+
+		/// <summary>
 		/// Surcharge à effectuer pour implementer la lecture de l'objet metier à afficher.
 		/// </summary>
 		protected virtual CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
@@ -99,7 +107,7 @@ namespace TemplateRecord
 		/// </summary>
 		protected override void DeletingData(Traitment DeleteTraitment, object[] reference, object[] Quarantaine)
 		{
-			CMetier Metier = CreationMetier();
+			CMetier Metier = SuppressionMetier();
 			Replication.Instructions Instructions = new Replication.Instructions();
 			for (int i = 0; i < reference.Length; i++)
 			{

@@ -180,18 +180,24 @@ namespace Rensaren.Tests
                 if (Reste != null)
                 {
                     Lignes.Selected = Rang(Lignes, Changee);
-                    using (Timer Reponses = new Timer { Interval = 100 })
-                    {
-                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
-                        Reponses.Start();
-                        ((Button)Liste.Controls.Find("vButtonDelete", true).Single()).PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Reste(Reference) == 0, 20000), "deleted");
-                    }
+                    Supprime(Liste, () => Reste(Reference) == 0);
                 }
                 Liste.Close();
                 lock (Erreurs) Assert.True(Erreurs.Count == 0, string.Join(" | ", Erreurs));
             }
             finally { RensarenLogs.logs.NewLogError -= Journal; }
+        }
+
+        /// <summary>« Supprimer » of the list on its selected row, answered yes, until Fait holds</summary>
+        static void Supprime(Form Liste, Func<bool> Fait)
+        {
+            using (Timer Reponses = new Timer { Interval = 100 })
+            {
+                Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                Reponses.Start();
+                ((Button)Liste.Controls.Find("vButtonDelete", true).Single()).PerformClick();
+                Assert.True(FenetresDeTest.Pump(Fait, 20000), "deleted");
+            }
         }
 
         static long Compte(string Requete, params object[] Valeurs)
@@ -853,6 +859,123 @@ namespace Rensaren.Tests
             finally
             {
                 BaseSetupTests.Sql("DELETE FROM niveau2 WHERE libelle = @p0", Libelle);
+            }
+        }
+
+        /// <summary>The field Nom (vTextBoxCode, vTextBoxLibelle) of a record of the classification tree</summary>
+        static TextBox Saisie(Control Fiche, string Nom)
+        {
+            return (TextBox)typeof(BaseSetup.ParamRFSNiveauModif).GetField(Nom, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Fiche);
+        }
+
+        /// <summary>What a sub-family record proposes to its models: grid, label, season, tax group</summary>
+        static BaseSetup.ChoixProposes Proposes(Control Fiche)
+        {
+            return (BaseSetup.ChoixProposes)typeof(BaseSetup.ParamRFSRFSModif).GetField("Proposes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Fiche);
+        }
+
+        /// <summary>A record of the classification tree (rayon, famille, sous-famille) opened by « Modifier » on the row of the reference
+        /// Reference, once Lu holds: its labels read whole, each field of its page whole in sight</summary>
+        static T Classification<T>(Form Arbre, string Reference, Func<T, bool> Lu) where T : Control
+        {
+            T Fiche = Modifie<T>(Arbre, (Lignes, i) => Convert.ToString(Lignes.GetChampDeReference(i)) == Reference);
+            Assert.True(FenetresDeTest.Pump(() => Lu(Fiche)), Reference + " read: " + Saisie(Fiche, "vTextBoxCode").Text + " " + Saisie(Fiche, "vTextBoxLibelle").Text);
+            Lisible(Fiche);
+            Assert.All(Descendants(Champ<Control>(Fiche, "vTabPageFiche")).Where(c => c.Visible), c => Assert.True(FenetresDeTest.EnVueEntier(c)
+                && (!(c is Label) || c.Height >= TextRenderer.MeasureText(c.Text, c.Font).Height), c.Name + " " + c.Text + " " + c.Bounds));
+            return Fiche;
+        }
+
+        [Fact]
+        public void TheDemoSubFamiliesOpenFilledFromTheTreeAndOneKeepsItsNewLabelAndTaxGroup()
+        {
+            try
+            {
+                Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
+                    Form Arbre = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamRFS)));
+                    // The department and the family of the demo, then its shirts
+                    Classification<BaseSetup.ParamRFSRayonModif>(Arbre, "R16384", f => Saisie(f, "vTextBoxLibelle").Text == "vêtements").FindForm().Close();
+                    Classification<BaseSetup.ParamRFSFamilleModif>(Arbre, "F16384", f => Saisie(f, "vTextBoxLibelle").Text == "hommes").FindForm().Close();
+                    BaseSetup.ParamRFSRFSModif Fiche = Classification<BaseSetup.ParamRFSRFSModif>(Arbre, "16384", f => Saisie(f, "vTextBoxCode").Text == "C" && Saisie(f, "vTextBoxLibelle").Text == "chemises");
+                    Assert.Equal("Modification d'une sous-famille", Fiche.FindForm().Text);
+                    BaseSetup.ChoixProposes Choix = Proposes(Fiche);
+                    Assert.Equal(new[] { 0L, 180224, 0, 212992 }, new[] { Choix.avGrille.ChoixNo, Choix.avEtiquette.ChoixNo, Choix.avSaison.ChoixNo, Choix.avGroupeTaxe.ChoixNo });
+                    Fiche.FindForm().Close();
+                    // The carriers' shipping charges: label and tax group changed, the grid and season it lacks given, « Valider »
+                    Fiche = Classification<BaseSetup.ParamRFSRFSModif>(Arbre, "91750400", f => Saisie(f, "vTextBoxCode").Text == "P" && Saisie(f, "vTextBoxLibelle").Text == "frais de port");
+                    Saisie(Fiche, "vTextBoxLibelle").Text = "Frais d'envoi";
+                    Choix = Proposes(Fiche);
+                    Choix.avGroupeTaxe.ChoixNo = Choix.avEtiquette.ChoixNo = 180224;
+                    Choix.avGrille.ChoixNo = 91750400;
+                    Choix.avSaison.ChoixNo = 327680;
+                    Fiche.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved");
+                    Arbre.Close();
+                }));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM sous_famille WHERE no_sous_famille = 91750400 AND libelle = 'frais d''envoi' AND no_groupe_taxe = 180224"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE sous_famille SET code_rfs = 'vhp', code_sous_famille = 'p', libelle = 'frais de port', no_groupe_taxe = NULL, no_etiquette = NULL, no_grille_taille = NULL, no_saison = NULL WHERE no_sous_famille = 91750400");
+            }
+        }
+
+        [Fact]
+        public void AFamilyAndASubFamilyCreatedFromTheTreeAreDeleted()
+        {
+            try
+            {
+                Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos());
+                    Form Arbre = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamRFS)));
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Arbre, "browse");
+                    Func<string, Func<Listes.BListViewItem, bool>> De = Reference => l => Convert.ToString(l.data[Lignes.Columns.Count].donnee) == Reference;
+                    // « Créer » on the row of the reference Parent, the record (its code and label typed, then Remplit) saved: its number
+                    Func<string, string, string, string, Action<Control>, string> Cree = (Parent, Code, Libelle, Table, Remplit) =>
+                    {
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, De(Parent)) >= 0), "listed " + Parent);
+                        Lignes.Selected = Rang(Lignes, De(Parent));
+                        Champ<Button>(Arbre, "vButtonCreate").PerformClick();
+                        BaseSetup.ParamRFSNiveauModif Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(Descendants).OfType<BaseSetup.ParamRFSNiveauModif>().FirstOrDefault()) != null), "record");
+                        Saisie(Fiche, "vTextBoxCode").Text = Code;
+                        Saisie(Fiche, "vTextBoxLibelle").Text = Libelle;
+                        Remplit(Fiche);
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved " + Libelle);
+                        return Compte("SELECT no_" + Table + " FROM " + Table + " WHERE libelle = @p0", Libelle.ToLower()).ToString();
+                    };
+                    // « Supprimer » on the row of the reference Ligne (put in quarantine), the tree then read again
+                    int Lectures = 0;
+                    Lignes.ApresConstructionListe += (s, e) => Lectures++;
+                    Action<string, string, string> Supprimee = (Ligne, Table, No) =>
+                    {
+                        Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Lignes) && Rang(Lignes, De(Ligne)) >= 0), "listed " + Ligne);
+                        Lignes.Selected = Rang(Lignes, De(Ligne));
+                        int Avant = Lectures;
+                        Supprime(Arbre, () => Compte("SELECT quarantaine FROM " + Table + " WHERE no_" + Table + " = @p0", long.Parse(No)) == 1 && Lectures > Avant && !FenetresDeTest.Lit(Lignes));
+                    };
+                    // A family of the department « vêtements », then a sub-family of its family « hommes »
+                    string Famille = Cree("R16384", "Z", "Femmes", "famille", Fiche => { });
+                    Supprimee("F" + Famille, "famille", Famille);
+                    string SousFamille = Cree("F16384", "P2", "Pantalons", "sous_famille", Fiche =>
+                    {
+                        BaseSetup.ChoixProposes Choix = Proposes(Fiche);
+                        Choix.avGrille.ChoixNo = Choix.avSaison.ChoixNo = 327680;
+                        Choix.avEtiquette.ChoixNo = 180224;
+                        Choix.avGroupeTaxe.ChoixNo = 212992;
+                    });
+                    Supprimee(SousFamille, "sous_famille", SousFamille);
+                    Arbre.Close();
+                }));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM sous_famille WHERE libelle = 'pantalons'");
+                BaseSetupTests.Sql("DELETE FROM famille WHERE libelle = 'femmes'");
             }
         }
     }

@@ -29,6 +29,11 @@ namespace BaseSetup
             return _MetierFamille;
         }
 
+        protected override CMetier SuppressionMetier()
+        {
+            return MetierFamille.CreateFromDelete();
+        }
+
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
         {
             _MetierFamille = MetierFamille.LoadFromFamille(new ContexteFrontEnd(LoadingTraitment), NoReference(), null);

@@ -23,12 +23,12 @@ namespace BaseSetup
         {
             VLabel LabelCode = new VLabel();
             LabelCode.Text = LoadPack.Translate("&Code");
-            LabelCode.SetBounds(6, 23, 80, 13);
+            LabelCode.SetBounds(6, 22, 80, 16);
             vTextBoxCode.SetBounds(90, 20, 40, 20);
             vTextBoxCode.MaxLength = LongueurCode;
             VLabel LabelLibelle = new VLabel();
             LabelLibelle.Text = LoadPack.Translate("&Libellé");
-            LabelLibelle.SetBounds(6, 49, 80, 13);
+            LabelLibelle.SetBounds(6, 48, 80, 16);
             vTextBoxLibelle.SetBounds(90, 46, 220, 20);
             vGroupMain.Text = Titre;
             vGroupMain.Dock = DockStyle.Fill;
@@ -43,6 +43,12 @@ namespace BaseSetup
         protected string NoReference()
         {
             return Convert.ToString(_Reference).TrimStart('R', 'F');
+        }
+
+        /// <summary>Les lignes supprimées de l'arbre, sans la lettre de leur niveau</summary>
+        protected override void DeletingData(DesignProgress.Traitment DeleteTraitment, object[] reference, object[] Quarantaine)
+        {
+            base.DeletingData(DeleteTraitment, Array.ConvertAll(reference, r => (object)Convert.ToString(r).TrimStart('R', 'F')), Quarantaine);
         }
 
         /// <summary>Erreurs communes des trois niveaux : 1 libellé vide, 2 code vide</summary>

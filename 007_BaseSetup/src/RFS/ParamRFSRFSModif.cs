@@ -24,7 +24,7 @@ namespace BaseSetup
 
         public ParamRFSRFSModif() : base(LoadPack.Translate("Sous-famille"), 2)
         {
-            Height = 80 + Proposes.Place(vGroupMain, 72);
+            Height += Proposes.Place(vGroupMain, 72);
         }
 
         protected override string GetSQLTableName() { return "sous_famille"; }
@@ -35,6 +35,11 @@ namespace BaseSetup
         {
             _MetierSousFamille = MetierSousFamille.CreateFromFamille(new ContexteFrontEnd(new ProgressTraitment()), No_Famille, null);
             return _MetierSousFamille;
+        }
+
+        protected override CMetier SuppressionMetier()
+        {
+            return MetierSousFamille.CreateFromDelete();
         }
 
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
