@@ -496,6 +496,8 @@ namespace Ventes
                     _DicStock[DetVte.Article.No_Interne] = Reste;
                 }
                 _FenetreVente.ValeurRecherche = "";
+                // La ligne ajoutée devient la ligne choisie, celle que « *N » multiplie
+                _FenetreVente.ListDetvte.SelectReference = DetVte;
                 AfficheDebit(_DebitEncours);
                 _AddAfficheur(DetVte);
                 _FenetreVente.ControlRecherche.Focus();

@@ -211,6 +211,25 @@ namespace Rensaren.Tests
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
         }
 
+        /// <summary>The till of the test's profile (Rights), its errors trapped, at the sale of its cashier: Test gets the window, the sale's number and the ticket port.</summary>
+        private static void ALaCaisse(string Rights, Action<AutoVente, long, PortTicketDeTest> Test)
+        {
+            Caisse(Rights, PortTicket => EntreesDeMenuTests.SansErreur(() =>
+            {
+                AutoVente Fenetre;
+                Vendre(out Fenetre);
+                Test(Fenetre, Fenetre.ValeurNDebit, PortTicket);
+                Fenetre.Close();
+            }));
+        }
+
+        /// <summary>The code Code scanned at the till: the sale then has Lignes lines, the search field the focus.</summary>
+        private static void Scanne(AutoVente Fenetre, string Code, int Lignes)
+        {
+            Tape(Fenetre, Code, Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == Lignes && Fenetre.ControlRecherche.ContainsFocus), Code);
+        }
+
         [Fact]
         public void ASellerCreatedFromTheSellersListIsTypedAsCashierAtTheTill()
         {
@@ -1553,6 +1572,23 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => LignesCartes.Items.Count == 1 && Colonne("Passages") == "5" && Colonne("Points") == "10"), "card's tab");
                 Liste.Close();
             })));
+        }
+
+        [Fact]
+        public void AMultiplierTypedAfterAScanChangesTheLineJustScannedAndLeavesTheFieldToTheNextScan()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                // CH100 S, TS300 M, then « *3 »: the TS300 M, the line just scanned, 3 times, the field emptied
+                Scanne(Fenetre, "2001474560012", 1);
+                Scanne(Fenetre, "2001802240029", 2);
+                Tape(Fenetre, "*3", Keys.Enter);
+                TDetVte[] Lignes = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
+                Assert.True(FenetresDeTest.Pump(() => Lignes[1].QT_Vte == 3), "TS300 M x 3");
+                Assert.Equal(new object[] { 1, "" }, new object[] { Lignes[0].QT_Vte, Fenetre.ValeurRecherche });
+                // the next scan adds its line
+                Scanne(Fenetre, "2001474560029", 3);
+            });
         }
     }
 }
