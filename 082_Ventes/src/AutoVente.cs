@@ -93,7 +93,7 @@ namespace Ventes
             _ListDetvte.SetBounds(8, 72, 744, 250);
             _ListDetvte.LigneTotal = true;
             Colonne(_cCode, "Code", 110, ColumnCasing.Normal);
-            Colonne(_cVendeur, "Vendeur", 80, ColumnCasing.Normal);
+            Colonne(_cVendeur, "Vendeur", 80, ColumnCasing.ProcString);
             Colonne(_cQte, "Qté", 50, ColumnCasing.Entier);
             Colonne(_cRemSolde, "Remise", 60, ColumnCasing.Pourcentage);
             Colonne(_cPVU, "P.V.U.", 70, ColumnCasing.Monetaire);
@@ -103,6 +103,7 @@ namespace Ventes
             Colonne(_cStatut, "Statut", 70, ColumnCasing.ProcString);
             Colonne(_cDefectueux, "Défectueux", 70, ColumnCasing.ProcString);
             _cStatut.procStyle = _cDefectueux.procStyle = DalvaFen.ProcedureFormatage.PEnum;
+            _cVendeur.procStyle = DalvaFen.ProcedureFormatage.PVendeur;
             Colonne(_cPVTTC, "P.V. T.T.C.", 70, ColumnCasing.Monetaire);
             Colonne(_cDevise, "Devise", 70, ColumnCasing.Monetaire);
             _ListDetvte.Columns.AddRange(new BColumnHeader[] { _cCode, _cVendeur, _cQte, _cRemSolde, _cPVU, _cPVT, _cPVTHS, _cStock, _cStatut, _cDefectueux, _cPVTTC, _cDevise });
@@ -160,7 +161,8 @@ namespace Ventes
         {
             TDetVte DetVte = (TDetVte)ClassWrite;
             Ligne.data[_cCode.Index].donnee = DetVte.Code;
-            Ligne.data[_cVendeur.Index].donnee = DetVte.Vendeur.Nom;
+            // Le vendeur comme sa zone de saisie (EditBoxVendeur) le lit : code, nom, prénom et numéro
+            Ligne.data[_cVendeur.Index].donnee = new object[] { DetVte.Vendeur.Code_Vendeur, DetVte.Vendeur.Nom, DetVte.Vendeur.Prenom, DetVte.Vendeur.No_Interne };
             Ligne.data[_cQte.Index].donnee = DetVte.QT_Vte;
             Ligne.data[_cRemSolde.Index].donnee = DetVte.P100Solde;
             Ligne.data[_cPVU.Index].donnee = DetVte.PV;

@@ -120,10 +120,10 @@ namespace Rensaren.Tests
             return Screen.FromControl(Champ).WorkingArea.Contains(Zone) && EnVue(Champ);
         }
 
-        /// <summary>A click of the mouse (the X server's) in the middle of the control, as a user clicks it: a window over it takes the click.</summary>
-        public static void Clic(Control Champ)
+        /// <summary>A click of the mouse (the X server's) in the middle of the control (or at its point Point), as a user clicks it: a window over it takes the click.</summary>
+        public static void Clic(Control Champ, System.Drawing.Point? Point = null)
         {
-            System.Drawing.Point Centre = Champ.PointToScreen(new System.Drawing.Point(Champ.Width / 2, Champ.Height / 2));
+            System.Drawing.Point Centre = Champ.PointToScreen(Point ?? new System.Drawing.Point(Champ.Width / 2, Champ.Height / 2));
             using (System.Diagnostics.Process Souris = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "mousemove " + Centre.X + " " + Centre.Y + " click 1") { UseShellExecute = false }))
                 Assert.True(Pump(() => Souris.HasExited) && Souris.ExitCode == 0, "xdotool");
         }

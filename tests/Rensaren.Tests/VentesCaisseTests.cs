@@ -230,6 +230,28 @@ namespace Rensaren.Tests
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == Lignes && Fenetre.ControlRecherche.ContainsFocus), Code);
         }
 
+        /// <summary>F12 at the till: the sale written, its receipt printed, the till back at the cashier step.</summary>
+        private static void Valide(AutoVente Fenetre, PortTicketDeTest PortTicket)
+        {
+            Tape(Fenetre, "", Keys.F12);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000), "written");
+        }
+
+        /// <summary>A click of the mouse in the middle of the cell of the list's line Ligne under Colonne, as a user clicks it.</summary>
+        private static void ClicCellule(Listes.BListView Liste, int Ligne, Listes.BColumnHeader Colonne)
+        {
+            int Haut = (int)typeof(Listes.BListView).GetMethod("_TailleEntete", Prive).Invoke(Liste, null) + Liste.Items.Cast<Listes.BListViewItem>().Take(Ligne).Sum(l => l.Height);
+            FenetresDeTest.Clic((Control)typeof(Listes.BListView).GetField("bPanel", Prive).GetValue(Liste),
+                new System.Drawing.Point(Liste.Columns.Cast<Listes.BColumnHeader>().TakeWhile(c => c != Colonne).Sum(c => c.Width) + Colonne.Width / 2, Haut + Liste.Items[Ligne].Height / 2));
+        }
+
+        /// <summary>What the sale NDebit written at the test's till today holds: Champs of its lines (d), of its payments (m) or of itself (l).</summary>
+        private static string DuDebit(string Champs, long NDebit, string De = "detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte)")
+        {
+            return Convert.ToString(Valeur("SELECT string_agg(" + Champs + ", ', ' ORDER BY " + Champs + ") FROM " + De + " JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
+        }
+
         [Fact]
         public void ASellerCreatedFromTheSellersListIsTypedAsCashierAtTheTill()
         {
@@ -1588,6 +1610,23 @@ namespace Rensaren.Tests
                 Assert.Equal(new object[] { 1, "" }, new object[] { Lignes[0].QT_Vte, Fenetre.ValeurRecherche });
                 // the next scan adds its line
                 Scanne(Fenetre, "2001474560029", 3);
+            });
+        }
+
+        [Fact]
+        public void AClickOnALinesSellerCellShowsItsSellerWhomTheWrittenSaleKeeps()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                DeuxChemisesEnEspeces(null, Fenetre);
+                // A click on the first line's seller: its editor shows the line's seller; back to the search field, F12
+                ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Vendeur);
+                Control Editeur = Fenetre.ListDetvte.GetControlSaisie();
+                Assert.True(FenetresDeTest.Pump(() => Editeur != null && Editeur.Visible && Editeur.ContainsFocus), "editor");
+                Assert.Equal(Fenetre.ListDetvte.Items[0].data[Fenetre.Vendeur.Index].formatText(Fenetre.Vendeur), Editeur.Controls.OfType<AvTextBox.AvRecherche>().Single().vSaisieText.Text);
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal("327680, 327680", DuDebit("CAST(d.no_vendeur AS text)", NDebit));
             });
         }
     }

@@ -26,16 +26,17 @@ namespace GestionBase.ClassWrite
 
         /// <summary>
         /// Le vendeur choisi dans la zone de saisie du vendeur (Ventes.EditBoxVendeur) : son
-        /// numéro, son identifiant et son nom.
+        /// code, son nom, son prénom et son numéro.
         /// </summary>
         public static LVendeur CreateOnSaisie(object[] Donnee)
         {
             LVendeur Vendeur = new LVendeur();
-            if (Donnee == null || Donnee.Length < 3 || Donnee[0] == null) return Vendeur;
-            Vendeur._I_No_Vendeur = Convert.ToString(Donnee[0]);
+            if (Donnee == null || Donnee.Length < 4 || Donnee[3] == null) return Vendeur;
+            Vendeur._I_No_Vendeur = Convert.ToString(Donnee[3]);
             int Code;
-            if (int.TryParse(Convert.ToString(Donnee[1]), out Code)) Vendeur._C_Code_Vendeur = Code;
-            Vendeur._C_Nom = Convert.ToString(Donnee[2]);
+            if (int.TryParse(Convert.ToString(Donnee[0]), out Code)) Vendeur._C_Code_Vendeur = Code;
+            Vendeur._C_Nom = Convert.ToString(Donnee[1]);
+            Vendeur._C_Prenom = Convert.ToString(Donnee[2]);
             return Vendeur;
         }
 
