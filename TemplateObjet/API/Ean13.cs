@@ -15,7 +15,7 @@ namespace TemplateObjet.API
         /// </summary>
         public static bool Numeric(string Code)
         {
-            return FormatString.IsNumeric(Code);
+            return Code != null && GFiles.GFRecordEan.IsNumeric(Code);
         }
 
         /// <summary>

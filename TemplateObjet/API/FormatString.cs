@@ -167,14 +167,13 @@ namespace TemplateObjet.API
 
         #region Contrôles et filtres
         /// <summary>
-        /// Vrai si la chaîne n'est faite que de chiffres (au moins un).
+        /// Vrai si la chaîne se lit comme un nombre de la culture en cours : des chiffres, un signe devant, un séparateur
+        /// décimal ("12", "-1", "0.15" ; la saisie des ventes convertit ensuite le texte dans cette culture).
         /// </summary>
         public static bool IsNumeric(string Chaine)
         {
-            if (string.IsNullOrEmpty(Chaine)) return false;
-            foreach (char c in Chaine)
-                if (c < '0' || c > '9') return false;
-            return true;
+            decimal Nombre;
+            return decimal.TryParse(Chaine, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out Nombre);
         }
 
         /// <summary>

@@ -252,6 +252,13 @@ namespace Rensaren.Tests
                 "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
         }
 
+        /// <summary>The payment Code typed at the till: the sale then has Reglements payments.</summary>
+        private static void Paie(AutoVente Fenetre, string Code, int Reglements)
+        {
+            Tape(Fenetre, Code, Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == Reglements), Code);
+        }
+
         [Fact]
         public void ASellerCreatedFromTheSellersListIsTypedAsCashierAtTheTill()
         {
@@ -1627,6 +1634,30 @@ namespace Rensaren.Tests
                 FenetresDeTest.Clic(Fenetre.ControlRecherche);
                 Valide(Fenetre, PortTicket);
                 Assert.Equal("327680, 327680", DuDebit("CAST(d.no_vendeur AS text)", NDebit));
+            });
+        }
+
+        [Fact]
+        public void TwentyTypedInALinesRemiseCellTakes20PercentOffTheLineWhichIsWrittenAndPrinted()
+        {
+            // A profile that may also sell marked-down articles unasked (CSTRights.Question_S)
+            ALaCaisse("0,1,2,65,104", (Fenetre, NDebit, PortTicket) =>
+            {
+                Scanne(Fenetre, "2001474560012", 1);
+                // 20 typed in its « Remise » cell, then Tab: the shirt at 31.92
+                ClicCellule(Fenetre.ListDetvte, 0, Fenetre.RemSolde);
+                Tape(Fenetre, "20", Keys.Tab);
+                TDetVte Ligne = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single();
+                Assert.True(FenetresDeTest.Pump(() => Ligne.PVT == 31.92m), "20 % off: " + Ligne.PVT);
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Paie(Fenetre, "esp", 1);
+                Assert.Equal(31.92m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg);
+                Valide(Fenetre, PortTicket);
+                // Written at 31.92 from 39.90; the receipt prints the line at 31.92 and its 20 %
+                Assert.Equal("39.90 31.92", DuDebit("round(d.pv, 2) || ' ' || round(d.pvt, 2)", NDebit));
+                string[] Recu = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Recu, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(31.92m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                Assert.Single(Recu, l => l.Contains("En solde") && l.Contains(0.2m.ToString("P", LoadResources.LoadPack.CurrentCulture)));
             });
         }
     }
