@@ -121,6 +121,8 @@ namespace Ventes
             Colonne(_cReglement, "Règlement", 300, ColumnCasing.Normal);
             Colonne(_cMontant, "Montant", 120, ColumnCasing.Monetaire);
             _ListReglement.Columns.AddRange(new BColumnHeader[] { _cReglement, _cMontant });
+            // Le montant d'un règlement se tape dans sa colonne (ListReglement_ValideEdit)
+            _cMontant.ColonneEdit = true;
             _ListReglement.AppelLigneParLigne = LigneReglement;
             // Listes remplies par le moteur : pas de lecture à l'ouverture, dont la fin prendrait le focus du caissier
             _ListDetvte.ActiveLecture = _ListReglement.ActiveLecture = false;

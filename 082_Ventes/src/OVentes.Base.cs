@@ -133,6 +133,7 @@ namespace Ventes
             _FenetreVente.ListDetvte.CanEditLine += ListDetvte_CanEditLine;
             _FenetreVente.ListDetvte.SelectEdit += ListDetvte_SelectEdit;
             _FenetreVente.ListDetvte.ValideEdit += ListDetvte_ValideEdit;
+            _FenetreVente.ListReglement.ValideEdit += ListReglement_ValideEdit;
             _FenetreVente.ListDetvte.ContextMenu = new ContextMenu(new MenuItem[] { _SuppListDetvte, _SuppClient1, _ModificationOptionCarte, _ModificationDefectueux });
             _FenetreVente.ListDetvte.ContextMenu.Popup += MBrowse_PopupListDetvte;
             _FenetreVente.ListReglement.ContextMenu = new ContextMenu(new MenuItem[] { _SuppListReglement, _SuppClient2 });
@@ -613,6 +614,25 @@ namespace Ventes
                 else _AjouteReglement(ModReg);
             };
             traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Le montant tapé dans la colonne Montant d'un règlement devient le sien : le reste à régler va au règlement suivant.
+        /// </summary>
+        private void ListReglement_ValideEdit(object sender, EventArgsEdit e)
+        {
+            ControlSaisie Saisie = _FenetreVente.ListReglement.ControlSaisies[_FenetreVente.Montant.TypeSaisie];
+            string Montant = Convert.ToString(Saisie.Donnee).Trim();
+            if (!TemplateObjet.API.FormatString.IsNumeric(Montant))
+            {
+                e.Valide = false;
+                return;
+            }
+            TModReg ModReg = (TModReg)_FenetreVente.ListReglement.GetChampDeReference(e.Ligne);
+            ModReg.Rg = Convert.ToDecimal(Montant);
+            Saisie.Donnee = ModReg.Rg;
+            _ReCalculTotalReg();
+            InformationHtml();
         }
 
         private void _AjouteReglement(TModReg ModReg)

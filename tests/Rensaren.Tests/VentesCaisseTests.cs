@@ -1660,5 +1660,27 @@ namespace Rensaren.Tests
                 Assert.Single(Recu, l => l.Contains("En solde") && l.Contains(0.2m.ToString("P", LoadResources.LoadPack.CurrentCulture)));
             });
         }
+
+        [Fact]
+        public void CashOf20TypedInItsMontantCellLeavesTheRestToAChequeAndBothAreWrittenAndPrinted()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                Scanne(Fenetre, "2001474560012", 1);
+                Paie(Fenetre, "esp", 1);
+                // 20 typed in the cash's « Montant » cell, then Tab; a cheque then pays the 19.90 left
+                ClicCellule(Fenetre.ListReglement, 0, Fenetre.Montant);
+                Tape(Fenetre, "20", Keys.Tab);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg == 20m), "cash 20");
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Paie(Fenetre, "chq", 2);
+                Assert.Equal(19.90m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Last().Rg);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal("19.90 32768, 20.00 16384", DuDebit("round(m.rg, 2) || ' ' || m.no_reglement", NDebit, "modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte)"));
+                string[] Recu = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Recu, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(20m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                Assert.Single(Recu, l => l.Contains("Chq ") && l.TrimEnd().EndsWith(19.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+            });
+        }
     }
 }
