@@ -351,7 +351,7 @@ namespace Ventes
         public void ChangementDePhase(PhaseDeVente Phase)
         {
             _Phase = Phase;
-            _NDebit.Enabled = Phase != PhaseDeVente.Vente;
+            _NDebit.Enabled = _ListeDebit.Enabled = Phase != PhaseDeVente.Vente;
             _Caissier.Enabled = Phase == PhaseDeVente.CodeCassier;
             _Recherche.Enabled = Phase == PhaseDeVente.Vente;
             _Valider.Enabled = Phase == PhaseDeVente.Vente;

@@ -25,6 +25,8 @@ namespace Ventes
         private Button _Modifier = new Button();
         private AvDate _Jour = new AvDate();
         private TLigVtes _Debits = new TLigVtes();
+        /// <summary>La caisse qui l'a ouverte par « Liste des débits » reprend le débit choisi (son numéro) ; sans elle, une fenêtre de caisse le reprend.</summary>
+        private readonly Action<long> _Reprise = null;
 
         public ListeVentes()
         {
@@ -49,6 +51,12 @@ namespace Ventes
             _Jour.Date = DateTime.Today;
             _Jour.DataChanged += delegate { if (IsHandleCreated) Relire(); };
             Controls.AddRange(new Control[] { _Liste, _Jour, _Modifier });
+        }
+
+        public ListeVentes(Action<long> Reprise)
+            : this()
+        {
+            _Reprise = Reprise;
         }
 
         private void Colonne(BrowseColumnHeader Colonne, string Texte, int Largeur, ColumnCasing Format)
@@ -93,12 +101,18 @@ namespace Ventes
         }
 
         /// <summary>
-        /// Le débit choisi est repris dans une fenêtre de caisse, au jour de sa vente.
+        /// Le débit choisi est repris dans une fenêtre de caisse, au jour de sa vente (celle qui a ouvert la liste, s'il y en a une).
         /// </summary>
         private void Modifier()
         {
             if (!_Liste.SelectValide()) return;
             TLigVte LigVte = (TLigVte)_Liste.ChampDeReference;
+            if (_Reprise != null)
+            {
+                Close();
+                _Reprise(Convert.ToInt64(LigVte.N_Debit) >> 14);
+                return;
+            }
             DateTime Date_Vte = DateTime.Today;
             RepGestionSQL.SQLDirectReader Reader = new RepGestionSQL.SQLDirectReader(SGBDM.ListeConnexions);
             Reader.RawTraitement += delegate(RepGestionSQL.SQLDirectReader Source)

@@ -32,7 +32,7 @@ namespace Ventes
         private InfoVente InfoVente = new InfoVente();
         private TLigVte _Debit = null;
         /// <summary>
-        /// Le débit en cours ; un débit donné (repris) passe aux listes de la fenêtre.
+        /// Le débit en cours ; un débit donné (repris) est affiché dans les listes de la fenêtre, avec ses totaux.
         /// </summary>
         private TLigVte _DebitEncours
         {
@@ -41,8 +41,7 @@ namespace Ventes
             {
                 _Debit = value;
                 if (value == null) return;
-                _FenetreVente.ListDetvte.ClassWrites = value.DetVtes;
-                _FenetreVente.ListReglement.ClassWrites = value.ModRegs;
+                AfficheDebit(value);
             }
         }
 
@@ -140,6 +139,7 @@ namespace Ventes
             _FenetreVente.ListReglement.ContextMenu.Popup += MBrowse_PopupListReglement;
             _SuppListDetvte.Click += delegate { SuppressionDetVte(); };
             _SuppListReglement.Click += delegate { _SuppressionReglement(); };
+            _FenetreVente.RechercheParListeDebit.Click += delegate { WindowsManager.Manager.Open(_FenetreVente.GetForm(), new ListeVentes(_RepriseParListe)); };
 
             TLigVte Choisi = EnModif ? _Liste.ChampDeReference as TLigVte : null;
             Traitment traitment = new Traitment();
@@ -183,6 +183,15 @@ namespace Ventes
                     InitNewDebit();
             };
             traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Le débit choisi dans la « Liste des débits », avant la vente, est repris comme son numéro tapé.
+        /// </summary>
+        private void _RepriseParListe(long N_Debit)
+        {
+            _FenetreVente.ValeurNDebit = N_Debit;
+            ControlNDebit_PressTabKey(_FenetreVente.ControlNDebit.Edit, new MelnoBex.VTextBox.EventArgTab());
         }
 
         /// <summary>

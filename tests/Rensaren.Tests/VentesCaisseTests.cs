@@ -1682,5 +1682,35 @@ namespace Rensaren.Tests
                 Assert.Single(Recu, l => l.Contains("Chq ") && l.TrimEnd().EndsWith(19.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
             });
         }
+
+        [Fact]
+        public void ListeDesDebitsBeforeASaleChoosesAnEarlierSaleWhichTheTillResumes()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                DeuxChemisesEnEspeces(null, Fenetre);
+                Valide(Fenetre, PortTicket);
+                // At the cashier step, « Liste des débits »: the till's sales; that one chosen, « Modifier »
+                FenetresDeTest.Clic(Fenetre.RechercheParListeDebit);
+                ListeVentes Liste = null;
+                Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeVentes>().FirstOrDefault()) != null), "list");
+                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                // the till resumes it: its number, its two lines and its payment shown, nothing left to pay
+                Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed && Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 2
+                    && Fenetre.ListReglement.Items.Count == 1), "resumed");
+                Assert.Contains(LoadResources.LoadPack.StringFormat("Reste : {0:N2}", 0m), Fenetre.TotalDebit);
+                Assert.Equal(NDebit, Fenetre.ValeurNDebit);
+                Assert.Single(Application.OpenForms.OfType<AutoVente>());
+                // a third shirt added, paid in cash: the sale written with its three lines
+                PortTicket.Imprime = false;
+                Scanne(Fenetre, "2001474560036", 3);
+                Paie(Fenetre, "esp", 2);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal("327680, 344064, 360448", DuDebit("CAST(d.no_article AS text)", NDebit));
+            });
+        }
     }
 }
