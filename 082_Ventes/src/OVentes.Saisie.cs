@@ -62,11 +62,22 @@ namespace Ventes
         }
 
         /// <summary>
-        /// La carte du client No_Membre devient la carte du débit.
+        /// La carte du client No_Membre devient la carte du débit ; sans carte, le client est celui du débit.
         /// </summary>
         private void ChangeClient(string No_Membre)
         {
-            _Lire(delegate(SQLDirectReader R) { return LCartes.CreateOnMembre(No_Membre, R); }, _ChangeCarte);
+            _Lire(delegate(SQLDirectReader R)
+                {
+                    LMembre Membre = new LMembre();
+                    Membre.Traitment = R;
+                    Membre.Read("membre.no_membre = CAST(@p0 AS int8)", No_Membre);
+                    return new object[] { LCartes.CreateOnMembre(No_Membre, R), Membre };
+                },
+                delegate(object Lu)
+                {
+                    _ChangeCarte(((object[])Lu)[0]);
+                    if (InfoVente.Membre == null) InfoVente.Membre = (LMembre)((object[])Lu)[1];
+                });
         }
 
         private void _ChangeCarte(object Lu)

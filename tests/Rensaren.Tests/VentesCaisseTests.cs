@@ -1712,5 +1712,26 @@ namespace Rensaren.Tests
                 Assert.Equal("327680, 344064, 360448", DuDebit("CAST(d.no_article AS text)", NDebit));
             });
         }
+
+        [Fact]
+        public void ACustomerAndAnArticleAreFoundAtTheTillByAWordOfTheirNames()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                // « C*dupont »: the demo customer Jean Dupont, in the panel
+                Tape(Fenetre, "C*dupont", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.Information.Contains("DUPONT") && Fenetre.ControlRecherche.ContainsFocus), "customer");
+                // « polo »: the sizes of the demo polo PO200 that have a code, its M chosen
+                Tape(Fenetre, "polo", Keys.Enter);
+                LectureCodeBarres.Ambiguite Choix = null;
+                Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<LectureCodeBarres.Ambiguite>().FirstOrDefault()) != null), "sizes");
+                LectureCodeBarres.BrowseInfo Tailles = Champ<LectureCodeBarres.BrowseInfo>(Choix, "browseInfo1");
+                Assert.True(FenetresDeTest.Pump(() => Tailles.Items.Count == 2), "S and M");
+                Tailles.Selected = Enumerable.Range(0, 2).Single(i => ((LectureCodeBarres.QueVeuxTu.RetourArticle)Tailles.Items[i].data[Tailles.Columns.Count].donnee).No_LibTaille == "344064");
+                Champ<Button>(Choix, "vButtonSelection").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "PO200 M");
+                Assert.Equal("16384002", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
+            });
+        }
     }
 }

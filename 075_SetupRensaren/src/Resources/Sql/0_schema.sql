@@ -1272,6 +1272,45 @@ CREATE TABLE re_critmod
 	PRIMARY KEY (no_critmod, champ)
 );
 
+-- Les mots de recherche, en minuscules, tenus à jour à chaque écriture : ceux du nom et du prénom d'un client, ceux du code et
+-- du libellé d'un modèle et du libellé de son coloris (QueVeuxTu et les zones de recherche des clients cherchent un mot par son début)
+CREATE OR REPLACE FUNCTION re_client_mots() RETURNS trigger AS $$
+BEGIN
+	IF TG_OP <> 'INSERT' THEN
+		DELETE FROM re_client WHERE no_membre = OLD.no_membre;
+	END IF;
+	IF TG_OP <> 'DELETE' THEN
+		INSERT INTO re_client (no_membre, champ) SELECT DISTINCT NEW.no_membre, left(m, 128)
+			FROM regexp_split_to_table(lower(COALESCE(NEW.nom, '') || ' ' || COALESCE(NEW.prenom, '')), '\s+') AS m WHERE m <> '';
+	END IF;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER re_client_mots AFTER INSERT OR UPDATE OF no_membre, nom, prenom OR DELETE ON membre FOR EACH ROW EXECUTE PROCEDURE re_client_mots();
+
+CREATE OR REPLACE FUNCTION re_critmod_mots() RETURNS trigger AS $$
+DECLARE
+	Coloris int8[];
+BEGIN
+	IF TG_TABLE_NAME = 'modele' THEN
+		Coloris := ARRAY(SELECT no_critmod FROM critmod WHERE no_modele = NEW.no_modele);
+	ELSE
+		IF TG_OP <> 'INSERT' THEN
+			DELETE FROM re_critmod WHERE no_critmod = OLD.no_critmod;
+		END IF;
+		IF TG_OP <> 'DELETE' THEN
+			Coloris := ARRAY[NEW.no_critmod];
+		END IF;
+	END IF;
+	DELETE FROM re_critmod WHERE no_critmod = ANY(Coloris);
+	INSERT INTO re_critmod (no_critmod, champ) SELECT DISTINCT c.no_critmod, left(w, 128)
+		FROM critmod AS c LEFT JOIN modele AS m ON (m.no_modele = c.no_modele),
+			regexp_split_to_table(lower(COALESCE(m.code_modele, '') || ' ' || COALESCE(m.libelle, '') || ' ' || COALESCE(c.libelle, '')), '\s+') AS w
+		WHERE w <> '' AND c.no_critmod = ANY(Coloris);
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER re_critmod_mots AFTER INSERT OR UPDATE OF no_critmod, no_modele, libelle OR DELETE ON critmod FOR EACH ROW EXECUTE PROCEDURE re_critmod_mots();
+CREATE TRIGGER re_critmod_mots AFTER INSERT OR UPDATE OF no_modele, code_modele, libelle ON modele FOR EACH ROW EXECUTE PROCEDURE re_critmod_mots();
+
 -- InfosVendeur
 CREATE TABLE vendeur
 (
