@@ -362,7 +362,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>Dark pixels (text, figures) in Zone of the control as it draws itself</summary>
-        static int Sombres(Control Controle, Rectangle Zone)
+        internal static int Sombres(Control Controle, Rectangle Zone)
         {
             using (Bitmap Image = new Bitmap(Controle.Width, Controle.Height))
             {

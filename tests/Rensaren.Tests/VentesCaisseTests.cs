@@ -1733,5 +1733,26 @@ namespace Rensaren.Tests
                 Assert.Equal("16384002", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
             });
         }
+
+        [Fact]
+        public void AnalyseDuCAShowsTodaysRevenueAndQuantityOfTheStoreEachLineDrawn()
+        {
+            // A profile that may also see the day's revenue (CSTRights.Ventes_CA)
+            ALaCaisse("0,1,2,65,251", (Fenetre, NDebit, PortTicket) =>
+            {
+                DeuxChemisesEnEspeces(null, Fenetre);
+                Valide(Fenetre, PortTicket);
+                // Ventes › Analyse du C.A.: the store's revenue and quantity of today, as the sales hold them, each line drawn
+                Form Analyse = EntreesDeMenuTests.Ouvre(new Ventes.PluginParametrage(), typeof(Ventes.Statistiques.AnalyseCA));
+                string Jour = Convert.ToString(Valeur("SELECT round(SUM(d.pvt - d.remise), 2) || ' ' || SUM(d.qt_vte) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                    "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE"));
+                Label[] Lignes = Analyse.Controls.OfType<Label>().ToArray();
+                Func<string> Texte = () => string.Join(" | ", Lignes.Select(l => l.Text));
+                Assert.True(FenetresDeTest.Pump(() => Texte().Contains("Quantités vendues : " + Jour.Split(' ')[1])
+                    && Texte().Contains(decimal.Parse(Jour.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture).ToString("N2", LoadResources.LoadPack.CurrentCulture))), Texte() + " / " + Jour);
+                Assert.All(Lignes, l => Assert.True(ObnoTorTests.Sombres(l, l.ClientRectangle) > 0, l.Text + " drawn"));
+                Analyse.Close();
+            });
+        }
     }
 }

@@ -204,7 +204,7 @@ namespace Ventes.Statistiques
 			this.vLabel1.ForeColor = System.Drawing.SystemColors.WindowText;
 			this.vLabel1.Location = new System.Drawing.Point(12, 9);
 			this.vLabel1.Name = "vLabel1";
-			this.vLabel1.Size = new System.Drawing.Size(302, 13);
+			this.vLabel1.Size = new System.Drawing.Size(302, 15);
 			this.vLabel1.TabIndex = 0;
 			this.vLabel1.Text = "....";
 			this.vToolTip.SetToolTip(this.vLabel1, "");
@@ -216,7 +216,7 @@ namespace Ventes.Statistiques
 			this.vLabel2.ForeColor = System.Drawing.SystemColors.WindowText;
 			this.vLabel2.Location = new System.Drawing.Point(12, 33);
 			this.vLabel2.Name = "vLabel2";
-			this.vLabel2.Size = new System.Drawing.Size(149, 13);
+			this.vLabel2.Size = new System.Drawing.Size(149, 15);
 			this.vLabel2.TabIndex = 1;
 			this.vLabel2.Text = "....";
 			this.vToolTip.SetToolTip(this.vLabel2, "");
@@ -228,7 +228,7 @@ namespace Ventes.Statistiques
 			this.vLabel3.ForeColor = System.Drawing.SystemColors.WindowText;
 			this.vLabel3.Location = new System.Drawing.Point(167, 33);
 			this.vLabel3.Name = "vLabel3";
-			this.vLabel3.Size = new System.Drawing.Size(147, 13);
+			this.vLabel3.Size = new System.Drawing.Size(147, 15);
 			this.vLabel3.TabIndex = 2;
 			this.vLabel3.Text = "....";
 			this.vToolTip.SetToolTip(this.vLabel3, "");
