@@ -32,7 +32,7 @@ namespace Ventes
         private InfoVente InfoVente = new InfoVente();
         private TLigVte _Debit = null;
         /// <summary>
-        /// Le débit en cours ; un débit donné (repris) passe aux listes de la fenêtre.
+        /// Le débit en cours ; un débit donné (repris) est affiché dans les listes de la fenêtre, avec ses totaux.
         /// </summary>
         private TLigVte _DebitEncours
         {
@@ -41,8 +41,7 @@ namespace Ventes
             {
                 _Debit = value;
                 if (value == null) return;
-                _FenetreVente.ListDetvte.ClassWrites = value.DetVtes;
-                _FenetreVente.ListReglement.ClassWrites = value.ModRegs;
+                AfficheDebit(value);
             }
         }
 
@@ -133,12 +132,14 @@ namespace Ventes
             _FenetreVente.ListDetvte.CanEditLine += ListDetvte_CanEditLine;
             _FenetreVente.ListDetvte.SelectEdit += ListDetvte_SelectEdit;
             _FenetreVente.ListDetvte.ValideEdit += ListDetvte_ValideEdit;
+            _FenetreVente.ListReglement.ValideEdit += ListReglement_ValideEdit;
             _FenetreVente.ListDetvte.ContextMenu = new ContextMenu(new MenuItem[] { _SuppListDetvte, _SuppClient1, _ModificationOptionCarte, _ModificationDefectueux });
             _FenetreVente.ListDetvte.ContextMenu.Popup += MBrowse_PopupListDetvte;
             _FenetreVente.ListReglement.ContextMenu = new ContextMenu(new MenuItem[] { _SuppListReglement, _SuppClient2 });
             _FenetreVente.ListReglement.ContextMenu.Popup += MBrowse_PopupListReglement;
             _SuppListDetvte.Click += delegate { SuppressionDetVte(); };
             _SuppListReglement.Click += delegate { _SuppressionReglement(); };
+            _FenetreVente.RechercheParListeDebit.Click += delegate { WindowsManager.Manager.Open(_FenetreVente.GetForm(), new ListeVentes(_RepriseParListe)); };
 
             TLigVte Choisi = EnModif ? _Liste.ChampDeReference as TLigVte : null;
             Traitment traitment = new Traitment();
@@ -182,6 +183,15 @@ namespace Ventes
                     InitNewDebit();
             };
             traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Le débit choisi dans la « Liste des débits », avant la vente, est repris comme son numéro tapé.
+        /// </summary>
+        private void _RepriseParListe(long N_Debit)
+        {
+            _FenetreVente.ValeurNDebit = N_Debit;
+            ControlNDebit_PressTabKey(_FenetreVente.ControlNDebit.Edit, new MelnoBex.VTextBox.EventArgTab());
         }
 
         /// <summary>
@@ -496,6 +506,8 @@ namespace Ventes
                     _DicStock[DetVte.Article.No_Interne] = Reste;
                 }
                 _FenetreVente.ValeurRecherche = "";
+                // La ligne ajoutée devient la ligne choisie, celle que « *N » multiplie
+                _FenetreVente.ListDetvte.SelectReference = DetVte;
                 AfficheDebit(_DebitEncours);
                 _AddAfficheur(DetVte);
                 _FenetreVente.ControlRecherche.Focus();
@@ -611,6 +623,25 @@ namespace Ventes
                 else _AjouteReglement(ModReg);
             };
             traitment.BeginExecute(_FenetreVente.GetForm());
+        }
+
+        /// <summary>
+        /// Le montant tapé dans la colonne Montant d'un règlement devient le sien : le reste à régler va au règlement suivant.
+        /// </summary>
+        private void ListReglement_ValideEdit(object sender, EventArgsEdit e)
+        {
+            ControlSaisie Saisie = _FenetreVente.ListReglement.ControlSaisies[_FenetreVente.Montant.TypeSaisie];
+            string Montant = Convert.ToString(Saisie.Donnee).Trim();
+            if (!TemplateObjet.API.FormatString.IsNumeric(Montant))
+            {
+                e.Valide = false;
+                return;
+            }
+            TModReg ModReg = (TModReg)_FenetreVente.ListReglement.GetChampDeReference(e.Ligne);
+            ModReg.Rg = Convert.ToDecimal(Montant);
+            Saisie.Donnee = ModReg.Rg;
+            _ReCalculTotalReg();
+            InformationHtml();
         }
 
         private void _AjouteReglement(TModReg ModReg)

@@ -211,6 +211,54 @@ namespace Rensaren.Tests
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
         }
 
+        /// <summary>The till of the test's profile (Rights), its errors trapped, at the sale of its cashier: Test gets the window, the sale's number and the ticket port.</summary>
+        private static void ALaCaisse(string Rights, Action<AutoVente, long, PortTicketDeTest> Test)
+        {
+            Caisse(Rights, PortTicket => EntreesDeMenuTests.SansErreur(() =>
+            {
+                AutoVente Fenetre;
+                Vendre(out Fenetre);
+                Test(Fenetre, Fenetre.ValeurNDebit, PortTicket);
+                Fenetre.Close();
+            }));
+        }
+
+        /// <summary>The code Code scanned at the till: the sale then has Lignes lines, the search field the focus.</summary>
+        private static void Scanne(AutoVente Fenetre, string Code, int Lignes)
+        {
+            Tape(Fenetre, Code, Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == Lignes && Fenetre.ControlRecherche.ContainsFocus), Code);
+        }
+
+        /// <summary>F12 at the till: the sale written, its receipt printed, the till back at the cashier step.</summary>
+        private static void Valide(AutoVente Fenetre, PortTicketDeTest PortTicket)
+        {
+            Tape(Fenetre, "", Keys.F12);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000), "written");
+        }
+
+        /// <summary>A click of the mouse in the middle of the cell of the list's line Ligne under Colonne, as a user clicks it.</summary>
+        private static void ClicCellule(Listes.BListView Liste, int Ligne, Listes.BColumnHeader Colonne)
+        {
+            int Haut = (int)typeof(Listes.BListView).GetMethod("_TailleEntete", Prive).Invoke(Liste, null) + Liste.Items.Cast<Listes.BListViewItem>().Take(Ligne).Sum(l => l.Height);
+            FenetresDeTest.Clic((Control)typeof(Listes.BListView).GetField("bPanel", Prive).GetValue(Liste),
+                new System.Drawing.Point(Liste.Columns.Cast<Listes.BColumnHeader>().TakeWhile(c => c != Colonne).Sum(c => c.Width) + Colonne.Width / 2, Haut + Liste.Items[Ligne].Height / 2));
+        }
+
+        /// <summary>What the sale NDebit written at the test's till today holds: Champs of its lines (d), of its payments (m) or of itself (l).</summary>
+        private static string DuDebit(string Champs, long NDebit, string De = "detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte)")
+        {
+            return Convert.ToString(Valeur("SELECT string_agg(" + Champs + ", ', ' ORDER BY " + Champs + ") FROM " + De + " JOIN entvte AS e ON(e.no_entvte = l.no_entvte) " +
+                "WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >> 14 = @d", "@d", NDebit));
+        }
+
+        /// <summary>The payment Code typed at the till: the sale then has Reglements payments.</summary>
+        private static void Paie(AutoVente Fenetre, string Code, int Reglements)
+        {
+            Tape(Fenetre, Code, Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == Reglements), Code);
+        }
+
         [Fact]
         public void ASellerCreatedFromTheSellersListIsTypedAsCashierAtTheTill()
         {
@@ -1669,6 +1717,158 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => LignesCartes.Items.Count == 1 && Colonne("Passages") == "5" && Colonne("Points") == "10"), "card's tab");
                 Liste.Close();
             })));
+        }
+
+        [Fact]
+        public void AMultiplierTypedAfterAScanChangesTheLineJustScannedAndLeavesTheFieldToTheNextScan()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                // CH100 S, TS300 M, then « *3 »: the TS300 M, the line just scanned, 3 times, the field emptied
+                Scanne(Fenetre, "2001474560012", 1);
+                Scanne(Fenetre, "2001802240029", 2);
+                Tape(Fenetre, "*3", Keys.Enter);
+                TDetVte[] Lignes = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToArray();
+                Assert.True(FenetresDeTest.Pump(() => Lignes[1].QT_Vte == 3), "TS300 M x 3");
+                Assert.Equal(new object[] { 1, "" }, new object[] { Lignes[0].QT_Vte, Fenetre.ValeurRecherche });
+                // the next scan adds its line
+                Scanne(Fenetre, "2001474560029", 3);
+            });
+        }
+
+        [Fact]
+        public void AClickOnALinesSellerCellShowsItsSellerWhomTheWrittenSaleKeeps()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                DeuxChemisesEnEspeces(null, Fenetre);
+                // A click on the first line's seller: its editor shows the line's seller; back to the search field, F12
+                ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Vendeur);
+                Control Editeur = Fenetre.ListDetvte.GetControlSaisie();
+                Assert.True(FenetresDeTest.Pump(() => Editeur != null && Editeur.Visible && Editeur.ContainsFocus), "editor");
+                Assert.Equal(Fenetre.ListDetvte.Items[0].data[Fenetre.Vendeur.Index].formatText(Fenetre.Vendeur), Editeur.Controls.OfType<AvTextBox.AvRecherche>().Single().vSaisieText.Text);
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal("327680, 327680", DuDebit("CAST(d.no_vendeur AS text)", NDebit));
+            });
+        }
+
+        [Fact]
+        public void TwentyTypedInALinesRemiseCellTakes20PercentOffTheLineWhichIsWrittenAndPrinted()
+        {
+            // A profile that may also sell marked-down articles unasked (CSTRights.Question_S)
+            ALaCaisse("0,1,2,65,104", (Fenetre, NDebit, PortTicket) =>
+            {
+                Scanne(Fenetre, "2001474560012", 1);
+                // 20 typed in its « Remise » cell, then Tab: the shirt at 31.92
+                ClicCellule(Fenetre.ListDetvte, 0, Fenetre.RemSolde);
+                Tape(Fenetre, "20", Keys.Tab);
+                TDetVte Ligne = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single();
+                Assert.True(FenetresDeTest.Pump(() => Ligne.PVT == 31.92m), "20 % off: " + Ligne.PVT);
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Paie(Fenetre, "esp", 1);
+                Assert.Equal(31.92m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg);
+                Valide(Fenetre, PortTicket);
+                // Written at 31.92 from 39.90; the receipt prints the line at 31.92 and its 20 %
+                Assert.Equal("39.90 31.92", DuDebit("round(d.pv, 2) || ' ' || round(d.pvt, 2)", NDebit));
+                string[] Recu = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Recu, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(31.92m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                Assert.Single(Recu, l => l.Contains("En solde") && l.Contains(0.2m.ToString("P", LoadResources.LoadPack.CurrentCulture)));
+            });
+        }
+
+        [Fact]
+        public void CashOf20TypedInItsMontantCellLeavesTheRestToAChequeAndBothAreWrittenAndPrinted()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                Scanne(Fenetre, "2001474560012", 1);
+                Paie(Fenetre, "esp", 1);
+                // 20 typed in the cash's « Montant » cell, then Tab; a cheque then pays the 19.90 left
+                ClicCellule(Fenetre.ListReglement, 0, Fenetre.Montant);
+                Tape(Fenetre, "20", Keys.Tab);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg == 20m), "cash 20");
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Paie(Fenetre, "chq", 2);
+                Assert.Equal(19.90m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Last().Rg);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal("19.90 32768, 20.00 16384", DuDebit("round(m.rg, 2) || ' ' || m.no_reglement", NDebit, "modreg AS m JOIN ligvte AS l ON(l.no_ligvte = m.no_ligvte)"));
+                string[] Recu = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                Assert.Single(Recu, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(20m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+                Assert.Single(Recu, l => l.Contains("Chq ") && l.TrimEnd().EndsWith(19.90m.ToString("F2", LoadResources.LoadPack.CurrentCulture)));
+            });
+        }
+
+        [Fact]
+        public void ListeDesDebitsBeforeASaleChoosesAnEarlierSaleWhichTheTillResumes()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                DeuxChemisesEnEspeces(null, Fenetre);
+                Valide(Fenetre, PortTicket);
+                // At the cashier step, « Liste des débits »: the till's sales; that one chosen, « Modifier »
+                FenetresDeTest.Clic(Fenetre.RechercheParListeDebit);
+                ListeVentes Liste = null;
+                Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeVentes>().FirstOrDefault()) != null), "list");
+                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                // the till resumes it: its number, its two lines and its payment shown, nothing left to pay
+                Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed && Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 2
+                    && Fenetre.ListReglement.Items.Count == 1), "resumed");
+                Assert.Contains(LoadResources.LoadPack.StringFormat("Reste : {0:N2}", 0m), Fenetre.TotalDebit);
+                Assert.Equal(NDebit, Fenetre.ValeurNDebit);
+                Assert.Single(Application.OpenForms.OfType<AutoVente>());
+                // a third shirt added, paid in cash: the sale written with its three lines
+                PortTicket.Imprime = false;
+                Scanne(Fenetre, "2001474560036", 3);
+                Paie(Fenetre, "esp", 2);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal("327680, 344064, 360448", DuDebit("CAST(d.no_article AS text)", NDebit));
+            });
+        }
+
+        [Fact]
+        public void ACustomerAndAnArticleAreFoundAtTheTillByAWordOfTheirNames()
+        {
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                // « C*dupont »: the demo customer Jean Dupont, in the panel
+                Tape(Fenetre, "C*dupont", Keys.Enter);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.Information.Contains("DUPONT") && Fenetre.ControlRecherche.ContainsFocus), "customer");
+                // « polo »: the sizes of the demo polo PO200 that have a code, its M chosen
+                Tape(Fenetre, "polo", Keys.Enter);
+                LectureCodeBarres.Ambiguite Choix = null;
+                Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<LectureCodeBarres.Ambiguite>().FirstOrDefault()) != null), "sizes");
+                LectureCodeBarres.BrowseInfo Tailles = Champ<LectureCodeBarres.BrowseInfo>(Choix, "browseInfo1");
+                Assert.True(FenetresDeTest.Pump(() => Tailles.Items.Count == 2), "S and M");
+                Tailles.Selected = Enumerable.Range(0, 2).Single(i => ((LectureCodeBarres.QueVeuxTu.RetourArticle)Tailles.Items[i].data[Tailles.Columns.Count].donnee).No_LibTaille == "344064");
+                Champ<Button>(Choix, "vButtonSelection").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1), "PO200 M");
+                Assert.Equal("16384002", Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().No_Article);
+            });
+        }
+
+        [Fact]
+        public void AnalyseDuCAShowsTodaysRevenueAndQuantityOfTheStoreEachLineDrawn()
+        {
+            // A profile that may also see the day's revenue (CSTRights.Ventes_CA)
+            ALaCaisse("0,1,2,65,251", (Fenetre, NDebit, PortTicket) =>
+            {
+                DeuxChemisesEnEspeces(null, Fenetre);
+                Valide(Fenetre, PortTicket);
+                // Ventes › Analyse du C.A.: the store's revenue and quantity of today, as the sales hold them, each line drawn
+                Form Analyse = EntreesDeMenuTests.Ouvre(new Ventes.PluginParametrage(), typeof(Ventes.Statistiques.AnalyseCA));
+                string Jour = Convert.ToString(Valeur("SELECT round(SUM(d.pvt - d.remise), 2) || ' ' || SUM(d.qt_vte) FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) " +
+                    "JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE"));
+                Label[] Lignes = Analyse.Controls.OfType<Label>().ToArray();
+                Func<string> Texte = () => string.Join(" | ", Lignes.Select(l => l.Text));
+                Assert.True(FenetresDeTest.Pump(() => Texte().Contains("Quantités vendues : " + Jour.Split(' ')[1])
+                    && Texte().Contains(decimal.Parse(Jour.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture).ToString("N2", LoadResources.LoadPack.CurrentCulture))), Texte() + " / " + Jour);
+                Assert.All(Lignes, l => Assert.True(ObnoTorTests.Sombres(l, l.ClientRectangle) > 0, l.Text + " drawn"));
+                Analyse.Close();
+            });
         }
     }
 }
