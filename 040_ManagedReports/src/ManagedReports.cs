@@ -363,6 +363,9 @@ namespace ManagedReports.Params
                     }
                     else RensarenLogs.logs.AddWarning(LoadPack.StringFormat("Aucune requête de libellé par défaut trouvée pour l'élément «{0}»", _Element.ToString()));
                 }
+                // The drawing library reads the labels of its Reference elements only
+                if (_Element.LibRequest != "")
+                    _Element.Type = ElementFieldType.Reference;
                 _Element.QuaRequest = TemplateElement.QuaRequest;
                 // "(none)" means the quantity request is turned off on purpose. Only an empty or
                 // null value triggers the derivation below.

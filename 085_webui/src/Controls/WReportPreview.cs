@@ -28,7 +28,9 @@ namespace web_ui.Controls
     protected override void ToHTML(HTMLRenderer HTMLDoc) {
       HTMLDoc.Renderer.OpenTag("div", false, _ID, "WReportPreview");
 				try {
-					
+					// The report already chosen (by the list's own first selection, whose script is not sent, or before the page was reloaded) is drawn at once
+					if (_CurrentReport != null)
+						HTMLDoc.Renderer.JS_AtLoad("sendEvent('" + _ID + "', 'page', '', false, true);");
 				}
 				finally {
 				  HTMLDoc.Renderer.CloseTag();

@@ -49,7 +49,7 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 	(16385, '{2d3e92f7-a98b-43f0-ba2a-88ceb3d1d0ef}', 0, 'Modèle',
 		'<EMSQLElement><UID>{2d3e92f7-a98b-43f0-ba2a-88ceb3d1d0ef}</UID><Name fr="Modèle" /><Title fr="Modèle" /><Legend fr="" /><NeedRight>false</NeedRight><SQLGetRowLibs><EMSQLQuery><UID>{709f9489-2387-488f-a89c-db3968fb867b}</UID><Name fr="Code" /><SQLQuery>SELECT no_modele, code_modele, UPPER(code_modele) FROM modele</SQLQuery></EMSQLQuery><EMSQLQuery><UID>{839b52a3-f601-4232-8675-25fe31f89590}</UID><Name fr="Libellé" /><SQLQuery>SELECT no_modele, libelle, libelle FROM modele</SQLQuery></EMSQLQuery></SQLGetRowLibs><SQLField><SQLField>modele.no_modele</SQLField></SQLField></EMSQLElement>', 1),
 	(16386, '{e98ee897-7ce9-4908-bd98-659a86f7af8e}', 0, 'Code modèle',
-		'<EMSQLElement><UID>{e98ee897-7ce9-4908-bd98-659a86f7af8e}</UID><Name fr="Code modèle" /><Title fr="Code modèle" /><Legend fr="" /><Type>Reference</Type><NeedRight>false</NeedRight><SQLField><SQLField>modele.code_modele</SQLField></SQLField></EMSQLElement>', 1),
+		'<EMSQLElement><UID>{e98ee897-7ce9-4908-bd98-659a86f7af8e}</UID><Name fr="Code modèle" /><Title fr="Code modèle" /><Legend fr="" /><NeedRight>false</NeedRight><SQLGetRowLibs><EMSQLQuery><UID>{5b0d3c1e-7f42-4a8e-9c61-2d84e0f7a913}</UID><Name fr="Code" /><SQLQuery>SELECT code_modele, code_modele, UPPER(code_modele) FROM modele</SQLQuery></EMSQLQuery></SQLGetRowLibs><SQLField><SQLField>modele.code_modele</SQLField></SQLField></EMSQLElement>', 1),
 	(16387, '{4cb2cdc5-a2f6-43b0-9829-4f7a5faa8df7}', 0, 'Libellé',
 		'<EMSQLElement><UID>{4cb2cdc5-a2f6-43b0-9829-4f7a5faa8df7}</UID><Name fr="Libellé" /><Title fr="Libellé" /><Legend fr="" /><Type>Reference</Type><NeedRight>false</NeedRight><SQLField><SQLField>modele.libelle</SQLField></SQLField></EMSQLElement>', 1),
 	(16388, '{600698b1-b099-4b82-9c03-c14aa638ecdb}', 0, 'Rayon',
@@ -187,7 +187,9 @@ INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, orig
 	(16451, '{06129ef3-ab6e-4690-8d8c-fdf8c9b20ac7}', 1, 'Pourcentage de soldes',
 		'<EMOperationElement><UID>{06129ef3-ab6e-4690-8d8c-fdf8c9b20ac7}</UID><Name fr="Pourcentage de soldes" /><Title fr="Pourcentage de soldes" /><Legend fr="1 - CA net TTC / CA théorique" /><Type>Percentage</Type><NeedRight>false</NeedRight><Formula>SDIV({{1a01599b-ad2f-479c-9d69-029a33e31d08}/Sum} - {{83097725-ed0a-4793-976e-4009db78cd19}/Sum}, {{1a01599b-ad2f-479c-9d69-029a33e31d08}/Sum})</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 1),
 	(16452, '{623804c8-9f54-44dc-8234-d997245dd7f1}', 1, 'Valeur du stock',
-		'<EMOperationElement><UID>{623804c8-9f54-44dc-8234-d997245dd7f1}</UID><Name fr="Valeur du stock" /><Title fr="Valeur du stock" /><Legend fr="Stock × prix d''achat HT" /><Type>Money</Type><NeedRight>false</NeedRight><Formula>{{6eb10b31-33ff-4c25-9c69-212e3a27f92d}/Sum} * {{101809c7-93b3-4014-b4d3-a22ebe4418c0}/Minimum}</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 1);
+		'<EMOperationElement><UID>{623804c8-9f54-44dc-8234-d997245dd7f1}</UID><Name fr="Valeur du stock" /><Title fr="Valeur du stock" /><Legend fr="Stock × prix d''achat HT" /><Type>Money</Type><NeedRight>false</NeedRight><Formula>{{b7e51d0a-3c64-4f2e-9a18-5d7c2e90f4b6}/Sum}</Formula><FormulaHandleNull>false</FormulaHandleNull></EMOperationElement>', 1),
+	(16453, '{b7e51d0a-3c64-4f2e-9a18-5d7c2e90f4b6}', 0, 'Stock au prix d''achat HT',
+		'<EMSQLElement><UID>{b7e51d0a-3c64-4f2e-9a18-5d7c2e90f4b6}</UID><Name fr="Stock au prix d''achat HT" /><Title fr="Stock au prix d''achat HT" /><Legend fr="" /><Type>Money</Type><NeedRight>false</NeedRight><SQLField><SQLField>article.stock * article.pa</SQLField></SQLField></EMSQLElement>', 1);
 
 -- Bibliothèque des éléments d'analyse (EMElementLibrary) : ceux que les planches d'étiquettes
 -- clients demandent d'office (051 PlancheEtiquettes), livrés (original = 1)
