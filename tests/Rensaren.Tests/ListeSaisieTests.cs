@@ -193,11 +193,11 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// The list Lots' create button: its header, labelled Libelle, filled by Remplit and saved, opens the barcode entry T.
+        /// The list Lots' create button (or what Ouvre clicks): its header, labelled Libelle, filled by Remplit and saved, opens the barcode entry T.
         /// </summary>
-        private static T NouvelleSaisie<T>(Browse.Browse Lots, string Libelle, Action<Control> Remplit) where T : Form
+        private static T NouvelleSaisie<T>(Browse.Browse Lots, string Libelle, Action<Control> Remplit, Action Ouvre = null) where T : Form
         {
-            Lots.AppelCreation(Lots);
+            (Ouvre ?? (() => Lots.AppelCreation(Lots)))();
             TemplateRecord.RecordObjectControl Entete = null;
             Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().Where(f => f.Visible).SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
             Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
@@ -364,6 +364,76 @@ namespace Rensaren.Tests
                     foreach (string Table in new[] { "rec", "mvt", "inv" })
                         BaseLocale.Executer(Service.Daemon.SqlPool, string.Format("DELETE FROM {0}code WHERE no_ent{0}bar IN (SELECT no_ent{0}bar FROM ent{0}bar WHERE libelle = @l); DELETE FROM ent{0}bar WHERE libelle = @l", Table), "l", Libelle);
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", No);
+                }
+            }
+        }
+
+        [Fact]
+        public void ATransferTypedByItsKeysIsWrittenAsTypedAndAsksForItsUpdateAtItsClose()
+        {
+            const long No = 990061007L;
+            string Libelle = "transfert " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Profil(Service.Daemon.SqlPool, No, "transferts", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
+                try
+                {
+                    BehindLicence.Login(Service, "transferts", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        // Stock › Transferts › Saisie par code barres, « Créer »: its header, then its entry; « MAJ ? » at its close refused
+                        ListeSaisie Liste = OuvreLaListe(typeof(ListeSaisieTrf));
+                        int Demandes = 0;
+                        Timer Reponses = new Timer { Interval = 100 };
+                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { Demandes += Boite.Text == "MAJ ?" ? 1 : 0; Boite.DialogResult = DialogResult.No; } };
+                        Reponses.Start();
+                        SaisieCodeBarres.Transfert.SaisieTransfert Saisie = NouvelleSaisie<SaisieCodeBarres.Transfert.SaisieTransfert>(Liste.browseTra, Libelle, Entete => { });
+                        foreach (Tuple<string, string> Magasin in new[] { Tuple.Create("avRechFileMagEme", "16384"), Tuple.Create("avRechFileMagRec", "83574784") })
+                        {
+                            AvTextBox.AvRechFile Champ_ = Champ<AvTextBox.AvRechFile>(Saisie, Magasin.Item1);
+                            Champ_.Choix = Magasin.Item2;
+                            Assert.True(FenetresDeTest.Pump(() => Champ_.Text != ""), Magasin.Item1);
+                        }
+                        // « Qté. auto. » unticked; the shirt's S, 1 typed and confirmed by Enter, then its M, 3 typed: each line written as its quantity box is left
+                        Champ<CheckBox>(Saisie, "vCheckBoxQteAuto").Checked = false;
+                        Control Code = Champ<Control>(Saisie, "controlCodeBarres");
+                        Browse.Browse Lues = Champ<Browse.Browse>(Saisie, "browseCb");
+                        Func<string> Lignes = () => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(t.code || ' ' || t.qte_d, ', ' ORDER BY t.no_tracode) " +
+                            "FROM tracode AS t JOIN enttrabar AS e ON e.no_enttrabar = t.no_enttrabar WHERE e.libelle = @l AND t.quarantaine = 0", "l", Libelle));
+                        foreach (Tuple<string, string> Ligne in new[] { Tuple.Create("2001474560012", "1{ENTER}"), Tuple.Create("2001474560029", "3") })
+                        {
+                            Code.Text = Ligne.Item1;
+                            Tape(Champ<UpDownBase>(Saisie, "schemaNumSaisieQte"), Ligne.Item2);
+                            Code.Focus();
+                            Assert.True(FenetresDeTest.Pump(() => Lignes().Contains(Ligne.Item1) && Lues.Items.Count == Lignes().Split(',').Length && !FenetresDeTest.Lit(Lues), 20000), "written");
+                        }
+                        Assert.Equal("2001474560012 1, 2001474560029 3", Lignes());
+                        // Closed by « Fermer », then twice more reopened from the list (its row selected, « Modifier »), at each close its « MAJ ? »
+                        long No_ = Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT no_enttrabar FROM enttrabar WHERE libelle = @l", "l", Libelle));
+                        for (int Fois = 1; Fois <= 3; Fois++)
+                        {
+                            if (Fois > 1)
+                                Saisie = NouvelleSaisie<SaisieCodeBarres.Transfert.SaisieTransfert>(Liste.browseTra, Libelle, Entete => { }, () =>
+                                {
+                                    Assert.True(FenetresDeTest.Pump(() => Liste.Enabled && !FenetresDeTest.Lit(Liste.browseTra) && Enumerable.Range(0, Liste.browseTra.Items.Count).Any(i => Convert.ToInt64(Liste.browseTra.GetChampDeReference(i)) == No_)), "listed");
+                                    Liste.browseTra.Selected = Enumerable.Range(0, Liste.browseTra.Items.Count).First(i => Convert.ToInt64(Liste.browseTra.GetChampDeReference(i)) == No_);
+                                    Liste.browseTra.AnnounceNewSelection();
+                                    Button Modifier = Champ<Button>(Liste, "vButtonModifierTra");
+                                    Assert.True(FenetresDeTest.Pump(() => Modifier.Enabled), "Modifier");
+                                    Modifier.PerformClick();
+                                });
+                            Button Fermer = Champ<Button>(Saisie, "vButtonFermer");
+                            Assert.True(FenetresDeTest.Pump(() => Fermer.Enabled && Saisie.Enabled && Saisie.CanFocus), "Fermer");
+                            Fermer.PerformClick();
+                            Assert.True(FenetresDeTest.Pump(() => Demandes == Fois && Saisie.IsDisposed), "MAJ ? " + Fois);
+                        }
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM tracode WHERE no_enttrabar IN (SELECT no_enttrabar FROM enttrabar WHERE libelle = @l); DELETE FROM enttrabar WHERE libelle = @l; DELETE FROM profil WHERE no_profil = @n", "l", Libelle, "n", No);
                 }
             }
         }

@@ -516,9 +516,9 @@ namespace SaisieCodeBarres.Transfert
 				Traitment traitMAJ_list = new Traitment();
 				traitMAJ_list.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(updateEntete_TraitmentProc);
 				traitMAJ_list.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(updateEntete_TraitmentComplete);
-				// Runs in the background with progress. The close goes ahead while the update is
-				// sent.
-				traitMAJ_list.BeginExecute(this, new object[0]);
+				// Runs in the background with progress, on the window this one is opened over: the
+				// close goes ahead while the update is sent, and its end no longer cancels it.
+				traitMAJ_list.BeginExecute(Owner ?? this, new object[0]);
 			}
 		}
 
