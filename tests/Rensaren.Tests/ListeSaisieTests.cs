@@ -306,136 +306,137 @@ namespace Rensaren.Tests
             }
         }
 
-        [Fact]
-        public void AWrongLineScannedInAReceptionAReturnAndAnInventoryIsRemovedBeforeTheUpdate()
+        /// <summary>
+        /// Test behind the login of a profile of the test's own with every right (Nom, number No); then Nettoyage, and the profile deleted.
+        /// </summary>
+        private static void ToutesSaisies(long No, string Nom, Action<BehindLicence.Service> Test, Action<BehindLicence.Service> Nettoyage)
         {
-            const long No = 990061006L;
-            string Libelle = "saisie " + Guid.NewGuid().ToString("N").Substring(0, 8);
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                BehindLicence.Profil(Service.Daemon.SqlPool, No, "saisies", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
-                Func<string, string> Lues = Table => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, string.Format("SELECT string_agg(t.code || ' ' || t.qte_d, ', ' ORDER BY t.no_{0}code) " +
-                    "FROM {0}code AS t JOIN ent{0}bar AS e ON e.no_ent{0}bar = t.no_ent{0}bar WHERE e.libelle = @l AND t.quarantaine = 0", Table), "l", Libelle));
+                BehindLicence.Profil(Service.Daemon.SqlPool, No, Nom, string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
                 try
                 {
-                    BehindLicence.Login(Service, "saisies", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        // Stock › Saisie par codes barres; its questions answered: a removal confirmed, « MAJ ? » at an entry's close refused
-                        ListeSaisie Liste = OuvreLaListe(typeof(ListeSaisieAll));
-                        Timer Reponses = new Timer { Interval = 100 };
-                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = Boite.Text == "MAJ ?" ? DialogResult.No : DialogResult.Yes; };
-                        Reponses.Start();
-                        Action<Control, string, string> Choisit = (Entete, Nom, Choix) =>
-                        {
-                            AvTextBox.AvRechFile Champ_ = Champ<AvTextBox.AvRechFile>(Entete, Nom);
-                            Champ_.Choix = Choix;
-                            Assert.True(FenetresDeTest.Pump(() => Champ_.Text != ""), Nom);
-                        };
-                        Action<Control> Magasin = Entete => Choisit(Entete, "AvRechFileMagasin", "16384");
-                        foreach (Tuple<Form, string> Saisie in new Func<Tuple<Form, string>>[] {
-                            () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete => { Magasin(Entete); Choisit(Entete, "AvRechFileCollection", "327680"); }), "rec"),
-                            () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Retours.SaisieRetour>(Liste.browseRet, Libelle, Magasin), "mvt"),
-                            () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Inventaire.SaisieInventaire>(Liste.browseInv, Libelle, Magasin), "inv") }.Select(f => f()))
-                        {
-                            // the shirt's S and M, their quantities typed (the first one's confirmed by Enter), and the t-shirt by mistake; the t-shirt's line
-                            // selected, « Supprimer »
-                            Scanne(Saisie.Item1, "2001474560012", "1{ENTER}");
-                            Scanne(Saisie.Item1, "2001474560029", "3");
-                            Scanne(Saisie.Item1, "2001802240012", "2");
-                            Browse.Browse Lignes = Saisie.Item1.Controls.OfType<Browse.Browse>().Single();
-                            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 3 && !FenetresDeTest.Lit(Lignes)), "lines");
-                            Lignes.Selected = Enumerable.Range(0, 3).Single(i => Convert.ToString(Lignes.Items[i].data[0].donnee) == "2001802240012");
-                            Lignes.AnnounceNewSelection();
-                            Button Supprimer = Saisie.Item1.Controls.OfType<Button>().Single(b => b.Text == "&Supprimer");
-                            Assert.True(FenetresDeTest.Pump(() => Supprimer.Enabled && FenetresDeTest.EnVueEntier(Supprimer)), "Supprimer");
-                            FenetresDeTest.Clic(Supprimer);
-                            Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 2 && !FenetresDeTest.Lit(Lignes)), "removed");
-                            Assert.Equal("2001474560012 1, 2001474560029 3", Lues(Saisie.Item2));
-                            Saisie.Item1.Close();
-                            Assert.True(FenetresDeTest.Pump(() => Saisie.Item1.IsDisposed && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)), "closed");
-                        }
-                    });
+                    BehindLicence.Login(Service, Nom, "demo");
+                    Test(Service);
                 }
                 finally
                 {
-                    foreach (string Table in new[] { "rec", "mvt", "inv" })
-                        BaseLocale.Executer(Service.Daemon.SqlPool, string.Format("DELETE FROM {0}code WHERE no_ent{0}bar IN (SELECT no_ent{0}bar FROM ent{0}bar WHERE libelle = @l); DELETE FROM ent{0}bar WHERE libelle = @l", Table), "l", Libelle);
+                    Nettoyage(Service);
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", No);
                 }
             }
         }
 
         [Fact]
+        public void AWrongLineScannedInAReceptionAReturnAndAnInventoryIsRemovedBeforeTheUpdate()
+        {
+            string Libelle = "saisie " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            ToutesSaisies(990061006L, "saisies", Service =>
+            {
+                Func<string, string> Lues = Table => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, string.Format("SELECT string_agg(t.code || ' ' || t.qte_d, ', ' ORDER BY t.no_{0}code) " +
+                    "FROM {0}code AS t JOIN ent{0}bar AS e ON e.no_ent{0}bar = t.no_ent{0}bar WHERE e.libelle = @l AND t.quarantaine = 0", Table), "l", Libelle));
+                FenetresDeTest.Run(() =>
+                {
+                    // Stock › Saisie par codes barres; its questions answered: a removal confirmed, « MAJ ? » at an entry's close refused
+                    ListeSaisie Liste = OuvreLaListe(typeof(ListeSaisieAll));
+                    Timer Reponses = new Timer { Interval = 100 };
+                    Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = Boite.Text == "MAJ ?" ? DialogResult.No : DialogResult.Yes; };
+                    Reponses.Start();
+                    Action<Control, string, string> Choisit = (Entete, Nom, Choix) =>
+                    {
+                        AvTextBox.AvRechFile Champ_ = Champ<AvTextBox.AvRechFile>(Entete, Nom);
+                        Champ_.Choix = Choix;
+                        Assert.True(FenetresDeTest.Pump(() => Champ_.Text != ""), Nom);
+                    };
+                    Action<Control> Magasin = Entete => Choisit(Entete, "AvRechFileMagasin", "16384");
+                    foreach (Tuple<Form, string> Saisie in new Func<Tuple<Form, string>>[] {
+                        () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete => { Magasin(Entete); Choisit(Entete, "AvRechFileCollection", "327680"); }), "rec"),
+                        () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Retours.SaisieRetour>(Liste.browseRet, Libelle, Magasin), "mvt"),
+                        () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Inventaire.SaisieInventaire>(Liste.browseInv, Libelle, Magasin), "inv") }.Select(f => f()))
+                    {
+                        // the shirt's S and M, their quantities typed (the first one's confirmed by Enter), and the t-shirt by mistake; the t-shirt's line
+                        // selected, « Supprimer »
+                        Scanne(Saisie.Item1, "2001474560012", "1{ENTER}");
+                        Scanne(Saisie.Item1, "2001474560029", "3");
+                        Scanne(Saisie.Item1, "2001802240012", "2");
+                        Browse.Browse Lignes = Saisie.Item1.Controls.OfType<Browse.Browse>().Single();
+                        Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 3 && !FenetresDeTest.Lit(Lignes)), "lines");
+                        Lignes.Selected = Enumerable.Range(0, 3).Single(i => Convert.ToString(Lignes.Items[i].data[0].donnee) == "2001802240012");
+                        Lignes.AnnounceNewSelection();
+                        Button Supprimer = Saisie.Item1.Controls.OfType<Button>().Single(b => b.Text == "&Supprimer");
+                        Assert.True(FenetresDeTest.Pump(() => Supprimer.Enabled && FenetresDeTest.EnVueEntier(Supprimer)), "Supprimer");
+                        FenetresDeTest.Clic(Supprimer);
+                        Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 2 && !FenetresDeTest.Lit(Lignes)), "removed");
+                        Assert.Equal("2001474560012 1, 2001474560029 3", Lues(Saisie.Item2));
+                        Saisie.Item1.Close();
+                        Assert.True(FenetresDeTest.Pump(() => Saisie.Item1.IsDisposed && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)), "closed");
+                    }
+                });
+            }, Service =>
+            {
+                foreach (string Table in new[] { "rec", "mvt", "inv" })
+                    BaseLocale.Executer(Service.Daemon.SqlPool, string.Format("DELETE FROM {0}code WHERE no_ent{0}bar IN (SELECT no_ent{0}bar FROM ent{0}bar WHERE libelle = @l); DELETE FROM ent{0}bar WHERE libelle = @l", Table), "l", Libelle);
+            });
+        }
+
+        [Fact]
         public void ATransferTypedByItsKeysIsWrittenAsTypedAndAsksForItsUpdateAtItsClose()
         {
-            const long No = 990061007L;
             string Libelle = "transfert " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Filters.FilterComponent.ReconstructBuildinCategories();
-            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            using (BehindLicence.Service Service = BehindLicence.Start())
+            ToutesSaisies(990061007L, "transferts", Service =>
             {
-                BehindLicence.Profil(Service.Daemon.SqlPool, No, "transferts", string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct()));
-                try
+                FenetresDeTest.Run(() =>
                 {
-                    BehindLicence.Login(Service, "transferts", "demo");
-                    FenetresDeTest.Run(() =>
+                    // Stock › Transferts › Saisie par code barres, « Créer »: its header, then its entry; « MAJ ? » at its close refused
+                    ListeSaisie Liste = OuvreLaListe(typeof(ListeSaisieTrf));
+                    int Demandes = 0;
+                    Timer Reponses = new Timer { Interval = 100 };
+                    Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { Demandes += Boite.Text == "MAJ ?" ? 1 : 0; Boite.DialogResult = DialogResult.No; } };
+                    Reponses.Start();
+                    SaisieCodeBarres.Transfert.SaisieTransfert Saisie = NouvelleSaisie<SaisieCodeBarres.Transfert.SaisieTransfert>(Liste.browseTra, Libelle, Entete => { });
+                    foreach (Tuple<string, string> Magasin in new[] { Tuple.Create("avRechFileMagEme", "16384"), Tuple.Create("avRechFileMagRec", "83574784") })
                     {
-                        // Stock › Transferts › Saisie par code barres, « Créer »: its header, then its entry; « MAJ ? » at its close refused
-                        ListeSaisie Liste = OuvreLaListe(typeof(ListeSaisieTrf));
-                        int Demandes = 0;
-                        Timer Reponses = new Timer { Interval = 100 };
-                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { Demandes += Boite.Text == "MAJ ?" ? 1 : 0; Boite.DialogResult = DialogResult.No; } };
-                        Reponses.Start();
-                        SaisieCodeBarres.Transfert.SaisieTransfert Saisie = NouvelleSaisie<SaisieCodeBarres.Transfert.SaisieTransfert>(Liste.browseTra, Libelle, Entete => { });
-                        foreach (Tuple<string, string> Magasin in new[] { Tuple.Create("avRechFileMagEme", "16384"), Tuple.Create("avRechFileMagRec", "83574784") })
-                        {
-                            AvTextBox.AvRechFile Champ_ = Champ<AvTextBox.AvRechFile>(Saisie, Magasin.Item1);
-                            Champ_.Choix = Magasin.Item2;
-                            Assert.True(FenetresDeTest.Pump(() => Champ_.Text != ""), Magasin.Item1);
-                        }
-                        // « Qté. auto. » unticked; the shirt's S, 1 typed and confirmed by Enter, then its M, 3 typed: each line written as its quantity box is left
-                        Champ<CheckBox>(Saisie, "vCheckBoxQteAuto").Checked = false;
-                        Control Code = Champ<Control>(Saisie, "controlCodeBarres");
-                        Browse.Browse Lues = Champ<Browse.Browse>(Saisie, "browseCb");
-                        Func<string> Lignes = () => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(t.code || ' ' || t.qte_d, ', ' ORDER BY t.no_tracode) " +
-                            "FROM tracode AS t JOIN enttrabar AS e ON e.no_enttrabar = t.no_enttrabar WHERE e.libelle = @l AND t.quarantaine = 0", "l", Libelle));
-                        foreach (Tuple<string, string> Ligne in new[] { Tuple.Create("2001474560012", "1{ENTER}"), Tuple.Create("2001474560029", "3") })
-                        {
-                            Code.Text = Ligne.Item1;
-                            Tape(Champ<UpDownBase>(Saisie, "schemaNumSaisieQte"), Ligne.Item2);
-                            Code.Focus();
-                            Assert.True(FenetresDeTest.Pump(() => Lignes().Contains(Ligne.Item1) && Lues.Items.Count == Lignes().Split(',').Length && !FenetresDeTest.Lit(Lues), 20000), "written");
-                        }
-                        Assert.Equal("2001474560012 1, 2001474560029 3", Lignes());
-                        // Closed by « Fermer », then twice more reopened from the list (its row selected, « Modifier »), at each close its « MAJ ? »
-                        long No_ = Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT no_enttrabar FROM enttrabar WHERE libelle = @l", "l", Libelle));
-                        for (int Fois = 1; Fois <= 3; Fois++)
-                        {
-                            if (Fois > 1)
-                                Saisie = NouvelleSaisie<SaisieCodeBarres.Transfert.SaisieTransfert>(Liste.browseTra, Libelle, Entete => { }, () =>
-                                {
-                                    Assert.True(FenetresDeTest.Pump(() => Liste.Enabled && !FenetresDeTest.Lit(Liste.browseTra) && Enumerable.Range(0, Liste.browseTra.Items.Count).Any(i => Convert.ToInt64(Liste.browseTra.GetChampDeReference(i)) == No_)), "listed");
-                                    Liste.browseTra.Selected = Enumerable.Range(0, Liste.browseTra.Items.Count).First(i => Convert.ToInt64(Liste.browseTra.GetChampDeReference(i)) == No_);
-                                    Liste.browseTra.AnnounceNewSelection();
-                                    Button Modifier = Champ<Button>(Liste, "vButtonModifierTra");
-                                    Assert.True(FenetresDeTest.Pump(() => Modifier.Enabled), "Modifier");
-                                    Modifier.PerformClick();
-                                });
-                            Button Fermer = Champ<Button>(Saisie, "vButtonFermer");
-                            Assert.True(FenetresDeTest.Pump(() => Fermer.Enabled && Saisie.Enabled && Saisie.CanFocus), "Fermer");
-                            Fermer.PerformClick();
-                            Assert.True(FenetresDeTest.Pump(() => Demandes == Fois && Saisie.IsDisposed), "MAJ ? " + Fois);
-                        }
-                    });
-                }
-                finally
-                {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM tracode WHERE no_enttrabar IN (SELECT no_enttrabar FROM enttrabar WHERE libelle = @l); DELETE FROM enttrabar WHERE libelle = @l; DELETE FROM profil WHERE no_profil = @n", "l", Libelle, "n", No);
-                }
-            }
+                        AvTextBox.AvRechFile Champ_ = Champ<AvTextBox.AvRechFile>(Saisie, Magasin.Item1);
+                        Champ_.Choix = Magasin.Item2;
+                        Assert.True(FenetresDeTest.Pump(() => Champ_.Text != ""), Magasin.Item1);
+                    }
+                    // « Qté. auto. » unticked; the shirt's S, 1 typed and confirmed by Enter, then its M, 3 typed: each line written as its quantity box is left
+                    Champ<CheckBox>(Saisie, "vCheckBoxQteAuto").Checked = false;
+                    Control Code = Champ<Control>(Saisie, "controlCodeBarres");
+                    Browse.Browse Lues = Champ<Browse.Browse>(Saisie, "browseCb");
+                    Func<string> Lignes = () => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(t.code || ' ' || t.qte_d, ', ' ORDER BY t.no_tracode) " +
+                        "FROM tracode AS t JOIN enttrabar AS e ON e.no_enttrabar = t.no_enttrabar WHERE e.libelle = @l AND t.quarantaine = 0", "l", Libelle));
+                    foreach (Tuple<string, string> Ligne in new[] { Tuple.Create("2001474560012", "1{ENTER}"), Tuple.Create("2001474560029", "3") })
+                    {
+                        Code.Text = Ligne.Item1;
+                        Tape(Champ<UpDownBase>(Saisie, "schemaNumSaisieQte"), Ligne.Item2);
+                        Code.Focus();
+                        Assert.True(FenetresDeTest.Pump(() => Lignes().Contains(Ligne.Item1) && Lues.Items.Count == Lignes().Split(',').Length && !FenetresDeTest.Lit(Lues), 20000), "written");
+                    }
+                    Assert.Equal("2001474560012 1, 2001474560029 3", Lignes());
+                    // Closed by « Fermer », then twice more reopened from the list (its row selected, « Modifier »), at each close its « MAJ ? »
+                    long No_ = Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT no_enttrabar FROM enttrabar WHERE libelle = @l", "l", Libelle));
+                    for (int Fois = 1; Fois <= 3; Fois++)
+                    {
+                        if (Fois > 1)
+                            Saisie = NouvelleSaisie<SaisieCodeBarres.Transfert.SaisieTransfert>(Liste.browseTra, Libelle, Entete => { }, () =>
+                            {
+                                Assert.True(FenetresDeTest.Pump(() => Liste.Enabled && !FenetresDeTest.Lit(Liste.browseTra) && Enumerable.Range(0, Liste.browseTra.Items.Count).Any(i => Convert.ToInt64(Liste.browseTra.GetChampDeReference(i)) == No_)), "listed");
+                                Liste.browseTra.Selected = Enumerable.Range(0, Liste.browseTra.Items.Count).First(i => Convert.ToInt64(Liste.browseTra.GetChampDeReference(i)) == No_);
+                                Liste.browseTra.AnnounceNewSelection();
+                                Button Modifier = Champ<Button>(Liste, "vButtonModifierTra");
+                                Assert.True(FenetresDeTest.Pump(() => Modifier.Enabled), "Modifier");
+                                Modifier.PerformClick();
+                            });
+                        Button Fermer = Champ<Button>(Saisie, "vButtonFermer");
+                        Assert.True(FenetresDeTest.Pump(() => Fermer.Enabled && Saisie.Enabled && Saisie.CanFocus), "Fermer");
+                        Fermer.PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Demandes == Fois && Saisie.IsDisposed), "MAJ ? " + Fois);
+                    }
+                });
+            }, Service => BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM tracode WHERE no_enttrabar IN (SELECT no_enttrabar FROM enttrabar WHERE libelle = @l); DELETE FROM enttrabar WHERE libelle = @l", "l", Libelle));
         }
 
         [Fact]
