@@ -143,8 +143,8 @@ namespace MelnoBex
         }
 
         /// <summary>
-        /// The text rewritten from the value. Mono clears ChangingText only when the text changes: the same text left it set,
-        /// and the user's next keystroke then cleared it instead of being taken as typed (« 9 » over « 6.25 » kept 6.25).
+        /// Le texte réécrit d'après la valeur. Mono ne remet ChangingText à faux que si le texte change : réécrit à l'identique, il
+        /// restait levé et la frappe suivante de l'utilisateur le baissait au lieu d'être prise (« 9 » tapé sur « 6.25 » gardait 6.25).
         /// </summary>
         protected override void UpdateEditText()
         {
