@@ -287,7 +287,12 @@ namespace Rensaren.Tests
         [Fact]
         public void ThePurchaseOrderChosenInTheOrdersListPrintsItsSlipWithStoreSupplierAndDate()
         {
-            string Pdf = BonChoisi(DalvaFen.TypeBon.Commande, "ListeCDE", "bon-commande", Lignes => { });
+            // The orders' list shows its amount ordered, 10 shirts at 12.00
+            string Pdf = BonChoisi(DalvaFen.TypeBon.Commande, "ListeCDE", "bon-commande", Lignes =>
+            {
+                Browse.BrowseColumnHeader Pa = Lignes.Columns.Cast<Listes.BColumnHeader>().OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == "PA HT commandé");
+                Assert.Matches(@"\b120[.,]00", Lignes.Items[Lignes.Selected].data[Pa.Index].formatText(Pa));
+            });
             // Order 0-000001 of 10 May 2026 from the demo store to its supplier, its 6 M and 4 L
             Assert.Contains("0-000001", Pdf);
             Assert.Contains("Commande du 10/05/2026", Pdf);

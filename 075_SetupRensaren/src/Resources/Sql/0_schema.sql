@@ -1577,18 +1577,21 @@ CREATE TABLE detcde
 );
 
 -- Les quantités en commande suivent les lignes de commande : l'article garde en cde le reste à livrer
--- (qt_cde - qt_liv - qt_ann), l'entête les totaux qt_cde, qt_liv, qt_ann de ses lignes ; une modification
--- applique la différence, une suppression les retire
+-- (qt_cde - qt_liv - qt_ann), l'entête les totaux qt_cde, qt_liv, qt_ann de ses lignes et leurs montants (pa, patheo_liv,
+-- patheo_ann au prix d'achat, pv au prix de vente, que TEntCde n'écrit pas) ; une modification applique la différence, une
+-- suppression les retire
 CREATE FUNCTION detcde_cde() RETURNS trigger AS $$
 BEGIN
 	IF TG_OP <> 'INSERT' THEN
 		UPDATE article SET cde = cde - (OLD.qt_cde - OLD.qt_liv - OLD.qt_ann) WHERE no_article = OLD.no_article;
-		UPDATE entcde SET qt_cde = qt_cde - OLD.qt_cde, qt_liv = qt_liv - OLD.qt_liv, qt_ann = qt_ann - OLD.qt_ann
+		UPDATE entcde SET qt_cde = qt_cde - OLD.qt_cde, qt_liv = qt_liv - OLD.qt_liv, qt_ann = qt_ann - OLD.qt_ann,
+			pa = pa - OLD.qt_cde * OLD.pa, patheo_liv = patheo_liv - OLD.qt_liv * OLD.pa, patheo_ann = patheo_ann - OLD.qt_ann * OLD.pa, pv = pv - OLD.qt_cde * OLD.pv
 			WHERE no_entcde = (SELECT no_entcde FROM ligcde WHERE no_ligcde = OLD.no_ligcde);
 	END IF;
 	IF TG_OP <> 'DELETE' THEN
 		UPDATE article SET cde = cde + (NEW.qt_cde - NEW.qt_liv - NEW.qt_ann) WHERE no_article = NEW.no_article;
-		UPDATE entcde SET qt_cde = qt_cde + NEW.qt_cde, qt_liv = qt_liv + NEW.qt_liv, qt_ann = qt_ann + NEW.qt_ann
+		UPDATE entcde SET qt_cde = qt_cde + NEW.qt_cde, qt_liv = qt_liv + NEW.qt_liv, qt_ann = qt_ann + NEW.qt_ann,
+			pa = pa + NEW.qt_cde * NEW.pa, patheo_liv = patheo_liv + NEW.qt_liv * NEW.pa, patheo_ann = patheo_ann + NEW.qt_ann * NEW.pa, pv = pv + NEW.qt_cde * NEW.pv
 			WHERE no_entcde = (SELECT no_entcde FROM ligcde WHERE no_ligcde = NEW.no_ligcde);
 	END IF;
 	RETURN NULL;
