@@ -287,13 +287,14 @@ namespace Rensaren.Tests
         [Fact]
         public void ThePurchaseOrderChosenInTheOrdersListPrintsItsSlipWithStoreSupplierAndDate()
         {
-            // The orders' list shows its amount ordered, 10 shirts at 12.00
+            // The orders' list shows its amount ordered, 10 shirts at 12.00; « Présenter la date de livraison prévisionnelle » ticked
             string Pdf = BonChoisi(DalvaFen.TypeBon.Commande, "ListeCDE", "bon-commande", Lignes =>
             {
                 Browse.BrowseColumnHeader Pa = Lignes.Columns.Cast<Listes.BColumnHeader>().OfType<Browse.BrowseColumnHeader>().Single(c => c.Text == "PA HT commandé");
                 Assert.Matches(@"\b120[.,]00", Lignes.Items[Lignes.Selected].data[Pa.Index].formatText(Pa));
-            });
-            // Order 0-000001 of 10 May 2026 from the demo store to its supplier, its 6 M and 4 L
+            }, "Présenter la date de livraison prévisionnelle");
+            // Order 0-000001 of 10 May 2026 from the demo store to its supplier, its 6 M and 4 L, to deliver on 1 June 2026
+            Assert.Contains("Date de livraison prévisionnelle des articles suivants : 01/06/2026", Pdf);
             Assert.Contains("0-000001", Pdf);
             Assert.Contains("Commande du 10/05/2026", Pdf);
             Assert.Matches(@"Magasin:\s+Fournisseur:\s+1\s.*TISSAGES DU NORD\s+1 rue de la démonstration", Pdf);
@@ -303,9 +304,9 @@ namespace Rensaren.Tests
         /// <summary>
         /// « Edition des bons de mouvements » of the kind Type on the shirts' collection (the task's options as its record opens
         /// them): the range's start and end chosen by their « ? » in the slips' list Liste (the shirts' slip, number 327680, checked by Verifier),
-        /// sent as a file Nom; the text of the slip the service then prints.
+        /// sent as a file Nom, the option Case (if any) ticked by a click; the text of the slip the service then prints.
         /// </summary>
-        private string BonChoisi(DalvaFen.TypeBon Type, string Liste, string Nom, Action<Browse.Browse> Verifier)
+        private string BonChoisi(DalvaFen.TypeBon Type, string Liste, string Nom, Action<Browse.Browse> Verifier, string Case = null)
         {
             string Config = null;
             System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
@@ -328,6 +329,8 @@ namespace Rensaren.Tests
                         Fiche.Controls.Add(Options);
                         Fiche.Show();
                         FenetresDeTest.Pump(300);
+                        if (Case != null) typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(SetupRensarenTests.Controles(Options).OfType<System.Windows.Forms.CheckBox>().Single(c => c.Text == Case), new object[] { EventArgs.Empty });
                         AvControl.AvBonsSelect Bons = SetupRensarenTests.Controles(Options).OfType<AvControl.AvBonsSelect>().Single();
                         // « ? » of the range's start, then of its end (whole in sight): the slips' list, drawn, the demo slip chosen
                         foreach (string Bouton in new[] { "vButton1", "vButton2" })

@@ -98,9 +98,9 @@ namespace EditionsSpec.Bons
 
         protected override  void GetOtherSurvey(CultureInfo Culture, ref string Query, Elements<SurveyParameter> Surveys)
         {
-            // Expected delivery dates are only surveyed when slips go through preparation; the
+            // Expected delivery dates are only surveyed when the slip presents them; the
             // matching column is appended to the query.
-            if ((Params & ParamMvtEdition.PASSER_PAR_LA_PREPARATION) > 0)
+            if ((Params & ParamMvtEdition.DateLiv) > 0)
             {
                 Surveys.Add(new SurveyDateLiv());
                 Query += ", UPPER(l.date_liv)";
