@@ -189,13 +189,8 @@ namespace Rensaren.Tests
                     BehindLicence.Login(Service, "receptionnaire", "demo");
                     FenetresDeTest.Run(() =>
                     {
-                        ListeSaisie Liste = OuvreLesReceptions();
-
                         // The list's create button: the header, then its barcode entry
-                        Liste.browseRec.AppelCreation(Liste.browseRec);
-                        SaisieCodeBarres.Receptions.EnteteRec Entete = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
-                        Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
+                        SaisieCodeBarres.Receptions.EnteteRec Entete = NouvelEntete(Libelle);
                         // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
                         AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
                         Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
@@ -209,37 +204,104 @@ namespace Rensaren.Tests
                         Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
                         Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
                         Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
-                        Entete.SaveData();
-                        SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<SaisieCodeBarres.Receptions.SaisieReception>().FirstOrDefault()) != null));
-
-                        // 2 S and 1 M of the shirt CH100 scanned
-                        Control Code = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<LectureCodeBarres.ControlCode>().Single();
-                        NumericUpDown Qte = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
-                        Button Ajouter = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single();
-                        Code.Text = "2001474560012"; Qte.Value = 2; Ajouter.PerformClick();
-                        // The entry is ready for the next code once the line is written
-                        Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Ajouter.Enabled && Saisie.Enabled, 20000));
-                        Code.Text = "2001474560029"; Qte.Value = 1; Ajouter.PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Saisie.Enabled, 20000));
+                        // 2 S and 1 M of the shirt CH100 scanned; closed, « MAJ ? » answered yes: the batch becomes a stock movement
+                        SaisitEtMetAJour(Entete, () => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, "2001474560012", 2, "2001474560029", 1);
                         Assert.Equal(2L, Lignes(Service, Libelle));
-
-                        // Closed, « MAJ ? » answered yes (and the update's report): the batch becomes a stock movement
-                        using (Timer Reponses = new Timer { Interval = 100 })
-                        {
-                            Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
-                            Reponses.Start();
-                            Saisie.Close();
-                            Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, 30000));
-                        }
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                            Ouverte.Close();
                     });
                 }
                 finally
                 {
                     RetireLesMouvements(Service, ChemiseS, ChemiseM);
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
+                }
+            }
+        }
+
+        /// <summary>The reception batches' list's create button: the header it opens, its label typed.</summary>
+        private static SaisieCodeBarres.Receptions.EnteteRec NouvelEntete(string Libelle)
+        {
+            ListeSaisie Liste = OuvreLesReceptions();
+            Liste.browseRec.AppelCreation(Liste.browseRec);
+            SaisieCodeBarres.Receptions.EnteteRec Entete = null;
+            Assert.True(FenetresDeTest.Pump(() => (Entete = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("schemaTextBoxLib", true)).Select(Entete_).FirstOrDefault(c => c != null)) != null));
+            Champ<Control>(Entete, "schemaTextBoxLib").Text = Libelle;
+            return Entete;
+        }
+
+        /// <summary>
+        /// The header saved: its barcode entry, each code of Codes (code, quantity) scanned, each line written before the next; closed,
+        /// « MAJ ? » answered yes (and the update's report) until Fait holds; the windows then closed.
+        /// </summary>
+        private static void SaisitEtMetAJour(SaisieCodeBarres.Receptions.EnteteRec Entete, Func<bool> Fait, params object[] Codes)
+        {
+            Entete.SaveData();
+            SaisieCodeBarres.Receptions.SaisieReception Saisie = null;
+            Assert.True(FenetresDeTest.Pump(() => (Saisie = Application.OpenForms.OfType<SaisieCodeBarres.Receptions.SaisieReception>().FirstOrDefault()) != null));
+            Control Code = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<LectureCodeBarres.ControlCode>().Single();
+            NumericUpDown Qte = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<NumericUpDown>().First();
+            Button Ajouter = Saisie.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single();
+            for (int i = 0; i < Codes.Length; i += 2)
+            {
+                Code.Text = (string)Codes[i]; Qte.Value = (int)Codes[i + 1]; Ajouter.PerformClick();
+                // The entry is ready for the next code once the line is written
+                Assert.True(FenetresDeTest.Pump(() => Code.Text == "" && Ajouter.Enabled && Saisie.Enabled, 20000), "scan");
+            }
+            using (Timer Reponses = new Timer { Interval = 100 })
+            {
+                System.Collections.Generic.List<string> Vues = new System.Collections.Generic.List<string>();
+                Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { Vues.Add(Boite.Text); Boite.DialogResult = DialogResult.Yes; } };
+                Reponses.Start();
+                Saisie.Close();
+                Assert.True(FenetresDeTest.Pump(Fait, 30000), "update: " + string.Join(" | ", Vues));
+            }
+            foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                Ouverte.Close();
+        }
+
+        [Fact]
+        public void AReceptionOfTheDemoOrderChosenInTheOrdersPickerReceivesPartOfIt()
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            const long ChemiseM = 344064, Commande = 327680;
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                long AvantM = Stock(Service, ChemiseM);
+                try
+                {
+                    BehindLicence.Login(Service, "receptionnaire", "demo");
+                    FenetresDeTest.Run(() =>
+                    {
+                        // A header « Réception de commande » into the orders' stores, « Ajouter » an order: the picker names the demo order 0-000001
+                        SaisieCodeBarres.Receptions.EnteteRec Entete = NouvelEntete(Libelle);
+                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Commande;
+                        Champ<CheckBox>(Entete, "vCheckBox1").Checked = true;
+                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
+                        FenetresDeTest.Clic(Champ<Button>(Entete, "buttonAddCde"));
+                        Mouvements.ReceptionSurCommande.SelectionCde Choix = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<Mouvements.ReceptionSurCommande.SelectionCde>().FirstOrDefault()) != null), "picker");
+                        Browse.Browse Commandes = Choix.Controls.OfType<Browse.Browse>().Single();
+                        Func<int> Demo = () => Enumerable.Range(0, Commandes.Items.Count).Where(i => Convert.ToInt64(Commandes.GetChampDeReference(i)) == Commande).DefaultIfEmpty(-1).First();
+                        Assert.True(FenetresDeTest.Pump(() => Demo() >= 0 && !FenetresDeTest.Lit(Commandes)), "rows " + Commandes.Items.Count);
+                        Assert.Equal("0-000001", Commandes.Items[Demo()].data[0].formatText(Commandes.Columns[0]));
+                        Commandes.Selected = Demo();
+                        FenetresDeTest.Clic(Choix.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "&Valider"));
+                        Assert.True(FenetresDeTest.Pump(() => Champ<Browse.Browse>(Entete, "browseCdeLiees").Items.Count == 1), "linked");
+                        // 2 of its 6 CH100 M scanned and updated: the stock takes them
+                        SaisitEtMetAJour(Entete, () => Stock(Service, ChemiseM) == AvantM + 2, "2001474560029", 2);
+                    });
+                    // The order keeps 4 M to receive (its 4 L untouched): its line, the article's order count, its header's quantities and amounts
+                    Assert.Equal("2 4 | 2 8 24.0000 120.0000", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT (SELECT d.qt_liv || ' ' || a.cde FROM detcde d JOIN article a ON a.no_article = d.no_article WHERE d.no_article = @a) " +
+                        "|| ' | ' || e.qt_liv || ' ' || e.qt_cde - e.qt_liv - e.qt_ann || ' ' || e.patheo_liv || ' ' || e.pa FROM entcde e WHERE e.no_entcde = @c", "a", ChemiseM, "c", Commande)));
+                }
+                finally
+                {
+                    // The order back as it ships, the reception's movement and batch taken back
+                    RetireLesMouvements(Service, ChemiseM, ChemiseM);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE detcde SET qt_liv = 0, qt_ann = 0 WHERE no_ligcde = @c; UPDATE ligcde SET qtreel_liv = 0 WHERE no_ligcde = @c; " +
+                        "CREATE TEMP TABLE rec AS SELECT no_entrecbar FROM entrecbar WHERE libelle = @l; DELETE FROM lienrecbar WHERE no_entrecbar IN (SELECT no_entrecbar FROM rec); " +
+                        "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM rec); DELETE FROM entrecbar WHERE no_entrecbar IN (SELECT no_entrecbar FROM rec); DROP TABLE rec", "l", Libelle, "c", Commande);
                 }
             }
         }

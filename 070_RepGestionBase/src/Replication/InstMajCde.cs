@@ -114,7 +114,7 @@ namespace RepGestionBase.Replication
                 IDataReader DataReader = null;
                 try
                 {
-                    DataReader = DbCommand.ExecuteReader();
+                    DataReader = new RepGestionSQL.SQLDataReaderConversion(DbCommand.ExecuteReader());
                     // With no matching line every value keeps its default, so the balance is 0.
                     if (DataReader.Read())
                     {
@@ -222,6 +222,9 @@ namespace RepGestionBase.Replication
             {
                 IDbDataParameter Parameter = DbCommand.CreateParameter();
                 Parameter.ParameterName = "@p" + i;
+                // Sent untyped, as a quoted literal: PostgreSQL gives it the key's type (bigint = text has no operator)
+                if (Parameter is Npgsql.NpgsqlParameter)
+                    ((Npgsql.NpgsqlParameter)Parameter).NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
                 Parameter.Value = Values[i] ?? "";
                 DbCommand.Parameters.Add(Parameter);
             }

@@ -17,7 +17,7 @@ namespace Mouvements.ReceptionSurCommande
             : base(LoadPack.Translate("Sélection d'une commande"), "entcde AS e", "e.no_entcde")
         {
             _Entmulti = Entmulti ?? "";
-            browseEntetes.AjouteColonne("e.code_ent", "Numéro", 90, ColumnCasing.Numeric);
+            browseEntetes.AjouteColonne("e.code_ent", "Numéro", 90, ColumnCasing.Numeric).ForceFormat(Browse.FormatHeaderType.Code_Ent, "e");
             browseEntetes.AjouteColonne("e.libelle", "Libellé", 250, ColumnCasing.Normal);
             browseEntetes.AjouteColonne("e.date_ent", "Date", 100, ColumnCasing.Date);
             browseEntetes.AjouteColonne("e.entmulti", "Regroupement", 0, ColumnCasing.Numeric);

@@ -1553,6 +1553,7 @@ CREATE TABLE ligcde
 	ligmulti int8 DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	patheo_ann numeric(15,4) DEFAULT 0,
+	qtreel_liv int4 DEFAULT 0,
 	PRIMARY KEY (no_ligcde)
 );
 
@@ -2223,10 +2224,9 @@ CREATE TABLE reccode
 
 CREATE TABLE lienrecbar
 (
-	no_lienrecbar int8 NOT NULL,
-	no_entrecbar int8,
-	no_entcde int8,
-	PRIMARY KEY (no_lienrecbar)
+	no_entrecbar int8 NOT NULL,
+	no_entcde int8 NOT NULL,
+	PRIMARY KEY (no_entrecbar, no_entcde)
 );
 
 CREATE TABLE entprixbar
@@ -2309,10 +2309,9 @@ CREATE TABLE tracode
 
 CREATE TABLE lientrabar
 (
-	no_lientrabar int8 NOT NULL,
-	no_enttrabar int8,
-	no_enttra int8,
-	PRIMARY KEY (no_lientrabar)
+	no_enttrabar int8 NOT NULL,
+	no_enttra int8 NOT NULL,
+	PRIMARY KEY (no_enttrabar, no_enttra)
 );
 
 -- Inventaire : state = InventaireStates, filtre = sélection XML ; date lue en texte
