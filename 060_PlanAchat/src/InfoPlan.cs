@@ -390,7 +390,8 @@ namespace PlanAchat
                     Source.ContextReturnData = new Object[] { _Items, new Dictionary<Int32, DonneesPlan>(), MajEntPlan };
                 }
                 else
-                if ((newreference)
+                // (a shared list emptied by the closing of the window that showed it is read again)
+                if ((newreference) || _Items == null || _Items.Count == 0
                   || _No_Magasin != No_Magasin || _No_Marque != No_Marque || _No_Niveau1 != No_Niveau1 || _No_Niveau2 != No_Niveau2 || _No_Niveau3 != No_Niveau3 || _No_Niveau4 != No_Niveau4
                     || _No_Categorie1 != No_Categorie1 || _No_Categorie2 != No_Categorie2 || _No_Categorie3 != No_Categorie3 || _No_Categorie4 != No_Categorie4
                   || _No_Sous_Famille != No_Sous_Famille)

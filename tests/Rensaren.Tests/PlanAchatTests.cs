@@ -97,17 +97,26 @@ namespace Rensaren.Tests
                         Filters.FilterComponent.ReconstructBuildinCategories();
                         PluginInfos Module = new PluginInfos();
                         BehindLicence.ReglagesDuLogin(Module);
-                        FenetresDeTest.EntreeDuMenu(Module, "&Stock|&Commandes|&Budget et Achats").Launch();
                         AffichagePlan Budget = null;
-                        Xunit.Assert.True(FenetresDeTest.Pump(() => (Budget = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<AffichagePlan>(System.Windows.Forms.Application.OpenForms))) != null));
-                        // Its orders still to receive, 10 for 120
-                        Listes.BListView Donnees = (Listes.BListView)Budget.Controls.Find("bListDonnee", true)[0];
+                        Listes.BListView Donnees = null;
                         System.Func<int, string> Ligne = i => Donnees.Items.Count > i ? string.Join(" ", System.Linq.Enumerable.Select(Donnees.Items[i].data, d => System.Convert.ToString(d.donnee))) : "";
-                        Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(2).StartsWith("Reliquat de commandes 120 10 ")), Ligne(2));
+                        System.Action Ouvre = () =>
+                        {
+                            FenetresDeTest.EntreeDuMenu(Module, "&Stock|&Commandes|&Budget et Achats").Launch();
+                            Xunit.Assert.True(FenetresDeTest.Pump(() => (Budget = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<AffichagePlan>(System.Windows.Forms.Application.OpenForms))) != null));
+                            Donnees = (Listes.BListView)Budget.Controls.Find("bListDonnee", true)[0];
+                            // Its orders still to receive, 10 for 120
+                            Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(2).StartsWith("Reliquat de commandes 120 10 ")), Ligne(2));
+                        };
+                        Ouvre();
                         // « Re-calcul du plan » reads its collections (and the reference one) and writes what was received in its
                         // collection: ch100 bleu's 25 for 300 and ch100 blanc's 10 for 150 (not ts300's stock taken over)
                         ((System.Windows.Forms.Button)Budget.Controls.Find("vButton1", true)[0]).PerformClick();
                         Xunit.Assert.True(FenetresDeTest.Pump(() => Ligne(4).StartsWith("Reçus + Transférés réalisés 450 35 ")), Ligne(4));
+                        Budget.Close();
+                        // Closed and opened again, its figures still
+                        Ouvre();
+                        Xunit.Assert.StartsWith("Reçus + Transférés réalisés 450 35 ", Ligne(4));
                         Budget.Close();
                         ObnoTor.WindowsManager.Manager.MainWindow.Close();
                     }));
