@@ -286,7 +286,17 @@ namespace Rensaren.Tests
                     Clic("vButtonPrioMagE_Up");
                     Clic("vCheckBoxCommandes");
                     Enregistrer.PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT string_agg(no_magasin || ':' || prioemetteur, ',' ORDER BY prioemetteur) FROM priomagasin WHERE no_profil = @p", "@p", 45 * 16384L + 7)) == "83574784:1,16384:2"), "saved");
+                    Func<string> Priorites = () => Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT string_agg(no_magasin || ':' || prioemetteur, ',' ORDER BY prioemetteur, no_magasin) FROM priomagasin WHERE no_profil = @p", "@p", 45 * 16384L + 7));
+                    Assert.True(FenetresDeTest.Pump(() => Priorites() == "83574784:1,16384:2"), "saved");
+                    // The demo store ranked first again and saved a second time: one row a store, which the window reopened shows
+                    Assert.True(FenetresDeTest.Pump(() => Lue(Reappro)), "read");
+                    Emetteurs.Selected = 1;
+                    Clic("vButtonPrioMagE_Up");
+                    Enregistrer.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Priorites() == "16384:1,83574784:2"), Priorites());
+                    Reappro.Close();
+                    Reappro = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieReappro));
+                    Assert.Equal("16384", ((norteRo.StockMini.Magasin)Trouve<StockIdeal.BrowseMag>(Reappro, "listeAvecBoutonPrioMagsE").GetChampDeReference(0)).No_Magasin);
                 }
                 finally { BaseLocale.Executer(SGBDM.ListeConnexions, "DELETE FROM priomagasin WHERE no_profil = @p", "@p", 45 * 16384L + 7); }
                 Reappro.Close();

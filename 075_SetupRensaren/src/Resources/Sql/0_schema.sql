@@ -1986,6 +1986,8 @@ CREATE TABLE priomagasin
 	flag int4 DEFAULT 0,
 	PRIMARY KEY (no_priomagasin)
 );
+-- une ligne par magasin d'un profil : ManagePrioMag l'écrit par InstInsToUpdate, qui met à jour celle qui existe
+CREATE UNIQUE INDEX priomagasin_profil_magasin ON priomagasin (no_profil, no_magasin);
 
 CREATE TABLE prioreappro
 (
