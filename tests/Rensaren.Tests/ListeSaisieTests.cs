@@ -174,47 +174,60 @@ namespace Rensaren.Tests
             return Convert.ToInt64(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT stock FROM article WHERE no_article = @a", "a", Article));
         }
 
-        [Fact]
-        public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
+        /// <summary>
+        /// Test run behind the check by the demo's « receptionnaire » on a reception batch of its own, the label it is given; then the stock
+        /// movements of Article1 and Article2 the test wrote, its batch, and what Remise (SQL) puts back, taken back.
+        /// </summary>
+        private static void Receptionne(long Article1, long Article2, Action<BehindLicence.Service, string> Test, string Remise = "")
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            const long ChemiseS = 327680, ChemiseM = 344064;
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
                 try
                 {
                     BehindLicence.Login(Service, "receptionnaire", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        // The list's create button: the header, then its barcode entry
-                        SaisieCodeBarres.Receptions.EnteteRec Entete = NouvelEntete(Libelle);
-                        // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
-                        AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
-                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
-                        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
-                        BaseSetup.ParamMagasins Magasins = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
-                        Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
-                        Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
-                        ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
-                        ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
-                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
-                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
-                        // 2 S and 1 M of the shirt CH100 scanned; closed, « MAJ ? » answered yes: the batch becomes a stock movement
-                        SaisitEtMetAJour(Entete, () => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, "2001474560012", 2, "2001474560029", 1);
-                        Assert.Equal(2L, Lignes(Service, Libelle));
-                    });
+                    Test(Service, Libelle);
                 }
                 finally
                 {
-                    RetireLesMouvements(Service, ChemiseS, ChemiseM);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
+                    RetireLesMouvements(Service, Article1, Article2);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Remise + "DELETE FROM lienrecbar WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); " +
+                        "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
                 }
             }
+        }
+
+        [Fact]
+        public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
+        {
+            const long ChemiseS = 327680, ChemiseM = 344064;
+            Receptionne(ChemiseS, ChemiseM, (Service, Libelle) =>
+            {
+                long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
+                FenetresDeTest.Run(() =>
+                {
+                    // The list's create button: the header, then its barcode entry
+                    SaisieCodeBarres.Receptions.EnteteRec Entete = NouvelEntete(Libelle);
+                    // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
+                    AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
+                    Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
+                    typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
+                    BaseSetup.ParamMagasins Magasins = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
+                    Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
+                    Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
+                    ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
+                    ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
+                    Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
+                    Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
+                    // 2 S and 1 M of the shirt CH100 scanned; closed, « MAJ ? » answered yes: the batch becomes a stock movement
+                    SaisitEtMetAJour(Entete, () => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 1, "2001474560012", 2, "2001474560029", 1);
+                    Assert.Equal(2L, Lignes(Service, Libelle));
+                });
+            });
         }
 
         /// <summary>The reception batches' list's create button: the header it opens, its label typed.</summary>
@@ -261,49 +274,34 @@ namespace Rensaren.Tests
         [Fact]
         public void AReceptionOfTheDemoOrderChosenInTheOrdersPickerReceivesPartOfIt()
         {
-            Filters.FilterComponent.ReconstructBuildinCategories();
-            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
-            string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
             const long ChemiseM = 344064, Commande = 327680;
-            using (BehindLicence.Service Service = BehindLicence.Start())
+            Receptionne(ChemiseM, ChemiseM, (Service, Libelle) =>
             {
                 long AvantM = Stock(Service, ChemiseM);
-                try
+                FenetresDeTest.Run(() =>
                 {
-                    BehindLicence.Login(Service, "receptionnaire", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        // A header « Réception de commande » into the orders' stores, « Ajouter » an order: the picker names the demo order 0-000001
-                        SaisieCodeBarres.Receptions.EnteteRec Entete = NouvelEntete(Libelle);
-                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Commande;
-                        Champ<CheckBox>(Entete, "vCheckBox1").Checked = true;
-                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
-                        FenetresDeTest.Clic(Champ<Button>(Entete, "buttonAddCde"));
-                        Mouvements.ReceptionSurCommande.SelectionCde Choix = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<Mouvements.ReceptionSurCommande.SelectionCde>().FirstOrDefault()) != null), "picker");
-                        Browse.Browse Commandes = Choix.Controls.OfType<Browse.Browse>().Single();
-                        Func<int> Demo = () => Enumerable.Range(0, Commandes.Items.Count).Where(i => Convert.ToInt64(Commandes.GetChampDeReference(i)) == Commande).DefaultIfEmpty(-1).First();
-                        Assert.True(FenetresDeTest.Pump(() => Demo() >= 0 && !FenetresDeTest.Lit(Commandes)), "rows " + Commandes.Items.Count);
-                        Assert.Equal("0-000001", Commandes.Items[Demo()].data[0].formatText(Commandes.Columns[0]));
-                        Commandes.Selected = Demo();
-                        FenetresDeTest.Clic(Choix.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "&Valider"));
-                        Assert.True(FenetresDeTest.Pump(() => Champ<Browse.Browse>(Entete, "browseCdeLiees").Items.Count == 1), "linked");
-                        // 2 of its 6 CH100 M scanned and updated: the stock takes them
-                        SaisitEtMetAJour(Entete, () => Stock(Service, ChemiseM) == AvantM + 2, "2001474560029", 2);
-                    });
-                    // The order keeps 4 M to receive (its 4 L untouched): its line, the article's order count, its header's quantities and amounts
-                    Assert.Equal("2 4 | 2 8 24.0000 120.0000", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT (SELECT d.qt_liv || ' ' || a.cde FROM detcde d JOIN article a ON a.no_article = d.no_article WHERE d.no_article = @a) " +
-                        "|| ' | ' || e.qt_liv || ' ' || e.qt_cde - e.qt_liv - e.qt_ann || ' ' || e.patheo_liv || ' ' || e.pa FROM entcde e WHERE e.no_entcde = @c", "a", ChemiseM, "c", Commande)));
-                }
-                finally
-                {
-                    // The order back as it ships, the reception's movement and batch taken back
-                    RetireLesMouvements(Service, ChemiseM, ChemiseM);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE detcde SET qt_liv = 0, qt_ann = 0 WHERE no_ligcde = @c; UPDATE ligcde SET qtreel_liv = 0 WHERE no_ligcde = @c; " +
-                        "CREATE TEMP TABLE rec AS SELECT no_entrecbar FROM entrecbar WHERE libelle = @l; DELETE FROM lienrecbar WHERE no_entrecbar IN (SELECT no_entrecbar FROM rec); " +
-                        "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM rec); DELETE FROM entrecbar WHERE no_entrecbar IN (SELECT no_entrecbar FROM rec); DROP TABLE rec", "l", Libelle, "c", Commande);
-                }
-            }
+                    // A header « Réception de commande » into the orders' stores, « Ajouter » an order: the picker names the demo order 0-000001
+                    SaisieCodeBarres.Receptions.EnteteRec Entete = NouvelEntete(Libelle);
+                    Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Commande;
+                    Champ<CheckBox>(Entete, "vCheckBox1").Checked = true;
+                    Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
+                    FenetresDeTest.Clic(Champ<Button>(Entete, "buttonAddCde"));
+                    Mouvements.ReceptionSurCommande.SelectionCde Choix = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<Mouvements.ReceptionSurCommande.SelectionCde>().FirstOrDefault()) != null), "picker");
+                    Browse.Browse Commandes = Choix.Controls.OfType<Browse.Browse>().Single();
+                    Func<int> Demo = () => Enumerable.Range(0, Commandes.Items.Count).Where(i => Convert.ToInt64(Commandes.GetChampDeReference(i)) == Commande).DefaultIfEmpty(-1).First();
+                    Assert.True(FenetresDeTest.Pump(() => Demo() >= 0 && !FenetresDeTest.Lit(Commandes)), "rows " + Commandes.Items.Count);
+                    Assert.Equal("0-000001", Commandes.Items[Demo()].data[0].formatText(Commandes.Columns[0]));
+                    Commandes.Selected = Demo();
+                    FenetresDeTest.Clic(Choix.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "&Valider"));
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Browse.Browse>(Entete, "browseCdeLiees").Items.Count == 1), "linked");
+                    // 2 of its 6 CH100 M scanned and updated: the stock takes them
+                    SaisitEtMetAJour(Entete, () => Stock(Service, ChemiseM) == AvantM + 2, "2001474560029", 2);
+                });
+                // The order keeps 4 M to receive (its 4 L untouched): its line, the article's order count, its header's quantities and amounts
+                Assert.Equal("2 4 | 2 8 24.0000 120.0000", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT (SELECT d.qt_liv || ' ' || a.cde FROM detcde d JOIN article a ON a.no_article = d.no_article WHERE d.no_article = @a) " +
+                    "|| ' | ' || e.qt_liv || ' ' || e.qt_cde - e.qt_liv - e.qt_ann || ' ' || e.patheo_liv || ' ' || e.pa FROM entcde e WHERE e.no_entcde = @c", "a", ChemiseM, "c", Commande)));
+            }, "UPDATE detcde SET qt_liv = 0, qt_ann = 0 WHERE no_ligcde = 327680; UPDATE ligcde SET qtreel_liv = 0 WHERE no_ligcde = 327680; ");
         }
 
         [Fact]
