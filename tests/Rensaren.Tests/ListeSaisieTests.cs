@@ -237,71 +237,27 @@ namespace Rensaren.Tests
             Assert.True(FenetresDeTest.Pump(() => Champs.Item1.Text == "" && Champs.Item3.Enabled && Saisie.Enabled, 20000), "written");
         }
 
-        [Fact]
-        public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
+        /// <summary>
+        /// Test run behind the check by the demo's « receptionnaire » on a reception batch of its own, the label it is given; then the stock
+        /// movements of Article1 and Article2 the test wrote, its batch, and what Remise (SQL) puts back, taken back.
+        /// </summary>
+        private static void Receptionne(long Article1, long Article2, Action<BehindLicence.Service, string> Test, string Remise = "")
         {
             Filters.FilterComponent.ReconstructBuildinCategories();
             SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
             string Libelle = "réception " + Guid.NewGuid().ToString("N").Substring(0, 8);
-            const long ChemiseS = 327680, ChemiseM = 344064, TShirtS = 180224;
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
                 try
                 {
                     BehindLicence.Login(Service, "receptionnaire", "demo");
-                    FenetresDeTest.Run(() =>
-                    {
-                        ListeSaisie Liste = OuvreLesReceptions();
-                        // (« MAJ ? » at the entry's close answered yes, and the update's report, however the test ends)
-                        Timer Reponses = new Timer { Interval = 100 };
-                        Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
-                        Reponses.Start();
-
-                        // The list's create button: the header, then its barcode entry
-                        SaisieCodeBarres.Receptions.SaisieReception Saisie = NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete =>
-                        {
-                            // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
-                            AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
-                            Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
-                            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
-                            BaseSetup.ParamMagasins Magasins = null;
-                            Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
-                            Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
-                            Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
-                            ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
-                            ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
-                            Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
-                            Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
-                            Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
-                        });
-
-                        // The shirt CH100's S, M and L, and the t-shirt TS300's S scanned, their quantity, P.A. and P.V. typed (one key or more)
-                        Scanne(Saisie, "2001474560012", "2", "6.25", "48.50");
-                        Scanne(Saisie, "2001474560029", "12", "9", "9");
-                        Scanne(Saisie, "2001474560036", "4", "12.50", "45");
-                        Scanne(Saisie, "2001802240012", "3", "5", "15");
-                        Assert.Equal("2001474560012 2 6.25 48.50, 2001474560029 12 9.00 9.00, 2001474560036 4 12.50 45.00, 2001802240012 3 5.00 15.00", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
-                            "SELECT string_agg(r.code || ' ' || r.qte_d || ' ' || round(r.pa, 2) || ' ' || round(r.pv, 2), ', ' ORDER BY r.no_reccode) FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.quarantaine = 0", "l", Libelle)));
-
-                        // Closed, « MAJ ? » answered yes (and the update's report): the batch becomes a stock movement
-                        Saisie.Close();
-                        Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 12, 30000));
-                        // Received today: the shirt's last reception date (its first stays), the t-shirt's first and last, never received before
-                        string Jour = DateTime.Today.ToString("yyyy-MM-dd");
-                        Assert.Equal(Jour + " " + Jour + ", 2026-03-02 " + Jour, Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
-                            "SELECT string_agg(premiere_date_liv::date || ' ' || derniere_date_liv::date, ', ' ORDER BY no_critmod) FROM critmod WHERE no_critmod IN (180224, 327680)")));
-                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
-                            Ouverte.Close();
-                    });
+                    Test(Service, Libelle);
                 }
                 finally
                 {
-                    // (and the prices and dates the reception gave the shirt and the t-shirt back as the demo ships them)
-                    RetireLesMouvements(Service, ChemiseS, TShirtS);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l; " +
-                        "UPDATE article SET pa = 12, pa_hc = 12, pamp = 12, pva = 39.90 WHERE no_critmod = 327680 AND no_magasin = 16384; UPDATE article SET pa = 5, pa_hc = 5, pamp = 5, pva = 15 WHERE no_critmod = 180224; " +
-                        "UPDATE critmod SET premiere_date_liv = '2026-03-02', derniere_date_liv = '2026-04-15' WHERE no_critmod = 327680; UPDATE critmod SET premiere_date_liv = NULL, derniere_date_liv = NULL WHERE no_critmod = 180224", "l", Libelle);
+                    RetireLesMouvements(Service, Article1, Article2);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, Remise + "DELETE FROM lienrecbar WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); " +
+                        "DELETE FROM reccode WHERE no_entrecbar IN (SELECT no_entrecbar FROM entrecbar WHERE libelle = @l); DELETE FROM entrecbar WHERE libelle = @l", "l", Libelle);
                 }
             }
         }
@@ -437,6 +393,104 @@ namespace Rensaren.Tests
                     }
                 });
             }, Service => BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM tracode WHERE no_enttrabar IN (SELECT no_enttrabar FROM enttrabar WHERE libelle = @l); DELETE FROM enttrabar WHERE libelle = @l", "l", Libelle));
+        }
+
+        /// <summary>The reception batches' list's create button: its header, labelled Libelle, filled by Remplit, and its barcode entry; « MAJ ? » at the entry's close answered yes (and the update's report), however the test ends.</summary>
+        private static SaisieCodeBarres.Receptions.SaisieReception NouvelleReception(string Libelle, Action<Control> Remplit)
+        {
+            ListeSaisie Liste = OuvreLesReceptions();
+            Timer Reponses = new Timer { Interval = 100 };
+            Reponses.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+            Reponses.Start();
+            return NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Remplit);
+        }
+
+        [Fact]
+        public void AReceptionOfTheDemoShirtCreatedFromTheListAndClosedRaisesTheStockOfItsSizes()
+        {
+            const long ChemiseS = 327680, ChemiseM = 344064, TShirtS = 180224;
+            Receptionne(ChemiseS, TShirtS, (Service, Libelle) =>
+            {
+                long AvantS = Stock(Service, ChemiseS), AvantM = Stock(Service, ChemiseM);
+                FenetresDeTest.Run(() =>
+                {
+                    // The list's create button: the header, then its barcode entry
+                    SaisieCodeBarres.Receptions.SaisieReception Saisie = NouvelleReception(Libelle, Entete =>
+                    {
+                        // The store chosen in the stores list its « ? » opens (a click: the button takes no focus)
+                        AvTextBox.AvRechFile Magasin = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileMagasin");
+                        Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Magasin.vBRecherche)));
+                        typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Magasin.vBRecherche, new object[] { EventArgs.Empty });
+                        BaseSetup.ParamMagasins Magasins = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Magasins = Application.OpenForms.OfType<BaseSetup.ParamMagasins>().FirstOrDefault()) != null));
+                        Browse.Browse ListeMagasins = (Browse.Browse)Magasins.Controls.Find("browse", true)[0];
+                        Assert.True(FenetresDeTest.Pump(() => ListeMagasins.Items.Count > 1 && !FenetresDeTest.Lit(ListeMagasins)));
+                        ListeMagasins.Selected = Enumerable.Range(0, ListeMagasins.Items.Count).Single(i => Convert.ToInt64(ListeMagasins.GetChampDeReference(i)) == 16384);
+                        ((Button)Magasins.Controls.Find("vButtonSelect", true)[0]).PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Magasin.Choix == "16384" && Magasin.Text != ""));
+                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
+                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception;
+                    });
+
+                    // The shirt CH100's S, M and L, and the t-shirt TS300's S scanned, their quantity, P.A. and P.V. typed (one key or more)
+                    Scanne(Saisie, "2001474560012", "2", "6.25", "48.50");
+                    Scanne(Saisie, "2001474560029", "12", "9", "9");
+                    Scanne(Saisie, "2001474560036", "4", "12.50", "45");
+                    Scanne(Saisie, "2001802240012", "3", "5", "15");
+                    Assert.Equal("2001474560012 2 6.25 48.50, 2001474560029 12 9.00 9.00, 2001474560036 4 12.50 45.00, 2001802240012 3 5.00 15.00", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                        "SELECT string_agg(r.code || ' ' || r.qte_d || ' ' || round(r.pa, 2) || ' ' || round(r.pv, 2), ', ' ORDER BY r.no_reccode) FROM reccode r JOIN entrecbar e ON e.no_entrecbar = r.no_entrecbar WHERE e.libelle = @l AND r.quarantaine = 0", "l", Libelle)));
+
+                    // Closed, « MAJ ? » answered yes (and the update's report): the batch becomes a stock movement
+                    Saisie.Close();
+                    Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseS) == AvantS + 2 && Stock(Service, ChemiseM) == AvantM + 12, 30000));
+                    // Received today: the shirt's last reception date (its first stays), the t-shirt's first and last, never received before
+                    string Jour = DateTime.Today.ToString("yyyy-MM-dd");
+                    Assert.Equal(Jour + " " + Jour + ", 2026-03-02 " + Jour, Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool,
+                        "SELECT string_agg(premiere_date_liv::date || ' ' || derniere_date_liv::date, ', ' ORDER BY no_critmod) FROM critmod WHERE no_critmod IN (180224, 327680)")));
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        Ouverte.Close();
+                });
+            }, "UPDATE article SET pa = 12, pa_hc = 12, pamp = 12, pva = 39.90 WHERE no_critmod = 327680 AND no_magasin = 16384; UPDATE article SET pa = 5, pa_hc = 5, pamp = 5, pva = 15 WHERE no_critmod = 180224; " +
+                "UPDATE critmod SET premiere_date_liv = '2026-03-02', derniere_date_liv = '2026-04-15' WHERE no_critmod = 327680; UPDATE critmod SET premiere_date_liv = NULL, derniere_date_liv = NULL WHERE no_critmod = 180224; ");
+        }
+
+        [Fact]
+        public void AReceptionOfTheDemoOrderChosenInTheOrdersPickerReceivesPartOfIt()
+        {
+            const long ChemiseM = 344064, Commande = 327680;
+            Receptionne(ChemiseM, ChemiseM, (Service, Libelle) =>
+            {
+                long AvantM = Stock(Service, ChemiseM);
+                FenetresDeTest.Run(() =>
+                {
+                    // A header « Réception de commande » into the orders' stores, « Ajouter » an order: the picker names the demo order 0-000001
+                    SaisieCodeBarres.Receptions.SaisieReception Saisie = NouvelleReception(Libelle, Entete =>
+                    {
+                        Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Commande;
+                        Champ<CheckBox>(Entete, "vCheckBox1").Checked = true;
+                        Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection").Choix = "327680";
+                        FenetresDeTest.Clic(Champ<Button>(Entete, "buttonAddCde"));
+                        Mouvements.ReceptionSurCommande.SelectionCde Choix = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Choix = Application.OpenForms.OfType<Mouvements.ReceptionSurCommande.SelectionCde>().FirstOrDefault()) != null), "picker");
+                        Browse.Browse Commandes = Choix.Controls.OfType<Browse.Browse>().Single();
+                        Func<int> Demo = () => Enumerable.Range(0, Commandes.Items.Count).Where(i => Convert.ToInt64(Commandes.GetChampDeReference(i)) == Commande).DefaultIfEmpty(-1).First();
+                        Assert.True(FenetresDeTest.Pump(() => Demo() >= 0 && !FenetresDeTest.Lit(Commandes)), "rows " + Commandes.Items.Count);
+                        Assert.Equal("0-000001", Commandes.Items[Demo()].data[0].formatText(Commandes.Columns[0]));
+                        Commandes.Selected = Demo();
+                        FenetresDeTest.Clic(Choix.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "&Valider"));
+                        Assert.True(FenetresDeTest.Pump(() => Champ<Browse.Browse>(Entete, "browseCdeLiees").Items.Count == 1), "linked");
+                    });
+                    // 2 of its 6 CH100 M scanned and updated: the stock takes them
+                    Scanne(Saisie, "2001474560029", "2");
+                    Saisie.Close();
+                    Assert.True(FenetresDeTest.Pump(() => Stock(Service, ChemiseM) == AvantM + 2, 30000), "update");
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        Ouverte.Close();
+                });
+                // The order keeps 4 M to receive (its 4 L untouched): its line, the article's order count, its header's quantities and amounts
+                Assert.Equal("2 4 | 2 8 24.0000 120.0000", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT (SELECT d.qt_liv || ' ' || a.cde FROM detcde d JOIN article a ON a.no_article = d.no_article WHERE d.no_article = @a) " +
+                    "|| ' | ' || e.qt_liv || ' ' || e.qt_cde - e.qt_liv - e.qt_ann || ' ' || e.patheo_liv || ' ' || e.pa FROM entcde e WHERE e.no_entcde = @c", "a", ChemiseM, "c", Commande)));
+            }, "UPDATE detcde SET qt_liv = 0, qt_ann = 0 WHERE no_ligcde = 327680; UPDATE ligcde SET qtreel_liv = 0 WHERE no_ligcde = 327680; ");
         }
 
         [Fact]

@@ -1593,6 +1593,7 @@ CREATE TABLE ligcde
 	ligmulti int8 DEFAULT 0,
 	pa numeric(15,4) DEFAULT 0,
 	patheo_ann numeric(15,4) DEFAULT 0,
+	qtreel_liv int4 DEFAULT 0,
 	PRIMARY KEY (no_ligcde)
 );
 
@@ -1617,18 +1618,21 @@ CREATE TABLE detcde
 );
 
 -- Les quantités en commande suivent les lignes de commande : l'article garde en cde le reste à livrer
--- (qt_cde - qt_liv - qt_ann), l'entête les totaux qt_cde, qt_liv, qt_ann de ses lignes ; une modification
--- applique la différence, une suppression les retire
+-- (qt_cde - qt_liv - qt_ann), l'entête les totaux qt_cde, qt_liv, qt_ann de ses lignes et leurs montants (pa, patheo_liv,
+-- patheo_ann au prix d'achat, pv au prix de vente, que TEntCde n'écrit pas) ; une modification applique la différence, une
+-- suppression les retire
 CREATE FUNCTION detcde_cde() RETURNS trigger AS $$
 BEGIN
 	IF TG_OP <> 'INSERT' THEN
 		UPDATE article SET cde = cde - (OLD.qt_cde - OLD.qt_liv - OLD.qt_ann) WHERE no_article = OLD.no_article;
-		UPDATE entcde SET qt_cde = qt_cde - OLD.qt_cde, qt_liv = qt_liv - OLD.qt_liv, qt_ann = qt_ann - OLD.qt_ann
+		UPDATE entcde SET qt_cde = qt_cde - OLD.qt_cde, qt_liv = qt_liv - OLD.qt_liv, qt_ann = qt_ann - OLD.qt_ann,
+			pa = pa - OLD.qt_cde * OLD.pa, patheo_liv = patheo_liv - OLD.qt_liv * OLD.pa, patheo_ann = patheo_ann - OLD.qt_ann * OLD.pa, pv = pv - OLD.qt_cde * OLD.pv
 			WHERE no_entcde = (SELECT no_entcde FROM ligcde WHERE no_ligcde = OLD.no_ligcde);
 	END IF;
 	IF TG_OP <> 'DELETE' THEN
 		UPDATE article SET cde = cde + (NEW.qt_cde - NEW.qt_liv - NEW.qt_ann) WHERE no_article = NEW.no_article;
-		UPDATE entcde SET qt_cde = qt_cde + NEW.qt_cde, qt_liv = qt_liv + NEW.qt_liv, qt_ann = qt_ann + NEW.qt_ann
+		UPDATE entcde SET qt_cde = qt_cde + NEW.qt_cde, qt_liv = qt_liv + NEW.qt_liv, qt_ann = qt_ann + NEW.qt_ann,
+			pa = pa + NEW.qt_cde * NEW.pa, patheo_liv = patheo_liv + NEW.qt_liv * NEW.pa, patheo_ann = patheo_ann + NEW.qt_ann * NEW.pa, pv = pv + NEW.qt_cde * NEW.pv
 			WHERE no_entcde = (SELECT no_entcde FROM ligcde WHERE no_ligcde = NEW.no_ligcde);
 	END IF;
 	RETURN NULL;
@@ -2029,6 +2033,8 @@ CREATE TABLE priomagasin
 	flag int4 DEFAULT 0,
 	PRIMARY KEY (no_priomagasin)
 );
+-- une ligne par magasin d'un profil : ManagePrioMag l'écrit par InstInsToUpdate, qui met à jour celle qui existe
+CREATE UNIQUE INDEX priomagasin_profil_magasin ON priomagasin (no_profil, no_magasin);
 
 CREATE TABLE prioreappro
 (
@@ -2267,10 +2273,9 @@ CREATE TABLE reccode
 
 CREATE TABLE lienrecbar
 (
-	no_lienrecbar int8 NOT NULL,
-	no_entrecbar int8,
-	no_entcde int8,
-	PRIMARY KEY (no_lienrecbar)
+	no_entrecbar int8 NOT NULL,
+	no_entcde int8 NOT NULL,
+	PRIMARY KEY (no_entrecbar, no_entcde)
 );
 
 CREATE TABLE entprixbar
@@ -2353,10 +2358,9 @@ CREATE TABLE tracode
 
 CREATE TABLE lientrabar
 (
-	no_lientrabar int8 NOT NULL,
-	no_enttrabar int8,
-	no_enttra int8,
-	PRIMARY KEY (no_lientrabar)
+	no_enttrabar int8 NOT NULL,
+	no_enttra int8 NOT NULL,
+	PRIMARY KEY (no_enttrabar, no_enttra)
 );
 
 -- Inventaire : state = InventaireStates, filtre = sélection XML ; date lue en texte
