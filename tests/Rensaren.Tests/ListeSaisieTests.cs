@@ -308,7 +308,7 @@ namespace Rensaren.Tests
                     };
                     Action<Control> Magasin = Entete => Choisit(Entete, "AvRechFileMagasin", "16384");
                     foreach (Tuple<Form, string> Saisie in new Func<Tuple<Form, string>>[] {
-                        () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete => { Magasin(Entete); Choisit(Entete, "AvRechFileCollection", "327680"); }), "rec"),
+                        () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Receptions.SaisieReception>(Liste.browseRec, Libelle, Entete => { Magasin(Entete); Choisit(Entete, "AvRechFileCollection", "327680"); Champ<MelnoBex.AvComboBoxEnum>(Entete, "vComboBoxTypeRec").SelectedItem = DalvaFen.OpRec.Reception; }), "rec"),
                         () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Retours.SaisieRetour>(Liste.browseRet, Libelle, Magasin), "mvt"),
                         () => Tuple.Create((Form)NouvelleSaisie<SaisieCodeBarres.Inventaire.SaisieInventaire>(Liste.browseInv, Libelle, Magasin), "inv") }.Select(f => f()))
                     {
