@@ -115,12 +115,12 @@ namespace Rensaren.Tests
                     string Stock = Get(Config.WebConfig.Port, "/iw/rc?id=" + Grille, ref Cookie, out Code);
                     Assert.Contains("\"Rows\": [ { \"Data\": [\"magasin de démonstration\", \"20\", \"20.00 %\", \"3.33\", \"3.33\", \"\", \"10\", \"\", \"25\", \"5\", \"\", \"\", \"\", \"240.00\", \"\", \"12.00\", \"39.90\", \"05/02/2026\"] } ]", Stock);
 
-                    // Its receptions and sales tabs, chosen in the tabs' list: the reception of its three sizes, its sale of 5
-                    string Onglets = Regex.Match(Fiche, "<div id=\\\\'(\\w+)\\\\' class=\\\\'WComboBox\\\\'><p class=\\\\'combohead\\\\'>Les informations principales").Groups[1].Value;
+                    // Its receptions and sales tabs, chosen in the tabs' list (headed by its tab's title and explanation): the reception of its three sizes, its sale of 5
+                    string Onglets = Regex.Match(Fiche, "<div id=\\\\'(\\w+)\\\\' class=\\\\'WComboBox\\\\'><p class=\\\\'combohead\\\\'>Informations générales Les informations principales").Groups[1].Value;
                     string Choix = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=getcontent", ref Cookie, out Code);
                     Func<string, string> Onglet = Image =>
                     {
-                        string Id = Regex.Match(Choix, "\"Id\": \"s/iw/imgs/" + Image + "\"[^}]*\\} ,  \\{ \"Type\": 2, \"Id\": \"p(\\w+)\"").Groups[1].Value;
+                        string Id = Regex.Match(Choix, "\"Type\": 0, \"Id\": \"p(\\w+)\"[^\\[]*\\[ \"/iw/imgs/" + Image + "\"").Groups[1].Value;
                         string Contenu = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=select&selected=ip" + Id, ref Cookie, out Code);
                         return Get(Config.WebConfig.Port, "/iw/rc?id=" + Regex.Match(Contenu, "#(\\w+)\\\\?'\\)\\.data\\(\\\\?'griddata").Groups[1].Value, ref Cookie, out Code);
                     };

@@ -166,7 +166,7 @@ namespace Rensaren.Tests
                         Action<string> Onglet = Nom =>
                         {
                             Chromium.Cliquer("(//div[@class='WSelectionListsGroup']/div[@class='WComboBox'])[2]/p[@class='combohead']");
-                            Chromium.Cliquer("//div[@class='WComboPopup']//li[span[@class='main']='" + Nom + "']");
+                            Chromium.Cliquer("//div[@class='WComboPopup']//li[span='" + Nom + "']");
                         };
                         Action<string, string[]> Grilles = (Quoi, Lignes) => Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").SequenceEqual(Lignes), Quoi);
                         const string General = "Magasin|Stock|Performance|Multiplicateur|Coefficient de sortie|Pourcentage de soldes|Commandes|Stock début|Réceptions|Ventes|Ventes soldées|Transferts +|Transferts -|Valeur du stock|Stock d'alerte|↓ Prix d'achat HT|↓ Prix de vente|↓ Dernière date de vente";
@@ -187,6 +187,15 @@ namespace Rensaren.Tests
                         Grilles("la commande de ch100 bleu", new[] { "Type de commande|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L", "Commande de saison|10|||10|6|4", "Total|10|||10|6|4",
                             "Date de commande|Collection du bon|Type de commande|Commande|Magasin|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L",
                             "05/10/2026 09:00|été 2026|SCD|0-000001|magasin de démonstration|10|||10|6|4", "Total|||||10|||10|6|4" });
+                        // The « Type de commande » filter lists both types; each one chosen alone filters the orders' detail
+                        string[] Commandes = Chromium.Lignes("table.WDataGrid");
+                        Chromium.Cliquer("//div[@class='WComboBox']/p[@class='combohead' and .='Type de commande']");
+                        Navigateur.Attendre(() => Chromium.Choix().SequenceEqual(new[] { "|RCD = Commande de réassort", "|SCD = Commande de saison" }), "les types de commande");
+                        Chromium.Cliquer("//div[@class='WComboPopup']//li[span='RCD = Commande de réassort']");
+                        Grilles("aucune commande de réassort", Commandes.Take(3).Concat(new[] { Commandes[3].Replace("|M|L", ""), "Total||||||||" }).ToArray());
+                        Chromium.Cliquer("//div[@class='WComboPopup']//li[span='RCD = Commande de réassort']");
+                        Chromium.Cliquer("//div[@class='WComboPopup']//li[span='SCD = Commande de saison']");
+                        Grilles("la commande de saison", Commandes);
                         Onglet("Réceptions");
                         Grilles("la réception de ch100 bleu", new[] { "Réception|Collection du bon|Type de réception|Magasin|Date de réception|Ligne|Quantité reçue|S|M|L",
                             "réception chemises|été 2026|BR|magasin de démonstration|03/02/2026 10:00|1|25|10|10|5", "Total||||||25|10|10|5" });

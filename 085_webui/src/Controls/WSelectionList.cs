@@ -736,7 +736,7 @@ namespace web_ui.Controls
 
       public WManualSelectionList(HTTPContext httpContext, LocalizableString title, bool multiSelection, params Item[] items)
         : base(httpContext, new MemConnector(httpContext, new ConnectorDesc(null,
-            new ConnectorDesc.Field[] { new ConnectorDesc.Field(customElement: ICON_ELT), new ConnectorDesc.Field(customElement: TITLE_ELT),
+            new ConnectorDesc.Field[] { null, new ConnectorDesc.Field(customElement: ICON_ELT), new ConnectorDesc.Field(customElement: TITLE_ELT),
               new ConnectorDesc.Field(customElement: EXPLAIN_ELT, detail: true) },
             title, null, null, null, new ConnectorDesc.SortingField[] { new ConnectorDesc.SortingField(TRI_ELT, true) })), multiSelection)
       {

@@ -23,7 +23,7 @@ $.fn.wselectionlist = function (options) {
         }
 
         // The values of a row in li, each under its column's name; the first one of a line leads it (a photo's
-        // number, sent as it is, is shown as its picture).
+        // number, sent as it is, is shown as its picture, as an image's address: a manual list's icon).
         function showRow(li, row, lead) {
             var first = row.Type == 2 ? 13 : 0;
             for (var k = 0; k < row.Data.length; k++) {
@@ -32,6 +32,8 @@ $.fn.wselectionlist = function (options) {
                     continue;
                 if (lead && k == 0 && column.DataType == 'RefPhoto')
                     value = "<img src='/core/photo?type=thumb&isDiapo=vrai&id=" + encodeURIComponent(value) + "' />";
+                else if (lead && k == 0 && column.DataType == 'Image')
+                    value = $('<img />').attr('src', value);
                 showValue($('<span></span>').addClass(lead && k == 0 ? 'main' : 'value style' + column.Style).attr('title', column.Name).appendTo(li), value, column.DataType, column.ResultRewriting);
             }
         }
