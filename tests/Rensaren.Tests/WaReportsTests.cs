@@ -100,11 +100,11 @@ namespace Rensaren.Tests
                     Assert.Contains("Gestion // ", Page);
                     // The sheet's product list: each model by its photo (the number of its photos' sequence, none for CH100 bleu),
                     // code, label, brand, category, rayon, famille, RFS, stock summed over its articles, prices; then its criterion,
-                    // colour and collection
+                    // colour and collection; the sheet opens on the first, CH100 blanc
                     string Liste = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.wselectionlist\\(").Groups[1].Value;
                     string Produits = Get(Config.WebConfig.Port, "/iw/rc?id=" + Liste, ref Cookie, out Code);
                     Assert.Contains("\"Id\": \"s327680\", \"Data\": [ null, \"CH100\", \"Chemise oxford\", \"DEMO WEAR\", \"\", \"Prêt-à-porter\", \"Hauts\", \"111-chemises\", \"20\", \"39.90\", \"12.00\", \"\", \"\" ] } ,  { \"Type\": 2, \"Id\": \"p327680\", \"Data\": [ \"Bleu\", \"Bleu\", \"Été 2026\" ] }", Produits);
-                    Assert.Contains("\"Id\": \"s278528\", \"Data\": [ \"278528\", \"CH100\", ", Produits);
+                    Assert.Contains("\"Id\": \"s278528\", \"Selected\": true, \"Data\": [ \"278528\", \"CH100\", ", Produits);
                     // The tabs' descriptions as written
                     Assert.DoesNotContain("?#", Fiche);
 

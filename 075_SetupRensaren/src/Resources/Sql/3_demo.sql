@@ -140,8 +140,8 @@ INSERT INTO adresses (no_adresses, no_membre, libelle, adresse1, code_postal, vi
 	VALUES (91750400, 91750400, 'adresse principale', '2 rue des clients', '75002', 'paris', 0, 16384) ON CONFLICT DO NOTHING;
 UPDATE familleclient SET no_adresses = 91750400 WHERE no_familleclient = 91750400;
 INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (91750400, 'taille unique') ON CONFLICT DO NOTHING;
-INSERT INTO modele (no_modele, no_grille_taille) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele) VALUES (91750400, 91750400) ON CONFLICT DO NOTHING;
+INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (91750400, 91750400, 'sac01', 'sac en toile') ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (91750400, 91750400, 'naturel') ON CONFLICT DO NOTHING;
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (91750400, 91750400, 'TU', 1) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock)
 	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
@@ -298,10 +298,11 @@ INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (83574784, 327680, 83574784, 'chem-01', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
--- Le stock d'avant le réassort : le transfert ci-dessous en sort 3 vers le dépôt (trigger dettra_stock).
-INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock) VALUES
-	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 10),
-	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 0);
+-- Le stock d'avant le réassort : le transfert ci-dessous en sort 3 vers le dépôt (trigger dettra_stock) ; chaque article
+-- compte sa vente du 11 mars (ci-dessous, au magasin et au dépôt) et en a la date, comme une vente les écrit.
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock, qvt, premiere_date_vte, derniere_date_vte) VALUES
+	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 10, 1, '2025-03-11', '2025-03-11'),
+	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 0, 1, '2025-03-11', '2025-03-11');
 
 -- La chemise vendue le 10 mars est ce modèle, en taille M.
 UPDATE detvte SET no_critmod = 83574784, no_article = 83574784, maj = 2 WHERE no_detvte = 83574784;
