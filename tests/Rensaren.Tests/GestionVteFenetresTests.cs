@@ -115,11 +115,12 @@ namespace Rensaren.Tests
             return Fenetre;
         }
 
-        /// <summary>The row of List whose reference is No, selected.</summary>
+        /// <summary>The row of List whose reference is No, selected once listed (a list read again may first show another selection's rows).</summary>
         internal static void Selectionne(Browse.Browse List, string No)
         {
-            Assert.True(FenetresDeTest.Pump(() => List.Items.Count > 0));
-            List.Selected = Enumerable.Range(0, List.Items.Count).Single(i => Convert.ToString(List.GetChampDeReference(i)) == No);
+            Func<int> Ligne = () => Enumerable.Range(0, List.Items.Count).Where(i => Convert.ToString(List.GetChampDeReference(i)) == No).DefaultIfEmpty(-1).First();
+            Assert.True(FenetresDeTest.Pump(() => Ligne() >= 0), "listed: " + No);
+            List.Selected = Ligne();
         }
 
         /// <summary>The line of List whose reference matches, ticked as a click on its box does.</summary>

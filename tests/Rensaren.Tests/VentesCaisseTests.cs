@@ -328,6 +328,8 @@ namespace Rensaren.Tests
                     AvControl.AvMultiMag Magasins = Champ<AvControl.AvMultiMag>(Saisie, "avMultiMag1");
                     Listes.BListView ListeMagasins = (Listes.BListView)GestionVteFenetresTests.V(Magasins, "browseMag"), Liste = Champ<Listes.BListView>(Saisie, "browse1");
                     Assert.True(FenetresDeTest.Pump(() => (bool)GestionVteFenetresTests.V(Magasins, "_LecteurUneFois") && ListeMagasins.Items.Count > 0), "the stores listed on opening");
+                    // (« Recherche automatique » on, as it opens for a new user: the window keeps the user's last choice)
+                    Champ<CheckBox>(Saisie, "vCheckAuto").Checked = true;
                     GestionVteFenetresTests.Coche(ListeMagasins, r => Convert.ToString(r) == "16384");
                     Func<object, bool> LeCheque = d => Cheque.Equals(GestionVteFenetresTests.V(d, "No_ModReg"));
                     Assert.True(FenetresDeTest.Pump(() => Liste.Items.Cast<Listes.BListViewItem>().Any(l => LeCheque(((Listes.ListeAvecBouton)Liste).GetChampDeReference(l)))), "listed");
