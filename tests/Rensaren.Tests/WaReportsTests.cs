@@ -100,11 +100,11 @@ namespace Rensaren.Tests
                     Assert.Contains("Gestion // ", Page);
                     // The sheet's product list: each model by its photo (the number of its photos' sequence, none for CH100 bleu),
                     // code, label, brand, category, rayon, famille, RFS, stock summed over its articles, prices; then its criterion,
-                    // colour and collection
+                    // colour and collection; the sheet opens on the first, CH100 blanc
                     string Liste = Regex.Match(Fiche, "\\$\\(\\\\'#(\\w+)\\\\'\\)\\.wselectionlist\\(").Groups[1].Value;
                     string Produits = Get(Config.WebConfig.Port, "/iw/rc?id=" + Liste, ref Cookie, out Code);
                     Assert.Contains("\"Id\": \"s327680\", \"Data\": [ null, \"CH100\", \"Chemise oxford\", \"DEMO WEAR\", \"\", \"Prêt-à-porter\", \"Hauts\", \"111-chemises\", \"20\", \"39.90\", \"12.00\", \"\", \"\" ] } ,  { \"Type\": 2, \"Id\": \"p327680\", \"Data\": [ \"Bleu\", \"Bleu\", \"Été 2026\" ] }", Produits);
-                    Assert.Contains("\"Id\": \"s278528\", \"Data\": [ \"278528\", \"CH100\", ", Produits);
+                    Assert.Contains("\"Id\": \"s278528\", \"Selected\": true, \"Data\": [ \"278528\", \"CH100\", ", Produits);
                     // The tabs' descriptions as written
                     Assert.DoesNotContain("?#", Fiche);
 
@@ -115,12 +115,12 @@ namespace Rensaren.Tests
                     string Stock = Get(Config.WebConfig.Port, "/iw/rc?id=" + Grille, ref Cookie, out Code);
                     Assert.Contains("\"Rows\": [ { \"Data\": [\"magasin de démonstration\", \"20\", \"20.00 %\", \"3.33\", \"3.33\", \"\", \"10\", \"\", \"25\", \"5\", \"\", \"\", \"\", \"240.00\", \"\", \"12.00\", \"39.90\", \"05/02/2026\"] } ]", Stock);
 
-                    // Its receptions and sales tabs, chosen in the tabs' list: the reception of its three sizes, its sale of 5
-                    string Onglets = Regex.Match(Fiche, "<div id=\\\\'(\\w+)\\\\' class=\\\\'WComboBox\\\\'><p class=\\\\'combohead\\\\'>Les informations principales").Groups[1].Value;
+                    // Its receptions and sales tabs, chosen in the tabs' list (headed by its tab's title and explanation): the reception of its three sizes, its sale of 5
+                    string Onglets = Regex.Match(Fiche, "<div id=\\\\'(\\w+)\\\\' class=\\\\'WComboBox\\\\'><p class=\\\\'combohead\\\\'>Informations générales Les informations principales").Groups[1].Value;
                     string Choix = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=getcontent", ref Cookie, out Code);
                     Func<string, string> Onglet = Image =>
                     {
-                        string Id = Regex.Match(Choix, "\"Id\": \"s/iw/imgs/" + Image + "\"[^}]*\\} ,  \\{ \"Type\": 2, \"Id\": \"p(\\w+)\"").Groups[1].Value;
+                        string Id = Regex.Match(Choix, "\"Type\": 0, \"Id\": \"p(\\w+)\"[^\\[]*\\[ \"/iw/imgs/" + Image + "\"").Groups[1].Value;
                         string Contenu = Get(Config.WebConfig.Port, "/iw/ui?id=" + Onglets + "&event=select&selected=ip" + Id, ref Cookie, out Code);
                         return Get(Config.WebConfig.Port, "/iw/rc?id=" + Regex.Match(Contenu, "#(\\w+)\\\\?'\\)\\.data\\(\\\\?'griddata").Groups[1].Value, ref Cookie, out Code);
                     };

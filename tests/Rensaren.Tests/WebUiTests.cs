@@ -187,11 +187,17 @@ namespace Rensaren.Tests
                 Action<string> Onglet = Nom =>
                 {
                     Chromium.Cliquer("(//div[@class='WSelectionListsGroup']/div[@class='WComboBox'])[2]/p[@class='combohead']");
-                    Chromium.Cliquer("//div[@class='WComboPopup']//li[span[@class='main']='" + Nom + "']");
+                    Chromium.Cliquer("//div[@class='WComboPopup']//li[span='" + Nom + "']");
                 };
                 Action<string, string[]> Grilles = (Quoi, Lignes) => Navigateur.Attendre(() => Chromium.Lignes("table.WDataGrid").SequenceEqual(Lignes), Quoi);
                 const string General = "Magasin|Stock|Performance|Multiplicateur|Coefficient de sortie|Pourcentage de soldes|Commandes|Stock début|Réceptions|Ventes|Ventes soldées|Transferts +|Transferts -|Valeur du stock|Stock d'alerte|↓ Prix d'achat HT|↓ Prix de vente|↓ Dernière date de vente";
                 Chromium.Cliquer("//span[@class='menu-title' and .='Fiche produits']");
+                // (it opens on the list's first product, a named one: CH100 blanc)
+                Navigateur.Attendre(() => Chromium.Visible("//div[contains(@class,'WPanelInfo') and .//div[div[@class='title']='Code modèle' and div[@class='value']='CH100'] and .//div[div[@class='title']='Coloris' and div[@class='value']='blanc']]"), "la première fiche");
+                // CHEM-01's two sales, the store's and the depot's, counted with their date
+                Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CHEM-01']");
+                Grilles("chem-01", new[] { General, "magasin de démonstration|7|12.50 %|2.50||||||1|||3|126.00||18.00|45.00|03/11/2025",
+                    "dépôt de démonstration|3|25.00 %|2.50||||||1||3||54.00||18.00|45.00|03/11/2025", "Total|10|16.67 %|2.50||||||2||3|3|180.00||18.00|45.00|03/11/2025" });
                 Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CH100' and span='Bleu']");
                 Grilles("le stock de ch100 bleu par magasin", new[] { General, "magasin de démonstration|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026",
                     "Total|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026" });
@@ -208,6 +214,15 @@ namespace Rensaren.Tests
                 Grilles("la commande de ch100 bleu", new[] { "Type de commande|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L", "Commande de saison|10|||10|6|4", "Total|10|||10|6|4",
                     "Date de commande|Collection du bon|Type de commande|Commande|Magasin|Quantité commandée|Quantité livrée|Quantité annulée|Reste à livrer|M|L",
                     "05/10/2026 09:00|été 2026|SCD|0-000001|magasin de démonstration|10|||10|6|4", "Total|||||10|||10|6|4" });
+                // The « Type de commande » filter lists both types; each one chosen alone filters the orders' detail
+                string[] Commandes = Chromium.Lignes("table.WDataGrid");
+                Chromium.Cliquer("//div[@class='WComboBox']/p[@class='combohead' and .='Type de commande']");
+                Navigateur.Attendre(() => Chromium.Choix().SequenceEqual(new[] { "|RCD = Commande de réassort", "|SCD = Commande de saison" }), "les types de commande");
+                Chromium.Cliquer("//div[@class='WComboPopup']//li[span='RCD = Commande de réassort']");
+                Grilles("aucune commande de réassort", Commandes.Take(3).Concat(new[] { Commandes[3].Replace("|M|L", ""), "Total||||||||" }).ToArray());
+                Chromium.Cliquer("//div[@class='WComboPopup']//li[span='RCD = Commande de réassort']");
+                Chromium.Cliquer("//div[@class='WComboPopup']//li[span='SCD = Commande de saison']");
+                Grilles("la commande de saison", Commandes);
                 Onglet("Réceptions");
                 Grilles("la réception de ch100 bleu", new[] { "Réception|Collection du bon|Type de réception|Magasin|Date de réception|Ligne|Quantité reçue|S|M|L",
                     "réception chemises|été 2026|BR|magasin de démonstration|03/02/2026 10:00|1|25|10|10|5", "Total||||||25|10|10|5" });
@@ -233,7 +248,7 @@ namespace Rensaren.Tests
                 Onglet("Informations générales");
                 Grilles("ch100 bleu au dépôt", new[] { General, "Total|||||||||||||||||" });
                 Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CHEM-01']");
-                Grilles("chem-01 au dépôt", new[] { General, "dépôt de démonstration|3||2.50||||||||3||54.00||18.00|45.00|", "Total|3||2.50||||||||3||54.00||18.00|45.00|" });
+                Grilles("chem-01 au dépôt", new[] { General, "dépôt de démonstration|3|25.00 %|2.50||||||1||3||54.00||18.00|45.00|03/11/2025", "Total|3|25.00 %|2.50||||||1||3||54.00||18.00|45.00|03/11/2025" });
                 Onglet("Ventes");
                 Grilles("la vente de chem-01 au dépôt", new[] { "Date de vente|Magasin|Caisse|Ticket|Montant|Client|Vendeur|Quantité vendue|m",
                     "03/11/2025|dépôt de démonstration|1|1|45.00||MARTIN Claire|1|1", "Total||||45.00|||1|1" });
