@@ -506,9 +506,9 @@ namespace Rensaren.Tests
                 Articles = Champ<Listes.BListView>(Fiche, "browseLignes");
                 Assert.True(FenetresDeTest.Pump(() => Quantites(Articles) == "ch100:1 ts300:2"), Quantites(Articles));
                 Fiche.FindForm().Close();
-                // (the removed line printed at no quantity nor amount: 1 CH100 M and 2 TS300 S, 69.90)
+                // (the removed line printed at its price, without quantity nor amount: 1 CH100 M and 2 TS300 S, 69.90; prices with or without tax, as the user's settings say)
                 string Edite = Edition(Liste);
-                Assert.True(System.Text.RegularExpressions.Regex.IsMatch(Edite, @"2001474560029\s.*\s1\s+33[.,]25\s") && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"2163840010016\s+20[.,]00 %\s+41[.,]67\s*\n")
+                Assert.True(System.Text.RegularExpressions.Regex.IsMatch(Edite, @"2001474560029\s.*\s1\s+\d+[.,]\d\d\s*\n") && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"2163840010016\s+20[.,]00\s*\S\s+\d+[.,]\d\d\s*\n")
                     && System.Text.RegularExpressions.Regex.IsMatch(Edite, @"Total T\.T\.C\.\s+69[.,]90\s"), Edite);
                 Liste.Close();
             });
