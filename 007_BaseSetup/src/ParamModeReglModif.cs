@@ -20,6 +20,56 @@ namespace BaseSetup
 		public ParamModeReglModif()
 		{
 			InitializeComponent();			
+			// Chaque comportement et type du mode se coche dans sa liste ; le mode n'a qu'un type
+			bColumnHeader1.CheckBox = true;
+			bListView1.EvCheckBoxChange += delegate(object sender, Listes.EventArgsCheckBox e)
+			{
+				foreach (Listes.BListViewItem Ligne in e.Items)
+					if (Ligne.data[0].Check == CheckState.Checked && (int)Ligne.data[1].donnee >= (int)ComportementReglement.Remise)
+						Type((ComportementReglement)Ligne.data[1].donnee);
+				vCarte.Checked = (Comportement() & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit;
+			};
+		}
+
+		/// <summary>Comportements proposés : chaque bit sous les types, et chaque type</summary>
+		static bool Propose(ComportementReglement Comportement)
+		{
+			int Valeur = (int)Comportement;
+			return Valeur != 0 && (Valeur < (int)ComportementReglement.Remise ? (Valeur & (Valeur - 1)) == 0
+				: (Comportement & ~ComportementReglement.Type_Reglement) == 0 && Comportement != ComportementReglement.Type_Reglement);
+		}
+
+		/// <summary>La liste des comportements proposés, ceux de Flag cochés</summary>
+		private void Comportements(ComportementReglement Flag)
+		{
+			bListView1.Items.Clear();
+			foreach (ComportementReglement Comportement in Enum.GetValues(typeof(ComportementReglement)))
+				if (Propose(Comportement))
+				{
+					Listes.BListViewItem Ligne = new Listes.BListViewItem(TemplateObjet.EnumDescription.ReturnDescription(Comportement), Comportement);
+					bool Coche = Comportement < ComportementReglement.Remise ? (Flag & Comportement) != 0 : (Flag & ComportementReglement.Type_Reglement) == Comportement;
+					Ligne.data[0].Check = Coche ? CheckState.Checked : CheckState.Unchecked;
+					bListView1.Items.Add(Ligne);
+				}
+			bListView1.Invalidate();
+		}
+
+		/// <summary>Les comportements cochés</summary>
+		private ComportementReglement Comportement()
+		{
+			ComportementReglement Flag = 0;
+			foreach (Listes.BListViewItem Ligne in bListView1.Items)
+				if (Ligne.data[0].Check == CheckState.Checked) Flag |= (ComportementReglement)Ligne.data[1].donnee;
+			return Flag;
+		}
+
+		/// <summary>Coche le type Type seul (aucun avec 0)</summary>
+		private void Type(ComportementReglement Type)
+		{
+			foreach (Listes.BListViewItem Ligne in bListView1.Items)
+				if ((int)Ligne.data[1].donnee >= (int)ComportementReglement.Remise)
+					Ligne.data[0].Check = (ComportementReglement)Ligne.data[1].donnee == Type ? CheckState.Checked : CheckState.Unchecked;
+			bListView1.Invalidate();
 		}
 
 		protected override string GetSQLTableName()
@@ -46,6 +96,7 @@ namespace BaseSetup
             // The designer starts with the currency box checked; a new method starts without a
             // currency.
             vCheckBoxMonnaie.Checked = false;
+            Comportements(0);
         }
 
         protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
@@ -68,25 +119,17 @@ namespace BaseSetup
             _MetierReglement.SetReglementLibelleCourt(schemaTextBoxCourt.Text);
             _MetierReglement.SetReglementTypeReg(schemaTextBoxAbrev.Text);
 
-            // A linked currency takes precedence: when it is checked, the card box is ignored and
-            // the behaviour is Monnaie.
+            // The behaviour is what the list ticks (the card box ticks its type); the currency box
+            // links the currency.
             if (vCheckBoxMonnaie.Checked)
-            {
                 _MetierReglement.SetReglementNoMonnaies(avRechFileMonnaie.ChoixNo);
-                _MetierReglement.SetReglementComportementReglement( ComportementReglement.Devise );
-            }
             else
             {
                 // Without a currency the link is cleared, so an earlier currency does not survive
                 // a save.
                 _MetierReglement.SetReglementNoMonnaies(null);
-
-                if( vCarte.Checked)
-                    _MetierReglement.SetReglementComportementReglement(ComportementReglement.CarteCredit);
-                else
-                    _MetierReglement.SetReglementComportementReglement(0);
-
             }
+            _MetierReglement.SetReglementComportementReglement(Comportement());
             _MetierReglement.SetReglementRemiseAveugle(vCheckBox1.Checked);
         }
 
@@ -109,28 +152,9 @@ namespace BaseSetup
             schemaTextBoxLibelle.Text = _MetierReglement.GetReglementLibelle();
             schemaTextBoxCourt.Text = _MetierReglement.GetReglementLibelleCourt();
 
-            // The card case is read from the payment type rather than from the behaviour flags,
-            // and a card method shows an empty behaviour list.
-            if ((int)_MetierReglement.GetReglementTypeReglement() ==   (int)ComportementReglement.CarteCredit)
-                vCarte.Checked = true;
-            else
-            {
-                ComportementReglement MesComportement = _MetierReglement.GetReglementComportementReglement();
-                vCarte.Checked = false;
-                foreach (ComportementReglement Comportement in Enum.GetValues(typeof(ComportementReglement)))
-                {
-                    // A flag is listed only when all its bits are set; zero is skipped because it
-                    // would always match, and values from 524288 up are never listed.
-                    if ((int)(MesComportement & Comportement) == (int)Comportement
-                        && Comportement != 0 && (int)Comportement < 524288 )
-                    {
-                        bListView1.Items.Add(new Listes.BListViewItem(TemplateObjet.EnumDescription.ReturnDescription(Comportement)));
-                    }
-                }
-                // The payment type's own description is appended after the behaviour flags, so it
-                // is always the last row.
-                bListView1.Items.Add(new Listes.BListViewItem(TemplateObjet.EnumDescription.ReturnDescription(_MetierReglement.GetReglementTypeReglement())));
-            }
+            // The card case is read from the payment type; the list ticks the behaviours and the type.
+            vCarte.Checked = _MetierReglement.GetReglementTypeReglement() == ComportementReglement.CarteCredit;
+            Comportements(_MetierReglement.GetReglementComportementReglement());
 
             vCheckBox1.Checked = _MetierReglement.GetReglementRemiseAveugle();
         }
@@ -171,6 +195,11 @@ namespace BaseSetup
             {
                 avRechFileMonnaie.Enabled = false;
             }
+            // The card is the method's type
+            if (vCarte.Checked)
+                Type(ComportementReglement.CarteCredit);
+            else if ((Comportement() & ComportementReglement.Type_Reglement) == ComportementReglement.CarteCredit)
+                Type(0);
         }
     }
 }

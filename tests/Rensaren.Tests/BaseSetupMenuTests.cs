@@ -978,5 +978,74 @@ namespace Rensaren.Tests
                 BaseSetupTests.Sql("DELETE FROM famille WHERE libelle = 'femmes'");
             }
         }
+
+        /// <summary>The behaviours and type a payment mode's record ticks in its list; Coche (its description) ticked as a click does</summary>
+        static string[] Comportements(BaseSetup.ParamModeReglModif Fiche, string Coche = null)
+        {
+            Listes.BListView Liste = Champ<Listes.BListView>(Fiche, "bListView1");
+            Listes.BListViewItem[] Lignes = Liste.Items.Cast<Listes.BListViewItem>().ToArray();
+            if (Coche != null)
+            {
+                Listes.BListViewItem Ligne = Lignes.Single(l => Convert.ToString(l.data[0].donnee) == Coche);
+                Ligne.data[0].Check = CheckState.Checked;
+                typeof(Listes.BListView).GetMethod("bPanel_EvCheckBoxChange", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Liste, new object[] { Liste, new Listes.EventArgsCheckBox(Ligne, Liste.Columns[0]) });
+            }
+            return Lignes.Where(l => l.data[0].Check == CheckState.Checked).Select(l => Convert.ToString(l.data[0].donnee)).ToArray();
+        }
+
+        [Fact]
+        public void APaymentModeGivenTheCreditNoteTypeIsStoredWithItAndKeepsItWhenChanged()
+        {
+            try
+            {
+                Connecte(Service => Fiche<BaseSetup.ParamModeReglModif>(typeof(BaseSetup.ParamModeRegl), Fiche =>
+                {
+                    Ecrit(Fiche, "schemaTextBoxAbrev", "AV");
+                    Ecrit(Fiche, "schemaTextBoxLibelle", "Avoir magasin");
+                    Ecrit(Fiche, "schemaTextBoxCourt", "Avoir");
+                    // A card, then a credit note: one type
+                    Champ<CheckBox>(Fiche, "vCarte").Checked = true;
+                    Assert.Equal(new[] { "Cartes de crédits" }, Comportements(Fiche));
+                    Comportements(Fiche, "Unique dans un débit");
+                    Assert.Equal(new[] { "Unique dans un débit", "Avoirs" }, Comportements(Fiche, "Avoirs"));
+                    Assert.False(Champ<CheckBox>(Fiche, "vCarte").Checked);
+                }, Ligne => Cellule(Ligne, 0) == "av",
+                Fiche => Texte(Fiche, "schemaTextBoxLibelle").ToLower() == "avoir magasin" && Comportements(Fiche).SequenceEqual(new[] { "Unique dans un débit", "Avoirs" }),
+                Fiche => Ecrit(Fiche, "schemaTextBoxLibelle", "Avoir"),
+                Ligne => Cellule(Ligne, 0) == "av"));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM reglement WHERE type_reg = 'av' AND libelle = 'avoir' AND flag = @p0 AND no_monnaies IS NULL", (int)(DalvaFen.ComportementReglement.Avoir | DalvaFen.ComportementReglement.Unique)));
+            }
+            finally { BaseSetupTests.Sql("DELETE FROM reglement WHERE type_reg = 'av'"); }
+        }
+
+        [Fact]
+        public void TheDemoGiftVoucherChangedKeepsItsTypeAndTheDemoModesAreSavedUnchanged()
+        {
+            string Avant = Convert.ToString(Compte("SELECT sum(flag) FROM reglement"));
+            try
+            {
+                Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    Form Liste = Ouvre(Menu().Single(e => e.CallEntry == typeof(BaseSetup.ParamModeRegl)));
+                    foreach (long No in new[] { 65536L, 1638400, 1654784, 3276800 })
+                    {
+                        BaseSetup.ParamModeReglModif Fiche = Modifie<BaseSetup.ParamModeReglModif>(Liste, DeReference(No));
+                        Assert.True(FenetresDeTest.Pump(() => Texte(Fiche, "schemaTextBoxLibelle") != ""), "read " + No);
+                        if (No == 65536)
+                        {
+                            Assert.Equal(new[] { "Encaissement d'un bon", "Bons cadeaux" }, Comportements(Fiche));
+                            Ecrit(Fiche, "schemaTextBoxLibelle", "Bon d'achat");
+                        }
+                        Fiche.SaveData();
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated(), 20000), "saved " + No);
+                        Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed, 20000), "closed " + No);
+                    }
+                    Liste.Close();
+                }));
+                Assert.Equal(1L, Compte("SELECT count(*) FROM reglement WHERE no_reglement = 65536 AND libelle = 'bon d''achat' AND flag = 5783552"));
+                Assert.Equal(Avant, Convert.ToString(Compte("SELECT sum(flag) FROM reglement")));
+            }
+            finally { BaseSetupTests.Sql("UPDATE reglement SET libelle = 'bon cadeau' WHERE no_reglement = 65536"); }
+        }
     }
 }

@@ -41,8 +41,8 @@ INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_a
 -- Comptabilité (050 Exportation comptabilité) : journaux et comptes de la société, deux modes de
 -- règlement, et une journée de vente clôturée du magasin (caisse 1, le 2026-12-01) : le débit 1
 -- (deux articles, 60 + 40 TTC, payés en espèces) et le débit 2 (un article, 30 TTC, par carte).
-INSERT INTO reglement (no_reglement, libelle, libellecourt, flag)
-	VALUES (1638400, 'espèces', 'esp', 2097152), (1654784, 'carte bancaire', 'cb', 3145728);
+INSERT INTO reglement (no_reglement, type_reg, libelle, libellecourt, flag)
+	VALUES (1638400, 'esp2', 'espèces', 'esp', 2097152), (1654784, 'cb2', 'carte bancaire', 'cb', 3145728);
 
 INSERT INTO cpt_journal (no_cpt_journal, codejournal, type, caisse, no_societe)
 	VALUES (1638400, 'vt', 0, -1, 16384), (1654784, 'rg', 2, -1, 16384);
@@ -336,7 +336,7 @@ INSERT INTO comptebanque (no_comptebanque, no_banque, nom, domiciliation) VALUES
 	ON CONFLICT DO NOTHING;
 
 -- Une vente du 2 décembre 2026 (caisse 1) payée par chèque (50) et carte (30), à remettre en banque
-INSERT INTO reglement (no_reglement, libelle, libellecourt, flag) VALUES (3276800, 'chèque', 'chq', 2621440)
+INSERT INTO reglement (no_reglement, type_reg, libelle, libellecourt, flag) VALUES (3276800, 'chq2', 'chèque', 'chq', 2621440)
 	ON CONFLICT DO NOTHING;
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16384, '2026-12-02', 1)
 	ON CONFLICT DO NOTHING;
