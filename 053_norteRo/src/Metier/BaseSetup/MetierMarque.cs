@@ -101,13 +101,13 @@ namespace norteRo.Metier.BaseSetup
             return new ContactMarque(((TClassTable)_Marque.GetTables("contactmarque"))[MagicContactMarque]);
         }
         /// <summary>
-        /// Lists the supplier numbers of every link row as text, in table order. When there is no
-        /// link the list is empty.
+        /// Lists the supplier numbers of every link row not removed (out of quarantine) as text, in
+        /// table order. When there is no link the list is empty.
         /// </summary>
         public List<string> GetFournisseur()
         {
             List<string> Fournisseur = new List<string>();
-            foreach (TClassTable t in ((TClassTable)_Marque.GetTables("lienfourmarque")))
+            foreach (TClassTable t in ((TClassTable)_Marque.GetTables("lienfourmarque")).A_Afficher)
             {
                 TClassTable Item = t;
                 Fournisseur.Add(Item["no_fournisseur"].ToString());
