@@ -94,13 +94,22 @@ namespace FicheStock
 			Close();
 		}
 
+		/// <summary>
+		/// « Modifier » : la fiche du modèle de la ligne choisie
+		/// </summary>
+		private void vButtonModele_Click(object sender, EventArgs e)
+		{
+			if (browse1.SelectValide())
+				new ParamModeleModif { ParamPlug = Convert.ToString(browse1.GetCustomData(1)) }.ShowOwned(this);
+		}
+
 		#region Code généré par le Concepteur
 
 		private System.ComponentModel.IContainer components = null;
 		private MelnoBex.VSplitContainer vSplitContainer1;
 		private MelnoBex.VPanel vPanelHaut;
 		private AvMagasin avMagasin1;
-		private MelnoBex.Templates.VButtonTemplate vButtonClose;
+		private MelnoBex.Templates.VButtonTemplate vButtonClose, vButtonModele;
 		private Browse.Browse browse1;
 		private BrowseColumnHeader bCode;
 		private BrowseColumnHeader bLibelle;
@@ -124,6 +133,7 @@ namespace FicheStock
 			this.vPanelHaut = new MelnoBex.VPanel();
 			this.avMagasin1 = new AvTextBox.AvMagasin();
 			this.vButtonClose = new MelnoBex.Templates.VButtonTemplate();
+			this.vButtonModele = new MelnoBex.Templates.VButtonTemplate();
 			this.browse1 = new Browse.Browse();
 			this.bCode = new Browse.BrowseColumnHeader();
 			this.bLibelle = new Browse.BrowseColumnHeader();
@@ -154,6 +164,7 @@ namespace FicheStock
 			// 
 			this.vPanelHaut.Controls.Add(this.avMagasin1);
 			this.vPanelHaut.Controls.Add(this.vButtonClose);
+			this.vPanelHaut.Controls.Add(this.vButtonModele);
 			this.vPanelHaut.Dock = System.Windows.Forms.DockStyle.Top;
 			this.vPanelHaut.Location = new System.Drawing.Point(0, 0);
 			this.vPanelHaut.Name = "vPanelHaut";
@@ -178,6 +189,16 @@ namespace FicheStock
 			this.vButtonClose.TabIndex = 1;
 			this.vButtonClose.Text = "&Fermer";
 			this.vButtonClose.Click += new System.EventHandler(this.vButtonClose_Click);
+			// 
+			// vButtonModele
+			// 
+			this.vButtonModele.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.vButtonModele.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.Modify;
+			this.vButtonModele.Location = new System.Drawing.Point(583, 2);
+			this.vButtonModele.Name = "vButtonModele";
+			this.vButtonModele.Size = new System.Drawing.Size(95, 23);
+			this.vButtonModele.TabIndex = 2;
+			this.vButtonModele.Click += new System.EventHandler(this.vButtonModele_Click);
 			// 
 			// browse1
 			// 

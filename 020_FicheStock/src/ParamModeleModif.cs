@@ -11,9 +11,11 @@ using RepGestionBase.Replication;
 namespace FicheStock
 {
     /// <summary>
-    /// Fiche d'un modèle (no_modele donné au lancement) : son libellé et le conteneur où les
-    /// plug-ins insèrent leurs onglets (photos), qui suivent les changements de ses critères ; ses
-    /// pages Modèle et Informations complémentaires portent les conteneurs où 031 place ses onglets.
+    /// Fiche d'un modèle (no_modele donné au lancement, par la fiche stock) : son libellé, ses coloris
+    /// (critères : niveaux, collection, saison) sur sa page Modèle, écrits par « Valider », et le
+    /// conteneur où les plug-ins insèrent leurs onglets (photos), qui suivent les changements de ses
+    /// critères ; ses pages Modèle et Informations complémentaires portent les conteneurs où 031 place
+    /// ses onglets.
     /// </summary>
     public class ParamModeleModif : VForm
     {
@@ -75,6 +77,23 @@ namespace FicheStock
             if (!(ParamPlug is string)) return;
             _MetierModele = MetierModele.LoadFromModele(new LienSGBDM.ContexteFrontEnd((TemplateObjet.ProgressTraitment)null), (string)ParamPlug, new List<RepMetier.PluginMetier>());
             vLabelModele.Text = _MetierModele.GetModeleLibelle();
+            // Ses critères sur sa page ; les onglets des plug-ins prennent la fiche
+            avListeCriteres.SetCriteres(_MetierModele, this);
+            vTabControlMain.ReturnControls(this);
+            vContainerModele.PublishContextChanged(this);
+            vContainerInfoComp.PublishContextChanged(this);
+        }
+
+        /// <summary>Les critères contrôlés, le modèle est écrit en tâche de fond, puis la fiche fermée</summary>
+        private void vValider_Click(object sender, EventArgs e)
+        {
+            EventArgsCritModCheckDatas Controle = new EventArgsCritModCheckDatas();
+            if (EvCritModCheckDatas != null) EvCritModCheckDatas(this, Controle);
+            if (_MetierModele == null || Controle.CheckDatas) return;
+            DesignProgress.Traitment Ecriture = new DesignProgress.Traitment();
+            Ecriture.TraitmentProc += delegate(DesignProgress.Traitment Source, TemplateObjet.ProgressStats Stats) { _MetierModele.Sauvegarde(new LienSGBDM.ContexteFrontEnd(Source)); };
+            Ecriture.TraitmentComplete += delegate(DesignProgress.Traitment Source, Exception Erreur, ref bool Traitee) { if (Erreur == null) Close(); };
+            Ecriture.BeginExecute(this);
         }
 
         #region Code généré par le Concepteur
@@ -83,7 +102,8 @@ namespace FicheStock
         private ConteneurTabForm vTabControlMain;
         private VTabPage vTabPageModele, vTabPageInfoComp;
         private ConteneurTabForm vContainerModele, vContainerInfoComp;
-        private VButtonTemplate vFermer;
+        private VButtonTemplate vFermer, vValider;
+        private Modele.AvListeCriteres avListeCriteres;
 
         private void InitializeComponent()
         {
@@ -94,6 +114,8 @@ namespace FicheStock
             vContainerModele = new ConteneurTabForm();
             vContainerInfoComp = new ConteneurTabForm();
             vFermer = new VButtonTemplate();
+            vValider = new VButtonTemplate();
+            avListeCriteres = new Modele.AvListeCriteres();
             SuspendLayout();
             vLabelModele.Location = new System.Drawing.Point(12, 9);
             vLabelModele.Size = new System.Drawing.Size(600, 20);
@@ -107,6 +129,9 @@ namespace FicheStock
             vTabPageModele.Text = "Modèle";
             vTabPageModele.Name = "vTabPageModele";
             vTabPageModele.Controls.Add(vContainerModele);
+            vTabPageModele.Controls.Add(avListeCriteres);
+            avListeCriteres.Dock = DockStyle.Top;
+            avListeCriteres.Name = "avListeCriteres";
             vTabPageInfoComp.Text = "Informations complémentaires";
             vTabPageInfoComp.Name = "vTabPageInfoComp";
             vTabPageInfoComp.Controls.Add(vContainerInfoComp);
@@ -121,10 +146,17 @@ namespace FicheStock
             vFermer.Text = "&Fermer";
             vFermer.Click += delegate { Close(); };
             CancelButton = vFermer;
+            vValider.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            vValider.ButtonTemplate = VButtonTemplateType.OK;
+            vValider.Location = new System.Drawing.Point(616, 530);
+            vValider.Size = new System.Drawing.Size(75, 23);
+            vValider.Name = "vValider";
+            vValider.Click += vValider_Click;
             ClientSize = new System.Drawing.Size(784, 565);
             Controls.Add(vLabelModele);
             Controls.Add(vTabControlMain);
             Controls.Add(vFermer);
+            Controls.Add(vValider);
             Name = "ParamModeleModif";
             Text = "Modèle";
             ResumeLayout(false);

@@ -12,13 +12,14 @@ namespace TemplateObjet.ParamsControl
     public class PreParamsComportement
     {
         /// <summary>
-        /// Affichage d'une colonne ou d'un champ facultatif (propriétés U…, stockées en entier).
+        /// Affichage d'une colonne ou d'un champ facultatif (propriétés U…, stockées en entier, comme les lisent
+        /// les listes et les fiches : -1 caché, 0 affiché, 1 affiché et obligatoire).
         /// </summary>
         public enum TypeUtilisation
         {
-            Jamais = 0,
-            SurDemande = 1,
-            Toujours = 2
+            Jamais = -1,
+            SurDemande = 0,
+            Toujours = 1
         }
 
         /// <summary>

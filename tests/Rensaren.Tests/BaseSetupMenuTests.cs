@@ -110,7 +110,7 @@ namespace Rensaren.Tests
         /// The record T as its list opens it, read whole: each label as high and wide as its text, each button (Valider,
         /// Annuler…) as its own
         /// </summary>
-        static void Lisible(Control Fiche)
+        internal static void Lisible(Control Fiche)
         {
             foreach (Label Libelle in Descendants(Fiche).OfType<Label>().Where(l => l.Text != ""))
                 Assert.True(Libelle.Height >= Libelle.Font.Height && Libelle.PreferredWidth <= Libelle.Width, Libelle.Text);

@@ -160,6 +160,24 @@ namespace Rensaren.Tests
             return Geo;
         }
 
+        /// <summary>
+        /// The plug-ins Modules in the default manager, which windows ask for their tabs, given the session's licence and rights, as
+        /// formRensaren after the login, while Test runs; the shared manager given back after.
+        /// </summary>
+        public static void Modules(Action<PlugIns.PluginManager> Test, params PlugIns.Plugin[] Modules)
+        {
+            PlugIns.PluginManager Partage = PlugIns.PluginManager.DefaultManager;
+            PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager = new PlugIns.PluginManager();
+            try
+            {
+                foreach (PlugIns.Plugin Module in Modules)
+                    Gestionnaire.AddPlugin(Module, true);
+                Gestionnaire.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
+                Test(Gestionnaire);
+            }
+            finally { PlugIns.PluginManager.DefaultManager = Partage; }
+        }
+
         /// <summary>Pumps messages for a while.</summary>
         public static void Pump(int DurationMs)
         {

@@ -228,6 +228,59 @@ namespace Rensaren.Tests
             }, 20 * 16384L + 42, "ventesfs");
         }
 
+        [Fact]
+        public void TheStockSheetOpensTheModelRecordWithItsColourTabsAndPhotoAndItStoresTheColoursCollection()
+        {
+            // ch100 blanc published on the demo web shop
+            BaseSetupTests.Sql("INSERT INTO si_modele (no_si_modele, no_modele, no_si_site, description, published) VALUES (@p0, 278528, 16384, 'chemise en ligne', 1)", 20 * 16384L + 43);
+            try
+            {
+                BaseSetupTests.Connecte(Service => FenetresDeTest.Modules(Gestionnaire => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // Analyses › Fiche Stock, ch100 blanc (its photo slideshow) chosen, « Modifier »
+                    Filters.FilterComponent.ReconstructBuildinCategories();
+                    SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                    Gestionnaire.GetPluginEntry(typeof(FSMere)).Launch();
+                    FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+                    Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
+                    Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "278528");
+                    Champ<Button>(Fiche, "vButtonModele").PerformClick();
+                    ParamModeleModif Modele = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Modele = Application.OpenForms.OfType<ParamModeleModif>().FirstOrDefault()) != null && Modele.LoadedAddons != null), "record");
+                    // Its colour on its page Modèle, with neither collection nor season; the web site's tabs, its publication listed; the colour's slideshow
+                    BListView Criteres = (BListView)Modele.Controls.Find("browseCriteres", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Criteres.Items.Count == 1), "colours");
+                    Assert.Equal("blanc", Convert.ToString(Criteres.Items[0].data[0].donnee));
+                    BaseSetupMenuTests.Lisible(Modele);
+                    Browse.Browse Sites = (Browse.Browse)Champ<ConteneurTabForm>(Modele, "vContainerModele").TabForms.OfType<iCatalog.PluginsBaseSetup.Modele>().Single().Controls.Find("browseSiteInternet", true).Single();
+                    Assert.True(FenetresDeTest.Pump(() => Sites.Items.Count == 1 && Convert.ToString(Sites.Items[0].data[1].donnee) == "chemise en ligne"), "published");
+                    Assert.Single(Champ<ConteneurTabForm>(Modele, "vContainerInfoComp").TabForms.OfType<iCatalog.PluginsBaseSetup.Critmod>());
+                    Assert.Equal("278528", EntreesDeMenuTests.Tous(Modele).OfType<FicheStock.Modele.BlockPhoto>().Single().No_SequencePhoto);
+                    // Its collection and season chosen in their cells, « Valider »
+                    foreach (int Colonne in new[] { 5, 6 })
+                    {
+                        Criteres.EditCase(0, Colonne);
+                        FenetresDeTest.Pump(300);
+                        Criteres.ControlSaisies[Colonne].Donnee = new object[] { "été 2026", "327680" };
+                        Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Criteres, new object[] { EventArgsEdit.SensValidation.Aucun }));
+                        Assert.Equal("Été 2026", Criteres.Items[0].data[Colonne].formatText(Criteres.Columns[Colonne]));
+                    }
+                    // (once its readings are over: the window takes no input during them)
+                    Assert.True(FenetresDeTest.Pump(() => EntreesDeMenuTests.Lue(Modele)), "read");
+                    Champ<Button>(Modele, "vValider").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Modele.IsDisposed, 20000), "closed");
+                    Assert.Equal("327680 327680", Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT no_collection || ' ' || no_saison FROM critmod WHERE no_critmod = 278528")));
+                    Fiche.Close();
+                }), new PlugInfos(), new iCatalog.PluginInfos()), 20 * 16384L + 43, "modelefs", IOLicence.IOLicenceOptions.OptionSiteInternet);
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE critmod SET no_collection = NULL, no_saison = NULL WHERE no_critmod = 278528");
+                BaseSetupTests.Sql("DELETE FROM si_modele WHERE no_si_modele = @p0", 20 * 16384L + 43);
+            }
+        }
+
         /// <summary>The stock sheet as the menu opens it, on the tab named and the model (colour) given, once its list was read.</summary>
         static TabForm Onglet(string Nom, string Modele)
         {

@@ -160,39 +160,30 @@ namespace Rensaren.Tests
         [Fact]
         public void ASupplierRemovedFromADemoBrandLeavesItsListAtOnce()
         {
-            Connecte(Service =>
+            Connecte(Service => FenetresDeTest.Modules(Gestionnaire =>
             {
-                // The plug-in in the manager record windows ask for their tabs, as after the login
-                PlugIns.PluginManager Partage = PlugIns.PluginManager.DefaultManager;
-                PlugIns.PluginManager Gestionnaire = PlugIns.PluginManager.DefaultManager = new PlugIns.PluginManager();
-                try
-                {
-                    Gestionnaire.AddPlugin(new BaseSetup.PlugInfos(), true);
-                    Gestionnaire.Attrib(LienSGBDM.SGBDM.Replicateur.CurrentLicence, LienSGBDM.SGBDM.Replicateur.CurrentRights);
-                    Gestionnaire.GetPluginEntry(typeof(BaseSetup.ParamMarques)).Launch();
-                    BaseSetup.ParamMarques Fenetre = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<BaseSetup.ParamMarques>().FirstOrDefault()) != null), "list");
-                    Browse.Browse Marques = Champ<Browse.Browse>(Fenetre, "browse");
-                    Assert.True(FenetresDeTest.Pump(() => Liste(Marques, "lin du nord")), "demo brand listed");
-                    Marques.Selected = Enumerable.Range(0, Marques.Items.Count).Single(i => Liste(Marques, i, "lin du nord"));
-                    Champ<Button>(Fenetre, "vButtonModify").PerformClick();
-                    // Its tab « Gestion des fournisseurs » chosen: its supplier, « Retirer »
-                    BaseSetup.GestionFournisseurs Onglet = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Onglet = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("vTabFormConteneur", true)).OfType<ObnoTor.FormFlottante.ConteneurTabForm>()
-                        .SelectMany(c => c.TabForms.Cast<object>()).OfType<BaseSetup.GestionFournisseurs>().FirstOrDefault()) != null), "tab");
-                    ((TabControl)Onglet.Parent.Parent).SelectedTab = (TabPage)Onglet.Parent;
-                    Browse.Browse Fournisseurs = Champ<Browse.Browse>(Onglet, "browse");
-                    Assert.True(FenetresDeTest.Pump(() => Liste(Fournisseurs, "tissages du nord") && !FenetresDeTest.Lit(Fournisseurs)), "supplier listed");
-                    Fournisseurs.Selected = 0;
-                    Button Retirer = Champ<Button>(Onglet, "vButtonRetirer");
-                    Assert.True(FenetresDeTest.Pump(() => Retirer.CanSelect), "Retirer");
-                    Retirer.PerformClick();
-                    Assert.True(FenetresDeTest.Pump(() => Fournisseurs.Items.Count == 0 && !FenetresDeTest.Lit(Fournisseurs)), "removed");
-                    Onglet.FindForm().Close();
-                    Fenetre.Close();
-                }
-                finally { PlugIns.PluginManager.DefaultManager = Partage; }
-            });
+                Gestionnaire.GetPluginEntry(typeof(BaseSetup.ParamMarques)).Launch();
+                BaseSetup.ParamMarques Fenetre = null;
+                Assert.True(FenetresDeTest.Pump(() => (Fenetre = Application.OpenForms.OfType<BaseSetup.ParamMarques>().FirstOrDefault()) != null), "list");
+                Browse.Browse Marques = Champ<Browse.Browse>(Fenetre, "browse");
+                Assert.True(FenetresDeTest.Pump(() => Liste(Marques, "lin du nord")), "demo brand listed");
+                Marques.Selected = Enumerable.Range(0, Marques.Items.Count).Single(i => Liste(Marques, i, "lin du nord"));
+                Champ<Button>(Fenetre, "vButtonModify").PerformClick();
+                // Its tab « Gestion des fournisseurs » chosen: its supplier, « Retirer »
+                BaseSetup.GestionFournisseurs Onglet = null;
+                Assert.True(FenetresDeTest.Pump(() => (Onglet = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("vTabFormConteneur", true)).OfType<ObnoTor.FormFlottante.ConteneurTabForm>()
+                    .SelectMany(c => c.TabForms.Cast<object>()).OfType<BaseSetup.GestionFournisseurs>().FirstOrDefault()) != null), "tab");
+                ((TabControl)Onglet.Parent.Parent).SelectedTab = (TabPage)Onglet.Parent;
+                Browse.Browse Fournisseurs = Champ<Browse.Browse>(Onglet, "browse");
+                Assert.True(FenetresDeTest.Pump(() => Liste(Fournisseurs, "tissages du nord") && !FenetresDeTest.Lit(Fournisseurs)), "supplier listed");
+                Fournisseurs.Selected = 0;
+                Button Retirer = Champ<Button>(Onglet, "vButtonRetirer");
+                Assert.True(FenetresDeTest.Pump(() => Retirer.CanSelect), "Retirer");
+                Retirer.PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Fournisseurs.Items.Count == 0 && !FenetresDeTest.Lit(Fournisseurs)), "removed");
+                Onglet.FindForm().Close();
+                Fenetre.Close();
+            }, new BaseSetup.PlugInfos()));
         }
     }
 }

@@ -175,7 +175,7 @@ namespace Rensaren.Tests
         {
             AvecModules(Gestionnaire =>
             {
-                // Opened without a model: nothing in the program opens it yet (reading the demo model 327680 closes it)
+                // Opened without a model (the stock sheet's « Modifier » gives it one)
                 FicheStock.ParamModeleModif Fiche = new FicheStock.ParamModeleModif();
                 Fiche.Show();
                 Assert.True(FenetresDeTest.Pump(() => Fiche.LoadedAddons != null && Fiche.LoadedAddons.All(a => a != null)));

@@ -575,7 +575,7 @@ namespace FicheStock.Modele
         this.vButtonSupprimer.Location = new System.Drawing.Point(81, 193);
         this.vButtonSupprimer.MultiLineLabel = true;
         this.vButtonSupprimer.Name = "vButtonSupprimer";
-        this.vButtonSupprimer.Size = new System.Drawing.Size(83, 23);
+        this.vButtonSupprimer.Size = new System.Drawing.Size(95, 23);
         this.vButtonSupprimer.TabIndex = 6;
         this.vButtonSupprimer.Text = "&Supprimer";
         this.vButtonSupprimer.UseVisualStyleBackColor = true;
@@ -656,7 +656,7 @@ namespace FicheStock.Modele
         this.bColNiveau1.ColonneEdit = true;
         this.bColNiveau1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColNiveau1.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColNiveau1.FormatChamp = Listes.ColumnCasing.Style;
+        this.bColNiveau1.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bColNiveau1.IconPackImg = null;
         this.bColNiveau1.ImageIndex = 0;
         this.bColNiveau1.ListView = this.browseCriteres;
@@ -673,7 +673,7 @@ namespace FicheStock.Modele
         this.bColNiveau2.ColonneEdit = true;
         this.bColNiveau2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColNiveau2.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColNiveau2.FormatChamp = Listes.ColumnCasing.Style;
+        this.bColNiveau2.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bColNiveau2.IconPackImg = null;
         this.bColNiveau2.ImageIndex = 0;
         this.bColNiveau2.ListView = this.browseCriteres;
@@ -690,7 +690,7 @@ namespace FicheStock.Modele
         this.bColNiveau3.ColonneEdit = true;
         this.bColNiveau3.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColNiveau3.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColNiveau3.FormatChamp = Listes.ColumnCasing.Style;
+        this.bColNiveau3.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bColNiveau3.IconPackImg = null;
         this.bColNiveau3.ImageIndex = 0;
         this.bColNiveau3.ListView = this.browseCriteres;
@@ -707,7 +707,7 @@ namespace FicheStock.Modele
         this.bColNiveau4.ColonneEdit = true;
         this.bColNiveau4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColNiveau4.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColNiveau4.FormatChamp = Listes.ColumnCasing.Style;
+        this.bColNiveau4.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bColNiveau4.IconPackImg = null;
         this.bColNiveau4.ImageIndex = 0;
         this.bColNiveau4.ListView = this.browseCriteres;
@@ -724,7 +724,7 @@ namespace FicheStock.Modele
         this.bColCollection.ColonneEdit = true;
         this.bColCollection.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColCollection.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColCollection.FormatChamp = Listes.ColumnCasing.Style;
+        this.bColCollection.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bColCollection.IconPackImg = null;
         this.bColCollection.ListView = this.browseCriteres;
         this.bColCollection.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
@@ -740,7 +740,7 @@ namespace FicheStock.Modele
         this.bColSaison.ColonneEdit = true;
         this.bColSaison.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
         this.bColSaison.ForeColor = System.Drawing.SystemColors.ControlText;
-        this.bColSaison.FormatChamp = Listes.ColumnCasing.Style;
+        this.bColSaison.FormatChamp = Listes.ColumnCasing.ProcString;
         this.bColSaison.IconPackImg = null;
         this.bColSaison.ListView = this.browseCriteres;
         this.bColSaison.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);

@@ -49,6 +49,9 @@ namespace iCatalog.PluginsBaseSetup
             }
             else if (ContextControl is TemplateRecord.RecordObjectControl)
                 Reference = Convert.ToString((ContextControl as TemplateRecord.RecordObjectControl).GetActiveReference());
+            // La fiche d'un modèle : le modèle ouvert
+            else if (ContextControl is FicheStock.ParamModeleModif)
+                Reference = Convert.ToString((ContextControl as FicheStock.ParamModeleModif).ParamPlug);
             // Sans fiche enregistrée la liste reste vide
             browse1.SqlAddWhere = Reference == "" ? "false" : string.Format(_Condition, Reference.Replace("'", "''"));
             browse1.GeneListe();
