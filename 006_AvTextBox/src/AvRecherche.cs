@@ -319,7 +319,8 @@ namespace AvTextBox
 			}
 			set
 			{
-				if(value=="%nil%")
+				// Sans choix : le NULL lu par TClassWrite ("%nil%") ou par un lecteur SQL (null)
+				if(value==null || value=="%nil%")
 					value="";
 				_TemporaryChoixRef=value;
 				if (_Choixref!=value)

@@ -156,6 +156,8 @@ namespace Rensaren.Tests
                 Champ<Button>(Saisie, "vOk").PerformClick();
                 Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Ligne("SELECT COUNT(*) FROM lotprix AS lp JOIN lot AS l ON l.no_lot = lp.no_lot JOIN lotplan AS pl ON pl.no_lotplan = l.no_lotplan WHERE pl.libelle = @l", "@l", Libelle)[0]) == 1, 30000));
                 Saisie.Close();
+                // (the window's closing sets the plan aside, on its own thread: maj Suppression)
+                Assert.True(FenetresDeTest.Pump(() => Convert.ToInt32(Ligne("SELECT maj FROM lotplan WHERE libelle = @l", "@l", Libelle)[0]) == (int)DalvaFen.OpMaj.Suppression), "set aside");
 
                 // The saved plan in the list, opened again
                 Lots.Close();
@@ -172,6 +174,91 @@ namespace Rensaren.Tests
                 Relu.Close();
                 Lots.Close();
             });
+        }
+
+        /// <summary>
+        /// A plan named Libelle made in the list's « Créer », tab « Modèles par lots »: a lot « duo » of CH100 bleu (a model without
+        /// category) and TS300 in the demo's size grid, at 50 in size S, once « Valider » saved it; the plan's window is given back.
+        /// </summary>
+        internal static VForm LotDuo(VForm Lots, string Libelle)
+        {
+            VForm Saisie = Plan(Lots, "vButtonCreate");
+            Champ<Control>(Saisie, "vLibelle").Text = Libelle;
+            MagasinDeDemonstration(Saisie);
+            Champ<TabControl>(Saisie, "vTabSaisie").SelectedTab = Champ<TabPage>(Saisie, "vTabModele");
+            BListView Modeles = Champ<BListView>(Saisie, "vListModeleLot");
+            Champ<AvTextBox.AvRechFile>(Saisie, "avGrille").Choix = "327680";
+            Assert.True(FenetresDeTest.Pump(() => Modeles.Columns.Cast<BColumnHeader>().Count(c => c.Tag != null) == 3), "size grid");
+            // Each model chosen in the search box, then « + »
+            foreach (string Critmod in new[] { "327680", "180224" })
+            {
+                ((AvTextBox.AvCritmod)V(Champ<Control>(Saisie, "avCritModSelect1"), "avCritmod")).Choix = Critmod;
+                Clique(Saisie, "vAddModele");
+                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count == (Critmod == "327680" ? 1 : 2)), "model " + Critmod);
+            }
+            // The lot's model: its code and labels; where the two models differ, its categories, level 2, label layout and taxes chosen
+            GestionVte.Lot.ChampModele Fiche = Champ<GestionVte.Lot.ChampModele>(Saisie, "champModele1");
+            Fiche.avModele.Text = "duo";
+            Fiche.vLibelleModele.Text = "duo chemise t-shirt";
+            Fiche.vLibelleCritere.Text = "bleu et blanc";
+            foreach (AvTextBox.AvRechFile Categorie in new[] { Fiche.avCat1, Fiche.avCat2, Fiche.avCat3, Fiche.avCat4 })
+                Categorie.Choix = "180224";
+            Fiche.avNiveau2.Choix = "16384002";
+            Fiche.avEtiquette.Choix = "180224";
+            Fiche.avTaxes.Choix = "180224";
+            BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Saisie, "vListeQuantiteLot");
+            FenetresDeTest.Saisit(Prix, Taille(Prix, "327680"), 5, 50m);
+            Clique(Saisie, "vOk");
+            // (the window empties its entry once the lot is saved)
+            Assert.True(FenetresDeTest.Pump(() => LotLu(Libelle) != "" && Modeles.Items.Count == 0, 30000), "the lot saved");
+            return Saisie;
+        }
+
+        /// <summary>The button Bouton of Fenetre clicked once the window takes input again (it takes none while it reads).</summary>
+        static void Clique(VForm Fenetre, string Bouton)
+        {
+            Button Cible = Champ<Button>(Fenetre, Bouton);
+            Assert.True(FenetresDeTest.Pump(() => Cible.CanSelect), Bouton);
+            Cible.PerformClick();
+        }
+
+        /// <summary>The lots of the plan Libelle, each size's price and components, their articles on the lot's model.</summary>
+        static string LotLu(string Libelle)
+        {
+            return Convert.ToString(Ligne("SELECT string_agg(m.code_modele || ' ' || lt.libelle || ' ' || ROUND(lp.pv) || ' ' || (SELECT string_agg(lc.no_critmod || ':' || lc.no_libtaille, ',' ORDER BY lc.no_critmod) " +
+                "FROM lotcomposant AS lc WHERE lc.no_lotprix = lp.no_lotprix), ' | ' ORDER BY lt.ordre) FROM lotplan AS pl JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN lotprix AS lp ON lp.no_lot = l.no_lot " +
+                "JOIN article AS a ON a.no_article = lp.no_article AND a.no_critmod = l.no_critmod JOIN libtaille AS lt ON lt.no_libtaille = a.no_libtaille JOIN critmod AS c ON c.no_critmod = l.no_critmod " +
+                "JOIN modele AS m ON m.no_modele = c.no_modele WHERE pl.libelle = @l", "@l", Libelle)[0]);
+        }
+
+        [Fact]
+        public void ALotOfCH100AndTS300IsSavedThenReopenedByModifierChangedAndSavedAgain()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // A profile of the test's own that may change the bundle plans (CSTRights.Lot_Read, Lot_Write)
+            Fenetres("lots", "0,1,2,253,254", 990082128L, SansPlanDeLots(Libelle), () => EntreesDeMenuTests.SansErreur(() =>
+            {
+                VForm Lots = Liste();
+                VForm Saisie = LotDuo(Lots, Libelle);
+                Assert.Equal("duo S 50 180224:327680,327680:327680", LotLu(Libelle));
+                // « Modifier » on the lot listed under the plan: its two models, its model's fields and its price read back
+                Browse.Browse Enregistres = Champ<Browse.Browse>(Saisie, "bModeleLot");
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Enregistres) && Enregistres.Items.Count == 1), "the lot listed");
+                Enregistres.Selected = 0;
+                Clique(Saisie, "vModif");
+                GestionVte.Lot.ChampModele Fiche = Champ<GestionVte.Lot.ChampModele>(Saisie, "champModele1");
+                BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Saisie, "vListeQuantiteLot");
+                Assert.True(FenetresDeTest.Pump(() => Champ<BListView>(Saisie, "vListModeleLot").Items.Count == 2 && Fiche.avModele.Text == "duo" && Prix.Items.Count == 2), "the lot reopened");
+                Assert.Equal(new[] { "bleu et blanc", "Bleu" }, new[] { Fiche.vLibelleCritere.Text, Fiche.avNiveau2.Text });
+                Assert.Equal(50m, Convert.ToDecimal(Prix.Items[Taille(Prix, "327680")].data[5].donnee));
+                // S at 48 and M, new, at 52, saved again in the same lot and model
+                FenetresDeTest.Saisit(Prix, Taille(Prix, "327680"), 5, 48m);
+                FenetresDeTest.Saisit(Prix, Taille(Prix, "344064"), 5, 52m);
+                Clique(Saisie, "vOk");
+                Assert.True(FenetresDeTest.Pump(() => LotLu(Libelle) == "duo S 48 180224:327680,327680:327680 | duo M 52 180224:344064,327680:344064" && Prix.Items.Count == 0, 30000), LotLu(Libelle));
+                Saisie.Close();
+                Lots.Close();
+            }));
         }
 
         /// <summary>What a bundle plan named Libelle wrote: its bundles' models, articles and codes, prices, components and stores.</summary>

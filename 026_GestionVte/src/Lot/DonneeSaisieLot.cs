@@ -12,7 +12,7 @@ namespace GestionVte.Lot
         public string No_Lot = "";
         public string No_LotPrix = "";
         /// <summary>
-        /// Existing component numbers keyed "store-size"; a missing key means a new component.
+        /// Existing component numbers keyed "store-size" (quantity lots) or "model-size" (lots of models); a missing key means a new component.
         /// </summary>
         public Dictionary<String,String> DicNo_LotComposant = new Dictionary<string,string>();
         public string No_Magasin = "";

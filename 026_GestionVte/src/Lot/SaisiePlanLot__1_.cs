@@ -232,7 +232,7 @@ namespace GestionVte.Lot
                     sb.Append(" a.no_magasin, l.qte, a.stock, lp.pv, m.no_modele, a.pa_hc, a.pamp, lc.no_critmod, lc.no_libtaille,");
                     sb.Append(" m.code_modele, m.libelle, m.no_categorie1, m.no_categorie2, m.no_categorie3, m.no_categorie4, m.no_sous_famille, m.no_etiquette,");
                     sb.Append(" m.no_groupe_taxe, m.no_grille_taille, m.no_marque, c.no_niveau1,");
-                    sb.Append(" c.no_niveau2, c.no_niveau3, c.no_niveau4, c.no_saison, c.no_collection, c.pm, lt.libelle, lc.qte ");
+                    sb.Append(" c.no_niveau2, c.no_niveau3, c.no_niveau4, c.no_saison, c.no_collection, c.pm, lt.libelle, lc.qte, c.libelle ");
                     sb.Append("FROM lotcomposant AS lc ");
                     sb.Append("LEFT JOIN lotprix AS lp ON(lp.no_lotprix = lc.no_lotprix) ");
                     sb.Append("LEFT JOIN lot AS l ON(l.no_lot = lp.no_lot) ");
@@ -377,6 +377,7 @@ namespace GestionVte.Lot
                         DonneeModele.No_Saison = SqlDataResult.DataReader.GetString(30);
                         DonneeModele.No_Collection = SqlDataResult.DataReader.GetString(31);
                         DonneeModele.Pm = SqlDataResult.DataReader.GetBoolean(32);
+                        DonneeModele.LibelleCrit = SqlDataResult.DataReader.GetString(35);
                     }
 
                     string No_Modele = "";
@@ -390,6 +391,8 @@ namespace GestionVte.Lot
                     if(No_Modele.Length > 0)
                         No_Modele = No_Modele.Substring(2);
 
+                    // The lot's reader is closed before the grid is read on the same connection
+                    SqlDataResult.DataReader.Close();
                     TGrille_Taille Grille = TGrille_Taille.CreateGrille_Taille(DonneeModele.No_Grille_Taille, Reader);
                     // Result layout by index: 0 lots, 1 size labels, 2 model data, 3 grid, 4
                     // criteria list, 5 cartons. Indexes 4 and 5 are read in

@@ -122,10 +122,10 @@ namespace GestionVte.Lot.ClassWrites
             Instructions lInstTot = new Instructions();
             List<Int32> LqteLot = new List<int>();
             Dictionary<Int32, TLot> Lots = new Dictionary<int,TLot>();
-            Dictionary<Int32, String> LsNo_Lot = new Dictionary<int, string>();
+            Dictionary<Int32, DonneeSaisieLot> LsNo_Lot = new Dictionary<int, DonneeSaisieLot>();
             // Gathers each distinct bundle quantity once, keeping entry order, plus the first
-            // known bundle number for each quantity so every entry of that quantity lands in the
-            // same bundle.
+            // saved entry for each quantity so every entry of that quantity lands in the same
+            // bundle.
             foreach (DonneeSaisieLot lSaisieModele in DicSaisieQte.Values)
             {
                 DonneeSaisieLot lSaisieModele2 = lSaisieModele;
@@ -137,7 +137,7 @@ namespace GestionVte.Lot.ClassWrites
                 if (lSaisieModele2.No_Lot != "")
                 {
                     if (!LsNo_Lot.ContainsKey(lSaisieModele2.QteLot))
-                        LsNo_Lot.Add(lSaisieModele2.QteLot, lSaisieModele2.No_Lot);
+                        LsNo_Lot.Add(lSaisieModele2.QteLot, lSaisieModele2);
                 }
                 
             }
@@ -168,8 +168,13 @@ namespace GestionVte.Lot.ClassWrites
                     {
                         continue;
                     };
+                    // A size new to a saved bundle joins it, and its model (else a second model was made for it)
                     if (LsNo_Lot.ContainsKey(iQteLot))
-                        lSaisieModele.No_Lot = LsNo_Lot[iQteLot];
+                    {
+                        lSaisieModele.No_Lot = LsNo_Lot[iQteLot].No_Lot;
+                        lSaisieModele.No_Modele = LsNo_Lot[iQteLot].No_Modele;
+                        lSaisieModele.No_Critmod = LsNo_Lot[iQteLot].No_Critmod;
+                    }
 
                     RArticle lArticle = new RArticle();
                     lArticle.No_LibTaille = lSaisieQte.No_LibTaille;
@@ -191,7 +196,11 @@ namespace GestionVte.Lot.ClassWrites
                         lLotComposant.No_LibTaille = lDArticle.No_LibTaille;
                         lLotComposant.No_LotPrix = lSaisieModele.No_LotPrix;
                         lLotComposant.Qte = lDArticle.Qte;
-                        String No_Composant = string.Format("{0}-{1}", lDArticle.No_Magasin, lDArticle.No_LibTaille);
+                        // A saved component is known by its model and size in a lot of models (SaisiePlanLot's
+                        // readlot_lot_DatasTraitment), by its store and size in a quantity lot (readlot_DatasTraitment)
+                        String No_Composant = string.Format("{0}-{1}", lDArticle.No_CritMod, lDArticle.No_LibTaille);
+                        if (!lSaisieModele.DicNo_LotComposant.ContainsKey(No_Composant))
+                            No_Composant = string.Format("{0}-{1}", lDArticle.No_Magasin, lDArticle.No_LibTaille);
                         if (lSaisieModele.DicNo_LotComposant.ContainsKey(No_Composant))
                             lLotComposant.SetNoInterne(lSaisieModele.DicNo_LotComposant[No_Composant]);
                         else

@@ -472,10 +472,10 @@ INSERT INTO achats (no_achats, no_membre, no_sous_famille, no_marque, no_magasin
 
 -- Un modèle à solder (026 : plans de soldes et de promotions) : son critère porte ses quatre niveaux, que
 -- les prix soldés (053 MetierSolde) lisent ; deux tailles au même prix dans le magasin de démonstration
-INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
-INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
-INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
-INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
 -- les critères de la chemise et du pull aussi (l'exportation des photos des modèles lit leurs libellés)
 UPDATE critmod SET no_niveau1 = 16384001, no_niveau2 = 16384001, no_niveau3 = 16384001, no_niveau4 = 16384001 WHERE no_critmod IN (327680, 4915200);
 -- les deux chemises CH100 ont leur couleur au niveau 2, comme les noms de leurs photos (« <modele>-<niveau2>-<ordre> »)
@@ -594,10 +594,10 @@ INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (180224, 18022
 INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, date_fin, taux) VALUES (180224, 180224, '2014-01-01', '2014-01-01', '9999-12-31', 0.2) ON CONFLICT DO NOTHING;
 -- Les sous-familles de démonstration ont leur groupe de taxes et leur étiquette, qu'un modèle importé (057) reprend
 UPDATE sous_famille SET no_groupe_taxe = 212992, no_etiquette = 180224 WHERE no_sous_famille IN (16384, 327680);
-INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
-INSERT INTO categorie2 (no_categorie2, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
-INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
-INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, 'homme') ON CONFLICT DO NOTHING;
+INSERT INTO categorie2 (no_categorie2, libelle) VALUES (180224, 'hauts') ON CONFLICT DO NOTHING;
+INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, 'coton') ON CONFLICT DO NOTHING;
+INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, 'basiques') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_etiquette, no_groupe_taxe, no_categorie1, no_categorie2, no_categorie3, no_categorie4, code_modele, libelle)
 	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'ts300', 't-shirt col rond') ON CONFLICT DO NOTHING;
 -- Les autres modèles de démonstration ont le groupe de la TVA française : les transferts, réceptions et changements
