@@ -1308,26 +1308,61 @@ namespace Rensaren.Tests
                     Grille.GetControlSaisie().Donnee = 25m;
                     Assert.False((bool)typeof(Listes.BListView).GetMethod("ValidetedEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grille, new object[] { Listes.EventArgsEdit.SensValidation.Suivant }));
                     Champ<Button>(Saisie, "vOk").PerformClick();
-                    Func<object> Code = () => Valeur("SELECT c.code FROM lotplan AS pl JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
-                        "JOIN critcode AS cc ON cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille JOIN code AS c ON c.no_code = cc.no_code WHERE pl.libelle = @l AND c.type = 0", "@l", Libelle);
-                    Assert.True(FenetresDeTest.Pump(() => Code() != null, 30000), "the bundle's code");
+                    string Code = CodeDuLot(Libelle);
                     Saisie.Close();
                     Lots.Close();
-
                     // The bundle's code at the till: one line at 25
-                    AutoVente Fenetre;
-                    OVentes Vente = Vendre(out Fenetre);
-                    Tape(Fenetre, Convert.ToString(Code()), Keys.Enter);
-                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
-                    Assert.Equal(25m, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().PVT);
-                    Assert.Equal(25m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
-                    Fenetre.Close();
+                    VenduA(Code, 25m);
                 });
             }
             finally
             {
                 BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
             }
+        }
+
+        [Fact]
+        public void ALotOfCH100AndTS300MadeInItsPlanSellsAtItsPrice()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                // A till profile that may also change the bundle plans (CSTRights.Lot_Read, Lot_Write)
+                Caisse("0,1,2,65,253,254", PortTicket =>
+                {
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                    // Ventes › Lots…: the lot « duo » of CH100 and TS300 at 50 in S, its code at the till
+                    VForm Lots = LotTests.Liste();
+                    LotTests.LotDuo(Lots, Libelle).Close();
+                    Lots.Close();
+                    VenduA(CodeDuLot(Libelle), 50m);
+                });
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
+            }
+        }
+
+        /// <summary>The reference code of the plan Libelle's lot, once saved.</summary>
+        private static string CodeDuLot(string Libelle)
+        {
+            Func<object> Code = () => Valeur("SELECT c.code FROM lotplan AS pl JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
+                "JOIN critcode AS cc ON cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille JOIN code AS c ON c.no_code = cc.no_code WHERE pl.libelle = @l AND c.type = 0", "@l", Libelle);
+            Assert.True(FenetresDeTest.Pump(() => Code() != null, 30000), "the lot's code");
+            return Convert.ToString(Code());
+        }
+
+        /// <summary>Code scanned at the till: one line, and the sale's total, at Prix.</summary>
+        private static void VenduA(string Code, decimal Prix)
+        {
+            AutoVente Fenetre;
+            OVentes Vente = Vendre(out Fenetre);
+            Tape(Fenetre, Code, Keys.Enter);
+            Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
+            Assert.Equal(Prix, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().PVT);
+            Assert.Equal(Prix, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
+            Fenetre.Close();
         }
 
         [Fact]
