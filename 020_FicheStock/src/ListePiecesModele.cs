@@ -168,7 +168,8 @@ namespace FicheStock
 	{
 		public Lots() : base("Lots", "lc.no_critmod", "lp.no_lotplan IN (SELECT pm.no_lotplan FROM lotplanmagasin AS pm WHERE pm.no_magasin = '{0}')")
 		{
-			browse2.SqlAddTable = "lotcomposant AS lc LEFT JOIN lot AS l ON (l.no_lot = lc.no_lot) LEFT JOIN lotplan AS lp ON (lp.no_lotplan = l.no_lotplan)" +
+			// Un composant tient à son lot par son prix (026 TLotComposant n'écrit que no_lotprix)
+			browse2.SqlAddTable = "lotcomposant AS lc LEFT JOIN lotprix AS px ON (px.no_lotprix = lc.no_lotprix) LEFT JOIN lot AS l ON (l.no_lot = px.no_lot) LEFT JOIN lotplan AS lp ON (lp.no_lotplan = l.no_lotplan)" +
 				" LEFT JOIN libtaille AS lt ON (lt.no_libtaille = lc.no_libtaille)";
 			browse2.SqlChampDeReference = "l.no_lot";
 			browse2.SqlChampDonneeGT = "lc.qte";

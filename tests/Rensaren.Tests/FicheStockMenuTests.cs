@@ -228,6 +228,37 @@ namespace Rensaren.Tests
             }, 20 * 16384L + 42, "ventesfs");
         }
 
+        [Fact]
+        public void TheLotsTabListsALotMadeInItsPlanUnderEachOfItsModels()
+        {
+            string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // Ventes › Lots…: the lot « duo » of CH100 bleu and TS300, at 50 in S
+                    SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                    VForm Lots = LotTests.Liste();
+                    LotTests.LotDuo(Lots, Libelle).Close();
+                    Lots.Close();
+                    // The « Lots » tab of each model: the plan, a lot of 1, one piece of the model in S
+                    foreach (string Modele in new[] { "327680", "180224" })
+                    {
+                        BListView Liste = Champ<BListView>(Onglet("Lots", Modele), "browse2");
+                        Func<string, string> Lu = Nom => Liste.Columns.Cast<BColumnHeader>().Where(c => c.Text == Nom).Select(c => Convert.ToString(Liste.Items[0].data[c.Index].donnee)).Single();
+                        Assert.True(Liste.Items.Count == 1 && string.Equals(Lu("Plan de lots"), Libelle, StringComparison.OrdinalIgnoreCase), Modele + ": " + Liste.Items.Count);
+                        Assert.Equal(new[] { "1", "1" }, new[] { "Lots", "S" }.Select(Lu));
+                        foreach (Form Ouverte in Application.OpenForms.OfType<FSMere>().ToArray())
+                            Ouverte.Close();
+                    }
+                }), 20 * 16384L + 43, "lotsfs");
+            }
+            finally
+            {
+                BaseSetupTests.Sql(LotTests.SansPlanDeLots(Libelle));
+            }
+        }
+
         /// <summary>The stock sheet as the menu opens it, on the tab named and the model (colour) given, once its list was read.</summary>
         static TabForm Onglet(string Nom, string Modele)
         {
