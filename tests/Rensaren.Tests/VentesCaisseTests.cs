@@ -1291,12 +1291,8 @@ namespace Rensaren.Tests
         public void ABundleOfTwoTS300SavedInItsPlanSellsAtTheBundlesPrice()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            try
-            {
-                // A till profile that may also change the bundle plans (CSTRights.Lot_Read, Lot_Write)
-                Caisse("0,1,2,65,253,254", PortTicket =>
+            CaisseEtPlanDeLots(Libelle, () =>
                 {
-                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
                     // Ventes › Lots…: two TS300 of size S sold together for 25
                     VForm Lots = LotTests.Liste();
                     VForm Saisie = LotTests.Plan(Lots, "vButtonCreate");
@@ -1314,28 +1310,34 @@ namespace Rensaren.Tests
                     // The bundle's code at the till: one line at 25
                     VenduA(Code, 25m);
                 });
-            }
-            finally
-            {
-                BaseLocale.Executer(Pool, LotTests.SansPlanDeLots(Libelle));
-            }
         }
 
         [Fact]
         public void ALotOfCH100AndTS300MadeInItsPlanSellsAtItsPrice()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            CaisseEtPlanDeLots(Libelle, () =>
+            {
+                // Ventes › Lots…: the lot « duo » of CH100 and TS300 at 50 in S, its code at the till
+                VForm Lots = LotTests.Liste();
+                LotTests.LotDuo(Lots, Libelle).Close();
+                Lots.Close();
+                VenduA(CodeDuLot(Libelle), 50m);
+            });
+        }
+
+        /// <summary>
+        /// Caisse for a till profile that may also change the bundle plans (CSTRights.Lot_Read, Lot_Write), the stores read as the
+        /// program's start reads them; the plan Libelle that Test makes removed afterwards.
+        /// </summary>
+        private static void CaisseEtPlanDeLots(string Libelle, Action Test)
+        {
             try
             {
-                // A till profile that may also change the bundle plans (CSTRights.Lot_Read, Lot_Write)
                 Caisse("0,1,2,65,253,254", PortTicket =>
                 {
                     LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
-                    // Ventes › Lots…: the lot « duo » of CH100 and TS300 at 50 in S, its code at the till
-                    VForm Lots = LotTests.Liste();
-                    LotTests.LotDuo(Lots, Libelle).Close();
-                    Lots.Close();
-                    VenduA(CodeDuLot(Libelle), 50m);
+                    Test();
                 });
             }
             finally
