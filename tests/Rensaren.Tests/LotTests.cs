@@ -10,7 +10,7 @@ using static Rensaren.Tests.GestionVteFenetresTests;
 namespace Rensaren.Tests
 {
     /// <summary>026's bundle and quantity-sale plans (Ventes › Lots, ventes quantitatives et promotions par
-    /// ensembles) on the demo model TS300, behind the login.</summary>
+    /// ensembles) on the demo models TS300 and CH100, behind the login.</summary>
     [Collection("Fenêtres")]
     public class LotTests
     {
@@ -196,13 +196,16 @@ namespace Rensaren.Tests
                 Clique(Saisie, "vAddModele");
                 Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count == (Critmod == "327680" ? 1 : 2)), "model " + Critmod);
             }
-            // The lot's model: its code and labels; where the two models differ, its categories, level 2, label layout and taxes chosen
+            // The lot's model: its code and labels; its categories and levels, labelled (the models share blank levels 1, 3 and 4, and
+            // differ in the others), its label layout and taxes (they differ)
             GestionVte.Lot.ChampModele Fiche = Champ<GestionVte.Lot.ChampModele>(Saisie, "champModele1");
             Fiche.avModele.Text = "duo";
             Fiche.vLibelleModele.Text = "duo chemise t-shirt";
             Fiche.vLibelleCritere.Text = "bleu et blanc";
             foreach (AvTextBox.AvRechFile Categorie in new[] { Fiche.avCat1, Fiche.avCat2, Fiche.avCat3, Fiche.avCat4 })
                 Categorie.Choix = "180224";
+            foreach (AvTextBox.AvRechFile Niveau in new[] { Fiche.avNiveau1, Fiche.avNiveau3, Fiche.avNiveau4 })
+                Niveau.Choix = "16384004";
             Fiche.avNiveau2.Choix = "16384002";
             Fiche.avEtiquette.Choix = "180224";
             Fiche.avTaxes.Choix = "180224";

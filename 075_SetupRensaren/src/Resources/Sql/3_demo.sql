@@ -472,15 +472,20 @@ INSERT INTO achats (no_achats, no_membre, no_sous_famille, no_marque, no_magasin
 
 -- Un modèle à solder (026 : plans de soldes et de promotions) : son critère porte ses quatre niveaux, que
 -- les prix soldés (053 MetierSolde) lisent ; deux tailles au même prix dans le magasin de démonstration
-INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
-INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
-INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
-INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
+INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384001, '') ON CONFLICT DO NOTHING;
 -- les critères de la chemise et du pull aussi (l'exportation des photos des modèles lit leurs libellés)
 UPDATE critmod SET no_niveau1 = 16384001, no_niveau2 = 16384001, no_niveau3 = 16384001, no_niveau4 = 16384001 WHERE no_critmod IN (327680, 4915200);
 -- les deux chemises CH100 ont leur couleur au niveau 2, comme les noms de leurs photos (« <modele>-<niveau2>-<ordre> »)
 INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384002, 'bleu'), (16384003, 'blanc') ON CONFLICT DO NOTHING;
 UPDATE critmod SET no_niveau2 = 16384002 WHERE no_critmod = 327680;
+-- des niveaux 1, 3 et 4 libellés, comme leurs fiches les demandent, à choisir pour un modèle (un lot de 026) ; 16384001 reste le niveau
+-- vide des critères de démonstration, que l'exportation des photos et les bons de mouvement lisent
+INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (16384001, 327680, 327680, 327680, 'po200', 'polo piqué') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
