@@ -490,6 +490,11 @@ UPDATE critmod SET no_niveau1 = 16384001, no_niveau2 = 16384001, no_niveau3 = 16
 -- les deux chemises CH100 ont leur couleur au niveau 2, comme les noms de leurs photos (« <modele>-<niveau2>-<ordre> »)
 INSERT INTO niveau2 (no_niveau2, libelle) VALUES (16384002, 'bleu'), (16384003, 'blanc') ON CONFLICT DO NOTHING;
 UPDATE critmod SET no_niveau2 = 16384002 WHERE no_critmod = 327680;
+-- des niveaux 1, 3 et 4 libellés, comme leurs fiches les demandent, à choisir pour un modèle (un lot de 026) ; 16384001 reste le niveau
+-- vide des critères de démonstration, que l'exportation des photos et les bons de mouvement lisent
+INSERT INTO niveau1 (no_niveau1, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
+INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (16384001, 327680, 327680, 327680, 'po200', 'polo piqué') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
@@ -603,10 +608,10 @@ INSERT INTO taxe (no_taxe, no_groupe_taxe, no_pays, ordre) VALUES (180224, 18022
 INSERT INTO tauxtaxe (no_tauxtaxe, no_taxe, date, date_debut, date_fin, taux) VALUES (180224, 180224, '2014-01-01', '2014-01-01', '9999-12-31', 0.2) ON CONFLICT DO NOTHING;
 -- Les sous-familles de démonstration ont leur groupe de taxes et leur étiquette, qu'un modèle importé (057) reprend
 UPDATE sous_famille SET no_groupe_taxe = 212992, no_etiquette = 180224 WHERE no_sous_famille IN (16384, 327680);
-INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
-INSERT INTO categorie2 (no_categorie2, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
-INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
-INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, '') ON CONFLICT DO NOTHING;
+INSERT INTO categorie1 (no_categorie1, libelle) VALUES (180224, 'homme') ON CONFLICT DO NOTHING;
+INSERT INTO categorie2 (no_categorie2, libelle) VALUES (180224, 'hauts') ON CONFLICT DO NOTHING;
+INSERT INTO categorie3 (no_categorie3, libelle) VALUES (180224, 'coton') ON CONFLICT DO NOTHING;
+INSERT INTO categorie4 (no_categorie4, libelle) VALUES (180224, 'basiques') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_etiquette, no_groupe_taxe, no_categorie1, no_categorie2, no_categorie3, no_categorie4, code_modele, libelle)
 	VALUES (180224, 327680, 327680, 327680, 180224, 180224, 180224, 180224, 180224, 180224, 'ts300', 't-shirt col rond') ON CONFLICT DO NOTHING;
 -- Les autres modèles de démonstration ont le groupe de la TVA française : les transferts, réceptions et changements
