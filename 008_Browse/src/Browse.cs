@@ -817,6 +817,8 @@ namespace Browse
 			}
 			object[] champ = Item.data[col].donnee as object[];
 			if (champ == null) champ = new object[] { Item.data[col].donnee };
+			// Le format lit les champs tels que lus : un niveau absent (jointure vide) est DBNull
+			champ = Array.ConvertAll(champ, v => v ?? DBNull.Value);
 			object[] refs, quarantaines;
 			object[] niveaux = TreeFormat(this, champ, out refs, out quarantaines);
 			int dernier = niveaux.Length - 1;

@@ -229,7 +229,7 @@ namespace Rensaren.Tests
                     ((Button)Liste.Controls.Find("vButtonModify", true).Single()).PerformClick();
 
                     Browse.Browse Taches = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Taches = Application.OpenForms.OfType<ObnoTor.VForm>().SelectMany(f => f.LoadedAddons.OfType<CronDesigner.CronTabUserList>())
+                    Assert.True(FenetresDeTest.Pump(() => (Taches = Application.OpenForms.OfType<ObnoTor.VForm>().Where(f => f.LoadedAddons != null).SelectMany(f => f.LoadedAddons.OfType<CronDesigner.CronTabUserList>())
                         .SelectMany(o => o.Controls.OfType<Browse.Browse>()).FirstOrDefault()) != null && Taches.Items.Count > 0), "tasks listed");
                     FenetresDeTest.Pump(300);
                     Assert.Equal(new[] { Tache }, Enumerable.Range(0, Taches.Items.Count).Select(i => System.Convert.ToInt64(Taches.GetChampDeReference(i))));
