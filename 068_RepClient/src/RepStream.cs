@@ -133,6 +133,8 @@ namespace RepClient
 
       private RepLinkStatus _LinkState = 0;
       private RepBrokeReason _BrokeReason = RepBrokeReason.NotBroken;
+      /// <summary>La liaison est fermée avec sa raison : le service, salué («bye»), la coupe sans perte du réseau</summary>
+      private bool _Quitte = false;
       private RepConnectedUser _CurrentUser = null;
       private IOLicence.Rights _CurrentRights = null;
       private IOLicence.IOLicence _CurrentLicence = null;
@@ -309,6 +311,7 @@ namespace RepClient
          lock (_StateMutex)
          {
             _BrokeReason = RepBrokeReason.NotBroken;
+            _Quitte = false;
             _CurrentUser = null;
             _CurrentRights = null;
             _CurrentLicence = null;
@@ -448,7 +451,11 @@ namespace RepClient
       /// <summary>Ferme la liaison en donnant la raison de la déconnexion</summary>
       public void Close(RepBrokeReason Reason)
       {
-         lock (_StateMutex) _BrokeReason = Reason;
+         lock (_StateMutex)
+         {
+            _BrokeReason = Reason;
+            _Quitte = true;
+         }
          if (IsConnected)
          {
             try { SendMsg(TALDABEXPacket.BuildQuery("bye")); }
@@ -470,7 +477,7 @@ namespace RepClient
          }
          lock (_StateMutex)
          {
-            if (_LinkState != 0 && _BrokeReason == RepBrokeReason.NotBroken && Thread.CurrentThread == ListenThread)
+            if (_LinkState != 0 && _BrokeReason == RepBrokeReason.NotBroken && !_Quitte && Thread.CurrentThread == ListenThread)
                _BrokeReason = RepBrokeReason.Unknown;
          }
          base.Close();
