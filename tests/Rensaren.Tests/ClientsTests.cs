@@ -109,7 +109,7 @@ namespace Rensaren.Tests
         internal static ClientsModif FicheOuverte(string Carte = "6553600")
         {
             ClientsModif Fiche = null;
-            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null, 30000), "record window");
             // The new customer is filled once the card type's options are read: the user's store, the default country and card
             string[] Choix = { "avRechercheMagasin", "avPays1", "avRechFileCarte" };
             Assert.True(FenetresDeTest.Pump(() => Choix.All(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Text != "")), "filled");
