@@ -39,6 +39,11 @@ namespace Rensaren.Tests
                 BaseLocale.Executer(Daemon.SqlPool, "DELETE FROM rep_token WHERE uid LIKE @uid", "uid", "test-" + Port + "-%");
                 Farm.Stop();
                 Runner.Join(10000);
+                // The service's threads that outlive its stop (the web shops' push ends its pass) give their connections back
+                // before they are closed: one closed under a running query left both threads waiting for good
+                Func<string, int> Nombre = Champ => ((System.Collections.ICollection)typeof(RepGestionSQL.SqlConnectionsPool).GetField(Champ, Prive).GetValue(Daemon.SqlPool)).Count;
+                for (int i = 0; i < 300 && Nombre("_ConnectionsAll") != Nombre("_ConnectionsAvailable"); i++)
+                    Thread.Sleep(100);
                 Daemon.SqlPool.CloseConnections();
                 Directory.Delete(Dir, true);
             }
