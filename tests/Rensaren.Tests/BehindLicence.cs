@@ -41,8 +41,9 @@ namespace Rensaren.Tests
                 Runner.Join(10000);
                 // The service's threads that outlive its stop (the web shops' push ends its pass) give their connections back
                 // before they are closed: one closed under a running query left both threads waiting for good
-                Func<string, int> Nombre = Champ => ((System.Collections.ICollection)typeof(RepGestionSQL.SqlConnectionsPool).GetField(Champ, Prive).GetValue(Daemon.SqlPool)).Count;
-                for (int i = 0; i < 300 && Nombre("_ConnectionsAll") != Nombre("_ConnectionsAvailable"); i++)
+                System.Collections.IList Toutes = (System.Collections.IList)typeof(RepGestionSQL.SqlConnectionsPool).GetField("_ConnectionsAll", Prive).GetValue(Daemon.SqlPool);
+                Func<bool> EnUsage = () => { lock (Toutes) foreach (object c in Toutes) if ((bool)c.GetType().GetField("InUse").GetValue(c)) return true; return false; };
+                for (int i = 0; i < 100 && EnUsage(); i++)
                     Thread.Sleep(100);
                 Daemon.SqlPool.CloseConnections();
                 Directory.Delete(Dir, true);
