@@ -68,7 +68,7 @@ namespace Rensaren.Tests
                         // (ApplyOptions), his default card being the demo loyalty card
                         Clients.PlugInfos Module = new Clients.PlugInfos();
                         norroZo.Parametre.MetierParametre Utilisateur = BehindLicence.ReglagesDuLogin(new BaseSetup.PlugInfos(), Module, new GestionVteBis.PluginParametrage());
-                        Module.ApplyParams(Utilisateur);
+                        Module.ApplyParams(Parametre.CurrentUser.Params = Utilisateur);
                         // Registered with the user's licence and rights, so its tabs join the windows they name
                         PlugIns.PluginManager Gestionnaire = new PlugIns.PluginManager();
                         Gestionnaire.AddPlugin(Module, true);
@@ -106,10 +106,22 @@ namespace Rensaren.Tests
                 "DROP TABLE cli", "@n", Nom);
         }
 
+        /// <summary>
+        /// « Créer » of the customers' list, then the new customer's record. The service runs in this process: its sessions and
+        /// tasks apply their profiles' settings to the same modules as this client (a process of its own elsewhere), the default
+        /// card among them; the user's are applied again first, as his client keeps them.
+        /// </summary>
+        internal static ClientsModif Creer(Form Liste)
+        {
+            new Clients.PlugInfos().ApplyParams(Parametre.CurrentUser.Params);
+            Champ<Button>(Liste, "vButtonCreate").PerformClick();
+            return FicheOuverte();
+        }
+
         internal static ClientsModif FicheOuverte(string Carte = "6553600")
         {
             ClientsModif Fiche = null;
-            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null, 30000), "record window");
+            Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("ClientsModif", true)).OfType<ClientsModif>().FirstOrDefault()) != null), "record window");
             // The new customer is filled once the card type's options are read: the user's store, the default country and card
             string[] Choix = { "avRechercheMagasin", "avPays1", "avRechFileCarte" };
             Assert.True(FenetresDeTest.Pump(() => Choix.All(c => Champ<AvTextBox.AvRechFile>(Fiche, c).Text != "")), "filled");
@@ -140,8 +152,7 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { typeof(ListeMembres), typeof(ListeComptesAchats), typeof(ListeCartes), typeof(ListeCarteInterne), typeof(ListeMemo),
                     typeof(ListeAdresses), typeof(ListeBons), typeof(ListeFactures) }, Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm").TabForms.Cast<object>().Select(t => t.GetType()));
                 Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-                Champ<Button>(Liste, "vButtonCreate").PerformClick();
-                ClientsModif Fiche = FicheOuverte();
+                ClientsModif Fiche = Creer(Liste);
 
                 // No name: refused, the balloon on the name carries the code's message
                 Fiche.SaveData();
@@ -261,8 +272,7 @@ namespace Rensaren.Tests
                     // geocoder of the settings (the demo's: the stand-in) once the customer is saved
                     ListeClients Liste = (ListeClients)Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients)).CreatePluginObject();
                     Liste.RunPlug(Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients)), null);
-                    Champ<Button>(Liste, "vButtonCreate").PerformClick();
-                    ClientsModif Fiche = FicheOuverte();
+                    ClientsModif Fiche = Creer(Liste);
                     Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
                     Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileCPVille").Text = "13001 Marseille";
                     Fiche.SaveData();

@@ -67,12 +67,7 @@ namespace Rensaren.Tests
             PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
             Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
             Fiches.RunPlug(Entree, null);
-            // (once the list is shown and read, as a user sees it: the type's record closing before it)
-            Button Creer = ClientsTests.Champ<Button>(Fiches, "vButtonCreate");
-            Browse.Browse Liste = ClientsTests.Champ<Browse.Browse>(Fiches, "browse1");
-            Assert.True(FenetresDeTest.Pump(() => Creer.Enabled && Creer.CanFocus && !FenetresDeTest.Lit(Liste), 30000), "Créer");
-            Creer.PerformClick();
-            return ClientsTests.FicheOuverte();
+            return ClientsTests.Creer(Fiches);
         }
 
         /// <summary>The customer Client saved from a new record where the card type No (named Nom, its options T) is chosen</summary>
