@@ -111,9 +111,9 @@ namespace Rensaren.Tests
         /// tasks apply their profiles' settings to the same modules as this client (a process of its own elsewhere), the default
         /// card among them; the user's are applied again first, as his client keeps them.
         /// </summary>
-        internal static ClientsModif Creer(Form Liste)
+        internal static ClientsModif Creer(Form Liste, Clients.PlugInfos Module)
         {
-            new Clients.PlugInfos().ApplyParams(Parametre.CurrentUser.Params);
+            Module.ApplyParams(Parametre.CurrentUser.Params);
             Champ<Button>(Liste, "vButtonCreate").PerformClick();
             return FicheOuverte();
         }
@@ -152,7 +152,7 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { typeof(ListeMembres), typeof(ListeComptesAchats), typeof(ListeCartes), typeof(ListeCarteInterne), typeof(ListeMemo),
                     typeof(ListeAdresses), typeof(ListeBons), typeof(ListeFactures) }, Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Liste, "conteneurTabForm").TabForms.Cast<object>().Select(t => t.GetType()));
                 Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-                ClientsModif Fiche = Creer(Liste);
+                ClientsModif Fiche = Creer(Liste, Module);
 
                 // No name: refused, the balloon on the name carries the code's message
                 Fiche.SaveData();
@@ -272,7 +272,7 @@ namespace Rensaren.Tests
                     // geocoder of the settings (the demo's: the stand-in) once the customer is saved
                     ListeClients Liste = (ListeClients)Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients)).CreatePluginObject();
                     Liste.RunPlug(Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients)), null);
-                    ClientsModif Fiche = Creer(Liste);
+                    ClientsModif Fiche = Creer(Liste, Module);
                     Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
                     Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileCPVille").Text = "13001 Marseille";
                     Fiche.SaveData();

@@ -67,7 +67,7 @@ namespace Rensaren.Tests
             PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(Clients.ListeClients));
             Fiches = (Clients.ListeClients)Entree.CreatePluginObject();
             Fiches.RunPlug(Entree, null);
-            return ClientsTests.Creer(Fiches);
+            return ClientsTests.Creer(Fiches, Module);
         }
 
         /// <summary>The customer Client saved from a new record where the card type No (named Nom, its options T) is chosen</summary>
