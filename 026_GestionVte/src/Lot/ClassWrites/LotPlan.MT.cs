@@ -169,11 +169,12 @@ namespace GestionVte.Lot.ClassWrites
                         continue;
                     };
                     // A size new to a saved bundle joins it, and its model (else a second model was made for it)
-                    if (LsNo_Lot.ContainsKey(iQteLot))
+                    DonneeSaisieLot Enregistre;
+                    if (LsNo_Lot.TryGetValue(iQteLot, out Enregistre))
                     {
-                        lSaisieModele.No_Lot = LsNo_Lot[iQteLot].No_Lot;
-                        lSaisieModele.No_Modele = LsNo_Lot[iQteLot].No_Modele;
-                        lSaisieModele.No_Critmod = LsNo_Lot[iQteLot].No_Critmod;
+                        lSaisieModele.No_Lot = Enregistre.No_Lot;
+                        lSaisieModele.No_Modele = Enregistre.No_Modele;
+                        lSaisieModele.No_Critmod = Enregistre.No_Critmod;
                     }
 
                     RArticle lArticle = new RArticle();
