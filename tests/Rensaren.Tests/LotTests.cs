@@ -178,9 +178,10 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// A plan named Libelle made in the list's « Créer », tab « Modèles par lots »: a lot « duo » of CH100 bleu (a model without
-        /// category) and TS300 in the demo's size grid, at 50 in size S, once « Valider » saved it; the plan's window is given back.
+        /// category) and TS300 in the demo's size grid, at 50 in size S (and at PrixM in M, if given), once « Valider » saved it; the
+        /// plan's window is given back.
         /// </summary>
-        internal static VForm LotDuo(VForm Lots, string Libelle)
+        internal static VForm LotDuo(VForm Lots, string Libelle, decimal PrixM = 0)
         {
             VForm Saisie = Plan(Lots, "vButtonCreate");
             Champ<Control>(Saisie, "vLibelle").Text = Libelle;
@@ -211,6 +212,8 @@ namespace Rensaren.Tests
             Fiche.avTaxes.Choix = "180224";
             BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Saisie, "vListeQuantiteLot");
             FenetresDeTest.Saisit(Prix, Taille(Prix, "327680"), 5, 50m);
+            if (PrixM != 0)
+                FenetresDeTest.Saisit(Prix, Taille(Prix, "344064"), 5, PrixM);
             Clique(Saisie, "vOk");
             // (the window empties its entry once the lot is saved)
             Assert.True(FenetresDeTest.Pump(() => LotLu(Libelle) != "" && Modeles.Items.Count == 0, 30000), "the lot saved");
@@ -218,7 +221,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The button Bouton of Fenetre clicked once the window takes input again (it takes none while it reads).</summary>
-        static void Clique(VForm Fenetre, string Bouton)
+        internal static void Clique(VForm Fenetre, string Bouton)
         {
             Button Cible = Champ<Button>(Fenetre, Bouton);
             Assert.True(FenetresDeTest.Pump(() => Cible.CanSelect), Bouton);
@@ -244,14 +247,9 @@ namespace Rensaren.Tests
                 VForm Lots = Liste();
                 VForm Saisie = LotDuo(Lots, Libelle);
                 Assert.Equal("duo S 50 180224:327680,327680:327680", LotLu(Libelle));
-                // « Modifier » on the lot listed under the plan: its two models, its model's fields and its price read back
-                Browse.Browse Enregistres = Champ<Browse.Browse>(Saisie, "bModeleLot");
-                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Enregistres) && Enregistres.Items.Count == 1), "the lot listed");
-                Enregistres.Selected = 0;
-                Clique(Saisie, "vModif");
+                // « Modifier » on the lot listed under the plan: its model's fields and its price read back
+                BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Modifier(Saisie);
                 GestionVte.Lot.ChampModele Fiche = Champ<GestionVte.Lot.ChampModele>(Saisie, "champModele1");
-                BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Saisie, "vListeQuantiteLot");
-                Assert.True(FenetresDeTest.Pump(() => Champ<BListView>(Saisie, "vListModeleLot").Items.Count == 2 && Fiche.avModele.Text == "duo" && Prix.Items.Count == 2), "the lot reopened");
                 Assert.Equal(new[] { "bleu et blanc", "Bleu" }, new[] { Fiche.vLibelleCritere.Text, Fiche.avNiveau2.Text });
                 Assert.Equal(50m, Convert.ToDecimal(Prix.Items[Taille(Prix, "327680")].data[5].donnee));
                 // S at 48 and M, new, at 52, saved again in the same lot and model
@@ -262,6 +260,20 @@ namespace Rensaren.Tests
                 Saisie.Close();
                 Lots.Close();
             }));
+        }
+
+        /// <summary>« Modifier » on the lot listed under the plan of Saisie, once its two models, its model and its prices are read back
+        /// in the window; their grid is given back.</summary>
+        internal static BrowseMem<GestionVte.Lot.DonneeSaisieQte> Modifier(VForm Saisie)
+        {
+            Browse.Browse Enregistres = Champ<Browse.Browse>(Saisie, "bModeleLot");
+            Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Enregistres) && Enregistres.Items.Count == 1), "the lot listed");
+            Enregistres.Selected = 0;
+            Clique(Saisie, "vModif");
+            GestionVte.Lot.ChampModele Fiche = Champ<GestionVte.Lot.ChampModele>(Saisie, "champModele1");
+            BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Champ<BrowseMem<GestionVte.Lot.DonneeSaisieQte>>(Saisie, "vListeQuantiteLot");
+            Assert.True(FenetresDeTest.Pump(() => Champ<BListView>(Saisie, "vListModeleLot").Items.Count == 2 && Fiche.avModele.Text == "duo" && Prix.Items.Count == 2), "the lot reopened");
+            return Prix;
         }
 
         /// <summary>What a bundle plan named Libelle wrote: its bundles' models, articles and codes, prices, components and stores.</summary>

@@ -1479,16 +1479,25 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ALotOfCH100AndTS300MadeInItsPlanSellsAtItsPrice()
+        public void ALotOfCH100AndTS300MadeInItsPlanSellsAtItsPriceAndAtTheNewPricesOfBothSizesSavedByModifier()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
             CaisseEtPlanDeLots(Libelle, () =>
             {
-                // Ventes › Lots…: the lot « duo » of CH100 and TS300 at 50 in S, its code at the till
+                // Ventes › Lots…: the lot « duo » of CH100 and TS300 at 50 in S and 52 in M, its code at the till
                 VForm Lots = LotTests.Liste();
-                LotTests.LotDuo(Lots, Libelle).Close();
-                Lots.Close();
+                VForm Saisie = LotTests.LotDuo(Lots, Libelle, 52m);
                 VenduA(CodeDuLot(Libelle), 50m);
+                // « Modifier »: S at 48 and M at 51, saved (the window empties its entry); each size's code sells at its new price
+                Listes.BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = LotTests.Modifier(Saisie);
+                FenetresDeTest.Saisit(Prix, LotTests.Taille(Prix, "327680"), 5, 48m);
+                FenetresDeTest.Saisit(Prix, LotTests.Taille(Prix, "344064"), 5, 51m);
+                LotTests.Clique(Saisie, "vOk");
+                Assert.True(FenetresDeTest.Pump(() => Prix.Items.Count == 0, 30000), "the lot saved again");
+                Saisie.Close();
+                Lots.Close();
+                VenduA(CodeDuLot(Libelle), 48m);
+                VenduA(CodeDuLot(Libelle, 344064), 51m);
             });
         }
 
@@ -1512,11 +1521,11 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>The reference code of the plan Libelle's lot, once saved.</summary>
-        private static string CodeDuLot(string Libelle)
+        /// <summary>The reference code of the plan Libelle's lot in the size Taille (S by default), once saved.</summary>
+        private static string CodeDuLot(string Libelle, long Taille = 327680)
         {
             Func<object> Code = () => Valeur("SELECT c.code FROM lotplan AS pl JOIN lot AS l ON l.no_lotplan = pl.no_lotplan JOIN lotprix AS lp ON lp.no_lot = l.no_lot JOIN article AS a ON a.no_article = lp.no_article " +
-                "JOIN critcode AS cc ON cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille JOIN code AS c ON c.no_code = cc.no_code WHERE pl.libelle = @l AND c.type = 0", "@l", Libelle);
+                "JOIN critcode AS cc ON cc.no_critmod = a.no_critmod AND cc.no_libtaille = a.no_libtaille JOIN code AS c ON c.no_code = cc.no_code WHERE pl.libelle = @l AND a.no_libtaille = @t AND c.type = 0", "@l", Libelle, "@t", Taille);
             Assert.True(FenetresDeTest.Pump(() => Code() != null, 30000), "the lot's code");
             return Convert.ToString(Code());
         }

@@ -185,7 +185,8 @@ namespace GestionVte.Lot.ClassWrites
                     lArticle.PA = lSaisieModele.Pamp;
                     lArticle.PVA = lSaisieModele.Pv;
                     lArticle.SetNoArticle(lSaisieModele.No_Article);
-                    // The article is always written as new, even when it has a number.
+                    // The article is always written as new, even when it has a number (which keeps its row: its new
+                    // price is updated below).
                     lArticle.ForceNew();
 
                     TLotPrix LotPrix = new TLotPrix();
@@ -370,6 +371,8 @@ namespace GestionVte.Lot.ClassWrites
                     lArticle.PVA = lSaisieModele.NewPv;
                     lArticle.PA_HC = BrowseSaisieQte.CalculQtePa_HC(lSaisieQte, iQteLot, Quantitatif);
                     lArticle.PA = BrowseSaisieQte.CalculQtePamp(lSaisieQte, iQteLot, Quantitatif);
+                    if (lSaisieModele.No_Article != "")
+                        lInstTot.Add(new InstructionUpdate("article", new Field[] { new Field("pva", lSaisieModele.NewPv) }, lSaisieModele.No_Article));
                 };
             };
             // Header inserts come first, then the plan, so bundle lines can refer to them.
