@@ -23,10 +23,13 @@ namespace GraphStat
 		}
 
 		/// <summary>
-		/// Calcule la statistique
+		/// Calcule la statistique : sans filtre choisi, le filtre ne retient pas la quarantaine, son SQLFilter
+		/// reste vide et la statistique prend sa période par défaut ; un filtre choisi exclut la quarantaine
 		/// </summary>
 		public virtual void Compute()
 		{
+			frontEndFilterComponent1.IncludeQuarantineDatas = frontEndFilterComponent1.RAWFilter.Count == 0
+				? Filters.Extractor.Filters.QuarantineState.Yes : Filters.Extractor.Filters.QuarantineState.No;
 		}
 
 		protected override void Dispose(bool disposing)

@@ -61,10 +61,9 @@ namespace AnalysesParGraph.Frequentation
       // The filter must be given the query before SQLFilter is read.
       frontEndFilterComponent1.FilterQuery(sqlSel.Query);
 
-      // Unlike the other charts, there is no default period. The filter text is always followed by
-      // AND, so an empty filter gives a condition that begins with AND.
+      // Unlike the other charts, there is no default period.
       sqlSel.WhereClause = frontEndFilterComponent1.SQLFilter;
-      sqlSel.WhereClause += " AND e.date_vte IS NOT NULL";
+      sqlSel.SecondWhereClause = "e.date_vte IS NOT NULL";
       return sqlSel;
     }
 
