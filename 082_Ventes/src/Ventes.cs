@@ -757,13 +757,12 @@ namespace Ventes
                     TDetVte detvteEnCours = item.data[this._FenetreVente.ListDetvte.Columns.Count].donnee as TDetVte;
                     if (detvteEnCours == null)
                         continue;
-                    // Remaining stock for each shown line is the article stock minus the quantity
-                    // recorded in _DicStock. The grid keeps its line object in the slot just past
-                    // the last column.
+                    // Remaining stock for each shown line is the stock left recorded in _DicStock.
+                    // The grid keeps its line object in the slot just past the last column.
                     int stock = 0;
                     if (_DicStock.ContainsKey(detvteEnCours.Article.No_Interne))
                     {
-                        stock = detvteEnCours.Article.Stock - _DicStock[detvteEnCours.Article.No_Interne];
+                        stock = _DicStock[detvteEnCours.Article.No_Interne];
                     }
                     else
                     {

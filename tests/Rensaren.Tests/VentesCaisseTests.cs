@@ -1776,6 +1776,25 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheStockColumnShowsTheStockLeftAfterTheQuantityTypedInTheLinesQteCell()
+        {
+            long Stock = Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 344064"));
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                // CH100 M scanned, then 1, then 2 typed in its « Qté » cell: « Stock » shows what is left
+                Scanne(Fenetre, "2001474560029", 1);
+                Listes.BColumnHeader Colonne = Champ<Listes.BColumnHeader>(Fenetre, "_cStock");
+                foreach (int Qte in new[] { 1, 2 })
+                {
+                    ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Qte);
+                    Tape(Fenetre, Qte.ToString(), Keys.Enter);
+                    Func<string> Lu = () => Fenetre.ListDetvte.Items[0].data[Colonne.Index].formatText(Colonne);
+                    Assert.True(FenetresDeTest.Pump(() => Lu() == (Stock - Qte).ToString()), "Stock after " + Qte + ": " + Lu());
+                }
+            });
+        }
+
+        [Fact]
         public void AClickOnALinesSellerCellShowsItsSellerWhomTheWrittenSaleKeeps()
         {
             ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
