@@ -110,6 +110,33 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
+        /// A sale made at the till today (the shirt's S and M, 79.80) is the store's realised of the day, beside its objective typed in the list.
+        /// </summary>
+        [Fact]
+        public void TodaysTillSaleIsTheStoresRealisedOfTheDay()
+        {
+            VentesCaisseTests.ALaCaisse("0,1,2,65,66,67", (Fenetre, NDebit, PortTicket) =>
+            {
+                VentesCaisseTests.DeuxChemisesEnEspeces(null, Fenetre);
+                VentesCaisseTests.Valide(Fenetre, PortTicket);
+                SaisieObjectifs Saisie = Ouvre(DateTime.Today);
+                // 150 typed as today's objective in its cell
+                BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
+                int Jour = Enumerable.Range(0, Liste.Items.Count).Single(i => Liste.GetChampDeReference(i) == DateTime.Today);
+                FenetresDeTest.Saisit(Liste, Jour, Champ<BColumnHeader>(Saisie, "bObjectif").Index, new object[] { 150m, "€" });
+                Assert.True(FenetresDeTest.Pump(() => Ligne(Saisie, 0, "bRealiser", DateTime.Today) == 79.80m), "realised: " + Ligne(Saisie, 0, "bRealiser", DateTime.Today));
+                Assert.Equal(0.532m, Liste.Items[Jour].data[Champ<BColumnHeader>(Saisie, "bVariation").Index].Decimal);
+                // « Fermer », and « Oui » to losing the objective typed
+                using (System.Windows.Forms.Timer Oui = new System.Windows.Forms.Timer { Interval = 200, Enabled = true })
+                {
+                    Oui.Tick += (s, e) => { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) Boite.DialogResult = DialogResult.Yes; };
+                    Champ<Button>(Saisie, "vFermer").PerformClick();
+                }
+                Assert.True(Saisie.IsDisposed);
+            });
+        }
+
+        /// <summary>
         /// The daily objective field (a SchemaNumericUpDown on objectif.ca_prev, numeric(15,4)) takes its bounds
         /// from its column: amounts above the control's default 100 are taken, negative ones are not.
         /// </summary>
@@ -159,28 +186,29 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025.</summary>
-        static SaisieObjectifs Ouvre()
+        /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025 (or Jour's month).</summary>
+        static SaisieObjectifs Ouvre(DateTime? Jour = null)
         {
+            DateTime Mois = Jour.HasValue ? Jour.Value.AddDays(1 - Jour.Value.Day) : new DateTime(2025, 3, 1);
             PlugIns.PluginEntry Entree = new PluginInfos().PluginEntries.Single(e => e.CallEntry == typeof(SaisieObjectifsMagasin));
             Assert.Equal("&Ventes|&Saisie des objectifs|Objectifs &magasin", Entree.Name);
             SaisieObjectifs Saisie = (SaisieObjectifs)Entree.CreatePluginObject();
             Saisie.RunPlug(Entree, null);
             Assert.True(FenetresDeTest.Pump(() => Saisie.Visible));
             Champ<AvTextBox.AvMagasin>(Saisie, "avMagasin").SetHome();
-            Champ<AvDate>(Saisie, "avDate").Date = new DateTime(2025, 3, 1);
+            Champ<AvDate>(Saisie, "avDate").Date = Mois;
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
-            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0) == new DateTime(2025, 3, 1)));
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0) == Mois));
             Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste)));
             return Saisie;
         }
 
-        /// <summary>The amount a column shows on a day of March 2025 (null while the list has no row for it).</summary>
-        static decimal? Ligne(SaisieObjectifs Saisie, int Jour, string Colonne)
+        /// <summary>The amount a column shows on a day of March 2025 (or the day Le) (null while the list has no row for it).</summary>
+        static decimal? Ligne(SaisieObjectifs Saisie, int Jour, string Colonne, DateTime? Le = null)
         {
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
             for (int i = 0; i < Liste.Items.Count; i++)
-                if (Liste.GetChampDeReference(i) == new DateTime(2025, 3, Jour))
+                if (Liste.GetChampDeReference(i) == (Le ?? new DateTime(2025, 3, Jour)))
                     return Convert.ToDecimal(((object[])Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees)[0]);
             return null;
         }

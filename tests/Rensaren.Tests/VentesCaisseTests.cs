@@ -125,12 +125,8 @@ namespace Rensaren.Tests
                     ParamIDirect.OptionIDirect.PortTicket = PortTicket;
                     FenetresDeTest.Run(() =>
                     {
-                        // What the program's start sets up: the filters' categories (the promotions read through them)
-                        Filters.FilterComponent.ReconstructBuildinCategories();
-                        VForm Principale = new VForm();
-                        Principale.Menu = new MainMenu();
-                        WindowsManager.Manager.SetMainWindow(Principale);
-                        Principale.Show();
+                        // What the program's start sets up: the filters' categories (the promotions read through them), the stores
+                        VForm Principale = BehindLicence.Principale();
                         Test(PortTicket);
                         Principale.Close();
                     });
@@ -201,7 +197,7 @@ namespace Rensaren.Tests
 
         /// <summary>The S and M of the demo shirt CH100 (or the S and the article of code Second) scanned at the till and paid in cash
         /// (the payment typed by its short name).</summary>
-        private static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre, string Second = "2001474560029")
+        internal static void DeuxChemisesEnEspeces(OVentes Vente, AutoVente Fenetre, string Second = "2001474560029")
         {
             Tape(Fenetre, "2001474560012", Keys.Enter);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1 && Fenetre.ControlRecherche.ContainsFocus));
@@ -212,7 +208,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>The till of the test's profile (Rights), its errors trapped, at the sale of its cashier: Test gets the window, the sale's number and the ticket port.</summary>
-        private static void ALaCaisse(string Rights, Action<AutoVente, long, PortTicketDeTest> Test)
+        internal static void ALaCaisse(string Rights, Action<AutoVente, long, PortTicketDeTest> Test)
         {
             Caisse(Rights, PortTicket => EntreesDeMenuTests.SansErreur(() =>
             {
@@ -231,7 +227,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>F12 at the till: the sale written, its receipt printed, the till back at the cashier step.</summary>
-        private static void Valide(AutoVente Fenetre, PortTicketDeTest PortTicket)
+        internal static void Valide(AutoVente Fenetre, PortTicketDeTest PortTicket)
         {
             Tape(Fenetre, "", Keys.F12);
             Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000), "written");

@@ -1453,6 +1453,15 @@ CREATE TABLE detvte
 	PRIMARY KEY (no_detvte)
 );
 CREATE TRIGGER detvte_suppression_stock AFTER UPDATE OF maj ON detvte FOR EACH ROW EXECUTE PROCEDURE detvte_suppression_stock();
+-- Le chiffre d'affaires réel de la journée de caisse (entvte.ca_reel, que lisent les objectifs des magasins 043) suit
+-- ses détails de vente (pvt - remise, comme le réalisé des vendeurs) ; une ligne retirée n'a plus de montant
+CREATE FUNCTION detvte_ca_reel() RETURNS trigger AS $$
+BEGIN
+	UPDATE entvte AS e SET ca_reel = (SELECT COALESCE(SUM(d.pvt - d.remise), 0) FROM detvte AS d JOIN ligvte AS l ON l.no_ligvte = d.no_ligvte
+		WHERE l.no_entvte = e.no_entvte) WHERE e.no_entvte IN (SELECT no_entvte FROM ligvte WHERE no_ligvte IN (OLD.no_ligvte, NEW.no_ligvte));
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
+CREATE TRIGGER detvte_ca_reel AFTER INSERT OR UPDATE OF no_ligvte, pvt, remise OR DELETE ON detvte FOR EACH ROW EXECUTE PROCEDURE detvte_ca_reel();
 
 -- TReglement : modes de règlement
 CREATE TABLE reglement
