@@ -400,7 +400,8 @@ namespace Rensaren.Tests
                     BaseLocale.Executer(Service.Daemon.SqlPool, Vente, "@j", Jour);
                     BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM critcode WHERE no_code IN (66191361, 66191362); DELETE FROM code WHERE no_code IN (66191361, 66191362)");
                     string[] Qvt = Avant.Split(' ');
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qvt = CAST(@s AS int) WHERE no_article = 327680; UPDATE article SET qvt = CAST(@m AS int) WHERE no_article = 344064", "@s", Qvt[0], "@m", Qvt[1]);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "UPDATE article SET qvt = CAST(@s AS int) WHERE no_article = 327680; UPDATE article SET qvt = CAST(@m AS int) WHERE no_article = 344064; " +
+                        VentesCaisseTests.DatesRendues, "@s", Qvt[0], "@m", Qvt[1], "@j", Jour);
                     Directory.Delete(Echange, true);
                 }
             });

@@ -157,8 +157,13 @@ namespace Rensaren.Tests
                 "DELETE FROM modreg WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM detvte WHERE no_ligvte IN (SELECT l.no_ligvte FROM ligvte AS l JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND l.n_debit >= 16384); " +
                 "DELETE FROM ligvte WHERE no_entvte IN (SELECT no_entvte FROM entvte WHERE no_magasin = 16384 AND date_vte = CURRENT_DATE) AND n_debit >= 16384; " +
-                "DELETE FROM entvte AS e WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte)", "@n", NoProfil);
+                "DELETE FROM entvte AS e WHERE e.no_magasin = 16384 AND e.date_vte = CURRENT_DATE AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte); " + DatesRendues, "@n", NoProfil, "@j", DateTime.Today);
         }
+
+        /// <summary>The sale dates that counted sales of the day @j gave their articles, taken back once those sales are gone: the first
+        /// if it was that day, the last to their last counted sale left.</summary>
+        internal const string DatesRendues = "UPDATE article AS a SET premiere_date_vte = NULLIF(a.premiere_date_vte, @j), derniere_date_vte = (SELECT MAX(e.date_vte) " +
+            "FROM detvte AS d JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) JOIN entvte AS e ON(e.no_entvte = l.no_entvte) WHERE d.no_article = a.no_article AND d.maj = 2) WHERE a.derniere_date_vte = @j";
 
         /// <summary>The till of the entry « Vendre », at the cashier step, its engine and the cashier martin's sale started (his code typed in the field, then Enter).</summary>
         private static OVentes Vendre(out AutoVente Fenetre)
@@ -450,6 +455,40 @@ namespace Rensaren.Tests
                     System.Text.RegularExpressions.Regex.Matches(Factures, @"Facture n° (\S+)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
                 Tva(Factures);
             });
+        }
+
+        [Fact]
+        public void ASaleOfTS300NeverSoldAndCH100GivesThemTheirSaleDatesWhichTheStockSheetsGeneralTabShows()
+        {
+            // A profile who may also consult the stock sheet (Params_ReadFicheStock)
+            Caisse("0,1,2,65,159", PortTicket => EntreesDeMenuTests.SansErreur(() =>
+            {
+                // CH100 S (sold from 20 April to 2 May 2026) and TS300 S (never sold) paid in cash, F12
+                AutoVente Fenetre;
+                DeuxChemisesEnEspeces(Vendre(out Fenetre), Fenetre, "2001802240012");
+                Valide(Fenetre, PortTicket);
+                Fenetre.Close();
+                string Jour = DateTime.Today.ToString("yyyy-MM-dd");
+                Assert.Equal("327680 2026-04-20 " + Jour + ", 180224 " + Jour + " " + Jour, Convert.ToString(Valeur("SELECT string_agg(no_article || ' ' || " +
+                    "to_char(premiere_date_vte, 'YYYY-MM-DD') || ' ' || to_char(derniere_date_vte, 'YYYY-MM-DD'), ', ' ORDER BY no_article DESC) FROM article WHERE no_article IN (327680, 180224)")));
+                // Analyses › Fiche Stock, « Général » of each model: its store's last sale today
+                foreach (string Modele in new[] { "327680", "180224" })
+                {
+                    Filters.FilterComponent.ReconstructBuildinCategories();
+                    FenetresDeTest.EntreeDuMenu(new FicheStock.PlugInfos(), "&Analyses|&Fiche Stock").Launch();
+                    FicheStock.FSMere Fiche = Application.OpenForms.OfType<FicheStock.FSMere>().Single();
+                    ObnoTor.FormFlottante.ConteneurTabForm Onglets = Champ<ObnoTor.FormFlottante.ConteneurTabForm>(Fiche, FicheStock.FSMere.Tab1ControlName);
+                    Onglets.SelectedIndex = Onglets.TabForms.Cast<ObnoTor.FormFlottante.TabForm>().ToList().FindIndex(t => t.GetType().Name == "GeneralMagasin");
+                    Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1"), General = Champ<Browse.Browse>(Onglets.TabForms[Onglets.SelectedIndex], "browse2");
+                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
+                    Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == Modele);
+                    Modeles.AnnounceNewSelection();
+                    Listes.BColumnHeader Date = General.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == "Dernière date de vente");
+                    Assert.True(FenetresDeTest.Pump(() => General.Items.Count == 1 && !FenetresDeTest.Lit(General) && General.Items[0].data[Date.Index].formatText(Date) == DateTime.Today.ToString("d", LoadResources.LoadPack.CurrentCulture)),
+                        Modele + ": " + string.Join(" ", General.Items.Cast<Listes.BListViewItem>().Select(l => l.data[Date.Index].formatText(Date))));
+                    Fiche.Close();
+                }
+            }));
         }
 
         [Fact]

@@ -1005,6 +1005,14 @@ BEGIN
 	END IF;
 	RETURN NEW;
 END $$ LANGUAGE plpgsql;
+-- Un détail que la mise à jour compte (maj 2) donne le jour de sa vente (entvte.date_vte) aux première et dernière
+-- dates de vente de son article qu'il précède ou suit ; un retour (qt_vte négative) ne les change pas
+CREATE FUNCTION detvte_dates_vte() RETURNS trigger AS $$
+BEGIN
+	UPDATE article AS a SET premiere_date_vte = LEAST(a.premiere_date_vte, e.date_vte), derniere_date_vte = GREATEST(a.derniere_date_vte, e.date_vte)
+		FROM ligvte AS l JOIN entvte AS e ON e.no_entvte = l.no_entvte WHERE l.no_ligvte = NEW.no_ligvte AND a.no_article = NEW.no_article AND NEW.maj = 2 AND NEW.qt_vte > 0;
+	RETURN NULL;
+END $$ LANGUAGE plpgsql;
 
 -- Compteurs du coloris (critmod t_n_artenstock / t_n_artencde : articles en stock / en commande,
 -- lus par la purge 048 Clean), tenus à jour depuis ses articles
@@ -1453,6 +1461,7 @@ CREATE TABLE detvte
 	PRIMARY KEY (no_detvte)
 );
 CREATE TRIGGER detvte_suppression_stock AFTER UPDATE OF maj ON detvte FOR EACH ROW EXECUTE PROCEDURE detvte_suppression_stock();
+CREATE TRIGGER detvte_dates_vte AFTER UPDATE OF maj ON detvte FOR EACH ROW EXECUTE PROCEDURE detvte_dates_vte();
 
 -- TReglement : modes de règlement
 CREATE TABLE reglement
