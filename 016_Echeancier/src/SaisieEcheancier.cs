@@ -347,6 +347,8 @@ namespace Echeancier
         {
             // Company and store are exclusive. Choosing one clears and disables the other so only
             // one scope filters the vouchers.
+            if (!vRadioButtonSociete.Checked)
+                return;
             avRechFileSociete.Enabled = true;
             avRechFileMagasin.ResetObject();
             avRechFileMagasin.Enabled = false;
@@ -355,6 +357,8 @@ namespace Echeancier
         private void vRadioButtonMagasin_CheckedChanged(object sender, EventArgs e)
         {
             // The mirror of the company handler: the company is cleared and disabled.
+            if (!vRadioButtonMagasin.Checked)
+                return;
             avRechFileMagasin.Enabled = true;
             avRechFileSociete.ResetObject();
             avRechFileSociete.Enabled = false;
@@ -952,8 +956,8 @@ namespace Echeancier
             }
 
             // Unchecking the box forces the total back to HT. The payment cannot include taxes
-            // across countries.
-            if (paysDifferent) //  Si il y a difference on n'autorise que le HT
+            // across countries, once the country of the store or company is read.
+            if (paysDifferent && _CurrentPays != string.Empty) //  Si il y a difference on n'autorise que le HT
             {
                 vCheckBoxTTC.Enabled = false;
                 vCheckBoxTTC.Checked = false;

@@ -68,6 +68,56 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>
+        /// The demo store's schedule with taxes (the shirts' reception: 360.00 and its 15.00 of fees in three payments), Test given its
+        /// opening from Stock › Livraisons &amp; Ajustements › Echéanciers fournisseur, « Modifier » on its row, once read
+        /// </summary>
+        static void Rouvert(Action<Func<SaisieEcheancier>> Test)
+        {
+            BaseSetupTests.Sql("INSERT INTO regech (no_regech, libelle) VALUES (16400, 'virement'); INSERT INTO entech (no_entech, no_fournisseur, no_magasin, facture, date_facture, montant, montantttc, frais, tva) " +
+                "VALUES (16400, 327680, 16384, 'F1', '2027-01-10', 300, 360, 15, true); INSERT INTO ligech (no_ligech, no_entech, no_regech, date_ech, somme) " +
+                "SELECT 16400 + i, 16400, 16400, date '2027-01-31' + i * interval '1 month', 125 FROM generate_series(0, 2) AS i; UPDATE entmvt SET no_entech = 16400 WHERE no_entmvt = 327680");
+            try
+            {
+                BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    FenetresDeTest.EntreeDuMenu(new PluginInfos(), "&Stock|&Livraisons && Ajustements|&Echéanciers fournisseur").Launch();
+                    ListeEcheanciers Liste = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeEcheanciers>().FirstOrDefault()) != null), "list");
+                    Browse.Browse Lignes = Liste.Controls.OfType<Browse.Browse>().Single();
+                    Test(() =>
+                    {
+                        Assert.True(FenetresDeTest.Pump(() => Lignes.Items.Count == 1 && !FenetresDeTest.Lit(Lignes)), "listed");
+                        Lignes.Selected = 0;
+                        Liste.Controls.OfType<Button>().Single(b => b.Text == "&Modifier").PerformClick();
+                        SaisieEcheancier Fiche = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Fiche = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("SaisieEcheancier", true)).OfType<SaisieEcheancier>().FirstOrDefault()) != null
+                            && ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileFournisseur").Text != "" && EntreesDeMenuTests.Lue(Fiche.FindForm())), "schedule");
+                        FenetresDeTest.Pump(300);
+                        return Fiche;
+                    });
+                    Liste.Close();
+                }), 16 * 16384L + 2, "echeancier");
+            }
+            finally
+            {
+                BaseSetupTests.Sql("UPDATE entmvt SET no_entech = NULL WHERE no_entmvt = 327680; DELETE FROM ligech WHERE no_entech = 16400; DELETE FROM entech WHERE no_entech = 16400; DELETE FROM regech WHERE no_regech = 16400");
+            }
+        }
+
+        [Fact]
+        public void AStoresScheduleWithTaxesReopensWithItsStoreAndItsTaxes()
+        {
+            Rouvert(Ouvre =>
+            {
+                SaisieEcheancier Fiche = Ouvre();
+                Assert.Equal("16384", ClientsTests.Champ<AvTextBox.AvRechFile>(Fiche, "avRechFileMagasin").Choix);
+                CheckBox Taxes = ClientsTests.Champ<CheckBox>(Fiche, "vCheckBoxTTC");
+                Assert.True(Taxes.Checked && Taxes.Enabled, "Paiement avec taxes");
+                Fiche.FindForm().Close();
+            });
+        }
+
         [Fact]
         public void NewScheduleSplitsTheTotalOverMonthEnds()
         {
