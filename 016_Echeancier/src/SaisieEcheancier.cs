@@ -630,6 +630,8 @@ namespace Echeancier
 
         private void vNumericUpDownFrais_Validated(object sender, EventArgs e)
         {
+            // The typed fees reach the total (DataChanged) before the instalments are computed from it.
+            vNumericUpDownFrais.ForceSaisie();
             CallComputeEcheances();
         }
 

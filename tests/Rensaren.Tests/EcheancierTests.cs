@@ -119,6 +119,30 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AStoresScheduleWhoseFeesAreChangedIsSavedWithPaymentsAddingUpToTheAmountShown()
+        {
+            Rouvert(Ouvre =>
+            {
+                foreach (string Frais in new[] { "115", "40" })
+                {
+                    // « Frais » typed and left, the amount to pay read; « Valider »
+                    SaisieEcheancier Fiche = Ouvre();
+                    NumericUpDown Champ = ClientsTests.Champ<NumericUpDown>(Fiche, "vNumericUpDownFrais");
+                    ClaviersTactilesTests.Active(Fiche.FindForm());
+                    Champ.Focus();
+                    Champ.Select(0, Champ.Text.Length);
+                    SendKeys.SendWait(Frais + "{TAB}");
+                    NumericUpDown Total = ClientsTests.Champ<NumericUpDown>(Fiche, "schemaNumericUpDownMontantTotal");
+                    Assert.True(FenetresDeTest.Pump(() => Total.Value == 360m + decimal.Parse(Frais)), Total.Text);
+                    decimal Montant = Total.Value;
+                    ClientsTests.Champ<Button>(Fiche.FindForm(), "vButtonOk").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed), "saved");
+                    Assert.Equal(Montant.ToString("0.00"), ClientsTests.Lire("SELECT round(sum(somme), 2) FROM ligech WHERE no_entech = @n", 16400L));
+                }
+            });
+        }
+
+        [Fact]
         public void NewScheduleSplitsTheTotalOverMonthEnds()
         {
             ManageEcheancier Echeancier = new ManageEcheancier("", null);
