@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
 using piu_Gueltes;
 using Xunit;
 
@@ -58,6 +61,84 @@ namespace Rensaren.Tests
                 Liste.Close();
                 Principale.Close();
             });
+        }
+
+        /// <summary>
+        /// Ventes › Plans de Gueltes › Créer: a plan of the test's own on 12 March 2025, 5.00 for each sale, the box
+        /// Case ticked, saved; its results as the service's task « Résultats des plans d'intéressements » sends them.
+        /// That day three sales of the test's own by the demo seller, one CH100 each: 1933319 with a till discount
+        /// of 5.00 (detvte.remise), 1933320 marked down to 29.90 (statutvte 2), 1933321 at its 39.90.
+        /// </summary>
+        static string Resultats(string Case)
+        {
+            string Texte = null, Dossier = Path.Combine(Path.GetTempPath(), "gueltes-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(Dossier);
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Sql("INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (1933318, 16384, '2025-03-12', 1);" +
+                "INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur) VALUES (1933319, 1933318, 1, 83574784), (1933320, 1933318, 2, 83574784), (1933321, 1933318, 3, 83574784);" +
+                "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_article, qt_vte, pv, pvt, remise, statutvte, date_vte) VALUES " +
+                "(1933319, 1933319, 83574784, 327680, 1, 39.90, 39.90, 5, 0, '2025-03-12'), (1933320, 1933320, 83574784, 344064, 1, 39.90, 29.90, 0, 2, '2025-03-12'), " +
+                "(1933321, 1933321, 83574784, 360448, 1, 39.90, 39.90, 0, 0, '2025-03-12')");
+            try
+            {
+                BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    Form Liste = EntreesDeMenuTests.Ouvre(new Gueltes.PluginInfos(), typeof(Gueltes.ListePlansGueltes));
+                    ((Button)Liste.Controls.Find("vButtonCreate", true)[0]).PerformClick();
+                    Gueltes.DefinePlan Plan = EntreesDeMenuTests.Trouve<Gueltes.DefinePlan>(null);
+                    Func<string, Control> Champ = Nom => Plan.Controls.Find(Nom, true)[0];
+                    Champ("vTextBoxGuelteName").Text = "plan h5";
+                    ((ObnoTor.AvDate)Champ("avDateDebut")).Date = new DateTime(2025, 3, 12);
+                    ((ObnoTor.AvDateNull)Champ("avDateFin")).IsUsed = true;
+                    ((ObnoTor.AvDateNull)Champ("avDateFin")).Date = new DateTime(2025, 3, 12);
+                    ((ComboBox)Champ("avComboBoxEnumDeclencheurs")).SelectedItem = TypeDeclencheur.CAVente;
+                    ((ComboBox)Champ("avComboBoxEnumGains")).SelectedItem = TypeGain.MontantFixe;
+                    // its « Gains » tab: « Ajouter un palier » (1), its gain typed in
+                    ((TabControl)Champ("vTabControlDefineGuelte")).SelectedIndex = 1;
+                    ((Button)Champ("vButtonAddPalier")).PerformClick();
+                    Listes.ListeAvecBouton Paliers = (Listes.ListeAvecBouton)Champ("listPaliers");
+                    Assert.True(FenetresDeTest.Pump(() => Paliers.Items.Count == 1 && !FenetresDeTest.Lit(Paliers)), "tier");
+                    FenetresDeTest.Saisit(Paliers, 0, 1, 5m);
+                    ((CheckBox)Champ(Case)).Checked = true;
+                    Plan.SaveData();
+                    Assert.True(FenetresDeTest.Pump(() => Plan.IsDisposed, 20000), "saved");
+                    Liste.Close();
+
+                    CronArgsGueltes Args = new CronArgsGueltes();
+                    Args.ReportOptions.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
+                    Args.ReportOptions.RenderCultureCode = "fr-FR";
+                    string Message = OptionsDesTachesTests.Lance(Service, typeof(CronTaskGueltesResults), Args.ToXml());
+                    string Pdf = Path.Combine(Dossier, "Rapport intéressements «plan h5».pdf");
+                    Assert.True(File.Exists(Pdf), Message);
+                    Texte = FenetresDeTest.TexteDuPdf(File.ReadAllBytes(Pdf));
+                }, "plan de gueltes"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM palierguelte WHERE no_planguelte IN (SELECT no_planguelte FROM planguelte WHERE libelle = 'plan h5');" +
+                    "DELETE FROM planguelte WHERE libelle = 'plan h5'; DELETE FROM detvte WHERE no_detvte IN (1933319, 1933320, 1933321);" +
+                    "DELETE FROM ligvte WHERE no_entvte = 1933318; DELETE FROM entvte WHERE no_entvte = 1933318");
+                Directory.Delete(Dossier, true);
+            }
+            return Texte;
+        }
+
+        [Fact]
+        public void APlanIgnoringDiscountedSalesLeavesThemOutOfItsResults()
+        {
+            string Texte = Resultats("vCheckBoxOptVteRemise");
+            Assert.DoesNotContain("1933319", Texte);
+            Assert.Matches(@"1933320\s+29[.,]90\s+5[.,]00", Texte);
+            Assert.Matches(@"1933321\s+39[.,]90\s+5[.,]00", Texte);
+        }
+
+        [Fact]
+        public void APlanIgnoringMarkedDownSalesLeavesThemOutOfItsResults()
+        {
+            string Texte = Resultats("vCheckBoxOptVteSolde");
+            Assert.DoesNotContain("1933320", Texte);
+            Assert.Matches(@"1933319\s+34[.,]90\s+5[.,]00", Texte);
+            Assert.Matches(@"1933321\s+39[.,]90\s+5[.,]00", Texte);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Rensaren.Tests
         /// The task as the service starts it (RepDaemon.RunCronTache): made from its entry, with the options the window
         /// saved, in the environment the service gives it (its profile's settings); gives the message it reports.
         /// </summary>
-        private static string Lance(BehindLicence.Service Service, Type Tache, string Config)
+        internal static string Lance(BehindLicence.Service Service, Type Tache, string Config)
         {
             CronTache T = CronTache.CreateFromOperation(Entree(Tache).GetUniqueIdentifier());
             T.NoProfil = BaseSetupTests.NoProfil.ToString();
