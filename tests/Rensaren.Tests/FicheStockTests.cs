@@ -54,18 +54,54 @@ namespace Rensaren.Tests
         [Fact]
         public void ALabelOfASizePreviewsOnTheDemoLabelModel()
         {
+            // The labels of CH100 S on the model « standard »: one label, the model, the size and the price
+            Assert.Equal(new[] { "ch100 chemise oxford", "S", "39.90" }, Etiquettes("327680", "CH100", "S", "180224", "Standard"));
+        }
+
+        [Fact]
+        public void ALabelOfAModelInARunningMarkdownPrintsItAtThatMarkdownsPrice()
+        {
+            // The demo's PO200 S (3_demo.sql) in four markdowns of the test's own: running in the stores (35.00), running on the
+            // web only (40.00), ended (45.00), to come (25.00); a label model of its own, « standard » with the markdown price
+            // (an analysis element of its own, soldeprix.pvs1) in place of the price
+            const string Prix = "'{00000000-0000-4000-8000-000001933335}'";
+            BaseSetupTests.Sql("INSERT INTO mr_element (no_mr_element, uid, type_element, libelle, xml_def, original) SELECT 1933335, " + Prix + ", 0, 'Prix soldé', " +
+                "replace(replace(xml_def, uid, " + Prix + "), 'article.pva', 'soldeprix.pvs1'), 1 FROM mr_element WHERE no_mr_element = 180226;" +
+                "INSERT INTO etiquette (no_etiquette, libelle, xml_def) SELECT 1933335, 'soldes', replace(xml_def, '{903f6bd2-d825-45bd-90ca-930f92fd33d7}', " + Prix + ") FROM etiquette WHERE no_etiquette = 180224;" +
+                "INSERT INTO soldeentete (no_soldeentete, libelle, magasin) VALUES (1933331, 'en cours', true), (1933332, 'site', false), (1933333, 'finie', true), (1933334, 'à venir', true);" +
+                "INSERT INTO soldemagasin (no_soldemagasin, no_soldeentete, no_magasin, date1, date_fin) SELECT n, n, 16384, now() + d * interval '1 day', now() + (d + 10) * interval '1 day' " +
+                "FROM (VALUES (1933331, -5), (1933332, -5), (1933333, -50), (1933334, 20)) AS v (n, d);" +
+                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, pvs1) SELECT n, n, 16384001, p FROM (VALUES (1933331, 35), (1933332, 40), (1933333, 45), (1933334, 25)) AS v (n, p)");
+            try
+            {
+                // The label of PO200 S on it: once, at the price of the markdown running in the stores
+                Assert.Equal(new[] { "po200 polo piqué", "S", "35.00" }, Etiquettes("16384001", "PO200", "S", "1933335", "Soldes"));
+            }
+            finally
+            {
+                BaseSetupTests.Sql("DELETE FROM soldeprix WHERE no_soldeprix BETWEEN 1933331 AND 1933334; DELETE FROM soldemagasin WHERE no_soldemagasin BETWEEN 1933331 AND 1933334;" +
+                    "DELETE FROM soldeentete WHERE no_soldeentete BETWEEN 1933331 AND 1933334; DELETE FROM etiquette WHERE no_etiquette = 1933335; DELETE FROM mr_element WHERE no_mr_element = 1933335");
+            }
+        }
+
+        /// <summary>
+        /// The lines of the labels of the article NoArticle (its model Code, its size Taille) previewed on the label model
+        /// NoEtiquette (shown as Libelle), in the window the codes tab's button opens (CodeArticle.DisplayEditEtiquettes, the
+        /// button itself in FicheStockMenuTests); no error window before the preview.
+        /// </summary>
+        static string[] Etiquettes(string NoArticle, string Code, string Taille, string NoEtiquette, string Libelle)
+        {
             // The reports' settings, as the client's start declares them
             new VReport.ParametresPlugin().SetParamsList(Parametre.Params.Set);
+            string[] Lignes = null;
             BaseSetupTests.Connecte(Service =>
             {
-                // The labels of CH100 S, the window as the codes tab's button opens it (CodeArticle.DisplayEditEtiquettes,
-                // the button itself in FicheStockMenuTests), on the model « standard »
                 FicheStock.Etiquette.EditEtiquette Edition = new FicheStock.Etiquette.EditEtiquette();
-                Edition.ChangeToModele("327680", "CH100", "S");
+                Edition.ChangeToModele(NoArticle, Code, Taille);
                 Edition.ShowOwned(WindowsManager.Manager.MainWindow);
                 AvTextBox.AvRechFile Modele = Champ<AvTextBox.AvRechFile>(Edition, "vModele");
-                Modele.Choix = "180224";
-                Assert.True(FenetresDeTest.Pump(() => Modele.Text == "Standard"));
+                Modele.Choix = NoEtiquette;
+                Assert.True(FenetresDeTest.Pump(() => Modele.Text == Libelle));
                 string Erreur;
                 // The errors logged, which the client shows in error windows
                 System.Collections.Generic.List<string> Erreurs = new System.Collections.Generic.List<string>();
@@ -74,14 +110,12 @@ namespace Rensaren.Tests
                 byte[] Pdf;
                 try { Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Edition, "vApercu").PerformClick(), out Erreur); }
                 finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
-                // Nothing but the preview: no error window before it
                 lock (Erreurs) Erreur += string.Join(" | ", Erreurs);
                 Assert.True(Pdf != null && Erreur == "", Erreur);
-                string Texte = FenetresDeTest.TexteDuPdf(Pdf);
-                // One label: the model, the size and the price
-                Assert.Equal(new[] { "ch100 chemise oxford", "S", "39.90" }, Texte.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
+                Lignes = FenetresDeTest.TexteDuPdf(Pdf).Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray();
                 Edition.Close();
             });
+            return Lignes;
         }
 
         /// <summary>
