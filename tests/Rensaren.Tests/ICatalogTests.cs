@@ -323,14 +323,19 @@ namespace Rensaren.Tests
             return Colis;
         }
 
-        /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet »: the order then in the state Etat, the parcel off the list.</summary>
-        private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat)
+        /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet » (its « Bon livraison » shown first if Bon): the order then in the state Etat, the parcel off the list.</summary>
+        private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat, bool Bon = false)
         {
             Entree(Menu, "Ventes", "Gestion des colis internet").PerformClick();
             SendColis Envoi = Ouverte<SendColis>();
             Browse.Browse ListeColis = Champ<Browse.Browse>(Envoi, "browseColis");
             Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) >= 0 && !FenetresDeTest.Lit(ListeColis)), "parcel listed");
             ListeColis.Selected = Ligne(ListeColis, NoColis);
+            if (Bon)
+            {
+                string Erreur;
+                Assert.True(FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Envoi, "vButtonBL").PerformClick(), out Erreur) != null && Erreur == "", Erreur);
+            }
             Button Envoyer = Champ<Button>(Envoi, "vButtonEnvoyer");
             Assert.True(Envoyer.Enabled, "Envoyer");
             Envoyer.PerformClick();
@@ -353,6 +358,27 @@ namespace Rensaren.Tests
                 "DELETE FROM si_colisdet WHERE no_si_colis IN (SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400); " +
                 "DELETE FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400; DELETE FROM si_modreg WHERE no_si_entcdecli = 91750400; " +
                 "UPDATE si_entcdecli SET etat = 10 WHERE no_si_entcdecli = 91750400; UPDATE si_detcdecli SET qte_exp = 1 WHERE no_si_detcdecli = 91750400");
+        }
+
+        [Fact]
+        public void TheDemoParcelSentAfterItsDeliveryNoteIsSoldAndTheWindowAnswersAfter()
+        {
+            CommandeAuColisDeDemo();
+            Executer("INSERT INTO si_modreg (no_si_modreg, no_si_entcdecli, no_reglement, date_reg, rg, prisencompte) VALUES (91750401, 91750400, 1654784, '2026-01-05 10:00:00', 60, 1)");
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    // The editions' and the sales' settings (stock updated) and the fonts, as after the login
+                    BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin(), new Ventes.PluginParametrage());
+                    VReport.Renderer.PolicesDejaVu.Installe();
+                    // « Bon livraison » on DEMO-1, then « Envoyer »: its sale, the deposit it takes back and the stock; the list read again after
+                    Envoie(Menu, 91750400, "91750400", "30", true);
+                    Assert.Equal("30.0000 393216", Lire("SELECT string_agg(m.rg || ' ' || m.no_reglement, ', ' ORDER BY m.rg) FROM si_colis AS c JOIN modreg AS m ON m.no_ligvte = c.no_ligvte WHERE c.no_si_colis = 91750400"));
+                    Assert.Equal("4 1", Lire("SELECT stock || ' ' || qvt FROM article WHERE no_article = 91750400"));
+                });
+            }
+            finally { CommandeAuColisDeDemo(); }
         }
 
         [Fact]

@@ -442,12 +442,19 @@ namespace iCatalog.UserInterface
 		    IDbConnection       conn = SGBDM.ListeConnexions.GetConnection(Source);
  		    SqlDirectConnection directConnect = new SqlDirectConnection(SGBDM.ListeConnexions, conn);
 
+		    try
+		    {
 		    InfosReaders.InfosMagasin infosMag = InfosReaders.InfosMagasin.CreateFromNo(Source, directConnect, SGBDM.Replicateur.CurrentService.NoMagasin);
 		    // Store details are read for the current service's store and printed on every delivery
 		    // note in the batch.
 		    BonsLivraisonClient rptBL           = new BonsLivraisonClient(CurrentUser.Params, infosMag, GetColisSelected(Source, directConnect));
 
 		    VReporter.BuildAndPreview(this, rptBL, LoadPack.CurrentCulture);
+		    }
+		    finally
+		    {
+			SGBDM.ListeConnexions.Delock(conn);
+		    }
 		}
 
 		// -- Edition d'une facture
