@@ -527,6 +527,46 @@ namespace Rensaren.Tests
             finally { Executer(Remettre, "@s", Site); }
         }
         [Fact]
+        public void AWebSiteSavedWithThePreparerAsItsSellerKeepsItOnReopening()
+        {
+            const string Remettre = "UPDATE si_site SET flags = 0, no_vendeur = 91750400 WHERE no_si_site = @s";
+            try
+            {
+                BackOffice((Principale, Menu) => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                    WebsitesList Liste = Ouverte<WebsitesList>();
+                    Browse.Browse Sites = Champ<Browse.Browse>(Liste, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0 && !FenetresDeTest.Lit(Sites)), "site listed");
+                    Func<WebsiteModif> Ouvre = () =>
+                    {
+                        Sites.Selected = Ligne(Sites, Site);
+                        Champ<Button>(Liste, "vButtonModify").PerformClick();
+                        WebsiteModif Lue = FicheSite();
+                        Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Lue, "vTextBoxNomSite").Text == "Boutique du web"), "site loaded");
+                        return Lue;
+                    };
+                    Action<WebsiteModif> Valide = Fiche =>
+                    {
+                        Form Fenetre = Fiche.FindForm();
+                        Champ<Button>(Fenetre, "vButtonOk").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed, 20000), "saved");
+                    };
+                    // « Le préparateur est le vendeur » ticked (the seller emptied and greyed), « Valider »: saved, the window closed
+                    WebsiteModif Premiere = Ouvre();
+                    Champ<CheckBox>(Premiere, "vCheckBoxPreparateur").Checked = true;
+                    Valide(Premiere);
+                    // Reopened ticked, and saved again
+                    WebsiteModif Seconde = Ouvre();
+                    Assert.True(Champ<CheckBox>(Seconde, "vCheckBoxPreparateur").Checked);
+                    Valide(Seconde);
+                    Assert.Equal("8 -", Lire("SELECT flags || ' ' || coalesce(no_vendeur::text, '-') FROM si_site WHERE no_si_site = @s", "@s", Site));
+                }));
+            }
+            finally { Executer(Remettre, "@s", Site); }
+        }
+
+        [Fact]
         public void AWebSiteClosesWithoutAskingUntilSomethingIsTyped()
         {
             BackOffice((Principale, Menu) =>

@@ -60,12 +60,12 @@ namespace iCatalog.ManageWebsites
                 ret = false;
             }
 
-            // The four file choosers are also validated without stopping early. Each call can flag
-            // its own control.
+            // The four file choosers are also validated without stopping early (the seller unless the
+            // preparer is the seller, which empties and greys it). Each call can flag its own control.
             if (!this.avRechFileTemplate.CheckMustExist(true))  ret = false;
             if (!this.avRechFileMagRef.CheckMustExist(true))    ret = false;
             if (!this.avRechFileTCarte.CheckMustExist(true))    ret = false;
-            if (!this.avRechFileVendeur.CheckMustExist(true))   ret = false;
+            if (!this.vCheckBoxPreparateur.Checked && !this.avRechFileVendeur.CheckMustExist(true))   ret = false;
 
             return ret;
         }
@@ -142,7 +142,7 @@ namespace iCatalog.ManageWebsites
                 lNoDiapo = "%nil%";
 
 			return Add.SiteInternet(
-				this.avRechFileVendeur.Choix,
+				this.avRechFileVendeur.Choix == "" ? "%nil%" : this.avRechFileVendeur.Choix,
 				this.GetFlags(),
                 this.GetPreparateur(),
 				(int)this.vNumericUpDownCaisse.ValueInt,
@@ -183,7 +183,7 @@ namespace iCatalog.ManageWebsites
             // The arguments are passed in the order this call takes them. Check that order against
             // Update.SiteInternet rather than copying it from the Add call.
             return GestionBase.Update.SiteInternet(
-				this.avRechFileVendeur.Choix,
+				this.avRechFileVendeur.Choix == "" ? "%nil%" : this.avRechFileVendeur.Choix,
 				this.GetFlags(),
                 (int)this.vNumericUpDownCaisse.ValueInt,
 				this.GetPreparateur(),
