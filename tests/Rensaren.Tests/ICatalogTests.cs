@@ -323,14 +323,19 @@ namespace Rensaren.Tests
             return Colis;
         }
 
-        /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet »: the order then in the state Etat, the parcel off the list.</summary>
-        private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat)
+        /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet » (its « Bon livraison » shown first if Bon): the order then in the state Etat, the parcel off the list.</summary>
+        private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat, bool Bon = false)
         {
             Entree(Menu, "Ventes", "Gestion des colis internet").PerformClick();
             SendColis Envoi = Ouverte<SendColis>();
             Browse.Browse ListeColis = Champ<Browse.Browse>(Envoi, "browseColis");
             Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) >= 0 && !FenetresDeTest.Lit(ListeColis)), "parcel listed");
             ListeColis.Selected = Ligne(ListeColis, NoColis);
+            if (Bon)
+            {
+                string Erreur;
+                Assert.True(FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Envoi, "vButtonBL").PerformClick(), out Erreur) != null && Erreur == "", Erreur);
+            }
             Button Envoyer = Champ<Button>(Envoi, "vButtonEnvoyer");
             Assert.True(Envoyer.Enabled, "Envoyer");
             Envoyer.PerformClick();
@@ -353,6 +358,27 @@ namespace Rensaren.Tests
                 "DELETE FROM si_colisdet WHERE no_si_colis IN (SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400); " +
                 "DELETE FROM si_colis WHERE no_si_entcdecli = 91750400 AND no_si_colis <> 91750400; DELETE FROM si_modreg WHERE no_si_entcdecli = 91750400; " +
                 "UPDATE si_entcdecli SET etat = 10 WHERE no_si_entcdecli = 91750400; UPDATE si_detcdecli SET qte_exp = 1 WHERE no_si_detcdecli = 91750400");
+        }
+
+        [Fact]
+        public void TheDemoParcelSentAfterItsDeliveryNoteIsSoldAndTheWindowAnswersAfter()
+        {
+            CommandeAuColisDeDemo();
+            Executer("INSERT INTO si_modreg (no_si_modreg, no_si_entcdecli, no_reglement, date_reg, rg, prisencompte) VALUES (91750401, 91750400, 1654784, '2026-01-05 10:00:00', 60, 1)");
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    // The editions' and the sales' settings (stock updated) and the fonts, as after the login
+                    BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin(), new Ventes.PluginParametrage());
+                    VReport.Renderer.PolicesDejaVu.Installe();
+                    // « Bon livraison » on DEMO-1, then « Envoyer »: its sale, the deposit it takes back and the stock; the list read again after
+                    Envoie(Menu, 91750400, "91750400", "30", true);
+                    Assert.Equal("30.0000 393216", Lire("SELECT string_agg(m.rg || ' ' || m.no_reglement, ', ' ORDER BY m.rg) FROM si_colis AS c JOIN modreg AS m ON m.no_ligvte = c.no_ligvte WHERE c.no_si_colis = 91750400"));
+                    Assert.Equal("4 1", Lire("SELECT stock || ' ' || qvt FROM article WHERE no_article = 91750400"));
+                });
+            }
+            finally { CommandeAuColisDeDemo(); }
         }
 
         [Fact]
@@ -500,6 +526,46 @@ namespace Rensaren.Tests
             }
             finally { Executer(Remettre, "@s", Site); }
         }
+        [Fact]
+        public void AWebSiteSavedWithThePreparerAsItsSellerKeepsItOnReopening()
+        {
+            const string Remettre = "UPDATE si_site SET flags = 0, no_vendeur = 91750400 WHERE no_si_site = @s";
+            try
+            {
+                BackOffice((Principale, Menu) => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    Entree(Menu, "Base de travail", "Sites Internet", "Gestion des sites Internet").PerformClick();
+                    WebsitesList Liste = Ouverte<WebsitesList>();
+                    Browse.Browse Sites = Champ<Browse.Browse>(Liste, "browse");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Sites, Site) >= 0 && !FenetresDeTest.Lit(Sites)), "site listed");
+                    Func<WebsiteModif> Ouvre = () =>
+                    {
+                        Sites.Selected = Ligne(Sites, Site);
+                        Champ<Button>(Liste, "vButtonModify").PerformClick();
+                        WebsiteModif Lue = FicheSite();
+                        Assert.True(FenetresDeTest.Pump(() => Champ<TextBox>(Lue, "vTextBoxNomSite").Text == "Boutique du web"), "site loaded");
+                        return Lue;
+                    };
+                    Action<WebsiteModif> Valide = Fiche =>
+                    {
+                        Form Fenetre = Fiche.FindForm();
+                        Champ<Button>(Fenetre, "vButtonOk").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed, 20000), "saved");
+                    };
+                    // « Le préparateur est le vendeur » ticked (the seller emptied and greyed), « Valider »: saved, the window closed
+                    WebsiteModif Premiere = Ouvre();
+                    Champ<CheckBox>(Premiere, "vCheckBoxPreparateur").Checked = true;
+                    Valide(Premiere);
+                    // Reopened ticked, and saved again
+                    WebsiteModif Seconde = Ouvre();
+                    Assert.True(Champ<CheckBox>(Seconde, "vCheckBoxPreparateur").Checked);
+                    Valide(Seconde);
+                    Assert.Equal("8 -", Lire("SELECT flags || ' ' || coalesce(no_vendeur::text, '-') FROM si_site WHERE no_si_site = @s", "@s", Site));
+                }));
+            }
+            finally { Executer(Remettre, "@s", Site); }
+        }
+
         [Fact]
         public void AWebSiteClosesWithoutAskingUntilSomethingIsTyped()
         {
