@@ -811,6 +811,48 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AMarkdownPlansLabelsPrintItsArticlesOnly()
+        {
+            // Two running markdown plans of the test's own in the demo store: sac01 (stock 5) in the first, veste-lin (stock 7) in the second
+            BaseSetupTests.Sql("INSERT INTO soldeentete (no_soldeentete, libelle) VALUES (1933341, 'plan test 1'), (1933342, 'plan test 2');" +
+                "INSERT INTO soldemagasin (no_soldemagasin, no_soldeentete, no_magasin, date1, date_fin) SELECT n, n, 16384, now() - interval '5 days', now() + interval '5 days' FROM (VALUES (1933341), (1933342)) AS v (n);" +
+                "INSERT INTO soldeprix (no_soldeprix, no_soldemagasin, no_article, p1, pvs1) VALUES (1933341, 1933341, 91750400, 0.5, 15), (1933342, 1933342, 8192001, 0.5, 44.5)");
+            // A profile of the test's own that may print labels (CSTRights.AllowEtiquette)
+            Fenetres("soldes", "0,1,2,155,156,159", 990082336L, "DELETE FROM soldeprix WHERE no_soldeprix IN (1933341, 1933342); " +
+                "DELETE FROM soldemagasin WHERE no_soldemagasin IN (1933341, 1933342); DELETE FROM soldeentete WHERE no_soldeentete IN (1933341, 1933342)", () =>
+            {
+                BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin());
+                VReport.Renderer.PolicesDejaVu.Installe();
+                GestionVte.Solde.ListeSolde Liste = Ouvre<GestionVte.Solde.ListeSolde>(new GestionVte.PluginParametrage(), "&Ventes|S&oldes");
+                // The first plan chosen, its « Etiquettes » on the label model « standard », previewed
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "1933341");
+                Button Etiquettes = Champ<Button>(Liste, "vButtonEtq");
+                Assert.True(FenetresDeTest.Pump(() => Etiquettes.Enabled && FenetresDeTest.EnVueEntier(Etiquettes)));
+                FenetresDeTest.Clic(Etiquettes);
+                GestionVte.Solde.EtiquettesSolde Edition = null;
+                Assert.True(FenetresDeTest.Pump(() => (Edition = Application.OpenForms.OfType<GestionVte.Solde.EtiquettesSolde>().FirstOrDefault()) != null));
+                AvTextBox.AvRechFile Modele = Champ<AvTextBox.AvRechFile>(Edition, "vModele");
+                Modele.Choix = "180224";
+                Assert.True(FenetresDeTest.Pump(() => Modele.Text == "Standard"));
+                List<string> Erreurs = new List<string>();
+                logger.LogMsgEventHandler Journal = delegate(logger.LogEntry Entry) { lock (Erreurs) Erreurs.Add(Entry.Message); };
+                logger.RensarenLogs.logs.NewLogError += Journal;
+                string Erreur;
+                byte[] Pdf;
+                try { Pdf = FenetresDeTest.PdfDeLApercu(() => Champ<Button>(Edition, "vApercu").PerformClick(), out Erreur); }
+                finally { logger.RensarenLogs.logs.NewLogError -= Journal; }
+                lock (Erreurs) Erreur += string.Join(" | ", Erreurs);
+                Assert.True(Pdf != null && Erreur == "", Erreur);
+                // Its article's labels alone, as many as its stock
+                string Texte = FenetresDeTest.TexteDuPdf(Pdf);
+                Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(Texte, "sac01").Count);
+                Assert.DoesNotContain("veste", Texte);
+                Edition.Close();
+                Liste.Close();
+            });
+        }
+
+        [Fact]
         public void TownCreationCreatesTheTownsOfItsRangeThatTheGeocoderKnowsWithTheirCoordinatesAndEnds()
         {
             // Base de travail › Zones › Création des villes asks the geocoder of the settings (the demo's: the stand-in) for each
