@@ -309,6 +309,41 @@ namespace Rensaren.Tests
             }
             finally { CommandeDeDemo(); }
         }
+
+        [Fact]
+        public void AWebOrderOfASiteWhosePreparerIsTheSellerIsBookedPreparedAndSentWithoutSeller()
+        {
+            // The site saved with « Le préparateur est le vendeur » (flags 8, no seller), its order paid on the web and not yet booked
+            CommandeDeDemo();
+            Executer("UPDATE si_site SET flags = 8, no_vendeur = NULL WHERE no_si_site = @s; UPDATE si_modreg SET prisencompte = 0 WHERE no_si_entcdecli = @c", "@s", Site, "@c", Commande);
+            try
+            {
+                BackOffice((Principale, Menu) => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Ouverte<ListeCdeInternet>(), "browseCdes");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Commande) >= 0 && !FenetresDeTest.Lit(Commandes)), "order listed");
+                    Commandes.Selected = Ligne(Commandes, Commande);
+                    Champ<Button>(Commandes.FindForm(), "vButtonGerer").PerformClick();
+                    // Its three articles in a parcel, saved with the order (its payment booked as a deposit), then sent
+                    Listes.ListeAvecBouton Details;
+                    PrepareColis Colis = NouveauColis(out Details);
+                    Champ<NumericUpDown>(Colis, "vNumericUpDownQte").Value = 3;
+                    Champ<Button>(Colis, "vButtonQte").PerformClick();
+                    Champ<Button>(Colis, "vButtonValider").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Colis.IsDisposed, 20000), "order reloaded");
+                    Envoie(Menu, Commande, Lire("SELECT no_si_colis FROM si_colis WHERE no_si_entcdecli = @c", "@c", Commande), "40");
+                    // The deposit and the parcel's sale (deposit taken back), neither with a seller
+                    Assert.Equal("Acompte 90.0000 1654784 -; Expédition 90.0000 393216 -", Lire("SELECT string_agg(split_part(l.libelle, ' ', 1) || ' ' || m.rg || ' ' || m.no_reglement || ' ' || " +
+                        "coalesce(l.no_vendeur::text, '-'), '; ' ORDER BY l.libelle) FROM ligvte AS l JOIN modreg AS m ON m.no_ligvte = l.no_ligvte WHERE l.libelle LIKE '% commande internet n°0260000000016' AND m.rg > 0"));
+                }));
+            }
+            finally
+            {
+                Executer("UPDATE si_site SET flags = 0, no_vendeur = 91750400 WHERE no_si_site = @s; UPDATE si_modreg SET prisencompte = 1 WHERE no_si_entcdecli = @c", "@s", Site, "@c", Commande);
+                CommandeDeDemo();
+            }
+        }
         /// <summary>« Créer un colis » in the order's window (its one line loaded): the parcel's window, its order line (Details) chosen.</summary>
         private static PrepareColis NouveauColis(out Listes.ListeAvecBouton Details)
         {

@@ -480,7 +480,7 @@ namespace sydaZo.GestionCdes
             Vte.PV = DetailColis.DetailCdeClient.PvuttcNormal;
             Vte.PVS = DetailColis.DetailCdeClient.Pvuttc;
             Vte.Code = SCode;
-            Vte.No_Vendeur = _Debit.Vendeur.No_Interne;
+            Vte.No_Vendeur = _Debit.No_Vendeur;
             Vte.No_Critmod = DetailColis.DetailCdeClient.LigneCdeClient.Produit.NoCritmod;
             Vte.TypeVente = DalvaFen.TTypeVente.tsVteArticle;
             Vte.Heure = DateTime.Now;
@@ -508,7 +508,7 @@ namespace sydaZo.GestionCdes
             Vte.PAMP = Commande.TotalFraisDePortTTC;
             Vte.PV = Commande.TotalFraisDePortTTC;
             Vte.PVS = Commande.TotalFraisDePortTTC;
-            Vte.No_Vendeur = _Debit.Vendeur.No_Interne;
+            Vte.No_Vendeur = _Debit.No_Vendeur;
             Vte.TypeVente = DalvaFen.TTypeVente.tsVteArticle;
             Vte.Heure = DateTime.Now;
             // Default tax rates of 1 stay in place unless the tax query returns rows of order 1 or
@@ -590,7 +590,7 @@ namespace sydaZo.GestionCdes
             _Debit.Libelle = LoadPack.StringFormat("Expédition commande internet n°{0}", Commande.CodeCdeFormated);
             _Debit.VenteInternet = true;
             _Debit.DebitEnAttente = false;
-            _Debit.SetVendeur(LVendeur.CreateOnVendeur(Commande.SiteInternet.No_Vendeur, Reader));
+            _Debit.SetVendeur(Commande.SiteInternet.No_Vendeur != "" ? LVendeur.CreateOnVendeur(Commande.SiteInternet.No_Vendeur, Reader) : null);
             _Debit.SetCarte(Commande.Client.SelectCarteFidelite(Reader, Reader.SQLConnection, Commande.SiteInternet.Magasin.NoMagasin, ""));
 
             decimal MntDebit = 0;

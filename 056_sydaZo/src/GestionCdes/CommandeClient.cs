@@ -2126,7 +2126,7 @@ namespace sydaZo.GestionCdes
 			LigVte.No_EntVte = this.LookForEntVte(Reader, Reader.SQLConnection);
 			LigVte.VenteInternet = true;
 			LigVte.DebitEnAttente = false;
-			LigVte.SetVendeur(LVendeur.CreateOnVendeur(this.SiteInternet.No_Vendeur, Reader));
+			LigVte.SetVendeur(this.SiteInternet.No_Vendeur != "" ? LVendeur.CreateOnVendeur(this.SiteInternet.No_Vendeur, Reader) : null);
 			LigVte.SetCarte(Client.SelectCarteFidelite(Reader, Reader.SQLConnection, SiteInternet.Magasin.NoMagasin, ""));
 			decimal nouveaudebit = 0;
 			decimal nouveaucredit = 0;
