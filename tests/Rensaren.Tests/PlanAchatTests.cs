@@ -79,6 +79,29 @@ namespace Rensaren.Tests
         }
 
         [Xunit.Fact]
+        public void APlanOpenedThreeTimesShowsItsTotalWholeEachTime()
+        {
+            GestionVteFenetresTests.Fenetres("plans", "0,1,2,214", NoProfil, "", () => EntreesDeMenuTests.SansErreur(() =>
+            {
+                PlanDAchat Liste = GestionVteFenetresTests.Ouvre<PlanDAchat>(new PluginInfos(), "&Stock|&Commandes|&Plans d'achats");
+                GestionVteFenetresTests.Selectionne((Browse.Browse)Liste.Controls.Find("browse", true)[0], "11468800");
+                for (int Fois = 1; Fois <= 3; Fois++)
+                {
+                    // « Modifier », then « Total du plan » under « Sélection », as wide as it
+                    ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonModify", true)[0]).PerformClick();
+                    SaisiePLan Saisie = null;
+                    Xunit.Assert.True(FenetresDeTest.Pump(() => (Saisie = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<SaisiePLan>(Liste.OwnedForms))) != null));
+                    Listes.BListView Total = (Listes.BListView)Saisie.Controls.Find("bListDonneeT", true)[0], Selection = (Listes.BListView)Saisie.Controls.Find("bListDonnee", true)[0];
+                    Xunit.Assert.True(FenetresDeTest.Pump(() => Total.Items.Count > 0 && EntreesDeMenuTests.Lue(Saisie)));
+                    System.Drawing.Point Bas = Total.PointToScreen(System.Drawing.Point.Empty), Haut = Selection.PointToScreen(System.Drawing.Point.Empty);
+                    Xunit.Assert.True(Bas.X == Haut.X && Bas.Y > Haut.Y + Selection.Height && Total.Width == Selection.Width, Fois + ": " + Bas + " " + Total.Size + ", " + Haut + " " + Selection.Size);
+                    Saisie.Close();
+                }
+                Liste.Close();
+            }));
+        }
+
+        [Xunit.Fact]
         public void APlanDeletedFromTheListLeavesIt()
         {
             GestionVteFenetresTests.Fenetres("plans", "0,1,2,214,215", NoProfil, "UPDATE entplan SET quarantaine = 0 WHERE no_entplan = 11468800", () =>
