@@ -245,12 +245,17 @@ namespace Rensaren.Tests
                     Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
                     Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
                     Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "278528");
-                    Champ<Button>(Fiche, "vButtonModele").PerformClick();
                     ParamModeleModif Modele = null;
-                    Assert.True(FenetresDeTest.Pump(() => (Modele = Application.OpenForms.OfType<ParamModeleModif>().FirstOrDefault()) != null && Modele.LoadedAddons != null), "record");
+                    Func<BListView> Ouvre = () =>
+                    {
+                        Champ<Button>(Fiche, "vButtonModele").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => (Modele = Application.OpenForms.OfType<ParamModeleModif>().FirstOrDefault()) != null && Modele.LoadedAddons != null), "record");
+                        BListView Liste = (BListView)Modele.Controls.Find("browseCriteres", true).Single();
+                        Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1 && EntreesDeMenuTests.Lue(Modele)), "colours");
+                        return Liste;
+                    };
                     // Its colour on its page Modèle, with neither collection nor season; the web site's tabs, its publication listed; the colour's slideshow
-                    BListView Criteres = (BListView)Modele.Controls.Find("browseCriteres", true).Single();
-                    Assert.True(FenetresDeTest.Pump(() => Criteres.Items.Count == 1), "colours");
+                    BListView Criteres = Ouvre();
                     Assert.Equal("blanc", Convert.ToString(Criteres.Items[0].data[0].donnee));
                     BaseSetupMenuTests.Lisible(Modele);
                     Browse.Browse Sites = (Browse.Browse)Champ<ConteneurTabForm>(Modele, "vContainerModele").TabForms.OfType<iCatalog.PluginsBaseSetup.Modele>().Single().Controls.Find("browseSiteInternet", true).Single();
@@ -271,6 +276,10 @@ namespace Rensaren.Tests
                     Champ<Button>(Modele, "vValider").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Modele.IsDisposed, 20000), "closed");
                     Assert.Equal("327680 327680", Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT no_collection || ' ' || no_saison FROM critmod WHERE no_critmod = 278528")));
+                    // Opened again, the colour shows them
+                    Criteres = Ouvre();
+                    Assert.Equal(new[] { "Été 2026", "Été 2026" }, new[] { 5, 6 }.Select(i => Criteres.Items[0].data[i].formatText(Criteres.Columns[i])));
+                    Modele.Close();
                     Fiche.Close();
                 }), new PlugInfos(), new iCatalog.PluginInfos()), 20 * 16384L + 43, "modelefs", IOLicence.IOLicenceOptions.OptionSiteInternet);
             }

@@ -700,14 +700,14 @@ namespace norteRo.Metier.Mouvement
         private class Ref_Collection : TRefTable
         {
             public Ref_Collection()
-                : base("collection", TypeRW.Ecriture)
+                : base("collection")
             {
                 this.EvConstruction += (sender, e) =>
                 {
                     // Every column of these reference rows is read-only except their number and
-                    // label.
+                    // label, read and written.
                     e.Parent.Comportement.ForceAll(TypeRW.Lecture);
-                    e.Parent.Comportement.Force(TypeRW.Ecriture, "no_collection", "libelle");
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_collection", "libelle");
                 };
             }
         }
@@ -715,12 +715,12 @@ namespace norteRo.Metier.Mouvement
         private class Ref_Saison : TRefTable
         {
             public Ref_Saison()
-                : base("saison", TypeRW.Ecriture)
+                : base("saison")
             {
                 this.EvConstruction += (sender, e) =>
                 {
                     e.Parent.Comportement.ForceAll(TypeRW.Lecture);
-                    e.Parent.Comportement.Force(TypeRW.Ecriture, "no_saison", "libelle");
+                    e.Parent.Comportement.Force(TypeRW.LectureEcriture, "no_saison", "libelle");
                 };
             }
         }
