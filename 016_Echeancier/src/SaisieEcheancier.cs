@@ -643,6 +643,7 @@ namespace Echeancier
 
         private void schemaNumericUpDownAvoir_Validated(object sender, EventArgs e)
         {
+            schemaNumericUpDownAvoir.ForceSaisie();
             CallComputeEcheances();
         }
 

@@ -119,21 +119,21 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void AStoresScheduleWhoseFeesAreChangedIsSavedWithPaymentsAddingUpToTheAmountShown()
+        public void AStoresScheduleWhoseFeesOrCreditAreChangedIsSavedWithPaymentsAddingUpToTheAmountShown()
         {
             Rouvert(Ouvre =>
             {
-                foreach (string Frais in new[] { "115", "40" })
+                foreach (string[] Saisie in new[] { new[] { "vNumericUpDownFrais", "115", "475.00" }, new[] { "schemaNumericUpDownAvoir", "15", "460.00" } })
                 {
-                    // « Frais » typed and left, the amount to pay read; « Valider »
+                    // « Frais », then « Avoir », typed and left, the amount to pay read; « Valider »
                     SaisieEcheancier Fiche = Ouvre();
-                    NumericUpDown Champ = ClientsTests.Champ<NumericUpDown>(Fiche, "vNumericUpDownFrais");
+                    NumericUpDown Champ = ClientsTests.Champ<NumericUpDown>(Fiche, Saisie[0]);
                     ClaviersTactilesTests.Active(Fiche.FindForm());
                     Champ.Focus();
                     Champ.Select(0, Champ.Text.Length);
-                    SendKeys.SendWait(Frais + "{TAB}");
+                    SendKeys.SendWait(Saisie[1] + "{TAB}");
                     NumericUpDown Total = ClientsTests.Champ<NumericUpDown>(Fiche, "schemaNumericUpDownMontantTotal");
-                    Assert.True(FenetresDeTest.Pump(() => Total.Value == 360m + decimal.Parse(Frais)), Total.Text);
+                    Assert.True(FenetresDeTest.Pump(() => Total.Text == Saisie[2]), Total.Text);
                     decimal Montant = Total.Value;
                     ClientsTests.Champ<Button>(Fiche.FindForm(), "vButtonOk").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed), "saved");
