@@ -76,9 +76,9 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>The export of the sales and payments journals of the demo store's day Jour (forced), launched by the session Stream on its
+        /// <summary>The export of the sales and payments journals of the demo store's day Jour (forced, or else its closed days not yet exported), launched by the session Stream on its
         /// service: the lines of the file it sent.</summary>
-        internal static List<string> Exporte(RepStream Stream, DateTime Jour)
+        internal static List<string> Exporte(RepStream Stream, DateTime Jour, bool Force = true)
         {
             string Dir = Path.Combine(Path.GetTempPath(), "compta-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
@@ -86,7 +86,7 @@ namespace Rensaren.Tests
             {
                 CronArgsCompta Args = new CronArgsCompta();
                 Args.URL = new VNWURL { Protocol = "file", Path = Dir };
-                Args.ForceExport = true;
+                Args.ForceExport = Force;
                 Args.DateDeb = Args.DateFin = Jour;
                 Args.ListeMagasin.Add("16384");
                 Args.ListJournaux.Add(JournauxCompta.Vente);

@@ -1061,6 +1061,40 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDemoDayOfTheChequeClosedFromTheSalesListIsExportedWithItsPaymentsAndTheNextExportStillRuns()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            try
+            {
+                Caisse("0,1,2,65,239,247", PortTicket =>
+                {
+                    // Ventes › Liste des ventes at the demo till 1, its day of 2 December 2026 (a sale paid by cheque chq2 and card cb2), « Clôturer la journée »
+                    Browse.BrowseClassWrites Debits;
+                    ListeVentes Liste = ListeDesVentes(out Debits);
+                    Champ<AvDate>(Liste, "_Jour").Date = new DateTime(2026, 12, 2);
+                    Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count == 1));
+                    FenetresDeTest.Clic(Champ<Button>(Liste, "_Cloturer"));
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToBoolean(Valeur("SELECT cloture FROM entvte WHERE no_entvte = 3276800"))), "closed");
+                    Liste.Close();
+                    // The export of the closed days not yet exported: its sale of 80.00, its cheque (50) and card (30); debits = credits
+                    System.Collections.Generic.List<string> Lignes = ValsaNoTests.Exporte(LienSGBDM.SGBDM.Replicateur, DateTime.Today, false);
+                    foreach (string Ligne in new[] { "VT;2026-12-02;2;.*;411000;0;80.00;", "VT;2026-12-02;2;.*;445710;13.33;0;", "VT;2026-12-02;2;.*;707000;66.67;0;",
+                        "RG;2026-12-02;2;.*;511200;0;50.00;", "RG;2026-12-02;2;.*;511000;0;30.00;" })
+                        Assert.Contains(Lignes, l => System.Text.RegularExpressions.Regex.IsMatch(l, "^" + Ligne));
+                    Assert.Equal(Lignes.Skip(1).Sum(l => decimal.Parse(l.Split(';')[6], System.Globalization.CultureInfo.InvariantCulture)),
+                        Lignes.Skip(1).Sum(l => decimal.Parse(l.Split(';')[7], System.Globalization.CultureInfo.InvariantCulture)));
+                    // and the next one still writes its file
+                    ValsaNoTests.Exporte(LienSGBDM.SGBDM.Replicateur, DateTime.Today, false);
+                }, null, 1);
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "UPDATE entvte SET compta = false WHERE no_entvte IN (1638400, 9830401); UPDATE entvte SET cloture = false, compta = false WHERE no_entvte = 3276800; " +
+                    "UPDATE detvte SET maj = 0 WHERE no_detvte = 3276800");
+            }
+        }
+
+        [Fact]
         public void ALineDeletedFromAWrittenSaleLeavesTheTillTheListAndTheTotalsAndGivesItsStockBack()
         {
             Caisse("0,1,2,65", PortTicket =>

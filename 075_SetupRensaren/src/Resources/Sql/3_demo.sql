@@ -347,6 +347,9 @@ INSERT INTO comptebanque (no_comptebanque, no_banque, nom, domiciliation) VALUES
 -- Une vente du 2 décembre 2026 (caisse 1) payée par chèque (50) et carte (30), à remettre en banque
 INSERT INTO reglement (no_reglement, type_reg, libelle, libellecourt, flag) VALUES (3276800, 'chq2', 'chèque', 'chq', 2621440)
 	ON CONFLICT DO NOTHING;
+-- et son compte, comme ceux des autres modes, que demande le journal des règlements de la journée clôturée (050)
+INSERT INTO cpt_compte (no_cpt_compte, compte, libelle, lien, sens, no_societe, no_reglement)
+	VALUES (3276800, '511200', 'chèques à encaisser', 5, 0, 16384, 3276800) ON CONFLICT DO NOTHING;
 INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (3276800, 16384, '2026-12-02', 1)
 	ON CONFLICT DO NOTHING;
 INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, typevente) VALUES (3276800, 3276800, 16385, 0)
