@@ -202,6 +202,38 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheDetailTabOfChem01CountsInEachStoreTheStockOfItsGeneralTab()
+        {
+            BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+            {
+                // CHEM-01 (3_demo.sql) clicked on: its stock taken over, its sale and its transfer from the demo store to the depot
+                TabForm Detail = Onglet("Detail", "327680");
+                FSMere Fiche = (FSMere)Detail.FindForm();
+                Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+                Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "83574784");
+                Modeles.AnnounceNewSelection();
+                BListView Stocks = Champ<BListView>(Detail, "browse2"), Prix = Champ<BListView>(Detail, "Browse1");
+                Func<string> Stock = () => Stocks.Items.Cast<BListViewItem>().Where(l => Convert.ToString(l.data[0].donnee) == "Stocks").Select(l => Stocks.Columns.Cast<BColumnHeader>()
+                    .Where(c => c.Text == "Total").Select(c => l.data[c.Index].formatText(c)).Single()).SingleOrDefault() + " " + (Prix.Items.Count == 0 ? "" : Prix.Columns.Cast<BColumnHeader>()
+                    .Where(c => c.Text == "P.A.M.P.").Select(c => Prix.Items[0].data[c.Index].formatText(c)).Single());
+                // read for every store (10), then each store chosen in the sheet's list once the last reading ended: the stock its « Général » gives
+                // (7 left at the store, 3 at the depot), at its average cost of 18
+                Func<string, bool> Lu = Attendu => !FenetresDeTest.Lit((ListeAvecBouton)Stocks) && System.Text.RegularExpressions.Regex.IsMatch(Stock(), "^" + Attendu + @" .*\b18[.,]00$");
+                Assert.True(FenetresDeTest.Pump(() => Lu("10")), "all: " + Stock());
+                ComboBox Magasins = (ComboBox)typeof(AvTextBox.AvChoixTous).GetField("comboChoix", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche.CurrentMagasin);
+                Fiche.CurrentMagasin.Checked = false;
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit((ListeAvecBouton)Stocks)));
+                foreach (string[] Magasin in new[] { new[] { "16384", "7" }, new[] { "83574784", "3" } })
+                {
+                    Magasins.SelectedIndex = Enumerable.Range(0, Magasins.Items.Count)
+                        .First(i => ((InfosReaders.InfosMagasin)Magasins.Items[i].GetType().GetField("Magasin").GetValue(Magasins.Items[i])).NoMagasin == Magasin[0]);
+                    Assert.True(FenetresDeTest.Pump(() => Lu(Magasin[1])), Magasin[0] + ": " + Stock());
+                }
+                Fiche.Close();
+            }), 20 * 16384L + 44, "chem01fs");
+        }
+
+        [Fact]
         public void TheSalesTabOpensTenTimesWithoutError()
         {
             BaseSetupTests.Connecte(Service =>

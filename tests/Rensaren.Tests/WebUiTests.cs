@@ -194,10 +194,10 @@ namespace Rensaren.Tests
                 Chromium.Cliquer("//span[@class='menu-title' and .='Fiche produits']");
                 // (it opens on the list's first product, a named one: CH100 blanc)
                 Navigateur.Attendre(() => Chromium.Visible("//div[contains(@class,'WPanelInfo') and .//div[div[@class='title']='Code modèle' and div[@class='value']='CH100'] and .//div[div[@class='title']='Coloris' and div[@class='value']='blanc']]"), "la première fiche");
-                // CHEM-01's two sales, the store's and the depot's, counted with their date
+                // CHEM-01's two sales, the store's and the depot's, counted with their date, and its stock taken over at each (11, 1)
                 Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CHEM-01']");
-                Grilles("chem-01", new[] { General, "magasin de démonstration|7|12.50 %|2.50||||||1|||3|126.00||18.00|45.00|03/11/2025",
-                    "dépôt de démonstration|3|25.00 %|2.50||||||1||3||54.00||18.00|45.00|03/11/2025", "Total|10|16.67 %|2.50||||||2||3|3|180.00||18.00|45.00|03/11/2025" });
+                Grilles("chem-01", new[] { General, "magasin de démonstration|7|12.50 %|2.50|||||11|1|||3|126.00||18.00|45.00|03/11/2025",
+                    "dépôt de démonstration|3|25.00 %|2.50|||||1|1||3||54.00||18.00|45.00|03/11/2025", "Total|10|16.67 %|2.50|||||12|2||3|3|180.00||18.00|45.00|03/11/2025" });
                 Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CH100' and span='Bleu']");
                 Grilles("le stock de ch100 bleu par magasin", new[] { General, "magasin de démonstration|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026",
                     "Total|20|20.00 %|3.33|3.33||10||25|5||||240.00||12.00|39.90|05/02/2026" });
@@ -248,7 +248,7 @@ namespace Rensaren.Tests
                 Onglet("Informations générales");
                 Grilles("ch100 bleu au dépôt", new[] { General, "Total|||||||||||||||||" });
                 Chromium.Cliquer("//div[contains(@class,'WSelectionList')]//li[span='CHEM-01']");
-                Grilles("chem-01 au dépôt", new[] { General, "dépôt de démonstration|3|25.00 %|2.50||||||1||3||54.00||18.00|45.00|03/11/2025", "Total|3|25.00 %|2.50||||||1||3||54.00||18.00|45.00|03/11/2025" });
+                Grilles("chem-01 au dépôt", new[] { General, "dépôt de démonstration|3|25.00 %|2.50|||||1|1||3||54.00||18.00|45.00|03/11/2025", "Total|3|25.00 %|2.50|||||1|1||3||54.00||18.00|45.00|03/11/2025" });
                 Onglet("Ventes");
                 Grilles("la vente de chem-01 au dépôt", new[] { "Date de vente|Magasin|Caisse|Ticket|Montant|Client|Vendeur|Quantité vendue|m",
                     "03/11/2025|dépôt de démonstration|1|1|45.00||MARTIN Claire|1|1", "Total||||45.00|||1|1" });

@@ -151,8 +151,8 @@ INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (91750400, 'taille 
 INSERT INTO modele (no_modele, no_grille_taille, code_modele, libelle) VALUES (91750400, 91750400, 'sac01', 'sac en toile') ON CONFLICT DO NOTHING;
 INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (91750400, 91750400, 'naturel') ON CONFLICT DO NOTHING;
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (91750400, 91750400, 'TU', 1) ON CONFLICT DO NOTHING;
-INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock)
-	VALUES (91750400, 91750400, 16384, 91750400, 30, 5) ON CONFLICT DO NOTHING;
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva)
+	VALUES (91750400, 91750400, 16384, 91750400, 30) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (91750400, '1000001', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_libtaille, no_critmod) VALUES (91750400, 91750400, 91750400) ON CONFLICT DO NOTHING;
 -- La sous-famille des frais de port que les transporteurs facturent (ligne de port de la vente d'un colis envoyé).
@@ -306,11 +306,12 @@ INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (83574784, 327680, 83574784, 'chem-01', 'chemise oxford');
 INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
--- Le stock d'avant le réassort : le transfert ci-dessous en sort 3 vers le dépôt (trigger dettra_stock) ; chaque article
--- compte sa vente du 11 mars (ci-dessous, au magasin et au dépôt) et en a la date, comme une vente les écrit.
+-- Chaque article compte sa vente du 11 mars (ci-dessous, au magasin et au dépôt), ôtée de son stock, et en a la date, comme une vente
+-- les écrit ; son stock d'avant le réassort vient de la reprise de stock de la veille (plus bas), et le transfert ci-dessous en sort 3
+-- du magasin vers le dépôt (trigger dettra_stock).
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa, pamp, pva, stock, qvt, premiere_date_vte, derniere_date_vte) VALUES
-	(83574784, 83574784, 16384, 83574784, 18, 18, 45, 10, 1, '2025-03-11', '2025-03-11'),
-	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, 0, 1, '2025-03-11', '2025-03-11');
+	(83574784, 83574784, 16384, 83574784, 18, 18, 45, -1, 1, '2025-03-11', '2025-03-11'),
+	(83591168, 83574784, 83574784, 83574784, 18, 18, 45, -1, 1, '2025-03-11', '2025-03-11');
 
 -- La chemise vendue le 10 mars est ce modèle, en taille M.
 UPDATE detvte SET no_critmod = 83574784, no_article = 83574784, maj = 2 WHERE no_detvte = 83574784;
@@ -407,7 +408,16 @@ INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (8192001, 'taille u
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (8192001, 8192001, 'TU', 1);
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (8192001, 327680, 8192001, 'veste-lin', 'veste en lin');
 INSERT INTO critmod (no_critmod, no_modele, libelle) VALUES (8192001, 8192001, 'écru');
-INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock, std, qvt) VALUES (8192001, 8192001, 16384, 8192001, 89, 7, 7, 2);
+INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pva, stock, qvt) VALUES (8192001, 8192001, 16384, 8192001, 89, -2, 2);
+-- Le stock repris des articles de démonstration qui n'ont pas de réception (RS, flag_type 136, comme celui de ts300 plus bas), la veille
+-- de la journée du 11 mars 2025, que detmvt_stock leur donne : chem-01 (11 au magasin, 1 au dépôt), la veste (9) et le sac (5)
+INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, code_ent, libelle, date_ent, flag_type, maj, date) VALUES
+	(8192001, 83574784, 16384, '16384', 'reprise de stock', '2025-03-10 09:00:00', 136, 2, '2025-03-10'),
+	(8192002, 83574784, 83574784, '32768', 'reprise de stock', '2025-03-10 09:00:00', 136, 2, '2025-03-10');
+INSERT INTO ligmvt (no_ligmvt, no_entmvt, no_critmod, code_ligne) VALUES
+	(8192001, 8192001, 83574784, '1'), (8192002, 8192001, 8192001, '2'), (8192003, 8192001, 91750400, '3'), (8192004, 8192002, 83574784, '1');
+INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa_hc, pa, pv) VALUES (8192001, 8192001, 83574784, 11, 18, 18, 45),
+	(8192002, 8192002, 8192001, 9, 0, 0, 89), (8192003, 8192003, 91750400, 5, 0, 0, 30), (8192004, 8192004, 83591168, 1, 18, 18, 45);
 
 -- Un fournisseur, sa marque et son référencier d'importation (tâche « Importations », 057/067)
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (8192001, 'Tissages du Nord');
