@@ -291,6 +291,28 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AStockSheetClosedWithItsAnalysesTabUnseenLeavesTheNextSheetsStoreChoiceWithoutError()
+        {
+            BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+            {
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                // Analyses › Fiche Stock, its models listed, « Fermer » on its first tab; opened again, « Tous les » magasins ticked
+                Func<FSMere> Ouvre = () =>
+                {
+                    FenetresDeTest.EntreeDuMenu(new PlugInfos(), "&Analyses|&Fiche Stock").Launch();
+                    FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+                    Assert.True(FenetresDeTest.Pump(() => Champ<Browse.Browse>(Fiche, "browse1").Items.Count > 0), "models");
+                    return Fiche;
+                };
+                Champ<Button>(Ouvre(), "vButtonClose").PerformClick();
+                FSMere Seconde = Ouvre();
+                Seconde.CurrentMagasin.Checked = true;
+                Seconde.Close();
+            }), 20 * 16384L + 44, "magasinsfs");
+        }
+
+        [Fact]
         public void TheLotsTabListsALotMadeInItsPlanUnderEachOfItsModels()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);

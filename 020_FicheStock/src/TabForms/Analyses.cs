@@ -19,6 +19,7 @@ namespace FicheStock.TabForms
             {
                 components.Dispose();
             }
+            FSMere.EvModificationDesMagasins -= new EventHandler(FSMere_EvModificationDesMagasins);
             base.Dispose(disposing);
         }
 
