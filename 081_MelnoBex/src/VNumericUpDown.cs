@@ -162,11 +162,12 @@ namespace MelnoBex
         }
 
         /// <summary>
-        /// Valide le texte tapé pour qu'il devienne la valeur du contrôle.
+        /// Valide le texte tapé pour qu'il devienne la valeur du contrôle. Rien de tapé, le texte reste tel quel : Mono, le réécrivant,
+        /// en perdait la sélection (« 115 » tapé sur « 15.00 » sélectionné donnait 11515.00 après un retour à la fenêtre).
         /// </summary>
         public void ForceSaisie()
         {
-            ValidateEditText();
+            if (UserEdit) ValidateEditText();
         }
 
         /// <summary>

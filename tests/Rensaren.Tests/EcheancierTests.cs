@@ -143,6 +143,32 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void FeesSelectedThenTypedOverOnComingBackToTheScheduleAreTheFeesTyped()
+        {
+            Rouvert(Ouvre =>
+            {
+                // « Frais » selected; the list's window activated, then the schedule's again (as a window manager does); 115 typed
+                // with the keys of the X server (to the window under the mouse) and « Avoir » clicked; « Valider »
+                SaisieEcheancier Fiche = Ouvre();
+                NumericUpDown Frais = ClientsTests.Champ<NumericUpDown>(Fiche, "vNumericUpDownFrais");
+                ClaviersTactilesTests.Active(Fiche.FindForm());
+                Frais.Focus();
+                Frais.Select(0, Frais.Text.Length);
+                ClaviersTactilesTests.Active(Application.OpenForms.OfType<ListeEcheanciers>().Single());
+                ClaviersTactilesTests.Active(Fiche.FindForm());
+                System.Drawing.Point Centre = Frais.PointToScreen(new System.Drawing.Point(Frais.Width / 2, Frais.Height / 2));
+                using (System.Diagnostics.Process Touches = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "mousemove " + Centre.X + " " + Centre.Y + " type 115") { UseShellExecute = false }))
+                    Assert.True(FenetresDeTest.Pump(() => Touches.HasExited));
+                FenetresDeTest.Clic(ClientsTests.Champ<Control>(Fiche, "schemaNumericUpDownAvoir"));
+                NumericUpDown Total = ClientsTests.Champ<NumericUpDown>(Fiche, "schemaNumericUpDownMontantTotal");
+                Assert.True(FenetresDeTest.Pump(() => Total.Text == "475.00"), Frais.Text + " " + Total.Text);
+                ClientsTests.Champ<Button>(Fiche.FindForm(), "vButtonOk").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.IsDisposed), "saved");
+                Assert.Equal("115.00 475.00", ClientsTests.Lire("SELECT round(frais, 2) || ' ' || (SELECT round(sum(somme), 2) FROM ligech WHERE no_entech = @n) FROM entech WHERE no_entech = @n", 16400L));
+            });
+        }
+
+        [Fact]
         public void NewScheduleSplitsTheTotalOverMonthEnds()
         {
             ManageEcheancier Echeancier = new ManageEcheancier("", null);
