@@ -282,6 +282,8 @@ namespace PlanAchat
 			Colonne(this.bListInfo2, this.bPGeneral = new Listes.BColumnHeader(), "% Général", 80, Listes.ColumnCasing.Pourcentage),
 			Colonne(this.bListInfo2, this.bPVariation = new Listes.BColumnHeader(), "% Variation", 80, Listes.ColumnCasing.Pourcentage)});
 			this.bListInfo2.Dock = System.Windows.Forms.DockStyle.Fill;
+			// _CalCulTailleBrowse ne laisse à chacune que l'en-tête et une ligne, sans zone de recherche
+			this.bListInfo1.FenetrePop = this.bListInfo2.FenetrePop = false;
 			this.bListInfo2.Name = "bListInfo2";
 			this.bListInfo2.ChangeVisibleHScrollbar += new System.EventHandler(this.bListInfo2_ChangeVisibleHScrollbar);
 			// 

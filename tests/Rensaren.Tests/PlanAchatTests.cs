@@ -81,20 +81,49 @@ namespace Rensaren.Tests
         [Xunit.Fact]
         public void APlanOpenedThreeTimesShowsItsTotalWholeEachTime()
         {
+            TroisFois((Saisie, Fois) =>
+            {
+                // « Total du plan » under « Sélection », as wide as it
+                Listes.BListView Total = (Listes.BListView)Saisie.Controls.Find("bListDonneeT", true)[0], Selection = (Listes.BListView)Saisie.Controls.Find("bListDonnee", true)[0];
+                System.Drawing.Point Bas = Total.PointToScreen(System.Drawing.Point.Empty), Haut = Selection.PointToScreen(System.Drawing.Point.Empty);
+                Xunit.Assert.True(Bas.X == Haut.X && Bas.Y > Haut.Y + Selection.Height && Total.Width == Selection.Width, Fois + ": " + Bas + " " + Total.Size + ", " + Haut + " " + Selection.Size);
+            });
+        }
+
+        [Xunit.Fact]
+        public void APlanOpenedThreeTimesShowsItsFiguresRowWholeEachTime()
+        {
+            TroisFois((Saisie, Fois) =>
+            {
+                // C.A., Remises… and % Marge…: each table's row whole in its body, under its header, clear of the other table
+                Listes.BListView[] Tables = System.Array.ConvertAll(new[] { "bListInfo1", "bListInfo2" }, n => (Listes.BListView)Saisie.Controls.Find(n, true)[0]);
+                foreach (Listes.BListView Table in Tables)
+                {
+                    System.Windows.Forms.Control Corps = (System.Windows.Forms.Control)typeof(Listes.BListView).GetField("bPanel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Table);
+                    int Entete = (int)typeof(Listes.BListView).GetMethod("_TailleEntete", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Table, null);
+                    System.Drawing.Rectangle Ligne = Corps.RectangleToScreen(new System.Drawing.Rectangle(0, Entete, Corps.ClientSize.Width, Table.Items[0].Height));
+                    Listes.BListView Autre = Tables[Table == Tables[0] ? 1 : 0];
+                    Xunit.Assert.True(Corps.ClientSize.Height >= Entete + Table.Items[0].Height && FenetresDeTest.EnVueEntier(Corps) && !Autre.RectangleToScreen(Autre.ClientRectangle).IntersectsWith(Ligne),
+                        Fois + ": " + Table.Name + " " + Corps.ClientSize + " for " + Entete + " + " + Table.Items[0].Height + ", row " + Ligne);
+                }
+            });
+        }
+
+        /// <summary>The demo plan opened three times by « Modifier » in Stock › Commandes › Plans d'achats, Voit checking each opening once read.</summary>
+        static void TroisFois(System.Action<SaisiePLan, int> Voit)
+        {
             GestionVteFenetresTests.Fenetres("plans", "0,1,2,214", NoProfil, "", () => EntreesDeMenuTests.SansErreur(() =>
             {
                 PlanDAchat Liste = GestionVteFenetresTests.Ouvre<PlanDAchat>(new PluginInfos(), "&Stock|&Commandes|&Plans d'achats");
                 GestionVteFenetresTests.Selectionne((Browse.Browse)Liste.Controls.Find("browse", true)[0], "11468800");
                 for (int Fois = 1; Fois <= 3; Fois++)
                 {
-                    // « Modifier », then « Total du plan » under « Sélection », as wide as it
                     ((System.Windows.Forms.Button)Liste.Controls.Find("vButtonModify", true)[0]).PerformClick();
                     SaisiePLan Saisie = null;
                     Xunit.Assert.True(FenetresDeTest.Pump(() => (Saisie = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<SaisiePLan>(Liste.OwnedForms))) != null));
-                    Listes.BListView Total = (Listes.BListView)Saisie.Controls.Find("bListDonneeT", true)[0], Selection = (Listes.BListView)Saisie.Controls.Find("bListDonnee", true)[0];
+                    Listes.BListView Total = (Listes.BListView)Saisie.Controls.Find("bListDonneeT", true)[0];
                     Xunit.Assert.True(FenetresDeTest.Pump(() => Total.Items.Count > 0 && EntreesDeMenuTests.Lue(Saisie)));
-                    System.Drawing.Point Bas = Total.PointToScreen(System.Drawing.Point.Empty), Haut = Selection.PointToScreen(System.Drawing.Point.Empty);
-                    Xunit.Assert.True(Bas.X == Haut.X && Bas.Y > Haut.Y + Selection.Height && Total.Width == Selection.Width, Fois + ": " + Bas + " " + Total.Size + ", " + Haut + " " + Selection.Size);
+                    Voit(Saisie, Fois);
                     Saisie.Close();
                 }
                 Liste.Close();
