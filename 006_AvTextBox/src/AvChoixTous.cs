@@ -129,7 +129,7 @@ namespace AvTextBox
 			this.comboChoix = new ComboBox();
 			this.SuspendLayout();
 			this.vCheckBoxTous.Location = new System.Drawing.Point(0, 2);
-			this.vCheckBoxTous.Size = new System.Drawing.Size(124, 17);
+			this.vCheckBoxTous.Size = new System.Drawing.Size(136, 17);
 			this.comboChoix.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.Controls.Add(this.vCheckBoxTous);
 			this.Controls.Add(this.comboChoix);

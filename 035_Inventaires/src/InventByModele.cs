@@ -198,7 +198,7 @@ ORDER BY lt.ordre");
 
                     int ordre = SqlDataResult.DataReader.GetInt32(0);
                     info_columnHeader0 = new BColumnHeader();
-                    info_columnHeader0.Width = 40;
+                    info_columnHeader0.Width = 60;
                     info_columnHeader0.Text = SqlDataResult.DataReader.GetString(1).ToUpper();
                     info_columnHeader0.ColAlign = ContentAlignment.MiddleRight;
 

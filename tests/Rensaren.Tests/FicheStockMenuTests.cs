@@ -345,6 +345,33 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheStockSheetShowsItsStoreBoxAndTheInventoryValuesOfItsModelWhole()
+        {
+            BaseSetupTests.Connecte(Service => FenetresDeTest.Modules(Gestionnaire => EntreesDeMenuTests.SansErreur(() =>
+            {
+                // Analyses › Fiche Stock: « Tous les magasins » beside its box (Mono's box takes 15 px and pads the text by 4, else wraps it)
+                SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                Gestionnaire.GetPluginEntry(typeof(FSMere)).Launch();
+                FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+                CheckBox Tous = EntreesDeMenuTests.Tous(Fiche.CurrentMagasin).OfType<CheckBox>().Single();
+                Assert.True(FenetresDeTest.EnVueEntier(Tous) && TextRenderer.MeasureText(Tous.Text, Tous.Font).Width + 19 <= Tous.Width, Tous.Text + " " + Tous.Bounds);
+                // ch100 blanc (3_demo.sql's inventory) clicked, « Inventaires »: each cell's text within its column, its stock worth 60.00 in S and 90.00 in M
+                Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0), "models");
+                ConteneurTabForm Conteneur = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName);
+                Conteneur.SelectedIndex = Conteneur.TabForms.IndexOf(Conteneur.TabForms.OfType<Inventaires.InventByModele>().Single());
+                Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "278528");
+                Modeles.AnnounceNewSelection();
+                ListeAvecBouton Liste = Champ<ListeAvecBouton>(Conteneur.TabForms.OfType<Inventaires.InventByModele>().Single(), "listeAvecBouton1");
+                Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && !FenetresDeTest.Lit(Liste)), "inventory");
+                Assert.Matches(@"60[.,]00.*90[.,]00", string.Join(" ", Liste.Items.Cast<BListViewItem>().Single(l => Convert.ToString(l.data[0].donnee) == "Valeur du stock").data.Skip(1).Select(d => Convert.ToString(d.donnee))));
+                Assert.Empty(Liste.Columns.Cast<BColumnHeader>().SelectMany(c => Liste.Items.Cast<BListViewItem>().Select(l => l.data[c.Index].formatText(c))
+                    .Where(t => TextRenderer.MeasureText(t, c.ColFont).Width > c.Width).Select(t => t + " in " + c.Text + " " + c.Width)));
+                Fiche.Close();
+            }), new PlugInfos(), new Inventaires.PlugInfos()), 20 * 16384L + 45, "inventairesfs");
+        }
+
+        [Fact]
         public void TheLotsTabListsALotMadeInItsPlanUnderEachOfItsModels()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
