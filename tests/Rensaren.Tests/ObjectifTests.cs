@@ -186,7 +186,8 @@ namespace Rensaren.Tests
             }
         }
 
-        /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025 (or Jour's month).</summary>
+        /// <summary>Opens the store objectives as the plug-in's menu entry does, on the demo store and March 2025 (or Jour's month), its
+        /// readings over (the tools group left open reads its stores as the window opens, its input blocked meanwhile).</summary>
         static SaisieObjectifs Ouvre(DateTime? Jour = null)
         {
             DateTime Mois = Jour.HasValue ? Jour.Value.AddDays(1 - Jour.Value.Day) : new DateTime(2025, 3, 1);
@@ -199,7 +200,7 @@ namespace Rensaren.Tests
             Champ<AvDate>(Saisie, "avDate").Date = Mois;
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
             Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count > 0 && Liste.GetChampDeReference(0) == Mois));
-            Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste)));
+            Assert.True(FenetresDeTest.Pump(() => FenetresDeTest.EnVue(Liste) && EntreesDeMenuTests.Lue(Saisie)));
             return Saisie;
         }
 
