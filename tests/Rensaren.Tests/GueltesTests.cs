@@ -87,7 +87,7 @@ namespace Rensaren.Tests
                     ((Button)Liste.Controls.Find("vButtonCreate", true)[0]).PerformClick();
                     Gueltes.DefinePlan Plan = EntreesDeMenuTests.Trouve<Gueltes.DefinePlan>(null);
                     Func<string, Control> Champ = Nom => Plan.Controls.Find(Nom, true)[0];
-                    Champ("vTextBoxGuelteName").Text = "plan h5";
+                    Champ("vTextBoxGuelteName").Text = "plan des remises";
                     ((ObnoTor.AvDate)Champ("avDateDebut")).Date = new DateTime(2025, 3, 12);
                     ((ObnoTor.AvDateNull)Champ("avDateFin")).IsUsed = true;
                     ((ObnoTor.AvDateNull)Champ("avDateFin")).Date = new DateTime(2025, 3, 12);
@@ -108,15 +108,15 @@ namespace Rensaren.Tests
                     Args.ReportOptions.FTP_URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
                     Args.ReportOptions.RenderCultureCode = "fr-FR";
                     string Message = OptionsDesTachesTests.Lance(Service, typeof(CronTaskGueltesResults), Args.ToXml());
-                    string Pdf = Path.Combine(Dossier, "Rapport intéressements «plan h5».pdf");
+                    string Pdf = Path.Combine(Dossier, "Rapport intéressements «plan des remises».pdf");
                     Assert.True(File.Exists(Pdf), Message);
                     Texte = FenetresDeTest.TexteDuPdf(File.ReadAllBytes(Pdf));
                 }, "plan de gueltes"));
             }
             finally
             {
-                BaseSetupTests.Sql("DELETE FROM palierguelte WHERE no_planguelte IN (SELECT no_planguelte FROM planguelte WHERE libelle = 'plan h5');" +
-                    "DELETE FROM planguelte WHERE libelle = 'plan h5'; DELETE FROM detvte WHERE no_detvte IN (1933319, 1933320, 1933321);" +
+                BaseSetupTests.Sql("DELETE FROM palierguelte WHERE no_planguelte IN (SELECT no_planguelte FROM planguelte WHERE libelle = 'plan des remises');" +
+                    "DELETE FROM planguelte WHERE libelle = 'plan des remises'; DELETE FROM detvte WHERE no_detvte IN (1933319, 1933320, 1933321);" +
                     "DELETE FROM ligvte WHERE no_entvte = 1933318; DELETE FROM entvte WHERE no_entvte = 1933318");
                 Directory.Delete(Dossier, true);
             }
@@ -124,18 +124,13 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void APlanIgnoringDiscountedSalesLeavesThemOutOfItsResults()
+        public void APlanIgnoringDiscountedOrMarkedDownSalesLeavesThemOutOfItsResults()
         {
             string Texte = Resultats("vCheckBoxOptVteRemise");
             Assert.DoesNotContain("1933319", Texte);
             Assert.Matches(@"1933320\s+29[.,]90\s+5[.,]00", Texte);
             Assert.Matches(@"1933321\s+39[.,]90\s+5[.,]00", Texte);
-        }
-
-        [Fact]
-        public void APlanIgnoringMarkedDownSalesLeavesThemOutOfItsResults()
-        {
-            string Texte = Resultats("vCheckBoxOptVteSolde");
+            Texte = Resultats("vCheckBoxOptVteSolde");
             Assert.DoesNotContain("1933320", Texte);
             Assert.Matches(@"1933319\s+34[.,]90\s+5[.,]00", Texte);
             Assert.Matches(@"1933321\s+39[.,]90\s+5[.,]00", Texte);
