@@ -576,7 +576,10 @@ namespace Browse
 			{
 				object[] t = Tailles.Find(x => x[2] != null && Convert.ToString(x[2]) == i.ToString());
 				BrowseColumnHeader col = new BrowseColumnHeader();
-				col.FormatChamp = FormatChamp;
+				// De la largeur des tailles de l'utilisateur (TailleDefaut, comme ListeAvecBouton.ColonnesDeGrille) ; une position que
+				// la grille n'a pas garde le format propre d'une colonne (Style), qui n'écrit aucun nombre : le 0 qu'un crochet y met ne s'y dessine pas
+				col.Width = col.SauvWidth = Parametre.CurrentUser.Params.Comportement.TailleDefaut;
+				if (t != null) col.FormatChamp = FormatChamp;
 				col.AutoTotal = true;
 				if (AvantAddColonneTaille != null)
 					AvantAddColonneTaille(this, new BrowseEventColonnneTaille(col));

@@ -220,6 +220,10 @@ namespace Rensaren.Tests
                 // (7 left at the store, 3 at the depot), at its average cost of 18
                 Func<string, bool> Lu = Attendu => !FenetresDeTest.Lit((ListeAvecBouton)Stocks) && System.Text.RegularExpressions.Regex.IsMatch(Stock(), "^" + Attendu + @" .*\b18[.,]00$");
                 Assert.True(FenetresDeTest.Pump(() => Lu("10")), "all: " + Stock());
+                // its size columns as wide as the user's size columns (TailleDefaut), and the positions its grid lacks (all but m's) show nothing
+                BColumnHeader[] Tailles = Stocks.Columns.Cast<BColumnHeader>().Skip(2).ToArray();
+                Assert.Equal(new[] { "m " + Parametre.CurrentUser.Params.Comportement.TailleDefaut }, Tailles.Where(c => !c.NonVisible).Select(c => c.Text + " " + c.Width));
+                Assert.Empty(Tailles.Where(c => c.NonVisible).SelectMany(c => Stocks.Items.Cast<BListViewItem>().Select(l => l.data[c.Index].formatText(c))).Where(t => t != ""));
                 ComboBox Magasins = (ComboBox)typeof(AvTextBox.AvChoixTous).GetField("comboChoix", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fiche.CurrentMagasin);
                 Fiche.CurrentMagasin.Checked = false;
                 Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit((ListeAvecBouton)Stocks)));
