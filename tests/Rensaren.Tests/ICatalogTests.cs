@@ -358,7 +358,10 @@ namespace Rensaren.Tests
             return Colis;
         }
 
-        /// <summary>The parcel NoColis of the order NoCde sent from « Gestion des colis internet » (its « Bon livraison » shown first if Bon): the order then in the state Etat, the parcel off the list.</summary>
+        /// <summary>
+        /// The parcel NoColis of the order NoCde sent from « Gestion des colis internet » (its « Bon livraison » shown first if Bon), its invoice
+        /// shown if the user's settings say so (AutoGenerateFacture): the order then in the state Etat, the parcel off the list.
+        /// </summary>
         private static void Envoie(MainMenu Menu, object NoCde, string NoColis, string Etat, bool Bon = false)
         {
             Entree(Menu, "Ventes", "Gestion des colis internet").PerformClick();
@@ -373,7 +376,12 @@ namespace Rensaren.Tests
             }
             Button Envoyer = Champ<Button>(Envoi, "vButtonEnvoyer");
             Assert.True(Envoyer.Enabled, "Envoyer");
-            Envoyer.PerformClick();
+            if (Parametre.CurrentUser.Params.GetBool("AutoGenerateFacture"))
+            {
+                string Erreur;
+                Assert.True(FenetresDeTest.PdfDeLApercu(Envoyer.PerformClick, out Erreur) != null && Erreur == "", "invoice " + Erreur);
+            }
+            else Envoyer.PerformClick();
             Assert.True(FenetresDeTest.Pump(() => Lire("SELECT etat FROM si_entcdecli WHERE no_si_entcdecli = @c", "@c", NoCde) == Etat, 30000), "order state " + Etat);
             Assert.True(FenetresDeTest.Pump(() => Ligne(ListeColis, NoColis) < 0 && !FenetresDeTest.Lit(ListeColis)), "parcel sent");
             Envoi.Close();
@@ -404,10 +412,10 @@ namespace Rensaren.Tests
             {
                 BackOffice((Principale, Menu) =>
                 {
-                    // The editions' and the sales' settings (stock updated) and the fonts, as after the login
-                    BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin(), new Ventes.PluginParametrage());
+                    // The editions', the sales' and the web orders' settings (stock updated, invoice on sending) and the fonts, as after the login
+                    BehindLicence.ReglagesDuLogin(new VReport.ParametresPlugin(), new Ventes.PluginParametrage(), new sydaZo.Importation.PluginImport());
                     VReport.Renderer.PolicesDejaVu.Installe();
-                    // « Bon livraison » on DEMO-1, then « Envoyer »: its sale, the deposit it takes back and the stock; the list read again after
+                    // « Bon livraison » on DEMO-1, then « Envoyer » (its invoice shown): its sale, the deposit it takes back and the stock; the list read again after
                     Envoie(Menu, 91750400, "91750400", "30", true);
                     Assert.Equal("30.0000 393216", Lire("SELECT string_agg(m.rg || ' ' || m.no_reglement, ', ' ORDER BY m.rg) FROM si_colis AS c JOIN modreg AS m ON m.no_ligvte = c.no_ligvte WHERE c.no_si_colis = 91750400"));
                     Assert.Equal("4 1", Lire("SELECT stock || ' ' || qvt FROM article WHERE no_article = 91750400"));
