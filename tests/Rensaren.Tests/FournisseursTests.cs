@@ -175,7 +175,11 @@ namespace Rensaren.Tests
                     .SelectMany(c => c.TabForms.Cast<object>()).OfType<BaseSetup.GestionFournisseurs>().FirstOrDefault()) != null), "tab");
                 ((TabControl)Onglet.Parent.Parent).SelectedTab = (TabPage)Onglet.Parent;
                 Browse.Browse Fournisseurs = Champ<Browse.Browse>(Onglet, "browse");
+                // read twice as the record opens (its data loaded, then its window's Load): a row chosen before the second
+                // reading ends is no longer chosen after it, so the user's choice comes once both are over
                 Assert.True(FenetresDeTest.Pump(() => Liste(Fournisseurs, "tissages du nord") && !FenetresDeTest.Lit(Fournisseurs)), "supplier listed");
+                FenetresDeTest.Pump(300);
+                Assert.True(FenetresDeTest.Pump(() => !FenetresDeTest.Lit(Fournisseurs)), "supplier listed");
                 Fournisseurs.Selected = 0;
                 Button Retirer = Champ<Button>(Onglet, "vButtonRetirer");
                 Assert.True(FenetresDeTest.Pump(() => Retirer.CanSelect), "Retirer");

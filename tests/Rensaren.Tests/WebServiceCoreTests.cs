@@ -24,10 +24,15 @@ namespace Rensaren.Tests
         readonly Thread _Runner;
         readonly WebServiceHost _Service;
 
+        /// <summary>One generator for every call: two made in the same tick start alike (the same port twice, HTTP and HTTPS).</summary>
+        private static readonly Random Hasard = new Random();
+
         /// <summary>A free port below 32768 (the replication service's ListenPort is a short).</summary>
         internal static int FreePort()
         {
-            for (int candidate = 20000 + new Random().Next(10000); ; candidate++)
+            int Depart;
+            lock (Hasard) Depart = 20000 + Hasard.Next(10000);
+            for (int candidate = Depart; ; candidate++)
             {
                 TcpListener probe = new TcpListener(IPAddress.Loopback, candidate);
                 try { probe.Start(); return candidate; }
