@@ -56,7 +56,6 @@ namespace Rensaren.Tests
             Config.WebConfig.BindTo = new string[] { "127.0.0.1" };
             Config.WebConfig.Port = WebServiceCoreTests.FreePort();
             Config.WebConfig.PortSSL = WebServiceCoreTests.FreePort();
-            Config.WebConfig.MaxConcurrentRequests = 4;
             Config.RepServiceAddress = "127.0.0.1:" + Service.Port;
             Config.CacheDir = Path.Combine(Dossier, "cache");
             Directory.CreateDirectory(Dossier);
