@@ -136,5 +136,34 @@ namespace Rensaren.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ThePhotosOfAListAskedAtOnceAreAllServed()
+        {
+            string Dossier = Path.Combine(Path.GetTempPath(), "wareports-" + Guid.NewGuid().ToString("N"));
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                WebServiceHost Web = Demarrer(Service, Dossier);
+                try
+                {
+                    // A list's models each ask their sequence's thumbnail as a browser does, side by side; sequences without a photo share
+                    // the generic picture, written once in the cache
+                    int[] Codes = System.Linq.Enumerable.ToArray(System.Linq.ParallelEnumerable.Select(System.Linq.ParallelEnumerable.WithDegreeOfParallelism(
+                        System.Linq.ParallelEnumerable.Range(1, 16), 16), i =>
+                    {
+                        int Code;
+                        string Cookie = null;
+                        Get(Web.WebServiceConfiguration.WebConfig.Port, "/core/photo?type=thumb&isDiapo=vrai&id=" + i, ref Cookie, out Code);
+                        return Code;
+                    }));
+                    Assert.All(Codes, c => Assert.Equal(200, c));
+                }
+                finally
+                {
+                    Web.Stop(true, 5);
+                    Directory.Delete(Dossier, true);
+                }
+            }
+        }
     }
 }

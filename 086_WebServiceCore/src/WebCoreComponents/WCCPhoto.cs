@@ -11,6 +11,9 @@ namespace WebServiceCore.WebCoreComponents
 {
     class WCCPhoto : WebCoreComponent
     {
+        /// <summary>Un seul fichier du cache écrit à la fois : des requêtes simultanées de la même photo l'écrivaient ensemble</summary>
+        private static readonly object _CacheSync = new object();
+
         #region Config
         protected override string GetPath()
         {
@@ -84,6 +87,7 @@ namespace WebServiceCore.WebCoreComponents
                 else
                     finaleCachedName = string.Format(cachedName, size);
 
+                lock (_CacheSync)
                 if (!File.Exists(finaleCachedName))
                 {
                     if (!File.Exists(string.Format(cachedName, "original")))
