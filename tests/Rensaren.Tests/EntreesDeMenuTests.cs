@@ -164,8 +164,11 @@ namespace Rensaren.Tests
                 // The windows their callers open, with their explanation lines (the stores' certificates chooser built
                 // only: it reads its list from the licences' site)
                 new Parametrage.Replication.StoreCertificatesChooser().Dispose();
+                // (« C.A. par rayon… » built only: its Load reads the till's choice that its menu entry gives, as
+                // VentesCaisseTests opens it; shown bare, its Load failed and the window stayed in Application.OpenForms)
+                new Ventes.Statistiques.AnalyseRFS().Dispose();
                 foreach (Form Fenetre in new Form[] { new DocsVideo.Windoc(), new Inventaires.PreparationDemarree(), Interne("Inventaires.SaisieDecote"),
-                    new Parametrage.ExportTheme(), Interne("Parametrage.ThemeAccept"), new Ventes.Statistiques.AnalyseRFS() })
+                    new Parametrage.ExportTheme(), Interne("Parametrage.ThemeAccept") })
                     SansErreur(() =>
                     {
                         Fenetre.Show();
