@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
@@ -137,33 +138,38 @@ namespace Rensaren.Tests
             }
         }
 
-        [Fact]
-        public void ThePhotosOfAListAskedAtOnceAreAllServed()
+        /// <summary>Test run on the web service (Demarrer, its cache in a folder of its own), stopped and its folder deleted after</summary>
+        internal static void AvecLeServiceWeb(Action<WebServiceHost> Test)
         {
             string Dossier = Path.Combine(Path.GetTempPath(), "wareports-" + Guid.NewGuid().ToString("N"));
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
                 WebServiceHost Web = Demarrer(Service, Dossier);
-                try
-                {
-                    // A list's models each ask their sequence's thumbnail as a browser does, side by side; sequences without a photo share
-                    // the generic picture, written once in the cache
-                    int[] Codes = System.Linq.Enumerable.ToArray(System.Linq.ParallelEnumerable.Select(System.Linq.ParallelEnumerable.WithDegreeOfParallelism(
-                        System.Linq.ParallelEnumerable.Range(1, 16), 16), i =>
-                    {
-                        int Code;
-                        string Cookie = null;
-                        Get(Web.WebServiceConfiguration.WebConfig.Port, "/core/photo?type=thumb&isDiapo=vrai&id=" + i, ref Cookie, out Code);
-                        return Code;
-                    }));
-                    Assert.All(Codes, c => Assert.Equal(200, c));
-                }
+                try { Test(Web); }
                 finally
                 {
                     Web.Stop(true, 5);
                     Directory.Delete(Dossier, true);
                 }
             }
+        }
+
+        [Fact]
+        public void ThePhotosOfAListAskedAtOnceAreAllServed()
+        {
+            AvecLeServiceWeb(Web =>
+            {
+                // A list's models each ask their sequence's thumbnail as a browser does, side by side; sequences without a photo share
+                // the generic picture, written once in the cache
+                int[] Codes = ParallelEnumerable.Range(1, 16).WithDegreeOfParallelism(16).Select(i =>
+                {
+                    int Code;
+                    string Cookie = null;
+                    Get(Web.WebServiceConfiguration.WebConfig.Port, "/core/photo?type=thumb&isDiapo=vrai&id=" + i, ref Cookie, out Code);
+                    return Code;
+                }).ToArray();
+                Assert.All(Codes, c => Assert.Equal(200, c));
+            });
         }
     }
 }

@@ -147,21 +147,11 @@ namespace Rensaren.Tests
         /// <summary>Test run with a browser of its own on the web service linked to a replication service behind the licence check.</summary>
         static void DansLeNavigateur(Action<Navigateur, WebServiceHost> Test)
         {
-            string Dossier = Path.Combine(Path.GetTempPath(), "webui-" + Guid.NewGuid().ToString("N"));
-            using (BehindLicence.Service Service = BehindLicence.Start())
+            WaReportsTests.AvecLeServiceWeb(Web =>
             {
-                WebServiceHost Web = WaReportsTests.Demarrer(Service, Dossier);
-                try
-                {
-                    using (Navigateur Chromium = new Navigateur())
-                        Test(Chromium, Web);
-                }
-                finally
-                {
-                    Web.Stop(true, 5);
-                    Directory.Delete(Dossier, true);
-                }
-            }
+                using (Navigateur Chromium = new Navigateur())
+                    Test(Chromium, Web);
+            });
         }
 
         [Fact]
