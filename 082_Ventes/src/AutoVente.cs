@@ -172,7 +172,7 @@ namespace Ventes
             Ligne.data[_cPVU.Index].donnee = DetVte.PV;
             Ligne.data[_cPVT.Index].donnee = DetVte.PVT;
             Ligne.data[_cPVTHS.Index].donnee = DetVte.PVHS;
-            Ligne.data[_cStock.Index].donnee = DetVte.Article.Stock;
+            Ligne.data[_cStock.Index].donnee = _Vente.StockRestant(DetVte);
             Ligne.data[_cStatut.Index].donnee = new object[] { DetVte.Statut };
             Ligne.data[_cDefectueux.Index].donnee = new object[] { DetVte.Defectueux ? CarteDefaut.Oui : CarteDefaut.Non };
             Ligne.data[_cPVTTC.Index].donnee = DetVte.PVTTC_Theo;

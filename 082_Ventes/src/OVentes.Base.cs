@@ -534,6 +534,15 @@ namespace Ventes
         }
 
         /// <summary>
+        /// Le stock restant de l'article d'une ligne, celui que la colonne « Stock » de la caisse montre.
+        /// </summary>
+        internal int StockRestant(TDetVte DetVte)
+        {
+            int Reste;
+            return _DicStock.TryGetValue(DetVte.Article.No_Interne, out Reste) ? Reste : DetVte.Article.Stock;
+        }
+
+        /// <summary>
         /// Supprime du débit la ligne choisie.
         /// </summary>
         private void SuppressionDetVte()

@@ -325,6 +325,7 @@ namespace Ventes
             // then revalidated before the card bonus is recomputed, because the card calculation
             // works on prices that already carry promotions.
             det.QT_Vte = facteur;
+            _Action(_DebitEncours.DetVtes);
             _FenetreVente.ValeurRecherche = "";
             _Promo.ValidePromo();
             _CalCulCarte();

@@ -274,56 +274,65 @@ namespace Rensaren.Tests
                 BaseSetupTests.Connecte(Service => FenetresDeTest.Modules(Gestionnaire => EntreesDeMenuTests.SansErreur(() =>
                 {
                     // Analyses › Fiche Stock, ch100 blanc (its photo slideshow) chosen, « Modifier »
-                    Filters.FilterComponent.ReconstructBuildinCategories();
-                    SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
-                    Gestionnaire.GetPluginEntry(typeof(FSMere)).Launch();
-                    FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
-                    Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
-                    Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
+                    FSMere Fiche;
+                    Browse.Browse Modeles = FicheStock(Gestionnaire, out Fiche);
                     Modeles.Selected = Enumerable.Range(0, Modeles.Items.Count).First(i => Convert.ToString(Modeles.GetChampDeReference(i)) == "278528");
-                    ParamModeleModif Modele = null;
-                    Func<BListView> Ouvre = () =>
-                    {
-                        Champ<Button>(Fiche, "vButtonModele").PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => (Modele = Application.OpenForms.OfType<ParamModeleModif>().FirstOrDefault()) != null && Modele.LoadedAddons != null), "record");
-                        BListView Liste = (BListView)Modele.Controls.Find("browseCriteres", true).Single();
-                        Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1 && EntreesDeMenuTests.Lue(Modele)), "colours");
-                        return Liste;
-                    };
-                    // Its colour on its page Modèle, with neither collection nor season; the web site's tabs, its publication listed; the colour's slideshow
-                    BListView Criteres = Ouvre();
+                    ParamModeleModif Modele;
+                    // Its colour on its page Modèle; the web site's tabs, its publication listed; the colour's slideshow
+                    BListView Criteres = FicheDuModele(Fiche, out Modele);
                     Assert.Equal("blanc", Convert.ToString(Criteres.Items[0].data[0].donnee));
                     BaseSetupMenuTests.Lisible(Modele);
                     Browse.Browse Sites = (Browse.Browse)Champ<ConteneurTabForm>(Modele, "vContainerModele").TabForms.OfType<iCatalog.PluginsBaseSetup.Modele>().Single().Controls.Find("browseSiteInternet", true).Single();
                     Assert.True(FenetresDeTest.Pump(() => Sites.Items.Count == 1 && Convert.ToString(Sites.Items[0].data[1].donnee) == "chemise en ligne"), "published");
                     Assert.Single(Champ<ConteneurTabForm>(Modele, "vContainerInfoComp").TabForms.OfType<iCatalog.PluginsBaseSetup.Critmod>());
                     Assert.Equal("278528", EntreesDeMenuTests.Tous(Modele).OfType<FicheStock.Modele.BlockPhoto>().Single().No_SequencePhoto);
-                    // Its collection and season chosen in their cells, « Valider »
-                    foreach (int Colonne in new[] { 5, 6 })
+                    // Another collection and season chosen in their cells, « Valider »
+                    foreach (Tuple<int, string, string> Choix in new[] { Tuple.Create(5, "printemps 2025", "83574784"), Tuple.Create(6, "été 2027", "8192001") })
                     {
-                        Criteres.EditCase(0, Colonne);
+                        Criteres.EditCase(0, Choix.Item1);
                         FenetresDeTest.Pump(300);
-                        Criteres.ControlSaisies[Colonne].Donnee = new object[] { "été 2026", "327680" };
+                        Criteres.ControlSaisies[Choix.Item1].Donnee = new object[] { Choix.Item2, Choix.Item3 };
                         Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Criteres, new object[] { EventArgsEdit.SensValidation.Aucun }));
-                        Assert.Equal("Été 2026", Criteres.Items[0].data[Colonne].formatText(Criteres.Columns[Colonne]));
                     }
                     // (once its readings are over: the window takes no input during them)
                     Assert.True(FenetresDeTest.Pump(() => EntreesDeMenuTests.Lue(Modele)), "read");
                     Champ<Button>(Modele, "vValider").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Modele.IsDisposed, 20000), "closed");
-                    Assert.Equal("327680 327680", Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT no_collection || ' ' || no_saison FROM critmod WHERE no_critmod = 278528")));
+                    Assert.Equal("83574784 8192001", Convert.ToString(BaseLocale.Lire(SGBDM.ListeConnexions, "SELECT no_collection || ' ' || no_saison FROM critmod WHERE no_critmod = 278528")));
                     // Opened again, the colour shows them
-                    Criteres = Ouvre();
-                    Assert.Equal(new[] { "Été 2026", "Été 2026" }, new[] { 5, 6 }.Select(i => Criteres.Items[0].data[i].formatText(Criteres.Columns[i])));
+                    Criteres = FicheDuModele(Fiche, out Modele);
+                    Assert.Equal(new[] { "Printemps 2025", "Été 2027" }, new[] { 5, 6 }.Select(i => Criteres.Items[0].data[i].formatText(Criteres.Columns[i])));
                     Modele.Close();
                     Fiche.Close();
                 }), new PlugInfos(), new iCatalog.PluginInfos()), 20 * 16384L + 43, "modelefs", IOLicence.IOLicenceOptions.OptionSiteInternet);
             }
             finally
             {
-                BaseSetupTests.Sql("UPDATE critmod SET no_collection = NULL, no_saison = NULL WHERE no_critmod = 278528");
+                BaseSetupTests.Sql("UPDATE critmod SET no_collection = 327680, no_saison = 327680 WHERE no_critmod = 278528");
                 BaseSetupTests.Sql("DELETE FROM si_modele WHERE no_si_modele = @p0", 20 * 16384L + 43);
             }
+        }
+
+        [Fact]
+        public void EveryDemoModelsRecordOpenedFromTheStockSheetIsSavedUnchangedByValider()
+        {
+            BaseSetupTests.Connecte(Service => FenetresDeTest.Modules(Gestionnaire => EntreesDeMenuTests.SansErreur(() =>
+            {
+                FSMere Fiche;
+                Browse.Browse Modeles = FicheStock(Gestionnaire, out Fiche);
+                string[] Listees = Enumerable.Range(0, Modeles.Items.Count).Select(i => Convert.ToString(Modeles.GetChampDeReference(i))).ToArray();
+                // Each demo colour chosen, « Modifier », « Valider » with nothing changed, twice: the record closes
+                string[] Couleurs = { "327680", "278528", "180224", "16384001", "4915200", "83574784", "8192001", "91750400" };
+                foreach (string Couleur in Couleurs.Concat(Couleurs))
+                {
+                    Modeles.Selected = Array.IndexOf(Listees, Couleur);
+                    ParamModeleModif Modele;
+                    FicheDuModele(Fiche, out Modele);
+                    Champ<Button>(Modele, "vValider").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Modele.IsDisposed, 20000), "saved " + Couleur);
+                }
+                Fiche.Close();
+            }), new PlugInfos()), 20 * 16384L + 44, "modelesfs");
         }
 
         [Fact]
@@ -404,6 +413,30 @@ namespace Rensaren.Tests
             {
                 BaseSetupTests.Sql(LotTests.SansPlanDeLots(Libelle));
             }
+        }
+
+        /// <summary>Analyses › Fiche Stock as its entry opens it (Fiche), once its list of models, given back, was read.</summary>
+        static Browse.Browse FicheStock(PluginManager Gestionnaire, out FSMere Fiche)
+        {
+            Filters.FilterComponent.ReconstructBuildinCategories();
+            SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+            Gestionnaire.GetPluginEntry(typeof(FSMere)).Launch();
+            Fiche = Application.OpenForms.OfType<FSMere>().Single();
+            Browse.Browse Modeles = Champ<Browse.Browse>(Fiche, "browse1");
+            Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count > 0 && !FenetresDeTest.Lit(Modeles)), "models");
+            return Modeles;
+        }
+
+        /// <summary>« Modifier » of the stock sheet: the record of the chosen model (Modele), once read; its one colour's grid is given back.</summary>
+        static BListView FicheDuModele(FSMere Fiche, out ParamModeleModif Modele)
+        {
+            Champ<Button>(Fiche, "vButtonModele").PerformClick();
+            ParamModeleModif Ouvert = null;
+            Assert.True(FenetresDeTest.Pump(() => (Ouvert = Application.OpenForms.OfType<ParamModeleModif>().FirstOrDefault()) != null && Ouvert.LoadedAddons != null), "record");
+            BListView Liste = (BListView)Ouvert.Controls.Find("browseCriteres", true).Single();
+            Assert.True(FenetresDeTest.Pump(() => Liste.Items.Count == 1 && EntreesDeMenuTests.Lue(Ouvert)), "colours");
+            Modele = Ouvert;
+            return Liste;
         }
 
         /// <summary>The stock sheet as the menu opens it, on the tab named and the model (colour) given, once its list was read.</summary>

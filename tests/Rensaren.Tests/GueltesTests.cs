@@ -66,8 +66,9 @@ namespace Rensaren.Tests
         /// <summary>
         /// Ventes › Plans de Gueltes › Créer: a plan of the test's own on 12 March 2025, 5.00 for each sale, the box
         /// Case ticked, saved; its results as the service's task « Résultats des plans d'intéressements » sends them.
-        /// That day three sales of the test's own by the demo seller, one CH100 each: 1933319 with a till discount
-        /// of 5.00 (detvte.remise), 1933320 marked down to 29.90 (statutvte 2), 1933321 at its 39.90.
+        /// That day four sales of the test's own by the demo seller, one CH100 each: 1933319 with a card discount
+        /// of 5.00 (detvte.remise), 1933320 marked down to 29.90 (statutvte 2), 1933321 at its 39.90, 1933322 with 20 % typed
+        /// in the till's « Remise » cell (statutvte 3, as the till writes it).
         /// </summary>
         static string Resultats(string Case)
         {
@@ -75,10 +76,10 @@ namespace Rensaren.Tests
             Directory.CreateDirectory(Dossier);
             PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
             BaseSetupTests.Sql("INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (1933318, 16384, '2025-03-12', 1);" +
-                "INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur) VALUES (1933319, 1933318, 1, 83574784), (1933320, 1933318, 2, 83574784), (1933321, 1933318, 3, 83574784);" +
+                "INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur) VALUES (1933319, 1933318, 1, 83574784), (1933320, 1933318, 2, 83574784), (1933321, 1933318, 3, 83574784), (1933322, 1933318, 4, 83574784);" +
                 "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_article, qt_vte, pv, pvt, remise, statutvte, date_vte) VALUES " +
                 "(1933319, 1933319, 83574784, 327680, 1, 39.90, 39.90, 5, 0, '2025-03-12'), (1933320, 1933320, 83574784, 344064, 1, 39.90, 29.90, 0, 2, '2025-03-12'), " +
-                "(1933321, 1933321, 83574784, 360448, 1, 39.90, 39.90, 0, 0, '2025-03-12')");
+                "(1933321, 1933321, 83574784, 360448, 1, 39.90, 39.90, 0, 0, '2025-03-12'), (1933322, 1933322, 83574784, 344064, 1, 39.90, 31.92, 0, 3, '2025-03-12')");
             try
             {
                 BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
@@ -116,7 +117,7 @@ namespace Rensaren.Tests
             finally
             {
                 BaseSetupTests.Sql("DELETE FROM palierguelte WHERE no_planguelte IN (SELECT no_planguelte FROM planguelte WHERE libelle = 'plan des remises');" +
-                    "DELETE FROM planguelte WHERE libelle = 'plan des remises'; DELETE FROM detvte WHERE no_detvte IN (1933319, 1933320, 1933321);" +
+                    "DELETE FROM planguelte WHERE libelle = 'plan des remises'; DELETE FROM detvte WHERE no_detvte IN (1933319, 1933320, 1933321, 1933322);" +
                     "DELETE FROM ligvte WHERE no_entvte = 1933318; DELETE FROM entvte WHERE no_entvte = 1933318");
                 Directory.Delete(Dossier, true);
             }
@@ -128,11 +129,13 @@ namespace Rensaren.Tests
         {
             string Texte = Resultats("vCheckBoxOptVteRemise");
             Assert.DoesNotContain("1933319", Texte);
+            Assert.DoesNotContain("1933322", Texte);
             Assert.Matches(@"1933320\s+29[.,]90\s+5[.,]00", Texte);
             Assert.Matches(@"1933321\s+39[.,]90\s+5[.,]00", Texte);
             Texte = Resultats("vCheckBoxOptVteSolde");
             Assert.DoesNotContain("1933320", Texte);
             Assert.Matches(@"1933319\s+34[.,]90\s+5[.,]00", Texte);
+            Assert.Matches(@"1933322\s+31[.,]92\s+5[.,]00", Texte);
             Assert.Matches(@"1933321\s+39[.,]90\s+5[.,]00", Texte);
         }
     }

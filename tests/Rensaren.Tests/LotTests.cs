@@ -177,11 +177,11 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// A plan named Libelle made in the list's « Créer », tab « Modèles par lots »: a lot « duo » of CH100 bleu (a model without
-        /// category) and TS300 in the demo's size grid, at 50 in size S (and at PrixM in M, if given), once « Valider » saved it; the
-        /// plan's window is given back.
+        /// A plan named Libelle made in the list's « Créer », tab « Modèles par lots »: a lot « duo » of CH100 (a model without
+        /// category) in the colour Chemise, bleu by default, and TS300 in the demo's size grid, at 50 in size S (and at PrixM in M, if
+        /// given), once « Valider » saved it; the plan's window is given back.
         /// </summary>
-        internal static VForm LotDuo(VForm Lots, string Libelle, decimal PrixM = 0)
+        internal static VForm LotDuo(VForm Lots, string Libelle, decimal PrixM = 0, string Chemise = "327680")
         {
             VForm Saisie = Plan(Lots, "vButtonCreate");
             Champ<Control>(Saisie, "vLibelle").Text = Libelle;
@@ -191,11 +191,11 @@ namespace Rensaren.Tests
             Champ<AvTextBox.AvRechFile>(Saisie, "avGrille").Choix = "327680";
             Assert.True(FenetresDeTest.Pump(() => Modeles.Columns.Cast<BColumnHeader>().Count(c => c.Tag != null) == 3), "size grid");
             // Each model chosen in the search box, then « + »
-            foreach (string Critmod in new[] { "327680", "180224" })
+            foreach (string Critmod in new[] { Chemise, "180224" })
             {
                 ((AvTextBox.AvCritmod)V(Champ<Control>(Saisie, "avCritModSelect1"), "avCritmod")).Choix = Critmod;
                 Clique(Saisie, "vAddModele");
-                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count == (Critmod == "327680" ? 1 : 2)), "model " + Critmod);
+                Assert.True(FenetresDeTest.Pump(() => Modeles.Items.Count == (Critmod == Chemise ? 1 : 2)), "model " + Critmod);
             }
             // The lot's model: its code and labels; its categories and levels, labelled (the models share blank levels 1, 3 and 4, and
             // differ in the others), its label layout and taxes (they differ)
@@ -238,15 +238,15 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void ALotOfCH100AndTS300IsSavedThenReopenedByModifierChangedAndSavedAgain()
+        public void ALotOfCH100BlancAndTS300IsSavedThenReopenedByModifierChangedAndSavedAgain()
         {
             string Libelle = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
             // A profile of the test's own that may change the bundle plans (CSTRights.Lot_Read, Lot_Write)
             Fenetres("lots", "0,1,2,253,254", 990082128L, SansPlanDeLots(Libelle), () => EntreesDeMenuTests.SansErreur(() =>
             {
                 VForm Lots = Liste();
-                VForm Saisie = LotDuo(Lots, Libelle);
-                Assert.Equal("duo S 50 180224:327680,327680:327680", LotLu(Libelle));
+                VForm Saisie = LotDuo(Lots, Libelle, Chemise: "278528");
+                Assert.Equal("duo S 50 180224:327680,278528:327680", LotLu(Libelle));
                 // « Modifier » on the lot listed under the plan: its model's fields and its price read back
                 BrowseMem<GestionVte.Lot.DonneeSaisieQte> Prix = Modifier(Saisie);
                 GestionVte.Lot.ChampModele Fiche = Champ<GestionVte.Lot.ChampModele>(Saisie, "champModele1");
@@ -256,7 +256,7 @@ namespace Rensaren.Tests
                 FenetresDeTest.Saisit(Prix, Taille(Prix, "327680"), 5, 48m);
                 FenetresDeTest.Saisit(Prix, Taille(Prix, "344064"), 5, 52m);
                 Clique(Saisie, "vOk");
-                Assert.True(FenetresDeTest.Pump(() => LotLu(Libelle) == "duo S 48 180224:327680,327680:327680 | duo M 52 180224:344064,327680:344064" && Prix.Items.Count == 0, 30000), LotLu(Libelle));
+                Assert.True(FenetresDeTest.Pump(() => LotLu(Libelle) == "duo S 48 180224:327680,278528:327680 | duo M 52 180224:344064,278528:344064" && Prix.Items.Count == 0, 30000), LotLu(Libelle));
                 Saisie.Close();
                 Lots.Close();
             }));

@@ -62,7 +62,7 @@ namespace Rensaren.Tests
 
                         // « Filtres » : the collections, none but « été 2026 », Ok
                         Filtrer(Liste, Fenetre => Coche(Fenetre.Controls.OfType<ExtractionWindow.FiltersControl>().Single(), "Collections", "été 2026"));
-                        Assert.True(Listes(Modeles, 180224L, 327680L), "filtered: " + Modeles.Items.Count);
+                        Assert.True(Listes(Modeles, 180224L, 278528L, 327680L), "filtered: " + Modeles.Items.Count);
 
                         // « Modification massive des modèles » on the filtered list: season « été 2027 »
                         ComboBox Travaux = Travail.Controls.OfType<ComboBox>().Single();
@@ -71,13 +71,13 @@ namespace Rensaren.Tests
                         FicheStock.Masse.ModificationMassif Masse = null;
                         Assert.True(FenetresDeTest.Pump(() => (Masse = Application.OpenForms.OfType<FicheStock.Masse.ModificationMassif>().FirstOrDefault()) != null));
                         Browse.Browse ListeMasse = (Browse.Browse)Masse.Controls.Find("browse1", true).Single();
-                        Assert.True(FenetresDeTest.Pump(() => ListeMasse.Items.Count == 2 && !FenetresDeTest.Lit(ListeMasse)));
+                        Assert.True(FenetresDeTest.Pump(() => ListeMasse.Items.Count == 3 && !FenetresDeTest.Lit(ListeMasse)));
                         ((AvTextBox.AvRechFile)Masse.Controls.Find("vSaison", true).Single()).ChoixNo = 8192001;
                         Button Appliquer = Masse.Controls.OfType<Button>().Single(b => b.Text == "&Appliquer");
                         // as a user waits for the window's input to come back
                         Assert.True(FenetresDeTest.Pump(() => Appliquer.Enabled), "Appliquer");
                         Appliquer.PerformClick();
-                        Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Lire("SELECT count(*) FROM critmod WHERE no_critmod IN (180224, 327680) AND no_saison = 8192001")) == 2, 20000), "saved");
+                        Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Lire("SELECT count(*) FROM critmod WHERE no_critmod IN (180224, 278528, 327680) AND no_saison = 8192001")) == 3, 20000), "saved");
                         foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
                             Ouverte.Close();
                 }, 74 * 16384L + 1, "travaux74");
@@ -150,7 +150,7 @@ namespace Rensaren.Tests
                         Fenetre.Controls.OfType<FlowLayoutPanel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Enregistrer").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => Nom.SelectedIndex >= 0, 20000), "kept");
                     });
-                    Assert.True(Listes(Modeles, 180224L, 327680L), "filtered");
+                    Assert.True(Listes(Modeles, 180224L, 278528L, 327680L), "filtered");
                     Assert.Equal("critmod AS c, modele AS m", Lire("SELECT concerned_tables FROM mr_filtre WHERE nom = 'chemises d''été' AND no_profil = " + Profil));
 
                     // Système › Gestion des filtres lists it; « Modifier »: the collection « printemps 2025 » instead

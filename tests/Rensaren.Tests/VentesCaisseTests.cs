@@ -1854,21 +1854,24 @@ namespace Rensaren.Tests
         }
 
         [Fact]
-        public void TheStockColumnShowsTheStockLeftAfterTheQuantityTypedInTheLinesQteCell()
+        public void TheStockColumnShowsTheStockLeftAfterAScanAMultiplierAnotherScanAndAQuantityTyped()
         {
             long Stock = Convert.ToInt64(Valeur("SELECT stock FROM article WHERE no_article = 344064"));
             ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
             {
-                // CH100 M scanned, then 1, then 2 typed in its « Qté » cell: « Stock » shows what is left
-                Scanne(Fenetre, "2001474560029", 1);
                 Listes.BColumnHeader Colonne = Champ<Listes.BColumnHeader>(Fenetre, "_cStock");
-                foreach (int Qte in new[] { 1, 2 })
-                {
-                    ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Qte);
-                    Tape(Fenetre, Qte.ToString(), Keys.Enter);
-                    Func<string> Lu = () => Fenetre.ListDetvte.Items[0].data[Colonne.Index].formatText(Colonne);
-                    Assert.True(FenetresDeTest.Pump(() => Lu() == (Stock - Qte).ToString()), "Stock after " + Qte + ": " + Lu());
-                }
+                Func<string> Lu = () => Fenetre.ListDetvte.Items[0].data[Colonne.Index].formatText(Colonne);
+                Action<int, string> Montre = (Qte, Apres) => Assert.True(FenetresDeTest.Pump(() => Lu() == (Stock - Qte).ToString()), Apres + ": " + Lu());
+                // CH100 M scanned, « *3 » on it, TS300 S scanned, then 2 typed in CH100 M's « Qté » cell: « Stock » shows what is left
+                Scanne(Fenetre, "2001474560029", 1);
+                Montre(1, "scanned");
+                Tape(Fenetre, "*3", Keys.Enter);
+                Montre(3, "*3");
+                Scanne(Fenetre, "2001802240012", 2);
+                Montre(3, "TS300 scanned");
+                ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Qte);
+                Tape(Fenetre, "2", Keys.Enter);
+                Montre(2, "2 typed");
             });
         }
 

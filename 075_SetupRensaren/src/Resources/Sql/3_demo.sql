@@ -305,7 +305,7 @@ INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (83574784, 83574784, 'm', 2);
 INSERT INTO collection (no_collection, libelle, date_debut) VALUES (83574784, 'printemps 2025', '2025-01-01');
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (83574784, 327680, 83574784, 'chem-01', 'chemise oxford');
-INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle) VALUES (83574784, 83574784, 83574784, 'bleu');
+INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle) VALUES (83574784, 83574784, 83574784, 327680, 'bleu');
 -- Chaque article compte sa vente du 11 mars (ci-dessous, au magasin et au dépôt), ôtée de son stock, et en a la date, comme une vente
 -- les écrit ; son stock d'avant le réassort vient de la reprise de stock de la veille (plus bas), et le transfert ci-dessous en sort 3
 -- du magasin vers le dépôt (trigger dettra_stock).
@@ -458,12 +458,14 @@ INSERT INTO entremisebanque (no_entremisebanque, no_comptebanque, date, code_rem
 -- à jour, datée d'un jour où la monnaie du magasin a sa parité (MAJRecBar la lit à la date du lot) ;
 -- le profil « receptionnaire » a la saisie (201) et la mise à jour (230) des réceptions.
 INSERT INTO collection (no_collection, libelle) VALUES (4915200, 'collection permanente') ON CONFLICT DO NOTHING;
+-- Le sac et la veste en sont aussi : la fiche du modèle (020) exige de chaque couleur une collection et une saison
+UPDATE critmod SET no_collection = 4915200, no_saison = 327680 WHERE no_critmod IN (91750400, 8192001);
 INSERT INTO fournisseur (no_fournisseur, nom) VALUES (4915200, 'tissages du nord') ON CONFLICT DO NOTHING;
 INSERT INTO marque (no_marque, nom, no_fournisseur, no_pays) VALUES (4915200, 'nordique', 4915200, 16384) ON CONFLICT DO NOTHING;
 INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (4915200, 4915200, 4915200) ON CONFLICT DO NOTHING;
 INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (4915200, 'M L') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (4915200, 4915200, 4915200, 'pull01', 'pull col roulé') ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (4915200, 4915200, 4915200, 'marine', false) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm) VALUES (4915200, 4915200, 4915200, 327680, 'marine', false) ON CONFLICT DO NOTHING;
 INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (4915200, 4915200, 'M', 1), (4915201, 4915200, 'L', 2) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (4915200, '2049152000014', 0), (4915201, '2049152000021', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (4915200, 4915200, 4915200), (4915201, 4915200, 4915201) ON CONFLICT DO NOTHING;
@@ -510,8 +512,8 @@ INSERT INTO niveau3 (no_niveau3, libelle) VALUES (16384004, 'standard') ON CONFL
 INSERT INTO niveau4 (no_niveau4, libelle) VALUES (16384004, 'standard') ON CONFLICT DO NOTHING;
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (16384001, 327680, 327680, 327680, 'po200', 'polo piqué') ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
-	VALUES (16384001, 16384001, 'rouge', true, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
+	VALUES (16384001, 16384001, 4915200, 327680, 'rouge', true, 16384001, 16384001, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva) VALUES
 	(16384001, 16384001, 16384, 327680, 20, 20, 20, 20, 50), (16384002, 16384001, 16384, 344064, 20, 20, 20, 20, 50)
 	ON CONFLICT DO NOTHING;
@@ -539,8 +541,8 @@ INSERT INTO param_referencier (no_param_referencier, no_fournisseur, libelle, do
 INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, code_modele, libelle)
 	VALUES (278528, 327680, 327680, 327680, 'ch100', 'chemise oxford') ON CONFLICT DO NOTHING;
 INSERT INTO sequencephoto (no_sequencephoto, nom) VALUES (278528, 'chemise oxford blanc') ON CONFLICT DO NOTHING;
-INSERT INTO critmod (no_critmod, no_modele, libelle, pm, premiere_date_liv, derniere_date_liv, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
-	VALUES (278528, 278528, 'blanc', false, '2026-06-01', '2026-06-01', 278528, 16384001, 16384003, 16384001, 16384001) ON CONFLICT DO NOTHING;
+INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, pm, premiere_date_liv, derniere_date_liv, no_sequencephoto, no_niveau1, no_niveau2, no_niveau3, no_niveau4)
+	VALUES (278528, 278528, 327680, 327680, 'blanc', false, '2026-06-01', '2026-06-01', 278528, 16384001, 16384003, 16384001, 16384001) ON CONFLICT DO NOTHING;
 INSERT INTO code (no_code, code, type) VALUES (278528, '2027852800013', 0), (278529, '2027852800020', 0) ON CONFLICT DO NOTHING;
 INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (278528, 278528, 327680), (278529, 278528, 344064) ON CONFLICT DO NOTHING;
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva)
