@@ -287,12 +287,13 @@ namespace Rensaren.Tests
                     Assert.Single(Champ<ConteneurTabForm>(Modele, "vContainerInfoComp").TabForms.OfType<iCatalog.PluginsBaseSetup.Critmod>());
                     Assert.Equal("278528", EntreesDeMenuTests.Tous(Modele).OfType<FicheStock.Modele.BlockPhoto>().Single().No_SequencePhoto);
                     // Another collection and season chosen in their cells, « Valider »
-                    foreach (Tuple<int, string, string> Choix in new[] { Tuple.Create(5, "printemps 2025", "83574784"), Tuple.Create(6, "été 2027", "8192001") })
+                    foreach (Tuple<int, string, string, string> Choix in new[] { Tuple.Create(5, "printemps 2025", "83574784", "Printemps 2025"), Tuple.Create(6, "été 2027", "8192001", "Été 2027") })
                     {
                         Criteres.EditCase(0, Choix.Item1);
                         FenetresDeTest.Pump(300);
                         Criteres.ControlSaisies[Choix.Item1].Donnee = new object[] { Choix.Item2, Choix.Item3 };
                         Assert.False((bool)typeof(BListView).GetMethod("ValidetedEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Criteres, new object[] { EventArgsEdit.SensValidation.Aucun }));
+                        Assert.Equal(Choix.Item4, Criteres.Items[0].data[Choix.Item1].formatText(Criteres.Columns[Choix.Item1]));
                     }
                     // (once its readings are over: the window takes no input during them)
                     Assert.True(FenetresDeTest.Pump(() => EntreesDeMenuTests.Lue(Modele)), "read");
