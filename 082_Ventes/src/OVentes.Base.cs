@@ -502,7 +502,7 @@ namespace Ventes
                 {
                     int Reste = DetVte.Article.Stock;
                     foreach (TDetVte Det in _DebitEncours.DetVtes)
-                        if (Det.No_Article == DetVte.No_Article) Reste -= Det.QT_Vte;
+                        if (Det.No_Article == DetVte.No_Article) Reste -= Det.QT_Vte - Det.QteSauv;
                     _DicStock[DetVte.Article.No_Interne] = Reste;
                 }
                 _FenetreVente.ValeurRecherche = "";
@@ -516,7 +516,8 @@ namespace Ventes
         }
 
         /// <summary>
-        /// Le stock restant de chaque article vendu, après un changement de quantité.
+        /// Le stock restant de chaque article vendu, après un changement de quantité : le stock de la base, moins ce que
+        /// le débit n'a pas encore écrit (d'une ligne écrite, sa quantité moins celle qu'elle avait à l'écriture).
         /// </summary>
         private void _Action(TDetVtes DetVtes)
         {
@@ -526,7 +527,7 @@ namespace Ventes
                 if (!Det.Article.ReadOk()) continue;
                 int Qte;
                 Vendu.TryGetValue(Det.Article.No_Interne, out Qte);
-                Vendu[Det.Article.No_Interne] = Qte + Det.QT_Vte;
+                Vendu[Det.Article.No_Interne] = Qte + Det.QT_Vte - Det.QteSauv;
             }
             foreach (TDetVte Det in DetVtes)
                 if (Det.Article.ReadOk())

@@ -277,8 +277,9 @@ namespace Ventes
         /// </summary>
         private void _RepriseDebit(TLigVte LigVte)
         {
-            _DebitEncours = LigVte;
+            // The stock left is counted before the lines are shown, which read it
             _Action(LigVte.DetVtes);
+            _DebitEncours = LigVte;
             _FenetreVente.ValeurNDebit = Convert.ToInt64(LigVte.N_Debit) >> 14;
             InfoVente.No_Caissier = LigVte.No_Vendeur;
             InfoVente.Vendeur = LigVte.Vendeur;

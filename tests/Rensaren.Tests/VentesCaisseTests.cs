@@ -1876,6 +1876,59 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AResumedSalesStockColumnTakesOffOnlyWhatItHasNotWrittenAndTheBaseHoldsItsFiguresOnceWritten()
+        {
+            // CH100 M and TS300 M: the base's stock, and what each line of a till shows in « Stock »
+            Func<string> EnBase = () => Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
+            long[] Stock = EnBase().Split(' ').Select(long.Parse).ToArray();
+            Func<AutoVente, string> Lu = f =>
+            {
+                Listes.BColumnHeader Colonne = Champ<Listes.BColumnHeader>(f, "_cStock");
+                return string.Join(" ", f.ListDetvte.Items.Cast<Listes.BListViewItem>().Select(l => l.data[Colonne.Index].formatText(Colonne)));
+            };
+            Action<AutoVente, string, long[]> Montre = (f, Quand, Attendu) => Assert.True(FenetresDeTest.Pump(() => Lu(f) == string.Join(" ", Attendu)), Quand + ": " + Lu(f));
+            ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+            {
+                // CH100 M, then TS300 M « *2 », paid in cash and written
+                Scanne(Fenetre, "2001474560029", 1);
+                Scanne(Fenetre, "2001802240029", 2);
+                Tape(Fenetre, "*2", Keys.Enter);
+                Montre(Fenetre, "*2", new[] { Stock[0] - 1, Stock[1] - 2 });
+                Paie(Fenetre, "esp", 1);
+                Valide(Fenetre, PortTicket);
+                Assert.Equal((Stock[0] - 1) + " " + (Stock[1] - 2), EnBase());
+                // Liste des ventes › « Modifier » on it: each line shows the base's stock
+                Browse.BrowseClassWrites Debits;
+                ListeVentes Liste = ListeDesVentes(out Debits);
+                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
+                Champ<Button>(Liste, "_Modifier").PerformClick();
+                AutoVente Reprise = null;
+                Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault(f => f != Fenetre)) != null
+                    && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 2), "resumed");
+                Montre(Reprise, "resumed", new[] { Stock[0] - 1, Stock[1] - 2 });
+                // One more TS300 M scanned, then the written TS300 M line's « Qté » raised to 3: one less each time
+                Scanne(Reprise, "2001802240029", 3);
+                Montre(Reprise, "TS300 M scanned", new[] { Stock[0] - 1, Stock[1] - 3, Stock[1] - 3 });
+                ClicCellule(Reprise.ListDetvte, 1, Reprise.Qte);
+                Tape(Reprise, "3", Keys.Enter);
+                Montre(Reprise, "3 typed", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+                FenetresDeTest.Clic(Reprise.ControlRecherche);
+                Paie(Reprise, "esp", 2);
+                // F12: a sale modified is written, without a receipt
+                Tape(Reprise, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => EnBase() == (Stock[0] - 1) + " " + (Stock[1] - 4), 20000), "written: " + EnBase());
+                Reprise.Close();
+                Liste.Close();
+                // Its number typed back in the first till, then Tab: the same figures
+                FenetresDeTest.Clic(Fenetre.ControlNDebit.Edit);
+                Tape(Fenetre, NDebit.ToString(), Keys.Tab);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 3), "typed back");
+                Montre(Fenetre, "typed back", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+            });
+        }
+
+        [Fact]
         public void AClickOnALinesSellerCellShowsItsSellerWhomTheWrittenSaleKeeps()
         {
             ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>

@@ -214,6 +214,9 @@ namespace GestionBase.ClassWrite
                 DetVte.No_Profil = _InfoEntete.No_Profil;
                 if (ModificationDebit)
                     DetVte.NoMAJ = false;
+                // Un détail compté (maj 2) dont la quantité a changé est à recompter (maj Modification)
+                if (DetVte.MAJ == OpMaj.TraiteCorrectement && DetVte.QT_Vte != DetVte.QteSauv)
+                    DetVte.MAJ = OpMaj.Modification;
             }
             bool Nouveau = No_Interne.Length == 0;
             Instructions Ins = base.InstructionWrite();

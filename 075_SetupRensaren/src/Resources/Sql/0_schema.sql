@@ -996,11 +996,11 @@ BEGIN
 	RETURN NEW;
 END $$ LANGUAGE plpgsql;
 CREATE TRIGGER article_ventes_stock BEFORE UPDATE OF qvt ON article FOR EACH ROW EXECUTE PROCEDURE article_ventes_stock();
--- Un détail de vente supprimé (maj 5, OpMaj.Suppression : la caisse ou l'import le retire) que la mise à jour avait
--- compté (maj 2) rend sa quantité vendue à l'article
+-- Un détail de vente supprimé (maj 5, OpMaj.Suppression : la caisse ou l'import le retire) ou à recompter (maj 4,
+-- OpMaj.Modification : sa quantité a changé) que la mise à jour avait compté (maj 2) rend sa quantité vendue à l'article
 CREATE FUNCTION detvte_suppression_stock() RETURNS trigger AS $$
 BEGIN
-	IF NEW.maj = 5 AND OLD.maj = 2 AND OLD.no_article IS NOT NULL THEN
+	IF NEW.maj IN (4, 5) AND OLD.maj = 2 AND OLD.no_article IS NOT NULL THEN
 		UPDATE article SET qvt = qvt - OLD.qt_vte WHERE no_article = OLD.no_article;
 	END IF;
 	RETURN NEW;
