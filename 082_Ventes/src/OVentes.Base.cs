@@ -498,13 +498,7 @@ namespace Ventes
                 TDetVte DetVte = (TDetVte)Source.ContextReturnData;
                 DetVte.No_LigVte = _DebitEncours.No_Interne;
                 _DebitEncours.DetVtes.Add(DetVte);
-                if (DetVte.Article.ReadOk())
-                {
-                    int Reste = DetVte.Article.Stock;
-                    foreach (TDetVte Det in _DebitEncours.DetVtes)
-                        if (Det.No_Article == DetVte.No_Article) Reste -= Det.QT_Vte - Det.QteSauv;
-                    _DicStock[DetVte.Article.No_Interne] = Reste;
-                }
+                _Action(_DebitEncours.DetVtes);
                 _FenetreVente.ValeurRecherche = "";
                 // La ligne ajoutée devient la ligne choisie, celle que « *N » multiplie
                 _FenetreVente.ListDetvte.SelectReference = DetVte;

@@ -760,17 +760,7 @@ namespace Ventes
                         continue;
                     // Remaining stock for each shown line is the stock left recorded in _DicStock.
                     // The grid keeps its line object in the slot just past the last column.
-                    int stock = 0;
-                    if (_DicStock.ContainsKey(detvteEnCours.Article.No_Interne))
-                    {
-                        stock = _DicStock[detvteEnCours.Article.No_Interne];
-                    }
-                    else
-                    {
-                        stock = detvteEnCours.Article.Stock;
-                    }
-
-                    item.data[7].donnee = stock;
+                    item.data[7].donnee = StockRestant(detvteEnCours);
                 }
                 this._FenetreVente.ListDetvte.Invalidate();
             }
