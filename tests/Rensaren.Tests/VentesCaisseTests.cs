@@ -1925,7 +1925,63 @@ namespace Rensaren.Tests
                 Tape(Fenetre, NDebit.ToString(), Keys.Tab);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 3), "typed back");
                 Montre(Fenetre, "typed back", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+                // Its written TS300 M line's « Qté » lowered to 1, the change refunded in cash, F12: the base holds the column's figures
+                ClicCellule(Fenetre.ListDetvte, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.QT_Vte == 3), Fenetre.Qte);
+                Tape(Fenetre, "1", Keys.Enter);
+                Montre(Fenetre, "1 typed", new[] { Stock[0] - 1, Stock[1] - 2, Stock[1] - 2 });
+                FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                Paie(Fenetre, "esp", 3);
+                Tape(Fenetre, "", Keys.F12);
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && EnBase() == (Stock[0] - 1) + " " + (Stock[1] - 2), 20000), "typed back, written: " + EnBase());
             });
+        }
+
+        [Fact]
+        public void WithoutTheAutomaticStockUpdateASaleTypedBackAndChangedWaitsForTheDaysCloseWhichCountsIt()
+        {
+            Func<string> EnBase = () => Convert.ToString(Valeur("SELECT stock FROM article WHERE no_article = 180225"));
+            long Stock = long.Parse(EnBase());
+            try
+            {
+                // « Mise à jour automatique du stock » unticked for the store; a profile who may also update the sales (MiseAJourVente)
+                Caisse("0,1,2,65,247", PortTicket => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    AutoVente Fenetre;
+                    Vendre(out Fenetre);
+                    long NDebit = Fenetre.ValeurNDebit;
+                    // TS300 M « *3 », paid in cash and written: the base waits
+                    Scanne(Fenetre, "2001802240029", 1);
+                    Tape(Fenetre, "*3", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().QT_Vte == 3), "*3");
+                    Paie(Fenetre, "esp", 1);
+                    Valide(Fenetre, PortTicket);
+                    Assert.Equal(Stock.ToString(), EnBase());
+                    // Typed back, its « Qté » lowered to 1, refunded, F12: the base still waits
+                    FenetresDeTest.Clic(Fenetre.ControlNDebit.Edit);
+                    Tape(Fenetre, NDebit.ToString(), Keys.Tab);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 1), "typed back");
+                    ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Qte);
+                    Tape(Fenetre, "1", Keys.Enter);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().QT_Vte == 1), "1 typed");
+                    FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                    Paie(Fenetre, "esp", 2);
+                    Tape(Fenetre, "", Keys.F12);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && DuDebit("CAST(d.qt_vte AS text)", NDebit) == "1", 20000), "typed back, written");
+                    Assert.Equal(Stock.ToString(), EnBase());
+                    Fenetre.Close();
+                    // Ventes › Liste des ventes, « Clôturer la journée »: the base holds the one left
+                    Browse.BrowseClassWrites Debits;
+                    ListeVentes Liste = ListeDesVentes(out Debits);
+                    Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                    FenetresDeTest.Clic(Champ<Button>(Liste, "_Cloturer"));
+                    Assert.True(FenetresDeTest.Pump(() => EnBase() == (Stock - 1).ToString(), 20000), "closed: " + EnBase());
+                    Liste.Close();
+                }), () => BaseLocale.Executer(Pool, "INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_value) VALUES (@n, 16384, 'paramsmajventeauto', 'False')", "@n", NoProfil));
+            }
+            finally
+            {
+                BaseLocale.Executer(Pool, "DELETE FROM params_magasin WHERE no_params_magasin = @n", "@n", NoProfil);
+            }
         }
 
         [Fact]
