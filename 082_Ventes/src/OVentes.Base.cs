@@ -256,7 +256,7 @@ namespace Ventes
             return new TLigVte.TInfoEntete(InfoVente.Date_Vte, InfoVente.No_Magasin, InfoVente.Caisse, InfoVente.Code_Magasin, SGBDM.Replicateur.CurrentUser.No_Profil);
         }
 
-        private TLigVte.TOptionMaj _OptionMaj()
+        internal static TLigVte.TOptionMaj _OptionMaj()
         {
             return new TLigVte.TOptionMaj(CurrentUser.Params.GetBool("ParamsMajVenteAuto"), CurrentUser.Params.GetBool("ParamsMajNegatif"),
                 CurrentUser.Params.Comportement.RbRemise, CurrentUser.Params.Comportement.DateDActivation, CurrentUser.Params.Comportement.TailleDecimal);

@@ -164,13 +164,11 @@ namespace Ventes
                     using (System.Data.IDataReader R = Cmd.ExecuteReader())
                         while (R.Read()) Nos.Add(R.GetString(0));
                 }
-                // Un débit repris est réécrit avec la mise à jour du stock des réglages, comme à la caisse
-                TemplateObjet.ParamsControl.IParamsValues Params = Parametre.CurrentUser.Params;
                 foreach (string No in Nos)
                 {
+                    // Un débit repris est réécrit avec la mise à jour du stock des réglages, comme à la caisse
                     TLigVte LigVte = TLigVte.CreateOnLigVte(No, "", new TLigVte.TInfoEntete(Link.Link.Date_Vte, Link.Link.No_Magasin, Link.Link.Caisse, 0, ""),
-                        new TLigVte.TOptionMaj(Params.GetBool("ParamsMajVenteAuto"), Params.GetBool("ParamsMajNegatif"), Params.Comportement.RbRemise,
-                            Params.Comportement.DateDActivation, Params.Comportement.TailleDecimal), Source);
+                        OVentes._OptionMaj(), Source);
                     // Un débit relu pour être repris est réécrit avec l'état de ses détails.
                     LigVte.ModificationDebit = true;
                     Link._Lignes.Add(LigVte);
