@@ -511,7 +511,7 @@ namespace Ventes
 
         /// <summary>
         /// Le stock restant de chaque article vendu, après un changement de quantité : le stock de la base, moins ce que
-        /// le débit n'a pas encore écrit (d'une ligne écrite, sa quantité moins celle qu'elle avait à l'écriture).
+        /// la base n'a pas encore compté (d'une ligne écrite, sa quantité moins celle que la base a comptée, QteComptee).
         /// </summary>
         private void _Action(TDetVtes DetVtes)
         {
@@ -521,7 +521,7 @@ namespace Ventes
                 if (!Det.Article.ReadOk()) continue;
                 int Qte;
                 Vendu.TryGetValue(Det.Article.No_Interne, out Qte);
-                Vendu[Det.Article.No_Interne] = Qte + Det.QT_Vte - Det.QteSauv;
+                Vendu[Det.Article.No_Interne] = Qte + Det.QT_Vte - Det.QteComptee;
             }
             foreach (TDetVte Det in DetVtes)
                 if (Det.Article.ReadOk())

@@ -1881,12 +1881,7 @@ namespace Rensaren.Tests
             // CH100 M and TS300 M: the base's stock, and what each line of a till shows in « Stock »
             Func<string> EnBase = () => Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
             long[] Stock = EnBase().Split(' ').Select(long.Parse).ToArray();
-            Func<AutoVente, string> Lu = f =>
-            {
-                Listes.BColumnHeader Colonne = Champ<Listes.BColumnHeader>(f, "_cStock");
-                return string.Join(" ", f.ListDetvte.Items.Cast<Listes.BListViewItem>().Select(l => l.data[Colonne.Index].formatText(Colonne)));
-            };
-            Action<AutoVente, string, long[]> Montre = (f, Quand, Attendu) => Assert.True(FenetresDeTest.Pump(() => Lu(f) == string.Join(" ", Attendu)), Quand + ": " + Lu(f));
+            Action<AutoVente, string, long[]> Montre = MontreStock;
             ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
             {
                 // CH100 M, then TS300 M « *2 », paid in cash and written
@@ -1936,11 +1931,24 @@ namespace Rensaren.Tests
             });
         }
 
+        /// <summary>Waits until the till's « Stock » column shows Attendu, line by line.</summary>
+        private static void MontreStock(AutoVente Fenetre, string Quand, long[] Attendu)
+        {
+            Listes.BColumnHeader Colonne = Champ<Listes.BColumnHeader>(Fenetre, "_cStock");
+            Func<string> Lu = () => string.Join(" ", Fenetre.ListDetvte.Items.Cast<Listes.BListViewItem>().Select(l => l.data[Colonne.Index].formatText(Colonne)));
+            Assert.True(FenetresDeTest.Pump(() => Lu() == string.Join(" ", Attendu)), Quand + ": " + Lu());
+        }
+
         [Fact]
         public void WithoutTheAutomaticStockUpdateASaleTypedBackAndChangedWaitsForTheDaysCloseWhichCountsIt()
         {
-            Func<string> EnBase = () => Convert.ToString(Valeur("SELECT stock FROM article WHERE no_article = 180225"));
-            long Stock = long.Parse(EnBase());
+            // CH100 M and TS300 M: the base's stock
+            Func<string> EnBase = () => Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
+            long[] Stock = EnBase().Split(' ').Select(long.Parse).ToArray();
+            string Avant = EnBase();
+            // Each line's figure by its article, CH100 M or TS300 M: a sale read back lists its lines in the base's order
+            Func<AutoVente, long, long, long[]> Par = (f, Chemise, TShirt) => f.ListDetvte.ClassWrites.Cast<TDetVte>().Select(d => d.Article.No_Interne == "344064" ? Chemise : TShirt).ToArray();
+            Func<AutoVente, string, int, int> Ligne = (f, Article, Qte) => f.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.Article.No_Interne == Article && d.QT_Vte == Qte);
             try
             {
                 // « Mise à jour automatique du stock » unticked for the store; a profile who may also update the sales (MiseAJourVente)
@@ -1949,32 +1957,48 @@ namespace Rensaren.Tests
                     AutoVente Fenetre;
                     Vendre(out Fenetre);
                     long NDebit = Fenetre.ValeurNDebit;
-                    // TS300 M « *3 », paid in cash and written: the base waits
-                    Scanne(Fenetre, "2001802240029", 1);
+                    // CH100 M, then TS300 M « *3 », paid in cash and written: the base waits
+                    Scanne(Fenetre, "2001474560029", 1);
+                    Scanne(Fenetre, "2001802240029", 2);
                     Tape(Fenetre, "*3", Keys.Enter);
-                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().QT_Vte == 3), "*3");
+                    MontreStock(Fenetre, "*3", new[] { Stock[0] - 1, Stock[1] - 3 });
                     Paie(Fenetre, "esp", 1);
                     Valide(Fenetre, PortTicket);
-                    Assert.Equal(Stock.ToString(), EnBase());
-                    // Typed back, its « Qté » lowered to 1, refunded, F12: the base still waits
+                    Assert.Equal(Avant, EnBase());
+                    // Typed back: the figures seen when it was sold, the base less what it has not counted
                     FenetresDeTest.Clic(Fenetre.ControlNDebit.Edit);
                     Tape(Fenetre, NDebit.ToString(), Keys.Tab);
-                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 1), "typed back");
-                    ClicCellule(Fenetre.ListDetvte, 0, Fenetre.Qte);
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 2), "typed back");
+                    MontreStock(Fenetre, "typed back", Par(Fenetre, Stock[0] - 1, Stock[1] - 3));
+                    // CH100 M raised to 2, TS300 M lowered to 1, one more TS300 M scanned in, paid in cash, F12: the base still waits
+                    ClicCellule(Fenetre.ListDetvte, Ligne(Fenetre, "344064", 1), Fenetre.Qte);
+                    Tape(Fenetre, "2", Keys.Enter);
+                    MontreStock(Fenetre, "2 typed", Par(Fenetre, Stock[0] - 2, Stock[1] - 3));
+                    ClicCellule(Fenetre.ListDetvte, Ligne(Fenetre, "180225", 3), Fenetre.Qte);
                     Tape(Fenetre, "1", Keys.Enter);
-                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().Single().QT_Vte == 1), "1 typed");
+                    MontreStock(Fenetre, "1 typed", Par(Fenetre, Stock[0] - 2, Stock[1] - 1));
                     FenetresDeTest.Clic(Fenetre.ControlRecherche);
+                    Scanne(Fenetre, "2001802240029", 3);
+                    MontreStock(Fenetre, "TS300 M scanned", Par(Fenetre, Stock[0] - 2, Stock[1] - 2));
                     Paie(Fenetre, "esp", 2);
                     Tape(Fenetre, "", Keys.F12);
-                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && DuDebit("CAST(d.qt_vte AS text)", NDebit) == "1", 20000), "typed back, written");
-                    Assert.Equal(Stock.ToString(), EnBase());
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && DuDebit("CAST(d.qt_vte AS text)", NDebit) == "1, 1, 2", 20000), "typed back, written");
+                    Assert.Equal(Avant, EnBase());
                     Fenetre.Close();
-                    // Ventes › Liste des ventes, « Clôturer la journée »: the base holds the one left
+                    // Ventes › Liste des ventes › « Modifier » on it: the same figures
                     Browse.BrowseClassWrites Debits;
                     ListeVentes Liste = ListeDesVentes(out Debits);
                     Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                    Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
+                    Champ<Button>(Liste, "_Modifier").PerformClick();
+                    AutoVente Reprise = null;
+                    Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault()) != null
+                        && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 3), "resumed");
+                    MontreStock(Reprise, "resumed", Par(Reprise, Stock[0] - 2, Stock[1] - 2));
+                    Reprise.Close();
+                    // « Clôturer la journée »: the base holds what the column showed
                     FenetresDeTest.Clic(Champ<Button>(Liste, "_Cloturer"));
-                    Assert.True(FenetresDeTest.Pump(() => EnBase() == (Stock - 1).ToString(), 20000), "closed: " + EnBase());
+                    Assert.True(FenetresDeTest.Pump(() => EnBase() == (Stock[0] - 2) + " " + (Stock[1] - 2), 20000), "closed: " + EnBase());
                     Liste.Close();
                 }), () => BaseLocale.Executer(Pool, "INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_value) VALUES (@n, 16384, 'paramsmajventeauto', 'False')", "@n", NoProfil));
             }

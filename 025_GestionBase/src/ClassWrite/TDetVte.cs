@@ -223,6 +223,7 @@ namespace GestionBase.ClassWrite
         {
             base.AutoRemplisage(Reader, ListeChampRequete);
             QteSauv = _C_QT_Vte;
+            QteComptee = MAJ == OpMaj.TraiteCorrectement || MAJ == OpMaj.CLOTURE ? _C_QT_Vte : 0;
         }
 
         public override void AutoFields(Fields fields)
@@ -319,6 +320,11 @@ namespace GestionBase.ClassWrite
 
         public int TypeMC = -1;
         public int QteSauv = 0;
+        /// <summary>
+        /// La quantité que la base a déjà comptée dans le stock à la lecture : celle d'un détail que la mise à jour a
+        /// compté (maj 2, ou 3 clôturé), 0 pour un détail qu'elle n'a pas compté ou qui est à recompter (maj 4).
+        /// </summary>
+        public int QteComptee = 0;
 
         private decimal _PVS = 0;
 
