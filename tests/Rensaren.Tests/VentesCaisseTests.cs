@@ -1878,20 +1878,17 @@ namespace Rensaren.Tests
         [Fact]
         public void AResumedSalesStockColumnTakesOffOnlyWhatItHasNotWrittenAndTheBaseHoldsItsFiguresOnceWritten()
         {
-            // CH100 M and TS300 M: the base's stock, and what each line of a till shows in « Stock »
-            Func<string> EnBase = () => Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
-            long[] Stock = EnBase().Split(' ').Select(long.Parse).ToArray();
-            Action<AutoVente, string, long[]> Montre = MontreStock;
+            long[] Stock = StockCH100MEtTS300M().Split(' ').Select(long.Parse).ToArray();
             ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
             {
                 // CH100 M, then TS300 M « *2 », paid in cash and written
                 Scanne(Fenetre, "2001474560029", 1);
                 Scanne(Fenetre, "2001802240029", 2);
                 Tape(Fenetre, "*2", Keys.Enter);
-                Montre(Fenetre, "*2", new[] { Stock[0] - 1, Stock[1] - 2 });
+                MontreStock(Fenetre, "*2", new[] { Stock[0] - 1, Stock[1] - 2 });
                 Paie(Fenetre, "esp", 1);
                 Valide(Fenetre, PortTicket);
-                Assert.Equal((Stock[0] - 1) + " " + (Stock[1] - 2), EnBase());
+                Assert.Equal((Stock[0] - 1) + " " + (Stock[1] - 2), StockCH100MEtTS300M());
                 // Liste des ventes › « Modifier » on it: each line shows the base's stock
                 Browse.BrowseClassWrites Debits;
                 ListeVentes Liste = ListeDesVentes(out Debits);
@@ -1901,34 +1898,40 @@ namespace Rensaren.Tests
                 AutoVente Reprise = null;
                 Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault(f => f != Fenetre)) != null
                     && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 2), "resumed");
-                Montre(Reprise, "resumed", new[] { Stock[0] - 1, Stock[1] - 2 });
+                MontreStock(Reprise, "resumed", new[] { Stock[0] - 1, Stock[1] - 2 });
                 // One more TS300 M scanned, then the written TS300 M line's « Qté » raised to 3: one less each time
                 Scanne(Reprise, "2001802240029", 3);
-                Montre(Reprise, "TS300 M scanned", new[] { Stock[0] - 1, Stock[1] - 3, Stock[1] - 3 });
+                MontreStock(Reprise, "TS300 M scanned", new[] { Stock[0] - 1, Stock[1] - 3, Stock[1] - 3 });
                 ClicCellule(Reprise.ListDetvte, 1, Reprise.Qte);
                 Tape(Reprise, "3", Keys.Enter);
-                Montre(Reprise, "3 typed", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+                MontreStock(Reprise, "3 typed", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
                 FenetresDeTest.Clic(Reprise.ControlRecherche);
                 Paie(Reprise, "esp", 2);
                 // F12: a sale modified is written, without a receipt
                 Tape(Reprise, "", Keys.F12);
-                Assert.True(FenetresDeTest.Pump(() => EnBase() == (Stock[0] - 1) + " " + (Stock[1] - 4), 20000), "written: " + EnBase());
+                Assert.True(FenetresDeTest.Pump(() => StockCH100MEtTS300M() == (Stock[0] - 1) + " " + (Stock[1] - 4), 20000), "written: " + StockCH100MEtTS300M());
                 Reprise.Close();
                 Liste.Close();
                 // Its number typed back in the first till, then Tab: the same figures
                 FenetresDeTest.Clic(Fenetre.ControlNDebit.Edit);
                 Tape(Fenetre, NDebit.ToString(), Keys.Tab);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 3), "typed back");
-                Montre(Fenetre, "typed back", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+                MontreStock(Fenetre, "typed back", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
                 // Its written TS300 M line's « Qté » lowered to 1, the change refunded in cash, F12: the base holds the column's figures
                 ClicCellule(Fenetre.ListDetvte, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.QT_Vte == 3), Fenetre.Qte);
                 Tape(Fenetre, "1", Keys.Enter);
-                Montre(Fenetre, "1 typed", new[] { Stock[0] - 1, Stock[1] - 2, Stock[1] - 2 });
+                MontreStock(Fenetre, "1 typed", new[] { Stock[0] - 1, Stock[1] - 2, Stock[1] - 2 });
                 FenetresDeTest.Clic(Fenetre.ControlRecherche);
                 Paie(Fenetre, "esp", 3);
                 Tape(Fenetre, "", Keys.F12);
-                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && EnBase() == (Stock[0] - 1) + " " + (Stock[1] - 2), 20000), "typed back, written: " + EnBase());
+                Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && StockCH100MEtTS300M() == (Stock[0] - 1) + " " + (Stock[1] - 2), 20000), "typed back, written: " + StockCH100MEtTS300M());
             });
+        }
+
+        /// <summary>The base's stock of CH100 M and TS300 M, in that order.</summary>
+        private static string StockCH100MEtTS300M()
+        {
+            return Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
         }
 
         /// <summary>Waits until the till's « Stock » column shows Attendu, line by line.</summary>
@@ -1942,10 +1945,7 @@ namespace Rensaren.Tests
         [Fact]
         public void WithoutTheAutomaticStockUpdateASaleTypedBackAndChangedWaitsForTheDaysCloseWhichCountsIt()
         {
-            // CH100 M and TS300 M: the base's stock
-            Func<string> EnBase = () => Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
-            long[] Stock = EnBase().Split(' ').Select(long.Parse).ToArray();
-            string Avant = EnBase();
+            long[] Stock = StockCH100MEtTS300M().Split(' ').Select(long.Parse).ToArray();
             // Each line's figure by its article, CH100 M or TS300 M: a sale read back lists its lines in the base's order
             Func<AutoVente, long, long, long[]> Par = (f, Chemise, TShirt) => f.ListDetvte.ClassWrites.Cast<TDetVte>().Select(d => d.Article.No_Interne == "344064" ? Chemise : TShirt).ToArray();
             Func<AutoVente, string, int, int> Ligne = (f, Article, Qte) => f.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.Article.No_Interne == Article && d.QT_Vte == Qte);
@@ -1964,7 +1964,7 @@ namespace Rensaren.Tests
                     MontreStock(Fenetre, "*3", new[] { Stock[0] - 1, Stock[1] - 3 });
                     Paie(Fenetre, "esp", 1);
                     Valide(Fenetre, PortTicket);
-                    Assert.Equal(Avant, EnBase());
+                    Assert.Equal(string.Join(" ", Stock), StockCH100MEtTS300M());
                     // Typed back: the figures seen when it was sold, the base less what it has not counted
                     FenetresDeTest.Clic(Fenetre.ControlNDebit.Edit);
                     Tape(Fenetre, NDebit.ToString(), Keys.Tab);
@@ -1983,7 +1983,7 @@ namespace Rensaren.Tests
                     Paie(Fenetre, "esp", 2);
                     Tape(Fenetre, "", Keys.F12);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && DuDebit("CAST(d.qt_vte AS text)", NDebit) == "1, 1, 2", 20000), "typed back, written");
-                    Assert.Equal(Avant, EnBase());
+                    Assert.Equal(string.Join(" ", Stock), StockCH100MEtTS300M());
                     Fenetre.Close();
                     // Ventes › Liste des ventes › « Modifier » on it: the same figures
                     Browse.BrowseClassWrites Debits;
@@ -1998,7 +1998,7 @@ namespace Rensaren.Tests
                     Reprise.Close();
                     // « Clôturer la journée »: the base holds what the column showed
                     FenetresDeTest.Clic(Champ<Button>(Liste, "_Cloturer"));
-                    Assert.True(FenetresDeTest.Pump(() => EnBase() == (Stock[0] - 2) + " " + (Stock[1] - 2), 20000), "closed: " + EnBase());
+                    Assert.True(FenetresDeTest.Pump(() => StockCH100MEtTS300M() == (Stock[0] - 2) + " " + (Stock[1] - 2), 20000), "closed: " + StockCH100MEtTS300M());
                     Liste.Close();
                 }), () => BaseLocale.Executer(Pool, "INSERT INTO params_magasin (no_params_magasin, no_magasin, params_key, params_value) VALUES (@n, 16384, 'paramsmajventeauto', 'False')", "@n", NoProfil));
             }
