@@ -35,7 +35,7 @@ namespace AnalysesParGraph.CA
             if (frontEndFilterComponent1.SQLFilter != "")
                 requete.WhereClause = frontEndFilterComponent1.SQLFilter;
             else
-                requete.WhereClause = "EXTRACT(week FROM e.date_vte) = EXTRACT(week FROM current_date) ";
+                requete.WhereClause = "EXTRACT(week FROM e.date_vte) = EXTRACT(week FROM current_date) AND EXTRACT(isoyear FROM e.date_vte) = EXTRACT(isoyear FROM current_date) ";
             // Always appended, so the filter or default must stand alone as a condition.
             requete.WhereClause += " AND e.date_vte IS NOT NULL";
             return requete;

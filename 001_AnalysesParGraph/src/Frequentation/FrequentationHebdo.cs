@@ -63,12 +63,11 @@ namespace AnalysesParGraph.Frequentation
       // The filter must be given the query before SQLFilter is read.
       frontEndFilterComponent1.FilterQuery(sqlSel.Query);
 
-      // With no saved filter, only the current week number is counted. Dates from other years that
-      // fall in the same week number are included too.
+      // With no saved filter, only the current week of the current year is counted.
       if (frontEndFilterComponent1.SQLFilter != "")
         sqlSel.WhereClause = frontEndFilterComponent1.SQLFilter;
       else
-        sqlSel.WhereClause = "EXTRACT(week FROM e.date_vte) = EXTRACT(week FROM current_date) ";
+        sqlSel.WhereClause = "EXTRACT(week FROM e.date_vte) = EXTRACT(week FROM current_date) AND EXTRACT(isoyear FROM e.date_vte) = EXTRACT(isoyear FROM current_date) ";
       // This is appended after both branches, so the filter text must be a bare condition that can
       // be followed by AND.
       sqlSel.WhereClause += " AND e.date_vte IS NOT NULL";
