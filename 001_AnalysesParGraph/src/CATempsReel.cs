@@ -75,7 +75,7 @@ namespace AnalysesParGraph
             if (Error == null)
             {
                 Dictionary<string, decimal> resultats = (Dictionary<string, decimal>)Source.ContextReturnData;
-                VReport.Graphs.TypeDonnees.Serie serie = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("C.A moyen"), "#0.00", default(VReport.Graphs.TypeGraphSerie));
+                VReport.Graphs.TypeDonnees.Serie serie = new VReport.Graphs.TypeDonnees.Serie(LoadPack.Translate("C.A"), "#0.00", default(VReport.Graphs.TypeGraphSerie));
                 foreach (KeyValuePair<string, decimal> ligne in resultats)
                     serie.Add(LoadPack.StringFormat("{0}", ligne.Key), ligne.Value);
 
