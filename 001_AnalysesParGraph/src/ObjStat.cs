@@ -86,6 +86,18 @@ namespace AnalysesParGraph
     }
     #endregion
 
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+      {
+        if (this.filterContextMenu1 != null) this.filterContextMenu1.Dispose();
+        if (this.filterContextMenu2 != null) this.filterContextMenu2.Dispose();
+        if (this.filterContextMenu3 != null) this.filterContextMenu3.Dispose();
+        if (this.components != null) this.components.Dispose();
+      }
+      base.Dispose(disposing);
+    }
+
     #region Code généré par le Concepteur de composants
     private void InitializeComponent()
     {    
