@@ -68,6 +68,7 @@ namespace AvControl
             }
             set
             {
+                if( value != this._SqlTable ) this._CacheCollection = null;
                 this._SqlTable = value;
             }
         }
@@ -87,6 +88,7 @@ namespace AvControl
             }
             set
             {
+                if( value != this._SqlNoReference ) this._CacheCollection = null;
                 this._SqlNoReference = value;
             }
         }
@@ -106,6 +108,7 @@ namespace AvControl
             }
             set
             {
+                if( value != this._SqlWhere ) this._CacheCollection = null;
                 this._SqlWhere = value;
             }
         }
@@ -125,6 +128,7 @@ namespace AvControl
             }
             set
             {
+                if( value != this._ChampColonne ) this._CacheCollection = null;
                 this._ChampColonne = value;
             }
         }
