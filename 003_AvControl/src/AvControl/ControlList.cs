@@ -105,7 +105,7 @@ namespace AvControl
 				foreach (Listes.BListViewItem item in bListView1.Items)
 				{
 					if (item.data[0].Check == CheckState.Checked)
-						valeurs = valeurs + (String)item.data[1].donnee + '\n';
+						valeurs = valeurs + Convert.ToString(item.data[1].donnee) + '\n';
 				}
 				return valeurs;
 			}
@@ -119,7 +119,7 @@ namespace AvControl
 				{
 					foreach (Listes.BListViewItem item in bListView1.Items)
 					{
-						string valeur = (String)item.data[1].donnee;
+						string valeur = Convert.ToString(item.data[1].donnee);
 						if (valeur == val)
 						{
 							item.data[0].Check = CheckState.Checked;
@@ -219,7 +219,7 @@ namespace AvControl
 			{
 				Listes.BListViewItem bItem;
 				// An enum shows its description but keeps the enum itself as the value. Any other
-				// type keeps its converted string as the value, so Value can cast it.
+				// type keeps its converted string as the value, so Value can read it.
 				if (data is Enum)
 				{
 					Listes.BListViewModule[] modules = new Listes.BListViewModule[2];
