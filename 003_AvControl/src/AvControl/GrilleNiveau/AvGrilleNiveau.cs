@@ -150,6 +150,7 @@ namespace AvControl.GrilleNiveau
             this.SetStyle(ControlStyles.Selectable, false);
 
             InitializeComponent();
+            this.Grille = _Grille;
             this.TabStop = false; // Le focus est mis uniquement le bouton à gauche et on se focus pas cette boite.
         }
 
@@ -237,7 +238,7 @@ namespace AvControl.GrilleNiveau
             popGrilleNiveau.Liste = Liste;
             popGrilleNiveau.EvGrilleNiveau += new EventHandler<EventArgsGrilleNiveau>(popGrilleNiveau_EvGrilleNiveau);
 
-            Point pt = this.PointToScreen(new Point(0, this.Bottom));
+            Point pt = this.PointToScreen(new Point(0, this.Height));
 
             popupWindowHelper.ShowPopup(this.FindForm(), popGrilleNiveau, pt);
         }
@@ -251,8 +252,8 @@ namespace AvControl.GrilleNiveau
             {
                
                 // _BaseModifier is an assembly-qualified type name that is filled only by the
-                // Grille setter. The same applies to both queries, so Grille must be assigned
-                // before the first click, since the field's default value alone leaves them empty.
+                // Grille setter. The same applies to both queries. The constructor passes the
+                // default value through the setter, so they are filled before the first click.
                 Type t = Type.GetType(this._BaseModifier);
                 ManagingParent mp = (ManagingParent)Activator.CreateInstance(t);
                 mp.Owner = this.FindForm();
