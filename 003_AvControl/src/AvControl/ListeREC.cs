@@ -85,13 +85,12 @@ namespace AvControl {
             // The single browseRec is moved onto the selected tab, because a control has only one
             // parent.
             this.vTabControlRec.SelectedTab.Controls.Add(this.browseRec);
-            // Leaving the default tab clears every sort marker and restores natural positions
+            // Every tab switch clears every sort marker and restores natural positions
             // before this tab sets its own.
-            if (this.vTabControlRec.SelectedTab != this.vTabPageRec0)
-                for (int i = 0; i < this.browseRec.Columns.Count; i++) {
-                    this.browseRec.Columns[i].ImageIndex = -1;
-                    this.browseRec.Columns[i].PosIndex = this.browseRec.Columns[i].Index;
-                }
+            for (int i = 0; i < this.browseRec.Columns.Count; i++) {
+                this.browseRec.Columns[i].ImageIndex = -1;
+                this.browseRec.Columns[i].PosIndex = this.browseRec.Columns[i].Index;
+            }
             if (this.vTabControlRec.SelectedTab == this.vTabPageRec1) {
                 this.bColumnRecColl.ImageIndex = 0;
                 this.bColumnRecCodeEnt.ImageIndex = 0;
@@ -121,6 +120,9 @@ namespace AvControl {
                 if (this.bColumnRecLib.IsCacher())
                     this.bColumnRecLib.Montrer();
                 this.bColumnRecLib.PosIndex = 0;
+            } else if (this.vTabControlRec.SelectedTab == this.vTabPageRec0) {
+                this.bColumnRecDateLiv.ImageIndex = 0;
+                this.bColumnRecCodeEnt.ImageIndex = 0;
             }
             // The order is rebuilt from the markers set above, then the headers are redrawn.
             this.browseRec.OrderList(null);
