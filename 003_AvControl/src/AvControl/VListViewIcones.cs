@@ -120,7 +120,7 @@ namespace AvControl
 				evArg.To = ActualDir;
 				evArg.Sens = false;
 				BeforeNavigationChanged(this, evArg);
-				// Listeners can veto the move through Cancel. GoRoot, by contrast, ignores Cancel.
+				// Listeners can veto the move through Cancel.
 				if (evArg.Cancel) return;
 			}
 			_CurrentPosition = ActualDir;
@@ -274,7 +274,7 @@ namespace AvControl
 												   
 			// The font is rebuilt in GenListe with the chosen text size. This sets only the
 			// starting font.
-			this.Font = new Font("Verdanna", 8);
+			this.Font = new Font("Verdana", 8);
 		}
 		/// <summary>
 		/// Libellé du niveau supérieur
@@ -371,9 +371,7 @@ namespace AvControl
 
 		private void menuPrincipal_Click(object sender, EventArgs e)
 		{
-			// GoRoot reports From as the root, because the position is set to the root before the
-			// call.
-			_CurrentPosition = _Root;
+			// GoRoot reports the folder left as From and moves the position to the root.
 			GoRoot();
 			GenListe();
 		}
@@ -546,6 +544,7 @@ namespace AvControl
 				evArg.From = _CurrentPosition;
 				evArg.To = _Root;
 				BeforeNavigationChanged(this, evArg);
+				if (evArg.Cancel) return;
 			}
 			_CurrentPosition = _Root;
 			GenListe();
@@ -690,7 +689,7 @@ namespace AvControl
 							}
 						}
 					}
-					else
+					else if (dragToItem != item)
 					{
 						// Deplacement vers un sous repertoire
 						((CategoryPath)dragToItem.Tag).AddChild((CategoryPath)item.Tag);
@@ -930,11 +929,17 @@ namespace AvControl
 			GenContextMenu();
 			// Generer les icones
 			// Icones de la liste
-			this.Font = new Font("Verdanna", _TextSize);
-			// New ImageList objects are created on every call, and the earlier ones are replaced
-			// without being disposed.
+			Font oldFont = this.Font;
+			ImageList oldLarge = LargeImageList;
+			ImageList oldSmall = SmallImageList;
+			this.Font = new Font("Verdana", _TextSize);
+			if (oldFont != null && oldFont != this.Font) oldFont.Dispose();
+			// New ImageList objects are created on every call, and the earlier ones are disposed
+			// once replaced.
 			LargeImageList = new ImageList();
 			SmallImageList = new ImageList();
+			if (oldLarge != null) oldLarge.Dispose();
+			if (oldSmall != null) oldSmall.Dispose();
 			LargeImageList.ColorDepth=ColorDepth.Depth32Bit;
 			SmallImageList.ColorDepth=ColorDepth.Depth32Bit;
 			// Only the large list is resized. SmallImageList keeps the ImageList default size, so
