@@ -171,7 +171,7 @@ namespace LanveTo.Saison
             PopSaison.Liste = Liste;
             PopSaison.EvGrilleSaison += new EventHandler<EventArgsSaison>(popSaison_EvGrilleSaison);
             // Places the popup under the control in screen coordinates.
-            Point tmpPoint = this.PointToScreen(new Point(0, this.Bottom));
+            Point tmpPoint = this.PointToScreen(new Point(0, this.Height));
             popupWindowHelper.ShowPopup(this.FindForm(), PopSaison, tmpPoint);
         }
 
