@@ -87,7 +87,7 @@ namespace ObnoTor
 					// Linked limits are pushed, not refused: a start later than this date is
 					// pulled down, an end earlier is pushed up. Each push runs the other control's
 					// setter, which may cascade along a chain of linked controls.
-					if (_DateMin != null)
+					if (_DateMin != null && _Date != System.DateTime.MinValue)
 						if (_DateMin.Date > _Date)
 							_DateMin.Date = _Date;
 					if (_DateMax != null)
