@@ -76,6 +76,10 @@ namespace ObnoTor
 				{
 					components.Dispose();
 				}
+				if (vTooltip1 != null)
+				{
+					vTooltip1.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
