@@ -76,7 +76,7 @@ namespace ObnoTor
 					// Same push-rule as AvDate: linked earlier and later times are moved to keep
 					// the order, possibly cascading.
 					if (_TimeMin != null)
-						if (_TimeMin.Time > _Time)
+						if (_Time != System.DateTime.MinValue && _TimeMin.Time > _Time)
 							_TimeMin.Time = _Time;
 					if (_TimeMax != null)
 						if (_TimeMax.Time < _Time)
