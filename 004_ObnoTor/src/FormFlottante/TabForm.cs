@@ -440,6 +440,7 @@ namespace ObnoTor.FormFlottante
         private int _FormTop;
         private int _FormWidth;
         private int _FormHeight;
+        private bool _FormLeftSet, _FormTopSet, _FormWidthSet, _FormHeightSet;
 
         private FormStartPosition _StartPosition = FormStartPosition.Manual;
         [Category("Disposition")]
@@ -601,6 +602,7 @@ namespace ObnoTor.FormFlottante
             set
             {
                 this._FormLeft = value;
+                this._FormLeftSet = true;
                 if (this._Baladeuse != null)
                     this._Baladeuse.Left = value;
             }
@@ -615,6 +617,7 @@ namespace ObnoTor.FormFlottante
             set
             {
                 this._FormTop = value;
+                this._FormTopSet = true;
                 if (this._Baladeuse != null)
                     this._Baladeuse.Top = value;
             }
@@ -630,6 +633,7 @@ namespace ObnoTor.FormFlottante
             set
             {
                 this._FormWidth = value;
+                this._FormWidthSet = true;
                 if (this._Baladeuse != null)
                     this._Baladeuse.Width = value;
             }
@@ -645,6 +649,7 @@ namespace ObnoTor.FormFlottante
             set
             {
                 this._FormHeight = value;
+                this._FormHeightSet = true;
                 if (this._Baladeuse != null)
                     this._Baladeuse.Height = value;
             }
@@ -885,13 +890,13 @@ namespace ObnoTor.FormFlottante
                 _Baladeuse.MinimumSize = _FormMinimumSize;
                 // These settings are applied in order, so later ones win. Size here replaces
                 // base.Size, and Left, Top, Width and Height replace Location and Size. Left, Top,
-                // Width and Height stay 0 unless they have been set.
+                // Width and Height are applied only once they have been set.
                 _Baladeuse.Size = _FormSize;
                 _Baladeuse.WindowState = _WindowState;
-                _Baladeuse.Left = _FormLeft;
-                _Baladeuse.Top = _FormTop;
-                _Baladeuse.Width = _FormWidth;
-                _Baladeuse.Height = _FormHeight;
+                if (_FormLeftSet) _Baladeuse.Left = _FormLeft;
+                if (_FormTopSet) _Baladeuse.Top = _FormTop;
+                if (_FormWidthSet) _Baladeuse.Width = _FormWidth;
+                if (_FormHeightSet) _Baladeuse.Height = _FormHeight;
                 _Baladeuse.NomDeSauveGarde = _NomDeSauveGarde;
                 _Baladeuse.Text = this._Titre;
             }
