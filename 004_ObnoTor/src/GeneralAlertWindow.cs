@@ -61,9 +61,9 @@ namespace ObnoTor
         private void Reposition(Int32 i)
         {
             HideAnimate(AnimateMode.Blend, 300);
-            // Left edge of the whole row: with 3 windows of width 150, left = screen width - (8 +
-            // 3 * 158), so index 0 sits leftmost and the last one ends 8 pixels from the right.
-            int left = Screen.PrimaryScreen.WorkingArea.Width - (8 + (Alerts.Count * (Width + 8)));
+            // Left edge of the whole row: with 3 windows of width 150, left = screen width -
+            // 3 * 158, so index 0 sits leftmost and the last one ends 8 pixels from the right.
+            int left = Screen.PrimaryScreen.WorkingArea.Width - (Alerts.Count * (Width + 8));
             Location = new Point(left + ((Width + 8) * i), Screen.PrimaryScreen.WorkingArea.Height - Height - 8);
             ShowAnimate(AnimateMode.Blend, 300);
         }
@@ -154,6 +154,8 @@ namespace ObnoTor
             g.DrawString(_Message, BigFont, whiteBrush, new Rectangle(location.X + 1, location.Y + 1, location.Width, location.Height), format);
             g.DrawString(_Message, BigFont, whiteBrush, new Rectangle(location.X - 1, location.Y + 1, location.Width, location.Height), format);
             g.DrawString(_Message, BigFont, Brushes.White, location, format);
+            BigFont.Dispose();
+            format.Dispose();
         }
 
         protected override void PerformPaint(PaintEventArgs e)
@@ -167,6 +169,7 @@ namespace ObnoTor
             // The background is black at alpha 60 out of 255, so the desktop shows through the
             // rounded box.
             DrawRoundRect(g, blurBrush, 0, 0, Width - 1, Height, 10);
+            blurBrush.Dispose();
 
             DrawContains(e);
         }
