@@ -196,10 +196,13 @@ namespace ObnoTor
 
         public override string ToString()
         {
-            // "&&" is protected as " et " while single '&' mnemonic markers are removed, and then
-            // put back, so a literal ampersand survives. Example: "Fichier|&Ouvrir" gives
+            // The text is split on "&&" while single '&' mnemonic markers are removed, and then
+            // joined back, so a literal ampersand survives. Example: "Fichier|&Ouvrir" gives
             // "Fichier, Ouvrir".
-            return Name.Replace("|", ", ").Replace("&&"," et ").Replace("&","").Replace(" et ","&&");
+            string[] parts = Name.Replace("|", ", ").Split(new string[] { "&&" }, StringSplitOptions.None);
+            for (int i = 0; i < parts.Length; i++)
+                parts[i] = parts[i].Replace("&", "");
+            return string.Join("&&", parts);
         }
 
         public static void GetGeneralContextMenu(PlugIns.PluginManager Plugs, Menu.MenuItemCollection MenuToComplete)
