@@ -64,10 +64,27 @@ namespace ObnoTor
                 }
                 this._Gr_BackTitleBrush = new SolidBrush(CurrentUser.Params.Theme.ParamsCouleurUserAlertTBack);
                 this._Gr_BackTextBrush = SystemBrushes.Control;
-                this._Gr_BorderPen = new Pen(new SolidBrush(CurrentUser.Params.Theme.ParamsCouleurUserAlertTBack));
+                this._Gr_BorderPen = new Pen(CurrentUser.Params.Theme.ParamsCouleurUserAlertTBack);
                 this._Gr_ForeTextBrush = SystemBrushes.ControlText;
                 this._Gr_ForeTitleBrush = new SolidBrush(CurrentUser.Params.Theme.ParamsCouleurUserAlertTitle);
             }
+        }
+
+        private void ReleaseGraphElement()
+        {
+            // System brushes are shared and are not disposed.
+            if (this._Gr_TitleFont != null)
+                this._Gr_TitleFont.Dispose();
+            if (this._Gr_TextFont != null)
+                this._Gr_TextFont.Dispose();
+            if (this._Gr_BackTitleBrush != null)
+                this._Gr_BackTitleBrush.Dispose();
+            if (this._Gr_ForeTitleBrush != null)
+                this._Gr_ForeTitleBrush.Dispose();
+            if (this._Gr_BorderPen != null)
+                this._Gr_BorderPen.Dispose();
+            if (this._Gr_StringFormat != null)
+                this._Gr_StringFormat.Dispose();
         }
 
         private void Init(System.Windows.Forms.Control ControlOnError, string Titre, string Description)
@@ -406,7 +423,7 @@ namespace ObnoTor
 
         /// <summary>
         /// Tries the preferred side first and falls back to the other side if the balloon would not
-        /// fit wholly on the screen. If neither side fits, the location is left unchanged. Probes
+        /// fit wholly on the screen. If neither side fits, the balloon is placed on the preferred side. Probes
         /// pass Adjust false and only compute sizes; the last call with true moves the balloon.
         /// </summary>
         public void RePosition(System.Windows.Forms.Control FControl)
@@ -416,7 +433,7 @@ namespace ObnoTor
             {
                 doLeft = !doLeft;
                 if (!this._Reposition(FControl, doLeft, false))
-                    return;
+                    this._Reposition(FControl, this._doLeftMode, true);
                 else this._Reposition(FControl, doLeft, true);
             }
             else this._Reposition(FControl, doLeft, true);
@@ -531,6 +548,7 @@ namespace ObnoTor
                 // closing balloon.
                 this.UnBindFromControl();
                 base.Close();
+                this.ReleaseGraphElement();
             }
         }
     }
