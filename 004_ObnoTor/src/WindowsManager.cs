@@ -66,8 +66,8 @@ namespace ObnoTor
         }
 
         /// <summary>
-        /// Compares the full assembly-qualified type name. The result is never null; when nothing
-        /// matches, it is an empty array.
+        /// Compares the full assembly-qualified type name or the plain full type name. The result is
+        /// never null; when nothing matches, it is an empty array.
         /// </summary>
         public Form[] Search(string QualifiedName)
         {
@@ -77,7 +77,7 @@ namespace ObnoTor
 
                 foreach (Form win in _windows)
                 {                    
-                    if (win.GetType().AssemblyQualifiedName == QualifiedName)
+                    if (win.GetType().AssemblyQualifiedName == QualifiedName || win.GetType().FullName == QualifiedName)
                         found_windows.Add(win);
                 }
 
@@ -237,6 +237,8 @@ namespace ObnoTor
                 Window.Load +=new EventHandler(Window_Load);
                 Window.Closing += new System.ComponentModel.CancelEventHandler(Window_Closing);
                 Window.Closed += new EventHandler(Window_Closed);
+				// The form enters the list before Show, so a close during Load removes it again.
+				_windows.Add(Window);
                 // Without a parent, the main window owns the form, which places it in the tree
                 // that SuspendAllWindows walks.
                 if(Parent == null)	{	Window.Owner = _main_window;
@@ -247,8 +249,6 @@ namespace ObnoTor
 										if(Window is VForm)	((VForm)Window).ShowOwned();
 										else				Window.Show();
 									}
-				// The form enters the list only after Show has returned.
-				_windows.Add(Window);
 				return Window;
             }
         }
