@@ -1332,7 +1332,17 @@ namespace TelleLio
 		private void _Enregistrement(Traitment.TraitmentEventHandler GraphicProc)
 		{
 			if(browseSaisie.Items.Count == 0 || _OldIndex < 0)
+			{
+				lock(this)
+				{
+					_Modif = false;
+				}
+				if(GraphicProc != null)
+				{
+					GraphicProc(null, null);
+				}
 				return;
+			}
 			
 			// On annule la saisie en cours pout ne pas avoir un éventuelle conflit est pour
 			// prendre en compte ce que l'on a saisi
