@@ -125,7 +125,7 @@ namespace TelleLio.Lieur
             // pointer moves to another row or column.
             BListViewItem Cur = _Liste.PreSelectedItem;
             if (_HoverItem != null)
-                if (_HoverItem != Cur)
+                if (_HoverItem != Cur || _Liste.PreColSelect < 0 || _Liste.ColumnsIndex[_Liste.PreColSelect].Index != _Index)
                     _HoverItem.data[_Index].Apparence = _IndexStyle;
             _HoverItem = null;
             int Col = _Liste.PreColSelect;
