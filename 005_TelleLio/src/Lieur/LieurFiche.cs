@@ -263,11 +263,12 @@ namespace TelleLio.Lieur
         public static List<IFormLier> FicheEncours = new List<IFormLier>();
 
         /// <summary>
-        /// Undoes the constructor's menu wiring by detaching the click and popup handlers and
+        /// Undoes the constructor's wiring by detaching the selection, click and popup handlers and
         /// removing the items from the list's menu.
         /// </summary>
         public void Clean()
         {
+            _Liste.SelectedIndexChanged -= new BListView.PSelectedIndexChanged(_Liste_SelectedIndexChanged);
             _FicheStock.Click -= _FicheStock_Click;
             _NewFicheStock.Click -= _NewFicheStock_Click;
             _MGencods.Click -= _MGencods_Click;
