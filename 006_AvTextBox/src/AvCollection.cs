@@ -62,7 +62,7 @@ namespace AvTextBox
 		}
 
 		[System.ComponentModel.Browsable (true)]
-		[System.ComponentModel.DefaultValue (true)]
+		[System.ComponentModel.DefaultValue (false)]
 		[System.ComponentModel.Category ("Base")]
 		[System.ComponentModel.Description ("Retourne ou définit si le checkbox de sélection de toutes les collections doit être caché")]
 		public bool HideCheckBox {
