@@ -130,6 +130,7 @@ namespace AvTextBox
                     _DefaultValue = LoadPack.Translate("Tous les critères");
                 else
                     _DefaultValue = value;
+                vCheckBoxAllCriteres.Text = _DefaultValue;
 
                 // The combo text follows the label only while "all criteria" is shown.
                 if (vCheckBoxAllCriteres.Checked && !_bHideCheckBox)
@@ -444,6 +445,9 @@ namespace AvTextBox
         public void Clear()
         {
             _Criteres.Clear();
+            vComboBox1.Items.Clear();
+            _IndexSelected = -1;
+            _DisplayCritere(_IndexSelected);
         }
 
         public void RemoveCritere(SCritMod critmod)
@@ -458,8 +462,8 @@ namespace AvTextBox
 
         /// <summary>
         /// Removes the criterion and shifts the later indexes down by one, so Index stays equal to
-        /// the combo position. The combo item is removed by its text, which removes the first item
-        /// with that text. The selection is then clamped to the last item. When the list is empty,
+        /// the combo position. The combo item is removed at the criterion's index. The selection is
+        /// then clamped to the last item. When the list is empty,
         /// the default text is shown.
         /// </summary>
         private void RemoveCritere(Critere critToDel)
@@ -476,7 +480,11 @@ namespace AvTextBox
                     crit.Index--;
             }
 
-            vComboBox1.Items.Remove(NiveauxToString(critToDel.LocalCritere));
+            if (_IndexSelected > critToDel.Index)
+                _IndexSelected--;
+            _ConstructingComboBox = true;
+            vComboBox1.Items.RemoveAt(critToDel.Index);
+            _ConstructingComboBox = false;
 
             if (_IndexSelected >= vComboBox1.Items.Count)
                 _IndexSelected = vComboBox1.Items.Count - 1;
@@ -666,11 +674,15 @@ namespace AvTextBox
         
             if (vComboBox1.Items.Count > 0)
             {
+                int index = _CritereSelected != null ? _IndexSelected : -1;
+                _ConstructingComboBox = true;
                 vComboBox1.Items.Clear();
                 foreach (Critere crit in _Criteres)
                 {
                     vComboBox1.Items.Add( NiveauxToString(crit.LocalCritere) );
                 }
+                _ConstructingComboBox = false;
+                _DisplayCritere(index);
             }
         }
 
@@ -741,7 +753,7 @@ namespace AvTextBox
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             _ControlKeys = false;
-            if (!vCheckBoxAllCriteres.Checked)
+            if (_bHideCheckBox || !vCheckBoxAllCriteres.Checked)
             {
                 switch (keyData)
                 {
