@@ -144,11 +144,11 @@ namespace AvTextBox
         /// </summary>
         private void vSelect_Click(object sender, System.EventArgs e)
         {
-            // Whatever the dialog returns is assigned back even when it is cancelled; the
+            // The chosen font is assigned back only when the dialog is confirmed; the
             // assignment then re-runs the reset-button check and raises DataChanged.
             this.fontDialog1.Font = this.SelectFont;
-            this.fontDialog1.ShowDialog(((Control)sender).FindForm());
-            this.SelectFont = this.fontDialog1.Font;
+            if (this.fontDialog1.ShowDialog(((Control)sender).FindForm()) == DialogResult.OK)
+                this.SelectFont = this.fontDialog1.Font;
             vPanel.Focus();
         }
         /// <summary>
