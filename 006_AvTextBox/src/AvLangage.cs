@@ -188,8 +188,8 @@ namespace AvTextBox
         {
             // Raised for every index change, including the ones SearchCultures causes while
             // filling the list and when SelectedLangCode is set. If the selection is cleared
-            // (index -1), SelectedItem is null and this dereference throws.
-            if (l != null) l(this, (vComboBox1.SelectedItem as LangInfo).Info);
+            // (index -1), SelectedItem is null and no event is raised.
+            if (l != null && vComboBox1.SelectedItem != null) l(this, (vComboBox1.SelectedItem as LangInfo).Info);
         }
 
         public AvLangage()
