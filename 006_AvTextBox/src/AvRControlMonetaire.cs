@@ -44,7 +44,7 @@ namespace AvTextBox
         {
             _Donnee[0] = (decimal)0;
             _Donnee[1] = symbole;
-            AvNumerique.DecimalPlaces = Parametre.CurrentUser.Params.Comportement.TailleDecimal;
+            this.AvNumerique.DecimalPlaces = Parametre.CurrentUser.Params.Comportement.TailleDecimal;
         }
 
 		// Win Form Designer
