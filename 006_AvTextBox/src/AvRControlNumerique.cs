@@ -54,12 +54,12 @@ namespace AvTextBox
 		[System.ComponentModel.Description("Valeur")]
 		public double Value 
 		{ 
-			get { return _value; } 
+			get { return _AvNumerique.ValueDouble; } 
 			set
 			{
-				if (this._value != value)
+				if (_AvNumerique.ValueDouble != value)
 				{
-					this._value = value;
+					_AvNumerique.ValueDouble = value;
 				}
 			}
 		}
