@@ -198,7 +198,7 @@ namespace AvTextBox
 			set 
 			{ 
 				_JamaisDeFiltre=value;
-				AucunFiltre=true;
+				AucunFiltre=value;
 			}
 		}
 
@@ -855,7 +855,11 @@ namespace AvTextBox
 		
 		void _Lecture_TraitmentComplete(DesignProgress.Traitment Source,Exception Error,ref bool ExceptionHandled)
 		{
-			_Lecture=null;
+			if (_Lecture==Source)
+			{
+				_Lecture=null;
+				_Executing=false;
+			}
 			if (Error==null)
 			{
 				try
@@ -1487,7 +1491,7 @@ namespace AvTextBox
 				Recent rc=TemplateObjet.SerializableXml<Recent>.LoadFromXML((string)Parametre.CurrentUser.ConfortParams.GetParam("AvRecherche","ListRecents:"+_Table.Trim(),new Recent().ToXml()));
 				if (rc==null)
 					rc=new Recent();
-				if (rc.Recents.Count>1)
+				if (rc.Recents.Count>0)
 				{
 					int nParced=Parametre.Params.NombreRecent;
 
@@ -1499,7 +1503,7 @@ namespace AvTextBox
 							Recent.Champ c=rc.Recents[i];
 							if (c.Saisie.Count==0)
 								continue;
-							ss+=string.Format("{0} = '{1}'",szColRef[0].Trim(),DalvaFen.StringSQL.AddSlash(c.Saisie[0].TrimStart(new char[]{}).ToLower()));
+							ss+=string.Format("LOWER({0}) = '{1}'",szColRef[0].Trim(),DalvaFen.StringSQL.AddSlash(c.Saisie[0].TrimStart(new char[]{}).ToLower()));
 							for (int s=1;s<szColRef.Length;s++)
 							{
 								if (c.Saisie.Count>s)									
