@@ -90,8 +90,7 @@ namespace Listes
 				// Throws if the value is null or not a boxed int; the cast does not convert other
 				// numeric types.
 				_Donnee = (int)value;
-				// Zero is shown as an empty box, and an empty box reads back as the previous
-				// value, not as zero.
+				// Zero is shown as an empty box, and an empty box reads back as zero.
 				_Edit.Text = AfficheQte(_Donnee) ;
 			}
 		}
@@ -195,7 +194,9 @@ namespace Listes
 			}
 			catch
 			{
-				// An empty string also throws here, so clearing the box keeps the old quantity.
+				// An empty or blank box reads as zero, matching how zero is displayed.
+				if( DonneeSaisie.Trim().Length == 0 )
+					return 0 ;
 				return _Donnee ;
 			}
 		}
