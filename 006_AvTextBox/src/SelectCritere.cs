@@ -14,10 +14,10 @@ namespace AvTextBox
 	{
 		private GestionBase.ClassWrite.SModele _ListCrit ;
 		/// <summary>
-		/// Stays 0 when the dialog is closed without a selection, which is also the index of the
-		/// first row.
+		/// Stays -1 when the dialog is closed without a selection, which is not the index of any
+		/// row.
 		/// </summary>
-		private int _NoIndex ;
+		private int _NoIndex = -1 ;
 		public int NoIndex { get{ return _NoIndex ; } }
 		private MelnoBex.Templates.VButtonTemplate vButtonFermer;
 		private MelnoBex.Templates.VButtonTemplate vButtonSelect;
