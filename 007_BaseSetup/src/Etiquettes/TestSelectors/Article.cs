@@ -138,7 +138,7 @@ namespace BaseSetup.Etiquettes.TestSelectors
                     // Lets a cancel request from the reader stop the loop; the finally block still
                     // restores the combo.
                     Reader.CancelCheck();
-                    string libtaille = SqlDataResult.DataReader.GetString(1);
+                    string libtaille = SqlDataResult.DataReader.IsDBNull(1) ? "" : SqlDataResult.DataReader.GetString(1);
                     if (!libtailles.ContainsKey(libtaille))
                     {
                         ComboArticle ci = new ComboArticle();
