@@ -189,12 +189,12 @@ namespace BaseSetup
 
         private void vCarte_CheckedChanged(object sender, EventArgs e)
         {
-            // Checking the card box only disables the currency lookup; the currency box itself
-            // stays checked.
+            // Checking the card box disables the currency lookup and unchecks the currency box.
             if (avRechFileMonnaie.Enabled == true && vCarte.Checked == true)
             {
                 avRechFileMonnaie.Enabled = false;
             }
+            if (vCarte.Checked && vCheckBoxMonnaie.Checked) vCheckBoxMonnaie.Checked = false;
             // The card is the method's type
             if (vCarte.Checked)
                 Type(ComportementReglement.CarteCredit);
