@@ -52,6 +52,7 @@ namespace BaseSetup.Profils
 
         void browseGroups_ApresConstructionListe(object sender, EventBrowseArgs e)
         {
+            browseGroups.EvMultiSelectCheckChange -= new EventHandler(browseGroups_EvMultiSelectCheckChange);
             foreach (BListViewItem lItem in browseGroups.Items)
             {
                 // The list hands its key as text, as its other readers take it.
