@@ -250,9 +250,8 @@ namespace BaseSetup
             if (offset != 0 && DrawBlockSeparators)
               Graph.DrawLine(dashPen, new XPoint(0, offset), new XPoint(GetTotalWidthInPixels(), offset));
 
-            // Each entry here causes its whole Head, Body and Foot trio for that position to be
-            // drawn.
-            offset += RenderBlock(block.Position.Block, Graph, offset, Data, DesignMode, ref ImageBuffer);
+            // Each entry here draws only its own block.
+            offset += block.Render(Graph, offset, Data, DesignMode, ref ImageBuffer);
           }
         }
         finally
@@ -353,14 +352,14 @@ namespace BaseSetup
     {
       int offset = 0;
       TicketBlock block = _BlocksByPosition[new TicketPositionKey(Position, TypePosBlock.Head)];
-      // Every part is drawn at the same Y, so the three parts overlap instead of stacking.
-      offset += block.Render(Graph, Y, Data, DesignMode, ref ImageBuffer);
+      // Each part is drawn below the previous one, so the three parts stack.
+      offset += block.Render(Graph, Y + offset, Data, DesignMode, ref ImageBuffer);
 
       block = _BlocksByPosition[new TicketPositionKey(Position, TypePosBlock.Body)];
-      offset += block.Render(Graph, Y, Data, DesignMode, ref ImageBuffer);
+      offset += block.Render(Graph, Y + offset, Data, DesignMode, ref ImageBuffer);
 
       block = _BlocksByPosition[new TicketPositionKey(Position, TypePosBlock.Foot)];
-      offset += block.Render(Graph, Y, Data, DesignMode, ref ImageBuffer);
+      offset += block.Render(Graph, Y + offset, Data, DesignMode, ref ImageBuffer);
       return offset;
     }
 
@@ -386,9 +385,8 @@ namespace BaseSetup
         if (block.Used)
         {
           int length = Datas.GetRowsByPosition(block.Position).Count;
-          // Only positions with more than one row add to the height; single-row and empty
-          // positions add nothing.
-          if (length > 1)
+          // Only positions with at least one row add to the height; empty positions add nothing.
+          if (length > 0)
             offset += block.Height * length;
         }
       }
