@@ -193,6 +193,7 @@ namespace BaseSetup
 			// nothing fits, the last tried text with "…" is drawn.
 			if (separators.Length == 1)
 			{ // Ajoute "..." qd le texte dépasse la place disponible
+				Txt = separators[0];
 				string TxtTmp = Txt;
 				while (Renderer.MeasureString(TxtTmp, font, format).Width > bounds.Width)
 				{
@@ -344,6 +345,7 @@ namespace BaseSetup
 										  Taille.Width,
 										  Taille.Height)
 								);
+							ImgTmp.Dispose();
 
 						}
 						catch { } /* C un soucie avec l'image surement issu du nom d'image. On continu para juste */
