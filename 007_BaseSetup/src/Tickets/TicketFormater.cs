@@ -40,7 +40,7 @@ namespace BaseSetup.Tickets
                 Renderer.PageSize.Height - _RealPageMargins.Height);
 
             // Traitement préliminaire du formatage
-            base.Render(new PrintableFormater());
+            base.RenderPage(Simulate);
 
             return true;
         }
