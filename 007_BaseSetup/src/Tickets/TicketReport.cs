@@ -116,7 +116,7 @@ namespace BaseSetup.Tickets
             ExtCategTemplObjetN.ConcernedFields = new ExtractFieldInfos[] { 
                 new ExtractFieldInfos("ligvte", "no_ligvte") };
             ExtCategTemplObjetN.Id = "no_ligvte";
-            ExtCategTemplObjetN.RetrieveDataSqlQuery = "SELECT no_ligvte, no_ligvte FROM ligvte LEFT JOIN detvte ON (ligvte.no_ligvte = detvte.no_ligvte) ";
+            ExtCategTemplObjetN.RetrieveDataSqlQuery = "SELECT DISTINCT ligvte.no_ligvte, ligvte.no_ligvte FROM ligvte LEFT JOIN detvte ON (ligvte.no_ligvte = detvte.no_ligvte) ";
 
             Filter.AddPossibleExtraction(new ExtractCategory[]  {
                     new ExtractCategory(ExtCategTemplObjetN)});
