@@ -145,9 +145,8 @@ namespace Browse
 					}
 					if (Select)
 					{
-						// This selects the last row even when Index inserted the row somewhere
-						// else.
-						Selected = Items.Count - 1;
+						// This selects the row just added, at Index when one was given.
+						Selected = Index >= 0 ? Index : Items.Count - 1;
 						SelectReference = ClassWrite;
 					}
 
@@ -381,14 +380,14 @@ namespace Browse
 						catch (Exception e)
 						{
 							MessageBox.Show("1");
-							RensarenLogs.logs.AddError(e.InnerException);
+							RensarenLogs.logs.AddError(e);
 						}
 					}
 				}
 			}
 			catch (Exception exp)
 			{
-				RensarenLogs.logs.AddError(exp.InnerException);
+				RensarenLogs.logs.AddError(exp);
 			}
 		}
 	}
