@@ -98,7 +98,7 @@ namespace Clients
 				// Only the first ten characters are parsed, so any time part is dropped. Parsing
 				// uses the current culture and throws on text it cannot read. When skipped, the
 				// date stays at DateTime.MinValue.
-				if (s[5] != null && s[5].Length > 10)
+				if (s[5] != null && s[5].Length >= 10)
 					achat.Date_Vte = System.DateTime.Parse(s[5].Substring(0, 10));
 				int q;
 				// Unreadable or missing quantity and prices stay at zero instead of failing the
