@@ -374,7 +374,7 @@ namespace Clients
             // vNumericUpDownAA2
             // 
             this.vNumericUpDownAA2.BackColor = System.Drawing.SystemColors.Window;
-            this.vNumericUpDownAA2.Champs = "mm3";
+            this.vNumericUpDownAA2.Champs = "aa2";
             this.vNumericUpDownAA2.FileSchema = this.TableSchema;
             this.vNumericUpDownAA2.ForeColor = System.Drawing.SystemColors.WindowText;
             this.vNumericUpDownAA2.Location = new System.Drawing.Point(271, 70);
