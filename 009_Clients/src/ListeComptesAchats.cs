@@ -294,14 +294,14 @@ namespace Clients
                 //On récupère la liste de no_enregistrement du tag. Si il y  a plusieurs enregistrement alors on enlève tout les filtres de la table et on filtre spécifiquement sur les éléments.
                 string[] listeEnregistrements = (senderControl.Tag as String).Split(',');
 
-                // A kind with one payment record also gives a single element, so it shows
-                // everything, just like "Tout".
-                if (listeEnregistrements.Length > 1)
+                // An empty list, as for "Tout", gives a single empty element, so it shows
+                // everything.
+                if (listeEnregistrements.Length > 1 || listeEnregistrements[0].Trim() != "")
                 {
                     filtreCourant.ExcludeAll(const_nomCTableAffect);
 
-                    filtreCourant.Include(const_nomCTableAffect, listeEnregistrements[0].Trim());
-                    filtreCourant.Include(const_nomCTableAffect, listeEnregistrements[1].Trim());
+                    foreach (string enregistrement in listeEnregistrements)
+                        filtreCourant.Include(const_nomCTableAffect, enregistrement.Trim());
                 }
 
                 this.browseComptes.SetFilters(filtreCourant.XMLFilter);
