@@ -82,7 +82,7 @@ namespace Clients
                     vTextBox1.ReadOnly = true;
 
                 // Once cleared, ReturnControl is allowed to write the text back.
-                _First = false;
+                if (!(ContextControl is Browse.Browse)) _First = false;
             }
         }
 
