@@ -131,6 +131,8 @@ namespace CronDesigner.CronTabConfControls
                 }
             };
             Reader.Execute();
+            if (selectedReport == null)
+                return;
             //On charge la requête.... et on precalcul si besoin est...
             DesignProgress.Traitment trt = new DesignProgress.Traitment();
             trt.Title = LoadResources.LoadPack.Translate("Chargement de l'analyse...");
