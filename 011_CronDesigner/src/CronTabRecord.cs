@@ -1231,6 +1231,10 @@ namespace CronDesigner
                 base.SuspendLayout();
                 // The old plug-in control is dropped here. The options tab is shown only when the
                 // plug-in declares a configuration control type.
+                for (int i = this.vPageTacheConf.Controls.Count - 1; i >= 0; i--)
+                {
+                    this.vPageTacheConf.Controls[i].Dispose();
+                }
                 this.vPageTacheConf.Controls.Clear();
                 string objectType = this._Tache.PluginInfos.VisualConfigObjectType;
                 if (objectType != "")
@@ -1312,6 +1316,10 @@ namespace CronDesigner
                 try
                 {
                     this.vPageTacheConf.SuspendLayout();
+                    for (int i = this.vPageTacheConf.Controls.Count - 1; i >= 0; i--)
+                    {
+                        this.vPageTacheConf.Controls[i].Dispose();
+                    }
                     this.vPageTacheConf.Controls.Clear();
                     // The parts share one assembly: the assembly a "type, part" name gives is dropped.
                     string objectType = this._Tache.PluginInfos.VisualConfigObjectType.Split(',')[0].Trim();
