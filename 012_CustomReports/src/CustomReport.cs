@@ -166,6 +166,8 @@ namespace CustomReports
 
 			foreach (CustomReportLevelableGroupDesc group in _WorkReportDescription.Groups)
 			{
+				CheckBlock(group.Head);
+				CheckBlock(group.Foot);
 				if (group.Levels == null)
 					group.Levels = new CustomReportLevelDesc[0];
 				foreach (CustomReportLevelDesc level in group.Levels)
