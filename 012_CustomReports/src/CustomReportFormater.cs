@@ -504,6 +504,7 @@ namespace CustomReports
 			double height = _Current.Bounds.Height;
 
 			double blockHeight;
+			double bodyTop = top;
 
 
 
@@ -516,7 +517,9 @@ namespace CustomReports
 					blockHeight = ToUnit(_Report.ReportDescription.GeneralHeaders.Head.Height);
 					height -= blockHeight;
 					
-					RenderBlock(_Report.ReportDescription.GeneralHeaders, null,_Report.ReportDescription.GeneralHeaders.Head, top);
+					bodyTop = top + blockHeight;
+					if (!evaluate)
+						RenderBlock(_Report.ReportDescription.GeneralHeaders, null,_Report.ReportDescription.GeneralHeaders.Head, top);
 				}
 
 
@@ -524,7 +527,8 @@ namespace CustomReports
 				{
 					blockHeight = ToUnit(_Report.ReportDescription.GeneralHeaders.Foot.Height);
 					height -= blockHeight;
-					RenderBlock(_Report.ReportDescription.GeneralHeaders,null, _Report.ReportDescription.GeneralHeaders.Foot, bottom - blockHeight);
+					if (!evaluate)
+						RenderBlock(_Report.ReportDescription.GeneralHeaders,null, _Report.ReportDescription.GeneralHeaders.Foot, bottom - blockHeight);
 				}
 			}
 
@@ -534,9 +538,8 @@ namespace CustomReports
 				throw new LException("Edition personnalisée trop complexe (l'entête et le pied de page nécessitent plus d'une page pour être éditées !?)");
 
 
-			// The space left for the body keeps the original top, so the head area is still
-			// counted within it.
-			_Current.Bounds = new XRect(_Current.Bounds.X, top, _Current.Bounds.Width, height);
+			// The space left for the body starts below the head area.
+			_Current.Bounds = new XRect(_Current.Bounds.X, bodyTop, _Current.Bounds.Width, height);
 			return true;
 		}
 
