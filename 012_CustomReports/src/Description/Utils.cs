@@ -311,9 +311,9 @@ namespace CustomReports.Description
 			}
 			set
 			{
-				// Color.FromName takes a known color name. The getter writes back Color.Name, so a
-				// known name round-trips as the same name.
-				TextColor = Color.FromName(value);
+				// ParseColor takes a known color name or a hexadecimal ARGB value. The getter writes
+				// back Color.Name, so a known name round-trips as the same name.
+				TextColor = ParseColor(value);
 			}
 		}
 
@@ -331,14 +331,14 @@ namespace CustomReports.Description
 			}
 			set
 			{
-				BackColor = (value == "auto") ? Color.Transparent : Color.FromName(value);
+				BackColor = (value == "auto") ? Color.Transparent : ParseColor(value);
 			}
 		}
 
 		/// <summary>
 		/// Fixed height block (0 = no, >0 = yes)
 		/// </summary>
-		[DefaultValue(false), XmlAttribute("height")]
+		[DefaultValue(0.0), XmlAttribute("height")]
 		public double Height = 0;
 
 		/// <summary>
@@ -373,6 +373,15 @@ namespace CustomReports.Description
 
 		[DefaultValue(true), XmlElement("enabled")]
 		public bool Enabled = true;
+
+		internal static Color ParseColor(string value)
+		{
+			string hex = ((value != null) && value.StartsWith("#")) ? value.Substring(1) : value;
+			int argb;
+			if ((hex != null) && ((hex.Length == 6) || (hex.Length == 8)) && int.TryParse(hex, System.Globalization.NumberStyles.HexNumber, null, out argb))
+				return Color.FromArgb((hex.Length == 6) ? (argb | unchecked((int)0xFF000000)) : argb);
+			return Color.FromName(value);
+		}
 
 		public CustomReportBlock()
 		{ }
@@ -486,7 +495,7 @@ namespace CustomReports.Description
 			}
 			set
 			{
-				TextColor = (value == "auto") ? Color.Transparent : Color.FromName(value);
+				TextColor = (value == "auto") ? Color.Transparent : CustomReportBlock.ParseColor(value);
 			}
 		}
 
@@ -502,7 +511,7 @@ namespace CustomReports.Description
 			}
 			set
 			{
-				BackColor = (value == "auto") ? Color.Transparent : Color.FromName(value);
+				BackColor = (value == "auto") ? Color.Transparent : CustomReportBlock.ParseColor(value);
 			}
 		}
 
