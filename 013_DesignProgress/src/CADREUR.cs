@@ -27,9 +27,9 @@ namespace DesignProgress
                 if (PreserveRatio)
                 {
                     float ratio = (float)finalW/(float)finalH;
-                    if (ratio >= 1)
+                    if (ratio >= 1 || ImageSize.Height <= 0)
                     {
-                        // When the frame is at least as wide as tall, the target width wins and
+                        // When the frame is at least as wide as tall, or no target height is given, the target width wins and
                         // the height follows the frame ratio; e.g. frame 400x200 and target width
                         // 300 give 300x150.
                         finalW = ImageSize.Width;
