@@ -13,6 +13,7 @@ namespace DesignProgress
         private SmtpClient _Client = new SmtpClient();
 
         private bool _Finished = false;
+        private Exception _SendError = null;
 
         public SendInternetMail(string Host, string Email)
         {
@@ -43,6 +44,7 @@ namespace DesignProgress
 
         private void _Client_SendCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            _SendError = e.Error;
             _Finished = true;
         }
 
@@ -67,6 +69,7 @@ namespace DesignProgress
             // Reset before SendAsync so that a flag left true by an earlier send cannot end the
             // wait loop at once.
             _Finished = false;
+            _SendError = null;
             _Client.SendAsync((MailMessage)Source.ContextData, null);
             // Busy-waits in 50 ms steps until SendCompleted or the cancel path sets _Finished;
             // CancelCheck is what lets a user cancel end this loop.
@@ -75,6 +78,7 @@ namespace DesignProgress
                 Source.CancelCheck();
                 System.Threading.Thread.Sleep(50);
             }
+            if (_SendError != null) throw _SendError;
         }
     }
 }
