@@ -36,9 +36,10 @@ namespace DesignProgress
 			set
 			{
 				_Cacher = value;
-				// Needs a parent window, because the visibility change is marshalled to that
+				// Applied only with a parent window, because the visibility change is marshalled to that
 				// window's UI thread and waits there until it is done.
-				_InvokeCtrl.Invoke(new ThreadStart(_GestionCacheCache));
+				if (_InvokeCtrl != null)
+					_InvokeCtrl.Invoke(new ThreadStart(_GestionCacheCache));
 			}
 		}
 
@@ -449,6 +450,7 @@ namespace DesignProgress
 				// SyncObj.
 				_ManualResetEvent.Set();
 				_CancelFlag=CancelExecutionFlag.NoCancelAsked;
+				_InvokeErr = null;
 				try
 				{
 					Stats.Reset();
@@ -680,7 +682,7 @@ namespace DesignProgress
 			// (form, a, b) gives parent form and data {a, b}.
 			if (Donnees.Length>0 && Donnees[0] is Control)
 			{
-				ParentControl = (Form) Donnees[0];
+				ParentControl = ((Control) Donnees[0]).FindForm();
 				object [] Nulle = new object[Donnees.Length-1];
 				if (Nulle.Length>0)
 				{
@@ -772,22 +774,22 @@ namespace DesignProgress
 		/// <seealso cref="Execute"/>
 		public void BeginExecute(Form ParentWindow, params object [] Donnees)
 		{
-			if (ParentWindow != null)
-			{
-				Form parentForm = ParentWindow.FindForm();
-				if (parentForm != null)
-					if (parentForm is ObnoTor.ThemeForm && DeactiveLesSaisie)
-						((ObnoTor.ThemeForm) parentForm).IncInterface(this);
-			}
-			if (Donnees.Length > 0)
-			{
-				ContextData=Donnees;
-			}
 			lock(_Verrou)
 			{
 				// Restored here because the previous ThreadProc left it false.
 				this._showProgress=true;
 				OnStartExecute();
+				if (ParentWindow != null)
+				{
+					Form parentForm = ParentWindow.FindForm();
+					if (parentForm != null)
+						if (parentForm is ObnoTor.ThemeForm && DeactiveLesSaisie)
+							((ObnoTor.ThemeForm) parentForm).IncInterface(this);
+				}
+				if (Donnees.Length > 0)
+				{
+					ContextData=Donnees;
+				}
 				this._ProgressForm=null;
 				this._InvokeCtrl=ParentWindow;
 				if (_InvokeCtrl!=null)
@@ -801,6 +803,7 @@ namespace DesignProgress
 			{
 				if (_InvokeCtrl != null)
 				{
+					_Timer.Tick-=new EventHandler(this.LaunchWaitWindow);
 					_Timer.Tick+=new EventHandler(this.LaunchWaitWindow);
 					_Timer.Interval=_quietTime;
 					lock (_Timer)
