@@ -71,8 +71,8 @@ namespace DesignProgress {
                 oldstep = -1;
                 oldperc = -1;
 				// The update is posted to the UI thread, because the setter may run on a worker
-				// thread. It is skipped while the control is hidden.
-				if(Visible)
+				// thread. It is skipped while the control is hidden or has no window handle yet.
+				if(Visible && IsHandleCreated)
                     BeginInvoke(new UpdateUIDelegate(UpdateUI),true);
             }
         }
@@ -175,7 +175,7 @@ namespace DesignProgress {
 		}
 
 		/// <summary>
-		/// Components are clamped at 255 only.
+		/// Components are clamped between 0 and 255.
 		/// </summary>
 		Color BrightColor(Color color,int perc)
 		{
@@ -187,6 +187,9 @@ namespace DesignProgress {
 			if(r>255)r=255;
 			if(b>255)b=255;
 			if(g>255)g=255;
+			if(r<0)r=0;
+			if(b<0)b=0;
+			if(g<0)g=0;
 			
 			Color c=Color.FromArgb(r,g,b);
 			
@@ -311,6 +314,16 @@ namespace DesignProgress {
             panelInfos.SuspendLayout();
             try
             {
+                for (int i = panelInfos.Controls.Count - 1; i >= 0; i--)
+                {
+                    Control old = panelInfos.Controls[i];
+                    Font oldFont = null;
+                    if (old.Name.StartsWith("myNewStepLabel", StringComparison.Ordinal) && old.Font.Bold && !ReferenceEquals(old.Font, panelInfos.Font))
+                        oldFont = old.Font;
+                    old.Dispose();
+                    if (oldFont != null)
+                        oldFont.Dispose();
+                }
                 panelInfos.Controls.Clear();
 
                 int marginh = 8;
@@ -500,6 +513,8 @@ namespace DesignProgress {
 		protected override void Dispose( bool disposing ) {
 			if( disposing && components != null )
 				components.Dispose();
+			if( disposing && vTimerRender != null )
+				vTimerRender.Dispose();
 			base.Dispose( disposing );
 		}
 		#region Code généré par le Concepteur de composants
