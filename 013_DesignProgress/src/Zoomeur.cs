@@ -95,7 +95,10 @@ namespace DesignProgress
             // The scale comes from the drawn width; the cast to int may round it slightly below
             // the true ratio.
             _Zoom = (float)w / (float)_Img.Width;
-            e.Graphics.DrawRectangle(new Pen(Color.Crimson, 1), new Rectangle((int)(_SnapArea.X * _Zoom), (int)(_SnapArea.Y * _Zoom), (int)(_SnapArea.Width * _Zoom), (int)(_SnapArea.Height * _Zoom)));
+            using (Pen pen = new Pen(Color.Crimson, 1))
+            {
+                e.Graphics.DrawRectangle(pen, new Rectangle((int)(_SnapArea.X * _Zoom), (int)(_SnapArea.Y * _Zoom), (int)(_SnapArea.Width * _Zoom), (int)(_SnapArea.Height * _Zoom)));
+            }
         }
 
         private void Zoomeur_MouseMove(object sender, MouseEventArgs e)
