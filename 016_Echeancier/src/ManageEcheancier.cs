@@ -370,6 +370,9 @@ namespace Echeancier
                     break;
             }
 
+            if (jourPaiement == JourPaiement.FinMois)
+                dateEcheanceSimple = new DateTime(dateEcheanceSimple.Year, dateEcheanceSimple.Month, DateTime.DaysInMonth(dateEcheanceSimple.Year, dateEcheanceSimple.Month));
+
             return dateEcheanceSimple;
         }
 
