@@ -424,6 +424,7 @@ namespace Echeancier
                 foreach (string n in NoRec)
                 {
                     no = n;
+                    vNumericUpDownFrais.Value -= _ManageEcheancier.BonsReception[no].Frais;
                     _ManageEcheancier.BonsReception.Remove(no);
                 }
 
@@ -436,6 +437,7 @@ namespace Echeancier
                 foreach (string n in NoRec)
                 {
                     no = n;
+                    vNumericUpDownFrais.Value -= _ManageEcheancier.BonsReception[no].Frais;
                     _ManageEcheancier.BonsReception.Remove(no);
 
                     _ManageEcheancier.BonsReceptionDeleted.Add(no);
@@ -1018,9 +1020,9 @@ namespace Echeancier
                     ok = false;
                 }
 
-                // UseNoSociete picks whether the company or the store is checked against each
+                // The checked scope radio picks whether the company or the store is checked against each
                 // voucher.
-                if (_ManageEcheancier.UseNoSociete)
+                if (vRadioButtonSociete.Checked)
                 {
                     if (avRechFileSociete.Choix != string.Empty && avRechFileSociete.Choix != kvp.Value.NoSociete)
                     {
@@ -1065,7 +1067,7 @@ namespace Echeancier
                     ok = false;
                 }
 
-                if (_ManageEcheancier.UseNoSociete)
+                if (vRadioButtonSociete.Checked)
                 {
                     if (avRechFileSociete.Choix != string.Empty && avRechFileSociete.Choix != kvp.Value.NoSociete)
                     {
