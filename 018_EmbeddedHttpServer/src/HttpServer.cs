@@ -298,6 +298,8 @@ namespace EmbeddedHttpServer
 				// Each address gets two listeners, one plain HTTP on Port and one HTTPS on
 				// PortSSL; a bind failure stops Start partway, after earlier listeners are already
 				// running.
+				try
+				{
 				foreach (IPAddress ip in ips)
 				{
 					IPEndPoint endpoint = new IPEndPoint(ip, configuration.Port);
@@ -313,6 +315,16 @@ namespace EmbeddedHttpServer
 					server.TcpListener.Start();
 					server.TcpListener.BeginAcceptTcpClient(OnNewConnection, server);
 					accessList.Add(server);
+				}
+				}
+				catch
+				{
+					foreach (HttpServerSlot started in accessList)
+					{
+						started.IsClosed = true;
+						started.TcpListener.Stop();
+					}
+					throw;
 				}
 
 				_AccessPoints = accessList.ToArray();
@@ -469,6 +481,8 @@ namespace EmbeddedHttpServer
 							if (_FreeEndPoints.Count > 0)
 							{
 								endpoint = _FreeEndPoints.Dequeue();
+								if (_FreeEndPoints.Count > 0)
+									_FreeEndChanges.Set();
 							}
 
 						if (endpoint == null)
@@ -554,7 +568,7 @@ namespace EmbeddedHttpServer
 				finalLog.AppendFormat(strLog, infos);
 			finalLog.Append(" : ");
 			finalLog.Append(exception.Message);
-			Log(logLevel, finalLog.ToString());
+			Log(logLevel, "{0}", finalLog.ToString());
 		}
 		#endregion
 
@@ -596,7 +610,7 @@ namespace EmbeddedHttpServer
 					response.Write(WebUtility.HtmlEncode(err.Message));
 					response.Write("</p>");
 					response.Write("<ul class='fe-ss'><li>");
-					response.Write(WebUtility.HtmlEncode(err.StackTrace).Replace("\r", "").Replace("\n", "</li><li>"));
+					response.Write(WebUtility.HtmlEncode(err.StackTrace ?? "").Replace("\r", "").Replace("\n", "</li><li>"));
 					response.Write("</li></ul>");
 				}
 				// One closing div for each opened fe-encapsulated block, so they nest from
@@ -615,7 +629,7 @@ namespace EmbeddedHttpServer
 					response.Write(err.Message);
 					response.Write("\r\n\t");
 					// Lines after the first are indented with a tab to line up under the message.
-					response.Write(err.StackTrace.Replace("\n", "\n\t"));
+					response.Write((err.StackTrace ?? "").Replace("\n", "\n\t"));
 					response.Write("\r\n");
 				}
 			}
