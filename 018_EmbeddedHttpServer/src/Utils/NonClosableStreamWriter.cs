@@ -23,5 +23,17 @@ namespace EmbeddedHttpServer.Utils
 			// Only flushes, so closing the writer leaves the socket stream open.
 			Flush();
 		}
+
+		/// <summary>
+		/// Met à jour le stream vers le stream de base lors d'un Dispose, sans jamais le fermer.
+		/// </summary>
+		/// <param name="disposing"></param>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				Flush();
+			}
+		}
 	}
 }
