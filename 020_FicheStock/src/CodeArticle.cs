@@ -74,7 +74,7 @@ namespace FicheStock
             AutoFormat.ForceFormat(bPVC, FormatHeaderType.TarificationC, "a", "mon");
             bPVC.ChampSQL = "avg(a.pvc), mon.symbole";
             AutoFormat.ForceFormat(bPVD, FormatHeaderType.TarificationD, "a", "mon");
-            bPVD.ChampSQL = "avg(a.pvb), mon.symbole";
+            bPVD.ChampSQL = "avg(a.pvd), mon.symbole";
             AutoFormat.ForceFormat(bPVE, FormatHeaderType.TarificationE, "a", "mon");
             bPVE.ChampSQL = "avg(a.pve), mon.symbole";
             AutoFormat.ForceFormat(bPVF, FormatHeaderType.TarificationF, "a", "mon");
@@ -152,7 +152,7 @@ namespace FicheStock
         /// <param name="IsVisible"></param>
         public override void ContextControlChanged(Control ContextControl, bool IsVisible)
         {
-            if (ContextControl is Browse.Browse)
+            if (ContextControl is Browse.Browse && ContextControl.FindForm() is FSMere)
             {
                 // Recupere le parent de ce qui a appele.
                 Form FParent = ContextControl.FindForm();
@@ -175,6 +175,7 @@ namespace FicheStock
                     _No_Magasin = CurrentMag.Choix;
 
                 // quand la fiche s'ferme, on sauvegarde le choix de la monnaie avec laquelle on veut afficher les prix d'achat
+                SFParent.FormClosed -= CodeArticle_FormClosed;
                 SFParent.FormClosed += CodeArticle_FormClosed;
 
                 // Without the right to see purchase prices, the purchase columns and the secondary
@@ -286,7 +287,7 @@ namespace FicheStock
                     @"critcode AS cc
                     LEFT JOIN code AS c ON (c.no_code = cc.no_code)
                     LEFT JOIN article AS a ON (a.no_critmod = cc.no_critmod AND a.no_libtaille = cc.no_libtaille) 
-                    LEFT JOIN libtaille AS l ON (a.no_libtaille = l.no_libtaille)
+                    LEFT JOIN libtaille AS l ON (cc.no_libtaille = l.no_libtaille)
                     LEFT JOIN magasin AS m ON (a.no_magasin = m.no_magasin)
                     LEFT JOIN pamonnaies AS pa ON(pa.no_monnaies = '{0}' AND pa.no_article = a.no_article)     
                     LEFT JOIN monnaies AS mo ON(pa.no_monnaies = mo.no_monnaies)
@@ -504,7 +505,7 @@ namespace FicheStock
                     bPre_Pa2.NonVisible = true;
                 }
 
-                browse2.SqlAddTable = string.Format("", monnaiesAchat1.Choix);
+                browse2.SqlAddTable = _CacheRefTable;
 
                 // Before the first context load there is no model filter, so only the columns are
                 // refreshed.
