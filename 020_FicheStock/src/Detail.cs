@@ -117,6 +117,8 @@ namespace FicheStock
 			{
 				Form TmpForm = ContextControl.FindForm();
 				FSMere tmp = TmpForm as FSMere;
+				if (tmp != null)
+				{
 				AvTextBox.AvMagasin InpMag = tmp.CurrentMagasin;
                 // _No_Magasin is empty only before the first pass, because the next line sets it.
                 // This keeps the store-change handler from being attached more than once.
@@ -124,6 +126,7 @@ namespace FicheStock
                 _No_Magasin = "0";
                 _AllMag = InpMag.Checked;
                 if (!_AllMag) _No_Magasin = InpMag.Choix;
+				}
 
                 // Licence
                 if (!SGBDM.Replicateur.CurrentRights.ContainsAll(CSTRights.PaFicheST))
