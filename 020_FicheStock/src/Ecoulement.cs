@@ -120,6 +120,8 @@ namespace FicheStock
 		private bool _AllMag = false;
 		/// <summary>numéro du magasin affiché, mettre à jour les transactions</summary>
 		private string _No_Magasin = "";
+		/// <summary>Sélecteur de magasin auquel l'onglet est abonné</summary>
+		private AvTextBox.AvMagasin _CurrentMagasin = null;
 		#region CONSTRUCTEUR
 
 		/// <summary>
@@ -325,11 +327,7 @@ namespace FicheStock
 						WorkData.DataByMonth[0,i] += Qte;
 					break;
 				case OperationMath.NeRienFaire:
-					// Orders overwrite the stock row of every month before idx with the order
-					// quantity instead of accumulating, so the last order row read decides those
-					// cells.
-					for(int i=0; i<idx; i++)
-						WorkData.DataByMonth[0,i] = Qte;
+					// Orders do not move the stock; only the order cell written above is kept.
 					break;
 				default:
 					throw new Exception("Ecoulement : Erreur sur l'opération à affecter");
@@ -362,12 +360,11 @@ namespace FicheStock
 					string un = System.Enum.GetName(typeof(TypeDeDonnee),j).ToString();
 					line[j] = new VReport.Graphs.TypeDonnees.Serie(LoadResources.LoadPack.Translate(un),"#0.00",VReport.Graphs.TypeGraphSerie.Ligne);
 					datas[j].Clear();
-					// The chart covers OnYear years ending just before the starting month, so its
-					// months are shifted one month earlier than the table columns; months with no
-					// index are plotted as zero.
-					date = Datas.StartingDate.AddYears(-Datas.OnYear);
+					// The chart covers OnYear years ending with the starting month, like the
+					// indexed months; months with no index are plotted as zero.
+					date = Datas.StartingDate.AddMonths(1-Datas.OnYear*12);
 					date2 = Datas.StartingDate;
-					for(;date<date2;date = date.AddMonths(1))
+					for(;date<=date2;date = date.AddMonths(1))
 					{
 						string month = date.Year+"-"+date.Month;
 						string row = date.ToString("MMM")+" "+date.Year;
@@ -427,7 +424,10 @@ namespace FicheStock
 				// An empty store number means this handler is not yet subscribed; it is set to "0"
 				// just below so the subscription happens only once.
 				if (_No_Magasin == "")
+				{
 					cm.DataChanged+= new EventHandler(CurrentMagasin_DataChanged);
+					_CurrentMagasin = cm;
+				}
 				_No_Magasin = "0";
 				
 				_AllMag = cm.Checked;
@@ -495,7 +495,7 @@ namespace FicheStock
 				// Restaurations des données
 				td.DataByMonth = new int[Enum.GetNames(typeof(TypeDeDonnee)).Length,td.OnYear*12];
 				// Calcul de la date de début d'analyse
-				string start = DalvaFen.StringSQL.FormatSQLDate(td.StartingDate.AddMonths(1-td.OnYear*12));
+				string start = DalvaFen.StringSQL.FormatSQLDate(new DateTime(td.StartingDate.Year, td.StartingDate.Month, 1).AddMonths(1-td.OnYear*12));
 				// Calcul de la table des indexes
 				DateTime cu = td.StartingDate;
 				// Index 0 is the oldest month and OnYear*12-1 the starting month. Example: start
@@ -515,21 +515,21 @@ namespace FicheStock
 				strVte.Append("SELECT date_part('year',e.date_vte) AS annee, date_part('month',e.date_vte) AS mois, SUM(d.qt_vte) ");
 				strVte.Append("FROM detvte AS d LEFT JOIN ligvte AS l ON (d.no_ligvte = l.no_ligvte) LEFT JOIN entvte AS e ON (e.no_entvte = l.no_entvte) ");
 				strVte.Append("LEFT JOIN critmod AS c ON (c.no_critmod = d.no_critmod) ");
-				strVte.AppendFormat("WHERE e.date_vte > '{0}' ",start);
+				strVte.AppendFormat("WHERE e.date_vte >= '{0}' ",start);
 				strVte.AppendFormat("AND c.{0} = '{1}' {2}", td.ReferenceType, EscapeSQL(td.Reference), td.Magasin);
 				strVte.Append("GROUP BY annee, mois ORDER BY annee, mois");
 				System.Text.StringBuilder strLiv = new System.Text.StringBuilder();
 				strLiv.Append("SELECT\tdate_part('year', date_ent) AS annee, date_part('month', date_ent) AS mois, SUM(d.qt_liv) ");
 				strLiv.Append("FROM detmvt AS d LEFT JOIN ligmvt AS l ON (l.no_ligmvt = d.no_ligmvt) LEFT JOIN entmvt AS e ON (e.no_entmvt = l.no_entmvt) ");
 				strLiv.Append("LEFT JOIN critmod AS c ON (c.no_critmod = l.no_critmod) ");
-				strLiv.AppendFormat("WHERE e.flag_type < 256 AND maj = 2 AND date_ent > '{0}' ",start);
+				strLiv.AppendFormat("WHERE e.flag_type < 256 AND maj = 2 AND date_ent >= '{0}' ",start);
 				strLiv.AppendFormat("AND c.{0} = '{1}' {2}", td.ReferenceType, EscapeSQL(td.Reference), td.Magasin);
 				strLiv.Append("GROUP BY annee, mois ORDER BY annee, mois");
 				System.Text.StringBuilder strCde = new System.Text.StringBuilder();
 				strCde.Append("SELECT\tdate_part('year', date_ent) AS annee, date_part('month', date_ent) AS mois, SUM(d.qt_liv) ");
 				strCde.Append("FROM detcde AS d LEFT JOIN ligcde AS l ON (l.no_ligcde = d.no_ligcde) LEFT JOIN entcde AS e ON (e.no_entcde = l.no_entcde) ");
 				strCde.Append("LEFT JOIN critmod AS c ON (c.no_critmod = l.no_critmod) ");
-				strCde.AppendFormat("WHERE e.flag_type < 256 AND maj = 2 AND date_ent > '{0}' ",start);
+				strCde.AppendFormat("WHERE e.flag_type < 256 AND maj = 2 AND date_ent >= '{0}' ",start);
 				strCde.AppendFormat("AND c.{0} = '{1}' {2}", td.ReferenceType, EscapeSQL(td.Reference), td.Magasin);
 				strCde.Append("GROUP BY annee, mois ORDER BY annee, mois");
 
@@ -648,6 +648,11 @@ namespace FicheStock
 		{
 			if( disposing )
 			{
+				if (_CurrentMagasin != null)
+				{
+					_CurrentMagasin.DataChanged -= new EventHandler(CurrentMagasin_DataChanged);
+					_CurrentMagasin = null;
+				}
 				// components stays null unless designer components were added.
 				if (components != null) 
 				{

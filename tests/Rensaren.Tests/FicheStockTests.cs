@@ -41,6 +41,31 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void TheSaleThroughTabCountsTheStockBackFromSalesAndReceptionsNotFromOrders()
+        {
+            // A delivered order (maj 2) of the test's own: 7 CH100 M in April 2026
+            const string SupprimeCommande = "DELETE FROM detcde WHERE no_detcde = @t; DELETE FROM ligcde WHERE no_ligcde = @t; DELETE FROM entcde WHERE no_entcde = @t;";
+            Sql(SupprimeCommande + "INSERT INTO entcde (no_entcde, no_magasin, date_ent, flag_type, maj) VALUES (@t, 16384, '2026-04-15', 0, 2);" +
+                "INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod) VALUES (@t, @t, 327680);" +
+                "INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_liv) VALUES (@t, @t, 344064, 7);");
+            try
+            {
+                AvecFiche(new[] { "Ecoulement" }, true, (Fiche, Tabs) =>
+                {
+                    // Two rows a kind (Stock, Ventes, Livraisons, Commandes), the first one of the last twelve months
+                    BListView Liste = FicheStockTests.Liste(Tabs[0]);
+                    Func<int, int, int> Cellule = (Ligne, Mois) => Convert.ToInt32(Liste.Items[Ligne].data[Liste.Columns.Cast<BColumnHeader>()
+                        .Single(c => c.ContextData is object[] Date && (int)Date[0] == Mois && (int)Date[1] == 2026).Index].donnee);
+                    Assert.Equal(7, Cellule(6, 4));
+                    // Before April the stock is what it was in April, and before the demo's reception of 25 in March, 25 less
+                    Assert.Equal(Cellule(0, 4), Cellule(0, 3));
+                    Assert.Equal(Cellule(0, 3) - 25, Cellule(0, 2));
+                });
+            }
+            finally { Sql(SupprimeCommande); }
+        }
+
+        [Fact]
         public void ChoosingAStoreLimitsTheTabsToIt()
         {
             AvecFiche(new[] { "Vente", "Transfert" }, false, (Fiche, Tabs) =>
