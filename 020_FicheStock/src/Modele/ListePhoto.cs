@@ -344,7 +344,7 @@ namespace FicheStock.Modele
 							{
 								if (ctCurrent is BlockPhoto)
 								{
-									if (ctCurrent == ctrlast || ctCurrent == ctSel)
+									if ((ctCurrent == ctrlast) != (ctCurrent == ctSel))
 									{
 										parcours = !parcours;
 									}
@@ -375,7 +375,7 @@ namespace FicheStock.Modele
 							{
 								if (ctCurrent is BlockPhoto)
 								{
-									if (ctCurrent == ctrlast || ctCurrent == ctSel)
+									if ((ctCurrent == ctrlast) != (ctCurrent == ctSel))
 									{
 										parcours = !parcours;
 									}
