@@ -76,7 +76,7 @@ namespace FicheStock
 
 		public override void ContextControlChanged(Control ContextControl, bool IsVisible)
 		{
-			if (ContextControl is Browse.Browse)
+			if ((ContextControl is Browse.Browse) && (ContextControl.FindForm() is FSMere))
 			{
 				Form f = ContextControl.FindForm();
 				FSMere fs = f as FSMere;
