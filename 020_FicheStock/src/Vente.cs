@@ -135,7 +135,7 @@ namespace FicheStock
 
 		public override void ContextControlChanged(Control ContextControl, bool IsVisible)
 		{
-             if (ContextControl is Browse.Browse)
+             if (ContextControl is Browse.Browse && ContextControl.FindForm() is FSMere)
              {
                  Control frm = ContextControl.FindForm();
                  FSMere tFSMere = frm as FSMere;
