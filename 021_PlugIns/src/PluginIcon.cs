@@ -52,7 +52,9 @@ namespace PlugIns
             }
             if (Result == null)
                 Result = GetRawImage(64);
-            // Result is null when no image exists at all, so an icon with no name fails here.
+            // Result is null when no image exists at all, so an icon with no name returns null here.
+            if (Result == null)
+                return null;
             if (Result.Width <= Size && Result.Height <= Size)
                 return Result;
             else
