@@ -576,9 +576,10 @@ namespace PlugIns
                 {
                     foreach (PluginEntry pentry in plug)
                     {
-                        // A duplicate unique identifier throws and the catch drops the rest of
-                        // that plug-in's entries, including those already added to the local
-                        // lists.
+                        try
+                        {
+                        // A duplicate unique identifier or name throws and only that entry is
+                        // skipped; the plug-in's other entries are still registered.
                         entrydic.Add(pentry.GetUniqueIdentifier(), pentry);
                         if (pentry is PluginCronTache)
                         {
@@ -598,6 +599,8 @@ namespace PlugIns
                                 }
                                 else if (pentry is PluginWebForm)
                                     webdic.TryAdd(pentry.Name, (PluginWebForm)pentry);
+                        }
+                        catch { }
                     }
                 }
                 catch { }
@@ -734,6 +737,7 @@ namespace PlugIns
                             if (r[0] == '-')
                             {
                                 otherentry = r.Substring(1);
+                                pos = false;
                             }
 
                         // Rechercher si une entrée du même nom existe, sinon rechercher la suivante
