@@ -122,7 +122,10 @@ namespace update
             if (Environment.OSVersion.Platform == PlatformID.Unix)
               {
                if (baseName.ToLower().StartsWith("mono."))
+                 {
+                  RevertFile (Filename, ToPath);
                   return false;
+                 }
               }
 
 
