@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Filters;
 using NetworkLayer.Utilitaires;
 using RepGestionSQL;
@@ -68,8 +69,11 @@ namespace Rensaren.Tests
             filter.FilterQuery("SELECT e.no_entvte FROM entvte AS e");
             filter.ExcludeAll("Magasin");
             filter.Include("Magasin", "16384");
+            // « Tout » on the sales' dates filters nothing, so it prints no line
+            filter.IncludeAll("Date.Vte");
             FilterShowData[] lines = filter.GetTextualFilters(new ProgressTraitment(), CultureInfo.GetCultureInfo("fr-FR"));
-            FilterShowData magasins = Assert.Single(lines, l => l.Category == "Magasins");
+            Assert.Equal(new[] { "Magasins", "Quarantaine activée" }, lines.Select(l => l.Category));
+            FilterShowData magasins = lines[0];
             Assert.Equal("que les éléments suivants : magasin de démonstration.", magasins.List);
         }
     }

@@ -69,7 +69,7 @@ namespace Filters.Extractor
 			}
 			set
 			{
-				_PEndDate=GetEndTime();
+				_PEndDate=GetEndTime().AddYears(-_AnneeX);
 				_DateMode=FilterDateData.Personalized;
 				_PStartDate=new DateTime(value.Year,value.Month,value.Day);
 			}
@@ -109,7 +109,7 @@ namespace Filters.Extractor
 		
 			set
 			{
-				_PStartDate=GetStartTime();
+				_PStartDate=GetStartTime().AddYears(-_AnneeX);
 				_DateMode=FilterDateData.Personalized;
 				// The end is stretched to the last millisecond of the day. Example: 2020-03-05
 				// becomes 2020-03-05 23:59:59.999.
@@ -150,7 +150,10 @@ namespace Filters.Extractor
 				DateTime MyStartDate=GetStartTime();
 				DateTime MyEndDate=GetEndTime();
 
-				if ((Date>=MyStartDate)&&(Date<=MyEndDate)) return Filter.FilterMode.Include;
+				bool InRange=(Date>=MyStartDate)&&(Date<=MyEndDate);
+				if (InterpretMode==Filter.FilterMode.Exclude) InRange=!InRange;
+
+				if (InRange) return Filter.FilterMode.Include;
 				else return Filter.FilterMode.Exclude;
 			}
 
@@ -182,11 +185,14 @@ namespace Filters.Extractor
 				else
 				{
 					// With Exclude, the start moves to the day after the given date.
-					if ((Date >= _PStartDate) || (Date <= _PEndDate))
+					if ((Date >= _PStartDate) && (Date <= _PEndDate))
 					{
 						_PStartDate = new DateTime(Date.Year, Date.Month, Date.Day).AddDays(1);
 					}
 				}
+				// Les limites sont conservées sans le décalage d'années, appliqué à la lecture.
+				_PStartDate = _PStartDate.AddYears(-_AnneeX);
+				_PEndDate = _PEndDate.AddYears(-_AnneeX);
 			}
 		}
 
@@ -202,6 +208,7 @@ namespace Filters.Extractor
 			_PEndDate=MinDate;
 			_SansDate=false;
 			_AnneeX=0;
+			InterpretMode=Filter.FilterMode.Include;
 		}
 
 		public override void IncludeAll()
@@ -550,6 +557,9 @@ namespace Filters.Extractor
 			
 			switch (DateMode)
 			{
+				case (FilterDateData.NoFilter):
+				return "";
+
 				case (FilterDateData.Personalized):
 				// This check is never true inside the Personalized case.
 				if (_DateMode==FilterDateData.NoFilter) return "";
@@ -571,7 +581,7 @@ namespace Filters.Extractor
 						MyEndDate.ToString("d",Culture));
 				}
 
-				// NoFilter also lands here and gets a described period with the MinDate bounds.
+				// NoFilter is handled above and does not land here.
 				default:	// :il y a un filtre d'une valeur prédéfinie comme "ce mois", "cette semaine,...			
 				if (InterpretMode==Filter.FilterMode.Include)
 				{	
