@@ -156,9 +156,12 @@ namespace Filters.Extractor
 			{
 				decimal MyStartNum=GetStartNum();
 				decimal MyEndNum=GetEndNum();
-				// The test is inclusive at both ends. It ignores InterpretMode and the strict ends
-				// of Superieur0 and Inferieur0, so it can differ from the SQL.
-				if ((Num>=MyStartNum)&&(Num<=MyEndNum)) return Filter.FilterMode.Include;
+				// The test is inclusive at both ends. It ignores the strict ends of Superieur0 and
+				// Inferieur0, so it can differ from the SQL.
+				bool InRange=(Num>=MyStartNum)&&(Num<=MyEndNum);
+				if (InterpretMode==Filter.FilterMode.Exclude) InRange=!InRange;
+
+				if (InRange) return Filter.FilterMode.Include;
 				else return Filter.FilterMode.Exclude;
 			}
 
@@ -193,8 +196,8 @@ namespace Filters.Extractor
 				}
 				else
 				{
-					// With Exclude, the start is moved to the value itself.
-					if ((Num>=_PStartNum)||(Num<=_PEndNum))
+					// With Exclude, a value inside the range moves the start to the value itself.
+					if ((Num>=_PStartNum)&&(Num<=_PEndNum))
 					{
 						_NumMode=FilterNumData.Intervalle;
 						_PStartNum=Num;
@@ -211,6 +214,7 @@ namespace Filters.Extractor
 			_NumMode=FilterNumData.Intervalle;
 			_PStartNum=MaxNum;
 			_PEndNum=MinNum;
+			InterpretMode=Filter.FilterMode.Include;
 		}
 
 		/// <summary>
