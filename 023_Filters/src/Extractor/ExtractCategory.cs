@@ -255,7 +255,9 @@ namespace Filters.Extractor
                                                 // A read error is logged and the method falls
                                                 // through to the database load, so a broken cache
                                                 // file never stops the load.
-                                                if (LoadFromCache(RepDate))
+                                                DateTime ParamsDate = ParentComponent.UserParams.ValidityDate.ToUniversalTime();
+
+                                                if (LoadFromCache(ParamsDate > RepDate ? ParamsDate : RepDate))
                                                     return;
                                             }
                                             catch (Exception ex)
