@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Serialization;
 
 using LoadResources;
 using TemplateObjet.ParamsControl;
@@ -8,11 +9,18 @@ using TemplateObjet;
 
 namespace Filters.Extractor
 {
+    [XmlInclude(typeof(object[]))]
     public class ExtractItem
     {
         public string Identifier;
         public int[] Branches;
         private object _Title;
+
+        public object Title
+        {
+            get { return _Title; }
+            set { _Title = value; }
+        }
 
         public ExtractItem()
         {
