@@ -110,8 +110,9 @@ namespace Filters.Extractor
             {
                 DateTime StartTime = GetStartTime();
                 DateTime EndTime = GetEndTime();
+                if (_TimeMode == FilterTimeData.NoFilter) return FilterMode.Include;
                 // Both bounds are inclusive; a start later than the end matches no time.
-                if (Time.TimeOfDay >= StartTime.TimeOfDay && Time.TimeOfDay <= EndTime.TimeOfDay)
+                if ((Time.TimeOfDay >= StartTime.TimeOfDay && Time.TimeOfDay <= EndTime.TimeOfDay) == (InterpretMode == FilterMode.Include))
                     return FilterMode.Include;
                 else
                     return FilterMode.Exclude;
@@ -142,7 +143,7 @@ namespace Filters.Extractor
                 }
                 else
                 {
-                    if (Time.TimeOfDay >= _PStartTime.TimeOfDay || Time.TimeOfDay <= _PEndTime.TimeOfDay)
+                    if (Time.TimeOfDay >= _PStartTime.TimeOfDay && Time.TimeOfDay <= _PEndTime.TimeOfDay)
                     {
                        // Exclusion moves the start to the next minute, so 10:15 gives a start of
                        // 10:16.
@@ -163,6 +164,7 @@ namespace Filters.Extractor
             _PStartTime = DateTime.Now;
             _PEndTime = MinTime;
             _SansTime = false;
+            InterpretMode = FilterMode.Include;
         }
         public override void IncludeAll()
         {
@@ -313,6 +315,7 @@ namespace Filters.Extractor
         {
             DateTime StartTime = GetStartTime();
             DateTime EndTime = GetEndTime();
+            if (_TimeMode == FilterTimeData.NoFilter) return "";
             switch (_TimeMode)
             {
                 case FilterTimeData.Personalized:
