@@ -963,9 +963,14 @@ namespace Filters
                             }
                         }
                     }
-                    catch
+                    catch (Exception e)
                     {
-                        // Une catégorie en erreur est ignorée
+                        // Une catégorie en erreur ne laisse passer aucune donnée
+                        RensarenLogs.logs.AddWarning(e);
+                        if (!bFirst)
+                            strSQL.Append(" AND ");
+                        strSQL.Append("(1 = 0)");
+                        bFirst = false;
                     }
                 }
                 strSQL.Append(")");
@@ -1647,6 +1652,9 @@ namespace Filters
             if (_Selection.ContainsKey(CategoryID))
             {
                 _Selection.Remove(CategoryID);
+                bIsSelectionCacheValid = false;
+                if (SelectionChanged != null)
+                    SelectionChanged(this, EventArgs.Empty);
             }
         }
 
