@@ -721,12 +721,12 @@ namespace GestionBase.ClassWrite
                     DM = SqlDataResult.DataReader.GetDateTime(0);
                     CM = SqlDataResult.DataReader.GetDateTime(1);
 
-                    // Dates are only stored when the first sale date is not the fallback value.
-                    // The same check on that first date also guards the last date.
+                    // Dates are only stored when they are not the fallback value.
+                    // The last sale date is checked against its own fallback value.
                     if (DM != DateTime.MaxValue.Date)
                         W_ListCritmod2[D]._PerDateVte = DM;
 
-                    if (DM != DateTime.MaxValue.Date)
+                    if (CM != DateTime.MinValue.Date)
                         W_ListCritmod2[D]._DerDateVte = CM;
                 }
             }
