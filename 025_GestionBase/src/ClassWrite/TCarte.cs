@@ -77,14 +77,14 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// No_Carte is appended to the filter as is; the currency symbol is then read from the
+        /// No_Carte is quoted and escaped in the filter; the currency symbol is then read from the
         /// stores linked to the card type.
         /// </summary>
         public static TCarte CreateCarte(string No_Carte, SQLDirectReader Source)
         {
             TCarte Cart = new TCarte();
             Cart.Traitment = Source;
-            Cart.Read("carte.no_carte = " + No_Carte);
+            Cart.Read("carte.no_carte = '" + (No_Carte ?? "").Replace("'", "''") + "'");
 
             SQLDirectReader R = new SQLDirectReader(Source.SQLConnection,
                 String.Format("SELECT DISTINCT mon.symbole FROM monnaies AS mon " +
