@@ -88,7 +88,7 @@ namespace GestionBase.ClassWrite
 
         public Instruction Instruction { get { return _Instruction; } }
 
-        public virtual string AddOn { get { return _AddOn; }set { _AddOn = value.ToLower(); } }
+        public virtual string AddOn { get { return _AddOn; }set { _AddOn = value; } }
         public virtual string Jointure { get { return _Jointure; } set { _Jointure = value.ToUpper(); } }
         public virtual string AliasTable { get { return _AliasTable; } set { _AliasTable = value.ToLower(); } }
         public virtual string AddJoin { get { return _AddJoin; } set { _AddJoin = value.ToLower(); } }
@@ -350,7 +350,7 @@ namespace GestionBase.ClassWrite
         protected internal HashTableClone GetListeChampRequete(string SqlRequete)
         {
             string ChaineChamp = SqlRequete.ToUpper();
-            ChaineChamp = ChaineChamp.Substring(0, ChaineChamp.ToUpper().IndexOf("FROM"));
+            ChaineChamp = ChaineChamp.Substring(0, ChaineChamp.ToUpper().IndexOf(" FROM "));
             ChaineChamp = ChaineChamp.Remove(0, "SELECT".Length);
             // Scan des mots clées
 
