@@ -104,6 +104,10 @@ namespace GestionBase.ClassWrite
             InstUpdateNoInterne InstructionNoInterne;
             foreach (TLigMvt _LigMvt in LigMvts)
             {                         
+                InstMajPAMP = null;
+                InstMajPAMP_M = null;
+                InstMajPrix = null;
+                InstMajPrix_M = null;
                 // Pm on the critmod selects handling for each size. Otherwise the line is treated
                 // as a whole, without sizes.
                 if (_LigMvt._CritMod.Pm == true)
