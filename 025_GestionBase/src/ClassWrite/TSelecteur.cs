@@ -71,7 +71,7 @@ namespace GestionBase.ClassWrite
     public class TSelecteur : TClassWrite
     {
         // Requete pour les sélecteurs.
-        public const string RFiltre = "SELECT m.code_modele, m.libelle, c.libelle, n1.libelle, n2.libelle, n3.libelle, n3.libelle, lt.libelle, " +
+        public const string RFiltre = "SELECT m.code_modele, m.libelle, c.libelle, n1.libelle, n2.libelle, n3.libelle, n4.libelle, lt.libelle, " +
             "a.no_article, {0}, a.no_critmod, a.no_libtaille " +
             " FROM article AS a" +
             " LEFT JOIN critmod AS c ON(a.no_critmod = c.no_critmod)" +
