@@ -35,13 +35,13 @@ namespace GestionBase.ClassWrite
         }
 
         /// <summary>
-        /// No_TypeCarte is appended to the filter as is.
+        /// No_TypeCarte is read as an integer before it is appended to the filter.
         /// </summary>
         public static TTypeCarte CreateTypeCarte(string No_TypeCarte, SQLDirectReader Source)
         {
             TTypeCarte TypeCarte = new TTypeCarte();
             TypeCarte.Traitment = Source;
-            TypeCarte.Read("typecarte.no_typecarte = " + No_TypeCarte);
+            TypeCarte.Read("typecarte.no_typecarte = " + long.Parse(No_TypeCarte, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture));
             return TypeCarte;
         }
 
