@@ -245,7 +245,7 @@ namespace GestionVte.Lot.ClassWrites
                         if (Quantitatif)
                         {
                             
-                            Lot.Modele.Code_Modele = string.Format("{0}-x{1}", lSaisieQte.Code_Modele.Substring(0, Math.Min(lSaisieQte.Code_Modele.Length, Convert.ToInt32(code_modele.Taille) - 3)).ToLower(), iQteLot);
+                            Lot.Modele.Code_Modele = string.Format("{0}-x{1}", lSaisieQte.Code_Modele.Substring(0, Math.Min(lSaisieQte.Code_Modele.Length, Convert.ToInt32(code_modele.Taille) - (2 + iQteLot.ToString().Length))).ToLower(), iQteLot);
                         }
                         else
                         {
