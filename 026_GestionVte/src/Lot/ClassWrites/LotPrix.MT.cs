@@ -84,8 +84,8 @@ namespace GestionVte.Lot.ClassWrites
         {
             Instructions Instructions = new Instructions();
             Instructions.Add(base.InstructionWrite());
-            // Links the article's insert to this price's instruction, when the article got one.
-            if (_Article != null && _Article.Instruction != null)
+            // Links the article's insert to this price's instruction, when both got one.
+            if (_Article != null && _Article.Instruction != null && Instruction != null)
             {
                 _Article.Instruction.Liens.Add(Instruction.IdInsttruction);
             }
