@@ -406,9 +406,10 @@ namespace GestionVte.Lot.GestionPromo
                 else
                     continue;
 
-                // A key that is already known only gets the new line. Its units were found by the
-                // first line with that key, so the group checks run only for that first line.
-                if (_GroupVentes.ContainsKey(ID))
+                // A key that is already known only gets a new line on sale or already promoted,
+                // since its units already cover every group such a line can match. Other lines
+                // run the group checks again.
+                if (_GroupVentes.ContainsKey(ID) && dv.IsSoldeOrPromo)
                 {
                     _GroupVentes[ID].AddDetVte(dv);
                 }
@@ -439,7 +440,8 @@ namespace GestionVte.Lot.GestionPromo
                                     _GroupVentes.Add(ID, gv);
                                 }
 
-                                _GroupVentes[ID].PromoUnites.Add(pu);
+                                if (!_GroupVentes[ID].PromoUnites.Contains(pu))
+                                    _GroupVentes[ID].PromoUnites.Add(pu);
                                 _GroupVentes[ID].AddDetVte(dv);
                             }
                         }
