@@ -126,7 +126,7 @@ namespace GestionVte.Lot
 
         private void vBlock3_SplitterMoved(object sender, SplitterEventArgs e)
         {
-            vModeleLot.Height = vBlock3.Height - vBlock3.SplitterWidth - vBlock3.SplitterWidth;
+            vModeleLot.Height = vBlock3.Height - vBlock3.SplitterDistance - vBlock3.SplitterWidth;
         }
 
         private void vEngSuivant_Click(object sender, EventArgs e)
