@@ -460,7 +460,7 @@ namespace GestionVte.Lot
                         champModele1.avEtiquette.Choix = DonneeSaisie.No_Etiquette;
                         avGrille.Choix = DonneeSaisie.No_Grille_Taille;
                         champModele1.avMarque.Choix = DonneeSaisie.No_Marque;
-                        champModele1.avSaison.Choix = DonneeSaisie.No_Monnaies;
+                        champModele1.avSaison.Choix = DonneeSaisie.No_Saison;
                         champModele1.avSousFamille.Choix = DonneeSaisie.No_Sous_famille;
                         champModele1.avTaxes.Choix = DonneeSaisie.No_Groupe_Taxe;
                         champModele1.avCollection.Choix = DonneeSaisie.No_Collection;
