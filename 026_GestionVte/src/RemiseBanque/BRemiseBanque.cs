@@ -158,7 +158,7 @@ namespace GestionVte.RemiseBanque
                 else if (No_Banque == "" && Row.NomBanque != Text)
                 {
                     Row.No_Banque = "";
-                    Row.NomBanque = NomBanque;
+                    Row.NomBanque = Text;
                     Row.Modif = true;
                     _Modif = true;
                 }
