@@ -182,9 +182,9 @@ namespace GestionVte.Solde
         public override bool ActionEnregistrement(ProgressTraitment ProgressTraitment, object[] Options)
         {
             List<long> noFilled = new List<long>();
-            // Saving and renumbering run only when the plan is not in creation. In creation mode
+            // Saving and renumbering run only when the plan is in creation. Otherwise
             // noFilled stays empty, so ApresEnregistrement returns true at once.
-            if (!_GetMetier.Metier.IsCreation())
+            if (_GetMetier.Metier.IsCreation())
             {
                 Metier.ClearModele();
                 Metier.Sauvegarde(new LienSGBDM.ContexteFrontEnd(ProgressTraitment), noFilled);
