@@ -464,7 +464,7 @@ namespace GestionVte.Solde
 
           // init
           if (!_Detail)
-            sb_sql.Append("LEFT JOIN soldemagasin AS sm ON(a.no_magasin = sm.no_magasin) ");
+            sb_sql.Append("LEFT JOIN soldemagasin AS sm ON(a.no_magasin = sm.no_magasin AND sm.quarantaine = 0) ");
           else
             sb_sql.AppendFormat("LEFT JOIN soldemagasin AS sm ON(a.no_magasin = sm.no_magasin AND sm.no_soldeentete = {0} AND sm.quarantaine = 0) ", Metier.GetSoldeEnteteNoSoldeEntete());
 
