@@ -96,6 +96,8 @@ namespace Rensaren.Tests
                 Assert.Equal(new[] { "CH100 M", "Espèces", "Fin" }, Touches.Select(t => t.TextBouton));
                 Assert.Equal("2001474560029{ENTER}", string.Concat(Touches[0].SequenceTouchess.Select(k => ControleTactile.ConvertKeys((Keys)k))));
                 Assert.Equal(new[] { (int)Keys.F12 }, Touches[2].SequenceTouchess);
+                // A key typed with a modifier is sent as the modifier's sign and the key's token
+                Assert.Equal("+{ENTER}^{F5}", ControleTactile.ConvertKeys(Keys.Shift | Keys.Enter) + ControleTactile.ConvertKeys(Keys.Control | Keys.F5));
 
                 // Reopened from the list with its keys; the second key renamed and saved
                 Lignes.GeneListe();

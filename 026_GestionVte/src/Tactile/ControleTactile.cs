@@ -57,7 +57,7 @@ namespace GestionVte.Tactile
             {
                 Tailleblock = SwapPoint(Tailleblock, !vertical);
 
-                if (Tailleblock.Y > _Colonne)
+                if (Tailleblock.X > _Colonne)
                 {
                     return new Point();
                 }
@@ -164,7 +164,9 @@ namespace GestionVte.Tactile
                 // Removed from last to first so the indices still to visit stay valid.
                 for (Int32 i = Controls.Count - 1; i >= 0; i--)
                 {
+                    Control old = Controls[i];
                     Controls.RemoveAt(i);
+                    old.Dispose();
                 }
 
                 Point Base = new Point();
@@ -304,7 +306,7 @@ namespace GestionVte.Tactile
 			if ((Keys & Keys.Shift) == Keys.Shift)
 				s += "+";
 
-			switch (Keys & (Keys.KeyCode | Keys.Modifiers))
+			switch (Keys & Keys.KeyCode)
 			{
 				case Keys.Back:
 					s += "{BS}";
@@ -388,7 +390,7 @@ namespace GestionVte.Tactile
 				case Keys.F15:
 				case Keys.F16:
 					// The enum name is used as is, giving for example {F5}.
-					s += "{" + Keys.ToString() + "}";
+					s += "{" + (Keys & Keys.KeyCode).ToString() + "}";
 					break;
 
 
