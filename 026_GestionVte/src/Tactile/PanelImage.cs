@@ -113,6 +113,7 @@ namespace GestionVte.Tactile
                     // The dropped image is scaled to Commun.MaxImage before it is stored.
                     this.Picture = LoadResources.LoadPack.RetailImg(bmpNewImage, Commun.MaxImage);
                 }
+                bmpNewImage.Dispose();
             }
         }
 
@@ -129,6 +130,7 @@ namespace GestionVte.Tactile
             if (bmpNewImag != null)
             {
                 e.Effect = DragDropEffects.Copy;
+                bmpNewImag.Dispose();
             }
         }
 
@@ -177,8 +179,8 @@ namespace GestionVte.Tactile
         {
             try
             {
-                Image imag = Image.FromFile(Filename);
-                this.Picture = LoadResources.LoadPack.RetailImg(imag, Commun.MaxImage);
+                using (Image imag = Image.FromFile(Filename))
+                    this.Picture = LoadResources.LoadPack.RetailImg(imag, Commun.MaxImage);
             }
             catch
             {
