@@ -143,24 +143,21 @@ namespace GestionVteBis.Cartepaiement
                             if (Error == null)
                             {
                                 
-                                // With no matching row ra stays null and nothing is added or
-                                // signalled; an error is also left to the caller's default
-                                // handling.
+                                // With no matching row ra stays null and nothing is added, but
+                                // the caller is still signalled.
                                 if (ra != null)
                                 {
                                     _QueVeuxTu.Informations.Add(ra);
-
-                                    if (_QueVeuxTu.TraitmentCompleteEventHandler != null)
-                                    {
-                                        bool ExceptionHandl = false;
-                                        // The caller's completion handler is invoked as if its own
-                                        // search had finished, with no error, after the article
-                                        // has been added.
-                                        _QueVeuxTu.TraitmentCompleteEventHandler(_QueVeuxTu.Traitment, null, ref ExceptionHandl);
-
-                                    }
-
                                 }
+                            }
+
+                            if (_QueVeuxTu.TraitmentCompleteEventHandler != null)
+                            {
+                                bool ExceptionHandl = false;
+                                // The caller's completion handler is invoked as if its own
+                                // search had finished, with any error passed on.
+                                _QueVeuxTu.TraitmentCompleteEventHandler(_QueVeuxTu.Traitment, Error, ref ExceptionHandl);
+                                if (ExceptionHandl) ExceptionHandled = true;
                             }
 
 
