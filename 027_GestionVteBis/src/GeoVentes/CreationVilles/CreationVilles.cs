@@ -69,18 +69,30 @@ namespace GestionVteBis.GeoVentes.CreationVilles
                 HttpWebResponse hwr = (HttpWebResponse)request.GetResponse();
                 System.IO.Stream receiveStream = System.IO.Stream.Null;
                 System.IO.StreamReader reader = System.IO.StreamReader.Null;
+                string contenu;
+                try
+                {
+                    // returns a stream that can be used to read the body of the response.
+                    receiveStream = hwr.GetResponseStream();
 
-                // returns a stream that can be used to read the body of the response.
-                receiveStream = hwr.GetResponseStream();
+                    // pipes the stream to a higher level stream reader with the required encoding format.
+                    reader = new System.IO.StreamReader(receiveStream, System.Text.Encoding.UTF8);
 
-                // pipes the stream to a higher level stream reader with the required encoding format.
-                reader = new System.IO.StreamReader(receiveStream, System.Text.Encoding.UTF8);
+                    contenu = reader.ReadToEnd();
+                }
+                catch (Exception exp)
+                {
+                    RensarenLogs.logs.AddDebugMsg("Lecture impossible pour " + s_cp + " : " + exp.Message);
+                    System.Threading.Thread.Sleep(150);
+                    continue;
+                }
+                finally
+                {
+                    // releases the resources of the response.
+                    reader.Close();
 
-                string contenu = reader.ReadToEnd();
-                // releases the resources of the response.
-                reader.Close();
-
-                hwr.Close();
+                    hwr.Close();
+                }
                 //on parse la réponse google
                 XmlDocument xdoc = new XmlDocument();
                 // A null resolver keeps the parser from fetching external DTDs or entities named
@@ -177,8 +189,10 @@ namespace GestionVteBis.GeoVentes.CreationVilles
                                 }
                         }
 
-                        // erreur is never set to true here, so every result is sent, even one with
-                        // an empty town name.
+                        if (ville == "")
+                            erreur = true;
+
+                        // erreur is set when no town name was found, so such a result is not sent.
                         if (!erreur )
                         {
                             
