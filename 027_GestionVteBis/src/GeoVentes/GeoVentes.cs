@@ -58,6 +58,8 @@ namespace GestionVteBis.GeoVentes
 
         private Dictionary<string, RegionPays> _DicoRegion = new Dictionary<string, RegionPays>();
         private string _Xml = "";
+        private TypeFiltreCodePostal _TypeGraph;
+        private string _TexteCP = "";
 
         private bool deco = false;
 
@@ -159,7 +161,7 @@ namespace GestionVteBis.GeoVentes
 
                 foreach (Ville v in _villesMag)
                 {
-                    switch ((TypeFiltreCodePostal)vComboBoxRegroup.SelectedIndex)
+                    switch (_TypeGraph)
                     {
                         case TypeFiltreCodePostal.Aucun:
                             // Regrouper par ville
@@ -206,19 +208,19 @@ namespace GestionVteBis.GeoVentes
                             // Regrouper par code postal                            
                             if (iName != "")
                             {
-                                if( iName.Substring(0, vTextBoxCP.Text.Length) != v.Code_postal )
+                                if( iName.Substring(0, _TexteCP.Length) != v.Code_postal )
                                 {
                                     if (c != 0)
                                     {
                                         c = 0;
                                         String cp = iName.PadRight(5, '0');
                                         _resolutionCP.Add(cp, v);  
-                                        s.Add(iName.Substring(0, vTextBoxCP.Text.Length), c);
+                                        s.Add(iName.Substring(0, _TexteCP.Length), c);
                                     }
                                 }                                
                             }
                             // Only rows whose prefix equals the typed text are counted.
-                            if(vTextBoxCP.Text == v.Code_postal.Substring(0, vTextBoxCP.Text.Length))
+                            if(_TexteCP == v.Code_postal.Substring(0, _TexteCP.Length))
                             {
                                 c += long.Parse(v.Ventes); 
                             }
@@ -231,7 +233,7 @@ namespace GestionVteBis.GeoVentes
                 }
 
                 // Flush the last open group. An iName of "" means no rows, so no bar is added.
-                switch ((TypeFiltreCodePostal)vComboBoxRegroup.SelectedIndex)
+                switch (_TypeGraph)
                 {
                     case TypeFiltreCodePostal.Departement:
                         if (iName != "")
@@ -242,8 +244,8 @@ namespace GestionVteBis.GeoVentes
                             s.Add(getRegion(pays, iName), c);
                         break;
                     case TypeFiltreCodePostal.CodePostal:
-                        if (iName != "" && vTextBoxCP.Text == iName.Substring(0, vTextBoxCP.Text.Length))
-                            s.Add(iName.Substring(0, vTextBoxCP.Text.Length), c);
+                        if (iName != "" && _TexteCP == iName.Substring(0, _TexteCP.Length))
+                            s.Add(iName.Substring(0, _TexteCP.Length), c);
                         break;
                 }
                 // Sort only after all additions, because DicoDonnees positions depend on insertion
@@ -630,6 +632,7 @@ namespace GestionVteBis.GeoVentes
             Traitment taitement = new Traitment();
             Dictionary<String, Ville> resolutionCP = new Dictionary<string, Ville>();
             List<Ville> villesMag = new List<Ville>();
+            string texteCP = vTextBoxCP.Text;
 
             // The queries run inside the Traitment, and the map and chart are built on completion.
             // resolutionCP and villesMag are fresh for each call, so runs do not mix.
@@ -676,6 +679,8 @@ namespace GestionVteBis.GeoVentes
                     }
                     #endregion
 
+                    _TypeGraph = type;
+                    _TexteCP = texteCP;
                     _RempliGraphique(resolutionCP, villesMag);
                 }
             };
@@ -708,6 +713,10 @@ namespace GestionVteBis.GeoVentes
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && (vTimer1 != null))
+            {
+                vTimer1.Stop();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
