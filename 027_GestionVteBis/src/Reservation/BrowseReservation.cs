@@ -131,6 +131,9 @@ namespace GestionVteBis.Reservation
                     {
                         _GenerationListDonnee();
                     }
+                    else
+                        foreach (string critmod in listcritmod)
+                            _DicModele.Remove(critmod);
                 });
                 // Runs the query in the background under the form's progress display; the list is
                 // filled from the completion handler, not on return.
