@@ -296,9 +296,9 @@ namespace Gueltes
                 new VCtrlHotSpot(avDateFin, 150994945);//Ce champ est obligatoire
                 check = false;
             }
-            // Tiers flagged as deleted still count here, so a plan whose saved tiers are all
-            // deleted passes this check.
-            if (_PaliersTries.Count == 0)
+            // Tiers flagged as deleted do not count here, so a plan needs at least one active
+            // tier.
+            if (_PaliersTries.TrueForAll(delegate(Palier p) { return p.Deleted; }))
             {
                 new VCtrlHotSpot(listPaliers, 150994945);//Ce champ est obligatoire
                 check = false;
