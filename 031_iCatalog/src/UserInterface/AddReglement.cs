@@ -140,6 +140,7 @@ namespace iCatalog.UserInterface
         {
             if (Error == null)
             {
+                vNumericUpDownMontant_ValueChanged(vNumericUpDownMontant, EventArgs.Empty);
                 vButtonValider.Enabled = true;
                 vNumericUpDownMontant.Focus();
             }
