@@ -121,7 +121,10 @@ namespace iCatalog.UserInterface
                     delegate(DesignProgress.Traitment Source, System.Exception Error, ref bool ExceptionHandled)
                         {
                             if (Error == null)
+                            {
+                                this.DialogResult = System.Windows.Forms.DialogResult.OK;
                                 this.Close();
+                            }
                         };
                 // Returns as soon as the work is started, so the catch below only sees errors
                 // raised while setting it up, not during the load.
@@ -217,7 +220,7 @@ namespace iCatalog.UserInterface
 			// 
 			this.vButtonValider.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
 			this.vButtonValider.ButtonTemplate = VButtonTemplateType.OK;
-			this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.vButtonValider.IconSize = 32;
 			this.vButtonValider.Image = null;
 			this.vButtonValider.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
