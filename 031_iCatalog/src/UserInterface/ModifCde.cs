@@ -423,8 +423,8 @@ namespace iCatalog.UserInterface
 				else
 					_CdeClient.Annulation(cdeclient.Produit.NoCritmod, detailcdeclient.Taille.NoLibTaille, detailcdeclient.Qte_restante);
 
+				browseCde.GeneListeNonThread();
 				this.RefreshValideButton();
-				browseCde.GeneListe();
 				controlCode1.Focus();
 			}
 		}
@@ -641,7 +641,7 @@ namespace iCatalog.UserInterface
 			// 
 			this.vButtonValider.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.vButtonValider.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-			this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.vButtonValider.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.vButtonValider.IconSize = 32;
 			this.vButtonValider.Image = null;
 			this.vButtonValider.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
