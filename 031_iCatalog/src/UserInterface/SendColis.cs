@@ -317,6 +317,8 @@ namespace iCatalog.UserInterface
 
 		    // The setting is read once per run and applies to every parcel in the batch.
 		    bool bAutoFacture          = CurrentUser.Params.GetBool("AutoGenerateFacture");
+		    conn          = SGBDM.ListeConnexions.GetConnection(Source);
+		    directConnect = new SqlDirectConnection(SGBDM.ListeConnexions, conn);
 		    Factures			BonsFacturesEnCours	= null;
 
 		    try
