@@ -74,6 +74,7 @@ namespace IMailer
 		public void ClearAttachments()
 		{
 			_PiecesJointes = new Dictionary<string,MetierMsgAttachement>();
+			_MessageTotalSize = 0;
 			listView1.Items.Clear();
 		}
 
@@ -82,6 +83,7 @@ namespace IMailer
 			if(!_PiecesJointes.ContainsKey(pj.Name))
 			{
 				_PiecesJointes.Add(pj.Name, pj);
+				_MessageTotalSize += pj.Size;
 				AttachmentItem newitem = new AttachmentItem(Path.GetFileNameWithoutExtension(pj.Name),GetIndexForPJ(pj.Name),pj);
 				if(CheckInDatabase(pj))
 					newitem.Status = AttachmentStatus.OK;
@@ -184,15 +186,18 @@ namespace IMailer
 				e.DrawBackground();
 
 			e.Graphics.DrawImageUnscaled(imageList1.Images[item.ImageIndex], iconcoords);
-            e.Graphics.DrawString(item.Txt, item.Font, new SolidBrush(item.ForeColor), new Rectangle(e.Bounds.X+5, iconcoords.Y + _ImgSize.Height, e.Bounds.Width-10, 16), _TextFormater);
+            using (SolidBrush textBrush = new SolidBrush(item.ForeColor))
+                e.Graphics.DrawString(item.Txt, item.Font, textBrush, new Rectangle(e.Bounds.X+5, iconcoords.Y + _ImgSize.Height, e.Bounds.Width-10, 16), _TextFormater);
 			switch(item.Status)
 			{
 				case AttachmentStatus.Download:
 					if(item.Pourcentage>0)
 					{
-						Brush b = new System.Drawing.Drawing2D.LinearGradientBrush(drawrect,Color.LightGreen,Color.Green,System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
-						float angl = (((float)item.Pourcentage)/100*360);
-						e.Graphics.FillPie(b, drawrect, 270, angl);
+						using (Brush b = new System.Drawing.Drawing2D.LinearGradientBrush(drawrect,Color.LightGreen,Color.Green,System.Drawing.Drawing2D.LinearGradientMode.Horizontal))
+						{
+							float angl = (((float)item.Pourcentage)/100*360);
+							e.Graphics.FillPie(b, drawrect, 270, angl);
+						}
 					}
 					else
 						e.Graphics.DrawImageUnscaled(_IconDownload, drawcoords);
@@ -578,7 +583,7 @@ namespace IMailer
 					case AttachmentStatus.Download :
 						item.Status = AttachmentStatus.Paused;
 						CMD = "PAUSE";
-						return;
+						break;
 					case AttachmentStatus.Error :
 						return;
 					case AttachmentStatus.Paused :
@@ -670,6 +675,7 @@ namespace IMailer
 			{
 				ItemsToRemove.Add(item);
 				_PiecesJointes.Remove(item.Attachment.Name);
+				_MessageTotalSize -= item.Attachment.Size;
 			}
 			foreach(AttachmentItem item in ItemsToRemove)
 				listView1.Items.Remove(item);
@@ -825,7 +831,7 @@ namespace IMailer
                         item.Status = AttachmentStatus.Download;
                         if (!vTimer1.Enabled) vTimer1.Start();
 
-                        break; //on arrete ici, on sera relancé par la RefreshStatus
+                        //l'enregistrement sera fait par RefreshStatus à la fin du téléchargement
                     }
                     else if (item.Status == AttachmentStatus.OK)
                     {
@@ -875,6 +881,7 @@ namespace IMailer
 					si[i++] = store;
 				}
 			}
+			Array.Resize(ref si, i);
 
 			CustomDataObject cdo = new CustomDataObject(si);
 			//On force la descriptor afin qu'il soit toujours appele en premier
