@@ -111,6 +111,8 @@ namespace ImpressionDirect.Afficheur
                             }
                         }
                         catch { }
+                        // Nothing can be shown without a display; the open is tried again next pass.
+                        if (afficheur == null) continue;
                     }
 
                     // Reloads the message set when the current one is neither the regular set nor
@@ -129,7 +131,8 @@ namespace ImpressionDirect.Afficheur
                         {                            
                             _CommandeInterne = ParamIDirect.OptionIDirect.MessageFin;
                         }
-                        _InitAfficheur(afficheur);
+                        if (afficheur != null)
+                            _InitAfficheur(afficheur);
 
                         // All rotation state is reset together so a new message set starts from
                         // its first entry with fresh line and scroll state.
@@ -252,9 +255,14 @@ namespace ImpressionDirect.Afficheur
                 if (afficheur != null && afficheur.IsOpen())
                 {
                     // Reset before close so the display is left blank when the worker stops.
-                    _InitAfficheur(afficheur);
-
-                    afficheur.Close();
+                    try
+                    {
+                        _InitAfficheur(afficheur);
+                    }
+                    finally
+                    {
+                        afficheur.Close();
+                    }
                 }
             }
         }
