@@ -78,7 +78,7 @@ namespace ImpressionDirect
 
 		#region Mutex
 
-		public bool AttentAfficheur { get { return _AttentAfficheur; } set { lock (ImpressionDirect.Afficheur.GestionAfficheur.Monitor) { _AttentAfficheur = value ? false : false; } } }
+		public bool AttentAfficheur { get { return _AttentAfficheur; } set { lock (ImpressionDirect.Afficheur.GestionAfficheur.Monitor) { _AttentAfficheur = value; } } }
 
 		/// <summary>
 		/// Monitor is reentrant, so nested Write/Command calls on the same thread re-enter without
