@@ -205,8 +205,8 @@ namespace ImpressionDirect.Edition
                         if (EditLibelle)
                         {
                             Command(FontANormal);
-                            // The labels come from a query that has no COALESCE, so an empty label
-                            // is skipped here and a null label fails earlier in the reader.
+                            // The labels come from a query that has no COALESCE, so a null label
+                            // is read as empty in the reader and an empty label is skipped here.
                             if (o.LibelleModele != "") WriteMaxB(LoadPack.StringFormat(("LM : {0}"), FormatString.Style(o.LibelleModele)));
                             if (o.LibelleCritere != "") WriteMaxB(LoadPack.StringFormat(("LC : {0}"), FormatString.Style(o.LibelleCritere)));
                         }
@@ -304,14 +304,14 @@ namespace ImpressionDirect.Edition
                 _Info info = new _Info();
 
                 info.Code_Modele = SqlDataResult.DataReader.GetString(0);
-                info.Niveau1 = SqlDataResult.DataReader.GetString(1);
-                info.Niveau2 = SqlDataResult.DataReader.GetString(2);
-                info.Niveau3 = SqlDataResult.DataReader.GetString(3);
-                info.Niveau4 = SqlDataResult.DataReader.GetString(4);
+                info.Niveau1 = SqlDataResult.DataReader.IsDBNull(1) ? "" : SqlDataResult.DataReader.GetString(1);
+                info.Niveau2 = SqlDataResult.DataReader.IsDBNull(2) ? "" : SqlDataResult.DataReader.GetString(2);
+                info.Niveau3 = SqlDataResult.DataReader.IsDBNull(3) ? "" : SqlDataResult.DataReader.GetString(3);
+                info.Niveau4 = SqlDataResult.DataReader.IsDBNull(4) ? "" : SqlDataResult.DataReader.GetString(4);
                 info.Taille = SqlDataResult.DataReader.GetString(5);
-                info.Fournisseur = SqlDataResult.DataReader.GetString(6);
-                info.LibelleModele = SqlDataResult.DataReader.GetString(7);
-                info.LibelleCritere = SqlDataResult.DataReader.GetString(8);
+                info.Fournisseur = SqlDataResult.DataReader.IsDBNull(6) ? "" : SqlDataResult.DataReader.GetString(6);
+                info.LibelleModele = SqlDataResult.DataReader.IsDBNull(7) ? "" : SqlDataResult.DataReader.GetString(7);
+                info.LibelleCritere = SqlDataResult.DataReader.IsDBNull(8) ? "" : SqlDataResult.DataReader.GetString(8);
                 info.Vente = SqlDataResult.DataReader.GetInt32(9);
                 // GetInt32 on a SUM throws when the database returns a null or a type other than
                 // int, for example when no stock rows match.
