@@ -63,7 +63,7 @@ namespace ImpressionDirect.Eltron
 			// Sorting by postal code keeps printed cards in mailing order; names break ties.
 			if (OptionClients.TrieCodePostal)
 			{
-				ss.Append("order BY ad.code_posta, m.nom, m.prenom ");
+				ss.Append("order BY MIN(ad.code_postal), m.nom, m.prenom ");
 			}
 			else
 			{
