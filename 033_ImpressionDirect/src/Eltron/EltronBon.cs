@@ -64,6 +64,7 @@ namespace ImpressionDirect.Eltron
 				// Works on a clone so the culture's own format is left untouched.
 				_NumberFormatInfo = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
 				_NumberFormatInfo.CurrencyGroupSeparator = "";
+				_NumberFormatInfo.NumberGroupSeparator = "";
 				_FError = true;
 				List<InfoEtiquetteEltron> _Res = null;
 				// Preloaded data takes precedence; if there is none and Ligne is null, nothing is
