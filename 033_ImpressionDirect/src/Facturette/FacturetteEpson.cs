@@ -444,7 +444,7 @@ namespace ImpressionDirect.Facturette
                 if (DataARemettre != DateTime.MinValue)
                 {
                     WriteLn(string.Format("{0} {3} {2} {1}", 
-                        FormatString.PadRight(libelle.ToString(), ParamIDirect.OptionIDirect.InformationEpson.LargeurFacturette.PoliceB - 20 - 12 - Symbole.Length - _Symbole.Length), 
+                        FormatString.PadRight(libelle.ToString(), ParamIDirect.OptionIDirect.InformationEpson.LargeurFacturette.PoliceB - 20 - 13 - Symbole.Length - _Symbole.Length), 
                         FormatString.PadLeft(string.Format(_NumberFormatInfo, "{0:c}", Montant), 10 + _Symbole.Length), 
                         FormatString.PadLeft(string.Format(NumberFormatInfo, "{0:c}", Devise), 10 + Symbole.Length), 
                         FormatString.PadLeft(string.Format("{0:d}", DataARemettre), 10)));

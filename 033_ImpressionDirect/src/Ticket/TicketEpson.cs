@@ -1273,7 +1273,7 @@ namespace ImpressionDirect.Ticket
                 {
                     WriteLn(string.Format("{0} {3} {2} {1}",
                        FormatString.PadRight(libelle.ToString(),
-                            ParamIDirect.OptionIDirect.InformationEpson.LargeurTicket.PoliceB - 20 - 12 - Symbole.Length - _Symbole.Length),
+                            ParamIDirect.OptionIDirect.InformationEpson.LargeurTicket.PoliceB - 20 - 13 - Symbole.Length - _Symbole.Length),
                        FormatString.PadLeft(string.Format(_NumberFormatInfo, "{0:c}", Montant), 10 + _Symbole.Length),
                        FormatString.PadLeft(string.Format(NfiDevise, "{0:c}", Devise), 10 + Symbole.Length),
                        FormatString.PadLeft(string.Format("{0:d}", DataARemettre), 10)));
