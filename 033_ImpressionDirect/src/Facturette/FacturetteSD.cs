@@ -114,8 +114,8 @@ namespace ImpressionDirect.Facturette {
                         // The name is cut or padded to 28 characters (indices 0 to 27), so the
                         // phone always starts in the same column; a 20-character name gets 8
                         // spaces added.
-                        if ((ChaineCarte.Length > 27)) {
-                            librairietemp = ChaineCarte.Remove(27, (ChaineCarte.Length - 27));
+                        if ((ChaineCarte.Length > 28)) {
+                            librairietemp = ChaineCarte.Remove(28, (ChaineCarte.Length - 28));
                         }
                         else {
                             librairietemp = ChaineCarte;
