@@ -100,6 +100,10 @@ namespace ImpressionDirect.PrintImage
 					, ParamIDirect.OptionIDirect.InformationEpson.RapportImpression
 					);
 				LogoTicket = ImgTicketEpson(ImageCacodee);
+				if(ImageCacodee != null)
+					ImageCacodee.Dispose();
+				if(Image != null)
+					Image.Dispose();
 			}
 			else
 			{
@@ -252,6 +256,7 @@ namespace ImpressionDirect.PrintImage
 
 
 			imgTicket32Info.Dispose();
+			ia.Dispose();
 
 			Bitmap imageTicket = new Bitmap(w, h, PixelFormat.Format1bppIndexed);
 
@@ -371,6 +376,7 @@ namespace ImpressionDirect.PrintImage
 					imageTicket32.UnlockBits(bmSrc);
 				if(bmDest != null)
 					imageTicket.UnlockBits(bmDest);
+				imageTicket32.Dispose();
 			}
 			return imageTicket;
 		}
