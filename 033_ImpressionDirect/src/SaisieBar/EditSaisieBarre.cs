@@ -473,8 +473,8 @@ namespace ImpressionDirect.SaisieBar
 						_WriteLigne(chaine, qte.ToString());
 						break; 
 					case TypeSaisie.ChangementPrix:
-						// Reads the price as Int32, so the price column must hold a whole number.
-						montantremise = SqlDataResult.DataReader.GetInt32(nombre);
+						// Reads the price as a decimal, so the cents are kept.
+						montantremise = SqlDataResult.DataReader.GetDecimal(nombre);
 						if(mode == 0)
 							editeEnteteModele();
 						chaine = "    " + code + "    " + _libtaille;
