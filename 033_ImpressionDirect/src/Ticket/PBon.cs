@@ -179,7 +179,7 @@ namespace ImpressionDirect.Ticket
 				// the ticket is cut, so a failed print leaves it unmarked.
 				if ((Bon.Flag & 1) == 0)
 				{
-					Bon.Flag = 1;
+					Bon.Flag |= 1;
 					Instructions instruction = Bon.InstructionWrite();
 					RepMessage Retour = SGBDM.SendToReplicateur(Source, instruction);
 					// A refused replication throws after the paper is already printed, and the
