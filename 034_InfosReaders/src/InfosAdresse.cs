@@ -278,7 +278,7 @@ namespace InfosReaders
 		/// </summary>
 		public int Flags
 		{
-			get { return _Flags = 0; }
+			get { return _Flags; }
 		}
 		#endregion
 
