@@ -134,10 +134,10 @@ namespace InfosReaders
 			// GetSqlFields.
 			return new InfosClient() {
 										 _NoMembre = DataReader.GetString(DataReader.GetOrdinal(alias + "_no_membre")),
-										 _Titre = DataReader.GetString(DataReader.GetOrdinal(alias + "_ident")),
+										 _Titre = DataReader.IsDBNull(DataReader.GetOrdinal(alias + "_ident")) ? "" : DataReader.GetString(DataReader.GetOrdinal(alias + "_ident")),
 										 _Nom = DataReader.GetString(DataReader.GetOrdinal(alias + "_nom")),
 										 _Prenom = DataReader.GetString(DataReader.GetOrdinal(alias + "_prenom")),
-										 _Email = DataReader.GetString(DataReader.GetOrdinal(alias + "_mail"))
+										 _Email = DataReader.IsDBNull(DataReader.GetOrdinal(alias + "_mail")) ? "" : DataReader.GetString(DataReader.GetOrdinal(alias + "_mail"))
 									 };
 		}
 
@@ -189,7 +189,7 @@ namespace InfosReaders
 			while(SqlDataResult.DataReader.Read())
 			{
 				Reader.CancelCheck();
-				Reader.ContextReturnData = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("no_familleclient"));
+				Reader.ContextReturnData = SqlDataResult.DataReader.IsDBNull(SqlDataResult.DataReader.GetOrdinal("no_familleclient")) ? "" : SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("no_familleclient"));
 			}
 		}
 
