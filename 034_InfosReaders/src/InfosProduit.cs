@@ -82,8 +82,8 @@ namespace InfosReaders
             if(_Niv2Libelle!="") Buffer.Append(" " + _Niv2Libelle);
             if(_Niv3Libelle!="") Buffer.Append(" " + _Niv3Libelle);
             if(_Niv4Libelle!="") Buffer.Append(" " + _Niv4Libelle);
-            // The display label is appended with no separator after the last level label.
-            Buffer.Append(_LibelleInternet);
+            // The display label is appended after the last level label, separated by a space.
+            if(_LibelleInternet!="") Buffer.Append(" " + _LibelleInternet);
             return Buffer.ToString();
         }
 
@@ -217,9 +217,9 @@ namespace InfosReaders
             Item._Encombrement = DataReader.GetInt32(DataReader.GetOrdinal(alias_modele + "_encombrement"));
             // Site labels come first; an empty site label falls back to the general one, both for
             // the critmod label and the model label.
-            string lib1 = DataReader.GetString(DataReader.GetOrdinal(sicrit_alias + "_libelle"));
+            string lib1 = DataReader.IsDBNull(DataReader.GetOrdinal(sicrit_alias + "_libelle")) ? "" : DataReader.GetString(DataReader.GetOrdinal(sicrit_alias + "_libelle"));
             if (lib1 == "") lib1 = DataReader.GetString(DataReader.GetOrdinal(alias_critmod + "_libelle"));
-            string lib2 = DataReader.GetString(DataReader.GetOrdinal(simod_alias + "_libelle"));
+            string lib2 = DataReader.IsDBNull(DataReader.GetOrdinal(simod_alias + "_libelle")) ? "" : DataReader.GetString(DataReader.GetOrdinal(simod_alias + "_libelle"));
             if (lib2 == "") lib2 = DataReader.GetString(DataReader.GetOrdinal(alias_modele + "_libelle"));
             // Model label then critmod label, trimmed so that a missing half leaves no stray
             // space. For example "Shirt" and "" give "Shirt".
