@@ -68,7 +68,10 @@ namespace Inventaires
 				this.Close();
 			}
 			else
+			{
+				this.DialogResult = System.Windows.Forms.DialogResult.None;
 				avRechFile1.Focus();
+			}
 		}
 
 		private void vButtonTemplateCancel_Click(object sender, System.EventArgs e)
