@@ -70,7 +70,10 @@ namespace Inventaires
             // A hidden panel does not reload; the next visible context change refreshes it only if
             // the cache key differs.
             if (Visible)
+            {
+                _cacheRef = _No_Magasin + "/" + _noCritmod;
                 this.listeAvecBouton1.GeneListe();
+            }
         }
 
         public override void ContextControlChanged(System.Windows.Forms.Control ContextControl, bool IsVisible)
