@@ -396,6 +396,7 @@ namespace Inventaires
         {
             try
             {
+                if (Error != null) return;
                 try
                 {
                     // The grid is frozen during the rebuild and released in the finally even if
@@ -490,8 +491,9 @@ namespace Inventaires
                 listeSaisie.Selected = _EditableLine;
                 listeSaisie.EditPremiereCase();
             }
-            catch 
-            {            
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message);
             }
             finally
             {
