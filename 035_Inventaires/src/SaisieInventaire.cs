@@ -154,12 +154,18 @@ namespace Inventaires
 		}
 
 		private void SaisieInventaire_Closing(object sender, CancelEventArgs e) {
-			// When the form closes, only the count list is checked for unsaved data.
+			// When the form closes, both the count list and the adjustment list are checked for unsaved data.
 			if (listeSaisieDirecte1.NeedSaving() && MessageBox.Show(
 				LoadPack.Translate("Vous avez saisi des données d'inventaire pour cette référence, souhaitez-vous les sauvegarder ?") ,
 				LoadPack.Translate("Attention !"), MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation ) == DialogResult.Yes
 			) {
 				listeSaisieDirecte1.Sauve();
+			}
+			if (listeSaisieDirecte2.NeedSaving() && MessageBox.Show(
+				LoadPack.Translate("Vous avez saisi des données d'ajustement pour cette référence, souhaitez-vous les sauvegarder ?") ,
+				LoadPack.Translate("Attention !"), MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation ) == DialogResult.Yes
+			) {
+				listeSaisieDirecte2.Sauve();
 			}
 		}
 
