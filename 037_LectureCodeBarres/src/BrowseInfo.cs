@@ -34,7 +34,7 @@ namespace LectureCodeBarres
                     // Text is built as model code, then model label, the enabled levels, criterion
                     // and size, so the pieces read in that order.
                     txt = TemplateObjet.API.FormatString.Style(a.Code_Modele);
-                    if (a.Code != "")
+                    if (a.LibelleModele != "")
                         txt += string.Format("({0})", TemplateObjet.API.FormatString.Style(a.LibelleModele));
                     // A level is appended only when the user's settings enable it (not -1) and the
                     // item has a value for it.
