@@ -448,7 +448,7 @@ namespace LectureCodeBarres
                 else if (Multiplicateur == première_lettre)
                 {
                     string valeur = ChampRecherche.Substring(1);
-                    if (posséparateur == 1 || (FormatString.IsInt64(valeur) && valeur.Length >= 1))
+                    if ((posséparateur == 1 || (FormatString.IsInt64(valeur) && valeur.Length >= 1)) && int.TryParse(valeur, out mp))
                     {
                         Action = TAction.Multiplicateur;
                         mp = System.Convert.ToInt32(valeur);
@@ -599,7 +599,7 @@ namespace LectureCodeBarres
 
                 if ((Action & (TAction.Promo | TAction.Defectueux | TAction.Retour | TAction.Solde | TAction.Modification | TAction.Article)) != 0)
                 {
-                    if (ParamCodeBarres.OptionCodeBarres.Partiel && this.ChampRecherche[this.ChampRecherche.Length - 1] != '\'')
+                    if (ParamCodeBarres.OptionCodeBarres.Partiel && this.ChampRecherche.Length > 0 && this.ChampRecherche[this.ChampRecherche.Length - 1] != '\'')
                     {
                         _RechercheArticlePartiel(this.ChampRecherche.Trim().TrimStart('0'), Action);
                     }
@@ -613,7 +613,7 @@ namespace LectureCodeBarres
 
                 else if (Action == TAction.ArticleModele)
                 {
-                    if (ParamCodeBarres.OptionCodeBarres.Partiel && this.ChampRecherche[this.ChampRecherche.Length - 1] != '\'')
+                    if (ParamCodeBarres.OptionCodeBarres.Partiel && this.ChampRecherche.Length > 0 && this.ChampRecherche[this.ChampRecherche.Length - 1] != '\'')
                     {
                         _RechercheArticlePartiel(this.ChampRecherche.Trim().TrimStart('0'), Action);
                     }
@@ -668,7 +668,7 @@ namespace LectureCodeBarres
 
                 else if (Action == TAction.Indeterminer)
                 {
-                    if (ParamCodeBarres.OptionCodeBarres.Partiel && this.ChampRecherche[this.ChampRecherche.Length - 1] != '\'')
+                    if (ParamCodeBarres.OptionCodeBarres.Partiel && this.ChampRecherche.Length > 0 && this.ChampRecherche[this.ChampRecherche.Length - 1] != '\'')
                     {
                         _RechercheArticlePartiel(this.ChampRecherche.Trim().TrimStart('0'), Action);
                     }
