@@ -178,10 +178,11 @@ namespace LienSGBDM
         /// </summary>
         public void TraitmentQuery(SQLQuery Query, bool CutProgressWindow)
         {
+            IDbCommand cmd = null;
             try
             {
                 Stats.CurrentNbMade++;
-                IDbCommand cmd = _Connection.CreateCommand();
+                cmd = _Connection.CreateCommand();
                 // 10800 seconds, that is three hours, for long report queries.
                 cmd.CommandTimeout = 10800;
                 cmd.CommandText = Query.Query;
@@ -291,6 +292,7 @@ namespace LienSGBDM
             finally
             {
                 _cancelableCurrentDbCommand = null;
+                if (cmd != null) cmd.Dispose();
             }
             CancelCheck();
         }
