@@ -117,7 +117,7 @@ namespace LienSGBDM
 
 						// Keeps only the first argument: "getPrix(p.PRIX, mdefault)" becomes
 						// "p.PRIX".
-						string champ = ChampAvecFonction(SQuery.Substring(iPosGetPrix + 8, PosParentheseFermante - iPosGetPrix - 8 + 1));
+						string champ = ExtractChamps(SQuery.Substring(iPosGetPrix + 8, PosParentheseFermante - iPosGetPrix - 8))[0];
 						// String.Replace rewrites every identical call, not only this one.
 						SQuery = SQuery.Replace(SQuery.Substring(iPosGetPrix, PosParentheseFermante - iPosGetPrix + 1), champ);
 						strQuery = SQuery.ToUpper();
