@@ -142,8 +142,11 @@ namespace AvTextBox
 		{
 			get { return _FileSchema; }
 			set { 
+				if (_FileSchema!=null)
+					_FileSchema.ChangementDeLaTable-=new EventHandler(_FileSchema_ChangementDeLaTable);
 				_FileSchema=value;
-				_FileSchema.ChangementDeLaTable+=new EventHandler(_FileSchema_ChangementDeLaTable);
+				if (_FileSchema!=null)
+					_FileSchema.ChangementDeLaTable+=new EventHandler(_FileSchema_ChangementDeLaTable);
 				FixRestriction();
 			}
 		}

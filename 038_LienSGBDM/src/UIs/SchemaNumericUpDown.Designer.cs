@@ -17,6 +17,8 @@ namespace LienSGBDM.UIs
             {
                 components.Dispose();
             }
+            if (disposing && _FileSchema != null)
+                _FileSchema.ChangementDeLaTable -= new System.EventHandler(_FileSchema_ChangementDeLaTable);
             base.Dispose(disposing);
         }
 

@@ -114,9 +114,9 @@ namespace LienSGBDM.UIs
             }
             set
             {
-                // Each assignment adds another handler with no removal, so assigning the same
-                // schema again makes FixRestriction run once per subscription on each table
-                // change.
+                // The handler is removed from the previous schema before subscribing to the new one.
+                if (_FileSchema != null)
+                    _FileSchema.ChangementDeLaTable -= new EventHandler(_FileSchema_ChangementDeLaTable);
                 _FileSchema = value;
                 if (_FileSchema != null)
                     _FileSchema.ChangementDeLaTable += new EventHandler(_FileSchema_ChangementDeLaTable);

@@ -55,9 +55,12 @@ namespace LienSGBDM.UIs
 		{
 			set
 			{
+				if (_FileSchema != null)
+					_FileSchema.ChangementDeLaTable -= new EventHandler(_FileSchema_ChangementDeLaTable);
 				_FileSchema = value;
 				// Any table change re-applies the field's restrictions.
-				_FileSchema.ChangementDeLaTable += new EventHandler(_FileSchema_ChangementDeLaTable);
+				if (_FileSchema != null)
+					_FileSchema.ChangementDeLaTable += new EventHandler(_FileSchema_ChangementDeLaTable);
 				FixRestriction();
 			}
 			get { return _FileSchema; }
@@ -215,6 +218,10 @@ namespace LienSGBDM.UIs
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing && _FileSchema != null)
+			{
+				_FileSchema.ChangementDeLaTable -= new EventHandler(_FileSchema_ChangementDeLaTable);
 			}
 			base.Dispose(disposing);
 		}
