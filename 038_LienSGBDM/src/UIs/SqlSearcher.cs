@@ -193,9 +193,9 @@ namespace LienSGBDM.UIs
 		public void DoSearch(string Text)
 		{
 			Dictionary<string, bool> Words = new Dictionary<string, bool>();
-			// The greedy (.*) takes everything from the first to the last quote, so two quoted
-			// groups on one line become one term.
-			Regex rg = new Regex("\"(.*)\"", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant);
+			// The lazy (.*?) stops at the next quote, so each quoted group on one line becomes
+			// its own term.
+			Regex rg = new Regex("\"(.*?)\"", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant);
 			Text = Text.ToLower();
 
 			MatchCollection myc = rg.Matches(Text);
@@ -227,9 +227,10 @@ namespace LienSGBDM.UIs
 			{
 				// Appends to the query's existing filter, so calling DoSearch again on the same
 				// query objects adds the condition again.
-				if (q.WhereClause.Length > 0)
+				string addWhere = AddWhere(GetSqlSearchFields(q), Words);
+				if (q.WhereClause.Length > 0 && addWhere.Length > 0)
 					q.WhereClause += " AND ";
-				q.WhereClause += AddWhere(GetSqlSearchFields(q), Words);
+				q.WhereClause += addWhere;
 				
 				if (usql.Length > 0)
 					usql += " UNION ";
