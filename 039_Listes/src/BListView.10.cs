@@ -280,15 +280,15 @@ namespace Listes
 								int i1 = 0;
 								try
 								{
-									// This reads the tree column of item, which in non-tree mode
-									// is the row itself; it also compares against datasY[0], not
-									// datasY[i].
-									i1 = Convert.ToInt32(((object[])item.data[liste.TreeColumn.Index].donnee)[0]);
+									// This reads the tree column of item in tree mode, and the
+									// criterion's own column otherwise.
+									int indexOrdre = liste.TreeColumn != null ? liste.TreeColumn.Index : liste.ColonnesRecherche[i].ColonneRecherche.Index;
+									i1 = Convert.ToInt32(((object[])item.data[indexOrdre].donnee)[0]);
 								}catch { }
 								int i2 = 0;
 								try
 								{
-									i2 = Convert.ToInt32(datasY[0]);
+									i2 = Convert.ToInt32(datasY[i]);
 								}catch{}
 								renvoi = i1.CompareTo(i2);
 								break;
