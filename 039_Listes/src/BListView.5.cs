@@ -1080,6 +1080,7 @@ namespace Listes
             _Form = FindForm();
 
             Control top = ((Control)sender).Parent;
+            if (top == null) return;
             while (top.Parent != null)
                 top = top.Parent;
 
