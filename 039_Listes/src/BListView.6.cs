@@ -287,7 +287,7 @@ namespace Listes
             // Without user settings nothing is applied and the previous ones stay in place.
             if (Params.DesignMode || UserConfort == null) return;
             this._UserConfort = UserConfort;
-            if (!Params.DesignMode && !_First)
+            if (!Params.DesignMode && !_First && (this.NomDeSauveGarde.Length > 0 || this.FindForm() != null))
             {
                 // Set before loading so later calls skip the first-time setup.
                 _First = true;
@@ -336,6 +336,7 @@ namespace Listes
                 this.ColorFondTotal = this.Parent.BackColor;
                 this.ColorGrille = Contour;
                 this.BackColor = this.Parent.BackColor;
+                if (this._PenContour != null && this._PenContour != System.Drawing.SystemPens.ControlDark) this._PenContour.Dispose();
                 this._PenContour = new System.Drawing.Pen(Contour);
                 this.bPanel.BackColor = this.Parent.BackColor;
             }
@@ -345,7 +346,7 @@ namespace Listes
                 this.ColorSelectFond = CurrentUser.Params.Theme.ParamsCouleurSelect;
                 this.ColorFondTotal = CurrentUser.Params.Theme.ParamsCouleurFondTotal;
                 this.ColorGrille = CurrentUser.Params.Theme.ParamsCouleurGrille;
-                System.Drawing.Pen PenContour = System.Drawing.SystemPens.ControlDark;// default!!!!
+                this._PenContour = System.Drawing.SystemPens.ControlDark;// default!!!!
             }
 
             this.ForeColor_ligne1 = CurrentUser.Params.Theme.ParamsCouleurEcriture;
@@ -533,6 +534,7 @@ namespace Listes
                     if (this._ListCheck.ContainsKey(Item.data[this.Columns.Count].donnee) == true)
                     {
                         this._ListCheck.Remove(Item.data[this.Columns.Count].donnee);
+                        Change = true;
                     }
                     foreach (BListViewItem It in this._ListeMultiSelect)
                     {
