@@ -719,11 +719,14 @@ namespace Listes
                                         // Apparence indexes StyleCase. An index beyond StyleCase
                                         // uses the first style's font, and in that case
                                         // longueurItem stays 0, so only the header width counts.
-                                        if (Item.data[indCol].Apparence <= StyleCase.Count - 1)
+                                        if (Item.data[Columns[indCol].Index].Apparence <= StyleCase.Count - 1)
                                         {
-                                            BStyle apparenceOb = StyleCase[Item.data[indCol].Apparence];
+                                            BStyle apparenceOb = StyleCase[Item.data[Columns[indCol].Index].Apparence];
                                             {
                                                 Font fontlocal = apparenceOb.Font;
+                                                // The bold search font is used for the measure when it is active.
+                                                if (b)
+                                                    fontlocal = SariteFont[Item.data[Columns[indCol].Index].Apparence];
                                                 {
                                                     ts = delegate()
                                                     {
@@ -739,11 +742,6 @@ namespace Listes
                                                         longueurItem += longueurTexte;
                                                     longueurItem += TailleEspace * 2;
                                                 }
-
-                                                // This assignment happens after the measure, so the
-                                                // bold search font never changes the measured width.
-                                                if (b)
-                                                    fontlocal = SariteFont[Item.data[indCol].Apparence];
                                             }
                                         }
                                         else
@@ -765,6 +763,9 @@ namespace Listes
                                     }
                                 }
 
+                                if (SariteFont != null)
+                                    foreach (Font f in SariteFont)
+                                        f.Dispose();
                                 SariteFont = null;
                                 ThreadStart ts3 = delegate()
                                 {
@@ -780,7 +781,7 @@ namespace Listes
 
                                     // The width is capped by MaxLargeur. SauvWidth and the saved
                                     // positions only ever grow.
-                                    if (MaxLargeur(indCol) < maxCol + 2)
+                                    if (MaxLargeur(indCol) >= maxCol + 5)
                                     {
                                         Columns[indCol].Width = maxCol + 5;
                                         if (Columns[indCol].SauvWidth < maxCol + 5)
