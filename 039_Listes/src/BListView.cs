@@ -407,10 +407,10 @@ namespace Listes
             get{return _SupHeaderVisible;}
             set    
             {
-                // Group headers are only updated when the column-header visibility differs from
-                // the current group setting. They can never be visible while column headers are
+                // Group headers are only updated when the new value differs from the current
+                // group setting. They can never be visible while column headers are
                 // hidden.
-                if (_HeaderVisible != this.SupHeaderVisible)
+                if (value != this.SupHeaderVisible)
                 {
                     bool value2 = this._HeaderVisible?value:false;
                     foreach (SupColumnHeader c in _SupColumns)
@@ -851,7 +851,7 @@ namespace Listes
                 {
                     b.ControlHeader.Visible=_HeaderVisible;
                 }
-                if (_HeaderVisible != this.SupHeaderVisible)
+                if (this.SupHeaderVisible)
                 {
                     bool value2 = _HeaderVisible && this.SupHeaderVisible;
                     foreach (SupColumnHeader c in _SupColumns)
