@@ -312,20 +312,26 @@ namespace Listes
 			}
 			// The visible slice must be removed before the tree slice. _InernalListe measures the
 			// branch by levels, and those levels are read from rows that are still present.
+			int index2=-1;
+			int count2=0;
 			if (TreeVisible(_ListTree[index]))
 			{
-				int index2=IndexOf(_ListTree[index]);
-				base.RemoveRange(index2, _InernalListe(this, index2)-index2);
+				index2=IndexOf(_ListTree[index]);
+				count2=_InernalListe(this, index2)-index2;
+				base.RemoveRange(index2, count2);
 			}
 			// Supprimons toute l'arborescence
 			int count=_InernalListe(_ListTree, index)-index;
 
 			_ListTree.InternalRemoveRange(index, count);
 
-			// The selection is shifted by the whole branch size. An index that was selected inside
-			// the removed branch can end up negative.
-			if (_ListParent!=null)
-				if (_ListParent._Selected>=index) _ListParent._Selected-=count;
+			// The selection is shifted by the number of visible rows removed. An index that was
+			// selected inside the removed branch is cleared.
+			if (_ListParent!=null && index2>=0)
+			{
+				if (_ListParent._Selected>=index2+count2) _ListParent._Selected-=count2;
+				else if (_ListParent._Selected>=index2) _ListParent._Selected=-1;
+			}
 			ApresRemove();
 		}
 
@@ -338,7 +344,7 @@ namespace Listes
 					return i;
 				}
 			}
-			return index+1;
+			return list.Count;
 		}
 
 		/// <summary>
@@ -413,9 +419,9 @@ namespace Listes
 
 		private void _InternalInsertTree(BListViewItem value, BListViewItem parent, int index, bool open)
 		{
-			// Count here is the visible count, not the tree count. An index past the visible rows
-			// falls back to appending at the end of the tree.
-			if (index >= Count)
+			// The index is a tree index. An index past the tree rows falls back to appending at
+			// the end of the tree.
+			if (index >= _ListTree.Count)
 			{
 				// Cas ou on ajoute à la fin.
 				_InternalAddTree(value, parent, open);
@@ -487,16 +493,16 @@ namespace Listes
 					if (ln.NiveauAbs < value.NiveauAbs)
 					{
 						// Pas de fils de même niveau
-						if (value.NiveauAbs == this[index].NiveauAbs)
+						if (value.NiveauAbs == _ListTree[index+1].NiveauAbs)
 						{
 							// Cool le premier element copain du paniers.
-							value._NodeSuivant=this[index];
+							value._NodeSuivant=_ListTree[index+1];
 							if (_ListTree.TreeVisible(value))
 							{
 								base.Insert(IndexOf(value._Node)+1, value);
 							}
 						}
-						else if (value.NiveauAbs > this[index].NiveauAbs)
+						else if (value.NiveauAbs > _ListTree[index+1].NiveauAbs)
 						{
 							// apres la fin de se branche on se place en dernier.
 							value._NodeSuivant=null;
@@ -514,15 +520,18 @@ namespace Listes
 			
 			if (_ListTree.TreeVisible(value))
 			{
-				if (value._Node==null)
+				if (value._Node==null && index==0)
 					base.Insert(0, value);
 				else if (index==_ListTree.Count-1)
 					base.Add(value);
 			}
 			value.Parent=this;
 		
-			if (_ListParent!=null)
-				if (_ListParent._Selected>=index) _ListParent._Selected++;
+			// The selection is a visible index, so it only moves when value was inserted at or
+			// before it in the visible list.
+			int index2=IndexOf(value);
+			if (_ListParent!=null && index2>=0)
+				if (_ListParent._Selected>=index2) _ListParent._Selected++;
 		}
 
 		/// <summary>
@@ -806,12 +815,11 @@ namespace Listes
 		{
 			int index=_ListTree.IndexOf(Item);
 			int niv=Item.NiveauAbs;
-			// Follows the deepest last descendant downwards and returns the last row of Item's
-			// branch. The loop bound stops one short of the final row, which is then returned
-			// directly.
-			while(index+1 < _ListTree.Count-1)
+			// Scans forward past every row deeper than Item and returns the last row of Item's
+			// branch. If the branch runs to the end of the tree, the final row is returned.
+			while(index+1 < _ListTree.Count)
 			{
-				if (_ListTree[index+1].NiveauAbs > niv)
+				if (_ListTree[index+1].NiveauAbs > Item.NiveauAbs)
 				{
 					index++;
 					niv=_ListTree[index].NiveauAbs;
