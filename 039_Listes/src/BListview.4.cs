@@ -284,19 +284,23 @@ namespace Listes
 									}
 									else
 									{
-                                        System.Drawing.StringFormat _SF = new System.Drawing.StringFormat();
-                                        _SF.LineAlignment = System.Drawing.StringAlignment.Center;
-                                        _SF.Alignment = System.Drawing.StringAlignment.Center;
-                                        if (_Type == 2)
-                                            interGraphics.DrawString("-", Font, new System.Drawing.SolidBrush(this.ForeColor), RectangleTree, _SF);
-                                        else
-                                            interGraphics.DrawString("+", Font, new System.Drawing.SolidBrush(this.ForeColor), RectangleTree, _SF);
+                                        using (System.Drawing.StringFormat _SF = new System.Drawing.StringFormat())
+                                        using (System.Drawing.SolidBrush _SB = new System.Drawing.SolidBrush(this.ForeColor))
+                                        {
+                                            _SF.LineAlignment = System.Drawing.StringAlignment.Center;
+                                            _SF.Alignment = System.Drawing.StringAlignment.Center;
+                                            if (_Type == 2)
+                                                interGraphics.DrawString("-", Font, _SB, RectangleTree, _SF);
+                                            else
+                                                interGraphics.DrawString("+", Font, _SB, RectangleTree, _SF);
+                                        }
                                     }
 								}
 							}
 						}
 						// The indent applies to every row of the tree column, including level 0,
 						// so later content starts after the tree area.
+						crayon.Dispose();
 						RectangleCase.X += DecalageTree;
 						RectangleCase.Width -= DecalageTree;
 					}
@@ -525,6 +529,7 @@ namespace Listes
 			{
 				BStyle Apparence = _StyleCase[d.Apparence];
                 System.Drawing.Bitmap ImgBitmap = null;
+                bool _ImgCopie = false;
                 // The icon pack image is loaded once and cached on the style. In design mode it is
                 // not cached, so it reloads on each paint. A load failure falls back to the
                 // "Warning" icon.
@@ -551,6 +556,7 @@ namespace Listes
 					if (Apparence._ImageIndex < _SmallImageList.Images.Count)
 					{
 						ImgBitmap = (Bitmap) _SmallImageList.Images[Apparence._ImageIndex];
+						_ImgCopie = true;
 					}
 				}
 				else if (Apparence._Image != null)
@@ -666,6 +672,9 @@ namespace Listes
 					}
 
 					interGraphics.DrawImage(ImgBitmap, interPoint, interRectangle_3, System.Drawing.GraphicsUnit.Pixel, _IA);	
+					_IA.Dispose();
+					if (_ImgCopie)
+						ImgBitmap.Dispose();
 				}
 
 				// The style's wrap setting and font apply only when the style does not use the
@@ -843,6 +852,7 @@ namespace Listes
 
                 // The first search column is drawn in bold when the option is on and more than one
                 // column exists. This creates a new Font on each paint of such a cell.
+                System.Drawing.Font _FontBase = _Font;
                 if (ColonnesRecherche.Count > 0)
                 {
                     if (ColonnesRecherche[0].ColonneRecherche == _Columns[c] && _ActiveBoldRecherche && _Columns.Count > 1)
@@ -854,7 +864,7 @@ namespace Listes
                 // The text is blanked when it repeats the row above. The first visible row always
                 // shows its value. _ForceNondouble switches the blanking off once a differing
                 // value has been drawn, and stays set until reset elsewhere.
-                if (_Columns[b]._VideSiDouble)
+                if (_Columns[c]._VideSiDouble)
                 {
                     string interStringprec = "";
                     if (ligne - 1 >= 0 && ligne > _PremierVisible)
@@ -870,6 +880,8 @@ namespace Listes
                 }
 
                 interGraphics.DrawString(interString, _Font, _Bush, RectangleTextAreaAlign, format);
+                if (_Font != _FontBase)
+                    _Font.Dispose();
 
             }
         }
