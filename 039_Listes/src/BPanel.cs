@@ -128,6 +128,7 @@ namespace Listes
                     // height changes. Otherwise a stale image of the wrong size would be blitted.
                     if (_BufferControl.Width != TailleX || _BufferControl.Height != Height)
                     {
+                        _BufferControl.Dispose();
                         _BufferControl = new Bitmap(TailleX, Height, PixelFormat.Format32bppArgb);
                         Graphics Chc = Graphics.FromImage(_BufferControl);
                         OnPaintCal(Chc, 0, TailleX, Height);
@@ -144,6 +145,7 @@ namespace Listes
                     // shifts which slice of the cached bitmap is copied, with no per-row redraw.
                     var srcRectangle = new Rectangle(_ParentList.bhScrollBar.Value, 0, Width, Height);
                     pe.Graphics.DrawImage(_BufferControl, destPara, srcRectangle, GraphicsUnit.Pixel, att);
+                    att.Dispose();
                 }
                 else if (_ParentList._DesactiveHeader && _PosMove != -1)
                 {
@@ -190,6 +192,7 @@ namespace Listes
                     // at a different width from the one it will take.
                     srcRectangle = new Rectangle((TailleXIrl + _MoveW) - _Decalageligne, 0, Width - (TailleXIrl + _ParentList._Columns[_PosMove].Width - _ParentList.bhScrollBar.Value) + _Decalageligne, Height);
                     pe.Graphics.DrawImage(_BufferControl, destPara, srcRectangle, GraphicsUnit.Pixel, att);
+                    att.Dispose();
                 }
                 else
                     OnPaintCal(pe.Graphics, -_ParentList.bhScrollBar.Value, TailleX, Height);
@@ -213,7 +216,7 @@ namespace Listes
                             // index, because _ColSelect holds a display position.
                             if (E.PosIndex == _ParentList._ColSelect)
                             {
-                                var Rlb = _ParentList.ControlSaisies[_ParentList.Columns[_ParentList._ColSelect]._TypeSaisie].DefBounds(new Rectangle(TailleX2 - _ParentList.bhScrollBar.Value + _ParentList._RelatifX, 0, E.ControlHeader.Width + _ParentList._RelatifW, 0));
+                                var Rlb = _ParentList.ControlSaisies[E._TypeSaisie].DefBounds(new Rectangle(TailleX2 - _ParentList.bhScrollBar.Value + _ParentList._RelatifX, 0, E.ControlHeader.Width + _ParentList._RelatifW, 0));
                                 // Left and Width are set only when they differ. Setting a
                                 // control's bounds triggers layout and repaint even when the value
                                 // is unchanged.
@@ -466,6 +469,7 @@ namespace Listes
                 solid = new SolidBrush(_ParentList._BackColor_ligne2);
             if (i == _ParentList._Selected && _ParentList._ActiveSelection)
             {
+                solid.Dispose();
                 // When the list does not have focus and hyper-selection is off, the selection
                 // colours are dimmed through an HLS transform, so the current row still shows but
                 // reads as inactive.
@@ -483,6 +487,7 @@ namespace Listes
             }
             else if (i == _ParentList.PreSelect && _ParentList._ActivePreSelection && !_ParentList._DesactiveHeader)
             {
+                solid.Dispose();
                 if (Selectmulti)
                     Selectedpen = new Pen(_ParentList._ColorPreSelectFond);
                 else
@@ -493,6 +498,7 @@ namespace Listes
             // hover colour. It is dimmed the same way when unfocused.
             if (Selectmulti)
             {
+                solid.Dispose();
                 if (!_ParentList.ContainsFocus && !_ParentList._HyperSelection)
                     solid = new SolidBrush(Drawsplus.HLS_Transform(_ParentList.ColorSelectFond, 0, -100));
                 else
@@ -553,6 +559,7 @@ namespace Listes
             {
                 var pen2 = new Pen(_ParentList._ColorGrille);
                 pe.DrawLine(pen2, X, y + Hauter - 1, X + W, y + Hauter - 1);
+                pen2.Dispose();
             }
             if (_ParentList._GrillVertical)
             {
@@ -573,6 +580,7 @@ namespace Listes
 
                     x += Ent.Width;
                 }
+                pen2.Dispose();
             }
 
             // The selection frame is drawn last, over the cells and grid lines. When
@@ -599,6 +607,10 @@ namespace Listes
                 arrpointf[2] = new Point(PX2 - (dscale / 2), y + 2 + dscale);
                 pe.FillPolygon(SystemBrushes.ControlDarkDark, arrpointf);
             }
+            format.Dispose();
+            solid.Dispose();
+            if (Selectedpen != null)
+                Selectedpen.Dispose();
         }
 
         /// <summary>
@@ -996,6 +1008,8 @@ namespace Listes
                                 EvTreeCheckBoxChange(_ParentList,
                                                      new EventArgsCheckBox(_ParentList._Items[i], _ParentList.Columns[_ParentList.PreColSelect]));
                         }
+                        else
+                            _ParentList._Items[i].data[_ParentList.PreColSelect].Tag = cs1;
                         if (EvCheckBoxChange != null)
                             EvCheckBoxChange(_ParentList, new EventArgsCheckBox(_ParentList._Items[i], _ParentList.Columns[_ParentList.PreColSelect]));
                     }
