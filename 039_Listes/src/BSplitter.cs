@@ -16,7 +16,7 @@ namespace Listes
 		public BSplitter() : base() 
 		{
 			InitializeComponent();
-			GotFocus+=new EventHandler(myGotFocus);
+			Enter+=new EventHandler(myGotFocus);
 			Leave+=new EventHandler(myLooseFocus);
 			// Enables transparent back colours. User painting with double buffering limits flicker
 			// while dragging.
@@ -33,7 +33,7 @@ namespace Listes
 		/// Obtient ou définit le texte d'aide du control
 		/// </summary>
 		/// <value>La valeur par défaut est vide</value>
-		[Browsable(true), DefaultValue("Utilisez cet outils pour aménager votre fenêtre"), 
+		[Browsable(true), DefaultValue(""), 
 		Description("Aide à afficher dans le panel d'une statusBar"), Category("Divers")]
 		public string StatusBarHelp
 		{
