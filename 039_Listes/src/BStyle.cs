@@ -68,15 +68,17 @@ namespace Listes
 		
 		/// <summary>
 		/// The copy has no _ListView, so its setters never repaint a list until it is attached.
-		/// _Image, the fonts and _Pen are shared by reference, not duplicated. _IconSize,
-		/// _ColorStyleBackDefaut and _ListView keep their field defaults (32, true, null).
+		/// _Image and the fonts are shared by reference, not duplicated; _Pen is duplicated.
+		/// _ListView keeps its field default (null).
 		/// </summary>
 		public object Clone()
 		{
-			// _Pen is the same object in both styles, so setting CadreColor on either one changes
-			// the border colour of both.
+			// _Pen is a separate object in each style, so setting CadreColor on one changes
+			// only its own border colour.
 			return new BStyle()
 			{_FixFont=_FixFont,
+			 _IconSize=_IconSize,
+			 _ColorStyleBackDefaut=_ColorStyleBackDefaut,
 			 _Image=_Image,
 			 _ForeColor=_ForeColor, 
 			 _SelectForeColor=_SelectForeColor, 
@@ -94,7 +96,7 @@ namespace Listes
 			 _ReturnLigne=_ReturnLigne, 
 			 _Bordure=_Bordure, 
 			 _CadreColor=_CadreColor, 
-			 _Pen=_Pen,
+			 _Pen=(Pen)_Pen.Clone(),
 			 _DistanceDuCadre=_DistanceDuCadre
 			};
 		}
