@@ -324,7 +324,11 @@ namespace Listes
 
             // The buffer is reused while the size is unchanged and replaced when it changes.
             if ((_BufferControl == null) || (_BufferControl.Width != this.DisplayRectangle.Width) || (_BufferControl.Height != this.DisplayRectangle.Height))
+            {
+                if (_BufferControl != null)
+                    _BufferControl.Dispose();
                 _BufferControl = new Bitmap(this.DisplayRectangle.Width, this.DisplayRectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            }
 
             Graphics gbuff = Graphics.FromImage(_BufferControl);
 
@@ -479,6 +483,7 @@ namespace Listes
                     int _TailleDecalageBas = 0;
 
                     Bitmap _ImageEnCours = null;
+                    bool _ImageCopie = false;
 
                     // Image priority is an in-range ImageIndex in the list's header image list,
                     // then Image, then the icon pack name in design mode. An out-of-range
@@ -489,6 +494,7 @@ namespace Listes
                         if (this._ImageIndex < List._HeaderImageList.Images.Count)
                         {
                             _ImageEnCours = (Bitmap)List._HeaderImageList.Images[this._ImageIndex];
+                            _ImageCopie = true;
                         }
                     }
                     else if (this._Image != null)
@@ -615,6 +621,8 @@ namespace Listes
                             Drawsplus.CalculDisable(ref _img, SystemColors.GrayText);
                         }
                         gbuff.DrawImage(_ImageEnCours, _destinationPoints, _RectImg, GraphicsUnit.Pixel, _img);
+                        if (_ImageCopie)
+                            _ImageEnCours.Dispose();
                         ////////////////////////////////////////////////////
                         #endregion
                     }
@@ -665,6 +673,8 @@ namespace Listes
                     {
                         ControlPaint.DrawStringDisabled(gbuff, Text, Font, SystemColors.GrayText, _TextRect, _SF);
                     }
+                    _Brush.Dispose();
+                    _SF.Dispose();
                 }
                 else
                 {
@@ -740,7 +750,7 @@ namespace Listes
                 {
                     if (Decalage <= 0)
                     {
-                        if (this.Width + (Decalage + 2) > MinTaille)
+                        if (this.Width + Decalage >= MinTaille)
                             this.Width += Decalage;
                         else
                             if (this.Width != MinTaille)
@@ -793,6 +803,8 @@ namespace Listes
 
 
 
+            if (((BPanel)Parent)._BufferControl != null)
+                ((BPanel)Parent)._BufferControl.Dispose();
             ((BPanel)Parent)._BufferControl = new Bitmap(widthT, ((BPanel)Parent).Height + 30, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             Graphics buff = Graphics.FromImage(((BPanel)Parent)._BufferControl);
             ((BPanel)Parent)._AfficheCadreSelecte = false;
@@ -890,6 +902,7 @@ namespace Listes
                         ((BenColumnHeader)o)._Mask = null;
                     }
                 }
+                _bit.Dispose();
                 // Re-sorting puts List._Columns back in display order, which the Index-based
                 // lookups in the drop and _RePaint code depend on. ChangeColonneDePlace then
                 // reports this column's new Index.
@@ -1226,6 +1239,8 @@ namespace Listes
                 Rectangle r = new Rectangle(p.X - _PostXPrimaire, 0, _Mask.Width, _Mask.Height);
 
                 gcontrol.DrawImage(_Mask, r, 0, 0, _Mask.Width, _Mask.Height, GraphicsUnit.Pixel, attributes);
+                NoirL.Dispose();
+                attributes.Dispose();
             }
         }
 

@@ -353,6 +353,8 @@ using MelnoBex;
 			// cannot have zero width.
 			if (this.DisplayRectangle.Width > 0)
 			{
+				if (_BufferControl != null)
+					_BufferControl.Dispose();
 				_BufferControl = new Bitmap(DisplayRectangle.Width, DisplayRectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 				Graphics gcontrol = Graphics.FromImage(_BufferControl);
 				#region Control
@@ -476,12 +478,14 @@ using MelnoBex;
 					int cx = 0;
 					int dx = 0;
 					Bitmap _bimp = null;
+					bool _bimpCopie = false;
 					//Recuperation de l'image dans le cas d'une imagelist souris
 					if (List._HeaderImageList != null && this._ImageIndex >= 0)
 					{
 						if (this._ImageIndex < List._HeaderImageList.Images.Count)
 						{
 							_bimp = ((Bitmap)List._HeaderImageList.Images[_ImageIndex]);
+							_bimpCopie = true;
 						}
 					}
 					else
@@ -592,6 +596,8 @@ using MelnoBex;
 							Drawsplus.CalculDisable(ref ia, System.Drawing.SystemColors.GrayText);
 						}
 						gcontrol.DrawImage(_bimp, DestinationPoints, Source, GraphicsUnit.Pixel, ia);
+						if (_bimpCopie)
+							_bimp.Dispose();
 					}
 					//calcul de l'affichage du texte
 					Rectangle affichtext = new Rectangle(rect.Left + 4 + ax, rect.Top + 2 + bx, rect.Width-8 - ax - dx , rect.Height-4 - bx - cx);
