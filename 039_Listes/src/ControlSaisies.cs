@@ -110,6 +110,7 @@ namespace Listes
 	    public void Remove(ControlSaisie value)
 	    {	
 			_Parent.Controls.Remove(value);
+			_Parent.bPanel.Controls.Remove(value);
 			List.Remove(value);
 	    }
 	
