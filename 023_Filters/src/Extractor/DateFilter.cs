@@ -150,11 +150,7 @@ namespace Filters.Extractor
 				DateTime MyStartDate=GetStartTime();
 				DateTime MyEndDate=GetEndTime();
 
-				bool InRange=(Date>=MyStartDate)&&(Date<=MyEndDate);
-				if (InterpretMode==Filter.FilterMode.Exclude) InRange=!InRange;
-
-				if (InRange) return Filter.FilterMode.Include;
-				else return Filter.FilterMode.Exclude;
+				return ModeDansLesLimites((Date>=MyStartDate)&&(Date<=MyEndDate), InterpretMode);
 			}
 
 			set

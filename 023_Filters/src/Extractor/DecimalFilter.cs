@@ -158,11 +158,7 @@ namespace Filters.Extractor
 				decimal MyEndNum=GetEndNum();
 				// The test is inclusive at both ends. It ignores the strict ends of Superieur0 and
 				// Inferieur0, so it can differ from the SQL.
-				bool InRange=(Num>=MyStartNum)&&(Num<=MyEndNum);
-				if (InterpretMode==Filter.FilterMode.Exclude) InRange=!InRange;
-
-				if (InRange) return Filter.FilterMode.Include;
-				else return Filter.FilterMode.Exclude;
+				return ModeDansLesLimites((Num>=MyStartNum)&&(Num<=MyEndNum), InterpretMode);
 			}
 
 			// Any assignment freezes the current effective bounds and switches to Intervalle

@@ -37,6 +37,16 @@ namespace Filters.Extractor
         public const string TypeHeure = "Heure.";
 		
         #endregion
+
+        /// <summary>
+        /// The mode of a value of a range filter (date, decimal, time): Include inside the limits when they
+        /// include (InterpretMode Include), outside them when they exclude.
+        /// </summary>
+        protected static FilterMode ModeDansLesLimites(bool DansLesLimites, FilterMode InterpretMode)
+        {
+            return DansLesLimites == (InterpretMode == FilterMode.Include) ? FilterMode.Include : FilterMode.Exclude;
+        }
+
 		#region Propriétés
 
         /// <summary>

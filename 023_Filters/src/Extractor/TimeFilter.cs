@@ -108,14 +108,11 @@ namespace Filters.Extractor
         {
             get
             {
+                if (_TimeMode == FilterTimeData.NoFilter) return FilterMode.Include;
                 DateTime StartTime = GetStartTime();
                 DateTime EndTime = GetEndTime();
-                if (_TimeMode == FilterTimeData.NoFilter) return FilterMode.Include;
                 // Both bounds are inclusive; a start later than the end matches no time.
-                if ((Time.TimeOfDay >= StartTime.TimeOfDay && Time.TimeOfDay <= EndTime.TimeOfDay) == (InterpretMode == FilterMode.Include))
-                    return FilterMode.Include;
-                else
-                    return FilterMode.Exclude;
+                return ModeDansLesLimites(Time.TimeOfDay >= StartTime.TimeOfDay && Time.TimeOfDay <= EndTime.TimeOfDay, InterpretMode);
             }
             set
             {
@@ -313,9 +310,9 @@ namespace Filters.Extractor
 
         public override string GetTextualRepresentation(CultureInfo Culture, ExtractCategory Category, IParamsValues UserParam)
         {
+            if (_TimeMode == FilterTimeData.NoFilter) return "";
             DateTime StartTime = GetStartTime();
             DateTime EndTime = GetEndTime();
-            if (_TimeMode == FilterTimeData.NoFilter) return "";
             switch (_TimeMode)
             {
                 case FilterTimeData.Personalized:
