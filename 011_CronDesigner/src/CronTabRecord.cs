@@ -1224,6 +1224,18 @@ namespace CronDesigner
             this.ComputeNextTime();
         }
 
+        /// <summary>
+        /// Drops the plug-in's configuration control from the options tab and releases it.
+        /// </summary>
+        private void VideTacheConf()
+        {
+            for (int i = this.vPageTacheConf.Controls.Count - 1; i >= 0; i--)
+            {
+                this.vPageTacheConf.Controls[i].Dispose();
+            }
+            this.vPageTacheConf.Controls.Clear();
+        }
+
         private void UpdateTabState()
         {
             try
@@ -1231,11 +1243,7 @@ namespace CronDesigner
                 base.SuspendLayout();
                 // The old plug-in control is dropped here. The options tab is shown only when the
                 // plug-in declares a configuration control type.
-                for (int i = this.vPageTacheConf.Controls.Count - 1; i >= 0; i--)
-                {
-                    this.vPageTacheConf.Controls[i].Dispose();
-                }
-                this.vPageTacheConf.Controls.Clear();
+                this.VideTacheConf();
                 string objectType = this._Tache.PluginInfos.VisualConfigObjectType;
                 if (objectType != "")
                 {
@@ -1316,11 +1324,7 @@ namespace CronDesigner
                 try
                 {
                     this.vPageTacheConf.SuspendLayout();
-                    for (int i = this.vPageTacheConf.Controls.Count - 1; i >= 0; i--)
-                    {
-                        this.vPageTacheConf.Controls[i].Dispose();
-                    }
-                    this.vPageTacheConf.Controls.Clear();
+                    this.VideTacheConf();
                     // The parts share one assembly: the assembly a "type, part" name gives is dropped.
                     string objectType = this._Tache.PluginInfos.VisualConfigObjectType.Split(',')[0].Trim();
                     // The configuration control type is looked up in this order: the calling
