@@ -451,7 +451,6 @@ namespace LectureCodeBarres
                     if ((posséparateur == 1 || (FormatString.IsInt64(valeur) && valeur.Length >= 1)) && int.TryParse(valeur, out mp))
                     {
                         Action = TAction.Multiplicateur;
-                        mp = System.Convert.ToInt32(valeur);
                     }
                 }
 
