@@ -112,8 +112,8 @@ namespace Listes.DragDroppers
                 System.Drawing.Point ColorParent = (sender as BListView).PointToClient(this._OldDrag);
                 e.Graphics.DrawImage(this._Thumbnail, ColorParent.X, ColorParent.Y);
             }
-            // This drawing assumes _listTo is set whenever a list paints.
-            if (sender != this._listTo)
+            // _listTo, when set, is refreshed whenever another list paints.
+            if ((this._listTo != null) && (sender != this._listTo))
                 this._listTo.Invalidate();
         }
 
@@ -161,16 +161,16 @@ namespace Listes.DragDroppers
                 {
                     this._OldDrag.X = e.X;
                     this._OldDrag.Y = e.Y;
-                    // The drop marker is always kept on _listFrom, even while dragging over
-                    // _listTo.
-                    if (this._listFrom._DropBeforeItem != this._listFrom.PreSelectedItem)
+                    // The drop marker is kept on the list being dragged over.
+                    BListView target = sender as BListView;
+                    if (target._DropBeforeItem != target.PreSelectedItem)
                     {
                         if (e.Effect != DragDropEffects.None)
-                            this._listFrom._DropBeforeItem = this._listFrom.PreSelectedItem;
+                            target._DropBeforeItem = target.PreSelectedItem;
                         else
-                            this._listFrom._DropBeforeItem = null;
+                            target._DropBeforeItem = null;
                     }
-                    this._listFrom.Invalidate();
+                    target.Invalidate();
                 }
             }
         }
@@ -181,6 +181,7 @@ namespace Listes.DragDroppers
                 return;
             this._Thumbnail = null;
             this._listFrom.DropBeforeItem = null;
+            (sender as BListView).DropBeforeItem = null;
         }
 
         private void _parentList_DragEnter(object sender, DragEventArgs e)
@@ -209,13 +210,13 @@ namespace Listes.DragDroppers
                 // see a clean list.
                 _Thumbnail = null;
                 this._listFrom.DropBeforeItem = null;
+                (sender as BListView).DropBeforeItem = null;
                 if ((ListDragDropDone != null) && (xx != null))
                 {
                     ListDragDropDoneEventArgs args = new ListDragDropDoneEventArgs();
                     args.DroppedItems = xx;
-                    // The drop target is read from _listTo, even when the drop happened on
-                    // _listFrom.
-                    args.DroppedOnItem = _listTo.PreSelectedItem;
+                    // The drop target is read from the list the drop happened on.
+                    args.DroppedOnItem = (sender as BListView).PreSelectedItem;
                     ListDragDropDone(this, args);
                 }
             }
@@ -223,6 +224,7 @@ namespace Listes.DragDroppers
             {
                 _Thumbnail = null;
                 this._listFrom.DropBeforeItem = null;
+                (sender as BListView).DropBeforeItem = null;
             }
         }
     }
