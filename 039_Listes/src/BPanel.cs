@@ -655,6 +655,7 @@ namespace Listes
                         }
                         g.Dispose();
                         DoDragDrop(new ListDragObject(_DragDropItemsToExport,img), DragDropEffects.Copy | DragDropEffects.Move);
+                        img.Dispose();
                     }
                 }
             }

@@ -29,9 +29,17 @@ namespace Listes.DragDroppers
 			imageAttributes.SetColorMatrix(clrMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
 			
 			Thumbnail = new Bitmap(btm.Width, btm.Height, PixelFormat.Format32bppArgb);
-			Graphics gfx = Graphics.FromImage(Thumbnail);
-			gfx.DrawImage(btm, new Rectangle(0, 0, btm.Width, btm.Height), 0, 0, btm.Width, btm.Height, GraphicsUnit.Pixel, imageAttributes);
-			gfx.Dispose();
+			try
+			{
+				using (Graphics gfx = Graphics.FromImage(Thumbnail))
+				{
+					gfx.DrawImage(btm, new Rectangle(0, 0, btm.Width, btm.Height), 0, 0, btm.Width, btm.Height, GraphicsUnit.Pixel, imageAttributes);
+				}
+			}
+			finally
+			{
+				imageAttributes.Dispose();
+			}
 		}
 	}
 }
