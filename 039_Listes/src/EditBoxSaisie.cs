@@ -41,13 +41,13 @@ namespace Listes
 			get
 			{
 				if (_Donnee is string)
-					_Edit.Text.Trim();
+					return ((string)_Donnee).Trim();
 				return _Donnee;
 			}
 			set
 			{
-				_Donnee = value;
 				_Edit.Text = Convert.ToString(value);
+				_Donnee = value;
 			}
 		}
 
