@@ -219,10 +219,10 @@ namespace Listes
                     }
                     col._EvColonneEdit += new BListView.PEdit(_ListView._EvColonneEdit);
                 }
-                // Resumes only when the item lands in the last slot, pairing with the suspend at
-                // index 0; an insert into the middle of a non-empty list neither suspends nor
-                // resumes here.
-                if( index == Count - 1 ) _ListView.bPanel.ResumeLayout();
+                // Resumes when the item lands in the first or the last slot, pairing with the
+                // suspend at index 0; an insert into the middle of a non-empty list neither
+                // suspends nor resumes here.
+                if( index == 0 || index == Count - 1 ) _ListView.bPanel.ResumeLayout();
             }
         }
 
@@ -282,6 +282,12 @@ namespace Listes
                             _ListView.bPanel.Controls.Remove(col);
                         }
                     }
+                }
+
+                foreach( BColumnHeader colonne in InnerList )
+                {
+                    if( !_ListView.bPanel.Controls.Contains( colonne.ControlHeader ) )
+                        colonne._EvColonneEdit -= new BListView.PEdit(_ListView._EvColonneEdit);
                 }
 
                 _ListView.bPanel.ResumeLayout();
