@@ -46,15 +46,15 @@ namespace Listes
 		
 		public virtual void Remove(BStyle value) {List.Remove(value);}
 		public virtual void RemoveAt(int index) {List.RemoveAt(index);}
-		public virtual void SetRange(int index, BStyle[] value) {InnerList.SetRange(index, value);}
+		public virtual void SetRange(int index, BStyle[] value) {InnerList.SetRange(index, value); foreach(BStyle Style in value) {if (Style!=null) Style._ListView=_ListView;}}
 
 		public virtual void Sort() {InnerList.Sort();}
 		public virtual void Sort(System.Collections.IComparer comparer) {InnerList.Sort(comparer);}
 		public virtual void Sort(int index, int count, System.Collections.IComparer comparer) {InnerList.Sort(index, count, comparer);}
 		
 		/// <summary>
-		/// Only writes through List (Add, AddRange, Insert) reach this hook, so only they link a
-		/// style to the owning list. SetRange and the Sort overloads work on InnerList directly and
+		/// Only writes through List (Add, AddRange, Insert) reach this hook, so SetRange links its
+		/// styles to the owning list itself. SetRange and the Sort overloads work on InnerList directly and
 		/// never come here.
 		/// </summary>
 		protected override void OnInsertComplete(int index, object value) {((BStyle)value)._ListView=_ListView;}
