@@ -446,7 +446,7 @@ namespace Listes
 										break;
 									default:
 										szLine.Append("\"");
-										szLine.Append(bvli.data[bh.Index].formatText(bh).Trim());
+										szLine.Append(bvli.data[bh.Index].formatText(bh).Trim().Replace("\"", "\"\""));
 										szLine.Append("\"");
 										break;
 								}

@@ -56,5 +56,28 @@ namespace Rensaren.Tests
                 Assert.Equal(12, lignes.Single(l => l.data[browse.Columns.Count].donnee == veste).data[quantite.Index].donnee);
             }
         }
+
+        [Fact]
+        public void ExportToCsvKeepsALabelWithQuotesInItsOwnCell()
+        {
+            using (Form form = new Form())
+            {
+                BrowseMem<Article> browse = new BrowseMem<Article>();
+                BColumnHeader libelle = new BColumnHeader();
+                libelle.Text = "Libellé";
+                browse.Columns.Add(libelle);
+                form.Controls.Add(browse);
+                form.Show();
+                browse.AppelLigneParLigne += (l, a, ligne) => ligne.data[libelle.Index].donnee = a.Libelle;
+                browse.Liste = new List<Article> { new Article { Libelle = "Veste \"alpha\", bleue" } };
+                browse.GeneListeNonThread();
+
+                string fichier = System.IO.Path.GetTempFileName();
+                browse.ExportToCSV(fichier);
+                // A quote inside a cell is doubled, so the cell stays whole for a spreadsheet.
+                Assert.Equal(new[] { "\"Libellé\"", "\"Veste \"\"alpha\"\", bleue\"" }, System.IO.File.ReadAllLines(fichier));
+                System.IO.File.Delete(fichier);
+            }
+        }
     }
 }
