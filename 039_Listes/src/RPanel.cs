@@ -90,7 +90,8 @@ namespace Listes
 
 			// Totals are recomputed on every paint of the panel.
 			Parent.InitTotal();
-			pe.Graphics.FillRectangle(new SolidBrush(Parent.BackColor), pe.ClipRectangle);	
+			using (SolidBrush brush = new SolidBrush(Parent.BackColor))
+				pe.Graphics.FillRectangle(brush, pe.ClipRectangle);	
 			pe.Graphics.DrawLine(Parent._PenContour, 0, this.Height-2, this.Width, this.Height-2);
 		}
 
