@@ -45,7 +45,8 @@ namespace Listes
 				return ;
 
 			Parent.InitTotal();
-			pe.Graphics.FillRectangle(new SolidBrush(Parent._ColorFondTotal), pe.ClipRectangle);	
+			using (SolidBrush brush = new SolidBrush(Parent._ColorFondTotal))
+				pe.Graphics.FillRectangle(brush, pe.ClipRectangle);
 
 			if (Parent._PosLigneTotal == PosTaille.Bas)				
 			{
@@ -106,6 +107,7 @@ namespace Listes
 				Xtot += Column.Width;
 			}
 			Parent._PrintTotal = false ;
+			strFormat.Dispose();
 
 			// Grille Verticale
 			if(Parent._GrillVertical) 
@@ -127,6 +129,7 @@ namespace Listes
 					Xtot += Column.Width;
 					
 				}                
+				MyPen.Dispose();
 			}
 
 		}
@@ -144,9 +147,9 @@ namespace Listes
 			}
 			else
 			{
-				// Unlike painting, this check box width is not added, so with multi-select the hit
-				// test is offset.
+				// As in painting, the check box width is added when multi-select is on.
 				int Xtmp = -Parent.bhScrollBar.Value ;
+				if (Parent._MultiSelect) Xtmp += Parent.benColumnCheck0.Width ;
 				int Col  = -1;
 				foreach (BColumnHeader Colonne in Parent._Columns)
 				{
