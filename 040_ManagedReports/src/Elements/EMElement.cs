@@ -100,12 +100,12 @@ namespace ManagedReports.Elements
             lock (this)
             {
                 int Index = 0;
-                // Assumes Query is present exactly once; if absent the copy overflows the shorter
-                // array, and an empty list makes the length negative.
-                var T = new EMSQLQuery[SQLGetRowLibs.Length - 1];
+                // Keeps every entry that is not Query; the array is trimmed to the entries kept.
+                var T = new EMSQLQuery[SQLGetRowLibs.Length];
                 foreach (EMSQLQuery QueryToTest in SQLGetRowLibs)
                     if (QueryToTest != Query)
                         T[Index++] = QueryToTest;
+                Array.Resize(ref T, Index);
                 SQLGetRowLibs = T;
             }
         }
