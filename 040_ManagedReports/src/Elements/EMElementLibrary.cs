@@ -118,7 +118,10 @@ namespace ManagedReports.Elements
             var Ofr = new XmlSerializer(typeof(EMOperationElement));
             // Steps past the wrapper start tag; the loop then consumes one child element per pass
             // until the wrapper's end tag.
+            bool IsEmptyWrapper = reader.IsEmptyElement;
             reader.Read();
+            if (IsEmptyWrapper)
+                return;
             while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
             {
                 EMElement ImportedElement = null;
@@ -134,6 +137,7 @@ namespace ManagedReports.Elements
                 if (ImportedElement != null)
                     Add(ImportedElement);
             }
+            reader.ReadEndElement();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
