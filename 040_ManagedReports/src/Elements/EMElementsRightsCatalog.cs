@@ -93,6 +93,8 @@ namespace ManagedReports.Elements
             {
                 // Reloads only this profile's rows, but the indexes map is shared with the whole
                 // catalog.
+                lock (_Rights)
+                    _Rights.Clear();
                 Catalog._LoadFromBdd(loadTraitment, sqlConnection, NoProfil);
             }
 
