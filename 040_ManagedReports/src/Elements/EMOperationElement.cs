@@ -186,8 +186,8 @@ namespace ManagedReports.Elements
 
 		public IEMExportable ImportFromXml(string Xml)
 		{
-			// Delegates to EMSQLElement.FromXml, not this class's own parser.
-			return EMSQLElement.FromXml(Xml);
+			// Delegates to this class's own parser.
+			return FromXml(Xml);
 		}
 	}
 }
