@@ -48,5 +48,14 @@ namespace Rensaren.Tests
             object Prix = DynamicCodes.DynamicMathFormula.CacheDynamicMathFormula(PrixMoyen.ExecutableFormula).Evaluate(null, 3, 150m);
             Assert.Equal(50m, Convert.ToDecimal(Prix));
         }
+
+        [Fact]
+        public void AListQueryIsReadOnItsFirstFieldAndAFormulaNeedsEveryTableItNames()
+        {
+            // The keys of a list query are looked for in its first selected field, even when it is the only one.
+            Assert.Equal("code_modele", new EMSQLQuery("SELECT code_modele FROM modele").WhereField);
+            // A formula written without spaces still joins both of its tables.
+            Assert.Equal(new[] { "detvte", "article" }, new EMSQLField("detvte.qt_vte*article.pa").NeededTables);
+        }
     }
 }

@@ -143,7 +143,7 @@ namespace ManagedReports.Elements
             {
                 // Aggregates found only inside a "(SELECT" subquery do not count, since they do
                 // not aggregate the outer query.
-                int AfterSelect = _SQLField.IndexOf("(SELECT");
+                int AfterSelect = _SQLField.IndexOf("(SELECT", StringComparison.CurrentCultureIgnoreCase);
                 if (AfterSelect < 0) AfterSelect = int.MaxValue; //if not found..
 
                 //check if it ends with aggregat func
@@ -172,9 +172,9 @@ namespace ManagedReports.Elements
                 if (!AA.Contains(xx)) AA.Add(xx);
             }
 
-            // Any "word.something" up to the next space is taken as table.column, so
-            // "tfil.no_tfil+tchr.x" yields only "tfil" because the match runs on to the space.
-            System.Text.RegularExpressions.MatchCollection mc = new System.Text.RegularExpressions.Regex(@"([a-z_0-9]+\.[^ ]+)",
+            // Any "word.column" or "word.*" is taken as table.column, so
+            // "tfil.no_tfil+tchr.x" yields both "tfil" and "tchr".
+            System.Text.RegularExpressions.MatchCollection mc = new System.Text.RegularExpressions.Regex(@"([a-z_0-9]+\.(?:\*|[a-z_0-9]+))",
                 System.Text.RegularExpressions.RegexOptions.Compiled).Matches(_SQLField.ToLower());
 
             foreach (System.Text.RegularExpressions.Match xx in mc)
@@ -287,9 +287,10 @@ namespace ManagedReports.Elements
                 if (working._Tables.Contains(X))
                 {
                     Filters.Extractor.TableFromQuery QT = working._Tables[X] as Filters.Extractor.TableFromQuery; //try using this one
-                    // Plain text replace of "table." by "alias.", so it also hits any longer name
-                    // ending with the same text, such as "xtfil." when replacing "tfil.".
-                    if (QT.Alias != X) newSQLField = newSQLField.Replace(X + ".", QT.Alias + ".");
+                    // Replace of "table." by "alias." only where the table name starts a word, so
+                    // "xtfil." is left alone when replacing "tfil.".
+                    if (QT.Alias != X) newSQLField = System.Text.RegularExpressions.Regex.Replace(newSQLField,
+                        @"(?<![A-Za-z_0-9])" + System.Text.RegularExpressions.Regex.Escape(X + "."), QT.Alias.Replace("$", "$$") + ".");
                 } 
                 else //can't link with a known table, get another one containing right fields (fil / contremarque) for example
                 {
@@ -361,23 +362,25 @@ namespace ManagedReports.Elements
                     if (After >= 0)
                     {
                         int innerLevel = 0;
-                        int lenField = 0;
                         After += 7;
+                        int lenField = XX.Length - After;
                         // Commas inside parentheses are skipped so a function call counts as one
                         // field.
                         for (int index = After; index < XX.Length; index++)
                         {
                             if (XX[index] == '(') innerLevel++;
                             else if (XX[index] == ')') innerLevel--;
-                            else if (XX[index] == ',' && innerLevel == 0)
+                            else if (innerLevel == 0 && (XX[index] == ',' || (char.IsWhiteSpace(XX[index])
+                                && string.Compare(XX, index + 1, "from", 0, 4, StringComparison.Ordinal) == 0
+                                && (index + 5 >= XX.Length || (!char.IsLetterOrDigit(XX[index + 5]) && XX[index + 5] != '_')))))
                             {
                                 lenField = index - After;
                                 break;
                             }
                         }
 
-                        // If there is no top level comma, lenField stays 0 and the result is
-                        // empty. If there is no "select ", the value stays null and is computed
+                        // The field ends at the first top level comma or FROM, else at the end of
+                        // the text. If there is no "select ", the value stays null and is computed
                         // again on each read.
                         _WhereField = SQLQuery.Substring(After, lenField).Trim();
                     }
