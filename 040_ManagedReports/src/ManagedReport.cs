@@ -38,6 +38,7 @@ using VReport.Graphs;
 using VReport.Graphs.TypeDonnees;
 
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Globalization;
 
 using TemplateObjet.API;
@@ -1275,10 +1276,11 @@ namespace ManagedReports
                                 }
                             }
                         
+                            string execSql = query.Query;
                             foreach (string MN in vParsedTable)
-                                theSql = theSql.Replace (MN, "_solid" + MN);
+                                execSql = Regex.Replace (execSql, Regex.Escape (MN), MN.Replace ("_view_", "_solid_view_"), RegexOptions.IgnoreCase);
                             
-                            NewQueries.Add (new SQLQuery (query.UID, theSql));
+                            NewQueries.Add (new SQLQuery (query.UID, execSql));
                         }
                         else
                             NewQueries.Add (query);
