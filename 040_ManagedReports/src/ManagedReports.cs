@@ -736,7 +736,10 @@ namespace ManagedReports.QueryComputer
                     _RootMiss = 0;
                     int Shifter = 0;
                     foreach (string FieldSQL in this.GetSelectFieldsCopy())
+                    {
                         if (FieldSQL == "'¤'") _RootMiss += (1 << Shifter);
+                        Shifter++;
+                    }
                 }
                 return _RootMiss;
             }
