@@ -310,7 +310,8 @@ namespace MReportDesigner.Manager
 
             Trait.TraitmentComplete+=delegate(Traitment Source,Exception Error,ref bool ExceptionHandled)
             {
-
+                if (Error != null)
+                    return;
                 ClearItems();
                 AddItems(CurrentRights, Items);
                 OnLoadDone();
