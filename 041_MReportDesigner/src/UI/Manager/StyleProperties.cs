@@ -16,6 +16,7 @@ namespace MReportDesigner.UI.Manager
         #region Interne
 
         ElementStyle _Style = null;
+        bool _Loading = false;
         string _Title = LoadResources.LoadPack.Translate("Style && Couleurs");
 
         /// <summary>
@@ -88,6 +89,7 @@ namespace MReportDesigner.UI.Manager
             try
             {
                 SuspendLayout();
+                _Loading = true;
                 // Assigned before the controls are loaded so that change handlers raised by the
                 // assignments below compare against the new style, not the previous one.
                 _Style = iStyle;
@@ -95,9 +97,8 @@ namespace MReportDesigner.UI.Manager
                 // values.
                 if (_Style != null)
                 {
-                    // Each assignment may raise a change event. CheckApply then sees later
-                    // controls still holding the previous values, so PropertiesChanged can be
-                    // raised while loading.
+                    // Each assignment may raise a change event. BindDisabled ignores them while
+                    // loading, so PropertiesChanged is not raised here.
                     avCouleurs1.Color = _Style.BackColor;
                     avCouleurs2.Color = _Style.TextColor;
 
@@ -117,6 +118,7 @@ namespace MReportDesigner.UI.Manager
             finally
             {
                 // In finally so that layout resumes even if loading throws.
+                _Loading = false;
                 ResumeLayout();
             }
         }
@@ -207,6 +209,8 @@ namespace MReportDesigner.UI.Manager
         {
             // Raised only while the controls differ from the style, so going back to the original
             // values raises nothing. Handlers receive this control as sender and null EventArgs.
+            if (_Loading)
+                return;
             if (CheckApply(false) != ReportConfig.ReportNeeds.None)
             {
                 if (PropertiesChanged != null)
