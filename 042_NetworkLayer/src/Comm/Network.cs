@@ -149,7 +149,7 @@ namespace NetworkLayer.Comm
             Headers.AppendLine(System.Enum.GetName(typeof(HttpStatusCode), _ResponseCode));
 
             Headers.Append("Date: ");
-            Headers.AppendLine(DateTime.Now.ToString("R"));
+            Headers.AppendLine(DateTime.UtcNow.ToString("R"));
 
             Headers.Append("Server: Rensaren Replication Service's Embedded WebServer (Rel. ");
             Headers.Append(LoadPack.ProductTrunk);
@@ -160,7 +160,7 @@ namespace NetworkLayer.Comm
             Headers.AppendLine("])");
 
             Headers.Append("Last-Modified: ");
-            Headers.AppendLine(_ContentLastModified.ToString("R"));
+            Headers.AppendLine(_ContentLastModified.ToUniversalTime().ToString("R"));
 
             // A zero length emits no Content-Length header at all, so an empty body is sent
             // without one.
