@@ -76,19 +76,19 @@ namespace NetworkLayer.Comm
                         Prov = new DESCryptoServiceProvider();
                         if (!Prov.ValidKeySize(Key.Length * 8)) throw new CryptographicException(LoadPack.Translate("La clé DES spécifiée n'a pas une longueur compatible avec le système de cryptage local"));
                         Prov.Key = Key;
-                        Prov.IV = System.Text.Encoding.ASCII.GetBytes(_DESIV);
+                        Prov.IV = System.Text.Encoding.ASCII.GetBytes(_DESIV.Substring(0, Prov.BlockSize / 8));
                         break;
                     case TALDABEXCryptingMethod.DES3:
                         Prov = new TripleDESCryptoServiceProvider();
                         if (!Prov.ValidKeySize(Key.Length * 8)) throw new CryptographicException(LoadPack.Translate("La clé 3DES spécifiée n'a pas une longueur compatible avec le système de cryptage local"));
                         Prov.Key = Key;
-                        Prov.IV = System.Text.Encoding.ASCII.GetBytes(_DESIV);
+                        Prov.IV = System.Text.Encoding.ASCII.GetBytes(_DESIV.Substring(0, Prov.BlockSize / 8));
                         break;
                     case TALDABEXCryptingMethod.AES:
                         Prov = Rijndael.Create();
                         if (!Prov.ValidKeySize(Key.Length * 8)) throw new CryptographicException(LoadPack.Translate("La clé AES spécifiée n'a pas une longueur compatible avec le système de cryptage local"));
                         Prov.Key = Key;
-                        byte[] IV = new byte[Key.Length / 2];
+                        byte[] IV = new byte[Prov.BlockSize / 8];
                         Array.Copy(Encoding.ASCII.GetBytes(_AESIV), IV, IV.Length);
                         Prov.IV = IV;
                         break;
@@ -127,6 +127,7 @@ namespace NetworkLayer.Comm
             {
                 Prov.GenerateKey();
                 SetCryptingMethod(Method, Prov.Key);
+                Prov.Clear();
             }
             else SetCryptingMethod(TALDABEXCryptingMethod.None, null);
         }
