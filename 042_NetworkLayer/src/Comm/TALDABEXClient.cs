@@ -242,6 +242,7 @@ namespace NetworkLayer.Comm
                                 case SocketError.HostUnreachable:
                                 case SocketError.HostNotFound:
                                 case SocketError.TryAgain:
+                                    TcpLink.Close();
                                     TcpLink = null;
                                     break;
                                 default: throw;
@@ -396,7 +397,11 @@ namespace NetworkLayer.Comm
                             int No;
                             try { No = int.Parse(NetMsg.Substring(0, 2), System.Globalization.NumberStyles.HexNumber); }
                             catch { throw new IOException(LoadPack.Translate("Le numéro de contrôle du paquet réseau n'a pas été renseigné correctement !")); }
-                            if (No != _PacketsNoCtrlReceived) throw new IOException(LoadPack.Translate("La liaison est instable : détection de perte de paquets, réinitialisation de la connexion !"));
+                            if (No != _PacketsNoCtrlReceived)
+                            {
+                                _PacketsNoCtrlReceived = (No + 1) & 0xFF;
+                                throw new IOException(LoadPack.Translate("La liaison est instable : détection de perte de paquets, réinitialisation de la connexion !"));
+                            }
 
                             _PacketsNoCtrlReceived++;
                             if (_PacketsNoCtrlReceived > 255) _PacketsNoCtrlReceived = 0;
