@@ -333,8 +333,7 @@ namespace NetworkLayer.Comm
         }
 
         /// <summary>
-        /// Reads until one read returns less than a full buffer. A stream that returns short reads
-        /// before its end gets cut short there.
+        /// Reads until the source stream reports its end by returning zero bytes.
         /// </summary>
         public void Write(Stream Stream)
         {
@@ -349,7 +348,7 @@ namespace NetworkLayer.Comm
                 if (ReadLen > 0)
                     Write(Buffer, 0, ReadLen);
             }
-            while (ReadLen == BufLen);
+            while (ReadLen > 0);
         }
 
         /// <summary>
@@ -383,7 +382,7 @@ namespace NetworkLayer.Comm
 
                 _WritingStream = null;
             }
-            catch { }
+            catch { _WritingStream = null; throw; }
         }
 
         /// <summary>
@@ -661,7 +660,7 @@ namespace NetworkLayer.Comm
                 if (ReadLen > 0)
                     Write(Buffer, 0, ReadLen);
             }
-            while (ReadLen == BufLen);
+            while (ReadLen > 0);
         }
 
         #endregion
