@@ -202,21 +202,23 @@ namespace NetworkLayer.Comm
                 {
                     // Matches both the French and English ifconfig labels; only IPv4 lines of that
                     // output format are read, so Unix hosts get no IPv6 networks.
-                    Regex IpAdrLinux = new Regex(@"inet(.*) adr:(?<ip>[0-9.]+)(.*) (Masque|Mask):(?<mask>[0-9.]+)", RegexOptions.IgnoreCase);
+                    Regex IpAdrLinux = new Regex(@"inet(.*) (adr|addr):(?<ip>[0-9.]+)(.*) (Masque|Mask):(?<mask>[0-9.]+)", RegexOptions.IgnoreCase);
                     ProcessStartInfo IfConfigStartInfo = new ProcessStartInfo("/sbin/ifconfig");
                     IfConfigStartInfo.CreateNoWindow = true;
                     IfConfigStartInfo.UseShellExecute = false;
                     IfConfigStartInfo.RedirectStandardOutput = true;
-                    Process IfConfig = Process.Start(IfConfigStartInfo);
-                    while (!IfConfig.StandardOutput.EndOfStream)
+                    using (Process IfConfig = Process.Start(IfConfigStartInfo))
                     {
-                        string line = IfConfig.StandardOutput.ReadLine();
-                        foreach (Match match in IpAdrLinux.Matches(line))
-                            Nets.Add(new TALDABEXNetworks(match.Groups["ip"].Value, match.Groups["mask"].Value));
+                        while (!IfConfig.StandardOutput.EndOfStream)
+                        {
+                            string line = IfConfig.StandardOutput.ReadLine();
+                            foreach (Match match in IpAdrLinux.Matches(line))
+                                Nets.Add(new TALDABEXNetworks(match.Groups["ip"].Value, match.Groups["mask"].Value));
+                        }
+                        // Output is read to the end before waiting, so a full output pipe cannot block
+                        // the process.
+                        IfConfig.WaitForExit();
                     }
-                    // Output is read to the end before waiting, so a full output pipe cannot block
-                    // the process.
-                    IfConfig.WaitForExit();
                 }
 
                 if (Nets.Count == 0)
