@@ -109,6 +109,7 @@ namespace NetworkLayer.Comm
         {
             //------------------------------------------------------------------------------
             // Etape 0 : Emultation Cryptologie et compression
+            _PacketProperties &= ~(TALDABEXPacketProperties.GZipped | TALDABEXPacketProperties.Crypted);
             if ( EndPointCaps.SupportZipping > 100 &&    // Si le protocole autorise la compression (Annonce de taille mini)
                 (Zipping == TALDABEXZipping.Always || (Zipping == TALDABEXZipping.Auto && _Data.Length > EndPointCaps.SupportZipping)))     // Si la compression est forcée ou autorisée sachant qu'il dépasse la tailel miniamle.
             {
@@ -412,6 +413,7 @@ namespace NetworkLayer.Comm
                         catch
                         {
                             Result._type = TALDABEXTypePacket.Query;
+                            Result._Data.Length = 0;
 
                             Splitted = Msg.Split(QuerySplitter, 2);
                             if (Splitted.Length == 2)
