@@ -585,9 +585,9 @@ namespace NetworkLayer.Comm
                   /* La première ligne détermine s'il s'agit d'un client HTTP */
                   if (FirstLine)
                     {
-                    // Only the very first line decides the mode: a line starting with "get"
+                    // Only the very first line decides the mode: a line starting with "get "
                     // switches the whole connection to HTTP for good.
-                    if (Line.ToLower().StartsWith("get"))
+                    if (Line.ToLower().StartsWith("get "))
                       {
                       _HTTPConnection = true;
                       ParentDaemon.ALogs.Replace(true, "Requête HTTP");
@@ -627,7 +627,8 @@ namespace NetworkLayer.Comm
                           {
                           TrySendPacket(LooseMsg);
                           Close();
-                          throw new IOException(LoadPack.Translate("La liaison est instable : détection de perte de paquets, réinitialisation de la connexion !"));
+                          ParentDaemon.AddLogWarning(new IOException(LoadPack.Translate("La liaison est instable : détection de perte de paquets, réinitialisation de la connexion !")));
+                          break;
                           }
                         }
 
