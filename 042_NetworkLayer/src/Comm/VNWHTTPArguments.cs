@@ -38,8 +38,8 @@ namespace NetworkLayer.Comm
                 foreach (string i in SplittedRequestArgs)
                 {
                     curArg = i;
-                    // Splits on every '=', so in "a=b=c" only "b" is kept as the value.
-                    SplittedArg = curArg.Split('=');
+                    // Splits on the first '=' only, so in "a=b=c" the value is "b=c".
+                    SplittedArg = curArg.Split(new char[] { '=' }, 2);
 
                     if (SplittedArg[0] != "")
                     {
