@@ -64,17 +64,21 @@ namespace NetworkLayer.Comm
                 {
                     // Skips "byte=" plus one more character, so "bytes=100-" gives "100-". Only
                     // the start offset is returned, and an open start such as "-500" gives 0.
-                    string RangeHTTP = _Args["range"].Substring("byte=".Length + 1);
+                    string RangeValue = _Args["range"];
+                    if (RangeValue == null || RangeValue.Length < "byte=".Length + 1)
+                        return 0;
+                    string RangeHTTP = RangeValue.Substring("byte=".Length + 1);
+                    long Start;
                     if (RangeHTTP.Contains("-"))
                     {
                         string[] RangeChoped = RangeHTTP.Split('-');
-                        if (RangeChoped.Length > 0 && RangeChoped[0]!="")
-                            return long.Parse(RangeChoped[0]);
+                        if (RangeChoped.Length > 0 && RangeChoped[0]!="" && long.TryParse(RangeChoped[0], out Start))
+                            return Start;
                         else
                             return 0;
                     }
                     else
-                        return long.Parse(RangeHTTP);
+                        return long.TryParse(RangeHTTP, out Start) ? Start : 0;
                 }
                 else
                     return 0;
