@@ -75,10 +75,16 @@ namespace NetworkLayer.Utilitaires
       _Inited = true;
       _EndOfFile = false;
 
-      // Reading backwards begins by loading the final block. If the file ends with a line break,
+      // Reading backwards begins by loading the final block when the file ends with a line break;
       // that call consumes the empty final line.
-      if (!_LectureNormale)
-        ReadBackward(); // Pré-remplissage du buffer
+      if (!_LectureNormale && _BaseStream.Length > 0)
+        {
+        _BaseStream.Seek(-1, SeekOrigin.End);
+        int LastByte = _BaseStream.ReadByte();
+
+        if (LastByte == 10 || LastByte == 13)
+          ReadBackward(); // Pré-remplissage du buffer
+        }
       }
 
     /// <summary>
@@ -107,7 +113,7 @@ namespace NetworkLayer.Utilitaires
       {
       List<byte> MySerialization = new List<byte>();
 
-      while (!_EndOfFile)
+      while (true)
         {
         int LastTextPosition = _PositionInBuffer;
 
@@ -176,7 +182,13 @@ namespace NetworkLayer.Utilitaires
 
         // Fin d'analyse du fichier
         if (_EndOfFile)
-          return "";
+          {
+          char[] ret = new char[MySerialization.Count];
+
+          int nbc = _StringDecoder.GetChars(MySerialization.ToArray(), 0, MySerialization.Count, ret, 0, true);
+
+          return new string(ret, 0, nbc);
+          }
 
         // Demande la fin du buffer précédent
         int RemainderToDl = 0;
@@ -226,7 +238,7 @@ namespace NetworkLayer.Utilitaires
 
       char[] Chars = new char[_Buffer.Length];
 
-      while (!_EndOfFile)
+      while (true)
         {
         int LastTextPosition = _PositionInBuffer;
 
@@ -263,14 +275,14 @@ namespace NetworkLayer.Utilitaires
           if (_PositionInBuffer < _BufferValidLen)
             {
             // une nouvelle fin de ligne a été détectée
-            if (_Buffer[_PositionInBuffer] == 10)
+            if (_Buffer[_PositionInBuffer - 1] == 13 && _Buffer[_PositionInBuffer] == 10)
               _PositionInBuffer++;
             }
 
           else // Le cas d'un fichier en format CR LF, à la fin du buffer on a un CR. Il faudra
           // droper le premier LF en début du buffer suivant
             {
-            _IgnoreNextLF = true;
+            _IgnoreNextLF = _Buffer[_PositionInBuffer - 1] == 13;
             }
 
           // Render la ligne
@@ -279,7 +291,7 @@ namespace NetworkLayer.Utilitaires
 
         // Fin d'analyse du fichier
         if (_EndOfFile)
-          return "";
+          return MySerialization.ToString();
 
         // Charge le prochain buffer
         _BufferValidLen = _BaseStream.Read(_Buffer, 0, _Buffer.Length);
