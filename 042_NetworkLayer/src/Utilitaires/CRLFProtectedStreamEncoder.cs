@@ -164,6 +164,7 @@ namespace NetworkLayer.Utilitaires
           {
           Array.Copy(_ReadBuffer, SourcePos, OutBuffer, offset, NbBytesAroundEscMatch);
           NbBytesOutCumule += NbBytesAroundEscMatch;
+          SourcePos += NbBytesAroundEscMatch;
           }
         }
 
