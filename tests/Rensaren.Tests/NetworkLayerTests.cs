@@ -111,7 +111,7 @@ namespace Rensaren.Tests
                         if (Ligne == "LIST")
                             Out.Write("+OK 1 messages\r\n1 120\r\n.\r\n");
                         else if (Ligne == "RETR 1")
-                            Out.Write("+OK\r\nSubject: Commande 42\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=C3=A9 cr=C3=A8me\r\n.\r\n");
+                            Out.Write("+OK\r\nSubject: Commande 42\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Transfer-Encoding: quoted-printable\r\n\r\nCaf=C3=A9 cr=\r\n=C3=A8me\r\n=C3=A0 demain\r\n.\r\n");
                         else
                             Out.WriteLine("+OK");
                         if (Ligne == "QUIT") break;
@@ -132,7 +132,7 @@ namespace Rensaren.Tests
                 Client.RetrieveMail(Traitment, Mails[0]);
                 Assert.True(Mails[0].Retrieved);
                 Assert.Equal("Commande 42", Mails[0].GetHeaderValue("Subject", ""));
-                Assert.Equal("Café crème", Mails[0].MessageBody);
+                Assert.Equal("Café crème\r\nà demain", Mails[0].MessageBody);
 
                 Client.Delete(Traitment, Mails[0]);
                 Client.Disconnect(Traitment);

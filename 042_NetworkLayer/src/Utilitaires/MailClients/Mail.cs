@@ -20,6 +20,7 @@ namespace NetworkLayer.Utilitaires.MailClients
         private System.Text.StringBuilder _Headers;
 
         private System.Text.StringBuilder _MessageBody;
+        private bool _BodyLineBreakPending = false;
         public string MessageBody
         {
             get { return _MessageBody.ToString(); }
@@ -55,7 +56,7 @@ namespace NetworkLayer.Utilitaires.MailClients
             if (t.StartsWith("content-type: "))
             {
                 if (t.StartsWith("content-type: text/plain; charset=iso-"))
-                    _BodyEncoding = System.Text.Encoding.Unicode;
+                    _BodyEncoding = System.Text.Encoding.GetEncoding(t.Substring("content-type: text/plain; charset=".Length).Split(';')[0].Trim());
                 else
                     switch (Header.ToLower())
                     {
@@ -89,7 +90,8 @@ namespace NetworkLayer.Utilitaires.MailClients
                     {
                         var r = new System.Text.RegularExpressions.Regex("=[0-9A-Z]{2}", System.Text.RegularExpressions.RegexOptions.Multiline);
                         string data = System.Text.Encoding.ASCII.GetString(BodyPart);
-                        if (data.EndsWith("=")) data = data.Substring(0, data.Length - 1);
+                        bool softBreak = data.EndsWith("=");
+                        if (softBreak) data = data.Substring(0, data.Length - 1);
                         int pos = 0;
                         int length = 0;
                         while (r.IsMatch(data, pos))
@@ -110,11 +112,15 @@ namespace NetworkLayer.Utilitaires.MailClients
                             byte[] bb = System.Text.Encoding.ASCII.GetBytes(data.Substring(pos, length));
                             ms.Write(bb, 0, bb.Length);
                         }
+                        if (_BodyLineBreakPending) _MessageBody.Append("\r\n");
                         _MessageBody.Append(_BodyEncoding.GetString(ms.ToArray()));
+                        _BodyLineBreakPending = !softBreak;
                     }
                     break;
                 default:
+                    if (_BodyLineBreakPending) _MessageBody.Append("\r\n");
                     _MessageBody.Append(_BodyEncoding.GetString(BodyPart));
+                    _BodyLineBreakPending = true;
                     break;
             }
         }
@@ -220,6 +226,15 @@ namespace NetworkLayer.Utilitaires.MailClients
                 if (szServerResponse.Substring(0, 3).ToUpper() != "+OK")
                     throw new Exception(LoadResources.LoadPack.StringFormat("Le serveur a refusé votre mot de passe ({0})!", szServerResponse));
             }
+            catch
+            {
+                try
+                {
+                    Close();
+                }
+                catch { }
+                throw;
+            }
             finally
             {
                 ConnectTraitment.Canceling -= MailTraitment_Canceling;
@@ -235,6 +250,7 @@ namespace NetworkLayer.Utilitaires.MailClients
                 string szServerResponse = _ReadServerResponse();
                 if (szServerResponse.Substring(0, 3).ToUpper() != "+OK")
                     throw new Exception(LoadResources.LoadPack.StringFormat("Le serveur a répondu de manière inapropriée ({0})!", szServerResponse));
+                Close();
             }
             catch
             {
