@@ -68,15 +68,8 @@ namespace NetworkLayer.Utilitaires
         /// <returns>decrypted datas</returns>
         public byte[] Decrypt(byte[] sourceBytes)
         {
-            try
-            {
-                _Reuse();
-                return _decryptor_obj.TransformFinalBlock(sourceBytes, 0, sourceBytes.Length);
-            }
-            catch
-            {
-                return null;
-            }
+            _Reuse();
+            return _decryptor_obj.TransformFinalBlock(sourceBytes, 0, sourceBytes.Length);
         }
 
         public string StrDecrypt(byte[] sourceBytes)
