@@ -54,6 +54,7 @@ namespace NetworkLayer.Utilitaires
 
             System.Security.Cryptography.HashAlgorithm hasher = new System.Security.Cryptography.SHA1CryptoServiceProvider();
             hasher.Initialize();
+            System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, byte[]>> pending = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, byte[]>>();
             ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry;
             while ((theEntry = this.GetNextEntry()) != null)
             {
@@ -107,7 +108,7 @@ namespace NetworkLayer.Utilitaires
                             fileName = Pathdir + "/" + theEntry.Name;
                         }
                         _AssertInside(rootFull, fileName);
-                        using (System.IO.FileStream streamWriter = System.IO.File.Create(fileName))
+                        using (System.IO.Stream streamWriter = _publicKeys.Length > 0 ? (System.IO.Stream)new System.IO.MemoryStream() : System.IO.File.Create(fileName))
                         {
                             int size = 2048;
                             byte[] data = new byte[2048];
@@ -121,6 +122,8 @@ namespace NetworkLayer.Utilitaires
                                 }
                                 else break;
                             }
+                            if (streamWriter is System.IO.MemoryStream)
+                                pending.Add(new System.Collections.Generic.KeyValuePair<string, byte[]>(fileName, ((System.IO.MemoryStream)streamWriter).ToArray()));
                         }
                     }
                 }
@@ -134,10 +137,19 @@ namespace NetworkLayer.Utilitaires
                 foreach (var pk in _publicKeys)
                 {
                     if (pk.VerifyHash(hasher.Hash, System.Security.Cryptography.CryptoConfig.MapNameToOID("SHA1"), hashOriginelb))
+                    {
+                        _WriteAll(pending);
                         return;
+                    }
                 }
                 throw new System.Exception(LoadResources.LoadPack.Translate("La signature fournie avec l'archive n'est pas correcte, rien ne prouve que cette archive a été émise par un prestataire de confiance !"));
             }
+        }
+
+        private static void _WriteAll(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, byte[]>> pending)
+        {
+            foreach (var item in pending)
+                System.IO.File.WriteAllBytes(item.Key, item.Value);
         }
 
         private static void _AssertInside(string rootFull, string path)
