@@ -113,10 +113,10 @@ namespace NetworkLayer.Utilitaires
             int pos = uri.UserInfo.IndexOf(':');
             if (pos > 0)
             {
-                result._user = uri.UserInfo.Substring(0, pos);
-                result._pass = uri.UserInfo.Substring(pos + 1);
+                result._user = System.Uri.UnescapeDataString(uri.UserInfo.Substring(0, pos));
+                result._pass = System.Uri.UnescapeDataString(uri.UserInfo.Substring(pos + 1));
             }
-            else result._user = uri.UserInfo;
+            else result._user = System.Uri.UnescapeDataString(uri.UserInfo);
             result._host = uri.Host.Replace("[", "").Replace("]", "");
             result._path = uri.PathAndQuery.Trim('/');
             if (uri.Port >= 0)
@@ -201,11 +201,11 @@ namespace NetworkLayer.Utilitaires
                 str_url.Append("://");
                 if (_user != "")
                 {
-                    str_url.Append(_user);
+                    str_url.Append(System.Uri.EscapeDataString(_user));
                     if (_pass != "")
                     {
                         str_url.Append(":");
-                        str_url.Append(_pass);
+                        str_url.Append(System.Uri.EscapeDataString(_pass));
                     }
                     str_url.Append("@");
                 }
