@@ -624,6 +624,7 @@ namespace Objectif
                 ManageObjectifsDetail detail = new ManageObjectifsDetail(
                     this, "", date, objectif);
                 _details.Add(date, detail);
+                InvalidateCaches();
             }
         }
         /// <summary>
