@@ -223,7 +223,9 @@ namespace Parametrage.Controls
             this.vNom = new MelnoBex.VLabel();
             this.avEnum = new MelnoBex.AvComboBoxEnum();
             this.vDefaut = new MelnoBex.VButton();
+            this.components = new System.ComponentModel.Container();
             this.tooltip = new MelnoBex.VTooltip();
+            this.components.Add(this.tooltip);
             this.SuspendLayout();
             // vNom
             this.vNom.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
