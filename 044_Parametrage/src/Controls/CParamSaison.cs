@@ -34,10 +34,8 @@ namespace Parametrage.Controls
                 // lookup.
                 if (ParamValue as String == "")
                 {
-                    // With no season stored, the box is prefilled with the lowercased display name
-                    // of the current culture's region as search text.
-                    System.Globalization.RegionInfo myRI1 = new System.Globalization.RegionInfo(LoadResources.LoadPack.CurrentCulture.LCID);
-                    AvRechFile.InitText(myRI1.DisplayName.ToLower());
+                    // With no season stored, the box starts with an empty search text.
+                    AvRechFile.InitText("");
                 }
                 else
                 {
