@@ -184,7 +184,9 @@ namespace Parametrage.Controls
             this.avComboBoxEnum1 = new MelnoBex.AvComboBoxEnum();
             this.vGroupBox1 = new MelnoBex.VGroupBox();
             this.vButtonTest = new MelnoBex.VButton();
+            this.components = new System.ComponentModel.Container();
             this.vTooltip1 = new MelnoBex.VTooltip();
+            this.components.Add(this.vTooltip1);
             this.vGroupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
