@@ -30,12 +30,13 @@ namespace Parametrage
             // logged, and the form also stays open.
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
+                string vTempPath = null;
                 try
                 {
                     ThemeFileContent vTFC = ThemeFileContent.CreateWithCurrent();
                     // The theme is written to a temporary file first, so an error while writing
                     // leaves any existing file at the chosen path untouched.
-                    string vTempPath = System.IO.Path.GetTempFileName();
+                    vTempPath = System.IO.Path.GetTempFileName();
                     using (System.IO.StreamWriter sw = new System.IO.StreamWriter(vTempPath))
                     {
                         System.Xml.XmlWriterSettings vSettings = new System.Xml.XmlWriterSettings();
@@ -54,11 +55,17 @@ namespace Parametrage
                     if (System.IO.File.Exists(saveFileDialog1.FileName))
                         System.IO.File.Delete(saveFileDialog1.FileName);
                     System.IO.File.Move(vTempPath, saveFileDialog1.FileName);
+                    this.DialogResult = DialogResult.OK;
                     this.Close();
                 }
                 catch (Exception vEx)
                 {
                     logger.RensarenLogs.logs.AddError(vEx);
+                }
+                finally
+                {
+                    if (vTempPath != null && System.IO.File.Exists(vTempPath))
+                        System.IO.File.Delete(vTempPath);
                 }
             }
 
@@ -132,7 +139,7 @@ namespace Parametrage
             // 
             this.vButtonTemplateOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.vButtonTemplateOK.ButtonTemplate = MelnoBex.Templates.VButtonTemplateType.OK;
-            this.vButtonTemplateOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.vButtonTemplateOK.DialogResult = System.Windows.Forms.DialogResult.None;
             this.vButtonTemplateOK.IconSize = 32;
             this.vButtonTemplateOK.Image = null;
             this.vButtonTemplateOK.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
