@@ -400,6 +400,7 @@ namespace Parametrage
         {
             VPanel vPanel = new VPanel();
             VTooltip tooltip = new VTooltip();
+            vPanel.Disposed += delegate(object sender, EventArgs e) { tooltip.Dispose(); };
             
             vPanel.BackColor = vPanelMain.BackColor;
             vPanel.Location = new System.Drawing.Point(1, 1);
@@ -708,6 +709,8 @@ namespace Parametrage
 			// interleave their clearing and building.
 			lock(_Mutex)
 			{
+				for (int i = vPanelMain.Controls.Count - 1; i >= 0; i--)
+					vPanelMain.Controls[i].Dispose();
 				vPanelMain.Controls.Clear();
 
 			if( listeGroupeParams.SelectValide() )
