@@ -28,6 +28,7 @@ namespace Parametrage.Replication
 			InitializeComponent();
 
 			this.listeAvecBouton1.ThreadStart=new ListeAvecBouton.ListDelegateOrder(GetCertificates);
+			listeAvecBouton1_SelectedIndexChanged(this,EventArgs.Empty);
 		}
 
 		private void vButtonTemplateCancel_Click(object sender, EventArgs e)
