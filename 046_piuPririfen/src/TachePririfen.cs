@@ -239,9 +239,14 @@ namespace piu_Pririfen
 
                         SQLDirectReader readVente = new SQLDirectReader(SqlConnection, SqlReq.ToString());
                         readVente.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readVente_DatasTraitment);
-                        readVente.Execute(CronTraitment);
-
-                        ListeFichierEnColl.Add((string)readVente.ContextReturnData);
+                        try
+                        {
+                            readVente.Execute(CronTraitment);
+                        }
+                        finally
+                        {
+                            if (readVente.ContextReturnData != null) ListeFichierEnColl.Add((string)readVente.ContextReturnData);
+                        }
                         // The file name carries the store's partner code, for example VTEFID plus
                         // a five-character code plus yyyyMMdd.
                         ListeFichierFinal.Add(string.Format("VTEFID{1}{0:yyyyMMdd}.Txt", DateTime.Now, _DicMapp[NoMagasin].Mapping));
@@ -286,6 +291,7 @@ namespace piu_Pririfen
         private void readVente_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
             string Filename = ((NetworkLayer.Comm.TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+            Reader.ContextReturnData = Filename;
             using (StreamWriter sw = new StreamWriter(Filename, false, Encoding.ASCII))
             {
                 int TmpCptLigne = 0;
@@ -332,7 +338,7 @@ namespace piu_Pririfen
                             Caisse = NumCaisse;
                             Magasin = CodeMagasin;
 
-                            if (n_debitCadeau != n_debit && prevDetail != "")
+                            if (prevDetail != "")
                             {
                                 #region Fin du ticket
                                 _fin(TmpSolde, bTest, prevDetail, sw, n_debitCadeau);
