@@ -286,9 +286,9 @@ namespace piu_Pririfen
 							famClient.Adresses.Ville = this.ALaBonneTaille(infos[9], ville);
 							
 							IFormatProvider culture = new System.Globalization.CultureInfo("en-GB", true);
-							// Commas are replaced by points before conversion, but Convert.ToInt32
-							// still throws on "12.5", so the points must be a whole number.
-							famClient.Membres[0].Cartes[0].N_Point = Convert.ToInt32(infos[13].Replace(',', '.'), culture);
+							// Commas are replaced by points before conversion, and a decimal value
+							// is rounded to a whole number of points.
+							famClient.Membres[0].Cartes[0].N_Point = Convert.ToInt32(Convert.ToDecimal(infos[13].Replace(',', '.'), culture));
 
 							#endregion
 							
@@ -299,12 +299,16 @@ namespace piu_Pririfen
 							if(famClient.No_Interne == "")
 							{
 								// Magasin
+								int rang = 0;
 								foreach(CronArgsPririfen.MapMagasin mapp in this._DicMapp.Values)
 								{
-									// Takes the first mapping store in dictionary order, not the
-									// store matching this file's name.
-									famClient.No_Magasin = mapp.No_Magasin;
-									break;
+									// Takes the store matching this file's name, or the first
+									// mapping store in dictionary order when none matches.
+									bool correspond = fic.Substring(0, Math.Min(11, fic.Length)).ToLower() == ("client" + mapp.Mapping.Trim()).ToLower();
+									if(rang++ == 0 || correspond)
+										famClient.No_Magasin = mapp.No_Magasin;
+									if(correspond)
+										break;
 								}
 								
 								famClient.Date_Create = DateTime.Now;
@@ -374,8 +378,8 @@ namespace piu_Pririfen
 			foreach(CronArgsPririfen.MapMagasin mapp in this._Configuration.MappingMagasin)
 			{
 				// The first 11 characters are compared in lowercase, so this only matches mapping
-				// codes that are exactly five characters long and already lowercase.
-				if(fichier.Substring(0, Math.Min(11, fichier.Length)).ToLower() == ("client" + mapp.Mapping.Trim()))
+				// codes that are exactly five characters long.
+				if(fichier.Substring(0, Math.Min(11, fichier.Length)).ToLower() == ("client" + mapp.Mapping.Trim()).ToLower())
 				{
 					retour = true;
 					break;
