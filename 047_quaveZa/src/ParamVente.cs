@@ -75,13 +75,14 @@ namespace quaveZa
 
         public static void OnChangementDeClavier()
         {
-            // Reads the shared field twice, so a concurrent removal of the last handler between
-            // the check and the call can leave it null at invocation.
-            if (changementDeClavierHandlers != null)
+            // Reads the shared field once into a local, so a concurrent removal of the last handler
+            // cannot leave it null at invocation.
+            EventHandler handler = changementDeClavierHandlers;
+            if (handler != null)
             {
                 // Static event, so the sender is always null; handlers cannot tell which instance
                 // changed.
-                changementDeClavierHandlers(null, EventArgs.Empty);
+                handler(null, EventArgs.Empty);
             }
         }
 
