@@ -232,7 +232,7 @@ namespace quaveZa.RemiseArriere
 
                 requete = new StringBuilder();
                 requete.Append("(");
-                requete.Append("SELECT '0' AS code, d.qt_liv, d.pa, d.no_detmvt, e.date_ent AS date, e.flag_type, c.pm, c.no_critmod, e.no_magasin, d.no_article ");
+                requete.Append("SELECT '0' AS code, d.qt_liv, d.pa, d.no_detmvt, e.date_ent AS date, e.flag_type, c.pm, c.no_critmod, e.no_magasin, d.no_article, e.no_fournisseur ");
                 requete.Append("FROM detmvt AS d ");
                 requete.Append("LEFT JOIN ligmvt AS l ON(l.no_ligmvt = d.no_ligmvt) ");
                 requete.Append("LEFT JOIN entmvt AS e ON(e.no_entmvt = l.no_entmvt) ");
@@ -245,7 +245,7 @@ namespace quaveZa.RemiseArriere
                 else requete.Append(") ");
                 if (listeCritmod.Count != 0 && listeMagasin.Count != 0) requete.AppendFormat("(l.no_critmod IN({0}) AND e.no_magasin IN({1}))) ", StringSQL.GenerationIN(listeCritmod), StringSQL.GenerationIN(listeMagasin));
                 requete.Append(" UNION ");
-                requete.Append("SELECT '2' AS code , d.qt_t, d.pac, d.no_dettra, e.date_ent AS date, 0, c.pm, c.no_critmod, l.no_magasinc, d.no_articlec ");
+                requete.Append("SELECT '2' AS code , d.qt_t, d.pac, d.no_dettra, e.date_ent AS date, 0, c.pm, c.no_critmod, l.no_magasinc, d.no_articlec, NULL ");
                 requete.Append("FROM dettra AS d ");
                 requete.Append("LEFT JOIN ligtra AS l ON(l.no_ligtra = d.no_ligtra) ");
                 requete.Append("LEFT JOIN enttra AS e ON(e.no_enttra = l.no_enttra) ");
@@ -258,7 +258,7 @@ namespace quaveZa.RemiseArriere
                 else requete.Append(") ");
                 if (listeCritmod.Count != 0 && listeMagasin.Count != 0) requete.AppendFormat("(l.no_critmod IN({0}) AND l.no_magasinc IN({1}))) ", StringSQL.GenerationIN(listeCritmod), StringSQL.GenerationIN(listeMagasin));
                 requete.Append(" UNION ");
-                requete.Append("SELECT '1' AS code , d.qt_t, d.pad, d.no_dettra, e.date_ent AS date, 0, c.pm, c.no_critmod, l.no_magasind, d.no_articled ");
+                requete.Append("SELECT '1' AS code , d.qt_t, d.pad, d.no_dettra, e.date_ent AS date, 0, c.pm, c.no_critmod, l.no_magasind, d.no_articled, NULL ");
                 requete.Append("FROM dettra AS d ");
                 requete.Append("LEFT JOIN ligtra AS l ON(l.no_ligtra = d.no_ligtra) ");
                 requete.Append("LEFT JOIN enttra AS e ON(e.no_enttra = l.no_enttra) ");
@@ -271,7 +271,7 @@ namespace quaveZa.RemiseArriere
                 else requete.Append(") ");
                 if (listeCritmod.Count != 0 && listeMagasin.Count != 0) requete.AppendFormat("(l.no_critmod IN({0}) AND l.no_magasind IN({1}))) ", StringSQL.GenerationIN(listeCritmod), StringSQL.GenerationIN(listeMagasin));
                 requete.Append(" UNION ");
-                requete.Append("SELECT '3' AS code , d.qt_vte, d.pamp, d.no_detvte, e.date_vte AS date, 0, c.pm, c.no_critmod, e.no_magasin, d.no_article ");
+                requete.Append("SELECT '3' AS code , d.qt_vte, d.pamp, d.no_detvte, e.date_vte AS date, 0, c.pm, c.no_critmod, e.no_magasin, d.no_article, NULL ");
                 requete.Append("FROM detvte AS d ");
                 requete.Append("LEFT JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) ");
                 requete.Append("LEFT JOIN entvte AS e ON(e.no_entvte = l.no_entvte) ");
@@ -283,10 +283,10 @@ namespace quaveZa.RemiseArriere
                 else if (listeCritmod.Count != 0 && listeMagasin.Count != 0) requete.Append("");
                 else requete.Append(") ");
                 if (listeCritmod.Count != 0 && listeMagasin.Count != 0) requete.AppendFormat("(d.no_critmod IN({0}) AND e.no_magasin IN({1}))) ", StringSQL.GenerationIN(listeCritmod), StringSQL.GenerationIN(listeMagasin));
-                // Codes are strings, so rows are sorted as receipts '0', outgoing transfers '1',
-                // incoming transfers '2', then sales '3', each by date. The running stock is built
-                // in that order, not in one single timeline.
-                requete.Append(") ORDER BY code, date");
+                // Rows are sorted by date, and within one date as receipts '0', outgoing transfers
+                // '1', incoming transfers '2', then sales '3'. The running stock is built in that
+                // single timeline.
+                requete.Append(") ORDER BY date, code");
 
                 Lecteur = new SQLDirectReader(Pool, requete.ToString());
                 Lecteur.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
@@ -322,10 +322,10 @@ namespace quaveZa.RemiseArriere
                         {
                             #region 0 : entmvt
                             case "0":
-                                // Only receipts from the key's first discounted date up to
-                                // _DateFin are repriced. Earlier or later receipts go into the
+                                // Only this supplier's receipts from the key's first discounted
+                                // date up to _DateFin are repriced. Other receipts go into the
                                 // value at their old price.
-                                if (Date <= _DateFin && Date >= ModifPamp.Date)
+                                if (Date <= _DateFin && Date >= ModifPamp.Date && SqlDataResult.DataReader.GetString(10) == _No_Fournisseur)
                                 {
                                     insUpdate = new InstructionUpdate("detmvt", new Field[] { new Field("pa", NouveauPa) }, SqlDataResult.DataReader.GetString(3));
                                     ins.Add(insUpdate);
