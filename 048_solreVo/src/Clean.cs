@@ -109,7 +109,7 @@ namespace solreVo
                 // 0 on rows the earlier phases may already have marked. For example, phase 3 drops
                 // a modele only when it has no critmod left unmarked after phase 2, and a
                 // familleclient only when no membre is left unmarked.
-                for (int phase = 1; phase <= 3; phase++)
+                for (int phase = 1; phase <= 4; phase++)
                 {
                     // Each phase is given a new SqlDirectConnection around the same pool and
                     // connection. The list it returns depends on the flags in _DonneeTFS, so a
@@ -654,8 +654,8 @@ namespace solreVo
                         Listqueries.Add(new InstructionsTable("entplan", "no_collection", _DonneeTFS.ListeDesCollection));
                         Listqueries.Add(new InstructionsTable("entprixbar", "no_collection", _DonneeTFS.ListeDesCollection));
                         Listqueries.Add(new InstructionsTable("entmvtbar", "no_collection", _DonneeTFS.ListeDesCollection));
-                        Listqueries.Add(new InstructionsTable("entrecbar ", "no_collection", _DonneeTFS.ListeDesCollection));
-                        Listqueries.Add(new InstructionsTable("enttrabar ", "no_collection", _DonneeTFS.ListeDesCollection));
+                        Listqueries.Add(new InstructionsTable("entrecbar", "no_collection", _DonneeTFS.ListeDesCollection));
+                        Listqueries.Add(new InstructionsTable("enttrabar", "no_collection", _DonneeTFS.ListeDesCollection));
                         Listqueries.Add(new InstructionsTable("entinvbar", "date", _WorkDate));
                         Listqueries.Add(new InstructionsTable("planguelte", "datefin", _WorkDate));
                         Listqueries.Add(new InstructionsTable("logapplicatif", "datetime", _WorkDate));
@@ -912,19 +912,6 @@ namespace solreVo
                         sb1.Append(")");
 
                         Listqueries.Add(new InstructionsTable("sequencephoto", sb1.ToString()));
-
-                        // Suppression des photos obselettes
-                        sb1 = new StringBuilder();
-                        sb1.Append("SELECT p.no_photo ");
-                        sb1.Append("FROM photo AS p ");
-                        sb1.Append("LEFT JOIN listesequencephoto AS lsp ON(p.no_photo = lsp.no_photo) ");
-                        sb1.Append("LEFT JOIN sequencephoto AS s ON(s.no_sequencephoto = lsp.no_sequencephoto) ");
-                        sb1.Append("GROUP BY p.no_photo ");
-                        // A photo with no sequence gets 1 through COALESCE. A photo is marked only
-                        // when bit_and over all its linked sequences' quarantaine values gives 1.
-                        sb1.Append("HAVING bit_and(COALESCE(s.quarantaine, 1)) = 1");
-
-                        Listqueries.Add(new InstructionsTable("photo", "no_photo IN (" + sb1.ToString() + ")"));
                     }
 
 
@@ -938,6 +925,24 @@ namespace solreVo
                         // called with no values here.
                         if (articlesASupprimer.Count > 0)
                             Listqueries.Add(new InstructionsTable("article", "no_article IN (" + StringSQL.GenerationIN(articlesASupprimer) + ")"));
+                    }
+                    break;
+                // --> Phase 4
+                case 4:
+                    if (_DonneeTFS.Photo)
+                    {
+                        // Suppression des photos obselettes
+                        StringBuilder sb1 = new StringBuilder();
+                        sb1.Append("SELECT p.no_photo ");
+                        sb1.Append("FROM photo AS p ");
+                        sb1.Append("LEFT JOIN listesequencephoto AS lsp ON(p.no_photo = lsp.no_photo) ");
+                        sb1.Append("LEFT JOIN sequencephoto AS s ON(s.no_sequencephoto = lsp.no_sequencephoto) ");
+                        sb1.Append("GROUP BY p.no_photo ");
+                        // A photo with no sequence gets 1 through COALESCE. A photo is marked only
+                        // when bit_and over all its linked sequences' quarantaine values gives 1.
+                        sb1.Append("HAVING bit_and(COALESCE(s.quarantaine, 1)) = 1");
+
+                        Listqueries.Add(new InstructionsTable("photo", "no_photo IN (" + sb1.ToString() + ")"));
                     }
                     break;
             }
