@@ -29,9 +29,8 @@ namespace melnoZo.TypeCompter
 
         public CCX(OptionCompter OptionCompter, ProgressTraitment ProgressTraitment, RepEnvironment RepEnvironment, IDbConnection SqlConnection) : base(OptionCompter, ProgressTraitment, RepEnvironment, SqlConnection)
         {
-            // The exception object is created but not thrown, so a non-RS232 port reaches the next
-            // line with _RS232 set to null.
-            if (!(_Port is Port.RS232)) new logger.UEG_Exception(150995013);
+            // A non-RS232 port raises the exception before _RS232 is used.
+            if (!(_Port is Port.RS232)) throw new logger.UEG_Exception(150995013);
             _RS232 = _Port as Port.RS232;
 
             _RS232.SerialPort.ReceivedBytesThreshold = 1;
@@ -155,9 +154,8 @@ namespace melnoZo.TypeCompter
                 ListeDonnee.AddRange(ListeDonneeLigne);
 
                 bool ReInitialisation = true;
-                // A current hour that is not more than 15 minutes ahead of now blocks the reset;
-                // since a past hour gives a negative difference, this nearly always blocks it.
-                if (ListeDonneeLigne.Count > 0) if ((ListeDonneeLigne[0].Heure - DateTime.Now).TotalMinutes <= 15) ReInitialisation = false;
+                // A current hour that began not more than 15 minutes before now blocks the reset.
+                if (ListeDonneeLigne.Count > 0) if ((DateTime.Now - ListeDonneeLigne[0].Heure).TotalMinutes <= 15) ReInitialisation = false;
                 ListeDonneeLigne.Clear();
                 Message(string.Format("Liste {0}", ListeDonnee.Count));
 
