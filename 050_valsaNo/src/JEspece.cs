@@ -275,11 +275,12 @@ namespace valsaNo
             SB.AppendFormat("AND r.flag & {0} = {1} ", MasqueFlagReglement, (int)ComportementReglement.FraisCaisse);
 
             // Jonction
-            SB.Append(" UNION ");
+            SB.Append(" UNION ALL ");
 
             // Seconde partie 
-            SB.Append("SELECT gc.remiseespece AS rg, e.no_entvte ");
-            // Second part: cash deposit amounts of the same closed days with their sale header.
+            SB.Append("SELECT DISTINCT gc.remiseespece AS rg, e.no_entvte ");
+            // Second part: cash deposit amounts of the same closed days with their sale header,
+            // each once: the join on the cash payment modes repeats them.
             SB.Append("FROM entvte AS e ");
             SB.Append("LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin) ");
             SB.Append("LEFT JOIN gestioncaisse AS gc ON(e.no_entvte = gc.no_entvte AND gc.no_monnaies = m.no_monnaies) ");
