@@ -38,7 +38,8 @@ namespace Rensaren.Tests
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
                 {
-                    List<string> Lines = Exporte(BehindLicence.Login(Service, "comptable", "demo"), new DateTime(2026, 12, 1));
+                    RepStream Stream = BehindLicence.Login(Service, "comptable", "demo");
+                    List<string> Lines = Exporte(Stream, new DateTime(2026, 12, 1));
 
                     // The sales journal: each debit's total on the customer account, its VAT and its goods
                     Assert.Contains(Lines, l => l.StartsWith("VT;2026-12-01;1;") && l.Contains(";411000;0;100.00;"));
@@ -67,11 +68,16 @@ namespace Rensaren.Tests
                         finally { Pool.Delock(Cnx); }
                     }
                     Assert.True(Posted);
+                    // The second debit paid by card in two halves of 15: each half on its own line
+                    BaseLocale.Executer(Pool, "UPDATE modreg SET rg = 15 WHERE no_modreg = 1654784; INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (@n, 1654784, 1654784, '2026-12-01 11:41:00', 15)", "@n", No);
+                    Lines = Exporte(Stream, new DateTime(2026, 12, 1));
+                    Assert.Equal(2, Lines.Count(l => l.StartsWith("RG;2026-12-01;1;") && l.Contains(";511000;0;15.00;")));
                 }
             }
             finally
             {
-                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE entvte SET compta = false WHERE no_entvte = 1638400", "@n", No);
+                BaseLocale.Executer(Pool, "DELETE FROM profil WHERE no_profil = @n; UPDATE entvte SET compta = false WHERE no_entvte = 1638400; " +
+                    "DELETE FROM modreg WHERE no_modreg = @n; UPDATE modreg SET rg = 30 WHERE no_modreg = 1654784", "@n", No);
                 Pool.CloseConnections();
             }
         }
