@@ -111,8 +111,8 @@ namespace valsaNo
             SQL.AppendFormat("COALESCE((SELECT addstr(cc3_2.compte, '|', cc3_2.libelle) FROM cpt_compte AS cc3_2 WHERE cc3_2.no_familleclient IS null AND cc3_2.no_membre IS null AND cc3_2.lien = {0} AND cc3_2.no_societe = m.no_societe AND cc3_2.quarantaine = 0), '')", (int)LienCompta.Client);
             SQL.AppendFormat(")))))");
 
-            // UNION, not UNION ALL, so rows identical in every column collapse into one.
-            SQL.Append(" UNION ");
+            // UNION ALL keeps every row, even rows identical in every column.
+            SQL.Append(" UNION ALL ");
 
             //TVA
             SQL.Append("SELECT ");
@@ -168,7 +168,7 @@ namespace valsaNo
             SQL.AppendFormat("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE COALESCE(mo.no_groupe_taxe, sf.no_groupe_taxe) = cc2.no_groupe_taxe AND cc2.no_societe = m.no_societe AND cc2.sens = {0} AND cc2.quarantaine = 0), ", (int)SensCompta.Credit);
             SQL.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)LienCompta.GroupeTaxe, (int)SensCompta.Credit);
             SQL.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)LienCompta.GroupeTaxe, (int)SensCompta.Credit);
-            SQL.Append(" UNION ");
+            SQL.Append(" UNION ALL ");
             SQL.Append("SELECT ");
             SQL.Append("'3' As type, ");
             SQL.Append("e.date_vte, ");
