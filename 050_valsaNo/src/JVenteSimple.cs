@@ -291,7 +291,7 @@ namespace valsaNo
 		{
 			// The query is one UNION of three SELECTs: products, taxes and payments. All three
 			// must keep the same column count, order and types, because the writers read them by
-			// index. UNION, not UNION ALL, also merges rows that are exactly identical.
+			// index. UNION ALL keeps rows that are exactly identical.
 			StringBuilder	SQL	= new StringBuilder();
 
 			// - Première requête : produits
@@ -379,7 +379,7 @@ namespace valsaNo
 			
 			// - Deuxième requête : taxes
 			// ---------------------------------
-			SQL.Append(" UNION ");
+			SQL.Append(" UNION ALL ");
 			SQL.Append("SELECT ");
 			SQL.Append("'2' As type, ");
 			SQL.Append("e.date_vte, ");
@@ -441,7 +441,7 @@ namespace valsaNo
 			
 			// - Troisième requête : règlements
 			// ---------------------------------
-			SQL.Append(" UNION ");
+			SQL.Append(" UNION ALL ");
 			SQL.Append("SELECT ");
 			SQL.Append("'3' As type, ");
 			SQL.Append("e.date_vte, ");
