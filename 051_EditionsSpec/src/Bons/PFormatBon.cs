@@ -186,10 +186,9 @@ namespace EditionsSpec.Bons
             if (ColumnsSchema.GRatio < 1 && ColumnsSchema.GRatio != 0)
                 FS = 1 / ColumnsSchema.GRatio;
 			Int32 FSset = Report.UserParams.GetInt32("BI_ADRESSE_FONTSIZE");
-            // A setting of 0 or below falls back to 1 and the font is scaled from there. For
+            // A setting of 0 or below keeps the base font size. For
             // example, a setting of 10 with a base font of 8 scales the font by 1.25.
-            if (FSset < 1) FSset = 1;
-            FS *= FSset / Styles.BaseFont.Size;
+            if (FSset >= 1) FS *= FSset / Styles.BaseFont.Size;
 
             XFont FMain = Styles.GetFont(new PFontModifier(FS)).Font;
             XFont FName = Styles.GetFont(new PFontModifier(FS * .9, XFontStyle.Bold)).Font;
@@ -317,8 +316,7 @@ namespace EditionsSpec.Bons
             if (ColumnsSchema.GRatio < 1 && ColumnsSchema.GRatio != 0)
                 FS = 1 / ColumnsSchema.GRatio;
 			Int32 FSset = Report.UserParams.GetInt32("BI_ADRESSE_FONTSIZE");
-            if (FSset < 1) FSset = 1;
-            FS *= FSset / Styles.BaseFont.Size;
+            if (FSset >= 1) FS *= FSset / Styles.BaseFont.Size;
             FMain = Styles.GetFont(new PFontModifier(FS)).Font;
 
             XSize hsize = CorrectSizeWithMultilines(Line, FMain, XFormat, BlockSize, Styles.HConvSpace * 2);
@@ -438,11 +436,10 @@ namespace EditionsSpec.Bons
             double LineHeight = FLine.BaseLineHeight(Renderer) + 2 * Styles.VConvSpace;
 
             XRect LineBounds;
+            // This offset applies to both simulation and real drawing.
+            Position += Styles.VConvSpace;
             if (!Simulate)
             {
-                // This offset only applies to real drawing, so simulated and real heights differ
-                // by VConvSpace.
-                Position += Styles.VConvSpace;
 
                 LineBounds = new XRect(PageBounds.Left, Position, PageBounds.Width, LineHeight);
                 if (Styles.ColumnHeaders.BrushBackground != null)
@@ -477,8 +474,8 @@ namespace EditionsSpec.Bons
 					XSFormat.LineAlignment = XLineAlignment.Near;
 
 					Renderer.DrawRectangle(Styles.PenLight, LineBounds);
-					// The inner rectangle is shrunk for padding after the frame is drawn, so the
-					// position advance below uses the padded height.
+					// The inner rectangle is shrunk for padding after the frame is drawn; the
+					// position advance below uses the full frame height.
 					LineBounds.Width -= Styles.HConvSpace * 2;
 					LineBounds.X += Styles.HConvSpace;
 					LineBounds.Y += Styles.VConvSpace;
@@ -486,7 +483,7 @@ namespace EditionsSpec.Bons
 					AdvancedDrawString(Styles, Renderer, LoadPack.Translate(ReportDataSet.RenderCulture, "Commentaires"), Styles.GetFont(Styles.ColumnHeaders.FontModifier).Font, Styles.ColumnHeaders.BrushForeground, LineBounds, XSFormat);
 				}
 				
-				Position += LineBounds.Height;
+				Position += FLine.BaseLineHeight(Renderer) * iSZ;
             }
 
             return Position - Ret;
