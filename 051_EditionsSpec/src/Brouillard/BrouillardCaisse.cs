@@ -51,6 +51,7 @@ namespace EditionsSpec.Brouillard
         private int _nbColsDetailsVendeur = 0;
         private int _nbColsTotalBrouillard = 0;
         private int _nbColsDocComptable = 0;
+        private int _nbResultatsDocComptable1 = 0;
 
         /// <summary>
         /// Bits of reglement.flag holding the accounting kind of a payment; the DetailComptable
@@ -468,6 +469,7 @@ namespace EditionsSpec.Brouillard
             DataReader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(DataReader_DatasTraitment);
             DataReader.ContextData = dataset;
             DataReader.ContextReturnData = RenderCulture;
+            _nbResultatsDocComptable1 = 0;
             DataReader.Execute(BuildTraitment);
             return dataset;
         }
@@ -678,10 +680,9 @@ namespace EditionsSpec.Brouillard
                     }
                 }
 
-                // Runs once per DocumentComptable1 result set, after every row of that query has
-                // been read. Because two queries share this UID, the adjustment runs twice, once
-                // after each.
-                if (SqlDataResult.Query.UID == (int)PK_Requetes.DocumentComptable1)
+                // Two queries share the DocumentComptable1 UID; the adjustment runs once, after
+                // the rows of both have been read.
+                if (SqlDataResult.Query.UID == (int)PK_Requetes.DocumentComptable1 && ++_nbResultatsDocComptable1 == 2)
                 {
                     // These two flag values select the cash-movement-out and blind-deposit
                     // entries; after all DocumentComptable1 rows are read, movements out are moved
