@@ -370,6 +370,11 @@ namespace EditionsSpec.Brouillard
                 // Everything is cleared first so a reload starts from zero rather than adding onto
                 // the previous run.
                 Totalisation.Clear();
+                Totalisation.Reglements.Clear();
+                Totalisation.listeMonnaie.Clear();
+                Totalisation.oldno_ligvte = "";
+                Totalisation.fontCaisse = 0;
+                Totalisation.remiseBanque = 0;
                 Details.Clear();
 
                 // When the start date is a Monday, the payment query below reaches back one extra
@@ -884,7 +889,7 @@ namespace EditionsSpec.Brouillard
                                     // inside a range of more than one day; in that case the report
                                     // is refused, because the range would straddle the change in
                                     // how electronic discounts are counted.
-                                    bool gain = (UserParams.Comportement.DateDActivation.Date >= DateDeb.Date && 
+                                    bool gain = (UserParams.Comportement.DateDActivation.Date > DateDeb.Date && 
                                         UserParams.Comportement.DateDActivation.Date <= DateFin.Date) == false ||
                                         DateFin.Date == DateDeb.Date;
                             
@@ -977,9 +982,9 @@ namespace EditionsSpec.Brouillard
                                         else
                                         {
                                             // A different sale line starts a fresh balance. Its
-                                            // first row is counted on its own sign, but only the
-                                            // following rows are added into especedebit.
-                                            currresult.especedebit = 0;
+                                            // first row is counted on its own sign, and a cash
+                                            // first row starts especedebit.
+                                            currresult.especedebit = (Flag & ComportementReglement.Type_Reglement) == ComportementReglement.Espece ? Montant_Monnaie1 : 0;
 
                                             if (Montant_Monnaie1 > 0) infoReglerment.EnPlus++;
                                             else if (Montant_Monnaie1 < 0) infoReglerment.EnMoins--;

@@ -289,7 +289,7 @@ namespace Ventes.Statistiques
 							// A selection that spans several days with the activation date between
 							// them would mix both rules for gift vouchers. The code refuses it
 							// with an exception instead of splitting the figures.
-							if(Parametre.CurrentUser.Params.Comportement.DateDActivation.Date >= dateMin.Date && Parametre.CurrentUser.Params.Comportement.DateDActivation <= dateMax && dateMin.Date != dateMax.Date)
+							if(Parametre.CurrentUser.Params.Comportement.DateDActivation.Date > dateMin.Date && Parametre.CurrentUser.Params.Comportement.DateDActivation <= dateMax && dateMin.Date != dateMax.Date)
 							{
 								throw new UEG_Exception(150995022);//Des dates de vente sont mutuelles au seuil d'activation
 							}
