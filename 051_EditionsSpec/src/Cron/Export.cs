@@ -267,6 +267,7 @@ namespace EditionsSpec.Cron
 									object[] cols = new object[SqlDataResult.DataReader.FieldCount];
 									SqlDataResult.DataReader.GetValues(cols);
 									StringBuilder strline = new StringBuilder();
+									bool FirstField = true;
 
 									foreach(object value in cols)
 									{
@@ -279,8 +280,9 @@ namespace EditionsSpec.Cron
 
 										// Separator only between fields, so rows have no leading
 										// or trailing separator.
-										if (strline.Length != 0)
+										if (!FirstField)
 											strline.Append (_Configuration.Separateur);
+										FirstField = false;
 										strline.Append (this.Encapsulate(value));
 									}
 
