@@ -132,11 +132,17 @@ namespace EditionsSpec.Cron
 									finally
 									{
 										str.Close();
+										img2.Dispose();
 									}
 								}
 								catch (Exception e)
 								{
 									my_stats.Warnings.Add(LoadResources.LoadPack.StringFormat("Erreur au retaillage de la photo n°{0} : {1}", Num_Photo, e.Message));
+								}
+								finally
+								{
+									if (img != null)
+										img.Dispose();
 								}
 							}
 							catch (Exception e)
