@@ -103,9 +103,10 @@ namespace EditionsSpec.Cron
                         try
                         {
                             System.Drawing.Image retImage = DalvaFen.StringSQL.ImgFromSQL(data);
+                            System.Drawing.Image retailImage = null;
                             try
                             {
-                                System.Drawing.Image retailImage = LoadResources.LoadPack.RetailImg(retImage, _Configuration.Width, _Configuration.Height, _Configuration.Strict, DalvaFen.StringSQL.FromHTMLColorCode(_Configuration.HTMLColor));
+                                retailImage = LoadResources.LoadPack.RetailImg(retImage, _Configuration.Width, _Configuration.Height, _Configuration.Strict, DalvaFen.StringSQL.FromHTMLColorCode(_Configuration.HTMLColor));
                                 string tmpFile = Environment.Daemon.GetNewTmpFilename();
                                 // The template is lowercased before substitution, so placeholders
                                 // match whatever case they were typed in; the default
@@ -146,6 +147,13 @@ namespace EditionsSpec.Cron
                             catch (Exception e)
                             {
                                 my_stats.Warnings.Add(LoadResources.LoadPack.StringFormat("Erreur au retaillage de la photo n°{0} : {1}", no_photo, e.Message));
+                            }
+                            finally
+                            {
+                                if (retailImage != null)
+                                    retailImage.Dispose();
+                                if (retImage != null)
+                                    retImage.Dispose();
                             }
                         }
                         catch (Exception e)
