@@ -63,7 +63,7 @@ namespace EditionsSpec.EditionsPhotos
 
             if (Filter != null)
             {
-                string MarqueQuery = "SELECT DISTINCT mt2.no_modele FROM modeletheme AS mt2";
+                string MarqueQuery = "SELECT DISTINCT mt2.no_modele FROM thememodele AS mt2";
 
                 // FilterQuery is called once with the theme subquery and once with the caller's
                 // query, and SQLFilter is read after each call. The two calls must therefore stay
@@ -72,7 +72,7 @@ namespace EditionsSpec.EditionsPhotos
 
                 if (Filter.SQLFilter != "")
                 {
-                    // Theme conditions are applied through an IN subquery on modeletheme, so a
+                    // Theme conditions are applied through an IN subquery on thememodele, so a
                     // model that has several themes does not produce duplicate rows.
                     query.Append(" AND m.no_modele IN (");
                     query.Append(MarqueQuery);
@@ -363,7 +363,7 @@ namespace EditionsSpec.EditionsPhotos
             // The solde price is evaluated as of the current date. The date is formatted with the
             // invariant culture so that the SQL date literal does not depend on the server locale.
             if (this.OptionPVSolde)
-                DataFields.AppendFormat("(SELECT returnsolde(a.no_article, '{0}' :: date, true, true , true, true, '')),", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                DataFields.AppendFormat("MAX(returnsolde(a.no_article, '{0}' :: date, true, true , true, true, '')),", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             else
                 DataFields.Append("0,");
             Query.Append("null,");
