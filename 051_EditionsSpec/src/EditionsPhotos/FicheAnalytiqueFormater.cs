@@ -484,10 +484,10 @@ namespace EditionsSpec.EditionsPhotos
             #region Gestion de la grille de tailles
             string NoGrTaille=this._ColumnsDescriber.GrTaille.GetFormatedFromResultLine(Data).Text;
             
-            // Cached schemas are dropped only outside evaluation, when the size-grid number
-            // changes. The column titles depend on that grid, so a schema built for one grid must
-            // not be reused for another.
-            if (NoGrTaille!=this._OldNoGrTaille && !Evaluate)
+            // Cached schemas are dropped whenever the size-grid number changes. The column
+            // titles depend on that grid, so a schema built for one grid must not be reused for
+            // another.
+            if (NoGrTaille!=this._OldNoGrTaille)
             {
                 this._ColumnsSchema1=null;
                 this._ColumnsSchema2=null;
@@ -520,7 +520,7 @@ namespace EditionsSpec.EditionsPhotos
                                     //Top
                                     this.PageBounds.Height,
                                     //Width
-                                    this.PageBounds.Width - PositionX - _ComputedFront1PhotoPercentSize - (_ComputedInterEncart / 2),
+                                    this.PageBounds.Width - (PositionX - this.PageBounds.Left) - _ComputedFront1PhotoPercentSize - (_ComputedInterEncart / 2),
                                     this.PageBounds.Height);
                             break;
 
