@@ -42,11 +42,12 @@ namespace EditionsSpec.EditionsPhotos
 						PrintableFormaterStyle Style = _CumulStyle.Normal;
 						
 						// Cells with no text and no report column are switched from bold to
-						// italic. This changes the shared _CumulStyle.Normal object itself, so the
-						// change stays for later cells.
+						// italic. Only this cell's font is changed; the shared _CumulStyle.Normal
+						// object is left as it is.
+						PFontModifier CellFontModifier = Style.FontModifier;
 						if(Args.Cell.Text == null && Args.Cell.ReportColumn == null)
-							Style.FontModifier = new PFontModifier(Style.FontModifier.Name, Style.FontModifier.VarSize, Style.FontModifier.Style & ~XFontStyle.Bold | XFontStyle.Italic);
-						PrintableFontStyle.FontData FD = Args.Cell.BaseColumn.Schema.Styles.GetFont(Style.FontModifier);
+							CellFontModifier = new PFontModifier(Style.FontModifier.Name, Style.FontModifier.VarSize, Style.FontModifier.Style & ~XFontStyle.Bold | XFontStyle.Italic);
+						PrintableFontStyle.FontData FD = Args.Cell.BaseColumn.Schema.Styles.GetFont(CellFontModifier);
 						
 						double HLines = (double)Args.DataLine.NbLinesToDraw;
 						double LineHeight = FD.BaseLineHeight(MyRenderer);
