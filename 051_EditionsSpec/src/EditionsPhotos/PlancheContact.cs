@@ -96,7 +96,7 @@ namespace EditionsSpec.EditionsPhotos
         }
         protected override SQLQuery[] ConstructReport(ProgressTraitment buildTraitment, ISqlConnectionsPool sqlPool, CultureInfo renderCulture)
         {
-            SetName(LoadPack.Translate("Catalogue"));
+            SetName(LoadPack.Translate("Planche contact"));
 
             // Report options are reset on each build, whatever the caller set before.
             Options &= ~ReportOptions.IgnoreMOA;
