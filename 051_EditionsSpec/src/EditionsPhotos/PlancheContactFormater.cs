@@ -317,10 +317,10 @@ namespace EditionsSpec.EditionsPhotos
 			}
 			if(_ColumnsDescriber.PV != null && _ColumnsDescriber.PV.Visible && (_ColumnsDescriber.PV.GetFormatedFromResultLine(Data).Text != ""))
 			{
-				MaxLineHeight = RenderMultiLabelledLigne(PositionY, LinePosition, DataMaxWidth, out TmpWidth, LoadPack.Translate("PV"), _ColumnsDescriber.PV.GetFormatedFromResultLine(Data).Text, Evaluate);
+				MaxLineHeight = Math.Max(MaxLineHeight, RenderMultiLabelledLigne(PositionY, LinePosition, DataMaxWidth, out TmpWidth, LoadPack.Translate("PV"), _ColumnsDescriber.PV.GetFormatedFromResultLine(Data).Text, Evaluate));
 				LinePosition += Styles.HConvSpace * 4 + TmpWidth;
 			}
-			// The line height taken is that of the last price drawn, not the larger of the two.
+			// The line height taken is the larger of the prices drawn.
 			PositionY += MaxLineHeight;
 			//Le reste
 			if(_ColumnsDescriber.PVS != null && _ColumnsDescriber.PVS.Visible && (_ColumnsDescriber.PVS.GetFormatedFromResultLine(Data).Text != ""))
@@ -423,7 +423,7 @@ namespace EditionsSpec.EditionsPhotos
 			}
 			if(_ColumnsDescriber.PV != null && _ColumnsDescriber.PV.Visible && (_ColumnsDescriber.PV.GetFormatedFromResultLine(Data).Text != ""))
 			{
-				MaxLineHeight = RenderMultiLabelledLigne(PositionY, LinePosition, DataMaxWidth, out TmpWidth, LoadPack.Translate("PV"), _ColumnsDescriber.PV.GetFormatedFromResultLine(Data).Text, Evaluate);
+				MaxLineHeight = Math.Max(MaxLineHeight, RenderMultiLabelledLigne(PositionY, LinePosition, DataMaxWidth, out TmpWidth, LoadPack.Translate("PV"), _ColumnsDescriber.PV.GetFormatedFromResultLine(Data).Text, Evaluate));
 				LinePosition += Styles.HConvSpace * 4 + TmpWidth;
 			}
 			PositionY += MaxLineHeight;
