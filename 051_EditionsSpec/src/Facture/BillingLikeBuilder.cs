@@ -419,7 +419,7 @@ namespace EditionsSpec.Facture
 
             foreach(Facture Fct in ListeFactures)
             {
-                if (Fct.Fournisseur.No != "")
+                if (Fct.Fournisseur.No != null && Fct.Fournisseur.No != "")
                 {
                     // Invoices whose issuer number was not found keep their existing Fournisseur
                     // object unchanged.
