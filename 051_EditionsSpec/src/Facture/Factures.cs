@@ -475,7 +475,7 @@ namespace EditionsSpec.Facture
 							// Notes come from the sale, not the customer record, so they are kept
 							// across the contact swap.
 							string notes = Facture.Client.Notes;
-							Facture.Client = contacts[Facture.Client.No];
+							Facture.Client = (Facture.ContactFacture)AutoObject.StaticClone(contacts[Facture.Client.No]);
 							Facture.Client.Notes = notes;
 						}
 					}
@@ -811,7 +811,7 @@ namespace EditionsSpec.Facture
 
 				// Invoices with no issuer number keep their contact; for a custom issuer no
 				// dictionary is loaded and the shared contact stays.
-				if (Facture.Fournisseur.No != "")
+				if (Facture.Fournisseur.No != null && Facture.Fournisseur.No != "")
 				{
 					if (Dictionary != null && Dictionary.ContainsKey(Facture.Fournisseur.No))
 						Facture.Fournisseur = Dictionary[Facture.Fournisseur.No];
@@ -960,17 +960,20 @@ namespace EditionsSpec.Facture
 
 			builder.Append("LEFT JOIN monnaies AS m1 ON (m1.no_monnaies = m.no_monnaies) ");
 			builder.Append("LEFT JOIN monnaies AS m2 ON (m2.no_monnaies = m.no_double_monnaie) ");
-			// The target currency and its rate are joined only when a currency number is given;
-			// the select list still names md and p3, so an empty number needs columns that the
-			// query then lacks.
+			// The target currency and its rate are joined on the given currency number; an empty
+			// number joins them on no row, so md and p3 stay null.
 			if (NoDevise != "")
 				builder.Append(String.Format("LEFT JOIN monnaies AS md ON (md.no_monnaies = '{0}') ", (NoDevise ?? "").Replace("'", "''")));
+			else
+				builder.Append("LEFT JOIN monnaies AS md ON (1 = 0) ");
 			// A rate applies when it starts on or before the sale date and ends strictly after it,
 			// so a rate ending on the sale day is not used.
 			builder.Append("LEFT JOIN parites AS p1 ON (p1.no_monnaies = m1.no_monnaies AND p1.date_debut <= e.date_vte AND p1.date_fin > e.date_vte) ");
 			builder.Append("LEFT JOIN parites AS p2 ON (p2.no_monnaies = m2.no_monnaies AND p2.date_debut <= e.date_vte AND p2.date_fin > e.date_vte) ");
 			if (NoDevise != "")
 				builder.Append("LEFT JOIN parites AS p3 ON (p3.no_monnaies = md.no_monnaies AND p3.date_debut <= e.date_vte AND p3.date_fin > e.date_vte) ");
+			else
+				builder.Append("LEFT JOIN parites AS p3 ON (1 = 0) ");
 
 			return builder.ToString();
 		}
