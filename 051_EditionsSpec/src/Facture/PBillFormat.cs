@@ -644,13 +644,13 @@ namespace EditionsSpec.Facture
                     TotalLine(ref Position, LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Equivalence en {0}", TemplateObjet.API.FormatString.Style(_LastFacture.Monnaie2ndLibelle)), _LastFacture.PariteMonnaie.Monnaie1ToMonnaie2(_LastFacture.TotalGeneralTTC, Report.UserParams.Comportement.TailleDecimal), true, Simulate);
             }
 
-            // Each payment is a light, italic line listed before the net due. The date uses the
-            // current thread culture, not RenderCulture.
+            // Each payment is a light, italic line listed before the net due. The date uses
+            // RenderCulture, like the other dates.
             if (_LastFacture.Reglements.Count > 0)
             {
                 foreach (Facture.DetailReg aReg in _LastFacture.Reglements)
                 {
-                    TotalLine(ref Position, LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Payé le {0}, par {1}", aReg.Date.ToString("d"), aReg.Reglement), _LastFacture.ConvertToDevise(aReg.Montant, Report.UserParams.Comportement.TailleDecimal), true, Simulate);
+                    TotalLine(ref Position, LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Payé le {0}, par {1}", aReg.Date.ToString("d", ReportDataSet.RenderCulture), aReg.Reglement), _LastFacture.ConvertToDevise(aReg.Montant, Report.UserParams.Comportement.TailleDecimal), true, Simulate);
                 }
             }
 
@@ -726,7 +726,7 @@ namespace EditionsSpec.Facture
                 Facture.DetailTVA[] Details = _LastFacture.DetailsTVA;
 
                 //calcul de la hauteur du talon
-                result += Styles.VConvSpace * 3; //3 lignes d'espacement
+                result += Styles.VConvSpace * 4; //4 lignes d'espacement
                 result += TablTitleFont.BaseLineHeight(Renderer) * 1.4 * 2; //titre + entete de colone
                 result += ColHFont.BaseLineHeight(Renderer) * 1.2; //ligne de totale
                 result += DataFont.BaseLineHeight(Renderer) * Details.Length; //une ligne par Taux
@@ -797,7 +797,7 @@ namespace EditionsSpec.Facture
 
                     AdvancedDrawString(this.Styles, base.Renderer, LoadResources.LoadPack.Translate(this.RenderCulture, "Détails Taxes"), TablTitleFont.Font, this.Styles.ColumnHeaders.BrushForeground, aBackRect, this.Styles.ColumnHeaders.StringFormat);
 
-                    vPosition += aBackRect.Height + Styles.HConvSpace;
+                    vPosition += aBackRect.Height + Styles.VConvSpace;
 
                     for (iRect = 0; iRect < rects.Length; ++iRect)
                     {
@@ -860,12 +860,12 @@ namespace EditionsSpec.Facture
                                     Alignment.Alignment = XStringAlignment.Near;
                                     break;
                                 case 1:
-                                    aTitle = string.Format(TaxeFormat, _LastFacture.ConvertToDevise(DTVA.Base, Report.UserParams.Comportement.TailleDecimal));
+                                    aTitle = string.Format(ReportDataSet.RenderCulture, TaxeFormat, _LastFacture.ConvertToDevise(DTVA.Base, Report.UserParams.Comportement.TailleDecimal));
                                     Alignment.Alignment = XStringAlignment.Far;
                                     break;
                                 case 2:
                                     Montant += DTVA.Montant;
-                                    aTitle = string.Format(pourcFormat, _LastFacture.ConvertToDevise(Montant, Report.UserParams.Comportement.TailleDecimal));
+                                    aTitle = string.Format(ReportDataSet.RenderCulture, pourcFormat, _LastFacture.ConvertToDevise(Montant, Report.UserParams.Comportement.TailleDecimal));
                                     Alignment.Alignment = XStringAlignment.Far;
                                     break;
                             }
@@ -912,7 +912,7 @@ namespace EditionsSpec.Facture
 
                     XRect aTmpRect2 = rects[NumColoneTotal];
                     aTmpRect2.Width -= Styles.HConvSpace;
-                    AdvancedDrawString(this.Styles, base.Renderer, String.Format(pourcFormat, _LastFacture.ConvertToDevise(TotalTVA, Report.UserParams.Comportement.TailleDecimal)), NumFont.Font, this.Styles.DefaultStyle.BrushForeground, aTmpRect2, Alignment);
+                    AdvancedDrawString(this.Styles, base.Renderer, String.Format(ReportDataSet.RenderCulture, pourcFormat, _LastFacture.ConvertToDevise(TotalTVA, Report.UserParams.Comportement.TailleDecimal)), NumFont.Font, this.Styles.DefaultStyle.BrushForeground, aTmpRect2, Alignment);
                 }
             }
             catch (Exception ex)
