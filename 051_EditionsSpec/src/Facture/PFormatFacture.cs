@@ -792,7 +792,7 @@ namespace EditionsSpec.Facture
 				foreach (Facture.DetailReg DH in _LastFacture.Reglements)
 				{
 					TotalLine(ref Position,
-					     LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Payé le {0}, par {1}", DH.Date.ToString("d"), DH.Reglement), 
+					     LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Payé le {0}, par {1}", DH.Date.ToString("d", ReportDataSet.RenderCulture), DH.Reglement), 
 						_LastFacture.ConvertToDevise(DH.Montant, Report.UserParams.Comportement.TailleDecimal),
 						true, Simulate);
 				}
@@ -906,7 +906,7 @@ namespace EditionsSpec.Facture
 				Facture.DetailTVA[] TVAArray = _LastFacture.DetailsTVA;
 				// The returned height is estimated from line heights and the number of VAT rows
 				// and is computed even when Simulate skips drawing.
-				OriginalPosition += Styles.VConvSpace * 3 +
+				OriginalPosition += Styles.VConvSpace * 4 +
 					headFont.BaseLineHeight(Renderer) * 1.4 * 2 +
 					SHFont.BaseLineHeight(Renderer) * 1.2 +
 					TotalFont.BaseLineHeight(Renderer) * TVAArray.Length;
@@ -984,7 +984,7 @@ namespace EditionsSpec.Facture
 						LoadPack.Translate(this.RenderCulture, "Détails Taxes"), headFont.Font,
 						Styles.ColumnHeaders.BrushForeground, RH, Styles.ColumnHeaders.StringFormat);
 
-					vPosition += RH.Height + Styles.HConvSpace;
+					vPosition += RH.Height + Styles.VConvSpace;
 
 					//Titres des colonnes
 					for (Indice = 0; Indice < XRectArray.Length; Indice++)
@@ -1037,7 +1037,7 @@ namespace EditionsSpec.Facture
 								case 0: StrValeur = string.Format(StrTaux, CTVA.Taux);
 									XSFormat.Alignment = XStringAlignment.Near;
 									break;
-								case 1: StrValeur = string.Format(StrBase,
+								case 1: StrValeur = string.Format(ReportDataSet.RenderCulture, StrBase,
 											_LastFacture.ConvertToDevise(CTVA.Base, Report.UserParams.Comportement.TailleDecimal));
 									XSFormat.Alignment = XStringAlignment.Far;
 									break;
@@ -1046,7 +1046,7 @@ namespace EditionsSpec.Facture
 									// row's VAT amount; newMontantTotal sums the rows for the
 									// total cell.
 									newMontant += CTVA.Montant;
-									StrValeur = string.Format(StrMontant,
+									StrValeur = string.Format(ReportDataSet.RenderCulture, StrMontant,
 											_LastFacture.ConvertToDevise(newMontant, Report.UserParams.Comportement.TailleDecimal));
 									XSFormat.Alignment = XStringAlignment.Far;
 									break;
@@ -1095,7 +1095,7 @@ namespace EditionsSpec.Facture
 					XRect SR = XRectArray[PosTTaxe];
 					SR.Width -= Styles.HConvSpace;
 					AdvancedDrawString(Styles, Renderer,
-						string.Format(StrMontant, 
+						string.Format(ReportDataSet.RenderCulture, StrMontant, 
 						_LastFacture.ConvertToDevise(newMontantTotal, Report.UserParams.Comportement.TailleDecimal)),
 						BoldFont.Font,
 						Styles.DefaultStyle.BrushForeground, SR, XSFormat);
