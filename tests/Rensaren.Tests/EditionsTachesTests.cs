@@ -446,6 +446,23 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void FactureDeTransfertsCumulesAddsTheClothingTaxAtItsRate()
+        {
+            EditionsSpec.FactureTraCumulee.CronFactureTraArgs Args = new EditionsSpec.FactureTraCumulee.CronFactureTraArgs();
+            Args.FacturesOptions.NoCollection = "83574784";
+            Args.FacturesOptions.CodeBons = new[] { new CronArgsBon.PlageBon("16384") };
+            // 10 %, as the task's options save a typed rate (011 FactureTraCumuleeParamControl: over 100)
+            Args.FacturesOptions.TaxeHabillement = true;
+            Args.FacturesOptions.ValeurTaxeHabillement = 0.10m;
+            Args.ReportOptions = Envoi("facture-tph");
+
+            string Pdf = Edition(new EditionsSpec.Cron.EditFactureTraCumulee(), Args.ToXml(), "facture-tph.pdf");
+            // 10 % of the 67,50 before tax, added to the 81,00 with VAT
+            Assert.Matches(@"Taxes TPH \(10(,0+)?%\)\s+6,75", Pdf);
+            Assert.Matches(@"Total général T\.T\.C\.\s+87,75", Pdf);
+        }
+
+        [Fact]
         public void BalanceClientsGivesEachCustomersAccount()
         {
             EditionsSpec.BalanceClients.BalanceClientsCronArgs Args = new EditionsSpec.BalanceClients.BalanceClientsCronArgs();

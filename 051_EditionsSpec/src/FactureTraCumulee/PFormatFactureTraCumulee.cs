@@ -340,8 +340,9 @@ namespace EditionsSpec.FactureTraCumulee
 				// Lignes de découpe.
 				XPoint p1 = new XPoint(0, XUnit.FromMillimeter(94).Point);
 				
-				Renderer.DrawLine(Styles.PenLight, p1 ,
-					new XPoint(PageBounds.Left * 7 / 10, p1.Y));
+				if (!Evaluate)
+					Renderer.DrawLine(Styles.PenLight, p1 ,
+						new XPoint(PageBounds.Left * 7 / 10, p1.Y));
 			}
 		
 			// Returns the height used, which is zero when no currency line has been loaded.
@@ -566,7 +567,7 @@ namespace EditionsSpec.FactureTraCumulee
 
 						// impression de la taxe d'habillement.
 						if (_FactureTranferts.FactureOptions.TaxeHabillement)
-							TPosition += AddTotalLine(TPosition, true, ref MaxWidth, ref MaxWidthTotal, LoadResources.LoadPack.StringLangFormat(RenderCulture,"Taxes TPH ({0}%)", _FactureTranferts.FactureOptions.ValeurTaxeHabillement), string.Format(RenderCulture, "{0:n" + Report.UserParams.Comportement.TailleDecimal + "}", _TvaTaxeHabillement), true);
+							TPosition += AddTotalLine(TPosition, true, ref MaxWidth, ref MaxWidthTotal, LoadResources.LoadPack.StringLangFormat(RenderCulture,"Taxes TPH ({0}%)", _FactureTranferts.FactureOptions.ValeurTaxeHabillement * 100), string.Format(RenderCulture, "{0:n" + Report.UserParams.Comportement.TailleDecimal + "}", _TvaTaxeHabillement), true);
 
 						// impression du TTC.
 						if (imprimeTTC)
@@ -588,7 +589,7 @@ namespace EditionsSpec.FactureTraCumulee
 
 							//impression taxe habillement.
 							if (_FactureTranferts.FactureOptions.TaxeHabillement)
-							TPosition += AddTotalLine(TPosition, false, ref MaxWidth, ref MaxWidthTotal,LoadResources.LoadPack.StringLangFormat(RenderCulture,"Taxes TPH ({0}%)", _FactureTranferts.FactureOptions.ValeurTaxeHabillement), string.Format(RenderCulture, "{0:n" + Report.UserParams.Comportement.TailleDecimal + "}", _TvaTaxeHabillement), true);
+							TPosition += AddTotalLine(TPosition, false, ref MaxWidth, ref MaxWidthTotal,LoadResources.LoadPack.StringLangFormat(RenderCulture,"Taxes TPH ({0}%)", _FactureTranferts.FactureOptions.ValeurTaxeHabillement * 100), string.Format(RenderCulture, "{0:n" + Report.UserParams.Comportement.TailleDecimal + "}", _TvaTaxeHabillement), true);
 							
 							// impression du TTC.
 							if (imprimeTTC)
