@@ -158,7 +158,7 @@ namespace EditionsSpec.FeuilleJournee
 			if(ArticlesVendus != 0)
 			{
 				NbVendus += ArticlesVendus;
-				if(!DebitsAvecAchat.ContainsKey(NoDebit))
+				if(NoDebit != null && !DebitsAvecAchat.ContainsKey(NoDebit))
 					DebitsAvecAchat.Add(NoDebit, true);
 			}
 		}
