@@ -267,6 +267,17 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void FeuilleDeJourneeTakesADebitWithoutArticle()
+        {
+            // A payment on a customer's account at the demo day's till: a debit with no sale line
+            const string Nettoyage = "DELETE FROM modreg WHERE no_modreg = 990051001; DELETE FROM ligvte WHERE no_ligvte = 990051001;";
+            Sql(Nettoyage + "INSERT INTO ligvte (no_ligvte, no_entvte, n_debit) VALUES (990051001, 83574784, 49153);" +
+                "INSERT INTO modreg (no_modreg, no_ligvte, no_reglement, date_reg, rg) VALUES (990051001, 990051001, 114688, '2025-03-11 16:00:00', 30);");
+            try { Assert.Matches(@"Total CA :\s+215\.00", Journee(true, "feuille-compte")); }
+            finally { Sql(Nettoyage); }
+        }
+
+        [Fact]
         public void TheReceptionChosenInTheReceptionsListPrintsItsMovementSlip()
         {
             string Pdf = BonChoisi(DalvaFen.TypeBon.Mouvement, "ListeREC", "bon-reception", Lignes =>

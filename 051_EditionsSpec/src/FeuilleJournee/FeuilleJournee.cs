@@ -317,11 +317,11 @@ namespace EditionsSpec.FeuilleJournee
 							string[] Fusion = Convert.ToString(DataBuffer[_ColumnsDescriber.NatureVente.DataIndex]).Split(',');
 							// A negative quantity wins over the status; a status without a nature
 							// of its own (3 remise, 4 geste commercial) is a normal line.
-							if (Fusion.Length > 1)
+							if (Fusion.Length > 2 && Fusion[0].Trim() != "")
 								{
 								Int16 StatutVente = Convert.ToInt16(Fusion[0].Trim());
 								Defectueux = Convert.ToBoolean(Fusion[1].Trim());
-								Annule = Convert.ToInt16(Fusion[2].Trim()) != 0;
+								Annule = Fusion[2].Trim() != "" && Convert.ToInt16(Fusion[2].Trim()) != 0;
 
 								if (!(DataBuffer[_ColumnsDescriber.Qte.DataIndex] is DBNull) && Convert.ToInt32(DataBuffer[_ColumnsDescriber.Qte.DataIndex]) < 0)
 									{
