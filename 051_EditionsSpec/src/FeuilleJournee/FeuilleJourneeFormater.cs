@@ -222,7 +222,11 @@ namespace EditionsSpec.FeuilleJournee
 			if (_CurrentJournee == null)
 				return 0;
 
-            string Etablissement = LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Feuille de journée du {0} pour le magasin {1}, caisse {2}, en {3}", _CurrentJournee.Date.ToString("D", RenderCulture), _CurrentJournee.Magasin.ToString(Report.UserParams), _CurrentJournee.NoCaisse, _CurrentJournee.Magasin.Monnaie.Nom);
+            string Etablissement;
+            if (_CurrentJournee.Magasin != null)
+                Etablissement = LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "Feuille de journée du {0} pour le magasin {1}, caisse {2}, en {3}", _CurrentJournee.Date.ToString("D", RenderCulture), _CurrentJournee.Magasin.ToString(Report.UserParams), _CurrentJournee.NoCaisse, _CurrentJournee.Magasin.Monnaie.Nom);
+            else
+                Etablissement = LoadResources.LoadPack.StringLangFormat(ReportDataSet.RenderCulture, "{0}, caisse {1}", _CurrentJournee.Date.ToString("D", RenderCulture), _CurrentJournee.NoCaisse);
 			PdfSharp.Drawing.XFont MagFont = Styles.GetFont(Styles.Headers.FontModifier).Font;
 			PdfSharp.Drawing.XSize MagSize = CorrectSizeWithMultilines(Etablissement, MagFont, Styles.Headers.StringFormat, PageBounds.Width,Styles.HConvSpace * 2);
 
@@ -368,12 +372,13 @@ namespace EditionsSpec.FeuilleJournee
 					Montant += TotalRendus;
 					Qty--;
 				}
-                DalvaFen.ComportementReglement Comportement = RD.Comportement;
+                DalvaFen.ComportementReglement Comportement = DalvaFen.ComportementReglement.Normal;
+                if (RD != null) Comportement = RD.Comportement;
 
 				// Change-given methods get no line of their own and never add to either total.
 				if ((Comportement & DalvaFen.ComportementReglement.Type_Reglement) != DalvaFen.ComportementReglement.eRenduMonnaie )
 				{
-                    Position += DrawBlockLine(Position, BlocIndex, Evaluate, RD.Libelle, Qty, Montant);
+                    Position += DrawBlockLine(Position, BlocIndex, Evaluate, RD != null ? RD.Libelle : "", Qty, Montant);
 
 					TotalRegl += Montant;
 
