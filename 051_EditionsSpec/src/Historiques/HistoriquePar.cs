@@ -70,7 +70,7 @@ namespace EditionsSpec.Historiques
 
 		public override string ToString()
 		{
-			return LoadPack.Translate( "Planche contact" );
+			return LoadPack.Translate( "Historiques généraux" );
 		}
 
 		public override VReportFormater CreateDefaultFormater()
