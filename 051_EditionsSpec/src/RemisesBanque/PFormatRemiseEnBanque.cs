@@ -144,7 +144,7 @@ namespace EditionsSpec.RemisesBanque
                     Value,
                     fLabel,
                     Styles.Headers.BrushForeground,
-                    new XRect(PageBounds.X + labelWidth + Styles.HConvSpace * 4, Position, PageBounds.Width - labelWidth, szValue.Height),
+                    new XRect(PageBounds.X + labelWidth + Styles.HConvSpace * 4, Position, PageBounds.Width - labelWidth - Styles.HConvSpace * 4, szValue.Height),
                     SFLeft);
             }
 
