@@ -69,6 +69,7 @@ namespace evleNex
             try
             {
                 List<string> nomfichiers = new List<string>();
+                int cptTra = 0;
 
                 if (this._Configuration.ExportArticle)
                 {
@@ -258,7 +259,7 @@ namespace evleNex
                     // NJour is compared with date_ent, and an empty tag lets an entry through. The
                     // tag written after the export is what stops the same order from being sent
                     // again.
-                    sql.AppendFormat("WHERE e.no_magasin = '{0}' AND barre.code IS NOT NULL AND maj = 2 AND ((flag_type & 3) = 0 OR (flag_type & 3) = 1) and (e.date_ent - interval '{1} day' >= now() OR e.tag = '') ",
+                    sql.AppendFormat("WHERE e.no_magasin = '{0}' AND barre.code IS NOT NULL AND maj = 2 AND ((flag_type & 3) = 0 OR (flag_type & 3) = 1) and (e.date_ent + interval '{1} day' >= now() OR e.tag = '') ",
                                      this._Configuration.No_Magasin, this._Configuration.NJour);
                     sql.Append("GROUP BY barre.code, e.no_entcde, l.no_ligcde, d.qt_cde - d.qt_liv - d.qt_ann, d.no_detcde, e.tag ");
                     sql.Append("ORDER BY e.no_entcde, l.no_ligcde, d.no_detcde ");
@@ -407,6 +408,7 @@ namespace evleNex
                 {
                     #region Export Transfert
                     int cptfile = ReturnCptFile("ralvemexcpttra", SqlConnection, CronTraitment);
+                    cptTra = cptfile;
                     StringBuilder sql = new StringBuilder();
                     sql.Append("SELECT ");
                     sql.Append("barre.code, e.no_enttra, min(l.date_tra), l.no_ligtra, d.qt_d - d.qt_a, ");
@@ -432,7 +434,7 @@ namespace evleNex
                     sql.Append("GROUP BY cc.no_critmod, cc.no_libtaille");
                     sql.Append(") AS barre ON(barre.no_libtaille = a.no_libtaille AND barre.no_critmod = a.no_critmod) ");
 
-                    sql.AppendFormat("WHERE a.no_magasin = '{0}' AND barre.code IS NOT NULL AND e.maj <> -1 AND annulation = false and (e.date_ent - interval '{1} day' >= now() OR e.tag = '') ",
+                    sql.AppendFormat("WHERE a.no_magasin = '{0}' AND barre.code IS NOT NULL AND e.maj <> -1 AND annulation = false and (e.date_ent + interval '{1} day' >= now() OR e.tag = '') ",
                                      this._Configuration.No_Magasin, this._Configuration.NJour);
 
                     // Unlike the order query, this GROUP BY lists every selected column except the
@@ -642,8 +644,9 @@ namespace evleNex
                 {
                     #region Export Commandes Clients
                     // Same key as the transfer export and the same "DO" prefix. When both are
-                    // enabled, both take the same number and produce the same attachment name.
+                    // enabled, the number is moved past the transfer's so the attachment names differ.
                     int cptfile = ReturnCptFile("ralvemexcpttra", SqlConnection, CronTraitment);
+                    if (cptfile == cptTra) cptfile = cptTra % 999999 + 1;
                     StringBuilder sql = new StringBuilder();
                     sql.Append("SELECT ");
                     sql.Append("barre.code, e.no_si_entcdecli, e.date_cde, l.no_si_ligcdecli, d.qte_cde - d.qte_annul, ");
@@ -680,7 +683,7 @@ namespace evleNex
 
                     // The literal 50 is the excluded order state. Only typecommande 0 orders of
                     // the configured web site are exported.
-                    sql.AppendFormat("WHERE e.no_si_site = '{0}' AND barre.code IS NOT NULL  AND e.etat <> {1} AND e.typecommande = 0 and (e.date_cde - interval '{2} day' >= now() OR e.tag = '') ",
+                    sql.AppendFormat("WHERE e.no_si_site = '{0}' AND barre.code IS NOT NULL  AND e.etat <> {1} AND e.typecommande = 0 and (e.date_cde + interval '{2} day' >= now() OR e.tag = '') ",
                                      this._Configuration.No_Si_Site, 50, this._Configuration.NJour);
                     sql.Append("ORDER BY e.no_si_entcdecli, l.no_si_ligcdecli, d.no_si_detcdecli ");
 
@@ -736,7 +739,7 @@ namespace evleNex
                                 string nomodele = SqlDataResult.DataReader.GetString(15);
                                 string libfamille = SqlDataResult.DataReader.GetString(16);
                                 string couleur = SqlDataResult.DataReader.GetString(17);
-                                string[] codecar = (string[])SqlDataResult.DataReader.GetValue(18);
+                                string[] codecar = SqlDataResult.DataReader.IsDBNull(18) ? new string[] { "" } : (string[])SqlDataResult.DataReader.GetValue(18);
                                 string prenom = SqlDataResult.DataReader.GetString(19);
                                 string transporteur = SqlDataResult.DataReader.GetString(20);
                                 string reltransporteur = SqlDataResult.DataReader.GetString(21);
@@ -753,8 +756,7 @@ namespace evleNex
                                 string Prénom_nom = FormatString.StylePrenom(prenom) + " " + societe.ToUpper();
                                 // The first code on the member's cards is the default. A code
                                 // that, once left-padded to 13 with zeros, starts with "099" takes
-                                // priority. A member with no card returns a database null here and
-                                // cannot be cast.
+                                // priority. A member with no card gets an empty code here.
                                 string NoCarte = codecar[0];
                                 foreach (string s in codecar)
                                     if (s.PadLeft(13, '0').Substring(0, 3) == "099")
@@ -783,7 +785,7 @@ namespace evleNex
                                     line.Append("".PadRight(35));  //Variable Supprimée
                                     line.Append(this._PadRight(codepostal, 9));//Code postal
                                     line.Append(this._PadRight(ville, 35));//Ville
-                                    line.Append("FR");// Pays
+                                    line.Append(this._PadRight(morigine, 2));// Pays
                                     line.Append(this._PadRight(tel1, 20));//Tél1
                                     line.Append(this._PadRight(mail1, 60)); //mail
                                     line.Append(codetransporteur.PadRight(13));//Transport
