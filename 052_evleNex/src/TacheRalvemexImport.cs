@@ -662,7 +662,7 @@ namespace evleNex
 												Instructions.Add(instructionDettail);
 												_LogWriterAdd(
 														LoadPack.StringFormat(
-																"Modele {0} {1} ({2}) [{8}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité demandée de {8} dans le bon {6} de la collection [(COL {7})]",
+																"Modele {0} {1} ({2}) [{9}] transferé du magasin [(MAG {3})] vers [(MAG {4})] quantité transfert {5} pour une quantité demandée de {8} dans le bon {6} de la collection [(COL {7})]",
 																donneTraMaj.Code_Modele.ToUpper(),
 																FormatString.SansChaineVide(donneTraMaj.Niveau1.Style(),
 																										donneTraMaj.Niveau2.Style(),
