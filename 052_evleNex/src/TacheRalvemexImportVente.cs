@@ -637,6 +637,7 @@ namespace evleNex
                                     }
 
                                     // Lecture du mode de règlement
+                                    Boolean     reglementInconnu = false;
                                     SQLDirectReader ReaderReglement = new SQLDirectReader(SqlConnection, String.Format("SELECT no_reglement FROM reglement WHERE lower(type_reg) = '{0}'", typereg.Replace("'", "''")));
                                     ReaderReglement.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
                                     {
@@ -648,9 +649,13 @@ namespace evleNex
                                         {
                                             OutArgs.IsError = true;
                                             OutArgs.Message = LoadPack.StringFormat("Mode de règlement {0} inconnue", typereg);
+                                            reglementInconnu = true;
                                         }
                                     };
                                     ReaderReglement.Execute(CronTraitment);
+
+                                    if (reglementInconnu)
+                                        return;
 
                                     SQLDirectReader ReaderTReglement = new SQLDirectReader(SqlConnection);
                                     ReaderTReglement.RawTraitement += delegate(SQLDirectReader Reader)
