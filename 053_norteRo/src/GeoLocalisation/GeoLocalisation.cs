@@ -62,30 +62,28 @@ namespace norteRo.GeoLocalisation
                 Localisation retLoc;
                 if (overQueryLimitTime != null)
                 {
-                    // The elapsed ticks are read as a date counted from 1 January of year 1, so
-                    // Day starts at 1; Day > 1 means at least one full day has passed. Day wraps
-                    // back to 1 each month, so a gap of about 31 days reads as under a day.
-                    DateTime diff = new DateTime(DateTime.Now.Ticks - ((DateTime)overQueryLimitTime).Ticks);
-                    if (diff.Day > 1)
+                    // The elapsed time is measured as a span; at least one full day must have passed.
+                    TimeSpan diff = DateTime.Now - (DateTime)overQueryLimitTime;
+                    if (diff.TotalDays >= 1)
                         overQueryLimitTime = null;
                     else
                         return new Localisation();
                 }
                 // Builds e.g. "...address=75001+,Paris+France&region=FR&..." where "+" stands for
-                // a space; the parts are not URL-escaped.
+                // a space; the parts are URL-escaped.
                 StringBuilder volquery = new StringBuilder(adresse + "/maps/api/geocode/xml?address=");
                 bool needseparator = false;
                 if (cp != "")
                 {
                     needseparator = true;
-                    volquery.Append(cp + "+");
+                    volquery.Append(Uri.EscapeDataString(cp) + "+");
                 }
                 if (ville != "")
                 {
                     if (needseparator) volquery.Append(",");
-                    volquery.Append(ville + "+");
+                    volquery.Append(Uri.EscapeDataString(ville) + "+");
                 }
-                volquery.Append(nomPays + "&region=" + nomPaysCourt + "&sensor=false&langage=" + nomPaysCourt);
+                volquery.Append(Uri.EscapeDataString(nomPays) + "&region=" + nomPaysCourt + "&sensor=false&langage=" + nomPaysCourt);
 
                 string lookup = LocateQuery(volquery.ToString());
                 // An empty string means every attempt failed, so there is no XML to parse.
