@@ -137,8 +137,8 @@ namespace BaseSetup
         public ParamCPModif()
             : base("Code postal", 1, 7, "code_postal", "Création d'un code postal", "Modification d'un code postal")
         {
-            textBoxCode = Texte(0, 0, "Code postal", "textBoxCode", 1);
-            textBoxVille = Texte(0, 1, "Ville", "textBoxVille");
+            textBoxCode = Texte(0, 0, "Code postal", "textBoxCode", 2);
+            textBoxVille = Texte(0, 1, "Ville", "textBoxVille", 1);
             textBoxLieudit = Texte(0, 2, "Lieu-dit", "textBoxLieudit");
             avPays = Choix(0, 3, "Pays", "avPays", AvRechFile.table.Pays, 3);
             checkBureau = Champ(0, 4, "Bureau", "checkBureau", new CheckBox());

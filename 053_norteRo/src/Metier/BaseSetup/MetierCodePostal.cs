@@ -35,7 +35,7 @@ namespace norteRo.Metier.BaseSetup
         public object GetCodePostalLongitude() { return _CodePostal["lng"]; }
         public string GetCodePostalCodePostal() { return (string)(_CodePostal["code_poste"]); }
         public string GetCodePostalVille() { return (string)(_CodePostal["ville"]); }
-        public long GetCodePostalNoPays() { return (long)(_CodePostal["no_pays"]); }
+        public long GetCodePostalNoPays() { return (long)(_CodePostal["no_pays"] ?? 0L); }
 
         /*#########################################
          ############## SET DONNEES ###############
@@ -68,7 +68,7 @@ namespace norteRo.Metier.BaseSetup
             List<int> ListCode = new List<int>();
 
             if (GetCodePostalVille() == "") { ListCode.Add(1); } // Nom de la ville vide
-            if (GetCodePostalCodePostal() == "") { ListCode.Add(1); } // Nom du code postal vide
+            if (GetCodePostalCodePostal() == "") { ListCode.Add(2); } // Nom du code postal vide
             if (GetCodePostalNoPays() == 0) { ListCode.Add(3); } // pays invalide
             if (IsLatitude() && ((decimal)GetCodePostalLatitude() < -90 || (decimal)GetCodePostalLatitude() > 90)) { ListCode.Add(4); } // latitude Invalide
             if (IsLongitude() && ((decimal)GetCodePostalLongitude() < -180 || (decimal)GetCodePostalLongitude() > 180)) { ListCode.Add(5); } // longitude Invalide
