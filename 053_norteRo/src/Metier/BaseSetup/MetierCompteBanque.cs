@@ -35,7 +35,7 @@ namespace norteRo.Metier.BaseSetup
         public string GetCompteBanqueCodeGuichet() { return (string)(_CompteBanque["codeguichet"]); }
         public string GetCompteBanqueNumeroCompte() { return (string)(_CompteBanque["numerocompte"]); }
         public string GetCompteBanqueCleRib() { return (string)(_CompteBanque["clerib"]); }
-        public long GetCompteBanqueNoBanque() { return (long)(_CompteBanque["no_banque"]); }
+        public long GetCompteBanqueNoBanque() { return (long)(_CompteBanque["no_banque"] ?? 0L); }
 
         /*#########################################
          ############## SET DONNEES ###############
