@@ -120,9 +120,9 @@ namespace norteRo.Metier.BaseSetup
 
         public long GetContactFournisseurNoPays()
         {
-            // Unlike the supplier number, no_pays is cast directly, so a null value here throws
-            // instead of returning 0.
-            return (long)_ContactFournisseur["no_pays"];
+            // Like the supplier number, a null no_pays reads as 0.
+            object Value = _ContactFournisseur["no_pays"];
+            return Value == null ? 0 : (long)Value;
         }
 
         public long GetContactFournisseurNoFournisseur()
@@ -135,7 +135,7 @@ namespace norteRo.Metier.BaseSetup
 
         public long GetContactFournisseurQuarantaine()
         {
-            return (long)_ContactFournisseur["quarantaine"];
+            return (int)_ContactFournisseur["quarantaine"];
         }
         #endregion Get
 
