@@ -69,7 +69,7 @@ namespace norteRo.Metier.BaseSetup
         /// A null brand number reads as 0, which ListCheckData treats as missing.
         /// </summary>
         public long GetContactMarqueNoMarque() { object val = _ContactMarque["no_marque"]; if (val == null) return 0; return (long)val; }
-        public long GetContactMarqueQuarantaine() { return (long)_ContactMarque["quarantaine"]; }
+        public long GetContactMarqueQuarantaine() { return (int)_ContactMarque["quarantaine"]; }
 
         /// <summary>
         /// Null input throws on Trim; callers pass "" to clear a field.
@@ -123,7 +123,7 @@ namespace norteRo.Metier.BaseSetup
         {
             List<int> ListError = new List<int>();
             if (GetContactMarqueNom() == "" && GetContactMarquePrenom() == "") ListError.Add(1);
-            if (GetContactMarqueNoPays() == 0) ListError.Add(2);
+            if (_ContactMarque["no_pays"] == null || GetContactMarqueNoPays() == 0) ListError.Add(2);
             if (_Marque && GetContactMarqueNoMarque() == 0) ListError.Add(3);
             return ListError;
         }
