@@ -412,6 +412,8 @@ namespace norteRo.Metier.BaseSetup{
             TClassTables lien = _CptCompte.GetTables("cpt_liencomptarfs");
             if (lien.Count > 1 || (lien.Count == 0 && Zero == true))
                 return true;
+            if (lien.Count == 0)
+                return false;
             foreach (TClassTable one in (TClassTable)lien)
             {
                 if (one["no_sous_famille"] == null)
