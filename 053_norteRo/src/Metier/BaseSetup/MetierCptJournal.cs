@@ -46,7 +46,7 @@ namespace norteRo.Metier.BaseSetup
 
         public bool IsMagasin() { return  _CptJournal["no_magasin"] != null; }
         public bool IsSociete() { return _CptJournal["no_societe"] != null; }
-        public bool IsCaisse() { return (int)_CptJournal["caisse"] != -1; }
+        public bool IsCaisse() { return _CptJournal["caisse"] != null && (int)_CptJournal["caisse"] != -1; }
 
         public static MetierCptJournal LoadFromMetierCptJournal(ContexteMetier Contexte, string No_Cpt_Journal)
         {
