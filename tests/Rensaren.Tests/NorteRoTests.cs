@@ -115,5 +115,19 @@ namespace Rensaren.Tests
                 Executer(Marques);
             }
         }
+
+        [Fact]
+        public void LabelFormatChangedThroughItsDefinitionIsSavedWithIt()
+        {
+            Contexte Ctx = new Contexte(_Pool);
+            MetierEtiquettes Etiquette = new MetierEtiquettes();
+            Etiquette.SetEtiquettesLibelle("prix");
+            Etiquette.GetEtiquettes().Libelle = "format du prix";
+            Etiquette.Sauvegarde(Ctx);
+
+            // The definition changed in memory is written with the label row.
+            Instruction Ajout = Assert.Single(Ctx.Envoyees, i => i.Table == "etiquette");
+            Assert.Contains("format du prix", ((InsInsertMagic)Ajout).Fields.ValeurChamp("xml_def"));
+        }
     }
 }

@@ -30,10 +30,10 @@ namespace norteRo.Metier.BaseSetup
         {
             TransactionClient = false;
             RepPriorities = DalvaFen.Constantes.RepPriorities.HighPriority;
-            // After saving, xml_def is rewritten from the cached definition if GetEtiquettes was
+            // Before saving, xml_def is rewritten from the cached definition if GetEtiquettes was
             // called; otherwise a null is replaced by the empty string.
-            EvApresSauvegarde +=
-                delegate(Object sender, ContexteMetierNoReturnsEventArgs e)
+            EvAvantSauvegarde +=
+                delegate(Object sender, ContexteMetierEventArgs e)
                 {
                     if (_EtiquettesXmlDef == null)
                     {
@@ -42,7 +42,7 @@ namespace norteRo.Metier.BaseSetup
                     }
                     else
                     {
-                        // This writes into the row after the save event, so the in-memory row
+                        // This writes into the row before the save, so the stored row
                         // reflects the cached definition.
                         _Etiquettes["xml_def"] = ((SerializableXml<Etiquettes>)_EtiquettesXmlDef).ToXml();
                     }
