@@ -232,7 +232,7 @@ namespace norteRo.Metier.BaseSetup
 			{
 				Int64 NoMagasin = NewNoMagasin;
 				// Only numbers not already present as a row get a new row.
-				if (!ListToDelete.Contains(NoMagasin))
+				if (ListToDelete.Add(NoMagasin))
 				{
 					TClassTable Table = TablesMagasins.AddNewClassTable();
 					Table["no_magasin"] = NoMagasin;
@@ -289,7 +289,7 @@ namespace norteRo.Metier.BaseSetup
 			List<int> Result = new List<int>();
 
 			//Le libelle doit être obligatoirement rempli
-			if (GetGroupeMagasinsLibelle() == "")
+			if (String.IsNullOrEmpty(GetGroupeMagasinsLibelle()))
 				Result.Add(1);
 			//Le groupe doit contenir au moins un magasin
 			if (GetMagasinS().Count < 1)
