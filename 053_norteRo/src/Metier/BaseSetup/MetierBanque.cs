@@ -60,11 +60,11 @@ namespace norteRo.Metier.BaseSetup
         }
 
         /// <summary>
-        /// The cast to long throws if the country number is null.
+        /// A null country number reads as 0.
         /// </summary>
         public long GetBanqueNoPays()
         {
-            return (long)_Banque["no_pays"];
+            return (long)(_Banque["no_pays"] ?? 0L);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace norteRo.Metier.BaseSetup
         }
         public long GetFournisseurNoPays()
         {
-            return (long)_Fournisseur["no_pays"];
+            return (long)(_Fournisseur["no_pays"] ?? 0L);
         }
         /// <summary>
         /// Unlike the other value getters, a missing number gives 0 instead of throwing, for

@@ -51,7 +51,7 @@ namespace norteRo.Metier.BaseSetup
         public string GetMarqueMailSC() { return (string)_Marque["mail_sc"]; }
         public string GetMarqueMailSL() { return (string)_Marque["mail_sl"]; }
         public string GetMarqueMailSU() { return (string)_Marque["mail_su"]; }
-        public Int64 GetMarqueNoPays() { return (Int64)_Marque["no_pays"]; }
+        public Int64 GetMarqueNoPays() { return (Int64)(_Marque["no_pays"] ?? 0L); }
         /// <summary>
         /// A brand that has never been saved has no key yet, so it reports 0 instead of failing on
         /// the cast.

@@ -200,8 +200,12 @@ namespace norteRo.Metier.BaseSetup
         /// <returns>Numéro du pays de la société.</returns>
         public long GetSocietesNoPays()
         {
-            // The cast assumes no_pays is never null; ListCheckData depends on this getter.
-            return (long)_Societe["no_pays"];
+            // Null reads as 0; ListCheckData depends on this getter.
+            object oValue = _Societe["no_pays"];
+            if (oValue == null)
+                return 0;
+
+            return (long)oValue;
         }
 
 
