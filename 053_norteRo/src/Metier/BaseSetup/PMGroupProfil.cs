@@ -248,9 +248,12 @@ namespace norteRo.Metier.BaseSetup
 		/// <param name="No_Groupe_Profils">N° groupe profils.</param>
 		public void Delete(long No_Groupe_Profils)
 		{
-			if (_DicGroupeProfils.ContainsKey(No_Groupe_Profils))
+			lock (_Mutex)
 			{
-				Delete(_DicGroupeProfils[No_Groupe_Profils]);
+				if (_DicGroupeProfils.ContainsKey(No_Groupe_Profils))
+				{
+					Delete(_DicGroupeProfils[No_Groupe_Profils]);
+				}
 			}
 		}
 		/// <summary>
@@ -259,18 +262,21 @@ namespace norteRo.Metier.BaseSetup
 		/// <param name="MagicGroupeProfilsComposition">Magic groupe profils.</param>
 		public void Delete(RepGestionBase.Replication.MagicNumber MagicGroupeProfilsComposition)
 		{
-			TClassTable TGroupeProfilsComposition = _Parent.GetTables(_AliasTable)[MagicGroupeProfilsComposition];
-			// A row created in this session is dropped from the dictionary, so adding the group
-			// again creates a new row. A row loaded from storage keeps its entry, so adding it
-			// again restores that row.
-			if (TGroupeProfilsComposition.IsCreation)
+			lock (_Mutex)
 			{
-				if (_DicGroupeProfils.ContainsKey((long)(object)TGroupeProfilsComposition["no_groupe_profils"]))
+				TClassTable TGroupeProfilsComposition = _Parent.GetTables(_AliasTable)[MagicGroupeProfilsComposition];
+				// A row created in this session is dropped from the dictionary, so adding the group
+				// again creates a new row. A row loaded from storage keeps its entry, so adding it
+				// again restores that row.
+				if (TGroupeProfilsComposition.IsCreation)
 				{
-					_DicGroupeProfils.Remove((long)(object)TGroupeProfilsComposition["no_groupe_profils"]);
+					if (_DicGroupeProfils.ContainsKey((long)(object)TGroupeProfilsComposition["no_groupe_profils"]))
+					{
+						_DicGroupeProfils.Remove((long)(object)TGroupeProfilsComposition["no_groupe_profils"]);
+					}
 				}
+				TGroupeProfilsComposition.Delete();
 			}
-			TGroupeProfilsComposition.Delete();
 
 		}
 		/// <summary>
