@@ -243,7 +243,15 @@ namespace norteRo.Metier.Mouvement
         else
           throw new logger.UEG_Exception(logger.ERR_Logger.Errors16777378, new object[] { LoadResources.LoadPack.Translate("La ligne MvtMagasin n'existe pas ou n'est pas compatible") });
       };
-      requete.Execute(ContexteMetier.ProgressTraitment);
+      try
+      {
+        requete.Execute(ContexteMetier.ProgressTraitment);
+      }
+      catch
+      {
+        mvtmagasinFacture.Delete();
+        throw;
+      }
 
       // Only stock issues and customer sales can be invoiced; any other movement type returns
       // null.
@@ -256,6 +264,7 @@ namespace norteRo.Metier.Mouvement
           }
           break;
         default:
+          mvtmagasinFacture.Delete();
           return null;
       }
 
@@ -268,6 +277,7 @@ namespace norteRo.Metier.Mouvement
           }
           break;
         default:
+          mvtmagasinFacture.Delete();
           return null;
       }
 
@@ -304,7 +314,7 @@ namespace norteRo.Metier.Mouvement
     {
       long cpt = 0;
 
-      var requete = new SQLDirectReader(ContexteMetier.Pool, string.Format("SELECT count(*) FROM ligvtefacture WHERE no_ligvtefacture = {0}", No_LigVte));
+      var requete = new SQLDirectReader(ContexteMetier.Pool, string.Format("SELECT count(*) FROM ligvtefacture WHERE no_ligvte = {0}", No_LigVte));
       requete.DatasTraitment += (SQLDirectReader Reader, SQLReaderResult SqlDataResult) =>
       {
         if (SqlDataResult.DataReader.Read())
@@ -339,7 +349,15 @@ namespace norteRo.Metier.Mouvement
         else
           throw new logger.UEG_Exception(logger.ERR_Logger.Errors16777378, new object[] { LoadResources.LoadPack.Translate("La ligne MvtMagasin n'existe pas ou n'est pas compatible") });
       };
-      requete.Execute(ContexteMetier.ProgressTraitment);
+      try
+      {
+        requete.Execute(ContexteMetier.ProgressTraitment);
+      }
+      catch
+      {
+        ligvteFacture.Delete();
+        throw;
+      }
 
       // Records the sale line so DeleteLigVte and a later AddLigVte can find this row by its
       // number.
