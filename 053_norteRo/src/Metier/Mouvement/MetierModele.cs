@@ -407,9 +407,9 @@ namespace norteRo.Metier.Mouvement
 
         public void SetModeleTailleEnAchat(int TailleEnAchat, SystemeMetrique SystemeMetrique, ConvertionMetrique UniteType = null)
         {
-            // Writes go to the column name "tailleenachate", while GetModeleTailleEnAchat reads
-            // "tailleenachat", so a value written here is not the one read back by that getter.
-            _SetTailleEnX("tailleenachate", TailleEnAchat,SystemeMetrique, UniteType);
+            // Writes go to the column "tailleenachat", the same column GetModeleTailleEnAchat
+            // reads, so a value written here is the one read back by that getter.
+            _SetTailleEnX("tailleenachat", TailleEnAchat,SystemeMetrique, UniteType);
         }
         private void _SetTailleEnX(string variable, int TailleEnX, SystemeMetrique SystemeMetrique, ConvertionMetrique UniteType)
         {
