@@ -391,7 +391,7 @@ namespace norteRo.Metier.Mouvement
         /// </summary>
         public PolitiqueDeSaisie GetPolitiqueDefaut()
         {
-            if (IsCreation() && _MvtEnt["politique"] == null)
+            if (IsCreation() && Convert.ToInt32(_MvtEnt["politique"]) == (int)PolitiqueDeSaisie.Aucune)
             {
 
                 switch (GetMvtEntTypeEntConfiguration())
@@ -1156,8 +1156,8 @@ namespace norteRo.Metier.Mouvement
 
 		public void LoadModele(ContexteMetier Contexte, string No_Modele)
 		{
-			// Passing null Data makes the cast in _LoadPartiel throw.
-			LoadPartiel(Contexte,null,
+			// Mode 0 applies no line filter in _LoadPartiel.
+			LoadPartiel(Contexte, new object[] { 0, null },
 			new ChampWhere("modele", string.Format("modele.no_modele = (SELECT no_modele FROM critmod WHERE no_critmod = {0})", _NumeroSQL(No_Modele))));
 		}
 
@@ -1641,7 +1641,7 @@ namespace norteRo.Metier.Mouvement
 		internal TClassTable _libtaille = null;
 		public MagicNumber MagicLibTaille { get { return _libtaille == null ? null : _libtaille.MagicNumber; } }
 		public string libTaille { get { return _libtaille == null ? "" : (string)_libtaille["libelle"]; } }
-		public long NolibTaille { get { return _libtaille == null ? 0 : (long)_libtaille["no_libelle"]; } }
+		public long NolibTaille { get { return _libtaille == null ? 0 : (long)_libtaille["no_libtaille"]; } }
 
 		private readonly MetierMvt _MetierMvt = null;
 
@@ -1668,7 +1668,7 @@ namespace norteRo.Metier.Mouvement
         private void _LectureMvtMagasinTraDirect(ContexteMetier ContexteMetier, long No_MvtMagasin, long No_MvtMagasinLien, TypeRealMvt TypeRealMvt, Dictionary<long, Instructions> DicOperation)
         {
             SQLDirectReader Connexion = null;
-            string Requete = string.Format("SELECT d.no_mvtdet, d.qt_cde, a.no_libtaille, a.no_critmod FROM mvtdet AS d LEFT JOIN mvtlig AS l ON(l.mvtlig = d.mvtlig) LEFT JOIN article AS a On(a.no_article = d.no_article) WHERE l.no_mvtmagasin = {0}", No_MvtMagasin);
+            string Requete = string.Format("SELECT d.no_mvtdet, d.qt_cde, a.no_libtaille, a.no_critmod FROM mvtdet AS d LEFT JOIN mvtlig AS l ON(l.no_mvtlig = d.no_mvtlig) LEFT JOIN article AS a On(a.no_article = d.no_article) WHERE l.no_mvtmagasin IN(SELECT no_mvtmagasin FROM mvtmagasin WHERE no_mvtent = {2} AND no_magasin = {0} AND no_magasinlien = {1})", No_MvtMagasin, No_MvtMagasinLien, GetMvtEntNoMvtEnt());
             Connexion = new SQLDirectReader(ContexteMetier.Pool, Requete);
             Connexion.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
             {
@@ -1684,6 +1684,8 @@ namespace norteRo.Metier.Mouvement
                     // pour l'émetteur et pour le récepteur
                     int q=SqlDataResult.DataReader.GetInt32(1);
                     DicOperation[No_MvtMagasin].Add(new InsUpdateMagic("mvtdet", new UField[] { new UField("qt_mvt",q),new UField("qt_mvtcde",q) }, SqlDataResult.DataReader.GetString(0)));
+                    if (SqlDataResult.DataReader.IsDBNull(2) || SqlDataResult.DataReader.IsDBNull(3))
+                        continue;
                     switch (TypeRealMvt)
                     {
                         case TypeRealMvt.EmissionStock:
@@ -1755,8 +1757,8 @@ namespace norteRo.Metier.Mouvement
                                 {
                                     case PolitiqueDeSaisie.TransfertDirectEmetteurControleRecepteur:
                                     case PolitiqueDeSaisie.TransfertDirect:
-                                        // Passing no_magasin as the header number makes the SQL
-                                        // filter on that value as no_mvtmagasin.
+                                        // The query finds the header from the document, the
+                                        // shop and the linked shop.
                                         MvtMagasin["maj"] = 2;
                                         _LectureMvtMagasinTraDirect(ContexteMetier, (long)MvtMagasin["no_magasin"], (long)MvtMagasin["no_magasinlien"], (TypeRealMvt)MvtMagasin["typeent"], DicOperation);
                                         break;
