@@ -1686,9 +1686,8 @@ namespace norteRo.Metier.Mouvement
 
                     if (_DicNomMagasins.ContainsKey(Id_Magasin))
                     {
-                        // GetTables is called on the collection SoldeMagasins, not on the row
-                        // SoldeMagasin, unlike _GetFiltreMagasin.
-                        TClassTables TClassTable = SoldeMagasins.GetTables("soldeprix");
+                        // GetTables is called on the row SoldeMagasin, as in _GetFiltreMagasin.
+                        TClassTables TClassTable = SoldeMagasin.GetTables("soldeprix");
                         TClassTable.RemoveAll();
                     }
                 }
