@@ -782,8 +782,8 @@ namespace norteRo.StockMini
 
                     // Il faut la trans.
                     CalculPrioReapro calculSav = new CalculPrioReapro();
-                    // SavedPrio only loads the codes. The code-based ranking below is skipped for
-                    // SavedPrio, so its suppliers are not ranked by this method.
+                    // SavedPrio only loads the codes here. The code-based ranking below then ranks
+                    // its suppliers.
                     codes = calculSav.GetCodesReappro(_Environment.Daemon.SqlPool, LoadingTraitment, _No_Critmods, _Environment.UserParams);
                     break;
                 default:
@@ -794,7 +794,7 @@ namespace norteRo.StockMini
             // Seuls ceux appartenant aux magasins prio expéditeurs pour le cas
             // AutoPrio et SavedPrio
 
-            if (_Args.TypePriorite != (int)TypePrio.SavedPrio)
+            if (codes != null)
             {
                 foreach (KeyValuePair<ArticleKey, Dictionary<string, StockArticle>> a in _ArtsSupplyingReappro)
                 {
@@ -1466,8 +1466,8 @@ namespace norteRo.StockMini
                         detailTransfert.PVD = s.PV;
                         detailTransfert.PVC = r.PV;
                         detailTransfert.TaxeD1 = s.Taxe1;
-                        detailTransfert.TaxeD2 = r.Taxe2;
-                        detailTransfert.TaxeC1 = s.Taxe1;
+                        detailTransfert.TaxeD2 = s.Taxe2;
+                        detailTransfert.TaxeC1 = r.Taxe1;
                         detailTransfert.TaxeC2 = r.Taxe2;
 
                         CritMagsIndex cri = new CritMagsIndex(entryART.Key.NoCritmod, entrytrans.Value.Art_Exp.No_Magasin,
