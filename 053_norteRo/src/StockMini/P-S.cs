@@ -567,7 +567,10 @@ namespace norteRo.StockMini
         {
             Instructions inss = new Instructions();
             Field[] fields;
-            foreach (Magasin currMag in _MagasinsE)
+            List<Magasin> allMags = new List<Magasin>(_MagasinsE);
+            foreach (Magasin recMag in _MagasinsR)
+                if (!allMags.Contains(recMag)) allMags.Add(recMag);
+            foreach (Magasin currMag in allMags)
             {
                 if (currMag.PrioriteR_Orig != currMag.PrioriteR || currMag.PrioriteE_Orig != currMag.PrioriteE || currMag.ActifE != currMag.ActifE_Orig || currMag.ActifR != currMag.ActifR_Orig)
                 {
