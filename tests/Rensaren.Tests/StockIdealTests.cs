@@ -108,7 +108,7 @@ namespace Rensaren.Tests
         {
             const long No = 990077001L;
             const string Nettoyage = "DELETE FROM imessage WHERE no_imessage IN (SELECT no_imessage FROM imessage_profil WHERE no_profil = @n); DELETE FROM imessage_profil WHERE no_profil = @n; " +
-                "DELETE FROM alerte_article WHERE no_alerte IN (SELECT no_alerte FROM alerte WHERE libelle = 'alerte du test'); DELETE FROM alerte WHERE libelle = 'alerte du test'; " +
+                "DELETE FROM alerte_article WHERE no_alerte IN (SELECT no_alerte FROM alerte WHERE libelle LIKE 'alerte du test%'); DELETE FROM alerte WHERE libelle LIKE 'alerte du test%'; " +
                 "DELETE FROM detvte WHERE no_detvte = @n; DELETE FROM ligvte WHERE no_ligvte = @n; DELETE FROM entvte WHERE no_entvte = @n; " +
                 "DELETE FROM groupe_profils_composition WHERE no_groupe_profils_composition = @n; DELETE FROM groupe_profils WHERE no_groupe_profils = @n; DELETE FROM profil WHERE no_profil = @n";
             // A profile of the test's own that manages stock alerts, subscribed to the list « Alertes de stock »
@@ -137,19 +137,26 @@ namespace Rensaren.Tests
                         Filtre.Include("Magasin", "16384");
                         Champ<MelnoBex.VButton>(Saisie, "vButtonAjouter").PerformClick();
                         Assert.True(FenetresDeTest.Pump(() => BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM alerte WHERE libelle = 'alerte du test'").ToString() == "1"), "alerte");
+                        // and « Ne pas atteindre un % de ventes par rapport au stock », on the same articles
+                        Champ<MelnoBex.VTextBox>(Saisie, "vTextBoxLibelle").Text = "alerte du test sans ventes";
+                        Champ<ComboBox>(Saisie, "comboBoxType").SelectedIndex = 1;
+                        Assert.True(FenetresDeTest.Pump(() => Champ<MelnoBex.VButton>(Saisie, "vButtonAjouter").CanSelect), "Ajouter");
+                        Champ<MelnoBex.VButton>(Saisie, "vButtonAjouter").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM alerte WHERE libelle = 'alerte du test sans ventes'").ToString() == "1"), "alerte sans ventes");
                         Saisie.Close();
                         Principale.Close();
                     });
 
                     // Entered yesterday; since then 9 of the 8 CH100 S in stock were sold (as the till's day closes them, maj = 2):
-                    // 9 sold > 0.5 x the 17 there were
-                    BaseLocale.Executer(Pool, "UPDATE alerte SET date = current_date - 1 WHERE libelle = 'alerte du test'; " +
+                    // 9 sold > 0.5 x the 17 there were; none of the 7 CH100 M: 0 sold < 0.5 x 7
+                    BaseLocale.Executer(Pool, "UPDATE alerte SET date = current_date - 1 WHERE libelle LIKE 'alerte du test%'; " +
                         "INSERT INTO entvte (no_entvte, no_magasin, date_vte, caisse) VALUES (@n, 16384, current_date, 1); INSERT INTO ligvte (no_ligvte, no_entvte, n_debit, no_vendeur, maj) VALUES (@n, @n, 1, 327680, 2); " +
                         "INSERT INTO detvte (no_detvte, no_ligvte, no_vendeur, no_critmod, no_article, qt_vte, pv, pvt, date_vte, maj) VALUES (@n, @n, 327680, 327680, 327680, 9, 39.90, 359.10, current_date, 2)", "@n", No);
                     // The service's next tick
                     typeof(RepDaemon.RepDaemon).GetMethod("CronCheck", Prive).Invoke(Service.Daemon, new object[] { null });
-                    Func<bool> Envoye = () => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM imessage_profil p INNER JOIN imessage m ON m.no_imessage = p.no_imessage " +
-                        "WHERE p.no_profil = @n AND p.repertoire = 'INBOX' AND m.sujet = 'Alertes de stock' AND m.corps LIKE '%alerte du test%ch100 de taille S%'", "@n", No)) > 0;
+                    Func<string, bool> Recu = Corps => Convert.ToInt32(BaseLocale.Lire(Pool, "SELECT COUNT(*) FROM imessage_profil p INNER JOIN imessage m ON m.no_imessage = p.no_imessage " +
+                        "WHERE p.no_profil = @n AND p.repertoire = 'INBOX' AND m.sujet = 'Alertes de stock' AND m.corps LIKE @c", "@n", No, "@c", Corps)) > 0;
+                    Func<bool> Envoye = () => Recu("%alerte du test'%ch100 de taille S%") && Recu("%alerte du test sans ventes%ch100 de taille M%");
                     for (DateTime Fin = DateTime.Now.AddSeconds(30); !Envoye() && DateTime.Now < Fin; )
                         System.Threading.Thread.Sleep(200);
                     Assert.True(Envoye(), "message");

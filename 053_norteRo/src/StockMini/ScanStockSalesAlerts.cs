@@ -99,10 +99,11 @@ namespace norteRo.StockMini
                                 foreach (KeyValuePair<string, Alerte> kvp in dicoAlertes)
                                 {
                                     string no_alerte = kvp.Key;
+                                    listeAlertes.Clear();
                                     StringBuilder sqlFilter = new StringBuilder();
                                     sqlFilter.Append("SELECT SUM(dv.qt_vte), a.no_article, a.stock, aa.no_alerte_article, m.code_modele, lt.libelle, mag.nom ");
                                     sqlFilter.Append("FROM article AS a ");
-                                    sqlFilter.Append("LEFT JOIN detvte AS dv ON (a.no_article = dv.no_article) ");
+                                    sqlFilter.AppendFormat("LEFT JOIN detvte AS dv ON (a.no_article = dv.no_article AND dv.date_vte > '{0}' AND dv.maj = 2) ", DalvaFen.StringSQL.FormatSQLDate(kvp.Value.date));
                                     sqlFilter.Append("LEFT JOIN critmod AS c ON (a.no_critmod = c.no_critmod) ");
                                     sqlFilter.Append("LEFT JOIN modele AS m ON (c.no_modele = m.no_modele) ");
                                     sqlFilter.AppendFormat("LEFT JOIN alerte_article AS aa ON (a.no_article = aa.no_article AND aa.no_alerte = '{0}') ", kvp.Key.Replace("'", "''"));
@@ -115,9 +116,11 @@ namespace norteRo.StockMini
 
                                     sqlFilter.Append("WHERE (COALESCE(aa.enAlerte, false) = false) ");
                                     // Only sales after the alert's own date with maj = 2 are
-                                    // counted, and only for articles not already flagged enAlerte
-                                    // for this alert.
-                                    sqlFilter.AppendFormat(" AND dv.date_vte > '{0}' AND dv.maj = 2 ", DalvaFen.StringSQL.FormatSQLDate(kvp.Value.date));
+                                    // counted (in the detvte join above; a sales alert needs one of
+                                    // them), and only for articles not already flagged enAlerte for
+                                    // this alert.
+                                    if (kvp.Value.type == TypeAlerte.PourcentVentesStock)
+                                        sqlFilter.Append(" AND dv.no_detvte IS NOT NULL ");
                                     if (Filter.SQLFilter != "")
                                     {
                                         sqlFilter.Append(" AND ");
@@ -126,7 +129,7 @@ namespace norteRo.StockMini
                                     // This GROUP BY only works because the filter text is appended
                                     // after the FROM and joins built above, so any filter
                                     // condition must use the aliases a, dv, c, m, aa, lt and mag.
-                                    sqlFilter.Append("GROUP BY aa.no_alerte, a.no_article, a.stock, aa.no_alerte_article, m.code_modele, lt.libelle, mag.nom");
+                                    sqlFilter.Append(" GROUP BY aa.no_alerte, a.no_article, a.stock, aa.no_alerte_article, m.code_modele, lt.libelle, mag.nom");
 
                                     /*--Gestion de la suppression des Alertes */
                                     /*Des alertes enAlertes qui ne correspondent plus aux filtres */
@@ -140,7 +143,7 @@ namespace norteRo.StockMini
                                     // This query picks the alert_article rows whose article no
                                     // longer passes the alert's filter; those rows are deleted
                                     // before new alerts are raised.
-                                    sqlDel.AppendFormat("WHERE {0}) AND aa.no_alerte = {1}", Filter.SQLFilter, no_alerte);
+                                    sqlDel.AppendFormat("WHERE {0}) AND aa.no_alerte = {1}", Filter.SQLFilter != "" ? Filter.SQLFilter : "true", no_alerte);
 
                                     List<string> noAlerteArtADel = new List<string>();
 
@@ -208,9 +211,9 @@ namespace norteRo.StockMini
                                             // is updated back to enAlerte.
                                             string noAlerteArt = SqlDataResult.DataReader.IsDBNull(3) ? null : SqlDataResult.DataReader.GetString(3);
 
-                                            // champsInsert is shared by every row of this alert,
-                                            // so each row adds another no_article field to the
-                                            // same set.
+                                            // champsInsert is shared by every row of this alert: each
+                                            // row replaces its no_article field, and each insert copies
+                                            // the fields it is given.
                                             champsInsert.Add(new Field("no_article", no_article));
                                             switch (dicoAlertes[no_alerte].type)
                                             {
@@ -254,9 +257,8 @@ namespace norteRo.StockMini
                                     reader.Execute(_Traitment);
 
                                     // The mail is sent only when this alert queued at least one
-                                    // instruction. listeAlertes is never cleared between alerts,
-                                    // so each mail also repeats the lines from the earlier alerts
-                                    // in this pass.
+                                    // instruction. listeAlertes is cleared for each alert, so each
+                                    // mail lists only the lines of this alert.
                                     if (instructionsAlertes.Count > 0)
                                     {
                                         Operation myOp2 = new Operation();
