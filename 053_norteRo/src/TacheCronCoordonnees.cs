@@ -55,11 +55,12 @@ namespace norteRo
                     ville.no_code_postal = SqlDataResult.DataReader.GetString(0);
                     ville.code_postal = SqlDataResult.DataReader.GetString(1);
                     ville.ville = SqlDataResult.DataReader.GetString(2);
-                    ville.pays = SqlDataResult.DataReader.GetString(3);
-                    string iso = SqlDataResult.DataReader.GetString(4);
+                    ville.pays = SqlDataResult.DataReader.IsDBNull(3) ? "" : SqlDataResult.DataReader.GetString(3);
+                    string iso = SqlDataResult.DataReader.IsDBNull(4) ? null : SqlDataResult.DataReader.GetString(4);
                     // Keeps only the last two characters of the ISO code as the region and
                     // language; the code must have at least two characters or Substring throws.
-                    ville.isoPays = iso.Substring(iso.Length - 2, 2);
+                    if (iso != null)
+                        ville.isoPays = iso.Substring(iso.Length - 2, 2);
                     villes.Add(ville);
                 }
             };
@@ -92,12 +93,12 @@ namespace norteRo
             // Removes the trailing ", "; when nothing was located this cuts the end of the header
             // text instead.
             log.Add(display.Remove(display.Length - 2, 2).ToString(), Typeligne.Information);
-            // The log is written only together with updates; if no town was located, the logged
-            // failures are not saved.
-            if (listIns.Count > 0)
+            // The log is written whenever towns were processed, together with any updates.
+            if (villes.Count > 0)
             { //Sauvegarde
                 Operation operation = new Operation();
-                operation.Instructions.Add(listIns);
+                if (listIns.Count > 0)
+                    operation.Instructions.Add(listIns);
                 operation.Instructions.Add(log.InstructionsWrite());
                 operation.TraitementOperation(CronTraitment, this.Environment, SqlConnection);
 
