@@ -263,7 +263,15 @@ namespace piu_Gueltes
                 dup._DateFin = DateReconduction;
                 dup._FiltreXML = this._FiltreXML;
                 dup._LibellePlan = GetNewLibelle(this._LibellePlan);
-                dup._ListPaliers = this._ListPaliers;
+                dup._ListPaliers = new List<Palier>();
+                foreach (Palier pal in this._ListPaliers)
+                {
+                    if (pal.Deleted) continue;
+                    Palier copie = new Palier((int)pal.Valeur);
+                    copie.Gain = pal.Gain;
+                    copie.NoPalier = "";
+                    dup._ListPaliers.Add(copie);
+                }
                 dup._TypeDeclencheur = this._TypeDeclencheur;
                 dup._TypeGain = this._TypeGain;
 
@@ -430,13 +438,13 @@ namespace piu_Gueltes
                     StringBuilder qry = new StringBuilder();
                     // This "average basket" divides total price by total quantity over the same
                     // tables and conditions as the sales query. For example, 300 over 6 items
-                    // gives 50. The scalar is cast straight to decimal in the next steps.
-                    qry.AppendFormat("SELECT SUM(d.pvt)/SUM(d.qt_vte) FROM {0} WHERE {1}", GetBaseTables(workEnv), workEnv.ConditionQuery);
+                    // gives 50. With no sales or no quantity, the average is taken as 0.
+                    qry.AppendFormat("SELECT SUM(d.pvt)/NULLIF(SUM(d.qt_vte), 0) FROM {0} WHERE {1}", GetBaseTables(workEnv), workEnv.ConditionQuery);
 
                     SQLDirectReader getPM = new SQLDirectReader(SqlPool, qry.ToString());
                     getPM.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(SQLDirectReader.ReadScalarDataTraitment);
                     getPM.Execute(Source);
-                    workEnv.PanierMoyen = (decimal)getPM.ContextReturnData;
+                    workEnv.PanierMoyen = (getPM.ContextReturnData == null || getPM.ContextReturnData is DBNull) ? 0 : (decimal)getPM.ContextReturnData;
                     break;
                 #endregion
 
@@ -646,12 +654,13 @@ namespace piu_Gueltes
                         {
                             case BeneficiaireGueltes.Vendeur:
                             case BeneficiaireGueltes.Magasin:
-                                // Objectives are looked up by the beneficiary number itself, so
-                                // store numbers and seller numbers are both used as keys of the
-                                // same dictionary.
-                                if (workEnv.GetObjectifs(no_benef) != 0)
+                                // Objectives are keyed by seller. A store's objective is the
+                                // sum of the objectives of its sellers.
+                                decimal objectif = workEnv.GetTypeBeneficiaire() == BeneficiaireGueltes.Magasin
+                                    ? GetObjectifsVendeursDuMagasin(workEnv, no_benef) : workEnv.GetObjectifs(no_benef);
+                                if (objectif != 0)
                                 {
-                                    decimal baseTrue = CA_marchandiseGueltee * 100 / workEnv.GetObjectifs(no_benef);
+                                    decimal baseTrue = CA_marchandiseGueltee * 100 / objectif;
                                     workEnv.Results.AddGain(no_benef, GetGain(no_ligvte, dateDebit, baseTrue, CA_marchandiseGueltee,
                                                                             Marge_marchandiseGueltee, false), false);
                                 }
@@ -685,6 +694,14 @@ namespace piu_Gueltes
                                 workEnv.Results.GetTotalGainsCA(no_benef), workEnv.Results.GetTotalGainsMarge(no_benef), true));
                     break;
             }
+        }
+
+        private decimal GetObjectifsVendeursDuMagasin(WorkEnv workEnv, string noMagasin)
+        {
+            decimal total = 0;
+            foreach (InfosVendeur v in workEnv.Vendeurs)
+                if (v.Magasin != null && v.Magasin.NoMagasin == noMagasin) total += workEnv.GetObjectifs(v.NoVendeur);
+            return total;
         }
 
         private GuelteResults.DetailGain GetGain(object no_ligvte, DateTime date, decimal valeur, decimal CAMarchandiseGueltee,
@@ -1143,7 +1160,7 @@ namespace piu_Gueltes
                                         HarmonizeBase(ligne.Base), HarmonizeGain(ligne.Recompense, true));
                         }
                     }
-                    else donnees.AddData(magasin.ToString(UserParams), results.GetGain(magasin.NoMagasin).Gain);
+                    else donnees.AddData(magasin.ToString(UserParams), HarmonizeGain(results.GetGain(magasin.NoMagasin).Gain, true));
                 }
             }
         }

@@ -26,6 +26,17 @@ namespace Rensaren.Tests
         {
             Assert.Equal("", ProcedureFormatageGueltes.PTypeDeclencheurGuelte(Parametre.CurrentUser.Params, "CAVente"));
         }
+
+        [Fact]
+        public void RenewingASavedPlanGivesTheCopyNewTiersAndLeavesThePlansOwn()
+        {
+            ManageGuelte Plan = new ManageGuelte(Parametre.CurrentUser.Params) { NoPlanGuelte = "16384", LibellePlan = "Plan" };
+            Plan.ListPaliers.Add(new Palier(1) { NoPalier = "16384", Gain = 5 });
+            RepGestionBase.Replication.Instruction Copie = Plan.DuplicatePlanGueltes(null, new DateTime(2026, 12, 31));
+            // The copy is a new plan whose tier is inserted, not the plan's tier 16384 updated
+            Assert.IsType<RepGestionBase.Replication.InstructionInsert>(Copie);
+            Assert.IsType<RepGestionBase.Replication.InstructionInsert>(Assert.Single(Copie.Instructions));
+        }
     }
 }
 
