@@ -423,9 +423,9 @@ namespace sydaZo.Bons
 
 			// Uses _LastCde, because by the time a total line renders, ControlDataLine has already
 			// moved _CurrentCde on to the next order.
-			Position += SubLineTotal(Position, Simulate, LoadPack.Translate("Frais de port"), _LastCde.TotalFraisDePortTTC);
-			Position += SubLineTotal(Position, Simulate, LoadPack.Translate("Total général TTC"), _LastCde.TotalGeneralTTC);
-			Position += SubLineTotal(Position, Simulate, LoadPack.Translate("Dont taxes"), _LastCde.TotalTVA);
+			Position += SubLineTotal(Position, Simulate, LoadPack.Translate(ReportDataSet.RenderCulture, "Frais de port"), _LastCde.TotalFraisDePortTTC);
+			Position += SubLineTotal(Position, Simulate, LoadPack.Translate(ReportDataSet.RenderCulture, "Total général TTC"), _LastCde.TotalGeneralTTC);
+			Position += SubLineTotal(Position, Simulate, LoadPack.Translate(ReportDataSet.RenderCulture, "Dont taxes"), _LastCde.TotalTVA);
 			return Position - oldPos;
 		}
 		/// <summary>

@@ -150,7 +150,7 @@ namespace sydaZo.Bons
                     ExpesiteurTag, FontTitle, Styles.Headers.BrushForeground,
                     new XRect(PageBounds.Left, PageBounds.Top, W, CustSizeP1.Height), SF);
                 AdvancedDrawString(Styles, Renderer,
-                    LoadPack.Translate("Destinataire :"), FontTitle, Styles.Headers.BrushForeground,
+                    LoadPack.Translate(this.RenderCulture, "Destinataire :"), FontTitle, Styles.Headers.BrushForeground,
                     new XRect(PageBounds.Right - W, PageBounds.Top, W, CustSizeP1.Height), SF);
             }
             Count += CustSizeP1.Height + Styles.VConvSpace;
@@ -255,7 +255,7 @@ namespace sydaZo.Bons
             }
 
             Position += SubLineTotal(Position, Simulate,
-                 LoadPack.Translate("Frais de port"), _CurrentColis.Commande.TotalFraisDePortTTC);
+                 LoadPack.Translate(ReportDataSet.RenderCulture, "Frais de port"), _CurrentColis.Commande.TotalFraisDePortTTC);
             return Position - allSize;
         }
         /// <summary>
