@@ -202,7 +202,7 @@ namespace sydaZo.Bons
 				// Both labels are drawn at PageBounds.Top, not at Position, so this block overlaps
 				// the top of the page, alongside the base header.
 				AdvancedDrawString(Styles, Renderer, tag, fDescSec, Styles.Headers.BrushForeground, new XRect(PageBounds.Left, PageBounds.Top, blockwidth, szlib.Height), AlignLeft);
-				AdvancedDrawString(Styles, Renderer, LoadPack.Translate("A livrer à :"), fDescSec, Styles.Headers.BrushForeground, new XRect(PageBounds.Right - blockwidth, PageBounds.Top, blockwidth, szlib.Height), AlignLeft);
+				AdvancedDrawString(Styles, Renderer, LoadPack.Translate(RenderCulture, "A livrer à :"), fDescSec, Styles.Headers.BrushForeground, new XRect(PageBounds.Right - blockwidth, PageBounds.Top, blockwidth, szlib.Height), AlignLeft);
 			}
 
 			hdecal += szlib.Height + Styles.VConvSpace;
@@ -350,9 +350,9 @@ namespace sydaZo.Bons
 				c.SetVisibility(c.DataUID, true);
 			}
 
-			// Uses _CurrentCde, which by now may already be the next order when this total closes
-			// the previous one, because ControlDataLine switches orders before the total renders.
-			Position += SubLineTotal(Position, Simulate, LoadPack.Translate("Frais de port"), _CurrentCde.TotalFraisDePortTTC);
+			// Uses the order of the group line this total closes, since ControlDataLine may already
+			// have switched _CurrentCde to the next order before the total renders.
+			Position += SubLineTotal(Position, Simulate, LoadPack.Translate(ReportDataSet.RenderCulture, "Frais de port"), _bons.FindCde(_LastTotal.Key).TotalFraisDePortTTC);
 			return Position - oldPos;
 		}
 		/// <summary>
