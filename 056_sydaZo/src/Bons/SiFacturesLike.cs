@@ -68,7 +68,7 @@ namespace sydaZo.Bons
                         // is always hidden.
                         case DalvaFen.TypeCdeClient.Facture:
                             facture.FactureTypeName = LoadResources.LoadPack.Translate("Commande n°{0}");
-                            facture.FactureMonnaieDescription = LoadResources.LoadPack.Translate("Cette commande est éditée en {0})");
+                            facture.FactureMonnaieDescription = LoadResources.LoadPack.Translate("Cette commande est éditée en {0}");
                             facture.ExiDateShow = EditionsSpec.Facture.Facture.ExiDateVisibility.Never;
                             break;
 
