@@ -492,10 +492,9 @@ namespace sydaZo.GestionCdes
 
         private decimal _AddFraisDePort(SQLDirectReader Reader, ParamsControl.IParamsValues UserParams)
         {
-            // The charge line is skipped only when the order has no shipping charge and the
-            // carrier has a sub-family. A zero charge with no carrier sub-family still gets a
-            // line.
-            if (Commande.TotalFraisDePortTTC == 0 && Transporteur != null && Transporteur.NoSousFamille != null && Transporteur.NoSousFamille != "") return 0;
+            // The charge line is skipped when the order has no shipping charge or the carrier has
+            // no sub-family.
+            if (Commande.TotalFraisDePortTTC == 0 || Transporteur == null || Transporteur.NoSousFamille == null || Transporteur.NoSousFamille == "") return 0;
 
             TDetVte Vte = new TDetVte();
             _Debit.DetVtes.Add(Vte);
@@ -599,11 +598,9 @@ namespace sydaZo.GestionCdes
 
             if (!PasDeFdp)
             {
-                _AddFraisDePort(Reader, UserParams);
-                // The order's full shipping total is added to the payment amount. The value
-                // returned by _AddFraisDePort is ignored here, including when it returns 0 without
-                // adding a line.
-                MntDebit += Commande.TotalFraisDePortTTC;
+                // The order's full shipping total is added to the payment amount only when a charge
+                // line was added, so the payment matches the sale's lines.
+                if (_AddFraisDePort(Reader, UserParams) != 0) MntDebit += Commande.TotalFraisDePortTTC;
             }
 
             TModReg Reg = new TModReg();
