@@ -511,6 +511,7 @@ namespace sydaZo.GestionCdes
 			}
 			foreach (RepEMail MailToSend in GetMailsToSend())
 				Context.EnqueueWork(MailToSend);
+			lock (_Mails) { _Mails.Clear(); }
 			return Nreturn;
 		}
 
@@ -691,9 +692,12 @@ namespace sydaZo.GestionCdes
 					Fields.Add(new Field("date_annulation", "%nil%"));
 			InstructionUpdate InstrEntC = new InstructionUpdate("si_entcdecli", Fields, _NoCdeClient);
 			InstrMod.Add(InstrEntC);
-			// The order counts as modified when the header changed or any line changed; only then
-			// may the customer get a change mail.
-			bool Modified = InstrEntC.Instructions.Count > 0;
+			// The order counts as modified when the customer's part of the header (addresses,
+			// carrier, text, amounts) or any line changed; only then may the customer get a change
+			// mail. State, profile and FIAnet changes have their own mails or stay internal.
+			bool Modified = (_OriginData.NoAdresseLivraison != _CurrentData.NoAdresseLivraison) || (_CurrentData.NoAdresseFacturation != _OriginData.NoAdresseFacturation)
+				|| (_CurrentData.NoTransporteur != _OriginData.NoTransporteur) || (_CurrentData.Texte != _OriginData.Texte) || (_CurrentData.TotalFraisDePortTTC != _OriginData.TotalFraisDePortTTC)
+				|| (_CurrentData.TotalTTC != _OriginData.TotalTTC) || (_CurrentData.TotalRemise != _OriginData.TotalRemise);
 			foreach (LigneCommandeClient Ligne in _LignesCommande.Values)
 			{
 				Instructions InstrLigne = Ligne.Sauvegarde(No_Magasin);
@@ -765,9 +769,17 @@ namespace sydaZo.GestionCdes
 					BonsPreparation Bons = new BonsPreparation(UserParams,this);
 					PrintableFormater Format = (PrintableFormater)Bons.Build(SqlConnectionPool,SaveTraitment,LoadPack.CurrentCulture);
 					string TmpFile = Path.GetTempFileName();
-					PDF Rdr = new PDF(Format);
-					Bons.OnCreateTraitment(SaveTraitment);
-					Rdr.Render(SaveTraitment,UserParams,TmpFile);
+					try
+					{
+						PDF Rdr = new PDF(Format);
+						Bons.OnCreateTraitment(SaveTraitment);
+						Rdr.Render(SaveTraitment,UserParams,TmpFile);
+					}
+					catch
+					{
+						File.Delete(TmpFile);
+						throw;
+					}
 					NewMsg.AddAttachment(new MetierMsgAttachement[] 
 						{ MetierMsgAttachement.CreateFromFile(TmpFile,LoadPack.Translate("Bon de préparation") + ".pdf", true) });
 					EqTxt = "<p>" + LoadPack.StringFormat("Le bon de préparation associé à cette commande a été joint à ce message.") + "</p>";
@@ -1016,6 +1028,8 @@ namespace sydaZo.GestionCdes
 		public void LoadBarCodes(TemplateObjet.ProgressTraitment LoadingTraitment, RepGestionSQL.ISqlConnectionsPool SqlPool)
 		{
 			IDbConnection SqlConnection = SqlPool.GetConnection(LoadingTraitment);
+			try
+			{
 			StringBuilder Fields = new StringBuilder();
 			Fields.Append("SELECT c.code, cc.no_libtaille, cc.no_critmod FROM code AS c LEFT JOIN critcode AS cc ON (cc.no_code = c.no_code) ");
 			// With no lines the IN list is empty.
@@ -1042,6 +1056,11 @@ namespace sydaZo.GestionCdes
 					}
 				};
 			ReaderCodes.Execute(LoadingTraitment);
+			}
+			finally
+			{
+				SqlPool.Delock(SqlConnection);
+			}
 		}
 		
 		/// <summary>
@@ -2137,7 +2156,7 @@ namespace sydaZo.GestionCdes
 					TModReg NewModReg = new TModReg();
 
 					NewModReg.No_LigVte = LigVte.No_Interne;
-					NewModReg.Date_Reg = NewModReg.Date_Reg;
+					NewModReg.Date_Reg = CurReg.DateReg;
 					NewModReg.Rg = CurReg.Montant;
 					NewModReg.ValeurDevise = CurReg.ValeurDevise;
 					NewModReg.TransacId = CurReg.TransacID;
