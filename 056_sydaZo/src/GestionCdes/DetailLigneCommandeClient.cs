@@ -200,7 +200,7 @@ namespace sydaZo.GestionCdes
             new Replication.Field("qte_annul", _CurrentData.Qte_annul),
             new Replication.Field("taxe1", _CurrentData.Args.Taxe1),
             new Replication.Field("taxe2", _CurrentData.Args.Taxe2),
-            new Replication.Field("date_pre", _CurrentData.Args.Date_Pre),
+            _CurrentData.Args.Date_Pre != DateTime.MinValue ? new Replication.Field("date_pre", _CurrentData.Args.Date_Pre) : new Replication.Field("date_pre", "%nil%"),
             new Replication.Field("statutvte", (Int32)_CurrentData.Args.StatutVte)
             );
 
