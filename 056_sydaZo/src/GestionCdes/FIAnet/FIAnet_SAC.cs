@@ -104,8 +104,8 @@ namespace sydaZo.GestionCdes.FIAnet
                 strBOURL = _FIAnetBackOfficeURL_Test;
 
             // The last placeholder is kept as a literal "{0}" so the caller can insert the order
-            // reference later. The login and password end up in the URL without escaping.
-            return string.Format(strBOURL, _FIAnet_SiteId, _FIAnet_Log, _FIAnet_Pwd, "{0}");
+            // reference later. The login and password are escaped for the URL.
+            return string.Format(strBOURL, _FIAnet_SiteId, Uri.EscapeDataString(_FIAnet_Log), Uri.EscapeDataString(_FIAnet_Pwd), "{0}");
         }
 
         public static bool Process(ProgressTraitment SubmitTraitment, RepEnvironment RepEnv, params ConfigSiteInternet[] Sites)
