@@ -231,7 +231,8 @@ namespace sydaZo.GestionFP
                     foreach (Palier P in Other._PaliersTries)
                     {
                         Palier _newPalier = P; // Pour éviter de se prendre la tête avec Sonarlint dans la prochaine boucle
-                        ConfigurationPalier(_newPalier.MontantPalier, _newPalier.Valeur);
+                        if (!_newPalier.Zombie)
+                            ConfigurationPalier(_newPalier.MontantPalier, _newPalier.Valeur);
                     }
                 }
             }
@@ -331,6 +332,16 @@ namespace sydaZo.GestionFP
             lock (_PaliersTries)
             {
                 Palier P = _Paliers[MontantPalier];
+                // The target start amount is already held: a live tier is left untouched, a zombie
+                // one is revived with this tier's fee and this tier is dropped in its place.
+                if (NewMontantPalier != MontantPalier && _Paliers.ContainsKey(NewMontantPalier))
+                {
+                    if (!_Paliers[NewMontantPalier].Zombie)
+                        return;
+                    ConfigurationPalier(NewMontantPalier, P.Valeur);
+                    DropPalier(MontantPalier);
+                    return;
+                }
                 // On supprime le palier pour mettre à jour la collection liée dans tous les cas. Rappel Dictionary ne peut pas changer une clef et _PaliersTries est trié.
                 _Paliers.Remove(MontantPalier);
                 _PaliersTries.Remove(P);
