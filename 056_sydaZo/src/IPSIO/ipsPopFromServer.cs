@@ -127,16 +127,19 @@ namespace sydaZo.IPSIO
         {
             _Ended = true;
         
-            if (_Thread == null)
+            Thread t = _Thread;
+            if (t == null)
                 return;
         
             WebClient wc = _WebClient;
             if (wc != null)
             {
                 _WebClient = null;
+                wc.CancelAsync();
+                wc.Dispose();
             }
             
-            _Thread.Join();
+            t.Join();
         }
 
         void _Listen(string ConfirmTag)
