@@ -419,7 +419,8 @@ namespace sydaZo.IPSIO.ipsPushers
                         if (!UpdatedIds.Contains(demandedId))
                             if (!notFound.Contains(demandedId)) notFound.Add(demandedId);
                     }
-                    throw new Exception(LoadPack.StringFormat("Les éléments de {0} suivants ont été demandés par le site mais restent introuvables ou inéligibles à l'envoi : {1}", HumanName.ToLower(), StringSQL.GenerationIN(notFound)));
+                    if (notFound.Count > 0)
+                        throw new Exception(LoadPack.StringFormat("Les éléments de {0} suivants ont été demandés par le site mais restent introuvables ou inéligibles à l'envoi : {1}", HumanName.ToLower(), StringSQL.GenerationIN(notFound)));
 
                 }
             }
