@@ -56,7 +56,7 @@ namespace sydaZo.IPSIO.ipsPushers
         StringToComplete.Append(" AND ");
       }
 
-      StringToComplete.Append("((m.no_membre IS NULL AND ) OR (m.no_membre IS NOT NULL AND m.mail <> ''))");
+      StringToComplete.Append("((m.no_membre IS NULL) OR (m.no_membre IS NOT NULL AND m.mail <> ''))");
 
       return true;
     }
