@@ -50,8 +50,8 @@ namespace sydaZo.IPSIO.ipsPushers
 
     protected override void DeleteDetector(StringBuilder StringToComplete, ipsSite Config)
     {
-      // A grid counts as deleted when its carrier is quarantined.
-      StringToComplete.Append("(tr.quarantaine = 0)");
+      // A grid counts as deleted when it or its carrier is quarantined.
+      StringToComplete.Append("(tr.quarantaine = 0 AND t.quarantaine = 0)");
     }
 
   }
