@@ -216,8 +216,13 @@ namespace sydaZo
             {
                 if (_EndResult == null)
                 {
-                    _StringData.Write("</revision></revisions>");
-                    _DebugTXT.Append("</revision></revisions>");
+                    if (_CurrentRevision >= 0)
+                    {
+                        _StringData.Write("</revision>");
+                        _DebugTXT.Append("</revision>");
+                    }
+                    _StringData.Write("</revisions>");
+                    _DebugTXT.Append("</revisions>");
 
                     _StringData.Close();
 
