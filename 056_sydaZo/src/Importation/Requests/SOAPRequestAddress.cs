@@ -54,7 +54,6 @@ namespace sydaZo.Importation.Requests
              string no_adresse_famille = "";
 
 			// recherche adresse famille pour verifier s'il ne tente pas de supprimer un adresse famille
-			if (!Delete)
 			{
 				if (NoMembre == "")
 					SqlReader = new SQLDirectReader(Context.Pool, String.Format("SELECT m.no_membre, f.no_adresses FROM membre AS m LEFT JOIN familleclient AS f ON (f.no_familleclient = m.no_familleclient) WHERE m.mail = '{0}' AND m.motdepasse <> ''", StringSQL.AddSlash(EmailMembre.ToLower())));
@@ -74,7 +73,7 @@ namespace sydaZo.Importation.Requests
 				};
 				SqlReader.Execute(Context.ProgressTraitment);
 
-				if (NoMembre == "" || NoMembre == null)
+				if (!Delete && (NoMembre == "" || NoMembre == null))
 					throw new SOAPException(LoadPack.Translate("Le client concerné par ce changement ou création d'adresse n'a pas été trouvé, ni par son numéro, ni par son email !"));
 			}
 
@@ -172,7 +171,7 @@ namespace sydaZo.Importation.Requests
                 ins.Add(adresse.InstructionWrite());
 
                 // si nouvelle adresse, besoin de remplacer les clés de relations
-                if (createAddress && IsFromPush)
+                if (createAddress && IsFromPush && NoAdresse != "")
                     ScanAndReplace(ins, "adresses", "no_adresses", NoAdresse);
             }
             else
