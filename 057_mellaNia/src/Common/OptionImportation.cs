@@ -438,7 +438,8 @@ namespace mellaNia.Common
             {
                 foreach (InfoFiltreSupp OneS in Supprimers)
                 {
-                    Champ = Champ.Replace(OneS.Filtre, "");
+                    if (!string.IsNullOrEmpty(OneS.Filtre))
+                        Champ = Champ.Replace(OneS.Filtre, "");
                 }
             }
 
