@@ -92,8 +92,9 @@ namespace mellaNia.EDI.Block
         /// </summary>
         public string FiltreService(string Donnees, int Max)
         {
-            // The release character itself is not escaped, so a '?' in the data reaches the output
-            // unchanged.
+            // The release character itself is escaped first, so a '?' in the data is doubled in the
+            // output.
+            Donnees = Donnees.Replace(Jokere.ToString(), Jokere.ToString() + Jokere);
             Donnees = Donnees.Replace(FinSegment.ToString(), Jokere.ToString() + FinSegment);
             Donnees = Donnees.Replace(Separateur.ToString(), Jokere.ToString() + Separateur);
             Donnees = Donnees.Replace(SerparateurInterne.ToString(), Jokere.ToString() + SerparateurInterne);
@@ -103,9 +104,23 @@ namespace mellaNia.EDI.Block
 	        if(Donnees.Length > 0 && Donnees[0] == '-')
 		        Max++;
 
-            // Cutting happens after escaping, so it may split a '?' from the character it escapes;
-            // "ab?+cd" at Max 3 yields "ab?".
-            return Donnees.Substring(0, Math.Min(Max, Donnees.Length));
+            // Cutting happens after escaping; a '?' split from the character it escapes is dropped,
+            // so "ab?+cd" at Max 3 yields "ab".
+            string Resultat = Donnees.Substring(0, Math.Min(Max, Donnees.Length));
+            if((Resultat.Length - Resultat.TrimEnd(Jokere).Length) % 2 == 1)
+                Resultat = Resultat.Substring(0, Resultat.Length - 1);
+            return Resultat;
+        }
+
+        /// <summary>
+        /// Trims the trailing separators, but keeps a separator escaped by the release character.
+        /// </summary>
+        public string TrimEndService(string Donnees, params char[] Separateurs)
+        {
+            string Resultat = Donnees.TrimEnd(Separateurs);
+            if(Resultat.Length < Donnees.Length && (Resultat.Length - Resultat.TrimEnd(Jokere).Length) % 2 == 1)
+                Resultat = Donnees.Substring(0, Resultat.Length + 1);
+            return Resultat;
         }
 
         /// <summary>
