@@ -30,7 +30,7 @@ namespace mellaNia.EDI.Block
 
 			// Trimming removes only trailing separators, so empty components in the middle keep
 			// their place.
-			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+			return UNA.TrimEndService(sb.ToString(), UNA.SerparateurInterne);
 		}
 	}
 }
