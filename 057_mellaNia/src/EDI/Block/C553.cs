@@ -46,7 +46,7 @@ namespace mellaNia.EDI.Block
 
             // Empty trailing components are dropped here; the caller trims again, so an empty C553
             // followed by an empty relation leaves nothing.
-            return B.ToString().TrimEnd(UNA.Separateur, UNA.SerparateurInterne);
+            return UNA.TrimEndService(B.ToString(), UNA.SerparateurInterne);
         }
     }
 }
