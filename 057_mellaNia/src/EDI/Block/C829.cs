@@ -29,8 +29,8 @@ namespace mellaNia.EDI.Block
             B.Append(UNA.SerparateurInterne);
             B.Append(UNA.FiltreService(NumeroDeLigneC829, 6));
 
-            // With both fields empty this returns an empty string, since the lone '+' is trimmed.
-            return B.ToString().TrimEnd(UNA.Separateur, UNA.SerparateurInterne);
+            // With both fields empty this returns the lone '+', keeping the element position.
+            return UNA.TrimEndService(B.ToString(), UNA.SerparateurInterne);
         }
     }
 }
