@@ -28,10 +28,11 @@ namespace mellaNia.EDI.Block
 
         new public void AddRange(IEnumerable<T> Donnees)
         {
-            base.AddRange(Donnees);
-            // Donnees is enumerated twice, so a one-shot sequence would be added without getting
-            // its separators.
-            foreach (T Donnee in Donnees)
+            List<T> Liste = new List<T>(Donnees);
+            base.AddRange(Liste);
+            // Donnees is enumerated once, so the stored items are the ones that get
+            // their separators.
+            foreach (T Donnee in Liste)
                 Donnee.SetUNA(_UNA);
         }
 
@@ -43,8 +44,9 @@ namespace mellaNia.EDI.Block
 
         new public void InsertRange(int Index, IEnumerable<T> Items)
         {
-            base.InsertRange(Index, Items);
-            foreach (T Item in Items)
+            List<T> Liste = new List<T>(Items);
+            base.InsertRange(Index, Liste);
+            foreach (T Item in Liste)
                 Item.SetUNA(_UNA);
         }
     }
