@@ -38,7 +38,7 @@ namespace mellaNia.EDI.Block
 
             // Trailing empty elements are trimmed before the terminator, so a BGM with only C002
             // ends right after it.
-            return sb.ToString().TrimEnd(new char[] { _UNA.Separateur, _UNA.SerparateurInterne }) + _UNA.FinSegment;
+            return _UNA.TrimEndService(sb.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace mellaNia.EDI.Block
 			sb.Append(UNA.SerparateurInterne);
 			sb.Append(UNA.FiltreService(RueEtNumeroOuBoitePostale3, 35));
 
-			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+			return UNA.TrimEndService(sb.ToString(), UNA.SerparateurInterne);
 		}
 	}
 }

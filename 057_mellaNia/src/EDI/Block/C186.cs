@@ -25,7 +25,7 @@ namespace mellaNia.EDI.Block
 			sb.Append(UNA.SerparateurInterne);
 			sb.Append(UNA.FiltreService(QualifiantDeLUniteDeMesure, 3));
 
-			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+			return UNA.TrimEndService(sb.ToString(), UNA.SerparateurInterne);
 		}
 	}
 }

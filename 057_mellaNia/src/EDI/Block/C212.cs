@@ -13,7 +13,7 @@ namespace mellaNia.EDI.Block
 
 		/// <summary>
 		/// Item code of 35 characters, then three 3-character qualifiers. An all-empty element
-		/// trims down to nothing.
+		/// trims down to its leading separator.
 		/// </summary>
 		public string WriteEDI(UNA UNA)
 		{
@@ -28,7 +28,7 @@ namespace mellaNia.EDI.Block
 			sb.Append(UNA.SerparateurInterne);
 			sb.Append(UNA.FiltreService(OrganismeResponsableDeLaListeDeCodes, 3));
 
-			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+			return UNA.TrimEndService(sb.ToString(), UNA.SerparateurInterne);
 		}
 	}
 }

@@ -39,7 +39,7 @@ namespace mellaNia.EDI.Block
 
             // Trailing separators are removed, so empty final components vanish; "+137:20240101"
             // with no format code ends there instead of with a dangling ':'.
-            return B.ToString().TrimEnd(UNA.Separateur, UNA.SerparateurInterne);
+            return UNA.TrimEndService(B.ToString(), UNA.SerparateurInterne);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace mellaNia.EDI.Block
 
             // Only trailing empty components are dropped; an empty middle component still leaves
             // its ':' so later positions keep their place.
-            return B.ToString().TrimEnd(UNA.Separateur, UNA.SerparateurInterne);
+            return UNA.TrimEndService(B.ToString(), UNA.SerparateurInterne);
         }
     }
 }

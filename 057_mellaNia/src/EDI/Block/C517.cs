@@ -44,9 +44,9 @@ namespace mellaNia.EDI.Block
             B.Append(UNA.SerparateurInterne);
             B.Append(UNA.FiltreService(NomDuLieuOuEmplacement, 70));
 
-            // If every component is empty the whole composite, separator included, trims away, but
-            // only when nothing non-empty follows it in the segment.
-            return B.ToString().TrimEnd(UNA.Separateur, UNA.SerparateurInterne);
+            // If every component is empty only the leading separator stays, so the elements that
+            // follow keep their position; the segment trims it when nothing follows.
+            return UNA.TrimEndService(B.ToString(), UNA.SerparateurInterne);
         }
     }
 }

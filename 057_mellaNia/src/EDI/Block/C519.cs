@@ -44,9 +44,9 @@ namespace mellaNia.EDI.Block
             B.Append(UNA.SerparateurInterne);
             B.Append(UNA.FiltreService(PremierLieuOuEmplacementRattache, 70));
 
-            // Trailing element and component separators are trimmed together because the composite
-            // ends with either one depending on which fields are empty.
-            return B.ToString().TrimEnd(UNA.Separateur, UNA.SerparateurInterne);
+            // Only trailing component separators are trimmed; the leading element separator stays,
+            // so an empty composite keeps its position.
+            return UNA.TrimEndService(B.ToString(), UNA.SerparateurInterne);
         }
     }
 }

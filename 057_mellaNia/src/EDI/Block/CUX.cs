@@ -46,7 +46,7 @@ namespace mellaNia.EDI.Block
             B.Append(_UNA.FiltreService(MarcheDesChanges,3));
             
             // Empty trailing elements are removed before the segment terminator is added.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

@@ -66,7 +66,7 @@ namespace mellaNia.EDI.Block
 
             // Trailing empty elements are trimmed before the terminator; an element emptied in the
             // middle still keeps its separator.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

@@ -49,7 +49,7 @@ namespace mellaNia.EDI.Block
 
             // Trimming at segment level removes empty trailing elements from any composite; the
             // terminator is appended afterwards so it is never trimmed.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

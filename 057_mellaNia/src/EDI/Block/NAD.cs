@@ -78,7 +78,7 @@ namespace mellaNia.EDI.Block
               
             // Trailing empty elements are trimmed, so an address with no country ends after the
             // postcode; the terminator is appended after the trim.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

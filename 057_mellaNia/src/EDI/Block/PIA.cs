@@ -45,7 +45,7 @@ namespace mellaNia.EDI.Block
 
             // Only trailing empty composites disappear; empty ones before a filled one stay as
             // bare separators.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

@@ -31,7 +31,7 @@ namespace mellaNia.EDI.Block
             B.Append(_UNA.Separateur);
             B.Append(_UNA.FiltreService(ModificationDuPrixDansLaSous_ligne, 3));
 
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

@@ -25,7 +25,7 @@ namespace mellaNia.EDI.Block
 
             // The composite brings its own leading separator; trailing empty ones are trimmed
             // before the terminator.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
     }

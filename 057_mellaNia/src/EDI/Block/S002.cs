@@ -24,7 +24,7 @@ namespace mellaNia.EDI.Block
             sb.Append(UNA.SerparateurInterne);
             sb.Append(UNA.FiltreService(AdresseDAcheminementEnRetour, 14));
 
-            return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+            return UNA.TrimEndService(sb.ToString(), UNA.SerparateurInterne);
         }
     }
 }

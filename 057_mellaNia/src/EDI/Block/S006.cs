@@ -21,7 +21,7 @@ namespace mellaNia.EDI.Block
 			sb.Append(UNA.SerparateurInterne);
 			sb.Append(UNA.FiltreService(QualifiantDuCodeDIdentificationEmetteur, 4));
 
-			return sb.ToString().TrimEnd(new char[] { UNA.Separateur, UNA.SerparateurInterne });
+			return UNA.TrimEndService(sb.ToString(), UNA.SerparateurInterne);
 		}
 	}
 }

@@ -93,7 +93,7 @@ namespace mellaNia.EDI.Block
 
             // Trailing empty elements, such as an empty password, are trimmed before the
             // terminator.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
         public override string FinUN()
@@ -116,7 +116,7 @@ namespace mellaNia.EDI.Block
             // The same group reference as in UNG closes the group.
             B.Append(UNA.FiltreService(NumDeReferenceDuGroupeFonctionnel,  14));
 
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
     }
 }

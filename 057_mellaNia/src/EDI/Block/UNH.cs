@@ -52,7 +52,7 @@ namespace mellaNia.EDI.Block
 
             B.Append(S010.WriteEDI(UNA));
 
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
         public override string FinUN()
@@ -74,7 +74,7 @@ namespace mellaNia.EDI.Block
             // The same reference as in UNH closes the message.
             B.Append(UNA.FiltreService(NumeroDeReferenceDuMessage, 14));
 
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
     }
 }
