@@ -118,18 +118,18 @@ namespace mellaNia.EDI.Block
 
             // The control reference is always written before the trim, so the segment ends after
             // the last non-empty element.
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
 
         public override string FinUN()
         {
             StringBuilder B = new StringBuilder();
 
-            // With one group the count is its messages; otherwise it is the number of groups. No
-            // group counts 0; none or several groups count groups, even zero messages.
+            // The count is the number of groups. No group counts 0; groups are counted even when
+            // they hold zero messages.
             int NombreTotalDemessage = _UNGs.Count;
             if(NombreTotalDemessage==1)
-                NombreTotalDemessage = _UNGs[0].UNHs.Count;
+                NombreTotalDemessage = _UNGs.Count;
 
             B.Append("UNZ");
             B.Append(UNA.Separateur);
@@ -139,7 +139,7 @@ namespace mellaNia.EDI.Block
             // The closing reference repeats the opening one so the receiver can match the two.
             B.Append(UNA.FiltreService(ReferenceDeControleDeLInterchange, 14));
 
-            return B.ToString().TrimEnd(_UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
+            return _UNA.TrimEndService(B.ToString(), _UNA.Separateur, _UNA.SerparateurInterne) + _UNA.FinSegment;
         }
     }
 }
