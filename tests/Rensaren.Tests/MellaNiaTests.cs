@@ -116,6 +116,15 @@ namespace Rensaren.Tests
                     "\"20240305\";\"3012345000027\";\"3012345678901\";\"12\";\"9.5\";\"\";\"\";\"CDE1\"",
                     "\"20240305\";\"3012345000027\";\"3012345678918\";\"3\";\"\";\"\";\"\";\"CDE1\"" }, Lignes);
 
+                // The order date as YYMMDD (format 101) and an order number holding a '+' released by '?'.
+                File.WriteAllText(Fichier,
+                    "UNA:+.? 'UNB+UNOA:3+5412345000013:14+3012345000010:14+240305:1407+42'" +
+                    "UNH+1+ORDERS:D:96A:UN:EAN008'BGM+220+CDE1+9'DTM+137:240305:101'" +
+                    "NAD+DP+3012345000027::9'RFF+ON:CDE?+1'LIN+1++3012345678901:EN'QTY+21:12'UNT+8+1'UNZ+1+42'");
+                Lignes.Clear();
+                Assert.Equal(0, LecteurFile.ReturnLecteurEDI(Fichier, Commandes, (Source, Ligne) => Lignes.Add(Ligne), Extracteur, TImp.Commande).Run(null));
+                Assert.Equal(new[] { "\"240305\";\"3012345000027\";\"3012345678901\";\"12\";\"\";\"\";\"\";\"CDE+1\"" }, Lignes);
+
                 // A file of another supplier than the expected one is refused before any line.
                 Commandes[OptionImportion.ID_Fourniseur].Donnee = "5400000000000";
                 Lignes.Clear();

@@ -243,7 +243,7 @@ namespace mellaNia.EDI
                                     CptLigneLue = 1;
                                     MsgErrPresense = false;
                                 }
-                                else if (_TypeImport != TypeImportLue)
+                                else if (_TypeImport != TypeImportLue && LigneEdi.NomSegment != "UNT" && LigneEdi.NomSegment != "UNZ")
                                 {
                                     FinDeMessageNormal = true;
                                     if (!MsgErrPresense)
@@ -301,35 +301,33 @@ namespace mellaNia.EDI
                                                 case "2":
                                                     // The date keeps its first eight characters, for
                                                     // example CCYYMMDDHHMM becomes CCYYMMDD. A value of
-                                                    // three to seven characters makes Substring throw,
-                                                    // which surfaces as a line error. A value of two
-                                                    // characters or fewer is kept as it is.
+                                                    // eight characters or fewer is kept as it is.
                                                     BuffChamp.DateLiv = LigneEdi.Segments[1].ChampSegments[1].Champ;
-                                                    if (BuffChamp.DateLiv.Length > 2)
+                                                    if (BuffChamp.DateLiv.Length > 8)
                                                         BuffChamp.DateLiv = BuffChamp.DateLiv.Substring(0, 8);
                                                     break;
                                                 case "171":
                                                     BuffChamp.DateBon = LigneEdi.Segments[1].ChampSegments[1].Champ;
-                                                    if (BuffChamp.DateBon.Length > 2)
+                                                    if (BuffChamp.DateBon.Length > 8)
                                                         BuffChamp.DateBon = BuffChamp.DateBon.Substring(0, 8);
                                                     break;
                                                 case "11":
                                                     BuffChamp.DateBon = LigneEdi.Segments[1].ChampSegments[1].Champ;
-                                                    if (BuffChamp.DateBon.Length > 2)
+                                                    if (BuffChamp.DateBon.Length > 8)
                                                         BuffChamp.DateBon = BuffChamp.DateBon.Substring(0, 8);
                                                     break;
                                                 case "69":
                                                     BuffChamp.DateLiv = LigneEdi.Segments[1].ChampSegments[1].Champ;
-                                                    if (BuffChamp.DateLiv.Length > 2)
+                                                    if (BuffChamp.DateLiv.Length > 8)
                                                         BuffChamp.DateLiv = BuffChamp.DateLiv.Substring(0, 8);
                                                     break;
                                                 case "137":
                                                     // Qualifier 137 trims the delivery date already
                                                     // held, then stores the document date.
-                                                    if (BuffChamp.DateLiv.Length > 2)
+                                                    if (BuffChamp.DateLiv.Length > 8)
                                                         BuffChamp.DateLiv = BuffChamp.DateLiv.Substring(0, 8);
                                                     BuffChamp.DateBon = LigneEdi.Segments[1].ChampSegments[1].Champ;
-                                                    if (BuffChamp.DateBon.Length > 2)
+                                                    if (BuffChamp.DateBon.Length > 8)
                                                         BuffChamp.DateBon = BuffChamp.DateBon.Substring(0, 8);
                                                     break;
                                                 case "61":
@@ -338,7 +336,7 @@ namespace mellaNia.EDI
                                                     break;
                                                 case "63":
                                                     BuffChamp.DateLiv = LigneEdi.Segments[1].ChampSegments[1].Champ;
-                                                    if (BuffChamp.DateLiv.Length > 2)
+                                                    if (BuffChamp.DateLiv.Length > 8)
                                                         BuffChamp.DateLiv = BuffChamp.DateLiv.Substring(0, 8);
                                                     break;
                                                 default:
@@ -1052,7 +1050,7 @@ namespace mellaNia.EDI
                 // CLibre counts consecutive release characters just before the current one. Only
                 // an even count, zero included, lets the terminator close the segment.
                 if (buff[0] == UNA.Terminaison && (CLibre&1) == 0){
-                    return Ligne;
+                    break;
                 }
                 // A CR or LF discards everything read so far for this segment. Line breaks between
                 // segments are therefore dropped, and so is any text before a break inside a
@@ -1064,14 +1062,15 @@ namespace mellaNia.EDI
                 if (buff[0] != UNA.Suspensif)
                     CLibre = 0;                
             }
-            // Reached only at end of file without a final terminator. Escaped separators in this
-            // trailing text become the tags, so the later Splits do not cut on them.
+            // Reached at the terminator or at end of file. Escaped separators in the segment text
+            // become the tags, so the later Splits do not cut on them. Escaped release characters
+            // are replaced first.
             Ligne = Ligne
+                    .Replace(UNA.Suspensif + UNA.Suspensif.ToString(), TagSuspensif)
                     .Replace(UNA.Suspensif + UNA.Terminaison.ToString(), TagTerminaison)
                     .Replace(UNA.Suspensif + UNA.Donnee.ToString(), TagDonnee)
                     .Replace(UNA.Suspensif + UNA.Element.ToString(), TagElement)
-                    .Replace(UNA.Suspensif + UNA.Decimal.ToString(), TagDecimal)
-                    .Replace(UNA.Suspensif + UNA.Suspensif.ToString(), TagSuspensif);
+                    .Replace(UNA.Suspensif + UNA.Decimal.ToString(), TagDecimal);
             return Ligne;
         }
         #region Class
