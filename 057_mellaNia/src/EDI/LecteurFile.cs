@@ -269,14 +269,15 @@ namespace mellaNia.EDI
                         // empty values and column numbers stay aligned.
                         if (Dest.Length > 0)
                         {
-                            // Only one leading and one trailing quote are removed; quotes inside
-                            // the value stay.
+                            // Only one leading and one trailing quote are removed; a doubled quote
+                            // inside the value becomes one quote.
                             if (Dest[0] == '"')
                                 Dest = Dest.Substring(1);
 
                             if (Dest[Dest.Length - 1] == '"')
                                 Dest = Dest.Substring(0, Dest.Length - 1);
 
+                            Dest = Dest.Replace("\"\"", "\"");
                         }
                         retour.Add(Dest);
                         Dest = "";
@@ -302,6 +303,7 @@ namespace mellaNia.EDI
                     if (Dest[Dest.Length - 1] == '"')
                         Dest = Dest.Substring(0, Dest.Length - 1);
 
+                    Dest = Dest.Replace("\"\"", "\"");
                     retour.Add(Dest);
                 }
             }
@@ -794,11 +796,12 @@ namespace mellaNia.EDI
                     System.Text.StringBuilder TmpStringBuilder = new System.Text.StringBuilder();
 
                     // Each value is quoted and followed by a semicolon, so the row splits again
-                    // with the quote-aware splitter, for example a and b give "a";"b";.
+                    // with the quote-aware splitter, for example a and b give "a";"b";. A quote
+                    // inside a value is doubled.
                     foreach (string s in TmpListString[i])
                     {
                         TmpStringBuilder.Append('\"');
-                        TmpStringBuilder.Append(s);
+                        TmpStringBuilder.Append(s == null ? s : s.Replace("\"", "\"\""));
                         TmpStringBuilder.Append("\";");
                     }
                     string TmpLigne = TmpStringBuilder.ToString();
