@@ -333,6 +333,7 @@ namespace mellaNia.Importateur
                 structureTaille stTaille = new structureTaille();
                 stTaille.No_Article = (string)((object[])readGencode.ContextReturnDatas)[2];
                 stTaille.No_LibTaille = (string)((object[])readGencode.ContextReturnDatas)[1];
+                bool ForcerMonnaiesLigne = _ForcerMonnaies;
                 InfoChamp InfoPaCat = _InfoImportation[ChampDImportation.PA];
                 if (InfoPaCat.Actif)
                 {
@@ -351,10 +352,10 @@ namespace mellaNia.Importateur
                             stTaille.PCF = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                             stTaille.Pa_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                         }
-                        _ForcerMonnaies = false;
+                        ForcerMonnaiesLigne = false;
                     }
                     else
-                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {0})]) pour le gencod({0})",gencod,lignecde.No_Magasin));
+                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})",gencod,lignecde.No_Magasin));
                 }
                 InfoChamp InfoPaReel = _InfoImportation[ChampDImportation.PA_Reel];
                 if (InfoPaReel.Actif)
@@ -369,10 +370,10 @@ namespace mellaNia.Importateur
                     {
                         if (((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0))
                             stTaille.Pa_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
-                        _ForcerMonnaies = false;
+                        ForcerMonnaiesLigne = false;
                     }
                     else
-                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {0})]) pour le gencod({0})", gencod, lignecde.No_Magasin));
+                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})", gencod, lignecde.No_Magasin));
                 }
 
                 InfoChamp InfoPv = _InfoImportation[ChampDImportation.PV];
@@ -387,10 +388,10 @@ namespace mellaNia.Importateur
                     {
                         if (((decimal)((object[])readGencode.ContextReturnDatas)[5] != 0))
                             stTaille.Pv = (decimal)((object[])readGencode.ContextReturnDatas)[5];
-                        _ForcerMonnaies = false;
+                        ForcerMonnaiesLigne = false;
                     }
                     else
-                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {0})]) pour le gencod({0})", gencod, lignecde.No_Magasin));
+                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {1})]) pour le gencod({0})", gencod, lignecde.No_Magasin));
                 }
 
                 if ((TBool)_InfoImportation[OptionImportion.TypeDePrix].Donnee == TBool.True)
@@ -416,7 +417,7 @@ namespace mellaNia.Importateur
                     }
 
                 }
-                if (_ForcerMonnaies)
+                if (ForcerMonnaiesLigne)
                 {
                     GestionBase.ClassWrite.LMonnaies monnaiesmagasin = RetourMonnaiesMagasin(lignecde.No_Magasin, Source);
                     if (InfoPaCat.Actif)
@@ -887,8 +888,9 @@ namespace mellaNia.Importateur
             Source.Stats.ChangeToStep(0, compteur);
             Source.Stats.Invalidate();
 
-            foreach(List<TEntCde> entcdesmulti in entCdeMulti.Values)
+            foreach(string multikey in entCdeMulti.Keys)
             {
+                List<TEntCde> entcdesmulti = entCdeMulti[multikey];
                 TEntCde entcde;
                 string key;
                 string multi = "";
@@ -944,7 +946,7 @@ namespace mellaNia.Importateur
                 }
 
                 entcdes.ForceNew();
-                key = string.Format("{0}-{1:d}-{2}", entcdes[0].No_Collection, entcdes[0].Date_Ent, entcdes[0].Tag);
+                key = multikey;
                 foreach (List<TLigCde> unelignecdesmulti in toutescdeMulti[key].Values)
                 {
                     //ecriture bis
