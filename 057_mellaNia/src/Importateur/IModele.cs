@@ -967,6 +967,8 @@ namespace mellaNia.Importateur
 
                             SetailleModele.StockA = 0;
 
+                            MessageErr(LoadPack.StringFormat("Pas de stock d'alerte pour le modèle : {0}", stModele.Code_Modele));
+
                         }
 
                     }
@@ -1906,7 +1908,13 @@ namespace mellaNia.Importateur
 
                     _Photo photo = new _Photo();
 
-                    photo.PhotoBytes = photoBytes.GetBuffer();
+                    photo.PhotoBytes = photoBytes.ToArray();
+
+                    photoBytes.Dispose();
+
+                    imgPhotoRetaillee.Dispose();
+
+                    imgPhoto.Dispose();
 
                     photo.Md5 = Md5Hash.HexaHash(photo.PhotoBytes);
 
@@ -1953,6 +1961,8 @@ namespace mellaNia.Importateur
 
                             bool w = true;
 
+                            int nbLu = 0;
+
                             while (SqlDataResult.DataReader.Read())
                             {
 
@@ -1961,6 +1971,8 @@ namespace mellaNia.Importateur
 
 
                                 w = false;
+
+                                nbLu++;
 
 
 
@@ -2000,7 +2012,7 @@ namespace mellaNia.Importateur
 
 
 
-                            if (w) stModele.ModifPhoto = true;
+                            if (w || nbLu < stModele.Photos.Count) stModele.ModifPhoto = true;
 
 
 
@@ -2303,7 +2315,7 @@ namespace mellaNia.Importateur
                     foreach (int oc in ococ.Values)
                     {
 
-                        if (oc != _ListMagasin.Count)
+                        if (oc != (stModele.No_Magasin != "" ? 1 : _ListMagasin.Count))
 
                             nbPasOk++;
 
@@ -2875,7 +2887,7 @@ namespace mellaNia.Importateur
 
 
                         SQLDirectReader readgencod = new SQLDirectReader(_IExtracteur.SqlConnection, 
-                            string.Format("SELECT cc.no_critmod FROM code AS c LEFT JOIN critcode AS cc ON(cc.no_code = c.no_code) WHERE c.code = '{0}' AND c.type = 1",_EchapperSQL(Taille.Gencod)));
+                            string.Format("SELECT cc.no_critmod FROM code AS c LEFT JOIN critcode AS cc ON(cc.no_code = c.no_code) WHERE c.code = '{0}' AND c.type = {1}",_EchapperSQL(Taille.Gencod), (int)typecode));
 
 
 
@@ -3393,6 +3405,7 @@ namespace mellaNia.Importateur
                 if (instrs.Count > 20)
                 {
                     NoReturns noreturn = IExtracteur.SendToReplicateur(Source, instrs);
+                    instrs = new Instructions();
                     
                 }
 
