@@ -228,7 +228,7 @@ namespace mellaNia.Importateur
                         }
                         else
                         {
-                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {0})]) pour le gencod({0})", _Gencod, _Lig.No_Magasin));
+                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})", _Gencod, _Lig.No_Magasin));
                         }
                     }
 
@@ -247,7 +247,7 @@ namespace mellaNia.Importateur
                         }
                         else
                         {
-                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat réel dans le magasin ([(MAG {0})]) pour le gencod({0})", _Gencod, _Lig.No_Magasin));
+                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat réel dans le magasin ([(MAG {1})]) pour le gencod({0})", _Gencod, _Lig.No_Magasin));
                         }
                     }
 
