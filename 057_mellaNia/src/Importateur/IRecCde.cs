@@ -217,6 +217,7 @@ namespace mellaNia.Importateur
                     structureTaille InfoTaille = new structureTaille();
                     InfoTaille.No_Article = (string)((object[])readGencode.ContextReturnDatas)[2];
                     InfoTaille.No_LibTaille = (string)((object[])readGencode.ContextReturnDatas)[1];
+                    bool ForcerMonnaiesLigne = _ForcerMonnaies;
 
                     InfoChamp InfoPrix = _InfoImportation[ChampDImportation.PA];
                     if (InfoPrix.Actif)
@@ -233,11 +234,11 @@ namespace mellaNia.Importateur
                             InfoTaille.PCF = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                             InfoTaille.PA_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                         }
-                        _ForcerMonnaies = false;
+                        ForcerMonnaiesLigne = false;
                     }
                     else
                     {
-                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {0})]) pour le gencod({0})", codeTmp, InfoLig.No_Magasin));
+                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})", codeTmp, InfoLig.No_Magasin));
                     }
 
 
@@ -251,11 +252,11 @@ namespace mellaNia.Importateur
                     {
                         if ((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0)
                             InfoTaille.PA_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
-                        _ForcerMonnaies = false;
+                        ForcerMonnaiesLigne = false;
                     }
                     else
                     {
-                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat réel dans le magasin ([(MAG {0})]) pour le gencod({0})", codeTmp, InfoLig.No_Magasin));
+                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat réel dans le magasin ([(MAG {1})]) pour le gencod({0})", codeTmp, InfoLig.No_Magasin));
                     }
 
                     InfoChamp InfoPrixVente = _InfoImportation[ChampDImportation.PV];
@@ -268,11 +269,11 @@ namespace mellaNia.Importateur
                     {
                         if ((decimal)((object[])readGencode.ContextReturnDatas)[5] != 0)
                             InfoTaille.Pv = (decimal)((object[])readGencode.ContextReturnDatas)[5];
-                        _ForcerMonnaies = false;
+                        ForcerMonnaiesLigne = false;
                     }
                     else
                     {
-                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {0})]) pour le gencod({0})", codeTmp, InfoLig.No_Magasin));
+                        MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {1})]) pour le gencod({0})", codeTmp, InfoLig.No_Magasin));
                     }
 
 
@@ -299,7 +300,7 @@ namespace mellaNia.Importateur
 
                     }
 
-                    if (_ForcerMonnaies)
+                    if (ForcerMonnaiesLigne)
                     {
                         LMonnaies mGeCatW = RetourMonnaiesMagasin(InfoLig.No_Magasin, Source);
                         if (InfoPrix.Actif)
@@ -472,7 +473,7 @@ namespace mellaNia.Importateur
                     _Taxes.Add(Clef, Groupe_Taxe.Taxes);
                 }
 
-                Clef = string.Format("{0}-{1}-{2:d}-{3}", InfoLig.No_Magasin, InfoLig.No_Collection, InfoLig.DateLiv, InfoLig.TagCde, InfoLig.TagMvt);
+                Clef = string.Format("{0}-{1}-{2:d}-{3}-{4}", InfoLig.No_Magasin, InfoLig.No_Collection, InfoLig.DateLiv, InfoLig.TagCde, InfoLig.TagMvt);
                 Entete = null;
                 if (!entetes.ContainsKey(Clef))
                 {
@@ -697,7 +698,7 @@ namespace mellaNia.Importateur
                         else
                             ligBons[Entete].Add(LigMvt);
 
-                        Clef = string.Format("{0}-{1:d}-{2}", InfoLig.No_Collection, InfoLig.DateLiv, InfoLig.TagCde, InfoLig.TagMvt);
+                        Clef = string.Format("{0}-{1:d}-{2}-{3}", InfoLig.No_Collection, InfoLig.DateLiv, InfoLig.TagCde, InfoLig.TagMvt);
                         DicLiaisonCollec = null;
                         if (!liaisons.ContainsKey(Clef))
                         {
@@ -757,7 +758,7 @@ namespace mellaNia.Importateur
                 }
                 Bons.ForceNew();
 
-                Clef = string.Format("{0}-{1:d}-{2}", Bons[0].No_Collection, Bons[0].Date_Ent, Bons[0].TagCde);
+                Clef = string.Format("{0}-{1:d}-{2}-{3}", Bons[0].No_Collection, Bons[0].Date_Ent, Bons[0].TagCde, Bons[0].TagMvt);
                 foreach (List<RLigMvt> LigneMvts in liaisons[Clef].Values)
                 {
                     foreach (RLigMvt ligmvt in LigneMvts)
