@@ -222,6 +222,7 @@ namespace mellaNia.Importateur
                         structureTaille ST = new structureTaille();
                         ST.No_Article = (string)ReadGen.ContextReturnDatas[2];
                         ST.No_LibTaille = (string)ReadGen.ContextReturnDatas[1];
+                        bool ForcerMonnaiesLigne = _ForcerMonnaies;
 
                         InfoChamp IchampPa = _InfoImportation[ChampDImportation.PA];
                         if (IchampPa.Actif)
@@ -239,11 +240,11 @@ namespace mellaNia.Importateur
                                 ST.PCF = (decimal)ReadGen.ContextReturnDatas[4];
                                 ST.PA_Reel = (decimal)ReadGen.ContextReturnDatas[4];
                             }
-                            _ForcerMonnaies = false;
+                            ForcerMonnaiesLigne = false;
                         }
                         else
                         {
-                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {0})]) pour le gencod({0})", gencodToValid, LLigne.No_Magasin));
+                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})", gencodToValid, LLigne.No_Magasin));
                         }
 
                         InfoChamp IchampPaReel = _InfoImportation[ChampDImportation.PA_Reel];
@@ -259,11 +260,11 @@ namespace mellaNia.Importateur
                             {
                                 ST.PA_Reel = (decimal)ReadGen.ContextReturnDatas[4];
                             }
-                            _ForcerMonnaies = false;
+                            ForcerMonnaiesLigne = false;
                         }
                         else
                         {
-                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat réel dans le magasin ([(MAG {0})]) pour le gencod({0})", gencodToValid, LLigne.No_Magasin));
+                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat réel dans le magasin ([(MAG {1})]) pour le gencod({0})", gencodToValid, LLigne.No_Magasin));
                         }
 
                         InfoChamp IchampPv = _InfoImportation[ChampDImportation.PV];
@@ -277,11 +278,11 @@ namespace mellaNia.Importateur
                             // on ne fait rien sauf si il y a un prix
                             if ((decimal)ReadGen.ContextReturnDatas[5] != 0)
                                 ST.Pv = (decimal)ReadGen.ContextReturnDatas[5];
-                            _ForcerMonnaies = false;
+                            ForcerMonnaiesLigne = false;
                         }
                         else
                         {
-                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {0})]) pour le gencod({0})", gencodToValid, LLigne.No_Magasin));
+                            MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {1})]) pour le gencod({0})", gencodToValid, LLigne.No_Magasin));
                         }
 
                         if ((TBool)_InfoImportation[OptionImportion.TypeDePrix].Donnee == TBool.True)
@@ -307,7 +308,7 @@ namespace mellaNia.Importateur
                             }
                         }
 
-                        if (_ForcerMonnaies)
+                        if (ForcerMonnaiesLigne)
                         {
                             LMonnaies Monnaie = RetourMonnaiesMagasin(LLigne.No_Magasin, Source);
 
