@@ -642,6 +642,7 @@ namespace mellaNia.Importateur
 									if (read.GetBoolean(1))
 									{
 										MessageErr(LoadResources.LoadPack.StringFormat("Journée de vente du {0:d} du magasin [MAG({1})] de la caisse {2} est clôturée ", EntVente.Date_Vte, EntVente.Code_Magasin, Caisse.Caisse));
+										continue;
 									}
 								}
 								if ((NoEntVette == ""))
