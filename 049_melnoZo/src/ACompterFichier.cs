@@ -83,9 +83,10 @@ namespace melnoZo
                     Message(LoadResources.LoadPack.StringFormat("Suppression des fichiers temporaires dans le dossier {0}", lchemindetravail));
                     #endregion
 
-                    // DeleteDossier also removes the folder itself, yet ldir still points to it.
-                    // The CopyTo calls further on expect the folder to exist.
+                    // DeleteDossier also removes the folder itself, so it is created again for the
+                    // CopyTo calls further on.
                     DeleteDossier(lchemindetravail);
+                    ldir = Directory.CreateDirectory(lchemindetravail);
 
                 }
                 else

@@ -42,6 +42,7 @@ namespace mellaNia.TacheCron
                         tmpDir = new DirectoryInfo(tmpRep);
                         IE.Message(LoadPack.StringFormat("Suppression des fichiers temporaires dans le dossier {0}", tmpRep));
                         DeleteDossier(tmpRep);
+                        tmpDir = Directory.CreateDirectory(tmpRep);
                     }
                     else
                     {
