@@ -13,7 +13,7 @@ namespace norroZo.Edition.PluginMetier
     {
         /// <summary>
         /// Serialises rebuilding the element index after a load; AddMrElementRight reads and adds
-        /// to the same dictionary without taking this lock.
+        /// to the same dictionary under this lock.
         /// </summary>
         private readonly object _Mutex;
 
@@ -145,18 +145,21 @@ namespace norroZo.Edition.PluginMetier
         public MagicNumber AddMrElementRight(long No_Mr_Element)
         {
             TClassTables cvac = this._Parent.GetTables(_Table);
-            if (this._DicSiSite.ContainsKey(No_Mr_Element))
+            lock (_Mutex)
             {
-                return this._DicSiSite[No_Mr_Element];
-            }
-            else
-            {
-                TClassTable lvac = cvac.AddNewClassTable();
-                // Indexes the row before no_mr_element is set, so the dictionary already holds it
-                // even if the assignment fails.
-                this._DicSiSite.Add(No_Mr_Element, lvac.MagicNumber);
-                lvac["no_mr_element"] = No_Mr_Element;
-                return lvac.MagicNumber;
+                if (this._DicSiSite.ContainsKey(No_Mr_Element))
+                {
+                    return this._DicSiSite[No_Mr_Element];
+                }
+                else
+                {
+                    TClassTable lvac = cvac.AddNewClassTable();
+                    // Indexes the row before no_mr_element is set, so the dictionary already holds it
+                    // even if the assignment fails.
+                    this._DicSiSite.Add(No_Mr_Element, lvac.MagicNumber);
+                    lvac["no_mr_element"] = No_Mr_Element;
+                    return lvac.MagicNumber;
+                }
             }
         }
         #endregion
