@@ -255,7 +255,7 @@ namespace norroZo.Utilitaire
             MagicNumber magic = null;
             foreach (TClassTable ligne in _SequencePhoto.GetTables("listesequencephoto"))
             {
-                if ((long)ligne["no_photo"] == No_Photo)
+                if (ligne["no_photo"] != null && (long)ligne["no_photo"] == No_Photo)
                 {
                     magic = ligne.MagicNumber;
                     break;
