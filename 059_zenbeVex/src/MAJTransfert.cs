@@ -53,8 +53,9 @@ namespace zenbeVex
             // An empty array is treated like null so "no order created" is tested the same way in
             // every branch.
             if (codeEntCde.Length == 0) codeEntCde = null;
-            // The caller passes "" when no request was created, so a null codeEntDT only occurs if
-            // a scalar read converted to null.
+            // The caller passes "" when no request was created; it is treated like null so both
+            // mean "no request created".
+            if (codeEntDT == "") codeEntDT = null;
             if (codeEntCde == null && codeEntDT == null)
                 logWriter.Add(LoadResources.LoadPack.Translate("Toutes les quantités n'ont pas pu être transférées, le transfert de ces dernières a été annulé. Consultez le bon de transfert pour obtenir le détail."), Typeligne.Warning);
             else if (codeEntCde == null && codeEntDT != null)
