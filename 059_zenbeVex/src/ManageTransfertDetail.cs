@@ -262,13 +262,13 @@ namespace zenbeVex
                     break;
                 case OpTra.DemandeTransfert:
                 case OpTra.CommandeTransfert:
-                    if (_LigneParente.Exists && _LigneParente.TransfertParent.ModificationAvecAnnulation && qte <= _Detail.Qt_D)
+                    if (_LigneParente.Exists && _LigneParente.TransfertParent.ModificationAvecAnnulation && qte <= _Detail.Qt_A)
                     {
-                        _Detail.Qt_A = _Detail.Qt_D - qte;
+                        _Detail.Qt_A -= qte;
                     }
                     else
                     {
-                        _Detail.Qt_D += qte;
+                        _Detail.Qt_D += qte - _Detail.Qt_A;
                         _Detail.Qt_A = 0;
                     }
                     break;
@@ -519,12 +519,14 @@ namespace zenbeVex
                         _Detail.Article.PA = parite.Monnaie1ToMonnaie2(_Detail.ArticleE.Pamp * _LigneParente.TransfertParent.CoefPA, Round);
                         _Detail.Article.PA_HC = parite.Monnaie1ToMonnaie2(_Detail.ArticleE.PAHC, Round);
                         _Detail.Article.PVA = parite.Monnaie1ToMonnaie2(_Detail.PVD, Round);
+                        _Detail.PVC = _Detail.Article.PVA;
                     }
                     else
                     {
                         _Detail.Article.PA = parite.Monnaie1ToMonnaie2(_Detail.PAD * _LigneParente.TransfertParent.CoefPA, Round);
                         _Detail.Article.PA_HC = parite.Monnaie1ToMonnaie2(_Detail.ArticleE.PAHC, Round);
                         _Detail.Article.PVA = parite.Monnaie1ToMonnaie2(_Detail.PVD, Round);
+                        _Detail.PVC = _Detail.Article.PVA;
                     }
                     _Detail.PAC = _Detail.Article.PA;
                 }
@@ -539,7 +541,7 @@ namespace zenbeVex
                 {
                     _Detail.Article.PA = gp.PA;
                     _Detail.Article.PA_HC = gp.PCF;
-                    _Detail.Article.PVA = gp.PCF;
+                    _Detail.Article.PVA = gp.PVA;
                     _Detail.PAC = _Detail.Article.PA;
                     _Detail.PVC = gp.PVA;
 
