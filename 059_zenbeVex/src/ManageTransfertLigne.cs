@@ -491,6 +491,9 @@ namespace zenbeVex
             // The clone shares the same Ligne instance as the original, so header changes show in
             // both. Only the details are copied.
             ligne._Ligne = _Ligne;
+            ligne.MagE = MagE;
+            ligne.MagR = MagR;
+            ligne._bMonnaiesDifferentes = _bMonnaiesDifferentes;
             foreach (KeyValuePair<string, ManageTransfertDetail> kv in _Details)
                 ligne._Details.Add(kv.Key, kv.Value.Clone());
             return ligne;
