@@ -219,6 +219,14 @@ namespace zenbeVex
                 return "";
         }
 
+        private bool LigneACommander(ManageTransfertLigne ligne)
+        {
+            foreach (ManageTransfertDetail detail in ligne)
+                if (detail.QteATransferer > _Articles[detail.NoArticleR].QteEnStock)
+                    return true;
+            return false;
+        }
+
         /// <summary>
         /// Builds replication inserts without running them. The log collects one error or success
         /// entry per line, and one more error if no order is created.
@@ -236,8 +244,7 @@ namespace zenbeVex
                 foreach (ManageTransfertDetail detail in ligne_cli)
                 {
                     // Only decides whether the shop and supplier need an order header. Details are
-                    // added later for every article of a matching line, including ones that had
-                    // enough stock.
+                    // added later only for articles of a matching line that lack stock.
                     if (detail.QteATransferer > _Articles[detail.NoArticleR].QteEnStock)
                     {
                         // L'article en destination n'a pas de stock, on le met en commande.
@@ -298,8 +305,8 @@ namespace zenbeVex
                 foreach (ManageTransfertLigne ligne_cli in _Transfert.LignesTra)
                 {
                     // Uses the same shop and supplier test as the header grouping, so each line
-                    // lands in exactly one order.
-                    if (ligne_cli.NoMagasinR == commande.No_Magasin && GetNoFournFromNoCritmod(ligne_cli.NoCritmod) == commande.No_Fournisseur)
+                    // needing an order lands in exactly one order.
+                    if (ligne_cli.NoMagasinR == commande.No_Magasin && GetNoFournFromNoCritmod(ligne_cli.NoCritmod) == commande.No_Fournisseur && LigneACommander(ligne_cli))
                     {
                         InstructionInsert instr_ligcde = null;   
                         if (instrs_ligcde.ContainsKey(ligne_cli.NoCritmod))
@@ -317,6 +324,8 @@ namespace zenbeVex
                         foreach (ManageTransfertDetail detail in ligne_cli)
                         {
                             InfosArticle infoArticle = _Articles[detail.NoArticleR];
+                            if (detail.QteATransferer <= infoArticle.QteEnStock)
+                                continue;
                             LTauxTaxe[] taxes = _TTaxesParArticle[detail.NoArticleR];
 
                             InstructionInsert instr_detcde = new InstructionInsert("detcde", new Replication.Field[] { 
