@@ -598,6 +598,7 @@ using MelnoBex;
 						gcontrol.DrawImage(_bimp, DestinationPoints, Source, GraphicsUnit.Pixel, ia);
 						if (_bimpCopie)
 							_bimp.Dispose();
+						ia.Dispose();
 					}
 					//calcul de l'affichage du texte
 					Rectangle affichtext = new Rectangle(rect.Left + 4 + ax, rect.Top + 2 + bx, rect.Width-8 - ax - dx , rect.Height-4 - bx - cx);
@@ -630,6 +631,8 @@ using MelnoBex;
 					{
 						ControlPaint.DrawStringDisabled(gcontrol, Text, Font, SystemColors.GrayText, affichtext, string_format);
 					}
+					brush1.Dispose();
+					string_format.Dispose();
 				}
 				else
 				{
@@ -723,7 +726,7 @@ using MelnoBex;
 							// A column never goes below MinTaille pixels.
 							if (newW < MinTaille)
 							{
-								copywidth = MinTaille - newW;
+								copywidth -= MinTaille - newW;
 								newW = MinTaille;
 							}
 							w += newW;
@@ -838,6 +841,7 @@ using MelnoBex;
 							colheader.ControlHeader._BMouseEnter = false;
 							gelem.Dispose();
 							g.DrawImage(elem, new Rectangle(w, List.TailleSupHeader, colheader.ControlHeader.Width, colheader.ControlHeader.Height), 0, 0, colheader.ControlHeader.Width, colheader.ControlHeader.Height, GraphicsUnit.Pixel);
+							elem.Dispose();
 						}
 						w += colheader.ControlHeader.Width;
 					}
@@ -905,6 +909,8 @@ using MelnoBex;
 					}
 
 				}
+				_image.Dispose();
+				last.Dispose();
 				// Columns are sorted again into display order before the header is resized, so the
 				// new PosIndex values take effect.
 				ListColumnHeader.TrieDansLOdreDAffichage trie = new ListColumnHeader.TrieDansLOdreDAffichage();
@@ -1076,6 +1082,8 @@ using MelnoBex;
 				// x=30 with the cursor now at 80, the preview's left edge is at 50.
 				Rectangle rect = new Rectangle(p.X - _PostXPrimaire, 0, _Mask.Width, _Mask.Height);
 				gcontrol.DrawImage(_Mask, rect, 0, 0, _Mask.Width, _Mask.Height, GraphicsUnit.Pixel, imageAttributes);
+				pen.Dispose();
+				imageAttributes.Dispose();
 			}
 		}
 		#endregion
