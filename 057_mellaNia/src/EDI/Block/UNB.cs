@@ -128,8 +128,6 @@ namespace mellaNia.EDI.Block
             // The count is the number of groups. No group counts 0; groups are counted even when
             // they hold zero messages.
             int NombreTotalDemessage = _UNGs.Count;
-            if(NombreTotalDemessage==1)
-                NombreTotalDemessage = _UNGs.Count;
 
             B.Append("UNZ");
             B.Append(UNA.Separateur);
