@@ -125,9 +125,11 @@ namespace mellaNia.EDI.Block
         {
             StringBuilder B = new StringBuilder();
 
-            // The count is the number of groups. No group counts 0; groups are counted even when
-            // they hold zero messages.
+            // With one group the count is its messages; otherwise it is the number of groups. No
+            // group counts 0; none or several groups count groups, even zero messages.
             int NombreTotalDemessage = _UNGs.Count;
+            if(NombreTotalDemessage==1)
+                NombreTotalDemessage = _UNGs[0].UNHs.Count;
 
             B.Append("UNZ");
             B.Append(UNA.Separateur);
