@@ -333,7 +333,6 @@ namespace mellaNia.Importateur
                 structureTaille stTaille = new structureTaille();
                 stTaille.No_Article = (string)((object[])readGencode.ContextReturnDatas)[2];
                 stTaille.No_LibTaille = (string)((object[])readGencode.ContextReturnDatas)[1];
-                bool ForcerMonnaiesLigne = _ForcerMonnaies;
                 InfoChamp InfoPaCat = _InfoImportation[ChampDImportation.PA];
                 if (InfoPaCat.Actif)
                 {
@@ -352,7 +351,7 @@ namespace mellaNia.Importateur
                             stTaille.PCF = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                             stTaille.Pa_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                         }
-                        ForcerMonnaiesLigne = false;
+                        _ForcerMonnaies = false;
                     }
                     else
                         MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})",gencod,lignecde.No_Magasin));
@@ -370,7 +369,7 @@ namespace mellaNia.Importateur
                     {
                         if (((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0))
                             stTaille.Pa_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
-                        ForcerMonnaiesLigne = false;
+                        _ForcerMonnaies = false;
                     }
                     else
                         MessageErr(LoadPack.StringFormat("Il n'a pas de prix d'achat catalogue dans le magasin ([(MAG {1})]) pour le gencod({0})", gencod, lignecde.No_Magasin));
@@ -388,7 +387,7 @@ namespace mellaNia.Importateur
                     {
                         if (((decimal)((object[])readGencode.ContextReturnDatas)[5] != 0))
                             stTaille.Pv = (decimal)((object[])readGencode.ContextReturnDatas)[5];
-                        ForcerMonnaiesLigne = false;
+                        _ForcerMonnaies = false;
                     }
                     else
                         MessageErr(LoadPack.StringFormat("Il n'a pas de prix de vente dans le magasin ([(MAG {1})]) pour le gencod({0})", gencod, lignecde.No_Magasin));
@@ -417,7 +416,7 @@ namespace mellaNia.Importateur
                     }
 
                 }
-                if (ForcerMonnaiesLigne)
+                if (_ForcerMonnaies)
                 {
                     GestionBase.ClassWrite.LMonnaies monnaiesmagasin = RetourMonnaiesMagasin(lignecde.No_Magasin, Source);
                     if (InfoPaCat.Actif)

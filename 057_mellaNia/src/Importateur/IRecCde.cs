@@ -217,7 +217,6 @@ namespace mellaNia.Importateur
                     structureTaille InfoTaille = new structureTaille();
                     InfoTaille.No_Article = (string)((object[])readGencode.ContextReturnDatas)[2];
                     InfoTaille.No_LibTaille = (string)((object[])readGencode.ContextReturnDatas)[1];
-                    bool ForcerMonnaiesLigne = _ForcerMonnaies;
 
                     InfoChamp InfoPrix = _InfoImportation[ChampDImportation.PA];
                     if (InfoPrix.Actif)
@@ -234,7 +233,7 @@ namespace mellaNia.Importateur
                             InfoTaille.PCF = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                             InfoTaille.PA_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
                         }
-                        ForcerMonnaiesLigne = false;
+                        _ForcerMonnaies = false;
                     }
                     else
                     {
@@ -252,7 +251,7 @@ namespace mellaNia.Importateur
                     {
                         if ((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0)
                             InfoTaille.PA_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
-                        ForcerMonnaiesLigne = false;
+                        _ForcerMonnaies = false;
                     }
                     else
                     {
@@ -269,7 +268,7 @@ namespace mellaNia.Importateur
                     {
                         if ((decimal)((object[])readGencode.ContextReturnDatas)[5] != 0)
                             InfoTaille.Pv = (decimal)((object[])readGencode.ContextReturnDatas)[5];
-                        ForcerMonnaiesLigne = false;
+                        _ForcerMonnaies = false;
                     }
                     else
                     {
@@ -300,7 +299,7 @@ namespace mellaNia.Importateur
 
                     }
 
-                    if (ForcerMonnaiesLigne)
+                    if (_ForcerMonnaies)
                     {
                         LMonnaies mGeCatW = RetourMonnaiesMagasin(InfoLig.No_Magasin, Source);
                         if (InfoPrix.Actif)

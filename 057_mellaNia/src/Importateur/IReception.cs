@@ -222,7 +222,6 @@ namespace mellaNia.Importateur
                         structureTaille ST = new structureTaille();
                         ST.No_Article = (string)ReadGen.ContextReturnDatas[2];
                         ST.No_LibTaille = (string)ReadGen.ContextReturnDatas[1];
-                        bool ForcerMonnaiesLigne = _ForcerMonnaies;
 
                         InfoChamp IchampPa = _InfoImportation[ChampDImportation.PA];
                         if (IchampPa.Actif)
@@ -240,7 +239,7 @@ namespace mellaNia.Importateur
                                 ST.PCF = (decimal)ReadGen.ContextReturnDatas[4];
                                 ST.PA_Reel = (decimal)ReadGen.ContextReturnDatas[4];
                             }
-                            ForcerMonnaiesLigne = false;
+                            _ForcerMonnaies = false;
                         }
                         else
                         {
@@ -260,7 +259,7 @@ namespace mellaNia.Importateur
                             {
                                 ST.PA_Reel = (decimal)ReadGen.ContextReturnDatas[4];
                             }
-                            ForcerMonnaiesLigne = false;
+                            _ForcerMonnaies = false;
                         }
                         else
                         {
@@ -278,7 +277,7 @@ namespace mellaNia.Importateur
                             // on ne fait rien sauf si il y a un prix
                             if ((decimal)ReadGen.ContextReturnDatas[5] != 0)
                                 ST.Pv = (decimal)ReadGen.ContextReturnDatas[5];
-                            ForcerMonnaiesLigne = false;
+                            _ForcerMonnaies = false;
                         }
                         else
                         {
@@ -308,7 +307,7 @@ namespace mellaNia.Importateur
                             }
                         }
 
-                        if (ForcerMonnaiesLigne)
+                        if (_ForcerMonnaies)
                         {
                             LMonnaies Monnaie = RetourMonnaiesMagasin(LLigne.No_Magasin, Source);
 
