@@ -91,6 +91,8 @@ namespace sydaZo.IPSIO
                             }
                             catch (Exception e)
                             {
+                                // Stop cancels the pending download: that is no error to wait on.
+                                if (_Ended) break;
                                 _ParentDaemon.AddLogError(e);
                                 _ParentDaemon.ALogs.Enter(false, "Attente 30secs");
                                 try
