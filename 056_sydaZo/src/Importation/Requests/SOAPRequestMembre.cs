@@ -244,7 +244,8 @@ namespace sydaZo.Importation.Requests
 
             if (createMembre && IsFromPush)
             {
-                ScanAndReplace(exec, "membre,carte", "no_membre", NoMembre);
+                if (NoMembre != "")
+                    ScanAndReplace(exec, "membre,carte", "no_membre", NoMembre);
                 if (NoAdresse != null && NoAdresse != "")
                     ScanAndReplace(exec, "adresses,familleclient", "no_adresses", NoAdresse);
 
