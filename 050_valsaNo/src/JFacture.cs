@@ -86,7 +86,7 @@ namespace valsaNo
             CmdSql.Append("COALESCE((SELECT addstr(cc2.compte, '|', cc2.libelle) FROM cpt_compte AS cc2 WHERE f.no_fournisseur = cc2.no_fournisseur AND cc2.no_societe = m.no_societe AND cc2.quarantaine = 0), ");
             CmdSql.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_fournisseur IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.quarantaine = 0), ", (int)LienCompta.Fournisseur);
             CmdSql.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 WHERE cc4.no_fournisseur IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.quarantaine = 0), ''))))", (int)LienCompta.Fournisseur);
-            CmdSql.Append(" UNION ");
+            CmdSql.Append(" UNION ALL ");
 
             CmdSql.Append("SELECT ");
             CmdSql.Append("'2' As type, ");
@@ -126,7 +126,7 @@ namespace valsaNo
             CmdSql.AppendFormat("COALESCE((SELECT addstr(cc3.compte, '|', cc3.libelle) FROM cpt_compte AS cc3 WHERE cc3.no_groupe_taxe IS null AND cc3.lien = {0} AND cc3.no_magasin = m.no_magasin AND cc3.sens = {1} AND cc3.quarantaine = 0), ", (int)LienCompta.GroupeTaxe, (int)SensCompta.Debit);
             CmdSql.AppendFormat("COALESCE((SELECT addstr(cc4.compte, '|', cc4.libelle) FROM cpt_compte AS cc4 WHERE cc4.no_groupe_taxe IS null AND cc4.lien = {0} AND cc4.no_societe = m.no_societe AND cc4.sens = {1} AND cc4.quarantaine = 0), ''))))", (int)LienCompta.GroupeTaxe, (int)SensCompta.Debit);
             
-            CmdSql.Append(" UNION ");
+            CmdSql.Append(" UNION ALL ");
 
             CmdSql.Append("SELECT ");
             CmdSql.Append("'3' As type, ");
