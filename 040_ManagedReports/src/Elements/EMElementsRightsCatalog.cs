@@ -149,7 +149,7 @@ namespace ManagedReports.Elements
             // rejected here.
             if (noProfil == null || noProfil == "")
                 throw new ArgumentException();
-            _LoadFromBdd(loadTraitment, sqlConnection, noProfil);
+            GetRightsForProfil(noProfil).Reload(loadTraitment, sqlConnection);
         }
 
         private void _LoadFromBdd(ProgressTraitment loadTraitment, IDbConnection sqlConnection, string noProfil)

@@ -217,6 +217,16 @@ namespace ManagedReports.Elements
             return SQLField;
         }
 
+        /// <summary>
+        /// Replaces "table." by "alias." only where the table name starts a word, so "xtfil." is
+        /// left alone when replacing "tfil.".
+        /// </summary>
+        internal static string ReplaceTable(string SQL, string Table, string Alias)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(SQL,
+                @"(?<![A-Za-z_0-9])" + System.Text.RegularExpressions.Regex.Escape(Table + "."), Alias.Replace("$", "$$") + ".");
+        }
+
         public class EquivalentCache
         {
             internal OrderedDictionary _Tables = new OrderedDictionary();
@@ -287,10 +297,7 @@ namespace ManagedReports.Elements
                 if (working._Tables.Contains(X))
                 {
                     Filters.Extractor.TableFromQuery QT = working._Tables[X] as Filters.Extractor.TableFromQuery; //try using this one
-                    // Replace of "table." by "alias." only where the table name starts a word, so
-                    // "xtfil." is left alone when replacing "tfil.".
-                    if (QT.Alias != X) newSQLField = System.Text.RegularExpressions.Regex.Replace(newSQLField,
-                        @"(?<![A-Za-z_0-9])" + System.Text.RegularExpressions.Regex.Escape(X + "."), QT.Alias.Replace("$", "$$") + ".");
+                    if (QT.Alias != X) newSQLField = ReplaceTable(newSQLField, X, QT.Alias);
                 } 
                 else //can't link with a known table, get another one containing right fields (fil / contremarque) for example
                 {

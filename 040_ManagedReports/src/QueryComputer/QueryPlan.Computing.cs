@@ -226,7 +226,7 @@ namespace ManagedReports.QueryComputer
 
             string[] NeededTables = Field.NeededTables;
             foreach (string Alias in NeededTables)
-                Champ = Champ.Replace(Alias + ".", Join.GetAlias(Alias) + ".");
+                Champ = EMSQLField.ReplaceTable(Champ, Alias, Join.GetAlias(Alias));
 
             if(Field.SQLSubSelect != "")
             {
@@ -235,7 +235,7 @@ namespace ManagedReports.QueryComputer
                 Champ = "(" + Field.SQLSubSelect + ")";
                 NeededTables = Field.NeededTables;
                 foreach (string Alias in NeededTables)
-                    Champ = Champ.Replace(Alias + ".", Join.GetAlias(Alias) + ".");
+                    Champ = EMSQLField.ReplaceTable(Champ, Alias, Join.GetAlias(Alias));
             }
             return Champ;
         }
@@ -321,13 +321,13 @@ namespace ManagedReports.QueryComputer
                                                 {
                                                     // A needed table with no alias in the join is
                                                     // skipped and its name stays as written.
-                                                    champ = champ.Replace(field + ".", Join.GetAlias(field) + ".");
+                                                    champ = EMSQLField.ReplaceTable(champ, field, Join.GetAlias(field));
                                                 }
                                                 catch
                                                 {
                                                 }
 
-                                            champ = champ.Replace(FooBar.Table + ".", Join.GetAlias(FooBar.Table) + ".");
+                                            champ = EMSQLField.ReplaceTable(champ, FooBar.Table, Join.GetAlias(FooBar.Table));
                                             debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Information disponible dans «{0}» !", champ)));
 
                                             if (Field.SQLSubSelect != "")
