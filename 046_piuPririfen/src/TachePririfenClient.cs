@@ -304,7 +304,7 @@ namespace piu_Pririfen
 								{
 									// Takes the store matching this file's name, or the first
 									// mapping store in dictionary order when none matches.
-									bool correspond = fic.Substring(0, Math.Min(11, fic.Length)).ToLower() == ("client" + mapp.Mapping.Trim()).ToLower();
+									bool correspond = _FichierDuMapp(fic, mapp);
 									if(rang++ == 0 || correspond)
 										famClient.No_Magasin = mapp.No_Magasin;
 									if(correspond)
@@ -370,6 +370,13 @@ namespace piu_Pririfen
 			}
 		}
 		
+		private static bool _FichierDuMapp(string fichier, CronArgsPririfen.MapMagasin mapp)
+		{
+			// The first 11 characters are compared in lowercase, so this only matches mapping
+			// codes that are exactly five characters long.
+			return fichier.Substring(0, Math.Min(11, fichier.Length)).ToLower() == ("client" + mapp.Mapping.Trim()).ToLower();
+		}
+		
 		private bool _ControleMapp(string fichier)
 		{
 			bool retour = false;
@@ -377,9 +384,7 @@ namespace piu_Pririfen
 			// Vérification client
 			foreach(CronArgsPririfen.MapMagasin mapp in this._Configuration.MappingMagasin)
 			{
-				// The first 11 characters are compared in lowercase, so this only matches mapping
-				// codes that are exactly five characters long.
-				if(fichier.Substring(0, Math.Min(11, fichier.Length)).ToLower() == ("client" + mapp.Mapping.Trim()).ToLower())
+				if(_FichierDuMapp(fichier, mapp))
 				{
 					retour = true;
 					break;
