@@ -26,6 +26,7 @@ namespace ExtractionWindow
 		private DateTimePicker _Du;
 		private DateTimePicker _Au;
 		private bool _Remplissage = false;
+		private System.Threading.Thread _ThreadGraph = System.Threading.Thread.CurrentThread;
 		private Dictionary<SQLExtractedCategory, string> _Cles = new Dictionary<SQLExtractedCategory, string>();
 
 		public FiltersControl()
@@ -103,7 +104,10 @@ namespace ExtractionWindow
 
 		private void Composant_QueryFilterChanged(object sender, EventArgs e)
 		{
-			RemplitCategories();
+			// Une liste (Browse) donne sa requête dans le fil de sa lecture : les catégories se relisent dans celui
+			// du contrôle, et pas avant qu'il soit montré (sa fenêtre les met en page)
+			if (System.Threading.Thread.CurrentThread == _ThreadGraph) RemplitCategories();
+			else if (IsHandleCreated) BeginInvoke(new MethodInvoker(RemplitCategories));
 		}
 
 		private void RemplitCategories()
