@@ -31,9 +31,9 @@ namespace Rensaren.Tests
 
         /// <summary>
         /// Runs the test logged in as "gestionnaire" (password "secret"), a profile holding every right; another
-        /// class of tests gives its own profile number and user name, and the licence options it needs
+        /// class of tests gives its own profile number and user name, a longer time limit for a long test, and the licence options it needs
         /// </summary>
-        internal static void Connecte(Action<BehindLicence.Service> Test, long NoProfil = NoProfil, string Utilisateur = "gestionnaire", params IOLicence.IOLicenceOptions[] Options)
+        internal static void Connecte(Action<BehindLicence.Service> Test, long NoProfil = NoProfil, string Utilisateur = "gestionnaire", int TimeOutMs = 60000, params IOLicence.IOLicenceOptions[] Options)
         {
             string Droits = string.Join(",", Enum.GetValues(typeof(IOLicence.CSTRights)).Cast<int>().Distinct());
             Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
@@ -59,7 +59,7 @@ namespace Rensaren.Tests
                         Principale.Show();
                         try { Test(Service); }
                         finally { Principale.Close(); }
-                    });
+                    }, TimeOutMs);
                     }
                     finally { Parametre.CurrentUser.Params = Avant; }
                 }

@@ -302,7 +302,7 @@ namespace Rensaren.Tests
             Onglets.SelectedTab = Onglet.TabPageInsert;
             Lignes.GeneListe();
             Func<int, bool> Ligne = i => Convert.ToString(Lignes.GetChampDeReference(i)) == No;
-            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(Ligne)), "listed");
+            Assert.True(FenetresDeTest.Pump(() => Enumerable.Range(0, Lignes.Items.Count).Any(Ligne) && !FenetresDeTest.Lit(Lignes)), "listed");
             // (the list may have the customer selected already, as its first row)
             Lignes.Selected = -1;
             Lignes.Selected = Enumerable.Range(0, Lignes.Items.Count).First(Ligne);

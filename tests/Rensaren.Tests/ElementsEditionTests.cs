@@ -134,7 +134,7 @@ namespace Rensaren.Tests
                     Briques.Close();
                     // Closed last: its list reads twice (the form's Load and the list's own), and a list closed while it reads logs an error
                     Export.Close();
-                }), 41 * 16384L + 1, "elements", IOLicence.IOLicenceOptions.OptionExportEditionElements);
+                }), 41 * 16384L + 1, "elements", Options: new[] { IOLicence.IOLicenceOptions.OptionExportEditionElements });
             }
             finally
             {

@@ -17,6 +17,21 @@ namespace Rensaren.Tests
     {
         public static void Run(Action Test, int TimeOutMs = 60000)
         {
+            // The errors logged meanwhile (an error window shows one): a test that times out on that window names them
+            System.Collections.Generic.List<string> Journal = new System.Collections.Generic.List<string>();
+            logger.LogMsgEventHandler Note = delegate(logger.LogEntry Entry) { lock (Journal) Journal.Add(Entry.ExMessage + System.Linq.Enumerable.Last(Entry.GetExceptionsFirstToEnd()).StackTrace); };
+            logger.RensarenLogs.logs.NewLogError += Note;
+            logger.RensarenLogs.logs.NewLogCritical += Note;
+            try { Execute(Test, TimeOutMs, Journal); }
+            finally
+            {
+                logger.RensarenLogs.logs.NewLogError -= Note;
+                logger.RensarenLogs.logs.NewLogCritical -= Note;
+            }
+        }
+
+        static void Execute(Action Test, int TimeOutMs, System.Collections.Generic.List<string> Journal)
+        {
             Exception Erreur = null;
             Thread Fil = new Thread(() =>
             {
@@ -45,8 +60,10 @@ namespace Rensaren.Tests
                 foreach (Form f in System.Linq.Enumerable.Reverse(System.Linq.Enumerable.Except(Ouvertes, Avant)))
                     try { f.BeginInvoke(new Action(f.Close)); } catch (Exception) { }
                 Fil.Join(10000);
+                string Erreurs;
+                lock (Journal) Erreurs = string.Join(" | ", Journal);
                 throw new TimeoutException("window test did not end; open: " + string.Join(", ", System.Linq.Enumerable.Select(
-                    Ouvertes, f => f.GetType().Name + (f.Modal ? " (modal) " : " ") + f.Text)));
+                    Ouvertes, f => f.GetType().Name + (f.Modal ? " (modal) " : " ") + f.Text)) + "; errors logged: " + Erreurs);
             }
             if (Erreur != null)
                 throw new Exception(Erreur.Message, Erreur);

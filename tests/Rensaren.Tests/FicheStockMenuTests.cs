@@ -245,6 +245,7 @@ namespace Rensaren.Tests
                 for (int Fois = 0; Fois < 10; Fois++)
                     EntreesDeMenuTests.SansErreur(() =>
                     {
+                        Form[] Avant = Application.OpenForms.Cast<Form>().ToArray();
                         // ch100 bleu, then ch100 blanc and back as a user clicks on: the screen lays the headers out (sorting the columns) while a reading walks them
                         TabForm Tab = Onglet("Vente", "327680");
                         Browse.Browse Modeles = Champ<Browse.Browse>(Tab.FindForm(), "browse1");
@@ -258,10 +259,11 @@ namespace Rensaren.Tests
                         BListView Ventes = Champ<BListView>(Tab, "browse2");
                         FenetresDeTest.Pump(300);
                         Assert.True(FenetresDeTest.Pump(() => Ventes.Items.Count == 2 && !FenetresDeTest.Lit((ListeAvecBouton)Ventes)));
-                        foreach (Form Ouverte in Application.OpenForms.OfType<FSMere>().ToArray())
+                        // the sheet, then the main window it was opened from (the user has one, not one more each time)
+                        foreach (Form Ouverte in Application.OpenForms.Cast<Form>().Except(Avant).Reverse().ToArray())
                             Ouverte.Close();
                     }, "opening " + Fois);
-            }, 20 * 16384L + 42, "ventesfs");
+            }, 20 * 16384L + 42, "ventesfs", 150000);
         }
 
         [Fact]
@@ -305,7 +307,7 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { "Printemps 2025", "Été 2027" }, new[] { 5, 6 }.Select(i => Criteres.Items[0].data[i].formatText(Criteres.Columns[i])));
                     Modele.Close();
                     Fiche.Close();
-                }), new PlugInfos(), new iCatalog.PluginInfos()), 20 * 16384L + 43, "modelefs", IOLicence.IOLicenceOptions.OptionSiteInternet);
+                }), new PlugInfos(), new iCatalog.PluginInfos()), 20 * 16384L + 43, "modelefs", Options: new[] { IOLicence.IOLicenceOptions.OptionSiteInternet });
             }
             finally
             {

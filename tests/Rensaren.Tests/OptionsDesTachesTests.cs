@@ -159,7 +159,7 @@ namespace Rensaren.Tests
                 Assert.False(N.TraitementBon || N.Photo || N.TraiementClient || N.GeneralResyncAfterTraitment);
                 Assert.Equal(Nettoyage.ListeDesCollection, N.ListeDesCollection);
                 Assert.Equal(new[] { 18, 5 }, new[] { N.MoisJournaux, N.Annee });
-            }, BaseSetupTests.NoProfil, "gestionnaire", IOLicence.IOLicenceOptions.OptionSiteInternet);
+            }, BaseSetupTests.NoProfil, "gestionnaire", Options: new[] { IOLicence.IOLicenceOptions.OptionSiteInternet });
         }
 
         [Fact]
