@@ -804,6 +804,9 @@ namespace Listes
 		/// </summary>
 		public virtual void ThreadProc(Traitment Source, ProgressStats Stats)
 		{
+			// A build that waited in Restart for the last one while the browse closed starts after the close:
+			// CloseBrowse has dropped the browse's traitment, and nothing is read for a closed browse.
+			if (Source != _Traitment) return;
 			try
 			{
 				if (_LongTime)
