@@ -91,7 +91,8 @@ namespace PlanAchat
             {
                 _EvAffectation += new EventHandler<ItemsEventArgs>(InfoPlan__EvAffectation);
                 EvChangeDefaut += new EventHandler(InfoPlan_EvChangeDefaut);
-                _ListeControlInfo.Add(this);
+                lock (_ListeControlInfo)
+                    _ListeControlInfo.Add(this);
             }
         }
 
@@ -100,6 +101,7 @@ namespace PlanAchat
             lock (_Mutex)
             {
                 _No_EntPlan = "";
+                lock (_ListeControlInfo)
                 foreach (InfoPlan itemControl in _ListeControlInfo)
                 {
                     if (!itemControl.IsDisposed)
@@ -856,7 +858,7 @@ namespace PlanAchat
             // Articles are limited to models moved in the plan's collection that also pass the
             // plan's stored filter.
             String configmodele = String.Format("{0} WHERE (c.no_critmod IN({3})) AND {2} ", sqljoin, StringSQL.FormatSQLDate(collectionfincourante), filterQuery, modelecollection);
-            String sqlstocksup = String.Format("{0} WHERE a.no_article IN({1}) AND em.date_ent > '{2}' AND em.date_ent < '{3}' AND {4}", sqlrclt, configmodele, StringSQL.FormatSQLDate(collectiondebutcourante), StringSQL.FormatSQLDate(collectionfincourante), InstPlantAchat.SqlTypeMvt("em"));
+            String sqlstocksup = String.Format("{0} WHERE a.no_article IN({1}) AND em.date_ent >= '{2}' AND em.date_ent < '{3}' AND {4}", sqlrclt, configmodele, StringSQL.FormatSQLDate(collectiondebutcourante), StringSQL.FormatSQLDate(collectionfincourante), InstPlantAchat.SqlTypeMvt("em"));
             String sqlstocksupc = String.Format("{0} WHERE a.no_article IN({1}) AND etc.date_ent >= '{2}' AND etc.date_ent < '{3}'", sqltransc, configmodele, StringSQL.FormatSQLDate(collectiondebutcourante), StringSQL.FormatSQLDate(collectionfincourante));
             String sqlstocksupd = String.Format("{0} WHERE a.no_article IN({1}) AND etd.date_ent >= '{2}' AND etd.date_ent < '{3}'", sqltransd, configmodele, StringSQL.FormatSQLDate(collectiondebutcourante), StringSQL.FormatSQLDate(collectionfincourante));
             if (strSelect.Length > 0)
@@ -937,7 +939,7 @@ namespace PlanAchat
                     {
                         throw new RepException(repmsg);
                     }
-                    Source.Stats.CurrentNbMade += 20;
+                    Source.Stats.CurrentNbMade += block.Count;
                     block.Clear();
                 }
             }
@@ -1101,6 +1103,7 @@ namespace PlanAchat
             {
                 _EvAffectation -= new EventHandler<ItemsEventArgs>(InfoPlan__EvAffectation);
                 EvChangeDefaut -= new EventHandler(InfoPlan_EvChangeDefaut);
+                lock (_ListeControlInfo)
                 if (_ListeControlInfo.IndexOf(this) >= 0)
                     _ListeControlInfo.Remove(this);
             }
