@@ -575,9 +575,9 @@ namespace PlanAchat
 								StockFinSerie.Add(DP.Taille.ToUpper(), DP.StockFin);
 								StockDebSerie.Add(DP.Taille.ToUpper(), DP.StockDeb);
 								CdeSerie.Add(DP.Taille.ToUpper(), DP.Cde);
-								// Received plus transferred is worked out as start stock + sales -
-								// end stock. For example 50 + 30 - 20 = 60.
-								EncoursSerie.Add(DP.Taille.ToUpper(), DP.StockDeb+DP.Vte-DP.StockFin);
+								// Received plus transferred is worked out as end stock - start stock +
+								// sales. For example 40 - 20 + 30 = 50.
+								EncoursSerie.Add(DP.Taille.ToUpper(), DP.StockFin-DP.StockDeb+DP.Vte);
 								VtsSerie.Add(DP.Taille.ToUpper(), DP.Vts);
 								RelicatSerie.Add(DP.Taille.ToUpper(), DP.QteRestCde);
 								RecuSerie.Add(DP.Taille.ToUpper(), DP.StockEncours);
