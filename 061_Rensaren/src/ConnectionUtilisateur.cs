@@ -166,8 +166,7 @@ namespace Rensaren
             Announcer.ServiceDiscovered += new AnnouncerRepDiscoverEventHandler(RepAnnounce_RepDiscovered);
 
             _UsualHost = Parametre.CurrentUser.Params.GetString("ParamsRepLinkHost").ToLower().Trim();
-            // The port is read as a short, so a stored value above 32767 makes Convert throw here.
-            _UsualPort = Convert.ToInt16(Parametre.CurrentUser.Params.GetValue("ParamsRepLinkPort"));
+            _UsualPort = Convert.ToUInt16(Parametre.CurrentUser.Params.GetValue("ParamsRepLinkPort"));
             if (_UsualHost == "0.0.0.0") _UsualHost = "";
 
             Start();
@@ -213,12 +212,12 @@ namespace Rensaren
                             {
                                 string[] spl = vRepList.Text.ToLower().Split(new char[] { ':', ';' });
                                 string host = spl[0];
-                                // When no port is given, or it cannot be read as a short, port
-                                // 3000 is used. For example "srv:abc" gives srv:3000.
+                                // When no port is given, or it cannot be read as a port number,
+                                // port 3000 is used. For example "srv:abc" gives srv:3000.
                                 int port = 3000;
                                 if (spl.Length > 1)
                                 {
-                                    try { port = Convert.ToInt16(spl[1]); }
+                                    try { port = Convert.ToUInt16(spl[1]); }
                                     catch { }
                                 }
                                 return new Announce(host, port);
@@ -922,7 +921,7 @@ namespace Rensaren
         /// <summary>
         /// Port réplication habituel
         /// </summary>
-        short _UsualPort = 2000;
+        int _UsualPort = 2000;
 
         List<RepProfil> Profils = new List<RepProfil>();
 
