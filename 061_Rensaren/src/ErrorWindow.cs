@@ -409,6 +409,7 @@ namespace Rensaren
             {
                 MemoryStream l_MS = new MemoryStream();
                 l_ScreenShot.Save(l_MS, ImageFormat.Jpeg);
+                l_ScreenShot.Dispose();
                 // Rewound after Save, because the attachment reads the stream from its current
                 // position.
                 l_MS.Seek(0, SeekOrigin.Begin);
@@ -421,7 +422,7 @@ namespace Rensaren
             _SMTPCli.SendCompleted += new SendCompletedEventHandler(_SMTPCli_SendCompleted);
             // The send runs asynchronously, and the form stays usable meanwhile. Closing the
             // window cancels it through ErrorWindow_Closed.
-            _SMTPCli.SendAsync(l_MailMessage, _SMTPCli);
+            _SMTPCli.SendAsync(l_MailMessage, l_MailMessage);
         }
 
         /// <summary>
@@ -439,6 +440,10 @@ namespace Rensaren
             // Cleared first so a later close does not try to cancel a send that has already
             // finished.
             _SMTPCli = null;
+            MailMessage l_SentMessage = e.UserState as MailMessage;
+            if (l_SentMessage != null)
+                l_SentMessage.Dispose();
+            ((SmtpClient)sender).Dispose();
             vButtonCopy.Enabled = true;
             vPanelWaiter1.ShowProgress = false;
 
