@@ -85,12 +85,12 @@ namespace Rensaren
 
         #region Management screen
         /// <summary>
-        /// Closing only hides the form, so the instance is not disposed here; the caller creates a
+        /// Closing closes the form, so a modeless instance is released; the caller creates a
         /// new one for each entry.
         /// </summary>
         private void vButtonClose_Click(object sender, System.EventArgs e)
         {
-            this.Hide();    
+            this.Close();    
         }
         #endregion
     }
