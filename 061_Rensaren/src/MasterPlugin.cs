@@ -102,6 +102,18 @@ namespace Rensaren
                     _PreLoginMsg = LastNbMessages;
                 }
             }
+            else
+            {
+                // A count of zero shows no alert but clears the badge on the mail entry.
+                if ((SGBDM.Replicateur.CurrentUser != null)&&(SGBDM.Replicateur.CurrentUser.No_Profil != ""))
+                {
+                    ObnoTor.WindowsManager.Manager.MainWindow.BeginInvoke(new MsgDisplayer(DisplayNewMsg), new object[] { LastNbMessages });
+                }
+                else
+                {
+                    _PreLoginMsg = 0;
+                }
+            }
 
             // Returns false for every notice.
             return false;
