@@ -119,6 +119,10 @@ namespace Rensaren.Utilitaires
 						bListView1.Items.AddTree(Indrel, relation);
 						for (int i = 0; i < Desc.Index.Length; i++)
 						{
+							if (Desc.Index[i] < 0)
+							{
+								break;
+							}
 							bListView1.Items.AddTree(new BListViewItem(String.Format("{0} ({1}) NoNull = {2}", table.Champs[Desc.Index[i]].Nom, table.Champs[Desc.Index[i]].TypeChamp, table.Champs[Desc.Index[i]].NotNull)), Indrel);
 						}
 						BListViewItem ft = new BListViewItem(Desc.ForeignTable);
@@ -130,6 +134,10 @@ namespace Rensaren.Utilitaires
                         InfoTable tableFor=infoTables.ReturnObject(Desc.ForeignTable);
 						for (int i = 0; i < Desc.ForeignIndex.Length; i++)
 						{
+							if (Desc.ForeignIndex[i] < 0)
+							{
+								break;
+							}
 							bListView1.Items.AddTree(new BListViewItem(String.Format("{0} ({1}) NoNull = {2}", tableFor.Champs[Desc.ForeignIndex[i]].Nom, tableFor.Champs[Desc.ForeignIndex[i]].TypeChamp, tableFor.Champs[Desc.ForeignIndex[i]].NotNull)), Forind);
 						}
 						bListView1.Items.AddTree(new BListViewItem(string.Format("Update : {0}", Desc.TypeUpdate)), relation);
