@@ -56,7 +56,7 @@ namespace Rensaren.Utilitaires {
                 sb.Append("<p class=\"udesc\">");
                     // Text is HTML-encoded before newlines become <br/>, so the inserted tags
                     // survive while any markup in the description is shown literally.
-                    sb.Append(WebUtility.HtmlEncode(updDesc.Description).Replace("\n", "<br/>"));
+                    sb.Append(WebUtility.HtmlEncode(updDesc.Description ?? "").Replace("\n", "<br/>"));
                 sb.Append("</p>");
 
                 // The fix section, its intro sentence and list are written only when there is at
