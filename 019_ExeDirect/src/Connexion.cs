@@ -124,7 +124,7 @@ namespace ExeDirect
         }
         #endregion
         #region connexion non interactive au replicateur
-        public void Connect(string Nom, string pass, string adresse, Int16 port)
+        public void Connect(string Nom, string pass, string adresse, Int32 port)
         {
             try
             {
@@ -132,9 +132,7 @@ namespace ExeDirect
                 // setting and the host and port defaults read from the current parameters.
                 _ApplyOptions();
                 if (adresse == "") adresse = Parametre.CurrentUser.Params.GetString("ParamsRepLinkHost");
-                // The configured port is parsed as UInt16 and then cast to Int16, so ports above
-                // 32767 come out negative here and reach _Connect that way.
-                if (port == 0) port = (Int16)System.Convert.ToUInt16(Parametre.CurrentUser.Params.GetString("ParamsRepLinkPort"));
+                if (port == 0) port = System.Convert.ToUInt16(Parametre.CurrentUser.Params.GetString("ParamsRepLinkPort"));
                 // The user name is sent in lower case, so logins do not depend on how the name was
                 // typed.
                 _Connect(_Parent, adresse, port, Nom.ToLower(), pass);

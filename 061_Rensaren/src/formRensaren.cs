@@ -527,7 +527,7 @@ namespace Rensaren
             string filters = "";
             while (ReaderResult.DataReader.Read())
             {
-                filters = ReaderResult.DataReader.GetString(0);
+                filters = ReaderResult.DataReader.IsDBNull(0) ? null : ReaderResult.DataReader.GetString(0);
                 if (filters == null)
                     filters = "";
             }
@@ -808,7 +808,7 @@ namespace Rensaren
 
         private void logs_Disk(LogEntry Entry)
         {
-            lock (this)
+            lock (_LogProtection)
             {
                 try
                 {
@@ -957,7 +957,7 @@ namespace Rensaren
             {
                 if (Parametre.CurrentUser.Params.GetBool("ParamsAutoConnect"))
                 {
-                    ConnectionUtilisateur.Connect(this, Parametre.CurrentUser.Params.GetString("ParamsRepLinkHost"), (short)Convert.ToUInt16(Parametre.CurrentUser.Params.GetString("ParamsRepLinkPort")), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectProfil").ToLower(), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectPassword"));
+                    ConnectionUtilisateur.Connect(this, Parametre.CurrentUser.Params.GetString("ParamsRepLinkHost"), (int)Convert.ToUInt16(Parametre.CurrentUser.Params.GetString("ParamsRepLinkPort")), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectProfil").ToLower(), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectPassword"));
                 }
                 else
                 {
@@ -1392,6 +1392,11 @@ namespace Rensaren
 
         private void CloseAllInProgress()
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new ThreadStart(CloseAllInProgress));
+                return;
+            }
             lock (_in_progressw)
             {
                 foreach (string key in _in_progressw.Keys)
