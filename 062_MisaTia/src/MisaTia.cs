@@ -141,6 +141,7 @@ namespace MisaTia
                                 // configuration said.
                                 daemon.Config.RemoteConfiguration.LogLevel=logger.LogType.Debug;
                                 daemon.SetLogLevel( daemon.Config.RemoteConfiguration.LogLevel );
+                                logger.RensarenLogs.logs.NewLogDebug -=new logger.LogMsgEventHandler(logs_NewLog);
                                 logger.RensarenLogs.logs.NewLogDebug +=new logger.LogMsgEventHandler(logs_NewLog);
                             }
                             break;
