@@ -190,16 +190,21 @@ namespace RensarenSync
             {
                 //connecte SmartDevice
                 SmartDevice.RAPIConnected += new RAPIConnectedHandler(SmartDevice_RAPIConnected);
-                SmartDevice.Connect(false, -1);
-                if (!SmartDevice.DevicePresent)
-                    throw new Exception(LoadPack.Translate("Impossible de se connecter au périphérique. Vérifiez qu'il soit branché et allumé."));
+                try
+                {
+                    SmartDevice.Connect(false, -1);
+                    if (!SmartDevice.DevicePresent)
+                        throw new Exception(LoadPack.Translate("Impossible de se connecter au périphérique. Vérifiez qu'il soit branché et allumé."));
 
-                // Waits in 100 ms steps so that CancelCheck can stop a connection that never
-                // completes.
-                while (!Monitor.Wait(this, 100))
-                    ConnectTraitment.CancelCheck();
-
-                SmartDevice.RAPIConnected -= new RAPIConnectedHandler(SmartDevice_RAPIConnected);
+                    // Waits in 100 ms steps so that CancelCheck can stop a connection that never
+                    // completes.
+                    while (!Monitor.Wait(this, 100))
+                        ConnectTraitment.CancelCheck();
+                }
+                finally
+                {
+                    SmartDevice.RAPIConnected -= new RAPIConnectedHandler(SmartDevice_RAPIConnected);
+                }
             }
         }
 
@@ -311,7 +316,7 @@ namespace RensarenSync
 
                         // The RemoteArticlesPath getter adds the BACKUP or Flash Storage root to
                         // this path.
-                        RemoteArticlesPath = cheminReal + @"\";
+                        RemoteArticlesPath = cheminReal;
                     }
                     catch (Exception ex)
                     {
