@@ -12,9 +12,9 @@ namespace Port
     public class LPT : xPort, IPort
     {
         /// <summary>
-        /// Entered in Open and released only in Close, so each Open needs a matching Close on the
-        /// same thread; Monitor.Exit from a thread that does not hold it throws
-        /// SynchronizationLockException.
+        /// Entered in Open and released in Close (or by Open itself when the open fails), so each
+        /// successful Open needs a matching Close on the same thread; Close releases it only when
+        /// the calling thread holds it.
         /// </summary>
         private readonly object _Mutex = new object();
         /// <summary>
@@ -121,6 +121,8 @@ namespace Port
             // Monitor is reentrant, so nested Opens on one thread succeed but each needs its own
             // Close.
             System.Threading.Monitor.Enter(_Mutex);
+            try
+            {
             // On verifie qu'il n'y a pas des connection ouverture existante il faut juste attendre que la connection revient
             lock (_MutexOpen)
             {
@@ -161,6 +163,12 @@ namespace Port
                     _OpenPort.Add(_OptionLPT.PortName, Nouveau);
                 }
             }
+            }
+            catch
+            {
+                System.Threading.Monitor.Exit(_Mutex);
+                throw;
+            }
         }
 
         // Permet de gerer la vraie fermeture que si tous sont fermees
@@ -190,7 +198,8 @@ namespace Port
             }
             finally
             {
-                System.Threading.Monitor.Exit(_Mutex);
+                if (System.Threading.Monitor.IsEntered(_Mutex))
+                    System.Threading.Monitor.Exit(_Mutex);
             }
         }
 

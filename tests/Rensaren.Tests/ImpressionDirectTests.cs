@@ -27,6 +27,16 @@ namespace Rensaren.Tests
             Assert.False(Afficheur.IsOpen());
         }
 
+        [Fact]
+        public void AFailedOpenOfTheDisplayPortLeavesItToAnotherThread()
+        {
+            // The display's port fails to open; a later sale opens it from another thread, and fails too instead of waiting
+            IPort Port = new TOptionLPT().CreatePort();
+            Assert.Throws<UEG_Exception>(() => Port.Open());
+            System.Threading.Tasks.Task Ouverture = System.Threading.Tasks.Task.Run(() => Assert.Throws<UEG_Exception>(() => Port.Open()));
+            Assert.True(Ouverture.Wait(5000), "the port is still held");
+        }
+
         /// <summary>A ticket port whose port is not set (none is created).</summary>
         private class PortTicketSansPort : TOptionLPT
         {
