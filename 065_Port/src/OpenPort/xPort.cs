@@ -149,8 +149,12 @@ namespace Port.OpenPort
         /// <param name="donnee">Table de donnees en char. </param>
         public virtual  void Write(byte[] donnee)
         {
+            if (!_DonneePort._Open)
+                throw new System.InvalidOperationException("Port not open");
             uint NumberOfBytesWritten = 0;
             Win32Com.WriteFile(_DonneePort._hPort, donnee, (uint)donnee.Length, out NumberOfBytesWritten, IntPtr.Zero);
+            if (NumberOfBytesWritten != (uint)donnee.Length)
+                throw new System.IO.IOException("Write failed: " + NumberOfBytesWritten + " of " + donnee.Length + " bytes written");
         }
 
         /// <summary>
