@@ -166,10 +166,12 @@ namespace Port
     // --------------------------------------------------------
     public void Open()
     {
-      // Entered without a try, so if Open throws the instance lock stays held until Close is
-      // called.
+      // Entered before a try, so if Open throws the instance lock is released again; otherwise it
+      // stays held until Close is called.
       System.Threading.Monitor.Enter(_Mutex);
 
+      try
+      {
       lock (_MutexOpen)
       {
         if (_OpenPort.ContainsKey(_SerialPort.PortName))
@@ -210,6 +212,12 @@ namespace Port
         _SerialPort.PinChanged += new SerialPinChangedEventHandler(_SerialPort_PinChanged);
 
       }
+      }
+      catch
+      {
+        System.Threading.Monitor.Exit(_Mutex);
+        throw;
+      }
     }
 
     // --------------------------------------------------------
@@ -249,7 +257,8 @@ namespace Port
       }
       finally
       {
-        System.Threading.Monitor.Exit(_Mutex);
+        if (System.Threading.Monitor.IsEntered(_Mutex))
+          System.Threading.Monitor.Exit(_Mutex);
       }
     }
 
