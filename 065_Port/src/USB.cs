@@ -19,8 +19,8 @@ namespace Port
         #region Champs privates
 
         /// <summary>
-        /// This lock belongs to the instance. Close always releases it, so it must already be held
-        /// by the calling thread at that point.
+        /// This lock belongs to the instance. Close releases it only when the calling thread holds
+        /// it.
         /// </summary>
         readonly object _Mutex = new object();
 
@@ -28,6 +28,11 @@ namespace Port
         /// Option de parametrage du port
         /// </summary>
         private TOptionUSB _OptionUSB = null;
+
+        /// <summary>
+        /// Chemin du port utilisé lors de la dernière ouverture
+        /// </summary>
+        private string _NomPort = null;
 
         #endregion
 
@@ -85,6 +90,8 @@ namespace Port
 
         static private readonly object _MutexOpen = new object();
 
+        static private Dictionary<string, string> _NomPortUSB = new Dictionary<string, string>();
+
         private class GestionPort
         {
             public xPort.DonneePort Donneeport = null;
@@ -120,12 +127,13 @@ namespace Port
         public virtual void Open()
         {
             // The path is resolved from the registry on every call. If a device is no longer
-            // reported available, the result is "" and the Open call that follows fails.
+            // reported available, the result is "" and the path last opened for the same name is used.
             string lPort = NamePort(_OptionUSB.DiversUSB);
             Monitor.Enter(_Mutex);
             try
             {
                 Monitor.Enter(_MutexOpen);
+                if ((lPort == "") && _NomPortUSB.ContainsKey(_OptionUSB.DiversUSB)) lPort = _NomPortUSB[_OptionUSB.DiversUSB];
                 if (_OpenPort.ContainsKey(lPort))
                 {
                     // When the device is already opened by another instance, its port data is
@@ -156,7 +164,10 @@ namespace Port
                     l.Donneeport = _DonneePort;
                     _OpenPort.Add(lPort, l);
                 }
+                _NomPort = lPort;
+                _NomPortUSB[_OptionUSB.DiversUSB] = lPort;
             }
+            catch { Monitor.Exit(_Mutex); throw; }
             finally { Monitor.Exit(_MutexOpen); }
         }
 
@@ -165,7 +176,7 @@ namespace Port
         /// </summary>
         public override void Close()
         {
-            string lPort = NamePort(_OptionUSB.DiversUSB);
+            string lPort = (_NomPort != null) ? _NomPort : NamePort(_OptionUSB.DiversUSB);
             try
             {
                 bool locked = false;
@@ -198,7 +209,7 @@ namespace Port
                         Monitor.Exit(_MutexOpen);
                 }
             }
-            finally { Monitor.Exit(_Mutex); }
+            finally { if (Monitor.IsEntered(_Mutex)) Monitor.Exit(_Mutex); }
         }
 
         /// <summary>
