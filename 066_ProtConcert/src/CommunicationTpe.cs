@@ -252,8 +252,9 @@ namespace ProtConcert
                 }
 
             }
-            catch (System.InvalidOperationException)
+            catch (System.InvalidOperationException ex)
             {
+                Erreur(LoadPack.StringFormat("Erreur sur le TPE\n{0}", ex.Message));
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -276,6 +277,9 @@ namespace ProtConcert
 
         public void Run(decimal Montant, int Caisse, int CodeMonnaies)
         {
+            // Stops any earlier worker by flag only; the old thread leaves at its next
+            // _Sortie check while this call waits on _Mutex.
+            Avorte();
             lock (_Mutex)
             {
                 try
@@ -289,9 +293,6 @@ namespace ProtConcert
                     _Fenetre.SauvePos = false;
                     SendKeys.Flush();
                     _Fenetre.ShowOwned(_FromInvoke);
-                    // Stops any earlier worker by flag only; the old thread leaves at its next
-                    // _Sortie check while the new one waits on _Mutex.
-                    Avorte();
                     _Thread = new Thread(_ParameterizedThreadStart);
                     _Thread.Start(new object[] { Caisse, Montant, CodeMonnaies });
                 }
@@ -437,7 +438,8 @@ namespace ProtConcert
                 finally
                 {
                     // The progress window is closed on the UI thread whatever the outcome.
-                    _FromInvoke.BeginInvoke(new ThreadStart(CloseFrom));
+                    if (_FromInvoke != null) _FromInvoke.BeginInvoke(new ThreadStart(CloseFrom));
+                    else if (_Fenetre != null && _Fenetre.IsHandleCreated) _Fenetre.BeginInvoke(new ThreadStart(CloseFrom));
                 }
             }
         }
