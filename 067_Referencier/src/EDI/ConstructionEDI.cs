@@ -728,8 +728,8 @@ namespace Referencier.EDI
             else if (obj is mellaNia.NextGenEDI.Structure.BloqueSegment)
             {
                 mellaNia.NextGenEDI.Structure.BloqueSegment Segment = (mellaNia.NextGenEDI.Structure.BloqueSegment)Item.data[_TailleLigne - 1].donnee;
-                // The info cell supplies the field name for the new-line toggle.
-                _NextGenEDI.AddRemoveNewLigne(Segment, (string)Item.data[_IndexInfo].donnee);
+                // The value cell supplies the field name for the new-line toggle.
+                _NextGenEDI.AddRemoveNewLigne(Segment, (string)Item.data[_IndexValue].donnee);
             }
         }
 
