@@ -165,7 +165,7 @@ namespace Referencier.TableRef
                 Value = false;
             if (!avRecherche.CheckMustExist(true))
                 Value = false;
-            if (vCode.Text == "")
+            if (vCode.Text.Trim() == "")
             {
                 new ObnoTor.VCtrlHotSpot(vCode, LoadResources.LoadPack.Translate("Vous devez renseigner la réference du fournisseur."));
                 Value = false;
