@@ -324,7 +324,7 @@ namespace Referencier.Utilitaires
             {
                 mellaNia.Common.OptionImp Option = SerializableXml<mellaNia.Common.OptionImp>.LoadFromXML(SqlDataResult.DataReader.GetString(0));
                 // Columns are read in SELECT order: XML, brand count, smallest brand, supplier.
-                Reader.ContextReturnData = new object[] { Option, SqlDataResult.DataReader.GetInt32(1), SqlDataResult.DataReader.GetString(2), SqlDataResult.DataReader.GetString(3) };
+                Reader.ContextReturnData = new object[] { Option, SqlDataResult.DataReader.GetInt32(1), SqlDataResult.DataReader.IsDBNull(2) ? "" : SqlDataResult.DataReader.GetString(2), SqlDataResult.DataReader.GetString(3) };
                 if (Option == null)
                     throw new UEG_Exception(16777322);
             }
