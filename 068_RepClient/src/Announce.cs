@@ -325,9 +325,10 @@ namespace RepClient
             {
                 for (int i = _AnnouncePortBase; i < _AnnouncePortBase + _AnnouncePortRange; i++)
                 {
+                    Socket Sock = null;
                     try
                     {
-                        Socket Sock = new Socket(af, SocketType.Dgram, ProtocolType.Udp);
+                        Sock = new Socket(af, SocketType.Dgram, ProtocolType.Udp);
                         switch (af)
                         {
                             case AddressFamily.InterNetwork:
@@ -344,6 +345,7 @@ namespace RepClient
                     }
                     catch
                     {
+                        if (Sock != null) Sock.Close();
                         continue;
                     }
                     break;
