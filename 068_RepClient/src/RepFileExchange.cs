@@ -150,6 +150,7 @@ namespace RepClient
 			DeleteTraitment.CancelableEnterMonitor(Rep.ShouldSuspendIdleCheckMutex);
 			try
 			{					
+				Rep.ShouldSuspendIdleCheckCounter++;
 				RepMessage Answer=Replicateur.Send(DeleteTraitment,TALDABEXPacket.BuildQuery(String.Format("FILE DELETE \"{0}\"",RemoteName)));
 				if (Answer.AnswerCode!=RepProtocol.OK) throw new IOException(Answer.StrErr);
 			}
@@ -166,6 +167,7 @@ namespace RepClient
 			Traitment.CancelableEnterMonitor(Rep.ShouldSuspendIdleCheckMutex);
 			try
 			{
+				Rep.ShouldSuspendIdleCheckCounter++;
 				for (int i=0,nbfiles=Filenames.Length;i<nbfiles;++i)
 				{
 					if (Traitment!=null) Traitment.CancelCheck();
@@ -175,7 +177,7 @@ namespace RepClient
 					FileStream InputStream=null;
 					try
 					{
-						InputStream=File.Open(Filenames[i].LocalFilename,FileMode.Open);
+						InputStream=File.Open(Filenames[i].LocalFilename,FileMode.Open,FileAccess.Read,FileShare.Read);
 						long Lth=InputStream.Length;
 						
 						// The server reserves a temp file for the announced length and returns its
@@ -569,9 +571,9 @@ namespace RepClient
 			{
 				if (CreateAlternateTmpFile) TmpDestDownloadFileName=CreateTmpFile();
 				else TmpDestDownloadFileName=ExFile.LocalFilename;
-				// Append mode is used even for a fresh file. When the temp name is the final file,
-				// new data lands after any existing content.
-				DestDownloadStream=File.Open(TmpDestDownloadFileName,FileMode.Append);
+				// A fresh file is created or truncated, so no earlier content remains when the
+				// temp name is the final file.
+				DestDownloadStream=File.Open(TmpDestDownloadFileName,FileMode.Create);
 			}
 
 			// Registered before the request starts, so a cancelled or failed HTTP transfer can be
@@ -622,15 +624,15 @@ namespace RepClient
 						}
 						while (_buffer>0);
 
-						// The rename happens only when a separate temp file was used. When writing
-						// straight to the target, the resume job is not unregistered here.
+						// The rename happens only when a separate temp file was used. The resume
+						// job is unregistered in both cases.
 						if (ExFile.LocalFilename!=TmpDestDownloadFileName)
 						{
 							DestDownloadStream.Close();DestDownloadStream=null;
 							File.Delete(ExFile.LocalFilename);
 							File.Move(TmpDestDownloadFileName,ExFile.LocalFilename);
-							if (ResumePoint!=null) ResumePoint.UnregisterJob(ExFile.LocalFilename);
 						}
+						if (ResumePoint!=null) ResumePoint.UnregisterJob(ExFile.LocalFilename);
 					}
 					finally
 					{ 
