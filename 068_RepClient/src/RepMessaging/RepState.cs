@@ -58,11 +58,11 @@ namespace RepClient.RepMessaging
          }
 
          /// <summary>
-         /// Not based on NUR, so two equal IDs may hash apart; avoid them as dictionary keys.
+         /// Based on NUR only, so equal IDs hash alike.
          /// </summary>
          public override int GetHashCode()
          {
-            return base.GetHashCode();
+            return NUR.GetHashCode();
          }
       }
 
