@@ -88,14 +88,20 @@ namespace DalvaFen
                         ListTableSort.Add(X.Table);
                     }
                 }
+                if (copycount0 == CopyCategorieLiens.Count && BackBackup.Count == CopyCategorieLiens.Count)
+                {
+                    foreach (InfoTable X in BackBackup)
+                        ListTableSort.Add(X.Table);
+                    break;
+                }
                 CopyCategorieLiens = BackBackup;
                 copycount0 = copycount1;
                 copycount1 = CopyCategorieLiens.Count;
 
             } while (CopyCategorieLiens.Count != 0);
 
-            // A cycle made only of NOT NULL links never empties the list, and this loop would not
-            // end.
+            // A cycle made only of NOT NULL links is placed as it stands once no round can place
+            // anything more.
             base.Sort(new Trie(ListTableSort));
         }
 

@@ -7,6 +7,22 @@ namespace Rensaren.Tests
     public class DalvaFenTests
     {
         [Fact]
+        public void TablesLinkedByNotNullKeysBothWaysAreStillSorted()
+        {
+            // commande.no_client and client.no_commande are both NOT NULL foreign keys.
+            InfoTables tables = new InfoTables();
+            foreach (string[] lien in new[] { new[] { "commande", "client" }, new[] { "client", "commande" } })
+            {
+                InfoTable table = new InfoTable { Table = lien[0] };
+                table.Champs.Add(new DescriptionChamp { Nom = "no_" + lien[1], NotNull = true });
+                table.RelationMontante.Add(new DescriptionRelation { Name = lien[0] + "_" + lien[1], Index = new[] { 0 }, ForeignTable = lien[1] });
+                tables.Add(table);
+            }
+            Assert.True(System.Threading.Tasks.Task.Run(() => tables.Sort()).Wait(10000));
+            Assert.Equal(2, tables.Count);
+        }
+
+        [Fact]
         public void Ean13KeyIsComputedAndChecked()
         {
             Assert.Equal('5', CodeBars.Cle("978200588558"));

@@ -213,6 +213,11 @@ namespace SetupRensaren.Utilitaire.DalvaFen {
 						continue;
 					L.Add(i.Table);
 				}
+				if (old_old_Treaties_count == Treaties.Count && futurTreaties.Count == Treaties.Count) {
+					foreach (InfoTable i in futurTreaties)
+						L.Add(i.Table);
+					break;
+				}
 				Treaties = futurTreaties;
 				old_old_Treaties_count = old_Treaties_count;
 				old_Treaties_count = Treaties.Count;
