@@ -269,12 +269,12 @@ namespace DalvaFen
         #region ICloneable Membres
 
         /// <summary>
-        /// Passes TypeChamp through the 8-argument constructor, so the copy keeps its access mode.
-        /// IsVarTrigger always comes back false on the copy.
+        /// Copies every field, so the copy keeps its access mode.
+        /// IsVarTrigger is carried over to the copy.
         /// </summary>
         public object Clone()
         {
-            return new TClassChampStruct(Champ, Table, ClePrimaire, UseCleUnique, Type, Taille, NotNull, TypeChamp);
+            return MemberwiseClone();
         }
 
         #endregion
