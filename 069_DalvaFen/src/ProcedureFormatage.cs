@@ -341,12 +341,12 @@ namespace DalvaFen
 
 		public static string PPrixVide(IParamsValues UserParam, params object[] Reader)
 		{
-			// PPrixVide checks the amount first and does not test the currency for DBNull.
+			// PPrixVide checks the amount first; a DBNull currency gives an empty symbol.
 			if( Reader[0] != null && Reader[0] != DBNull.Value && Convert.ToDecimal(Reader[0]) != 0 )
 			{
 				if( _Num == null )
 					_Num = (NumberFormatInfo)LoadPack.CurrentCulture.NumberFormat.Clone();
-				_Num.CurrencySymbol = FormatString.Style((string)Reader[1]).Trim();
+				_Num.CurrencySymbol = Reader[1] is DBNull ? "" : FormatString.Style((string)Reader[1]).Trim();
 				_Num.CurrencyDecimalDigits = UserParam.Comportement.TailleDecimal;
 				return string.Format(_Num,"{0:c}",Reader[0]);
 			}
