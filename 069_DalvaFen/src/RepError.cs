@@ -111,7 +111,7 @@ namespace DalvaFen
 			for (int i=0;i<TransCallStack.Length;i++) spaces=spaces+' ';
 			Ret.Append(StartOfEachLine);
 			Ret.Append(TransCallStack);
-			Ret.AppendLine(CallStack.Replace("\n","\n" + spaces));
+			Ret.AppendLine((CallStack ?? "").Replace("\n","\n" + spaces));
 			if (InnerError!=null)
 			{
 				Ret.Append(StartOfEachLine);
