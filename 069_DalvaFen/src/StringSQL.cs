@@ -330,10 +330,10 @@ namespace DalvaFen {
 		/// <param name="Time">Temps à formater</param>
 		/// <returns>Chaîne représentative de la date</returns>
 		public static string FormatSQLTime(System.TimeSpan Time) {
-			// DateTime is immutable, so Add returns a new value that is discarded here. The output
-			// is the current clock time and not the span passed in.
-			DateTime date = DateTime.Now;
-			date.Add(Time);
+			// DateTime is immutable, so the new value returned by Add is kept. Starting from
+			// midnight, the output is the span passed in shown as a time of day.
+			DateTime date = DateTime.Today;
+			date = date.Add(Time);
 			string result = Null;
 
 			result = string.Format("{0:00}:{1:00}:{2:00}",

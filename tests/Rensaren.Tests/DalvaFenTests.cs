@@ -50,5 +50,12 @@ namespace Rensaren.Tests
             Assert.Equal("SCD", ProcedureFormatage.PTypeCde(null, 0));
             Assert.Equal("RCD", ProcedureFormatage.PTypeCde(null, TypeCde.TypeAchat));
         }
+
+        [Fact]
+        public void TimeSpanIsWrittenAsItsTimeOfDay()
+        {
+            // A time column (TClassWrite) holding 14:05:09 is written as that time, not the clock's.
+            Assert.Equal("14:05:09", StringSQL.FormatSQLTime(new System.TimeSpan(14, 5, 9)));
+        }
     }
 }
