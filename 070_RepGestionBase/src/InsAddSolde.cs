@@ -173,9 +173,9 @@ namespace RepGestionBase
                             strsql.Append(" LIMIT 1)");
                             // Le soldemagasin de l'article est un soldeentete avec une catégorie de calcul du même modèle et le même pva
                             strsql.Append(" UNION ");
-                            // Type 3 is reused here, so UNION drops a row identical to the
-                            // previous block's; only the first returned row is used anyway.
-                            strsql.Append("(SELECT 3 AS type, ");
+                            // Each block carries its own priority type; rows are ordered by it
+                            // and only the first returned row is used.
+                            strsql.Append("(SELECT 4 AS type, ");
                             for (int i = 1; i <= MaxP100; i++)
                             {
                                 strsql.AppendFormat("sp.p{0}, sp.pvs{0}, ", i);
@@ -186,6 +186,7 @@ namespace RepGestionBase
                             strsql.Append("LEFT JOIN article AS a ON(sp.no_article = a.no_article) ");
                             strsql.AppendFormat("WHERE sm.no_soldeentete = {0} and a.no_critmod IN((SELECT no_critmod FROM critmod WHERE no_modele = (SELECT no_modele FROM critmod WHERE no_critmod = {1}))) AND a.pva = (SELECT pva FROM article WHERE no_article = {2})", Litteral(item.No_SoldeEntete), Litteral(No_CritMod), Litteral(item.No_Article));
                             strsql.Append(" LIMIT 1)");
+                            strsql.Append(" ORDER BY type");
 
                             Fields fields = new Fields();
 
