@@ -122,13 +122,15 @@ namespace RepGestionBase.Replication
         protected virtual string CalculChampAuto(InstructionInsert InstructionInsert)
         {
             string SQLResultCommand = "";
+            System.Data.IDbCommand SelectCommand = null;
             try
             {
-                System.Data.IDbCommand SelectCommand = InstructionInsert._Operation._SqlConnection.CreateCommand();
+                SelectCommand = InstructionInsert._Operation._SqlConnection.CreateCommand();
                 // The exclusive lock keeps two concurrent inserts from reading the same maximum.
                 // It lasts until the surrounding transaction ends.
                 SelectCommand.CommandText = string.Format("LOCK TABLE {0} IN EXCLUSIVE MODE", _SQLAutoCalculMainTable);
                 SelectCommand.ExecuteNonQuery();
+                SelectCommand.Dispose();
 
                 SelectCommand = InstructionInsert._Operation._SqlConnection.CreateCommand();
                 if (_SQLReference.Length > 0)
@@ -152,6 +154,10 @@ namespace RepGestionBase.Replication
             catch (Exception Ex)
             {
                 throw new UEG_Exception(Ex, 0, new object[] { SQLResultCommand });
+            }
+            finally
+            {
+                SelectCommand?.Dispose();
             }
         }
         /// <summary>
