@@ -1,3 +1,4 @@
+using System.Linq;
 using NetworkLayer.Comm;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
@@ -39,6 +40,16 @@ namespace Rensaren.Tests
             Log.Add("critique", Typeligne.Critique);
             Assert.Equal(Typeligne.Critique, Log.NiveauErreur);
             Assert.Equal(4, Log.LigneWriters.Count);
+        }
+
+        [Fact]
+        public void KeyAddsAValueItAlreadyHoldsOnlyOnce()
+        {
+            Cle Cle = new Cle(new string[] { "no_magasin", "no_article", "no_critmod" });
+            Cle.Remove("no_magasin");
+            Cle.Add("no_critmod");
+            Cle.Add("no_article");
+            Assert.Equal(new[] { "no_article", "no_critmod" }, Cle.Cast<string>().ToArray());
         }
 
         [Fact]

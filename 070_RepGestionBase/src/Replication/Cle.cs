@@ -32,7 +32,7 @@ namespace RepGestionBase.Replication
         {
             _Contrainte = Contrainte;
             foreach (string S in donnee)
-                List.Add(S.ToLower());
+                Add(S.ToLower());
         }
         public Cle(string donnee, string Contrainte) : this()
         {
@@ -42,7 +42,7 @@ namespace RepGestionBase.Replication
         public Cle(string[] donnee):this()
         {
             foreach (string S in donnee)
-                List.Add(S.ToLower());
+                Add(S.ToLower());
         }
         public Cle(string donnee) : this()
         { 
@@ -61,7 +61,7 @@ namespace RepGestionBase.Replication
             int i = 0;
             if (_ListeH.ContainsKey((object)value))
             {
-                this[(int)_ListeH[value]] = value;
+                this[List.IndexOf(value)] = value;
             }
             else
             {
@@ -73,7 +73,7 @@ namespace RepGestionBase.Replication
         public void ArrayAdd(string[] value)
         {
             foreach (string S in value)
-                List.Add(S);
+                Add(S);
         }
         public int IndexOf(string value) { return List.IndexOf(value); }
         public void Insert(int index, string value) { throw new ArgumentException("Ne pas utiliser cette fonction","value"); }
