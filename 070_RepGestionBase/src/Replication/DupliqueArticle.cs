@@ -54,9 +54,11 @@ namespace RepGestionBase.Replication
                     command.CommandText = sql;
                     AddParameter(command, "no_critmod", noCritMod);
 
-                    // A NULL pm column becomes false through Convert, which picks the
+                    // A NULL pm column becomes false, which picks the
                     // one-size-per-store query below.
-                    pm = Convert.ToBoolean(command.ExecuteScalar());
+                    object pmValue = command.ExecuteScalar();
+                    command.Dispose();
+                    pm = pmValue != DBNull.Value && Convert.ToBoolean(pmValue);
 
                     List<_Article> talist = new List<_Article>();
 
@@ -80,7 +82,7 @@ namespace RepGestionBase.Replication
                             {
                                 ta = new _Article();
                                 ta.No_Magasin = dr.GetString(0);
-                                ta.No_Libtaille = dr.GetString(1);
+                                ta.No_Libtaille = dr.IsDBNull(1) ? null : dr.GetString(1);
                                 talist.Add(ta);
                             }
                         }
@@ -89,6 +91,7 @@ namespace RepGestionBase.Replication
                             if (dr != null)
                                 dr.Close();
                             dr = null;
+                            command.Dispose();
                         }
                     }
                     else if (Operation._Environment.UserParams.Comportement.GenerationAllPrix)
@@ -117,7 +120,7 @@ namespace RepGestionBase.Replication
                             {
                                 ta = new _Article();
                                 ta.No_Magasin = dr.GetString(0);
-                                ta.No_Libtaille = dr.GetString(1);
+                                ta.No_Libtaille = dr.IsDBNull(1) ? null : dr.GetString(1);
                                 talist.Add(ta);
                             }
                         }
@@ -126,6 +129,7 @@ namespace RepGestionBase.Replication
                             if (dr != null)
                                 dr.Close();
                             dr = null;
+                            command.Dispose();
                         }
                     }
 
