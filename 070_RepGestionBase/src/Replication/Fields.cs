@@ -208,7 +208,7 @@ namespace RepGestionBase.Replication
                 control = control.Substring (4);
 
                 //trouver tous les champs qui correspondent
-                IDbCommand Sqlcmd = _Operation._SqlConnection.CreateCommand ();
+                using (IDbCommand Sqlcmd = _Operation._SqlConnection.CreateCommand ()) {
 
                 Requete = string.Format ("SELECT count(*) FROM {0} WHERE {1}", Table, control);
                 Sqlcmd.CommandText = Requete;
@@ -216,6 +216,7 @@ namespace RepGestionBase.Replication
                 // Otherwise the instruction is skipped, but Retour is still recorded below.
                 if (Convert.ToInt64 (Sqlcmd.ExecuteScalar ()) == 0)
                     InsertionRequise = true;
+                }
 
             }
             catch (Exception e) {
