@@ -257,7 +257,7 @@ namespace RepGestionBase.Replication
                         SqlReader = SqlCommand.ExecuteReader();
                         while (SqlReader.Read())
                         {
-                            _Operation._EspaceOperation._DicCollection.Add(SqlReader.GetString(0), new DateTime[] { SqlReader.GetDateTime(1), SqlReader.GetDateTime(2) });
+                            _Operation._EspaceOperation._DicCollection.Add(SqlReader.GetString(0), new DateTime[] { SqlReader.GetDateTime(1), SqlReader.IsDBNull(2) ? DateTime.MaxValue : SqlReader.GetDateTime(2) });
                         }
                     }
                     catch (Exception e)
