@@ -86,6 +86,8 @@ namespace RepGestionBase.Replication
 
         private void _Fusion(string Table, string OldNo, string NewNo)
         {
+            if (OldNo == NewNo || OldNo == "" || NewNo == "")
+                return;
             _GestionMappage(OldNo, NewNo, Table);
             _Execute(GenerationQuery(Table, OldNo, NewNo));
             _Execute(string.Format("DELETE FROM {1} WHERE no_{1} = '{0}'", SqlTexte.Echappe(OldNo), Table));
@@ -102,9 +104,9 @@ namespace RepGestionBase.Replication
                 DonneeFusion fusion = new DonneeFusion();
                 while (reader.Read())
                 {
-                    fusion.No_Membre = reader.GetString(0);
-                    fusion.No_FamilleClient = reader.GetString(1);
-                    fusion.No_Adresses = reader.GetString(2);
+                    fusion.No_Membre = reader.IsDBNull(0) ? "" : reader.GetString(0);
+                    fusion.No_FamilleClient = reader.IsDBNull(1) ? "" : reader.GetString(1);
+                    fusion.No_Adresses = reader.IsDBNull(2) ? "" : reader.GetString(2);
                 }
                 return fusion;
             }
@@ -116,6 +118,8 @@ namespace RepGestionBase.Replication
 
         private void _Update(string Table, string NewNo)
         {
+            if (NewNo == "")
+                return;
             Fields list = new Fields();
             string str = string.Format("SELECT * FROM {1} WHERE no_{1} = '{0}'", SqlTexte.Echappe(NewNo), Table);
             IDbCommand command = _Operation._SqlConnection.CreateCommand();
