@@ -50,6 +50,7 @@ namespace RepGestionBase.Replication
         protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)
         {
             string sql = "";
+            IDbCommand command = null;
             
             try
             {
@@ -60,7 +61,6 @@ namespace RepGestionBase.Replication
                 // Key numbers are changed before the select uses no_si_entcdecli.
                 _ChangeNumeroKey();
 
-                IDbCommand command;
                 command = this._Operation._SqlConnection.CreateCommand();
                 bool livraison = false;
                 List<string> SQLList = new List<string>();
@@ -134,6 +134,11 @@ namespace RepGestionBase.Replication
             catch (Exception e)
             {
                 throw new UEG_Exception(e, 16777296, sql);
+            }
+            finally
+            {
+                if (command != null)
+                    command.Dispose();
             }
         }
 
