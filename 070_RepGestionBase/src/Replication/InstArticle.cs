@@ -298,9 +298,9 @@ namespace RepGestionBase.Replication
                             mask = element.MaskGencod.ToLower().Replace("<key>", "_").Replace("<id>", "____");
 
                             // The LIKE is compared against the trimmed code, so padded codes still
-                            // match. "count(*) = 1" treats two or more matching codes as not
+                            // match. "count(*) >= 1" treats one or more matching codes as
                             // found.
-                            string querysearch = string.Format("SELECT count(*) = 1 FROM code AS c LEFT JOIN critcode AS cc ON(cc.no_code = c.no_code) WHERE cc.no_critmod = '{0}' AND cc.no_libtaille = '{1}' AND c.type = 1 AND trim(both ' ' from code) like '{2}'", SqlText(no_critmod), SqlText(no_libtaille), SqlText(mask));
+                            string querysearch = string.Format("SELECT count(*) >= 1 FROM code AS c LEFT JOIN critcode AS cc ON(cc.no_code = c.no_code) WHERE cc.no_critmod = '{0}' AND cc.no_libtaille = '{1}' AND c.type = 1 AND trim(both ' ' from code) like '{2}'", SqlText(no_critmod), SqlText(no_libtaille), SqlText(mask));
 
                             SQLDirectReader sqldr = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.Scalar, querysearch);
                             sqldr.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
