@@ -118,7 +118,8 @@ namespace RepGestionBase.Replication
                 // Collects every barcode row with this value together with its model/size link;
                 // the count drives which branch runs.
                 List<_ControlCrit> _ControlCrits = new List<_ControlCrit>();
-                IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand();
+                using (IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand())
+                {
                 _SetQuery(_SqlCommand, Query, Code);
                 IDataReader _SqlDataReader = null;
 
@@ -128,8 +129,8 @@ namespace RepGestionBase.Replication
                     while (_SqlDataReader.Read())
                     {
                         _ControlCrit _ControlCrit = new _ControlCrit();
-                        _ControlCrit.No_CritMod = _SqlDataReader.GetString(0);
-                        _ControlCrit.No_LibTaille = _SqlDataReader.GetString(1);
+                        _ControlCrit.No_CritMod = _SqlDataReader.IsDBNull(0) ? "" : _SqlDataReader.GetString(0);
+                        _ControlCrit.No_LibTaille = _SqlDataReader.IsDBNull(1) ? "" : _SqlDataReader.GetString(1);
                         _ControlCrit.No_Code = _SqlDataReader.GetString(2);
                         _ControlCrits.Add(_ControlCrit);
                     }
@@ -156,20 +157,25 @@ namespace RepGestionBase.Replication
                     {
                         // Errors from these two statements are swallowed, so a failed update or
                         // insert leaves the link unchanged without stopping the instruction.
+                        int NbModifs = 0;
                         try
                         {
                             Query = "UPDATE critcode SET no_critmod = @p1, no_libtaille = @p2 WHERE no_code = @p0";
                             _SetQuery(_SqlCommand, Query, No_Code, _No_CritMod, _No_LibTaille);
-                            _SqlCommand.ExecuteNonQuery();
+                            NbModifs = _SqlCommand.ExecuteNonQuery();
                         }
                         catch { }
-                        try
+                        // The link row is inserted only when the code had none to update.
+                        if (NbModifs == 0)
                         {
-                            Query = "INTERT INTO critcode (no_critcode, no_libtaille, no_code) VALUES (@p1, @p2, @p0)";
-                            _SetQuery(_SqlCommand, Query, No_Code, _No_CritMod, _No_LibTaille);
-                            _SqlCommand.ExecuteNonQuery();
+                            try
+                            {
+                                Query = "INSERT INTO critcode (no_critmod, no_libtaille, no_code) VALUES (@p1, @p2, @p0)";
+                                _SetQuery(_SqlCommand, Query, No_Code, _No_CritMod, _No_LibTaille);
+                                _SqlCommand.ExecuteNonQuery();
+                            }
+                            catch { }
                         }
-                        catch { }
                     }
                     else
                     {
@@ -209,6 +215,7 @@ namespace RepGestionBase.Replication
                         base._WriteSql(Operation, Version, NoReturns);
                     }
                 }
+                }
             }
             else
             {
@@ -225,9 +232,11 @@ namespace RepGestionBase.Replication
                     // A known code number arriving without a barcode value is treated as a removal
                     // of that code.
                     string Query = "DELETE FROM code WHERE no_code = @p0";
-                    IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand();
-                    _SetQuery(_SqlCommand, Query, No_Code);
-                    _SqlCommand.ExecuteNonQuery();
+                    using (IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand())
+                    {
+                        _SetQuery(_SqlCommand, Query, No_Code);
+                        _SqlCommand.ExecuteNonQuery();
+                    }
                 }
             }
             // Marked as an update once done, so later checks on TypeInstruction no longer see an
@@ -266,9 +275,11 @@ namespace RepGestionBase.Replication
             if (No_Code != "")
             {
                 Query = "SELECT count(*) FROM code WHERE no_code = @p0";
-                IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand();
-                _SetQuery(_SqlCommand, Query, No_Code);
-                Cpt = Convert.ToInt32(_SqlCommand.ExecuteScalar());
+                using (IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand())
+                {
+                    _SetQuery(_SqlCommand, Query, No_Code);
+                    Cpt = Convert.ToInt32(_SqlCommand.ExecuteScalar());
+                }
             }
 
             if (Cpt == 0)
@@ -281,9 +292,11 @@ namespace RepGestionBase.Replication
                 // The code number already exists, so only its barcode value is replaced instead of
                 // inserting a duplicate key.
                 Query = "UPDATE code SET code = @p1 WHERE no_code = @p0";
-                IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand();
-                _SetQuery(_SqlCommand, Query, No_Code, Code);
-                _SqlCommand.ExecuteNonQuery();
+                using (IDbCommand _SqlCommand = _Operation._SqlConnection.CreateCommand())
+                {
+                    _SetQuery(_SqlCommand, Query, No_Code, Code);
+                    _SqlCommand.ExecuteNonQuery();
+                }
             }
         }
 
