@@ -83,11 +83,13 @@ namespace RepGestionBase.Replication
                 }
                 where = where.Substring(4);
 
-                IDbCommand cmd = _Operation._SqlConnection.CreateCommand();
-                query = String.Format("SELECT count(*) FROM {0} WHERE {1}", Table, where);
-                cmd.CommandText = query;
-                if (Convert.ToInt64(cmd.ExecuteScalar()) == 0) //S'il n'y a pas déjà un enregistrement, il faut en créer un.
-                    execute = true;
+                using (IDbCommand cmd = _Operation._SqlConnection.CreateCommand())
+                {
+                    query = String.Format("SELECT count(*) FROM {0} WHERE {1}", Table, where);
+                    cmd.CommandText = query;
+                    if (Convert.ToInt64(cmd.ExecuteScalar()) == 0) //S'il n'y a pas déjà un enregistrement, il faut en créer un.
+                        execute = true;
+                }
             }
             catch (Exception e)
             {
