@@ -101,12 +101,14 @@ namespace RepGestionBase.Replication
                     // date; a null validity counts as still valid, so no reset happens.
                     if (this._Reset)
                     {
-                        IDbCommand command = this._Operation._SqlConnection.CreateCommand();
-                        commandText = string.Format("SELECT COALESCE(date_validite >= '{1}', true) FROM carte WHERE no_carte = '{0}'", str2, StringSQL.FormatSQLDate(this._Date_Vte));
-                        command.CommandText = commandText;
-                        // Validity is read before the UPDATE below changes it, so the test sees
-                        // the old expiry.
-                        this._Reset = !Convert.ToBoolean(command.ExecuteScalar());
+                        using (IDbCommand command = this._Operation._SqlConnection.CreateCommand())
+                        {
+                            commandText = string.Format("SELECT COALESCE(date_validite >= '{1}', true) FROM carte WHERE no_carte = '{0}'", str2, StringSQL.FormatSQLDate(this._Date_Vte));
+                            command.CommandText = commandText;
+                            // Validity is read before the UPDATE below changes it, so the test sees
+                            // the old expiry.
+                            this._Reset = !Convert.ToBoolean(command.ExecuteScalar());
+                        }
                     }
                     if (this._Reset)
                     {
@@ -118,9 +120,11 @@ namespace RepGestionBase.Replication
                 // date_passage becomes null when no other sale line remains for the card, because
                 // MAX over no rows gives null.
                 commandText = string.Format("UPDATE carte SET {1}, total_vente = total_vente + '{2}', total_article = total_article + '{3}', total_passage = total_passage + '{4}', date_passage = (SELECT MAX(e.date_vte) FROM entvte AS e LEFT JOIN ligvte AS l ON(l.no_entvte = e.no_entvte) WHERE l.no_carte = '{0}'  AND l.no_ligvte <> '{6}'){5} WHERE no_carte = '{0}'", new object[] { str2, str4, StringSQL.FormatSQLDecimal(this._TotalVente), this._TotalArticle, this._TotalPassage, str3, (this._No_LigVteExcud ?? "").Replace("'", "''") });
-                IDbCommand command2 = this._Operation._SqlConnection.CreateCommand();
-                command2.CommandText = commandText;
-                command2.ExecuteNonQuery();
+                using (IDbCommand command2 = this._Operation._SqlConnection.CreateCommand())
+                {
+                    command2.CommandText = commandText;
+                    command2.ExecuteNonQuery();
+                }
                 // Marked as an insert after running, like the log instruction, while NoReturns
                 // records this card's key.
                 base.TypeInstruction = TypeInstruction.Requete;
