@@ -97,7 +97,8 @@ namespace RepGestionBase.Replication
             string _sqlQuery = "";
             string _sqlTemp = "";
 
-            IDbCommand Command = _Operation._SqlConnection.CreateCommand();
+            using (IDbCommand Command = _Operation._SqlConnection.CreateCommand())
+            {
             string _sqlDetVte = string.Format("SELECT DISTINCT d.maj, d.no_article, d.qt_vte, d.pv, d.pvt, a.stock, a.qvt, a.qvs, m.code_modele, n1.libelle, n2.libelle, n3.libelle, n4.libelle, lt.libelle, d.code, e.date_vte, e.caisse, ma.code_magasin, d.no_critmod, l.n_debit, a.pamp, ma.no_magasin, cc.no_libtaille, d.no_detvte, lt.ordre, m.flag " +
                 //0, 1               , 2       , 3  , 4   , 5      , 6    , 7    , 8          , 9        , 10       , 11       , 12       , 13        , 14    , 15      , 16    , 17     , 18          , 19       , 20   , 21    , 22    , 23              , 24       , 25              
                 "FROM detvte AS d LEFT JOIN article AS a ON(d.no_article = a.no_article) LEFT JOIN critmod AS c ON(c.no_critmod = d.no_critmod) LEFT JOIN modele AS m ON(m.no_modele = c.no_modele) LEFT JOIN niveau1 AS n1 ON(n1.no_niveau1 = c.no_niveau1) LEFT JOIN niveau2 AS n2 ON(n2.no_niveau2 = c.no_niveau2) LEFT JOIN niveau3 AS n3 ON(n3.no_niveau3 = c.no_niveau3) LEFT JOIN niveau4 AS n4 ON(n4.no_niveau4 = c.no_niveau4) LEFT JOIN ligvte AS l ON(l.no_ligvte = d.no_ligvte) LEFT JOIN entvte AS e ON(e.no_entvte = l.no_entvte) LEFT JOIN magasin AS ma ON(ma.no_magasin = e.no_magasin) LEFT JOIN code AS co ON(co.code = d.code AND {1}) LEFT JOIN critcode AS cc ON(co.no_code = cc.no_code) LEFT JOIN libtaille AS lt ON(COALESCE(cc.no_libtaille, a.no_libtaille) = lt.no_libtaille) WHERE d.no_detvte = '{0}'", _SqlValeur(_Fields.ValeurChamp("no_detvte")), DalvaFen.ConditionCode.RetourWhereArticle("co"));
@@ -270,7 +271,7 @@ namespace RepGestionBase.Replication
                                     if (Negatif)
                                     {
                                         string _logLine = "{4:d} [(MAG {5})] caisse {6} débit {7} : Les ventes du modèle ({0} de la taille {1} [{3}]) sont négatives <b>({2})</b>";
-                                        _logLine = LoadPack.StringFormat(_logLine, TemplateObjet.API.FormatString.SansChaineVide("<b>" + TemplateObjet.API.FormatString.Style(DataReader.GetString(8).Trim()) + "</b>", TemplateObjet.API.FormatString.Style(DataReader.GetString(9)), TemplateObjet.API.FormatString.Style(DataReader.GetString(10)), TemplateObjet.API.FormatString.Style(DataReader.GetString(11)), TemplateObjet.API.FormatString.Style(DataReader.GetString(12))), DataReader.GetString(13).ToUpper(), _qvt - _qte, TemplateObjet.API.FormatString.FormatageCodeBarre(DataReader.GetString(14)), DataReader.GetDateTime(15), DataReader.GetInt32(17), DataReader.GetInt32(16), DalvaFen.ProcedureFormatage.PCode(_Operation._Environment.UserParams, DataReader.GetInt64(19)));
+                                        _logLine = LoadPack.StringFormat(_logLine, TemplateObjet.API.FormatString.SansChaineVide("<b>" + TemplateObjet.API.FormatString.Style(DataReader.GetString(8).Trim()) + "</b>", TemplateObjet.API.FormatString.Style(DataReader.GetString(9)), TemplateObjet.API.FormatString.Style(DataReader.GetString(10)), TemplateObjet.API.FormatString.Style(DataReader.GetString(11)), TemplateObjet.API.FormatString.Style(DataReader.GetString(12))), DataReader.GetString(13).ToUpper(), _qvt + _qte, TemplateObjet.API.FormatString.FormatageCodeBarre(DataReader.GetString(14)), DataReader.GetDateTime(15), DataReader.GetInt32(17), DataReader.GetInt32(16), DalvaFen.ProcedureFormatage.PCode(_Operation._Environment.UserParams, DataReader.GetInt64(19)));
                                         _LogWarning(_logLine);
                                     }
                                     else if (!_solde)
@@ -306,7 +307,7 @@ namespace RepGestionBase.Replication
                                         if (Negatif)
                                         {
                                             string _logLine = "{4:d} [(MAG {5})] caisse {6} débit {7} : Les ventes soldées du modèle ({0} de la taille {1} [{3}]) sont négatives <b>({2})</b>";
-                                            _logLine = LoadPack.StringFormat(_logLine, TemplateObjet.API.FormatString.SansChaineVide("<b>" + TemplateObjet.API.FormatString.Style(DataReader.GetString(8).Trim()) + "</b>", TemplateObjet.API.FormatString.Style(DataReader.GetString(9)), TemplateObjet.API.FormatString.Style(DataReader.GetString(10)), TemplateObjet.API.FormatString.Style(DataReader.GetString(11)), TemplateObjet.API.FormatString.Style(DataReader.GetString(12))), DataReader.GetString(13).ToUpper(), _qvs - _qte, TemplateObjet.API.FormatString.FormatageCodeBarre(DataReader.GetString(14)), DataReader.GetDateTime(15), DataReader.GetInt32(17), DataReader.GetInt32(16), DalvaFen.ProcedureFormatage.PCode(_Operation._Environment.UserParams, DataReader.GetInt64(19)));
+                                            _logLine = LoadPack.StringFormat(_logLine, TemplateObjet.API.FormatString.SansChaineVide("<b>" + TemplateObjet.API.FormatString.Style(DataReader.GetString(8).Trim()) + "</b>", TemplateObjet.API.FormatString.Style(DataReader.GetString(9)), TemplateObjet.API.FormatString.Style(DataReader.GetString(10)), TemplateObjet.API.FormatString.Style(DataReader.GetString(11)), TemplateObjet.API.FormatString.Style(DataReader.GetString(12))), DataReader.GetString(13).ToUpper(), _qvs + _qte, TemplateObjet.API.FormatString.FormatageCodeBarre(DataReader.GetString(14)), DataReader.GetDateTime(15), DataReader.GetInt32(17), DataReader.GetInt32(16), DalvaFen.ProcedureFormatage.PCode(_Operation._Environment.UserParams, DataReader.GetInt64(19)));
                                             _LogWarning(_logLine);
                                         }
                                         else
@@ -376,6 +377,7 @@ namespace RepGestionBase.Replication
                 {
                     throw new UEG_Exception(exception, 0x1000035, _sqlTemp);
                 }
+            }
             }
             TypeInstruction = TypeInstruction.Delete;
             NoReturns.Add(NoReturn);
