@@ -115,6 +115,7 @@ namespace RepGestionBase.Replication
                     AddParameter(cmd, "no_invarticle", job.NIA);
 
                     int affected = cmd.ExecuteNonQuery();
+                    cmd.Dispose();
 
                     // Zero rows updated means the line is missing, so it is inserted; an NIA is
                     // generated first when none was given.
@@ -137,6 +138,7 @@ namespace RepGestionBase.Replication
                         AddParameter(cmd, "no_article", job.NA);
                         AddParameter(cmd, "no_invent", NoInvent);
                         cmd.ExecuteNonQuery();
+                        cmd.Dispose();
                     }
                 }
 
