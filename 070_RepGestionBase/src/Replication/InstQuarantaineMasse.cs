@@ -70,12 +70,14 @@ namespace RepGestionBase.Replication
 
                 _InitEnvironement(Operation);
                 NoReturn ret = new NoReturn(this, _Table);
-                IDbCommand cmd = _Operation._SqlConnection.CreateCommand();
-
-                cmd.CommandText = _SqlQuery();
-                if (cmd.ExecuteNonQuery() == 0)
+                using (IDbCommand cmd = _Operation._SqlConnection.CreateCommand())
                 {
-                    _LogInfos(LoadResources.LoadPack.StringFormat("Aucun numéro trouver dans la liste de la table {0}", _Table, _Numero));
+                    txtSql = _SqlQuery();
+                    cmd.CommandText = txtSql;
+                    if (cmd.ExecuteNonQuery() == 0)
+                    {
+                        _LogInfos(LoadResources.LoadPack.StringFormat("Aucun numéro trouver dans la liste de la table {0}", _Table, _Numero));
+                    }
                 }
                 
 
