@@ -90,6 +90,7 @@ namespace RepGestionBase.Replication
         protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)
         {
             string strsql = "";
+            System.Data.IDbCommand cmd = null;
             try
             {
                 _InitEnvironement(Operation);
@@ -98,7 +99,7 @@ namespace RepGestionBase.Replication
                 // Update le primarykey non renseigné
                 _ChangeNumeroKey();
 
-                System.Data.IDbCommand cmd = this._Operation._SqlConnection.CreateCommand();
+                cmd = this._Operation._SqlConnection.CreateCommand();
                 System.Data.IDataReader rdr = null;
 
                 List<object[]> ADetails = new List<object[]>();
@@ -206,7 +207,7 @@ namespace RepGestionBase.Replication
                             while (rdr.Read())
                             {
                                 object[] row = new object[] { rdr.GetInt32(0), rdr.GetInt32(1), rdr.GetString(2), null, null,
-                                                              rdr.GetDecimal(5), rdr.GetString(10), null, rdr.GetBoolean(8), rdr.GetString(9)
+                                                              rdr.GetDecimal(5), rdr.GetString(10), null, rdr.GetBoolean(8), rdr.IsDBNull(9) ? "" : rdr.GetString(9)
                                                             };
                                 // A null no_detcde means the receipt has no linked order. Slots 3,
                                 // 4 and 7 stay null, and the order-side header fields keep their
@@ -487,6 +488,10 @@ namespace RepGestionBase.Replication
                 // The last SQL text built is attached to the error, which may be the lookup query
                 // if the failure came from a nested write.
                 throw new logger.UEG_Exception(ex, logger.Error.UEG_DivG_ErreurSql, new object[] { strsql });
+            }
+            finally
+            {
+                if (cmd != null) cmd.Dispose();
             }
         }
         /// <summary>
