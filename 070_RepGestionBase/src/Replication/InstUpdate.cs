@@ -244,8 +244,8 @@ namespace RepGestionBase.Replication
                     while (dr.Read())
                     {
                         _ControlCrit cc = new _ControlCrit();
-                        cc.No_CritMod = dr.GetString(0);
-                        cc.No_LibTaille = dr.GetString(1);
+                        cc.No_CritMod = dr.IsDBNull(0) ? "" : dr.GetString(0);
+                        cc.No_LibTaille = dr.IsDBNull(1) ? "" : dr.GetString(1);
                         cc.No_Code = dr.GetString(2);
                         l.Add(cc);
                     }
