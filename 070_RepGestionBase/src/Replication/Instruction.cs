@@ -448,10 +448,11 @@ namespace RepGestionBase.Replication
             if (VNoInterne == RNoInterne) return;
 
             string SQLDebug = "";
+            IDbCommand pCommand = null;
 
             try
             {
-                IDbCommand pCommand = _Operation._SqlConnection.CreateCommand();
+                pCommand = _Operation._SqlConnection.CreateCommand();
                 _LogInfos(LoadPack.StringFormat("Mappage du numéro {0} vers le numéro {1} de la table {2}", VNoInterne, RNoInterne, table));
                 // Si il n'existe pas, on le cré
                 SQLDebug = "SELECT count(*) FROM mappage WHERE nomtable = @nomtable AND vno_interne = @vno_interne";
@@ -465,12 +466,14 @@ namespace RepGestionBase.Replication
                 if (Convert.ToInt64(pCommand.ExecuteScalar()) == 0)
                 {
                     SQLDebug = "INSERT INTO mappage (nomtable, vno_interne, rno_interne) VALUES(@nomtable, @vno_interne, @rno_interne)";
-                    IDbCommand insertCommand = _Operation._SqlConnection.CreateCommand();
-                    insertCommand.CommandText = SQLDebug;
-                    AjouteParametre(insertCommand, "nomtable", table);
-                    AjouteParametre(insertCommand, "vno_interne", VNoInterne);
-                    AjouteParametre(insertCommand, "rno_interne", RNoInterne);
-                    _Operation._EspaceOperation.Results._NbModifs += insertCommand.ExecuteNonQuery();
+                    using (IDbCommand insertCommand = _Operation._SqlConnection.CreateCommand())
+                    {
+                        insertCommand.CommandText = SQLDebug;
+                        AjouteParametre(insertCommand, "nomtable", table);
+                        AjouteParametre(insertCommand, "vno_interne", VNoInterne);
+                        AjouteParametre(insertCommand, "rno_interne", RNoInterne);
+                        _Operation._EspaceOperation.Results._NbModifs += insertCommand.ExecuteNonQuery();
+                    }
 
                     // A table that just gained its first mapping row is added to the shared cache
                     // so later lookups stop skipping it; nothing is added if the cache isn't
@@ -502,6 +505,10 @@ namespace RepGestionBase.Replication
             catch (Exception E)
             {
                 throw new UEG_Exception(E, 0x1000005, SQLDebug);
+            }
+            finally
+            {
+                if (pCommand != null) pCommand.Dispose();
             }
         }
 
