@@ -56,11 +56,12 @@ namespace RepGestionBase.Replication
 				_InitEnvironement(Operation);
 				NoReturn TempNoreturn = new NoReturn(this, _Table);
 
-				System.Data.IDbCommand com = _Operation._SqlConnection.CreateCommand();
-
-				_Numero = _ReturnRNoInterne(_ChampInterne, _Numero, Table);
-				com.CommandText = _SqlQuery();
-				com.ExecuteNonQuery();
+				using (System.Data.IDbCommand com = _Operation._SqlConnection.CreateCommand())
+				{
+					_Numero = _ReturnRNoInterne(_ChampInterne, _Numero, Table);
+					com.CommandText = _SqlQuery();
+					com.ExecuteNonQuery();
+				}
 
 			   TypeInstruction = DalvaFen.TypeInstruction.Replicateur;
 				foreach (Instruction Instr in Instructions)
