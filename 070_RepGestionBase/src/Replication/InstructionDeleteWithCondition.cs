@@ -35,7 +35,7 @@ namespace RepGestionBase.Replication
             _Condition = condition;
             _INumbers = no_internes;
         }
-        public InstructionDeleteWithCondition(bool ErrSiPasDeTupleTrouve) { }
+        public InstructionDeleteWithCondition(bool ErrSiPasDeTupleTrouve) { Erreur = ErrSiPasDeTupleTrouve; }
         public InstructionDeleteWithCondition(string table, string condition, bool ErrSiPasDeTupleTrouve) : this(table, condition) { Erreur = ErrSiPasDeTupleTrouve; }
         public InstructionDeleteWithCondition(string table, string condition, Field[] no_internes, bool ErrSiPasDeTupleTrouve) : this(table, condition, no_internes) { Erreur = ErrSiPasDeTupleTrouve; }
 
