@@ -434,8 +434,8 @@ namespace RepGestionBase.Replication
 		{
 			// An empty or %nil% internal number cannot match any row, so the record is reported as
 			// absent without querying.
-			if	(_ChampInterne == "" ||
-				_ChampInterne == "%nil%") 
+			if	(Fields.ValeurChamp(_ChampInterne) == "" ||
+				Fields.ValeurChamp(_ChampInterne) == "%nil%") 
 				return false;
 			else
 				return _Exist(Fields.ValeurChamp(_ChampInterne));
