@@ -288,6 +288,10 @@ namespace RepGestionBase.Replication
                 {
                     throw new FENBEZO_Exception(e, (int)Error.UEGE_REQUEST_EXECUTION_ERROR, new object[] { Command.CommandText });
                 }
+                finally
+                {
+                    Command.Dispose();
+                }
 
                 // A stored maximum whose low 14 bits are not this site's NUR means the table
                 // belongs to another site numbering; a zero (no row) is accepted.
@@ -314,8 +318,6 @@ namespace RepGestionBase.Replication
         {
             lock (ObjSyncMaxNoInterne) // Permet se proteger dans le cas d'un multithreadingue
             {
-                IDbCommand Command = this._Operation._SqlConnection.CreateCommand();
-
                 var MaxInterne = GetMaxNoInterne();
 
                 // Résolution du problème d'utilisation de la variable static MaxInterne pour le calcul du NoInterne 
@@ -327,6 +329,7 @@ namespace RepGestionBase.Replication
                     Int64 MaxNoInterneTable = 0;
 
                     int Count = 0;
+                    IDbCommand Command = this._Operation._SqlConnection.CreateCommand();
                     try
                     {
                         Command.CommandTimeout = 10800; // 3 heures (evite un timeout sur des requetes dans la table "place")
@@ -358,6 +361,10 @@ namespace RepGestionBase.Replication
                     catch (Exception e)
                     {                        
                         throw new FENBEZO_Exception(e, (int)Error.UEGE_REQUEST_EXECUTION_ERROR, Command.CommandText);
+                    }
+                    finally
+                    {
+                        Command.Dispose();
                     }
 
                     // Same site check as in PreLoadMaxNoInterne: a nonzero stored maximum must end
