@@ -40,12 +40,15 @@ namespace RepGestionBase.Replication
             {
                 _InitEnvironement(Operation);
                 NoReturn NoReturn = new NoReturn(this, _Table);
-                IDbCommand Commande = _Operation._SqlConnection.CreateCommand();
-                _Numero = _ReturnRNoInterne(_ChampInterne, _Numero, Table);
-                Commande.CommandText = _SqlQuery();
-                if (Commande.ExecuteNonQuery() == 0)
+                using (IDbCommand Commande = _Operation._SqlConnection.CreateCommand())
                 {
-                    _LogInfos(LoadPack.StringFormat("Numéro {1} n'existe pas dans la table {0}. La quarantaine est ignorée", new object[] { _Table, _Numero }));
+                    _Numero = _ReturnRNoInterne(_ChampInterne, _Numero, Table);
+                    Requete = _SqlQuery();
+                    Commande.CommandText = Requete;
+                    if (Commande.ExecuteNonQuery() == 0)
+                    {
+                        _LogInfos(LoadPack.StringFormat("Numéro {1} n'existe pas dans la table {0}. La quarantaine est ignorée", new object[] { _Table, _Numero }));
+                    }
                 }
                 TypeInstruction = TypeInstruction.Replicateur;
                 if (this.Instructions.Count != 0)
