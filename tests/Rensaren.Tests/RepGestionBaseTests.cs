@@ -68,5 +68,18 @@ namespace Rensaren.Tests
             Instrs.Add(Sensible);
             Assert.Equal(TALDABEXCrypting.Always, RepJob.ComputeSecurity(Instrs));
         }
+
+        [Fact]
+        public void MergedReturnsWithTheSameInstructionIdStillAnswerLookups()
+        {
+            NoReturns Premier = new NoReturns();
+            Premier.ListReturn.Add(new NoReturn { IdIns = 7, NomTable = "article", No_Interne = 16385 });
+            NoReturns Second = new NoReturns();
+            Second.ListReturn.Add(new NoReturn { IdIns = 7, NomTable = "article", No_Interne = 32769 });
+            Premier.Add(Second);
+
+            Assert.Equal("16385", Premier.ReturnNo_Interne(7u));
+            Assert.Equal(2, Premier.ReturnNosReturn(" Article ").Length);
+        }
     }
 }

@@ -138,7 +138,8 @@ namespace RepGestionBase.Replication
                 _DicIdReturn.Clear();
                 foreach (NoReturn NoRet in _ListReturn)
                 {
-                    _DicIdReturn.Add(NoRet.IdIns, NoRet);
+                    if (!_DicIdReturn.ContainsKey(NoRet.IdIns))
+                        _DicIdReturn.Add(NoRet.IdIns, NoRet);
                 }
             }
         }
@@ -177,6 +178,7 @@ namespace RepGestionBase.Replication
         {
             ControlTable();
             List<NoReturn> Ress = new List<NoReturn>();
+            Table = Table.Trim().ToLower();
             if (_DicReturn.ContainsKey(Table))
             {
                 return _DicReturn[Table].ToArray();
