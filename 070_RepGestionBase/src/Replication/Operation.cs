@@ -217,8 +217,13 @@ namespace RepGestionBase.Replication
 						}
 						_Writer=Writer;
 						_BufferMemoire =null;
+						_Writer.WriteLine(ligne);
 					}
-					_BufferMemoire.Add(ligne);
+					else
+					{
+						_BufferMemoire.Add(ligne);
+						_Taille+=ligne==null?0:ligne.Length;
+					}
 				}
 				else
 					_Writer.WriteLine(ligne);
@@ -252,7 +257,6 @@ namespace RepGestionBase.Replication
 				{
 					// The writer is closed before the file is reopened for reading, so all
 					// buffered lines are on disk first.
-					_Writer.Flush();
 					_Writer.Close();
 					_StreamReader=new StreamReader(NameFileComplete,System.Text.Encoding.UTF8);
 				}
@@ -744,7 +748,7 @@ namespace RepGestionBase.Replication
 							// code keeps only the final maximum of the batch.
 							foreach (Operation.InfoTableMax IFM in OpContext._DicInfoTableMax.Values)
 							{
-								IDbCommand CMD = SqlConnection.CreateCommand();
+								using (IDbCommand CMD = SqlConnection.CreateCommand())
 								if (IFM.Insert)
 								{
 									CMD.CommandText=string.Format("INSERT INTO maxtable VALUES('{0}','{1}')",IFM.Table,IFM.Max);
@@ -784,7 +788,7 @@ namespace RepGestionBase.Replication
 							}
 							foreach (Operation.InfoTableMax IFM in OpContext._DicInfoCodeMax.Values)
 							{
-								IDbCommand CMD = SqlConnection.CreateCommand();
+								using (IDbCommand CMD = SqlConnection.CreateCommand())
 								if (IFM.Insert)
 								{
 									CMD.CommandText=string.Format("INSERT INTO maxcodebarre (type, max_code) VALUES ('{0}', '{1}')",IFM.Type,IFM.Max);
@@ -830,6 +834,18 @@ namespace RepGestionBase.Replication
 							// post-commit calls and stored jobs. ForceReload is reset so the
 							// delayed-operation signal is not sent for failed work.
 							ForceReload = false;
+							if (SqlTransaction != null && SqlTransaction.Connection != null)
+							{
+								try
+								{
+									_AnnulBuffer();
+									SqlTransaction.Rollback();
+								}
+								catch
+								{
+									Environment.Daemon.SqlPool.CloseConnections();
+								}
+							}
 							SqlTransaction = null;
 							throw;
 						}
@@ -878,9 +894,9 @@ namespace RepGestionBase.Replication
 			finally
 			{
 				Environment.Daemon.ALogs.Exit();
-                // The transaction file is deleted whether the commit succeeded, failed or was
-                // retried, so a failed batch cannot be replayed from it.
-                if (FromFile != null) FromFile.DeleteFile();
+                // The transaction is removed and its file deleted whether the commit succeeded,
+                // failed or was retried, so a failed batch cannot be replayed from it.
+                if (FromFile != null) RollBackTransaction(FromFilename);
 			}
 			return null;
 		}
