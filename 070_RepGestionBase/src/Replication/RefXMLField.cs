@@ -52,6 +52,7 @@ namespace RepGestionBase.Replication
             {
                 if (rdr != null) rdr.Close();
                 rdr = null;
+                cmd.Dispose();
             }
         }
         public bool TableHasMappage(RepEnvironment Environment, System.Data.IDbConnection SqlConnection, string Table)
@@ -188,7 +189,7 @@ namespace RepGestionBase.Replication
                             {
                                 // A local id that already exists in Datas is not moved, because
                                 // adding it would hit a duplicate key.
-                                if (!f.Datas.ContainsKey(localnomagmvt)) diconongile.Add(kvpair2.Key, localnomagmvt);
+                                if (!f.Datas.ContainsKey(localnomagmvt) && !diconongile.ContainsValue(localnomagmvt)) diconongile.Add(kvpair2.Key, localnomagmvt);
                             }
                         }
                         // The renaming is done after the enumeration, because changing Datas while
