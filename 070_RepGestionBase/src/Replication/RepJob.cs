@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
@@ -47,9 +48,9 @@ namespace RepGestionBase.Replication
 					// When the cache exists it wins over the raw string, so edits made through
 					// Instructions are what get written out.
 					string Result = StringSQL.EncodeSlash(_CacheInstrs.ToXml());
-					// Size is only recorded the first time; later edits to the cached instructions
-					// leave InstructionSize at its first value.
-					if (_InstructionSize == 0) _InstructionSize = Result.Length;
+					// Size is recorded on every read, so later edits to the cached instructions
+					// are reflected in InstructionSize.
+					_InstructionSize = Result.Length;
 					return Result;
 				}
 				else
@@ -491,9 +492,8 @@ namespace RepGestionBase.Replication
 			ByLineCommand.Append("', ");
 
 			ByLineCommand.Append("'");
-			// V is formatted with the current culture; a comma decimal separator would put "1,5"
-			// in the statement.
-			ByLineCommand.Append(V.ToString());
+			// V is formatted with the invariant culture, so the decimal separator is always a dot.
+			ByLineCommand.Append(V.ToString(CultureInfo.InvariantCulture));
 			ByLineCommand.Append("', ");
 
 			ByLineCommand.Append("'");
@@ -624,11 +624,11 @@ namespace RepGestionBase.Replication
 
 			if (JobWithInstruction)
 			{
-				ByLineCommand.AppendFormat("UPDATE operations SET flag = '{0}', version = '{1}', maj = '{2}', rs = '{3}'", Convert.ToUInt32(F), V, StringSQL.FormatSQLDateTime(UT), Convert.ToInt32(RS));
+				ByLineCommand.AppendFormat(CultureInfo.InvariantCulture, "UPDATE operations SET flag = '{0}', version = '{1}', maj = '{2}', rs = '{3}'", Convert.ToUInt32(F), V, StringSQL.FormatSQLDateTime(UT), Convert.ToInt32(RS));
 			}
 			else
 			{
-				ByLineCommand.AppendFormat("UPDATE operations SET instruction = '', opsize = 0, flag = '{0}', version = '{1}', maj = '{2}', rs = '{3}'", Convert.ToUInt32(F), V, StringSQL.FormatSQLDateTime(UT), Convert.ToInt32(RS));
+				ByLineCommand.AppendFormat(CultureInfo.InvariantCulture, "UPDATE operations SET instruction = '', opsize = 0, flag = '{0}', version = '{1}', maj = '{2}', rs = '{3}'", Convert.ToUInt32(F), V, StringSQL.FormatSQLDateTime(UT), Convert.ToInt32(RS));
 			}
 			// Error text is kept only while the OpErreur bit is set; any other flag clears the
 			// column to null.
