@@ -228,8 +228,7 @@ namespace RepGestionBase.Replication.Utilities
                 sb.Append(" AND (");                
 
                 bool bStartNUR = true;
-                // A priority with no NURs produces "priority = n AND ()", which is not valid SQL,
-                // so every priority needs at least one entry here.
+                // A priority with no NURs gets an always-false condition, so nothing of it is selected.
                 foreach (KeyValuePair<int, ulong> NUR in this._P_NUR_IDs[(int)p])
                 {
                     if (bStartNUR)
@@ -245,6 +244,9 @@ namespace RepGestionBase.Replication.Utilities
                         0x3FFF, 14,
                         NUR.Key, NUR.Value);
                 }
+
+                if (bStartNUR)
+                    sb.Append("1 = 0");
 
                 sb.Append("))");
                 
