@@ -254,7 +254,8 @@ namespace RepGestionBase
                     int pLength;
                     ALogs.ChangeStep("Calcul");
                     pLength = NbPrioritiesHandled;
-                    _CachesOA = new RepOA(this);
+                    _CachesOA = null;
+                    RepOA lCachesOA = new RepOA(this);
                     string SQLCMD = "SELECT priority, COALESCE(MAX(oa), 0) FROM operations GROUP BY priority";
                     SQLDirectReader Query;
                     // A null connection means the query runs on a pooled connection.
@@ -272,7 +273,7 @@ namespace RepGestionBase
                             if (nPriority >= 0 && nPriority < pLength)
                             {
                                 UInt64 oa = Convert.ToUInt64(SqlDataResult.DataReader.GetValue(1));
-                                _CachesOA[(RepPriorities)nPriority] = oa;
+                                lCachesOA[(RepPriorities)nPriority] = oa;
                             }
                             else
                                 AddLogWarning(LoadResources.LoadPack.StringFormat("Priorité d'opération «{0}» non supportée dans la base !", nPriority));
@@ -280,6 +281,7 @@ namespace RepGestionBase
                     };
 
                     Query.Execute(GetTraitment);
+                    _CachesOA = lCachesOA;
                 }
                 finally
                 {
