@@ -102,14 +102,16 @@ namespace RepGestionBase.Utilitaire
 
 			try
 			{
-				IDbCommand cmd = SqlConnection.CreateCommand();
-				// 10800 seconds is a three-hour limit, since this scan can run over the whole code
-				// table.
-				cmd.CommandTimeout = 10800;
-				cmd.CommandText = codesql;
-				// This count is only logged; it is taken before the delete and is not added to the
-				// returned total.
-				deletedcode = Convert.ToInt64(cmd.ExecuteScalar());
+				using (IDbCommand cmd = SqlConnection.CreateCommand())
+				{
+					// 10800 seconds is a three-hour limit, since this scan can run over the whole code
+					// table.
+					cmd.CommandTimeout = 10800;
+					cmd.CommandText = codesql;
+					// This count is only logged; it is taken before the delete and is not added to the
+					// returned total.
+					deletedcode = Convert.ToInt64(cmd.ExecuteScalar());
+				}
 			}
 			catch (Exception ex)
 			{
@@ -130,10 +132,12 @@ namespace RepGestionBase.Utilitaire
 
 		        try
 		        {
-		            IDbCommand cmd = SqlConnection.CreateCommand();
-		            cmd.CommandTimeout = 10800;
-		            cmd.CommandText = codesql;
-		            cmd.ExecuteNonQuery();
+		            using (IDbCommand cmd = SqlConnection.CreateCommand())
+		            {
+		                cmd.CommandTimeout = 10800;
+		                cmd.CommandText = codesql;
+		                cmd.ExecuteNonQuery();
+		            }
 		        }
 		        catch (Exception ex)
 		        {
@@ -160,8 +164,7 @@ namespace RepGestionBase.Utilitaire
 			// carries 16777236.
 			try
 			{
-				IDbCommand Cmd = sqlConnection.CreateCommand();
-
+				using (IDbCommand Cmd = sqlConnection.CreateCommand())
 				foreach( DalvaFen.InfoTable _in in _Schema )
 				{
 					if ( _in.Champs.ReturnPos(Balai.Quarantaine) != -1 && _in.TypeTable == TypeTable.Table )
