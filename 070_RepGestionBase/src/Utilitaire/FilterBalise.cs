@@ -192,6 +192,7 @@ namespace RepGestionBase.Utilitaire
                             // Replacing only from Start onwards leaves earlier text untouched.
                             // Every later copy of the same tag is replaced in the same pass.
                             Donnees = Donnees.Substring(0, Start) + Donnees.Substring(Start).Replace(OldValues, NewValues);
+                            Index = Start + NewValues.Length;
                         }
                     }
                 }
@@ -249,7 +250,7 @@ namespace RepGestionBase.Utilitaire
                             // Matching ignores case, but the original casing of the text is kept
                             // inside the link.
                             Start = Donnees.IndexOf(KeyWord, Start + 1, StringComparison.InvariantCultureIgnoreCase);
-                            if (Start >= 0)
+                            if (Start >= 0 && !_InsideLink(Donnees, Start))
                             {
                                 int Index2 = Start + KeyWordSize;
                                 // A match is only linked when it ends the text or is followed by a
@@ -284,6 +285,13 @@ namespace RepGestionBase.Utilitaire
             }
 
             return Donnees;
+        }
+
+        private static bool _InsideLink(string Donnees, int Position)
+        {
+            int Open = Donnees.LastIndexOf("<a ", Position, StringComparison.Ordinal);
+            int Close = Donnees.LastIndexOf("</a>", Position, StringComparison.Ordinal);
+            return Open > Close;
         }
 
         /// <summary>
