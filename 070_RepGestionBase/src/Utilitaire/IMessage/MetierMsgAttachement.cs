@@ -188,6 +188,8 @@ namespace RepGestionBase.Utilitaire.IMessage
 				img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
 				
 				ms.Seek(0, SeekOrigin.Begin);
+				Image.Dispose();
+				if (img != Image) img.Dispose();
 				
 				// The limit is checked on the final JPEG size, e.g. 16*1024*1024 = 16777216 bytes.
 				if (ms.Length > MaxPJsSize * 1024 * 1024)
@@ -201,7 +203,6 @@ namespace RepGestionBase.Utilitaire.IMessage
 				Attachment.Name = AttachmentName;
 				Attachment.Size = (int)ms.Length;
 
-				Image.Dispose();
 				return Attachment;
 			}
 			else
