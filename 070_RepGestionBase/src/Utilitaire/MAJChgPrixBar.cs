@@ -77,7 +77,7 @@ namespace RepGestionBase.Utilitaire
                 strReqCode.Append("LEFT JOIN article AS a ON (a.no_critmod = cc.no_critmod AND a.no_libtaille = cc.no_libtaille AND (entt.no_magasin = a.no_magasin or entt.no_magasin is null)) ");
                 strReqCode.Append("LEFT JOIN critmod AS crit ON (cc.no_critmod = crit.no_critmod) ");
                 strReqCode.Append("LEFT JOIN modele AS mod ON (crit.no_modele = mod.no_modele) ");
-                strReqCode.Append("LEFT JOIN magasin AS mag ON (a.no_magasin = mag.no_magasin) ");
+                strReqCode.Append("LEFT JOIN magasin AS mag ON (COALESCE(a.no_magasin, entt.no_magasin) = mag.no_magasin) ");
                 strReqCode.Append("LEFT JOIN marque AS marq ON (marq.no_marque = mod.no_marque) ");
                 strReqCode.Append("LEFT JOIN lienfourmarque AS lfm ON (lfm.no_marque = marq.no_marque) ");
                 strReqCode.Append("LEFT JOIN taxe AS tax1 ON (mod.no_groupe_taxe = tax1.no_groupe_taxe AND mag.no_pays = tax1.no_pays AND tax1.ordre = 1) ");
