@@ -64,7 +64,7 @@ namespace RepGestionBase.Utilitaire
             StringBuilder SqlTxt = new StringBuilder();
 
             //On récupère les infos du critmod passé en parametre
-            SqlTxt.Append("SELECT a.no_article, a.no_magasin, a.no_critmod, t.ordre, a.pa, a.pa_hc, a.pva, a.pvb, a.pvc, a.pvd, a.pve, a.pve, 1 + COALESCE(tt1.taux, 0), 1 + COALESCE(tt2.taux, 0) ");
+            SqlTxt.Append("SELECT a.no_article, a.no_magasin, a.no_critmod, t.ordre, a.pa, a.pa_hc, a.pva, a.pvb, a.pvc, a.pvd, a.pve, a.pvf, 1 + COALESCE(tt1.taux, 0), 1 + COALESCE(tt2.taux, 0) ");
             SqlTxt.Append("FROM article AS a LEFT JOIN libtaille AS t ON (t.no_libtaille = a.no_libtaille) ");
             SqlTxt.AppendFormat("LEFT JOIN libtaille AS ot ON (ot.no_libtaille = '{0}') ", EchappeSQL(No_LibTaille));
             SqlTxt.Append("LEFT JOIN critmod AS c ON (c.no_critmod = a.no_critmod) ");
@@ -87,7 +87,7 @@ namespace RepGestionBase.Utilitaire
                 SqlTxt = new StringBuilder();
 
                 //On récupère les infos des critmods du même modèle
-                SqlTxt.Append("SELECT a.no_article, a.no_magasin, a.no_critmod, t.ordre, a.pa, a.pa_hc, a.pva, a.pvb, a.pvc, a.pvd, a.pve, a.pve, 1 + COALESCE(tt1.taux, 0), 1 + COALESCE(tt2.taux, 0) ");
+                SqlTxt.Append("SELECT a.no_article, a.no_magasin, a.no_critmod, t.ordre, a.pa, a.pa_hc, a.pva, a.pvb, a.pvc, a.pvd, a.pve, a.pvf, 1 + COALESCE(tt1.taux, 0), 1 + COALESCE(tt2.taux, 0) ");
                 SqlTxt.Append("FROM article AS a LEFT JOIN libtaille AS t ON (t.no_libtaille = a.no_libtaille) ");
                 SqlTxt.Append("LEFT JOIN critmod AS c ON (c.no_critmod = a.no_critmod) ");
                 SqlTxt.Append("LEFT JOIN modele AS mod ON (mod.no_modele = c.no_modele) ");
