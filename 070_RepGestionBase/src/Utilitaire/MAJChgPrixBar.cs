@@ -88,10 +88,10 @@ namespace RepGestionBase.Utilitaire
                 strReqCode.Append("LEFT JOIN taxe AS tax2 ON (mod.no_groupe_taxe = tax2.no_groupe_taxe AND mag.no_pays = tax2.no_pays AND tax2.ordre = 10) ");
                 strReqCode.Append("LEFT JOIN tauxtaxe AS tt2 ON (tt2.no_taxe = tax2.no_taxe AND ");
                 strReqCode.AppendFormat("tt2.date IN (SELECT MAX(ttx2.date) FROM tauxtaxe AS ttx2 WHERE ttx2.date <= entt.date AND ttx2.no_taxe = tax2.no_taxe AND ttx2.quarantaine = '{0}')) ", (int)DalvaFen.OuiNon.Non);
-                // Currency rates are picked by strict date bounds around the batch date; a batch
-                // dated exactly on a bound finds no rate.
-                strReqCode.Append("LEFT JOIN parites AS par1 ON (mag.no_monnaies = par1.no_monnaies AND par1.date_debut < entt.date AND par1.date_fin > entt.date) ");
-                strReqCode.Append("LEFT JOIN parites AS par2 ON (mag.no_double_monnaie = par2.no_monnaies AND par2.date_debut < entt.date AND par2.date_fin > entt.date) ");
+                // Currency rates are picked by inclusive date bounds around the batch date, so a
+                // batch dated exactly on a bound finds its rate.
+                strReqCode.Append("LEFT JOIN parites AS par1 ON (mag.no_monnaies = par1.no_monnaies AND par1.date_debut <= entt.date AND par1.date_fin >= entt.date) ");
+                strReqCode.Append("LEFT JOIN parites AS par2 ON (mag.no_double_monnaie = par2.no_monnaies AND par2.date_debut <= entt.date AND par2.date_fin >= entt.date) ");
                 strReqCode.AppendFormat("WHERE p.no_entprixbar = '{0}' AND p.quarantaine = '{1}' ", _NoEntPrixBar, (int)DalvaFen.OuiNon.Non);
                 if (!_ForceMaj)
                     strReqCode.AppendFormat("AND (p.maj = '{0}' OR p.maj = '{1}') ", (int)DalvaFen.OuiNon.Non, (int)DalvaFen.OuiNon.Oui);

@@ -115,10 +115,9 @@ namespace RepGestionBase.Utilitaire
                 _Query.Append("LEFT JOIN (");
                 _Query.Append("SELECT DISTINCT ma.no_marque, ");
                 _Query.Append("(");
-                    // After the LEFT JOIN, a brand with no lienfourmarque row still counts as one
-                    // row, and MIN then yields NULL. A brand with several linked suppliers falls
-                    // back to its own no_fournisseur.
-                    _Query.Append("CASE WHEN count(*) = 1 THEN MIN(fm.no_fournisseur) ELSE ma.no_fournisseur END");
+                    // Only linked suppliers are counted. A brand with no lienfourmarque row or
+                    // with several linked suppliers falls back to its own no_fournisseur.
+                    _Query.Append("CASE WHEN count(fm.no_fournisseur) = 1 THEN MIN(fm.no_fournisseur) ELSE ma.no_fournisseur END");
                 _Query.Append(") as nofournisseur ");
                     _Query.Append("FROM marque As ma ");
                     _Query.Append("LEFT JOIN lienfourmarque fm ON(fm.no_marque = ma.no_marque) ");
@@ -133,10 +132,10 @@ namespace RepGestionBase.Utilitaire
                 _Query.Append("LEFT JOIN taxe AS tax2 ON (mod.no_groupe_taxe = tax2.no_groupe_taxe AND mag.no_pays = tax2.no_pays AND tax2.ordre = 10) ");
                 _Query.Append("LEFT JOIN tauxtaxe AS tt2 ON (tt2.no_taxe = tax2.no_taxe AND ");
                 _Query.AppendFormat("tt2.date IN (SELECT MAX(ttx2.date) FROM tauxtaxe AS ttx2 WHERE ttx2.date <= entt.date AND ttx2.no_taxe = tax2.no_taxe AND ttx2.quarantaine = '{0}')) ", (int)OpMaj.NonMisAJour);
-                // Both parity bounds are strict, so a receipt dated exactly on date_debut or
-                // date_fin matches no parity row.
-                _Query.Append("LEFT JOIN parites AS par1 ON (mag.no_monnaies = par1.no_monnaies AND par1.date_debut < entt.date AND par1.date_fin > entt.date) ");
-                _Query.Append("LEFT JOIN parites AS par2 ON (mag.no_double_monnaie = par2.no_monnaies AND par2.date_debut < entt.date AND par2.date_fin > entt.date) ");
+                // Both parity bounds are inclusive, so a receipt dated exactly on date_debut or
+                // date_fin matches its parity row.
+                _Query.Append("LEFT JOIN parites AS par1 ON (mag.no_monnaies = par1.no_monnaies AND par1.date_debut <= entt.date AND par1.date_fin >= entt.date) ");
+                _Query.Append("LEFT JOIN parites AS par2 ON (mag.no_double_monnaie = par2.no_monnaies AND par2.date_debut <= entt.date AND par2.date_fin >= entt.date) ");
                 _Query.AppendFormat("WHERE t.no_entrecbar = '{0}' AND t.quarantaine = '{1}'", _NoEntRecBar, (int)OpMaj.NonMisAJour);
                 // Without the force flag, only lines still to do or cancelled are read again.
                 if (!_ForceMaj) _Query.AppendFormat("AND ( t.maj = '{0}' OR t.maj = '{1}' ) ", (int)OpMaj.NonMisAJour, (int)OpMaj.EnProgression);
