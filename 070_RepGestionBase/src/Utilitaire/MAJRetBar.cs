@@ -102,7 +102,7 @@ namespace RepGestionBase.Utilitaire
         }
         /// <summary>
         /// One voucher line for a model-criteria combination, with the size details keyed by
-        /// article number.
+        /// barcode line number.
         /// </summary>
         class _lLigneRetour
         {
@@ -111,15 +111,15 @@ namespace RepGestionBase.Utilitaire
             public Dictionary<string, _lDetailRetour> Tailles = new Dictionary<string, _lDetailRetour>();
 
             /// <summary>
-            /// Details for the same article are merged by adding their quantities instead of
+            /// Details for the same barcode line are merged by adding their quantities instead of
             /// creating a second entry.
             /// </summary>
             public void Add(_lDetailRetour DetailToAdd)
             {
-                if (Tailles.ContainsKey(DetailToAdd.No_Art))
-                    Tailles[DetailToAdd.No_Art].Add(DetailToAdd);
+                if (Tailles.ContainsKey(DetailToAdd.No_MvtCode))
+                    Tailles[DetailToAdd.No_MvtCode].Add(DetailToAdd);
                 else
-                    Tailles.Add(DetailToAdd.No_Art, DetailToAdd);
+                    Tailles.Add(DetailToAdd.No_MvtCode, DetailToAdd);
             }
         }
         class _lDetailRetour
@@ -205,12 +205,12 @@ namespace RepGestionBase.Utilitaire
             sb_cb.Append("LEFT JOIN modele AS mod ON (crit.no_modele = mod.no_modele) ");
 			// This derived table picks one supplier per brand. When the brand has exactly one
 			// supplier link, that linked supplier is used; otherwise the brand's own supplier is
-			// used. With no link at all, count(*) is still 1 because of the LEFT JOIN, and MIN
-			// over a null gives null, so nofournisseur comes out null.
+			// used. Only actual links are counted, so a brand with no link at all also uses its
+			// own supplier.
 			sb_cb.Append("LEFT JOIN (");
 			sb_cb.Append("SELECT DISTINCT ma.no_marque, ");
 			sb_cb.Append("(");
-			sb_cb.Append("CASE WHEN count(*) = 1 THEN MIN(fm.no_fournisseur) ELSE ma.no_fournisseur END");
+			sb_cb.Append("CASE WHEN count(fm.no_fournisseur) = 1 THEN MIN(fm.no_fournisseur) ELSE ma.no_fournisseur END");
 			sb_cb.Append(") as nofournisseur ");
 			sb_cb.Append("FROM marque As ma ");
 			sb_cb.Append("LEFT JOIN lienfourmarque fm ON(fm.no_marque = ma.no_marque) ");
