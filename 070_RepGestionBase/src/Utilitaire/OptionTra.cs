@@ -82,7 +82,15 @@ namespace RepGestionBase.Utilitaire
                         }
                     }
                 };
-                read.Execute(ProgressTraitment);
+                try
+                {
+                    read.Execute(ProgressTraitment);
+                }
+                catch
+                {
+                    _DicMag = null;
+                    throw;
+                }
             }
         }
 
@@ -124,7 +132,15 @@ namespace RepGestionBase.Utilitaire
                         }
                     }
                 };
-                read.Execute(ProgressTraitment);
+                try
+                {
+                    read.Execute(ProgressTraitment);
+                }
+                catch
+                {
+                    _DicMag = null;
+                    throw;
+                }
             }
         }
 
