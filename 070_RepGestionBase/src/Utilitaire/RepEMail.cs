@@ -156,13 +156,14 @@ namespace RepGestionBase.Utilitaire
                     else
                         Daemon.ALogs.Enter(true, "Envoi d'un email à «{0}», sujet: «{1}»", dests.ToString(), Msg.Subject);
 
+                    SmtpClient client = null;
                     try
                     {
                         string lien_SB = "";
                         if (Daemon.Licence != null) lien_SB = " - ID " + Daemon.Licence.LicenceID+" / NUR "+Daemon.Environment.NUR+"";
 
                         Msg.Headers.Add("X-Sender", "Rensaren [" + LoadResources.LoadPack.ProductTrunk + "] " + lien_SB);
-                        var client = new SmtpClient(Daemon.Config.RemoteConfiguration.SmtpHost, Daemon.Config.RemoteConfiguration.SmtpPort);
+                        client = new SmtpClient(Daemon.Config.RemoteConfiguration.SmtpHost, Daemon.Config.RemoteConfiguration.SmtpPort);
                         client.DeliveryMethod = SmtpDeliveryMethod.Network;
                         client.EnableSsl = Daemon.Config.RemoteConfiguration.SmtpSSL;
                         // Credentials are set only when a user or password is configured. With
@@ -178,7 +179,7 @@ namespace RepGestionBase.Utilitaire
                         {
                             // Error must be copied before Set. Otherwise the waiting thread could
                             // read usrparams.e before the callback writes it.
-                            client.SendCompleted += (sender, e) => { ((SendMailParams)e.UserState).e = e.Error; ((SendMailParams)e.UserState).waiter.Set(); };
+                            client.SendCompleted += (sender, e) => { ((SendMailParams)e.UserState).e = e.Error; try { ((SendMailParams)e.UserState).waiter.Set(); } catch (ObjectDisposedException) { } };
                             SendMailParams usrparams = new SendMailParams();
                             usrparams.waiter = waiter;
                             client.SendAsync(Msg, usrparams);
@@ -218,7 +219,7 @@ namespace RepGestionBase.Utilitaire
                             if(usrparams.e != null) throw usrparams.e;
                         }
                     }
-                    finally { Daemon.ALogs.Exit(); }
+                    finally { if (client != null) client.Dispose(); Daemon.ALogs.Exit(); }
                 }
             }
             catch (TemplateObjet.CancelException e)
@@ -366,7 +367,9 @@ namespace RepGestionBase.Utilitaire
             {
                 // Needs a seekable stream, because it sizes the buffer from Stream.Length.
                 byte[] Buffer = new byte[Stream.Length];
-                Stream.Read(Buffer, 0, Buffer.Length);
+                Stream.Position = 0;
+                int read = 0, n;
+                while (read < Buffer.Length && (n = Stream.Read(Buffer, read, Buffer.Length - read)) > 0) read += n;
                 Data = System.Convert.ToBase64String(Buffer);
             }
         }
