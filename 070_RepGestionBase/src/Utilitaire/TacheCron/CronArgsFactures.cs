@@ -13,7 +13,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
     /// Arguments pour le rapport des factures client
     /// </summary>
     [Serializable]
-    public class CronArgsFactures : SerializableXml<CronArgsBon>
+    public class CronArgsFactures : SerializableXml<CronArgsFactures>
     {
 		#region Attributs Membres serialisables
 		/// <summary>
