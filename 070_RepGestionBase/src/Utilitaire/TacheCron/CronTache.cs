@@ -246,9 +246,9 @@ namespace RepGestionBase.Utilitaire.TacheCron
 
                             // compression
                             string ArchiveFullName = Path.Combine(finf.DirectoryName, ArchiveName);
-                            // OpenOrCreate does not truncate. A longer archive left from an
-                            // earlier run could keep trailing bytes past the new content.
-                            using (FileStream ZIPFile = new FileStream(ArchiveFullName, FileMode.OpenOrCreate))
+                            // Create truncates any archive left from an earlier run, so no
+                            // trailing bytes remain past the new content.
+                            using (FileStream ZIPFile = new FileStream(ArchiveFullName, FileMode.Create))
                             {
                                 using (ZipSecurizedArchive archive = new ZipSecurizedArchive(ZIPFile))
                                 {
@@ -568,6 +568,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
             tache.SetDateString("0", "22", "*", "*", "*", "*");
             tache.NoProfil = No_Profil;
             tache.Libelle = LoadResources.LoadPack.Translate("Remise en exploitation des opérations râtées");
+            instructions.Add(tache.InstructionSave());
 
             // optimisation/purge de la BDD (tous les lundis à 7h du matin)
             tache = new CronTache();
@@ -1079,21 +1080,21 @@ namespace RepGestionBase.Utilitaire.TacheCron
                             LoadResources.LoadPack.Translate("Rapports de tâches"),
                             RunOutArgs.Attachments.ToArray()
                         );
-                        // Streams for attachments are closed only on this path. When no message is
-                        // sent, they are left to the plugin.
-                        RunOutArgs.CloseStreams();
                     }
                 }
                 return RunOutArgs.Message;
             }
             finally
             {
+                // Streams for attachments are closed on every path, whether or not a message
+                // was sent.
+                RunOutArgs.CloseStreams();
                 // calcul de la prochaine éxécution
                 DateTime Now = DateTime.Now;
                 // NextExecution is refreshed even if the run or the report throws. The search
-                // starts one minute after the present, so the minute just used is skipped twice:
-                // once here and once inside GetNextExecution.
-                NextExecution = GetNextExecution(new DateTime(Now.Year, Now.Month, Now.Day, Now.Hour, Now.Minute, 0).AddMinutes(1));
+                // starts one minute after the present, added inside GetNextExecution, so the
+                // minute just used is skipped.
+                NextExecution = GetNextExecution(new DateTime(Now.Year, Now.Month, Now.Day, Now.Hour, Now.Minute, 0));
             }
         }
         /// <summary>
