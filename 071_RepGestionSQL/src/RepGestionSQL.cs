@@ -439,7 +439,7 @@ namespace RepGestionSQL
                     if (sclean.Contains("("))
                     {
                         bool hasFunction = false;
-                        regex = new System.Text.RegularExpressions.Regex(@"(?<funcname>[a-z0-9]+)\(", System.Text.RegularExpressions.RegexOptions.Compiled);
+                        regex = new System.Text.RegularExpressions.Regex(@"(?<funcname>[a-z0-9_]+)\(", System.Text.RegularExpressions.RegexOptions.Compiled);
 
                         foreach (System.Text.RegularExpressions.Match match in regex.Matches(sclean))
                         {
