@@ -330,10 +330,10 @@ namespace RepGestionSQL
         public static void ReadScalarListStringDataTraitment(SQLDirectReader Reader, SQLReaderResult ReaderResult)
         {
             // ContextReturnData is checked first so that several queries in one Execute add to the
-            // same list. ContextDatas[0] throws when no context data was passed.
+            // same list. ContextDatas[0] is only read when context data was passed.
             List<string> list =
                 (Reader.ContextReturnData as List<string>) ??
-                (Reader.ContextDatas[0] as List<string>);
+                (Reader.ContextDatas != null && Reader.ContextDatas.Length > 0 ? Reader.ContextDatas[0] as List<string> : null);
 
             if (list == null)
             {
@@ -528,9 +528,8 @@ namespace RepGestionSQL
                 System.Data.Common.DbException ContainsDbError = UEG_Exception.ContainsDbError(e);
                 if (ContainsDbError != null)
                 {
-                    // This casts e itself, not the DbException that was found, so a wrapped
-                    // database error makes the cast throw.
-                    StringSQL.SqlCommonError common = StringSQL.GetSqlCommonError((System.Data.Common.DbException)e);
+                    // The DbException that was found is used, even when it is wrapped.
+                    StringSQL.SqlCommonError common = StringSQL.GetSqlCommonError(ContainsDbError);
                     // This one recognized error is swallowed and the query counts as done, so the
                     // remaining queries still run.
                     if (common == StringSQL.SqlCommonError.RelationAlreadyExist) return;
@@ -614,7 +613,12 @@ namespace RepGestionSQL
 
                 BeforeSQLExecute(this, args);
                 // Returns null when a handler cancels, so callers have to check for it.
-                if (args.CancelExecution) return null;
+                if (args.CancelExecution)
+                {
+                    _CancelableCurrentDbCommand = null;
+                    SQLCommand.Dispose();
+                    return null;
+                }
                 SQLCommand.CommandTimeout = args.CommandTimeout;
             }
 
