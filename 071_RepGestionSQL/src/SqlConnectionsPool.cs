@@ -294,10 +294,10 @@ namespace RepGestionSQL
             {
                 try
                 {
+                    Connection.InUse = false;
                     this.Delock(Connection.DbConnection);
                     this._ConnectionsAll.Remove(Connection);
                     this._DbConnection2SqlConnection.Remove(Connection.DbConnection);
-                    Connection.InUse = false;
                     Connection.DbConnection.Close();
                 }
                 catch { }
@@ -697,7 +697,7 @@ namespace RepGestionSQL
             // The result starts from the connection state: Broken or Closed gives false. A
             // CANTACCESSBDD error or a CancelException anywhere in the inner-exception chain also
             // gives false.
-            bool BaseIntegrityCheck = !(((SqlConnection.State & ConnectionState.Broken) == ConnectionState.Broken) || ((SqlConnection.State & ConnectionState.Closed) == ConnectionState.Closed));
+            bool BaseIntegrityCheck = !(((SqlConnection.State & ConnectionState.Broken) == ConnectionState.Broken) || (SqlConnection.State == ConnectionState.Closed));
             while (e != null)
             {
                 if (e is UEG_Exception)
