@@ -804,21 +804,21 @@ namespace RepMetier
                 }
                 catch (CancelException)
                 {
-                    RollBack(Context);
+                    if (Context.Transaction)
+                        Context.ContexteMetier.RollBack();
                 }
                 catch
                 {
-                    RollBack(Context);
+                    if (Context.Transaction)
+                        Context.ContexteMetier.RollBack();
                     throw;
                 }
             }
             catch (CancelException)
             {
-                RollBack(Context);
             }
             catch
             {
-                RollBack(Context);
                 throw;
             }
         }
@@ -831,6 +831,9 @@ namespace RepMetier
             internal ContexteMetier ContexteMetier = null;
             internal bool Reload = false;
             internal bool ForceSauve = false;
+            // Set once BlockSauvegarde, Commit or RollBack has released the lock, so a later
+            // RollBack does not exit a caller's lock.
+            internal bool Libere = false;
         }
 
 
@@ -954,6 +957,7 @@ namespace RepMetier
             }
             catch
             {
+                ContextTransaction.Libere = true;
                 try
                 {
                     try
@@ -963,6 +967,7 @@ namespace RepMetier
                     }
                     finally
                     {
+                        ContextTransaction.Transaction = false;
                         Monitor.Exit(MutexRead);
                     }
                 }
@@ -1051,6 +1056,7 @@ namespace RepMetier
             }
             finally
             {
+                ContextTransaction.Libere = true;
                 // Monitor.Exit is wrapped because BlockSauvegarde may already have released the
                 // lock on an earlier failure. An exit without ownership throws, and that must not
                 // hide the commit outcome.
@@ -1073,14 +1079,19 @@ namespace RepMetier
             }
             finally
             {
-                // Same as in Commit: the lock may already have been released by BlockSauvegarde,
-                // so a second exit is tolerated silently.
-                try
+                // A transaction is rolled back once, and the lock is exited only if BlockSauvegarde,
+                // Commit or an earlier RollBack has not already released it.
+                ContextTransaction.Transaction = false;
+                if (!ContextTransaction.Libere)
                 {
-                    Monitor.Exit(MutexRead);
+                    ContextTransaction.Libere = true;
+                    try
+                    {
+                        Monitor.Exit(MutexRead);
+                    }
+                    catch
+                    { }
                 }
-                catch
-                { }
             }
         }
 
