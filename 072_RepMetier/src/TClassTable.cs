@@ -136,7 +136,7 @@ namespace RepMetier
                     Compteur++;
                 else if (Pos < PosActuelle && Compteur >= Pos)
                     NouvellePos--;
-                if (Pos > PosActuelle && Compteur >= PosActuelle)
+                else if (Pos > PosActuelle && Compteur >= PosActuelle)
                     NouvellePos++;
             }
             Pos = NouvellePos;
