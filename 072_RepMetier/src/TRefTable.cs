@@ -67,8 +67,9 @@ namespace RepMetier {
     {
       // Copy the handler to a local before invoking; reading the field twice could race with a
       // concurrent remove and call null.
-      if (EvConstructionEvent != null)
-        EvConstructionEvent(this, new EventArgsConstruction(Parent));
+      EventHandler<EventArgsConstruction> _Handler = EvConstructionEvent;
+      if (_Handler != null)
+        _Handler(this, new EventArgsConstruction(Parent));
     }
 
     public class EventArgsAddNewClassTable : EventArgs
@@ -114,8 +115,9 @@ namespace RepMetier {
     /// </summary>
     internal void AddNewClassTable(TClassTable ClassTable, params object[] Champs)
     {
-      if (EvAddNewClassTableEvent != null)
-        EvAddNewClassTableEvent(this, new EventArgsAddNewClassTable(ClassTable, Champs));
+      EventHandler<EventArgsAddNewClassTable> _Handler = EvAddNewClassTableEvent;
+      if (_Handler != null)
+        _Handler(this, new EventArgsAddNewClassTable(ClassTable, Champs));
     }
     protected internal TypeInsWrite TypeInsWrite = TypeInsWrite.Normal;
   }
