@@ -323,7 +323,10 @@ namespace SaisieCodeBarres.ChangementPrix
 			else
 				datasNew.No_PlanSolde = "";
 			
-			datasNew.NDemarque = this.vPeriode.ValueInt;
+			if (this.vCheckBoxSolde.Checked == true)
+				datasNew.NDemarque = this.vPeriode.ValueInt;
+			else
+				datasNew.NDemarque = _DatasChg.NDemarque;
 
 			datasNew.ToRefresh = this._ToRefresh;
 
@@ -334,9 +337,9 @@ namespace SaisieCodeBarres.ChangementPrix
 				// On vérifie s'il y a eu un changement
 				if (!_DatasChg.IsSame(datasNew))
 				{
-					// The flag is set on the old object, which is then replaced by datasNew, so it
-					// does not travel with the new data.
-					_DatasChg.bHasBeenModified= true;
+					// The flag is set on datasNew, which replaces the old object and travels with
+					// the new data.
+					datasNew.bHasBeenModified= true;
 					_DatasChg= datasNew;
 					Instruction Instructions= _DatasChg.GetInstructionUpdate();
 					// Envoi au replicateur

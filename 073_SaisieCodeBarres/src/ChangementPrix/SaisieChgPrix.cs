@@ -319,7 +319,8 @@ namespace SaisieCodeBarres.ChangementPrix
             _DatasChg.Date = avDate.Date;
             _DatasChg.Libelle = schemaTextBoxLib.Text;
             _DatasChg.No_Collection = AvRechFileCollection.Choix;
-            _DatasChg.NDemarque = vPeriode.ValueInt;
+            if (vCheckBoxSolde.Checked)
+                _DatasChg.NDemarque = vPeriode.ValueInt;
             // An empty No_Magasin means all stores, and an empty No_PlanSolde means no sale plan.
             // RefreshEntete reads these same empty values back.
             if (!vCheckBoxTousMag.Checked)
