@@ -200,9 +200,9 @@ namespace SaisieCodeBarres.Inventaire
             if (this._Reference.ToString() != ""
                 && !this._DatasInv.IsSame(this._LocalDatas))
             {
-                // The flag is set on the object being replaced, just before _LocalDatas takes its
-                // place.
-                this._DatasInv.bHasBeenModified = true;
+                // The flag is set on _LocalDatas, which takes the place of the loaded object and is
+                // passed to the entry screen.
+                this._LocalDatas.bHasBeenModified = true;
                 this._DatasInv = this._LocalDatas;
                 Instruction instruction = this._DatasInv.GetInstructionUpdate();
 
