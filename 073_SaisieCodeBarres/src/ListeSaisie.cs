@@ -61,11 +61,16 @@ namespace SaisieCodeBarres
             get { return _NoInvent; }
             set 
             {
+                if (value == "" && _NoInvent != "" && vCheckBoxOnlyInvent.Checked)
+                    vCheckBoxOnlyInvent.Checked = false;
                 _NoInvent = value;
                 if (_NoInvent != "")
                 {
                     vCheckBoxOnlyInvent.Visible = true;
-                    vCheckBoxOnlyInvent.Checked = true;
+                    if (vCheckBoxOnlyInvent.Checked)
+                        ActualizeWhereInvent();
+                    else
+                        vCheckBoxOnlyInvent.Checked = true;
                 }
                 else
                     vCheckBoxOnlyInvent.Visible = false;
@@ -633,7 +638,12 @@ namespace SaisieCodeBarres
                         validation.TraitmentComplete += delegate(Traitment ValidSource, Exception ValidError, ref bool ValidHandled)
                         {
                             // The completion handler sets flag 5 locally and reruns the update
-                            // whether or not ValidError is set.
+                            // only when ValidError is not set; otherwise the list is reloaded.
+                            if (ValidError != null)
+                            {
+                                browseTra.GeneListe();
+                                return;
+                            }
                             browseTra.SetCustomData(1, 5);
                             MajTransfert(No_Entete, EtatMaj, Libelle);
                         };
