@@ -23,7 +23,7 @@ namespace SaisieCodeBarres.MajBar
     {
         /// <summary>
         /// Written by the UI callbacks and read by the waiting worker thread once _AutoResetEvent
-        /// is set. It keeps its previous value between runs.
+        /// is set. It is cleared at the start of each run.
         /// </summary>
         private string _Commande = "";
         private AutoResetEvent _AutoResetEvent = new AutoResetEvent(false);
@@ -51,6 +51,7 @@ namespace SaisieCodeBarres.MajBar
             sCommandeS.Append("LEFT JOIN lienfourmarque AS lfm ON (lfm.no_marque = marq.no_marque) ");
             sCommandeS.AppendFormat("WHERE t.no_entmvtbar = '{0}' ", EchapperSQL(No_Ent));
 
+            _Commande = "";
             SQLReader reader = new SQLReader(sCommandeS.ToString());
 
             reader.DatasTraitment += new SQLReader.DataTraitmentEventHandler(getF_DatasTraitment);
@@ -86,14 +87,16 @@ namespace SaisieCodeBarres.MajBar
                     numMarque = SqlDataResult.DataReader.GetString(0);
                     if (dicoFourParMarque.ContainsKey(numMarque))
                     {
-                        // GetString(2) throws when a brand has no supplier link, because
-                        // lfm.no_fournisseur is then null.
-                        dicoFourParMarque[numMarque].Add(SqlDataResult.DataReader.GetString(2));
+                        // A brand with no supplier link has a null lfm.no_fournisseur, which is
+                        // not added.
+                        if (!SqlDataResult.DataReader.IsDBNull(2))
+                            dicoFourParMarque[numMarque].Add(SqlDataResult.DataReader.GetString(2));
                     }
                     else
                     {
                         List<string> fournisseur = new List<string>();
-                        fournisseur.Add(SqlDataResult.DataReader.GetString(2));
+                        if (!SqlDataResult.DataReader.IsDBNull(2))
+                            fournisseur.Add(SqlDataResult.DataReader.GetString(2));
                         dicoFourParMarque.Add(numMarque, fournisseur);
                         dicoNomMarque.Add(numMarque, SqlDataResult.DataReader.GetString(1));                       
                     }

@@ -53,6 +53,7 @@ namespace SaisieCodeBarres.MajBar
             sCommandeS.Append("LEFT JOIN lienfourmarque AS lfm ON (lfm.no_marque = marq.no_marque) ");
             sCommandeS.AppendFormat("WHERE t.no_entrecbar = '{0}' ", EchapperSQL(No_Ent));
 
+            _Commande = "";
             SQLReader reader = new SQLReader(sCommandeS.ToString());
 
             reader.DatasTraitment += new SQLReader.DataTraitmentEventHandler(getF_DatasTraitment);

@@ -70,6 +70,9 @@ namespace SaisieCodeBarres.MajBar
             List<string> Tous = new List<string>();
             foreach (KeyValuePair<string, List<string>> Marque in FournisseursParMarque)
             {
+                // Une marque sans fournisseur lié n'a rien à choisir
+                if (Marque.Value.Count == 0)
+                    continue;
                 VLabel label = new VLabel();
                 label.Text = NomMarques.ContainsKey(Marque.Key) ? NomMarques[Marque.Key] : Marque.Key;
                 label.AutoSize = true;
