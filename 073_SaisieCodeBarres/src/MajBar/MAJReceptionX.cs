@@ -91,12 +91,14 @@ namespace SaisieCodeBarres.MajBar
                     numMarque = SqlDataResult.DataReader.GetString(0);
                     if (dicoFourParMarque.ContainsKey(numMarque))
                     {
-                        dicoFourParMarque[numMarque].Add(SqlDataResult.DataReader.GetString(2));
+                        if (!SqlDataResult.DataReader.IsDBNull(2))
+                            dicoFourParMarque[numMarque].Add(SqlDataResult.DataReader.GetString(2));
                     }
                     else
                     {
                         List<string> fournisseur = new List<string>();
-                        fournisseur.Add(SqlDataResult.DataReader.GetString(2));
+                        if (!SqlDataResult.DataReader.IsDBNull(2))
+                            fournisseur.Add(SqlDataResult.DataReader.GetString(2));
                         dicoFourParMarque.Add(numMarque, fournisseur);
                         dicoNomMarque.Add(numMarque, SqlDataResult.DataReader.GetString(1));                       
                     }
