@@ -190,6 +190,7 @@ namespace SaisieCodeBarres.Inventaire
             if (!CheckData())
                 return ;
 
+            this._LocalDatas = new DatasInv();
             this._LocalDatas.Reference = this._Reference.ToString();
             this._LocalDatas.No_Inventaire = this.AvRechFileInv.Choix;
             this._LocalDatas.No_Magasin = this.AvRechFileMagasin.Choix;

@@ -236,9 +236,6 @@ namespace SaisieCodeBarres.Receptions
 
             try
             {
-                InstUpdateNoInterne updateNoInterne = new InstUpdateNoInterne("entrecbar", new Field[1] { new Field("maj", -1) }, strData);
-                SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"), new SendToReplicateurEndOperationHandler(ApresUpdateCB), updateNoInterne);
-
                 SQLQuery sqlQuery = new SQLQuery(1, sbSql.ToString());
                 SQLQuery sqlQuery2 = new SQLQuery(2, sbSql2.ToString());
                 SQLDirectReader READERSQL = new SQLDirectReader(Connection, sqlQuery, sqlQuery2);
@@ -246,6 +243,10 @@ namespace SaisieCodeBarres.Receptions
                 READERSQL.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(reader_DatasTraitment);
 
                 READERSQL.Execute(Source);
+
+                // Sent after the read, so the maj read is the one stored before it becomes -1.
+                InstUpdateNoInterne updateNoInterne = new InstUpdateNoInterne("entrecbar", new Field[1] { new Field("maj", -1) }, strData);
+                SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"), new SendToReplicateurEndOperationHandler(ApresUpdateCB), updateNoInterne);
             }
             finally
             {
@@ -457,6 +458,7 @@ namespace SaisieCodeBarres.Receptions
             if (!CheckData())
                 return;
 
+            _LocalDatas = new DatasRec();
             _LocalDatas.Reference = _Reference.ToString();
             _LocalDatas.Type = (OpRec)vComboBoxTypeRec.SelectedItem;
             _LocalDatas.Date = avDate.Date;
@@ -474,7 +476,7 @@ namespace SaisieCodeBarres.Receptions
 
             if (_Reference.ToString() != "" && !_DatasRec.IsSame(_LocalDatas))
             {
-                _DatasRec.bHasBeenModified = true;
+                _LocalDatas.bHasBeenModified = true;
                 _DatasRec = _LocalDatas;
 
                 Instruction instruction = _DatasRec.GetInstructionUpdate();

@@ -137,14 +137,14 @@ namespace SaisieCodeBarres.Retours
             System.Data.IDbConnection iConn = SGBDM.ListeConnexions.GetConnection(Source);
             try
             {
-                // Before reading, the header's maj is set to -1 through the replicator; this runs
-                // before the SELECT, so the value read in column 6 follows that update when it has
-                // already been applied.
-                InstUpdateNoInterne instUp = new InstUpdateNoInterne("entmvtbar", new Field[] { new Field("maj", -1) }, sRef);
-                SGBDM.SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"), ApresUpdateCB, instUp);
+                // After reading, the header's maj is set to -1 through the replicator; this runs
+                // after the SELECT, so the value read in column 6 is the one stored before that
+                // update.
                 SQLDirectReader Reader = new SQLDirectReader(iConn, oSQL.ToString());
                 Reader.DatasTraitment += reader_DatasTraitment;
                 Reader.Execute(Source);
+                InstUpdateNoInterne instUp = new InstUpdateNoInterne("entmvtbar", new Field[] { new Field("maj", -1) }, sRef);
+                SGBDM.SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"), ApresUpdateCB, instUp);
             }
             finally
             {
@@ -226,6 +226,7 @@ namespace SaisieCodeBarres.Retours
             if (!CheckData())
                 return;
 
+            _LocalDatas = new DatasRet();
             _LocalDatas.Reference = _Reference.ToString();
             _LocalDatas.Type = (OpMvt)vComboBoxTypeRet.SelectedItem;
             _LocalDatas.Date = avDate.Date;
@@ -238,8 +239,8 @@ namespace SaisieCodeBarres.Retours
             // ApresUpdateCBFin. A new or unchanged header goes straight to the entry form.
             if (_Reference.ToString() != "" && !_DatasRet.IsSame(_LocalDatas))
             {
-                // Flags the old snapshot before replacing it with the edited copy.
-                _DatasRet.bHasBeenModified = true;
+                // Flags the edited copy, which replaces the old snapshot.
+                _LocalDatas.bHasBeenModified = true;
                 _DatasRet = _LocalDatas;
                 Instruction oInst = _DatasRet.GetInstructionUpdate();
                 if (!_OpenSaisie)

@@ -259,14 +259,6 @@ namespace SaisieCodeBarres.Transfert
                         SqlEnt.Append("SELECT no_enttrabar, no_collection, date, libelle, flag, coef_pa, maj FROM enttrabar ");
                         SqlEnt.AppendFormat("WHERE no_enttrabar = '{0}'",CodeEntSql);
 
-                        // Writes maj = -1 on the header to mark it as in use. It is sent before
-                        // the read, and a failure reply makes ApresUpdateCB throw.
-                        RepGestionBase.Replication.InstUpdateNoInterne instupdatecb = new RepGestionBase.Replication.InstUpdateNoInterne("enttrabar",
-                        new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("maj", (int)-1) }, CodeEnt);
-
-                        SGBDM.SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"),
-                            new SGBDM.SendToReplicateurEndOperationHandler(ApresUpdateCB), instupdatecb);
-
                         //On effectue la requête de chargement direct
                         SQLDirectReader SDR = new SQLDirectReader(SGBDM.ListeConnexions, SqlEnt.ToString());
                         //On on spécifie l'action à effectuer lorsque l'on reçoit une réponse
@@ -292,6 +284,15 @@ namespace SaisieCodeBarres.Transfert
                         };
                         //Envoi du travail en mode synchrone
                         SDR.Execute(Source);
+
+                        // Writes maj = -1 on the header to mark it as in use. It is sent after
+                        // the read, so the maj read is the one stored before, and a failure reply
+                        // makes ApresUpdateCB throw.
+                        RepGestionBase.Replication.InstUpdateNoInterne instupdatecb = new RepGestionBase.Replication.InstUpdateNoInterne("enttrabar",
+                        new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("maj", (int)-1) }, CodeEnt);
+
+                        SGBDM.SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"),
+                            new SGBDM.SendToReplicateurEndOperationHandler(ApresUpdateCB), instupdatecb);
 
                         StringBuilder sqlentra = new StringBuilder();
                         sqlentra.Append("SELECT no_enttra ");
@@ -449,6 +450,7 @@ namespace SaisieCodeBarres.Transfert
             if (!CheckData())
                 return;
 
+            _LocalDatas = new DatasTra();
             _LocalDatas.Reference = _Reference.ToString();
             _LocalDatas.Type = (OpTra)vComboBoxTypeTra.SelectedItem;
             _LocalDatas.Date = avDate.Date;
