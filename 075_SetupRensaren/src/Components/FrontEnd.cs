@@ -58,12 +58,15 @@ namespace SetupRensaren.Components
             // Gestion des droits 
             DirectorySecurity ds = Directory.GetAccessControl(dest);
             ds.SetAccessRule(fsar);
+            Directory.SetAccessControl(dest, ds);
 
             ds = Directory.GetAccessControl(cacheFolder);
             ds.SetAccessRule(fsar);
+            Directory.SetAccessControl(cacheFolder, ds);
 
             ds = Directory.GetAccessControl(localFolder);
             ds.SetAccessRule(fsar);
+            Directory.SetAccessControl(localFolder, ds);
             #endregion
 
             #region Polices de caractère
