@@ -36,7 +36,7 @@ namespace SetupRensaren.Components
                 PSI.FileName = SetupWindow.ComPocketPc;
                 PSI.CreateNoWindow = false; PSI.UseShellExecute = true;
                 PSI.WindowStyle = ProcessWindowStyle.Hidden;
-                Process.Start(PSI).WaitForExit();
+                using (Process P = Process.Start(PSI)) P.WaitForExit();
             }
             catch (Exception e)
             {
