@@ -54,10 +54,16 @@ namespace SetupRensaren
 		{
 			SetupWindow.Parametres.PgBinDir = textBoxServerDir.Text ;
 			SetupWindow.Parametres.PgDataDir = textBoxDataDir.Text ;
-			// Convert.ToInt32 throws FormatException on text that is not a whole number and
-			// OverflowException beyond Int32; an empty box yields a FormatException, and nothing
-			// here catches either. A null string would give 0.
-			SetupWindow.Parametres.PgPort = System.Convert.ToInt32(textBoxPgPort.Text);
+			// Text that is not a whole number within Int32, or an empty box, keeps the user on
+			// this page.
+			int port;
+			if (!int.TryParse(textBoxPgPort.Text, out port))
+			{
+				MessageBox.Show(Utils.Translate("Le port d'écoute doit être un nombre entier."), Utils.Translate("Saisie invalide"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				textBoxPgPort.Focus();
+				return null;
+			}
+			SetupWindow.Parametres.PgPort = port;
 			// The account and password are copied even when the checkbox is unchecked; the user
 			// box then still holds its designer text "postgres" and the password stays empty.
 			SetupWindow.Parametres.PostgresUserAccount = textBoxUser.Text;

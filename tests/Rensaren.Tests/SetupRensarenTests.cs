@@ -209,6 +209,35 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void PostgreSqlPageStaysOnItselfAfterAPortThatIsNotANumber()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                SetupWindow.Parametres = new ParametresInstallation();
+                ParamDirBase Page = new ParamDirBase();
+                SetupWindow Setup = new SetupWindow(Page);
+                Setup.Show();
+                // The page's message, answered OK
+                string Message = null;
+                Timer Reponse = new Timer { Interval = 50 };
+                Reponse.Tick += delegate { foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { Message = Boite.Text; Boite.DialogResult = DialogResult.OK; } };
+                Reponse.Start();
+                try
+                {
+                    Controles(Page).Single(c => c.Name == "textBoxPgPort").Text = "abc";
+                    Setup.NextScreen();
+                    Assert.Equal("Saisie invalide", Message);
+                    Assert.Same(Page, Setup.CurrentElement);
+                }
+                finally
+                {
+                    Reponse.Stop();
+                    Setup.Close();
+                }
+            });
+        }
+
         private const string Serveur = "Host=127.0.0.1;Port=5432;Username=rensaren;Password=rensaren;Pooling=false;Database=";
 
         private static object Valeur(string Base, string Sql)
