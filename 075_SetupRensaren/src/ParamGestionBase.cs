@@ -219,11 +219,11 @@ namespace SetupRensaren
             {
                 string lettre = Logic[i];
 
-                string PathFound = Utils.LookForFile(Source, lettre + "Program Files" + Path.DirectorySeparatorChar + "PostgreSQL", "pg_info.conf") + Path.DirectorySeparatorChar + "pg_info.conf";
+                string PathFound = Utils.LookForFile(Source, lettre + "Program Files" + Path.DirectorySeparatorChar + "PostgreSQL", "pg_info.conf");
 
-                if (PathFound != "")
+                if (!String.IsNullOrEmpty(PathFound))
                 {
-                    Source.ContextData = LoadPWFile(PathFound);
+                    Source.ContextData = LoadPWFile(PathFound + Path.DirectorySeparatorChar + "pg_info.conf");
                 }
 
                 Source.CancelCheck();
