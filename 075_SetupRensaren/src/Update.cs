@@ -129,10 +129,15 @@ namespace SetupRensaren
             string dirDest = string.Format("{0}var{1}{2}{1}updates{1}", root, c, Application.ProductName);
 
             //applying updates
-            File.Copy(filenameSource + ArchiveSearcher.LookForArchive(), dirDest + ArchiveSearcher.LookForArchive(), true);
-
-            // Not reached if the copy throws, so the service stays stopped after a failed copy.
-            Utils.StartService();
+            try
+            {
+                File.Copy(filenameSource + ArchiveSearcher.LookForArchive(), dirDest + ArchiveSearcher.LookForArchive(), true);
+            }
+            finally
+            {
+                // Also reached if the copy throws, so the service is restarted after a failed copy.
+                Utils.StartService();
+            }
         }
 
         /// <summary>
