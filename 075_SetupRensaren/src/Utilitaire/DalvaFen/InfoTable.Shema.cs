@@ -199,7 +199,7 @@ namespace SetupRensaren.Utilitaire.DalvaFen {
 						if (D.ForeignTable[0] == '_' || D.ForeignTable == i.Table) {
 							continue;
 						}
-						if ((old_old_Treaties_count == Treaties.Count) && i.Champs[D.Index[0]].NotNull) {
+						if ((old_old_Treaties_count == Treaties.Count) && !i.Champs[D.Index[0]].NotNull) {
 							continue;
 						}
 						rank = L.IndexOf(D.ForeignTable);
