@@ -32,9 +32,13 @@ namespace SetupRensaren.Utilitaire {
 		public PgSqlWork(string Host, string Base, string User, string Password, int Port) {
 			if (Host == "")
 				Host = "localhost";
-			string ConnectionString = string.Format("User Id={0};Password={1};Host={2};", User, Password, Host);
+			DbConnectionStringBuilder Builder = new DbConnectionStringBuilder();
+			Builder["User Id"] = User;
+			Builder["Password"] = Password;
+			Builder["Host"] = Host;
 			if (Base != "")
-				ConnectionString += string.Format("Database={0};", Base);
+				Builder["Database"] = Base;
+			string ConnectionString = Builder.ConnectionString + ";";
 			if (Port > 0)
 				ConnectionString += string.Format("Port={0};", Port);
 			ConnectionString += "Pooling=false;";
@@ -80,6 +84,8 @@ namespace SetupRensaren.Utilitaire {
 		/// </summary>
 		public override void Cancel() {
 			base.Cancel();
+			if (_connection == null)
+				return;
 			lock (_connection) {
 				// Si la connection est par socket, il faudrait fermer la connection.
 				if (_sqlCommand != null)
@@ -150,13 +156,15 @@ namespace SetupRensaren.Utilitaire {
 			_connection = new NpgsqlConnection();
 			_connection.ConnectionString = _connectionString;
 			_connection.Open();
-
-			// On appelle ici l'execution des requetes SQL
-			if (this.DataBaseReady != null)
-				DataBaseReady(this);
-
-            pb.Operation = Utils.Translate("Fermeture du lien...");
-			_connection.Close();
+			try {
+				// On appelle ici l'execution des requetes SQL
+				if (this.DataBaseReady != null)
+					DataBaseReady(this);
+			}
+			finally {
+				pb.Operation = Utils.Translate("Fermeture du lien...");
+				_connection.Close();
+			}
 
 		}
 		#endregion Private Methods
