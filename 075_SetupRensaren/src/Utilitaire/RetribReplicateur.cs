@@ -97,11 +97,11 @@ namespace SetupRensaren.Utilitaire {
 				// Mode automatique
 				sw.WriteLine("hello 1,zipping=\"disable\"");
 				// Message d'accueil
-				string strres = DecodeMsg(sr.ReadLine());
+				string strres = DecodeMsg(sr.ReadLine() ?? "");
 				if (!strres.StartsWith("=200 - Hello"))
 					throw new Exception(Utils.Translate("Le service indiqué n'est pas un service de réplication"));
 				while (strres.StartsWith("=200 - "))
-					strres = sr.ReadLine();
+					strres = sr.ReadLine() ?? "";
 				if (strres.StartsWith("=506 - ")) {
 					throw new Exception(Utils.Translate("Le service indiqué n'est pas installé. Finissez l'installation en vous connectant dessus avec un terminal d'accès."));
 				}
@@ -113,13 +113,13 @@ namespace SetupRensaren.Utilitaire {
 
 				// Recherche serverinfos pour prendre certificat
 				sw.WriteLine("serverinfos");
-				strres = DecodeMsg(sr.ReadLine());
+				strres = DecodeMsg(sr.ReadLine() ?? "");
 				if (strres.StartsWith("=200 - "))
 					ParentServiceInfos = TemplateObjet.SerializableXml<RepServerInfos>.LoadFromXML(strres.Substring(7));
 				// On s'emmerede pas avec ce qui arrive de pas normal (pourquoi serait on arrivé ici, coté réplicateur, si ça 
 				// marche pas).
 				while (strres.StartsWith("=200 - "))
-					strres = sr.ReadLine();
+					strres = sr.ReadLine() ?? "";
 
 				CancelCheck();
 				pb.Operation = Utils.Translate("Déconnexion...");
