@@ -207,6 +207,7 @@ namespace SetupRensaren.Utilitaire {
 			while (my_thread.IsAlive) {
 				System.Windows.Forms.Application.DoEvents();
 			}
+			System.Windows.Forms.Application.DoEvents();
 			if (this.ParentForm is SetupWindow)
 				((SetupWindow)ParentForm).StopWorking();
 			if (_FinalException != null)
