@@ -84,6 +84,7 @@ namespace SqlPhotosCollection
 
 		private Image _Source_Img;
 		private Image _Dest_Img;
+		private Image _PreviewImg;
 		private Bitmap _cmpSrc_Img;
 		private Bitmap _cmpDst_Img;
 		private ColorMatrix clrMatrix;
@@ -491,11 +492,17 @@ namespace SqlPhotosCollection
 		/// </summary>
 		private void RecomputeImgs()
 		{
+			Bitmap oldSrc = _cmpSrc_Img;
+			Bitmap oldDst = _cmpDst_Img;
 			_cmpSrc_Img = GetScaledImg(_Source_Img, Width, Height);
 			if (_Source_Img != _Dest_Img)
 				_cmpDst_Img = GetScaledImg(_Dest_Img, Width, Height);
 			else
 				_cmpDst_Img = _cmpSrc_Img;
+			if (oldSrc != null)
+				oldSrc.Dispose();
+			if (oldDst != null && oldDst != oldSrc)
+				oldDst.Dispose();
 		}
 
 		private void PaintImages(Graphics g)
@@ -573,6 +580,9 @@ namespace SqlPhotosCollection
 			else
 				str = _StrImgTitle;
 			g.DrawString(str, Font, textBrush, rectText, format);
+			brush.Dispose();
+			textBrush.Dispose();
+			bold_font.Dispose();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
@@ -676,15 +686,18 @@ namespace SqlPhotosCollection
 				// Clearing the shown sequence makes Length 0 and blocks edits until the background
 				// load finishes.
 				_MetierSequencePhoto = null;
-				_MetierSequencePhotoEncoursDeLecture = new MetierSequencePhoto(Parametre.CurrentUser.Params);
+				MetierSequencePhoto enCours = new MetierSequencePhoto(Parametre.CurrentUser.Params);
+				_MetierSequencePhotoEncoursDeLecture = enCours;
 				_DebLecture = DateTime.UtcNow;
 
 				Traitment traitment = new Traitment();
 				traitment.QuietTime = -1;
 				traitment.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
-				{ _MetierSequencePhotoEncoursDeLecture.Load(new ContexteFrontEnd(Source), NoCollection.ToString()); };
+				{ enCours.Load(new ContexteFrontEnd(Source), NoCollection.ToString()); };
 				traitment.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
 				{
+					if (enCours != _MetierSequencePhotoEncoursDeLecture)
+						return;
 					// The loaded sequence becomes the shown one only on success. On error an empty
 					// sequence replaces it, and the error text is what gets painted.
 					if (Error == null)
@@ -720,7 +733,7 @@ namespace SqlPhotosCollection
 
 		/// <summary>
 		/// Reapplies the control's settings to a new sequence. This includes the default name,
-		/// which is set on every load.
+		/// which is set when the sequence has none.
 		/// </summary>
 		private void LienMetierSequencePhoto(MetierSequencePhoto MetierSequencePhoto)
 		{
@@ -728,7 +741,8 @@ namespace SqlPhotosCollection
 			{
 				MetierSequencePhoto.SetRepPriorities(_RepPriorities);
 				MetierSequencePhoto.OnePictureOnly = _OnePictureOnly;
-				MetierSequencePhoto.SetSequencePhotoNom(_TitleDefaultNameDiaporama);
+				if (string.IsNullOrEmpty(MetierSequencePhoto.GetSequencePhotoNom()))
+					MetierSequencePhoto.SetSequencePhotoNom(_TitleDefaultNameDiaporama);
 			}
 		}
 
@@ -965,7 +979,8 @@ namespace SqlPhotosCollection
 					// offered as a file drop. The file is deleted only when no drop target
 					// accepted it. _bDragOut stops the control from accepting its own drag.
 					string filename = Path.GetTempPath() + string.Format("photo-{0}.jpg", _DragImg.No_Photo);
-					LoadPack.RetailImg(_DragImg.Image, 0).Save(filename, ImageFormat.Jpeg);
+					using (Image retailImg = LoadPack.RetailImg(_DragImg.Image, 0))
+						retailImg.Save(filename, ImageFormat.Jpeg);
 					DragDropEffects effect = DragDropEffects.None;
 					try
 					{
@@ -1124,7 +1139,8 @@ namespace SqlPhotosCollection
 
 					if (saveFileDialog.ShowDialog() == DialogResult.OK)
 					{
-						LoadPack.RetailImg(_SavePhoto.Image, 0).Save(saveFileDialog.FileName, ImageFormat.Jpeg);
+						using (Image retailImg = LoadPack.RetailImg(_SavePhoto.Image, 0))
+							retailImg.Save(saveFileDialog.FileName, ImageFormat.Jpeg);
 					}
 				}
 			}
@@ -1204,8 +1220,10 @@ namespace SqlPhotosCollection
 				catch
 				{
 					// If any file fails, files added before it stay in the sequence but nothing is
-					// saved. Only the message is set.
+					// saved. The message is set and the slideshow restarts.
 					_StrDragDropTitle = LoadPack.StringFormat("Photo incompatible!", Path.GetFileName(Filename));
+					ReStartAnime();
+					timer.Enabled = true;
 				}
 			}
 		}
@@ -1227,6 +1245,8 @@ namespace SqlPhotosCollection
 
 		private void vMIClearDiapo_Click(object sender, EventArgs e)
 		{
+			if (_MetierSequencePhoto == null)
+				return;
 			if (MessageBox.Show(LoadPack.Translate("Vous êtes sur le point d'effacer toutes les photos du diaporama. Etes-vous sûr de vouloir continuer ?"), LoadPack.Translate("Attention!"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
 			{
 				_MetierSequencePhoto.DeleteAllPhoto();
@@ -1236,6 +1256,8 @@ namespace SqlPhotosCollection
 
 		private void vMILienDiapo_Click(object sender, EventArgs e)
 		{
+			if (_MetierSequencePhoto == null)
+				return;
 			if (MessageBox.Show(LoadPack.Translate("Vous êtes sur le point d'effacer le lien avec l'enregistrement. Etes-vous sûr de vouloir continuer ?"), LoadPack.Translate("Attention!"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
 			{
 				_MetierSequencePhoto.DeleleSequencePhoto();
@@ -1245,10 +1267,12 @@ namespace SqlPhotosCollection
 
 		private void vRename_Click(object sender, EventArgs e)
 		{
+			if (_MetierSequencePhoto == null)
+				return;
 			SqlSequenceName pbox = new SqlSequenceName(_MetierSequencePhoto.GetSequencePhotoNom());
 			pbox.ApresParentReactive += delegate(object sender2, EventArgs e2)
 			{
-				if (pbox.DialogResult == DialogResult.OK)
+				if (pbox.DialogResult == DialogResult.OK && _MetierSequencePhoto != null)
 				{
 					_MetierSequencePhoto.SetSequencePhotoNom(pbox.CollectionName);
 					AutoSauve();
@@ -1391,6 +1415,8 @@ namespace SqlPhotosCollection
 			catch
 			{
 				_StrDragDropTitle = LoadPack.StringFormat("Photo incompatible!", Path.GetFileName(Filename));
+				ReStartAnime();
+				timer.Enabled = true;
 			}
 		}
 
@@ -1425,6 +1451,9 @@ namespace SqlPhotosCollection
 				_Source_Img = _Dest_Img;
 				_Dest_Img = Img;
 				RecomputeImgs();
+				if (_PreviewImg != null && _PreviewImg != _Source_Img)
+					_PreviewImg.Dispose();
+				_PreviewImg = Img;
 				_key_anim_transition = 0;
 			}
 			else
