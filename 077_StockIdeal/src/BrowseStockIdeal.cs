@@ -334,6 +334,8 @@ namespace StockIdeal
 		{
 			if (avMagasinQTe.Checked) //Pas de sélection --> All
 				_FilterNoMag = "";
+			else
+				_FilterNoMag = avMagasinQTe.Choix;
 			browseQte.ActiveFocus = false;
 			browseQte.GeneListeNonThread();
 
@@ -578,7 +580,7 @@ namespace StockIdeal
 		}
 		private void getGrilleQuantitative_TraitmentComplete(Traitment Source, Exception Error, ref bool ExceptionHandled)
 		{
-			if (Error == null)
+			if (Error == null && browseQte.SelectValide())
 			{
 				//mest à jour les qtes du browse
 				Dictionary<int, int> Qtes = (Dictionary<int, int>)Source.ContextReturnData;
