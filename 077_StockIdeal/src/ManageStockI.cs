@@ -542,6 +542,8 @@ namespace StockIdeal
                             // ContextReturnData stays unset when the price step returns early
                             // (size not in the grid), so ArtModif may be null here.
                             norteRo.StockMini.StockArticle ArtModif = (norteRo.StockMini.StockArticle)GetPriceTraitment.ContextReturnData;
+                            if (ArtModif == null)
+                                continue;
 
                             InstArticle Inst = new InstArticle(
                                 new Field("no_article", ArtModif.NoArticle),
@@ -595,7 +597,7 @@ namespace StockIdeal
                     return;
                 SCritMod Crit = null;
                 // Crit stays null if no colour of the model has this critmod's internal number;
-                // Crit.Pm is then dereferenced below.
+                // the step then returns early.
                 foreach (SCritMod crit in _Modele.CritMods)
                 {
                     if (Art.Key.NoCritmod == crit.No_Interne)
@@ -604,6 +606,8 @@ namespace StockIdeal
                         break;
                     }
                 }
+                if (Crit == null)
+                    return;
                 InfosReaders.InfosMagasin myMag = LienSGBDM.SGBDM.Magasins.GetByNo(Art.No_Magasin);
                 objPrice = new InstArticle.GuessPrice();
                 // The store's own currency is passed with the user's default currency and decimal
