@@ -740,6 +740,10 @@ namespace StockIdeal
                     break;
             }
 
+            // Date prévisionnelle de livraison, remise après les cases à cocher qui la modifient.
+            if (this._Reappro_args.DatePrevLivraison != System.DateTime.MinValue)
+                this.avDatePrev.Date = this._Reappro_args.DatePrevLivraison;
+
             // TypePriorite is stored as an int and cast back here. An unknown value throws.
             switch ((TypePrio)this._Reappro_args.TypePriorite)
             {
@@ -845,10 +849,12 @@ namespace StockIdeal
             else
                 this._Reappro_args.ForcedStockMini = -1;
 
-            // The condition is written only when it is ticked with a value above 0. Otherwise the
-            // previous value in _Reappro_args stays.
+            // The condition is written only when it is ticked with a value above 0. Otherwise -1
+            // is written, which LoadFromString reads as no condition.
             if (this.vCheckBoxConditionForce.Checked && this.vNumericUpDownForceCondition.Value > 0)
                 this._Reappro_args.ForceStockMiniInfA = (int)vNumericUpDownForceCondition.Value;
+            else
+                this._Reappro_args.ForceStockMiniInfA = -1;
 
             this._Reappro_args.ForceStockMiniWhen0 = this.vCheckBoxRedifIfNull.Checked;
 
@@ -1010,7 +1016,7 @@ namespace StockIdeal
             // The reference date is three months back. AddMonths clamps the day, so 31 May gives
             // 28 or 29 February.
             this.avDateVte.Date = System.DateTime.Now.AddMonths(-3);
-            this.avDatePrev.Date = System.DateTime.Now.AddMonths(-3);
+            this.avDateMvt.Date = System.DateTime.Now.AddMonths(-3);
 
             // The priorities passed in are those from _Reappro_args, read once the message that shows the control has ended:
             // the task record's LoadFromString follows the adding that runs Load (Mono), and its saved order is merged into the fresh lists.

@@ -545,6 +545,32 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AReplenishmentSettingKeepsItsDeliveryDateAndDropsTheAlertConditionUnticked()
+        {
+            PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
+            BaseSetupTests.Connecte(Service =>
+            {
+                try
+                {
+                    // Saved by orders, delivered on 17 May 2030, the alert stock forced below 3
+                    norteRo.StockMini.ReapproArgs Args = new norteRo.StockMini.ReapproArgs { MethodeReappro = norteRo.StockMini.ManageReappro.MethReappro.Cde, ModeTransfert = (int)DalvaFen.OpTra._OpAstock,
+                        DatePrevLivraison = new DateTime(2030, 5, 17), ForceStockMiniInfA = 3 };
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, LienSGBDM.SGBDM.ListeConnexions, null);
+                    // Opened once its stores are read, the condition's box unticked, saved again
+                    string Config = Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
+                    {
+                        if (((StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options)).Items.Count == 0) return false;
+                        ((CheckBox)typeof(StockIdeal.Reappro).GetField("vCheckBoxConditionForce", Prive).GetValue(Options)).Checked = false;
+                        return true;
+                    });
+                    Assert.Equal(new DateTime(2030, 5, 17), norteRo.StockMini.ReapproArgs.LoadFromXML(Config).DatePrevLivraison.Date);
+                    Assert.Equal(-1, norteRo.StockMini.ReapproArgs.LoadFromXML(Config).ForceStockMiniInfA);
+                }
+                finally { RetirePriorites(Service); }
+            });
+        }
+
+        [Fact]
         public void AReplenishmentTaskWritesAnOrderSlipForAnIdealStockAboveTheStockAndNamesIt()
         {
             PlugIns.PluginManager.DefaultManager.LookForPlugins(AppDomain.CurrentDomain.BaseDirectory, "*.dll", false, null, true, new string[0]);
