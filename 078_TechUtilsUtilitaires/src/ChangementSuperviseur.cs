@@ -114,6 +114,7 @@ namespace TechUtils.Utilitaires
                 catch (Exception e)
                 {
                     Log("Erreur : " + e.Message, IUtilitaires.LogType.Infos);
+                    throw;
                 }
             }
 
