@@ -43,7 +43,7 @@ namespace TechUtils.Utilitaires
                     {
                         Log(String.Format("Correction du propriétaire de la table «{0}», de {1} vers {2} ...", TableName, Owner, Configuration.SQLServerURL.User), IUtilitaires.LogType.Infos);
 
-                        System.Data.IDbCommand RepairCmd = CreateQuery(String.Format("ALTER TABLE {0} OWNER TO {1}", TableName, Configuration.SQLServerURL.User));
+                        System.Data.IDbCommand RepairCmd = CreateQuery(String.Format("ALTER TABLE \"{0}\" OWNER TO {1}", TableName.Replace("\"", "\"\""), Configuration.SQLServerURL.User));
 
                         try
                         {
