@@ -119,12 +119,19 @@ namespace TechUtils.Utilitaires
 
                 if (ParamInterface != null)
                 {
-                    if (ParamInterface.ShowDialog(ParentForm) != System.Windows.Forms.DialogResult.OK )
-                        throw new Exception("Annulation utilisateur !");
+                    try
+                    {
+                        if (ParamInterface.ShowDialog(ParentForm) != System.Windows.Forms.DialogResult.OK )
+                            throw new Exception("Annulation utilisateur !");
 
-                    string Message = OnUserInterfaceLaunched(ParamInterface);
-                    if (Message != "")
-                        System.Windows.Forms.MessageBox.Show(Message, ToString(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                        string Message = OnUserInterfaceLaunched(ParamInterface);
+                        if (Message != "")
+                            System.Windows.Forms.MessageBox.Show(Message, ToString(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                    }
+                    finally
+                    {
+                        ParamInterface.Dispose();
+                    }
                 }
 
                 _Traitment = new Traitment();
