@@ -37,6 +37,8 @@ namespace TechUtils.Utilitaires
         {
             CancelCheck();
             string TmpFile, TmpDir, Result;
+            try
+            {
 
             // Files are only looked for inside a folder named "data", because that is where the
             // file is expected to sit.
@@ -59,6 +61,9 @@ namespace TechUtils.Utilitaires
                     TmpDir = LookForFile(CurrDir, Filename);
                     if (TmpDir != "") return TmpDir;
                 }
+            }
+            catch (System.IO.IOException) { }
+            catch (System.UnauthorizedAccessException) { }
 
             return "";
         }
@@ -201,6 +206,8 @@ namespace TechUtils.Utilitaires
                                             Valeurs += string.Format(", '{0}'", DalvaFen.StringSQL.FormatSQLTime((TimeSpan)Reader.GetValue(i)));
                                         else if (Reader.GetValue(i) is string)
                                             Valeurs += string.Format(", '{0}'", DalvaFen.StringSQL.AddSlash((string)Reader.GetValue(i)).Replace("\n", "\\n").Replace("\r", ""));
+                                        else if (Reader.GetValue(i) is byte[])
+                                            Valeurs += string.Format(", '{0}'", FormatBytea((byte[])Reader.GetValue(i)));
                                         else
                                             Valeurs += string.Format(", '{0}'", Reader.GetValue(i));
                                     }
@@ -235,6 +242,14 @@ namespace TechUtils.Utilitaires
             {
                 SqlDeconnexion();
             }
+        }
+
+        private static string FormatBytea(byte[] Data)
+        {
+            StringBuilder Sb = new StringBuilder();
+            foreach (byte B in Data)
+                Sb.Append("\\\\").Append(Convert.ToString(B, 8).PadLeft(3, '0'));
+            return Sb.ToString();
         }
 
         private void AddLigne(string Ligne)
