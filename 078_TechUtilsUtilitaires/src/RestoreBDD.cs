@@ -46,7 +46,7 @@ namespace TechUtils.Utilitaires
 
                 try
                 {
-                    System.IO.FileStream SourceStream = System.IO.File.Open(_Filename, System.IO.FileMode.Open);
+                    System.IO.FileStream SourceStream = System.IO.File.Open(_Filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     try
                     {
                         System.IO.FileStream DestStream = System.IO.File.Create(TempFileName);
