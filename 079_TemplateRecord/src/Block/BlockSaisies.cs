@@ -304,7 +304,12 @@ namespace TemplateRecord.Block
             _TypeBouton(EventArgBoutonAction.BoutonAction);
 
             if (vPanelOption.Controls.Count > 0)
+            {
+                Control[] ListOption = new Control[vPanelOption.Controls.Count];
+                vPanelOption.Controls.CopyTo(ListOption, 0);
                 vPanelOption.Controls.Clear();
+                _DisposeOption(ListOption);
+            }
 
             VPicActionBouton VPicActionBoutonClick = null;
 
@@ -381,6 +386,15 @@ namespace TemplateRecord.Block
             }
             if (VPicActionBoutonClick != null)
                 VPicActionBoutonClick.PerformClick();
+        }
+
+        private void _DisposeOption(Control[] ListOption)
+        {
+            // The buttons are released after the current click has finished.
+            if (IsHandleCreated)
+                BeginInvoke((MethodInvoker)delegate { foreach (Control Control in ListOption) Control.Dispose(); });
+            else
+                foreach (Control Control in ListOption) Control.Dispose();
         }
 
         /// <summary>
