@@ -132,10 +132,6 @@ namespace TemplateRecord
 
             //Lancement
             traitment.BeginExecute(frm.Owner);
-
-            // This is set right after the background task is launched, before the deletion has
-            // finished. From then on, GetIfRecordValidated reports true.
-            _EngOk = true;
         }
         void traitment_Delete(Traitment Source, ProgressStats stats)
         {
@@ -148,6 +144,9 @@ namespace TemplateRecord
         void traitment_DeleteComplete(Traitment Source, Exception ex, ref bool ExHandled)
         {
             DeleteDataInfos context = (DeleteDataInfos)Source.ContextData;
+            // Only a deletion that succeeded makes GetIfRecordValidated report true.
+            if (ex == null)
+                _EngOk = true;
 
             // The caller's callback runs whether the deletion succeeded or failed. The exception
             // is not passed on to it.

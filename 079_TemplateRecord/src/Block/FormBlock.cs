@@ -182,6 +182,7 @@ namespace TemplateRecord.Block
             {
                 if (Error == null)
                 {
+                    _EngOk = true;
                     // On relance la recherche
                     if (WhenFinishCall != null) WhenFinishCall(this, EventArgs.Empty);
                 }
@@ -190,9 +191,7 @@ namespace TemplateRecord.Block
             // The treatment runs against the owner window, so CreateRecordWindow or an Owner must
             // be set first.
             DeleteTraitment.BeginExecute(parent.Owner);
-            // This is set as soon as the treatment is started, so GetIfRecordValidated returns
-            // true from here whatever the replication answer turns out to be.
-            _EngOk = true;
+            // _EngOk is set on completion only when the replication answer succeeded.
         }
 
         protected virtual void DeletingData(Traitment DeleteTraitment, object[] reference, object[] Quarantaine)
@@ -200,9 +199,19 @@ namespace TemplateRecord.Block
             // Création d'un object Métier à partie du super object métier
             Replication.Instructions Instructions = new Replication.Instructions();
 
-            EventArgMetier RefMetier = new EventArgMetier();
-            // Ici, on ne test pas les arguments par ce que c'est forcement une creation directe
-            EvCreationMetierDirect(this, RefMetier);
+            EventArgMetier RefMetier;
+            // Creation directe si elle est definie, sinon creation dans le traitement courant
+            if (EvCreationMetierDirect != null)
+            {
+                RefMetier = new EventArgMetier();
+                EvCreationMetierDirect(this, RefMetier);
+            }
+            else
+            {
+                EventArtMetierTraitement RefMetierTraitement = new EventArtMetierTraitement(new ContexteFrontEnd(DeleteTraitment));
+                EvCreationMetierTraitement(this, RefMetierTraitement);
+                RefMetier = RefMetierTraitement;
+            }
             _Metier = RefMetier.Metier;
 
             // reference and Quarantaine are paired by index, so Quarantaine needs at least
