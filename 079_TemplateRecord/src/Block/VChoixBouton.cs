@@ -94,7 +94,8 @@ namespace TemplateRecord.Block
 		protected override void OnPaint(PaintEventArgs e) {
 			int y=12;
 			Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
-			e.Graphics.FillRectangle(new SolidBrush(_Colorbloque), rect);
+			using (SolidBrush fond = new SolidBrush(_Colorbloque))
+				e.Graphics.FillRectangle(fond, rect);
 			Font font = new Font(Font.FontFamily, Font.SizeInPoints * 1.5f); ;
 			StringFormat format = new StringFormat();
 			format.LineAlignment = StringAlignment.Near;
@@ -119,7 +120,8 @@ namespace TemplateRecord.Block
 			y += (int)rTitre.Height;
 			if (_InfoFormation!="" && _Actif==true)  {
 				rect.Y += (int)rTitre.Height + Distance;
-				rect.Height -= (int)rTitre.Height - Distance;
+				rect.Height -= (int)rTitre.Height + Distance;
+				font.Dispose();
 				font = new Font("Arial", Font.Size, FontStyle.Italic);
 				format.LineAlignment = StringAlignment.Near;
 				format.Alignment = StringAlignment.Near;
@@ -128,6 +130,9 @@ namespace TemplateRecord.Block
                 format.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.None;
 				e.Graphics.DrawString(_InfoFormation, font, brush, rect, format);
 			}
+			font.Dispose();
+			brush.Dispose();
+			format.Dispose();
 		}
 
 		private void VChoixBouton_EnabledChanged(object sender, EventArgs e) {
@@ -204,6 +209,7 @@ namespace TemplateRecord.Block
                 // condition in OnPaint.
                 if (_InfoFormation != "" && _Actif == true) {
 				    y += Distance;
+				    font.Dispose();
 				    font = new Font("Arial", this.Font.Size, FontStyle.Italic);
 				    format.LineAlignment = StringAlignment.Near;
 				    format.Alignment = StringAlignment.Near;
@@ -212,6 +218,8 @@ namespace TemplateRecord.Block
 				    rTitre = g.MeasureString(_InfoFormation, font, this.Width - Distance * 2, format);
    				    y += (int)rTitre.Height;
 				}
+				font.Dispose();
+				format.Dispose();
             }
             finally { 
                 g.Dispose(); 
@@ -259,7 +267,9 @@ namespace TemplateRecord.Block
 		/// </summary>
 		private void InitializeComponent()
 		{
+            this.components = new System.ComponentModel.Container();
             this.vTooltip1 = new MelnoBex.VTooltip();
+            this.components.Add(this.vTooltip1);
             this.SuspendLayout();
             // 
             // vTooltip1
