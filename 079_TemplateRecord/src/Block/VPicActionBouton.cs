@@ -35,9 +35,9 @@ namespace TemplateRecord.Block
             // spans 3..96, leaving 3 px on the right too.
             Rectangle rc = new Rectangle(3, 3, Width - 7, Height - 7);
             if (this._Select)
-                e.Graphics.FillRectangle(new SolidBrush(sc), rf);
+                using (SolidBrush fb = new SolidBrush(sc)) e.Graphics.FillRectangle(fb, rf);
             else
-                e.Graphics.FillRectangle(new SolidBrush(this._Colorbloque), rf);
+                using (SolidBrush fb = new SolidBrush(this._Colorbloque)) e.Graphics.FillRectangle(fb, rf);
             // Loads the icon on first paint. If the pack lacks it, the Warning icon is used
             // instead.
             if (Image == null)
@@ -59,16 +59,17 @@ namespace TemplateRecord.Block
                     pe = new System.Drawing.Pen(sc);
                 pe.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                 e.Graphics.DrawRectangle(pe, rc);
+                pe.Dispose();
             }
             else if (this.IsDefault)
             {
                 if (this._Select)
                 {
-                    e.Graphics.DrawRectangle(new System.Drawing.Pen(Color.White, 2), rc);
+                    using (Pen pw = new System.Drawing.Pen(Color.White, 2)) e.Graphics.DrawRectangle(pw, rc);
                 }
                 else
                 {
-                    e.Graphics.DrawRectangle(new System.Drawing.Pen(sc, 2), rc);
+                    using (Pen ps = new System.Drawing.Pen(sc, 2)) e.Graphics.DrawRectangle(ps, rc);
                 }
             }
             // Vertically centres the icon. With the height set by SizePanel the top is exactly
@@ -127,6 +128,9 @@ namespace TemplateRecord.Block
                 sb = new SolidBrush(sc);
             }
             e.Graphics.DrawString(_TitreInfo, ft, sb, rf, BlockInfoFormat);
+            sb.Dispose();
+            ft.Dispose();
+            BlockInfoFormat.Dispose();
         }
 
         internal int TailleDefaut = 0;
@@ -206,6 +210,8 @@ namespace TemplateRecord.Block
                     // The huge width keeps the caption on one line, so its natural single-line
                     // width is measured.
                     SizeF  sizeInfo = g.MeasureString(_TitreInfo, ft, 1000000, BlockInfoFormat);
+                    ft.Dispose();
+                    BlockInfoFormat.Dispose();
                     // Three gaps plus icon plus caption, plus one pixel for rounding down. E.g.
                     // icon 32, gap 6, caption 100.4 gives 32+18+100+1 = 151.
                     int w = this._IconSize + DistanceIcone * 3 + (int)sizeInfo.Width + 1;
