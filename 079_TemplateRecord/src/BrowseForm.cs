@@ -27,6 +27,7 @@ namespace TemplateRecord
         /// Pour savoir si la validation représente bien un ordre de modif ou une annulation
         /// </summary>
         protected bool _EngOk = false;
+        private bool _LoadClone = false;
 
         /// <summary>
         /// Champs inutile mais obligatoire pour la compatibilité avec le visual component !
@@ -284,6 +285,7 @@ namespace TemplateRecord
                 return;
             }
 
+            _LoadClone = Clone;
             Traitment traitment = new Traitment();
             traitment.Title = LoadPack.Translate("Chargement des données...");
             traitment.Stats.AddStep(new ProgressStep(LoadPack.Translate("Chargement principal"), LoadPack.Translate("Le logiciel charge les données principales depuis la base, merci de bien vouloir patienter."), false));
@@ -349,7 +351,7 @@ namespace TemplateRecord
             else
             {
                 object[] data = (object[])Source.ContextData;
-                DataLoaded(data[0]);
+                DataLoaded(data[0], _LoadClone);
                 // The window is shown only after DataLoaded has filled it.
                 frm.ShowOwned();
             }
@@ -401,7 +403,7 @@ namespace TemplateRecord
         /// <summary>
         /// A surclasser. Sert pour savoir dans quels magasins l'entité est disponnible
         /// </summary>
-        public string[] No_Magasins { get { return null; } }
+        public virtual string[] No_Magasins { get { return null; } }
 
         protected override void Dispose(bool disposing)
         {
