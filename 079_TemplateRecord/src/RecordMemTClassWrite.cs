@@ -242,13 +242,12 @@ namespace TemplateRecord
 			    Implementation( Tmp );
 
 			    // Si instructions alors modif sinon rien fait
-			    if( (_ClassWrite.No_Interne=="") && (! Tmp.IsGetModif()) )
+			    if( ! Tmp.IsGetModif() )
 			    {
 				    // Pas de modifs
 				    return false;
 			    }
-			    // A record with a non-empty No_Interne is always reported as modified, even when
-			    // IsGetModif is false.
+			    // A record is reported as modified only when IsGetModif is true.
 			    return true;
 		    }
 		    catch(Exception Exp)
