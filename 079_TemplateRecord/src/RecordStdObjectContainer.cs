@@ -51,8 +51,8 @@ namespace TemplateRecord
         {
             // Area left for the docked child: a 16 pixel margin top and left, ending 10 pixels
             // short of Cancel's right edge and 16 above the bottom panel. With the designer
-            // layout: width 254 + 75 - 10 = 319, height 133 - 16 = 117.
-            return new Rectangle(16, 16, vButtonCancel.Left + (vButtonCancel.Width) - 10, vPanelBottom.Top - 16);
+            // layout: width 254 + 75 - 10 - 16 = 303, height 133 - 16 - 16 = 101.
+            return new Rectangle(16, 16, vButtonCancel.Left + (vButtonCancel.Width) - 10 - 16, vPanelBottom.Top - 16 - 16);
         }
 
 
@@ -91,7 +91,8 @@ namespace TemplateRecord
             catch (Exception exc)
             {
 
-                // Save errors are logged and not rethrown.
+                // Save errors are logged and not rethrown; the window stays open.
+                this.DialogResult = DialogResult.None;
                 RensarenLogs.logs.AddEntry(LogType.Error, exc);
             }
 
