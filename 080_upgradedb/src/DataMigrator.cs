@@ -113,7 +113,7 @@ namespace upgrade_db
         if ((l.Length + Text.Length) > 45)
           l += Text.Substring(0, 45 - l.Length);
         else
-          l += Text + " ".PadRight(45 - Text.Length);
+          l += Text.PadRight(45 - l.Length);
         Console.Write(l);
         Console.Write("\r");
       }
@@ -125,7 +125,8 @@ namespace upgrade_db
       {
         _Log.WriteLine("Erreur à la restauration des données : " + Text);
         Console.WriteLine("Erreur à la restauration des données : " + Text);
-        _DumpProcess.SystemCancel();
+        if (_DumpProcess != null)
+          _DumpProcess.SystemCancel();
       }
       // Messages about objects that already exist are tolerated; any other error output cancels
       // the dump, and a FATAL line reaches this branch too.
@@ -133,7 +134,8 @@ namespace upgrade_db
       {
         _Log.WriteLine("Erreur à la restauration des données : " + Text);
         Console.WriteLine("Erreur à la restauration des données : " + Text);
-        _DumpProcess.SystemCancel();
+        if (_DumpProcess != null)
+          _DumpProcess.SystemCancel();
       }
     }
   }
