@@ -101,7 +101,8 @@ namespace upgrade_db
                                 PgNewPath = targetIsInstalled;
                                 Console.WriteLine("La version ciblée est déjà installée !");
                                 PGDirs.Remove(targetIsInstalled);
-                                PgPath = PGDirs[0];
+                                if (PGDirs.Count > 0)
+                                    PgPath = PGDirs[0];
                             }
                             else if (PGDirs.Count == 1)
                                 PgPath = PGDirs[0];
@@ -593,8 +594,9 @@ namespace upgrade_db
 				else
 					lastError = rm.AnswerCode + " - " + rm.StrErr;
             }
-            catch
+            catch (Exception ex)
 			{
+				lastError = ex.Message;
 			}
 			finally
 			{
@@ -659,7 +661,10 @@ namespace upgrade_db
 					if (line.StartsWith("port ="))
 					{
 						string ret = line.Substring("port =".Length);
-						return ret.Substring(0, ret.IndexOf('\t')).Trim();
+						int tabPos = ret.IndexOf('\t');
+						if (tabPos >= 0)
+							ret = ret.Substring(0, tabPos);
+						return ret.Trim();
 					}
 				}
 			}
@@ -758,6 +763,7 @@ namespace upgrade_db
                 FtpWebResponse response = null;
                 try
                 {
+                    res.Clear();
                     response = (FtpWebResponse)request.GetResponse();
                     using (StreamReader s = new StreamReader(response.GetResponseStream()))
                     {
@@ -870,7 +876,7 @@ namespace upgrade_db
                     OldInstaller = false;
                 }
             }
-            if (CurrentVersion.CompareTo(versionAvailable) > 0)
+            if (comp.Compare(CurrentVersion, versionAvailable) > 0)
                 throw new Exception("Impossible de mettre à jour PostgreSQL, vous possédez déjà une version supérieure ou égale !");
 
             Log(LogFile, "Téléchargement de " + fi.FileName);
@@ -895,6 +901,7 @@ namespace upgrade_db
                 {
                     FtpWebRequest request = (FtpWebRequest)WebRequest.Create("ftp://files.example/resources/postgresql/" + fi.FileName);
                     request.Method = WebRequestMethods.Ftp.DownloadFile;
+                    request.ContentOffset = startPos;
                     request.UseBinary = true;
                     request.UsePassive = true;
                     using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
@@ -959,10 +966,14 @@ namespace upgrade_db
 			}
 			Process p = new Process();
 			p.StartInfo = new ProcessStartInfo(InstallerPath, sb.ToString());
+			p.StartInfo.UseShellExecute = false;
+			p.StartInfo.RedirectStandardError = true;
 			p.Start();
+			// Read before the wait, so a full error pipe cannot stall the installer.
+			string erreur = p.StandardError.ReadToEnd();
 			p.WaitForExit();
 			if (p.ExitCode != 0)
-				throw new Exception("Erreur pendant l'installation de PostgreSQL ! Erreur retournée :" + p.ExitCode + " " + p.StandardError.ReadToEnd());
+				throw new Exception("Erreur pendant l'installation de PostgreSQL ! Erreur retournée :" + p.ExitCode + " " + erreur);
 			else
 				return;
 		}
