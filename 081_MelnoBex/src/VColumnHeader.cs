@@ -52,9 +52,9 @@ namespace MelnoBex
 		private void AffecteImage()
 		{
 			// With no native handle yet, the header format cannot be read or written, so the
-			// change is skipped; reading Handle also throws if the header is not attached to a
+			// change is skipped; it is also skipped while the header is not attached to a
 			// ListView.
-			if (ListView.Handle==(IntPtr)0)return;
+			if (ListView==null || ListView.Handle==(IntPtr)0)return;
 			Win32Types.Win32.LVCOLUMN l_lvc = new Win32Types.Win32.LVCOLUMN();
 		
 			//Indicate to Windows that we are only interested in the Format and State Image
