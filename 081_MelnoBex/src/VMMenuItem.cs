@@ -98,11 +98,11 @@ namespace MelnoBex
 		}
 
 		/// <summary>
-		/// This overload creates no item collection, so MenuItems returns null for items built with
-		/// it.
+		/// This overload creates the item collection like the other constructors.
 		/// </summary>
 		public VMMenuItem(MenuMerge mergeType, int mergeOrder, Shortcut shortcut, string text, EventHandler onClick, EventHandler onPopup, EventHandler onSelect, VMMenuItem[] items) : base(mergeType, mergeOrder, shortcut, text, onClick, onPopup, onSelect, items)
 		{
+			IMenu = new VMMenuItemCollection(this);
 			OwnerDraw = true;
 		}
 
