@@ -152,9 +152,9 @@ namespace MelnoBex
             set
             {
                 _CanResize = value;
-                // Visibility is set here even while collapsed; Collapse and OnExpanded then set it
-                // again from _CanResize.
-                vSplitterControl.Visible = _CanResize;
+                // While collapsed the splitter stays hidden; OnExpanded then sets it again from
+                // _CanResize.
+                vSplitterControl.Visible = _CanResize && !_Collapsed;
                 ReSizeControle();
             }
         }
@@ -512,7 +512,7 @@ namespace MelnoBex
                 if (NePasSauvegarder) return;
                 // Height is stored only when the user can change it with the grip.
                 if (ProvideGrip)
-                    _UserConfort.SauvParam(this.Name + ".Height", this.Height);
+                    _UserConfort.SauvParam(this.Name + ".Height", Size.Height);
                 _UserConfort.SauvParam(this.Name + "._vPanelContainer.Height", vPanelContainer.Height);
                 _UserConfort.SauvParam(this.Name + ".IsCollapsed", IsCollapsed);
             }
@@ -568,6 +568,7 @@ namespace MelnoBex
             Graphics Gra = CreateGraphics();
             // Width is the measured text plus 25 pixels, for the icon and padding.
             _Button.Size = new Size((int)Gra.MeasureString(_Button.Text, _Button.Font).Width + 25, _Button.Size.Height);
+            Gra.Dispose();
             int x = _LastXButton;
             if (x == 0) x = this.Width;
             // Each new button goes 3 pixels left of the previous one, or of the panel's right edge
@@ -596,10 +597,12 @@ namespace MelnoBex
                 {
                     _FirstLoad = true;
                     if (NePasSauvegarder) return;
+                    _UserConfort = null;
                     if (ProvideGrip)
                         Size = new Size(this.Width, (int)UserConfort.LoadParam(this.Name + ".Height", this.Height));
                     vPanelContainer.Height = (int)UserConfort.LoadParam(this.Name + "._vPanelContainer.Height", vPanelContainer.Height);
                     IsCollapsed = (bool)UserConfort.LoadParam(this.Name + ".IsCollapsed", IsCollapsed);
+                    _UserConfort = UserConfort;
                 }
             }
         }
@@ -617,6 +620,10 @@ namespace MelnoBex
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (vTooltip1 != null))
+            {
+                vTooltip1.Dispose();
             }
             base.Dispose(disposing);
         }
