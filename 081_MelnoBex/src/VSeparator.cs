@@ -40,7 +40,7 @@ namespace MelnoBex
         ]
         public bool Degrade
         {
-            set { _Degrade = value; }
+            set { _Degrade = value; Invalidate(); }
             get { return _Degrade; }
         }
 
@@ -213,15 +213,17 @@ namespace MelnoBex
                 // The brush runs from the end colour to the start colour, so ColorEnd appears at
                 // the left or top of the line unless InverseColor swaps them; the angle is 90 for
                 // a vertical line and 0 for a horizontal one.
-                LinearGradientBrush linGrBrush = new LinearGradientBrush(ClientRectangle, arrivee, depart, intDégrés);
-                Pen pen = new Pen(linGrBrush, lineSize);
-                e.Graphics.DrawLine(pen, FromPoint, ToPoint);
+                using (LinearGradientBrush linGrBrush = new LinearGradientBrush(ClientRectangle, arrivee, depart, intDégrés))
+                using (Pen pen = new Pen(linGrBrush, lineSize))
+                {
+                    e.Graphics.DrawLine(pen, FromPoint, ToPoint);
+                }
             }
             else
             {
-                // Without the gradient only the top edge of an etched 3D border is drawn, and
-                // LineWidth and the colours are not used.
-                ControlPaint.DrawBorder3D(e.Graphics, new Rectangle(FromPoint.X, FromPoint.Y, ToPoint.X - FromPoint.X, ToPoint.Y - FromPoint.Y), Border3DStyle.Etched, Border3DSide.Top);
+                // Without the gradient only one edge of an etched 3D border is drawn (left for a
+                // vertical line, top for a horizontal one), and LineWidth and the colours are not used.
+                ControlPaint.DrawBorder3D(e.Graphics, new Rectangle(FromPoint.X, FromPoint.Y, ToPoint.X - FromPoint.X, ToPoint.Y - FromPoint.Y), Border3DStyle.Etched, isVerticalLine ? Border3DSide.Left : Border3DSide.Top);
             }
             base.OnPaint(e);
         }
