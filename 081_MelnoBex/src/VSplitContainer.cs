@@ -221,7 +221,7 @@ namespace MelnoBex
             {
                 _UserConfort=UserConfort;
                 if (_FirstLoad || UserConfort==null) return;
-                _FirstLoad = false;
+                _FirstLoad = true;
                 _SavOrientation = (bool)UserConfort.LoadParam(Name + ".SavOrientation", _SavOrientation);
                 intDistance = (int)UserConfort.LoadParam(Name + ".SplitterDistance", SplitterDistance);
                 PourcentPosition = Convert.ToDouble(UserConfort.LoadParam(Name + ".SplitterDistanceP100", 0));
