@@ -60,6 +60,7 @@ namespace MelnoBex
 
         private void InitializeComponent()
         {
+            this.Resize += new System.EventHandler(this.VSplitter_Resize);
         }
 
         #endregion
@@ -76,7 +77,7 @@ namespace MelnoBex
                 Color depart,arrivee;
                 // The parent colour is filled before the size check, so even an empty client area
                 // is cleared.
-                pevent.Graphics.FillRectangle(new SolidBrush(Parent.BackColor), ClientRectangle);
+                using (SolidBrush fond = new SolidBrush(Parent.BackColor)) pevent.Graphics.FillRectangle(fond, ClientRectangle);
                 if (ClientRectangle.Width < 1 || ClientRectangle.Height < 1) return;
                 // Decal is always 0, so the line is always centred across the splitter; the pen is
                 // always 2 pixels wide.
@@ -106,6 +107,8 @@ namespace MelnoBex
                     PointArrivee.Y=PointDepart.Y; 
                 }
                 pevent.Graphics.DrawLine(pen, PointDepart,PointArrivee);
+                pen.Dispose();
+                linGrBrush.Dispose();
             }
             else
             {
