@@ -112,16 +112,19 @@ namespace MelnoBex
             /*We have our text to draw at request*/
             if (_TextInterieur != "" && Text == "")
             {
-                Font fnt = new Font(Font, FontStyle.Italic);
-                StringFormat format = new StringFormat();
+                using (Font fnt = new Font(Font, FontStyle.Italic))
+                using (StringFormat format = new StringFormat())
+                using (SolidBrush brush = new SolidBrush(Color.Gray))
+                {
                 format.LineAlignment = StringAlignment.Center;
                 format.Alignment = StringAlignment.Near;
                 format.FormatFlags = StringFormatFlags.FitBlackBox | StringFormatFlags.NoWrap;
 
                 // The hint is drawn only when UserPaint is on, which the handlers below switch on
                 // exactly while TextInterieur is set and Text is empty.
-                e.Graphics.DrawString(_TextInterieur, fnt, new SolidBrush(Color.Gray), e.ClipRectangle, format);
+                e.Graphics.DrawString(_TextInterieur, fnt, brush, e.ClipRectangle, format);
                 /*Dessiner le texte*/
+                }
             }
         }
         private void VTextBox_TextChanged(object sender, EventArgs e)
@@ -219,7 +222,7 @@ namespace MelnoBex
 				// Native painting returns on focus so the caret and typed text show; the hint
 				// stays hidden until focus leaves while empty.
 				SetStyle(ControlStyles.UserPaint, false); 
-                Font = new Font(Font, FontStyle.Regular); //Make text Regular
+                if (Font.Style != FontStyle.Regular) Font = new Font(Font, FontStyle.Regular); //Make text Regular
 			}
 			
 			
@@ -234,18 +237,18 @@ namespace MelnoBex
                     if (Text == "")
                     {
                         SetStyle(ControlStyles.UserPaint, true);
-                        Font = new Font(Font, FontStyle.Regular); //Make text Regular
+                        if (Font.Style != FontStyle.Regular) Font = new Font(Font, FontStyle.Regular); //Make text Regular
                     }
                     else
                     {
                         SetStyle(ControlStyles.UserPaint, false);
-                        Font = new Font(Font, FontStyle.Regular); //Make text Regular
+                        if (Font.Style != FontStyle.Regular) Font = new Font(Font, FontStyle.Regular); //Make text Regular
                     }
                 }
                 else
                 {
                     SetStyle(ControlStyles.UserPaint, false);
-                    Font = new Font(Font, FontStyle.Regular); //Make text Regular
+                    if (Font.Style != FontStyle.Regular) Font = new Font(Font, FontStyle.Regular); //Make text Regular
                 }
 			}
 		
