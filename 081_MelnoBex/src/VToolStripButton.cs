@@ -69,6 +69,7 @@ namespace MelnoBex
 					using (Pen linePen = new Pen(textBrush, 2))
 						e.Graphics.DrawPath(linePen, gp);
 					e.Graphics.DrawString(string2display, textFont, textBrush, rct, format);
+					gp.Dispose();
 				}
 			}
 
