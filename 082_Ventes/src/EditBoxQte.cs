@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 using TemplateObjet.API;
@@ -49,7 +50,7 @@ namespace Ventes
 			{
                 // Any conversion failure, including overflow beyond Int32, goes to the catch
                 // block.
-                _Donnee = Convert.ToInt32(Text);
+                _Donnee = Int32.Parse(Text, NumberStyles.Integer | NumberStyles.AllowThousands);
                 return true;
  
 			}

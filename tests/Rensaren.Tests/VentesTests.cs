@@ -64,5 +64,15 @@ namespace Rensaren.Tests
             Assert.True(Edit.OnValidating());
             Assert.Equal(OVentes.Abandon.ToLower(), ((object[])Edit.Donnee)[0]);
         }
+
+        [Fact]
+        public void QuantityEditorValidatesAQuantityShownWithGroupSeparators()
+        {
+            // 1234 is shown « 1 234 » (or « 1,234 »); validated as shown, it stays 1234.
+            EditBoxQte Edit = new EditBoxQte();
+            Edit.Donnee = 1234;
+            Assert.True(Edit.OnValidating());
+            Assert.Equal(1234, Edit.Donnee);
+        }
     }
 }
