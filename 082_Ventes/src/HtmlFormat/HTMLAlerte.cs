@@ -45,9 +45,8 @@ namespace Ventes.HtmlFormat
             CSS.Add(string.Format("#{0} {{color: {1};}}", eAlerte.Arrhes.ToString().ToLower(), TemplateObjet.API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert3Html)));
             CSS.Add(string.Format("#{0} {{color: {1};}}", eAlerte.PerimeA.ToString().ToLower(), TemplateObjet.API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert1Html)));
             CSS.Add(string.Format("#{0} {{color: {1};}}", eAlerte.InvalideA.ToString().ToLower(), TemplateObjet.API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert1Html)));
-            // The selector "fidelisation" is written literally and does not match the id
-            // "fidelisationactive" that Generation gives to loyalty rows.
-            CSS.Add(string.Format("#fidelisation {{color: {0};}}", TemplateObjet.API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert3Html)));
+            // The selector matches the id "fidelisationactive" that Generation gives to loyalty rows.
+            CSS.Add(string.Format("#{0} {{color: {1};}}", eAlerte.FidelisationActive.ToString().ToLower(), TemplateObjet.API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert3Html)));
         }
 
         /// <summary>
@@ -232,7 +231,7 @@ namespace Ventes.HtmlFormat
                         }
                         html.AddBody("</a>");
                     }
-                    else if (Carte.TypeCarte.OptionCarte is GestionBase.Carte.TPoint && Point >= InfoVente.MinPoint) //Peut être encaissé
+                    else if (Carte.TypeCarte.OptionCarte is GestionBase.Carte.TPoint && Point >= InfoVente.MinPoint && (Err || Point >= Min)) //Peut être encaissé
                     {
                         Nb++;
                         html.Tr();
@@ -373,7 +372,7 @@ namespace Ventes.HtmlFormat
                 {
                     // Moves 29 February to the 28th so the date can still be built in a non-leap
                     // year.
-                    if (Mois == 2 && Jour == 29) Jour = 28;
+                    if (Mois == 2 && Jour == 29 && !DateTime.IsLeapYear(InfoVente.Date_Vte.Year)) Jour = 28;
                     TimeSpan Diff;
 
                     // A day past the end of the month in the sale's year, such as 30 or 31
@@ -381,9 +380,8 @@ namespace Ventes.HtmlFormat
                     // to 30. If that still fails, the date is dropped.
                     try // test si existe pas 30 février.
                     {
-                        // Both dates are placed in the sale's year, so no wrap across the new year
-                        // is seen. For example, an event on 28 December and a sale on 2 January
-                        // give about -360 days, which is not shown.
+                        // Both dates are placed in the sale's year. A wrap across the new year is
+                        // handled after this block.
                         Diff = (new System.DateTime(InfoVente.Date_Vte.Year, Mois, Jour, 0, 0, 0) - new System.DateTime(InfoVente.Date_Vte.Year, InfoVente.Date_Vte.Month, InfoVente.Date_Vte.Day, 0, 0, 0));
                     }
                     catch
@@ -400,6 +398,9 @@ namespace Ventes.HtmlFormat
                             Diff = TimeSpan.MinValue;
                         }
                     }
+                    // Brings an event just across the new year back next to the sale date.
+                    if (Diff.Days > 182) Diff -= TimeSpan.FromDays(DateTime.IsLeapYear(InfoVente.Date_Vte.Year) ? 366 : 365);
+                    else if (Diff.Days < -182) Diff += TimeSpan.FromDays(DateTime.IsLeapYear(InfoVente.Date_Vte.Year) ? 366 : 365);
 
                     // The seven-day checks come before the thirty-day ones, so close dates get the
                     // week colour and only 8 to 30 days out get the month colour. A difference of
