@@ -56,9 +56,8 @@ namespace Ventes.HtmlFormat
         /// <param name="CSS"></param>
         public void AddCSS(List<string> CSS)
         { 
-            // The selector is #Memo with a capital M while the memo cell id is written lower-case
-            // by Td, so it targets only elements whose id matches that exact case.
-            CSS.Add(string.Format("#Memo {{color: {0};}}",API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert1Html)));
+            // The selector is #memo in lower case, matching the memo cell id written by Td.
+            CSS.Add(string.Format("#memo {{color: {0};}}",API.HTML.CouleurToHtml(Parametre.CurrentUser.Params.Theme.ParamsCouleurAlert1Html)));
         }
         // on génère la page
         public List<string> Generation(GestionBase.ClassWrite.LMembre Membre)
@@ -102,6 +101,9 @@ namespace Ventes.HtmlFormat
                 }
                 photo.Save(Stream, imf);
                 byte[] Base64 = Stream.ToArray();
+                Stream.Dispose();
+                photo.Dispose();
+                img.Dispose();
                 string ssBase64 = Convert.ToBase64String(Base64);
                 // The base64 text is split into 80-character lines, each added as its own body
                 // line; a length of 170 gives chunks of 80, 80 and 10.
