@@ -304,7 +304,7 @@ namespace Ventes {
 
 		private void ValidationPVU(params object[] Parametre) {
 			// The argument positions must match what Autorisation passes back to this callback.
-			_ControleSoldeFT((Boolean)Parametre[1], (Traitment)Parametre[0], (TLigVte)Parametre[2]);
+			_ControleSoldeFT((Boolean)Parametre[1], (Traitment)Parametre[0], (TLigVte)Parametre[3]);
 		}
 
 		private void TraitmentFt_TraitmentProc(Traitment Source, ProgressStats Stats) {
