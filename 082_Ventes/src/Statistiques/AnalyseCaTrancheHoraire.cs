@@ -432,7 +432,7 @@ namespace Ventes.Statistiques {
 					listecahdict.Add(cah.Heure, cah);
 				}
 				else {
-					listecahdict[heure].Passage = SqlDataResult.DataReader.GetInt32(1);
+					listecahdict[heure].Passage += SqlDataResult.DataReader.GetInt32(1);
 				}
 			}
 			List<CAHeure> liste = new List<CAHeure>();
@@ -452,7 +452,12 @@ namespace Ventes.Statistiques {
 				cah.CptClient = SqlDataResult.DataReader.GetInt32(1);
 				cah.Heure = Convert.ToInt32(SqlDataResult.DataReader.GetString(2));
 				cah.Symbole = SqlDataResult.DataReader.GetString(3);
-				listecah.Add(cah.Heure, cah);
+				if (listecah.ContainsKey(cah.Heure)) {
+					listecah[cah.Heure].CA += cah.CA;
+					listecah[cah.Heure].CptClient += cah.CptClient;
+				}
+				else
+					listecah.Add(cah.Heure, cah);
 			}
 			Reader.ContextReturnData = listecah;
 		}
