@@ -419,7 +419,7 @@ namespace Ventes.Statistiques
                     this.browseSF.donneeTotal.data[this.bHeaderSF9.Index].donnee = ((decimal)this.browseSF.donneeTotal.data[this.bHeaderSF4.Index].Int64)
                         / this.browseSF.donneeTotal.data[this.bHeaderSF7.Index].Int64;
                 else
-                    this.browseSF.donneeTotal.data[this.bHeaderSF9.Index].donnee = 0;
+                    this.browseSF.donneeTotal.data[this.bHeaderSF9.Index].donnee = 0m;
 
                 //Prix de vente moyen par débit
                 if (this.browseSF.donneeTotal.data[this.bHeaderSF7.Index].Int64 != 0)
