@@ -38,9 +38,9 @@ namespace Ventes.Statistiques
         {
             if (Error == null)
             {
-                // The label reads the dates and tills under the ParameCaisse lock, so it matches
-                // one consistent state.
-                lock (this._ParameCaisse)
+                // The label reads the dates and tills under the same lock as the step handlers, so
+                // it matches one consistent state.
+                lock (this)
                 {
                     Label vLabel = this.vLabel1;
                     DateTime dateDeb = this.ParameCaisse.DateDeb;

@@ -48,9 +48,9 @@ namespace Ventes.Statistiques
                 DesignProgress.Traitment traitement = new DesignProgress.Traitment();
                 traitement.TraitmentProc += new DesignProgress.Traitment.TraitmentEventHandler(this.traitement_TraitmentProc);
                 traitement.TraitmentComplete += new DesignProgress.Traitment.TraitmentCompleteEventHandler(this.traitement_TraitmentComplete);
-                // The store list is turned into IN text under the ParameCaisse lock, so a
-                // navigation step cannot clear or refill it halfway through.
-                lock (this._ParameCaisse)
+                // The store list is turned into IN text under the same lock as the step handlers,
+                // so a navigation step cannot clear or refill it halfway through.
+                lock (this)
                 {
                     traitement.BeginExecute(base.FindForm(), new object[] { StringSQL.GenerationIN(this._ParameCaisse.ListMagasin) });
                 }
