@@ -642,7 +642,7 @@ namespace Ventes
                                     // A total over the discount limit is recomputed at the limit.
                                     // For example PV 10, quantity 2 and a limit of 50 give
                                     // round(1000) / 100 = 10.
-                                    DetVte.PVT = (Math.Round(DetVte.PV * DetVte.QT_Vte * ParamVente.OptionVente.P100Solde)) / 100;
+                                    DetVte.PVT = (Math.Round(DetVte.PV * DetVte.QT_Vte * (100 - ParamVente.OptionVente.P100Solde))) / 100;
                                 }
                             }
                             #endregion
@@ -655,7 +655,7 @@ namespace Ventes
                         {
                             DetVte.Defectueux = (CarteDefaut)((object[])TextSaisie)[0] == CarteDefaut.Oui;
                             // A newly defective line without a message prompts for one.
-                            if (DetVte.MessageDefectueux == "")
+                            if (DetVte.Defectueux && DetVte.MessageDefectueux == "")
                                 GestionVente.MessageDefectueux.Appel(DetVte, _FenetreVente.GetForm());
                         }
                         AfficheDetail(liste, DetVte, e.Ligne, col);
