@@ -328,6 +328,8 @@ namespace VReport.Configuration
         {
             if (resolvedIsPercentage)
             {
+                if ((Data == null) || (Data is DBNull))
+                    return new PrintableString("");
                 if (ClearZeros && Data is decimal && (decimal)Data == 0)
                     return new PrintableString("");
                 // Only positive differences get an explicit "+"; zero and negatives print as
