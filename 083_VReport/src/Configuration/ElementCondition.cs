@@ -115,7 +115,7 @@ namespace VReport.Configuration
 									return ConditionResult.isFalse;
 								break;
 							case Constantes.ConditionOperator.Op1HigherThanOp2:
-								if (Op1 == null && Op2 != null)
+								if (Op1 == null)
 									return ConditionResult.isFalse;
 								break;
 							case Constantes.ConditionOperator.Op1LowerOrEqualThanOp2:
@@ -123,7 +123,7 @@ namespace VReport.Configuration
 									return ConditionResult.isFalse;
 								break;
 							case Constantes.ConditionOperator.Op1LowerThanOp2:
-								if (Op1 != null && Op2 == null)
+								if (Op2 == null)
 									return ConditionResult.isFalse;
 								break;
 						}
