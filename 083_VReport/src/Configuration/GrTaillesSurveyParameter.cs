@@ -140,10 +140,13 @@ namespace VReport.Configuration
 				// Checked on every row so that a cancelled background render stops filling the
 				// dictionary.
 				Reader.CancelCheck();
-				// Add throws on a duplicate grid and order pair; that exception, like a null
-				// label, ends up in the warning handler of SurveyInit. Labels are stored in upper
-				// case.
-				_Titles.Add(new TailleGrKey(SqlDataResult.DataReader.GetValue(0), SqlDataResult.DataReader.GetValue(1)), SqlDataResult.DataReader.GetString(2).ToUpper());
+				// A null label is skipped and only the first label of a duplicate grid and order
+				// pair is kept. Labels are stored in upper case.
+				if (SqlDataResult.DataReader.IsDBNull(2))
+					continue;
+				TailleGrKey key = new TailleGrKey(SqlDataResult.DataReader.GetValue(0), SqlDataResult.DataReader.GetValue(1));
+				if (!_Titles.ContainsKey(key))
+					_Titles.Add(key, SqlDataResult.DataReader.GetString(2).ToUpper());
 			}
 		}
 		/// <summary>
