@@ -273,9 +273,9 @@ namespace VReport
 					foreach (DataSetLine l in Childs)
 						l.Linearize(PublishingList);
 				}
-				// Lines at the deepest level are added at most once, from the top test, even when
+				// Lines at the deepest level are added at most once, even when
 				// the position is LesDeux.
-				if (Level != Set._LevelsDef.Length)
+				if (Level != Set._LevelsDef.Length || positionTotalThisLevel == PositionTotal.Bas)
 					if (positionTotalThisLevel == PositionTotal.Bas || positionTotalThisLevel == PositionTotal.LesDeux)
 						PublishingList.Add(this);
 			}
@@ -600,11 +600,10 @@ namespace VReport
 					DetailLevel,
 					displayKey, level });
 				List<object> l = ColumnsDatas;
-				int index = 0;
 				object value;
 				foreach (ColumnParameter param in Set._ColumnsDef)
 				{
-					value = l[index++];
+					value = l[param.DataStockIndex];
 					st += ((Object)param.Title).ToString();
 					if (param.DetailsElement != null)
 						st += " (Total";
@@ -644,7 +643,7 @@ namespace VReport
 			{
 				DataSetLine Ligne = obj as DataSetLine;
 				// Orders lines by the string form of Key.
-				return Ligne.Key.ToString().CompareTo(Key);
+				return Key.ToString().CompareTo(Ligne.Key.ToString());
 			}
 			#endregion ICloneable
 

@@ -198,6 +198,18 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void RowsOfTheLastLevelAreKeptWhenItsTotalGoesAtTheBottom()
+        {
+            VentesParRayon Report = new VentesParRayon(Utilisateur(),
+                new object[] { "Chaussures", 3m, 150m }, new object[] { "Maroquinerie", 1m, 80m });
+            Report.LevelsDesc[0].PositionTotal = PositionTotal.Bas;
+            ProgressTraitment Traitment = new ProgressTraitment();
+            Report.OnCreateTraitment(Traitment);
+            VReportFormater Formater = Report.Build(null, Traitment, Fr);
+            Assert.Equal(2, Formater.BaseDataSet.Datas.FindAll(l => l.Level == 1).Count);
+        }
+
+        [Fact]
         public void TextColumnOfAGroupShowsADashWhenItsRowsDiffer()
         {
             // 056 Bons ask their text columns for the first value: the engine keeps text columns
