@@ -46,6 +46,8 @@ namespace VReport.Etiquette
             {
                 _Fields.Clear();
                 _Fields.AddRange(value);
+                foreach (EtiquetteField ef in _Fields)
+                    if (ef.Order > _LastOrder) _LastOrder = ef.Order;
             }
         }
 
@@ -78,8 +80,8 @@ namespace VReport.Etiquette
         internal const double MargeErreurInMM = 1;
 
         /// <summary>
-        /// Result is never incremented and the loop breaks after one pass, so this returns 0 unless
-        /// the label is wider than the page with X at the page origin, which throws.
+        /// Counts the labels that fit on the page row by row; throws if the label is wider than
+        /// the page with X at the page origin.
         /// </summary>
         public int QuantityPerPage(XRect PageBounds)
         {
@@ -110,7 +112,7 @@ namespace VReport.Etiquette
                 }
 
                 X += Taille.Width;
-                break;
+                Result++;
             }
             return Result;
         }
