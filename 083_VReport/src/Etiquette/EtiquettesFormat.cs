@@ -78,7 +78,7 @@ namespace VReport.Etiquette
 
         public static Etiquettes CreateFromSQLResult(System.Data.IDataReader DataReader, bool CompactForm)
         {
-            if (DataReader.GetString(0) == null)
+            if (DataReader.IsDBNull(0))
                 return null;
             Etiquettes Result = Etiquettes.LoadFromXML(Convert.ToString(DataReader.GetString(1)));
             if (Result == null)
