@@ -78,14 +78,14 @@ namespace VReport.Formaters
 				{
 					B.Append(_Sep);
 					B.Append("\"");
-					B.Append(Param.Title.ToString().Replace('\n',' ').Replace('\r',' '));
+					B.Append(Param.Title.ToString().Replace('\n',' ').Replace('\r',' ').Replace("\"","\"\""));
 					B.Append("\"");
 				}
 				foreach(DetailParameter Param in ReportDataSet._DetailsDef)
 				{
 					B.Append(_Sep);
 					B.Append("\"");
-					B.Append(Param.Title.ToString().Replace('\n',' ').Replace('\r',' '));
+					B.Append(Param.Title.ToString().Replace('\n',' ').Replace('\r',' ').Replace("\"","\"\""));
 					B.Append("\"");
 				}
 				foreach(ColumnParameter Param in ReportDataSet._ColumnsDef)
@@ -94,7 +94,7 @@ namespace VReport.Formaters
 
 					B.Append(_Sep);
 					B.Append("\"");
-					B.Append(Param.Title.ToString().Replace('\n',' ').Replace('\r',' '));
+					B.Append(Param.Title.ToString().Replace('\n',' ').Replace('\r',' ').Replace("\"","\"\""));
 					B.Append("\"");
 
 					if(Param.DetailsElement != null)
@@ -103,15 +103,15 @@ namespace VReport.Formaters
 						{
 							B.Append(_Sep);
 							B.Append("\"");
-							B.Append(Param.DetailsElement.Format(key).Text.Replace('\n',' ').Replace('\r',' '));
+							B.Append(Param.DetailsElement.Format(key).Text.Replace('\n',' ').Replace('\r',' ').Replace("\"","\"\""));
 							B.Append("\"");
 						}
 					}
 				}
 			
-				// Substring(1) drops exactly one character, which assumes a one-character
-				// separator. A row with no fields would throw here.
-				_FileStream.WriteLine(B.ToString().Substring(1));
+				// Substring drops the leading separator, whatever its length.
+				// A row with no fields would throw here.
+				_FileStream.WriteLine(B.ToString().Substring(_Sep.Length));
 			}
 			return 0;
 		}
@@ -139,7 +139,7 @@ namespace VReport.Formaters
 				case ElementFieldType.Reference:
 				default:
 					Xml += "\"";
-					Xml += Formated.Replace('\n',' ').Replace('\r',' ');
+					Xml += Formated.Replace('\n',' ').Replace('\r',' ').Replace("\"","\"\"");
 					Xml += "\"";
 					break;
 				case ElementFieldType.RefPhoto:
@@ -207,7 +207,7 @@ namespace VReport.Formaters
 						}
 					}
 				}
-				_FileStream.WriteLine(B.ToString().Substring(1)); 
+				_FileStream.WriteLine(B.ToString().Substring(_Sep.Length)); 
 			}
 			return 0;
 		}
@@ -241,7 +241,16 @@ namespace VReport.Formaters
 			}
 			finally
 			{
-				if(_FileStream != null)	if(_MustCloseStream) _FileStream.Close();
+				if(_FileStream != null)
+				{
+					if(_MustCloseStream)
+					{
+						_FileStream.Close();
+						_FileStream = null;
+						_MustCloseStream = false;
+					}
+					else _FileStream.Flush();
+				}
 			}
 		}
 	}
