@@ -250,7 +250,7 @@ namespace VReport.Formaters
                 }
                 else
                 {
-                  Renderer.DrawRectangle(B, new XRect(PageBounds.X + Styles.HLLSpace, Position, PageBounds.Width - Styles.HLLSpace, LastLineSize));
+                  Renderer.DrawRectangle(B, new XRect(PageBounds.X + FirstColDecay, Position, PageBounds.Width - FirstColDecay, LastLineSize));
                 }
               }
             }
@@ -417,7 +417,7 @@ namespace VReport.Formaters
           set
           {
             _ContainsImages = value;
-            Schema.ContainsImages = value;
+            if (value) Schema.ContainsImages = true;
           }
         }
 
