@@ -41,6 +41,7 @@ namespace VReport.Formaters.PrintableUtils.HTML
                 int nbc = 0;
                 nbc = column.ExDataInfosSortedKeys.Count;
                 if (nbc > 1) nbc++;
+                else this._HaveTotalColumn = false;
                 if (this.Columns.Count > 1) nbc++;
                 if (nbc > this._NbSubColumns) this._NbSubColumns = nbc;
             }
@@ -230,7 +231,6 @@ namespace VReport.Formaters.PrintableUtils.HTML
                             curWriter.Write("</div>");
                             curWriter.WriteLine("</th>");
                         }
-                        curWriter.WriteLine("</th>");
                     }
                 }
             }
