@@ -179,8 +179,8 @@ namespace VReport.Formaters.PrintableUtils.P
                 }
                 else
                 {
-                    // Unlike GetValue, a negative DataIndex is not checked here.
-                    if (Data.ColumnsDatas.Count > DetailInfo.DataIndex)
+                    // As in GetValue, a negative DataIndex is checked here too.
+                    if (Data.ColumnsDatas.Count > DetailInfo.DataIndex && DetailInfo.DataIndex >= 0)
                         ResourceName = ReportColumn.Format(Data.ColumnsDatas[DetailInfo.DataIndex]).Text;
                 }
                 
@@ -245,7 +245,7 @@ namespace VReport.Formaters.PrintableUtils.P
                     }
                     else
                     {
-                        if (Data.ColumnsDatas.Count > DetailInfo.DataIndex)
+                        if (Data.ColumnsDatas.Count > DetailInfo.DataIndex && DetailInfo.DataIndex >= 0)
                             Result = ReportColumn.FormatImage(Data.ColumnsDatas[DetailInfo.DataIndex]);
                     }
                 } catch (TmpDataFile.NotFoundException)
