@@ -40,7 +40,8 @@ namespace VReport.Formaters.PrintableUtils
 
         public void Clear()
         {
-            _InternalDictionary.Clear();
+            lock (_InternalDictionary)
+                _InternalDictionary.Clear();
         }
 
         public XFont Get(string Name,double Size,System.Drawing.FontStyle Style){
