@@ -255,8 +255,8 @@ namespace VReport.Formaters
 
         protected DataSetLine LookPreviousDataLine()
         {
-            // Index 0 is never returned because the test is strictly greater than zero.
-            if (_IndexNextElement - 1 > 0) return DataSetLines[_IndexNextElement - 1];
+            // Index 0 is returned as well, since it holds the first data line.
+            if (_IndexNextElement - 1 >= 0) return DataSetLines[_IndexNextElement - 1];
             else return null;
         }
 
@@ -710,7 +710,7 @@ namespace VReport.Formaters
                     this._IndexNextFilter++;
                 }
             }
-            else this._WhatIamDoing = WhatIamDoingType.RenderComparativeFilters;
+            else if (this._WhatIamDoing == WhatIamDoingType.RenderFilters) this._WhatIamDoing = WhatIamDoingType.RenderComparativeFilters;
 
             if (this._WhatIamDoing == WhatIamDoingType.RenderComparativeFilters && this.Report.TextualShowedComparativeFilters.Count > 0 && (this.Report.Options & ReportOptions.Filters) > 0)
             {
@@ -755,7 +755,7 @@ namespace VReport.Formaters
                 }
 
             }
-            else this._WhatIamDoing = WhatIamDoingType.RenderSortsLegend;
+            else if (this._WhatIamDoing == WhatIamDoingType.RenderComparativeFilters) this._WhatIamDoing = WhatIamDoingType.RenderSortsLegend;
 
             if (this._WhatIamDoing == WhatIamDoingType.RenderSortsLegend && (this.Report.Options & ReportOptions.SortLegend) > 0)
             {
@@ -799,7 +799,7 @@ namespace VReport.Formaters
                 }
 
             }
-            else this._WhatIamDoing = WhatIamDoingType.RenderLegend;
+            else if (this._WhatIamDoing == WhatIamDoingType.RenderSortsLegend) this._WhatIamDoing = WhatIamDoingType.RenderLegend;
 
             if (this._WhatIamDoing == WhatIamDoingType.RenderLegend)
             {
@@ -848,7 +848,7 @@ namespace VReport.Formaters
                 }
 
             }
-            else this._WhatIamDoing = WhatIamDoingType.RenderGraphiques;
+            else if (this._WhatIamDoing == WhatIamDoingType.RenderLegend) this._WhatIamDoing = WhatIamDoingType.RenderGraphiques;
 
             // If there are no graphics, _Graphiques stays null and the state stays
             // RenderGraphiques; data lines then follow on the same page.
@@ -897,7 +897,7 @@ namespace VReport.Formaters
                     }
                 }
             }
-            else
+            else if (this._WhatIamDoing != WhatIamDoingType.RenderEdition)
             {
                 // Column headers are drawn here only when the graphics section is skipped.
                 temp = this.RenderColumnsHeader(posY, Simulate);
@@ -995,11 +995,6 @@ namespace VReport.Formaters
                         }
                         else this.NoLineInLastBlock = 0;
 
-                        //Comptage des éléments des l'entête actuelle.
-
-                        if (ligne.DetailLevel > 0) this._NbElementsInDetails[ligne.DetailLevel - 1] += 1;
-                        else if (ligne.Level > 0) this._NbElementsInLevels[indexelementsinlevel] += 1;
-
                         // Measure first. Survey alerts add their message height to the line
                         // height, so the fit test covers both.
                         if (provideTotal) temp = this.RenderLine(posY, ligne, true
@@ -1067,6 +1062,11 @@ namespace VReport.Formaters
                                 break;
                             }
                         }
+
+                        //Comptage des éléments des l'entête actuelle.
+
+                        if (ligne.DetailLevel > 0) this._NbElementsInDetails[ligne.DetailLevel - 1] += 1;
+                        else if (ligne.Level > 0) this._NbElementsInLevels[indexelementsinlevel] += 1;
 
                         // These are updated even for lines with ProvideTotal off, so that later
                         // level-change detection compares against the real previous line.
