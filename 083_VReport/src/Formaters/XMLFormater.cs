@@ -92,6 +92,8 @@ namespace VReport.Formaters
                     Value += "_";
                 }
             }
+            if (Value.Length == 0 || char.IsDigit(Value[0]))
+                Value = "_" + Value;
             _Cache.Add(Title, Value);
             return Value;
         }
@@ -244,6 +246,8 @@ namespace VReport.Formaters
                 if (_FileStream != null && _MustCloseStream)
                 {
                     _FileStream.Close();
+                    _FileStream = null;
+                    _MustCloseStream = false;
                 }
                 _PermChar = null;
                 _Cache.Clear();
