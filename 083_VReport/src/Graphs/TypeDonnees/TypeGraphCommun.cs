@@ -357,7 +357,7 @@ namespace VReport.Graphs.TypeDonnees
 		/// <summary>
 		/// Rounds Max up to a readable axis top. It takes the smaller of two candidates: the next
 		/// whole power step, or the next-lower step plus 5. For example, 340 gives pos 2,
-		/// candidates 400 and 390, and returns 390. A value already at that lower step, such as
+		/// candidates 400 and 390, and returns 390. A value already on a whole power step, such as
 		/// 300, is returned unchanged.
 		/// </summary>
 		public decimal RecalMax(decimal Max)
@@ -366,7 +366,7 @@ namespace VReport.Graphs.TypeDonnees
 			double d1chifpos = Math.Pow(10.0,pos);
 			double d1chifposm1 = Math.Pow(10.0,pos-1);
 
-			if(Max == (decimal)((Math.Truncate((double)Max/d1chifposm1))*d1chifposm1)) return Max;
+			if(Max == (decimal)((Math.Truncate((double)Max/d1chifpos))*d1chifpos)) return Max;
 
 			decimal Max1 = (decimal)((Math.Truncate((double)Max/d1chifpos)+1)*d1chifpos);
 			decimal Max2 = (decimal)((Math.Truncate((double)Max/d1chifposm1)+5)*d1chifposm1);
