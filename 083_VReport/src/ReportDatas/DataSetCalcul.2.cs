@@ -54,8 +54,7 @@ namespace VReport.ReportDatas {
 									if (line.DetailLevel != iDetailLevel) continue;
 									// Keys are compared as object references.
 									if (line.Key != currentKey) continue;
-									if (iDetailLevel == 0)
-										OnDataSetCalculPass (line, dataStockIndex, contextData, noPass);
+									OnDataSetCalculPass (line, dataStockIndex, contextData, noPass);
 								}
 							}
 						}
