@@ -289,7 +289,7 @@ namespace VReport.Utilitaires
 							Renderer.DrawRectangle(Formater.Styles.PenFat, FRect);
 							PrintableFormater.AdvancedDrawString(Formater.Styles, Renderer, LoadPack.Translate(this.Formater.RenderCulture, "Détails Taxes"), Header.Font, Formater.Styles.ColumnHeaders.BrushForeground, FRect, Formater.Styles.ColumnHeaders.StringFormat);
 
-							vPosition += FRect.Height + Formater.Styles.HConvSpace;
+							vPosition += FRect.Height + Formater.Styles.VConvSpace;
 
 							for (i = 0; i < Rects.Length; i++)
 							{
