@@ -131,8 +131,11 @@ namespace VReport.Utilitaires
         /// <returns>Vrai si la valeur est présente dans les données temporaires</returns>
         public Boolean Exists(String Id)
         {
-            // Reads the table without taking the lock.
-            return _Refs.ContainsKey(Id);
+            // Reads the table under the same lock as the writers.
+            lock (_Refs)
+            {
+                return _Refs.ContainsKey(Id);
+            }
         }
         
         /// <summary>
@@ -142,24 +145,27 @@ namespace VReport.Utilitaires
         /// <returns>Objet stocké dans le fichier sous forme d'un tableau d'octets</returns>
         public Byte[] GetValue(String Id)
         {
-            // The lookup runs outside the lock that StoreValue and Dispose take, and after Dispose
+            // The lookup runs inside the lock that StoreValue and Dispose take, and after Dispose
             // the table is empty, so any Id raises NotFoundException.
-            if (!_Refs.ContainsKey(Id)) throw new NotFoundException(Id);
-            
-            // Récupération de l'entrée
-            TmpDataFileEntry Entry = _Refs[Id];
+            lock (_Refs)
+            {
+                if (!_Refs.ContainsKey(Id)) throw new NotFoundException(Id);
+                
+                // Récupération de l'entrée
+                TmpDataFileEntry Entry = _Refs[Id];
 
-            // Placement au début de la zone de stockage de la valeur
-            _DataFile.Seek(Entry.Offset, SeekOrigin.Begin);
-            
-            // Lecture de la valeur dans le fichier
-            Byte[] Image = new Byte[Entry.Size];
-            // A single Read call is used; the byte count it returns is not checked against
-            // Entry.Size.
-            _DataFile.Read(Image, 0, Image.Length);
+                // Placement au début de la zone de stockage de la valeur
+                _DataFile.Seek(Entry.Offset, SeekOrigin.Begin);
+                
+                // Lecture de la valeur dans le fichier
+                Byte[] Image = new Byte[Entry.Size];
+                // A single Read call is used; the byte count it returns is not checked against
+                // Entry.Size.
+                _DataFile.Read(Image, 0, Image.Length);
 
-            // Renvoi de la valeur
-            return Image;
+                // Renvoi de la valeur
+                return Image;
+            }
         }
 
         /// <summary>
