@@ -80,9 +80,14 @@ namespace Ventes.Statistiques
 			bStyle1.Font = Parametre.CurrentUser.Params.Theme.ParamsFontLigne;
 			bStyle2.ForeColor = Parametre.CurrentUser.Params.Theme.ParamsCouleurTextTotal;
 			// bStyle2 is the bold variant of the row font. A new Font is built because Font
-			// objects are immutable.
-			bStyle2.Font = new Font(Parametre.CurrentUser.Params.Theme.ParamsFontLigne, FontStyle.Bold);
+			// objects are immutable, only when the row font has changed since the last call.
+			if (_FontLigne != Parametre.CurrentUser.Params.Theme.ParamsFontLigne)
+			{
+				_FontLigne = Parametre.CurrentUser.Params.Theme.ParamsFontLigne;
+				bStyle2.Font = new Font(_FontLigne, FontStyle.Bold);
+			}
 		}
+		private Font _FontLigne = null;
 
 
 		private void vClose_Click(object sender, System.EventArgs e)
