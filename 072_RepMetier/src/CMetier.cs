@@ -804,21 +804,21 @@ namespace RepMetier
                 }
                 catch (CancelException)
                 {
-                    if (Context.Transaction)
-                        Context.ContexteMetier.RollBack();
+                    RollBack(Context);
                 }
                 catch
                 {
-                    if (Context.Transaction)
-                        Context.ContexteMetier.RollBack();
+                    RollBack(Context);
                     throw;
                 }
             }
             catch (CancelException)
             {
+                RollBack(Context);
             }
             catch
             {
+                RollBack(Context);
                 throw;
             }
         }
