@@ -89,30 +89,16 @@ namespace Rensaren
         {
             LastNbMessages = Convert.ToInt32(NoticeMsg);
 
-            if (LastNbMessages > 0)
+            // With no logged-in profile the alert is deferred until login, and only the latest
+            // count is kept. A count of zero shows no alert but clears the badge on the mail
+            // entry, or the count still waiting for login.
+            if ((SGBDM.Replicateur.CurrentUser != null)&&(SGBDM.Replicateur.CurrentUser.No_Profil != ""))
             {
-                // With no logged-in profile the alert is deferred until login, and only the latest
-                // count is kept.
-                if ((SGBDM.Replicateur.CurrentUser != null)&&(SGBDM.Replicateur.CurrentUser.No_Profil != ""))
-                {
-                    ObnoTor.WindowsManager.Manager.MainWindow.BeginInvoke(new MsgDisplayer(DisplayNewMsg), new object[] { LastNbMessages });
-                }
-                else
-                {
-                    _PreLoginMsg = LastNbMessages;
-                }
+                ObnoTor.WindowsManager.Manager.MainWindow.BeginInvoke(new MsgDisplayer(DisplayNewMsg), new object[] { LastNbMessages });
             }
             else
             {
-                // A count of zero shows no alert but clears the badge on the mail entry.
-                if ((SGBDM.Replicateur.CurrentUser != null)&&(SGBDM.Replicateur.CurrentUser.No_Profil != ""))
-                {
-                    ObnoTor.WindowsManager.Manager.MainWindow.BeginInvoke(new MsgDisplayer(DisplayNewMsg), new object[] { LastNbMessages });
-                }
-                else
-                {
-                    _PreLoginMsg = 0;
-                }
+                _PreLoginMsg = LastNbMessages;
             }
 
             // Returns false for every notice.
