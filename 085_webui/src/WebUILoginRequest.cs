@@ -36,7 +36,7 @@ namespace web_ui
                 {
                     new WPage.CSS("/iw/css/login.css", null),
                     new WPage.CSS("/iw/css/login-large.css", "screen and (min-width: 60em)"),
-                    new WPage.CSS("/iw/css/login-small.css", "screen and (max-width: 60em)")
+                    new WPage.CSS("/iw/css/login-small.css", "screen and (width < 60em)")
                 }));
 
                 using (StreamReader reader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("web_ui.Resources.login-internal.html")))

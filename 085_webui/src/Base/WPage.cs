@@ -88,8 +88,8 @@ namespace web_ui.Base
                 new CSS("/iw/css/jquery.ambiance.css", "screen"),
                 new CSS("/iw/css/default.css", "screen"), 
                 new CSS("/iw/css/large.css", "screen and (min-width: 70em)"), 
-                new CSS("/iw/css/medium.css", "screen and ((min-width: 40em) and (max-width: 70em))"), 
-                new CSS("/iw/css/small.css", "screen and (max-width: 40em)") 
+                new CSS("/iw/css/medium.css", "screen and (40em <= width < 70em)"), 
+                new CSS("/iw/css/small.css", "screen and (width < 40em)") 
             };
         }
 
@@ -208,7 +208,7 @@ namespace web_ui.Base
             p.AppendLine("  <div id='spinner'><div class='spin'></div></div>");
             p.Append("  <div id='gdisconnected'><a href='/'><div><img src='/iw/imgs/disconnected.png?size=256' alt='");
             { 
-                p.Append(LoadPack.Translate(renderCulture, "Déconnexion détectée"));
+                p.Append(FormatString.Escape(LoadPack.Translate(renderCulture, "Déconnexion détectée"), true, false, true));
                 p.Append("'/><br/>");    
                 p.Append("<h1>");
                 p.Append(FormatString.Escape(LoadPack.Translate(renderCulture, "Ooups, le serveur est injoignable !"), false, false, true));
