@@ -919,10 +919,13 @@ namespace web_ui.Connectors
                     ffDef.ScanDatas(context, toRet);
                 if (this._DetailsPK != null && this.DetailsLibWrapper != null)
                 { 
-                    // The detail keys are enumerated here without the lock that other accesses
+                    // The detail keys are enumerated here under the same lock that other accesses
                     // take.
-                    foreach(object k in this._DetailsPK.Keys )
-                        this.DetailsLibWrapper.Declare(k);
+                    lock (this._DetailsPK)
+                    {
+                        foreach(object k in this._DetailsPK.Keys )
+                            this.DetailsLibWrapper.Declare(k);
+                    }
                 }
                 return toRet;
             }
@@ -935,7 +938,12 @@ namespace web_ui.Connectors
             if (_CacheDetailsPKOrdered != null)
                 _CacheDetailsPKOrdered = null;
             if (this._DetailsPK != null)
-                this._DetailsPK.Clear();
+            {
+                lock (this._DetailsPK)
+                {
+                    this._DetailsPK.Clear();
+                }
+            }
       
         }
         /// <summary>
