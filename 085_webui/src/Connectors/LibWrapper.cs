@@ -114,7 +114,7 @@ namespace web_ui.Connectors
                             // value falls back to the label.
                             string libelle = result.DataReader.GetString(2);
                             object value = result.DataReader.GetValue(1);
-                            if (value == null || (value is string && (String)value == ""))
+                            if (value == null || value is DBNull || (value is string && (String)value == ""))
                                 value = libelle;
                             ElementLib r = new ElementLib(value, libelle);
                             // Only keys still null are filled in, so rows for undeclared keys are
