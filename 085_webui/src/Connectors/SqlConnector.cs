@@ -168,7 +168,7 @@ namespace web_ui.Connectors
                                     else
                                         return bool2;
                                 case DataOperation.Sum:
-                                    return true;
+                                    return bool1 || bool2;
                             }
                         }
                         break;
@@ -445,10 +445,15 @@ namespace web_ui.Connectors
 									query2.WhereClause = query.Where;
 								query2.AddOrderByField(query.JoinField);
 								var reader = new SQLDirectReader(polledConnection, OnExecuteQuery(query2));
+								var seenKeys = new HashSet<object>();
 								reader.DatasTraitment += (_reader, readerResult) =>
 								{
 									while (readerResult.DataReader.Read())
-										_GoalsPrimaryKeys.Add(readerResult.DataReader.GetValue(0));
+									{
+										var key = readerResult.DataReader.GetValue(0);
+										if (seenKeys.Add(key))
+											_GoalsPrimaryKeys.Add(key);
+									}
 								};
 								((ProgressTraitment)reader).Execute(context.ProgressTraitment);
 							}
