@@ -169,7 +169,7 @@ namespace web_ui.Containers {
 
     public void SetFocus(Base.HTMLRenderer HTMLDoc) {HTMLDoc.RenderThrowJS("switchWS", _EncodedId);}
 
-    public void Render(HTMLRenderer HTMLDoc) { HTMLDoc.Renderer.OpenTag("div", false, EncodedId, @"WWorkspace", null, null, false, HtmlAttribute.New(new string[] { "data-option", _CurrentForm.GetWorkspaceArgsJSON(HTMLDoc.Context) }));
+    public void Render(HTMLRenderer HTMLDoc) { HTMLDoc.Renderer.OpenTag("div", false, EncodedId, @"WWorkspace", null, null, false, HtmlAttribute.New(new string[] { "data-option", _CurrentForm == null ? null : _CurrentForm.GetWorkspaceArgsJSON(HTMLDoc.Context) }));
 				    try { if (_CurrentForm != null) _CurrentForm.Render(HTMLDoc); }
 				    finally { HTMLDoc.Renderer.CloseTag(); }}
 
