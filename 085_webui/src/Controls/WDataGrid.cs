@@ -153,7 +153,7 @@ namespace web_ui.Controls
                     outBuilder.Append(columnH.FieldDesc.Element.Type.ToString());
                     outBuilder.Append("\", \"ResultRewriting\": ");
                     if (columnH.FieldDesc.ResultRewriting != null)
-                        outBuilder.Append("\""+ columnH.FieldDesc.ResultRewriting.Translate(curCulture) +"\"");
+                        outBuilder.Append("\""+ FormatString.Escape(columnH.FieldDesc.ResultRewriting.Translate(curCulture), false, true) +"\"");
                     else
                         outBuilder.Append("null");
                     outBuilder.Append(", \"Detail\": ");

@@ -201,7 +201,7 @@ namespace web_ui.Controls
 
           outBuilder.Append("\"ResultRewriting\": ");
           if (wListColumnHeader.FieldDesc.ResultRewriting != null)
-            outBuilder.Append("\"" + wListColumnHeader.FieldDesc.ResultRewriting.Translate(culture) + "\"");
+            outBuilder.Append("\"" + FormatString.Escape(wListColumnHeader.FieldDesc.ResultRewriting.Translate(culture), false, true, false) + "\"");
           else
             outBuilder.Append("null");
           outBuilder.Append(",");
