@@ -26,8 +26,8 @@ namespace web_ui.Controls
 				HTMLDoc.Renderer.OpenTag("ul", false, null, "WPhotoCollectionList"); HTMLDoc.Renderer.CloseTag();
 				HTMLDoc.Renderer.CloseTag();
 				// Numbers "12" and "15" give { "photos": ["12", "15"] }. With no numbers the list
-				// is [""].
-				HTMLDoc.Renderer.JS_CallJQueryAtLoad(_ID, "wphotocollection", false, @"{ ""photos"": [""" + string.Join(@""", """, _NoPhotos) + @"""] }");
+				// is [].
+				HTMLDoc.Renderer.JS_CallJQueryAtLoad(_ID, "wphotocollection", false, @"{ ""photos"": [" + (_NoPhotos.Count == 0 ? string.Empty : @"""" + string.Join(@""", """, _NoPhotos) + @"""") + "] }");
       } 
  }
 }
