@@ -7,7 +7,7 @@ namespace web_ui.Controls {
     
     /// <summary>
     /// Renders an empty list. Each workspace is announced instead by a signalWS call run at page
-    /// load, with false as its second argument.
+    /// load, with true as its second argument for the first workspace and false for the others.
     /// </summary>
     protected override void ToHTML(HTMLRenderer HTMLDoc) {
     WWorkspace[] Workspaces = HTMLDoc.Context.Session.GetWorkspaces();
@@ -15,6 +15,6 @@ namespace web_ui.Controls {
 			HTMLDoc.Renderer.OpenTag("ul", false, "WssL");
 			  try {
 			    foreach (WWorkspace workspace in Workspaces)
-			    HTMLDoc.Renderer.JS_AtLoad(@"signalWS(" + workspace.CurrentForm.GetWorkspaceArgsJSON(HTMLDoc.Context) + ", false);");} 
+			    HTMLDoc.Renderer.JS_AtLoad(@"signalWS(" + workspace.CurrentForm.GetWorkspaceArgsJSON(HTMLDoc.Context) + ", " + (workspace == FirstForm ? "true" : "false") + ");");} 
 				finally {HTMLDoc.Renderer.CloseTag();}}}
 }
