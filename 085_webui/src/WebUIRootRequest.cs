@@ -25,6 +25,7 @@ namespace web_ui
         {
             response.ContentType = "text/html";
 
+#if DEBUG
             if (response.Request.QueryData["autologin"] != "" && response.Request.QueryData["autologin"] != null)
             {
                 LString error = null;
@@ -47,6 +48,7 @@ namespace web_ui
                     return;
                 }
             }
+#endif
 
             response.Request.HttpServer.CacheManager.SendToResponse(response, "loader.html", args => WriteLoader(response, args), LoadPack.CurrentCulture);
         }
