@@ -62,7 +62,10 @@ namespace WebServiceCore
             Rights newRights = null;
             // Quotes in the profile number are doubled so the value stays inside the SQL literal;
             // a null profile is queried as an empty string.
-            SQLDirectReader q = new SQLDirectReader(WebService._SqlPool, String.Format("SELECT rights FROM profil WHERE no_profil = '{0}'", (this._NoProfil ?? "").Replace("'", "''")));
+            ISqlConnectionsPool pool = WebService._SqlPool;
+            if (sqlConnection != null)
+                pool = new SqlDirectConnection(pool, sqlConnection);
+            SQLDirectReader q = new SQLDirectReader(pool, String.Format("SELECT rights FROM profil WHERE no_profil = '{0}'", (this._NoProfil ?? "").Replace("'", "''")));
             q.DatasTraitment += delegate(SQLDirectReader reader, SQLReaderResult result)
             {
                 // If several rows match, the rights of the last one read are kept.
