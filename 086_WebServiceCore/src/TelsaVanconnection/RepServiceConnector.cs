@@ -84,7 +84,9 @@ namespace WebServiceCore.TelsaVanconnection
                 if (!Connected)
                     Connect(connectTraitment);
                 OnDisconnectAllProfiles(connectTraitment);
-                foreach (string no_profil in _TokenIdToNoProfiles.Values)
+                List<string> profils = new List<string>(_TokenIdToNoProfiles.Values);
+                _TokenIdToNoProfiles.Clear();
+                foreach (string no_profil in profils)
                     ProfilConnect(connectTraitment, no_profil);
             }
         }
