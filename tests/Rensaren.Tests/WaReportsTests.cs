@@ -171,5 +171,17 @@ namespace Rensaren.Tests
                 Assert.All(Codes, c => Assert.Equal(200, c));
             });
         }
+
+        [Fact]
+        public void APhotoNumberThatTheBaseDoesNotHoldIsNotFound()
+        {
+            AvecLeServiceWeb(Web =>
+            {
+                int Code;
+                string Cookie = null;
+                Get(Web.WebServiceConfiguration.WebConfig.Port, "/core/photo?type=small&id=999999", ref Cookie, out Code);
+                Assert.Equal(404, Code);
+            });
+        }
     }
 }

@@ -117,6 +117,12 @@ namespace WebServiceCore.WebCoreComponents
                         }
                     }
 
+                    if (!File.Exists(string.Format(cachedName, "original")))
+                    {
+                        response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.NotFound;
+                        return;
+                    }
+
                     if (size > 0)
                         EmbeddedHttpServer.Core.HttpResource.BuildRetail(
                             string.Format(cachedName, "original"),
