@@ -41,7 +41,7 @@ namespace WebServiceCore.WebCoreComponents
                 string value = response.Request.QueryData[Name];
                 if (!IsOptional && value == null)
                     return false;
-                if (IsId)
+                if (IsId && value != null)
                 {
                     long v = 0;
                     if (!long.TryParse(value, out v))
