@@ -49,10 +49,15 @@ namespace WebServiceCore
         {
             if (traitment == null)
                 traitment = WebService._GeneralTraitment;
+            return new ContexteWebService(WebService, traitment, GetPool(sqlConnection), this);
+        }
+
+        private ISqlConnectionsPool GetPool(IDbConnection sqlConnection)
+        {
             ISqlConnectionsPool pool = WebService._SqlPool;
             if (sqlConnection != null)
                 pool = new SqlDirectConnection(pool, sqlConnection);
-            return new ContexteWebService(WebService, traitment, pool, this);
+            return pool;
         }
 
         public void ReloadRights(ProgressTraitment loadTraitment = null, IDbConnection sqlConnection = null)
@@ -62,10 +67,7 @@ namespace WebServiceCore
             Rights newRights = null;
             // Quotes in the profile number are doubled so the value stays inside the SQL literal;
             // a null profile is queried as an empty string.
-            ISqlConnectionsPool pool = WebService._SqlPool;
-            if (sqlConnection != null)
-                pool = new SqlDirectConnection(pool, sqlConnection);
-            SQLDirectReader q = new SQLDirectReader(pool, String.Format("SELECT rights FROM profil WHERE no_profil = '{0}'", (this._NoProfil ?? "").Replace("'", "''")));
+            SQLDirectReader q = new SQLDirectReader(GetPool(sqlConnection), String.Format("SELECT rights FROM profil WHERE no_profil = '{0}'", (this._NoProfil ?? "").Replace("'", "''")));
             q.DatasTraitment += delegate(SQLDirectReader reader, SQLReaderResult result)
             {
                 // If several rows match, the rights of the last one read are kept.
