@@ -69,9 +69,9 @@ namespace WebServiceCore.WebCoreComponents
                         renderStream.Write("<li>");
                         string uid1 = result.DataReader.GetString(0);
                         if (uid1 == uid)
-                            renderStream.Write("<strong>{0}</strong>", System.Net.WebUtility.HtmlEncode(result.DataReader.GetString(1)));
+                            renderStream.Write("<strong>{0}</strong>", FormatString.Escape(result.DataReader.GetString(1), false, false, true));
                         else
-                            renderStream.Write("<a href='/core/test?uid={0}'>{1}</a>", uid1, System.Net.WebUtility.HtmlEncode(result.DataReader.GetString(1)));
+                            renderStream.Write("<a href='/core/test?uid={0}'>{1}</a>", uid1, FormatString.Escape(result.DataReader.GetString(1), false, false, true));
                         renderStream.WriteLine("</li>");
                     }
                 };
