@@ -30,7 +30,7 @@ namespace ImpressionDirect.Facturette {
             System.Collections.Generic.List<GestionBase.ClassWrite.TModReg> ListeRemise;
             GestionBase.ClassWrite.TModReg miModReg;
             string totmodreg;
-            string sossodigis;
+            string numeroVente;
 			// The port is checked before Open so that a missing or misconfigured port raises the
 			// translated error without the port ever being opened.
 			if (!base.IsPort()) {
@@ -240,14 +240,14 @@ namespace ImpressionDirect.Facturette {
                 this.Write(("                                                        " + string.Format(this._NumberFormatInfo, "{0:c}", tot)));
                 base.Command(CodePos.SautLigne);
                 base.Command(CodePos.SautLigne);
-                sossodigis = LoadResources.LoadPack.StringLangFormat(OptionVente.Culture, "{0}", new object[] {
+                numeroVente = LoadResources.LoadPack.StringLangFormat(OptionVente.Culture, "{0}", new object[] {
                                 DalvaFen.ProcedureFormatage.PCode(Parametre.CurrentUser.Params, new object[] {
                                 System.Convert.ToInt64(LigVte.N_Debit)})});
                 base.Command(CodePos.FontBGrasX2);
                 // This cuts the formatted sale number up to two characters after its first "-".
                 // When there is no "-", IndexOf returns -1 and the first 2 characters are removed.
-                sossodigis = sossodigis.Remove(0, (sossodigis.IndexOf("-") + 3));
-                this.Write(("                            " + sossodigis));
+                numeroVente = numeroVente.Remove(0, (numeroVente.IndexOf("-") + 3));
+                this.Write(("                            " + numeroVente));
                 base.Command(CodePos.EjectPaper);
             }
             finally {

@@ -283,26 +283,26 @@ namespace MReportDesigner.Manager
                         String iD = SqlDataResult.DataReader.GetString(0);
                         string loc_path = SqlDataResult.DataReader.GetString(3);
 
-                        string deflausterImage="";
+                        string imageEdition="";
                         bool editionBrowsable = false;
                         // Original is tested first, so a row flagged both Original and Public gets
                         // the original image and is not browsable.
                         if ((Options & EMEditionOptions.Original) > 0)
-                            deflausterImage = "EditionOriginale48";
+                            imageEdition = "EditionOriginale48";
                         else if ((Options & EMEditionOptions.Public) > 0)
                         {
-                            deflausterImage = "EditionPublique48";
+                            imageEdition = "EditionPublique48";
                             // A public report can be browsed only by its owner's profile.
                             editionBrowsable = nomProp == CurrentUserNoProfil;
                         }
                         else // Privé
                         {
-                            deflausterImage = "EditionPrivee48";
+                            imageEdition = "EditionPrivee48";
                             // Private rows pass the query filter only through a profile match, so
                             // they always belong to the current user.
                             editionBrowsable = true;
                         }
-                        Items.Add(new Edition(titre, deflausterImage, iD, loc_path, editionBrowsable, uidExport, Options));
+                        Items.Add(new Edition(titre, imageEdition, iD, loc_path, editionBrowsable, uidExport, Options));
                     }
                 };
                 ListReader.Execute();

@@ -181,7 +181,7 @@ namespace RepGestionBase.Replication
                 {
                     if (Field.TableHasMappage(Environment, SqlConnection, mappageTable))
                     {
-                        Dictionary<string, string> diconongile = new Dictionary<string, string>();
+                        Dictionary<string, string> numerosLocaux = new Dictionary<string, string>();
                         foreach (KeyValuePair<string, Filters.Extractor.Filter.FilterMode> kvpair2 in f.Datas)
                         {
                             string localnomagmvt = Field.GetLocalNo(Environment, SqlConnection, mappageTable, kvpair2.Key);
@@ -189,12 +189,12 @@ namespace RepGestionBase.Replication
                             {
                                 // A local id that already exists in Datas is not moved, because
                                 // adding it would hit a duplicate key.
-                                if (!f.Datas.ContainsKey(localnomagmvt) && !diconongile.ContainsValue(localnomagmvt)) diconongile.Add(kvpair2.Key, localnomagmvt);
+                                if (!f.Datas.ContainsKey(localnomagmvt) && !numerosLocaux.ContainsValue(localnomagmvt)) numerosLocaux.Add(kvpair2.Key, localnomagmvt);
                             }
                         }
                         // The renaming is done after the enumeration, because changing Datas while
                         // iterating over it would throw.
-                        foreach (KeyValuePair<string, string> kvpair2 in diconongile)
+                        foreach (KeyValuePair<string, string> kvpair2 in numerosLocaux)
                         {
                             f.Datas.Add(kvpair2.Value, f.Datas[kvpair2.Key]);
                             f.Datas.Remove(kvpair2.Key);

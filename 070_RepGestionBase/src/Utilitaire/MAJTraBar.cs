@@ -408,8 +408,8 @@ namespace RepGestionBase.Utilitaire
                                         InstCreateArticle("r", itemLigne.Key, itemDetail);
                                     }
 
-                                    Field qt_tessss = null;
-                                    Field qt_dessss = null;
+                                    Field champQuantiteTransferee = null;
+                                    Field champQuantiteDemandee = null;
                 
                                     // Inter-site transfers are recorded as both asked and
                                     // transferred. Imputations record only the asked quantity,
@@ -417,13 +417,13 @@ namespace RepGestionBase.Utilitaire
                                     switch (_EnteteCB.Type)
                                     {
                                         case OpTra.Intersite:
-                                            qt_tessss = new Field("qt_t", itemDetail.Qte_D);
-                                            qt_dessss = new Field("qt_d", itemDetail.Qte_D);
+                                            champQuantiteTransferee = new Field("qt_t", itemDetail.Qte_D);
+                                            champQuantiteDemandee = new Field("qt_d", itemDetail.Qte_D);
                                             break;
                                         case OpTra.Imputation:
                                         case OpTra.Imputationrestitution:
-                                            qt_tessss = new Field("qt_t", 0);
-                                            qt_dessss = new Field("qt_d", itemDetail.Qte_D);
+                                            champQuantiteTransferee = new Field("qt_t", 0);
+                                            champQuantiteDemandee = new Field("qt_d", itemDetail.Qte_D);
                                             break;
                                         default:
                                             break;
@@ -466,8 +466,8 @@ namespace RepGestionBase.Utilitaire
 
                                         _instdeltrans = new InstructionInsert("dettra",
                                                             new Field("no_articled", itemDetail.No_ArtE), new Field("no_articlec", itemDetail.No_ArtR),
-                                                            qt_tessss,
-                                                            qt_dessss,
+                                                            champQuantiteTransferee,
+                                                            champQuantiteDemandee,
                                                             new Field("pad", itemDetail.PAD), new Field("pvd", itemDetail.PVD), new Field("pac", pac), new Field("pvc", pvc),
                                                             new Field("taxed1", itemDetail.TaxeD1), new Field("taxed2", itemDetail.TaxeD2),
                                                             new Field("taxec1", itemDetail.TaxeC1), new Field("taxec2", itemDetail.TaxeC2));
@@ -507,8 +507,8 @@ namespace RepGestionBase.Utilitaire
 
                                         _instdeltrans = new InstructionInsert("dettra",
                                                             new Field("no_articled", itemDetail.No_ArtE), new Field("no_articlec", itemDetail.No_ArtR),
-                                                            qt_tessss,
-                                                            qt_dessss,
+                                                            champQuantiteTransferee,
+                                                            champQuantiteDemandee,
                                                             new Field("pad", itemDetail.PAD), new Field("pvd", itemDetail.PVD), new Field("pac", new_pac), new Field("pvc", new_pvc),
                                                             new Field("taxed1", itemDetail.TaxeD1), new Field("taxed2", itemDetail.TaxeD2),
                                                             new Field("taxec1", itemGuess.taxe1), new Field("taxec2", itemGuess.taxe2));
