@@ -264,7 +264,7 @@ namespace BaseSetup
       {
         // Any drawing error is swallowed, so a failed render leaves a partial page without
         // reporting.
-        string toto = exc.Message;
+        string message = exc.Message;
       }
     }
 

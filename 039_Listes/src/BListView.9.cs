@@ -862,18 +862,18 @@ namespace Listes
                     if (!Parametre.Params.DesignMode)
                         if (Parent != null)
                         {
-                            int toto = 0;
-                            //Le toto permet d'avoir une largeur minimum si pas de scrollbar.
+                            int largeurColonne = 0;
+                            //largeurColonne permet d'avoir une largeur minimum si pas de scrollbar.
                             if (IsVScrollVisible())
-                                toto = (Width - 5) - HauteurScrollBarV;
+                                largeurColonne = (Width - 5) - HauteurScrollBarV;
                             else
-                                toto = (Width - 5);
+                                largeurColonne = (Width - 5);
                             if (MultiSelect)
-                                toto -= benColumnCheck0.Width;
-                            Columns[0].Width = toto;
-                            Columns[0].SauvWidth = toto;
+                                largeurColonne -= benColumnCheck0.Width;
+                            Columns[0].Width = largeurColonne;
+                            Columns[0].SauvWidth = largeurColonne;
                             if (sauvPosCol != null)
-                                sauvPosCol[0].Width = toto;
+                                sauvPosCol[0].Width = largeurColonne;
                         }
             }
         }

@@ -29,7 +29,7 @@ namespace Ventes {
 	public partial class OVentes {
 
 		public bool FinDeDebit() {
-			TModReg toto, titi;
+			TModReg remiseBon, remiseManuelle;
 			TPoint point;
 			int solde;
 			TLigVte.TInfoCadeaux infoCadeaux;
@@ -47,20 +47,20 @@ namespace Ventes {
 					if (_MessageFc()) return true;
 				}
 
-				toto = _DebitEncours.ModRegs.RechercherRemise(ComportementReglement.EspecesBon | ComportementReglement.BonAchatConsommation);
-				if (toto != null) {
+				remiseBon = _DebitEncours.ModRegs.RechercherRemise(ComportementReglement.EspecesBon | ComportementReglement.BonAchatConsommation);
+				if (remiseBon != null) {
 					// A cash or consumption voucher worth more than the sale total, compared by
 					// absolute value, blocks the sale. For example, a 60 voucher against a 50 sale
 					// is refused.
-					if (Math.Abs(toto.Rg) > Math.Abs(TotalDetVte)) {
+					if (Math.Abs(remiseBon.Rg) > Math.Abs(TotalDetVte)) {
 						new VCtrlHotSpot(_FenetreVente.ControlRecherche, 150994978);
 						_FenetreVente.ControlRecherche.Focus();
 						return true;
 					}
 				}
-				titi = _DebitEncours.ModRegs.RechercherRemise(ComportementReglement.Remise);
-				if (titi != null) {
-					if (titi.Quarantaine == 0 && titi.Rg != 0) {
+				remiseManuelle = _DebitEncours.ModRegs.RechercherRemise(ComportementReglement.Remise);
+				if (remiseManuelle != null) {
+					if (remiseManuelle.Quarantaine == 0 && remiseManuelle.Rg != 0) {
 						// A manual discount is only accepted from a user holding every cashier
 						// right, or when the sale carries a note. Otherwise the focus goes to the
 						// note field.

@@ -289,11 +289,11 @@ namespace ManagedReports.QueryComputer
                         Join.MaximizeTrip(null);
 
                         // On parcours la fiche des tables dont la brique à besoin (et uniquement cela)
-                        InfoTable[] Foo = CreateTablesList(Join, Join.BaseTable);
-                        List<string> EqFooList = new List<string>();
-                        foreach (InfoTable eqFoo in Foo)
-                            EqFooList.Add(eqFoo.Table);
-                        debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Tables jointurables pour cette requête (dans l'ordre préférentiel) : {0}", StringSQL.GenerationIN(EqFooList))));
+                        InfoTable[] TablesJointurables = CreateTablesList(Join, Join.BaseTable);
+                        List<string> NomsTablesJointurables = new List<string>();
+                        foreach (InfoTable tableJointurable in TablesJointurables)
+                            NomsTablesJointurables.Add(tableJointurable.Table);
+                        debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Tables jointurables pour cette requête (dans l'ordre préférentiel) : {0}", StringSQL.GenerationIN(NomsTablesJointurables))));
 
                         debugLog = debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Recherche dans la liste explicite...")));
                         try
@@ -303,14 +303,14 @@ namespace ManagedReports.QueryComputer
                             while (true)
                             {
                                 // On parcours notre liste des informations compatiblev avec le schéma courant
-                                foreach (InfoTable FooBar in Foo)
+                                foreach (InfoTable tableJointurable in TablesJointurables)
                                 {
                                     // On parcours les tables de la brique
-                                    table = _FieldsCompatibility.ResolveCompatibility(_Report.DbLinker.BaseSchema, Field.SQLField, FooBar.Table, out OkLastTime, out compat, RealResolving);
+                                    table = _FieldsCompatibility.ResolveCompatibility(_Report.DbLinker.BaseSchema, Field.SQLField, tableJointurable.Table, out OkLastTime, out compat, RealResolving);
                                     if (OkLastTime == true)
                                     {
                                         debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Information équivalente dans «{0}» !", table)));
-                                        if (Join.SimpleAddStep(debugLog, FooBar.Table))
+                                        if (Join.SimpleAddStep(debugLog, tableJointurable.Table))
                                         {
                                             // Si la table porteuse de l'information est déjà dans la requête on ajoute seulement la colonne
                                             string champ = table;
@@ -327,7 +327,7 @@ namespace ManagedReports.QueryComputer
                                                 {
                                                 }
 
-                                            champ = EMSQLField.ReplaceTable(champ, FooBar.Table, Join.GetAlias(FooBar.Table));
+                                            champ = EMSQLField.ReplaceTable(champ, tableJointurable.Table, Join.GetAlias(tableJointurable.Table));
                                             debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Information disponible dans «{0}» !", champ)));
 
                                             if (Field.SQLSubSelect != "")
@@ -380,8 +380,8 @@ namespace ManagedReports.QueryComputer
                     debugLog.AddInner(new QueryPlanDebugger(LoadPack.StringFormat("Aucun moyen d'obtenir l'information avec cette requête !")));
                     // Placeholder value that keeps the column count in line with the other queries
                     // while marking the value as missing.
-                    string foo = "'¤'";
-                    Query.AddSelectField(foo);
+                    string valeurManquante = "'¤'";
+                    Query.AddSelectField(valeurManquante);
 
                     nb++;
                 }

@@ -279,19 +279,19 @@ namespace EditionsSpec.Bons
 
         protected virtual String GetInfosTag()
         {
-            String Tmp = System.Convert.ToString(CurrentEntInfos["lib"]);
-            if (Tmp != "")
-                Tmp = '\n' + Tmp;
+            String Libelle = System.Convert.ToString(CurrentEntInfos["lib"]);
+            if (Libelle != "")
+                Libelle = '\n' + Libelle;
 
-            DateTime Tmp2 = (DateTime)(CurrentEntInfos["dateliv"]);
+            DateTime DateLivraison = (DateTime)(CurrentEntInfos["dateliv"]);
             // "lastmodif" is held as a string and parsed with the current thread culture, not
             // RenderCulture.
-            DateTime Tmp3 = DateTime.Parse((String)(CurrentEntInfos["lastmodif"]));
+            DateTime DerniereModification = DateTime.Parse((String)(CurrentEntInfos["lastmodif"]));
             return GetSpecialInfos()
                 + LoadPack.StringLangFormat(ReportDataSet.RenderCulture,
                 "Collection {0}, Livraison en date du {1}, Frais : {2:n" + Report.UserParams.Comportement.TailleDecimal + "},\ndernière modification sur cette livraison le {3} à {4}",
-                CurrentEntInfos["collection"], Tmp2.ToString("d", ReportDataSet.RenderCulture), CurrentEntInfos["frais"], Tmp3.ToString("d", ReportDataSet.RenderCulture), Tmp3.ToString("T", ReportDataSet.RenderCulture)
-                ) + Tmp;
+                CurrentEntInfos["collection"], DateLivraison.ToString("d", ReportDataSet.RenderCulture), CurrentEntInfos["frais"], DerniereModification.ToString("d", ReportDataSet.RenderCulture), DerniereModification.ToString("T", ReportDataSet.RenderCulture)
+                ) + Libelle;
         }
 
         /// <summary>

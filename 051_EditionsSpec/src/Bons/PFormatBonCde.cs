@@ -63,17 +63,17 @@ namespace EditionsSpec.Bons
 
         protected override string GetInfosTag()
         {
-            String Tmp = System.Convert.ToString(CurrentEntInfos["lib"]);
-            if (Tmp != "")
-                Tmp = '\n' + Tmp;
+            String Libelle = System.Convert.ToString(CurrentEntInfos["lib"]);
+            if (Libelle != "")
+                Libelle = '\n' + Libelle;
 
-            DateTime Tmp2 = (DateTime)(CurrentEntInfos["datecde"]);
-            DateTime Tmp3 = DateTime.Parse((String)(CurrentEntInfos["lastmodif"]));
+            DateTime DateCommande = (DateTime)(CurrentEntInfos["datecde"]);
+            DateTime DerniereModification = DateTime.Parse((String)(CurrentEntInfos["lastmodif"]));
             return GetSpecialInfos()
                 + LoadPack.StringLangFormat(ReportDataSet.RenderCulture,
                 "Collection {0}, Commande du {1}, \ndernière modification sur cette commande le {2} à {3}",
-                CurrentEntInfos["collection"], Tmp2.ToString("d", ReportDataSet.RenderCulture), Tmp3.ToString("d", ReportDataSet.RenderCulture), Tmp3.ToString("T", ReportDataSet.RenderCulture)
-                ) + Tmp;
+                CurrentEntInfos["collection"], DateCommande.ToString("d", ReportDataSet.RenderCulture), DerniereModification.ToString("d", ReportDataSet.RenderCulture), DerniereModification.ToString("T", ReportDataSet.RenderCulture)
+                ) + Libelle;
         }
 
         protected override string GetTitle()

@@ -34,17 +34,17 @@ namespace EditionsSpec.Bons
 
         protected override string GetInfosTag()
         {
-            String Tmp = System.Convert.ToString(CurrentEntInfos["lib"]);
-            if (Tmp != "")
-                Tmp = '\n' + Tmp;
+            String Libelle = System.Convert.ToString(CurrentEntInfos["lib"]);
+            if (Libelle != "")
+                Libelle = '\n' + Libelle;
 
-            DateTime Tmp2 = (DateTime)(CurrentEntInfos["datetra"]);
-            DateTime Tmp3 = DateTime.Parse((String)(CurrentEntInfos["lastmodif"]));
+            DateTime DateTransfert = (DateTime)(CurrentEntInfos["datetra"]);
+            DateTime DerniereModification = DateTime.Parse((String)(CurrentEntInfos["lastmodif"]));
             return GetSpecialInfos()
                 + LoadPack.StringLangFormat(ReportDataSet.RenderCulture,
                 "Collection {0}, Transfert du {1}, \ndernière modification sur ce transfert le {2} à {3}",
-                CurrentEntInfos["collection"], Tmp2.ToString("d", ReportDataSet.RenderCulture), Tmp3.ToString("d", ReportDataSet.RenderCulture), Tmp3.ToString("T", ReportDataSet.RenderCulture)
-                ) + Tmp;
+                CurrentEntInfos["collection"], DateTransfert.ToString("d", ReportDataSet.RenderCulture), DerniereModification.ToString("d", ReportDataSet.RenderCulture), DerniereModification.ToString("T", ReportDataSet.RenderCulture)
+                ) + Libelle;
         }
 
         protected override double MagasinsHook(bool Evaluate, double Position)

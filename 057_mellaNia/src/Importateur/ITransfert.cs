@@ -116,7 +116,7 @@ namespace mellaNia.Importateur
             ligneTra = new LigneTra();
 
             string key = "";
-            string titi = null;
+            string cleIgnoree = null;
 
             string gencod = Gencod(Ligne);
 
@@ -266,7 +266,7 @@ namespace mellaNia.Importateur
                     ligneTra.No_Collection = _CalculNo( Source, ALaBonneTaille(Collection.Champ,DefColl), _ErrCollection, _RCollection, 
                         ref _OpenCollection, ref ligneTra.Collection, 
                         "ref_collection", "code_collection", LoadPack.Translate("Le code collection ({0}) n'est pas défini"),
-                        ref titi);
+                        ref cleIgnoree);
                 }
                 else ligneTra.No_Collection = _No_Collection;
 

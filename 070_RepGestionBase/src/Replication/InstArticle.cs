@@ -241,7 +241,7 @@ namespace RepGestionBase.Replication
 
                         foreach (TemplateObjet.ParamsControl.TypeParametre.ScriptGencod element in Operation._Environment.UserParams.Comportement.GenerationScriptGencodParams.ScriptGencods)
                         {
-                            bool test2 = false;
+                            bool codeExiste = false;
                             string mask = "";
                             // A script entry with an empty mask is skipped entirely.
                             if (element.MaskGencod == "")
@@ -254,7 +254,7 @@ namespace RepGestionBase.Replication
                                 // seen, and its result is then read from the cache.
                                 if (element.FiltreALaTaille == true || _Operation._EspaceOperation._DicCountTailleScriptGencodTaille.ContainsKey(element.Filtre) == false)
                                 {
-                                    bool test3 = false;
+                                    bool filtreVerifie = false;
 
                                     // The filter text is a format string: {0} receives the model
                                     // and {1} the size, with quotes already doubled. It must
@@ -263,7 +263,7 @@ namespace RepGestionBase.Replication
                                     SQLDirectReader sqldr2 = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.Scalar, string.Format(element.Filtre, SqlText(no_critmod), SqlText(no_libtaille)));
                                     sqldr2.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
                                     {
-                                        test3 = (bool)SqlDataResult.ScalarResult;
+                                        filtreVerifie = (bool)SqlDataResult.ScalarResult;
                                     };
                                     sqldr2.Execute(_Operation._OperationProgressTraitment);
 
@@ -272,11 +272,11 @@ namespace RepGestionBase.Replication
                                     // With per-size filters, later sizes evaluate the filter again
                                     // but never overwrite that first cached value.
                                     if (_Operation._EspaceOperation._DicCountTailleScriptGencodTaille.ContainsKey(element.Filtre) == false)
-                                        _Operation._EspaceOperation._DicCountTailleScriptGencodTaille.Add(element.Filtre, test3);
+                                        _Operation._EspaceOperation._DicCountTailleScriptGencodTaille.Add(element.Filtre, filtreVerifie);
 
                                     // When the filter fails for this size, the mask is skipped
                                     // before the cached value is checked.
-                                    if (test3 == false)
+                                    if (filtreVerifie == false)
                                         continue;
                                 }
 
@@ -289,7 +289,7 @@ namespace RepGestionBase.Replication
                                         continue;
                                 }
                             }
-                            test2 = false;
+                            codeExiste = false;
 
                             // Turns the mask into a LIKE pattern. <key> becomes one wildcard
                             // character and <id> becomes four. For example, "20<id>______<key>"
@@ -305,13 +305,13 @@ namespace RepGestionBase.Replication
                             SQLDirectReader sqldr = new SQLDirectReader(_Operation._SqlConnection, TypeQuery.Scalar, querysearch);
                             sqldr.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
                             {
-                                test2 = (bool)SqlDataResult.ScalarResult;
+                                codeExiste = (bool)SqlDataResult.ScalarResult;
                             };
                             sqldr.Execute(_Operation._OperationProgressTraitment);
 
                             // A matching barcode already exists for this size, so none is
                             // generated.
-                            if (test2 == true)
+                            if (codeExiste == true)
                                 continue;
 
                             Fields flse = new Fields();
