@@ -42,18 +42,18 @@ namespace Listes
             // when the parent list sets CancelContextMenu during its right-click processing. Every
             // other message passes through unchanged.
             bool toBreak = false;
-            BListView.RightClickEventArgs gggg;
+            BListView.RightClickEventArgs rightClickArgs;
             switch (m.Msg)
             {
                 case WM_RBUTTONUP:
                     //Find out if we are over the item - and do stuff
-                    gggg = new BListView.RightClickEventArgs();
+                    rightClickArgs = new BListView.RightClickEventArgs();
                     // LParam packs the click point as two 16-bit halves. The low word is X and the
                     // high word is Y. Y is cast through ushort so the shift result is read as
                     // unsigned, and a value of 0x00640032 gives the point (50, 100).
-                    gggg.MouseCoords = new Point((int) (m.LParam.ToInt32() & 0xffff), (int) (ushort) (m.LParam.ToInt32() >> 16));
-                    _ParentList._DoRightClickEventProcess(gggg);
-                    if (gggg.CancelContextMenu)
+                    rightClickArgs.MouseCoords = new Point((int) (m.LParam.ToInt32() & 0xffff), (int) (ushort) (m.LParam.ToInt32() >> 16));
+                    _ParentList._DoRightClickEventProcess(rightClickArgs);
+                    if (rightClickArgs.CancelContextMenu)
                         toBreak = true;
                     break;
             }

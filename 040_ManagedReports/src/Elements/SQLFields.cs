@@ -161,15 +161,15 @@ namespace ManagedReports.Elements
 
         private void _RecomputeCaches()
         {
-            List<string> AA = new List<string>();
+            List<string> tablesNecessaires = new List<string>();
 
             // Forced tables come first, lowercased and deduplicated; "tfil, ,TCHR" gives
             // ["tfil","tchr"].
             if (_SQLForceTable != "") foreach (string clef in _SQLForceTable.ToLower().Split(','))
             {
-                string xx = clef.Trim();
-                if (xx == "") continue;
-                if (!AA.Contains(xx)) AA.Add(xx);
+                string tableForcee = clef.Trim();
+                if (tableForcee == "") continue;
+                if (!tablesNecessaires.Contains(tableForcee)) tablesNecessaires.Add(tableForcee);
             }
 
             // Any "word.column" or "word.*" is taken as table.column, so
@@ -177,17 +177,17 @@ namespace ManagedReports.Elements
             System.Text.RegularExpressions.MatchCollection mc = new System.Text.RegularExpressions.Regex(@"([a-z_0-9]+\.(?:\*|[a-z_0-9]+))",
                 System.Text.RegularExpressions.RegexOptions.Compiled).Matches(_SQLField.ToLower());
 
-            foreach (System.Text.RegularExpressions.Match xx in mc)
+            foreach (System.Text.RegularExpressions.Match correspondance in mc)
             {
-                string match = xx.Value;
-                string zz = match.Substring(0, match.IndexOf('.')).ToLower();
+                string match = correspondance.Value;
+                string table = match.Substring(0, match.IndexOf('.')).ToLower();
                 // Names starting with three underscores are skipped and never count as needed
                 // tables.
-                if (zz.StartsWith("___")) continue; //ignore "___..."
-                if (!AA.Contains(zz)) AA.Add(zz);
+                if (table.StartsWith("___")) continue; //ignore "___..."
+                if (!tablesNecessaires.Contains(table)) tablesNecessaires.Add(table);
             }
 
-            _CacheSQLTables = AA.ToArray();
+            _CacheSQLTables = tablesNecessaires.ToArray();
         }
 
         /// <summary>Renvoit la liste des tables nécessitées pour ce champ</summary>
@@ -234,7 +234,7 @@ namespace ManagedReports.Elements
 
         public static EquivalentCache PrepareEquivalentSQLFieldFor(string query)
         {
-            EquivalentCache AA = new EquivalentCache();
+            EquivalentCache cache = new EquivalentCache();
 
             Filters.Extractor.TableFromQuery[] Tables;
             // The extractor expects text starting with "from", so a bare table list like "tfil t
@@ -246,10 +246,10 @@ namespace ManagedReports.Elements
             {
                 // Only the first occurrence of a table is kept; a table joined twice maps to its
                 // first alias.
-                if (!AA._Tables.Contains(X.Table)) AA._Tables.Add(X.Table, X);
+                if (!cache._Tables.Contains(X.Table)) cache._Tables.Add(X.Table, X);
             }
 
-            return AA;
+            return cache;
         }
         
         public static EquivalentCache PrepareEquivalentSQLFieldForTables(IEnumerable<string> tables)
@@ -363,23 +363,23 @@ namespace ManagedReports.Elements
             {
                 if (_WhereField == null)
                 {
-                    string XX = SQLQuery.ToLower();
+                    string requete = SQLQuery.ToLower();
                     // Only the first "select " is used; text before it is skipped.
-                    int After = XX.IndexOf("select ");
+                    int After = requete.IndexOf("select ");
                     if (After >= 0)
                     {
                         int innerLevel = 0;
                         After += 7;
-                        int lenField = XX.Length - After;
+                        int lenField = requete.Length - After;
                         // Commas inside parentheses are skipped so a function call counts as one
                         // field.
-                        for (int index = After; index < XX.Length; index++)
+                        for (int index = After; index < requete.Length; index++)
                         {
-                            if (XX[index] == '(') innerLevel++;
-                            else if (XX[index] == ')') innerLevel--;
-                            else if (innerLevel == 0 && (XX[index] == ',' || (char.IsWhiteSpace(XX[index])
-                                && string.Compare(XX, index + 1, "from", 0, 4, StringComparison.Ordinal) == 0
-                                && (index + 5 >= XX.Length || (!char.IsLetterOrDigit(XX[index + 5]) && XX[index + 5] != '_')))))
+                            if (requete[index] == '(') innerLevel++;
+                            else if (requete[index] == ')') innerLevel--;
+                            else if (innerLevel == 0 && (requete[index] == ',' || (char.IsWhiteSpace(requete[index])
+                                && string.Compare(requete, index + 1, "from", 0, 4, StringComparison.Ordinal) == 0
+                                && (index + 5 >= requete.Length || (!char.IsLetterOrDigit(requete[index + 5]) && requete[index + 5] != '_')))))
                             {
                                 lenField = index - After;
                                 break;

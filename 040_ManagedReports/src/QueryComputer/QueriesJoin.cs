@@ -41,8 +41,8 @@ namespace ManagedReports.QueryComputer
         public string GetAlias(string Table)
         {
             // The lookup ignores case, to match the lower-case keys stored by AliasTable.
-            string TT = Table.ToLower();
-            if (!_Alias.ContainsKey(TT))
+            string TableMinuscule = Table.ToLower();
+            if (!_Alias.ContainsKey(TableMinuscule))
                 throw new KeyNotFoundException(LoadPack.StringFormat("Impossible de trouver l'alias de la table «{0}» pour la requête !", Table));
 
             return _Alias[Table.ToLower()];

@@ -993,8 +993,8 @@ namespace mellaNia.Importateur
             {
                 string retour = "0";
                 Regex R = new Regex(Format);
-                MatchCollection iii = R.Matches(Chaine.ToLower());
-                foreach (Match m in iii)
+                MatchCollection correspondances = R.Matches(Chaine.ToLower());
+                foreach (Match m in correspondances)
                 {
                     GroupCollection gc = m.Groups;
                     string cpt = gc["cpt"].Value.Trim();
