@@ -71,7 +71,7 @@ namespace TechUtils.Utilitaires
         public override void Run(TemplateObjet.ProgressTraitment Traitment)
         {
             Log(ToString() + "...", LogType.Titre);
-            string Tmp, Tmp1;
+            string Tmp, CheminTrouve;
 
             // Recherche dans les chemins standards
             foreach (string CurrDisk in System.IO.Directory.GetLogicalDrives())
@@ -79,10 +79,10 @@ namespace TechUtils.Utilitaires
                 {
                     // The usual install folder is tried on every drive before falling back to a
                     // full scan of each drive.
-                    Tmp1 = LookForFile(CurrDisk + "Program Files" + System.IO.Path.DirectorySeparatorChar + "PostgreSQL", "pg_hba.conf");
-                    if (Tmp1 != "")
+                    CheminTrouve = LookForFile(CurrDisk + "Program Files" + System.IO.Path.DirectorySeparatorChar + "PostgreSQL", "pg_hba.conf");
+                    if (CheminTrouve != "")
                     {
-                        PgHbaFound = Tmp1;
+                        PgHbaFound = CheminTrouve;
                         break;
                     }
                 }
@@ -93,10 +93,10 @@ namespace TechUtils.Utilitaires
                 foreach (string CurrDisk in System.IO.Directory.GetLogicalDrives())
                     try
                     {
-                        Tmp1 = LookForFile(CurrDisk, "pg_hba.conf");
-                        if (Tmp1 != "")
+                        CheminTrouve = LookForFile(CurrDisk, "pg_hba.conf");
+                        if (CheminTrouve != "")
                         {
-                            PgHbaFound = Tmp1;
+                            PgHbaFound = CheminTrouve;
                             break;
                         }
                     }
