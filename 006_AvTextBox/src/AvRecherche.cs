@@ -1692,7 +1692,7 @@ namespace AvTextBox
 		private void RWindow_ApresParentReactive(object sender, EventArgs evArgs)
 		{
 			SelectForm RWindow=(SelectForm)sender;
-			Listes.BrowseEventDataArgs aa = null;
+			Listes.BrowseEventDataArgs argsSelection = null;
 			if  (RWindow.ret!="")
 			{
 				if (SqlChampDeReference.Length!=0)
@@ -1706,7 +1706,7 @@ namespace AvTextBox
 					//retenir les données en retours
 					_SauveRecent(_Donnees);
 					//passer le Donnees au receveur
-					aa= new Listes.BrowseEventDataArgs(false,RWindow.ret);
+					argsSelection= new Listes.BrowseEventDataArgs(false,RWindow.ret);
 				}
 				else
 					vSaisieText.Text=RWindow.ret;
@@ -1714,7 +1714,7 @@ namespace AvTextBox
 				vSaisieText.Focus();
 				vSaisieText.SelectAll();
 				if (ApresSelectionParBouton!=null)
-					ApresSelectionParBouton(this,aa);
+					ApresSelectionParBouton(this,argsSelection);
 			}//end if
 		}
 

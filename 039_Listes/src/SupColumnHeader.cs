@@ -955,8 +955,8 @@ using MelnoBex;
 			// _SupColumns and index is this header's own.
 			if (e.Data.GetDataPresent(typeof(DataDragDrop)))
 			{
-				DataDragDrop ddd = (DataDragDrop)e.Data.GetData(typeof(DataDragDrop));
-				int pos = ddd.Index;
+				DataDragDrop donneesGlissees = (DataDragDrop)e.Data.GetData(typeof(DataDragDrop));
+				int pos = donneesGlissees.Index;
 
 				//calcul de la nouvelle position
 				if (!_BoisMort)

@@ -474,13 +474,13 @@ namespace upgrade_db
             System.Threading.Thread t = new Thread(
                 delegate()
                 {
-                    Form ff = new Form();
-					ff.TopMost = true;
-                    ff.Visible = false;
+                    Form proprietaire = new Form();
+					proprietaire.TopMost = true;
+                    proprietaire.Visible = false;
                     FolderBrowserDialog fbd = new FolderBrowserDialog();
                     fbd.Description = "Selectionnez le repertoire d'installation de la version courante de PostgreSQL.";
                     fbd.ShowNewFolderButton = false;
-                    if (fbd.ShowDialog(ff) == DialogResult.OK)
+                    if (fbd.ShowDialog(proprietaire) == DialogResult.OK)
                         path = fbd.SelectedPath;
                 });
             t.SetApartmentState(System.Threading.ApartmentState.STA);

@@ -146,9 +146,9 @@ namespace GestionVte.Solde
                             // is found in the one assembly of the parts.
                             var F = Activator.CreateInstance(Type.GetType(browse.TypeFormSaisie) ?? typeof(ListeSolde).Assembly.GetType(browse.TypeFormSaisie.Split(',')[0].Trim()))
                                 as Listes.IBrowseRecordFormTemplate;
-                            var FF = F.CreateRecordWindow(FindForm());
-                            FF.Owner = FindForm();
-                            FF.ApresParentReactive += delegate(object send, EventArgs f)
+                            var Fenetre = F.CreateRecordWindow(FindForm());
+                            Fenetre.Owner = FindForm();
+                            Fenetre.ApresParentReactive += delegate(object send, EventArgs f)
                             {
                                 Close();
                             };

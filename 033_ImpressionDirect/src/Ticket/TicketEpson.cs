@@ -841,20 +841,20 @@ namespace ImpressionDirect.Ticket
                 // height, so the header ends just before the cut.
                 if (nb < ParamIDirect.OptionIDirect.InformationEpson.SautFin * ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal)
                 {
-                    int xx = 0;
+                    int hauteurSautee = 0;
                     for (int i = 0; i < ParamIDirect.OptionIDirect.InformationEpson.SautFin; i++)
                     {
-                        if (nb + xx + ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal >
+                        if (nb + hauteurSautee + ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal >
                             ParamIDirect.OptionIDirect.InformationEpson.SautFin * ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal)
                             break;
                         else
                         {
-                            xx += ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal;
+                            hauteurSautee += ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal;
                             CodePos.WriteLn("");
                         }
                     }
 
-                    nb = xx;
+                    nb = hauteurSautee;
                 }
                 else
                     nb = 0;

@@ -205,16 +205,16 @@ namespace Listes.DragDroppers
             // The data is checked again at drop time because DragEnter is not wired on _listFrom.
             if (e.Effect != DragDropEffects.None)
             {
-                BListViewItem[] xx = ConfirmDrop(e);
+                BListViewItem[] elementsDeposes = ConfirmDrop(e);
                 // The thumbnail and the marker are cleared before the event is raised, so handlers
                 // see a clean list.
                 _Thumbnail = null;
                 this._listFrom.DropBeforeItem = null;
                 (sender as BListView).DropBeforeItem = null;
-                if ((ListDragDropDone != null) && (xx != null))
+                if ((ListDragDropDone != null) && (elementsDeposes != null))
                 {
                     ListDragDropDoneEventArgs args = new ListDragDropDoneEventArgs();
-                    args.DroppedItems = xx;
+                    args.DroppedItems = elementsDeposes;
                     // The drop target is read from the list the drop happened on.
                     args.DroppedOnItem = (sender as BListView).PreSelectedItem;
                     ListDragDropDone(this, args);
