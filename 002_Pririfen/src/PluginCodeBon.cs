@@ -29,7 +29,7 @@ namespace Pririfen
         {
             PluginComportementEnvironment env = (PluginComportementEnvironment)Param;
 
-            this._QueVeuxTu = (LectureCodeBarres.QueVeuxTu)((object [])env.Context)[0];
+            this._QueVeuxTu = (LectureCodeBarres.QueVeuxTu)env.Context[0];
             string code=this._QueVeuxTu.ChampRecherche;
             LectureCodeBarres.QueVeuxTu.TAction actionvote = this._QueVeuxTu.Action;
 
@@ -83,7 +83,7 @@ namespace Pririfen
                     {
                         // On a successful write, the replicator returns the new internal numbers
                         // as XML in StrErr, and the one for "bon" is taken from it.
-                        RepGestionBase.Replication.NoReturns nosgestion = (RepGestionBase.Replication.NoReturns)TemplateObjet.SerializableXml<RepGestionBase.Replication.NoReturns>.LoadFromXML(ms.StrErr);
+                        RepGestionBase.Replication.NoReturns nosgestion = TemplateObjet.SerializableXml<RepGestionBase.Replication.NoReturns>.LoadFromXML(ms.StrErr);
                         no_bon = nosgestion.ReturnNo_Interne("bon");
                     }
                 };

@@ -30,7 +30,7 @@ namespace Pririfen
         {
             PluginComportementEnvironment env = (PluginComportementEnvironment)Param;
 
-            this._QueVeuxTu = (LectureCodeBarres.QueVeuxTu)((object[])env.Context)[0];
+            this._QueVeuxTu = (LectureCodeBarres.QueVeuxTu)env.Context[0];
             string code = this._QueVeuxTu.ChampRecherche;
             LectureCodeBarres.QueVeuxTu.TAction actionvote = this._QueVeuxTu.Action;
 
@@ -59,7 +59,7 @@ namespace Pririfen
                         if (this._QueVeuxTu.TraitmentCompleteEventHandler != null)
                         {
                             bool exceptionhandled = false;
-                            this._QueVeuxTu.TraitmentCompleteEventHandler(_QueVeuxTu.Traitment, (Exception)null, ref exceptionhandled);
+                            this._QueVeuxTu.TraitmentCompleteEventHandler(_QueVeuxTu.Traitment, null, ref exceptionhandled);
                         }
                     }
                 };

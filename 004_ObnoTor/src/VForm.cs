@@ -770,7 +770,7 @@ namespace ObnoTor
                         this.PerformLayout();
                         // A maximized window borrows the main window's menu. The main window must
                         // be a VForm for this cast.
-                        try { Menu = (System.Windows.Forms.MainMenu)((VForm)WindowsManager.Manager.MainWindow).MainMenu; }
+                        try { Menu = ((VForm)WindowsManager.Manager.MainWindow).MainMenu; }
                         finally { this.ResumeLayout(); }
                     }
                     else if (WindowState != FormWindowState.Maximized)

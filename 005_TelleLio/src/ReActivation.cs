@@ -91,8 +91,8 @@ namespace TelleLio
 
 		private void traitment_TraitmentProc(Traitment Source, TemplateObjet.ProgressStats Stats)
 		{
-			object[] Instr =(object[]) Source.ContextDatas;
-			RepClient.RepMessage Retour = LienSGBDM.SGBDM.SendToReplicateur((TemplateObjet.ProgressTraitment)Source,(RepGestionBase.Replication.Instruction)Instr[0]);
+			object[] Instr = Source.ContextDatas;
+			RepClient.RepMessage Retour = LienSGBDM.SGBDM.SendToReplicateur(Source,(RepGestionBase.Replication.Instruction)Instr[0]);
 			// Any answer other than Exec is raised as an exception, so the completion handler gets
 			// an Error and leaves the row unchanged.
 			if (Retour.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)

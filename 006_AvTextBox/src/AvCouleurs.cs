@@ -31,7 +31,7 @@ namespace AvTextBox
             vDefault = new MelnoBex.VButton();
             vPanel = new MelnoBex.VTextBox();
             SuspendLayout();
-            vSelect.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            vSelect.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             vSelect.TabStop = false;
             vSelect.Text = "?";
             vSelect.Click += new System.EventHandler(vSelect_Click);

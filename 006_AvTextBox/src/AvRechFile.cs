@@ -688,7 +688,7 @@ namespace AvTextBox
 					{
 						// Runs inside the background treatment started by BeginExecute, not on the
 						// UI thread.
-						SQLDirectReader SqlDatas = new SQLDirectReader((RepGestionSQL.ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, query);
+						SQLDirectReader SqlDatas = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, query);
 						SqlDatas.DatasTraitment += delegate(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 						{
 							while (SqlDataResult.DataReader.Read())
@@ -709,13 +709,13 @@ namespace AvTextBox
 					Trait.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)
 					{
 						// A failed query or no data leaves the box unchanged and editable.
-						if (Error == null && ((ProgressTraitment)Source).ContextReturnData != null)
+						if (Error == null && Source.ContextReturnData != null)
 						{
-							if ((int)((object[])Source.ContextReturnDatas)[0] == 1)
+							if ((int)Source.ContextReturnDatas[0] == 1)
 							{
 								// An existing choice is kept; only an empty one receives the
 								// single row's key, but the entry is locked either way.
-								if (__Choixref == "") Choix = (string)((object[])Source.ContextReturnDatas)[1];
+								if (__Choixref == "") Choix = (string)Source.ContextReturnDatas[1];
 								vSaisieText.Enabled = false;
 							}
 						}

@@ -867,7 +867,7 @@ namespace AvTextBox
 			{
 				try
 				{
-					_myItems=(List<AvRechercheItem>)((object[])Source.ContextReturnDatas)[1];
+					_myItems=(List<AvRechercheItem>)Source.ContextReturnDatas[1];
 					_Executing=false;//on a terminée le chargement
 					string _SaisieRef="";
 					if (_myItems.Count>0)
@@ -876,7 +876,7 @@ namespace AvTextBox
 					try
 					{
 						vSaisieText.Items.Clear();
-						List<string> tmpArray=(List<string>)((object[])Source.ContextReturnDatas)[0];
+						List<string> tmpArray=(List<string>)Source.ContextReturnDatas[0];
 						
 						foreach (string s in tmpArray)
 						{
@@ -2025,7 +2025,7 @@ namespace AvTextBox
 		{
 			if (vSaisieText.SelectedIndex>=0 && vSaisieText.SelectedIndex<vSaisieText.Items.Count)
 			{
-				vSaisieText.Text=(string)vSaisieText.Items[(int)vSaisieText.SelectedIndex];
+				vSaisieText.Text=(string)vSaisieText.Items[vSaisieText.SelectedIndex];
 				if (ContainsFocus)
 				{
 					vSaisieText.SelectAll();

@@ -64,7 +64,7 @@ namespace BaseSetup
         /// <summary>Un choix vide est l'absence de lien (null)</summary>
         protected static object Lien(AvRechFile Choix)
         {
-            return Choix.ChoixNo == 0 ? null : (object)Choix.ChoixNo;
+            return Choix.ChoixNo == 0 ? null : Choix.ChoixNo;
         }
 
         protected static long No(object Lien)

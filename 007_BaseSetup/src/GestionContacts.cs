@@ -75,7 +75,7 @@ namespace BaseSetup
         public override void OnPluginInserted(Form Form)
         {
             base.OnPluginInserted(Form);
-            object Fiche = Form is IBrowseRecordFormTemplateContainer ? (object)((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
+            object Fiche = Form is IBrowseRecordFormTemplateContainer ? ((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
             _Parent = Fiche as IModifXContact;
             if (_Parent == null) return;
             bContact.TypeFormSaisie = _Parent.TypeFormSaisie;

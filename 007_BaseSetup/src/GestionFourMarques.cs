@@ -85,7 +85,7 @@ namespace BaseSetup
         {
             base.OnPluginInserted(Form);
             // La fenêtre d'une fiche la contient : la fiche est le parent
-            _Parent = Form is IBrowseRecordFormTemplateContainer ? (object)((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
+            _Parent = Form is IBrowseRecordFormTemplateContainer ? ((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
             if (_Parent is IGetMetier)
                 ((IGetMetier)_Parent).EvMetierInit += delegate(object sender, EventArgData e) { Actualise(); };
         }

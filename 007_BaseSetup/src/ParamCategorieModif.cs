@@ -70,7 +70,7 @@ namespace BaseSetup
         /// <summary>Un choix vide est l'absence de lien (null), que la catégorie accepte</summary>
         static object Lien(AvRechFile Choix)
         {
-            return Choix.ChoixNo == 0 ? null : (object)Choix.ChoixNo;
+            return Choix.ChoixNo == 0 ? null : Choix.ChoixNo;
         }
 
         static long No(object Lien)

@@ -175,7 +175,7 @@ namespace BaseSetup
         static object Coordonnee(TextBox Saisie)
         {
             decimal Valeur;
-            return decimal.TryParse(Saisie.Text, System.Globalization.NumberStyles.Number, LoadPack.CurrentCulture, out Valeur) ? (object)Valeur : null;
+            return decimal.TryParse(Saisie.Text, System.Globalization.NumberStyles.Number, LoadPack.CurrentCulture, out Valeur) ? Valeur : null;
         }
 
         protected override void PrepareData()

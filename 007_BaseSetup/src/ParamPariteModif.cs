@@ -62,7 +62,7 @@ namespace BaseSetup
         {
             // Loads the record by the current reference, passed as a string.
             _MetierMonnaiesParites = MetierMonnaiesParites.LoadFromParite(
-                (ContexteMetier)new ContexteFrontEnd(LoadingTraitment),
+                new ContexteFrontEnd(LoadingTraitment),
                 Convert.ToString(_Reference));
 
             return _MetierMonnaiesParites;

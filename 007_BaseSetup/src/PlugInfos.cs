@@ -20,7 +20,7 @@ namespace BaseSetup
         {
             // This evaluates to 7000, which is the content plug-in priority described in the
             // comment above.
-            return (int)1000 * (int)7;
+            return 1000 * 7;
         }
 
         /// <summary>

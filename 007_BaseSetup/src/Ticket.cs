@@ -232,7 +232,7 @@ namespace BaseSetup
     {
       // Pour les Traits de séparation
       XPen dashPen = new XPen(XColors.Black, 1);
-      dashPen.DashStyle = ((PdfSharp.Drawing.XDashStyle)(PdfSharp.Drawing.XDashStyle.Dash));
+      dashPen.DashStyle = PdfSharp.Drawing.XDashStyle.Dash;
 
       try
       {

@@ -174,7 +174,7 @@ namespace BaseSetup
             // sample data, so _TicketDataSet must already be built.
             using (var sgff = XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards))
             {
-                this.objectDesigner.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), (float)this._Ticket.GetTotalHeightInPixel(sgff, this._TicketDataSet));
+                this.objectDesigner.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), this._Ticket.GetTotalHeightInPixel(sgff, this._TicketDataSet));
             }
             // Only the preview draws the whole ticket. The fixed designers share BeginRender and
             // EndRender so the ticket is bracketed around each of their paints.
@@ -204,7 +204,7 @@ namespace BaseSetup
             // Order maps each list key to its checked state. Sorter items are added and removed by
             // their description title, which is the same text vControlSorter1_OrderChanged maps
             // back to a position, so that title is the link between the two.
-            foreach (KeyValuePair<object, bool> pair in (Dictionary<object, bool>)this.controlListBlocks.Order)
+            foreach (KeyValuePair<object, bool> pair in this.controlListBlocks.Order)
             {
                 // ComputeBlocks fills _Blocks with body keys only, so this lookup finds a link
                 // only for a body key.
@@ -224,7 +224,7 @@ namespace BaseSetup
             this.vControlSorter1.ResumeLayout(true);
             // Checking or unchecking a block changes the printed height, so the preview height is
             // recomputed from the sample data.
-            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, (float)this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
+            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
             this.objectDesigner.Invalidate();
         }
 
@@ -431,7 +431,7 @@ namespace BaseSetup
                         headnum.Location = new Point(218, y);
                         headnum.Size = new Size(41, 21);
                         headnum.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
-                        headnum.Value = (decimal)HeadBlock.Height;
+                        headnum.Value = HeadBlock.Height;
                         headnum.ValueChanged += new EventHandler(this.vNumericUpDown_ValueChanged);
 
                         vNumHead = headnum;
@@ -471,7 +471,7 @@ namespace BaseSetup
                     num.Location = new Point(218, y);
                     num.Size = new Size(41, 21);
                     num.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
-                    num.Value = (decimal)bodyBlock.Height;
+                    num.Value = bodyBlock.Height;
                     num.ValueChanged += new EventHandler(this.vNumericUpDown_ValueChanged);
 
                     vNumBody = num;
@@ -510,11 +510,11 @@ namespace BaseSetup
                         vNumBody.Tag = lnkBody;
                     if (vNumHead != null)
                         vNumHead.Tag = lnkBody;
-                    num.Value = (decimal)bodyBlock.Height;
+                    num.Value = bodyBlock.Height;
                     designer.Tag = lnkBody;
                     designer.Objects.AddRange(bodyBlock.EnumFields.ToList<IObjectDesignable>());
                     // The width is the whole ticket's width and the height is this block's alone.
-                    designer.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), (float)bodyBlock.GetHeightInPixel(sgff));
+                    designer.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), bodyBlock.GetHeightInPixel(sgff));
                     designer.ViewMode = false;
                     designer.Rendering += this.objectDesignerBlock_Rendering;
                     // Entering a block designer makes it the target of later edits.
@@ -542,7 +542,7 @@ namespace BaseSetup
                         footnum.Location = new Point(218, y);
                         footnum.Size = new Size(41, 21);
                         footnum.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
-                        footnum.Value = (decimal)footBlock.Height;
+                        footnum.Value = footBlock.Height;
                         footnum.ValueChanged += new EventHandler(this.vNumericUpDown_ValueChanged);
 
                         vNumFoot = footnum;
@@ -635,14 +635,14 @@ namespace BaseSetup
             // The width is kept in whole millimetres, so 72.9 becomes 72. The box is capped at
             // 4000, so the cast cannot overflow.
             this._Ticket.Width = (int)Math.Floor(this.vNumericUpDownTicketWidth.Value);
-            this.objectDesigner.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), this.objectDesigner.ViewportBounds.Height);
-            this.objectDesignerHead.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), this.objectDesignerHead.ViewportBounds.Height);
-            this.objectDesignerFoot.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), this.objectDesignerFoot.ViewportBounds.Height);
-            this.objectDesignerBody.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), this.objectDesignerBody.ViewportBounds.Height);
+            this.objectDesigner.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), this.objectDesigner.ViewportBounds.Height);
+            this.objectDesignerHead.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), this.objectDesignerHead.ViewportBounds.Height);
+            this.objectDesignerFoot.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), this.objectDesignerFoot.ViewportBounds.Height);
+            this.objectDesignerBody.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), this.objectDesignerBody.ViewportBounds.Height);
             // Every link in _Blocks has a designer, so each one can be resized directly.
             foreach (DesignLink link in this._Blocks.Values)
             {
-                link.Designer.ViewportBounds = new SizeF((float)this._Ticket.GetTotalWidthInPixels(), link.Designer.ViewportBounds.Height);
+                link.Designer.ViewportBounds = new SizeF(this._Ticket.GetTotalWidthInPixels(), link.Designer.ViewportBounds.Height);
                 link.Designer.Invalidate();
             }
         }
@@ -653,9 +653,9 @@ namespace BaseSetup
             // truncated to a whole number.
             DesignLink link = (DesignLink)((System.Windows.Forms.Control)sender).Tag;
             link.Block.Height = (int)link.HeightControl.Value;
-            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, (float)this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
+            this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
             // All designers share the ticket width, so the head designer's width is reused here.
-            link.Designer.ViewportBounds = new SizeF(this.objectDesignerHead.ViewportBounds.Width, (float)link.Block.GetHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards)));
+            link.Designer.ViewportBounds = new SizeF(this.objectDesignerHead.ViewportBounds.Width, link.Block.GetHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards)));
             this.objectDesigner.Invalidate();
             link.Designer.Invalidate();
         }
@@ -738,7 +738,7 @@ namespace BaseSetup
                 this.fieldsTicket.SetField(selected);
                 foreach (DesignLink desLink in this._Blocks.Values)
                 {
-                    DesignLink link = (DesignLink)desLink;
+                    DesignLink link = desLink;
                     // Only the designer of the selected field's block shows it selected.
                     if (link.Position == selected.Position)
                         link.Designer.SelectObject(selected);
@@ -752,13 +752,13 @@ namespace BaseSetup
                 this.vButtonDel.Enabled = false;
                 foreach (DesignLink desLink in this._Blocks.Values)
                 {
-                    DesignLink link = (DesignLink)desLink;
+                    DesignLink link = desLink;
                     link.Designer.SelectObject(null);
                 }
             }
             foreach (DesignLink desLink in this._Blocks.Values)
             {
-                DesignLink link = (DesignLink)desLink;
+                DesignLink link = desLink;
                 link.Designer.Invalidate();
             }
         }

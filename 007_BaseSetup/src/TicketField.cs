@@ -354,7 +354,7 @@ namespace BaseSetup
 					{
 						// Non-string values are turned to text with Convert.ToString before
 						// drawing.
-						if (!(Value is string)) Value = (string)Convert.ToString(Value);
+						if (!(Value is string)) Value = Convert.ToString(Value);
 
 						if (BrushFore != null)
 							if (((string)Value).Length > 0)

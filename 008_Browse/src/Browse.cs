@@ -910,7 +910,7 @@ namespace Browse
 						break;
 					case ColumnCasing.Normal:
 						// (rien sous une colonne sans nombre, comme une taille que la grille n'a pas)
-						donneeTotal.data[col.Index].Donnee = nombres[col.Index] ? (object)Convert.ToDecimal(Total[col.Index]) : null;
+						donneeTotal.data[col.Index].Donnee = nombres[col.Index] ? Convert.ToDecimal(Total[col.Index]) : null;
 						break;
 					case ColumnCasing.ProcMonnaies:
 						donneeTotal.data[col.Index].Donnee = null;

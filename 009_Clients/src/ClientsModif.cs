@@ -908,7 +908,7 @@ namespace Clients
                     Traitment traitment = new Traitment();
                     traitment.TraitmentProc += delegate(Traitment Source, ProgressStats Stats)
                     {
-                        IDirect.ParamIDirect.OptionIDirect.PortEltronCli.PrintEtiquetteClient((OptionClients)(Source.ContextDatas as object[])[0], Source);
+                        IDirect.ParamIDirect.OptionIDirect.PortEltronCli.PrintEtiquetteClient((OptionClients)Source.ContextDatas[0], Source);
                     };
                     // The card number is passed as context data and read back as the first element
                     // inside the task.

@@ -616,7 +616,7 @@ namespace Clients
         /// </summary>
         private static Font PoliceColonne()
         {
-            return new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            return new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
         }
 
         /// <summary>

@@ -54,12 +54,12 @@ namespace Clients
                     // With no reference set, the memo comes from the first member of the family.
                     if (ctrl.Reference != "")
                     {
-                        ClassWrite.StuctureTable.AMembre membre = (ClassWrite.StuctureTable.AMembre)ctrl._FamilleClient.Membres.RetClassWrite(ctrl.Reference);
+                        ClassWrite.StuctureTable.AMembre membre = ctrl._FamilleClient.Membres.RetClassWrite(ctrl.Reference);
                         Memo = membre.Memo;
                     }
                     else
                     {
-                        ClassWrite.StuctureTable.AMembre membre = (ClassWrite.StuctureTable.AMembre)ctrl._FamilleClient.Membres[0];
+                        ClassWrite.StuctureTable.AMembre membre = ctrl._FamilleClient.Membres[0];
                         Memo = membre.Memo;
                     }
                     vTextBox1.ReadOnly = false; 
@@ -96,7 +96,7 @@ namespace Clients
             if (ContextControl is ClientsModif)
             {
                 ClientsModif ctrl = ContextControl as ClientsModif;
-                ClassWrite.StuctureTable.AMembre membre = (ClassWrite.StuctureTable.AMembre)ctrl._Membre;
+                ClassWrite.StuctureTable.AMembre membre = ctrl._Membre;
                 // Writes only after the text has been loaded at least once, so an unloaded panel
                 // never blanks the record's memo.
                 if (!_First)membre.Memo = vTextBox1.Text;

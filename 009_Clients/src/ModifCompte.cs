@@ -179,7 +179,7 @@ namespace Clients
             return Obligatoires(avMagasin, vTypeReg);
         }
 
-        object DateDif { get { return vDateDif.IsUsed ? (object)vDateDif.Date : null; } }
+        object DateDif { get { return vDateDif.IsUsed ? vDateDif.Date : null; } }
 
         protected override RepGestionBase.Replication.Instruction InstructionAdd()
         {

@@ -139,7 +139,7 @@ namespace CompteurPassage
                 browseCapteur1.GeneListeNonThread();
             }
 
-            melnoZo.GestionCompter.InfoCompter compter = (melnoZo.GestionCompter.InfoCompter)(object)avCompter1.SelectedItem;
+            melnoZo.GestionCompter.InfoCompter compter = (melnoZo.GestionCompter.InfoCompter)avCompter1.SelectedItem;
             if (compter.TypeFile)
             {
                 browseCapteur1.Enabled = false;

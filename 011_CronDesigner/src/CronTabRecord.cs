@@ -143,11 +143,11 @@ namespace CronDesigner
             this.bListViewMois.Items.Add(new BListViewItem(new BListViewModule[] { new BListViewModule(LoadPack.Translate("octobre")), new BListViewModule(10) }));
             this.bListViewMois.Items.Add(new BListViewItem(new BListViewModule[] { new BListViewModule(LoadPack.Translate("novembre")), new BListViewModule(11) }));
             this.bListViewMois.Items.Add(new BListViewItem(new BListViewModule[] { new BListViewModule(LoadPack.Translate("décembre")), new BListViewModule(12) }));
-            for (int i = 0; i < ((ArrayList) this.bListViewMois.Items).Count; i++)
+            for (int i = 0; i < this.bListViewMois.Items.Count; i++)
             {
                 this.bListViewMois.Items[i].data[0].Check = CheckState.Checked;
             }
-            for (int i = 0; i < ((ArrayList) this.bListViewJdS.Items).Count; i++)
+            for (int i = 0; i < this.bListViewJdS.Items.Count; i++)
             {
                 this.bListViewJdS.Items[i].data[0].Check = CheckState.Checked;
             }
@@ -1091,7 +1091,7 @@ namespace CronDesigner
             // is sent.
             Stats.ChangeToStep(1, 3);
             Stats.CurrentNbMade += 1L;
-            RepMessage message = Replicateur.Send((ProgressTraitment) Source, TALDABEXPacket.BuildQuery("LAUNCHCRON", Convert.ToString(this._Reference)));
+            RepMessage message = Replicateur.Send(Source, TALDABEXPacket.BuildQuery("LAUNCHCRON", Convert.ToString(this._Reference)));
             // Only answer code 250 counts as success. Any other answer is raised as a
             // RepException, so the completion alert is not shown.
             if (((int) message.AnswerCode) != 250)
@@ -1156,7 +1156,7 @@ namespace CronDesigner
             {
                 list.AddRange(tab);
             }
-            for (int i = 0; i < ((ArrayList) Collection).Count; i++)
+            for (int i = 0; i < Collection.Count; i++)
             {
                 if ((tab == null) || list.Contains(Convert.ToInt32(Collection[i].data[Collection[i].data.Length - 1].donnee)))
                 {

@@ -46,7 +46,7 @@ namespace CronDesigner
         {
             base.OnPluginInserted(Form);
             // La fiche du profil (dans sa fenêtre) donne son métier une fois chargé : son numéro filtre la liste.
-            object Fiche = Form is IBrowseRecordFormTemplateContainer ? (object)((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
+            object Fiche = Form is IBrowseRecordFormTemplateContainer ? ((IBrowseRecordFormTemplateContainer)Form).GetContain() : Form;
             if (Fiche is IGetMetier)
                 ((IGetMetier)Fiche).EvMetierInit += delegate(object sender, EventArgData e)
                 {

@@ -97,7 +97,7 @@ namespace AvControl
             InitializeComponent();
             // Every child control is assumed to be a star; adding any other kind of control here
             // would make this cast throw.
-            foreach (VPictureBox cntrl in (Control.ControlCollection)Controls)
+            foreach (VPictureBox cntrl in Controls)
                 _AllStars.Add(cntrl, new StarInfo(StarState.Inactive));
         }
 

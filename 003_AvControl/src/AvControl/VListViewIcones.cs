@@ -800,7 +800,7 @@ namespace AvControl
 				// control on the same form type therefore shares one set of values.
 				string name = parent.GetType().ToString();
 				// Mode
-				int Mode = (int)Parametre.CurrentUser.ConfortParams.GetParam(name, "ModeListe", (object)0);
+				int Mode = (int)Parametre.CurrentUser.ConfortParams.GetParam(name, "ModeListe", 0);
 				// An unknown stored mode falls back to LargeIcon. The menu checks set here are
 				// never cleared, so they assume this handler runs once, on a fresh control.
 				switch ((View)Mode)
@@ -823,7 +823,7 @@ namespace AvControl
 						break;
 				}
 				// Taille du texte
-				_TextSize = (int)Parametre.CurrentUser.ConfortParams.GetParam(name, "TailleTexte", (object)8);
+				_TextSize = (int)Parametre.CurrentUser.ConfortParams.GetParam(name, "TailleTexte", 8);
 				// Any stored value other than 7 or 8 is shown as "big text", while the raw stored
 				// value is still used as the font size.
 				if (_TextSize == 7)
@@ -839,7 +839,7 @@ namespace AvControl
 					mitemBigText.Checked = true;
 				}
 				// Taille des icones
-				_IconSize =	(int)Parametre.CurrentUser.ConfortParams.GetParam(name, "TailleIcones", (object)25);
+				_IconSize =	(int)Parametre.CurrentUser.ConfortParams.GetParam(name, "TailleIcones", 25);
 				// Any stored value other than 15 or 25 checks "big icons", while the raw stored
 				// value is still used as the image size.
 				if (_IconSize == 15)
@@ -866,9 +866,9 @@ namespace AvControl
 			if (parent != null)
 			{
 				string name = parent.GetType().ToString();
-				Parametre.CurrentUser.ConfortParams.SetParam(name, "ModeListe", (object)(int)View);
-				Parametre.CurrentUser.ConfortParams.SetParam(name, "TailleIcones", (object)_IconSize);
-				Parametre.CurrentUser.ConfortParams.SetParam(name, "TailleTexte", (object)_TextSize);
+				Parametre.CurrentUser.ConfortParams.SetParam(name, "ModeListe", (int)View);
+				Parametre.CurrentUser.ConfortParams.SetParam(name, "TailleIcones", _IconSize);
+				Parametre.CurrentUser.ConfortParams.SetParam(name, "TailleTexte", _TextSize);
 			}
 		}
 

@@ -1023,7 +1023,7 @@ namespace ObnoTor.FormFlottante
                 this.OnResize(new System.EventArgs());
                 TemplateObjet.IUserConfort comftTemplate = this.FindForm() as TemplateObjet.IUserConfort;
                 if (comftTemplate != null)
-                    MelnoBex.VUserControl.IUpDateIUControl(this._TabPageInsert as Control, comftTemplate.UserConfort);
+                    MelnoBex.VUserControl.IUpDateIUControl(this._TabPageInsert, comftTemplate.UserConfort);
                 // The host form is activated so that focus returns to it from the floating window.
                 this._ConteneurTabForm.FindForm().Activate();
 
@@ -1125,7 +1125,7 @@ namespace ObnoTor.FormFlottante
                     // constructor otherwise gives it the runtime type name.
                     if (this.NomDeSauveGarde.Length == 0)
                         this.NomDeSauveGarde = this.GetType().ToString() + this._Titre + this.Name;
-                    UtilisateurParam param = ((UtilisateurParam)Parametre.CurrentUser.ConfortParams);
+                    UtilisateurParam param = Parametre.CurrentUser.ConfortParams;
                     if (param != null)
                         param.SetParam(this.NomDeSauveGarde, "ModeFenetre", ModeFenetre.ToString());
                 }

@@ -57,7 +57,7 @@ namespace TelleLio.Gencod
 				{
 					// The instructions are built on the form's thread when BeginExecute is called
 					// and arrive here as the first context item.
-					RepGestionBase.Replication.Instructions Instructions = (RepGestionBase.Replication.Instructions)((object[])Source.ContextDatas)[0];
+					RepGestionBase.Replication.Instructions Instructions = (RepGestionBase.Replication.Instructions)Source.ContextDatas[0];
 					// An empty set sends nothing and leaves _EngOK false.
 					if (Instructions.Count > 0)
 					{

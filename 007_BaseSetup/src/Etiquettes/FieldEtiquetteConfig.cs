@@ -102,7 +102,7 @@ namespace BaseSetup.Etiquettes
             vNom.Text = Field == null ? "" : Field.Name;
             Montre(vDonnee, Field == null ? "" : Field.FieldUID);
             Montre(vLibelle, Field == null ? "" : Field.FieldUIDLibs);
-            vAlignement.SelectedItem = Field == null ? (object)null : Field.Alignment;
+            vAlignement.SelectedItem = Field == null ? null : Field.Alignment;
             _Charge = true;
         }
     }

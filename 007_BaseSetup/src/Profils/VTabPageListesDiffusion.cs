@@ -57,7 +57,7 @@ namespace BaseSetup.Profils
         {
             // The first cell must parse, case-insensitively, as a TypeInfoSyst name; any other
             // group name makes Enum.Parse throw while the row is formatted.
-            return (string)EnumDescription.ReturnDescription(Enum.Parse(typeof (norroZo.IMail.TypeInfoSyst), ((string) data[0]), true));
+            return EnumDescription.ReturnDescription(Enum.Parse(typeof (norroZo.IMail.TypeInfoSyst), ((string) data[0]), true));
         }
 
         /// <summary>

@@ -264,7 +264,7 @@ namespace Clients.Carte
 
                 Fidelite.MessageTicket = vMessageTicket.Text;
 
-                (Objet.Selecteurs as TSelecteurs).Implementation(TWListeFideliteCadeaux.ClassWrites,
+                Objet.Selecteurs.Implementation(TWListeFideliteCadeaux.ClassWrites,
                                                         TWListeFideliteArticle.ClassWrites);
 
                 // Cheque is kept only for the advantages that show a cheque box. For any other
@@ -323,7 +323,7 @@ namespace Clients.Carte
                     Montants.Add(Convert.ToDecimal(ListPointPourcentage.Items[i].data[1].donnee));
                     Point.ListPourcentage.Add(Montants);
                 }
-                ((TClassWrites)Objet.Selecteurs).Implementation(TWListePointCadeaux.ClassWrites);
+                Objet.Selecteurs.Implementation(TWListePointCadeaux.ClassWrites);
             }
 
             Objet.Libelle = vLibelle.Text;

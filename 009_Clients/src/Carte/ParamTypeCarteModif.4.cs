@@ -185,7 +185,7 @@ namespace Clients.Carte
 			// called.
 			if( Error == null )
 			{
-				_ErreurCoherence = (bool)((ProgressTraitment)Source).ContextReturnData;
+				_ErreurCoherence = (bool)Source.ContextReturnData;
 				CheckData();
 			}
 		}

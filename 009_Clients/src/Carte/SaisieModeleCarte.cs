@@ -55,7 +55,7 @@ namespace Clients.Carte
         /// </summary>
         private void avModele_AddField(object sender, TelleLio.AvModele.EventFieldArgs e)
         {
-            e.Fields.Add(new Field("pv", Convert.ToDecimal(((object[])e.BListViewItem.data[avModele.PosColonneSaisie].Donnees)[0])));
+            e.Fields.Add(new Field("pv", Convert.ToDecimal(e.BListViewItem.data[avModele.PosColonneSaisie].Donnees[0])));
         }
     }
 }

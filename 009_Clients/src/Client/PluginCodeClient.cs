@@ -28,7 +28,7 @@ namespace Client
 		{
 			PluginComportementEnvironment PlugIn = (PluginComportementEnvironment)Param;
 
-			_QueVeuxTu = (QueVeuxTu)((object[])PlugIn.Context)[0];
+			_QueVeuxTu = (QueVeuxTu)PlugIn.Context[0];
 
 			// Leading zeros are stripped first, so a 13-digit EAN whose first digit is 0 arrives
 			// here with 12 characters and passes the length test.
@@ -50,7 +50,7 @@ namespace Client
 				VueClients_Recherche.ApresParentReactive +=
 					delegate(object sender, EventArgs e)
 					{
-						IBrowseRecordFormTemplate VueClients_Recherche_Contener = (IBrowseRecordFormTemplate)((IBrowseRecordFormTemplateContainer)sender).GetContain();
+						IBrowseRecordFormTemplate VueClients_Recherche_Contener = ((IBrowseRecordFormTemplateContainer)sender).GetContain();
 						if(VueClients_Recherche_Contener.GetIfRecordValidated() )
 						{
 							QueVeuxTu.RetourClient Retour = new QueVeuxTu.RetourClient();

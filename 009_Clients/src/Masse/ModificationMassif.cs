@@ -74,7 +74,7 @@ namespace Clients.Masse
                     Contexte.Pool.Delock(Connexion);
                 }
                 if (Inst.Count > 0)
-                    Contexte.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, (string[])null);
+                    Contexte.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, null);
             };
             traitement.BeginExecute(this, new object[0]);
         }

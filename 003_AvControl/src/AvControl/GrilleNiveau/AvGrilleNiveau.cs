@@ -203,7 +203,7 @@ namespace AvControl.GrilleNiveau
             {
                 // ContextReturnData is the list built in reader_DatasReady. The popup is shown
                 // only if the read succeeded.
-                _AffichePopUp((List<GrilleNiveau>)((ProgressTraitment)Source).ContextReturnData);
+                _AffichePopUp((List<GrilleNiveau>)Source.ContextReturnData);
             }
 
         }
@@ -294,13 +294,13 @@ namespace AvControl.GrilleNiveau
             {
                 // The layout of ContextReturnDatas is set by readergrille_DatasTraitment: [0] is
                 // the list of levels and [1] is the grid label. Both methods must change together.
-                _Liste = (List<GNiveau>)((object[])Source.ContextReturnDatas)[0];
-                string lastrecante = (string)((object[])Source.ContextReturnDatas)[1];
+                _Liste = (List<GNiveau>)Source.ContextReturnDatas[0];
+                string lastrecante = (string)Source.ContextReturnDatas[1];
 
                 // ContextDatas[0] is the Sauve flag passed to BeginExecute in _Lecture. It is true
                 // only when the grid came from the selection window, so picking an entry from the
                 // recent list never rewrites that list.
-                if ((bool)((object[])Source.ContextDatas)[0] == true)
+                if ((bool)Source.ContextDatas[0] == true)
                 {
                     string r = (string)Parametre.CurrentUser.ConfortParams.GetParam("GrilleNiveau" + ((int)this._Grille).ToString(), "ListRecante", "");
 
@@ -386,9 +386,9 @@ namespace AvControl.GrilleNiveau
             bColumnHeader1 = new BColumnHeader();
             this.Columns.AddRange(new BColumnHeader[] { bColumnHeader1 });
             bColumnHeader1.AutoTrie = false;
-            bColumnHeader1.ColFont = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            bColumnHeader1.ColFont = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             bColumnHeader1.ColForeColor = Color.Black;
-            bColumnHeader1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            bColumnHeader1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             bColumnHeader1.ForeColor = SystemColors.ControlText;
             bColumnHeader1.IconPackImg = null;
             bColumnHeader1.ListView = this;

@@ -137,7 +137,7 @@ namespace LanveTo.Saison
             {
                 // ContextReturnData is the list filled by reader_DatasReady; on error no popup is
                 // shown.
-                _AffichePopUp((List<GrilleSaison>)((ProgressTraitment)Source).ContextReturnData);
+                _AffichePopUp((List<GrilleSaison>)Source.ContextReturnData);
             }
         }
         // Ici gestion du PopUp et de la requete
@@ -220,7 +220,7 @@ namespace LanveTo.Saison
         {
             if (Error == null)
             {
-                _Selection((GrilleSaison)((object[])Source.ContextReturnDatas)[0], (bool)((object[])Source.ContextDatas)[0]);
+                _Selection((GrilleSaison)Source.ContextReturnDatas[0], (bool)Source.ContextDatas[0]);
             }
         }
 

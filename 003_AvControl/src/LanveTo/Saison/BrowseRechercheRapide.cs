@@ -41,9 +41,9 @@ namespace LanveTo.Saison
 
             // Sorting is off so the recent order is kept and the "other season" entry stays last.
             bColumnHeader1.AutoTrie = false;
-            bColumnHeader1.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            bColumnHeader1.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             bColumnHeader1.ColForeColor = System.Drawing.Color.Black;
-            bColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            bColumnHeader1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             bColumnHeader1.ForeColor = System.Drawing.SystemColors.ControlText;
             bColumnHeader1.IconPackImg = null;
             bColumnHeader1.ListView = this;
