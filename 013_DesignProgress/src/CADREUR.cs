@@ -26,7 +26,7 @@ namespace DesignProgress
             {
                 if (PreserveRatio)
                 {
-                    float ratio = (float)finalW/(float)finalH;
+                    float ratio = finalW/(float)finalH;
                     if (ratio >= 1 || ImageSize.Height <= 0)
                     {
                         // When the frame is at least as wide as tall, or no target height is given, the target width wins and

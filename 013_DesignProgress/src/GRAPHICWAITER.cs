@@ -82,7 +82,7 @@ namespace DesignProgress
                 format.LineAlignment = StringAlignment.Center;
                 format.Trimming = StringTrimming.Character;
 
-                g.DrawString(_Error, _parentCtrl.Font, Brushes.DarkGray, new RectangleF(0, 0, _parentCtrl.ClientRectangle.Width, (float)_parentCtrl.ClientRectangle.Height), format);
+                g.DrawString(_Error, _parentCtrl.Font, Brushes.DarkGray, new RectangleF(0, 0, _parentCtrl.ClientRectangle.Width, _parentCtrl.ClientRectangle.Height), format);
 
                 return true;
             }
@@ -113,12 +113,12 @@ namespace DesignProgress
 
                     // The icon and text block is centred vertically, then the icon is pushed below
                     // the text by its measured height.
-                    PointF iconLocation = new PointF((int)((parentSize.Width - _loadingImg.Width) / 2), (float)(parentSize.Height - _loadingImg.Height - stringSize.Height) / 2);
+                    PointF iconLocation = new PointF((parentSize.Width - _loadingImg.Width) / 2, (float)(parentSize.Height - _loadingImg.Height - stringSize.Height) / 2);
 
                     if (msg != "")
                     {
-                        if (_ShowProgress) g.DrawString(msg, _parentCtrl.Font, Brushes.Black, new RectangleF(0, 0, _parentCtrl.ClientRectangle.Width, (float)(_parentCtrl.ClientRectangle.Height - _loadingImg.Height)), format);
-                        else g.DrawString(msg, _parentCtrl.Font, Brushes.Black, new RectangleF(0, 0, _parentCtrl.ClientRectangle.Width, (float)_parentCtrl.ClientRectangle.Height), format);
+                        if (_ShowProgress) g.DrawString(msg, _parentCtrl.Font, Brushes.Black, new RectangleF(0, 0, _parentCtrl.ClientRectangle.Width, _parentCtrl.ClientRectangle.Height - _loadingImg.Height), format);
+                        else g.DrawString(msg, _parentCtrl.Font, Brushes.Black, new RectangleF(0, 0, _parentCtrl.ClientRectangle.Width, _parentCtrl.ClientRectangle.Height), format);
                     }
                     if (_ShowProgress)
                     {

@@ -757,7 +757,7 @@ namespace DesignProgress
 			Traitment.Register(this);
 			try
 			{
-				Execute((Form) null, Donnees);
+				Execute(null, Donnees);
 			}
 			finally
 			{

@@ -472,11 +472,11 @@ namespace DesignProgress {
 		    	
             oldperc = _ProgressStats.PrecisePercentMade;
             // PrecisePercentMade is divided by 100 to get the done share, so 3000 gives 30.
-            itemPercPerc=(decimal)((double)oldperc/100d);
+            itemPercPerc=(decimal)(oldperc/100d);
             perc = _ProgressStats.PercentMade;
             currentstep=_ProgressStats.CurrentStepIndex;
             if(_ProgressStats.NbSteps>1)
-            	nextstepdone=(decimal)(((currentstep+1)*100)/_ProgressStats.NbSteps)-itemPercPerc;
+            	nextstepdone=((currentstep+1)*100)/_ProgressStats.NbSteps-itemPercPerc;
 		    }
             // The step list is rebuilt only when the step changes or a full pass is forced. A
             // rebuild clears and recreates every label.

@@ -69,7 +69,7 @@ namespace DesignProgress
             if ((_Img == null) || (_Img.Width <= 0) || (_Img.Height <= 0)) return;
 
             // A 400 by 200 image gives 2, so in a 300 by 300 control it is drawn at 300 by 150.
-            float r = (float)_Img.Width / (float)_Img.Height;
+            float r = _Img.Width / (float)_Img.Height;
             int w = base.Width, h = base.Height;
             if (r >= 1f)
             {
@@ -94,7 +94,7 @@ namespace DesignProgress
             e.Graphics.DrawImage(_Img, new Rectangle(0, 0, w, h));
             // The scale comes from the drawn width; the cast to int may round it slightly below
             // the true ratio.
-            _Zoom = (float)w / (float)_Img.Width;
+            _Zoom = w / (float)_Img.Width;
             using (Pen pen = new Pen(Color.Crimson, 1))
             {
                 e.Graphics.DrawRectangle(pen, new Rectangle((int)(_SnapArea.X * _Zoom), (int)(_SnapArea.Y * _Zoom), (int)(_SnapArea.Width * _Zoom), (int)(_SnapArea.Height * _Zoom)));

@@ -87,13 +87,13 @@ namespace Echeancier
                 {
                     while (SqlDataResult.DataReader.Read())
                     {
-                        ((TemplateObjet.ProgressTraitment)Reader).CancelCheck();
+                        Reader.CancelCheck();
                         string noEntMvt = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("e_no_entmvt"));
                         if (res.ContainsKey(noEntMvt))
                             res[noEntMvt].MontantTTC += SqlDataResult.DataReader.GetDecimal(SqlDataResult.DataReader.GetOrdinal("pattc"));
                         else
                         {
-                            ((TemplateObjet.ProgressTraitment)Reader).CancelCheck();
+                            Reader.CancelCheck();
                             ManageBonsReception manage = new ManageBonsReception();
                             manage.NoFournisseur = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("e_no_fournisseur"));
                             manage.CodeEntMvt = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("e_code_ent"));

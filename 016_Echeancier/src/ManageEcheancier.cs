@@ -392,19 +392,19 @@ namespace Echeancier
                 switch (typeMontant)
                 {
                     case TypeMontant.Quart:
-                        montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer / 4), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                        montantCalcule = Math.Round(TotalAPayer / 4, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
                         break;
                     case TypeMontant.Tiers:
-                        montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer / 3), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                        montantCalcule = Math.Round(TotalAPayer / 3, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
                         break;
                     case TypeMontant.Moitie:
-                        montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer / 2), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                        montantCalcule = Math.Round(TotalAPayer / 2, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
                         break;
                     case TypeMontant.DeuxTiers:
-                        montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer * 2 / 3), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                        montantCalcule = Math.Round(TotalAPayer * 2 / 3, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
                         break;
                     case TypeMontant.TroisQuarts:
-                        montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer * 3 / 4), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                        montantCalcule = Math.Round(TotalAPayer * 3 / 4, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
                         break;
                     case TypeMontant.ResteFacture:
                         // ResteFacture reads MontantResteFacture after _Echeances was cleared, so
@@ -415,14 +415,14 @@ namespace Echeancier
                         montantCalcule = saisieDirecte;
                         break;
                     case TypeMontant.Pourcentage:
-                        montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer * saisieDirecte / 100), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                        montantCalcule = Math.Round(TotalAPayer * saisieDirecte / 100, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
                         break;
                 }
 
             }
             else
             {
-                montantCalcule = (decimal)Math.Round((decimal)(TotalAPayer / NbPaiements), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                montantCalcule = Math.Round(TotalAPayer / NbPaiements, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
             }
             return montantCalcule;
         }
@@ -462,7 +462,7 @@ namespace Echeancier
                 if (nbEcheancePasEncorePayee == 0)
                     return;
 
-                decimal montantEch = System.Math.Round((decimal)(totalAPayer / nbEcheancePasEncorePayee), Parametre.CurrentUser.Params.Comportement.TailleDecimal);
+                decimal montantEch = System.Math.Round(totalAPayer / nbEcheancePasEncorePayee, Parametre.CurrentUser.Params.Comportement.TailleDecimal);
 
                 //Attribution aux echeances
                 int numEcheance = 1;

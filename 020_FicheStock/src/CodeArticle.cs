@@ -320,12 +320,12 @@ namespace FicheStock
             // empty price.
             if (Convert.ToBoolean(browse2.GetCustomData(items[items.Count - 1], 3)))
             {
-                if ((decimal)((object[])items[items.Count - 1].data[bPVS.Index].Donnees)[0] != 0m)
+                if ((decimal)items[items.Count - 1].data[bPVS.Index].Donnees[0] != 0m)
                     items[items.Count - 1].data[bPVS.Index].Apparence = 5;
                 else
                     items[items.Count - 1].data[bPVS.Index].Apparence = 0;
 
-                if ((decimal)((object[])items[items.Count - 1].data[bPVP.Index].Donnees)[0] != 0m)
+                if ((decimal)items[items.Count - 1].data[bPVP.Index].Donnees[0] != 0m)
                     items[items.Count - 1].data[bPVP.Index].Apparence = 5;
                 else
                     items[items.Count - 1].data[bPVP.Index].Apparence = 0;

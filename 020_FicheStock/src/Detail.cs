@@ -771,26 +771,26 @@ namespace FicheStock
                     _DicPrix.Clear();
                     // The reception dates come from the first row only. The GROUP BY includes
                     // these dates, so rows of one criterion share them.
-                    _Date1 = (DateTime)Reader.GetDateTime(Reader.GetOrdinal("premiere_date_liv"));
-                    _Date2 = (DateTime)Reader.GetDateTime(Reader.GetOrdinal("derniere_date_liv"));
+                    _Date1 = Reader.GetDateTime(Reader.GetOrdinal("premiere_date_liv"));
+                    _Date2 = Reader.GetDateTime(Reader.GetOrdinal("derniere_date_liv"));
                 }
                 // Prices are kept per purchase currency symbol. With two currencies, the summary
                 // grid gets two lines.
-                tmpSym = (string)Reader.GetString(Reader.GetOrdinal("symbole"));
+                tmpSym = Reader.GetString(Reader.GetOrdinal("symbole"));
                 if (!_DicPrix.ContainsKey(tmpSym))
                 {
                     _DicPrix.Add(tmpSym, new DonneePrix());
                 }
-                _DicPrix[tmpSym]._SumPahc += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pa_hc"));
-                _DicPrix[tmpSym]._SumPa += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pa"));
-                _DicPrix[tmpSym]._SumPamp += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pampm"));
-                _DicPrix[tmpSym]._SumPv += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pv"));
-                _DicPrix[tmpSym]._SumPast += (decimal)Reader.GetDecimal(Reader.GetOrdinal("past"));
-                _DicPrix[tmpSym]._SumPre_Pa2 += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pre_pa2"));
-                _DicPrix[tmpSym]._SumPa_HC2 += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pa_hc2"));
-                _DicPrix[tmpSym]._SumPamp2 += (decimal)Reader.GetDecimal(Reader.GetOrdinal("pamp2"));
-                _DicPrix[tmpSym]._Sym = (string)Reader.GetString(Reader.GetOrdinal("sym"));
-                _DicPrix[tmpSym]._Symbole = (string)Reader.GetString(Reader.GetOrdinal("symbole"));
+                _DicPrix[tmpSym]._SumPahc += Reader.GetDecimal(Reader.GetOrdinal("pa_hc"));
+                _DicPrix[tmpSym]._SumPa += Reader.GetDecimal(Reader.GetOrdinal("pa"));
+                _DicPrix[tmpSym]._SumPamp += Reader.GetDecimal(Reader.GetOrdinal("pampm"));
+                _DicPrix[tmpSym]._SumPv += Reader.GetDecimal(Reader.GetOrdinal("pv"));
+                _DicPrix[tmpSym]._SumPast += Reader.GetDecimal(Reader.GetOrdinal("past"));
+                _DicPrix[tmpSym]._SumPre_Pa2 += Reader.GetDecimal(Reader.GetOrdinal("pre_pa2"));
+                _DicPrix[tmpSym]._SumPa_HC2 += Reader.GetDecimal(Reader.GetOrdinal("pa_hc2"));
+                _DicPrix[tmpSym]._SumPamp2 += Reader.GetDecimal(Reader.GetOrdinal("pamp2"));
+                _DicPrix[tmpSym]._Sym = Reader.GetString(Reader.GetOrdinal("sym"));
+                _DicPrix[tmpSym]._Symbole = Reader.GetString(Reader.GetOrdinal("symbole"));
                 // Counts the rows added into this currency's sums; this count is the divisor for
                 // the averages. Example: pa 10 and 14 over two sizes gives an average of 12.
                 _DicPrix[tmpSym]._SumTaille++;
@@ -799,7 +799,7 @@ namespace FicheStock
                 tmpOrdre = Reader.GetInt32(Reader.GetOrdinal("ordre")) - 1;
                 if (TmpTableColAdd[tmpOrdre] != null)
                 {
-                    tmpColumn = (int)TmpTableColAdd[tmpOrdre].Index;
+                    tmpColumn = TmpTableColAdd[tmpOrdre].Index;
                     items[0].data[tmpColumn].Int64 += Listes.BListView.ConvertEntier(Reader.GetValue(Reader.GetOrdinal("std")));
                     items[1].data[tmpColumn].Int64 += Listes.BListView.ConvertEntier(Reader.GetValue(Reader.GetOrdinal("cde")));
                     items[2].data[tmpColumn].Int64 += Listes.BListView.ConvertEntier(Reader.GetValue(Reader.GetOrdinal("qlv")));
@@ -840,21 +840,21 @@ namespace FicheStock
             int n;
             for (n = 2; n < browse2.Columns.Count; n++)
             {
-                TotalTransferts += (long)e.Items[3].data[n].Int64;
-                TotalQventes += (long)e.Items[1].data[n].Int64;
-                TotalStockDebit += (long)e.Items[0].data[n].Int64;
-                TotalTransferts_moins += (long)e.Items[4].data[n].Int64;
-                TotalQrc += (long)e.Items[2].data[n].Int64;
-                TotalQvt += (long)e.Items[5].data[n].Int64;
-                TotalQvs += (long)e.Items[6].data[n].Int64;
-                TotalQsm += (long)e.Items[10].data[n].Int64;
-                TotalQrev += (long)e.Items[11].data[n].Int64;
+                TotalTransferts += e.Items[3].data[n].Int64;
+                TotalQventes += e.Items[1].data[n].Int64;
+                TotalStockDebit += e.Items[0].data[n].Int64;
+                TotalTransferts_moins += e.Items[4].data[n].Int64;
+                TotalQrc += e.Items[2].data[n].Int64;
+                TotalQvt += e.Items[5].data[n].Int64;
+                TotalQvs += e.Items[6].data[n].Int64;
+                TotalQsm += e.Items[10].data[n].Int64;
+                TotalQrev += e.Items[11].data[n].Int64;
                 // Stock per size = opening stock + receipts + transfers in − transfers out −
                 // sales. Orders, sales at sale price and customer orders are not part of it.
                 // Example: 10 + 5 + 2 − 1 − 6 gives 10.
-                ColTotalStockDebut[n - 2] = (long)e.Items[0].data[n].Int64 + (long)e.Items[2].data[n].Int64 + (long)e.Items[3].data[n].Int64 - (long)e.Items[4].data[n].Int64 - (long)e.Items[5].data[n].Int64;
-                ColTotalventes[n - 2] = (long)e.Items[5].data[n].Int64;
-                ColTotalReserve[n - 2] = (long)e.Items[11].data[n].Int64;
+                ColTotalStockDebut[n - 2] = e.Items[0].data[n].Int64 + e.Items[2].data[n].Int64 + e.Items[3].data[n].Int64 - e.Items[4].data[n].Int64 - e.Items[5].data[n].Int64;
+                ColTotalventes[n - 2] = e.Items[5].data[n].Int64;
+                ColTotalReserve[n - 2] = e.Items[11].data[n].Int64;
             }
             e.Items[0].data[1].Donnee = TotalStockDebit;
             // This total is taken from row 1, which holds orders.
@@ -880,15 +880,15 @@ namespace FicheStock
                 // Sell-through for a size = sales / (stock + sales). Example: 3 sold with 7 left
                 // gives 30%. When both are zero the cell stays empty rather than dividing by zero.
                 if (ColTotalStockDebut[n] + ColTotalventes[n] != 0)
-                    e.Items[8].data[n + 2].Donnee = new TPourcent((double)ColTotalventes[n] / (double)(ColTotalStockDebut[n] + ColTotalventes[n]));
+                    e.Items[8].data[n + 2].Donnee = new TPourcent(ColTotalventes[n] / (double)(ColTotalStockDebut[n] + ColTotalventes[n]));
                 if (TotalQvt != 0)
-                    e.Items[9].data[n + 2].Donnee = new TPourcent((double)ColTotalventes[n] / (double)TotalQvt);
+                    e.Items[9].data[n + 2].Donnee = new TPourcent(ColTotalventes[n] / (double)TotalQvt);
             }
             e.Items[7].data[1].Donnee = TotalLieu;
             e.Items[7].data[0].Apparence = 3;
             e.Items[7].data[1].Apparence = 4;
             if (TotalLieu + TotalQvt != 0)
-                e.Items[8].data[1].Donnee = new TPourcent((double)TotalQvt / (double)(TotalLieu + TotalQvt));
+                e.Items[8].data[1].Donnee = new TPourcent(TotalQvt / (double)(TotalLieu + TotalQvt));
             Listes.BListViewItem TmpBlv;
             // _DicPrix is also written inside FormatDetail under the same lock. Reading it here
             // under the lock keeps the summary from seeing a half-filled dictionary.
@@ -956,9 +956,9 @@ namespace FicheStock
         {
             // Permet de gérer la visualisation de la ligne du browse, qui est cachée par la scrollbar horizontale
             if (Browse1.IsHScrollVisible())
-                vPanel2.Height = (int)Browse1.TailleHeader + Browse1.Tailleligne + Browse1.DistanceAvecleBord * 2 + Browse1.HauteurScrollBarH;
+                vPanel2.Height = Browse1.TailleHeader + Browse1.Tailleligne + Browse1.DistanceAvecleBord * 2 + Browse1.HauteurScrollBarH;
             else
-                vPanel2.Height = (int)Browse1.TailleHeader + Browse1.Tailleligne + Browse1.DistanceAvecleBord * 2 + 2;
+                vPanel2.Height = Browse1.TailleHeader + Browse1.Tailleligne + Browse1.DistanceAvecleBord * 2 + 2;
             Browse1.Height = vPanel2.Height;
             Browse1.Invalidate();
         }

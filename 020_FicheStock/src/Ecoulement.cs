@@ -165,7 +165,7 @@ namespace FicheStock
 		/// </summary>
 		private void AffichageEcoulement(DesignProgress.Traitment Source, System.Exception ex, ref bool ExHandled)
 		{
-			TmpWorkData Datas = (TmpWorkData)((TemplateObjet.ProgressTraitment)Source).ContextData;
+			TmpWorkData Datas = (TmpWorkData)Source.ContextData;
 			bListView1.Items.Clear();
 			// Lancement de la recherche et du calcul
 			if (ex == null)
@@ -249,10 +249,10 @@ namespace FicheStock
 				case 1:// stock
 					while(read.Read())
 					{
-						((TemplateObjet.ProgressTraitment)Source).CancelCheck();
+						Source.CancelCheck();
 						// Stock is a single sum tagged with the current month, so the stock row is
 						// seeded from present stock rather than from the chosen starting month.
-						AddQte((TmpWorkData)((TemplateObjet.ProgressTraitment)Source).ContextData,
+						AddQte((TmpWorkData)Source.ContextData,
 							TypeDeDonnee.Stock,System.DateTime.Now.Year.ToString()+"-"+System.DateTime.Now.Month.ToString(),
 							read.GetInt32(0),OperationMath.Addition); 
 					}
@@ -260,8 +260,8 @@ namespace FicheStock
 				case 2:// ventes
 					while(read.Read())
 					{
-						((TemplateObjet.ProgressTraitment)Source).CancelCheck();
-						AddQte((TmpWorkData)((TemplateObjet.ProgressTraitment)Source).ContextData,
+						Source.CancelCheck();
+						AddQte((TmpWorkData)Source.ContextData,
 							TypeDeDonnee.Ventes,read.GetString(0)+"-"+read.GetString(1),
 							read.GetInt32(2),OperationMath.Addition); 
 					}
@@ -269,8 +269,8 @@ namespace FicheStock
 				case 3:// livraisons
 					while(read.Read())
 					{
-						((TemplateObjet.ProgressTraitment)Source).CancelCheck();
-						AddQte((TmpWorkData)((TemplateObjet.ProgressTraitment)Source).ContextData,
+						Source.CancelCheck();
+						AddQte((TmpWorkData)Source.ContextData,
 							TypeDeDonnee.Livraisons,read.GetString(0)+"-"+read.GetString(1),
 							read.GetInt32(2),OperationMath.Soustraction); 
 					}
@@ -278,8 +278,8 @@ namespace FicheStock
 				case 4:// commandes
 					while(read.Read())
 					{
-						((TemplateObjet.ProgressTraitment)Source).CancelCheck();
-						AddQte((TmpWorkData)((TemplateObjet.ProgressTraitment)Source).ContextData,
+						Source.CancelCheck();
+						AddQte((TmpWorkData)Source.ContextData,
 							TypeDeDonnee.Commandes,read.GetString(0)+"-"+read.GetString(1),
 							read.GetInt32(2),OperationMath.NeRienFaire); 
 					}
@@ -439,7 +439,7 @@ namespace FicheStock
 					infoModele1.BrowseRef = ContextControl as Browse.Browse;
 					infoModele1.ModifInfo(FormMere.InfoCurrentModele);
 					bListView1.Text = infoModele1.NomDuModele();
-					string nm = ((Listes.ListeAvecBouton)ecran).ChampDeReference.ToString();
+					string nm = ecran.ChampDeReference.ToString();
 					// An empty reference field falls back to "0" so the query compares against a
 					// value rather than an empty string.
 					if (nm == "")

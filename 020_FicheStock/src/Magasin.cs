@@ -79,7 +79,7 @@ namespace FicheStock
 			//
 			infoModele1 = new IModele();
 			InitializeComponent();
-			Browse.AutoFormat.ForceFormat((BColumnHeader)this.bMagasin, FormatHeaderType.Magasin, "m");
+			Browse.AutoFormat.ForceFormat(this.bMagasin, FormatHeaderType.Magasin, "m");
 
 			// Stays hidden until the panel is made floating.
 			this.vPanel1.Visible = false;

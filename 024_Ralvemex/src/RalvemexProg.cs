@@ -28,7 +28,7 @@ namespace Ralvemex
         {
             // The caller's context is an object array whose first item is the QueVeuxTu request; a
             // different context throws an invalid cast.
-            object[] aObjects = (Object[])(((PluginComportementEnvironment)Param).Context);
+            object[] aObjects = ((PluginComportementEnvironment)Param).Context;
             _QueVeuxTu = (QueVeuxTu)aObjects[0];
 
             // Leading zeros are stripped first, so a 13-digit scan such as "0991234567890" still

@@ -170,7 +170,7 @@ namespace FicheStock.Modele
         if(!bCtrlSaisie.OnValidating())
           return;
 
-        MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.GetChampDeReference(e.Ligne);
+        MetierModele.CritMod CritMod=browseCriteres.GetChampDeReference(e.Ligne);
 
 
         // TypeSaisie 0 is the label column. Values 1 to 6 index the search controls added in the
@@ -325,7 +325,7 @@ namespace FicheStock.Modele
           return;
         foreach(BListViewItem bitem in e.Items)
           {
-          MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.GetChampDeReference(bitem);
+          MetierModele.CritMod CritMod=browseCriteres.GetChampDeReference(bitem);
           // Cell 7 is the per-size price check box, the eighth column.
           _MetierModele.SetCritModPrixDif(CritMod.MagicCritMod,bitem.data[7].Check==CheckState.Checked);
           }
@@ -341,7 +341,7 @@ namespace FicheStock.Modele
 
       private void browseCriteres_CanEditLine(object sender, EventArgsEdit e)
         {
-        MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.GetChampDeReference(e.Ligne);
+        MetierModele.CritMod CritMod=browseCriteres.GetChampDeReference(e.Ligne);
         // Quarantined criteria are read-only in the grid.
         if(CritMod.Quarantaine == TypeQuarantaine.Quarantaine)
           {

@@ -309,7 +309,7 @@ namespace Filters.Extractor
                     SortedElements.AddRange(e.ExtractItems);
 
                     foreach (ExtractItem elm in SortedElements)
-                       Elements.Add(elm.Identifier, elm as ExtractItem);
+                       Elements.Add(elm.Identifier, elm);
 
                     _LevelsDepth = 0;
 
@@ -483,7 +483,7 @@ namespace Filters.Extractor
                             }
                         }
 
-                        ExtractItem ei = new ExtractItem(elm.DataRow[0].Trim(), elm.DataRow[elm.DataRow.Length - 1], Branches as int[]);
+                        ExtractItem ei = new ExtractItem(elm.DataRow[0].Trim(), elm.DataRow[elm.DataRow.Length - 1], Branches);
 
                         // Throws on an identifier that is already present from the query or an
                         // earlier row.
@@ -574,7 +574,7 @@ namespace Filters.Extractor
                 // GetString requires column 0 to be a string column.
                 string id = SqlDataResult.DataReader.GetString(0).Trim();
 
-                ExtractItem ei = new ExtractItem(id, SqlDataResult.DataReader.GetValue(nbColumn - 1), Branches as int[]);
+                ExtractItem ei = new ExtractItem(id, SqlDataResult.DataReader.GetValue(nbColumn - 1), Branches);
 
                 try
                 {

@@ -86,7 +86,7 @@ namespace GestionBase.ClassWrite
         {
             // The context must be the object array built in AddSymbole, with the collection at
             // index 0.
-            LCartes Cartes = (LCartes)((object[])Reader.ContextDatas)[0];
+            LCartes Cartes = (LCartes)Reader.ContextDatas[0];
             Dictionary<string, string> _Symbole = new Dictionary<string, string>();
             while (SqlDataResult.DataReader.Read())
             {

@@ -75,20 +75,20 @@ namespace GestionBase.ClassWrite
         {
             if (_C_No_Critmod != Critmod.No_Interne)
             {
-                ((AArticle)this)._C_No_Critmod = Critmod.No_Interne;
+                this._C_No_Critmod = Critmod.No_Interne;
                 this._Modifier = true;
             }
         }
 
         public void SetNoArticle(string No_Article)
         {
-            ((AArticle)this)._I_No_Article = No_Article;
+            this._I_No_Article = No_Article;
             this._Modifier = false;
         }
 
         public void SetQSM(int QteStkAlerte)
         {
-            ((AArticle)this)._C_QSM = QteStkAlerte;
+            this._C_QSM = QteStkAlerte;
             _Modifier = true;
         }
 

@@ -103,7 +103,7 @@ namespace GestionBase.ClassWrite
         /// </summary>
         static void read_DatasTraitment(SQLDirectReader Reader, RepGestionSQL.SQLReaderResult SqlDataResult)
         {
-            TCarte x = (TCarte)((object[])Reader.ContextDatas)[0];
+            TCarte x = (TCarte)Reader.ContextDatas[0];
             if (SqlDataResult.DataReader.Read())
                 x._Symbole = SqlDataResult.DataReader.GetString(0);
         }

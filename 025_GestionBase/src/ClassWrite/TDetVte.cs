@@ -457,7 +457,7 @@ namespace GestionBase.ClassWrite
                 if (_PVS != value)
                 {
                     _PVS = value;
-                    _C_PVT = _PVS * (decimal)_C_QT_Vte;
+                    _C_PVT = _PVS * _C_QT_Vte;
                     _Modifier = true;
                 }
             }

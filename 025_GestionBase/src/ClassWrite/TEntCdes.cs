@@ -461,7 +461,7 @@ namespace GestionBase.ClassWrite
                     // A newly inserted model criterion is linked to the plan movement so that it
                     // is written first.
                     if (lignecde._CritMod != null && lignecde._CritMod._Instruction is InstructionInsert)
-                        ((InstructionInsert)lignecde._CritMod._Instruction).Liens.Add(((Instruction)genPlanAchat).IdInsttruction);
+                        ((InstructionInsert)lignecde._CritMod._Instruction).Liens.Add(genPlanAchat.IdInsttruction);
                     // This expects the line to have produced an instruction; otherwise Instruction
                     // is null here.
                     lignecde.Instruction.Instructions.Add(genPlanAchat);

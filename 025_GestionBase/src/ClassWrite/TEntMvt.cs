@@ -327,10 +327,10 @@ namespace GestionBase.ClassWrite
                         Niv.No_LibTaille = det.No_LibTaille;
                         // Net quantity change for this size: the delivered quantity minus the
                         // quantity already recorded. Example: Qt_Liv 5 and QteModif 3 give 2.
-                        Niv.Qte = (int)det.Qt_Liv - det.QteModif;
+                        Niv.Qte = det.Qt_Liv - det.QteModif;
                         // Net cost change: the new quantity times the new PA, minus the old
                         // quantity times PaModif. Example: 5 x 10 - 3 x 9 = 23.
-                        Niv.PA = (decimal)(det.Qt_Liv) * det.PA - (decimal)(det.QteModif) * det.PaModif;
+                        Niv.PA = det.Qt_Liv * det.PA - det.QteModif * det.PaModif;
                         // A size whose quantity and cost are both unchanged adds nothing to the
                         // plan, so it is skipped. If either one changes, the size is kept.
                         if (Niv.Qte == 0 && Niv.PA == 0)

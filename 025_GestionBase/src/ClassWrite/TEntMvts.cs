@@ -108,7 +108,7 @@ namespace GestionBase.ClassWrite
                         }
                         else
                         {
-                            (W_InstructionInsert.AutoCalCuls[1] as AutoCalCul).Liens.Add(((Entmvt.Instruction as InstructionInsert).AutoCalCuls[1] as AutoCalCul).IdAuto);
+                            W_InstructionInsert.AutoCalCuls[1].Liens.Add((Entmvt.Instruction as InstructionInsert).AutoCalCuls[1].IdAuto);
                         }
                     }
                 }
@@ -135,7 +135,7 @@ namespace GestionBase.ClassWrite
                         }
                         else
                         {
-                            (Instruction2.AutoCalCuls[1] as AutoCalCul).Liens.Add(((W_LigMvt.Instruction as InstructionInsert).AutoCalCuls[1] as AutoCalCul).IdAuto);
+                            Instruction2.AutoCalCuls[1].Liens.Add((W_LigMvt.Instruction as InstructionInsert).AutoCalCuls[1].IdAuto);
                         }
                     }
                 }

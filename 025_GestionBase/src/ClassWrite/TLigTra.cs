@@ -199,7 +199,7 @@ namespace GestionBase.ClassWrite
                     {
                         if (Ins.Table.ToLower() == DetTras.GetNameTable().ToLower())
                         {
-                            ((InstructionIU)(InstructionInsert)Ins).ForceUpdateMaster = true;
+                            ((InstructionInsert)Ins).ForceUpdateMaster = true;
                         }
                     }
                 }

@@ -125,7 +125,7 @@ namespace GestionVte.Lot
         //Mise en place de la Recherche contextuel.
         void BrowseAddModele_SelectEdit(object sender, EventArgsEdit e)
         {
-            ModeleAddLot _Modele = (ModeleAddLot)GetChampDeReference(e.Ligne);
+            ModeleAddLot _Modele = GetChampDeReference(e.Ligne);
             // Limits the reference search to the size grid of the edited row's model. Quotes are
             // doubled so the value stays inside the SQL literal.
             _AvRecherche.SqlAddWhere = string.Format("no_grille_taille = '{0}'", EchapperSQL(_Modele.No_Grille_Taille));
@@ -186,7 +186,7 @@ namespace GestionVte.Lot
         void BrowseAddModele_ValideChampSaisie(object sender, EventArgsEdit e)
         {
             _Modif = true;
-            ModeleAddLot _Modele = (ModeleAddLot)GetChampDeReference(e.Ligne);
+            ModeleAddLot _Modele = GetChampDeReference(e.Ligne);
             if (e.ControlSaisie is AvRControlSaisie)
             {
                 object[] data = (object[])e.ControlSaisie.Donnee;
@@ -196,7 +196,7 @@ namespace GestionVte.Lot
                 {
                     // The pair is stored only when the reference differs from the one already in
                     // the cell. An unchanged reference clears _Modif.
-                    if ((string)((object[])Items[e.Ligne].data[e.Colonne].Donnees)[1] != Convert.ToString(data[1]))
+                    if ((string)Items[e.Ligne].data[e.Colonne].Donnees[1] != Convert.ToString(data[1]))
                     {
                         if (_Modele.GroupeTaillesSaisie.ContainsKey(e.Colonne))
                         {

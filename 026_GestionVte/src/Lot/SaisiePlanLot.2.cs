@@ -125,10 +125,10 @@ namespace GestionVte.Lot
 		{
 			// ContextDatas layout: [0] request number, [1] plan number, [2] critmod list already
 			// formatted for IN(), [3] store numbers.
-			int Cpt = (int)(((object[])Source.ContextDatas)[0]);
-            string No_LotPlan = (string)(((object[])Source.ContextDatas)[1]);
-            string cp = (string)(((object[])Source.ContextDatas)[2]);
-            List<string> listmagasin = (List<string>)(((object[])Source.ContextDatas)[3]);
+			int Cpt = (int)(Source.ContextDatas[0]);
+            string No_LotPlan = (string)(Source.ContextDatas[1]);
+            string cp = (string)(Source.ContextDatas[2]);
+            List<string> listmagasin = (List<string>)(Source.ContextDatas[3]);
 
             StringBuilder sql = new StringBuilder();
             sql.Append("SELECT ma.code_magasin, ma.nom, ma.ville, ma.t_nomsociete, ma.no_magasin, a.pamp, a.stock, a.pva, lt.libelle, lt.ordre, lt.no_libtaille, mo.symbole, mo.no_monnaies, m.code_modele, m.libelle, m.no_categorie1, m.no_categorie2, m.no_categorie3, m.no_categorie4, m.no_grille_taille, m.no_sous_famille, m.no_marque, c.libelle, c.no_niveau1, c.no_niveau2, c.no_niveau3, c.no_niveau4, c.no_saison, c.no_collection, c.pm, m.no_etiquette, m.no_groupe_taxe, a.pa_hc, a.pa, a.no_article ");
@@ -185,7 +185,7 @@ namespace GestionVte.Lot
 		void readlot_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 		{
 			Dictionary<string, DonneeSaisieLot> Datas = new Dictionary<string, DonneeSaisieLot>();
-			int Cpt = (int)(((object[])Reader.ContextDatas)[0]);
+			int Cpt = (int)(Reader.ContextDatas[0]);
 			while (SqlDataResult.DataReader.Read())
 			{
 				Reader.CancelCheck();
@@ -225,8 +225,8 @@ namespace GestionVte.Lot
 		void readmodele_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 		{
 			List<DonneeSaisieQte> Datas = new List<DonneeSaisieQte>();
-			int Cpt = (int)(((object[])Reader.ContextDatas)[0]);
-			string cp = (string)(((object[])Reader.ContextDatas)[2]);
+			int Cpt = (int)(Reader.ContextDatas[0]);
+			string cp = (string)(Reader.ContextDatas[2]);
 			while (SqlDataResult.DataReader.Read())
 			{
 				Reader.CancelCheck();

@@ -61,7 +61,7 @@ namespace GestionVte.Lot
         {
             // ContextDatas holds the arguments given to BeginExecute after the owner, so index 0
             // is the Instructions batch.
-            Instructions instructions = (Instructions)((object[])Source.ContextDatas)[0];
+            Instructions instructions = (Instructions)Source.ContextDatas[0];
             RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
             // 250 is the only answer code accepted from the replication server. Any other code
             // raises RepException on the background treatment.
@@ -283,7 +283,7 @@ namespace GestionVte.Lot
             if (Error == null)
             {
                 // Index 1 is Lecture, which follows the instructions given to BeginExecute.
-                bool Lecture = (bool)((object[])(Source.ContextDatas))[1];
+                bool Lecture = (bool)Source.ContextDatas[1];
                 // Quotes are doubled so the number stays inside the SQL literal. A null number
                 // filters on an empty string.
                 bModeleLot.SqlAddWhere = String.Format("lo.no_lotplan = '{0}'", ((String)_No_Interne ?? "").Replace("'", "''"));
@@ -297,7 +297,7 @@ namespace GestionVte.Lot
 
         private void EnregistrementEnsemble_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
-            Instructions instructions = (Instructions)((object[])Source.ContextDatas)[0];
+            Instructions instructions = (Instructions)Source.ContextDatas[0];
             // An empty batch is not sent, and _EngOk then stays unchanged.
             if (instructions.Count > 0)
             {
@@ -337,7 +337,7 @@ namespace GestionVte.Lot
             {
                 // Index 8 is Lecture. The quantity model is reread only when the quantity tab is
                 // still selected.
-                if ((bool)((object[])(Source.ContextDatas))[8] && vTabSaisie.SelectedTab == vTabLotQ)
+                if ((bool)Source.ContextDatas[8] && vTabSaisie.SelectedTab == vTabLotQ)
                     _LectureModeleQte(avListeRecherCriteres1.Choix);
                 bModeleLot.SqlAddWhere = String.Format("lo.no_lotplan = '{0}'", ((String)_No_Interne ?? "").Replace("'", "''"));
                 bElement.SqlAddWhere = String.Format("pg.no_lotplan = '{0}'", ((String)_No_Interne ?? "").Replace("'", "''"));
@@ -355,15 +355,15 @@ namespace GestionVte.Lot
 
         private void Enregistrement_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
-            bool _DateDebUsed = (bool)((object[])(Source.ContextDatas))[0];
-            DateTime _DateDeb = (DateTime)((object[])(Source.ContextDatas))[1];
-            bool _DateFinUsed = (bool)((object[])(Source.ContextDatas))[2];
-            DateTime _DateFin = (DateTime)((object[])(Source.ContextDatas))[3];
-            List<String> _ListMag = (List<String>)((object[])(Source.ContextDatas))[4];
-            String _Libelle = (String)((object[])(Source.ContextDatas))[5];
-            List<DonneeSaisieQte> _lstM = (List<DonneeSaisieQte>)((object[])(Source.ContextDatas))[6];
-            Dictionary<String, DonneeSaisieLot> _dicSL = (Dictionary<String, DonneeSaisieLot>)((object[])(Source.ContextDatas))[7];
-            bool _Auto = (bool)((object[])(Source.ContextDatas))[9];
+            bool _DateDebUsed = (bool)Source.ContextDatas[0];
+            DateTime _DateDeb = (DateTime)Source.ContextDatas[1];
+            bool _DateFinUsed = (bool)Source.ContextDatas[2];
+            DateTime _DateFin = (DateTime)Source.ContextDatas[3];
+            List<String> _ListMag = (List<String>)Source.ContextDatas[4];
+            String _Libelle = (String)Source.ContextDatas[5];
+            List<DonneeSaisieQte> _lstM = (List<DonneeSaisieQte>)Source.ContextDatas[6];
+            Dictionary<String, DonneeSaisieLot> _dicSL = (Dictionary<String, DonneeSaisieLot>)Source.ContextDatas[7];
+            bool _Auto = (bool)Source.ContextDatas[9];
             if (_DateDebUsed)
                 _LotPlan.DateDebut = _DateDeb;
             else
@@ -426,7 +426,7 @@ namespace GestionVte.Lot
 
         private void readent_RawTraitement(SQLDirectReader Reader)
         {
-            String _NoInterneEnt = (String)((object[])Reader.ContextDatas)[0];
+            String _NoInterneEnt = (String)Reader.ContextDatas[0];
             _EntMvts = PEntMvts.CreateOnNo_EntMvt(_NoInterneEnt, Reader);
             // Dictionary.Add throws if two movements share a store. _Entmulti ends up with the
             // value of the last movement read.

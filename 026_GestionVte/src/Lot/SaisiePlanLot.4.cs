@@ -227,7 +227,7 @@ namespace GestionVte.Lot
 
         private void EnregistrementEntete_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
-            Instructions vInstructions = (Instructions)((Object[])Source.ContextDatas)[0];
+            Instructions vInstructions = (Instructions)Source.ContextDatas[0];
 
             if (vInstructions.Count > 0)
             {

@@ -42,7 +42,7 @@ namespace GestionVte.Lot
             {
                 // Slot [0] of the returned context holds the TGrille_Taille built by
                 // readGt_RawTraitement.
-                _GrilleGT = (TGrille_Taille)((Object[])Source.ContextReturnDatas)[0];
+                _GrilleGT = (TGrille_Taille)Source.ContextReturnDatas[0];
                 // The grid columns must exist before the mapping, because AutoAffectationGT reads
                 // each BColumnHeader's TLibTaille tag.
                 vListModeleLot.AfficheLaGrille(_GrilleGT);
@@ -61,7 +61,7 @@ namespace GestionVte.Lot
             SQLDirectReader reader = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions);
             reader.RawTraitement += readGt_RawTraitement;
             // Slot [0] of the context is passed as the query argument to the reader.
-            reader.Execute(Source, ((Object[])Source.ContextDatas)[0]);
+            reader.Execute(Source, Source.ContextDatas[0]);
             Source.ContextReturnData = reader.ContextReturnData;
         }
 
@@ -72,7 +72,7 @@ namespace GestionVte.Lot
         private void readGt_RawTraitement(SQLDirectReader Reader)
         {
             //grille de taille
-            var GrilleGt = TGrille_Taille.CreateGrille_Taille((String)((Object[])Reader.ContextDatas)[0], Reader);
+            var GrilleGt = TGrille_Taille.CreateGrille_Taille((String)Reader.ContextDatas[0], Reader);
 
             //renvoi des valeurs            
             Reader.ContextReturnData = new Object[] { GrilleGt };
@@ -91,7 +91,7 @@ namespace GestionVte.Lot
 
             if (Error == null)
             {
-                var ObjReturn = (List<ModeleAddLot>)((Object[])Source.ContextReturnDatas)[0];
+                var ObjReturn = (List<ModeleAddLot>)Source.ContextReturnDatas[0];
                 // An empty result means no article matched the selected stores. In that case a
                 // hint is shown on the criteria selector instead of adding anything.
                 if (ObjReturn.Count > 0)
@@ -197,7 +197,7 @@ namespace GestionVte.Lot
         /// <param name="Stats">Vitesse du progress</param>
         private void traitementAddModele_TraitmentProc(Traitment Source, TemplateObjet.ProgressStats Stats)
         {
-            SQLDirectReader Reader = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, (String)((Object[])Source.ContextDatas)[0]);
+            SQLDirectReader Reader = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, (String)Source.ContextDatas[0]);
             Reader.DatasTraitment += readAddModele_DatasTraitment;
             Reader.ContextData = Source.ContextData;
             Reader.Execute(Source);
@@ -212,7 +212,7 @@ namespace GestionVte.Lot
         private void readAddModele_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
             //Quantité à saisir
-            var DicQteSaisie = (Dictionary<string, int>)((Object[])Reader.ContextDatas)[2];
+            var DicQteSaisie = (Dictionary<string, int>)Reader.ContextDatas[2];
             
             //Retour
             var ListeRetour = new List<ModeleAddLot>();
@@ -377,7 +377,7 @@ namespace GestionVte.Lot
                         ModeleAddLot modelLot = (ModeleAddLot)Item.data[vListModeleLot.Columns.Count].donnee;
                         // Slot [1] of the cell is the no_libtaille, matching the second element
                         // stored by AutoAffectationGT.
-                        String No_Lib = (string)((Object[])Item.data[Bc.Index].Donnees)[1];
+                        String No_Lib = (string)Item.data[Bc.Index].Donnees[1];
                         String ItemIndex = String.Format("{0}-{1}", No_Lib, No_Magasin);
                         if (modelLot.DonneTailles.ContainsKey(ItemIndex))
                         {

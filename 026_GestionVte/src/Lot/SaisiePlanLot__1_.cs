@@ -223,10 +223,10 @@ namespace GestionVte.Lot
                 /// </summary>
                 private void lecturelot_lot_TraitmentProc(Traitment Source, ProgressStats Stats)
                 {
-                    int Compt = (int)((object[])Source.ContextDatas)[0];
-                    string No_Interne = (string)((object[])Source.ContextDatas)[1];
-                    string No_CritMod = (string)((object[])Source.ContextDatas)[2];
-                    List<string> ListeMagasin = (List<string>)((object[])Source.ContextDatas)[3];
+                    int Compt = (int)Source.ContextDatas[0];
+                    string No_Interne = (string)Source.ContextDatas[1];
+                    string No_CritMod = (string)Source.ContextDatas[2];
+                    List<string> ListeMagasin = (List<string>)Source.ContextDatas[3];
                     StringBuilder sb = new StringBuilder();
                     sb.Append("SELECT lp.no_article, l.no_critmod, a.no_libtaille, l.no_lot, lc.no_lotcomposant, lp.no_lotprix,");
                     sb.Append(" a.no_magasin, l.qte, a.stock, lp.pv, m.no_modele, a.pa_hc, a.pamp, lc.no_critmod, lc.no_libtaille,");
@@ -254,16 +254,16 @@ namespace GestionVte.Lot
                         Reader.Execute(Source, new object[] { "" });
                         // Reader's result [4] is the comma-joined list of model criteria found in
                         // the lots. It drives the second query, together with the store list.
-                        SQLDirectReader ResultAdd = new SQLDirectReader(SGBDM.ListeConnexions, GeneratQueryLot((string)((object[])Reader.ContextReturnDatas)[4], ListeMagasin));
+                        SQLDirectReader ResultAdd = new SQLDirectReader(SGBDM.ListeConnexions, GeneratQueryLot((string)Reader.ContextReturnDatas[4], ListeMagasin));
                         ResultAdd.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readAddModele_DatasTraitment);
                         // Reader's result [5] is the per-criterion carton quantity, handed to the
                         // second read as its third context value.
-                        ResultAdd.Execute(Source, new object[] { "", "", ((object[])Reader.ContextReturnDatas)[5] });
-                        object[] ReaderDatas = (object[])Reader.ContextReturnDatas;
+                        ResultAdd.Execute(Source, new object[] { "", "", Reader.ContextReturnDatas[5] });
+                        object[] ReaderDatas = Reader.ContextReturnDatas;
                         // Keeps the lots, the size labels, the model data and the size grid, and
                         // adds the ModeleAddLot list from the second read as [4]. The completion
                         // handler casts [4] to List<ModeleAddLot>, so the two must stay aligned.
-                        Source.ContextReturnData = new object[] { ReaderDatas[0], ReaderDatas[1], ReaderDatas[2], ReaderDatas[3], ((object[])ResultAdd.ContextReturnDatas)[0] };
+                        Source.ContextReturnData = new object[] { ReaderDatas[0], ReaderDatas[1], ReaderDatas[2], ReaderDatas[3], ResultAdd.ContextReturnDatas[0] };
                     }
                     else
                         Source.ContextReturnData = null;
@@ -412,11 +412,11 @@ namespace GestionVte.Lot
                         // once loading ends.
                         _Modif = true;
 
-                        Dictionary<string, DonneeSaisieLot> dicSaisieLot = (Dictionary<string, DonneeSaisieLot>)((object[])Source.ContextReturnDatas)[0];
-                        Dictionary<string, object[]> ModeleLot = (Dictionary<string, object[]>)((object[])Source.ContextReturnDatas)[1];
-                        DonneeSaisieQte DonneeSaisie = (DonneeSaisieQte)((object[])Source.ContextReturnDatas)[2];
-                        TGrille_Taille Grille = (TGrille_Taille)((object[])Source.ContextReturnDatas)[3];
-                        List<ModeleAddLot> ListeModele = (List<ModeleAddLot>)((object[])Source.ContextReturnDatas)[4];
+                        Dictionary<string, DonneeSaisieLot> dicSaisieLot = (Dictionary<string, DonneeSaisieLot>)Source.ContextReturnDatas[0];
+                        Dictionary<string, object[]> ModeleLot = (Dictionary<string, object[]>)Source.ContextReturnDatas[1];
+                        DonneeSaisieQte DonneeSaisie = (DonneeSaisieQte)Source.ContextReturnDatas[2];
+                        TGrille_Taille Grille = (TGrille_Taille)Source.ContextReturnDatas[3];
+                        List<ModeleAddLot> ListeModele = (List<ModeleAddLot>)Source.ContextReturnDatas[4];
 
                         _GrilleGT = Grille;
                         // The grid must be shown before the columns are scanned, since each size
@@ -601,12 +601,12 @@ namespace GestionVte.Lot
                 {
                     if (Error == null)
                     {
-                        int Compt = (int)((object[])Source.ContextDatas)[0];
-                        vSaisieLotQuantite.Liste = (List<DonneeSaisieQte>)((object[])Source.ContextReturnDatas)[0];
+                        int Compt = (int)Source.ContextDatas[0];
+                        vSaisieLotQuantite.Liste = (List<DonneeSaisieQte>)Source.ContextReturnDatas[0];
                         // The lot quantity and the rounding are taken from the form at completion
                         // time, not from when the read started.
                         vSaisieLotQuantite.QteLot = vNumericQte.ValueInt;
-                        vSaisieLotQuantite.DicSaisieLot = (Dictionary<string, DonneeSaisieLot>)((object[])Source.ContextReturnDatas)[1];
+                        vSaisieLotQuantite.DicSaisieLot = (Dictionary<string, DonneeSaisieLot>)Source.ContextReturnDatas[1];
                         vSaisieLotQuantite.Arrondi = this.controlArrondi1.Arrondi;
                         vSaisieLotQuantite.GeneListeNonThread();
                         // The refresh clears the modification flag so the loaded data is not

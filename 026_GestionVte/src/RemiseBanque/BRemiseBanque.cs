@@ -119,7 +119,7 @@ namespace GestionVte.RemiseBanque
                 // Reads the member number stored at index 1 of the Nom cell, as filled in by the
                 // row builder. The Prénom cell may only be edited when the row has no member
                 // attached ("" or "0").
-                string No_Membre = (string)((object[])Items[e.Ligne].data[bNom.Index].Donnees)[1];
+                string No_Membre = (string)Items[e.Ligne].data[bNom.Index].Donnees[1];
 
                 if (No_Membre == "" || No_Membre == "0") e.Valide = true;
                 else e.Valide = false;

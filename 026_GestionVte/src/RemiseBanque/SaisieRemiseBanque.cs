@@ -85,7 +85,7 @@ namespace GestionVte.RemiseBanque
         {
             foreach (BListViewItem item in Items)
             {
-                DonneeBanque data = (DonneeBanque) this.browse1.GetChampDeReference(item);
+                DonneeBanque data = this.browse1.GetChampDeReference(item);
                 if (item.data[0].Check == CheckState.Checked)
                 {
                     if (data.Type == TypeDonneeBanque.Carte)
@@ -214,10 +214,10 @@ namespace GestionVte.RemiseBanque
         {
             // ContextDatas is [Instructions, id-query string], as built in Sauvegarde. The write
             // runs before the read, so the ids include rows just inserted.
-            Instructions instr = (Instructions) ((object[]) Source.ContextDatas)[0];
+            Instructions instr = (Instructions) Source.ContextDatas[0];
             if (instr.Count > 0)
             {
-                RepMessage message = SGBDM.SendToReplicateur((ProgressTraitment) Source, instr);
+                RepMessage message = SGBDM.SendToReplicateur(Source, instr);
                 // A refused replication throws, so TraitmentComplete receives the error and none
                 // of its success branches run.
                 if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
@@ -225,9 +225,9 @@ namespace GestionVte.RemiseBanque
                     throw new RepGestionBase.RepException(message);
                 }
             }
-            SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, (string) ((object[]) Source.ContextDatas)[1]);
+            SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, (string) Source.ContextDatas[1]);
             reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.readno_DatasTraitment);
-            reader.Execute((ProgressTraitment) Source, new object[0]);
+            reader.Execute(Source, new object[0]);
             Source.ContextReturnData = reader.ContextReturnData;
         }
 
@@ -500,7 +500,7 @@ namespace GestionVte.RemiseBanque
                 // loop take on browse1.
                 lock (this.browse1)
                 {
-                    this.browse1.Liste = (List<DonneeBanque>) ((object[]) Source.ContextReturnDatas)[0];
+                    this.browse1.Liste = (List<DonneeBanque>) Source.ContextReturnDatas[0];
                 }
                 this.browse1.GeneListeNonThread();
             }
@@ -508,9 +508,9 @@ namespace GestionVte.RemiseBanque
 
         private void Traitment_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
-            SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, (string) ((object[]) Source.ContextDatas)[0]);
+            SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, (string) Source.ContextDatas[0]);
             reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.reader_DatasTraitment);
-            reader.Execute((ProgressTraitment) Source, new object[0]);
+            reader.Execute(Source, new object[0]);
             Source.ContextReturnData = reader.ContextReturnData;
         }
 

@@ -37,7 +37,7 @@ namespace GestionVte.Solde
                 Ligne.data[bMagasin.Index].Check = ((DonneeDansListe.SelectMagain ? CheckState.Checked : CheckState.Unchecked));
                 // NomMagasin is also stored whole in the store column; here it must be an object
                 // array of at least four items, whose fourth item is the company shown.
-                Ligne.data[bSociete.Index].donnee = ((object[])DonneeDansListe.NomMagasin)[3];
+                Ligne.data[bSociete.Index].donnee = DonneeDansListe.NomMagasin[3];
                 Ligne.data[bDate1.Index].donnee = DonneeDansListe.Date1;
                 Ligne.data[bDate2.Index].donnee = DonneeDansListe.Date2;
                 Ligne.data[bDate3.Index].donnee = DonneeDansListe.Date3;
@@ -55,7 +55,7 @@ namespace GestionVte.Solde
                 {
                 foreach (Listes.BListViewItem item in e.Items)
                     {
-                    norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Mag = (norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin)GetChampDeReference(item);
+                    norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Mag = GetChampDeReference(item);
                     Mag.SelectMagain = (item.data[bMagasin.Index].Check == CheckState.Checked);
                     // Re-applies the tick from the stored flag so the cell and SelectMagain cannot
                     // disagree after the update.
@@ -78,7 +78,7 @@ namespace GestionVte.Solde
 
             this.ValideChampSaisie += delegate(object sender, Listes.EventArgsEdit e)
                 {
-                norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Mag = (norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin)GetChampDeReference(e.Ligne);
+                norteRo.Metier.Mouvement.MetierSolde.SoldeMagasin Mag = GetChampDeReference(e.Ligne);
                 // Only Date1 and the end date are written back, as they are the only columns
                 // flagged ColonneEdit. The input is converted with Convert.ToDateTime and fails if
                 // it does not parse.

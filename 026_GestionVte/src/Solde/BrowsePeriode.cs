@@ -35,7 +35,7 @@ namespace GestionVte.Solde
 
             this.ValideChampSaisie += delegate(object sender, Listes.EventArgsEdit e)
                 {
-                    norteRo.Metier.Mouvement.MetierSolde.Periode Periode = (norteRo.Metier.Mouvement.MetierSolde.Periode)GetChampDeReference(e.Ligne);
+                    norteRo.Metier.Mouvement.MetierSolde.Periode Periode = GetChampDeReference(e.Ligne);
                     // Only the days column is editable, so every validated value is taken as the
                     // duration.
                     Periode.Valeur = Convert.ToInt32(e.ControlSaisie.Donnee);

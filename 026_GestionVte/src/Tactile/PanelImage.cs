@@ -27,7 +27,7 @@ namespace GestionVte.Tactile
             set
             {
                 _Picture = value;
-                if (_Picture != null) Image = (Image)LoadResources.LoadPack.RetailImg(_Picture, Math.Min(Width, Height));
+                if (_Picture != null) Image = LoadResources.LoadPack.RetailImg(_Picture, Math.Min(Width, Height));
                 else Image = _Picture;
 
                 if (av != null)

@@ -30,7 +30,7 @@ namespace GestionVteBis.Cartepaiement
         {
             PluginComportementEnvironment e = (PluginComportementEnvironment)Param;
 
-            _QueVeuxTu = (QueVeuxTu)((object[])e.Context)[0];
+            _QueVeuxTu = (QueVeuxTu)e.Context[0];
             // With no plugin parameters configured there is no prefix to match, so the search is
             // left alone.
             if (  this._QueVeuxTu.ParamsPlug.Count == 0 ) return;

@@ -199,7 +199,7 @@ namespace GestionVteBis.Reservation
 			((Object[])e.BrowseContext)[1] = _No_Membre;
 			((Object[])e.BrowseContext)[2] = _DateReservation;
 			// The state is read from the first value held by the bEtat cell of the current row.
-			CdeClientState etat = (CdeClientState)((object[])this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees)[0];
+			CdeClientState etat = (CdeClientState)this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees[0];
             if (etat != CdeClientState.Nouvelle)
             {
                 e.Cancel = false;
@@ -211,7 +211,7 @@ namespace GestionVteBis.Reservation
 		{
 			if (browse.SelectValide())
 			{
-				CdeClientState etat = (CdeClientState)((object[])this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees)[0];
+				CdeClientState etat = (CdeClientState)this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees[0];
 				// Editing is offered only for new (Nouvelle) rows, cancelling only for rows that are not
 				// cancelled, and deleting only for cancelled ones. All three also follow
 				// vButtonCreate.Enabled.
@@ -279,7 +279,7 @@ namespace GestionVteBis.Reservation
 
 		private void browse_EventSuppression(object sender, Listes.BrowseEventDataArgs e)
 		{
-			CdeClientState etat = (CdeClientState)((object[])this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees)[0];
+			CdeClientState etat = (CdeClientState)this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees[0];
 			if (etat != CdeClientState.Annulee && etat != CdeClientState.ANNULE_AUTO)
 			{
 				e.Cancel = false;

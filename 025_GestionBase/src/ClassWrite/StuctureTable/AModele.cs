@@ -703,13 +703,13 @@ namespace GestionBase.ClassWrite
                     StringSQL.FormatSQLDate(DateTime.MinValue),
                     StringSQL.GenerationIN(W_ListCritmod)));
             readDate.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readdate_DatasTraitment);
-            readDate.Execute((RepGestionSQL.SQLDirectReader)Source, new object[] { W_ListCritmod2 });
+            readDate.Execute(Source, new object[] { W_ListCritmod2 });
         }
 
         private void readdate_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
             String D;
-            Dictionary<string, SCritMod> W_ListCritmod2 = (Dictionary<string, SCritMod>)((Object[])Reader.ContextDatas)[0];
+            Dictionary<string, SCritMod> W_ListCritmod2 = (Dictionary<string, SCritMod>)Reader.ContextDatas[0];
 
             while (SqlDataResult.DataReader.Read())
             {

@@ -289,7 +289,7 @@ namespace GestionVte.Lot.ClassWrites
                             Ent.Date_Ent = DateTime.Today.Date;
                             Ent.Flag_Type = DalvaFen.TypeMvt.InvInitial;
                             Ent.Entmulti = Entmulti;
-                            Ent.MAJ = (int)-1;
+                            Ent.MAJ = -1;
                             Ent.No_Magasin = lSaisieQte.No_Magasin;
                             Ent.Libelle = LoadPack.Translate("Transfert du stock des modèles dans les lots");
 

@@ -249,8 +249,8 @@ namespace GestionVte.Lot.GestionPromo
             Lecture.TraitmentProc += (Source, Stats) =>
                 {
                     SQLDirectReader Lecteur = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions);
-                    Lecteur.RawTraitement += Reader => Reader.ContextReturnData = TPromoGroup.CreatePromoGroup((string)((object[])Reader.ContextDatas)[0], Reader);
-                    Lecteur.Execute(Source, ((object[])Source.ContextDatas)[0]);
+                    Lecteur.RawTraitement += Reader => Reader.ContextReturnData = TPromoGroup.CreatePromoGroup((string)Reader.ContextDatas[0], Reader);
+                    Lecteur.Execute(Source, Source.ContextDatas[0]);
                     Source.ContextReturnData = Lecteur.ContextReturnData;
                 };
             Lecture.TraitmentComplete += (Traitment Source, Exception Error, ref bool ExceptionHandled) =>

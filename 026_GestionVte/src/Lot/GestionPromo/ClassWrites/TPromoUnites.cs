@@ -177,7 +177,7 @@ namespace GestionVte.Lot.GestionPromo
                 if (DetVte.QT_Vte != 0)
                 {
                     Qte = DetVte.QT_Vte / System.Math.Abs(DetVte.QT_Vte);
-                    PV = DetVte.PVT / (decimal)System.Math.Abs(DetVte.QT_Vte);
+                    PV = DetVte.PVT / System.Math.Abs(DetVte.QT_Vte);
                 }
             }
         }
@@ -305,7 +305,7 @@ namespace GestionVte.Lot.GestionPromo
 
         private void LoaderRFS_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            PromoUnite PromoUnite = ((object[])Reader.ContextDatas)[0] as PromoUnite;
+            PromoUnite PromoUnite = Reader.ContextDatas[0] as PromoUnite;
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -315,7 +315,7 @@ namespace GestionVte.Lot.GestionPromo
 
         private void LoaderModele_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            PromoUnite PromoUnite = ((object[])Reader.ContextDatas)[0] as PromoUnite;
+            PromoUnite PromoUnite = Reader.ContextDatas[0] as PromoUnite;
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -329,8 +329,8 @@ namespace GestionVte.Lot.GestionPromo
         /// </summary>
         private void Loader_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            FilterComponent sessionFilterArticle = ((object[])Reader.ContextDatas)[0] as FilterComponent;
-            FilterComponent sessionFilterRFS = ((object[])Reader.ContextDatas)[1] as FilterComponent;
+            FilterComponent sessionFilterArticle = Reader.ContextDatas[0] as FilterComponent;
+            FilterComponent sessionFilterRFS = Reader.ContextDatas[1] as FilterComponent;
 
             Dictionary<string, PromoGroup> PromoGroups = new Dictionary<string, PromoGroup>();
 
