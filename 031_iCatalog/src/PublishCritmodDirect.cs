@@ -88,7 +88,7 @@ namespace iCatalog
                     Contexte.Pool.Delock(Connexion);
                 }
                 if (Inst.Count > 0)
-                    Contexte.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, (string[])null);
+                    Contexte.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, null);
             };
             traitement.BeginExecute(this, new object[0]);
         }

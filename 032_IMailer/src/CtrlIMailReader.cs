@@ -199,7 +199,7 @@ namespace IMailer
 			// 1ere operation faire le filtre sur le nb de liens avant de charger les mails
 			if(_FilterBalise == null)
 			{
-				SQLDirectReader	FilterReader = new SQLDirectReader((ISqlConnectionsPool) SGBDM.ListeConnexions);
+				SQLDirectReader	FilterReader = new SQLDirectReader(SGBDM.ListeConnexions);
 				FilterReader.RawTraitement+=new SQLDirectReader.RawTraitementEventHandler
                     (delegate(SQLDirectReader Reader)
                     {
@@ -288,7 +288,7 @@ namespace IMailer
                      {
                          // The picture box size is passed to the conversion. With the designer
                          // size this is 48 x 48.
-                         SizeF l_Size = new SizeF((float)vPictureBoxFrom.Size.Width, (float)vPictureBoxFrom.Size.Height);
+                         SizeF l_Size = new SizeF(vPictureBoxFrom.Size.Width, vPictureBoxFrom.Size.Height);
                          vPictureBoxFrom.Image = DalvaFen.StringSQL.ImgFromSQL(exIcon, ref l_Size);
                      }
 
@@ -314,7 +314,7 @@ namespace IMailer
 
                      // Raised after OnMsgLoaded, and only when marking as read changed the
                      // message.
-                     if (this.OnMsgModification != null && (bool)((object[])Source.ContextReturnDatas)[0])
+                     if (this.OnMsgModification != null && (bool)Source.ContextReturnDatas[0])
                      {
                          this.OnMsgModification.Invoke(this, loadingMail);
                      }

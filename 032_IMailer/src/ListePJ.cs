@@ -414,7 +414,7 @@ namespace IMailer
                 if (string.Compare(format, NativeMethods.CFSTR_FILEDESCRIPTORW, StringComparison.OrdinalIgnoreCase) == 0
                     && m_SelectedItems != null)
                 {
-                    SetData(NativeMethods.CFSTR_FILEDESCRIPTORW, GetFileDescriptor((SelectedItem[])m_SelectedItems));
+                    SetData(NativeMethods.CFSTR_FILEDESCRIPTORW, GetFileDescriptor(m_SelectedItems));
                 }
                 else if (string.Compare(format, NativeMethods.CFSTR_FILECONTENTS, StringComparison.OrdinalIgnoreCase) == 0)
                 {
@@ -733,7 +733,7 @@ namespace IMailer
                             else
                             {
                                 Termine = false;
-                                decimal Pourcent = (decimal)progression.PieceJointe.NbBlockDone / ((decimal)progression.PieceJointe.NbBlockTotal / 100);
+                                decimal Pourcent = progression.PieceJointe.NbBlockDone / ((decimal)progression.PieceJointe.NbBlockTotal / 100);
                                 int IntegerPercentage = (int)(Math.Round(Pourcent));
                                 item.Pourcentage = IntegerPercentage;
                                 if (progression.Pause)

@@ -141,7 +141,7 @@ namespace IMailer
 		/// <summary>Lit les lignes de la requête pour le profil connecté (@p) et la boîte @r</summary>
 		void Lire(string Sql, string Rep, Action<IDataReader> Ligne)
 		{
-			SQLDirectReader Reader = new SQLDirectReader((ISqlConnectionsPool)SGBDM.ListeConnexions);
+			SQLDirectReader Reader = new SQLDirectReader(SGBDM.ListeConnexions);
 			Reader.RawTraitement += delegate(SQLDirectReader Source)
 			{
 				using (IDbCommand cmd = Source.SQLConnection.CreateCommand())

@@ -62,7 +62,7 @@ namespace InfosReaders
 			// The callback gets its target list only through ContextData, so this must be set
 			// before Execute.
 			LoadingQuery.ContextData = Result;
-			LoadingQuery.DatasTraitment += (SQLDirectReader.DataTraitmentEventHandler)loadFromNo_DatasTraitment;
+			LoadingQuery.DatasTraitment += loadFromNo_DatasTraitment;
 			LoadingQuery.Execute(LoadingTraitment);
 			return Result.ToArray();
 		}
@@ -88,7 +88,7 @@ namespace InfosReaders
 															   "SELECT " + InfosAdresse.GetSqlFields("adr", "pays") + " FROM adresses AS adr LEFT JOIN pays AS pays ON (pays.no_pays = adr.no_pays) WHERE no_adresses IN (" + StringSQL.GenerationIN(Nos) + ")");
 			List<InfosAdresse> Result = new List<InfosAdresse>();
 			LoadingQuery.ContextData = Result;
-			LoadingQuery.DatasTraitment += (SQLDirectReader.DataTraitmentEventHandler)loadFromNo_DatasTraitment;
+			LoadingQuery.DatasTraitment += loadFromNo_DatasTraitment;
 			LoadingQuery.Execute(LoadingTraitment);
 			return Result.ToArray();
 		}
@@ -105,7 +105,7 @@ namespace InfosReaders
 															   "SELECT " + InfosAdresse.GetSqlFields("adr", "pays") + " FROM adresses AS adr LEFT JOIN pays AS pays ON (pays.no_pays = adr.no_pays) WHERE no_adresses IN (" + LoadingMembreQuery + ")");
 			List<InfosAdresse> Result = new List<InfosAdresse>();
 			LoadingQuery.ContextData = Result;
-			LoadingQuery.DatasTraitment += (SQLDirectReader.DataTraitmentEventHandler)loadFromNo_DatasTraitment;
+			LoadingQuery.DatasTraitment += loadFromNo_DatasTraitment;
 			LoadingQuery.Execute(LoadingTraitment);
 			return Result.ToArray();
 		}

@@ -110,7 +110,7 @@ namespace InfosReaders
 															   "SELECT " + InfosClient.GetSqlFields("m") + " FROM membre AS m WHERE no_membre IN (" + StringSQL.GenerationIN(Nos) + ")");
 			List<InfosClient> Result = new List<InfosClient>();
 			LoadingQuery.ContextData = Result;
-			LoadingQuery.DatasTraitment += (SQLDirectReader.DataTraitmentEventHandler)loadFromNo_DatasTraitment;
+			LoadingQuery.DatasTraitment += loadFromNo_DatasTraitment;
 			LoadingQuery.Execute(LoadingTraitment);
 			return Result.ToArray();
 		}
@@ -151,7 +151,7 @@ namespace InfosReaders
 			// quote-escaped before going into the literal.
 			SQLDirectReader LoadingQuery = new SQLDirectReader(SqlConnection,
 															   string.Format("SELECT no_familleclient FROM membre WHERE no_membre = '{0}'", EscapeSql(NoMembre)));
-			LoadingQuery.DatasTraitment += (SQLDirectReader.DataTraitmentEventHandler)readCarte_DatasTraitment;
+			LoadingQuery.DatasTraitment += readCarte_DatasTraitment;
 			LoadingQuery.Execute(ReadCarteTraitment);
 
 			string CardID = (string)LoadingQuery.ContextReturnData;
@@ -163,7 +163,7 @@ namespace InfosReaders
 				// LCartes.CreateToFamilleClient, with the family number taken from ContextData.
 				SQLDirectReader Readers = new SQLDirectReader(SqlConnection);
 				Readers.ContextData = CardID;
-				Readers.RawTraitement += (SQLDirectReader.RawTraitementEventHandler)readCartes_RawTraitement;
+				Readers.RawTraitement += readCartes_RawTraitement;
 				Readers.Execute(ReadCarteTraitment);
 				return (LCartes)Readers.ContextReturnData;
 			}
@@ -213,7 +213,7 @@ namespace InfosReaders
 			// resort.
 			foreach(LCarte item in Cartes)
 			{
-				x = (LCarte)item;
+				x = item;
 				if(x.TypeCarte.CarteMagasins.MagasinExist(NoMagasin))
 				{
 					// A Date_Validite equal to DateTime.MinValue means no end date and always
@@ -238,7 +238,7 @@ namespace InfosReaders
 			{
 				foreach(LCarte item in Matchcards)
 				{
-					x = (LCarte)item;
+					x = item;
 					if(x.No_Interne == NoPreferedCarte)
 						return x;
 				}
@@ -252,7 +252,7 @@ namespace InfosReaders
 			{
 				foreach(LCarte item in BadValidityDatecards)
 				{
-					x = (LCarte)item;
+					x = item;
 					if(x.No_Interne == NoPreferedCarte)
 						return x;
 				}
@@ -266,7 +266,7 @@ namespace InfosReaders
 			{
 				foreach(LCarte item in OtherStorecards)
 				{
-					x = (LCarte)item;
+					x = item;
 					if(x.No_Interne == NoPreferedCarte)
 						return x;
 				}

@@ -299,7 +299,7 @@ namespace InfosReaders
 		{
 			List<InfosMagasin> Source = new List<InfosMagasin>();
 			loadFromReader.ContextData = Source;
-			loadFromReader.DatasTraitment += (SQLDirectReader.DataTraitmentEventHandler)loadFromNo_DatasTraitment;
+			loadFromReader.DatasTraitment += loadFromNo_DatasTraitment;
 			loadFromReader.Execute(LoadingTraitment);
 
 			InfosMagasin MagByNo = null;

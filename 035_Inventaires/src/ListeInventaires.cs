@@ -357,7 +357,7 @@ namespace Inventaires
 		{
 			if (Error == null)
 			{
-				Inventaire inv = (Inventaire)((ProgressTraitment)Source).ContextReturnData;
+				Inventaire inv = (Inventaire)Source.ContextReturnData;
 				// The Preparation window opens for state None, and for any user without Inv_Saisie
 				// whatever the state. Only users with Inv_Saisie reach SaisieInventaire.
 				if (inv.State == InventaireStates.None ||
@@ -365,7 +365,7 @@ namespace Inventaires
 				{
 					Preparation prep = new Preparation(inv);
 					prep.ApresParentReactive += new System.EventHandler(prepa_ApresParentReactive);
-					prep.Owner = (Form)this;
+					prep.Owner = this;
 					prep.ShowOwned();
 				}
 				else
@@ -385,9 +385,9 @@ namespace Inventaires
 			Instructions instrs = new Instructions();
             // ChampsDeSelection and Quarantaines are parallel arrays: entry i of each describes
             // the same inventory. An empty selection sends nothing to the replicator.
-            for (int i = 0; i < ((object[])e.ChampsDeSelection).Length; i++)
+            for (int i = 0; i < e.ChampsDeSelection.Length; i++)
 			{
-				instrs.Add(GestionBase.Delete.Invent(((object[])e.ChampsDeSelection)[i].ToString(),((object[])e.Quarantaines)[i].ToString()));
+				instrs.Add(GestionBase.Delete.Invent(e.ChampsDeSelection[i].ToString(),e.Quarantaines[i].ToString()));
 			}
 			if (instrs.Count > 0)
 				SGBDM.SendToReplicateur(this, LoadPack.Translate("Mise en quarantaine de l'inventaire"), DalvaFen.Constantes.RepPriorities.Normal, new SGBDM.SendToReplicateurEndOperationHandler(this.DelInvEnd), instrs);

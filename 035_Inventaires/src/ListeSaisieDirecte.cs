@@ -144,8 +144,8 @@ namespace Inventaires
             InitializeComponent();
             AvRControlNumerique ctrlNumerique = new AvRControlNumerique();
             // The numeric editor accepts values from -9999999 to 9999999.
-            ctrlNumerique.AvNumerique.Maximum = (decimal)9999999;
-            ctrlNumerique.AvNumerique.Minimum = (decimal)-9999999;
+            ctrlNumerique.AvNumerique.Maximum = 9999999;
+            ctrlNumerique.AvNumerique.Minimum = -9999999;
             this.listeSaisie.ControlSaisies.Add(ctrlNumerique);
            
         }
@@ -298,8 +298,8 @@ namespace Inventaires
                             SaisieDirecteEnteteInfos Entete = Saisies.Entetes[NoMagasin];
                             // Tax rates are stored as multipliers: a rate of 0.2 becomes 1.2, and
                             // a missing rate, coalesced to 0 in SQL, becomes 1.
-                            Entete.Taxe1 = (decimal)(1 + SqlDataResult.DataReader.GetDecimal(1));
-                            Entete.Taxe2 = (decimal)(1 + SqlDataResult.DataReader.GetDecimal(2));
+                            Entete.Taxe1 = 1 + SqlDataResult.DataReader.GetDecimal(1);
+                            Entete.Taxe2 = 1 + SqlDataResult.DataReader.GetDecimal(2);
                         }
                     }
                     break;
@@ -777,8 +777,8 @@ namespace Inventaires
         void SaveTraitment_TraitmentComplete(Traitment Source, Exception Error, ref bool ExceptionHandled)
         {
             listeSaisie.AnnuleSaisie();
-            ParameterizedThreadStart CallBack = (ParameterizedThreadStart)((object[])Source.ContextReturnDatas)[0];
-            object CallBackArg = ((object[])Source.ContextReturnDatas)[1];
+            ParameterizedThreadStart CallBack = (ParameterizedThreadStart)Source.ContextReturnDatas[0];
+            object CallBackArg = Source.ContextReturnDatas[1];
             if (CallBack != null) CallBack(CallBackArg);
         }
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)

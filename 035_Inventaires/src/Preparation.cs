@@ -107,7 +107,7 @@ namespace Inventaires
                 // Keep only the low 14 bits of the inventory number, the node (NUR) that created
                 // it. For example 0x12345 & 0x3FFF gives 0x2345 (9029). A non-numeric NoInvent
                 // makes Convert.ToUInt64 throw here.
-                int invNUR = (int)(Convert.ToUInt64(Inventaire.NoInvent) & (UInt64)0X3FFF); // premiers 14 bits du n° inventaire
+                int invNUR = (int)(Convert.ToUInt64(Inventaire.NoInvent) & 0X3FFF); // premiers 14 bits du n° inventaire
                 // Only the originating node may relaunch the preparation, so OK stays disabled
                 // elsewhere and the label names the node that may.
                 if (invNUR != SGBDM.Replicateur.CurrentService.NUR)

@@ -866,9 +866,9 @@ namespace Inventaires
 		/// order, as passed to Execute in SaveAjustCrit.
 		/// </summary>
 		private static void readall_RawTraitement(SQLDirectReader Reader) {
-			Inventaire Inventaire = (Inventaire) ((object[])Reader.ContextDatas)[0];
-			string NoCritmod = (string) ((object[])Reader.ContextDatas)[1];
-			ListeSaisieDirecte.SaisieDirecteInfos[] Infos = (ListeSaisieDirecte.SaisieDirecteInfos[])((object[])Reader.ContextDatas)[2];
+			Inventaire Inventaire = (Inventaire) Reader.ContextDatas[0];
+			string NoCritmod = (string) Reader.ContextDatas[1];
+			ListeSaisieDirecte.SaisieDirecteInfos[] Infos = (ListeSaisieDirecte.SaisieDirecteInfos[])Reader.ContextDatas[2];
 
 			SModele modele = SModele.CreateModeleOnCritmod(NoCritmod, Reader);
 			SCritMod critmod = null;

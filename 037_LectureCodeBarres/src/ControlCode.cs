@@ -57,7 +57,7 @@ namespace LectureCodeBarres
         {
             if (Error == null)
             {
-                QueVeuxTu q = (QueVeuxTu)((ProgressTraitment)Source).ContextReturnData;
+                QueVeuxTu q = (QueVeuxTu)Source.ContextReturnData;
 
                 // Several matches open a choice list, and the progress window is closed first so
                 // the list is not hidden behind it.

@@ -194,10 +194,10 @@ namespace LienSGBDM
                 switch (Query.Type)
                 {
                     case TypeQuery.Query:
-                        sqlrr = new SQLReaderResult(Query, (object)cmd.ExecuteReader());
+                        sqlrr = new SQLReaderResult(Query, cmd.ExecuteReader());
                         break;
                     case TypeQuery.NonQuery:
-                        sqlrr = new SQLReaderResult(Query, (object)cmd.ExecuteNonQuery());
+                        sqlrr = new SQLReaderResult(Query, cmd.ExecuteNonQuery());
                         break;
                     case TypeQuery.Scalar:
                         sqlrr = new SQLReaderResult(Query, cmd.ExecuteScalar());

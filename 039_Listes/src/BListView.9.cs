@@ -366,7 +366,7 @@ namespace Listes
             {
                 VReport.ReportDatas.DataSet Import = (VReport.ReportDatas.DataSet)Source.ContextData;
 
-                LienSGBDM.Impressions.VPreviewWindow.CreatePreviewBox((VReport.Formaters.IPrintableFormater)(VReport.Formaters.PrintableFormater)Source.ContextReturnData);
+                LienSGBDM.Impressions.VPreviewWindow.CreatePreviewBox((VReport.Formaters.PrintableFormater)Source.ContextReturnData);
             }
         }
 

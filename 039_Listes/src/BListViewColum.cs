@@ -205,7 +205,7 @@ namespace Listes
 									catch (Exception ex)
 									{
 										Text = LoadResources.LoadPack.Translate("Err.");
-										RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, (int)Errors.SAE_ERR_PROCEDURE));
+										RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, Errors.SAE_ERR_PROCEDURE));
 									}
 								}
 								else
@@ -217,7 +217,7 @@ namespace Listes
 									catch (Exception ex)
 									{
 										Text = LoadResources.LoadPack.Translate("Err.");
-										RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, (int)Errors.SAE_ERR_PROCEDURE));
+										RensarenLogs.logs.AddEntry(LogType.Error, new UEG_Exception(ex, Errors.SAE_ERR_PROCEDURE));
 									}
 								}
 							}
@@ -247,7 +247,7 @@ namespace Listes
 				}
 				catch (Exception ex)
 				{
-					throw new UEG_Exception(ex , (int)Errors.SAE_ERR_FORMATE_COLONNE);
+					throw new UEG_Exception(ex , Errors.SAE_ERR_FORMATE_COLONNE);
 				}
 			}
 			return Text;

@@ -180,7 +180,7 @@ namespace Listes
 				// Walks up from the row just before value to find its previous sibling and link it
 				// through _NodeSuivant. The walk stops at the first shallower row, because that
 				// row is the parent and there is no earlier sibling.
-				BListViewItem ln=(BListViewItem)(_ListTree[_ListTree.Count-2]);
+				BListViewItem ln=_ListTree[_ListTree.Count-2];
 				do
 				{
 					if (ln.NiveauAbs==value.NiveauAbs)
@@ -299,7 +299,7 @@ namespace Listes
 				// is walked from there to unlink the removed row. This relies on the row having a
 				// parent, so index i exists.
 				int i=_ListTree.IndexOf(_ListTree[index]._Node)+1;
-				BListViewItem ln=(BListViewItem)(_ListTree[i]);
+				BListViewItem ln=_ListTree[i];
 				
 				while (ln._NodeSuivant!=_ListTree[index] && ln._NodeSuivant!=null)
 					ln=ln._NodeSuivant;
@@ -467,7 +467,7 @@ namespace Listes
 			// Chainage avec les autres copains.
 			if (_ListTree.Count>1 && index > 0)
 			{
-				BListViewItem ln=(BListViewItem)(_ListTree[index-1]);
+				BListViewItem ln=_ListTree[index-1];
 				do
 				{
 					if (ln.NiveauAbs==value.NiveauAbs)
@@ -771,7 +771,7 @@ namespace Listes
 				bool b=false;
 				while (i<_ListParent._ListeMultiSelect.Count)
 				{
-					BListViewItem li=(BListViewItem)(_ListParent._ListeMultiSelect[i]);
+					BListViewItem li=_ListParent._ListeMultiSelect[i];
 					if (this.IndexOf(li)==-1) 
 					{
 						_ListParent._ListeMultiSelect.Remove(li);

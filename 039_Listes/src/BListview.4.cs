@@ -35,7 +35,7 @@ namespace Listes
 			int c = column.PosIndex;
 			// data is indexed by the column's Index, while _Columns is indexed by PosIndex; the
 			// two differ once columns are reordered, so keep b and c apart.
-			BListViewModule d = (BListViewModule) item.data[b];
+			BListViewModule d = item.data[b];
 
 			if (ligne == -3)
 				_Selb.Color = _ColorFondTotal;
@@ -369,7 +369,7 @@ namespace Listes
 					// The box area starts as the cell inset by 2 px. Each alignment then trims it
 					// to TailleBox on the constrained sides. Center alignments leave the other
 					// axis full-size.
-					utilitaires.RECT _RectCheck = new utilitaires.RECT((System.Drawing.Rectangle)new System.Drawing.Rectangle(RectangleCase.X + 2, RectangleCase.Y + 2, RectangleCase.Width - 4, RectangleCase.Height - 4));
+					utilitaires.RECT _RectCheck = new utilitaires.RECT(new System.Drawing.Rectangle(RectangleCase.X + 2, RectangleCase.Y + 2, RectangleCase.Width - 4, RectangleCase.Height - 4));
 
 					switch (column._CheckAlign)
 					{

@@ -51,7 +51,7 @@ namespace Listes
                     // LParam packs the click point as two 16-bit halves. The low word is X and the
                     // high word is Y. Y is cast through ushort so the shift result is read as
                     // unsigned, and a value of 0x00640032 gives the point (50, 100).
-                    gggg.MouseCoords = new Point((int) (m.LParam.ToInt32() & 0xffff), (int) (ushort) (m.LParam.ToInt32() >> 16));
+                    gggg.MouseCoords = new Point(m.LParam.ToInt32() & 0xffff, (ushort) (m.LParam.ToInt32() >> 16));
                     _ParentList._DoRightClickEventProcess(gggg);
                     if (gggg.CancelContextMenu)
                         toBreak = true;
@@ -211,7 +211,7 @@ namespace Listes
                             TailleX2 += _ParentList.benColumnCheck0.Width;
                         for (var i = 0; i < _ParentList._Columns.Count; i++)
                         {
-                            var E = (BColumnHeader) _ParentList._Columns[i];
+                            var E = _ParentList._Columns[i];
                             // Columns are matched by display position (PosIndex), not by data
                             // index, because _ColSelect holds a display position.
                             if (E.PosIndex == _ParentList._ColSelect)
@@ -527,7 +527,7 @@ namespace Listes
             }
             for (int j = 0; j < _ParentList._Columns.Count; j++)
             {
-                var Ent = (BColumnHeader) _ParentList._Columns[j];
+                var Ent = _ParentList._Columns[j];
                 // The same visibility rule as the header applies. Columns outside the panel are
                 // skipped, except when the header is disabled, where all columns are drawn when
                 // nothing is moving, or only the moving column otherwise.
@@ -572,7 +572,7 @@ namespace Listes
                 }
                 for (int j = 0; j < _ParentList._Columns.Count; j++)
                 {
-                    var Ent = (BColumnHeader) _ParentList._Columns[j];
+                    var Ent = _ParentList._Columns[j];
                     if (((x + Ent.Width > 0 && x < Width) && !_ParentList._DesactiveHeader) || (_ParentList._DesactiveHeader && (_PosMove == -1 || _PosMove == Ent.PosIndex)))
                     {
                         pe.DrawLine(pen2, x + Ent.Width - _Decalageligne, y, x + Ent.Width - _Decalageligne, y + Hauter - 1);

@@ -53,7 +53,7 @@ namespace Listes
 		/// Obtient ou définit le panel d'une StatusBar où le control peut afficher son aide
 		/// </summary>
 		/// <value>La valeur par défaut est null</value>
-		[Browsable(true), DefaultValue((string)null), 
+		[Browsable(true), DefaultValue(null), 
 		Description("Panel d'une statusBar où afficher l'aide"), Category("Divers")]
 		public StatusBarPanel WinStatusBarPanel
 		{

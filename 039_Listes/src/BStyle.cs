@@ -333,7 +333,7 @@ namespace Listes
 			}
 		}
 
-		[Browsable(true), DefaultValue((int)-1), 
+		[Browsable(true), DefaultValue(-1), 
 		Description("Retourne ou définit l'index de l'image"), Category("Case")]
 		public int ImageIndex
 		{
@@ -369,7 +369,7 @@ namespace Listes
 			}
 		}
 
-		[Browsable(true), DefaultValue((string)null), 
+		[Browsable(true), DefaultValue(null), 
 		Description("Retourne ou définit une image directement dans le style"), Category("Case")]
 		public Image Image
 		{

@@ -885,7 +885,7 @@ namespace Listes
                 }
                 // DoDragDrop blocks until the drop or cancel. BenColumnHeader_DragOver only offers
                 // Move.
-                DragDropEffects de = DoDragDrop(new DataDragDrop((Control)this, Index), DragDropEffects.Copy
+                DragDropEffects de = DoDragDrop(new DataDragDrop(this, Index), DragDropEffects.Copy
                  | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll);
                 if (de == DragDropEffects.Move)
                 {

@@ -124,7 +124,7 @@ namespace Listes
 
         public virtual void SetRange(int index, BColumnHeader[] value)
         {
-            InnerList.SetRange( index, (System.Collections.ICollection) value );
+            InnerList.SetRange( index, value );
         }
 
         public virtual void Sort()

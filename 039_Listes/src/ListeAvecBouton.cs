@@ -438,10 +438,10 @@ namespace Listes
 										szLine.Append(String.Format(nfi, _FormatDecimal, bvli.data[bh.Index].donnee));
 										break;
 									case ColumnCasing.ProcMonnaies:
-										szLine.Append(String.Format(nfi, _FormatDecimal, ((object[])bvli.data[bh.Index].Donnees)[0]));
+										szLine.Append(String.Format(nfi, _FormatDecimal, bvli.data[bh.Index].Donnees[0]));
 										szLine.Append(szSeparateur);
 										szLine.Append("\"");
-										szLine.Append(((object[])bvli.data[bh.Index].Donnees)[1].ToString());
+										szLine.Append(bvli.data[bh.Index].Donnees[1].ToString());
 										szLine.Append("\"");
 										break;
 									default:
@@ -1282,7 +1282,7 @@ namespace Listes
 
 		public void AppelCreation(object sender)
 		{
-			BrowseEventDataArgs e = new BrowseEventDataArgs(false, (Object)"");
+			BrowseEventDataArgs e = new BrowseEventDataArgs(false, "");
 			if (EventCreation != null)
 				EventCreation(sender, e);
 
@@ -1331,7 +1331,7 @@ namespace Listes
 					{
 						//on rappelle la procedure de creation sans refresh de liste
 						this._RefBuild = recordTemplate.GetActiveReference();
-						BrowseEventDataArgs args = new BrowseEventDataArgs(false, (object)"");
+						BrowseEventDataArgs args = new BrowseEventDataArgs(false, "");
 						if (EventCreation != null)
 							EventCreation(sender, args);
 
@@ -1443,7 +1443,7 @@ namespace Listes
 					}
 
 					SelectReference = ChampDeReference;
-					BrowseEventDataArgs args = new BrowseEventDataArgs(false, (Object[])ChampsDeReference);
+					BrowseEventDataArgs args = new BrowseEventDataArgs(false, ChampsDeReference);
 					if (EventModification != null)
 						EventModification(sender, args);
 
@@ -1610,7 +1610,7 @@ namespace Listes
 					}
 
 					SelectReference = ChampDeReference;
-					BrowseEventDataArgs args = new BrowseEventDataArgs(false, (Object[])ChampsDeReference);
+					BrowseEventDataArgs args = new BrowseEventDataArgs(false, ChampsDeReference);
 					if (EventClone != null)
 						EventClone(sender, args);
 
@@ -1843,7 +1843,7 @@ namespace Listes
 				// nothing, even when it is enabled.
 				if (this.EventSelection != null && this._BSelect != null && this.Items.Count > 0 && this._Selected >= 0 && this._Selected < this.Items.Count)
 				{
-					BrowseEventDataArgs args = new BrowseEventDataArgs(false, (Object[])ChampsDeReference);
+					BrowseEventDataArgs args = new BrowseEventDataArgs(false, ChampsDeReference);
 					if (EventAvantSelection != null)
 						EventAvantSelection(sender, args);
 

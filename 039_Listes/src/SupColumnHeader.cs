@@ -126,14 +126,14 @@ using MelnoBex;
 			/// <summary>
 			/// Permet d'avoir l'index de l'image de header, obsolete
 			/// </summary>
-			[System.ComponentModel.DefaultValue( (int) (-1)), System.ComponentModel.Browsable(true), System.ComponentModel.Description("Retourne ou définit l'index de l'image affiché"), System.ComponentModel.Category("Apparence")] 
+			[System.ComponentModel.DefaultValue( -1), System.ComponentModel.Browsable(true), System.ComponentModel.Description("Retourne ou définit l'index de l'image affiché"), System.ComponentModel.Category("Apparence")] 
 			public int ImageIndex
 			{
 				get{return _ImageIndex;}
 				set{_ImageIndex = value;}
 			}
 			private int _ImageIndex = -1;
-			[System.ComponentModel.Category("Apparence"), System.ComponentModel.Description("Image en direct"),System.ComponentModel.Browsable(true),System.ComponentModel.DefaultValue((string)null)]
+			[System.ComponentModel.Category("Apparence"), System.ComponentModel.Description("Image en direct"),System.ComponentModel.Browsable(true),System.ComponentModel.DefaultValue(null)]
 			public Image Image
 			{
 				get{return _Image;}
@@ -721,7 +721,7 @@ using MelnoBex;
 						}
 						else
 						{
-							decimal pourc = (decimal) _Taille_Relative[cpt];
+							decimal pourc = _Taille_Relative[cpt];
 							int newW = (int)(copywidth * pourc);
 							// A column never goes below MinTaille pixels.
 							if (newW < MinTaille)
@@ -772,7 +772,7 @@ using MelnoBex;
 					foreach (BColumnHeader bcol in _BColumnHeaders)
 					{
 						col = bcol;
-						_Taille_Relative.Add((decimal)col.Width / (decimal)w);
+						_Taille_Relative.Add(col.Width / (decimal)w);
 					}
 				}
 			}

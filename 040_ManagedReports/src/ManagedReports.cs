@@ -66,7 +66,7 @@ namespace ManagedReports.Params
 		#region SQL_SearchNoInterneEdition
 		private void SearchNoInterne_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 		{
-			((ProgressTraitment)Reader).ContextReturnData = Convert.ToString(SqlDataResult.ScalarResult);
+			Reader.ContextReturnData = Convert.ToString(SqlDataResult.ScalarResult);
 		}
 		#endregion
 

@@ -442,7 +442,7 @@ namespace Objectif
                     // theirs in donnee.
                     for (int i = 0; i < listeObjectif1.Items.Count; i++)
                     {
-                        DateTime jour = (DateTime)((object[])listeObjectif1.Items[i].data[bJour.Index].Donnees)[0];
+                        DateTime jour = (DateTime)listeObjectif1.Items[i].data[bJour.Index].Donnees[0];
                         string date = "";
                         // The label is the day number. In same-weekday mode it is built by
                         // _Transform from the row's day data instead.
@@ -450,20 +450,20 @@ namespace Objectif
                             date = jour.Day.ToString();
                             else 
                         {
-                            date = _Transform(Parametre.CurrentUser.Params, (object[])listeObjectif1.Items[i].data[bJour.Index].Donnees);
+                            date = _Transform(Parametre.CurrentUser.Params, listeObjectif1.Items[i].data[bJour.Index].Donnees);
                         }
-                        Serie1.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bObjectif.Index].Donnees)[0]));
-                        Serie2.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bRealiser.Index].Donnees)[0]));
-                        Serie3.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bOjectifAnn_1.Index].Donnees)[0]));
-                        Serie4.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bRaliserAnn_1.Index].Donnees)[0]));
+                        Serie1.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectif.Index].Donnees[0]));
+                        Serie2.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiser.Index].Donnees[0]));
+                        Serie3.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1.Index].Donnees[0]));
+                        Serie4.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1.Index].Donnees[0]));
                         Serie5.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariation.Index].donnee));
                         Serie11.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1.Index].donnee));
                         Serie12.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1.Index].donnee));
                         
-                        Serie6.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bObjectifC.Index].Donnees)[0]));
-                        Serie7.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bRealiserC.Index].Donnees)[0]));
-                        Serie8.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bOjectifAnn_1C.Index].Donnees)[0]));
-                        Serie9.Add(date, Convert.ToDecimal(((object[])listeObjectif1.Items[i].data[bRaliserAnn_1C.Index].Donnees)[0]));
+                        Serie6.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bObjectifC.Index].Donnees[0]));
+                        Serie7.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bRealiserC.Index].Donnees[0]));
+                        Serie8.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bOjectifAnn_1C.Index].Donnees[0]));
+                        Serie9.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bRaliserAnn_1C.Index].Donnees[0]));
                         Serie10.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationC.Index].donnee));
                         Serie13.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAnn_1C.Index].donnee));
                         Serie14.Add(date, Convert.ToDecimal(listeObjectif1.Items[i].data[bVariationAAnn_1C.Index].donnee));

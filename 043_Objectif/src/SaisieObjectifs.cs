@@ -348,7 +348,7 @@ namespace Objectif
             listeObjectif1.AnnuleSaisie();
             tr.TraitmentProc += (sender, Stats) => 
                                {
-                                   Instructions instruct = ((ManageObjectifs)_CurrentObjectifs).Sauvegarde(sender, SGBDM.ListeConnexions);
+                                   Instructions instruct = _CurrentObjectifs.Sauvegarde(sender, SGBDM.ListeConnexions);
                                    // When there are no instructions, nothing is sent.
                                    if(instruct.Count>0)
                                    {
@@ -500,12 +500,12 @@ namespace Objectif
         /// </summary>
         private void _CalculSurLaLigne(BListViewItem Ligne)
         {
-            Ligne.data[bVariation.Index].donnee = VariationAn(Convert.ToDecimal(((object[])Ligne.data[bObjectif.Index].Donnees)[0]),
-                                                            Convert.ToDecimal(((object[])Ligne.data[bRealiser.Index].Donnees)[0]),
+            Ligne.data[bVariation.Index].donnee = VariationAn(Convert.ToDecimal(Ligne.data[bObjectif.Index].Donnees[0]),
+                                                            Convert.ToDecimal(Ligne.data[bRealiser.Index].Donnees[0]),
                                                             vCheckRelatif.Checked);
 
-            Ligne.data[bVariationAnn_1.Index].donnee = VariationAnn_1(Convert.ToDecimal(((object[])Ligne.data[bOjectifAnn_1.Index].Donnees)[0]),
-                                                                      Convert.ToDecimal(((object[])Ligne.data[bRaliserAnn_1.Index].Donnees)[0]),
+            Ligne.data[bVariationAnn_1.Index].donnee = VariationAnn_1(Convert.ToDecimal(Ligne.data[bOjectifAnn_1.Index].Donnees[0]),
+                                                                      Convert.ToDecimal(Ligne.data[bRaliserAnn_1.Index].Donnees[0]),
                                                                       vCheckRelatif.Checked);
 
             // This column is the previous year's variation divided by this year's. For 0.9 against
@@ -519,12 +519,12 @@ namespace Objectif
                 Ligne.data[bVariationAAnn_1.Index].donnee = 0;
             }
 
-            Ligne.data[bVariationC.Index].donnee = VariationAn(Convert.ToDecimal(((object[])Ligne.data[bObjectifC.Index].Donnees)[0]),
-                                                            Convert.ToDecimal(((object[])Ligne.data[bRealiserC.Index].Donnees)[0]),
+            Ligne.data[bVariationC.Index].donnee = VariationAn(Convert.ToDecimal(Ligne.data[bObjectifC.Index].Donnees[0]),
+                                                            Convert.ToDecimal(Ligne.data[bRealiserC.Index].Donnees[0]),
                                                             vCheckRelatif.Checked);
 
-            Ligne.data[bVariationAnn_1C.Index].donnee = VariationAnn_1(Convert.ToDecimal(((object[])Ligne.data[bOjectifAnn_1C.Index].Donnees)[0]),
-                                                                      Convert.ToDecimal(((object[])Ligne.data[bRaliserAnn_1C.Index].Donnees)[0]),
+            Ligne.data[bVariationAnn_1C.Index].donnee = VariationAnn_1(Convert.ToDecimal(Ligne.data[bOjectifAnn_1C.Index].Donnees[0]),
+                                                                      Convert.ToDecimal(Ligne.data[bRaliserAnn_1C.Index].Donnees[0]),
                                                                       vCheckRelatif.Checked);
             if (Ligne.data[bVariationC.Index].Decimal != 0)
             {
@@ -660,21 +660,21 @@ namespace Objectif
         /// </summary>
         private void listeObjectif1_ValideChampSaisie(object sender, Listes.EventArgsEdit e)
         {
-            DateTime d = (DateTime)listeObjectif1.GetChampDeReference(e.Ligne);
+            DateTime d = listeObjectif1.GetChampDeReference(e.Ligne);
             // The value is the first item of the object array held by the second entry control,
             // which is the monetary control added in the constructor.
             _CurrentObjectifs.ModifierObjectif(_NoEntite, d, Convert.ToDecimal(((object[])listeObjectif1.ControlSaisies[1].Donnee)[0]));
-            ((object[])listeObjectif1.donneeTotal.data[bObjectif.Index].Donnees)[0] = _CurrentObjectifs[_NoEntite].TotalObjectifsToDo;
-            ((object[])listeObjectif1.donneeTotal.data[bObjectifC.Index].Donnees)[0] = _CurrentObjectifs[_NoEntite].TotalObjectifsToDo;
+            listeObjectif1.donneeTotal.data[bObjectif.Index].Donnees[0] = _CurrentObjectifs[_NoEntite].TotalObjectifsToDo;
+            listeObjectif1.donneeTotal.data[bObjectifC.Index].Donnees[0] = _CurrentObjectifs[_NoEntite].TotalObjectifsToDo;
             listeObjectif1.Items[e.Ligne].data[bObjectif.Index].donnee = listeObjectif1.ControlSaisies[1].Donnee;
             //Recalcul cumul
             _TotalCumulObjToDoA = 0;
             // For daily targets of 100, 50 and 80, the running column reads 100, 150 and 230.
             for (int i = 0; i < listeObjectif1.Items.Count; i++)
             {
-                d = (DateTime)((object[])listeObjectif1.Items[i].data[bJourC.Index].Donnees)[0];
+                d = (DateTime)listeObjectif1.Items[i].data[bJourC.Index].Donnees[0];
                 _TotalCumulObjToDoA += _CurrentObjectifs[_NoEntite, d].ObjectifToDo;
-                ((object[])listeObjectif1.Items[i].data[bObjectifC.Index].Donnees)[0] = _TotalCumulObjToDoA;
+                listeObjectif1.Items[i].data[bObjectifC.Index].Donnees[0] = _TotalCumulObjToDoA;
             }
             _CalculSurLaLigne(listeObjectif1.Items[e.Ligne]);
             _CalculSurLaLigne(listeObjectif1.donneeTotal);

@@ -404,9 +404,9 @@ namespace Parametrage
             
             vPanel.BackColor = vPanelMain.BackColor;
             vPanel.Location = new System.Drawing.Point(1, 1);
-            vPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            vPanel.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                             | System.Windows.Forms.AnchorStyles.Left)
-                            | System.Windows.Forms.AnchorStyles.Right)));
+                            | System.Windows.Forms.AnchorStyles.Right);
 
             vPanel.AutoScroll = true;
 
@@ -417,8 +417,8 @@ namespace Parametrage
                 VPanel part1 = new VPanel();
 
                 part1.BackColor = vPanelMain.BackColor;
-                part1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                                | System.Windows.Forms.AnchorStyles.Right)));
+                part1.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                                | System.Windows.Forms.AnchorStyles.Right);
                 part1.Width = vPanel.Width - 24;
                 part1.Dock = System.Windows.Forms.DockStyle.Top;
 
@@ -463,8 +463,8 @@ namespace Parametrage
                     group.Title = Category.Category.Title;
                     group.Location = new System.Drawing.Point((vPanel.Left) + 30, At + 8);
                     group.Width = vPanel.Width - 30;
-                    group.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                                    | System.Windows.Forms.AnchorStyles.Right)));
+                    group.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                                    | System.Windows.Forms.AnchorStyles.Right);
                     group.TabIndex = TabIndex++;
 
                     int AT2 = ConstructControl(group.vPanelContainer, Category, 0, tooltip);
@@ -537,8 +537,8 @@ namespace Parametrage
 				// recursion starts its own content 8 pixels down inside the box.
 				group.Location = new System.Drawing.Point(8, TotalAt + 8 );
 				group.Width = Block.Width - 16;
-				group.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-					| System.Windows.Forms.AnchorStyles.Right)));
+				group.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+					| System.Windows.Forms.AnchorStyles.Right);
 
 				LAt = ConstructControl(group, Category, 8, tooltip );
 				group.Height = LAt + 4;

@@ -147,7 +147,7 @@ namespace Parametre
         #region GetInt64
         public Int64 GetInt64(string Params_Key)
         {
-            return (Int64)0;
+            return 0;
         }
         #endregion
 

@@ -335,7 +335,7 @@ namespace iCatalog.ManageWebsites
             // Mode de paiement "Virement"
             this.vCheckBoxVirementUse.Checked = this._PayConfig.VIR.Use;
             this.vGroupBoxVirement.Enabled = this._PayConfig.VIR.Use;
-            vNumericUpDownOrdreVIR.Value = (decimal)this._PayConfig.VIR.OrdreAffichage;
+            vNumericUpDownOrdreVIR.Value = this._PayConfig.VIR.OrdreAffichage;
             this.vTextBoxVIRCompte.Text = this._PayConfig.VIR.NumeroCompte;
             // Mode de paiement "Paybox"
             this.vCheckBoxPAYBOX.Checked = this._PayConfig.PAYBOX.Use;

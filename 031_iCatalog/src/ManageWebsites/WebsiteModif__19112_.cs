@@ -76,7 +76,7 @@ namespace iCatalog.ManageWebsites
         /// </summary>
         private int GetFlags()
         {
-            sydaZo.GestionCdes.Enums.FlagsConfigSite flags = (sydaZo.GestionCdes.Enums.FlagsConfigSite)0;
+            sydaZo.GestionCdes.Enums.FlagsConfigSite flags = 0;
 
             if (this.vCheckBoxMails.Checked)          flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.MailEnabled;
             if (this.vCheckBoxGiveAdvice.Checked)     flags |= sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingEnabled;
@@ -145,7 +145,7 @@ namespace iCatalog.ManageWebsites
 				this.avRechFileVendeur.Choix == "" ? "%nil%" : this.avRechFileVendeur.Choix,
 				this.GetFlags(),
                 this.GetPreparateur(),
-				(int)this.vNumericUpDownCaisse.ValueInt,
+				this.vNumericUpDownCaisse.ValueInt,
 				this.avRechFileMagRef.Choix,
 				this.avRechFileTCarte.Choix,
 				this.avRechFileTemplate.Choix,
@@ -161,7 +161,7 @@ namespace iCatalog.ManageWebsites
                 this.vComboBoxPresentationStock.SelectedIndex,
                 lNoDiapo,
                 this._ParamMails.ToXml(),
-                (int)this.vNumericUpDownNewP.ValueInt,
+                this.vNumericUpDownNewP.ValueInt,
                 this._PayConfig.ToXml(),
                 this._SiteExtendedConfig.ToXml(),
                 _AuthID
@@ -185,7 +185,7 @@ namespace iCatalog.ManageWebsites
             return GestionBase.Update.SiteInternet(
 				this.avRechFileVendeur.Choix == "" ? "%nil%" : this.avRechFileVendeur.Choix,
 				this.GetFlags(),
-                (int)this.vNumericUpDownCaisse.ValueInt,
+                this.vNumericUpDownCaisse.ValueInt,
 				this.GetPreparateur(),
 				this.avRechFileMagRef.Choix,
 				this.avRechFileTCarte.Choix,
@@ -202,7 +202,7 @@ namespace iCatalog.ManageWebsites
                 this.vComboBoxPresentationStock.SelectedIndex,
                 this._ParamMails.ToXml(),
                 lNoDiapo,
-                (int)this.vNumericUpDownNewP.ValueInt,
+                this.vNumericUpDownNewP.ValueInt,
                 this._PayConfig.ToXml(),
                 this._SiteExtendedConfig.ToXml(),
                 _AuthID,
@@ -306,7 +306,7 @@ namespace iCatalog.ManageWebsites
 
         private void vNumericUpDownSIPSCaptureDays_ValueChanged(object sender, EventArgs e)
         {
-            this._PayConfig.SIPS.CaptureDays = (int)this.vNumericUpDownSIPSCaptureDays.ValueInt;
+            this._PayConfig.SIPS.CaptureDays = this.vNumericUpDownSIPSCaptureDays.ValueInt;
         }
 
         private void vButtonSIPSKey_Click(object sender, EventArgs e)
@@ -550,37 +550,37 @@ namespace iCatalog.ManageWebsites
         /// </summary>
         private void vNumericUpDownOrdreCHQ_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.CHQ.OrdreAffichage = (int)this.vNumericUpDownOrdreCHQ.ValueInt;
+            this._PayConfig.CHQ.OrdreAffichage = this.vNumericUpDownOrdreCHQ.ValueInt;
         }
 
         private void vNumericUpDownOrdreVIR_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.VIR.OrdreAffichage = (int)this.vNumericUpDownOrdreVIR.ValueInt;
+            this._PayConfig.VIR.OrdreAffichage = this.vNumericUpDownOrdreVIR.ValueInt;
         }
 
         private void vNumericUpDownOrdrePAYPAL_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.PAYPAL.OrdreAffichage = (int)this.vNumericUpDownOrdrePAYPAL.ValueInt;
+            this._PayConfig.PAYPAL.OrdreAffichage = this.vNumericUpDownOrdrePAYPAL.ValueInt;
         }
 
         private void vNumericUpDownOrdreSIPS_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.SIPS.OrdreAffichage = (int)this.vNumericUpDownOrdreSIPS.ValueInt;
+            this._PayConfig.SIPS.OrdreAffichage = this.vNumericUpDownOrdreSIPS.ValueInt;
         }
 
         private void vNumericUpDownOrdrePAYBOX_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.PAYBOX.OrdreAffichage = (int)this.vNumericUpDownOrdrePAYBOX.ValueInt;
+            this._PayConfig.PAYBOX.OrdreAffichage = this.vNumericUpDownOrdrePAYBOX.ValueInt;
         }
 
         private void vNumericUpDownOrdreCYBPLUS_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.CYBERPLUS.OrdreAffichage = (int)this.vNumericUpDownOrdreCYBPLUS.ValueInt;
+            this._PayConfig.CYBERPLUS.OrdreAffichage = this.vNumericUpDownOrdreCYBPLUS.ValueInt;
         }
 
         private void vNumericUpDownOrdreCMCIC_DataChanged(object sender, EventArgs e)
         {
-            this._PayConfig.CMCIC.OrdreAffichage = (int)this.vNumericUpDownOrdreCMCIC.ValueInt;
+            this._PayConfig.CMCIC.OrdreAffichage = this.vNumericUpDownOrdreCMCIC.ValueInt;
         }
 
  

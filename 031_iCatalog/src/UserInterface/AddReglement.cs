@@ -151,7 +151,7 @@ namespace iCatalog.UserInterface
             RepGestionSQL.SQLDirectReader Reader = new RepGestionSQL.SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions);
             Reader.ContextData = Source.ContextData;
             Reader.RawTraitement+=new RepGestionSQL.SQLDirectReader.RawTraitementEventHandler(RegsReader_RawTraitement);
-            Reader.Execute((ProgressTraitment)Source);
+            Reader.Execute(Source);
         }
 
         void RegsReader_RawTraitement(RepGestionSQL.SQLDirectReader Reader)

@@ -28,8 +28,8 @@ namespace iCatalog.UserInterface
         private void browse_EventSuppression(object sender, BrowseEventDataArgs e)
         {
             RepGestionBase.Replication.Instructions Instrs = new RepGestionBase.Replication.Instructions();
-            for (int i = 0; i < ((object[])e.ChampsDeSelection).Length; i++)
-                Instrs.Add(GestionBase.Delete.CommentUser(((object[])e.ChampsDeSelection)[i].ToString(), ((object[])e.Quarantaines)[i].ToString()));
+            for (int i = 0; i < e.ChampsDeSelection.Length; i++)
+                Instrs.Add(GestionBase.Delete.CommentUser(e.ChampsDeSelection[i].ToString(), e.Quarantaines[i].ToString()));
             if (Instrs.Count > 0)
                 LienSGBDM.SGBDM.SendToReplicateur(this, this.Text, DalvaFen.Constantes.RepPriorities.Normal, new LienSGBDM.SGBDM.SendToReplicateurEndOperationHandler(this.Supprimes), Instrs);
         }

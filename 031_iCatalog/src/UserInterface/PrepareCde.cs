@@ -104,7 +104,7 @@ namespace iCatalog.UserInterface
 			//
 			InitializeComponent();
 
-			((AvTextBox.AvRecherche) this.avRechFileProfil).Choix = Parametre.CurrentUser.Params.No_Profil;
+			this.avRechFileProfil.Choix = Parametre.CurrentUser.Params.No_Profil;
 
 			this.browseCde.ThreadStart = new Listes.ListeAvecBouton.ListDelegateOrder(DisplayDetailsCde);
 			this.browseColis.ThreadStart = new Listes.ListeAvecBouton.ListDelegateOrder(DisplayColis);

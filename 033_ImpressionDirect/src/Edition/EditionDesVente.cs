@@ -65,7 +65,7 @@ namespace ImpressionDirect.Edition
 
                 // This is filled by readermagasin_DatasTraitment during Execute, which stores a
                 // one-element object array. The cast fails if that handler did not run.
-                Dictionary<string, string> libelles = (Dictionary<string, string>)((object[])readermagasin.ContextReturnDatas)[0];
+                Dictionary<string, string> libelles = (Dictionary<string, string>)readermagasin.ContextReturnDatas[0];
 
                 #endregion
 
@@ -125,7 +125,7 @@ namespace ImpressionDirect.Edition
                 reader.Execute(Source);
 
                 //On recupère le resultat
-                List<_Info> resultat = (List<_Info>)((object[])reader.ContextReturnDatas)[0];
+                List<_Info> resultat = (List<_Info>)reader.ContextReturnDatas[0];
 
                 #endregion
 

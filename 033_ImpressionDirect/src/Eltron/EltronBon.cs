@@ -585,13 +585,13 @@ namespace ImpressionDirect.Eltron
 		private void FormatPV(decimal PV)
 		{
 			string currencyString = _NumberFormatInfo.CurrencySymbol.Trim();
-            string pvv1 = string.Format("{0}", string.Format((IFormatProvider)_NumberFormatInfo, "{0:n}", PV).Trim(), currencyString);
+            string pvv1 = string.Format("{0}", string.Format(_NumberFormatInfo, "{0:n}", PV).Trim(), currencyString);
 			// Pads so that price and symbol fill 8 characters; with a one-character symbol,
 			// "12,50" is padded to 7.
 			string pvv = FormatString.PadLeft(pvv1, 8 - currencyString.Length);
 			Write(string.Format("\"{0}", pvv));
 			if (currencyString == "€")
-				Write((byte)213);
+				Write(213);
 			else
 				Write(currencyString);
 			Write("\"\n");

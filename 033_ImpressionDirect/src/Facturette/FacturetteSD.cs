@@ -146,7 +146,7 @@ namespace ImpressionDirect.Facturette {
                     if ((DetVte.QT_Vte > 0)) {
                         nbarticle++;
                     }
-                    if ((((decimal)(DetVte.QT_Vte) * DetVte.PV) > DetVte.PVT)) {
+                    if (((DetVte.QT_Vte * DetVte.PV) > DetVte.PVT)) {
                         this.Write(("                            " + ParamIDirect.ReturnLibelleArticle(DetVte)));
                     }
                     else {

@@ -219,10 +219,10 @@ namespace ImpressionDirect.PrintImage
 			h = image.Height;
 			if(MaxWidth > 0)
 			{
-				double Ratio = (double)image.Width / (double)image.Height;
+				double Ratio = image.Width / (double)image.Height;
 				if(image.Width > MaxWidth)
 				{
-					h = (int)((double)MaxWidth / Ratio);
+					h = (int)(MaxWidth / Ratio);
 				}
 			}
 

@@ -341,8 +341,8 @@ namespace ImpressionDirect.SaisieBar
 
 		private void readerligne_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 		{
-			TypeSaisie typesaisie = (TypeSaisie)((object[]) Reader.ContextDatas)[0];
-			int mode = (int)((object[])Reader.ContextDatas)[1];
+			TypeSaisie typesaisie = (TypeSaisie) Reader.ContextDatas[0];
+			int mode = (int)Reader.ContextDatas[1];
 
 			int nbelignes = 0;
 			bool firstRead = true;

@@ -1111,7 +1111,7 @@ namespace ImpressionDirect.Ticket
 
             for (int hauteur = 0; hauteur < LogoTicket.GetLength(0); hauteur++)
             {
-                Ligne buffer = new Ligne((int)(byte)ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneLogo);
+                Ligne buffer = new Ligne((byte)ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneLogo);
                 buffer.Add(CodePos.EspaceLigne);
                 buffer.Add((byte)ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneLogo);
                 buffer.Add(CodePos.PrintLigneLogoNormal);
@@ -1126,7 +1126,7 @@ namespace ImpressionDirect.Ticket
                 listBuffer.Add(buffer);
             }
             // A normal-height blank line separates the logo from the text that follows.
-            Ligne buffer1 = new Ligne((int)(byte)ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal);
+            Ligne buffer1 = new Ligne((byte)ParamIDirect.OptionIDirect.InformationEpson.HauteurLigneNormal);
             buffer1.Add(CodePos.SautLigne);
             listBuffer.Add(buffer1);
 

@@ -87,7 +87,7 @@ namespace LienSGBDM.UIs
 		{
 			if (Error == null)
 			{
-				StringBuilder html = (StringBuilder)((object[])((ProgressTraitment)Source).ContextReturnData)[0];
+				StringBuilder html = (StringBuilder)((object[])Source.ContextReturnData)[0];
 				html.AppendLine("</ul>");
 				html.AppendLine("</body>");
 				html.AppendLine("</html>");
@@ -101,7 +101,7 @@ namespace LienSGBDM.UIs
 		/// </summary>
 		private void Search_DatasReady(SQLReader Reader, SQLReaderResult SqlDataResult)
 		{
-			object[] returnData = (object[])((ProgressTraitment)Reader).ContextReturnData;
+			object[] returnData = (object[])Reader.ContextReturnData;
 			StringBuilder html = (StringBuilder)returnData[0];
 			int Resultaux = (int)returnData[1];
 			bool t = (bool)returnData[2];
@@ -115,7 +115,7 @@ namespace LienSGBDM.UIs
 				else html.AppendLine("<li>");
 				t = !t;
 
-				FormatAnswer(html, (Dictionary<string,bool>)((ProgressTraitment)Reader).ContextData, SqlDataResult.DataReader);
+				FormatAnswer(html, (Dictionary<string,bool>)Reader.ContextData, SqlDataResult.DataReader);
 				
 				html.AppendLine("</li>");
 			}

@@ -309,10 +309,10 @@ namespace ManagedReports.Elements
                         foreach (System.Collections.DictionaryEntry de in working._Tables)
                         {
                             Filters.Extractor.TableFromQuery QT = de.Value as Filters.Extractor.TableFromQuery; //try using this one
-                            DalvaFen.InfoTable IT = ((DalvaFen.TChamps<DalvaFen.InfoTable>)databaseSchema).ReturnObject(QT.Table);
+                            DalvaFen.InfoTable IT = databaseSchema.ReturnObject(QT.Table);
                             if (IT != null)
                             {
-                                if (((DalvaFen.TChamps<DalvaFen.DescriptionChamp>)IT.Champs).ReturnObject(preferedWithout) != null)
+                                if (IT.Champs.ReturnObject(preferedWithout) != null)
                                 {
                                     newSQLField = newSQLField.Replace(X + "." + preferedWithout, QT.Alias + "." + preferedWithout);
                                     ableToReplace = true;

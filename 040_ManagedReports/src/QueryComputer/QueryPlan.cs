@@ -44,7 +44,7 @@ namespace ManagedReports.QueryComputer
         /// With no published filter, a single "no filter" entry is returned so callers always get
         /// at least one item to show.
         /// </summary>
-        public IEnumerable<VReport.FilterShowData> TextualFilters { get { return (_TextualFilters.Count > 0) ? (IEnumerable<VReport.FilterShowData>)_TextualFilters.Values : new [] { VReport.FilterShowData.NoFilter(_Report.RenderCulture) }; } }
+        public IEnumerable<VReport.FilterShowData> TextualFilters { get { return (_TextualFilters.Count > 0) ? _TextualFilters.Values : new [] { VReport.FilterShowData.NoFilter(_Report.RenderCulture) }; } }
         public bool HaveQuarantines { get { return _HaveQuarantines; } }
         #endregion
 

@@ -38,9 +38,9 @@ namespace NetworkLayer.Stats
         {
             get
             {
-                decimal Throughput = (decimal)Volume.TotalValue;
+                decimal Throughput = Volume.TotalValue;
                 if (Throughput != 0)
-                    return (decimal)VolumeTransmitted.TotalValue / Throughput;
+                    return VolumeTransmitted.TotalValue / Throughput;
                 else
                     return 1;
             }

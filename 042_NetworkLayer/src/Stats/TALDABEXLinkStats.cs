@@ -166,7 +166,7 @@ namespace NetworkLayer.Stats {
                 }
                 // Divides the window total by its length. For example, 50 collected over a 5 s
                 // window gives 10 per second.
-                return (double)Speed/(double)_SampleRate;
+                return Speed/(double)_SampleRate;
             }
         }
 

@@ -108,7 +108,7 @@ namespace NetworkLayer.Utilitaires
                             fileName = Pathdir + "/" + theEntry.Name;
                         }
                         _AssertInside(rootFull, fileName);
-                        using (System.IO.Stream streamWriter = _publicKeys.Length > 0 ? (System.IO.Stream)new System.IO.MemoryStream() : System.IO.File.Create(fileName))
+                        using (System.IO.Stream streamWriter = _publicKeys.Length > 0 ? new System.IO.MemoryStream() : System.IO.File.Create(fileName))
                         {
                             int size = 2048;
                             byte[] data = new byte[2048];

@@ -49,8 +49,8 @@ namespace Parametrage.Controls
                 WhereIAm + 8);
             autoConfigure.Width = pParent.DisplayRectangle.Width - 16;
             autoConfigure.Height = 24;
-            autoConfigure.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            autoConfigure.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
             autoConfigure.Enabled = Right;
             autoConfigure.TabIndex = TabIndex++;
             pParent.Controls.Add(autoConfigure);

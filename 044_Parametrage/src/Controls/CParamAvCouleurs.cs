@@ -100,7 +100,7 @@ namespace Parametrage.Controls
 
         private void myNewControl_ColorChanged(object sender, System.EventArgs e)
         {
-            ParamValue = (object)((global::AvTextBox.AvCouleurs)sender).Color;
+            ParamValue = ((global::AvTextBox.AvCouleurs)sender).Color;
         }
     }
 }

@@ -61,9 +61,9 @@ namespace Parametrage.Controls
             if (toolTip != null) toolTip.SetToolTip(AvRechFile, Definition.Description);
 
 
-            lVLLibelle.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
+            lVLLibelle.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
                 | AnchorStyles.Left)
-                | AnchorStyles.Right));
+                | AnchorStyles.Right;
             lVLLibelle.Location = new System.Drawing.Point(0, 4);
             lVLLibelle.Size = new System.Drawing.Size(88, 20);
             lVLLibelle.TabIndex = 1;
@@ -80,8 +80,8 @@ namespace Parametrage.Controls
             // Leaves an 8 pixel margin on each side of the parent's display area.
             GeneratedControl.Width = pParent.DisplayRectangle.Width - 16;
             GeneratedControl.Height = 26;
-            GeneratedControl.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                | AnchorStyles.Right)));
+            GeneratedControl.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                | AnchorStyles.Right);
             GeneratedControl.Tag = this;
             _myEventHandler = myEventHandler;
             // The internal handler is attached before the caller's, so ParamValue is updated

@@ -69,7 +69,7 @@ namespace Parametrage.Controls
 
         private void myNewControl_CheckedChanged(object sender, System.EventArgs e)
         {
-            ParamValue = (object)((MelnoBex.VCheckBox)sender).Checked;
+            ParamValue = ((MelnoBex.VCheckBox)sender).Checked;
         }
     }
 }

@@ -36,8 +36,8 @@ namespace Parametrage.Controls
             this.GeneratedControl.Size = new System.Drawing.Size(264, 28);
 
             // vDateTimePicker1
-            vDateTimePicker1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
-                        | AnchorStyles.Right)));
+            vDateTimePicker1.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Right);
             vDateTimePicker1.Location = new System.Drawing.Point(74, 0);
             vDateTimePicker1.Size = new System.Drawing.Size(174, 21);
             vDateTimePicker1.TabIndex = 0;
@@ -48,9 +48,9 @@ namespace Parametrage.Controls
                 toolTip.SetToolTip(this.vDateTimePicker1, Definition.Description);
 
             // label1
-            label1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
+            label1.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+                        | AnchorStyles.Right);
             label1.Location = new System.Drawing.Point(0, 4);
             label1.Size = new System.Drawing.Size(58, 20);
             label1.TabIndex = 1;
@@ -72,8 +72,8 @@ namespace Parametrage.Controls
             this.GeneratedControl.Height = 24;
 
             //Redimensionnable
-            this.GeneratedControl.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            this.GeneratedControl.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
 
             //Utiliser pour retrouver le control au prochain affichage
             this.GeneratedControl.Tag = this;

@@ -40,11 +40,11 @@ namespace Parametrage.Controls
             myPanel.Size = new System.Drawing.Size(264, 28);
 
             // vComboBox1
-            vComboBox1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
-                        | AnchorStyles.Right)));
+            vComboBox1.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Right);
             // First of the alternating line colours; with UneLigneSur_2 set to false below, this
             // alternation is off.
-            vComboBox1.BackColor_ligne1 = System.Drawing.Color.FromArgb(((int)(((byte)(220)))), ((int)(((byte)(232)))), ((int)(((byte)(255)))));
+            vComboBox1.BackColor_ligne1 = System.Drawing.Color.FromArgb(220, 232, 255);
             vComboBox1.BackColor_ligne2 = System.Drawing.SystemColors.Window;
             vComboBox1.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             vComboBox1.ForeColor_ligne1 = System.Drawing.SystemColors.WindowText;
@@ -60,9 +60,9 @@ namespace Parametrage.Controls
                 toolTip.SetToolTip(this.vComboBox1, Definition.Description);
 
             // label1
-            label1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
+            label1.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+                        | AnchorStyles.Right);
             label1.Location = new System.Drawing.Point(0, 4);
             label1.Size = new System.Drawing.Size(88, 20);
             label1.TabIndex = 1;
@@ -81,8 +81,8 @@ namespace Parametrage.Controls
             myPanel.Height = 24;
 
             //Redimensionnable
-            myPanel.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            myPanel.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
 
             //Utiliser pour retrouver le control au prochain affichage
             myPanel.Tag = this;

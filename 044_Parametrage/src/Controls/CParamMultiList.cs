@@ -43,9 +43,9 @@ namespace Parametrage.Controls
 
             _CtrlList.Text = Definition.Title;
 
-            _CtrlList.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            _CtrlList.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+                        | System.Windows.Forms.AnchorStyles.Right);
             _CtrlList.Size = new System.Drawing.Size(248, controlHeight);
             _CtrlList.Location = new System.Drawing.Point(0, 0);
 
@@ -58,8 +58,8 @@ namespace Parametrage.Controls
                 WhereIAm + 8);
             GeneratedControl.Width = pParent.DisplayRectangle.Width - 16;
             GeneratedControl.Height = controlHeight;
-            GeneratedControl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            GeneratedControl.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             GeneratedControl.Tag = this;
             GeneratedControl.Enabled = Right;
             GeneratedControl.TabIndex = TabIndex++;

@@ -36,8 +36,8 @@ namespace Parametrage.Controls
             this.GeneratedControl.Size = new System.Drawing.Size(264, 28);
 
             // vTextBox1
-            vTextBox1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
-                        | AnchorStyles.Right)));
+            vTextBox1.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Right);
             vTextBox1.Location = new System.Drawing.Point(104, 0);
             vTextBox1.Size = new System.Drawing.Size(144, 21);
             vTextBox1.TabIndex = 0;
@@ -49,9 +49,9 @@ namespace Parametrage.Controls
                 toolTip.SetToolTip(this.vTextBox1, Definition.Description);
 
             // label1
-            label1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
+            label1.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+                        | AnchorStyles.Right);
             label1.Location = new System.Drawing.Point(0, 4);
             label1.Size = new System.Drawing.Size(88, 20);
             label1.TabIndex = 1;
@@ -72,8 +72,8 @@ namespace Parametrage.Controls
             this.GeneratedControl.Height = 24;
 
             //Redimensionnable
-            this.GeneratedControl.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            this.GeneratedControl.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
 
             //Utiliser pour retrouver le control au prochain affichage
             this.GeneratedControl.Tag = this;

@@ -44,8 +44,8 @@ namespace Parametrage.Controls
             GeneratedControl.Width = pParent.DisplayRectangle.Width - 16;
             // Returns 24 plus 8 spacing, so 32.
             GeneratedControl.Height = 24;
-            GeneratedControl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            GeneratedControl.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             GeneratedControl.Tag = this;
             if (toolTip != null) toolTip.SetToolTip(GeneratedControl, Definition.Description);
             // The internal handler is attached first so the caller sees the updated ParamValue.

@@ -50,9 +50,9 @@ namespace Parametrage.Controls
             GeneratedControl.Size = new System.Drawing.Size(264, 44);
 
 
-            _CtrlPort.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            _CtrlPort.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+                        | System.Windows.Forms.AnchorStyles.Right);
             _CtrlPort.Size = new System.Drawing.Size(248, 44);
             _CtrlPort.Location = new System.Drawing.Point(0, 0);
             GeneratedControl.Controls.Add(_CtrlPort);
@@ -65,8 +65,8 @@ namespace Parametrage.Controls
                 WhereIAm + 8);
             GeneratedControl.Width = pParent.DisplayRectangle.Width - 16;
             GeneratedControl.Height = 44;
-            GeneratedControl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            GeneratedControl.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             GeneratedControl.Tag = this;
             if (toolTip != null) toolTip.SetToolTip(_CtrlPort, Definition.Description);
             GeneratedControl.Enabled = Right;

@@ -35,8 +35,8 @@ namespace Parametrage.Controls
             this.GeneratedControl.Size = new System.Drawing.Size(264, 28);
 
             // vNumericUpDown1
-            vNumericUpDown1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
-                        | AnchorStyles.Right)));
+            vNumericUpDown1.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Right);
             vNumericUpDown1.Location = new System.Drawing.Point(104, 0);
             vNumericUpDown1.Size = new System.Drawing.Size(144, 24);
             vNumericUpDown1.TabIndex = 0;
@@ -52,9 +52,9 @@ namespace Parametrage.Controls
                 toolTip.SetToolTip(this.vNumericUpDown1, Definition.Description);
 
             // label1
-            label1.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
+            label1.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+                        | AnchorStyles.Right);
             label1.Location = new System.Drawing.Point(0, 4);
             label1.Size = new System.Drawing.Size(88, 20);
             label1.TabIndex = 1;
@@ -74,8 +74,8 @@ namespace Parametrage.Controls
             this.GeneratedControl.Height = 24;
 
             //Redimensionnable
-            this.GeneratedControl.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            this.GeneratedControl.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
 
             //Utiliser pour retrouver le control au prochain affichage
             this.GeneratedControl.Tag = this;
