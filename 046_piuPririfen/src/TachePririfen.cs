@@ -290,7 +290,7 @@ namespace piu_Pririfen
         /// </summary>
         private void readVente_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            string Filename = ((NetworkLayer.Comm.TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+            string Filename = Environment.Daemon.GetNewTmpFilename();
             Reader.ContextReturnData = Filename;
             using (StreamWriter sw = new StreamWriter(Filename, false, Encoding.ASCII))
             {
@@ -672,7 +672,7 @@ namespace piu_Pririfen
 
         private void readMagasin_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            string Filename = ((NetworkLayer.Comm.TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+            string Filename = Environment.Daemon.GetNewTmpFilename();
             using (StreamWriter sw = new StreamWriter(Filename, false, Encoding.ASCII))
             {
                 while (SqlDataResult.DataReader.Read())
@@ -694,7 +694,7 @@ namespace piu_Pririfen
 
         private void readArticle_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            string Filename = ((NetworkLayer.Comm.TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+            string Filename = Environment.Daemon.GetNewTmpFilename();
             using (StreamWriter sw = new StreamWriter(Filename, false, Encoding.ASCII))
             {
                 while (SqlDataResult.DataReader.Read())

@@ -345,7 +345,7 @@ namespace piu_Pririfen
 		
 		void readfamille_RawTraitement(SQLDirectReader Reader)
 		{
-			string noclient = (string)((object[])Reader.ContextDatas)[0];
+			string noclient = (string)Reader.ContextDatas[0];
 			
 			// A null number means no member was found for the card code.
 			if(noclient != null)

@@ -68,7 +68,7 @@ namespace melnoZo
                 //-- Travail dans un fichier temporaire ------------------------------------//
                 //--                                                            ------//
 
-                string lchemindetravail = ((NetworkLayer.Comm.TALDABEXDaemon)_RepEnvironment.Daemon).GetNewTmpFilename();
+                string lchemindetravail = _RepEnvironment.Daemon.GetNewTmpFilename();
 
                 // Files are copied into a fresh temporary folder. If that folder already exists,
                 // it is emptied first.

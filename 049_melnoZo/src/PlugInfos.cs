@@ -73,7 +73,7 @@ namespace melnoZo
                 // The configured counter name must exist in the catalogue. Otherwise the run fails
                 // with an ObjetNonEnregistre error.
                 if (!TypeCompters.Compters.DicDonnee.ContainsKey(_Configuration.OptionCompter.Nom))
-                    throw new logger.UEG_Exception((int)logger.Errors.ObjetNonEnregistre, _Configuration.OptionCompter.Nom);
+                    throw new logger.UEG_Exception(logger.Errors.ObjetNonEnregistre, _Configuration.OptionCompter.Nom);
 
                 InfoCompter infocompter = TypeCompters.Compters.DicDonnee[_Configuration.OptionCompter.Nom];
 

@@ -27,7 +27,7 @@ namespace valsaNo
             OutArgs.IsError = false;
             try
             {
-                String flux = ((TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+                String flux = Environment.Daemon.GetNewTmpFilename();
                 try
                 {
                     StreamWriter w = null;

@@ -102,7 +102,7 @@ namespace evleNex
                                      this._Configuration.No_Magasin);
 
 
-                    string tmpFilename = ((TALDABEXDaemon)this.Environment.Daemon).GetNewTmpFilename();
+                    string tmpFilename = this.Environment.Daemon.GetNewTmpFilename();
                     string NomFile = string.Format("DA{0:000000}", cptfile);
                     SQLDirectReader dr = new SQLDirectReader(SqlConnection, sql.ToString());
 
@@ -264,7 +264,7 @@ namespace evleNex
                     sql.Append("GROUP BY barre.code, e.no_entcde, l.no_ligcde, d.qt_cde - d.qt_liv - d.qt_ann, d.no_detcde, e.tag ");
                     sql.Append("ORDER BY e.no_entcde, l.no_ligcde, d.no_detcde ");
 
-                    string tmpFilename = ((TALDABEXDaemon)this.Environment.Daemon).GetNewTmpFilename();
+                    string tmpFilename = this.Environment.Daemon.GetNewTmpFilename();
                     string NomFile = String.Format("DR{0:000000}", cptfile);
                     Instructions ins = new Instructions();
                     SQLDirectReader dr = new SQLDirectReader(SqlConnection, sql.ToString());
@@ -442,7 +442,7 @@ namespace evleNex
                     sql.Append("GROUP BY barre.code, e.no_enttra, l.no_ligtra, d.qt_d, d.qt_a, s.nom, ma.adresse1, ma.adresse2, ma.adresse3, ma.code_postal, ma.ville, ma.tel1, ma.mail1, e.libelle, l.code_ligne, mo.code_modele, n2.libelle,lt.libelle, d.no_dettra, ma.code_magasin, e.tag, p.codeiso ");
                     sql.Append("ORDER BY e.no_enttra, l.no_ligtra, d.no_dettra ");
 
-                    string tmpFilename = ((TALDABEXDaemon)this.Environment.Daemon).GetNewTmpFilename();
+                    string tmpFilename = this.Environment.Daemon.GetNewTmpFilename();
                     string NomFile = String.Format("DO{0:000000}", cptfile);
                     Instructions ins = new Instructions();
                     SQLDirectReader dr = new SQLDirectReader(SqlConnection, sql.ToString());
@@ -687,7 +687,7 @@ namespace evleNex
                                      this._Configuration.No_Si_Site, 50, this._Configuration.NJour);
                     sql.Append("ORDER BY e.no_si_entcdecli, l.no_si_ligcdecli, d.no_si_detcdecli ");
 
-                    string tmpFilename = ((TALDABEXDaemon)this.Environment.Daemon).GetNewTmpFilename();
+                    string tmpFilename = this.Environment.Daemon.GetNewTmpFilename();
                     string NomFile = String.Format("DO{0:000000}", cptfile);
                     Instructions ins = new Instructions();
                     SQLDirectReader dr = new SQLDirectReader(SqlConnection, sql.ToString());

@@ -766,10 +766,10 @@ namespace evleNex
                     return true;
                 }
 
-                ligvte.ListeControleCarte(CronTraitment, (ISqlConnectionsPool)new SqlDirectConnection(Environment.Daemon.SqlPool, SqlConnection),
+                ligvte.ListeControleCarte(CronTraitment, new SqlDirectConnection(Environment.Daemon.SqlPool, SqlConnection),
                     Environment.UserParams, ligvte.Carte,
                     no_magasin, datevte);
-                ligvte.CalCulCarte(ligvte.Carte, no_magasin, datevte, (TReglement)null, 2);
+                ligvte.CalCulCarte(ligvte.Carte, no_magasin, datevte, null, 2);
 
 
                 Instructions inst = ligvte.InstructionWrite();

@@ -267,7 +267,7 @@ namespace piu_Gueltes
                 foreach (Palier pal in this._ListPaliers)
                 {
                     if (pal.Deleted) continue;
-                    Palier copie = new Palier((int)pal.Valeur);
+                    Palier copie = new Palier(pal.Valeur);
                     copie.Gain = pal.Gain;
                     copie.NoPalier = "";
                     dup._ListPaliers.Add(copie);
@@ -512,7 +512,7 @@ namespace piu_Gueltes
         {
             // Store and seller lists are reloaded on every computation. Objectives lookups and
             // report rows iterate these lists.
-            workEnv.Magasins = InfosMagasin.CreateFromBase(Source, SqlPool, (FilterComponent)null);
+            workEnv.Magasins = InfosMagasin.CreateFromBase(Source, SqlPool, null);
             workEnv.Vendeurs = InfosVendeur.CreateFromBase(Source, SqlPool, workEnv.Magasins);
 
             // Condition de base pour les requêtes

@@ -136,7 +136,7 @@ namespace obteLin
                             // Sunday three days earlier to the Saturday three days later, and is
                             // stored under the Tuesday.
                             startPeriode = startDate.AddDays(Convert.ToDouble(-Convert.ToInt16(startDate.DayOfWeek)));
-                            endPeriode = startDate.AddDays(Convert.ToDouble((int)(DayOfWeek.Saturday - startDate.DayOfWeek)));
+                            endPeriode = startDate.AddDays(Convert.ToDouble(DayOfWeek.Saturday - startDate.DayOfWeek));
                             reelleDate = startPeriode.AddDays(2.0);
                             startDate = startDate.AddDays(-7.0);
                             break;
@@ -532,8 +532,8 @@ namespace obteLin
         //recupere les lignes pour les calculs
         private void readCalhistorique_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            Dictionary<string, CHistorique> results = (Dictionary<string, CHistorique>)((Object[])Reader.ContextDatas)[0];
-            DateTime fDate = (DateTime)((Object[])Reader.ContextDatas)[1];
+            Dictionary<string, CHistorique> results = (Dictionary<string, CHistorique>)Reader.ContextDatas[0];
+            DateTime fDate = (DateTime)Reader.ContextDatas[1];
 
             while (SqlDataResult.DataReader.Read())
             {

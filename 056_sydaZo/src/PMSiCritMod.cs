@@ -115,7 +115,7 @@ namespace sydaZo
         public String GetSiCritModLibelle(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return (String)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["libelle"];
+                return (String)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["libelle"];
             return "";
         }
         /// <summary>
@@ -125,19 +125,19 @@ namespace sydaZo
         public String[] GetSiCritModDescription(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return ((String)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["description"]).Replace("\r", "").Split('\n');
+                return ((String)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["description"]).Replace("\r", "").Split('\n');
             return new String[] { };
         }
         public bool GetSiCritModPublished(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return (Int32)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["published"] != 0;
+                return (Int32)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["published"] != 0;
             return false;
         }
         public String GetSiCritModSummary(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return (String)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["summary"];
+                return (String)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["summary"];
             return "";
         }
         /// <summary>
@@ -147,13 +147,13 @@ namespace sydaZo
         public DateTime GetSiCritModNewUntil(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return ((DateTime)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["new_until"]).Date;
+                return ((DateTime)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["new_until"]).Date;
             return DateTime.MinValue;
         }
         public SICritmodFlags GetSiCritModFlags(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return (SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"];
+                return (SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"];
             return SICritmodFlags.None;
         }
 
@@ -164,7 +164,7 @@ namespace sydaZo
         public bool GetSiCritModIsAlswaysStock(MagicNumber MagicSiCritMod)
         {
             if (MagicSiCritMod != null)
-                return (SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] == SICritmodFlags.AlswaysStock;
+                return (SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] == SICritmodFlags.AlswaysStock;
             return false;
         }
 
@@ -197,7 +197,7 @@ namespace sydaZo
         {
             if (_MagicCritMod == null)
                 return;
-            TClassTable SiCritMod = ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod];
+            TClassTable SiCritMod = ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod];
             // Stamps the first publish date only on a change from unpublished to published, judged
             // on the old value. In every other case the old date is put back, so re-publishing
             // does not move it.
@@ -215,19 +215,19 @@ namespace sydaZo
         {
             if (_MagicCritMod == null || MagicSiCritMod == null)
                 return;
-            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["libelle"] = Libelle.ToLower().Trim();
+            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["libelle"] = Libelle.ToLower().Trim();
         }
         public void SetSiCritModDescription(MagicNumber MagicSiCritMod, String Description)
         {
             if (_MagicCritMod == null || MagicSiCritMod == null)
                 return;
-            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["description"] = Description.Trim();
+            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["description"] = Description.Trim();
         }
         public void SetSiCritModNewUntil(MagicNumber MagicSiCritMod, DateTime NewUntil)
         {
             if (_MagicCritMod == null || MagicSiCritMod == null)
                 return;
-            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["new_until"] = NewUntil.Date;
+            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["new_until"] = NewUntil.Date;
         }
         /// <summary>
         /// Summaries are stored trimmed and lower-cased, unlike descriptions, which keep their
@@ -237,13 +237,13 @@ namespace sydaZo
         {
             if (_MagicCritMod == null || MagicSiCritMod == null)
                 return;
-            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["summary"] = Summary.Trim().ToLower();
+            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["summary"] = Summary.Trim().ToLower();
         }
         public void SetSiCritModFlags(MagicNumber MagicSiCritMod, SICritmodFlags SICritmodFlags)
         {
             if (_MagicCritMod == null || MagicSiCritMod == null)
                 return;
-            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] = (Int32)SICritmodFlags;
+            ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] = (Int32)SICritmodFlags;
         }
         /// <summary>
         /// Sets or clears only the AlswaysStock bit and keeps any other flag bits.
@@ -254,9 +254,9 @@ namespace sydaZo
                 return;
 
             if (IsAlswaysStock)
-                ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] = (Int32)((SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] | SICritmodFlags.AlswaysStock);
+                ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] = (Int32)((SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] | SICritmodFlags.AlswaysStock);
             else
-                ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] = (Int32)((SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[(MagicNumber)_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] & ~SICritmodFlags.AlswaysStock);
+                ((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] = (Int32)((SICritmodFlags)((TClassTable)((TClassTable)_Parent.GetTables("critmod"))[_MagicCritMod].GetTables("si_critmod"))[MagicSiCritMod]["flags"] & ~SICritmodFlags.AlswaysStock);
         }
         #region PMInternet
 

@@ -72,7 +72,7 @@ namespace melnoZo.TypeCompter
                 case TSens.Bidirectionnel:
                     // A bidirectional sensor sees each visitor twice; 7 becomes 3, and a lone 1 is
                     // kept as 1 rather than dropped.
-                    NewDonnee.Passage = (int)Math.Abs(NewDonnee.Passage / 2);
+                    NewDonnee.Passage = Math.Abs(NewDonnee.Passage / 2);
                     if (NewDonnee.Passage == 0) NewDonnee.Passage++;
                     break;
                 case TSens.Enter:

@@ -62,7 +62,7 @@ namespace melnoZo.TypeCompter
                     switch (NewDonnee.Sens)
                     {
                         case TSens.Bidirectionnel:
-                            NewDonnee.Passage = (int)Math.Abs(NewDonnee.Passage / 2);
+                            NewDonnee.Passage = Math.Abs(NewDonnee.Passage / 2);
                             if (NewDonnee.Passage == 0) NewDonnee.Passage++;
                             break;
                         case TSens.Enter:

@@ -168,7 +168,7 @@ namespace EditionsSpec.Brouillard
                 dsLine.ColumnsDatas[Index++] = null;
             else
             dsLine.ColumnsDatas[Index++] = Math.Abs(_Out + _In) / TotalCA;
-            dsLine.ColumnsDatas[Index++] = (int)_Qte;
+            dsLine.ColumnsDatas[Index++] = _Qte;
             dsLine.ColumnsDatas[Index++] = _In;
             // Outgoings are shown with their sign flipped.
             dsLine.ColumnsDatas[Index++] = -_Out;

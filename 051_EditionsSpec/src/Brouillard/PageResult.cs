@@ -296,7 +296,7 @@ namespace EditionsSpec.Brouillard {
                     if(P.totalPassages==0)
                         Lines.Add(AddTotalLine(Set, Key, LoadPack.Translate(Z.RenderCulture, "Taux de transformation"), "%", 0, 0, 0));
                     else
-                        Lines.Add(AddTotalLine(Set, Key, LoadPack.Translate(Z.RenderCulture, "Taux de transformation"), "%", 0, 0, (decimal)P.NbDebits / P.totalPassages * 100));
+                        Lines.Add(AddTotalLine(Set, Key, LoadPack.Translate(Z.RenderCulture, "Taux de transformation"), "%", 0, 0, P.NbDebits / P.totalPassages * 100));
                     // One block per listed currency. SommeEspece is reset for each block, so its
                     // value is overwritten from here on. The lines show the foreign amount
                     // (Devise), while the total sums the local amount (Montant).

@@ -39,7 +39,7 @@ namespace EditionsSpec.Common
                 tmp = "";
             }
             else {
-                tmp = ((TALDABEXDaemon)Env.Daemon).GetNewTmpFilename();
+                tmp = Env.Daemon.GetNewTmpFilename();
                 try {
                     VReport.Renderer.PDF pRender = new VReport.Renderer.PDF(Edition);
                     SendOptions.AdvFormat(pRender, Edition);

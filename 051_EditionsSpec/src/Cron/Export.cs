@@ -323,7 +323,7 @@ namespace EditionsSpec.Cron
 					this.UploadProgress += delegate(CronTache Tache, CronTache.UploadProgressEventArgs Args)
 					{
 						// Maps sending progress 0-100 onto 33-100, e.g. 50% gives 33 + 33 = 66.
-						CronTraitment.Stats.CurrentNbMade = 33 + Convert.ToInt32((((double) 2) / ((double) 3)) * Args.PercentProgress);
+						CronTraitment.Stats.CurrentNbMade = 33 + Convert.ToInt32((2 / ((double) 3)) * Args.PercentProgress);
 					};
 
 					string Subject = _Configuration.EmailSubject;

@@ -45,7 +45,7 @@ namespace EditionsSpec.Cron
 				.Replace("{y2}",	Dnow.Year.ToString().Substring(2) )
 				.Replace("{m}",		string.Format("{0:00}", Dnow.Month))
 				.Replace("{d}",		string.Format("{0:00}", Dnow.Day))
-				.Replace("{j}",		((Dnow.DayOfWeek) as object).ToString())
+				.Replace("{j}",		Dnow.DayOfWeek.ToString())
 				.Replace("{ja}",	string.Format("{0:000}", Dnow.DayOfYear))
 				.Replace("{h}",		string.Format("{0:00}", Dnow.Hour))
 				.Replace("{i}",		string.Format("{0:00}", Dnow.Minute))

@@ -190,7 +190,7 @@ namespace EditionsSpec.EditionsPhotos
             _ColumnsDescriber.Photo
               = EasyCreateColumn(RenderCulture,
                                         "{f1636086-1128-41be-8211-2c614b4ac796}",
-                                        (string)null);
+                                        null);
 
             _ColumnsDescriber.PA
               = EasyCreateColumn(RenderCulture,

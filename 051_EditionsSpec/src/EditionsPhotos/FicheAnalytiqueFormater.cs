@@ -98,7 +98,7 @@ namespace EditionsSpec.EditionsPhotos
 
             // Example: with a page width of 600 and two per page, each encart is 300 wide, the
             // inter-encart gap is 15 (2.5%), and the one-per-page photo side is 150 (25%).
-            this._EncartWidth = (this.PageBounds.Width / (double)this._NbEncarts);
+            this._EncartWidth = (this.PageBounds.Width / this._NbEncarts);
             this._ComputedInterEncart = (this._InterEncart * this.PageBounds.Width);
             this._ComputedFront1PhotoPercentSize = this._Front1PhotoPercentSize * this.PageBounds.Width;
 
@@ -460,7 +460,7 @@ namespace EditionsSpec.EditionsPhotos
             #region la création des schémas pour la première fois, et la mémorisation du niveau de rendu
             // The encart index only moves when the data key changes. Several lines with the same
             // key are drawn into the same encart at the same baseline.
-            if (!(this._LastRef == (object)Data.Key)) 
+            if (!(this._LastRef == Data.Key)) 
             {
                 this._CurrentEncartIndex++;
                 this._LastRef = Data.Key;

@@ -49,7 +49,7 @@ namespace EditionsSpec.EditionsPhotos
 							CellFontModifier = new PFontModifier(Style.FontModifier.Name, Style.FontModifier.VarSize, Style.FontModifier.Style & ~XFontStyle.Bold | XFontStyle.Italic);
 						PrintableFontStyle.FontData FD = Args.Cell.BaseColumn.Schema.Styles.GetFont(CellFontModifier);
 						
-						double HLines = (double)Args.DataLine.NbLinesToDraw;
+						double HLines = Args.DataLine.NbLinesToDraw;
 						double LineHeight = FD.BaseLineHeight(MyRenderer);
 						
 						// Height is the base line height times the number of lines to draw, e.g.

@@ -136,7 +136,7 @@ namespace EditionsSpec.EditionsPhotos
             _ColumnsDescriber.CodeModele = EasyCreateColumn(renderCulture, "{2d3e92f7-a98b-43f0-ba2a-88ceb3d1d0ef}", @"{709f9489-2387-488f-a89c-db3968fb867b}");
             _ColumnsDescriber.LibelleModele = EasyCreateColumn(renderCulture, "{2d3e92f7-a98b-43f0-ba2a-88ceb3d1d0ef}", @"{839b52a3-f601-4232-8675-25fe31f89590}");
             _ColumnsDescriber.Themes = EasyCreateColumn(renderCulture, @"{2e880bfa-cf3d-41f4-aa75-33b51dd5dfb3}", @"{bc43cc34-1842-4a8f-a5e9-7c955c48c186}", VReportAgregatMode.List);
-            _ColumnsDescriber.Photo = EasyCreateColumn(renderCulture, @"{f1636086-1128-41be-8211-2c614b4ac796}", (string)null);
+            _ColumnsDescriber.Photo = EasyCreateColumn(renderCulture, @"{f1636086-1128-41be-8211-2c614b4ac796}", null);
             _ColumnsDescriber.PA = EasyCreateColumn(renderCulture, @"{1dec8db2-a658-4d51-ab9f-78f51f4cec13}", VReportAgregatMode.Average);
             _ColumnsDescriber.PV = EasyCreateColumn(renderCulture, @"{9b4351b5-cd33-4393-8609-673e84c6427e}", VReportAgregatMode.Average);
             _ColumnsDescriber.PVS = EasyCreateColumn(renderCulture, @"{10ad265d-db62-4938-b0b3-607010c43b9c}", VReportAgregatMode.Average);

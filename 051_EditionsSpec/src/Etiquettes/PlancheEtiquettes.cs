@@ -1041,7 +1041,7 @@ namespace EditionsSpec.Etiquettes
             // On compute nos datas...
             //
             report.CreateDataSet += new ManagedReports.ManagedReport.CreateDataSetEventHandler(report_CreateDataSet);
-            VReport.Etiquette.PlancheEtiquettesDataSet result = (VReport.Etiquette.PlancheEtiquettesDataSet)report.Compute(BuildTraitment, new ManagedReports.ManagedReport.MngReportArgs((VReportFormater[])null), stats);
+            VReport.Etiquette.PlancheEtiquettesDataSet result = (VReport.Etiquette.PlancheEtiquettesDataSet)report.Compute(BuildTraitment, new ManagedReports.ManagedReport.MngReportArgs(null), stats);
             if (result == null) return null;
             //
             // Configure le mode d'affichage de la bande en fonction de l'état courant

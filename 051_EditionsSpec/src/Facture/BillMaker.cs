@@ -71,7 +71,7 @@ namespace EditionsSpec.Facture
             }, new AutoCalCul[] { new AutoNumFacture("code_ent", "'0'", "date_facture") });
             foreach (String no_debit in _No_Debits)
                 insEntVte.Instructions.Add(new InstructionUpdate("ligvte", new Field[] { 
-                    new Field("no_facture", (string)null)
+                    new Field("no_facture", null)
                 }, no_debit));
             ins.Add(insEntVte);
 

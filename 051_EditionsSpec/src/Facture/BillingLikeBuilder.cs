@@ -173,7 +173,7 @@ namespace EditionsSpec.Facture
                     // is only decoded when data is present.
                     string ILogoData = SqlDataResult.DataReader.GetString(IcpField++);
                     if (ILogoData != "")
-                        Contact.Logo = XImageGdi.FromGdiPlusImage((Image)StringSQL.ImgFromSQL(ILogoData));
+                        Contact.Logo = XImageGdi.FromGdiPlusImage(StringSQL.ImgFromSQL(ILogoData));
 
                     Contacts.Add(Contact.No, Contact);
                 }
@@ -232,7 +232,7 @@ namespace EditionsSpec.Facture
                     Contact.Province = SqlDataResult.DataReader.GetString(IcpField++);
                     string ILogoData = SqlDataResult.DataReader.GetString(IcpField++);
                     if (ILogoData != "")
-                        Contact.Logo = XImageGdi.FromGdiPlusImage((Image)StringSQL.ImgFromSQL(ILogoData));
+                        Contact.Logo = XImageGdi.FromGdiPlusImage(StringSQL.ImgFromSQL(ILogoData));
 
                     Contacts.Add(Contact.No, Contact);
                 }
@@ -263,8 +263,8 @@ namespace EditionsSpec.Facture
             SBFamilleClient.Append(")");
 
             List<SQLQuery> Queries = new List<SQLQuery>();
-            Queries.Add(new SQLQuery((int)0, SB.ToString()));
-            Queries.Add(new SQLQuery((int)0, SBFamilleClient.ToString()));
+            Queries.Add(new SQLQuery(0, SB.ToString()));
+            Queries.Add(new SQLQuery(0, SBFamilleClient.ToString()));
 
             SQLDirectReader reader_cli = new SQLDirectReader(SqlConnection, Queries.ToArray());
             reader_cli.ContextData = Contacts;

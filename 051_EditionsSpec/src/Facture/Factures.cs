@@ -252,7 +252,7 @@ namespace EditionsSpec.Facture
 					string logo = SqlDataResult.DataReader.GetString(prop++);
 					// An empty string, from the COALESCE, means no logo.
 					if (logo != "")
-						ctact.Logo = XImageGdi.FromGdiPlusImage((System.Drawing.Image)StringSQL.ImgFromSQL(logo));
+						ctact.Logo = XImageGdi.FromGdiPlusImage(StringSQL.ImgFromSQL(logo));
 
 					dictionary.Add(ctact.No, ctact);
 				}
@@ -318,7 +318,7 @@ namespace EditionsSpec.Facture
 					
 					string logo = SqlDataResult.DataReader.GetString(prop++);
 					if (logo != "")
-						ctact.Logo = XImageGdi.FromGdiPlusImage((System.Drawing.Image)StringSQL.ImgFromSQL(logo));
+						ctact.Logo = XImageGdi.FromGdiPlusImage(StringSQL.ImgFromSQL(logo));
 
 					dictionary.Add(ctact.No, ctact);
 				}

@@ -470,7 +470,7 @@ namespace EditionsSpec.Facture
 				XRect RectLogo = new XRect(PageBounds.Left, PageBounds.Top,
 					IdealPosition - PageBounds.Left - Styles.HConvSpace,
 					Position - PageBounds.Top);
-				double pictureRatio = (double)_CurrentFacture.Fournisseur.Logo.PixelWidth /
+				double pictureRatio = _CurrentFacture.Fournisseur.Logo.PixelWidth /
 					(double)_CurrentFacture.Fournisseur.Logo.PixelHeight;
 				// The logo is scaled to fit while keeping its aspect ratio; e.g. a 200x100 pixel
 				// logo in a 300x100 area gets width 200, and in a 150x100 area gets height 75.

@@ -304,7 +304,7 @@ namespace EditionsSpec.FeuilleJournee
 			// Both operands are cast to double, so zero receipts gives Infinity or NaN instead of
 			// an exception, and DrawBlockLine prints that as zero. For example, 12 items over 5
 			// receipts gives 2.4.
-			Position += DrawBlockLine(Position, BlocIndex, Evaluate, Convert.ToString(LoadResources.LoadPack.Translate(RenderCulture,"Qté. moyenne")), null, (double)((double)_CurrentJournee.NbVendus/ (double)_CurrentJournee.DebitsAvecAchat.Count ));
+			Position += DrawBlockLine(Position, BlocIndex, Evaluate, Convert.ToString(LoadResources.LoadPack.Translate(RenderCulture,"Qté. moyenne")), null, _CurrentJournee.NbVendus/ (double)_CurrentJournee.DebitsAvecAchat.Count );
             // The decimal turnover is cast to double before the division by the int count, so a
             // zero count yields a non-finite double rather than a DivideByZeroException.
             Position += DrawBlockLine(Position, BlocIndex, Evaluate, Convert.ToString(LoadResources.LoadPack.Translate(RenderCulture, "Panier moyen")), null, ((double)(_CurrentJournee.CA_Normal + _CurrentJournee.CA_Promotion + _CurrentJournee.CA_Solde) / _CurrentJournee.DebitsAvecAchat.Count));
@@ -343,7 +343,7 @@ namespace EditionsSpec.FeuilleJournee
 				FeuilleJournee.ReglementDesc RD = report.GetReglementDesc(Regl.Key);
                 DalvaFen.ComportementReglement Comportement = DalvaFen.ComportementReglement.Normal;
 
-                if (RD != null) Comportement = (DalvaFen.ComportementReglement)RD.Comportement;
+                if (RD != null) Comportement = RD.Comportement;
 
 				if ((Comportement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.eRenduMonnaie)
 				{
@@ -619,7 +619,7 @@ namespace EditionsSpec.FeuilleJournee
 				// The colour is written into the shared last-level style before the base class
 				// renders the row. Every row therefore sets it, and the default case restores the
 				// normal colour.
-				switch ((FeuilleJourneeTypeLigne)((List<object>)Data.ColumnsDatas)[report._ColumnsDescriber.NatureVente.DataStockIndex])
+				switch ((FeuilleJourneeTypeLigne)Data.ColumnsDatas[report._ColumnsDescriber.NatureVente.DataStockIndex])
 				{
 					case FeuilleJourneeTypeLigne.Defectueux:
 						Styles.Levels[Styles.Levels.Length - 1].Normal.BrushForeground = _ClrDefectueux;

@@ -465,7 +465,7 @@ namespace norteRo.StockMini
             {
               // Article index is a fraction of total article deliveries, not of total sales.
               // Example: 5 sold out of 20 delivered gives 0.25.
-              decimal indVentes = ((decimal)v.Value) / (decimal)vtes_art_total;
+              decimal indVentes = v.Value / (decimal)vtes_art_total;
 
               InfosCritmod[s][v.Key].IndVte = indVentes;
 
@@ -489,7 +489,7 @@ namespace norteRo.StockMini
         // skipped unless that key exists.
         if (_ventesMarque.ContainsKey(marque))
         {
-          int total_livre = (int)_totalLivreMarque[marque];
+          int total_livre = _totalLivreMarque[marque];
 
           if (magasinCritmod.ContainsKey(s) && (total_livre > 0))
           {
@@ -500,7 +500,7 @@ namespace norteRo.StockMini
                 int ventes_de_marque = _ventesMarque[marque][magsCritmod];
                 // Brand index is a percentage of brand deliveries. Example: 30 sold out of 200
                 // delivered gives 15, so it is on a different scale from the article index above.
-                decimal indVentes = ventes_de_marque / (((decimal)total_livre) / (decimal)100);
+                decimal indVentes = ventes_de_marque / (total_livre / (decimal)100);
 
                 InfosCritmod[s][magsCritmod].PourcentMarque = indVentes;
 

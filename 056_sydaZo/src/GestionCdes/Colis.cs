@@ -512,8 +512,8 @@ namespace sydaZo.GestionCdes
             Vte.Heure = DateTime.Now;
             // Default tax rates of 1 stay in place unless the tax query returns rows of order 1 or
             // 2 for the carrier's sub-family and the shop's country on the current date.
-            Vte.Taxe1 = (decimal)1;
-            Vte.Taxe2 = (decimal)1;
+            Vte.Taxe1 = 1;
+            Vte.Taxe2 = 1;
 
             if (_Transporteur != null)
             {
@@ -576,7 +576,7 @@ namespace sydaZo.GestionCdes
 
             // UserParams arrives as the first element of the context array passed to Execute in
             // LinkVte.
-            ParamsControl.IParamsValues UserParams = (ParamsControl.IParamsValues)((object[])Reader.ContextDatas)[0];
+            ParamsControl.IParamsValues UserParams = (ParamsControl.IParamsValues)Reader.ContextDatas[0];
 
             _Debit = new TLigVte(new TLigVte.TInfoEntete(DateTime.Now, Commande.SiteInternet.Magasin.NoMagasin,
                                                          Commande.SiteInternet.Caisse,

@@ -1243,7 +1243,7 @@ namespace sydaZo.GestionCdes
 			LigneCommandeClient OpenedLigne = null;
 			if (_LignesCommande.ContainsKey(Produit.NoCritmod))
 			{
-				OpenedLigne = (LigneCommandeClient)_LignesCommande[Produit.NoCritmod];
+				OpenedLigne = _LignesCommande[Produit.NoCritmod];
 			}
 			else
 			{
@@ -1264,7 +1264,7 @@ namespace sydaZo.GestionCdes
 		{
 			if (_LignesCommande.ContainsKey(NoCritmod))
 			{
-				LigneCommandeClient Ligne = (LigneCommandeClient)_LignesCommande[NoCritmod];
+				LigneCommandeClient Ligne = _LignesCommande[NoCritmod];
 				Ligne.Annulation(NoLibTaille, qte_annulation);
 				Invalidate();
 			}
@@ -1283,7 +1283,7 @@ namespace sydaZo.GestionCdes
 				throw new Exception(LoadPack.Translate("Impossible d'annuler cette commande : elle a déjà commencée à être traitée !"));
 
 			// Shipping costs are dropped before the lines are cancelled.
-			_CurrentData.TotalFraisDePortTTC = (decimal)0;
+			_CurrentData.TotalFraisDePortTTC = 0;
 			foreach (KeyValuePair<string, LigneCommandeClient> Pos in _LignesCommande)
 				Pos.Value.Annulation();
 			ChangeEtatCde(DalvaFen.CdeClientState.Annulee);
@@ -1338,7 +1338,7 @@ namespace sydaZo.GestionCdes
 			{
 				FraisChoisit = FraisDePort.LoadFromBase(Traitment, SqlPool,_CurrentData.NoTransporteur, AdresseLivraison.Pays.NoPays);
 			}
-			if (FraisChoisit == null) return (Decimal)0;
+			if (FraisChoisit == null) return 0;
 			return FraisChoisit.CalculFrais(this);
 		}
 
@@ -1358,8 +1358,8 @@ namespace sydaZo.GestionCdes
 		{
 			// HT is derived: TTC 120 with TVA 20 gives HT 100. Discount and shipping are not in
 			// these totals.
-			this._CurrentData.TotalTTC = (decimal)0;
-			this._CurrentData.TotalTVA = (decimal)0;
+			this._CurrentData.TotalTTC = 0;
+			this._CurrentData.TotalTVA = 0;
 			foreach (LigneCommandeClient Ligne in _LignesCommande.Values)
 			{
 				this._CurrentData.TotalTTC += Ligne.TotalGeneralTTC;
@@ -1424,7 +1424,7 @@ namespace sydaZo.GestionCdes
 				Str.AppendLine("<td class=\"l_titre\" colspan=\"7\">Dont taxes</td>");
 				Str.AppendFormat("<td class=\"l_taxes\" colspan=\"7\">{0:F" + UserParam.Comportement.TailleDecimal + "}</td>", CdeCli.TotalTVA);
 				Str.AppendLine("</tr>");
-				if (CdeCli.TotalReglement != (Decimal)0)
+				if (CdeCli.TotalReglement != 0)
 				{
 					Str.AppendLine("<tr>");
 					Str.AppendLine("<td class=\"l_titre\" colspan=\"7\">Règlements</td>");
@@ -1966,8 +1966,8 @@ namespace sydaZo.GestionCdes
 		private void addRegBon_RawTraitement(SQLDirectReader Reader)
 		{
 			// récupération des paramètres d'appel
-			IParamsValues UserParams = (IParamsValues)(((object[])Reader.ContextDatas)[0]);
-			TBon Bon = TBon.CreateOnBon((string)(((object[])Reader.ContextDatas)[1]), Reader);
+			IParamsValues UserParams = (IParamsValues)(Reader.ContextDatas[0]);
+			TBon Bon = TBon.CreateOnBon((string)(Reader.ContextDatas[1]), Reader);
 			if (Bon == null) throw new Exception(LoadPack.Translate("Bon non trouvé !"));
 			if (Bon.N_Retour > 0) throw new Exception(LoadPack.Translate("Ce bon a déjà été utilisé !"));
 			TReglement Reg = null;
@@ -2058,7 +2058,7 @@ namespace sydaZo.GestionCdes
 			// Any non-zero balance, even an overpayment, marks the order partly paid; the payment
 			// mail goes out only when something is still owed or the balance is exactly zero after
 			// this payment.
-			if (ResteAPayer != (Decimal)0)
+			if (ResteAPayer != 0)
 			{
 				ChangeEtatCde(CdeClientState.PaiementPartiel);
 				if (ResteAPayer >= 0) SendMail(sydaZo.Parametrage.TypeMailSiteInternet.ConfirmationPaiement);
@@ -2140,8 +2140,8 @@ namespace sydaZo.GestionCdes
 
 		private void DoVte_RawTraitement(SQLDirectReader Reader)
 		{
-			IParamsValues UserParams = (IParamsValues)((object[])Reader.ContextDatas)[0];
-			TLigVte LigVte = (TLigVte)((object[])Reader.ContextDatas)[1];
+			IParamsValues UserParams = (IParamsValues)Reader.ContextDatas[0];
+			TLigVte LigVte = (TLigVte)Reader.ContextDatas[1];
 			LigVte.No_EntVte = this.LookForEntVte(Reader, Reader.SQLConnection);
 			LigVte.VenteInternet = true;
 			LigVte.DebitEnAttente = false;
@@ -2175,7 +2175,7 @@ namespace sydaZo.GestionCdes
 					Reader.ContextReturnData = true;
 					// Negative payments add up to refunds and positive ones to deposits; each
 					// total is balanced below by one opposite line.
-					if (CurReg.Montant < (Decimal)0)
+					if (CurReg.Montant < 0)
 					{
 						nouveaudebit -= CurReg.Montant;
 					}

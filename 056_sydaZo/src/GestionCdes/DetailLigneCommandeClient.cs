@@ -173,7 +173,7 @@ namespace sydaZo.GestionCdes
     /// </summary>
     public RepGestionBase.Replication.Instructions Sauvegarde(String No_CritMod, String No_Magasin)
       {
-      if ((object)_Taille == null || _Taille.NoLibTaille == "")
+      if (_Taille == null || _Taille.NoLibTaille == "")
         throw new ArgumentException(LoadResources.LoadPack.Translate("Une propriété obligatoire à l'enregistrement n'a pas été renseignée"), "Taille");
       Replication.Instructions Instructions = null;
       _HasBeenModified = false;
@@ -359,7 +359,7 @@ namespace sydaZo.GestionCdes
       {
       get
         {
-        return ((Decimal)(_CurrentData.Qte_cde - _CurrentData.Qte_annul) * _CurrentData.Args.Pvuttc);
+        return ((_CurrentData.Qte_cde - _CurrentData.Qte_annul) * _CurrentData.Args.Pvuttc);
         }
       }
     public Decimal TotalHT

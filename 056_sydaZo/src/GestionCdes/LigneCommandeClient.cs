@@ -119,7 +119,7 @@ namespace sydaZo.GestionCdes
           // Detail instructions are nested inside the line's insert so they are applied with the
           // line they belong to.
           Replication.Instructions instructions = detailCommande.Sauvegarde(_InfosProduit.NoCritmod, No_Magasin);
-          if ((object)instructions != null)
+          if (instructions != null)
             instLigne.Instructions.Add(instructions);
           }
 
@@ -138,7 +138,7 @@ namespace sydaZo.GestionCdes
           Replication.Instructions instructions = detailCommande.Sauvegarde(_InfosProduit.NoCritmod, No_Magasin);
           // For an existing line, modification comes from its details only.
           _HasBeenModified |= detailCommande.HasBeenModified;
-          if ((object)instructions != null)
+          if (instructions != null)
             instLigne.Instructions.Add(instructions);
           }
 
@@ -168,7 +168,7 @@ namespace sydaZo.GestionCdes
     /// </summary>
     internal DetailLigneCommandeClient AddQte(InfosTaille Taille, Int32 qte, DetailLigneCommandeClient.DetailCommandeClientArgs Args)
       {
-      if ((object)Taille == null || Taille.NoLibTaille == "") throw new ArgumentException(LoadResources.LoadPack.Translate("La taille est introuvable !"), "Taille");
+      if (Taille == null || Taille.NoLibTaille == "") throw new ArgumentException(LoadResources.LoadPack.Translate("La taille est introuvable !"), "Taille");
 
       DetailLigneCommandeClient detail = null;
       if (_DetailsCommande.ContainsKey(Taille.NoLibTaille))
@@ -191,7 +191,7 @@ namespace sydaZo.GestionCdes
     /// </summary>
     internal DetailLigneCommandeClient FixedQte(InfosTaille Taille, Int32 qte, DetailLigneCommandeClient.DetailCommandeClientArgs Args)
       {
-      if ((object)Taille == null || Taille.NoLibTaille == "") throw new ArgumentException(LoadResources.LoadPack.Translate("La taille est introuvable !"), "Taille");
+      if (Taille == null || Taille.NoLibTaille == "") throw new ArgumentException(LoadResources.LoadPack.Translate("La taille est introuvable !"), "Taille");
 
       DetailLigneCommandeClient detail = null;
       if (_DetailsCommande.ContainsKey(Taille.NoLibTaille))
@@ -211,7 +211,7 @@ namespace sydaZo.GestionCdes
 
     internal void ChangeQte(InfosTaille Taille, Int32 qte, Decimal Pv)
       {
-      if ((object)Taille == null || Taille.NoLibTaille == "") throw new ArgumentException(LoadResources.LoadPack.Translate("La taille est introuvable !"), "Taille");
+      if (Taille == null || Taille.NoLibTaille == "") throw new ArgumentException(LoadResources.LoadPack.Translate("La taille est introuvable !"), "Taille");
 
       DetailLigneCommandeClient detail = null;
       if (_DetailsCommande.ContainsKey(Taille.NoLibTaille))

@@ -638,7 +638,7 @@ namespace sydaZo.IPSIO {
 									_m.Encode();
 									// The ratio is the saving from compression; for example, 1000
 									// bytes of content sent as 250 bytes gives 75 %.
-									if (_m.ContentLength != 0) ratio = 1 - (double)_m.TransportLength / (double)_m.ContentLength;
+									if (_m.ContentLength != 0) ratio = 1 - _m.TransportLength / (double)_m.ContentLength;
 									LogMe.Enter(true, "Envoi complémentaire de {0} {1} : [{2}] ({3}, {4:p0})", BurstIds.Length, Pusher.HumanName.ToLower(), sb, LoadPack.FormatSize(true, _m.TransportLength), ratio);
 									try {
 										Site.InformTA(PushTraitment, Pusher, _m.TransportLength);
@@ -780,7 +780,7 @@ namespace sydaZo.IPSIO {
 				message.Encode();
 				double ratio = 0;
 				if (message.ContentLength != 0) {
-					ratio = 1 - (double)message.TransportLength / (double)message.ContentLength;
+					ratio = 1 - message.TransportLength / (double)message.ContentLength;
 					LogMe.Enter(true, "Envoi des {0} [{1} / {2}] ({3}, {4:p0})", pusher.HumanName.ToLower(), message.RevisionsList, pusher.MaxRevisionNumber, LoadPack.FormatSize(true, message.TransportLength), ratio);
 					try {
 						site.InformTA(_PushTraitment, pusher, message.TransportLength);

@@ -27,7 +27,7 @@ namespace sydaZo.Importation
 
         protected override void ProcessSOAP(TemplateObjet.ProgressTraitment ProcessTraitment, SOAPEnvironment SOAP_Env)
         {
-            PluginSOAP _PSOAP = PluginManager.DefaultManager.SearchSOAPByEntryName("soap-internet") as PluginSOAP;
+            PluginSOAP _PSOAP = PluginManager.DefaultManager.SearchSOAPByEntryName("soap-internet");
             // The task fails when the plugin is not loaded, instead of dropping the message.
             if (_PSOAP == null) throw new NotSupportedException(LoadResources.LoadPack.Translate("Le plugin iCatalog n'a pas été trouvé !"));
             _PSOAP.Launch(new PluginSOAP.PluginSOAPEnvironment(ProcessTraitment, SOAP_Env.SqlConnection, SOAP_Env.SOAPMessage, Environment.UserRights, Environment.Daemon.Licence, Environment));

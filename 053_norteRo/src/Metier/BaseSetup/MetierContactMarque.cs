@@ -74,21 +74,21 @@ namespace norteRo.Metier.BaseSetup
         /// <summary>
         /// Null input throws on Trim; callers pass "" to clear a field.
         /// </summary>
-        public void SetContactMarqueNom(string Nom) { _ContactMarque["nom"] = (object)Nom.Trim().ToLower(); }
-        public void SetContactMarquePrenom(string Prenom) { _ContactMarque["prenom"] = (object)Prenom.Trim().ToLower(); }
-        public void SetContactMarqueAdresse1(string Adresse1) { _ContactMarque["adresse1"] = (object)Adresse1.Trim(); }
-        public void SetContactMarqueAdresse2(string Adresse2) { _ContactMarque["adresse2"] = (object)Adresse2.Trim(); }
-        public void SetContactMarqueAdresse3(string Adresse3) { _ContactMarque["adresse3"] = (object)Adresse3.Trim(); }
-        public void SetContactMarqueCodePostal(string Code_Postal) { _ContactMarque["code_postal"] = (object)Code_Postal.Trim().ToLower(); }
-        public void SetContactMarqueVille(string Ville) { _ContactMarque["ville"] = (object)Ville.Trim().ToLower(); }
-        public void SetContactMarqueTel1(string Tel1) { _ContactMarque["tel1"] = (object)Tel1.Trim().ToLower(); }
-        public void SetContactMarqueTel2(string Tel2) { _ContactMarque["tel2"] = (object)Tel2.Trim().ToLower(); }
-        public void SetContactMarqueTel3(string Tel3) { _ContactMarque["tel3"] = (object)Tel3.Trim().ToLower(); }
-        public void SetContactMarqueFax(string Fax) { _ContactMarque["fax"] = (object)Fax.Trim().ToLower(); }
-        public void SetContactMarqueMail1(string Mail1) { _ContactMarque["mail1"] = (object)Mail1.Trim().ToLower(); }
-        public void SetContactMarqueMail2(string Mail2) { _ContactMarque["mail2"] = (object)Mail2.Trim().ToLower(); }
+        public void SetContactMarqueNom(string Nom) { _ContactMarque["nom"] = Nom.Trim().ToLower(); }
+        public void SetContactMarquePrenom(string Prenom) { _ContactMarque["prenom"] = Prenom.Trim().ToLower(); }
+        public void SetContactMarqueAdresse1(string Adresse1) { _ContactMarque["adresse1"] = Adresse1.Trim(); }
+        public void SetContactMarqueAdresse2(string Adresse2) { _ContactMarque["adresse2"] = Adresse2.Trim(); }
+        public void SetContactMarqueAdresse3(string Adresse3) { _ContactMarque["adresse3"] = Adresse3.Trim(); }
+        public void SetContactMarqueCodePostal(string Code_Postal) { _ContactMarque["code_postal"] = Code_Postal.Trim().ToLower(); }
+        public void SetContactMarqueVille(string Ville) { _ContactMarque["ville"] = Ville.Trim().ToLower(); }
+        public void SetContactMarqueTel1(string Tel1) { _ContactMarque["tel1"] = Tel1.Trim().ToLower(); }
+        public void SetContactMarqueTel2(string Tel2) { _ContactMarque["tel2"] = Tel2.Trim().ToLower(); }
+        public void SetContactMarqueTel3(string Tel3) { _ContactMarque["tel3"] = Tel3.Trim().ToLower(); }
+        public void SetContactMarqueFax(string Fax) { _ContactMarque["fax"] = Fax.Trim().ToLower(); }
+        public void SetContactMarqueMail1(string Mail1) { _ContactMarque["mail1"] = Mail1.Trim().ToLower(); }
+        public void SetContactMarqueMail2(string Mail2) { _ContactMarque["mail2"] = Mail2.Trim().ToLower(); }
 
-        public void SetContactMarqueNoPays(long No_Pays) { _ContactMarque["no_pays"] = (object)No_Pays; }
+        public void SetContactMarqueNoPays(long No_Pays) { _ContactMarque["no_pays"] = No_Pays; }
         /// <summary>
         /// Replaces the attached country table with the row read for No_Pays; it does not change
         /// the contact's own no_pays column.
@@ -100,7 +100,7 @@ namespace norteRo.Metier.BaseSetup
             _ContactMarque.SetTable("pays", ClassTablePays);
         }
 
-        public void SetContactMarqueNoMarque(long No_Marque) { _ContactMarque["no_marque"] = (object)No_Marque; }
+        public void SetContactMarqueNoMarque(long No_Marque) { _ContactMarque["no_marque"] = No_Marque; }
 
         /// <summary>
         /// A number that does not parse leaves Numero at 0, so the query asks for no_contactmarque
@@ -141,7 +141,7 @@ namespace norteRo.Metier.BaseSetup
                     // Each new contact gets a child country table and starts with quarantaine set
                     // to 0.
                     new TClassTable(e.Parent, new Ref_Pays());
-                    e.Parent.SetLecture("quarantaine", (object)0);
+                    e.Parent.SetLecture("quarantaine", 0);
                 };
             }
         }

@@ -484,7 +484,7 @@ namespace norteRo.Metier.BaseSetup{
                     break;
 
                 case LienCompta.SousFamille:
-                    if (((TClassTables)_CptCompte.GetTables("cpt_liencomptarfs")).Count == 0)
+                    if (_CptCompte.GetTables("cpt_liencomptarfs").Count == 0)
                         RetourGlobal.Add(3);
                     break;
             }
@@ -495,7 +495,7 @@ namespace norteRo.Metier.BaseSetup{
 
             // A single row with a null sub-family counts as not conditional, so it raises code 5
             // whatever the link type is.
-            if (!IsLienComptaRFS() && ((TClassTables)_CptCompte.GetTables("cpt_liencomptarfs")).Count != 0)
+            if (!IsLienComptaRFS() && _CptCompte.GetTables("cpt_liencomptarfs").Count != 0)
                 RetourGlobal.Add(5);
 
             return RetourGlobal;

@@ -44,7 +44,7 @@ namespace norteRo.Metier.BaseSetup
                     {
                         // This writes into the row before the save, so the stored row
                         // reflects the cached definition.
-                        _Etiquettes["xml_def"] = ((SerializableXml<Etiquettes>)_EtiquettesXmlDef).ToXml();
+                        _Etiquettes["xml_def"] = _EtiquettesXmlDef.ToXml();
                     }
                 };
         }

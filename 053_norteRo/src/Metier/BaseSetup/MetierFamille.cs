@@ -54,10 +54,10 @@ namespace norteRo.Metier.BaseSetup
             if (Code_Famille.Trim().Length != 1) throw new UEG_Exception(16777378, new object[] { LoadPack.Translate(@"Le Sous_Famille doit être de 1 caractaire") });
 
             // Padded to two characters for the stored column.
-            _Famille["code_famille"] = (object)Code_Famille.Trim().ToLower().PadRight(2);
-            _Famille["code_rf"] = (object)(GetRayonCodeRayon() + Code_Famille.Trim().ToLower()).PadRight(2);
+            _Famille["code_famille"] = Code_Famille.Trim().ToLower().PadRight(2);
+            _Famille["code_rf"] = (GetRayonCodeRayon() + Code_Famille.Trim().ToLower()).PadRight(2);
         }
-        public void SetFamilleLibelle(string Libelle) { _Famille["libelle"] = (object)Libelle.Trim().ToLower(); }
+        public void SetFamilleLibelle(string Libelle) { _Famille["libelle"] = Libelle.Trim().ToLower(); }
 
         private void SetTable(string Table, TClassTable ClassTable) { _Famille.SetTable(Table, ClassTable); }
 

@@ -348,7 +348,7 @@ namespace norteRo.Metier.BaseSetup
 
          foreach (TClassTable LLocLibTaille in _GrilleTaille.GetTables("libtaille"))
          {
-            LLibTaille = (TClassTable)LLocLibTaille;
+            LLibTaille = LLocLibTaille;
             if (!LExisteListeOrdre.ContainsKey((int)LLibTaille["ordre"]))
             {
                LExisteListeOrdre.Add((int)LLibTaille["ordre"], LLibTaille);               

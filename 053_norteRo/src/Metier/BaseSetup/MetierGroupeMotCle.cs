@@ -41,7 +41,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public string GetGroupeMotCleLibelle() { return (string)_GroupeTheme["libelle"]; }
 
-        public void SetGroupeMotCleLibelle(string Libelle) { _GroupeTheme["libelle"] = (object)Libelle.Trim().ToLower(); }
+        public void SetGroupeMotCleLibelle(string Libelle) { _GroupeTheme["libelle"] = Libelle.Trim().ToLower(); }
 
 
 

@@ -35,9 +35,9 @@ namespace norteRo.Metier.BaseSetup
             return Type == TypeTaxe.TVA_NF ? "10" : "1";
         }
 
-        private TClassTable Taxes { get { return (TClassTable)_GroupeTaxe.GetTables("taxe"); } }
+        private TClassTable Taxes { get { return _GroupeTaxe.GetTables("taxe"); } }
 
-        private TClassTable TauxDe(MagicNumber Taxe) { return (TClassTable)Taxes[Taxe].GetTables("tauxtaxe"); }
+        private TClassTable TauxDe(MagicNumber Taxe) { return Taxes[Taxe].GetTables("tauxtaxe"); }
 
         public string GetGroupeTaxeLibelle() { return (string)_GroupeTaxe["libelle"]; }
         public void SetGroupeTaxeLibelle(string Libelle) { _GroupeTaxe["libelle"] = Libelle.Trim().ToLower(); }
@@ -175,7 +175,7 @@ namespace norteRo.Metier.BaseSetup
                 EvConstruction += (sender, e) =>
                 {
                     new TClassTables(e.Parent, new Ref_TauxTaxe());
-                    e.Parent.SetLecture("quarantaine", (object)0);
+                    e.Parent.SetLecture("quarantaine", 0);
                 };
             }
         }
@@ -185,7 +185,7 @@ namespace norteRo.Metier.BaseSetup
             public Ref_TauxTaxe()
                 : base("tauxtaxe")
             {
-                EvConstruction += (sender, e) => e.Parent.SetLecture("quarantaine", (object)0);
+                EvConstruction += (sender, e) => e.Parent.SetLecture("quarantaine", 0);
             }
         }
     }

@@ -86,7 +86,7 @@ namespace norteRo.Metier.BaseSetup
         public List<ContactMarque> GetContactMarque()
         {
             List<ContactMarque> TabContactMarque = new List<ContactMarque>();
-            foreach (TClassTable t in ((TClassTable)_Marque.GetTables("contactmarque")).A_Afficher)
+            foreach (TClassTable t in _Marque.GetTables("contactmarque").A_Afficher)
             {
                 TClassTable Item = t;
                 if ((TypeQuarantaine)Item["quarantaine"] == TypeQuarantaine.DeQuarantaine)
@@ -107,7 +107,7 @@ namespace norteRo.Metier.BaseSetup
         public List<string> GetFournisseur()
         {
             List<string> Fournisseur = new List<string>();
-            foreach (TClassTable t in ((TClassTable)_Marque.GetTables("lienfourmarque")).A_Afficher)
+            foreach (TClassTable t in _Marque.GetTables("lienfourmarque").A_Afficher)
             {
                 TClassTable Item = t;
                 Fournisseur.Add(Item["no_fournisseur"].ToString());
@@ -141,7 +141,7 @@ namespace norteRo.Metier.BaseSetup
         }
         public void DeleteContactMarque(MagicNumber MagicContactMarque)
         {
-            ((TClassTable)_Marque.GetTables("contactmarque")).Delete(MagicContactMarque);
+            _Marque.GetTables("contactmarque").Delete(MagicContactMarque);
         }
         /// <summary>
         /// Removes only the first link whose supplier number matches. If no link matches, nothing
@@ -159,7 +159,7 @@ namespace norteRo.Metier.BaseSetup
                     break;
                 }
             }
-            if (r != null) ((TClassTable)_Marque.GetTables("lienfourmarque")).Delete(r);
+            if (r != null) _Marque.GetTables("lienfourmarque").Delete(r);
         }
         /// <summary>
         /// This deletes by the row's own identifier, for callers that already hold the link row
@@ -167,7 +167,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public void DeleteFournisseur(MagicNumber MagicFournisseur)
         {
-            ((TClassTable)_Marque.GetTables("lienfourmarque")).Delete(MagicFournisseur);
+            _Marque.GetTables("lienfourmarque").Delete(MagicFournisseur);
         }
         /// <summary>
         /// Every setter trims its input, so a null argument throws. Names, postal codes, towns,

@@ -34,7 +34,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public string GetGroupeMotCleLibelle() { return (string)_Theme.GetTable("groupetheme")["libelle"]; }
 
-        public void SetMotCleLibelle(string Libelle) { _Theme["libelle"] = (object)Libelle.Trim().ToLower(); }
+        public void SetMotCleLibelle(string Libelle) { _Theme["libelle"] = Libelle.Trim().ToLower(); }
 
         private void SetTable(string Table, TClassTable ClassTable) { _Theme.SetTable(Table, ClassTable); }
 

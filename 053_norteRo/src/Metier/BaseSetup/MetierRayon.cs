@@ -38,11 +38,11 @@ namespace norteRo.Metier.BaseSetup
         public string GetRayonLibelle() { return (string)_Rayon["libelle"]; }
         public string GetRayonCodeRayon() { return (string)_Rayon["code_rayon"]; }
 
-        public void SetRayonLibelle(string Libelle) { _Rayon["libelle"] = (object)Libelle.Trim().ToLower(); }
+        public void SetRayonLibelle(string Libelle) { _Rayon["libelle"] = Libelle.Trim().ToLower(); }
         /// <summary>
         /// The code is stored lower-case; Famille codes are built from it, so it feeds code_rf.
         /// </summary>
-        public void SetRayonCodeRayon(string Code_Rayon) { _Rayon["code_rayon"] = (object)Code_Rayon.Trim().ToLower(); }
+        public void SetRayonCodeRayon(string Code_Rayon) { _Rayon["code_rayon"] = Code_Rayon.Trim().ToLower(); }
 
 
 

@@ -298,7 +298,7 @@ namespace norteRo.Metier.BaseSetup
             // If both lists are empty, nothing is sent to the replicator.
             if (Inst.Count > 0)
             {
-                ContexteMetier.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, (string[])null);
+                ContexteMetier.SendToReplicateur(Inst, DalvaFen.Constantes.RepPriorities.HighPriority, DalvaFen.Constantes.JobTypes.Replication, null);
             }
         }
 

@@ -63,18 +63,18 @@ namespace norteRo.Metier.BaseSetup
         {
             if (Code_Sous_Famille.Length < 1 || Code_Sous_Famille.Length > 2) throw new UEG_Exception(16777378, new object[] { LoadPack.Translate(@"Le Code_Sous_Famille doit être de 1 ou 2 caractaires") });
 
-            _SousFamille["code_sous_famille"] = (object)Code_Sous_Famille.Trim().ToLower().PadRight(2);
-            _SousFamille["code_rfs"] = (object)(GetFamilleCodeRF() + Code_Sous_Famille.Trim().ToLower()).PadRight(4);
+            _SousFamille["code_sous_famille"] = Code_Sous_Famille.Trim().ToLower().PadRight(2);
+            _SousFamille["code_rfs"] = (GetFamilleCodeRF() + Code_Sous_Famille.Trim().ToLower()).PadRight(4);
         }
-        public void SetSousFamilleLibelle(string Libelle) { _SousFamille["libelle"] = (object)Libelle.Trim().ToLower(); }
-        public void SetSousFamilleNoGroupeTaxe(long No_Groupe_Taxe) { _SousFamille["no_groupe_taxe"] = (object)No_Groupe_Taxe; }
-        public void SetSousFamilleNoSaison(long No_Saison) { _SousFamille["no_saison"] = (object)No_Saison; }
-        public void SetSousFamilleNoEtiquette(long No_Etiquette) { _SousFamille["no_etiquette"] = (object)No_Etiquette; }
+        public void SetSousFamilleLibelle(string Libelle) { _SousFamille["libelle"] = Libelle.Trim().ToLower(); }
+        public void SetSousFamilleNoGroupeTaxe(long No_Groupe_Taxe) { _SousFamille["no_groupe_taxe"] = No_Groupe_Taxe; }
+        public void SetSousFamilleNoSaison(long No_Saison) { _SousFamille["no_saison"] = No_Saison; }
+        public void SetSousFamilleNoEtiquette(long No_Etiquette) { _SousFamille["no_etiquette"] = No_Etiquette; }
         /// <summary>
         /// Takes an object so it can store a null, and writes the column "no_gamme_prix".
         /// </summary>
         public void SetSousFamilleNoGrammePrix(object No_Gramme_Prix) { _SousFamille["no_gamme_prix"] = No_Gramme_Prix; }
-        public void SetSousFamilleNoGrilleTaille(long No_Grille_Taille) { _SousFamille["no_grille_taille"] = (object)No_Grille_Taille; }
+        public void SetSousFamilleNoGrilleTaille(long No_Grille_Taille) { _SousFamille["no_grille_taille"] = No_Grille_Taille; }
 
         private void SetTable(string Table, TClassTable ClassTable) { _SousFamille.SetTable(Table, ClassTable); }
 

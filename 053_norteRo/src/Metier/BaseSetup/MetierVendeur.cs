@@ -61,7 +61,7 @@ namespace norteRo.Metier.BaseSetup
 		/// Retourne le champ no_magasin de la table vendeur .
 		/// </summary>
 		public object GetVendeurNoMagasin()
-        { return (object)_Vendeur["no_magasin"]; }
+        { return _Vendeur["no_magasin"]; }
 		/// <summary>
 		/// Retourne le champ code_vendeur de la table vendeur .
 		/// </summary>
@@ -81,52 +81,52 @@ namespace norteRo.Metier.BaseSetup
 		/// Retourne le champ adresse1 de la table vendeur .
 		/// </summary>
    public string GetVendeurAdresse1()
-        { return (string)(object)_Vendeur["adresse1"]; }
+        { return (string)_Vendeur["adresse1"]; }
 		/// <summary>
 		/// Retourne le champ adresse2 de la table vendeur .
 		/// </summary>
    public string GetVendeurAdresse2()
-        { return (string)(object)_Vendeur["adresse2"]; }
+        { return (string)_Vendeur["adresse2"]; }
 		/// <summary>
 		/// Retourne le champ adresse3 de la table vendeur .
 		/// </summary>
    public string GetVendeurAdresse3()
-        { return (string)(object)_Vendeur["adresse3"]; }
+        { return (string)_Vendeur["adresse3"]; }
 		/// <summary>
 		/// Retourne le champ code_postal de la table vendeur .
 		/// </summary>
    public string GetVendeurCodePostal()
-        { return (string)(object)_Vendeur["code_postal"]; }
+        { return (string)_Vendeur["code_postal"]; }
 		/// <summary>
 		/// Retourne le champ ville de la table vendeur .
 		/// </summary>
    public string GetVendeurVille()
-        { return (string)(object)_Vendeur["ville"]; }
+        { return (string)_Vendeur["ville"]; }
 		/// <summary>
 		/// Retourne le champ info de la table vendeur .
 		/// </summary>
    public string GetVendeurInfo()
-        { return (string)(object)_Vendeur["info"]; }
+        { return (string)_Vendeur["info"]; }
 		/// <summary>
 		/// Retourne le champ tel1 de la table vendeur .
 		/// </summary>
    public string GetVendeurTel1()
-        { return (string)(object)_Vendeur["tel1"]; }
+        { return (string)_Vendeur["tel1"]; }
 		/// <summary>
 		/// Retourne le champ tel2 de la table vendeur .
 		/// </summary>
    public string GetVendeurTel2()
-        { return (string)(object)_Vendeur["tel2"]; }
+        { return (string)_Vendeur["tel2"]; }
 		/// <summary>
 		/// Retourne le champ mail1 de la table vendeur .
 		/// </summary>
    public string GetVendeurMail1()
-        { return (string)(object)_Vendeur["mail1"]; }
+        { return (string)_Vendeur["mail1"]; }
 		/// <summary>
 		/// Retourne le champ no_code de la table vendeur .
 		/// </summary>
 		public object GetVendeurNoCode()
-        { return (object)_Vendeur["no_code"]; }
+        { return _Vendeur["no_code"]; }
 
 		/// <summary>
 		/// Donne une valeur au champ no_pays de la table vendeur .

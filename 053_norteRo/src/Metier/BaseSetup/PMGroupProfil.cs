@@ -76,7 +76,7 @@ namespace norteRo.Metier.BaseSetup
 						foreach (TClassTable item in _Parent.GetTables(_AliasTable))
 						{
 							// This cast throws if no_groupe_profils is null in a loaded row.
-							long No_Groupe_Profils =(long)(object)item["no_groupe_profils"];
+							long No_Groupe_Profils =(long)item["no_groupe_profils"];
 							if(!_DicGroupeProfils.ContainsKey(No_Groupe_Profils))_DicGroupeProfils.Add(No_Groupe_Profils,item.MagicNumber);
 						}
 					}
@@ -97,7 +97,7 @@ namespace norteRo.Metier.BaseSetup
 		/// <param name="MagicGroupeProfilsComposition">Magic groupe profils composition.</param>
 		public bool GetGroupeProfilsCompositionActif(RepGestionBase.Replication.MagicNumber MagicGroupeProfilsComposition)
 		{
-			return (bool)(object)_Parent.GetTables(_AliasTable)[MagicGroupeProfilsComposition]["actif"];
+			return (bool)_Parent.GetTables(_AliasTable)[MagicGroupeProfilsComposition]["actif"];
 		}
 		/// <summary>
 		/// Gets the groupe profils composition actif.
@@ -113,7 +113,7 @@ namespace norteRo.Metier.BaseSetup
 				if (item.A_Supprimer)
 					return false;
 				else
-					return (bool)(object)_Parent.GetTables(_AliasTable)[_DicGroupeProfils[No_Groupe_Profils]]["actif"];
+					return (bool)_Parent.GetTables(_AliasTable)[_DicGroupeProfils[No_Groupe_Profils]]["actif"];
 			}
 			else
 				return false;
@@ -270,9 +270,9 @@ namespace norteRo.Metier.BaseSetup
 				// again restores that row.
 				if (TGroupeProfilsComposition.IsCreation)
 				{
-					if (_DicGroupeProfils.ContainsKey((long)(object)TGroupeProfilsComposition["no_groupe_profils"]))
+					if (_DicGroupeProfils.ContainsKey((long)TGroupeProfilsComposition["no_groupe_profils"]))
 					{
-						_DicGroupeProfils.Remove((long)(object)TGroupeProfilsComposition["no_groupe_profils"]);
+						_DicGroupeProfils.Remove((long)TGroupeProfilsComposition["no_groupe_profils"]);
 					}
 				}
 				TGroupeProfilsComposition.Delete();
@@ -406,7 +406,7 @@ namespace norteRo.Metier.BaseSetup
 			/// </summary>
 			public bool Actif
 			{
-				get { return (bool)(object)_TGroupeProfilsComposition["actif"]; }
+				get { return (bool)_TGroupeProfilsComposition["actif"]; }
 				set { _TGroupeProfilsComposition["actif"] = value; }
 			}
 			/// <summary>
@@ -423,7 +423,7 @@ namespace norteRo.Metier.BaseSetup
 			{
 				// These properties read the joined group table, whose alias is derived from the
 				// composition row's alias.
-				get { return (string)(object)_TGroupeProfilsComposition.GetTable(GetAliasGroupe(_TGroupeProfilsComposition.Comportement.Alias))["groupname"]; }
+				get { return (string)_TGroupeProfilsComposition.GetTable(GetAliasGroupe(_TGroupeProfilsComposition.Comportement.Alias))["groupname"]; }
 			}
 			/// <summary>
 			/// Get Rights.

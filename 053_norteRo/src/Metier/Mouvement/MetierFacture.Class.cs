@@ -205,7 +205,7 @@ namespace norteRo.Metier.Mouvement
       requete.DatasTraitment += (SQLDirectReader Reader, SQLReaderResult SqlDataResult) =>
       {
         if (SqlDataResult.DataReader.Read())
-          cpt = (Int64)SqlDataResult.DataReader.GetInt64(0);
+          cpt = SqlDataResult.DataReader.GetInt64(0);
       };
       requete.Execute(ContexteMetier.ProgressTraitment);
 
@@ -236,7 +236,7 @@ namespace norteRo.Metier.Mouvement
       {
         if (SqlDataResult.DataReader.Read())
         {
-          mvtmagasinFacture["no_magasin"] = (Int64)SqlDataResult.DataReader.GetInt64(0);
+          mvtmagasinFacture["no_magasin"] = SqlDataResult.DataReader.GetInt64(0);
           typerealmvt = (MetierMvt.TypeRealMvt)SqlDataResult.DataReader.GetInt32(1);
           opmaj = (DalvaFen.OpMaj)SqlDataResult.DataReader.GetInt32(2);
         }
@@ -318,7 +318,7 @@ namespace norteRo.Metier.Mouvement
       requete.DatasTraitment += (SQLDirectReader Reader, SQLReaderResult SqlDataResult) =>
       {
         if (SqlDataResult.DataReader.Read())
-          cpt = (Int64)SqlDataResult.DataReader.GetInt64(0);
+          cpt = SqlDataResult.DataReader.GetInt64(0);
       };
       requete.Execute(ContexteMetier.ProgressTraitment);
 
@@ -344,7 +344,7 @@ namespace norteRo.Metier.Mouvement
       {
         if (SqlDataResult.DataReader.Read())
         {
-          ligvteFacture["no_magasin"] = (Int64)SqlDataResult.DataReader.GetInt64(0);
+          ligvteFacture["no_magasin"] = SqlDataResult.DataReader.GetInt64(0);
         }
         else
           throw new logger.UEG_Exception(logger.ERR_Logger.Errors16777378, new object[] { LoadResources.LoadPack.Translate("La ligne MvtMagasin n'existe pas ou n'est pas compatible") });

@@ -186,21 +186,21 @@ namespace norteRo.Metier.Mouvement
             // A missing volume array is read as a dimension of 0, not as an error.
             if (_Modele["volume"] == null)
                 return 0;
-            return ConvertionMetrique.NormalisationValeur( ((int[])_Modele["volume"])[0], UniteMettre , (byte)1 );
+            return ConvertionMetrique.NormalisationValeur( ((int[])_Modele["volume"])[0], UniteMettre , 1 );
         }
 
         public int GetModeleLargeur(UniteMettre UniteMettre)
         {
             if (_Modele["volume"] == null)
                 return 0;
-            return ConvertionMetrique.NormalisationValeur( ((int[])_Modele["volume"])[1], UniteMettre, (byte)1);
+            return ConvertionMetrique.NormalisationValeur( ((int[])_Modele["volume"])[1], UniteMettre, 1);
         }
 
         public int GetModeleHauteur(UniteMettre UniteMettre)
         {
             if( _Modele["volume"] == null )
                 return 0;
-            return ConvertionMetrique.NormalisationValeur( ((int[])_Modele["volume"])[2], UniteMettre , (byte)1 );
+            return ConvertionMetrique.NormalisationValeur( ((int[])_Modele["volume"])[2], UniteMettre , 1 );
         }
 
         public int GetModelePoids(UnitePoid UnitePoid)
@@ -237,17 +237,17 @@ namespace norteRo.Metier.Mouvement
                     UniteMettre = UniteMettre.cm;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
-                    return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)1);
+                    return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, 1);
                 case SystemeMetrique.CentimetreCarre:
                     UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
-                    return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)2);
+                    return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, 2);
                 case SystemeMetrique.CentimetreCube:
                     UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
-                    return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, (byte)3);
+                    return ConvertionMetrique.NormalisationValeur((int)_Modele[variable], UniteMettre, 3);
                 case SystemeMetrique.Poids:
                     UnitePoid UnitePoid = UnitePoid.g;
                     if (UniteType != null && UniteType.UnitePoid != UnitePoid.Aucune)
@@ -372,7 +372,7 @@ namespace norteRo.Metier.Mouvement
                     _Modele["volume"] = new int[3];
                 else
                     return;
-            ((int[])_Modele["volume"])[0] = ConvertionMetrique.NormalisationValeur(Longueur, UniteMettre , (byte)1);
+            ((int[])_Modele["volume"])[0] = ConvertionMetrique.NormalisationValeur(Longueur, UniteMettre , 1);
         }
 
         public void SetModeleLargeur(int Largeur, UniteMettre UniteMettre)
@@ -382,7 +382,7 @@ namespace norteRo.Metier.Mouvement
                     _Modele["volume"] = new int[3];
                 else
                     return;
-            ((int[])_Modele["volume"])[1] = ConvertionMetrique.NormalisationValeur(Largeur, UniteMettre , (byte)1);
+            ((int[])_Modele["volume"])[1] = ConvertionMetrique.NormalisationValeur(Largeur, UniteMettre , 1);
         }
 
         public void SetModeleHauteur(int Hauteur, UniteMettre UniteMettre)
@@ -392,7 +392,7 @@ namespace norteRo.Metier.Mouvement
                     _Modele["volume"] = new int[3];
                 else
                     return;
-            ((int[])_Modele["volume"])[2] = ConvertionMetrique.NormalisationValeur(Hauteur, UniteMettre , (byte)1 );
+            ((int[])_Modele["volume"])[2] = ConvertionMetrique.NormalisationValeur(Hauteur, UniteMettre , 1 );
         }
 
         public void SetModeleUnite(SystemeMetrique SystemeMetrique)
@@ -425,19 +425,19 @@ namespace norteRo.Metier.Mouvement
                     UniteMettre = UniteMettre.cm;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
-                    _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)1);
+                    _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, 1);
                     break;
                 case SystemeMetrique.CentimetreCarre:
                     UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
-                    _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)2);
+                    _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, 2);
                     break;
                 case SystemeMetrique.CentimetreCube:
                     UniteMettre = UniteMettre.m;
                     if (UniteType != null && UniteType.UniteMettre != UniteMettre.Aucune)
                         UniteMettre = UniteType.UniteMettre;
-                    _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, (byte)3);
+                    _Modele[variable] = ConvertionMetrique.NormalisationValeur(TailleEnX, UniteMettre, 3);
                     break;
                 case SystemeMetrique.Poids:
                     UnitePoid UnitePoid = UnitePoid.g;

@@ -218,7 +218,7 @@ namespace norteRo.Metier.Mouvement
 						{
 							info.MvtMagasinR.SetPointeurMemoireAutoCalcul(info.MvtMagasinE, 0);
 						}
-						((TClassTable)_MvtEnt.GetTables("mvtmagasin")).Sort(new SortCreateMvtMagasin(this));
+						_MvtEnt.GetTables("mvtmagasin").Sort(new SortCreateMvtMagasin(this));
 					}
                     // Deleted after the lock and after the sort, so the sort still sees a list
                     // that has not been cut down.
@@ -804,7 +804,7 @@ namespace norteRo.Metier.Mouvement
             {
                 if (_ModeleEnCours != null)
                 {
-                    foreach (TClassTable TClassTablea in ((TClassTable)_ModeleEnCours.GetTable("grille_taille")).GetTables("taille"))
+                    foreach (TClassTable TClassTablea in _ModeleEnCours.GetTable("grille_taille").GetTables("taille"))
                     {
                         int Ordre = (int)TClassTablea["ordre"] - 1;
                         ReturnVal[Ordre]._libtaille = TClassTablea;
@@ -1248,8 +1248,8 @@ namespace norteRo.Metier.Mouvement
                             DicMagasinPosTailleArticle.Add(NoMagasin, new Dictionary<long, Dictionary<int, TClassTable>>());
                         // Critmods are keyed by their in-memory magic number, not by no_critmod,
                         // so keys stay valid only for this read of the model.
-                        if (!DicMagasinPosTailleArticle[NoMagasin].ContainsKey((long)critmod.MagicNumber.Magic))
-                            DicMagasinPosTailleArticle[NoMagasin].Add((long)critmod.MagicNumber.Magic, new Dictionary<int, TClassTable>());
+                        if (!DicMagasinPosTailleArticle[NoMagasin].ContainsKey(critmod.MagicNumber.Magic))
+                            DicMagasinPosTailleArticle[NoMagasin].Add(critmod.MagicNumber.Magic, new Dictionary<int, TClassTable>());
                         TClassTable libtaille = Article.GetTable("libtaille");
                         int ordre = (int)libtaille["ordre"];
                         // Only the first article found for a given shop/critmod/size is kept.

@@ -1544,7 +1544,7 @@ namespace norteRo.Metier.Mouvement
 
                     // The new row is also indexed by magic number so that GetMagasinCheck and
                     // SetMagasinCheck can find it.
-                    SoldeMagasin["no_magasin"] = (long)No_Magasin;
+                    SoldeMagasin["no_magasin"] = No_Magasin;
 
                     _DicNomMagasins[No_Magasin].SoldeMagasin = SoldeMagasin;
 

@@ -100,7 +100,7 @@ namespace norteRo.Utilitaire.Inventaires
         /// </summary>
         private void sqlKeepQtyReader_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            PrepaData data = (PrepaData)((ProgressTraitment)Reader).ContextData;
+            PrepaData data = (PrepaData)Reader.ContextData;
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -108,7 +108,7 @@ namespace norteRo.Utilitaire.Inventaires
                 InventData d;
                 string noart = SqlDataResult.DataReader.GetString(0);
                 if (data.OldDatas.ContainsKey(noart))
-                    d = (InventData)data.OldDatas[noart];
+                    d = data.OldDatas[noart];
                 else
                 {
                     d = new InventData();
@@ -321,7 +321,7 @@ namespace norteRo.Utilitaire.Inventaires
                             string noArt = SqlDataResult.DataReader.GetString(0);
                             InventData data;
                             if (datas.Datas.ContainsKey(noArt))
-                                data = (InventData)datas.Datas[noArt];
+                                data = datas.Datas[noArt];
                             else
                             {
                                 data = new InventData();
@@ -579,7 +579,7 @@ namespace norteRo.Utilitaire.Inventaires
                 // An article that has later activity but no stock row is still created here,
                 // starting at zero with no start cost.
                 if (datas.Datas.ContainsKey(noArt))
-                    two = (InventData)datas.Datas[noArt];
+                    two = datas.Datas[noArt];
                 else
                 {
                     two = new InventData();
@@ -641,7 +641,7 @@ namespace norteRo.Utilitaire.Inventaires
                     // Weighted average cost rebuilt from the accumulated value. Example: 10 units
                     // worth 50 plus 2 sold after the date at a cost of 4 gives (50 + 8) / 12,
                     // about 4.83.
-                    return this.ValeurStock / (decimal)this.QSR;
+                    return this.ValeurStock / this.QSR;
                 }
             }
             public string NoInventData = "";

@@ -48,7 +48,7 @@ namespace norteRo.Utilitaire.Inventaires
             {
                 // The pooled SQL wrapper reuses the connection handed to Run rather than opening
                 // another.
-                Preparation.Preparation(CronTraitment, new SqlDirectConnection((RepGestionSQL.ISqlConnectionsPool)this.Environment.Daemon.SqlPool, SqlConnection));
+                Preparation.Preparation(CronTraitment, new SqlDirectConnection(this.Environment.Daemon.SqlPool, SqlConnection));
                 OutArgs.Message = LoadPack.StringFormat("La préparation de l'inventaire «{0}» s'est terminée sans erreur !", this._Configuration.Name);
             }
             catch (Exception e)

@@ -138,7 +138,7 @@ namespace sydaZo.GestionCdes.FIAnet
                     if (somethingToDo)
                     {
                         FIAnet_SAC Ctrl = new FIAnet_SAC(
-                                ((NetworkLayer.Comm.TALDABEXDaemon)RepEnv.Daemon).ALogs,
+                                RepEnv.Daemon.ALogs,
                                 scfg.ExtendedConfig.FIAnet_Id,
                                 scfg.ExtendedConfig.FIAnet_Login,
                                 scfg.ExtendedConfig.FIAnet_Password,

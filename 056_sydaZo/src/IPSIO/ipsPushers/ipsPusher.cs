@@ -169,7 +169,7 @@ namespace sydaZo.IPSIO.ipsPushers
         /// </summary>
         public void RenumberRevision(ProgressTraitment SearchTraitment, ReplicationDaemon ParentDaemon, IDbConnection SqlConnection)
         {
-            TALDABEXDaemon.ActivityLogs aLog = ((TALDABEXDaemon)ParentDaemon).ALogs;
+            TALDABEXDaemon.ActivityLogs aLog = ParentDaemon.ALogs;
             aLog.Enter(false, "Planification nouvelles révisions pour la table {0}", TableName);
             try
             {
@@ -181,7 +181,7 @@ namespace sydaZo.IPSIO.ipsPushers
                     // the value cached in memory from the last pass is used.
                     if (_ReloadRevisionNumber)
                     {
-                        ((TALDABEXDaemon)ParentDaemon).ALogs.Enter(false, "Recherche du prochain n° de révision");
+                        ParentDaemon.ALogs.Enter(false, "Recherche du prochain n° de révision");
                         try
                         {
                             SQLDirectReader SqlReader0 = new SQLDirectReader(SqlConnection, string.Format("SELECT data_value FROM internaldatas WHERE data_name = 'IPS_REVMAX_{0}'", TableName.ToUpper()));
@@ -203,7 +203,7 @@ namespace sydaZo.IPSIO.ipsPushers
                         }
                         finally
                         {
-                            ((TALDABEXDaemon)ParentDaemon).ALogs.Exit();
+                            ParentDaemon.ALogs.Exit();
                         }
                     }
 
@@ -224,7 +224,7 @@ namespace sydaZo.IPSIO.ipsPushers
                         // Each batch takes the next number: if the maximum is 41, the next
                         // LimitTip unnumbered rows get 42 and the stored maximum becomes 42.
                         long maxnumdif = _MaxRevisionNumber + 1L;
-                        ((TALDABEXDaemon)ParentDaemon).ALogs.Enter(false, "Renumérotation", TableName);
+                        ParentDaemon.ALogs.Enter(false, "Renumérotation", TableName);
                         try
                         {
                             // The row update and the counter update share one transaction, so a
@@ -249,7 +249,7 @@ namespace sydaZo.IPSIO.ipsPushers
                         }
                         finally
                         {
-                            ((TALDABEXDaemon)ParentDaemon).ALogs.Exit();
+                            ParentDaemon.ALogs.Exit();
                         }
                     }
                 } 
@@ -257,7 +257,7 @@ namespace sydaZo.IPSIO.ipsPushers
             }
             finally
             {
-                ((TALDABEXDaemon)ParentDaemon).ALogs.Exit();
+                ParentDaemon.ALogs.Exit();
             }
         }
 
