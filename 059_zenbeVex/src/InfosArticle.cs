@@ -73,15 +73,15 @@ namespace zenbeVex
 
         private static void loadFromNo_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            List<InfosArticle> Retour = (List<InfosArticle>)((Object[])Reader.ContextDatas)[0];
+            List<InfosArticle> Retour = (List<InfosArticle>)Reader.ContextDatas[0];
             while (SqlDataResult.DataReader.Read())
             {
                 // Checked per row so a cancelled load stops during the read.
                 Reader.CancelCheck();
                 // The price alias is passed but CreateFromDataReader reads every column, PV
                 // included, with the article alias.
-                InfosArticle NewInfosArticle = CreateFromDataReader("art", "ptar", (IEnumerable<InfosMagasin>)((Object[])Reader.ContextDatas)[2], (TGrille_Taille)((Object[])Reader.ContextDatas)[3], (IEnumerable<LTaxes>)((Object[])Reader.ContextDatas)[4] , SqlDataResult.DataReader);
-                NewInfosArticle.Critmod = (SCritMod)((Object[])Reader.ContextDatas)[1];
+                InfosArticle NewInfosArticle = CreateFromDataReader("art", "ptar", (IEnumerable<InfosMagasin>)Reader.ContextDatas[2], (TGrille_Taille)Reader.ContextDatas[3], (IEnumerable<LTaxes>)Reader.ContextDatas[4] , SqlDataResult.DataReader);
+                NewInfosArticle.Critmod = (SCritMod)Reader.ContextDatas[1];
                 Retour.Add(NewInfosArticle);
             }
         }

@@ -1194,7 +1194,7 @@ namespace zenbeVex
 
                                         // Adds up the quantities not transferred across every
                                         // detail that shares this order line and article.
-                                        Field instDetCdeQte = ((TChamps<Field>)instDetCde.Fields).ReturnObject("qt_cde");
+                                        Field instDetCdeQte = instDetCde.Fields.ReturnObject("qt_cde");
                                         instDetCdeQte.Value = (Convert.ToInt32(instDetCdeQte.Value) + detailManageTransfert.QteNonTransfereeApresMiseAJour).ToString();
                                         #endregion
                                     }
@@ -1219,8 +1219,8 @@ namespace zenbeVex
         /// </summary>
         private void readLienFourMarques_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            List<string> no_fournisseurActifs = (List<string>)((object[])Reader.ContextDatas)[0];
-            Dictionary<string, List<string>> reliquat_marque_fournisseurs = (Dictionary<string, List<string>>)((object[])Reader.ContextDatas)[1];
+            List<string> no_fournisseurActifs = (List<string>)Reader.ContextDatas[0];
+            Dictionary<string, List<string>> reliquat_marque_fournisseurs = (Dictionary<string, List<string>>)Reader.ContextDatas[1];
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();

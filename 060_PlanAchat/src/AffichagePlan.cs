@@ -199,9 +199,9 @@ namespace PlanAchat
         void traiment_TraitmentComplete(Traitment Source, Exception Error, ref bool ExceptionHandled)
         {
             // A null entry means no date came back, and nothing is reloaded.
-            if (((object[])Source.ContextReturnDatas)[0] != null)
+            if (Source.ContextReturnDatas[0] != null)
             {
-                DateTime resultat = (DateTime)((object[])Source.ContextReturnDatas)[0];
+                DateTime resultat = (DateTime)Source.ContextReturnDatas[0];
                 // The plan reloads only for a strictly newer date, so ticks with no change do
                 // nothing.
                 if (InfoPlan.DateDernierModif < resultat)

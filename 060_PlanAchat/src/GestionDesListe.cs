@@ -150,7 +150,7 @@ namespace PlanAchat
                     intI += 1;
                     // If no list is expanded, intNbListesAOuvrir is 0 but this branch never runs,
                     // so no division by zero happens.
-                    int intDécalage = Convert.ToInt32(Math.Round((double)Taille / (double)intNbListesAOuvrir));
+                    int intDécalage = Convert.ToInt32(Math.Round(Taille / (double)intNbListesAOuvrir));
                     if (intI == intNbListesAOuvrir) intDécalage = intReste;
                     Browse.Height = Browse.TailleHeader + 4 + intDécalage;
                     intReste = intReste - intDécalage;

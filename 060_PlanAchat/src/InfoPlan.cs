@@ -163,8 +163,8 @@ namespace PlanAchat
                         {
                             statGraph1.Stat.Clear();
 
-                            Serie serieReliquat = new Serie(LoadPack.Translate("Reliquat de commandes"), "n", (TypeGraphSerie)0);
-                            Serie serieRecu = new Serie(LoadPack.Translate("Reçus + Transférés réalisés"), "n", (TypeGraphSerie)0);
+                            Serie serieReliquat = new Serie(LoadPack.Translate("Reliquat de commandes"), "n", 0);
+                            Serie serieRecu = new Serie(LoadPack.Translate("Reçus + Transférés réalisés"), "n", 0);
                             foreach (Int32 ordre in e.DicTaille.Keys)
                             {
                                 DonneesPlan donnees = e.DicTaille[ordre];
@@ -288,11 +288,11 @@ namespace PlanAchat
             {
                 if (Source.ContextReturnData != null)
                 {
-                    _Items = (BListViewItemCollection)((Object[])Source.ContextReturnDatas)[0];
-                    _DicTaille = (Dictionary<Int32, DonneesPlan>)((Object[])Source.ContextReturnDatas)[1];
-                    if (((Object[])Source.ContextReturnDatas)[2] != null)
+                    _Items = (BListViewItemCollection)Source.ContextReturnDatas[0];
+                    _DicTaille = (Dictionary<Int32, DonneesPlan>)Source.ContextReturnDatas[1];
+                    if (Source.ContextReturnDatas[2] != null)
                     {
-                        DateTime dateModif = (DateTime)((Object[])Source.ContextReturnDatas)[2];
+                        DateTime dateModif = (DateTime)Source.ContextReturnDatas[2];
                         // DateDernierModif only moves forward, keeping the most recent
                         // modification stamp seen.
                         if (DateDernierModif < dateModif)
@@ -346,20 +346,20 @@ namespace PlanAchat
                     }
                 }
 
-                String No_EntPlan = (String)((Object[])Source.ContextDatas)[0];
-                String No_Collection = (String)((Object[])Source.ContextDatas)[1];
-                DateTime Date = (DateTime)((Object[])Source.ContextDatas)[2];
-                String No_Magasin = (String)((Object[])Source.ContextDatas)[3];
-                String No_Marque = (String)((Object[])Source.ContextDatas)[4];
-                String No_Sous_Famille = (String)((Object[])Source.ContextDatas)[5];
-                String No_Categorie1 = (String)((Object[])Source.ContextDatas)[6];
-                String No_Categorie2 = (String)((Object[])Source.ContextDatas)[7];
-                String No_Categorie3 = (String)((Object[])Source.ContextDatas)[8];
-                String No_Categorie4 = (String)((Object[])Source.ContextDatas)[9];
-                String No_Niveau1 = (String)((Object[])Source.ContextDatas)[10];
-                String No_Niveau2 = (String)((Object[])Source.ContextDatas)[11];
-                String No_Niveau3 = (String)((Object[])Source.ContextDatas)[12];
-                String No_Niveau4 = (String)((Object[])Source.ContextDatas)[13];
+                String No_EntPlan = (String)Source.ContextDatas[0];
+                String No_Collection = (String)Source.ContextDatas[1];
+                DateTime Date = (DateTime)Source.ContextDatas[2];
+                String No_Magasin = (String)Source.ContextDatas[3];
+                String No_Marque = (String)Source.ContextDatas[4];
+                String No_Sous_Famille = (String)Source.ContextDatas[5];
+                String No_Categorie1 = (String)Source.ContextDatas[6];
+                String No_Categorie2 = (String)Source.ContextDatas[7];
+                String No_Categorie3 = (String)Source.ContextDatas[8];
+                String No_Categorie4 = (String)Source.ContextDatas[9];
+                String No_Niveau1 = (String)Source.ContextDatas[10];
+                String No_Niveau2 = (String)Source.ContextDatas[11];
+                String No_Niveau3 = (String)Source.ContextDatas[12];
+                String No_Niveau4 = (String)Source.ContextDatas[13];
                 Source.CancelCheck();
 
                 // An empty request clears the cached plan number. Without this, a later request
@@ -444,8 +444,8 @@ namespace PlanAchat
                     // and the ratios below are left blank.
                     if (readersaisie.ContextReturnData != null)
                     {
-                        Saisi_Qte = (Int32)((Object[])readersaisie.ContextReturnDatas)[0];
-                        Saisi_PA = (Decimal)((Object[])readersaisie.ContextReturnDatas)[1];
+                        Saisi_Qte = (Int32)readersaisie.ContextReturnDatas[0];
+                        Saisi_PA = (Decimal)readersaisie.ContextReturnDatas[1];
                     }
 
                     Source.CancelCheck();
@@ -504,7 +504,7 @@ namespace PlanAchat
 
         private static void readtaille_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            Dictionary<int, DonneesPlan> dicTaille = (Dictionary<Int32, DonneesPlan>)((Object[])Reader.ContextDatas)[0];
+            Dictionary<int, DonneesPlan> dicTaille = (Dictionary<Int32, DonneesPlan>)Reader.ContextDatas[0];
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -531,8 +531,8 @@ namespace PlanAchat
 
         private static void readEnt_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            String No_Collection = (String)((Object[])Reader.ContextDatas)[0];
-            DateTime Date = (DateTime)((Object[])Reader.ContextDatas)[1];
+            String No_Collection = (String)Reader.ContextDatas[0];
+            DateTime Date = (DateTime)Reader.ContextDatas[1];
             if (!SqlDataResult.DataReader.Read()) throw new UEG_Exception(16777310);
             _NiveauDetail = (ElementDeSaisie)SqlDataResult.DataReader.GetInt32(0);
             _NiveauSaisie = (ElementDeSaisie)SqlDataResult.DataReader.GetInt32(1);
@@ -560,9 +560,9 @@ namespace PlanAchat
         private static void readdetail_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
             if (!SqlDataResult.DataReader.Read()) return;
-            BListViewItemCollection items = (BListViewItemCollection)((Object[])Reader.ContextDatas)[0];
-            Int32 SaisiQte = (Int32)((Object[])Reader.ContextDatas)[1];
-            Decimal SaisiPA = (Decimal)((Object[])Reader.ContextDatas)[2];
+            BListViewItemCollection items = (BListViewItemCollection)Reader.ContextDatas[0];
+            Int32 SaisiQte = (Int32)Reader.ContextDatas[1];
+            Decimal SaisiPA = (Decimal)Reader.ContextDatas[2];
 
             Int32 QteAchatDetail = SqlDataResult.DataReader.GetInt32(0);
             Decimal PaAchatDetail = SqlDataResult.DataReader.GetDecimal(1);
@@ -759,17 +759,17 @@ namespace PlanAchat
 
         private static void calculplan_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
-            String No_Entplan = (String)((Object[])Source.ContextDatas)[0];
+            String No_Entplan = (String)Source.ContextDatas[0];
 
             //Lecture de l'entete
             String ljfe = String.Format("SELECT filtrexml, niveaudetail ,niveausaisie, maj, no_collection,no_collectionref FROM entplan WHERE no_entplan =  '{0}'", _EchapSql(No_Entplan));
             SQLReader readEnt = new SQLReader(ljfe);
             readEnt.DatasTraitment += new SQLReader.DataTraitmentEventHandler(readplan_DatasTraitment);
             readEnt.Execute();
-            String XMLFilter = (String)((Object[])readEnt.ContextReturnDatas)[0];
-            ElementDeSaisie niveauDetail = (ElementDeSaisie)((Object[])readEnt.ContextReturnDatas)[1];
-            String No_Collection = (String)((Object[])readEnt.ContextReturnDatas)[3];
-            String No_CollectionRef = (String)((Object[])readEnt.ContextReturnDatas)[4];
+            String XMLFilter = (String)readEnt.ContextReturnDatas[0];
+            ElementDeSaisie niveauDetail = (ElementDeSaisie)readEnt.ContextReturnDatas[1];
+            String No_Collection = (String)readEnt.ContextReturnDatas[3];
+            String No_CollectionRef = (String)readEnt.ContextReturnDatas[4];
 
 
             //Recherche du filtre quand on a commandé...
@@ -785,8 +785,8 @@ namespace PlanAchat
             readercollection.DatasTraitment += new SQLReader.DataTraitmentEventHandler(readercollection_DatasTraitment);
             readercollection.ThrowErrors = true;
             readercollection.Execute(Source);
-            DateTime collectiondebutcourante = (DateTime)((Object[])readercollection.ContextReturnDatas)[0];
-            DateTime collectionfincourante = (DateTime)((Object[])readercollection.ContextReturnDatas)[1];
+            DateTime collectiondebutcourante = (DateTime)readercollection.ContextReturnDatas[0];
+            DateTime collectionfincourante = (DateTime)readercollection.ContextReturnDatas[1];
 
             //Recherche des dates de la collection de ref
             String im = String.Format("SELECT c.date_debut, (SELECT MIN(c1.date_debut) FROM collection AS c1 WHERE c1.date_debut > c.date_debut) FROM collection AS c WHERE no_collection = '{0}'", _EchapSql(No_CollectionRef));
@@ -794,8 +794,8 @@ namespace PlanAchat
             readerref.DatasTraitment += new SQLReader.DataTraitmentEventHandler(readercollection_DatasTraitment);
             readerref.ThrowErrors = true;
             readerref.Execute(Source);
-            DateTime collectiondebutref = (DateTime)((Object[])readerref.ContextReturnDatas)[0];
-            DateTime collectionfinref = (DateTime)((Object[])readerref.ContextReturnDatas)[1];
+            DateTime collectiondebutref = (DateTime)readerref.ContextReturnDatas[0];
+            DateTime collectionfinref = (DateTime)readerref.ContextReturnDatas[1];
             Stats[0].Quantifiable = true;
             Stats.ChangeToStep(0, 2);
 
@@ -1021,7 +1021,7 @@ namespace PlanAchat
 
         private static void readercde_DatasTraitment2(SQLReader Reader, SQLReaderResult SqlDataResult)
         {
-            Dictionary<String, DonneesPlan> Datas = (Dictionary<String, DonneesPlan>)((Object[])((Traitment)Reader).ContextDatas)[0];
+            Dictionary<String, DonneesPlan> Datas = (Dictionary<String, DonneesPlan>)Reader.ContextDatas[0];
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -1053,7 +1053,7 @@ namespace PlanAchat
 
         private static void newreaderstockfin_DatasTraitment(SQLReader Reader, SQLReaderResult SqlDataResult)
         {
-            Dictionary<String, DonneesPlan> Datas = (Dictionary<String, DonneesPlan>)((Object[])((Traitment)Reader).ContextDatas)[0];
+            Dictionary<String, DonneesPlan> Datas = (Dictionary<String, DonneesPlan>)Reader.ContextDatas[0];
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();

@@ -35,8 +35,8 @@ namespace PlanAchat
             browse.EventSuppression += delegate(object sender, BrowseEventDataArgs e)
             {
                 RepGestionBase.Replication.Instructions Plans = new RepGestionBase.Replication.Instructions();
-                for (int i = 0; i < ((object[])e.ChampsDeSelection).Length; i++)
-                    Plans.Add(GestionBase.Delete.EntPlan(Convert.ToString(((object[])e.ChampsDeSelection)[i]), Convert.ToString(((object[])e.Quarantaines)[i])));
+                for (int i = 0; i < e.ChampsDeSelection.Length; i++)
+                    Plans.Add(GestionBase.Delete.EntPlan(Convert.ToString(e.ChampsDeSelection[i]), Convert.ToString(e.Quarantaines[i])));
                 LienSGBDM.SGBDM.SendToReplicateur(this, Text, DalvaFen.Constantes.RepPriorities.Normal, delegate(RepClient.RepMessage Reponse)
                 {
                     if (Reponse.AnswerCode == RepClient.RepMessaging.RepProtocol.OK) browse.GeneListe();

@@ -346,7 +346,7 @@ namespace PlanAchat
             decimal pm = 0M;
             if (Qte != 0M)
             {
-                pm = Math.Round((Decimal)(Pa / Qte), CurrentUser.Params.Comportement.TailleDecimal);
+                pm = Math.Round(Pa / Qte, CurrentUser.Params.Comportement.TailleDecimal);
             }
             Item.data[1].donnee = string.Format("{0:n0}", Math.Round(Pa));
             Item.data[2].donnee = string.Format("{0}", Qte);
@@ -359,11 +359,11 @@ namespace PlanAchat
         /// </summary>
         private void RechercheDonnee_TraitmentProc(DesignProgress.Traitment Source, ProgressStats Stats)
         {
-            string requetePlan = (string)((object[])Source.ContextDatas)[0];
-            string requeteTaille = (string)((object[])Source.ContextDatas)[1];
-            string requeteSaisieTaille = (string)((object[])Source.ContextDatas)[2];
-            bool taille = (bool)((object[])Source.ContextDatas)[3];
-            string requeteSaisie = (string)((object[])Source.ContextDatas)[4];
+            string requetePlan = (string)Source.ContextDatas[0];
+            string requeteTaille = (string)Source.ContextDatas[1];
+            string requeteSaisieTaille = (string)Source.ContextDatas[2];
+            bool taille = (bool)Source.ContextDatas[3];
+            string requeteSaisie = (string)Source.ContextDatas[4];
             Listes.BListViewItemCollection items;
             Listes.BListViewItemCollection items1;
             Listes.BListViewItemCollection items2;
@@ -381,8 +381,8 @@ namespace PlanAchat
                 reader.Execute(Source, new object[0]);
                 if (reader.ContextReturnData != null)
                 {
-                    qte = (int)((object[])reader.ContextReturnDatas)[0];
-                    pa = (decimal)((object[])reader.ContextReturnDatas)[1];
+                    qte = (int)reader.ContextReturnDatas[0];
+                    pa = (decimal)reader.ContextReturnDatas[1];
                 }
             }
             SQLReader reader2 = new SQLReader(requetePlan);
@@ -408,7 +408,7 @@ namespace PlanAchat
             }
             // The result order is fixed: the three collections, the size dictionary (null when
             // sizes are off), quantity, amount, then column 19 of the plan row.
-            Source.ContextReturnData = new object[] { items, items1, items2, donnees, qte, pa, ((object[])reader2.ContextReturnDatas)[0] };
+            Source.ContextReturnData = new object[] { items, items1, items2, donnees, qte, pa, reader2.ContextReturnDatas[0] };
         }
 
         private void bListDonnee_CanEditLine(object sender, Listes.EventArgsEdit e)
@@ -436,13 +436,13 @@ namespace PlanAchat
             {
                 if (e.Colonne == 1)
                 {
-                    this._PA = Convert.ToDecimal((object)view.ControlSaisies[1].Donnee);
+                    this._PA = Convert.ToDecimal(view.ControlSaisies[1].Donnee);
                 }
                 else
                 {
                     if (e.Colonne == 2)
                     {
-                        this._Qte = Convert.ToInt32((object)view.ControlSaisies[1].Donnee);
+                        this._Qte = Convert.ToInt32(view.ControlSaisies[1].Donnee);
                     }
                 }
             }
@@ -477,10 +477,10 @@ namespace PlanAchat
         {
             if (Error == null)
             {
-                object[] Sauvegarde = (object[])Source.ContextDatas;
-                decimal num = ((Convert.ToDecimal((object)this.bListDonneeT.Items[7].data[1].donnee) - (decimal)Sauvegarde[1]) + (decimal)Sauvegarde[3]);
+                object[] Sauvegarde = Source.ContextDatas;
+                decimal num = ((Convert.ToDecimal(this.bListDonneeT.Items[7].data[1].donnee) - (decimal)Sauvegarde[1]) + (decimal)Sauvegarde[3]);
                 this.bListDonneeT.Items[7].data[1].donnee = string.Format("{0:n0}", num);
-                int num2 = ((Convert.ToInt32((object)this.bListDonneeT.Items[7].data[2].donnee) - (int)Sauvegarde[2]) + (int)Sauvegarde[4]);
+                int num2 = ((Convert.ToInt32(this.bListDonneeT.Items[7].data[2].donnee) - (int)Sauvegarde[2]) + (int)Sauvegarde[4]);
                 this.bListDonneeT.Items[7].data[2].donnee = num2.ToString();
                 this._SavPA = this._PA;
                 this._SavQte = this._Qte;
@@ -488,7 +488,7 @@ namespace PlanAchat
                 this._ReActive();
                 // Context index 0 is the close request passed by _Sauvegarde. The form closes only
                 // after a successful save.
-                if ((bool)((object[])Source.ContextDatas)[0])
+                if ((bool)Source.ContextDatas[0])
                 {
                     this.Close();
                 }
@@ -500,14 +500,14 @@ namespace PlanAchat
         /// </summary>
         private void enregistrement_TraitmentProc(DesignProgress.Traitment Source, ProgressStats Stats)
         {
-            decimal num = (decimal)((object[])Source.ContextDatas)[1];
-            int num2 = (int)((object[])Source.ContextDatas)[2];
-            decimal num3 = (decimal)((object[])Source.ContextDatas)[3];
-            int num4 = (int)((object[])Source.ContextDatas)[4];
-            System.Collections.Generic.List<string> list = (System.Collections.Generic.List<string>)((object[])Source.ContextDatas)[5];
-            string str = (string)((object[])Source.ContextDatas)[6];
-            System.Collections.Generic.List<string> list2 = (System.Collections.Generic.List<string>)((object[])Source.ContextDatas)[7];
-            bool flag = (bool)((object[])Source.ContextDatas)[8];
+            decimal num = (decimal)Source.ContextDatas[1];
+            int num2 = (int)Source.ContextDatas[2];
+            decimal num3 = (decimal)Source.ContextDatas[3];
+            int num4 = (int)Source.ContextDatas[4];
+            System.Collections.Generic.List<string> list = (System.Collections.Generic.List<string>)Source.ContextDatas[5];
+            string str = (string)Source.ContextDatas[6];
+            System.Collections.Generic.List<string> list2 = (System.Collections.Generic.List<string>)Source.ContextDatas[7];
+            bool flag = (bool)Source.ContextDatas[8];
             System.Collections.Generic.List<Field> list3 = new System.Collections.Generic.List<Field>();
             if (num != num3)
             {
@@ -579,7 +579,7 @@ namespace PlanAchat
         /// </summary>
         private void readtaille_DatasTraitment(SQLReader Reader, SQLReaderResult SqlDataResult)
         {
-            System.Collections.Generic.Dictionary<int, DonneesPlan> dictionary = (System.Collections.Generic.Dictionary<int, DonneesPlan>)((object[])Reader.ContextDatas)[0];
+            System.Collections.Generic.Dictionary<int, DonneesPlan> dictionary = (System.Collections.Generic.Dictionary<int, DonneesPlan>)Reader.ContextDatas[0];
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -618,22 +618,22 @@ namespace PlanAchat
             {
                 throw new UEG_Exception(0x100005e, new object[0]);
             }
-            Listes.BListViewItemCollection items = (Listes.BListViewItemCollection)((object[])Reader.ContextDatas)[0];
-            Listes.BListViewItemCollection items2 = (Listes.BListViewItemCollection)((object[])Reader.ContextDatas)[1];
-            Listes.BListViewItemCollection items3 = (Listes.BListViewItemCollection)((object[])Reader.ContextDatas)[2];
+            Listes.BListViewItemCollection items = (Listes.BListViewItemCollection)Reader.ContextDatas[0];
+            Listes.BListViewItemCollection items2 = (Listes.BListViewItemCollection)Reader.ContextDatas[1];
+            Listes.BListViewItemCollection items3 = (Listes.BListViewItemCollection)Reader.ContextDatas[2];
             Reader.CancelCheck();
             int num3 = SqlDataResult.DataReader.GetInt32(0);
             int num4 = SqlDataResult.DataReader.GetInt32(2);
             int num5 = SqlDataResult.DataReader.GetInt32(6);
             int num6 = SqlDataResult.DataReader.GetInt32(8);
-            int num7 = (int)((object[])Reader.ContextDatas)[3];
+            int num7 = (int)Reader.ContextDatas[3];
             int num8 = SqlDataResult.DataReader.GetInt32(12);
             int num9 = SqlDataResult.DataReader.GetInt32(14);
             decimal num10 = SqlDataResult.DataReader.GetDecimal(1);
             decimal num11 = SqlDataResult.DataReader.GetDecimal(3);
             decimal num12 = SqlDataResult.DataReader.GetDecimal(7);
             decimal num13 = SqlDataResult.DataReader.GetDecimal(9);
-            decimal num14 = (decimal)((object[])Reader.ContextDatas)[4];
+            decimal num14 = (decimal)Reader.ContextDatas[4];
             decimal num15 = SqlDataResult.DataReader.GetDecimal(13);
             decimal num16 = SqlDataResult.DataReader.GetDecimal(15);
             // Received + transferred is derived, not read: closing + sales - opening. For example,
@@ -656,7 +656,7 @@ namespace PlanAchat
             }
             if ((num5 + num4) != 0)
             {
-                items[6].data[2].donnee = string.Format("{0:p}", ((decimal)num5) / ((decimal)(num5 + num4)));
+                items[6].data[2].donnee = string.Format("{0:p}", num5 / ((decimal)(num5 + num4)));
             }
             this._Affect(items[7], num7, num14);
             // Remaining allowance = entered - outstanding orders - realised receipts. For example,
@@ -671,7 +671,7 @@ namespace PlanAchat
             }
             if (num7 != 0)
             {
-                items[10].data[2].donnee = string.Format("{0:p}", ((decimal)num9) / ((decimal)num7));
+                items[10].data[2].donnee = string.Format("{0:p}", num9 / ((decimal)num7));
             }
             this._Affect(items[11], num8, num15);
             if (num14 != 0M)
@@ -680,7 +680,7 @@ namespace PlanAchat
             }
             if (num7 != 0)
             {
-                items[12].data[2].donnee = string.Format("{0:p}", ((decimal)num8) / ((decimal)num7));
+                items[12].data[2].donnee = string.Format("{0:p}", num8 / ((decimal)num7));
             }
             decimal num19 = SqlDataResult.DataReader.GetDecimal(0x10);
             decimal num20 = SqlDataResult.DataReader.GetDecimal(0x11);
@@ -710,15 +710,15 @@ namespace PlanAchat
             {
                 // (opening + closing) / sales, in quantity. For example, 100 + 80 over 40 gives
                 // 4.5.
-                items3[0].data[4].donnee = ((decimal)(num3 + num4)) / ((decimal)num5);
+                items3[0].data[4].donnee = (num3 + num4) / ((decimal)num5);
             }
             if ((num5 + num4) != 0)
             {
-                items3[0].data[5].donnee = ((decimal)num5) / ((decimal)(num5 + num4));
+                items3[0].data[5].donnee = num5 / ((decimal)(num5 + num4));
             }
             if (num3 != 0)
             {
-                items3[0].data[6].donnee = ((decimal)num4) / ((decimal)num3);
+                items3[0].data[6].donnee = num4 / ((decimal)num3);
             }
             Reader.ContextReturnData = new object[] { num22 };
         }

@@ -282,8 +282,8 @@ namespace PlanAchat
 			{
 				// The casts assume the reader hands back an object array of an int and a decimal;
 				// a different column type throws InvalidCastException.
-				SavQte=(int)((object[])TotalReader.ContextReturnDatas)[0];
-				SavPA=(decimal)((object[])TotalReader.ContextReturnDatas)[1];
+				SavQte=(int)TotalReader.ContextReturnDatas[0];
+				SavPA=(decimal)TotalReader.ContextReturnDatas[1];
 			}
 			SQLReader Reader=new SQLReader(ReadSql);
 			Reader.ThrowErrors=true;
@@ -300,9 +300,9 @@ namespace PlanAchat
 				bListDonneeT.Items.Clear();
 				// The worker result array holds the totals list, then info1, then info2, in the
 				// order _CalculTotal sets them.
-				bListDonneeT.Items=(Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[0];
-				bListInfo1.Items=(Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[1];
-				bListInfo2.Items=(Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[2];
+				bListDonneeT.Items=(Listes.BListViewItemCollection)Source.ContextReturnDatas[0];
+				bListInfo1.Items=(Listes.BListViewItemCollection)Source.ContextReturnDatas[1];
+				bListInfo2.Items=(Listes.BListViewItemCollection)Source.ContextReturnDatas[2];
 
 				_Gestionliste.Visible();
 				// Sizing and filtering happen only after the header has been read, since they
@@ -534,7 +534,7 @@ namespace PlanAchat
 			{
 				// affiche données
 				bListDonnee.Items.Clear();
-				bListDonnee.Items=(Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[0];
+				bListDonnee.Items=(Listes.BListViewItemCollection)Source.ContextReturnDatas[0];
 				if (_SousSaisie)
 				{
 					// When no level above the entry level is selected, rows 7 and 8 are removed;
@@ -543,10 +543,10 @@ namespace PlanAchat
 					bListDonnee.Items.RemoveAt(7);
 					bListDonnee.Items.RemoveAt(7);
 				}
-				bListInfo1.Items=(Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[1];
-				bListInfo2.Items=(Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[2];
+				bListInfo1.Items=(Listes.BListViewItemCollection)Source.ContextReturnDatas[1];
+				bListInfo2.Items=(Listes.BListViewItemCollection)Source.ContextReturnDatas[2];
 
-				Dictionary<int, DonneesPlan> StatList=(Dictionary<int, DonneesPlan>)((object[])Source.ContextReturnDatas)[3];
+				Dictionary<int, DonneesPlan> StatList=(Dictionary<int, DonneesPlan>)Source.ContextReturnDatas[3];
 				if (StatList!=null)
 				{
 					// EndGraph runs in finally, so the graph is closed even when building a series
@@ -598,13 +598,13 @@ namespace PlanAchat
 						statGraph1.EndGraph();
 					}
 				}
-				_SavQte=(int)((object[])Source.ContextReturnDatas)[4];
+				_SavQte=(int)Source.ContextReturnDatas[4];
 				_Qte=_SavQte;
-				_SavPA=(decimal)((object[])Source.ContextReturnDatas)[5];
+				_SavPA=(decimal)Source.ContextReturnDatas[5];
 				_PA=_SavPA;
 				// The seventh returned value is taken as a count; zero marks the selection as
 				// having no row yet, which sets _Create.
-				_Create=(int)((object[])Source.ContextReturnDatas)[6]==0;
+				_Create=(int)Source.ContextReturnDatas[6]==0;
 				_ReActive();
 			}
 		}

@@ -1014,7 +1014,7 @@ namespace mellaNia.EDI
                 // The line layout follows the requested import type, not the type read from BGM.
                 // By that point both types are equal, because segments of any other type are
                 // skipped.
-                string Entete = BuffChamp.ReturnChaine((Common.TImp)_TypeImport, BonCde);
+                string Entete = BuffChamp.ReturnChaine(_TypeImport, BonCde);
                 // Base class step run on the line before the handler receives it.
                 _ExtactionChamps(Entete);
                 try

@@ -485,8 +485,8 @@ namespace mellaNia.EDI
                                     {
                                         _IExtracteur.LogWriter.Add(LoadPack.StringFormat("Le numéro interéchange ne correspond pas UNZ {0} a lieu de {1}", new object[2]
                   {
-                    (object) NumeroInter,
-                    (object) TmpS2.DicSElements[TmpCode].Valeur
+                    NumeroInter,
+                    TmpS2.DicSElements[TmpCode].Valeur
                    }), Typeligne.Information);
                                         return;
                                     }
@@ -574,7 +574,7 @@ namespace mellaNia.EDI
                                     {
                                         _IExtracteur.LogWriter.Add(LoadPack.StringFormat("Version {0} Incompatible", new object[1]
                   {
-                    (object) TmpS.DicSElements[TmpCode].Valeur.ToUpper()
+                    TmpS.DicSElements[TmpCode].Valeur.ToUpper()
                    }), Typeligne.Information);
                                         return;
                                     }
@@ -623,8 +623,8 @@ namespace mellaNia.EDI
                                     {
                                         _IExtracteur.LogWriter.Add(LoadPack.StringFormat("Fin de message différent UNT {0} au lieu de {1}", new object[2]
                   {
-                    (object) UNH_Reference,
-                    (object) TmpS.DicSElements[TmpCode].Valeur
+                    UNH_Reference,
+                    TmpS.DicSElements[TmpCode].Valeur
                    }), Typeligne.Information);
                                         return;
                                     }
@@ -654,9 +654,9 @@ namespace mellaNia.EDI
                                 {
                                     _IExtracteur.LogWriter.Add(LoadPack.StringFormat("Le nombre des segments est insuffisant UNH {0} au lieu de {1} , Total {2}", new object[3]
                 {
-                  (object) TotalSegment,
-                  (object) Unh_Cpt,
-                  (object) n.CptSegment
+                  TotalSegment,
+                  Unh_Cpt,
+                  n.CptSegment
                  }), Typeligne.Information);
                                     return;
                                 }
@@ -684,8 +684,8 @@ namespace mellaNia.EDI
                                     {
                                         _IExtracteur.LogWriter.Add(LoadPack.StringFormat("Identification de groupe fonctionnel différent UNG {0} au lieu de {1}", new object[2]
                   {
-                    (object) UNG_Reference,
-                    (object) TmpS.DicSElements[TmpCode].Valeur
+                    UNG_Reference,
+                    TmpS.DicSElements[TmpCode].Valeur
                    }), Typeligne.Information);
                                         return;
                                     }
@@ -712,8 +712,8 @@ namespace mellaNia.EDI
                                 {
                                     _IExtracteur.LogWriter.Add(LoadPack.StringFormat("Le nombre des segments est unsuffisant UNG {0} au lieu de {1}", new object[2]
                 {
-                  (object) TotalSegment2,
-                  (object) Ung_Cpt
+                  TotalSegment2,
+                  Ung_Cpt
                  }), Typeligne.Information);
                                     return;
                                 }

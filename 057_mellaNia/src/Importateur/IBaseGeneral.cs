@@ -98,13 +98,13 @@ namespace mellaNia.Importateur
 			if (InfoCodeFournisseur.Actif)
 				ImportBase.Code_Fournisseur = InfoCodeFournisseur.Champ;
 			else
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code Fournisseur"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code Fournisseur"));
 
 			InfoChamp InfoCodeRensaren = _InfoImportation[ChampDImportation.Code_Rensaren];
 			if (InfoCodeRensaren.Actif)
 				ImportBase.Code_Rensaren = InfoCodeRensaren.Champ;
 			else
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code Rensaren"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code Rensaren"));
 
 			string Cle = string.Format("{0}-{1}", ImportBase.Code_Fournisseur, ImportBase.Code_Rensaren);
 			if (!_DicBase.ContainsKey(Cle))
@@ -204,8 +204,8 @@ namespace mellaNia.Importateur
             Reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(reader_DatasTraitment);
             Reader.Execute(Source);
 
-            string No_Ref_Interne = (string)((object[])Reader.ContextReturnDatas)[0];
-            string No_Interne = (string)((object[])Reader.ContextReturnDatas)[1];
+            string No_Ref_Interne = (string)Reader.ContextReturnDatas[0];
+            string No_Interne = (string)Reader.ContextReturnDatas[1];
 
             Instruction instruction = null;
             if (No_Ref_Interne == "")

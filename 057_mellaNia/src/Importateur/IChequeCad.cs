@@ -62,11 +62,11 @@ namespace mellaNia.Importateur
 				if (InfoChampEan.Champ != "")
 					Data.Code_Barres = Ean(Ligne);
 				else
-					throw new UEG_Exception((int)ErreurEtendues.ErrImportationDonneesSansChampControle
+					throw new UEG_Exception(ErreurEtendues.ErrImportationDonneesSansChampControle
 							  , LoadPack.Translate("Code barres"));
 			}
 			else
-				throw new UEG_Exception((int)ErreurEtendues.ErrImportationDonneesSansChampControle
+				throw new UEG_Exception(ErreurEtendues.ErrImportationDonneesSansChampControle
 							  , LoadPack.Translate("Code barres"));
 
 			InfoChamp InfoChampQte = _InfoImportation[ChampDImportation.MontantBon];
@@ -75,7 +75,7 @@ namespace mellaNia.Importateur
 				Data.Montant = InfoChampQte.ChampNumeric;
 			}
 			else
-				throw new UEG_Exception((int)ErreurEtendues.ErrImportationDonneesSansChampControle
+				throw new UEG_Exception(ErreurEtendues.ErrImportationDonneesSansChampControle
 							  , LoadPack.Translate("Montant"));
 
 			InfoChamp InfoChampDateEmis = _InfoImportation[ChampDImportation.DateBonEmis];
@@ -192,7 +192,7 @@ namespace mellaNia.Importateur
 						OptionsBon pb = quaveZa.ParamVente.OptionVente.SelectParamBon(Bon.Type_Bon);
 						if (pb.NombreJours > 0)
 						{
-							Bon.Date_Validite = Bon.Date_Emis.AddDays((double)pb.NombreJours);
+							Bon.Date_Validite = Bon.Date_Emis.AddDays(pb.NombreJours);
 						}
 					}
 					// The customer card is looked up the same way, trimmed and without leading

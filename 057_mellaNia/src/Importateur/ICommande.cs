@@ -251,9 +251,9 @@ namespace mellaNia.Importateur
                 return;
             }
 
-            lignecde.No_CritMod = (string)((object[])readGencode.ContextReturnDatas)[0];
-            lignecde.No_Groupe_Taxe = (string)((object[])readGencode.ContextReturnDatas)[3];
-            lignecde.Pm = (bool)((object[])readGencode.ContextReturnDatas)[6];
+            lignecde.No_CritMod = (string)readGencode.ContextReturnDatas[0];
+            lignecde.No_Groupe_Taxe = (string)readGencode.ContextReturnDatas[3];
+            lignecde.Pm = (bool)readGencode.ContextReturnDatas[6];
 
             #region Collection
 
@@ -331,8 +331,8 @@ namespace mellaNia.Importateur
             if (!lignecde.Tailles.ContainsKey(gencod))
             {
                 structureTaille stTaille = new structureTaille();
-                stTaille.No_Article = (string)((object[])readGencode.ContextReturnDatas)[2];
-                stTaille.No_LibTaille = (string)((object[])readGencode.ContextReturnDatas)[1];
+                stTaille.No_Article = (string)readGencode.ContextReturnDatas[2];
+                stTaille.No_LibTaille = (string)readGencode.ContextReturnDatas[1];
                 InfoChamp InfoPaCat = _InfoImportation[ChampDImportation.PA];
                 if (InfoPaCat.Actif)
                 {
@@ -346,10 +346,10 @@ namespace mellaNia.Importateur
                     if (stTaille.No_Article != "")
                     {
                         //PA HC
-                        if (((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0))
+                        if (((decimal)readGencode.ContextReturnDatas[4] != 0))
                         {
-                            stTaille.PCF = (decimal)((object[])readGencode.ContextReturnDatas)[4];
-                            stTaille.Pa_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
+                            stTaille.PCF = (decimal)readGencode.ContextReturnDatas[4];
+                            stTaille.Pa_Reel = (decimal)readGencode.ContextReturnDatas[4];
                         }
                         _ForcerMonnaies = false;
                     }
@@ -367,8 +367,8 @@ namespace mellaNia.Importateur
                 {
                     if (stTaille.No_Article != "")
                     {
-                        if (((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0))
-                            stTaille.Pa_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
+                        if (((decimal)readGencode.ContextReturnDatas[4] != 0))
+                            stTaille.Pa_Reel = (decimal)readGencode.ContextReturnDatas[4];
                         _ForcerMonnaies = false;
                     }
                     else
@@ -385,8 +385,8 @@ namespace mellaNia.Importateur
                 {
                     if (stTaille.No_Article != "")
                     {
-                        if (((decimal)((object[])readGencode.ContextReturnDatas)[5] != 0))
-                            stTaille.Pv = (decimal)((object[])readGencode.ContextReturnDatas)[5];
+                        if (((decimal)readGencode.ContextReturnDatas[5] != 0))
+                            stTaille.Pv = (decimal)readGencode.ContextReturnDatas[5];
                         _ForcerMonnaies = false;
                     }
                     else

@@ -57,18 +57,18 @@ namespace mellaNia.Importateur
 				if (InfoChampEan.Champ != "")
 					Data.Code_Barres = Ean(Ligne);
 				else
-					throw new UEG_Exception((int)ErreurEtendues.ErrImportationDonneesSansChampControle
+					throw new UEG_Exception(ErreurEtendues.ErrImportationDonneesSansChampControle
 							  , LoadPack.Translate("Code barres"));
 			}
 			else
-				throw new UEG_Exception((int)ErreurEtendues.ErrImportationDonneesSansChampControle
+				throw new UEG_Exception(ErreurEtendues.ErrImportationDonneesSansChampControle
 							  , LoadPack.Translate("Code barres"));
 
 			InfoChamp InfoChampQte = _InfoImportation[ChampDImportation.Qte];
 			if (InfoChampQte.Actif)
 				Data.Qte = InfoChampQte.ChampInt;
 			else
-				throw new UEG_Exception((int)ErreurEtendues.ErrImportationDonneesSansChampControle
+				throw new UEG_Exception(ErreurEtendues.ErrImportationDonneesSansChampControle
 							  , LoadPack.Translate("Quantité"));
 
 			// Repeated barcodes add their quantity to the first entry, e.g. two rows of 3 and 5
@@ -261,7 +261,7 @@ namespace mellaNia.Importateur
 													   Data.Code_Barres,
 													   Data.Qte);
 					IExtracteur.Message(LoadPack.StringFormat("Création de : {0}", Data.Libelle));
-					NoReturns Ret = (NoReturns)_IExtracteur.SendToReplicateur(Source, Create);
+					NoReturns Ret = _IExtracteur.SendToReplicateur(Source, Create);
 					NoInv = Ret.ReturnNo_Interne("entinvbar");
 				}
 				else

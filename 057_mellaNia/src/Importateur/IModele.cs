@@ -2055,7 +2055,7 @@ namespace mellaNia.Importateur
         private void readcrit_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
 
-            StuctureModele stModele_local = (StuctureModele)((object[])Reader.ContextDatas)[0];
+            StuctureModele stModele_local = (StuctureModele)Reader.ContextDatas[0];
 
 
 
@@ -2102,7 +2102,7 @@ namespace mellaNia.Importateur
         private void readModele_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
 
-            StuctureModele stModele_local = (StuctureModele)((object[])Reader.ContextDatas)[0];
+            StuctureModele stModele_local = (StuctureModele)Reader.ContextDatas[0];
 
             string no_categorie1 = "";
 

@@ -183,9 +183,9 @@ namespace mellaNia.Importateur
                     return;
                 }
 
-                _Lig.No_CritMod = (string)((object[])_readGencode.ContextReturnDatas)[0];
-                _Lig.No_Groupe_Taxe = (string)((object[])_readGencode.ContextReturnDatas)[3];
-                _Lig.Pm = (bool)((object[])_readGencode.ContextReturnDatas)[6];
+                _Lig.No_CritMod = (string)_readGencode.ContextReturnDatas[0];
+                _Lig.No_Groupe_Taxe = (string)_readGencode.ContextReturnDatas[3];
+                _Lig.Pm = (bool)_readGencode.ContextReturnDatas[6];
                 #endregion
 
                 InfoChamp _IChampColl = _InfoImportation[ChampDImportation.Collection];
@@ -204,8 +204,8 @@ namespace mellaNia.Importateur
                 {
                     #region Correctioon des Tailles
                     structureTaille _sTailles = new structureTaille();
-                    _sTailles.No_Article = (string)((object[])_readGencode.ContextReturnDatas)[2];
-                    _sTailles.No_LibTaille = (string)((object[])_readGencode.ContextReturnDatas)[1];
+                    _sTailles.No_Article = (string)_readGencode.ContextReturnDatas[2];
+                    _sTailles.No_LibTaille = (string)_readGencode.ContextReturnDatas[1];
 
                     InfoChamp _IChampPCF = _InfoImportation[ChampDImportation.PA];
                     if (_IChampPCF.Actif)
@@ -219,10 +219,10 @@ namespace mellaNia.Importateur
                     {
                         if (_sTailles.No_Article != "")
                         {
-                            if ((decimal)((object[])_readGencode.ContextReturnDatas)[4] != 0)
+                            if ((decimal)_readGencode.ContextReturnDatas[4] != 0)
                             {
-                                _sTailles.PCF = (decimal)((object[])_readGencode.ContextReturnDatas)[4];
-                                _sTailles.PA_Reel = (decimal)((object[])_readGencode.ContextReturnDatas)[4];
+                                _sTailles.PCF = (decimal)_readGencode.ContextReturnDatas[4];
+                                _sTailles.PA_Reel = (decimal)_readGencode.ContextReturnDatas[4];
                             }
                             _ForcerMonnaies = false;
                         }
@@ -242,7 +242,7 @@ namespace mellaNia.Importateur
                     {
                         if (_sTailles.No_Article != "")
                         {
-                            if ((decimal)((object[])_readGencode.ContextReturnDatas)[4] != 0) _sTailles.PA_Reel = (decimal)((object[])_readGencode.ContextReturnDatas)[4];
+                            if ((decimal)_readGencode.ContextReturnDatas[4] != 0) _sTailles.PA_Reel = (decimal)_readGencode.ContextReturnDatas[4];
                             _ForcerMonnaies = false;
                         }
                         else
@@ -307,7 +307,7 @@ namespace mellaNia.Importateur
                         if (_IChampPamp.Actif) _sTailles.Pamp = _Monnaie.ToConvert(_sTailles.Pamp, _Monnaies, _UserParams.Comportement.TailleDecimal);
                     }
 
-                    _sTailles.Qte = (int)((object[])_readGencode.ContextReturnDatas)[7];
+                    _sTailles.Qte = (int)_readGencode.ContextReturnDatas[7];
 
                     if (_sTailles.Qte >= 0) _Lig.Tailles.Add(_Gencod, _sTailles);
                     #endregion
@@ -631,8 +631,8 @@ namespace mellaNia.Importateur
                 _Reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readent_DatasTraitment);
                 _Reader.Execute(Source);
 
-                Dictionary<string, string> _DicMagNoEnt = (Dictionary<string, string>)((object[])_Reader.ContextReturnDatas)[0];
-                string _Entmulti = (string)((object[])_Reader.ContextReturnDatas)[1];
+                Dictionary<string, string> _DicMagNoEnt = (Dictionary<string, string>)_Reader.ContextReturnDatas[0];
+                string _Entmulti = (string)_Reader.ContextReturnDatas[1];
 
                 foreach (TEntMvt _Entmvt in _ListEntLine)
                 {
@@ -682,7 +682,7 @@ namespace mellaNia.Importateur
 
         void readTaxes_RawTraitement(SQLDirectReader Reader)
         {
-            Reader.ContextReturnData = LGroupe_Taxe.CreateOnGroupe_Taxe((string)((object[])Reader.ContextDatas)[0], (DateTime)((object[])Reader.ContextDatas)[1], (string)((object[])Reader.ContextDatas)[2], Reader);
+            Reader.ContextReturnData = LGroupe_Taxe.CreateOnGroupe_Taxe((string)Reader.ContextDatas[0], (DateTime)Reader.ContextDatas[1], (string)Reader.ContextDatas[2], Reader);
         }
 
         void readent_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)

@@ -94,10 +94,10 @@ namespace mellaNia.Importateur
             LigneRec InfoLig = new LigneRec();
             string code = "", Clef = "", No_Collection = null;
             string codeTmp = Gencod(Ligne);//Les codes renvoyés sont convertis en code EAN
-            var Reg_TabMagasin = ((TChamps<InfoTable>)(_IExtracteur.InfoTables)).ReturnObject("ref_magasin");
-            var Reg_TabCollec = ((TChamps<InfoTable>)(_IExtracteur.InfoTables)).ReturnObject("ref_collection");
-            DescriptionChamp codeMagasinDesc = ((TChamps<DescriptionChamp>)(Reg_TabMagasin.Champs)).ReturnObject("code_magasin");
-            DescriptionChamp codeCollecDesc = ((TChamps<DescriptionChamp>)(Reg_TabCollec.Champs)).ReturnObject("code_collection");
+            var Reg_TabMagasin = _IExtracteur.InfoTables.ReturnObject("ref_magasin");
+            var Reg_TabCollec = _IExtracteur.InfoTables.ReturnObject("ref_collection");
+            DescriptionChamp codeMagasinDesc = Reg_TabMagasin.Champs.ReturnObject("code_magasin");
+            DescriptionChamp codeCollecDesc = Reg_TabCollec.Champs.ReturnObject("code_collection");
 
 
             InfoChamp InfoMagasin = _InfoImportation[ChampDImportation.Magasin];
@@ -127,16 +127,16 @@ namespace mellaNia.Importateur
             InfoChamp InfoTag = _InfoImportation[ChampDImportation.EnteteCde];
             if (InfoTag.Actif)
             {
-                var Reg_EntCde = ((TChamps<InfoTable>)(_IExtracteur.InfoTables)).ReturnObject("entcde");
-                var descTag = ((TChamps<DescriptionChamp>)(Reg_EntCde.Champs)).ReturnObject("tag");
+                var Reg_EntCde = _IExtracteur.InfoTables.ReturnObject("entcde");
+                var descTag = Reg_EntCde.Champs.ReturnObject("tag");
                 InfoLig.TagCde = ALaBonneTaille(InfoTag.Champ.ToLower(), descTag);
             }
 
             InfoTag = _InfoImportation[ChampDImportation.EnteteMvt];
             if (InfoTag.Actif)
             {
-                var Reg_EntMvt = ((TChamps<InfoTable>)(_IExtracteur.InfoTables)).ReturnObject("entmvt");
-                var descTag = ((TChamps<DescriptionChamp>)(Reg_EntMvt.Champs)).ReturnObject("tag");
+                var Reg_EntMvt = _IExtracteur.InfoTables.ReturnObject("entmvt");
+                var descTag = Reg_EntMvt.Champs.ReturnObject("tag");
                 InfoLig.TagMvt = ALaBonneTaille(InfoTag.Champ.ToLower(), descTag);
             }
 
@@ -177,9 +177,9 @@ namespace mellaNia.Importateur
             }
             else
             {
-                InfoLig.No_CritMod = (string)((object[])readGencode.ContextReturnDatas)[0];
-                InfoLig.No_Groupe_Taxe = (string)((object[])readGencode.ContextReturnDatas)[3];
-                InfoLig.Pm = (bool)((object[])readGencode.ContextReturnDatas)[6];
+                InfoLig.No_CritMod = (string)readGencode.ContextReturnDatas[0];
+                InfoLig.No_Groupe_Taxe = (string)readGencode.ContextReturnDatas[3];
+                InfoLig.Pm = (bool)readGencode.ContextReturnDatas[6];
 
                 InfoChamp ImportateurInfo = _InfoImportation[ChampDImportation.Collection];
                 if (ImportateurInfo.Actif)
@@ -215,8 +215,8 @@ namespace mellaNia.Importateur
                 if (!InfoLig.Tailles.ContainsKey(codeTmp))
                 {
                     structureTaille InfoTaille = new structureTaille();
-                    InfoTaille.No_Article = (string)((object[])readGencode.ContextReturnDatas)[2];
-                    InfoTaille.No_LibTaille = (string)((object[])readGencode.ContextReturnDatas)[1];
+                    InfoTaille.No_Article = (string)readGencode.ContextReturnDatas[2];
+                    InfoTaille.No_LibTaille = (string)readGencode.ContextReturnDatas[1];
 
                     InfoChamp InfoPrix = _InfoImportation[ChampDImportation.PA];
                     if (InfoPrix.Actif)
@@ -228,10 +228,10 @@ namespace mellaNia.Importateur
                     }
                     else if (InfoTaille.No_Article != "")
                     {
-                        if ((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0)
+                        if ((decimal)readGencode.ContextReturnDatas[4] != 0)
                         {
-                            InfoTaille.PCF = (decimal)((object[])readGencode.ContextReturnDatas)[4];
-                            InfoTaille.PA_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
+                            InfoTaille.PCF = (decimal)readGencode.ContextReturnDatas[4];
+                            InfoTaille.PA_Reel = (decimal)readGencode.ContextReturnDatas[4];
                         }
                         _ForcerMonnaies = false;
                     }
@@ -249,8 +249,8 @@ namespace mellaNia.Importateur
                     }
                     else if (InfoTaille.No_Article != "")
                     {
-                        if ((decimal)((object[])readGencode.ContextReturnDatas)[4] != 0)
-                            InfoTaille.PA_Reel = (decimal)((object[])readGencode.ContextReturnDatas)[4];
+                        if ((decimal)readGencode.ContextReturnDatas[4] != 0)
+                            InfoTaille.PA_Reel = (decimal)readGencode.ContextReturnDatas[4];
                         _ForcerMonnaies = false;
                     }
                     else
@@ -266,8 +266,8 @@ namespace mellaNia.Importateur
                     }
                     else if (InfoTaille.No_Article != "")
                     {
-                        if ((decimal)((object[])readGencode.ContextReturnDatas)[5] != 0)
-                            InfoTaille.Pv = (decimal)((object[])readGencode.ContextReturnDatas)[5];
+                        if ((decimal)readGencode.ContextReturnDatas[5] != 0)
+                            InfoTaille.Pv = (decimal)readGencode.ContextReturnDatas[5];
                         _ForcerMonnaies = false;
                     }
                     else
@@ -399,10 +399,10 @@ namespace mellaNia.Importateur
             Dictionary<REntMvt, List<RLigMvt>> ligBons = new Dictionary<REntMvt, List<RLigMvt>>();
             Dictionary<string, Dictionary<string, List<RLigMvt>>> liaisons = new Dictionary<string, Dictionary<string, List<RLigMvt>>>();
 
-            var Reg_EntMvt = ((TChamps<InfoTable>)(_IExtracteur.InfoTables)).ReturnObject("entmvt");
-            var desLibelle = ((TChamps<DescriptionChamp>)(Reg_EntMvt.Champs)).ReturnObject("libelle");
-            var Reg_EntCde = ((TChamps<InfoTable>)(_IExtracteur.InfoTables)).ReturnObject("entcde");
-            var descTag = ((TChamps<DescriptionChamp>)(Reg_EntCde.Champs)).ReturnObject("tag");
+            var Reg_EntMvt = _IExtracteur.InfoTables.ReturnObject("entmvt");
+            var desLibelle = Reg_EntMvt.Champs.ReturnObject("libelle");
+            var Reg_EntCde = _IExtracteur.InfoTables.ReturnObject("entcde");
+            var descTag = Reg_EntCde.Champs.ReturnObject("tag");
 
             InfoChamp ImportateurPA = _InfoImportation[ChampDImportation.PA_Reel];
 
@@ -741,8 +741,8 @@ namespace mellaNia.Importateur
                                                                                     @" WHERE e.entmulti IN(SELECT entmulti FROM entmvt WHERE no_entmvt = '{0}')", no_Ent));
                 readID.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readent_DatasTraitment);
                 readID.Execute(Source);
-                DicMag_ID = (Dictionary<string, string>)((object[])readID.ContextReturnDatas)[0];
-                Multi = (string)((object[])readID.ContextReturnDatas)[1];
+                DicMag_ID = (Dictionary<string, string>)readID.ContextReturnDatas[0];
+                Multi = (string)readID.ContextReturnDatas[1];
 
                 foreach (REntMvt Bon in listBons)
                 {
@@ -819,7 +819,7 @@ namespace mellaNia.Importateur
 
         private void readCde_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
-            string No_Magasin = (string)((object[])Reader.ContextDatas)[0];
+            string No_Magasin = (string)Reader.ContextDatas[0];
             string NoCde = "%nil%";
             while (SqlDataResult.DataReader.Read())
             {
@@ -834,7 +834,7 @@ namespace mellaNia.Importateur
 
         private void readTaxes_RawTraitement(SQLDirectReader Reader)
         {
-            Reader.ContextReturnData = LGroupe_Taxe.CreateOnGroupe_Taxe((string)((object[])Reader.ContextDatas)[0], (DateTime)((object[])Reader.ContextDatas)[1], (string)((object[])Reader.ContextDatas)[2], Reader);
+            Reader.ContextReturnData = LGroupe_Taxe.CreateOnGroupe_Taxe((string)Reader.ContextDatas[0], (DateTime)Reader.ContextDatas[1], (string)Reader.ContextDatas[2], Reader);
         }
 
         private void readent_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)

@@ -611,7 +611,7 @@ namespace mellaNia.Importateur
                 TEntMvts Ents = new TEntMvts();
                 foreach (TEntMvt LEntMvt in DEntMvt)
                 {
-                    LEnt = LEntMvt as TEntMvt;
+                    LEnt = LEntMvt;
                     Ents.Add(LEnt);
                 }
 
@@ -628,12 +628,12 @@ namespace mellaNia.Importateur
                 ReadEnt.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readent_DatasTraitment);
                 ReadEnt.Execute(Source);
 
-                Dictionary<string, string> DNo_Mag_No_Ent = (Dictionary<string, string>)((object[])ReadEnt.ContextReturnDatas)[0];
-                string No_Entmulti = (string)((object[])ReadEnt.ContextReturnDatas)[1];
+                Dictionary<string, string> DNo_Mag_No_Ent = (Dictionary<string, string>)ReadEnt.ContextReturnDatas[0];
+                string No_Entmulti = (string)ReadEnt.ContextReturnDatas[1];
 
                 foreach (TEntMvt LEntMvt in DEntMvt)
                 {
-                    LEnt = LEntMvt as TEntMvt;
+                    LEnt = LEntMvt;
                     string No_EntMvt = DNo_Mag_No_Ent[LEnt.No_Magasin];
                     LEnt.SetNoInterne(No_EntMvt);
                     LEnt.Entmulti = No_Entmulti;
@@ -652,7 +652,7 @@ namespace mellaNia.Importateur
                     foreach (TLigMvt LLigMvt in LDLigCom)
                     {
                         LEnt = Ents.RetClassWrite(LLigMvt.No_Entmvt);
-                        (LEnt as TEntMvt).LigMvts.Add(LLigMvt as TLigMvt);
+                        LEnt.LigMvts.Add(LLigMvt);
                         Source.Stats.CurrentNbMade++;
                     }
 
@@ -661,7 +661,7 @@ namespace mellaNia.Importateur
 
                     foreach (TEntMvt LEntMvt in Ents)
                     {
-                        LEnt = LEntMvt as TEntMvt;
+                        LEnt = LEntMvt;
                         LEnt.LigMvts.Clear();
                     }
                     Ents.ForceNew();
@@ -671,7 +671,7 @@ namespace mellaNia.Importateur
                 LInsts = new Instructions();
                 foreach (TEntMvt LEntMvt in Ents)
                 {
-                    LEnt = LEntMvt as TEntMvt;
+                    LEnt = LEntMvt;
                     InstUpdateNoInterne LInst = new InstUpdateNoInterne(
                         "entmvt",
                         new Field[] { new Field("maj", 2) },

@@ -149,7 +149,7 @@ namespace mellaNia.Importateur
                                                 
                                             },
                                         _No_Param_Referencier);
-                NoReturns NoRet = (NoReturns)_IExtracteur.SendToReplicateur(Source, Upd);
+                NoReturns NoRet = _IExtracteur.SendToReplicateur(Source, Upd);
             }
         }
         #endregion

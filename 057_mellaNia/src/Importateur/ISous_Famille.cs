@@ -73,7 +73,7 @@ namespace mellaNia.Importateur
 			if (InfoCodeFournisseur.Actif)
 				ImportBase.Code_Fournisseur = InfoCodeFournisseur.Champ;
 			else
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code Fournisseur"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code Fournisseur"));
 
 			ImportBase.DonneeSup = ImportSuite(Source, Cpt, Ligne);
 
@@ -83,7 +83,7 @@ namespace mellaNia.Importateur
 			if (InfoCodeRensaren.Actif)
 				ImportBase.Code_Rensaren = InfoCodeRensaren.Champ;
 			else if (_InfoImportation[OptionImportion.CalculRFS].TBool != TBool.True)
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code Rensaren"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code Rensaren"));
 
 			string Cle = string.Format("{0}-{1}", ImportBase.Code_Fournisseur, ImportBase.Code_Rensaren);
 			if (!_DicBase.ContainsKey(Cle))
@@ -105,25 +105,25 @@ namespace mellaNia.Importateur
 			if (InfoCodeRayon.Actif)
 				InfoRFS.Code_Rayon = InfoCodeRayon.Champ;
 			else
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code Rayon"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code Rayon"));
 			if (InfoCodeRayon.Champ.Length == 0)
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code Rayon nulle"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code Rayon nulle"));
 
 			InfoChamp InfoCodeFAmille = _InfoImportation[ChampDImportation.Code_Famille];
 			if (InfoCodeFAmille.Actif)
 				InfoRFS.Code_Famille = InfoCodeFAmille.Champ;
 			else
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code famille"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code famille"));
 			if (InfoCodeFAmille.Champ.Length == 0)
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code famille nulle"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code famille nulle"));
 
 			InfoChamp InfoCodeSFamille = _InfoImportation[ChampDImportation.Code_Sous_Famille];
 			if (InfoCodeSFamille.Actif)
 				InfoRFS.Code_SousFamille = InfoCodeSFamille.Champ;
 			else
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code sous-famille"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code sous-famille"));
 			if (InfoCodeSFamille.Champ.Length == 0)
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("Code sous-famille nulle"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("Code sous-famille nulle"));
 
 			InfoChamp InfoLibRayon = _InfoImportation[ChampDImportation.LibelleRayon];
 			if (InfoLibRayon.Actif)
@@ -144,13 +144,13 @@ namespace mellaNia.Importateur
 			// La sous famille a des paramètres par défaut
 			string No_Grille_Taille = _UserParams.GetString("ParamsGTSousFamille");
 			if (No_Grille_Taille == "")
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("La grille de taille par défaut d'importation de sous-famille n'existe pas"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("La grille de taille par défaut d'importation de sous-famille n'existe pas"));
 			string No_Etiquette = _UserParams.GetString("ParamsEtipSousFamille");
 			if (No_Etiquette == "")
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("L'étiquette par défaut d'importation de sous-famille n'existe pas"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("L'étiquette par défaut d'importation de sous-famille n'existe pas"));
 			string No_Saison = _UserParams.GetString("ParamsSaisonSousFamille");
 			if (No_Saison == "")
-				throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.Translate("La saison par défaut d'importation de sous-famille n'existe pas"));
+				throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.Translate("La saison par défaut d'importation de sous-famille n'existe pas"));
 
 			Source.Stats.ClearSteps();
 			Source.Stats.AddStep(new ProgressStep(TitreTraitement, LoadPack.Translate("Ecriture dans la base"), true));
@@ -245,7 +245,7 @@ namespace mellaNia.Importateur
 							else
 							{
 								if (Code_Famille == "z")
-									throw new UEG_Exception((int)Errors.ERR_DEFAULT, LoadPack.StringFormat("Plus de code de disponible dans le rayon {0}", InfoRFS.Code_Rayon[0]));
+									throw new UEG_Exception(Errors.ERR_DEFAULT, LoadPack.StringFormat("Plus de code de disponible dans le rayon {0}", InfoRFS.Code_Rayon[0]));
 								No_Famille = ((char)(Code_Famille[0] + 1)).ToString();
 							}
 

@@ -664,7 +664,7 @@ namespace mellaNia.Importateur
 
         private void readTaxes_RawTraitement(SQLDirectReader Reader)
         {
-            Reader.ContextReturnData = LGroupe_Taxe.CreateOnGroupe_Taxe((string)((object[])Reader.ContextDatas)[0], (DateTime)((object[])Reader.ContextDatas)[1], (string)((object[])Reader.ContextDatas)[2], Reader);
+            Reader.ContextReturnData = LGroupe_Taxe.CreateOnGroupe_Taxe((string)Reader.ContextDatas[0], (DateTime)Reader.ContextDatas[1], (string)Reader.ContextDatas[2], Reader);
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace mellaNia.Importateur
 		
 		private int _Caisse = 0;
 		
-		private long _NDebit = ((long)(0));
+		private long _NDebit = 0;
 		
 		private Dictionary<string, EntVente> _EntVente = null;
 
@@ -298,7 +298,7 @@ namespace mellaNia.Importateur
 			{
 				MessageErr(LoadResources.LoadPack.StringFormat("Entête de vente non définie la ligne suivante ne peut pas être importée : {0}", Ligne));
 			}
-			else if ((this._NDebit == ((long)(0))))
+			else if ((this._NDebit == 0))
 			{
 				MessageErr(LoadResources.LoadPack.StringFormat("Débit de vente non définie la ligne suivante ne peut pas être importée : {0}", Ligne));
 			}
@@ -436,7 +436,7 @@ namespace mellaNia.Importateur
 			{
 				MessageErr(LoadResources.LoadPack.StringFormat("Entête de vente non définie la ligne suivante ne peut pas être importée : {0}", Ligne));
 			}
-			else if ((this._NDebit == ((long)(0))))
+			else if ((this._NDebit == 0))
 			{
 				MessageErr(LoadResources.LoadPack.StringFormat("Débit de vente non définie la ligne suivante ne peut pas être importée : {0}", Ligne));
 			}
@@ -578,7 +578,7 @@ namespace mellaNia.Importateur
 
 		private void read_RawTraitement(SQLDirectReader Reader)
 		{
-			ProgressTraitment Source = (ProgressTraitment)((object[])Reader.ContextDatas)[0];
+			ProgressTraitment Source = (ProgressTraitment)Reader.ContextDatas[0];
 			InfoChamp InfoMagChamps = this._InfoImportation[mellaNia.Common.ChampDImportation.Magasin];
 			int CptFamille = 0;
 			InfoChamp InfoRfsFamille = this._InfoImportation[mellaNia.Common.ChampDImportation.Groupe3];
@@ -708,7 +708,7 @@ namespace mellaNia.Importateur
 							int CountReg = 0;
 							string No_LigVteM = "";
 							string No_LigVte = "";
-							No_LigVteM = ((Debit.N_Debit & (long)16383) != 0 ? string.Format("SELECT no_ligvte FROM ligvte WHERE no_entvte = \'{0}\' AND n_debit = \'{1}\'", Caisse.No_EntVte, Debit.N_Debit) : string.Format("SELECT no_ligvte FROM ligvte WHERE no_entvte = \'{0}\' AND n_debit & {2} = \'{1}\'", Caisse.No_EntVte, Debit.N_Debit, -16384L));
+							No_LigVteM = ((Debit.N_Debit & 16383) != 0 ? string.Format("SELECT no_ligvte FROM ligvte WHERE no_entvte = \'{0}\' AND n_debit = \'{1}\'", Caisse.No_EntVte, Debit.N_Debit) : string.Format("SELECT no_ligvte FROM ligvte WHERE no_entvte = \'{0}\' AND n_debit & {2} = \'{1}\'", Caisse.No_EntVte, Debit.N_Debit, -16384L));
 							IDbCommand command_LigVte = Reader.CreateCommand(No_LigVteM);
 							try
 							{
@@ -745,7 +745,7 @@ namespace mellaNia.Importateur
 									NewLigVte = new TLigVte(new TLigVte.TInfoEntete(EntVente.Date_Vte, EntVente.No_Magasin, Caisse.Caisse, EntVente.Code_Magasin, this.IExtracteur.No_Profil), new TLigVte.TOptionMaj(false, false, this._UserParams.Comportement.RbRemise, this._UserParams.Comportement.DateDActivation, this._UserParams.Comportement.TailleDecimal));
 								}
 								NewLigVte.No_EntVte = Caisse.No_EntVte;
-								if ((Debit.N_Debit & (long)16383) == 0) Debit.N_Debit += this.IExtracteur.ID;
+								if ((Debit.N_Debit & 16383) == 0) Debit.N_Debit += this.IExtracteur.ID;
 								NewLigVte.N_Debit = Debit.N_Debit.ToString();
 								if (Debit.No_Caissier != "")
 									NewLigVte.No_Vendeur = Debit.No_Caissier;

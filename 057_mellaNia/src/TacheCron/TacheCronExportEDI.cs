@@ -34,7 +34,7 @@ namespace mellaNia.TacheCron
 
          try
          {
-            string tmpFilename = ((TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+            string tmpFilename = Environment.Daemon.GetNewTmpFilename();
             oParam.NameFileComplet = tmpFilename;
             ExportateurEDI oExportEDI = null;
             switch (_Configuration.TypeExportEdit)

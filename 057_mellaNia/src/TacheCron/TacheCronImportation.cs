@@ -34,7 +34,7 @@ namespace mellaNia.TacheCron
 
                     // A working folder name is requested from the daemon for each run. All
                     // download, copy, extraction and import steps use this folder.
-                    String tmpRep = ((TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+                    String tmpRep = Environment.Daemon.GetNewTmpFilename();
 
                     DirectoryInfo tmpDir = null;
                     if (Directory.Exists(tmpRep))
@@ -463,7 +463,7 @@ namespace mellaNia.TacheCron
                                 // that follows Coef_Pa.
                                 Importateur.IRecCde RecCde = new Importateur.IRecCde(IE, Environment.UserParams, IE.OptionImp, _Configuration.No_Param_Referencier,
                                     Environment.UserParams.Comportement.CollectionDefaut, _Configuration.No_Marque, _Configuration.No_Magasin, DateTime.Today,
-                                    _Configuration.Coef_Pa, (decimal)0, _Configuration.ForcerMonnaies, _Configuration.No_Monnaies);
+                                    _Configuration.Coef_Pa, 0, _Configuration.ForcerMonnaies, _Configuration.No_Monnaies);
                                 RecCde.Importer(fsi.FullName, CronTraitment);
                             }
                         }
@@ -480,7 +480,7 @@ namespace mellaNia.TacheCron
                             {
                                 Importateur.IReception Reception = new Importateur.IReception(IE, Environment.UserParams, IE.OptionImp, _Configuration.No_Param_Referencier,
                                     Environment.UserParams.Comportement.CollectionDefaut, _Configuration.No_Marque, _Configuration.No_Magasin, DateTime.Today,
-                                    _Configuration.Coef_Pa, (decimal)0, _Configuration.ForcerMonnaies, _Configuration.No_Monnaies);
+                                    _Configuration.Coef_Pa, 0, _Configuration.ForcerMonnaies, _Configuration.No_Monnaies);
                                 Reception.Importer(fsi.FullName, CronTraitment);
                             }
                         }

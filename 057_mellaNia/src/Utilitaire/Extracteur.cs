@@ -489,11 +489,11 @@ namespace mellaNia.Utilitaire
             SQLDirectReader SagMag = new SQLDirectReader(_IExtracteur.SqlConnection, String.Format("SELECT m.no_monnaies FROM magasin AS m WHERE m.no_magasin = '{0}'", No_Magasin));
             SagMag.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler( readMonnaiesMag_DatasTraitment ); 
             SagMag.Execute(Source);
-            String No_Monnaies = (string)((object[])SagMag.ContextReturnDatas)[0];
+            String No_Monnaies = (string)SagMag.ContextReturnDatas[0];
             SQLDirectReader Sag = new SQLDirectReader(_IExtracteur.SqlConnection);
             Sag.RawTraitement += new SQLDirectReader.RawTraitementEventHandler( readMonnaies2_RawTraitement );
             Sag.Execute( Source, new object[] { No_Monnaies } );
-            LMonnaies ret = (LMonnaies)((Object[])Sag.ContextReturnDatas)[0];
+            LMonnaies ret = (LMonnaies)Sag.ContextReturnDatas[0];
             _MagMonnaies.Add( No_Magasin, ret );
             return ret;
 
@@ -501,7 +501,7 @@ namespace mellaNia.Utilitaire
 
         void readMonnaies2_RawTraitement( SQLDirectReader Reader )
         {
-            Reader.ContextReturnData = new Object[] { LMonnaies.CreateOnMonnaies( (string) ((Object[]) Reader.ContextDatas)[0], System.DateTime.Today ,Reader) };
+            Reader.ContextReturnData = new Object[] { LMonnaies.CreateOnMonnaies( (string) Reader.ContextDatas[0], System.DateTime.Today ,Reader) };
         }
 
         void readMonnaiesMag_DatasTraitment( SQLDirectReader Reader, SQLReaderResult SqlDataResult )

@@ -25,7 +25,7 @@ namespace norroZo.IMail
             {
                 // The first value in Champs becomes the attachment name, so callers must pass an
                 // object array whose first item is the name.
-                e.ClassTable["nom"] = ((object[])e.Champs)[0];
+                e.ClassTable["nom"] = e.Champs[0];
             };
         }
     }

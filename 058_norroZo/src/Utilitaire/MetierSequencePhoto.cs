@@ -405,7 +405,7 @@ namespace norroZo.Utilitaire
                     if (SqlDataResult.DataReader.Read())
                         _NbPhoto = SqlDataResult.DataReader.GetInt32(0);
                 };
-                ((ProgressTraitment)reader).Execute(e.ContexteMetier.ProgressTraitment, new object[0]);
+                reader.Execute(e.ContexteMetier.ProgressTraitment, new object[0]);
             }
 
             if (_NbPhoto == 0)
@@ -488,7 +488,7 @@ namespace norroZo.Utilitaire
 
             // Runs even when no instruction was added. The returned handle goes into NoReturns so
             // the caller can track the send.
-            e.NoReturns.Add(e.ContexteMetier.SendToReplicateur(instructions, base.RepPriorities, base.JobTypes, (string[])null));
+            e.NoReturns.Add(e.ContexteMetier.SendToReplicateur(instructions, base.RepPriorities, base.JobTypes, null));
         }
 
         /// <summary>

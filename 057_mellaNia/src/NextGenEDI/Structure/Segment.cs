@@ -233,12 +233,12 @@ namespace mellaNia.NextGenEDI.Structure
             if (SegmentFilsAussi)
                 return this;
             else
-                return ToSegment(NextGenEDI, (List<NextGenEDI._Segment>)null);
+                return ToSegment(NextGenEDI, null);
         }
 
         internal override BloqueSegment ToBloqueSegment(NextGenEDI NextGenEDI)
         {
-            return ToSegment(NextGenEDI, (List<NextGenEDI._Segment>)null);
+            return ToSegment(NextGenEDI, null);
         }
 
         internal override void _CalCulCleSegmentDeDonnee(string Cle)
