@@ -717,7 +717,7 @@ namespace Rensaren
                 {
                     case ShowType.Progress:
                         // The two slice values always add up to 1, which is done and what remains.
-                        pieChartCtrl.Values = new decimal[] { ((decimal)_DisplayPiePerc) / 100.0M, 1 - ((decimal)_DisplayPiePerc) / 100.0M };
+                        pieChartCtrl.Values = new decimal[] { _DisplayPiePerc / 100.0M, 1 - _DisplayPiePerc / 100.0M };
                         pieChartCtrl.Visible = true;
                         vLabelInfos.Text = _DisplayPieTxt;
                         vLabelInfos.Visible = true;

@@ -332,7 +332,7 @@ namespace Rensaren
         private void VForm_ScreenshotGeneralEvent(object sender, EventArgs e)
         {
             Screenshot screenshot = new Screenshot();
-            if (sender == (object)this)
+            if (sender == this)
                 screenshot.PublishImage(Screenshot.GetScreenShot());
             else
                 screenshot.PublishImage(Screenshot.GetWindowShot((VForm)sender));
@@ -498,10 +498,10 @@ namespace Rensaren
         {
             try
             {
-                RepGestionSQL.SQLDirectReader reader = new RepGestionSQL.SQLDirectReader((RepGestionSQL.ISqlConnectionsPool)SGBDM.ListeConnexions, "SELECT datafilters FROM profil WHERE no_profil = '" + (noProfil ?? "").Replace("'", "''") + "'");
+                RepGestionSQL.SQLDirectReader reader = new RepGestionSQL.SQLDirectReader(SGBDM.ListeConnexions, "SELECT datafilters FROM profil WHERE no_profil = '" + (noProfil ?? "").Replace("'", "''") + "'");
                 reader.DatasTraitment += new RepGestionSQL.SQLDirectReader.DataTraitmentEventHandler(ProfilReading);
-                ((ProgressTraitment)reader).Execute(traitment, new object[] { this });
-                SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(reader, (RepGestionSQL.ISqlConnectionsPool)SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                reader.Execute(traitment, new object[] { this });
+                SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(reader, SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
                 BeginInvoke(new ThreadStart(RefreshMag));
             }
             catch (Exception ex)
@@ -633,7 +633,7 @@ namespace Rensaren
                         COPYDATASTRUCT data = new COPYDATASTRUCT();
                         fixed (char* text = commandLine)
                         {
-                            data.dwData = new UIntPtr((uint)CMDLINEARGS);
+                            data.dwData = new UIntPtr(CMDLINEARGS);
                             data.cbData = (uint)(commandLine.Length * 2);
                             data.lpData = (IntPtr)text;
                             SendMessage(otherWindow, WM_COPYDATA, UIntPtr.Zero, (IntPtr)(&data));
@@ -760,7 +760,7 @@ namespace Rensaren
             {
                 if (WindowedLogs == null)
                 {
-                    WindowedLogs = WindowsManager.Manager.Open((Form)null, typeof(LogWindow), false) as LogWindow;
+                    WindowedLogs = WindowsManager.Manager.Open(null, typeof(LogWindow), false) as LogWindow;
                     WindowedLogs.Closed += new EventHandler(WindowedLogs_Closed);
                 }
                 WindowedLogs.PublishLogEntry(Entry);
@@ -957,7 +957,7 @@ namespace Rensaren
             {
                 if (Parametre.CurrentUser.Params.GetBool("ParamsAutoConnect"))
                 {
-                    ConnectionUtilisateur.Connect(this, Parametre.CurrentUser.Params.GetString("ParamsRepLinkHost"), (int)Convert.ToUInt16(Parametre.CurrentUser.Params.GetString("ParamsRepLinkPort")), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectProfil").ToLower(), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectPassword"));
+                    ConnectionUtilisateur.Connect(this, Parametre.CurrentUser.Params.GetString("ParamsRepLinkHost"), Convert.ToUInt16(Parametre.CurrentUser.Params.GetString("ParamsRepLinkPort")), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectProfil").ToLower(), Parametre.CurrentUser.Params.GetString("ParamsAutoConnectPassword"));
                 }
                 else
                 {
@@ -1626,7 +1626,7 @@ namespace Rensaren
             LoadPack.LoadIconPack(IconPack);
             PluginManager.DefaultManager.SignalThemeChange();
             Construct_ToolBar();
-            PluginMenuEntry.ReloadIconsForMenuItems((System.Windows.Forms.Menu.MenuItemCollection)mainRensaren.MenuItems);
+            PluginMenuEntry.ReloadIconsForMenuItems(mainRensaren.MenuItems);
         }
 
         public override void UpdateIU(UserConfort UserConfort)
@@ -1692,7 +1692,7 @@ namespace Rensaren
         {
             foreach (ToolStripItem item in toolStripBox.Items)
             {
-                if (item.Tag == (object)PlugEntry)
+                if (item.Tag == PlugEntry)
                 {
                     ((VToolStripButton)item).PuceText = Infos.TextInfos;
                     item.Invalidate();
@@ -1810,7 +1810,7 @@ namespace Rensaren
                                 string profilIcon = Replicateur.LastAuthentificatedUser.ProfilIcon;
                                 if (profilIcon != "")
                                     passwordForm.ProfilImg = DalvaFen.StringSQL.ImgFromSQL(profilIcon);
-                                passwordForm.ShowDialog((VForm)this);
+                                passwordForm.ShowDialog(this);
                                 password = passwordForm.mdp.Trim();
                             }
                             if (password == "")

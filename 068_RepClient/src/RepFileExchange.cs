@@ -444,7 +444,7 @@ namespace RepClient
 								{
 									DestDownloadStream=File.Open(LocalTmpFilename,FileMode.Append);
 									TotalRead=DestDownloadStream.Length;
-									_Logs.AddNotice(LoadPack.StringFormat("Reprise du téléchargement, {0:p0} déjà fait !",((double)TotalRead)/((double)FileSize)));
+									_Logs.AddNotice(LoadPack.StringFormat("Reprise du téléchargement, {0:p0} déjà fait !",TotalRead/((double)FileSize)));
 								}
 							}
 
@@ -562,7 +562,7 @@ namespace RepClient
 						// AddRange asks the server to skip the bytes already written. The int cast
 						// limits the offset to 2 GB.
 						httpRequest.AddRange((int)DestDownloadStream.Length);
-						_Logs.AddNotice(LoadPack.StringFormat("Reprise du téléchargement, {0:p0} déjà fait !",((double)DestDownloadStream.Length)/((double)DownloadHeader.Size)));
+						_Logs.AddNotice(LoadPack.StringFormat("Reprise du téléchargement, {0:p0} déjà fait !",DestDownloadStream.Length/((double)DownloadHeader.Size)));
 					}
 				}
 			}

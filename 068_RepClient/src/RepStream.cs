@@ -290,7 +290,7 @@ namespace RepClient
             ChangeStep(Traitment, RepConnectStep.Connexion);
             Url = base.OpenMultiHosts(Hosts);
          }
-         Connected(Traitment, Url.Host, Url.Port > 0 ? (int)Url.Port : 3000, User, Password, Config);
+         Connected(Traitment, Url.Host, Url.Port > 0 ? Url.Port : 3000, User, Password, Config);
       }
 
       public void Open(ProgressTraitment Traitment, string Host, string User, string Password, OpenConfig Config, int Port)

@@ -121,7 +121,7 @@ namespace DalvaFen
                 if (!Solver.PathExists(IdxSource, IdxDestination))
                 {
                     // A null entry is cached as well, so an unreachable pair is not solved again.
-                    _ShortestPathsCache.Add(Key, (InfoTable[])null);
+                    _ShortestPathsCache.Add(Key, null);
                     return null;
                 }
 

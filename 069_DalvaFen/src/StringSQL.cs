@@ -556,7 +556,7 @@ namespace DalvaFen {
 		public static Size ImgScale(Size ImgSize, Size MaxSize) {
 			// This works like the SizeF overload, but the result is rounded to whole pixels, so
 			// the ratio can be off by under one pixel.
-			float Ratio = (float)ImgSize.Width / (float)ImgSize.Height;
+			float Ratio = ImgSize.Width / (float)ImgSize.Height;
 			float NewWidth;
 			float NewHeight;
 			if (Ratio > 1) {

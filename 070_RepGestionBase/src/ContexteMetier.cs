@@ -194,7 +194,7 @@ namespace RepGestionBase
 
         public ContexteReplicateur(ProgressTraitment ProgressTraitment, RepEnvironment RepEnvironment, IDbConnection SqlConnection)
             : base(ProgressTraitment, 
-                    new RepGestionSQL.SqlDirectConnection((ISqlConnectionsPool)RepEnvironment.Daemon.SqlPool, SqlConnection), 
+                    new RepGestionSQL.SqlDirectConnection(RepEnvironment.Daemon.SqlPool, SqlConnection), 
                     RepEnvironment.UserParams,
                     RepEnvironment.UserRights,
                     RepEnvironment.Daemon.Config.RemoteConfiguration.NoMagasin,

@@ -188,7 +188,7 @@ namespace RepMetier
             for (int i = 0; i < _ListChamps.Count; i++)
             {
                 object value = DataReader.GetValue(GetOrdinal(DataReader, ContexteDeLecture, _ListAliasChamps[i]));
-                if (value != (object)DBNull.Value)
+                if (value != DBNull.Value)
                     tableD[_ListChamps[i]].Lecture = value;
                 else
                     tableD[_ListChamps[i]].Lecture = null;

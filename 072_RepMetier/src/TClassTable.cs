@@ -927,7 +927,7 @@ namespace RepMetier
                     {
                         if (_Comportement.IsChampExist(TClassTable._Comportement._NomNo_Interne))
                         {
-                            ID = (Int64)DataReader.GetInt64(Comportement.GetOrdinal(DataReader, ContexteDeLecture, string.Format("{0}_no_{1}", _Comportement._Alias, TClassTable._Comportement._Table)));
+                            ID = DataReader.GetInt64(Comportement.GetOrdinal(DataReader, ContexteDeLecture, string.Format("{0}_no_{1}", _Comportement._Alias, TClassTable._Comportement._Table)));
                             break;
                         }
                     }

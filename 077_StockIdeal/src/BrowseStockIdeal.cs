@@ -455,7 +455,7 @@ namespace StockIdeal
 			// ContextDatas holds, in order, the operation code (1 to 5), the criterion number, the
 			// store number, and for code 5 the quantity; the codes must match those passed by the
 			// menu handlers above.
-			object[] ContextDatas = (object[])Source.ContextDatas;
+			object[] ContextDatas = Source.ContextDatas;
 			int TypeMakeSame = Convert.ToInt32(ContextDatas[0]);
 			switch (TypeMakeSame)
 			{

@@ -273,9 +273,9 @@ namespace StockIdeal
 
            // The header format is forced after InitializeComponent so that it overrides the
            // designer's settings for both store columns.
-           BColumnHeader _Column = (BColumnHeader)this.bColMagPrioE;
+           BColumnHeader _Column = this.bColMagPrioE;
            AutoFormat.ForceFormat(_Column, FormatHeaderType._type_string_fleche, "");
-           _Column = (BColumnHeader)this.bColMagPrioR;
+           _Column = this.bColMagPrioR;
            AutoFormat.ForceFormat(_Column, FormatHeaderType._type_string_fleche, "");
 
             // The translated titles replace the designer texts, so this must run after
@@ -328,12 +328,12 @@ namespace StockIdeal
             // ContextDatas is the object[] built in LoadMagsAndFourns, so index 0 must stay the
             // supplier priorities and index 1 the store priorities. Changing the order there
             // breaks these casts.
-            ManagePrioFourn OldFournisseurs = (ManagePrioFourn)((object[])Source.ContextDatas)[0];
-            ManagePrioMag OldMagasins = (ManagePrioMag)((object[])Source.ContextDatas)[1];
+            ManagePrioFourn OldFournisseurs = (ManagePrioFourn)Source.ContextDatas[0];
+            ManagePrioMag OldMagasins = (ManagePrioMag)Source.ContextDatas[1];
 
             // On charge les magasins triés uniquement.
-            _PrioMags.LoadAllMags((TemplateObjet.ProgressTraitment)Source, CurrentUser.Params, FrontEndFilterComponent.CurrentSessionFF.ToXML(), SGBDM.ListeConnexions);
-            _PrioFourns.LoadAllFourns((TemplateObjet.ProgressTraitment)Source, CurrentUser.Params, FrontEndFilterComponent.CurrentSessionFF.ToXML(), SGBDM.ListeConnexions);
+            _PrioMags.LoadAllMags(Source, CurrentUser.Params, FrontEndFilterComponent.CurrentSessionFF.ToXML(), SGBDM.ListeConnexions);
+            _PrioFourns.LoadAllFourns(Source, CurrentUser.Params, FrontEndFilterComponent.CurrentSessionFF.ToXML(), SGBDM.ListeConnexions);
 
             // The previous supplier order is merged only when it holds at least one supplier.
             // Otherwise the freshly loaded list is kept as it came from the database.
@@ -471,7 +471,7 @@ namespace StockIdeal
                 foreach (object _BLVItem in this.listeAvecBoutonPrioMagsE.Items)
                 {
                     _Item = (BListViewItem)_BLVItem;
-                    _Mag = (Magasin)this.listeAvecBoutonPrioMagsE.GetChampDeReference(_Item);
+                    _Mag = this.listeAvecBoutonPrioMagsE.GetChampDeReference(_Item);
                     if (_Mag.ActifE)
                     {
                         valideMag++;
@@ -490,7 +490,7 @@ namespace StockIdeal
                 foreach (object _BLVItem in this.listeAvecBoutonPrioMagsR.Items)
                 {
                     _Item = (BListViewItem)_BLVItem;
-                    _Mag = (Magasin)this.listeAvecBoutonPrioMagsR.GetChampDeReference(_Item);
+                    _Mag = this.listeAvecBoutonPrioMagsR.GetChampDeReference(_Item);
                     if (_Mag.ActifR)
                     {
                         valideMag++;
@@ -668,7 +668,7 @@ namespace StockIdeal
         /// <param name="Stats">Statistiques du traitement.</param>
         private void savePriorities_TraitmentProc(Traitment Source, TemplateObjet.ProgressStats Stats)
         {
-            this.SavePriorities((TemplateObjet.ProgressTraitment)Source);
+            this.SavePriorities(Source);
         }
 
         #endregion
@@ -895,7 +895,7 @@ namespace StockIdeal
             Fournisseur _Four;
             foreach (BListViewItem _item in e.Items)
             {
-                _Four = (Fournisseur)this.listeAvecBoutonPrioFourn.GetChampDeReference(_item);
+                _Four = this.listeAvecBoutonPrioFourn.GetChampDeReference(_item);
 
                 // The checkbox is in the first data cell of the row, and its state becomes the
                 // supplier's Actif flag.
@@ -923,7 +923,7 @@ namespace StockIdeal
             // On définit les marqueurs d'action.
             foreach (BListViewItem _item in e.Items)
             {
-                _Mag = (Magasin)_BLV.GetChampDeReference(_item);
+                _Mag = _BLV.GetChampDeReference(_item);
 
                 // This handler serves both store lists. MagR is true only on the receiving list,
                 // so it decides between ActifR and ActifE.

@@ -89,7 +89,7 @@ namespace TechUtils.Utilitaires
                         OpenConfig Cfg = new OpenConfig();
                         Cfg.ignore_certificate = true;
                         Log("Connexion au service superviseur...", IUtilitaires.LogType.Step);
-                        ForceStream.Open(Traitment, Configuration.FallBackMasterRep.Host, "", "", Cfg, (int)Configuration.FallBackMasterRep.Port);
+                        ForceStream.Open(Traitment, Configuration.FallBackMasterRep.Host, "", "", Cfg, Configuration.FallBackMasterRep.Port);
                         Log("Rappatriement des informations du service..", IUtilitaires.LogType.Step);
                         RepMessage Answer = ForceStream.Send(Traitment, NetworkLayer.Comm.TALDABEXPacket.BuildQuery("serverinfos"));
 

@@ -40,7 +40,7 @@ namespace TechUtils.Utilitaires
 
             try
             {
-                TestStream.Open(TestTraitment, "localhost", (int)Configuration.ListenPort);
+                TestStream.Open(TestTraitment, "localhost", Configuration.ListenPort);
                 return true;
             }
             catch (logger.UEG_Exception)

@@ -434,7 +434,7 @@ namespace TemplateRecord
 				WritingData(S, data);
 			};
 			ecriture.TraitmentComplete += new Traitment.TraitmentCompleteEventHandler(Ecriture_TraitmentComplete);
-			ecriture.BeginExecute(frm != null ? (Form)frm : FindForm());
+			ecriture.BeginExecute(frm != null ? frm : FindForm());
 		}
 
 		void Ecriture_TraitmentComplete(Traitment Source, Exception Error, ref bool ExceptionHandled)

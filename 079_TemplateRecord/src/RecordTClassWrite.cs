@@ -106,7 +106,7 @@ namespace TemplateRecord
                 // in rep.
                 AddInstructions(rep);
 
-                foreach (object obj in ((TemplateRecord.RecordObjectControl)this).GetWindow().LoadedAddons)
+                foreach (object obj in this.GetWindow().LoadedAddons)
                 {
                     if (obj is IRecordInstructionsPlugin)
                     {
@@ -164,7 +164,7 @@ namespace TemplateRecord
 
 
             // Add-ons get OnPluginInserted, then OnNewInitialized with the new class.
-            foreach (object obj in ((TemplateRecord.RecordObjectControl)this).GetWindow().LoadedAddons)
+            foreach (object obj in this.GetWindow().LoadedAddons)
             {
 
                 if (obj is IRecordInstructionsPlugin)
@@ -201,7 +201,7 @@ namespace TemplateRecord
 
             // Add-ons are inserted before reading. The reader callback replaces _ClassWrite, and
             // only after that do add-ons get the loaded No_Interne.
-            foreach (object obj in ((TemplateRecord.RecordObjectControl)this).GetWindow().LoadedAddons)
+            foreach (object obj in this.GetWindow().LoadedAddons)
             {
 
                 if (obj is IRecordInstructionsPlugin)
@@ -214,7 +214,7 @@ namespace TemplateRecord
             readall.RawTraitement += new RepGestionSQL.SQLDirectReader.RawTraitementEventHandler(readall_RawTraitement);
             readall.Execute(ReadingTraitment);
 
-            foreach (object obj in ((TemplateRecord.RecordObjectControl)this).GetWindow().LoadedAddons)
+            foreach (object obj in this.GetWindow().LoadedAddons)
             {
                 if (obj is IRecordInstructionsPlugin)
                     (obj as IRecordInstructionsPlugin).OnInstructionsDataLoading(this, ReadingTraitment, this._ClassWrite.No_Interne, new object[] { _ClassWrite });

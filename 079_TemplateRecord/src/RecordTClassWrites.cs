@@ -122,7 +122,7 @@ namespace TemplateRecord
 
 					// Il faut quitter la fenêtre, car il n'y a pas d'actions
 					if ( CloseWindowAfterSave )
-						((System.Windows.Forms.Form)GetWindow()).Close();
+						GetWindow().Close();
 				}
 
 				// Retour du résultat

@@ -421,12 +421,12 @@ namespace upgrade_db
 						foreach (RepConfig rcs in rcc.RepServices)
 						{
 							string sql = string.Format("CREATE USER {0} WITH PASSWORD '{1}'", rcs.SQLServerURL.User, rcs.SQLServerURL.Password.Replace("'", "''"));
-							PostgreSqlUtils.ExecuteQuery("postgres", NewPassword, "localhost", (ushort)rcs.SQLServerURL.Port, "postgres", sql);
+							PostgreSqlUtils.ExecuteQuery("postgres", NewPassword, "localhost", rcs.SQLServerURL.Port, "postgres", sql);
 							sql = string.Format("CREATE USER {0} WITH PASSWORD '{1}'", rcs.SQLServerROURL.User, rcs.SQLServerROURL.Password.Replace("'", "''"));
-							PostgreSqlUtils.ExecuteQuery("postgres", NewPassword, "localhost", (ushort)rcs.SQLServerROURL.Port, "postgres", sql);
+							PostgreSqlUtils.ExecuteQuery("postgres", NewPassword, "localhost", rcs.SQLServerROURL.Port, "postgres", sql);
 
 							sql = string.Format("CREATE DATABASE {0} OWNER {1}", rcs.SQLServerURL.Path, rcs.SQLServerURL.User);
-							PostgreSqlUtils.ExecuteQuery("postgres", NewPassword, "localhost",(ushort)rcs.SQLServerURL.Port, "postgres", sql);
+							PostgreSqlUtils.ExecuteQuery("postgres", NewPassword, "localhost",rcs.SQLServerURL.Port, "postgres", sql);
 						}
 						Log(LogWriter, "OK");
 						Log(LogWriter, "\r\nRedémarrage du service de réplication.");
@@ -494,7 +494,7 @@ namespace upgrade_db
 			RepStream st = new RepStream();
 			try
 			{
-				st.Open(Source, Host, (int)Port);
+				st.Open(Source, Host, Port);
 				RepMessage rs = st.Send(Source, TALDABEXPacket.BuildQuery("localresync check"));
 				if ((int)rs.AnswerCode != 250)
 					throw new Exception("Impossible de déclencher la resynchronisation du réplicateur ! " + rs.StrErr);
@@ -587,7 +587,7 @@ namespace upgrade_db
             string lastError = "";
 			try
 			{
-                rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, (int)Port);
+                rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, Port);
 				RepMessage rm = rs.Send(new TemplateObjet.ProgressTraitment(), "profiles");
 				if ((int)rm.AnswerCode == 250)
 					return "";
@@ -607,7 +607,7 @@ namespace upgrade_db
                 rs = new RepStream();
                 try
                 {
-                    rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, (int)Port);
+                    rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, Port);
                     RepMessage rm = rs.Send(new TemplateObjet.ProgressTraitment(), "profiles");
                     if ((int)rm.AnswerCode == 250)
                         return "";
@@ -926,7 +926,7 @@ namespace upgrade_db
                                     writer.Write(buffer, 0, nRead);
                                     startPos += nRead;
 
-                                    int percent = (int)Math.Round((double)startPos / (double)fi.FileSize * 100);
+                                    int percent = (int)Math.Round(startPos / (double)fi.FileSize * 100);
                                     Console.Write("Progression du téléchargement : " + percent + "%\r");
                                 }
                                 while (nRead > 0);

@@ -96,7 +96,7 @@ namespace MelnoBex
             
 			// Casts the owner to VListView, so any other ListView type throws here.
 			if (((VListView)listview).HeaderImageList!=null && Handle != (IntPtr)0)
-				Win32Types.Win32.SendMessage(Handle, Win32Types.Message.HDM_SETIMAGELIST, (IntPtr)0, (IntPtr)((VListView)listview).HeaderImageList.Handle);
+				Win32Types.Win32.SendMessage(Handle, Win32Types.Message.HDM_SETIMAGELIST, (IntPtr)0, ((VListView)listview).HeaderImageList.Handle);
 		}
 
 		public virtual int Add(VColumnHeader value)

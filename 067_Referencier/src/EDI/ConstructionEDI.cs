@@ -769,7 +769,7 @@ namespace Referencier.EDI
             else if (obj is mellaNia.NextGenEDI.Structure.Segment)
             {
                 // Only the BGM segment accepts input here, and it sets the default new-line field.
-                if (((mellaNia.NextGenEDI.Structure.BloqueSegment)(obj as mellaNia.NextGenEDI.Structure.Segment)).Code == mellaNia.NextGenEDI.NextGenEDI.SegmentBGM)
+                if ((obj as mellaNia.NextGenEDI.Structure.Segment).Code == mellaNia.NextGenEDI.NextGenEDI.SegmentBGM)
                 {
                     _NextGenEDI.SetChampNewLigneDefaut(Champ);
                     this.CalculListCSV(ListView, BrowseOrdre, true);

@@ -79,7 +79,7 @@ namespace Referencier.Importateur
 
         private void Traitement_TraitmentProc(Traitment Source, ProgressStats Stats)
         {
-            object[] Donnees = (object[])Source.ContextDatas;
+            object[] Donnees = Source.ContextDatas;
             string No_Param_Referencier = (string)Donnees[0];
             TImp Type = (TImp)Donnees[1];
             string Fichier = (string)Donnees[2];

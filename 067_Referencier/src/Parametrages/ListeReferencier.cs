@@ -37,7 +37,7 @@ namespace Referencier.Parametrages
             if (SqlDataResult.DataReader.Read())
             {
                 mellaNia.Common.OptionImp optionImp = mellaNia.Common.OptionImp.LoadFromXML(SqlDataResult.DataReader.GetString(0));
-                optionImp.SaveToXmlFile((string)((object[])Reader.ContextDatas)[0]);
+                optionImp.SaveToXmlFile((string)Reader.ContextDatas[0]);
             }
         }
 
@@ -57,11 +57,11 @@ namespace Referencier.Parametrages
         {
             // Quotes in the reference are doubled before it is put inside the SQL literal. Only
             // the first row is read, and only its first column is used.
-            SQLDirectReader reader = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, string.Format("SELECT donneexml, libelle FROM param_referencier WHERE no_param_referencier = '{0}'", Convert.ToString((object)browse.ChampDeReference).Replace("'", "''")));
+            SQLDirectReader reader = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, string.Format("SELECT donneexml, libelle FROM param_referencier WHERE no_param_referencier = '{0}'", Convert.ToString(browse.ChampDeReference).Replace("'", "''")));
             reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readeur_DatasTraitment);
             // The output path is passed on as the reader's context so the data callback can reach
             // it.
-            reader.Execute(Source, new object[] { (string)((object[])Source.ContextDatas)[0] });
+            reader.Execute(Source, new object[] { (string)Source.ContextDatas[0] });
         }
     }
 }

@@ -276,7 +276,7 @@ namespace Referencier.Utilitaires
 
         void Traitement_TraitmentProc(DesignProgress.Traitment Source, TemplateObjet.ProgressStats Stats)
         {
-            string NoParam = (string)((object[])Source.ContextDatas)[0];
+            string NoParam = (string)Source.ContextDatas[0];
             // Quotes are doubled before the value is formatted into the SQL; the LEFT JOIN keeps
             // the row when the supplier has no brand, giving a count of 0.
             SQLDirectReader reader = new SQLDirectReader(LienSGBDM.SGBDM.ListeConnexions, string.Format("SELECT pr.donneexml, count(m.no_marque), min(m.no_marque), pr.no_fournisseur FROM param_referencier AS pr LEFT JOIN lienfourmarque AS m ON(m.no_fournisseur  = pr.no_fournisseur )  WHERE pr.no_param_referencier = '{0}' GROUP BY pr.donneexml, pr.no_fournisseur", (NoParam ?? "").Replace("'", "''")));
@@ -293,10 +293,10 @@ namespace Referencier.Utilitaires
         {
             if (Error == null)
             {
-                this._OptionImp = (mellaNia.Common.OptionImp)((object[])Source.ContextReturnDatas)[0];
-                this._NombreMarque = (int)((object[])Source.ContextReturnDatas)[1];
-                this._MarqueSiUnique = (string)((object[])Source.ContextReturnDatas)[2];
-                this._No_Fournisseur = (string)((object[])Source.ContextReturnDatas)[3];
+                this._OptionImp = (mellaNia.Common.OptionImp)Source.ContextReturnDatas[0];
+                this._NombreMarque = (int)Source.ContextReturnDatas[1];
+                this._MarqueSiUnique = (string)Source.ContextReturnDatas[2];
+                this._No_Fournisseur = (string)Source.ContextReturnDatas[3];
                 avMarque.Filtre = this._No_Fournisseur;
                 avMarque.SQLAddCondition = string.Format("AND lfm.no_fournisseur = '{0}'", (this._No_Fournisseur ?? "").Replace("'", "''"));
                 // A supplier with exactly one brand forces that brand; otherwise the saved brand

@@ -78,7 +78,7 @@ namespace RepClient.RepMessaging
 
       private PropagateWay    _IsPropagating = PropagateWay.None;
       private PropagateWay    _OptionPropagate = PropagateWay.None;
-      private SpecialAction   _ActionInProgress = (SpecialAction)0;
+      private SpecialAction   _ActionInProgress = 0;
       /// <summary>
       /// -1 is the starting value before any count is set.
       /// </summary>

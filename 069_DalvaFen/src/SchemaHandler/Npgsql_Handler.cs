@@ -167,7 +167,7 @@ namespace DalvaFen.SchemaHandler
                             // Packs precision and scale into one decimal, for example
                             // numeric(10,2) gives 10.02. A scale of 100 or more would overflow
                             // into the whole part.
-                            InfoChamp.Taille = (Decimal)prec + ((Decimal)scal) / 100;
+                            InfoChamp.Taille = prec + ((Decimal)scal) / 100;
                         }
                         else
                         {

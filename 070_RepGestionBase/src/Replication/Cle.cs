@@ -59,14 +59,14 @@ namespace RepGestionBase.Replication
         public int Add(string value)
         {
             int i = 0;
-            if (_ListeH.ContainsKey((object)value))
+            if (_ListeH.ContainsKey(value))
             {
                 this[List.IndexOf(value)] = value;
             }
             else
             {
                 i = List.Add(value);
-                _ListeH.Add((object)value, i);
+                _ListeH.Add(value, i);
             }
             return i;
         }

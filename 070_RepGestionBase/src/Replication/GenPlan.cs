@@ -310,7 +310,7 @@ namespace RepGestionBase.Replication
 
                     // Controle de la condition
                     string SqlCommandText = "";
-                    if ((object)Operation._SqlConnection is NpgsqlConnection) SqlCommandText = string.Format("SELECT no_article FROM article AS a "
+                    if (Operation._SqlConnection is NpgsqlConnection) SqlCommandText = string.Format("SELECT no_article FROM article AS a "
                         + "LEFT JOIN critmod AS c ON(c.no_critmod = a.no_critmod) "
                         + "LEFT JOIN modele AS m ON(m.no_modele = c.no_modele) "
                         + "LEFT JOIN sous_famille AS sf ON(sf.no_sous_famille = m.no_sous_famille) "

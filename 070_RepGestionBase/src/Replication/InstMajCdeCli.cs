@@ -80,8 +80,8 @@ namespace RepGestionBase.Replication
             // Runs after the base write so the key fields read below hold their final numbers.
             _ChangeNumeroKey();
 
-            string no_ligvte = (string)Fields.ValeurChamp("no_ligvte");
-            string no_interne = (string)Fields.ValeurChamp("no_si_entcdecli");
+            string no_ligvte = Fields.ValeurChamp("no_ligvte");
+            string no_interne = Fields.ValeurChamp("no_si_entcdecli");
 
             List<_detvte> LstDetVte = new List<_detvte>();
             // Open quantity per sale detail is qt_vte minus qteres; only positive-quantity lines

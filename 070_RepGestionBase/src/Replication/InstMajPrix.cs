@@ -185,7 +185,7 @@ namespace RepGestionBase.Replication
                             finally { if (dc != null) dc.Close(); dc = null; }
                         }
 
-                        PAMP = ((PAMP * (decimal)(StockTotal - QteAchete)) + (PA * (decimal)QteAchete)) / (decimal)(StockTotal);
+                        PAMP = ((PAMP * (StockTotal - QteAchete)) + (PA * QteAchete)) / StockTotal;
 
                         sql = string.Format("UPDATE pamonnaies SET pamp = {3}, pampok = 'false' WHERE no_article IN(SELECT no_article FROM article WHERE no_critmod = '{0}' AND no_magasin = '{1}'{2}) AND no_monnaies = '{4}'"
      , no_critmod, no_magasin, fieldNoLibTaille_Pampok, StringSQL.FormatSQLDecimal(PAMP), no_monnaies);

@@ -167,7 +167,7 @@ namespace RepGestionBase.Replication
             IDbDataParameter p = Command.CreateParameter();
             p.ParameterName = Name;
             // Les numéros (int8) partent en nombres : une chaîne ne se compare pas à un bigint ; un numéro vide est null.
-            p.Value = string.IsNullOrEmpty(Convert.ToString(Value)) ? (object)DBNull.Value : Convert.ToInt64(Value);
+            p.Value = string.IsNullOrEmpty(Convert.ToString(Value)) ? DBNull.Value : Convert.ToInt64(Value);
             Command.Parameters.Add(p);
         }
     }

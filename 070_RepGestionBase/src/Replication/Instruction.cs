@@ -376,7 +376,7 @@ namespace RepGestionBase.Replication
             if (parametre is Npgsql.NpgsqlParameter)
                 ((Npgsql.NpgsqlParameter)parametre).NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
             // Null is sent as an empty string, matching EchappeSql.
-            parametre.Value = valeur == null ? (object)string.Empty : valeur;
+            parametre.Value = valeur == null ? string.Empty : valeur;
             command.Parameters.Add(parametre);
         }
 

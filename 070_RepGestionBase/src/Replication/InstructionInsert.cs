@@ -203,7 +203,7 @@ namespace RepGestionBase.Replication
             else
             {
                 // Mise en place des messages d'alerte
-                LogWarning(new FENBEZO_Exception((int)Error.UEGE_IMPOSSIBLE_RECORD_ALREADY_EXISTE, 
+                LogWarning(new FENBEZO_Exception(Error.UEGE_IMPOSSIBLE_RECORD_ALREADY_EXISTE, 
                                              Table, _Fields.ValeurChamp(_ChampInterne)
                                             ));
             }
@@ -277,7 +277,7 @@ namespace RepGestionBase.Replication
                     }
                     catch (Exception e)
                     {
-                        throw new FENBEZO_Exception(e, (int)Error.UEGE_REQUEST_EXECUTION_ERROR, new object[] { Command.CommandText });
+                        throw new FENBEZO_Exception(e, Error.UEGE_REQUEST_EXECUTION_ERROR, new object[] { Command.CommandText });
                     }
                     finally
                     {
@@ -286,7 +286,7 @@ namespace RepGestionBase.Replication
                 }
                 catch (Exception e)
                 {
-                    throw new FENBEZO_Exception(e, (int)Error.UEGE_REQUEST_EXECUTION_ERROR, new object[] { Command.CommandText });
+                    throw new FENBEZO_Exception(e, Error.UEGE_REQUEST_EXECUTION_ERROR, new object[] { Command.CommandText });
                 }
                 finally
                 {
@@ -296,7 +296,7 @@ namespace RepGestionBase.Replication
                 // A stored maximum whose low 14 bits are not this site's NUR means the table
                 // belongs to another site numbering; a zero (no row) is accepted.
                 if (((maxNoInterneTable & 0x3FFF) != NUR) && (maxNoInterneTable != 0))
-                    throw new FENBEZO_Exception((int)Error.UEGE_ERROR_NUR, NUR, (maxNoInterneTable & 0x3FFF), maxNoInterneTable);
+                    throw new FENBEZO_Exception(Error.UEGE_ERROR_NUR, NUR, (maxNoInterneTable & 0x3FFF), maxNoInterneTable);
 
                 if (MaxInterne < maxNoInterneTable) MaxInterne = maxNoInterneTable;
 
@@ -305,7 +305,7 @@ namespace RepGestionBase.Replication
                 SetMaxNoInterne(MaxInterne, Table, NUR, LicenceID);
                 // Checked after caching, so a zero is stored in the cache before the exception is
                 // thrown.
-                if (MaxInterne == 0) throw new FENBEZO_Exception((int)Error.UEGE_REQUEST_EXECUTION_ERROR, "no_interne = 0");
+                if (MaxInterne == 0) throw new FENBEZO_Exception(Error.UEGE_REQUEST_EXECUTION_ERROR, "no_interne = 0");
                 return MaxInterne;
             }
         }
@@ -351,7 +351,7 @@ namespace RepGestionBase.Replication
                         }
                         catch (Exception e)
                         {
-                            throw new FENBEZO_Exception(e, (int)Error.UEGE_REQUEST_EXECUTION_ERROR, Command.CommandText);
+                            throw new FENBEZO_Exception(e, Error.UEGE_REQUEST_EXECUTION_ERROR, Command.CommandText);
                         }
                         finally
                         {
@@ -360,7 +360,7 @@ namespace RepGestionBase.Replication
                     }
                     catch (Exception e)
                     {                        
-                        throw new FENBEZO_Exception(e, (int)Error.UEGE_REQUEST_EXECUTION_ERROR, Command.CommandText);
+                        throw new FENBEZO_Exception(e, Error.UEGE_REQUEST_EXECUTION_ERROR, Command.CommandText);
                     }
                     finally
                     {
@@ -370,7 +370,7 @@ namespace RepGestionBase.Replication
                     // Same site check as in PreLoadMaxNoInterne: a nonzero stored maximum must end
                     // with this site's NUR.
                     if (((MaxNoInterneTable & 0x3FFF) != NUR) && (MaxNoInterneTable != 0))
-                        throw new FENBEZO_Exception((int)Error.UEGE_ERROR_NUR, NUR, (MaxNoInterneTable & 0x3FFF), MaxNoInterneTable);
+                        throw new FENBEZO_Exception(Error.UEGE_ERROR_NUR, NUR, (MaxNoInterneTable & 0x3FFF), MaxNoInterneTable);
 
 
                     if (MaxInterne < MaxNoInterneTable) MaxInterne = MaxNoInterneTable;
@@ -404,7 +404,7 @@ namespace RepGestionBase.Replication
                 SetMaxNoInterne(MaxInterne);
 
                 if (MaxInterne == 0)
-                    throw new FENBEZO_Exception((int)Error.UEGE_REQUEST_EXECUTION_ERROR, "maxNoInterne = 0");
+                    throw new FENBEZO_Exception(Error.UEGE_REQUEST_EXECUTION_ERROR, "maxNoInterne = 0");
 
                 // On ajout dans la liste des tables demandant un incrément dans la table max_no_interne
                 if (!_Operation._EspaceOperation._DicInfoTableMax.ContainsKey(_Table))

@@ -43,9 +43,9 @@ namespace RepGestionBase.Utilitaire
 
 			// Only base tables that carry a quarantine column are kept; every other table is
 			// ignored by the sweep.
-			foreach( InfoTable _in in Schema as InfoTables)
+			foreach( InfoTable _in in Schema)
 				if ( _in.Champs.ReturnPos(Balai.Quarantaine) != -1 && _in.TypeTable == TypeTable.Table )
-					_Schema.Add(_in as InfoTable);
+					_Schema.Add(_in);
 
 			// critmod and modele are removed and added again so that they come last in the list,
 			// and each pass therefore processes them after every other quarantined table.

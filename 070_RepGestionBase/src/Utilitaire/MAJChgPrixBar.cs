@@ -389,9 +389,9 @@ namespace RepGestionBase.Utilitaire
         private void createArt_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
             InstructionInsert instInsert = null;
-            string no_critmod = Convert.ToString(((object[])Reader.ContextDatas)[0]);
-            string no_magasin = Convert.ToString(((object[])Reader.ContextDatas)[1]);
-            _lDetailReception detCB = (_lDetailReception)((object[])Reader.ContextDatas)[2];
+            string no_critmod = Convert.ToString(Reader.ContextDatas[0]);
+            string no_magasin = Convert.ToString(Reader.ContextDatas[1]);
+            _lDetailReception detCB = (_lDetailReception)Reader.ContextDatas[2];
             if(SqlDataResult.DataReader.Read())
             {
                 decimal premiepa = SqlDataResult.DataReader.GetDecimal(0);

@@ -521,7 +521,7 @@ namespace RepGestionBase.Utilitaire
                             // the quantity times the net PA. For example, 5 delivered minus 2
                             // received = 3, and 3 × 12.00 = 36.00.
                             _NiveauTaille.Qte = _Detail.Qte_D - _Detail.Qte_M;
-                            _NiveauTaille.PA = (decimal)_NiveauTaille.Qte * _Detail.PA;
+                            _NiveauTaille.PA = _NiveauTaille.Qte * _Detail.PA;
                             // Sizes with nothing outstanding are left out of the purchase plan.
                             if (_NiveauTaille.Qte == 0 && _NiveauTaille.PA == 0)
                             {

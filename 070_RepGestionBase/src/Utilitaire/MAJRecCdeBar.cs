@@ -733,13 +733,13 @@ namespace RepGestionBase.Utilitaire
                                 // the plans. Entries with zero quantity or zero value are left
                                 // out.
                                 L.Qte = -Qte;
-                                L.PA = (decimal)L.Qte * DetCde.PA;
+                                L.PA = L.Qte * DetCde.PA;
                                 if (L.Qte != 0 && L.PA != 0) LiLig_Niveaux_Taille_Cde.Add(L);
 
                                 L = new RepGestionBase.Replication.InstPlantAchat.NiveauTaille();
                                 L.No_LibTaille = DetCde.No_LibTaille;
                                 L.Qte = Qte;
-                                L.PA = (decimal)L.Qte * DetCde.PA;
+                                L.PA = L.Qte * DetCde.PA;
                                 if (L.Qte != 0 && L.PA != 0) LiLig_Niveaux_Taille_Liv.Add(L);
                             }
                         }

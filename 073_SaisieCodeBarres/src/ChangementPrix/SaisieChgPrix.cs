@@ -164,7 +164,7 @@ namespace SaisieCodeBarres.ChangementPrix
             controlCodeBarres.Text = SItem.data[0].donnee.ToString();
             // Column 1 holds several values, the price and then the currency symbol appended in
             // the constructor. Only the first element is taken as the price.
-            schemaNumUpDownPV.Value = System.Convert.ToDecimal(((Object[])SItem.data[1].Donnees)[0]);
+            schemaNumUpDownPV.Value = System.Convert.ToDecimal(SItem.data[1].Donnees[0]);
             _RefCodeBarres = System.Convert.ToString(browseCb.ChampDeReference);
         }
 

@@ -121,7 +121,7 @@ namespace SaisieCodeBarres.Communication
 
 				// The selected terminal type passed to BeginExecute arrives as the first element
 				// of the context data.
-				TypePortableInv Type_Port = (TypePortableInv)((object[])Source.ContextDatas)[0];
+				TypePortableInv Type_Port = (TypePortableInv)Source.ContextDatas[0];
 
 				// Creation de la liste des ports COM libre 
 				List<SerialPort> ListSerialPort = new List<SerialPort>();
@@ -827,8 +827,8 @@ namespace SaisieCodeBarres.Communication
 			// number.
 			if (Error == null && Source.ContextReturnData != null)
 			{
-				int Type = (int)((object[])Source.ContextReturnDatas)[0];
-				string Reference = (string)((object[])Source.ContextReturnDatas)[1];
+				int Type = (int)Source.ContextReturnDatas[0];
+				string Reference = (string)Source.ContextReturnDatas[1];
 
 				// An empty reference means no batch was ever saved.
 				if (Reference != "")

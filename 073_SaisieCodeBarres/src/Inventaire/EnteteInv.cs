@@ -163,13 +163,13 @@ namespace SaisieCodeBarres.Inventaire
 
             if (this.schemaTextBoxLib.Text == "")
             {
-                new VCtrlHotSpot(this.schemaTextBoxLib, (int)VFlagErreur.AvOkCancel);
+                new VCtrlHotSpot(this.schemaTextBoxLib, VFlagErreur.AvOkCancel);
                 ok = false;
             }
             // A year below 1800 is treated as an unset date.
             if (this.avDate.Date.Year < 1800)
             {
-                new VCtrlHotSpot(this.avDate, (int)VFlagErreur.AvOkCancel);
+                new VCtrlHotSpot(this.avDate, VFlagErreur.AvOkCancel);
                 ok = false;
             }
             // All checks run before returning, so every invalid field gets its marker in a single

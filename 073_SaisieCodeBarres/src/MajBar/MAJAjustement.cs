@@ -105,7 +105,7 @@ namespace SaisieCodeBarres.MajBar
 
             // Layout: [0] No_Ent, [1] Force, [2] suppliers per brand, [3] brand names.
             // getF_TraitmentComplete reads these positions.
-            Reader.ContextReturnData = new object[4] { ((object[])Reader.ContextDatas)[0], ((object[])Reader.ContextDatas)[1], dicoFourParMarque, dicoNomMarque };
+            Reader.ContextReturnData = new object[4] { Reader.ContextDatas[0], Reader.ContextDatas[1], dicoFourParMarque, dicoNomMarque };
            
         }
 

@@ -107,7 +107,7 @@ namespace SaisieCodeBarres.MajBar
 
             // Layout: [0] No_Ent, [1] Force, [2] suppliers per brand, [3] brand names, [4]
             // operation.
-            Reader.ContextReturnData = new object[5] { ((object[])Reader.ContextDatas)[0], ((object[])Reader.ContextDatas)[1], dicoFourParMarque, dicoNomMarque, ((object[])Reader.ContextDatas)[2] };
+            Reader.ContextReturnData = new object[5] { Reader.ContextDatas[0], Reader.ContextDatas[1], dicoFourParMarque, dicoNomMarque, Reader.ContextDatas[2] };
            
         }
 

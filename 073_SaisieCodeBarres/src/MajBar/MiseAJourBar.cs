@@ -92,7 +92,7 @@ namespace SaisieCodeBarres.MajBar
                 if (Source.ContextReturnData != null)
                 {
                     RepMessage RepMsg = (RepMessage)Source.ContextReturnData;
-                    NoReturns NRepLR = SerializableXml<NoReturns>.LoadFromXML(((RepMessage)RepMsg).StrErr);
+                    NoReturns NRepLR = SerializableXml<NoReturns>.LoadFromXML(RepMsg.StrErr);
                     ListeLog LL = new ListeLog {Owner = (Form) Source.GraphicsInvokeControl};
                     LL.ControlErreur((RepMessage)Source.ContextReturnData, (Form)Source.GraphicsInvokeControl, false);
                 }
@@ -104,7 +104,7 @@ namespace SaisieCodeBarres.MajBar
         {
             // ReturnCommande may block this worker thread while a supplier dialog is open on the
             // UI thread.
-            string Commande = ReturnCommande(Source, (string)((object[])Source.ContextDatas)[0], (bool)((object[])Source.ContextDatas)[1]);
+            string Commande = ReturnCommande(Source, (string)Source.ContextDatas[0], (bool)Source.ContextDatas[1]);
             // An empty command means the user cancelled or no command could be built, so nothing
             // is sent.
             if (Commande != "")

@@ -289,7 +289,7 @@ namespace SaisieCodeBarres.Transfert
                         // the read, so the maj read is the one stored before, and a failure reply
                         // makes ApresUpdateCB throw.
                         RepGestionBase.Replication.InstUpdateNoInterne instupdatecb = new RepGestionBase.Replication.InstUpdateNoInterne("enttrabar",
-                        new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("maj", (int)-1) }, CodeEnt);
+                        new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field("maj", -1) }, CodeEnt);
 
                         SGBDM.SendToReplicateur(FindForm(), LoadPack.Translate("Utilisation de l'entête"),
                             new SGBDM.SendToReplicateurEndOperationHandler(ApresUpdateCB), instupdatecb);

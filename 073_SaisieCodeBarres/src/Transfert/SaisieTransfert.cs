@@ -334,10 +334,10 @@ namespace SaisieCodeBarres.Transfert
                 }
 
                 //Mag Transfert
-                if (((AvTextBox.AvRecherche)avRechFileMagEme).Choix == ((AvTextBox.AvRecherche)avRechFileMagRec).Choix)
+                if (avRechFileMagEme.Choix == avRechFileMagRec.Choix)
                 {
-                    _ErrorEmet = new VCtrlHotSpot((Control)avRechFileMagEme, 150994962);
-                    _ErrorRec = new VCtrlHotSpot((Control)avRechFileMagRec, 150994962);
+                    _ErrorEmet = new VCtrlHotSpot(avRechFileMagEme, 150994962);
+                    _ErrorRec = new VCtrlHotSpot(avRechFileMagRec, 150994962);
                     ok = false;
                 }
 
@@ -372,7 +372,7 @@ namespace SaisieCodeBarres.Transfert
             // stores differ.
             if (_ErrorRec != null && _ErrorEmet != null)
             {
-                if (((AvTextBox.AvRecherche)avRechFileMagEme).Choix != ((AvTextBox.AvRecherche)avRechFileMagRec).Choix)
+                if (avRechFileMagEme.Choix != avRechFileMagRec.Choix)
                 {
                     _ErrorEmet.Close();
                     _ErrorRec.Close();
@@ -408,7 +408,7 @@ namespace SaisieCodeBarres.Transfert
         {
             if (Message.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
             {
-                NoReturns returns = (NoReturns)TemplateObjet.SerializableXml<RepGestionBase.Replication.NoReturns>.LoadFromXML(Message.StrErr);
+                NoReturns returns = TemplateObjet.SerializableXml<RepGestionBase.Replication.NoReturns>.LoadFromXML(Message.StrErr);
                 // The first successful save creates the header. Its internal number is read from
                 // the reply, and later adds use Add.TraCode with this reference instead of
                 // creating another header.

@@ -31,7 +31,7 @@ namespace SetupRensaren.Utilitaire {
 				if (nb_records == 0 || nb_step == 0)
 					return 100;
 				else {
-					return (int) (100f * (float) ((current_step - 1) * nb_records + nb_rec_done) / (float) (nb_step * nb_records));
+					return (int) (100f * ((current_step - 1) * nb_records + nb_rec_done) / (nb_step * nb_records));
 				}
 			}
 		}

@@ -36,7 +36,7 @@ namespace TemplateRecord.Block
             this.InitializeComponent();
             // As an example, a control 600 pixels wide gives a splitter distance of 20. Integer
             // division drops any remainder.
-            this.vSplitContainerBlockSaisies.SplitterDistance = (int)(this.Width / 30);
+            this.vSplitContainerBlockSaisies.SplitterDistance = this.Width / 30;
         }
         #endregion
 

@@ -225,7 +225,7 @@ namespace TemplateRecord.Block
             }
 
             // Envoyer Au Replicateur
-            RepClient.RepMessage ReplicateurAnswer = LienSGBDM.SGBDM.SendToReplicateur((ProgressTraitment)DeleteTraitment, _Metier.GetRepPriorities(), Instructions, No_Magasins);
+            RepClient.RepMessage ReplicateurAnswer = LienSGBDM.SGBDM.SendToReplicateur(DeleteTraitment, _Metier.GetRepPriorities(), Instructions, No_Magasins);
 
             // Any answer code other than 250 throws, which makes Error non-null on completion, so
             // WhenFinishCall is not called.
@@ -297,7 +297,7 @@ namespace TemplateRecord.Block
                             // neither shown nor killed.
                             _Metier = metiertraitement.Metier;
                             if (_Metier == null) throw new UEG_Exception(0x010000A7, LoadPack.Translate("L'object métier n'est pas défini en création par traitement"));
-                            CMetier MonMetier = ((CMetier)_Metier);
+                            CMetier MonMetier = _Metier;
                             MonMetier.EvApresSauvegarde += delegate(object sender, CMetier.ContexteMetierNoReturnsEventArgs data)
                             {
                                 // BeginInvoke queues _SetAide on the form's thread instead of
@@ -326,7 +326,7 @@ namespace TemplateRecord.Block
                     EvCreationMetierDirect(this, RefMetier);
                     _Metier = RefMetier.Metier;
                     if (_Metier == null) throw new UEG_Exception(0x010000A7, LoadPack.Translate("L'object métier n'est pas défini en création direct"));
-                    CMetier MonMetier = ((CMetier)_Metier);
+                    CMetier MonMetier = _Metier;
                     MonMetier.EvApresSauvegarde += delegate(object sender, CMetier.ContexteMetierNoReturnsEventArgs data)
                     {
                         BeginInvoke(new System.Threading.ThreadStart(() => { BlockSaisies._SetAide(); }));

@@ -338,7 +338,7 @@ namespace RepGestionBase.Replication.Utilities
             SQLDirectReader dr;
             // A null connection means the query runs through the daemon's pool instead.
             if (SqlConnection == null) // use the connection pool of the daemon
-                dr = new SQLDirectReader((ISqlConnectionsPool)Daemon.SqlPool, select.ToString());
+                dr = new SQLDirectReader(Daemon.SqlPool, select.ToString());
             else
                 dr = new SQLDirectReader(SqlConnection, select.ToString());
 
@@ -380,7 +380,7 @@ namespace RepGestionBase.Replication.Utilities
 
             SQLDirectReader dr;
             if (SqlConnection == null) // use the connection pool of the daemon
-                dr = new SQLDirectReader((ISqlConnectionsPool)Daemon.SqlPool, select.ToString());
+                dr = new SQLDirectReader(Daemon.SqlPool, select.ToString());
             else
                 dr = new SQLDirectReader(SqlConnection, select.ToString());
 

@@ -19,8 +19,8 @@ namespace RepGestionBase.Utilitaire.TacheCron
         {
             OutArgs.IsError = false;
             NetworkLayer.Utilitaires.VNWURL Url = Environment.Daemon.Config.SQLServerURL;
-            string Sql = ((TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
-            string Sauvegarde = ((TALDABEXDaemon)Environment.Daemon).GetNewTmpFilename();
+            string Sql = Environment.Daemon.GetNewTmpFilename();
+            string Sauvegarde = Environment.Daemon.GetNewTmpFilename();
             try
             {
                 ProcessStartInfo PgDump = new ProcessStartInfo(Environment.Daemon.Config.BddSaveUtilities + "pg_dump",
