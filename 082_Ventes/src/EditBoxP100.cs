@@ -4,7 +4,7 @@ namespace Ventes
 
     public class EditBoxP100 : EditBoxVte
     {
-        private object _Donnee = (object)0;
+        private object _Donnee = 0;
         /// <summary>
         /// Stored as a fraction while displayed with the p format, for example 0.15 shows as a
         /// percent of 15.
@@ -56,7 +56,7 @@ namespace Ventes
                 // The abandon keyword is accepted as valid and stored as text instead of a number.
                 if (Taux.ToUpper() == Ventes.OVentes.Abandon)
                 {
-                    this._Donnee = (object)Taux;
+                    this._Donnee = Taux;
                     rx = true;
                 }
                 else
@@ -72,7 +72,7 @@ namespace Ventes
 
         public override void Defaut()
         {
-            Donnee = (object)0D;
+            Donnee = 0D;
         }
     }
 }

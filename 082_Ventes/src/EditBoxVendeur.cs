@@ -55,7 +55,7 @@ namespace Ventes
         {
             // attention peuvent être dans la base des vendeurs inconnus
             if (this._AvRecherche.Choix != "")
-                this._Donnee = new object[] { ((object[])this._AvRecherche.Donnees)[0], ((object[])this._AvRecherche.Donnees)[1], ((object[])this._AvRecherche.Donnees)[2], this._AvRecherche.Choix };
+                this._Donnee = new object[] { this._AvRecherche.Donnees[0], this._AvRecherche.Donnees[1], this._AvRecherche.Donnees[2], this._AvRecherche.Choix };
         }
  
         public override bool OnValidating()

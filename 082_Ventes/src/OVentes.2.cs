@@ -299,7 +299,7 @@ namespace Ventes {
 		/// the form.
 		/// </summary>
 		private void TraitmentFt_Canceling(object sender, EventArgs e) {
-			((Form)_FenetreVente.GetForm()).BeginInvoke(new ThreadStart(delegate { _VerrouSaisie(false); }));
+			_FenetreVente.GetForm().BeginInvoke(new ThreadStart(delegate { _VerrouSaisie(false); }));
 		}
 
 		private void ValidationPVU(params object[] Parametre) {
@@ -411,7 +411,7 @@ namespace Ventes {
 					}
 					editionCaisse.listecarte = null;
 					if (Source.ContextReturnDatas != null)
-						editionCaisse.listecarte = ((Object[])Source.ContextReturnDatas)[0] as List<string>;
+						editionCaisse.listecarte = Source.ContextReturnDatas[0] as List<string>;
 						
 					if (editionCaisse.listecarte != null) {
 						// Prepaid cards used as payment in this sale are removed, so the prepaid
@@ -460,7 +460,7 @@ namespace Ventes {
 				else if (EnModif && validationCaisse.ligvte.DebitEnAttente) {
 					_DebitEncours = null;
 					_Promo.SetDebit(_DebitEncours);
-					((Form)_FenetreVente.GetForm()).Close();
+					_FenetreVente.GetForm().Close();
 					return;
 				}
 				InitNewDebit();

@@ -126,10 +126,10 @@ namespace Ventes
             traitment.TraitmentProc += delegate(Traitment sender, ProgressStats e)
             {
                 VReportLink<TLigVte> link = new VReportLink<TLigVte>(((SData)_FenetreVente.DataReport).Link, true);
-                ligvte = (TLigVte)link.Report;
+                ligvte = link.Report;
                 // The receipt number is passed as both the lower and the upper bound, so only
                 // lines of that single receipt are read.
-                BaseSql.Execute(link, null, (long)Demande, Demande, null, Base.GetMaxStamp());
+                BaseSql.Execute(link, null, Demande, Demande, null, Base.GetMaxStamp());
                 sender.ContextReturnData = link;
             };
             traitment.TraitmentComplete += delegate(Traitment sender, Exception Error, ref bool ExceptionHandled)
@@ -178,7 +178,7 @@ namespace Ventes
                 link.Dispose();
             };
 
-            traitment.BeginExecute((System.Windows.Forms.Form)_FenetreVente.GetForm());
+            traitment.BeginExecute(_FenetreVente.GetForm());
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace Ventes
                 if (max > 0)
                     InfoVente.N_Debit = (max >> 14) + 1;
                 else
-                    InfoVente.N_Debit = (long)InfoVente.NumeroCaisse.Value;
+                    InfoVente.N_Debit = InfoVente.NumeroCaisse.Value;
 
                 // The number is shown padded to nine digits, so 42 is displayed as 000000042.
                 _FenetreVente.ControlNDebit.FixeValeur(new object[] { InfoVente.N_Debit }, InfoVente.N_Debit.ToString().PadLeft(9, '0'));
@@ -212,7 +212,7 @@ namespace Ventes
                 _FenetreVente.ChangementDePhase(_PhaseDeVente);
                 _FenetreVente.ControlCaissier.Focus();
             };
-            traitment.BeginExecute((System.Windows.Forms.Form)_FenetreVente.GetForm());
+            traitment.BeginExecute(_FenetreVente.GetForm());
         }
 
 
@@ -248,16 +248,16 @@ namespace Ventes
                     // Init runs before N_Debit is read back into the window, so the value
                     // displayed is the one Init leaves.
                     InfoVente.Init(Vendeur);
-                    _FenetreVente.ValeurNDebit = (long)InfoVente.N_Debit;
+                    _FenetreVente.ValeurNDebit = InfoVente.N_Debit;
                     InfoVente.Vendeur = Vendeur;
                     _FenetreVente.RechercheParListeDebit.Enabled = false;
-                    ((System.Windows.Forms.Control)_FenetreVente.ControlRecherche).Enabled = true;
+                    _FenetreVente.ControlRecherche.Enabled = true;
                     _FenetreVente.ControlTicket.Enabled = true;
                     _FenetreVente.ControlNDebit.Enabled = false;
                     _FenetreVente.ControlCaissier.Enabled = false;
                     _FenetreVente.ValeurRecherche = "";
                     _PhaseDeVente = PhaseDeVente.Vente;
-                    ((System.Windows.Forms.Control)_FenetreVente.ControlRecherche).Focus();
+                    _FenetreVente.ControlRecherche.Focus();
                     _FenetreVente.ChangementDePhase(_PhaseDeVente);
                     _FenetreVente.ListDetvte.SaisieBox = true;
                     _FenetreVente.ListReglement.SaisieBox = true;
@@ -266,7 +266,7 @@ namespace Ventes
                     _ReCalculTotalDetvte();
                 }
             };
-            traitment.BeginExecute((System.Windows.Forms.Form)_FenetreVente.GetForm());
+            traitment.BeginExecute(_FenetreVente.GetForm());
         }
 
         #endregion
@@ -477,7 +477,7 @@ namespace Ventes
                     // For example PV 10, quantity 2, PVT 15 and RemiseAuto 1 give 1 - 16/20 = 0.2.
                     // A zero base gives 0 and avoids division by zero.
                     if (DetVte.PV * DetVte.QT_Vte != 0)
-                        e.ControlSaisie.Donnee = 1 - Math.Abs(((DetVte.RemiseAuto + DetVte.PVT) / Math.Abs(DetVte.PV * (decimal)DetVte.QT_Vte)));
+                        e.ControlSaisie.Donnee = 1 - Math.Abs(((DetVte.RemiseAuto + DetVte.PVT) / Math.Abs(DetVte.PV * DetVte.QT_Vte)));
                     else
                         e.ControlSaisie.Donnee = 0;
                 }
@@ -509,7 +509,7 @@ namespace Ventes
                     if (TemplateObjet.API.FormatString.IsNumeric(TextSaisie.ToString()) || col == _FenetreVente.Statut || col == _FenetreVente.Defectueux)
                     {
                         TDetVte DetVte = liste.GetChampDeReference(e.Ligne) as TDetVte;
-                        decimal P100Solde = (decimal)DetVte.P100Solde;
+                        decimal P100Solde = DetVte.P100Solde;
                         #region Modification _Quantite
                         if (col == _FenetreVente.Qte)
                         {
@@ -545,7 +545,7 @@ namespace Ventes
                                 msgL.Nofication = true;
                                 if (!VBVerrou.Autorisation(rightDebut, rightFin, _FenetreVente.GetForm(), msgL, _ModifQte, _CancelQte, DetVte, valeur, e.Ligne))
                                 {
-                                    new VCtrlHotSpot((System.Windows.Forms.Control)_FenetreVente.ControlRecherche, Ecran);
+                                    new VCtrlHotSpot(_FenetreVente.ControlRecherche, Ecran);
                                 }
                             }
                             else
@@ -611,11 +611,11 @@ namespace Ventes
                             // A total larger than unit price times quantity raises the unit price,
                             // which needs the same authorization as a direct price change. For
                             // example PVT 30 with quantity 2 gives PV 15.
-                            if (Math.Abs(PVT) > Math.Abs(DetVte.PV * (decimal)DetVte.QT_Vte))
+                            if (Math.Abs(PVT) > Math.Abs(DetVte.PV * DetVte.QT_Vte))
                             {
                                 decimal PV = 0;
                                 if (DetVte.QT_Vte != 0)
-                                    PV = Math.Abs(PVT / (decimal)DetVte.QT_Vte);
+                                    PV = Math.Abs(PVT / DetVte.QT_Vte);
                                 else
                                     PV = Math.Abs(PVT);
 
@@ -625,7 +625,7 @@ namespace Ventes
                                 }
                                 else
                                 {
-                                    PVT = DetVte.PV * (decimal)DetVte.QT_Vte;
+                                    PVT = DetVte.PV * DetVte.QT_Vte;
                                     liste.ControlSaisies[col.TypeSaisie].Donnee = PVT;
                                 }
                             }
@@ -707,7 +707,7 @@ namespace Ventes
 
             // A total below quantity times price marks the line as discounted, with RemisePs used
             // when no status was set. Otherwise the shown status goes back to undefined.
-            if (Math.Abs((decimal)DetVte.QT_Vte * DetVte.PV) > Math.Abs(DetVte.PVT))
+            if (Math.Abs(DetVte.QT_Vte * DetVte.PV) > Math.Abs(DetVte.PVT))
             {
                 if (DetVte.Statut == StatutVte.NonDefini) DetVte.Statut = StatutVte.RemisePs;
                 liste.Items[Ligne].data[8].donnee = new object[] { DetVte.Statut };

@@ -604,7 +604,7 @@ namespace VReport
 				foreach (ColumnParameter param in Set._ColumnsDef)
 				{
 					value = l[param.DataStockIndex];
-					st += ((Object)param.Title).ToString();
+					st += param.Title.ToString();
 					if (param.DetailsElement != null)
 						st += " (Total";
 					st += String.Format(CultureInfo.InvariantCulture, " [{0}] : ", param.Format(value));

@@ -62,9 +62,9 @@ namespace Ventes.Statistiques
 		{
 			// Element 0 of the returned data holds the table's last modification date; when it is
 			// null nothing is reloaded.
-			if (((object[])Source.ContextReturnDatas)[0] != null)
+			if (Source.ContextReturnDatas[0] != null)
 			{
-				DateTime dm = (DateTime)((object[])Source.ContextReturnDatas)[0];
+				DateTime dm = (DateTime)Source.ContextReturnDatas[0];
 				// Only a strictly later date triggers a reload. The initial MinValue makes the
 				// first non-null date always load.
 				if (this._DateDernierModif < dm)
@@ -84,17 +84,17 @@ namespace Ventes.Statistiques
             // form.
             if (Error == null)
             {
-                if (((ProgressTraitment)Source).ContextReturnData != null)
+                if (Source.ContextReturnData != null)
                 {
                     // The array layout follows the SELECT column order: 0 quantity, 1 turnover, 2
                     // to 5 store fields, 6 currency symbol.
                     this.vLabel1.Text = "Ventes du magasin {0} du {1:d}".StringFormat(
                         ProcedureFormatage.PMagasin(Parametre.CurrentUser.Params,
-                        ((object[])Source.ContextReturnDatas)[2], ((object[])Source.ContextReturnDatas)[3],
-                        ((object[])Source.ContextReturnDatas)[4], ((object[])Source.ContextReturnDatas)[5]), DateTime.Now);
+                        Source.ContextReturnDatas[2], Source.ContextReturnDatas[3],
+                        Source.ContextReturnDatas[4], Source.ContextReturnDatas[5]), DateTime.Now);
                     this.vLabel2.Text = "C.A. : {0}".StringFormat(
-                        ProcedureFormatage.PPrix(Parametre.CurrentUser.Params, ((object[])Source.ContextReturnDatas)[1], ((object[])Source.ContextReturnDatas)[6]));
-                    this.vLabel3.Text = "Quantités vendues : {0}".StringFormat(((object[])Source.ContextReturnDatas)[0]);
+                        ProcedureFormatage.PPrix(Parametre.CurrentUser.Params, Source.ContextReturnDatas[1], Source.ContextReturnDatas[6]));
+                    this.vLabel3.Text = "Quantités vendues : {0}".StringFormat(Source.ContextReturnDatas[0]);
                 }
             }
             else
@@ -144,7 +144,7 @@ namespace Ventes.Statistiques
 				if (AnalyseCA.P100Visible < 10) AnalyseCA.P100Visible = 10;
 				if (AnalyseCA.P100Visible > 100) AnalyseCA.P100Visible = 100;
 				this.vTimer1.Interval = AnalyseCA.Delay;
-				this.Opacity = (double)AnalyseCA.P100Visible / 100.0;
+				this.Opacity = AnalyseCA.P100Visible / 100.0;
 			}
 		}
 

@@ -176,8 +176,8 @@ namespace Ventes.Statistiques {
 			if (Error == null) {
 				// The fourth context item is the tab index passed last to BeginExecute; items 0 to
 				// 2 are the three SQL strings, so the order of those arguments must stay in step.
-				int tab = (int)((object[])Source.ContextDatas)[3];
-				List<DonneeIndice> listeindice = (List<DonneeIndice>)((ProgressTraitment)Source).ContextReturnData;
+				int tab = (int)Source.ContextDatas[3];
+				List<DonneeIndice> listeindice = (List<DonneeIndice>)Source.ContextReturnData;
 
 				Serie tcompletbrut = new Serie(LoadPack.Translate("Brut\nNombre de débits sans les mouvements de caisse et les débits en attente"), "#0.##", TypeGraphSerie.Histogramme);
 				Serie tcompletnet = new Serie(LoadPack.Translate("Net\nNombre de débits sans les mouvements de caisse, les débits en attente, les retours et les émissions d'avoir"), "#0.##", TypeGraphSerie.Histogramme);
@@ -265,16 +265,16 @@ namespace Ventes.Statistiques {
 		void traitementindice_TraitmentProc(Traitment Source, ProgressStats Stats) {
 			SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions);
 			reader.RawTraitement += new SQLDirectReader.RawTraitementEventHandler(ReadIndice_RawTraitement);
-			reader.Execute(Source, ((object[])Source.ContextDatas)[0], ((object[])Source.ContextDatas)[1], ((object[])Source.ContextDatas)[2]);
+			reader.Execute(Source, Source.ContextDatas[0], Source.ContextDatas[1], Source.ContextDatas[2]);
 			Source.ContextReturnData = reader.ContextReturnData;
 		}
 		void ReadIndice_RawTraitement(SQLDirectReader Reader) {
 			// The three readers run one after another on the outer reader's connection and fill
 			// one dictionary keyed by hour or weekday. Each query sets only its own field, so a
 			// slot missing from a query keeps 0 there.
-			SQLDirectReader readerindice0 = new SQLDirectReader(Reader.SQLConnection, (string)((object[])Reader.ContextDatas)[0]);
-			SQLDirectReader readerindice1 = new SQLDirectReader(Reader.SQLConnection, (string)((object[])Reader.ContextDatas)[1]);
-			SQLDirectReader readerindice2 = new SQLDirectReader(Reader.SQLConnection, (string)((object[])Reader.ContextDatas)[2]);
+			SQLDirectReader readerindice0 = new SQLDirectReader(Reader.SQLConnection, (string)Reader.ContextDatas[0]);
+			SQLDirectReader readerindice1 = new SQLDirectReader(Reader.SQLConnection, (string)Reader.ContextDatas[1]);
+			SQLDirectReader readerindice2 = new SQLDirectReader(Reader.SQLConnection, (string)Reader.ContextDatas[2]);
 
 			readerindice0.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readIndice0_DatasTraitment);
 			readerindice1.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readIndice1_DatasTraitment);
@@ -299,7 +299,7 @@ namespace Ventes.Statistiques {
 		/// with Brut and Net left at 0.
 		/// </summary>
 		void readIndice2_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult) {
-			Dictionary<int, DonneeIndice> listeindice = (Dictionary<int, DonneeIndice>)((object[])Reader.ContextDatas)[0];
+			Dictionary<int, DonneeIndice> listeindice = (Dictionary<int, DonneeIndice>)Reader.ContextDatas[0];
 			while(SqlDataResult.DataReader.Read()) {
 				Reader.CancelCheck();
 				int heurejour = SqlDataResult.DataReader.GetInt32(0);
@@ -315,7 +315,7 @@ namespace Ventes.Statistiques {
 			}
 		}
 		void readIndice1_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult) {
-			Dictionary<int, DonneeIndice> listeindice = (Dictionary<int, DonneeIndice>)((object[])Reader.ContextDatas)[0];
+			Dictionary<int, DonneeIndice> listeindice = (Dictionary<int, DonneeIndice>)Reader.ContextDatas[0];
 			while(SqlDataResult.DataReader.Read()) {
 				Reader.CancelCheck();
 				int heurejour = SqlDataResult.DataReader.GetInt32(0);
@@ -331,7 +331,7 @@ namespace Ventes.Statistiques {
 			}
 		}
 		void readIndice0_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult) {
-			Dictionary<int, DonneeIndice> listeindice = (Dictionary<int, DonneeIndice>)((object[])Reader.ContextDatas)[0];
+			Dictionary<int, DonneeIndice> listeindice = (Dictionary<int, DonneeIndice>)Reader.ContextDatas[0];
 			while(SqlDataResult.DataReader.Read()) {
 				Reader.CancelCheck();
 				int heurejour = SqlDataResult.DataReader.GetInt32(0);
@@ -351,7 +351,7 @@ namespace Ventes.Statistiques {
 		}
 		void traitement_TraitmentComplete(Traitment Source, Exception Error, ref bool ExceptionHandled) {
 			if (Error == null) {
-				List<CAHeure> liste = (List<CAHeure>)((ProgressTraitment)Source).ContextReturnData;
+				List<CAHeure> liste = (List<CAHeure>)Source.ContextReturnData;
 
 				string format = "#0.00";
 				// The currency symbol comes from the first row only. An empty result keeps the
@@ -405,18 +405,18 @@ namespace Ventes.Statistiques {
 		/// sorted list.
 		/// </summary>
 		void traitement_TraitmentProc(Traitment Source, ProgressStats Stats) {
-			SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, (string)((object[])Source.ContextDatas)[0]);
+			SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, (string)Source.ContextDatas[0]);
 			reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(reader_DatasTraitment);
 			reader.Execute(Source);
 
-			SQLDirectReader readercompter = new SQLDirectReader(SGBDM.ListeConnexions, (string)((object[])Source.ContextDatas)[1]);
+			SQLDirectReader readercompter = new SQLDirectReader(SGBDM.ListeConnexions, (string)Source.ContextDatas[1]);
 			readercompter.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readercompter_DatasTraitment);
 			readercompter.Execute(Source, reader.ContextReturnData);
 
 			Source.ContextReturnData = readercompter.ContextReturnData;
 		}
 		void readercompter_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult) {
-			Dictionary<int, CAHeure> listecahdict = (Dictionary<int, CAHeure>)((object[])Reader.ContextDatas)[0];
+			Dictionary<int, CAHeure> listecahdict = (Dictionary<int, CAHeure>)Reader.ContextDatas[0];
 			while (SqlDataResult.DataReader.Read()) {
 				Reader.CancelCheck();
 				// The hour column is read as a string and converted to an integer, matching how

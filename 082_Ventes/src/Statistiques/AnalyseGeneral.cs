@@ -107,7 +107,7 @@ namespace Ventes.Statistiques
 		}
 		private void traitment_TraitmentProc(Traitment Source, TemplateObjet.ProgressStats Stats)
 		{
-			string IN = (string)((object[])Source.ContextDatas)[0];
+			string IN = (string)Source.ContextDatas[0];
 
 			StringBuilder commande = new StringBuilder();
 			// Three blocks come back, tagged by num: 1 for lines with a code (articles), 2 for
@@ -245,9 +245,9 @@ namespace Ventes.Statistiques
 			// The completion handler reads this array by position: [0] article rows, [1] article
 			// total row, [2] payment rows. Change the order here and in
 			// traitment_TraitmentComplete together.
-			Source.ContextReturnData = new object[]{((object[])readArticle.ContextReturnDatas)[0],
-													   ((object[])readArticle.ContextReturnDatas)[1],
-													   ((object[])readreg.ContextReturnDatas)[0]};
+			Source.ContextReturnData = new object[]{readArticle.ContextReturnDatas[0],
+													   readArticle.ContextReturnDatas[1],
+													   readreg.ContextReturnDatas[0]};
 		}
 
 		private void readreg_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
@@ -266,13 +266,13 @@ namespace Ventes.Statistiques
 			Listes.BListViewItem ligne_bocadeau = null;
 			while(SqlDataResult.DataReader.Read() == true)
 			{
-				((TemplateObjet.ProgressTraitment)Reader).CancelCheck();
+				Reader.CancelCheck();
 				string symbole = SqlDataResult.DataReader.GetString(8);
 				if(ligne_ENS == null)
 				{
 					// The total row is created on the first row read and takes that row's currency
 					// symbol.
-					ligne_ENS = _InitRegle(LoadPack.Translate("C.A. encaissé"), (int)((object[])Reader.ContextDatas)[2], symbole);
+					ligne_ENS = _InitRegle(LoadPack.Translate("C.A. encaissé"), (int)Reader.ContextDatas[2], symbole);
 					ligne_ENS.data[0].Apparence = (int)Listes.ApparenceBListView.Titre1;
 					for(int i = 1; i < ligne_ENS.data.Length; ++i) ligne_ENS.data[i].Apparence = (int)Listes.ApparenceBListView.Image;
 				}
@@ -311,7 +311,7 @@ namespace Ventes.Statistiques
 				{
 					if(ligne_avoirG == null)
 					{
-						ligne_avoirG = _InitRegle(LoadPack.Translate("Avoirs"), (int)((object[])Reader.ContextDatas)[2], symbole);
+						ligne_avoirG = _InitRegle(LoadPack.Translate("Avoirs"), (int)Reader.ContextDatas[2], symbole);
 						datas_avoir.Add(ligne_avoirG);
 					}
 					ligne = ligne_avoirG;
@@ -320,7 +320,7 @@ namespace Ventes.Statistiques
 				{
 					if(ligne_arrhes == null)
 					{
-						ligne_arrhes = _InitRegle(LoadPack.Translate("Arrhes"), (int)((object[])Reader.ContextDatas)[2], symbole);
+						ligne_arrhes = _InitRegle(LoadPack.Translate("Arrhes"), (int)Reader.ContextDatas[2], symbole);
 						datas_avoir.Add(ligne_arrhes);
 					}
 					ligne = ligne_arrhes;
@@ -329,7 +329,7 @@ namespace Ventes.Statistiques
 				{
 					if(ligne_acompte == null)
 					{
-						ligne_acompte = _InitRegle(LoadPack.Translate("Acompte"), (int)((object[])Reader.ContextDatas)[2], symbole);
+						ligne_acompte = _InitRegle(LoadPack.Translate("Acompte"), (int)Reader.ContextDatas[2], symbole);
 						datas_avoir.Add(ligne_acompte);
 					}
 					ligne = ligne_acompte;
@@ -338,7 +338,7 @@ namespace Ventes.Statistiques
 				{
 					if(ligne_credit == null)
 					{
-						ligne_credit = _InitRegle(LoadPack.Translate("Crédit"), (int)((object[])Reader.ContextDatas)[2], symbole);
+						ligne_credit = _InitRegle(LoadPack.Translate("Crédit"), (int)Reader.ContextDatas[2], symbole);
 						datas_avoir.Add(ligne_credit);
 					}
 					ligne = ligne_credit;
@@ -347,7 +347,7 @@ namespace Ventes.Statistiques
 				{
 					if(ligne_chadeau == null)
 					{
-						ligne_chadeau = _InitRegle(LoadPack.Translate("Chèques cadeaux"), (int)((object[])Reader.ContextDatas)[2], symbole);
+						ligne_chadeau = _InitRegle(LoadPack.Translate("Chèques cadeaux"), (int)Reader.ContextDatas[2], symbole);
 						datas_avoir.Add(ligne_chadeau);
 					}
 					ligne = ligne_chadeau;
@@ -356,7 +356,7 @@ namespace Ventes.Statistiques
 				{
 					if(ligne_bocadeau == null)
 					{
-						ligne_bocadeau = _InitRegle(LoadPack.Translate("Bons cadeaux"), (int)((object[])Reader.ContextDatas)[2], symbole);
+						ligne_bocadeau = _InitRegle(LoadPack.Translate("Bons cadeaux"), (int)Reader.ContextDatas[2], symbole);
 						datas_avoir.Add(ligne_bocadeau);
 					}
 					ligne = ligne_bocadeau;
@@ -365,14 +365,14 @@ namespace Ventes.Statistiques
 				{
 					// Anonymous kinds get one row per query row, titled by their own label, and go
 					// into the second group.
-					ligne = _InitRegle(FormatString.Style(SqlDataResult.DataReader.GetString(7)), (int)((object[])Reader.ContextDatas)[2], symbole);
+					ligne = _InitRegle(FormatString.Style(SqlDataResult.DataReader.GetString(7)), (int)Reader.ContextDatas[2], symbole);
 					datas_avoir.Add(ligne);
 				}
 				else
 				{
 					// Every other kind gets its own row by label and counts towards the collected
 					// total.
-					ligne = _InitRegle(FormatString.Style(SqlDataResult.DataReader.GetString(7)), (int)((object[])Reader.ContextDatas)[2], symbole);
+					ligne = _InitRegle(FormatString.Style(SqlDataResult.DataReader.GetString(7)), (int)Reader.ContextDatas[2], symbole);
 					datas_Ens.Add(ligne);
 				}
 				// The add step accumulates, because one display row can receive several query
@@ -391,9 +391,9 @@ namespace Ventes.Statistiques
 			{
 				ligne_avoir.data[1].Int64 += ligne_etrang.data[2].Int64;
 				ligne_avoir.data[2].Int64 += ligne_etrang.data[1].Int64;
-				((object[])ligne_avoir.data[3].Donnees)[0] = Convert.ToDecimal(((object[])ligne_avoir.data[3].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_etrang.data[4].Donnees)[0]);
-				((object[])ligne_avoir.data[4].Donnees)[0] = Convert.ToDecimal(((object[])ligne_avoir.data[4].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_etrang.data[3].Donnees)[0]);
-				((object[])ligne_avoir.data[5].Donnees)[0] = Convert.ToDecimal(((object[])ligne_avoir.data[5].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_etrang.data[5].Donnees)[0]);
+				ligne_avoir.data[3].Donnees[0] = Convert.ToDecimal(ligne_avoir.data[3].Donnees[0]) + Convert.ToDecimal(ligne_etrang.data[4].Donnees[0]);
+				ligne_avoir.data[4].Donnees[0] = Convert.ToDecimal(ligne_avoir.data[4].Donnees[0]) + Convert.ToDecimal(ligne_etrang.data[3].Donnees[0]);
+				ligne_avoir.data[5].Donnees[0] = Convert.ToDecimal(ligne_avoir.data[5].Donnees[0]) + Convert.ToDecimal(ligne_etrang.data[5].Donnees[0]);
 			}
 			// Only the ordinary payments in datas_Ens make up the collected-turnover total. Credit
 			// notes, deposits, credit and gift payments stay outside it.
@@ -401,9 +401,9 @@ namespace Ventes.Statistiques
 			{
 				ligne_ENS.data[1].Int64 += ligne.data[1].Int64;
 				ligne_ENS.data[2].Int64 += ligne.data[2].Int64;
-				((object[])ligne_ENS.data[3].Donnees)[0] = Convert.ToDecimal(((object[])ligne_ENS.data[3].Donnees)[0]) + Convert.ToDecimal(((object[])ligne.data[3].Donnees)[0]);
-				((object[])ligne_ENS.data[4].Donnees)[0] = Convert.ToDecimal(((object[])ligne_ENS.data[4].Donnees)[0]) + Convert.ToDecimal(((object[])ligne.data[4].Donnees)[0]);
-				((object[])ligne_ENS.data[5].Donnees)[0] = Convert.ToDecimal(((object[])ligne_ENS.data[5].Donnees)[0]) + Convert.ToDecimal(((object[])ligne.data[5].Donnees)[0]);
+				ligne_ENS.data[3].Donnees[0] = Convert.ToDecimal(ligne_ENS.data[3].Donnees[0]) + Convert.ToDecimal(ligne.data[3].Donnees[0]);
+				ligne_ENS.data[4].Donnees[0] = Convert.ToDecimal(ligne_ENS.data[4].Donnees[0]) + Convert.ToDecimal(ligne.data[4].Donnees[0]);
+				ligne_ENS.data[5].Donnees[0] = Convert.ToDecimal(ligne_ENS.data[5].Donnees[0]) + Convert.ToDecimal(ligne.data[5].Donnees[0]);
 			}
 			// The rows are sorted by title first and the total is appended after, so it always
 			// ends the first group. The second group follows, sorted on its own.
@@ -446,9 +446,9 @@ namespace Ventes.Statistiques
 			
 			Item.data[1].Int64 += DataReader.GetInt32(1);//Nb
 			Item.data[2].Int64 += DataReader.GetInt32(2);//Nbm
-			((object[])Item.data[3].Donnees)[0] = Convert.ToDecimal(((object[])Item.data[3].Donnees)[0]) + DataReader.GetDecimal(3);
-			((object[])Item.data[4].Donnees)[0] = Convert.ToDecimal(((object[])Item.data[4].Donnees)[0]) + DataReader.GetDecimal(4);//rgm
-			((object[])Item.data[5].Donnees)[0] = Convert.ToDecimal(((object[])Item.data[5].Donnees)[0]) + DataReader.GetDecimal(5);//rgt
+			Item.data[3].Donnees[0] = Convert.ToDecimal(Item.data[3].Donnees[0]) + DataReader.GetDecimal(3);
+			Item.data[4].Donnees[0] = Convert.ToDecimal(Item.data[4].Donnees[0]) + DataReader.GetDecimal(4);//rgm
+			Item.data[5].Donnees[0] = Convert.ToDecimal(Item.data[5].Donnees[0]) + DataReader.GetDecimal(5);//rgt
 
 
 		}
@@ -472,7 +472,7 @@ namespace Ventes.Statistiques
 			Listes.BListViewItemCollection datas = new Listes.BListViewItemCollection();
 			// Article rows are sized from the article column count passed in the context, here 7
 			// cells.
-			Listes.BListViewItem ligne_tt = new Listes.BListViewItem((int)((object[])Reader.ContextDatas)[1]);
+			Listes.BListViewItem ligne_tt = new Listes.BListViewItem((int)Reader.ContextDatas[1]);
 			ligne_tt.data[0].donnee = LoadPack.Translate("Total C.A.");
 			ligne_tt.data[1].donnee = new object[]{new decimal(0), ""};
 			ligne_tt.data[2].donnee = new object[]{new decimal(0), ""};
@@ -480,7 +480,7 @@ namespace Ventes.Statistiques
 			ligne_tt.data[4].donnee = 0;//Nbm
 			ligne_tt.data[5].donnee = 0;
 			ligne_tt.data[6].donnee = 0;
-			Listes.BListViewItem ligne_a = new Listes.BListViewItem((int)((object[])Reader.ContextDatas)[1]);
+			Listes.BListViewItem ligne_a = new Listes.BListViewItem((int)Reader.ContextDatas[1]);
 			ligne_a.data[0].donnee = LoadPack.Translate("Articles");
 			ligne_a.data[1].donnee = new object[]{new decimal(0), ""};
 			ligne_a.data[2].donnee = new object[]{new decimal(0), ""};
@@ -489,7 +489,7 @@ namespace Ventes.Statistiques
 			ligne_a.data[5].donnee = 0;
 			ligne_a.data[6].donnee = 0;
 			datas.Add(ligne_a);
-			Listes.BListViewItem ligne_ac = new Listes.BListViewItem((int)((object[])Reader.ContextDatas)[1]);
+			Listes.BListViewItem ligne_ac = new Listes.BListViewItem((int)Reader.ContextDatas[1]);
 			ligne_ac.data[0].donnee = LoadPack.Translate("Accessoires");
 			ligne_ac.data[1].donnee = new object[]{new decimal(0), ""};
 			ligne_ac.data[2].donnee = new object[]{new decimal(0), ""};
@@ -498,7 +498,7 @@ namespace Ventes.Statistiques
 			ligne_ac.data[5].donnee = 0;
 			ligne_ac.data[6].donnee = 0;
 			datas.Add(ligne_ac);
-			Listes.BListViewItem ligne_mo = new Listes.BListViewItem((int)((object[])Reader.ContextDatas)[1]);
+			Listes.BListViewItem ligne_mo = new Listes.BListViewItem((int)Reader.ContextDatas[1]);
 			ligne_mo.data[0].donnee = LoadPack.Translate("Remises");
 			ligne_mo.data[1].donnee = new object[]{new decimal(0), ""};
 			ligne_mo.data[2].donnee = new object[]{new decimal(0), ""};
@@ -523,9 +523,9 @@ namespace Ventes.Statistiques
 					ligne_a.data[4].donnee = SqlDataResult.DataReader.GetInt32(4);//Nbm
 					ligne_a.data[5].donnee = SqlDataResult.DataReader.GetInt32(5);
 					ligne_a.data[6].donnee = SqlDataResult.DataReader.GetInt32(6);
-					((object[])ligne_tt.data[1].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[1].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_a.data[1].Donnees)[0]);
-					((object[])ligne_tt.data[2].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[2].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_a.data[2].Donnees)[0]);
-					((object[])ligne_tt.data[3].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[3].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_a.data[3].Donnees)[0]);
+					ligne_tt.data[1].Donnees[0] = Convert.ToDecimal(ligne_tt.data[1].Donnees[0]) + Convert.ToDecimal(ligne_a.data[1].Donnees[0]);
+					ligne_tt.data[2].Donnees[0] = Convert.ToDecimal(ligne_tt.data[2].Donnees[0]) + Convert.ToDecimal(ligne_a.data[2].Donnees[0]);
+					ligne_tt.data[3].Donnees[0] = Convert.ToDecimal(ligne_tt.data[3].Donnees[0]) + Convert.ToDecimal(ligne_a.data[3].Donnees[0]);
 					ligne_tt.data[4].Int64 += ligne_a.data[4].Int64;
 					ligne_tt.data[5].Int64 += ligne_a.data[5].Int64;
 					ligne_tt.data[6].Int64 += ligne_a.data[6].Int64;
@@ -538,9 +538,9 @@ namespace Ventes.Statistiques
 					ligne_ac.data[4].donnee = SqlDataResult.DataReader.GetInt32(4);//Nbm
 					ligne_ac.data[5].donnee = SqlDataResult.DataReader.GetInt32(5);
 					ligne_ac.data[6].donnee = SqlDataResult.DataReader.GetInt32(6);
-					((object[])ligne_tt.data[1].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[1].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_ac.data[1].Donnees)[0]);
-					((object[])ligne_tt.data[2].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[2].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_ac.data[2].Donnees)[0]);
-					((object[])ligne_tt.data[3].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[3].Donnees)[0]) + Convert.ToDecimal(((object[])ligne_ac.data[3].Donnees)[0]);
+					ligne_tt.data[1].Donnees[0] = Convert.ToDecimal(ligne_tt.data[1].Donnees[0]) + Convert.ToDecimal(ligne_ac.data[1].Donnees[0]);
+					ligne_tt.data[2].Donnees[0] = Convert.ToDecimal(ligne_tt.data[2].Donnees[0]) + Convert.ToDecimal(ligne_ac.data[2].Donnees[0]);
+					ligne_tt.data[3].Donnees[0] = Convert.ToDecimal(ligne_tt.data[3].Donnees[0]) + Convert.ToDecimal(ligne_ac.data[3].Donnees[0]);
 					ligne_tt.data[4].Int64 += ligne_ac.data[4].Int64;
 					ligne_tt.data[5].Int64 += ligne_ac.data[5].Int64;
 					ligne_tt.data[6].Int64 += ligne_ac.data[6].Int64;
@@ -555,23 +555,23 @@ namespace Ventes.Statistiques
 					ligne_mo.data[4].donnee = 0;//Nbm
 					ligne_mo.data[5].donnee = 0;
 					ligne_mo.data[6].donnee = 0;
-					((object[])ligne_tt.data[1].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[1].Donnees)[0]) - Convert.ToDecimal(((object[])ligne_mo.data[1].Donnees)[0]);
-					((object[])ligne_tt.data[2].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[2].Donnees)[0]) - Convert.ToDecimal(((object[])ligne_mo.data[2].Donnees)[0]);
-					((object[])ligne_tt.data[3].Donnees)[0] = Convert.ToDecimal(((object[])ligne_tt.data[3].Donnees)[0]) - Convert.ToDecimal(((object[])ligne_mo.data[3].Donnees)[0]);
+					ligne_tt.data[1].Donnees[0] = Convert.ToDecimal(ligne_tt.data[1].Donnees[0]) - Convert.ToDecimal(ligne_mo.data[1].Donnees[0]);
+					ligne_tt.data[2].Donnees[0] = Convert.ToDecimal(ligne_tt.data[2].Donnees[0]) - Convert.ToDecimal(ligne_mo.data[2].Donnees[0]);
+					ligne_tt.data[3].Donnees[0] = Convert.ToDecimal(ligne_tt.data[3].Donnees[0]) - Convert.ToDecimal(ligne_mo.data[3].Donnees[0]);
 				}
 			}
-			((object[])ligne_tt.data[1].Donnees)[1] = symbole;
-			((object[])ligne_tt.data[2].Donnees)[1] = symbole;
-			((object[])ligne_tt.data[3].Donnees)[1] = symbole;
-			((object[])ligne_a.data[1].Donnees)[1] = symbole;
-			((object[])ligne_a.data[2].Donnees)[1] = symbole;
-			((object[])ligne_a.data[3].Donnees)[1] = symbole;
-			((object[])ligne_ac.data[1].Donnees)[1] = symbole;
-			((object[])ligne_ac.data[2].Donnees)[1] = symbole;
-			((object[])ligne_ac.data[3].Donnees)[1] = symbole;
-			((object[])ligne_mo.data[1].Donnees)[1] = symbole;
-			((object[])ligne_mo.data[2].Donnees)[1] = symbole;
-			((object[])ligne_mo.data[3].Donnees)[1] = symbole;
+			ligne_tt.data[1].Donnees[1] = symbole;
+			ligne_tt.data[2].Donnees[1] = symbole;
+			ligne_tt.data[3].Donnees[1] = symbole;
+			ligne_a.data[1].Donnees[1] = symbole;
+			ligne_a.data[2].Donnees[1] = symbole;
+			ligne_a.data[3].Donnees[1] = symbole;
+			ligne_ac.data[1].Donnees[1] = symbole;
+			ligne_ac.data[2].Donnees[1] = symbole;
+			ligne_ac.data[3].Donnees[1] = symbole;
+			ligne_mo.data[1].Donnees[1] = symbole;
+			ligne_mo.data[2].Donnees[1] = symbole;
+			ligne_mo.data[3].Donnees[1] = symbole;
 			Reader.ContextReturnData = new object[]{datas, ligne_tt};
 		}
 
@@ -580,9 +580,9 @@ namespace Ventes.Statistiques
 			// On error the lists keep their previous contents.
 			if(Error == null)
 			{
-				bLArticle.Items = (Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[0];
-				bLArticle.donneeTotal = (Listes.BListViewItem)((object[])Source.ContextReturnDatas)[1];
-				bLReglement.Items = (Listes.BListViewItemCollection)((object[])Source.ContextReturnDatas)[2];
+				bLArticle.Items = (Listes.BListViewItemCollection)Source.ContextReturnDatas[0];
+				bLArticle.donneeTotal = (Listes.BListViewItem)Source.ContextReturnDatas[1];
+				bLReglement.Items = (Listes.BListViewItemCollection)Source.ContextReturnDatas[2];
 			}
 		}
 		private void blockDePassage1_EvActionCommande(object sender, CommandeEventArgs e)

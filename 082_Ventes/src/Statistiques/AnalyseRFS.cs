@@ -329,12 +329,12 @@ namespace Ventes.Statistiques
                 // The revenue total is a pair holding the amount and a second value. The second
                 // value is copied into the new pairs so that the average columns display the same
                 // way as the revenue column.
-                this.browseR.donneeTotal.data[this.bHeaderR6.Index].donnee = new object[] { 0m, ((object[]) browseR.donneeTotal.data[bHeaderR2.Index].Donnees)[1]  };
-                this.browseR.donneeTotal.data[this.bHeaderR10.Index].donnee = new object[] { 0m, ((object[])browseR.donneeTotal.data[bHeaderR2.Index].Donnees)[1] };
+                this.browseR.donneeTotal.data[this.bHeaderR6.Index].donnee = new object[] { 0m, browseR.donneeTotal.data[bHeaderR2.Index].Donnees[1]  };
+                this.browseR.donneeTotal.data[this.bHeaderR10.Index].donnee = new object[] { 0m, browseR.donneeTotal.data[bHeaderR2.Index].Donnees[1] };
 
                 if (this.browseR.donneeTotal.data[this.bHeaderR4.Index].Int64 != 0)
-                    ((object[]) this.browseR.donneeTotal.data[this.bHeaderR6.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseR.donneeTotal.data[this.bHeaderR2.Index].Donnees)[0]) / this.browseR.donneeTotal.data[this.bHeaderR4.Index].Int64;
-                else ((object[]) this.browseR.donneeTotal.data[this.bHeaderR6.Index].Donnees)[0] = 0m;
+                    this.browseR.donneeTotal.data[this.bHeaderR6.Index].Donnees[0] = Convert.ToDecimal(this.browseR.donneeTotal.data[this.bHeaderR2.Index].Donnees[0]) / this.browseR.donneeTotal.data[this.bHeaderR4.Index].Int64;
+                else this.browseR.donneeTotal.data[this.bHeaderR6.Index].Donnees[0] = 0m;
 
                 // The receipt count comes from the extra SELECT column, which counts every receipt
                 // in the selection. Adding up the per-row distinct counts would count a receipt
@@ -353,8 +353,8 @@ namespace Ventes.Statistiques
 
                 //Prix de vente moyen par débit
                 if (this.browseR.donneeTotal.data[this.bHeaderR7.Index].Int64 != 0)
-                    ((object[])this.browseR.donneeTotal.data[this.bHeaderR10.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseR.donneeTotal.data[this.bHeaderR2.Index].Donnees)[0]) / this.browseR.donneeTotal.data[this.bHeaderR7.Index].Int64;
-                else ((object[])this.browseR.donneeTotal.data[this.bHeaderR10.Index].Donnees)[0] = 0m;
+                    this.browseR.donneeTotal.data[this.bHeaderR10.Index].Donnees[0] = Convert.ToDecimal(this.browseR.donneeTotal.data[this.bHeaderR2.Index].Donnees[0]) / this.browseR.donneeTotal.data[this.bHeaderR7.Index].Int64;
+                else this.browseR.donneeTotal.data[this.bHeaderR10.Index].Donnees[0] = 0m;
 
                 // The totals cells are changed directly, so the control is redrawn to show them.
                 this.browseR.Invalidate();
@@ -369,12 +369,12 @@ namespace Ventes.Statistiques
             //Calcul de la colonne moyenne
             if (browseF.Items.Count > 0)
             {
-                this.browseF.donneeTotal.data[this.bHeaderF6.Index].donnee = new object[] { 0m, ((object[])browseF.donneeTotal.data[bHeaderF2.Index].Donnees)[1] };
-                this.browseF.donneeTotal.data[this.bHeaderF10.Index].donnee = new object[] { 0m, ((object[])browseF.donneeTotal.data[bHeaderF2.Index].Donnees)[1] };
+                this.browseF.donneeTotal.data[this.bHeaderF6.Index].donnee = new object[] { 0m, browseF.donneeTotal.data[bHeaderF2.Index].Donnees[1] };
+                this.browseF.donneeTotal.data[this.bHeaderF10.Index].donnee = new object[] { 0m, browseF.donneeTotal.data[bHeaderF2.Index].Donnees[1] };
 
                 if (this.browseF.donneeTotal.data[this.bHeaderF4.Index].Int64 != 0)
-                    ((object[])this.browseF.donneeTotal.data[this.bHeaderF6.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseF.donneeTotal.data[this.bHeaderF2.Index].Donnees)[0]) / this.browseF.donneeTotal.data[this.bHeaderF4.Index].Int64;
-                else ((object[])this.browseF.donneeTotal.data[this.bHeaderF6.Index].Donnees)[0] = 0m;
+                    this.browseF.donneeTotal.data[this.bHeaderF6.Index].Donnees[0] = Convert.ToDecimal(this.browseF.donneeTotal.data[this.bHeaderF2.Index].Donnees[0]) / this.browseF.donneeTotal.data[this.bHeaderF4.Index].Int64;
+                else this.browseF.donneeTotal.data[this.bHeaderF6.Index].Donnees[0] = 0m;
 
                 if (browseF.Items.Count > 0)
                     this.browseF.donneeTotal.data[this.bHeaderF7.Index].donnee = this.browseF.GetCustomData(0, 0);
@@ -388,8 +388,8 @@ namespace Ventes.Statistiques
 
                 //Prix de vente moyen par débit
                 if (this.browseF.donneeTotal.data[this.bHeaderF7.Index].Int64 != 0)
-                    ((object[])this.browseF.donneeTotal.data[this.bHeaderF10.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseF.donneeTotal.data[this.bHeaderF2.Index].Donnees)[0]) / this.browseF.donneeTotal.data[this.bHeaderF7.Index].Int64;
-                else ((object[])this.browseF.donneeTotal.data[this.bHeaderF10.Index].Donnees)[0] = 0m;
+                    this.browseF.donneeTotal.data[this.bHeaderF10.Index].Donnees[0] = Convert.ToDecimal(this.browseF.donneeTotal.data[this.bHeaderF2.Index].Donnees[0]) / this.browseF.donneeTotal.data[this.bHeaderF7.Index].Int64;
+                else this.browseF.donneeTotal.data[this.bHeaderF10.Index].Donnees[0] = 0m;
 
                 this.browseF.Invalidate();
             }
@@ -403,12 +403,12 @@ namespace Ventes.Statistiques
             //Calcul de la colonne moyenne
             if (browseSF.Items.Count > 0)
             {
-                this.browseSF.donneeTotal.data[this.bHeaderSF6.Index].donnee = new object[] { 0m, ((object[])browseSF.donneeTotal.data[bHeaderSF2.Index].Donnees)[1] };
-                this.browseSF.donneeTotal.data[this.bHeaderSF10.Index].donnee = new object[] { 0m, ((object[])browseSF.donneeTotal.data[bHeaderSF2.Index].Donnees)[1] };
+                this.browseSF.donneeTotal.data[this.bHeaderSF6.Index].donnee = new object[] { 0m, browseSF.donneeTotal.data[bHeaderSF2.Index].Donnees[1] };
+                this.browseSF.donneeTotal.data[this.bHeaderSF10.Index].donnee = new object[] { 0m, browseSF.donneeTotal.data[bHeaderSF2.Index].Donnees[1] };
 
                 if (this.browseSF.donneeTotal.data[this.bHeaderSF4.Index].Int64 != 0)
-                    ((object[])this.browseSF.donneeTotal.data[this.bHeaderSF6.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseSF.donneeTotal.data[this.bHeaderSF2.Index].Donnees)[0]) / this.browseSF.donneeTotal.data[this.bHeaderSF4.Index].Int64;
-                else ((object[])this.browseSF.donneeTotal.data[this.bHeaderSF6.Index].Donnees)[0] = 0m;
+                    this.browseSF.donneeTotal.data[this.bHeaderSF6.Index].Donnees[0] = Convert.ToDecimal(this.browseSF.donneeTotal.data[this.bHeaderSF2.Index].Donnees[0]) / this.browseSF.donneeTotal.data[this.bHeaderSF4.Index].Int64;
+                else this.browseSF.donneeTotal.data[this.bHeaderSF6.Index].Donnees[0] = 0m;
 
                 if (browseSF.Items.Count > 0)
                     this.browseSF.donneeTotal.data[this.bHeaderSF7.Index].donnee = this.browseSF.GetCustomData(0, 0);
@@ -423,8 +423,8 @@ namespace Ventes.Statistiques
 
                 //Prix de vente moyen par débit
                 if (this.browseSF.donneeTotal.data[this.bHeaderSF7.Index].Int64 != 0)
-                    ((object[])this.browseSF.donneeTotal.data[this.bHeaderSF10.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseSF.donneeTotal.data[this.bHeaderSF2.Index].Donnees)[0]) / this.browseSF.donneeTotal.data[this.bHeaderSF7.Index].Int64;
-                else ((object[])this.browseSF.donneeTotal.data[this.bHeaderSF10.Index].Donnees)[0] = 0m;
+                    this.browseSF.donneeTotal.data[this.bHeaderSF10.Index].Donnees[0] = Convert.ToDecimal(this.browseSF.donneeTotal.data[this.bHeaderSF2.Index].Donnees[0]) / this.browseSF.donneeTotal.data[this.bHeaderSF7.Index].Int64;
+                else this.browseSF.donneeTotal.data[this.bHeaderSF10.Index].Donnees[0] = 0m;
                 
                 this.browseSF.Invalidate();
             }
@@ -438,12 +438,12 @@ namespace Ventes.Statistiques
             //Calcul de la colonne moyenne
             if (browseV.Items.Count > 0)
             {
-                this.browseV.donneeTotal.data[this.bHeaderV6.Index].donnee = new object[] { 0m, ((object[])browseV.donneeTotal.data[bHeaderV2.Index].Donnees)[1] };
-                this.browseV.donneeTotal.data[this.bHeaderV10.Index].donnee = new object[] { 0m, ((object[])browseV.donneeTotal.data[bHeaderV2.Index].Donnees)[1] };
+                this.browseV.donneeTotal.data[this.bHeaderV6.Index].donnee = new object[] { 0m, browseV.donneeTotal.data[bHeaderV2.Index].Donnees[1] };
+                this.browseV.donneeTotal.data[this.bHeaderV10.Index].donnee = new object[] { 0m, browseV.donneeTotal.data[bHeaderV2.Index].Donnees[1] };
 
                 if (this.browseV.donneeTotal.data[this.bHeaderV4.Index].Int64 != 0)
-                    ((object[])this.browseV.donneeTotal.data[this.bHeaderV6.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseV.donneeTotal.data[this.bHeaderV2.Index].Donnees)[0]) / this.browseV.donneeTotal.data[this.bHeaderV4.Index].Int64;
-                else ((object[])this.browseV.donneeTotal.data[this.bHeaderV6.Index].Donnees)[0] = 0m;
+                    this.browseV.donneeTotal.data[this.bHeaderV6.Index].Donnees[0] = Convert.ToDecimal(this.browseV.donneeTotal.data[this.bHeaderV2.Index].Donnees[0]) / this.browseV.donneeTotal.data[this.bHeaderV4.Index].Int64;
+                else this.browseV.donneeTotal.data[this.bHeaderV6.Index].Donnees[0] = 0m;
 
                 if (browseV.Items.Count > 0)
                     this.browseV.donneeTotal.data[this.bHeaderV7.Index].donnee = this.browseV.GetCustomData(0, 0);
@@ -455,8 +455,8 @@ namespace Ventes.Statistiques
 
                 //Prix de vente moyen par débit
                 if (this.browseV.donneeTotal.data[this.bHeaderV7.Index].Int64 != 0)
-                    ((object[])this.browseV.donneeTotal.data[this.bHeaderV10.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseV.donneeTotal.data[this.bHeaderV2.Index].Donnees)[0]) / this.browseV.donneeTotal.data[this.bHeaderV7.Index].Int64;
-                else ((object[])this.browseV.donneeTotal.data[this.bHeaderV10.Index].Donnees)[0] = 0m;
+                    this.browseV.donneeTotal.data[this.bHeaderV10.Index].Donnees[0] = Convert.ToDecimal(this.browseV.donneeTotal.data[this.bHeaderV2.Index].Donnees[0]) / this.browseV.donneeTotal.data[this.bHeaderV7.Index].Int64;
+                else this.browseV.donneeTotal.data[this.bHeaderV10.Index].Donnees[0] = 0m;
 
                 this.browseV.Invalidate();
             }
@@ -470,12 +470,12 @@ namespace Ventes.Statistiques
             //Calcul de la colonne moyenne
             if (browseM.Items.Count > 0)
             {
-                this.browseM.donneeTotal.data[this.bHeaderM6.Index].donnee = new object[] { 0m, ((object[])browseM.donneeTotal.data[bHeaderM2.Index].Donnees)[1] };
-                this.browseM.donneeTotal.data[this.bHeaderM10.Index].donnee = new object[] { 0m, ((object[])browseM.donneeTotal.data[bHeaderM2.Index].Donnees)[1] };
+                this.browseM.donneeTotal.data[this.bHeaderM6.Index].donnee = new object[] { 0m, browseM.donneeTotal.data[bHeaderM2.Index].Donnees[1] };
+                this.browseM.donneeTotal.data[this.bHeaderM10.Index].donnee = new object[] { 0m, browseM.donneeTotal.data[bHeaderM2.Index].Donnees[1] };
 
                 if (this.browseM.donneeTotal.data[this.bHeaderM4.Index].Int64 != 0)
-                    ((object[])this.browseM.donneeTotal.data[this.bHeaderM6.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseM.donneeTotal.data[this.bHeaderM2.Index].Donnees)[0]) / this.browseM.donneeTotal.data[this.bHeaderM4.Index].Int64;
-                else ((object[])this.browseM.donneeTotal.data[this.bHeaderM6.Index].Donnees)[0] = 0m;
+                    this.browseM.donneeTotal.data[this.bHeaderM6.Index].Donnees[0] = Convert.ToDecimal(this.browseM.donneeTotal.data[this.bHeaderM2.Index].Donnees[0]) / this.browseM.donneeTotal.data[this.bHeaderM4.Index].Int64;
+                else this.browseM.donneeTotal.data[this.bHeaderM6.Index].Donnees[0] = 0m;
 
                 if (browseM.Items.Count > 0)
                     this.browseM.donneeTotal.data[this.bHeaderM7.Index].donnee = this.browseM.GetCustomData(0, 0);
@@ -487,8 +487,8 @@ namespace Ventes.Statistiques
 
                 //Prix de vente moyen par débit
                 if (this.browseM.donneeTotal.data[this.bHeaderM7.Index].Int64 != 0)
-                    ((object[])this.browseM.donneeTotal.data[this.bHeaderM10.Index].Donnees)[0] = Convert.ToDecimal(((object[])this.browseM.donneeTotal.data[this.bHeaderM2.Index].Donnees)[0]) / this.browseM.donneeTotal.data[this.bHeaderM7.Index].Int64;
-                else ((object[])this.browseM.donneeTotal.data[this.bHeaderM10.Index].Donnees)[0] = 0m;
+                    this.browseM.donneeTotal.data[this.bHeaderM10.Index].Donnees[0] = Convert.ToDecimal(this.browseM.donneeTotal.data[this.bHeaderM2.Index].Donnees[0]) / this.browseM.donneeTotal.data[this.bHeaderM7.Index].Int64;
+                else this.browseM.donneeTotal.data[this.bHeaderM10.Index].Donnees[0] = 0m;
 
                 this.browseM.Invalidate();
             }

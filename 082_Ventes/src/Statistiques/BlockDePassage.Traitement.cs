@@ -18,9 +18,9 @@ namespace Ventes.Statistiques
             // The first query element is the IN list that _AfficheLabel built; stores are sorted
             // by code so that the label lists them in a stable order.
             SQLDirectReader reader = new SQLDirectReader(SGBDM.ListeConnexions, string.Format("SELECT m.code_magasin, m.nom, m.ville, m.t_nomsociete " + 
-                " FROM magasin AS m WHERE no_magasin IN({0}) ORDER BY m.code_magasin", (string)((object[])Source.ContextDatas)[0]));
+                " FROM magasin AS m WHERE no_magasin IN({0}) ORDER BY m.code_magasin", (string)Source.ContextDatas[0]));
             reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.reader_DatasTraitment);
-            reader.Execute((ProgressTraitment) Source, new object[0]);
+            reader.Execute(Source, new object[0]);
             Source.ContextReturnData = reader.ContextReturnData;
         }
 
@@ -49,10 +49,10 @@ namespace Ventes.Statistiques
                     // dates the query uses.
                     if (this.ModeSemaine)
                     {
-                        dateDeb = dateDeb.AddDays((double)(-(int)dateDeb.DayOfWeek));
-                        dateFin = dateFin.AddDays((double)(6 - (int)dateFin.DayOfWeek));
+                        dateDeb = dateDeb.AddDays(-(int)dateDeb.DayOfWeek);
+                        dateFin = dateFin.AddDays(6 - (int)dateFin.DayOfWeek);
                     }
-                    List<string> list = (List<string>)((object[])Source.ContextReturnDatas)[0];
+                    List<string> list = (List<string>)Source.ContextReturnDatas[0];
                     string str = "";
                     if (dateDeb == dateFin)
                         str = LoadResources.LoadPack.StringFormat("De la date du {0:d}", new object[] { dateDeb });
@@ -65,7 +65,7 @@ namespace Ventes.Statistiques
                         str2 = LoadResources.LoadPack.StringFormat("des magasins : {0}", new object[] { StringSQL.GenerationIN(list) });
                     else
                         str2 = LoadResources.LoadPack.StringFormat("du magasin : {0}", new object[] { ProcedureFormatage.PMagasin(Parametre.CurrentUser.Params, 
-                            new object[] { ((object[])Source.ContextReturnDatas)[1], ((object[])Source.ContextReturnDatas)[2], ((object[])Source.ContextReturnDatas)[3], ((object[])Source.ContextReturnDatas)[4] }) });
+                            new object[] { Source.ContextReturnDatas[1], Source.ContextReturnDatas[2], Source.ContextReturnDatas[3], Source.ContextReturnDatas[4] }) });
                     string str3 = "";
                     if (this._ParameCaisse.AllCaisse)
                         str3 = LoadResources.LoadPack.Translate("de toutes les caisses");
@@ -110,7 +110,7 @@ namespace Ventes.Statistiques
         {
             // Runs on the worker. Any exit before the final assignments leaves ContextReturnData
             // null, so no reload happens.
-            int num = (int)((object[])Source.ContextDatas)[0];
+            int num = (int)Source.ContextDatas[0];
             Source.ContextReturnData = null;
             lock (this)
             {
@@ -139,18 +139,18 @@ namespace Ventes.Statistiques
                     ", m.code_magasin , e.caisse LIMIT 1", this.Commande(), str);
                 reader = new SQLDirectReader(SGBDM.ListeConnexions, str2);
                 reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.LectureDonnee_DatasTraitment);
-                reader.Execute((ProgressTraitment) Source, new object[0]);
+                reader.Execute(Source, new object[0]);
                 // With no sale in the selection, the step takes the latest sale before DateDeb
                 // minus num days.
                 if (reader.ContextReturnData == null)
                 {
                     str2 = string.Format("SELECT e.no_entvte, e.date_vte, e.no_magasin, e.caisse, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin) " +
                         "WHERE e.date_vte < '{0}'{1} ORDER BY e.date_vte DESC, m.code_magasin DESC , e.caisse DESC LIMIT 1",
-                            StringSQL.FormatSQLDate(this.ParameCaisse.DateDeb.AddDays((double)-num)), str);
+                            StringSQL.FormatSQLDate(this.ParameCaisse.DateDeb.AddDays(-num)), str);
                     SQLDirectReader reader2 = new SQLDirectReader(SGBDM.ListeConnexions,
                         str2);
                     reader2.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.LectureDonnee_DatasTraitment);
-                    reader2.Execute((ProgressTraitment)Source, new object[0]);
+                    reader2.Execute(Source, new object[0]);
                     if (reader2.ContextReturnData == null)
                     {
                         return;
@@ -165,10 +165,10 @@ namespace Ventes.Statistiques
                     str2 = string.Format("SELECT e.no_entvte, e.date_vte, e.no_magasin, e.caisse, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin)" +
                         " WHERE (e.date_vte < '{0}' OR (e.date_vte = '{0}' AND m.code_magasin < E'{1}') OR (e.date_vte = '{0}' AND m.code_magasin = E'{1}' AND caisse < '{2}')){3}"+
                         " ORDER BY e.date_vte DESC , m.code_magasin DESC , e.caisse DESC LIMIT 1", new object[] { 
-                        StringSQL.FormatSQLDate(((DateTime)((object[])reader.ContextReturnDatas)[1]).AddDays((double)-num)), LitteralPgSQL(((object[])reader.ContextReturnDatas)[4]), ((object[])reader.ContextReturnDatas)[3], str });
+                        StringSQL.FormatSQLDate(((DateTime)reader.ContextReturnDatas[1]).AddDays(-num)), LitteralPgSQL(reader.ContextReturnDatas[4]), reader.ContextReturnDatas[3], str });
                     SQLDirectReader reader3 = new SQLDirectReader(SGBDM.ListeConnexions, str2);
                     reader3.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.LectureDonnee_DatasTraitment);
-                    reader3.Execute((ProgressTraitment)Source, new object[0]);
+                    reader3.Execute(Source, new object[0]);
                     if (reader3.ContextReturnData == null)
                     {
                         return;
@@ -202,7 +202,7 @@ namespace Ventes.Statistiques
 
         private void tsuivant_TraitmentProc(DesignProgress.Traitment Source, ProgressStats Stats)
         {
-            int num = (int)((object[])Source.ContextDatas)[0];
+            int num = (int)Source.ContextDatas[0];
             Source.ContextReturnData = null;
             lock (this)
             {
@@ -228,18 +228,18 @@ namespace Ventes.Statistiques
                     " WHERE e.no_entvte IN({0}){1} ORDER BY e.date_vte DESC , m.code_magasin DESC , e.caisse DESC LIMIT 1", this.Commande(), str);
                 reader = new SQLDirectReader(SGBDM.ListeConnexions, str2);
                 reader.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.LectureDonnee_DatasTraitment);
-                reader.Execute((ProgressTraitment) Source, new object[0]);
+                reader.Execute(Source, new object[0]);
                 // With no sale in the selection, the step takes the first sale after DateFin plus
                 // num days.
                 if (reader.ContextReturnData == null)
                 {
                     str2 = string.Format("SELECT e.no_entvte, e.date_vte, e.no_magasin, e.caisse, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin)"+
                         " WHERE e.date_vte > '{0}'{1} ORDER BY e.date_vte , m.code_magasin , e.caisse LIMIT 1", 
-                            StringSQL.FormatSQLDate(this.ParameCaisse.DateFin.AddDays((double)num)), str);
+                            StringSQL.FormatSQLDate(this.ParameCaisse.DateFin.AddDays(num)), str);
                     SQLDirectReader reader2 = new SQLDirectReader(SGBDM.ListeConnexions,
                         str2);
                     reader2.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.LectureDonnee_DatasTraitment);
-                    reader2.Execute((ProgressTraitment) Source, new object[0]);
+                    reader2.Execute(Source, new object[0]);
                     if (reader2.ContextReturnData == null)
                     {
                         return;
@@ -252,11 +252,11 @@ namespace Ventes.Statistiques
                     // with the date moved forward by num days in week mode.
                     str2 = string.Format("SELECT e.no_entvte, e.date_vte, e.no_magasin, e.caisse, m.code_magasin FROM entvte AS e LEFT JOIN magasin AS m ON(m.no_magasin = e.no_magasin)"+
                         " WHERE (e.date_vte > '{0}' OR (e.date_vte = '{0}' AND m.code_magasin > E'{1}') OR (e.date_vte = '{0}' AND m.code_magasin = E'{1}' AND caisse > '{2}')){3} "+
-                        "ORDER BY e.date_vte , m.code_magasin , e.caisse LIMIT 1", new object[] { StringSQL.FormatSQLDate(((DateTime)((object[])reader.ContextReturnDatas)[1]).AddDays((double)num)), 
-                        LitteralPgSQL(((object[])reader.ContextReturnDatas)[4]), ((object[])reader.ContextReturnDatas)[3], str });
+                        "ORDER BY e.date_vte , m.code_magasin , e.caisse LIMIT 1", new object[] { StringSQL.FormatSQLDate(((DateTime)reader.ContextReturnDatas[1]).AddDays(num)), 
+                        LitteralPgSQL(reader.ContextReturnDatas[4]), reader.ContextReturnDatas[3], str });
                     SQLDirectReader reader3 = new SQLDirectReader(SGBDM.ListeConnexions, str2);
                     reader3.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(this.LectureDonnee_DatasTraitment);
-                    reader3.Execute((ProgressTraitment) Source, new object[0]);
+                    reader3.Execute(Source, new object[0]);
                     if (reader3.ContextReturnData == null)
                     {
                         return;

@@ -116,8 +116,8 @@ namespace Ventes.Statistiques
                     // In week mode the range widens to whole weeks starting Sunday: DayOfWeek is 0
                     // for Sunday, so a Wednesday start moves back 3 days and a Wednesday end moves
                     // forward 3 days to Saturday.
-                    time = time.AddDays((double)(-(int)time.DayOfWeek));
-                    time2 = time2.AddDays((double)(6 - (int)time2.DayOfWeek));
+                    time = time.AddDays(-(int)time.DayOfWeek);
+                    time2 = time2.AddDays(6 - (int)time2.DayOfWeek);
                 }
                 // Builds the list of sale headers for the selected stores, dates and tills; the
                 // navigation handlers embed this text as an IN subquery, so it must stay a

@@ -1109,7 +1109,7 @@ namespace VReport.Configuration
         {
             // Rows whose key is not among the loaded labels are ignored, so no entry is ever
             // created just to hold a quarantine mark.
-            Dictionary<Object, ElementLib> LibrairieResult = (Dictionary<Object, ElementLib>)((Object[])Reader.ContextDatas)[0];
+            Dictionary<Object, ElementLib> LibrairieResult = (Dictionary<Object, ElementLib>)Reader.ContextDatas[0];
             while (SqlDataResult.DataReader.Read())
             {
                 Reader.CancelCheck();
@@ -1168,9 +1168,9 @@ namespace VReport.Configuration
             Object Key, Libelle, Order;
             int i;
 
-            TransformProc = (MethodInfo)((Object[])Reader.ContextDatas)[0];
-            LibrairieResult = (Dictionary<Object, ElementLib>)((Object[])Reader.ContextDatas)[1];
-            UserParam = (IParamsValues)((Object[])Reader.ContextDatas)[2];
+            TransformProc = (MethodInfo)Reader.ContextDatas[0];
+            LibrairieResult = (Dictionary<Object, ElementLib>)Reader.ContextDatas[1];
+            UserParam = (IParamsValues)Reader.ContextDatas[2];
             Object[] formatprms;
 
             while (SqlDataResult.DataReader.Read())

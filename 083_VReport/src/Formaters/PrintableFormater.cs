@@ -1222,7 +1222,7 @@ namespace VReport.Formaters
             double pWidth = PageBounds.Width - 80;
             // The image keeps its pixel aspect ratio over the page width minus 80 points, and it
             // is indented 40 points from the left.
-            double mHeight = ((double)Graphique.PixelHeight / (double)Graphique.PixelWidth) * pWidth;
+            double mHeight = (Graphique.PixelHeight / (double)Graphique.PixelWidth) * pWidth;
             PdfSharp.Drawing.XRect Rect = new PdfSharp.Drawing.XRect((PageBounds.Left + 40), Position, pWidth, mHeight);
             if (!Evaluate) Renderer.DrawImage(Graphique, Rect);
 

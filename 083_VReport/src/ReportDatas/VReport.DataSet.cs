@@ -279,7 +279,7 @@ namespace VReport.ReportDatas
         {
             List<ColumnParameter> tab = new List<ColumnParameter>(_ColumnsDef);
             tab.Sort(VisualElementParameter.SortByOrder);
-            ((List<ColumnParameter>)_parentReport.ColumnsDesc).Sort(VisualElementParameter.SortByOrder);
+            _parentReport.ColumnsDesc.Sort(VisualElementParameter.SortByOrder);
             _ColumnsDef = tab.ToArray();
         }
 
@@ -335,15 +335,15 @@ namespace VReport.ReportDatas
             // _AllsDef holds every element in a fixed order: levels, then details, then surveys,
             // then columns. Its size is the sum of the four description lists.
             _AllsDef = new ElementParameter[(
-                ((List<LevelParameter>)_parentReport.LevelsDesc).Count +
-                ((List<DetailParameter>)_parentReport.DetailsDesc).Count +
-                ((List<ColumnParameter>)_parentReport.ColumnsDesc).Count +
-                ((List<SurveyParameter>)_parentReport.SurveysDesc).Count
+                _parentReport.LevelsDesc.Count +
+                _parentReport.DetailsDesc.Count +
+                _parentReport.ColumnsDesc.Count +
+                _parentReport.SurveysDesc.Count
                 )];
             Int32 appendix = 0;
 
             _nbLevels = 0;
-            _LevelsDef = new LevelParameter[((List<LevelParameter>)_parentReport.LevelsDesc).Count];
+            _LevelsDef = new LevelParameter[_parentReport.LevelsDesc.Count];
             foreach (LevelParameter lev in (List<LevelParameter>)_parentReport.LevelsDesc) {
                 _LevelsDef[_nbLevels] = lev;
                 _AllsDef[appendix++] = lev;
@@ -351,7 +351,7 @@ namespace VReport.ReportDatas
             }
 
             _nbDetails = 0;
-            _DetailsDef = new DetailParameter[((List<DetailParameter>)_parentReport.DetailsDesc).Count];
+            _DetailsDef = new DetailParameter[_parentReport.DetailsDesc.Count];
             foreach (DetailParameter det in (List<DetailParameter>)_parentReport.DetailsDesc) {
                 _DetailsDef[_nbDetails] = det;
                 _AllsDef[appendix++] = det;
@@ -365,7 +365,7 @@ namespace VReport.ReportDatas
 
             Int32 inDataCursor = 0;
             _nbSurveys = 0;
-            _SurveysDef = new SurveyParameter[((List<SurveyParameter>)_parentReport.SurveysDesc).Count];
+            _SurveysDef = new SurveyParameter[_parentReport.SurveysDesc.Count];
             foreach (SurveyParameter det in (List<SurveyParameter>)_parentReport.SurveysDesc) {
                 _SurveysDef[_nbSurveys] = det;
                 _AllsDef[appendix++] = det;
@@ -377,7 +377,7 @@ namespace VReport.ReportDatas
 
             _nbExtendedDatas = 0;
             Int32 indexColumn = 0;
-            _ColumnsDef = new ColumnParameter[((List<ColumnParameter>)_parentReport.ColumnsDesc).Count];
+            _ColumnsDef = new ColumnParameter[_parentReport.ColumnsDesc.Count];
             // Column values in the incoming row start after all the level, detail and survey keys.
             Int32 indexData = _nbLevels + _nbDetails + _nbSurveys;
             List<ColumnParameter> DetailedColumns = new List<ColumnParameter>();
@@ -546,7 +546,7 @@ namespace VReport.ReportDatas
                     }
                 }
 
-                if (Products.Count > 0 && ((List<LevelParameter>)Report.LevelsDesc).Count > 0 && MainTotalLevelLine.Childs != null) {
+                if (Products.Count > 0 && Report.LevelsDesc.Count > 0 && MainTotalLevelLine.Childs != null) {
                     String Format = "#0.00";
                     TypeGraphSerie Types = TypeOfSyntheticGraph(Options);
 

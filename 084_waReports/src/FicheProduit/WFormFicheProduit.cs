@@ -128,7 +128,7 @@ namespace waReports.FicheProduit
         {
             // Prix & soldes
             web_ui.Controls.WTabForm tabPrixSolde = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Soldes & promotions"),
-                (LoadResources.LString)null);
+                null);
             web_ui.Controls.WDataGrid dgPrixSolde = new web_ui.Controls.WDataGrid(httpContext,
                 new web_ui.Connectors.SqlConnector(httpContext, new web_ui.Connectors.ConnectorDesc(
                     new web_ui.Connectors.ConnectorDesc.From[] {
@@ -158,7 +158,7 @@ namespace waReports.FicheProduit
         {
             // Magasins
             web_ui.Controls.WTabForm tabMag = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Détails par magasins"),
-                (LoadResources.LString)null);
+                null);
             web_ui.Controls.WDataGrid dgMag = new web_ui.Controls.WDataGrid(httpContext,
                 new web_ui.Connectors.SqlConnector(httpContext, new web_ui.Connectors.ConnectorDesc(
                     new web_ui.Connectors.ConnectorDesc.From[] {
@@ -188,7 +188,7 @@ namespace waReports.FicheProduit
         {
             // Commandes clients
             web_ui.Controls.WTabForm tabCll = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Commandes clients"),
-                (LoadResources.LString)null);
+                null);
             web_ui.Controls.WDataGrid dgCll = new web_ui.Controls.WDataGrid(httpContext,
                 new web_ui.Connectors.SqlConnector(httpContext, new web_ui.Connectors.ConnectorDesc(
                     new web_ui.Connectors.ConnectorDesc.From[] {
@@ -217,7 +217,7 @@ namespace waReports.FicheProduit
         private web_ui.Controls.WTabForm ConstructTab_Transferts(web_ui.Base.HTTPContext httpContext, web_ui.Controls.WSelectionList productList, web_ui.Controls.WSelectionList magList)
         {
             // Transferts
-            web_ui.Controls.WTabForm tabTsf = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Transferts"), (LoadResources.LString)null);
+            web_ui.Controls.WTabForm tabTsf = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Transferts"), null);
             web_ui.Controls.WDataGrid dgTsf = new web_ui.Controls.WDataGrid(httpContext,
                 new web_ui.Connectors.SqlConnector(httpContext, new web_ui.Connectors.ConnectorDesc(
                     new web_ui.Connectors.ConnectorDesc.From[] {
@@ -246,7 +246,7 @@ namespace waReports.FicheProduit
         private web_ui.Controls.WTabForm ConstructTab_Inventaires(web_ui.Base.HTTPContext httpContext, web_ui.Controls.WSelectionList productList, web_ui.Controls.WSelectionList magList)
         {
             // Inventaires
-            web_ui.Controls.WTabForm tabInv = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Inventaires"), (LoadResources.LString)null);
+            web_ui.Controls.WTabForm tabInv = new web_ui.Controls.WTabForm(LoadResources.StringAddons.ToLString("Inventaires"), null);
             web_ui.Controls.WDataGrid dgInv = new web_ui.Controls.WDataGrid(httpContext,
                 new web_ui.Connectors.SqlConnector(httpContext, new web_ui.Connectors.ConnectorDesc(
                     new web_ui.Connectors.ConnectorDesc.From[] {

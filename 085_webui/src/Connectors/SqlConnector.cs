@@ -330,7 +330,7 @@ namespace web_ui.Connectors
                         (sqlDc.Parent.OriginalDefinition.RequestId == "" ||
                         sqlDc.Parent.OriginalDefinition.RequestId == fromQuery.Id && sqlDc.SqlFieldIndex < 0))
                     {
-                        var element = sqlDc.Element as EMSQLElement;
+                        var element = sqlDc.Element;
                         if (element != null)
                         {
                             var sqlField = element.EquivalentSQLFieldFor(tables, "", cache);
@@ -455,7 +455,7 @@ namespace web_ui.Connectors
 											_GoalsPrimaryKeys.Add(key);
 									}
 								};
-								((ProgressTraitment)reader).Execute(context.ProgressTraitment);
+								reader.Execute(context.ProgressTraitment);
 							}
 						}
 						_MaxSubDataIndex = 0;
@@ -508,7 +508,7 @@ namespace web_ui.Connectors
                                     DeclareDetailsKey(results.DataReader.GetValue(1), true);
                             }
                         };
-                        ((ProgressTraitment)reader).Execute(context.ProgressTraitment);
+                        reader.Execute(context.ProgressTraitment);
                     }
                     if (DetailField != null && GlobalDefinition.DetailBy != null && DetailField.Element.SQLField.SQLField.Contains("no_libtaille"))
                     {
@@ -527,7 +527,7 @@ namespace web_ui.Connectors
                                     DeclareDetailsKey(readerResult.DataReader.GetValue(0), false);
                                 }
                             };
-                            ((ProgressTraitment)reader).Execute(context.ProgressTraitment);
+                            reader.Execute(context.ProgressTraitment);
                         }
                     }
                 }
@@ -583,7 +583,7 @@ namespace web_ui.Connectors
                                 }
                             }
                         };
-                        ((ProgressTraitment)reader).Execute(context.ProgressTraitment);
+                        reader.Execute(context.ProgressTraitment);
                     }
                 }
                 finally

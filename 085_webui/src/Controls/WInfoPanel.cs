@@ -57,7 +57,7 @@ namespace web_ui.Controls
 
         public WInfoPanel(HTTPContext httpContext, GenericConnector connector) : base(httpContext, connector)
         {
-            this.AddInfos(httpContext, (IEnumerable<ConnectorDesc.Field>)connector.GlobalDefinition.Fields);
+            this.AddInfos(httpContext, connector.GlobalDefinition.Fields);
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace web_ui.Controls
 							// Each entry sends a "launch" event whose plugin value is
 							// CallEntry.ToString(), which for a Type is its full name.
 							foreach (PluginWebForm item in WebForms)
-							HTMLDoc.Renderer.JS_AtLoad(@"OnClickDo($('#menuEntry" + index++ + @"'), function() { retractMenu(); sendEvent('" + _ID + @"', 'launch', 'plugin=" + ((PluginEntry)item).CallEntry.ToString() + @"', true); } );");}
+							HTMLDoc.Renderer.JS_AtLoad(@"OnClickDo($('#menuEntry" + index++ + @"'), function() { retractMenu(); sendEvent('" + _ID + @"', 'launch', 'plugin=" + item.CallEntry.ToString() + @"', true); } );");}
 						finally {HTMLDoc.Renderer.CloseTag();}}
 					finally {HTMLDoc.Renderer.CloseTag();}
 					HTMLDoc.Renderer.OpenTag("div", false, null, "menu-foot");
@@ -103,13 +103,13 @@ namespace web_ui.Controls
 					// type is focused instead of opening another.
 					if (PlugIn.LaunchOneTime) {
 					foreach (WWorkspace ws in HTMLDoc.Context.Session.GetWorkspaces()) {
-					if (ws.CurrentForm.GetType() == ((PluginEntry)PlugIn).CallEntry) {
+					if (ws.CurrentForm.GetType() == PlugIn.CallEntry) {
 					  ws.SetFocus(HTMLDoc);
 						return;}}}
 					
 				  // CallEntry needs a public parameterless constructor. A type that is not a WForm
 				  // answers 404.
-				  WForm form = Activator.CreateInstance(((PluginEntry)PlugIn).CallEntry) as WForm;
+				  WForm form = Activator.CreateInstance(PlugIn.CallEntry) as WForm;
 					if (form == null) HTMLDoc.Response.ResponseCode = EmbeddedHttpServer.Constants.HttpResponseCode.NotFound;
 					else form.Open(HTMLDoc);	
 				  break;

@@ -191,7 +191,7 @@ namespace VReport.Formaters.PrintableUtils
                 {
                     // la taille configurée est réduite de 20% pour le rendu imprimable
                     float ComputedFontSize = TxtFont.Size;
-                    if (CapFontSize > 0) ComputedFontSize = (float)CapFontSize;
+                    if (CapFontSize > 0) ComputedFontSize = CapFontSize;
                     BaseFont = new PFont(TxtFont.Name, ComputedFontSize * 0.8, TxtFont.Style);
                 }
                 finally

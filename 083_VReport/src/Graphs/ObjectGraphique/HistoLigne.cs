@@ -164,8 +164,8 @@ namespace VReport.Graphs.ObjectGraphique
 
     private void DrawHistoLigne(Graphics Graphics, Font Police, Rectangle Zone)
     {
-      int MargeG = _VisibleEchelle ? (int)(Police.Height * 5) : 10;
-      int MargeB = (int)(Police.Height * 2);
+      int MargeG = _VisibleEchelle ? Police.Height * 5 : 10;
+      int MargeB = Police.Height * 2;
       Rectangle Trace = new Rectangle(Zone.Left + MargeG, Zone.Top + Police.Height, Zone.Width - MargeG - 10, Zone.Height - MargeB - Police.Height);
       if (Trace.Width <= 0 || Trace.Height <= 0 || _Legendes.Count == 0) return;
 

@@ -36,14 +36,14 @@ namespace web_ui.Controls.WList
             {
                 FieldDesc = new ConnectorDesc.Field("{ddf7a3a6-8d68-47f6-99c0-41ffdb47ef61}",
                     "", //Field
-                    (string)null, //Detail
+                    null, //Detail
                     DataOperation.None, //Operation
                     TextTransformation.UcFirst, //Transformation
                     ValueTransformation.None, //ValueTransformation
-                    (LocalizableString)null, //Ref
-                    (LocalizableString)null, //Title
-                    (LocalizableString)null, //Name
-                    (EMSQLElement)null, //Element
+                    null, //Ref
+                    null, //Title
+                    null, //Name
+                    null, //Element
                     false, //Result
                     true, //Editable
                     true, //Displayed

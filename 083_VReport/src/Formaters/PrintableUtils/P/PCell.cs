@@ -138,7 +138,7 @@ namespace VReport.Formaters.PrintableUtils.P
                 // Level 0 is the root line. Levels 1 and up map to LevelsDesc[Level - 1].
                 if (Data.Level != 0)
                 {
-                    LevelParameter l = (LevelParameter)Data.Set.Report.LevelsDesc[Data.Level - 1];
+                    LevelParameter l = Data.Set.Report.LevelsDesc[Data.Level - 1];
                     IsEAN = (l.TextTransformation == TextTransformations.EAN13);
                     return l.Format(Data.Key);
                 }
@@ -156,7 +156,7 @@ namespace VReport.Formaters.PrintableUtils.P
             }
 
             //Données de détail
-            DetailParameter d = (DetailParameter)Data.Set.Report.DetailsDesc[Data.DetailLevel - 1];
+            DetailParameter d = Data.Set.Report.DetailsDesc[Data.DetailLevel - 1];
             IsEAN = (d.TextTransformation == TextTransformations.EAN13);
             return d.Format(Data.Key);
         }
@@ -208,7 +208,7 @@ namespace VReport.Formaters.PrintableUtils.P
                 if (Result != null && Result.Width > 0 && Result.Height > 0)
                 {
                     XRect theRect1 = new XRect(rect.X, rect.Y, Result.Width, Result.Height);
-                    double theRatio1 = (double)Result.Width / (double)Result.Height;
+                    double theRatio1 = Result.Width / (double)Result.Height;
                     theRect1.Width = rect.Width;
                     // Fits the width first, then falls back to the height if the picture is too
                     // tall. Example: a 200x100 picture in a 50x10 rect gives 50x25 at first, which
@@ -258,7 +258,7 @@ namespace VReport.Formaters.PrintableUtils.P
                 {
                     // renderer comme pour une cellule normale
                     XRect theRect = new XRect(rect.X, rect.Y, Result.Width, Result.Height);
-                    double theRatio = (double)Result.Width / (double)Result.Height;
+                    double theRatio = Result.Width / (double)Result.Height;
                     theRect.Width = rect.Width;
                     theRect.Height = theRect.Width / theRatio;
                     if (theRect.Height > rect.Height)
@@ -492,7 +492,7 @@ namespace VReport.Formaters.PrintableUtils.P
                     {
                         thePenWidth += 0.2f;
                         XPen thePen = new XPen(styles.PenLight.Color, thePenWidth);
-                        thisX -= (double)2;
+                        thisX -= 2;
                         gfx.DrawLine(thePen, thisX, rect.Y, thisX, rect.Bottom);
                     }
 
@@ -503,7 +503,7 @@ namespace VReport.Formaters.PrintableUtils.P
                         string text = Data.Set._LevelsDef[Data.Level - 1].CompleteLocalizedTitle;
                         XFont mfont = styles.GetFont(styles.Mark.FontModifier).Font;
                         XSize size = gfx.MeasureString(text, mfont, styles.Mark.StringFormat);
-                        size.Width += (double)2 * styles.HConvSpace;
+                        size.Width += 2 * styles.HConvSpace;
                         // The group title straddles the top border. The rect moves up by half the
                         // text height, and a white box hides the border behind the text.
                         rect.Y -= size.Height / 2;
