@@ -133,7 +133,7 @@ namespace ExtractionWindow
 			}
 			int Rang = _Gardes.FindIndex(g => string.Equals(g[1], Nom, StringComparison.OrdinalIgnoreCase));
 			Instructions Instructions = new Instructions();
-			Instructions.Add(Rang < 0 ? (Instruction)GestionBase.Add.Filtre(_No_Profil, Nom, _Composant.XMLFilter, _Tables)
+			Instructions.Add(Rang < 0 ? GestionBase.Add.Filtre(_No_Profil, Nom, _Composant.XMLFilter, _Tables)
 				: GestionBase.Update.Filtre(_Gardes[Rang][0], _No_Profil, Nom, _Composant.XMLFilter, _Tables));
 			Traitment Envoi = new Traitment(LoadPack.Translate("Enregistrement du filtre"));
 			Envoi.TraitmentProc += delegate(Traitment Source, TemplateObjet.ProgressStats Stats)

@@ -94,7 +94,7 @@ namespace RepDaemon
             }
             lock (_Etat)
             {
-                _Etat.ServiceID = new RepState.IDReplicateur(Adresse, _config.ListenPort, (int)_environment.NUR);
+                _Etat.ServiceID = new RepState.IDReplicateur(Adresse, _config.ListenPort, _environment.NUR);
                 _Etat.OptionPropagate = RepState.PropagateWay.Send | RepState.PropagateWay.Receive;
                 _Etat.RepErrCount = 0;
                 _Etat.IsPropagating = ASuperviseur ? RepState.PropagateWay.None : _Etat.OptionPropagate;
@@ -178,7 +178,7 @@ namespace RepDaemon
                 if (Hello.AnswerCode != RepProtocol.OK)
                     throw Hello.GetException();
                 InterRepLoginParams Params = new InterRepLoginParams();
-                Params.NUR = (int)_environment.NUR;
+                Params.NUR = _environment.NUR;
                 Params.HostName = Adresse;
                 Params.Port = _config.ListenPort;
                 Params.LicenceSign = TALDABEXAuthChallengeResponse.GetResponse(Licence.Passphrase, Hello.StringDatas[Hello.StringDatas.Length - 1]);
@@ -277,7 +277,7 @@ namespace RepDaemon
                 _Etat.RepErrCount = 0;
                 _Etat.IsPropagating = _Etat.OptionPropagate;
             }
-            Marquer(Traitment, (int)_environment.NUR, Voies);
+            Marquer(Traitment, _environment.NUR, Voies);
             Nettoyer(Traitment);
         }
 
@@ -486,7 +486,7 @@ namespace RepDaemon
                     return;
 
                 RepMap Accord = RepMap.MinimumOf(this, Cartes);
-                Accord[RepPriorities.Local, (int)_environment.NUR] = LocalReplicationMap[RepPriorities.Local, (int)_environment.NUR];
+                Accord[RepPriorities.Local, _environment.NUR] = LocalReplicationMap[RepPriorities.Local, _environment.NUR];
                 string Texte = Accord.SaveToString();
                 SqlPool.SetInternalDataValue(Traitment, Connection, SqlConnectionsPool.InternalDataTypes.LastSyncRepMap, Texte);
                 if (Texte == SqlPool.GetInternalDataValue(Traitment, Connection, SqlConnectionsPool.InternalDataTypes.CleanRepMap, ""))

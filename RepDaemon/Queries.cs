@@ -145,7 +145,7 @@ namespace RepDaemon
             Infos.StartDate = Daemon.OnlineSince.ToUniversalTime();
             if (Daemon.LicenceValid)
             {
-                Infos.NUR = (int)Daemon.Environment.NUR;
+                Infos.NUR = Daemon.Environment.NUR;
                 Infos.LicenceString = System.IO.File.ReadAllText(Daemon.Config.LicencePath + "licence.xml");
             }
 
@@ -337,7 +337,7 @@ namespace RepDaemon
             User.Name = UserName.ToLower();
             User.No_Profil = NoProfil;
             User.ProfilToken = Kind;
-            User.NUR = (int)Daemon.Environment.NUR;
+            User.NUR = Daemon.Environment.NUR;
             User.SureLink = slot.EndPointCaps.IsNetworkSure;
             User.BaseParams = Daemon.Config.SQLServerROURL.ToString();
             User.Rights = Rights.SaveToString();

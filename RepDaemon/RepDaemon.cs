@@ -440,7 +440,7 @@ namespace RepDaemon
             using (FileStream Target = File.Create(Sql))
                 Unzip.CopyTo(Target);
 
-            Operation.BlockAllOpExceptThisThread((int)_environment.NUR, Thread.CurrentThread);
+            Operation.BlockAllOpExceptThisThread(_environment.NUR, Thread.CurrentThread);
             IDbConnection Connection = SqlPool.GetConnection(Traitment);
             try
             {
@@ -495,7 +495,7 @@ namespace RepDaemon
             finally
             {
                 SqlPool.Close(Connection);
-                Operation.DeblockAllOp((int)_environment.NUR);
+                Operation.DeblockAllOp(_environment.NUR);
                 File.Delete(Sql);
             }
         }

@@ -210,11 +210,11 @@ namespace TemplateObjet
 						return 0;
 					double StepPart = 1d;
 					if (_CurrentNbToDo > 0)
-						StepPart = (double)_CurrentNbMade / (double)_CurrentNbToDo;
+						StepPart = _CurrentNbMade / (double)_CurrentNbToDo;
 					if (StepPart < 0d) StepPart = 0d;
 					if (StepPart > 1d) StepPart = 1d;
 					int Nb = _Steps.Count;
-					double General = (Nb > 0) ? ((double)_CurrentStepIndex + StepPart) / (double)Nb : StepPart;
+					double General = (Nb > 0) ? (_CurrentStepIndex + StepPart) / Nb : StepPart;
 					if (General > 1d) General = 1d;
 					return (int)Math.Floor(General * 10000d);
 				}

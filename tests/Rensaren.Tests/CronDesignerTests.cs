@@ -128,7 +128,7 @@ namespace Rensaren.Tests
                     // No background colour saved yet: white is proposed, as the task needs one
                     EditionsSpec.Cron.ExportPhotosCronArgs Result = EditionsSpec.Cron.ExportPhotosCronArgs.LoadFromXML(Conf.SaveToString());
                     Assert.Equal("ftp.exemple.fr", Result.FTP_URL.Host);
-                    Assert.Equal(2121, (int)Result.FTP_URL.Port);
+                    Assert.Equal(2121, Result.FTP_URL.Port);
                     Assert.Equal(300, Result.Width);
                     Assert.Equal(200, Result.Height);
                     Assert.Equal("#FFFFFF", Result.HTMLColor);

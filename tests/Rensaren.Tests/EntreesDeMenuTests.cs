@@ -299,7 +299,7 @@ namespace Rensaren.Tests
                     Assert.True(FenetresDeTest.Pump(() => Priorites() == "16384:1,83574784:2"), Priorites());
                     Reappro.Close();
                     Reappro = Ouvre(new StockIdeal.PluginInfos(), typeof(StockIdeal.StockAlerte.SaisieReappro));
-                    Assert.Equal("16384", ((norteRo.StockMini.Magasin)Trouve<StockIdeal.BrowseMag>(Reappro, "listeAvecBoutonPrioMagsE").GetChampDeReference(0)).No_Magasin);
+                    Assert.Equal("16384", Trouve<StockIdeal.BrowseMag>(Reappro, "listeAvecBoutonPrioMagsE").GetChampDeReference(0).No_Magasin);
                 }
                 finally { BaseLocale.Executer(SGBDM.ListeConnexions, "DELETE FROM priomagasin WHERE no_profil = @p", "@p", 45 * 16384L + 7); }
                 Reappro.Close();

@@ -68,7 +68,7 @@ namespace Rensaren.Tests
                 Listes.BListViewItem Demo = Plans.Items[System.Linq.Enumerable.Single(System.Linq.Enumerable.Range(0, Plans.Items.Count), i => System.Convert.ToString(Plans.GetChampDeReference(i)) == "16384")];
                 // Its start and end as drawn
                 Assert.Equal(new[] { string.Format(LoadResources.LoadPack.CurrentCulture, "{0:d}", new System.DateTime(2026, 1, 1)), string.Format(LoadResources.LoadPack.CurrentCulture, "{0:d}", new System.DateTime(2026, 6, 30)) },
-                    new[] { Demo.data[1].formatText((Listes.BColumnHeader)Plans.Columns[1]), Demo.data[2].formatText((Listes.BColumnHeader)Plans.Columns[2]) });
+                    new[] { Demo.data[1].formatText(Plans.Columns[1]), Demo.data[2].formatText(Plans.Columns[2]) });
                 Liste.Close();
                 Principale.Close();
             });

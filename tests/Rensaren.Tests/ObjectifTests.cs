@@ -210,7 +210,7 @@ namespace Rensaren.Tests
             BrowseMem<DateTime> Liste = Champ<BrowseMem<DateTime>>(Saisie, "listeObjectif1");
             for (int i = 0; i < Liste.Items.Count; i++)
                 if (Liste.GetChampDeReference(i) == (Le ?? new DateTime(2025, 3, Jour)))
-                    return Convert.ToDecimal(((object[])Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees)[0]);
+                    return Convert.ToDecimal(Liste.Items[i].data[Champ<BColumnHeader>(Saisie, Colonne).Index].Donnees[0]);
             return null;
         }
 

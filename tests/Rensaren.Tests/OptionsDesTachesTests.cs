@@ -135,7 +135,7 @@ namespace Rensaren.Tests
                 // No background colour saved yet: white is proposed, as the resizing needs one
                 EditionsSpec.Cron.ExportPhotosModeleCronArgs P = EditionsSpec.Cron.ExportPhotosModeleCronArgs.LoadFromXML(Enregistre(typeof(EditionsSpec.Cron.ExportPhotosModele), Photos.ToXml(), typeof(CronDesigner.CronTabConfControls.ArgsExportPhotosModeleConf)));
                 Assert.Equal("ftp.exemple.fr", P.URL.Host);
-                Assert.Equal(2121, (int)P.URL.Port);
+                Assert.Equal(2121, P.URL.Port);
                 Assert.Equal(new[] { 300, 200 }, new[] { P.Width, P.Height });
                 Assert.True(P.Strict);
                 Assert.Equal("#FFFFFF", P.HTMLColor);
@@ -589,7 +589,7 @@ namespace Rensaren.Tests
                     string Config = Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
                     {
                         StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
-                        Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                        Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => Recepteurs.GetChampDeReference(i).No_Magasin == "16384");
                         if (Magasin == null) return false;
                         ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
                         Assert.True(Recepteurs.Enabled, "receivers' list");
@@ -637,7 +637,7 @@ namespace Rensaren.Tests
             return Enregistre(typeof(norteRo.StockMini.TacheCronReappro), Args.ToXml(), typeof(StockIdeal.Reappro), Options =>
             {
                 StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
-                Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                Listes.BListViewItem Magasin = Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => Recepteurs.GetChampDeReference(i).No_Magasin == "16384");
                 if (Magasin == null) return false;
                 ((RadioButton)typeof(StockIdeal.Reappro).GetField("vRadioButtonForcePrioMag", Prive).GetValue(Options)).Checked = true;
                 if (Vu != null) Vu(Recepteurs, Magasin);
@@ -721,7 +721,7 @@ namespace Rensaren.Tests
 
                     // The demo store reads ticked among the receivers
                     StockIdeal.BrowseMag Recepteurs = (StockIdeal.BrowseMag)typeof(StockIdeal.Reappro).GetField("listeAvecBoutonPrioMagsR", Prive).GetValue(Options);
-                    Func<Listes.BListViewItem> Magasin = () => Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => ((norteRo.StockMini.Magasin)Recepteurs.GetChampDeReference(i)).No_Magasin == "16384");
+                    Func<Listes.BListViewItem> Magasin = () => Recepteurs.Items.Cast<Listes.BListViewItem>().FirstOrDefault(i => Recepteurs.GetChampDeReference(i).No_Magasin == "16384");
                     Assert.True(FenetresDeTest.Pump(() => Magasin() != null), "stores");
                     FenetresDeTest.Pump(1000);
                     Assert.Equal(CheckState.Checked, Magasin().data[0].Check);

@@ -35,7 +35,7 @@ namespace Rensaren.Tests
                 // (its figures: orders 10 for 120, as drawn)
                 BListViewItem Commandes = Detail.Items.Cast<BListViewItem>().Single(l => Convert.ToString(l.data[0].donnee) == "Commandes");
                 Assert.Equal(new[] { "120", "10", string.Format("{0:n" + Parametre.CurrentUser.Params.Comportement.TailleDecimal + "}", 12m) },
-                    Enumerable.Range(1, 3).Select(i => Commandes.data[i].formatText((BColumnHeader)Detail.Columns[i])));
+                    Enumerable.Range(1, 3).Select(i => Commandes.data[i].formatText(Detail.Columns[i])));
                 Tape(Detail, 1450m, 95);
                 Marque(Saisie, "8192001");
                 Assert.True(FenetresDeTest.Pump(() => Budget(Total) == Lu(1450m, 95)), Budget(Total));

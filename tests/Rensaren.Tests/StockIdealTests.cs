@@ -52,7 +52,7 @@ namespace Rensaren.Tests
                     FenetresDeTest.Run(() =>
                     {
                         Filters.FilterComponent.ReconstructBuildinCategories();
-                        LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                        LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
                         VForm Principale = new VForm();
                         Principale.Menu = new MainMenu();
                         WindowsManager.Manager.SetMainWindow(Principale);

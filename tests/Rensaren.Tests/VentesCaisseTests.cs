@@ -322,7 +322,7 @@ namespace Rensaren.Tests
                 Assert.All(Fenetre.ListDetvte.Items.Cast<Listes.BListViewItem>(), l => Assert.Equal(new[] { "Normal", "Non" },
                     new[] { Fenetre.Statut, Fenetre.Defectueux }.Select(c => l.data[c.Index].formatText(c))));
                 Assert.Equal(79.80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
-                Assert.Equal(79.80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
+                Assert.Equal(79.80m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg);
 
                 // Validated with F12: the sale is written through the session, the receipt printed, the next number proposed
                 Tape(Fenetre, "", Keys.F12);
@@ -1396,7 +1396,7 @@ namespace Rensaren.Tests
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 1));
                 Vente.Add("2001474560012", Fenetre.ControlRecherche);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ListDetvte.ClassWrites.Count == 2));
-                TDetVte Pull = (TDetVte)Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ElementAt(0), Chemise = (TDetVte)Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ElementAt(1);
+                TDetVte Pull = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ElementAt(0), Chemise = Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ElementAt(1);
 
                 // *2 on the pull: the right is asked for, the quantity stays
                 Fenetre.ListDetvte.Selected = 0;
@@ -1502,7 +1502,7 @@ namespace Rensaren.Tests
                     Assert.Equal(80m, Convert.ToDecimal(Fenetre.ListDetvte.donneeTotal.data[Fenetre.PVT.Index].Decimal));
                     Tape(Fenetre, "esp", Keys.Enter);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ListReglement.ClassWrites.Count == 1));
-                    Assert.Equal(80m, ((TModReg)Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single()).Rg);
+                    Assert.Equal(80m, Fenetre.ListReglement.ClassWrites.Cast<TModReg>().Single().Rg);
 
                     Tape(Fenetre, "", Keys.F12);
                     Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlCaissier.Enabled && PortTicket.Imprime, 20000));
@@ -1580,7 +1580,7 @@ namespace Rensaren.Tests
             {
                 Caisse("0,1,2,65,253,254", PortTicket =>
                 {
-                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), (ISqlConnectionsPool)LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
+                    LienSGBDM.SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(new TemplateObjet.ProgressTraitment(), LienSGBDM.SGBDM.ListeConnexions, new ExtractionWindow.FrontEndFilterComponent());
                     Test();
                 });
             }
