@@ -752,14 +752,12 @@ namespace BaseSetup
                 this.vButtonDel.Enabled = false;
                 foreach (DesignLink desLink in this._Blocks.Values)
                 {
-                    DesignLink link = desLink;
-                    link.Designer.SelectObject(null);
+                    desLink.Designer.SelectObject(null);
                 }
             }
             foreach (DesignLink desLink in this._Blocks.Values)
             {
-                DesignLink link = desLink;
-                link.Designer.Invalidate();
+                desLink.Designer.Invalidate();
             }
         }
 
@@ -825,9 +823,7 @@ namespace BaseSetup
 
         private bool CheckTicket()
         {
-            bool blnRetour = true;
-
-            return blnRetour;
+            return true;
         }
         /// <summary>
         /// Libère les ressources utilisées.

@@ -191,9 +191,7 @@ namespace DesignProgress {
 			if(b<0)b=0;
 			if(g<0)g=0;
 			
-			Color c=Color.FromArgb(r,g,b);
-			
-			return c;
+			return Color.FromArgb(r,g,b);
 		}
         private void vTimerClignotement_Tick(object sender, EventArgs e)
 		{

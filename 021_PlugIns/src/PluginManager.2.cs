@@ -696,8 +696,7 @@ namespace PlugIns
 
             foreach (Plugin p in _PlugInsRef.Values)
             {
-                Plugin plug = p;
-                plugs.Add(plug);
+                plugs.Add(p);
             }
             plugs.Sort(Plugin.SortByPriority);
 

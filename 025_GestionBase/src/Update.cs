@@ -46,8 +46,7 @@ namespace GestionBase
                 sNoSequencePhoto = NoSequencePhoto.ToString();
             }
             // The target row is given by its internal number, not by the usual primary key.
-            InstUpdateNoInterne instUpdateNointerne= new InstUpdateNoInterne(Table,new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field(Field,sNoSequencePhoto) },NoInterne);
-            return instUpdateNointerne;
+            return new InstUpdateNoInterne(Table,new RepGestionBase.Replication.Field[] { new RepGestionBase.Replication.Field(Field,sNoSequencePhoto) },NoInterne);
         }
         /// <summary>
         /// Sets the photo sequence on every critmod row of the same model as the given critmod row.

@@ -10,8 +10,7 @@ namespace GestionBase
         /// </summary>
         public static InstructionUpdate InventChangeState(InventaireStates NewState, string No_Invent)
         {
-            InstructionUpdate ins = new InstructionUpdate("Invent", new Field[] { new Field("State", Convert.ToString(Convert.ToInt32(NewState))) }, No_Invent);
-            return ins;
+            return new InstructionUpdate("Invent", new Field[] { new Field("State", Convert.ToString(Convert.ToInt32(NewState))) }, No_Invent);
         }
 
         /// <summary>

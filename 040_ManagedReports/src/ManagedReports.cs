@@ -320,8 +320,7 @@ namespace ManagedReports.Params
 
         public override string ToString()
         {
-            string hold = _Element.ToString();
-            return hold;
+            return _Element.ToString();
         }
         /// <summary>
         /// Retourne l'élément issu de la collection d'élément utilisé par la bibliothèque de dessin

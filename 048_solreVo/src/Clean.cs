@@ -582,8 +582,7 @@ namespace solreVo
             Opr = new Operation();
             // ajout des instructions
             Opr.Instructions.Add(Instruction);
-            NoReturns rs = Opr.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
-            return rs;
+            return Opr.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
         }
 
         /// <summary>
@@ -598,8 +597,7 @@ namespace solreVo
             Opr = new Operation();
             // ajout des instructions
             Opr.Instructions.Add(Instructions);
-            NoReturns rs = Opr.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
-            return rs;
+            return Opr.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
         }
 
         #region Séquence de calcul des quarantaines

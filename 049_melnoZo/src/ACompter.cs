@@ -96,9 +96,7 @@ namespace melnoZo
             operation.No_Magasins = new string[] { _OptionCompter.No_Magasin };
             operation.Instructions.Add(ins);
 
-            RepGestionBase.Replication.NoReturns no = operation.TraitementOperation(_ProgressTraitment, _RepEnvironment, _SqlConnection);
-
-            return no;
+            return operation.TraitementOperation(_ProgressTraitment, _RepEnvironment, _SqlConnection);
         }
 
         #endregion

@@ -945,8 +945,7 @@ namespace evleNex
             // applies it through the replicator.
             Operation oper = new Operation { Priority = RepPriorities, Instructions = { Instructions } };
             //Envoi au démon Rensaren
-            NoReturns noret = oper.TraitementOperation(Source, this.Environment, SqlConnection);
-            return noret;
+            return oper.TraitementOperation(Source, this.Environment, SqlConnection);
         }
 
         /// <summary>
@@ -961,8 +960,7 @@ namespace evleNex
         {
             Operation oper = new Operation { Priority = RepPriorities, Instructions = { Instruction } };
             //Envoi au démon Rensaren
-            NoReturns noret = oper.TraitementOperation(Source, this.Environment, SqlConnection);
-            return noret;
+            return oper.TraitementOperation(Source, this.Environment, SqlConnection);
         }
 
         #region Fichier de compte

@@ -614,8 +614,7 @@ namespace obteLin
             Op.Instructions.Add(Instructions);
             Op.Priority = DalvaFen.Constantes.RepPriorities.Normal;
             Op.JobType = DalvaFen.Constantes.JobTypes.Replication;
-            NoReturns Result = Op.TraitementOperation(Source, Environment, SqlConnection);
-            return Result;
+            return Op.TraitementOperation(Source, Environment, SqlConnection);
         }
 
         /// <summary>

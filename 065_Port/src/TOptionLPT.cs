@@ -25,8 +25,7 @@ namespace Port
     /// </summary>
     public override IPort CreatePort()
     {
-      var s = new LPT(this);
-      return s;
+      return new LPT(this);
     }
 
     /// <summary>

@@ -39,8 +39,7 @@ namespace DalvaFen
         /// </summary>
         public static string Return(ElementDeSaisie ElementDeSaisie)
         {
-            object Retour = AttributeEnum<TagFiltre>.Return(ElementDeSaisie);
-            return (string)Retour;
+            return (string)AttributeEnum<TagFiltre>.Return(ElementDeSaisie);
 
 
         }
@@ -77,8 +76,7 @@ namespace DalvaFen
         /// </summary>
         public static string Return(ElementDeSaisie ElementDeSaisie)
         {
-            object Retour = AttributeEnum<TagNInterne>.Return(ElementDeSaisie);
-            return (string)Retour;
+            return (string)AttributeEnum<TagNInterne>.Return(ElementDeSaisie);
 
 
         }

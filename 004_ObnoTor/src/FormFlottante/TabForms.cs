@@ -53,8 +53,7 @@ namespace ObnoTor.FormFlottante
         {
             // Goes through OnValidate and then OnInsert, which link and anchor the item before it
             // is stored.
-            int i = List.Add(value);
-            return i;
+            return List.Add(value);
         }
 
         /// <summary>

@@ -178,8 +178,7 @@ namespace BaseSetup.Tickets
 
         public override VReportFormater CreateDefaultFormater()
         {
-            TicketFormater Formater = new TicketFormater(this._Ticket);
-            return Formater;
+            return new TicketFormater(this._Ticket);
         }
     }
 

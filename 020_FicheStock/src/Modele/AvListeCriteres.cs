@@ -263,8 +263,7 @@ namespace FicheStock.Modele
         _MetierModele.SetCritModNiveau(NewMagic,3,16384L,"");
         _MetierModele.SetCritModNiveau(NewMagic,4,16384L,"");
 
-        BListViewItem test=browseCriteres.AddLigne(_MetierModele.GetCritMod(NewMagic));
-        return test;
+        return browseCriteres.AddLigne(_MetierModele.GetCritMod(NewMagic));
         }
 
       //===========================
@@ -519,8 +518,7 @@ namespace FicheStock.Modele
 
         foreach(MetierModele.CritMod cm in browseCriteres.Liste)
           {
-          MetierModele.CritMod CritMod=cm;
-          _MetierModele.SetCritModNoSequencePhoto(CritMod.MagicCritMod,diaporama);
+          _MetierModele.SetCritModNoSequencePhoto(cm.MagicCritMod,diaporama);
           }
 
         browseCriteres.GeneListeNonThread();

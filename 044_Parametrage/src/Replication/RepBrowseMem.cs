@@ -555,8 +555,7 @@ namespace Parametrage.Replication
             {
                 foreach (RepBrowseMemData tData in toremove)
                 {
-                    RepBrowseMemData _tData = tData;
-                    this.Liste.Remove(_tData);
+                    this.Liste.Remove(tData);
                 }
             }
         }

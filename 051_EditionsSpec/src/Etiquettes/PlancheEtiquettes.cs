@@ -866,8 +866,7 @@ namespace EditionsSpec.Etiquettes
 			// Removes the innermost "ADDSTR(" so that the last field stands alone as the second
 			// argument of the previous call. With a single field the result is just "UPPER(a)",
 			// because zero closing parentheses are appended at the previous step.
-			string output = SortStr.Remove(SortStr.LastIndexOf("ADDSTR("), "ADDSTR(".Length);
-            return output;
+            return SortStr.Remove(SortStr.LastIndexOf("ADDSTR("), "ADDSTR(".Length);
         }
 
         void report_AlterCervoWork(ManagedReport Report, ManagedReports.QueryComputer.QueryPlan Plan)

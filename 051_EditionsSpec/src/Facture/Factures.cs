@@ -633,8 +633,7 @@ namespace EditionsSpec.Facture
 
 			foreach (var entry in dictionary.Values)
 			{
-				Facture Facture = entry;
-				ListeFactures.Add(Facture);
+				ListeFactures.Add(entry);
 			}
 
 			#region Remises / Rabais / Ristournes

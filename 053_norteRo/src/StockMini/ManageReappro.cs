@@ -823,8 +823,7 @@ namespace norteRo.StockMini
                         // shops still use up their number.
                         foreach (string codMag in lCodesMags)
                         {
-                            string codemag = codMag;
-                            string nomag = codeMagZone[codemag];
+                            string nomag = codeMagZone[codMag];
                             i++;
 
                             if (_MagasinsExcluPrio.Contains(nomag))
@@ -862,8 +861,7 @@ namespace norteRo.StockMini
 
                         foreach (string codMag in lCodesMags)
                         {
-                            string codemag = codMag;
-                            string nomag = codeMagZone[codemag];
+                            string nomag = codeMagZone[codMag];
 
                             i--;
 

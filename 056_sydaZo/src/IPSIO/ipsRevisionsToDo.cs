@@ -86,8 +86,7 @@ namespace sydaZo.IPSIO
                 List<String> RevisionIds = new List<string>();
                 foreach (string i in Data[Rev])
                 {
-                    string TheId = i;
-                    RevisionIds.Add(TheId);
+                    RevisionIds.Add(i);
                 }
 
 

@@ -2516,9 +2516,7 @@ namespace mellaNia.Importateur
 
                 {
 
-                    _ITaille taille = s;
-
-                    BuildLibelleGrille = taille.LibelleGrille;
+                    BuildLibelleGrille = s.LibelleGrille;
 
                     break;
 
@@ -2538,9 +2536,7 @@ namespace mellaNia.Importateur
 
                 {
 
-                    _ITaille taille = s;
-
-                    TailleOld = taille.LibelleGrille;
+                    TailleOld = s.LibelleGrille;
 
                     break;
 
@@ -3323,9 +3319,7 @@ namespace mellaNia.Importateur
                 foreach (structureTaille s in stModele.Tailles.Values)
                 {
 
-                    structureTaille Taille = s;
-
-                    if (pair.Value.ContainsKey(Taille.Taille)) nb++;
+                    if (pair.Value.ContainsKey(s.Taille)) nb++;
 
                 }
 
@@ -3358,9 +3352,7 @@ namespace mellaNia.Importateur
                 foreach (structureTaille s in stModele.Tailles.Values)
                 {
 
-                    structureTaille Taille = s;
-
-                    BuildErrLibelleTaille += " " + Taille.Taille;
+                    BuildErrLibelleTaille += " " + s.Taille;
 
                 }
 

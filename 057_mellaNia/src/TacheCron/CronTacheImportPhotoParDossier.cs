@@ -601,15 +601,13 @@ namespace mellaNia.TacheCron
         {
             Operation operation = new Operation();
             operation.Instructions.Add(Instructions);
-            NoReturns NoReturns = operation.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
-            return NoReturns;
+            return operation.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
         }
         private NoReturns _SendToReplicateur(ProgressTraitment Source, Instruction Instruction)
         {
             Operation operation = new Operation();
             operation.Instructions.Add(Instruction);
-            NoReturns NoReturns = operation.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
-            return NoReturns;
+            return operation.TraitementOperation(Source, _RepEnvironment, _SqlConnection);
         }
 
         /// <summary>

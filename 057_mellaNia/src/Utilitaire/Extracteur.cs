@@ -461,8 +461,7 @@ namespace mellaNia.Utilitaire
         protected InstInsToUpdate AddControlFile()
         {
             FileInfo fi = new FileInfo( _FileName );
-            InstInsToUpdate iiins = new InstInsToUpdate( "filecontrol", new Field[] { new Field( "md5", MD5 ), new Field( "size", fi.Length ), new Field( "type", (Int32) TypeImport ) } );
-            return iiins;
+            return new InstInsToUpdate( "filecontrol", new Field[] { new Field( "md5", MD5 ), new Field( "size", fi.Length ), new Field( "type", (Int32) TypeImport ) } );
         }
 
         protected DateTime DeFormatDate( String Champ, OptionImportion Type)

@@ -94,8 +94,7 @@ namespace mellaNia.Utilitaire
 			Operation Op = new Operation();
 			Op.Instructions.Add(Instructions);
 			Op.Priority = RepPriorities;
-			NoReturns N = Op.TraitementOperation(Source, this._RepEnvironment, this._SqlConnection);
-			return N;
+			return Op.TraitementOperation(Source, this._RepEnvironment, this._SqlConnection);
 		}
 
 		public override NoReturns SendToReplicateur(TemplateObjet.ProgressTraitment Source, Instruction Instruction)
@@ -108,8 +107,7 @@ namespace mellaNia.Utilitaire
 			Operation Op = new Operation();
 			Op.Instructions.Add(Instruction);
 			Op.Priority = RepPriorities;
-			NoReturns N = Op.TraitementOperation(Source, this._RepEnvironment, this._SqlConnection);
-			return N;
+			return Op.TraitementOperation(Source, this._RepEnvironment, this._SqlConnection);
 		}
 		
 		public override NoReturns SendToReplicateur(TemplateObjet.ProgressTraitment Source, string Commande, object donnee)

@@ -106,8 +106,7 @@ namespace RepGestionBase.Replication
                 }
                 foreach (Field modif in modifs)
                 {
-                    Field f = modif;
-                    _Fields.Add(f);
+                    _Fields.Add(modif);
                 }
             }
             if (_Condition == "")

@@ -173,8 +173,7 @@ namespace RepGestionBase.Replication
                 }
                 foreach (Field modif in modifs)
                 {
-                    Field f = modif;
-                    _Fields.Add(f);
+                    _Fields.Add(modif);
                 }
                 if (_NumeroMagic != 0)
                     if (Operation._EspaceOperation._DicMagic.ContainsKey(_NumeroMagic))

@@ -95,8 +95,7 @@ namespace RepGestionBase.Replication
 			NoReturn NoReturnObj = new NoReturn(this, Table);
 			foreach(Fields fied in _ListFields)
 			{
-				Fields temp = fied;
-				_Fields = temp;
+				_Fields = fied;
 
 				_ChangeNumeroKey();
 			}

@@ -127,8 +127,7 @@ namespace RepGestionBase.Replication
                     }
                     foreach (Field modif in modifs)
                     {
-                        Field f = modif;
-                        _Fields.Add(f);
+                        _Fields.Add(modif);
                     }
 
                     _Execute();
@@ -180,8 +179,7 @@ namespace RepGestionBase.Replication
                     }
                     foreach (Field modif in modifs)
                     {
-                        Field f = modif;
-                        _Fields.Add(f);
+                        _Fields.Add(modif);
                     }
                     _Execute(SqlQueryUpdate(maxnum));
                 }

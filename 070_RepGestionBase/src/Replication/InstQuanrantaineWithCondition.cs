@@ -42,9 +42,7 @@ namespace RepGestionBase.Replication
 
         protected internal override string _SqlQuery()
         {
-            string Res = string.Format("UPDATE {1} SET Quarantaine = {0} WHERE {2}", (int)Quarantaine, _Table, string.Format(_Condition, Array.ConvertAll(_IMappedNo, s => s == null ? null : s.Replace("'", "''"))));
-
-            return Res;
+            return string.Format("UPDATE {1} SET Quarantaine = {0} WHERE {2}", (int)Quarantaine, _Table, string.Format(_Condition, Array.ConvertAll(_IMappedNo, s => s == null ? null : s.Replace("'", "''"))));
         }
 
     }

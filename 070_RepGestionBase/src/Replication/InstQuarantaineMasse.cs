@@ -57,8 +57,7 @@ namespace RepGestionBase.Replication
 
         protected internal override string _SqlQuery()
         {                
-            string str = string.Format("UPDATE {1} SET Quarantaine = {0} WHERE {2} IN({3})", (int)_Quarantaine, _Table, _ChampInterne, DalvaFen.StringSQL.GenerationIN(TraitementMasseMappage(_ListNo)));
-            return str;
+            return string.Format("UPDATE {1} SET Quarantaine = {0} WHERE {2} IN({3})", (int)_Quarantaine, _Table, _ChampInterne, DalvaFen.StringSQL.GenerationIN(TraitementMasseMappage(_ListNo)));
         }
 
         protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)

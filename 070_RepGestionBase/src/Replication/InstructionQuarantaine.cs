@@ -28,9 +28,7 @@ namespace RepGestionBase.Replication
         protected internal override string _SqlQuery()
         {
             string Numero = _Numero == null ? null : _Numero.Replace("'", "''");
-            string Res = string.Format("UPDATE {1} SET quarantaine = {0} WHERE {2} = '{3}'", (int)_Quarantaine, _Table, _ChampInterne, Numero);
-
-            return Res;
+            return string.Format("UPDATE {1} SET quarantaine = {0} WHERE {2} = '{3}'", (int)_Quarantaine, _Table, _ChampInterne, Numero);
         }
 
         protected internal override void _WriteSql(Operation Operation, double Version, NoReturns NoReturns)

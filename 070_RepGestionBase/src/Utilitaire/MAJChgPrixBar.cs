@@ -382,8 +382,7 @@ namespace RepGestionBase.Utilitaire
             reader.Execute(no_critmod, no_magasin, detail);
             // Null when no article exists at all for this model and size; the created article then
             // copies its purchase prices from the first row read, whichever store it belongs to.
-            InstructionInsert instInsert = (InstructionInsert)reader.ContextReturnData;
-            return instInsert;
+            return (InstructionInsert)reader.ContextReturnData;
         }
 
         private void createArt_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)

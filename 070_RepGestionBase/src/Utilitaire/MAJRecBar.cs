@@ -728,8 +728,7 @@ namespace RepGestionBase.Utilitaire
 
         private InstructionInsert InstCreateArticle(string no_critmod, string no_magasin, _lDetailReception detail)
         {
-            InstructionInsert _InstructionInsert = new InstArticle(no_critmod, no_magasin, detail.No_Taille);
-            return _InstructionInsert;
+            return new InstArticle(no_critmod, no_magasin, detail.No_Taille);
         }
 
         /// <summary>

@@ -422,8 +422,7 @@ namespace SaisieCodeBarres.ChangementPrix
 		/// <returns>L'instruction de suppression</returns>
 		public RepGestionBase.Replication.Instruction InstructionsDelete(string reference, string Quarantaine)
 		{
-			Instruction delete = GestionBase.Delete.EntPrixBar(reference, Quarantaine);
-			return delete;
+			return GestionBase.Delete.EntPrixBar(reference, Quarantaine);
 
 		}
 

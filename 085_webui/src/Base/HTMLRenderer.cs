@@ -29,8 +29,7 @@ namespace web_ui.Base
 
         internal static HTMLRenderer CreateAndUse(HttpResponse Response, ContexteMetier Context, WSession Session)
         {
-            HTMLRenderer htmlDoc = new HTMLRenderer(Response, Context, Session);
-            return htmlDoc;
+            return new HTMLRenderer(Response, Context, Session);
         }
 
         public void RenderThrowJQuery(string onId, string functionName, params object[] elements)

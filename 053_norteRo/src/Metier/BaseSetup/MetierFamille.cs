@@ -82,8 +82,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public static MetierFamille CreateFromDelete()
         {
-            MetierFamille Metier = new MetierFamille(null);
-            return Metier;
+            return new MetierFamille(null);
         }
 
         public static MetierFamille LoadFromFamille(ContexteMetier Contexte, string No_Famille, List<PluginMetier> PluginMetiers)

@@ -410,8 +410,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public MetierContactFournisseur CreateMetierContactFournisseur(MagicNumber MagicContactFournisseur)
         {
-            MetierContactFournisseur MCF = new MetierContactFournisseur(_Fournisseur.GetTables("contactfournisseur")[MagicContactFournisseur], null);
-            return MCF;
+            return new MetierContactFournisseur(_Fournisseur.GetTables("contactfournisseur")[MagicContactFournisseur], null);
         }
 
 

@@ -208,8 +208,7 @@ namespace norteRo.Metier.BaseSetup
 
 			foreach (Int64 NewNoMagasin in No_Magasins)
 			{
-				Int64 NoMagasin = NewNoMagasin;
-				ListAdd.Add(NoMagasin);
+				ListAdd.Add(NewNoMagasin);
 			}
 			TClassTables TablesMagasins = _GroupeMagasins.GetTables("magasin_groupe");
 			foreach (TClassTable Table in TablesMagasins)

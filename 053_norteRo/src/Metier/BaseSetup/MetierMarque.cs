@@ -109,8 +109,7 @@ namespace norteRo.Metier.BaseSetup
             List<string> Fournisseur = new List<string>();
             foreach (TClassTable t in _Marque.GetTables("lienfourmarque").A_Afficher)
             {
-                TClassTable Item = t;
-                Fournisseur.Add(Item["no_fournisseur"].ToString());
+                Fournisseur.Add(t["no_fournisseur"].ToString());
             }
             return Fournisseur;
         }
@@ -226,8 +225,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public MetierContactMarque CreateMetierContactMarque(MagicNumber MagicContactMarque)
         {
-            MetierContactMarque m = new MetierContactMarque(((TClassTable)_Marque.GetTables("contactmarque"))[MagicContactMarque], null);
-            return m;
+            return new MetierContactMarque(((TClassTable)_Marque.GetTables("contactmarque"))[MagicContactMarque], null);
         }
         #endregion
 

@@ -99,8 +99,7 @@ namespace norteRo.Metier.BaseSetup
         /// </summary>
         public static MetierSousFamille CreateFromDelete()
         {
-            MetierSousFamille Metier = new MetierSousFamille(null);
-            return Metier;
+            return new MetierSousFamille(null);
         }
 
         public static MetierSousFamille LoadFromSousFamille(ContexteMetier Contexte, string No_Sous_Famille, List<PluginMetier> PluginMetiers)

@@ -224,8 +224,7 @@ namespace norteRo.Metier.Mouvement
                     // that has not been cut down.
                     foreach (RepMetier.TClassTable mvtMagasin in magasinsAFurP)
                     {
-                        TClassTable mvtMagasina = mvtMagasin;
-						mvtMagasina.Delete();
+						mvtMagasin.Delete();
                     }
                     #endregion
                 };
@@ -897,8 +896,7 @@ namespace norteRo.Metier.Mouvement
         }
         public static MetierMvt CreateMvt()
         {
-            MetierMvt MetierMvt = new MetierMvt(null);
-            return MetierMvt;
+            return new MetierMvt(null);
         }
 
         class Ref_MvtEnt : RepMetier.TRefTable

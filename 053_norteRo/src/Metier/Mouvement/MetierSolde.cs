@@ -1592,9 +1592,7 @@ namespace norteRo.Metier.Mouvement
         /// </summary>
         public static MetierSolde CreateSolde()
         {
-            MetierSolde ms = new MetierSolde(null);
-
-            return ms;
+            return new MetierSolde(null);
         }
 
         private bool _IsCriTMod = false;

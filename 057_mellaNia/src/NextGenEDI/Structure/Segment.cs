@@ -77,8 +77,7 @@ namespace mellaNia.NextGenEDI.Structure
                     {
                         foreach (Element element in ((SousSegment) codeU).Elements)
                         {
-                            Element el = element;
-                            el.Cpt = Cpt++;
+                            element.Cpt = Cpt++;
                         }
                     }
                 }

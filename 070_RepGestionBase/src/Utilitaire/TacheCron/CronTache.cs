@@ -1179,8 +1179,7 @@ namespace RepGestionBase.Utilitaire.TacheCron
         /// <returns></returns>
         public Instruction InstructionDelete()
         {
-            TypeQuarantaine Qu = TypeQuarantaine.Quarantaine;
-            return new InstructionQuarantaine("crontab", NoTache, Qu);
+            return new InstructionQuarantaine("crontab", NoTache, TypeQuarantaine.Quarantaine);
         }
 
         /// <summary>
