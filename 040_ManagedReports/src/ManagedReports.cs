@@ -66,7 +66,7 @@ namespace ManagedReports.Params
 		#region SQL_SearchNoInterneEdition
 		private void SearchNoInterne_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 		{
-			((ProgressTraitment)Reader).ContextReturnData = Convert.ToString(SqlDataResult.ScalarResult);
+			Reader.ContextReturnData = Convert.ToString(SqlDataResult.ScalarResult);
 		}
 		#endregion
 
@@ -320,8 +320,7 @@ namespace ManagedReports.Params
 
         public override string ToString()
         {
-            string hold = _Element.ToString();
-            return hold;
+            return _Element.ToString();
         }
         /// <summary>
         /// Retourne l'élément issu de la collection d'élément utilisé par la bibliothèque de dessin

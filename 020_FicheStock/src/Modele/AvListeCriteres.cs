@@ -170,7 +170,7 @@ namespace FicheStock.Modele
         if(!bCtrlSaisie.OnValidating())
           return;
 
-        MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.GetChampDeReference(e.Ligne);
+        MetierModele.CritMod CritMod=browseCriteres.GetChampDeReference(e.Ligne);
 
 
         // TypeSaisie 0 is the label column. Values 1 to 6 index the search controls added in the
@@ -263,8 +263,7 @@ namespace FicheStock.Modele
         _MetierModele.SetCritModNiveau(NewMagic,3,16384L,"");
         _MetierModele.SetCritModNiveau(NewMagic,4,16384L,"");
 
-        BListViewItem test=browseCriteres.AddLigne(_MetierModele.GetCritMod(NewMagic));
-        return test;
+        return browseCriteres.AddLigne(_MetierModele.GetCritMod(NewMagic));
         }
 
       //===========================
@@ -325,7 +324,7 @@ namespace FicheStock.Modele
           return;
         foreach(BListViewItem bitem in e.Items)
           {
-          MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.GetChampDeReference(bitem);
+          MetierModele.CritMod CritMod=browseCriteres.GetChampDeReference(bitem);
           // Cell 7 is the per-size price check box, the eighth column.
           _MetierModele.SetCritModPrixDif(CritMod.MagicCritMod,bitem.data[7].Check==CheckState.Checked);
           }
@@ -341,7 +340,7 @@ namespace FicheStock.Modele
 
       private void browseCriteres_CanEditLine(object sender, EventArgsEdit e)
         {
-        MetierModele.CritMod CritMod=(MetierModele.CritMod)browseCriteres.GetChampDeReference(e.Ligne);
+        MetierModele.CritMod CritMod=browseCriteres.GetChampDeReference(e.Ligne);
         // Quarantined criteria are read-only in the grid.
         if(CritMod.Quarantaine == TypeQuarantaine.Quarantaine)
           {
@@ -519,8 +518,7 @@ namespace FicheStock.Modele
 
         foreach(MetierModele.CritMod cm in browseCriteres.Liste)
           {
-          MetierModele.CritMod CritMod=cm;
-          _MetierModele.SetCritModNoSequencePhoto(CritMod.MagicCritMod,diaporama);
+          _MetierModele.SetCritModNoSequencePhoto(cm.MagicCritMod,diaporama);
           }
 
         browseCriteres.GeneListeNonThread();

@@ -127,111 +127,111 @@ namespace Parametrage.Replication
             this.bColumnHeaderIconOnLive.Control.Controls[0].Enabled = false;
 
             this.bColumnHeaderRepName.ColForeColor = Color.Black;
-            this.bColumnHeaderRepName.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderRepName.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderRepName.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderRepName.FormatChamp = ((Listes.ColumnCasing)(3));
             this.bColumnHeaderRepName.IconPackImg = null;
             this.bColumnHeaderRepName.ListView = this;
             this.bColumnHeaderRepName.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderRepName.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderRepName.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderRepName.Text = "Nom du service de réplication";
             this.bColumnHeaderRepName.Width = 200;
             this.bColumnHeaderRepName.ImageIndex = 0;
 
-            this.bColumnHeaderRepName.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderRepName.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderRepName.ColForeColor = Color.Black;
-            this.bColumnHeaderRepName.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderRepName.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderRepName.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderRepName.FormatChamp = ((Listes.ColumnCasing)(3));
             this.bColumnHeaderRepName.IconPackImg = null;
             this.bColumnHeaderRepName.ListView = this;
             this.bColumnHeaderRepName.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderRepName.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderRepName.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderRepName.Text = "Nom du service de réplication";
             this.bColumnHeaderRepName.Width = 200;
             this.bColumnHeaderRepName.ImageIndex = 0;
 
-            this.bColumnHeaderHost.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderHost.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderHost.ColForeColor = Color.Black;
-            this.bColumnHeaderHost.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderHost.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderHost.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderHost.FormatChamp = ((Listes.ColumnCasing)(1));
             this.bColumnHeaderHost.IconPackImg = null;
             this.bColumnHeaderHost.ListView = this;
             this.bColumnHeaderHost.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderHost.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderHost.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderHost.Text = "Hôte";
             this.bColumnHeaderHost.Width = 110;
 
-            this.bColumnHeaderPort.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderPort.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderPort.ColForeColor = Color.Black;
-            this.bColumnHeaderPort.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderPort.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderPort.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderPort.IconPackImg = null;
             this.bColumnHeaderPort.ListView = this;
             this.bColumnHeaderPort.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderPort.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderPort.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderPort.Text = "Port";
             this.bColumnHeaderPort.Width = 50;
             this.bColumnHeaderPort.ColAlign = System.Drawing.ContentAlignment.MiddleRight;
 
-            this.bColumnHeaderParent.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderParent.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderParent.ColForeColor = Color.Black;
-            this.bColumnHeaderParent.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderParent.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderParent.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderParent.FormatChamp = ((Listes.ColumnCasing)(1));
             this.bColumnHeaderParent.IconPackImg = null;
             this.bColumnHeaderParent.ListView = this;
             this.bColumnHeaderParent.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderParent.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderParent.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderParent.Text = "Service de réplication superviseur";
             this.bColumnHeaderParent.Width = 200;
 
-            this.bColumnHeaderMag.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderMag.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderMag.ColForeColor = Color.Black;
-            this.bColumnHeaderMag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderMag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderMag.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderMag.IconPackImg = null;
             this.bColumnHeaderMag.ListView = this;
             this.bColumnHeaderMag.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderMag.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderMag.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderMag.Text = "Magasin géré";
             this.bColumnHeaderMag.Width = 90;
 
-            this.bColumnHeaderLatingPR.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLatingPR.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLatingPR.ColForeColor = Color.Black;
-            this.bColumnHeaderLatingPR.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLatingPR.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLatingPR.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderLatingPR.IconPackImg = null;
             this.bColumnHeaderLatingPR.ListView = this;
             this.bColumnHeaderLatingPR.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderLatingPR.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLatingPR.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLatingPR.Text = "Retard (pr)";
             this.bColumnHeaderLatingPR.Width = 70;
             this.bColumnHeaderLatingPR.FormatChamp = ColumnCasing.ProcString;
             this.bColumnHeaderLatingPR.procStyle = FormatageRetard;
 
-            this.bColumnHeaderLatingAll.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLatingAll.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLatingAll.ColForeColor = Color.Black;
-            this.bColumnHeaderLatingAll.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLatingAll.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLatingAll.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderLatingAll.IconPackImg = null;
             this.bColumnHeaderLatingAll.ListView = this;
             this.bColumnHeaderLatingAll.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderLatingAll.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLatingAll.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLatingAll.Text = "Retard (ts)";
             this.bColumnHeaderLatingAll.Width = 70;
             this.bColumnHeaderLatingAll.FormatChamp = ColumnCasing.ProcString;
             this.bColumnHeaderLatingAll.procStyle = FormatageRetard;
 
-            this.bColumnHeaderLastSynchro.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLastSynchro.ColFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLastSynchro.ColForeColor = Color.Black;
-            this.bColumnHeaderLastSynchro.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLastSynchro.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLastSynchro.ForeColor = System.Drawing.SystemColors.ControlText;
             this.bColumnHeaderLastSynchro.IconPackImg = null;
             this.bColumnHeaderLastSynchro.ListView = this;
             this.bColumnHeaderLastSynchro.MargeColumn = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.bColumnHeaderLastSynchro.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.bColumnHeaderLastSynchro.SFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.bColumnHeaderLastSynchro.Text = "Dernière synchro.";
             this.bColumnHeaderLastSynchro.Width = 70;
             this.bColumnHeaderLastSynchro.FormatChamp = ColumnCasing.ProcString;
@@ -555,8 +555,7 @@ namespace Parametrage.Replication
             {
                 foreach (RepBrowseMemData tData in toremove)
                 {
-                    RepBrowseMemData _tData = tData;
-                    this.Liste.Remove(_tData);
+                    this.Liste.Remove(tData);
                 }
             }
         }

@@ -866,8 +866,7 @@ namespace EditionsSpec.Etiquettes
 			// Removes the innermost "ADDSTR(" so that the last field stands alone as the second
 			// argument of the previous call. With a single field the result is just "UPPER(a)",
 			// because zero closing parentheses are appended at the previous step.
-			string output = SortStr.Remove(SortStr.LastIndexOf("ADDSTR("), "ADDSTR(".Length);
-            return output;
+            return SortStr.Remove(SortStr.LastIndexOf("ADDSTR("), "ADDSTR(".Length);
         }
 
         void report_AlterCervoWork(ManagedReport Report, ManagedReports.QueryComputer.QueryPlan Plan)
@@ -1041,7 +1040,7 @@ namespace EditionsSpec.Etiquettes
             // On compute nos datas...
             //
             report.CreateDataSet += new ManagedReports.ManagedReport.CreateDataSetEventHandler(report_CreateDataSet);
-            VReport.Etiquette.PlancheEtiquettesDataSet result = (VReport.Etiquette.PlancheEtiquettesDataSet)report.Compute(BuildTraitment, new ManagedReports.ManagedReport.MngReportArgs((VReportFormater[])null), stats);
+            VReport.Etiquette.PlancheEtiquettesDataSet result = (VReport.Etiquette.PlancheEtiquettesDataSet)report.Compute(BuildTraitment, new ManagedReports.ManagedReport.MngReportArgs(null), stats);
             if (result == null) return null;
             //
             // Configure le mode d'affichage de la bande en fonction de l'état courant

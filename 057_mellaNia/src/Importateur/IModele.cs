@@ -2055,7 +2055,7 @@ namespace mellaNia.Importateur
         private void readcrit_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
 
-            StuctureModele stModele_local = (StuctureModele)((object[])Reader.ContextDatas)[0];
+            StuctureModele stModele_local = (StuctureModele)Reader.ContextDatas[0];
 
 
 
@@ -2102,7 +2102,7 @@ namespace mellaNia.Importateur
         private void readModele_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
 
-            StuctureModele stModele_local = (StuctureModele)((object[])Reader.ContextDatas)[0];
+            StuctureModele stModele_local = (StuctureModele)Reader.ContextDatas[0];
 
             string no_categorie1 = "";
 
@@ -2516,9 +2516,7 @@ namespace mellaNia.Importateur
 
                 {
 
-                    _ITaille taille = s;
-
-                    BuildLibelleGrille = taille.LibelleGrille;
+                    BuildLibelleGrille = s.LibelleGrille;
 
                     break;
 
@@ -2538,9 +2536,7 @@ namespace mellaNia.Importateur
 
                 {
 
-                    _ITaille taille = s;
-
-                    TailleOld = taille.LibelleGrille;
+                    TailleOld = s.LibelleGrille;
 
                     break;
 
@@ -3323,9 +3319,7 @@ namespace mellaNia.Importateur
                 foreach (structureTaille s in stModele.Tailles.Values)
                 {
 
-                    structureTaille Taille = s;
-
-                    if (pair.Value.ContainsKey(Taille.Taille)) nb++;
+                    if (pair.Value.ContainsKey(s.Taille)) nb++;
 
                 }
 
@@ -3358,9 +3352,7 @@ namespace mellaNia.Importateur
                 foreach (structureTaille s in stModele.Tailles.Values)
                 {
 
-                    structureTaille Taille = s;
-
-                    BuildErrLibelleTaille += " " + Taille.Taille;
+                    BuildErrLibelleTaille += " " + s.Taille;
 
                 }
 

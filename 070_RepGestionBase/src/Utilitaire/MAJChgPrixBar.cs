@@ -382,16 +382,15 @@ namespace RepGestionBase.Utilitaire
             reader.Execute(no_critmod, no_magasin, detail);
             // Null when no article exists at all for this model and size; the created article then
             // copies its purchase prices from the first row read, whichever store it belongs to.
-            InstructionInsert instInsert = (InstructionInsert)reader.ContextReturnData;
-            return instInsert;
+            return (InstructionInsert)reader.ContextReturnData;
         }
 
         private void createArt_DatasTraitment(SQLDirectReader Reader, SQLReaderResult SqlDataResult)
         {
             InstructionInsert instInsert = null;
-            string no_critmod = Convert.ToString(((object[])Reader.ContextDatas)[0]);
-            string no_magasin = Convert.ToString(((object[])Reader.ContextDatas)[1]);
-            _lDetailReception detCB = (_lDetailReception)((object[])Reader.ContextDatas)[2];
+            string no_critmod = Convert.ToString(Reader.ContextDatas[0]);
+            string no_magasin = Convert.ToString(Reader.ContextDatas[1]);
+            _lDetailReception detCB = (_lDetailReception)Reader.ContextDatas[2];
             if(SqlDataResult.DataReader.Read())
             {
                 decimal premiepa = SqlDataResult.DataReader.GetDecimal(0);

@@ -77,8 +77,7 @@ namespace mellaNia.NextGenEDI.Structure
                     {
                         foreach (Element element in ((SousSegment) codeU).Elements)
                         {
-                            Element el = element;
-                            el.Cpt = Cpt++;
+                            element.Cpt = Cpt++;
                         }
                     }
                 }
@@ -233,12 +232,12 @@ namespace mellaNia.NextGenEDI.Structure
             if (SegmentFilsAussi)
                 return this;
             else
-                return ToSegment(NextGenEDI, (List<NextGenEDI._Segment>)null);
+                return ToSegment(NextGenEDI, null);
         }
 
         internal override BloqueSegment ToBloqueSegment(NextGenEDI NextGenEDI)
         {
-            return ToSegment(NextGenEDI, (List<NextGenEDI._Segment>)null);
+            return ToSegment(NextGenEDI, null);
         }
 
         internal override void _CalCulCleSegmentDeDonnee(string Cle)
