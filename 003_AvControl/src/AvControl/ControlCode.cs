@@ -40,7 +40,7 @@ namespace AvControl
         [Browsable(false)]
         public long Replicateur
         {
-            get { return _Value & 16383L; }
+            get { return _Value & (long)DalvaFen.ConstId.Masque; }
         }
 
         /// <summary>
@@ -49,12 +49,12 @@ namespace AvControl
         [Browsable(false)]
         public long Code
         {
-            get { return _Value >> 14; }
+            get { return _Value >> (int)DalvaFen.ConstId.DecalageDroit; }
         }
 
         public void SetValue(long Replicateur, long Code)
         {
-            Value = (Code << 14) | (Replicateur & 16383L);
+            Value = (Code << (int)DalvaFen.ConstId.DecalageDroit) | (Replicateur & (long)DalvaFen.ConstId.Masque);
         }
 
         /// <summary>
