@@ -8,6 +8,7 @@ using GestionBase.ClassWrite;
 using LoadResources;
 using Parametre;
 using TemplateObjet.API;
+using TemplateObjet.ParamsControl;
 
 namespace AvTextBox
 {
@@ -704,25 +705,25 @@ namespace AvTextBox
             {
                 if (_OrderToDisplay.Count > 0)
                 {
-                    if (CurrentUser.Params.Comportement.UNiveau1 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau1 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[_OrderToDisplay[0]] = FormatString.Style(c.LibNiveau1);
-                    if (CurrentUser.Params.Comportement.UNiveau2 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau2 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[_OrderToDisplay[1]] = FormatString.Style(c.LibNiveau2);
-                    if (CurrentUser.Params.Comportement.UNiveau3 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau3 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[_OrderToDisplay[2]] = FormatString.Style(c.LibNiveau3);
-                    if (CurrentUser.Params.Comportement.UNiveau4 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau4 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[_OrderToDisplay[3]] = FormatString.Style(c.LibNiveau4);
 
                 }
                 else
                 {
-                    if (CurrentUser.Params.Comportement.UNiveau1 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau1 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[0] = FormatString.Style(c.LibNiveau1);
-                    if (CurrentUser.Params.Comportement.UNiveau2 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau2 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[1] = FormatString.Style(c.LibNiveau2);
-                    if (CurrentUser.Params.Comportement.UNiveau3 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau3 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[2] = FormatString.Style(c.LibNiveau3);
-                    if (CurrentUser.Params.Comportement.UNiveau4 != -1)
+                    if (CurrentUser.Params.Comportement.UNiveau4 != (int)PreParamsComportement.TypeUtilisation.Jamais)
                         tbNiv[3] = FormatString.Style(c.LibNiveau4);
                 }
             }
