@@ -1094,7 +1094,7 @@ namespace CronDesigner
             RepMessage message = Replicateur.Send((ProgressTraitment) Source, TALDABEXPacket.BuildQuery("LAUNCHCRON", Convert.ToString(this._Reference)));
             // Only answer code 250 counts as success. Any other answer is raised as a
             // RepException, so the completion alert is not shown.
-            if (((int) message.AnswerCode) != 250)
+            if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             {
                 throw new RepException(message);
             }

@@ -120,7 +120,7 @@ namespace CronDesigner.PreparationImpression
                     // All selected jobs are reset to statut 1 in a single mass update. Any answer
                     // code other than 250 counts as failure, and then nothing is logged.
                     RepMessage message = LienSGBDM.SGBDM.SendToReplicateur(Source, new InstructionUpdateMasse("prepaimpression", new Field[] { new Field("statut", 1) }, new List<string>(nos_prepa.Keys)));
-                    if ((int)message.AnswerCode != 250)
+                    if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                         throw new RepException(message);
                     ManagePrepaImpression.Log(Source, TypeAction.ReImpression, nos_prepa.Values);
                 };
@@ -166,7 +166,7 @@ namespace CronDesigner.PreparationImpression
                         // seconds old (the timer interval). Users without the all-shops right may
                         // print a job only once. Throwing here aborts the whole batch before
                         // anything is printed.
-                        if ((int)statut == 0 && !LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Repertoire_AccesTousMagasins))
+                        if (statut == StatutImpression.Printed && !LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.Repertoire_AccesTousMagasins))
                             throw new Exception(LoadPack.Translate("La préparation vient d'être imprimée par un autre utilisateur !"));
                         int nbeti = SqlDataResult.DataReader.GetInt32(6);
                         int nbPage = SqlDataResult.DataReader.GetInt32(5);
@@ -211,7 +211,7 @@ namespace CronDesigner.PreparationImpression
                                 // leaves the job marked printed, and it has to be released again
                                 // with the reprint button.
                                 message = LienSGBDM.SGBDM.SendToReplicateur(Source, new InstructionUpdate("prepaimpression", new Field[] { new Field("statut", 0), new Field("dateimpression", DateTime.Now) }, item.Key));
-                                if ((int)message.AnswerCode != 250)
+                                if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                     throw new RepException(message);
                                 OptionIDirect.PortEltron.PrintEtiquetteBon(Port.OptionBons.CreateFromTravailImpressionPreparee(timp1), Source);
                             }
@@ -271,7 +271,7 @@ namespace CronDesigner.PreparationImpression
                                     // reader has exited. A failure before this point leaves the
                                     // job printable.
                                     message = LienSGBDM.SGBDM.SendToReplicateur(Source, new InstructionUpdate("prepaimpression", new Field[] { new Field("statut", 0), new Field("dateimpression", DateTime.Now) }, item.Key));
-                                    if ((int)message.AnswerCode != 250)
+                                    if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                         throw new RepException(message);
                                 }
                                 else
@@ -351,7 +351,7 @@ namespace CronDesigner.PreparationImpression
             traitement.TraitmentProc += (Traitment Source, TemplateObjet.ProgressStats Stats) =>
             {
                 RepMessage message = LienSGBDM.SGBDM.SendToReplicateur(Source, instsQuarantaine);
-                if ((int)message.AnswerCode != 250)
+                if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     throw new RepException(message);
             };
             // The list is refreshed even after an error, so it shows the real state.
