@@ -116,13 +116,13 @@ namespace FicheStock.Modele
 
         // A value of -1 for a level hides its column, while 1 makes it required in
         // CheckCollectionSaisonAndObligatoire.
-        if(Parametre.CurrentUser.Params.Comportement.UNiveau1 == -1 )
+        if(Parametre.CurrentUser.Params.Comportement.UNiveau1 == (int)ParamsControl.PreParamsComportement.TypeUtilisation.Jamais )
           bColNiveau1.Cacher();
-        if(Parametre.CurrentUser.Params.Comportement.UNiveau2 == -1 )
+        if(Parametre.CurrentUser.Params.Comportement.UNiveau2 == (int)ParamsControl.PreParamsComportement.TypeUtilisation.Jamais )
           bColNiveau2.Cacher();
-        if(Parametre.CurrentUser.Params.Comportement.UNiveau3 == -1 )
+        if(Parametre.CurrentUser.Params.Comportement.UNiveau3 == (int)ParamsControl.PreParamsComportement.TypeUtilisation.Jamais )
           bColNiveau3.Cacher();
-        if(Parametre.CurrentUser.Params.Comportement.UNiveau4 == -1 )
+        if(Parametre.CurrentUser.Params.Comportement.UNiveau4 == (int)ParamsControl.PreParamsComportement.TypeUtilisation.Jamais )
           bColNiveau4.Cacher();
         }
 
@@ -214,7 +214,7 @@ namespace FicheStock.Modele
           // An empty label is refused only on lines still being created and only when ULibCritere
           // is 1. Existing lines may be saved with an empty label here, and CheckDatas catches
           // them later.
-          if(_MetierModele.GetCritModIsCreation(CritMod.MagicCritMod) && Lib =="" && Parametre.CurrentUser.Params.Comportement.ULibCritere==1)
+          if(_MetierModele.GetCritModIsCreation(CritMod.MagicCritMod) && Lib =="" && Parametre.CurrentUser.Params.Comportement.ULibCritere==(int)ParamsControl.PreParamsComportement.TypeUtilisation.Toujours)
             {
             _ErrorLibCrit=new ObnoTor.VCtrlHotSpot(browseCriteres.ControlSaisies[browseCriteres.Columns[e.Colonne].TypeSaisie],0x9000001);
             e.Valide=false;
@@ -408,7 +408,7 @@ namespace FicheStock.Modele
               }
             }
           // libellé obligatoire
-          if(Parametre.CurrentUser.Params.Comportement.ULibCritere==1 && CritMod.Libelle=="")
+          if(Parametre.CurrentUser.Params.Comportement.ULibCritere==(int)ParamsControl.PreParamsComportement.TypeUtilisation.Toujours && CritMod.Libelle=="")
             {
             Erreur=true;
             for(int l=0; l < browseCriteres.Columns.Count; l++)
@@ -418,7 +418,7 @@ namespace FicheStock.Modele
             }
 
           // niveau 1 obligatoire
-          if(Parametre.CurrentUser.Params.Comportement.UNiveau1==1 && CritMod.Niveau1=="")
+          if(Parametre.CurrentUser.Params.Comportement.UNiveau1==(int)ParamsControl.PreParamsComportement.TypeUtilisation.Toujours && CritMod.Niveau1=="")
             {
             Erreur=true;
             for(int l=0; l < browseCriteres.Columns.Count; l++)
@@ -428,7 +428,7 @@ namespace FicheStock.Modele
             }
 
           // niveau 2 obligatoire
-          if(Parametre.CurrentUser.Params.Comportement.UNiveau2==1 && CritMod.Niveau2=="")
+          if(Parametre.CurrentUser.Params.Comportement.UNiveau2==(int)ParamsControl.PreParamsComportement.TypeUtilisation.Toujours && CritMod.Niveau2=="")
             {
             Erreur=true;
             for(int l=0; l < browseCriteres.Columns.Count; l++)
@@ -438,7 +438,7 @@ namespace FicheStock.Modele
             }
 
           // niveau 3 obligatoire
-          if(Parametre.CurrentUser.Params.Comportement.UNiveau3==1 && CritMod.Niveau3=="")
+          if(Parametre.CurrentUser.Params.Comportement.UNiveau3==(int)ParamsControl.PreParamsComportement.TypeUtilisation.Toujours && CritMod.Niveau3=="")
             {
             Erreur=true;
             for(int l=0; l < browseCriteres.Columns.Count; l++)
@@ -448,7 +448,7 @@ namespace FicheStock.Modele
             }
 
           // niveau 4 obligatoire
-          if(Parametre.CurrentUser.Params.Comportement.UNiveau4==1 && CritMod.Niveau4=="")
+          if(Parametre.CurrentUser.Params.Comportement.UNiveau4==(int)ParamsControl.PreParamsComportement.TypeUtilisation.Toujours && CritMod.Niveau4=="")
             {
             Erreur=true;
             for(int l=0; l < browseCriteres.Columns.Count; l++)
