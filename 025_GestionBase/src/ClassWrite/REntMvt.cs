@@ -164,7 +164,7 @@ namespace GestionBase.ClassWrite
             AutoClean();
             Instructions ins = base.InstructionWrite();
             // Compatabilité avec l'espèce nationale
-            if (Flag_Type != TypeMvt.VenteComptoir && ((int)Flag_Type) != 136)
+            if (Flag_Type != TypeMvt.VenteComptoir && Flag_Type != TypeMvt.InvInitial)
             {
                 foreach (RLigMvt ligmvt in LigMvts)
                 {

@@ -348,7 +348,7 @@ namespace GestionBase.ClassWrite
                         new Field("no_magasin", No_Magasin),
                         new Field("no_critmod",_LigMvt.No_Critmod),
                         new Field("no_collection",No_Collection),
-                        new Field("date",Date_Ent)}, Lines, (InstPlantAchat.TypeMouvement)1);
+                        new Field("date",Date_Ent)}, Lines, InstPlantAchat.TypeMouvement.Mvt);
                         // The plan update is linked to the critmod insert, so it follows a newly
                         // created article.
                         if (_LigMvt._CritMod._Instruction is InstructionInsert)
