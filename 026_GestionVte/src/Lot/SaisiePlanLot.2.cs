@@ -31,6 +31,7 @@ using Listes;
 
 using GestionVte.Lot;
 using GestionVte.Lot.ClassWrites;
+using TemplateObjet.ParamsControl;
 
 #endregion using Directives
 #endregion
@@ -471,7 +472,7 @@ namespace GestionVte.Lot
 				if (!champModele1.avCollection.CheckMustExist(true)) Erreur = true;
 				// Each category, level and label is required only when the user parameter sets its
 				// flag to 1.
-				if (Parametre.CurrentUser.Params.Comportement.UCategorie1 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UCategorie1 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avCat1.Text.Trim() == "")
 					{
@@ -479,7 +480,7 @@ namespace GestionVte.Lot
 						Erreur = true;
 					}
 				}
-				if (Parametre.CurrentUser.Params.Comportement.UCategorie2 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UCategorie2 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avCat2.Text.Trim() == "")
 					{
@@ -487,7 +488,7 @@ namespace GestionVte.Lot
 						Erreur = true;
 					}
 				}
-				if (Parametre.CurrentUser.Params.Comportement.UCategorie3 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UCategorie3 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avCat3.Text.Trim() == "")
 					{
@@ -495,7 +496,7 @@ namespace GestionVte.Lot
 						Erreur = true;
 					}
 				}
-				if (Parametre.CurrentUser.Params.Comportement.UCategorie4 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UCategorie4 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avCat4.Text.Trim() == "")
 					{
@@ -504,7 +505,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.ULibModeles == 1)
+				if (Parametre.CurrentUser.Params.Comportement.ULibModeles == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.vLibelleModele.Text.Trim() == "")
 					{
@@ -513,7 +514,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.USous_Famille == 1)
+				if (Parametre.CurrentUser.Params.Comportement.USous_Famille == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avSousFamille.Text.Trim() == "")
 					{
@@ -522,7 +523,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.UNiveau1 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UNiveau1 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avNiveau1.Text.Trim() == "")
 					{
@@ -531,7 +532,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.UNiveau2 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UNiveau2 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avNiveau2.Text.Trim() == "")
 					{
@@ -540,7 +541,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.UNiveau3 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UNiveau3 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avNiveau3.Text.Trim() == "")
 					{
@@ -549,7 +550,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.UNiveau4 == 1)
+				if (Parametre.CurrentUser.Params.Comportement.UNiveau4 == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.avNiveau4.Text.Trim() == "")
 					{
@@ -558,7 +559,7 @@ namespace GestionVte.Lot
 					}
 				}
 
-				if (Parametre.CurrentUser.Params.Comportement.ULibCritere == 1)
+				if (Parametre.CurrentUser.Params.Comportement.ULibCritere == (int)PreParamsComportement.TypeUtilisation.Toujours)
 				{
 					if (champModele1.vLibelleCritere.Text.Trim() == "")
 					{

@@ -65,7 +65,7 @@ namespace GestionVte.Lot
             RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
             // 250 is the only answer code accepted from the replication server. Any other code
             // raises RepException on the background treatment.
-            if ((int)Message.AnswerCode != 250)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             {
                 throw new RepException(Message);
             }
@@ -302,7 +302,7 @@ namespace GestionVte.Lot
             if (instructions.Count > 0)
             {
                 RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
-                if ((int)Message.AnswerCode != 250)
+                if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 {
                     throw new RepException(Message);
                 }
@@ -390,7 +390,7 @@ namespace GestionVte.Lot
             if (instructions.Count > 0)
             {
                 RepMessage Message = SGBDM.SendToReplicateur(Source, instructions);
-                if ((int)Message.AnswerCode != 250)
+                if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 {
                     throw new RepException(Message);
                 }

@@ -323,12 +323,12 @@ namespace GestionVte.RemiseBanque
                 // The same mask and value as the cheque filter in ReadReglement. Any row that
                 // fails it is listed as a card, so rows read here must agree with that query's
                 // flag tests.
-                if ((SqlDataResult.DataReader.GetInt32(10) & 0x7f80000L) == 0x280000L)
+                if ((SqlDataResult.DataReader.GetInt32(10) & (long)ComportementReglement.Type_Reglement) == (long)ComportementReglement.Cheque)
                 {
                     // Within cheques, bit 0x40 marks a deferred cheque (CD). Only then is column
                     // 17 (date_dif) read. Column 17 is null for other rows, and GetDateTime would
                     // throw on it.
-                    if ((SqlDataResult.DataReader.GetInt32(10) & 0x40L) == 0x40L)
+                    if ((SqlDataResult.DataReader.GetInt32(10) & (long)ComportementReglement.Date) == (long)ComportementReglement.Date)
                     {
                         item.Type = TypeDonneeBanque.CD;
                         item.DateDif = SqlDataResult.DataReader.GetDateTime(0x11);
@@ -394,7 +394,7 @@ namespace GestionVte.RemiseBanque
             // anyway.
             if (this.vCheckCheque.Checked || !this.vCheckCarte.Checked)
             {
-                instruction.AppendFormat("r.flag & {0} = {1} ", 0x7f80000L, 0x280000L);
+                instruction.AppendFormat("r.flag & {0} = {1} ", (long)ComportementReglement.Type_Reglement, (long)ComportementReglement.Cheque);
             }
             // "OR" is added only when both tests are emitted. Example: cheques only gives "(r.flag
             // & mask = cheque)", and both give "(cheque-test OR card-test)".
@@ -404,7 +404,7 @@ namespace GestionVte.RemiseBanque
             }
             if (this.vCheckCarte.Checked)
             {
-                instruction.AppendFormat("r.flag & {0} = {1} ", 0x7f80000L, 0x300000L);
+                instruction.AppendFormat("r.flag & {0} = {1} ", (long)ComportementReglement.Type_Reglement, (long)ComportementReglement.CarteCredit);
             }
             instruction.Append(")");
             // Rows already attached to a deposit header (no_entremisebanque set) are left out, so
@@ -428,7 +428,7 @@ namespace GestionVte.RemiseBanque
             instruction.AppendFormat("WHERE ((e.date_vte >= '{0}' AND e.date_vte <= '{1}' AND mr.date_dif IS null) OR (mr.date_dif >= '{0}' AND mr.date_dif <= '{1}')) AND e.no_magasin IN({2}) AND (", StringSQL.FormatSQLDate(this.avDatedebut.Date), StringSQL.FormatSQLDate(this.avDateFin.Date), StringSQL.GenerationIN(this.avMultiMag1.GetListMags()));
             if (this.vCheckCheque.Checked || !this.vCheckCarte.Checked)
             {
-                instruction.AppendFormat("r.flag & {0} = {1} ", 0x7f80000L, 0x280000L);
+                instruction.AppendFormat("r.flag & {0} = {1} ", (long)ComportementReglement.Type_Reglement, (long)ComportementReglement.Cheque);
             }
             if (this.vCheckCheque.Checked && this.vCheckCarte.Checked)
             {
@@ -436,7 +436,7 @@ namespace GestionVte.RemiseBanque
             }
             if (this.vCheckCarte.Checked)
             {
-                instruction.AppendFormat("r.flag & {0} = {1} ", 0x7f80000L, 0x300000L);
+                instruction.AppendFormat("r.flag & {0} = {1} ", (long)ComportementReglement.Type_Reglement, (long)ComportementReglement.CarteCredit);
             }
             instruction.Append(")");
             // This query differs from ReadReglement by also requiring rb.notedit = false. It

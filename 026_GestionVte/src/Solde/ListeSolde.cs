@@ -79,7 +79,7 @@ namespace GestionVte.Solde
             bool b = false;
             // Labels are enabled only with this right and a valid selection; otherwise the button
             // stays disabled.
-            if (LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll((IOLicence.CSTRights)159))
+            if (LienSGBDM.SGBDM.Replicateur.CurrentRights.ContainsAll(IOLicence.CSTRights.AllowEtiquette))
             {
                 if (browse.SelectValide())
                 {
