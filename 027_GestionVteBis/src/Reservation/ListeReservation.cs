@@ -260,7 +260,7 @@ namespace GestionVteBis.Reservation
 						// Any answer code other than 250 is raised as an exception carrying the
 						// replicator's error text. The list is then left as it is, because it is
 						// rebuilt only when Error is null.
-						if ((int)rep.AnswerCode != 250)
+						if (rep.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 							throw new UEG_Exception(16777327, new object[] { rep.StrErr });
 					};
 					traitement.TraitmentComplete += delegate(DesignProgress.Traitment Source, Exception Error, ref Boolean ExceptionHandled)
