@@ -264,14 +264,14 @@ namespace iCatalog.ManageWebsites
             // gives advice, 8 is the preparer mode, 128 the credit option and 256 the reservation
             // option. For example 133 = 128 + 4 + 1 checks the credit, advice and mail boxes.
             sydaZo.GestionCdes.Enums.FlagsConfigSite donnees = (sydaZo.GestionCdes.Enums.FlagsConfigSite)Convert.ToInt32(SqlDatas[15]);
-            vCheckBoxMails.Checked = ((int)donnees & 1) == 1;
-            vCheckBoxGiveAdvice.Checked = ((int)donnees & 4) == 4;
-            vCheckBoxPostMod.Checked = ((int)donnees & 2) == 2;
+            vCheckBoxMails.Checked = (donnees & sydaZo.GestionCdes.Enums.FlagsConfigSite.MailEnabled) == sydaZo.GestionCdes.Enums.FlagsConfigSite.MailEnabled;
+            vCheckBoxGiveAdvice.Checked = (donnees & sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingEnabled) == sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingEnabled;
+            vCheckBoxPostMod.Checked = (donnees & sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingPostModeration) == sydaZo.GestionCdes.Enums.FlagsConfigSite.RatingPostModeration;
             // Checking this box raises its CheckedChanged handler. When it is on, the seller field
             // is cleared and disabled, so the seller loaded above is lost in preparer mode.
-            vCheckBoxPreparateur.Checked = ((int)donnees & 8) == 8;
-            vCheckBoxAvoir.Checked = ((int)donnees & 128) == 128;
-            vCheckBoxDNHResa.Checked = ((int)donnees & 256) == 256;
+            vCheckBoxPreparateur.Checked = (donnees & sydaZo.GestionCdes.Enums.FlagsConfigSite.PreparateurIsVendeur) == sydaZo.GestionCdes.Enums.FlagsConfigSite.PreparateurIsVendeur;
+            vCheckBoxAvoir.Checked = (donnees & sydaZo.GestionCdes.Enums.FlagsConfigSite.PaiementBons) == sydaZo.GestionCdes.Enums.FlagsConfigSite.PaiementBons;
+            vCheckBoxDNHResa.Checked = (donnees & sydaZo.GestionCdes.Enums.FlagsConfigSite.DoNotBlockReservation) == sydaZo.GestionCdes.Enums.FlagsConfigSite.DoNotBlockReservation;
             // An empty or null value means no slideshow, stored as 0.
             if (SqlDatas[16] != null && SqlDatas[16] != "")
                 diaporamaSansPhoto.NoDiaporama = Convert.ToInt64(SqlDatas[16]);

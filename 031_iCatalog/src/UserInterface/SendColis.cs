@@ -64,7 +64,7 @@ namespace iCatalog.UserInterface
 			InitializeComponent();
 
 		    // -
-		    Browse.AutoFormat.ForceFormat(bColumnColisNoCde, (Browse.FormatHeaderType)48, new string[] { "e" });
+		    Browse.AutoFormat.ForceFormat(bColumnColisNoCde, Browse.FormatHeaderType.Code_CommandeInternet, new string[] { "e" });
 
 		    // --
 		    vMenuItemColisRecu.Click    += new EventHandler(vMenuItemColisRecu_Click);
