@@ -444,7 +444,7 @@ namespace IMailer
                     fileDescriptor.nFileSizeHigh = (uint)(selectedItem.FileSize >> 32);
                     fileDescriptor.nFileSizeLow = (uint)(selectedItem.FileSize & 0xffffffff);
 
-                    fileDescriptor.dwFlags = 0x40 | 0x4000 | 0x20; // size, progress & write time
+                    fileDescriptor.dwFlags = NativeMethods.FD_FILESIZE | NativeMethods.FD_PROGRESSUI | NativeMethods.FD_WRITESTIME; // size, progress & write time
 
                     // size
                     int fdSize = Marshal.SizeOf(fileDescriptor);
@@ -648,7 +648,7 @@ namespace IMailer
 					throw new Exception(LoadPack.Translate("Erreur de communication avec le service de réplication !"));
 				}
 
-				if(answer!=null && (int)answer.AnswerCode != 250)
+				if(answer!=null && answer.AnswerCode != RepProtocol.OK)
 					throw new Exception(LoadPack.StringFormat("Impossible de récupérer la piece jointe {0} depuis le service de réplication superviseur",Attachment.Name));
 
 				if(CMD == "COPY")
