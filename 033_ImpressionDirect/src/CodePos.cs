@@ -498,13 +498,13 @@ namespace ImpressionDirect
 				{
 					// With euro support this sends ESC t with 0x13 to change the code page, then
 					// 0xD5. The code page stays changed after this character.
-					return (char)0x1b + "" + (char)0x74 + (char)0x13 + (char)0xD5;
+					return (char)Esc + "" + (char)0x74 + (char)0x13 + (char)0xD5;
 				}
 			}
 			if (Char == '£')
 			{ 
 				// Sends ESC R 3 to select a character set, then 35.
-				return ((char)27)+"R"+((char)3)+((char)35);
+				return ((char)Esc)+"R"+((char)3)+((char)35);
 			}
 			// Cas classique
 			return Char.ToString();
