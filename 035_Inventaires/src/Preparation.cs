@@ -86,7 +86,7 @@ namespace Inventaires
             RepClient.RepMessage rp = SGBDM.Replicateur.Send(Source, infos.GetQuery());
             // Any answer code other than 250 is a refusal and is thrown as RepException, so
             // TraitmentComplete receives an error and shows no notice.
-            if ((int)rp.AnswerCode != 250) throw new RepException(rp);
+            if (rp.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) throw new RepException(rp);
         }
 
         private void windowAlert_ApresParentReactive(object sender, EventArgs e)

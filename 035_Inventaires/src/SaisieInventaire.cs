@@ -345,7 +345,7 @@ namespace Inventaires
 
 		private void ClotureEnd(RepMessage msg) {
 			// 250 is the success answer code checked after every replicator call in this form.
-			if ((int)msg.AnswerCode == 250)
+			if (msg.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
 			{
 				// OK together with HaveBeenModified tells the caller that the inventory has
 				// changed state.
@@ -476,7 +476,7 @@ namespace Inventaires
 				// A private inventory is sent only to its store. Otherwise the job is sent to all.
 				if (Inventaire.Private) job.JobType = JobTypes.TempInventairePrivate; else job.JobType = JobTypes.TempInventaire; // inventaire 
 				RepMessage msg = SGBDM.SendToReplicateur(OperationTraitment, job);
-				if ((int)msg.AnswerCode != 250)
+				if (msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 					throw new RepException(msg);
 				
 				return TemplateObjet.SerializableXml<NoReturns>.LoadFromXML(msg.StrErr).ReturnNo_Interne("entinvbar");
@@ -660,7 +660,7 @@ namespace Inventaires
 					job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{lstInstr.Key};
 					if (Inventaire.Private) job.JobType = JobTypes.TempInventairePrivate; else job.JobType = JobTypes.TempInventaire;
 					RepMessage msg = SGBDM.SendToReplicateur(Args.SavingTraitment, job);
-					if ((int)msg.AnswerCode != 250)
+					if (msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 						throw new RepException(msg);
 				}
 
@@ -675,7 +675,7 @@ namespace Inventaires
 			// after all the count lines were accepted.
 			foreach(string entinvbar in listeEntInvBar.Values) {
 				RepMessage msg = SGBDM.Replicateur.Send(Args.SavingTraitment, TALDABEXPacket.BuildQuery("TRAITMENT", "MAJINVBAR " + entinvbar + " OFF"));
-				if ((int)msg.AnswerCode != 250)
+				if (msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 					throw new RepException(msg);
 			}
 
@@ -1047,7 +1047,7 @@ namespace Inventaires
 			// Nothing is sent when no header produced instructions.
 			if (ins.Count > 0) {
 				RepMessage msg = SGBDM.SendToReplicateur(Reader, RepPriorities.INVENTAIRE, ins);
-				if ( (int)msg.AnswerCode != 250 ) {
+				if ( msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK ) {
 					throw new RepGestionBase.RepException( msg );
 				}
 
@@ -1065,7 +1065,7 @@ namespace Inventaires
 					Inventaire.Ajust_NoEntMulti = (string) getMustNoEntMvt.ContextReturnData;
 
 					msg = SGBDM.SendToReplicateur(Reader, RepPriorities.INVENTAIRE, GestionBase.Update.InventChangeEntMvt(modified_EntMvt[0], Inventaire.NoInvent));
-					if ( (int)msg.AnswerCode != 250 )
+					if ( msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK )
 						throw new RepGestionBase.RepException( msg );
 				}
 			}
@@ -1077,7 +1077,7 @@ namespace Inventaires
 					job.Priority = RepPriorities.INVENTAIRE; job.No_Magasins = new string[]{lstInstr.Key};
 					if (Inventaire.Private) job.JobType = JobTypes.TempInventairePrivate; else job.JobType = JobTypes.TempInventaire;
 					RepMessage msg = SGBDM.SendToReplicateur(Reader, job);
-					if ( (int)msg.AnswerCode != 250 )
+					if ( msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK )
 						throw new RepGestionBase.RepException( msg );
 				}
 			}
