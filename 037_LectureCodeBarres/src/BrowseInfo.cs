@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using static LectureCodeBarres.QueVeuxTu;
 using Listes;
+using TemplateObjet.ParamsControl;
 
 namespace LectureCodeBarres
 {
@@ -38,13 +39,13 @@ namespace LectureCodeBarres
                         txt += string.Format("({0})", TemplateObjet.API.FormatString.Style(a.LibelleModele));
                     // A level is appended only when the user's settings enable it (not -1) and the
                     // item has a value for it.
-                    if (Parametre.CurrentUser.Params.Comportement.UNiveau1 != -1 && a.Niveau1 != "")
+                    if (Parametre.CurrentUser.Params.Comportement.UNiveau1 != (int)PreParamsComportement.TypeUtilisation.Jamais && a.Niveau1 != "")
                         txt += " " + TemplateObjet.API.FormatString.Style(a.Niveau1);
-                    if (Parametre.CurrentUser.Params.Comportement.UNiveau2 != -1 && a.Niveau2 != "")
+                    if (Parametre.CurrentUser.Params.Comportement.UNiveau2 != (int)PreParamsComportement.TypeUtilisation.Jamais && a.Niveau2 != "")
                         txt += " " + TemplateObjet.API.FormatString.Style(a.Niveau2);
-                    if (Parametre.CurrentUser.Params.Comportement.UNiveau3 != -1 && a.Niveau3 != "")
+                    if (Parametre.CurrentUser.Params.Comportement.UNiveau3 != (int)PreParamsComportement.TypeUtilisation.Jamais && a.Niveau3 != "")
                         txt += " " + TemplateObjet.API.FormatString.Style(a.Niveau3);
-                    if (Parametre.CurrentUser.Params.Comportement.UNiveau4 != -1 && a.Niveau4 != "")
+                    if (Parametre.CurrentUser.Params.Comportement.UNiveau4 != (int)PreParamsComportement.TypeUtilisation.Jamais && a.Niveau4 != "")
                         txt += " " + TemplateObjet.API.FormatString.Style(a.Niveau4);
                     if (a.LibelleCrit != "")
                         txt += string.Format(" ({0})", TemplateObjet.API.FormatString.Style(a.LibelleCrit));
