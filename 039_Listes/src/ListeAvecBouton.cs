@@ -1070,7 +1070,7 @@ namespace Listes
 		}
 
 		[Category("ListeAvecBouton.Bouton")]
-		[DefaultValue((CSTRights)0)]
+		[DefaultValue(CSTRights.NoRightsNeeded)]
 		[Description("Retourne ou définit le droit de modification du browse")]
 		[Browsable(true)]
 		/// <summary>
