@@ -45,7 +45,7 @@ namespace NetworkLayer.Comm
             get
             {
                 if (clientNetReader != null) return clientNetReader.StalledTime;
-                return new TimeSpan(0);
+                return TimeSpan.Zero;
             }
         }
 

@@ -45,7 +45,7 @@ namespace NetworkLayer.Comm
             {
                 DateTime Since = _WaitingSince;
                 if (Since == DateTime.MinValue)
-                    return new TimeSpan(0);
+                    return TimeSpan.Zero;
                 return DateTime.Now - Since;
             }
         }

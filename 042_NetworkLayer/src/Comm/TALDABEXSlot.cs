@@ -119,7 +119,7 @@ namespace NetworkLayer.Comm
         get
           {
           if (_InCmdProgress)
-            return new TimeSpan(0, 0, 0, 0);
+            return TimeSpan.Zero;
           else
             return DateTime.Now - _LastCmdDate;
           }
@@ -135,7 +135,7 @@ namespace NetworkLayer.Comm
           if (clientNetReader != null)
             return clientNetReader.StalledTime;
           else
-            return new TimeSpan(0);
+            return TimeSpan.Zero;
           }
         }
 
