@@ -226,7 +226,7 @@ namespace Objectif
                 if (instructions.Count > 0)
                 {
                     RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                    if ((int)retours.AnswerCode != 250)
+                    if (retours.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                         throw new RepGestionBase.RepException(retours);
                 }
             });
@@ -271,7 +271,7 @@ namespace Objectif
                     if (instructions.Count > 0)
                     {
                         RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                        if ((int)retours.AnswerCode != 250)
+                        if (retours.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                             throw new RepGestionBase.RepException(retours);
                     }
                 }
@@ -302,7 +302,7 @@ namespace Objectif
                     if (instructions.Count > 0)
                     {
                         RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                        if ((int)retours.AnswerCode != 250)
+                        if (retours.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                             throw new RepGestionBase.RepException(retours);
                     }
                 }
@@ -428,7 +428,7 @@ namespace Objectif
                     if (instructions.Count > 0)
                     {
                         RepClient.RepMessage retours = SGBDM.SendToReplicateur(Source, instructions);
-                        if ((int)retours.AnswerCode != 250)
+                        if (retours.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                             throw new RepGestionBase.RepException(retours);
                     }
                 }
