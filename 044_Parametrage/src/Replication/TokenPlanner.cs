@@ -278,7 +278,7 @@ namespace Parametrage.Replication
     private void OnEndRegenerateTokens(RepMessage Msg)
     {
       // An answer code other than 250 is logged as an error. The list is refreshed in every case.
-      if ((int)Msg.AnswerCode != 250)
+      if (Msg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
         RensarenLogs.logs.AddError(new RepException(Msg));
 
       listeParJetons.RefreshPageList();
@@ -621,7 +621,7 @@ namespace Parametrage.Replication
           RepMessage answer = SGBDM.SendToReplicateur(Source, RepPriorities.HighPriority, instrs);
           // A reply other than 250 raises an exception inside the task, so it reaches the
           // completion handler as an error.
-          if ((int)answer.AnswerCode != 250)
+          if (answer.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             throw new RepException(answer);
         };
         
