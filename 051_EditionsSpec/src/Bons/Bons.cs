@@ -48,7 +48,7 @@ namespace EditionsSpec.Bons
         /// </summary>
         public static ParamMvtEdition LoadDefaultParams(TemplateObjet.ParamsControl.IParamsValues UserParams)
         {
-            ParamMvtEdition _params = (ParamMvtEdition)0;
+            ParamMvtEdition _params = ParamMvtEdition.VM_None;
             try
             {
                 if (UserParams.GetBool("BI_PAUHT")) _params |= ParamMvtEdition.PAOHT;
@@ -75,13 +75,13 @@ namespace EditionsSpec.Bons
         /// <summary>
         /// Récupère ou définit les paramètres de l'état des mouvements
         /// </summary>
-        public ParamMvtEdition Params = (ParamMvtEdition)0;
+        public ParamMvtEdition Params = ParamMvtEdition.VM_None;
         public readonly string[] NoBons = null;
         public readonly string NoCollection = "";
         public readonly CronArgsBon.PlageBon[] CodeBons = null;
         public string SqlAddWhere = "";
 
-        protected CronArgsBon.TypeEditionBon _TypeBon = (CronArgsBon.TypeEditionBon)0;
+        protected CronArgsBon.TypeEditionBon _TypeBon = CronArgsBon.TypeEditionBon.Bon;
         private Dictionary<string, InfosReaders.InfosMonnaie> _Monnaies = new Dictionary<string, InfosReaders.InfosMonnaie>();
         /// <summary>
         /// Constructor for selecting slips by code ranges. Every range is further restricted to the

@@ -13,6 +13,7 @@ namespace EditionsSpec.Brouillard
     using System.Drawing;
     using VReport.Formaters.PrintableUtils.C;
     using VReport.Formaters.PrintableUtils.P;
+    using static RepGestionBase.Utilitaire.TacheCron.CronArgsBrouillard;
 
     public class PFormatBrouillardCaisse : PrintableFormater
     {
@@ -425,7 +426,7 @@ namespace EditionsSpec.Brouillard
                 int Type = (int)BDataSet.BrouillardLines[_IndexRender].ColumnsDatas[0];
                 // Option bit 32 only affects type 3 pages. It swaps the cash-register banner for
                 // the accounting-document banner, with no column header under it.
-                if (Type == 3 && ((int)((BrouillardCaisse)BaseReport).BrouillardOptions & 32) == 32)
+                if (Type == 3 && (((BrouillardCaisse)BaseReport).BrouillardOptions & BrouillardOptions.GroupCaisseOnComptable) == BrouillardOptions.GroupCaisseOnComptable)
                     DrawTitle = false;
                 // Each page picks its schema from the type of the line it opens with. The renderer
                 // is reattached because the schemas were built earlier.

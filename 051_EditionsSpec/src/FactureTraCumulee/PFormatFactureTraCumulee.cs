@@ -228,7 +228,7 @@ namespace EditionsSpec.FactureTraCumulee
 				}
 
 				// Valeurs par défaut.
-				if (((int)Report.Options & 1024) > 0)
+				if ((Report.Options & VReport.Constantes.ReportOptions.Landscape) > 0)
 					Position += titlebounds.Height + 8;
 				else
 					Position += titlebounds.Height + 16;
@@ -274,7 +274,7 @@ namespace EditionsSpec.FactureTraCumulee
 				}
 				
 				// Valeurs par défaut.
-				if (((int)Report.Options & 1024) > 0)
+				if ((Report.Options & VReport.Constantes.ReportOptions.Landscape) > 0)
 					Position += tmpsize.Height + 8;
 				else
 					Position += tmpsize.Height + 16;
@@ -302,7 +302,7 @@ namespace EditionsSpec.FactureTraCumulee
 				}
 
 				// Valeurs par défaut.
-				if (((int)Report.Options & 1024) > 0)
+				if ((Report.Options & VReport.Constantes.ReportOptions.Landscape) > 0)
 					Position += tmpsize.Height + 8;
 				else
 					Position += tmpsize.Height + 16;
