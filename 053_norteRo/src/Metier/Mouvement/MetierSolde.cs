@@ -2080,7 +2080,7 @@ namespace norteRo.Metier.Mouvement
                         foreach (_DonneeSolde pSolde in DicSolde.Values)
                         {
                             bool hasPs = false;
-                            object[] pvss = new object[6], ps = new object[6];
+                            object[] pvss = new object[_MaxDemarque], ps = new object[_MaxDemarque];
                             List<TClassTable> LTSolder = new List<TClassTable>();
                             foreach (TClassTable Article in pSolde.ListArticle)
                             {
@@ -2115,10 +2115,10 @@ namespace norteRo.Metier.Mouvement
                                     SoldeStock = ArticleTemp.GetTable("soldeprix");
                                     if (SoldeStock["pvs1"] != null)
                                     {
-                                        for (int i = 0; i < 6; i++)
+                                        for (int i = 0; i < _MaxDemarque; i++)
                                             pvss[i] = SoldeStock[string.Format("pvs{0}", i + 1)];
 
-                                        for (int i = 0; i < 6; i++)
+                                        for (int i = 0; i < _MaxDemarque; i++)
                                             ps[i] = SoldeStock[string.Format("p{0}", i + 1)];
                                     }
                                 }
@@ -2140,10 +2140,10 @@ namespace norteRo.Metier.Mouvement
                                 {
                                     TClassTable SoldeStock = TempArticle.GetTable("soldeprix");
 
-                                    for (int i = 0; i < 6; i++)
+                                    for (int i = 0; i < _MaxDemarque; i++)
                                         SoldeStock[string.Format("pvs{0}", (i + 1))] = pvss[i];
 
-                                    for (int i = 0; i < 6; i++)
+                                    for (int i = 0; i < _MaxDemarque; i++)
                                         SoldeStock[string.Format("p{0}", (i + 1))] = ps[i];
                                 }
                             }
@@ -2226,7 +2226,7 @@ namespace norteRo.Metier.Mouvement
             }
             else
             {
-                if ((int)_SoldeEntete["ndemarque"] < 1 || (int)_SoldeEntete["ndemarque"] > 6)
+                if ((int)_SoldeEntete["ndemarque"] < 1 || (int)_SoldeEntete["ndemarque"] > _MaxDemarque)
                 {
                     //Démarque hprs champs
                     ListError.Add(3);
