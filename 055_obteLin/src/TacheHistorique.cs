@@ -261,7 +261,7 @@ namespace obteLin
                             newLigne.No_Modele = pair.Value.No_Modele;
                             newLigne.No_Sous_famille = pair.Value.No_Sous_famille;
 
-                            newLigne.Quarantaine = 1;
+                            newLigne.Quarantaine = (int)TypeQuarantaine.Quarantaine;
                             newLigne.Modif = true;
                             newLigne.Date = reelleDate.Date;
 
@@ -287,7 +287,7 @@ namespace obteLin
                         }
 
                         //Si on gere les champs, si c'est la date correspondante et qu'on a modifie une valeur
-                        if ((pair.Value.Modif || pair.Value.No_Historique == "" || pair.Value.Quarantaine == 1) && pair.Value.Date.Date == reelleDate.Date)
+                        if ((pair.Value.Modif || pair.Value.No_Historique == "" || pair.Value.Quarantaine == (int)TypeQuarantaine.Quarantaine) && pair.Value.Date.Date == reelleDate.Date)
                         {
                             //on met %nil%
                             _ModifieNull(ref pair.Value.No_Categorie1);
@@ -352,7 +352,7 @@ namespace obteLin
                                 Instructs.Clear();
                             }
                         }
-                        else if (pair.Value.Date.Date != reelleDate.Date && pair.Value.No_Historique != "" && pair.Value.Quarantaine == 0)
+                        else if (pair.Value.Date.Date != reelleDate.Date && pair.Value.No_Historique != "" && pair.Value.Quarantaine == (int)TypeQuarantaine.DeQuarantaine)
                         {
                             //on met a jour la quarantaine
                             Instructs.Add(new InstructionQuarantaine("historique", pair.Value.No_Historique, TypeQuarantaine.Quarantaine));
