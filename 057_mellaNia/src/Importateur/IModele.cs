@@ -1654,35 +1654,35 @@ namespace mellaNia.Importateur
 
 
 
-            if (Parametre.CurrentUser.Params.Comportement.USous_Famille == 1 && !_AModifier(stModele.No_Sous_Famille))
+            if (Parametre.CurrentUser.Params.Comportement.USous_Famille == (int)PreParamsComportement.TypeUtilisation.Toujours && !_AModifier(stModele.No_Sous_Famille))
             {
 
                 nbre++;
 
             }
 
-            if (Parametre.CurrentUser.Params.Comportement.UCategorie1 == 1 && !_AModifier(stModele.No_Categorie1))
+            if (Parametre.CurrentUser.Params.Comportement.UCategorie1 == (int)PreParamsComportement.TypeUtilisation.Toujours && !_AModifier(stModele.No_Categorie1))
             {
 
                 nbre++;
 
             }
 
-            if (Parametre.CurrentUser.Params.Comportement.UCategorie2 == 1 && !_AModifier(stModele.No_Categorie2))
+            if (Parametre.CurrentUser.Params.Comportement.UCategorie2 == (int)PreParamsComportement.TypeUtilisation.Toujours && !_AModifier(stModele.No_Categorie2))
             {
 
                 nbre++;
 
             }
 
-            if (Parametre.CurrentUser.Params.Comportement.UCategorie3 == 1 && !_AModifier(stModele.No_Categorie3))
+            if (Parametre.CurrentUser.Params.Comportement.UCategorie3 == (int)PreParamsComportement.TypeUtilisation.Toujours && !_AModifier(stModele.No_Categorie3))
             {
 
                 nbre++;
 
             }
 
-            if (Parametre.CurrentUser.Params.Comportement.UCategorie4 == 1 && !_AModifier(stModele.No_Categorie4))
+            if (Parametre.CurrentUser.Params.Comportement.UCategorie4 == (int)PreParamsComportement.TypeUtilisation.Toujours && !_AModifier(stModele.No_Categorie4))
             {
 
                 nbre++;
