@@ -136,7 +136,7 @@ namespace PlanAchat
             if (Params.DesignMode) return;
             base.UpdateIU(UserConfort);
             // A refresh happens only when bit 4 of the link state is set.
-            if (((Int32)LienSGBDM.SGBDM.Replicateur.LinkState & 4) > 0)
+            if ((LienSGBDM.SGBDM.Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
                 InfoPlan.LecturePlan(base.FindForm(), InfoPlan.PlanAchatDefaut, _No_Collection, _Date, _No_Magasin, _No_Marque, _No_Sous_Famille
                 , _No_Categorie1, _No_Categorie2, _No_Categorie3, _No_Categorie4
                 , _No_Niveau1, _No_Niveau2, _No_Niveau3, _No_Niveau4);
@@ -163,8 +163,8 @@ namespace PlanAchat
                         {
                             statGraph1.Stat.Clear();
 
-                            Serie serieReliquat = new Serie(LoadPack.Translate("Reliquat de commandes"), "n", (TypeGraphSerie)0);
-                            Serie serieRecu = new Serie(LoadPack.Translate("Reçus + Transférés réalisés"), "n", (TypeGraphSerie)0);
+                            Serie serieReliquat = new Serie(LoadPack.Translate("Reliquat de commandes"), "n", TypeGraphSerie.Histogramme);
+                            Serie serieRecu = new Serie(LoadPack.Translate("Reçus + Transférés réalisés"), "n", TypeGraphSerie.Histogramme);
                             foreach (Int32 ordre in e.DicTaille.Keys)
                             {
                                 DonneesPlan donnees = e.DicTaille[ordre];
@@ -547,7 +547,7 @@ namespace PlanAchat
             // one or none was requested. The date must also fall inside the collection, or be
             // MinValue, which means no date. Otherwise the plan number is cleared and the panel
             // shows an empty list.
-            Boolean valide = _Maj == (OpMaj)2 && (No_Collection == "" || No_Collection == _No_Collection)
+            Boolean valide = _Maj == OpMaj.TraiteCorrectement && (No_Collection == "" || No_Collection == _No_Collection)
                 && (Date == DateTime.MinValue || (Date >= _DateDebut && Date <= _DateFin));
             if (!valide)
                 _No_EntPlan = "";
@@ -931,11 +931,11 @@ namespace PlanAchat
                 block.Add(inst);
                 if (block.Count > 20)
                 {
-                    RepMessage repmsg = SGBDM.SendToReplicateur(Source, (RepPriorities)3, block);
+                    RepMessage repmsg = SGBDM.SendToReplicateur(Source, RepPriorities.RepSchedule, block);
                     // The replicator answers 250 to accept a block. Any other answer throws and
                     // stops the run. Blocks already accepted stay applied, because each block is
                     // sent on its own.
-                    if ((Int32)repmsg.AnswerCode != 250)
+                    if (repmsg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                     {
                         throw new RepException(repmsg);
                     }
@@ -946,8 +946,8 @@ namespace PlanAchat
             if (block.Count > 0)
             {
                 Source.CancelCheck();
-                RepMessage repmsg = SGBDM.SendToReplicateur(Source, (RepPriorities)3, block);
-                if ((Int32)repmsg.AnswerCode != 250)
+                RepMessage repmsg = SGBDM.SendToReplicateur(Source, RepPriorities.RepSchedule, block);
+                if (repmsg.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 {
                     throw new RepException(repmsg);
                 }

@@ -86,7 +86,7 @@ namespace PlanAchat
 				if (Cases.Count > 0)
 				{
 					RepClient.RepMessage Reponse = SGBDM.SendToReplicateur(Source, DalvaFen.Constantes.RepPriorities.RepSchedule, Cases);
-					if ((int)Reponse.AnswerCode != 250) throw new RepGestionBase.RepException(Reponse);
+					if (Reponse.AnswerCode != RepClient.RepMessaging.RepProtocol.OK) throw new RepGestionBase.RepException(Reponse);
 				}
 			};
 			Saisie.TraitmentComplete += delegate(Traitment Source, Exception Error, ref bool ExceptionHandled)

@@ -545,7 +545,7 @@ namespace PlanAchat
             // Any answer code other than 250 from the replication server is raised as a
             // RepException. This fails the Traitment, so the completion handler skips updating the
             // totals.
-            if ((int)message.AnswerCode != 250)
+            if (message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             {
                 throw new RepException(message);
             }
