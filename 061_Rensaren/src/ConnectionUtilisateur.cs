@@ -772,7 +772,7 @@ namespace Rensaren
                         // A profile with no number cannot be picked.
                         if (P.No_Profil == "") continue; // Si le profil n'est pas nommé, ne pas l'afficher (impossible à choisir)
                         // Filtre si c'est un profil hors-site si l'utilisateur ne veut pas
-                        if (((int)P.Properties & 1) > 0 || ((((int)P.Properties & 1) == 0) && vCheckBoxAP.Checked))
+                        if ((P.Properties & RepProfilAttribute.LocalProfil) > 0 || (((P.Properties & RepProfilAttribute.LocalProfil) == 0) && vCheckBoxAP.Checked))
                         {
                             ListViewItem nProfil = new ListViewItem(FormatString.StylePrenom(P.CompleteName));
                             string typeProfil = "";
@@ -826,12 +826,12 @@ namespace Rensaren
                             // Colours are applied in order: violet for bit 2, then orange for
                             // off-site, then grey for no tokens left. A later rule overrides an
                             // earlier one, so a profile with no tokens is always grey.
-                            if (((int)P.Properties & 2) > 0)
+                            if ((P.Properties & RepProfilAttribute.IsAGroup) > 0)
                             {
                                 nProfil.ForeColor = Color.DarkViolet;
                             }
                             // Profil hors site ?
-                            if (((int)P.Properties & 1) == 0)
+                            if ((P.Properties & RepProfilAttribute.LocalProfil) == 0)
                             {
                                 nProfil.ForeColor = Color.DarkOrange;
                                 typeProfil += " " + LoadPack.StringFormat("du site {0}", FormatString.Style(P.SiteName));
@@ -1007,7 +1007,7 @@ namespace Rensaren
                 // Each string in StringDatas is one RepProfil serialised as XML. One malformed
                 // entry throws, and the catch below rewraps it, so the whole list is dropped and
                 // no partial list is kept.
-                if ((int)answer.AnswerCode == 250)
+                if (answer.AnswerCode == RepProtocol.OK)
                 {
                     lock (Profils)
                     {
@@ -1022,7 +1022,7 @@ namespace Rensaren
                 {
                     // A 515 answer is turned into the same error id that the completion handler
                     // treats as a corrupted database, which offers restoration.
-                    if ((int)answer.AnswerCode == 515)
+                    if (answer.AnswerCode == RepProtocol.ServiceBaseFatalError)
                         throw new UEG_Exception(33554614);
                     else
                         throw new Exception(answer.StrErr);
@@ -1540,7 +1540,7 @@ namespace Rensaren
             {
                 // The window closes only when bit 4 of the shared link's state is set after a
                 // login with no error. Otherwise it stays open for another try.
-                if (((int)SGBDM.Replicateur.LinkState & 4) > 0)
+                if ((SGBDM.Replicateur.LinkState & RepClient.Constantes.RepLinkStatus.Authentificated) > 0)
                 {
                     Close();
                 }
