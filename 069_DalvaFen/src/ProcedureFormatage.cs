@@ -91,7 +91,7 @@ namespace DalvaFen
 				// The low 14 bits and the rest are printed separately: 16383 masks bits 0 to 13,
 				// the shift keeps the upper part padded to six digits. For example 81923 gives
 				// "3-000005" (81923 = 5 * 16384 + 3).
-				Ret = string.Format("{0}-{1:000000}",lib & 16383L,lib >> 14);
+				Ret = string.Format("{0}-{1:000000}",lib & (long)ConstId.Masque,lib >> (int)ConstId.DecalageDroit);
 			}
 			catch
 			{
