@@ -632,7 +632,7 @@ namespace SaisieCodeBarres
                             RepMessage answer = SGBDM.SendToReplicateur(Source, update);
                             // Any answer code other than 250 is raised as a RepException, so the
                             // treatment ends with an error.
-                            if ((int)answer.AnswerCode != 250)
+                            if (answer.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                                 throw new RepException(answer);
                         };
                         validation.TraitmentComplete += delegate(Traitment ValidSource, Exception ValidError, ref bool ValidHandled)

@@ -125,7 +125,7 @@ namespace SaisieCodeBarres
         /// </summary>
         private void AfterDelete(RepClient.RepMessage Message)
         {
-            if ((int)Message.AnswerCode != 250)
+            if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
             {
                 throw new logger.UEG_Exception(16777221, new object[] { Message.StrErr }); // Erreur du réplicateur
             }

@@ -199,7 +199,7 @@ namespace SaisieCodeBarres.Retours
             bool bRes = true;
             // Type changes on a slip whose maj is 1 or more need confirmation, defaulting to No.
             // The other checks still run so their fields are highlighted.
-            if ((int)_DatasRet.MAJ >= 1 && _DatasRet.Type != (OpMvt)vComboBoxTypeRet.SelectedItem)
+            if (_DatasRet.MAJ >= OpMaj.EnProgression && _DatasRet.Type != (OpMvt)vComboBoxTypeRet.SelectedItem)
             {
                 bRes = MessageBox.Show(FindForm(), LoadPack.Translate("Vous avez changé le type d'un bon qui a précédemment été mis à jour. Souhaitez-vous conserver ce choix et continuer ?"),
                     LoadPack.Translate("Attention"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning,
