@@ -111,7 +111,7 @@ namespace SetupRensaren
                 Cfg.ignore_certificate = true;
                 Stream.Open(Traitment, Host, "", "", Cfg, Port);
                 RepMessage Answer = Stream.Send(Traitment, TALDABEXPacket.BuildQuery("serverinfos"));
-                if ((int)Answer.AnswerCode != 250)
+                if (Answer.AnswerCode != RepProtocol.OK)
                     throw new RepGestionBase.RepException(Answer);
                 return SerializableXml<RepServerInfos>.LoadFromXML(Answer.StringDatas[0]);
             }
