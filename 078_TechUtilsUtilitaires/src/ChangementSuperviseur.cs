@@ -93,7 +93,7 @@ namespace TechUtils.Utilitaires
                         Log("Rappatriement des informations du service..", IUtilitaires.LogType.Step);
                         RepMessage Answer = ForceStream.Send(Traitment, NetworkLayer.Comm.TALDABEXPacket.BuildQuery("serverinfos"));
 
-                        if ((int)Answer.AnswerCode != 250)
+                        if (Answer.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                             throw new RepGestionBase.RepException(Answer);
 
                         RepClient.RepMessaging.RepServerInfos Infos = SerializableXml<RepClient.RepMessaging.RepServerInfos>.LoadFromXML(Answer.StringDatas[0]);
