@@ -211,7 +211,7 @@ namespace TemplateRecord
 						instructionsFinal, No_Magasins);
 
 					// Exception si pas ok
-					if((int)Ret.AnswerCode != 250)
+					if(Ret.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 					{
 						// Any answer code other than 250 is treated as a failure and stops the
 						// save before flags and events change.
@@ -305,7 +305,7 @@ namespace TemplateRecord
 				Instructions, No_Magasins);
 
 			// A refusal from the replication server is raised as RepException.
-			if( (int)Ret.AnswerCode != 250 )
+			if( Ret.AnswerCode != RepClient.RepMessaging.RepProtocol.OK )
 				throw new RepException( Ret );
 		}
 

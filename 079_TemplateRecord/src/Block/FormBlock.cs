@@ -229,7 +229,7 @@ namespace TemplateRecord.Block
 
             // Any answer code other than 250 throws, which makes Error non-null on completion, so
             // WhenFinishCall is not called.
-            if ((int)ReplicateurAnswer.AnswerCode != 250)
+            if (ReplicateurAnswer.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new RepException(ReplicateurAnswer);
         }
         #endregion
