@@ -496,7 +496,7 @@ namespace upgrade_db
 			{
 				st.Open(Source, Host, (int)Port);
 				RepMessage rs = st.Send(Source, TALDABEXPacket.BuildQuery("localresync check"));
-				if ((int)rs.AnswerCode != 250)
+				if (rs.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
 					throw new Exception("Impossible de déclencher la resynchronisation du réplicateur ! " + rs.StrErr);
 			}
 			finally
@@ -589,7 +589,7 @@ namespace upgrade_db
 			{
                 rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, (int)Port);
 				RepMessage rm = rs.Send(new TemplateObjet.ProgressTraitment(), "profiles");
-				if ((int)rm.AnswerCode == 250)
+				if (rm.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
 					return "";
 				else
 					lastError = rm.AnswerCode + " - " + rm.StrErr;
@@ -609,7 +609,7 @@ namespace upgrade_db
                 {
                     rs.Open(new TemplateObjet.ProgressTraitment(), Host, "", "", rcc, (int)Port);
                     RepMessage rm = rs.Send(new TemplateObjet.ProgressTraitment(), "profiles");
-                    if ((int)rm.AnswerCode == 250)
+                    if (rm.AnswerCode == RepClient.RepMessaging.RepProtocol.OK)
                         return "";
                     else
                         return rm.AnswerCode + " - " + rm.StrErr;
