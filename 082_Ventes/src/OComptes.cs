@@ -27,27 +27,27 @@ namespace Ventes
         public new void Add(OCompte OCompte)
         {
             base.Add(OCompte);
-            if (((int)OCompte.ComportementReglement & 0x7F80000) == 0x380000)
+            if ((OCompte.ComportementReglement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Avoir)
             {
                 this._NBAvoir++;
                 this._TotalAvoir += OCompte.Rg;
             }
-            else if (((int)OCompte.ComportementReglement & 0x7F80000) == 0x400000)
+            else if ((OCompte.ComportementReglement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Credit)
             {
                 this._NBCredit++;
                 this._TotalCredit += OCompte.Rg;
             }
-            else if (((int)OCompte.ComportementReglement & 0x7F80000) == 0x480000)
+            else if ((OCompte.ComportementReglement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Acompte)
             {
                 this._NBAcompte++;
                 this._TotalAcompte += OCompte.Rg;
             }
-            else if (((int)OCompte.ComportementReglement & 0x7F80000) == 0x500000)
+            else if ((OCompte.ComportementReglement & DalvaFen.ComportementReglement.Type_Reglement) == DalvaFen.ComportementReglement.Arrhes)
             {
                 this._NBArrhes++;
                 this._TotalArrhes += OCompte.Rg;
             }
-            else if (((int)OCompte.ComportementReglement & 64) == 64)
+            else if ((OCompte.ComportementReglement & DalvaFen.ComportementReglement.Date) == DalvaFen.ComportementReglement.Date)
             {
                 this._NBChequeDif++;
                 if (OCompte.Date_dif > this._DateVte)

@@ -283,7 +283,7 @@ namespace Ventes {
 					// If authorization is granted, ValidationPVU continues the save. It reads the
 					// Traitment at index 0 and the markdown flag at index 1 of the callback
 					// arguments.
-					if (AvControl.VBVerrou.Autorisation((CSTRights)105, (CSTRights)106, _FenetreVente.GetForm(), CodeV, ValidationPVU, _CancelVente, TraitmentFt, SoldeFT, CodeV, LigVte) == false) {
+					if (AvControl.VBVerrou.Autorisation(CSTRights.Autorisation_PU, CSTRights.Question_PU, _FenetreVente.GetForm(), CodeV, ValidationPVU, _CancelVente, TraitmentFt, SoldeFT, CodeV, LigVte) == false) {
 						new VCtrlHotSpot(_FenetreVente.ControlRecherche, 150994973);
 					}
 				} else

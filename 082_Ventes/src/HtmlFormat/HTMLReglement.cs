@@ -57,7 +57,7 @@ namespace Ventes.HtmlFormat
                 miniHtmlWriter.TrFin();
                 foreach (OCompte compte in OComptes)
                 {
-                    if (((int)compte.ComportementReglement & 0x7F80000) == 0x400000)
+                    if ((compte.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Credit)
                     {
                         miniHtmlWriter.Tr();
                         miniHtmlWriter.TdClass(eReglement.Date.ToString());
@@ -103,7 +103,7 @@ namespace Ventes.HtmlFormat
                 miniHtmlWriter.TrFin();
                 foreach (OCompte compte2 in OComptes)
                 {
-                    if (((int)compte2.ComportementReglement & 0x7F80000) == 0x380000)
+                    if ((compte2.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Avoir)
                     {
                         miniHtmlWriter.Tr();
                         miniHtmlWriter.TdClass(eReglement.Date.ToString());
@@ -149,7 +149,7 @@ namespace Ventes.HtmlFormat
                 miniHtmlWriter.TrFin();
                 foreach (OCompte compte3 in OComptes)
                 {
-                    if (((int)compte3.ComportementReglement & 0x7F80000) == 0x500000)
+                    if ((compte3.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Arrhes)
                     {
                         miniHtmlWriter.Tr();
                         miniHtmlWriter.TdClass(eReglement.Date.ToString());
@@ -195,7 +195,7 @@ namespace Ventes.HtmlFormat
                 miniHtmlWriter.TrFin();
                 foreach (OCompte compte4 in OComptes)
                 {
-                    if (((int)compte4.ComportementReglement & 0x7F80000) == 0x480000)
+                    if ((compte4.ComportementReglement & ComportementReglement.Type_Reglement) == ComportementReglement.Acompte)
                     {
                         miniHtmlWriter.Tr();
                         miniHtmlWriter.TdClass(eReglement.Date.ToString());
@@ -244,7 +244,7 @@ namespace Ventes.HtmlFormat
                 miniHtmlWriter.TrFin();
                 foreach (OCompte compte5 in OComptes)
                 {
-                    if (((int)compte5.ComportementReglement & 64) != 0)
+                    if ((compte5.ComportementReglement & ComportementReglement.Date) != 0)
                     {
                         miniHtmlWriter.Tr();
                         miniHtmlWriter.TdClass("d_" + eReglement.Date.ToString());
