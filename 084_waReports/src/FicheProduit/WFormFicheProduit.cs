@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using TemplateObjet.ParamsControl;
 
 namespace waReports.FicheProduit
 {
@@ -84,15 +85,15 @@ namespace waReports.FicheProduit
                 // empty and its U value is not -1. A level that fails either test adds nothing and
                 // leaves no blank column behind. If C is missing but D is set, D directly follows
                 // B.
-                if (comportement.TarificationB != "" && comportement.UTarificationB != -1)
+                if (comportement.TarificationB != "" && comportement.UTarificationB != (int)PreParamsComportement.TypeUtilisation.Jamais)
                     fields.Add(new web_ui.Connectors.ConnectorDesc.Field("{e113bee5-8215-44ed-84d2-cc9159119c84}", "", null, web_ui.Connectors.DataOperation.Unique, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0));
-                if (comportement.TarificationC != "" && comportement.UTarificationC != -1)
+                if (comportement.TarificationC != "" && comportement.UTarificationC != (int)PreParamsComportement.TypeUtilisation.Jamais)
                     fields.Add(new web_ui.Connectors.ConnectorDesc.Field("{e9558213-e970-4e9b-a7cc-7efa976d2df2}", "", null, web_ui.Connectors.DataOperation.Unique, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0));
-                if (comportement.TarificationD != "" && comportement.UTarificationD != -1)
+                if (comportement.TarificationD != "" && comportement.UTarificationD != (int)PreParamsComportement.TypeUtilisation.Jamais)
                     fields.Add(new web_ui.Connectors.ConnectorDesc.Field("{b0b64617-9457-4ecd-9e35-ff07c266262d}", "", null, web_ui.Connectors.DataOperation.Unique, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0));
-                if (comportement.TarificationE != "" && comportement.UTarificationE != -1)
+                if (comportement.TarificationE != "" && comportement.UTarificationE != (int)PreParamsComportement.TypeUtilisation.Jamais)
                     fields.Add(new web_ui.Connectors.ConnectorDesc.Field("{d8ddffd3-3f85-4374-a842-e006302488ed}", "", null, web_ui.Connectors.DataOperation.Unique, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0));
-                if (comportement.TarificationF != "" && comportement.UTarificationF != -1)
+                if (comportement.TarificationF != "" && comportement.UTarificationF != (int)PreParamsComportement.TypeUtilisation.Jamais)
                     fields.Add(new web_ui.Connectors.ConnectorDesc.Field("{6750627e-f4a4-43cb-80db-6e195a7db089}", "", null, web_ui.Connectors.DataOperation.Unique, web_ui.Common.TextTransformation.None, web_ui.Common.ValueTransformation.None, null, null, null, null, false, true, true, false, 0, 0));
             }
 
