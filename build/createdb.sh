@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Installs PostgreSQL if needed, starts it on 127.0.0.1 and creates the databases "rensaren" and "rensaren_magasin" from the
-# setup's scripts (075_SetupRensaren/src/Resources/Sql, in the setup's order: 0_ first, then 2…, 3_).
+# setup's scripts (SetupRensaren/Resources/Sql, in the setup's order: 0_ first, then 2…, 3_).
 # Connection: Host=127.0.0.1;Port=5432;Database=rensaren;Username=rensaren;Password=rensaren
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -21,11 +21,11 @@ runuser -u postgres -- psql -qc "ALTER ROLE rensaren SUPERUSER"
 runuser -u postgres -- psql -q -d template1 \
   -c "CREATE OR REPLACE FUNCTION information_schema._pg_keysequal(smallint[], smallint[]) RETURNS boolean AS 'SELECT \$1 operator(pg_catalog.<@) \$2 AND \$2 operator(pg_catalog.<@) \$1' LANGUAGE sql IMMUTABLE" \
   -c "GRANT CREATE ON SCHEMA public TO PUBLIC"
-# rensaren, the head office's (062_MisaTia/conf/repdconf.xml), and rensaren_magasin, a store's under it (repdconf-magasin.xml)
+# rensaren, the head office's (MisaTia/conf/repdconf.xml), and rensaren_magasin, a store's under it (repdconf-magasin.xml)
 for db in rensaren rensaren_magasin; do
 runuser -u postgres -- dropdb --if-exists $db
 runuser -u postgres -- createdb -O rensaren -E UTF8 -T template0 $db
-for f in $(ls 075_SetupRensaren/src/Resources/Sql/*.sql | LC_ALL=C sort); do
+for f in $(ls SetupRensaren/Resources/Sql/*.sql | LC_ALL=C sort); do
   PGPASSWORD=rensaren psql -h 127.0.0.1 -U rensaren -d $db -q -v ON_ERROR_STOP=1 -f "$f"
 done
 # Statistics and visibility of the freshly loaded tables now, not by autovacuum while the programs run

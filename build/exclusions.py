@@ -14,8 +14,18 @@ root = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 listfile = os.path.join(root, "build", "exclude.txt")
 KEPT, PENDING = "# left out for good: the other copy of a class that stands twice", "# not compiling yet"
 PARKED = "# new code waiting for the excluded files it works with"
-first = set(subprocess.run(["git", "ls-tree", "-r", "--name-only", "48a0429"], cwd=root,
-                           capture_output=True, text=True, check=True).stdout.split())
+# The first commit's parts NNN_Name/ are now the folders of their namespace: NNN_Name/src/* is Name/* (or the
+# folder RENAMED gives for its number) and NNN_Name/conf is Name/conf.
+RENAMED = {"046": "piu_Pririfen", "054": "piu_Gueltes", "078": "TechUtils", "080": "upgrade_db", "085": "web_ui"}
+
+def now(path):
+    top, _, rest = path.partition("/")
+    if not re.match(r"\d{3}_", top):
+        return path
+    return RENAMED.get(top[:3], top[4:]) + "/" + (rest[4:] if rest.startswith("src/") else rest)
+
+first = set(map(now, subprocess.run(["git", "ls-tree", "-r", "--name-only", "48a0429"], cwd=root,
+                                    capture_output=True, text=True, check=True).stdout.split()))
 err = re.compile(r"^\s*(/[^(]+?)\(\d+,\d+\): error (\w+): (.*?) \[")
 
 def load():

@@ -22,7 +22,7 @@ namespace Rensaren.Tests
     /// </summary>
     internal static class BehindLicence
     {
-        /// <summary>The replication service of 062_MisaTia/conf/repdconf.xml, on a free port of 127.0.0.1.</summary>
+        /// <summary>The replication service of MisaTia/conf/repdconf.xml, on a free port of 127.0.0.1.</summary>
         internal sealed class Service : IDisposable
         {
             public RepDaemon.RepDaemon Daemon;
@@ -69,7 +69,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// Starts the service of 062_MisaTia/conf/repdconf.xml (its database, its settings) on a free port of
+        /// Starts the service of MisaTia/conf/repdconf.xml (its database, its settings) on a free port of
         /// 127.0.0.1, its licence folder and temporary folder in a new folder of its own, then gives it in
         /// memory a licence attached to this machine: the demo's options (one store, one token of each kind),
         /// every right for every kind of token, and the given options; its tokens, one of each kind, are rows
@@ -81,7 +81,7 @@ namespace Rensaren.Tests
         }
 
         /// <summary>
-        /// The store's service of 062_MisaTia/conf/repdconf-magasin.xml (its database rensaren_magasin) as Start starts the
+        /// The store's service of MisaTia/conf/repdconf-magasin.xml (its database rensaren_magasin) as Start starts the
         /// head office's, its supervisor the given service on its port: the licence of the head office's serial and NUR 1.
         /// </summary>
         public static Service StartMagasin(Service Siege)
@@ -104,7 +104,7 @@ namespace Rensaren.Tests
                 finally { Probe.Stop(); }
             }
 
-            RepConfigsCollection Conf = SerializableXml<RepConfigsCollection>.LoadFromXmlFileWithError(Path.Combine(Racine(), "062_MisaTia", "conf", Fichier));
+            RepConfigsCollection Conf = SerializableXml<RepConfigsCollection>.LoadFromXmlFileWithError(Path.Combine(Racine(), "MisaTia", "conf", Fichier));
             if (Siege != null)
                 Conf.RepServices[0].FallBackMasterRep.Port = (ushort)Siege.Port;
             Conf.RepServices[0].ListenAddress = "127.0.0.1";

@@ -11,7 +11,7 @@ using Xunit;
 namespace Rensaren.Tests
 {
     /// <summary>
-    /// A head office's service (062_MisaTia/conf/repdconf.xml, database rensaren) and a store's under it
+    /// A head office's service (MisaTia/conf/repdconf.xml, database rensaren) and a store's under it
     /// (repdconf-magasin.xml, database rensaren_magasin), started as the README starts them; the client logs in to one
     /// or the other behind the check and writes through it, the other's base is read after.
     /// </summary>
