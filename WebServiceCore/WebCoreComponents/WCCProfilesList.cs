@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using LoadResources;
 using RepGestionSQL;
 using TemplateObjet;
@@ -75,7 +76,8 @@ namespace WebServiceCore.WebCoreComponents
                         profiles.Profiles.Add(prof);
                     }
                 };
-            reader.Execute(_WebService._GeneralTraitment);
+            if (IPAddress.IsLoopback(response.Request.RemoteEndpoint.Address))
+                reader.Execute(_WebService._GeneralTraitment);
             this.SerializeAndSend(response, profiles);
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -132,6 +134,35 @@ namespace Rensaren.Tests
             string refus = Get("/core/login?username=admin&password=admin", out code);
             Assert.Equal(403, code);
             Assert.Equal("Base de données injoignable pour le moment, initialisation en cours...", refus);
+        }
+    }
+
+    /// <summary>The profiles list of the web service linked behind the licence check, asked from a local link and from this machine's network address.</summary>
+    [Collection("Fenêtres")]
+    public class WebServiceCoreProfilesTests
+    {
+        [Fact]
+        public void TheProfilesListAnswersNoProfileToALinkThatIsNotLocal()
+        {
+            IPAddress Reseau = NetworkInterface.GetAllNetworkInterfaces().SelectMany(i => i.GetIPProperties().UnicastAddresses).Select(u => u.Address)
+                .First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+            WaReportsTests.AvecLeServiceWeb(Web =>
+            {
+                // Connected to 127.0.0.1 from the given address, which the server sees as the caller's
+                Func<IPAddress, string> Profils = Depuis =>
+                {
+                    using (TcpClient Client = new TcpClient(new IPEndPoint(Depuis, 0)))
+                    {
+                        Client.Connect(IPAddress.Loopback, Web.WebServiceConfiguration.WebConfig.Port);
+                        byte[] Req = Encoding.ASCII.GetBytes("GET /core/profiles-list HTTP/1.1\r\nHost: localhost\r\nConnection: close\r\n\r\n");
+                        Client.GetStream().Write(Req, 0, Req.Length);
+                        string Reponse = new StreamReader(Client.GetStream(), Encoding.UTF8).ReadToEnd();
+                        return Reponse.Substring(Reponse.IndexOf("\r\n\r\n") + 4);
+                    }
+                };
+                Assert.Contains("\"Username\":\"Gestion\"", Profils(IPAddress.Loopback));
+                Assert.Equal("{\"Profiles\":[]}", Profils(Reseau));
+            });
         }
     }
 }
