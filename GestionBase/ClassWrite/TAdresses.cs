@@ -47,14 +47,11 @@ namespace GestionBase.ClassWrite
         public string Tel1 { get { return _C_Tel1; } set { if (_C_Tel1 != value.ToLower()) { _C_Tel1 = value.ToLower(); _Modifier = true; } } }
         public string Fax { get { return _C_Fax; } set { if (_C_Fax != value.ToLower()) { _C_Fax = value.ToLower(); _Modifier = true; } } }
 
-        /// <summary>
-        /// No_Adresses is appended to the filter as is, so it must already be a valid SQL literal.
-        /// </summary>
         public static TAdresses CreateAdresses(string No_Adresses, SQLDirectReader Source)
         {
             TAdresses Adresses = new TAdresses();
             Adresses.Traitment = Source;
-            Adresses.Read("adresses.no_adresses = " + No_Adresses);
+            Adresses.Read("adresses.no_adresses = CAST(@p0 AS int8)", No_Adresses ?? "");
             return Adresses;
         }
 
