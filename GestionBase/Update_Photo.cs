@@ -54,7 +54,8 @@ namespace GestionBase
                 string MD5 = Md5Hash.HexaHash(Buffer);
 
                 // A 30,000-byte image gives size 30000 and a Base64 text of 40,000 characters.
-                InstInsToUpdate IU = new InstInsToUpdate("photo",new Field[]{ new Field("md5", MD5)
+                InstInsToUpdate IU = new InstInsToUpdate("photo",new Field[]{ new Field("no_photo", no_photo)
+                                                           ,new Field("md5", MD5)
                                                            ,new Field("size", Buffer.Length)
                                                            ,new Field("last_modified",DalvaFen.StringSQL.FormatSQLDateTime(System.DateTime.Now))
                                                            ,new Field("data",Convert.ToBase64String(Buffer))});
