@@ -202,7 +202,7 @@ namespace GestionVteBis.Reservation
 			CdeClientState etat = (CdeClientState)this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees[0];
             if (etat != CdeClientState.Nouvelle)
             {
-                e.Cancel = false;
+                e.Cancel = true;
                 return;
             }
 		} // browse_EventModification
@@ -282,7 +282,7 @@ namespace GestionVteBis.Reservation
 			CdeClientState etat = (CdeClientState)this.browse.Items[this.browse.Selected].data[bEtat.Index].Donnees[0];
 			if (etat != CdeClientState.Annulee && etat != CdeClientState.ANNULE_AUTO)
 			{
-				e.Cancel = false;
+				e.Cancel = true;
 				return;
 			}
 		} // browse_EventSuppression

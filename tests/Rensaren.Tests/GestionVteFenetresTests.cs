@@ -634,6 +634,25 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void ACancelledReservationIsNotOpenedByTheListsModifyMenu()
+        {
+            // The demo reservation, cancelled
+            BaseLocale.Executer(Pool, "UPDATE si_entcdecli SET etat = 50 WHERE no_si_entcdecli = 3276800");
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "UPDATE si_entcdecli SET etat = 0 WHERE no_si_entcdecli = 3276800", () =>
+            {
+                VForm Liste = Ouvre<GestionVteBis.Reservation.ListeReservation>(new GestionVteBis.PluginParametrage(), "&Ventes|&Réservations/Devis/Commandes Clients");
+                Browse.Browse Reservations = Champ<Browse.Browse>(Liste, "browse");
+                Selectionne(Reservations, "3276800");
+                Assert.True(FenetresDeTest.Pump(() => Champ<Button>(Liste, "vButtonDelete").Enabled && !Champ<Button>(Liste, "vButtonModify").Enabled));
+                // « Modifier » of the list's menu: no record opens
+                Reservations.menuItemModifier.PerformClick();
+                FenetresDeTest.Pump(1000);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => Dans<TemplateRecord.RecordObjectControl>(f) != null);
+                Liste.Close();
+            });
+        }
+
         /// <summary>The prepaid card kind Libelle (cards of the demo shirt CH100's sizes, codes beginning with Prefixe, valid in
         /// the demo store) made in Ventes › Cartes pré-payées › Paramètrage through its record; returns its number.</summary>
         internal static string SorteDeCarte(string Libelle, string Prefixe, bool Refus = false)
