@@ -74,6 +74,7 @@ namespace BaseSetup
             // Out-of-range indexes are ignored, which also covers the empty list where Count - 1
             // is -1.
             if (index < 0 || index > _NoGrilleTailles.Count - 1) return;
+            _Index = index;
 
             // DataChanged is raised only when the grid really changes, so redisplaying the current
             // grid stays silent.
