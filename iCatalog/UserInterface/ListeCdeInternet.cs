@@ -341,12 +341,12 @@ namespace iCatalog.UserInterface
                 string noCde = selectedCmds[i];
 
                 sydaZo.GestionCdes.CommandeClient Cde = sydaZo.GestionCdes.CommandeClient.CreateFromNoCdeClient(Source, LienSGBDM.SGBDM.ListeConnexions, Parametre.CurrentUser.Params, noCde);
-                // An order that cannot be loaded is not assigned, but it is still passed, null, to
-                // RecordCommande on the next line.
+                // An order that cannot be loaded is neither assigned nor saved.
                 if (Cde != null)
+                {
                     Cde.AffecteCommande(InfosProfil.CreateFromNo(Source, LienSGBDM.SGBDM.ListeConnexions, Convert.ToString(Source.ContextData)));
-
-                PrepareCde.RecordCommande(null, Source, Cde, false);
+                    PrepareCde.RecordCommande(null, Source, Cde, false);
+                }
             }
         }
 

@@ -311,6 +311,39 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AnOrderDeletedOnceListedIsLeftOutOfTheAssignmentWithoutError()
+        {
+            // A paid order of the test's own, a copy of the demo's, deleted once listed (as another workstation deletes it)
+            const long Copie = Commande + 2;
+            Executer("CREATE TEMP TABLE copie AS SELECT * FROM si_entcdecli WHERE no_si_entcdecli = @c; ALTER TABLE copie DROP COLUMN date_cde_year; " +
+                "UPDATE copie SET no_si_entcdecli = @n, code_ent = @n, etat = 3; INSERT INTO si_entcdecli SELECT * FROM copie; DROP TABLE copie", "@c", Commande, "@n", Copie);
+            try
+            {
+                BackOffice((Principale, Menu) =>
+                {
+                    Entree(Menu, "Ventes", "Gestion des commandes internet").PerformClick();
+                    ListeCdeInternet Liste = Ouverte<ListeCdeInternet>();
+                    TabControl Onglets = Champ<TabControl>(Liste, "vTabControlCdes");
+                    Onglets.SelectedTab = Onglets.TabPages.Cast<TabPage>().Single(t => t.Name == "vTabPageAtraiter");
+                    Browse.Browse Commandes = Champ<Browse.Browse>(Liste, "browseCdes");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Copie) >= 0 && !FenetresDeTest.Lit(Commandes)), "order listed");
+                    Commandes.Selected = Ligne(Commandes, Copie);
+                    Executer("DELETE FROM si_entcdecli WHERE no_si_entcdecli = @n", "@n", Copie);
+                    // Assigned to the user's profile: the list read again, without it
+                    AvTextBox.AvRechFile Profil = Champ<AvTextBox.AvRechFile>(Liste, "avRechFileProfil");
+                    Profil.Choix = NoProfil.ToString();
+                    Assert.True(FenetresDeTest.Pump(() => Profil.Text != ""), "profile read");
+                    EntreesDeMenuTests.SansErreur(() =>
+                    {
+                        Champ<Button>(Liste, "vButtonAffecter").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Ligne(Commandes, Copie) < 0 && !FenetresDeTest.Lit(Commandes)), "list read again");
+                    });
+                });
+            }
+            finally { Executer("DELETE FROM si_entcdecli WHERE no_si_entcdecli = @n", "@n", Copie); }
+        }
+
+        [Fact]
         public void AWebOrderOfASiteWhosePreparerIsTheSellerIsBookedPreparedAndSentWithoutSeller()
         {
             // The site saved with « Le préparateur est le vendeur » (flags 8, no seller), its order paid on the web and not yet booked
