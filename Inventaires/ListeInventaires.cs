@@ -218,7 +218,8 @@ namespace Inventaires
 								this.browse1,
 								this.vButtonTemplateCreate,
 								this.vButtonTemplateModif,
-								this.vButtonTemplateDel
+								this.vButtonTemplateDel,
+								this.vButtonSelect
 							});
 				}
 			}

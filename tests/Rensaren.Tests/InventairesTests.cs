@@ -380,6 +380,39 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void TheSelectionListStillChoosesAnInventoryAfterAVisitToAnotherTab()
+        {
+            SGBDM.ListeConnexions.DbURL = NetworkLayer.Utilitaires.VNWURL.FromString("pgsql://rensaren:rensaren@127.0.0.1:5432/rensaren");
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                BehindLicence.Login(Service, "inventoriste", "demo");
+                FenetresDeTest.Run(() =>
+                {
+                    // Opened in selection mode as a window of the program opens (ThemeForm.RunPlug)
+                    BehindLicence.Principale();
+                    ListeInventaires Liste = new ListeInventaires(true, "comptage.txt", "comptage.txt");
+                    WindowsManager.Manager.Open(null, Liste);
+                    Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Inventaire) >= 0 && !FenetresDeTest.Lit(Lignes)), "inventory listed");
+                    // Every inventory, then the current ones again
+                    TabControl Onglets = Champ<TabControl>(Liste, "vTabControl1");
+                    Onglets.SelectedTab = Champ<TabPage>(Liste, "vTabPageAll");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Inventaire) >= 0 && !FenetresDeTest.Lit(Lignes)), "all listed");
+                    Onglets.SelectedTab = Champ<TabPage>(Liste, "vTabPageCurrent");
+                    Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Inventaire) >= 0 && !FenetresDeTest.Lit(Lignes)), "current listed again");
+                    Lignes.Selected = Ligne(Lignes, Inventaire);
+                    Button Choisir = Champ<Button>(Liste, "vButtonSelect");
+                    Assert.True(FenetresDeTest.Pump(() => Choisir.TopLevelControl == Liste && FenetresDeTest.EnVue(Choisir)), "« Sélectionner » in sight");
+                    FenetresDeTest.Clic(Choisir);
+                    Assert.True(FenetresDeTest.Pump(() => Liste.No_Inventaire != ""), "chosen");
+                    Assert.Equal(Convert.ToString(Inventaire), Liste.No_Inventaire);
+                    foreach (Form Ouverte in Application.OpenForms.Cast<Form>().ToArray())
+                        Ouverte.Close();
+                });
+            }
+        }
+
         /// <summary>The demo inventory back as it ships: nothing counted, no barcode file, no adjustment.</summary>
         private static void Remet(BehindLicence.Service Service)
         {
