@@ -492,7 +492,7 @@ namespace ObnoTor
             // Builds the plugins before the modal loop starts. The later call from OnLoad then
             // returns at once.
             ConstructPluginsAddons();
-            return base.ShowDialog();
+            return base.ShowDialog(myParent);
         }
         /// <summary>
         /// Mono valide à la fermeture tous les contrôles de la fenêtre, même cachés ou grisés (leurs

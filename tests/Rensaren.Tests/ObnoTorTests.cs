@@ -397,6 +397,24 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ModalWindowShownOverItsParentGivesItBackOnClose()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                VForm Main = FenetrePrincipale();
+                VForm Dialogue = new VForm { Text = "Mot de passe" };
+                Form Parent = null;
+                bool Reactive = false;
+                Dialogue.ApresParentReactive += delegate { Reactive = true; };
+                Dialogue.Shown += delegate { Parent = Dialogue.Owner; Dialogue.BeginInvoke(new Action(Dialogue.Close)); };
+                Dialogue.ShowDialog(Main);
+                Assert.Same(Main, Parent);
+                Assert.True(Reactive);
+                Main.Kill();
+            });
+        }
+
+        [Fact]
         public void AlertWindowClosesItselfAfterItsDelay()
         {
             FenetresDeTest.Run(() =>
