@@ -52,5 +52,22 @@ namespace Rensaren.Tests
                 }
             });
         }
+
+        [Fact]
+        public void LevelPanelOpensOnALevelWhoseElementLeftTheLibrary()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                EMElementLibrary Elements = new EMElementLibrary();
+                EMEdition Edition = new EMEdition();
+                EMEditionLevel Niveau = new EMEditionLevel("{ABSENT}");
+                Niveau.ForceTitle = new LoadResources.LocalizableString();
+                Niveau.ForceTitle[CultureInfo.CurrentCulture] = "Famille";
+                // The element is no longer in the library: the level keeps no template element.
+                Assert.ThrowsAny<System.Exception>(() => Niveau.Initialize(Elements, new EMElementsRightsCatalog().GetRightsForProfil("16384")));
+                using (LevelProperties Panneau = new LevelProperties(Elements, Edition, Niveau))
+                    Assert.Contains("Famille", Panneau.Text);
+            });
+        }
     }
 }

@@ -68,7 +68,8 @@ namespace MReportDesigner.UI.Manager
                 vNumericUpDown1.ValueInt = _Level.LimitResults;
                 // The list is filtered to the transformations compatible with the element type
                 // before the stored value is selected.
-                avComboBoxEnum3.Filter(ElementParameter.GetCompatibleTextTransformations(_Level.TemplateElement.Type, false));
+                if (_Level.TemplateElement != null)
+                    avComboBoxEnum3.Filter(ElementParameter.GetCompatibleTextTransformations(_Level.TemplateElement.Type, false));
 
                 avComboBoxEnum3.SelectedItem = _Level.TTransform;
 
@@ -82,8 +83,8 @@ namespace MReportDesigner.UI.Manager
 
                 vComboBoxLib.Items.Clear();
 
-                if (_Level.TemplateElement.Type == ElementFieldType.Reference && 
-                    _Level.TemplateElement != null && 
+                if (_Level.TemplateElement != null && 
+                    _Level.TemplateElement.Type == ElementFieldType.Reference && 
                     _Level.TemplateElement.SQLGetRowLibs != null && 
                     _Level.TemplateElement.SQLGetRowLibs.Length > 0)
                 {
