@@ -113,11 +113,16 @@ namespace ExeDirect
             p.ShowDialog(_Parent);
             if (p.DialogResult == DialogResult.OK)
             {
-                Int16 port = 0;
+                UInt16 port = 0;
                 // An empty port stays 0, which makes the non-interactive Connect use the
-                // configured port; text that is not a valid Int16 throws here, before the try
-                // block.
-                if (p.Port != "") port = System.Convert.ToInt16(p.Port);
+                // configured port; text that is not a valid port is shown, as a failed connection.
+                try { if (p.Port != "") port = System.Convert.ToUInt16(p.Port); }
+                catch (System.Exception e)
+                {
+                    MessageBox.Show(_Parent, e.Message, "");
+                    if (EvEchecConnection != null) EvEchecConnection(this, EventArgs.Empty);
+                    return;
+                }
                 Connect(p.Login, p.MotPasse, p.Adresse, port);
             }
             else if (EvEchecConnection != null) EvEchecConnection(this, EventArgs.Empty);

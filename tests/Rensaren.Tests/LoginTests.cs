@@ -78,6 +78,47 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void APortThatIsNoNumberInTheDirectLoginBoxIsShownAsAFailedConnection()
+        {
+            FenetresDeTest.Run(() => FenetresDeTest.Modules(Gestionnaire =>
+            {
+                Form Principale = new Form();
+                Principale.Show();
+                // The start-up's login callback on the shared link stays this test's
+                FieldInfo Rappels = typeof(RepStream).GetField("AfterLogin", BindingFlags.Instance | BindingFlags.NonPublic);
+                object Avant = Rappels.GetValue(SGBDM.Replicateur);
+                try
+                {
+                    ExeDirect.Connexion Connexion = new ExeDirect.Connexion(Principale);
+                    bool Echec = false;
+                    Connexion.EvEchecConnection += delegate { Echec = true; };
+                    string Message = null;
+                    using (Timer Saisie = new Timer { Interval = 100 })
+                    {
+                        Saisie.Tick += (s, e) =>
+                        {
+                            foreach (ExeDirect.PConnexion Boite in Application.OpenForms.OfType<ExeDirect.PConnexion>().ToList())
+                            {
+                                Champ<TextBox>(Boite, "textBoxPort").Text = "port";
+                                Champ<Button>(Boite, "buttonOK").PerformClick();
+                            }
+                            foreach (Form Boite in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                            {
+                                Message = Champ<string>(Boite, "msgbox_text");
+                                Boite.Close();
+                            }
+                        };
+                        Saisie.Start();
+                        Connexion.Connect();
+                    }
+                    Assert.True(Echec);
+                    Assert.False(string.IsNullOrEmpty(Message));
+                }
+                finally { Rappels.SetValue(SGBDM.Replicateur, Avant); }
+            }));
+        }
+
         internal static T Champ<T>(object Objet, string Nom)
         {
             return (T)Objet.GetType().GetField(Nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Objet);
