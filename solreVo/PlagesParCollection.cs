@@ -26,6 +26,7 @@ namespace solreVo
          {
             if (Plage != "")
                _Journal.Add(LoadResources.LoadPack.StringFormat(headerTxt, lastCollection) + Plage);
+            Clear();
             lastCollection = NoCollection;
          }
          base.AddCode(Code);

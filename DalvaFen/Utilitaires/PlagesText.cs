@@ -27,6 +27,11 @@ namespace DalvaFen.Utilitaires {
 			_CacheResult = null;
 		}
 
+		public void Clear() {
+			_Codes.Clear();
+			_CacheResult = null;
+		}
+
 		/// <summary>
 		/// Codes are ordered by the low 14-bit part first and by counter second, so equal low parts
 		/// end up next to each other.

@@ -43,5 +43,19 @@ namespace Rensaren.Tests
                 pool.CloseConnections();
             }
         }
+
+        [Fact]
+        public void EachCollectionsLogLineListsOnlyItsOwnCodes()
+        {
+            RepGestionBase.Utilitaire.LogWriter Journal = new RepGestionBase.Utilitaire.LogWriter();
+            PlagesParCollection Plages = new PlagesParCollection(Journal, "Collection {0} : ");
+            Plages.AddCode("1", 16385);
+            Plages.AddCode("2", 16386);
+            Plages.Finish();
+
+            DalvaFen.Utilitaires.PlagesText Seul = new DalvaFen.Utilitaires.PlagesText();
+            Seul.AddCode(16386);
+            Assert.Equal(LoadResources.LoadPack.StringFormat("Collection {0} : ", "2") + Seul.Plage, Journal.LigneWriters[1].Donnees);
+        }
     }
 }
