@@ -47,9 +47,6 @@ namespace Parametrage.Controls
             _ChckBox.Location = new System.Drawing.Point(0, 0);
 
             GeneratedControl.Controls.Add(_ChckBox);
-            // The caller's handler is attached before ours, so it runs while ParamValue still
-            // holds the old value.
-            if (myEventHandler != null) _ChckBox.CheckedChanged += myEventHandler;
 
             GeneratedControl.Location = new System.Drawing.Point(pParent.DisplayRectangle.X + 8, WhereIAm + 8);
             GeneratedControl.Width = pParent.DisplayRectangle.Width - 16;
@@ -64,6 +61,8 @@ namespace Parametrage.Controls
 
             pParent.Controls.Add(GeneratedControl);
             _ChckBox.CheckedChanged += new System.EventHandler(myNewControl_CheckedChanged);
+            // Attached after ours so the caller sees ParamValue already updated.
+            if (myEventHandler != null) _ChckBox.CheckedChanged += myEventHandler;
             return GeneratedControl.Height + 8;
         }
 

@@ -51,9 +51,6 @@ namespace Parametrage.Controls
             _CtrlList.Location = new System.Drawing.Point(0, 0);
 
             GeneratedControl.Controls.Add(_CtrlList);
-            // The caller's handler is attached before the internal one, so it runs while
-            // ParamValue still holds the previous value.
-            if (myEventHandler != null) _CtrlList.CheckChanged += myEventHandler;
 
             GeneratedControl.Location = new System.Drawing.Point(pParent.DisplayRectangle.X + 8,
                 WhereIAm + 8);
@@ -68,6 +65,8 @@ namespace Parametrage.Controls
 
             pParent.Controls.Add(GeneratedControl);
             _CtrlList.CheckChanged += new System.EventHandler(this.myNewControl_CheckedChanged);
+            // Attached after the internal handler so the caller sees ParamValue already updated.
+            if (myEventHandler != null) _CtrlList.CheckChanged += myEventHandler;
 
             // Returns 184 plus 16 spacing, so 200.
             return GeneratedControl.Height + 16;
