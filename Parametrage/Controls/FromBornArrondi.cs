@@ -266,10 +266,9 @@ namespace Parametrage.Controls
                     // threshold.
                     BorneArrondi = (BorneArrondi)Reference;
                     _EnCreation = false;
-                    // In edit mode the keep-open box starts hidden and unchecked; InitGetBack
-                    // shows it again only if SetAgainFlag or SetCanGetBack has checked it.
+                    // In edit mode the keep-open box starts hidden; InitGetBack shows it again
+                    // only if SetAgainFlag or SetCanGetBack has checked it.
                     vCRester.Visible = false;
-                    vCRester.Checked = false;
                 }
             }
             InitGetBack();
