@@ -225,8 +225,9 @@ namespace Rensaren.Tests
         /// <summary>The demo web order back to paid, without the parcels, payments and sales a test made.</summary>
         private static void CommandeDeDemo()
         {
-            // Its sales are named after it (« Expédition / Acompte commande internet n°... »)
+            // Its sales are named after it (« Expédition / Acompte commande internet n°... »); the stock they moved goes back
             Executer("CREATE TEMP TABLE ventes AS SELECT no_ligvte FROM ligvte WHERE libelle LIKE '% commande internet n°0260000000016'; " +
+                "UPDATE article AS a SET qvt = a.qvt - v.qt FROM (SELECT no_article, SUM(qt_vte) AS qt FROM detvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes) AND maj = 2 GROUP BY no_article) AS v WHERE a.no_article = v.no_article; " +
                 "DELETE FROM detvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); DELETE FROM modreg WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); " +
                 "DELETE FROM ligvte WHERE no_ligvte IN (SELECT no_ligvte FROM ventes); DROP TABLE ventes; " +
                 "DELETE FROM entvte AS e WHERE e.caisse = 9 AND NOT EXISTS (SELECT 1 FROM ligvte AS l WHERE l.no_entvte = e.no_entvte); " +
