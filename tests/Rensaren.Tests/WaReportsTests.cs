@@ -23,11 +23,13 @@ namespace Rensaren.Tests
     {
         private const BindingFlags Prive = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        /// <summary>GET on the web service with the session cookie, which a Set-Cookie answer replaces.</summary>
-        static string Get(int Port, string Chemin, ref string Cookie, out int Code)
+        /// <summary>GET on the web service with the session cookie, which a Set-Cookie answer replaces; sent from Depuis, which the
+        /// service sees as the caller's address (127.0.0.1 by default).</summary>
+        internal static string Get(int Port, string Chemin, ref string Cookie, out int Code, System.Net.IPAddress Depuis = null)
         {
-            using (TcpClient Client = new TcpClient("127.0.0.1", Port))
+            using (TcpClient Client = new TcpClient(new System.Net.IPEndPoint(Depuis ?? System.Net.IPAddress.Loopback, 0)))
             {
+                Client.Connect(System.Net.IPAddress.Loopback, Port);
                 Stream S = Client.GetStream();
                 byte[] Req = Encoding.UTF8.GetBytes("GET " + Chemin + " HTTP/1.1\r\nHost: localhost\r\nConnection: close\r\n" + (Cookie != null ? "Cookie: " + Cookie + "\r\n" : "") + "\r\n");
                 S.Write(Req, 0, Req.Length);

@@ -148,20 +148,10 @@ namespace Rensaren.Tests
                 .First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
             WaReportsTests.AvecLeServiceWeb(Web =>
             {
-                // Connected to 127.0.0.1 from the given address, which the server sees as the caller's
-                Func<IPAddress, string> Profils = Depuis =>
-                {
-                    using (TcpClient Client = new TcpClient(new IPEndPoint(Depuis, 0)))
-                    {
-                        Client.Connect(IPAddress.Loopback, Web.WebServiceConfiguration.WebConfig.Port);
-                        byte[] Req = Encoding.ASCII.GetBytes("GET /core/profiles-list HTTP/1.1\r\nHost: localhost\r\nConnection: close\r\n\r\n");
-                        Client.GetStream().Write(Req, 0, Req.Length);
-                        string Reponse = new StreamReader(Client.GetStream(), Encoding.UTF8).ReadToEnd();
-                        return Reponse.Substring(Reponse.IndexOf("\r\n\r\n") + 4);
-                    }
-                };
-                Assert.Contains("\"Username\":\"Gestion\"", Profils(IPAddress.Loopback));
-                Assert.Equal("{\"Profiles\":[]}", Profils(Reseau));
+                string Cookie = null;
+                int Code;
+                Assert.Contains("\"Username\":\"Gestion\"", WaReportsTests.Get(Web.WebServiceConfiguration.WebConfig.Port, "/core/profiles-list", ref Cookie, out Code));
+                Assert.Equal("{\"Profiles\":[]}", WaReportsTests.Get(Web.WebServiceConfiguration.WebConfig.Port, "/core/profiles-list", ref Cookie, out Code, Reseau));
             });
         }
     }
