@@ -133,6 +133,8 @@ namespace RensarenRepService {
         /// finished stopping.
         /// </summary>
         protected override void OnStop() {
+            // The farm's stop raises DaemonStopped: it must not call Stop again
+            _CurrentlyStopping = true;
             // Arrêt des serveurs de réplication
             if (_ServicesFarm != null)
                 new Thread(new ThreadStart(delegate {
