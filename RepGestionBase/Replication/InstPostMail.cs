@@ -74,6 +74,7 @@ namespace RepGestionBase.Replication
                         RepEMail.Attachment att = new RepEMail.Attachment();
                         att.Name = PiecesJointesName[i];
                         att.Data = PiecesJointes[i];
+                        mail.AddAttachment(att);
                     }
 
                     // Sending is queued to the daemon, so an SMTP failure does not surface here.

@@ -1,7 +1,15 @@
+using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using DalvaFen.Constantes;
+using LienSGBDM;
 using NetworkLayer.Comm;
 using RepGestionBase.Replication;
 using RepGestionBase.Utilitaire;
+using TemplateObjet;
 using Xunit;
 
 namespace Rensaren.Tests
@@ -80,6 +88,57 @@ namespace Rensaren.Tests
 
             Assert.Equal("16385", Premier.ReturnNo_Interne(7u));
             Assert.Equal(2, Premier.ReturnNosReturn(" Article ").Length);
+        }
+
+        [Fact]
+        public void APostedMailReachesTheSmtpServerWithItsAttachments()
+        {
+            // An SMTP server on a free port of this machine, keeping what it is sent
+            TcpListener Serveur = new TcpListener(IPAddress.Loopback, 0);
+            Serveur.Start();
+            StringBuilder Recu = new StringBuilder();
+            Thread Smtp = new Thread(() =>
+            {
+                using (TcpClient Client = Serveur.AcceptTcpClient())
+                using (System.IO.StreamReader Lu = new System.IO.StreamReader(Client.GetStream()))
+                using (System.IO.StreamWriter Ecrit = new System.IO.StreamWriter(Client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                {
+                    Ecrit.WriteLine("220 test");
+                    bool Message = false;
+                    for (string Ligne; (Ligne = Lu.ReadLine()) != null && !Ligne.StartsWith("QUIT"); )
+                    {
+                        Recu.AppendLine(Ligne);
+                        if (Message && Ligne != ".") continue;
+                        Message = Ligne == "DATA";
+                        Ecrit.WriteLine(Message ? "354 go" : "250 ok");
+                    }
+                    Ecrit.WriteLine("221 bye");
+                }
+            });
+            Smtp.IsBackground = true;
+            Smtp.Start();
+            try
+            {
+                using (BehindLicence.Service Service = BehindLicence.Start())
+                {
+                    Service.Daemon.Config.RemoteConfiguration.SmtpHost = "127.0.0.1";
+                    Service.Daemon.Config.RemoteConfiguration.SmtpPort = ((IPEndPoint)Serveur.LocalEndpoint).Port;
+                    BehindLicence.Login(Service, "gestion", "demo");
+#pragma warning disable 618
+                    InstPostMail Mail = new InstPostMail { FromEmail = "magasin@demo.example", ToEmail = "client@demo.example", Subject = "facture", MsgBody = "<p>ci-joint</p>",
+                        PiecesJointes = new[] { Convert.ToBase64String(Encoding.UTF8.GetBytes("bonjour")) }, PiecesJointesName = new[] { "facture.txt" } };
+#pragma warning restore 618
+                    Instructions Instrs = new Instructions();
+                    Instrs.Add(Mail);
+
+                    new ContexteFrontEnd(new ProgressTraitment()).SendToReplicateur(Instrs, RepPriorities.Normal, JobTypes.Replication, null);
+
+                    Assert.True(Smtp.Join(30000), "sent");
+                    Assert.Contains("RCPT TO:<client@demo.example>", Recu.ToString());
+                    Assert.Contains("facture.txt", Recu.ToString());
+                }
+            }
+            finally { Serveur.Stop(); }
         }
     }
 }
