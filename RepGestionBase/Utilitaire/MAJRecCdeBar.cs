@@ -509,20 +509,23 @@ namespace RepGestionBase.Utilitaire
                     {
                         // Scanned lines are spread over the order details in the order the query
                         // returned them, earliest delivery date first. A detail that the scan
-                        // fully covers gets its open quantity (ordered minus cancelled) as
-                        // delivered. The first detail it only partly covers takes what is left of
-                        // the scan, and the loop stops there. Example: open 5 then 8, scan 7,
-                        // gives 5 then 2.
+                        // fully covers gets its open quantity (ordered minus cancelled, less what
+                        // earlier scanned lines already took from it) as delivered. The first
+                        // detail it only partly covers takes what is left of the scan, and the
+                        // loop stops there. Example: open 5 then 8, scan 7, gives 5 then 2.
                         _DetCde DET = VAR_DET;
+                        int Ouvert = DET.Qt_Cde - DET.Qt_Ann;
+                        foreach (DetReceptionUsedQte Used in DET.UsedQtes) Ouvert -= Used.UsedQte;
+                        if (Ouvert < 0) Ouvert = 0;
                         // Si la quantité de l'article est supérieure ou égale à la quantité restant à livrer
-                        if (DET.Qt_Cde - DET.Qt_Ann <= QTE.Qte)
+                        if (Ouvert <= QTE.Qte)
                         {
                             // Qt_Liv is set to the open quantity, not added to it. A second
                             // scanned line on the same detail overwrites the first here. The real
                             // delivered quantity is rebuilt later from the sum of UsedQtes.
-                            DET.Qt_Liv = DET.Qt_Cde - DET.Qt_Ann;
-                            QTE.Qte -= DET.Qt_Cde - DET.Qt_Ann;
-                            DET.UsedQtes.Add(new DetReceptionUsedQte(DET.Qt_Cde - DET.Qt_Ann, QTE.No_RecCode));
+                            DET.Qt_Liv = Ouvert;
+                            QTE.Qte -= Ouvert;
+                            DET.UsedQtes.Add(new DetReceptionUsedQte(Ouvert, QTE.No_RecCode));
                         }
                         else
                         {
