@@ -143,14 +143,9 @@ namespace Rensaren.Tests
             public override void Post(System.Threading.SendOrPostCallback d, object state) { Fenetre.BeginInvoke(d, state); }
         }
 
-        [Fact]
-        public void TheErrorWindowsReportReachesTheSmtpServerItsSettingsName()
+        /// <summary>An SMTP server on Serveur, started: it takes one session and keeps in Recu (locked) the lines it is sent</summary>
+        internal static System.Threading.Thread ServeurSmtp(System.Net.Sockets.TcpListener Serveur, System.Text.StringBuilder Recu)
         {
-            // An SMTP server at the host and port the program's settings name (SmtpHost, SmtpPort), keeping what it is sent
-            System.Configuration.KeyValueConfigurationCollection Reglages = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings;
-            System.Net.Sockets.TcpListener Serveur = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(Reglages["SmtpHost"].Value), int.Parse(Reglages["SmtpPort"].Value));
-            Serveur.Start();
-            System.Text.StringBuilder Recu = new System.Text.StringBuilder();
             System.Threading.Thread Smtp = new System.Threading.Thread(() =>
             {
                 using (System.Net.Sockets.TcpClient Client = Serveur.AcceptTcpClient())
@@ -171,6 +166,18 @@ namespace Rensaren.Tests
             });
             Smtp.IsBackground = true;
             Smtp.Start();
+            return Smtp;
+        }
+
+        [Fact]
+        public void TheErrorWindowsReportReachesTheSmtpServerItsSettingsName()
+        {
+            // An SMTP server at the host and port the program's settings name (SmtpHost, SmtpPort), keeping what it is sent
+            System.Configuration.KeyValueConfigurationCollection Reglages = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings;
+            System.Net.Sockets.TcpListener Serveur = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(Reglages["SmtpHost"].Value), int.Parse(Reglages["SmtpPort"].Value));
+            Serveur.Start();
+            System.Text.StringBuilder Recu = new System.Text.StringBuilder();
+            System.Threading.Thread Smtp = ServeurSmtp(Serveur, Recu);
             try
             {
                 BaseSetupTests.Connecte(Service =>

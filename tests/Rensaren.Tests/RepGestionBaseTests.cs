@@ -97,26 +97,7 @@ namespace Rensaren.Tests
             TcpListener Serveur = new TcpListener(IPAddress.Loopback, 0);
             Serveur.Start();
             StringBuilder Recu = new StringBuilder();
-            Thread Smtp = new Thread(() =>
-            {
-                using (TcpClient Client = Serveur.AcceptTcpClient())
-                using (System.IO.StreamReader Lu = new System.IO.StreamReader(Client.GetStream()))
-                using (System.IO.StreamWriter Ecrit = new System.IO.StreamWriter(Client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-                {
-                    Ecrit.WriteLine("220 test");
-                    bool Message = false;
-                    for (string Ligne; (Ligne = Lu.ReadLine()) != null && !Ligne.StartsWith("QUIT"); )
-                    {
-                        Recu.AppendLine(Ligne);
-                        if (Message && Ligne != ".") continue;
-                        Message = Ligne == "DATA";
-                        Ecrit.WriteLine(Message ? "354 go" : "250 ok");
-                    }
-                    Ecrit.WriteLine("221 bye");
-                }
-            });
-            Smtp.IsBackground = true;
-            Smtp.Start();
+            Thread Smtp = RensarenTests.ServeurSmtp(Serveur, Recu);
             try
             {
                 using (BehindLicence.Service Service = BehindLicence.Start())
