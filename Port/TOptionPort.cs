@@ -203,7 +203,7 @@ namespace Port
     {
       if (IsParametrage)
       {
-        IEditPort RemiseEdit = (IEditPort)Activator.CreateInstance(Type.GetType(OptionPort.Assembly[(int)TypePortParam].RemiseBanque));
+        IEditPort RemiseEdit = (IEditPort)Activator.CreateInstance(Type.GetType(OptionPort.Assembly[(int)TypePortParam].Aveugle));
         RemiseEdit.Port = CreatePort();
         RemiseEdit.Source = Source;
         RemiseEdit.Print(Source, new Object[] { Montant, Ancien, reglement, Monnaies, OptionVente });

@@ -58,5 +58,13 @@ namespace Rensaren.Tests
             UEG_Exception Erreur = Assert.Throws<UEG_Exception>(() => new PortTicketSansPort().TestImpressionTicket(new TemplateObjet.ProgressTraitment()));
             Assert.Contains("Erreur de paramétrage sur le port", Erreur.Message);
         }
+
+        [Fact]
+        public void ABlindBankDepositPrintsItsPaymentOnTheTicketPort()
+        {
+            VentesCaisseTests.PortTicketDeTest Reglage = new VentesCaisseTests.PortTicketDeTest();
+            Reglage.PrintAveugle(150m, 0m, "cheque", "euro", new OptionVente(), new TemplateObjet.ProgressTraitment());
+            Assert.Contains("remise en banque du r", Reglage.Recu.ToString());
+        }
     }
 }
