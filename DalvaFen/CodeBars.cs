@@ -102,17 +102,15 @@ namespace DalvaFen
                 // lost, so shorter strings misalign the indexes.
                 string tmp = Convert.ToInt64(Ean).ToString("g13");
                 char[] car = new char[16];
-                // Convert.ToInt32 on a char returns its character code, not its digit value, so
-                // this index is out of range for digit characters and the catch returns an empty
-                // string.
-                int premier = Convert.ToInt32(tmp[1]);
+                // The first digit gives the start character and the parity of the next six.
+                int premier = ((byte)tmp[0]) - 48;
                 car[0] = (char)table[premier, 0];
                 car[1] = '!';
                 for (int i = 1; i <= 6; i++)
-                    car[i + 1] = (char)(table[premier, i] + tmp[i]);
+                    car[i + 1] = (char)(table[premier, i] + tmp[i] - 48);
                 car[8] = '-';
                 for (int i = 7; i <= 12; i++)
-                    car[i + 2] = (char)(97 + tmp[i]);
+                    car[i + 2] = (char)(97 + tmp[i] - 48);
                 car[15] = '!';
                 resultat = new string(car);
             }

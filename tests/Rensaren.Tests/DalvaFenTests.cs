@@ -32,6 +32,13 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void Ean13IsFormattedForTheBarcodeFont()
+        {
+            // Start character of the first digit, its parity digits (0-9 or A-J), the guards, then the right digits a-j.
+            Assert.Equal("(!4BC81H-ehhaad!", CodeBars.Format("5412817477003"));
+        }
+
+        [Fact]
         public void StoredMovementTypeShowsItsCode()
         {
             // entmvt.flag_type as read from the database: a reception on order, an inventory
