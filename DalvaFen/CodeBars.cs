@@ -99,8 +99,8 @@ namespace DalvaFen
             try
             {
                 // Input must parse as a number; otherwise the result is empty. Leading zeros are
-                // lost, so shorter strings misalign the indexes.
-                string tmp = Convert.ToInt64(Ean).ToString("g13");
+                // written back, so a code starting with 0 keeps its thirteen digits.
+                string tmp = Convert.ToInt64(Ean).ToString("D13");
                 char[] car = new char[16];
                 // The first digit gives the start character and the parity of the next six.
                 int premier = ((byte)tmp[0]) - 48;

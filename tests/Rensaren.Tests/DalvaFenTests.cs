@@ -39,6 +39,12 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void Ean13StartingWithZeroIsFormatted()
+        {
+            Assert.Equal("#!036000-cjbefc!", CodeBars.Format("0036000291452"));
+        }
+
+        [Fact]
         public void StoredMovementTypeShowsItsCode()
         {
             // entmvt.flag_type as read from the database: a reception on order, an inventory
