@@ -24,17 +24,16 @@ namespace DalvaFen
             char lem = '\0';
             try
             {
-                // Parsing as a number drops leading zeros, so the weights below line up with
-                // digits counted from the left of the shortened string. Non-numeric input throws
-                // here and gives '\0'.
+                // Parsing as a number drops leading zeros, so the weights below are counted from
+                // the right of the shortened string. Non-numeric input throws here and gives '\0'.
                 string tmp = Convert.ToDecimal(Ean).ToString("g12");
                 int som = 0;
-                int i = 0;
-                // Even positions weigh 1 and odd positions weigh 3, e.g. "978200588558" sums to
-                // 107, giving key 3.
+                int i = tmp.Length % 2;
+                // The digit beside the key weighs 3, the others 1 and 3 in turn leftwards (Ean 8
+                // and Ean 13 alike), e.g. "978200588558" sums to 125, giving key 5.
                 for (; i < tmp.Length; i = i + 2)
                     som = som + ((byte)tmp[i]) - 48;
-                for (i = 1; i < tmp.Length; i = i + 2)
+                for (i = 1 - tmp.Length % 2; i < tmp.Length; i = i + 2)
                     som = som + (((byte)tmp[i]) - 48) * 3;
                 // A sum already ending in 0 would give 10, which is folded to 0 so the key is one
                 // digit.

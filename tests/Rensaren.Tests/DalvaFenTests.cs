@@ -39,6 +39,14 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void Ean8KeyIsComputed()
+        {
+            // EAN 8 « 96385074 » and « 12345670 »: the digit beside the key weighs 3, as in an EAN 13.
+            Assert.Equal('4', CodeBars.Cle("9638507"));
+            Assert.Equal('0', CodeBars.Cle("1234567"));
+        }
+
+        [Fact]
         public void Ean13StartingWithZeroIsFormatted()
         {
             Assert.Equal("#!036000-cjbefc!", CodeBars.Format("0036000291452"));
