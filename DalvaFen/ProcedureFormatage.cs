@@ -427,9 +427,9 @@ namespace DalvaFen
 		}
 
 		/// <summary>
-		/// With a leading '+', the character after it is written before the bracket and the next
-		/// three inside it; for example "+33612345678" starts as "3(+361) ". Without '+', only the
-		/// first character is kept before grouping.
+		/// With a leading '+', the four characters after it are written inside the bracket; for
+		/// example "+33612345678" starts as "(+3361) ". Without '+', only the first character is
+		/// kept before grouping.
 		/// </summary>
 		public static string DisplayNumber(IParamsValues UserParam, string number)
 		{
@@ -438,9 +438,9 @@ namespace DalvaFen
 			if( number.StartsWith("+"))
 			{
 				i++;
+				Ret += "(+";
 				if( number.Length > i ) Ret += number[i];
 				i++;
-				Ret += "(+";
 				if( number.Length > i ) Ret += number[i];
 				i++;
 				if( number.Length > i ) Ret += number[i];

@@ -53,6 +53,12 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void AnInternationalNumberOpensOnItsBracket()
+        {
+            Assert.StartsWith("(+33", ProcedureFormatage.DisplayNumber(new Parametre.DefaultParamsValues(), "+33612345678"));
+        }
+
+        [Fact]
         public void StoredMovementTypeShowsItsCode()
         {
             // entmvt.flag_type as read from the database: a reception on order, an inventory
