@@ -436,6 +436,7 @@ namespace mellaNia.TacheCron
 
             #region Test de modifications
             bool testmodification = false;
+            bool existence = false;
 
             StringBuilder SqlText = new StringBuilder();
             SqlText.Append("SELECT p.md5, p.size, lsp.index ");
@@ -449,11 +450,12 @@ namespace mellaNia.TacheCron
 	        {
 		        // The sequence counts as changed when a stored photo has no file at its position or
 		        // a hash or size differs; a model without photo gets them, replacing asked or not.
-		        // Extra new files beyond the stored count are not detected.
+		        // Extra new files beyond the stored count are a change too.
 		        int i = 0;
 		        while (SqlDataResult.DataReader.Read())
 		        {
 			        Reader.CancelCheck();
+			        existence = true;
 
 			        string Md5 = SqlDataResult.DataReader.GetString(0);
 			        int Size = SqlDataResult.DataReader.GetInt32(1);
@@ -471,14 +473,15 @@ namespace mellaNia.TacheCron
 			        }
 			        i++;
 		        }
+		        if(i < name_files.Count) testmodification = true;
 	        };
 	        SqlReader.Execute(Source);
 	        #endregion
 
 	        #region Création du message de transfert
 
-	        // Unchanged sequences are always rewritten; changed ones only when Modifier is set.
-	        if (!testmodification || (testmodification && _Configuration.Modifier))
+	        // A model without stored photo gets them; a stored sequence is rewritten only when changed and Modifier is set.
+	        if (!existence || (testmodification && _Configuration.Modifier))
 	        {
 
 	        

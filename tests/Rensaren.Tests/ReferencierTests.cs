@@ -460,8 +460,9 @@ namespace Rensaren.Tests
         /// <summary>
         /// « Importation de photos » from a folder of pull01-1.jpg, pull01-2.png and CH100-1.jpg (name pattern
         /// « &lt;modele&gt;-* », replacing not asked), run on the service; gives the report and its journal (Journal).
+        /// With Remplace, the photos drawn in another colour and replacing asked.
         /// </summary>
-        static string ImportePhotos(BehindLicence.Service Service, out string Journal)
+        static string ImportePhotos(BehindLicence.Service Service, out string Journal, bool Remplace = false)
         {
             string Dossier = Path.Combine(Path.GetTempPath(), "photos-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Dossier);
@@ -471,12 +472,13 @@ namespace Rensaren.Tests
                     new { Nom = "pull01-2.png", Format = System.Drawing.Imaging.ImageFormat.Png, Largeur = 70 }, new { Nom = "CH100-1.jpg", Format = System.Drawing.Imaging.ImageFormat.Jpeg, Largeur = 80 } })
                     using (System.Drawing.Bitmap Image = new System.Drawing.Bitmap(Fichier.Largeur, 40))
                     {
-                        using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Image)) G.Clear(System.Drawing.Color.SteelBlue);
+                        using (System.Drawing.Graphics G = System.Drawing.Graphics.FromImage(Image)) G.Clear(Remplace ? System.Drawing.Color.IndianRed : System.Drawing.Color.SteelBlue);
                         Image.Save(Path.Combine(Dossier, Fichier.Nom), Fichier.Format);
                     }
                 CronArgsPhotoParDossier Args = new CronArgsPhotoParDossier();
                 Args.URL = new NetworkLayer.Utilitaires.VNWURL { Protocol = "file", Path = Dossier };
                 Args.FormeNom = "<modele>-*";
+                Args.Modifier = Remplace;
                 return Lance(Service, "ralrifen-Referencier", typeof(TacheCronPhotoParDossier), Args.ToXml(), out Journal);
             }
             finally { Directory.Delete(Dossier, true); }
@@ -619,6 +621,25 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ASecondPhotoImportOfTheUnchangedFolderLeavesEachModelItsSequence()
+        {
+            DansLeService(Service =>
+            {
+                try
+                {
+                    string Journal;
+                    // The criteria's sequences, and the photos quarantined
+                    string Etat = "SELECT string_agg(no_sequencephoto::text, ',' ORDER BY no_critmod) || ' / ' || (SELECT count(*) FROM photo WHERE quarantaine <> 0) FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ")";
+                    ImportePhotos(Service, out Journal);
+                    object Avant = BaseLocale.Lire(Service.Daemon.SqlPool, Etat);
+                    ImportePhotos(Service, out Journal);
+                    Assert.Equal(Avant, BaseLocale.Lire(Service.Daemon.SqlPool, Etat));
+                }
+                finally { RendLesPhotos(Service); }
+            });
+        }
+
+        [Fact]
         public void AfterASecondPhotoImportTheNextPushSendsTheShopTheCurrentPhotosLiveAndTheReplacedOnesDeleted()
         {
             SydaZoTests.AvecBoutique(Site => { }, (Site, Service, NoSite) =>
@@ -626,7 +647,7 @@ namespace Rensaren.Tests
                 try
                 {
                     string Journal;
-                    for (int i = 0; i < 2; i++) ImportePhotos(Service, out Journal);
+                    for (int i = 0; i < 2; i++) ImportePhotos(Service, out Journal, i == 1);
                     // The photos and sequences of the criteria, and those the second import replaced (quarantined)
                     Func<string, string> Lignes = Sql => Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(n::text, ',' ORDER BY n) FROM (" + Sql + ") AS l(n)"));
                     string Sequences = "SELECT no_sequencephoto FROM critmod WHERE no_critmod IN (" + CritmodsPhotos + ")";
