@@ -24,17 +24,16 @@ namespace DalvaFen
             char lem = '\0';
             try
             {
-                // Parsing as a number drops leading zeros, so the weights below line up with
-                // digits counted from the left of the shortened string. Non-numeric input throws
-                // here and gives '\0'.
+                // Parsing as a number drops leading zeros, so the weights below are counted from
+                // the right of the shortened string. Non-numeric input throws here and gives '\0'.
                 string tmp = Convert.ToDecimal(Ean).ToString("g12");
                 int som = 0;
-                int i = 0;
-                // Even positions weigh 1 and odd positions weigh 3, e.g. "978200588558" sums to
-                // 107, giving key 3.
+                int i = tmp.Length % 2;
+                // The digit beside the key weighs 3, the others 1 and 3 in turn leftwards (Ean 8
+                // and Ean 13 alike), e.g. "978200588558" sums to 125, giving key 5.
                 for (; i < tmp.Length; i = i + 2)
                     som = som + ((byte)tmp[i]) - 48;
-                for (i = 1; i < tmp.Length; i = i + 2)
+                for (i = 1 - tmp.Length % 2; i < tmp.Length; i = i + 2)
                     som = som + (((byte)tmp[i]) - 48) * 3;
                 // A sum already ending in 0 would give 10, which is folded to 0 so the key is one
                 // digit.
@@ -99,20 +98,18 @@ namespace DalvaFen
             try
             {
                 // Input must parse as a number; otherwise the result is empty. Leading zeros are
-                // lost, so shorter strings misalign the indexes.
-                string tmp = Convert.ToInt64(Ean).ToString("g13");
+                // written back, so a code starting with 0 keeps its thirteen digits.
+                string tmp = Convert.ToInt64(Ean).ToString("D13");
                 char[] car = new char[16];
-                // Convert.ToInt32 on a char returns its character code, not its digit value, so
-                // this index is out of range for digit characters and the catch returns an empty
-                // string.
-                int premier = Convert.ToInt32(tmp[1]);
+                // The first digit gives the start character and the parity of the next six.
+                int premier = ((byte)tmp[0]) - 48;
                 car[0] = (char)table[premier, 0];
                 car[1] = '!';
                 for (int i = 1; i <= 6; i++)
-                    car[i + 1] = (char)(table[premier, i] + tmp[i]);
+                    car[i + 1] = (char)(table[premier, i] + tmp[i] - 48);
                 car[8] = '-';
                 for (int i = 7; i <= 12; i++)
-                    car[i + 2] = (char)(97 + tmp[i]);
+                    car[i + 2] = (char)(97 + tmp[i] - 48);
                 car[15] = '!';
                 resultat = new string(car);
             }
