@@ -48,10 +48,11 @@ namespace BaseSetup
 		public void BeginRender()
 		{
 			// FrameWidth is stored in tenths, so a width of 5 gives a 0.5 pen and widens the
-			// gradient rectangle by 0.5 on each side.
+			// gradient rectangle by 0.5 mm on each side; the rectangle is in points about the
+			// field centre, where Render draws it.
 			float FrameWithTmp = this.FrameWidth / 10.0f;
 
-			XRect RectGradient = new XRect(-FrameWithTmp, -FrameWithTmp, this.Bounds.Width + FrameWithTmp * 2.0f, this.Bounds.Height + FrameWithTmp * 2.0f);
+			XRect RectGradient = new XRect(XUnit.FromMillimeter(-this.Bounds.Width / 2 - FrameWithTmp).Point, XUnit.FromMillimeter(-this.Bounds.Height / 2 - FrameWithTmp).Point, XUnit.FromMillimeter(this.Bounds.Width + FrameWithTmp * 2.0f).Point, XUnit.FromMillimeter(this.Bounds.Height + FrameWithTmp * 2.0f).Point);
 
 			// Both colours transparent leaves BrushBack as it was, so no background is drawn
 			// unless a previous render left one set.

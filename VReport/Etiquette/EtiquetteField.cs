@@ -47,8 +47,9 @@ namespace VReport.Etiquette
         public void BeginRender()
         {
             float FrameOffset = FrameWidth / 10;
-            // Gradient area covers the field plus the frame thickness on each side.
-            PdfSharp.Drawing.XRect EnglobingRect = new PdfSharp.Drawing.XRect(-FrameOffset, -FrameOffset, Bounds.Width + FrameOffset * 2, Bounds.Height + FrameOffset * 2);
+            // Gradient area covers the field plus the frame thickness on each side, in points about
+            // the field centre, where Render draws it.
+            PdfSharp.Drawing.XRect EnglobingRect = new PdfSharp.Drawing.XRect(XUnit.FromMillimeter(-Bounds.Width / 2 - FrameOffset).Point, XUnit.FromMillimeter(-Bounds.Height / 2 - FrameOffset).Point, XUnit.FromMillimeter(Bounds.Width + FrameOffset * 2).Point, XUnit.FromMillimeter(Bounds.Height + FrameOffset * 2).Point);
 
             // Utilitaires – BackColor
             if (BackColor1 != XColors.Transparent || BackColor2 != XColors.Transparent)

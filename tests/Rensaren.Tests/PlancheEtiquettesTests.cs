@@ -2,9 +2,11 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System;
+using System.Diagnostics;
 using EditionsSpec.Etiquettes;
 using EditionsSpec.TravailPrepare;
 using norroZo.Parametre;
+using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using TemplateObjet;
@@ -113,6 +115,40 @@ namespace Rensaren.Tests
             using (PdfDocument Doc = Imprimer(Planche))
                 Assert.Equal(2, Doc.PageCount);
         }
+        [Fact]
+        public void AFieldOfTwoBackColoursIsShadedAcrossItsWholeWidth()
+        {
+            // The designation, without text, shaded from white at its left edge to black at its right
+            Etiquette Etiq = Etiquette6030();
+            Etiq.Fields[0].BackColor1 = XColors.White;
+            Etiq.Fields[0].BackColor2 = XColors.Black;
+            Etiq.Fields[0].BackColorDegradeMode = XLinearGradientMode.Horizontal;
+            string Fichier = Path.GetTempFileName();
+            try
+            {
+                using (PdfDocument Doc = Imprimer(new PlancheArticles(Etiq, new object[] { 101L, 1m, "" })), Page = new PdfDocument())
+                {
+                    Page.AddPage(Doc.Pages[0]);
+                    Page.Save(Fichier);
+                }
+                // The page's top left corner at 254 dpi, 10 pixels a millimetre: the field lies from 7 to 63 mm across, 7 to 17 mm down
+                ProcessStartInfo Info = new ProcessStartInfo("pdftoppm", "-r 254 -W 700 -H 200 -png -singlefile \"" + Fichier + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process Rendu = Process.Start(Info))
+                using (MemoryStream Png = new MemoryStream())
+                {
+                    Rendu.StandardOutput.BaseStream.CopyTo(Png);
+                    Rendu.WaitForExit();
+                    using (Bitmap Image = new Bitmap(Png))
+                    {
+                        // A tenth of its width from each edge: nearly white, then nearly black
+                        Assert.InRange(Image.GetPixel(126, 120).R, 200, 250);
+                        Assert.InRange(Image.GetPixel(574, 120).R, 0, 60);
+                    }
+                }
+            }
+            finally { File.Delete(Fichier); }
+        }
+
         [Fact]
         public void LabelRollJobCountsItsLabelsAndSizesPagesToTheRoll()
         {
