@@ -62,13 +62,13 @@ namespace EditionsSpec.Facture
 
             RepGestionBase.Replication.Instructions ins = new Instructions();
 
-            // The number is produced by AutoNumFacture from date_facture. The line updates are
-            // nested inside this insert so they are issued together with it.
+            // The number is produced by AutoNumFacture per store and year of date_facture. The line
+            // updates are nested inside this insert so they are issued together with it.
             InstructionInsert insEntVte = new InstructionInsert("facture", new Field[] { 
                 new Field("date_facture", DalvaFen.StringSQL.FormatSQLDate(this._Date)),
                 new Field("no_membre", _NoMembre),
                 new Field("no_magasin", _NoMagasin)
-            }, new AutoCalCul[] { new AutoNumFacture("code_ent", "'0'", "date_facture") });
+            }, new AutoCalCul[] { new AutoNumFacture("code_ent", "no_magasin", "date_facture") });
             foreach (String no_debit in _No_Debits)
                 insEntVte.Instructions.Add(new InstructionUpdate("ligvte", new Field[] { 
                     new Field("no_facture", null)
