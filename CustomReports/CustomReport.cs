@@ -27,6 +27,8 @@ namespace CustomReports
 	{
 		private CustomReports.Description.CustomReportDesc _OriginalReportDescription = null;
 		private CustomReports.Description.CustomReportDesc _WorkReportDescription = null;
+		private System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MetierData>> _Datas = null;
+		private System.Collections.Generic.Dictionary<string, GenericConnector> _GenericConnectors = null;
 
 		/// <summary>
 		/// Description originale
@@ -308,8 +310,8 @@ namespace CustomReports
 				}
 			}
 
-			System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MetierData>> datas = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MetierData>>();
-			System.Collections.Generic.Dictionary<string, GenericConnector> _GenericConnectors = new System.Collections.Generic.Dictionary<string, GenericConnector>();
+			_Datas = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<MetierData>>();
+			_GenericConnectors = new System.Collections.Generic.Dictionary<string, GenericConnector>();
 			foreach (System.Collections.Generic.KeyValuePair<string, ConnectorDesc> entry in Connectors)
 			{
 				SqlConnector connector = new SqlConnector(context, library, libraryRights, entry.Value);
@@ -318,7 +320,7 @@ namespace CustomReports
 				connector.SetAutoFilterData(0, selector);
 				_GenericConnectors.Add(entry.Key, connector);
 
-				datas.Add(entry.Key, connector.FetchDatas(context, 0, -1));
+				_Datas.Add(entry.Key, connector.FetchDatas(context, 0, -1));
 			}
 		}
 		public IPrintableFormater Render(ContexteMetier context, CultureInfo renderCulture = null)
