@@ -181,9 +181,9 @@ namespace SaisieCodeBarres.Inventaire
         }
 
         /// <summary>
-        /// An existing header whose values changed is sent for update first, and the entry screen
-        /// opens from the callback. In every other case, whether a new header or an unchanged one,
-        /// the entry screen opens at once.
+        /// An existing header whose values changed, or whose entry screen is not opened, is sent for
+        /// update first, and the entry screen opens from the callback. In every other case, whether
+        /// a new header or an unchanged one, the entry screen opens at once.
         /// </summary>
         public override void SaveData()
         {
@@ -199,7 +199,7 @@ namespace SaisieCodeBarres.Inventaire
             this._LocalDatas.ToRefresh = this._ToRefresh;
 
             if (this._Reference.ToString() != ""
-                && !this._DatasInv.IsSame(this._LocalDatas))
+                && (!this._DatasInv.IsSame(this._LocalDatas) || !this._OpenSaisie))
             {
                 // The flag is set on _LocalDatas, which takes the place of the loaded object and is
                 // passed to the entry screen.

@@ -474,7 +474,7 @@ namespace SaisieCodeBarres.Receptions
             _LocalDatas.ToRefresh = _ToRefresh;
             _LocalDatas.CdesLiees = _LignesCde;
 
-            if (_Reference.ToString() != "" && !_DatasRec.IsSame(_LocalDatas))
+            if (_Reference.ToString() != "" && (!_DatasRec.IsSame(_LocalDatas) || !_OpenSaisie))
             {
                 _LocalDatas.bHasBeenModified = true;
                 _DatasRec = _LocalDatas;

@@ -39,7 +39,7 @@ namespace SaisieCodeBarres.Retours
         private ListeSaisie _ToRefresh = null;
 
         /// <summary>
-        /// When false, a modified header is saved with maj reset to 0 and the panel closes without
+        /// When false, the header is saved with maj reset to 0 and the panel closes without
         /// opening the entry form.
         /// </summary>
         private bool _OpenSaisie = true;
@@ -235,9 +235,10 @@ namespace SaisieCodeBarres.Retours
             _LocalDatas.No_Magasin = AvRechFileMagasin.Choix;
             _LocalDatas.ToRefresh = _ToRefresh;
 
-            // An existing header that changed is updated first and the entry form opens in
-            // ApresUpdateCBFin. A new or unchanged header goes straight to the entry form.
-            if (_Reference.ToString() != "" && !_DatasRet.IsSame(_LocalDatas))
+            // An existing header that changed, or whose entry form is not opened, is updated first
+            // and the entry form opens in ApresUpdateCBFin. A new or unchanged header goes straight
+            // to the entry form.
+            if (_Reference.ToString() != "" && (!_DatasRet.IsSame(_LocalDatas) || !_OpenSaisie))
             {
                 // Flags the edited copy, which replaces the old snapshot.
                 _LocalDatas.bHasBeenModified = true;

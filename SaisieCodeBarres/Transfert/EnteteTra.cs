@@ -461,9 +461,10 @@ namespace SaisieCodeBarres.Transfert
             _LocalDatas._OldNoEnteteTraSelected = _DatasTra._OldNoEnteteTraSelected;
             _LocalDatas._NoEnteteTraSelected = _DatasTra._NoEnteteTraSelected;
 
-            // Replication is used only for an existing header that differs from what was loaded. A
-            // new header, or an unchanged one, goes straight to the capture window.
-            if (_Reference.ToString() != "" && !_DatasTra.IsSame(_LocalDatas)) //Modification
+            // Replication is used only for an existing header that differs from what was loaded, or
+            // whose capture window is not opened (its update clears the in-use mark). A new header,
+            // or an unchanged one, goes straight to the capture window.
+            if (_Reference.ToString() != "" && (!_DatasTra.IsSame(_LocalDatas) || !OpenSaisie)) //Modification
             {
                 _DatasTra = _LocalDatas;
 

@@ -395,6 +395,35 @@ namespace Rensaren.Tests
             }, Service => BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM tracode WHERE no_enttrabar IN (SELECT no_enttrabar FROM enttrabar WHERE libelle = @l); DELETE FROM enttrabar WHERE libelle = @l", "l", Libelle));
         }
 
+        [Fact]
+        public void ADownloadedTransferHeaderSavedUnchangedClosesWithoutItsEntryAndNoLongerMarkedInUse()
+        {
+            const long No = 990061008L;
+            ToutesSaisies(No, "telecharge", Service =>
+            {
+                BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO enttrabar (no_enttrabar, no_collection, libelle, date, coef_pa, flag) VALUES (@n, 327680, 'transfert du test', current_date, 1, @f)",
+                    "n", No, "f", (int)DalvaFen.OpTra.Transfert);
+                Func<int> Maj = () => Convert.ToInt32(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT maj FROM enttrabar WHERE no_enttrabar = @n", "n", No));
+                FenetresDeTest.Run(() => EntreesDeMenuTests.SansErreur(() =>
+                {
+                    // The batch a handheld's download wrote, opened as ReceptionDonnee opens it: its header alone (marked in use), « Valider » as it is
+                    ObnoTor.VForm Principale = BehindLicence.Principale();
+                    SaisieCodeBarres.Transfert.EnteteTra Entete = new SaisieCodeBarres.Transfert.EnteteTra();
+                    ObnoTor.VForm Fenetre = Entete.CreateRecordWindow(Principale);
+                    Fenetre.Owner = Principale;
+                    Entete.OpenSaisie = false;
+                    Entete.LoadData(No.ToString(), false);
+                    Button Valider = Champ<Button>(Fenetre, "vButtonOk");
+                    Assert.True(FenetresDeTest.Pump(() => Valider.CanSelect && Champ<Control>(Entete, "schemaTextBoxLib").Text != "" && Maj() == -1), "loaded");
+                    Valider.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Fenetre.IsDisposed || Application.OpenForms.OfType<SaisieCodeBarres.Transfert.SaisieTransfert>().Any(), 20000), "saved");
+                    Assert.Empty(Application.OpenForms.OfType<SaisieCodeBarres.Transfert.SaisieTransfert>());
+                    Assert.True(Entete.GetIfRecordValidated());
+                    Assert.True(FenetresDeTest.Pump(() => Maj() == 0), "maj " + Maj());
+                }));
+            }, Service => BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM enttrabar WHERE no_enttrabar = @n", "n", No));
+        }
+
         /// <summary>The reception batches' list's create button: its header, labelled Libelle, filled by Remplit, and its barcode entry; « MAJ ? » at the entry's close answered yes (and the update's report), however the test ends.</summary>
         private static SaisieCodeBarres.Receptions.SaisieReception NouvelleReception(string Libelle, Action<Control> Remplit)
         {
