@@ -129,5 +129,31 @@ namespace Rensaren.Tests
             Instruction Ajout = Assert.Single(Ctx.Envoyees, i => i.Table == "etiquette");
             Assert.Contains("format du prix", ((InsInsertMagic)Ajout).Fields.ValeurChamp("xml_def"));
         }
+
+        [Fact]
+        public void GridForcedToMatchItsGroupTakesTheGroupsSizesAndLeavesTheOtherGrids()
+        {
+            const string Grilles = "DELETE FROM libtaille WHERE no_grille_taille IN (@n + 31, @n + 32); DELETE FROM grille_taille WHERE no_grille_taille IN (@n + 31, @n + 32); DELETE FROM groupe_taille WHERE no_groupe_taille = @n + 30;";
+            Executer(Grilles +
+                "INSERT INTO groupe_taille (no_groupe_taille, libelle) VALUES (@n + 30, 'hauts');" +
+                "INSERT INTO grille_taille (no_grille_taille, no_groupe_taille, libelle) VALUES (@n + 31, @n + 30, 'courte'), (@n + 32, @n + 30, 'longue');" +
+                "INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (@n + 33, @n + 31, 's', 1), (@n + 34, @n + 31, 'm', 2), (@n + 35, @n + 32, 's', 1), (@n + 36, @n + 32, 'm', 2), (@n + 37, @n + 32, 'l', 3);");
+            try
+            {
+                Contexte Ctx = new Contexte(_Pool);
+                MetierGrilleTaille Grille = MetierGrilleTaille.LoadFromGrilleTaille(Ctx, (No + 31).ToString());
+                Grille.SetListeGrilleCheckData(Grille.GetLibTailles().ConvertAll(t => t.Libelle));
+                Grille.ForceLaGrilleAEtreCompatibleAvecSonGroupe();
+                Grille.Sauvegarde(Ctx);
+
+                // The grid gets the group's third size; the other grid keeps its sizes.
+                Assert.Contains(Ctx.Envoyees, i => i is InsInsertMagic && i.Table == "libtaille" && ((InsInsertMagic)i).Fields.ValeurChamp("ordre") == "3");
+                Assert.DoesNotContain(Ctx.Envoyees, i => i is InsUpdateMagic && ((InsUpdateMagic)i).Fields.ValeurChamp("no_libtaille") == (No + 37).ToString());
+            }
+            finally
+            {
+                Executer(Grilles);
+            }
+        }
     }
 }

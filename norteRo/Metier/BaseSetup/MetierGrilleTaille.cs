@@ -80,7 +80,7 @@ namespace norteRo.Metier.BaseSetup
             {
                // Grid wins. The other grids of the same group are loaded and reshaped to this
                // grid's labels, then saved together with it.
-               case TypeForceCompatibiliter.ForceLaGrilleAEtreCompatibleAvecSonGroupe:
+               case TypeForceCompatibiliter.ForceLeGroupeAEtreCompatibleAvecLaGrille:
                   #region Recherche des grilles de taille du groupe trouvée
                   List<string> LGrilleTaille = new List<string>();
 
@@ -130,7 +130,7 @@ namespace norteRo.Metier.BaseSetup
                   break;
                // Group wins. This grid takes, at each position, the label the other grids of the
                // group use.
-               case TypeForceCompatibiliter.ForceLeGroupeAEtreCompatibleAvecLaGrille:
+               case TypeForceCompatibiliter.ForceLaGrilleAEtreCompatibleAvecSonGroupe:
                   #region Recherche des grilles de taille du groupe trouvée
                   string[] LLocGrilleTaille = new string[this._ParamsValues.Comportement.NombreMaxTaille];
 
