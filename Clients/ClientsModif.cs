@@ -265,7 +265,6 @@ namespace Clients
             avComboMonthMM1.Value = 0;
             avComboMonthMM2.Value = 0;
             avComboMonthMM3.Value = 0;
-            vCheckCompte.Checked = true;
             // The default values are copied into the family first, then it is marked new so that
             // creation applies.
             Implementation(_FamilleClient);

@@ -260,6 +260,26 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ANewCustomerTakesTheDefaultAccountTypeOfTheSettings()
+        {
+            string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            FicheClient((Principale, Module) =>
+            {
+                // « Fichier client »: one account per member for the new customers
+                ((norroZo.Parametre.MetierParametre)Parametre.CurrentUser.Params).SetValue("TypeCompteDefaut", DalvaFen.TypeCompte.MULTIPLE);
+                PlugIns.PluginEntry Entree = Module.PluginEntries.OfType<VFormPluginEntry>().Single(e => e.CallEntry == typeof(ListeClients));
+                ListeClients Liste = (ListeClients)Entree.CreatePluginObject();
+                Liste.RunPlug(Entree, null);
+                ClientsModif Fiche = Creer(Liste, Module);
+                Champ<Control>(Fiche, "vTextBoxNom").Text = Nom;
+                Fiche.SaveData();
+                Assert.True(FenetresDeTest.Pump(() => Fiche.GetIfRecordValidated()), "saved");
+                Assert.Equal("1", Lire("SELECT f.tcompte FROM membre AS m JOIN familleclient AS f ON f.no_familleclient = m.no_familleclient WHERE lower(m.nom) = lower(@n)", Nom));
+                Liste.Close();
+            }, Nom);
+        }
+
+        [Fact]
         public void ACustomerSavedWithANewTownThatTheGeocoderKnowsStoresTheTownWithItsCoordinates()
         {
             string Nom = "client" + Guid.NewGuid().ToString("N").Substring(0, 8);
