@@ -208,6 +208,13 @@ namespace BaseSetup
                     avRechFile1.Filtre          = No_Groupe_Taille;
 
                     _Index = 0;
+                    // A group without grids shows none: its grid number is cleared, not the last group's kept.
+                    if (_NoGrilleTailles.Count == 0 && _NoGrilleTaille != "")
+                    {
+                        _NoGrilleTaille = "";
+                        avRechFile1.ResetObject();
+                        if (DataChanged != null) DataChanged.Invoke(this, EventArgs.Empty);
+                    }
                     _Display(_Index);
                     Enabled = true;
                 }
