@@ -231,6 +231,28 @@ namespace Rensaren.Tests
             finally { Pool.CloseConnections(); }
         }
 
+        [Fact]
+        public void ABrandsLabelForAShopIsSavedWithTheBrand()
+        {
+            SqlConnectionsPool Pool = Base();
+            // The base's structure, read at the first connection as at the login
+            Pool.Delock(Pool.GetConnection(null));
+            try
+            {
+                // The demo brand loaded with its shops' texts; its label for the demo shop typed, then saved
+                NorteRoTests.Contexte Ctx = new NorteRoTests.Contexte(Pool);
+                sydaZo.PluginMetier.PluginTable.PMSiMarque Web = new sydaZo.PluginMetier.PluginTable.PMSiMarque();
+                norteRo.Metier.BaseSetup.MetierMarque Marque = norteRo.Metier.BaseSetup.MetierMarque.LoadFromMarque(Ctx, "327680", new List<RepMetier.PluginMetier> { Web });
+                Web.SetSiMarqueLibelle(Web.AddSiMarque(16384), "Demo Wear");
+                Marque.Sauvegarde(Ctx, false);
+
+                RepGestionBase.Replication.InsInsertMagic Ajout = Assert.IsType<RepGestionBase.Replication.InsInsertMagic>(Assert.Single(Ctx.Envoyees, i => i.Table == "si_marque"));
+                Assert.Equal("demo wear", Ajout.Fields.ValeurChamp("libelle"));
+                Assert.Equal("16384", Ajout.Fields.ValeurChamp("no_si_site"));
+            }
+            finally { Pool.CloseConnections(); }
+        }
+
         /// <summary>
         /// A shop of the demo store at the stand-in's address, its messages to pop queued by Avant, and the service running
         /// with the web sites option (or as Dans starts it); the shop taken away after.

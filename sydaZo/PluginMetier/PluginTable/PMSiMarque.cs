@@ -52,12 +52,12 @@ namespace sydaZo.PluginMetier.PluginTable
 			{
 				foreach (RepMetier.TClassTable Row in _Parent.GetTables(_Table))
 				{
-					// Created rows with no changed field are saved in WRITE mode, the rest in
-					// AUTOREAD.
+					// Created rows with no changed field are only read, so the save skips them;
+					// the rest are read and written.
 					if (Row.IsCreation && !Row.IsModificationChamps)
-						Row.LectureON(DalvaFen.TypeRW.Ecriture);
-					else
 						Row.LectureON(DalvaFen.TypeRW.Lecture);
+					else
+						Row.LectureON(DalvaFen.TypeRW.LectureEcriture);
 				}
 			};
 			// Apres save
