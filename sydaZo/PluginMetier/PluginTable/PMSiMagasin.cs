@@ -53,12 +53,12 @@ namespace sydaZo.PluginMetier.PluginTable
 			{
 				foreach (RepMetier.TClassTable Row in _Parent.GetTables(_Table))
 				{
-					// Rows created but with no field changed go out in WRITE mode; every other row
-					// is read back automatically.
+					// Rows created but with no field changed are only read, so the save skips them;
+					// every other row is read and written.
 					if (Row.IsCreation && !Row.IsModificationChamps)
-						Row.LectureON(DalvaFen.TypeRW.Ecriture);
-					else
 						Row.LectureON(DalvaFen.TypeRW.Lecture);
+					else
+						Row.LectureON(DalvaFen.TypeRW.LectureEcriture);
 				}
 			};
 			// Apres save
