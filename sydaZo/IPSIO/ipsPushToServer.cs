@@ -115,7 +115,8 @@ namespace sydaZo.IPSIO {
 						"WHERE s.main_domain_name <> '' AND s.quarantaine = 0");
 					// The handler runs once per result set and adds one site per row; the stores,
 					// currency and country come from a LEFT JOIN on magasin, so a site whose store
-					// row is absent has no values in those columns.
+					// row is absent has no values in those columns: its store and currency are
+					// then "0", as an empty store list below, so its SQL stays valid.
 					Reader.DatasTraitment += delegate(SQLDirectReader Sender, SQLReaderResult SqlDataResult) {
 						while (SqlDataResult.DataReader.Read()) {
 							ipsSite site = new ipsSite(ParentDaemon);
@@ -133,10 +134,10 @@ namespace sydaZo.IPSIO {
 							site.AESProvider.Key = site.ExtractBytes(site.AuthID, 16);
 							site.POP = new ipsPopFromServer(ParentDaemon, site);
 							site.SyncStep = SqlDataResult.DataReader.GetInt32(3);
-							site.NoMagasin = SqlDataResult.DataReader.GetString(4);
+							site.NoMagasin = SqlDataResult.DataReader.GetString(4) ?? "0";
 							site.StockMethod = (Parametrage.StockMethod)SqlDataResult.DataReader.GetInt32(5);
 							site.StockDiffere = SqlDataResult.DataReader.GetInt32(6);
-							site.NoMonnaie = SqlDataResult.DataReader.GetString(7);
+							site.NoMonnaie = SqlDataResult.DataReader.GetString(7) ?? "0";
 							site.NoPays = SqlDataResult.DataReader.GetString(8);
 							ipsSiteStatus StatusConfig;
 							// Each pusher gets one status object that is reachable both by pusher

@@ -306,6 +306,33 @@ namespace Rensaren.Tests
             Pool.CloseConnections();
         }
 
+        [Fact]
+        public void AShopOfNoStoreLeavesTheOtherShopsSynchronised()
+        {
+            SqlConnectionsPool Pool = Base();
+            string NoAutre = (91750400 + 16384 + new Random().Next(1, 16383)).ToString();
+            // Another shop, of no store
+            using (sydaZo.IPSIO.IpsSiteStandIn Autre = new sydaZo.IPSIO.IpsSiteStandIn("clef-du-site-sans-magasin"))
+            {
+                BaseLocale.Executer(Pool, "INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, libelle, main_domain_name, auth_id) VALUES (CAST(@n AS int8), NULL, 16384, 16384, 'boutique sans magasin', @d, 'clef-du-site-sans-magasin')",
+                    "@n", NoAutre, "@d", "127.0.0.1:" + Autre.Port);
+                try
+                {
+                    AvecBoutique(Site => { }, (Site, Service, NoSite) =>
+                    {
+                        for (int i = 0; i < 120 && !Envoye(Site, "pays", "no_pays", "16384"); i++)
+                            Thread.Sleep(500);
+                        Assert.True(Envoye(Site, "pays", "no_pays", "16384"));
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Pool, "DELETE FROM si_site WHERE no_si_site = CAST(@n AS int8)", "@n", NoAutre);
+                    Pool.CloseConnections();
+                }
+            }
+        }
+
         /// <summary>A colour published on the shop through the service, as « Publication en masse » writes it.</summary>
         private static void Publie(string NoSite, string NoCritmod)
         {
