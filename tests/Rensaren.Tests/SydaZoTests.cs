@@ -231,6 +231,28 @@ namespace Rensaren.Tests
             finally { Pool.CloseConnections(); }
         }
 
+        [Fact]
+        public void ABrandsLabelForAShopIsSavedWithTheBrand()
+        {
+            SqlConnectionsPool Pool = Base();
+            // The base's structure, read at the first connection as at the login
+            Pool.Delock(Pool.GetConnection(null));
+            try
+            {
+                // The demo brand loaded with its shops' texts; its label for the demo shop typed, then saved
+                NorteRoTests.Contexte Ctx = new NorteRoTests.Contexte(Pool);
+                sydaZo.PluginMetier.PluginTable.PMSiMarque Web = new sydaZo.PluginMetier.PluginTable.PMSiMarque();
+                norteRo.Metier.BaseSetup.MetierMarque Marque = norteRo.Metier.BaseSetup.MetierMarque.LoadFromMarque(Ctx, "327680", new List<RepMetier.PluginMetier> { Web });
+                Web.SetSiMarqueLibelle(Web.AddSiMarque(16384), "Demo Wear");
+                Marque.Sauvegarde(Ctx, false);
+
+                RepGestionBase.Replication.InsInsertMagic Ajout = Assert.IsType<RepGestionBase.Replication.InsInsertMagic>(Assert.Single(Ctx.Envoyees, i => i.Table == "si_marque"));
+                Assert.Equal("demo wear", Ajout.Fields.ValeurChamp("libelle"));
+                Assert.Equal("16384", Ajout.Fields.ValeurChamp("no_si_site"));
+            }
+            finally { Pool.CloseConnections(); }
+        }
+
         /// <summary>
         /// A shop of the demo store at the stand-in's address, its messages to pop queued by Avant, and the service running
         /// with the web sites option (or as Dans starts it); the shop taken away after.
@@ -282,6 +304,33 @@ namespace Rensaren.Tests
                     Assert.Equal(new[] { "1" }, Site.Confirmed);
                 });
             Pool.CloseConnections();
+        }
+
+        [Fact]
+        public void AShopOfNoStoreLeavesTheOtherShopsSynchronised()
+        {
+            SqlConnectionsPool Pool = Base();
+            string NoAutre = (91750400 + 16384 + new Random().Next(1, 16383)).ToString();
+            // Another shop, of no store
+            using (sydaZo.IPSIO.IpsSiteStandIn Autre = new sydaZo.IPSIO.IpsSiteStandIn("clef-du-site-sans-magasin"))
+            {
+                BaseLocale.Executer(Pool, "INSERT INTO si_site (no_si_site, no_magasin, no_typecarte, no_si_template, libelle, main_domain_name, auth_id) VALUES (CAST(@n AS int8), NULL, 16384, 16384, 'boutique sans magasin', @d, 'clef-du-site-sans-magasin')",
+                    "@n", NoAutre, "@d", "127.0.0.1:" + Autre.Port);
+                try
+                {
+                    AvecBoutique(Site => { }, (Site, Service, NoSite) =>
+                    {
+                        for (int i = 0; i < 120 && !Envoye(Site, "pays", "no_pays", "16384"); i++)
+                            Thread.Sleep(500);
+                        Assert.True(Envoye(Site, "pays", "no_pays", "16384"));
+                    });
+                }
+                finally
+                {
+                    BaseLocale.Executer(Pool, "DELETE FROM si_site WHERE no_si_site = CAST(@n AS int8)", "@n", NoAutre);
+                    Pool.CloseConnections();
+                }
+            }
         }
 
         /// <summary>A colour published on the shop through the service, as « Publication en masse » writes it.</summary>
