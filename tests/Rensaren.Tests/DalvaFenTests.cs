@@ -36,6 +36,8 @@ namespace Rensaren.Tests
         {
             // Start character of the first digit, its parity digits (0-9 or A-J), the guards, then the right digits a-j.
             Assert.Equal("(!4BC81H-ehhaad!", CodeBars.Format("5412817477003"));
+            // A code starting with 0 keeps its thirteen digits
+            Assert.Equal("#!036000-cjbefc!", CodeBars.Format("0036000291452"));
         }
 
         [Fact]
@@ -44,12 +46,6 @@ namespace Rensaren.Tests
             // EAN 8 « 96385074 » and « 12345670 »: the digit beside the key weighs 3, as in an EAN 13.
             Assert.Equal('4', CodeBars.Cle("9638507"));
             Assert.Equal('0', CodeBars.Cle("1234567"));
-        }
-
-        [Fact]
-        public void Ean13StartingWithZeroIsFormatted()
-        {
-            Assert.Equal("#!036000-cjbefc!", CodeBars.Format("0036000291452"));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -11,8 +12,9 @@ namespace Rensaren.Tests
     [Collection("Fenêtres")]
     public class RensarenRepServiceTests
     {
-        [Fact]
-        public void TheServiceStartsTheFarmOfItsConfigurationAndAnswersServerinfos()
+        /// <summary>The service of a configuration of its own, started by OnStart as mono-service starts it, once it answers on its
+        /// port: Test gets its link and its stop (OnStop, once; done after Test if Test did not)</summary>
+        private static void Demarre(Action<TALDABEXClient, Action> Test)
         {
             int Port;
             string Dir = RepDaemonTests.WriteConf(out Port);
@@ -21,6 +23,8 @@ namespace Rensaren.Tests
             RensarenRepService.MyService Service = new RensarenRepService.MyService();
             MethodInfo OnStart = typeof(RensarenRepService.MyService).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic);
             MethodInfo OnStop = typeof(RensarenRepService.MyService).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic);
+            bool Arrete = false;
+            Action Arreter = () => { if (!Arrete) { Arrete = true; OnStop.Invoke(Service, null); } };
             TALDABEXClient Client = new TALDABEXClient();
             try
             {
@@ -30,27 +34,29 @@ namespace Rensaren.Tests
                     try { Client.Open("127.0.0.1", Port); }
                     catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
                 }
-                Assert.Equal(250, RepDaemonTests.Ask(Client, "serverinfos").iResponse);
-                Assert.Equal(506, RepDaemonTests.Ask(Client, "hello 1").iResponse);
+                Test(Client, Arreter);
             }
             finally
             {
                 Client.Close();
-                OnStop.Invoke(Service, null);
+                Arreter();
                 RepDaemon.RepDaemon._ConfPath = SavedConfPath;
             }
         }
 
         [Fact]
+        public void TheServiceStartsTheFarmOfItsConfigurationAndAnswersServerinfos()
+        {
+            Demarre((Client, Arreter) =>
+            {
+                Assert.Equal(250, RepDaemonTests.Ask(Client, "serverinfos").iResponse);
+                Assert.Equal(506, RepDaemonTests.Ask(Client, "hello 1").iResponse);
+            });
+        }
+
+        [Fact]
         public void AStopOfTheServiceStopsItsFarmOnce()
         {
-            int Port;
-            string Dir = RepDaemonTests.WriteConf(out Port);
-            string SavedConfPath = RepDaemon.RepDaemon._ConfPath;
-            RepDaemon.RepDaemon._ConfPath = Dir + Path.DirectorySeparatorChar;
-            RensarenRepService.MyService Service = new RensarenRepService.MyService();
-            MethodInfo OnStart = typeof(RensarenRepService.MyService).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic);
-            MethodInfo OnStop = typeof(RensarenRepService.MyService).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic);
             // The notices of the service's farm: each stop of the farm writes « Arrêt du service demandé par le système. »
             int Arrets = 0, Arretes = 0;
             logger.LogMsgEventHandler Compte = Entry =>
@@ -58,33 +64,24 @@ namespace Rensaren.Tests
                 if (Entry.PertinentException.Message == "Arrêt du service demandé par le système.") Interlocked.Increment(ref Arrets);
                 if (Entry.PertinentException.Message == "Service arrêté") Interlocked.Increment(ref Arretes);
             };
-            TALDABEXClient Client = new TALDABEXClient();
-            try
+            Demarre((Client, Arreter) =>
             {
-                OnStart.Invoke(Service, new object[] { new string[0] });
-                for (int i = 0; i < 300 && !Client.IsConnected; i++)
-                {
-                    try { Client.Open("127.0.0.1", Port); }
-                    catch (TALDABEXClient.CouldNotConnectException) { Thread.Sleep(100); }
-                }
                 Client.Close();
                 logger.RensarenLogs.logs.NewLogNotice += Compte;
+                try
+                {
+                    // The system stops the service: its daemon stops and raises DaemonStopped
+                    Arreter();
+                    for (int i = 0; i < 100 && Arretes == 0; i++)
+                        Thread.Sleep(100);
+                    for (int i = 0; i < 20 && Arrets < 2; i++)
+                        Thread.Sleep(100);
 
-                // The system stops the service: its daemon stops and raises DaemonStopped
-                OnStop.Invoke(Service, null);
-                for (int i = 0; i < 100 && Arretes == 0; i++)
-                    Thread.Sleep(100);
-                for (int i = 0; i < 20 && Arrets < 2; i++)
-                    Thread.Sleep(100);
-
-                Assert.Equal(1, Arretes);
-                Assert.Equal(1, Arrets);
-            }
-            finally
-            {
-                logger.RensarenLogs.logs.NewLogNotice -= Compte;
-                RepDaemon.RepDaemon._ConfPath = SavedConfPath;
-            }
+                    Assert.Equal(1, Arretes);
+                    Assert.Equal(1, Arrets);
+                }
+                finally { logger.RensarenLogs.logs.NewLogNotice -= Compte; }
+            });
         }
     }
 }

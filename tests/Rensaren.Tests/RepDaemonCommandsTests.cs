@@ -62,6 +62,20 @@ namespace Rensaren.Tests
             }
         }
 
+        /// <summary>A model of one size of the collection @n, its article at the demo store and its bar code @code, all numbered @n</summary>
+        internal const string ModeleAuCode =
+            "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'réception'); " +
+            "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
+            "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
+            "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n, @n, @n); " +
+            "INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (@n, 'grille'); " +
+            "INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (@n, @n, @n, 'm1', 'modèle'); " +
+            "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (@n, @n, @n, 'bleu', false); " +
+            "INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (@n, @n, 'M', 1); " +
+            "INSERT INTO code (no_code, code, type) VALUES (@n, @code, 0); " +
+            "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@n, @n, @n); " +
+            "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock) VALUES (@n, @n, 16384, @n, 10, 25, 0); ";
+
         [Fact]
         public void MajrecbarMovesTheScannedReceptionIntoAStockEntryForARightfulProfileOnly()
         {
@@ -72,17 +86,7 @@ namespace Rensaren.Tests
                 long N = ((long)new Random().Next(100000, 2000000)) << 14;
                 string Code = "9" + N.ToString().PadLeft(12, '0');
                 BaseLocale.Executer(Service.Daemon.SqlPool,
-                    "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'réception'); " +
-                    "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
-                    "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
-                    "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n, @n, @n); " +
-                    "INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (@n, 'grille'); " +
-                    "INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (@n, @n, @n, 'm1', 'modèle'); " +
-                    "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (@n, @n, @n, 'bleu', false); " +
-                    "INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (@n, @n, 'M', 1); " +
-                    "INSERT INTO code (no_code, code, type) VALUES (@n, @code, 0); " +
-                    "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@n, @n, @n); " +
-                    "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock) VALUES (@n, @n, 16384, @n, 10, 25, 0); " +
+                    ModeleAuCode +
                     "INSERT INTO entrecbar (no_entrecbar, no_collection, no_magasin, libelle, date, coef_pa, flag, maj) VALUES (@n, @n, 16384, 'réception', CURRENT_DATE, 1, 0, 0); " +
                     "INSERT INTO reccode (no_reccode, no_entrecbar, code, qte_d, qte_m, pa, pv, maj) VALUES (@n, @n, @code, 5, 0, 10, 25, 0); " +
                     "INSERT INTO profil (no_profil, utilisateur, password, type_prog, work, outside_allowed, workhourstart, workhourend, workstrdays, workstrmonths, rights, datafilters, no_magasin) " +

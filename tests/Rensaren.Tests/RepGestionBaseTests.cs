@@ -132,17 +132,7 @@ namespace Rensaren.Tests
                 long N = ((long)new Random().Next(100000, 2000000)) << 14;
                 string Code = "9" + N.ToString().PadLeft(12, '0');
                 BaseLocale.Executer(Service.Daemon.SqlPool,
-                    "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'commande'); " +
-                    "INSERT INTO fournisseur (no_fournisseur, nom) VALUES (@n, 'fournisseur'); " +
-                    "INSERT INTO marque (no_marque, nom, no_fournisseur) VALUES (@n, 'marque', @n); " +
-                    "INSERT INTO lienfourmarque (no_lienfourmarque, no_fournisseur, no_marque) VALUES (@n, @n, @n); " +
-                    "INSERT INTO grille_taille (no_grille_taille, libelle) VALUES (@n, 'grille'); " +
-                    "INSERT INTO modele (no_modele, no_marque, no_grille_taille, code_modele, libelle) VALUES (@n, @n, @n, 'm1', 'modèle'); " +
-                    "INSERT INTO critmod (no_critmod, no_modele, no_collection, libelle, pm) VALUES (@n, @n, @n, 'bleu', false); " +
-                    "INSERT INTO libtaille (no_libtaille, no_grille_taille, libelle, ordre) VALUES (@n, @n, 'M', 1); " +
-                    "INSERT INTO code (no_code, code, type) VALUES (@n, @code, 0); " +
-                    "INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (@n, @n, @n); " +
-                    "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pva, stock) VALUES (@n, @n, 16384, @n, 10, 25, 0); " +
+                    RepDaemonCommandsTests.ModeleAuCode +
                     "INSERT INTO entcde (no_entcde, no_collection, no_magasin, no_fournisseur, libelle, date_ent, coef_pa) VALUES (@n, @n, 16384, @n, 'commande', CURRENT_DATE, 1); " +
                     "INSERT INTO ligcde (no_ligcde, no_entcde, no_critmod, date_liv) VALUES (@n, @n, @n, CURRENT_DATE), (@n + 1, @n, @n, CURRENT_DATE + 30); " +
                     "INSERT INTO detcde (no_detcde, no_ligcde, no_article, qt_cde, pa_hc, pa, pv) VALUES (@n, @n, @n, 5, 10, 10, 25), (@n + 1, @n + 1, @n, 8, 10, 10, 25); " +
