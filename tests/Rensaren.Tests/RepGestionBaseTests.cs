@@ -152,7 +152,9 @@ namespace Rensaren.Tests
                 }
                 finally
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n", "n", N);
+                    // (its order and the stock entry made of it too: a later test reads the orders numbered above its own)
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM profil WHERE no_profil = @n; DELETE FROM lienrecbar WHERE no_entcde = @n; " +
+                        "DELETE FROM entmvt WHERE no_entcde = @n; DELETE FROM entcde WHERE no_entcde = @n", "n", N);
                 }
             }
         }
