@@ -1916,11 +1916,11 @@ namespace Rensaren.Tests
                 FenetresDeTest.Clic(Fenetre.ControlNDebit.Edit);
                 Tape(Fenetre, NDebit.ToString(), Keys.Tab);
                 Assert.True(FenetresDeTest.Pump(() => Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 3), "typed back");
-                MontreStock(Fenetre, "typed back", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+                MontreStock(Fenetre, "typed back", Par(Fenetre, Stock[0] - 1, Stock[1] - 4));
                 // Its written TS300 M line's « Qté » lowered to 1, the change refunded in cash, F12: the base holds the column's figures
                 ClicCellule(Fenetre.ListDetvte, Fenetre.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.QT_Vte == 3), Fenetre.Qte);
                 Tape(Fenetre, "1", Keys.Enter);
-                MontreStock(Fenetre, "1 typed", new[] { Stock[0] - 1, Stock[1] - 2, Stock[1] - 2 });
+                MontreStock(Fenetre, "1 typed", Par(Fenetre, Stock[0] - 1, Stock[1] - 2));
                 FenetresDeTest.Clic(Fenetre.ControlRecherche);
                 Paie(Fenetre, "esp", 3);
                 Tape(Fenetre, "", Keys.F12);
@@ -1932,6 +1932,12 @@ namespace Rensaren.Tests
         private static string StockCH100MEtTS300M()
         {
             return Convert.ToString(Valeur("SELECT string_agg(CAST(stock AS text), ' ' ORDER BY no_article DESC) FROM article WHERE no_article IN (344064, 180225)"));
+        }
+
+        /// <summary>Each line's figure by its article, CH100 M or TS300 M: a sale read back lists its lines in the base's order</summary>
+        private static long[] Par(AutoVente f, long Chemise, long TShirt)
+        {
+            return f.ListDetvte.ClassWrites.Cast<TDetVte>().Select(d => d.Article.No_Interne == "344064" ? Chemise : TShirt).ToArray();
         }
 
         /// <summary>Waits until the till's « Stock » column shows Attendu, line by line.</summary>
@@ -1946,8 +1952,6 @@ namespace Rensaren.Tests
         public void WithoutTheAutomaticStockUpdateASaleTypedBackAndChangedWaitsForTheDaysCloseWhichCountsIt()
         {
             long[] Stock = StockCH100MEtTS300M().Split(' ').Select(long.Parse).ToArray();
-            // Each line's figure by its article, CH100 M or TS300 M: a sale read back lists its lines in the base's order
-            Func<AutoVente, long, long, long[]> Par = (f, Chemise, TShirt) => f.ListDetvte.ClassWrites.Cast<TDetVte>().Select(d => d.Article.No_Interne == "344064" ? Chemise : TShirt).ToArray();
             Func<AutoVente, string, int, int> Ligne = (f, Article, Qte) => f.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.Article.No_Interne == Article && d.QT_Vte == Qte);
             try
             {
