@@ -602,7 +602,7 @@ namespace Rensaren.Tests
                 {
                     string Journal;
                     for (int i = 0; i < 5; i++) ImportePhotos(Service, out Journal);
-                    // The folder's four photos in use once: those of the sequences replaced went with them
+                    // The folder's four photos in use once: a rerun over the unchanged folder replaces none
                     Assert.Equal(4L, Lire(Service, "SELECT count(*) FROM photo WHERE quarantaine = 0 AND no_photo <> 83574784"));
                     // Under the export's own names, « <Modele>-<Niveau2>-<Ordre> »: each CH100 by its colour
                     EditionsSpec.Cron.ExportPhotosModeleCronArgs Args = new EditionsSpec.Cron.ExportPhotosModeleCronArgs();
