@@ -623,15 +623,15 @@ namespace norteRo.StockMini
     }
 
     /// <summary>
-    /// Priority 0 never sorts ahead of a lower non-zero value, so it falls after real priorities;
-    /// equal priority or that case falls through to a case-insensitive name order.
+    /// Priority 0 (no rank yet) falls after real priorities; equal priority falls through to a
+    /// case-insensitive name order.
     /// </summary>
     public static int SortByPriorite(Fournisseur x, Fournisseur y)
     {
       if (x.Priorite != y.Priorite)
       {
-        if (x.Priorite < y.Priorite && x.Priorite != 0) return -1;
-        if (x.Priorite > y.Priorite) return 1;
+        if ((x.Priorite < y.Priorite || y.Priorite == 0) && x.Priorite != 0) return -1;
+        return 1;
       }
 
       if (String.Compare(x.Nom, y.Nom, true) < 0) return -1;

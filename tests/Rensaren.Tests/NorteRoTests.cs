@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using NetworkLayer.Utilitaires;
 using norteRo.Metier.BaseSetup;
+using norteRo.StockMini;
 using RepGestionBase;
 using RepGestionBase.Replication;
 using RepGestionSQL;
@@ -154,6 +155,16 @@ namespace Rensaren.Tests
             {
                 Executer(Grilles);
             }
+        }
+
+        [Fact]
+        public void SupplierWithoutPriorityIsRankedAfterThoseWithOne()
+        {
+            ManagePrioFourn Prio = new ManagePrioFourn();
+            Prio.Fournisseurs.Add(new Fournisseur("1", "alpha", "", 1, true));
+            Prio.Fournisseurs.Add(new Fournisseur("2", "beta", "", 0, true));
+            Prio.ReInitPriorites();
+            Assert.Equal(new[] { "alpha", "beta" }, Prio.Fournisseurs.ConvertAll(f => f.Nom));
         }
     }
 }
