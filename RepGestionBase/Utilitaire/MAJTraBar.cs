@@ -231,7 +231,8 @@ namespace RepGestionBase.Utilitaire
 
                                 string t_code = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("t_code"));
                                 string a_no_article = SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("ad_no_article"));
-                                if (a_no_article == null)
+                                // A shop pair allowing negative transfers goes on: the sending article is created below
+                                if (a_no_article == null && !_optiontra.ReturnInfo(SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("t_no_magasind")), SqlDataResult.DataReader.GetString(SqlDataResult.DataReader.GetOrdinal("t_no_magasinc"))).ForceNegTra)
                                 {
                                     _LogWriter.Add("Aucun article existant dans le magasin émetteur pour le code barres «{0}»".StringFormat(t_code), Typeligne.Warning);
                                 }
@@ -308,7 +309,8 @@ namespace RepGestionBase.Utilitaire
                                             _CritMagsIndex CritMagIndex = new _CritMagsIndex(cE_No_CritMod, t_no_magasind, t_no_magasinc);
 
                                             // Details flagged for article creation are collected
-                                            // and created only after the reader has finished.
+                                            // and created only after the reader has finished; they
+                                            // join their line then, keyed by the new article.
                                             if (flagArticle)
                                             {
                                                 if (!_diccreate.ContainsKey(CritMagIndex))
@@ -322,11 +324,8 @@ namespace RepGestionBase.Utilitaire
                                             // pair. The struct key compares by its three string
                                             // values.
                                             if (!_transfert.Lignes.ContainsKey(CritMagIndex))
-                                            {
-                                                lignetransfert.Add(detailtransfert);
                                                 _transfert.Lignes.Add(CritMagIndex, lignetransfert);
-                                            }
-                                            else
+                                            if (!flagArticle)
                                                 _transfert.Lignes[CritMagIndex].Add(detailtransfert);
                                         }
                                     }
@@ -341,6 +340,7 @@ namespace RepGestionBase.Utilitaire
                             foreach (_lDetailTransfert itemDetail in itemCreate.Value)
                             {
                                 InstCreateArticle("e", itemCreate.Key, itemDetail);
+                                _transfert.Lignes[itemCreate.Key].Add(itemDetail);
                             }
                         }
 
