@@ -123,6 +123,20 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ALiveQueryOfAMembersPurchasesAnswersThemAndOneTheServiceCannotRunIsAnError()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                RepClient.RepStream Rep = BehindLicence.Login(Service, "gestion", "demo");
+                // The demo customer's purchase, as a store's client asks its service for the customer's « Achats » tab
+                RepGestionBase.Utilitaires.LiveQuery.LiveResults Achats = new RepGestionBase.Utilitaires.LiveQuery(RepGestionBase.Utilitaires.LiveQuery.Queries.AchatsMembre, "14745601").Query(new ProgressTraitment(), Rep);
+                Assert.Equal("39.9000", Assert.Single(Achats.lignes)[7]);
+                // One without its member is an error, not an empty list
+                Assert.ThrowsAny<Exception>(() => new RepGestionBase.Utilitaires.LiveQuery(RepGestionBase.Utilitaires.LiveQuery.Queries.AchatsMembre).Query(new ProgressTraitment(), Rep));
+            }
+        }
+
+        [Fact]
         public void MajtrabarOfACodeTheSendingStoreHasNoArticleOfCreatesItThereWhenNegativeTransfersAreAllowed()
         {
             using (BehindLicence.Service Service = BehindLicence.Start())
