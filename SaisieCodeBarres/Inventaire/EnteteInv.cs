@@ -201,11 +201,10 @@ namespace SaisieCodeBarres.Inventaire
             if (this._Reference.ToString() != ""
                 && (!this._DatasInv.IsSame(this._LocalDatas) || !this._OpenSaisie))
             {
-                // The flag is set on _LocalDatas, which takes the place of the loaded object and is
-                // passed to the entry screen.
+                // The flag is set on _LocalDatas, which takes the place of the loaded object once its
+                // update is saved, and is passed to the entry screen.
                 this._LocalDatas.bHasBeenModified = true;
-                this._DatasInv = this._LocalDatas;
-                Instruction instruction = this._DatasInv.GetInstructionUpdate();
+                Instruction instruction = this._LocalDatas.GetInstructionUpdate();
 
                 // With no entry screen to follow, maj is reset to 0 in the same update, so the
                 // header is no longer marked in use.
@@ -257,6 +256,7 @@ namespace SaisieCodeBarres.Inventaire
             if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, Message.StrErr);
 
+            this._DatasInv = this._LocalDatas;
             // The owner is read before the window is hidden, so the entry screen gets the same
             // owner.
             Form oldParent = this.GetWindow().Owner;

@@ -477,9 +477,8 @@ namespace SaisieCodeBarres.Receptions
             if (_Reference.ToString() != "" && (!_DatasRec.IsSame(_LocalDatas) || !_OpenSaisie))
             {
                 _LocalDatas.bHasBeenModified = true;
-                _DatasRec = _LocalDatas;
 
-                Instruction instruction = _DatasRec.GetInstructionUpdate();
+                Instruction instruction = _LocalDatas.GetInstructionUpdate();
 
                 if (!_OpenSaisie)
                     ((InstructionIU)instruction).Fields.Add(new Field("maj", 0));
@@ -526,6 +525,7 @@ namespace SaisieCodeBarres.Receptions
             if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception((uint)DelosException.ErreurInterne, Message.StrErr);
 
+            _DatasRec = _LocalDatas;
             Form MotherForm = GetWindow().Owner;
             _ValidatedRecord = true;
             GetWindow().Visible = false;

@@ -240,10 +240,9 @@ namespace SaisieCodeBarres.Retours
             // to the entry form.
             if (_Reference.ToString() != "" && (!_DatasRet.IsSame(_LocalDatas) || !_OpenSaisie))
             {
-                // Flags the edited copy, which replaces the old snapshot.
+                // Flags the edited copy, which replaces the old snapshot once its update is saved.
                 _LocalDatas.bHasBeenModified = true;
-                _DatasRet = _LocalDatas;
-                Instruction oInst = _DatasRet.GetInstructionUpdate();
+                Instruction oInst = _LocalDatas.GetInstructionUpdate();
                 if (!_OpenSaisie)
                     (oInst as InstructionIU).Fields.Add(new Field("maj", 0));
                 SGBDM.SendToReplicateur(FindForm(), LoadPack.Translate("Modification de l'entête"), ApresUpdateCBFin, oInst);
@@ -289,6 +288,7 @@ namespace SaisieCodeBarres.Retours
             if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, Message.StrErr);
 
+            _DatasRet = _LocalDatas;
             Form ParentForm = GetWindow().Owner;
             _ValidatedRecord = true;
             // The header was saved, so the record counts as validated even when the entry form is

@@ -466,9 +466,7 @@ namespace SaisieCodeBarres.Transfert
             // or an unchanged one, goes straight to the capture window.
             if (_Reference.ToString() != "" && (!_DatasTra.IsSame(_LocalDatas) || !OpenSaisie)) //Modification
             {
-                _DatasTra = _LocalDatas;
-
-                RepGestionBase.Replication.Instruction InstCB = _DatasTra.GetInstructionUpdate(true);
+                RepGestionBase.Replication.Instruction InstCB = _LocalDatas.GetInstructionUpdate(true);
 
                 // When the capture window will not be opened, maj is set back to 0 in the same
                 // update, clearing the in-use mark placed at load.
@@ -521,7 +519,9 @@ namespace SaisieCodeBarres.Transfert
             if (Message.AnswerCode != RepClient.RepMessaging.RepProtocol.OK)
                 throw new UEG_Exception(16777246, new object[] { Message.StrErr });
 
-            // This runs only after a successful update; any failure has already thrown above.
+            // This runs only after a successful update; any failure has already thrown above, and
+            // leaves the loaded values, so a save of the same edits sends them again.
+            _DatasTra = _LocalDatas;
             Form ParentForm = GetWindow().Owner;
             _ValidatedRecord = true;
             GetWindow().Visible = false;

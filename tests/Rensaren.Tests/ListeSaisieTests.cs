@@ -424,6 +424,41 @@ namespace Rensaren.Tests
             }, Service => BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM enttrabar WHERE no_enttrabar = @n", "n", No));
         }
 
+        [Fact]
+        public void ATransferHeaderWhoseUpdateFailedIsSentAgainWhenSavedAgain()
+        {
+            const long No = 990061009L;
+            Func<BehindLicence.Service, string, object> Lit = (Service, Sql) => BaseLocale.Lire(Service.Daemon.SqlPool, Sql, "n", No);
+            ToutesSaisies(No, "reessai", Service =>
+            {
+                Lit(Service, "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'collection du test'); INSERT INTO enttrabar (no_enttrabar, no_collection, libelle, date, coef_pa, flag) VALUES (@n, 327680, 'transfert du test', current_date, 1, 0)");
+                FenetresDeTest.Run(() =>
+                {
+                    SaisieCodeBarres.Transfert.EnteteTra Entete = new SaisieCodeBarres.Transfert.EnteteTra();
+                    ObnoTor.VForm Fenetre = Entete.CreateRecordWindow(BehindLicence.Principale());
+                    Entete.LoadData(No.ToString(), false);
+                    Button Valider = Champ<Button>(Fenetre, "vButtonOk");
+                    Assert.True(FenetresDeTest.Pump(() => Valider.CanSelect && Champ<Control>(Entete, "schemaTextBoxLib").Text != ""), "loaded");
+                    // The header given the test's collection, which another user deletes before « Valider »: its update fails
+                    AvTextBox.AvRechFile Collection = Champ<AvTextBox.AvRechFile>(Entete, "AvRechFileCollection");
+                    Collection.Choix = No.ToString();
+                    Assert.True(FenetresDeTest.Pump(() => Collection.Text == "Collection du test" && Valider.CanSelect), Collection.Text);
+                    Lit(Service, "DELETE FROM collection WHERE no_collection = @n");
+                    int Refus = 0;
+                    logger.LogMsgEventHandler Compte = delegate { Refus++; };
+                    logger.RensarenLogs.logs.NewLogError += Compte;
+                    Valider.PerformClick();
+                    bool Refuse = FenetresDeTest.Pump(() => Refus > 0 && Valider.CanSelect);
+                    logger.RensarenLogs.logs.NewLogError -= Compte;
+                    Assert.True(Refuse, "refused");
+                    // The collection back, « Valider » again: the same edits are sent again, and the header takes them
+                    Lit(Service, "INSERT INTO collection (no_collection, libelle) VALUES (@n, 'collection du test')");
+                    Valider.PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Convert.ToInt64(Lit(Service, "SELECT no_collection FROM enttrabar WHERE no_enttrabar = @n")) == No, 20000), "saved");
+                });
+            }, Service => Lit(Service, "DELETE FROM enttrabar WHERE no_enttrabar = @n; DELETE FROM collection WHERE no_collection = @n"));
+        }
+
         /// <summary>The reception batches' list's create button: its header, labelled Libelle, filled by Remplit, and its barcode entry; « MAJ ? » at the entry's close answered yes (and the update's report), however the test ends.</summary>
         private static SaisieCodeBarres.Receptions.SaisieReception NouvelleReception(string Libelle, Action<Control> Remplit)
         {
