@@ -333,6 +333,20 @@ namespace Rensaren.Tests
             }
         }
 
+        [Fact]
+        public void TheFraudCheckOfAnOrderThatCannotBeReadGoesOnWithTheNextOrders()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // Two orders no longer in the base (deleted since the pass listed them): each one's failure is logged, and the check goes on
+                int Fil = Thread.CurrentThread.ManagedThreadId, Erreurs = 0;
+                Service.Daemon.Logs.NewLogError += delegate { if (Thread.CurrentThread.ManagedThreadId == Fil) Erreurs++; };
+                new sydaZo.GestionCdes.FIAnet.FIAnet_SAC(Service.Daemon.ALogs, "site", "log", "pwd", false).Check(new ProgressTraitment(),
+                    new RepGestionBase.RepEnvironment(Service.Daemon, 0, int.MaxValue, "16384", new IOLicence.Rights(true), null), new[] { "1", "2" });
+                Assert.Equal(2, Erreurs);
+            }
+        }
+
         /// <summary>A colour published on the shop through the service, as « Publication en masse » writes it.</summary>
         private static void Publie(string NoSite, string NoCritmod)
         {

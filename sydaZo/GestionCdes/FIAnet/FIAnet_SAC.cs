@@ -334,6 +334,9 @@ namespace sydaZo.GestionCdes.FIAnet
                     }
                     finally { pool.Delock(connection); }
                 }
+                // One order's failure (rejected, unreadable) is logged and the next orders are still checked.
+                catch (CancelException) { throw; }
+                catch (Exception e) { RepEnv.Daemon.AddLogError(e); }
                 finally
                 {
                     ALogs.Exit();
@@ -663,6 +666,9 @@ namespace sydaZo.GestionCdes.FIAnet
                         result = true;
                     }
                 }
+                // One order's failure is logged and the next orders are still submitted.
+                catch (CancelException) { throw; }
+                catch (Exception e) { RepEnv.Daemon.AddLogError(e); }
                 finally
                 {
                     ALogs.Exit();
