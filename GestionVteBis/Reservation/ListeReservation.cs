@@ -289,8 +289,8 @@ namespace GestionVteBis.Reservation
 
 		protected override void EventSelection(object sender, Listes.BrowseEventDataArgs e)
 		{
-			// The store check runs only when a store was given. With no store, base.EventSelection
-			// is never called from here.
+			// The store check runs only when a store was given. With no store, the selection goes
+			// straight to base.EventSelection.
 			if (_No_Magasin != "")
 			{
 				bool msgShow = false;
@@ -325,6 +325,10 @@ namespace GestionVteBis.Reservation
 				{
 					base.EventSelection(sender, e);
 				}
+			}
+			else
+			{
+				base.EventSelection(sender, e);
 			}
 		} // EventSelection 
 		public void CloseForce()

@@ -653,6 +653,23 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void TheListOpenedToChooseGivesBackTheChosenReservation()
+        {
+            Fenetres("reservations", "0,1,2,288,289", 990082016L, "", () =>
+            {
+                // Opened without a store by a search box that waits for a choice (AvRecherche: OnSelect, then ShowOwned)
+                GestionVteBis.Reservation.ListeReservation Liste = new GestionVteBis.Reservation.ListeReservation();
+                object Choisie = null;
+                Liste.OnSelect += (s, e) => Choisie = e.ChampDeSelection;
+                Liste.ShowOwned(WindowsManager.Manager.MainWindow);
+                Selectionne(Champ<Browse.Browse>(Liste, "browse"), "3276800");
+                Champ<Button>(Liste, "vButtonSelect").PerformClick();
+                Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed), "closed");
+                Assert.Equal("3276800", Convert.ToString(Choisie));
+            });
+        }
+
         /// <summary>The prepaid card kind Libelle (cards of the demo shirt CH100's sizes, codes beginning with Prefixe, valid in
         /// the demo store) made in Ventes › Cartes pré-payées › Paramètrage through its record; returns its number.</summary>
         internal static string SorteDeCarte(string Libelle, string Prefixe, bool Refus = false)
