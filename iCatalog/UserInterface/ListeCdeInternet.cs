@@ -66,8 +66,8 @@ namespace iCatalog.UserInterface
 
             //On cache cette info qui n'a d'intérêts que pour quelques cas
             bColCdeEtatCde.Cacher();
-            // This runs before the right check and the column formatters are set, so the first
-            // load happens with the constructor's later settings not yet in place.
+            // The list is read on a thread of its own that first goes back to the main window
+            // (Invoke), so its rows are read once this constructor has set the icons and formats below.
             ManageCondition();
             avRechFileProfil.Choix = Parametre.CurrentUser.Params.No_Profil;
             // Without the assign right, the profile picker and the assign button are locked. They
