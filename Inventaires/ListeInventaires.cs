@@ -179,12 +179,13 @@ namespace Inventaires
 		{
 			if (this.vTabControl1.SelectedTab == this.vTabPageCurrent)
 			{
-				// The current tab shows both Saisie and None states. The closed tab shows only
-				// Close, and any other tab has no filter. This must run before GeneListe, which
-				// uses SqlAddWhere.
+				// The current tab shows the Saisie, None and Preparation states (a preparation with
+				// its percentage or lock). The closed tab shows only Close, and any other tab has
+				// no filter. This must run before GeneListe, which uses SqlAddWhere.
 				browse1.SqlAddWhere =
 					"i.state = '" + Convert.ToString((int)InventaireStates.Inventaire) + "'" +
-					" OR i.state = '" + Convert.ToString((int)InventaireStates.None) + "'";
+					" OR i.state = '" + Convert.ToString((int)InventaireStates.None) + "'" +
+					" OR i.state = '" + Convert.ToString((int)InventaireStates.Preparation) + "'";
 			}
 			else if (this.vTabControl1.SelectedTab == this.vTabPageClosed)
 			{

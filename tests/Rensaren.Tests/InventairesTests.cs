@@ -243,9 +243,7 @@ namespace Rensaren.Tests
                     {
                         ListeInventaires Liste = OuvreLaListe();
                         Browse.Browse Lignes = Champ<Browse.Browse>(Liste, "browse1");
-                        // The tab of every inventory, preparations included
-                        TabControl Onglets = Champ<TabControl>(Liste, "vTabControl1");
-                        Onglets.SelectedTab = Champ<TabPage>(Liste, "vTabPageAll");
+                        // Both under « En cours », the tab the list opens on
                         Assert.True(FenetresDeTest.Pump(() => Ligne(Lignes, Inventaire + 2) >= 0 && Ligne(Lignes, Inventaire + 1) >= 0));
                         Assert.Equal(1, Convert.ToInt32(Lignes.GetCustomData(Ligne(Lignes, Inventaire + 1), 2)));
                         Assert.Equal(0, Convert.ToInt32(Lignes.GetCustomData(Ligne(Lignes, Inventaire + 2), 2)));
