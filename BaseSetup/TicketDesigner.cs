@@ -508,8 +508,6 @@ namespace BaseSetup
                     num.Tag = lnkBody;
                     if(vNumBody != null)
                         vNumBody.Tag = lnkBody;
-                    if (vNumHead != null)
-                        vNumHead.Tag = lnkBody;
                     num.Value = bodyBlock.Height;
                     designer.Tag = lnkBody;
                     designer.Objects.AddRange(bodyBlock.EnumFields.ToList<IObjectDesignable>());
@@ -654,9 +652,12 @@ namespace BaseSetup
             DesignLink link = (DesignLink)((System.Windows.Forms.Control)sender).Tag;
             link.Block.Height = (int)link.HeightControl.Value;
             this.objectDesigner.ViewportBounds = new SizeF(this.objectDesigner.ViewportBounds.Width, this._Ticket.GetTotalHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards), this._TicketDataSet));
+            this.objectDesigner.Invalidate();
+            // A grouping or totalisation block not used has no designer to resize.
+            if (link.Designer == null)
+                return;
             // All designers share the ticket width, so the head designer's width is reused here.
             link.Designer.ViewportBounds = new SizeF(this.objectDesignerHead.ViewportBounds.Width, link.Block.GetHeightInPixel(XGraphics.CreateMeasureContext(new XSize(), XGraphicsUnit.Point, XPageDirection.Downwards)));
-            this.objectDesigner.Invalidate();
             link.Designer.Invalidate();
         }
 

@@ -140,6 +140,24 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void TheGroupingAndTotalHeightBoxesSetTheirOwnBlocks()
+        {
+            ParLeMenu(Entree =>
+            {
+                Entree.Launch();
+                BaseSetup.TicketDesigner Designer = Ouvert();
+                BaseSetup.Ticket Ticket = (BaseSetup.Ticket)typeof(BaseSetup.TicketDesigner).GetField("_Ticket", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Designer);
+                // « Hauteur de regroupement » of « Articles », « Hauteur de totalisation » of « Détail TVA » (neither block used)
+                ((NumericUpDown)Designer.Controls.Find("vNumHeadBody", true).Single()).Value = 17;
+                ((NumericUpDown)Designer.Controls.Find("vNumFootTVA", true).Single()).Value = 13;
+                Assert.Equal(17, Ticket.GetBlock(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.Body, BaseSetup.TypePosBlock.Head)).Height);
+                Assert.Equal(10, Ticket.GetBlock(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.Body, BaseSetup.TypePosBlock.Body)).Height);
+                Assert.Equal(13, Ticket.GetBlock(new BaseSetup.TicketPositionKey(BaseSetup.Tickets.TicketFieldPosition.TVA, BaseSetup.TypePosBlock.Foot)).Height);
+                Designer.Close();
+            });
+        }
+
         /// <summary>The demo's analysis element « Montant » (detvte.pvt)</summary>
         internal const string Montant = "{f963605a-c57f-4639-b1d2-81a885171daa}";
 
