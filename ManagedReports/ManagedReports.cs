@@ -309,11 +309,11 @@ namespace ManagedReports.Params
         {
             LocalizableString Head = null;
             // A ForceTitle whose text is empty counts as absent. The title falls back to the
-            // template title, then to the template name, then to an empty string, so the result is
-            // never null.
+            // template title, then to the template name (none when the element left the library),
+            // then to an empty string, so the result is never null.
             if (ForceTitle != null && ForceTitle.ToString() != "") Head = ForceTitle;
-            else Head = this.TemplateElement.Title;
-            if (Head == null) Head = this.TemplateElement.Name;
+            else if (this.TemplateElement != null) Head = this.TemplateElement.Title;
+            if (Head == null && this.TemplateElement != null) Head = this.TemplateElement.Name;
             if (Head == null) Head = new LocalizableString(); 
             return Head;
         }
