@@ -69,5 +69,31 @@ namespace Rensaren.Tests
                     Assert.Contains("Famille", Panneau.Text);
             });
         }
+
+        [Fact]
+        public void DetailAndColumnPanelsOpenOnElementsThatLeftTheLibrary()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                // Neither element is in the library, and neither has a title of its own
+                EMEdition Edition = new EMEdition();
+                EMEditionColumn Colonne = new EMEditionColumn("{ABSENT}");
+                Edition.Columns.Add(Colonne);
+                using (DetailProperties Panneau = new DetailProperties(new EMElementLibrary(), Edition, new EMEditionDetail("{ABSENT}")))
+                    Assert.Contains("«»", Panneau.Text);
+                using (ColumnProperties Panneau = new ColumnProperties(new EMElementLibrary(), new EMElementsRightsCatalog().GetRightsForProfil("16384"), Edition, Colonne))
+                    Assert.Contains("«»", Panneau.Text);
+            });
+        }
+
+        [Fact]
+        public void DetailPanelWithoutADetailAsksNothing()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                using (DetailProperties Panneau = new DetailProperties(new EMElementLibrary(), new EMEdition(), null))
+                    Assert.Equal(ReportNeeds.None, Panneau.CheckApply(true));
+            });
+        }
     }
 }

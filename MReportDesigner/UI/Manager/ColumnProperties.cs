@@ -92,8 +92,12 @@ namespace MReportDesigner.UI.Manager
 
                 // Each enum list is filtered before its value is selected, so only modes
                 // compatible with the template element type are offered.
-                avComboBoxEnum1.Filter(VReport.Configuration.ElementParameter.GetCompatibleAgregatModes(Column.TemplateElement.Type));
-                avComboBoxEnum3.Filter(VReport.Configuration.ElementParameter.GetCompatibleTextTransformations(Column.TemplateElement.Type, true));
+                // A column whose element left the library has no template element: its lists stay unfiltered.
+                if (_Column.TemplateElement != null)
+                {
+                    avComboBoxEnum1.Filter(VReport.Configuration.ElementParameter.GetCompatibleAgregatModes(Column.TemplateElement.Type));
+                    avComboBoxEnum3.Filter(VReport.Configuration.ElementParameter.GetCompatibleTextTransformations(Column.TemplateElement.Type, true));
+                }
 
                 styleProperties1.Style = _Column.NormalStyle;
                 styleProperties2.Style = _Column.StyleOnCondition;
@@ -141,8 +145,8 @@ namespace MReportDesigner.UI.Manager
                 this.Text = LoadPack.StringFormat("Propriétés de la colonne «{0}»", _Column.GetTitle().ToString());
 
                 this.vComboBoxLib.Items.Clear();
-                if (_Column.TemplateElement.Type == ElementFieldType.Reference
-                    && _Column.TemplateElement != null
+                if (_Column.TemplateElement != null
+                    && _Column.TemplateElement.Type == ElementFieldType.Reference
                     && _Column.TemplateElement.SQLGetRowLibs != null
                     && _Column.TemplateElement.SQLGetRowLibs.Length > 0)
                 {
@@ -165,7 +169,8 @@ namespace MReportDesigner.UI.Manager
 
                 vCheckBox3.Checked = _Column.ClearZeros;
 
-                avComboBoxEnum2.Filter(ColumnParameter.GetAvailablePresentations(_Column.GetTemplateElement().Type));
+                if (_Column.TemplateElement != null)
+                    avComboBoxEnum2.Filter(ColumnParameter.GetAvailablePresentations(_Column.GetTemplateElement().Type));
                 avComboBoxEnum2.SelectedItem = _Column.Presentation;
                 this.vGroupBox3.Enabled = true;
 
@@ -173,8 +178,9 @@ namespace MReportDesigner.UI.Manager
 
                 // The extra settings button only opens the image height dialog, so it is enabled
                 // only for photo and signature templates.
-                if (_Column.TemplateElement.Type == ElementFieldType.Image
-                    || _Column.TemplateElement.Type == ElementFieldType.RefPhoto)
+                if (_Column.TemplateElement != null
+                    && (_Column.TemplateElement.Type == ElementFieldType.Image
+                        || _Column.TemplateElement.Type == ElementFieldType.RefPhoto))
                     vButtonMore.Enabled = true;
                 else vButtonMore.Enabled = false;
             }
@@ -214,6 +220,10 @@ namespace MReportDesigner.UI.Manager
             Retour |= styleProperties1.CheckApply(Apply);
             Retour |= styleProperties2.CheckApply(Apply);
             Retour |= conditionProperties1.CheckApply(Apply);
+
+            // Without a column, only the sub-panels (which then edit nothing) are checked.
+            if (_Column == null)
+                return Retour;
 
             // _photoSize changes only through the dialog opened by vButtonMore. It starts as the
             // column's PhotoHeight, so it differs only after the user confirms a new size there.

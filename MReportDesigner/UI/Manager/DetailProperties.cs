@@ -58,9 +58,9 @@ namespace MReportDesigner.UI.Manager
 
             if (this._Detail != null)
             {
-                // This reads TemplateElement.Type before the null test on line 59, so a detail
-                // without a template element throws here.
-                this.avComboBoxEnum3.Filter(ElementParameter.GetCompatibleTextTransformations(this._Detail.TemplateElement.Type, false));
+                // A detail whose element left the library has no template element: its lists stay unfiltered.
+                if (this._Detail.TemplateElement != null)
+                    this.avComboBoxEnum3.Filter(ElementParameter.GetCompatibleTextTransformations(this._Detail.TemplateElement.Type, false));
                 this.avComboBoxEnum3.SelectedItem = this._Detail.TTransform;
 
                 // Only non-Libelle templates narrow the format list to Code and Libelle; Libelle
@@ -80,9 +80,7 @@ namespace MReportDesigner.UI.Manager
 
                 this.vComboBoxLib.Items.Clear();
 
-                // The Fonction test reads TemplateElement before the null check after it, so that
-                // check never guards this line.
-                if (this._Detail.TemplateElement.Type == VReport.Constantes.ElementFieldType.Reference && this._Detail.TemplateElement != null && this._Detail.TemplateElement.SQLGetRowLibs != null && this._Detail.TemplateElement.SQLGetRowLibs.Length > 0)
+                if (this._Detail.TemplateElement != null && this._Detail.TemplateElement.Type == VReport.Constantes.ElementFieldType.Reference && this._Detail.TemplateElement.SQLGetRowLibs != null && this._Detail.TemplateElement.SQLGetRowLibs.Length > 0)
                 {
                     int idx = 0;
                     foreach (EMSQLQuery lib in this._Detail.TemplateElement.SQLGetRowLibs)
@@ -142,8 +140,9 @@ namespace MReportDesigner.UI.Manager
             NeedValue |= this.conditionProperties1.CheckApply(Apply);
             NeedValue |= this.conditionProperties2.CheckApply(Apply);
 
-            // This assumes a detail was given. Once _Detail is null, the reads here throw, and the
-            // unboxing casts throw when no item is selected.
+            // Without a detail, only the sub-panels (which then edit nothing) are checked.
+            if (this._Detail == null)
+                return NeedValue;
             if (this._Detail.TTransform != (VReport.Constantes.TextTransformations)this.avComboBoxEnum3.SelectedItem)
             {
                 if (Apply) this._Detail.TTransform = (VReport.Constantes.TextTransformations)this.avComboBoxEnum3.SelectedItem;

@@ -151,6 +151,10 @@ namespace MReportDesigner.UI.Manager
             Needs |= conditionProperties1.CheckApply(Apply);
             Needs |= conditionProperties2.CheckApply(Apply);
 
+            // Without a level, only the sub-panels (which then edit nothing) are checked.
+            if (_Level == null)
+                return Needs;
+
             // When Apply is false, each check below only reports what a change would need and
             // leaves _Level untouched; when true, it also writes the control value back.
             if (_Level.TTransform != (TextTransformations)avComboBoxEnum3.SelectedItem)
