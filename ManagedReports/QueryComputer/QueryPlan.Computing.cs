@@ -74,14 +74,13 @@ namespace ManagedReports.QueryComputer
                     }
                     else
                     {
-                        // Otherwise it becomes the new head if it can reach any table already
-                        // held; if it can reach none, this finder rejects it.
-                        foreach (string t in _Tables)
-                            if (Schema.GetShortestLeftJoins(_Table, t) != "")
-                            {
-                                _Tables.Insert(0, _Table);
-                                return true;
-                            }
+                        // Otherwise it becomes the new head if it can reach the current head (and
+                        // so every table held); if not, this finder rejects it.
+                        if (Schema.GetShortestLeftJoins(_Table, _Tables[0]) != "")
+                        {
+                            _Tables.Insert(0, _Table);
+                            return true;
+                        }
 
                         return false;
                     }

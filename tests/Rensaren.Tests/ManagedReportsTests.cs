@@ -57,5 +57,23 @@ namespace Rensaren.Tests
             // A formula written without spaces still joins both of its tables.
             Assert.Equal(new[] { "detvte", "article" }, new EMSQLField("detvte.qt_vte*article.pa").NeededTables);
         }
+
+        [Fact]
+        public void AStartingTableReachesEveryTableItJoins()
+        {
+            // ta joins tb, tc joins tb: neither ta nor tc reaches the other
+            DalvaFen.InfoTables Schema = new DalvaFen.InfoTables();
+            foreach (string Nom in new[] { "ta", "tb", "tc" })
+            {
+                DalvaFen.InfoTable Table = new DalvaFen.InfoTable { Table = Nom };
+                Table.ClePrimaire.Index = new int[0];
+                if (Nom != "tb") Table.RelationMontante.Add(new DalvaFen.DescriptionRelation { Name = Nom + "_tb", ForeignTable = "tb", Index = new int[0] });
+                Schema.Add(Table);
+            }
+            Type Finder = typeof(ManagedReports.QueryComputer.QueryPlan).GetNestedType("BaseTableFinder", System.Reflection.BindingFlags.NonPublic);
+            object Bases = Activator.CreateInstance(Finder, true);
+            Finder.GetMethod("Add", new[] { typeof(DalvaFen.InfoTables), typeof(bool), typeof(EMSQLField) }).Invoke(Bases, new object[] { Schema, false, new EMSQLField("ta.x+tb.y+tc.z") });
+            Assert.Equal(new[] { "ta", "tc" }, (string[])Finder.GetMethod("GetBasesTables").Invoke(Bases, null));
+        }
     }
 }
