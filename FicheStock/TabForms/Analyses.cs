@@ -50,9 +50,10 @@ namespace FicheStock.TabForms
 
         void FSMere_EvModificationDesMagasins(object sender, EventArgs e)
         {
-            // The form is fetched lazily because the event can fire before Load has cached it.
+            // The form is fetched lazily because the event can fire before Load has cached it. It is
+            // the stock sheet holding the tab (Owner), also while the tab floats in a window of its own.
             if (this._FS == null)
-                this._FS = (FSMere)this.FindForm();
+                this._FS = (FSMere)this.Owner;
             string modele = this._FS.GetSelectedModele();
             // An empty model name means no selection, and the report is then left as it is.
             if (modele != string.Empty)
@@ -64,7 +65,7 @@ namespace FicheStock.TabForms
         {
             TypeRapport(MReportDesigner.Manager.TypeMiniReport.MiniReportFiche);
             if (this._FS == null)
-                this._FS = (FSMere)this.FindForm();
+                this._FS = (FSMere)this.Owner;
             Form myForm = this.Parent.FindForm();
             if (myForm is FSMere)
             {

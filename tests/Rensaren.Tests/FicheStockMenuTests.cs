@@ -361,6 +361,24 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ItsAnalysesTabFloatedOutOfTheStockSheetLeavesItsStoreChoiceWithoutError()
+        {
+            BaseSetupTests.Connecte(Service => EntreesDeMenuTests.SansErreur(() =>
+            {
+                Filters.FilterComponent.ReconstructBuildinCategories();
+                SGBDM.Magasins = InfosReaders.InfosMagasin.CreateFromBase(null, SGBDM.ListeConnexions, null);
+                FenetresDeTest.EntreeDuMenu(new PlugInfos(), "&Analyses|&Fiche Stock").Launch();
+                FSMere Fiche = Application.OpenForms.OfType<FSMere>().Single();
+                // The « Analyses » tab in a window of its own (a double click on its title), then « Tous les » magasins ticked
+                TabForm Onglet = Champ<ConteneurTabForm>(Fiche, FSMere.Tab1ControlName).TabForms.OfType<FicheStock.TabForms.Analyses>().Single();
+                Onglet.Flottante();
+                Fiche.CurrentMagasin.Checked = true;
+                Onglet.Encrage();
+                Fiche.Close();
+            }), 20 * 16384L + 44, "magasinsfs");
+        }
+
+        [Fact]
         public void TheStockSheetShowsItsStoreBoxAndTheInventoryValuesOfItsModelWhole()
         {
             BaseSetupTests.Connecte(Service => FenetresDeTest.Modules(Gestionnaire => EntreesDeMenuTests.SansErreur(() =>
