@@ -918,10 +918,10 @@ namespace ImpressionDirect.Ticket
             {
                 if (_InfoTicket.Nom != "")
                 {
-                    // Half the length is compared with half the column count, because double-width
-                    // fonts hold half as many characters. With PoliceA 48, a 40-character name
-                    // gives 20 < 24 and prints double size.
-                    int taille = _InfoTicket.Nom.Length / 2;
+                    // The length is compared with half the column count, because double-width
+                    // fonts hold half as many characters. With PoliceA 48, a 20-character name
+                    // gives 20 < 24 and prints double size; a 40-character one prints normal size.
+                    int taille = _InfoTicket.Nom.Length;
 
                     // Big name lines count as a normal line plus a logo line for the economy-mode
                     // height arithmetic.

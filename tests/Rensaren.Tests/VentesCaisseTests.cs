@@ -343,6 +343,8 @@ namespace Rensaren.Tests
                 Assert.Single(Lignes, l => l.StartsWith("2001474560012 CH100") && l.TrimEnd().EndsWith(Prix));
                 Assert.Single(Lignes, l => l.StartsWith("2001474560029 CH100") && l.TrimEnd().EndsWith(Prix));
                 Assert.Single(Lignes, l => l.Contains("TOTAL") && l.TrimEnd().EndsWith(Total));
+                // The store's name whole, in a font its 24 letters hold in
+                Assert.Contains(Lignes, l => l.Trim().EndsWith("magasin de demonstration"));
                 Assert.Single(Lignes, l => l.Contains("Esp ") && l.TrimEnd().EndsWith(Total));
                 Assert.DoesNotContain(Lignes, l => l.Contains("%n"));
             });
