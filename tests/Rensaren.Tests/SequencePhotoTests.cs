@@ -81,5 +81,22 @@ namespace Rensaren.Tests
             Assert.Equal(NoSequence + 3, premiere.No_Photo);
             Assert.Equal(new Size(4, 3), premiere.Image.Size);
         }
+
+        [Fact]
+        public void APhotoCollectionOfTheWebInterfaceOnTheSlideshowSendsItsPhotosInOrder()
+        {
+            // A page's renderer, as the web server makes it for a request, draws the collection set on the slideshow
+            const System.Reflection.BindingFlags Interne = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+            object Requete = Activator.CreateInstance(typeof(EmbeddedHttpServer.Core.HttpRequest), Interne, null, new object[] { null, null, "GET", "/", "HTTP/1.1", new System.Collections.Generic.Dictionary<string, string>(), null }, null);
+            EmbeddedHttpServer.Core.HttpResponse Reponse = (EmbeddedHttpServer.Core.HttpResponse)Activator.CreateInstance(typeof(EmbeddedHttpServer.Core.HttpResponse), Interne, null, new[] { Requete }, null);
+            web_ui.Base.HTMLRenderer Page = (web_ui.Base.HTMLRenderer)typeof(web_ui.Base.HTMLRenderer).GetMethod("CreateAndUse", Interne).Invoke(null, new object[] { Reponse, new Contexte(_Pool), null });
+            web_ui.Controls.WPhotoCollection Photos = new web_ui.Controls.WPhotoCollection();
+            Photos.SetDiapo(NoSequence.ToString());
+            Page.Renderer.OpenTag("body");
+            typeof(web_ui.Controls.WPhotoCollection).GetMethod("ToHTML", Interne).Invoke(Photos, new object[] { Page });
+            Page.Renderer.EndOfUse();
+            byte[] Html = ((MemoryStream)typeof(EmbeddedHttpServer.Core.HttpResponse).GetField("_Body", Interne).GetValue(Reponse)).ToArray();
+            Assert.Contains("{ \"photos\": [\"" + (NoSequence + 3) + "\", \"" + (NoSequence + 1) + "\"] }", System.Text.Encoding.UTF8.GetString(Html));
+        }
     }
 }

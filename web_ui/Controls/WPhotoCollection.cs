@@ -22,12 +22,14 @@ namespace web_ui.Controls
     public void SetDiapo(string NoDiapo) { _NoPhotos.Clear(); _NoDiapo = NoDiapo; }
 
     protected override void ToHTML(HTMLRenderer HTMLDoc) {
+    // A slideshow gives its photos (those out of quarantine), in its order
+    List<string> NoPhotos = string.IsNullOrEmpty(_NoDiapo) ? _NoPhotos : norroZo.Utilitaire.MetierSequencePhoto.LoadFromSequencePhoto(HTMLDoc.Context.MetierEnv, _NoDiapo).GetPhotos().ConvertAll(p => p.No_Photo.ToString());
     HTMLDoc.Renderer.OpenTag("div", false, _ID, "WPhotoCollection jDiaporama");
 				HTMLDoc.Renderer.OpenTag("ul", false, null, "WPhotoCollectionList"); HTMLDoc.Renderer.CloseTag();
 				HTMLDoc.Renderer.CloseTag();
 				// Numbers "12" and "15" give { "photos": ["12", "15"] }. With no numbers the list
 				// is [].
-				HTMLDoc.Renderer.JS_CallJQueryAtLoad(_ID, "wphotocollection", false, @"{ ""photos"": [" + (_NoPhotos.Count == 0 ? string.Empty : @"""" + string.Join(@""", """, _NoPhotos) + @"""") + "] }");
+				HTMLDoc.Renderer.JS_CallJQueryAtLoad(_ID, "wphotocollection", false, @"{ ""photos"": [" + (NoPhotos.Count == 0 ? string.Empty : @"""" + string.Join(@""", """, NoPhotos) + @"""") + "] }");
       } 
  }
 }
