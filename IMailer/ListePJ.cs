@@ -859,9 +859,8 @@ namespace IMailer
 
 		private void listView1_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			// attention gmail ne valide pas le format ->bouclage du drag
+			// Only the effect: a drag started here (a drag already under way over the list) would run inside this one
 		    e.Effect = DragDropEffects.Copy;
-			PrepareDrag();
 		}
 
 		private void PrepareDrag()

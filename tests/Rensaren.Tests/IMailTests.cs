@@ -76,6 +76,29 @@ namespace Rensaren.Tests
             BaseLocale.Executer(_Pool, Sql, "@n", No);
         }
 
+        /// <summary>An attachment of the list (032 ListePJ) dragged with the mouse, over the list again, then let go: the drag ends without error</summary>
+        [Fact]
+        public void AnAttachmentDraggedOverItsOwnListIsDroppedWithoutError()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                Form Fenetre = new Form();
+                IMailer.ListePJ Liste = new IMailer.ListePJ { Dock = DockStyle.Fill };
+                Fenetre.Controls.Add(Liste);
+                Fenetre.Show();
+                Liste.AddPieceJointe(MetierMsgAttachement.CreateFromBytes(new byte[] { 1, 2, 3 }, "piece.txt"));
+                ListView Pieces = Liste.Controls.OfType<ListView>().Single();
+                FenetresDeTest.Pump(500);
+                System.Drawing.Rectangle Zone = Pieces.Items[0].Bounds;
+                System.Drawing.Point Piece = Pieces.PointToScreen(new System.Drawing.Point(Zone.X + Zone.Width / 2, Zone.Y + Zone.Height / 2));
+                using (System.Diagnostics.Process Souris = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "mousemove " + Piece.X + " " + Piece.Y +
+                    " mousedown 1 sleep 0.3 mousemove_relative 30 30 sleep 0.3 mousemove_relative 40 0 sleep 0.3 mousemove_relative 20 0 sleep 0.5 mouseup 1") { UseShellExecute = false }))
+                    Assert.True(FenetresDeTest.Pump(() => Souris.HasExited, 15000) && Souris.ExitCode == 0, "xdotool");
+                FenetresDeTest.Pump(1000);
+                Fenetre.Close();
+            });
+        }
+
         [Fact]
         public void MessageIsReadFromTheReceiptBoxAndMarkedReadOnce()
         {
