@@ -1900,13 +1900,13 @@ namespace Rensaren.Tests
                 AutoVente Reprise = null;
                 Assert.True(FenetresDeTest.Pump(() => (Reprise = Application.OpenForms.OfType<AutoVente>().FirstOrDefault(f => f != Fenetre)) != null
                     && Reprise.ControlRecherche.Enabled && Reprise.ListDetvte.Items.Count == 2), "resumed");
-                MontreStock(Reprise, "resumed", new[] { Stock[0] - 1, Stock[1] - 2 });
+                MontreStock(Reprise, "resumed", Par(Reprise, Stock[0] - 1, Stock[1] - 2));
                 // One more TS300 M scanned, then the written TS300 M line's « Qté » raised to 3: one less each time
                 Scanne(Reprise, "2001802240029", 3);
-                MontreStock(Reprise, "TS300 M scanned", new[] { Stock[0] - 1, Stock[1] - 3, Stock[1] - 3 });
-                ClicCellule(Reprise.ListDetvte, 1, Reprise.Qte);
+                MontreStock(Reprise, "TS300 M scanned", Par(Reprise, Stock[0] - 1, Stock[1] - 3));
+                ClicCellule(Reprise.ListDetvte, Reprise.ListDetvte.ClassWrites.Cast<TDetVte>().ToList().FindIndex(d => d.QT_Vte == 2), Reprise.Qte);
                 Tape(Reprise, "3", Keys.Enter);
-                MontreStock(Reprise, "3 typed", new[] { Stock[0] - 1, Stock[1] - 4, Stock[1] - 4 });
+                MontreStock(Reprise, "3 typed", Par(Reprise, Stock[0] - 1, Stock[1] - 4));
                 FenetresDeTest.Clic(Reprise.ControlRecherche);
                 Paie(Reprise, "esp", 2);
                 // F12: a sale modified is written, without a receipt
