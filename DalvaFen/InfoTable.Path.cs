@@ -155,16 +155,26 @@ namespace DalvaFen
 
             StringBuilder Output = new StringBuilder();
             Output.Append(TableSource);
-            for (int i = 0; i < path.Length; i++)
+            // The path starts with the source table itself, which is already written.
+            for (int i = 1; i < path.Length; i++)
             {
                 Output.Append(" LEFT JOIN ");
                 Output.Append(path[i].Table);
                 // USING takes the primary key column names of the joined table, so they must have
-                // the same names in the table before it.
+                // the same names in the table before it; a view has no key and takes the columns
+                // of its link from the table before it.
                 Output.Append(" USING (");
 
+                int[] Colonnes = path[i].ClePrimaire.Index;
+                if (Colonnes.Length == 0)
+                    foreach (DescriptionRelation X in path[i - 1].RelationMontante)
+                        if (X.ForeignTable == path[i].Table)
+                        {
+                            Colonnes = X.ForeignIndex;
+                            break;
+                        }
                 StringBuilder JoinElement = new StringBuilder();
-                foreach (int j in path[i].ClePrimaire.Index)
+                foreach (int j in Colonnes)
                 {
                     if (JoinElement.Length > 0)
                         JoinElement.Append(", ");

@@ -23,12 +23,41 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void ShortestLeftJoinsJoinEachTableOnceOnItsLinkColumns()
+        {
+            // magasin.no_societe references societe; the view _view_artcode (no key) is linked to article by no_article, as GetShema links it.
+            InfoTables tables = new InfoTables();
+            InfoTable societe = new InfoTable { Table = "societe" };
+            societe.Champs.Add(new DescriptionChamp { Nom = "no_societe", NotNull = true });
+            societe.ClePrimaire.Index = new[] { 0 };
+            InfoTable magasin = new InfoTable { Table = "magasin" };
+            magasin.Champs.Add(new DescriptionChamp { Nom = "no_magasin", NotNull = true });
+            magasin.Champs.Add(new DescriptionChamp { Nom = "no_societe", NotNull = true });
+            magasin.ClePrimaire.Index = new[] { 0 };
+            magasin.RelationMontante.Add(new DescriptionRelation { Name = "magasin_societe", Index = new[] { 1 }, ForeignIndex = new[] { 0 }, ForeignTable = "societe" });
+            InfoTable vue = new InfoTable { Table = "_view_artcode", TypeTable = TypeTable.View };
+            vue.Champs.Add(new DescriptionChamp { Nom = "no_article" });
+            vue.Champs.Add(new DescriptionChamp { Nom = "code" });
+            vue.ClePrimaire.Index = new int[0];
+            InfoTable article = new InfoTable { Table = "article" };
+            article.Champs.Add(new DescriptionChamp { Nom = "no_article", NotNull = true });
+            article.ClePrimaire.Index = new[] { 0 };
+            article.RelationMontante.Add(new DescriptionRelation { Name = "view_dynkey_0", Index = new[] { 0 }, ForeignIndex = new[] { 0 }, ForeignTable = "_view_artcode" });
+            foreach (InfoTable table in new[] { societe, magasin, vue, article })
+                tables.Add(table);
+            Assert.Equal("magasin LEFT JOIN societe USING (no_societe) ", tables.GetShortestLeftJoins("magasin", "societe"));
+            Assert.Equal("article LEFT JOIN _view_artcode USING (no_article) ", tables.GetShortestLeftJoins("article", "_view_artcode"));
+        }
+
+        [Fact]
         public void Ean13KeyIsComputedAndChecked()
         {
             Assert.Equal('5', CodeBars.Cle("978200588558"));
             Assert.True(CodeBars.VerifCle("9782005885585"));
             Assert.False(CodeBars.VerifCle("9782005885583"));
             Assert.Equal('\0', CodeBars.Cle("97820058855X"));
+            // A code starting with 0 (« 0712345678911 ») keeps its weights once the zero is dropped.
+            Assert.True(CodeBars.VerifCle("0712345678911"));
         }
 
         [Fact]
