@@ -157,15 +157,15 @@ namespace ImpressionDirect.Ticket
                 List<TDetVte> ltListeDetailVente = LigVte.DetVtes.ToList();
                 Dictionary<string, string> nosMarque = null;
 
-                // Grouping needs brand names before sorting. RFS lines are left out of the lookup
-                // because they are grouped by sub-family instead.
+                // Grouping needs brand names before sorting. RFS lines are looked up too: grouped by
+                // sub-family, a line shows its brand under its article.
                 if (ParamIDirect.OptionIDirect.TypeRegroupement != TypeRegroupementTicket.Aucun)
                 {
                     // Récupération des no de marque des articles vendus
                     nosMarque = new Dictionary<string, string>();
                     foreach (TDetVte detail in LigVte.DetVtes)
                     {
-                        if (!detail.IsVteRFS && !nosMarque.ContainsKey(detail.Critmod.Modele.No_Marque))
+                        if (!nosMarque.ContainsKey(detail.Critmod.Modele.No_Marque))
                             nosMarque.Add(detail.Critmod.Modele.No_Marque, "");
                     }
 
@@ -650,8 +650,8 @@ namespace ImpressionDirect.Ticket
 
         /// <summary>
         /// Returns the real change in length. A long label loses longueur + 1 characters and gains
-        /// ".": with 1, "Chemise" becomes "Chemi.", and 1 is returned. A label of 2 or 3 characters
-        /// becomes its first two plus ".", giving length - 3. A single character is never changed.
+        /// ".": with 1, "Chemise" becomes "Chemi.", and 1 is returned. A label of 3 characters
+        /// becomes its first two plus ".", giving 0. A label of 2 characters or fewer is never changed.
         /// </summary>
         private int tronqueLib(ref string lib, int longueur)
         {
@@ -665,7 +665,7 @@ namespace ImpressionDirect.Ticket
                 }
                 else
                 {
-                    if (lib.Length > 1)
+                    if (lib.Length > 2)
                     {
                         int resultat = lib.Length;
                         lib = lib.Substring(0, 2);

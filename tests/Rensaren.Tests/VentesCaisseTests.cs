@@ -677,6 +677,60 @@ namespace Rensaren.Tests
             });
         }
 
+        [Fact]
+        public void UnderSubFamilyGroupingAnArticlesLongLabelsAreTrimmedToTheReceiptAndItsLineWrittenWithoutCodePrintsItsBrand()
+        {
+            // An article of the test's own (code 7900821): its brand and its first level long, its other three levels of two letters
+            const string Retire = "DELETE FROM critcode WHERE no_code = 990082101; DELETE FROM code WHERE no_code = 990082101; DELETE FROM article WHERE no_article = 990082101; " +
+                "DELETE FROM critmod WHERE no_critmod = 990082101; DELETE FROM modele WHERE no_modele = 990082101; DELETE FROM marque WHERE no_marque = 990082101; " +
+                "DELETE FROM niveau1 WHERE no_niveau1 = 990082101; DELETE FROM niveau2 WHERE no_niveau2 = 990082101; DELETE FROM niveau3 WHERE no_niveau3 = 990082101; DELETE FROM niveau4 WHERE no_niveau4 = 990082101; ";
+            BaseLocale.Executer(Pool, Retire + "INSERT INTO marque (no_marque, nom, no_pays) VALUES (990082101, 'ateliers bretons', 16384); " +
+                "INSERT INTO niveau1 (no_niveau1, libelle) VALUES (990082101, 'collection permanente'); INSERT INTO niveau2 (no_niveau2, libelle) VALUES (990082101, 'pe'); " +
+                "INSERT INTO niveau3 (no_niveau3, libelle) VALUES (990082101, 'h1'); INSERT INTO niveau4 (no_niveau4, libelle) VALUES (990082101, 'b3'); " +
+                "INSERT INTO modele (no_modele, no_sous_famille, no_marque, no_grille_taille, no_groupe_taxe, code_modele, libelle) VALUES (990082101, 327680, 990082101, 327680, 212992, 'vr900', 'vareuse'); " +
+                "INSERT INTO critmod (no_critmod, no_modele, no_collection, no_saison, libelle, no_niveau1, no_niveau2, no_niveau3, no_niveau4) VALUES (990082101, 990082101, 327680, 327680, 'marine', 990082101, 990082101, 990082101, 990082101); " +
+                "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, pa_hc, pa, pamp, premier_pa, pva) VALUES (990082101, 990082101, 16384, 327680, 10, 10, 10, 10, 30); " +
+                "INSERT INTO code (no_code, code, type) VALUES (990082101, '7900821', 0); INSERT INTO critcode (no_code, no_critmod, no_libtaille) VALUES (990082101, 990082101, 327680)");
+            try
+            {
+                ALaCaisse("0,1,2,65", (Fenetre, NDebit, PortTicket) =>
+                {
+                    ImpressionDirect.Ticket.TypeRegroupementTicket Regroupement = ParamIDirect.OptionIDirect.TypeRegroupement;
+                    ParamIDirect.OptionIDirect.TypeRegroupement = ImpressionDirect.Ticket.TypeRegroupementTicket.RFS;
+                    try
+                    {
+                        // Sold and paid: under the article's line its brand and levels, trimmed to the receipt's width less 11, the two-letter ones whole
+                        Scanne(Fenetre, "7900821", 1);
+                        Paie(Fenetre, "esp", 1);
+                        Valide(Fenetre, PortTicket);
+                        string[] Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                        string Infos = Lignes[Array.FindIndex(Lignes, l => l.Contains("7900821 ")) + 1];
+                        Assert.True(Infos.StartsWith("        A") && Infos.EndsWith(" Pe H1 B3") && Infos.Length <= ParamIDirect.OptionIDirect.InformationEpson.LargeurTicket.PoliceB - 11, Infos);
+
+                        // Its line written without code, as a web shop's parcel writes an article that has none (056 Colis); the sale resumed
+                        // from « Liste des débits » and validated again: its receipt prints the line's brand under its sub-family
+                        BaseLocale.Executer(Pool, "UPDATE detvte SET code = '' WHERE no_article = 990082101");
+                        PortTicket.Imprime = false;
+                        PortTicket.Recu.Clear();
+                        FenetresDeTest.Clic(Fenetre.RechercheParListeDebit);
+                        ListeVentes Liste = null;
+                        Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeVentes>().FirstOrDefault()) != null), "list");
+                        Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+                        Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+                        Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
+                        Champ<Button>(Liste, "_Modifier").PerformClick();
+                        Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed && Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 1), "resumed");
+                        Valide(Fenetre, PortTicket);
+                        Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
+                        Assert.Single(Lignes, l => l.StartsWith(" A") && l.EndsWith(" Pe H1 B3"));
+                        Assert.Single(Lignes, l => l.Contains("TOTAL"));
+                    }
+                    finally { ParamIDirect.OptionIDirect.TypeRegroupement = Regroupement; }
+                });
+            }
+            finally { BaseLocale.Executer(Pool, Retire); }
+        }
+
         /// <summary>The demo voucher's code typed at the till: the title and text of the message box it raises, answered OK.</summary>
         private static string MessageDuBon(AutoVente Fenetre)
         {
