@@ -531,8 +531,14 @@ namespace RepGestionBase.Utilitaire
                                         }
                                     }
                                     _instructioninsert.Instructions.Add(_instdeltrans);
-                                    // On indique que la ligne a été mise à jour
-                                    InstUpdateNoInterne inst = new InstUpdateNoInterne("tracode", new[] { new Field("maj", (int)OpMaj.TraiteCorrectement), new Field("qte_m", itemDetail.Qte_D) }, itemDetail.No_TraCode);
+                                    // On indique que la ligne a été mise à jour, et chaque ligne du même article fusionnée avec elle
+                                    int qte_m = itemDetail.Qte_D;
+                                    foreach (_lDetailTransfert fusionne in itemDetail.Fusionnes)
+                                    {
+                                        opMaster.Instructions.Add(new InstUpdateNoInterne("tracode", new[] { new Field("maj", (int)OpMaj.TraiteCorrectement), new Field("qte_m", fusionne.Qte_D) }, fusionne.No_TraCode));
+                                        qte_m -= fusionne.Qte_D;
+                                    }
+                                    InstUpdateNoInterne inst = new InstUpdateNoInterne("tracode", new[] { new Field("maj", (int)OpMaj.TraiteCorrectement), new Field("qte_m", qte_m) }, itemDetail.No_TraCode);
                                     opMaster.Instructions.Add(inst);
                                 }
                                 if (_optrainfo.UseChgPrix || _optrainfo.UseCatalogue)
@@ -1135,6 +1141,7 @@ namespace RepGestionBase.Utilitaire
             public decimal TaxeC1;
             public decimal TaxeC2;
             public bool Sens = false;
+            public List<_lDetailTransfert> Fusionnes = new List<_lDetailTransfert>();
 
             public void Add(_lDetailTransfert OtherDetail)
             {
@@ -1145,6 +1152,7 @@ namespace RepGestionBase.Utilitaire
 
                 Qte_D += OtherDetail.Qte_D;
                 Qte_M += OtherDetail.Qte_M;
+                Fusionnes.Add(OtherDetail);
             }
         }
         #endregion

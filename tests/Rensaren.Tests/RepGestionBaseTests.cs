@@ -174,6 +174,43 @@ namespace Rensaren.Tests
         }
 
         [Fact]
+        public void MajtrabarMarksProcessedEveryRowOfACodeScannedInSeveralRows()
+        {
+            using (BehindLicence.Service Service = BehindLicence.Start())
+            {
+                // The code scanned in two rows, 2 then 3 pieces, from the depot to the store (as above)
+                long N = ((long)new Random().Next(100000, 2000000)) << 14;
+                string Code = "9" + N.ToString().PadLeft(12, '0');
+                BaseLocale.Executer(Service.Daemon.SqlPool, RepDaemonCommandsTests.ModeleAuCode +
+                    "INSERT INTO enttrabar (no_enttrabar, no_collection, libelle, date, coef_pa, flag) VALUES (@n, @n, @l, CURRENT_DATE, 1, @f); " +
+                    "INSERT INTO tracode (no_tracode, no_enttrabar, no_magasind, no_magasinc, code, qte_d) VALUES (@n, @n, 83574784, 16384, @code, 2), (@n + 1, @n, 83574784, 16384, @code, 3)",
+                    "n", N, "code", Code, "l", "transfert " + N, "f", (int)DalvaFen.OpTra.Intersite);
+                System.Data.IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
+                try
+                {
+                    RepGestionBase.RepEnvironment Env = Service.Daemon.EnvironnementTache(new ProgressTraitment(), Cnx, "", new IOLicence.Rights(true));
+                    Env.UserParams.Comportement.ForceNegTraProfil = true;
+                    MAJTraBar Maj = new MAJTraBar();
+                    Maj.InitTraitment(new ProgressTraitment(), Env, Cnx, System.Globalization.CultureInfo.CurrentCulture, N + " OFF");
+                    Maj.Execute();
+
+                    // Both rows are transferred (5 pieces) and marked so, each with its own quantity: a later run sends neither again
+                    Assert.Equal("5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.qt_t FROM dettra AS d JOIN article AS a ON a.no_article = d.no_articled " +
+                        "WHERE a.no_critmod = @n AND a.no_magasin = 83574784", "n", N)));
+                    Assert.Equal("2 maj 2, 3 maj 2", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qte_m || ' maj ' || maj, ', ' ORDER BY no_tracode) FROM tracode WHERE no_enttrabar = @n", "n", N)));
+                }
+                finally
+                {
+                    Service.Daemon.SqlPool.Delock(Cnx);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE tra AS SELECT no_enttra FROM enttra WHERE libelle = @l; " +
+                        "DELETE FROM dettra WHERE no_ligtra IN (SELECT no_ligtra FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra)); DELETE FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra); " +
+                        "DELETE FROM lientrabar WHERE no_enttrabar = @n; DELETE FROM enttra WHERE no_enttra IN (SELECT no_enttra FROM tra); DROP TABLE tra; " +
+                        "DELETE FROM tracode WHERE no_enttrabar = @n; DELETE FROM enttrabar WHERE no_enttrabar = @n; " + SupprimeModele, "n", N, "l", "transfert " + N);
+                }
+            }
+        }
+
+        [Fact]
         public void MajreccdebarSpreadsTwoScansOfOneCodeOverTheOrderDetailsOfItsSize()
         {
             using (BehindLicence.Service Service = BehindLicence.Start())
@@ -209,5 +246,12 @@ namespace Rensaren.Tests
                 }
             }
         }
+
+        /// <summary>ModeleAuCode's model N with its colours, sizes, codes and articles (N, N + 1).</summary>
+        private const string SupprimeModele = "DELETE FROM code WHERE no_code IN (SELECT no_code FROM critcode WHERE no_critmod IN (@n, @n + 1)); " +
+            "DELETE FROM critcode WHERE no_critmod IN (@n, @n + 1); DELETE FROM article WHERE no_critmod IN (@n, @n + 1); DELETE FROM libtaille WHERE no_grille_taille = @n; " +
+            "DELETE FROM critmod WHERE no_modele = @n; DELETE FROM modele WHERE no_modele = @n; DELETE FROM grille_taille WHERE no_grille_taille = @n; " +
+            "DELETE FROM lienfourmarque WHERE no_fournisseur = @n; DELETE FROM marque WHERE no_marque = @n; DELETE FROM fournisseur WHERE no_fournisseur = @n; " +
+            "DELETE FROM collection WHERE no_collection = @n";
     }
 }
