@@ -55,6 +55,7 @@ namespace RepGestionBase.Utilitaire
 
         private Dictionary<CritTailleIndex, MAJGenericPrix.InfoArticle> _InfosArticles = null;
         private Dictionary<string, List<MAJGenericPrix.InfoArticle>> _InfosCritArticles = null;
+        private string _InfosMagasin = null;
 
         private class DetReceptionQte
         {
@@ -216,8 +217,8 @@ namespace RepGestionBase.Utilitaire
 
             // MAJ des codes barres
             Operation Op = new Operation();
-            // Scanned lines recorded in _Qte_Used have qte_m set to the used total. This replaces
-            // the earlier value rather than adding to it, in blocks of 10.
+            // Scanned lines recorded in _Qte_Used have qte_m set to their total: unless forced, what
+            // was applied before plus what this run used. Sent in blocks of 10.
             foreach (KeyValuePair<string, int> v in _Qte_Used)
             {
                 Op.Instructions.Add(new InstructionUpdateWithCondition("reccode", new Field[] { new Field("qte_m", v.Value) }, "no_reccode = '{0}'", new Field[] { new Field("no_reccode", v.Key) }));
@@ -486,6 +487,8 @@ namespace RepGestionBase.Utilitaire
                             // the part not yet applied (qte_d - qte_m) is used.
                             if (_ForceMaj) DetCB.Qtes.Add(new DetReceptionQte(Qt_D, No_RecCode));
                             else DetCB.Qtes.Add(new DetReceptionQte(Qt_D - Qt_M, No_RecCode));
+                            // What was applied before stays counted in the line's qte_m
+                            if (!_ForceMaj) _Qte_Used[No_RecCode] = Qt_M;
                         }
                     }
                     break;
@@ -817,7 +820,7 @@ namespace RepGestionBase.Utilitaire
                             if (LiLig_Niveaux_Taille_Cde.Count != 0 && LiLig_Niveaux_Taille_Liv.Count != 0)
                             {
                                 GenPlan Plan1 = new GenPlan(new Field[] {
-                                                                  new Field("no_magasin", _EnteteCB.No_Magasin),
+                                                                  new Field("no_magasin", no_mag_a_livrer),
                                                                   new Field("no_critmod", LigCde.No_Critmod),
                                                                   new Field("no_collection", _EnteteCB.No_Collection),
                                                                   new Field("date", _EnteteCB.Date) },
@@ -1066,20 +1069,22 @@ namespace RepGestionBase.Utilitaire
 
             _InfosArticles = infosArticles;
             _InfosCritArticles = infosCritArticles;
+            _InfosMagasin = no_magasin;
         }
 
         private Instructions CreateDetMvt(string no_magasin_a_livrer, string No_Critmod, string No_LibTaille, int QteLiv, _DetCde DetCde, bool Pm, ref decimal Pa)
         {
-            // The cache is filled only once, for the store of the first call. Later calls with
-            // another store reuse it, and articles created by GuessPrice are added to the same
-            // cache.
-            if (_InfosArticles == null) LectureNoArticles(no_magasin_a_livrer);
+            // The cache holds the articles of the store it was read for and is read again for a
+            // call of another store (the orders before are written by then, with the articles
+            // they created). Articles created by GuessPrice are added to it.
+            if (_InfosArticles == null || _InfosMagasin != no_magasin_a_livrer) LectureNoArticles(no_magasin_a_livrer);
 
             MAJGenericPrix.InfoArticle article = null;
             Instruction InsertArticle = null;
 
             CritTailleIndex index = new CritTailleIndex(No_Critmod, No_LibTaille);
-            if (_InfosArticles.ContainsKey(index))
+            // An article guessed below has no number yet: each delivery on it goes through its creation
+            if (_InfosArticles.ContainsKey(index) && _InfosArticles[index].no_article != null)
             {
                 article = _InfosArticles[index];
                 if (DetCde == null)
@@ -1093,7 +1098,9 @@ namespace RepGestionBase.Utilitaire
             }
             else if (!Pm && _InfosCritArticles.ContainsKey(No_Critmod))
             {
+                // Another size of the model lends its prices; the size's own article is created
                 article = _InfosCritArticles[No_Critmod][0];
+                InsertArticle = new InstArticle(No_Critmod, no_magasin_a_livrer, No_LibTaille);
                 if (DetCde == null)
                 {
                     DetCde = new _DetCde();
@@ -1108,7 +1115,7 @@ namespace RepGestionBase.Utilitaire
                 // 3.6:10818 Si l'article n'existe pas encore à ce magasin, à partir de ce critère et de cette taille, 
                 // on va créer un nouvel article via la "devine price"
                 article = this.GuessPrice(No_Critmod, no_magasin_a_livrer, No_LibTaille, _EnteteCB.Date);
-                _InfosArticles.Add(index, article);
+                _InfosArticles[index] = article;
 
                 if (DetCde == null)
                 {
