@@ -741,9 +741,10 @@ namespace Rensaren.Tests
             {
                 try
                 {
-                    // A second reception at the store, of nothing yet
+                    // Two more receptions at the store, of nothing yet: one within the period, one after the report's day
                     BaseLocale.Executer(Service.Daemon.SqlPool, "INSERT INTO entmvt (no_entmvt, no_collection, no_magasin, no_fournisseur, code_ent, libelle, date_ent, flag_type, qt_liv, date) " +
-                        "VALUES (@n, 327680, 16384, 327680, '2', 'réception à venir', '2026-12-01 10:00:00', 0, 0, '2026-12-01')", "@n", 6969 * 16384L + 2);
+                        "VALUES (@n, 327680, 16384, 327680, '2', 'réception vide', now() - interval '1 day', 0, 0, current_date - 1), (@a, 327680, 16384, 327680, '3', 'réception à venir', now() + interval '1 day', 0, 0, current_date + 1)",
+                        "@n", 6969 * 16384L + 2, "@a", 6969 * 16384L + 3);
                     // INVRPT of the demo supplier for the demo store and its brand « demo wear »
                     CronArgsExportEDI Args = new CronArgsExportEDI();
                     Args.TypeExportEdit = mellaNia.ExportationEDI.TypeExportEdit.Invrpt_35;
@@ -775,7 +776,7 @@ namespace Rensaren.Tests
                 }
                 finally
                 {
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM entmvt WHERE no_entmvt = @n", "@n", 6969 * 16384L + 2);
+                    BaseLocale.Executer(Service.Daemon.SqlPool, "DELETE FROM entmvt WHERE no_entmvt IN (@n, @a)", "@n", 6969 * 16384L + 2, "@a", 6969 * 16384L + 3);
                     Directory.Delete(Dossier, true);
                 }
             });
