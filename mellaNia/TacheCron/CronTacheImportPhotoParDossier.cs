@@ -408,22 +408,24 @@ namespace mellaNia.TacheCron
 	        foreach(filePhoto FilePhoto in name_files)
 	        {
                 #region Chargement du fichier en mémoire converti les photos si besoin
-		        System.Drawing.Image Photo = System.Drawing.Image.FromFile(FilePhoto.FileName);
+		        using (System.Drawing.Image Photo = System.Drawing.Image.FromFile(FilePhoto.FileName))
 		        // Resized to the configured slideshow maximum; GIF, PNG and icon sources keep
 		        // their format, everything else is saved as JPEG.
-		        System.Drawing.Image PhotoJpg = LoadPack.RetailImg(Photo, Environment.UserParams.Comportement.DiaporamaInsertPhotoMaxSize);
-		        MemoryStream sr = new MemoryStream();
-		        System.Drawing.Imaging.ImageFormat Img = ImageFormat.Jpeg;
-		        if (Photo.RawFormat.Guid == ImageFormat.Gif.Guid
-			        || Photo.RawFormat.Guid == ImageFormat.Png.Guid
-			        || Photo.RawFormat.Guid == ImageFormat.Icon.Guid)
+		        using (System.Drawing.Image PhotoJpg = LoadPack.RetailImg(Photo, Environment.UserParams.Comportement.DiaporamaInsertPhotoMaxSize))
+		        using (MemoryStream sr = new MemoryStream())
 		        {
-			        Img = Photo.RawFormat;
-		        }				
-		        PhotoJpg.Save( sr, Img);
-		        FilePhoto.PhotoBytes = sr.ToArray();
+			        System.Drawing.Imaging.ImageFormat Img = ImageFormat.Jpeg;
+			        if (Photo.RawFormat.Guid == ImageFormat.Gif.Guid
+				        || Photo.RawFormat.Guid == ImageFormat.Png.Guid
+				        || Photo.RawFormat.Guid == ImageFormat.Icon.Guid)
+			        {
+				        Img = Photo.RawFormat;
+			        }				
+			        PhotoJpg.Save( sr, Img);
+			        FilePhoto.PhotoBytes = sr.ToArray();
 
-		        FilePhoto.Md5 = Md5Hash.HexaHash(FilePhoto.PhotoBytes);
+			        FilePhoto.Md5 = Md5Hash.HexaHash(FilePhoto.PhotoBytes);
+		        }
                 #endregion
 	        }
 
