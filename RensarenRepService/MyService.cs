@@ -109,6 +109,9 @@ namespace RensarenRepService {
                     // a daemon stops while the farm runs.
                     foreach (RepDaemon.RepDaemon daemon in _ServicesFarm)
                         daemon.DaemonStopped +=new DaemonStdEventHandler(daemon_DaemonStopped);
+                    // A stop asked before this point found no running server: the farm is not run
+                    if (_CurrentlyStopping)
+                        return;
                     _ServicesFarm.Run();
                 })).Start();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using NetworkLayer.Comm;
@@ -52,6 +53,35 @@ namespace Rensaren.Tests
                 Assert.Equal(250, RepDaemonTests.Ask(Client, "serverinfos").iResponse);
                 Assert.Equal(506, RepDaemonTests.Ask(Client, "hello 1").iResponse);
             });
+        }
+
+        [Fact]
+        public void AStopOfTheServiceBeforeItsFarmRunsLeavesTheFarmStopped()
+        {
+            int Port;
+            string Dir = RepDaemonTests.WriteConf(out Port);
+            string SavedConfPath = RepDaemon.RepDaemon._ConfPath;
+            RepDaemon.RepDaemon._ConfPath = Dir + Path.DirectorySeparatorChar;
+            RensarenRepService.MyService Service = new RensarenRepService.MyService();
+            MethodInfo OnStop = typeof(RensarenRepService.MyService).GetMethod("OnStop", BindingFlags.Instance | BindingFlags.NonPublic);
+            RepDaemon.RepServicesFarm Farm = (RepDaemon.RepServicesFarm)typeof(RensarenRepService.MyService).GetField("_ServicesFarm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Service);
+            try
+            {
+                // The system stops the service as soon as it has started, while its farm waits to be prepared
+                typeof(RensarenRepService.MyService).GetMethod("OnStart", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Service, new object[] { new string[0] });
+                OnStop.Invoke(Service, null);
+                for (int i = 0; i < 300 && !Farm.Any(); i++)
+                    Thread.Sleep(100);
+                Assert.True(Farm.Any(), "prepared");
+                Thread.Sleep(3000);
+                Assert.False(Farm.Single().Online);
+            }
+            finally
+            {
+                foreach (RepDaemon.RepDaemon Daemon in Farm)
+                    Daemon.Stop();
+                RepDaemon.RepDaemon._ConfPath = SavedConfPath;
+            }
         }
 
         [Fact]
