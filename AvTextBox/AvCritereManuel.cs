@@ -83,8 +83,8 @@ namespace AvTextBox
         public SCritMod SCritModSelected
         {
             // Looked up by the current index. Criteria loaded as T have no SCritMod, so this is
-            // null for them.
-            get { return GetCritere(_IndexSelected).SCritMod; }
+            // null for them, as it is with no criterion at the index (empty list, index -1).
+            get { return GetCritere(_IndexSelected)?.SCritMod; }
         }
 
         /// <summary>
@@ -95,8 +95,9 @@ namespace AvTextBox
             System.ComponentModel.DesignerSerializationVisibility.Hidden)]
         public TCritMod TCritModSelected
         {
-            // Criteria loaded as S have no TCritMod, so this is null for them.
-            get { return GetCritere(_IndexSelected).TCritMod; }
+            // Criteria loaded as S have no TCritMod, so this is null for them, and with no
+            // criterion at the index.
+            get { return GetCritere(_IndexSelected)?.TCritMod; }
         }
 
         #region Properties DataGridView

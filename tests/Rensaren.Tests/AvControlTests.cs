@@ -76,5 +76,19 @@ namespace Rensaren.Tests
                 Sql("DELETE FROM profil WHERE no_profil = @p0", NoProfil);
             }
         }
+
+        /// <summary>006's manual criterion picker (AvCritereManuel): with no criterion listed, or its list cleared, none is selected.</summary>
+        [Fact]
+        public void TheCriterionPickerSelectsNoCriterionWhenItsListIsEmpty()
+        {
+            FenetresDeTest.Run(() =>
+            {
+                AvTextBox.AvCritereManuel Criteres = new AvTextBox.AvCritereManuel();
+                Assert.Null(Criteres.SCritModSelected);
+                Criteres.Clear();
+                Assert.Null(Criteres.SCritModSelected);
+                Assert.Null(Criteres.TCritModSelected);
+            });
+        }
     }
 }
