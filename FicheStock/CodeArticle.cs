@@ -478,8 +478,8 @@ namespace FicheStock
         {
             EditEtiquette odg = new EditEtiquette();
             // data[0] is the bTaille column, the first in Columns, so the size label is formatted
-            // with that column's format.
-            odg.ChangeToModele(Convert.ToString(browse2.GetCustomData(browse2.Selected, 2)), infoModele1.CodeModele, browse2.Items[browse2.Selected].data[0].formatText(bTaille));
+            // with that column's format. A child row's is emptied by AddToTree: its branch's is read.
+            odg.ChangeToModele(Convert.ToString(browse2.GetCustomData(browse2.Selected, 2)), infoModele1.CodeModele, (browse2.Items[browse2.Selected].Node ?? browse2.Items[browse2.Selected]).data[0].formatText(bTaille));
             odg.ShowOwned(this.FindForm());
         }
 

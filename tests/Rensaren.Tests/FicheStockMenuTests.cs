@@ -100,6 +100,13 @@ namespace Rensaren.Tests
                     Champ<Button>(Codes, "vButtonEtq").PerformClick();
                     Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Any()), "EditEtiquette");
                     Assert.Equal("ch100 S", Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Controls["vLabelArticle"].Text);
+                    // and, from a code in a size's branch, on that size too
+                    Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Close();
+                    FenetresDeTest.Pump(200);
+                    ListeCodes.Selected = 1;
+                    Champ<Button>(Codes, "vButtonEtq").PerformClick();
+                    Assert.True(FenetresDeTest.Pump(() => Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Any()), "EditEtiquette of the branch");
+                    Assert.Equal("ch100 S", Application.OpenForms.OfType<FicheStock.Etiquette.EditEtiquette>().Single().Controls["vLabelArticle"].Text);
                     // Each price under its header: the hidden columns (tariffs B-F, purchase prices) keep no width
                     Assert.Empty(ListeCodes.Columns.Cast<BColumnHeader>().Where(c => c.NonVisible && c.Width != 0).Select(c => c.Text));
                     // The receptions tab: its total line, its label « Total » under the store and the 25 received (10 S, 10 M, 5 L),
