@@ -152,8 +152,8 @@ namespace iCatalog.UserInterface
             if (args.Length > 1)
             {
                 // The column's ChampSQL lists no_si_entcdecli, code_ent, date_cde, typecommande,
-                // no_external. args[0] is therefore the code, args[1] the number, args[2] the
-                // date, args[3] the type and args[4] the external number. A null number becomes 0
+                // no_external. args[0] is therefore the number, args[1] the code, args[2] the
+                // date, args[3] the type and args[4] the external number. A null code becomes 0
                 // and a null external number becomes "0".
                 return sydaZo.GestionCdes.CommandeClient.FormatNoCde(args[0].ToString(),
                     args[4] != null && args[4] != DBNull.Value ? args[4].ToString() : "0",
