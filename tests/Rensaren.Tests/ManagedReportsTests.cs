@@ -67,7 +67,7 @@ namespace Rensaren.Tests
             {
                 DalvaFen.InfoTable Table = new DalvaFen.InfoTable { Table = Nom };
                 Table.ClePrimaire.Index = new int[0];
-                if (Nom != "tb") Table.RelationMontante.Add(new DalvaFen.DescriptionRelation { Name = Nom + "_tb", ForeignTable = "tb", Index = new int[0] });
+                if (Nom != "tb") Table.RelationMontante.Add(new DalvaFen.DescriptionRelation { Name = Nom + "_tb", ForeignTable = "tb", Index = new int[0], ForeignIndex = new int[0] });
                 Schema.Add(Table);
             }
             Type Finder = typeof(ManagedReports.QueryComputer.QueryPlan).GetNestedType("BaseTableFinder", System.Reflection.BindingFlags.NonPublic);
