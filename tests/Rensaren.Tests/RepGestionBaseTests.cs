@@ -139,52 +139,39 @@ namespace Rensaren.Tests
         [Fact]
         public void MajtrabarOfACodeTheSendingStoreHasNoArticleOfCreatesItThereWhenNegativeTransfersAreAllowed()
         {
-            using (BehindLicence.Service Service = BehindLicence.Start())
-            {
-                // A model whose size has an article in the demo store only, and 2 pieces of it scanned from the depot to the store
-                long N = ((long)new Random().Next(100000, 2000000)) << 14;
-                string Code = "9" + N.ToString().PadLeft(12, '0');
-                BaseLocale.Executer(Service.Daemon.SqlPool, RepDaemonCommandsTests.ModeleAuCode +
-                    "INSERT INTO enttrabar (no_enttrabar, no_collection, libelle, date, coef_pa, flag) VALUES (@n, @n, @l, CURRENT_DATE, 1, @f); " +
-                    "INSERT INTO tracode (no_tracode, no_enttrabar, no_magasind, no_magasinc, code, qte_d) VALUES (@n, @n, 83574784, 16384, @code, 2)",
-                    "n", N, "code", Code, "l", "transfert " + N, "f", (int)DalvaFen.OpTra.Intersite);
-                System.Data.IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
-                try
-                {
-                    // The profile's transfer options let a store send what it has not
-                    RepGestionBase.RepEnvironment Env = Service.Daemon.EnvironnementTache(new ProgressTraitment(), Cnx, "", new IOLicence.Rights(true));
-                    Env.UserParams.Comportement.ForceNegTraProfil = true;
-                    MAJTraBar Maj = new MAJTraBar();
-                    Maj.InitTraitment(new ProgressTraitment(), Env, Cnx, System.Globalization.CultureInfo.CurrentCulture, N + " OFF");
-                    Maj.Execute();
-
-                    // The depot's article is created and sends its 2 pieces
-                    Assert.Equal("2", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.qt_t FROM dettra AS d JOIN article AS a ON a.no_article = d.no_articled " +
-                        "WHERE a.no_critmod = @n AND a.no_magasin = 83574784", "n", N)));
-                }
-                finally
-                {
-                    Service.Daemon.SqlPool.Delock(Cnx);
-                    BaseLocale.Executer(Service.Daemon.SqlPool, "CREATE TEMP TABLE tra AS SELECT no_enttra FROM enttra WHERE libelle = @l; " +
-                        "DELETE FROM dettra WHERE no_ligtra IN (SELECT no_ligtra FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra)); DELETE FROM ligtra WHERE no_enttra IN (SELECT no_enttra FROM tra); " +
-                        "DELETE FROM lientrabar WHERE no_enttrabar = @n; DELETE FROM enttra WHERE no_enttra IN (SELECT no_enttra FROM tra); DROP TABLE tra; " +
-                        "DELETE FROM tracode WHERE no_enttrabar = @n; DELETE FROM enttrabar WHERE no_enttrabar = @n; DELETE FROM article WHERE no_critmod = @n AND no_magasin = 83574784", "n", N, "l", "transfert " + N);
-                }
-            }
+            // A model whose size has an article in the demo store only, and 2 pieces of it scanned from the depot to the store:
+            // the depot's article is created and sends its 2 pieces
+            Majtrabar("(@n, @n, 83574784, 16384, @code, 2)", (Service, N) =>
+                Assert.Equal("2", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.qt_t FROM dettra AS d JOIN article AS a ON a.no_article = d.no_articled " +
+                    "WHERE a.no_critmod = @n AND a.no_magasin = 83574784", "n", N))));
         }
 
         [Fact]
         public void MajtrabarMarksProcessedEveryRowOfACodeScannedInSeveralRows()
         {
+            // The code scanned in two rows, 2 then 3 pieces, from the depot to the store (as above)
+            Majtrabar("(@n, @n, 83574784, 16384, @code, 2), (@n + 1, @n, 83574784, 16384, @code, 3)", (Service, N) =>
+            {
+                // Both rows are transferred (5 pieces) and marked so, each with its own quantity: a later run sends neither again
+                Assert.Equal("5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.qt_t FROM dettra AS d JOIN article AS a ON a.no_article = d.no_articled " +
+                    "WHERE a.no_critmod = @n AND a.no_magasin = 83574784", "n", N)));
+                Assert.Equal("2 maj 2, 3 maj 2", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qte_m || ' maj ' || maj, ', ' ORDER BY no_tracode) FROM tracode WHERE no_enttrabar = @n", "n", N)));
+            });
+        }
+
+        /// <summary>
+        /// Transfer N of ModeleAuCode's code (@code), its tracode rows given, updated by MAJTraBar under the profile's transfer options
+        /// that let a store send what it has not; Verifie then reads the base, and the transfer and the model are deleted.
+        /// </summary>
+        private static void Majtrabar(string Lignes, Action<BehindLicence.Service, long> Verifie)
+        {
             using (BehindLicence.Service Service = BehindLicence.Start())
             {
-                // The code scanned in two rows, 2 then 3 pieces, from the depot to the store (as above)
                 long N = ((long)new Random().Next(100000, 2000000)) << 14;
-                string Code = "9" + N.ToString().PadLeft(12, '0');
                 BaseLocale.Executer(Service.Daemon.SqlPool, RepDaemonCommandsTests.ModeleAuCode +
                     "INSERT INTO enttrabar (no_enttrabar, no_collection, libelle, date, coef_pa, flag) VALUES (@n, @n, @l, CURRENT_DATE, 1, @f); " +
-                    "INSERT INTO tracode (no_tracode, no_enttrabar, no_magasind, no_magasinc, code, qte_d) VALUES (@n, @n, 83574784, 16384, @code, 2), (@n + 1, @n, 83574784, 16384, @code, 3)",
-                    "n", N, "code", Code, "l", "transfert " + N, "f", (int)DalvaFen.OpTra.Intersite);
+                    "INSERT INTO tracode (no_tracode, no_enttrabar, no_magasind, no_magasinc, code, qte_d) VALUES " + Lignes,
+                    "n", N, "code", "9" + N.ToString().PadLeft(12, '0'), "l", "transfert " + N, "f", (int)DalvaFen.OpTra.Intersite);
                 System.Data.IDbConnection Cnx = Service.Daemon.SqlPool.GetConnection(null);
                 try
                 {
@@ -193,11 +180,7 @@ namespace Rensaren.Tests
                     MAJTraBar Maj = new MAJTraBar();
                     Maj.InitTraitment(new ProgressTraitment(), Env, Cnx, System.Globalization.CultureInfo.CurrentCulture, N + " OFF");
                     Maj.Execute();
-
-                    // Both rows are transferred (5 pieces) and marked so, each with its own quantity: a later run sends neither again
-                    Assert.Equal("5", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT d.qt_t FROM dettra AS d JOIN article AS a ON a.no_article = d.no_articled " +
-                        "WHERE a.no_critmod = @n AND a.no_magasin = 83574784", "n", N)));
-                    Assert.Equal("2 maj 2, 3 maj 2", Convert.ToString(BaseLocale.Lire(Service.Daemon.SqlPool, "SELECT string_agg(qte_m || ' maj ' || maj, ', ' ORDER BY no_tracode) FROM tracode WHERE no_enttrabar = @n", "n", N)));
+                    Verifie(Service, N);
                 }
                 finally
                 {

@@ -189,6 +189,19 @@ namespace Rensaren.Tests
             return Liste;
         }
 
+        /// <summary>« Liste des débits » of the till, its sale NDebit chosen, « Modifier »: the list, which closes as the till resumes the sale.</summary>
+        private static ListeVentes ReprendParListeDesDebits(AutoVente Fenetre, long NDebit)
+        {
+            FenetresDeTest.Clic(Fenetre.RechercheParListeDebit);
+            ListeVentes Liste = null;
+            Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeVentes>().FirstOrDefault()) != null), "list");
+            Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
+            Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
+            Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
+            Champ<Button>(Liste, "_Modifier").PerformClick();
+            return Liste;
+        }
+
         /// <summary>What a cashier types in the field that has the focus, one the cashier sees, then the key, as the keyboard hands it to the till.</summary>
         private static void Tape(Form Fenetre, string Texte, Keys Touche)
         {
@@ -712,13 +725,7 @@ namespace Rensaren.Tests
                         BaseLocale.Executer(Pool, "UPDATE detvte SET code = '' WHERE no_article = 990082101");
                         PortTicket.Imprime = false;
                         PortTicket.Recu.Clear();
-                        FenetresDeTest.Clic(Fenetre.RechercheParListeDebit);
-                        ListeVentes Liste = null;
-                        Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeVentes>().FirstOrDefault()) != null), "list");
-                        Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
-                        Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
-                        Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
-                        Champ<Button>(Liste, "_Modifier").PerformClick();
+                        ListeVentes Liste = ReprendParListeDesDebits(Fenetre, NDebit);
                         Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed && Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 1), "resumed");
                         Valide(Fenetre, PortTicket);
                         Lignes = PortTicket.Recu.ToString().Split('\n').Select(l => l.Trim('\r')).ToArray();
@@ -2139,13 +2146,7 @@ namespace Rensaren.Tests
                 DeuxChemisesEnEspeces(null, Fenetre);
                 Valide(Fenetre, PortTicket);
                 // At the cashier step, « Liste des débits »: the till's sales; that one chosen, « Modifier »
-                FenetresDeTest.Clic(Fenetre.RechercheParListeDebit);
-                ListeVentes Liste = null;
-                Assert.True(FenetresDeTest.Pump(() => (Liste = Application.OpenForms.OfType<ListeVentes>().FirstOrDefault()) != null), "list");
-                Browse.BrowseClassWrites Debits = Champ<Browse.BrowseClassWrites>(Liste, "_Liste");
-                Assert.True(FenetresDeTest.Pump(() => Debits.Items.Count > 0));
-                Debits.Selected = Enumerable.Range(0, Debits.Items.Count).Single(i => Convert.ToInt64(Debits.Items[i].data[0].donnee) == NDebit);
-                Champ<Button>(Liste, "_Modifier").PerformClick();
+                ListeVentes Liste = ReprendParListeDesDebits(Fenetre, NDebit);
                 // the till resumes it: its number, its two lines and its payment shown, nothing left to pay
                 Assert.True(FenetresDeTest.Pump(() => Liste.IsDisposed && Fenetre.ControlRecherche.Enabled && Fenetre.ListDetvte.Items.Count == 2
                     && Fenetre.ListReglement.Items.Count == 1), "resumed");
